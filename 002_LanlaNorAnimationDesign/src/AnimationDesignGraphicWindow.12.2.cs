@@ -1,0 +1,4 @@
+namespace LanlaNor.AnimationDesign {
+	public partial class AnimationDesignGraphicWindow : BaseGraphicWindow {
+	}
+}

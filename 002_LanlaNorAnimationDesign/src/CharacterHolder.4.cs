@@ -1,0 +1,1081 @@
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using CharacterClasses;
+using LanlaNor;
+using SlimDX;
+using SlimDX.Direct3D9;
+using CustomVertex = LanlaNor.CustomVertex;
+
+
+namespace LanlaNor.AnimationDesign
+{
+	public partial class CharacterHolder:BaseCharacterHolder
+	{
+		public Matrix instanceBaseMatrixInternal = Matrix.Identity;
+		public Vector3 vInstanceScaleInternal = new Vector3(1.0f,1.0f,1.0f);
+
+		public Vector3 vInstanceScale_Save = new Vector3(1f,1f,1f);
+		public bool BooleanHidden
+		{
+			get
+			{
+				// Objects hidden by a boolean operation are shown again while that operation's
+				// stack is the current operation in polygon, edge or vertex mode, so their
+				// sub-objects can be edited.
+				return booleanHidden && (modelDesigner.currentOperation != modelDesigner.booleanStackOp || (modelDesigner.currentObjectMode != ModelDesigner.ObjectMode.polygon && modelDesigner.currentObjectMode != ModelDesigner.ObjectMode.edge && modelDesigner.currentObjectMode != ModelDesigner.ObjectMode.vertex));
+			}
+		}
+		public bool IsRetopoHidden
+		{
+			get
+			{
+				// An object that is hidden only through isolation does not count as hidden for
+				// retopology.
+				return hidden_XXX && !isolatedHidden;
+			}
+		}
+		public bool hidden_XXX
+		{
+			get
+			{
+				bool result;
+				if (isInstance)
+				{
+					// Instances keep their own hidden flag; other objects use the character's
+					// design visibility unless hidden state is disabled by change flags.
+					result = isInstanceHidden;
+				}
+				else
+				{
+					if (changeFlags.hiddenFlagDisabled)
+					{
+						result = false;
+					}
+					else
+					{
+						result = !CharacterObject.isDesignVisible;
+					}
+				}
+				return result;
+			}
+			set
+			{
+				// Notifications run only on a real change, so setting the same value again does
+				// not mark the scene dirty or redraw.
+				bool flag = !(value == hidden_XXX);
+				if (isInstance)
+				{
+					isInstanceHidden = value;
+				}
+				else
+				{
+					CharacterObject.isDesignVisible = !value;
+				}
+				if (flag)
+				{
+					Character.UpdateViewportRenterEffectOptionsRequired = true;
+					materialChanged = true;
+					if (modelDesigner.currentOperation != null)
+					{
+						modelDesigner.currentOperation.OnCharacterVisibleChanged();
+					}
+					modelDesigner.sceneExplorerControl.OnCharacterVisibleChanged();
+					modelDesigner.streamLineEngine.OnCharacterVisibleChanged();
+					foreach (Component current in components)
+					{
+						current.changeFlags.subObjectSelectionChanged = true;
+					}
+					selectionChanged = true;
+					changeFlags.visibilityChanged = true;
+					updatePolyScrRectRequired = true;
+					changeFlags.newAddedIntoScene = true;
+				}
+			}
+		}
+		public bool FreezedSoUnsnapable
+		{
+			get
+			{
+				// An object also counts as unsnappable while polygon isolation is on and it is not
+				// selected.
+				return (freezed && !SnapToFrozenObjectEnabled) || (modelDesigner != null && modelDesigner.isolateOn_Polygon && !Selected);
+			}
+		}
+		public bool freezed
+		{
+			get
+			{
+				// Objects in spline modify mode report frozen without freezedInternal being set,
+				// so the setter only changes the stored flag.
+				return freezedInternal || isInSplineModifyMode;
+			}
+			set
+			{
+				bool flag = !(value == freezedInternal);
+				freezedInternal = value;
+				if (flag)
+				{
+					selectionChanged = true;
+					modelDesigner.sceneExplorerControl.OnCharacterVisibleChanged();
+					modelDesigner.OnRenderOptionChanged();
+					modelDesigner.graphicWindow.UpdateAllViews();
+					// Unfreezing also asks for screen rectangles again because frozen objects may
+					// have been left out of that data.
+					if (!value)
+					{
+						updatePolyScrRectRequired = true;
+						changeFlags.newAddedIntoScene = true;
+						modelDesigner.graphicWindow.UpdateAllViews();
+					}
+					if (character != null)
+					{
+						character.freezed = value;
+					}
+				}
+			}
+		}
+		public bool hasItemsHidden
+		{
+			get
+			{
+				bool result;
+				foreach (Component component in components)
+				{
+					Component component2 = component;
+					if (component2.Subdivided)
+					{
+						component2 = (Component)component2.baseMeshComponent;
+					}
+					bool flag = component.hidden || component2.hasItemsHidden;
+					if (flag)
+					{
+						result = true;
+						return result;
+					}
+				}
+				result = false;
+				return result;
+			}
+		}
+		public bool IsUnderCursor
+		{
+			get
+			{
+				bool result;
+				if (isInstance)
+				{
+					result = isUnderCursor;
+				}
+				else
+				{
+					result = (character != null && character.isUnderCursor);
+				}
+				return result;
+			}
+			set
+			{
+				if (isInstance)
+				{
+					isUnderCursor = value;
+				}
+				else
+				{
+					if (character != null)
+					{
+						character.isUnderCursor = value;
+					}
+				}
+			}
+		}
+		public bool IsRetopoReference
+		{
+			get
+			{
+				// Once the reference state has changed it no longer reports as a reference until
+				// that flag is cleared.
+				return character != null && character.isRetopoReference && !isRotopoReferenceChanged;
+			}
+		}
+		public void RefereshOnReferenceStateChanged()
+		{
+			isRotopoReferenceChanged = true;
+			selectionChanged = true;
+			foreach (Component current in components)
+			{
+				current.changeFlags.subObjectSelectionChanged = true;
+				current.changeFlags.clearDepressed = true;
+			}
+			changeFlags.edgeSubdCreaseSettingChanged = true;
+			changeFlags.newAddedIntoScene = true;
+			modelDesigner.updatePaintPixelPositionRequired = true;
+			modelDesigner.changeFlags.renderOptionChanged = true;
+		}
+		public bool Selected
+		{
+			get
+			{
+				return isInstance ? selected : character.isSelectedForAnimationDesign;
+			}
+			set
+			{
+				// The scene explorer is told only on a change from unselected to selected;
+				// selectedTime is refreshed on every true set, even when already selected.
+				bool flag = value && !Selected;
+				if (flag)
+				{
+					modelDesigner.sceneExplorerControl.OnCharacterSelected(this);
+				}
+				bool flag2 = value != Selected;
+				if (flag2)
+				{
+					selectionChanged = true;
+					modelDesigner.changeFlags.selectionChanged = true;
+					modelDesigner.graphicWindow.UpdateAllViews();
+				}
+				if (value)
+				{
+					selectedTime = DXUtil.Timer(DirectXTimer.GetAbsoluteTime);
+				}
+				bool flag3;
+				if (isInstance)
+				{
+					flag3 = selected;
+					selected = value;
+				}
+				else
+				{
+					// With culling on, a retopo reference draws differently when selected, so its
+					// sub-object data is refreshed.
+					bool flag4 = IsRetopoReference && modelDesigner != null && modelDesigner.ObjectCullMode != Cull.None && value != Selected;
+					if (flag4)
+					{
+						RefereshOnReferenceStateChanged();
+					}
+					flag3 = character.isSelectedForAnimationDesign;
+					bool flag5 = value != character.isSelectedForAnimationDesign;
+					if (flag5)
+					{
+						// UV seam edge info is refreshed only when selecting with seam colours
+						// shown.
+						bool flag6 = value && modelDesigner != null && modelDesigner.ShowUVSeamEdgeColor;
+						if (flag6)
+						{
+							foreach (Component current in components)
+							{
+								current.UpdateEdgesUVSeamInfo();
+							}
+						}
+						selectionChanged = true;
+						character.isSelectedForAnimationDesign = value;
+					}
+				}
+				// Selecting an object always unhides and unfreezes it.
+				if (value)
+				{
+					hidden_XXX = false;
+					freezed = false;
+				}
+				bool flag7 = modelDesigner.SynchronizeObjectHierarchyNodeSelection && hierarchyNode != null && hierarchyNode.Checked != value;
+				if (flag7)
+				{
+					// Deselecting the previously selected node clears the tree's selected node
+					// before unchecking it.
+					bool flag8 = !value & flag3 && hierarchyNode.TreeView != null && hierarchyNode.TreeView.SelectedNode == hierarchyNode;
+					if (flag8)
+					{
+						hierarchyNode.TreeView.SelectedNode = null;
+					}
+					hierarchyNode.Checked = value;
+				}
+			}
+		}
+		public bool IsFrameEditable
+		{
+			get
+			{
+				return isMeshObject && !IsCameraObject && !isGuidLineObject && !IsLatticeObject && !isInstance;
+			}
+		}
+		public bool IsScrDataThreadFirstFace
+		{
+			get
+			{
+				bool result;
+				if (components == null || components.Count == 0)
+				{
+					result = true;
+				}
+				else
+				{
+					bool flag = this.Selected;
+					if (flag)
+					{
+						foreach (Component component in components)
+						{
+							// Selected objects with a component over 1,000,000 polygons return
+							// false; objects with no components return true.
+							bool flag2 = component.ar_Polys.Length > 1000000;
+							if (flag2)
+							{
+								result = false;
+								return result;
+							}
+						}
+						result = true;
+					}
+					else
+					{
+						result = false;
+					}
+				}
+				return result;
+			}
+		}
+		public bool IsCBCurve
+		{
+			get
+			{
+				bool result;
+				if (character == null)
+				{
+					result = false;
+				}
+				else
+				{
+					bool flag = !(character is CurveCharacter);
+					if (flag)
+					{
+						result = false;
+					}
+					else
+					{
+						result = (character as CurveCharacter).IsCBCurve;
+					}
+				}
+				return result;
+			}
+		}
+		public bool HasCurveBreakPoints
+		{
+			get
+			{
+				bool result;
+				if (character == null)
+				{
+					result = false;
+				}
+				else
+				{
+					bool flag = !(character is CurveCharacter);
+					if (flag)
+					{
+						result = false;
+					}
+					else
+					{
+						result = (character as CurveCharacter).HasCurveBreakPoints;
+					}
+				}
+				return result;
+			}
+		}
+		public bool ShowTexture
+		{
+			get
+			{
+				bool result;
+				if (isInstance)
+				{
+					// Instances read and write the display options of their source, so all copies
+					// of one object share them.
+					result = instanceSourceCharacterHolder.ShowTexture;
+				}
+				else
+				{
+					result = CharacterObject.showTexture;
+				}
+				return result;
+			}
+			set
+			{
+				if (isInstance)
+				{
+					instanceSourceCharacterHolder.ShowTexture = value;
+				}
+				else
+				{
+					CharacterObject.showTexture = value;
+				}
+			}
+		}
+		public bool VertexColorRenderEnabled
+		{
+			get
+			{
+				bool result;
+				CharacterHolder characterHolder = this;
+				bool flag = isInstance;
+				if (flag)
+				{
+					// For instances the vertex colour mode comes from the source; it is on when
+					// any component has it.
+					characterHolder = instanceSourceCharacterHolder;
+				}
+				foreach (Component component in characterHolder.components)
+				{
+					bool inVertexColorMode = component.inVertexColorMode;
+					if (inVertexColorMode)
+					{
+						result = true;
+						return result;
+					}
+				}
+				result = false;
+				return result;
+			}
+			set
+			{
+				CharacterHolder characterHolder = this;
+				bool flag = isInstance;
+				if (flag)
+				{
+					characterHolder = instanceSourceCharacterHolder;
+				}
+				foreach (Component component in characterHolder.components)
+				{
+					component.inVertexColorMode = value;
+				}
+			}
+		}
+		public bool RenderInSharpEdges
+		{
+			get
+			{
+				bool result;
+				if (isInstance)
+				{
+					result = instanceSourceCharacterHolder.RenderInSharpEdges;
+				}
+				else
+				{
+					result = renderInSharpEdges;
+				}
+				return result;
+			}
+			set
+			{
+				if (isInstance)
+				{
+					instanceSourceCharacterHolder.RenderInSharpEdges = value;
+				}
+				else
+				{
+					bool flag = renderInSharpEdges != value;
+					if (flag)
+					{
+						Hashtable hashtable = null;
+						bool flag2 = value;
+						if (flag2)
+						{
+							hashtable = new Hashtable();
+							foreach (Component component in components)
+							{
+								BaseComponent baseComponent = component.baseMeshComponent;
+								ArrayList value2 = baseComponent.RetrieveNormals();
+								hashtable.Add(baseComponent, value2);
+							}
+						}
+						renderInSharpEdges = value;
+						bool flag3 = true;
+						try
+						{
+							foreach (Component component2 in components)
+							{
+								BaseComponent baseComponent2 = component2.baseMeshComponent;
+								ArrayList arrayList = baseComponent2.normals;
+								component2.UpdateMesh();
+								// Leaving sharp mode reapplies the normals read before UpdateMesh,
+								// so custom normals survive the rebuild. Vertex render normals are
+								// only refreshed when the component is its own base mesh.
+								bool flag4 = !value && arrayList != null;
+								if (flag4)
+								{
+									baseComponent2.ApplyNormals(arrayList);
+									bool flag5 = component2 == baseComponent2;
+									if (flag5)
+									{
+										baseComponent2.UpdateVertexRenderNormals();
+										baseComponent2.changeFlags.geometryTransformed = true;
+									}
+								}
+							}
+							ComputeProfileData();
+						}
+						catch (NumVerticesOutOfRangeException ex)
+						{
+							// A size limit hit while turning the mode on is reported and rolled
+							// back; the same error while turning it off leaves no state to return
+							// to, so the program exits.
+							bool flag6 = renderInSharpEdges;
+							if (flag6)
+							{
+								// The message shows the count the mesh would have needed against
+								// BaseComponent.maxNumberVertices.
+								MessageBox.Show("Failed to create the object's sharp edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting vertices number would be " + ex.numVertieces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberVertices.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								flag3 = false;
+							}
+							else
+							{
+								MessageBox.Show("An unexpected error occured and the program must be shut down.\r\nSorry for the inconvenience.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								global::System.Windows.Forms.Application.Exit();
+							}
+						}
+						catch (NumFacesOutOfRangeException ex2)
+						{
+							bool flag7 = renderInSharpEdges;
+							if (flag7)
+							{
+								MessageBox.Show("Failed to create the object's sharp edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex2.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								flag3 = false;
+							}
+							else
+							{
+								MessageBox.Show("An unexpected error occured and the program must be shut down.\r\nSorry for the inconvenience.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								global::System.Windows.Forms.Application.Exit();
+							}
+						}
+						catch
+						{
+							MessageBox.Show("An unexpected error occured and the program must be shut down.\r\nSorry for the inconvenience.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+							global::System.Windows.Forms.Application.Exit();
+						}
+						bool flag8 = value;
+						if (flag8)
+						{
+							foreach (Component component3 in components)
+							{
+								component3.baseMeshComponent.normals = (ArrayList)hashtable[component3.baseMeshComponent];
+								component3.baseMeshComponent.normalsModified = false;
+							}
+						}
+						bool flag9 = !flag3;
+						if (flag9)
+						{
+							// Rollback runs the same rebuild with the flag restored to its old
+							// value; since value is true here the normal reapply branch inside
+							// never runs.
+							bool flag10 = value;
+							if (flag10)
+							{
+								// Rollback of a failed enable; the enable-time normals were
+								// already restored above.
+								renderInSharpEdges = !value;
+								foreach (Component component4 in components)
+								{
+									BaseComponent baseComponent3 = component4.baseMeshComponent;
+									ArrayList arrayList2 = baseComponent3.normals;
+									component4.UpdateMesh();
+									bool flag11 = !value && arrayList2 != null;
+									if (flag11)
+									{
+										baseComponent3.ApplyNormals(arrayList2);
+										bool flag12 = component4 == baseComponent3;
+										if (flag12)
+										{
+											baseComponent3.UpdateVertexRenderNormals();
+											baseComponent3.changeFlags.geometryTransformed = true;
+										}
+									}
+								}
+								ComputeProfileData();
+							}
+							else
+							{
+								global::System.Windows.Forms.Application.Exit();
+							}
+						}
+					}
+				}
+			}
+		}
+		public bool RenderInSoftEdges
+		{
+			get
+			{
+				bool result;
+				if (isInstance)
+				{
+					result = instanceSourceCharacterHolder.RenderInSoftEdges;
+				}
+				else
+				{
+					result = renderInSoftEdges;
+				}
+				return result;
+			}
+			set
+			{
+				if (isInstance)
+				{
+					instanceSourceCharacterHolder.RenderInSoftEdges = value;
+				}
+				else
+				{
+					bool flag = renderInSoftEdges != value;
+					if (flag)
+					{
+						Hashtable hashtable = null;
+						bool flag2 = value;
+						if (flag2)
+						{
+							hashtable = new Hashtable();
+							foreach (Component component in components)
+							{
+								BaseComponent baseComponent = component.baseMeshComponent;
+								ArrayList value2 = baseComponent.RetrieveNormals();
+								hashtable.Add(baseComponent, value2);
+							}
+						}
+						renderInSoftEdges = value;
+						bool flag3 = true;
+						try
+						{
+							foreach (Component component2 in components)
+							{
+								BaseComponent baseComponent2 = component2.baseMeshComponent;
+								ArrayList arrayList = baseComponent2.normals;
+								component2.UpdateMesh();
+								bool flag4 = !value && arrayList != null;
+								if (flag4)
+								{
+									baseComponent2.ApplyNormals(arrayList);
+									bool flag5 = component2 == baseComponent2;
+									if (flag5)
+									{
+										baseComponent2.UpdateVertexRenderNormals();
+										baseComponent2.changeFlags.geometryTransformed = true;
+									}
+								}
+							}
+							ComputeProfileData();
+						}
+						catch (NumVerticesOutOfRangeException ex)
+						{
+							// As with sharp edges, a failed enable is rolled back and a failed
+							// disable ends the program.
+							bool flag6 = renderInSoftEdges;
+							if (flag6)
+							{
+								MessageBox.Show("Failed to create the object's soft edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting vertices number would be " + ex.numVertieces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberVertices.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								flag3 = false;
+							}
+							else
+							{
+								MessageBox.Show("An unexpected error occured and the program must be shut down.\r\nSorry for the inconvenience.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								global::System.Windows.Forms.Application.Exit();
+							}
+						}
+						catch (NumFacesOutOfRangeException ex2)
+						{
+							bool flag7 = renderInSoftEdges;
+							if (flag7)
+							{
+								MessageBox.Show("Failed to create the object's soft edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex2.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								flag3 = false;
+							}
+							else
+							{
+								MessageBox.Show("An unexpected error occured and the program must be shut down.\r\nSorry for the inconvenience.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								global::System.Windows.Forms.Application.Exit();
+							}
+						}
+						catch
+						{
+							MessageBox.Show("An unexpected error occured and the program must be shut down.\r\nSorry for the inconvenience.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+							global::System.Windows.Forms.Application.Exit();
+						}
+						bool flag8 = value;
+						if (flag8)
+						{
+							foreach (Component component3 in components)
+							{
+								component3.baseMeshComponent.normals = (ArrayList)hashtable[component3.baseMeshComponent];
+								component3.baseMeshComponent.normalsModified = false;
+							}
+						}
+						bool flag9 = !flag3;
+						if (flag9)
+						{
+							bool flag10 = value;
+							if (flag10)
+							{
+								renderInSoftEdges = !value;
+								foreach (Component component4 in components)
+								{
+									BaseComponent baseComponent3 = component4.baseMeshComponent;
+									ArrayList arrayList2 = baseComponent3.normals;
+									component4.UpdateMesh();
+									bool flag11 = !value && arrayList2 != null;
+									if (flag11)
+									{
+										baseComponent3.ApplyNormals(arrayList2);
+										bool flag12 = component4 == baseComponent3;
+										if (flag12)
+										{
+											baseComponent3.UpdateVertexRenderNormals();
+											baseComponent3.changeFlags.geometryTransformed = true;
+										}
+									}
+								}
+								ComputeProfileData();
+							}
+							else
+							{
+								global::System.Windows.Forms.Application.Exit();
+							}
+						}
+					}
+				}
+			}
+		}
+		public override bool updatePolyScrRectRequired
+		{
+			get
+			{
+				// Rectangles must be rebuilt when the holder or any component moved or changed
+				// visibility, even if the stored flag is false.
+				bool flag = changeFlags.transformed;
+				bool result;
+				if (flag)
+				{
+					result = true;
+				}
+				else
+				{
+					bool flag2 = changeFlags.visibilityChanged;
+					if (flag2)
+					{
+						result = true;
+					}
+					else
+					{
+						foreach (Component component in components)
+						{
+							bool transformed = component.changeFlags.transformed;
+							if (transformed)
+							{
+								result = true;
+								return result;
+							}
+							bool visibilityChanged = component.changeFlags.visibilityChanged;
+							if (visibilityChanged)
+							{
+								result = true;
+								return result;
+							}
+						}
+						result = updatePolyScrRectRequiredInternal;
+					}
+				}
+				return result;
+			}
+			set
+			{
+				updatePolyScrRectRequiredInternal = value;
+				// Setting true on a source also marks its instances, since they draw the same
+				// geometry at other places. Setting false does not reach them.
+				bool flag = !isInstance & value;
+				if (flag)
+				{
+					foreach (CharacterHolder characterHolder in modelDesigner.instanceCharacters)
+					{
+						bool flag2 = characterHolder.instanceSourceCharacterHolder == this;
+						if (flag2)
+						{
+							characterHolder.updatePolyScrRectRequired = true;
+						}
+					}
+				}
+			}
+		}
+		public string ObjectTypeString
+		{
+			get
+			{
+				string text = "";
+				bool isMeshObject = base.isMeshObject;
+				if (isMeshObject)
+				{
+					bool flag = isInstance;
+					if (flag)
+					{
+						text = "Instance";
+					}
+					else
+					{
+						bool flag2 = IsCameraObject;
+						if (flag2)
+						{
+							text = "Camera";
+						}
+						else
+						{
+							text = "Standard";
+						}
+					}
+				}
+				else
+				{
+					text = "Spline";
+				}
+				return text;
+			}
+		}
+		public ArrayList guidLines = new ArrayList();
+		public Vector3[] boundingPoints = new Vector3[8];
+		public Vector3[] boundingPointsSCR = new Vector3[8];
+		public bool skinVisible = true;
+		public Color specialColor = Color.Red;
+
+		private CustomVertex.PositionColoredTextured[] backgroundImgVerts = new CustomVertex.PositionColoredTextured[4];
+		public CharacterHolder(ModelDesigner modelDesigner)
+		{
+			isBaseCharacterHolder = false;
+			this.modelDesigner = modelDesigner;
+			// New objects start in sharp edge mode when the menu option is checked.
+			bool flag = this.modelDesigner != null && this.modelDesigner.mainForm.mnuSharpEdgesOnOnNewObject.Checked;
+			if (flag)
+			{
+				renderInSharpEdges = true;
+			}
+			UVWrapingLineColor = UVWrapingLineColorStatic;
+			UVWrapingBgColor = UVWrapingBgColorStatic;
+			UVWrapingSelectionColor = UVWrapingSelectionColorStatic;
+			UVWrapingUnselectionColor = UVWrapingUnselectionColorStatic;
+			UVWrpingGridColor = UVWrapingGridColorStatic;
+			UVWrpingTileGridColor = UVWrapingTileGridColorStatic;
+			UVWrpingTileGridColorNormal = UVWrapingTileGridColorNormalStatic;
+			backgroundImgVerts = new CustomVertex.PositionColoredTextured[4];
+			// The background image quad spans -500 to 500 in X and Y at Z 0, with UV 0..1 from top
+			// left to bottom right.
+			float size = 500f;
+			this.backgroundImgVerts[0].Position = new Vector3(-size, size, 0f);
+			this.backgroundImgVerts[0].Color = Color.White.ToArgb();
+			this.backgroundImgVerts[0].Tu = 0f;
+			this.backgroundImgVerts[0].Tv = 0f;
+			this.backgroundImgVerts[1].Position = new Vector3(size, size, 0f);
+			this.backgroundImgVerts[1].Color = Color.White.ToArgb();
+			this.backgroundImgVerts[1].Tu = 1f;
+			this.backgroundImgVerts[1].Tv = 0f;
+			this.backgroundImgVerts[2].Position = new Vector3(-size, -size, 0f);
+			this.backgroundImgVerts[2].Color = Color.White.ToArgb();
+			this.backgroundImgVerts[2].Tu = 0f;
+			this.backgroundImgVerts[2].Tv = 1f;
+			this.backgroundImgVerts[3].Position = new Vector3(size, -size, 0f);
+			this.backgroundImgVerts[3].Color = Color.White.ToArgb();
+			this.backgroundImgVerts[3].Tu = 1f;
+			this.backgroundImgVerts[3].Tv = 1f;
+			// changeFlags is set last in the constructor.
+			changeFlags = new CharacterHolder.ChangeFlags(this);
+		}
+		public CharacterHolder(ModelDesigner modelDesigner, Character character) : this(modelDesigner)
+		{
+			this.character = character;
+		}
+		public ArrayList GetAllInstances()
+		{
+			ArrayList arrayList = new ArrayList();
+			foreach (CharacterHolder characterHolder in modelDesigner.AllCharacters)
+			{
+				bool flag = characterHolder.instanceSourceCharacterHolder == this;
+				if (flag)
+				{
+					arrayList.Add(characterHolder);
+				}
+			}
+			return arrayList;
+		}
+		public void UpdateInstanceMatrix(Matrix matDif, Matrix matOld, Matrix matNew)
+		{
+			UpdateInstanceMatrix(matDif, matOld, matNew, true);
+		}
+		public void UpdateInstanceMatrix(Matrix matDif, Matrix matOld, Matrix matNew, bool updateInstancePolyScrRectRequiredState)
+		{
+			// The source goes first in the list so UpdateMirrorInstance sees it alongside every
+			// instance that refers to it.
+			ArrayList allInstances = GetAllInstances();
+			ArrayList arrayList = new ArrayList();
+			arrayList.Add(this);
+			foreach (object obj in allInstances)
+			{
+				CharacterHolder item = (CharacterHolder)obj;
+				arrayList.Add(item);
+			}
+			ArrayList arrayList2 = new ArrayList();
+			Hashtable hashtable = new Hashtable();
+			foreach (object obj2 in allInstances)
+			{
+				CharacterHolder characterHolder = (CharacterHolder)obj2;
+				bool flag = characterHolder.mirrorSourceMatrix != null;
+				if (flag)
+				{
+					arrayList2.Add(characterHolder);
+					Matrix instanceBaseMatrix = characterHolder.instanceBaseMatrix;
+					Matrix matrix = Matrix.Reflection(new Plane(characterHolder.mirrorPlanePos, characterHolder.mirrorPlaneNormal.v));
+					matOld = matDif;
+					matNew = Matrix.Identity;
+					// The mirror source matrix and reflection are undone, the move matDif applied,
+					// then redone, so the instance's world transform gets the move seen through
+					// the mirror. matOld and matNew are overwritten here, so the caller's values
+					// are not used for mirrored instances.
+					characterHolder.instanceBaseMatrix = Matrix.Invert(characterHolder.mirrorSourceMatrix.matrix * matrix) * Matrix.Invert(matNew) * matOld * characterHolder.mirrorSourceMatrix.matrix * matrix * characterHolder.instanceBaseMatrix;
+					// Only the resulting transform without scale is kept; instanceBaseMatrix is
+					// restored on the next line and rebuilt from this stored value after
+					// UpdateMirrorInstance.
+					hashtable[characterHolder] = characterHolder.InstanceTransformMatrixWithoutScale;
+					characterHolder.instanceBaseMatrix = instanceBaseMatrix;
+				}
+				else
+				{
+					bool flag2 = characterHolder.mirrorPlaneNormal != null;
+					if (flag2)
+					{
+						arrayList2.Add(characterHolder);
+						Vector3 v = characterHolder.mirrorPlaneNormal.v;
+						Vector3 mirrorPlanePos = characterHolder.mirrorPlanePos;
+						Matrix instanceBaseMatrix2 = characterHolder.instanceBaseMatrix;
+						Matrix matrix2 = matDif * characterHolder.instanceBaseMatrix;
+						// The mirror plane is carried into the frame of the moved matrix so that
+						// the stored transform reflects the plane after the move; plane and matrix
+						// are put back afterwards.
+						characterHolder.mirrorPlaneNormal.v = Vector3.TransformNormal(characterHolder.mirrorPlaneNormal.v, characterHolder.instanceBaseMatrix * Matrix.Invert(matrix2));
+						characterHolder.mirrorPlanePos = Vector3.TransformCoordinate(characterHolder.mirrorPlanePos, characterHolder.instanceBaseMatrix * Matrix.Invert(matrix2));
+						characterHolder.instanceBaseMatrix = matrix2;
+						hashtable[characterHolder] = characterHolder.InstanceTransformMatrixWithoutScale;
+						characterHolder.mirrorPlaneNormal.v = v;
+						characterHolder.mirrorPlanePos = mirrorPlanePos;
+						characterHolder.instanceBaseMatrix = instanceBaseMatrix2;
+					}
+					else
+					{
+						bool flag3 = characterHolder.instanceFlipX || characterHolder.instanceFlipY || characterHolder.instanceFlipZ;
+						if (flag3)
+						{
+							// The flipped axis rows are negated before applying matDif and negated
+							// again after, so the move acts on the unflipped basis and the flip
+							// survives. Negating a row twice restores it, e.g. M11 = 2 becomes -2
+							// and then back to 2.
+							Matrix matrix3 = characterHolder.instanceBaseMatrix;
+							bool flag4 = characterHolder.instanceFlipX;
+							if (flag4)
+							{
+								matrix3.M11 = -matrix3.M11;
+								matrix3.M12 = -matrix3.M12;
+								matrix3.M13 = -matrix3.M13;
+							}
+							bool flag5 = characterHolder.instanceFlipY;
+							if (flag5)
+							{
+								matrix3.M21 = -matrix3.M21;
+								matrix3.M22 = -matrix3.M22;
+								matrix3.M23 = -matrix3.M23;
+							}
+							bool flag6 = characterHolder.instanceFlipZ;
+							if (flag6)
+							{
+								matrix3.M31 = -matrix3.M31;
+								matrix3.M32 = -matrix3.M32;
+								matrix3.M33 = -matrix3.M33;
+							}
+							Matrix matrix4 = matDif * matrix3;
+							bool flag7 = characterHolder.instanceFlipX;
+							if (flag7)
+							{
+								matrix4.M11 = -matrix4.M11;
+								matrix4.M12 = -matrix4.M12;
+								matrix4.M13 = -matrix4.M13;
+							}
+							bool flag8 = characterHolder.instanceFlipY;
+							if (flag8)
+							{
+								matrix4.M21 = -matrix4.M21;
+								matrix4.M22 = -matrix4.M22;
+								matrix4.M23 = -matrix4.M23;
+							}
+							bool flag9 = characterHolder.instanceFlipZ;
+							if (flag9)
+							{
+								matrix4.M31 = -matrix4.M31;
+								matrix4.M32 = -matrix4.M32;
+								matrix4.M33 = -matrix4.M33;
+							}
+							characterHolder.instanceBaseMatrix = matrix4;
+						}
+						else
+						{
+							Matrix matrix5 = matDif * characterHolder.instanceBaseMatrix;
+							characterHolder.instanceBaseMatrix = matrix5;
+						}
+					}
+				}
+				characterHolder.changeFlags.transformed = true;
+			}
+			// Mirror instances are recomputed from the moved source and instances first; the
+			// stored transforms are applied after this call so they are not overwritten by it.
+			modelDesigner.UpdateMirrorInstance(arrayList, false);
+			foreach (object obj3 in arrayList2)
+			{
+				CharacterHolder characterHolder2 = (CharacterHolder)obj3;
+				bool flag10 = hashtable[characterHolder2] != null && characterHolder2.mirrorPlaneNormal != null;
+				if (flag10)
+				{
+					Matrix matrix6 = (Matrix)hashtable[characterHolder2];
+					Matrix matrix7;
+					bool flag11 = characterHolder2.mirrorSourceMatrix != null;
+					if (flag11)
+					{
+						Matrix value = Matrix.Reflection(new Plane(characterHolder2.mirrorPlanePos, characterHolder2.mirrorPlaneNormal.v));
+						matrix7 = characterHolder2.mirrorSourceMatrix.matrix * value;
+					}
+					else
+					{
+						matrix7 = Matrix.Reflection(new Plane(characterHolder2.mirrorPlanePos, characterHolder2.mirrorPlaneNormal.v));
+					}
+					// Inverting the reflection (and mirror source matrix, if any) turns the stored
+					// world transform back into a base matrix, so base times reflection gives the
+					// stored transform again.
+					characterHolder2.instanceBaseMatrix = Matrix.Invert(matrix7) * matrix6;
+				}
+			}
+			bool flag12 = updateInstancePolyScrRectRequiredState;
+			if (flag12)
+			{
+				UpdateInstancePolyScrRectRequiredState();
+			}
+		}
+		/// <summary>
+		/// Marks every view changed and every instance of this object for new screen rectangles.
+		/// </summary>
+		public void UpdateInstancePolyScrRectRequiredState()
+		{
+			foreach (object obj in modelDesigner.graphicWindow.presentTargets)
+			{
+				AbstractGraphicWindow.PresentTarget presentTarget = (AbstractGraphicWindow.PresentTarget)obj;
+				presentTarget.changeFlags.viewChanged = true;
+			}
+			foreach (object obj2 in GetAllInstances())
+			{
+				CharacterHolder characterHolder = (CharacterHolder)obj2;
+				characterHolder.updatePolyScrRectRequired = true;
+			}
+		}
+
+		public override void ComputeProfileData()
+		{
+			// Clears the waiting flag before the base computation runs.
+			computeProfileDataInWait = false;
+			base.ComputeProfileData();
+		}
+	}
+}

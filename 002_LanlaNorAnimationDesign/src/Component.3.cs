@@ -1,0 +1,916 @@
+namespace LanlaNor.AnimationDesign
+{
+    using System;
+    using System.Collections;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using SlimDX;
+    using SlimDX.Direct3D9;
+
+    public partial class Component : BaseComponent
+    {
+        /// <summary>
+        /// Draws every lattice row along the three grid axes as coloured lines in lattice local
+        /// space. Lighting is saved and restored, while alpha blending is left off.
+        /// </summary>
+        private void DrawLatticeLine()
+        {
+            Matrix combinedTransformationMatrix = base.frame.CombinedTransformationMatrix;
+            AnimationDesignGraphicWindow graphicWindow = this.modelDesigner.graphicWindow;
+            // Lighting is turned off so the colours set by UpdateLatticeLinevertsData show
+            // unshaded. The earlier state is put back at the end.
+            bool flag = graphicWindow.device.GetRenderState(RenderState.Lighting) != 0;
+            graphicWindow.device.SetRenderState(RenderState.Lighting, false);
+            graphicWindow.device.SetRenderState(RenderState.AlphaBlendEnable, false);
+            graphicWindow.device.VertexFormat = CustomVertex.PositionColored.Format;
+            // The line vertices are in lattice local space, so the lattice's combined frame matrix
+            // serves as the world transform.
+            graphicWindow.device.SetTransform(TransformState.World, combinedTransformationMatrix);
+            graphicWindow.device.SetTexture(0, null);
+            int upperBound = this.ar_LatticeVertexs.GetUpperBound(0);
+            int num2 = this.ar_LatticeVertexs.GetUpperBound(1);
+            int num3 = this.ar_LatticeVertexs.GetUpperBound(2);
+            // When some vertices are hidden, each row becomes a line list holding only the
+            // segments whose two ends are visible. Otherwise each row is drawn as a single strip.
+            if (this.HasHiddenLatticeVerts)
+            {
+                // X rows run along dimension 0 and are stored as latticeLinevertsX[j, i] over
+                // dimensions 1 and 2.
+                int num21 = num2;
+                for (int j = 0; j <= num21; j++)
+                {
+                    int num7 = num3;
+                    for (int i = 0; i <= num7; i++)
+                    {
+                        int num4 = 0;
+                        int num8 = upperBound - 1;
+                        for (int k = 0; k <= num8; k++)
+                        {
+                            if (!this.ar_LatticeVertexs[k, j, i].hidden && !this.ar_LatticeVertexs[(k + 1), j, i].hidden)
+                            {
+                                // The indices are local to the current row's vertex array, which
+                                // lets one shared index buffer serve every row. Index16 limits a
+                                // row to 32767 vertices, and Convert.ToInt16 throws beyond that.
+                                this.lineIndicesX[num4] = (short)Convert.ToInt16(k);
+                                num4++;
+                                this.lineIndicesX[num4] = (short)Convert.ToInt16((int)(k + 1));
+                                num4++;
+                            }
+                        }
+                        // num4 is always even, so num4 / 2 is exactly the number of segments
+                        // collected for this row.
+                        graphicWindow.device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, 0, this.latticeLinevertsX[j, i].GetUpperBound(0) + 1, (num4 / 2), this.lineIndicesX, SlimDX.Direct3D9.Format.Index16, this.latticeLinevertsX[j, i], CustomVertex.PositionColored.Size);
+                    }
+                }
+                // Y rows run along dimension 1 and are indexed latticeLinevertsY[i, j] by
+                // dimension 2 and then dimension 0.
+                int num9 = num3;
+                for (int i = 0; i <= num9; i++)
+                {
+                    int num10 = upperBound;
+                    for (int j = 0; j <= num10; j++)
+                    {
+                        int num5 = 0;
+                        int num11 = num2 - 1;
+                        for (int k = 0; k <= num11; k++)
+                        {
+                            if (!this.ar_LatticeVertexs[j, k, i].hidden && !this.ar_LatticeVertexs[j, (k + 1), i].hidden)
+                            {
+                                this.lineIndicesY[num5] = (short)Convert.ToInt16(k);
+                                num5++;
+                                this.lineIndicesY[num5] = (short)Convert.ToInt16((int)(k + 1));
+                                num5++;
+                            }
+                        }
+                        graphicWindow.device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, 0, this.latticeLinevertsY[i, j].GetUpperBound(0) + 1, (num5 / 2), this.lineIndicesY, SlimDX.Direct3D9.Format.Index16, this.latticeLinevertsY[i, j], CustomVertex.PositionColored.Size);
+                    }
+                }
+                // Z rows run along dimension 2 and are indexed latticeLinevertsZ[i, j] by
+                // dimensions 0 and 1.
+                int num12 = upperBound;
+                for (int i = 0; i <= num12; i++)
+                {
+                    int num13 = num2;
+                    for (int j = 0; j <= num13; j++)
+                    {
+                        int num6 = 0;
+                        int num14 = num3 - 1;
+                        for (int k = 0; k <= num14; k++)
+                        {
+                            if (!this.ar_LatticeVertexs[i, j, k].hidden && !this.ar_LatticeVertexs[i, j, (k + 1)].hidden)
+                            {
+                                this.lineIndicesZ[num6] = (short)Convert.ToInt16(k);
+                                num6++;
+                                this.lineIndicesZ[num6] = (short)Convert.ToInt16((int)(k + 1));
+                                num6++;
+                            }
+                        }
+                        graphicWindow.device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, 0, this.latticeLinevertsZ[i, j].GetUpperBound(0) + 1, (num6 / 2), this.lineIndicesZ, SlimDX.Direct3D9.Format.Index16, this.latticeLinevertsZ[i, j], CustomVertex.PositionColored.Size);
+                    }
+                }
+            }
+            else
+            {
+                int num15 = num2;
+                for (int j = 0; j <= num15; j++)
+                {
+                    int num16 = num3;
+                    for (int i = 0; i <= num16; i++)
+                    {
+                        // A strip of upperBound + 1 points has upperBound segments, so 5 points
+                        // give 4 segments.
+                        graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineStrip, upperBound, this.latticeLinevertsX[j, i]);
+                    }
+                }
+                int num17 = num3;
+                for (int i = 0; i <= num17; i++)
+                {
+                    int num18 = upperBound;
+                    for (int j = 0; j <= num18; j++)
+                    {
+                        graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineStrip, num2, this.latticeLinevertsY[i, j]);
+                    }
+                }
+                int num19 = upperBound;
+                for (int i = 0; i <= num19; i++)
+                {
+                    int num20 = num2;
+                    for (int j = 0; j <= num20; j++)
+                    {
+                        graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineStrip, num3, this.latticeLinevertsZ[i, j]);
+                    }
+                }
+            }
+            // Alpha blending is set off again here rather than restored to its earlier value.
+            graphicWindow.device.SetRenderState(RenderState.AlphaBlendEnable, false);
+            graphicWindow.device.SetRenderState(RenderState.Lighting, flag);
+        }
+        
+        /// <summary>
+        /// Draws each lattice point as a screen-space square vertexSize pixels across, with two
+        /// triangles per point, all in one indexed call.
+        /// </summary>
+        private void DrawLatticeVertex()
+        {
+            float num2 = (AnimationDesignGraphicWindow.vertexSize / 2f);
+            CustomVertex.TransformedColored[] renderVertices_Lattice = this.renderVertices_Lattice;
+            int[] renderVerticesIndices_Lattice = this.renderVerticesIndices_Lattice;
+            int upperBound = this.ar_LatticeVertexs.GetUpperBound(0);
+            int num3 = this.ar_LatticeVertexs.GetUpperBound(1);
+            int num4 = this.ar_LatticeVertexs.GetUpperBound(2);
+            int currentPresentTargetIndex = this.modelDesigner.graphicWindow.CurrentPresentTargetIndex;
+            int num6 = 0;
+            // This is the total point count. The buffers need at least 4 vertices and 6 indices
+            // per point, so a 3 x 4 x 5 lattice needs 60 points, 240 vertices, 360 indices and 120
+            // triangles.
+            int num7 = ((upperBound + 1) * (num3 + 1) * (num4 + 1));
+            if (this.modelDesigner.symmetryShowRequired && this.symmetryAxis > -1)
+            {
+                // This runs before the loop, where GetSymmetryLatticeVertexColor is called for
+                // each point.
+                ModelDesigner.SetLatticeArrayIndex(this);
+            }
+            int num8 = upperBound;
+            // The loop order is dimension 0, then 2, then 1, and num6 numbers the points in that
+            // order.
+            for (int i = 0; i <= num8; i++)
+            {
+                int num9 = num4;
+                for (int j = 0; j <= num9; j++)
+                {
+                    int num10 = num3;
+                    for (int k = 0; k <= num10; k++)
+                    {
+                        int argb = Color.Blue.ToArgb();
+                        // A negative weight blends from the middle colour toward the zero-weight
+                        // colour by -weight, and a positive weight blends toward the selected
+                        // colour. A weight of exactly zero uses the normal colour.
+                        if (this.ar_LatticeVertexs[i, k, j].weight < 0f)
+                        {
+                            argb = ColorOperator.Lerp(Vertex.MiddleWeightColor, Vertex.ZeroWeightColor, -this.ar_LatticeVertexs[i, k, j].weight).ToArgb();
+                        }
+                        else if (this.ar_LatticeVertexs[i, k, j].weight > 0f)
+                        {
+                            argb = ColorOperator.Lerp(Vertex.MiddleWeightColor, Vertex.SelectedColor, this.ar_LatticeVertexs[i, k, j].weight).ToArgb();
+                        }
+                        else
+                        {
+                            argb = Vertex.vertexNormalColor;
+                        }
+                        // When symmetry is shown, the symmetry colour replaces the weight colour.
+                        if (this.modelDesigner.symmetryShowRequired)
+                        {
+                            argb = this.GetSymmetryLatticeVertexColor(this.ar_LatticeVertexs[i, k, j]);
+                        }
+                        Vector3 vPos;
+                        // Each viewport has its own projected position, and any index other than 0
+                        // to 2 uses scrPt3.
+                        switch (currentPresentTargetIndex)
+                        {
+                            case 0:
+                                vPos = this.ar_LatticeVertexs[i, k, j].scrPt0;
+                                break;
+                            case 1:
+                                vPos = this.ar_LatticeVertexs[i, k, j].scrPt1;
+                                break;
+                            case 2:
+                                vPos = this.ar_LatticeVertexs[i, k, j].scrPt2;
+                                break;
+                            default:
+                                vPos = this.ar_LatticeVertexs[i, k, j].scrPt3;
+                                break;
+                        }
+                        // Hidden points are moved far off screen instead of being skipped. This
+                        // keeps the quad layout and the triangle count num7 * 2 fixed.
+                        if (this.ar_LatticeVertexs[i, k, j].hidden)
+                        {
+                            vPos.X = -1.0E+07f;
+                            vPos.Y = -1.0E+07f;
+                        }
+                        Vector2 vector = new Vector2(vPos.X, vPos.Y);
+                        Vector2 vector3 = vector + new Vector2(-num2, -num2);
+                        Vector2 vector4 = vector + new Vector2(num2, -num2);
+                        Vector2 vector5 = vector + new Vector2(num2, num2);
+                        Vector2 vector6 = vector + new Vector2(-num2, num2);
+                        renderVertices_Lattice[num6 * 4].Position = new Vector4(vector3.X, vector3.Y, vPos.Z, 1f);
+                        renderVertices_Lattice[num6 * 4].Color = argb;
+                        renderVertices_Lattice[num6 * 4 + 1].Position = new Vector4(vector4.X, vector4.Y, vPos.Z, 1f);
+                        renderVertices_Lattice[num6 * 4 + 1].Color = argb;
+                        renderVertices_Lattice[num6 * 4 + 2].Position = new Vector4(vector5.X, vector5.Y, vPos.Z, 1f);
+                        renderVertices_Lattice[num6 * 4 + 2].Color = argb;
+                        renderVertices_Lattice[num6 * 4 + 3].Position = new Vector4(vector6.X, vector6.Y, vPos.Z, 1f);
+                        renderVertices_Lattice[num6 * 4 + 3].Color = argb;
+                        // The triangles (0,1,2) and (0,2,3) cover the quad, whose corners run
+                        // top-left, top-right, bottom-right, bottom-left.
+                        renderVerticesIndices_Lattice[num6 * 6] = num6 * 4;
+                        renderVerticesIndices_Lattice[num6 * 6 + 1] = num6 * 4 + 1;
+                        renderVerticesIndices_Lattice[num6 * 6 + 2] = num6 * 4 + 2;
+                        renderVerticesIndices_Lattice[num6 * 6 + 3] = num6 * 4;
+                        renderVerticesIndices_Lattice[num6 * 6 + 4] = num6 * 4 + 2;
+                        renderVerticesIndices_Lattice[num6 * 6 + 5] = num6 * 4 + 3;
+                        num6++;
+                    }
+                }
+            }
+            Device device = this.modelDesigner.graphicWindow.device;
+            // Pre-transformed vertices skip the world transform, so the positions are screen
+            // pixels with the projected Z used as depth.
+            device.VertexFormat = CustomVertex.TransformedColored.Format;
+            device.SetTexture(0, null);
+            device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.TriangleList, 0, renderVertices_Lattice.GetUpperBound(0) + 1, (num7 * 2), renderVerticesIndices_Lattice, SlimDX.Direct3D9.Format.Index32, renderVertices_Lattice, CustomVertex.TransformedColored.Size);
+        }
+
+        /// <summary>
+        /// Draws the lattice lines in every viewport and the control points only in the selected
+        /// one. Nothing is drawn for a non-lattice object, during snapshot rendering, without a
+        /// holder, while rendering is blocked or in preview modes.
+        /// </summary>
+        public void RenderLattice()
+        {
+
+            if (!this.IsLatticeObject)
+            {
+                return;
+            }
+            if (this.modelDesigner.graphicWindow.renderingScrSnapShot)
+            {
+                return;
+            }
+            if (base.characterHolder == null)
+            {
+                return;
+            }
+            if (this.latticeRenderBlocked)
+            {
+                return;
+            }
+            bool flag = false;
+
+
+            if (this.modelDesigner.graphicWindow.PreviewInSelectedViewportEnabled)
+            {
+                flag = true;
+            }
+            if (this.modelDesigner.graphicWindow.PreviewEnabledInInactiveViewport)
+            {
+                flag = true;
+            }
+
+            if (flag)
+            {
+                return;
+            }
+            if (this.modelDesigner.graphicWindow.RenderPreviewObjectInSilhouette)
+            {
+                return;
+            }
+            this.BuildLatticeLineverts();
+            int argb;
+            if (((CharacterHolder)base.characterHolder).Selected)
+            {
+                // A selected lattice that deforms something uses the highlight colour, and a
+                // selected idle one uses the hard edge colour.
+                if (this.latticeDeformContents != null && this.latticeDeformContents.Count > 0)
+                {
+                    argb = AnimationDesignGraphicWindow.modelHighlightColor.ToArgb();
+                }
+                else
+                {
+                    argb = ModelDesigner.HardEdgeColor.ToArgb();
+                }
+            }
+            else if (((CharacterHolder)base.characterHolder).freezed)
+            {
+                argb = ModelDesigner.EdgeColorFreeze;
+            }
+            else if (this.latticeDeformContents != null && this.latticeDeformContents.Count > 0)
+            {
+                argb = ModelDesigner.EdgeNormalColor2;
+            }
+            else
+            {
+                argb = ModelDesigner.EdgeNormalColorInactive;
+            }
+            int num = argb;
+            // While the object is being created, the creation colour overrides all the others.
+            if (((CharacterHolder)base.characterHolder).creating)
+            {
+                num = ModelDesigner.CreationEdgeColor.ToArgb();
+            }
+            this.UpdateLatticeLinevertsData(num);
+            this.DrawLatticeLine();
+            // Screen positions are refreshed after the lines are drawn and before
+            // DrawLatticeVertex, which reads scrPt0 to scrPt3.
+            this.UpdateLatticeVertexScreenPositionInfo();
+            if (!this.modelDesigner.graphicWindow.IsCurrentPresentTargetSelected)
+            {
+                return;
+            }
+            // Points are shown only in vertex, edge or polygon mode, or when symmetry is shown,
+            // and only for a selected lattice.
+            if (!this.modelDesigner.symmetryShowRequired && this.modelDesigner.currentObjectMode != ModelDesigner.ObjectMode.vertex && this.modelDesigner.currentObjectMode != ModelDesigner.ObjectMode.edge && this.modelDesigner.currentObjectMode != ModelDesigner.ObjectMode.polygon)
+            {
+                return;
+            }
+            if (!((CharacterHolder)base.characterHolder).Selected)
+            {
+                return;
+            }
+            this.DrawLatticeVertex();
+        }
+
+        /// <summary>
+        /// Matching is by reference, so only the same CharacterHolder instance counts.
+        /// </summary>
+        public bool LatticeDeformInfoContains(CharacterHolder character)
+        {
+            if (this.latticeDeformContents != null)
+            {
+                foreach (LatticeDeformContent content in this.latticeDeformContents)
+                {
+                    if (ReferenceEquals(content.character, character))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+        
+        /// <summary>
+        /// Clears vPos_LatticeSet on each bound vertex still in a component, then drops the
+        /// character's first entry. The list becomes null when it empties, so callers must test for
+        /// null.
+        /// </summary>
+        public bool RemoveLatticeDeformInfo(CharacterHolder character)
+        {
+            if (this.latticeDeformContents != null)
+            {
+                foreach (LatticeDeformContent content in this.latticeDeformContents)
+                {
+                    if (ReferenceEquals(content.character, character))
+                    {
+                        foreach (LatticeDeformContent.ComponentLatticeDeformContent content2 in content.componentDeformContents)
+                        {
+                            if (content2.verts != null)
+                            {
+                                foreach (Vertex vertex in content2.verts)
+                                {
+                                    if (BaseVertex.ContainedInComponent(vertex))
+                                    {
+                                        vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_LatticeSet = false;
+                                    }
+                                }
+                            }
+                        }
+                        // Removing during enumeration is allowed here only because the method
+                        // returns right after; continuing the loop would throw.
+                        this.latticeDeformContents.Remove(content);
+                        if (this.latticeDeformContents.Count == 0)
+                        {
+                            this.latticeDeformContents = null;
+                        }
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+        
+        /// <summary>
+        /// Drops only c's component content, and drops the character entry once it has no
+        /// components left. Each removal is followed by a return, so no enumeration continues after
+        /// the lists change.
+        /// </summary>
+        public bool RemoveLatticeDeformInfo(Component c)
+        {
+            if (this.latticeDeformContents != null)
+            {
+                foreach (LatticeDeformContent content in this.latticeDeformContents)
+                {
+                    if (ReferenceEquals(content.character, c.characterHolder))
+                    {
+                        foreach (LatticeDeformContent.ComponentLatticeDeformContent content2 in content.componentDeformContents)
+                        {
+                            if (ReferenceEquals(content2.component, c))
+                            {
+                                if (content2.verts != null)
+                                {
+
+                                    foreach (Vertex vertex1 in content2.verts)
+                                    {
+                                        if (BaseVertex.ContainedInComponent(vertex1))
+                                        {
+                                            vertex1.component.ar_VertexGeometryInfos[vertex1.vertexIndexInArray].vPos_LatticeSet = false;
+                                        }
+                                    }
+                                }
+                                content.componentDeformContents.Remove(content2);
+                                if (content.componentDeformContents.Count == 0)
+                                {
+                                    this.latticeDeformContents.Remove(content);
+                                }
+                                if (this.latticeDeformContents.Count == 0)
+                                {
+                                    this.latticeDeformContents = null;
+                                }
+                                return true;
+                            }
+                        }
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// This leaves an empty list rather than null, unlike the remove methods, and it does not
+        /// clear vPos_LatticeSet on the bound vertices.
+        /// </summary>
+        public void ClearLatticeDeformInfo()
+        {
+            if (this.latticeDeformContents != null)
+            {
+                this.latticeDeformContents.Clear();
+            }
+        }
+        
+        /// <summary>
+        /// Shows one message box per component content, listing each bound vertex's vPos_XXX. It
+        /// throws if latticeDeformContents or a verts array is null.
+        /// </summary>
+        public static void ShowLatticeDeformContent(Component cLattice)
+        {
+            foreach (LatticeDeformContent content in cLattice.latticeDeformContents)
+            {
+                foreach (LatticeDeformContent.ComponentLatticeDeformContent content2 in content.componentDeformContents)
+                {
+                    string text1 = string.Empty;
+                    int num2 = content2.verts.GetUpperBound(0);
+                    for (int i = 0; i <= num2; i++)
+                    {
+                        text1 = text1 + i.ToString() + ", " + content2.component.ar_VertexGeometryInfos[content2.verts[i].vertexIndexInArray].vPos_XXX.ToString() + "\r";
+                    }
+                    MessageBox.Show(text1);
+                }
+            }
+        }
+        
+        /// <summary>
+        /// This behaves like the four-argument overload with includeAll set to false.
+        /// </summary>
+        public void BuildLatticeDeformContent(CharacterHolder character, bool isFromObjectTransformOp, bool inSubobjectMode)
+        {
+            this.BuildLatticeDeformContent(character, isFromObjectTransformOp, inSubobjectMode, false);
+        }
+
+        /// <summary>
+        /// Binds a character's mesh vertices to lattice cells, storing for each vertex its cell
+        /// index on each axis and its normalised position. A fixed binding only has its cell data
+        /// refreshed.
+        /// </summary>
+        public void BuildLatticeDeformContent(CharacterHolder character, bool isFromObjectTransformOp, bool inSubobjectMode, bool includeAll)
+        {
+            if (!this.IsLatticeObject)
+            {
+                return;
+            }
+            // Only mesh objects are bound; cameras, guide lines and instances are skipped.
+            if (((!character.isMeshObject | character.IsCameraObject) | character.isGuidLineObject) || character.isInstance)
+            {
+                return;
+            }
+            // Dimension 0 runs along lattice_length (X), dimension 1 along lattice_height (Y) and
+            // dimension 2 along lattice_width (Z). The cell math below pairs each point count with
+            // that extent.
+            int num5 = this.ar_LatticeVertexs.GetLength(0);
+            int num6 = this.ar_LatticeVertexs.GetLength(1);
+            int num7 = this.ar_LatticeVertexs.GetLength(2);
+            // flag is true only when all three extents are below refValBig_Lattice, and then no
+            // vertex is bound. flag2 to flag4 each mark a single flat axis, whose cell index is
+            // left at its starting value.
+            bool flag = (((this.lattice_width < refValBig_Lattice) && (this.lattice_length < refValBig_Lattice)) & (this.lattice_height < refValBig_Lattice));
+            bool flag2 = this.lattice_width < refValBig_Lattice;
+            bool flag3 = this.lattice_length < refValBig_Lattice;
+            bool flag4 = this.lattice_height < refValBig_Lattice;
+            // This is slack on the normalised coordinate, about 1e-6. A ratio a hair below 0 or
+            // above 1 from rounding still counts as inside, and it is clamped afterwards.
+            double num3 = 9.999999974752427E-07;
+            // This is the tolerance for the box test, 0.0001 times the largest cell edge. Width 2
+            // over 5 points gives 0.5, length 4 over 3 points gives 2 and height 1 over 2 points
+            // gives 1, so the tolerance is 0.0002.
+            float num8 = (0.0001f * Math.Max((float)(this.lattice_width / (double)((num7 - 1))), Math.Max((float)(this.lattice_length / (double)((num5 - 1))), (float)(this.lattice_height / (double)((num6 - 1))))));
+            // For an object transform, vPos_Lattice is copied into vPos_XXX and vPos_LatticeSet is
+            // cleared for this character's vertices. Their symmetric partners get the same
+            // treatment when symmetry is on. This happens before any cell is recomputed.
+            if (isFromObjectTransformOp)
+            {
+                foreach (LatticeDeformContent content in this.latticeDeformContents)
+                {
+                    if (ReferenceEquals(content.character, character))
+                    {
+                        foreach (LatticeDeformContent.ComponentLatticeDeformContent content2 in content.componentDeformContents)
+                        {
+                            if (content2.component.characterHolder.components.Contains(content2.component.mostSubDivisionMeshComponent) && content2.verts != null)
+                            {
+                                int num12 = content2.verts.GetUpperBound(0);
+                                for (int k = 0; k <= num12; k++)
+                                {
+                                    if (BaseVertex.ContainedInComponent(content2.verts[k]) && content2.component.ar_VertexGeometryInfos[content2.verts[k].vertexIndexInArray].vPos_LatticeSet)
+                                    {
+                                        content2.component.ar_VertexGeometryInfos[content2.verts[k].vertexIndexInArray].vPos_LatticeSet = false;
+                                        content2.component.ar_VertexGeometryInfos[content2.verts[k].vertexIndexInArray].vPos_XXX = content2.component.ar_VertexGeometryInfos[content2.verts[k].vertexIndexInArray].vPos_Lattice;
+                                        if (this.modelDesigner.IsSymmetryFlagOn && (content2.component.symmetryAxis > -1))
+                                        {
+                                            BaseVertex symmetricalVertex = BaseVertex.GetSymmetricalVertex(content2.verts[k]);
+                                            if ((!ReferenceEquals(symmetricalVertex, null) && content2.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_LatticeSet))
+                                            {
+                                                content2.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_LatticeSet = false;
+                                                content2.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_XXX = content2.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_Lattice;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        break;
+                    }
+                }
+            }
+            ArrayList list = new ArrayList();
+            bool flag5 = false;
+            if (this.latticeDeformContents != null)
+            {
+                foreach (LatticeDeformContent content3 in this.latticeDeformContents)
+                {
+                    if (ReferenceEquals(content3.character, character))
+                    {
+                        foreach (LatticeDeformContent.ComponentLatticeDeformContent content4 in content3.componentDeformContents)
+                        {
+                            // A single fixed component content is enough to keep the whole
+                            // character's binding. In that case only the cell data is recomputed,
+                            // and no new entry is built.
+                            if (content4.isContentFixed)
+                            {
+                                flag5 = true;
+                                break;
+                            }
+                        }
+                        break;
+                    }
+                }
+            }
+            // On every call this pass clears vPos_LatticeSet and writes vPos_Lattice back into
+            // vPos_XXX for the first entry matching this character. It does this only for vertices
+            // still flagged.
+            if (this.latticeDeformContents != null)
+            {
+                ArrayList list2 = new ArrayList();
+                foreach (LatticeDeformContent content5 in this.latticeDeformContents)
+                {
+                    if (ReferenceEquals(content5.character, character))
+                    {
+                        list2.Add(content5);
+                        foreach (LatticeDeformContent.ComponentLatticeDeformContent content6 in content5.componentDeformContents)
+                        {
+                            if (content6.component.characterHolder.components.Contains(content6.component.mostSubDivisionMeshComponent) && content6.verts != null)
+                            {
+                                int num13 = content6.verts.GetUpperBound(0);
+                                for (int l = 0; l <= num13; l++)
+                                {
+                                    if (BaseVertex.ContainedInComponent(content6.verts[l]) && content6.component.ar_VertexGeometryInfos[content6.verts[l].vertexIndexInArray].vPos_LatticeSet)
+                                    {
+                                        content6.component.ar_VertexGeometryInfos[content6.verts[l].vertexIndexInArray].vPos_LatticeSet = false;
+                                        content6.component.ar_VertexGeometryInfos[content6.verts[l].vertexIndexInArray].vPos_XXX = content6.component.ar_VertexGeometryInfos[content6.verts[l].vertexIndexInArray].vPos_Lattice;
+                                        if (this.modelDesigner.IsSymmetryFlagOn && (content6.component.symmetryAxis > -1))
+                                        {
+                                            BaseVertex vertex2 = BaseVertex.GetSymmetricalVertex(content6.verts[l]);
+                                            if ((!ReferenceEquals(vertex2, null) && content6.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_LatticeSet))
+                                            {
+                                                content6.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_LatticeSet = false;
+                                                content6.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX = content6.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_Lattice;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        break;
+                    }
+                }
+                // An entry is removed only for an object transform that has no fixed content.
+                // Otherwise the old entry stays, and the build below appends another one for the
+                // same character.
+                foreach (LatticeDeformContent content7 in list2)
+                {
+                    if (flag5)
+                    {
+                        list.Add(content7);
+                    }
+                    else if (isFromObjectTransformOp)
+                    {
+                        this.latticeDeformContents.Remove(content7);
+                    }
+                }
+            }
+            // This branch keeps the existing vertex lists and refills cellPositions and the cell
+            // indices in place. It then returns before the new-entry branch runs.
+            if (flag5)
+            {
+                foreach (LatticeDeformContent content8 in this.latticeDeformContents)
+                {
+                    if (!ReferenceEquals(content8.character, character))
+                    {
+                        break;
+                    }
+                    foreach (LatticeDeformContent.ComponentLatticeDeformContent content9 in content8.componentDeformContents)
+                    {
+                        // Only contents that have a vertex list, and whose component's holder
+                        // still contains its mostSubDivisionMeshComponent, are recomputed.
+                        if (!((!content9.component.characterHolder.components.Contains(content9.component.mostSubDivisionMeshComponent) | (content9.verts == null))))
+                        {
+                            Component component = content9.component;
+                            // The mesh world matrix times the inverse of the lattice world matrix
+                            // puts the points in lattice local space. Subtracting the min corner
+                            // (-length/2, -height/2, -width/2) then makes each axis run from 0 to
+                            // its extent.
+                            Matrix matrix = component.frame.CombinedTransformationMatrix * Matrix.Invert(this.frame.CombinedTransformationMatrix);
+                            Vector3 vector2 = new Vector3((float)(-this.lattice_length / 2.0), (float)(-this.lattice_height / 2.0), (float)(-this.lattice_width / 2.0));
+                            int num14 = content9.verts.GetUpperBound(0);
+                            for (int n = 0; n <= num14; n++)
+                            {
+                                // Vertices no longer in a component are skipped and keep their
+                                // previous cell data.
+                                if (BaseVertex.ContainedInComponent(content9.verts[n]))
+                                {
+                                    Vertex vertex = content9.verts[n];
+                                    Vector3 vector = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, matrix) - vector2;
+                                    if (includeAll)
+                                    {
+                                        vector.X = Math.Max((float)0f, Math.Min(this.lattice_length, vector.X));
+                                        vector.Y = Math.Max((float)0f, Math.Min(this.lattice_height, vector.Y));
+                                        vector.Z = Math.Max((float)0f, Math.Min(this.lattice_width, vector.Z));
+                                    }
+                                    int num9 = -1;
+                                    int num10 = -1;
+                                    int num11 = -1;
+                                    float num15 = 0f;
+                                    float num16 = 0f;
+                                    float num17 = 0f;
+                                    if (!flag && ((vector.X + num8) > 0f) && ((vector.X - num8) < this.lattice_length) && ((vector.Y + num8) > 0f) && ((vector.Y - num8) < this.lattice_height) && ((vector.Z + num8) > 0f) && ((vector.Z - num8) < this.lattice_width))
+                                    {
+                                        num9 = 0;
+                                        num10 = 0;
+                                        num11 = 0;
+                                        if (!flag3)
+                                        {
+                                            double num22 = ((vector.X / this.lattice_length));
+                                            if ((!double.IsInfinity(num22) && !double.IsNaN(num22) && ((num22 > -num3) && (num22 < (1.0 + num3)))))
+                                            {
+                                                num22 = Math.Max((double)0.0, Math.Min((double)1.0, num22));
+                                                num15 = (float)num22;
+                                                // The cell index is capped at num5 - 2 so that a
+                                                // vertex on the far face lands in the last cell and
+                                                // never one past it, since a cell needs a point at
+                                                // index + 1. With num5 = 5 and t = 1.0, (int)(1.0 *
+                                                // 4) = 4 becomes 3, while t = 0.6 gives (int)2.4 =
+                                                // 2.
+                                                num9 = Math.Min(num5 - 2, (int)(num22 * (num5 - 1)));
+                                            }
+                                        }
+                                        if (!flag4)
+                                        {
+                                            double num23 = ((vector.Y / this.lattice_height));
+                                            if ((!double.IsInfinity(num23) && !double.IsNaN(num23) && ((num23 > -num3) && (num23 < (1.0 + num3)))))
+                                            {
+                                                num23 = Math.Max((double)0.0, Math.Min((double)1.0, num23));
+                                                num16 = (float)num23;
+                                                num10 = Math.Min(num6 - 2, (int)(num23 * (num6 - 1)));
+                                            }
+                                        }
+                                        if (!flag2)
+                                        {
+                                            double num24 = ((vector.Z / this.lattice_width));
+                                            if ((!double.IsInfinity(num24) && !double.IsNaN(num24) && ((num24 > -num3) && (num24 < (1.0 + num3)))))
+                                            {
+                                                num24 = Math.Max((double)0.0, Math.Min((double)1.0, num24));
+                                                num17 = (float)num24;
+                                                num11 = Math.Min(num7 - 2, (int)(num24 * (num7 - 1)));
+                                            }
+                                        }
+                                    }
+                                    // cellPositions holds t normalised over the whole lattice, 0
+                                    // to 1 on each axis, and not the offset inside the cell. A
+                                    // vertex that fails the box test keeps -1 on all three indices
+                                    // and a zero position, so these arrays stay parallel with
+                                    // verts.
+                                    content9.cellPositions[n] = new Vector3(num15, num16, num17);
+                                    content9.cellIndicesX[n] = num9;
+                                    content9.cellIndicesY[n] = num10;
+                                    content9.cellIndicesZ[n] = num11;
+                                }
+                            }
+                        }
+                    }
+                    return;
+                }
+            }
+            else
+            {
+                ArrayList list3 = new ArrayList();
+                foreach (Component component2 in character.components)
+                {
+                    Component component3 = component2;
+                    // A subdivided component is bound through its base mesh, so the stored
+                    // vertices come from baseMeshComponent.
+                    if (component2.Subdivided)
+                    {
+                        component3 = (Component)component2.baseMeshComponent;
+                    }
+                    Matrix matrix2 = component3.frame.CombinedTransformationMatrix * Matrix.Invert(this.frame.CombinedTransformationMatrix);
+                    Vector3 vector3 = new Vector3((float)(-this.lattice_length / 2.0), (float)(-this.lattice_height / 2.0), (float)(-this.lattice_width / 2.0));
+                    ArrayList list4 = new ArrayList();
+                    ArrayList list5 = new ArrayList();
+                    ArrayList list6 = new ArrayList();
+                    ArrayList list7 = new ArrayList();
+                    ArrayList list8 = new ArrayList();
+                    ArrayList list9 = new ArrayList();
+                    double num18 = 0.0;
+                    double num19 = 1.0;
+                    foreach (Vertex vertex3 in component3.ar_Vertexs)
+                    {
+                        // In sub-object mode only vertices with a nonzero weight are considered,
+                        // and that weight is stored as the vertex's influence. Outside sub-object
+                        // mode every vertex gets 1.
+                        if (!flag && (!inSubobjectMode || (vertex3.weight != 0f)))
+                        {
+                            Vector3 vector4 = Vector3.TransformCoordinate(component3.ar_VertexGeometryInfos[vertex3.vertexIndexInArray].vPos_XXX, matrix2) - vector3;
+                            if (includeAll)
+                            {
+                                vector4.X = Math.Max((float)0f, Math.Min(this.lattice_length, vector4.X));
+                                vector4.Y = Math.Max((float)0f, Math.Min(this.lattice_height, vector4.Y));
+                                vector4.Z = Math.Max((float)0f, Math.Min(this.lattice_width, vector4.Z));
+                            }
+                            int num20 = -1;
+                            int num21 = -1;
+                            int num25 = -1;
+                            float num26 = 0f;
+                            float num27 = 0f;
+                            float num28 = 0f;
+                            if ((((vector4.X + num8) > 0f) && ((vector4.X - num8) < this.lattice_length) && ((vector4.Y + num8) > 0f) && ((vector4.Y - num8) < this.lattice_height) && ((vector4.Z + num8) > 0f) && ((vector4.Z - num8) < this.lattice_width)))
+                            {
+                                // Points that passed the test by no more than num8 beyond a face
+                                // are pulled onto that face, so the ratios below fall in 0 to 1.
+                                vector4.X = Math.Max((float)0f, Math.Min(this.lattice_length, vector4.X));
+                                vector4.Y = Math.Max((float)0f, Math.Min(this.lattice_height, vector4.Y));
+                                vector4.Z = Math.Max((float)0f, Math.Min(this.lattice_width, vector4.Z));
+                                if (!flag3)
+                                {
+                                    double num29 = ((vector4.X / this.lattice_length));
+                                    if ((!double.IsInfinity(num29) && !double.IsNaN(num29) && ((num29 > -num3) && (num29 < (1.0 + num3)))))
+                                    {
+                                        num29 = Math.Max(num18, Math.Min(num19, num29));
+                                        num26 = (float)num29;
+                                        // This uses the same cap as the refresh path. With num5 =
+                                        // 5 and t = 1.0 the cell is 3, the last one that has a
+                                        // point at index + 1.
+                                        num20 = Math.Min(num5 - 2, (int)(num29 * (num5 - 1)));
+                                    }
+                                }
+                                if (!flag4)
+                                {
+                                    double num30 = ((vector4.Y / this.lattice_height));
+                                    if ((!double.IsInfinity(num30) && !double.IsNaN(num30) && ((num30 > -num3) && (num30 < (1.0 + num3)))))
+                                    {
+                                        num30 = Math.Max(num18, Math.Min(num19, num30));
+                                        num27 = (float)num30;
+                                        num21 = Math.Min(num6 - 2, (int)(num30 * (num6 - 1)));
+                                    }
+                                }
+                                if (!flag2)
+                                {
+                                    double num31 = ((vector4.Z / this.lattice_width));
+                                    if ((!double.IsInfinity(num31) && !double.IsNaN(num31) && ((num31 > -num3) && (num31 < (1.0 + num3)))))
+                                    {
+                                        num31 = Math.Max(num18, Math.Min(num19, num31));
+                                        num28 = (float)num31;
+                                        num25 = Math.Min(num7 - 2, (int)(num31 * (num7 - 1)));
+                                    }
+                                }
+                            }
+                            // A vertex binds only if all three axes produced a valid cell. An axis
+                            // whose extent is below refValBig_Lattice leaves its index at -1, so
+                            // on this path a lattice with any flat axis binds no vertices.
+                            if ((((num20 > -1) && (num20 < (num5 - 1))) && ((num21 > -1) && (num21 < (num6 - 1))) && ((num25 > -1) && (num25 < (num7 - 1)))))
+                            {
+                                list4.Add(vertex3);
+                                list5.Add(inSubobjectMode ? vertex3.weight : 1f);
+                                list6.Add(new Vector3(num26, num27, num28));
+                                list7.Add(num20);
+                                list8.Add(num21);
+                                list9.Add(num25);
+                            }
+                        }
+                    }
+                    // In sub-object mode a component with no bound vertices gets no content.
+                    // Outside sub-object mode an empty content is still added.
+                    if (!inSubobjectMode || (list4.Count > 0))
+                    {
+                        // The six lists are copied into parallel typed arrays, and index m refers
+                        // to the same vertex in each of them.
+                        Vertex[] vertexArray = new Vertex[list4.Count];
+                        float[] numArray = new float[list4.Count];
+                        Vector3[] vectorArray = new Vector3[list4.Count];
+                        int[] numArray2 = new int[list4.Count];
+                        int[] numArray3 = new int[list4.Count];
+                        int[] numArray4 = new int[list4.Count];
+                        int num4 = list4.Count - 1;
+                        for (int m = 0; m <= num4; m++)
+                        {
+                            vertexArray[m] = (Vertex)list4[m];
+                            numArray[m] = (float)list5[m];
+                            vectorArray[m] = (Vector3)list6[m];
+                            numArray2[m] = (int)list7[m];
+                            numArray3[m] = (int)list8[m];
+                            numArray4[m] = (int)list9[m];
+                        }
+                        LatticeDeformContent.ComponentLatticeDeformContent content10 = new LatticeDeformContent.ComponentLatticeDeformContent(component3, inSubobjectMode, vertexArray, numArray, vectorArray, numArray2, numArray3, numArray4);
+                        list3.Add(content10);
+                    }
+                }
+                // Likewise, outside sub-object mode a character entry is added even when it binds
+                // nothing, which makes LatticeDeformInfoContains return true for that character.
+                if (!inSubobjectMode || (list3.Count > 0))
+                {
+                    LatticeDeformContent content11 = new LatticeDeformContent(character, list3);
+                    if (this.latticeDeformContents == null)
+                    {
+                        this.latticeDeformContents = new ArrayList();
+                    }
+                    this.latticeDeformContents.Add(content11);
+                }
+            }
+        }
+        
+        /// <summary>
+        /// Returns the characters of this lattice's entries that are still in meshSplineCharacters.
+        /// The result is never null, and a character with two entries appears twice.
+        /// </summary>
+        public ArrayList RetrieveLatticeDeformObjects(bool unconditional)
+        {
+            if ((this.latticeDeformContents == null) || (this.latticeDeformContents.Count == 0))
+            {
+                return new ArrayList();
+            }
+            ArrayList list = new ArrayList();
+            foreach (LatticeDeformContent content in this.latticeDeformContents)
+            {
+                if (this.modelDesigner.meshSplineCharacters.Contains(content.character))
+                {
+                    list.Add(content.character);
+                }
+            }
+            return list;
+        }
+    }
+}

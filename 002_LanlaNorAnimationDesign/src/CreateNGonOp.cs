@@ -1,0 +1,2778 @@
+namespace LanlaNor.AnimationDesign
+{
+	public class CreateNGonOp : CreateBasicObjectOp
+    {
+		private float defaultSceneScale;
+
+		private float defaultRadius1;
+
+		private float defaultRadius2;
+
+		private int defaultSides;
+
+		private System.Collections.ArrayList insertedVertices;
+
+		private SlimDX.Vector3[] vertOriginalPositions;
+
+		private Polygon highlightedPolyInternal;
+
+		private bool isInSizeMode;
+
+		private float[] sizeBeforeChange;
+
+		private bool segChangedInternal;
+
+		private bool VHChangingDirSet;
+
+		private bool isSizeDir;
+
+		private System.Drawing.Point mouseDownPtFixed;
+
+		private System.Drawing.Point mouseDownPt;
+
+		private System.Drawing.Point mouseDownPtPrev;
+
+		private System.Drawing.Point cursorPrevPt;
+
+		private bool thresholdPased;
+
+		private bool radiusLocked
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.radiusLocked;
+			}
+			set
+			{
+				this.modelDesigner.mainForm.bodyModControl.nGonParamControl.radiusLocked = value;
+			}
+		}
+
+		private bool QuadCap
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.cbxQuad.Checked;
+			}
+			set
+			{
+				this.modelDesigner.mainForm.bodyModControl.nGonParamControl.cbxQuad.Checked = value;
+			}
+		}
+
+		protected override bool Organic
+		{
+			get
+			{
+				// Organic reads as the inverse of the checkbox: checked means false here, and
+				// setting the property writes the inverse back.
+				return !this.modelDesigner.mainForm.bodyModControl.nGonParamControl.cbxOrganic.Checked;
+			}
+			set
+			{
+				this.modelDesigner.mainForm.bodyModControl.nGonParamControl.cbxOrganic.Checked = !value;
+			}
+		}
+
+		protected override bool UsingSnapPtNormal
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.UsingSnapNormal;
+			}
+		}
+
+		protected override bool DropToCreate
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.DropToCreate;
+			}
+		}
+
+		public override bool TabControlFocused
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.TabControlFocused;
+			}
+		}
+
+		private int segsBeforeChange = -1;
+
+		private float kR1 = 1f;
+
+		private float kR2 = 1f;
+
+		public CreateNGonOp(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.bodyModControl.cbxNGon, modelDesigner.mainForm.bodyModControl.nGonParamControl)
+		{
+			this.gbxSettings = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.gbxParams;
+			this.objectName = "NGon";
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.create += new NGonParamControl.Create(this.CreateObject);
+			// Editing radius or side count in the panel drops any saved object via
+			// DeleteSavedCharacter.
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.txtRadius.TextChanged += new System.EventHandler(this.DeleteSavedCharacter);
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.txtRadius2.TextChanged += new System.EventHandler(this.DeleteSavedCharacter);
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudSides.ValueChanged += new System.EventHandler(this.DeleteSavedCharacter);
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.onObjectParamValueChanged += new NGonParamControl.OnObjectParamValueChanged(this.OnObjectParamValueChanged);
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.cbxReset.Click += new System.EventHandler(this.cbxReset_Click);
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.onFacingOptionChanged += new NGonParamControl.OnFacingOptionChanged(this.OnFacingOptionChanged);
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.primitiveCreator = this;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.primitiveCreator = this;
+			// Run last, so the defaults capture the panel's starting values after every handler is
+			// attached.
+			this.SavePrimitiveSettingsAsDefault();
+		}
+
+		public override System.Collections.ArrayList GetOperationCueStrs()
+		{
+			System.Collections.ArrayList list = new System.Collections.ArrayList();
+			this.SetCommonOperationCueStrs(list);
+			// Side and size cues only appear once an object exists and no drag point is active.
+			if (this.CreatedCharacter != null && this.dragStartPt == null && this.dragSecondPt == null && this.dragThirdPt == null && this.dragFourthPt == null)
+			{
+				if (this.IsInSizeSettingMode)
+				{
+					list.Add("Single Radius<>Alt+C");
+				}
+				list.Add("Sides<>LMB-Drag");
+				list.Add("Size<>Ctrl+LMB-Drag");
+			}
+			if (list != null)
+			{
+				list.Add("Disable snapping<>Space Ctrl+Space");
+			}
+			return list;
+		}
+
+		public void Create(float Radius1, float Radius2, int Sides)
+		{
+			// Create is a scripted path. It forces creation at the origin and puts the given radii
+			// and side count in the UI. After building, it restores the previous UI values and
+			// placement flags, so the panel looks unchanged.
+			bool flag = this.createInOrigin;
+			bool flag2 = this.createInSelectedObjectsWorldBoundingBox;
+			bool flag3 = this.createInSelectedObjectsBoundingBox;
+			bool flag4 = this.createInSelectedSubobjctsBoundingBox;
+			this.createInOrigin = true;
+			this.createInSelectedObjectsWorldBoundingBox = false;
+			this.createInSelectedObjectsBoundingBox = false;
+			this.createInSelectedSubobjctsBoundingBox = false;
+			float value = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
+			float value2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
+			float value3 = (int)this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.GetValue();
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = Radius1;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = Radius2;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.SetValue((float)Sides);
+			this.CreateObject_Params();
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = value;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = value2;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.SetValue(value3);
+			this.createInOrigin = flag;
+			this.createInSelectedObjectsWorldBoundingBox = flag2;
+			this.createInSelectedObjectsBoundingBox = flag3;
+			this.createInSelectedSubobjctsBoundingBox = flag4;
+		}
+
+		public override void CreateCompositeToolFromSettings()
+		{
+			string text = "Create NGon";
+			string objectToolGroupName = this.modelDesigner.shortCutToolManager.objectToolGroupName;
+			string commandName = "P_Create NGon";
+			ModelDesigner.ShortCutToolManager.CompositeOperation.ElementType elementType = ModelDesigner.ShortCutToolManager.CompositeOperation.ElementType.Object;
+			float value = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
+			float value2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
+			float value3 = (int)this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.GetValue();
+			// The shortcut parameter is "radius1; radius2; sides", with radii to four decimals.
+			// For example, "1.5000; 1.5000; 6".
+			string toolParameter = value.ToString("f4") + "; " + value2.ToString("f4") + "; " + value3.ToString();
+			this.modelDesigner.AddNewCompositeTool(text, objectToolGroupName, commandName, toolParameter, elementType);
+		}
+
+		public override void OnPreferenceCustomized()
+		{
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.OnPreferenceCustomized();
+		}
+
+		private bool createInOrigin
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.createInOrigin;
+			}
+			set
+			{
+				this.modelDesigner.mainForm.bodyModControl.nGonParamControl.createInOrigin = value;
+			}
+		}
+
+		private bool createInSelectedObjectsWorldBoundingBox
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.createInSelectedObjectsWorldBoundingBox;
+			}
+			set
+			{
+				this.modelDesigner.mainForm.bodyModControl.nGonParamControl.createInSelectedObjectsWorldBoundingBox = value;
+			}
+		}
+
+		private bool createInSelectedObjectsBoundingBox
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.createInSelectedObjectsBoundingBox;
+			}
+			set
+			{
+				this.modelDesigner.mainForm.bodyModControl.nGonParamControl.createInSelectedObjectsBoundingBox = value;
+			}
+		}
+
+		private bool createInSelectedSubobjctsBoundingBox
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.createInSelectedSubobjctsBoundingBox;
+			}
+			set
+			{
+				this.modelDesigner.mainForm.bodyModControl.nGonParamControl.createInSelectedSubobjctsBoundingBox = value;
+			}
+		}
+
+		public override void CreateObject()
+		{
+			ReferenceMatrix referenceMatrix = null;
+			float num = 0f;
+			float num2 = 0f;
+			float num3 = 0f;
+			// Box placement is only used when this operation is active and nothing has been
+			// created yet.
+			if (this.modelDesigner.currentOperation == this && this.createdCharacter == null && (this.createInSelectedObjectsBoundingBox || this.createInSelectedSubobjctsBoundingBox || this.createInSelectedObjectsWorldBoundingBox))
+			{
+				CreateBasicObjectOp.GetSelectionSpaceInfo(this.modelDesigner, this.createInSelectedObjectsWorldBoundingBox, this.createInSelectedObjectsBoundingBox, this.createInSelectedSubobjctsBoundingBox, out num, out num2, out num3, out referenceMatrix);
+			}
+			if (referenceMatrix != null)
+			{
+				if (num > 0f || num2 > 0f || num3 > 0f)
+				{
+					if (num == 0f && num3 == 0f)
+					{
+						num = (num3 = num2);
+					}
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = 2f * System.Math.Max(num, num3);
+					// When creating inside a selection box, both radii take twice the larger of
+					// the X and Z sizes. If only the middle size is positive, it stands in for
+					// both.
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = 2f * System.Math.Max(num, num3);
+				}
+				this.CreateTheObject(true);
+				this.createdCharacter.CharacterObject.BaseMatrix = referenceMatrix.matrix;
+				if (this.createdCharacter != null)
+				{
+					this.objectOriginalCreationMatrix = this.createdCharacter.character.baseMatrix;
+					this.SetFacing(this.createdCharacter);
+					return;
+				}
+			}
+			else
+			{
+				base.CreateObject();
+			}
+		}
+
+		protected override void OnCharacterCreated()
+		{
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.OnCharacterCreated();
+		}
+
+		protected override void OnToolBegin()
+		{
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.OnToolBegin();
+		}
+
+		protected override int FacingAxis
+		{
+			get
+			{
+				return base.FacingAxis;
+			}
+			set
+			{
+				this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetFacingOptionsCheckState(value);
+				base.FacingAxis = value;
+			}
+		}
+
+		public override void OnVolumeScaleChanged(float volumeScalePrev, float volumeScaleCurrent)
+		{
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.OnVolumeScaleChanged(volumeScalePrev, volumeScaleCurrent);
+		}
+
+		public override void SavePrimitiveSettings(System.Data.DataSet ds)
+		{
+			try
+			{
+				System.Data.DataTable dataTable = new System.Data.DataTable("NGonCreationSettings");
+				ds.Tables.Add(dataTable);
+				dataTable.Columns.Add(new System.Data.DataColumn("defaultSceneScale", typeof(float)));
+				dataTable.Columns.Add(new System.Data.DataColumn("defaultRadius1", typeof(float)));
+				dataTable.Columns.Add(new System.Data.DataColumn("defaultRadius2", typeof(float)));
+				dataTable.Columns.Add(new System.Data.DataColumn("defaultSides", typeof(int)));
+				dataTable.Columns.Add(new System.Data.DataColumn("scenScale", typeof(float)));
+				dataTable.Columns.Add(new System.Data.DataColumn("Radius1", typeof(float)));
+				dataTable.Columns.Add(new System.Data.DataColumn("Radius2", typeof(float)));
+				dataTable.Columns.Add(new System.Data.DataColumn("Sides", typeof(int)));
+				dataTable.Columns.Add(new System.Data.DataColumn("radiusLocked", typeof(bool)));
+				dataTable.Columns.Add(new System.Data.DataColumn("QuadCap", typeof(bool)));
+				dataTable.Columns.Add(new System.Data.DataColumn("Organic", typeof(bool)));
+				dataTable.Columns.Add(new System.Data.DataColumn("FacingAxis", typeof(int)));
+				System.Data.DataRow dataRow = dataTable.NewRow();
+				dataTable.Rows.Add(dataRow);
+				dataRow["defaultSceneScale"] = this.defaultSceneScale;
+				dataRow["defaultRadius1"] = this.defaultRadius1;
+				dataRow["defaultRadius2"] = this.defaultRadius2;
+				dataRow["defaultSides"] = this.defaultSides;
+				dataRow["scenScale"] = this.graphicWindow.volumeScale;
+				dataRow["Radius1"] = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
+				dataRow["Radius2"] = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
+				dataRow["Sides"] = (int)this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.GetValue();
+				dataRow["radiusLocked"] = this.radiusLocked;
+				dataRow["QuadCap"] = this.QuadCap;
+				dataRow["Organic"] = this.Organic;
+				dataRow["FacingAxis"] = this.FacingAxis;
+			}
+			catch (System.Exception ex)
+			{
+				if (AbstractGraphicWindow.DebugingStatic)
+				{
+					System.Windows.Forms.MessageBox.Show(ex.ToString());
+				}
+			}
+			// The base settings are saved and loaded even when this table fails. The error is
+			// shown only in debug mode.
+			base.SavePrimitiveSettings(ds);
+		}
+
+		public override void LoadPrimitiveSettings(System.Data.DataSet ds)
+		{
+			try
+			{
+				System.Data.DataTable dataTable = ds.Tables["NGonCreationSettings"];
+				if (dataTable != null)
+				{
+					System.Data.DataRow dataRow = dataTable.Rows[0];
+					this.defaultSceneScale = (float)dataRow["defaultSceneScale"];
+					this.defaultRadius1 = (float)dataRow["defaultRadius1"];
+					this.defaultRadius2 = (float)dataRow["defaultRadius2"];
+					this.defaultSides = (int)dataRow["defaultSides"];
+					// Saved radii are rescaled by the current scene scale over the scale they were
+					// saved with. A radius of 2 saved at scale 1 loads as 20 at scale 10. A
+					// non-positive saved scale skips radii and sides.
+					float val = (float)dataRow["scenScale"];
+					if (val > 0f)
+					{
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = (float)dataRow["Radius1"] * this.graphicWindow.volumeScale / val;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = (float)dataRow["Radius2"] * this.graphicWindow.volumeScale / val;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.SetValue((float)((int)dataRow["Sides"]));
+					}
+					// Older settings tables may lack these columns. Each optional value is only
+					// applied when its column exists.
+					if (dataTable.Columns["radiusLocked"] != null)
+					{
+						this.radiusLocked = true;
+					}
+					if (dataTable.Columns["QuadCap"] != null)
+					{
+						this.QuadCap = (bool)dataRow["QuadCap"];
+					}
+					if (dataTable.Columns["Organic"] != null)
+					{
+						this.Organic = (bool)dataRow["Organic"];
+					}
+					if (dataTable.Columns["FacingAxis"] != null)
+					{
+						this.FacingAxis = (int)dataRow["FacingAxis"];
+					}
+				}
+			}
+			catch (System.Exception ex)
+			{
+				if (AbstractGraphicWindow.DebugingStatic)
+				{
+					System.Windows.Forms.MessageBox.Show(ex.ToString());
+				}
+			}
+			base.LoadPrimitiveSettings(ds);
+		}
+
+		public override void SavePrimitiveSettingsAsDefault()
+		{
+			this.defaultSceneScale = this.graphicWindow.volumeScale;
+			this.defaultRadius1 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
+			this.defaultRadius2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
+			this.defaultSides = (int)this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.GetValue();
+			base.SavePrimitiveSettingsAsDefault();
+		}
+
+		public override void LoadDefaultPrimitiveSettings()
+		{
+			// Defaults are rescaled the same way. defaultSceneScale is filled when the constructor
+			// runs SavePrimitiveSettingsAsDefault.
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = this.defaultRadius1 * this.graphicWindow.volumeScale / this.defaultSceneScale;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = this.defaultRadius2 * this.graphicWindow.volumeScale / this.defaultSceneScale;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.SetValue(this.defaultSides, false);
+			base.LoadDefaultPrimitiveSettings();
+		}
+
+		protected override void IncreaseSeg1(int val)
+		{
+		}
+
+		protected override void IncreaseSeg2(int val)
+		{
+		}
+
+		protected override void IncreaseSeg3(int val)
+		{
+		}
+
+		protected override void ClearCreationInfo()
+		{
+			this.ClearInternalInfo();
+			base.ClearCreationInfo();
+		}
+
+		private void ClearInternalInfo()
+		{
+			CreateBasicObjectOp.PolysTop.Clear();
+			CreateBasicObjectOp.PolysBottom.Clear();
+			CreateBasicObjectOp.PolysLeft.Clear();
+			CreateBasicObjectOp.PolysRight.Clear();
+			CreateBasicObjectOp.PolysFront.Clear();
+			CreateBasicObjectOp.PolysBack.Clear();
+			this.leftSideSelected = false;
+			this.rightSideSelected = false;
+			this.topSideSelected = false;
+			this.bottomSideSelected = false;
+			this.frontSideSelected = false;
+			this.backSideSelected = false;
+			this.highlightedPoly = null;
+		}
+
+		public override void Exit()
+		{
+			this.ClearInternalInfo();
+			// Mouse capture is released and drag state cleared on exit so nothing stays tied to
+			// the viewport.
+			this.graphicWindow.selectedPresentTarget.renderTarget.Capture = false;
+			this.insertedVertices = null;
+			this.thresholdPased = false;
+			this.vertOriginalPositions = null;
+			base.Exit();
+		}
+
+		protected override void OnObjectParamValueChanged()
+		{
+			base.OnObjectParamValueChanged();
+			// The mesh is drawn without culling while being created, and its screen rectangles are
+			// marked stale after every parameter change.
+			if (this.createdCharacter != null)
+			{
+				this.createdCharacter.noCullInCreating = true;
+				this.createdCharacter.updatePolyScrRectRequired = true;
+				this.UpdateSidePolySelection();
+			}
+			this.highlightedPoly = null;
+		}
+
+		private bool canSelectSidePolys
+		{
+			get
+			{
+				return this.createdCharacter != null;
+			}
+		}
+
+		private Polygon highlightedPoly
+		{
+			get
+			{
+				// A stored highlight is only returned while it still belongs to the first
+				// component of the object being created. A stale reference from a rebuilt mesh
+				// reads as null.
+				if (this.createdCharacter != null && this.highlightedPolyInternal != null && this.highlightedPolyInternal.component.characterHolder == this.createdCharacter && this.highlightedPolyInternal.component == this.createdCharacter.components[0])
+				{
+					return this.highlightedPolyInternal;
+				}
+				return null;
+			}
+			set
+			{
+				this.highlightedPolyInternal = value;
+			}
+		}
+
+		public override void RenderOneHalf()
+		{
+			if (this.canSelectSidePolys)
+			{
+				if (this.highlightedPoly != null)
+				{
+					Polygon polygon = this.highlightedPoly;
+					if (polygon != null)
+					{
+						// A polygon already shown as selected is not drawn a second time as the
+						// hover highlight.
+						if (this.topSideSelected && CreateBasicObjectOp.PolysTop.Contains(polygon))
+						{
+							polygon = null;
+						}
+						else if (this.bottomSideSelected && CreateBasicObjectOp.PolysBottom.Contains(polygon))
+						{
+							polygon = null;
+						}
+					}
+					if (polygon != null)
+					{
+						this.modelDesigner.streamLineEngine.RenderPolygon(this.highlightedPoly, false, false);
+					}
+				}
+				SlimDX.Direct3D9.Device device = this.graphicWindow.device;
+				// Cull mode and lighting are saved first because the selection pass changes render
+				// state. Both are put back afterwards, and alpha blending is always left off.
+				SlimDX.Direct3D9.Cull renderState = (SlimDX.Direct3D9.Cull)device.GetRenderState(SlimDX.Direct3D9.RenderState.CullMode);
+				bool flag = device.GetRenderState(SlimDX.Direct3D9.RenderState.Lighting) != 0;
+				device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, false);
+				device.SetRenderState(SlimDX.Direct3D9.RenderState.AlphaBlendEnable, true);
+				device.SetRenderState<SlimDX.Direct3D9.Blend>(SlimDX.Direct3D9.RenderState.SourceBlend, SlimDX.Direct3D9.Blend.SourceAlpha);
+				device.SetRenderState<SlimDX.Direct3D9.Blend>(SlimDX.Direct3D9.RenderState.DestinationBlend, SlimDX.Direct3D9.Blend.InverseSourceAlpha);
+				device.VertexFormat = CustomVertex.PositionColored.Format;
+				device.SetTexture(0, null);
+				device.Material = Component.polygonSelectionMaterial;
+				((Component)this.createdCharacter.components[0]).RenderPolygons();
+				device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, flag);
+				device.SetRenderState(SlimDX.Direct3D9.RenderState.AlphaBlendEnable, false);
+				device.SetRenderState<SlimDX.Direct3D9.Cull>(SlimDX.Direct3D9.RenderState.CullMode, renderState);
+			}
+			base.RenderOneHalf();
+		}
+
+		private bool segChanged
+		{
+			get
+			{
+				return this.segChangedInternal;
+			}
+			set
+			{
+				this.segChangedInternal = value;
+				// Any size or segment change drops the hover highlight, because the polygon it
+				// pointed to may have been rebuilt.
+				if (value)
+				{
+					this.highlightedPoly = null;
+				}
+			}
+		}
+
+		public override void Update()
+		{
+			SegModeCueInfo segModeCueInfo = this.segModeCueInfo;
+			if (segModeCueInfo != null)
+			{
+				float extrudeScrLength = segModeCueInfo.extrudeScrLength;
+				if (this.isInSizeMode)
+				{
+					// Only axes 0 and 2, the in-plane axes, resize. A drag along local Y does
+					// nothing in size mode because the shape is flat.
+					if (this.segAxis == 0 || this.segAxis == 2)
+					{
+						float cursorWorldMoveAmount = this.GetCursorWorldMoveAmount(extrudeScrLength, segModeCueInfo.mouseDragX, segModeCueInfo.mouseDragY);
+						cursorWorldMoveAmount = this.ComputeIncreaseValue(cursorWorldMoveAmount);
+						float num = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSize(0);
+						// Sizes are clamped at 0, so a drag cannot produce a negative radius.
+						num = System.Math.Max(0f, num + cursorWorldMoveAmount);
+						float num2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSize(2);
+						num2 = System.Math.Max(0f, num2 + cursorWorldMoveAmount);
+						// Ctrl-drag sizing grows both radii by the same amount, then re-derives
+						// one from the other with the creation ratio. Dragging therefore scales
+						// the shape without changing its star proportion.
+						if (this.kR1 < this.kR2)
+						{
+							num2 = this.kR1 * num;
+						}
+						else
+						{
+							num = this.kR2 * num2;
+						}
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetSize(0, num);
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetSize(2, num2);
+						this.segChanged = true;
+					}
+				}
+				else
+				{
+					int num3 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSegments(this.segAxis);
+					// Segment stepping only happens when the axis reports a count above 0. Each
+					// update moves by exactly one, up or down by drag sign.
+					if (num3 > 0)
+					{
+						if (extrudeScrLength > 0f)
+						{
+							num3++;
+						}
+						else
+						{
+							num3--;
+						}
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetSegments(num3, this.segAxis);
+						this.segChanged = true;
+					}
+				}
+			}
+			this.segModeCueInfo = null;
+			base.Update();
+		}
+
+		public override void OnMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			if (!this.IsCursorWithinViewport(e.X, e.Y))
+			{
+				return;
+			}
+			if (this.createdCharacter != null && this.dragSecondPt == null)
+			{
+				if (e.Button == System.Windows.Forms.MouseButtons.Left)
+				{
+					this.isInSegMode = true;
+					this.segsBeforeChange = -1;
+					// segChanged is reset on each press. It tells a pick click apart from a drag
+					// on release.
+					this.segChanged = false;
+					this.VHChangingDirSet = false;
+					this.mouseDownPtFixed = new System.Drawing.Point(e.X, e.Y);
+					this.mouseDownPt = new System.Drawing.Point(e.X, e.Y);
+					this.mouseDownPtPrev = new System.Drawing.Point(e.X, e.Y);
+					this.cursorPrevPt = new System.Drawing.Point(e.X, e.Y);
+					this.InitializeSteppingValues();
+				}
+			}
+			else if (e.Button == System.Windows.Forms.MouseButtons.Left)
+			{
+				this.thresholdPased = false;
+				if (this.dragThirdPt != null)
+				{
+					this.dragStartPt = null;
+					this.dragSecondPt = null;
+					this.dragThirdPt = null;
+					// A press after the third stage finishes the object: drag points are cleared
+					// and the object matrix tidied.
+					this.TidyUpObjectMatrix(this.createdCharacter);
+					this.vertOriginalPositions = null;
+				}
+				else if (this.createdCharacter == null && !this.DropToCreate)
+				{
+					this.DetectFirstDragePoint(e.X, e.Y);
+				}
+			}
+			base.OnMouseDown(sender, e);
+		}
+
+		public override void OnMouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			if (!this.IsCursorWithinViewport(e.X, e.Y))
+			{
+				return;
+			}
+			// Hover highlighting only runs with no button held and before the third drag stage
+			// starts.
+			if (e.Button == System.Windows.Forms.MouseButtons.None && this.dragThirdPt == null)
+			{
+				Polygon polygon = null;
+				if (this.canSelectSidePolys)
+				{
+					Component component = (Component)this.createdCharacter.components[0];
+					if (component.numFaces == 0)
+					{
+						for (int i = 0; i < component.ar_Polys.Length; i++)
+						{
+							// A polygon with k vertices contributes k - 2 triangles. The face
+							// count is rebuilt here only when it reads 0, before picking depends
+							// on it.
+							component.numFaces += component.ar_PolyVertexInfos[i].numVertexs_XXX - 2;
+						}
+						component.UpdateElementSceneInfoDataHolder();
+					}
+					System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
+					Edge edge;
+					component.FindUnderScrPtPolys(new SlimDX.Vector2((float)e.X, (float)e.Y), false, arrayList, false, true, out edge);
+					if (arrayList.Count > 0)
+					{
+						if (arrayList.Count > 1)
+						{
+							arrayList.Sort(new PolygonSortByRayIntersectClass(this.graphicWindow));
+						}
+						// After sorting by ray intersection, the last entry is taken as the
+						// polygon under the cursor.
+						polygon = (Polygon)arrayList[arrayList.Count - 1];
+					}
+					// Only cap polygons from the top and bottom lists can be highlighted. Anything
+					// else under the cursor is ignored.
+					if (!CreateBasicObjectOp.PolysTop.Contains(polygon) && !CreateBasicObjectOp.PolysBottom.Contains(polygon))
+					{
+						polygon = null;
+					}
+				}
+				this.highlightedPoly = polygon;
+			}
+			if (this.createdCharacter != null && this.dragSecondPt == null)
+			{
+				if (this.isInSegMode && (e.Button & System.Windows.Forms.MouseButtons.Left) == System.Windows.Forms.MouseButtons.Left)
+				{
+					int num = e.X - this.mouseDownPtPrev.X;
+					int num2 = e.Y - this.mouseDownPtPrev.Y;
+					int dragX = num;
+					int num3 = num2;
+					float dragY = (float)(-(float)num2);
+					// Without direction set, these options choose which screen axis and sign drive
+					// the value.
+					if (AnimationDesignGraphicWindow.cursorUpDownTransformingInvert)
+					{
+						dragY = -dragY;
+					}
+					if (AnimationDesignGraphicWindow.cursorLeftRightTransforming || AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert)
+					{
+						dragY = (float)(-(float)num);
+						if (AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert)
+						{
+							dragY = -dragY;
+						}
+					}
+					if (!this.VHChangingDirSet)
+					{
+						// The drag direction is decided once, after the cursor moves more than 16
+						// pixels on either axis. Smaller jitters leave the mode open.
+						if (System.Math.Max(System.Math.Abs(num), System.Math.Abs(num2)) > 16)
+						{
+							this.VHChangingDirSet = true;
+							this.isSizeDir = (System.Math.Abs(num2) > System.Math.Abs(num));
+							SlimDX.Vector2 inPt = new SlimDX.Vector2((float)num, (float)num2);
+							// The screen drag is turned into a world direction and then into
+							// object space through the inverse base matrix. The dominant local
+							// component picks the axis.
+							SlimDX.Vector3 vectorOut = SlimDX.Vector3.TransformNormal(this.graphicWindow.selectedPresentTarget.cursorClerk.TransformScreenNormalVectorIntoWoldSpaceNormalVector(inPt), SlimDX.Matrix.Invert(this.createdCharacter.character.baseMatrix));
+							float num4 = System.Math.Abs(vectorOut.X);
+							float num5 = System.Math.Abs(vectorOut.Y);
+							float num6 = System.Math.Abs(vectorOut.Z);
+							if (num4 >= num5 && num4 >= num6)
+							{
+								this.segAxis = 0;
+							}
+							else if (num5 >= num4 && num5 >= num6)
+							{
+								this.segAxis = 1;
+							}
+							else
+							{
+								this.segAxis = 2;
+							}
+							// Size mode needs Ctrl on its own. Ctrl together with any other
+							// modifier counts as a segment drag.
+							this.isInSizeMode = (System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Control);
+							this.sizeBeforeChange = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSizes(this.segAxis);
+							this.segsBeforeChange = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSegments(this.segAxis);
+							// The undo key is created as soon as the direction is fixed, holding
+							// the sizes and segments from before any change. OnMouseUp confirms
+							// it.
+							this.CreateUndoRedoKey(true);
+						}
+					}
+					else
+					{
+						if (this.isSizeDir)
+						{
+							dragY = (float)(-(float)num2);
+						}
+						else
+						{
+							dragY = (float)num;
+						}
+						if (this.isInSizeMode)
+						{
+							if (System.Math.Abs(num2) > System.Math.Abs(num))
+							{
+								dragY = (float)(-(float)num2);
+							}
+							else
+							{
+								dragY = (float)num;
+							}
+						}
+						// Size mode reacts to any motion above 1 pixel. Segment mode needs 16
+						// pixels per step so counts do not race.
+						if (System.Math.Abs(dragY) > (this.isInSizeMode ? 1 : 16))
+						{
+							this.segModeCueInfo = new CreateBasicObjectOp.SegModeCueInfo(dragY, dragX, num3);
+							this.mouseDownPtPrev = new System.Drawing.Point(e.X, e.Y);
+						}
+					}
+					// The cursor is warped back to cursorPrevPt every move so an endless drag
+					// never hits the screen edge. mouseDownPtPrev is shifted by the same offset so
+					// the next delta stays relative.
+					System.Drawing.Point point2 = new System.Drawing.Point(this.cursorPrevPt.X - e.X, this.cursorPrevPt.Y - e.Y);
+					System.Windows.Forms.Cursor.Position = this.modelDesigner.graphicWindow.selectedPresentTarget.renderTarget.PointToScreen(this.cursorPrevPt);
+					this.mouseDownPtPrev.X = this.mouseDownPtPrev.X + point2.X;
+					this.mouseDownPtPrev.Y = this.mouseDownPtPrev.Y + point2.Y;
+				}
+			}
+			else
+			{
+				if (e.Button == System.Windows.Forms.MouseButtons.Left)
+				{
+					if (this.dragStartPt != null)
+					{
+						this.DetectSecondDragePoint();
+						if (this.dragSecondPt != null)
+						{
+							this.ResetFacingAxis();
+							// Both radii start at a small value scaled to the scene before the
+							// object exists. The mesh is built at that size and then set to the
+							// drag length just below.
+							this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = (float)(0.001f * this.graphicWindow.volumeScale);
+							this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = (float)(0.001f * this.graphicWindow.volumeScale);
+							if (this.createdCharacter == null && !this.DropToCreate)
+							{
+								this.CreateTheObject(false);
+								if (this.createdCharacter != null)
+								{
+									SlimDX.Matrix matrix = SlimDX.Matrix.Translation(SlimDX.Vector3.Zero) * this.dragMatrix;
+									this.createdCharacter.CharacterObject.BaseMatrix = matrix;
+									this.objectOriginalCreationMatrix = this.createdCharacter.character.baseMatrix;
+								}
+							}
+							// The first drag stage sets both radii to the distance from the first
+							// drag point. For example, points 3 units apart give two radii of 3.
+							float value = (this.dragSecondPt.v - this.dragStartPt.v).Length();
+							this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = value;
+							this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = value;
+							// In the locked quad-cap case the mesh is rebuilt from the new radii.
+							// Otherwise the existing vertices are rescaled from the position
+							// snapshot.
+							if (this.QuadCap && this.radiusLocked)
+							{
+								this.OnObjectParamValueChanged();
+							}
+							else if (this.createdCharacter != null)
+							{
+								foreach (Vertex vertex in ((Component)this.createdCharacter.components[0]).ar_Vertexs)
+								{
+									SlimDX.Vector3 v = My3DUtil.NormalizeVector3(this.vertOriginalPositions[vertex.vertexIndexInArray]);
+									vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = v * value;
+								}
+							}
+						}
+					}
+				}
+				else if (e.Button == System.Windows.Forms.MouseButtons.None && this.dragThirdPt != null && (this.thresholdPased || System.Math.Abs(e.X - this.dragThirdPtCursorPt.X) > ModelDesigner.MinMouseMoveExtrusionThreshold || System.Math.Abs(e.Y - this.dragThirdPtCursorPt.Y) > ModelDesigner.MinMouseMoveExtrusionThreshold))
+				{
+					this.thresholdPased = true;
+					this.SetViewportCaptured();
+					ReferenceVector3 referenceVector = this.DetectDragePoint();
+					if (referenceVector != null)
+					{
+						this.dragThirdPt = referenceVector;
+					}
+					// The third stage moves only the midpoints: radius 2 becomes the distance from
+					// the start point to the cursor.
+					float value = (this.dragThirdPt.v - this.dragStartPt.v).Length();
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = value;
+					foreach (Vertex vertex in this.insertedVertices)
+					{
+						SlimDX.Vector3 v2 = My3DUtil.NormalizeVector3(this.vertOriginalPositions[vertex.vertexIndexInArray]);
+						vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = v2 * value;
+					}
+				}
+				if (this.dragStartPt != null && this.modelDesigner.transformManager.updateAllViewsOnTransforming)
+				{
+					this.graphicWindow.UpdateAllViews();
+				}
+			}
+			base.OnMouseMove(sender, e);
+		}
+
+		public override void OnMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			if (e.Button == System.Windows.Forms.MouseButtons.Left)
+			{
+				this.segModeCueInfo = null;
+				// A left click that changed nothing counts as a side pick. The highlighted top or
+				// bottom polygon becomes the selected side; with nothing highlighted, every side
+				// is cleared.
+				if (this.isInSegMode && !this.segChanged)
+				{
+					this.leftSideSelected = false;
+					this.rightSideSelected = false;
+					this.topSideSelected = false;
+					this.bottomSideSelected = false;
+					this.frontSideSelected = false;
+					this.backSideSelected = false;
+					if (this.highlightedPoly != null)
+					{
+						if (CreateBasicObjectOp.PolysTop.Contains(this.highlightedPoly))
+						{
+							this.topSideSelected = true;
+						}
+						else if (CreateBasicObjectOp.PolysBottom.Contains(this.highlightedPoly))
+						{
+							this.bottomSideSelected = true;
+						}
+					}
+					this.UpdateSidePolySelection();
+					this.highlightedPoly = null;
+				}
+				this.isInSegMode = false;
+				this.ConfirmTemporaryUndoRedoKey();
+			}
+			if (e.Button == System.Windows.Forms.MouseButtons.Left && this.dragStartPt != null && this.dragSecondPt != null && this.dragThirdPt == null)
+			{
+				// Releasing after the first drag starts the third stage at the second point, with
+				// no extra distance yet.
+				this.dragThirdPt = new ReferenceVector3(this.dragSecondPt.v);
+				this.dragThirdPtCursorPt = new System.Drawing.Point(e.X, e.Y);
+				this.movementFromdragSecondPt = 0f;
+				// With radius lock on there is no separate radius 2 stage. The immediate
+				// OnMouseDown takes the dragThirdPt branch, which clears the drag points and
+				// finishes the object.
+				if (this.radiusLocked)
+				{
+					this.OnMouseDown(sender, e);
+				}
+			}
+			base.OnMouseUp(sender, e);
+		}
+
+		protected override void OnRecordCreated()
+		{
+			float createdCylinderRadia = this.CreatedCylinderRadia1;
+			float createdCylinderRadia2 = this.CreatedCylinderRadia2;
+			// If both radii are below the snap range, the ratio is treated as 1:1. This stops a
+			// tiny shape from fixing an extreme ratio.
+			if (System.Math.Max(createdCylinderRadia, createdCylinderRadia2) < My3DUtil.generalSnapRange)
+			{
+				this.kR1 = 1f;
+				this.kR2 = 1f;
+			}
+			else
+			{
+				// Each ratio is one radius over the other. If a radius is 0 the result is NaN or
+				// infinity and is reset to 1 below.
+				this.kR1 = createdCylinderRadia2 / createdCylinderRadia;
+				this.kR2 = createdCylinderRadia / createdCylinderRadia2;
+				if (float.IsNaN(this.kR1) || float.IsInfinity(this.kR1))
+				{
+					this.kR1 = 1f;
+				}
+				if (float.IsNaN(this.kR2) || float.IsInfinity(this.kR2))
+				{
+					this.kR2 = 1f;
+				}
+			}
+			base.OnRecordCreated();
+		}
+
+		public override bool IsInSizeSettingMode
+		{
+			get
+			{
+				return this.leftSideSelected || this.rightSideSelected || this.topSideSelected || this.bottomSideSelected || this.frontSideSelected || this.backSideSelected;
+			}
+		}
+
+		public override SlimDX.Matrix GetSideSettingMatrix()
+		{
+			SlimDX.Matrix baseMatrix = this.createdCharacter.character.baseMatrix;
+			// Left, right, front and back sides sit one larger radius from the centre along local
+			// X or Z.
+			float num = System.Math.Max(this.CreatedCylinderRadia1, this.CreatedCylinderRadia2);
+			SlimDX.Vector3 vector = SlimDX.Vector3.Zero;
+			if (this.topSideSelected)
+			{
+				// CreatedCylinderHeight is always 0 for this flat shape, so top and bottom sides
+				// sit at the centre.
+				vector = new SlimDX.Vector3(0f, -0.5f * this.CreatedCylinderHeight, 0f);
+			}
+			else if (this.bottomSideSelected)
+			{
+				vector = new SlimDX.Vector3(0f, 0.5f * this.CreatedCylinderHeight, 0f);
+			}
+			else if (this.leftSideSelected)
+			{
+				vector = new SlimDX.Vector3(-num, 0f, 0f);
+			}
+			else if (this.rightSideSelected)
+			{
+				vector = new SlimDX.Vector3(num, 0f, 0f);
+			}
+			else if (this.frontSideSelected)
+			{
+				vector = new SlimDX.Vector3(0f, 0f, -num);
+			}
+			else if (this.backSideSelected)
+			{
+				vector = new SlimDX.Vector3(0f, 0f, num);
+			}
+			// The side origin is placed in local space and then carried into world space. Only the
+			// translation row of the base matrix is replaced, so its rotation is kept.
+			vector = SlimDX.Vector3.TransformCoordinate(vector, ((Component)this.createdCharacter.components[0]).frame.CombinedTransformationMatrix);
+			baseMatrix.M41 = vector.X;
+			baseMatrix.M42 = vector.Y;
+			baseMatrix.M43 = vector.Z;
+			if (this.leftSideSelected)
+			{
+				// Each side gets a rotation that turns its outward direction onto the frame's X
+				// axis. The size code then treats +X as outward for every side.
+				baseMatrix = SlimDX.Matrix.RotationZ(Geometry.DegreeToRadian(180f)) * baseMatrix;
+			}
+			else if (this.rightSideSelected)
+			{
+				baseMatrix = baseMatrix;
+			}
+			else if (this.topSideSelected)
+			{
+				baseMatrix = SlimDX.Matrix.RotationZ(-Geometry.DegreeToRadian(90f)) * baseMatrix;
+			}
+			else if (this.bottomSideSelected)
+			{
+				baseMatrix = SlimDX.Matrix.RotationZ(Geometry.DegreeToRadian(90f)) * baseMatrix;
+			}
+			else if (this.frontSideSelected)
+			{
+				baseMatrix = SlimDX.Matrix.RotationY(Geometry.DegreeToRadian(90f)) * baseMatrix;
+			}
+			else if (this.backSideSelected)
+			{
+				baseMatrix = SlimDX.Matrix.RotationY(-Geometry.DegreeToRadian(90f)) * baseMatrix;
+			}
+			return baseMatrix;
+		}
+
+		public void SetSize_Old(SlimDX.Vector3 vMoveIn, ReferenceVector3 snapPt)
+		{
+			SlimDX.Matrix combinedTransformationMatrix = ((Component)this.createdCharacter.components[0]).frame.CombinedTransformationMatrix;
+			SlimDX.Vector3 v = SlimDX.Vector3.TransformNormal(vMoveIn, SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			if (snapPt != null)
+			{
+				snapPt.v = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			}
+			SlimDX.Matrix matrix = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			SlimDX.Vector3 point = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(matrix));
+			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc;
+			if (snapPt != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
+			{
+				SlimDX.Vector3 vector = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(matrix));
+				float num = -1f;
+				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
+				{
+					num = System.Math.Abs(vector.Y);
+				}
+				else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
+				{
+					num = System.Math.Abs(vector.Z);
+				}
+				else if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2) || (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1))
+				{
+					num = (float)System.Math.Sqrt((double)(vector.Y * vector.Y + vector.Z * vector.Z));
+				}
+				if (num >= 0f)
+				{
+					if (!flag || this.topSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, num);
+					}
+					if (!flag || this.bottomSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, num);
+					}
+					this.OnObjectParamValueChanged();
+					return;
+				}
+			}
+			SlimDX.Vector3 center = SlimDX.Vector3.Zero;
+			if (this.bottomSideSelected)
+			{
+				if (snapPt != null || (System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.X) && System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.Z)))
+				{
+					float cylinderHeight = this.CreatedCylinderHeight;
+					float num7 = System.Math.Max(v.Y, -0.5f * cylinderHeight) + 0.5f * cylinderHeight;
+					if (snapPt != null)
+					{
+						num7 = snapPt.v.Y;
+					}
+					float cylinderHeight2 = num7 + 0.5f * cylinderHeight;
+					float num8 = 0.5f * (num7 - 0.5f * cylinderHeight);
+					if (cylinderHeight2 < 0f)
+					{
+						cylinderHeight2 = 0f;
+						num8 = num7;
+					}
+					center = new SlimDX.Vector3(0f, num8, 0f);
+					this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(1, cylinderHeight2);
+				}
+				if (System.Math.Abs(v.X) > 0.0001f * System.Math.Abs(v.Y) || System.Math.Abs(v.Z) > 0.0001f * System.Math.Abs(v.Y))
+				{
+					float num9;
+					if (System.Math.Abs(point.Y) > System.Math.Abs(point.Z))
+					{
+						num9 = point.Y;
+					}
+					else
+					{
+						num9 = -point.Z;
+					}
+					float num10 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num9);
+					float num11 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num9);
+					if (!flag || this.topSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, num10);
+					}
+					if (!flag || this.bottomSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, num11);
+					}
+				}
+			}
+			else if (this.topSideSelected)
+			{
+				if (snapPt != null || (System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.X) && System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.Z)))
+				{
+					float cylinderHeight3 = this.CreatedCylinderHeight;
+					float num12 = System.Math.Min(v.Y, 0.5f * cylinderHeight3) - 0.5f * cylinderHeight3;
+					if (snapPt != null)
+					{
+						num12 = snapPt.v.Y;
+					}
+					float cylinderHeight4 = -num12 + 0.5f * cylinderHeight3;
+					float num13 = 0.5f * (num12 + 0.5f * cylinderHeight3);
+					if (cylinderHeight4 < 0f)
+					{
+						cylinderHeight4 = 0f;
+						num13 = num12;
+					}
+					center = new SlimDX.Vector3(0f, num13, 0f);
+					this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(1, cylinderHeight4);
+				}
+				if (System.Math.Abs(v.X) > 0.0001f * System.Math.Abs(v.Y) || System.Math.Abs(v.Z) > 0.0001f * System.Math.Abs(v.Y))
+				{
+					float num14;
+					if (System.Math.Abs(point.Y) > System.Math.Abs(point.Z))
+					{
+						num14 = point.Y;
+					}
+					else
+					{
+						num14 = -point.Z;
+					}
+					float num15 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num14);
+					float num16 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num14);
+					if (!flag || this.topSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, num15);
+					}
+					if (!flag || this.bottomSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, num16);
+					}
+				}
+			}
+			this.OnObjectParamValueChanged();
+			if (center != SlimDX.Vector3.Zero)
+			{
+				center = SlimDX.Vector3.TransformCoordinate(center, combinedTransformationMatrix);
+				SlimDX.Matrix baseMatrix = this.createdCharacter.character.baseMatrix;
+				baseMatrix.M41 = center.X;
+				baseMatrix.M42 = center.Y;
+				baseMatrix.M43 = center.Z;
+				this.createdCharacter.character.baseMatrix = baseMatrix;
+				this.createdCharacter.character.UpdateFrameMatrices();
+			}
+		}
+
+		public void SetSizeCore_Old(SlimDX.Vector3 vMoveIn, ReferenceVector3 snapPt, ReferenceVector3 refVMove)
+		{
+			if (this.SetSizeCore_WholeObject(ref vMoveIn, snapPt, refVMove))
+			{
+				return;
+			}
+			if (snapPt != null)
+			{
+				this.refSnapPt = new ReferenceVector3(snapPt.v);
+			}
+			else
+			{
+				this.refSnapPt = null;
+			}
+			SlimDX.Matrix combinedTransformationMatrix = ((Component)this.createdCharacter.components[0]).frame.CombinedTransformationMatrix;
+			SlimDX.Vector3 v = SlimDX.Vector3.TransformNormal(vMoveIn, SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			if (snapPt != null)
+			{
+				snapPt.v = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			}
+			SlimDX.Matrix m = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			SlimDX.Vector3 vector = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(m));
+			if (refVMove != null)
+			{
+				vector = refVMove.v;
+			}
+			ReferenceVector3 referenceVector = null;
+			if (snapPt != null)
+			{
+				referenceVector = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
+			}
+			SlimDX.Vector3 vector2 = vector;
+			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc;
+			if (referenceVector != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
+			{
+				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
+				{
+					vector.X = referenceVector.v.X;
+				}
+				if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
+				{
+					vector.Z = 0f;
+					vector2.Z = 0f;
+					vector.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia1;
+					vector2.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia2;
+				}
+				else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1)
+				{
+					vector.Z = 0f;
+					vector2.Z = 0f;
+					vector.Y = System.Math.Abs(referenceVector.v.Y) - this.CreatedCylinderRadia1;
+					vector2.Y = System.Math.Abs(referenceVector.v.Y) - this.CreatedCylinderRadia2;
+				}
+				else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2)
+				{
+					vector.Y = 0f;
+					vector2.Y = 0f;
+					vector.Z = -(System.Math.Abs(referenceVector.v.Z) - this.CreatedCylinderRadia1);
+					vector2.Z = -(System.Math.Abs(referenceVector.v.Z) - this.CreatedCylinderRadia2);
+				}
+			}
+			SlimDX.Vector3 vector3 = SlimDX.Vector3.Zero;
+			if (this.bottomSideSelected)
+			{
+				if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+				{
+					float num;
+					if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+					{
+						num = vector.Y;
+					}
+					else
+					{
+						num = -vector.Z;
+					}
+					float num2;
+					if (System.Math.Abs(vector2.Y) > System.Math.Abs(vector2.Z))
+					{
+						num2 = vector2.Y;
+					}
+					else
+					{
+						num2 = -vector2.Z;
+					}
+					float num3 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num);
+					float num4 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num2);
+					if (!flag || this.topSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num3;
+					}
+					if (!flag || this.bottomSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num4;
+					}
+				}
+			}
+			else if (this.topSideSelected && (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X)))
+			{
+				float num5;
+				if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+				{
+					num5 = vector.Y;
+				}
+				else
+				{
+					num5 = -vector.Z;
+				}
+				float num6;
+				if (System.Math.Abs(vector2.Y) > System.Math.Abs(vector2.Z))
+				{
+					num6 = vector2.Y;
+				}
+				else
+				{
+					num6 = -vector2.Z;
+				}
+				float num7 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num5);
+				float num8 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num6);
+				if (!flag || this.topSideSelected)
+				{
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num7;
+				}
+				if (!flag || this.bottomSideSelected)
+				{
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num8;
+				}
+			}
+			SlimDX.Matrix baseMatrix = this.createdCharacter.character.baseMatrix;
+			this.OnObjectParamValueChanged();
+			if (vector3 == SlimDX.Vector3.Zero)
+			{
+				this.createdCharacter.character.baseMatrix = baseMatrix;
+				return;
+			}
+			vector3 = SlimDX.Vector3.TransformCoordinate(vector3, combinedTransformationMatrix);
+			SlimDX.Matrix baseMatrix2 = this.createdCharacter.character.baseMatrix;
+			baseMatrix2.M41 = vector3.X;
+			baseMatrix2.M42 = vector3.Y;
+			baseMatrix2.M43 = vector3.Z;
+			this.createdCharacter.character.baseMatrix = baseMatrix2;
+			this.createdCharacter.character.UpdateFrameMatrices();
+		}
+
+		public override void SetSizeCore(SlimDX.Vector3 vMoveIn, ReferenceVector3 snapPt, ReferenceVector3 refVMove)
+		{
+			// SetSizeCore_WholeObject takes over first when it handles the move. In that case
+			// nothing below runs.
+			if (this.SetSizeCore_WholeObject(ref vMoveIn, snapPt, refVMove))
+			{
+				return;
+			}
+			if (snapPt != null)
+			{
+				// The snap point is copied before the local transform below overwrites snapPt.v in
+				// place.
+				this.refSnapPt = new ReferenceVector3(snapPt.v);
+			}
+			else
+			{
+				this.refSnapPt = null;
+			}
+			SlimDX.Matrix combinedTransformationMatrix = ((Component)this.createdCharacter.components[0]).frame.CombinedTransformationMatrix;
+			SlimDX.Vector3 v = SlimDX.Vector3.TransformNormal(vMoveIn, SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			if (snapPt != null)
+			{
+				snapPt.v = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			}
+			SlimDX.Matrix m = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			// The move is brought into the frame of the selected side, so each branch can treat
+			// local +X as "outward".
+			SlimDX.Vector3 vector = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(m));
+			// refVMove carries an exact side-frame move, such as a typed radius change. It
+			// replaces the mouse-derived vector.
+			if (refVMove != null)
+			{
+				vector = refVMove.v;
+			}
+			ReferenceVector3 referenceVector = null;
+			if (snapPt != null)
+			{
+				// The snap point is expressed in the same side frame, so its coordinates can be
+				// compared directly with the radii.
+				referenceVector = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
+			}
+			SlimDX.Vector3 vector2 = vector;
+			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc;
+			float cylinderHeight = this.CreatedCylinderHeight;
+			// num is the larger of the two radii, treated as the half-width of the shape for the
+			// side-anchored resizes below.
+			float num = System.Math.Max(this.CreatedCylinderRadia1, this.CreatedCylinderRadia2);
+			bool isAnyButtonDown = this.graphicWindow.selectedPresentTarget.cursorClerk.IsAnyButtonDown;
+			// Snapping only shapes the move when at most two gizmo axes are selected. When a third
+			// axis is selected, the raw drag is used.
+			if (referenceVector != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
+			{
+				if (this.topSideSelected || this.bottomSideSelected)
+				{
+					if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
+					{
+						vector.X = referenceVector.v.X;
+					}
+					if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
+					{
+						vector.Z = 0f;
+						vector2.Z = 0f;
+						// With both Y and Z axes selected, the snap distance is radial in the YZ
+						// plane. Subtracting each current radius gives the growth needed for that
+						// radius to reach the point.
+						vector.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia1;
+						vector2.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia2;
+					}
+					else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1)
+					{
+						vector.Z = 0f;
+						vector2.Z = 0f;
+						vector.Y = System.Math.Abs(referenceVector.v.Y) - this.CreatedCylinderRadia1;
+						vector2.Y = System.Math.Abs(referenceVector.v.Y) - this.CreatedCylinderRadia2;
+					}
+					else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2)
+					{
+						vector.Y = 0f;
+						vector2.Y = 0f;
+						vector.Z = -(System.Math.Abs(referenceVector.v.Z) - this.CreatedCylinderRadia1);
+						vector2.Z = -(System.Math.Abs(referenceVector.v.Z) - this.CreatedCylinderRadia2);
+					}
+				}
+				else if (this.leftSideSelected || this.rightSideSelected || this.backSideSelected || this.frontSideSelected)
+				{
+					if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
+					{
+						if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1))
+						{
+							// The anchor is the opposite edge of the shape in the side frame. The
+							// side frame puts the selected side at its origin, so the opposite
+							// edge lies two radii back along -X.
+							SlimDX.Vector3 right = new SlimDX.Vector3(-2f * num, 0f, 0f);
+							SlimDX.Vector3 a = new SlimDX.Vector3(referenceVector.v.X, referenceVector.v.Y, 0f);
+							SlimDX.Vector3 v2 = a - right;
+							float length = v2.Length();
+							float angleBetweenTwoVectors = My3DUtil.GetAngleBetweenTwoVectors(a - right, new SlimDX.Vector3(1f, 0f, 0f));
+							// Angles near 90° make the cosine approach 0 and the radius blow up.
+							// Past 85° the snapped value is ignored and the raw drag is kept.
+							if (angleBetweenTwoVectors < Geometry.DegreeToRadian(85f))
+							{
+								// For a side drag in the XY plane, the fixed opposite edge sits at
+								// x = -2·r. This finds the circle that passes through that edge
+								// and the snap point, with its centre on the X axis: radius =
+								// chord / (2·cos angle). For example, r = 1 and a snap at the
+								// origin give chord 2, angle 0, radius 1, and a far edge at -2 + 2
+								// = 0.
+								float num2 = length / 2f / (float)System.Math.Cos((double)angleBetweenTwoVectors);
+								float num3 = right.X + 2f * num2;
+								vector.X = num3;
+								vector.Y = 0f;
+								vector.Z = 0f;
+							}
+						}
+						else if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
+						{
+							SlimDX.Vector3 right2 = new SlimDX.Vector3(-2f * num, 0f, 0f);
+							SlimDX.Vector3 a = new SlimDX.Vector3(referenceVector.v.X, 0f, referenceVector.v.Z);
+							SlimDX.Vector3 v2 = a - right2;
+							float length2 = v2.Length();
+							float angleBetweenTwoVectors2 = My3DUtil.GetAngleBetweenTwoVectors(a - right2, new SlimDX.Vector3(1f, 0f, 0f));
+							if (angleBetweenTwoVectors2 < Geometry.DegreeToRadian(85f))
+							{
+								// This is the same circle fit as the XY case, done in the XZ
+								// plane.
+								float num4 = length2 / 2f / (float)System.Math.Cos((double)angleBetweenTwoVectors2);
+								float num5 = right2.X + 2f * num4;
+								vector.X = num5;
+								vector.Y = 0f;
+								vector.Z = 0f;
+							}
+						}
+						else if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
+						{
+							vector.Z = 0f;
+							vector.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - num;
+						}
+						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1)
+						{
+							vector.X = 0f;
+							vector.Y = System.Math.Abs(referenceVector.v.Y) - num;
+							vector.Z = 0f;
+						}
+						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2)
+						{
+							vector.X = 0f;
+							vector.Y = System.Math.Abs(referenceVector.v.Z) - num;
+							vector.Z = 0f;
+						}
+						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
+						{
+							vector.X = referenceVector.v.X;
+							vector.Y = 0f;
+							vector.Z = 0f;
+						}
+					}
+					else
+					{
+						if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1)
+						{
+							// For side picks with the Y axis selected, the move is measured from
+							// half the height. CreatedCylinderHeight is always 0 here, so this is
+							// the raw |Y|.
+							vector.Y = System.Math.Abs(referenceVector.v.Y) - 0.5f * cylinderHeight;
+						}
+						if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
+						{
+							vector.Z = 0f;
+							vector2.Z = 0f;
+							vector.X = (float)System.Math.Sqrt((double)(referenceVector.v.X * referenceVector.v.X + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia1;
+							vector2.X = (float)System.Math.Sqrt((double)(referenceVector.v.X * referenceVector.v.X + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia2;
+						}
+						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
+						{
+							vector.Z = 0f;
+							vector2.Z = 0f;
+							vector.X = System.Math.Abs(referenceVector.v.X);
+							vector2.X = System.Math.Abs(referenceVector.v.X);
+						}
+						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2)
+						{
+							vector.X = 0f;
+							vector2.X = 0f;
+							vector.Z = -(System.Math.Abs(referenceVector.v.Z) - num);
+							vector2.Z = -(System.Math.Abs(referenceVector.v.Z) - num);
+						}
+					}
+				}
+			}
+			SlimDX.Vector3 vector3 = SlimDX.Vector3.Zero;
+			if (this.bottomSideSelected)
+			{
+				if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+				{
+					float num6;
+					if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+					{
+						num6 = vector.Y;
+					}
+					else
+					{
+						num6 = -vector.Z;
+					}
+					float num7;
+					if (System.Math.Abs(vector2.Y) > System.Math.Abs(vector2.Z))
+					{
+						num7 = vector2.Y;
+					}
+					else
+					{
+						num7 = -vector2.Z;
+					}
+					float num8 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num6);
+					float num9 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num7);
+					// The ratio lock here is also skipped when the Alt cycler is active. In that
+					// mode only one radius is edited.
+					if (!flag && isAnyButtonDown)
+					{
+						if (this.kR1 < this.kR2)
+						{
+							num9 = this.kR1 * num8;
+						}
+						else
+						{
+							num8 = this.kR2 * num9;
+						}
+					}
+					// With the Alt cycler active, top edits only radius 1 and bottom only radius
+					// 2. Without it, both are written.
+					if (!flag || this.topSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num8;
+					}
+					if (!flag || this.bottomSideSelected)
+					{
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num9;
+					}
+				}
+			}
+			else if (this.topSideSelected && (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X)))
+			{
+				float num10;
+				if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+				{
+					num10 = vector.Y;
+				}
+				else
+				{
+					num10 = -vector.Z;
+				}
+				float num11;
+				if (System.Math.Abs(vector2.Y) > System.Math.Abs(vector2.Z))
+				{
+					num11 = vector2.Y;
+				}
+				else
+				{
+					num11 = -vector2.Z;
+				}
+				float num12 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num10);
+				float num13 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num11);
+				if (!flag && isAnyButtonDown)
+				{
+					if (this.kR1 < this.kR2)
+					{
+						num13 = this.kR1 * num12;
+					}
+					else
+					{
+						num12 = this.kR2 * num13;
+					}
+				}
+				if (!flag || this.topSideSelected)
+				{
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num12;
+				}
+				if (!flag || this.bottomSideSelected)
+				{
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num13;
+				}
+			}
+			else if (this.leftSideSelected)
+			{
+				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
+				{
+					float num14 = 2f * num;
+					float num15 = 0f;
+					bool flag2 = false;
+					if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+					{
+						// Left side: the side frame is turned 180°, so the drag is mirrored. The
+						// width works out to X + 2·r while -X stays below 2·r. With r = 1 and X =
+						// 0.5, the width is 2.5 and the centre shift is 0.5·(1 - 2.5 + 1) = -0.25
+						// along local X.
+						float num16 = -(System.Math.Min(-vector.X, num14) - 0.5f * num14) + 0.5f * num14;
+						if (num16 < 0f)
+						{
+							num16 = 0f;
+						}
+						if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
+						{
+							// Dragging the left side past the right edge toggles the held side and
+							// clamps the width to 0, mirroring the right-side case.
+							bool flag3 = -vector.X > num14;
+							this.HandleSideToggle(flag3 && refVMove == null);
+							if (flag3)
+							{
+								num16 = 0f;
+							}
+						}
+						num15 = 0.5f * num16;
+						flag2 = true;
+					}
+					float num17 = 0f;
+					bool flag4 = false;
+					if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+					{
+						float num18;
+						if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+						{
+							num18 = vector.Y;
+						}
+						else
+						{
+							num18 = -vector.Z;
+						}
+						// A drag across the side direction resizes radially: the larger radius
+						// plus the drag, clamped to 0.
+						num17 = System.Math.Max(0f, num + num18);
+						flag4 = true;
+					}
+					// When both the along-side and across-side components are present, the larger
+					// resulting radius wins. Otherwise the component that was present is used.
+					float num19 = System.Math.Max(num15, num17);
+					if (flag2 && flag4)
+					{
+						num19 = System.Math.Max(num15, num17);
+					}
+					else if (flag2)
+					{
+						num19 = num15;
+					}
+					else if (flag4)
+					{
+						num19 = num17;
+					}
+					if (flag2 || flag4)
+					{
+						float num20 = 0.5f * (0.5f * num14 - 2f * num19 + 0.5f * num14);
+						vector3 = new SlimDX.Vector3(num20, 0f, 0f);
+						// The change to the larger radius is added to both radii, so their
+						// difference is kept before any ratio locking.
+						float num21 = num19 - num;
+						float num22 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num21);
+						float num23 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num21);
+						// While a mouse button is held, the radii keep the ratio recorded at
+						// creation (kR1/kR2). Typed values skip this lock.
+						if (isAnyButtonDown)
+						{
+							// The smaller ratio decides which radius is derived, so the derived
+							// value never exceeds its source. With r1 = 2 and r2 = 1, kR1 = 0.5 <
+							// kR2 = 2, so r2 = 0.5·r1.
+							if (this.kR1 < this.kR2)
+							{
+								num23 = this.kR1 * num22;
+							}
+							else
+							{
+								num22 = this.kR2 * num23;
+							}
+						}
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num22;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num23;
+					}
+				}
+				else if (System.Math.Abs(vector.Z) > System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.Y))
+				{
+					float num24 = 2f * num;
+					float num25 = System.Math.Min(vector.Z, 0.5f * num24) - 0.5f * num24;
+					float num26 = -num25 + 0.5f * num24;
+					float num27 = 0.5f * (num25 + 0.5f * num24);
+					if (num26 < 0f)
+					{
+						num26 = 0f;
+						num27 = num25;
+					}
+					vector3 = new SlimDX.Vector3(num27, 0f, 0f);
+					float num28 = 0.5f * num26 - num;
+					float num29 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num28);
+					float num30 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num28);
+					if (isAnyButtonDown)
+					{
+						if (this.kR1 < this.kR2)
+						{
+							num30 = this.kR1 * num29;
+						}
+						else
+						{
+							num29 = this.kR2 * num30;
+						}
+					}
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num29;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num30;
+				}
+				else if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+				{
+					float num31 = 2f * num;
+					float num32 = System.Math.Min(-vector.X, 0.5f * num31) - 0.5f * num31;
+					float num33 = -num32 + 0.5f * num31;
+					float num34 = 0.5f * (num32 + 0.5f * num31);
+					if (num33 < 0f)
+					{
+						num33 = 0f;
+						num34 = num32;
+					}
+					vector3 = new SlimDX.Vector3(num34, 0f, 0f);
+					float num35 = 0.5f * num33 - num;
+					float num36 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num35);
+					float num37 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num35);
+					if (isAnyButtonDown)
+					{
+						if (this.kR1 < this.kR2)
+						{
+							num37 = this.kR1 * num36;
+						}
+						else
+						{
+							num36 = this.kR2 * num37;
+						}
+					}
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num36;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num37;
+				}
+			}
+			else if (this.rightSideSelected)
+			{
+				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
+				{
+					float num38 = 2f * num;
+					float num39 = 0f;
+					bool flag5 = false;
+					if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+					{
+						// Right side: the new full width is the drag plus the old width 2·r, and
+						// it cannot drop below 0. With r = 1 and a drag of 0.5, the width is 2.5,
+						// the radius becomes 1.25, and the centre moves 0.5·(2.5 - 2) = 0.25. The
+						// left edge therefore stays at -1.
+						float num40 = System.Math.Max(vector.X, -num38) + 0.5f * num38 + 0.5f * num38;
+						if (num40 < 0f)
+						{
+							num40 = 0f;
+						}
+						if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
+						{
+							// A drag past the opposite edge flips which side is held. The width is
+							// then clamped to 0 for this update. The toggle is only requested for
+							// live drags (refVMove is null), not for typed values.
+							bool flag6 = vector.X < -num38;
+							this.HandleSideToggle(flag6 && refVMove == null);
+							if (flag6)
+							{
+								num40 = 0f;
+							}
+						}
+						num39 = 0.5f * num40;
+						flag5 = true;
+					}
+					float num41 = 0f;
+					bool flag7 = false;
+					if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+					{
+						float num42;
+						if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+						{
+							num42 = vector.Y;
+						}
+						else
+						{
+							num42 = -vector.Z;
+						}
+						num41 = System.Math.Max(0f, num + num42);
+						flag7 = true;
+					}
+					float num43 = System.Math.Max(num39, num41);
+					if (flag5 && flag7)
+					{
+						num43 = System.Math.Max(num39, num41);
+					}
+					else if (flag5)
+					{
+						num43 = num39;
+					}
+					else if (flag7)
+					{
+						num43 = num41;
+					}
+					if (flag5 || flag7)
+					{
+						float num44 = 2f * num43;
+						float num45 = 0.5f * (num44 - 0.5f * num38 - 0.5f * num38);
+						vector3 = new SlimDX.Vector3(num45, 0f, 0f);
+						float num46 = num43 - num;
+						float num47 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num46);
+						float num48 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num46);
+						if (isAnyButtonDown)
+						{
+							if (this.kR1 < this.kR2)
+							{
+								num48 = this.kR1 * num47;
+							}
+							else
+							{
+								num47 = this.kR2 * num48;
+							}
+						}
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num47;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num48;
+					}
+				}
+				else if (System.Math.Abs(vector.Z) > System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.Y))
+				{
+					float num49 = 2f * num;
+					float num50 = System.Math.Max(-vector.Z, -0.5f * num49) + 0.5f * num49;
+					float num51 = num50 + 0.5f * num49;
+					float num52 = 0.5f * (num50 - 0.5f * num49);
+					if (num51 < 0f)
+					{
+						num51 = 0f;
+						num52 = num50;
+					}
+					vector3 = new SlimDX.Vector3(num52, 0f, 0f);
+					float num53 = 0.5f * num51 - num;
+					float num54 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num53);
+					float num55 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num53);
+					if (isAnyButtonDown)
+					{
+						if (this.kR1 < this.kR2)
+						{
+							num55 = this.kR1 * num54;
+						}
+						else
+						{
+							num54 = this.kR2 * num55;
+						}
+					}
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num54;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num55;
+				}
+				else if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+				{
+					float num56 = 2f * num;
+					float num57 = System.Math.Max(vector.X, -0.5f * num56) + 0.5f * num56;
+					float num58 = num57 + 0.5f * num56;
+					float num59 = 0.5f * (num57 - 0.5f * num56);
+					if (num58 < 0f)
+					{
+						num58 = 0f;
+						num59 = num57;
+					}
+					vector3 = new SlimDX.Vector3(num59, 0f, 0f);
+					float num60 = 0.5f * num58 - num;
+					float num61 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num60);
+					float num62 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num60);
+					if (isAnyButtonDown)
+					{
+						if (this.kR1 < this.kR2)
+						{
+							num62 = this.kR1 * num61;
+						}
+						else
+						{
+							num61 = this.kR2 * num62;
+						}
+					}
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num61;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num62;
+				}
+			}
+			else if (this.frontSideSelected)
+			{
+				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
+				{
+					float num63 = 2f * num;
+					float num64 = 0f;
+					bool flag8 = false;
+					if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+					{
+						float num65 = -(System.Math.Min(-vector.X, num63) - 0.5f * num63) + 0.5f * num63;
+						if (num65 < 0f)
+						{
+							num65 = 0f;
+						}
+						if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
+						{
+							bool flag9 = -vector.X > num63;
+							this.HandleSideToggle(flag9 && refVMove == null);
+							if (flag9)
+							{
+								num65 = 0f;
+							}
+						}
+						num64 = 0.5f * num65;
+						flag8 = true;
+					}
+					float num66 = 0f;
+					bool flag10 = false;
+					if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+					{
+						float num67;
+						if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+						{
+							num67 = vector.Y;
+						}
+						else
+						{
+							num67 = -vector.Z;
+						}
+						num66 = System.Math.Max(0f, num + num67);
+						flag10 = true;
+					}
+					float num68 = System.Math.Max(num64, num66);
+					if (flag8 && flag10)
+					{
+						num68 = System.Math.Max(num64, num66);
+					}
+					else if (flag8)
+					{
+						num68 = num64;
+					}
+					else if (flag10)
+					{
+						num68 = num66;
+					}
+					if (flag8 || flag10)
+					{
+						float num69 = 0.5f * (0.5f * num63 - 2f * num68 + 0.5f * num63);
+						vector3 = new SlimDX.Vector3(0f, 0f, num69);
+						float num70 = num68 - num;
+						float num71 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num70);
+						float num72 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num70);
+						if (isAnyButtonDown)
+						{
+							if (this.kR1 < this.kR2)
+							{
+								num72 = this.kR1 * num71;
+							}
+							else
+							{
+								num71 = this.kR2 * num72;
+							}
+						}
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num71;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num72;
+					}
+				}
+				else if (System.Math.Abs(vector.Z) > System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.Y))
+				{
+					float num73 = 2f * num;
+					float num74 = System.Math.Min(vector.Z, 0.5f * num73) - 0.5f * num73;
+					float num75 = -num74 + 0.5f * num73;
+					float num76 = 0.5f * (num74 + 0.5f * num73);
+					if (num75 < 0f)
+					{
+						num75 = 0f;
+						num76 = num74;
+					}
+					vector3 = new SlimDX.Vector3(0f, 0f, num76);
+					float num77 = 0.5f * num75 - num;
+					float num78 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num77);
+					float num79 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num77);
+					if (isAnyButtonDown)
+					{
+						if (this.kR1 < this.kR2)
+						{
+							num79 = this.kR1 * num78;
+						}
+						else
+						{
+							num78 = this.kR2 * num79;
+						}
+					}
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num78;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num79;
+				}
+				else if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+				{
+					float num80 = 2f * num;
+					float num81 = System.Math.Min(-vector.X, 0.5f * num80) - 0.5f * num80;
+					float num82 = -num81 + 0.5f * num80;
+					float num83 = 0.5f * (num81 + 0.5f * num80);
+					if (num82 < 0f)
+					{
+						num82 = 0f;
+						num83 = num81;
+					}
+					vector3 = new SlimDX.Vector3(0f, 0f, num83);
+					float num84 = 0.5f * num82 - num;
+					float num85 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num84);
+					float num86 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num84);
+					if (isAnyButtonDown)
+					{
+						if (this.kR1 < this.kR2)
+						{
+							num86 = this.kR1 * num85;
+						}
+						else
+						{
+							num85 = this.kR2 * num86;
+						}
+					}
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num85;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num86;
+				}
+			}
+			else if (this.backSideSelected)
+			{
+				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
+				{
+					float num87 = 2f * num;
+					float num88 = 0f;
+					bool flag11 = false;
+					if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+					{
+						float num89 = System.Math.Max(vector.X, -num87) + 0.5f * num87 + 0.5f * num87;
+						if (num89 < 0f)
+						{
+							num89 = 0f;
+						}
+						if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
+						{
+							bool flag12 = vector.X < -num87;
+							this.HandleSideToggle(flag12 && refVMove == null);
+							if (flag12)
+							{
+								num89 = 0f;
+							}
+						}
+						num88 = 0.5f * num89;
+						flag11 = true;
+					}
+					float num90 = 0f;
+					bool flag13 = false;
+					if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+					{
+						float num91;
+						if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+						{
+							num91 = vector.Y;
+						}
+						else
+						{
+							num91 = -vector.Z;
+						}
+						num90 = System.Math.Max(0f, num + num91);
+						flag13 = true;
+					}
+					float num92 = System.Math.Max(num88, num90);
+					if (flag11 && flag13)
+					{
+						num92 = System.Math.Max(num88, num90);
+					}
+					else if (flag11)
+					{
+						num92 = num88;
+					}
+					else if (flag13)
+					{
+						num92 = num90;
+					}
+					if (flag11 || flag13)
+					{
+						float num93 = 2f * num92;
+						float num94 = 0.5f * (num93 - 0.5f * num87 - 0.5f * num87);
+						vector3 = new SlimDX.Vector3(0f, 0f, num94);
+						float num95 = num92 - num;
+						float num96 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num95);
+						float num97 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num95);
+						if (isAnyButtonDown)
+						{
+							if (this.kR1 < this.kR2)
+							{
+								num97 = this.kR1 * num96;
+							}
+							else
+							{
+								num96 = this.kR2 * num97;
+							}
+						}
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num96;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num97;
+					}
+				}
+				else if (System.Math.Abs(vector.Z) > System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.Y))
+				{
+					float num98 = 2f * num;
+					float num99 = System.Math.Max(-vector.Z, -0.5f * num98) + 0.5f * num98;
+					float num100 = num99 + 0.5f * num98;
+					float num101 = 0.5f * (num99 - 0.5f * num98);
+					if (num100 < 0f)
+					{
+						num100 = 0f;
+						num101 = num99;
+					}
+					vector3 = new SlimDX.Vector3(0f, 0f, num101);
+					float num102 = 0.5f * num100 - num;
+					float num103 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num102);
+					float num104 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num102);
+					if (isAnyButtonDown)
+					{
+						if (this.kR1 < this.kR2)
+						{
+							num104 = this.kR1 * num103;
+						}
+						else
+						{
+							num103 = this.kR2 * num104;
+						}
+					}
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num103;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num104;
+				}
+				else if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+				{
+					float num105 = 2f * num;
+					float num106 = System.Math.Max(vector.X, -0.5f * num105) + 0.5f * num105;
+					float num107 = num106 + 0.5f * num105;
+					float num108 = 0.5f * (num106 - 0.5f * num105);
+					if (num107 < 0f)
+					{
+						num107 = 0f;
+						num108 = num106;
+					}
+					vector3 = new SlimDX.Vector3(0f, 0f, num108);
+					float num109 = 0.5f * num107 - num;
+					float num110 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num109);
+					float num111 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num109);
+					if (isAnyButtonDown)
+					{
+						if (this.kR1 < this.kR2)
+						{
+							num111 = this.kR1 * num110;
+						}
+						else
+						{
+							num110 = this.kR2 * num111;
+						}
+					}
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num110;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num111;
+				}
+			}
+			// baseMatrix is read before OnObjectParamValueChanged and written back when there is
+			// no centre shift. This keeps the object in place while the mesh is rebuilt.
+			SlimDX.Matrix baseMatrix = this.createdCharacter.character.baseMatrix;
+			this.OnObjectParamValueChanged();
+			if (vector3 == SlimDX.Vector3.Zero)
+			{
+				this.createdCharacter.character.baseMatrix = baseMatrix;
+				return;
+			}
+			// The centre shift is computed in the component's local frame. It is turned into world
+			// space before it replaces the translation row of the base matrix.
+			vector3 = SlimDX.Vector3.TransformCoordinate(vector3, combinedTransformationMatrix);
+			SlimDX.Matrix baseMatrix2 = this.createdCharacter.character.baseMatrix;
+			baseMatrix2.M41 = vector3.X;
+			baseMatrix2.M42 = vector3.Y;
+			baseMatrix2.M43 = vector3.Z;
+			this.createdCharacter.character.baseMatrix = baseMatrix2;
+			this.createdCharacter.character.UpdateFrameMatrices();
+		}
+
+		protected override void UpdateSidePolySelection()
+		{
+			if (this.canSelectSidePolys)
+			{
+				Component component = (Component)this.createdCharacter.components[0];
+				foreach (object obj in component.ar_Polys)
+				{
+					((Polygon)obj).selected = false;
+				}
+				// With a left, right, front or back side chosen, both cap lists are shown
+				// selected, since the flat shape has no separate side faces.
+				if (this.frontSideSelected || this.backSideSelected || this.leftSideSelected || this.rightSideSelected)
+				{
+					foreach (object obj2 in CreateBasicObjectOp.PolysTop)
+					{
+						((Polygon)obj2).selected = true;
+					}
+					foreach (object obj3 in CreateBasicObjectOp.PolysBottom)
+					{
+						((Polygon)obj3).selected = true;
+					}
+				}
+				else
+				{
+					System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
+					if (this.topSideSelected)
+					{
+						arrayList = CreateBasicObjectOp.PolysTop;
+					}
+					else if (this.bottomSideSelected)
+					{
+						arrayList = CreateBasicObjectOp.PolysBottom;
+					}
+					foreach (object obj4 in arrayList)
+					{
+						((Polygon)obj4).selected = true;
+					}
+				}
+				// The selection flag is raised before the render info update so the change is
+				// drawn.
+				component.changeFlags.subObjectSelectionChanged = true;
+				component.UpdateElementsRenderInfo();
+			}
+		}
+
+		public override void OnValueChanged(object sender, float valOld, float valNew)
+		{
+			bool flag = false;
+			if (this.IsInSizeSettingMode)
+			{
+				if (sender == this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius)
+				{
+					if (this.leftSideSelected || this.rightSideSelected || this.frontSideSelected || this.backSideSelected)
+					{
+						flag = true;
+						// For side picks, the typed value is rolled back and the change is
+						// replayed as a side drag. A typed radius change from 1 to 1.5 becomes a
+						// move of 2·0.5 = 1.0 along the side frame's X, i.e. a change in width.
+						// The opposite side stays put.
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = valOld;
+						SlimDX.Vector3 vMoveIn = new SlimDX.Vector3(2f * (valNew - valOld), 0f, 0f);
+						this.SetSizeCore(SlimDX.Vector3.Zero, null, new ReferenceVector3(vMoveIn));
+					}
+				}
+				else if (sender == this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2)
+				{
+					if (this.leftSideSelected || this.rightSideSelected || this.frontSideSelected || this.backSideSelected)
+					{
+						flag = true;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = valOld;
+						SlimDX.Vector3 vMoveIn2 = new SlimDX.Vector3(2f * (valNew - valOld), 0f, 0f);
+						this.SetSizeCore(SlimDX.Vector3.Zero, null, new ReferenceVector3(vMoveIn2));
+					}
+				}
+			}
+			// Without a side pick, the value is applied directly. With radius lock on, it is
+			// mirrored into the other radius.
+			if (!flag)
+			{
+				((NTxtUnitPair)sender).Value = valNew;
+				if (this.radiusLocked)
+				{
+					if (sender == this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius)
+					{
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
+					}
+					else if (sender == this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2)
+					{
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
+					}
+				}
+				this.OnObjectParamValueChanged();
+			}
+			// The transform manager is refreshed after any change so the gizmo follows the new
+			// extents.
+			this.modelDesigner.changeFlags.selectionChanged = true;
+			this.modelDesigner.transformManager.Update();
+			base.OnValueChanged(sender, valOld, valNew);
+		}
+
+		public override void OnViewChanged()
+		{
+			if (this.canSelectSidePolys)
+			{
+				this.createdCharacter.updatePolyScrRectRequired = true;
+			}
+			base.OnViewChanged();
+		}
+
+		private float CreatedCylinderHeight
+		{
+			get
+			{
+				return 0f;
+			}
+		}
+
+		private float CreatedCylinderRadia1
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1;
+			}
+		}
+
+		private float CreatedCylinderRadia2
+		{
+			get
+			{
+				return this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2;
+			}
+		}
+
+		protected override void CreateComponent(bool final, out Component component, out System.Collections.ArrayList materials)
+		{
+			CreateBasicObjectOp.PolysTop.Clear();
+			CreateBasicObjectOp.PolysBottom.Clear();
+			CreateBasicObjectOp.PolysLeft.Clear();
+			CreateBasicObjectOp.PolysRight.Clear();
+			CreateBasicObjectOp.PolysFront.Clear();
+			CreateBasicObjectOp.PolysBack.Clear();
+			this.insertedVertices = new System.Collections.ArrayList();
+			component = new Component();
+			materials = new System.Collections.ArrayList();
+			SkinMaterial defaultMaterial = CreateBasicObjectOp.GetDefaultMaterial(this.modelDesigner.materialLibraryControl.skinMaterials);
+			materials.Add(defaultMaterial);
+			float num = 0f;
+			// Reading the radius fields can throw while their text is being edited. A failed read
+			// keeps the preset value instead of stopping the build.
+			try
+			{
+				num = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
+			}
+			catch
+			{
+			}
+			// If reading the second radius throws, it falls back to half the first radius. If the
+			// first also threw, both stay 0.
+			float num2 = 0.5f * num;
+			try
+			{
+				num2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
+			}
+			catch
+			{
+			}
+			int integerValueFromNudControl = My3DUtil.GetIntegerValueFromNudControl(this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudSides);
+			System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
+			System.Collections.ArrayList arrayList2 = new System.Collections.ArrayList();
+			// The quad-cap layout is used only when QuadCap and radius lock are both on and the
+			// two radii match within 1e-13. In every other case the triangle-fan layout below is
+			// built, even when QuadCap is checked.
+			if (this.QuadCap && this.radiusLocked && System.Math.Abs(num - num2) < 1E-13f)
+			{
+				int num3 = integerValueFromNudControl;
+				component.ExpandVertexArray(num3);
+				for (int i = 0; i < num3; i++)
+				{
+					component.AddVertexIntoArray(new Vertex(component));
+				}
+				SlimDX.Vector3 center = SlimDX.Vector3.Zero;
+				// 6.28318548f is 2π as a float, so this is the angle between neighbouring corners.
+				// For example, 6 sides gives about 1.047 rad (60°).
+				float num4 = 6.28318548f / (float)integerValueFromNudControl;
+				// Corner order here sets the winding of the n-gon face and the order of arrayList.
+				// The interleave used by QuadCap depends on that order.
+				Vertex[] array = new Vertex[integerValueFromNudControl];
+				for (int j = 0; j < integerValueFromNudControl; j++)
+				{
+					array[j] = (Vertex)component.ar_Vertexs[j];
+					arrayList.Add(array[j]);
+					float num5 = (float)j * num4;
+					// When the side count leaves a remainder of 2 or 3 modulo 4, every corner is
+					// turned back by a quarter step. With 6 sides the step is 60°, so corner 0
+					// moves from 0° to -15°. Counts that leave 0 or 1 keep corner 0 at angle 0.
+					if (integerValueFromNudControl % 4 != 0 && integerValueFromNudControl % 4 != 1)
+					{
+						num5 -= 0.25f * num4;
+					}
+					// Corners lie in the local XZ plane with Y = 0: x = r·sin(a), z = r·cos(a).
+					// Angle 0 therefore points along +Z.
+					array[j].component.ar_VertexGeometryInfos[array[j].vertexIndexInArray].vPos_XXX = new SlimDX.Vector3(num * (float)System.Math.Sin((double)num5), 0f, num * (float)System.Math.Cos((double)num5));
+				}
+				int num6 = integerValueFromNudControl;
+				component.ExpandEdgeArray(num6);
+				for (int k = 0; k < num6; k++)
+				{
+					component.AddEdgeIntoArray(new Edge(component));
+				}
+				Edge[] array2 = new Edge[integerValueFromNudControl];
+				for (int l = 0; l < integerValueFromNudControl; l++)
+				{
+					Vertex vertex = array[l];
+					// The modulo closes the ring: the last corner connects back to corner 0.
+					Vertex vertex2 = array[(l + 1) % integerValueFromNudControl];
+					array2[l] = (Edge)component.ar_Edges[l];
+					array2[l].SetVertA(vertex);
+					array2[l].SetVertB(vertex2);
+					vertex.AddEdge(array2[l]);
+					vertex2.AddEdge(array2[l]);
+				}
+				foreach (Vertex vertex3 in component.ar_Vertexs)
+				{
+					// Every ring vertex should have two edges, one to each neighbour. Any vertex
+					// with fewer is reported by index.
+					if (vertex3.GetEdgeArray().Length < 2)
+					{
+						System.Windows.Forms.MessageBox.Show(vertex3.vertexIndexInArray.ToString());
+					}
+				}
+				int num7 = 1;
+				component.ExpandPolyArray(num7);
+				for (int m = 0; m < num7; m++)
+				{
+					component.AddPolyIntoArray(new Polygon(component));
+				}
+				Polygon[] array3 = new Polygon[1];
+				for (int n = 0; n < 1; n++)
+				{
+					Polygon polygon = (Polygon)component.ar_Polys[0];
+					array3[n] = polygon;
+					polygon.SetPolygonVertices(array);
+					polygon.AssignEdges(array2);
+					foreach (Edge edge in polygon.GetEdgeArray())
+					{
+						edge.SetPolyA(polygon);
+					}
+				}
+				foreach (Vertex vertex4 in component.ar_Vertexs)
+				{
+					System.Collections.ArrayList allPolysFromEdges = vertex4.GetAllPolysFromEdges();
+					VertexSmoothGroup argSmoothGroup = default(VertexSmoothGroup);
+					argSmoothGroup.AddPolys(allPolysFromEdges);
+					vertex4.AddSmoothGroup(ref argSmoothGroup);
+					VertexAttachingGroup argAttachingGroup = default(VertexAttachingGroup);
+					argAttachingGroup.AssignPolys(allPolysFromEdges);
+					vertex4.AssignAttachingGroup(ref argAttachingGroup);
+					vertex4.AssignAttachingSmoothGroup();
+				}
+				foreach (Polygon polygon2 in component.ar_Polys)
+				{
+					polygon2.skinMaterial = defaultMaterial;
+					polygon2.AddSmoothGroup(1);
+				}
+				for (int num8 = 0; num8 < integerValueFromNudControl; num8++)
+				{
+					Edge edgeFromScrPt = array2[num8];
+					Vertex vertex5;
+					// Each outer edge is split at its midpoint, and the new vertex is pushed out
+					// from the centre to radius 2. With radius 1 = 2 and radius 2 = 1, the
+					// midpoints pull inward and a star results.
+					Util.InsertOneVertexOnAnEdge(component, edgeFromScrPt, 0.5f, false, out vertex5);
+					SlimDX.Vector3 v = vertex5.component.ar_VertexGeometryInfos[vertex5.vertexIndexInArray].vPos_XXX - center;
+					v.Normalize();
+					vertex5.component.ar_VertexGeometryInfos[vertex5.vertexIndexInArray].vPos_XXX = center + v * num2;
+					// insertedVertices keeps only the midpoints. The third drag stage later moves
+					// just these to change radius 2.
+					this.insertedVertices.Add(vertex5);
+					arrayList2.Add(vertex5);
+				}
+				System.Collections.ArrayList arrayList3 = new System.Collections.ArrayList();
+				for (int num9 = 0; num9 < arrayList.Count; num9++)
+				{
+					arrayList3.Add(arrayList[num9]);
+					arrayList3.Add(arrayList2[num9]);
+				}
+				// arrayList3 alternates corner, midpoint, corner, midpoint, so it holds 2·sides
+				// entries, and num10 is a quarter of that count. With 8 sides the count is 16 and
+				// num10 is 4. The weighted indices are then (16 - 2) % 16 = 14 and (16 - 2 + 4) %
+				// 16 = 2, two ring vertices a quarter-turn apart.
+				int num10 = arrayList3.Count / 4;
+				((Vertex)arrayList3[(arrayList3.Count - num10 / 2) % arrayList3.Count]).weight = 1f;
+				((Vertex)arrayList3[(arrayList3.Count - num10 / 2 + num10) % arrayList3.Count]).weight = 1f;
+				Util.QuadCap(component, arrayList3);
+				// Every ring vertex goes back to weight 0 so the markers used by QuadCap do not
+				// remain on the object.
+				foreach (object obj in arrayList3)
+				{
+					((Vertex)obj).weight = 0f;
+				}
+				// The single n-gon face built above was only a frame for inserting midpoints and
+				// capping. After QuadCap it is removed, leaving only the quads.
+				Util.RemoveSinglePolygon(array3[0]);
+				System.Collections.ArrayList arrayList4 = new System.Collections.ArrayList();
+				// Every polygon except the removed n-gon is collected and flipped together. This
+				// gives the new cap faces the winding used by the rest of the tool.
+				foreach (Polygon polygon3 in component.ar_Polys)
+				{
+					if (polygon3 != null && polygon3 != array3[0])
+					{
+						arrayList4.Add(polygon3);
+					}
+				}
+				Util.FlipPolygons(component, arrayList4);
+				// A snapshot of every vertex position, taken after the whole mesh is built. The
+				// drag code normalises these entries and scales them to the current radius, so the
+				// snapshot must stay index-aligned with ar_Vertexs.
+				this.vertOriginalPositions = new SlimDX.Vector3[component.ar_Vertexs.Length];
+				for (int num11 = 0; num11 < this.vertOriginalPositions.Length; num11++)
+				{
+					this.vertOriginalPositions[num11] = component.ar_VertexGeometryInfos[num11].vPos_XXX;
+				}
+			}
+			else
+			{
+				// Fan layout: one centre vertex at index 0, followed by one vertex per side.
+				int num12 = 1 + integerValueFromNudControl;
+				component.ExpandVertexArray(num12);
+				for (int num13 = 0; num13 < num12; num13++)
+				{
+					component.AddVertexIntoArray(new Vertex(component));
+				}
+				int num14 = 0;
+				Vertex vertex6 = (Vertex)component.ar_Vertexs[num14];
+				num14++;
+				vertex6.component.ar_VertexGeometryInfos[vertex6.vertexIndexInArray].vPos_XXX = SlimDX.Vector3.Zero;
+				float num15 = 6.28318548f / (float)integerValueFromNudControl;
+				Vertex[] array4 = new Vertex[integerValueFromNudControl];
+				for (int num16 = 0; num16 < integerValueFromNudControl; num16++)
+				{
+					array4[num16] = (Vertex)component.ar_Vertexs[num14];
+					num14++;
+					// Even-indexed corners go to arrayList and odd ones to arrayList2. These lists
+					// are filled here but not read again in this branch.
+					if (num16 % 2 == 0)
+					{
+						arrayList.Add(array4[num16]);
+					}
+					else
+					{
+						arrayList2.Add(array4[num16]);
+					}
+					// In the fan layout each corner sits at half a step plus i steps plus π. With
+					// 4 sides the step is 90°, so the corners fall at 225°, 315°, 45° and 135°.
+					// That puts the square's edges parallel to the local axes rather than a corner
+					// on each axis.
+					float num17 = 0.5f * num15 + (float)num16 * num15 + 3.14159274f;
+					array4[num16].component.ar_VertexGeometryInfos[array4[num16].vertexIndexInArray].vPos_XXX = new SlimDX.Vector3(num * (float)System.Math.Sin((double)num17), 0f, num * (float)System.Math.Cos((double)num17));
+				}
+				// Two edges per side: a spoke from the corner to the centre (array5), and the rim
+				// edge to the next corner (array6).
+				int num18 = 2 * integerValueFromNudControl;
+				component.ExpandEdgeArray(num18);
+				for (int num19 = 0; num19 < num18; num19++)
+				{
+					component.AddEdgeIntoArray(new Edge(component));
+				}
+				int num20 = 0;
+				Edge[] array5 = new Edge[integerValueFromNudControl];
+				Edge[] array6 = new Edge[integerValueFromNudControl];
+				for (int num21 = 0; num21 < integerValueFromNudControl; num21++)
+				{
+					Vertex vertex7 = array4[num21];
+					Vertex vertex8 = array4[(num21 + 1) % integerValueFromNudControl];
+					array5[num21] = (Edge)component.ar_Edges[num20];
+					num20++;
+					array5[num21].SetVertA(vertex7);
+					array5[num21].SetVertB(vertex6);
+					array5[num21].GetVertA().AddEdge(array5[num21]);
+					array5[num21].GetVertB().AddEdge(array5[num21]);
+					array6[num21] = (Edge)component.ar_Edges[num20];
+					num20++;
+					array6[num21].SetVertA(vertex7);
+					array6[num21].SetVertB(vertex8);
+					array6[num21].GetVertA().AddEdge(array6[num21]);
+					array6[num21].GetVertB().AddEdge(array6[num21]);
+				}
+				int num22 = integerValueFromNudControl;
+				component.ExpandPolyArray(num22);
+				for (int num23 = 0; num23 < num22; num23++)
+				{
+					component.AddPolyIntoArray(new Polygon(component));
+				}
+				int num24 = 0;
+				Polygon[] array7 = new Polygon[integerValueFromNudControl];
+				for (int num25 = 0; num25 < integerValueFromNudControl; num25++)
+				{
+					Polygon polygon4 = (Polygon)component.ar_Polys[num24];
+					num24++;
+					array7[num25] = polygon4;
+					Vertex vertex9 = array4[num25];
+					Vertex vertex10 = array4[(num25 + 1) % integerValueFromNudControl];
+					Edge edge2 = array6[num25];
+					Edge edge3 = array5[num25];
+					Edge edge4 = array5[(num25 + 1) % integerValueFromNudControl];
+					// Each fan triangle is centre, corner i, corner i+1, bounded by spoke i, rim i
+					// and spoke i+1. Because spokes are shared, the second polygon to reach an
+					// edge is stored as its B side.
+					polygon4.SetPolygonVertices(new Vertex[]{vertex6, vertex9, vertex10});
+					polygon4.AssignEdges(new Edge[]{edge3, edge2, edge4});
+					foreach (Edge edge5 in polygon4.GetEdgeArray())
+					{
+						if (edge5.GetPolyA() == null)
+						{
+							edge5.SetPolyA(polygon4);
+						}
+						else
+						{
+							edge5.SetPolyB(polygon4);
+						}
+					}
+				}
+				foreach (Vertex vertex11 in component.ar_Vertexs)
+				{
+					System.Collections.ArrayList allPolysFromEdges2 = vertex11.GetAllPolysFromEdges();
+					VertexSmoothGroup argSmoothGroup2 = default(VertexSmoothGroup);
+					argSmoothGroup2.AddPolys(allPolysFromEdges2);
+					vertex11.AddSmoothGroup(ref argSmoothGroup2);
+					VertexAttachingGroup argAttachingGroup2 = default(VertexAttachingGroup);
+					argAttachingGroup2.AssignPolys(allPolysFromEdges2);
+					vertex11.AssignAttachingGroup(ref argAttachingGroup2);
+					vertex11.AssignAttachingSmoothGroup();
+				}
+				foreach (Polygon polygon5 in component.ar_Polys)
+				{
+					polygon5.skinMaterial = defaultMaterial;
+					polygon5.AddSmoothGroup(1);
+				}
+				for (int num26 = 0; num26 < integerValueFromNudControl; num26++)
+				{
+					Edge edge6 = array6[num26];
+					Vertex vertex12;
+					Util.InsertOneVertexOnAnEdge(component, edge6, 0.5f, false, out vertex12);
+					Edge edge7;
+					// Without QuadCap, a spoke joins the centre to every new rim midpoint, so each
+					// wedge splits into two triangles. With QuadCap the wedges are left as quads
+					// through the midpoint.
+					if (!this.QuadCap)
+					{
+						Util.CreateAnEdgeBtwTwoVertices(component, vertex6, vertex12, out edge7);
+					}
+					// The midpoint direction is measured from the centre vertex. Its distance is
+					// reset to radius 2, as in the quad-cap branch.
+					SlimDX.Vector3 v2 = vertex12.component.ar_VertexGeometryInfos[vertex12.vertexIndexInArray].vPos_XXX - vertex6.component.ar_VertexGeometryInfos[vertex6.vertexIndexInArray].vPos_XXX;
+					v2.Normalize();
+					vertex12.component.ar_VertexGeometryInfos[vertex12.vertexIndexInArray].vPos_XXX = vertex6.component.ar_VertexGeometryInfos[vertex6.vertexIndexInArray].vPos_XXX + v2 * num2;
+					this.insertedVertices.Add(vertex12);
+				}
+				this.vertOriginalPositions = new SlimDX.Vector3[component.ar_Vertexs.Length];
+				for (int num27 = 0; num27 < this.vertOriginalPositions.Length; num27++)
+				{
+					this.vertOriginalPositions[num27] = component.ar_VertexGeometryInfos[num27].vPos_XXX;
+				}
+			}
+			// Subobject arrays are tidied before the index-based loops below read edgeIndexInArray
+			// and the polygon order.
+			component.TidyUpSubobjectArrays();
+			// All edges are shown at all times, so the wireframe of the flat shape stays visible
+			// while it is being created.
+			foreach (Edge edge8 in component.ar_Edges)
+			{
+				component.ar_EdgeModelingAidInfos[edge8.edgeIndexInArray].visibleAllTime = true;
+			}
+			// Polygons are split into the bottom and top lists by index parity, even to bottom and
+			// odd to top. Side picking and size mode rely only on these two lists. The other four
+			// lists stay empty.
+			for (int num28 = 0; num28 < component.ar_Polys.Length; num28++)
+			{
+				Polygon polygon6 = (Polygon)component.ar_Polys[num28];
+				if (num28 % 2 == 0)
+				{
+					CreateBasicObjectOp.PolysBottom.Add(polygon6);
+				}
+				else
+				{
+					CreateBasicObjectOp.PolysTop.Add(polygon6);
+				}
+			}
+		}
+
+		protected override void AddCharacterIntoDesigner(CharacterHolder character)
+		{
+			Component component = (Component)character.components[0];
+			float num = 0f;
+			for (int i = 0; i < component.ar_Vertexs.Length; i++)
+			{
+				float num2 = component.ar_VertexGeometryInfos[i].vPos_XXX.Length();
+				if (num2 > num)
+				{
+					num = num2;
+				}
+			}
+			for (int j = 0; j < component.ar_Vertexs.Length; j++)
+			{
+				SlimDX.Vector3 vPos_XXX = component.ar_VertexGeometryInfos[j].vPos_XXX;
+				// Planar UV: X and Z are divided by the farthest vertex distance and mapped from
+				// [-1, 1] to [0, 1], with v flipped. A vertex at (r, 0, 0) gets u = 1 and v = 0.5.
+				float num3 = vPos_XXX.X / num;
+				float num4 = vPos_XXX.Z / num;
+				num3 = 0.5f * num3 + 0.5f;
+				num4 = 0.5f * num4 + 0.5f;
+				num4 = 1f - num4;
+				// If every vertex sits at the origin the divisor is 0. The resulting NaN or
+				// infinite UVs are skipped and the existing ones kept.
+				if (!float.IsNaN(num3) && !float.IsInfinity(num3) && !float.IsNaN(num4) && !float.IsInfinity(num4))
+				{
+					component.ar_VertexAttachingGroupInfos[j].attachingGroup0.u = num3;
+					component.ar_VertexAttachingGroupInfos[j].attachingGroup0.v = num4;
+				}
+			}
+			base.AddCharacterIntoDesigner(character);
+		}
+
+		/// <summary>
+		/// Culling is turned off so the flat shape stays visible from both sides.
+		/// </summary>
+		protected override bool NoCull()
+		{
+			return true;
+		}
+
+		protected override object RetrieveUndoRedoExtraData()
+		{
+			// Undo and redo store both radii and the segment count. Applying them rebuilds the
+			// mesh through OnObjectParamValueChanged.
+			return new CreateNGonOp.UndorRedoExtraData
+			{
+				radius1 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1,
+				radius2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2,
+				NumSegs = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.NumSegs
+			};
+		}
+
+		protected override void ApplyUndoRedoExtraData(object dataIn)
+		{
+			CreateNGonOp.UndorRedoExtraData undorRedoExtraData = (CreateNGonOp.UndorRedoExtraData)dataIn;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = undorRedoExtraData.radius1;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = undorRedoExtraData.radius2;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.NumSegs = undorRedoExtraData.NumSegs;
+			this.OnObjectParamValueChanged();
+		}
+
+		private class UndorRedoExtraData
+		{
+			public float radius1;
+
+			public float radius2;
+
+			public int NumSegs;
+		}
+	}
+}

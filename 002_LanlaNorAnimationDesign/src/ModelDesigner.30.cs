@@ -1,0 +1,957 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+using LanlaNor.AnimationDesign;
+using LanlaNor;
+using SlimDX;
+using SlimDX.Direct3D9;
+using SlimDX.Windows;
+
+namespace LanlaNor.AnimationDesign
+{
+	public partial class ModelDesigner:IVertexSelector
+	{
+		private partial class SceneManager
+		{
+			private partial class ObjectInfo : ChunkUnit
+			{
+                private void InitializeAsStandardModel(CharacterHolder character, ModelInfo modelInfo, string objectName)
+                {
+                    character.isMeshObject = true;
+                    // Each load makes a new GUID, so a reloaded object never shares an identity
+                    // with an earlier copy.
+                    character.CharacterObject = (Character)new StandardCharacter(-1, -1, (string)null, false, objectName, (string)null, (string)null, Guid.NewGuid().ToString(), false, (string)null, (string)null, (AbstractGraphicWindow)character.modelDesigner.graphicWindow, false, false);
+                    character.CharacterObject.isInModeling = true;
+                    FrameDerived[] frames = (FrameDerived[])null;
+                    frames = AnimationStorer.BuildFramesFromeFrameTable(modelInfo.modelFrameInfoTable.frameTable, character.CharacterObject);
+                    // The first frame from the table becomes the root of the bone hierarchy.
+                    character.CharacterObject.frameRoot = frames[0];
+                    character.CharacterObject.InitializeBasicInfo();
+                    Matrix matrix1 = Matrix.Identity;
+                    matrix1.M11 = modelInfo.modelMiscInfo.ModelMatrixM11;
+                    matrix1.M12 = modelInfo.modelMiscInfo.ModelMatrixM12;
+                    matrix1.M13 = modelInfo.modelMiscInfo.ModelMatrixM13;
+                    matrix1.M14 = modelInfo.modelMiscInfo.ModelMatrixM14;
+                    matrix1.M21 = modelInfo.modelMiscInfo.ModelMatrixM21;
+                    matrix1.M22 = modelInfo.modelMiscInfo.ModelMatrixM22;
+                    matrix1.M23 = modelInfo.modelMiscInfo.ModelMatrixM23;
+                    matrix1.M24 = modelInfo.modelMiscInfo.ModelMatrixM24;
+                    matrix1.M31 = modelInfo.modelMiscInfo.ModelMatrixM31;
+                    matrix1.M32 = modelInfo.modelMiscInfo.ModelMatrixM32;
+                    matrix1.M33 = modelInfo.modelMiscInfo.ModelMatrixM33;
+                    matrix1.M34 = modelInfo.modelMiscInfo.ModelMatrixM34;
+                    matrix1.M41 = modelInfo.modelMiscInfo.ModelMatrixM41;
+                    matrix1.M42 = modelInfo.modelMiscInfo.ModelMatrixM42;
+                    matrix1.M43 = modelInfo.modelMiscInfo.ModelMatrixM43;
+                    matrix1.M44 = modelInfo.modelMiscInfo.ModelMatrixM44;
+                    // The model matrix is regulated before its rows are measured for scale.
+                    SceneManager.RegulateMatrix(ref matrix1);
+                    for (int index = 0; index < modelInfo.modelMiscInfo.numGuidLines; ++index)
+                    {
+                        GuidLine guidLine = new GuidLine((CharacterHolder)character, new Vector3(modelInfo.modelMiscInfo.guidLinePtAX[index], modelInfo.modelMiscInfo.guidLinePtAY[index], modelInfo.modelMiscInfo.guidLinePtAZ[index]), new Vector3(modelInfo.modelMiscInfo.guidLinePtBX[index], modelInfo.modelMiscInfo.guidLinePtBY[index], modelInfo.modelMiscInfo.guidLinePtBZ[index]));
+                        guidLine.hidden = modelInfo.modelMiscInfo.guidLineHiddens[index];
+                        character.guidLines.Add((object)guidLine);
+                    }
+                    Vector3 vector3_1 = new Vector3(matrix1.M11, matrix1.M12, matrix1.M13);
+                    Vector3 vector3_2 = new Vector3(matrix1.M21, matrix1.M22, matrix1.M23);
+                    Vector3 vector3_3 = new Vector3(matrix1.M31, matrix1.M32, matrix1.M33);
+                    // Each of the first three rows must be within 0.01 of unit length. If any row
+                    // is longer or shorter, the scale is split out of the matrix and moved into
+                    // vScale. If all rows are close enough, the matrix and the saved scale are
+                    // used as they are.
+                    if ((double)Math.Abs(vector3_1.Length() - 1f) > 0.0100000007450581 || (double)Math.Abs(vector3_2.Length() - 1f) > 0.0100000007450581 || (double)Math.Abs(vector3_3.Length() - 1f) > 0.0100000007450581)
+                    {
+                        // These are the reciprocals of the row lengths. A zero-length row gives
+                        // infinity, and the check below then skips the whole split. In that case
+                        // baseMatrix and vScale keep whatever the new StandardCharacter started
+                        // with.
+                        float num1 = 1f / vector3_1.Length();
+                        float num2 = 1f / vector3_2.Length();
+                        float num3 = 1f / vector3_3.Length();
+                        if (!float.IsInfinity(num1) && !float.IsNaN(num1) && !float.IsInfinity(num2) && !float.IsNaN(num2) && !float.IsInfinity(num3) && !float.IsNaN(num3))
+                        {
+                            // Only the 3x3 rotation part is scaled. The fourth row, which holds
+                            // translation, is copied unchanged.
+                            Matrix matrix2 = matrix1;
+                            matrix2.M11 *= num1;
+                            matrix2.M12 *= num1;
+                            matrix2.M13 *= num1;
+                            matrix2.M21 *= num2;
+                            matrix2.M22 *= num2;
+                            matrix2.M23 *= num2;
+                            matrix2.M31 *= num3;
+                            matrix2.M32 *= num3;
+                            matrix2.M33 *= num3;
+                            if (!float.IsInfinity(matrix2.M11) && !float.IsNaN(matrix2.M11) && !float.IsInfinity(matrix2.M12) && !float.IsNaN(matrix2.M12) && (!float.IsInfinity(matrix2.M13) && !float.IsNaN(matrix2.M13)) && (!float.IsInfinity(matrix2.M21) && !float.IsNaN(matrix2.M21) && (!float.IsInfinity(matrix2.M22) && !float.IsNaN(matrix2.M22) && !float.IsInfinity(matrix2.M23)) && !float.IsNaN(matrix2.M23)) && (!float.IsInfinity(matrix2.M31) && !float.IsNaN(matrix2.M31) && (!float.IsInfinity(matrix2.M32) && !float.IsNaN(matrix2.M32) && !float.IsInfinity(matrix2.M33)) && !float.IsNaN(matrix2.M33)))
+                            {
+                                vector3_1 = new Vector3(matrix2.M11, matrix2.M12, matrix2.M13);
+                                vector3_2 = new Vector3(matrix2.M21, matrix2.M22, matrix2.M23);
+                                vector3_3 = new Vector3(matrix2.M31, matrix2.M32, matrix2.M33);
+                                // This second check only passes when the division really produced
+                                // unit rows. A row holding NaN or huge components could fail it,
+                                // and then nothing is assigned.
+                                if ((double)Math.Abs(vector3_1.Length() - 1f) < 0.0100000007450581 && (double)Math.Abs(vector3_2.Length() - 1f) < 0.0100000007450581 && (double)Math.Abs(vector3_3.Length() - 1f) < 0.0100000007450581)
+                                {
+                                    // This rebuilds an orthonormal basis with row 1 held fixed.
+                                    // vector3_4 is the normal to rows 1 and 2. vector3_5 is that
+                                    // normal crossed with row 1, giving a new row 2 at right
+                                    // angles to row 1. vector3_6 is row 1 crossed with the new row
+                                    // 2, giving a new row 3. Any shear in the saved matrix is
+                                    // dropped.
+                                    Vector3 vector3_4 = Vector3.Cross(vector3_1, vector3_2);
+                                    Vector3 vector3_5 = Vector3.Cross(vector3_4, vector3_1);
+                                    Vector3 vector3_6 = Vector3.Cross(vector3_1, vector3_5);
+                                    matrix2.M21 = vector3_5.X;
+                                    matrix2.M22 = vector3_5.Y;
+                                    matrix2.M23 = vector3_5.Z;
+                                    matrix2.M31 = vector3_6.X;
+                                    matrix2.M32 = vector3_6.Y;
+                                    matrix2.M33 = vector3_6.Z;
+                                    // The projective column is forced back to (0,0,0,1), so
+                                    // baseMatrix is always an affine transform on this path.
+                                    matrix2.M14 = 0f;
+                                    matrix2.M24 = 0f;
+                                    matrix2.M34 = 0f;
+                                    matrix2.M44 = 1f;
+                                    character.CharacterObject.baseMatrix = matrix2;
+                                    // The stripped length is folded back into the scale. For
+                                    // example, a row 1 of length 2 gives num1 = 0.5, so vScale.X =
+                                    // ModelScaleX / 0.5 = 2 * ModelScaleX. Placement on screen
+                                    // stays the same while the matrix becomes pure rotation.
+                                    character.character.vScale = new Vector3(modelInfo.modelMiscInfo.ModelScaleX / num1, modelInfo.modelMiscInfo.ModelScaleY / num2, modelInfo.modelMiscInfo.ModelScaleZ / num3);
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        character.CharacterObject.baseMatrix = matrix1;
+                        character.character.vScale = new Vector3(modelInfo.modelMiscInfo.ModelScaleX, modelInfo.modelMiscInfo.ModelScaleY, modelInfo.modelMiscInfo.ModelScaleZ);
+                    }
+                    // Display options apply only to mesh objects that are neither cameras nor
+                    // guide lines. isMeshObject was set true above.
+                    if (character.isMeshObject && !character.IsCameraObject && !character.isGuidLineObject)
+                    {
+                        character.character.drawInTransparent = modelInfo.modelMiscInfo.drawInTransparent;
+                        character.character.drawInGray = modelInfo.modelMiscInfo.drawInGray;
+                        character.character.drawInWireFrame = modelInfo.modelMiscInfo.drawInWireFrame;
+                        character.renderInSharpEdges = modelInfo.modelMiscInfo.renderInSharpEdges;
+                        character.renderInSoftEdges = modelInfo.modelMiscInfo.renderInSoftEdges;
+                        character.ShowSubdCage = modelInfo.modelMiscInfo.showSubdCage;
+                        character.character.canRenderInMatCap = modelInfo.modelMiscInfo.canRenderInMatCap;
+                        character.character.isShadowAcceptor = modelInfo.modelMiscInfo.isShadowAcceptor;
+                        character.character.staticCubeMapUVScale = modelInfo.modelMiscInfo.staticCubeMapUVScale;
+                        // A MatCap is looked up only when the file names one.
+                        if (modelInfo.modelMiscInfo.matCapIdName != null)
+                            character.character.assignedEnvMapUnit = this.sceneManager.modelDesigner.mainForm.matCapControl.RetrieveMatCap(modelInfo.modelMiscInfo.matCapIdName, modelInfo.modelMiscInfo.matCapFile);
+                    }
+                    // Frame matrices must be current before the components are built, because the
+                    // binding conversion below reads CombinedTransformationMatrix.
+                    character.CharacterObject.UpdateFrameMatrices();
+                    GeneralGroup[] generalGroupArray1 = (GeneralGroup[])null;
+                    GeneralGroup[] generalGroupArray2 = (GeneralGroup[])null;
+                    GeneralGroup[] generalGroupArray3 = (GeneralGroup[])null;
+                    // A null scene polygonGroups means this object gets its own group lists, built
+                    // from the names in the file. Otherwise, the saved group indices refer to the
+                    // scene's shared vertex, edge and polygon group lists.
+                    if (this.sceneManager.polygonGroups == null)
+                    {
+                        if (modelInfo.modelMiscInfo.polygonGroupInfos != null && modelInfo.modelMiscInfo.polygonGroupInfos.Length > 0)
+                        {
+                            generalGroupArray1 = new GeneralGroup[modelInfo.modelMiscInfo.polygonGroupInfos.Length];
+                            for (int index = 0; index < generalGroupArray1.Length; ++index)
+                                generalGroupArray1[index] = new GeneralGroup(modelInfo.modelMiscInfo.polygonGroupInfos[index].name);
+                        }
+                        character.polyGroups = generalGroupArray1;
+                        if (modelInfo.modelMiscInfo.edgeGroupInfos != null && modelInfo.modelMiscInfo.edgeGroupInfos.Length > 0)
+                        {
+                            generalGroupArray2 = new GeneralGroup[modelInfo.modelMiscInfo.edgeGroupInfos.Length];
+                            for (int index = 0; index < generalGroupArray2.Length; ++index)
+                                generalGroupArray2[index] = new GeneralGroup(modelInfo.modelMiscInfo.edgeGroupInfos[index].name);
+                        }
+                        character.edgeGroups = generalGroupArray2;
+                        if (modelInfo.modelMiscInfo.vertexGroupInfos != null && modelInfo.modelMiscInfo.vertexGroupInfos.Length > 0)
+                        {
+                            generalGroupArray3 = new GeneralGroup[modelInfo.modelMiscInfo.vertexGroupInfos.Length];
+                            for (int index = 0; index < generalGroupArray3.Length; ++index)
+                                generalGroupArray3[index] = new GeneralGroup(modelInfo.modelMiscInfo.vertexGroupInfos[index].name);
+                        }
+                        character.vertexGroups = generalGroupArray3;
+                    }
+                    // The envelope table is read with frame indices, so it runs parallel to
+                    // allFrames. A null entry keeps that frame's default envelope.
+                    if (modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos != null)
+                    {
+                        for (int index = 0; index < character.CharacterObject.allFrames.Length; ++index)
+                        {
+                            if (modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index] != null)
+                            {
+                                FrameDerived allFrame = character.CharacterObject.allFrames[index];
+                                allFrame.designPurposeProperties.skinEnvelope = new FrameDerived.SkinEnvelope();
+                                allFrame.designPurposeProperties.skinEnvelope.isDefault = false;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix = Matrix.Identity;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M11 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM11;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M12 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM12;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M13 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM13;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M14 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM14;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M21 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM21;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M22 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM22;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M23 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM23;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M24 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM24;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M31 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM31;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M32 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM32;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M33 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM33;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M34 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM34;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M41 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM41;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M42 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM42;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M43 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM43;
+                                allFrame.designPurposeProperties.skinEnvelope.matrix.M44 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM44;
+                                // The envelope matrix goes through the same RegulateMatrix step as
+                                // the model matrix before use.
+                                SceneManager.RegulateMatrix(ref allFrame.designPurposeProperties.skinEnvelope.matrix);
+                                allFrame.designPurposeProperties.skinEnvelope.length = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].Length;
+                                allFrame.designPurposeProperties.skinEnvelope.r1Inner = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R1Inner;
+                                allFrame.designPurposeProperties.skinEnvelope.r2Inner = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R2Inner;
+                                allFrame.designPurposeProperties.skinEnvelope.r1Outer = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R1Outer;
+                                allFrame.designPurposeProperties.skinEnvelope.r2Outer = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R2Outer;
+                            }
+                        }
+                    }
+                    character.normalModifier = modelInfo.modelMiscInfo.NormalModifier;
+                    // Saved colours are packed 32-bit ARGB integers.
+                    character.UVWrapingLineColor = Color.FromArgb(modelInfo.modelMiscInfo.UVWrapingLineColor);
+                    character.UVWrapingBgColor = Color.FromArgb(modelInfo.modelMiscInfo.UVWrapingBgColor);
+                    character.UVWrapingSelectionColor = Color.FromArgb(modelInfo.modelMiscInfo.UVWrapingSelectionColor);
+                    character.UVWrapingUnselectionColor = Color.FromArgb(modelInfo.modelMiscInfo.UVWrapingUnselectionColor);
+                    character.UVWrpingGridColor = Color.FromArgb(modelInfo.modelMiscInfo.UVWrapingGridColor);
+                    character.paintColors = modelInfo.modelMiscInfo.paintColors;
+                    // Crease group names and weights are parallel arrays, matched by index.
+                    for (int index = 0; index < modelInfo.modelMiscInfo.edgeSubdCreaseGroupNames.Length; ++index)
+                        character.edgeSubdCreaseGroups.Add((object)new BaseCharacterHolder.EdgeSubdCreaseGroup(modelInfo.modelMiscInfo.edgeSubdCreaseGroupNames[index], modelInfo.modelMiscInfo.edgeSubdCreaseGroupWeights[index]));
+                    if (modelInfo.skinMaterialInfoTable.skinMaterialInfos != null)
+                    {
+                        if (this.isForPolyCopyInfo)
+                            MessageBox.Show("m " + modelInfo.skinMaterialInfoTable.skinMaterialInfos.Length.ToString());
+                        ModelTextureFileTable modelTextureFileTable = modelInfo.modelTextureFileTable;
+                        for (int index1 = 0; index1 < modelInfo.skinMaterialInfoTable.skinMaterialInfos.Length; ++index1)
+                        {
+                            ModelSkinMaterialInfo materialInfo = modelInfo.skinMaterialInfoTable.skinMaterialInfos[index1];
+                            SkinMaterial skinMaterial = new SkinMaterial(materialInfo.name);
+                            skinMaterial.name = materialInfo.name;
+                            skinMaterial.material.Diffuse = (Color4)Color.FromArgb(materialInfo.diffuse);
+                            skinMaterial.material.Ambient = (Color4)Color.FromArgb(materialInfo.ambient);
+                            skinMaterial.material.Emissive = (Color4)Color.FromArgb(materialInfo.emissive);
+                            skinMaterial.material.Specular = (Color4)Color.FromArgb(materialInfo.specular);
+                            skinMaterial.material.Power = materialInfo.specularSharpness;
+                            try
+                            {
+                                // The texture path list is read with the material index, so it
+                                // runs parallel to skinMaterialInfos. If the original file has
+                                // gone, a file with the same name in destFilePath is tried
+                                // instead.
+                                if ((string)modelTextureFileTable.arTexturOriginalFileNames[index1] != null)
+                                {
+                                    string input = (string)modelTextureFileTable.arTexturOriginalFileNames[index1];
+                                    if (!new FileInfo(input).Exists)
+                                    {
+                                        AnimationStorer.GetFilePathAndFileNameFromFullPath(input, out string _, out string fileNameOriginal);
+                                        input = string.Format("{0}\\{1}", (object)this.sceneManager.destFilePath, (object)fileNameOriginal);
+                                    }
+                                    if (new FileInfo(input).Exists)
+                                    {
+                                        if (ImageFileFetcher.GetTextureFromSource(input, true, (FrontOperationForm)null, false, (BaseGraphicWindow)this.sceneManager.modelDesigner.graphicWindow, this.sceneManager.modelDesigner.graphicWindow.device, 64, 64, Color.Gray, out byte[] OriginalRAWData, out Bitmap previewBitmap, out bool OriginalAlphaState, out string _, out string fileName2, out float _, out string _))
+                                        {
+                                            // Only the raw bytes are used. The 64x64 preview
+                                            // bitmap is released straight away.
+                                            if (previewBitmap != null)
+                                                previewBitmap.Dispose();
+                                            if (OriginalRAWData != null)
+                                            {
+                                                DeviceTextureBundle textureBundle = DeviceTextureBundle.Create((Stream)new MemoryStream(OriginalRAWData), (AbstractGraphicWindow)this.sceneManager.modelDesigner.graphicWindow);
+                                                string textureFileName = materialInfo.textureFileName;
+                                                skinMaterial.characterID = -1;
+                                                skinMaterial.meshID = -1;
+                                                skinMaterial.fileNameOnObject = textureFileName;
+                                                skinMaterial.textureBundle = textureBundle;
+                                                skinMaterial.dataCompare = (byte[])null;
+                                                skinMaterial.dataCompare2 = (byte[])null;
+                                                skinMaterial.dataPaintOn = (byte[])null;
+                                                skinMaterial.dataWeight = (byte[])null;
+                                                skinMaterial.dataPaintFlags = (byte[])null;
+                                                skinMaterial.alphaState = OriginalAlphaState;
+                                                // The raw image is also written to a temporary file,
+                                                // and that path is stored as the on-machine file
+                                                // name.
+                                                skinMaterial.fileNameOnMachine = AnimationStorer.WriteTemperaryTextureFile(OriginalRAWData);
+                                                skinMaterial.fileNameOriginal = input;
+                                                skinMaterial.fileNameOnSource = (string)null;
+                                                skinMaterial.painted = false;
+                                                skinMaterial.paintedLately = false;
+                                                OriginalRAWData = (byte[])null;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                if (AbstractGraphicWindow.DebugingStatic)
+                                    MessageBox.Show(ex.ToString());
+                            }
+                            character.AddMaterial(skinMaterial);
+                        }
+                    }
+                    // A saved radius of zero or less falls back to 50.
+                    character.CharacterObject.objectRadiusStatic = (double)modelInfo.modelMiscInfo.ModelRadiusStatic > 0.0 ? modelInfo.modelMiscInfo.ModelRadiusStatic : 50f;
+                    character.SetBoneProperties();
+                    if (modelInfo.componentInfoTable.componentInfos != null)
+                    {
+                        foreach (ModelComponentInfo componentInfo1 in modelInfo.componentInfoTable.componentInfos)
+                        {
+                            Component component1 = new Component();
+                            component1.characterHolder = character;
+                            component1.frame = character.CharacterObject.allFrames[componentInfo1.frameIndex];
+                            Component component2 = component1;
+                            MeshContainerDerived meshContainerDerived = BaseCharacterHolder.CreateNewMeshContainer(character.exporting, (AbstractGraphicWindow)character.modelDesigner.graphicWindow);
+                            meshContainerDerived.Name = componentInfo1.name;
+                            component2.frame.MeshContainer = (MeshContainer)meshContainerDerived;
+                            component1.meshHidden = componentInfo1.hidden;
+                            component1.freezed = componentInfo1.freezed;
+                            component1.inVertexColorMode = componentInfo1.inVertexColorMode;
+                            component1.symmetryAxis = componentInfo1.symmetryAxis;
+                            component1.symmetryWeld = componentInfo1.symmetryWeld;
+                            int componentInfosubdivisionLevel = componentInfo1.subdivisionLevel;
+                            int subdivToggleLevel = componentInfo1.evenEdgeSpacingOnCreaseSubdivisionFlag;
+                            component1.subdToggleLevel = componentInfo1.subdToggleLevel;
+                            component1.isCC3StyleImport = componentInfo1.isCC3StyleImport;
+                            component1.vLength = componentInfo1.vLength;
+                            component1.vIndexMap = componentInfo1.vIndexMap;
+                            component1.vIndexMap2 = componentInfo1.vIndexMap2;
+                            component1.vsExtraX = componentInfo1.vsExtraX;
+                            component1.vsExtraY = componentInfo1.vsExtraY;
+                            component1.vsExtraZ = componentInfo1.vsExtraZ;
+                            component1.vtLength = componentInfo1.vtLength;
+                            component1.vtIndexMap = componentInfo1.vtIndexMap;
+                            component1.vtIndexMap2 = componentInfo1.vtIndexMap2;
+                            component1.vtsExtraX = componentInfo1.vtsExtraX;
+                            component1.vtsExtraY = componentInfo1.vtsExtraY;
+                            component1.vnLength = componentInfo1.vnLength;
+                            component1.vnIndexMap = componentInfo1.vnIndexMap;
+                            component1.vnIndexMap2 = componentInfo1.vnIndexMap2;
+                            component1.vnsExtraX = componentInfo1.vnsExtraX;
+                            component1.vnsExtraY = componentInfo1.vnsExtraY;
+                            component1.vnsExtraZ = componentInfo1.vnsExtraZ;
+                            component1.vertexCurvatures = componentInfo1.vertexCurvatures;
+                            component1.vertexCurvatureColorContrastEnabled = componentInfo1.vertexCurvatureColorContrastEnabled;
+                            component1.vertexCurvatureMapScale = componentInfo1.vertexCurvatureMapScale;
+                            component1.vertexCurvatureConvexColor = componentInfo1.vertexCurvatureConvexColor;
+                            component1.vertexCurvatureConcaveColor = componentInfo1.vertexCurvatureConcaveColor;
+                            component1.vertexCurvatureFlatColor = componentInfo1.vertexCurvatureFlatColor;
+                            component1.vertexAOs = componentInfo1.vertexAOs;
+                            component1.vertexAOScale = componentInfo1.vertexAOScale;
+                            component1.vertexCurvatureColorIncludeAO = componentInfo1.vertexCurvatureColorIncludeAO;
+                            component1.vertexAOColorIncludeCurvature = componentInfo1.vertexAOColorIncludeCurvature;
+                            component1.vertexAOColorDarker = componentInfo1.vertexAOColorDarker;
+                            component1.vertexColorIncludeCurvature = componentInfo1.vertexColorIncludeCurvature;
+                            component1.vertexColorIncludeAO = componentInfo1.vertexColorIncludeAO;
+                            ArrayList arrayList1 = (ArrayList)null;
+                            if (componentInfo1.normalsX != null && componentInfo1.normalsX.Length != 0)
+                            {
+                                arrayList1 = new ArrayList();
+                                for (int index = 0; index < componentInfo1.normalsX.Length; ++index)
+                                {
+                                    Vector3 vector3 = new Vector3(componentInfo1.normalsX[index], componentInfo1.normalsY[index], componentInfo1.normalsZ[index]);
+                                    arrayList1.Add((object)vector3);
+                                }
+                            }
+                            // Isolated vertices are stored apart from the vertices that polygons
+                            // index. They take no part in polygon vertex indices.
+                            component1.ExpandISOVertexArray(componentInfo1.isolatedVertexInfos.Length);
+                            foreach (ModelVertexInfo isolatedVertexInfo in componentInfo1.isolatedVertexInfos)
+                            {
+                                Vertex DerivedVertex = new Vertex(component1);
+                                component1.AddISOVertexIntoArray((BaseVertex)DerivedVertex, new Vector3(isolatedVertexInfo.x, isolatedVertexInfo.y, isolatedVertexInfo.z));
+                                DerivedVertex.selfHidden = isolatedVertexInfo.selfHidden;
+                                DerivedVertex.polyHidden = isolatedVertexInfo.polyHidden;
+                            }
+                            component1.ExpandVertexArray(componentInfo1.vertexInfos.Length);
+                            for (int index = 0; index < componentInfo1.vertexInfos.Length; ++index)
+                            {
+                                ModelVertexInfo vertexInfo = componentInfo1.vertexInfos[index];
+                                Vertex vertex = new Vertex(component1);
+                                component1.AddVertexIntoArray((BaseVertex)vertex);
+                                vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = new Vector3(vertexInfo.x, vertexInfo.y, vertexInfo.z);
+                                // Lattice positions are restored only when there is one per
+                                // vertex. Any other length ignores them completely.
+                                if (componentInfo1.vertexInfos_Lattice != null && componentInfo1.vertexInfos_Lattice.Length == componentInfo1.vertexInfos.Length)
+                                {
+                                    ModelDesigner.SceneManager.ModelVertexInfo_Lattice modelVertexInfoLattice = componentInfo1.vertexInfos_Lattice[index];
+                                    vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_LatticeSet = modelVertexInfoLattice.vPos_LatticeSet;
+                                    vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_Lattice = new Vector3(modelVertexInfoLattice.x, modelVertexInfoLattice.y, modelVertexInfoLattice.z);
+                                }
+                                vertex.selfHidden = vertexInfo.selfHidden;
+                                vertex.polyHidden = vertexInfo.polyHidden;
+                                component1.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryNone = vertexInfo.symmetryNone;
+                                component1.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryCenter = vertexInfo.symmetryCenter;
+                                component1.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryPositive = vertexInfo.symmetryPositive;
+                                component1.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryVertexIndex = vertexInfo.symmetryVertexIndex;
+                                component1.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vertexColor = vertexInfo.vertexColor;
+                                component1.ar_VertexGeometryInfos[vertex.vertexIndexInArray].isSubdHardCorner = vertexInfo.isSubdHardCorner;
+                                vertex.normalCustomized = vertexInfo.normalCustomized;
+                                GeneralGroupHolder vertexGroupHolder = (GeneralGroupHolder)null;
+                                if (this.sceneManager.polygonGroups == null)
+                                {
+                                    // Local group indices are used without a range check. The
+                                    // scene-group branch below does check them.
+                                    if (vertexInfo.vertexGroupIndices != null && vertexInfo.vertexGroupIndices.Length > 0 && generalGroupArray3 != null)
+                                    {
+                                        vertexGroupHolder = new GeneralGroupHolder();
+                                        foreach (int vertexGroupIndex in vertexInfo.vertexGroupIndices)
+                                            vertexGroupHolder.groups.Add((object)generalGroupArray3[vertexGroupIndex]);
+                                    }
+                                }
+                                else if (this.sceneManager.vertexGroups.Count > 0 && vertexInfo.vertexGroupIndices != null && vertexInfo.vertexGroupIndices.Length > 0)
+                                {
+                                    vertexGroupHolder = new GeneralGroupHolder();
+                                    foreach (int vertexGroupIndex in vertexInfo.vertexGroupIndices)
+                                    {
+                                        // For a scene group, the character is also recorded once
+                                        // in that group's list of characters, through vertexChs,
+                                        // polygonChs or edgeChs at the same index.
+                                        if (vertexGroupIndex > -1 && vertexGroupIndex < this.sceneManager.vertexGroups.Count)
+                                        {
+                                            vertexGroupHolder.groups.Add(this.sceneManager.vertexGroups[vertexGroupIndex]);
+                                            ArrayList vertexCharacters = (ArrayList)this.sceneManager.vertexChs[vertexGroupIndex];
+                                            if (!vertexCharacters.Contains((object)character))
+                                                vertexCharacters.Add((object)character);
+                                        }
+                                    }
+                                    // A holder left with no valid groups is replaced by null, so
+                                    // that vertices, polygons and edges without groups always
+                                    // carry null.
+                                    if (vertexGroupHolder.groups.Count == 0)
+                                        vertexGroupHolder = (GeneralGroupHolder)null;
+                                }
+                                vertex.vertexGroupHolder = vertexGroupHolder;
+                            }
+                            PolygonTextureGroup[] polygonTextureGroupArray = new PolygonTextureGroup[componentInfo1.textureGroupInfos.Length];
+                            for (int index = 0; index < polygonTextureGroupArray.Length; ++index)
+                                polygonTextureGroupArray[index] = new PolygonTextureGroup(componentInfo1.textureGroupInfos[index].name);
+                            // When the file holds no edge count, the edge array is sized to the
+                            // total number of polygon sides. This is an upper bound, because
+                            // shared edges are counted twice. For example, a cube of 6 quads gives
+                            // 24, while it has only 12 edges.
+                            int capacity = componentInfo1.numEdges;
+                            if (capacity < 1)
+                            {
+                                capacity = 0;
+                                foreach (ModelPolygonInfo polyInfo in componentInfo1.polyInfos)
+                                    capacity += polyInfo.vertexIndices.Length;
+                            }
+                            component1.ExpandEdgeArray(capacity);
+                            component1.ExpandPolyArray(componentInfo1.polyInfos.Length);
+                            ArrayList list1 = character.GetMaterialList();
+                            if (this.sceneManager.skinMaterials != null && this.sceneManager.skinMaterials.Count > 0)
+                                list1 = this.sceneManager.skinMaterials;
+                            SkinMaterial[] skinMaterialArray = new SkinMaterial[list1.Count];
+                            for (int index = 0; index < skinMaterialArray.Length; ++index)
+                                skinMaterialArray[index] = (SkinMaterial)list1[index];
+                            ArrayList arrayList3 = new ArrayList();
+                            bool invalidPolyFound = false;
+                            for (int index = 0; index < componentInfo1.polyInfos.Length; ++index)
+                            {
+                                ModelPolygonInfo polyInfo = componentInfo1.polyInfos[index];
+                                GeneralGroupHolder polyGroupHolder = (GeneralGroupHolder)null;
+                                if (this.sceneManager.polygonGroups == null)
+                                {
+                                    if (polyInfo.polyGroupIndices != null && polyInfo.polyGroupIndices.Length > 0 && generalGroupArray1 != null)
+                                    {
+                                        polyGroupHolder = new GeneralGroupHolder();
+                                        foreach (int polyGroupIndex in polyInfo.polyGroupIndices)
+                                            polyGroupHolder.groups.Add((object)generalGroupArray1[polyGroupIndex]);
+                                    }
+                                }
+                                else if (this.sceneManager.polygonGroups.Count > 0 && polyInfo.polyGroupIndices != null && polyInfo.polyGroupIndices.Length > 0)
+                                {
+                                    polyGroupHolder = new GeneralGroupHolder();
+                                    foreach (int polyGroupIndex in polyInfo.polyGroupIndices)
+                                    {
+                                        if (polyGroupIndex > -1 && polyGroupIndex < this.sceneManager.polygonGroups.Count)
+                                        {
+                                            polyGroupHolder.groups.Add(this.sceneManager.polygonGroups[polyGroupIndex]);
+                                            ArrayList polygonCharacters = (ArrayList)this.sceneManager.polygonChs[polyGroupIndex];
+                                            if (!polygonCharacters.Contains((object)character))
+                                                polygonCharacters.Add((object)character);
+                                        }
+                                    }
+                                    if (polyGroupHolder.groups.Count == 0)
+                                        polyGroupHolder = (GeneralGroupHolder)null;
+                                }
+                                if (polyInfo.textureGroupIndex != -1)
+                                    _ = polygonTextureGroupArray[polyInfo.textureGroupIndex];
+                                Polygon polygon1 = new Polygon(component1);
+                                if (componentInfo1.polyIsolatedHiddenFlags != null)
+                                    polygon1.isolatedHidden = componentInfo1.polyIsolatedHiddenFlags[index];
+                                if (!this.newScene)
+                                    polygon1.isolatedHidden = false;
+                                component1.AddPolyIntoArray((BasePolygon)polygon1);
+                                BasePolygon.SetPolygonGroupHolder((BasePolygon)polygon1, polyGroupHolder);
+                                Vertex[] polygonVertices = new Vertex[polyInfo.vertexIndices.Length];
+                                bool assigningOK = true;
+                                for (int vertexIndex = 0; vertexIndex < polyInfo.vertexIndices.Length; ++vertexIndex)
+                                {
+                                    int index1 = polyInfo.vertexIndices[vertexIndex];
+                                    // A polygon is invalid if it names a vertex index past the
+                                    // loaded vertex count, or the same vertex twice. Once this
+                                    // happens, assigningOK stays false for the rest of the loop.
+                                    // Every later slot then takes vertex 0, so the array never
+                                    // holds nulls.
+                                    if (index1 >= (int)component1.totalNumVertexs || BaseVertex.Contains((BaseVertex)component1.ar_Vertexs[index1], polygonVertices))
+                                    {
+                                        assigningOK = false;
+                                        invalidPolyFound = true;
+                                    }
+                                    polygonVertices[vertexIndex] = (Vertex)component1.ar_Vertexs[assigningOK ? index1 : 0];
+                                }
+                                // A polygon with fewer than three corners is also marked invalid.
+                                // Its vertices are still attached so that the polygon index stays
+                                // in step with polyInfos, but no edges are built for it.
+                                if (polygonVertices.Length > 2)
+                                    BasePolygon.SetPolygonVertices((BasePolygon)polygon1, (BaseVertex[])polygonVertices);
+                                else
+                                {
+                                    assigningOK = false;
+                                    invalidPolyFound = true;
+                                    BasePolygon.AssignVertexs((BasePolygon)polygon1, (BaseVertex[])polygonVertices);
+                                }
+                                BaseEdge[] baseEdgeArray = new BaseEdge[polygonVertices.Length];
+                                if (assigningOK)
+                                {
+                                    for (int index2 = 0; index2 < polygonVertices.Length; ++index2)
+                                    {
+                                        Vertex vertex = polygonVertices[index2];
+                                        Vertex obj = polygonVertices[(index2 + 1) % polygonVertices.Length];
+                                        Edge DerivedEdge = (Edge)null;
+                                        foreach (Edge edge in BaseVertex.GetEdgeArray((BaseVertex)vertex))
+                                        {
+                                            // An existing edge between the two vertices is reused
+                                            // only while one of its polygon sides is still free.
+                                            // This keeps every edge to at most two polygons. A
+                                            // third polygon on the same vertex pair gets a
+                                            // separate new edge.
+                                            if (((object)BaseEdge.GetVertA((BaseEdge)edge) == obj || (object)BaseEdge.GetVertB((BaseEdge)edge) == obj) && (BaseEdge.GetPolyA((BaseEdge)edge) == null || BaseEdge.GetPolyB((BaseEdge)edge) == null))
+                                            {
+                                                DerivedEdge = edge;
+                                                break;
+                                            }
+                                        }
+                                        if (DerivedEdge == null)
+                                        {
+                                            DerivedEdge = new Edge(component1);
+                                            component1.AddEdgeIntoArray((BaseEdge)DerivedEdge);
+                                            component1.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].vertA = vertex.vertexIndexInArray;
+                                            component1.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].vertB = obj.vertexIndexInArray;
+                                            BaseVertex.AddEdge(BaseEdge.GetVertA((BaseEdge)DerivedEdge), (BaseEdge)DerivedEdge);
+                                            BaseVertex.AddEdge(BaseEdge.GetVertB((BaseEdge)DerivedEdge), (BaseEdge)DerivedEdge);
+                                        }
+                                        // The first polygon to claim an edge fills polyA and the
+                                        // second fills polyB. A freshly made edge therefore always
+                                        // starts with this polygon as polyA.
+                                        if (BaseEdge.GetPolyA((BaseEdge)DerivedEdge) == null)
+                                            component1.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].polyA = polygon1 != null ? polygon1.polyIndexInArray : -1;
+                                        else
+                                            component1.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].polyB = polygon1 != null ? polygon1.polyIndexInArray : -1;
+                                        baseEdgeArray[index2] = (BaseEdge)DerivedEdge;
+                                    }
+                                    BasePolygon.AssignEdges((BasePolygon)polygon1, baseEdgeArray);
+                                }
+                                if (polyInfo.skinMaterialIndex != -1 && polyInfo.skinMaterialIndex < skinMaterialArray.Length)
+                                    polygon1.skinMaterial = skinMaterialArray[polyInfo.skinMaterialIndex];
+                                polygon1.smoothFlags = polyInfo.smoothFlags;
+                                polygon1.isUVTopoCopySrc = polyInfo.isUVTopoCopySrc;
+                                BasePolygon.SetPolygonHiddenStatus((BasePolygon)polygon1, polyInfo.hidden);
+                                polygon1.isolatedHidden = this.sceneManager.newScene && polyInfo.isolatedHidden;
+                                // arrayList3 holds one validity flag per polygon, in the same
+                                // order as polyInfos and ar_Polys. The smoothing pass, the
+                                // attaching pass and the removal of invalid polygons below all
+                                // index it by polygon index. Polygons must not be reordered before
+                                // the removal step.
+                                arrayList3.Add((object)assigningOK);
+                            }
+                            // The arrays are tidied after all polygons are added and before
+                            // vertices are walked for their groups.
+                            component1.TidyUpSubobjectArrays();
+                            for (int index1 = 0; index1 < componentInfo1.vertexInfos.Length; ++index1)
+                            {
+                                Vertex vertex = (Vertex)component1.ar_Vertexs[index1];
+                                if (BaseVertex.NumVertexEdges((BaseVertex)vertex) != 0)
+                                {
+                                    ModelVertexInfo vertexInfo = componentInfo1.vertexInfos[index1];
+                                    // generalFlag marks the attached polygons that no smoothing
+                                    // group has claimed yet. A polygon is claimed by at most one
+                                    // saved group, even if several groups list it.
+                                    ArrayList attachingPolys = BaseVertex.GetAllPolysFromEdges((BaseVertex)vertex);
+                                    foreach (BasePolygon basePolygon in attachingPolys)
+                                        basePolygon.generalFlag = true;
+                                    int num1 = 0;
+                                    ArrayList list2 = new ArrayList();
+                                    if (vertexInfo.smoothGroupInfos != null)
+                                    {
+                                        foreach (ModelVertexSmoothGroupInfo smoothGroupInfo in vertexInfo.smoothGroupInfos)
+                                        {
+                                            VertexSmoothGroup SmoothingGroup = new VertexSmoothGroup();
+                                            ArrayList arrayList = new ArrayList();
+                                            foreach (int polygonIndex in smoothGroupInfo.polygonIndices)
+                                            {
+                                                // Saved polygon indices at or past the polygon
+                                                // count, polygons marked invalid, and polygons that
+                                                // do not touch this vertex are all skipped. A saved
+                                                // group can therefore end up empty, and empty groups
+                                                // are dropped.
+                                                if (polygonIndex < component1.totalNumPolys)
+                                                {
+                                                    BasePolygon index2 = component1.ar_Polys[polygonIndex];
+                                                    if ((bool)arrayList3[polygonIndex] && BasePolygon.ContainsVertex(index2, (BaseVertex)vertex) && (attachingPolys.Contains((object)index2) && index2.generalFlag) && !arrayList.Contains((object)index2))
+                                                    {
+                                                        arrayList.Add((object)index2);
+                                                        index2.generalFlag = false;
+                                                        ++num1;
+                                                    }
+                                                }
+                                            }
+                                            VertexSmoothGroup.AssignPolys(ref SmoothingGroup, arrayList);
+                                            if (SmoothingGroup.numPolys > 0)
+                                                list2.Add((object)SmoothingGroup);
+                                        }
+                                    }
+                                    BaseVertex.AddSmoothGroups((BaseVertex)vertex, list2);
+                                    // Any attached polygons that no saved group claimed are
+                                    // gathered into one extra smoothing group. This way every
+                                    // polygon around the vertex belongs to exactly one smoothing
+                                    // group.
+                                    if (num1 != attachingPolys.Count)
+                                    {
+                                        ArrayList arrayList = new ArrayList();
+                                        foreach (BasePolygon basePolygon in attachingPolys)
+                                        {
+                                            if (basePolygon.generalFlag)
+                                                arrayList.Add((object)basePolygon);
+                                        }
+                                        if (arrayList.Count > 0)
+                                        {
+                                            VertexSmoothGroup SmoothingGroup = new VertexSmoothGroup();
+                                            VertexSmoothGroup.AssignPolys(ref SmoothingGroup, arrayList);
+                                            BaseVertex.AddSmoothGroup((BaseVertex)vertex, ref SmoothingGroup);
+                                        }
+                                    }
+                                    // The flags are reset so the attaching-group pass starts with
+                                    // every attached polygon unclaimed.
+                                    foreach (BasePolygon basePolygon in attachingPolys)
+                                        basePolygon.generalFlag = true;
+                                    int num2 = 0;
+                                    ArrayList list3 = new ArrayList();
+                                    foreach (ModelVertexAttachingGroupInfo attachingGroupInfo in vertexInfo.attachingGroupInfos)
+                                    {
+                                        VertexAttachingGroup attachingGroup = new VertexAttachingGroup()
+                                        {
+                                            u = attachingGroupInfo.u,
+                                            v = attachingGroupInfo.v
+                                        };
+                                        ArrayList arrayList = new ArrayList();
+                                        // An attaching group with no saved polygon list takes all
+                                        // polygons around the vertex. Setting num2 to the full
+                                        // count stops the leftover group below from being created.
+                                        if (attachingGroupInfo.polygonIndices == null || attachingGroupInfo.polygonIndices.Length == 0)
+                                        {
+                                            arrayList = attachingPolys;
+                                            num2 = attachingPolys.Count;
+                                        }
+                                        else
+                                        {
+                                            foreach (int polygonIndex in attachingGroupInfo.polygonIndices)
+                                            {
+                                                if (polygonIndex < component1.totalNumPolys)
+                                                {
+                                                    BasePolygon index2 = component1.ar_Polys[polygonIndex];
+                                                    if ((bool)arrayList3[polygonIndex] && BasePolygon.ContainsVertex(index2, (BaseVertex)vertex) && (attachingPolys.Contains((object)index2) && index2.generalFlag) && !arrayList.Contains((object)index2))
+                                                    {
+                                                        arrayList.Add((object)index2);
+                                                        index2.generalFlag = false;
+                                                        ++num2;
+                                                    }
+                                                }
+                                            }
+                                        }
+                                        VertexAttachingGroup.AssignPolys(ref attachingGroup, (ArrayList)arrayList);
+                                        if (arrayList.Count > 0)
+                                            list3.Add((object)attachingGroup);
+                                    }
+                                    BaseVertex.AddAttachingGroups((BaseVertex)vertex, list3);
+                                    // As with smoothing, unclaimed polygons form one extra
+                                    // attaching group. This one gets default u and v values,
+                                    // because it is built without an info record.
+                                    if (num2 != attachingPolys.Count)
+                                    {
+                                        ArrayList arrayList = new ArrayList();
+                                        foreach (BasePolygon basePolygon in attachingPolys)
+                                        {
+                                            if (basePolygon.generalFlag)
+                                                arrayList.Add((object)basePolygon);
+                                        }
+                                        if (arrayList.Count > 0)
+                                        {
+                                            VertexAttachingGroup attachingGroup = new VertexAttachingGroup();
+                                            VertexAttachingGroup.AssignPolys(ref attachingGroup, (ArrayList)arrayList);
+                                            BaseVertex.AddAttachingGroup((BaseVertex)vertex, ref attachingGroup);
+                                        }
+                                    }
+                                    BaseVertex.AssignAttachingSmoothGroup((BaseVertex)vertex);
+                                }
+                            }
+                            // Cleanup runs only if some polygon failed validation. It runs once
+                            // per component, after all vertices have their groups.
+                            if (invalidPolyFound)
+                            {
+                                if (AbstractGraphicWindow.DebugingStatic)
+                                    MessageBox.Show("Invalid poly found in characterholder initialinzing");
+                                // All symmetry pairings are cleared, because removing polygons and
+                                // vertices changes the vertex indices they point at.
+                                foreach (BaseVertex baseVertex in component1.ar_Vertexs)
+                                    component1.ar_VertexSymmetryInfos[baseVertex.vertexIndexInArray].symmetryVertexIndex = -1;
+                                ArrayList isolatedVertices = new ArrayList();
+                                // Vertices used only by invalid polygons have no edges, since
+                                // edges are built only for valid polygons. Those vertices are
+                                // moved into the isolated-vertex array instead of being lost.
+                                foreach (BaseVertex baseVertex in component1.ar_Vertexs)
+                                {
+                                    if (BaseVertex.NumVertexEdges(baseVertex) == 0)
+                                        isolatedVertices.Add((object)baseVertex);
+                                }
+                                component1.ExpandISOVertexArray(isolatedVertices.Count);
+                                foreach (BaseVertex baseVertex in isolatedVertices)
+                                {
+                                    component1.AddISOVertexIntoArrayFromVertexArray(baseVertex);
+                                    Vertex.MakeAsIsolated((Vertex)baseVertex);
+                                }
+                                component1.TidyUpISOVertexArray();
+                                // This relies on arrayList3 still matching ar_Polys index for
+                                // index. That holds because no polygon has been removed before
+                                // this point.
+                                ArrayList invalidPolys = new ArrayList();
+                                for (int index = 0; index < component1.totalNumPolys; ++index)
+                                {
+                                    if (!(bool)arrayList3[index])
+                                        invalidPolys.Add((object)component1.ar_Polys[index]);
+                                }
+                                component1.RemovePolysFromArray(invalidPolys);
+                                component1.TidyUpSubobjectArrays();
+                            }
+                            // Saved edge data is matched to rebuilt edges by vertex pair, because
+                            // edge indices are not carried over from the file. An out-of-range
+                            // vertex index skips that record.
+                            if (componentInfo1.edgeInfos != null && componentInfo1.edgeInfos.Length != 0)
+                            {
+                                for (int index = 0; index < componentInfo1.edgeInfos.Length; ++index)
+                                {
+                                    int edgeInfosvertexAIndex = componentInfo1.edgeInfos[index].vertexAIndex;
+                                    int edgeInfosvertexBIndex = componentInfo1.edgeInfos[index].vertexBIndex;
+                                    if (edgeInfosvertexAIndex > -1 && edgeInfosvertexAIndex < (int)component1.totalNumVertexs && (edgeInfosvertexBIndex > -1 && edgeInfosvertexBIndex < (int)component1.totalNumVertexs))
+                                    {
+                                        Vertex edgeVertA = (Vertex)component1.ar_Vertexs[edgeInfosvertexAIndex];
+                                        Vertex edgeVertB = (Vertex)component1.ar_Vertexs[edgeInfosvertexBIndex];
+                                        foreach (Edge DerivedEdge1 in BaseVertex.GetEdgeArray((BaseVertex)edgeVertA))
+                                        {
+                                            BaseVertex vertA = BaseEdge.GetVertA((BaseEdge)DerivedEdge1);
+                                            BaseVertex vertB = BaseEdge.GetVertB((BaseEdge)DerivedEdge1);
+                                            // If the edge was built in the opposite direction, its
+                                            // ends are swapped so that vertA matches the saved
+                                            // vertexAIndex. Crease bias weights A and B then apply
+                                            // to the intended ends.
+                                            if ((object)vertA == edgeVertB || (object)vertB == edgeVertB)
+                                            {
+                                                if ((object)vertA == edgeVertB)
+                                                {
+                                                    BaseVertex vertex = vertA;
+                                                    component1.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertA = (int)vertB.vertexIndexInArray;
+                                                    component1.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertB = (int)vertex.vertexIndexInArray;
+                                                }
+                                                component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseWeight = componentInfo1.edgeInfos[index].creaseWeight;
+                                                component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseGroup = componentInfo1.edgeInfos[index].creaseGroup;
+                                                component1.ar_EdgeModelingAidInfos[DerivedEdge1.edgeIndexInArray].hardenFlag = componentInfo1.edgeInfos[index].hardenFlag;
+                                                component1.ar_EdgeModelingAidInfos[DerivedEdge1.edgeIndexInArray].softenFlag = componentInfo1.edgeInfos[index].softenFlag;
+                                                // edgeCreaseInfos is read with the same index as
+                                                // edgeInfos, so the two arrays are parallel.
+                                                if (componentInfo1.edgeCreaseInfos != null)
+                                                {
+                                                    component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBias = componentInfo1.edgeCreaseInfos[index].creaseBias;
+                                                    component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBiasWeightA = componentInfo1.edgeCreaseInfos[index].creaseBiasWeightA;
+                                                    component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBiasWeightB = componentInfo1.edgeCreaseInfos[index].creaseBiasWeightB;
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                            if (componentInfo1.edgeGroupInfos != null && componentInfo1.edgeGroupInfos.Length != 0)
+                            {
+                                for (int index = 0; index < componentInfo1.edgeGroupInfos.Length; ++index)
+                                {
+                                    if (componentInfo1.edgeGroupInfos[index].edgeGroupIndices != null && componentInfo1.edgeGroupInfos[index].edgeGroupIndices.Length != 0)
+                                    {
+                                        int edgeGroupInfosvertexAIndex = componentInfo1.edgeGroupInfos[index].vertexAIndex;
+                                        int edgeGroupInfosvertexBIndex = componentInfo1.edgeGroupInfos[index].vertexBIndex;
+                                        if (edgeGroupInfosvertexAIndex > -1 && edgeGroupInfosvertexAIndex < (int)component1.totalNumVertexs && (edgeGroupInfosvertexBIndex > -1 && edgeGroupInfosvertexBIndex < (int)component1.totalNumVertexs))
+                                        {
+                                            Vertex edgeGroupVertA = (Vertex)component1.ar_Vertexs[edgeGroupInfosvertexAIndex];
+                                            Vertex edgeGroupVertB = (Vertex)component1.ar_Vertexs[edgeGroupInfosvertexBIndex];
+                                            foreach (Edge DerivedEdge in BaseVertex.GetEdgeArray((BaseVertex)edgeGroupVertA))
+                                            {
+                                                if ((object)BaseEdge.GetVertA((BaseEdge)DerivedEdge) == edgeGroupVertB || (object)BaseEdge.GetVertB((BaseEdge)DerivedEdge) == edgeGroupVertB)
+                                                {
+                                                    if (this.sceneManager.polygonGroups == null)
+                                                    {
+                                                        if (generalGroupArray2 != null)
+                                                        {
+                                                            GeneralGroupHolder edgeGroupHolder = new GeneralGroupHolder();
+                                                            foreach (int edgeGroupIndex in componentInfo1.edgeGroupInfos[index].edgeGroupIndices)
+                                                                edgeGroupHolder.groups.Add((object)generalGroupArray2[edgeGroupIndex]);
+                                                            DerivedEdge.edgeGroupHolder = edgeGroupHolder;
+                                                        }
+                                                    }
+                                                    else if (this.sceneManager.edgeGroups.Count > 0 && componentInfo1.edgeGroupInfos[index].edgeGroupIndices != null && componentInfo1.edgeGroupInfos[index].edgeGroupIndices.Length != 0)
+                                                    {
+                                                        GeneralGroupHolder edgeGroupHolder = new GeneralGroupHolder();
+                                                        foreach (int edgeGroupIndex in componentInfo1.edgeGroupInfos[index].edgeGroupIndices)
+                                                        {
+                                                            if (edgeGroupIndex > -1 && edgeGroupIndex < this.sceneManager.edgeGroups.Count)
+                                                            {
+                                                                edgeGroupHolder.groups.Add(this.sceneManager.edgeGroups[edgeGroupIndex]);
+                                                                ArrayList edgeCharacters = (ArrayList)this.sceneManager.edgeChs[edgeGroupIndex];
+                                                                if (!edgeCharacters.Contains((object)character))
+                                                                    edgeCharacters.Add((object)character);
+                                                            }
+                                                        }
+                                                        if (edgeGroupHolder.groups.Count > 0)
+                                                            DerivedEdge.edgeGroupHolder = edgeGroupHolder;
+                                                    }
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                            // Stray vertices are cleaned up and hidden states refreshed only after
+                            // polygons, edges and groups are final.
+                            component1.CleanUpStrayVertices();
+                            component1.UpdateVertexPolygonHiddenState();
+                            // With auto subdivision creasing on, normals are recomputed for every
+                            // vertex before any subdivision.
+                            if (component1.characterHolder.autoSubdCrease)
+                            {
+                                ArrayList upatingVerts = new ArrayList();
+                                foreach (Vertex ar_Vertex in component1.ar_Vertexs)
+                                    upatingVerts.Add((object)ar_Vertex);
+                                component1.UpdateNormals(upatingVerts);
+                            }
+                            // Subdivision can be skipped by the loading option. The level is
+                            // stored on the base component, and the subdivided component is what
+                            // gets added to the character from here on.
+                            if (componentInfosubdivisionLevel > 0 && !ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.IgnoreSubdOnloading)
+                            {
+                                // This sets a static, window-wide flag. A positive saved value
+                                // turns even edge spacing on and a negative one turns it off. Zero
+                                // restores the saved global setting, and the flag keeps its value
+                                // after loading ends.
+                                if (subdivToggleLevel != 0)
+                                    AnimationDesignGraphicWindow.evenEdgeSpacingOnCreaseSubdivision = subdivToggleLevel > 0;
+                                else
+                                    AnimationDesignGraphicWindow.evenEdgeSpacingOnCreaseSubdivision = AnimationDesignGraphicWindow.evenEdgeSpacingOnCreaseSubdivisionSave;
+                                Component dividedComponent;
+                                Component.SubDivideComponent(component1, componentInfosubdivisionLevel, out dividedComponent);
+                                component1.stateSubdivisionLevel = componentInfosubdivisionLevel;
+                                component1 = dividedComponent;
+                            }
+                            character.components.Add((object)component1);
+                            // With no saved normals, custom normals are switched off and the
+                            // custom-normal state is synchronised.
+                            if (arrayList1 == null || arrayList1.Count == 0)
+                            {
+                                component1.normalsModified = false;
+                                BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)component1);
+                            }
+                            // Older data without per-vertex normal flags treats any saved normal
+                            // list as fully customised.
+                            if (!componentInfo1.individualVertexNormalCustomizedInfoFound)
+                            {
+                                if (arrayList1 != null && arrayList1.Count > 0)
+                                {
+                                    component1.normalsModified = true;
+                                    BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)component1);
+                                    component1.baseMeshComponent.ApplyNormals(arrayList1);
+                                }
+                            }
+                            else
+                            {
+                                component1.baseMeshComponent.ApplyNormals(arrayList1);
+                                // Normals were applied, but if no vertex is flagged as customised,
+                                // the modified state is cleared again so that normals are
+                                // recomputed rather than frozen.
+                                if (component1.normalsModified)
+                                {
+                                    bool flag = false;
+                                    foreach (Vertex ar_Vertex in component1.ar_Vertexs)
+                                    {
+                                        if (ar_Vertex.normalCustomized)
+                                        {
+                                            flag = true;
+                                            break;
+                                        }
+                                    }
+                                    if (!flag)
+                                    {
+                                        component1.normalsModified = false;
+                                        BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)component1);
+                                    }
+                                }
+                            }
+                            if (componentInfo1.modelComponentFaceBaryBindingInfo != null && componentInfo1.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoCharacterNames != null && componentInfo1.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoCharacterNames.Count > 0)
+                            {
+                                component1.baseMeshComponent.faceBaryBindingInfoCharacterNames = componentInfo1.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoCharacterNames;
+                                component1.baseMeshComponent.faceBaryBindingInfoComponentNames = componentInfo1.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoComponentNames;
+                                component1.baseMeshComponent.rAr_FaceBaryBindingInfo = componentInfo1.modelComponentFaceBaryBindingInfo.rAr_FaceBaryBindingInfos;
+                                component1.baseMeshComponent.rAr_FaceBaryBindingDirectionInfo = componentInfo1.modelComponentFaceBaryBindingInfo.rAr_FaceBaryBindingDirectionInfos;
+                            }
+                            if (componentInfo1.modelComponentVertexBaryBindingInfo != null && componentInfo1.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoCharacterName != null)
+                            {
+                                if (componentInfo1.modelComponentVertexBaryBindingInfo.isOriginalPosInWorldSpace && componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos != null)
+                                {
+                                    // Saved world-space rest positions are moved into the frame's
+                                    // local space using the inverse of the combined transform.
+                                    // This depends on UpdateFrameMatrices having run earlier. It
+                                    // also rewrites the values inside modelInfo in place.
+                                    Matrix matrix3 = Matrix.Invert(component1.frame.CombinedTransformationMatrix);
+                                    for (int index = 0; index < componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos.Length; ++index)
+                                        componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal = Vector3.TransformCoordinate(componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal, matrix3);
+                                }
+                                component1.baseMeshComponent.ar_VertexBaryBindingInfos = componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos;
+                                component1.baseMeshComponent.vertexBaryBindingInfoCharacterName = componentInfo1.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoCharacterName;
+                                component1.baseMeshComponent.vertexBaryBindingInfoComponentName = componentInfo1.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoComponentName;
+                            }
+                        }
+                    }
+                    // A model with no components still gets its profile data computed.
+                    if (character.components.Count == 0)
+                        character.ComputeProfileData();
+                    Character.SetupHelpingFrameInfos(character.CharacterObject);
+                    // Geometry data in modelInfo is cleared after loading, so it cannot be read
+                    // again after this call.
+                    modelInfo.ClearGeoContents();
+                }
+            }
+        }
+	}
+}

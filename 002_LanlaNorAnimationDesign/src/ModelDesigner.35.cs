@@ -1,0 +1,1199 @@
+using System;
+using System.Drawing;
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using SlimDX;
+using SlimDX.Direct3D11;
+using LanlaNor;
+using LanlaNor.MouseAndKeyboard;
+using LanlaNor.Direct3DInterface;
+using LanlaNor.X_MENU_Rendering;
+
+using static LanlaNor.My3DUtil;
+using static LanlaNor.AnimationDesign.ModelDesigner;
+
+
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+
+        public partial class ModelFormatConverterTopLayer
+        {
+
+     
+
+            //  This is the FreeModelPoly version of ConstructComponentGeometryContent_OBJ_New
+            private static void ConstructComponentGeometryContent_OBJ_New2(BaseComponent component,
+                float scale, Vector3[] points, Vector3[] colors, ArrayList ar_vIndexMap,
+                Vector3[] normals, ref FaceInts[] arFaceIndices, ref FaceInts[] arFaceNormals, ref FaceInts[] arFaceUVWs,
+                bool checkPositionRange, int[] vertexMappings, out int[] faceMappings)
+            {
+
+                #region Divid fan shape faces into multiple faces if there are co-normal boundary edges
+
+                // startIndex is 0, so each mesh vertex j matches source point i. vertexMappings
+                // near the end subtracts it again, so both places must change together.
+                int startIndex = 0;
+                int numPoints = points.Length;
+
+                //  Create mesh vertexs
+                MeshPoint_New[] ar_meshVerts = new MeshPoint_New[numPoints];
+                // One MeshPoint_New per input point, in input order. Positions are multiplied by
+                // scale here, so every later position, including the split-plane projection, uses
+                // scaled coordinates.
+                for (int i = startIndex; i < startIndex + numPoints; i++)
+                {
+                    int j = i - startIndex;
+                    ar_meshVerts[j].sourcePointIndex = i;
+                    ar_meshVerts[j].vPos = scale * points[i];
+
+                    // Colours and normals are optional and may be shorter than points. Uncovered
+                    // vertices keep the default zero vector, which gives black and a zero normal
+                    // later on.
+                    if (colors != null && j < colors.Length)
+                    {
+                        ar_meshVerts[j].vColor = colors[j];
+                    }
+                    if (normals != null && j < normals.Length)
+                    {
+                        ar_meshVerts[j].vNormal = normals[j];
+                    }
+                }
+
+                // A face is marked here when it lists the same vertex index more than once. Marked
+                // faces are dropped from the face list below and replaced by the pieces that
+                // Util.DividPolygon returns.
+                bool[] ar_bDividFace = new bool[arFaceIndices.Length];
+                ArrayList ar_DividedFaces_XXX = new ArrayList();
+                Vector3 pT4 = default, normalPoly4 = default;
+                for (int i_traingleAfterDivid = 0; i_traingleAfterDivid < arFaceIndices.Length; i_traingleAfterDivid++)
+                {
+
+                    // Corners 0 to 3 live in point0..point3 and corner 4 onward in points[i - 4],
+                    // which holds boxed ints. The same switch pattern is used for every corner
+                    // read in this method.
+                    for (int i_pointIndx = 0; i_pointIndx < arFaceIndices[i_traingleAfterDivid].numCount; i_pointIndx++)
+                    {
+                        int w_pointIndex;
+
+
+                        switch (i_pointIndx)
+                        {
+                            case 0:
+                                w_pointIndex = arFaceIndices[i_traingleAfterDivid].point0;
+                                break;
+                            case 1:
+                                w_pointIndex = arFaceIndices[i_traingleAfterDivid].point1;
+                                break;
+                            case 2:
+                                w_pointIndex = arFaceIndices[i_traingleAfterDivid].point2;
+                                break;
+                            case 3:
+                                w_pointIndex = arFaceIndices[i_traingleAfterDivid].point3;
+                                break;
+                            default:
+                                w_pointIndex = (int)arFaceIndices[i_traingleAfterDivid].points[i_pointIndx - 4];
+                                break;
+                        }
+
+
+                        // Every later corner is compared with corner i_pointIndx. One repeat is
+                        // enough to mark the face, so both loops stop at the first match.
+                        for (int k_traingleNumberSubsequent3 = i_pointIndx + 1; k_traingleNumberSubsequent3 < arFaceIndices[i_traingleAfterDivid].numCount; k_traingleNumberSubsequent3++)
+                        {
+                            int w_pointIndex_2;
+                            switch (k_traingleNumberSubsequent3)
+                            {
+                                case 0:
+                                    w_pointIndex_2 = arFaceIndices[i_traingleAfterDivid].point0;
+                                    break;
+                                case 1:
+                                    w_pointIndex_2 = arFaceIndices[i_traingleAfterDivid].point1;
+                                    break;
+                                case 2:
+                                    w_pointIndex_2 = arFaceIndices[i_traingleAfterDivid].point2;
+                                    break;
+                                case 3:
+                                    w_pointIndex_2 = arFaceIndices[i_traingleAfterDivid].point3;
+                                    break;
+                                default:
+                                    w_pointIndex_2 = (int)arFaceIndices[i_traingleAfterDivid].points[k_traingleNumberSubsequent3 - 4];
+                                    break;
+                            }
+
+                            if (w_pointIndex == w_pointIndex_2)
+                            {
+                                ar_bDividFace[i_traingleAfterDivid] = true;
+
+                                break;
+                            }
+                        }
+
+                        if (ar_bDividFace[i_traingleAfterDivid])
+                            break;
+                    }
+
+                    if (ar_bDividFace[i_traingleAfterDivid])  // D i v i d     F a c e
+                    {
+
+                        // These are the corner positions in face order, repeats included, used
+                        // only to get a centre and normal for the ring.
+                        Vector3[] ar_polyPoints = new Vector3[arFaceIndices[i_traingleAfterDivid].numCount];
+                        for (int i_pointIndx = 0; i_pointIndx < arFaceIndices[i_traingleAfterDivid].numCount; i_pointIndx++)
+                        {
+
+                            int w_pointIndex;
+                            switch (i_pointIndx)
+                            {
+                                case 0:
+                                    w_pointIndex = arFaceIndices[i_traingleAfterDivid].point0;
+                                    break;
+                                case 1:
+                                    w_pointIndex = arFaceIndices[i_traingleAfterDivid].point1;
+                                    break;
+                                case 2:
+                                    w_pointIndex = arFaceIndices[i_traingleAfterDivid].point2;
+                                    break;
+                                case 3:
+                                    w_pointIndex = arFaceIndices[i_traingleAfterDivid].point3;
+                                    break;
+                                default:
+                                    w_pointIndex = (int)arFaceIndices[i_traingleAfterDivid].points[i_pointIndx - 4];
+                                    break;
+                            }
+
+                            ar_polyPoints[i_pointIndx] = ar_meshVerts[w_pointIndex].vPos;
+                        }
+
+
+                        GetRingPointsCenterAndNormal(ar_polyPoints, ref pT4, ref normalPoly4);
+
+                        
+                        // A frame is placed at the ring centre, oriented from the ring normal, and
+                        // then inverted. Each corner can then be moved into that local frame
+                        // (vPosUnfold) before the polygon is cut.
+                        Matrix view = BuildMatrixFromYAxis(normalPoly4);
+
+                        view.M41 = pT4.X;
+                        view.M42 = pT4.Y;
+                        view.M43 = pT4.Z;
+                        view = Matrix.Invert(view);
+
+
+
+
+                        // Maps each cut-point holder back to its mesh vertex index, so the holders
+                        // returned by DividPolygon can be turned back into vertex indices.
+                        Hashtable xx = new Hashtable();
+
+
+                        ArrayList ar_cutPoints = new ArrayList();
+                        ArrayList ar_vertIndex_cutpoints = new ArrayList();
+                        ArrayList vHs4 = new ArrayList();
+                        ArrayList ar_SplitHelpers = new ArrayList();
+                        // vHs4 is the face ring as holders, with one shared holder per distinct
+                        // vertex. For example, corners 5,7,9,5,8 give four holders, and the holder
+                        // for 5 appears twice in vHs4.
+                        for (int i_pointIndx = 0; i_pointIndx < arFaceIndices[i_traingleAfterDivid].numCount; i_pointIndx++)
+                        {
+                            int w_pointIndex;
+                            switch (i_pointIndx)
+                            {
+                                case 0:
+                                    w_pointIndex = arFaceIndices[i_traingleAfterDivid].point0;
+                                    break;
+                                case 1:
+                                    w_pointIndex = arFaceIndices[i_traingleAfterDivid].point1;
+                                    break;
+                                case 2:
+                                    w_pointIndex = arFaceIndices[i_traingleAfterDivid].point2;
+                                    break;
+                                case 3:
+                                    w_pointIndex = arFaceIndices[i_traingleAfterDivid].point3;
+                                    break;
+                                default:
+                                    w_pointIndex = (int)arFaceIndices[i_traingleAfterDivid].points[i_pointIndx - 4];
+                                    break;
+                            }
+
+                            FaceCutPointHolder cutPointHolder;
+                            // A vertex seen again reuses its first holder, and that holder becomes
+                            // a split helper. Each helper is recorded only once, however often it
+                            // repeats.
+                            if (ar_vertIndex_cutpoints.Contains(w_pointIndex))
+                            {
+                                cutPointHolder = (FaceCutPointHolder)ar_cutPoints[ar_vertIndex_cutpoints.IndexOf(w_pointIndex)];
+
+                                if(!ar_SplitHelpers.Contains(cutPointHolder))
+                                    ar_SplitHelpers.Add(cutPointHolder);
+                            }
+                            else
+                            {
+                                cutPointHolder = new FaceCutPointHolder(new FaceCutPoint(null, null));
+
+                                Vector3 vPos = ar_meshVerts[w_pointIndex].vPos;
+                                cutPointHolder.vPos_XXX = new ReferenceVector3(vPos);
+
+                                // FaceCut point has reference for vextex in mesh....vPos we beleive
+                                cutPointHolder.vPosUnfold = Vector3.TransformCoordinate(vPos, view);
+
+                                
+                                ar_cutPoints.Add(cutPointHolder);
+                                ar_vertIndex_cutpoints.Add(w_pointIndex);
+                                xx[cutPointHolder] = w_pointIndex;
+                            }
+
+                            
+
+                            vHs4.Add(cutPointHolder);
+                        }
+
+
+                        // Each holder collects its ring neighbours without duplicates. A repeated
+                        // vertex therefore gathers the neighbours of every one of its occurrences.
+                        for (int i3 = 0; i3 < vHs4.Count; i3++)
+                        {
+                            // Adding vHs4.Count before the modulo keeps the index non-negative
+                            // when i3 is 0.
+                            FaceCutPointHolder prevHolder = (FaceCutPointHolder)vHs4[(vHs4.Count + i3 - 1) % vHs4.Count];
+                            FaceCutPointHolder currentHolder = (FaceCutPointHolder)vHs4[i3];
+                            FaceCutPointHolder nextHolder = (FaceCutPointHolder)vHs4[(i3 + 1) % vHs4.Count];
+                            if (!currentHolder.adjCutPointHolders.Contains(prevHolder))
+                            {
+                                currentHolder.adjCutPointHolders.Add(prevHolder);
+                            }
+                            if (!currentHolder.adjCutPointHolders.Contains(nextHolder))
+                            {
+                                currentHolder.adjCutPointHolders.Add(nextHolder);
+                            }
+                        }
+
+
+
+                        ArrayList ar_arDividedFace_XXX = new ArrayList();
+                        if (ar_SplitHelpers.Count > 0)
+                        {
+                            ArrayList ar_ordered = new ArrayList();
+                            ArrayList ar_orderedIndex = new ArrayList();
+
+                            // ar_ordered lists the helper occurrences in ring order, and
+                            // ar_orderedIndex holds their positions in vHs4. For corners 5,7,9,5,8
+                            // the result is [h5, h5] at positions [0, 3].
+                            for (int i = 0; i < vHs4.Count; i++)
+                            {
+
+                                for (int j = 0; j < ar_SplitHelpers.Count; j++)
+                                {
+
+                                    FaceCutPointHolder xxch = (FaceCutPointHolder)vHs4[i];
+                                    FaceCutPointHolder yych = (FaceCutPointHolder)ar_SplitHelpers[j];
+                                    if (xxch == yych)
+                                    {
+                                        ar_ordered.Add(ar_SplitHelpers[j]);
+                                        ar_orderedIndex.Add(i);
+                                        break;
+                                    }
+                                }
+                            }
+
+
+                            if (ar_ordered.Count > 1)
+                            {
+
+                                for (int i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork = 0; i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork < ar_ordered.Count; i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork++)
+                                {
+
+                                    // When two consecutive helper occurrences (with wrap-around)
+                                    // are the same holder, the run of the ring between them is one
+                                    // closed loop.
+                                    FaceCutPointHolder cm1 = (FaceCutPointHolder)ar_ordered[i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork];
+
+                                    FaceCutPointHolder cm2 = (FaceCutPointHolder)ar_ordered[(i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork + 1) % ar_ordered.Count];
+
+                                    if (cm1 == cm2)
+                                    {
+                                        int firstOrderedIndex = (int)ar_orderedIndex[i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork];
+                                        int secondOrderedIndex = (int)ar_orderedIndex[(i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork + 1) % ar_orderedIndex.Count];
+
+                                        ArrayList ar_DividedFacewatchingcarefully_XXX = new ArrayList();
+                                        ar_arDividedFace_XXX.Add(ar_DividedFacewatchingcarefully_XXX);
+
+                                        // Ring distance from the first occurrence to the second,
+                                        // with wrap-around. With 6 holders, first at 4 and second
+                                        // at 1, count = (6 + 1 - 4) % 6 = 3, so the loop takes
+                                        // positions 4, 5 and 0.
+                                        int count = (vHs4.Count + secondOrderedIndex - firstOrderedIndex) % vHs4.Count;
+                                        for (int ii_2 = 0; ii_2 < count; ii_2++)
+                                        {
+                                            ar_DividedFacewatchingcarefully_XXX.Add(vHs4[(firstOrderedIndex + ii_2) % vHs4.Count]);
+                                        }
+                                    }
+                                }
+
+                            }
+                        }
+
+
+
+                        // D I V I D E
+                        ArrayList ar_DividedFaces_REDO = Util.DividPolygon(vHs4, ar_arDividedFace_XXX, ar_SplitHelpers);
+
+
+                        // Only a result with two or more pieces adds new faces. Each piece is
+                        // turned back into mesh vertex indices through xx.
+                        if (ar_DividedFaces_REDO != null && ar_DividedFaces_REDO.Count > 1)
+                        {
+                            ar_bDividFace[i_traingleAfterDivid] = true;
+
+                            foreach (ArrayList ar_single in ar_DividedFaces_REDO)
+                            {
+
+                                ArrayList ar_vHs_in_vertex_Index = new ArrayList();
+                                ar_DividedFaces_XXX.Add(ar_vHs_in_vertex_Index);
+
+                                foreach (FaceCutPointHolder single_vH in ar_single)
+                                {
+                                    ar_vHs_in_vertex_Index.Add(xx[single_vH]);
+                                }
+                            }
+                        }
+                    }
+
+                }
+
+
+
+
+                // The face list is rebuilt only when at least one piece was produced. Kept faces
+                // come first in their original order and the new pieces are appended after them,
+                // so face indices after this point no longer match the input order.
+                if (ar_DividedFaces_XXX.Count > 0)
+                {
+
+                    ArrayList newInitialArray = new ArrayList();
+                    ArrayList newInitialArray_arFaceIndices_normals = new ArrayList();
+                    ArrayList newInitialArray_arFaceIndices_UVWs = new ArrayList();
+
+
+                    // Faces that are not marked are copied together with their normal and UVW
+                    // index entries, so the three lists stay parallel.
+                    for (int i = 0; i < arFaceIndices.Length; i++)
+                    {
+                        if (!ar_bDividFace[i])
+                        {
+                            FaceInts_class bI = new FaceInts_class(ref arFaceIndices[i]);
+                            newInitialArray.Add(bI);
+
+                            if (arFaceNormals != null)
+                                newInitialArray_arFaceIndices_normals.Add(arFaceNormals[i]);
+
+                            if (arFaceUVWs != null)
+                                newInitialArray_arFaceIndices_UVWs.Add(arFaceUVWs[i]);
+
+
+                        }
+                    }
+
+                    // Each piece becomes a FaceInts using the same corner layout: four fixed
+                    // slots, then points for the rest.
+                    foreach (ArrayList ar_vertexIndexes in ar_DividedFaces_XXX)
+                    {
+                        FaceInts ww2;
+                        ww2 = default;
+                        ww2.numCount = ar_vertexIndexes.Count;
+                        for (int i = 0; i < ar_vertexIndexes.Count; i++)
+                        {
+                            int vertexIndex = (int)ar_vertexIndexes[i];
+                            switch (i)
+                            {
+                                case 0:
+                                    ww2.point0 = vertexIndex;
+                                    break;
+                                case 1:
+                                    ww2.point1 = vertexIndex;
+                                    break;
+                                case 2:
+                                    ww2.point2 = vertexIndex;
+                                    break;
+                                case 3:
+                                    ww2.point3 = vertexIndex;
+                                    break;
+                                default:
+                                    if (ww2.points == null)
+                                    {
+                                        ww2.points = new ArrayList();
+                                    }
+                                    ww2.points.Add(vertexIndex);
+                                    break;
+                            }
+                        }
+                        newInitialArray.Add(new FaceInts_class(ref ww2));
+
+
+                        
+                        // For the new pieces, the normal and UVW index entries are filled with the
+                        // vertex indices of the piece.
+                        if (arFaceNormals != null)
+                        {
+                            FaceInts ff2;
+                            ff2 = default;
+                            ff2.numCount = ar_vertexIndexes.Count;
+                            for (int i = 0; i < ar_vertexIndexes.Count; i++)
+                            {
+                                int vertexIndex = (int)ar_vertexIndexes[i];
+                                switch (i)
+                                {
+                                    case 0:
+                                        ff2.point0 = vertexIndex;
+                                        break;
+                                    case 1:
+                                        ff2.point1 = vertexIndex;
+                                        break;
+                                    case 2:
+                                        ff2.point2 = vertexIndex;
+                                        break;
+                                    case 3:
+                                        ff2.point3 = vertexIndex;
+                                        break;
+                                    default:
+                                        if (ff2.points == null)
+                                        {
+                                            ff2.points = new ArrayList();
+                                        }
+                                        ff2.points.Add(vertexIndex);
+                                        break;
+                                }
+                            }
+                            newInitialArray_arFaceIndices_normals.Add(ff2);
+
+                        }
+
+                        if (arFaceUVWs != null)
+                        {
+                            FaceInts zz2;
+                            zz2 = default;
+                            zz2.numCount = ar_vertexIndexes.Count;
+                            for (int i = 0; i < ar_vertexIndexes.Count; i++)
+                            {
+                                int vertexIndex = (int)ar_vertexIndexes[i];
+                                switch (i)
+                                {
+                                    case 0:
+                                        zz2.point0 = vertexIndex;
+                                        break;
+                                    case 1:
+                                        zz2.point1 = vertexIndex;
+                                        break;
+                                    case 2:
+                                        zz2.point2 = vertexIndex;
+                                        break;
+                                    case 3:
+                                        zz2.point3 = vertexIndex;
+                                        break;
+                                    default:
+                                        if (zz2.points == null)
+                                        {
+                                            zz2.points = new ArrayList();
+                                        }
+                                        zz2.points.Add(vertexIndex);
+                                        break;
+                                }
+                            }
+
+                            newInitialArray_arFaceIndices_UVWs.Add(zz2);
+
+
+                        }
+
+                    }
+
+                    // The arrays passed by ref are replaced, so the caller sees the rebuilt lists.
+                    FaceInts[] ar_NewFaceints = new FaceInts[newInitialArray.Count];
+                    for (int i = 0; i < newInitialArray.Count; i++)
+                    {
+                        ((FaceInts_class)newInitialArray[i]).SetValue(ref ar_NewFaceints[i]);
+                    }
+                    arFaceIndices = ar_NewFaceints;
+
+                    if (arFaceNormals != null)
+                    {
+                        FaceInts[] ar_NewFaceIndexNormals = new FaceInts[newInitialArray_arFaceIndices_normals.Count];
+                        for (int i = 0; i < newInitialArray_arFaceIndices_normals.Count; i++)
+                        {
+                            ar_NewFaceIndexNormals[i] = (FaceInts)newInitialArray_arFaceIndices_normals[i];
+                        }
+                        arFaceNormals = ar_NewFaceIndexNormals;
+                    }
+                    if (arFaceUVWs != null)
+                    {
+                        FaceInts[] ar_NewFaceIndexUVWs = new FaceInts[newInitialArray_arFaceIndices_UVWs.Count];
+                        for (int i = 0; i < newInitialArray_arFaceIndices_UVWs.Count; i++)
+                        {
+                            ar_NewFaceIndexUVWs[i] = (FaceInts)newInitialArray_arFaceIndices_UVWs[i];
+                        }
+                        arFaceUVWs = ar_NewFaceIndexUVWs;
+                    }
+                }
+
+                #endregion Divide Faces into triangular faces as nessecary...
+
+
+
+                // Sized for every face. Only faces that pass the checks below get a slot, filled
+                // from 0 upward in meshFaceCount order.
+                MeshFace_New[] ar_meshFaces = new MeshFace_New[arFaceIndices.Length];
+
+                int meshFaceCount = 0;
+                //  Create mesh edges based on unique face vertices pairs
+                int meshEdgeCount = 0;
+
+                // Upper bound on the number of edges: one per corner per face. An edge shared by
+                // two faces gets two candidate entries here, and an entry is kept only if a face
+                // claims it in pass 3.
+                for (int i7 = 0; i7 < arFaceIndices.Length; i7++)
+                {
+                    meshEdgeCount += arFaceIndices[i7].numCount;
+                }
+                MeshEdge_New[] ar_meshEdges = new MeshEdge_New[meshEdgeCount];
+               
+                meshEdgeCount = 0;
+
+                bool[] ar_bSkipFace = new bool[arFaceIndices.Length];
+                //  enumerate faces
+                for (int i8 = 0; i8 < arFaceIndices.Length; i8++)
+                {
+                    // Faces with fewer than 3 corners cannot form a polygon and are skipped.
+                    if (arFaceIndices[i8].numCount < 3)
+                    {
+                        ar_bSkipFace[i8] = true;
+                        continue;
+                    }
+
+                    // A face is skipped if any of its corner indices falls outside the mesh vertex
+                    // array, so pass 3 never indexes out of range.
+                    bool validIndices = true;
+                    for (int j3 = 0; j3 < arFaceIndices[i8].numCount; j3++)
+                    {
+                        int pointIndex = -1;
+                        switch (j3)
+                        {
+                            case 0:
+                                pointIndex = arFaceIndices[i8].point0;
+                                break;
+                            case 1:
+                                pointIndex = arFaceIndices[i8].point1;
+                                break;
+                            case 2:
+                                pointIndex = arFaceIndices[i8].point2;
+                                break;
+                            case 3:
+                                pointIndex = arFaceIndices[i8].point3;
+                                break;
+                            default:
+                                pointIndex = (int)arFaceIndices[i8].points[j3 - 4];
+                                break;
+                        }
+                        if (pointIndex < 0 || pointIndex >= ar_meshVerts.Length)
+                        {
+                            validIndices = false;
+                            break;
+                        }
+                    }
+                    if (!validIndices)
+                    {
+                        ar_bSkipFace[i8] = true;
+                        continue;
+                    }
+
+                    // enumerate face vertex pairs
+                    for (int l8 = 0; l8 < arFaceIndices[i8].numCount; l8++)
+                    {
+                        int pointIndexA = -1;
+                        switch (l8)
+                        {
+                            case 0:
+                                pointIndexA = arFaceIndices[i8].point0;
+                                break;
+                            case 1:
+                                pointIndexA = arFaceIndices[i8].point1;
+                                break;
+                            case 2:
+                                pointIndexA = arFaceIndices[i8].point2;
+                                break;
+                            case 3:
+                                pointIndexA = arFaceIndices[i8].point3;
+                                break;
+                            default:
+                                pointIndexA = (int)arFaceIndices[i8].points[l8 - 4];
+                                break;
+                        }
+                        int w_pointIndex = -1;
+
+                        
+                        
+                        int nextCorner = (l8 + 1) % arFaceIndices[i8].numCount;
+                        switch (nextCorner)
+                        {
+                            case 0:
+                                w_pointIndex = arFaceIndices[i8].point0;
+                                break;
+                            case 1:
+                                w_pointIndex = arFaceIndices[i8].point1;
+                                break;
+                            case 2:
+                                w_pointIndex = arFaceIndices[i8].point2;
+                                break;
+                            case 3:
+                                w_pointIndex = arFaceIndices[i8].point3;
+                                break;
+                            default:
+                                // Only reached for a next corner of 4 or more. A wrap to corner 0
+                                // always lands on case 0.
+                                w_pointIndex = (int)arFaceIndices[i8].points[(l8 + 1) % arFaceIndices[i8].numCount - 4];
+                                break;
+                        }
+                        ar_meshEdges[meshEdgeCount].meshPointA = pointIndexA;
+                        ar_meshEdges[meshEdgeCount].meshPointB = w_pointIndex;
+                        ar_meshEdges[meshEdgeCount].meshFaceA = -1;
+                        ar_meshEdges[meshEdgeCount].meshFaceB = -1;
+                        MeshPoint_New.AddEdge(ref ar_meshVerts[pointIndexA], meshEdgeCount);
+                        MeshPoint_New.AddEdge(ref ar_meshVerts[w_pointIndex], meshEdgeCount);
+                        meshEdgeCount++;
+                    }
+                    // A face that still repeats a vertex after splitting is skipped. Its candidate
+                    // edges were already created above, but they are never claimed, so they are
+                    // dropped in pass 4.
+                    for (int j4 = 0; j4 < arFaceIndices[i8].numCount; j4++)
+                    {
+                        int pointIndexA = -1;
+                        switch (j4)
+                        {
+                            case 0:
+                                pointIndexA = arFaceIndices[i8].point0;
+                                break;
+                            case 1:
+                                pointIndexA = arFaceIndices[i8].point1;
+                                break;
+                            case 2:
+                                pointIndexA = arFaceIndices[i8].point2;
+                                break;
+                            case 3:
+                                pointIndexA = arFaceIndices[i8].point3;
+                                break;
+                            default:
+                                pointIndexA = (int)arFaceIndices[i8].points[j4 - 4];
+                                break;
+                        }
+                        for (int k4 = j4 + 1; k4 < arFaceIndices[i8].numCount; k4++)
+                        {
+                            int pointIndexB = -1;
+                            switch (k4)
+                            {
+                                case 0:
+                                    pointIndexB = arFaceIndices[i8].point0;
+                                    break;
+                                case 1:
+                                    pointIndexB = arFaceIndices[i8].point1;
+                                    break;
+                                case 2:
+                                    pointIndexB = arFaceIndices[i8].point2;
+                                    break;
+                                case 3:
+                                    pointIndexB = arFaceIndices[i8].point3;
+                                    break;
+                                default:
+                                    pointIndexB = (int)arFaceIndices[i8].points[k4 - 4];
+                                    break;
+                            }
+                            if (pointIndexA == pointIndexB)
+                            {
+                                ar_bSkipFace[i8] = true;
+                                break;
+                            }
+                        }
+                        if (ar_bSkipFace[i8])
+                        {
+                            break;
+                        }
+                    }
+                }
+
+                #region Mesh pass 3
+
+                //  MeshPass 3 puts faces into mesh and edges in face order building edge array
+                int[] faceMappingArray = new int[arFaceIndices.Length];
+                // faceMappingArray maps each face index, after splitting, to its compact mesh face
+                // index. Skipped faces map to -1.
+                for (int i9 = 0; i9 < faceMappingArray.Length; i9++)
+                {
+                    faceMappingArray[i9] = -1;
+                    if (ar_bSkipFace[i9])
+                    {
+                        continue;
+                    }
+
+                    int[] faceEdgeIndices = new int[arFaceIndices[i9].numCount];
+                    bool[] edgeVisited = new bool[arFaceIndices[i9].numCount];
+                    for (int w3 = 0; w3 < arFaceIndices[i9].numCount; w3++)
+                    {
+                        edgeVisited[w3] = false;
+                        int edgePointA = -1;
+                        switch (w3)
+                        {
+                            case 0:
+                                edgePointA = arFaceIndices[i9].point0;
+                                break;
+                            case 1:
+                                edgePointA = arFaceIndices[i9].point1;
+                                break;
+                            case 2:
+                                edgePointA = arFaceIndices[i9].point2;
+                                break;
+                            case 3:
+                                edgePointA = arFaceIndices[i9].point3;
+                                break;
+                            default:
+                                edgePointA = (int)arFaceIndices[i9].points[w3 - 4];
+                                break;
+                        }
+                        int edgePointB = -1;
+                        int nextCorner = (w3 + 1) % arFaceIndices[i9].numCount;
+                        switch (nextCorner)
+                        {
+                            case 0:
+                                edgePointB = arFaceIndices[i9].point0;
+                                break;
+                            case 1:
+                                edgePointB = arFaceIndices[i9].point1;
+                                break;
+                            case 2:
+                                edgePointB = arFaceIndices[i9].point2;
+                                break;
+                            case 3:
+                                edgePointB = arFaceIndices[i9].point3;
+                                break;
+                            default:
+                                edgePointB = (int)arFaceIndices[i9].points[(w3 + 1) % arFaceIndices[i9].numCount - 4];
+                                break;
+                        }
+                        // Skipped faces never reach this point, so a zero-length edge here means
+                        // the face list changed after the checks above.
+                        if (edgePointA == edgePointB)
+                        {
+                            throw new Exception();
+                        }
+                        int foundEdge = -1;
+
+                        // Looks for an edge between the same two points in either direction that
+                        // still has a free face side. If several match, the last one found wins,
+                        // so neighbouring faces share a single edge where possible.
+                        foreach (int edgeIndex in MeshPoint_New.GetEdges(ref ar_meshVerts[edgePointA]))
+                        {
+                            if ((ar_meshEdges[edgeIndex].meshPointA == edgePointB && ar_meshEdges[edgeIndex].meshPointB == edgePointA) || (ar_meshEdges[edgeIndex].meshPointA == edgePointA && ar_meshEdges[edgeIndex].meshPointB == edgePointB))
+                            {
+
+                                if (ar_meshEdges[edgeIndex].meshFaceA == -1 || ar_meshEdges[edgeIndex].meshFaceB == -1)
+                                {
+                                    foundEdge = edgeIndex;
+                                   
+                                }
+
+                            }
+                        }
+
+                        // Every corner of a checked face has a candidate edge of its own, so
+                        // finding none means the edge bookkeeping has gone wrong.
+                        if (foundEdge == -1)
+                        {
+
+                            throw new Exception();
+                        }
+                        faceEdgeIndices[w3] = foundEdge;
+                    }
+                    faceMappingArray[i9] = meshFaceCount;
+                    for (int x4 = 0; x4 < arFaceIndices[i9].numCount; x4++)
+                    {
+                        int facePoint = -1;
+                        switch (x4)
+                        {
+                            case 0:
+                                facePoint = arFaceIndices[i9].point0;
+                                break;
+                            case 1:
+                                facePoint = arFaceIndices[i9].point1;
+                                break;
+                            case 2:
+                                facePoint = arFaceIndices[i9].point2;
+                                break;
+                            case 3:
+                                facePoint = arFaceIndices[i9].point3;
+                                break;
+                            default:
+                                facePoint = (int)arFaceIndices[i9].points[x4 - 4];
+                                break;
+                        }
+                        int nextCorner = (x4 + 1) % arFaceIndices[i9].numCount;
+                        switch (nextCorner)
+                        {
+                            case 0:
+                                _ = arFaceIndices[i9].point0;
+                                break;
+                            case 1:
+                                _ = arFaceIndices[i9].point1;
+                                break;
+                            case 2:
+                                _ = arFaceIndices[i9].point2;
+                                break;
+                            case 3:
+                                _ = arFaceIndices[i9].point3;
+                                break;
+                            default:
+                                _ = (int)arFaceIndices[i9].points[(x4 + 1) % arFaceIndices[i9].numCount - 4];
+                                break;
+                        }
+                        MeshFace_New.AddPoint(ref ar_meshFaces[meshFaceCount], facePoint);
+                        // The first face to claim an edge becomes side A and the next becomes side
+                        // B. pass 4 keeps only edges with side A set.
+                        if (ar_meshEdges[faceEdgeIndices[x4]].meshFaceA == -1)
+                        {
+                            ar_meshEdges[faceEdgeIndices[x4]].meshFaceA = meshFaceCount;
+                        }
+                        else
+                        {
+                            ar_meshEdges[faceEdgeIndices[x4]].meshFaceB = meshFaceCount;
+                        }
+                        MeshFace_New.AddEdge(ref ar_meshFaces[meshFaceCount], faceEdgeIndices[x4]);
+                    }
+                    meshFaceCount++;
+                }
+
+
+                #endregion Mesh passs 3
+
+
+                #region MeshPass4
+                
+                // Vertices are created in mesh order. The loop further down reads ar_Vertexs[d14]
+                // and the per-vertex info arrays at d14, so it relies on these vertices sitting at
+                // positions 0 to n-1 of the component.
+                component.ExpandVertexArray(ar_meshVerts.Length);
+                for (int i11 = 0; i11 < ar_meshVerts.Length; i11++)
+                {
+                    Vertex vertex = new Vertex(component);
+                    component.AddVertexIntoArray(vertex);
+
+
+
+                    ar_meshVerts[i11].vertex = vertex.vertexIndexInArray;
+                    // ar_vIndexMap receives the source point index of each created vertex, in
+                    // creation order.
+                    if (ar_vIndexMap != null)
+                    {
+                        ar_vIndexMap.Add(ar_meshVerts[i11].sourcePointIndex);
+                    }
+                }
+                // Counts only the claimed edges, so the component edge array is sized exactly for
+                // them.
+                meshEdgeCount = 0;
+
+
+                // EdgeArraySize Sum
+                for (int j11 = 0; j11 < ar_meshEdges.Length; j11++)
+                {
+                    if (ar_meshEdges[j11].meshFaceA != -1)
+                    {
+                        meshEdgeCount++;
+                    }
+                }
+
+                component.ExpandEdgeArray(meshEdgeCount);
+
+                for (int i12 = 0; i12 < ar_meshEdges.Length; i12++)
+                {
+
+                    if (ar_meshEdges[i12].meshFaceA != -1)
+                    {
+
+                        Edge edge = new Edge(component);
+                        component.AddEdgeIntoArray(edge);
+                        ar_meshEdges[i12].edge = edge.edgeIndexInArray;
+                    }
+                }
+
+                // Polygons are created in face order, skipping faces mapped to -1. Each mesh face
+                // records its polygon index so edges can later point at polygons.
+                component.ExpandPolyArray(arFaceIndices.Length);
+                for (int i13 = 0; i13 < arFaceIndices.Length; i13++)
+                {
+                    if (faceMappingArray[i13] != -1)
+                    {
+                        Polygon polygon = new Polygon(component);
+                        component.AddPolyIntoArray(polygon);
+                        ar_meshFaces[faceMappingArray[i13]].poly = polygon.polyIndexInArray;
+                        int polyIndexInArray = polygon.polyIndexInArray;
+                        short pointsCount = ar_meshFaces[faceMappingArray[i13]].pointsCount;
+                        component.ar_PolyVertexInfos[polyIndexInArray].numVertexs_XXX = pointsCount;
+                        component.ar_PolyEdgeInfos[polyIndexInArray].numEdges_XXX = pointsCount;
+
+
+
+                        // Polygons with more than four corners keep corners 4 and up in the
+                        // extended arrays, sized pointsCount - 4.
+                        if (pointsCount > 4)
+                        {
+                            component.ar_PolyVertexInfos[polyIndexInArray].vertexsExtended = new int[pointsCount - 4];
+                            component.ar_PolyEdgeInfos[polyIndexInArray].edgesExtended = new int[pointsCount - 4];
+                        }
+                        for (int j13 = 0; j13 < pointsCount; j13++)
+                        {
+                            switch (j13)
+                            {
+                                case 0:
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex0 = ar_meshVerts[ar_meshFaces[faceMappingArray[i13]].point0].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge0 = ar_meshEdges[ar_meshFaces[faceMappingArray[i13]].edge0].edge;
+                                    break;
+                                case 1:
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex1 = ar_meshVerts[ar_meshFaces[faceMappingArray[i13]].point1].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge1 = ar_meshEdges[ar_meshFaces[faceMappingArray[i13]].edge1].edge;
+                                    break;
+                                case 2:
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex2 = ar_meshVerts[ar_meshFaces[faceMappingArray[i13]].point2].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge2 = ar_meshEdges[ar_meshFaces[faceMappingArray[i13]].edge2].edge;
+                                    break;
+                                case 3:
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex3 = ar_meshVerts[ar_meshFaces[faceMappingArray[i13]].point3].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge3 = ar_meshEdges[ar_meshFaces[faceMappingArray[i13]].edge3].edge;
+                                    break;
+                                default:
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertexsExtended[j13 - 4] = ar_meshVerts[(int)ar_meshFaces[faceMappingArray[i13]].meshPoints[j13 - 4]].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edgesExtended[j13 - 4] = ar_meshEdges[(int)ar_meshFaces[faceMappingArray[i13]].meshEdges[j13 - 4]].edge;
+                                    break;
+                            }
+                        }
+                    }
+                }
+
+                // Edge end points and side polygons are turned from mesh indices into component
+                // indices. A side that no face claimed stays -1.
+                for (int w13 = 0; w13 < ar_meshEdges.Length; w13++)
+                {
+                    if (ar_meshEdges[w13].meshFaceA != -1)
+                    {
+                        BaseEdge xx = component.ar_Edges[ar_meshEdges[w13].edge];
+                        component.ar_EdgeGeometryInfos[xx.edgeIndexInArray].vertA = ar_meshVerts[ar_meshEdges[w13].meshPointA].vertex;
+                        component.ar_EdgeGeometryInfos[xx.edgeIndexInArray].vertB = ar_meshVerts[ar_meshEdges[w13].meshPointB].vertex;
+                        component.ar_EdgeGeometryInfos[xx.edgeIndexInArray].polyA = ((ar_meshEdges[w13].meshFaceA != -1) ? ar_meshFaces[ar_meshEdges[w13].meshFaceA].poly : (-1));
+                        component.ar_EdgeGeometryInfos[xx.edgeIndexInArray].polyB = ((ar_meshEdges[w13].meshFaceB != -1) ? ar_meshFaces[ar_meshEdges[w13].meshFaceB].poly : (-1));
+                    }
+                }
+
+
+                //  This is the Initial building of the Vertexs from the meshVertexs / faces / edges
+                for (int d14 = 0; d14 < ar_meshVerts.Length; d14++)
+                {
+
+                    BaseVertex kk = component.ar_Vertexs[d14];
+                    // Only claimed edges are attached to the vertex, which leaves the vertex edge
+                    // list matching the component edge array.
+                    foreach (int edgeIndex in MeshPoint_New.GetEdges(ref ar_meshVerts[d14]))
+                    {
+
+
+                        if (ar_meshEdges[edgeIndex].meshFaceA != -1)
+                        {
+                            BaseVertex.AddEdge(kk, component.ar_Edges[ar_meshEdges[edgeIndex].edge]);
+                        }
+                    }
+                    kk.component.ar_VertexGeometryInfos[kk.vertexIndexInArray].vPos_XXX = ar_meshVerts[d14].vPos;
+
+
+
+
+
+                    // Each colour channel goes from the 0..1 range to 0..255 with rounding and
+                    // clamping. For example, 0.5 gives (int)128.0 = 128, 1.2 gives 306 and is
+                    // clamped to 255, and -0.2 gives -50 and is clamped to 0.
+                    Color color = Color.FromArgb(Math.Max(0, Math.Min(255, (int)(255f * ar_meshVerts[d14].vColor.X + 0.5f))), Math.Max(0, Math.Min(255, (int)(255f * ar_meshVerts[d14].vColor.Y + 0.5f))), Math.Max(0, Math.Min(255, (int)(255f * ar_meshVerts[d14].vColor.Z + 0.5f))));
+                    kk.component.ar_VertexGeometryInfos[kk.vertexIndexInArray].vertexColor = color.ToArgb();
+                    // Every vertex starts with a single smoothing group carrying the imported
+                    // normal, and a single attaching group.
+                    component.ar_VertexSmoothGroupInfos[d14].numSmoothGroups = 1;
+                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.normal = ar_meshVerts[d14].vNormal;
+                    component.ar_VertexAttachingGroupInfos[d14].numAttachingGroups = 1;
+                    component.ar_VertexAttachingGroupInfos[d14].attachingGroup0.polysExtended = null;
+                    // First, the flag is cleared on every polygon next to this vertex. The next
+                    // loop sets it when a polygon is added, so a polygon reached through two of
+                    // the vertex's edges is listed only once.
+                    for (int e14 = 0; e14 < component.ar_VertexEdgeInfos[d14].numEdges; e14++)
+                    {
+                        int vertexEdge;
+                        switch (e14)
+                        {
+                            case 0:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge0;
+                                break;
+                            case 1:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge1;
+                                break;
+                            case 2:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge2;
+                                break;
+                            case 3:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge3;
+                                break;
+                            case 4:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge4;
+                                break;
+                            case 5:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge5;
+                                break;
+                            case 6:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge6;
+                                break;
+                            case 7:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge7;
+                                break;
+                            default:
+                                // Vertex edges 0 to 7 are fixed fields and the rest are in
+                                // edgesExtended[e - 8].
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edgesExtended[e14 - 8];
+                                break;
+                        }
+                        if (component.ar_EdgeGeometryInfos[vertexEdge].polyA > -1)
+                        {
+                            component.ar_Polys[component.ar_EdgeGeometryInfos[vertexEdge].polyA].generalFlag = false;
+                        }
+                        if (component.ar_EdgeGeometryInfos[vertexEdge].polyB > -1)
+                        {
+                            component.ar_Polys[component.ar_EdgeGeometryInfos[vertexEdge].polyB].generalFlag = false;
+                        }
+                    }
+
+                    for (int f14 = 0; f14 < component.ar_VertexEdgeInfos[d14].numEdges; f14++)
+                    {
+                        int vertexEdge;
+                        switch (f14)
+                        {
+                            case 0:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge0;
+                                break;
+                            case 1:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge1;
+                                break;
+                            case 2:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge2;
+                                break;
+                            case 3:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge3;
+                                break;
+                            case 4:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge4;
+                                break;
+                            case 5:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge5;
+                                break;
+                            case 6:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge6;
+                                break;
+                            case 7:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge7;
+                                break;
+                            default:
+                                vertexEdge = component.ar_VertexEdgeInfos[d14].edgesExtended[f14 - 8];
+                                break;
+                        }
+                        // Both sides of each edge are visited. At a quad corner, for example, the
+                        // two corner edges both border the same polygon, and the flag stops it
+                        // from being added twice.
+                        for (int side = 0; side < 2; side++)
+                        {
+                            int polyIndex = ((side == 0) ? component.ar_EdgeGeometryInfos[vertexEdge].polyA : component.ar_EdgeGeometryInfos[vertexEdge].polyB);
+                            if (polyIndex <= -1 || component.ar_Polys[polyIndex].generalFlag)
+                            {
+                                continue;
+                            }
+
+
+                            component.ar_Polys[polyIndex].generalFlag = true;
+
+                            switch (component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.numPolys)
+                            {
+                                case 0:
+                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly0 = polyIndex;
+                                    break;
+                                case 1:
+                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly1 = polyIndex;
+                                    break;
+                                case 2:
+                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly2 = polyIndex;
+                                    break;
+                                case 3:
+                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly3 = polyIndex;
+                                    break;
+                                case 4:
+                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly4 = polyIndex;
+                                    break;
+                                case 5:
+                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly5 = polyIndex;
+                                    break;
+                                case 6:
+                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly6 = polyIndex;
+                                    break;
+                                case 7:
+                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly7 = polyIndex;
+                                    break;
+                                default:
+                                    // Smoothing-group polygons 0 to 7 use fixed fields. Beyond
+                                    // that, polysExtended is copied into a new array one element
+                                    // longer each time.
+                                    if (component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended == null)
+                                    {
+                                        component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended = new int[1];
+                                        component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended[0] = polyIndex;
+                                    }
+                                    else
+                                    {
+                                        int[] extendedPolys = new int[component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended.Length + 1];
+                                        component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended.CopyTo(extendedPolys, 0);
+                                        extendedPolys[extendedPolys.Length - 1] = polyIndex;
+                                        component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended = extendedPolys;
+                                    }
+                                    break;
+                            }
+                            component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.numPolys++;
+                        }
+                    }
+                }
+
+                #endregion Mesh passs 4
+
+                // Maps each source point to its component vertex index. vertexMappings must be
+                // long enough to hold every source point index.
+                if (vertexMappings != null)
+                {
+                    for (int l14 = 0; l14 < component.ar_Vertexs.Length; l14++)
+                    {
+                        vertexMappings[ar_meshVerts[l14].sourcePointIndex - startIndex] = l14;
+                    }
+                }
+                ar_meshVerts = null;
+                ar_meshFaces = null;
+                ar_bSkipFace = null;
+                ar_meshEdges = null;
+                // Face mappings refer to the face list after splitting, not to the faces as they
+                // were passed in.
+                faceMappings = faceMappingArray;
+
+
+                component.TidyUpSubobjectArrays();
+            }
+
+
+        }
+
+       
+    }
+ }

@@ -1,0 +1,4628 @@
+using System.Collections;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using SlimDX;
+
+namespace LanlaNor.AnimationDesign;
+/// <summary>
+/// Weld tool for mesh vertices. It has four ways in: click one vertex and then another, weld the
+/// selection from the panel buttons or Alt+W, pair each vertex with its nearest partner, and
+/// drag-style welding where horizontal mouse motion scales the threshold. The drag style works
+/// against one temporary undo key: each threshold change rolls that key back and welds again, and
+/// mouse-up confirms or unconfirms it.
+/// </summary>
+public class VertexWeldOp : BaseModelingOperation
+{
+	/// <summary>
+	/// Holds one SelectionUnit per component taking part in a drag-style or symmetry weld, plus the
+	/// characters and the vertex count taken before the weld. It is built by BuildSelectionHolder,
+	/// which has already opened the temporary weld undo key that these welds write into.
+	/// </summary>
+	public class SelectionInfo
+	{
+		private ModelDesigner modelDesigner;
+
+		private ArrayList charactersToWorkOn;
+
+		/// <summary>
+		/// Sum of totalNumVertexs over enabled components (base mesh when subdivided), taken before
+		/// any weld. PerformSymmetryWeld passes -1, which turns off the removed-count display in
+		/// PerformWeld.
+		/// </summary>
+		private int numVerticesBefore;
+
+		private ArrayList selectionUnits;
+
+		/// <summary>
+		/// True if the last PerformWeld welded anything in any unit. Mouse-up and
+		/// PerformSymmetryWeld use it to choose between confirming and unconfirming the temporary
+		/// undo key.
+		/// </summary>
+		public bool weldPerformed;
+
+		public SelectionInfo(ModelDesigner modelDesigner, ArrayList charactersToWorkOn, int numVerticesBefore, ArrayList selectionUnits)
+		{
+			this.modelDesigner = modelDesigner;
+			this.charactersToWorkOn = charactersToWorkOn;
+			this.numVerticesBefore = numVerticesBefore;
+			this.selectionUnits = selectionUnits;
+		}
+
+		public void BuildWeldInfo(bool weldingSymmetryLine, float threshold)
+		{
+			foreach (SelectionUnit selectionUnit in selectionUnits)
+			{
+				selectionUnit.BuildWeldInfo(threshold, weldingSymmetryLine);
+			}
+		}
+
+		/// <summary>
+		/// True as soon as one unit's freshly built groups differ from the groups it last welded.
+		/// Update uses this to skip the costly rollback and reweld when a threshold step leaves the
+		/// grouping unchanged.
+		/// </summary>
+		public bool IsWeldInfoChanged()
+		{
+			foreach (SelectionUnit selectionUnit in selectionUnits)
+			{
+				if (selectionUnit.IsWeldInfoChanged())
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Every unit is welded, even after one succeeds, so each component gets its own result.
+		/// The vertex count is then taken again the same way as numVerticesBefore so the two can be
+		/// subtracted.
+		/// </summary>
+		public void PerformWeld()
+		{
+			weldPerformed = false;
+			foreach (SelectionUnit selectionUnit in selectionUnits)
+			{
+				if (selectionUnit.PerformWeld())
+				{
+					weldPerformed = true;
+				}
+			}
+			int numVerticesAfter = 0;
+			foreach (CharacterHolder characterHolder in charactersToWorkOn)
+			{
+				foreach (Component component in characterHolder.components)
+				{
+					if (component.Disabled)
+					{
+						continue;
+					}
+					Component component2 = component;
+					if (component2.Subdivided)
+					{
+						component2 = (Component)component2.baseMeshComponent;
+					}
+					numVerticesAfter += component2.totalNumVertexs;
+				}
+			}
+			// Example: 1200 vertices before and 1185 after shows "15" as the transformation value.
+			// Zero or negative before (the symmetry path passes -1) shows nothing.
+			if (numVerticesBefore > 0)
+			{
+				AbstractGraphicWindow.strTransformationValueDisplay = (numVerticesBefore - numVerticesAfter).ToString();
+				modelDesigner.changeFlags.selectionChanged = true;
+			}
+		}
+
+		/// <summary>
+		/// Recomputes profile data once per character after welding is finished, not after every
+		/// intermediate reweld during a drag.
+		/// </summary>
+		public void FinalUpdate()
+		{
+			foreach (CharacterHolder characterHolder in charactersToWorkOn)
+			{
+				characterHolder.ComputeProfileData();
+			}
+		}
+
+		public void RenderWeldToVerts()
+		{
+			foreach (SelectionUnit selectionUnit in selectionUnits)
+			{
+				selectionUnit.RenderWeldToVerts();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Welding state for one component. The constructor captures candidate vertices as
+	/// VertexHolders with world positions taken at that moment. BuildWeldInfo groups them for a
+	/// threshold, and PerformWeld applies the groups. Holders keep vertIndex rather than Vertex, so
+	/// they point at array slots as they were when the unit was built.
+	/// </summary>
+	private class SelectionUnit
+	{
+		private class VertexHolder
+		{
+			public int vertIndex;
+
+			public Vector3 vPos;
+
+			public bool generalFlag;
+
+			/// <summary>
+			/// Holder for the mirror vertex across the symmetry axis. Set only when welding the
+			/// symmetry line. It may point at a holder the constructor added for a mirror vertex
+			/// that was not a candidate itself.
+			/// </summary>
+			public VertexHolder symmetricalVert;
+
+			public VertexHolder(int vertIndex, Vector3 vPos)
+			{
+				this.vertIndex = vertIndex;
+				this.vPos = vPos;
+			}
+		}
+
+		private Component component;
+
+		/// <summary>
+		/// Optional wider candidate set. When non-null it replaces verts as the source of holders,
+		/// while verts still marks which vertices count as adjacent.
+		/// </summary>
+		private ArrayList vertsRange;
+
+		private ArrayList vertexHolders = new ArrayList();
+
+		/// <summary>
+		/// Map from vertex index to the indices of edge-adjacent vertices in verts. It is filled
+		/// only in polygon mode, since the loop continues before reaching it in any other mode.
+		/// </summary>
+		private Hashtable vertAdjVerts_table = new Hashtable();
+
+		/// <summary>
+		/// Which side RebuildSymmetrySide copies from after the weld. The side holding more
+		/// candidates wins, and a tie keeps the positive side.
+		/// </summary>
+		private bool editOnPositiveSide = true;
+
+		public ArrayList weldToVerts = new ArrayList();
+
+		/// <summary>
+		/// Groups from the latest BuildWeldInfo. Each inner list holds two or more VertexHolders.
+		/// </summary>
+		private ArrayList weldingGroups = new ArrayList();
+
+		/// <summary>
+		/// Groups applied by the last PerformWeld. IsWeldInfoChanged compares against this list.
+		/// </summary>
+		private ArrayList weldingGroupsPerformed = new ArrayList();
+
+		public SelectionUnit(Component component, ArrayList verts, ArrayList vertsRange, bool weldingSymmetryLine, bool weldingSymmetryLineSelected)
+		{
+			this.component = component;
+			this.vertsRange = vertsRange;
+			ArrayList candidates = (vertsRange != null) ? vertsRange : verts;
+			if (this.component.modelDesigner.IsSymmetryFlagOn && this.component.symmetryAxis > -1)
+			{
+				ArrayList positiveVerts = new ArrayList();
+				ArrayList negativeVerts = new ArrayList();
+				foreach (Vertex vertex in candidates)
+				{
+					if (BaseVertex.IsSymmetricalPositive(vertex))
+					{
+						positiveVerts.Add(vertex);
+					}
+					else if (BaseVertex.IsSymmetricalNegative(vertex))
+					{
+						negativeVerts.Add(vertex);
+					}
+				}
+				editOnPositiveSide = negativeVerts.Count <= positiveVerts.Count;
+			}
+			// generalFlag is reused as "vertex is in verts". Every flag in the component is
+			// cleared first so stale marks from other operations cannot add neighbours.
+			foreach (BaseVertex baseVertex in this.component.ar_Vertexs)
+			{
+				((Vertex)baseVertex).generalFlag = false;
+			}
+			foreach (Vertex vertex2 in verts)
+			{
+				vertex2.generalFlag = true;
+			}
+			Hashtable holderTable = new Hashtable();
+			foreach (Vertex vertex3 in candidates)
+			{
+				// Symmetry-line welding only looks at open (border) vertices, because only those
+				// can close a seam. Hidden vertices never take part.
+				if ((weldingSymmetryLine && !Vertex.IsOpenVertex(vertex3)) || BaseVertex.IsHidden(vertex3))
+				{
+					continue;
+				}
+				VertexHolder vertexHolder = new VertexHolder(vertex3.vertexIndexInArray, BaseVertex.ComputeWorldPosition(vertex3));
+				vertexHolders.Add(vertexHolder);
+				holderTable[vertex3] = vertexHolder;
+				// Adjacency is recorded only in polygon mode. In other modes the holder list is
+				// all this unit needs.
+				if (this.component.modelDesigner.currentObjectMode != ModelDesigner.ObjectMode.polygon)
+				{
+					continue;
+				}
+				ArrayList adjVerts = new ArrayList();
+				foreach (Edge edge in BaseVertex.GetEdgeArray(vertex3))
+				{
+					// In edge and polygon mode only selected edges count as adjacency, so vertices
+					// are linked only along the edges the user picked.
+					if (BaseEdge.IsHidden(edge) || ((this.component.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || this.component.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon) && !edge.selected))
+					{
+						continue;
+					}
+					Vertex adjVertex = ((BaseEdge.GetVertA(edge) != vertex3) ? ((Vertex)BaseEdge.GetVertA(edge)) : ((Vertex)BaseEdge.GetVertB(edge)));
+					if (adjVertex.generalFlag)
+					{
+						adjVerts.Add(adjVertex);
+					}
+				}
+				int[] adjIndices = new int[adjVerts.Count];
+				for (int i = 0; i < adjVerts.Count; i++)
+				{
+					adjIndices[i] = ((Vertex)adjVerts[i]).vertexIndexInArray;
+				}
+				vertAdjVerts_table[vertex3.vertexIndexInArray] = adjIndices;
+			}
+			// Everything below pairs each holder with its mirror vertex. It runs only for
+			// symmetry-line welds on a component that has a symmetry axis.
+			if (!weldingSymmetryLine || this.component.symmetryAxis <= -1)
+			{
+				return;
+			}
+			ModelDesigner modelDesigner = this.component.modelDesigner;
+			Component baseComponent = this.component;
+			Rectangle viewport = new Rectangle(0, 0, modelDesigner.graphicWindow.selectedPresentTarget.renderTarget.Width, modelDesigner.graphicWindow.selectedPresentTarget.renderTarget.Height);
+			bool isOrthorView = modelDesigner.graphicWindow.selectedPresentTarget.orthographicView;
+			int selectedPresentTargetIndex = modelDesigner.graphicWindow.SelectedPresentTargetIndex;
+			Component screenComponent = baseComponent;
+			// Screen-space data lives on the most-subdivided mesh when subdivision is on, so
+			// visibility tests look at that mesh. Topology and welding stay on the base component.
+			if (baseComponent.subdivisionComponent != null)
+			{
+				screenComponent = (Component)baseComponent.mostSubDivisionMeshComponent;
+			}
+			bool[] cullInfos = screenComponent.ar_VertexCullInfos0;
+			// Indices 0 to 3 select one of four per-view cache arrays. Any other index falls back
+			// to view 0.
+			if (selectedPresentTargetIndex == 1)
+			{
+				cullInfos = screenComponent.ar_VertexCullInfos1;
+			}
+			else if (selectedPresentTargetIndex == 2)
+			{
+				cullInfos = screenComponent.ar_VertexCullInfos2;
+			}
+			else if (selectedPresentTargetIndex == 3)
+			{
+				cullInfos = screenComponent.ar_VertexCullInfos3;
+			}
+			float[] scrXs = screenComponent.ar_VertexScrPresentInfosScrX0;
+			if (selectedPresentTargetIndex == 1)
+			{
+				scrXs = screenComponent.ar_VertexScrPresentInfosScrX1;
+			}
+			else if (selectedPresentTargetIndex == 2)
+			{
+				scrXs = screenComponent.ar_VertexScrPresentInfosScrX2;
+			}
+			else if (selectedPresentTargetIndex == 3)
+			{
+				scrXs = screenComponent.ar_VertexScrPresentInfosScrX3;
+			}
+			float[] scrYs = screenComponent.ar_VertexScrPresentInfosScrY0;
+			if (selectedPresentTargetIndex == 1)
+			{
+				scrYs = screenComponent.ar_VertexScrPresentInfosScrY1;
+			}
+			else if (selectedPresentTargetIndex == 2)
+			{
+				scrYs = screenComponent.ar_VertexScrPresentInfosScrY2;
+			}
+			else if (selectedPresentTargetIndex == 3)
+			{
+				scrYs = screenComponent.ar_VertexScrPresentInfosScrY3;
+			}
+			float[] scrZs = screenComponent.ar_VertexScrPresentInfosScrZ0;
+			if (selectedPresentTargetIndex == 1)
+			{
+				scrZs = screenComponent.ar_VertexScrPresentInfosScrZ1;
+			}
+			else if (selectedPresentTargetIndex == 2)
+			{
+				scrZs = screenComponent.ar_VertexScrPresentInfosScrZ2;
+			}
+			else if (selectedPresentTargetIndex == 3)
+			{
+				scrZs = screenComponent.ar_VertexScrPresentInfosScrZ3;
+			}
+			// The eye and look-at points are moved into the component's local space, the same
+			// space as vPos_XXX, which IsVertexVisible compares against.
+			Matrix matrix = Matrix.Invert(baseComponent.frame.CombinedTransformationMatrix);
+			Vector3 vEyePt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyePt, matrix);
+			Vector3 vEyeLookAtPt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyeLookAtPt, matrix);
+			// New holders are gathered here and appended after the loop. Adding them to
+			// vertexHolders inside the foreach would invalidate the enumerator.
+			ArrayList addedHolders = new ArrayList();
+			foreach (VertexHolder vertexHolder2 in vertexHolders)
+			{
+				Vertex vertex4 = (Vertex)this.component.ar_Vertexs[vertexHolder2.vertIndex];
+				Vertex symmetricalVertex = Util.GetSymmetricalVertex(vertex4);
+				// Mirror vertices that are missing, closed, hidden, or the vertex itself (a vertex
+				// on the axis) get no partner.
+				if (symmetricalVertex == null || !Vertex.IsOpenVertex(symmetricalVertex) || BaseVertex.IsHidden(symmetricalVertex) || symmetricalVertex == vertex4)
+				{
+					continue;
+				}
+				// When the mirror vertex is already a candidate, its existing holder is shared, so
+				// the pair is seen once from each side. BuildWeldInfo's flags stop the pair from
+				// being grouped twice.
+				if (holderTable[symmetricalVertex] != null)
+				{
+					vertexHolder2.symmetricalVert = (VertexHolder)holderTable[symmetricalVertex];
+					continue;
+				}
+				Vertex screenVertex = symmetricalVertex;
+				if (baseComponent != screenComponent)
+				{
+					screenVertex = Vertex.GetSubVertex(symmetricalVertex);
+				}
+				bool culled = cullInfos[screenVertex.vertexIndexInArray];
+				float scrZ = scrZs[screenVertex.vertexIndexInArray];
+				float scrX = scrXs[screenVertex.vertexIndexInArray];
+				float scrY = scrYs[screenVertex.vertexIndexInArray];
+				// An unselected mirror vertex is added only if it is visible in the current view,
+				// unless the caller says the seam selection was explicit (PerformSymmetryWeld).
+				// This keeps a drag from welding seams the user cannot see.
+				if (weldingSymmetryLineSelected || IsVertexVisible(baseComponent, screenVertex, culled, scrX, scrY, scrZ, viewport, vEyePt, vEyeLookAtPt, isOrthorView))
+				{
+					VertexHolder symmetricalHolder = new VertexHolder(symmetricalVertex.vertexIndexInArray, BaseVertex.ComputeWorldPosition(symmetricalVertex));
+					addedHolders.Add(symmetricalHolder);
+					holderTable[symmetricalVertex] = symmetricalHolder;
+					vertexHolder2.symmetricalVert = symmetricalHolder;
+				}
+			}
+			foreach (VertexHolder addedHolder in addedHolders)
+			{
+				vertexHolders.Add(addedHolder);
+			}
+		}
+
+		/// <summary>
+		/// Rebuilds weldingGroups from the holders' captured positions. Distances are strict, so d
+		/// &lt; threshold: a threshold of 0 yields no groups at all, and generalFlag marks holders
+		/// not yet grouped.
+		/// </summary>
+		public void BuildWeldInfo(float threshold, bool weldingSymmetryLine)
+		{
+			weldingGroups = new ArrayList();
+			foreach (VertexHolder vertexHolder in vertexHolders)
+			{
+				vertexHolder.generalFlag = true;
+			}
+			// Symmetry mode makes only two-element pairs of a holder and its mirror. A negative
+			// threshold welds every pair whatever its distance, which PerformSymmetryWeld relies
+			// on by passing -1.
+			if (weldingSymmetryLine)
+			{
+				foreach (VertexHolder vertexHolder2 in vertexHolders)
+				{
+					if (!vertexHolder2.generalFlag || vertexHolder2.symmetricalVert == null)
+					{
+						continue;
+					}
+					VertexHolder symmetricalVert = vertexHolder2.symmetricalVert;
+					if (!symmetricalVert.generalFlag)
+					{
+						continue;
+					}
+					Vector3 vector = vertexHolder2.vPos - symmetricalVert.vPos;
+					if (threshold < 0f || vector.Length() < threshold)
+					{
+						ArrayList group = new ArrayList();
+						group.Add(vertexHolder2);
+						group.Add(symmetricalVert);
+						weldingGroups.Add(group);
+						vertexHolder2.generalFlag = false;
+						symmetricalVert.generalFlag = false;
+					}
+				}
+				return;
+			}
+			// Otherwise grouping is transitive, breadth-first clustering. A joins B if within
+			// threshold, and C joins through B even when far from A. Example with threshold 1: A
+			// at 0, B at 0.8, C at 1.6 make one group of three.
+			while (true)
+			{
+				VertexHolder startHolder = null;
+				foreach (VertexHolder vertexHolder3 in vertexHolders)
+				{
+					if (vertexHolder3.generalFlag)
+					{
+						startHolder = vertexHolder3;
+						break;
+					}
+				}
+				if (startHolder == null)
+				{
+					break;
+				}
+				ArrayList group2 = new ArrayList();
+				ArrayList front = new ArrayList();
+				front.Add(startHolder);
+				while (front.Count > 0)
+				{
+					foreach (VertexHolder vertexHolder4 in front)
+					{
+						vertexHolder4.generalFlag = false;
+						group2.Add(vertexHolder4);
+					}
+					ArrayList nextFront = new ArrayList();
+					foreach (VertexHolder vertexHolder5 in front)
+					{
+						foreach (VertexHolder vertexHolder6 in vertexHolders)
+						{
+							if (vertexHolder6.generalFlag && (vertexHolder5.vPos - vertexHolder6.vPos).Length() < threshold)
+							{
+								vertexHolder6.generalFlag = false;
+								nextFront.Add(vertexHolder6);
+							}
+						}
+					}
+					front = nextFront;
+				}
+				// Single-vertex clusters are dropped, since there is nothing to weld them to.
+				if (group2.Count > 1)
+				{
+					weldingGroups.Add(group2);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Compares position by position, so the same groups in another order count as changed.
+		/// Group order follows vertexHolders order, which is fixed for a unit, so in practice only
+		/// real grouping changes are detected.
+		/// </summary>
+		public bool IsWeldInfoChanged()
+		{
+			if (weldingGroupsPerformed.Count != weldingGroups.Count)
+			{
+				return true;
+			}
+			for (int i = 0; i < weldingGroups.Count; i++)
+			{
+				ArrayList group = (ArrayList)weldingGroups[i];
+				ArrayList groupPerformed = (ArrayList)weldingGroupsPerformed[i];
+				if (group.Count != groupPerformed.Count)
+				{
+					return true;
+				}
+				for (int j = 0; j < group.Count; j++)
+				{
+					if (((VertexHolder)group[j]).vertIndex != ((VertexHolder)groupPerformed[j]).vertIndex)
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Applies weldingGroups. It is recorded as performed first, so IsWeldInfoChanged compares
+		/// against exactly what was attempted even if a group fails to weld. The smooth-group
+		/// record is made before and cleared after in every case.
+		/// </summary>
+		public bool PerformWeld()
+		{
+			BaseComponent.RecordVertexSmoothGroupInfoRecord(component);
+			bool result = false;
+			weldingGroupsPerformed = weldingGroups;
+			ArrayList involvedVerts = new ArrayList();
+			ArrayList weldedVerts = new ArrayList();
+			foreach (ArrayList group in weldingGroupsPerformed)
+			{
+				ArrayList groupVerts = new ArrayList();
+				foreach (VertexHolder vertexHolder in group)
+				{
+					groupVerts.Add(component.ar_Vertexs[vertexHolder.vertIndex]);
+					involvedVerts.Add(component.ar_Vertexs[vertexHolder.vertIndex]);
+				}
+				// Each group is welded on its own, with distance 0 and no reference point. The
+				// weld routine picks the merge position.
+				if (groupVerts.Count > 1 && ModelUtil.WeldVertices(groupVerts, 0f, true, false, true, null))
+				{
+					result = true;
+					foreach (Vertex vertex in groupVerts)
+					{
+						weldedVerts.Add(vertex);
+					}
+				}
+			}
+			// Cleared on every call, so a reweld that welds nothing leaves no stale markers on
+			// screen.
+			weldToVerts.Clear();
+			if (result)
+			{
+				Component component = this.component;
+				// Welding leaves removed elements in the arrays. This compaction has to run before
+				// anything walks ar_Vertexs again.
+				component.TidyUpSubobjectArrays();
+				foreach (BaseVertex baseVertex in component.ar_Vertexs)
+				{
+					BaseVertex.AssignAttachingSmoothGroup(baseVertex);
+				}
+				// Some involved vertices no longer exist after welding. Only survivors go on to
+				// retopo snapping and markers.
+				ArrayList remainingVerts = new ArrayList();
+				foreach (Vertex vertex2 in involvedVerts)
+				{
+					if (BaseVertex.ContainedInComponent(vertex2))
+					{
+						remainingVerts.Add(vertex2);
+					}
+				}
+				SnapToRetopoReferenceObject(remainingVerts);
+				// The mirror side is rebuilt from the chosen edit side after welding, so both
+				// halves stay identical.
+				if (this.component.modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+				{
+					Util.RebuildSymmetrySide(component, editOnPositiveSide);
+				}
+				component.UpdateMesh();
+				component.selected = false;
+				BaseComponent.ApplyVertexSmoothGroupInfoRecord(this.component, this.component.modelDesigner.IsSymmetryFlagOn);
+				if (!this.component.modelDesigner.IsSymmetryFlagOn)
+				{
+					BaseComponent.ClearSymmetryInfo(component);
+				}
+				// Subdivision is rebuilt from the welded base mesh. Markers are then mapped to
+				// sub-vertices because rendering uses the subdivided mesh.
+				if (component.subdivisionComponent != null)
+				{
+					Component.SubDivideComponent(component, component.subdivisionLevel);
+					foreach (Vertex vertex3 in remainingVerts)
+					{
+						if (BaseVertex.ContainedInComponent(vertex3) && weldedVerts.Contains(vertex3))
+						{
+							weldToVerts.Add(Vertex.GetSubVertex(vertex3));
+						}
+					}
+				}
+				else
+				{
+					foreach (Vertex vertex4 in remainingVerts)
+					{
+						if (BaseVertex.ContainedInComponent(vertex4) && weldedVerts.Contains(vertex4))
+						{
+							weldToVerts.Add(vertex4);
+						}
+					}
+				}
+				// Selection arrays are resynced for the current mode, since welding changed the
+				// subobject arrays.
+				switch (this.component.modelDesigner.currentObjectMode)
+				{
+				case ModelDesigner.ObjectMode.vertex:
+					component.SynclonizeSelectionByVertices();
+					break;
+				case ModelDesigner.ObjectMode.edge:
+					component.SynclonizeSelectionByEdges();
+					break;
+				case ModelDesigner.ObjectMode.polygon:
+					component.SynclonizeSelectionByPolygons();
+					break;
+				}
+			}
+			BaseComponent.ClearVertexSmoothGroupInfoRecord(this.component);
+			return result;
+		}
+
+		/// <summary>
+		/// Projects the given surviving vertices onto the retopology reference surface along each
+		/// vertex's retopo projection ray. The hit is moved back into component-local space.
+		/// Vertices whose ray misses keep their position.
+		/// </summary>
+		private void SnapToRetopoReferenceObject(ArrayList verts)
+		{
+			if (!component.modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
+			{
+				return;
+			}
+			// Normals are updated first because GetRetopProjectInfo builds the projection ray from
+			// them.
+			component.UpdateNormals(verts, false);
+			for (int i = 0; i < verts.Count; i++)
+			{
+				Vertex vertex = (Vertex)verts[i];
+				if (!BaseVertex.ContainedInComponent(vertex))
+				{
+					continue;
+				}
+				Vector3 to = Vector3.Zero;
+				Vector3 direction = Vector3.Zero;
+				if (BaseVertex.ContainedInComponent(vertex))
+				{
+					BaseVertex.GetRetopProjectInfo(vertex, ref to, ref direction);
+				}
+				component.modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(to, direction, out Polygon polyIn, out Vector3 point4D);
+				if (polyIn != null)
+				{
+					vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(point4D, Matrix.Invert(component.frame.CombinedTransformationMatrix));
+				}
+			}
+		}
+
+		/// <summary>
+		/// Draws a point at each surviving weld target. Point size scales with the smaller
+		/// render-target side measured against 1080. Example: at 1920×1080, viewSize is 1080,
+		/// pointScale is max(8, 10) = 10, and pointSize is max(4, (int)(6 + 0.5)) = 6.
+		/// </summary>
+		public void RenderWeldToVerts()
+		{
+			int viewSize = System.Math.Max(10, System.Math.Min(component.modelDesigner.graphicWindow.selectedPresentTarget.renderTarget.Width, component.modelDesigner.graphicWindow.selectedPresentTarget.renderTarget.Height));
+			float pointScale = System.Math.Max(8f, (float)(int)(10f * (float)viewSize / 1080f));
+			int pointSize = System.Math.Max(4, (int)(0.6f * pointScale + 0.5f));
+			int color = ModelDesigner.StreamLineEngine.itemColor2;
+			Matrix matViewProj = component.modelDesigner.graphicWindow.matView * component.modelDesigner.graphicWindow.matProj;
+			foreach (Vertex vertex in weldToVerts)
+			{
+				if (BaseVertex.ContainedInComponent(vertex))
+				{
+					Vector3 position = Vector3.TransformCoordinate(vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, vertex.component.frame.CombinedTransformationMatrix);
+					component.modelDesigner.streamLineEngine.RenderPoint(position, matViewProj, pointSize, color, 255);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// True while a drag-style weld gesture is active. It is chosen on left mouse-down and cleared
+	/// on left mouse-up.
+	/// </summary>
+	private bool IsDragWeldStyle;
+
+	/// <summary>
+	/// Lists of vertices to highlight as weld candidates for weldingVertex, one list per component.
+	/// </summary>
+	private ArrayList arVertsToHighlight;
+
+	private Vertex weldingVertexInternal;
+
+	private Vertex vertexUnderCursorInternal;
+
+	public int mouseX;
+
+	public int mouseY;
+
+	private bool canRenderLine = true;
+
+	protected bool weldingSymmetryLine;
+
+	private Point mouseDownPt;
+
+	/// <summary>
+	/// False until the cursor has moved past the drag dead zone after mouse-down. The first
+	/// crossing collects the selection and performs the first weld.
+	/// </summary>
+	private bool thresholdPassed;
+
+	private Point mouseDownPtPrev2;
+
+	/// <summary>
+	/// Horizontal motion gathered since the last threshold step. It is released into deltaInWait
+	/// once it passes CursorMoveResolution.
+	/// </summary>
+	private int cursorMove2;
+
+	/// <summary>
+	/// World point where the threshold cage is drawn. It is set at mouse-down and kept so the cage
+	/// does not jump as the cursor moves.
+	/// </summary>
+	private ReferenceVector3 weldThresholdCursorAdjustPt;
+
+	private float weldThreshold;
+
+	/// <summary>
+	/// Pending threshold step, consumed on the next Update so rewelding runs once per frame rather
+	/// than once per mouse event.
+	/// </summary>
+	private int deltaInWait;
+
+	private SelectionInfo selectionInfoInternal;
+
+	/// <summary>
+	/// Item selection stays locked while a first vertex is held, or while a vertex is under the
+	/// cursor under single selection with no selection operator active. Otherwise clicks fall
+	/// through to normal selection.
+	/// </summary>
+	public override bool ItemSelectionOpLocked
+	{
+		get
+		{
+			if (weldingVertex == null)
+			{
+				if (modelDesigner.selectionOperation != modelDesigner.singleSelection && vertexUnderCursor == null)
+				{
+					return false;
+				}
+				if (modelDesigner.IsAnySelectionOperatorOn)
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// The pivot-vertex option is ignored in channeled operation mode.
+	/// </summary>
+	private bool AllowPivotVertex
+	{
+		get
+		{
+			if (isInChanneledOperationMode)
+			{
+				return false;
+			}
+			return modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.cbxAllowPivotVertex.Checked;
+		}
+	}
+
+	private bool IgnoreThreshold => modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.cbxIngoreDis.Checked;
+
+	private bool ShowWeldInfo
+	{
+		get
+		{
+			return modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.cbxShowWeldInfo.Checked;
+		}
+		set
+		{
+			modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.cbxShowWeldInfo.Checked = value;
+		}
+	}
+
+	/// <summary>
+	/// Returns a polygon containing both vertices when they are in the same component, share no
+	/// edge, and lie on a common polygon. It returns null once the scan finds two edges touching
+	/// either vertex where one of them has a missing side, meaning a border.
+	/// </summary>
+	public static Polygon IsPolygonAdjVertexAndWeldable(BaseVertex vertA, BaseVertex vertB)
+	{
+		if (vertA.component != vertB.component)
+		{
+			return null;
+		}
+		// Vertices that already share an edge are excluded.
+		foreach (BaseEdge item in BaseVertex.GetEdgeArray(vertA))
+		{
+			if (BaseEdge.GetVertA(item) == vertB || BaseEdge.GetVertB(item) == vertB)
+			{
+				return null;
+			}
+		}
+		ArrayList allPolysFromSmoothGroups = BaseVertex.GetAllPolysFromSmoothGroups(vertA);
+		Polygon polygon = null;
+		foreach (Polygon item2 in allPolysFromSmoothGroups)
+		{
+			BaseVertex[] vertexArray = BasePolygon.GetVertexArray(item2);
+			foreach (BaseVertex baseVertex in vertexArray)
+			{
+				if (baseVertex != vertB)
+				{
+					continue;
+				}
+				polygon = item2;
+				BaseVertex[] array = vertexArray;
+				foreach (BaseVertex vertex in array)
+				{
+					BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(vertex);
+					BaseEdge baseEdge = null;
+					BaseEdge baseEdge2 = null;
+					foreach (Edge edge in edgeArray)
+					{
+						BaseVertex vertA2 = BaseEdge.GetVertA(edge);
+						BaseVertex vertB2 = BaseEdge.GetVertB(edge);
+						if (vertA2 == vertA || vertA2 == vertB || vertB2 == vertA || vertB2 == vertB)
+						{
+							if (baseEdge == null)
+							{
+								baseEdge = edge;
+							}
+							else if (baseEdge2 == null)
+							{
+								baseEdge2 = edge;
+							}
+						}
+						if (baseEdge != null && baseEdge2 != null && (BaseEdge.GetPolyA(baseEdge) == null || BaseEdge.GetPolyB(baseEdge) == null || BaseEdge.GetPolyA(baseEdge2) == null || BaseEdge.GetPolyB(baseEdge2) == null))
+						{
+							polygon = null;
+						}
+					}
+				}
+				if (polygon != null)
+				{
+					break;
+				}
+			}
+		}
+		return polygon;
+	}
+
+	/// <summary>
+	/// Collects the vertices the given vertex could be welded to: edge neighbours, the other
+	/// vertices of its polygons, and, when the vertex is on an open border, every visible border
+	/// vertex of the component. Work happens on the base mesh, and results are mapped back to the
+	/// subdivided mesh's vertices when the input came from one. Any exception yields an empty list.
+	/// </summary>
+	public static ArrayList GetWeldableVertices(Vertex weldingVertex)
+	{
+		ArrayList arrayList = new ArrayList();
+		try
+		{
+			Component component = (Component)weldingVertex.component;
+			Component component2 = component;
+			Vertex vertex = weldingVertex;
+			bool flag = false;
+			if (component2.Subdivided)
+			{
+				component2 = (Component)component2.baseMeshComponent;
+				vertex = Vertex.GetTopSubParentVertex(vertex);
+			}
+			BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(vertex);
+			foreach (Edge edge in edgeArray)
+			{
+				// Any edge with a missing side puts the vertex on an open border, which enables
+				// the border sweep further down.
+				if (BaseEdge.GetPolyA(edge) == null || BaseEdge.GetPolyB(edge) == null)
+				{
+					flag = true;
+				}
+				Vertex vertex2 = ((BaseEdge.GetVertA(edge) != vertex) ? ((Vertex)BaseEdge.GetVertA(edge)) : ((Vertex)BaseEdge.GetVertB(edge)));
+				if (BaseVertex.IsHidden(vertex2))
+				{
+					continue;
+				}
+				if (component2 != component)
+				{
+					// Maps a base-mesh vertex to its matching vertex in the subdivided component
+					// by index, so callers get vertices from the mesh they passed in.
+					vertex2 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex2.vertexIndexInArray]];
+				}
+				arrayList.Add(vertex2);
+			}
+			ArrayList allPolysFromSmoothGroups = BaseVertex.GetAllPolysFromSmoothGroups(vertex);
+			foreach (Polygon item in allPolysFromSmoothGroups)
+			{
+				BaseVertex[] vertexArray = BasePolygon.GetVertexArray(item);
+				foreach (Vertex vertex3 in vertexArray)
+				{
+					if (BaseVertex.IsHidden(vertex3) || vertex3 == vertex)
+					{
+						continue;
+					}
+					Vertex vertex4 = vertex3;
+					if (component2 != component)
+					{
+						vertex4 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex4.vertexIndexInArray]];
+					}
+					if (!arrayList.Contains(vertex4) && vertex4 != vertex)
+					{
+						arrayList.Add(vertex4);
+					}
+				}
+			}
+			if (!flag)
+			{
+				return arrayList;
+			}
+			// generalFlag serves as a "not yet listed" mark. Vertices already collected are
+			// cleared so the border sweep does not add them again.
+			BaseVertex[] ar_Vertexs = component2.ar_Vertexs;
+			foreach (Vertex vertex5 in ar_Vertexs)
+			{
+				vertex5.generalFlag = true;
+			}
+			foreach (Vertex item2 in arrayList)
+			{
+				item2.generalFlag = false;
+			}
+			foreach (Edge edge2 in component2.ar_Edges)
+			{
+				if (BaseEdge.GetPolyA(edge2) != null && BaseEdge.GetPolyB(edge2) != null)
+				{
+					continue;
+				}
+				Vertex vertex6 = (Vertex)BaseEdge.GetVertA(edge2);
+				if (vertex6.generalFlag && !BaseVertex.IsHidden(vertex6))
+				{
+					vertex6.generalFlag = false;
+					if (component2 != component)
+					{
+						vertex6 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex6.vertexIndexInArray]];
+					}
+					arrayList.Add(vertex6);
+				}
+				Vertex vertex7 = (Vertex)BaseEdge.GetVertB(edge2);
+				if (vertex7.generalFlag && !BaseVertex.IsHidden(vertex7))
+				{
+					vertex7.generalFlag = false;
+					if (component2 != component)
+					{
+						vertex7 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex7.vertexIndexInArray]];
+					}
+					arrayList.Add(vertex7);
+				}
+			}
+		}
+		catch (System.Exception ex)
+		{
+			arrayList = new ArrayList();
+			if (AbstractGraphicWindow.DebugingStatic)
+			{
+				MessageBox.Show(ex.ToString());
+			}
+		}
+		return arrayList;
+	}
+
+	/// <summary>
+	/// Setting the held vertex also rebuilds the candidate highlight. Interior vertices highlight
+	/// only their edge neighbours. Border vertices also highlight the open-border vertices of every
+	/// enabled component in the character, since welding across components is allowed. Setting null
+	/// clears the highlight.
+	/// </summary>
+	public Vertex weldingVertex
+	{
+		get
+		{
+			return weldingVertexInternal;
+		}
+		set
+		{
+			weldingVertexInternal = value;
+			if (value != null)
+			{
+				arVertsToHighlight = new ArrayList();
+				ArrayList arrayList = new ArrayList();
+				Component component = (Component)value.component;
+				Component component2 = component;
+				Vertex vertex = value;
+				bool flag = false;
+				if (component2.Subdivided)
+				{
+					component2 = (Component)component2.baseMeshComponent;
+					vertex = Vertex.GetTopSubParentVertex(vertex);
+				}
+				BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(vertex);
+				foreach (Edge edge in edgeArray)
+				{
+					if (BaseEdge.GetPolyA(edge) == null || BaseEdge.GetPolyB(edge) == null)
+					{
+						flag = true;
+					}
+					Vertex vertex2 = ((BaseEdge.GetVertA(edge) != vertex) ? ((Vertex)BaseEdge.GetVertA(edge)) : ((Vertex)BaseEdge.GetVertB(edge)));
+					if (BaseVertex.IsHidden(vertex2))
+					{
+						continue;
+					}
+					if (component2 != component)
+					{
+						vertex2 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex2.vertexIndexInArray]];
+					}
+					arrayList.Add(vertex2);
+				}
+				if (!flag)
+				{
+					arVertsToHighlight.Add(arrayList);
+					return;
+				}
+				foreach (Component item in ((CharacterHolder)value.component.characterHolder).components)
+				{
+					if (item.Disabled)
+					{
+						continue;
+					}
+					Component component3 = item;
+					if (component3.Subdivided)
+					{
+						component3 = (Component)component3.baseMeshComponent;
+					}
+					BaseVertex[] ar_Vertexs = component3.ar_Vertexs;
+					foreach (Vertex vertex3 in ar_Vertexs)
+					{
+						vertex3.generalFlag = true;
+					}
+					ArrayList arrayList2 = new ArrayList();
+					if (component3 == component2)
+					{
+						// For the held vertex's own component the neighbour list is reused and its
+						// members are pre-flagged, so the border sweep does not list them twice.
+						arrayList2 = arrayList;
+						foreach (Vertex item2 in arrayList2)
+						{
+							item2.generalFlag = false;
+						}
+					}
+					else
+					{
+						arrayList2 = new ArrayList();
+					}
+					foreach (Edge edge2 in component3.ar_Edges)
+					{
+						if (BaseEdge.GetPolyA(edge2) != null && BaseEdge.GetPolyB(edge2) != null)
+						{
+							continue;
+						}
+						Vertex vertex4 = (Vertex)BaseEdge.GetVertA(edge2);
+						if (vertex4.generalFlag && !BaseVertex.IsHidden(vertex4))
+						{
+							vertex4.generalFlag = false;
+							// component3 differs from item only when item is subdivided. The
+							// base-mesh vertex is then mapped to the sub-vertex at the same
+							// subdivision index.
+							if (component3 != item)
+							{
+								vertex4 = (Vertex)item.ar_Vertexs[component3.vertexSubdivisionInfosSubVertexIndex[vertex4.vertexIndexInArray]];
+							}
+							arrayList2.Add(vertex4);
+						}
+						Vertex vertex5 = (Vertex)BaseEdge.GetVertB(edge2);
+						if (vertex5.generalFlag && !BaseVertex.IsHidden(vertex5))
+						{
+							vertex5.generalFlag = false;
+							if (component3 != item)
+							{
+								vertex5 = (Vertex)item.ar_Vertexs[component3.vertexSubdivisionInfosSubVertexIndex[vertex5.vertexIndexInArray]];
+							}
+							arrayList2.Add(vertex5);
+						}
+					}
+					if (arrayList2.Count > 0)
+					{
+						arVertsToHighlight.Add(arrayList2);
+					}
+				}
+			}
+			else
+			{
+				arVertsToHighlight = null;
+			}
+		}
+	}
+
+	public Vertex vertexUnderCursor
+	{
+		get
+		{
+			return vertexUnderCursorInternal;
+		}
+		// Isolated vertices (no edges) can never be welded, so they are stored as null.
+		set
+		{
+			if (value != null && !value.isIsolated)
+			{
+				vertexUnderCursorInternal = value;
+			}
+			else
+			{
+				vertexUnderCursorInternal = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The operation counts as mid-action while a first vertex is held.
+	/// </summary>
+	public override bool OperationHanging => weldingVertex != null;
+
+	public override bool ItemClearActionDisabled => true;
+
+	public override bool ItemSelectionSuppressed => IsDragWeldStyle;
+
+	/// <summary>
+	/// Wires the panel buttons once for the life of this operation.
+	/// </summary>
+	public VertexWeldOp(ModelDesigner modelDesigner)
+		: base(modelDesigner, modelDesigner.mainForm.vertexModControl.cbxTargetWeld, modelDesigner.mainForm.vertexModControl.vertexWeldCtrl)
+	{
+		helpKeyString = "Topics\\Modeling\\Vertex Section\\Mesh Vertex\\Weld Vertex.htm";
+		gbxSettings = this.modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.gbxMain;
+		itemTransformOpLocked = true;
+		modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.btnWeldSelected.Click += btnWeldSelected_Click;
+		modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.btnWeldToNearest.Click += btnWeldToNearest_Click;
+		modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.btnWeld2Loops.Click += btnWeld2Loops_Click;
+	}
+
+	protected override void OpenFloatWindow()
+	{
+		modelDesigner.visualToolFloatControl.PutOnShow(this, graphicWindow.mainForm);
+	}
+
+	public override void OnPreferenceCustomized()
+	{
+		modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.OnPreferenceCustomized();
+	}
+
+	/// <summary>
+	/// Saves the threshold preset list and the ShowWeldInfo checkbox as tables
+	/// "WeldThresholdValues" and "VertexWeldOp". LoadPrimitiveSettings reads the same table and
+	/// column names, so both must change together. Failures are swallowed so the base settings
+	/// still save.
+	/// </summary>
+	public override void SavePrimitiveSettings(DataSet ds)
+	{
+		try
+		{
+			ArrayList presetValues = modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.PresetValues;
+			DataTable dataTable = new DataTable("WeldThresholdValues");
+			ds.Tables.Add(dataTable);
+			dataTable.Columns.Add(new DataColumn("v", typeof(float)));
+			foreach (float item in presetValues)
+			{
+				DataRow dataRow = dataTable.NewRow();
+				dataTable.Rows.Add(dataRow);
+				dataRow["v"] = item;
+			}
+			DataTable dataTable2 = new DataTable("VertexWeldOp");
+			ds.Tables.Add(dataTable2);
+			dataTable2.Columns.Add(new DataColumn("ShowWeldInfo", typeof(bool)));
+			DataRow dataRow2 = dataTable2.NewRow();
+			dataTable2.Rows.Add(dataRow2);
+			dataRow2["ShowWeldInfo"] = ShowWeldInfo;
+		}
+		catch (System.Exception ex)
+		{
+			if (AbstractGraphicWindow.DebugingStatic)
+			{
+				MessageBox.Show(ex.ToString());
+			}
+		}
+		base.SavePrimitiveSettings(ds);
+	}
+
+	public override void LoadPrimitiveSettings(DataSet ds)
+	{
+		try
+		{
+			DataTable dataTable = ds.Tables["WeldThresholdValues"];
+			if (dataTable != null)
+			{
+				ArrayList arrayList = new ArrayList();
+				foreach (DataRow row in dataTable.Rows)
+				{
+					// Values are unboxed as float, matching the column type written by
+					// SavePrimitiveSettings.
+					arrayList.Add((float)row["v"]);
+				}
+				modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.PresetValues = arrayList;
+			}
+			DataTable dataTable2 = ds.Tables["VertexWeldOp"];
+			if (dataTable2 != null)
+			{
+				// Assumes the table has at least one row. An empty table throws into the catch and
+				// leaves ShowWeldInfo unchanged.
+				DataRow dataRow = dataTable2.Rows[0];
+				ShowWeldInfo = (bool)dataRow["ShowWeldInfo"];
+			}
+		}
+		catch (System.Exception ex)
+		{
+			if (AbstractGraphicWindow.DebugingStatic)
+			{
+				MessageBox.Show(ex.ToString());
+			}
+		}
+		base.LoadPrimitiveSettings(ds);
+	}
+
+	private void btnWeldSelected_Click(object sender, System.EventArgs e)
+	{
+		if (modelDesigner.UIProcessBlocked)
+		{
+			return;
+		}
+		WeldVertices(selectedOnly: true, showInfoMessage: true, IgnoreThreshold, isSelectionCollapsing: true);
+	}
+
+	private void btnWeldToNearest_Click(object sender, System.EventArgs e)
+	{
+		if (modelDesigner.UIProcessBlocked)
+		{
+			return;
+		}
+		// An unreadable threshold field falls back to 0.
+		float value = 0f;
+		try
+		{
+			value = modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.nCmbxThreshold.Value;
+		}
+		catch
+		{
+		}
+		WeldVertices(treatAllAsSelectionIfNoSelection: false, selectedOnly: true, showInfoMessage: true, IgnoreThreshold, value, isSelectionCollapsing: false, weldToNearest: true);
+	}
+
+	private void btnWeld2Loops_Click(object sender, System.EventArgs e)
+	{
+		if (modelDesigner.UIProcessBlocked)
+		{
+			return;
+		}
+		float value = 0f;
+		try
+		{
+			value = modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.nCmbxThreshold.Value;
+		}
+		catch
+		{
+		}
+		// NaN tells BridgeWeldInner to ignore distance.
+		if (IgnoreThreshold)
+		{
+			value = float.NaN;
+		}
+		modelDesigner.BridgeWeldInner(value);
+	}
+
+	private bool WeldVertices(bool selectedOnly, bool showInfoMessage, bool ignoreThreshold, bool isSelectionCollapsing)
+	{
+		float value = 0f;
+		try
+		{
+			value = modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.nCmbxThreshold.Value;
+		}
+		catch
+		{
+		}
+		return WeldVertices(treatAllAsSelectionIfNoSelection: false, selectedOnly, showInfoMessage, ignoreThreshold, value, isSelectionCollapsing, weldToNearest: false);
+	}
+
+	/// <summary>
+	/// Pairs each selected vertex with its nearest selected partner. Only mutual nearest pairs are
+	/// welded.
+	/// </summary>
+	public bool WeldVerticesToNearest(bool selectedOnly, bool showInfoMessage, bool ignoreThreshold, float threshold)
+	{
+		return WeldVertices(treatAllAsSelectionIfNoSelection: false, selectedOnly, showInfoMessage, ignoreThreshold, threshold, isSelectionCollapsing: false, weldToNearest: true);
+	}
+
+	public bool WeldVertices(bool treatAllAsSelectionIfNoSelection, bool selectedOnly, bool showInfoMessage, bool ignoreThreshold, float threshold, bool isSelectionCollapsing, bool weldToNearest)
+	{
+		return WeldVertices(treatAllAsSelectionIfNoSelection, selectedOnly, showInfoMessage, ignoreThreshold, threshold, isSelectionCollapsing, weldToNearest, null, createKey: true, canSnapToRetopoSurface: true);
+	}
+
+	/// <summary>
+	/// Main batch weld. It picks targets, opens a temporary undo key for the affected polygons, and
+	/// welds per component in one of three modes: two unconnected vertices, threshold clusters, or
+	/// mutual nearest pairs. It then rebuilds the derived data. The key is confirmed if anything
+	/// was welded, unconfirmed if nothing was, and recovered on an exception. Passing charactersIn
+	/// skips the highlight fallback and selection resync, so other operations can call this.
+	/// </summary>
+	public bool WeldVertices(bool treatAllAsSelectionIfNoSelection, bool selectedOnly, bool showInfoMessage, bool ignoreThreshold, float threshold, bool isSelectionCollapsing, bool weldToNearest, ArrayList charactersIn, bool createKey, bool canSnapToRetopoSurface)
+	{
+		bool result = false;
+		if (modelDesigner.characterCurrent != null || charactersIn != null)
+		{
+			Cursor cursor = modelDesigner.mainForm.Cursor;
+			modelDesigner.mainForm.Cursor = Cursors.WaitCursor;
+			ArrayList arrayList;
+			if (charactersIn != null)
+			{
+				arrayList = charactersIn;
+			}
+			else
+			{
+				arrayList = modelDesigner.AllSelectedEditableMeshCharacters;
+			}
+			bool flag = false;
+			// Total vertex count before welding, shown next to the count afterwards in the info
+			// dialog.
+			int val = 0;
+			foreach (CharacterHolder item in arrayList)
+			{
+				foreach (Component component in item.components)
+				{
+					if (component.Disabled)
+					{
+						continue;
+					}
+					Component component2 = component;
+					if (component2.Subdivided)
+					{
+						component2 = (Component)component2.baseMeshComponent;
+					}
+					val += component2.totalNumVertexs;
+					// Looks for any selected vertex only when the caller asks to fall back to all
+					// vertices when nothing is selected. Once one is found the scan stops.
+					if (!treatAllAsSelectionIfNoSelection || !selectedOnly || flag)
+					{
+						continue;
+					}
+					BaseVertex[] ar_Vertexs = component2.ar_Vertexs;
+					foreach (Vertex vertex in ar_Vertexs)
+					{
+						if (vertex.weight > 0f)
+						{
+							flag = true;
+							break;
+						}
+					}
+				}
+			}
+			if (treatAllAsSelectionIfNoSelection && selectedOnly && !flag)
+			{
+				selectedOnly = false;
+			}
+			bool flag2 = false;
+			graphicWindow.renderBlocked = true;
+			try
+			{
+				CharacterHolder characterHolder = null;
+				ArrayList arrayList2 = new ArrayList();
+				ArrayList arrayList3 = new ArrayList();
+				ArrayList arrayList4 = new ArrayList();
+				foreach (CharacterHolder item2 in arrayList)
+				{
+					ArrayList arrayList5 = new ArrayList();
+					ArrayList arrayList6 = new ArrayList();
+					foreach (Component component3 in item2.components)
+					{
+						if (component3.Disabled)
+						{
+							continue;
+						}
+						Component component4 = component3;
+						if (component4.Subdivided)
+						{
+							component4 = (Component)component4.baseMeshComponent;
+						}
+						// Vertices that may take part: not hidden, and selected when selectedOnly
+						// is set.
+						ArrayList arrayList7 = new ArrayList();
+						foreach (Vertex ar_Vertex in component4.ar_Vertexs)
+						{
+							if ((!selectedOnly || !(ar_Vertex.weight <= 0f)) && !BaseVertex.IsHidden(ar_Vertex))
+							{
+								arrayList7.Add(ar_Vertex);
+							}
+						}
+						if (arrayList7.Count <= 0)
+						{
+							continue;
+						}
+						arrayList5.Add(component4);
+						ArrayList arrayList8 = new ArrayList();
+						arrayList6.Add(arrayList8);
+						if (arrayList7.Count <= 0)
+						{
+							continue;
+						}
+						// Marks the polygons the undo key must capture: those on the candidates'
+						// edges plus those on the edges of each edge-neighbour, a two-ring around
+						// every candidate.
+						foreach (Polygon polygon in component4.ar_Polys)
+						{
+							polygon.generalFlag = false;
+						}
+						foreach (Vertex item3 in arrayList7)
+						{
+							foreach (Edge edge in BaseVertex.GetEdgeArray(item3))
+							{
+								if (BaseEdge.GetPolyA(edge) != null)
+								{
+									BaseEdge.GetPolyA(edge).generalFlag = true;
+								}
+								if (BaseEdge.GetPolyB(edge) != null)
+								{
+									BaseEdge.GetPolyB(edge).generalFlag = true;
+								}
+								foreach (Edge edge2 in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(edge) != item3) ? BaseEdge.GetVertA(edge) : BaseEdge.GetVertB(edge)))
+								{
+									if (BaseEdge.GetPolyA(edge2) != null)
+									{
+										BaseEdge.GetPolyA(edge2).generalFlag = true;
+									}
+									if (BaseEdge.GetPolyB(edge2) != null)
+									{
+										BaseEdge.GetPolyB(edge2).generalFlag = true;
+									}
+								}
+							}
+						}
+						foreach (Polygon polygon2 in component4.ar_Polys)
+						{
+							// With symmetry on, every polygon is captured, because
+							// RebuildSymmetrySide rewrites the whole mirrored half.
+							if (polygon2.generalFlag || (modelDesigner.IsSymmetryFlagOn && component4.symmetryAxis > -1))
+							{
+								arrayList8.Add(polygon2);
+							}
+						}
+					}
+					if (arrayList5.Count > 0)
+					{
+						arrayList2.Add(item2);
+						arrayList3.Add(arrayList5);
+						arrayList4.Add(arrayList6);
+					}
+				}
+				bool flag3 = false;
+				// With no selection, the hovered edge or polygon supplies the vertices to weld, so
+				// a quick hover plus Alt+W collapses it.
+				if (arrayList2.Count == 0 && charactersIn == null)
+				{
+					ArrayList arrayList9 = new ArrayList();
+					Edge highlightedEdge = modelDesigner.streamLineEngine.HighlightedEdge;
+					Polygon highlightedPoly = modelDesigner.streamLineEngine.HighlightedPoly;
+					if (highlightedEdge != null)
+					{
+						// Highlights may come from the subdivided mesh. They are lifted to the
+						// base mesh, where welding happens.
+						if (highlightedEdge.component.subdivisionParentComponent != null)
+						{
+							highlightedEdge = Edge.GetTopSubParentEdge(highlightedEdge);
+						}
+						arrayList9.Add(BaseEdge.GetVertA(highlightedEdge));
+						arrayList9.Add(BaseEdge.GetVertB(highlightedEdge));
+					}
+					else if (highlightedPoly != null)
+					{
+						if (highlightedPoly.component.subdivisionParentComponent != null)
+						{
+							highlightedPoly = Polygon.GetTopSubParentPoly(highlightedPoly);
+						}
+						BaseVertex[] vertexArray = BasePolygon.GetVertexArray(highlightedPoly);
+						foreach (BaseVertex item4 in vertexArray)
+						{
+							arrayList9.Add(item4);
+						}
+					}
+					if (arrayList9.Count > 1)
+					{
+						flag3 = true;
+						Vertex obj = (Vertex)arrayList9[0];
+						characterHolder = (CharacterHolder)obj.component.characterHolder;
+						Component component5 = (Component)obj.component;
+						// The selection is replaced by the hovered element's so the selectedOnly
+						// filters below pick up exactly those vertices.
+						if (charactersIn == null)
+						{
+							if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+							{
+								component5.MergeVertexSelection(arrayList9, ModelDesigner.SelectionOperator.replace);
+							}
+							else if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)
+							{
+								ArrayList arrayList10 = new ArrayList();
+								if (highlightedEdge != null)
+								{
+									arrayList10.Add(highlightedEdge);
+								}
+								else if (highlightedPoly != null)
+								{
+									foreach (Edge edge3 in BasePolygon.GetEdgeArray(highlightedPoly))
+									{
+										arrayList10.Add(edge3);
+									}
+								}
+								if (arrayList10.Count > 0)
+								{
+									component5.MergeEdgeSelection(arrayList10, ModelDesigner.SelectionOperator.replace);
+								}
+							}
+						}
+						arrayList2.Add(characterHolder);
+						ArrayList arrayList11 = new ArrayList();
+						arrayList11.Add(component5);
+						arrayList3.Add(arrayList11);
+						ArrayList arrayList12 = new ArrayList();
+						arrayList4.Add(arrayList12);
+						ArrayList arrayList13 = new ArrayList();
+						arrayList12.Add(arrayList13);
+						foreach (Polygon polygon3 in component5.ar_Polys)
+						{
+							polygon3.generalFlag = false;
+						}
+						foreach (Vertex item5 in arrayList9)
+						{
+							foreach (Edge edge4 in BaseVertex.GetEdgeArray(item5))
+							{
+								if (BaseEdge.GetPolyA(edge4) != null)
+								{
+									BaseEdge.GetPolyA(edge4).generalFlag = true;
+								}
+								if (BaseEdge.GetPolyB(edge4) != null)
+								{
+									BaseEdge.GetPolyB(edge4).generalFlag = true;
+								}
+								foreach (Edge edge5 in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(edge4) != item5) ? BaseEdge.GetVertA(edge4) : BaseEdge.GetVertB(edge4)))
+								{
+									if (BaseEdge.GetPolyA(edge5) != null)
+									{
+										BaseEdge.GetPolyA(edge5).generalFlag = true;
+									}
+									if (BaseEdge.GetPolyB(edge5) != null)
+									{
+										BaseEdge.GetPolyB(edge5).generalFlag = true;
+									}
+								}
+							}
+						}
+						foreach (Polygon item6 in component5.ar_Polys)
+						{
+							if (item6.generalFlag || (modelDesigner.IsSymmetryFlagOn && component5.symmetryAxis > -1))
+							{
+								arrayList13.Add(item6);
+							}
+						}
+					}
+				}
+				if (arrayList2.Count > 0)
+				{
+					if (createKey)
+					{
+						ModelDesigner.UndoRedoManager.UndoRedoFlags undoRedoFlags = new ModelDesigner.UndoRedoManager.UndoRedoFlags();
+						if (modelDesigner.IsSymmetryFlagOn)
+						{
+							undoRedoFlags.vertexSymmetryInfoClearingSuppressed = true;
+						}
+						// The undo key must exist before any geometry changes so that
+						// RecoverFromTemperaryKey can restore it.
+						modelDesigner.undoRedoManager.CreateTemperaryWeldKey(arrayList2, arrayList3, arrayList4, undoRedoFlags);
+						if (flag3)
+						{
+							// The selection was replaced by code, not by the user, so it is left
+							// out of the undo record.
+							modelDesigner.undoRedoManager.RemoveComponentSelectionInfoFromTemporaryRecord();
+						}
+					}
+					// Smooth-group data is recorded for every component before welding. It is
+					// reapplied after each weld and cleared at the end whatever the outcome.
+					foreach (object item7 in arrayList3)
+					{
+						BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)item7);
+					}
+					try
+					{
+						for (int n = 0; n < arrayList2.Count; n++)
+						{
+							CharacterHolder chOne = (CharacterHolder)arrayList2[n];
+							ArrayList arOne1 = (ArrayList)arrayList3[n];
+							foreach (Component comp in arOne1)
+							{
+								ArrayList arrayList14 = new ArrayList();
+								ArrayList arrayList15 = new ArrayList();
+								Vector3 zero = Vector3.Zero;
+								foreach (Vertex ar_Vertex2 in comp.ar_Vertexs)
+								{
+									if (!BaseVertex.IsHidden(ar_Vertex2) && (!selectedOnly || !(ar_Vertex2.weight <= 0f)))
+									{
+										arrayList14.Add(ar_Vertex2);
+										arrayList15.Add(ar_Vertex2);
+										// Sum of local positions, turned into a centroid below.
+										// Reset and recomputed per cluster later on.
+										zero += ar_Vertex2.component.ar_VertexGeometryInfos[ar_Vertex2.vertexIndexInArray].vPos_XXX;
+									}
+								}
+								if (arrayList14.Count > 0)
+								{
+									zero *= 1f / (float)arrayList14.Count;
+								}
+								// Edit side for the symmetry rebuild: the negative side wins only
+								// with strictly more candidates on it.
+								bool val2 = true;
+								if (modelDesigner.IsSymmetryFlagOn && comp.symmetryAxis > -1)
+								{
+									ArrayList arrayList16 = new ArrayList();
+									ArrayList arrayList17 = new ArrayList();
+									foreach (Vertex item8 in arrayList14)
+									{
+										if (BaseVertex.IsSymmetricalPositive(item8))
+										{
+											arrayList16.Add(item8);
+										}
+										else if (BaseVertex.IsSymmetricalNegative(item8))
+										{
+											arrayList17.Add(item8);
+										}
+									}
+									if (arrayList17.Count > arrayList16.Count)
+									{
+										val2 = false;
+									}
+								}
+								if (arrayList14.Count <= 1)
+								{
+									continue;
+								}
+								bool flag4 = false;
+								Vertex vertex2 = null;
+								Vertex vertB = null;
+								// Exactly two unconnected candidates, in one component of one
+								// character, are welded directly whatever their distance.
+								if (arrayList14.Count == 2 && arrayList2.Count == 1 && arOne1.Count == 1)
+								{
+									vertex2 = (Vertex)arrayList14[0];
+									vertB = (Vertex)arrayList14[1];
+									bool flag5 = false;
+									foreach (Edge item9 in BaseVertex.GetEdgeArray(vertex2))
+									{
+										if (BaseEdge.GetVertA(item9) == vertB || BaseEdge.GetVertB(item9) == vertB)
+										{
+											flag5 = true;
+										}
+									}
+									if (!flag5)
+									{
+										flag4 = true;
+									}
+								}
+								bool val3 = false;
+								ArrayList weldedVertices = new ArrayList();
+								// Polygons around the welded vertices, gathered before welding so
+								// they can be re-optimised afterwards if they still exist.
+								ArrayList arrayList18 = new ArrayList();
+								if (flag4)
+								{
+									ArrayList arrayList19 = new ArrayList();
+									arrayList19.Add(vertex2);
+									arrayList19.Add(vertB);
+									foreach (Vertex item10 in arrayList19)
+									{
+										foreach (Polygon item11 in BaseVertex.GetAllPolysFromSmoothGroups(item10))
+										{
+											if (!arrayList18.Contains(item11))
+											{
+												arrayList18.Add(item11);
+											}
+										}
+									}
+									weldedVertices.Add(vertex2);
+									weldedVertices.Add(vertB);
+									val3 = ModelUtil.Weld2Vertices(vertex2, vertB, true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: true, null);
+								}
+								else if (!weldToNearest)
+								{
+									// Vertex mode clusters by distance alone, ignoring edges. With
+									// ignoreThreshold every candidate in the component falls into
+									// one cluster.
+									if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+									{
+										ArrayList arrayList20 = new ArrayList();
+										BaseVertex[] ar_Vertexs3 = comp.ar_Vertexs;
+										foreach (Vertex vertex3 in ar_Vertexs3)
+										{
+											vertex3.generalFlag = true;
+										}
+										while (true)
+										{
+											Vertex vertex4 = null;
+											foreach (Vertex ar_Vertex3 in comp.ar_Vertexs)
+											{
+												if (!BaseVertex.IsHidden(ar_Vertex3) && (!selectedOnly || !(ar_Vertex3.weight <= 0f)) && ar_Vertex3.generalFlag)
+												{
+													vertex4 = ar_Vertex3;
+													break;
+												}
+											}
+											if (vertex4 == null)
+											{
+												break;
+											}
+											ArrayList arrayList21 = new ArrayList();
+											ArrayList arrayList22 = new ArrayList();
+											arrayList22.Add(vertex4);
+											while (arrayList22.Count > 0)
+											{
+												foreach (Vertex item12 in arrayList22)
+												{
+													item12.generalFlag = false;
+													arrayList21.Add(item12);
+												}
+												ArrayList arrayList23 = new ArrayList();
+												foreach (Vertex item13 in arrayList22)
+												{
+													foreach (Vertex ar_Vertex4 in comp.ar_Vertexs)
+													{
+														if (!BaseVertex.IsHidden(ar_Vertex4) && (!selectedOnly || !(ar_Vertex4.weight <= 0f)) && ar_Vertex4.generalFlag)
+														{
+															if (ignoreThreshold)
+															{
+																ar_Vertex4.generalFlag = false;
+																arrayList23.Add(ar_Vertex4);
+															}
+															else
+															{
+																// Strict test: vertices exactly threshold apart are
+																// not merged, and a threshold of 0 merges nothing.
+																Vector3 vector = BaseVertex.ComputeWorldPosition(item13) - BaseVertex.ComputeWorldPosition(ar_Vertex4);
+																if (vector.Length() < threshold)
+																{
+																	ar_Vertex4.generalFlag = false;
+																	arrayList23.Add(ar_Vertex4);
+																}
+															}
+														}
+													}
+												}
+												arrayList22 = arrayList23;
+											}
+											if (arrayList21.Count > 0)
+											{
+												arrayList20.Add(arrayList21);
+											}
+										}
+										// Each distance cluster is split into edge-connected
+										// islands. Islands are welded on their own, then, when
+										// collapsing, their leftover representatives are welded
+										// together.
+										foreach (ArrayList item14 in arrayList20)
+										{
+											ArrayList arrayList24 = new ArrayList();
+											// Flags are cleared across the whole component so the
+											// edge walk below stays inside this cluster.
+											foreach (Vertex vertexToReset in comp.ar_Vertexs)
+											{
+												if (vertexToReset != null)
+												{
+													vertexToReset.generalFlag = false;
+												}
+											}
+											foreach (object item15 in item14)
+											{
+												((Vertex)item15).generalFlag = true;
+											}
+											while (true)
+											{
+												Vertex vertex5 = null;
+												foreach (Vertex item16 in item14)
+												{
+													if (item16.generalFlag)
+													{
+														vertex5 = item16;
+														break;
+													}
+												}
+												if (vertex5 == null)
+												{
+													break;
+												}
+												ArrayList arrayList25 = new ArrayList();
+												ArrayList arrayList26 = new ArrayList();
+												arrayList26.Add(vertex5);
+												while (arrayList26.Count > 0)
+												{
+													foreach (Vertex item17 in arrayList26)
+													{
+														item17.generalFlag = false;
+														arrayList25.Add(item17);
+													}
+													ArrayList arrayList27 = new ArrayList();
+													foreach (Vertex item18 in arrayList26)
+													{
+														foreach (Edge edge6 in BaseVertex.GetEdgeArray(item18))
+														{
+															if (!BaseEdge.IsHidden(edge6))
+															{
+																Vertex vertex6 = ((BaseEdge.GetVertA(edge6) != item18) ? ((Vertex)BaseEdge.GetVertA(edge6)) : ((Vertex)BaseEdge.GetVertB(edge6)));
+																if (vertex6.generalFlag)
+																{
+																	vertex6.generalFlag = false;
+																	arrayList27.Add(vertex6);
+																}
+															}
+														}
+													}
+													arrayList26 = arrayList27;
+												}
+												if (arrayList25.Count > 0)
+												{
+													arrayList24.Add(arrayList25);
+												}
+											}
+											zero = Vector3.Zero;
+											foreach (Vertex item19 in item14)
+											{
+												zero += item19.component.ar_VertexGeometryInfos[item19.vertexIndexInArray].vPos_XXX;
+											}
+											if (item14.Count > 0)
+											{
+												zero *= 1f / (float)item14.Count;
+											}
+											// When collapsing, the merge point is the last
+											// point-selected vertex if it is in this cluster,
+											// otherwise the cluster centroid in world space.
+											// Without collapsing, the weld routine picks the
+											// point.
+											ReferenceVector3 referenceVector = null;
+											if (isSelectionCollapsing)
+											{
+												if (modelDesigner.prevPointSelectedVertex != null && item14.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+												{
+													referenceVector = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
+												}
+												else
+												{
+													referenceVector = new ReferenceVector3(Vector3.TransformCoordinate(zero, comp.frame.CombinedTransformationMatrix));
+												}
+											}
+											ArrayList arrayList28 = new ArrayList();
+											foreach (ArrayList item20 in arrayList24)
+											{
+												if (item20.Count > 1)
+												{
+													foreach (object item21 in item20)
+													{
+														foreach (Polygon item22 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item21))
+														{
+															if (!arrayList18.Contains(item22))
+															{
+																arrayList18.Add(item22);
+															}
+														}
+													}
+													foreach (Vertex item23 in item20)
+													{
+														weldedVertices.Add(item23);
+													}
+													if (ModelUtil.WeldVertices(item20, threshold, true, flag4, true, referenceVector))
+													{
+														val3 = true;
+													}
+													// The flag reset below finds which island members
+													// survived the weld. Removed vertices are presumed
+													// to no longer be listed in ar_Vertexs.
+													if (!isSelectionCollapsing)
+													{
+														continue;
+													}
+													foreach (object item24 in item20)
+													{
+														((Vertex)item24).generalFlag = false;
+													}
+													foreach (Vertex vertexToSet in comp.ar_Vertexs)
+													{
+														if (vertexToSet != null)
+														{
+															vertexToSet.generalFlag = true;
+														}
+													}
+													foreach (Vertex item25 in item20)
+													{
+														if (item25.generalFlag)
+														{
+															arrayList28.Add(item25);
+														}
+													}
+												}
+												else if (item20.Count == 1)
+												{
+													arrayList28.Add(item20[0]);
+												}
+											}
+											// With two or more representatives (single-vertex
+											// islands and weld survivors), all are welded onto the
+											// first one.
+											if (arrayList28.Count <= 1)
+											{
+												continue;
+											}
+											Vertex vertex7 = (Vertex)arrayList28[0];
+											arrayList28.Remove(vertex7);
+											weldedVertices.Add(vertex7);
+											foreach (Vertex item26 in arrayList28)
+											{
+												weldedVertices.Add(item26);
+												if (Util.Weld2Vertices(item26, vertex7, updateTopNode: true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: false, referenceVector))
+												{
+													val3 = true;
+												}
+											}
+										}
+									}
+									else
+									{
+										// Edge and polygon mode clusters along edges, so only
+										// vertices joined by a path of short edges merge. When
+										// called from the UI, only selected edges count.
+										ArrayList arrayList29 = new ArrayList();
+										BaseVertex[] ar_Vertexs5 = comp.ar_Vertexs;
+										foreach (Vertex vertex8Flag in ar_Vertexs5)
+										{
+											vertex8Flag.generalFlag = true;
+										}
+										while (true)
+										{
+											Vertex vertex8 = null;
+											foreach (Vertex ar_Vertex5 in comp.ar_Vertexs)
+											{
+												if (!BaseVertex.IsHidden(ar_Vertex5) && (!selectedOnly || !(ar_Vertex5.weight <= 0f)) && ar_Vertex5.generalFlag)
+												{
+													vertex8 = ar_Vertex5;
+													break;
+												}
+											}
+											if (vertex8 == null)
+											{
+												break;
+											}
+											ArrayList arrayList30 = new ArrayList();
+											ArrayList arrayList31 = new ArrayList();
+											arrayList31.Add(vertex8);
+											while (arrayList31.Count > 0)
+											{
+												foreach (Vertex item27 in arrayList31)
+												{
+													item27.generalFlag = false;
+													arrayList30.Add(item27);
+												}
+												ArrayList arrayList32 = new ArrayList();
+												foreach (Vertex item28 in arrayList31)
+												{
+													foreach (Edge edge7 in BaseVertex.GetEdgeArray(item28))
+													{
+														if (BaseEdge.IsHidden(edge7) || ((charactersIn == null && (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)) && !edge7.selected))
+														{
+															continue;
+														}
+														Vertex vertex9 = ((BaseEdge.GetVertA(edge7) != item28) ? ((Vertex)BaseEdge.GetVertA(edge7)) : ((Vertex)BaseEdge.GetVertB(edge7)));
+														if (BaseVertex.IsHidden(vertex9) || (selectedOnly && !(vertex9.weight > 0f)) || !vertex9.generalFlag)
+														{
+															continue;
+														}
+														if (ignoreThreshold)
+														{
+															vertex9.generalFlag = false;
+															arrayList32.Add(vertex9);
+															continue;
+														}
+														Vector3 vector2 = BaseVertex.ComputeWorldPosition(item28) - BaseVertex.ComputeWorldPosition(vertex9);
+														if (vector2.Length() < threshold)
+														{
+															vertex9.generalFlag = false;
+															arrayList32.Add(vertex9);
+														}
+													}
+												}
+												arrayList31 = arrayList32;
+											}
+											// Clusters of one vertex are dropped.
+											if (arrayList30.Count > 1)
+											{
+												arrayList29.Add(arrayList30);
+											}
+										}
+										foreach (ArrayList item29 in arrayList29)
+										{
+											zero = Vector3.Zero;
+											foreach (Vertex item30 in item29)
+											{
+												zero += item30.component.ar_VertexGeometryInfos[item30.vertexIndexInArray].vPos_XXX;
+											}
+											if (item29.Count > 0)
+											{
+												zero *= 1f / (float)item29.Count;
+											}
+											ReferenceVector3 referenceVector2 = null;
+											if (isSelectionCollapsing)
+											{
+												if (modelDesigner.prevPointSelectedVertex != null && item29.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+												{
+													referenceVector2 = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
+												}
+												else
+												{
+													referenceVector2 = new ReferenceVector3(Vector3.TransformCoordinate(zero, comp.frame.CombinedTransformationMatrix));
+												}
+											}
+											foreach (Vertex item31 in item29)
+											{
+												weldedVertices.Add(item31);
+											}
+											foreach (object item32 in item29)
+											{
+												foreach (Polygon item33 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item32))
+												{
+													if (!arrayList18.Contains(item33))
+													{
+														arrayList18.Add(item33);
+													}
+												}
+											}
+											if (ModelUtil.WeldVertices(item29, threshold, true, flag4, true, referenceVector2))
+											{
+												val3 = true;
+											}
+										}
+									}
+								}
+								else
+								{
+									// Nearest-partner mode. splitVertex temporarily holds each
+									// candidate's nearest other candidate and is cleared again
+									// before welding. In this branch weldToNearest is true, so the
+									// distance test always passes and the threshold does not limit
+									// pairing.
+									foreach (Vertex item34 in arrayList14)
+									{
+										item34.generalFlag = true;
+										item34.splitVertex = null;
+									}
+									foreach (Vertex item35 in arrayList14)
+									{
+										Vertex vertex10 = null;
+										float num = float.MaxValue;
+										foreach (Vertex item36 in arrayList14)
+										{
+											if (item35 != item36)
+											{
+												float num2 = (BaseVertex.ComputeWorldPosition(item35) - BaseVertex.ComputeWorldPosition(item36)).Length();
+												if ((num2 < threshold || ignoreThreshold || weldToNearest) && num2 < num)
+												{
+													num = num2;
+													vertex10 = item36;
+												}
+											}
+										}
+										item35.splitVertex = vertex10;
+									}
+									// Only mutual nearest pairs are kept. Example: A–B is 1.0, B–C
+									// is 0.5, and C's nearest is B, so B and C pair and A is left
+									// alone.
+									ArrayList arrayList33 = new ArrayList();
+									foreach (Vertex item37 in arrayList14)
+									{
+										if (item37.generalFlag && item37.splitVertex != null && item37.splitVertex.splitVertex == item37)
+										{
+											arrayList33.Add(item37);
+											item37.generalFlag = false;
+											item37.splitVertex.generalFlag = false;
+										}
+									}
+									ArrayList arrayList34 = new ArrayList();
+									ArrayList arrayList35 = new ArrayList();
+									foreach (Vertex item38 in arrayList33)
+									{
+										arrayList34.Add(item38);
+										arrayList35.Add(item38.splitVertex);
+									}
+									foreach (object item39 in arrayList14)
+									{
+										((Vertex)item39).splitVertex = null;
+									}
+									ArrayList arrayList36 = new ArrayList();
+									for (int num3 = 0; num3 < arrayList34.Count; num3++)
+									{
+										Vertex vertex11 = (Vertex)arrayList34[num3];
+										Vertex vertex12 = (Vertex)arrayList35[num3];
+										arrayList36.Add(vertex11);
+										arrayList36.Add(vertex12);
+									}
+									foreach (object item40 in arrayList36)
+									{
+										foreach (Polygon item41 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item40))
+										{
+											if (!arrayList18.Contains(item41))
+											{
+												arrayList18.Add(item41);
+											}
+										}
+									}
+									for (int num4 = 0; num4 < arrayList34.Count; num4++)
+									{
+										Vertex vertex13 = (Vertex)arrayList34[num4];
+										Vertex vertex14 = (Vertex)arrayList35[num4];
+										weldedVertices.Add(vertex13);
+										weldedVertices.Add(vertex14);
+										if (ModelUtil.Weld2Vertices(vertex13, vertex14, true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: true, null))
+										{
+											val3 = true;
+										}
+									}
+								}
+								// Nothing in this component was welded, so its derived data is
+								// left untouched.
+								if (!val3)
+								{
+									continue;
+								}
+								foreach (Polygon item49 in arrayList18)
+								{
+									if (BasePolygon.ContainedInComponent(item49))
+									{
+										Util.OptimizePolyTriangleFace(item49);
+									}
+								}
+								// Removed elements are compacted out before any array walk. From
+								// here on the order of steps matters: smooth groups, retopo snap,
+								// symmetry rebuild, mesh update, smooth-group restore,
+								// subdivision.
+								comp.TidyUpSubobjectArrays();
+								flag2 = true;
+								result = true;
+								BaseVertex[] ar_Vertexs7 = comp.ar_Vertexs;
+								foreach (BaseVertex vertex17 in ar_Vertexs7)
+								{
+									BaseVertex.AssignAttachingSmoothGroup(vertex17);
+								}
+								if (canSnapToRetopoSurface && modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
+								{
+									// Snaps the surviving candidates onto the retopo surface, then
+									// rewinds polygons around the welded vertices so their facing
+									// fits the reference.
+									SnapToRetopoReferenceObject(comp, arrayList14);
+									if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
+									{
+										ArrayList arrayList40 = new ArrayList();
+										foreach (Vertex item50 in weldedVertices)
+										{
+											if (BaseVertex.ContainedInComponent(item50))
+											{
+												foreach (Polygon item51 in BaseVertex.GetAllPolysFromSmoothGroups(item50))
+												{
+													if (!arrayList40.Contains(item51))
+													{
+														arrayList40.Add(item51);
+													}
+												}
+											}
+										}
+										foreach (object item52 in arrayList40)
+										{
+											Util.RewindRetopoPolygon((Polygon)item52, false, false);
+										}
+									}
+								}
+								if (modelDesigner.IsSymmetryFlagOn && comp.symmetryAxis > -1)
+								{
+									Util.RebuildSymmetrySide(comp, val2);
+								}
+								comp.UpdateMesh();
+								comp.selected = false;
+								BaseComponent.ApplyVertexSmoothGroupInfoRecord(comp, modelDesigner.IsSymmetryFlagOn);
+								if (!modelDesigner.IsSymmetryFlagOn)
+								{
+									BaseComponent.ClearSymmetryInfo(comp);
+								}
+								if (comp.subdivisionComponent != null)
+								{
+									Component.SubDivideComponent(comp, comp.subdivisionLevel);
+								}
+								// Leaves every vertex in this component with generalFlag true for
+								// later users.
+								foreach (object item53 in arrayList15)
+								{
+									((Vertex)item53).generalFlag = false;
+								}
+								BaseVertex[] ar_Vertexs8 = comp.ar_Vertexs;
+								foreach (BaseVertex baseVertex5 in ar_Vertexs8)
+								{
+									((Vertex)baseVertex5).generalFlag = true;
+								}
+								if (charactersIn == null)
+								{
+									switch (modelDesigner.currentObjectMode)
+									{
+									case ModelDesigner.ObjectMode.vertex:
+										comp.SynclonizeSelectionByVertices();
+										break;
+									case ModelDesigner.ObjectMode.edge:
+										comp.SynclonizeSelectionByEdges();
+										break;
+									case ModelDesigner.ObjectMode.polygon:
+										comp.SynclonizeSelectionByPolygons();
+										break;
+									}
+								}
+							}
+							// Runs for every character processed, whether or not it was welded.
+							chOne.ComputeProfileData();
+						}
+						if (flag2)
+						{
+							int disabledNumVertexs = 0;
+							foreach (object item55 in arrayList)
+							{
+								foreach (Component component6 in ((CharacterHolder)item55).components)
+								{
+									if (component6.Disabled)
+									{
+										continue;
+									}
+									Component component7 = component6;
+									if (component7.Subdivided)
+									{
+										component7 = (Component)component7.baseMeshComponent;
+									}
+									disabledNumVertexs += component7.totalNumVertexs;
+								}
+							}
+							// Rendering is unblocked so the dialog appears over the updated view.
+							graphicWindow.renderBlocked = false;
+							graphicWindow.FullRender(true, true);
+							if (ShowWeldInfo && showInfoMessage)
+							{
+								// After the loop, disabledNumVertexs holds the vertex count after
+								// welding, shown against val (the count before).
+								VertexWeldingInfoForm vertexWeldingInfoForm = new VertexWeldingInfoForm(graphicWindow, null, val, disabledNumVertexs);
+								modelDesigner.graphicWindow.ShowDialog(vertexWeldingInfoForm);
+							}
+							if (createKey)
+							{
+								modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+								modelDesigner.undoRedoManager.RemoveRedundantData();
+							}
+						}
+						else if (createKey)
+						{
+							modelDesigner.undoRedoManager.UnconfirmTemperaryKey();
+						}
+					}
+					catch (System.Exception ex)
+					{
+						if (AbstractGraphicWindow.DebugingStatic)
+						{
+							MessageBox.Show(ex.ToString());
+						}
+						if (createKey)
+						{
+							modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+						}
+					}
+					foreach (object item56 in arrayList2)
+					{
+						BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)item56).components);
+					}
+					graphicWindow.renderBlocked = false;
+					modelDesigner.changeFlags.selectionChanged = true;
+				}
+				// In the hover fallback, the selection set by code is cleared again.
+				if (characterHolder != null)
+				{
+					characterHolder.ClearItemSelection();
+					modelDesigner.changeFlags.selectionChanged = true;
+				}
+			}
+			catch
+			{
+			}
+			graphicWindow.renderBlocked = false;
+			modelDesigner.mainForm.Cursor = cursor;
+		}
+		if (result)
+		{
+			// After a successful batch weld the held click-weld vertex may no longer exist, so it
+			// is dropped.
+			weldingVertex = null;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Earlier form of WeldVertices. It lacks the polygon re-optimisation after welding and the
+	/// canSnapToRetopoSurface switch, and its nearest-pair branch checks the threshold unless
+	/// ignoreThreshold is set.
+	/// </summary>
+	public bool WeldVertices_Obselete(bool treatAllAsSelectionIfNoSelection, bool selectedOnly, bool showInfoMessage, bool ignoreThreshold, float threshold, bool isSelectionCollapsing, bool weldToNearest, ArrayList charactersIn, bool createKey)
+	{
+		bool result = false;
+		if (modelDesigner.characterCurrent != null || charactersIn != null)
+		{
+			Cursor cursor = modelDesigner.mainForm.Cursor;
+			modelDesigner.mainForm.Cursor = Cursors.WaitCursor;
+			ArrayList arrayList;
+			if (charactersIn != null)
+			{
+				arrayList = charactersIn;
+			}
+			else
+			{
+				arrayList = modelDesigner.AllSelectedEditableMeshCharacters;
+			}
+			bool flag = false;
+			int val = 0;
+			foreach (CharacterHolder item in arrayList)
+			{
+				foreach (Component component in item.components)
+				{
+					if (component.Disabled)
+					{
+						continue;
+					}
+					Component component2 = component;
+					if (component2.Subdivided)
+					{
+						component2 = (Component)component2.baseMeshComponent;
+					}
+					val += component2.totalNumVertexs;
+					if (!treatAllAsSelectionIfNoSelection || !selectedOnly || flag)
+					{
+						continue;
+					}
+					BaseVertex[] ar_Vertexs = component2.ar_Vertexs;
+					foreach (Vertex vertex in ar_Vertexs)
+					{
+						if (vertex.weight > 0f)
+						{
+							flag = true;
+							break;
+						}
+					}
+				}
+			}
+			if (treatAllAsSelectionIfNoSelection && selectedOnly && !flag)
+			{
+				selectedOnly = false;
+			}
+			bool flag2 = false;
+			graphicWindow.renderBlocked = true;
+			try
+			{
+				CharacterHolder characterHolder = null;
+				ArrayList arrayList2 = new ArrayList();
+				ArrayList arrayList3 = new ArrayList();
+				ArrayList arrayList4 = new ArrayList();
+				foreach (CharacterHolder item2 in arrayList)
+				{
+					ArrayList arrayList5 = new ArrayList();
+					ArrayList arrayList6 = new ArrayList();
+					foreach (Component component3 in item2.components)
+					{
+						if (component3.Disabled)
+						{
+							continue;
+						}
+						Component component4 = component3;
+						if (component4.Subdivided)
+						{
+							component4 = (Component)component4.baseMeshComponent;
+						}
+						ArrayList arrayList7 = new ArrayList();
+						foreach (Vertex ar_Vertex in component4.ar_Vertexs)
+						{
+							if ((!selectedOnly || !(ar_Vertex.weight <= 0f)) && !BaseVertex.IsHidden(ar_Vertex))
+							{
+								arrayList7.Add(ar_Vertex);
+							}
+						}
+						if (arrayList7.Count <= 0)
+						{
+							continue;
+						}
+						arrayList5.Add(component4);
+						ArrayList arrayList8 = new ArrayList();
+						arrayList6.Add(arrayList8);
+						if (arrayList7.Count <= 0)
+						{
+							continue;
+						}
+						foreach (Polygon polygon in component4.ar_Polys)
+						{
+							polygon.generalFlag = false;
+						}
+						foreach (Vertex item3 in arrayList7)
+						{
+							foreach (Edge edge in BaseVertex.GetEdgeArray(item3))
+							{
+								if (BaseEdge.GetPolyA(edge) != null)
+								{
+									BaseEdge.GetPolyA(edge).generalFlag = true;
+								}
+								if (BaseEdge.GetPolyB(edge) != null)
+								{
+									BaseEdge.GetPolyB(edge).generalFlag = true;
+								}
+								foreach (Edge edge2 in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(edge) != item3) ? BaseEdge.GetVertA(edge) : BaseEdge.GetVertB(edge)))
+								{
+									if (BaseEdge.GetPolyA(edge2) != null)
+									{
+										BaseEdge.GetPolyA(edge2).generalFlag = true;
+									}
+									if (BaseEdge.GetPolyB(edge2) != null)
+									{
+										BaseEdge.GetPolyB(edge2).generalFlag = true;
+									}
+								}
+							}
+						}
+						foreach (Polygon polygon2 in component4.ar_Polys)
+						{
+							if (polygon2.generalFlag || (modelDesigner.IsSymmetryFlagOn && component4.symmetryAxis > -1))
+							{
+								arrayList8.Add(polygon2);
+							}
+						}
+					}
+					if (arrayList5.Count > 0)
+					{
+						arrayList2.Add(item2);
+						arrayList3.Add(arrayList5);
+						arrayList4.Add(arrayList6);
+					}
+				}
+				bool flag3 = false;
+				if (arrayList2.Count == 0 && charactersIn == null)
+				{
+					ArrayList arrayList9 = new ArrayList();
+					Edge highlightedEdge = modelDesigner.streamLineEngine.HighlightedEdge;
+					Polygon highlightedPoly = modelDesigner.streamLineEngine.HighlightedPoly;
+					if (highlightedEdge != null)
+					{
+						if (highlightedEdge.component.subdivisionParentComponent != null)
+						{
+							highlightedEdge = Edge.GetTopSubParentEdge(highlightedEdge);
+						}
+						arrayList9.Add(BaseEdge.GetVertA(highlightedEdge));
+						arrayList9.Add(BaseEdge.GetVertB(highlightedEdge));
+					}
+					else if (highlightedPoly != null)
+					{
+						if (highlightedPoly.component.subdivisionParentComponent != null)
+						{
+							highlightedPoly = Polygon.GetTopSubParentPoly(highlightedPoly);
+						}
+						BaseVertex[] vertexArray = BasePolygon.GetVertexArray(highlightedPoly);
+						foreach (BaseVertex item4 in vertexArray)
+						{
+							arrayList9.Add(item4);
+						}
+					}
+					if (arrayList9.Count > 1)
+					{
+						flag3 = true;
+						Vertex obj = (Vertex)arrayList9[0];
+						characterHolder = (CharacterHolder)obj.component.characterHolder;
+						Component component5 = (Component)obj.component;
+						if (charactersIn == null)
+						{
+							if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+							{
+								component5.MergeVertexSelection(arrayList9, ModelDesigner.SelectionOperator.replace);
+							}
+							else if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)
+							{
+								ArrayList arrayList10 = new ArrayList();
+								if (highlightedEdge != null)
+								{
+									arrayList10.Add(highlightedEdge);
+								}
+								else if (highlightedPoly != null)
+								{
+									foreach (Edge edge3 in BasePolygon.GetEdgeArray(highlightedPoly))
+									{
+										arrayList10.Add(edge3);
+									}
+								}
+								if (arrayList10.Count > 0)
+								{
+									component5.MergeEdgeSelection(arrayList10, ModelDesigner.SelectionOperator.replace);
+								}
+							}
+						}
+						arrayList2.Add(characterHolder);
+						ArrayList arrayList11 = new ArrayList();
+						arrayList11.Add(component5);
+						arrayList3.Add(arrayList11);
+						ArrayList arrayList12 = new ArrayList();
+						arrayList4.Add(arrayList12);
+						ArrayList arrayList13 = new ArrayList();
+						arrayList12.Add(arrayList13);
+						foreach (Polygon polygon3 in component5.ar_Polys)
+						{
+							polygon3.generalFlag = false;
+						}
+						foreach (Vertex item5 in arrayList9)
+						{
+							foreach (Edge edge4 in BaseVertex.GetEdgeArray(item5))
+							{
+								if (BaseEdge.GetPolyA(edge4) != null)
+								{
+									BaseEdge.GetPolyA(edge4).generalFlag = true;
+								}
+								if (BaseEdge.GetPolyB(edge4) != null)
+								{
+									BaseEdge.GetPolyB(edge4).generalFlag = true;
+								}
+								foreach (Edge edge5 in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(edge4) != item5) ? BaseEdge.GetVertA(edge4) : BaseEdge.GetVertB(edge4)))
+								{
+									if (BaseEdge.GetPolyA(edge5) != null)
+									{
+										BaseEdge.GetPolyA(edge5).generalFlag = true;
+									}
+									if (BaseEdge.GetPolyB(edge5) != null)
+									{
+										BaseEdge.GetPolyB(edge5).generalFlag = true;
+									}
+								}
+							}
+						}
+						foreach (Polygon item6 in component5.ar_Polys)
+						{
+							if (item6.generalFlag || (modelDesigner.IsSymmetryFlagOn && component5.symmetryAxis > -1))
+							{
+								arrayList13.Add(item6);
+							}
+						}
+					}
+				}
+				if (arrayList2.Count > 0)
+				{
+					if (createKey)
+					{
+						ModelDesigner.UndoRedoManager.UndoRedoFlags undoRedoFlags = new ModelDesigner.UndoRedoManager.UndoRedoFlags();
+						if (modelDesigner.IsSymmetryFlagOn)
+						{
+							undoRedoFlags.vertexSymmetryInfoClearingSuppressed = true;
+						}
+						modelDesigner.undoRedoManager.CreateTemperaryWeldKey(arrayList2, arrayList3, arrayList4, undoRedoFlags);
+						if (flag3)
+						{
+							modelDesigner.undoRedoManager.RemoveComponentSelectionInfoFromTemporaryRecord();
+						}
+					}
+					foreach (object item7 in arrayList3)
+					{
+						BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)item7);
+					}
+					try
+					{
+						for (int n = 0; n < arrayList2.Count; n++)
+						{
+							CharacterHolder chOne = (CharacterHolder)arrayList2[n];
+							ArrayList arOne1 = (ArrayList)arrayList3[n];
+							foreach (Component comp in arOne1)
+							{
+								ArrayList arrayList14 = new ArrayList();
+								ArrayList arrayList15 = new ArrayList();
+								Vector3 zero = Vector3.Zero;
+								foreach (Vertex ar_Vertex2 in comp.ar_Vertexs)
+								{
+									if (!BaseVertex.IsHidden(ar_Vertex2) && (!selectedOnly || !(ar_Vertex2.weight <= 0f)))
+									{
+										arrayList14.Add(ar_Vertex2);
+										arrayList15.Add(ar_Vertex2);
+										zero += ar_Vertex2.component.ar_VertexGeometryInfos[ar_Vertex2.vertexIndexInArray].vPos_XXX;
+									}
+								}
+								if (arrayList14.Count > 0)
+								{
+									zero *= 1f / (float)arrayList14.Count;
+								}
+								bool val2 = true;
+								if (modelDesigner.IsSymmetryFlagOn && comp.symmetryAxis > -1)
+								{
+									ArrayList arrayList16 = new ArrayList();
+									ArrayList arrayList17 = new ArrayList();
+									foreach (Vertex item8 in arrayList14)
+									{
+										if (BaseVertex.IsSymmetricalPositive(item8))
+										{
+											arrayList16.Add(item8);
+										}
+										else if (BaseVertex.IsSymmetricalNegative(item8))
+										{
+											arrayList17.Add(item8);
+										}
+									}
+									if (arrayList17.Count > arrayList16.Count)
+									{
+										val2 = false;
+									}
+								}
+								if (arrayList14.Count <= 1)
+								{
+									continue;
+								}
+								bool flag4 = false;
+								Vertex vertex2 = null;
+								Vertex vertB = null;
+								if (arrayList14.Count == 2 && arrayList2.Count == 1 && arOne1.Count == 1)
+								{
+									vertex2 = (Vertex)arrayList14[0];
+									vertB = (Vertex)arrayList14[1];
+									bool flag5 = false;
+									foreach (Edge item9 in BaseVertex.GetEdgeArray(vertex2))
+									{
+										if (BaseEdge.GetVertA(item9) == vertB || BaseEdge.GetVertB(item9) == vertB)
+										{
+											flag5 = true;
+										}
+									}
+									if (!flag5)
+									{
+										flag4 = true;
+									}
+								}
+								bool val3 = false;
+								ArrayList weldedVertices = new ArrayList();
+								if (flag4)
+								{
+									weldedVertices.Add(vertex2);
+									weldedVertices.Add(vertB);
+									val3 = ModelUtil.Weld2Vertices(vertex2, vertB, true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: true, null);
+								}
+								else if (!weldToNearest)
+								{
+									if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+									{
+										ArrayList arrayList20 = new ArrayList();
+										BaseVertex[] ar_Vertexs3 = comp.ar_Vertexs;
+										foreach (Vertex vertex3 in ar_Vertexs3)
+										{
+											vertex3.generalFlag = true;
+										}
+										while (true)
+										{
+											Vertex vertex4 = null;
+											foreach (Vertex ar_Vertex3 in comp.ar_Vertexs)
+											{
+												if (!BaseVertex.IsHidden(ar_Vertex3) && (!selectedOnly || !(ar_Vertex3.weight <= 0f)) && ar_Vertex3.generalFlag)
+												{
+													vertex4 = ar_Vertex3;
+													break;
+												}
+											}
+											if (vertex4 == null)
+											{
+												break;
+											}
+											ArrayList arrayList21 = new ArrayList();
+											ArrayList arrayList22 = new ArrayList();
+											arrayList22.Add(vertex4);
+											while (arrayList22.Count > 0)
+											{
+												foreach (Vertex item12 in arrayList22)
+												{
+													item12.generalFlag = false;
+													arrayList21.Add(item12);
+												}
+												ArrayList arrayList23 = new ArrayList();
+												foreach (Vertex item13 in arrayList22)
+												{
+													foreach (Vertex ar_Vertex4 in comp.ar_Vertexs)
+													{
+														if (!BaseVertex.IsHidden(ar_Vertex4) && (!selectedOnly || !(ar_Vertex4.weight <= 0f)) && ar_Vertex4.generalFlag)
+														{
+															if (ignoreThreshold)
+															{
+																ar_Vertex4.generalFlag = false;
+																arrayList23.Add(ar_Vertex4);
+															}
+															else
+															{
+																Vector3 vector = BaseVertex.ComputeWorldPosition(item13) - BaseVertex.ComputeWorldPosition(ar_Vertex4);
+																if (vector.Length() < threshold)
+																{
+																	ar_Vertex4.generalFlag = false;
+																	arrayList23.Add(ar_Vertex4);
+																}
+															}
+														}
+													}
+												}
+												arrayList22 = arrayList23;
+											}
+											if (arrayList21.Count > 0)
+											{
+												arrayList20.Add(arrayList21);
+											}
+										}
+										foreach (ArrayList item14 in arrayList20)
+										{
+											ArrayList arrayList24 = new ArrayList();
+											foreach (Vertex vertexToReset in comp.ar_Vertexs)
+											{
+												if (vertexToReset != null)
+												{
+													vertexToReset.generalFlag = false;
+												}
+											}
+											foreach (object item15 in item14)
+											{
+												((Vertex)item15).generalFlag = true;
+											}
+											while (true)
+											{
+												Vertex vertex5 = null;
+												foreach (Vertex item16 in item14)
+												{
+													if (item16.generalFlag)
+													{
+														vertex5 = item16;
+														break;
+													}
+												}
+												if (vertex5 == null)
+												{
+													break;
+												}
+												ArrayList arrayList25 = new ArrayList();
+												ArrayList arrayList26 = new ArrayList();
+												arrayList26.Add(vertex5);
+												while (arrayList26.Count > 0)
+												{
+													foreach (Vertex item17 in arrayList26)
+													{
+														item17.generalFlag = false;
+														arrayList25.Add(item17);
+													}
+													ArrayList arrayList27 = new ArrayList();
+													foreach (Vertex item18 in arrayList26)
+													{
+														foreach (Edge edge6 in BaseVertex.GetEdgeArray(item18))
+														{
+															if (!BaseEdge.IsHidden(edge6))
+															{
+																Vertex vertex6 = ((BaseEdge.GetVertA(edge6) != item18) ? ((Vertex)BaseEdge.GetVertA(edge6)) : ((Vertex)BaseEdge.GetVertB(edge6)));
+																if (vertex6.generalFlag)
+																{
+																	vertex6.generalFlag = false;
+																	arrayList27.Add(vertex6);
+																}
+															}
+														}
+													}
+													arrayList26 = arrayList27;
+												}
+												if (arrayList25.Count > 0)
+												{
+													arrayList24.Add(arrayList25);
+												}
+											}
+											zero = Vector3.Zero;
+											foreach (Vertex item19 in item14)
+											{
+												zero += item19.component.ar_VertexGeometryInfos[item19.vertexIndexInArray].vPos_XXX;
+											}
+											if (item14.Count > 0)
+											{
+												zero *= 1f / (float)item14.Count;
+											}
+											ReferenceVector3 referenceVector = null;
+											if (isSelectionCollapsing)
+											{
+												if (modelDesigner.prevPointSelectedVertex != null && item14.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+												{
+													referenceVector = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
+												}
+												else
+												{
+													referenceVector = new ReferenceVector3(Vector3.TransformCoordinate(zero, comp.frame.CombinedTransformationMatrix));
+												}
+											}
+											ArrayList arrayList28 = new ArrayList();
+											foreach (ArrayList item20 in arrayList24)
+											{
+												if (item20.Count > 1)
+												{
+													foreach (Vertex item21 in item20)
+													{
+														weldedVertices.Add(item21);
+													}
+													if (ModelUtil.WeldVertices(item20, threshold, true, flag4, true, referenceVector))
+													{
+														val3 = true;
+													}
+													if (!isSelectionCollapsing)
+													{
+														continue;
+													}
+													foreach (object item22 in item20)
+													{
+														((Vertex)item22).generalFlag = false;
+													}
+													foreach (Vertex vertexToSet in comp.ar_Vertexs)
+													{
+														if (vertexToSet != null)
+														{
+															vertexToSet.generalFlag = true;
+														}
+													}
+													foreach (Vertex item23 in item20)
+													{
+														if (item23.generalFlag)
+														{
+															arrayList28.Add(item23);
+														}
+													}
+												}
+												else if (item20.Count == 1)
+												{
+													arrayList28.Add(item20[0]);
+												}
+											}
+											if (arrayList28.Count <= 1)
+											{
+												continue;
+											}
+											Vertex vertex7 = (Vertex)arrayList28[0];
+											arrayList28.Remove(vertex7);
+											weldedVertices.Add(vertex7);
+											foreach (Vertex item24 in arrayList28)
+											{
+												weldedVertices.Add(item24);
+												if (Util.Weld2Vertices(item24, vertex7, updateTopNode: true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: false, referenceVector))
+												{
+													val3 = true;
+												}
+											}
+										}
+									}
+									else
+									{
+										ArrayList arrayList29 = new ArrayList();
+										BaseVertex[] ar_Vertexs5 = comp.ar_Vertexs;
+										foreach (Vertex vertex8Flag in ar_Vertexs5)
+										{
+											vertex8Flag.generalFlag = true;
+										}
+										while (true)
+										{
+											Vertex vertex8 = null;
+											foreach (Vertex ar_Vertex5 in comp.ar_Vertexs)
+											{
+												if (!BaseVertex.IsHidden(ar_Vertex5) && (!selectedOnly || !(ar_Vertex5.weight <= 0f)) && ar_Vertex5.generalFlag)
+												{
+													vertex8 = ar_Vertex5;
+													break;
+												}
+											}
+											if (vertex8 == null)
+											{
+												break;
+											}
+											ArrayList arrayList30 = new ArrayList();
+											ArrayList arrayList31 = new ArrayList();
+											arrayList31.Add(vertex8);
+											while (arrayList31.Count > 0)
+											{
+												foreach (Vertex item25 in arrayList31)
+												{
+													item25.generalFlag = false;
+													arrayList30.Add(item25);
+												}
+												ArrayList arrayList32 = new ArrayList();
+												foreach (Vertex item26 in arrayList31)
+												{
+													foreach (Edge edge7 in BaseVertex.GetEdgeArray(item26))
+													{
+														if (BaseEdge.IsHidden(edge7) || ((charactersIn == null && (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)) && !edge7.selected))
+														{
+															continue;
+														}
+														Vertex vertex9 = ((BaseEdge.GetVertA(edge7) != item26) ? ((Vertex)BaseEdge.GetVertA(edge7)) : ((Vertex)BaseEdge.GetVertB(edge7)));
+														if (BaseVertex.IsHidden(vertex9) || (selectedOnly && !(vertex9.weight > 0f)) || !vertex9.generalFlag)
+														{
+															continue;
+														}
+														if (ignoreThreshold)
+														{
+															vertex9.generalFlag = false;
+															arrayList32.Add(vertex9);
+															continue;
+														}
+														Vector3 vector2 = BaseVertex.ComputeWorldPosition(item26) - BaseVertex.ComputeWorldPosition(vertex9);
+														if (vector2.Length() < threshold)
+														{
+															vertex9.generalFlag = false;
+															arrayList32.Add(vertex9);
+														}
+													}
+												}
+												arrayList31 = arrayList32;
+											}
+											if (arrayList30.Count > 1)
+											{
+												arrayList29.Add(arrayList30);
+											}
+										}
+										foreach (ArrayList item27 in arrayList29)
+										{
+											zero = Vector3.Zero;
+											foreach (Vertex item28 in item27)
+											{
+												zero += item28.component.ar_VertexGeometryInfos[item28.vertexIndexInArray].vPos_XXX;
+											}
+											if (item27.Count > 0)
+											{
+												zero *= 1f / (float)item27.Count;
+											}
+											ReferenceVector3 referenceVector2 = null;
+											if (isSelectionCollapsing)
+											{
+												if (modelDesigner.prevPointSelectedVertex != null && item27.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+												{
+													referenceVector2 = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
+												}
+												else
+												{
+													referenceVector2 = new ReferenceVector3(Vector3.TransformCoordinate(zero, comp.frame.CombinedTransformationMatrix));
+												}
+											}
+											foreach (Vertex item29 in item27)
+											{
+												weldedVertices.Add(item29);
+											}
+											if (ModelUtil.WeldVertices(item27, threshold, true, flag4, true, referenceVector2))
+											{
+												val3 = true;
+											}
+										}
+									}
+								}
+								else
+								{
+									foreach (Vertex item30 in arrayList14)
+									{
+										item30.generalFlag = true;
+										item30.splitVertex = null;
+									}
+									foreach (Vertex item31 in arrayList14)
+									{
+										Vertex vertex10 = null;
+										float num = float.MaxValue;
+										foreach (Vertex item32 in arrayList14)
+										{
+											if (item31 != item32)
+											{
+												float num3 = (BaseVertex.ComputeWorldPosition(item31) - BaseVertex.ComputeWorldPosition(item32)).Length();
+												if ((num3 < threshold || ignoreThreshold) && num3 < num)
+												{
+													num = num3;
+													vertex10 = item32;
+												}
+											}
+										}
+										item31.splitVertex = vertex10;
+									}
+									ArrayList arrayList33 = new ArrayList();
+									foreach (Vertex item33 in arrayList14)
+									{
+										if (item33.generalFlag && item33.splitVertex != null && item33.splitVertex.splitVertex == item33)
+										{
+											arrayList33.Add(item33);
+											item33.generalFlag = false;
+											item33.splitVertex.generalFlag = false;
+										}
+									}
+									ArrayList arrayList34 = new ArrayList();
+									ArrayList arrayList35 = new ArrayList();
+									foreach (Vertex item34 in arrayList33)
+									{
+										arrayList34.Add(item34);
+										arrayList35.Add(item34.splitVertex);
+									}
+									foreach (object item35 in arrayList14)
+									{
+										((Vertex)item35).splitVertex = null;
+									}
+									for (int num4 = 0; num4 < arrayList34.Count; num4++)
+									{
+										Vertex vertex11 = (Vertex)arrayList34[num4];
+										Vertex vertex12 = (Vertex)arrayList35[num4];
+										weldedVertices.Add(vertex11);
+										weldedVertices.Add(vertex12);
+										if (ModelUtil.Weld2Vertices(vertex11, vertex12, true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: true, null))
+										{
+											val3 = true;
+										}
+									}
+								}
+								if (!val3)
+								{
+									continue;
+								}
+								comp.TidyUpSubobjectArrays();
+								flag2 = true;
+								result = true;
+								BaseVertex[] ar_Vertexs7 = comp.ar_Vertexs;
+								foreach (BaseVertex baseVertex5 in ar_Vertexs7)
+								{
+									BaseVertex.AssignAttachingSmoothGroup(baseVertex5);
+								}
+								if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
+								{
+									SnapToRetopoReferenceObject(comp, arrayList14);
+									if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
+									{
+										ArrayList arrayList39 = new ArrayList();
+										foreach (Vertex item43 in weldedVertices)
+										{
+											if (BaseVertex.ContainedInComponent(item43))
+											{
+												foreach (Polygon item44 in BaseVertex.GetAllPolysFromSmoothGroups(item43))
+												{
+													if (!arrayList39.Contains(item44))
+													{
+														arrayList39.Add(item44);
+													}
+												}
+											}
+										}
+										foreach (object item45 in arrayList39)
+										{
+											Util.RewindRetopoPolygon((Polygon)item45, false, false);
+										}
+									}
+								}
+								if (modelDesigner.IsSymmetryFlagOn && comp.symmetryAxis > -1)
+								{
+									Util.RebuildSymmetrySide(comp, val2);
+								}
+								comp.UpdateMesh();
+								comp.selected = false;
+								BaseComponent.ApplyVertexSmoothGroupInfoRecord(comp, modelDesigner.IsSymmetryFlagOn);
+								if (!modelDesigner.IsSymmetryFlagOn)
+								{
+									BaseComponent.ClearSymmetryInfo(comp);
+								}
+								if (comp.subdivisionComponent != null)
+								{
+									Component.SubDivideComponent(comp, comp.subdivisionLevel);
+								}
+								foreach (object item46 in arrayList15)
+								{
+									((Vertex)item46).generalFlag = false;
+								}
+								BaseVertex[] ar_Vertexs8 = comp.ar_Vertexs;
+								foreach (BaseVertex baseVertex6 in ar_Vertexs8)
+								{
+									((Vertex)baseVertex6).generalFlag = true;
+								}
+								if (charactersIn == null)
+								{
+									switch (modelDesigner.currentObjectMode)
+									{
+									case ModelDesigner.ObjectMode.vertex:
+										comp.SynclonizeSelectionByVertices();
+										break;
+									case ModelDesigner.ObjectMode.edge:
+										comp.SynclonizeSelectionByEdges();
+										break;
+									case ModelDesigner.ObjectMode.polygon:
+										comp.SynclonizeSelectionByPolygons();
+										break;
+									}
+								}
+							}
+							chOne.ComputeProfileData();
+						}
+						if (flag2)
+						{
+							int disabledNumVertexs = 0;
+							foreach (object item48 in arrayList)
+							{
+								foreach (Component component6 in ((CharacterHolder)item48).components)
+								{
+									if (component6.Disabled)
+									{
+										continue;
+									}
+									Component component7 = component6;
+									if (component7.Subdivided)
+									{
+										component7 = (Component)component7.baseMeshComponent;
+									}
+									disabledNumVertexs += component7.totalNumVertexs;
+								}
+							}
+							graphicWindow.renderBlocked = false;
+							graphicWindow.FullRender(true, true);
+							if (ShowWeldInfo && showInfoMessage)
+							{
+								VertexWeldingInfoForm vertexWeldingInfoForm = new VertexWeldingInfoForm(graphicWindow, null, val, disabledNumVertexs);
+								modelDesigner.graphicWindow.ShowDialog(vertexWeldingInfoForm);
+							}
+							if (createKey)
+							{
+								modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+								modelDesigner.undoRedoManager.RemoveRedundantData();
+							}
+						}
+						else if (createKey)
+						{
+							modelDesigner.undoRedoManager.UnconfirmTemperaryKey();
+						}
+					}
+					catch (System.Exception ex)
+					{
+						if (AbstractGraphicWindow.DebugingStatic)
+						{
+							MessageBox.Show(ex.ToString());
+						}
+						if (createKey)
+						{
+							modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+						}
+					}
+					foreach (object item49 in arrayList2)
+					{
+						BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)item49).components);
+					}
+					graphicWindow.renderBlocked = false;
+					modelDesigner.changeFlags.selectionChanged = true;
+				}
+				if (characterHolder != null)
+				{
+					characterHolder.ClearItemSelection();
+					modelDesigner.changeFlags.selectionChanged = true;
+				}
+			}
+			catch
+			{
+			}
+			graphicWindow.renderBlocked = false;
+			modelDesigner.mainForm.Cursor = cursor;
+		}
+		if (result)
+		{
+			weldingVertex = null;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Projects the given vertices onto the retopo reference surface, then, with symmetry on, pins
+	/// centre-line vertices to 0 on the symmetry axis (0 = X, 1 = Y, 2 = Z). Centre pinning runs
+	/// even when there is no reference object.
+	/// </summary>
+	public void SnapToRetopoReferenceObject(Component component, ArrayList verts)
+	{
+		if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
+		{
+			component.UpdateNormals(verts, false);
+			for (int i = 0; i < verts.Count; i++)
+			{
+				Vertex vertex = (Vertex)verts[i];
+				if (BaseVertex.ContainedInComponent(vertex))
+				{
+					Vector3 to = Vector3.Zero;
+					Vector3 direction = Vector3.Zero;
+					if (BaseVertex.ContainedInComponent(vertex))
+					{
+						BaseVertex.GetRetopProjectInfo(vertex, ref to, ref direction);
+					}
+					modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(to, direction, out Polygon polyIn, out Vector3 point4D);
+					if (polyIn != null)
+					{
+						Vector3 val = Vector3.TransformCoordinate(point4D, Matrix.Invert(component.frame.CombinedTransformationMatrix));
+						vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = val;
+					}
+				}
+			}
+		}
+		if (!modelDesigner.IsSymmetryFlagOn)
+		{
+			return;
+		}
+		for (int j = 0; j < verts.Count; j++)
+		{
+			Vertex vertex2 = (Vertex)verts[j];
+			if (vertex2.component.symmetryAxis == -1 || vertex2.component.ar_VertexSymmetryInfos[vertex2.vertexIndexInArray].symmetryNone || !vertex2.component.ar_VertexSymmetryInfos[vertex2.vertexIndexInArray].symmetryCenter)
+			{
+				continue;
+			}
+			switch (vertex2.component.symmetryAxis)
+			{
+			case 0:
+				vertex2.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX.X = 0f;
+				break;
+			case 1:
+				vertex2.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX.Y = 0f;
+				break;
+			case 2:
+				vertex2.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX.Z = 0f;
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Outside callers do not change the held-vertex state.
+	/// </summary>
+	public void WeldTwoVertices(Vertex vertA, Vertex vertB, bool allowPivotVertex)
+	{
+		WeldTwoVertices(vertA, vertB, allowPivotVertex, fromOutSide: true);
+	}
+
+	/// <summary>
+	/// Welds vertA onto vertB inside its own undo key. Vertices from different characters are
+	/// ignored. Vertices from different base meshes go through WeldVerticesAcrossMeshes, which
+	/// merges the components first. When fromOutSide is false, the held vertex follows the weld
+	/// result so the user can keep chaining clicks.
+	/// </summary>
+	public void WeldTwoVertices(Vertex vertA, Vertex vertB, bool allowPivotVertex, bool fromOutSide, ReferenceVector3 refTargetPos = null)
+	{
+		if (vertA.component.characterHolder != vertB.component.characterHolder)
+		{
+			return;
+		}
+		try
+		{
+			// Sub-vertices are lifted to the base mesh, where welding happens.
+			if (vertA.component.subdivisionParentComponent != null)
+			{
+				vertA = Vertex.GetTopSubParentVertex(vertA);
+			}
+			if (vertB.component.subdivisionParentComponent != null)
+			{
+				vertB = Vertex.GetTopSubParentVertex(vertB);
+			}
+			if (vertA.component.baseMeshComponent != vertB.component.baseMeshComponent)
+			{
+				WeldVerticesAcrossMeshes(vertA, vertB);
+				return;
+			}
+			bool val = true;
+			// The negative side becomes the symmetry source when one vertex is negative and the
+			// other is not positive.
+			if (modelDesigner.IsSymmetryFlagOn && vertA.component.symmetryAxis > -1)
+			{
+				if (BaseVertex.IsSymmetricalNegative(vertA) && !BaseVertex.IsSymmetricalPositive(vertB))
+				{
+					val = false;
+				}
+				else if (BaseVertex.IsSymmetricalNegative(vertB) && !BaseVertex.IsSymmetricalPositive(vertA))
+				{
+					val = false;
+				}
+			}
+			Component component = (Component)vertA.component;
+			ArrayList arrayList = new ArrayList();
+			arrayList.Add(component.characterHolder);
+			ArrayList arrayList2 = new ArrayList();
+			ArrayList arrayList3 = new ArrayList();
+			arrayList2.Add(arrayList3);
+			arrayList3.Add(component);
+			ArrayList arrayList4 = new ArrayList();
+			ArrayList arrayList5 = new ArrayList();
+			arrayList4.Add(arrayList5);
+			ArrayList arrayList6 = new ArrayList();
+			arrayList5.Add(arrayList6);
+			// With symmetry on, all polygons are captured for undo because the mirrored half is
+			// rebuilt. Otherwise only polygons on the two vertices' edges are captured.
+			if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+			{
+				foreach (Polygon item in vertA.component.ar_Polys)
+				{
+					arrayList6.Add(item);
+				}
+			}
+			else
+			{
+				for (int j = 0; j < 2; j++)
+				{
+					Vertex vertex = ((j == 0) ? vertA : vertB);
+					foreach (Edge edge in BaseVertex.GetEdgeArray(vertex))
+					{
+						if (BaseEdge.GetPolyA(edge) != null && !arrayList6.Contains(BaseEdge.GetPolyA(edge)))
+						{
+							arrayList6.Add(BaseEdge.GetPolyA(edge));
+						}
+						if (BaseEdge.GetPolyB(edge) != null && !arrayList6.Contains(BaseEdge.GetPolyB(edge)))
+						{
+							arrayList6.Add(BaseEdge.GetPolyB(edge));
+						}
+					}
+				}
+			}
+			ModelDesigner.UndoRedoManager.UndoRedoFlags undoRedoFlags = new ModelDesigner.UndoRedoManager.UndoRedoFlags();
+			if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+			{
+				undoRedoFlags.vertexSymmetryInfoClearingSuppressed = true;
+			}
+			modelDesigner.undoRedoManager.CreateTemperaryWeldKey(arrayList, arrayList2, arrayList4, undoRedoFlags);
+			foreach (object item2 in arrayList2)
+			{
+				BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)item2);
+			}
+			try
+			{
+				ArrayList arrayList7 = new ArrayList();
+				ArrayList arrayList8 = new ArrayList();
+				arrayList8.Add(vertA);
+				arrayList8.Add(vertB);
+				foreach (object item3 in arrayList8)
+				{
+					foreach (Polygon item4 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item3))
+					{
+						if (!arrayList7.Contains(item4))
+						{
+							arrayList7.Add(item4);
+						}
+					}
+				}
+				Vertex pivot = vertB;
+				// A vertex welded to its own mirror is flagged so the weld routine treats it as a
+				// seam closure.
+				bool isSymmetrival = modelDesigner.IsSymmetryFlagOn && Util.GetSymmetricalVertex(vertA) == vertB;
+				// If the first weld routine refuses, the alternative routine is tried with the
+				// same arguments.
+				if (!ModelUtil.Weld2Vertices(vertA, vertB, allowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, isSymmetrival, refTargetPos))
+				{
+					Util.Weld2Vertices(vertA, vertB, allowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, isSymmetrival, refTargetPos);
+				}
+				foreach (Polygon item5 in arrayList7)
+				{
+					if (BasePolygon.ContainedInComponent(item5))
+					{
+						Util.OptimizePolyTriangleFace(item5);
+					}
+				}
+				if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
+				{
+					ArrayList arrayList9 = new ArrayList();
+					arrayList9.Add(vertA);
+					arrayList9.Add(vertB);
+					SnapToRetopoReferenceObject(component, arrayList9);
+					ArrayList arrayList10 = new ArrayList();
+					arrayList10.Add(vertA);
+					arrayList10.Add(vertB);
+					ArrayList arrayList11 = new ArrayList();
+					foreach (object item6 in arrayList10)
+					{
+						if (BaseVertex.ContainedInComponent((Vertex)item6))
+						{
+							foreach (Polygon item7 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item6))
+							{
+								if (!arrayList11.Contains(item7))
+								{
+									arrayList11.Add(item7);
+								}
+							}
+						}
+					}
+					foreach (object item8 in arrayList11)
+					{
+						Util.RewindRetopoPolygon((Polygon)item8, false, false);
+					}
+				}
+				if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+				{
+					Util.RebuildSymmetrySide(component, val);
+				}
+				component.UpdateMesh();
+				component.selected = false;
+				BaseComponent.ApplyVertexSmoothGroupInfoRecord(component, modelDesigner.IsSymmetryFlagOn);
+				if (!modelDesigner.IsSymmetryFlagOn)
+				{
+					BaseComponent.ClearSymmetryInfo(component);
+				}
+				if (component.subdivisionComponent != null)
+				{
+					Component.SubDivideComponent(component, component.subdivisionLevel);
+					if (!fromOutSide)
+					{
+						// With subdivision on, the held vertex becomes the sub-vertex of the
+						// surviving target, since the subdivided mesh was rebuilt.
+						weldingVertex = Vertex.GetSubVertex(vertB);
+						vertexUnderCursor = null;
+					}
+				}
+				else if (!fromOutSide)
+				{
+					weldingVertex = vertexUnderCursor;
+				}
+				((CharacterHolder)component.characterHolder).ComputeProfileData();
+				if (!fromOutSide)
+				{
+					vertexUnderCursor = null;
+				}
+				// A failed integrity check throws so the catch below rolls the mesh back to the
+				// undo key.
+				if (!Util.CheckComponentDataIntegrity(component, BaseVertex.GetAllPolysFromSmoothGroups(pivot)))
+				{
+					if (!fromOutSide)
+					{
+						weldingVertex = null;
+					}
+					throw new System.Exception();
+				}
+				modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+				modelDesigner.undoRedoManager.RemoveRedundantData();
+			}
+			catch (System.Exception ex)
+			{
+				if (AbstractGraphicWindow.DebugingStatic)
+				{
+					MessageBox.Show(ex.ToString());
+				}
+				modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+			}
+			foreach (object item9 in arrayList)
+			{
+				BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)item9).components);
+			}
+		}
+		catch (System.Exception ex2)
+		{
+			if (AbstractGraphicWindow.DebugingStatic)
+			{
+				MessageBox.Show(ex2.ToString());
+			}
+		}
+	}
+
+	/// <summary>
+	/// Welds vertsA[i] onto vertsB[i] for each i, all in one undo key. The lists must be the same
+	/// length and non-empty; vertsA[0] is read outside the try, so an empty list throws to the
+	/// caller. Every vertex is assumed to be in vertsA[0]'s component. arRefTargetPos, if given, is
+	/// parallel to the lists and ignored for mirror pairs.
+	/// </summary>
+	public void WeldParingVertices(ArrayList vertsA, ArrayList vertsB, bool allowPivotVertex, ArrayList arRefTargetPos)
+	{
+		Vertex vertex = (Vertex)vertsA[0];
+		try
+		{
+			bool val = true;
+			if (modelDesigner.IsSymmetryFlagOn && vertex.component.symmetryAxis > -1)
+			{
+				int val2 = 0;
+				int val3 = 0;
+				for (int i = 0; i < vertsA.Count; i++)
+				{
+					Vertex vertex2 = (Vertex)vertsA[i];
+					Vertex vertex3 = (Vertex)vertsB[i];
+					if (BaseVertex.IsSymmetricalNegative(vertex2))
+					{
+						val2++;
+					}
+					else if (BaseVertex.IsSymmetricalPositive(vertex2))
+					{
+						val3++;
+					}
+					if (BaseVertex.IsSymmetricalNegative(vertex3))
+					{
+						val2++;
+					}
+					else if (BaseVertex.IsSymmetricalPositive(vertex3))
+					{
+						val3++;
+					}
+				}
+				// The negative side is the symmetry source when negative-side vertices outnumber
+				// positive ones across both lists.
+				if (val2 > val3)
+				{
+					val = false;
+				}
+			}
+			Component component = (Component)vertex.component;
+			ArrayList arrayList = new ArrayList();
+			arrayList.Add(component.characterHolder);
+			ArrayList arrayList2 = new ArrayList();
+			ArrayList arrayList3 = new ArrayList();
+			arrayList2.Add(arrayList3);
+			arrayList3.Add(component);
+			ArrayList arrayList4 = new ArrayList();
+			ArrayList arrayList5 = new ArrayList();
+			arrayList4.Add(arrayList5);
+			ArrayList arrayList6 = new ArrayList();
+			arrayList5.Add(arrayList6);
+			foreach (Polygon item in vertex.component.ar_Polys)
+			{
+				arrayList6.Add(item);
+			}
+			ModelDesigner.UndoRedoManager.UndoRedoFlags undoRedoFlags = new ModelDesigner.UndoRedoManager.UndoRedoFlags();
+			if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+			{
+				undoRedoFlags.vertexSymmetryInfoClearingSuppressed = true;
+			}
+			modelDesigner.undoRedoManager.CreateTemperaryWeldKey(arrayList, arrayList2, arrayList4, undoRedoFlags);
+			foreach (object item2 in arrayList2)
+			{
+				BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)item2);
+			}
+			try
+			{
+				ArrayList arrayList7 = new ArrayList();
+				ArrayList arrayList8 = new ArrayList();
+				for (int j = 0; j < vertsA.Count; j++)
+				{
+					Vertex vertex4 = (Vertex)vertsA[j];
+					Vertex vertex5 = (Vertex)vertsB[j];
+					arrayList8.Add(vertex4);
+					arrayList8.Add(vertex5);
+				}
+				foreach (object item3 in arrayList8)
+				{
+					foreach (Polygon item4 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item3))
+					{
+						if (!arrayList7.Contains(item4))
+						{
+							arrayList7.Add(item4);
+						}
+					}
+				}
+				for (int k = 0; k < vertsA.Count; k++)
+				{
+					Vertex vertex6 = (Vertex)vertsA[k];
+					Vertex vertex7 = (Vertex)vertsB[k];
+					bool isSymmetrival = modelDesigner.IsSymmetryFlagOn && Util.GetSymmetricalVertex(vertex6) == vertex7;
+					ReferenceVector3 refTargetPos = null;
+					if (arRefTargetPos != null && !isSymmetrival)
+					{
+						refTargetPos = (ReferenceVector3)arRefTargetPos[k];
+					}
+					if (!ModelUtil.Weld2Vertices(vertex6, vertex7, allowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, isSymmetrival, refTargetPos))
+					{
+						Util.Weld2Vertices(vertex6, vertex7, allowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, isSymmetrival, refTargetPos);
+					}
+				}
+				foreach (Polygon item5 in arrayList7)
+				{
+					if (BasePolygon.ContainedInComponent(item5))
+					{
+						Util.OptimizePolyTriangleFace(item5);
+					}
+				}
+				if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
+				{
+					ArrayList arrayList9 = new ArrayList();
+					ArrayList arrayList10 = new ArrayList();
+					for (int l = 0; l < vertsA.Count; l++)
+					{
+						Vertex vertex8 = (Vertex)vertsA[l];
+						Vertex vertex9 = (Vertex)vertsB[l];
+						arrayList9.Add(vertex8);
+						arrayList9.Add(vertex9);
+						arrayList10.Add(vertex8);
+						arrayList10.Add(vertex9);
+					}
+					SnapToRetopoReferenceObject(component, arrayList9);
+					ArrayList arrayList11 = new ArrayList();
+					foreach (Vertex item6 in arrayList10)
+					{
+						if (BaseVertex.ContainedInComponent(item6))
+						{
+							foreach (Polygon item7 in BaseVertex.GetAllPolysFromSmoothGroups(item6))
+							{
+								if (!arrayList11.Contains(item7))
+								{
+									arrayList11.Add(item7);
+								}
+							}
+						}
+					}
+					foreach (object item8 in arrayList11)
+					{
+						Util.RewindRetopoPolygon((Polygon)item8, false, false);
+					}
+				}
+				if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+				{
+					Util.RebuildSymmetrySide(component, val);
+				}
+				component.UpdateMesh();
+				component.selected = false;
+				BaseComponent.ApplyVertexSmoothGroupInfoRecord(component, modelDesigner.IsSymmetryFlagOn);
+				if (!modelDesigner.IsSymmetryFlagOn)
+				{
+					BaseComponent.ClearSymmetryInfo(component);
+				}
+				if (component.subdivisionComponent != null)
+				{
+					Component.SubDivideComponent(component, component.subdivisionLevel);
+				}
+				((CharacterHolder)component.characterHolder).ComputeProfileData();
+				modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+				modelDesigner.undoRedoManager.RemoveRedundantData();
+			}
+			catch (System.Exception ex)
+			{
+				if (AbstractGraphicWindow.DebugingStatic)
+				{
+					MessageBox.Show(ex.ToString());
+				}
+				modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+			}
+			foreach (object item9 in arrayList)
+			{
+				BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)item9).components);
+			}
+		}
+		catch (System.Exception ex2)
+		{
+			if (AbstractGraphicWindow.DebugingStatic)
+			{
+				MessageBox.Show(ex2.ToString());
+			}
+		}
+	}
+
+	public override void OnAppFormKeyDown(object sender, KeyEventArgs e)
+	{
+		// Alt+W welds the selection. Selection collapsing is on exactly when the ignore-distance
+		// option is checked.
+		if ((e.KeyCode == Keys.W || e.KeyCode == Keys.Menu) && modelDesigner.mainForm.Key_Alt_Down && modelDesigner.mainForm.Key_W_Down)
+		{
+			WeldVertices(selectedOnly: true, showInfoMessage: false, IgnoreThreshold, IgnoreThreshold);
+		}
+		base.OnAppFormKeyDown(sender, e);
+	}
+
+	/// <summary>
+	/// Drag-style threshold changes are applied here, once per frame. If the grouping changed, the
+	/// temporary key is rolled back without dropping it, and the weld is redone from the original
+	/// mesh.
+	/// </summary>
+	public override void Update()
+	{
+		if (IsDragWeldStyle)
+		{
+			if (deltaInWait != 0)
+			{
+				weldThreshold = AdjustAutoWeldThreshold(deltaInWait, weldThreshold);
+				deltaInWait = 0;
+				if (selectionInfo != null)
+				{
+					// Thresholds at or below the general snap range count as 0, which in
+					// non-symmetry mode welds nothing, so a tiny drag returns the mesh to its
+					// unwelded state.
+					selectionInfo.BuildWeldInfo(weldingSymmetryLine, (weldThreshold > My3DUtil.generalSnapRange) ? weldThreshold : 0f);
+					if (selectionInfo.IsWeldInfoChanged())
+					{
+						modelDesigner.undoRedoManager.RecoverFromTemperaryKey(false, true);
+						modelDesigner.undoRedoManager.mouseUpPrevValueCreationBlockedFlag = false;
+						selectionInfo.PerformWeld();
+					}
+				}
+			}
+			// Cancel restores the mesh from the temporary key and drops the drag state.
+			if (modelDesigner.changeFlags.actionCanceled)
+			{
+				AbstractGraphicWindow.strTransformationValueDisplay = null;
+				AbstractGraphicWindow.ptTransformationOrigin = null;
+				if (selectionInfo != null)
+				{
+					selectionInfo = null;
+					modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+					modelDesigner.changeFlags.selectionChanged = true;
+				}
+			}
+		}
+		base.Update();
+	}
+
+	/// <summary>
+	/// Draws the candidate highlights, then a rubber-band line from the held vertex to the cursor.
+	/// Snapped to the target vertex, the line turns red.
+	/// </summary>
+	public override void Render()
+	{
+		if (arVertsToHighlight != null)
+		{
+			foreach (ArrayList item in arVertsToHighlight)
+			{
+				modelDesigner.streamLineEngine.RenderSecondHighlightVertices(item);
+			}
+		}
+		if (graphicWindow.IsCurrentPresentTargetSelected)
+		{
+			int selectedPresentTargetIndex = graphicWindow.SelectedPresentTargetIndex;
+			if (canRenderLine && weldingVertex != null)
+			{
+				Color color = Color.White;
+				int argb = color.ToArgb();
+				color = Color.Black;
+				int argb2 = color.ToArgb();
+				Component component = (Component)weldingVertex.component;
+				Vector2[] infos = new Vector2[2];
+				float[] array = component.ar_VertexScrPresentInfosScrX0;
+				if (selectedPresentTargetIndex == 1)
+				{
+					array = component.ar_VertexScrPresentInfosScrX1;
+				}
+				else if (selectedPresentTargetIndex == 2)
+				{
+					array = component.ar_VertexScrPresentInfosScrX2;
+				}
+				else if (selectedPresentTargetIndex == 3)
+				{
+					array = component.ar_VertexScrPresentInfosScrX3;
+				}
+				float[] array2 = component.ar_VertexScrPresentInfosScrY0;
+				if (selectedPresentTargetIndex == 1)
+				{
+					array2 = component.ar_VertexScrPresentInfosScrY1;
+				}
+				else if (selectedPresentTargetIndex == 2)
+				{
+					array2 = component.ar_VertexScrPresentInfosScrY2;
+				}
+				else if (selectedPresentTargetIndex == 3)
+				{
+					array2 = component.ar_VertexScrPresentInfosScrY3;
+				}
+				infos[0] = new Vector2(array[weldingVertex.vertexIndexInArray], array2[weldingVertex.vertexIndexInArray]);
+				infos[1] = new Vector2(mouseX, mouseY);
+				if (vertexUnderCursor != null)
+				{
+					Component component2 = (Component)vertexUnderCursor.component;
+					float[] array3 = component2.ar_VertexScrPresentInfosScrX0;
+					if (selectedPresentTargetIndex == 1)
+					{
+						array3 = component2.ar_VertexScrPresentInfosScrX1;
+					}
+					else if (selectedPresentTargetIndex == 2)
+					{
+						array3 = component2.ar_VertexScrPresentInfosScrX2;
+					}
+					else if (selectedPresentTargetIndex == 3)
+					{
+						array3 = component2.ar_VertexScrPresentInfosScrX3;
+					}
+					float[] array4 = component2.ar_VertexScrPresentInfosScrY0;
+					if (selectedPresentTargetIndex == 1)
+					{
+						array4 = component2.ar_VertexScrPresentInfosScrY1;
+					}
+					else if (selectedPresentTargetIndex == 2)
+					{
+						array4 = component2.ar_VertexScrPresentInfosScrY2;
+					}
+					else if (selectedPresentTargetIndex == 3)
+					{
+						array4 = component2.ar_VertexScrPresentInfosScrY3;
+					}
+					color = Color.Red;
+					argb2 = color.ToArgb();
+					infos[1] = new Vector2(array3[vertexUnderCursor.vertexIndexInArray], array4[vertexUnderCursor.vertexIndexInArray]);
+				}
+				// The solid white pass under the stippled pass keeps the line visible on any
+				// background.
+				graphicWindow.line_WD1.Begin();
+				graphicWindow.line_WD1.Draw(infos, new Color4(argb));
+				graphicWindow.line_WD1.End();
+				graphicWindow.line_Stipple_WD1.Begin();
+				graphicWindow.line_Stipple_WD1.Draw(infos, new Color4(argb2));
+				graphicWindow.line_Stipple_WD1.End();
+			}
+		}
+		base.Render();
+	}
+
+	public override void RenderTwo()
+	{
+		if (IsDragWeldStyle && selectionInfo != null && modelDesigner.graphicWindow.IsCurrentPresentTargetSelected && modelDesigner.graphicWindow.selectedPresentTarget.viewNavigateType == AbstractGraphicWindow.ViewNavigateType.none)
+		{
+			Vector3 displayPoint = GetDisplayPoint(modelDesigner, ref weldThresholdCursorAdjustPt);
+			modelDesigner.graphicWindow.ClearZBuffer();
+			modelDesigner.tweakOp.RenderCage(displayPoint, 0.5f * weldThreshold, renderInOperationCenter: false, clearZBufferFirst: false);
+			if (selectionInfo != null)
+			{
+				selectionInfo.RenderWeldToVerts();
+				if (modelDesigner.streamLineEngine.WorkOnSubobjectsInAllModes)
+				{
+					modelDesigner.graphicWindow.Render_AbstractGraphicWindow_strTransformationValueDisplay();
+				}
+			}
+		}
+		base.RenderTwo();
+	}
+
+	/// <summary>
+	/// Accepts the highlighted vertex as a target when nothing is held yet, or when it is a valid
+	/// weld partner for the held vertex. The out parameter is only initialised; the result goes
+	/// through the vertexUnderCursor property.
+	/// </summary>
+	private void DetectUnderCursorVertex(int x, int y, out Vertex detectedVertex)
+	{
+		detectedVertex = null;
+		if (modelDesigner.characterCurrent != null)
+		{
+			Vertex highlightedVertex = modelDesigner.streamLineEngine.HighlightedVertex;
+			if (highlightedVertex != null && !highlightedVertex.isIsolated && highlightedVertex != weldingVertex)
+			{
+				if (weldingVertex == null)
+				{
+					vertexUnderCursor = highlightedVertex;
+				}
+				else if (IsTwoVertexValidForWelding(weldingVertex, highlightedVertex, AllowPivotVertex))
+				{
+					vertexUnderCursor = highlightedVertex;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Within one base mesh, the pair is valid if the weld routine accepts it or the two vertices
+	/// share a polygon. Across components of the same character, both must be on open borders
+	/// unless pivot vertices are allowed.
+	/// </summary>
+	public static bool IsTwoVertexValidForWelding(Vertex vertMove, Vertex vertTarget, bool allowPivotVertex)
+	{
+		if (vertTarget != vertMove && vertTarget.component.characterHolder == vertMove.component.characterHolder)
+		{
+			Vertex vertex = vertMove;
+			if (vertex.component.subdivisionParentComponent != null)
+			{
+				vertex = Vertex.GetTopSubParentVertex(vertex);
+			}
+			Vertex vertex2 = vertTarget;
+			if (vertex.component.baseMeshComponent == vertex2.component.baseMeshComponent)
+			{
+				if (vertex2.component.subdivisionParentComponent != null)
+				{
+					vertex2 = Vertex.GetTopSubParentVertex(vertex2);
+				}
+				if (ModelUtil.Is2VerticesWeldable(vertex, vertex2, allowPivotVertex, false))
+				{
+					return true;
+				}
+				if (Util.OnSamePolygon(vertex, vertex2))
+				{
+					return true;
+				}
+			}
+			else
+			{
+				bool flag = false;
+				foreach (Edge edge in BaseVertex.GetEdgeArray(vertex))
+				{
+					if (BaseEdge.GetPolyA(edge) == null || BaseEdge.GetPolyB(edge) == null)
+					{
+						flag = true;
+					}
+				}
+				bool flag2 = false;
+				foreach (Edge edge2 in BaseVertex.GetEdgeArray(vertex2))
+				{
+					if (BaseEdge.GetPolyA(edge2) == null || BaseEdge.GetPolyB(edge2) == null)
+					{
+						flag2 = true;
+					}
+				}
+				if (allowPivotVertex || (flag && flag2))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	public override void OnMouseDown(object sender, MouseEventArgs e)
+	{
+		if (e.Button == MouseButtons.Left && modelDesigner.currentOperation == this)
+		{
+			if (weldingVertex != null)
+			{
+				IsDragWeldStyle = false;
+			}
+			else
+			{
+				IsDragWeldStyle = modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.IsDragStyle;
+			}
+		}
+		if (IsDragWeldStyle && e.Button == MouseButtons.Left)
+		{
+			selectionInfo = null;
+			thresholdPassed = false;
+			AbstractGraphicWindow.strTransformationValueDisplay = null;
+			AbstractGraphicWindow.ptTransformationOrigin = null;
+			modelDesigner.streamLineEngine.ClearHighlightedItems();
+		}
+		OnMouseDownCore(sender, e);
+	}
+
+	/// <summary>
+	/// In drag style, the first call records the press point and the initial threshold. OnMouseMove
+	/// calls again after the dead zone is crossed, and that call collects the selection, opens the
+	/// undo key and performs the first weld.
+	/// </summary>
+	private void OnMouseDownCore(object sender, MouseEventArgs e)
+	{
+		if (IsDragWeldStyle)
+		{
+			if (e.Button == MouseButtons.Left)
+			{
+				if (!thresholdPassed)
+				{
+					mouseDownPt = new Point(e.X, e.Y);
+					AbstractGraphicWindow.ptTransformationOrigin = new ReferencePoint(e.X, e.Y);
+					mouseDownPtPrev2 = new Point(e.X, e.Y);
+					weldThresholdCursorAdjustPt = GetPointForAutoWeldThresholdAdjusting(modelDesigner, e.X, e.Y);
+					weldThreshold = InitializeWeldThreshold(modelDesigner, ref weldThresholdCursorAdjustPt);
+				}
+				else
+				{
+					selectionInfo = CollectSelectionInfo(modelDesigner, weldingSymmetryLine);
+					if (selectionInfo != null)
+					{
+						selectionInfo.BuildWeldInfo(weldingSymmetryLine, (weldThreshold > My3DUtil.generalSnapRange) ? weldThreshold : 0f);
+						selectionInfo.PerformWeld();
+					}
+				}
+			}
+		}
+		else if (e.Button == MouseButtons.Left)
+		{
+			mouseX = e.X;
+			mouseY = e.Y;
+			// In channeled mode there may have been no hover pass, so the target is detected at
+			// the press point.
+			if (isInChanneledOperationMode && vertexUnderCursor == null)
+			{
+				DetectUnderCursorVertex(e.X, e.Y, out vertexUnderCursorInternal);
+			}
+			if (vertexUnderCursor != null)
+			{
+				// With a vertex held and a different one under the cursor, the click welds them.
+				// Otherwise it picks up the vertex under the cursor as the held vertex.
+				if (weldingVertex != null && vertexUnderCursor != weldingVertex)
+				{
+					WeldTwoVertices(weldingVertex, vertexUnderCursor, AllowPivotVertex, fromOutSide: false);
+					modelDesigner.changeFlags.selectionChanged = true;
+					modelDesigner.graphicWindow.ResetCursor();
+				}
+				else
+				{
+					weldingVertex = vertexUnderCursor;
+					vertexUnderCursor = null;
+				}
+				modelDesigner.graphicWindow.UpdateAllViews();
+			}
+			else
+			{
+				ClearInnerInfo();
+			}
+		}
+		else if (e.Button == MouseButtons.Right)
+		{
+			weldingVertex = null;
+		}
+		base.OnMouseDown(sender, e);
+	}
+
+	public override void OnMouseMove(object sender, MouseEventArgs e)
+	{
+		if (IsDragWeldStyle)
+		{
+			// Dead zone of 2 × MinMouseMoveDirectionSensing pixels on either axis before dragging
+			// starts.
+			if (e.Button == MouseButtons.Left && (thresholdPassed || System.Math.Abs(e.X - mouseDownPt.X) > 2 * ModelDesigner.MinMouseMoveDirectionSensing || System.Math.Abs(e.Y - mouseDownPt.Y) > 2 * ModelDesigner.MinMouseMoveDirectionSensing))
+			{
+				if (!thresholdPassed)
+				{
+					thresholdPassed = true;
+					OnMouseDownCore(sender, e);
+				}
+				// Only horizontal motion changes the threshold. It is batched so that one step
+				// fires per CursorMoveResolution pixels.
+				int num = e.X - mouseDownPtPrev2.X;
+				cursorMove2 += num;
+				if (System.Math.Abs(cursorMove2) > ModelDesigner.StreamLineTool.CursorMoveResolution)
+				{
+					deltaInWait = cursorMove2;
+					cursorMove2 = 0;
+				}
+				mouseDownPtPrev2 = new Point(e.X, e.Y);
+			}
+		}
+		else if (e.Button == MouseButtons.None)
+		{
+			mouseX = e.X;
+			mouseY = e.Y;
+			vertexUnderCursor = null;
+			DetectUnderCursorVertex(e.X, e.Y, out vertexUnderCursorInternal);
+			if (vertexUnderCursor != null)
+			{
+				if (weldingVertex == null)
+				{
+					modelDesigner.graphicWindow.SetRenderTargetCursor(modelDesigner.hasVertexCursor);
+				}
+				else
+				{
+					modelDesigner.graphicWindow.SetRenderTargetCursor(modelDesigner.vertexWeldCursor);
+				}
+			}
+			else
+			{
+				modelDesigner.graphicWindow.ResetCursor();
+			}
+		}
+		base.OnMouseMove(sender, e);
+	}
+
+	public override void OnMouseUp(object sender, MouseEventArgs e)
+	{
+		if (IsDragWeldStyle)
+		{
+			if (e.Button == MouseButtons.Left)
+			{
+				IsDragWeldStyle = false;
+				AbstractGraphicWindow.strTransformationValueDisplay = null;
+				AbstractGraphicWindow.ptTransformationOrigin = null;
+				if (selectionInfo != null)
+				{
+					if (selectionInfo.weldPerformed)
+					{
+						modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+					}
+					else
+					{
+						modelDesigner.undoRedoManager.UnconfirmTemperaryKey();
+					}
+					selectionInfo.FinalUpdate();
+					modelDesigner.changeFlags.selectionChanged = true;
+				}
+			}
+			selectionInfo = null;
+		}
+		base.OnMouseUp(sender, e);
+	}
+
+	public override void OnMouseEnter(object sender, System.EventArgs e)
+	{
+		canRenderLine = true;
+		base.OnMouseEnter(sender, e);
+	}
+
+	public override void OnMouseLeave(object sender, System.EventArgs e)
+	{
+		base.OnMouseLeave(sender, e);
+	}
+
+	/// <summary>
+	/// Keeps the drag delta continuous when the cursor is moved by code, for example when wrapped
+	/// at the screen edge.
+	/// </summary>
+	public override void OffsetMousePoint(Point ptOld, Point ptNew, int difX, int difY)
+	{
+		mouseDownPtPrev2.X += difX;
+		mouseDownPtPrev2.Y += difY;
+		base.OffsetMousePoint(ptOld, ptNew, difX, difY);
+	}
+
+	/// <summary>
+	/// Welds vertices from two components by first merging both into one duplicated component. The
+	/// new vertices are matched through splitVertex, which the duplication presumably points at
+	/// their source vertices. The weld then happens in the merged mesh, all under one frames undo
+	/// key.
+	/// </summary>
+	public void WeldVerticesAcrossMeshes(Vertex vertA, Vertex vertB)
+	{
+		Cursor cursor = modelDesigner.mainForm.Cursor;
+		modelDesigner.mainForm.Cursor = Cursors.WaitCursor;
+		ArrayList arrayList = new ArrayList();
+		arrayList.Add(modelDesigner.characterCurrent);
+		ArrayList arrayList2 = new ArrayList();
+		arrayList2.Add(new ArrayList());
+		modelDesigner.undoRedoManager.CreateTemperaryComponentsFramesKey("Weld vertices", arrayList, arrayList2, null);
+		graphicWindow.renderBlocked = true;
+		try
+		{
+			Component arComponent = (Component)vertA.component;
+			Component arComponent2 = (Component)vertB.component;
+			ArrayList arrayList3 = new ArrayList();
+			arrayList3.Add(arComponent);
+			arrayList3.Add(arComponent2);
+			Util.DuplicateComponents(modelDesigner.characterCurrent, arrayList3, true, true, out Component comp);
+			((CharacterHolder)comp.characterHolder).ComputeProfileData();
+			comp.Selected = false;
+			if (comp.Subdivided)
+			{
+				comp = (Component)comp.baseMeshComponent;
+			}
+			Vertex vertex = null;
+			Vertex vertex2 = null;
+			foreach (Vertex vertex3 in comp.ar_Vertexs)
+			{
+				if (vertex3.splitVertex == vertA)
+				{
+					vertex = vertex3;
+				}
+				if (vertex3.splitVertex == vertB)
+				{
+					vertex2 = vertex3;
+				}
+			}
+			vertA = vertex;
+			vertB = vertex2;
+			comp.ClearSubObjectMarkers();
+			ModelUtil.Weld2Vertices(vertA, vertB, AllowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: false, null);
+			comp.UpdateMesh();
+			weldingVertex = vertB;
+			if (comp.subdivisionComponent != null)
+			{
+				Component.SubDivideComponent(comp, comp.subdivisionLevel);
+				weldingVertex = Vertex.GetSubVertex(vertB);
+			}
+			((CharacterHolder)comp.characterHolder).ComputeProfileData();
+			vertexUnderCursor = null;
+			modelDesigner.characterCurrent.changeFlags.transformed = true;
+			modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+		}
+		catch (System.Exception ex)
+		{
+			if (AbstractGraphicWindow.DebugingStatic)
+			{
+				MessageBox.Show(ex.ToString());
+			}
+			modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+		}
+		modelDesigner.graphicWindow.renderBlocked = false;
+		modelDesigner.changeFlags.selectionChanged = true;
+		modelDesigner.mainForm.Cursor = cursor;
+	}
+
+	public override void Begin()
+	{
+		modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.OnActivate();
+		IsDragWeldStyle = false;
+		selectionInfo = null;
+		thresholdPassed = false;
+		AbstractGraphicWindow.strTransformationValueDisplay = null;
+		AbstractGraphicWindow.ptTransformationOrigin = null;
+		modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.cbxAllowPivotVertex.Checked = false;
+		base.Begin();
+	}
+
+	public override void Exit()
+	{
+		IsDragWeldStyle = false;
+		selectionInfo = null;
+		thresholdPassed = false;
+		AbstractGraphicWindow.strTransformationValueDisplay = null;
+		AbstractGraphicWindow.ptTransformationOrigin = null;
+		modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.cbxAllowPivotVertex.Checked = false;
+		base.Exit();
+	}
+
+	public override void OnCharacterChanged()
+	{
+		ClearInnerInfo();
+		base.OnCharacterChanged();
+	}
+
+	public override void OnMeshModified()
+	{
+	}
+
+	/// <summary>
+	/// Escape-style clearing drops the held vertex first. Only when none is held does it clear the
+	/// model selection.
+	/// </summary>
+	public override bool ClearHoldingData()
+	{
+		if (weldingVertex != null)
+		{
+			weldingVertex = null;
+			return true;
+		}
+		return modelDesigner.ClearSelection();
+	}
+
+	public override void ClearInnerInfo()
+	{
+		weldingVertex = null;
+		vertexUnderCursor = null;
+		base.ClearInnerInfo();
+	}
+
+	/// <summary>
+	/// Replacing the selection info always clears the on-screen value and origin so stale numbers
+	/// are never drawn.
+	/// </summary>
+	protected SelectionInfo selectionInfo
+	{
+		get
+		{
+			return selectionInfoInternal;
+		}
+		set
+		{
+			AbstractGraphicWindow.ptTransformationOrigin = null;
+			AbstractGraphicWindow.strTransformationValueDisplay = null;
+			selectionInfoInternal = value;
+		}
+	}
+
+	/// <summary>
+	/// Returns the world point under the cursor on mesh polygons. In retopo mode, a hit on the
+	/// reference surface replaces it when that hit lies in front of the cursor and nearer along the
+	/// view ray. Returns null when neither is hit.
+	/// </summary>
+	public static ReferenceVector3 GetPointForAutoWeldThresholdAdjusting(ModelDesigner modelDesigner, float x, float y)
+	{
+		ReferenceVector3 referenceVector = null;
+		object snapObject;
+		ReferenceVector3 snapPoint = modelDesigner.GetSnapPoint(true, (ReferenceVector3)null, x, y, false, false, false, true, false, false, false, false, false, false, false, (CharacterHolder)null, out snapObject);
+		if (snapPoint != null && snapObject is Polygon)
+		{
+			referenceVector = snapPoint;
+		}
+		Vector3 cursorPt = default(Vector3);
+		Vector3 cursorDir = default(Vector3);
+		if (modelDesigner.sceneExplorerControl.RetopoModeEnabled)
+		{
+			modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, ref cursorPt, ref cursorDir);
+			modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint((CharacterHolder)null, cursorPt, cursorDir, out Polygon polyIn, out Vector3 point4D);
+			if (polyIn != null)
+			{
+				ReferenceVector3 referenceVector2 = new ReferenceVector3(point4D);
+				if (referenceVector == null)
+				{
+					referenceVector = referenceVector2;
+				}
+				else
+				{
+					float val2 = Vector3.Dot(referenceVector.v - cursorPt, cursorDir);
+					float val3 = Vector3.Dot(referenceVector2.v - cursorPt, cursorDir);
+					if (val3 < val2 && val3 > 0f)
+					{
+						referenceVector = referenceVector2;
+					}
+				}
+			}
+		}
+		return referenceVector;
+	}
+
+	/// <summary>
+	/// Finds where to draw the threshold cage: first the cached point, then the surface under the
+	/// cursor, then the surface under the screen position of the look-at point, and finally the
+	/// look-at point itself. The result is written back so later frames reuse it.
+	/// </summary>
+	public static Vector3 GetDisplayPoint(ModelDesigner modelDesigner, ref ReferenceVector3 weldTresholdCursorAdjustPt)
+	{
+		ReferenceVector3 referenceVector;
+		if (weldTresholdCursorAdjustPt != null)
+		{
+			referenceVector = weldTresholdCursorAdjustPt;
+		}
+		else
+		{
+			referenceVector = GetPointForAutoWeldThresholdAdjusting(modelDesigner, modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.xCurrent, modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.yCurrent);
+		}
+		if (referenceVector == null)
+		{
+			ReferencePointF referencePoint = null;
+			Vector3 cursorScreenPtFromWorldSpacePt = modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetScreenPtWithZFromWorldSpacePt(modelDesigner.graphicWindow.vEyeLookAtPt);
+			// The screen z must lie strictly inside (0, 1), meaning between the near and far
+			// planes.
+			if (cursorScreenPtFromWorldSpacePt.Z > 0f && cursorScreenPtFromWorldSpacePt.Z < 1f)
+			{
+				referencePoint = new ReferencePointF(cursorScreenPtFromWorldSpacePt.X, cursorScreenPtFromWorldSpacePt.Y);
+			}
+			if (referencePoint != null)
+			{
+				referenceVector = GetPointForAutoWeldThresholdAdjusting(modelDesigner, referencePoint.X, referencePoint.Y);
+			}
+		}
+		Vector3 result;
+		if (referenceVector != null)
+		{
+			weldTresholdCursorAdjustPt = referenceVector;
+			result = referenceVector.v;
+		}
+		else
+		{
+			result = modelDesigner.graphicWindow.vEyeLookAtPt;
+			weldTresholdCursorAdjustPt = new ReferenceVector3(result);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Scales the threshold by a fixed factor per step, and only the sign of delta counts. Example:
+	/// with MouseWheelSpeed 1, a step right multiplies by 1.1 and a step left by 0.9. Repeated
+	/// steps grow or shrink it geometrically, and it never crosses zero.
+	/// </summary>
+	public static float AdjustAutoWeldThreshold(int delta, float weldThreshold)
+	{
+		if (delta != 0)
+		{
+			weldThreshold = (1f + AbstractGraphicWindow.MouseWheelSpeed * (float)System.Math.Sign(delta) / 10f) * weldThreshold;
+		}
+		return weldThreshold;
+	}
+
+	/// <summary>
+	/// The starting threshold is half the world-space half-size of an 8×8-pixel gizmo at the
+	/// display point, so it appears the same size on screen at any zoom.
+	/// </summary>
+	public static float InitializeWeldThreshold(ModelDesigner modelDesigner, ref ReferenceVector3 weldTresholdCursorAdjustPt)
+	{
+		float result = 0f;
+		float num = 8f;
+		Vector3 displayPoint = GetDisplayPoint(modelDesigner, ref weldTresholdCursorAdjustPt);
+		result = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic(modelDesigner.graphicWindow, displayPoint, new Vector2(num, num));
+		return result;
+	}
+
+	/// <summary>
+	/// Gathers the drag-weld candidates from all selected editable characters and opens the
+	/// temporary undo key through BuildSelectionHolder. Symmetry-line welding takes open vertices
+	/// regardless of selection, limited to visible ones, on components with symmetry on. Returns
+	/// null when no component has at least two candidates.
+	/// </summary>
+	public static SelectionInfo CollectSelectionInfo(ModelDesigner modelDesigner, bool weldingSymmetryLine)
+	{
+		SelectionInfo result = null;
+		ArrayList allSelectedEditableMeshCharacters = modelDesigner.AllSelectedEditableMeshCharacters;
+		int numVerticesBefore = 0;
+		foreach (object item in allSelectedEditableMeshCharacters)
+		{
+			foreach (Component component in ((CharacterHolder)item).components)
+			{
+				if (component.Disabled)
+				{
+					continue;
+				}
+				Component component2 = component;
+				if (component2.Subdivided)
+				{
+					component2 = (Component)component2.baseMeshComponent;
+				}
+				numVerticesBefore += component2.totalNumVertexs;
+			}
+		}
+		bool selectedOnly = true;
+		if (weldingSymmetryLine)
+		{
+			selectedOnly = false;
+		}
+		ArrayList arrayList = new ArrayList();
+		ArrayList arrayList2 = new ArrayList();
+		ArrayList arrayList3 = new ArrayList();
+		ArrayList arrayList4 = new ArrayList();
+		foreach (CharacterHolder item2 in allSelectedEditableMeshCharacters)
+		{
+			ArrayList arrayList5 = new ArrayList();
+			ArrayList arrayList6 = new ArrayList();
+			ArrayList arrayList7 = new ArrayList();
+			foreach (Component component3 in item2.components)
+			{
+				if (component3.Disabled)
+				{
+					continue;
+				}
+				Component component4 = component3;
+				if (component4.Subdivided)
+				{
+					component4 = (Component)component4.baseMeshComponent;
+				}
+				if (weldingSymmetryLine && (!modelDesigner.IsSymmetryFlagOn || component4.symmetryAxis < 0))
+				{
+					continue;
+				}
+				Rectangle viewport = new Rectangle(0, 0, modelDesigner.graphicWindow.selectedPresentTarget.renderTarget.Width, modelDesigner.graphicWindow.selectedPresentTarget.renderTarget.Height);
+				bool isOrthorView = modelDesigner.graphicWindow.selectedPresentTarget.orthographicView;
+				int selectedPresentTargetIndex = modelDesigner.graphicWindow.SelectedPresentTargetIndex;
+				// Screen caches come from the component as enabled (the subdivided one when
+				// subdivided). Vertices are mapped to sub-vertices below to index them.
+				bool[] array = component3.ar_VertexCullInfos0;
+				if (selectedPresentTargetIndex == 1)
+				{
+					array = component3.ar_VertexCullInfos1;
+				}
+				else if (selectedPresentTargetIndex == 2)
+				{
+					array = component3.ar_VertexCullInfos2;
+				}
+				else if (selectedPresentTargetIndex == 3)
+				{
+					array = component3.ar_VertexCullInfos3;
+				}
+				float[] array2 = component3.ar_VertexScrPresentInfosScrX0;
+				if (selectedPresentTargetIndex == 1)
+				{
+					array2 = component3.ar_VertexScrPresentInfosScrX1;
+				}
+				else if (selectedPresentTargetIndex == 2)
+				{
+					array2 = component3.ar_VertexScrPresentInfosScrX2;
+				}
+				else if (selectedPresentTargetIndex == 3)
+				{
+					array2 = component3.ar_VertexScrPresentInfosScrX3;
+				}
+				float[] array3 = component3.ar_VertexScrPresentInfosScrY0;
+				if (selectedPresentTargetIndex == 1)
+				{
+					array3 = component3.ar_VertexScrPresentInfosScrY1;
+				}
+				else if (selectedPresentTargetIndex == 2)
+				{
+					array3 = component3.ar_VertexScrPresentInfosScrY2;
+				}
+				else if (selectedPresentTargetIndex == 3)
+				{
+					array3 = component3.ar_VertexScrPresentInfosScrY3;
+				}
+				float[] array4 = component3.ar_VertexScrPresentInfosScrZ0;
+				if (selectedPresentTargetIndex == 1)
+				{
+					array4 = component3.ar_VertexScrPresentInfosScrZ1;
+				}
+				else if (selectedPresentTargetIndex == 2)
+				{
+					array4 = component3.ar_VertexScrPresentInfosScrZ2;
+				}
+				else if (selectedPresentTargetIndex == 3)
+				{
+					array4 = component3.ar_VertexScrPresentInfosScrZ3;
+				}
+				Matrix matrix = Matrix.Invert(component4.frame.CombinedTransformationMatrix);
+				Vector3 vEyePt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyePt, matrix);
+				Vector3 vEyeLookAtPt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyeLookAtPt, matrix);
+				ArrayList arrayList8 = new ArrayList();
+				foreach (Vertex ar_Vertex in component4.ar_Vertexs)
+				{
+					// A vertex is kept if it is open while welding the symmetry line, or if it is
+					// not hidden and is selected or selection is not required.
+					if (!(weldingSymmetryLine && Vertex.IsOpenVertex(ar_Vertex)) && !((!selectedOnly || ar_Vertex.weight > 0f) && !BaseVertex.IsHidden(ar_Vertex)))
+					{
+						continue;
+					}
+					bool val = true;
+					if (weldingSymmetryLine)
+					{
+						Vertex vertex2 = ar_Vertex;
+						if (component4 != component3)
+						{
+							vertex2 = Vertex.GetSubVertex(ar_Vertex);
+						}
+						bool culled = array[vertex2.vertexIndexInArray];
+						float scrZ = array4[vertex2.vertexIndexInArray];
+						float scrX = array2[vertex2.vertexIndexInArray];
+						float scrY = array3[vertex2.vertexIndexInArray];
+						val = IsVertexVisible(component4, vertex2, culled, scrX, scrY, scrZ, viewport, vEyePt, vEyeLookAtPt, isOrthorView);
+					}
+					if (val)
+					{
+						arrayList8.Add(ar_Vertex);
+					}
+				}
+				if (arrayList8.Count <= 1)
+				{
+					continue;
+				}
+				arrayList5.Add(component4);
+				ArrayList arrayList9 = new ArrayList();
+				arrayList6.Add(arrayList9);
+				// Every polygon in a taking-part component goes into the undo key, because rewelds
+				// during the drag can touch any of them.
+				foreach (Polygon polygon in component4.ar_Polys)
+				{
+					arrayList9.Add(polygon);
+				}
+				ArrayList arrayList10 = new ArrayList();
+				arrayList7.Add(arrayList10);
+				foreach (Vertex vertex3 in arrayList8)
+				{
+					arrayList10.Add(vertex3);
+				}
+			}
+			if (arrayList5.Count > 0)
+			{
+				arrayList.Add(item2);
+				arrayList2.Add(arrayList5);
+				arrayList3.Add(arrayList6);
+				arrayList4.Add(arrayList7);
+			}
+		}
+		if (arrayList.Count > 0)
+		{
+			result = BuildSelectionHolder(modelDesigner, weldingSymmetryLine, weldingSymmetryLineSelected: false, numVerticesBefore, arrayList, arrayList2, arrayList3, arrayList4);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// A vertex counts as visible when it is not culled, lies in the depth range and inside the
+	/// viewport, and is either not behind the surface picked at its screen position or within two
+	/// tolerance half-sizes of that surface point. If nothing is picked there, it counts as
+	/// visible.
+	/// </summary>
+	private static bool IsVertexVisible(Component c, Vertex v, bool culled, float scrX, float scrY, float scrZ, Rectangle viewportRect, Vector3 vEyePt
+		, Vector3 vEyeLookAtPt, bool isOrthorView)
+	{
+		bool result = false;
+		if (!culled && scrZ > 0f && scrZ < 1f && viewportRect.Contains((int)scrX, (int)scrY))
+		{
+			object refObject;
+			ReferenceVector3 referenceVector = c.modelDesigner.streamLineEngine.DetectPoint(scrX, scrY, out refObject);
+			if (referenceVector != null)
+			{
+				Vector3 vector = c.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+				if (c.modelDesigner.sceneExplorerControl.RetopoModeEnabled)
+				{
+					vector = c.modelDesigner.streamLineEngine.AdvanceVertexRenderPositionInView(vector);
+				}
+				Vector3 v2;
+				if (isOrthorView)
+				{
+					v2 = vector - vEyePt;
+				}
+				else
+				{
+					v2 = vEyeLookAtPt - vEyePt;
+				}
+				// A positive dot product along the view direction means the vertex lies beyond the
+				// picked point, so it may be covered by it.
+				if (Vector3.Dot(v2, vector - referenceVector.v) > 0f)
+				{
+					float halfSizeStatic = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic(c.modelDesigner.graphicWindow, referenceVector.v, new Vector2(My3DUtil.RetopoScrZDistTolerance, My3DUtil.RetopoScrZDistTolerance));
+					if ((referenceVector.v - vector).Length() < 2f * halfSizeStatic)
+					{
+						result = true;
+					}
+				}
+				else
+				{
+					result = true;
+				}
+			}
+			else
+			{
+				result = true;
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Opens the temporary weld undo key over the given polygons, then builds one SelectionUnit per
+	/// component. rArComponents, rArPolys and rArVerts are nested lists in step with rCharacters.
+	/// </summary>
+	private static SelectionInfo BuildSelectionHolder(ModelDesigner modelDesigner, bool weldingSymmetryLine, bool weldingSymmetryLineSelected, int numVerticesBefore, ArrayList rCharacters, ArrayList rArComponents, ArrayList rArPolys, ArrayList rArVerts, ArrayList vertsRange = null)
+	{
+		ModelDesigner.UndoRedoManager.UndoRedoFlags undoRedoFlags = new ModelDesigner.UndoRedoManager.UndoRedoFlags();
+		if (modelDesigner.IsSymmetryFlagOn)
+		{
+			undoRedoFlags.vertexSymmetryInfoClearingSuppressed = true;
+		}
+		modelDesigner.undoRedoManager.CreateTemperaryWeldKey(rCharacters, rArComponents, rArPolys, undoRedoFlags);
+		ArrayList arrayList = new ArrayList();
+		for (int i = 0; i < rCharacters.Count; i++)
+		{
+			ArrayList arrayList2 = (ArrayList)rArComponents[i];
+			ArrayList arrayList3 = (ArrayList)rArVerts[i];
+			for (int j = 0; j < arrayList2.Count; j++)
+			{
+				ArrayList arrayList4 = (ArrayList)arrayList3[j];
+				SelectionUnit item = new SelectionUnit((Component)arrayList2[j], arrayList4, vertsRange, weldingSymmetryLine, weldingSymmetryLineSelected);
+				arrayList.Add(item);
+			}
+		}
+		return new SelectionInfo(modelDesigner, rCharacters, numVerticesBefore, arrayList);
+	}
+
+	/// <summary>
+	/// Closes the symmetry seam for the given vertices in one go. The seam counts as explicitly
+	/// selected, so visibility is not tested, and a threshold of -1 welds every mirror pair
+	/// whatever the distance. The key is confirmed only if a weld happened.
+	/// </summary>
+	public static void PerformSymmetryWeld(ModelDesigner modelDesigner, ArrayList rCharacters, ArrayList rArComponents, ArrayList rArPolys, ArrayList rArVerts, ArrayList vertsRange = null)
+	{
+		SelectionInfo selectionInfo = BuildSelectionHolder(modelDesigner, weldingSymmetryLine: true, weldingSymmetryLineSelected: true, -1, rCharacters, rArComponents, rArPolys, rArVerts, vertsRange);
+		selectionInfo.BuildWeldInfo(weldingSymmetryLine: true, -1f);
+		selectionInfo.PerformWeld();
+		if (selectionInfo.weldPerformed)
+		{
+			modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+		}
+		else
+		{
+			modelDesigner.undoRedoManager.UnconfirmTemperaryKey();
+		}
+		selectionInfo.FinalUpdate();
+		modelDesigner.changeFlags.selectionChanged = true;
+	}
+}

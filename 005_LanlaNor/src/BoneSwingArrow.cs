@@ -1,0 +1,292 @@
+using SlimDX;
+using SlimDX.Direct3D9;
+using System;
+using System.IO;
+using CustomVertex = LanlaNor.CustomVertex;
+
+namespace LanlaNor
+{
+	/// <summary>
+	/// Arrow handle for a bone's swing direction. The mesh data is static and shared by every
+	/// instance, so it is loaded once by InitializeDeviceObjects and drawn with a per-instance
+	/// transform.
+	/// </summary>
+	public class BoneSwingArrow
+	{
+		private static CustomVertex.PositionNormal[] verts;
+
+		private static short[] indices;
+
+		private BaseGraphicWindow graphicWindow;
+
+		private float lengthAfterSizeScale;
+
+		public bool isSelectedFrameSetForSwingSpinOp;
+
+		private SurfaceTriangle[] triangleList;
+
+		private Vector3 arrowCenterPt;
+
+		private float arrowRadius;
+
+		private bool selected;
+
+		private Material selectedMaterial;
+
+		private Material unSelectedMaterialSwingSpinSet;
+
+		public bool canRender;
+
+		private Device device
+		{
+			get
+			{
+				return graphicWindow.device;
+			}
+		}
+
+		public Matrix ParentMatrix
+		{
+			get
+			{
+				return parentMatrix;
+			}
+			// Stores only unit-length basis rows, so a scaled parent moves and rotates the arrow
+			// but never resizes it. Translation in row 4 is kept.
+			set
+			{
+				parentMatrix = value;
+				Vector3 vector = new Vector3(parentMatrix.M11, parentMatrix.M12, parentMatrix.M13);
+				Vector3 vector2 = new Vector3(parentMatrix.M21, parentMatrix.M22, parentMatrix.M23);
+				Vector3 vector3 = new Vector3(parentMatrix.M31, parentMatrix.M32, parentMatrix.M33);
+				vector.Normalize();
+				vector2.Normalize();
+				vector3.Normalize();
+				parentMatrix.M11 = vector.X;
+				parentMatrix.M12 = vector.Y;
+				parentMatrix.M13 = vector.Z;
+				parentMatrix.M21 = vector2.X;
+				parentMatrix.M22 = vector2.Y;
+				parentMatrix.M23 = vector2.Z;
+				parentMatrix.M31 = vector3.X;
+				parentMatrix.M32 = vector3.Y;
+				parentMatrix.M33 = vector3.Z;
+			}
+		}
+
+		private Matrix parentMatrix = Matrix.Identity;
+
+		public Matrix matrix = Matrix.Identity;
+
+		private float scale = 5f;
+
+		private float lengthScale = 1f;
+
+		public BoneSwingArrow(BaseGraphicWindow graphicWindow)
+		{
+			this.graphicWindow = graphicWindow;
+			selectedMaterial.Diffuse = (Color4)System.Drawing.Color.Red;
+			selectedMaterial.Ambient = selectedMaterial.Diffuse;
+			unSelectedMaterialSwingSpinSet.Diffuse = (Color4)System.Drawing.Color.Blue;
+			unSelectedMaterialSwingSpinSet.Ambient = unSelectedMaterialSwingSpinSet.Diffuse;
+		}
+
+		public BoneSwingArrow(BaseGraphicWindow graphicWindow, System.Drawing.Color materialColor) : this(graphicWindow)
+		{
+			unSelectedMaterialSwingSpinSet.Diffuse = (Color4)materialColor;
+			unSelectedMaterialSwingSpinSet.Ambient = unSelectedMaterialSwingSpinSet.Diffuse;
+		}
+
+		public void InitializeDeviceObjects(Device device)
+		{
+			// Loads only on the first call. Later instances reuse the static arrays, even if a
+			// different device is passed.
+			if (verts == null)
+			{
+				try
+				{
+					Mesh mesh = Mesh.FromFile(graphicWindow.device, AbstractGraphicWindow.ApplicationFolderPath + "\\Media\\AnimationDesign\\swingArrow.x", MeshFlags.Managed);
+					// The file's vertices are read as position-normal-texture and copied without
+					// the texture coordinates, to match the layout used when drawing.
+					CustomVertex.PositionNormalTextured[] array = new CustomVertex.PositionNormalTextured[mesh.VertexCount];
+					DataStream dataStream = mesh.LockVertexBuffer(LockFlags.None);
+					dataStream.Seek(0L, SeekOrigin.Begin);
+					dataStream.ReadRange(array, 0, mesh.VertexCount);
+					mesh.UnlockVertexBuffer();
+					verts = new CustomVertex.PositionNormal[array.Length];
+					for (int i = 0; i < array.Length; i++)
+					{
+						verts[i].Position = array[i].Position;
+						verts[i].Normal = array[i].Normal;
+					}
+					DataStream dataStream2 = mesh.LockIndexBuffer(LockFlags.None);
+					dataStream2.Seek(0L, SeekOrigin.Begin);
+					// Three 16-bit indices per face. A mesh with more than 32767 vertices could
+					// not be addressed this way.
+					short[] array2 = new short[mesh.FaceCount * 3];
+					dataStream2.ReadRange(array2, 0, array2.Length);
+					mesh.UnlockIndexBuffer();
+					indices = new short[array2.Length];
+					for (int j = 0; j < array2.Length; j++)
+					{
+						indices[j] = array2[j];
+					}
+					mesh.Dispose();
+				}
+				catch
+				{
+					System.Windows.Forms.MessageBox.Show("Failed to initialize arrow object");
+					System.Windows.Forms.Application.Exit();
+				}
+			}
+		}
+
+		/// <summary>
+		/// The arrow scales by size only. boneLength is ignored, and the base length is fixed at 8
+		/// model units. For example, boneSize 0.9 gives scale 1 and lengthAfterSizeScale 8.
+		/// </summary>
+		public void SetScale(float boneSize, float boneLength)
+		{
+			scale = boneSize / 0.9f;
+			float num = 8f;
+			lengthAfterSizeScale = num * scale;
+		}
+
+		/// <summary>
+		/// Hit test in the arrow's model space. The cursor ray is moved by the inverse of the exact
+		/// world transform Render uses, so both must build it the same way. lengthScale is the
+		/// value from the last Render call.
+		/// </summary>
+		public bool isUnderCursor(Vector3 projectPt, Vector3 projectDir)
+		{
+			Matrix matrix = this.matrix * parentMatrix;
+			Vector3 vector = new Vector3(matrix.M11, matrix.M12, matrix.M13);
+			Vector3 vector2 = new Vector3(matrix.M21, matrix.M22, matrix.M23);
+			Vector3 vector3 = new Vector3(matrix.M31, matrix.M32, matrix.M33);
+			vector.Normalize();
+			vector2.Normalize();
+			vector3.Normalize();
+			matrix.M11 = vector.X;
+			matrix.M12 = vector.Y;
+			matrix.M13 = vector.Z;
+			matrix.M21 = vector2.X;
+			matrix.M22 = vector2.Y;
+			matrix.M23 = vector2.Z;
+			matrix.M31 = vector3.X;
+			matrix.M32 = vector3.Y;
+			matrix.M33 = vector3.Z;
+			Matrix matrix2 = Matrix.Invert(Matrix.Scaling(lengthScale, 1f, 1f) * Matrix.Scaling(scale, scale, scale) * matrix);
+			projectPt = Vector3.TransformCoordinate(projectPt, matrix2);
+			projectDir = Vector3.TransformNormal(projectDir, matrix2);
+			projectDir.Normalize();
+			// Cheap rejection against the bounding sphere before the per-triangle test.
+			if (!My3DUtil.IsProjectionLineGoesThroughObject(-1f, arrowCenterPt, arrowRadius, projectPt, projectDir))
+			{
+				return false;
+			}
+			// Rejects hits when the sphere centre lies behind the ray origin.
+			if (Vector3.Dot(projectDir, arrowCenterPt - projectPt) < 0f)
+			{
+				return false;
+			}
+			for (int i = 0; i < triangleList.Length; i++)
+			{
+				Vector3 value = projectPt - triangleList[i].vPt0;
+				Vector3 value2 = projectPt - triangleList[i].vPt1;
+				Vector3 value3 = projectPt - triangleList[i].vPt2;
+				Vector3 vector4 = Vector3.Cross(value, value2);
+				vector4.Normalize();
+				Vector3 vector5 = Vector3.Cross(value2, value3);
+				vector5.Normalize();
+				Vector3 vector6 = Vector3.Cross(value3, value);
+				vector6.Normalize();
+				// The edge-plane sign expected depends on which side of the triangle the ray
+				// starts, so front and back faces are both tested.
+				if (Vector3.Dot(projectPt - triangleList[i].vCenterPt, triangleList[i].vNormal) > 0f)
+				{
+					if (Vector3.Dot(projectDir, vector4) > 0f || Vector3.Dot(projectDir, vector5) > 0f || Vector3.Dot(projectDir, vector6) > 0f)
+					{
+						continue;
+					}
+				}
+				else if (Vector3.Dot(projectDir, vector4) < 0f || Vector3.Dot(projectDir, vector5) < 0f || Vector3.Dot(projectDir, vector6) < 0f)
+				{
+					continue;
+				}
+				// Returns on the first triangle the ray passes through, without finding the
+				// nearest one.
+				return true;
+			}
+			return false;
+		}
+
+		public void MakeSelectedLooking()
+		{
+			selected = true;
+		}
+
+		public void MakeUnSelectedLooking()
+		{
+			selected = false;
+		}
+
+		public void Render()
+		{
+			if (canRender)
+			{
+				// Clearing depth draws the arrow over the scene, so geometry never hides it. Fill
+				// and cull modes are saved here and restored after the draw.
+				graphicWindow.ClearZBuffer();
+				FillMode fillMode = (FillMode)device.GetRenderState(RenderState.FillMode);
+				Cull cull = (Cull)device.GetRenderState(RenderState.CullMode);
+				device.SetRenderState(RenderState.FillMode, FillMode.Solid);
+				Matrix matrix = this.matrix * parentMatrix;
+				Vector3 vector = new Vector3(matrix.M11, matrix.M12, matrix.M13);
+				Vector3 vector2 = new Vector3(matrix.M21, matrix.M22, matrix.M23);
+				Vector3 vector3 = new Vector3(matrix.M31, matrix.M32, matrix.M33);
+				vector.Normalize();
+				vector2.Normalize();
+				vector3.Normalize();
+				matrix.M11 = vector.X;
+				matrix.M12 = vector.Y;
+				matrix.M13 = vector.Z;
+				matrix.M21 = vector2.X;
+				matrix.M22 = vector2.Y;
+				matrix.M23 = vector2.Z;
+				matrix.M31 = vector3.X;
+				matrix.M32 = vector3.Y;
+				matrix.M33 = vector3.Z;
+				float gismoWorldSpaceHalfSize = GetGismoWorldSpaceHalfSize();
+				// Stretches only the model X axis so the arrow keeps a constant on-screen length.
+				// For example, a half size of 16 with lengthAfterSizeScale 8 gives lengthScale 2.
+				lengthScale = gismoWorldSpaceHalfSize / lengthAfterSizeScale;
+				// Culling is off so the mesh shows from either side whatever its winding.
+				device.SetRenderState(RenderState.CullMode, Cull.None);
+				device.SetTransform(TransformState.World, Matrix.Scaling(lengthScale, 1f, 1f) * Matrix.Scaling(scale, scale, scale) * matrix);
+				graphicWindow.device.SetTexture(0, null);
+				if (selected)
+				{
+					graphicWindow.device.Material = selectedMaterial;
+				}
+				else
+				{
+					graphicWindow.device.Material = unSelectedMaterialSwingSpinSet;
+				}
+				graphicWindow.device.DrawIndexedUserPrimitives<short, CustomVertex.PositionNormal>(PrimitiveType.TriangleList, 0, verts.Length, indices.Length / 3, indices, Format.Index16, verts, CustomVertex.PositionNormal.Size);
+				device.SetRenderState(RenderState.FillMode, fillMode);
+				device.SetRenderState(RenderState.CullMode, cull);
+			}
+		}
+
+		private float GetGismoWorldSpaceHalfSize()
+		{
+			// Uses the parent's translation as the anchor, so screen size follows the bone
+			// position and ignores this.matrix.
+			return My3DUtil.GetGismoWroldSpaceHalfSizeStatic(graphicWindow, new Vector3(parentMatrix.M41, parentMatrix.M42, parentMatrix.M43), new Vector2(28f, 0f));
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}

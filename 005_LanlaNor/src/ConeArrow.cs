@@ -1,0 +1,166 @@
+using SlimDX;
+using SlimDX.Direct3D9;
+using System;
+using System.IO;
+using CustomVertex = LanlaNor.CustomVertex;
+
+namespace LanlaNor
+{
+	/// <summary>
+	/// Direction handle for a light, drawn as a cone arrow. Mesh, triangles and bounds are static
+	/// and loaded by the first constructor call.
+	/// </summary>
+	public class ConeArrow
+	{
+		private static CustomVertex.PositionNormal[] verts;
+
+		private static short[] indices;
+
+		private BaseGraphicWindow graphicWindow;
+
+		private float scale = 10f;
+
+		/// <summary>
+		/// Static, so Dispose on any instance clears it for all. A later isUnderCursor call on any
+		/// instance would then fail.
+		/// </summary>
+		private static SurfaceTriangle[] triangleList;
+
+		private static Vector3 arrowCenterPt;
+
+		private static float arrowRadius;
+
+		private Material normalMaterial;
+
+		private Material hilightedMaterial;
+
+		public ConeArrow(BaseGraphicWindow graphicWindow)
+		{
+			this.graphicWindow = graphicWindow;
+			if (verts == null)
+			{
+				try
+				{
+					Mesh mesh = Mesh.FromFile(this.graphicWindow.device, AbstractGraphicWindow.ApplicationFolderPath + "\\Media\\Character\\Mis\\lightArrow.x", MeshFlags.Managed);
+					DataStream dataStream = mesh.LockVertexBuffer(LockFlags.None);
+					dataStream.Seek(0L, SeekOrigin.Begin);
+					CustomVertex.PositionNormalTextured[] array = new CustomVertex.PositionNormalTextured[mesh.VertexCount];
+					dataStream.ReadRange(array, 0, array.Length);
+					mesh.UnlockVertexBuffer();
+					verts = new CustomVertex.PositionNormal[array.Length];
+					for (int i = 0; i < array.Length; i++)
+					{
+						verts[i].Position = array[i].Position;
+						verts[i].Normal = array[i].Normal;
+					}
+					short[] array2 = new short[mesh.FaceCount * 3];
+					DataStream dataStream2 = mesh.LockIndexBuffer(LockFlags.None);
+					dataStream2.Seek(0L, SeekOrigin.Begin);
+					dataStream2.ReadRange(array2, 0, array2.Length);
+					mesh.UnlockIndexBuffer();
+					indices = new short[array2.Length];
+					for (int j = 0; j < array2.Length; j++)
+					{
+						indices[j] = array2[j];
+					}
+					// Triangles and the bounding sphere come from the same mesh and stay in model
+					// space, which is why isUnderCursor moves the ray into that space.
+					triangleList = My3DUtil.GetPositionNormalMeshTriangleList(mesh);
+					BoundingSphere boundingSphere = My3DUtil.ComputeBoundingSphere(mesh);
+					arrowRadius = boundingSphere.Radius;
+					arrowCenterPt = boundingSphere.Center;
+					mesh.Dispose();
+				}
+				catch
+				{
+					System.Windows.Forms.MessageBox.Show("Failed to initialize arrow object");
+					System.Windows.Forms.Application.Exit();
+				}
+			}
+			normalMaterial = default(Material);
+			normalMaterial.Diffuse = (Color4)System.Drawing.Color.LightGray;
+			normalMaterial.Ambient = normalMaterial.Diffuse;
+			hilightedMaterial = default(Material);
+			hilightedMaterial.Diffuse = (Color4)System.Drawing.Color.Red;
+			hilightedMaterial.Ambient = hilightedMaterial.Diffuse;
+		}
+
+		public bool isUnderCursor(Vector3 projectPt, Vector3 projectDir, Matrix matrix)
+		{
+			// Must match the world transform set in Render, or hits and drawing will not line up.
+			Matrix matrix2 = Matrix.Invert(Matrix.Scaling(scale, scale, scale) * matrix);
+			projectPt = Vector3.TransformCoordinate(projectPt, matrix2);
+			projectDir = Vector3.TransformNormal(projectDir, matrix2);
+			projectDir.Normalize();
+			if (!My3DUtil.IsProjectionLineGoesThroughObject(-1f, arrowCenterPt, arrowRadius, projectPt, projectDir))
+			{
+				return false;
+			}
+			if (Vector3.Dot(projectDir, arrowCenterPt - projectPt) < 0f)
+			{
+				return false;
+			}
+			for (int i = 0; i < triangleList.Length; i++)
+			{
+				Vector3 value = projectPt - triangleList[i].vPt0;
+				Vector3 value2 = projectPt - triangleList[i].vPt1;
+				Vector3 value3 = projectPt - triangleList[i].vPt2;
+				Vector3 vector = Vector3.Cross(value, value2);
+				vector.Normalize();
+				Vector3 vector2 = Vector3.Cross(value2, value3);
+				vector2.Normalize();
+				Vector3 vector3 = Vector3.Cross(value3, value);
+				vector3.Normalize();
+				if (Vector3.Dot(projectPt - triangleList[i].vCenterPt, triangleList[i].vNormal) > 0f)
+				{
+					if (Vector3.Dot(projectDir, vector) > 0f || Vector3.Dot(projectDir, vector2) > 0f || Vector3.Dot(projectDir, vector3) > 0f)
+					{
+						continue;
+					}
+				}
+				else if (Vector3.Dot(projectDir, vector) < 0f || Vector3.Dot(projectDir, vector2) < 0f || Vector3.Dot(projectDir, vector3) < 0f)
+				{
+					continue;
+				}
+				return true;
+			}
+			return false;
+		}
+
+		public void Render(Matrix matrix, bool underCursor)
+		{
+			Render(matrix, underCursor, default(Material), false);
+		}
+
+		/// <summary>
+		/// A supplied material is used only when the arrow is not under the cursor. Highlighting
+		/// always takes precedence. With no material supplied, the default gray is used.
+		/// </summary>
+		public void Render(Matrix matrix, bool underCursor, Material material, bool hasMaterialIn)
+		{
+			graphicWindow.device.SetTransform(TransformState.World, Matrix.Scaling(scale, scale, scale) * matrix);
+			if (hasMaterialIn && !underCursor)
+			{
+				graphicWindow.device.Material = material;
+			}
+			else if (underCursor)
+			{
+				graphicWindow.device.Material = hilightedMaterial;
+			}
+			else
+			{
+				graphicWindow.device.Material = normalMaterial;
+			}
+			// Sets the vertex format here because render states and the format are not saved or
+			// restored. The caller's states stay in effect.
+			graphicWindow.device.VertexFormat = CustomVertex.PositionNormal.Format;
+			graphicWindow.device.SetTexture(0, null);
+			graphicWindow.device.DrawIndexedUserPrimitives<short, CustomVertex.PositionNormal>(PrimitiveType.TriangleList, 0, verts.Length, indices.Length / 3, indices, Format.Index16, verts, CustomVertex.PositionNormal.Size);
+		}
+
+		public void Dispose()
+		{
+			triangleList = null;
+		}
+	}
+}
