@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CharacterClasses;
 using SlimDX;
 using vector = SlimDX.Vector3;
 

@@ -1,4 +1,3 @@
-using LanlaNor.My3DShape;
 using System;
 using System.Collections.Generic;
 using System.Linq;

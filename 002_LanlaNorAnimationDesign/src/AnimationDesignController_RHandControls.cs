@@ -1,4 +1,3 @@
-using LanlaNor.WorldObject;
 
 namespace LanlaNor.AnimationDesign {
     /// <summary>

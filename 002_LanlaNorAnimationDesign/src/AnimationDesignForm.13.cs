@@ -1,9 +1,7 @@
 namespace LanlaNor.AnimationDesign
 {
-    using CharacterClasses;
     using DevExpress.XtraEditors;
     using LanlaNor.AnimationPlay;
-    using LanlaNor.GraphicObject;
     using SlimDX;
     using System;
     using System.Collections;

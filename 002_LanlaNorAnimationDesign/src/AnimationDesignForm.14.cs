@@ -2,7 +2,6 @@
 namespace LanlaNor.AnimationDesign
 {
   using DevExpress.XtraBars.Docking;
-  using Fbx;
   using SlimDX;
   using System;
   using System.Collections;

@@ -1,11 +1,5 @@
 using System.Collections;
-using LanlaNor.Character;
-using LanlaNor.Fbx;
-using LanlaNor.NativeFileSystem2;
-using LanlaNor.R3DMesh.Viewport;
-using LanlaNor.R3DSkeleton;
 #if USE_D3D_DIALOG
-using Microsoft.WindowsAPICodePack.Dialogs;
 #endif
 using System;
 using System.Windows.Forms;
@@ -13,32 +7,7 @@ using Control = System.Windows.Forms.Control;
 using DataTable = System.Data.DataTable;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using LanlaNor.AnimationDesign.Setting;
-using XAtlasDotNet;
-using LanlaNor.AnimationDesign.UI.StringEditor;
-using LanlaNor.XaTalasMeshClasses;
-using LanlaNor.R3DMesh.Viewport.Space;
-using LanlaNor.AnimationDesign.UI;
-using LanlaNor.MyMessageBox;
-using LanlaNor.AnimationDesign.UI.ServerCommandLog;
-using LanlaNor.AnimationDesign.Command;
-using LanlaNor.AnimationDesign.UI.WindowList;
-using LanlaNor.AnimationDesign.UI.MyTimeLine;
-using GraphicalUserInterface.Controls;
-using LanlaNor.AnimationDesign.Rendering;
-using LanlaNor.AnimationDesign.Model;
-using LanlaNor.R3DMesh.Viewport.Object;
-using LanlaNor.CollisionAnalysis;
-using LanlaNor.AnimationDesign.UI.NumberEdit;
-using LanlaNor.R3DMesh.DPoly;
-using LanlaNor.ModelDefinition;
-using Character.R3DSkeleton;
-using LanlaNorGameEngine.CGLight;
-using LanlaNor.R3DMesh.CGLight;
-using LanlaNor.XatlasMeshClasses;
-using FileManager.FileManagerR3D;
 using System.Drawing;
-using XMeshLib;
 
 namespace LanlaNor.AnimationDesign
 {

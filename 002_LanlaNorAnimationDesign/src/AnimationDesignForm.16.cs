@@ -1,13 +1,9 @@
-using LanlaNor.ModelingDesign;
-using FileManagement;
-using FileManagement.WpfUtil;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-using BasicD3DClasses;
 using System.Xml.Serialization;
 
 using DevExpress.XtraBars;

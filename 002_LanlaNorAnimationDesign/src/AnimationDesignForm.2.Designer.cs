@@ -1,16 +1,7 @@
 using System.Windows.Forms;
 
 using SlimDX;
-using SlimDX.D3DCompiler;
-using SlimDX.Direct3D11;
-using SlimDX.DXGI;
 
-using LanlaNor.ModelingTools;
-using LanlaNor.GraphicPrimitive;
-using LanlaNor.CharacterTools;
-using LanlaNor.Sound;
-using LanlaNor.SystemHardware;
-using LanlaNor.CameraPath;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -4,11 +4,9 @@ using Microsoft.Win32;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using LanlaNor.My3DLocalApp;
 using SlimDX;
-using SlimDX.Direct3D9;
+using Font = System.Drawing.Font;
 using DevExpress.XtraSplashScreen;
-using LanlaNor.FBXLib;
 using System.IO.Compression;
 
 namespace LanlaNor.AnimationDesign

@@ -5,16 +5,11 @@ namespace LanlaNor.AnimationDesign
     using System.Drawing;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
-    using BasicD3DClasses;
-    using CharacterClasses;
     using DevExpress.Utils;
     using DevExpress.XtraBars;
     using DevExpress.XtraEditors;
-    using Fbx;
     using SlimDX;
     using SlimDX.Direct3D9;
-    using SlimDX.Windows;
-    using WSRLib;
 
     public partial class AnimationDesignForm : BaseAppForm
     {

@@ -3,19 +3,10 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using SlimDX.DirectInput;
-using LanlaNor.Maths;
-using LanlaNor.Geometry;
 using LanlaNor.AnimationDesign;
-using LanlaNor.Renderables;
-using LanlaNor.DLightRM1;
-using LanlaNor.Sound;
-using DfCharacterModeling;
-using BasicSoundService;
 using System.Diagnostics;
-using DFXtraDocking;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraSplashScreen;
-using Fbx;
 
 
 namespace LanlaNor.AnimationDesign

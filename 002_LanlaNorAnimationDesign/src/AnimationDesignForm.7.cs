@@ -3,22 +3,13 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using LanlaNor.BasicClasses;
-using CharacterClasses;
-using BasicD3DClasses;
 using DevExpress.XtraBars.Alerter;
-using XA = XAtlasDotNet;
 using System.Windows.Input;
-using LanlaNor.UndoRedoSystem;
-using LanlaNor.SceneIO;
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 using System.Data.SqlTypes;
 using DevExpress.XtraEditors;
 using System.Media;
-using CamConstruction = LanlaNor.BasicClasses.CameraConstructionPara;
-using LanlaNor.Mathematics;
-using LanlaNor.UserSelection;
 using SlimDX;
 
 namespace LanlaNor.AnimationDesign

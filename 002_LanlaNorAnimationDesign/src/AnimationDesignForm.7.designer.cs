@@ -1,4 +1,3 @@
-using BasicD3DClasses;
 using DevExpress.XtraBars;
 using LanlaNor;
 using System;

@@ -1,16 +1,13 @@
 using System;
-using BasicD3DClasses;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using SlimDX;
-using LanlaNor.RiggingAndModeling.RiggingAndModeling;
 using DevExpress.Data.Filtering.Exceptions;
 using LanlaNor;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using LanlaNor.RiggingAndModeling;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,4 +1,3 @@
-using CharacterClasses;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
@@ -10,21 +9,16 @@ using System.Management;
 using System.Security.Cryptography;
 using System.Web.Services.Protocols;
 using System.Windows.Forms;
-using LanlaNor.DirectXClasses;
-using LanlaNor.DirectXClasses.Exceptions;
 using System.IO.MemoryMappedFiles;
-using SlimDX.Windows;
 using DevExpress.Utils.Drawing;
 using DevExpress.XtraBars.Forms;
 using DevExpress.XtraTab;
-using LanlaNor.FileSaveLoad;
 using DevExpress.XtraEditors.Controls;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
 using SlimDX;
 using DevExpress.LookAndFeel;
-using BasicD3DClasses;
 
 namespace LanlaNor.AnimationDesign
 {

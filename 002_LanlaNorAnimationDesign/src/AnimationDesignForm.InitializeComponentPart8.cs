@@ -1,19 +1,13 @@
 using System;
 using System.Drawing;
-using BasicD3DClasses.Rendering;
 using System.Management;
 using System.Collections.Generic;
 using LanlaNor;
-using SlimDXHelper;
-using CharacterClasses;
-using FileManager2.Core.WorldObjects;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Xml.Serialization;
 using System.CodeDom;
 using System.Configuration;
-using BasicD3DClasses;
-using XAtlasDotNet;
 
 
 using DevExpress.XtraBars;
@@ -22,24 +16,9 @@ using DevExpress.XtraEditors;
 using System.Drawing.Drawing2D;
 using DevExpress.Data.Helpers;
 using DevExpress.Utils;
-using LanlaNor.AnimationDesign.Utilities;
-using LanlaNor.AnimationDesign.MathGraph;
-using LanlaNor.AnimationDesign.ArmingDevice.AnimationNLA;
-using LanlaNor.AnimationDesign.AnimationModification;
-using LanlaNor.AnimationDesign.Rendering.GameCore;
-using LanlaNor.AnimationDesign.CharacterCore;
-using LanlaNor.AnimationDesign.Interfaces;
 using SlimDX;
-using LanlaNor.AnimationDesign.Landscape;
-using LanlaNor.AnimationDesign.FileUtilities;
-using LanlaNor.AnimationDesign.AnimationCore.Core;
-using LanlaNor.AnimationDesign.StreamingServices.GL;
-using LanlaNor.AnimationDesign.Primitives;
 using Point = System.Drawing.Point;
-using LanlaNor.AnimationDesign.Base;
-using LanlaNor.AnimationDesign.Physics;
 using Matrix = SlimDX.Matrix;
-using LanlaNor.AnimationDesign.ControlCore;
 namespace LanlaNor.AnimationDesign
 {
     public partial class AnimationDesignForm : LanlaNor.BaseAppForm

@@ -6,8 +6,6 @@ using System.Drawing;
 using System.Web;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using LanlaNor.W3d;
-using CharacterClasses;
 using WorkShop;
 
 namespace LanlaNor.AnimationDesign

@@ -4,12 +4,8 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 
-using BasicD3DClasses;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.IO;
-using SlimDX.Windows;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -144,7 +140,7 @@ namespace LanlaNor.AnimationDesign
                     // In orthographic view the corners stay at zero width and height; only the far
                     // depth is passed.
                     if (!prt.orthographicView) {
-                        FarPlaneTop = FarPlaneZ * MathF.Tan(0.5f * prt.eyeViewAngle);
+                        FarPlaneTop = FarPlaneZ * (float)Math.Tan(0.5f * prt.eyeViewAngle);
                         FarPlaneRight = asp * FarPlaneTop;
                     }
 

@@ -2,7 +2,6 @@
 #define AllowSnapshot
 
 using DevExpress.XtraEditors;
-using LanlaNor.AnimationDesign.Properties;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System;
@@ -480,7 +479,7 @@ namespace LanlaNor.AnimationDesign
                             // Corners lie on the far plane. For example, with eyeViewAngle = 90°
                             // and zFog = 100, tanFovDiv2 = 100; at an aspect of 16:9 halfWidth ≈
                             // 177.8.
-                            tanFovDiv2 = zFog * (float)MathF.Tan(0.5f * selectedPresentTarget.eyeViewAngle);
+                            tanFovDiv2 = zFog * (float)Math.Tan(0.5f * selectedPresentTarget.eyeViewAngle);
                             halfWidth = aspectRatio * tanFovDiv2;
                         }
                         Vector4[] frustumCorners = new Vector4[4];

@@ -7,7 +7,6 @@ using System.Management;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign
 {

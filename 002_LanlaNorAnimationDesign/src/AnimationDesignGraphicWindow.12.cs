@@ -7,7 +7,6 @@ using DevExpress.XtraEditors;
 using SlimDX;
 using SlimDX.Direct3D9;
 using SlimDX.DirectSound;
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign
 {

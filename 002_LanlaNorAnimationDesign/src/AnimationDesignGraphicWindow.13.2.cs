@@ -8,7 +8,6 @@ using System.Timers;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 namespace LanlaNor.AnimationDesign
 {

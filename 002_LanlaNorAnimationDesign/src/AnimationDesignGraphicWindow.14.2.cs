@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
 
-using LanlaNor.CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -4,14 +4,11 @@ namespace LanlaNor.AnimationDesign
     using System.Collections;
     using System.Windows.Forms;
 
-    using CharacterClasses;
 
     using DevExpress.XtraEditors;
-    using RenderClasses;
     using SlimDX;
     using SlimDX.Direct3D9;
     using SlimDX.DirectInput;
-    using WorkPlaneNS;
 
     public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
     {

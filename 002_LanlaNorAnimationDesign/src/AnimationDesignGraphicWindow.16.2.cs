@@ -6,12 +6,10 @@ using System.Windows.Media.Media3D;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 using LanlaNor;
 using DevExpress.XtraBars;
 using System.Drawing.Imaging;
-using LanlaNor.Utility;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,17 +1,14 @@
 namespace LanlaNor.AnimationDesign {
 	using System;
 	using System.Drawing;
-	using System.Drawing.Drawing2D;
 	using System.Runtime.CompilerServices;
 	using System.Threading;
 	using System.Windows.Forms;
 	using DevExpress.Utils;
 	using DevExpress.XtraBars;
 	using DevExpress.XtraEditors;
-	using FileManager;
 	using SlimDX;
 	using SlimDX.Direct3D9;
-	using SlimDX.Windows;
 
 	public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
 	{

@@ -1,12 +1,8 @@
 using System;
 using SlimDX;
 using LanlaNor;
-using BasicD3DClasses;
 using System.IO;
-using SlimDX.DXGI;
-using SlimDX.Direct3D11;
 using System.Windows.Forms;
-using Fbx;
 
 namespace LanlaNor.AnimationDesign
 {

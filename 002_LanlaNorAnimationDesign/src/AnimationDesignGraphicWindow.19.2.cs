@@ -8,10 +8,8 @@ using LanlaNor;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using SlimDX.DirectWrite;
 
-using LanlaNor.SlimDXConverter;
 
 
 namespace LanlaNor.AnimationDesign
@@ -23,8 +21,10 @@ namespace LanlaNor.AnimationDesign
          /// into the form's own fields before the controls are filled, so the dialog edits a
          /// snapshot and not the running settings.
          /// </summary>
-         public class PreferenceFormDerived : PreferenceForm
+         public partial class PreferenceFormDerived : PreferenceForm
         {
+            Hashtable tb_component_evenSpacingSubdCrease = new Hashtable();
+
             /// <summary>
             /// The graphic window passed in is used as an AnimationDesignGraphicWindow further down
             /// through direct casts, so passing any other BaseGraphicWindow subclass makes those

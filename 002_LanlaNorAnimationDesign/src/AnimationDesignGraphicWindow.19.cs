@@ -7,12 +7,7 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using Microsoft.Win32;
 using LanlaNor;
-using LanlaNor.RadialMenuUnit;
-using FileManager.Scene;
-using FileManager;
-using RightLeftFileManager;
 using System.Timers;
-using TextManager;
 using System.Security.Policy;
 using System.Security.Permissions;
 

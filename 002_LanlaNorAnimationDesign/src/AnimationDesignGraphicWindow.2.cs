@@ -4,7 +4,7 @@ using System.Collections;
 using System.Data;
 using System.Drawing;
 using SlimDX;
-using SlimDX.Direct3D9;
+using Font = System.Drawing.Font;
 using Microsoft.Win32.SafeHandles;
 
 using System.Windows.Forms;

@@ -1,15 +1,10 @@
-using LanlaNor.Animation;
 using LanlaNor.AnimationDesign;
-using LanlaNor.My3DModelData;
 using System;
 using System.IO;
-using CoreSystemDLL;
 using System.Security.Cryptography;
 using LanlaNor;
-using WorkShop.Dialog;
 using SlimDX;
 using System.Windows.Forms;
-using LanlaNor.WorkShop;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using SlimDX;
 
-using EventorStatic = CharacterClasses.Eventor;
-using IOStatic = CharacterClasses.IO;
 using MathStatic = System.Math;
 using FileStatic = System.IO.File;
 using DirectoryStatic = System.IO.Directory;
@@ -15,10 +13,10 @@ using DevExpress.XtraEditors;
 
 namespace LanlaNor.AnimationDesign
 {
-    public class AnimationDesignGraphicWindow : BaseGraphicWindow
+    public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
     {
 
-        public class PreferenceFormDerived : PreferenceForm 
+        public partial class PreferenceFormDerived : PreferenceForm 
         {
 
             /// <summary>

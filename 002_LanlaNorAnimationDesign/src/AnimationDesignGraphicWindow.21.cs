@@ -4,7 +4,6 @@ using System.Collections;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using BasicFunctions;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

@@ -7,7 +7,6 @@ using System.Drawing;
 using DevExpress.XtraBars.Customization;
 using Microsoft.Win32;
 
-using ApplicationSettingFolder;
 using System.Security.AccessControl;
 
 namespace LanlaNor.AnimationDesign

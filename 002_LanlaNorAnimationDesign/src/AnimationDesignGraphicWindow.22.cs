@@ -8,11 +8,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using DevExpress.XtraBars.Docking;
 using LanlaNor;
-using LanlaNor.AnimationDesignTool;
-using LanlaNor.MyWindow;
-using LanlaNor.MyCommonWindow;
-using LanlaNor.MyManipulationWindow;
-using SlimDX.Windows;
 using System.IO.Compression;
 using System.Windows;
 namespace LanlaNor.AnimationDesign

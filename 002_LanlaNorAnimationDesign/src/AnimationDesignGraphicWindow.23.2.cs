@@ -1,13 +1,11 @@
 using System;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using System.Collections;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using BasicD3DClasses;
 
 namespace LanlaNor.AnimationDesign
 {

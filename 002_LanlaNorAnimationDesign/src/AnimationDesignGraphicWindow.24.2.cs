@@ -10,8 +10,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor.AnimationDesign;
 using LanlaNor;
-using LanlaNor.AnimationDesign.ModelDesign;
-using LanlaNor.Commands;
 
 namespace LanlaNor.AnimationDesign
 {

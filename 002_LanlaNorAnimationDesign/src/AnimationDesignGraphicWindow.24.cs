@@ -3,7 +3,6 @@ namespace LanlaNor.AnimationDesign
     using System.Linq;
     using System.Collections.Generic;
     using System;
-    using CharacterClasses;
     using SlimDX;
     using System.Collections;
     using System.Windows.Forms;

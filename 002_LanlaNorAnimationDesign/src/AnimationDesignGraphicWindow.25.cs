@@ -6,12 +6,8 @@ using Drawing = System.Drawing;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
-using BasicClass;
-using FormulaEditClasses;
 
-using FileManagement;
 #endregion
 
 namespace LanlaNor.AnimationDesign {

@@ -2,11 +2,6 @@ namespace LanlaNor.AnimationDesign
 {
     using LanlaNor;
     using LanlaNor.AnimationDesign;
-    using LanlaNor.Drawing3D;
-    using LanlaNor.Drawing3D.ViewControl;
-    using LanlaNor.KernalData;
-    using LanlaNor.Tools;
-    using LanlaNor.Util;
     using System;
     using System.Collections;
     using System.Drawing;
@@ -599,6 +594,19 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private class SetFrontViewOp : ShortCutViewOp
         {
+            public SetFrontViewOp(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Front View";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+                // The check state of the radial item comes from mo.isFrontView. No change handler
+                // is passed, unlike the pivot ops.
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "", mo.isFrontView, false);
+            }
+
             public override void Execute()
             {
                 oz.viewControlManager.SetToFrontView();
@@ -622,6 +630,17 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private class SetBackViewOp : ShortCutViewOp
         {
+            public SetBackViewOp(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Back View";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "", mo.isBackView, false);
+            }
+
             public override void Execute()
             {
                 oz.viewControlManager.SetToBackView();
@@ -642,6 +661,17 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private class SetLeftViewOp : ShortCutViewOp
         {
+            public SetLeftViewOp(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Left View";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "", mo.isLeftView, false);
+            }
+
             public override void Execute()
             {
                 oz.viewControlManager.SetToLeftView();
@@ -663,6 +693,17 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private class SetRightViewOp : ShortCutViewOp
         {
+            public SetRightViewOp(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Right View";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "", mo.isRightView, false);
+            }
+
             public override void Execute()
             {
                 oz.viewControlManager.SetToRightView();
@@ -683,6 +724,17 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private class SetTopViewOp : ShortCutViewOp
         {
+            public SetTopViewOp(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Top View";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "", mo.isTopView, false);
+            }
+
             public override void Execute()
             {
                 oz.viewControlManager.SetToTopView();
@@ -704,6 +756,17 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private class SetBottomViewOp : ShortCutViewOp
         {
+            public SetBottomViewOp(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Bottom View";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "", mo.isBottomView, false);
+            }
+
             public override void Execute()
             {
                 oz.viewControlManager.SetToBottomView();
@@ -726,6 +789,17 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private class SetCustomPerspectiveViewOp : ShortCutViewOp
         {
+            public SetCustomPerspectiveViewOp(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Custom View (Perspective)";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "", mo.isCustomView, false);
+            }
+
             public override void Execute()
             {
                 oz.viewControlManager.SetToCustomPerspectiveView();
@@ -746,6 +820,17 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private class SetCustomOrthographicViewOp : ShortCutViewOp
         {
+            public SetCustomOrthographicViewOp(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Custom View (Orthographic)";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "", mo.isCustomViewOrthographic, false);
+            }
+
             public override void Execute()
             {
                 oz.viewControlManager.SetToCustomOrthographicView();
@@ -759,6 +844,18 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private class FlipDirectionalOrthographicViewOp : ShortCutViewOp
         {
+            public FlipDirectionalOrthographicViewOp(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Flip Directional Orthographic View";
+                description = "Switch from Front view to Back view, Left view to Right view, etc.";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this,"", mo.isDirectionOrthographicView, false);
+            }
+
             public override void Execute()
             {
                 oz.viewControlManager.FlipDirectionalOrthographicView();
@@ -799,5 +896,135 @@ namespace LanlaNor.AnimationDesign
                 base.Execute();
             }
         }
+        #region Viewport Selection and Maximization Ops
+        /// <summary>
+        /// Selects the perspective viewport and maximizes it in one step. The maximize ops set no
+        /// radial control and no menu labels, so their keys appear only where the hot-key list is
+        /// shown.
+        /// </summary>
+        class SelectMaximizePerspectiveViewport : ShortCutViewOp
+        {
+            public SelectMaximizePerspectiveViewport(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Select Maximize Perspective Viewport";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+            }
+
+            public override void Execute()
+            {
+                mo.viewControlManager.SelectAndMaximizePerspectiveView();
+                base.Execute();
+            }
+        }
+        /// <summary>
+        /// Selects the top viewport and maximizes it.
+        /// </summary>
+        class SelectMaximizeTopViewport : ShortCutViewOp
+        {
+            public SelectMaximizeTopViewport(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Select Maximize Top Viewport";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+            }
+
+            public override void Execute()
+            {
+                mo.viewControlManager.SelectAndMaximizeTopView();
+                base.Execute();
+            }
+        }
+        /// <summary>
+        /// Selects the bottom viewport and maximizes it.
+        /// </summary>
+        class SelectMaximizeBottomViewport : ShortCutViewOp
+        {
+            public SelectMaximizeBottomViewport(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Select Maximize Bottom Viewport";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+            }
+
+            public override void Execute()
+            {
+                mo.viewControlManager.SelectAndMaximizeBottomView();
+                base.Execute();
+            }
+        }
+        /// <summary>
+        /// Selects the left viewport and maximizes it.
+        /// </summary>
+        class SelectMaximizeLeftViewport : ShortCutViewOp
+        {
+            public SelectMaximizeLeftViewport(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Select Maximize Left Viewport";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+            }
+
+            public override void Execute()
+            {
+                mo.viewControlManager.SelectAndMaximizeLeftView();
+                base.Execute();
+            }
+        }
+        /// <summary>
+        /// Selects the right viewport and maximizes it.
+        /// </summary>
+        class SelectMaximizeRightViewport : ShortCutViewOp
+        {
+            public SelectMaximizeRightViewport(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Select Maximize Right Viewport";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+            }
+
+            public override void Execute()
+            {
+                mo.viewControlManager.SelectAndMaximizeRightView();
+                base.Execute();
+            }
+        }
+        /// <summary>
+        /// Selects the front viewport and maximizes it.
+        /// </summary>
+        class SelectMaximizeFrontViewport : ShortCutViewOp
+        {
+            public SelectMaximizeFrontViewport(AnimationDesignGraphicWindow graphicWindow)
+                : base(graphicWindow)
+            {
+                toolName = "Select Maximize Front Viewport";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+            }
+
+            public override void Execute()
+            {
+                mo.viewControlManager.SelectAndMaximizeFrontView();
+                base.Execute();
+            }
+        }
+        #endregion
     }
 }

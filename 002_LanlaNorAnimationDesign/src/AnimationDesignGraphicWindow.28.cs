@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using SlimDX.Direct3D9;
 using SlimDX;
-using SlimDX.Windows;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -18,7 +17,7 @@ namespace LanlaNor.AnimationDesign
             #region Frame/Character Selection
            
 
-            private class FramesSelector : LiveOnOperation
+            private partial class FramesSelector : LiveOnOperation
             {
                 public override void OnMouseLeave(object sender, EventArgs e)
                 {

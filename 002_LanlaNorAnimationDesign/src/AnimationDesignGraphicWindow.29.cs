@@ -7,17 +7,8 @@ using SlimDX.Direct3D9;
 using LanlaNor;
 using WorkShop;
 
-using TextFile = LanlaNor.TextFile;
 using Character = LanlaNor.Character;
-using BaseCharacter = LanlaNor.BaseCharacter;
-using MatrixOperation = LanlaNor.MatrixOperation;
-using BaseCharacterData = LanlaNor.BaseCharacterData;
-using Effects = LanlaNor.Effects;
 using Timer = System.Timers.Timer;
-using progControl;
-using AssManager;
-using QuickStart;
-using relateToFight;
 
 using LanlaNor.AnimationDesign;
 
@@ -306,6 +297,12 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
 	
 		private partial class SetSupportBoneGroup : LiveOnOperation
 		{ 
+			/// <summary>
+			/// Set when a mouse action changes the support group; OnMouseUp reads it and resets
+			/// it to false.
+			/// </summary>
+			bool supportGroupChanged = false;
+			private ArrayList containedFrames = new ArrayList();
 			
 
 			/// <summary>

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using SlimDX.Direct3D9;
 
-using LanlaNor.Character;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -14,52 +13,6 @@ namespace LanlaNor.AnimationDesign
     {
         /////////////////////////////////////////////////
         #region EnvMap
-
-        public EnvMapUnit CreateEnvMapUnit(string name, string groupName, ArrayList txFiles, byte[] fileBytes, object sourceObj)
-        {
-            // The unit is returned only if all its textures were built. On failure the caller gets
-            // null, and the unit has already been disposed inside CreateEnvMapTextures.
-            EnvMapUnit envMapUnit = new EnvMapUnit(name);
-            envMapUnit.sourceObj = sourceObj;
-
-            foreach (string txFile in txFiles)
-            {
-                envMapUnit.textureFiles.Add(txFile);
-            }
-
-            envMapUnit.fileBytes = fileBytes;
-            if (CreateEnvMapTextures(envMapUnit, groupName))
-            {
-                return envMapUnit;
-            }
-
-            return null;
-        }
-
-        /// <summary>
-        /// This property has a side effect. During a scene load, the first read after
-        /// matcapLoadingErrorMsgSupressedSceneLoadingFlag is set returns false and clears the flag.
-        /// Every later read in that load returns true, so a scene with many broken matcaps shows
-        /// one message, not one per unit.
-        /// </summary>
-        bool matcapLoadingErrorMsgSupressed
-        {
-            get
-            {
-                if (modelDesigner.loadingScene)
-                {
-                    if (matcapLoadingErrorMsgSupressedSceneLoadingFlag)
-                    {
-                        matcapLoadingErrorMsgSupressedSceneLoadingFlag = false;
-                        return false;
-                    }
-
-                    return true;
-                }
-
-                return false;
-            }
-        }
 
         public bool CreateEnvMapTextures(EnvMapUnit envMapUnit, string groupName)
         {

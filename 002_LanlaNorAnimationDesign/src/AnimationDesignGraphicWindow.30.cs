@@ -6,10 +6,6 @@ using System.Drawing.Text;
 using System.Xml.Serialization;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
-using SlimDX.Direct3D10_1;
-using WorkShop10.GraphicD3D;
-using WorkShop10.GraphicD3D.MotionFx;
 using LanlaNor;
 using DF = LanlaNor;
 
@@ -25,8 +21,21 @@ namespace LanlaNor.AnimationDesign
 			//********************** VIEWER CONTROL OPERATION CLASS ***************************************
 			#region "VIEWER CONTROL OPERATION CLASS"
 
-			private class ScaleFrameMatrix : FramesSelector
+			private partial class ScaleFrameMatrix : FramesSelector
 			{
+				private FrameDerived pinFrame = null;
+				private Matrix pinMatrix;
+				private float maxScale;
+				private int trackBarSizeValueSave = -1, trackBarLengthValueSave = -1;
+				private float power = 3;
+				// step ratio on the exponent side
+				private float sizeStepEff;
+				private float lengthStepEff;
+				private float k;
+				private bool trbSizeCaptured = false;
+				private bool trbLengthCaptured = false;
+				private decimal nudSizeValueSave;
+				private decimal nudLengthValueSave;
 				/// <summary>
 				/// Wires every slider and number field of the skin scaling group to this operation,
 				/// and derives the slider-to-scale mapping from the slider maximum and the window's

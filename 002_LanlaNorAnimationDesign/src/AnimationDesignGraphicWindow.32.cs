@@ -4,8 +4,6 @@ using SlimDX;
 using System.Windows.Forms;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using LanlaNor.ModelDesign;
-using LanlaNor.WavefrontOBJModelOperation;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -7,7 +7,6 @@ using System.Data;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using LanlaNor.OperationClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -7,10 +7,8 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Media;
-using FileManager;
 
 using LanlaNor;
-using LanlaNor.ModelDesign;
 
 namespace LanlaNor.AnimationDesign {
     public partial class AnimationDesignGraphicWindow : BaseGraphicWindow {

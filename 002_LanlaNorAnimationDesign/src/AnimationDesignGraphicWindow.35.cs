@@ -5,11 +5,7 @@ using System.Windows.Forms;
 using SD = System.Drawing;
 using SWF = System.Windows.Forms;
 
-using LanlaNor.Animation;
-using LanlaNor.CharacterClasses;
 
-using LanlaNor.AnimationDesign.SceneExplorer;
-using FileManagementSystem;
 
 using Microsoft.Win32;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using BasicD3DClasses;
 using LanlaNor;
 namespace LanlaNor.AnimationDesign
 {

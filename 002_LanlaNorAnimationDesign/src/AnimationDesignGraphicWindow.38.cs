@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Geometry;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System.Threading;

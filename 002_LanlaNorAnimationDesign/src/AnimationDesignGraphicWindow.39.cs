@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 
-using LanlaNor.My3DClasses;
 
 using SlimDX;
 

@@ -7,7 +7,6 @@ using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using SlimDX.Direct3D9;
 using Microsoft.Win32;
 using LanlaNor.AnimationDesign;
 using System.Linq;

@@ -2,9 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using LanlaNor;
-using ManagedFbx;
 using System.Drawing.Imaging;
 using SlimDX;
 namespace LanlaNor.AnimationDesign

@@ -1,12 +1,10 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Collections;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 using Vector3 = SlimDX.Vector3;
 using Vector4 = SlimDX.Vector4;

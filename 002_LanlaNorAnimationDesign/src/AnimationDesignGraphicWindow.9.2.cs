@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Management;
 
 using SlimDX;
-using SlimDX.Windows;
 using SlimDX.Direct3D9;
 
 using LanlaNor;
@@ -944,7 +943,7 @@ namespace LanlaNor.AnimationDesign
                         // This gives the half-height of the far plane. For example, a far plane at
                         // 100 with a 90° view angle gives tan(45°) = 1, so FarY is 100, and an
                         // aspect of 1.5 gives FarX 150.
-                        FarY = FarPlanePos * MathF.Tan(0.5f * prt.eyeViewAngle);
+                        FarY = FarPlanePos * (float)Math.Tan(0.5f * prt.eyeViewAngle);
                         FarX = aspect * FarY;
                     }
 

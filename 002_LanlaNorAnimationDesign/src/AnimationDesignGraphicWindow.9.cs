@@ -4,10 +4,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
-using BasicD3DClasses;
-using LanlaNor.WorkShopDataSets;
 using Font = SlimDX.Direct3D9.Font;
 using Color = System.Drawing.Color;
 using LanlaNor;
@@ -598,7 +595,7 @@ namespace LanlaNor.AnimationDesign
                     float zMax = 0.0f;
                     if (!prt.orthographicView)
                     {
-                        xMax = yMax * MathF.Tan(0.5f * prt.eyeViewAngle);
+                        xMax = yMax * (float)Math.Tan(0.5f * prt.eyeViewAngle);
                         zMax = aspect * xMax; /*OK but upside down*/
                     }
                     Vector4[] points = new Vector4[4];

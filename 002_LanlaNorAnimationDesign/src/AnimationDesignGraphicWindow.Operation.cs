@@ -6,31 +6,9 @@ using Media = System.Windows.Media;
 
 
 using SlimDX;
-using SlimDX.Windows;
-using SlimDX.Direct3D11;
 using D2 = SlimDX.Direct2D;
-using DXGI = SlimDX.DXGI;
-using D3D = SlimDX.Direct3D11;
-using D3DCompiler = SlimDX.D3DCompiler;
 
 
-using FileManagement;
-using MathLibrary;
-using DiDns = LanlaNor.DebuggerRenderScene;
-using DiDn = LanlaNor.Characters.DebuggerNotify;
-using DiDnt = LanlaNor.Characters.DebuggerNotifyTarget;
-using DiKpv = LanlaNor.Characters.KeyPoint2DValue;
-using DiKnv = LanlaNor.Characters.KeyNoteValue;
-using DiKrv = LanlaNor.Characters.KeyRotationValue;
-using DiKsv = LanlaNor.Characters.KeyScaleValue;
-using DiKcv = LanlaNor.Characters.KeyColorValue;
-using DiInt = LanlaNor.SubdivisionDisplay.Triangle;
-using DiEdg = LanlaNor.SubdivisionDisplay.PolyEdge;
-using DiFov = LanlaNor.Characters.FaceOffsetValue;
-using DiDic = LanlaNor.Characters.DrawInstructionContainer;
-using DiFio = LanlaNor.IMGUI.FinalOut;
-using DiICh = LanlaNor.Interfaces.ICharacter;
-using DiSectorPoint = LanlaNor.Characters.SectorPointMap;
 
 
 using DX = SlimDX;

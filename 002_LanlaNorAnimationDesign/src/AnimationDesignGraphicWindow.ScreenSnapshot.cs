@@ -10,7 +10,6 @@ using System.Security;
 using System.Xml.Serialization;
 
 
-using System.Windows;
 using System.Windows.Forms;
 
 using SlimDX;
@@ -21,21 +20,12 @@ using CustomVertex = SlimDX.Direct3D9.VertexFormat;
 using D3D = SlimDX.Direct3D9;
 
 
-using LanlaNor.FileManagement;
 
 using LanlaNor;
-using LanlaNor.ContectMenuObjects;
-using LanlaNor.CharacterClasses;
-
-using LanlaNor.CoreObjects;
 
 
-using LanlaNor.MotionStreams;
 
-using LanlaNor.GraphicsDevice;
-using LanlaNor.GraphicsCore;
-using LanlaNor.ContextMenuStip;
-using LanlaNor.TreeViewTools;
+
 
 
 using D3DFX = SlimDX.Direct3D9.Effect;

@@ -1,13 +1,11 @@
 using System;
 using System.IO;
 using SlimDX;
-using SlimDX.Direct3D11;
 using LanlaNor;
 using System.Windows.Forms ;
 using System.Collections;
 using System.Threading;
 using System.Drawing;
-using CharacterClasses;
 using DevExpress.XtraEditors;
 using System.Management;
 

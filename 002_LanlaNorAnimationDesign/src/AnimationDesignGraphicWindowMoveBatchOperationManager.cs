@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using BasicD3DClasses;
 
 namespace LanlaNor.AnimationDesign
 {

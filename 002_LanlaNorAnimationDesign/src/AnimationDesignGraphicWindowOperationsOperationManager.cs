@@ -4,14 +4,11 @@ using System.Windows.Forms;
 using  SlimDX.Direct3D9;
 using LanlaNor;
 using SlimDX;
-using LanlaNor.Attributes;
 using System.Drawing;
-using LanlaNor.AnimationService;
 using System.Collections;
 using Microsoft.Win32;
 using LanlaNor.AnimationDesign;
 using System.Drawing.Imaging;
-using AnimationDesignScript;
 
 namespace LanlaNor.AnimationDesign
 {

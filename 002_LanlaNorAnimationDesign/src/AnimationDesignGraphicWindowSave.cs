@@ -4,11 +4,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
 using LanlaNor;
-using BasicD3DClasses;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using ShowMessageStuff;
-using chocolate;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,4 +1,3 @@
-using Fbx;
 using System;
 using System.Collections;
 using System.Data;
@@ -7,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using LanlaNor.AnimationDesign;
 using LanlaNor;
-using LanlaNor.ModelingToolKit;
 using System.Management;
 using Microsoft.Win32;
 using SlimDX;

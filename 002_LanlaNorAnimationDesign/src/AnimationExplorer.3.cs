@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using System.Management;
 using System.Globalization;
 
-using LanlaNor.Angel3DModel;
-using LanlaNor.CDPlayer;
 
 #pragma warning disable CS0618
 #pragma warning disable CS0436

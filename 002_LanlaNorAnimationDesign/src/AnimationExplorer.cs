@@ -7,19 +7,9 @@ using System.Windows.Forms;
 using SlimDX;
 
 using LanlaNor.FileManager;
-using LanlaNor.FileManager.Xml;
-using LanlaNor.FileManager.Container;
-using LanlaNor.FileManager.XmlEnumerations;
-
-using LanlaNor.CharacterContainer;
-using LanlaNor.Activator;
-using LanlaNor.GraphicsManager;
-using LanlaNor.DigitalD3D;
-using LanlaNor.Drawablenheritence;
 
 
-using LanlaNor.CharacterManager;
-using LanlaNor.GraphicsManager.CameraClasses;
+
 using System.Media;
 
 

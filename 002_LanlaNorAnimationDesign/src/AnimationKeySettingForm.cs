@@ -7,7 +7,6 @@ namespace LanlaNor.AnimationDesign
 
 	using LanlaNor;
 
-	using CharacterClasses;
 
 
 	public class AnimationKeySettingForm: LanlaNor.FrontOperationForm

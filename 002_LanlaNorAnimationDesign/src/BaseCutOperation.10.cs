@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
 using LanlaNor;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

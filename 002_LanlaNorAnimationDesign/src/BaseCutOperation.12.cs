@@ -1,5 +1,5 @@
 using LanlaNor;
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 using SlimDX;
 using System;
 using System.Collections;

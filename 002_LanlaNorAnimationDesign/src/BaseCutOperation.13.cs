@@ -9,7 +9,7 @@ namespace LanlaNor.AnimationDesign
     /// <summary>
     /// Holds the shared cut-routing logic that works out the ordered list of cut points on a mesh.
     /// </summary>
-    public class BaseCutOperation : BaseModelingOperation
+    public partial class BaseCutOperation : BaseModelingOperation
     {
         /// <summary>
         /// Routes a cut across one component from the initial element (vertex, edge or polygon

@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Collections;
 using SlimDX;
 using System.Windows.Forms;
-using CharacterClasses;
-using LanlaNor.ModelingDesignTools;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 

@@ -7,7 +7,7 @@ using SlimDX;
 using LanlaNor;
 
 using Debug=System.Diagnostics.Debug;
-using LanlaNor.ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 
 
 namespace LanlaNor.AnimationDesign {

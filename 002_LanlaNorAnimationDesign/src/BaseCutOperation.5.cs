@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.D3DCompiler;
 
 namespace LanlaNor.AnimationDesign {
 	public partial class BaseCutOperation : BaseModelingOperation {

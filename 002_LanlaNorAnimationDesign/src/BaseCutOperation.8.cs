@@ -2,16 +2,11 @@ using System.Collections;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Dialogs;
 using System.Drawing.Imaging;
 
 using SlimDX;
 
-using ThreeDOperations;
 using LanlaNor;
-using CharacterClasses;
-using LanlaNor.BitMath;
-using LanlaNor.MyMath;
 
 namespace LanlaNor.AnimationDesign
 {

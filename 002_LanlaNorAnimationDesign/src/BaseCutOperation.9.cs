@@ -3,9 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using XAtlasDotNet;
 using LanlaNor;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

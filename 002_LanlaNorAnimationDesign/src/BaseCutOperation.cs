@@ -1,4 +1,3 @@
-using LanlaNor.Common;
 using SlimDX;
 using System;
 using System.Collections;

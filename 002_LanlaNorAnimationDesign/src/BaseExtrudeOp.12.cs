@@ -2,25 +2,8 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
-using XAtlasDotNet;
 
-using LanlaNor.Vertices;
-using LanlaNor.Polygons;
-using LanlaNor.Edges;
-using LanlaNor.Commands;
-using LanlaNor.Materials;
-using LanlaNor.Primitives;
-using LanlaNor.UVEditing;
-using LanlaNor.CollisionSystem;
-using LanlaNor.ArtificialIntelligence;
-using LanlaNor.PhysX;
-using LanlaNor.MateralEditing;
-using LanlaNor.MaxExport;
-using LanlaNor.MayaExport;
-using LanlaNor.TextureUV;
 
-using Fbx;
-using MyExport;
 
 using DevExpress.XtraBars;
 

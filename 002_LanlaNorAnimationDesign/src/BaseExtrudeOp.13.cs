@@ -1,9 +1,5 @@
-using LanlaNor.CharacterClasses.Math;
-using LanlaNor.FileManager2;
-using LanlaNor.Fbx;
 using System;
 using System.Collections;
-using LanlaNor.BasicD3DDrawing;
 namespace LanlaNor.AnimationDesign 
 {
 	public partial class BaseExtrudeOp : BaseModelingOperation

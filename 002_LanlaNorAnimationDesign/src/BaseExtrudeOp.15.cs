@@ -4,14 +4,9 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using CharacterClasses;
-using MocapDynamicsManager;
-using BasicD3DClasses;
-using FileManager;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 using D3D = SlimDX.Direct3D9;
 

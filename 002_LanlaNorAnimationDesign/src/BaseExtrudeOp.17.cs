@@ -288,23 +288,6 @@ namespace LanlaNor.AnimationDesign
 		/************************ExtrudeGroup*******************************/
 		protected partial class ExtrudeGroup
 		{
-			/*************************************Class TagVertInfo********************************************/	
-			private class TagVertInfo
-			{
-				public Vertex vert;
-				public float dot;
-				public bool isMidStyle;
-				public int stride;
-
-				public TagVertInfo(Vertex vert,float dot,bool isMidStyle,int stride)
-				{
-					this.vert=vert;
-					this.dot=dot;
-					this.isMidStyle=isMidStyle;
-					this.stride=stride;
-				}
-			}
-
 			/// <summary>
 			/// Dijkstra-style relaxation over the surface, measured as edge-walk distance from the
 			/// selection's vertices. Each slot in vertexSoftSelectionInfos keeps the shortest

@@ -9,20 +9,7 @@ namespace LanlaNor.AnimationDesign
     {
         #region Public and Read Only Properties
 
-        // SUMMARY: Returns TRUE if this polygon extrusion operation is one of the newer, VRAv modeling ops aka if
-        // "createNewPoly" should be TRUE, or FALSE if this is one of the old modeling ops, or if this is an inset op
-        // aka createNewPoly is FALSE.  Implement in sub-class, prob unwise to override in layers deeper it seems.
-        protected virtual bool createNewPoly { get { return false; } }
-
-        // SUMMARY: Override to return TRUE in whichever sub-class implements VRAv's inset tool.
-        protected virtual bool vravStyleInset { get { return false; } }
-
-        // SUMMARY: Override and return TRUE if we want inset normals to scale up as if they follow the over all shape of the
-        // inset polys, helps for stockade fence and brick so mortar meets but needs to be scaled up to do right job.
-        protected virtual bool FollowInsideShapInInset { get { return false; } }
-
         #endregion
-        protected bool isInsetTool = false;
 
         protected ArrayList ot = null;
 

@@ -2,15 +2,12 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Diagnostics.Eventing.Reader;
 
-using CTP1;
 using SlimDX;
 using SlimDX.Direct3D9;
 
 using LanlaNor;
 using LanlaNor.AnimationDesign;
 
-using LanlaNor.SlimDXAdapter;
-using ManagedOpenGLToDirect3DLibrary;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -30,151 +30,6 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
-		/// Get-only, so it can be set only during construction.
-		/// </summary>
-		protected bool steppingEnabled { get; }
-
-		protected float stepValue { get; }
-
-		protected virtual float TotalExtrudeAmount { get; set; }
-
-		protected virtual bool AutoWeldEnabled
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		protected bool IsInConformMode
-		{
-			get
-			{
-				return this._mode == BaseModelingOperation.OperationMode.Modify;
-			}
-		}
-
-		protected bool IsMouseMoveStyle
-		{
-			get
-			{
-				return this.modelDesigner.GetCharacterMouseMoveStyle(this,null) == Enums.MouseMoveStyle.MouseMove;
-			}
-		}
-
-		private bool updateAllViews
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToVertex
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToEdgeMidPoint
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToEdge
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToFace
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToPolyCenter
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToSpline
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToPlane
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToGridPoint
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToGridLine
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToObject
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public override bool SnapToMesh
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		private bool IsExtrudingInAxisDirection
-		{
-			get
-			{
-				return this.modelDesigner.overlayManager.moveGizmo.dragAxis > -1;
-			}
-		}
-
-		public bool IsInPushPullMode
-		{
-			get
-			{
-				return this.modelDesigner.overlayManager.pushPullGuage.dragOn;
-			}
-		}
-
-		/// <summary>
 		/// Only the first call in a batch stores direction, target and flags. Later calls just add
 		/// their cursorMove to the queued info, so their other arguments are ignored.
 		/// </summary>
@@ -186,14 +41,6 @@ namespace LanlaNor.AnimationDesign
 				return;
 			}
 			this.moveExtrudeGroupCueInfo = new BaseExtrudeOp.MoveExtrudeGroupCueInfo(this, cursorMove, cursorDir, targetPt, targetDirRef, maintainOriginalFacing, alongSpline);
-		}
-
-		private int SegmentUsed
-		{
-			get
-			{
-				return TSingleton<ModelingSystemManager>.GetInstance().settingManager.modelerSetup.extrusionSetting.segmentation;
-			}
 		}
 
 		protected void MoveExtrudeGroupFromSCRFromCueInfo(float cursorMove, Vector3 cursorDir, ReferenceVector3 targetPt, ReferenceVector3 targetDirRef, bool maintainOriginalFacing, bool alongSpline)
@@ -510,28 +357,5 @@ namespace LanlaNor.AnimationDesign
 			}
 		}
 
-		protected float accumulatedMove;
-
-		protected float performedMove;
-
-		protected int lastScaleReading;
-
-		protected ReferenceVector3 refGizmoDirMove;
-
-		protected ReferenceFloat refAutoWeldExtrudeAmount;
-
-		private Vector3 selectionCenter;
-
-		protected ReferenceVector3 snapPt;
-
-		protected Vector3 gizmoDirMove;
-
-		private BaseExtrudeOp.MoveExtrudeGroupCueInfo moveExtrudeGroupCueInfo;
-
-		protected bool isInitialMove;
-
-		public bool pushPullTransformLockReleased;
-
-		protected ArrayList ot;
 	}
 }

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using SlimDX;
 
-using BasicD3DClasses;
 using LanlaNor;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -6,9 +6,6 @@ using System.Drawing;
 using SlimDX;
 using LanlaNor;
 using SlimDX.Direct3D9;
-using CharacterClasses;
-using SlimDX.Windows;
-using CharacterClasses.TweenerObjectData;
 
 namespace LanlaNor.AnimationDesign
 {	

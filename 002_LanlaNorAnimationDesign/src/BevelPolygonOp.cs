@@ -2,10 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using LanlaNor;
-using LanlaNor.ModelDesign2;
-using LanlaNor.ModManager;
-using LanlaNor.Script;
-using LanlaNor.SplinePathDesign;
 using SlimDX;
 using SlimDX.Direct3D9;
 
@@ -263,7 +259,7 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        public BevelPolygonOp(LanlaNor.ModelDesign2.ModelDesigner modelDesigner)
+        public BevelPolygonOp(ModelDesigner modelDesigner)
             : base(modelDesigner, modelDesigner.mainForm.polygonModControl.cbxBevel, modelDesigner.mainForm.polygonModControl.bevelPolygonCtrl)
         {
             // The help path is relative to the help content root.
@@ -689,7 +685,7 @@ namespace LanlaNor.AnimationDesign
 
             string gpName = modelDesigner.shortCutToolManager.polygonToolGroupName;
             string toolName = "P_Extrude/Bevel Polygon";
-			LanlaNor.ModelDesign2.ModelDesigner.ShortCutToolManager.CompositeOperation.ElementType etype = LanlaNor.ModelDesign2.ModelDesigner.ShortCutToolManager.CompositeOperation.ElementType.Polygon;
+			ModelDesigner.ShortCutToolManager.CompositeOperation.ElementType etype = ModelDesigner.ShortCutToolManager.CompositeOperation.ElementType.Polygon;
 
             BevelPolygonCtrl extCtrl = modelDesigner.mainForm.polygonModControl.bevelPolygonCtrl;
 

@@ -1,5 +1,4 @@
 using LanlaNor;
-using LanlaNorSurroundingRender;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System;

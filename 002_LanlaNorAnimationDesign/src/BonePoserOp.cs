@@ -4,11 +4,7 @@ using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using LanlaNor.UiRelated;
-using LanlaNor.BaseClasses;
-using CreatorsHelper;
 using System.Collections;
-using PackingEditor.MVVM;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -6,13 +6,6 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using WS;
-using CS;
-using CS.MathLib;
-using RenderLib;
-using UILib;
-using StreamLineTools;
-using ModelLib;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

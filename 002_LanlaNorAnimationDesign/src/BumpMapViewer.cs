@@ -7,9 +7,7 @@ using SlimDX;
 using SlimDX.Direct3D9;
 
 using LanlaNor;
-using LanlaNor.OperationClasses;
 using LanlaNor.FileManager;
-using LanlaNor.GeometryProcessor;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,5 +1,3 @@
-using BasicD3DClasses;
-using CharacterClasses;
 using System;
 using System.Windows.Forms;
 

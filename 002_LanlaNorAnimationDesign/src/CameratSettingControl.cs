@@ -2,9 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using LanlaNor.AnimationDesign.Expression;
-using LanlaNor.AnimationDesign.Asset;
-using LanlaNor.AnimationDesign.Data;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using LanlaNor.CharacterClasses;
 using SlimDX;
 using SlimDX.Direct3D9;
 

@@ -5,10 +5,7 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 
 using LanlaNor;
-using CharacterClasses;
 using SlimDX;
-using FbxExporters;
-using RsbExporter;
 
 
 namespace LanlaNor.AnimationDesign
@@ -403,8 +400,6 @@ namespace LanlaNor.AnimationDesign
             private void ShowInfo(String str)
             {
             }
-
-            public static int FlattenAxis;
 
             /// <summary>
             /// Cases 0 to 4 pick x, y, z, camera or vertex normal. For the vertex-normal case only

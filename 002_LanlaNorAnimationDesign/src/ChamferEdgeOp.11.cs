@@ -4,11 +4,8 @@ using System.Windows.Forms;
 
 using SlimDX;
 using LanlaNor;
-using LanlaNor.LanlaNor2;
 using LanlaNor.AnimationDesign;
-using LanlaNor.AnimationUI;
 
-using WorkshopCSharp;
 
 namespace LanlaNor.AnimationDesign
 {

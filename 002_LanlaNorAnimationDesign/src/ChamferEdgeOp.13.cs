@@ -4,8 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using LanlaNor;
 using SlimDX;
-using BasicD3DClasses;
-using CharacterClasses;
 
 
 namespace LanlaNor.AnimationDesign

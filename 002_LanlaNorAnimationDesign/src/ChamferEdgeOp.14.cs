@@ -6,7 +6,6 @@ using System.Web.Services;
 using System.Management;
 
 using SlimDX;
-using BasicD3DClasses;
 
 namespace LanlaNor.AnimationDesign
 {

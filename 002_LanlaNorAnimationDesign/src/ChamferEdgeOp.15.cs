@@ -8,8 +8,6 @@ using System.Management;
 using SlimDX;
 
 
-using BasicDirect3DClasses;
-using FileManager2_3;
 
 
 

@@ -2,11 +2,7 @@ using System;
 using SlimDX;
 using System.Collections;
 using System.Windows.Forms;
-using LanlaNor.JoinableMeshes;
 using System.Runtime.Remoting.Contexts;
-using ModelingTransformationPrimitives;
-using static LanlaNor.AnimationDesign.ExpandEdgeVoidsOp;
-using CSWin32;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -4,16 +4,10 @@ using System.Collections;
 using System.Xml.Serialization;
 
 using SlimDX;
-using SlimDX.Direct3D11;
 using Vector2 = SlimDX.Vector2;
 using Vector3 = SlimDX.Vector3;
 using Vector4 = SlimDX.Vector4;
 
-using LanlaNor.BasicD3DClasses;
-using AbstractScene = LanlaNor.BasicD3DClasses.AbstractScene3;
-using BasicCamera = LanlaNor.BasicD3DClasses.BasicCamera;
-using BasicModelInstance = LanlaNor.BasicD3DClasses.BasicModelInstance;
-using FileManager2 = LanlaNor.FileManager2;
 using System.Linq;
 
 namespace LanlaNor.AnimationDesign

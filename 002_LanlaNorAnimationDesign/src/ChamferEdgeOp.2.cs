@@ -4,7 +4,6 @@ using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
 using LanlaNor;
-using CharacterClasses;
 using System.Drawing.Design;
 using System.ComponentModel;
 

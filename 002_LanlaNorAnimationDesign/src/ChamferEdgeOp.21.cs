@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using LanlaNor.GraphicsManagement;
 
 namespace LanlaNor.AnimationDesign {
 	/// <summary>

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
 using LanlaNor;
-using My_VertexTool;
-using CharacterAnimationTool;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
-using SlimDX.Direct3D11;
-using SlimDX.Direct3D10;
-using SlimDX.Windows;
 using D3D9 = SlimDX.Direct3D9;
 
 

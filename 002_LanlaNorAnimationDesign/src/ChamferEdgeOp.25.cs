@@ -7,7 +7,6 @@ namespace LanlaNor.AnimationDesign
 
 	using SlimDX;
 	using SlimDX.Direct3D9;
-	using SlimDX.Windows;
 
 
 	public partial class ChamferEdgeOp : BaseExtrudeOp

@@ -4,9 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using LanlaNor.My3D;
-using LanlaNor.StreamLineTools;
-using ExternalCallWrappers;
 
 
 namespace LanlaNor.AnimationDesign

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using LanlaNor;
 using SlimDX;
-using SlimDX.Direct3D11;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -26,8 +26,6 @@ using LanlaNor;
 using LanlaNor.FileManagerTwoPointThree;
 using System.Drawing.Imaging;
 using System.Xml.Serialization;
-using FileManager;
-using FileManager2._3;
 
 namespace LanlaNor.AnimationDesign
 {

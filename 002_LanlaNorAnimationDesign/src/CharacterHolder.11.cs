@@ -8,9 +8,6 @@ using System.Data;
 using System.ComponentModel;
 using SlimDX;
 using SlimDX.Direct3D9;
-using ManagedFbx;
-using RayTracer;
-using CharacterClasses;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

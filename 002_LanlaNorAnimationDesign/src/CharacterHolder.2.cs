@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Fbx;
-using FileManager;
-using FileManager2;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using System.Windows.Forms;
 using LanlaNor;
-using LanlaNor.SlimDXExtensions;
 using System.Collections;
 
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using CharacterClasses;
 using LanlaNor;
 using SlimDX;
 using SlimDX.Direct3D9;

@@ -1,12 +1,9 @@
 namespace LanlaNor.AnimationDesign
 {
-    using B83.MeshBakerDx9;
-    using CharacterClasses;
     using DevExpress.XtraBars;
     using DevExpress.XtraEditors;
     using LanlaNor;
     using FileManagerTwoPointThree;
-    using FileManagerTwoPointThree.Common;
     using SlimDX;
     using SlimDX.Direct3D9;
     using System;

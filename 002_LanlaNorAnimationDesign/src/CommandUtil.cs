@@ -4,10 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using System.Collections;
 using LanlaNor;
-using LanlaNor.ModelManager;
-using LanlaNor.DataBase;
 using System.Windows.Forms;
-using LanlaNor.Numerics;
 
 
 namespace LanlaNor.AnimationDesign

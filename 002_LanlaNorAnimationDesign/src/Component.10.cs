@@ -3,11 +3,9 @@ using System.Linq;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
 
-using LanlaNor.BasicD3DClasses;
 using SlimDX.Direct3D9;
 using SlimDX;
 using Rectangle = System.Drawing.Rectangle;
-using LanlaNor.Common;
 
 namespace LanlaNor.AnimationDesign
 {

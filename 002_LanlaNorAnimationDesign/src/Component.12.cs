@@ -1,6 +1,4 @@
 using System;
-using BasicD3DClasses;
-using CharacterClasses;
 using System.Drawing;
 using System.IO;
 using SlimDX;

@@ -8,7 +8,7 @@ namespace LanlaNor.AnimationDesign
     /// move the fan to another start corner through vertexOffset, or replace it with an explicit
     /// triFaces list.
     /// </summary>
-    public class Component : BaseComponent
+    public partial class Component : BaseComponent
     {
         /// <summary>
         /// With forChecking true, only the polygons in polysIn are examined and no layout is

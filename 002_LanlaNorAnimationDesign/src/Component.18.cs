@@ -1,5 +1,3 @@
-using LanlaNor.GraphicEngine;
-using LanlaNor.GEngine;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System;

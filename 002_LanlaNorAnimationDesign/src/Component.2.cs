@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using SlimDX;
-using SlimDX.Direct3D11;
-using BasicD3DClasses; 
 
 
 

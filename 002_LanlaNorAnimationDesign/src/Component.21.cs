@@ -10,9 +10,7 @@ using DevExpress.XtraBars;
 using Microsoft.Win32;
 using SlimDX;
 using SlimDX.Direct3D9;
-using Fbx;
 using System.Xml.Serialization;
-using LanlaNor.FileManagement;
 
 namespace LanlaNor.AnimationDesign
 {

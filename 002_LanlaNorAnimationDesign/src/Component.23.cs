@@ -1,16 +1,11 @@
 using System.Windows.Forms;
 
-using BasicD3DClasses;
 
 using SlimDX;
 using SlimDX.Direct3D9;
 
 using WorkShop = global::LanlaNor.AnimationDesign;
 using LanlaNor;
-using LanlaNor_Windows;
-using LanlaNor.Services.FBXManager;
-using LanlaNor.CommonIF;
-using LanlaNor.MorphDesign;
 
 namespace LanlaNor.AnimationDesign
 {

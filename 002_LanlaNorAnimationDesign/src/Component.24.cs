@@ -2,8 +2,6 @@ using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using System.Windows.Media.Media3D;
 using LanlaNor;
-using Fbx;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Xml.Serialization;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Fbx;
-using FileManager;
 using SlimDX;
 using SlimDX.Direct3D9;
 

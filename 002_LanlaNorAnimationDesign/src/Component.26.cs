@@ -4,11 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using LanlaNor3;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
-using CharacterCreator2;
 using DevExpress.LookAndFeel;
 using DevExpress.XtraBars;
 using System.Linq;
@@ -22,7 +19,6 @@ using System.Management;
 using System.Drawing.Printing;
 using System.Security.Principal;
 using System.Threading.Tasks;
-using XAtlasDotNet;
 using System.Runtime.CompilerServices;
 
 namespace LanlaNor.AnimationDesign

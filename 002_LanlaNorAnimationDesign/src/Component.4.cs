@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using SlimDX;
 using LanlaNor;
-using LanlaNor.GraphicElements;
 
 namespace LanlaNor.AnimationDesign {
 	public partial class Component : BaseComponent {

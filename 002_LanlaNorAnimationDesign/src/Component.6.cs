@@ -10,8 +10,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 
 using LanlaNor;
-using LanlaNor.GUI;
-using LanlaNor.Widget;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,11 +1,7 @@
 using System;
 using System.Linq;
-using CharacterClasses;
 using SlimDX;
 using SlimDX.Direct3D9;
-using LanlaNor.MemberInfoClasses;
-using LanlaNor.Utility.IDataStorageObjects;
-using CommonFunctions;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 

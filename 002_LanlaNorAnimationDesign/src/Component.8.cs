@@ -3,13 +3,7 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.Xml.Serialization;
 using SlimDX.Direct3D9;
-using CharacterClasses;
-using LanlaNor.GraphicSupport;
-using LanlaNor.OutputHandling;
-using BookInformation;
 using System.Collections.Concurrent;
-using LanlaNor.FileHandling;
-using WorkManagement;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,17 +3,11 @@ using SlimDX;
 using System.Windows.Forms;
 using SlimDX.Direct3D9;
 using SlimDX.Direct2D;
-using HelperClass;
-using xatlasNET;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using File = System.IO.File;
-using Debugger = LanlaNor.Abstracts.Debugger;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Path = System.IO.Path;
-using LanlaNor.Abstracts;
-using static Fbx.FbxConvert;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

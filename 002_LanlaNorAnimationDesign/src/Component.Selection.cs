@@ -4,11 +4,9 @@ using System.Collections.Concurrent;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using SlimDX;
+using Matrix = System.Drawing.Drawing2D.Matrix;
 using SlimDX.Direct3D9;
-using CharacterClasses;
 using LanlaNor;
-using BasicD3DClasses;
-using FileManager;
 using System.Threading.Tasks;
 
 namespace LanlaNor.AnimationDesign

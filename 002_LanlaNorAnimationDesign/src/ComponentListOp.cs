@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

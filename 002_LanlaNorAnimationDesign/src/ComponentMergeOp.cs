@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using CharacterClasses;
 using SlimDX;
 
 namespace LanlaNor.AnimationDesign

@@ -4,17 +4,8 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using CharacterClasses;
-using CSG;
-using UVEd;
 using DevExpress;
-using EzColladaParse;
-using ExMath;
-using Face;
-using FileManager;
-using FileManager.AuxClasses;
-using FileManager.Ezmlx;
-using FileManager.Parameters;
+using LanlaNor.FileManager;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,8 +1,6 @@
 namespace LanlaNor.AnimationDesign
 {
-    using CharacterClasses;
     using DevExpress.XtraEditors;
-    using ModelFormatConverter;
     using SlimDX;
     using System;
     using System.Collections;

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Collections;
 using SlimDX;
 using SlimDX.Direct3D9;
-using LanlaNor.CustomVertex;
+using static LanlaNor.CustomVertex;
 
 namespace LanlaNor.AnimationDesign
 {

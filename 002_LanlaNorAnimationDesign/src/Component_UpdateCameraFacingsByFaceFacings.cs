@@ -1,5 +1,3 @@
-using LanlaNor.CharacterClass;
-using LanlaNor.Graphics;
 using SlimDX;
 using System;
 using System.Linq;

@@ -8,8 +8,6 @@ using D3D = SlimDX.Direct3D9;
 
 using System.Drawing;
 using LanlaNor;
-using LanlaNor.My3D;
-using LanlaNor.ModelingOperation;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -4,12 +4,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using SlimDXHWND = System.IntPtr;
 using WndHandle = System.IntPtr;
 
-using LanlaNor.SlimDX;
-using LanlaNor.AnimationDesign.Core;
 
 namespace LanlaNor.AnimationDesign
 {

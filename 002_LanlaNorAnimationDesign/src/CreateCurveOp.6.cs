@@ -1,23 +1,14 @@
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using LanlaNor.AnimationDesign.Rigging;
-using LanlaNor.Scripting;
-using Fbx;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using System;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using XAtlasDotNet;
 using static LanlaNor.AbstractGraphicWindow;
 using static LanlaNor.Character;
-using static LanlaNor.ParentedObject;
-using static LanlaNor.disaLODEditableMesh;
-using static SlimDX.Direct3D9.BaseTexture;
 using Device = SlimDX.Direct3D9.Device;
-using Material = LanlaNor.Material;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,14 +1,9 @@
-using LanlaNor.RigidObjects;
-using LanlaNor.ExtendedCharacterClasses.OperationalClasses;
-using LanlaNor.Timelines;
 using SlimDX.Direct3D9;
 using System;
 using System.Collections;
 using SlimDX;
 using System.Drawing;
-using LanlaNor.ExtendedCharacterClasses;
 using LanlaNor.AnimationDesign;
-using LanlaNor.UndoRedo;
 using System.Windows.Forms;
 using Color = System.Drawing.Color;
 

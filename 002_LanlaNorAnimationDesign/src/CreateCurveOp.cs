@@ -7,8 +7,8 @@ using System.Data;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using FileManager;
 using SlimDX;
+using Matrix = SlimDX.Matrix;
 
 
 namespace LanlaNor.AnimationDesign

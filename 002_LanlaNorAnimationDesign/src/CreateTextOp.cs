@@ -7,11 +7,8 @@ using System.Data;
 using LanlaNor;
 
 using SlimDX;
-using SlimDX.RawInput;
-using SlimDX.Windows;
 using SlimDX.Direct3D9;
 
-using LanlaNor.ModelingOperation;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -7,15 +7,10 @@ using System.Management;
 using System.IO;
 
 
-using CSScriptLibrary;
-using CharacterClasses;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using BasicD3DClasses;
 
-using UVTools;
-using MathLibrary;
 
 
 namespace LanlaNor.AnimationDesign

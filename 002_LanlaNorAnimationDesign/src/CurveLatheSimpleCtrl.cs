@@ -1,7 +1,5 @@
-using LanlaNor.PropertyTab;
 using System;
 using System.Windows.Forms;
-using UIControlsLibrary;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using System.IO;
-using BasicD3DClasses;
 using LanlaNor.AnimationDesign;
 
 

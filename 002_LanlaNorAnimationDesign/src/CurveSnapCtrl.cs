@@ -2,10 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
-using Geometry;
-using BasicD3DClasses;
-using ColladaImport;
-using Collada141;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,7 +5,6 @@ namespace LanlaNor.AnimationDesign {
     using SlimDX;
     using System.Drawing;
     using LanlaNor;
-    using LanlaNor.Standard;
 
     public class CurveSnapOp : BaseModelingOperation {
         /// <summary>

@@ -3,10 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using CoreUtilities;
-using CoreUtilities.Forms;
-using LanlaNor.GraphicObjects;
-using LanlaNor.BasicFos;
 
 namespace LanlaNor.AnimationDesign
 {

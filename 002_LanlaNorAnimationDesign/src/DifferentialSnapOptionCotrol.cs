@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CoreSystems.Platform;
   using System.Data;
-  using VectorLib;
 
 
 namespace LanlaNor.AnimationDesign

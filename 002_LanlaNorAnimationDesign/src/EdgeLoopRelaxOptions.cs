@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using LanlaNor;
-using LanlaNor.Common;
 
 namespace LanlaNor.AnimationDesign
 {

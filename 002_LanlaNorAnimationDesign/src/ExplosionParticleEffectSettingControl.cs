@@ -2,10 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using LanlaNor.AnimationDesign.Expression;
-using LanlaNor.AnimationDesign.Scene;
-using LanlaNor.AnimationDesign.Data;
-using LanlaNor.PostEffects;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -4,9 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Direct3D11;
-using SlimDX.Windows;
-using SlimDX.DXGI;
 using Device = SlimDX.Direct3D9.Device;
 using LanlaNor;
 

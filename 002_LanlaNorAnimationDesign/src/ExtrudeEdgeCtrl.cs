@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Windows;
 using SlimDX;
-using CharacterClasses;
 using System.Data;
 
 namespace LanlaNor.AnimationDesign

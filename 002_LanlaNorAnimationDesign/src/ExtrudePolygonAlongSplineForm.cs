@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
 using SlimDX;
-using LanlaNor.Curve;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -4,9 +4,7 @@ using System.Windows;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using LanlaNor.ModelingTarget;
 using System.Collections;
-using static LanlaNor.ModelDesigner;
 #if WIN64
 using MPT_BASE_FLOAT_TYPE_XXX = System.Single;
 using MPT_BASE_INT_TYPE_XXX = System.UInt64;

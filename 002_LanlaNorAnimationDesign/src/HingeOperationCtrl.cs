@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BasicGeom;
 namespace LanlaNor.AnimationDesign
 {
 	public class HingeOperationCtrl : UserControl

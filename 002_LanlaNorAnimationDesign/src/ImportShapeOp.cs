@@ -2,13 +2,8 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
-using SlimDX.D3DCompiler;
-using SlimDX.DXGI;
-using SlimDX.Direct3D11;
-using FbxHandle;
 
 
-using XAtlasDotNet;
 
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Repository;

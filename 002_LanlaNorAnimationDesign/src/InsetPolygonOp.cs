@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
 using System.Data;
-using FileManager;
 
 using 
 	SlimDX;

@@ -4,7 +4,6 @@ using LanlaNor;
 using ReferenceKey = LanlaNor.KeyboardControler.ReferenceKey;
 using System.Collections;
 using System.Drawing;
-using CharacterClasses;
 using LanlaNor.AnimationDesign;
 
 namespace LanlaNor.AnimationDesign

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
 
-using FBXImporter;
 using LanlaNor;
 namespace LanlaNor.AnimationDesign
 {

@@ -14,9 +14,7 @@ using SlimDX;
 
 using LanlaNor;
 
-using MshDsgn.MainDesign;
 
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -7,7 +7,7 @@ using System.Data;
 using LanlaNor;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
-using MenusUtil;
+using static LanlaNor.AnimationDesign.MenusUtil;
 using SlimDX;
 
 

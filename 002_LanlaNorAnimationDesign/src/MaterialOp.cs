@@ -1,5 +1,4 @@
 using LanlaNor;
-using SlimDX.Direct3D11;
 using DevExpress.XtraEditors;
 
 namespace LanlaNor.AnimationDesign

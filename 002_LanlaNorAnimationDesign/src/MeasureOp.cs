@@ -3,17 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using GraphicSupportLib;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using MeshFileClerkBase;
-using LanlaNor.Common;
-using MeshDataSupportLib;
-using BaseCharacterHolder;
-using LanlaNor.Tools;
-using LanlaNor.Operations;
-using FileManager;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 using LanlaNor;
-using CharacterData;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,6 +1,3 @@
-using CredibleForm;
-using LanlaNor.My3D;
-using LanlaNor.Studio3D;
 using System;
 using System.Collections;
 using System.Drawing;

@@ -1,14 +1,10 @@
 using LanlaNor;
 using System.Collections;
-using LanlaNor.Common;
 using System.Linq;
 using SlimDX;
 using System;
 using System.Windows.Forms;
-using LanlaNor.Skeleton;
-using LanlaNor.MMDModel;
 using System.Xml.Serialization;
-using XNAatlas;
 namespace LanlaNor.AnimationDesign
 {
     public partial class ModelDesigner:IVertexSelector

@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 
-using LanlaNor.Xml;
 using SlimDX.Direct3D9;
 
 namespace LanlaNor.AnimationDesign

@@ -1,19 +1,6 @@
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Direct3D11;
-using LanlaNor.GraphicInterface;
-using FileManager2;
-using BasicD3DClasses;
-using BasicD3DClasses.MeshDerivatives;
-using BasicD3DClasses.Materials.SharpTemplates;
-using CharacterClasses.Characters;
-using CharacterClasses.Particles;
-using CharacterClasses.Particles.Emitters;
-using CharacterClasses.Particles.Emitters.Collections;
-using CharacterClasses.ParticleEditor.Graphical.Emitters;
-using CharacterClasses.ParticleEditor.Graphical.Emitters.Collections;
-using Dummy = BasicD3DClasses.Dummy;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using SlimDX;
+using Matrix = SlimDX.Matrix;
 using SlimDX.Direct3D9;
 
 using DevExpress.XtraBars;

@@ -2,11 +2,6 @@ using System;
 using LanlaNor;
 using SlimDX;
 using System.Collections;
-using LanlaNor.JeLi;
-using Numbers = LanlaNor.Numbers;
-using LanlaNor.MAWork;
-using LanlaNor.ModelAnimation;
-using LanlaNor.ModelHandling;
 
 namespace LanlaNor.AnimationDesign {
 	public partial class ModelDesigner: IVertexSelector {

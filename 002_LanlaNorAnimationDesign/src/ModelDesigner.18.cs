@@ -1,20 +1,8 @@
 using System.Collections;
 using System.Windows.Media;
 using System.Windows.Forms;
-using MotionBuilder697SDK;
 using SlimDX;
-using BasicD3DClasses;
-using CharacterClasses;
-using LanlaNor.BVHWrapper;
-using FbxBuddy;
-using LanlaNor.ModularCharacters;
 using LanlaNor.FileManager;
-using LanlaNor.Schemas;
-using ProgressPopup;
-using WPCommandBase;
-using LanlaNor.GameEngineDataRecords;
-using AssetItemLibrarySchemas;
-using LanlaNor.RandomMovements;
 
 
 namespace LanlaNor.AnimationDesign

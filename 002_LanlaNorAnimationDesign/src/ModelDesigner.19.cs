@@ -1,24 +1,12 @@
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections;
-using LanlaNor.GameEngine;
 using LanlaNor.AnimationDesign;
 using SlimDX;
 using SlimDX.Direct3D9;
 
 using System.Windows.Forms;
-using DDBasicMath;
-using CharacterClasses;
 using System.Resources;
-using Keystone.Display;
-using Keystone.Devices;
-using LanlaNorInterfaceLibrary;
 
-using Polenter.Serialization;
-using Keystone.Enums;
-using Keystone.Interface;
-using Keystone.Metrics;
-using Keystone.Interfaces;
-using Whisper;
 
 namespace LanlaNor.AnimationDesign
 {

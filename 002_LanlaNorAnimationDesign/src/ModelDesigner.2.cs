@@ -1,5 +1,3 @@
-using Fbx;
-using BasicD3DClasses;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

@@ -3,10 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Xml;
 
-using CharacterClasses;
-using LanlaNor.crxml;
 using LanlaNor;
-using MCPrimaryDrawing;
 using System.Collections.Generic;
 
 namespace LanlaNor.AnimationDesign

@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Xml.Schema;
 
 using LanlaNor.AnimationDesign;
-using FileManager2;
 
 namespace LanlaNor.AnimationDesign
 {

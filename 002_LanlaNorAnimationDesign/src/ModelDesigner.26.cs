@@ -1,12 +1,9 @@
-using VectorMath;
-using FormMenu;
 using System.ComponentModel.Design.Serialization;
 using System.Drawing.Imaging;
 using System.Drawing;
 using System.Threading;
 using SlimDX;
 using SlimDX.Direct3D9;
-using LanlaNor.ModelObjects;
 using static LanlaNor.AnimationDesign.ModelDesigner;
 using System.Windows.Forms;
 

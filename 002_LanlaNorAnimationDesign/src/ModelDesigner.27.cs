@@ -6,7 +6,6 @@ using SlimDX.Direct3D9;
 using System.IO;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using Fbx;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,9 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 
 using LanlaNor;
-using LanlaNor.GraphicMiddleLayer;
-using CustomFormControl;
-using CustomFormControl.GUI;
 
 
 namespace LanlaNor.AnimationDesign

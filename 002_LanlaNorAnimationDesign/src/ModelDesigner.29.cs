@@ -5,17 +5,15 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 using SlimDX;
+using Matrix = SlimDX.Matrix;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 using LanlaNor;
 using D3D9 = SlimDX.Direct3D9;
 
-using CharacterClasses;
 
-using FileManager;
+using LanlaNor.FileManager;
 
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -7,9 +7,6 @@ using System.Xml.Serialization;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System.Web.Services;
-using LanlaNor.AnimationDesignDataService;
-using LanlaNor.AnimateConfiguration;
-using LanlaNor.UnityModel;
 
 
 namespace LanlaNor.AnimationDesign

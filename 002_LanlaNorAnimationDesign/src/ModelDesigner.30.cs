@@ -9,7 +9,6 @@ using LanlaNor.AnimationDesign;
 using LanlaNor;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,4 +1,3 @@
-using BasicD3DClasses;
 using SlimDX;
 using System;
 using System.Collections;

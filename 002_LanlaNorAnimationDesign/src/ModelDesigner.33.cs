@@ -8,7 +8,6 @@ using SlimDX.Direct3D9;
 using System.Windows.Forms;
 using System.IO;
 
-using CharacterClasses;
 
 using LanlaNor;
 
@@ -1063,7 +1062,7 @@ namespace LanlaNor.AnimationDesign
 					ArrayList skinMaterialsInPending=new ArrayList();
 
 					bool faceFormatError=false;
-					bool ok=ReadOBJ_Static( graphicWindow, fileName, alternativeTextureFilePath, out objectNameExistsInFile , smIn
+					bool ok=ReadOBJ_Static( false, graphicWindow, fileName, alternativeTextureFilePath, out objectNameExistsInFile , smIn
 						, out typesFoundInFile
 						, out objectNames
 						, out ar_arVertices

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using BasicD3DClasses;
 using DevExpress.XtraEditors;
 using SlimDX;
 

@@ -4,11 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using SlimDX;
-using SlimDX.Direct3D11;
 using LanlaNor;
-using LanlaNor.MouseAndKeyboard;
-using LanlaNor.Direct3DInterface;
-using LanlaNor.X_MENU_Rendering;
 
 using static LanlaNor.My3DUtil;
 using static LanlaNor.AnimationDesign.ModelDesigner;

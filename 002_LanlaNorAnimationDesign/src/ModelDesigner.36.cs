@@ -12,8 +12,6 @@ namespace LanlaNor.AnimationDesign
 	{
 		public partial class ModelFormatConverterTopLayer
 		{
-			BaseGraphicWindow graphicWindow;
-
 			BaseCharacterHolder Convert3dsObjectToCharacterHolder(Object_3ds object_3ds, string characterName, bool applyAnimation)
 			{
 				if (object_3ds.meshes == null || object_3ds.meshes.Count == 0)

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using BasicD3DClasses;
 
 using WPF = System.Windows;
 using System.Windows.Controls;
@@ -12,8 +11,6 @@ using System.Windows.Media.Animation;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.DXErrorProvider;
 using System.Xml;
-using FileManager2._3;
-using XAtlasLibT;
 
 namespace LanlaNor.AnimationDesign
 {

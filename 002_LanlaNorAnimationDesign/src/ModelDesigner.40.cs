@@ -12,9 +12,6 @@ using DXPOOL = SlimDX.Direct3D9.Pool;
 using D3DLOCK = SlimDX.Direct3D9.LockFlags;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using LanlaNor.BinaryUtil;
-using LanlaNor.DEByteArray;
-using LanlaNor.ButterflyKeyframe;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,7 +5,6 @@ using SlimDX;
 using LanlaNor;
 using System.Management;
 using System.Windows.Forms;
-using FileManager;
 
 using System.Drawing.Imaging;
 

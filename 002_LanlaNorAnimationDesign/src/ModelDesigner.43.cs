@@ -5,10 +5,8 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using SlimDX;
-using CharacterClasses;
-using BasicD3DClasses;
 using LanlaNor;
-using LanlaNor.My3DEngine;
+using Fbx;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -7,9 +7,6 @@ using System.Drawing.Imaging;
 using System.Data.SqlClient;
 using SlimDX;
 
-using BasicClasses;
-using LanlaNor.SkeletonEntity;
-using LanlaNor.BasicClasses;
 using LanlaNor;
 using Microsoft.Win32;
 using System.Net.Sockets;
@@ -20,9 +17,9 @@ using System.Collections.Concurrent;
 
 namespace LanlaNor.AnimationDesign
 {
-    public partial class ModelDesigner : BasicClasses.IVertexSelector
+    public partial class ModelDesigner : IVertexSelector
     {
-        public partial class SceneExplorerControlDerived : BasicClasses.SceneExplorerControl
+        public partial class SceneExplorerControlDerived : SceneExplorerControl
         {
             /// <summary>
             /// Casts one ray from projPt along projDir and finds the nearest polygon it hits. It
@@ -46,7 +43,7 @@ namespace LanlaNor.AnimationDesign
 
                 // A list whose first item is a Component is treated as a single-component request.
                 // Only that first component is searched, and any later items are dropped.
-                if (characters != null && characters.Count > 0 && characters[0] is BasicClasses.Component)
+                if (characters != null && characters.Count > 0 && characters[0] is Component)
                 {
                     hintComponent = (Component)characters[0];
                     // The list is swapped for an empty one so the CharacterHolder loop below never

@@ -4,10 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using SlimDX;
-using CharacterClasses;
-using BasicD3DClasses;
-using Utilities = CharacterClasses.Utilities;
-using Camera = CharacterClasses.Camera;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,19 +1,7 @@
-using LanlaNor.Fbx;
 using System.Drawing.Drawing2D;
-using WirePusher;
-using Vertex = BasicD3DClasses.Vertex;
-using Cone = BasicD3DClasses.Cone;
-using Cylinder = BasicD3DClasses.Cylinder;
-using Sphere = BasicD3DClasses.Sphere;
-using LanlaNor.SMUtilities;
-using LanlaNor.CSScript;
 using DevExpress.XtraEditors;
-using Component = CharacterClasses.Component;
 using SlimDX;
 using SlimDX.Direct3D9;
-using BasicD3DClasses.Components;
-using CharacterClasses;
-using LanlaNor.LegacyComponents;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using LanlaNor;
 using SlimDX;
-using BasicClassLibrary;
 
 namespace LanlaNor.AnimationDesign
 {

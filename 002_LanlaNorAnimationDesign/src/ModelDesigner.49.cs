@@ -1,8 +1,5 @@
 namespace LanlaNor.AnimationDesign
 {
-    using LanlaNor.ModelingTools;
-    using LanlaNor.Primitives;
-    using MaterialLibrary;
     using System;
     using System.Collections;
 

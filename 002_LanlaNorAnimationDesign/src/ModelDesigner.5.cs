@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Collections;
 using SlimDX;
-using SlimDX.Direct3D11;
 using LanlaNor;
 namespace LanlaNor.AnimationDesign
 {

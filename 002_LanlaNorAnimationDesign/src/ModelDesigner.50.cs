@@ -6,7 +6,6 @@ using System.Resources;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System.Runtime.CompilerServices;
-using LanlaNorGameEngineCSV2;
 
 namespace LanlaNor.AnimationDesign
 {

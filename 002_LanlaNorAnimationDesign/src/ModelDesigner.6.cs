@@ -12,7 +12,6 @@ using System.ComponentModel;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using SlimDX;
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign {
 	public partial class ModelDesigner : IVertexSelector {

@@ -6,9 +6,6 @@ using System.Xml.Serialization;
 using System.Linq;
 
 using SlimDX;
-using SlimDX.D3DCompiler;
-using SlimDX.Windows;
-using BasicD3DClasses;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using SlimDX;
 
-using AnimationEngine;
-using CharacterClasses;
-using FileManager;
 
 
 

@@ -8,7 +8,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using D3D = SlimDX.Direct3D9;
 using LanlaNor;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,28 +3,20 @@ using System.Windows;
 using System.Collections;
 
 using SlimDX;
-using SlimDX.Windows;
 using SlimDX.Direct3D9;
-using SlimDX.Direct3DCompiler;
 using SlimDX.DirectInput;
 
-using BasicDirect3DClassLib;
-using CharacterClasses;
-using FileManagerDialog;
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
 
-using Xatla.Unity;
 using System.Linq;
 
 using System.Windows.Controls;
 using System.Windows.Interop;
-using DXApplicationSample;
 
 
 
 
-using AnimationDesign;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using LanlaNor;
 using System.Drawing;
-using BasicIO;
 #pragma warning disable IDE0028, IDE1006
 
 namespace LanlaNor.AnimationDesign

@@ -3,14 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Management;
 using Microsoft.Win32;
-using LanlaNor.AnimationDesign.Properties;
-using LanlaNor.IOService;
-using LanlaNorCopyProtectionUtils;
-using LanlaNor.SymmetrySystem;
-using LanlaNor.XAtlasWrapperN;
 using SlimDX;
-using ConvolutionCreatorProject;
-using LanlaNor.LanlaNorBrotherSisterModifier;
 using System.IO.Compression;
 namespace LanlaNor.AnimationDesign
 {

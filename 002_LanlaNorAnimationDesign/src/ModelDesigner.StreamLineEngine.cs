@@ -4,12 +4,9 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 #if XATLAS_ON
-using XAtlasForUnmanagedExamples;
 #endif
 
 #if FFD_ON
-using Fbx;
-using FBXFFD;
 #endif
 namespace LanlaNor.AnimationDesign
 {

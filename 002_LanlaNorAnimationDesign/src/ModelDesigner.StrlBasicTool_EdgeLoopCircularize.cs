@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,18 +3,9 @@ using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using BasicD3dClasses;
-using BasicD3dClasses.Bsp;
-using BasicD3dClasses.Drawing;
-using BasicD3dClasses.Brush;
-using BasicD3dClasses.Forms;
-using fma_ConControls;
-using FileManager2;
 
 
-using CollisionDetection;
 using DevExpress.XtraBars;
-using Xapp;
 using System.Security.Policy;
 
 namespace LanlaNor.AnimationDesign

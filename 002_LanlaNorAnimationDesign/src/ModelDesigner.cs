@@ -12,16 +12,9 @@ using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 
 using DevExpress.XtraEditors;
-using CharacterClasses;
 using SlimDX;
 using SlimDX.Direct3D9;
-using FileManager2;
-using BasicD3DClasses;
 using LanlaNor;
-using static LanlaNor.GeometryFunctionLibrary.BodyMod;
-using static LanlaNor.GeometryFunctionLibrary.Curve;
-using static LanlaNor.WorldMatrixComputation;
-using TextureQuerier = NodeMaker.CommonTools.TextureQuerier;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,29 +1,14 @@
 using System;
 using System.Numerics;
-using RenderWareFile;
-using Fbx;
-using CoreEngine;
 using System.Windows.Forms;
-using CollisionLibrary;
 using System.Drawing;
 using System.Drawing.Imaging;
-using LanlaNor.OperationContext;
-using RenderWareFile.Sections;
 using LanlaNor.AnimationDesign;
-using LanlaNor.ModelDesigner;
-using MathLibrary;
-using WorkshopCore.Environs;
-using LanlaNor.CustomUserControl;
 using SlimDX;
 using System.Security.Policy;
-using Extensions;
-using RadialMenuUnit;
-using static RenderWareFile.UVAnimDict;
-using LanlaNor.HelperLibrary;
 using System.Windows.Forms.VisualStyles;
 using System.Drawing.Printing;
 using System.Drawing.Drawing2D;
-using maxonLibrary;
 namespace LanlaNor.AnimationDesign
 {
     public partial class ModelDesigner : IVertexSelector

@@ -8,13 +8,7 @@ namespace LanlaNor.AnimationDesign
 	using System.ComponentModel;
 	using DevExpress.XtraEditors;
 	using DevExpress.XtraEditors.Repository;
-	using LanlaNor.CharacterDefinitions;
-	using LanlaNor.UtilityClasses;
-	using LanlaNor.ModelOperations;
 	using DevExpress.XtraEditors.Controls;
-	using Fbx;
-	using LanlaNor.FileDataGather;
-	using LanlaNor.GenericD3D;
 	using System.Linq;
 
 	public partial class ModelDesigner : IVertexSelector

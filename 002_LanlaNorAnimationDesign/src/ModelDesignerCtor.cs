@@ -2,20 +2,13 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using FileManager2;
 using DevExpress.XtraBars;
 using SlimDX;
 
-using SlimDX.Direct3D11;
-using Buffer = SlimDX.Direct3D11.Buffer;
 using SlimDX.Direct3D9;
 
 using System.Threading;
-using LanlaNor.D3DCore;
-using LanlaNor.CharacterEngine;
 
-using LanlaNor.ModellingEngine;
-using LanlaNor.ResourceManager;
 
 
 

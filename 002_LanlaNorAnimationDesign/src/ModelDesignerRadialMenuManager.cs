@@ -1,6 +1,3 @@
-using LanlaNor.FileManager2;
-using LanlaNor.CharacterClasses;
-using StreamLineTools;
 
 using SlimDX;
 

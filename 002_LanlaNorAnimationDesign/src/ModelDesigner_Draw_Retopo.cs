@@ -8,7 +8,6 @@ using SlimDX.Direct3D9;
 using SlimDX;
 
 using LanlaNor;
-using LanlaNor.Utility;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Linq;
 
 using SlimDX;
-using SlimDX.DXGI;
 
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars;

@@ -10,13 +10,9 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Windows.Forms;
-using BasicD3DClasses;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using LanlaNor;
-using SlimDXSystemHelper;
-using XAtlasDotNet;
 using Color = System.Drawing.Color;
 using RectangleF = System.Drawing.RectangleF;
 

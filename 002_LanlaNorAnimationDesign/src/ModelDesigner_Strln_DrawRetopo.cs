@@ -4,10 +4,7 @@ using System.Drawing;
 using System.Collections;
 using LanlaNor;
 using System.Windows.Forms;
-using BasicD3DClasses;
 using System.Management;
-using CharacterClasses;
-using BasicD3DClasses.DataTypes;
 
 namespace LanlaNor.AnimationDesign
 {

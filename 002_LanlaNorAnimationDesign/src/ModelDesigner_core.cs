@@ -1,17 +1,13 @@
 using System;
 using System.Linq;
 using SlimDX;
-using SlimDX.Windows;
 using SlimDX.Direct3D9;
 using LanlaNor;
 using DevExpress.XtraBars;
 using System.Collections;
 using System.Windows.Forms;
 using DevExpress.Utils;
-using ModelLibrary;
 using LanlaNor.AnimationDesign;
-using LanlaNor.ExceptionExt;
-using PointImageWork;
 
 namespace LanlaNor.AnimationDesign
 {

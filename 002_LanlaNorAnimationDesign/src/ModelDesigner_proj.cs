@@ -4,25 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using LanlaNor.BasicD3DClasses;
-using LanlaNor.CodeLibrary;
-using LanlaNor.CommonUtilities;
-using LanlaNor.Commands;
-using LanlaNor.Common_3D_Operations;
-using LanlaNor.Core_3DModeling;
-using LanlaNor.FileManager2_3;
-using LanlaNor.FileManager2_3.Object3D;
-using LanlaNor.FileManager2_3.Test;
-using LanlaNor.Vector;
-using LanlaNor.Graphics;
-using LanlaNor.GraphicWindows;
-using LanlaNor.HumanAnimation;
-using LanlaNor.MeshAssembler;
-using LanlaNor.Mesh_3DModeling;
-using LanlaNor.Render;
-using LanlaNor.SubDivision;
-using LanlaNor.Utilities;
-using LanlaNor.WorkShop;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -4,33 +4,12 @@ using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 #if x64Build
-using FileManager2._3;
 #else
-using FileManager2;
 #endif
-using Fbx;
-using Toub.XAtlas;
-using LanlaNor.HoldFixer;
-using LanlaNor.SpecialMath;
 
-using GlobalUtilities;
-using StateProvincePostalCode;
 using LanlaNor;
-using FishNet.Clerk;
-using AnimationStorer;
-using CharacterSourceClerk;
-using ModelAuthorityClerk;
-using SkeletonFileClerk;
-using ConstructionArmor;
-using FrameMatrixCalculater;
-using MatrixInverter;
-using TriangleTesting;
-using BasicCharacterStateInformation;
-using PerformanceLogger;
-using LanlaNor.ProductAuthority;
-using ObjFileHandling;
+using static LanlaNor.AnimationDesign.AnimationStorer;
 
 namespace LanlaNor.AnimationDesign
 {

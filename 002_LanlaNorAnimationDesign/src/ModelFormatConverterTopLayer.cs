@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using Objects;
 
 namespace LanlaNor.AnimationDesign
 {

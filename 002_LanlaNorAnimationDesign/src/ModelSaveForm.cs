@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using BasicD3DClasses;
-using CharacterClasses;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

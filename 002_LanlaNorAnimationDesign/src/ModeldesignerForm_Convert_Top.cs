@@ -6,7 +6,6 @@ using System.Collections;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using System.Runtime.InteropServices;
 
 namespace LanlaNor.AnimationDesign

@@ -1,11 +1,8 @@
 using System.Windows.Forms;
 using System.Collections;
 using LanlaNor;
-using LanlaNor.ComputeAndRenderSelection;
 using LanlaNor.AnimationDesign;
 using SlimDX;
-using LanlaNor.AnimationDesign.WorkShop.Properties;
-using static LanlaNor.ModelDesigner;
 
 namespace LanlaNor.AnimationDesign
 {

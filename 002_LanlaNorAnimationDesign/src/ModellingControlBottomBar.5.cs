@@ -1,14 +1,5 @@
 using DevExpress.XtraBars;
-using LanlaNor.GraphicForm;
-using LanlaNor.GraphicForm.ConfigurationPlugin;
-using LanlaNor.GraphicForm.DynamicCommand;
-using LanlaNor.GraphicForm.Layout;
-using LanlaNor.GraphicForm.MenusUtil;
-using LanlaNor.GraphicForm.PluginConfig;
-using LanlaNor.MacroTranscriber.ScriptDom;
-using LanlaNor.UserSupport;
-using LanlaNor.UserSupport.GUIUtil;
-using LanlaNor.WorkShop;
+using static LanlaNor.AnimationDesign.MenusUtil;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System;

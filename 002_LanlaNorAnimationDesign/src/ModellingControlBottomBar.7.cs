@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
-using LanlaNorGraphicObject;
 using LanlaNor;
-using BiovisionHierarchy.Motion;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,5 +1,3 @@
-using LanlaNorGraphicObject;
-using LanlaNor.GraphicPath;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -3,12 +3,9 @@ using System.Collections;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
-using BasicD3DClasses;
 using SlimDX;
+using Matrix = SlimDX.Matrix;
 using SlimDX.Direct3D9;
-using Fbx;
-using CharacterClasses;
-using SlimDX.D3DCompiler;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

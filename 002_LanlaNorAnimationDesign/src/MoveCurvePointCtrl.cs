@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using SlimDX.Direct3D9;
-using LanlaNor.D3DCore;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using SXDirectXControl;
 using LanlaNor.AnimationDesign;
-using LanlaNor.ModelBuilding;
 
 
 namespace LanlaNor.AnimationDesign

@@ -3,9 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using LanlaNor.DirectX;
-using LanlaNor.Mathematics;
-using LanlaNor.ModelAnimationXmlDataModel;
 
 namespace LanlaNor.AnimationDesign
 {

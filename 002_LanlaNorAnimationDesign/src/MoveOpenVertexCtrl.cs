@@ -1,17 +1,13 @@
 using System;
 
 using System.Windows.Forms;
-using LanlaNor.BoneFormConverter;
 using LanlaNor.AnimationDesign;
 using SlimDX;
 using System.Drawing;
 using System.ComponentModel;
 
 using LanlaNor;
-using LanlaNor.Common;
 using SlimDX.Direct3D9;
-using LanlaNor.CustomD3DType;
-using LanlaNor.Serializer;
 
 namespace LanlaNor.AnimationDesign
 {

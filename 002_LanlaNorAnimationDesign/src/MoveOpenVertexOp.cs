@@ -1,10 +1,6 @@
 namespace LanlaNor.AnimationDesign
 {
     using LanlaNor;
-    using LanlaNor.Animate;
-    using LanlaNor.Geometry;
-    using LanlaNor.Operation;
-    using LanlaNor.SceneGraph;
     using SlimDX;
     using System;
     using System.Collections;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using AnimationDesignPostProduction.Properties;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,15 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using LanlaNor.DirectX;
-using LanlaNor.Mathematics;
 using LanlaNor;
 
-using LanlaNor.ModelAnimationXmlDataModel;
-using LanlaNor.ConceptMesh;
-using LanlaNor.ConceptMeshControlCenter;
 using LanlaNor.FileManager;
-using LanlaNor.ModelingControlCenter;
 
 
 namespace LanlaNor.AnimationDesign

@@ -7,13 +7,8 @@
 //==============================================================================
 #endregion File description
 
-using CharacterClasses;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using LanlaNor.Common;
-using LanlaNor.StandardInterface2;
-using Fbx;
-using BasicD3DClasses;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System;

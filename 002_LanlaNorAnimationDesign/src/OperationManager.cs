@@ -7,7 +7,6 @@ using Vector3 = SlimDX.Vector3;
 using Matrix = SlimDX.Matrix;
 using System.Drawing;
 using System.Threading;
-using XAtlasJustMapCore;
 using Material = SlimDX.Direct3D9.Material;
 using Mesh = SlimDX.Direct3D9.Mesh;
 using Frame = SlimDX.Direct3D9.Frame;
@@ -932,6 +931,281 @@ namespace LanlaNor.AnimationDesign
                     set
                     {
                         My3DUtil.SetNudControlValue(value, numericUpDownBodyScale);
+                    }
+                }
+                private void cbxShadowImg_Click(object sender, EventArgs e)
+                {
+                    this.Close();
+                    ((AnimationDesignGraphicWindow)graphicWindow).OnAnimationControlClick(sender, e, true, false);
+                }
+
+                private void cbxAnimationTexture_Click(object sender, EventArgs e)
+                {
+                    this.Close();
+                    ((AnimationDesignGraphicWindow)graphicWindow).OnAnimationControlClick(sender, e, true, false);
+                }
+
+                /// <summary>
+                /// Closing is cancelled and the form only hides, so it can be shown again. The live
+                /// operation saved before a body or bone tool was picked is then restored.
+                /// </summary>
+                private void Form_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+                {
+                    e.Cancel = true;
+                    Hide();
+
+                    if (operationManager.liveOnOperationCurrent != liveOnOperationSave)
+                    {
+                        operationManager.StartLiveOnOperation(liveOnOperationSave);
+                    }
+
+                }
+
+                /// <summary>
+                /// Saves the current live operation only if it is not one of this form's own six
+                /// tools. This way, moving from one tool to another keeps the operation to return
+                /// to on close.
+                /// </summary>
+                private void SaveOperation()
+                {
+                    if (operationManager.liveOnOperationCurrent != operationManager.scaleCharacter &&
+                        operationManager.liveOnOperationCurrent != operationManager.scaleBoneSize &&
+                        operationManager.liveOnOperationCurrent != operationManager.frameCascadeRotationSetter &&
+                        operationManager.liveOnOperationCurrent != operationManager.frameCascadeMoveSetter &&
+                        operationManager.liveOnOperationCurrent != operationManager.setPositionFrame &&
+                        operationManager.liveOnOperationCurrent != operationManager.setEyeFrame)
+                    {
+                        liveOnOperationSave = operationManager.liveOnOperationCurrent;
+                    }
+                }
+
+                protected override void cbxBodyScale_Click(object sender, System.EventArgs e)
+                {
+                    EnableBodyScaleOperation();
+
+                    SaveOperation();
+
+                    operationManager.StartLiveOnOperation(operationManager.scaleCharacter);
+                }
+
+                /// <summary>
+                /// Only one tool is enabled at a time. Enabling one greys the others. Each tool's
+                /// image index pair means unchecked, then checked: body 0/1, bone 2/3, position
+                /// 8/9, eye 10/11.
+                /// </summary>
+                private void EnableBodyScaleOperation()
+                {
+                    cbxBodyScale.ImageIndex = 1;
+                    numericUpDownBodyScale.Enabled = true;
+
+                    DisableBoneScaleOperation();
+                    DisableBoneCascadeRotationSettingOperation();
+                    DisableBoneCascadeMoveSettingOperation();
+                    DisablePositionFrameOperation();
+                    DisableEyeFrameOperation();
+                }
+
+                private void DisableBodyScaleOperation()
+                {
+                    cbxBodyScale.ImageIndex = 0;
+                    numericUpDownBodyScale.Enabled = false;
+                }
+
+                protected override void cbxBoneScale_Click(object sender, System.EventArgs e)
+                {
+                    EnahleBoneScaleOperation();
+
+                    SaveOperation();
+
+                    operationManager.StartLiveOnOperation(operationManager.scaleBoneSize);
+                }
+
+                private void EnahleBoneScaleOperation()
+                {
+                    cbxBoneScale.ImageIndex = 3;
+                    foreach (Control control in gbxBone.Controls)
+                    {
+                        control.Enabled = true;
+                    }
+
+                    DisableBodyScaleOperation();
+                    DisableBoneCascadeRotationSettingOperation();
+                    DisableBoneCascadeMoveSettingOperation();
+                    DisablePositionFrameOperation();
+                    DisableEyeFrameOperation();
+                }
+
+                /// <summary>
+                /// Every control in the bone group except its own check box is disabled, so the
+                /// tool can still be switched back on.
+                /// </summary>
+                private void DisableBoneScaleOperation()
+                {
+                    cbxBoneScale.ImageIndex = 2;
+                    foreach (Control control in gbxBone.Controls)
+                    {
+                        if (control != cbxBoneScale)
+                        {
+                            control.Enabled = false;
+                        }
+                    }
+                }
+
+                protected override void cbxSetPositionBone_Click(object sender, EventArgs e)
+                {
+                    EnahlePositionFrameOperation();
+
+                    SaveOperation();
+
+                    operationManager.StartLiveOnOperation(operationManager.setPositionFrame);
+                }
+
+                private void EnahlePositionFrameOperation()
+                {
+                    cbxSetPositionBone.ImageIndex = 9;
+
+                    DisableBodyScaleOperation();
+                    DisableBoneScaleOperation();
+                    DisableBoneCascadeRotationSettingOperation();
+                    DisableBoneCascadeMoveSettingOperation();
+                    DisableEyeFrameOperation();
+
+                    btnPositionBoneEyeBoneApply.Enabled = true;
+                }
+
+                /// <summary>
+                /// The apply button is shared by the position and eye tools, so turning either one
+                /// off disables it.
+                /// </summary>
+                private void DisablePositionFrameOperation()
+                {
+                    cbxSetPositionBone.ImageIndex = 8;
+
+                    btnPositionBoneEyeBoneApply.Enabled = false;
+                }
+
+                /// <summary>
+                /// Needs a bone picked in the scene. The base position frame is the character's
+                /// default position frame, or its root when it has none. While the settings dialog
+                /// is open, this form is hidden. SetSetting runs only on OK, and the scene is
+                /// refreshed either way.
+                /// </summary>
+                private void SetPositionFrame()
+                {
+                    if (!operationManager.setPositionFrame.HasSelection)
+                    {
+                        MessageBox.Show("No bone has been selected on the scene.", "Setting position bone",
+                            MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    }
+                    else
+                    {
+                        FrameDerived positionFrame = operationManager.selectedFrame.character.defaultPositionFrame != null ?
+                            operationManager.selectedFrame.character.defaultPositionFrame : operationManager.selectedFrame.character.frameRoot;
+                        FrameDerived additionalPositionFrame = operationManager.selectedFrame;
+
+                        PositionBoneSettingForm form = new PositionBoneSettingForm(
+                            graphicWindow, null, positionFrame.Name, additionalPositionFrame.Name, this, operationManager.setPositionFrame.GetMatrix());
+
+                        Visible = false;
+                        if (((AnimationDesignGraphicWindow)graphicWindow).ShowDialog(form) == DialogResult.OK)
+                        {
+                            operationManager.setPositionFrame.SetSetting();
+                        }
+                        Visible = true;
+                    }
+
+                    UpdateScene();
+                }
+
+                protected override void cbxSetEyeBone_Click(object sender, EventArgs e)
+                {
+                    EnahleEyeFrameOperation();
+
+                    SaveOperation();
+
+                    operationManager.StartLiveOnOperation(operationManager.setEyeFrame);
+                }
+
+                private void EnahleEyeFrameOperation()
+                {
+                    cbxSetEyeBone.ImageIndex = 11;
+
+                    DisableBodyScaleOperation();
+                    DisableBoneScaleOperation();
+                    DisableBoneCascadeRotationSettingOperation();
+                    DisableBoneCascadeMoveSettingOperation();
+                    DisablePositionFrameOperation();
+
+                    btnPositionBoneEyeBoneApply.Enabled = true;
+                }
+
+                private void DisableEyeFrameOperation()
+                {
+                    cbxSetEyeBone.ImageIndex = 10;
+
+                    btnPositionBoneEyeBoneApply.Enabled = false;
+                }
+
+                /// <summary>
+                /// Passes the current eye frame's name, or null when the character has none, along
+                /// with the newly picked frame. Only an OK result applies the setting.
+                /// </summary>
+                private void SetEyeFrame()
+                {
+                    if (!operationManager.setEyeFrame.HasSelection)
+                    {
+                        MessageBox.Show("No bone has been selected on the scene.", "Setting eye bone",
+                            MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    }
+                    else
+                    {
+                        string orginEyeFrameName = operationManager.selectedFrame.character.eyeFrame != null ?
+                            operationManager.selectedFrame.character.eyeFrame.Name : null;
+                        string eyeFrameName = operationManager.selectedFrame.Name;
+
+                        EyeBoneSettingForm form = new EyeBoneSettingForm(
+                            graphicWindow, null, orginEyeFrameName, eyeFrameName, this, operationManager.setEyeFrame.GetMatrix());
+
+                        Visible = false;
+                        if (((AnimationDesignGraphicWindow)graphicWindow).ShowDialog(form) == DialogResult.OK)
+                        {
+                            operationManager.setEyeFrame.SetSetting();
+                        }
+                        Visible = true;
+                    }
+
+                    UpdateScene();
+                }
+
+                /// <summary>
+                /// The shared apply button acts on whichever of the position or eye tools is live;
+                /// with any other live operation it does nothing.
+                /// </summary>
+                protected override void btnPositionBoneEyeBoneApply_Click(object sender, EventArgs e)
+                {
+                    if (operationManager.liveOnOperationCurrent == operationManager.setPositionFrame)
+                    {
+                        SetPositionFrame();
+                    }
+                    else if (operationManager.liveOnOperationCurrent == operationManager.setEyeFrame)
+                    {
+                        SetEyeFrame();
+                    }
+                }
+
+                /// <summary>
+                /// The matrix goes to the live position or eye tool. With any other live operation
+                /// it is ignored.
+                /// </summary>
+                public override void SetSpecialFrameEmbededMatrix(Matrix matrix)
+                {
+                    if (operationManager.liveOnOperationCurrent == operationManager.setPositionFrame)
+                    {
+                        operationManager.setPositionFrame.SetMatrix(matrix);
+                    }
+                    else if (operationManager.liveOnOperationCurrent == operationManager.setEyeFrame)
+                    {
+                        operationManager.setEyeFrame.SetMatrix(matrix);
                     }
                 }
             }

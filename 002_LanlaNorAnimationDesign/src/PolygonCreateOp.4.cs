@@ -1,12 +1,10 @@
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 using System;
 using System.Windows.Forms;
-using LanlaNorGraphicsSlimDX;
 using SlimDX;
 using LanlaNor;
 using SlimDX.Direct3D9;
 using System.Collections;
-using LanlaNor.Fbx;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -2,7 +2,6 @@ using System;
 using LanlaNor;
 using System.Windows.Forms;
 using SlimDX;
-using LanlaNor.ModelingOperation;
 using System.Collections;
 
 namespace LanlaNor.AnimationDesign

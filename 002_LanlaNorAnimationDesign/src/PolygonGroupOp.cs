@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using Character = LanlaNor.CharacterHolder;
-using Animation = LanlaNor.AnimationHolder;
 using System.Linq;
 using System.Threading;
 

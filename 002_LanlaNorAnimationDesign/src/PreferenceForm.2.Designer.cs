@@ -2,24 +2,13 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
-using BasicD3DClasses;
-using LanlaNor.RenderingClass;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using LanlaNor.AnimationDesignResource;
-using CharacterClasses.Characters;
-using LanlaNor.Characters;
-using LanlaNor.PolyModeling;
-using LanlaNor.PolyModeling.Classes;
 using SlimDX;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Windows.Media.Media3D;
 using System.Windows.Media;
-using LanlaNor.PolyModeling.Utilities;
-using XAtlasDotNet;
-using BitmapAlpha;
-using LanlaNor.PolyModeling.Operations;
 
 namespace LanlaNor.AnimationDesign
 {

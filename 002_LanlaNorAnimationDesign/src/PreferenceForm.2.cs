@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using System.Management;
-using LanlaNor.GUIUtilities;
-using GraphCommon=GraphCommon.Utilities;
 using DevExpress.XtraBars.Localization;
 
 namespace LanlaNor.AnimationDesign

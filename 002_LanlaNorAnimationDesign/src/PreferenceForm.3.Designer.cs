@@ -3,15 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
-using LanlaNor.Common;
-using LanlaNor.Animation;
-using AppClass;
-using CommonClass;
-using AnimationFileCommon;
-using LanlaNor.Joints;
-using CharacterClasses;
-using LanlaNor.MeshFileDefine;
-using LanlaNor.ModelData;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,11 +5,7 @@ using System.Web.Services;
 using System.Xml.Serialization;
 using SlimDX;
 
-using LanlaNor.CharacterClasses;
 using LanlaNor;
-using LanlaNor.BasicD3DClasses;
-using LanlaNor.ModelDesigner;
-using RadialMenuUnit;
 namespace LanlaNor.AnimationDesign
 {
 	public partial class PreferenceForm : FrontOperationForm

@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using BasicD3DClasses;
 using SlimDX;
-using SlimDX.Windows;
 using SlimDX.Direct3D9;
 using LanlaNor;
 

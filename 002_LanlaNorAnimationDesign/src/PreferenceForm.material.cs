@@ -1,12 +1,8 @@
-using LanlaNor.Common.enumerations;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 using WorkShop;
-using LanlaNor.FileManagerControl;
-using LanlaNor.FileManagerMainWindow;
 using LanlaNor.AnimationDesign;
-using UPR;
 
 namespace LanlaNor.AnimationDesign
 {

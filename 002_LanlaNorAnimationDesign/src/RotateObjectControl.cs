@@ -3,9 +3,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using LanlaNor.GeometryDefinitions;
 using SlimDX;
-using AxisTypeEnum = LanlaNor.GeometryDefinitions.AbstractControlManipulatorGizmo.AxisTypeEnum;
 
 #endregion
 

@@ -1,4 +1,4 @@
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 using System.IO;
 using System.Windows.Forms;
 using System;

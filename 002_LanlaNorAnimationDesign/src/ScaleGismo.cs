@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
-using LanlaNor.Settings;
 using System.IO;
 using System.Collections;
 

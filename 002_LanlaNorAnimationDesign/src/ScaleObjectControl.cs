@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using LanlaNor.DirectX;
-using LanlaNor.Mathematics;
 
 
 namespace LanlaNor.AnimationDesign

@@ -7,7 +7,6 @@ using System.Threading;
 using SlimDX;
 using SlimDX.Direct3D9;
 using Font = System.Drawing.Font;
-using LanlaNor.FBX2_3_Wrapper;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 
-using BasicD3DClasses;
 
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

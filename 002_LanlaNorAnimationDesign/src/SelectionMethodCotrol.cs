@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using SlimDX;
-using LanlaNor.SlimDXWindow;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,14 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using GraphicSupportLib;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using LanlaNor.Common;
-using MeshFileClerkBase;
-using BitmapCandidateHolder;
-using BaseCharacterHolder;
 
 
 namespace LanlaNor.AnimationDesign

@@ -4,14 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using LanlaNor.AnimationDesign.VertexWelding;
-using LanlaNor.Controls;
-using Index;
-using LanlaNor.ImageProcessing;
-using RadialMenuUnit;
 using System.Drawing.Design;
-using LanlaNor.GraphicsUtilities;
-using static LanlaNor.GraphicsUtilities.FillAreaProcessor;
 
 namespace LanlaNor.AnimationDesign
 {

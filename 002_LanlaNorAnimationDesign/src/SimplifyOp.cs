@@ -7,7 +7,6 @@ using System.Threading;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System.Drawing;
-using CharacterInfo;
 using LanlaNor;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using CharacterClasses;
-using BasicD3DClasses;
 using SlimDX;
 
 namespace LanlaNor.AnimationDesign

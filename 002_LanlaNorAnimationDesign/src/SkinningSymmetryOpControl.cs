@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using LanlaNor.CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

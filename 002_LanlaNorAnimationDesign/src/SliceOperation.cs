@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using LanlaNor;
 using SlimDX;
 using SlimDX.Direct3D9;
-using LanlaNor.ModelDesignInterfaceParts;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -8,8 +8,7 @@ using LanlaNor;
 using System.Windows.Forms;
 using SlimDX;
 using System.Collections.Generic;
-using BasicD3DClasses;
-using FileManager;
+using LanlaNor.FileManager;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,8 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
-using BasicD3DClasses;
-using FileManager;
+using LanlaNor.FileManager;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

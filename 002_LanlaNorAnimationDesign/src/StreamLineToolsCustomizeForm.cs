@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using BasicD3DClasses;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Management;
 using LanlaNor;
-using XAtlasDotNet;
 using SlimDX;
 using System.Threading;
 using System.Windows.Media.Media3D;

@@ -1,4 +1,3 @@
-using CharacterClasses;
 using LanlaNor;
 using SlimDX;
 using System;

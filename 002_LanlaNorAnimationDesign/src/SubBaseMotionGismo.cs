@@ -2,9 +2,6 @@ using System;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using BasicD3DClasses;
-using CharacterClasses;
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign
 {

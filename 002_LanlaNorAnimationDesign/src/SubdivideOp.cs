@@ -10,9 +10,7 @@ using XnaMatrix = SlimDX.Matrix;
 using XnaVector2 = SlimDX.Vector2;
 using XnaVector3 = SlimDX.Vector3;
 using XnaVector4 = SlimDX.Vector4;
-using F3DRenderFuncs;
 using LanlaNor;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

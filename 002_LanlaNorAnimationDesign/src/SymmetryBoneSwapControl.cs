@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using SlimDX;
 
-using LanlaNor.CharacterClasses;
-using LanlaNor.FbxLoader;
 
 namespace LanlaNor.AnimationDesign
 {

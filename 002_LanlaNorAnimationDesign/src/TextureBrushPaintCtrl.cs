@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using LanlaNor;
 using System.Collections.Generic;
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -2,13 +2,11 @@
 #pragma warning disable 108
 namespace LanlaNor.AnimationDesign
 {
-    using LanlaNor.Common;
     using System;
     using System.Collections;
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using LanlaNor.SkinMaterial;
 
     /// <summary>
     /// Side panel for painting a source image onto a texture. It holds no image or paint state

@@ -8,8 +8,7 @@ using SlimDX;
 using SlimDX.Direct3D9;
 
 using LanlaNor;
-using LanlaNor.CustomVertex;
-using ModelDesigner.UndoRedoManager.Record;
+using static LanlaNor.CustomVertex;
 
 namespace LanlaNor.AnimationDesign
 {

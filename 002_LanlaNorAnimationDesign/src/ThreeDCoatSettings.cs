@@ -8,10 +8,7 @@ using System.Resources;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using BDDsMisc;
-using BDDs;
-using CharacterClasses;
-using FileManager;
+using LanlaNor.FileManager;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 

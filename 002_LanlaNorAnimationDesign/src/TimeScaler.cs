@@ -1,4 +1,4 @@
-using SlimDX.Direct3D9;
+using Font = System.Drawing.Font;
 using System;
 using System.Collections;
 using System.Drawing;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
-using BasicD3DClasses;
 using SlimDX;
-using CharacterClasses;
 using SlimDX.Direct3D9;
 
 namespace LanlaNor.AnimationDesign

@@ -2,11 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using SlimDX;
-using LanlaNor.Algorithm;
-using SkeletonCharacter;
-using LanlaNor.CharacterInfo;
-using LanlaNor.GraphicIO;
-using LanlaNor.SingleActions;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,10 +1,6 @@
 namespace LanlaNor.AnimationDesign
 {
     using LanlaNor;
-    using LanlaNor.Animate;
-    using LanlaNor.Geometry;
-    using LanlaNor.Operation;
-    using LanlaNor.SceneGraph;
     using System.Windows.Forms;
 
     public partial class TweakOp : BaseModelingOperation

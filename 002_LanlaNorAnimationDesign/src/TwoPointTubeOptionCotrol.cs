@@ -3,9 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using LanlaNor;
-using LanlaNor.Common;
-using LanlaNor.CustomD3DType;
-using LanlaNor.Serializer;
 using SlimDX.Direct3D9;
 
 namespace LanlaNor.AnimationDesign

@@ -1,6 +1,3 @@
-using LanlaNor.ThreeDSceneContainers;
-using LanlaNor.UserControlContainers;
-using LanlaNor.WPFUserControlContainers;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;

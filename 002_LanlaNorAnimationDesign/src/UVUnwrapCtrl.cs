@@ -7,9 +7,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using SlimDX;
 using SlimDX.Direct3D9;
-using LanlaNor.BasicCommon;
-using LanlaNor.BasicD3DClasses;
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign {
 	public class UVUnwrapCtrl : UserControl {

@@ -2,14 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
-using SlimDX.Direct3D11;
-using BasicD3DClasses;
-using CharacterClasses;
 using LanlaNor;
-using LanlaNor.AnimationDesign.EditPolygon;
-using LanlaNor.AnimationDesign.UVHelpers;
 
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -8,7 +8,6 @@ using System.IO;
 
 using LanlaNor;
 using System.Reflection;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,15 +3,12 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
-using BCCF.Image;
 using SlimDX.Direct2D;
 using SlimDX;
 using Rectangle = System.Drawing.Rectangle;
 using Device = SlimDX.Direct3D9.Device;
 using Direct2DFactory = SlimDX.Direct2D.Factory;
-using LanlaNor.MeshLib.XAtlasDotNet;
 using System.Linq;
-using LanlaNor.MeshLib.OpenFbx;
 
 namespace LanlaNor.AnimationDesign {
     public partial class UVUnwrapForm : LanlaNor.FrontOperationForm {

@@ -1,11 +1,8 @@
-using BasicGraphics3DCollsion;
-using CharacterClasses;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using SlimDX;
 using SlimDX.Direct2D;
 using SlimDX.DirectWrite;
-using SlimDX.Windows;
 using System;
 using System.Collections;
 using System.Drawing;
@@ -15,7 +12,6 @@ using System.IO;
 using System.Security;
 using System.Threading;
 using System.Windows.Forms;
-using XAtlasGenerator;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,7 +1,3 @@
-using LanlaNor.GraphicsManagement;
-using LanlaNor.LibAnvilBinding;
-using Fbx;
-using SimpleXMLFileReader;
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -4,7 +4,6 @@ namespace LanlaNor.AnimationDesign
     using System.Collections;
     using System.Drawing;
     using System.Windows.Forms;
-    using CharacterClasses;
     using DevExpress.Utils;
     using SlimDX;
 

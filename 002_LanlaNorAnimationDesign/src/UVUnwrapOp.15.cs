@@ -5,9 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
 using LanlaNor.AnimationDesign;
-using BasicD3DClasses;
-using LanlaNor.Windows.FormObjectSelector;
-using static LanlaNor.AnimationDesign.GenericDXObject;
 
 namespace LanlaNor.AnimationDesign
 {

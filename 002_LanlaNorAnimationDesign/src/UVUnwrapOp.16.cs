@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using LanlaNor.ModelingTools;
-using LanlaNor.ModelingTopology;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,5 +1,3 @@
-using LanlaNor.GeneralFeatureTransformation;
-using LanlaNor.SelectionManagementBase;
 using SlimDX;
 using System;
 using System.Collections;

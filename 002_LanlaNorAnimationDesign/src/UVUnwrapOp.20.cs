@@ -1,9 +1,7 @@
 using System;
-using XAtlasDotNet;
 using System.Collections;
 using SlimDX;
 using System.Windows.Forms;
-using BasicD3DClasses;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Controls;
 using System.CodeDom.Compiler;

@@ -7,9 +7,6 @@ using LanlaNor;
 using LanlaNor.AnimationDesign;
 using SlimDX;
 using SlimDX.Direct3D9;
-using CharacterClasses;
-using LanlaNor.JSONReader3DF;
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign
 {

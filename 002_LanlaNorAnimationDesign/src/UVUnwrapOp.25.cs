@@ -10,10 +10,7 @@ using System.Collections.Concurrent;
 
 using SlimDX;
 
-using MyCharacterClasses;
-using MyD3DClasses;
 using LanlaNor;
-using LanlaNor.ExceptionSupport;
 
 namespace LanlaNor.AnimationDesign
 {

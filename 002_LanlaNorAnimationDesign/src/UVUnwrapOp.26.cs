@@ -3,7 +3,6 @@ using System.Collections;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using LanlaNor.My3DTool;
 
 namespace LanlaNor.AnimationDesign
 {

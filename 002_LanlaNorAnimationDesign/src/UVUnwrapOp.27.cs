@@ -1,6 +1,5 @@
 using System;
 using SlimDX;
-using SlimDX.Direct3D11;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -6,8 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using SlimDX;
 using LanlaNor;
-using DirectX = global::DXUtil;
-using ModelDesigner;
+using DirectX = global::LanlaNor.DXUtil;
 using System.Threading.Tasks;
 
 namespace LanlaNor.AnimationDesign

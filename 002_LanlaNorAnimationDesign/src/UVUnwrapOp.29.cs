@@ -3,12 +3,11 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Linq;
 using LanlaNor;
-using LanlaNor.CharacterClasses;
 using System.Windows.Forms;
 using SlimDX;
 using System.IO;
 using System.Threading;
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 using System.Windows.Media;
 
 

@@ -1,11 +1,9 @@
-using BasicD3DClasses;
 using System.Collections;
 using SlimDX;
 using System.IO;
 using System;
 using System.Windows.Forms;
-using XAtlasDotNet.Core;
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 
 
 namespace LanlaNor.AnimationDesign
@@ -37,7 +35,7 @@ namespace LanlaNor.AnimationDesign
             SkinMaterial skinMaterialSettings = null;
 
 
-            if (ModelFormatConverterTopLayer.ReadOBJ_Static(this.graphicWindow, XAtlasOutputFilePath, 
+            if (ModelFormatConverterTopLayer.ReadOBJ_Static(false, this.graphicWindow, XAtlasOutputFilePath, 
                 animMeshImportScaleFactorString, out CorrectForBlenderScaling,
                         skinMaterialSettings, out ar_Path, out ar_Filename, out ar_Vpos,
                         out ar_Vnormal, out ar_Vertex, out ar_VertexFloats, out ar_Faces, out ar_FaceFloats, out ar_isLeftHanded, out ar_rot_center,
@@ -559,7 +557,7 @@ namespace LanlaNor.AnimationDesign
 
 
                 // The packed result is read back from the same output path that was just saved.
-                if (ModelFormatConverterTopLayer.ReadOBJ_Static(this.graphicWindow, XAtlasOutputFilePath, animMeshImportScaleFactorString, out CorrectForBlenderScaling,
+                if (ModelFormatConverterTopLayer.ReadOBJ_Static(false, this.graphicWindow, XAtlasOutputFilePath, animMeshImportScaleFactorString, out CorrectForBlenderScaling,
                     skinMaterialSettings, out ar_Path, out ar_Filename, out ar_Vpos,
                     out ar_Vnormal, out ar_Vertex, out ar_VertexFloats, out ar_Faces, out ar_FaceFloats,
                     out ar_isLeftHanded, out ar_rot_center,

@@ -8,7 +8,7 @@ using System.Drawing.Imaging;
 
 using SlimDX;
 using LanlaNor;
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 
 
 namespace LanlaNor.AnimationDesign
@@ -389,7 +389,7 @@ namespace LanlaNor.AnimationDesign
                     ArrayList arListOfExtra3 = new ArrayList();
                     ArrayList arListOfExtra4 = new ArrayList();
                     bool hasProgressiveMesh = false;
-                    readOBJ_result = ModelFormatConverterTopLayer.ReadOBJ_Static((BaseGraphicWindow)graphicWindow,
+                    readOBJ_result = ModelFormatConverterTopLayer.ReadOBJ_Static(false, (BaseGraphicWindow)graphicWindow,
                                         XAtlasOutputFilePath, // fullpath,
                                         mtlFileName, // material file name in case * exists.
                                         out isSkinnedMesh,

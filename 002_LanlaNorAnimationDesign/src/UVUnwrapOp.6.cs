@@ -13,7 +13,6 @@ namespace LanlaNor.AnimationDesign
     using LanlaNor;
     using LanlaNor.AnimationDesign;
 
-    using XAtlasDotNet;
 
     public partial class UVUnwrapOp : LanlaNor.AnimationDesign.BaseModelingOperation
     {

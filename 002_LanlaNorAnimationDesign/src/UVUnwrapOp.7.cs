@@ -5,14 +5,9 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 using SlimDX;
+using Matrix = SlimDX.Matrix;
 using Direct3D = SlimDX.Direct3D9;
 
-using BasicD3DClasses;
-using Fbx;
-using LanlaNor.Serialization;
-using LanlaNor.CharacterAnimation;
-using DataManager;
-using FileSupport2_3;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,13 +5,10 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using LanlaNor;
-using LanlaNor.Controls;
 using DevExpress.XtraBars;
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 using System.Security.Cryptography;
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -7,9 +7,6 @@ using System.Drawing.Drawing2D;
 using SlimDX;
 using DevExpress.XtraEditors;
 
-using CharacterAnimation;
-using CharacterClasses;
-using FileManager;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign {

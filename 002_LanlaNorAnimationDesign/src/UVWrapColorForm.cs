@@ -9,11 +9,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 
 using SlimDX;
-using SlimDX.Direct3D11;
-using SlimDX.Direct3D10_1;
-using SlimDX.Windows;
-using SlimDX.DXGI;
-using SlimDX.D3DCompiler;
 
 namespace LanlaNor.AnimationDesign
 {

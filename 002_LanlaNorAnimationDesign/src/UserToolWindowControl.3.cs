@@ -4,9 +4,7 @@ using System.Reflection.Emit;
 using System.Runtime.ExceptionServices;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using BasicD3D;
-using ModelDesigner;
-using PersistenceEngine;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 
 namespace LanlaNor.AnimationDesign
 {

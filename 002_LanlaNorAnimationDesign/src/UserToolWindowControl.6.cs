@@ -5,10 +5,8 @@ using System.Windows.Forms;
 
 using System.Media;
 
-using LanlaNor.CharacterClasses;
 
 using SlimDX;
-using SlimDX.Direct3D11;
 namespace LanlaNor.AnimationDesign {
     public partial class UserToolWindowControl:UserControl {
         public enum ElementType : int { Vertex = 0, Edge = 1, Polygon = 2, Mesh = 3, Object = 4, Subobjects = 5, AllModes = 6,  SplineVertex=7  }

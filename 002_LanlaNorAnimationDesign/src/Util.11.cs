@@ -5,7 +5,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using FileManager;
 
 namespace LanlaNor.AnimationDesign {
     public partial class Util {

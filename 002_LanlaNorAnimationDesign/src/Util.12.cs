@@ -9,7 +9,6 @@ using SlimDX;
 
 using System.Collections;
 
-using BasicD3DClasses;
 
 using DevExpress.XtraEditors;
 

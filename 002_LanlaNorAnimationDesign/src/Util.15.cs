@@ -2,7 +2,6 @@ using SlimDX;
 using System.Diagnostics;
 
 using LanlaNor;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -6,11 +6,8 @@ using System.IO;
 using System.Threading.Tasks;
 using SlimDX;
 using SlimDX.Direct3D9;
-using ManagedStatic;
-using TransformManager = LanlaNor.ModelDesigner.TransformManager;
+using TransformManager = LanlaNor.AnimationDesign.ModelDesigner.TransformManager;
 using LanlaNor;
-using CharacterClasses;
-using Model;
 
 namespace LanlaNor.AnimationDesign
 {

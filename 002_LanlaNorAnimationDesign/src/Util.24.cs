@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using CoordinateSystem;
-using LanlaNor.Obj;
 using System.Diagnostics.Eventing.Reader;
 using Embree;
 using EmbreeSample;

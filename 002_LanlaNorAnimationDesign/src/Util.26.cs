@@ -1,35 +1,20 @@
 using System;
 using System.Collections.Generic;
-using LanlaNor.ModelingDesign;
 using System.Windows.Forms;
-using LanlaNor.ModelingComponentExtentions;
-using LanlaNor.XMLMageTextureAtlases;
-using LanlaNor.Animation;
 
-using VertexChunks;
 
 
 using System.Timers;
 
-using AdvancedDataGridView;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using System.Windows.Forms.Integration;
 using System.Windows.Threading;
-using System.Speech.Synthesis;
 
-using LanlaNor.TextureAtlases;
 using System.Windows.Controls;
-using LanlaNor.XMLDesign;
-using LanlaNor.Platonics;
-using System.DirectoryServices;
 using SlimDX;
-using BasicD3DClasses;
 
-using System.Speech.Recognition;
 
 using System.Web.Services;
-using XAtlasDotNet;
 using System.Collections;
 
 namespace LanlaNor.AnimationDesign

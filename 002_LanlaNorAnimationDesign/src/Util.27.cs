@@ -2,16 +2,10 @@ using System;
 using System.Management;
 using System.Net.Mime;
 using DevExpress.XtraBars;
-using BasicD3DClasses;
 using LanlaNor.FileManager;
 using SlimDX;
 using System.Collections;
-using XAtlasDotNet;
 using System.Windows.Forms;
-using EmbreeSample;
-using ss.Front;
-using ss.Controller;
-using TexControlLib;
 
 namespace LanlaNor.AnimationDesign
 {

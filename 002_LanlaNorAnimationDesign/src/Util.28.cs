@@ -5,6 +5,7 @@ using DevExpress.XtraBars;
 using SlimDX;
 using Embree;
 using EmbreeSample;
+using Matrix = SlimDX.Matrix;
 
 namespace LanlaNor.AnimationDesign
 {

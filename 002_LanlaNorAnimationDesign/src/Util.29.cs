@@ -5,7 +5,7 @@ using System.Collections;
 
 namespace LanlaNor.AnimationDesign
 {
-    public class Util
+    public partial class Util
     {
 
         /// <summary>

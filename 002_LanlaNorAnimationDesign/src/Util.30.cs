@@ -3,15 +3,9 @@ using System.Collections;
 using System.Windows.Forms;
 
 using SlimDX;
-using SlimDX.Direct3D10;
 
-using BasicD3DClasses;
-using XAtlasNet;
-using CharacterClasses;
-using LanlaNor.GeometrySupport;
 using DevExpress.XtraEditors;
 
-using DFGroup = LanlaNor.FileManagerNS.DFGroup;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -19,7 +13,7 @@ namespace LanlaNor.AnimationDesign
     /// Helpers that turn the current mesh selection into edge chains for cutting and path
     /// operations.
     /// </summary>
-    public class Util
+    public partial class Util
     {
         /// <summary>
         /// Returns an ArrayList of ArrayLists of edges, one per chain. Selection is read from

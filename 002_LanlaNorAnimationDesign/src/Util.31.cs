@@ -3,14 +3,12 @@ using System.Linq;
 using SlimDX;
 using System.Windows.Forms;
 using System.Collections;
-using FileManager2;
-using FileParsing;
 using LanlaNor;
 using Path = System.IO.Path;
 
 namespace LanlaNor.AnimationDesign
 {
-    public class Util
+    public partial class Util
     {
        
         /// <summary>

@@ -2,13 +2,12 @@ using System;
 using LanlaNor;
 using System.Windows.Forms;
 using System.Collections;
-using CharacterClasses;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
 
 namespace LanlaNor.AnimationDesign
 {
-    public class Util
+    public partial class Util
     {
 
 

@@ -4,9 +4,7 @@ using System.Linq;
 using SlimDX;
 
 using LanlaNor.AnimationDesign;
-using ModelDesigner;
-using LanlaNor.GUComponents;
-using ManagedFbx;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -4,7 +4,6 @@ using SlimDX;
 using LanlaNor;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using BasicD3DClasses;
 using System.Windows.Media.Media3D;
 
 namespace LanlaNor.AnimationDesign

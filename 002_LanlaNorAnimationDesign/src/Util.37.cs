@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using SlimDX;
 using LanlaNor;
-using LanlaNor.GraphicsManagerII;
 
 namespace LanlaNor.AnimationDesign
 {

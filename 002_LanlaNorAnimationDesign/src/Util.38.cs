@@ -1,4 +1,4 @@
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 using SlimDX;
 using System;
 using System.CodeDom;

@@ -3,19 +3,10 @@ using System.Collections;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using SlimDX.DXGI;
-using SlimDX.Direct3D11;
 
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 
-using Device = SlimDX.Direct3D11.Device;
-using Resource = SlimDX.Direct3D11.Resource;
 
-using BooleanBlockType = LanlaNor.ModelDesigner.ModelDesigner.BooleanBlockType;
-using EdgeType = LanlaNor.ModelDesigner.ModelDesigner.EdgeType;
-using VertexPos = LanlaNor.ModelDesigner.ModelDesigner.VertexPos;
-using ModelVertex = LanlaNor.ModelDesigner.ModelDesigner.ModelVertex;
-using CutPointType = LanlaNor.ModelDesigner.ModelDesigner.CutPointType;
 
 using WorkShop;
 

@@ -2,19 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using BasicDataViewingAssemblyC;
-using FolderSelect;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Threading.Tasks;
-using Fbx;
 using Microsoft.Win32;
-using OpenFile;
 using SlimDX;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using LanlaNor.AnimationDesign.Properties;
-using CharacterClasses;
 using FaceCutPointHolder = LanlaNor.AnimationDesign.ModelDesigner.FaceCutPointHolder;
 
 

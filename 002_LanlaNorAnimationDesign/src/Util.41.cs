@@ -14,7 +14,6 @@ using System.Security.Policy;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using XAtlasDotNet;
 
 namespace LanlaNor.AnimationDesign
 {

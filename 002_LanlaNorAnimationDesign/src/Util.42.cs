@@ -4,7 +4,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading.Tasks;
 using LanlaNor;
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 using SlimDX;
 
 

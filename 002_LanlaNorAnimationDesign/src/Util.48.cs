@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using LanlaNor;
-using XAtlasDotNet;
 using Vector3 = SlimDX.Vector3;
-using DF_Character_System_XXX;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,10 +5,6 @@ using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.Collections.Concurrent;
 using SlimDX;
-using SlimDX.Direct3D11;
-using SlimDX.DXGI;
-using SlimDX.Windows;
-using BasicD3DClasses;
 using System.Management;
 
 namespace LanlaNor.AnimationDesign

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Timers;
 using System.Windows.Forms;
 using SlimDX;
-using SlimDX.Direct3D11;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using BasicD3DClasses;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign

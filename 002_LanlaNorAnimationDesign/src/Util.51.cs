@@ -1,12 +1,9 @@
 using System;
 using System.Collections;
-using LanlaNor.FileManager2._3;
 using System.Text;
 using System.Windows.Forms;
 using SlimDX;
 using System.ComponentModel;
-using LanlaNor.STGE;
-using LanlaNor.GDEngineStatic.V2BaseSTGEDataScene3D;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 
 using SlimDX;
 using System.Xml.Serialization;
-using BasicD3DClasses;
 
 using System.Collections;
 namespace LanlaNor.AnimationDesign

@@ -1,6 +1,6 @@
 namespace LanlaNor.AnimationDesign
 {
-    public class Util
+    public partial class Util
     {
         /// <summary>
         /// Places the points added by one subdivision step of parentComponent into component. The

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Threading.Tasks;
 using SlimDX;
-using BasicD3DClasses;
 using DevExpress.XtraBars;
 using System.IO.Compression;
 

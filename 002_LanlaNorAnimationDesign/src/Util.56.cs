@@ -3,7 +3,7 @@ using System;
 namespace LanlaNor.AnimationDesign
 {
 
-    public class Util
+    public partial class Util
     {
         private static float ComputeSubdivisionModifierValueUncreaseSide(float creaseWeightTemp, int subdivisionLevel, int finalSubLevel)
         {

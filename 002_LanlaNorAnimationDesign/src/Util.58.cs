@@ -7,12 +7,8 @@ using SlimDX;
 using SlimDX.Direct3D9;
 
 using LanlaNor;
-using LanlaNor.BasicClasses;
-using LanlaNor.XmlParsingClasses;
 
-using CharacterClasses;
 
-using Fbx;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Linq;
 using LanlaNor;
 using SlimDX;
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 using System.Windows.Forms;
 
 namespace LanlaNor.AnimationDesign

@@ -4,8 +4,6 @@ using SlimDX.Direct3D9;
 using System.Windows.Forms;
 using Timer =System.Windows.Forms.Timer;
 using System.Threading;
-using SlimDX.Windows;
-using LanlaNor.GraphicsLayer;
 
 namespace LanlaNor.AnimationDesign
 {

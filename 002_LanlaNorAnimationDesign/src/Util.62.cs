@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 using System.Management;
 using System.Reflection.Emit; 
-using CharacterClasses; 
 using SlimDX;
 
 #pragma warning disable 1591 // XML comments

@@ -5,12 +5,11 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows;
-using LanlaNor.DataStructure;
 using SlimDX;
-using CutPoint = ModelDesigner.CutPoint;
-using CutRoute = ModelDesigner.CutRoute;
-using CutJoint = ModelDesigner.CutJoint;
-using PolygonCut = ModelDesigner.PolygonCut;
+using CutPoint = LanlaNor.AnimationDesign.ModelDesigner.CutPoint;
+using CutRoute = LanlaNor.AnimationDesign.ModelDesigner.CutRoute;
+using CutJoint = LanlaNor.AnimationDesign.ModelDesigner.CutJoint;
+using PolygonCut = LanlaNor.AnimationDesign.ModelDesigner.PolygonCut;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
 

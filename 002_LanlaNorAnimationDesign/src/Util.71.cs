@@ -3,11 +3,8 @@ using System.Threading.Tasks;
 using System.Management;
 using System.Linq;
 using SlimDX;
-using BasicD3DClasses;
 using LanlaNor;
-using LanlaNor.Math;
 using SlimDX.Direct3D9;
-using LanlaNor.BasicGeometry;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,5 +1,3 @@
-using BasicD3DClasses;
-using CharacterClasses;
 using DevExpress.XtraEditors;
 using LanlaNor;
 using Microsoft.Win32;

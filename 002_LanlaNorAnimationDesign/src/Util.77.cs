@@ -6,7 +6,7 @@ using SlimDX;
 
 namespace LanlaNor.AnimationDesign
 {
-    public class Util
+    public partial class Util
     {
         /// <summary>
         /// Sets up smoothing for the new vertex at the centre of each coarse face after

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Collections;
 using SlimDX;
-using CharacterClasses;
 using System.Xml.Serialization;
 
 namespace LanlaNor.AnimationDesign

@@ -18,7 +18,6 @@ using SlimDX;
 
 
 using LanlaNor;
-using My3DMath;
 
 
 using System.Threading.Tasks;
@@ -36,9 +35,7 @@ using System.Security.Cryptography;
 
 using System.Linq;
 
-using SevenZip;
 
-using XAtlasDotNet;
 
 
 

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using SlimDX;
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 
 namespace LanlaNor.AnimationDesign
 {

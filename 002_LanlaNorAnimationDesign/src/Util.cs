@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
-using CharacterClasses;
 using SlimDX;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using LanlaNor.FileManager;
 using LanlaNor;
-using LanlaNor.CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using LanlaNor;
-using ModelDesigner;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -7,10 +7,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using SlimDX;
 
-using My3DUtility;
-using My3DUtility.Color;
-using My3DUtility.MathematicsVolume;
-using My3DUtility.MeshManagement;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,15 +5,10 @@ using System.Drawing.Imaging;
 using System.Management;
 
 
-using CSScriptLibrary;
-using CharacterClasses;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using BasicD3DClasses;
 
-using UVTools;
-using MathLibrary;
 
 
 namespace LanlaNor.AnimationDesign

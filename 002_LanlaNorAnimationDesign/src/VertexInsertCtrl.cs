@@ -4,7 +4,6 @@ namespace LanlaNor.AnimationDesign
 	using System.Drawing;
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using LanlaNor.AnimationInfo;
 
 	/// <summary>
 	/// Starts hidden; the owning modifier control decides when it is shown.

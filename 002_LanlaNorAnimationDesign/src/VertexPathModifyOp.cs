@@ -2,10 +2,8 @@ using System;
 using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using System.Collections;
 using System.Windows.Forms;
-using LanlaNor.References;
 
 namespace LanlaNor.AnimationDesign
 {

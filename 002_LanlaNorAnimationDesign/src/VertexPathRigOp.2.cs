@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using LanlaNor;
-using CharacterClasses;
 
 using SlimDX;
 

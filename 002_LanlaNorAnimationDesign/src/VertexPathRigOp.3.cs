@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using CharacterClasses;
-using ManagedDirectXAssist;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,10 +1,6 @@
-using LanlaNor.GraphicPath;
-using LanlaNorGraphicObject;
-using OpenTK.Input;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BiovisionHierarchy.Motion;
 
 
 namespace LanlaNor.AnimationDesign

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using BasicD3DClasses;
-using CharacterClasses;
 using SlimDX;
 
 namespace LanlaNor.AnimationDesign

@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Collections;
 using System.Drawing.Drawing2D;
 using LanlaNor;
-using LanlaNor.d3dc.Primitive;
 using SlimDX;
-using CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using LanlaNor.d3dc.Primitive;
 
 namespace LanlaNor.AnimationDesign
 {

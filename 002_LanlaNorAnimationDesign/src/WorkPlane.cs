@@ -3,7 +3,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
 using DevExpress.XtraEditors.Customize;
-using My3DLine = LanlaNor.My3DLine;
 
 namespace LanlaNor.AnimationDesign
 {

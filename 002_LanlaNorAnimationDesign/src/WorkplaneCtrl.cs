@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using System.Windows.Media.Media3D; 
 
-using LanlaNor.GeometryModel; 
 
 
 namespace LanlaNor.AnimationDesign

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
 using SlimDX;
-using BasicD3DClasses;
-using CharacterClasses;
 
 #endregion
 

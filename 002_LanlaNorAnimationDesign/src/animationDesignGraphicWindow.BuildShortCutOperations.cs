@@ -2,18 +2,9 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using SlimDX;
-using SlimDX.Windows;
-using SlimDX.Direct3D11;
-using SlimDX.DXGI;
-using SlimDX.D3DCompiler;
 
 
 using LanlaNor;
-using LanlaNor.BaseClasses;
-using LanlaNorWMBExtraOperations;
-using LanlaNorWMBExtraModels;
-using LanlaNorAnimationAlgorithms;
-using LanlaNorWMBSimpleModelAlgorithms;
 using Vector3 = SlimDX.Vector3;
 using Matrix = SlimDX.Matrix;
 using Plane = SlimDX.Plane;

@@ -1,16 +1,8 @@
 using System.Windows.Forms;
 
-using CharacterClasses;
-using BasicD3DClasses;
 
 using SlimDX;
-using SlimDX.D3DCompiler;
-using SlimDX.Direct3D11;
-using SlimDX.Windows;
-using SlimDX.DXGI;
 
-using Device = SlimDX.Direct3D11.Device;
-using LanlaNor.AA_Transform;
 using System.Data;
 
 namespace LanlaNor.AnimationDesign

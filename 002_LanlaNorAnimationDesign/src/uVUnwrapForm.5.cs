@@ -12,23 +12,17 @@ using System.Web.Services;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Microsoft.Win32;
-using Support;
-using CharacterClasses;
-using BasicD3DClasses;
 using DevExpress.XtraTab;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using SlimDX.DirectInput;
-using XAtlasDotNet;
 
 using DevExpress.Skins;
 using DevExpress.LookAndFeel;
 using DevExpress.UserSkins;
 using System.Diagnostics.Eventing.Reader;
 using System.Windows.Input;
-using static Support.My3DUtil;
 using System.Windows.Ink;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
@@ -41,19 +35,11 @@ using static LanlaNor.My3DUtil;
 using static LanlaNor.AbstractGraphicWindow;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using System.Windows.Media;
-using static LanlaNor.My3DUtilCore;
-using static LanlaNor.SculptPainter;
-using static LanlaNor.AnimationDesign.Material_Tool;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
-using static LanlaNor.CTF;
-using static LanlaNor.AnimationDesign.ModelVertex;
 using Color = System.Drawing.Color;
 
-using SlimDX.D3DCompiler;
-using SlimDX.Direct3D11;
 
 using LanlaNor;
-using FragEngine3;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using SlimDX.DirectInput;
 using LanlaNor.AnimationDesign;
 using Device = SlimDX.Direct3D9.Device;

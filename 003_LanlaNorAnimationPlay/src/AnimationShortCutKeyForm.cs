@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using DFMathClasses;
-using D3DEffectClasses;
 
 
 namespace LanlaNor.AnimationPlay

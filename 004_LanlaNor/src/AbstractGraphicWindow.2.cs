@@ -12,7 +12,6 @@ using System.Net.Sockets;
 
 using Microsoft.Win32;
 
-using MathNet.Numerics;
 
 using SlimDX;
 
@@ -1242,9 +1241,6 @@ namespace LanlaNor
             return this.CurrentPresentTarget.lines_Dot[num];
         }
 
-        public static uint StippleLinePatter;
-        public static uint DotLinePattern;
-        public static uint SolidPattern;
 
         public AbstractGraphicWindow.ViewType viewType
         {
@@ -1782,7 +1778,7 @@ namespace LanlaNor
                 // With i = 0 the shift is 1 << 31, which is int.MinValue. Cast to uint it becomes
                 // 0x80000000, so the top bit comes out right. This string gives 0x0F0F0F0F: runs
                 // of four bits off, then four on.
-                AbstractGraphicWindow.StippleLinePatter += (uint)(num << str.Length - i - 1);
+                AbstractGraphicWindow.StippleLinePatter += (int)(uint)(num << str.Length - i - 1);
             }
 
             // Two off, two on, repeated, gives 0x33333333. That is a shorter period than the
@@ -1793,7 +1789,7 @@ namespace LanlaNor
             for (int i = 0; i < str.Length; i++)
             {
                 int num = (str[i] == '0') ? 0 : 1;
-                AbstractGraphicWindow.DotLinePattern += (uint)(num << str.Length - i - 1);
+                AbstractGraphicWindow.DotLinePattern += (int)(uint)(num << str.Length - i - 1);
             }
 
             // All 32 bits set gives 0xFFFFFFFF, a pattern that never breaks.
@@ -1803,7 +1799,7 @@ namespace LanlaNor
             for (int i = 0; i < str.Length; i++)
             {
                 int num = (str[i] == '0') ? 0 : 1;
-                AbstractGraphicWindow.SolidPattern += (uint)(num << str.Length - i - 1);
+                AbstractGraphicWindow.SolidPattern += (int)(uint)(num << str.Length - i - 1);
             }
 
             return;

@@ -10,7 +10,6 @@ using SlimDX.Direct3D9;
 using System.Windows.Forms;
 using System.Threading;
 
-using DefLib;
 
 namespace LanlaNor
 {

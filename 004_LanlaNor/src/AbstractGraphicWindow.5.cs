@@ -1,10 +1,8 @@
-using SlimDX.Windows;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System;
 using System.Windows.Forms;
 using SlimDX.DirectInput;
-using MathNet.Numerics.LinearAlgebra;
 
 namespace LanlaNor
 {

@@ -4,10 +4,7 @@ using System.Security.Permissions;
 using SlimDX.Direct3D9;
 using SlimDX;
 
-using Matrix4 = opentkVectmathFloat.Matrix4;
 using System.Drawing;
-using LanlaNorGeometryTools;
-using LanlaNorGeometryTools_WDX;
 
 namespace LanlaNor
 {

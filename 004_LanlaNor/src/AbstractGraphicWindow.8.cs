@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Linq;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
-using MathNet.Numerics;
 
 namespace LanlaNor
 {

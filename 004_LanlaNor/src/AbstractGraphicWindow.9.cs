@@ -3,16 +3,10 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using MathNet.Numerics.Optimization;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using Color = System.Drawing.Color;
-using Microsoft.SqlServer.Server;
-using SlimDX.D3DCompiler;
-using SlimDX.Multimedia;
-using static LanlaNor.MeshBuffer2;
-using static LanlaNor.MeshClipBoard;
+using Format = SlimDX.Direct3D9.Format;
 
 namespace LanlaNor
 {

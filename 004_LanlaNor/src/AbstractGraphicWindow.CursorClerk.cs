@@ -4,7 +4,6 @@ namespace LanlaNor {
     using SlimDX.Direct3D9;
     using System.Windows.Forms;
     using System.Collections;
-    using MathNet.Numerics.LinearAlgebra.Double;
 
     public partial class AbstractGraphicWindow { 
 #region classes

@@ -29,7 +29,6 @@ namespace LanlaNor
 		}
 		#endregion DockPanelSuite related
 
-		public static float MouseWheelSpeed = 120;
 
 		#region AnimationTool related
 		public static Form mainForm = null;
@@ -67,19 +66,9 @@ namespace LanlaNor
 		public bool testK = false;
 		public string testStr;
 		public string testStr2;
-		public static bool isw10testing = false;
-		public static bool IsGBImgTesting = false;
-		public static bool testX = false;
-		public static bool testY = false;
-		public static bool testZ = false;
 		public static string testString = string.Empty;
 		public static string DebugStringA = string.Empty;
-		public static string DebugStringB = string.Empty;
 
-		public static ArrayList testPts = null;
-		public static ArrayList testScrPts = null;
-		public static ArrayList testScrPts_PointF = null;
-		public static ArrayList testLinePts = null;
 
 		public bool terminated = false;
 		public bool messageBoxShowing = false;
@@ -97,7 +86,6 @@ namespace LanlaNor
 		}
 
 		public static bool FirstRenderLoopPerformed = false;
-		public static bool UsingRenderThread = false;
 		public volatile static Thread renderThread = null;
 		public volatile static bool running = false;
 
@@ -121,7 +109,6 @@ namespace LanlaNor
 		#endregion graphics environment parameters
 
 		#region Multicore CPU controls
-		public static int numCoresInternal = -1;
 
 		#endregion Multicore CPU controls
 
@@ -137,8 +124,6 @@ namespace LanlaNor
 
 		protected bool isMainWindow = true;
 
-		public static float VolumeScaleInitial = 1;
-		public static float VolumeScaleStatic = 1;
 
 		//about multi viewports
 		protected bool isSimplyTypeGraphicWindow = false;
@@ -149,14 +134,10 @@ namespace LanlaNor
 		public bool softwareDeviceFailedToCreate = false;
 		public bool renderingOverLoaded = false;
 
-		public static bool UseEmbree = false;
-		public static bool UseEmbree_InludeEdgeVertex = false; //embree display vertices & edges in code
-		public static bool UseEmbree_IncludeEdgeVertex_Scr = false; //embree display vertices & edges in code
 		public static bool embreeBreak = false;
 		public static bool embreeViewChanged_Vertex = false;
 		public static bool embreeViewChanged_Edge = false;
 
-		public static bool UseEmbree_Retopo = false;
 
 		private bool hasTerrainCharacter = false;
 		#endregion mode switching parameters
@@ -174,24 +155,11 @@ namespace LanlaNor
 		public int renderingShadowVolume_Light = 0;
 		public bool renderingShadowVolume_CullFront = false;
 
-		public static int renderingScrSnapShot_edgeWidth = -1;
-		public static bool renderingScrSnapShot_showEdges = false;
 		public static bool renderingScrSnapShot_wireFrameOnly = false;
-		public static bool renderingScrSnapShot_showHiddenWireFrame = false;
-		public static bool renderingScrSnapShot_ShowRawAO = false;
 
-		public static bool renderingScrSnapShot_ShowNormalMap = false;
-		public static bool renderingScrSnapShot_ShowNormalMapWorld = false;
 
-		public static int renderingScrSnapShot_xi = -1;
-		public static int renderingScrSnapShot_yi = -1;
-		public static int renderingScrSnapShot_zi = -1;
 
 		public static bool renderingScrSnapShot_ShadowEnabled = false;
-		public static float renderingScrSnapShot_ShadowStrength1 = 0.0f;
-		public static float renderingScrSnapShot_ShadowStrength2 = 0.0f;
-		public static float renderingScrSnapShot_ShadowStrength3 = 0.0f;
-		public static bool renderingScrSnapShot_ShadowAcceptorOnly = false;
 		public static bool renderingScrSnapShot_ShowShadowMap = false;
 
 		#endregion embree rendering mode parameters
@@ -205,9 +173,7 @@ namespace LanlaNor
 
 		#region some developing debugging
 
-		public static bool DebugingStaticExceptMeshCheck=false;
 		public static bool DebugingStatic = false;
-		public static bool DynamicControlStartPosEnabled;
 
 		#endregion some developing debugging
 		#region internal viewport navigation hijack functions
@@ -234,22 +200,18 @@ namespace LanlaNor
 
 		#region auto creation of mouse globals
 
-		public static bool AutoCreateRegSubkey = true;
 
 		#endregion auto creation of mouse globals
 
 		#region Portable Apps Installation Related
 		public static bool IsSteam = false; //only true in Modeler of Steam Version
 		public static bool IsSonyPictures = false;
-		public static bool IsDNT = false;
 
-		public static bool IsRocket3DNVilTitle = false;
 		public static bool IsRocket3D = true;
 
 		public static bool RocketExitForUpdate = false;
 		public static bool IsInvalidConfig = false;
 
-		public static string Rocket3FVersion = string.Empty;
 		
 		public static string ProdName = ApplicationNaming.productNameUnspaced;
 		public static string Version = ApplicationVersion.Version;
@@ -264,7 +226,6 @@ namespace LanlaNor
 		public static bool Rocket3DState2 = false;
 
 		public static int plan_id = 32;
-		public static int user_id = 31620;
 		public static string strDate = "";
 		public static double daysLeft = 30;
 		public static string userName = "";
@@ -276,8 +237,6 @@ namespace LanlaNor
 
 		#region Mouse Default
 
-		public static bool LeftZoomOut = false;
-		public static bool UpZoomOut = true;
 
 		public static bool LMBRMBPanView = false;
 		public static bool KeyNMBPanView = false;
@@ -303,24 +262,16 @@ namespace LanlaNor
 
 		#region message functions
 
-		public static string strHD = string.Empty;
 
 		#endregion message functions
 
-		public static bool MultiThreadingDisabled = false;
 
 		#region freeze directional view
-		public static bool DirectionalOrthgraphicViewRotationLocked = false;
-		public static bool IngoreDirectionalOrthgraphicViewRotationLockedInSnapView = false;
 
 		#endregion freeze directional view
 
-		public static bool ActivateViewportOnMouseEnter = false;
 
 		#region fine transform and navigation
-		public static float tweakSpeed_Min = 0.001f;
-		public static float tweakSpeed_Max = 1f;
-		private static float tweakSpeedInternal=tweakSpeed_Min;
 
 		/// <summary>
 		/// Setter clamps to [0.001, 1]; example: 5 becomes 1 and 0 becomes 0.001.
@@ -337,8 +288,6 @@ namespace LanlaNor
 			}
 		}
 		
-		public static float fineNavigateSpeed = 0.15f;
-		public static float fineTransformNavigateSpeed = 0.15f;
 
 		public static bool IsFineTransformingFlagOn_Key = false;
 
@@ -408,8 +357,6 @@ namespace LanlaNor
 			}
 		}
 
-		public static GraphicWindowBoolean_IsFineNavigation refIsFineNavigation = new GraphicWindowBoolean_IsFineNavigation();
-		public static GraphicWindowBoolean_IsFineTransforming refIsFineTransforming = new GraphicWindowBoolean_IsFineTransforming();
 
 		public virtual bool MayaStyleScaleStepping
 		{
@@ -448,7 +395,6 @@ namespace LanlaNor
 				return zoomAtCursor;
 			}
 		}
-		public static bool zoomAtCursor = false;
 
 		#region mouse helper functions
 		private bool isUserNavigationButtonCapturedInternal;
@@ -462,8 +408,6 @@ namespace LanlaNor
 			}
 		}
 
-		public static int MultisampleType = (int)MultisampleType_e.None;
-		public static int MultisampleQuality = (int)MultisampleType_e.None;
 
 		#endregion mouse helper functions
 
@@ -479,8 +423,6 @@ namespace LanlaNor
 
 		#region Customized Tooltip
 
-		public static bool ToolTipEnabled = false;
-		public static ArrayList ToolTipControls = new ArrayList();
 
 		public virtual bool FogEnabled
 		{
@@ -722,30 +664,22 @@ namespace LanlaNor
 
 		#endregion split viewport required
 		#region directionKeyDisplay
-		public static int clrKeyDisplay = -1;
 		#endregion directionKeyDisplay
 
 		#region digital input
-		public static Color HUDColor = new Color();
 
 		public static System.Windows.Forms.ComboBox txtDigitInputBox = null;
 
-		public static int clrTransformationValueDisplay = -1;
 		public static string strTransformationValueDisplay = string.Empty;
 		public static ReferencePoint ptTransformationOrigin = new ReferencePoint();
 
 		public static string strTransformationValueDisplay2 = string.Empty;
 		public static ReferencePoint ptTransformationOrigin2 = new ReferencePoint();
 
-		public static bool useGenericUnit;
 		public static bool useMeterUnit;
-		public static float meterUnitScale;
 		public static bool useCentimeterUnit;
-		public static float centimeterUnitScale;
 		public static bool useMillimeterUnit;
-		public static float millimeterUnitScale;
 		public static bool useInchUnit;
-		public static float inchUnitScale;
 
 		#endregion digital input
 		#region tool tips
@@ -799,7 +733,6 @@ namespace LanlaNor
 		public IsInMultyWindowDisplay isInMultyWindowDisplayView = new IsInMultyWindowDisplay();
 		#endregion standard projection views
 		#region view rotation snap
-		public static float ViewDirectionSnapValue = 0.02f;
 
 		public static object[] regInfos;
 		public static int StippleLinePatter;
@@ -810,8 +743,6 @@ namespace LanlaNor
 		#region near far plane
 
 		//added after v2.2.3
-		public static float defaultNearViewPlanePos = 0.01f;
-		public static float defaultFarViewPlanePos = 1000000.0f;
 
 		#endregion near far plane
 		#region camera view
@@ -846,29 +777,10 @@ namespace LanlaNor
 		public ReferenceColor refColorSelectedMesh = new ReferenceColor();
 		public ReferenceColor refColorUnselectedMesh = new ReferenceColor();
 
-		public static int ViewGridAlpha = 0;
-		public static int GridColor1Original = new Color().ToArgb();
-		public static int GridColor2Original = new Color().ToArgb();
-		public static int GridColor3Original = new Color().ToArgb();
-		public static int GridColor1 = new Color().ToArgb();
-		public static int GridColor2 = new Color().ToArgb();
-		public static int GridColor3 = new Color().ToArgb();
 
-		public static int FloorColor1Original = new Color().ToArgb();
-		public static int FloorColor2Original = new Color().ToArgb();
-		public static int FloorColor3Original = new Color().ToArgb();
 
-		public static int FloorColor1 = new Color().ToArgb();
-		public static int FloorColor2 = new Color().ToArgb();
-		public static int FloorColor3 = new Color().ToArgb();
 
-		public static int WorkplaneColor1 = new Color().ToArgb();
-		public static int WorkplaneColor2 = new Color().ToArgb();
-		public static int WorkplaneColor3 = new Color().ToArgb();
 
-		public static Color modelHighlightColor;
-		public static Color modelHighlightColor2;
-		public static Color modelSilhouetteColor;
 
 		#endregion color settings
 		#endregion graphics environment setup
@@ -896,14 +808,12 @@ namespace LanlaNor
 		#region side process notification process
 
 		public static float ProcessTotalCount = 0;
-		public static ReferenceFloat RefProcessCount = new ReferenceFloat();
 		public static Form ProcessStateForm = null;
 		public static float SideProcessStartTime = 0;
 
 		#region idle check2
 		//since first idle for setting up stuff
 		public static DateTime idleLoopCheckStartTime2 = DateTime.Now;
-		private static int idleLoopCheckTimeThreshold2 = 200;
 		#endregion idle check2
 
 		private static Thread sideProcessThread = null;

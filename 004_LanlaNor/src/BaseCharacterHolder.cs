@@ -8,7 +8,6 @@ using System.Windows.Forms;
 //additional
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using Device = SlimDX.Direct3D9.Device;
 using Resource = SlimDX.Direct3D9.Resource;
 using System.Runtime.CompilerServices;

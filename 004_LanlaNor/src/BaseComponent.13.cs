@@ -2,9 +2,7 @@ using SlimDX.Direct3D9;
 using SlimDX;
 using System.Windows.Forms;
 using System.Collections.Concurrent;
-using SlimDX.Windows;
 using System.Threading.Tasks;
-using Form = SlimDX.Windows.RenderForm;
 
 namespace LanlaNor
 {

@@ -1,7 +1,5 @@
 using System;
 using SlimDX;
-using MathNet.Numerics.LinearAlgebra;
-using MathNet.Numerics.LinearAlgebra.Double;
 using static LanlaNor.Geometry;
 using SlimDX.Direct3D9;
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using SlimDX;
 using System.Threading;
-using MathNet.Numerics;
 
 using Matrix = SlimDX.Matrix;
 using Point = System.Drawing.Point;

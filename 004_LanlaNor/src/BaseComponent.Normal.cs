@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using MathNet.Numerics.LinearAlgebra.Single;
 using SlimDX;
 
 namespace LanlaNor

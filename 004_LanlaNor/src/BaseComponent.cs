@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using SlimDX;
 using SlimDX.Direct3D9;
-using MathNet.Numerics;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 

@@ -2,7 +2,6 @@ using System.Data.OleDb;
 using System.Drawing;
 using SlimDX;
 using Direct3D = SlimDX.Direct3D9;
-using MathNet.Numerics.LinearAlgebra.Double;
 using System.Windows.Forms;
 
 namespace LanlaNor

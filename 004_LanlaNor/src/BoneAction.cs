@@ -10,8 +10,6 @@ using System.Xml.Serialization;
 using SlimDX;
 using SlimDX.Direct3D9;
 using SlimDX.DirectSound;
-using COLLADA2DMStudio.Collada_Schema_1._4;
-using MathNet.Numerics;
 
 namespace LanlaNor
 {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using SlimDX.Direct3D9;
 using SlimDX;
 
-using COMMON;
 
 
 namespace LanlaNor

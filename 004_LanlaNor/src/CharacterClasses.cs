@@ -3,8 +3,8 @@ using System.Drawing.Drawing2D;
 using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
+using Matrix = SlimDX.Matrix;
 using SlimDX.Direct3D9;
-using MathNet.Numerics.RootFinding;
 
 namespace LanlaNor
 {

@@ -3,7 +3,6 @@ namespace LanlaNor
 	using System.Windows.Forms;
 	using SlimDX;
 	using SlimDX.Direct3D9;
-	using MathNet.Numerics.LinearAlgebra.Double;
 	
 	
 	

@@ -1,10 +1,8 @@
 using System;
 using System.Drawing;
-using System.Drawing.SymbolStore;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using Device = SlimDX.Direct3D9.Device;
 using Font = SlimDX.Direct3D9.Font;
 using Timer = System.Windows.Forms.Timer;

@@ -1,9 +1,6 @@
 namespace LanlaNor {
     using SlimDX;
     using SlimDX.Direct3D9;
-    using StandardProperty;
-    using CharacterInterfaces;
-    using DiskClient;
     using System.IO;
     using System.Collections;
     using System.Windows.Forms;

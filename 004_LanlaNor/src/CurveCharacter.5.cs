@@ -3,7 +3,6 @@ using System.Drawing;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using System.Windows.Forms;
 
 namespace LanlaNor

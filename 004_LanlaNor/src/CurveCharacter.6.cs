@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using SlimDX;
-using SlimDXRender;
 
 
 namespace LanlaNor

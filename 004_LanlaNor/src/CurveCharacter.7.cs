@@ -4,10 +4,7 @@ using SlimDX;
 
 using SlimDX.Direct3D9;
 
-using MyCommons;
 
-using Player;
-using MathNet.Numerics;
 
 namespace LanlaNor
 {

@@ -5,7 +5,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using MathNet.Numerics.LinearAlgebra;
 using SlimDX;
 using SlimDX.Direct3D9;
 

@@ -1,6 +1,5 @@
 namespace LanlaNor
 {
-	using SlimDX.Direct3D10;
 	using System.Windows.Forms;
 	using SlimDX;
 	using SlimDX.Direct3D9;

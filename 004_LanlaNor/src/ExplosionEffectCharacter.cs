@@ -6,9 +6,6 @@ using System.Drawing;
 using SlimDX.Direct3D9;
 using SlimDX; 
 
-using MathNet.Numerics.LinearAlgebra.Single;
-using LanlaNor.Algebra;
-using LanlaNor.EffectScript;
 
 
 namespace LanlaNor

@@ -8,7 +8,6 @@ using System.Drawing;
 using System.IO;
 using SlimDX;
 using SlimDX.Direct3D9;
-using MathNet.Numerics.LinearAlgebra;
 namespace LanlaNor
 {
 	[Character("FlagObject", IsPictureObject = true)]

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Collections;
 using System.IO;
 using System.Data;
-using MathNet.Numerics.LinearAlgebra.Factorization;
 
 namespace LanlaNor
 {

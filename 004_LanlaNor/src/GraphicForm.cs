@@ -1,4 +1,3 @@
-using My3DTool;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System;

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 
 namespace LanlaNor

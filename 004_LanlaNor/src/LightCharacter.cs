@@ -7,7 +7,6 @@ using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
 using My3DUtil = LanlaNor.My3DUtil;
-using LanlaNor.GraphicProcess;
 
 [Character("LightObject", IsEffectObject = true, IsPlayVisible = false, CanHaveMultipleSkin = false)]
 public class LightCharacter : Character {

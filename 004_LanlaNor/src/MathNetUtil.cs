@@ -2,9 +2,7 @@ using System;
 
 // Add references to System.Windows.Forms and on the package MathNet.Numerics ... MathNet.Numerics.MKL.Win-x64/6.0.0 if using the MKL or MathNet.Numerics.OpenBlas.Win-x64 if using OpenBlas
 
-using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra;
-using MathNet.Numerics.LinearAlgebra.Double; // Remove if you don't use the double dense matrix class
 
 namespace LanlaNor
 {

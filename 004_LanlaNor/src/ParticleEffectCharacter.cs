@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Collections;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 
 namespace LanlaNor

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using MathNet.Numerics.LinearAlgebra;
 
 namespace LanlaNor
 {

@@ -1,7 +1,5 @@
 using SlimDX.Direct3D9;
 using SlimDX;
-using LanlaNorEncryption;
-using SlimDX.IO;
 
 namespace LanlaNor
 {

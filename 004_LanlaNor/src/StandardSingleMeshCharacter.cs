@@ -4,7 +4,6 @@ using System.IO;
 using System.Drawing;
 
 
-using CustomUtility;
 
 using SlimDX;
 using SlimDX.Direct3D9;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using SlimDX.Direct3D9;
 using SlimDX;
 
-using MathNet.Numerics.LinearAlgebra;
 
 using Microsoft.CSharp;
 using System.CodeDom.Compiler;

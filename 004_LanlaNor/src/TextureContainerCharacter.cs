@@ -2,8 +2,6 @@ using System;
 using SlimDX.Direct3D9;
 using SlimDX;
 using System.IO;
-using LanlaNorEncryption;
-using SlimDX.IO;
 using System.Collections;
 using System.Drawing;
 

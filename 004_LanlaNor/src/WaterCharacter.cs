@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System.Data;
-using MathNet.Numerics.LinearAlgebra.Double;
 
 namespace LanlaNor
 {

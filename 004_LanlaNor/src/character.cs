@@ -1,8 +1,5 @@
-using Project_InputOutput;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.XInput;
-using MathNet.Numerics.LinearAlgebra.Double;
 
 using System.Collections;
 

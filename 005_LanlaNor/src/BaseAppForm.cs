@@ -4,7 +4,6 @@ namespace LanlaNor {
     using System.Collections;
     using System.ComponentModel;
     using System.Windows.Forms;
-    using SlimDX.Windows;
     using SlimDX.Direct3D9;
 
     /// <summary>

@@ -9,10 +9,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using SlimDX;
 using SlimDX.Direct3D9;
-using LanlaNor.CharacterClasses.Base.Project;
-using LanlaNor.CharacterClasses;
-using LanlaNor.CharacterClasses.AnimationDesign;
-using LanlaNor.BasicD3DClasses;
 
 namespace LanlaNor
 {
@@ -1671,7 +1667,7 @@ namespace LanlaNor
 			device.Clear(ClearFlags.Target , Color.DeepSkyBlue, 1, 0);
 			device.BeginScene();
 
-			CharacterClasses.Character.UpdateEffectValues(this);
+			Character.UpdateEffectValues(this);
 
 			// A lost device at EndScene only sets a flag on the current target, and recovery
 			// happens later.

@@ -1,4 +1,3 @@
-using FileManager2;
 
 using System;
 using System.Windows.Forms;

@@ -4,16 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
 using DevExpress.XtraEditors.TaskDialog.Native;
-using g3;
 using LanlaNor.AnimationDesign;
-using AlvaNia.Core;
 using EmbreeSample;
 using Embree;
-using FbxConstraint = EmbreeSample.FbxConstraint;
 
 using VECTOR = SlimDX.Vector3;
-using FileExtensions = LanlaNor.FileExtensions;
-using SlimDX.Direct3D11;
 using DevExpress.XtraEditors;
 using Device = Embree.Device;
 

@@ -5,7 +5,7 @@ using Embree;
 using System.Collections;
 using LanlaNor;
 using LanlaNor.AnimationDesign;
-using LanlaNor.AnimationDesign.ModelDesigner;
+using static LanlaNor.AnimationDesign.ModelDesigner;
 using System.Runtime.InteropServices;
 using SlimDX;
 using System.Windows.Media.Media3D;
@@ -351,6 +351,29 @@ namespace EmbreeSample {
                     scene.Device.CheckLastError();
                 }
             }
+        }
+        /// <summary>
+        /// Each model's geometry is committed before it is added, so the instance sees its meshes.
+        /// Add gives the model its InstanceID and applies its transform and enabled state. Models
+        /// whose geometry could not be built are skipped.
+        /// </summary>
+        public static void AddModels(ArrayList models, Scene<Model> scene) {
+            foreach (Model m in models) {
+                if (m.Geometry == null)
+                    continue;
+                m.Geometry.Commit();
+                scene.Add(m);
+            }
+            scene.Device.CheckLastError();
+        }
+        public static void AddModels_Edge(ArrayList models, Scene<Model_Edge> scene) {
+            foreach (Model_Edge m in models) {
+                if (m.Geometry == null)
+                    continue;
+                m.Geometry.Commit();
+                scene.Add(m);
+            }
+            scene.Device.CheckLastError();
         }
         /// <summary>
         /// Each Delete overload removes models from one specific scene. A model must be deleted

@@ -2,7 +2,6 @@ using System;
 using LanlaNor;
 using SlimDX;
 using SlimDX.Direct3D9;
-using BasicD3D;
 using System.Runtime.ConstrainedExecution;
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;

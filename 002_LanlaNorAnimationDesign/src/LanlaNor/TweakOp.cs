@@ -3,9 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
 using SlimDX;
-using BasicD3DClasses;
-using CharacterClasses;
-using XAtlasDotNet;
 
 namespace LanlaNor
 {

@@ -12,8 +12,8 @@ using SlimDX;
 using SlimDX.Direct3D9;
 
 using LanlaNor.FileManagerTwoPointThree;
-using ReferenceMatrix = LanlaNor.FileManager.ReferenceMatrix;
-using ReferenceVector3 = LanlaNor.FileManager.ReferenceVector3;
+using ReferenceMatrix = LanlaNor.ReferenceMatrix;
+using ReferenceVector3 = LanlaNor.ReferenceVector3;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using SlimDX.Direct3D9;
 using System.Data;
-using CharacterClasses;
 using SlimDX;
 
 namespace LanlaNor.AnimationDesign

@@ -7,7 +7,6 @@ using System.IO;
 using SlimDX;
 using SlimDX.DirectSound;
 using SlimDX.Direct3D9;
-using LanlaNor.CharacterClasses;
 using LanlaNor.FileManagerTwoPointThree;
 using System.IO.Compression;
 

@@ -5,12 +5,8 @@ using System.Data;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using LanlaNor.Common;
 using LanlaNor.FileManagerTwoPointThree;
-using LanlaNor.RigidAnimation;
-using LanlaNor.CurveAnimationEngine;
 using LanlaNor.AnimationDesign;
-using LanlaNor.CharacterClasses;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -8,19 +8,11 @@ using System.Collections;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using LanlaNor.CharacterClasses;
 
 
-using LanlaNor.My3DUtilities;
-using LanlaNor.SkinnedModelClass3;
-using LanlaNor.NurbSurface;
-using W3dReaderWriter;
 
-using LanlaNor.MeshObject2;
 
 using LanlaNor.AnimationDesign;
-using LanlaNor.AIEFileManagerClass;
-using LanlaNor.BaseModuleClass;
 using System.Drawing;
 
 namespace LanlaNor.AnimationDesign

@@ -8,7 +8,6 @@ using System.Data.OleDb;
 using System.Globalization;
 using SlimDX;
 using SlimDX.Direct3D9;
-using CharacterClasses;
 using LanlaNor.FileManagerTwoPointThree;
 
 namespace LanlaNor.AnimationDesign

@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using CharacterClasses;
 using LanlaNor.FileManagerTwoPointThree;
 using System.Drawing;
 

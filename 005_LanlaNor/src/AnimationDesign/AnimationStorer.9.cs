@@ -6,7 +6,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using System.Drawing;
 using System.IO;
-using LanlaNor.GraphicsData;
 
 namespace LanlaNor.AnimationDesign
 {

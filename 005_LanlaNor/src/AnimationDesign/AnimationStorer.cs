@@ -5,14 +5,8 @@ using System.Data;
 using System.IO;
 using SlimDX.Direct3D9;
 using SlimDX;
-using SlimDX.Windows;
 using System.Runtime.InteropServices; 
-using CharacterClasses;
-using CharacterClasses.Meshes;
-using LanlaNor.AMX;
 using LanlaNor.FileManagerTwoPointThree;
-using CharacterPoseNamer;
-using CharacterClasses.Graphics;
 
 
 namespace LanlaNor.AnimationDesign

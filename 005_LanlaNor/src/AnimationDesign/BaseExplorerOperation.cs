@@ -6,10 +6,6 @@ using System.Drawing;
 using System.Threading;
 
 
-using LanlaNor.BasicD3DClasses;
-using LanlaNor.TextViewer;
-using LanlaNor.CharacterClasses;
-using LanlaNor.FontGeneralInfo;
 using LanlaNor.AnimationPlay;
 
 namespace LanlaNor.AnimationDesign
@@ -1860,6 +1856,32 @@ namespace LanlaNor.AnimationDesign
                         return matchedNode;
                 }
                 return null;
+            }
+
+            /// <summary>
+            /// Walks down one tree level per name. It stops at the first null or empty name, and it
+            /// returns the deepest match. If any level is missing, it returns null; if no names are
+            /// given, it also returns null.
+            /// </summary>
+            public static TreeNode FindTreeNodeCascade(TreeNodeCollection nodes, params string[] names)
+            {
+                ArrayList namelist = new ArrayList();
+                for (int i = 0; i < names.Length; ++i)
+                { 
+                    if (names[i] == null || names[i] == string.Empty)
+                        break;
+                    namelist.Add(names[i]);
+                }
+                TreeNodeCollection currentNodeCollection = nodes;
+                TreeNode resultNode = null;
+                for (int i = 0; i < namelist.Count; ++i)
+                {
+                    resultNode = FindTreeNodeInSingleCollection(currentNodeCollection, (string)namelist[i]);
+                    if (resultNode == null)
+                        break;
+                    currentNodeCollection = resultNode.Nodes;
+                }
+                return resultNode;
             }
 
             private static TreeNode FindTreeNodeInSingleCollection(TreeNodeCollection nodes, string nodeText)

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using SlimDX;
-using LanlaNor.My2DGraphic;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,6 +1,5 @@
 namespace LanlaNor.AnimationDesign
 {
-    using CharacterClasses;
     using SlimDX;
     using SlimDX.Direct3D9;
     using System;

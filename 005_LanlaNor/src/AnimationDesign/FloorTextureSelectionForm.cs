@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using DFTextureManager2._3;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using LanlaNor.MacroUtilities;
-using LanlaNor.RenderingInterface;
 using SlimDX.Direct3D9;
 using Device = SlimDX.Direct3D9.Device;
 

@@ -1,6 +1,6 @@
 namespace LanlaNor.AnimationDesign
 {
-    using LanlaNor.ModelFormatConverter;
+    using static LanlaNor.AnimationDesign.ModelFormatConverter;
     using System;
     using System.Collections;
     using System.ComponentModel;

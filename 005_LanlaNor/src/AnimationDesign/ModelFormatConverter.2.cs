@@ -15,9 +15,8 @@ using LanlaNor;
 using LanlaNor.FileManager;
 
 
-using LanlaNor.CharacterDesign;
 
-using AbstractGraphicWindow = LanlaNor3D.AbstractGraphicWindow;
+using AbstractGraphicWindow = LanlaNor.AbstractGraphicWindow;
 
 
 

@@ -10,7 +10,6 @@ using System.Security.Permissions;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 using Font=SlimDX.Direct3D9.Font;
 using Matrix=SlimDX.Matrix;
@@ -20,20 +19,9 @@ using Vector4=SlimDX.Vector4;
 
 using System.Runtime.InteropServices.ComTypes;
 
-using AppFileVersion;
-using GraphicDeviceInfo;
-
-using AppConstants;
-using D3DEngineClasses;
-using GraphicsParams;
-using AppTranslations;
-using CameraPathExtension;
-using SpriteClasses;
 
 
-using MeshTextureLibrary;
-using LanlaNor.Graph3DCore;
-using LanlaNor.CharacterClasses;
+
 
 
 

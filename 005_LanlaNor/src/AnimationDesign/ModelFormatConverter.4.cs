@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using LanlaNor.Utilities;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Collections;

@@ -3,7 +3,6 @@ using System;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System.Xml;
-using CFileManager;
 
 namespace LanlaNor.AnimationDesign
 {

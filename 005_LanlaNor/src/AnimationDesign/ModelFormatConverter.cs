@@ -5,8 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using LanlaNor;
-using LanlaNor.CharacterClasses;
-using LanlaNor.CharacterInterface;
 using LanlaNor.AnimationDesign;
 
 using SlimDX;

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
-using ModelFormatConverter;
+using static LanlaNor.AnimationDesign.ModelFormatConverter;
 
 namespace LanlaNor.AnimationDesign
 {

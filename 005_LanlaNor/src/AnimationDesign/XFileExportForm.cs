@@ -8,29 +8,10 @@ using System.IO;
 using System.Runtime;
 using System.Windows.Forms;
 
-using ME.Studio.Character;
-using ME.Studio.BaseDocuments;
 
-using LanlaNor.Graphics;
-using LanlaNor.Graphics.BasicD3D10Classes;
-using LanlaNor.My3DResource;
-using LanlaNor.XDataAccess;
-using LanlaNor.CollectionHelpers;
-using LanlaNor.My3DResource.MeshBasic;
 using Microsoft.Win32;
-using LanlaNor.My3DResource.Audio;
-using LanlaNor.ModelFormatConverter.AnimationSampler;
-using LanlaNor.My3DResource.CollisionDetection;
-using LanlaNor.My3DResource.SkinnedMesh;
-using LanlaNor.My3DResource.MeshBasic.Torrent3D;
-using LanlaNor.ModelFormatConverter;
 using System.Xml.Serialization;
-using LanlaNor.ModelFormatConverter.Exporter;
-using LanlaNor.ModelFormatConverter.COLLADA.Animations;
-using LanlaNor.ModelFormatConverter.COLLADA;
-using LanlaNor.ModelFormatConverter.COLLADA.Geometry;
 using System.IO.Compression;
-using LanlaNor.ModelFormatConverter.BinaryStructuredFormat;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -108,7 +89,7 @@ namespace LanlaNor.AnimationDesign
         //
         // constructor/destructor
         //
-        public XFileExportForm(string studioName, string projectName, string groupName, BaseGraphicWindow graphicWindow, ME.Studio.BaseDocuments.FrontOperationForm parentForm)
+        public XFileExportForm(string studioName, string projectName, string groupName, BaseGraphicWindow graphicWindow, FrontOperationForm parentForm)
             : base(graphicWindow, parentForm)
         {
 			//

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using PathEngine.Character;
-using PathEngine.Helpers;
 
 #endregion
 

@@ -1,0 +1,34 @@
+using SlimDX;
+
+namespace LanlaNor
+{
+	public partial class AbstractGraphicWindow
+	{
+		/// <summary>
+		/// The ground under a position: its height (NaN where no ground covers it) and normal,
+		/// and the terrain that gave it (null for the default ground).
+		/// </summary>
+		public class GroundHeightInfo
+		{
+			public float height = float.NaN;
+			public Vector3 normal = new Vector3(0, 1, 0);
+			public TerrainCharacter character;
+
+			public GroundHeightInfo()
+			{
+			}
+
+			public GroundHeightInfo(float height, Vector3 normal, TerrainCharacter character)
+			{
+				this.height = height;
+				this.normal = normal;
+				this.character = character;
+			}
+
+			public static implicit operator GroundHeightInfo(PhisicalPoint point)
+			{
+				return point == null ? null : new GroundHeightInfo(point.height, point.normal, point.character);
+			}
+		}
+	}
+}
