@@ -664,7 +664,7 @@ namespace LanlaNor.AnimationDesign
 			this.barDockControlBottom = new DevExpress.XtraBars.BarDockControl();
 			this.barDockControlLeft = new DevExpress.XtraBars.BarDockControl();
 			this.barDockControlRight = new DevExpress.XtraBars.BarDockControl();
-			this.dockManager1 = new DockManager(this.components);
+			this.dockManager1 = new DevExpress.XtraBars.Docking.DockManager(this.components);
 			this.hideContainerRight = new DevExpress.XtraBars.Docking.AutoHideContainer();
 			this.dockPanelMaterialLibrary = new DevExpress.XtraBars.Docking.DockPanel();
 			this.dockPanelMaterialLibrary_Container = new DevExpress.XtraBars.Docking.ControlContainer();

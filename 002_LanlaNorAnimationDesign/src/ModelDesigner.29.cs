@@ -13,6 +13,7 @@ using D3D9 = SlimDX.Direct3D9;
 
 
 using LanlaNor.FileManager;
+using LanlaNor.FileManagerTwoPointThree;
 
 
 namespace LanlaNor.AnimationDesign

@@ -9,6 +9,7 @@ using LanlaNor.AnimationDesign;
 using LanlaNor;
 using SlimDX;
 using SlimDX.Direct3D9;
+using LanlaNor.FileManagerTwoPointThree;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -6,6 +6,7 @@ using System.IO;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
+using LanlaNor.FileManagerTwoPointThree;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -15,7 +15,7 @@ namespace LanlaNor.AnimationDesign
     {
         public partial class ModelFormatConverterTopLayer
         {
-            LanlaNor.BaseGraphicWindow graphicWindow = null;
+            protected LanlaNor.BaseGraphicWindow graphicWindow = null;
             ModelDesigner modelDesigner { get;  }
             /// <summary>
             /// Reads an OBJ material (.mtl) file into a list of SkinMaterial. Property lines that

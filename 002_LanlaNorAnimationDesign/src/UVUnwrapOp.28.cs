@@ -6,7 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using SlimDX;
 using LanlaNor;
-using DirectX = global::LanlaNor.DXUtil;
+using DirectX = global::DXUtil;
 using System.Threading.Tasks;
 
 namespace LanlaNor.AnimationDesign

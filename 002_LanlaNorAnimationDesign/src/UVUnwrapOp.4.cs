@@ -3,6 +3,7 @@ using SlimDX;
 using System.IO;
 using System;
 using System.Windows.Forms;
+using XAtlasDotNet.Core;
 using static LanlaNor.AnimationDesign.ModelDesigner;
 
 

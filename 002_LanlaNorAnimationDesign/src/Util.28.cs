@@ -6,6 +6,7 @@ using SlimDX;
 using Embree;
 using EmbreeSample;
 using Matrix = SlimDX.Matrix;
+using Vector3 = SlimDX.Vector3;
 
 namespace LanlaNor.AnimationDesign
 {

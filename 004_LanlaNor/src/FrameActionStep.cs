@@ -39,6 +39,12 @@ namespace LanlaNor
 		public bool isNailed;
 		public FrameDerived focusingFrame;
 		public AttachingInfo attachingInfo;
+		/// <summary>
+		/// Axis the frame's turn is limited to (null: free), and the frame pairs of the
+		/// constraint written as text ("" for none).
+		/// </summary>
+		public ReferenceVector3 constraintAxis;
+		public string framePairsString = string.Empty;
 
 		public FrameActionStep()
 		{
@@ -63,6 +69,8 @@ namespace LanlaNor
 			step.isNailed = this.isNailed;
 			step.focusingFrame = this.focusingFrame;
 			step.attachingInfo = this.attachingInfo != null ? this.attachingInfo.Clone() : null;
+			step.constraintAxis = this.constraintAxis != null ? new ReferenceVector3(this.constraintAxis.v) : null;
+			step.framePairsString = this.framePairsString;
 
 			return step;
 		}

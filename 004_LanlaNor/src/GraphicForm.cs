@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
 
 namespace LanlaNor
 {

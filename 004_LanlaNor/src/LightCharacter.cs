@@ -6,7 +6,6 @@ using System.Data;
 using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
-using My3DUtil = LanlaNor.My3DUtil;
 
 [Character("LightObject", IsEffectObject = true, IsPlayVisible = false, CanHaveMultipleSkin = false)]
 public class LightCharacter : Character {

@@ -332,10 +332,10 @@ namespace LanlaNor
             return ConvertFloatValueToUnitString(value, decimalPlaces, true, true);
         }
 
-        /// <summary>With integerOnly the value is shown without decimals.</summary>
-        public static string ConvertFloatValueToUnitString(float value, bool integerOnly)
+        /// <summary>compact text (at most 2 decimals) fits values side by side in one row.</summary>
+        public static string ConvertFloatValueToUnitString(float value, bool compact)
         {
-            return ConvertFloatValueToUnitString(value, integerOnly ? 0 : DefaultPresentDecimalPlaces, true, true);
+            return ConvertFloatValueToUnitString(value, compact ? Math.Min(2, DefaultPresentDecimalPlaces) : DefaultPresentDecimalPlaces, true, true);
         }
 
         /// <summary>

@@ -88,12 +88,13 @@ namespace DevExpress.Utils
     public class AppearanceOptions
     {
         internal Action Changed;
-        bool useBackColor, useForeColor, useFont, useBorderColor;
+        bool useBackColor, useForeColor, useFont, useBorderColor, useTextOptions;
 
         public bool UseBackColor { get { return this.useBackColor; } set { this.useBackColor = value; this.Changed?.Invoke(); } }
         public bool UseForeColor { get { return this.useForeColor; } set { this.useForeColor = value; this.Changed?.Invoke(); } }
         public bool UseFont { get { return this.useFont; } set { this.useFont = value; this.Changed?.Invoke(); } }
         public bool UseBorderColor { get { return this.useBorderColor; } set { this.useBorderColor = value; this.Changed?.Invoke(); } }
+        public bool UseTextOptions { get { return this.useTextOptions; } set { this.useTextOptions = value; this.Changed?.Invoke(); } }
     }
 
     public class TextOptions

@@ -63,7 +63,7 @@ namespace DevExpress.XtraEditors
 
         public SimpleButton()
         {
-            this.Appearance.Changed += (s, e) => this.Appearance.ApplyTo(this);
+            this.Appearance.Changed += (s, e) => CheckButton.ApplyAppearance(this, this.Appearance);
         }
 
         public new AppearanceObject Appearance { get; } = new AppearanceObject();
@@ -107,7 +107,7 @@ namespace DevExpress.XtraEditors
         public CheckButton()
         {
             base.Appearance = System.Windows.Forms.Appearance.Button;
-            this.Appearance.Changed += (s, e) => this.ApplyAppearance();
+            this.Appearance.Changed += (s, e) => ApplyAppearance(this, this.Appearance);
         }
 
         public new AppearanceObject Appearance { get; } = new AppearanceObject();
@@ -158,14 +158,15 @@ namespace DevExpress.XtraEditors
             }
         }
 
-        void ApplyAppearance()
+        /// <summary>Copies an appearance onto a button: colours, font, text alignment and border colour.</summary>
+        internal static void ApplyAppearance(ButtonBase button, AppearanceObject appearance)
         {
-            this.Appearance.ApplyTo(this);
-            this.TextAlign = this.Appearance.TextOptions.ToContentAlignment();
-            if (!this.Appearance.BorderColor.IsEmpty)
+            appearance.ApplyTo(button);
+            button.TextAlign = appearance.TextOptions.ToContentAlignment();
+            if (!appearance.BorderColor.IsEmpty)
             {
-                this.FlatStyle = FlatStyle.Flat;
-                this.FlatAppearance.BorderColor = this.Appearance.BorderColor;
+                button.FlatStyle = FlatStyle.Flat;
+                button.FlatAppearance.BorderColor = appearance.BorderColor;
             }
         }
 

@@ -224,9 +224,13 @@ namespace Embree
         internal static void DeleteGeometry(IntPtr scene, uint geomID)
         {
             NativeScene s = FindScene(scene);
-            lock (scenes)
+            if (s == null)
             {
-                if (s != null && geomID < s.geometries.Count)
+                return;
+            }
+            lock (s.geometries)
+            {
+                if (geomID < s.geometries.Count)
                 {
                     s.geometries[(int)geomID] = null;
                 }
@@ -241,7 +245,7 @@ namespace Embree
                 device.SetError("RTC_INVALID_ARGUMENT (unknown scene)");
                 return unchecked((uint)InvalidGeometryID);
             }
-            lock (scenes)
+            lock (s.geometries)
             {
                 s.geometries.Add(geometry);
                 return (uint)(s.geometries.Count - 1);
@@ -252,9 +256,15 @@ namespace Embree
         {
             NativeScene s = FindScene(scene);
             NativeGeometry geometry = null;
-            if (s != null && geomID < s.geometries.Count)
+            if (s != null)
             {
-                geometry = s.geometries[(int)geomID];
+                lock (s.geometries)
+                {
+                    if (geomID < s.geometries.Count)
+                    {
+                        geometry = s.geometries[(int)geomID];
+                    }
+                }
             }
             if (geometry == null)
             {

@@ -750,7 +750,7 @@ namespace EmbreeSample
         public Model(object objSrc, Device device, float m11, float m12, float m13,
                      float m21, float m22, float m23,
                      float m31, float m32, float m33,
-                     float m41, float m42, float m43, Vector3[] verticesIn,float pixelRadius,bool isForEdge)
+                     float m41, float m42, float m43, VECTOR[] verticesIn,float pixelRadius,bool isForEdge)
         {
             this.objSrc = objSrc;
 

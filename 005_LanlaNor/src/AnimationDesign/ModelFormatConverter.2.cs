@@ -26,7 +26,9 @@ namespace LanlaNor.AnimationDesign
     /// <summary>
     /// pull the responsibilities of dae file export out of class MeshInfo;
     /// </summary>
-    public partial class ModelFormatConverter
+    // These Collada pieces belong to the one Collada class of ModelDesigner.ModelFormatConverterTopLayer
+    // (its readers are in 002 ModelDesigner.38-42); ModelFormatConverter derives from that converter.
+    public partial class ModelDesigner { public partial class ModelFormatConverterTopLayer
     {
         private partial class Collada
         {
@@ -1777,4 +1779,5 @@ namespace LanlaNor.AnimationDesign
 
 
     }
+}
 }

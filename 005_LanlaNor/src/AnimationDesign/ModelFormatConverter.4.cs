@@ -11,262 +11,22 @@ using SlimDX.Direct3D9;
 
 namespace LanlaNor.AnimationDesign
 {
-    public partial class ModelFormatConverter
+    // These Collada pieces belong to the one Collada class of ModelDesigner.ModelFormatConverterTopLayer
+    // (its readers are in 002 ModelDesigner.38-42); ModelFormatConverter derives from that converter.
+    public partial class ModelDesigner { public partial class ModelFormatConverterTopLayer
     {
         private partial class Collada
         {
-            private partial class Light
-            {
-                /// <summary>
-                /// Reads the text of the current element as a single color. An empty element gives
-                /// Color.Empty. Child elements are skipped. If several text nodes appear, only the
-                /// last one is kept.
-                /// </summary>
-                private Color ReadColor(XmlTextReader reader)
-                {
-                    Color wc = Color.Empty;
-                    string starting = reader.Name;
-                    bool empty = reader.IsEmptyElement;
-                    // Walks the attributes only to move the reader past them. None are stored.
-                    while (reader.MoveToNextAttribute())
-                    {
-                    }
-                    // IsEmptyElement must be read before moving over the attributes, because the
-                    // flag refers to the element node. An empty element has no end tag, so the
-                    // method returns before the read loop.
-                    if (empty)
-                        return wc;
-                    while (reader.Read())
-                    {
-                        switch (reader.NodeType)
-                        {
-                            case XmlNodeType.Element:
-                                switch (reader.Name)
-                                {
-                                    default:
-                                        DummyRead(reader);
-                                        break;
-                                }
-                                break;
-                            case XmlNodeType.Text:
-                                wc = ReadColorFromString(reader.Value);
-                                break;
-                            case XmlNodeType.EndElement:
-                                // The first end tag reached must close the starting element,
-                                // because nested children are consumed by DummyRead. Any other end
-                                // tag throws.
-                                if (reader.Name != starting)
-                                {
-                                    throw new Exception();
-                                }
-                                return wc;
-                        }
-                    }
-                    // Reaching the end of input before the closing tag throws.
-                    throw new Exception();
-                }
-            }			
-
-			        /// <summary>
-			        /// Holds the animation elements under the animation library. Top-level
-			        /// animations get a null parent.
-			        /// </summary>
-			        private class Library_animations
-			        {
-				        public string name;
-				        public string id;
-				        public ArrayList ar_animation = new ArrayList();
-				
-				        public void Read(XmlTextReader reader)
-				        {
-					        string starting = reader.Name;
-					        bool empty = reader.IsEmptyElement;
-					        while (reader.MoveToNextAttribute())
-					        {
-						        if (reader.Name == "name") name = reader.Value;
-						        if (reader.Name == "id") id = reader.Value;
-					        }
-					        if (empty) return;
-					        while (reader.Read())
-					        {
-						        switch (reader.NodeType)
-						        {
-							        case XmlNodeType.Element:
-								        switch (reader.Name)
-								        {
-									        case "animation":
-										        // The object is added to the list before Read, so it
-										        // stays in the list even if reading it throws.
-										        Animation a = new Animation(null);
-										        ar_animation.Add(a);
-										        a.Read(reader);
-										        break;
-									        default:
-										        DummyRead(reader);
-										        break;
-								        }
-								        break;
-							        case XmlNodeType.EndElement:
-								        if (reader.Name != starting)
-								        {
-									        throw new Exception();
-								        }						
-								        return;
-						        }
-					        }
-					        throw new Exception();
-				        }			
-			        }			
-
-			        /// <summary>
-			        /// One animation. It may contain sources, samplers, channels and nested
-			        /// animations. Nested ones keep a link to the enclosing animation through
-			        /// parent.
-			        /// </summary>
-			        private class Animation
-			        {
-				        public Animation parent;
-				        public string name;
-				        public string id;
-				        public ArrayList ar_source = new ArrayList();
-				        public ArrayList ar_sampler = new ArrayList();
-				        public ArrayList ar_channel = new ArrayList();
-				        public ArrayList ar_animation = new ArrayList();
-
-				        public Animation(Animation parent)
-				        {
-					        this.parent = parent;
-				        }
-
-				        public void Read(XmlTextReader reader)
-				        {
-					        string starting = reader.Name;
-					        bool empty = reader.IsEmptyElement;
-					        while (reader.MoveToNextAttribute())
-					        {
-						        if (reader.Name == "name") name = reader.Value;
-						        if (reader.Name == "id") id = reader.Value;
-					        }
-					        if (empty) return;
-					        while (reader.Read())
-					        {
-						        switch (reader.NodeType)
-						        {
-							        case XmlNodeType.Element:
-								        switch (reader.Name)
-								        {
-									        case "source":
-										        Source source = new Source();
-										        ar_source.Add(source);
-										        source.Read(reader);
-										        break;
-									        case "sampler":
-										        Sampler sampler = new Sampler();
-										        ar_sampler.Add(sampler);
-										        sampler.Read(reader);
-										        break;
-									        case "channel":
-										        Channel channel = new Channel();
-										        ar_channel.Add(channel);
-										        channel.Read(reader);
-										        break;
-									        case "animation":
-										        // A nested animation records this one as its parent,
-										        // giving a tree that can be walked upward.
-										        Animation a = new Animation(this);
-										        ar_animation.Add(a);
-										        a.Read(reader);
-										        break;
-
-									        default:
-										        DummyRead(reader);
-										        break;
-								        }
-								        break;
-							        case XmlNodeType.EndElement:
-								        if (reader.Name != starting)
-								        {
-									        throw new Exception();
-								        }						
-								        return;
-						        }
-					        }
-					        throw new Exception();
-				        }				        
-			        }
-
-			        /// <summary>
-			        /// A sampler keeps its id and its input elements in document order.
-			        /// </summary>
-			        private class Sampler
-			        {
-				        public string id;
-				        public ArrayList ar_input = new ArrayList();
-
-				        public void Read(XmlTextReader reader)
-				        {
-					        string starting = reader.Name;
-					        bool empty = reader.IsEmptyElement;
-					        while (reader.MoveToNextAttribute())
-					        {
-						        if (reader.Name == "id") id = reader.Value;
-					        }
-					        if (empty) return;
-					        while (reader.Read())
-					        {
-						        switch (reader.NodeType)
-						        {
-							        case XmlNodeType.Element:
-								        switch (reader.Name)
-								        {
-									        case "input":
-										        InputLocal i = new InputLocal();
-										        ar_input.Add(i);
-										        i.Read(reader);
-										        break;
-
-									        default:
-										        DummyRead(reader);
-										        break;
-								        }
-								        break;
-							        case XmlNodeType.EndElement:
-								        if (reader.Name != starting)
-								        {
-									        throw new Exception();
-								        }						
-								        return;
-						        }
-					        }
-					        throw new Exception();
-				        }
-			        }			
 
 			        /// <summary>
 			        /// Only the source and target attributes are read from the document. The other
 			        /// fields carry no values after Read and are filled by other code.
 			        /// </summary>
-			        private class Channel
+			        private partial class Channel
 			        {
-				        public string source;
-				        public string target;
 
-				        public Node node;
-				        public TransformObject transformObject;
-				        public string outputTarget;
-				        public ArrayList outputTargetIndices;
 
-				        public float[] floatInput;
-
-				        public string[] interpolations;
-				        public Vector2[][] ar_inTangents;
-				        public Vector2[][] ar_outTangents;
 				
-				        public float [] floatOutput;
-				        public Vector3 [] vector3Output;
-				        public Vector4 [] vector4Output;
-
-				        public float animationLength;
 
 				        /// <summary>
 				        /// Child elements are skipped, and text is ignored.
@@ -1243,4 +1003,5 @@ namespace LanlaNor.AnimationDesign
 			        }			
 		        }		
     }
+}
 }

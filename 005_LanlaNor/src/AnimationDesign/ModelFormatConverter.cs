@@ -14,9 +14,10 @@ namespace LanlaNor.AnimationDesign
 {
     /// <summary>
     /// The ModelFormatConverter class converts the ThreeD object to target model formats
-    /// such as OBJ.
+    /// such as OBJ. It builds on ModelDesigner.ModelFormatConverterTopLayer, whose readers and
+    /// Collada classes it shares.
     /// </summary>
-    public partial class ModelFormatConverter
+    public partial class ModelFormatConverter : ModelDesigner.ModelFormatConverterTopLayer
     {
         /// <summary>
         /// Writes every holder in characterHolders to one OBJ file, then writes the material

@@ -1,0 +1,189 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+
+namespace LanlaNor
+{
+    /// <summary>
+    /// The SmartTips panel: a list of short tips (a tool's hotkey and name per line) shown in a
+    /// panel over or beside the viewport. The colours and scales are user preferences shared by
+    /// every instance.
+    /// </summary>
+    public class SmartTipsSystem
+    {
+        #region settings
+
+        public static readonly Color SmartTipsBackColor1Original = Color.FromArgb(64, 64, 64);
+        public static readonly Color SmartTipsBackColor2Original = Color.FromArgb(48, 48, 48);
+        public static readonly Color SmartTipsTextColorOriginal = Color.FromArgb(220, 220, 220);
+        public static readonly Color SmartTipsBackColorHighlightOriginal = Color.FromArgb(255, 200, 60);
+        public static readonly Color SmartTipsTextColorHighlightOriginal = Color.Black;
+
+        /// <summary>Back colour of odd lines.</summary>
+        public static Color SmartTipsBackColor1 = SmartTipsBackColor1Original;
+        /// <summary>Back colour of even lines.</summary>
+        public static Color SmartTipsBackColor2 = SmartTipsBackColor2Original;
+        public static Color SmartTipsTextColor = SmartTipsTextColorOriginal;
+        public static Color SmartTipsBackColorHighlight = SmartTipsBackColorHighlightOriginal;
+        public static Color SmartTipsTextColorHighlight = SmartTipsTextColorHighlightOriginal;
+        /// <summary>Size scale of the tips (preference "SmartTipsScale").</summary>
+        public static float SmartTipsScaleSet2 = 1f;
+        /// <summary>Font scale of the tips (preference "SmartTipsSystemFontScale").</summary>
+        public static float ScaleFontSet2 = 1f;
+
+        #endregion settings
+
+        private readonly AbstractGraphicWindow graphicWindow;
+        private readonly Panel panel;
+        private readonly ArrayList contents = new ArrayList();
+        private readonly ArrayList labels = new ArrayList();
+        private float scale = 1f;
+        private float fontScale = 1f;
+        private int highlightedIndex = -1;
+
+        /// <summary>True while the tips are on screen.</summary>
+        public bool menuShown = false;
+
+        public SmartTipsSystem(AbstractGraphicWindow graphicWindow, Panel panel)
+        {
+            this.graphicWindow = graphicWindow;
+            this.panel = panel;
+            if (panel != null)
+                panel.Visible = false;
+        }
+
+        public int LocationX
+        {
+            get { return panel != null ? panel.Location.X : 0; }
+        }
+
+        public int LocationY
+        {
+            get { return panel != null ? panel.Location.Y : 0; }
+        }
+
+        /// <summary>The tips listed: each entry is a line of text, or a tool whose hotkey and name are shown.</summary>
+        public ArrayList Contents
+        {
+            get { return contents; }
+        }
+
+        /// <summary>Replaces the listed tips; the highlighted line is the one at highlightIndex (or none).</summary>
+        public void SetContents(ICollection items, int highlightIndex)
+        {
+            contents.Clear();
+            if (items != null)
+                contents.AddRange(items);
+            highlightedIndex = highlightIndex;
+            if (menuShown)
+                ShowMenu(true);
+        }
+
+        public void ClearContents()
+        {
+            contents.Clear();
+            highlightedIndex = -1;
+            HideMenu();
+        }
+
+        public void SetFontScale(float fontScale)
+        {
+            this.fontScale = Math.Max(0.1f, fontScale);
+            if (menuShown)
+                BuildLabels();
+        }
+
+        public void SetScale(float scale, bool refresh)
+        {
+            this.scale = Math.Max(0.1f, scale);
+            if (refresh && menuShown)
+                BuildLabels();
+        }
+
+        /// <summary>Docked tips use the first back colour for the panel; floating tips the second.</summary>
+        public void UpdateBackPanelBackColor(bool docked)
+        {
+            if (panel != null)
+                panel.BackColor = docked ? SmartTipsBackColor1 : SmartTipsBackColor2;
+        }
+
+        /// <summary>Shows the tips; with refresh the lines are rebuilt even when already shown.</summary>
+        public void ShowMenu(bool refresh)
+        {
+            if (panel == null || contents.Count == 0)
+            {
+                HideMenu();
+                return;
+            }
+            if (!menuShown || refresh || labels.Count != contents.Count)
+                BuildLabels();
+            panel.Visible = true;
+            panel.BringToFront();
+            menuShown = true;
+        }
+
+        public void HideMenu()
+        {
+            if (panel != null)
+                panel.Visible = false;
+            menuShown = false;
+        }
+
+        /// <summary>Lays the lines out again after their height changed (font or scale).</summary>
+        public void RefreshSmartTipsOnLabelHeightChanged()
+        {
+            if (menuShown)
+                BuildLabels();
+        }
+
+        private static string TextOf(object item)
+        {
+            ITool tool = item as ITool;
+            if (tool == null)
+                return item == null ? string.Empty : item.ToString();
+            string keys = tool.GetHotKeyString();
+            return string.IsNullOrEmpty(keys) ? tool.GetToolName() : keys + "   " + tool.GetToolName();
+        }
+
+        private void BuildLabels()
+        {
+            if (panel == null)
+                return;
+            panel.SuspendLayout();
+            foreach (Label label in labels)
+            {
+                panel.Controls.Remove(label);
+                label.Dispose();
+            }
+            labels.Clear();
+            float size = My3DUtil.defaultFontSize * My3DUtil.GUIScale * scale * fontScale;
+            Font font = new Font(My3DUtil.defaultFontFamilyName, Math.Max(4f, size));
+            int y = 0, width = 0;
+            for (int i = 0; i < contents.Count; i++)
+            {
+                Label label = new Label();
+                label.AutoSize = true;
+                label.Font = font;
+                label.Text = TextOf(contents[i]);
+                bool highlighted = i == highlightedIndex;
+                label.BackColor = highlighted ? SmartTipsBackColorHighlight : (i % 2 == 0 ? SmartTipsBackColor1 : SmartTipsBackColor2);
+                label.ForeColor = highlighted ? SmartTipsTextColorHighlight : SmartTipsTextColor;
+                label.Padding = new Padding((int)(4 * scale + 0.5f), (int)(2 * scale + 0.5f), (int)(4 * scale + 0.5f), (int)(2 * scale + 0.5f));
+                label.Location = new Point(0, y);
+                panel.Controls.Add(label);
+                labels.Add(label);
+                y += label.PreferredHeight;
+                width = Math.Max(width, label.PreferredWidth);
+            }
+            foreach (Label label in labels)
+            {
+                label.AutoSize = false;
+                label.Size = new Size(width, label.PreferredHeight);
+            }
+            panel.Size = new Size(Math.Max(1, width), Math.Max(1, y));
+            panel.ResumeLayout();
+        }
+    }
+}
