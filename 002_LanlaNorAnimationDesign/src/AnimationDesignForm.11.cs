@@ -5,7 +5,6 @@ using SlimDX.Direct3D9;
 
 using LanlaNor;
 using DevExpress.XtraBars;
-using DevExpress.XtraTab;
 
 namespace LanlaNor.AnimationDesign
 {

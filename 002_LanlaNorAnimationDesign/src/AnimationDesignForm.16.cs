@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
-using DevExpress.XtraBars.Docking.Helpers;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using SlimDX;
 using Font = System.Drawing.Font;
-using DevExpress.XtraSplashScreen;
 using System.IO.Compression;
 
 namespace LanlaNor.AnimationDesign

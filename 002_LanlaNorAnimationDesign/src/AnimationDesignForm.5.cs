@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using SlimDX.DirectInput;
 using LanlaNor.AnimationDesign;
 using System.Diagnostics;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraSplashScreen;
 
 
 namespace LanlaNor.AnimationDesign

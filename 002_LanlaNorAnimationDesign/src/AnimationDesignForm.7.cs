@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using DevExpress.XtraBars.Alerter;
 using System.Windows.Input;
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using SlimDX;
-using DevExpress.Data.Filtering.Exceptions;
 using LanlaNor;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;

@@ -14,7 +14,6 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors;
 using System.Drawing.Drawing2D;
-using DevExpress.Data.Helpers;
 using DevExpress.Utils;
 using SlimDX;
 using Point = System.Drawing.Point;

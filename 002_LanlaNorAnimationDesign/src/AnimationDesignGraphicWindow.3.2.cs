@@ -14,7 +14,7 @@ namespace LanlaNor.AnimationDesign
         /////////////////////////////////////////////////
         #region EnvMap
 
-        public bool CreateEnvMapTextures(EnvMapUnit envMapUnit, string groupName)
+        public bool CreateEnvMapTextures(Character.EnvMapUnit envMapUnit, string groupName)
         {
             // Any bundles from an earlier call are released first, so the method can be called
             // again on the same unit to rebuild its textures.

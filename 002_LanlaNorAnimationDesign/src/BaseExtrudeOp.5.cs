@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using LanlaNor;
 using SlimDX;
-using DevExpress.XtraBars.Helpers;
 
 namespace LanlaNor.AnimationDesign
 {

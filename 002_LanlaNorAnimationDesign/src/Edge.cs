@@ -1,8 +1,9 @@
 using System;
 using System.Collections;
 using SlimDX;
+using LanlaNor.AnimationDesign;
 
-namespace LanlaNor.AnimationDesign
+namespace LanlaNor
 {
     /// <summary>
     /// The designer's edge: BaseEdge plus modeling state, subdivision links, chain sorting and

@@ -17,7 +17,7 @@ namespace LanlaNor.AnimationDesign
 	{
 		private partial class SceneManager
 		{
-			private partial class ObjectInfo : ChunkUnit
+			private partial class ObjectInfo : LanlaNor.FileManager.ChunkUnit
 			{
                 private void InitializeAsStandardModel(CharacterHolder character, ModelInfo modelInfo, string objectName)
                 {
@@ -389,7 +389,7 @@ namespace LanlaNor.AnimationDesign
                                 // vertex. Any other length ignores them completely.
                                 if (componentInfo1.vertexInfos_Lattice != null && componentInfo1.vertexInfos_Lattice.Length == componentInfo1.vertexInfos.Length)
                                 {
-                                    ModelDesigner.SceneManager.ModelVertexInfo_Lattice modelVertexInfoLattice = componentInfo1.vertexInfos_Lattice[index];
+                                    ModelVertexInfo_Lattice modelVertexInfoLattice = componentInfo1.vertexInfos_Lattice[index];
                                     vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_LatticeSet = modelVertexInfoLattice.vPos_LatticeSet;
                                     vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_Lattice = new Vector3(modelVertexInfoLattice.x, modelVertexInfoLattice.y, modelVertexInfoLattice.z);
                                 }

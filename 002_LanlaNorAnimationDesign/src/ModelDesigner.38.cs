@@ -9,7 +9,6 @@ using WPF = System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 using System.Xml;
 
 namespace LanlaNor.AnimationDesign

@@ -14,7 +14,7 @@ namespace LanlaNor.AnimationDesign
     {
         private partial class SceneManager
         {
-            private partial class ObjectInfo : ChunkUnit
+            private partial class ObjectInfo : LanlaNor.FileManager.ChunkUnit
             {
                 /// <summary>
                 /// Builds the save record for one scene object. Camera, guide line and instance

@@ -7,14 +7,9 @@ using System.Windows.Controls;
 
 using System.Drawing.Printing;
 
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraTab;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars;
 

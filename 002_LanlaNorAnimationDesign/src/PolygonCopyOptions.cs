@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using LanlaNor;
-using DevExpress.Data;
 using System.Drawing.Printing;
 
 namespace LanlaNor.AnimationDesign

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Management;
-using DevExpress.XtraBars.Localization;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,4 +1,3 @@
-using DevExpress.XtraSplashScreen;
 using LanlaNor;
 using System;
 using System.Collections;

@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Media;
-using DevExpress.Data.Filtering;
 using SlimDX;
 using SlimDX.Direct3D9;
 using BoundingBox = SlimDX.BoundingBox;

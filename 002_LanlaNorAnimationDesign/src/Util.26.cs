@@ -6,8 +6,6 @@ using System.Windows.Forms;
 
 using System.Timers;
 
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
 using System.Windows.Threading;
 
 using System.Windows.Controls;

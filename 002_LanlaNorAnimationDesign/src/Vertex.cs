@@ -2,8 +2,9 @@ using System;
 using System.Collections;
 using System.Drawing;
 using SlimDX;
+using LanlaNor.AnimationDesign;
 
-namespace LanlaNor.AnimationDesign
+namespace LanlaNor
 {
     /// <summary>
     /// The designer's vertex: BaseVertex plus the editing state of the modeling tools (soft
@@ -538,8 +539,8 @@ namespace LanlaNor.AnimationDesign
         #region instance forms of the statics
         public bool ContainedInComponent() { return ContainedInComponent(this); }
         public bool IsHidden() { return IsHidden(this); }
-        public BaseEdge[] GetEdgeArray() { return GetEdgeArray(this); }
-        public BaseVertex[] GetAdjVertexArray() { return GetAdjVertexArray(this); }
+        public Edge[] GetEdgeArray() { return Array.ConvertAll(GetEdgeArray(this), e => (Edge)e); }
+        public Vertex[] GetAdjVertexArray() { return Array.ConvertAll(GetAdjVertexArray(this), v => (Vertex)v); }
         public int NumVertexEdges() { return NumVertexEdges(this); }
         public void AddEdge(BaseEdge edge) { AddEdge(this, edge); }
         public void RemoveEdge(BaseEdge edge) { RemoveEdge(this, edge); }

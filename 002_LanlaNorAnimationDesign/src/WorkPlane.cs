@@ -2,7 +2,6 @@ using System;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
-using DevExpress.XtraEditors.Customize;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -12,15 +12,12 @@ using System.Web.Services;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Microsoft.Win32;
-using DevExpress.XtraTab;
 
 using SlimDX;
 using SlimDX.Direct3D9;
 using SlimDX.DirectInput;
 
-using DevExpress.Skins;
 using DevExpress.LookAndFeel;
-using DevExpress.UserSkins;
 using System.Diagnostics.Eventing.Reader;
 using System.Windows.Input;
 using System.Windows.Ink;

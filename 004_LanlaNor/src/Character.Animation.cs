@@ -35,7 +35,10 @@ namespace LanlaNor
 				{
 					frame.actionSetting = new BoneActionSettings();
 				}
-				frame.transformPrev = frame.TransformationMatrix;
+				if (frame.transformPrev == Matrix.Identity)
+				{
+					frame.transformPrev = frame.TransformationMatrix;
+				}
 				this.CheckIfFrameIsBoneFrame(frame);
 			}
 			this.UpdateFrameMatrices();
@@ -44,6 +47,7 @@ namespace LanlaNor
 			if (this.boneAction == null)
 			{
 				this.boneAction = this.CreateNewBoneAction(BoneAction.Type.Standard, 1f);
+				this.FillFirstKeys(this.boneAction);
 			}
 			if (device != null)
 			{
@@ -200,6 +204,10 @@ namespace LanlaNor
 
 		protected void FillFirstKeys(BoneAction action)
 		{
+			if (action == null)
+			{
+				return;
+			}
 			foreach (FrameDerived frame in this.allFrames)
 			{
 				FrameAction frameAction = (FrameAction)action.frameActionsHashtable[frame];
@@ -351,10 +359,7 @@ namespace LanlaNor
 				this.UpdateFrameMatrices();
 				return;
 			}
-			if (updatePosition)
-			{
-				this.UpdatePositionByAction(timeScaleReading);
-			}
+			this.UpdatePositionByAction(timeScaleReading, updatePosition);
 			foreach (FrameDerived frame in this.allFrames)
 			{
 				this.UpdateFrameDetail(frame, timeScaleReading, this.boneAction);
@@ -401,10 +406,11 @@ namespace LanlaNor
 		}
 
 		/// <summary>
-		/// Moves the character along its position keys (steps attached to a frame keep the
-		/// placement the attachment gives).
+		/// Finds the position key in force (currentActionStep) and, with updatePosition, moves
+		/// the character along the position keys (steps attached to a frame keep the placement
+		/// the attachment gives).
 		/// </summary>
-		protected void UpdatePositionByAction(float timeScaleReading)
+		protected void UpdatePositionByAction(float timeScaleReading, bool updatePosition)
 		{
 			PositionAction positionAction = this.boneAction.positionAction;
 			if (positionAction == null || positionAction.steps.Count == 0)
@@ -420,7 +426,7 @@ namespace LanlaNor
 				nextStep = null;
 			}
 			this.currentActionStep = currentStep;
-			if (currentStep.frameAttachTo != null)
+			if (!updatePosition || currentStep.frameAttachTo != null)
 			{
 				return;
 			}

@@ -90,11 +90,22 @@ namespace LanlaNor
 		/// </summary>
 		public void SetupAnimationDrawingData()
 		{
+			this.SetupAnimationDrawingData(true);
+		}
+
+		/// <summary>
+		/// As above; with recomputeBounds false the bounds found before are kept.
+		/// </summary>
+		public void SetupAnimationDrawingData(bool recomputeBounds)
+		{
 			this.UpdateAllFrameHashtable();
 			this.SetupBoneMatrices(this.frameRoot);
 			this.UpdateFrameMatrices();
-			this.ComputeBoundingSphere();
-			this.objectRadiusStatic = this.objectRadius;
+			if (recomputeBounds || this.objectRadiusStatic == 0)
+			{
+				this.ComputeBoundingSphere();
+				this.objectRadiusStatic = this.objectRadius;
+			}
 		}
 
 		public static FrameDerived[] GetAllFramesArray(Character character)

@@ -79,7 +79,28 @@ namespace LanlaNor
 		/// </summary>
 		public void SelectFrame(FrameDerived frame)
 		{
+			this.SelectFrame(frame, null);
+		}
+
+		/// <summary>
+		/// Selects the frame and marks the bone selection on the frames: the frame itself,
+		/// its parent bone, and forParentFrame as the frame picked to become a parent. Nulls
+		/// clear the marks.
+		/// </summary>
+		public void SelectFrame(FrameDerived frame, FrameDerived forParentFrame)
+		{
 			this.selectedFrame = frame != null && Array.IndexOf(this.allFrames, frame) >= 0 ? frame : null;
+			foreach (FrameDerived f in this.allFrames)
+			{
+				if (f.designPurposeProperties == null)
+				{
+					continue;
+				}
+				f.designPurposeProperties.selected = f == this.selectedFrame;
+				f.designPurposeProperties.isBoneSelected = f == this.selectedFrame;
+				f.designPurposeProperties.isParentBoneSelected = this.selectedFrame != null && f == this.selectedFrame.parentFrame;
+				f.designPurposeProperties.isSelectedForParent = f == forParentFrame;
+			}
 		}
 
 		/// <summary>
@@ -232,6 +253,14 @@ namespace LanlaNor
 		}
 
 		/// <summary>
+		/// Same as UpdateFrameMatricesDownward(frame).
+		/// </summary>
+		public void UpdateFrameMatrices(FrameDerived frame)
+		{
+			this.UpdateFrameMatricesDownward(frame);
+		}
+
+		/// <summary>
 		/// Gives the frame the world matrix (its own scale included) and brings everything
 		/// below it along.
 		/// </summary>
@@ -344,13 +373,15 @@ namespace LanlaNor
 
 		/// <summary>
 		/// Computes objectCenter, objectRadius and objectBoundingBox (object space) from the
-		/// meshes as posed now; a character without mesh vertices is bounded by its frame
-		/// pivots. The radius never drops below MinRadius.
+		/// meshes as posed now. A character without mesh vertices is bounded by its frame
+		/// pivots, keeping the radius its type gave it when the pivots lie closer together.
+		/// The radius never drops below MinRadius.
 		/// </summary>
 		public void ComputeBoundingSphere()
 		{
 			ArrayList positions = this.GetMeshVertexPositions();
-			if (positions.Count == 0)
+			bool fromMeshes = positions.Count > 0;
+			if (!fromMeshes)
 			{
 				Matrix toObject = Matrix.Invert(this.ObjectMatrix);
 				foreach (FrameDerived frame in this.allFrames)
@@ -377,7 +408,7 @@ namespace LanlaNor
 			{
 				radius = Math.Max(radius, (v - this.objectCenter).Length());
 			}
-			this.objectRadius = Math.Max(radius, MinRadius);
+			this.objectRadius = Math.Max(fromMeshes ? radius : Math.Max(radius, this.objectRadius), MinRadius);
 		}
 
 		/// <summary>

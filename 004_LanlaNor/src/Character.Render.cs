@@ -146,6 +146,23 @@ namespace LanlaNor
 		}
 
 		/// <summary>
+		/// Draws the character; with showHiddenPortion the parts hidden behind others show
+		/// through (depth test off).
+		/// </summary>
+		public void Render(bool showHiddenPortion)
+		{
+			if (!showHiddenPortion || this.device == null)
+			{
+				this.Render();
+				return;
+			}
+			int zFunc = this.device.GetRenderState(RenderState.ZFunc);
+			this.device.SetRenderState(RenderState.ZFunc, Compare.Always);
+			this.Render();
+			this.device.SetRenderState(RenderState.ZFunc, zFunc);
+		}
+
+		/// <summary>
 		/// Draws the glow around the character: its meshes again, grown by glowSize, in the
 		/// glow material; bright glows add to the picture.
 		/// </summary>
@@ -263,13 +280,14 @@ namespace LanlaNor
 		}
 
 		/// <summary>
-		/// Puts the character's lowest point onto vPos: moved so the bottom of its bounds sits
-		/// there.
+		/// Puts the character onto vPos: moved so the bottom of its bounds sits there (its
+		/// origin, when it has no extent).
 		/// </summary>
 		public virtual void SetOnGroundPosition(Vector3 vPos)
 		{
-			float bottom = (this.objectBoundingBox.Minimum.Y - this.objectCenter.Y) * this.vScale.Y;
-			this.Position = new Vector3(vPos.X, vPos.Y - (this.objectBoundingBox.Maximum == this.objectBoundingBox.Minimum ? 0 : bottom + this.objectCenter.Y * this.vScale.Y), vPos.Z);
+			bool hasBox = this.objectBoundingBox.Maximum != this.objectBoundingBox.Minimum;
+			float bottom = hasBox ? this.objectBoundingBox.Minimum.Y * this.vScale.Y : 0f;
+			this.Position = new Vector3(vPos.X, vPos.Y - bottom, vPos.Z);
 		}
 
 		/// <summary>
@@ -316,14 +334,6 @@ namespace LanlaNor
 			}
 			this.SetupBoneMatrices(this.frameRoot);
 			this.ComputeBoundingSphere();
-		}
-
-		/// <summary>
-		/// A picture of the character for lists; null where nothing can be drawn.
-		/// </summary>
-		public virtual Bitmap GenerateThumbneilImage()
-		{
-			return null;
 		}
 
 		public virtual void OnRemovedFromGraphicWindow()

@@ -161,7 +161,23 @@ namespace LanlaNor
 		#endregion
 
 		#region effects
-		public static EffectContainer staticSkinGlowEffectContainer = new EffectContainer("Media\\Character\\Effects\\SkinGlow.fx");
+		/// <summary>
+		/// The glow shell: each vertex pushed out along its normal by GlowSize (relative to
+		/// the object radius), drawn in the Diffuse colour.
+		/// </summary>
+		private static readonly string[] SkinGlowEffectSource =
+		{
+			"float4x4 World; float4x4 ViewProj; float4 Diffuse; float GlowSize; float ObjectRadius;\n",
+			"float NearPlane; float FarPlane; bool OrthographicView;\n",
+			"struct VS_OUT { float4 pos : POSITION; float4 color : COLOR0; };\n",
+			"VS_OUT GlowVS(float4 pos : POSITION, float3 normal : NORMAL)\n",
+			"{ VS_OUT o; float4 w = mul(pos, World); float3 n = normalize(mul(normal, (float3x3)World));\n",
+			"  w.xyz += n * GlowSize * max(ObjectRadius, 0.0001); o.pos = mul(w, ViewProj); o.color = Diffuse; return o; }\n",
+			"float4 GlowPS(float4 color : COLOR0) : COLOR0 { return color; }\n",
+			"technique SkinGlow { pass P0 { VertexShader = compile vs_2_0 GlowVS(); PixelShader = compile ps_2_0 GlowPS();\n",
+			"  AlphaBlendEnable = true; SrcBlend = SrcAlpha; DestBlend = One; ZWriteEnable = false; } }\n"
+		};
+		public static EffectContainer staticSkinGlowEffectContainer = new EffectContainer(null, SkinGlowEffectSource, "SkinGlow");
 		public static EffectContainer staticModelAOEffectContainer = new EffectContainer("Media\\Character\\Effects\\ModelAO.fx", "AOTexture", "AOBlur", "ViewportAO", "AO");
 		public static EffectContainer staticModelEdgeEffectContainer = new EffectContainer("Media\\Character\\Effects\\ModelEdge.fx", "ModelEdge");
 		public static EffectContainer staticModelEffectContainer = new EffectContainer("Media\\Character\\Effects\\Model.fx");
@@ -352,6 +368,19 @@ namespace LanlaNor
 		/// </summary>
 		public static void DrawLineFrom2PointsCliping(Line line, int color, AbstractGraphicWindow graphicWindow, Vector3 p1, Vector3 p2, Matrix world)
 		{
+			Vector3 center = Vector3.Zero, radius = Vector3.Zero;
+			DrawLineFrom2PointsCliping(line, color, graphicWindow, p1, p2, world, false, true, ref center, ref radius);
+		}
+
+		/// <summary>
+		/// As above. The lines are screen lines, drawn over the picture whatever renderToBack
+		/// says; with beginEnd false the caller brackets the line with Begin and End. center
+		/// and radius gather the box of the drawn world points (centre and half size); a zero
+		/// radius starts a new box.
+		/// </summary>
+		public static void DrawLineFrom2PointsCliping(Line line, int color, AbstractGraphicWindow graphicWindow, Vector3 p1, Vector3 p2, Matrix world,
+			bool renderToBack, bool beginEnd, ref Vector3 center, ref Vector3 radius)
+		{
 			if (graphicWindow == null)
 			{
 				return;
@@ -374,7 +403,18 @@ namespace LanlaNor
 					b = Vector3.Lerp(b, a, (near - b.Z) / (a.Z - b.Z));
 				}
 			}
-			DrawScreenLine(line, color, graphicWindow, a, b);
+			Matrix toWorld = Matrix.Invert(graphicWindow.matView);
+			Vector3 wa = Vector3.TransformCoordinate(a, toWorld), wb = Vector3.TransformCoordinate(b, toWorld);
+			Vector3 min = new Vector3(Math.Min(wa.X, wb.X), Math.Min(wa.Y, wb.Y), Math.Min(wa.Z, wb.Z));
+			Vector3 max = new Vector3(Math.Max(wa.X, wb.X), Math.Max(wa.Y, wb.Y), Math.Max(wa.Z, wb.Z));
+			if (radius != Vector3.Zero)
+			{
+				min = new Vector3(Math.Min(min.X, center.X - radius.X), Math.Min(min.Y, center.Y - radius.Y), Math.Min(min.Z, center.Z - radius.Z));
+				max = new Vector3(Math.Max(max.X, center.X + radius.X), Math.Max(max.Y, center.Y + radius.Y), Math.Max(max.Z, center.Z + radius.Z));
+			}
+			center = (min + max) * 0.5f;
+			radius = (max - min) * 0.5f;
+			DrawScreenLine(line, color, graphicWindow, a, b, beginEnd);
 		}
 
 		/// <summary>
@@ -386,19 +426,25 @@ namespace LanlaNor
 			{
 				return;
 			}
-			DrawScreenLine(line, color, graphicWindow, Vector3.TransformCoordinate(p1, graphicWindow.matView), Vector3.TransformCoordinate(p2, graphicWindow.matView));
+			DrawScreenLine(line, color, graphicWindow, Vector3.TransformCoordinate(p1, graphicWindow.matView), Vector3.TransformCoordinate(p2, graphicWindow.matView), true);
 		}
 
-		private static void DrawScreenLine(Line line, int color, AbstractGraphicWindow graphicWindow, Vector3 viewA, Vector3 viewB)
+		private static void DrawScreenLine(Line line, int color, AbstractGraphicWindow graphicWindow, Vector3 viewA, Vector3 viewB, bool beginEnd)
 		{
 			if (line == null)
 			{
 				return;
 			}
 			Vector2[] points = new Vector2[] { ToScreen(graphicWindow, viewA), ToScreen(graphicWindow, viewB) };
-			line.Begin();
+			if (beginEnd)
+			{
+				line.Begin();
+			}
 			line.Draw(points, new Color4(color));
-			line.End();
+			if (beginEnd)
+			{
+				line.End();
+			}
 		}
 
 		private static Vector2 ToScreen(AbstractGraphicWindow graphicWindow, Vector3 viewPoint)

@@ -103,14 +103,31 @@ namespace LanlaNor
 				this.name = name;
 			}
 
+			/// <summary>
+			/// True when a texture of the map has see-through pixels; set by SetAlphaState.
+			/// </summary>
+			public bool hasAlpha;
+
+			public void SetAlphaState()
+			{
+				this.hasAlpha = false;
+				foreach (DeviceTextureBundle bundle in this.textureBundles)
+				{
+					if (bundle != null && DeviceTextureBundle.IsTransparent(bundle))
+					{
+						this.hasAlpha = true;
+						break;
+					}
+				}
+			}
+
 			public void Dispose()
 			{
-				foreach (object bundle in this.textureBundles)
+				foreach (DeviceTextureBundle bundle in this.textureBundles)
 				{
-					IDisposable disposable = bundle as IDisposable;
-					if (disposable != null)
+					if (bundle != null)
 					{
-						disposable.Dispose();
+						bundle.Dispose();
 					}
 				}
 				this.textureBundles.Clear();
@@ -161,6 +178,17 @@ namespace LanlaNor
 			public EmbededAnimationBlendingObject()
 			{
 			}
+		}
+
+		/// <summary>
+		/// A cube map taken around a still object for its reflections: the texture per device
+		/// and where and at what resolution it was taken.
+		/// </summary>
+		public class StaticCubeMapInfo
+		{
+			public Hashtable cubeTextures = new Hashtable();
+			public Vector3 position;
+			public int resolution = CubeMapResolution;
 		}
 
 		/// <summary>

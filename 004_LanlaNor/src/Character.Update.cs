@@ -33,12 +33,7 @@ namespace LanlaNor
 		{
 			if (this.boneAction != null)
 			{
-				float old = this.boneAction.ActingTime;
 				this.boneAction.ActingTime = timePosition;
-				if (this.boneAction.effectObject != null && old != timePosition)
-				{
-					this.boneAction.effectObject.SettingsWhenActionActingTimeChanged(old, timePosition);
-				}
 			}
 			this.UpdateAsMainCharacter(timePosition, (int)timePosition, soundManager, matView, false, canPlaySound, canBlend, canBlendPosition, canBlendStartPosition, maintainPosition);
 			if (playSecondaryAction && this.primaryEmbededCharacter != null)

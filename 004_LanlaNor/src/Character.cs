@@ -161,11 +161,13 @@ namespace LanlaNor
 		public Color SpecularColor
 		{
 			get { return this.specularColor; }
+			set { this.SetSpecularSetting(value, this.specularPower); }
 		}
 
 		public int SpecularPower
 		{
 			get { return this.specularPower; }
+			set { this.SetSpecularSetting(this.specularColor, value); }
 		}
 
 		/// <summary>

@@ -101,6 +101,7 @@ namespace LanlaNor
     /// <summary>
     /// Wrapping the struct in a class lets several holders share and edit one matrix value.
     /// </summary>
+    [Serializable]
     public class ReferenceMatrix
     {
         public Matrix matrix;
@@ -121,6 +122,7 @@ namespace LanlaNor
         }
     }
 
+    [Serializable]
     public class ReferenceVector3
     {
         public Vector3 v;
@@ -235,6 +237,7 @@ namespace LanlaNor
         }
     }
 
+    [Serializable]
     public class ReferenceInt
     {
         public int i;
@@ -245,6 +248,7 @@ namespace LanlaNor
         }
     }
 
+    [Serializable]
     public class ReferenceBoolean
     {
         public bool b;

@@ -11,7 +11,6 @@ namespace LanlaNor
 		/// </summary>
 		public EffectStep currentStepSave;
 		public float currentStepSaveTime;
-		private float actingTimeSave;
 
 		public EffectObject(BoneAction boneAction)
 		{
@@ -51,14 +50,11 @@ namespace LanlaNor
 			}
 		}
 
+		/// <summary>
+		/// Finds the key in force at the time and lets it bring the effect there.
+		/// </summary>
 		public virtual void Update(float timeScaleReading)
 		{
-			if (timeScaleReading != this.actingTimeSave)
-			{
-				this.SettingsWhenActionActingTimeChanged(this.actingTimeSave, timeScaleReading);
-				this.actingTimeSave = timeScaleReading;
-			}
-
 			EffectStep prevStep, currentStep, nextStep;
 			this.GetPrevAndCurrentAndNextEffectStep(timeScaleReading, out prevStep, out currentStep, out nextStep);
 			this.currentStepSave = currentStep;
@@ -70,7 +66,8 @@ namespace LanlaNor
 		}
 
 		/// <summary>
-		/// Called when the acting time of the action moves, with the old and the new time.
+		/// Called (by BoneAction.ActingTime) when the acting time of the action moves, with the
+		/// old and the new time.
 		/// </summary>
 		public virtual void SettingsWhenActionActingTimeChanged(float oldActingTime, float newActingTime)
 		{

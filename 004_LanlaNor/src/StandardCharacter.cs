@@ -26,6 +26,18 @@ namespace LanlaNor
 			this.notMaintainBaseMatixOnBindingAtAll = false;
 		}
 
+		/// <summary>
+		/// A character made outside design and modification mode.
+		/// </summary>
+		public StandardCharacter(int characterID, int meshID, string meshGUID, bool isMeshIntrinsic,
+			string characterName, string typeName, string characterGroupName, string characterGuid, bool isCharacterIntrinsic,
+			string bodyMeshPath, string bodyMeshFileName,
+			AbstractGraphicWindow graphicWindow)
+			: this(characterID, meshID, meshGUID, isMeshIntrinsic, characterName, typeName, characterGroupName, characterGuid, isCharacterIntrinsic,
+				bodyMeshPath, bodyMeshFileName, graphicWindow, false, false)
+		{
+		}
+
 		public override Character Clone()
 		{
 			return this.Clone(new StandardCharacter());

@@ -10,6 +10,7 @@ namespace LanlaNor
 	/// Per-vertex binding state: original and current position, face distance and intersection,
 	/// weight.
 	/// </summary>
+	[System.Serializable]
 	public struct VertexBaryBindingInfo
 	{
 		

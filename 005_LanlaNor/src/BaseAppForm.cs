@@ -9,7 +9,7 @@ namespace LanlaNor {
     /// <summary>
     /// This is the base class note that my games inherit from
     /// </summary>
-    public class BaseAppForm : GraphicForm {
+    public class BaseAppForm : AbstractAppForm {
         /// <summary>
         /// it is often nice to add some GUI elements but remove them when 
         /// you add a render control to the window.  to make this easier I 

@@ -6,7 +6,7 @@ using LanlaNor.FileManager;
 namespace LanlaNor.FileManagerTwoPointThree
 {
 	[Serializable]
-	public class ModelComponentInfo : LanlaNor.FileManager.ChunkUnit
+	public partial class ModelComponentInfo : LanlaNor.FileManager.ChunkUnit
 	{
 		public string name;
 		public int frameIndex;
@@ -1040,6 +1040,8 @@ namespace LanlaNor.FileManagerTwoPointThree
 		public int vertexBIndex;
 		public float creaseWeight;
 		public int creaseGroup;
+		public bool hardenFlag;
+		public bool softenFlag;
 	}
 	//End ModelEdgeInfo
 
@@ -1074,6 +1076,8 @@ namespace LanlaNor.FileManagerTwoPointThree
 		public int[] vertexIndices;
 		public int[] edgeIndices;
 		public int smoothFlags;
+		public bool isolatedHidden;
+		public bool isUVTopoCopySrc;
 	}
 	//End ModelPolygonInfo
 }

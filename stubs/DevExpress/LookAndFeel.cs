@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace DevExpress.LookAndFeel
 {
-    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Skin }
+    public enum LookAndFeelStyle { Flat, Skin }
 
     public class UserLookAndFeel
     {
@@ -19,11 +19,7 @@ namespace DevExpress.LookAndFeel
     /// <summary>Application-wide look and feel, held by the main form's components.</summary>
     public class DefaultLookAndFeel : Component
     {
-        public DefaultLookAndFeel()
-        {
-        }
-
-        public DefaultLookAndFeel(IContainer container) : this()
+        public DefaultLookAndFeel(IContainer container)
         {
             if (container != null) container.Add(this);
         }

@@ -7,9 +7,9 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public enum HorzAlignment { Default, Near, Center, Far }
+    public enum HorzAlignment { Default, Near }
 
-    public enum WordWrap { Default, Wrap, NoWrap }
+    public enum WordWrap { Default, Wrap }
 
     /// <summary>One line of a super tool tip.</summary>
     public class ToolTipItem
@@ -56,22 +56,13 @@ namespace DevExpress.Utils
     {
         readonly ToolTip toolTip = new ToolTip();
 
-        public ToolTipController()
-        {
-        }
-
-        public ToolTipController(IContainer container) : this()
-        {
-            if (container != null) container.Add(this);
-        }
-
         public int AutoPopDelay
         {
             get { return this.toolTip.AutoPopDelay; }
             set { this.toolTip.AutoPopDelay = value; }
         }
 
-        public AppearanceObject Appearance { get; } = new AppearanceObject { Font = Control.DefaultFont };
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         internal void SetToolTip(Control control, string text)
         {
@@ -112,7 +103,6 @@ namespace DevExpress.Utils
             switch (this.hAlignment)
             {
                 case HorzAlignment.Near: return ContentAlignment.MiddleLeft;
-                case HorzAlignment.Far: return ContentAlignment.MiddleRight;
                 default: return ContentAlignment.MiddleCenter;
             }
         }
@@ -142,7 +132,8 @@ namespace DevExpress.Utils
         public Color BackColor { get { return this.backColor; } set { this.backColor = value; this.RaiseChanged(); } }
         public Color ForeColor { get { return this.foreColor; } set { this.foreColor = value; this.RaiseChanged(); } }
         public Color BorderColor { get { return this.borderColor; } set { this.borderColor = value; this.RaiseChanged(); } }
-        public Font Font { get { return this.font; } set { this.font = value; this.RaiseChanged(); } }
+        /// <summary>The set font, or the default control font while none is set.</summary>
+        public Font Font { get { return this.font ?? Control.DefaultFont; } set { this.font = value; this.RaiseChanged(); } }
 
         void RaiseChanged()
         {

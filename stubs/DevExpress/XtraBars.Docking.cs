@@ -176,12 +176,21 @@ namespace DevExpress.XtraBars.Docking
             }
         }
 
+        Font TabFont
+        {
+            get
+            {
+                AppearanceObject look = this.Manager != null && this.Manager.Controller != null ? this.Manager.Controller.AppearancesDocking.HidePanelButton : null;
+                return look != null && look.Options.UseFont ? look.Font : this.Font;
+            }
+        }
+
         Rectangle TabBounds(int index)
         {
             int along = 0;
             for (int i = 0; i <= index; i++)
             {
-                int length = TextRenderer.MeasureText(this.tabs[i].Text, this.Font).Width + 16;
+                int length = TextRenderer.MeasureText(this.tabs[i].Text, this.TabFont).Width + 16;
                 if (i == index) return this.Vertical ? new Rectangle(0, along, this.Width, length) : new Rectangle(along, 0, length, this.Height);
                 along += length + 2;
             }
@@ -198,8 +207,8 @@ namespace DevExpress.XtraBars.Docking
         {
             base.OnPaint(e);
             AppearanceObject look = this.Manager != null && this.Manager.Controller != null ? this.Manager.Controller.AppearancesDocking.HidePanelButton : null;
-            Font font = look != null && look.Font != null ? look.Font : this.Font;
-            Color foreColor = look != null && !look.ForeColor.IsEmpty ? look.ForeColor : this.ForeColor;
+            Font font = this.TabFont;
+            Color foreColor = look != null && look.Options.UseForeColor && !look.ForeColor.IsEmpty ? look.ForeColor : this.ForeColor;
             for (int i = 0; i < this.tabs.Count; i++)
             {
                 Rectangle rc = this.TabBounds(i);
@@ -253,7 +262,7 @@ namespace DevExpress.XtraBars.Docking
         FloatForm floatForm;
         AutoHideContainer autoHideHost;
         Timer slideTimer;
-        bool applying;
+        bool applying, slidOut;
 
         public event VisibilityChangedEventHandler VisibilityChanged;
 
@@ -364,9 +373,20 @@ namespace DevExpress.XtraBars.Docking
 
         bool IsActive { get { return this.manager != null && this.manager.ActivePanel == this; } }
 
-        int CaptionHeight { get { return this.Font.Height + 6; } }
+        /// <summary>Caption font: the controller's panel caption font while its UseFont is on.</summary>
+        Font CaptionFont
+        {
+            get
+            {
+                DockManagerAppearances looks = this.manager != null && this.manager.Controller != null ? this.manager.Controller.AppearancesDocking : null;
+                AppearanceObject look = looks == null ? null : this.IsActive ? looks.PanelCaptionActive : looks.PanelCaption;
+                return look != null && look.Options.UseFont ? look.Font : this.Font;
+            }
+        }
 
-        void UpdateCaptionPadding()
+        int CaptionHeight { get { return this.CaptionFont.Height + 6; } }
+
+        internal void UpdateCaptionPadding()
         {
             this.Padding = new Padding(0, this.dock == DockingStyle.Float ? 0 : this.CaptionHeight, 0, 0);
         }
@@ -436,7 +456,8 @@ namespace DevExpress.XtraBars.Docking
                     return;
                 }
                 this.floatForm?.Hide();
-                if (form != null && this.Parent != form) this.manager.AttachToForm(this);
+                if (form != null && (this.Parent != form || this.slidOut)) this.manager.AttachToForm(this);
+                this.slidOut = false;
                 base.Dock = ToDockStyle(this.dock);
                 base.Visible = true;
             }
@@ -470,6 +491,7 @@ namespace DevExpress.XtraBars.Docking
             foreach (DockPanel other in this.manager.Panels) if (other != this && other.autoHideHost != null) other.SlideIn();
             Control form = this.manager.Form;
             if (this.Parent != form) form.Controls.Add(this);
+            this.slidOut = true;
             base.Dock = DockStyle.None;
             Rectangle strip = this.autoHideHost.Bounds;
             Size size = this.OriginalSize.IsEmpty ? this.Size : this.OriginalSize;
@@ -516,14 +538,20 @@ namespace DevExpress.XtraBars.Docking
             if (this.dock == DockingStyle.Float) return;
             DockManagerAppearances looks = this.manager != null && this.manager.Controller != null ? this.manager.Controller.AppearancesDocking : null;
             AppearanceObject look = looks == null ? null : this.IsActive ? looks.PanelCaptionActive : looks.PanelCaption;
-            Font font = look != null && look.Font != null ? look.Font : this.Font;
-            Color foreColor = look != null && !look.ForeColor.IsEmpty ? look.ForeColor : this.IsActive ? SystemColors.ActiveCaptionText : SystemColors.ControlText;
+            Font font = this.CaptionFont;
+            Color foreColor = look != null && look.Options.UseForeColor && !look.ForeColor.IsEmpty ? look.ForeColor : this.IsActive ? SystemColors.ActiveCaptionText : SystemColors.ControlText;
             Rectangle caption = new Rectangle(0, 0, this.Width, this.CaptionHeight);
             e.Graphics.FillRectangle(this.IsActive ? SystemBrushes.ActiveCaption : SystemBrushes.ControlDark, caption);
             Rectangle textRect = new Rectangle(4, 0, Math.Max(0, this.PinButtonBounds.Left - 6), this.CaptionHeight);
             TextRenderer.DrawText(e.Graphics, this.Text, font, textRect, foreColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.Left);
             if (this.Options.ShowCloseButton) TextRenderer.DrawText(e.Graphics, "x", this.Font, this.CloseButtonBounds, foreColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
             if (this.Options.ShowAutoHideButton) TextRenderer.DrawText(e.Graphics, this.visibility == DockVisibility.AutoHide ? ">" : "v", this.Font, this.PinButtonBounds, foreColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+        }
+
+        /// <summary>DockChanged tells about the DockingStyle; moves made while placing the panel are not reported.</summary>
+        protected override void OnDockChanged(EventArgs e)
+        {
+            if (!this.applying) base.OnDockChanged(e);
         }
 
         protected override void OnResize(EventArgs eventargs)
@@ -573,16 +601,12 @@ namespace DevExpress.XtraBars.Docking
     {
         DockPanel activePanel;
 
-        public DockManager()
+        public DockManager(IContainer container)
         {
             this.Panels = new DockPanelCollection(null);
             this.RootPanels = new DockPanelCollection(this);
             this.HiddenPanels = new DockPanelCollection(this);
             this.AutoHideContainers = new AutoHideContainerCollection(this);
-        }
-
-        public DockManager(IContainer container) : this()
-        {
             if (container != null) container.Add(this);
         }
 
@@ -599,7 +623,32 @@ namespace DevExpress.XtraBars.Docking
 
         public StringCollection TopZIndexControls { get; } = new StringCollection();
 
-        public BarAndDockingController Controller { get; set; }
+        /// <summary>Appearance source; a change of its docking appearances redraws captions and tabs.</summary>
+        public BarAndDockingController Controller
+        {
+            get { return this.controller; }
+            set
+            {
+                this.controller = value;
+                if (value == null) return;
+                DockManagerAppearances looks = value.AppearancesDocking;
+                foreach (AppearanceObject look in new[] { looks.PanelCaption, looks.PanelCaptionActive, looks.HidePanelButton, looks.HidePanelButtonActive })
+                {
+                    look.Changed += (s, e) => this.RedrawCaptions();
+                }
+            }
+        }
+        BarAndDockingController controller;
+
+        void RedrawCaptions()
+        {
+            foreach (DockPanel panel in this.Panels)
+            {
+                panel.UpdateCaptionPadding();
+                panel.Invalidate();
+            }
+            foreach (AutoHideContainer container in this.AutoHideContainers) container.Invalidate();
+        }
 
         public int DockModeVS2005FadeFramesCount { get; set; }
 
@@ -613,8 +662,12 @@ namespace DevExpress.XtraBars.Docking
                 if (this.activePanel == value) return;
                 DockPanel old = this.activePanel;
                 this.activePanel = value;
-                old?.Invalidate();
-                value?.Invalidate();
+                foreach (DockPanel panel in new[] { old, value })
+                {
+                    if (panel == null) continue;
+                    panel.UpdateCaptionPadding();
+                    panel.Invalidate();
+                }
             }
         }
 
@@ -628,13 +681,14 @@ namespace DevExpress.XtraBars.Docking
         /// <summary>Docks a panel into the form inside the bars, menus and auto-hide strips.</summary>
         internal void AttachToForm(DockPanel panel)
         {
+            if (panel.Parent == this.Form) this.Form.Controls.Remove(panel);
             this.Form.Controls.Add(panel);
             for (int i = 0; i < this.Form.Controls.Count; i++)
             {
                 Control c = this.Form.Controls[i];
                 if (c is AutoHideContainer || c is BarDockControl || c is MenuStrip)
                 {
-                    if (this.Form.Controls.GetChildIndex(panel) > i) this.Form.Controls.SetChildIndex(panel, i);
+                    this.Form.Controls.SetChildIndex(panel, i);
                     break;
                 }
             }

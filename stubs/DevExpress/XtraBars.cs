@@ -12,9 +12,9 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraBars
 {
-    public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
+    public enum BarDockStyle { None, Left, Top, Right, Bottom }
 
-    public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
+    public enum BarButtonStyle { Default, DropDown }
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
@@ -35,7 +35,6 @@ namespace DevExpress.XtraBars
         string caption = string.Empty;
         int imageIndex = -1;
         SuperToolTip superTip;
-        bool enabled = true;
 
         public event ItemClickEventHandler ItemClick;
         public event ItemClickEventHandler ItemDoubleClick;
@@ -51,10 +50,6 @@ namespace DevExpress.XtraBars
         public int ImageIndex { get { return this.imageIndex; } set { this.imageIndex = value; this.Refresh(); } }
 
         public SuperToolTip SuperTip { get { return this.superTip; } set { this.superTip = value; this.Refresh(); } }
-
-        public bool Enabled { get { return this.enabled; } set { this.enabled = value; this.Refresh(); } }
-
-        internal IEnumerable<ToolStripItem> ToolItems { get { return this.toolItems; } }
 
         /// <summary>Redraws every link of the item with the current caption, image and tip.</summary>
         public void Refresh()
@@ -83,7 +78,6 @@ namespace DevExpress.XtraBars
             ti.Text = this.caption;
             ti.DisplayStyle = image != null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.Text;
             ti.ToolTipText = this.superTip != null && this.superTip.Items.Count > 0 ? this.superTip.ToString() : this.caption;
-            ti.Enabled = this.enabled;
         }
 
         protected void OnItemClick()
@@ -108,9 +102,8 @@ namespace DevExpress.XtraBars
         {
             if (this.ButtonStyle == BarButtonStyle.DropDown && this.DropDownControl != null)
             {
-                ToolStripSplitButton split = new ToolStripSplitButton();
+                PopupSplitButton split = new PopupSplitButton(this.DropDownControl);
                 split.ButtonClick += (s, e) => this.OnItemClick();
-                split.DropDown = this.DropDownControl.GetDropDown();
                 return split;
             }
             ToolStripButton button = new ToolStripButton();
@@ -239,10 +232,6 @@ namespace DevExpress.XtraBars
         readonly ToolStrip toolStrip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Stretch = false, CanOverflow = true };
         bool visible = true;
 
-        public Bar()
-        {
-        }
-
         public BarManager Manager { get; internal set; }
 
         public string BarName { get; set; }
@@ -277,6 +266,7 @@ namespace DevExpress.XtraBars
         /// <summary>Repaints the bar, taking the current images of its items.</summary>
         public void Invalidate()
         {
+            if (this.Manager != null && this.Manager.Images != null) this.toolStrip.ImageScalingSize = this.Manager.Images.ImageSize;
             foreach (LinkPersistInfo link in this.LinksPersistInfo) link.Item.Refresh();
             this.toolStrip.Invalidate();
         }
@@ -285,11 +275,10 @@ namespace DevExpress.XtraBars
         internal void BuildToolStrip()
         {
             this.toolStrip.Items.Clear();
-            bool vertical = this.DockStyle == BarDockStyle.Left || this.DockStyle == BarDockStyle.Right;
-            this.toolStrip.LayoutStyle = vertical ? ToolStripLayoutStyle.VerticalStackWithOverflow : ToolStripLayoutStyle.HorizontalStackWithOverflow;
             if (this.Manager != null && this.Manager.Images != null) this.toolStrip.ImageScalingSize = this.Manager.Images.ImageSize;
             foreach (LinkPersistInfo link in this.LinksPersistInfo)
             {
+                if (link.Item.Manager == null) link.Item.Manager = this.Manager;
                 if (link.BeginGroup && this.toolStrip.Items.Count > 0) this.toolStrip.Items.Add(new ToolStripSeparator());
                 this.toolStrip.Items.Add(link.Item.CreateLink());
             }
@@ -315,6 +304,18 @@ namespace DevExpress.XtraBars
         {
             this.bars.Add(bar);
             bar.ToolStrip.Dock = System.Windows.Forms.DockStyle.None;
+            bool vertical = this.Dock == System.Windows.Forms.DockStyle.Left || this.Dock == System.Windows.Forms.DockStyle.Right;
+            if (vertical)
+            {
+                // A top-down flow keeps a left or right bar vertical under Mono as well.
+                bar.ToolStrip.LayoutStyle = ToolStripLayoutStyle.Flow;
+                ((FlowLayoutSettings)bar.ToolStrip.LayoutSettings).FlowDirection = FlowDirection.TopDown;
+                ((FlowLayoutSettings)bar.ToolStrip.LayoutSettings).WrapContents = false;
+            }
+            else
+            {
+                bar.ToolStrip.LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
+            }
             bar.ToolStrip.AutoSize = true;
             bar.ToolStrip.SizeChanged += (s, e) => this.ArrangeBars();
             this.Controls.Add(bar.ToolStrip);
@@ -331,14 +332,29 @@ namespace DevExpress.XtraBars
                 foreach (Bar bar in row.OrderBy(b => b.DockCol))
                 {
                     Size size = bar.ToolStrip.PreferredSize;
+                    int length = vertical ? size.Height : size.Width;
+                    // A bar keeps its Offset along the row while that still fits in the strip.
+                    if (bar.Offset > along && bar.Offset + length <= (vertical ? this.Height : this.Width)) along = bar.Offset;
                     bar.ToolStrip.Location = vertical ? new Point(across, along) : new Point(along, across);
-                    along += vertical ? size.Height : size.Width;
+                    along += length;
                     thickness = Math.Max(thickness, vertical ? size.Width : size.Height);
                 }
                 across += thickness;
             }
             if (vertical) this.Width = across; else this.Height = across;
         }
+
+        protected override void OnResize(EventArgs eventargs)
+        {
+            base.OnResize(eventargs);
+            if (this.bars.Count > 0 && !this.arranging)
+            {
+                this.arranging = true;
+                this.ArrangeBars();
+                this.arranging = false;
+            }
+        }
+        bool arranging;
     }
 
     public class BarManagerProperties
@@ -349,11 +365,7 @@ namespace DevExpress.XtraBars
     /// <summary>Appearance settings shared by the bar and dock managers.</summary>
     public class BarAndDockingController : Component, ISupportInitialize
     {
-        public BarAndDockingController()
-        {
-        }
-
-        public BarAndDockingController(IContainer container) : this()
+        public BarAndDockingController(IContainer container)
         {
             if (container != null) container.Add(this);
         }
@@ -374,14 +386,10 @@ namespace DevExpress.XtraBars
     /// <summary>Owns the bars and items of a form; on EndInit it builds the bars' tool strips into the dock controls.</summary>
     public class BarManager : Component, ISupportInitialize
     {
-        public BarManager()
+        public BarManager(IContainer container)
         {
             this.Bars = new Bars(this);
             this.Items = new BarItems(this);
-        }
-
-        public BarManager(IContainer container) : this()
-        {
             if (container != null) container.Add(this);
         }
 
@@ -433,23 +441,42 @@ namespace DevExpress.XtraBars
         }
     }
 
+    /// <summary>Bar button whose arrow opens a PopupControlContainer beside it.</summary>
+    class PopupSplitButton : ToolStripSplitButton
+    {
+        readonly PopupControlContainer popup;
+
+        internal PopupSplitButton(PopupControlContainer popup)
+        {
+            this.popup = popup;
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && e.X >= this.Width - this.DropDownButtonWidth && this.Owner != null)
+            {
+                bool vertical = this.Owner.Height > this.Owner.Width;
+                Rectangle rc = this.Bounds;
+                this.popup.ShowPopupAt(this.Owner.PointToScreen(vertical ? new Point(rc.Right, rc.Top) : new Point(rc.Left, rc.Bottom)), this.Owner.FindForm());
+                return;
+            }
+            base.OnMouseDown(e);
+        }
+    }
+
     /// <summary>
-    /// Panel that drops down under a bar button. It is shown inside a tool strip drop-down; Popup
-    /// and CloseUp tell when it opens and closes.
+    /// Panel that drops down under a bar button. It opens in a borderless window of its own, which
+    /// closes when it loses activation; Popup and CloseUp tell when it opens and closes.
     /// </summary>
     public class PopupControlContainer : Panel, ISupportInitialize
     {
-        ToolStripDropDown dropDown;
-        ToolStripControlHost host;
+        Form popupForm;
+        BorderStyles borderStyle;
 
         public event EventHandler Popup;
         public event EventHandler CloseUp;
 
-        public PopupControlContainer()
-        {
-        }
-
-        public PopupControlContainer(IContainer container) : this()
+        public PopupControlContainer(IContainer container)
         {
         }
 
@@ -464,30 +491,43 @@ namespace DevExpress.XtraBars
                 base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
             }
         }
-        BorderStyles borderStyle;
 
-        internal ToolStripDropDown GetDropDown()
+        internal void ShowPopupAt(Point screenLocation, Form owner)
         {
-            if (this.dropDown == null)
+            if (this.popupForm == null)
             {
-                this.host = new ToolStripControlHost(this) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty };
-                this.dropDown = new ToolStripDropDown { Padding = Padding.Empty, AutoSize = true };
-                this.dropDown.Items.Add(this.host);
-                this.dropDown.Opening += (s, e) =>
+                this.popupForm = new Form
                 {
-                    this.Visible = true;
-                    this.host.Size = this.Size;
+                    FormBorderStyle = FormBorderStyle.None,
+                    ShowInTaskbar = false,
+                    StartPosition = FormStartPosition.Manual,
+                    KeyPreview = true
                 };
-                this.dropDown.Opened += (s, e) => this.Popup?.Invoke(this, EventArgs.Empty);
-                this.dropDown.Closed += (s, e) => this.CloseUp?.Invoke(this, EventArgs.Empty);
+                this.popupForm.Deactivate += (s, e) => this.HidePopup();
+                this.popupForm.VisibleChanged += (s, e) =>
+                {
+                    if (this.popupForm.Visible) this.Popup?.Invoke(this, EventArgs.Empty);
+                    else this.CloseUp?.Invoke(this, EventArgs.Empty);
+                };
             }
-            return this.dropDown;
+            if (this.popupForm.Visible) return;
+            Size size = this.Size;
+            if (this.Parent != this.popupForm)
+            {
+                this.Parent?.Controls.Remove(this);
+                this.popupForm.Controls.Add(this);
+            }
+            this.Dock = DockStyle.Fill;
+            this.Visible = true;
+            this.popupForm.ClientSize = size;
+            this.popupForm.Location = screenLocation;
+            this.popupForm.Show(owner);
         }
 
-        /// <summary>Closes the drop-down that shows the panel.</summary>
+        /// <summary>Closes the window that shows the panel.</summary>
         public void HidePopup()
         {
-            if (this.dropDown != null && this.dropDown.Visible) this.dropDown.Close();
+            if (this.popupForm != null && this.popupForm.Visible) this.popupForm.Hide();
         }
 
         public void BeginInit()
@@ -496,6 +536,16 @@ namespace DevExpress.XtraBars
 
         public void EndInit()
         {
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.popupForm != null)
+            {
+                if (this.Parent == this.popupForm) this.popupForm.Controls.Remove(this);
+                this.popupForm.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -10,7 +10,7 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D }
+    public enum BorderStyles { Default, NoBorder, Flat, HotFlat, UltraFlat }
 }
 
 namespace DevExpress.XtraEditors.Repository
@@ -20,10 +20,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         readonly CheckEdit owner;
 
-        public RepositoryItemCheckEdit()
-        {
-        }
-
         internal RepositoryItemCheckEdit(CheckEdit owner)
         {
             this.owner = owner;
@@ -31,8 +27,8 @@ namespace DevExpress.XtraEditors.Repository
 
         public string Caption
         {
-            get { return this.owner != null ? this.owner.Text : string.Empty; }
-            set { if (this.owner != null) this.owner.Text = value; }
+            get { return this.owner.Text; }
+            set { this.owner.Text = value; }
         }
 
         public BorderStyles BorderStyle { get; set; }
@@ -67,8 +63,6 @@ namespace DevExpress.XtraEditors
         }
 
         public new AppearanceObject Appearance { get; } = new AppearanceObject();
-
-        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
 
         public SuperToolTip SuperTip
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
-using DevExpress.XtraEditors.TaskDialog.Native;
 using LanlaNor.AnimationDesign;
 using EmbreeSample;
 using Embree;

@@ -1471,7 +1471,7 @@ namespace LanlaNor.AnimationDesign
 					
 					if(tempFrameActionStep.combinedToBaseMatrix != null)
 					{
-						frameStepTable.rows[totalActionKeyCount].CombinedToBaseMatrix = new ReferenceMatrix();
+						frameStepTable.rows[totalActionKeyCount].CombinedToBaseMatrix = new LanlaNor.FileManager.ReferenceMatrix();
 						frameStepTable.rows[totalActionKeyCount].CombinedToBaseMatrix.M11 = tempFrameActionStep.combinedToBaseMatrix.matrix.M11;
 						frameStepTable.rows[totalActionKeyCount].CombinedToBaseMatrix.M12 = tempFrameActionStep.combinedToBaseMatrix.matrix.M12;
 						frameStepTable.rows[totalActionKeyCount].CombinedToBaseMatrix.M13 = tempFrameActionStep.combinedToBaseMatrix.matrix.M13;
@@ -1494,7 +1494,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						frameStepTable.rows[totalActionKeyCount].FocusingFrameName = tempFrameActionStep.focusingFrame.Name;
 						frameStepTable.rows[totalActionKeyCount].FocusingCharacterName = tempFrameActionStep.focusingFrame.character.characterName;
-						frameStepTable.rows[totalActionKeyCount].ConstraintAxis = new ReferenceVector3(tempFrameActionStep.constraintAxis.v.X,
+						frameStepTable.rows[totalActionKeyCount].ConstraintAxis = new LanlaNor.FileManager.ReferenceVector3(tempFrameActionStep.constraintAxis.v.X,
 							tempFrameActionStep.constraintAxis.v.Y, tempFrameActionStep.constraintAxis.v.Z);
 					}
 
@@ -1505,7 +1505,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							tempAttachingInfo.attachingCharacterName = tempFrameActionStep.attachingInfo.attachingFrame.character.characterName;
 							tempAttachingInfo.attchingFrameName = tempFrameActionStep.attachingInfo.attachingFrame.Name;
-							tempAttachingInfo.attachingMatrix = new ReferenceMatrix();
+							tempAttachingInfo.attachingMatrix = new LanlaNor.FileManager.ReferenceMatrix();
 							tempAttachingInfo.attachingMatrix.M11 = tempFrameActionStep.attachingInfo.attachingMatrix.matrix.M11;
 							tempAttachingInfo.attachingMatrix.M12 = tempFrameActionStep.attachingInfo.attachingMatrix.matrix.M12;
 							tempAttachingInfo.attachingMatrix.M13 = tempFrameActionStep.attachingInfo.attachingMatrix.matrix.M13;
