@@ -10,6 +10,7 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor.AnimationDesign;
 using LanlaNor;
+using static LanlaNor.AnimationDesign.BonePoserOp;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -9,6 +9,7 @@ using SD = System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
 using LanlaNor;
+using static LanlaNor.AnimationDesign.BonePoserOp;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -3,6 +3,7 @@ namespace LanlaNor.AnimationDesign
     using SlimDX;
     using System;
     using System.Collections;
+    using static BonePoserOp;
 
     /// <summary>
     /// 物体显示窗口

@@ -56,7 +56,7 @@ namespace LanlaNor.AnimationDesign
         /// maxMinusAngle bound the rotation applied per step. inversed flips the sign for joints on
         /// the inverse chain.
         /// </summary>
-        class FrameRotationAxisInfo
+        internal class FrameRotationAxisInfo
         {
             public Vector3 vSpin, vSpinWorld;
             public float localArmLength;
@@ -116,7 +116,7 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        enum Methods
+        internal enum Methods
         {
             single,
             rigging,
@@ -3228,7 +3228,7 @@ namespace LanlaNor.AnimationDesign
         /// character. Restore writes all of it back directly without recomputing, so the saved
         /// values must belong together.
         /// </summary>
-        class Pose
+        internal class Pose
         {
             ArrayList frames = new ArrayList();
             ArrayList frameMatrices = new ArrayList();

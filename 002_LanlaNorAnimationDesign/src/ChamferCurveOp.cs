@@ -652,7 +652,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     characterHolders = new ArrayList();
                     verts = new ArrayList();
-                    LanlaNor.CharacterHolder chExtrusion = modelDesigner.streamLineEngine.highlightedCubicPtCurveCharacter;
+                    CharacterHolder chExtrusion = modelDesigner.streamLineEngine.highlightedCubicPtCurveCharacter;
                     if (chExtrusion != null && !chExtrusion.HasCurveBreakPoints)
                     {
                         Curve curve = (Curve)(((LanlaNor.CurveCharacter)chExtrusion.CharacterObject).curves[0]);

@@ -34,6 +34,36 @@ namespace LanlaNor.AnimationDesign
         #endregion
 
         /// <summary>
+        /// The screen points of a polygon's corners: four inline, the rest in extraPoints.
+        /// </summary>
+        public class PolygonScrPointInfo
+        {
+            public int numPoints;
+            public System.Drawing.PointF pt1, pt2, pt3, pt4;
+            public ArrayList extraPoints;
+
+            public void Add(float x, float y)
+            {
+                System.Drawing.PointF pt = new System.Drawing.PointF(x, y);
+                switch (numPoints)
+                {
+                    case 0: pt1 = pt; break;
+                    case 1: pt2 = pt; break;
+                    case 2: pt3 = pt; break;
+                    case 3: pt4 = pt; break;
+                    default:
+                        if (extraPoints == null)
+                        {
+                            extraPoints = new ArrayList();
+                        }
+                        extraPoints.Add(pt);
+                        break;
+                }
+                numPoints++;
+            }
+        }
+
+        /// <summary>
         /// A neighbour taking part in smoothing a subdivided vertex, with its weight factor.
         /// </summary>
         public struct SubdivisionInfosSmoothAdjVertex
@@ -95,6 +125,8 @@ namespace LanlaNor.AnimationDesign
             public float u1, u2, u3;
             public float v1, v2, v3;
             public int vertColor1, vertColor2, vertColor3;
+            public Vector3 textureTangent1, textureTangent2, textureTangent3;
+            public Vector3 textureBitangent1, textureBitangent2, textureBitangent3;
         }
 
         /// <summary>
@@ -113,8 +145,9 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// A regular grid of cells from vOrigin with cell sizes incX/incY/incZ; each cell lists the
-        /// objects (and a second kind of objects) that touch it.
+        /// A regular grid of cubic cells. The boolean engine uses cells (from vOrigin, cell sizes
+        /// incX/incY/incZ) listing the objects touching each cell; polygon picking uses polyCells
+        /// (over the box minX..minX+widthX etc.) listing polygon indices per cell.
         /// </summary>
         public class CubicCellContainer
         {
@@ -124,10 +157,20 @@ namespace LanlaNor.AnimationDesign
                 public ArrayList objectsSecond = new ArrayList();
             }
 
+            public class PolyCell
+            {
+                public int[] polys;
+                public Vector3 vCenter;
+            }
+
             public Vector3 vOrigin;
             public float incX, incY, incZ;
             public int segsX, segsY, segsZ;
             public Cell[,,] cells;
+
+            public float minX, minY, minZ;
+            public float widthX, widthY, widthZ;
+            public PolyCell[,,] polyCells;
 
             public CubicCellContainer(Vector3 vOrigin, float incX, float incY, float incZ, int segsX, int segsY, int segsZ)
             {
@@ -143,6 +186,111 @@ namespace LanlaNor.AnimationDesign
                     for (int j = 0; j < segsY; j++)
                         for (int k = 0; k < segsZ; k++)
                             cells[i, j, k] = new Cell();
+            }
+
+            /// <summary>
+            /// True when no cell holds anything.
+            /// </summary>
+            public bool isEmpty
+            {
+                get
+                {
+                    if (polyCells != null)
+                    {
+                        foreach (PolyCell pc in polyCells)
+                        {
+                            if (pc != null && pc.polys != null && pc.polys.Length > 0)
+                                return false;
+                        }
+                    }
+                    if (cells != null)
+                    {
+                        foreach (Cell c in cells)
+                        {
+                            if (c != null && (c.objects.Count > 0 || c.objectsSecond.Count > 0))
+                                return false;
+                        }
+                    }
+                    return true;
+                }
+            }
+
+            /// <summary>
+            /// Slab test of the ray against an axis-aligned box; gives the entry distance.
+            /// </summary>
+            static bool RayHitsBox(Vector3 start, Vector3 dir, Vector3 min, Vector3 max, out float tEnter)
+            {
+                float t0 = float.MinValue, t1 = float.MaxValue;
+                float[] s = { start.X, start.Y, start.Z }, d = { dir.X, dir.Y, dir.Z };
+                float[] lo = { min.X, min.Y, min.Z }, hi = { max.X, max.Y, max.Z };
+                for (int a = 0; a < 3; a++)
+                {
+                    if (Math.Abs(d[a]) < 1e-12f)
+                    {
+                        if (s[a] < lo[a] || s[a] > hi[a])
+                        {
+                            tEnter = 0f;
+                            return false;
+                        }
+                    }
+                    else
+                    {
+                        float ta = (lo[a] - s[a]) / d[a], tb = (hi[a] - s[a]) / d[a];
+                        t0 = Math.Max(t0, Math.Min(ta, tb));
+                        t1 = Math.Min(t1, Math.Max(ta, tb));
+                    }
+                }
+                tEnter = t0;
+                return t0 <= t1;
+            }
+
+            /// <summary>
+            /// The polygon index arrays (int[]) of every polygon cell the line through rayStart
+            /// along rayDir passes, nearest cell first.
+            /// </summary>
+            public ArrayList RetrieveObjects(Vector3 rayStart, Vector3 rayDir)
+            {
+                ArrayList result = new ArrayList();
+                if (polyCells == null)
+                {
+                    return result;
+                }
+                int numX = polyCells.GetLength(0), numY = polyCells.GetLength(1), numZ = polyCells.GetLength(2);
+                Vector3 min = new Vector3(minX, minY, minZ);
+                Vector3 size = new Vector3(widthX / numX, widthY / numY, widthZ / numZ);
+                float tBox;
+                if (!RayHitsBox(rayStart, rayDir, min, min + new Vector3(widthX, widthY, widthZ), out tBox))
+                {
+                    return result;
+                }
+                ArrayList keys = new ArrayList();
+                for (int i = 0; i < numX; i++)
+                    for (int j = 0; j < numY; j++)
+                        for (int k = 0; k < numZ; k++)
+                        {
+                            PolyCell pc = polyCells[i, j, k];
+                            if (pc == null || pc.polys == null || pc.polys.Length == 0)
+                                continue;
+                            Vector3 cMin = min + new Vector3(i * size.X, j * size.Y, k * size.Z);
+                            float t;
+                            if (RayHitsBox(rayStart, rayDir, cMin, cMin + size, out t))
+                            {
+                                keys.Add(t);
+                                result.Add(pc.polys);
+                            }
+                        }
+                object[] k2 = keys.ToArray(), items = result.ToArray();
+                Array.Sort(k2, items);
+                return new ArrayList(items);
+            }
+
+            /// <summary>
+            /// Same lookup as RetrieveObjects; the flag tells it runs inside a parallel pass, which
+            /// this read-only lookup allows as it is.
+            /// </summary>
+            public ArrayList RetrieveObjects_New(Vector3 rayStart, Vector3 rayDir, bool inMultiThreading)
+            {
+                return RetrieveObjects(rayStart, rayDir);
             }
         }
     }

@@ -967,18 +967,18 @@ namespace LanlaNor.AnimationDesign
             int xDif = e.X - mousePtPrev.X;
             // Screen Y grows downward, so it is negated to make an upward drag positive.
             float yDif = -(e.Y - mousePtPrev.Y);
-            if (LanlaNor.AnimationDesignGraphicWindow.cursorUpDownTransformingInvert)
+            if (AnimationDesignGraphicWindow.cursorUpDownTransformingInvert)
             {
                 yDif = -yDif;
             }
 
-            if (LanlaNor.AnimationDesignGraphicWindow.cursorLeftRightTransforming ||
-                LanlaNor.AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert)
+            if (AnimationDesignGraphicWindow.cursorLeftRightTransforming ||
+                AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert)
             {
                 // In left/right mode the horizontal drag drives the value instead, with its sign
                 // flipped. For example, xDif=10 gives yDif=-10, and the invert flag flips it back.
                 yDif = -xDif;
-                if (LanlaNor.AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert)
+                if (AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert)
                 {
                     yDif = -yDif;
                 }

@@ -469,7 +469,7 @@ namespace LanlaNor.AnimationDesign
                                         SlimDX.Vector3 vPos = default, vDir = default;
                                         modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(cameraPos.X, cameraPos.Y, ref vPos, ref vDir);
 
-                                        LanlaNor.Polygon poly;
+                                        Polygon poly;
                                         SlimDX.Vector3 intersect;
                                         modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(null, vPos, vDir, out poly, out intersect);
                                         // if has retopo plane

@@ -511,7 +511,7 @@ namespace LanlaNor.AnimationDesign
                 device.SetRenderState<SlimDX.Direct3D9.Blend>(SlimDX.Direct3D9.RenderState.DestinationBlend, SlimDX.Direct3D9.Blend.InverseSourceAlpha);
                 device.VertexFormat = LanlaNor.CustomVertex.PositionColored.Format;
                 device.SetTexture(0, null);
-                device.Material = LanlaNor.Component.polygonSelectionMaterial;
+                device.Material = Component.polygonSelectionMaterial;
 
                 ((Component)this.createdCharacter.components[0]).RenderPolygons();
 
@@ -677,7 +677,7 @@ namespace LanlaNor.AnimationDesign
             {
                 Polygon polyIntersect = null;
                 if (canSelectSidePolys) {
-                    LanlaNor.Component component = (LanlaNor.Component)createdCharacter.components[0];
+                    Component component = (Component)createdCharacter.components[0];
                     if (component.numFaces == 0)
                     {
                         for (int i = 0; i < component.ar_Polys.Length; i++)

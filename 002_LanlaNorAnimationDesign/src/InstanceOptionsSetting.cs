@@ -27,7 +27,7 @@ namespace LanlaNor.AnimationDesign
         }
         #endregion
         #region System.Windows.Forms.NumericUpDown variables
-        protected LanlaNor.NudCtrlPair nudCtrlPair;
+        protected NudCtrlPair nudCtrlPair;
         private System.Windows.Forms.Label label1;
         protected System.Windows.Forms.NumericUpDown nudScale;
         private System.Windows.Forms.Panel panelParent;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 
 using SlimDX;
+using static LanlaNor.BaseComponent;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -135,7 +136,7 @@ namespace LanlaNor.AnimationDesign
                         MeshPoint vA = (MeshPoint)ar_meshPoints[indexA];
                         MeshPoint vB = (MeshPoint)ar_meshPoints[indexB];
 
-                        MeshEdge me = new MeshEdge(vA, vB);
+                        BaseComponent.MeshEdge me = new BaseComponent.MeshEdge(vA, vB);
 
                         vA.AddEdge(me);
                         vB.AddEdge(me);
@@ -175,7 +176,7 @@ namespace LanlaNor.AnimationDesign
                     if (degeneratedFaceRemovalFlags[polyIndex])
                         continue;
 
-                    MeshEdge[] ar_meshEdgeRef = new MeshEdge[faceIndices.Length];
+                    BaseComponent.MeshEdge[] ar_meshEdgeRef = new BaseComponent.MeshEdge[faceIndices.Length];
                     bool[] ar_isEdgeOutside = new bool[faceIndices.Length];
 
                     bool anyEdgeOutside = false;
@@ -193,7 +194,7 @@ namespace LanlaNor.AnimationDesign
                         if (vA == vB)
                             throw new System.Exception();
 
-                        MeshEdge me = vA.GetEdge(vA, vB);
+                        BaseComponent.MeshEdge me = vA.GetEdge(vA, vB);
                         if (me == null)
                             throw new System.Exception();
 
@@ -234,7 +235,7 @@ namespace LanlaNor.AnimationDesign
 
                             triangle.meshPoints.Add(vA);
 
-                            MeshEdge me = ar_meshEdgeRef[j];
+                            BaseComponent.MeshEdge me = ar_meshEdgeRef[j];
 
                             // The first face to claim an edge adds it to ar_meshEdges and to both
                             // points' edge lists. The second face only fills meshFaceB, so each
@@ -311,13 +312,13 @@ namespace LanlaNor.AnimationDesign
 
                             triangle.meshPoints.Add(vA);
 
-                            MeshEdge me;
+                            BaseComponent.MeshEdge me;
 
                             // A side that touches a cloned point gets a new edge that only this
                             // face owns.
                             if (newPoints[j] != null || newPoints[(j + 1) % faceIndices.Length] != null)
                             {
-                                me = new MeshEdge();
+                                me = new BaseComponent.MeshEdge();
                                 me.meshPointA = vA;
                                 me.meshPointB = vB;
                                 me.meshFaceA = triangle;
@@ -391,7 +392,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     Edge edge = new Edge(component);
                     component.AddEdgeIntoArray(edge);
-                    ((MeshEdge)ar_meshEdges[i]).edge = edge;
+                    ((BaseComponent.MeshEdge)ar_meshEdges[i]).edge = edge;
                 }
 
                 // The source face count is an upper bound that includes dropped faces.
@@ -414,27 +415,27 @@ namespace LanlaNor.AnimationDesign
                     for (int k = 0; k < meshFace.meshPoints.Count; k++)
                     {
                         BasePolygon.AddVertex(poly, ((MeshPoint)meshFace.meshPoints[k]).vertex);
-                        BasePolygon.AddEdge(poly, ((MeshEdge)meshFace.meshEdges[k]).edge);
+                        BasePolygon.AddEdge(poly, ((BaseComponent.MeshEdge)meshFace.meshEdges[k]).edge);
                     }
                 }
 
                 for (int meshEdgeIndex = 0; meshEdgeIndex < ar_meshEdges.Count; meshEdgeIndex++)
                 {
-                    BaseEdge edge = ((MeshEdge)ar_meshEdges[meshEdgeIndex]).edge;
+                    BaseEdge edge = ((BaseComponent.MeshEdge)ar_meshEdges[meshEdgeIndex]).edge;
 
-                    component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertA = ((MeshEdge)ar_meshEdges[meshEdgeIndex]).meshPointA.vertex.vertexIndexInArray;
-                    component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertB = ((MeshEdge)ar_meshEdges[meshEdgeIndex]).meshPointB.vertex.vertexIndexInArray;
+                    component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertA = ((BaseComponent.MeshEdge)ar_meshEdges[meshEdgeIndex]).meshPointA.vertex.vertexIndexInArray;
+                    component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertB = ((BaseComponent.MeshEdge)ar_meshEdges[meshEdgeIndex]).meshPointB.vertex.vertexIndexInArray;
 
                     // A missing face, or a face without a polygon, is stored as -1.
-                    component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].polyA = (((MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceA != null && ((MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceA.poly != null) ? ((MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceA.poly.polyIndexInArray : -1;
-                    component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].polyB = (((MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceB != null && ((MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceB.poly != null) ? ((MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceB.poly.polyIndexInArray : -1;
+                    component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].polyA = (((BaseComponent.MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceA != null && ((BaseComponent.MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceA.poly != null) ? ((BaseComponent.MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceA.poly.polyIndexInArray : -1;
+                    component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].polyB = (((BaseComponent.MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceB != null && ((BaseComponent.MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceB.poly != null) ? ((BaseComponent.MeshEdge)ar_meshEdges[meshEdgeIndex]).meshFaceB.poly.polyIndexInArray : -1;
                 }
 
                 for (int i = 0; i < ar_meshPoints.Count; i++)
                 {
                     BaseVertex vertex = (BaseVertex)ar_Vertexs[i];
 
-                    foreach (MeshEdge meshEdge in ((MeshPoint)ar_meshPoints[i]).meshEgdes)
+                    foreach (BaseComponent.MeshEdge meshEdge in ((MeshPoint)ar_meshPoints[i]).meshEgdes)
                     {
                         BaseVertex.AddEdge(vertex, meshEdge.edge);
                     }

@@ -55,8 +55,8 @@ namespace LanlaNor.AnimationDesign
             lattice.character = chTarget;
             for (int i = 0; i < this.character.components.Count; i++)
             {
-                Component meshOrig = (Component)(object)((CharacterHolder.Component)this.character.components[i]).baseMeshComponent;
-                Component meshTarget = (Component)(object)((CharacterHolder.Component)chTarget.components[i]).baseMeshComponent;
+                Component meshOrig = (Component)(object)((Component)this.character.components[i]).baseMeshComponent;
+                Component meshTarget = (Component)(object)((Component)chTarget.components[i]).baseMeshComponent;
 
                 foreach (ComponentLatticeDeformContent deformContent in this.componentDeformContents)
                 {

@@ -56,6 +56,11 @@ namespace LanlaNor.AnimationDesign
                 return cp.facePoint;
             }
 
+            public Vector3 GetPosition()
+            {
+                return GetPosition(this);
+            }
+
             public static Vector3 GetWorldPosition(CutPoint cp)
             {
                 BaseComponent c = cp.vertex != null ? cp.vertex.component : (cp.edge != null ? cp.edge.component : (cp.poly != null ? cp.poly.component : null));
@@ -214,6 +219,7 @@ namespace LanlaNor.AnimationDesign
         {
             public CutPoint_New cutPoint;
             public bool flag;
+            public bool flag1;
         }
 
         /// <summary>
@@ -224,6 +230,13 @@ namespace LanlaNor.AnimationDesign
             public Vertex vert;
             public Edge edgeA;
             public Edge edgeB;
+
+            public CutPointSplitInfo(Vertex vert, Edge edgeA, Edge edgeB)
+            {
+                this.vert = vert;
+                this.edgeA = edgeA;
+                this.edgeB = edgeB;
+            }
         }
 
         /// <summary>
@@ -247,6 +260,38 @@ namespace LanlaNor.AnimationDesign
                 {
                     pc.cutPoints.Add(cp);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Polygons of one object cut out by boolean routes, on one side of the other object.
+        /// </summary>
+        public class BooleanPolygonGroup
+        {
+            public ArrayList polys = new ArrayList();
+            public bool isOuter;
+            public bool isValid;
+        }
+
+        /// <summary>
+        /// Orders cut points on one edge by their position from vertex A.
+        /// </summary>
+        public class CutPointEdgeSortByPosClass : IComparer
+        {
+            public int Compare(object left, object right)
+            {
+                return ((CutPoint)left).edgePosition.CompareTo(((CutPoint)right).edgePosition);
+            }
+        }
+
+        /// <summary>
+        /// Orders face cut point holders by convexTestVal, best (smallest) first.
+        /// </summary>
+        public class AdjFaceCutPointHolderSortByConvexTestValClass : IComparer
+        {
+            public int Compare(object left, object right)
+            {
+                return ((FaceCutPointHolder)left).convexTestVal.CompareTo(((FaceCutPointHolder)right).convexTestVal);
             }
         }
 

@@ -77,8 +77,28 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>
+        /// A saved copy of an edge's subdivision crease values.
+        /// </summary>
+        public class EdgeCreaseInfoCopy
+        {
+            public float creaseWeight;
+            public float creaseBias;
+            public float creaseBiasWeightA;
+            public float creaseBiasWeightB;
+
+            public EdgeCreaseInfoCopy(float creaseWeight, float creaseBias, float creaseBiasWeightA, float creaseBiasWeightB)
+            {
+                this.creaseWeight = creaseWeight;
+                this.creaseBias = creaseBias;
+                this.creaseBiasWeightA = creaseBiasWeightA;
+                this.creaseBiasWeightB = creaseBiasWeightB;
+            }
+        }
+
         public partial class ModelFormatConverterTopLayer
         {
+
             /// <summary>
             /// A point of an imported mesh with its edge list: sixteen edges inline, the rest in
             /// meshEdges.

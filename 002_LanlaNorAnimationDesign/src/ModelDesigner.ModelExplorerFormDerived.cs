@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
+using static LanlaNor.AnimationDesign.BaseExplorerOperation;
 
 namespace LanlaNor.AnimationDesign
 {

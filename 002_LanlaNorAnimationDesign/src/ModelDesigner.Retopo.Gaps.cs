@@ -74,6 +74,77 @@ namespace LanlaNor.AnimationDesign
                 }
 
                 /// <summary>
+                /// The plane of a polygon's corner points: zRef is its normal (Newell's method) and
+                /// xRef the in-plane direction from center to the first point.
+                /// </summary>
+                public static void ComputeGeometry(ArrayList polyPts, Vector3 center, out Vector3 xRef, out Vector3 zRef)
+                {
+                    Vector3 n = Vector3.Zero;
+                    for (int i = 0; i < polyPts.Count; i++)
+                    {
+                        Vector3 a = ((FinalPoint)polyPts[i]).vPos;
+                        Vector3 b = ((FinalPoint)polyPts[(i + 1) % polyPts.Count]).vPos;
+                        n.X += (a.Y - b.Y) * (a.Z + b.Z);
+                        n.Y += (a.Z - b.Z) * (a.X + b.X);
+                        n.Z += (a.X - b.X) * (a.Y + b.Y);
+                    }
+                    zRef = My3DUtil.NormalizeVector3(n);
+                    Vector3 x = polyPts.Count > 0 ? ((FinalPoint)polyPts[0]).vPos - center : Vector3.Zero;
+                    xRef = My3DUtil.NormalizeVector3(x - zRef * Vector3.Dot(x, zRef));
+                }
+
+                /// <summary>
+                /// A neighbour of a other than b that snaps to a mesh vertex; null when none.
+                /// </summary>
+                public static FinalPoint GetAdjVertexSnapFinalPoint(FinalPoint a, FinalPoint b)
+                {
+                    foreach (FinalPoint adj in a.adjPts)
+                    {
+                        if (adj != b && adj.vertexSnap != null)
+                        {
+                            return adj;
+                        }
+                    }
+                    return null;
+                }
+
+                /// <summary>
+                /// When exactly two of fp's edges are open (a polygon on one side at most), gives
+                /// them and the neighbours they lead to; otherwise all outputs are null.
+                /// </summary>
+                public static void GetSinglelOpenInfo(FinalPoint fp, out PolyEdge openEdge, out PolyEdge openEdgeB, out FinalPoint openPointA, out FinalPoint openPointB)
+                {
+                    openEdge = null;
+                    openEdgeB = null;
+                    openPointA = null;
+                    openPointB = null;
+                    int count = 0;
+                    foreach (PolyEdge e in fp.polyEdges)
+                    {
+                        if (e.phA == null || e.phB == null)
+                        {
+                            count++;
+                            if (count == 1)
+                            {
+                                openEdge = e;
+                            }
+                            else if (count == 2)
+                            {
+                                openEdgeB = e;
+                            }
+                        }
+                    }
+                    if (count != 2)
+                    {
+                        openEdge = null;
+                        openEdgeB = null;
+                        return;
+                    }
+                    openPointA = openEdge.fpA == fp ? openEdge.fpB : openEdge.fpA;
+                    openPointB = openEdgeB.fpA == fp ? openEdgeB.fpB : openEdgeB.fpA;
+                }
+
+                /// <summary>
                 /// Some neighbour is not yet joined by a closed edge.
                 /// </summary>
                 public bool IsOpenPoint
@@ -214,6 +285,28 @@ namespace LanlaNor.AnimationDesign
                 }
 
                 /// <summary>
+                /// A crossing lying exactly on a curve point takes the mesh vertex that point is
+                /// snapped to.
+                /// </summary>
+                public void CheckVertexSnap()
+                {
+                    if (line.cpPts == null || line.cpPts.Length == 0)
+                    {
+                        return;
+                    }
+                    int i = k <= 0f ? ptIndex : (k >= 1f ? ptIndex + 1 : -1);
+                    if (i < 0)
+                    {
+                        return;
+                    }
+                    CubicPoint cp = line.cpPts[i % line.cpPts.Length];
+                    if (cp != null && cp.obj is Vertex)
+                    {
+                        vertex = (Vertex)cp.obj;
+                    }
+                }
+
+                /// <summary>
                 /// True when the two points lie farther apart than tolerance.
                 /// </summary>
                 public static bool IsTwoIntersectPointsDistanceOverTolerance(IntersectPoint a, IntersectPoint b, float tolerance)
@@ -244,6 +337,36 @@ namespace LanlaNor.AnimationDesign
                 public ArrayList intersectPts = new ArrayList();
                 public ArrayList connectPts = new ArrayList();
                 public ArrayList finalPts = new ArrayList();
+
+                /// <summary>
+                /// The 3D point at screen distance dist2D from the start of segment seg.
+                /// </summary>
+                public Vector3 GetIntersectPosition(int seg, float dist2D)
+                {
+                    return PointOnSegment(seg, dist2D, false);
+                }
+
+                /// <summary>
+                /// The 3D point at distance dist3D from the start of segment seg.
+                /// </summary>
+                public Vector3 GetIntersectPosition3D(int seg, float dist3D)
+                {
+                    return PointOnSegment(seg, dist3D, true);
+                }
+
+                Vector3 PointOnSegment(int seg, float dist, bool in3D)
+                {
+                    int n = points3D.Length;
+                    Vector3 a = points3D[seg % n];
+                    if (segDirs == null || seg >= segDirs.Length)
+                    {
+                        return a;
+                    }
+                    Vector3 b = points3D[(seg + 1) % n];
+                    float len = in3D ? segDirs[seg].W : segDirs[seg].Z;
+                    float t = len > 0f ? Math.Max(0f, Math.Min(1f, dist / len)) : 0f;
+                    return a + (b - a) * t;
+                }
 
                 /// <summary>
                 /// Inserts ip keeping the crossings ordered along the line.

@@ -85,7 +85,7 @@ namespace LanlaNor.AnimationDesign
 					foreach (CharacterHolder ch in arlModelCharacters)
 					{
 						ch.generalFlag = false;
-						foreach (LanlaNor.Component cmp in ch.components)
+						foreach (Component cmp in ch.components)
 						{
 							if (!cmp.Disabled)
 							{
@@ -149,7 +149,7 @@ namespace LanlaNor.AnimationDesign
 										foreach (CharacterHolder ch in arlModelCharacters)
 										{
 											bool flagSelected = false;
-											foreach (LanlaNor.Component cmp in ch.components)
+											foreach (Component cmp in ch.components)
 											{
 												if (!cmp.Disabled)
 												{
@@ -180,7 +180,7 @@ namespace LanlaNor.AnimationDesign
 										foreach (CharacterHolder ch in arlModelCharacters)
 										{
 											bool flagSelected = false;
-											foreach (LanlaNor.Component cmp in ch.components)
+											foreach (Component cmp in ch.components)
 											{
 												if (!cmp.Disabled)
 												{
@@ -210,7 +210,7 @@ namespace LanlaNor.AnimationDesign
 										foreach (CharacterHolder ch in arlModelCharacters)
 										{
 											bool flagSelected = false;
-											foreach (LanlaNor.Component cmp in ch.components)
+											foreach (Component cmp in ch.components)
 											{
 												if (!cmp.Disabled)
 												{
@@ -270,7 +270,7 @@ namespace LanlaNor.AnimationDesign
 							
 							foreach (CharacterHolder ch in arlModelCharacters)
 							{
-								foreach (LanlaNor.Component cmp in ch.components)
+								foreach (Component cmp in ch.components)
 								{
 									if (!cmp.Disabled)
 									{
@@ -292,7 +292,7 @@ namespace LanlaNor.AnimationDesign
 						case ObjectMode.edge:
 							foreach (CharacterHolder ch in arlModelCharacters)
 							{
-								foreach (LanlaNor.Component cmp in ch.components)
+								foreach (Component cmp in ch.components)
 								{
 									if (!cmp.Disabled)
 									{
@@ -316,7 +316,7 @@ namespace LanlaNor.AnimationDesign
 						
 							foreach (CharacterHolder ch in arlModelCharacters)
 							{
-								foreach (LanlaNor.Component cmp in ch.components)
+								foreach (Component cmp in ch.components)
 								{
 									if (!cmp.Disabled)
 									{
@@ -418,7 +418,7 @@ namespace LanlaNor.AnimationDesign
 					
 					foreach (CharacterHolder ch in arlModelCharacters)
 					{
-						foreach (LanlaNor.Component cmp in ch.components)
+						foreach (Component cmp in ch.components)
 						{
 							if (!cmp.Disabled)
 							{
@@ -500,7 +500,7 @@ namespace LanlaNor.AnimationDesign
 
 						foreach (CharacterHolder ch in arlModelCharacters)
 						{
-							foreach (LanlaNor.Component cmp in ch.components)
+							foreach (Component cmp in ch.components)
 							{
 								if (!cmp.Disabled)
 								{
@@ -623,7 +623,7 @@ namespace LanlaNor.AnimationDesign
 										if (carC.isMeshObject)
 										{
 
-											foreach (LanlaNor.Component cmp in carC.components)
+											foreach (Component cmp in carC.components)
 											{
 												if (!cmp.hidden)
 												{
@@ -693,7 +693,7 @@ namespace LanlaNor.AnimationDesign
 										if (carC.isMeshObject)
 										{
 
-											foreach (LanlaNor.Component cmp in carC.components)
+											foreach (Component cmp in carC.components)
 											{
 												if (!cmp.hidden)
 												{

@@ -3,7 +3,7 @@ using SlimDX;
 
 namespace LanlaNor.AnimationDesign
 {
-    public class Polygon : BasePolygon
+    public partial class Polygon : BasePolygon
     {
         public class GeoProfile
         {

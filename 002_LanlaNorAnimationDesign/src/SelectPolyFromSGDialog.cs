@@ -89,7 +89,7 @@ namespace LanlaNor.AnimationDesign
             InitializeComponent();
             this.canAlterBackColor = false;
             this.smoothIndices = smoothIndices;
-            LanlaNor.CheckBoxTwin.Create( new System.Windows.Forms.Control[] { this.btnCancel, this.btnOK });
+            CheckBoxTwin.Create( new System.Windows.Forms.Control[] { this.btnCancel, this.btnOK });
             this.Shown += new System.EventHandler(SelectPolyFromSGDialog_Shown);
             this.ScaleUI_Core();
         }

@@ -15,6 +15,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Colours of the tool groups in the customize list.</summary>
         public static Color CommonGroupColor = Color.FromArgb(64, 64, 64);
         public static Color CommonModelingPolygonColor = Color.FromArgb(0, 64, 128);
+        public static Color CommonModelingEdgeColor = Color.FromArgb(0, 96, 64);
         /// <summary>The modifier operation that makes a tool run its redirect function instead.</summary>
         public static ShortCutOperation redirectOperation;
 
@@ -67,6 +68,11 @@ namespace LanlaNor.AnimationDesign
         public bool canNotBeExecutedByKey;
         public bool excludedToStreamLineToolCommandMapping;
         public bool hasRedirectFunction;
+        /// <summary>Set on tools that also run on the StreamLine exit command.</summary>
+        public bool isOnStreamLineExitCommandTool;
+        /// <summary>For commands that take parameters: the fields they read, and a sample input.</summary>
+        public string strInputParamFormat;
+        public string strInputParamSample;
 
         public bool isCompositeTool;
         public bool isStreamLineTool;

@@ -49,9 +49,9 @@ namespace LanlaNor.AnimationDesign
 
 				// Without contents there is nothing to map, so nothing is reported as changed.
 				if (this.HasContents) {
-					foreach (LanlaNor.Component grpComponent in this.components)
+					foreach (Component grpComponent in this.components)
 					{
-						foreach (LanlaNor.Polygon poly in grpComponent.ar_Polys)
+						foreach (Polygon poly in grpComponent.ar_Polys)
 						{
 							poly.generalFlag = false;
 						}
@@ -127,14 +127,14 @@ namespace LanlaNor.AnimationDesign
 					// several components gets a single key.
 					wasChange = false;
 					two = false;
-					foreach (LanlaNor.Component grpComponent in this.components)
+					foreach (Component grpComponent in this.components)
 					{
 						uvList = new System.Collections.ArrayList();
 						one = false;
 						// one becomes true as soon as this component's current polygon selection
 						// differs from the candidate list. That happens when a polygon must be
 						// added, or when a selected polygon must be dropped.
-						foreach (LanlaNor.Polygon poly in grpComponent.ar_Polys)
+						foreach (Polygon poly in grpComponent.ar_Polys)
 						{
 							if (poly.generalFlag)
 							{

@@ -16,7 +16,7 @@ namespace LanlaNor.AnimationDesign
 	{
         static ReferencePoint ptxSelectionRadiusCenter;
 
-        protected LanlaNor.NudCtrlPair nudCtrlPairOpacityRadialMenu;
+        protected NudCtrlPair nudCtrlPairOpacityRadialMenu;
 
         private NudResetter NudResetter_nudSelectionRadius;
 
@@ -67,10 +67,10 @@ namespace LanlaNor.AnimationDesign
 			//
 			InitializeComponent();
 
-            nudCtrlPairOpacityRadialMenu = new LanlaNor.NudCtrlPair(this.nudOpacityRadialMenu, this.panelParentOpacityRadialMenu, panelChildOpacityRadialMenu, 0);
+            nudCtrlPairOpacityRadialMenu = new NudCtrlPair(this.nudOpacityRadialMenu, this.panelParentOpacityRadialMenu, panelChildOpacityRadialMenu, 0);
 
-            nudCtrlPairOpacityRadialMenu.onValueChanged = new LanlaNor.NudCtrlPair.OnValueChanged(OnOpactityChangedRadialMenu);
-            nudCtrlPairOpacityRadialMenu.onInputValueChanged = new LanlaNor.NudCtrlPair.OnInputValueChanged(OnOpactityChangedRadialMenu);
+            nudCtrlPairOpacityRadialMenu.onValueChanged = new NudCtrlPair.OnValueChanged(OnOpactityChangedRadialMenu);
+            nudCtrlPairOpacityRadialMenu.onInputValueChanged = new NudCtrlPair.OnInputValueChanged(OnOpactityChangedRadialMenu);
 
             // All three buttons are grouped so they share CheckBoxTwin behaviour.
             CheckBoxTwin.Create(new System.Windows.Forms.Control[] { btnCancel, btnOK, btnReset });

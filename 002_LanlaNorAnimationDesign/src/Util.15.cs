@@ -254,7 +254,7 @@ namespace LanlaNor.AnimationDesign
         /// Sets the symmetry flags of a vertex created inside poly from the sides of its corner
         /// vertices.
         /// </summary>
-        public static void SetNewVertexSymmetryNatrue(LanlaNor.Vertex vertex, LanlaNor.Polygon poly)
+        public static void SetNewVertexSymmetryNatrue(LanlaNor.Vertex vertex, Polygon poly)
         {
             bool pos = false;
             bool neg = false;
@@ -311,7 +311,7 @@ namespace LanlaNor.AnimationDesign
         /// Reserves room in c for the vertices, edges and polygons a bridge of numConnections by
         /// numEdges will create, so the counts here must match what the bridging code builds.
         /// </summary>
-        public static void AllocateNewGeometryInMemoryForEdgeBridging(LanlaNor.Component c, int numConnections, int numEdges)
+        public static void AllocateNewGeometryInMemoryForEdgeBridging(Component c, int numConnections, int numEdges)
         {
             int numNewVerts;
             int numNewEdges;
@@ -341,7 +341,7 @@ namespace LanlaNor.AnimationDesign
         /// Overload for callers that do not need the four extra edges created alongside
         /// createdEdge; those are discarded.
         /// </summary>
-        public static void CreateAnEdgeBtwTwoEdges(LanlaNor.Component component, LanlaNor.Edge edgeA, float posA, LanlaNor.Edge edgeB, float posB, out LanlaNor.Vertex createdVertex1, out LanlaNor.Vertex createdVertex2, out LanlaNor.Edge createdEdge)
+        public static void CreateAnEdgeBtwTwoEdges(Component component, LanlaNor.Edge edgeA, float posA, LanlaNor.Edge edgeB, float posB, out LanlaNor.Vertex createdVertex1, out LanlaNor.Vertex createdVertex2, out LanlaNor.Edge createdEdge)
         {
             LanlaNor.Edge createdEdgeA, createdEdgeB, createdEdgeC, createdEdgeD;
             CreateAnEdgeBtwTwoEdges(component, edgeA, posA, edgeB, posB, out createdVertex1, out createdVertex2, out createdEdge, out createdEdgeA, out createdEdgeB, out createdEdgeC, out createdEdgeD);

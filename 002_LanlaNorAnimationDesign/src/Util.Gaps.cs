@@ -44,8 +44,9 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// A chain of face cut point holders along which the boolean splits the meshes, with the
-        /// edges made on each side.
+        /// A chain of face cut point holders along which the boolean splits the meshes. edgesA and
+        /// edgesB hold, segment by segment, the edge made between the holders' result vertices on
+        /// the first object and on the boolean object (null where none was made).
         /// </summary>
         public class BooleanCutRoute
         {
@@ -56,6 +57,20 @@ namespace LanlaNor.AnimationDesign
             public BooleanCutRoute(ArrayList route)
             {
                 this.route = route;
+                int n = route.Count;
+                // A chain whose ends are linked is closed and gets the closing segment too.
+                bool closed = n > 2 && ((ModelDesigner.FaceCutPointHolder)route[0]).adjCutPointHolders.Contains(route[n - 1]);
+                for (int i = 0; i < (closed ? n : n - 1); i++)
+                {
+                    ModelDesigner.FaceCutPointHolder h0 = (ModelDesigner.FaceCutPointHolder)route[i];
+                    ModelDesigner.FaceCutPointHolder h1 = (ModelDesigner.FaceCutPointHolder)route[(i + 1) % n];
+                    if (h0.resultVertex == null || h1.resultVertex == null || h0.cutPtHolderOnBooleanObject == null || h1.cutPtHolderOnBooleanObject == null)
+                    {
+                        throw new InvalidOperationException("Boolean cut route holder has no result vertex.");
+                    }
+                    edgesA.Add(BaseVertex.GetCommonEdge(h0.resultVertex, h1.resultVertex));
+                    edgesB.Add(BaseVertex.GetCommonEdge(h0.cutPtHolderOnBooleanObject.resultVertex, h1.cutPtHolderOnBooleanObject.resultVertex));
+                }
             }
 
             /// <summary>
@@ -64,6 +79,161 @@ namespace LanlaNor.AnimationDesign
             public static bool IsUnsplitableConnection(ModelDesigner.FaceCutPointHolder a, ModelDesigner.FaceCutPointHolder b)
             {
                 return a.edge != null && b.edge != null && a.edge.edge != null && a.edge.edge == b.edge.edge;
+            }
+
+            static Matrix WorldMatrix(BaseComponent c)
+            {
+                return c.frame != null ? c.frame.CombinedTransformationMatrix : Matrix.Identity;
+            }
+
+            static Vector3 PolyCenterWorld(BasePolygon p)
+            {
+                Vector3 sum = Vector3.Zero;
+                BaseVertex[] verts = BasePolygon.GetVertexArray(p);
+                foreach (BaseVertex v in verts)
+                {
+                    sum += BaseVertex.GetVertexPosition_General(v);
+                }
+                return Vector3.TransformCoordinate(sum * (1f / Math.Max(1, verts.Length)), WorldMatrix(p.component));
+            }
+
+            /// <summary>
+            /// Marks the polygons on both sides of edge as inside or outside of the surface the
+            /// other edge lies on: a polygon whose centre is behind that surface's normal is inner.
+            /// </summary>
+            static void Classify(Edge edge, Edge otherEdge)
+            {
+                Component c = (Component)edge.component;
+                c.ar_EdgeFaceInfos[edge.edgeIndexInArray].isBooleanBorderEdge = true;
+                Vector3 normal = Vector3.Zero;
+                foreach (BasePolygon op in new BasePolygon[] { BaseEdge.GetPolyA(otherEdge), BaseEdge.GetPolyB(otherEdge) })
+                {
+                    if (op != null)
+                    {
+                        normal += Vector3.TransformNormal(BasePolygon.GetAverageNormal(op), WorldMatrix(op.component));
+                    }
+                }
+                if (normal == Vector3.Zero)
+                {
+                    return;
+                }
+                Vector3 mid = Vector3.TransformCoordinate(BaseEdge.GetEdgeCenter(edge), WorldMatrix(c));
+                foreach (BasePolygon p in new BasePolygon[] { BaseEdge.GetPolyA(edge), BaseEdge.GetPolyB(edge) })
+                {
+                    if (p != null)
+                    {
+                        bool inner = Vector3.Dot(PolyCenterWorld(p) - mid, normal) < 0f;
+                        c.ar_PolygonModelingAidInfos[p.polyIndexInArray].isInner = inner;
+                        c.ar_PolygonModelingAidInfos[p.polyIndexInArray].isOuter = !inner;
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Marks the route's edges as boolean borders and the polygons along them as inner or
+            /// outer on both objects.
+            /// </summary>
+            public void SetPolygonBooleanNature()
+            {
+                for (int k = 0; k < edgesA.Count; k++)
+                {
+                    Edge edgeA = (Edge)edgesA[k];
+                    Edge edgeB = (Edge)edgesB[k];
+                    if (edgeA != null && edgeB != null)
+                    {
+                        Classify(edgeA, edgeB);
+                        Classify(edgeB, edgeA);
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Grows a polygon group from every classified polygon along the route that has none
+            /// yet, across edges that are not boolean borders. A group meeting a polygon of the
+            /// other side is invalid.
+            /// </summary>
+            public void BuildBooleanPolygonGroup(ArrayList polygonGroups)
+            {
+                ArrayList seeds = new ArrayList();
+                foreach (ArrayList edges in new ArrayList[] { edgesA, edgesB })
+                {
+                    foreach (Edge e in edges)
+                    {
+                        if (e != null)
+                        {
+                            if (BaseEdge.GetPolyA(e) != null) seeds.Add(BaseEdge.GetPolyA(e));
+                            if (BaseEdge.GetPolyB(e) != null) seeds.Add(BaseEdge.GetPolyB(e));
+                        }
+                    }
+                }
+                foreach (BasePolygon seed in seeds)
+                {
+                    Component c = (Component)seed.component;
+                    bool seedOuter = c.ar_PolygonModelingAidInfos[seed.polyIndexInArray].isOuter;
+                    bool seedInner = c.ar_PolygonModelingAidInfos[seed.polyIndexInArray].isInner;
+                    if (c.ar_PolygonFaceInfos[seed.polyIndexInArray].booleanPolyGroup != null || (!seedOuter && !seedInner))
+                    {
+                        continue;
+                    }
+                    ModelDesigner.BooleanPolygonGroup group = new ModelDesigner.BooleanPolygonGroup();
+                    group.isOuter = seedOuter;
+                    group.isValid = true;
+                    polygonGroups.Add(group);
+                    ArrayList front = new ArrayList { seed };
+                    c.ar_PolygonFaceInfos[seed.polyIndexInArray].booleanPolyGroup = group;
+                    while (front.Count > 0)
+                    {
+                        BasePolygon p = (BasePolygon)front[front.Count - 1];
+                        front.RemoveAt(front.Count - 1);
+                        group.polys.Add(p);
+                        if ((seedOuter && c.ar_PolygonModelingAidInfos[p.polyIndexInArray].isInner) ||
+                            (seedInner && c.ar_PolygonModelingAidInfos[p.polyIndexInArray].isOuter))
+                        {
+                            group.isValid = false;
+                        }
+                        foreach (BaseEdge e in BasePolygon.GetEdgeArray(p))
+                        {
+                            if (c.ar_EdgeFaceInfos[e.edgeIndexInArray].isBooleanBorderEdge)
+                            {
+                                continue;
+                            }
+                            BasePolygon q = BaseEdge.GetPolyA(e) == p ? BaseEdge.GetPolyB(e) : BaseEdge.GetPolyA(e);
+                            if (q != null && c.ar_PolygonFaceInfos[q.polyIndexInArray].booleanPolyGroup == null)
+                            {
+                                c.ar_PolygonFaceInfos[q.polyIndexInArray].booleanPolyGroup = group;
+                                front.Add(q);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// A pair of face cut point holders proposed for joining, with the distance between them.
+        /// </summary>
+        public class FaceCutPointPairDistanceClass
+        {
+            public ModelDesigner.FaceCutPointHolder cpA;
+            public ModelDesigner.FaceCutPointHolder cpB;
+            public float distance;
+
+            public FaceCutPointPairDistanceClass(ModelDesigner.FaceCutPointHolder cpA, ModelDesigner.FaceCutPointHolder cpB)
+            {
+                this.cpA = cpA;
+                this.cpB = cpB;
+                this.distance = (cpA.PositionWorld - cpB.PositionWorld).Length();
+            }
+        }
+
+        /// <summary>
+        /// Closest pair first.
+        /// </summary>
+        public class FaceCutPointPairDistanceSortClass : IComparer
+        {
+            public int Compare(object left, object right)
+            {
+                return ((FaceCutPointPairDistanceClass)left).distance.CompareTo(((FaceCutPointPairDistanceClass)right).distance);
             }
         }
 

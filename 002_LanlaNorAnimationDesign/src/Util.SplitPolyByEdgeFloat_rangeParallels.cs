@@ -12,7 +12,7 @@ namespace LanlaNor.AnimationDesign
         /// each face, and empty face groups per vertex. Each pass reads what the passes before it
         /// wrote, so their order must stay.
         /// </summary>
-        public static void BuildFaceEdges(LanlaNor.Component c)
+        public static void BuildFaceEdges(Component c)
         {
             Parallel.ForEach(c.floatingPartitioner, (range, loopState) =>
             {

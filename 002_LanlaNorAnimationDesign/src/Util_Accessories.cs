@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using LanlaNor;
+using SelectionOperator = LanlaNor.AnimationDesign.ModelDesigner.SelectionOperator;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -851,7 +851,7 @@ namespace LanlaNor
 		/// Working edge used while rebuilding a mesh from points. It records its two end points and
 		/// up to two faces, meshFaceA and meshFaceB, one for each side.
 		/// </summary>
-		private class MeshEdge
+		internal class MeshEdge
 		{
 			public BaseEdge edge;
 			public BaseComponent.MeshPoint meshPointA;
@@ -874,7 +874,7 @@ namespace LanlaNor
 		/// Working point used while rebuilding a mesh. It keeps its source index, its target vertex
 		/// index, its position, normal and UV, and the edges that touch it.
 		/// </summary>
-		private class MeshPoint
+		internal class MeshPoint
 		{
 			public int sourcePointIndex;
 			public int meshVertexIndex;

@@ -921,7 +921,7 @@ namespace LanlaNor
 			}// Clear
 		}// class ChangeFlags
 
-		private class MeshFace
+		internal class MeshFace
 		{
 			public BasePolygon poly;
 

@@ -494,6 +494,8 @@ namespace LanlaNor
 				this.UpdateFrameMatrices();
 			}
 
+			this.ApplyEmbededAnimationBlending();
+
 			SlimDX.DirectSound.SecondarySoundBuffer buffer = this.boneAction.secondaryBuffer;
 			if (buffer != null)
 			{
@@ -510,6 +512,39 @@ namespace LanlaNor
 				}
 			}
 			this.boneAction.UpdateEffect(animationTimePos);
+		}
+
+		/// <summary>
+		/// Blends the poses the embedded animations computed (FrameBlendingObject.Update left
+		/// them in matrixUpdate and vScaleUpdate) into the frames, each by its animation's
+		/// weight, and records the result in matrixOutput and vScaleOutput.
+		/// </summary>
+		protected void ApplyEmbededAnimationBlending()
+		{
+			if (this.embededAnimationBlendingObjects == null || this.embededAnimationBlendingObjects.Count == 0)
+			{
+				return;
+			}
+			foreach (EmbededAnimationBlendingObject blendingObject in this.embededAnimationBlendingObjects)
+			{
+				if (blendingObject.frameBlendingObjects == null)
+				{
+					continue;
+				}
+				float weight = Math.Max(0f, Math.Min(1f, blendingObject.weight));
+				foreach (FrameDerived.FrameBlendingObject frameBlendingObject in blendingObject.frameBlendingObjects)
+				{
+					FrameDerived frame = frameBlendingObject.frame;
+					if (weight > 0)
+					{
+						frame.transformPrev = InterpolateMatrices(frame.transformPrev, frameBlendingObject.matrixUpdate, weight);
+						frame.vScale = Vector3.Lerp(frame.vScale, frameBlendingObject.vScaleUpdate, weight);
+					}
+					frameBlendingObject.matrixOutput = frame.transformPrev;
+					frameBlendingObject.vScaleOutput = frame.vScale;
+				}
+			}
+			this.UpdateFrameMatrices();
 		}
 
 		/// <summary>

@@ -45,7 +45,7 @@ namespace LanlaNor
             ((FrameDerived)child).character = ((FrameDerived)parent).character;
         }
 
-        public FrameNode frameNode;
+        public AnimationDesign.SymmetryBoneStructSettingForm.FrameNode frameNode;
         public FrameDerived parentFrame;
         [XmlIgnore]
         public FrameDerived mainAnimationBlendFrame;

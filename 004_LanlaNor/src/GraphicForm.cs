@@ -10,7 +10,7 @@ using LanlaNor.AnimationDesign;
 
 namespace LanlaNor
 {
-    public class GraphicForm : Form
+    public partial class GraphicForm : Form
     {
         public delegate void FormLoadedCallBack();
 

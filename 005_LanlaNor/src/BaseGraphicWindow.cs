@@ -12,7 +12,7 @@ using SlimDX.Direct3D9;
 
 namespace LanlaNor
 {
-	public class BaseGraphicWindow : AbstractGraphicWindow
+	public partial class BaseGraphicWindow : AbstractGraphicWindow
 	{
 		public delegate void ModeChangCallBack();
 		public event ModeChangCallBack modeChangCallBack;

@@ -277,7 +277,7 @@ namespace LanlaNor.AnimationDesign
                     //animation data information
                     foreach (int characterID in characterIDs)
                     {
-                        DirectoryInfo diCharacter = new DirectoryInfo(AnimationDesign.AbstractGraphicWindow.ApplicationFolderPathData
+                        DirectoryInfo diCharacter = new DirectoryInfo(AbstractGraphicWindow.ApplicationFolderPathData
                             + "\\Media\\Animation Data\\Characters Data Sets\\Character_" + characterID.ToString());
                         if (diCharacter.Exists)
                         {
@@ -288,7 +288,7 @@ namespace LanlaNor.AnimationDesign
                 else if (characterIDs != null && characterIDs.Count > 0 && meshID != -1)
                 {
                     //animation data information
-                    DirectoryInfo diCharacter = new DirectoryInfo(AnimationDesign.AbstractGraphicWindow.ApplicationFolderPathData
+                    DirectoryInfo diCharacter = new DirectoryInfo(AbstractGraphicWindow.ApplicationFolderPathData
                         + "\\Media\\Animation Data\\Characters Data Sets\\Character_" + ((int)characterIDs[0]).ToString()
                         + "\\" + "Mesh_" + meshID.ToString());
                     if (diCharacter.Exists)
@@ -584,10 +584,10 @@ namespace LanlaNor.AnimationDesign
             long totalSoundFileBytes = 0;
             try
             {
-                string dirAniPath = AnimationDesign.AbstractGraphicWindow.ApplicationFolderPathData
+                string dirAniPath = AbstractGraphicWindow.ApplicationFolderPathData
                     + "\\Media\\Animation Data\\Characters Data Sets\\Character_" + characterID.ToString()
                     + "\\Animation";
-                string dirSoundPath = AnimationDesign.AbstractGraphicWindow.ApplicationFolderPathData
+                string dirSoundPath = AbstractGraphicWindow.ApplicationFolderPathData
                     + "\\Media\\Animation Data\\Characters Data Sets\\Character_" + characterID.ToString()
                     + "\\Sound";
                 if (actionID != -1)

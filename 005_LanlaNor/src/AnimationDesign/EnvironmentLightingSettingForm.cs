@@ -8,7 +8,7 @@ using SlimDX.Direct3D9;
 
 namespace LanlaNor.AnimationDesign
 {
-  public class EnvironmentLightingSettingForm : LanlaNor.AnimationDesign.FrontOperationForm
+  public class EnvironmentLightingSettingForm : FrontOperationForm
   {
     private Button btnReset;
     private Label label3;

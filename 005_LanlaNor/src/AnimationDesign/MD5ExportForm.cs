@@ -1,6 +1,7 @@
 namespace LanlaNor.AnimationDesign
 {
     using static LanlaNor.AnimationDesign.ModelFormatConverter;
+    using static LanlaNor.AnimationDesign.ModelDesigner.ModelFormatConverterTopLayer;
     using System;
     using System.Collections;
     using System.ComponentModel;

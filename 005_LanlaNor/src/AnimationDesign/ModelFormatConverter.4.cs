@@ -381,7 +381,7 @@ namespace LanlaNor.AnimationDesign
 				        private string sid;
 				        private string name;
 				
-				        public Material material;
+				        public ColladaMaterial material;
 
 				        private ArrayList ar_bind = new ArrayList();
 				        private ArrayList ar_bind_vertex_input = new ArrayList();

@@ -7,10 +7,11 @@ using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using static LanlaNor.AnimationDesign.ModelFormatConverter;
+using static LanlaNor.AnimationDesign.ModelDesigner.ModelFormatConverterTopLayer;
 
 namespace LanlaNor.AnimationDesign
 {
-	public class SMDExportForm : LanlaNor.AnimationDesign.FrontOperationForm
+	public class SMDExportForm : FrontOperationForm
 	{
 
 #region [    Member Variables    ]		

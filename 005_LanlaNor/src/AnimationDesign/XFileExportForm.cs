@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using System.Xml.Serialization;
 using System.IO.Compression;
+using static LanlaNor.AnimationDesign.ModelDesigner.ModelFormatConverterTopLayer.AnimationSampler;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -1,0 +1,806 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+using DevExpress.XtraBars.Docking;
+
+namespace LanlaNor.AnimationDesign
+{
+	public partial class AnimationDesignForm
+	{
+		#region Start form hand-over
+		/// <summary>
+		/// Set by StartForm once the graphic environment is built and initialised; Render draws
+		/// nothing before.
+		/// </summary>
+		public bool renderReady = false;
+
+		/// <summary>
+		/// Keeps every Render call drawing, for example while an animation plays.
+		/// </summary>
+		public bool canRenderSwitch = false;
+
+		/// <summary>
+		/// DirectX absolute time of the last frame drawn by Render. StartForm's loop idles once it
+		/// is more than two seconds old.
+		/// </summary>
+		public float lastFrameRenderTime = 0;
+
+		/// <summary>
+		/// File passed on the command line; StartForm sets it before the form is shown.
+		/// </summary>
+		public string startupFileName = null;
+
+		/// <summary>
+		/// Operating system description StartForm hands over.
+		/// </summary>
+		public string title = string.Empty;
+
+		public OnMainFormActivated onMainFormActivated;
+		public OnMainFormDeactivated onMainFormDeactivated;
+
+		/// <summary>
+		/// Set when the user leaves the designer for the player; StartForm reads it once the form
+		/// has closed.
+		/// </summary>
+		private bool gotoAnimationPlayer = false;
+
+		public bool GotoAnimationPlayer
+		{
+			get { return this.gotoAnimationPlayer; }
+		}
+
+		private bool loadingFormClosed = false;
+
+		/// <summary>
+		/// Arms the loading dialog hand-over: the first activation of this form closes it.
+		/// </summary>
+		private void ActivateLoadingForm()
+		{
+			this.loadingFormClosed = false;
+		}
+
+		/// <summary>
+		/// Runs the graphic window's set-up that needs the device, then requests a first frame.
+		/// </summary>
+		public void InitializeAfterGraphicEnvironmentCreated()
+		{
+			((AnimationDesignGraphicWindow)this.graphicWindow).InitializeAfterGraphicEnvironmentCreated();
+			this.canRenderOnceInternal = true;
+		}
+
+		/// <summary>
+		/// True when a frame may be drawn now: the form is ready and visible, rendering is not
+		/// held by an operation, and continuous rendering is on, a frame was requested or the
+		/// repeat time has passed.
+		/// </summary>
+		public bool CanPerformRealRendering
+		{
+			get
+			{
+				if (!this.renderReady || this.IsDisposed || this.graphicWindow == null
+					|| this.WindowState == FormWindowState.Minimized || !this.canRenderOverAll)
+				{
+					return false;
+				}
+
+				if (this.canRenderSwitch || this.canRenderOnceInternal)
+				{
+					return true;
+				}
+
+				return this.renderingRepeatTime >= 0
+					&& DXUtil.Timer(DirectXTimer.GetAbsoluteTime) - this.lastFrameRenderTime > this.renderingRepeatTime;
+			}
+		}
+
+		/// <summary>
+		/// Draws one frame through the graphic window when CanPerformRealRendering allows it.
+		/// </summary>
+		public void Render()
+		{
+			if (!this.CanPerformRealRendering || !this.renderfinished)
+			{
+				return;
+			}
+
+			this.renderfinished = false;
+			try
+			{
+				this.canRenderOnceInternal = false;
+				this.FullRender();
+				this.lastFrameRenderTime = DXUtil.Timer(DirectXTimer.GetAbsoluteTime);
+			}
+			finally
+			{
+				this.renderfinished = true;
+			}
+		}
+
+		/// <summary>
+		/// Called by StartForm after each Render: keeps the foreground check of the key hook
+		/// current and gives the running operation its timer tick.
+		/// </summary>
+		public void OnRenderTimerClick()
+		{
+			if (!this.renderReady || this.IsDisposed)
+			{
+				return;
+			}
+
+			this.OnRenderTimerClickKeyHooking();
+
+			AnimationDesignGraphicWindow window = this.graphicWindow as AnimationDesignGraphicWindow;
+			if (window != null && window.modelDesigner != null)
+			{
+				BaseModelingOperation op = window.modelDesigner.currentOperation as BaseModelingOperation;
+				if (op != null)
+				{
+					op.OnRenderTimerClick();
+				}
+			}
+		}
+
+		protected override void OnActivated(EventArgs e)
+		{
+			base.OnActivated(e);
+			this.canRenderOnceInternal = true;
+			if (this.onMainFormActivated != null)
+			{
+				this.onMainFormActivated();
+			}
+		}
+
+		protected override void OnDeactivate(EventArgs e)
+		{
+			base.OnDeactivate(e);
+			if (this.onMainFormDeactivated != null)
+			{
+				this.onMainFormDeactivated();
+			}
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			this.canRenderOnceInternal = true;
+		}
+
+		/// <summary>
+		/// The form is built almost transparent (see the constructor); once shown it is made opaque.
+		/// </summary>
+		private void AnimationDesignForm_Shown(object sender, EventArgs e)
+		{
+			this.Opacity = 1.0;
+			this.canRenderOnceInternal = true;
+		}
+		#endregion
+
+		#region Keyboard
+		[DllImport("user32.dll")]
+		private static extern int GetForegroundWindow();
+
+
+		public AppKeyDownPasser appKeyDownPasser;
+
+		private float lastKeyDownTime = 0;
+		private float lastKeyUpTime = 0;
+		private float idleStartTimeKeyHooking = 0;
+		private bool wholeKeyInterceptDisabled = false;
+		private bool keyStateClearBlocked = false;
+
+		public bool Key_Ctrl_Down
+		{
+			get { return this.keyboardControler != null && this.keyboardControler.IsKeyDown(Keys.ControlKey); }
+		}
+
+		public bool Key_Shift_Down
+		{
+			get { return this.keyboardControler != null && this.keyboardControler.IsKeyDown(Keys.ShiftKey); }
+		}
+
+		public bool Key_Alt_Down
+		{
+			get { return this.keyboardControler != null && this.keyboardControler.IsKeyDown(Keys.Menu); }
+		}
+		#endregion
+
+		#region Dock panels
+		internal DockPanel dockPanelUserTools1;
+		internal DockPanel dockPanelUserTools2;
+		internal DockPanel dockPanelUserTools3;
+		internal DockPanel dockPanelUserTools4;
+		internal DockPanel dockPanelUserTools5;
+		internal DockPanel dockPanelUserTools6;
+		internal DockPanel dockPanelUserTools7;
+		internal DockPanel dockPanelUserTools8;
+		internal DockPanel dockPanelUserTools9;
+		internal DockPanel dockPanelUserTools10;
+		internal DockPanel dockPanelUserTools11;
+		internal DockPanel dockPanelUserTools12;
+		internal DockPanel dockPanelUserTools13;
+		internal DockPanel dockPanelUserTools14;
+		internal DockPanel dockPanelUserTools15;
+		internal DockPanel dockPanelUserTools16;
+		internal DockPanel dockPanelUserTools17;
+		internal DockPanel dockPanelUserTools18;
+		internal DockPanel dockPanelUserTools19;
+		internal DockPanel dockPanelUserTools20;
+		internal DockPanel dockPanelUserTools21;
+		internal DockPanel dockPanelUserTools22;
+		internal DockPanel dockPanelUserTools23;
+		internal DockPanel dockPanelUserTools24;
+		internal DockPanel dockPanelUserTools25;
+		internal DockPanel dockPanelUserTools26;
+		internal DockPanel dockPanelUserTools27;
+		internal DockPanel dockPanelUserTools28;
+		internal DockPanel dockPanelUserTools29;
+		internal DockPanel dockPanelUserTools30;
+
+		private DockPanel hotBoxDockPanel;
+		private DockPanel standAloneHotBoxDockPanel;
+		private DockPanel hotBoxSourceDockPanel;
+		private bool hotBoxDockPanelExitBlocked = false;
+		private bool hotBoxDockPanelMouseDowned = false;
+
+		public static string strCaptionHiddenDockPanelIDs = string.Empty;
+		public Font DockPanelFont_Cust = null;
+		#endregion
+
+		#region Layout and UI state
+		private bool resizingInstructionTxtbox = false;
+		private int mouseYSave;
+		private int instructionBoxHeightSave;
+		private FormWindowState windowState = FormWindowState.Normal;
+
+		private DataSet dsCharacterList;
+		private DataSet dsEngage;
+
+		private ViewPortLayoutManager viewPortLayoutManager;
+		private ViewPorLayout viewPorLayout = ViewPorLayout.Four;
+		public int viewPortLayoutIndex = 0;
+		public ArrayList arCamSettings = new ArrayList();
+		public Point startLocation = GraphicForm.MiscFormStartLocation;
+		public bool computeWorkingSpaceBlocked = false;
+
+		private bool barDockControlSizeEventBlocked = false;
+		private bool uiLayoutSuspended = false;
+		private Color barButtonCheckedColor;
+		private Color barButtonCheckedColorCurrent;
+		public float angleSnapValue = 0;
+		private MenuItem selectedMenuItem = null;
+
+		private static Image image_MenuItemNotChecked;
+		private static Image image_MenuItemChecked;
+		private static Image image_MenuItemCheckedDot;
+
+		public static DevExpress.Utils.ToolTipController toolTipController = new DevExpress.Utils.ToolTipController();
+		public static ArrayList tabControlCyclerContainer = new ArrayList();
+
+		public static bool OnClickEventBlocked = false;
+		public static bool OnClickEventDisabled = false;
+		public static bool OnClickEventDisabled1 = false;
+
+		public OnUnitSettingChanged onUnitSettingChanged;
+
+		public Color viewportBorderColor;
+
+		/// <summary>
+		/// Colour of the four border panels around the selected viewport.
+		/// </summary>
+		public Color ViewportBorderHighlightColor
+		{
+			get { return this.viewportBorderColor; }
+			set { this.SetViewportBorderColor(true, value); }
+		}
+
+		/// <summary>
+		/// Stores the selected-viewport border colour and, when applyToBorderPanels is set, paints
+		/// the four border panels with it.
+		/// </summary>
+		public void SetViewportBorderColor(bool applyToBorderPanels, Color color)
+		{
+			this.viewportBorderColor = color;
+			if (applyToBorderPanels)
+			{
+				this.panelSelectedT.BackColor = color;
+				this.panelSelectedB.BackColor = color;
+				this.panelSelectedL.BackColor = color;
+				this.panelSelectedR.BackColor = color;
+			}
+		}
+		#endregion
+
+		#region Construction helpers
+		public UndoRedoControl undoRedoControl;
+
+		/// <summary>
+		/// Last step of the constructor: builds the designer's graphic window on the first viewport
+		/// panel, lets it finish its own set-up against the finished controls, and creates the
+		/// undo/redo list that pops up under the undo and redo buttons.
+		/// </summary>
+		private void DoStuffAterConstruction()
+		{
+			this.graphicWindow = new AnimationDesignGraphicWindow(this, this.panel1);
+			((AnimationDesignGraphicWindow)this.graphicWindow).DoStuffAfterConstruction();
+
+			this.undoRedoControl = new UndoRedoControl(this.graphicWindow);
+			this.undoRedoControl.Visible = false;
+		}
+
+		/// <summary>
+		/// Builds a hidden floating dock panel with its control container, registered with the dock
+		/// manager as a hidden panel (the same set-up the constructor gives the spline tools panel).
+		/// </summary>
+		private DockPanel CreateHiddenFloatDockPanel(string name, string text, Guid id, Size size)
+		{
+			DockPanel dp = new DockPanel();
+			ControlContainer container = new ControlContainer();
+			dp.Appearance.BackColor = Color.DarkGray;
+			dp.Appearance.Options.UseBackColor = true;
+			dp.Controls.Add(container);
+			dp.Dock = DockingStyle.Float;
+			dp.FloatLocation = new Point(423, 100);
+			dp.FloatSize = size;
+			dp.ID = id;
+			dp.Location = new Point(-32768, -32768);
+			dp.Name = name;
+			dp.OriginalSize = size;
+			dp.Size = size;
+			dp.Text = text;
+			dp.Visibility = DockVisibility.Hidden;
+
+			container.Location = new Point(2, 24);
+			container.Name = name + "_Container";
+			container.Size = new Size(size.Width - 4, size.Height - 26);
+			container.TabIndex = 0;
+			container.AutoScroll = true;
+
+			this.dockManager1.HiddenPanels.AddRange(new DockPanel[] { dp });
+			return dp;
+		}
+
+		/// <summary>
+		/// Creates the thirty user tool windows and their entries in the User Tools Window menu.
+		/// Each panel has a fixed ID built from its number, so saved layouts find it again.
+		/// </summary>
+		private void CreateUserToolDockPanels()
+		{
+			MethodInvoker[] toggles = new MethodInvoker[] {
+				ToggleUserTools1WindowVisible, ToggleUserTools2WindowVisible, ToggleUserTools3WindowVisible,
+				ToggleUserTools4WindowVisible, ToggleUserTools5WindowVisible, ToggleUserTools6WindowVisible,
+				ToggleUserTools7WindowVisible, ToggleUserTools8WindowVisible, ToggleUserTools9WindowVisible,
+				ToggleUserTools10WindowVisible, ToggleUserTools11WindowVisible, ToggleUserTools12WindowVisible,
+				ToggleUserTools13WindowVisible, ToggleUserTools14WindowVisible, ToggleUserTools15WindowVisible,
+				ToggleUserTools16WindowVisible, ToggleUserTools17WindowVisible, ToggleUserTools18WindowVisible,
+				ToggleUserTools19WindowVisible, ToggleUserTools20WindowVisible, ToggleUserTools21WindowVisible,
+				ToggleUserTools22WindowVisible, ToggleUserTools23WindowVisible, ToggleUserTools24WindowVisible,
+				ToggleUserTools25WindowVisible, ToggleUserTools26WindowVisible, ToggleUserTools27WindowVisible,
+				ToggleUserTools28WindowVisible, ToggleUserTools29WindowVisible, ToggleUserTools30WindowVisible };
+
+			DockPanel[] panels = new DockPanel[toggles.Length];
+			MenuItem[] menus = new MenuItem[toggles.Length];
+			for (int i = 0; i < toggles.Length; i++)
+			{
+				string text = "User Tools " + (i + 1);
+				DockPanel dp = CreateHiddenFloatDockPanel("dockPanelUserTools" + (i + 1), text,
+					new Guid(0x55540000 + i + 1, 0x4450, 0x4c4e, 0x55, 0x53, 0x45, 0x52, 0x54, 0x4f, 0x4f, 0x4c), new Size(217, 400));
+				panels[i] = dp;
+				this.userToolWindowDockPanels.Add(dp);
+				this.userToolWindowDockPanel_Containers.Add(dp.ControlContainer);
+
+				MethodInvoker toggle = toggles[i];
+				MenuItem mnu = new MenuItem(text, delegate(object sender, EventArgs e) { toggle(); });
+				menus[i] = mnu;
+				this.mnuUserTools.Add(mnu);
+				this.mnuUserToolsWindow.MenuItems.Add(mnu);
+			}
+
+			dockPanelUserTools1 = panels[0]; dockPanelUserTools2 = panels[1]; dockPanelUserTools3 = panels[2];
+			dockPanelUserTools4 = panels[3]; dockPanelUserTools5 = panels[4]; dockPanelUserTools6 = panels[5];
+			dockPanelUserTools7 = panels[6]; dockPanelUserTools8 = panels[7]; dockPanelUserTools9 = panels[8];
+			dockPanelUserTools10 = panels[9]; dockPanelUserTools11 = panels[10]; dockPanelUserTools12 = panels[11];
+			dockPanelUserTools13 = panels[12]; dockPanelUserTools14 = panels[13]; dockPanelUserTools15 = panels[14];
+			dockPanelUserTools16 = panels[15]; dockPanelUserTools17 = panels[16]; dockPanelUserTools18 = panels[17];
+			dockPanelUserTools19 = panels[18]; dockPanelUserTools20 = panels[19]; dockPanelUserTools21 = panels[20];
+			dockPanelUserTools22 = panels[21]; dockPanelUserTools23 = panels[22]; dockPanelUserTools24 = panels[23];
+			dockPanelUserTools25 = panels[24]; dockPanelUserTools26 = panels[25]; dockPanelUserTools27 = panels[26];
+			dockPanelUserTools28 = panels[27]; dockPanelUserTools29 = panels[28]; dockPanelUserTools30 = panels[29];
+
+			mnuUserTools1 = menus[0]; mnuUserTools2 = menus[1]; mnuUserTools3 = menus[2];
+			mnuUserTools4 = menus[3]; mnuUserTools5 = menus[4]; mnuUserTools6 = menus[5];
+			mnuUserTools7 = menus[6]; mnuUserTools8 = menus[7]; mnuUserTools9 = menus[8];
+			mnuUserTools10 = menus[9]; mnuUserTools11 = menus[10]; mnuUserTools12 = menus[11];
+			mnuUserTools13 = menus[12]; mnuUserTools14 = menus[13]; mnuUserTools15 = menus[14];
+			mnuUserTools16 = menus[15]; mnuUserTools17 = menus[16]; mnuUserTools18 = menus[17];
+			mnuUserTools19 = menus[18]; mnuUserTools20 = menus[19]; mnuUserTools21 = menus[20];
+			mnuUserTools22 = menus[21]; mnuUserTools23 = menus[22]; mnuUserTools24 = menus[23];
+			mnuUserTools25 = menus[24]; mnuUserTools26 = menus[25]; mnuUserTools27 = menus[26];
+			mnuUserTools28 = menus[27]; mnuUserTools29 = menus[28]; mnuUserTools30 = menus[29];
+		}
+
+		/// <summary>
+		/// The shared floating panel that OpenDockPanelInHotBoxStyle fills with the controls of a
+		/// panel that is shown in the layout.
+		/// </summary>
+		private void CreateHotBoxDockPanel()
+		{
+			this.standAloneHotBoxDockPanel = CreateHiddenFloatDockPanel("standAloneHotBoxDockPanel", "Hot Box",
+				new Guid("5c0f1b7e-2f61-4f52-9a43-4854424f5850"), new Size(217, 400));
+		}
+
+		private void AnimationDesignForm_Load(object sender, EventArgs e)
+		{
+			this.canRenderOnceInternal = true;
+		}
+
+		private void dockPanelSplineTools_GotFocus(object sender, EventArgs e)
+		{
+			// Focus on these panels must not leave keys of the 3D view held down.
+			if (!this.clearKeyboardKeysStatesBlocked)
+			{
+				this.ClearKeysStatus();
+			}
+		}
+		#endregion
+
+		#region Menus
+		internal MenuItem mnuUserTools1, mnuUserTools2, mnuUserTools3, mnuUserTools4, mnuUserTools5,
+			mnuUserTools6, mnuUserTools7, mnuUserTools8, mnuUserTools9, mnuUserTools10,
+			mnuUserTools11, mnuUserTools12, mnuUserTools13, mnuUserTools14, mnuUserTools15,
+			mnuUserTools16, mnuUserTools17, mnuUserTools18, mnuUserTools19, mnuUserTools20,
+			mnuUserTools21, mnuUserTools22, mnuUserTools23, mnuUserTools24, mnuUserTools25,
+			mnuUserTools26, mnuUserTools27, mnuUserTools28, mnuUserTools29, mnuUserTools30;
+
+		/// <summary>
+		/// Shared Popup handler of the top-level menus: transient pop-ups close, held keys are
+		/// released and the check marks of the window entries follow the dock panels.
+		/// </summary>
+		private void mnuEdit_Popup(object sender, EventArgs e)
+		{
+			this.HideTemperaryPopupControls();
+			this.ClearKeysStatus();
+
+			for (int i = 0; i < this.mnuUserTools.Count && i < this.userToolWindowDockPanels.Count; i++)
+			{
+				DockPanel dp = (DockPanel)this.userToolWindowDockPanels[i];
+				MenuItem mnu = (MenuItem)this.mnuUserTools[i];
+				mnu.Checked = dp.Visibility != DockVisibility.Hidden;
+				mnu.Enabled = DockPanelEnabled(dp);
+			}
+		}
+
+		private void OnMenuItem_Select(object sender, EventArgs e)
+		{
+			this.selectedMenuItem = sender as MenuItem;
+		}
+
+		private void OnMenuItem_Click(object sender, EventArgs e)
+		{
+			this.selectedMenuItem = null;
+		}
+
+		private void mnuTest_Click(object sender, EventArgs e)
+		{
+			this.ShowStrDebug();
+		}
+
+		/// <summary>
+		/// Makes the items of a MainMenu or ContextMenu owner-drawn, so checkable items show the
+		/// form's check images (unchecked, checked, radio dot). Top-level items of a main menu
+		/// stay system-drawn.
+		/// </summary>
+		public static void BuildMenuItemDraw(Menu menu)
+		{
+			foreach (MenuItem item in menu.MenuItems)
+			{
+				BuildMenuItemDraw(item, !(menu is MainMenu));
+			}
+		}
+
+		private static void BuildMenuItemDraw(MenuItem item, bool ownerDraw)
+		{
+			if (ownerDraw && !item.OwnerDraw)
+			{
+				item.OwnerDraw = true;
+				item.MeasureItem += new MeasureItemEventHandler(MenuItem_MeasureItem);
+				item.DrawItem += new DrawItemEventHandler(MenuItem_DrawItem);
+			}
+			foreach (MenuItem subItem in item.MenuItems)
+			{
+				BuildMenuItemDraw(subItem, true);
+			}
+		}
+
+		/// <summary>
+		/// Tool strip menus draw their own checks; their checked items get the form's check image.
+		/// </summary>
+		public static void BuildMenuItemDraw(ToolStrip strip)
+		{
+			foreach (ToolStripItem item in strip.Items)
+			{
+				BuildMenuItemDraw(item as ToolStripMenuItem);
+			}
+		}
+
+		private static void BuildMenuItemDraw(ToolStripMenuItem item)
+		{
+			if (item == null)
+			{
+				return;
+			}
+			item.CheckedChanged += new EventHandler(ToolStripMenuItem_CheckedChanged);
+			ToolStripMenuItem_CheckedChanged(item, EventArgs.Empty);
+			foreach (ToolStripItem subItem in item.DropDownItems)
+			{
+				BuildMenuItemDraw(subItem as ToolStripMenuItem);
+			}
+		}
+
+		private static void ToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
+		{
+			ToolStripMenuItem item = (ToolStripMenuItem)sender;
+			if (item.Checked && image_MenuItemChecked != null)
+			{
+				item.Image = image_MenuItemChecked;
+			}
+			else if (!item.Checked && item.Image == image_MenuItemChecked)
+			{
+				item.Image = null;
+			}
+		}
+
+		private const int menuImageMargin = 20;
+
+		private static string MenuItemShortcutText(MenuItem item)
+		{
+			if (item.Shortcut == Shortcut.None || !item.ShowShortcut)
+			{
+				return string.Empty;
+			}
+			return System.ComponentModel.TypeDescriptor.GetConverter(typeof(Keys)).ConvertToString((Keys)item.Shortcut);
+		}
+
+		private static void MenuItem_MeasureItem(object sender, MeasureItemEventArgs e)
+		{
+			MenuItem item = (MenuItem)sender;
+			if (item.Text == "-")
+			{
+				e.ItemHeight = 3;
+				e.ItemWidth = menuImageMargin;
+				return;
+			}
+			Font font = SystemInformation.MenuFont;
+			SizeF textSize = e.Graphics.MeasureString(item.Text.Replace("&", string.Empty), font);
+			SizeF shortcutSize = e.Graphics.MeasureString(MenuItemShortcutText(item), font);
+			e.ItemHeight = Math.Max((int)textSize.Height + 4, 18);
+			e.ItemWidth = menuImageMargin + (int)textSize.Width + (int)shortcutSize.Width + 24;
+		}
+
+		private static void MenuItem_DrawItem(object sender, DrawItemEventArgs e)
+		{
+			MenuItem item = (MenuItem)sender;
+			Rectangle r = e.Bounds;
+			e.DrawBackground();
+			if (item.Text == "-")
+			{
+				int y = r.Top + r.Height / 2;
+				e.Graphics.DrawLine(SystemPens.ControlDark, r.Left + menuImageMargin, y, r.Right, y);
+				return;
+			}
+
+			AnimationDesignForm form = AbstractGraphicWindow.mainForm as AnimationDesignForm;
+			bool checkable = item.Checked || (form != null && form.CheckMenuItemsContains(item));
+			Image image = null;
+			if (item.Checked)
+			{
+				image = item.RadioCheck ? image_MenuItemCheckedDot : image_MenuItemChecked;
+			}
+			else if (checkable)
+			{
+				image = image_MenuItemNotChecked;
+			}
+			if (image != null)
+			{
+				e.Graphics.DrawImage(image, r.Left + 2, r.Top + (r.Height - image.Height) / 2, image.Width, image.Height);
+			}
+
+			bool selected = (e.State & DrawItemState.Selected) == DrawItemState.Selected;
+			Color textColor = !item.Enabled ? SystemColors.GrayText : (selected ? SystemColors.HighlightText : SystemColors.MenuText);
+			using (StringFormat format = new StringFormat())
+			using (Brush brush = new SolidBrush(textColor))
+			{
+				format.LineAlignment = StringAlignment.Center;
+				format.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
+				RectangleF textRect = new RectangleF(r.Left + menuImageMargin, r.Top, r.Width - menuImageMargin - 4, r.Height);
+				e.Graphics.DrawString(item.Text, e.Font, brush, textRect, format);
+				format.Alignment = StringAlignment.Far;
+				e.Graphics.DrawString(MenuItemShortcutText(item), e.Font, brush, textRect, format);
+			}
+		}
+		#endregion
+
+		#region Smart tips and tool links
+		private Label lblSmartTipsTitle;
+		private CheckBox cbxSmartTipsDockable;
+
+		/// <summary>
+		/// Links a control to the tool it runs, so help and customisation can find the tool from
+		/// the control.
+		/// </summary>
+		private void AddControlToolLink(Control control, ITool t)
+		{
+			if (control != null && t != null)
+			{
+				this.tb_Control_Tool[control] = t;
+			}
+		}
+
+		/// <summary>
+		/// True when the smart tips panel is docked into the layout rather than floating or hidden.
+		/// </summary>
+		public bool SmartTipsDocked()
+		{
+			return this.dockPanelSmartTips != null
+				&& this.dockPanelSmartTips.Visibility != DockVisibility.Hidden
+				&& this.dockPanelSmartTips.Dock != DockingStyle.Float;
+		}
+
+		/// <summary>
+		/// Lays the docked smart tips out again after the form changed between normal and
+		/// maximized.
+		/// </summary>
+		private void RefreshDockedSmartTips()
+		{
+			if (this.graphicWindow != null && this.SmartTipsDocked())
+			{
+				((AnimationDesignGraphicWindow)this.graphicWindow).RefreshSmartTipsOnLabelHeightChanged();
+			}
+		}
+		#endregion
+
+		#region ModelingSnappingControler
+		private partial class ModelingSnappingControler
+		{
+			private AnimationDesignForm mainForm;
+
+			/// <summary>
+			/// Raised while the controller itself sets check states, so the change handlers do not
+			/// feed the change back.
+			/// </summary>
+			private bool cbxCheckChangeEventBlocked = false;
+			private bool menuCheckChangeBlocked = false;
+
+			/// <summary>
+			/// Wires the snapping pop-up's check buttons and the snapping bar items to this
+			/// controller, as the other pop-up controllers do for their containers.
+			/// </summary>
+			public ModelingSnappingControler(AnimationDesignForm mainForm)
+			{
+				this.mainForm = mainForm;
+				this.mainForm.popupControlContainerSnapping.Popup += new EventHandler(this.popupControlContainerSnapping_Popup);
+				foreach (DevExpress.XtraEditors.CheckButton cbx in this.mainForm.popupControlContainerSnapping.Controls)
+				{
+					cbx.CheckedChanged += new EventHandler(this.cbx_CheckedChanged);
+					cbx.MouseUp += new MouseEventHandler(this.cbx_MouseUp);
+				}
+
+				DevExpress.XtraBars.BarItem[] barItems = new DevExpress.XtraBars.BarItem[] {
+					mainForm.barCbxSnapToGridPoint, mainForm.barCbxSnapToGridLine, mainForm.barCbxSnapToVertex,
+					mainForm.barCbxSnapToEdge, mainForm.barCbxSnapToEdgeMidPoint, mainForm.barCbxSnapToFace,
+					mainForm.barCbxSnapToPolyCenter, mainForm.barCbxSnapToSpline, mainForm.barCbxSnapToObject,
+					mainForm.barCbxSnapToMesh, mainForm.barCbxSnapToPlane };
+				foreach (DevExpress.XtraBars.BarItem item in barItems)
+				{
+					item.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.BarItemClicked);
+				}
+			}
+		}
+		#endregion
+
+		#region ViewPortLayoutManager
+		public partial class ViewPortLayoutManager
+		{
+			private AnimationDesignForm mainForm;
+
+			/// <summary>
+			/// The four viewport panels and the part of the form's client area they share.
+			/// </summary>
+			private ViewPortPanel[] viewPorts;
+			private Rectangle renderAreaUsed;
+
+			/// <summary>
+			/// Divider split ratios (0..1) of the multi-viewport layouts; 0.5 is the middle.
+			/// </summary>
+			public float wRatio = 0.5f;
+			public float hRatio = 0.5f;
+
+			public int widthModifier = 0;
+			public int heightModifier = 0;
+
+			/// <summary>
+			/// Pixels the second divider is widened by while the pointer is on the first one, so
+			/// the crossing point is easy to catch.
+			/// </summary>
+			private int centerSnapValue = 10;
+
+			private bool inWGap = false;
+			private bool inHGap = false;
+			private bool viewportSizeChanged = false;
+			private bool lmbDown = false;
+			private Point lmbPt;
+
+			private ReferencePoint panelSelectedTMousePt;
+			private ReferencePoint panelSelectedBMousePt;
+			private ReferencePoint panelSelectedLMousePt;
+			private ReferencePoint panelSelectedRMousePt;
+
+			/// <summary>
+			/// Takes the divider dragging over: mouse events of the form and of the four border
+			/// panels around the selected viewport are routed to the handlers of this manager.
+			/// </summary>
+			public ViewPortLayoutManager(AnimationDesignForm mainForm)
+			{
+				this.mainForm = mainForm;
+				this.viewPorts = new ViewPortPanel[] { mainForm.panel1, mainForm.panel2, mainForm.panel3, mainForm.panel4 };
+				mainForm.MouseMove += new MouseEventHandler(this.mainForm_MouseMove);
+				mainForm.MouseDown += new MouseEventHandler(this.mainForm_MouseDown);
+				mainForm.MouseUp += new MouseEventHandler(this.mainForm_MouseUp);
+				mainForm.panelSelectedT.MouseMove += new MouseEventHandler(this.panelSelectedT_MouseMove);
+				mainForm.panelSelectedT.MouseDown += new MouseEventHandler(this.panelSelectedT_MouseDown);
+				mainForm.panelSelectedT.MouseUp += new MouseEventHandler(this.panelSelectedT_MouseUp);
+				mainForm.panelSelectedB.MouseMove += new MouseEventHandler(this.panelSelectedB_MouseMove);
+				mainForm.panelSelectedB.MouseDown += new MouseEventHandler(this.panelSelectedB_MouseDown);
+				mainForm.panelSelectedB.MouseUp += new MouseEventHandler(this.panelSelectedB_MouseUp);
+				mainForm.panelSelectedL.MouseMove += new MouseEventHandler(this.panelSelectedL_MouseMove);
+				mainForm.panelSelectedL.MouseDown += new MouseEventHandler(this.panelSelectedL_MouseDown);
+				mainForm.panelSelectedL.MouseUp += new MouseEventHandler(this.panelSelectedL_MouseUp);
+				mainForm.panelSelectedR.MouseMove += new MouseEventHandler(this.panelSelectedR_MouseMove);
+				mainForm.panelSelectedR.MouseDown += new MouseEventHandler(this.panelSelectedR_MouseDown);
+				mainForm.panelSelectedR.MouseUp += new MouseEventHandler(this.panelSelectedR_MouseUp);
+			}
+		}
+		#endregion
+
+		#region Layout check states
+		public bool IsSingleViewPortLayout
+		{
+			get { return this.viewPorLayout == ViewPorLayout.One; }
+		}
+
+		/// <summary>
+		/// Check sources of the layout entries in radial menus: each is true while the form shows
+		/// its layout.
+		/// </summary>
+		internal abstract class IsLayout : ReferenceContextBoolean
+		{
+			private AnimationDesignForm mainForm;
+			private ViewPorLayout layout;
+
+			protected IsLayout(AnimationDesignForm mainForm, ViewPorLayout layout)
+			{
+				this.mainForm = mainForm;
+				this.layout = layout;
+			}
+
+			public override bool value
+			{
+				get { return this.mainForm.viewPorLayout == this.layout; }
+				set { }
+			}
+		}
+
+		internal class IsLayout_Four : IsLayout { public IsLayout_Four(AnimationDesignForm f) : base(f, ViewPorLayout.Four) { } }
+		internal class IsLayout_ThreeTop : IsLayout { public IsLayout_ThreeTop(AnimationDesignForm f) : base(f, ViewPorLayout.ThreeTop) { } }
+		internal class IsLayout_ThreeBottom : IsLayout { public IsLayout_ThreeBottom(AnimationDesignForm f) : base(f, ViewPorLayout.ThreeBottom) { } }
+		internal class IsLayout_ThreeLeft : IsLayout { public IsLayout_ThreeLeft(AnimationDesignForm f) : base(f, ViewPorLayout.ThreeLeft) { } }
+		internal class IsLayout_ThreeRight : IsLayout { public IsLayout_ThreeRight(AnimationDesignForm f) : base(f, ViewPorLayout.ThreeRight) { } }
+		internal class IsLayout_TwoHorizontal : IsLayout { public IsLayout_TwoHorizontal(AnimationDesignForm f) : base(f, ViewPorLayout.TwoHorizontal) { } }
+		internal class IsLayout_TwoVertical : IsLayout { public IsLayout_TwoVertical(AnimationDesignForm f) : base(f, ViewPorLayout.TwoVertical) { } }
+		internal class IsLayout_One : IsLayout { public IsLayout_One(AnimationDesignForm f) : base(f, ViewPorLayout.One) { } }
+		#endregion
+	}
+}

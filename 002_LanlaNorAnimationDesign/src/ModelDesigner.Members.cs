@@ -1,0 +1,425 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using SlimDX;
+using SlimDX.Direct3D9;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// The designer's links to its form and window, its managers, its tools, the character lists
+    /// of the scene and the selection/cursor state the tools share.
+    /// </summary>
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>
+        /// Flags the designer raises for the next redraw/update pass.
+        /// </summary>
+        public class ChangeFlags
+        {
+            public bool selectionChanged;
+            public bool actionCanceled;
+            public bool transformChanged;
+            public bool updateListSelectionFromPolygonSelectionDisabled;
+        }
+
+        #region Form, window and managers
+
+        public AnimationDesignForm mainForm;
+        public AnimationDesignGraphicWindow graphicWindow;
+        public UndoRedoManager undoRedoManager;
+        public TransformManager transformManager;
+        public StreamLineEngine streamLineEngine;
+        public RadialMenuManager radialMenuManager;
+        public ShortCutToolManager shortCutToolManager;
+        public SceneExplorerControl sceneExplorerControl;
+        public ChangeFlags changeFlags = new ChangeFlags();
+        public ProcessStateForm selectRetopoOffsetPolysForm;
+
+        #endregion
+
+        #region Tools
+
+        public ExtrudeEdgeOp extrudeEdgeOp;
+        public ExtrudePolygonOp extrudePolygonOp;
+        public ChamferEdgeOp chamferEdgeOp;
+        public ConnectEdgeOp connectEdgeOp;
+        public TweakOp tweakOp;
+        public SliceOperation sliceOperation;
+        public EdgeSubdCreaseOp edgeSubdCreaseOp;
+        public MoveCurvePointOp moveCurvePointOp;
+        public PolygonCreateOp polygonCreateOp;
+        public TransformWorkplaneOp transformWorkplaneOp;
+        public VertexPathModifyOp vertexPathModifyOp;
+        public VertexPathModifyOpSimple vertexPathModifyOpSimple;
+        public VertexPathModifyOp_Twist vertexPathModifyOp_Twist;
+        public VertexPathModifyOp_Taper vertexPathModifyOp_Taper;
+        public VertexPathRigOp vertexPathRigOp;
+        public SubDivisionEdgeSelectOp subDivisionEdgeSelectOp;
+        public EdgePathSelectOp edgePathSelectOp;
+        public CharacterPivotOp characterPivotOp;
+        public CharacterListOp characterListOp;
+        public BorderCapHoleOp borderCapHoleOp;
+        public BorderBridgeOp borderBridgeOp;
+        public UVUnwrapOp uvUnwrapOp;
+        public CreateTextOp createTextOp;
+        /// <summary>Tools that show a visual (floating) control.</summary>
+        public ArrayList visualTools = new ArrayList();
+
+        public BaseModelingOperation currentOperation;
+
+        /// <summary>
+        /// The active tool. Setting another tool exits the old one first and then begins the new
+        /// one; setting the active tool again does nothing.
+        /// </summary>
+        public BaseModelingOperation CurrentOperation
+        {
+            get { return this.currentOperation; }
+            set
+            {
+                if (this.currentOperation == value) return;
+                BaseModelingOperation old = this.currentOperation;
+                this.currentOperation = value;
+                if (old != null) old.Exit();
+                if (value != null) value.Begin();
+                this.changeFlags.selectionChanged = true;
+            }
+        }
+
+        #endregion
+
+        #region Characters
+
+        // The scene's characters, by kind.
+        public ArrayList meshSplineCharacters = new ArrayList();
+        public ArrayList instanceCharacters = new ArrayList();
+        public ArrayList latticeCharacters = new ArrayList();
+        public ArrayList cameraCharacters = new ArrayList();
+        public ArrayList guidlineCharacters = new ArrayList();
+
+        public CharacterHolder characterCurrent;
+
+        public CharacterHolder CharacterCurrent
+        {
+            get { return this.characterCurrent; }
+            set
+            {
+                if (this.characterCurrent == value) return;
+                this.characterCurrent = value;
+                this.changeFlags.selectionChanged = true;
+            }
+        }
+
+        /// <summary>The character of the current holder.</summary>
+        public Character SelectedCharacter
+        {
+            get { return this.characterCurrent != null ? this.characterCurrent.character : null; }
+        }
+
+        public FrameDerived SelectedFrame;
+
+        /// <summary>Every character of the scene: meshes and splines, instances, lattices, cameras and guide lines.</summary>
+        public ArrayList AllCharacters
+        {
+            get
+            {
+                ArrayList all = new ArrayList();
+                foreach (ArrayList list in new ArrayList[] { meshSplineCharacters, instanceCharacters, latticeCharacters, cameraCharacters, guidlineCharacters })
+                {
+                    foreach (object ch in list)
+                    {
+                        if (!all.Contains(ch)) all.Add(ch);
+                    }
+                }
+                return all;
+            }
+        }
+
+        public ArrayList AllSelectedCharacters
+        {
+            get
+            {
+                ArrayList a = new ArrayList();
+                foreach (CharacterHolder ch in AllCharacters)
+                {
+                    if (ch.Selected) a.Add(ch);
+                }
+                return a;
+            }
+        }
+
+        /// <summary>Mesh characters of the scene.</summary>
+        public ArrayList AllModelCharacters
+        {
+            get
+            {
+                ArrayList a = new ArrayList();
+                foreach (CharacterHolder ch in meshSplineCharacters)
+                {
+                    if (ch.isMeshObject) a.Add(ch);
+                }
+                return a;
+            }
+        }
+
+        private static bool IsEditable(CharacterHolder ch)
+        {
+            return ch.IsVisible && !ch.freezed;
+        }
+
+        /// <summary>Visible, unfrozen mesh characters.</summary>
+        public ArrayList AllEditableMeshCharacters
+        {
+            get
+            {
+                ArrayList a = new ArrayList();
+                foreach (CharacterHolder ch in meshSplineCharacters)
+                {
+                    if (ch.isMeshObject && IsEditable(ch)) a.Add(ch);
+                }
+                return a;
+            }
+        }
+
+        public ArrayList AllSelectedEditableMeshCharacters
+        {
+            get
+            {
+                ArrayList a = new ArrayList();
+                foreach (CharacterHolder ch in AllEditableMeshCharacters)
+                {
+                    if (ch.Selected) a.Add(ch);
+                }
+                return a;
+            }
+        }
+
+        /// <summary>Visible, unfrozen spline characters.</summary>
+        public ArrayList AllVisibleEditableSplineCharacters
+        {
+            get
+            {
+                ArrayList a = new ArrayList();
+                foreach (CharacterHolder ch in meshSplineCharacters)
+                {
+                    if (!ch.isMeshObject && IsEditable(ch)) a.Add(ch);
+                }
+                return a;
+            }
+        }
+
+        public ArrayList AllSelectedEditableSplineCharacters
+        {
+            get
+            {
+                ArrayList a = new ArrayList();
+                foreach (CharacterHolder ch in AllVisibleEditableSplineCharacters)
+                {
+                    if (ch.Selected) a.Add(ch);
+                }
+                return a;
+            }
+        }
+
+        /// <summary>Names of all characters, for making new names unique.</summary>
+        public ArrayList AllExitingCharacterNames
+        {
+            get
+            {
+                ArrayList names = new ArrayList();
+                foreach (CharacterHolder ch in AllCharacters)
+                {
+                    names.Add(ch.name);
+                }
+                return names;
+            }
+        }
+
+        /// <summary>The holder whose character owns frame, or null.</summary>
+        public CharacterHolder FrameCharacterHolder(Frame frame)
+        {
+            if (frame == null) return null;
+            foreach (CharacterHolder ch in AllCharacters)
+            {
+                if (ch.CharacterObject == null || ch.CharacterObject.allFrames == null) continue;
+                foreach (FrameDerived f in ch.CharacterObject.allFrames)
+                {
+                    if ((Frame)f == frame) return ch;
+                }
+            }
+            return null;
+        }
+
+        #endregion
+
+        #region Modes and shared state
+
+        public ObjectMode currentObjectMode;
+
+        /// <summary>The element mode; changing it flags the selection as changed.</summary>
+        public ObjectMode CurrentObjectMode
+        {
+            get { return this.currentObjectMode; }
+            set
+            {
+                if (this.currentObjectMode == value) return;
+                this.currentObjectMode = value;
+                this.changeFlags.selectionChanged = true;
+            }
+        }
+
+        /// <summary>Symmetric editing follows the symmetry box of the modeling bottom bar.</summary>
+        public bool IsSymmetryFlagOn
+        {
+            get
+            {
+                return this.mainForm != null && this.mainForm.modellingControlBottomBar != null
+                    && this.mainForm.modellingControlBottomBar.cbxSymmetry.Checked;
+            }
+        }
+
+        public SelectionOperator selectionOperator = SelectionOperator.replace;
+
+        /// <summary>True while a selection operator other than replace is held.</summary>
+        public bool IsAnySelectionOperatorOn
+        {
+            get { return this.selectionOperator != SelectionOperator.replace; }
+        }
+
+        /// <summary>Blocks user input handling while a process runs.</summary>
+        public bool UIProcessBlocked;
+        public bool ConvertSelectionOnObjectModeChangedDisabled;
+        public bool cancelingActionCommandIsExecuting;
+        public bool usingRealTimeSelection;
+        public bool realTimeSelectionFinished = true;
+        public bool symmetryShowRequired;
+        public bool symmetryShowJustSet;
+        public bool meshHierarchyModeUIHidden;
+        public bool updatePaintPixelPositionRequired;
+        public bool isolateOn_Polygon;
+        public bool loopSlided;
+        public bool ExcludeSelectedSplineInSnapping;
+        public bool SceneModified;
+        public Cull ObjectCullMode = Cull.Counterclockwise;
+
+        // Last point-selected elements, used to extend loops and paths from them.
+        public Vertex prevPointSelectedVertex;
+        public Vertex prevPointSelectedVertex2;
+        public Vertex prevPointSelectedVertexInternal;
+        public Edge prevPointSelectedEdge;
+        public Edge prevPointSelectedEdge2;
+        public Edge prevPointSelectedEdgeInternal;
+        public Polygon prevPointSelectedQuadPoly2;
+        public Polygon prevPointSelectedQuadPolyInternal;
+        /// <summary>Hash code of the polygon filled last.</summary>
+        public int lastFilledPolygon;
+
+        private LoopSlideInfo loopSlideInfoInternal;
+        public EdgeCreaseInfoCopy[] edgeCreaseInfoCopys;
+        /// <summary>Offset of the last measurement, used by the move-by-measurement commands.</summary>
+        public ReferenceVector3 refLastMeasurement;
+        public Point generalMousePtMark;
+
+        // Cursors the tools show over elements.
+        public Cursor hasVertexCursor = Cursors.Cross;
+        public Cursor hasEdgeCursor = Cursors.Cross;
+        public Cursor hasComponentCursor = Cursors.Hand;
+        public Cursor vertexWeldCursor = Cursors.Cross;
+        public Cursor cursorExtrudeCursor = Cursors.SizeAll;
+        public Cursor chamferCursor = Cursors.SizeAll;
+        public Cursor insetCursor = Cursors.SizeAll;
+
+        #endregion
+
+        #region Preferences, HUD and queries
+
+        // Preferences set from the preference table and the options form.
+        public bool ProportionalSubobjectSlide;
+        public bool LoadViewportLayoutFromFile;
+        public bool LoadLightSettingsFromFile;
+        public bool ClearViewportLayoutOnNewScene;
+        public bool ClearClipboardOnShutDown;
+        public bool SoftSelectionEnabled;
+        public float SoftSelectionFallout = 1f;
+        /// <summary>Region selection takes elements crossing the region, not only those inside it.</summary>
+        public bool crossingSelection;
+        public SelectionOperator regionSelectionOperator = SelectionOperator.replace;
+
+        /// <summary>Screen data of the scene must be rebuilt before the next hit test/draw.</summary>
+        public bool updateScrDataRequired;
+        public bool updateScrDataRequired_NotWaitingForScrDataGeneralThreadCompleted;
+        /// <summary>Symmetry axis plane shown while its shortcut is held, -1 for none.</summary>
+        public int temporaryAxisPlaneToShow = -1;
+        public bool symmetryAxisOptionJusetSet;
+
+        public IRadialMenuProvider RadialMenuProvider
+        {
+            get { return this.radialMenuManager; }
+        }
+
+        public IUndoRedo UndoRedoer
+        {
+            get { return this.undoRedoManager as IUndoRedo; }
+        }
+
+        /// <summary>Marquee selection is started with the left mouse button.</summary>
+        public bool IsValidMarqueeSelectionMouseButton(MouseButtons button)
+        {
+            return button == MouseButtons.Left;
+        }
+
+        /// <summary>True when a visible mesh character exists.</summary>
+        public bool HasMeshObjectToRender()
+        {
+            foreach (CharacterHolder ch in AllModelCharacters)
+            {
+                if (ch.IsVisible) return true;
+            }
+            return false;
+        }
+
+        /// <summary>Selected mesh characters, which can show a MatCap material.</summary>
+        public ArrayList AllSelectedMatCapCapableCharacters
+        {
+            get
+            {
+                ArrayList a = new ArrayList();
+                foreach (CharacterHolder ch in AllModelCharacters)
+                {
+                    if (ch.Selected) a.Add(ch);
+                }
+                return a;
+            }
+        }
+
+        /// <summary>Number of selected polygons with more than four vertices on the selected meshes.</summary>
+        public int NumNgonsSelection
+        {
+            get
+            {
+                int n = 0;
+                foreach (CharacterHolder ch in AllSelectedEditableMeshCharacters)
+                {
+                    foreach (BaseComponent c in ch.components)
+                    {
+                        BaseComponent m = c.mostSubDivisionMeshComponent;
+                        for (int i = 0; i < m.ar_Polys.Length; i++)
+                        {
+                            if (m.ar_Polys[i] != null && m.ar_Polys[i].selected && m.ar_PolyVertexInfos[i].numVertexs_XXX > 4) n++;
+                        }
+                    }
+                }
+                return n;
+            }
+        }
+
+        /// <summary>Exits the active tool, leaving none active.</summary>
+        public void CloseCurrentOperation()
+        {
+            this.CurrentOperation = null;
+        }
+
+        #endregion
+    }
+}

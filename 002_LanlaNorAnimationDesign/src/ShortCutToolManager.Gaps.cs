@@ -1,0 +1,64 @@
+using System.Collections;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>
+        /// Holds the modeling commands in tool groups (one list per group, all listed in
+        /// arModelingShortcutTools) and the group names shown in the customize list.
+        /// </summary>
+        public partial class ShortCutToolManager
+        {
+            ModelDesigner modelDesigner;
+
+            public string objectToolGroupName = "Object";
+            public string polygonToolGroupName = "Polygon";
+            public string edgeToolGroupName = "Edge";
+            public string vertexToolGroupName = "Vertex";
+            public string commonToolGroupName = "Common";
+            public string optionToolGroupName = "Options";
+            public string workplaneToolGroupName = "Workplane";
+            public string windowsToolGroupName = "Windows";
+            public string manipulatorToolGroupName = "Manipulator";
+
+            /// <summary>The tool group lists, in the order the customize list shows them.</summary>
+            public ArrayList arModelingShortcutTools = new ArrayList();
+            public ArrayList shortCutWindows = new ArrayList();
+            public ArrayList shortCutHotWindows = new ArrayList();
+            public ArrayList shortCutSetRestoreTools = new ArrayList();
+            public ArrayList shortCutRenderTools = new ArrayList();
+            public ArrayList shortCutPolygonTools = new ArrayList();
+            public ArrayList shortCutRadialMenuTools = new ArrayList();
+            public ArrayList shortCutManipulatorTools = new ArrayList();
+            /// <summary>Tools checked before all others (the snapping setting operators).</summary>
+            public ArrayList topPriorityTools = new ArrayList();
+            public ArrayList SnappingTemporaryOps = new ArrayList();
+            public ArrayList userToolsWindowShortcuts = new ArrayList();
+            public ArrayList compositeOps = new ArrayList();
+
+            public ShortCutToolManager(ModelDesigner modelDesigner)
+            {
+                this.modelDesigner = modelDesigner;
+            }
+
+            /// <summary>All tool group lists whose tools can be executed.</summary>
+            public ArrayList ArExecutableTools
+            {
+                get { return arModelingShortcutTools; }
+            }
+
+            /// <summary>
+            /// Builds the commands of every group. The commands read the manager through
+            /// modelDesigner.shortCutToolManager, so this runs once that field holds this manager.
+            /// </summary>
+            public void BuildShortCutTools()
+            {
+                BuildWindowsTools();
+                BuildShortCutSetRestoreTools();
+                BuildShortCutRenderTools();
+                BuildShortCutPolygonOperations();
+            }
+        }
+    }
+}
