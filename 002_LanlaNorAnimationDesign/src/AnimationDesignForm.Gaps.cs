@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.IO;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -192,20 +193,40 @@ namespace LanlaNor.AnimationDesign
 		private bool wholeKeyInterceptDisabled = false;
 		private bool keyStateClearBlocked = false;
 
-		public bool Key_Ctrl_Down
+		/// <summary>
+		/// Whether a key is held, as the form's keyboard controller has seen it (the start form's
+		/// key hook forwards intercepted keys to it).
+		/// </summary>
+		private bool IsKeyDown(Keys key)
 		{
-			get { return this.keyboardControler != null && this.keyboardControler.IsKeyDown(Keys.ControlKey); }
+			return this.keyboardControler != null && this.keyboardControler.IsKeyDown(key);
 		}
 
-		public bool Key_Shift_Down
-		{
-			get { return this.keyboardControler != null && this.keyboardControler.IsKeyDown(Keys.ShiftKey); }
-		}
-
-		public bool Key_Alt_Down
-		{
-			get { return this.keyboardControler != null && this.keyboardControler.IsKeyDown(Keys.Menu); }
-		}
+		public bool Key_Ctrl_Down { get { return this.IsKeyDown(Keys.ControlKey); } }
+		public bool Key_Shift_Down { get { return this.IsKeyDown(Keys.ShiftKey); } }
+		public bool Key_Alt_Down { get { return this.IsKeyDown(Keys.Menu); } }
+		// N1..N9 are the number row keys 1 to 9.
+		public bool Key_A_Down { get { return this.IsKeyDown(Keys.A); } }
+		public bool Key_F_Down { get { return this.IsKeyDown(Keys.F); } }
+		public bool Key_I_Down { get { return this.IsKeyDown(Keys.I); } }
+		public bool Key_M_Down { get { return this.IsKeyDown(Keys.M); } }
+		public bool Key_P_Down { get { return this.IsKeyDown(Keys.P); } }
+		public bool Key_R_Down { get { return this.IsKeyDown(Keys.R); } }
+		public bool Key_S_Down { get { return this.IsKeyDown(Keys.S); } }
+		public bool Key_T_Down { get { return this.IsKeyDown(Keys.T); } }
+		public bool Key_W_Down { get { return this.IsKeyDown(Keys.W); } }
+		public bool Key_X_Down { get { return this.IsKeyDown(Keys.X); } }
+		public bool Key_Space_Down { get { return this.IsKeyDown(Keys.Space); } }
+		public bool Key_CapsLock_Down { get { return this.IsKeyDown(Keys.CapsLock); } }
+		public bool Key_N1_Down { get { return this.IsKeyDown(Keys.D1); } }
+		public bool Key_N2_Down { get { return this.IsKeyDown(Keys.D2); } }
+		public bool Key_N3_Down { get { return this.IsKeyDown(Keys.D3); } }
+		public bool Key_N4_Down { get { return this.IsKeyDown(Keys.D4); } }
+		public bool Key_N5_Down { get { return this.IsKeyDown(Keys.D5); } }
+		public bool Key_N6_Down { get { return this.IsKeyDown(Keys.D6); } }
+		public bool Key_N7_Down { get { return this.IsKeyDown(Keys.D7); } }
+		public bool Key_N8_Down { get { return this.IsKeyDown(Keys.D8); } }
+		public bool Key_N9_Down { get { return this.IsKeyDown(Keys.D9); } }
 		#endregion
 
 		#region Dock panels
@@ -240,7 +261,7 @@ namespace LanlaNor.AnimationDesign
 		internal DockPanel dockPanelUserTools29;
 		internal DockPanel dockPanelUserTools30;
 
-		private DockPanel hotBoxDockPanel;
+		internal DockPanel hotBoxDockPanel;
 		private DockPanel standAloneHotBoxDockPanel;
 		private DockPanel hotBoxSourceDockPanel;
 		private bool hotBoxDockPanelExitBlocked = false;
@@ -315,15 +336,39 @@ namespace LanlaNor.AnimationDesign
 		#endregion
 
 		#region Construction helpers
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && this.components != null)
+			{
+				this.components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
 		public UndoRedoControl undoRedoControl;
+		internal MatCapControl matCapControl;
+		internal SimpleMaterialControl simpleMaterialControl;
+		internal MaterialLibraryControl2 materialLibraryControl2;
 
 		/// <summary>
-		/// Last step of the constructor: builds the designer's graphic window on the first viewport
-		/// panel, lets it finish its own set-up against the finished controls, and creates the
+		/// Last step of the constructor: puts the material windows into their dock panels, builds
+		/// the designer's graphic window on the first viewport panel, lets it finish its own set-up against the finished controls, and creates the
 		/// undo/redo list that pops up under the undo and redo buttons.
 		/// </summary>
 		private void DoStuffAterConstruction()
 		{
+			this.matCapControl = new MatCapControl(this);
+			this.matCapControl.Dock = DockStyle.Fill;
+			this.dockPanelMatCap_Container.Controls.Add(this.matCapControl);
+
+			this.simpleMaterialControl = new SimpleMaterialControl(this);
+			this.simpleMaterialControl.Dock = DockStyle.Fill;
+			this.dockPanelSimpleMaterial_Container.Controls.Add(this.simpleMaterialControl);
+
+			this.materialLibraryControl2 = new MaterialLibraryControl2(this);
+			this.materialLibraryControl2.Dock = DockStyle.Fill;
+			this.dockPanelMaterialLibrary2_Container.Controls.Add(this.materialLibraryControl2);
+
 			this.graphicWindow = new AnimationDesignGraphicWindow(this, this.panel1);
 			((AnimationDesignGraphicWindow)this.graphicWindow).DoStuffAfterConstruction();
 
@@ -631,11 +676,22 @@ namespace LanlaNor.AnimationDesign
 		/// Links a control to the tool it runs, so help and customisation can find the tool from
 		/// the control.
 		/// </summary>
-		private void AddControlToolLink(Control control, ITool t)
+		internal void AddControlToolLink(Control control, ITool t)
 		{
 			if (control != null && t != null)
 			{
 				this.tb_Control_Tool[control] = t;
+			}
+		}
+
+		/// <summary>
+		/// Links a tool-window button to the tool it runs (the visual tool buttons' own table).
+		/// </summary>
+		internal void AddControlToolLink_Visual(Control control, ITool t)
+		{
+			if (control != null && t != null)
+			{
+				this.tb_Control_Tool_Visual[control] = t;
 			}
 		}
 
@@ -709,7 +765,7 @@ namespace LanlaNor.AnimationDesign
 			/// <summary>
 			/// The four viewport panels and the part of the form's client area they share.
 			/// </summary>
-			private ViewPortPanel[] viewPorts;
+			public ViewPortPanel[] viewPorts;
 			private Rectangle renderAreaUsed;
 
 			/// <summary>
@@ -773,34 +829,257 @@ namespace LanlaNor.AnimationDesign
 
 		/// <summary>
 		/// Check sources of the layout entries in radial menus: each is true while the form shows
-		/// its layout.
+		/// its layout; writes are ignored.
 		/// </summary>
-		internal abstract class IsLayout : ReferenceContextBoolean
+		internal class IsLayout_Four : ReferenceContextBoolean
 		{
 			private AnimationDesignForm mainForm;
-			private ViewPorLayout layout;
+			public IsLayout_Four(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
+			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.Four; } set { } }
+		}
+		internal class IsLayout_ThreeTop : ReferenceContextBoolean
+		{
+			private AnimationDesignForm mainForm;
+			public IsLayout_ThreeTop(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
+			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.ThreeTop; } set { } }
+		}
+		internal class IsLayout_ThreeBottom : ReferenceContextBoolean
+		{
+			private AnimationDesignForm mainForm;
+			public IsLayout_ThreeBottom(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
+			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.ThreeBottom; } set { } }
+		}
+		internal class IsLayout_ThreeLeft : ReferenceContextBoolean
+		{
+			private AnimationDesignForm mainForm;
+			public IsLayout_ThreeLeft(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
+			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.ThreeLeft; } set { } }
+		}
+		internal class IsLayout_ThreeRight : ReferenceContextBoolean
+		{
+			private AnimationDesignForm mainForm;
+			public IsLayout_ThreeRight(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
+			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.ThreeRight; } set { } }
+		}
+		internal class IsLayout_TwoHorizontal : ReferenceContextBoolean
+		{
+			private AnimationDesignForm mainForm;
+			public IsLayout_TwoHorizontal(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
+			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.TwoHorizontal; } set { } }
+		}
+		internal class IsLayout_TwoVertical : ReferenceContextBoolean
+		{
+			private AnimationDesignForm mainForm;
+			public IsLayout_TwoVertical(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
+			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.TwoVertical; } set { } }
+		}
+		internal class IsLayout_One : ReferenceContextBoolean
+		{
+			private AnimationDesignForm mainForm;
+			public IsLayout_One(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
+			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.One; } set { } }
+		}
+		#endregion
 
-			protected IsLayout(AnimationDesignForm mainForm, ViewPorLayout layout)
+		#region Toolbar icon size
+		private ImageList imageListToolBarScaled;
+
+		/// <summary>
+		/// Shows the toolbar icons at My3DUtil.ToolbarScale times their size: the bars get a copy of
+		/// imageListToolBar with the larger image size (the list scales each image as it is
+		/// added), or the original list at scale 1.
+		/// </summary>
+		public void SetTooBarIconSize()
+		{
+			Size baseSize = this.imageListToolBar.ImageSize;
+			int w = Math.Min(256, (int)Math.Round(baseSize.Width * My3DUtil.ToolbarScale));
+			int h = Math.Min(256, (int)Math.Round(baseSize.Height * My3DUtil.ToolbarScale));
+
+			if (w <= baseSize.Width && h <= baseSize.Height)
 			{
-				this.mainForm = mainForm;
-				this.layout = layout;
+				this.barManager1.Images = this.imageListToolBar;
+			}
+			else
+			{
+				ImageList scaled = new ImageList();
+				scaled.ColorDepth = this.imageListToolBar.ColorDepth;
+				scaled.TransparentColor = this.imageListToolBar.TransparentColor;
+				scaled.ImageSize = new Size(w, h);
+				foreach (Image image in this.imageListToolBar.Images)
+				{
+					scaled.Images.Add(image);
+				}
+				this.barManager1.Images = scaled;
+				if (this.imageListToolBarScaled != null)
+				{
+					this.imageListToolBarScaled.Dispose();
+				}
+				this.imageListToolBarScaled = scaled;
 			}
 
-			public override bool value
+			foreach (DevExpress.XtraBars.Bar bar in this.barManager1.Bars)
 			{
-				get { return this.mainForm.viewPorLayout == this.layout; }
-				set { }
+				bar.Invalidate();
+			}
+		}
+		#endregion
+
+		#region Tool controls
+		/// <summary>
+		/// DXUtil absolute time of a single click that may still become a double click; 0 when no
+		/// such click is pending.
+		/// </summary>
+		public float renderPauseTime = 0;
+
+		/// <summary>
+		/// Mouse-down on a control that runs a tool: transient pop-ups close and key state left
+		/// from before is dropped, as for a toolbar click.
+		/// </summary>
+		public void OnToolControlMouseDown(object sender, MouseEventArgs e)
+		{
+			this.HideTemperaryPopupControls();
+			this.keyboardControler.pressedDownKeysBeforeKeyStateClearing.Clear();
+		}
+
+		/// <summary>
+		/// Mouse-up on a control that runs a tool: with the end key held alone, the tool linked to
+		/// the control is opened in the shortcut customisation instead (like a toolbar click).
+		/// </summary>
+		public void OnToolControlMouseUp(object sender, MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Left && this.LinkToCustomizationOnMenuItemClick)
+			{
+				ShortCutOperation tool = this.tb_Control_Tool[sender] as ShortCutOperation;
+				if (tool != null)
+				{
+					((AnimationDesignGraphicWindow)this.graphicWindow).LinkMenuItemToShortcutTool(tool);
+				}
+			}
+			this.keyboardControler.pressedDownKeysBeforeKeyStateClearing.Clear();
+			AbstractGraphicWindow.toolSearchRequired = true;
+		}
+
+		/// <summary>
+		/// Shows a sub-operation check box or radio button in the shared checked colour while it is
+		/// checked, and in its parent's colour otherwise.
+		/// </summary>
+		public static void cbxSubOperation_CheckedChanged(object sender, EventArgs e)
+		{
+			cbxSubOperation_CheckedChanged(sender, e, MyCheckButton.BarBtnCheckedColor);
+		}
+
+		public static void cbxSubOperation_CheckedChanged(object sender, EventArgs e, Color checkedColor)
+		{
+			Control c = sender as Control;
+			if (c == null)
+			{
+				return;
+			}
+			bool isChecked = sender is CheckBox ? ((CheckBox)sender).Checked
+				: sender is RadioButton && ((RadioButton)sender).Checked;
+			c.BackColor = isChecked ? checkedColor : (c.Parent != null ? c.Parent.BackColor : SystemColors.Control);
+		}
+		#endregion
+
+		#region User setting folders
+		/// <summary>
+		/// Set from the registry at start and from the preferences: with both true the
+		/// "User Settings" folder sits in the program's startup folder instead of the user's
+		/// application data.
+		/// </summary>
+		public static bool PortableUserSettingFolderEnabled = false;
+		public static bool IsUserSettingFolderInAppStartupFolder = false;
+
+		/// <summary>
+		/// Folder that holds the "User Settings" folder.
+		/// </summary>
+		public static string GetCustomSettinsParentFolderPath()
+		{
+			if (PortableUserSettingFolderEnabled && IsUserSettingFolderInAppStartupFolder)
+			{
+				return AbstractGraphicWindow.ApplicationFolderPath;
+			}
+			return AbstractGraphicWindow.ApplicationFolderPathData;
+		}
+
+		/// <summary>
+		/// Folder of the user's settings files (preferences, hot keys, radial menus, ...). The
+		/// path has no trailing backslash.
+		/// </summary>
+		public static string GetCustomSettinsFolderPath()
+		{
+			return GetCustomSettinsParentFolderPath() + @"\User Settings";
+		}
+
+		public static bool CustomSettinsFolderPathExisted()
+		{
+			return Directory.Exists(GetCustomSettinsFolderPath());
+		}
+
+		/// <summary>
+		/// Start folder of the dialogs that save and load exported tool settings: the product's
+		/// folder under the user's documents.
+		/// </summary>
+		public static string GetDocumentAppDataFolderPath()
+		{
+			return Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\DigitalFossils\\" + AbstractGraphicWindow.ProdName;
+		}
+		#endregion
+
+		#region Top menu
+		public bool IsTopMenuVisible
+		{
+			get { return this.Menu != null; }
+		}
+
+		/// <summary>
+		/// Shows or hides the main menu bar of the form.
+		/// </summary>
+		public void SetTopMenuVisible(bool visible)
+		{
+			this.Menu = visible ? this.mainMenu1 : null;
+		}
+		#endregion
+
+		#region Recent files
+		/// <summary>
+		/// Replaces the recent-files list with the saved names (most recent first, at most
+		/// maxFileHistory) and rebuilds the Recent Files menu from it. Its items are routed like
+		/// every other menu item, through the graphic window's menu dispatcher.
+		/// </summary>
+		public void RestoreRecentFiles(ArrayList fileNames)
+		{
+			this.recentFiles.Clear();
+			foreach (string fileName in fileNames)
+			{
+				if (this.recentFiles.Count >= this.maxFileHistory)
+				{
+					break;
+				}
+				if (!this.recentFiles.Contains(fileName))
+				{
+					this.recentFiles.Add(fileName);
+				}
+			}
+
+			foreach (MenuItem mi in this.recentFileMenuItems)
+			{
+				this.mnuRecentFiles.MenuItems.Remove(mi);
+			}
+			this.recentFileMenuItems.Clear();
+
+			foreach (string fileName in this.recentFiles)
+			{
+				MenuItem mi = new MenuItem(fileName, new EventHandler(this.RecentFileMenuItem_Click));
+				this.recentFileMenuItems.Add(mi);
+				this.mnuRecentFiles.MenuItems.Add(mi);
 			}
 		}
 
-		internal class IsLayout_Four : IsLayout { public IsLayout_Four(AnimationDesignForm f) : base(f, ViewPorLayout.Four) { } }
-		internal class IsLayout_ThreeTop : IsLayout { public IsLayout_ThreeTop(AnimationDesignForm f) : base(f, ViewPorLayout.ThreeTop) { } }
-		internal class IsLayout_ThreeBottom : IsLayout { public IsLayout_ThreeBottom(AnimationDesignForm f) : base(f, ViewPorLayout.ThreeBottom) { } }
-		internal class IsLayout_ThreeLeft : IsLayout { public IsLayout_ThreeLeft(AnimationDesignForm f) : base(f, ViewPorLayout.ThreeLeft) { } }
-		internal class IsLayout_ThreeRight : IsLayout { public IsLayout_ThreeRight(AnimationDesignForm f) : base(f, ViewPorLayout.ThreeRight) { } }
-		internal class IsLayout_TwoHorizontal : IsLayout { public IsLayout_TwoHorizontal(AnimationDesignForm f) : base(f, ViewPorLayout.TwoHorizontal) { } }
-		internal class IsLayout_TwoVertical : IsLayout { public IsLayout_TwoVertical(AnimationDesignForm f) : base(f, ViewPorLayout.TwoVertical) { } }
-		internal class IsLayout_One : IsLayout { public IsLayout_One(AnimationDesignForm f) : base(f, ViewPorLayout.One) { } }
+		private void RecentFileMenuItem_Click(object sender, EventArgs e)
+		{
+			((AnimationDesignGraphicWindow)this.graphicWindow).OnMenuItem_Click(sender);
+		}
 		#endregion
 	}
 }

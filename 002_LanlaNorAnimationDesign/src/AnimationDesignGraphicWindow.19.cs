@@ -10,6 +10,7 @@ using LanlaNor;
 using System.Timers;
 using System.Security.Policy;
 using System.Security.Permissions;
+using RadialMenuItem = LanlaNor.AnimationDesign.RadialMenuUnit.RadialMenuItem;
 
 namespace LanlaNor.AnimationDesign
 {

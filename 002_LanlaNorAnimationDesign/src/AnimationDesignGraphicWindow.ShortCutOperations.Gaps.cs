@@ -14,6 +14,7 @@ namespace LanlaNor.AnimationDesign
         ShortCutViewOp minimize_Maximize_WindowOp;
         ShortCutViewOp perspectiveOrthographicViewOp;
         ShortCutViewOp toggleFullScreenOp;
+        ShortCutViewOp toggleTopMenuVisible;
         ShortCutViewOp undoOp;
         ShortCutViewOp redoOp;
         ShortCutViewOp undoViewOp;

@@ -1368,5 +1368,158 @@ namespace LanlaNor.AnimationDesign
                 base.OnHotKeyChanged();
             }
         }
+
+        /// <summary>
+        /// Base of the view commands that do what one item of the viewport menu does: Execute
+        /// sends the item through the window's viewport menu handler; the item's caption is the
+        /// tool name and shows the hotkey.
+        /// </summary>
+        public class ShortCutViewportMenuOp : ShortCutViewOp
+        {
+            protected System.Windows.Forms.MenuItem menuItem;
+            readonly string caption;
+
+            public ShortCutViewportMenuOp(AnimationDesignGraphicWindow graphicWindow, System.Windows.Forms.MenuItem menuItem) : base(graphicWindow)
+            {
+                this.menuItem = menuItem;
+                this.caption = menuItem.Text;
+                toolName = menuItem.Text.Replace("&", "");
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+            }
+
+            public override void Execute()
+            {
+                mo.OnViewportMenuItem_Click(menuItem);
+                base.Execute();
+            }
+
+            protected override void OnHotKeyChanged()
+            {
+                menuItem.Text = caption + "    " + base.GetHotKeyString(true);
+                this.relatedMenus = new ArrayList();
+                this.relatedMenus.Add(menuItem);
+                base.OnHotKeyChanged();
+            }
+        }
+
+        class ShowVertexOp : ShortCutViewportMenuOp
+        {
+            public ShowVertexOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuShowVertices) { }
+        }
+
+        class ShowEdgeOp : ShortCutViewportMenuOp
+        {
+            public ShowEdgeOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuShowEdges) { }
+        }
+
+        class ShowPolygonOp : ShortCutViewportMenuOp
+        {
+            public ShowPolygonOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuShowPolygons) { }
+        }
+
+        class ShowBoundingBoxOp : ShortCutViewportMenuOp
+        {
+            public ShowBoundingBoxOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuShowBoundingBox) { }
+        }
+
+        class ShowMeshOnSelectedOp : ShortCutViewportMenuOp
+        {
+            public ShowMeshOnSelectedOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).MnuShowMesh) { }
+        }
+
+        class ShowMeshOnUnselectedOp : ShortCutViewportMenuOp
+        {
+            public ShowMeshOnUnselectedOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).MnuShowMeshUnselected) { }
+        }
+
+        class ToggleGridVisibleOp : ShortCutViewportMenuOp
+        {
+            public ToggleGridVisibleOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuToggleGridVisible) { }
+        }
+
+        class CycleViewsUpOp : ShortCutViewportMenuOp
+        {
+            public CycleViewsUpOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuCycleViewsUp) { }
+        }
+
+        class CycleViewsDownOp : ShortCutViewportMenuOp
+        {
+            public CycleViewsDownOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuCycleViewsDown) { }
+        }
+
+        class ShortCutViewAlignToCamera : ShortCutViewportMenuOp
+        {
+            public ShortCutViewAlignToCamera(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuAlignToCamera) { }
+        }
+
+        class ShortCutViewPerpendicularWorkplane : ShortCutViewportMenuOp
+        {
+            public ShortCutViewPerpendicularWorkplane(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuAlignViewAgainstWorkplane) { }
+        }
+
+        class Toggle2DPanZoomOp : ShortCutViewportMenuOp
+        {
+            public Toggle2DPanZoomOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnu2DPanZoomEnabled) { }
+        }
+
+        /// <summary>
+        /// Base of the view commands that switch one check item of the menus (a view option read
+        /// from the item's check state); the radial item shows the same state.
+        /// </summary>
+        public class ShortCutViewCheckMenuOp : ShortCutViewportMenuOp
+        {
+            public ShortCutViewCheckMenuOp(AnimationDesignGraphicWindow graphicWindow, System.Windows.Forms.MenuItem menuItem) : base(graphicWindow, menuItem)
+            {
+                rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "", menuItem, true);
+            }
+
+            public override void Execute()
+            {
+                menuItem.Checked = !menuItem.Checked;
+                mo.UpdateAllViews();
+            }
+        }
+
+        class ToggleTopMenuVisible : ShortCutViewOp
+        {
+            public ToggleTopMenuVisible(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow)
+            {
+                toolName = "Toggle Top Menu Visible";
+                canbeUserDisable = true;
+                maxHotKeys = 4;
+                hotKeyCanBeCustomized = true;
+                executable = true;
+            }
+
+            public override void Execute()
+            {
+                AnimationDesignForm form = (AnimationDesignForm)mo.mainForm;
+                form.SetTopMenuVisible(!form.IsTopMenuVisible);
+                base.Execute();
+            }
+        }
+
+        class ToggleSychronizeViewPortsOp : ShortCutViewCheckMenuOp
+        {
+            public ToggleSychronizeViewPortsOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuSynchronizeViewports) { }
+        }
+
+        class ToggleSychronizeViewZoomingOp : ShortCutViewCheckMenuOp
+        {
+            public ToggleSychronizeViewZoomingOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuSynchronizeViewZooming) { }
+        }
+
+        class ToggleAdvanceFocusPointOnViewZoomingOp : ShortCutViewCheckMenuOp
+        {
+            public ToggleAdvanceFocusPointOnViewZoomingOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuAdvanceLookAtPointOnZoomingInOrthographicView) { }
+        }
+
+        class MaintainFocusOnOrthoViewZoomingOp : ShortCutViewCheckMenuOp
+        {
+            public MaintainFocusOnOrthoViewZoomingOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow, ((AnimationDesignForm)graphicWindow.mainForm).mnuCameraFocusPointBothFixedOnOrthoViewZooming) { }
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace LanlaNor.AnimationDesign
 	/// <summary>
 	/// Summary description for CharacterPivotControl.
 	/// </summary>
-	public class CharacterPivotControl : System.Windows.Forms.UserControl
+	public class CharacterPivotControl : BaseOperationControl
 	{
 		private LanlaNor.AnimationDesign.AnimationDesignForm mainForm;
 		private LanlaNor.AnimationDesign.BodyModControl parent;

@@ -439,5 +439,170 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+
+        #region Per-element arrays kept as long as the element arrays
+
+        private static T[] Fit<T>(T[] array, int length)
+        {
+            if (array == null) return new T[length];
+            if (array.Length != length) Array.Resize(ref array, length);
+            return array;
+        }
+
+        private static T[] FitIfSet<T>(T[] array, int length)
+        {
+            return array == null ? null : Fit(array, length);
+        }
+
+        /// <summary>Brings every per-vertex info array to the length of ar_Vertexs.</summary>
+        private void FitVertexArrays()
+        {
+            int n = this.ar_Vertexs.Length;
+            ar_VertexSkinInfos = Fit(ar_VertexSkinInfos, n);
+            ar_VertexAttachingGroupMiscInfos = Fit(ar_VertexAttachingGroupMiscInfos, n);
+            ar_VertexRenderingInfos = Fit(ar_VertexRenderingInfos, n);
+            ar_VertexModelingAidInfos = Fit(ar_VertexModelingAidInfos, n);
+            ar_VertexFaceInfos = Fit(ar_VertexFaceInfos, n);
+            ar_VertexFaceEdgeInfos = Fit(ar_VertexFaceEdgeInfos, n);
+            ar_VertexGeoSymmetryInfos = Fit(ar_VertexGeoSymmetryInfos, n);
+            ar_VertexScrPresentInfosScrX0 = Fit(ar_VertexScrPresentInfosScrX0, n); ar_VertexScrPresentInfosScrX1 = Fit(ar_VertexScrPresentInfosScrX1, n);
+            ar_VertexScrPresentInfosScrX2 = Fit(ar_VertexScrPresentInfosScrX2, n); ar_VertexScrPresentInfosScrX3 = Fit(ar_VertexScrPresentInfosScrX3, n);
+            ar_VertexScrPresentInfosScrY0 = Fit(ar_VertexScrPresentInfosScrY0, n); ar_VertexScrPresentInfosScrY1 = Fit(ar_VertexScrPresentInfosScrY1, n);
+            ar_VertexScrPresentInfosScrY2 = Fit(ar_VertexScrPresentInfosScrY2, n); ar_VertexScrPresentInfosScrY3 = Fit(ar_VertexScrPresentInfosScrY3, n);
+            ar_VertexScrPresentInfosScrZ0 = Fit(ar_VertexScrPresentInfosScrZ0, n); ar_VertexScrPresentInfosScrZ1 = Fit(ar_VertexScrPresentInfosScrZ1, n);
+            ar_VertexScrPresentInfosScrZ2 = Fit(ar_VertexScrPresentInfosScrZ2, n); ar_VertexScrPresentInfosScrZ3 = Fit(ar_VertexScrPresentInfosScrZ3, n);
+            ar_VertexCullInfos0 = Fit(ar_VertexCullInfos0, n); ar_VertexCullInfos1 = Fit(ar_VertexCullInfos1, n);
+            ar_VertexCullInfos2 = Fit(ar_VertexCullInfos2, n); ar_VertexCullInfos3 = Fit(ar_VertexCullInfos3, n);
+            ar_VertexCameraFacingInfos0 = Fit(ar_VertexCameraFacingInfos0, n); ar_VertexCameraFacingInfos1 = Fit(ar_VertexCameraFacingInfos1, n);
+            ar_VertexCameraFacingInfos2 = Fit(ar_VertexCameraFacingInfos2, n); ar_VertexCameraFacingInfos3 = Fit(ar_VertexCameraFacingInfos3, n);
+            ar_SubobjectMiscInfo_Vertex = FitIfSet(ar_SubobjectMiscInfo_Vertex, n);
+        }
+
+        private void FitISOVertexArrays()
+        {
+            int n = this.ar_ISOVertexs.Length;
+            ar_ISOVertexModelingAidInfos = Fit(ar_ISOVertexModelingAidInfos, n);
+            ar_ISOVertexGeoSymmetryInfos = Fit(ar_ISOVertexGeoSymmetryInfos, n);
+            ar_ISOVertexScrPresentInfosScrX0 = Fit(ar_ISOVertexScrPresentInfosScrX0, n); ar_ISOVertexScrPresentInfosScrX1 = Fit(ar_ISOVertexScrPresentInfosScrX1, n);
+            ar_ISOVertexScrPresentInfosScrX2 = Fit(ar_ISOVertexScrPresentInfosScrX2, n); ar_ISOVertexScrPresentInfosScrX3 = Fit(ar_ISOVertexScrPresentInfosScrX3, n);
+            ar_ISOVertexScrPresentInfosScrY0 = Fit(ar_ISOVertexScrPresentInfosScrY0, n); ar_ISOVertexScrPresentInfosScrY1 = Fit(ar_ISOVertexScrPresentInfosScrY1, n);
+            ar_ISOVertexScrPresentInfosScrY2 = Fit(ar_ISOVertexScrPresentInfosScrY2, n); ar_ISOVertexScrPresentInfosScrY3 = Fit(ar_ISOVertexScrPresentInfosScrY3, n);
+            ar_ISOVertexScrPresentInfosScrZ0 = Fit(ar_ISOVertexScrPresentInfosScrZ0, n); ar_ISOVertexScrPresentInfosScrZ1 = Fit(ar_ISOVertexScrPresentInfosScrZ1, n);
+            ar_ISOVertexScrPresentInfosScrZ2 = Fit(ar_ISOVertexScrPresentInfosScrZ2, n); ar_ISOVertexScrPresentInfosScrZ3 = Fit(ar_ISOVertexScrPresentInfosScrZ3, n);
+            ar_ISOVertexCullInfos0 = Fit(ar_ISOVertexCullInfos0, n); ar_ISOVertexCullInfos1 = Fit(ar_ISOVertexCullInfos1, n);
+            ar_ISOVertexCullInfos2 = Fit(ar_ISOVertexCullInfos2, n); ar_ISOVertexCullInfos3 = Fit(ar_ISOVertexCullInfos3, n);
+        }
+
+        private void FitEdgeArrays()
+        {
+            int n = this.ar_Edges.Length;
+            ar_EdgeModelingAidInfos = Fit(ar_EdgeModelingAidInfos, n);
+            ar_EdgeFaceInfos = Fit(ar_EdgeFaceInfos, n);
+            ar_EdgeScrPresentInfos = Fit(ar_EdgeScrPresentInfos, n);
+            ar_EdgeCullInfos0 = Fit(ar_EdgeCullInfos0, n); ar_EdgeCullInfos1 = Fit(ar_EdgeCullInfos1, n);
+            ar_EdgeCullInfos2 = Fit(ar_EdgeCullInfos2, n); ar_EdgeCullInfos3 = Fit(ar_EdgeCullInfos3, n);
+            ar_SubobjectMiscInfo_Edge = FitIfSet(ar_SubobjectMiscInfo_Edge, n);
+        }
+
+        private void FitPolyArrays()
+        {
+            int n = this.ar_Polys.Length;
+            ar_PolygonModelingAidInfos = Fit(ar_PolygonModelingAidInfos, n);
+            ar_PolygonScrPresentInfos = Fit(ar_PolygonScrPresentInfos, n);
+            ar_PolygonFaceInfos = Fit(ar_PolygonFaceInfos, n);
+            ar_PolygonCullInfos0 = Fit(ar_PolygonCullInfos0, n); ar_PolygonCullInfos1 = Fit(ar_PolygonCullInfos1, n);
+            ar_PolygonCullInfos2 = Fit(ar_PolygonCullInfos2, n); ar_PolygonCullInfos3 = Fit(ar_PolygonCullInfos3, n);
+            ar_PolygonCameraFacingInfos0 = Fit(ar_PolygonCameraFacingInfos0, n); ar_PolygonCameraFacingInfos1 = Fit(ar_PolygonCameraFacingInfos1, n);
+            ar_PolygonCameraFacingInfos2 = Fit(ar_PolygonCameraFacingInfos2, n); ar_PolygonCameraFacingInfos3 = Fit(ar_PolygonCameraFacingInfos3, n);
+            ar_SubobjectMiscInfo_Polygon = FitIfSet(ar_SubobjectMiscInfo_Polygon, n);
+            ar_PolygonRegionInfos = FitIfSet(ar_PolygonRegionInfos, n);
+        }
+
+        public override void ExpandVertexArray(int amount)
+        {
+            base.ExpandVertexArray(amount);
+            FitVertexArrays();
+        }
+
+        public override void ExpandISOVertexArray(int amount)
+        {
+            base.ExpandISOVertexArray(amount);
+            FitISOVertexArrays();
+        }
+
+        public override void ExpandEdgeArray(int amount)
+        {
+            base.ExpandEdgeArray(amount);
+            FitEdgeArrays();
+        }
+
+        public override void ExpandPolyArray(int amount)
+        {
+            base.ExpandPolyArray(amount);
+            FitPolyArrays();
+        }
+
+        /// <summary>
+        /// Appends the vertex to the vertex array (growing every per-vertex array with it) and
+        /// starts its designer infos empty.
+        /// </summary>
+        public void AddVertexIntoComponent(BaseVertex vertex)
+        {
+            AddVertexIntoArray(vertex);
+            FitVertexArrays();
+            int i = vertex.vertexIndexInArray;
+            ar_VertexFaceInfos[i] = new VertexFaceInfo();
+            ar_VertexFaceEdgeInfos[i] = new VertexFaceEdgeInfo();
+            ar_VertexModelingAidInfos[i] = new LanlaNor.AnimationDesign.VertexModelingAidInfo();
+            ar_VertexGeoSymmetryInfos[i] = new VertexGeoSymmetryInfo();
+            ar_VertexGeoSymmetryInfos[i].matchingSymmetricVertexIndex = -1;
+        }
+
+        /// <summary>Forgets the border loops found by BuildBorders.</summary>
+        public void ClearBorderInfo()
+        {
+            this.borders.Clear();
+        }
+
+        #endregion
+
+        #region Face info fields
+
+        /// <summary>Fresh, empty per-vertex face infos, one per vertex slot, for the face builders to fill.</summary>
+        public void CreateVertexFaceInfoFields()
+        {
+            this.ar_VertexFaceInfos = new VertexFaceInfo[this.ar_Vertexs.Length];
+        }
+
+        /// <summary>Fresh, empty per-edge face infos, one per edge slot.</summary>
+        public void CreateEdgeFaceInfoFields()
+        {
+            this.ar_EdgeFaceInfos = new EdgeFaceInfo[this.ar_Edges.Length];
+        }
+
+        /// <summary>Fresh, empty per-polygon face infos, one per polygon slot.</summary>
+        public void CreatePolygonFaceInfoFields()
+        {
+            this.ar_PolygonFaceInfos = new PolygonFaceInfo[this.ar_Polys.Length];
+        }
+
+        // Clearing drops the faces and face edges the infos hold; the arrays keep their lengths so
+        // indexing by element stays valid.
+        public void ClearVertexFaceInfoFields()
+        {
+            CreateVertexFaceInfoFields();
+        }
+
+        public void ClearEdgeFaceInfoFields()
+        {
+            CreateEdgeFaceInfoFields();
+        }
+
+        public void ClearPolygonFaceInfoFields()
+        {
+            CreatePolygonFaceInfoFields();
+        }
+
+        #endregion
     }
 }

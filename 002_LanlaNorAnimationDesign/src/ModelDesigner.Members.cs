@@ -421,5 +421,101 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+
+        #region Cycling filters, radial menu and selection clearing
+
+        // Options the cycle shortcuts skip: true at index i leaves option i out of the cycle.
+        public bool[] CycleObjectModeFilterFlags = new bool[6];
+        public bool[] CycleManipulatorPositionStyleFilterFlags = new bool[6];
+        public bool[] CycleManipulatorOrientationStyleFilterFlags = new bool[6];
+        public bool[] CycleObjectIndividualShadingFilterFlags = new bool[4];
+        public bool[] CycleShadingFilterFlags = new bool[3];
+
+        /// <summary>Shows hotkeyString beside the named item of a radial menu group.</summary>
+        public void SetRadialMenuHotKeyString(string groupName, string menuItemName, string hotkeyString)
+        {
+            if (this.radialMenuManager != null)
+            {
+                this.radialMenuManager.SetHotKeyString(groupName, menuItemName, hotkeyString);
+            }
+        }
+
+        /// <summary>
+        /// Unselects the vertices, edges and polygons of the selected meshes. Returns true when
+        /// something was selected and has been cleared.
+        /// </summary>
+        public bool ClearSelection()
+        {
+            bool cleared = false;
+            foreach (CharacterHolder ch in AllSelectedEditableMeshCharacters)
+            {
+                foreach (object o in ch.components)
+                {
+                    Component c = o as Component;
+                    if (c == null) continue;
+                    bool any = c.hasSelectedVertices;
+                    for (int i = 0; !any && i < c.ar_Edges.Length; i++) any = c.ar_Edges[i] != null && c.ar_Edges[i].selected;
+                    for (int i = 0; !any && i < c.ar_Polys.Length; i++) any = c.ar_Polys[i] != null && c.ar_Polys[i].selected;
+                    if (!any) continue;
+                    c.ClearItemSelection();
+                    cleared = true;
+                }
+            }
+            if (cleared) this.changeFlags.selectionChanged = true;
+            return cleared;
+        }
+
+        #endregion
+
+        #region Point selection state
+
+        public BooleanOp booleanOp;
+        public ComponentMergeOp componentMergeOp;
+        public ComponentNormalMapOp componentNormalMapOp;
+        public SetBackgroundImageOp setBackgroundImageOp;
+        public InsertCurvePointOp insertCurvePointOp;
+
+        /// <summary>Longest gap, in seconds, between two clicks that still makes a double click.</summary>
+        public float DoubleClickSelectTime = 0.5f;
+        /// <summary>Largest normal angle, in degrees, for select-similar by facing.</summary>
+        public float SelectSimilarThresholdNormal = 30f;
+        public SelectionOperator pointSelectionOperator = SelectionOperator.replace;
+        public SelectionOperator DoubleClickSelectionOperator = SelectionOperator.include;
+        public bool UseInitialUnderCursorItemSelectStateForSelectionOperator;
+        public bool SwitchObjectCycleSelectionFromMMBToLMB;
+        public bool singleMouseSelectionDisabled;
+        public bool singlePointSelectionDisabled;
+        public bool singelePointSelectionMade;
+        public bool noOtherPolySelectedOnPrevPolyClick;
+        public bool selectingObjects;
+        public bool selectAtPtFlag;
+        public bool isInSilhouetteState;
+        public bool isInPreviewState;
+
+        // Last clicked elements with click time and button, for double clicks and loop extension.
+        public Vertex lastSelectedVertex;
+        public Vertex lastSelectedVertex2;
+        public Polygon prevPointSelectedQuadPoly;
+        public CharacterHolder prevPointSelectedObject;
+        public CharacterHolder lastClickedCurveObj;
+        public ReferenceInt lastPtSelectedObject;
+        public int lastPointSelectObjectIndex = -1;
+        public int lastPointSelectComponentIndex = -1;
+        public float prevPointSelectedVertexSelectedTime, prevPointSelectedEdgeSelectedTime, prevPointSelectedQuadPolySelectedTime, prevPointSelectedObjectSelectedTime;
+        public float splineVertexPrevSelectTime;
+        public float lastClickedCurveObjTime;
+        public MouseButtons prevPointSelectedVertexMouseBtn, prevPointSelectedVertexMouseBtn2;
+        public MouseButtons prevPointSelectedEdgeMouseBtn, prevPointSelectedEdgeMouseBtn2;
+        public MouseButtons prevPointSelectedQuadPolyMouseBtn, prevPointSelectedQuadPolyMouseBtn2;
+        public MouseButtons prevPointSelectedObjectMouseBtn;
+
+        /// <summary>Switches the element mode (menu and shortcut entry) and redraws.</summary>
+        public void SetObjectMode(ObjectMode mode)
+        {
+            this.CurrentObjectMode = mode;
+            if (this.graphicWindow != null) this.graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
     }
 }

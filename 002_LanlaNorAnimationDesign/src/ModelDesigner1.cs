@@ -9,6 +9,8 @@ using System.Security.Policy;
 using System.Windows.Forms.VisualStyles;
 using System.Drawing.Printing;
 using System.Drawing.Drawing2D;
+using RadialMenuItem = LanlaNor.AnimationDesign.RadialMenuUnit.RadialMenuItem;
+using ApplyCommand = LanlaNor.AnimationDesign.RadialMenuUnit.ApplyCommand;
 namespace LanlaNor.AnimationDesign
 {
     public partial class ModelDesigner : IVertexSelector

@@ -263,6 +263,20 @@ namespace LanlaNor.AnimationDesign
             public static int ItemGap = 4;
             public static string FontFamilyName = "Tahoma";
             public static FontStyle FontStyle = FontStyle.Regular;
+            public static float FontSize = 9f;
+            /// <summary>Scale of the item font, from the preferences.</summary>
+            public static float FontScaleSet = 1f;
+            public static Color fixedBackColor = Color.FromArgb(64, 64, 64);
+            public static Color fixedHighlightBackColor = Color.FromArgb(255, 160, 0);
+            public static Color fixedForeColor = Color.White;
+            public static Color fixedHighlightForeColor = Color.Black;
+            /// <summary>Opacity of the items, 0.1 (nearly clear) to 1 (solid).</summary>
+            public static float Opacity = 1f;
+
+            public static void SetOpacity(float opacity)
+            {
+                Opacity = Math.Max(0.1f, Math.Min(1f, opacity));
+            }
 
             public Form mainForm;
             public string groupName;

@@ -102,9 +102,20 @@ namespace LanlaNor.AnimationDesign
             this.keyboardControler = keyboardControler;
         }
 
+        /// <summary>The key state is taken from the window's form once the form exists.</summary>
         public ShortCutOperation(AnimationDesignGraphicWindow graphicWindow)
-            : this(graphicWindow, graphicWindow != null && graphicWindow.mainForm != null ? ((AnimationDesignForm)graphicWindow.mainForm).keyboardControler : null)
+            : this(graphicWindow, null)
         {
+        }
+
+        KeyboardControler KeyState
+        {
+            get
+            {
+                if (keyboardControler == null && oz != null && oz.mainForm is AnimationDesignForm)
+                    keyboardControler = ((AnimationDesignForm)oz.mainForm).keyboardControler;
+                return keyboardControler;
+            }
         }
 
         #region hotkeys
@@ -204,13 +215,14 @@ namespace LanlaNor.AnimationDesign
         /// <summary>True when exactly this tool's hotkeys are held (none more, none less).</summary>
         public virtual bool KeyMatched()
         {
-            if (keyboardControler == null || hotKeys == null || hotKeys.Count == 0)
+            KeyboardControler keys = KeyState;
+            if (keys == null || hotKeys == null || hotKeys.Count == 0)
                 return false;
-            if (keyboardControler.arPressedDownKeys.Count != hotKeys.Count)
+            if (keys.arPressedDownKeys.Count != hotKeys.Count)
                 return false;
             foreach (Keys key in hotKeys)
             {
-                if (!keyboardControler.IsKeyDown(key))
+                if (!keys.IsKeyDown(key))
                     return false;
             }
             return true;

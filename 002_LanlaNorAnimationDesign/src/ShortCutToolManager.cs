@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using System.Drawing.Design;
+using RadialMenuCheckControl = LanlaNor.AnimationDesign.RadialMenuUnit.RadialMenuCheckControl;
 
 namespace LanlaNor.AnimationDesign
 {

@@ -20,6 +20,41 @@ namespace LanlaNor.AnimationDesign
             this.TabStop = false;
         }
 
+        /// <summary>Left edge in the form's client space, as the layout manager measures it.</summary>
+        public int X
+        {
+            get { return this.Left; }
+        }
+
+        /// <summary>Top edge in the form's client space.</summary>
+        public int Y
+        {
+            get { return this.Top; }
+        }
+
+        /// <summary>
+        /// The graphic window's present target that renders into this panel, or null while none
+        /// does (for example when the layout hides the panel).
+        /// </summary>
+        public AbstractGraphicWindow.PresentTarget presentTarget
+        {
+            get
+            {
+                if (this.mainForm.graphicWindow == null)
+                {
+                    return null;
+                }
+                foreach (AbstractGraphicWindow.PresentTarget target in this.mainForm.graphicWindow.presentTargets)
+                {
+                    if (target.renderTarget == this)
+                    {
+                        return target;
+                    }
+                }
+                return null;
+            }
+        }
+
         protected override void OnPaintBackground(PaintEventArgs e)
         {
         }

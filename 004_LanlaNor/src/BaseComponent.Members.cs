@@ -167,5 +167,62 @@ namespace LanlaNor
 		public float[] vnsExtraZ;
 
 		#endregion
+
+		#region Mesh update after vertices moved
+
+		/// <summary>
+		/// Writes the current positions of the given vertices into every mesh vertex made from
+		/// them, in whichever vertex array the mesh container holds, and uploads the mesh.
+		/// </summary>
+		public void UpdateMeshVerticesPositions(ArrayList vertices)
+		{
+			if (vertices == null || this.frame == null) return;
+			MeshContainerDerived mesh = this.frame.MeshContainer as MeshContainerDerived;
+			if ((object)mesh == null) return;
+			foreach (BaseVertex v in vertices)
+			{
+				if (v == null || v.component != this || v.vertexIndexInArray < 0 || v.vertexIndexInArray >= this.ar_VertexMeshVerticesIndexInfos.Length) continue;
+				Vector3 pos = this.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+				int[] meshIndices = VertexMeshVerticesIndexInfo.GetVertexMeshVerticesIndices(v.vertexIndexInArray, this.ar_VertexMeshVerticesIndexInfos);
+				if (meshIndices == null) continue;
+				foreach (int mi in meshIndices)
+				{
+					if (mi < 0) continue;
+					if (mesh.vertsPositionNormalTextured != null && mi < mesh.vertsPositionNormalTextured.Length)
+						mesh.vertsPositionNormalTextured[mi].Position = pos;
+					else if (mesh.vertsPositionNormal != null && mi < mesh.vertsPositionNormal.Length)
+						mesh.vertsPositionNormal[mi].Position = pos;
+					else if (mesh.vertsPositionNormalColoredTextured != null && mi < mesh.vertsPositionNormalColoredTextured.Length)
+					{
+						mesh.vertsPositionNormalColoredTextured[mi].X = pos.X;
+						mesh.vertsPositionNormalColoredTextured[mi].Y = pos.Y;
+						mesh.vertsPositionNormalColoredTextured[mi].Z = pos.Z;
+					}
+					else if (mesh.vertsPositionNormalColored != null && mi < mesh.vertsPositionNormalColored.Length)
+						mesh.vertsPositionNormalColored[mi].Position = pos;
+				}
+			}
+			this.meshUpdated_Embree_Vertex = true;
+			this.meshUpdated_Embree_Edge = true;
+			this.meshUpdated_Embree_Poly = true;
+			if (this.changeFlags != null) this.changeFlags.geometryTransformed = true;
+			UpdateOnDesignMode();
+		}
+
+		/// <summary>Moves the mesh vertices of the given vertices and recomputes the normals around them.</summary>
+		public void UpdateAfterDeforming(ArrayList vertices)
+		{
+			UpdateMeshVerticesPositions(vertices);
+			UpdateNormals(vertices);
+		}
+
+		/// <summary>As UpdateAfterDeforming, also dropping the custom-normal flag of the vertices.</summary>
+		public void UpdateAfterDeformingAndClearNormalCustomizedFlag(ArrayList vertices)
+		{
+			UpdateMeshVerticesPositions(vertices);
+			UpdateNormalsAndClearNormalCustomizedFlag(vertices);
+		}
+
+		#endregion
 	}
 }
