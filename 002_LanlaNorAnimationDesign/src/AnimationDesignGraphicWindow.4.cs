@@ -25,6 +25,7 @@ namespace LanlaNor.AnimationDesign
             // overwritten in that mode.
             if (IsRocket3D == false) return;//no need to add this for animation at the moment...
 
+            AnimationDesignForm mainForm = (AnimationDesignForm)this.mainForm;
             string strFileName = GetSpecialPreferenceFileName();
             try
             {

@@ -9,6 +9,36 @@ namespace LanlaNor.AnimationDesign
         public ArrayList shortCutCommonOperations;
         public ArrayList generalShortcutOps;
 
+        /// <summary>The window's tool lists (each an ArrayList of tools).</summary>
+        public ArrayList ArExecutableTools
+        {
+            get { return generalShortcutOps; }
+        }
+
+        /// <summary>
+        /// Adds every tool list to allTools: the window's lists, the modeling tool groups of the
+        /// shortcut tool manager, and one list holding the radial menus.
+        /// </summary>
+        public void RetrieveAllTools(ArrayList allTools)
+        {
+            if (generalShortcutOps != null)
+            {
+                foreach (ArrayList tools in generalShortcutOps)
+                    allTools.Add(tools);
+            }
+            if (modelDesigner != null && modelDesigner.shortCutToolManager != null)
+            {
+                foreach (ArrayList tools in modelDesigner.shortCutToolManager.ArExecutableTools)
+                    allTools.Add(tools);
+            }
+            if (modelDesigner != null && modelDesigner.radialMenuManager != null)
+            {
+                ArrayList radialMenus = new ArrayList();
+                modelDesigner.radialMenuManager.RetrieveRadialMenus(radialMenus, false);
+                allTools.Add(radialMenus);
+            }
+        }
+
         ShortCutViewOp bestFitViewOp;
         ShortCutViewOp bestFitAllViewOp;
         ShortCutViewOp minimize_Maximize_WindowOp;

@@ -161,7 +161,6 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Corners of the bounding box and their screen positions.</summary>
         public Vector3[] boundingPoints = new Vector3[8];
         public Vector3[] boundingPointsSCR = new Vector3[8];
-        public RectangleF scrBoundingRect;
         public bool allBoundingPointsInView;
         public bool allBoundingPointsNotInView;
 
@@ -260,6 +259,7 @@ namespace LanlaNor.AnimationDesign
         public bool showUVSeam;
 
         public bool[] ar_PolygonCameraFacingInfos0 = new bool[0], ar_PolygonCameraFacingInfos1 = new bool[0], ar_PolygonCameraFacingInfos2 = new bool[0], ar_PolygonCameraFacingInfos3 = new bool[0];
+        public bool[] ar_EdgeCameraFacingInfos0 = new bool[0], ar_EdgeCameraFacingInfos1 = new bool[0], ar_EdgeCameraFacingInfos2 = new bool[0], ar_EdgeCameraFacingInfos3 = new bool[0];
         public bool[] ar_VertexCameraFacingInfos0 = new bool[0], ar_VertexCameraFacingInfos1 = new bool[0], ar_VertexCameraFacingInfos2 = new bool[0], ar_VertexCameraFacingInfos3 = new bool[0];
         /// <summary>Guards the polygon screen regions while threads build them.</summary>
         private readonly object polyRegionLock = new object();
@@ -501,6 +501,8 @@ namespace LanlaNor.AnimationDesign
             ar_EdgeScrPresentInfos = Fit(ar_EdgeScrPresentInfos, n);
             ar_EdgeCullInfos0 = Fit(ar_EdgeCullInfos0, n); ar_EdgeCullInfos1 = Fit(ar_EdgeCullInfos1, n);
             ar_EdgeCullInfos2 = Fit(ar_EdgeCullInfos2, n); ar_EdgeCullInfos3 = Fit(ar_EdgeCullInfos3, n);
+            ar_EdgeCameraFacingInfos0 = Fit(ar_EdgeCameraFacingInfos0, n); ar_EdgeCameraFacingInfos1 = Fit(ar_EdgeCameraFacingInfos1, n);
+            ar_EdgeCameraFacingInfos2 = Fit(ar_EdgeCameraFacingInfos2, n); ar_EdgeCameraFacingInfos3 = Fit(ar_EdgeCameraFacingInfos3, n);
             ar_SubobjectMiscInfo_Edge = FitIfSet(ar_SubobjectMiscInfo_Edge, n);
         }
 
@@ -601,6 +603,26 @@ namespace LanlaNor.AnimationDesign
         public void ClearPolygonFaceInfoFields()
         {
             CreatePolygonFaceInfoFields();
+        }
+
+        #endregion
+
+        #region Symmetry
+
+        /// <summary>Also forgets the mirror partners found by the symmetry computation.</summary>
+        public override void ClearSymmetryInfo()
+        {
+            base.ClearSymmetryInfo();
+            for (int i = 0; i < this.ar_VertexGeoSymmetryInfos.Length; i++)
+            {
+                this.ar_VertexGeoSymmetryInfos[i] = new VertexGeoSymmetryInfo();
+                this.ar_VertexGeoSymmetryInfos[i].matchingSymmetricVertexIndex = -1;
+            }
+            for (int i = 0; i < this.ar_ISOVertexGeoSymmetryInfos.Length; i++)
+            {
+                this.ar_ISOVertexGeoSymmetryInfos[i] = new VertexGeoSymmetryInfo();
+                this.ar_ISOVertexGeoSymmetryInfos[i].matchingSymmetricVertexIndex = -1;
+            }
         }
 
         #endregion

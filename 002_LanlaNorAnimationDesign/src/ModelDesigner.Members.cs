@@ -517,5 +517,58 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+
+        #region Scene and selection counts for the HUD
+
+        /// <summary>
+        /// Counts over the mesh characters: [0] objects, [1] meshes, [2] vertices, [3] edges,
+        /// [4] polygons, [5] triangles. With selectedOnly, only selected objects, meshes and
+        /// elements (a vertex at weight 1) are counted.
+        /// </summary>
+        private int[] CountMeshContents(bool selectedOnly)
+        {
+            int[] n = new int[6];
+            foreach (CharacterHolder ch in AllModelCharacters)
+            {
+                if (!selectedOnly || ch.Selected) n[0]++;
+                foreach (object o in ch.components)
+                {
+                    BaseComponent c = o as BaseComponent;
+                    if (c == null) continue;
+                    if (!selectedOnly || c.selected) n[1]++;
+                    foreach (BaseVertex v in c.ar_Vertexs)
+                    {
+                        if (v != null && (!selectedOnly || (v is Vertex && ((Vertex)v).weight == 1f))) n[2]++;
+                    }
+                    foreach (BaseEdge e in c.ar_Edges)
+                    {
+                        if (e != null && (!selectedOnly || e.selected)) n[3]++;
+                    }
+                    for (int i = 0; i < c.ar_Polys.Length; i++)
+                    {
+                        BasePolygon p = c.ar_Polys[i];
+                        if (p == null || (selectedOnly && !p.selected)) continue;
+                        n[4]++;
+                        n[5] += Math.Max(0, c.ar_PolyVertexInfos[i].numVertexs_XXX - 2);
+                    }
+                }
+            }
+            return n;
+        }
+
+        public string strObjectsScene { get { return CountMeshContents(false)[0].ToString(); } }
+        public string strMeshesScene { get { return CountMeshContents(false)[1].ToString(); } }
+        public string strVerticesScene { get { return CountMeshContents(false)[2].ToString(); } }
+        public string strEdgesScene { get { return CountMeshContents(false)[3].ToString(); } }
+        public string strPolygonsScene { get { return CountMeshContents(false)[4].ToString(); } }
+        public string strFacesScene { get { return CountMeshContents(false)[5].ToString(); } }
+        public string strObjectsSelection { get { return CountMeshContents(true)[0].ToString(); } }
+        public string strMeshesSelection { get { return CountMeshContents(true)[1].ToString(); } }
+        public string strVerticesSelection { get { return CountMeshContents(true)[2].ToString(); } }
+        public string strEdgesSelection { get { return CountMeshContents(true)[3].ToString(); } }
+        public string strPolygonsSelection { get { return CountMeshContents(true)[4].ToString(); } }
+        public string strFacesSelection { get { return CountMeshContents(true)[5].ToString(); } }
+
+        #endregion
     }
 }

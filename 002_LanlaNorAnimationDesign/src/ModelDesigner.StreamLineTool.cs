@@ -31,6 +31,8 @@ namespace LanlaNor.AnimationDesign
             public const int NumMouseMappings = 5;
             public const int NumUserTools = 30;
 
+            /// <summary>Cursor travel, in pixels, that counts as one step of a drag.</summary>
+            public static int CursorMoveResolution = 4;
             /// <summary>The item a StreamLine tool snapped to, and the snapped point.</summary>
             public static object SnappingObject;
             public static ReferenceVector3 SnappingPoint;

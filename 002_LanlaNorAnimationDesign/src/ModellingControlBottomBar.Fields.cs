@@ -59,6 +59,9 @@ namespace LanlaNor.AnimationDesign
         private float angleSnapValue;
         private float idleStartTime;
         private Hashtable tb_cbx_cbxReplace = new Hashtable();
+        // Built on first use by SetExtraMenuText: context-menu item to main-form item, and item to design-time text.
+        private Hashtable tb_miExtra_miOriginal;
+        private Hashtable tb_menuItem_text;
         private float scaleStepValueSetMaya;
         private float scaleStepValueSet;
         private string objNameOriginal;

@@ -98,6 +98,30 @@ namespace LanlaNor.AnimationDesign
             return list;
         }
 
+        /// <summary>Places an item on the ring at radialPos, or in the list below the ring when radialPos is -1.</summary>
+        public void AddItem(int radialPos, RadialMenuItem item)
+        {
+            if (item == null)
+                return;
+            if (radialPos > -1)
+            {
+                radialMenuItems.Add(item);
+                radialMenuItemLayouts.Add(radialPos);
+            }
+            else
+            {
+                linearMenuItems.Add(item);
+            }
+        }
+
+        /// <summary>Keeps the items the menu is built with, for RestoreOriginalRadialMenuStates.</summary>
+        public void SaveOriginalRadialMenuStates()
+        {
+            originalRadialMenuItems = new ArrayList(radialMenuItems);
+            originalRadialMenuItemLayouts = new ArrayList(radialMenuItemLayouts);
+            originalLinearMenuItems = new ArrayList(linearMenuItems);
+        }
+
         /// <summary>Keeps the current items and name, so a customize session can be cancelled.</summary>
         public void SaveRadialMenuStates()
         {
@@ -272,6 +296,14 @@ namespace LanlaNor.AnimationDesign
             public static Color fixedHighlightForeColor = Color.Black;
             /// <summary>Opacity of the items, 0.1 (nearly clear) to 1 (solid).</summary>
             public static float Opacity = 1f;
+
+            /// <summary>The item font scale in use (the preference scale times the screen's).</summary>
+            public static float FontScale = 1f;
+
+            public static void SetFontScale(float scale)
+            {
+                FontScale = Math.Max(0.1f, scale);
+            }
 
             public static void SetOpacity(float opacity)
             {

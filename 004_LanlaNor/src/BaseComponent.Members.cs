@@ -224,5 +224,39 @@ namespace LanlaNor
 		}
 
 		#endregion
+
+		#region Screen bounds and symmetry
+
+		/// <summary>Screen rectangle of the component's bounding box in the active view.</summary>
+		public System.Drawing.RectangleF scrBoundingRect;
+
+		public bool BoundingRectContainsPoint(float x, float y)
+		{
+			return this.scrBoundingRect.Contains(x, y);
+		}
+
+		public bool BoundingRectIntersectWith(System.Drawing.RectangleF rect)
+		{
+			return this.scrBoundingRect.IntersectsWith(rect);
+		}
+
+		/// <summary>Marks every vertex as having no symmetry partner.</summary>
+		public virtual void ClearSymmetryInfo()
+		{
+			for (int i = 0; i < this.ar_VertexSymmetryInfos.Length; i++)
+			{
+				this.ar_VertexSymmetryInfos[i].symmetryNone = true;
+				this.ar_VertexSymmetryInfos[i].symmetryCenter = false;
+				this.ar_VertexSymmetryInfos[i].symmetryPositive = false;
+				this.ar_VertexSymmetryInfos[i].symmetryVertexIndex = -1;
+			}
+		}
+
+		public static void ClearSymmetryInfo(BaseComponent component)
+		{
+			if (component != null) component.ClearSymmetryInfo();
+		}
+
+		#endregion
 	}
 }

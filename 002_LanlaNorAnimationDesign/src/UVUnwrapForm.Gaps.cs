@@ -1,0 +1,213 @@
+using System.Collections;
+using LanlaNor;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class UVUnwrapForm
+    {
+        // NOTE: UVUnwrapForm has no constructor here; nothing creates the window, brushes, cursors
+        // or the free-form manipulator below yet, so they stay null until that code exists.
+
+        // The window the UV layout is drawn in, and the drawing resources (Direct2D on it, GDI+ as fallback).
+        private System.Windows.Forms.Control ctrlUVWindow;
+        private SlimDX.Direct2D.Factory factory;
+        private SlimDX.DirectWrite.Factory writeFactory;
+        private SlimDX.Direct2D.WindowRenderTarget renderTarget;
+        private SlimDX.Direct2D.BitmapRenderTarget bitmapTarget;
+        private System.Drawing.Size renderTargetSize;
+        private bool renderTargetInitialized;
+        private bool renderFailed;
+        private SlimDX.Direct2D.Bitmap finalD2DBitmap;
+        private SlimDX.Direct2D.Bitmap txBitmap2D;
+        private SlimDX.DirectWrite.TextFormat textFormat;
+        private SlimDX.Direct2D.StrokeStyle strokeStyle_Solid;
+        private SlimDX.Direct2D.StrokeStyle strokeStyle_Dash;
+        private SlimDX.Direct2D.StrokeStyle strokeStyle_Dot;
+        private SlimDX.Direct3D9.Device device;
+        private SlimDX.Direct3D9.Line line_Grid;
+        private SlimDX.Direct3D9.Texture vertexTexture;
+        private SlimDX.Direct3D9.Texture vertexTextureLocked;
+        private SlimDX.Direct3D9.Texture textureUsing;
+        private SlimDX.Direct3D9.Texture textureUsed;
+        private System.Drawing.Graphics graphics;
+        private System.Drawing.Graphics drawingGraphics;
+        private System.Drawing.Graphics imageGraphics;
+        private System.Drawing.Bitmap drawingBitmap;
+        private System.Drawing.Bitmap presentBitmap;
+        private bool useSlimdx;
+        private bool useSlimDX3D;
+        private bool drawDisabled;
+
+        // Brushes
+        private SlimDX.Direct2D.SolidColorBrush myBrush;
+        private SlimDX.Direct2D.SolidColorBrush gridBrush;
+        private SlimDX.Direct2D.SolidColorBrush edgeBrush;
+        private SlimDX.Direct2D.SolidColorBrush seamBrush;
+        private SlimDX.Direct2D.SolidColorBrush edgeSelectedBrush;
+        private SlimDX.Direct2D.SolidColorBrush vertexBrush;
+        private SlimDX.Direct2D.SolidColorBrush vertexSelectedBrush;
+        private SlimDX.Direct2D.SolidColorBrush vertexSoftSelectedBrush;
+        private SlimDX.Direct2D.SolidColorBrush vertexOverlapBrush;
+        private SlimDX.Direct2D.SolidColorBrush polyBrush;
+        private SlimDX.Direct2D.SolidColorBrush islandBrush;
+        private SlimDX.Direct2D.SolidColorBrush selectionBrush1;
+        private SlimDX.Direct2D.SolidColorBrush selectionBrush2;
+        private SlimDX.Direct2D.SolidColorBrush linkBrush1;
+        private SlimDX.Direct2D.SolidColorBrush linkBrush2;
+        private SlimDX.Direct2D.SolidColorBrush manipulatorBrush1;
+        private SlimDX.Direct2D.SolidColorBrush manipulatorBrush2;
+        private SlimDX.Direct2D.SolidColorBrush pelt_ControlLine_Brush;
+        private SlimDX.Direct2D.SolidColorBrush pelt_Controlstring_Brush;
+        private SlimDX.Direct2D.SolidColorBrush pelt_EdgeTension_Brush;
+        private SlimDX.Direct2D.SolidColorBrush pelt_EdgeTensionShrunk_Brush;
+        private SlimDX.Direct2D.SolidColorBrush textBrush;
+
+        // Colours
+        private System.Drawing.Color gridColor;
+        private System.Drawing.Color lineColor;
+        private System.Drawing.Color seamColor;
+        private System.Drawing.Color lineColor_Selected;
+        private System.Drawing.Color overlappingColor;
+        private System.Drawing.Color polyColor;
+        private int polyColorOpacity;
+
+        // Cursors
+        private System.Windows.Forms.Cursor brushCursor;
+        private System.Windows.Forms.Cursor normalCursor;
+        private System.Windows.Forms.Cursor moveCursor;
+        private System.Windows.Forms.Cursor rotateCursor;
+        private System.Windows.Forms.Cursor scaleCursor;
+        private System.Windows.Forms.Cursor vertexCursor;
+        private System.Windows.Forms.Cursor uvWeldCursor;
+        private System.Windows.Forms.Cursor panViewCursor;
+        private System.Windows.Forms.Cursor zoomViewCursor;
+        private System.Windows.Forms.Cursor moveCursorU;
+        private System.Windows.Forms.Cursor moveCursorV;
+        private System.Windows.Forms.Cursor scaleCursorU;
+        private System.Windows.Forms.Cursor scaleCursorV;
+        private System.Windows.Forms.Cursor circleCorsor_R8;
+        private System.Windows.Forms.Cursor circleCorsor_R16;
+        private System.Windows.Forms.Cursor circleCorsor_R32;
+        private System.Windows.Forms.Cursor circleCorsor_R48;
+        private System.Windows.Forms.Cursor circleCorsor_R80;
+        private System.Windows.Forms.Cursor circleCorsor_R120;
+
+        // Textures shown under the layout
+        private ArrayList textures;
+        private int textureIndex;
+        private System.Drawing.Bitmap txBitmap;
+        private ArrayList txBitmaps;
+        private System.Drawing.Color[,] originalColors;
+        private System.Drawing.Size textureSize;
+        private System.Drawing.Point offset;
+        private System.Drawing.Point tilePt;
+        private bool tileCaptured;
+        private float brightness;
+        private float brightnessInernal;
+        private float highWidthAspect;
+        private SlimDX.Vector2 monitorScale;
+
+        // View, tools and items
+        private ViewOption viewOption;
+        private FreeFormManipulator freeFormManipulator;
+        private ObjectMode objectMode;
+        private ArrayList cbts;
+        private ArrayList topControls;
+        private System.Windows.Forms.MenuStrip menuStrip1;
+        private object underCursorUVVertex;
+        private object previousClickedUVVertex;
+        private object underCursorUVEdge;
+        private object previousClickedUVEdge;
+        private object islandDragMoveInfo;
+        private SlimDX.Vector2 freeFormFunctionPoint;
+        private SlimDX.Vector2 accumulatedScale;
+        private SlimDX.Vector2 selectedItemMassCenter;
+        private float rotatedAngle;
+        private float performedRotationAngle;
+        private int brushRadius;
+        private System.Drawing.Rectangle selectionRect;
+        private string lblTotalPointsText;
+        private string lblSelectedPointsText;
+        private System.Windows.Forms.RadioButton mouseDownToolRDBButton;
+        private bool mouseDownToolRDBButtonChecked;
+
+        // Mouse state
+        private int mouseX;
+        private int mouseY;
+        private int mouseDownX;
+        private int mouseDownY;
+        private ReferencePoint refLastCursorPt;
+        private ReferencePoint edgeDetectFreezePt;
+        private bool leftMoustBtnDown;
+        private bool rightMouseBtnDown;
+        private bool middleMouseBtnDown;
+        private bool drawSelectionRect;
+        private bool mouseMoveBlocked;
+        private bool hasSelectionBeforeMBDown;
+        private bool selectMoveKeyCreated;
+        private bool moveThresholdSkipped;
+        private bool brushDragging;
+        private bool objectBrushed;
+        private bool itemPosChanged;
+        private bool isAnySelectionOperatorKeyDownOnLMBDown;
+        private bool inRelaxingMode;
+        private bool inFreeFormMode;
+        private bool inVertexMoveMode;
+        private bool inDragManipulationMode;
+        private bool updateOnMouseUpOnly;
+        private bool formMinized;
+        private bool FlipStateUpdateNeeded;
+
+        // Pending redraws
+        private bool FullRenderInWait;
+        private bool drawBaseABSInWait;
+        private SlimDX.Direct2D.SolidColorBrush testBrush;
+
+        // Settings mirrored into viewOption
+        private int textureResolution = 1024;
+        private int textureMargin = 16;
+        private float targetTexelDensity = 12;
+        private bool showTexture = true;
+        private bool showUdimGrid;
+        private SlimDX.Direct3D9.Texture selectedTexture;
+        private System.Drawing.Bitmap srcBitmap;
+        private ArrayList txBitmapSizes;
+        private ArrayList toolRdbs = new ArrayList();
+        private string thisText;
+        private SlimDX.Vector2 vOffset;
+        private SlimDX.Vector2 vSizeInternal;
+        private SlimDX.Vector2 freeFormFunctionScale;
+        private bool usepresentBitmap;
+        private bool imageBindingUpdateDisabled;
+
+        // Rotation stepping state for My3DUtil.ComputeIncreaseValue_Rotate
+        private float angleSnapValue;
+        private float totalRotationAngle;
+        private int lastScaleReading;
+
+        // More mouse state
+        private bool mouseLeftBtnDown;
+        private bool mouseRightBtnDown;
+        private bool mouseMiddleBtnDown;
+        private bool mouseX1BtnDown;
+        private bool mouseX2BtnDown;
+        private bool mouseIniMoved;
+        private bool lmbDoubleClicked;
+        private bool cursorPtReset;
+        private bool frmClosed;
+        private bool movingItems;
+        private bool selectComponentPerformedOnLMBDown;
+        private bool canChangeToRectSelectOnLMBMove;
+        private int mouseOverX;
+        private int mouseOverY;
+        private float mouseRightButtonDownTimeSave;
+        // Pixels the cursor must travel from the press before a drag becomes a rectangle selection.
+        private int rectSelectMinSize = 3;
+        private System.Drawing.Point cursorPosOnLoad;
+        // Which sides (negative/positive X and Y) a vertex selection may extend to
+        private bool nX;
+        private bool pX;
+        private bool nY;
+        private bool pY;
+    }
+}
