@@ -127,7 +127,7 @@ namespace LanlaNor.AnimationDesign
 
             public override void Execute()
             {
-                mo.viewControlManager.SetBestFitView(false);
+                mo.SetBestFitView(false);
                 base.Execute();
             }
 
@@ -153,7 +153,7 @@ namespace LanlaNor.AnimationDesign
 
             public override void Execute()
             {
-                mo.viewControlManager.SetBestFitAllView(false);
+                mo.SetBestFitAllView(false);
                 base.Execute();
             }
 
@@ -179,7 +179,7 @@ namespace LanlaNor.AnimationDesign
 
             public override void Execute()
             {
-                mo.viewControlManager.SetBestFitView(true);
+                mo.SetBestFitView(true);
                 base.Execute();
             }
 
@@ -205,7 +205,7 @@ namespace LanlaNor.AnimationDesign
 
             public override void Execute()
             {
-                mo.viewControlManager.SetBestFitAllView(true);
+                mo.SetBestFitAllView(true);
                 base.Execute();
             }
 

@@ -19,7 +19,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>The designer's holder of this component (the base field typed as CharacterHolder).</summary>
         public new CharacterHolder characterHolder
         {
-            get { return (CharacterHolder)base.characterHolder; }
+            get { return base.characterHolder as CharacterHolder; }
             set { base.characterHolder = value; }
         }
 
@@ -622,6 +622,106 @@ namespace LanlaNor.AnimationDesign
             {
                 this.ar_ISOVertexGeoSymmetryInfos[i] = new VertexGeoSymmetryInfo();
                 this.ar_ISOVertexGeoSymmetryInfos[i].matchingSymmetricVertexIndex = -1;
+            }
+        }
+
+        #endregion
+
+        #region Shells and profile
+
+        /// <summary>
+        /// The vertices of the component grouped into shells: sets of vertices connected by edges.
+        /// </summary>
+        public Vertex[][] GetShellVerticesArray()
+        {
+            ArrayList shells = new ArrayList();
+            Hashtable visited = new Hashtable();
+            foreach (BaseVertex start in this.ar_Vertexs)
+            {
+                if (!(start is Vertex) || visited.ContainsKey(start)) continue;
+                ArrayList shell = new ArrayList();
+                Stack stack = new Stack();
+                stack.Push(start);
+                visited[start] = true;
+                while (stack.Count > 0)
+                {
+                    Vertex v = (Vertex)stack.Pop();
+                    shell.Add(v);
+                    foreach (BaseEdge e in BaseVertex.GetEdgeArray(v))
+                    {
+                        if (e == null) continue;
+                        BaseVertex other = BaseEdge.GetVertA(e) == v ? BaseEdge.GetVertB(e) : BaseEdge.GetVertA(e);
+                        if (other is Vertex && !visited.ContainsKey(other))
+                        {
+                            visited[other] = true;
+                            stack.Push(other);
+                        }
+                    }
+                }
+                shells.Add((Vertex[])shell.ToArray(typeof(Vertex)));
+            }
+            return (Vertex[][])shells.ToArray(typeof(Vertex[]));
+        }
+
+        /// <summary>True when the component has no vertex, so no shell.</summary>
+        public bool IsShellVerticesArrayEmpty
+        {
+            get
+            {
+                foreach (BaseVertex v in this.ar_Vertexs)
+                {
+                    if (v is Vertex) return false;
+                }
+                return true;
+            }
+        }
+
+        /// <summary>Rebuilds the mesh and then the holder's profile data (bounds) from it.</summary>
+        public void UpdateMesh_ComputeObjectProfile()
+        {
+            UpdateMesh();
+            if (this.characterHolder != null) this.characterHolder.ComputeProfileData();
+        }
+
+        #endregion
+
+        #region Screen positions
+
+        /// <summary>
+        /// Projects every vertex and isolated vertex into each present target of the designer's
+        /// window (up to four) and stores screen x, y and depth in the per-target arrays.
+        /// </summary>
+        public void UpdateVertexScreenPositionInfo()
+        {
+            AbstractGraphicWindow gw = OwnGraphicWindow;
+            if (gw == null) return;
+            FitVertexArrays();
+            FitISOVertexArrays();
+            Matrix world = this.frame != null ? this.frame.CombinedTransformationMatrix : Matrix.Identity;
+            int numTargets = Math.Min(4, gw.presentTargets.Count);
+            for (int t = 0; t < numTargets; t++)
+            {
+                AbstractGraphicWindow.PresentTarget target = gw.presentTargets[t] as AbstractGraphicWindow.PresentTarget;
+                if (target == null || target.cursorClerk == null) continue;
+                float[] x = t == 0 ? ar_VertexScrPresentInfosScrX0 : t == 1 ? ar_VertexScrPresentInfosScrX1 : t == 2 ? ar_VertexScrPresentInfosScrX2 : ar_VertexScrPresentInfosScrX3;
+                float[] y = t == 0 ? ar_VertexScrPresentInfosScrY0 : t == 1 ? ar_VertexScrPresentInfosScrY1 : t == 2 ? ar_VertexScrPresentInfosScrY2 : ar_VertexScrPresentInfosScrY3;
+                float[] z = t == 0 ? ar_VertexScrPresentInfosScrZ0 : t == 1 ? ar_VertexScrPresentInfosScrZ1 : t == 2 ? ar_VertexScrPresentInfosScrZ2 : ar_VertexScrPresentInfosScrZ3;
+                for (int i = 0; i < this.ar_Vertexs.Length; i++)
+                {
+                    if (this.ar_Vertexs[i] == null) continue;
+                    Vector3 s = target.cursorClerk.GetScreenPtWithZFromWorldSpacePt(Vector3.TransformCoordinate(this.ar_VertexGeometryInfos[i].vPos_XXX, world));
+                    x[i] = s.X; y[i] = s.Y; z[i] = s.Z;
+                }
+                float[] ix = t == 0 ? ar_ISOVertexScrPresentInfosScrX0 : t == 1 ? ar_ISOVertexScrPresentInfosScrX1 : t == 2 ? ar_ISOVertexScrPresentInfosScrX2 : ar_ISOVertexScrPresentInfosScrX3;
+                float[] iy = t == 0 ? ar_ISOVertexScrPresentInfosScrY0 : t == 1 ? ar_ISOVertexScrPresentInfosScrY1 : t == 2 ? ar_ISOVertexScrPresentInfosScrY2 : ar_ISOVertexScrPresentInfosScrY3;
+                float[] iz = t == 0 ? ar_ISOVertexScrPresentInfosScrZ0 : t == 1 ? ar_ISOVertexScrPresentInfosScrZ1 : t == 2 ? ar_ISOVertexScrPresentInfosScrZ2 : ar_ISOVertexScrPresentInfosScrZ3;
+                for (int i = 0; i < this.ar_ISOVertexs.Length; i++)
+                {
+                    BaseVertex v = this.ar_ISOVertexs[i];
+                    if (v == null || v.refVPos == null) continue;
+                    Vector3 s = target.cursorClerk.GetScreenPtWithZFromWorldSpacePt(Vector3.TransformCoordinate(v.refVPos.v, world));
+                    ix[i] = s.X; iy[i] = s.Y; iz[i] = s.Z;
+                }
             }
         }
 

@@ -570,5 +570,32 @@ namespace LanlaNor.AnimationDesign
         public string strFacesSelection { get { return CountMeshContents(true)[5].ToString(); } }
 
         #endregion
+
+        #region Small queries
+
+        /// <summary>True while the workplane tool is the active tool.</summary>
+        public bool IsWorkplaneOpOn
+        {
+            get { return this.currentOperation != null && this.currentOperation == this.transformWorkplaneOp; }
+        }
+
+        /// <summary>Subdivision level of the current mesh object (levels above its base mesh), or empty.</summary>
+        public string SelectedObjectSubdLevel
+        {
+            get
+            {
+                if (this.characterCurrent == null || !this.characterCurrent.isMeshObject || this.characterCurrent.components.Count == 0) return "";
+                BaseComponent c = ((BaseComponent)this.characterCurrent.components[0]).baseMeshComponent;
+                int level = 0;
+                while (c.subdivisionComponent != null)
+                {
+                    c = c.subdivisionComponent;
+                    level++;
+                }
+                return level.ToString();
+            }
+        }
+
+        #endregion
     }
 }

@@ -679,6 +679,141 @@ namespace LanlaNor.AnimationDesign
                 public ShortCutOpPolygonCutTool(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuPolygonCut, false) { }
             }
 
+            class ShortCutOpRenderNormalHardEdges : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderNormalHardEdges(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingToggleNormalHardEdges, false) { }
+            }
+
+            class ShortCutOpRenderNormalHardEdges2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderNormalHardEdges2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingToggleNormalHardEdgesAll, false) { }
+            }
+
+            class ShortCutOpRenderNormalHardEdges_HardSurface : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderNormalHardEdges_HardSurface(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingToggleNormalHardEdgesHardSurface, false) { }
+            }
+
+            class ShortCutOpRenderNormalHardEdges2_HardSurface : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderNormalHardEdges2_HardSurface(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingToggleNormalHardEdgesAllHardSurface, false) { }
+            }
+
+            class ShortCutOpRenderNormalHardEdges_Organic : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderNormalHardEdges_Organic(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingToggleNormalHardEdgesOrganic, false) { }
+            }
+
+            class ShortCutOpRenderNormalHardEdges2_Organic : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderNormalHardEdges2_Organic(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingToggleNormalHardEdgesAllOrganic, false) { }
+            }
+
+            class ShortCutOpRenderNormalEdges2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderNormalEdges2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuNormalEdgesAll, false) { }
+            }
+
+            class ShortCutOpRenderSharpEdges2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderSharpEdges2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuSharpEdgesAll, false) { }
+            }
+
+            class ShortCutOpRenderSmoothEdges2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderSmoothEdges2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuSmoothEdgesAll, false) { }
+            }
+
+            class ShortCutOpRenderShowHideTexture : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderShowHideTexture(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingToggleTextureVisible, false) { }
+            }
+
+            class ShortCutOpRenderShowHideTexture2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderShowHideTexture2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingToggleTextureVisibleAll, false) { }
+            }
+
+            class ShortCutOpUsingInstanceMaterial : ShortCutRenderMenuOp
+            {
+                public ShortCutOpUsingInstanceMaterial(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuRenderInstancesInInstanceMaterial, false) { }
+            }
+
+            class ShortCutOpSetShadowHolderFlagOnCharacters : ShortCutRenderMenuOp
+            {
+                public ShortCutOpSetShadowHolderFlagOnCharacters(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuSetShadowHolderFlag, false) { }
+            }
+
+            class ShortCutOpClearShadowHolderFlagOnCharacters : ShortCutRenderMenuOp
+            {
+                public ShortCutOpClearShadowHolderFlagOnCharacters(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuClearShadowHolderFlag, false) { }
+            }
+
+            class ShortCutOpToggleShadowHolderFlagOnCharacters : ShortCutRenderMenuOp
+            {
+                public ShortCutOpToggleShadowHolderFlagOnCharacters(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuToggleShadowHolderFlag, false) { }
+            }
+
+            class ShortCutOpToggleVertexColorRenderOptionOnCharacters : ShortCutRenderMenuOp
+            {
+                public ShortCutOpToggleVertexColorRenderOptionOnCharacters(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuEnableVertexColorRender, false) { }
+            }
+
+            class ShortCutOpSharpEdgesOnNewObject : ShortCutRenderMenuOp
+            {
+                public ShortCutOpSharpEdgesOnNewObject(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuSharpEdgesOnOnNewObject, false) { }
+            }
+
+            class ShortCutOpSharpEdgesOnNewOrganicObject : ShortCutRenderMenuOp
+            {
+                public ShortCutOpSharpEdgesOnNewOrganicObject(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuSharpEdgesOnOnNewOrganicObject, false) { }
+            }
+
+            class ShortCutOpSetPolygonHardEdgeOption : ShortCutRenderMenuOp
+            {
+                public ShortCutOpSetPolygonHardEdgeOption(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuHardEdgeStylePolygon, false) { }
+            }
+
+            class ShortCutOpSetTriangleHardEdgeOption : ShortCutRenderMenuOp
+            {
+                public ShortCutOpSetTriangleHardEdgeOption(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuHardEdgeStyleTriangle, false) { }
+            }
+
+            class ShortCutOpShowHardEdgeColorOnUnselected : ShortCutRenderMenuOp
+            {
+                public ShortCutOpShowHardEdgeColorOnUnselected(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuShowHardEdgesOnUnselected, false) { }
+            }
+
+            class ShortCutOpShowCreaseEdgeColor2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpShowCreaseEdgeColor2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuShowCreaseEdgeColorOnUnsubdOrganicMesh, false) { }
+            }
+
+            class ShortCutOpRenderTransparentSolid : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderTransparentSolid(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingToggleTransparentSolid, true) { }
+            }
+
+            class ShortCutOpRenderSolid2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderSolid2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingSolidAll, true) { }
+            }
+
+            class ShortCutOpRenderSolidGray2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderSolidGray2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingSolidGrayAll, true) { }
+            }
+
+            class ShortCutOpRenderTransparent2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderTransparent2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingTransparentAll, true) { }
+            }
+
+            class ShortCutOpRenderWireMesh2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderWireMesh2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingWireMeshAll, true) { }
+            }
+
         }
     }
 }

@@ -1,0 +1,20 @@
+using System;
+using System.Collections;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// One source object of a paste: the copied holder, and the instances made from it during the
+    /// paste (the last entry is the base instance that hands its matrix and scale to the copy).
+    /// </summary>
+    public class CharacterCopyInfo
+    {
+        public CharacterHolder ch;
+        public ArrayList chInstances = new ArrayList();
+
+        public CharacterCopyInfo(CharacterHolder ch)
+        {
+            this.ch = ch;
+        }
+    }
+}

@@ -1,0 +1,581 @@
+using SlimDX;
+using LanlaNor;
+using System;
+using System.Collections;
+using System.Drawing;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        public partial class StreamLineEngine
+        {
+            /// <summary>One ray of the grid DetectEdgeByEmbree lays around the cursor.</summary>
+            private struct EmbreeHit
+            {
+                public object hitObj;
+                public int primitive;
+                public Vector3 hitPt;
+            }
+
+            #region state
+
+            public ModelDesigner modelDesigner;
+            /// <summary>The option control of the draw-mesh (retopo) tool; the tool borrows it.</summary>
+            public DrawMeshControl drawMeshControl;
+            public Strln_DrawRetopo strln_DrawRetopo;
+
+            /// <summary>Groups of basic tools, one ArrayList of StreamLineBasicTool per group.</summary>
+            public ArrayList strlBasicTools = new ArrayList();
+            /// <summary>Every StreamLine tool the engine can fire, looked up by idName.</summary>
+            public ArrayList streamLineTools = new ArrayList();
+
+            /// <summary>The basic tool currently running, null when none is.</summary>
+            public StreamLineBasicTool activatedStrlTool;
+            private StreamLineTool lastFiredStreamLineTool;
+
+            // The items under the cursor that SetContextItem found.
+            public Vertex HighlightedVertex;
+            public Edge HighlightedEdge;
+            public Polygon HighlightedPoly;
+            public LatticeVertex highlightedLatticeVertex;
+            public CharacterHolder highlightedCubicPtCurveCharacter;
+            public int highlightedCubicPtIndex = -1;
+            public int highlightedCBCurvePtIndex = -1;
+
+            /// <summary>With element sensitivity on, vertices, edges and polygons are detected in any sub-object mode.</summary>
+            public bool isElementSensitive;
+            public bool enabled = true;
+            /// <summary>The push/pull/explode mode name the brush tool uses ("pull", "push", "explode", ...).</summary>
+            public string strBrushMode = "pull";
+
+            /// <summary>Where a sticky highlight was set; the highlight stays until the cursor leaves stickyThreshold.</summary>
+            private ReferencePoint refContextItemStickyPoint;
+            private float stickyThreshold = 3f;
+            private int hitCount;
+            private EmbreeHit[,] embreeHits_Edge;
+            public bool embreeUpdateBlockedByWheelZoomPrev;
+            private bool embreeThreadActive;
+
+            // Edges drawn for one frame by the operations that preview a path.
+            private ArrayList temporaryEdges = new ArrayList();
+            private ArrayList temporaryEdgeGroups = new ArrayList();
+
+            #endregion
+
+            public StreamLineEngine(ModelDesigner modelDesigner)
+            {
+                this.modelDesigner = modelDesigner;
+                this.drawMeshControl = new DrawMeshControl();
+            }
+
+            #region tool state queries
+
+            public bool HasToolActivated
+            {
+                get { return activatedStrlTool != null; }
+            }
+
+            public bool IsDrawMeshToolActivated
+            {
+                get { return strln_DrawRetopo != null && (object)activatedStrlTool == (object)strln_DrawRetopo; }
+            }
+
+            public bool IsEmbreeThreadActive
+            {
+                get { return embreeThreadActive; }
+            }
+
+            /// <summary>The running tool works on vertices, edges and polygons whatever the object mode.</summary>
+            public bool WorkOnSubobjectsInAllModes
+            {
+                get { return activatedStrlTool != null && isElementSensitive; }
+            }
+
+            /// <summary>A running tool other than draw mesh may leave items selected across a mode change.</summary>
+            public bool ActivatedToolCanCauseUnwantedMultiSelection
+            {
+                get { return activatedStrlTool != null && !IsDrawMeshToolActivated; }
+            }
+
+            /// <summary>No tool is running, or the running one is the selection tool.</summary>
+            public bool ActiveToolInSelectionMode
+            {
+                get { return activatedStrlTool == null || IsToolOf(activatedStrlTool, "SelectionTools"); }
+            }
+
+            /// <summary>The middle button selects while the element-sensitive selection tool runs.</summary>
+            public bool MMBSelectionEnabled
+            {
+                get { return isElementSensitive && ActiveToolInSelectionMode; }
+            }
+
+            /// <summary>A tool runs on the no-mouse-button action (it acts on mere cursor moves).</summary>
+            public bool NMBToolActivated
+            {
+                get { return activatedStrlTool != null && activatedStrlTool.canMapToNMB; }
+            }
+
+            /// <summary>Switching between single and multiple viewports is refused while a tool runs.</summary>
+            public bool SwitchSingleMultyWindowDisabled
+            {
+                get { return activatedStrlTool != null; }
+            }
+
+            private static bool IsToolOf(StreamLineBasicTool tool, string idName)
+            {
+                return tool != null && string.Equals(tool.idName, idName, StringComparison.OrdinalIgnoreCase);
+            }
+
+            #endregion
+
+            #region activation
+
+            private StreamLineBasicTool FindBasicTool(string idName)
+            {
+                foreach (ArrayList toollist in strlBasicTools)
+                    foreach (StreamLineBasicTool t in toollist)
+                        if (IsToolOf(t, idName))
+                            return t;
+                return null;
+            }
+
+            private StreamLineTool FindStreamLineTool(string idName)
+            {
+                foreach (StreamLineTool t in streamLineTools)
+                    if (string.Equals(t.idName, idName, StringComparison.OrdinalIgnoreCase))
+                        return t;
+                return null;
+            }
+
+            /// <summary>Starts the basic tool, ending the one that ran before.</summary>
+            private void ActivateStrlTool(StreamLineBasicTool tool)
+            {
+                if (tool == null)
+                    return;
+                if (activatedStrlTool != null && activatedStrlTool != tool)
+                    DeactivateToolCore();
+                activatedStrlTool = tool;
+                ClearHighlightedItems();
+            }
+
+            /// <summary>Fires the StreamLine tool with this id, or else starts the basic tool with it.</summary>
+            private void ActivateTool(string idName)
+            {
+                StreamLineTool tool = FindStreamLineTool(idName);
+                if (tool != null)
+                    FireStreamLineTool(tool, null);
+                else
+                    ActivateStrlTool(FindBasicTool(idName));
+            }
+
+            public void FireStreamLineTool(StreamLineTool tool, RadialMenuUnit rmu)
+            {
+                if (tool == null || !tool.enabled)
+                    return;
+                lastFiredStreamLineTool = tool;
+                StreamLineBasicTool basicTool = null;
+                for (int i = 0; i < tool.basicTools.Length && basicTool == null; i++)
+                    basicTool = tool.basicTools[i] ?? FindBasicTool(tool.basicToolNames[i]);
+                ActivateStrlTool(basicTool);
+            }
+
+            public void ActivateLastUsedStreamLineTool(RadialMenuUnit rmu)
+            {
+                if (lastFiredStreamLineTool != null)
+                    FireStreamLineTool(lastFiredStreamLineTool, rmu);
+            }
+
+            /// <summary>Ends the running tool; with none running, fires the last one again.</summary>
+            public void CancelOrRepeatLastStreamLineTool(RadialMenuUnit rmu)
+            {
+                if (activatedStrlTool != null)
+                    ExitBasicStreamLineTool();
+                else
+                    ActivateLastUsedStreamLineTool(rmu);
+            }
+
+            public void DeactivateToolCore()
+            {
+                activatedStrlTool = null;
+                refContextItemStickyPoint = null;
+            }
+
+            public void ExitBasicStreamLineTool()
+            {
+                DeactivateToolCore();
+                ClearHighlightedItems();
+            }
+
+            public void OnViewportStreamLineToolDisabled()
+            {
+                if (activatedStrlTool != null && activatedStrlTool == (object)StreamLineTool.ViewPortStreamLineTool)
+                    ExitBasicStreamLineTool();
+            }
+
+            /// <summary>Every menu click reaches the engine first; a click on anything else ends a running tool.</summary>
+            public void OnMenuItem_Click(object sender)
+            {
+                if (sender == modelDesigner.mainForm.mnuCancelOrRepeatLastStreamLineTool)
+                    return;
+                if (activatedStrlTool != null && !IsDrawMeshToolActivated)
+                    ExitBasicStreamLineTool();
+            }
+
+            /// <summary>A hidden character can no longer hold highlighted items.</summary>
+            public void OnCharacterVisibleChanged()
+            {
+                ClearHighlightedItems();
+            }
+
+            public void ActivateMoveStreamLineTool() { ActivateTool("Move"); }
+            public void ActivateRotateStreamLineTool() { ActivateTool("Rotate"); }
+            public void ActivateScaleStreamLineTool() { ActivateTool("Scale"); }
+            public void ActivateTweakStreamLineTool() { ActivateTool("Tweak"); }
+            public void ActivateLocalTweakStreamLineTool() { ActivateTool("LocalTweak"); }
+            public void ActivateSelectionToolsStreamLineTool() { ActivateTool("SelectionTools"); }
+            public void ActivateBrushesStreamLineTool() { ActivateTool("Brushes"); }
+            public void ActivateExtrudeStreamLineTool() { ActivateTool("Extrude"); }
+            public void ActivateChamferStreamLineTool() { ActivateTool("Chamfer"); }
+            public void ActivateCutStreamLineTool() { ActivateTool("Cut"); }
+            public void ActivateNormalMoveStreamLineTool() { ActivateTool("NormalMove"); }
+            public void ActivatePushPullStreamLineTool() { ActivateTool("PushPull"); }
+            public void ActivatePushPullOverlapStreamLineTool() { ActivateTool("PushPullOverlap"); }
+            public void ActivateVertexSStreamLineTool() { ActivateTool("VertexS"); }
+            public void ActivateVertexDStreamLineTool() { ActivateTool("VertexD"); }
+            public void ActivateVertexGStreamLineTool() { ActivateTool("VertexG"); }
+            public void ActivateVertexHStreamLineTool() { ActivateTool("VertexH"); }
+            public void ActivateEdgeSStreamLineTool() { ActivateTool("EdgeS"); }
+            public void ActivateEdgeDStreamLineTool() { ActivateTool("EdgeD"); }
+            public void ActivateEdgeGStreamLineTool() { ActivateTool("EdgeG"); }
+            public void ActivateEdgeHStreamLineTool() { ActivateTool("EdgeH"); }
+            public void ActivatePolygonSStreamLineTool() { ActivateTool("PolygonS"); }
+            public void ActivatePolygonDStreamLineTool() { ActivateTool("PolygonD"); }
+            public void ActivatePolygonGStreamLineTool() { ActivateTool("PolygonG"); }
+            public void ActivatePolygonHStreamLineTool() { ActivateTool("PolygonH"); }
+            public void ActivateCreateSplineTool() { ActivateTool("CreateSpline"); }
+            public void ActivateOffsetSplineTool() { ActivateTool("OffsetSpline"); }
+            public void ActivateRefineSplineTool() { ActivateTool("RefineSpline"); }
+            public void ActivateSplineChamferTool() { ActivateTool("SplineChamfer"); }
+            public void ActivateSplineCircleRectTool() { ActivateTool("SplineCircleRect"); }
+            public void ActivateSplineExtrudeTool() { ActivateTool("SplineExtrude"); }
+            public void ActivateSplineTubeTool() { ActivateTool("SplineTube"); }
+            public void ActivateSplineMeshCutTool() { ActivateTool("SplineMeshCut"); }
+            public void ActivateSplinePolygonTool() { ActivateTool("SplinePolygon"); }
+            public void ActivateSplineSurfaceTool() { ActivateTool("SplineSurface"); }
+            public void ActivateSplinePatchTool() { ActivateTool("SplinePatch"); }
+
+            public void ActivateDrawMeshStreamLineTool()
+            {
+                if (strln_DrawRetopo != null)
+                    ActivateStrlTool(strln_DrawRetopo);
+                else
+                    ActivateTool("DrawMesh");
+            }
+
+            #endregion
+
+            #region highlight
+
+            public void ClearHighlightedItems()
+            {
+                HighlightedVertex = null;
+                HighlightedEdge = null;
+                HighlightedPoly = null;
+                highlightedLatticeVertex = null;
+                highlightedCubicPtCurveCharacter = null;
+                highlightedCubicPtIndex = -1;
+                highlightedCBCurvePtIndex = -1;
+            }
+
+            /// <summary>Clears the highlighted mesh items and drops a sticky highlight.</summary>
+            public void ClearHighlightObject()
+            {
+                refContextItemStickyPoint = null;
+                HighlightedVertex = null;
+                HighlightedEdge = null;
+                HighlightedPoly = null;
+            }
+
+            /// <summary>Highlights the vertex and keeps it while the cursor stays near where it is now.</summary>
+            public void SetStickyVertexHighlight(Vertex vertex)
+            {
+                HighlightedVertex = vertex;
+                HighlightedEdge = null;
+                HighlightedPoly = null;
+                AbstractGraphicWindow.CursorClerk clerk = modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk;
+                refContextItemStickyPoint = new ReferencePoint((int)clerk.xCurrent, (int)clerk.yCurrent);
+            }
+
+            public void SetRenderTemporaryEdges(ArrayList edges)
+            {
+                temporaryEdges = edges ?? new ArrayList();
+            }
+
+            public void SetRenderTemporaryEdges_Group(ArrayList edgeGroups)
+            {
+                temporaryEdgeGroups = edgeGroups ?? new ArrayList();
+            }
+
+            #endregion
+
+            #region detection
+
+            private void GetScreenArrays(Component c, out float[] xs, out float[] ys, out float[] zs)
+            {
+                switch (modelDesigner.graphicWindow.SelectedPresentTargetIndex)
+                {
+                    case 1: xs = c.ar_VertexScrPresentInfosScrX1; ys = c.ar_VertexScrPresentInfosScrY1; zs = c.ar_VertexScrPresentInfosScrZ1; break;
+                    case 2: xs = c.ar_VertexScrPresentInfosScrX2; ys = c.ar_VertexScrPresentInfosScrY2; zs = c.ar_VertexScrPresentInfosScrZ2; break;
+                    case 3: xs = c.ar_VertexScrPresentInfosScrX3; ys = c.ar_VertexScrPresentInfosScrY3; zs = c.ar_VertexScrPresentInfosScrZ3; break;
+                    default: xs = c.ar_VertexScrPresentInfosScrX0; ys = c.ar_VertexScrPresentInfosScrY0; zs = c.ar_VertexScrPresentInfosScrZ0; break;
+                }
+            }
+
+            private static bool ScreenPos(float[] xs, float[] ys, float[] zs, BaseVertex v, out Vector3 s)
+            {
+                s = Vector3.Zero;
+                int i = v.vertexIndexInArray;
+                if (i < 0 || i >= xs.Length || i >= ys.Length || i >= zs.Length)
+                    return false;
+                s = new Vector3(xs[i], ys[i], zs[i]);
+                return s.Z > 0 && s.Z < 1;
+            }
+
+            private static Vector3 WorldPos(BaseVertex v)
+            {
+                return v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+            }
+
+            private ArrayList GetDetectionComponents(Component componentIn, bool detectAllVisibleObject)
+            {
+                ArrayList comps = new ArrayList();
+                if (componentIn != null)
+                {
+                    comps.Add(componentIn);
+                    return comps;
+                }
+                ArrayList chs = detectAllVisibleObject ? modelDesigner.meshSplineCharacters : modelDesigner.AllSelectedEditableMeshCharacters;
+                foreach (CharacterHolder ch in chs)
+                {
+                    if (!ch.isMeshObject)
+                        continue;
+                    foreach (object o in ch.components)
+                        if (o is Component)
+                            comps.Add(o);
+                }
+                return comps;
+            }
+
+            /// <summary>
+            /// Finds the vertex, edge and polygon under the screen point (x, y), each the nearest to
+            /// the eye among those within the selection allowance, with their world points.
+            /// </summary>
+            private void DetectCandidates(Component componentIn, float x, float y, float tolerance, bool detectAllVisibleObject, bool allowHiddenVertex,
+                bool wantVertex, bool wantEdge, bool wantPoly,
+                out Vertex vertex, out Edge edge, out Polygon poly, out Vector3 vertexPt, out Vector3 edgePt, out Vector3 polyPt)
+            {
+                vertex = null; edge = null; poly = null;
+                vertexPt = edgePt = polyPt = Vector3.Zero;
+                float vBest = float.MaxValue, eBest = float.MaxValue, pBest = float.MaxValue;
+                Vector2 cursor = new Vector2(x, y);
+                foreach (Component c in GetDetectionComponents(componentIn, detectAllVisibleObject))
+                {
+                    float[] xs, ys, zs;
+                    GetScreenArrays(c, out xs, out ys, out zs);
+                    Vector3 s, sB;
+                    if (wantVertex)
+                    {
+                        foreach (BaseVertex bv in c.ar_Vertexs)
+                        {
+                            Vertex v = bv as Vertex;
+                            if (v == null || (!allowHiddenVertex && BaseVertex.IsHidden(v)) || !ScreenPos(xs, ys, zs, v, out s))
+                                continue;
+                            float d = Vector2.Distance(cursor, new Vector2(s.X, s.Y));
+                            if (d < tolerance && s.Z < vBest)
+                            {
+                                vBest = s.Z; vertex = v; vertexPt = WorldPos(v);
+                            }
+                        }
+                    }
+                    if (wantEdge)
+                    {
+                        foreach (BaseEdge be in c.ar_Edges)
+                        {
+                            Edge e = be as Edge;
+                            if (e == null || BaseEdge.IsHidden(e))
+                                continue;
+                            BaseVertex a = BaseEdge.GetVertA(e), b = BaseEdge.GetVertB(e);
+                            if (!ScreenPos(xs, ys, zs, a, out s) || !ScreenPos(xs, ys, zs, b, out sB))
+                                continue;
+                            Vector2 ab = new Vector2(sB.X - s.X, sB.Y - s.Y);
+                            float len2 = ab.LengthSquared();
+                            float t = len2 > 0 ? Math.Max(0f, Math.Min(1f, Vector2.Dot(cursor - new Vector2(s.X, s.Y), ab) / len2)) : 0f;
+                            Vector2 foot = new Vector2(s.X, s.Y) + ab * t;
+                            float z = s.Z + (sB.Z - s.Z) * t;
+                            if (Vector2.Distance(cursor, foot) < tolerance && z < eBest)
+                            {
+                                eBest = z; edge = e; edgePt = Vector3.Lerp(WorldPos(a), WorldPos(b), t);
+                            }
+                        }
+                    }
+                    if (wantPoly)
+                    {
+                        foreach (BasePolygon bp in c.ar_Polys)
+                        {
+                            Polygon p = bp as Polygon;
+                            if (p == null || p.hidden || p.isolatedHidden)
+                                continue;
+                            BaseVertex[] vs = BasePolygon.GetVertexArray(p);
+                            if (vs == null || vs.Length < 3)
+                                continue;
+                            PointF[] pts = new PointF[vs.Length];
+                            float zSum = 0;
+                            bool ok = true;
+                            for (int i = 0; i < vs.Length && ok; i++)
+                            {
+                                ok = ScreenPos(xs, ys, zs, vs[i], out s);
+                                pts[i] = new PointF(s.X, s.Y);
+                                zSum += s.Z;
+                            }
+                            if (!ok || !Contains(pts, x, y))
+                                continue;
+                            float zAvg = zSum / vs.Length;
+                            if (zAvg < pBest)
+                            {
+                                pBest = zAvg; poly = p; polyPt = RayPolygonPlanePoint(x, y, vs);
+                            }
+                        }
+                    }
+                }
+            }
+
+            private static bool Contains(PointF[] pts, float x, float y)
+            {
+                bool inside = false;
+                for (int i = 0, j = pts.Length - 1; i < pts.Length; j = i++)
+                {
+                    if ((pts[i].Y > y) != (pts[j].Y > y) &&
+                        x < (pts[j].X - pts[i].X) * (y - pts[i].Y) / (pts[j].Y - pts[i].Y) + pts[i].X)
+                        inside = !inside;
+                }
+                return inside;
+            }
+
+            /// <summary>Where the cursor ray meets the plane of the polygon's first three vertices.</summary>
+            private Vector3 RayPolygonPlanePoint(float x, float y, BaseVertex[] vs)
+            {
+                Vector3 a = WorldPos(vs[0]), b = WorldPos(vs[1]), c = WorldPos(vs[2]);
+                Vector3 center = Vector3.Zero;
+                foreach (BaseVertex v in vs)
+                    center += WorldPos(v);
+                center /= vs.Length;
+                Vector3 org, dir;
+                modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out org, out dir);
+                Vector3 n = Vector3.Cross(b - a, c - a);
+                float denom = Vector3.Dot(n, dir);
+                if (Math.Abs(denom) < 1e-12f)
+                    return center;
+                return org + dir * (Vector3.Dot(n, a - org) / denom);
+            }
+
+            private float Tolerance(bool isFineDetection)
+            {
+                float t = ModelDesigner.mouseSelectionAllowance;
+                return isFineDetection ? t * 0.5f : t;
+            }
+
+            /// <summary>
+            /// Detects the item under (x, y): where 0 a vertex, 1 an edge, 2 a polygon, -1 the top
+            /// most of all three. With componentIn set, only that component is searched.
+            /// </summary>
+            public void DetectItem(bool canUseEmbree, bool getNearEyeObj, bool dismissWirePolygonCondition, bool detectAllVisibleObject, bool detectAllSelectedObject,
+                bool ignoreGizmoHighlightedStatus, bool allowHiddenVertex, Component componentIn, float x, float y, bool isFineDetection, int where,
+                out object item, out Vector3 pt)
+            {
+                item = null;
+                pt = Vector3.Zero;
+                if (canUseEmbree && where == 2 && Util.embreeSceneCommited_Poly)
+                {
+                    item = DetectPolygonByEmbree(x, y, out pt);
+                    return;
+                }
+                float tol = Tolerance(isFineDetection);
+                DetectCandidates(componentIn, x, y, tol, detectAllVisibleObject, allowHiddenVertex, where == -1 || where == 0, where == -1 || where == 1, where == -1 || where == 2,
+                    out Vertex v, out Edge e, out Polygon p, out Vector3 vPt, out Vector3 ePt, out Vector3 pPt);
+                switch (where)
+                {
+                    case 0: item = v; pt = vPt; break;
+                    case 1: item = e; pt = ePt; break;
+                    case 2: item = p; pt = pPt; break;
+                    default:
+                        GetTopMostItem(dismissWirePolygonCondition, getNearEyeObj, x, y, tol, allowHiddenVertex, v, e, p, vPt, ePt, pPt, out item, out pt);
+                        break;
+                }
+            }
+
+            public void DetectItem(bool canUseEmbree, bool dismissWirePolygonCondition, bool getNearEyeObj, Component component, float x, float y, bool isFineDetection, int where, out object item, out Vector3 pt)
+            {
+                DetectItem(canUseEmbree, getNearEyeObj, dismissWirePolygonCondition, false, true, false, false, component, x, y, isFineDetection, where, out item, out pt);
+            }
+
+            public void DetectItem(bool dismissWirePolygonCondition, bool getNearEyeObj, Component component, float x, float y, int where, out object item, out Vector3 pt)
+            {
+                DetectItem(false, dismissWirePolygonCondition, getNearEyeObj, component, x, y, false, where, out item, out pt);
+            }
+
+            public void DetectItem(Component component, float x, float y, int where, out object item, out Vector3 pt)
+            {
+                DetectItem(false, true, component, x, y, where, out item, out pt);
+            }
+
+            public void DetectItem(float x, float y, int where, out object item)
+            {
+                DetectItem(null, x, y, where, out item, out Vector3 pt);
+            }
+
+            public void DetectPolygon(bool getNearEyeObj, bool detectAllSelectedObject, float x, float y, bool isFineDetection, out object item)
+            {
+                DetectItem(false, getNearEyeObj, false, !detectAllSelectedObject, detectAllSelectedObject, false, false, null, x, y, isFineDetection, 2, out item, out Vector3 pt);
+            }
+
+            public void DetectPolygon(Component component, float x, float y, out object item, out Vector3 pt)
+            {
+                DetectItem(component, x, y, 2, out item, out pt);
+            }
+
+            /// <summary>The world point of the item under (x, y), null when nothing is there.</summary>
+            public ReferenceVector3 DetectPoint(float x, float y, out object refObject)
+            {
+                DetectItem(null, x, y, -1, out refObject, out Vector3 pt);
+                if (refObject == null)
+                    return null;
+                ReferenceVector3 rv = new ReferenceVector3();
+                rv.v = pt;
+                return rv;
+            }
+
+            public object DetectVertexByEmbree_Scene(float x, float y, out Vector3 snapPt, bool detectAllVisibleObject)
+            {
+                DetectItem(false, true, false, detectAllVisibleObject, true, false, false, null, x, y, false, 0, out object item, out snapPt);
+                return item;
+            }
+
+            public object DetectEdgeByEmbree_Scene(float x, float y, out Vector3 snapPt)
+            {
+                DetectItem(false, true, false, true, true, false, false, null, x, y, false, 1, out object item, out snapPt);
+                return item;
+            }
+
+            /// <summary>Adds to points the world point under the cursor, for the camera to focus on.</summary>
+            public void GetCameraFocusPoint(float x, float y, ArrayList points)
+            {
+                DetectItem(null, x, y, -1, out object item, out Vector3 pt);
+                if (item != null)
+                    points.Add(pt);
+            }
+
+            #endregion
+        }
+    }
+}

@@ -1,0 +1,611 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner
+    {
+        /// <summary>
+        /// The designer's undo/redo history. An operation first creates a temporary key, a
+        /// snapshot of the characters it is about to change, then either confirms it (it joins
+        /// the history at the current position, dropping the redo branch) or recovers from it
+        /// (the snapshot is put back, cancelling the operation). A record is applied by swapping
+        /// the scene's character lists with the ones it holds, so applying it again returns to
+        /// the state it replaced: undo and redo use the same record.
+        /// </summary>
+        public class UndoRedoManager
+        {
+            /// <summary>
+            /// Options an operation passes with its key.
+            /// </summary>
+            public class UndoRedoFlags
+            {
+                public bool vertexSymmetryInfoClearingSuppressed;
+                public bool polygonRetopoRewindDisabled;
+                public bool cleanupByPolygonPresence;
+                public bool GrapRecordDataBlocked;
+            }
+
+            /// <summary>
+            /// One step of the history: the designer's character lists and current character as
+            /// they were, with the changed characters replaced by copies taken at record time.
+            /// </summary>
+            public class Record
+            {
+                public string description;
+                public UndoRedoFlags flags;
+                public ObjectMode modelingMode;
+                public ArrayList materialsRecord = new ArrayList();
+
+                /// <summary>False when the record should leave the current character alone.</summary>
+                public bool componentSelectionRestored = true;
+
+                ModelDesigner modelDesigner;
+                ArrayList scope = new ArrayList();
+                ArrayList[] lists;
+                CharacterHolder characterCurrent;
+
+                public Record(ModelDesigner modelDesigner, string description, UndoRedoFlags flags, ArrayList scope)
+                {
+                    this.modelDesigner = modelDesigner;
+                    this.description = description;
+                    this.flags = flags;
+                    this.modelingMode = modelDesigner.currentObjectMode;
+                    this.scope = scope;
+                    this.Recapture();
+                }
+
+                ArrayList[] SceneLists
+                {
+                    get
+                    {
+                        ModelDesigner md = this.modelDesigner;
+                        return new ArrayList[] { md.meshSplineCharacters, md.instanceCharacters, md.latticeCharacters, md.cameraCharacters, md.guidlineCharacters };
+                    }
+                }
+
+                /// <summary>
+                /// Takes the snapshot afresh from the scene as it is now.
+                /// </summary>
+                public void Recapture()
+                {
+                    Hashtable copies = new Hashtable();
+                    ArrayList scopeNew = new ArrayList();
+                    foreach (CharacterHolder ch in this.scope)
+                    {
+                        CharacterHolder copy = ch.Clone(false, false, false, false);
+                        copies[ch] = copy;
+                        scopeNew.Add(copy);
+                    }
+                    this.scope = scopeNew;
+
+                    ArrayList[] scene = this.SceneLists;
+                    this.lists = new ArrayList[scene.Length];
+                    for (int i = 0; i < scene.Length; i++)
+                    {
+                        this.lists[i] = new ArrayList();
+                        foreach (object ch in scene[i])
+                            this.lists[i].Add(copies.ContainsKey(ch) ? copies[ch] : ch);
+                    }
+                    CharacterHolder cur = this.modelDesigner.characterCurrent;
+                    this.characterCurrent = cur != null && copies.ContainsKey(cur) ? (CharacterHolder)copies[cur] : cur;
+                }
+
+                /// <summary>
+                /// Puts the recorded state into the scene and keeps the state it replaced, so the
+                /// next Apply goes back.
+                /// </summary>
+                public void Apply()
+                {
+                    ArrayList[] scene = this.SceneLists;
+                    for (int i = 0; i < scene.Length; i++)
+                    {
+                        ArrayList current = new ArrayList(scene[i]);
+                        scene[i].Clear();
+                        scene[i].AddRange(this.lists[i]);
+                        this.lists[i] = current;
+                    }
+
+                    if (this.componentSelectionRestored)
+                    {
+                        CharacterHolder cur = this.modelDesigner.characterCurrent;
+                        this.modelDesigner.characterCurrent = this.characterCurrent;
+                        this.characterCurrent = cur;
+                    }
+
+                    ObjectMode mode = this.modelDesigner.currentObjectMode;
+                    this.modelDesigner.currentObjectMode = this.modelingMode;
+                    this.modelingMode = mode;
+
+                    this.modelDesigner.changeFlags.selectionChanged = true;
+                }
+
+                bool Holds(object ch)
+                {
+                    foreach (ArrayList list in this.lists)
+                        if (list.Contains(ch)) return true;
+                    return false;
+                }
+
+                public void AppendMaterialsRecord(ArrayList list)
+                {
+                    if (list != null) this.materialsRecord.AddRange(list);
+                }
+
+                /// <summary>
+                /// Characters added after the record was taken are not part of its state, and
+                /// characters removed since are.
+                /// </summary>
+                public void AppendAddRemoveCharacters(ArrayList added, ArrayList removed)
+                {
+                    if (added != null)
+                        foreach (object ch in added)
+                            foreach (ArrayList list in this.lists) list.Remove(ch);
+                    if (removed != null)
+                        foreach (object ch in removed)
+                            if (!this.Holds(ch)) this.lists[0].Add(ch);
+                }
+
+                public override string ToString()
+                {
+                    return this.description;
+                }
+            }
+
+            ModelDesigner modelDesigner;
+            ArrayList records = new ArrayList();
+            int position = -1;
+
+            /// <summary>Records kept at most; the oldest go first.</summary>
+            public int maxNumRecords = 200;
+
+            public Record temperaryRecordInternal;
+            Record temperaryRecordInternal2;
+            Record prerecordedSelectionRecord;
+
+            /// <summary>True while an undo or redo is being applied.</summary>
+            public bool inAction;
+            public bool mouseUpPrevValueCreationBlockedFlag;
+
+            /// <summary>Vertex to the vertex welded to it, whose position follows it.</summary>
+            public Hashtable autoWeldTable = new Hashtable();
+
+            public UndoRedoManager(ModelDesigner modelDesigner)
+            {
+                this.modelDesigner = modelDesigner;
+            }
+
+            public ArrayList Records
+            {
+                get { return this.records; }
+            }
+
+            public int Position
+            {
+                get { return this.position; }
+            }
+
+            public bool CanUndo
+            {
+                get { return this.position > -1; }
+            }
+
+            public bool CanRedo
+            {
+                get { return this.position < this.records.Count - 1; }
+            }
+
+            public bool HasTemperaryRecord
+            {
+                get { return this.temperaryRecordInternal != null; }
+            }
+
+            public bool HasTemperaryRecord2
+            {
+                get { return this.temperaryRecordInternal2 != null; }
+            }
+
+            public bool IsAutoWeldTablePopulated
+            {
+                get { return this.autoWeldTable.Count > 0; }
+            }
+
+            #region history
+
+            public void Clear()
+            {
+                this.records.Clear();
+                this.position = -1;
+                this.temperaryRecordInternal = null;
+                this.temperaryRecordInternal2 = null;
+                this.prerecordedSelectionRecord = null;
+            }
+
+            public void ClearTemporaryKey()
+            {
+                this.temperaryRecordInternal = null;
+            }
+
+            void Push(Record record)
+            {
+                if (this.position < this.records.Count - 1)
+                    this.records.RemoveRange(this.position + 1, this.records.Count - this.position - 1);
+                this.records.Add(record);
+                this.RemoveRedundantData();
+                this.position = this.records.Count - 1;
+            }
+
+            /// <summary>
+            /// Drops the oldest records beyond the limit.
+            /// </summary>
+            public void RemoveRedundantData()
+            {
+                int excess = this.records.Count - Math.Max(1, this.maxNumRecords);
+                if (excess > 0)
+                {
+                    this.records.RemoveRange(0, excess);
+                    this.position = Math.Max(-1, this.position - excess);
+                }
+            }
+
+            public void Undo()
+            {
+                this.UndoNoWait();
+                this.Refresh();
+            }
+
+            /// <summary>
+            /// Undoes one step without redrawing.
+            /// </summary>
+            public void UndoNoWait()
+            {
+                if (this.position < 0) return;
+                this.Run((Record)this.records[this.position]);
+                this.position--;
+            }
+
+            public void Redo()
+            {
+                if (this.position >= this.records.Count - 1) return;
+                this.position++;
+                this.Run((Record)this.records[this.position]);
+                this.Refresh();
+            }
+
+            void Run(Record record)
+            {
+                this.inAction = true;
+                try
+                {
+                    record.Apply();
+                }
+                catch (Exception e)
+                {
+                    if (AbstractGraphicWindow.DebugingStatic)
+                        MessageBox.Show(e.ToString());
+                }
+                finally
+                {
+                    this.inAction = false;
+                }
+            }
+
+            void Refresh()
+            {
+                this.modelDesigner.changeFlags.selectionChanged = true;
+                if (this.modelDesigner.graphicWindow != null)
+                    this.modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
+            public void ModifyObjectModeInfoInLastRecord(ObjectMode modelingMode)
+            {
+                if (this.position > -1)
+                    ((Record)this.records[this.position]).modelingMode = modelingMode;
+            }
+
+            public void AppendAddRemoveCharacterRecord(ArrayList added, ArrayList removed)
+            {
+                if (this.position > -1)
+                    ((Record)this.records[this.position]).AppendAddRemoveCharacters(added, removed);
+            }
+
+            #endregion
+
+            #region temporary keys
+
+            /// <summary>
+            /// Takes the snapshot of the characters found in scope (holders, components, or lists
+            /// of them at any depth); with none found, of the selected characters and the current
+            /// one. The snapshot becomes the temporary key.
+            /// </summary>
+            public Record CreateTemperary(string description, UndoRedoFlags flags, params object[] scope)
+            {
+                ArrayList holders = new ArrayList();
+                foreach (object o in scope) CollectCharacters(o, holders);
+                if (holders.Count == 0)
+                {
+                    holders = this.modelDesigner.AllSelectedCharacters;
+                    if (this.modelDesigner.characterCurrent != null && !holders.Contains(this.modelDesigner.characterCurrent))
+                        holders.Add(this.modelDesigner.characterCurrent);
+                }
+                this.temperaryRecordInternal = new Record(this.modelDesigner, description, flags != null ? flags : new UndoRedoFlags(), holders);
+                return this.temperaryRecordInternal;
+            }
+
+            static void CollectCharacters(object o, ArrayList holders)
+            {
+                CharacterHolder ch = o as CharacterHolder;
+                if (ch == null && o is Component) ch = ((Component)o).characterHolder;
+                if (ch != null)
+                {
+                    if (!holders.Contains(ch)) holders.Add(ch);
+                }
+                else if (o is IEnumerable && !(o is string))
+                {
+                    foreach (object item in (IEnumerable)o) CollectCharacters(item, holders);
+                }
+            }
+
+            public void ConfirmTemperaryKey()
+            {
+                if (this.temperaryRecordInternal == null) return;
+                this.Push(this.temperaryRecordInternal);
+                this.temperaryRecordInternal = null;
+                this.mouseUpPrevValueCreationBlockedFlag = false;
+            }
+
+            public void ConfirmTemperaryKey(string description)
+            {
+                if (this.temperaryRecordInternal != null) this.temperaryRecordInternal.description = description;
+                this.ConfirmTemperaryKey();
+            }
+
+            /// <summary>
+            /// Confirms the key; with the second key kept, that one is confirmed too, after it.
+            /// </summary>
+            public void ConfirmTemperaryKey(bool withSecondKey)
+            {
+                this.ConfirmTemperaryKey();
+                if (withSecondKey) this.ConfirmTemperaryKey2();
+            }
+
+            public void UnconfirmTemperaryKey()
+            {
+                this.temperaryRecordInternal = null;
+            }
+
+            public void ConfirmAsTemperaryKey(Record record)
+            {
+                this.temperaryRecordInternal = record;
+            }
+
+            public void RecoverFromTemperaryKey()
+            {
+                this.RecoverFromTemperaryKey(false, true);
+            }
+
+            public void RecoverFromTemperaryKey(bool keepKey)
+            {
+                this.RecoverFromTemperaryKey(keepKey, true);
+            }
+
+            /// <summary>
+            /// Puts back the state of the temporary key, cancelling the operation. With keepKey the
+            /// key stays, taken afresh from the restored state, for the operation to try again.
+            /// </summary>
+            public void RecoverFromTemperaryKey(bool keepKey, bool refresh)
+            {
+                if (this.temperaryRecordInternal == null) return;
+                this.RecoverFromKey(this.temperaryRecordInternal, keepKey);
+                if (!keepKey) this.temperaryRecordInternal = null;
+                if (refresh) this.Refresh();
+            }
+
+            public void RecoverFromKey(Record record)
+            {
+                this.RecoverFromKey(record, false);
+            }
+
+            public void RecoverFromKey(Record record, bool keepKey)
+            {
+                if (record == null) return;
+                this.Run(record);
+                if (keepKey) record.Recapture();
+            }
+
+            public void MoveTemporaryKeyToTemporaryKey2()
+            {
+                this.temperaryRecordInternal2 = this.temperaryRecordInternal;
+                this.temperaryRecordInternal = null;
+            }
+
+            public void ConfirmTemperaryKey2()
+            {
+                if (this.temperaryRecordInternal2 == null) return;
+                this.Push(this.temperaryRecordInternal2);
+                this.temperaryRecordInternal2 = null;
+            }
+
+            public void RecoverFromTemperaryKey2()
+            {
+                if (this.temperaryRecordInternal2 == null) return;
+                this.Run(this.temperaryRecordInternal2);
+                this.temperaryRecordInternal2 = null;
+                this.Refresh();
+            }
+
+            public void RemoveComponentSelectionInfoFromTemporaryRecord()
+            {
+                if (this.temperaryRecordInternal != null) this.temperaryRecordInternal.componentSelectionRestored = false;
+            }
+
+            public void CreatePrerecordedSubobjectSelectionRecord()
+            {
+                this.prerecordedSelectionRecord = new Record(this.modelDesigner, "Selection", new UndoRedoFlags(), this.SelectionScope());
+            }
+
+            public void RecoverFromSelectionRecord()
+            {
+                if (this.prerecordedSelectionRecord == null) return;
+                this.Run(this.prerecordedSelectionRecord);
+                this.prerecordedSelectionRecord = null;
+                this.Refresh();
+            }
+
+            ArrayList SelectionScope()
+            {
+                ArrayList holders = this.modelDesigner.AllSelectedCharacters;
+                if (this.modelDesigner.characterCurrent != null && !holders.Contains(this.modelDesigner.characterCurrent))
+                    holders.Add(this.modelDesigner.characterCurrent);
+                return holders;
+            }
+
+            /// <summary>A selection change is recorded and confirmed at once.</summary>
+            Record CreateSelectionKey(string description, object scope)
+            {
+                Record record = this.CreateTemperary(description, null, scope);
+                this.ConfirmTemperaryKey();
+                return record;
+            }
+
+            #endregion
+
+            #region keys of the operations
+
+            public Record CreateVertexSelectionKey() { return this.CreateSelectionKey("Vertex selection", null); }
+            public Record CreateEdgeSelectionKey() { return this.CreateSelectionKey("Edge selection", null); }
+            public Record CreatePolygonSelectionKey() { return this.CreateSelectionKey("Polygon selection", null); }
+            public Record CreatePolygonSelectionKey(ArrayList characterHolders) { return this.CreateSelectionKey("Polygon selection", characterHolders); }
+            public Record CreateComponentSelectionKey() { return this.CreateSelectionKey("Mesh selection", null); }
+            public Record CreateCharacterSelectionKey() { return this.CreateSelectionKey("Object selection", null); }
+            public Record CreateSplineVertexSelectionKey() { return this.CreateSelectionKey("Spline vertex selection", null); }
+            public Record CreateLatticeVertexSelectionKey(string description) { return this.CreateSelectionKey(description, null); }
+            public Record CreateUVUnwrapSelectionKey(string description) { return this.CreateSelectionKey(description, null); }
+            public Record CreateTemperaryVertexSelectionKey() { return this.CreateTemperary("Vertex selection", null); }
+            public Record CreateTemperaryEdgeSelectionKey() { return this.CreateTemperary("Edge selection", null); }
+            public Record CreateTemperaryEdgeSelectionKey(UndoRedoFlags flags) { return this.CreateTemperary("Edge selection", flags); }
+
+            public Record CreateTemperarySplineKey(string description, CharacterHolder character, bool selectionIncluded) { return this.CreateTemperary(description, null, character); }
+            public Record CreateTemperaryVertexPositionRecord(string description, object characters, object components, object a, object vertices, bool b) { return this.CreateTemperary(description, null, characters, components); }
+            public Record CreateTemperaryVertexPositionRecord(string description, object components, object a, object vertices, bool b) { return this.CreateTemperary(description, null, components); }
+            public Record CreateTemperaryVertexNormalPositionRecord(string description, object characters, object components, object a, object b, object c, object d, object e, object f, bool g, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemporaryVertexDeformRecord(string description, object characters, object a, object objects, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, objects); }
+
+            /// <summary>
+            /// Takes the temporary vertex position key again, over the vertices the tweak really
+            /// holds.
+            /// </summary>
+            public Record ReplaceTemperaryVertexPositionRecord(object characters, object components, object a, object b)
+            {
+                string description = this.temperaryRecordInternal != null ? this.temperaryRecordInternal.description : "Move vertices";
+                return this.CreateTemperary(description, null, characters, components);
+            }
+
+            public Record CreateTemperaryFrameMatricesKey(string description, object characters, object components, object frames) { return this.CreateTemperary(description, null, characters, components); }
+            public Record CreateTemperaryFrameScaleKey(string description, CharacterHolder character, object frames, object frame) { return this.CreateTemperary(description, null, character); }
+            public Record CreateFrameSetKey(string description, CharacterHolder character, object frameRoot) { Record r = this.CreateTemperary(description, null, character); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateTemperaryComponentsFramesKey(string description, object characters, object components, object frames) { return this.CreateTemperary(description, null, characters, components); }
+            public Record CreateTemperaryCharacterManipulationKey(string description, object characters) { return this.CreateTemperary(description, null, characters); }
+            public Record CreateTemperaryCharacterManipulationKey(string description, object pathCharacter, object characters, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, pathCharacter, characters); }
+            public Record CreateTemperaryCharacterManipulationAndAddCharactersKey(string description, object characters, object charactersNew) { return this.CreateTemperary(description, null, characters); }
+            public Record CreateTemperaryGroupPivotManipulationKey(object characters) { return this.CreateTemperary("Manipulate group pivot", null, characters); }
+            public Record CreateTemperaryManipulatorTransformKey(string description) { return this.CreateTemperary(description, null); }
+            public Record CreateTemproraryWorkplaneKey(string description) { return this.CreateTemperary(description, null); }
+
+            public Record CreateTemperaryWeldKey(object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Weld vertices", flags, characters, components); }
+            public Record CreateTemperaryConnectEdgeKey(object characters, object vertices, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Connect edges", flags, characters); }
+            public Record CreateTemperaryVertexInsertKey(object characters, object vertices, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Insert vertex", flags, characters); }
+            public Record CreateTemperaryInsertVertexKey(object characters, object components, object extraInfos, UndoRedoFlags flags) { return this.CreateTemperary("Insert vertex", flags, characters, components); }
+            public Record CreateTemperaryBreakEdgeKey(string description, object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemperaryBridgeHoleKey(string description, object charactersDeleted, object characters, object components, object componentsCreated, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, charactersDeleted, characters, components); }
+            public Record CreateTemperaryCapHoleKey(object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Cap hole", flags, characters, components); }
+            public Record CreateTemperaryChamferEdgeKey(object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Chamfer edges", flags, characters, components); }
+            public Record CreateTemperaryPolygonCreateKey(string description, object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemperaryPolygonCreateKey_FromDrawMesh(string description, object components, object componentLists, object jointRecords, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, components, componentLists); }
+            public Record CreateTemperaryPolygonDetachKey(string description, object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemperaryPolygonDetachToComponentKey(string description, object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemperaryPolygonSliceKey(object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Slice polygons", flags, characters, components); }
+            public Record CreateTemperaryPolygonFlipKey(object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Flip polygons", flags, characters, components); }
+            public Record CreateTemperaryRemovePolygonKey(object characters, object components, object vertices, UndoRedoFlags flags) { return this.CreateTemperary("Remove polygons", flags, characters, components); }
+            public Record CreateTemperarySimplifyKey(object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Simplify", flags, characters, components); }
+            public Record CreateTemperarySubDivisionKey(object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Subdivide", flags, characters, components); }
+            public Record CreateTemperaryTopologyKey(string description, object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemperaryWholeObjectKey(string description, object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemperaryExtrudePolygonKey(string description, object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemperaryInsetPolygonKey(string description, object characters, object polys, object edges, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters); }
+            public Record CreateTemperaryEdgeVertexOrderKey(string description, object characters, object components, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateVertexSymmetryKey(string description, object characters, object components, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemperaryComponentCutKey(object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Cut", flags, characters, components); }
+            public Record CreateTemperaryComponentMergeKey(object componentA, object componentB, bool removeB) { return this.CreateTemperary("Merge meshes", null, componentA, componentB); }
+            public Record CreateTemperaryBooleanKey(object host, object target, bool copyTarget, bool a, bool removeTarget) { return this.CreateTemperary("Boolean", null, host, target); }
+            public Record CreateIsolatedVertexCreationKey(object component) { Record r = this.CreateTemperary("Create vertex", null, component); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateComponentSetKey(string description, CharacterHolder character) { Record r = this.CreateTemperary(description, null, character); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateComponentNameKey(object component) { Record r = this.CreateTemperary("Rename mesh", null, component); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateCharacterNameKey(CharacterHolder character) { Record r = this.CreateTemperary("Rename object", null, character); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateCharacterMatCapAssignmentKey(object characters) { Record r = this.CreateTemperary("Assign matcap", null, characters); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateSurfaceDeformBingingRemoveKey(object character, object component) { Record r = this.CreateTemperary("Remove surface deform binding", null, character, component); this.ConfirmTemperaryKey(); return r; }
+
+            public Record CreateVertexGroupRecord(string description, CharacterHolder character, object components, object vertices) { Record r = this.CreateTemperary(description, null, character); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateEdgeGroupRecord(string description, CharacterHolder character, object components, object edges) { Record r = this.CreateTemperary(description, null, character); this.ConfirmTemperaryKey(); return r; }
+            public Record CreatePolygonGroupRecord(string description, CharacterHolder character, object components, object polys) { Record r = this.CreateTemperary(description, null, character); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateEdgeSubdCreaseGroupInfoKey(string description, CharacterHolder character, object components, object edges) { Record r = this.CreateTemperary(description, null, character); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateTemporaryEdgeSubdCreaseGroupInfoKey(string description, CharacterHolder character, object components, object edges) { return this.CreateTemperary(description, null, character); }
+            public Record CreateTemporaryEdgeCreaseKey(object characters, object components, object edges) { return this.CreateTemperary("Edge crease", null, characters, components); }
+
+            public Record CreateTemperaryTextureGroupKey(string description, object component, object groups) { return this.CreateTemperary(description, null, component); }
+            public Record CreateTemperaryVertexUVKey(string description, object component, object vertices) { return this.CreateTemperary(description, null, component); }
+            public Record CreateTemperaryVertexUVMoveKey(string description, object component, object vertices) { return this.CreateTemperary(description, null, component); }
+            public Record CreateTemperaryUVBakeKey(string description, object characters) { return this.CreateTemperary(description, null, characters); }
+            public Record CreateSkinWeightKey(string description, object component, object vertices, object frameIndices, object weights) { Record r = this.CreateTemperary(description, null, component); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateTexturePaintKey(string description, TexturePaintRecord texturePaintRecord) { Record r = this.CreateTemperary(description, null, texturePaintRecord.characterHolder); this.ConfirmTemperaryKey(); return r; }
+
+            /// <summary>
+            /// Records the scene before new lines join it, as one step.
+            /// </summary>
+            public Record AddLines(ArrayList lines, string description)
+            {
+                Record r = this.CreateTemperary(description, null, lines);
+                this.ConfirmTemperaryKey();
+                return r;
+            }
+
+            #endregion
+
+            #region frames and welding
+
+            public ArrayList GetAllFrames(CharacterHolder character)
+            {
+                ArrayList frames = new ArrayList();
+                if (character != null && character.CharacterObject != null)
+                    frames.AddRange(character.CharacterObject.allFrames);
+                return frames;
+            }
+
+            public ArrayList GetAllCharacters()
+            {
+                return this.modelDesigner.AllCharacters;
+            }
+
+            public void RenameFrame(CharacterHolder character, string oldName, string newName)
+            {
+                this.CreateTemperary("Rename bone", null, character);
+                this.ConfirmTemperaryKey();
+                character.RenameFrame(oldName, newName);
+            }
+
+            /// <summary>
+            /// Moves the vertex welded to v onto v's new position.
+            /// </summary>
+            public void ApplyAutoWeldPosition(Vertex v)
+            {
+                Vertex partner = this.autoWeldTable[v] as Vertex;
+                if (partner == null) return;
+                partner.component.ar_VertexGeometryInfos[partner.vertexIndexInArray].vPos_XXX =
+                    v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+            }
+
+            #endregion
+        }
+    }
+}

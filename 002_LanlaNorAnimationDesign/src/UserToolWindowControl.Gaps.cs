@@ -1,0 +1,91 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class UserToolWindowControl : System.Windows.Forms.UserControl
+    {
+        public AnimationDesignGraphicWindow graphicWindow;
+        /// <summary>The groups of this window in display order; ToolGroup entries.</summary>
+        public ArrayList toolGroups = new ArrayList();
+        /// <summary>Buttons of all windows that show the name of the active tool.</summary>
+        private static ArrayList activeToolDisplayButtons = new ArrayList();
+
+        public static Color BtnHighlightColor = Color.Orange;
+        public static Color BtnCheckedColor = Color.DodgerBlue;
+        public static Color MouseActionIndicationColor = Color.Gray;
+        public static bool ShowMouseActionIndication = true;
+        public static float ContentScaleSet = 1.0f;
+        public static bool UseContentScaleAsTooltipScale = true;
+        private static bool UserToolWindowCustomizeEnabledInternal = true;
+
+        private float fontSize = System.Windows.Forms.Control.DefaultFont.Size;
+        private float fontSizeTitle = 8.25f;
+        private bool horizontalStyle = false;
+        private bool controlBoxVisible = true;
+        public ElementType elementType = ElementType.AllModes;
+
+        /// <summary>True while the user tool windows are being customized.</summary>
+        public bool InEditMode
+        {
+            get { return inEditMode; }
+        }
+
+        /// <summary>
+        /// Creates a group and inserts it after insertAfter, or appends it when insertAfter is null
+        /// or not one of this window's groups. The window colours and fonts are inherited.
+        /// </summary>
+        public ToolGroup AddNewGroup(ToolGroup insertAfter)
+        {
+            ToolGroup group = new ToolGroup(this);
+            int index = (insertAfter != null) ? toolGroups.IndexOf(insertAfter) : -1;
+            if (index >= 0) toolGroups.Insert(index + 1, group);
+            else toolGroups.Add(group);
+            this.Controls.Add(group.ctrl);
+            ButtonSettingChanged = true;
+            return group;
+        }
+
+        /// <summary>
+        /// Creates a button in group. With waitToAdd the button is parked in the group's waiting
+        /// list (taken in by AddWaitingToAddBtns); otherwise it joins toolBtns at once.
+        /// </summary>
+        public ToolButton AddNewToolButton(ToolGroup group, bool waitToAdd)
+        {
+            ToolButton tb = new ToolButton(this, group);
+            if (waitToAdd) group.waitingToAddBtns.Add(tb);
+            else group.toolBtns.Add(tb);
+            ButtonSettingChanged = true;
+            return tb;
+        }
+
+        /// <summary>
+        /// Lays the groups out one after another, vertically or (horizontalStyle) side by side,
+        /// each group flowing its buttons within the client width.
+        /// </summary>
+        public void RelocateControls()
+        {
+            int pos = 0;
+            int width = Math.Max(1, this.ClientSize.Width);
+            foreach (ToolGroup group in toolGroups)
+            {
+                group.AddWaitingToAddBtns();
+                if (!group.Visible) { group.ctrl.Visible = false; continue; }
+                group.ctrl.Visible = true;
+                Size size = group.Arrange(horizontalStyle ? 0 : width);
+                if (horizontalStyle)
+                {
+                    group.ctrl.Bounds = new Rectangle(pos, 0, size.Width, Math.Max(size.Height, this.ClientSize.Height));
+                    pos += size.Width + 2;
+                }
+                else
+                {
+                    group.ctrl.Bounds = new Rectangle(0, pos, width, size.Height);
+                    pos += size.Height + 2;
+                }
+            }
+        }
+    }
+}
