@@ -74,6 +74,40 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
             }
+
+            /// <summary>
+            /// The bone under the cursor, looked for on the hint frame's character only when a
+            /// hint is given, otherwise on every character that is not excluded.
+            /// </summary>
+            public FrameDerived FindSelectedBoneUnderCursor(FrameDerived characterHintFrame, params Character[] excludeCharacters)
+            {
+                return this.graphicWindow.FindSelectedBoneUnderCursor(characterHintFrame == null ? null : characterHintFrame.character, excludeCharacters);
+            }
+
+            /// <summary>The frame the character is pinned by at the time scaler's current reading.</summary>
+            public FrameDerived FindCurrentEffectivePinFrame(Character character)
+            {
+                return character.GetEffectivePinFrame(this.graphicWindow.timeScaler.currentScaleNum);
+            }
+
+            /// <summary>
+            /// The frames selected in the current frame-selecting operation (its first entry is
+            /// SelectedFrame); otherwise SelectedFrame alone, or an empty list.
+            /// </summary>
+            public ArrayList GetSelectedFrames()
+            {
+                FramesSelector framesSelector = this.liveOnOperationCurrent as FramesSelector;
+                if (framesSelector != null && framesSelector.SelectedFrames != null)
+                {
+                    return new ArrayList(framesSelector.SelectedFrames);
+                }
+                ArrayList frames = new ArrayList();
+                if (this.selectedFrame != null)
+                {
+                    frames.Add(this.selectedFrame);
+                }
+                return frames;
+            }
         }
     }
 }

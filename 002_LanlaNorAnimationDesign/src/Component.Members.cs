@@ -726,5 +726,65 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+
+        #region World positions kept across pivot changes
+
+        /// <summary>World positions of the vertices captured by BuildVertexWorldPositionInfo, or null.</summary>
+        public Vector3[] vertexWorldPositionInfo;
+        private Vector3[] isoVertexWorldPositionInfo;
+
+        /// <summary>Captures the world position of every vertex and isolated vertex.</summary>
+        public void BuildVertexWorldPositionInfo()
+        {
+            Matrix world = this.frame != null ? this.frame.CombinedTransformationMatrix : Matrix.Identity;
+            this.vertexWorldPositionInfo = new Vector3[this.ar_Vertexs.Length];
+            for (int i = 0; i < this.ar_Vertexs.Length; i++)
+            {
+                if (this.ar_Vertexs[i] != null)
+                    this.vertexWorldPositionInfo[i] = Vector3.TransformCoordinate(this.ar_VertexGeometryInfos[i].vPos_XXX, world);
+            }
+            this.isoVertexWorldPositionInfo = new Vector3[this.ar_ISOVertexs.Length];
+            for (int i = 0; i < this.ar_ISOVertexs.Length; i++)
+            {
+                BaseVertex v = this.ar_ISOVertexs[i];
+                if (v != null && v.refVPos != null)
+                    this.isoVertexWorldPositionInfo[i] = Vector3.TransformCoordinate(v.refVPos.v, world);
+            }
+        }
+
+        /// <summary>
+        /// Puts the captured world positions back under the current frame matrix, so the mesh stays
+        /// where it was in the world after its pivot moved, and updates the mesh.
+        /// </summary>
+        public void ApplyVertexWorldPositionInfo()
+        {
+            if (this.vertexWorldPositionInfo == null) return;
+            Matrix toLocal = Matrix.Invert(this.frame != null ? this.frame.CombinedTransformationMatrix : Matrix.Identity);
+            int n = Math.Min(this.vertexWorldPositionInfo.Length, this.ar_Vertexs.Length);
+            for (int i = 0; i < n; i++)
+            {
+                if (this.ar_Vertexs[i] != null)
+                    this.ar_VertexGeometryInfos[i].vPos_XXX = Vector3.TransformCoordinate(this.vertexWorldPositionInfo[i], toLocal);
+            }
+            if (this.isoVertexWorldPositionInfo != null)
+            {
+                int m = Math.Min(this.isoVertexWorldPositionInfo.Length, this.ar_ISOVertexs.Length);
+                for (int i = 0; i < m; i++)
+                {
+                    BaseVertex v = this.ar_ISOVertexs[i];
+                    if (v != null && v.refVPos != null)
+                        v.refVPos.v = Vector3.TransformCoordinate(this.isoVertexWorldPositionInfo[i], toLocal);
+                }
+            }
+            UpdateAfterDeforming(ConvertVertexArrayToArrayList());
+        }
+
+        public void ClearVertexWorldPositionInfo()
+        {
+            this.vertexWorldPositionInfo = null;
+            this.isoVertexWorldPositionInfo = null;
+        }
+
+        #endregion
     }
 }

@@ -19,6 +19,8 @@ namespace LanlaNor.AnimationDesign
 
             // Top-level menu units; a unit added as a child of another leaves this list.
             private ArrayList menuUnits = new ArrayList();
+            // Every menu unit created, top-level or not.
+            private ArrayList allMenuUnits = new ArrayList();
             // Every item the menus can show, looked up by group and name.
             private ArrayList menuItems = new ArrayList();
 
@@ -109,7 +111,14 @@ namespace LanlaNor.AnimationDesign
             {
                 RadialMenuUnit rmu = new RadialMenuUnit(this.modelDesigner.graphicWindow, idName, toolName, elementType);
                 rmu.parent = parent;
+                // BuildRadialMenus empties menuUnits before creating the units again, so an
+                // empty list starts a new set.
+                if (this.menuUnits.Count == 0)
+                {
+                    this.allMenuUnits.Clear();
+                }
                 this.menuUnits.Add(rmu);
+                this.allMenuUnits.Add(rmu);
                 return rmu;
             }
 
@@ -143,6 +152,15 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
                 return null;
+            }
+
+            /// <summary>
+            /// Adds the radial menus, which are tools of their own, to list: only the top-level
+            /// ones when topLevelOnly is set, otherwise all of them.
+            /// </summary>
+            public void RetrieveRadialMenus(ArrayList list, bool topLevelOnly)
+            {
+                list.AddRange(topLevelOnly ? this.menuUnits : this.allMenuUnits);
             }
         }
     }

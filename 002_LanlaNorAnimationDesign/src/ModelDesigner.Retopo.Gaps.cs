@@ -231,7 +231,7 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Where a drawn line meets others, merged from its intersect points.
             /// </summary>
-            public class ConnectPoint
+            public partial class ConnectPoint
             {
                 public RetopoLine line;
                 public ArrayList intersectPts = new ArrayList();

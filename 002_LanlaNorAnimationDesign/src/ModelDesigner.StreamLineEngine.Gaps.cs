@@ -28,7 +28,7 @@ namespace LanlaNor.AnimationDesign
             /// <summary>Groups of basic tools, one ArrayList of StreamLineBasicTool per group.</summary>
             public ArrayList strlBasicTools = new ArrayList();
             /// <summary>Every StreamLine tool the engine can fire, looked up by idName.</summary>
-            public ArrayList streamLineTools = new ArrayList();
+            public ArrayList strlTools = new ArrayList();
 
             /// <summary>The basic tool currently running, null when none is.</summary>
             public StreamLineBasicTool activatedStrlTool;
@@ -66,7 +66,7 @@ namespace LanlaNor.AnimationDesign
             public StreamLineEngine(ModelDesigner modelDesigner)
             {
                 this.modelDesigner = modelDesigner;
-                this.drawMeshControl = new DrawMeshControl();
+                this.drawMeshControl = new DrawMeshControl(modelDesigner.graphicWindow);
             }
 
             #region tool state queries
@@ -142,7 +142,7 @@ namespace LanlaNor.AnimationDesign
 
             private StreamLineTool FindStreamLineTool(string idName)
             {
-                foreach (StreamLineTool t in streamLineTools)
+                foreach (StreamLineTool t in strlTools)
                     if (string.Equals(t.idName, idName, StringComparison.OrdinalIgnoreCase))
                         return t;
                 return null;
@@ -268,9 +268,15 @@ namespace LanlaNor.AnimationDesign
             public void ActivateDrawMeshStreamLineTool()
             {
                 if (strln_DrawRetopo != null)
-                    ActivateStrlTool(strln_DrawRetopo);
+                    ActivateStrlTool((StreamLineBasicTool)(object)strln_DrawRetopo);
                 else
                     ActivateTool("DrawMesh");
+            }
+
+            /// <summary>The tools the customize dialog edits: a copy of strlTools, so removing from it leaves the engine's list alone.</summary>
+            public ArrayList RetrieveStreamLineToolsForCustomizing()
+            {
+                return new ArrayList(strlTools);
             }
 
             #endregion
@@ -391,7 +397,7 @@ namespace LanlaNor.AnimationDesign
                             Vertex v = bv as Vertex;
                             if (v == null || (!allowHiddenVertex && BaseVertex.IsHidden(v)) || !ScreenPos(xs, ys, zs, v, out s))
                                 continue;
-                            float d = Vector2.Distance(cursor, new Vector2(s.X, s.Y));
+                            float d = Dist(cursor, new Vector2(s.X, s.Y));
                             if (d < tolerance && s.Z < vBest)
                             {
                                 vBest = s.Z; vertex = v; vertexPt = WorldPos(v);
@@ -409,11 +415,11 @@ namespace LanlaNor.AnimationDesign
                             if (!ScreenPos(xs, ys, zs, a, out s) || !ScreenPos(xs, ys, zs, b, out sB))
                                 continue;
                             Vector2 ab = new Vector2(sB.X - s.X, sB.Y - s.Y);
-                            float len2 = ab.LengthSquared();
-                            float t = len2 > 0 ? Math.Max(0f, Math.Min(1f, Vector2.Dot(cursor - new Vector2(s.X, s.Y), ab) / len2)) : 0f;
+                            float len2 = ab.X * ab.X + ab.Y * ab.Y;
+                            float t = len2 > 0 ? Math.Max(0f, Math.Min(1f, ((x - s.X) * ab.X + (y - s.Y) * ab.Y) / len2)) : 0f;
                             Vector2 foot = new Vector2(s.X, s.Y) + ab * t;
                             float z = s.Z + (sB.Z - s.Z) * t;
-                            if (Vector2.Distance(cursor, foot) < tolerance && z < eBest)
+                            if (Dist(cursor, foot) < tolerance && z < eBest)
                             {
                                 eBest = z; edge = e; edgePt = Vector3.Lerp(WorldPos(a), WorldPos(b), t);
                             }
@@ -448,6 +454,11 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                 }
+            }
+
+            private static float Dist(Vector2 a, Vector2 b)
+            {
+                return (float)Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y));
             }
 
             private static bool Contains(PointF[] pts, float x, float y)
@@ -495,7 +506,7 @@ namespace LanlaNor.AnimationDesign
             {
                 item = null;
                 pt = Vector3.Zero;
-                if (canUseEmbree && where == 2 && Util.embreeSceneCommited_Poly)
+                if (canUseEmbree && where == 2 && AbstractGraphicWindow.UseEmbree)
                 {
                     item = DetectPolygonByEmbree(x, y, out pt);
                     return;
@@ -550,9 +561,7 @@ namespace LanlaNor.AnimationDesign
                 DetectItem(null, x, y, -1, out refObject, out Vector3 pt);
                 if (refObject == null)
                     return null;
-                ReferenceVector3 rv = new ReferenceVector3();
-                rv.v = pt;
-                return rv;
+                return new ReferenceVector3(pt);
             }
 
             public object DetectVertexByEmbree_Scene(float x, float y, out Vector3 snapPt, bool detectAllVisibleObject)
@@ -573,6 +582,187 @@ namespace LanlaNor.AnimationDesign
                 DetectItem(null, x, y, -1, out object item, out Vector3 pt);
                 if (item != null)
                     points.Add(pt);
+            }
+
+            #endregion
+
+            #region rendering
+
+            /// <summary>
+            /// Moves a point a little towards the eye so it is drawn (and sorted) in front of the
+            /// retopology reference surface it lies on.
+            /// </summary>
+            public static Vector3 AdvanceVertexRenderPositionInView_Static(ModelDesigner modelDesigner, Vector3 pos, bool towardsEye)
+            {
+                Vector3 eye = modelDesigner.graphicWindow.selectedPresentTarget.vEyePt;
+                Vector3 toEye = eye - pos;
+                float dist = toEye.Length();
+                if (dist < 1e-6f)
+                    return pos;
+                float step = Math.Min(dist * 0.002f, dist * 0.5f);
+                return pos + toEye * ((towardsEye ? step : -step) / dist);
+            }
+
+            public Vector3 AdvanceVertexRenderPositionInView(Vector3 pos)
+            {
+                if (!modelDesigner.sceneExplorerControl.HasRetopoReferenceObjectVisible)
+                    return pos;
+                return AdvanceVertexRenderPositionInView_Static(modelDesigner, pos, true);
+            }
+
+            private bool ProjectToScreen(Vector3 world, Matrix viewProj, out Vector4 scr)
+            {
+                Vector3 ndc = Vector3.TransformCoordinate(world, viewProj);
+                SlimDX.Direct3D9.Viewport vp = modelDesigner.graphicWindow.device.Viewport;
+                scr = new Vector4(vp.X + (ndc.X + 1f) * 0.5f * vp.Width, vp.Y + (1f - ndc.Y) * 0.5f * vp.Height, ndc.Z, 1f);
+                return ndc.Z >= 0f && ndc.Z <= 1f;
+            }
+
+            private Matrix ViewProjection
+            {
+                get { return modelDesigner.graphicWindow.matView * modelDesigner.graphicWindow.matProj; }
+            }
+
+            private static Vector3 WorldPosOf(BaseVertex v)
+            {
+                return Vector3.TransformCoordinate(WorldPos(v), ((Component)v.component).frame.CombinedTransformationMatrix);
+            }
+
+            private void DrawSquares(ArrayList scrPts, float size, int color)
+            {
+                if (scrPts.Count == 0)
+                    return;
+                float h = size * 0.5f;
+                CustomVertex.TransformedColored[] tris = new CustomVertex.TransformedColored[scrPts.Count * 6];
+                for (int i = 0; i < scrPts.Count; i++)
+                {
+                    Vector4 p = (Vector4)scrPts[i];
+                    Vector4 a = new Vector4(p.X - h, p.Y - h, p.Z, 1f), b = new Vector4(p.X + h, p.Y - h, p.Z, 1f);
+                    Vector4 c = new Vector4(p.X - h, p.Y + h, p.Z, 1f), d = new Vector4(p.X + h, p.Y + h, p.Z, 1f);
+                    tris[i * 6 + 0] = new CustomVertex.TransformedColored(a, color);
+                    tris[i * 6 + 1] = new CustomVertex.TransformedColored(b, color);
+                    tris[i * 6 + 2] = new CustomVertex.TransformedColored(c, color);
+                    tris[i * 6 + 3] = new CustomVertex.TransformedColored(b, color);
+                    tris[i * 6 + 4] = new CustomVertex.TransformedColored(d, color);
+                    tris[i * 6 + 5] = new CustomVertex.TransformedColored(c, color);
+                }
+                modelDesigner.graphicWindow.device.VertexFormat = CustomVertex.TransformedColored.Format;
+                modelDesigner.graphicWindow.device.SetTexture(0, null);
+                modelDesigner.graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.TriangleList, tris.Length / 3, tris);
+            }
+
+            private void DrawLines(ArrayList scrPts, int color)
+            {
+                if (scrPts.Count < 2)
+                    return;
+                CustomVertex.TransformedColored[] lines = new CustomVertex.TransformedColored[scrPts.Count];
+                for (int i = 0; i < scrPts.Count; i++)
+                    lines[i] = new CustomVertex.TransformedColored((Vector4)scrPts[i], color);
+                modelDesigner.graphicWindow.device.VertexFormat = CustomVertex.TransformedColored.Format;
+                modelDesigner.graphicWindow.device.SetTexture(0, null);
+                modelDesigner.graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, lines.Length / 2, lines);
+            }
+
+            private void AddEdgeLine(ArrayList scrPts, Edge edge, Matrix viewProj)
+            {
+                Vector4 a, b;
+                bool inA = ProjectToScreen(AdvanceVertexRenderPositionInView(WorldPosOf(BaseEdge.GetVertA(edge))), viewProj, out a);
+                bool inB = ProjectToScreen(AdvanceVertexRenderPositionInView(WorldPosOf(BaseEdge.GetVertB(edge))), viewProj, out b);
+                if (inA || inB)
+                {
+                    scrPts.Add(a);
+                    scrPts.Add(b);
+                }
+            }
+
+            /// <summary>Draws a square of size pixels at the world point, color with the given alpha.</summary>
+            public void RenderPoint(Vector3 pos, Matrix viewProj, float size, int color, int alpha, bool depthTest)
+            {
+                Vector4 scr;
+                if (!ProjectToScreen(pos, viewProj, out scr))
+                    return;
+                if (!depthTest)
+                    scr.Z = 0f;
+                DrawSquares(new ArrayList { scr }, size, Color.FromArgb(alpha, Color.FromArgb(color)).ToArgb());
+            }
+
+            public void RenderPoint(Vector3 pos, Matrix viewProj, float size, int color, int alpha)
+            {
+                RenderPoint(pos, viewProj, size, color, alpha, true);
+            }
+
+            /// <summary>Draws the world points (Vector3 or ReferenceVector3) in the highlight color.</summary>
+            public void RenderPoints(ArrayList points)
+            {
+                Matrix viewProj = ViewProjection;
+                ArrayList scr = new ArrayList();
+                foreach (object o in points)
+                {
+                    Vector3 p = o is ReferenceVector3 ? ((ReferenceVector3)o).v : (Vector3)o;
+                    if (ProjectToScreen(p, viewProj, out Vector4 s))
+                        scr.Add(s);
+                }
+                DrawSquares(scr, 6f, AbstractGraphicWindow.modelHighlightColor.ToArgb());
+            }
+
+            public void RenderEdge(Edge edge, Matrix viewProj)
+            {
+                ArrayList scr = new ArrayList();
+                AddEdgeLine(scr, edge, viewProj);
+                DrawLines(scr, AbstractGraphicWindow.modelHighlightColor.ToArgb());
+            }
+
+            /// <summary>Draws edges in the second highlight color; the selected one, if given, in the first.</summary>
+            public void RenderSecondHighlightEdges(ArrayList edges, Edge selectedEdge)
+            {
+                Matrix viewProj = ViewProjection;
+                ArrayList scr = new ArrayList();
+                foreach (Edge e in edges)
+                    if (e != selectedEdge)
+                        AddEdgeLine(scr, e, viewProj);
+                DrawLines(scr, Color.Orange.ToArgb());
+                if (selectedEdge != null)
+                    RenderEdge(selectedEdge, viewProj);
+            }
+
+            public void RenderSecondHighlightVertices(ArrayList vertices)
+            {
+                Matrix viewProj = ViewProjection;
+                ArrayList scr = new ArrayList();
+                foreach (BaseVertex v in vertices)
+                    if (ProjectToScreen(AdvanceVertexRenderPositionInView(WorldPosOf(v)), viewProj, out Vector4 s))
+                        scr.Add(s);
+                DrawSquares(scr, 6f, Color.Orange.ToArgb());
+            }
+
+            private void RenderPolygonOutline(Polygon poly, int color)
+            {
+                Matrix viewProj = ViewProjection;
+                ArrayList scr = new ArrayList();
+                BaseVertex[] vs = BasePolygon.GetVertexArray(poly);
+                for (int i = 0; i < vs.Length; i++)
+                {
+                    if (ProjectToScreen(AdvanceVertexRenderPositionInView(WorldPosOf(vs[i])), viewProj, out Vector4 a) |
+                        ProjectToScreen(AdvanceVertexRenderPositionInView(WorldPosOf(vs[(i + 1) % vs.Length])), viewProj, out Vector4 b))
+                    {
+                        scr.Add(a);
+                        scr.Add(b);
+                    }
+                }
+                DrawLines(scr, color);
+            }
+
+            /// <summary>Outlines the polygon (of a subdivision mesh) a cut runs through.</summary>
+            public void RenderSubdivisionPolygons(Polygon poly)
+            {
+                RenderPolygonOutline(poly, Color.Orange.ToArgb());
+            }
+
+            /// <summary>Outlines the highlighted polygon, in the second highlight color when asked.</summary>
+            public void RenderPolygon(Polygon poly, bool depthIgnored, bool secondHighlight)
+            {
+                if (poly != null)
+                    RenderPolygonOutline(poly, secondHighlight ? Color.Orange.ToArgb() : AbstractGraphicWindow.modelHighlightColor.ToArgb());
             }
 
             #endregion

@@ -14,7 +14,7 @@ namespace LanlaNor.AnimationDesign
         /// the scene's character lists with the ones it holds, so applying it again returns to
         /// the state it replaced: undo and redo use the same record.
         /// </summary>
-        public class UndoRedoManager
+        public class UndoRedoManager : IUndoRedo
         {
             /// <summary>
             /// Options an operation passes with its key.
@@ -25,6 +25,8 @@ namespace LanlaNor.AnimationDesign
                 public bool polygonRetopoRewindDisabled;
                 public bool cleanupByPolygonPresence;
                 public bool GrapRecordDataBlocked;
+                public bool createVertexPositionKey;
+                public bool maintainPointSelectedEdge;
             }
 
             /// <summary>
@@ -227,6 +229,11 @@ namespace LanlaNor.AnimationDesign
                 this.temperaryRecordInternal = null;
             }
 
+            public void ClearTemporaryRecord()
+            {
+                this.ClearTemporaryKey();
+            }
+
             void Push(Record record)
             {
                 if (this.position < this.records.Count - 1)
@@ -296,6 +303,29 @@ namespace LanlaNor.AnimationDesign
                 this.modelDesigner.changeFlags.selectionChanged = true;
                 if (this.modelDesigner.graphicWindow != null)
                     this.modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
+            /// <summary>
+            /// The descriptions of the steps in the given direction, the nearest first.
+            /// </summary>
+            public ArrayList GetActionDiscriptions(bool forUndo)
+            {
+                ArrayList descriptions = new ArrayList();
+                if (forUndo)
+                    for (int i = this.position; i > -1; i--) descriptions.Add(((Record)this.records[i]).description);
+                else
+                    for (int i = this.position + 1; i < this.records.Count; i++) descriptions.Add(((Record)this.records[i]).description);
+                return descriptions;
+            }
+
+            public void DoAction(int passes, bool forUndo)
+            {
+                for (int i = 0; i < passes; i++)
+                {
+                    if (forUndo) this.UndoNoWait();
+                    else if (this.position < this.records.Count - 1) this.Run((Record)this.records[++this.position]);
+                }
+                this.Refresh();
             }
 
             public void ModifyObjectModeInfoInLastRecord(ObjectMode modelingMode)
@@ -559,16 +589,6 @@ namespace LanlaNor.AnimationDesign
             public Record CreateTemperaryUVBakeKey(string description, object characters) { return this.CreateTemperary(description, null, characters); }
             public Record CreateSkinWeightKey(string description, object component, object vertices, object frameIndices, object weights) { Record r = this.CreateTemperary(description, null, component); this.ConfirmTemperaryKey(); return r; }
             public Record CreateTexturePaintKey(string description, TexturePaintRecord texturePaintRecord) { Record r = this.CreateTemperary(description, null, texturePaintRecord.characterHolder); this.ConfirmTemperaryKey(); return r; }
-
-            /// <summary>
-            /// Records the scene before new lines join it, as one step.
-            /// </summary>
-            public Record AddLines(ArrayList lines, string description)
-            {
-                Record r = this.CreateTemperary(description, null, lines);
-                this.ConfirmTemperaryKey();
-                return r;
-            }
 
             #endregion
 

@@ -38,7 +38,7 @@ namespace LanlaNor.AnimationPlay
 
 		private ArrayList controlPanels = new ArrayList();
 
-		private ViewNavigateType viewNavigateTypeChosen = ViewNavigateType.NotSet;
+		private ViewNavigateType viewNavigateTypeChosen = ViewNavigateType.None;
 		private float viewShiftingDurationTime = 1.0f;
 
 		private Cursor arrowCursor;
@@ -1282,15 +1282,15 @@ namespace LanlaNor.AnimationPlay
 									// Set the view navigating type chosen
 									if(this.underCursorBtn == this.rotationViewBtn)
 									{
-										this.graphicWindow.viewNavigateTypeChosen = ViewNavigateType.ViewRotate;
+										this.graphicWindow.viewNavigateTypeChosen = ViewNavigateType.Rotate;
 									}
 									else if(this.underCursorBtn == this.panViewBtn)
 									{
-										this.graphicWindow.viewNavigateTypeChosen = ViewNavigateType.ViewPan;
+										this.graphicWindow.viewNavigateTypeChosen = ViewNavigateType.Pan;
 									}
 									else if(this.underCursorBtn == this.zoomViewBtn)
 									{
-										this.graphicWindow.viewNavigateTypeChosen = ViewNavigateType.ViewZoom;
+										this.graphicWindow.viewNavigateTypeChosen = ViewNavigateType.Zoom;
 									}
 								}
 							}
@@ -2855,7 +2855,7 @@ namespace LanlaNor.AnimationPlay
 									}
 								}
 								break;
-							case AnimationInfo.PlayStyle.OnceAndReverse:
+							case AnimationInfo.PlayStyle.OnceAndRetreat:
 								foreach(AnimationControlButton button in this.animationControlButtons)
 								{
 									if(button is AnimationControlBar.AniOnceAndRetreatButton)
@@ -2968,7 +2968,7 @@ namespace LanlaNor.AnimationPlay
 							}
 						}
 					}
-					public AnimationInfo.ChangeStyle animationChangeStyle = AnimationInfo.ChangeStyle.Normal;
+					public AnimationInfo.ChangeStyle animationChangeStyle = AnimationInfo.ChangeStyle.Wait;
 
 					protected virtual AnimationInfo.PlayStyle playStyle { get { return AnimationInfo.PlayStyle.Loop; } }
 
@@ -3142,7 +3142,7 @@ namespace LanlaNor.AnimationPlay
 
 				public class AniOnceAndRetreatButton : AnimationControlButton
 				{
-					protected override AnimationInfo.PlayStyle playStyle { get { return AnimationInfo.PlayStyle.OnceAndReverse; } }
+					protected override AnimationInfo.PlayStyle playStyle { get { return AnimationInfo.PlayStyle.OnceAndRetreat; } }
 					public AniOnceAndRetreatButton(AnimationPlayGraphicWindow.AnimationControlManager.AnimationControlBar animationControlBar, System.Drawing.Point location, System.Drawing.Size size, Texture plainTx, Texture highlightedTx, Texture selectedTx) : base(animationControlBar, location, size, plainTx, highlightedTx, selectedTx)
 					{
 						this.visible = animationControlBar.aniInfo.BoneAction.type == BoneAction.Type.Secondary;
@@ -3380,7 +3380,7 @@ namespace LanlaNor.AnimationPlay
 							{
 								// A right click switches the animation immediately. A left click
 								// uses the normal change style.
-								this.highlightedButton.animationChangeStyle = e.Button == MouseButtons.Right ? AnimationInfo.ChangeStyle.Immediate : AnimationInfo.ChangeStyle.Normal;
+								this.highlightedButton.animationChangeStyle = e.Button == MouseButtons.Right ? AnimationInfo.ChangeStyle.Instant : AnimationInfo.ChangeStyle.Wait;
 								this.SelectedButton = this.highlightedButton;
 							}
 							this.graphicWindow.cursorClerk.canAdjustView = false;
@@ -4572,16 +4572,16 @@ namespace LanlaNor.AnimationPlay
 			{
 				switch(this.selectedPresentTarget.viewNavigateType)
 				{
-					case ViewNavigateType.ViewPan:
+					case ViewNavigateType.Pan:
 						this.RenderTarget.Cursor = this.panViewCursor;
 						break;
-					case ViewNavigateType.ViewZoom:
+					case ViewNavigateType.Zoom:
 						this.RenderTarget.Cursor = this.zoomViewCursor;
 						break;
-					case ViewNavigateType.ViewRotate:
+					case ViewNavigateType.Rotate:
 						this.RenderTarget.Cursor = this.rotateViewCursor;
 						break;
-					case ViewNavigateType.ViewAdvanceRotate:
+					case ViewNavigateType.Spin:
 						this.RenderTarget.Cursor = this.adVanceRotateViewCursor;
 						break;
 					default:
@@ -4738,7 +4738,7 @@ namespace LanlaNor.AnimationPlay
 		public override void OnMouseUp(object sender, MouseEventArgs e)
 		{
 			// Navigation ends on every release, even while the interface is disabled.
-			this.viewNavigateType = ViewNavigateType.NotSet;
+			this.viewNavigateType = ViewNavigateType.None;
 			if(!this.interfaceDisabled)
 			{
 				foreach(BaseControl control in this.controlPanels)
@@ -4764,24 +4764,24 @@ namespace LanlaNor.AnimationPlay
 			{
 				if(e.Button == MouseButtons.Left)
 				{
-					this.viewNavigateType = ViewNavigateType.ViewRotate;
+					this.viewNavigateType = ViewNavigateType.Rotate;
 				}
 				else if(e.Button == MouseButtons.Middle)
 				{
-					this.viewNavigateType = ViewNavigateType.ViewPan;
+					this.viewNavigateType = ViewNavigateType.Pan;
 				}
 				else if(e.Button == MouseButtons.Right)
 				{
-					this.viewNavigateType = ViewNavigateType.ViewZoom;
+					this.viewNavigateType = ViewNavigateType.Zoom;
 				}
 			}
 			else
 			{
 				if(e.Button == MouseButtons.Left)
 				{
-					if(this.viewNavigateTypeChosen == ViewNavigateType.NotSet)
+					if(this.viewNavigateTypeChosen == ViewNavigateType.None)
 					{
-						this.viewNavigateTypeChosen = ViewNavigateType.ViewRotate;
+						this.viewNavigateTypeChosen = ViewNavigateType.Rotate;
 					}
 					this.viewNavigateType = this.viewNavigateTypeChosen;
 				}

@@ -878,7 +878,12 @@ namespace LanlaNor
       [Description("被绑定动作")]
       Engaged,
       [Description("内嵌动作")]
-      Embeded
+      Embeded,
+      // The player's and the library's kinds of action, kept after the three above so that
+      // their stored numbers stay the same.
+      Offensive, TransiantExpression, NoType, PoseAction, KeyFrameAction, Motion,
+      Main, MainWithEngage, Slave, ReverseOnly, Walking, Running,
+      Primary, Secondary, Additional
     }
 
     #endregion

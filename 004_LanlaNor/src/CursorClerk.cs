@@ -305,7 +305,7 @@ namespace LanlaNor
                 }
                 // The first drag on the navigation button switches a static navigation type to
                 // that button's type.
-                if(navigationButton != null && sender == navigationButton && presentTarget.graphicWindow.isUserNavigationButtonCaptured && e.Button != MouseButtons.None && presentTarget.viewNavigateType == ViewNavigateType.Static)
+                if(navigationButton != null && sender == navigationButton && presentTarget.graphicWindow.isUserNavigationButtonCaptured && e.Button != MouseButtons.None && presentTarget.viewNavigateType == ViewNavigateType.None)
                 {
                     presentTarget.viewNavigateTypeInternal = navigationButtonViewNavigateType;
                     canAdjustView = true;

@@ -180,7 +180,7 @@ namespace LanlaNor
 				float qX = (float)row2["QX"];
 				float qY = (float)row2["QY"];
 				float qZ = (float)row2["QZ"];
-				Quaternion quaternion = new Quaternion(qW, qX, qY, qZ);
+				Quaternion quaternion = new Quaternion(qX, qY, qZ, qW);
 				Matrix m = Matrix.RotationQuaternion(quaternion);
 				step.windDirMatrix = m;
 				step.parent.steps.Add(step);

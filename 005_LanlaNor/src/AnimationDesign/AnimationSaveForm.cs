@@ -87,15 +87,15 @@ namespace LanlaNor.AnimationDesign
 			}
 			else if(this.designModeForEmbeded)
 			{
-				actionType = BoneAction.Type.EMBEDED;
+				actionType = BoneAction.Type.Embeded;
 			}
 			else if(this.graphicWindow.containedCharacters.Count == 1)
 			{
-				actionType = BoneAction.Type.STANDARD;
+				actionType = BoneAction.Type.Standard;
 			}
 			else
 			{
-				actionType = BoneAction.Type.ENGAGE;
+				actionType = BoneAction.Type.Engaged;
 				lblCharacterName.Visible = false;
 				lblCharacterName2.Visible = false;
 			}
@@ -319,7 +319,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			treeView1.Nodes.Clear();
 				
-			if(actionType == BoneAction.Type.ENGAGE)
+			if(actionType == BoneAction.Type.Engaged)
 			{
 					// The engage tree is built from the engage dataset. Every other type is built
 					// from the character's own dataset.
@@ -413,7 +413,7 @@ namespace LanlaNor.AnimationDesign
 			TreeNode engageTypeNode;
 	
 			// Add an engage type node
-			engageTypeNode = new TreeNode(BoneAction.Type.ENGAGE.ToString());
+			engageTypeNode = new TreeNode(BoneAction.Type.Engaged.ToString());
 			engageTypeNode.ImageIndex = 0;
 			engageTypeNode.SelectedImageIndex = 0;
 			treeView1.Nodes.Add(engageTypeNode);
@@ -482,19 +482,19 @@ namespace LanlaNor.AnimationDesign
 			DataTable actionGroupTable;
 			
 			// create new TreeNode objects
-			if(this.actionType == BoneAction.Type.EMBEDED)
+			if(this.actionType == BoneAction.Type.Embeded)
 			{
 				// Exactly one type root is created, matching the current action type.
 				// LayOutTreeView selects Nodes[0] on that assumption.
-				treeView1.Nodes.Add(BoneAction.Type.EMBEDED.ToString());
+				treeView1.Nodes.Add(BoneAction.Type.Embeded.ToString());
 			}
-			else if(this.actionType == BoneAction.Type.STANDARD)
+			else if(this.actionType == BoneAction.Type.Standard)
 			{
-				treeView1.Nodes.Add(BoneAction.Type.STANDARD.ToString());
+				treeView1.Nodes.Add(BoneAction.Type.Standard.ToString());
 			}
 			else
 			{
-				treeView1.Nodes.Add(BoneAction.Type.ENGAGE.ToString());
+				treeView1.Nodes.Add(BoneAction.Type.Engaged.ToString());
 			}
 			treeView1.Nodes[0].ImageIndex = 0;
 			treeView1.Nodes[0].SelectedImageIndex = 0;
@@ -557,7 +557,7 @@ namespace LanlaNor.AnimationDesign
 		/// <param name="e">Data for the event.</param>
 		private void AnimationSaveForm_Load(object sender, System.EventArgs e)
 		{
-			if(this.actionType == BoneAction.Type.EMBEDED)
+			if(this.actionType == BoneAction.Type.Embeded)
 			{
 				// An embedded animation needs at least one effective bone. Without one the dialog
 				// is closed as cancelled, although the tree is still built below.
@@ -582,7 +582,7 @@ namespace LanlaNor.AnimationDesign
 				Character aniCharacter = null;
 				// For non-engage types, the tree preselects the character's current action by
 				// matching its GUID within the current type.
-				if(this.actionType != BoneAction.Type.ENGAGE)
+				if(this.actionType != BoneAction.Type.Engaged)
 				{
 					this.lblCharacterName2.Text = this.character.characterName;
 
@@ -609,7 +609,7 @@ namespace LanlaNor.AnimationDesign
 					// For engage, the GUID lookup uses this character if it is playing an engage
 					// action. Otherwise it uses the first scene character that is. If none is,
 					// only the type root is targeted.
-					if(character.boneAction.type == BoneAction.Type.ENGAGE)
+					if(character.boneAction.type == BoneAction.Type.Engaged)
 					{
 						aniDataSet = dsCharacter;
 						aniCharacter = character;
@@ -632,7 +632,7 @@ namespace LanlaNor.AnimationDesign
 						Character engageCharacter = null;
 						foreach(Character ch in this.graphicWindow.containedCharacters)
 						{
-							if(ch.boneAction.type == BoneAction.Type.ENGAGE)
+							if(ch.boneAction.type == BoneAction.Type.Engaged)
 							{
 								engageCharacter = ch;
 								break;
@@ -689,7 +689,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			// Engage actions do not get a character-side group row. Their groups live in the
 			// engage dataset's EngageIDTable.
-			if(actionType != BoneAction.Type.ENGAGE)
+			if(actionType != BoneAction.Type.Engaged)
 			{
 				bool found = false;
 				foreach(DataRow actionRow in ds.Tables["ActionGroupTable"].Rows)
@@ -743,7 +743,7 @@ namespace LanlaNor.AnimationDesign
 			// always typed as engage.
 			if(engageID != -1)
 			{
-				tempActionRow["TypeName"] = BoneAction.Type.ENGAGE.ToString();
+				tempActionRow["TypeName"] = BoneAction.Type.Engaged.ToString();
 			}
 			tempActionRow["CharacterName"] = theCharacter.characterName;
 			tempActionRow["Scale"] = theCharacter.ActionLevelScale;
@@ -928,7 +928,7 @@ namespace LanlaNor.AnimationDesign
 
 			// Background sound settings belong only to standard actions. Engage actions store them
 			// in EngageIDTable inside SaveEngageAction instead.
-			if(graphicWindow.soundManager.secondaryBufferBackGround != null && actionType == BoneAction.Type.STANDARD)
+			if(graphicWindow.soundManager.secondaryBufferBackGround != null && actionType == BoneAction.Type.Standard)
 			{
 				actionDataSet.miscInfo.RecordedFromFileBackGround = graphicWindow.soundManager.recordedFromFile;
 				actionDataSet.miscInfo.SecondsPerTimeScaleOnSoundRecordingBackGround = graphicWindow.soundManager.secondsPerTimeScaleOnRecordingBackGround;
@@ -1037,7 +1037,7 @@ namespace LanlaNor.AnimationDesign
 			// zero), or when a standard action has a background buffer. Embedded actions never
 			// carry background sound.
 			if(theCharacter.boneAction.secondsPerTimeScaleOnRecording > 0 || 
-				(actionType == BoneAction.Type.STANDARD && graphicWindow.soundManager.secondaryBufferBackGround != null))
+				(actionType == BoneAction.Type.Standard && graphicWindow.soundManager.secondaryBufferBackGround != null))
 			{
 				if(theCharacter.boneAction.secondsPerTimeScaleOnRecording > 0)
 				{
@@ -1057,7 +1057,7 @@ namespace LanlaNor.AnimationDesign
 					CreateNewSoundEffectEntryRow_New(theCharacter.boneAction.effectInfos, soundEffectTable, -1, false);
 				}
 
-				if(actionType == BoneAction.Type.STANDARD && graphicWindow.soundManager.secondaryBufferBackGround != null)
+				if(actionType == BoneAction.Type.Standard && graphicWindow.soundManager.secondaryBufferBackGround != null)
 				{
 					graphicWindow.soundManager.CopySoundFileToSoundFolder(theCharacter, actionID, true);
 					SoundTimeMarkTable soundTimeMarkTable = actionDataSet.soundTimeMarkTable;
@@ -1120,7 +1120,7 @@ namespace LanlaNor.AnimationDesign
 			
 			// Only embedded actions store the list of effective bones. The Load handler already
 			// refuses an embedded save when that list is null or empty.
-			if(actionType == BoneAction.Type.EMBEDED && theCharacter.boneAction.framesInAnimation != null)
+			if(actionType == BoneAction.Type.Embeded && theCharacter.boneAction.framesInAnimation != null)
 			{
 				EmbededFrameTable embededFrameActionTable = actionDataSet.embededFrameTable;
 				embededFrameActionTable.rows = new EmbededFrameTableRow[theCharacter.boneAction.framesInAnimation.Length];
@@ -1761,7 +1761,7 @@ namespace LanlaNor.AnimationDesign
 				return string.Empty;
 			}
 
-			if(this.actionType == BoneAction.Type.ENGAGE)
+			if(this.actionType == BoneAction.Type.Engaged)
 			{
 				return AddNewGroupEngaged();
 			}
@@ -1866,7 +1866,7 @@ namespace LanlaNor.AnimationDesign
 			// action node does nothing. SelectedNode must not be null here.
 			if(this.treeView1.SelectedNode.Parent != null && this.treeView1.SelectedNode.Parent.Parent == null)
 			{
-				if(this.actionType == BoneAction.Type.ENGAGE)
+				if(this.actionType == BoneAction.Type.Engaged)
 				{
 					
 					int engageID = -1;
@@ -2338,7 +2338,7 @@ namespace LanlaNor.AnimationDesign
 						this.txtAnimationName.Focus();
 						return;
 					}
-					if(this.actionType != BoneAction.Type.ENGAGE)
+					if(this.actionType != BoneAction.Type.Engaged)
 					{
 						SaveNonEngageAction(groupName, newName);
 					}

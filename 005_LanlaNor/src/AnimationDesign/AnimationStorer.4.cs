@@ -359,9 +359,9 @@ namespace LanlaNor.AnimationDesign
                     {
                         actionType = (int)BoneAction.Type.TransiantExpression;
                     }
-                    else if (animationNode.Text == BoneAction.Type.Engage.ToString())
+                    else if (animationNode.Text == BoneAction.Type.Engaged.ToString())
                     {
-                        actionType = (int)BoneAction.Type.Engage;
+                        actionType = (int)BoneAction.Type.Engaged;
                     }
                     GetAnimationFileInfo(null, animationNode.characterID, -1, actionType, null,
                         out strNumFiles, out strTotalBytes, out strNumSoundFiles, out strTotalSoundBytes);
@@ -380,9 +380,9 @@ namespace LanlaNor.AnimationDesign
                     {
                         actionType = (int)BoneAction.Type.TransiantExpression;
                     }
-                    else if (typeName == BoneAction.Type.Engage.ToString())
+                    else if (typeName == BoneAction.Type.Engaged.ToString())
                     {
-                        actionType = (int)BoneAction.Type.Engage;
+                        actionType = (int)BoneAction.Type.Engaged;
                     }
                     GetAnimationFileInfo(null, animationNode.characterID, -1, actionType, animationNode.Text,
                         out strNumFiles, out strTotalBytes, out strNumSoundFiles, out strTotalSoundBytes);
@@ -425,7 +425,7 @@ namespace LanlaNor.AnimationDesign
                             // Engage actions are stored in the separate engage dataset, not in the
                             // ActionTable. If dsEngage is null, nothing is saved and the tree is
                             // not changed either.
-                            if (animationNode.typeNode.Text == BoneAction.Type.Engage.ToString())
+                            if (animationNode.typeNode.Text == BoneAction.Type.Engaged.ToString())
                             {
                                 
                                 if (dsEngage != null)
@@ -654,7 +654,7 @@ namespace LanlaNor.AnimationDesign
                                 && (groupName == null || groupName == (string)row["GroupName"])
                                 || actionType == (int)BoneAction.Type.TransiantExpression && (string)row["TypeName"] == BoneAction.Type.TransiantExpression.ToString()
                                 && (groupName == null || groupName == (string)row["GroupName"])
-                                || actionType == (int)BoneAction.Type.Engage && (string)row["TypeName"] == BoneAction.Type.Engage.ToString()
+                                || actionType == (int)BoneAction.Type.Engaged && (string)row["TypeName"] == BoneAction.Type.Engaged.ToString()
                                 && (groupName == null || groupName == (string)row["GroupName"]))
                             {
                                 // actionID is reused as a local here. Its value on entry was -1 on

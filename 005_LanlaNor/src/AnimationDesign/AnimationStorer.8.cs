@@ -760,7 +760,7 @@ namespace LanlaNor.AnimationDesign
                     ((DataRow)objFs).Delete();
                 }
 
-                if (actionTypeName == BoneAction.Type.Embedded.ToString())
+                if (actionTypeName == BoneAction.Type.Embeded.ToString())
                 {
                     DataTable embTable = ds.Tables["EmbedStartingFrameTable"];
                     System.Collections.ArrayList embedTableRowsToDelete = new System.Collections.ArrayList();

@@ -614,7 +614,7 @@ namespace LanlaNor.AnimationDesign
 
                 foreach (TreeNode typeNode in tv.Nodes)
                 {
-                    if (typeNode.Text == BoneAction.Type.Engage.ToString())
+                    if (typeNode.Text == BoneAction.Type.Engaged.ToString())
                     {
                         // Groups appear in the order first met. intrinsicList runs parallel to
                         // groupList, so index i in one matches index i in the other.
@@ -624,7 +624,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             foreach (DataRow actionRow in dsCharacter.Tables["ActionTable"].Rows)
                             {
-                                if ((string)actionRow["TypeName"] == BoneAction.Type.Engage.ToString()
+                                if ((string)actionRow["TypeName"] == BoneAction.Type.Engaged.ToString()
                                     && (int)actionRow["EngageID"] == (int)engageRow["ID"]
                                     && (string)actionRow["GroupName"] == (string)engageRow["GroupName"]
                                     && (string)actionRow["Name"] == (string)engageRow["Name"])
@@ -666,7 +666,7 @@ namespace LanlaNor.AnimationDesign
                                 // first-step filter.
                                 foreach (DataRow engageRow in dsEngage.Tables["EngageIDTable"].Rows)
                                 {
-                                    if ((string)actionRow["TypeName"] == BoneAction.Type.Engage.ToString()
+                                    if ((string)actionRow["TypeName"] == BoneAction.Type.Engaged.ToString()
                                         && (int)actionRow["EngageID"] == (int)engageRow["ID"]
                                         && (string)actionRow["GroupName"] == (string)engageRow["GroupName"]
                                         && (string)actionRow["Name"] == (string)engageRow["Name"])
@@ -1747,7 +1747,7 @@ namespace LanlaNor.AnimationDesign
 
             private bool IsEngageType(TreeNode typeNode)
             {
-                return typeNode.Text == BoneAction.Type.Engage.ToString();
+                return typeNode.Text == BoneAction.Type.Engaged.ToString();
             }
 
             private bool IsStandardType(TreeNode typeNode)

@@ -470,7 +470,9 @@ namespace LanlaNor.AnimationPlay
             Loop,
             Once,
             OnceAndRetreat,
-            Stop
+            Stop,
+            // Loops, blending the end of the cycle into its start.
+            LoopSelfBlended
         }
     }
 }

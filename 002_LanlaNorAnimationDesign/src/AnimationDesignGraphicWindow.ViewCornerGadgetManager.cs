@@ -1,0 +1,28 @@
+using System;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class AnimationDesignGraphicWindow
+    {
+        /// <summary>
+        /// Settings of the view corner gadgets: which corner slot (preference combo index) each of
+        /// the four gadgets takes, and the view navigation each mouse button does on them.
+        /// </summary>
+        public class ViewCornerGadgetManager
+        {
+            public AnimationDesignGraphicWindow graphicWindow;
+            public int ViewCornerGadget1Position;
+            public int ViewCornerGadget2Position;
+            public int ViewCornerGadget3Position;
+            public int ViewCornerGadget4Position;
+            public AbstractGraphicWindow.ViewNavigateType LMBViewNavigateType;
+            public AbstractGraphicWindow.ViewNavigateType MMBViewNavigateType;
+            public AbstractGraphicWindow.ViewNavigateType RMBViewNavigateType;
+
+            public ViewCornerGadgetManager(AnimationDesignGraphicWindow graphicWindow)
+            {
+                this.graphicWindow = graphicWindow;
+            }
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System.Windows.Forms;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>
+        /// Links the designer to its window and form, then creates its managers and tools. The
+        /// managers come first because the tools read them while they are built; the shortcut
+        /// commands come last because they refer to the tools.
+        /// </summary>
+        public ModelDesigner(AnimationDesignGraphicWindow graphicWindow)
+        {
+            this.graphicWindow = graphicWindow;
+            this.mainForm = (AnimationDesignForm)graphicWindow.mainForm;
+
+            this.undoRedoManager = new UndoRedoManager(this);
+            this.transformManager = new TransformManager(this);
+            this.snappingManager = new SnappingManager(this);
+            this.instanceManager = new InstanceManager(this);
+            this.skinManager = new SkinManager(this);
+            this.sceneMiscInfo = new SceneMiscInfo(graphicWindow);
+            this.backGroundImageManager = new BackGroundImageManager(this);
+            this.visualToolFloatControl = new VisualToolFloatControl();
+            this.streamLineToolOptionControl = new StreamLineToolOptionControl();
+
+            // The scene explorer fills its docking window.
+            this.sceneExplorerControl = new SceneExplorerControl(this.mainForm);
+            if (this.mainForm.dockPanelSceneExplorer != null)
+            {
+                Control host = this.mainForm.dockPanelSceneExplorer.ControlContainer;
+                if (host == null) host = this.mainForm.dockPanelSceneExplorer;
+                this.sceneExplorerControl.Dock = DockStyle.Fill;
+                host.Controls.Add(this.sceneExplorerControl);
+            }
+
+            this.streamLineEngine = new StreamLineEngine(this);
+            this.radialMenuManager = new RadialMenuManager(this);
+
+            // Tools; each registers itself in visualTools.
+            this.chamferEdgeOp = new ChamferEdgeOp(this);
+            this.connectEdgeOp = new ConnectEdgeOp(this);
+            this.tweakOp = new TweakOp(this);
+            this.sliceOperation = new SliceOperation(this);
+            this.edgeSubdCreaseOp = new EdgeSubdCreaseOp(this);
+            this.moveCurvePointOp = new MoveCurvePointOp(this);
+            this.insertCurvePointOp = new InsertCurvePointOp(this);
+            this.transformWorkplaneOp = new TransformWorkplaneOp(this);
+            this.vertexPathModifyOp = new VertexPathModifyOp(this);
+            this.vertexPathModifyOpSimple = new VertexPathModifyOpSimple(this);
+            this.vertexPathModifyOp_Twist = new VertexPathModifyOp_Twist(this);
+            this.vertexPathModifyOp_Taper = new VertexPathModifyOp_Taper(this);
+            this.vertexPathRigOp = new VertexPathRigOp(this);
+            this.subDivisionEdgeSelectOp = new SubDivisionEdgeSelectOp(this);
+            this.characterPivotOp = new CharacterPivotOp(this);
+            this.characterListOp = new CharacterListOp(this);
+            this.borderCapHoleOp = new BorderCapHoleOp(this);
+            this.borderBridgeOp = new BorderBridgeOp(this);
+            this.uvUnwrapOp = new UVUnwrapOp(this);
+            this.createTextOp = new CreateTextOp(this);
+            this.booleanOp = new BooleanOp(this);
+            this.componentMergeOp = new ComponentMergeOp(this);
+            this.componentNormalMapOp = new ComponentNormalMapOp(this);
+            this.setBackgroundImageOp = new SetBackgroundImageOp(this);
+
+            // The commands read the manager through this.shortCutToolManager, so it is set first.
+            this.shortCutToolManager = new ShortCutToolManager(this);
+            this.shortCutToolManager.BuildShortCutTools();
+        }
+    }
+}

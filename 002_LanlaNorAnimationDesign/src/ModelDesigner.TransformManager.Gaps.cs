@@ -1,0 +1,324 @@
+using System;
+using System.Collections;
+using LanlaNor;
+using SlimDX;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        public partial class TransformManager
+        {
+            public ModelDesigner modelDesigner;
+            public AnimationDesignGraphicWindow graphicWindow;
+            public ModellingControlBottomBar modellingControlBottomBar;
+            public ManipulationInputControl manipulationInputControl;
+
+            public MotionGismo motionGismo;
+            public RotationGismo rotationGismo;
+            public ScaleGismo scaleGismo;
+
+            /// <summary>The manipulator's frame: selections are moved, rotated and scaled in it.</summary>
+            private Matrix matTransform = Matrix.Identity;
+            /// <summary>The frame when the current drag started, and the one trailing the selection during it.</summary>
+            public Matrix matTransformIni = Matrix.Identity;
+            public Matrix matTransformShadow = Matrix.Identity;
+            public ReferenceMatrix matTransformSaved;
+            public ReferenceMatrix matTransformSavedForAligning;
+            public ReferenceMatrix refCharacterDummyPivotMat;
+            /// <summary>Frames stored by SaveTransformToList, read back one after another by LoadTransformList.</summary>
+            private ArrayList savedTransforms = new ArrayList();
+            private int savedTransformIndex = -1;
+
+            public bool gizmoHighlighted;
+            public bool gizmoActivated;
+            public bool updateAllViewsOnTransforming;
+            public bool selectionBasedOnVertexOnly;
+            public bool UsingSavedManualTransform;
+            public bool UseSavedTransformOrWorkplaneForInput;
+            public bool EdgeConstraintOn;
+            public bool isSubobjectTransformSlide;
+            public bool IsInTweakTransformMode;
+            public bool SnapToGridPlane;
+            public ReferenceVector3 prevSnapPt;
+            public float objectScaleX = 1f, objectScaleY = 1f, objectScaleZ = 1f;
+
+            /// <summary>Vertices snapping ignores while they are being moved themselves.</summary>
+            public static ArrayList excludeSnappingVertices = new ArrayList();
+            /// <summary>Spline points and objects snapping ignores.</summary>
+            public static ArrayList excludeSnappingObjects = new ArrayList();
+
+            public TransformManager(ModelDesigner modelDesigner)
+            {
+                this.modelDesigner = modelDesigner;
+                this.graphicWindow = modelDesigner.graphicWindow;
+            }
+
+            public Matrix MatTransform
+            {
+                get { return matTransform; }
+                set { matTransform = value; }
+            }
+
+            public bool GizmoHighlighted
+            {
+                get { return gizmoHighlighted; }
+            }
+
+            /// <summary>An axis or plane of the move gizmo is under the cursor.</summary>
+            public bool MotionGismoHighlited
+            {
+                get { return gizmoHighlighted && motionGismo != null && motionGismo.selectedFrame != null; }
+            }
+
+            public bool SnapToGridPoint { get { return modellingControlBottomBar.cbxSnapToGridPoint.Checked; } }
+            public bool SnapToGridLine { get { return modellingControlBottomBar.cbxSnapToGridLine.Checked; } }
+            public bool SnapToVertex { get { return modellingControlBottomBar.cbxSnapToVertex.Checked; } }
+            public bool SnapToEdge { get { return modellingControlBottomBar.cbxSnapToEdge.Checked; } }
+            public bool SnapToEdgeMidPoint { get { return modellingControlBottomBar.cbxSnapToEdgeMidPt.Checked; } }
+            public bool SnapToFace { get { return modellingControlBottomBar.cbxSnapToFace.Checked; } }
+            public bool SnapToPolyCenter { get { return modellingControlBottomBar.cbxSnapToPolyCenter.Checked; } }
+            public bool SnapToSpline { get { return modellingControlBottomBar.cbxSnapToSpline.Checked; } }
+            public bool SnapToObject { get { return modellingControlBottomBar.cbxSnapToObject.Checked; } }
+            public bool SnapToMesh { get { return modellingControlBottomBar.cbxSnapToMesh.Checked; } }
+
+            /// <summary>The manipulator is placed and oriented by the selection (the "Selection" radio buttons).</summary>
+            public bool SelectionSpace
+            {
+                get { return modellingControlBottomBar.rdbSelectionPos.Checked || modellingControlBottomBar.rdbSelectionOri.Checked; }
+            }
+
+            public bool ParentSpace
+            {
+                get { return modellingControlBottomBar.rdbParentPos.Checked || modellingControlBottomBar.rdbParentOri.Checked; }
+            }
+
+            public bool ManipulatorPositionGoesWithSelectionInManualMode
+            {
+                get { return modellingControlBottomBar.rdbSelectionPos.Checked; }
+            }
+
+            public bool ManipulatorOrientationGoesWithSelectionInManualMode
+            {
+                get { return modellingControlBottomBar.rdbSelectionOri.Checked; }
+            }
+
+            public Matrix GetWorldMatrix()
+            {
+                return matTransform;
+            }
+
+            public void ToggleUseWorkplaneAsInputSpace()
+            {
+                UseSavedTransformOrWorkplaneForInput = !UseSavedTransformOrWorkplaneForInput;
+            }
+
+            #region saved transforms
+
+            public void SaveTransform()
+            {
+                matTransformSaved = new ReferenceMatrix(matTransform);
+                matTransformSavedForAligning = new ReferenceMatrix(matTransform);
+            }
+
+            public void SaveTransformToList()
+            {
+                savedTransforms.Add(new ReferenceMatrix(matTransform));
+                savedTransformIndex = savedTransforms.Count - 1;
+            }
+
+            /// <summary>Makes the next frame of the list the saved one, going round.</summary>
+            public void LoadTransformList()
+            {
+                if (savedTransforms.Count == 0)
+                    return;
+                savedTransformIndex = (savedTransformIndex + 1) % savedTransforms.Count;
+                matTransformSaved = (ReferenceMatrix)savedTransforms[savedTransformIndex];
+                matTransformSavedForAligning = matTransformSaved;
+            }
+
+            public void AlignToSavedTransform()
+            {
+                if (matTransformSavedForAligning != null)
+                    UpdateManualTransform(matTransformSavedForAligning.matrix);
+            }
+
+            /// <summary>Puts the manual manipulator at the frame: its position, its orientation, or both.</summary>
+            public void AlignToTransform(Matrix mat, bool position, bool orientation)
+            {
+                Matrix result = matTransform;
+                if (orientation)
+                {
+                    Vector3 pos = new Vector3(result.M41, result.M42, result.M43);
+                    result = mat;
+                    result.M41 = pos.X; result.M42 = pos.Y; result.M43 = pos.Z;
+                }
+                if (position)
+                {
+                    result.M41 = mat.M41; result.M42 = mat.M42; result.M43 = mat.M43;
+                }
+                UpdateManualTransform(result);
+            }
+
+            public void UpdateManualTransform(Matrix mat)
+            {
+                UsingSavedManualTransform = true;
+                matTransform = mat;
+                matTransformShadow = mat;
+            }
+
+            #endregion
+
+            #region selection queries
+
+            private IEnumerable SelectedMeshComponents()
+            {
+                foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
+                    foreach (object o in ch.components)
+                        if (o is Component)
+                            yield return o;
+            }
+
+            public bool HasPolygonSelection()
+            {
+                foreach (Component c in SelectedMeshComponents())
+                    foreach (BasePolygon p in c.ar_Polys)
+                        if (p != null && p.selected)
+                            return true;
+                return false;
+            }
+
+            public bool HasEdgeSelection()
+            {
+                foreach (Component c in SelectedMeshComponents())
+                    foreach (BaseEdge e in c.ar_Edges)
+                        if (e != null && e.selected)
+                            return true;
+                return false;
+            }
+
+            /// <summary>Vertices are selected on their own, not as the corners of selected edges or polygons.</summary>
+            public bool HasPureVertexSelection()
+            {
+                return vertexSelection != null && !HasEdgeSelection() && !HasPolygonSelection();
+            }
+
+            /// <summary>The center of the world-space bounding box of the selected polygons and edges.</summary>
+            public Vector3 GetSelectionBoundingCenterCenter()
+            {
+                Vector3 min = new Vector3(float.MaxValue), max = new Vector3(float.MinValue);
+                bool any = false;
+                foreach (Component c in SelectedMeshComponents())
+                {
+                    Matrix world = c.frame.CombinedTransformationMatrix;
+                    ArrayList verts = new ArrayList();
+                    foreach (BasePolygon p in c.ar_Polys)
+                        if (p != null && p.selected)
+                            verts.AddRange(BasePolygon.GetVertexArray(p));
+                    foreach (BaseEdge e in c.ar_Edges)
+                        if (e != null && e.selected)
+                        {
+                            verts.Add(BaseEdge.GetVertA(e));
+                            verts.Add(BaseEdge.GetVertB(e));
+                        }
+                    foreach (BaseVertex v in verts)
+                    {
+                        Vector3 w = Vector3.TransformCoordinate(c.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX, world);
+                        min = new Vector3(Math.Min(min.X, w.X), Math.Min(min.Y, w.Y), Math.Min(min.Z, w.Z));
+                        max = new Vector3(Math.Max(max.X, w.X), Math.Max(max.Y, w.Y), Math.Max(max.Z, w.Z));
+                        any = true;
+                    }
+                }
+                if (!any)
+                    return new Vector3(matTransform.M41, matTransform.M42, matTransform.M43);
+                return (min + max) * 0.5f;
+            }
+
+            #endregion
+
+            /// <summary>Drops the selection holders, so the next transform builds them anew.</summary>
+            public void Clear()
+            {
+                vertexSelection = null;
+                edgeSelection = null;
+                polySelection = null;
+            }
+
+            /// <summary>Forgets the snap point and exclusions left by the last transform.</summary>
+            public void ClearOldInfo()
+            {
+                prevSnapPt = null;
+                ClearExcludeSnappingObjects_Old();
+                ClearExcludeSnappingObjects_New();
+            }
+
+            public void DeactivateGizmo()
+            {
+                gizmoActivated = false;
+                gizmoHighlighted = false;
+            }
+
+            #region snapping exclusions
+
+            public void SetExcludeSnappingObjectsFromVertices(ArrayList vertices)
+            {
+                excludeSnappingVertices = new ArrayList(vertices);
+            }
+
+            public void SetExcludeSnappingObjectsFromSplineVertices(object splinePoint)
+            {
+                excludeSnappingObjects = new ArrayList();
+                if (splinePoint != null)
+                    excludeSnappingObjects.Add(splinePoint);
+            }
+
+            public void SetExcludeSnappingObjectsFromObjects(ArrayList objects)
+            {
+                excludeSnappingObjects = new ArrayList(objects);
+            }
+
+            public void ClearExcludeSnappingObjects_New()
+            {
+                excludeSnappingObjects = new ArrayList();
+            }
+
+            public void ClearExcludeSnappingObjects_Old()
+            {
+                excludeSnappingVertices = new ArrayList();
+            }
+
+            #endregion
+        }
+    }
+}
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        public partial class TransformManager
+        {
+            /// <summary>The holders of the current vertex, edge and polygon selections, null where there is none.</summary>
+            public SelectionHolder vertexSelection;
+            public SelectionHolder edgeSelection;
+            public SelectionHolder polySelection;
+
+            public partial class SelectionHolder
+            {
+                /// <summary>Scaled positions at or beyond this distance from the origin are refused.</summary>
+                private const float maxObjRadius = 1.0e7f;
+
+                public TransformManager transformManager;
+
+                public SelectionHolder(TransformManager transformManager)
+                {
+                    this.transformManager = transformManager;
+                }
+
+                private SelectionHolder vertexSelection { get { return transformManager.vertexSelection; } }
+                private SelectionHolder edgeSelection { get { return transformManager.edgeSelection; } }
+                private SelectionHolder polySelection { get { return transformManager.polySelection; } }
+            }
+        }
+    }
+}
