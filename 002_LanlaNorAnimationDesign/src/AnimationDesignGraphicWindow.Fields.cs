@@ -16,7 +16,7 @@ namespace LanlaNor.AnimationDesign
 		public string msgErrorScreenSnapshot_Texture;
 		public ArrayList UIControlsModification;
 		public ArrayList UIControlsModeling;
-		public System.Drawing.Color clrKeyStates;
+		public int clrKeyStates;
 		public System.Drawing.Point GridSizeTextPos;
 		public bool isInFullScreenMode;
 		public Floor workplaneFloor;
@@ -27,7 +27,7 @@ namespace LanlaNor.AnimationDesign
 		public int circleCursorIndex;
 		public bool keyChanged;
 		public bool switchingDesignMode;
-		public System.Drawing.Color clrLastExecutedCommand;
+		public int clrLastExecutedCommand;
 		public float[] viewportFOVs;
 		public float[] orthoLengths;
 		public bool[] viewportOrghagraphics;

@@ -71,12 +71,10 @@ namespace LanlaNor.AnimationDesign
 				this.graphicWindow = graphicWindow;
 			}
 
-			/// <summary>Records kept at most; the oldest go first.</summary>
-			public int maxNumRecords = 200;
-
+			/// <summary>Records kept at most, the window's undo levels; the oldest go first.</summary>
 			int MaxRecords
 			{
-				get { return Math.Max(1, this.maxNumRecords); }
+				get { return Math.Max(1, this.graphicWindow.undoLevels); }
 			}
 
 			public void Clear()

@@ -218,7 +218,7 @@ public class CharacterPivotOp : BaseModelingOperation
         Matrix matrix1 = Matrix.Identity;
         if (this.modelDesigner.characterCurrent.character != null)
         {
-            AbstractCharacter character1 = this.modelDesigner.characterCurrent.character;
+            Character character1 = this.modelDesigner.characterCurrent.character;
             if (character1 is LanlaNor.CurveCharacter)
             {
                 curveCharacter = (LanlaNor.CurveCharacter) character1;
@@ -395,7 +395,7 @@ public class CharacterPivotOp : BaseModelingOperation
                 Matrix matrix1 = Matrix.Identity;
                 if (this.modelDesigner.characterCurrent != null && this.modelDesigner.characterCurrent.character != null)
                 {
-                    AbstractCharacter character = this.modelDesigner.characterCurrent.character;
+                    Character character = this.modelDesigner.characterCurrent.character;
                     if (character is LanlaNor.CurveCharacter && ch == this.modelDesigner.characterCurrent)
                     {
                         curveCharacter = (LanlaNor.CurveCharacter) character;

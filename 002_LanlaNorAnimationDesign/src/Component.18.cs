@@ -719,7 +719,7 @@ namespace LanlaNor.AnimationDesign
 
                             // ISO vertices are checked even after a plain vertex has matched. A
                             // match here returns true at once.
-                            foreach (ISOVertex iso in this.ar_ISOVertexs)
+                            foreach (Vertex iso in this.ar_ISOVertexs)
                             {
                                 if (iso.selfHidden || iso.polyHidden || iso.subdivisionHidden)
                                 {

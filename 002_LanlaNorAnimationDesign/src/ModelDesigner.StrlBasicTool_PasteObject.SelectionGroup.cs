@@ -5,7 +5,7 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class ModelDesigner : IVertexSelector
     {
-        public partial class StrlBasicTool_PasteObject : StrlBasicTool_GenericTool
+        public partial class StrlBasicTool_PasteObject
         {
             /// <summary>
             /// One selected region the paste places an instance on: the subobject group g, its
@@ -33,6 +33,8 @@ namespace LanlaNor.AnimationDesign
                 public Vector3 scaleLocal = new Vector3(1f, 1f, 1f);
                 public Vector3 scaleLocalOri = new Vector3(1f, 1f, 1f);
                 public Vector3 vScaleSave = new Vector3(1f, 1f, 1f);
+                /// <summary>The scale applied to the group's lattice box (X and Z are used).</summary>
+                public Vector3 vScaleApplied = new Vector3(1f, 1f, 1f);
                 /// <summary>The group's size against the pasted object's.</summary>
                 public float relatedScale = 1f;
                 public float rotationAngleY;

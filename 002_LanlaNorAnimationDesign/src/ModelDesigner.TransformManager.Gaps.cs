@@ -258,6 +258,54 @@ namespace LanlaNor.AnimationDesign
                 gizmoHighlighted = false;
             }
 
+            #region manipulator
+
+            /// <summary>Manipulator position when the move gizmo's start data was last reset or read.</summary>
+            private Vector3 moveGizmoPosPrev;
+
+            private Vector3 ManipulatorPosition
+            {
+                get { return new Vector3(matTransform.M41, matTransform.M42, matTransform.M43); }
+            }
+
+            public void MoveManipulator(Vector3 vMoved)
+            {
+                matTransform = matTransform * Matrix.Translation(vMoved);
+                matTransformShadow = matTransform;
+            }
+
+            /// <summary>Turns the manipulator about its own position, around axis spinAxis (0 = X, 1 = Y, 2 = Z) of rotationMat.</summary>
+            public void RotateManipulator(int spinAxis, float spinAngle, Matrix rotationMat)
+            {
+                if (spinAxis < 0 || spinAxis > 2)
+                    return;
+                Vector3 axis = spinAxis == 0 ? new Vector3(rotationMat.M11, rotationMat.M12, rotationMat.M13)
+                    : spinAxis == 1 ? new Vector3(rotationMat.M21, rotationMat.M22, rotationMat.M23)
+                    : new Vector3(rotationMat.M31, rotationMat.M32, rotationMat.M33);
+                if (axis.Length() < 1e-12f)
+                    return;
+                axis.Normalize();
+                Vector3 pos = ManipulatorPosition;
+                matTransform = matTransform * Matrix.Translation(-pos) * Matrix.RotationAxis(axis, spinAngle) * Matrix.Translation(pos);
+                matTransformShadow = matTransform;
+            }
+
+            public void ResetMoveGizmoTransformationStartData()
+            {
+                moveGizmoPosPrev = ManipulatorPosition;
+            }
+
+            /// <summary>How far the move gizmo went since the last call (or reset).</summary>
+            public Vector3 GetMoveFromMoveGizmoBetweenUpdates()
+            {
+                Vector3 pos = ManipulatorPosition;
+                Vector3 move = pos - moveGizmoPosPrev;
+                moveGizmoPosPrev = pos;
+                return move;
+            }
+
+            #endregion
+
             #region snapping exclusions
 
             public void SetExcludeSnappingObjectsFromVertices(ArrayList vertices)

@@ -159,8 +159,11 @@ namespace LanlaNor.AnimationDesign
             ArrayList records = new ArrayList();
             int position = -1;
 
-            /// <summary>Records kept at most; the oldest go first.</summary>
-            public int maxNumRecords = 200;
+            /// <summary>Records kept at most, the window's undo levels; the oldest go first.</summary>
+            int MaxNumRecords
+            {
+                get { return this.modelDesigner.graphicWindow != null ? Math.Max(1, this.modelDesigner.graphicWindow.undoLevels) : 200; }
+            }
 
             public Record temperaryRecordInternal;
             Record temperaryRecordInternal2;
@@ -248,7 +251,7 @@ namespace LanlaNor.AnimationDesign
             /// </summary>
             public void RemoveRedundantData()
             {
-                int excess = this.records.Count - Math.Max(1, this.maxNumRecords);
+                int excess = this.records.Count - this.MaxNumRecords;
                 if (excess > 0)
                 {
                     this.records.RemoveRange(0, excess);
@@ -516,10 +519,11 @@ namespace LanlaNor.AnimationDesign
             public Record CreateTemperaryEdgeSelectionKey() { return this.CreateTemperary("Edge selection", null); }
             public Record CreateTemperaryEdgeSelectionKey(UndoRedoFlags flags) { return this.CreateTemperary("Edge selection", flags); }
 
-            public Record CreateTemperarySplineKey(string description, CharacterHolder character, bool selectionIncluded) { return this.CreateTemperary(description, null, character); }
+            public Record CreateTemperarySplineKey(string description, object characters, bool selectionIncluded) { return this.CreateTemperary(description, null, characters); }
             public Record CreateTemperaryVertexPositionRecord(string description, object characters, object components, object a, object vertices, bool b) { return this.CreateTemperary(description, null, characters, components); }
             public Record CreateTemperaryVertexPositionRecord(string description, object components, object a, object vertices, bool b) { return this.CreateTemperary(description, null, components); }
             public Record CreateTemperaryVertexNormalPositionRecord(string description, object characters, object components, object a, object b, object c, object d, object e, object f, bool g, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
+            public Record CreateTemperaryVertexNormalPositionRecord(string description, object characters, object components, object a, object b, object c, object d, object e, object f, object h, bool g, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, components); }
             public Record CreateTemporaryVertexDeformRecord(string description, object characters, object a, object objects, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, objects); }
 
             /// <summary>
@@ -586,7 +590,7 @@ namespace LanlaNor.AnimationDesign
             public Record CreateTemperaryTextureGroupKey(string description, object component, object groups) { return this.CreateTemperary(description, null, component); }
             public Record CreateTemperaryVertexUVKey(string description, object component, object vertices) { return this.CreateTemperary(description, null, component); }
             public Record CreateTemperaryVertexUVMoveKey(string description, object component, object vertices) { return this.CreateTemperary(description, null, component); }
-            public Record CreateTemperaryUVBakeKey(string description, object characters) { return this.CreateTemperary(description, null, characters); }
+            public Record CreateTemperaryUVBakeKey(string description, object materials, object characters, object frames, object componentLists, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, componentLists); }
             public Record CreateSkinWeightKey(string description, object component, object vertices, object frameIndices, object weights) { Record r = this.CreateTemperary(description, null, component); this.ConfirmTemperaryKey(); return r; }
             public Record CreateTexturePaintKey(string description, TexturePaintRecord texturePaintRecord) { Record r = this.CreateTemperary(description, null, texturePaintRecord.characterHolder); this.ConfirmTemperaryKey(); return r; }
 

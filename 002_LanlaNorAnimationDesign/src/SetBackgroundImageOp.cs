@@ -384,16 +384,16 @@ namespace LanlaNor.AnimationDesign
                 {
                     switch (graphicWindow.selectedPresentTarget.viewType)
                     {
-                        case AbstractGraphicWindow.ViewType.FRONT:
-                        case AbstractGraphicWindow.ViewType.BACK:
+                        case AbstractGraphicWindow.ViewType.Front:
+                        case AbstractGraphicWindow.ViewType.Back:
                             bgImage = current.backgroundImageFrontBack;
                             break;
-                        case AbstractGraphicWindow.ViewType.LEFT:
-                        case AbstractGraphicWindow.ViewType.RIGHT:
+                        case AbstractGraphicWindow.ViewType.Left:
+                        case AbstractGraphicWindow.ViewType.Right:
                             bgImage = current.backgroundImageRightLeft;
                             break;
-                        case AbstractGraphicWindow.ViewType.TOP:
-                        case AbstractGraphicWindow.ViewType.BOTTOM:
+                        case AbstractGraphicWindow.ViewType.Top:
+                        case AbstractGraphicWindow.ViewType.Bottom:
                             bgImage = current.backgroundImageTopBottom;
                             break;
                     }
@@ -425,27 +425,27 @@ namespace LanlaNor.AnimationDesign
                     // axis, and SetPositionValues must use the same signs to round-trip.
                     switch (graphicWindow.selectedPresentTarget.viewType)
                     {
-                        case AbstractGraphicWindow.ViewType.FRONT:
+                        case AbstractGraphicWindow.ViewType.Front:
                             u = BGImage.vPos.X;
                             v = BGImage.vPos.Y;
                             break;
-                        case AbstractGraphicWindow.ViewType.BACK:
+                        case AbstractGraphicWindow.ViewType.Back:
                             u = -BGImage.vPos.X;
                             v = BGImage.vPos.Y;
                             break;
-                        case AbstractGraphicWindow.ViewType.RIGHT:
+                        case AbstractGraphicWindow.ViewType.Right:
                             u = -BGImage.vPos.Z;
                             v = BGImage.vPos.Y;
                             break;
-                        case AbstractGraphicWindow.ViewType.LEFT:
+                        case AbstractGraphicWindow.ViewType.Left:
                             u = BGImage.vPos.Z;
                             v = BGImage.vPos.Y;
                             break;
-                        case AbstractGraphicWindow.ViewType.TOP:
+                        case AbstractGraphicWindow.ViewType.Top:
                             u = BGImage.vPos.X;
                             v = BGImage.vPos.Z;
                             break;
-                        case AbstractGraphicWindow.ViewType.BOTTOM:
+                        case AbstractGraphicWindow.ViewType.Bottom:
                             u = BGImage.vPos.X;
                             v = -BGImage.vPos.Z;
                             break;
@@ -465,27 +465,27 @@ namespace LanlaNor.AnimationDesign
                     // view are written, the depth axis is left as it is.
                     switch (graphicWindow.selectedPresentTarget.viewType)
                     {
-                        case AbstractGraphicWindow.ViewType.FRONT:
+                        case AbstractGraphicWindow.ViewType.Front:
                             BGImage.vPos.X = u;
                             BGImage.vPos.Y = v;
                             break;
-                        case AbstractGraphicWindow.ViewType.BACK:
+                        case AbstractGraphicWindow.ViewType.Back:
                             BGImage.vPos.X = -u;
                             BGImage.vPos.Y = v;
                             break;
-                        case AbstractGraphicWindow.ViewType.RIGHT:
+                        case AbstractGraphicWindow.ViewType.Right:
                             BGImage.vPos.Z = -u;
                             BGImage.vPos.Y = v;
                             break;
-                        case AbstractGraphicWindow.ViewType.LEFT:
+                        case AbstractGraphicWindow.ViewType.Left:
                             BGImage.vPos.Z = u;
                             BGImage.vPos.Y = v;
                             break;
-                        case AbstractGraphicWindow.ViewType.TOP:
+                        case AbstractGraphicWindow.ViewType.Top:
                             BGImage.vPos.X = u;
                             BGImage.vPos.Z = v;
                             break;
-                        case AbstractGraphicWindow.ViewType.BOTTOM:
+                        case AbstractGraphicWindow.ViewType.Bottom:
                             BGImage.vPos.X = u;
                             BGImage.vPos.Z = -v;
                             break;
@@ -508,18 +508,18 @@ namespace LanlaNor.AnimationDesign
                 {
                     switch (graphicWindow.selectedPresentTarget.viewType)
                     {
-                        case AbstractGraphicWindow.ViewType.FRONT:
-                        case AbstractGraphicWindow.ViewType.BACK:
+                        case AbstractGraphicWindow.ViewType.Front:
+                        case AbstractGraphicWindow.ViewType.Back:
                             u = BGImage.vScale.X;
                             v = BGImage.vScale.Y;
                             break;
-                        case AbstractGraphicWindow.ViewType.RIGHT:
-                        case AbstractGraphicWindow.ViewType.LEFT:
+                        case AbstractGraphicWindow.ViewType.Right:
+                        case AbstractGraphicWindow.ViewType.Left:
                             u = BGImage.vScale.Z;
                             v = BGImage.vScale.Y;
                             break;
-                        case AbstractGraphicWindow.ViewType.TOP:
-                        case AbstractGraphicWindow.ViewType.BOTTOM:
+                        case AbstractGraphicWindow.ViewType.Top:
+                        case AbstractGraphicWindow.ViewType.Bottom:
                             u = BGImage.vScale.X;
                             v = BGImage.vScale.Z;
                             break;
@@ -536,18 +536,18 @@ namespace LanlaNor.AnimationDesign
                 {
                     switch (graphicWindow.selectedPresentTarget.viewType)
                     {
-                        case AbstractGraphicWindow.ViewType.FRONT:
-                        case AbstractGraphicWindow.ViewType.BACK:
+                        case AbstractGraphicWindow.ViewType.Front:
+                        case AbstractGraphicWindow.ViewType.Back:
                             BGImage.vScale.X = u;
                             BGImage.vScale.Y = v;
                             break;
-                        case AbstractGraphicWindow.ViewType.RIGHT:
-                        case AbstractGraphicWindow.ViewType.LEFT:
+                        case AbstractGraphicWindow.ViewType.Right:
+                        case AbstractGraphicWindow.ViewType.Left:
                             BGImage.vScale.Z = u;
                             BGImage.vScale.Y = v;
                             break;
-                        case AbstractGraphicWindow.ViewType.TOP:
-                        case AbstractGraphicWindow.ViewType.BOTTOM:
+                        case AbstractGraphicWindow.ViewType.Top:
+                        case AbstractGraphicWindow.ViewType.Bottom:
                             BGImage.vScale.X = u;
                             BGImage.vScale.Z = v;
                             break;
@@ -619,37 +619,37 @@ namespace LanlaNor.AnimationDesign
                             int coefficent = 1;
                             switch (graphicWindow.SelectedPresentTarget.viewType)
                             {
-                                case AbstractGraphicWindow.ViewType.FRONT:
+                                case AbstractGraphicWindow.ViewType.Front:
                                 if (gismoSelectedAxis == 3)
                                     coefficent = 1;
                                 else
                                     coefficent = 1;
                                 break;
-                                case AbstractGraphicWindow.ViewType.BACK:
+                                case AbstractGraphicWindow.ViewType.Back:
                                 if (gismoSelectedAxis == 3)
                                     coefficent = 1;
                                 else
                                     coefficent = -1;
                                 break;
-                                case AbstractGraphicWindow.ViewType.RIGHT:
+                                case AbstractGraphicWindow.ViewType.Right:
                                 if (gismoSelectedAxis == 3)
                                     coefficent = -1;
                                 else
                                     coefficent = -1;
                                 break;
-                                case AbstractGraphicWindow.ViewType.LEFT:
+                                case AbstractGraphicWindow.ViewType.Left:
                                 if (gismoSelectedAxis == 3)
                                     coefficent = -1;
                                 else
                                     coefficent = 1;
                                 break;
-                                case AbstractGraphicWindow.ViewType.TOP:
+                                case AbstractGraphicWindow.ViewType.Top:
                                 if (gismoSelectedAxis == 3)
                                     coefficent = -1;
                                 else
                                     coefficent = -1;
                                 break;
-                                case AbstractGraphicWindow.ViewType.BOTTOM:
+                                case AbstractGraphicWindow.ViewType.Bottom:
                                 if (gismoSelectedAxis == 3)
                                     coefficent = -1;
                                 else
@@ -733,12 +733,12 @@ namespace LanlaNor.AnimationDesign
                             // Z, so the picture stretches along the axis the user sees.
                             switch (this.modelDesigner.graphicWindow.selectedPresentTarget.viewType)
                             {
-                                case AbstractGraphicWindow.ViewType.RIGHT:
-                                case AbstractGraphicWindow.ViewType.LEFT:
+                                case AbstractGraphicWindow.ViewType.Right:
+                                case AbstractGraphicWindow.ViewType.Left:
                                     vScale.Z = vScale.X;
                                     break;
-                                case AbstractGraphicWindow.ViewType.TOP:
-                                case AbstractGraphicWindow.ViewType.BOTTOM:
+                                case AbstractGraphicWindow.ViewType.Top:
+                                case AbstractGraphicWindow.ViewType.Bottom:
                                     vScale.Z = vScale.Y;
                                     break;
                             }

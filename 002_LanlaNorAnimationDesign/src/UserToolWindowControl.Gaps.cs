@@ -8,6 +8,51 @@ namespace LanlaNor.AnimationDesign
     public partial class UserToolWindowControl : System.Windows.Forms.UserControl
     {
         public AnimationDesignGraphicWindow graphicWindow;
+
+        /// <summary>Text that, typed as a button's text, makes it a plain button with no text and no image.</summary>
+        public static string SpecailText = "<blank>";
+        /// <summary>The context menu items that open a submenu.</summary>
+        private ArrayList dropDownParenMenuItems = new ArrayList();
+        /// <summary>Submenu-opening item of the context menu to its nesting level (0 top).</summary>
+        private Hashtable mnu_level_table = new Hashtable();
+
+        /// <summary>Maps every item of menu that opens a submenu to its nesting level, 0 for the top level.</summary>
+        public static Hashtable BuildMnuLevelTable(ContextMenuStrip menu)
+        {
+            Hashtable table = new Hashtable();
+            AddMnuLevels(table, menu.Items, 0);
+            return table;
+        }
+
+        private static void AddMnuLevels(Hashtable table, ToolStripItemCollection items, int level)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                ToolStripMenuItem mi = item as ToolStripMenuItem;
+                if (mi == null || mi.DropDownItems.Count == 0) continue;
+                table[mi] = level;
+                AddMnuLevels(table, mi.DropDownItems, level + 1);
+            }
+        }
+
+        /// <summary>
+        /// Before a context menu opens at the cursor: submenus that would run past the right edge
+        /// of the screen at their level open to the left, the others to the right.
+        /// </summary>
+        public static void SetMenuDropDownDirection(Hashtable mnuLevelTable)
+        {
+            if (mnuLevelTable == null) return;
+            Point cursor = Cursor.Position;
+            Rectangle screen = Screen.FromPoint(cursor).WorkingArea;
+            foreach (DictionaryEntry de in mnuLevelTable)
+            {
+                ToolStripMenuItem mi = (ToolStripMenuItem)de.Key;
+                int level = (int)de.Value;
+                int width = Math.Max(mi.Width, mi.DropDown.Width);
+                bool left = cursor.X + (level + 2) * width > screen.Right;
+                mi.DropDownDirection = left ? ToolStripDropDownDirection.Left : ToolStripDropDownDirection.Right;
+            }
+        }
         /// <summary>The groups of this window in display order; ToolGroup entries.</summary>
         public ArrayList toolGroups = new ArrayList();
         /// <summary>Buttons of all windows that show the name of the active tool.</summary>

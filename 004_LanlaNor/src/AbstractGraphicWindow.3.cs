@@ -147,6 +147,12 @@ namespace LanlaNor
 			this.refIsUseWorldSpaceAsDirectionalViewDefinitionMatrixAllTime = new AbstractGraphicWindow.IsUseWorldSpaceAsDirectionalViewDefinitionMatrixAllTime(this);
 			this.refMaintainCameraPositionOnOrhtoViewZooming = new AbstractGraphicWindow.MaintainCameraPositionOnOrhtoViewZooming(this);
 			this.refMaintainFocusPositionOnOrhtoViewZooming = new AbstractGraphicWindow.MaintainFocusPositionOnOrhtoViewZooming(this);
+			this.refShowVertex = new AbstractGraphicWindow.ViewPortSubobjectVisible(this, true, false, false, false, false, false);
+			this.refShowEdge = new AbstractGraphicWindow.ViewPortSubobjectVisible(this, false, true, false, false, false, false);
+			this.refShowSelectedPolygon = new AbstractGraphicWindow.ViewPortSubobjectVisible(this, false, false, true, false, false, false);
+			this.refShowBoundingBox = new AbstractGraphicWindow.ViewPortSubobjectVisible(this, false, false, false, true, false, false);
+			this.refShowMeshOnSelected = new AbstractGraphicWindow.ViewPortSubobjectVisible(this, false, false, false, false, true, false);
+			this.refShowMeshOnUnSelected = new AbstractGraphicWindow.ViewPortSubobjectVisible(this, false, false, false, false, false, true);
 
 			this.baseChangeFlags = new AbstractGraphicWindow.BaseChangeFlags();
 

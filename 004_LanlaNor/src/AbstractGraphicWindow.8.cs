@@ -751,7 +751,7 @@ namespace LanlaNor
 
                 if (
                         computeAutoFarClipPlaneBaseOnSceneObjects &&
-                        (viewNavigateType == CameraNavigateType.Orbit)
+                        (viewNavigateType == ViewNavigateType.Rotate)
                    )
                 {
                     // A far-plane change of more than 10% of the new value marks the view as

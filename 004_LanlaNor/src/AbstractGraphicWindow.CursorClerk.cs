@@ -277,7 +277,7 @@ namespace LanlaNor {
             get {
                 // Requires the global lock and either a flagged directional view or an
                 // orthographic non-free view.
-                bool ret = AbstractGraphicWindow.DirectionalOrthgraphicViewRotationLocked && ( inDirectionalOrthographicView || (presentTarget.orthographicView && (presentTarget.viewType != VIEW_TYPE.VT_FREE_VIEW)));
+                bool ret = AbstractGraphicWindow.DirectionalOrthgraphicViewRotationLocked && ( inDirectionalOrthographicView || (presentTarget.orthographicView && (presentTarget.viewType != ViewType.Custom)));
                 return ret;
             } 
         }

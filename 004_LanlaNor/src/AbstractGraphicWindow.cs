@@ -379,11 +379,11 @@ namespace LanlaNor
 		#endregion fine transform and navigation
 		#region mouse down
 
-		private MouseInfo_Down mouseInfo_Down = new MouseInfo_Down();
-		private MouseInfo_Move mouseInfo_Move = new MouseInfo_Move();
-		private MouseInfo_Up mouseInfo_Up = new MouseInfo_Up();
+		private MouseInfo_Down mouseInfo_Down;
+		private MouseInfo_Move mouseInfo_Move;
+		private MouseInfo_Up mouseInfo_Up;
 
-		public static ReferenceFloat refMouseEventTime = new ReferenceFloat();
+		public static ReferenceFloat refMouseEventTime;
 		private static bool UseStylusPressureInternal = false;
 		public static float StylusPressure = 0.0f;
 
@@ -657,10 +657,10 @@ namespace LanlaNor
 		public ReferenceVector3 LightViewportAttachDir22 = new ReferenceVector3(new Vector3(1, 0, -1));
 
 		public ReferenceVector3 LightViewportAttachDir30 = new ReferenceVector3(new Vector3(1, 0, 1));
-		public ReferenceVector3 LightViewportAttachDir31 = new ReferenceVector3(-1, 0, -1);
+		public ReferenceVector3 LightViewportAttachDir31 = new ReferenceVector3(new Vector3(-1, 0, -1));
 		public ReferenceVector3 LightViewportAttachDir32 = new ReferenceVector3(new Vector3(0, 1, 0));
 
-		public LightSettings lightSettingsSaved = new LightSettings();
+		public LightSettings lightSettingsSaved;
 
 		#endregion split viewport required
 		#region directionKeyDisplay
@@ -671,10 +671,10 @@ namespace LanlaNor
 		public static System.Windows.Forms.ComboBox txtDigitInputBox = null;
 
 		public static string strTransformationValueDisplay = string.Empty;
-		public static ReferencePoint ptTransformationOrigin = new ReferencePoint();
+		public static ReferencePoint ptTransformationOrigin;
 
 		public static string strTransformationValueDisplay2 = string.Empty;
-		public static ReferencePoint ptTransformationOrigin2 = new ReferencePoint();
+		public static ReferencePoint ptTransformationOrigin2;
 
 		public static bool useMeterUnit;
 		public static bool useCentimeterUnit;
@@ -730,7 +730,7 @@ namespace LanlaNor
 		#region viewports and view-system
 		#region standard projection views
 
-		public IsInMultyWindowDisplay isInMultyWindowDisplayView = new IsInMultyWindowDisplay();
+		public IsInMultyWindowDisplay isInMultyWindowDisplayView;
 		#endregion standard projection views
 		#region view rotation snap
 
@@ -748,22 +748,22 @@ namespace LanlaNor
 		#region camera view
 		#region directional view
 
-		public IsUseWorldSpaceAsDirectionalViewDefinitionMatrixAllTime refIsUseWorldSpaceAsDirectionalViewDefinitionMatrixAllTime = new IsUseWorldSpaceAsDirectionalViewDefinitionMatrixAllTime();
+		public IsUseWorldSpaceAsDirectionalViewDefinitionMatrixAllTime refIsUseWorldSpaceAsDirectionalViewDefinitionMatrixAllTime;
 		#endregion directional view
 		#region freeze directional view move
-		public MaintainCameraPositionOnOrhtoViewZooming refMaintainCameraPositionOnOrhtoViewZooming = new MaintainCameraPositionOnOrhtoViewZooming();
-		public MaintainFocusPositionOnOrhtoViewZooming refMaintainFocusPositionOnOrhtoViewZooming = new MaintainFocusPositionOnOrhtoViewZooming();
+		public MaintainCameraPositionOnOrhtoViewZooming refMaintainCameraPositionOnOrhtoViewZooming;
+		public MaintainFocusPositionOnOrhtoViewZooming refMaintainFocusPositionOnOrhtoViewZooming;
 		#endregion freeze directional view move
 		#endregion camera view
 
 		#region view detail level
-		public IsGridVisible isGridVisible = new IsGridVisible();
-		public ViewPortSubobjectVisible refShowVertex = new ViewPortSubobjectVisible();
-		public ViewPortSubobjectVisible refShowEdge = new ViewPortSubobjectVisible();
-		public ViewPortSubobjectVisible refShowSelectedPolygon = new ViewPortSubobjectVisible();
-		public ViewPortSubobjectVisible refShowBoundingBox = new ViewPortSubobjectVisible();
-		public ViewPortSubobjectVisible refShowMeshOnSelected = new ViewPortSubobjectVisible();
-		public ViewPortSubobjectVisible refShowMeshOnUnSelected = new ViewPortSubobjectVisible();
+		public IsGridVisible isGridVisible;
+		public ViewPortSubobjectVisible refShowVertex;
+		public ViewPortSubobjectVisible refShowEdge;
+		public ViewPortSubobjectVisible refShowSelectedPolygon;
+		public ViewPortSubobjectVisible refShowBoundingBox;
+		public ViewPortSubobjectVisible refShowMeshOnSelected;
+		public ViewPortSubobjectVisible refShowMeshOnUnSelected;
 
 		#endregion view detail level
 		#endregion viewports and view-system
@@ -773,9 +773,9 @@ namespace LanlaNor
 		#region view detail mode settings
 		#endregion view detail mode settings
 		#region color settings
-		public ReferenceColor refColorWireFrame = new ReferenceColor();
-		public ReferenceColor refColorSelectedMesh = new ReferenceColor();
-		public ReferenceColor refColorUnselectedMesh = new ReferenceColor();
+		public ReferenceColor refColorWireFrame = new ReferenceColor(Color.Empty);
+		public ReferenceColor refColorSelectedMesh = new ReferenceColor(Color.Empty);
+		public ReferenceColor refColorUnselectedMesh = new ReferenceColor(Color.Empty);
 
 
 
@@ -828,18 +828,18 @@ namespace LanlaNor
 
 		#region camera view
 
-		public IsCameraView isCameraView = new IsCameraView();
-		public IsFrontView isFrontView = new IsFrontView();
-		public IsBackView isBackView = new IsBackView();
-		public IsLeftView isLeftView = new IsLeftView();
-		public IsRightView isRightView = new IsRightView();
-		public IsTopView isTopView = new IsTopView();
-		public IsBottomView isBottomView = new IsBottomView();
-		public IsCustomView isCustomView = new IsCustomView(); //any other custom camera view not the six above
-		public IsCustomViewOrthographic isCustomViewOrthographic = new IsCustomViewOrthographic(); //custom view which is in orthographic
-		public IsPerspectiveView isPerspectiveView = new IsPerspectiveView();
-		public IsDirectionOrthographicView isDirectionOrthographicView = new IsDirectionOrthographicView();
-		public Is2DPanZoom is2DPanZoom = new Is2DPanZoom();
+		public IsCameraView isCameraView;
+		public IsFrontView isFrontView;
+		public IsBackView isBackView;
+		public IsLeftView isLeftView;
+		public IsRightView isRightView;
+		public IsTopView isTopView;
+		public IsBottomView isBottomView;
+		public IsCustomView isCustomView; //any other custom camera view not the six above
+		public IsCustomViewOrthographic isCustomViewOrthographic; //custom view which is in orthographic
+		public IsPerspectiveView isPerspectiveView;
+		public IsDirectionOrthographicView isDirectionOrthographicView;
+		public Is2DPanZoom is2DPanZoom;
 		#endregion camera view
 		#region prepared events
 

@@ -366,14 +366,14 @@ namespace LanlaNor
                 vHelperMtrxARR.Add(vHelperMtrx);
             }
 
-            Matrix vHelperMtrx = (Matrix)vHelperMtrxARR[vHelperMtrxARR.Count - 1];
+            Matrix vComponentMtrx = (Matrix)vHelperMtrxARR[vHelperMtrxARR.Count - 1];
 
             Matrix[] offsetMatrices = new Matrix[skinFrames.Length];
             for (int ii = 0; ii < skinFrames.Length; ii++)
             {
                 // A bone frame whose chain matrix is singular has no usable inverse, and its
                 // offset is meaningless.
-                offsetMatrices[ii] = vHelperMtrx * Matrix.Invert((Matrix)vHelperMtrxARR[ii]);
+                offsetMatrices[ii] = vComponentMtrx * Matrix.Invert((Matrix)vHelperMtrxARR[ii]);
             }
             return offsetMatrices;
         }

@@ -358,7 +358,7 @@ namespace LanlaNor
 
                 // The gray material overrides the transparent material, and both override the
                 // per-vertex colour.
-                if (characterHolder.CharacterObject.RenderingInGrayMaterial)
+                if (Character.RenderingInGrayMaterial)
                 {
                     Material tempMaterial = Character.GetGrayMaterial(characterHolder.CharacterObject);
                     vertexColor = tempMaterial.Diffuse.ToArgb();

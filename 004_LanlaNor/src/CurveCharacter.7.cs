@@ -594,7 +594,7 @@ namespace LanlaNor
 
 			// Smooth curves and scrambled line lists interpolate the stored point frames; ordered
 			// line lists skip straight to the per-segment frame below.
-			if( !isLineList || ( c.lineListFlowStyle == LineListFlowStyle.Scrambled ) )
+			if( !isLineList || ( c.lineListFlowStyle == 1 ) )
 			{
 				var origWLength = lengthFromCurveStartPoint;
 				lengthFromCurveStartPoint *= c.TotalLength;
