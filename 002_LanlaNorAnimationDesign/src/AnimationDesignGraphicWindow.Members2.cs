@@ -33,6 +33,10 @@ namespace LanlaNor.AnimationDesign
 		public ArrayList circleCursors = new ArrayList();
 		public ArrayList circleCursorRadiuses = new ArrayList();
 		public ArrayList brushCursors = new ArrayList();
+		// Sets of view navigation cursors the user picks from (made by CreatePanCursors/CreateZoomCursors).
+		public Cursor[] panCursors;
+		public Cursor[] zoomCursors;
+		public Cursor[] rotateCursors;
 
 		public bool isPlayingAnimation;
 		public bool isUpdatingCharacters;
@@ -175,6 +179,39 @@ namespace LanlaNor.AnimationDesign
 		{
 			RecordTemporaryKeyForUndo(character, description);
 			ConfirmTemporaryKeyRecordForUndo();
+		}
+
+		/// <summary>The command "Repeat Last Command" runs again, shown on the viewport HUD.</summary>
+		public ITool lastRepeatableCommand;
+		public ModelDesigner.StreamLineTool lastUsedStreamLineTool;
+
+		/// <summary>
+		/// Makes the modeling shortcut tool of the given group and name the command that "Repeat
+		/// Last Command" runs. A name that matches no tool leaves the last command as it was.
+		/// </summary>
+		public void SetLastShortcutOperation(string groupName, string toolName)
+		{
+			foreach (ArrayList tools in this.ArExecutableModelingTools)
+			{
+				foreach (object tool in tools)
+				{
+					ShortCutOperation op = tool as ShortCutOperation;
+					if (op != null && op.groupName == groupName && op.toolName == toolName)
+					{
+						this.lastRepeatableCommand = op;
+						return;
+					}
+				}
+			}
+		}
+
+		public void RepeatLastCommandExecution()
+		{
+			ShortCutOperation op = this.lastRepeatableCommand as ShortCutOperation;
+			if (op != null)
+			{
+				op.Execute();
+			}
 		}
 	}
 }

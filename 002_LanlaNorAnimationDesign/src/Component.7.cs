@@ -26,7 +26,7 @@ namespace LanlaNor.AnimationDesign
         void UpdateFaceFacingStatus_ForSideThread(int presentTargetIndex)
         {
 
-            AnimationDesignWindow graphicWindowUsed = modelDesigner.graphicWindow;
+            AnimationDesignGraphicWindow graphicWindowUsed = modelDesigner.graphicWindow;
             // Leave every flag as it is while screen data waits to be refreshed. The next pass
             // after the refresh fills them in.
             if (modelDesigner.updateScrDataRequired)

@@ -515,7 +515,7 @@ namespace LanlaNor.AnimationDesign
          Curve pathCrvIntf = (Curve)pathCurve.curves[0];
 
          CurveCharacter curveCharacter = pathCurve;
-         LineList singleLine = pathCurve.lineList;
+         bool singleLine = pathCurve.lineList;
 
          // Does this curve zero points or one (it would not have a trajectory or direction) - we
          // could attempt to step back to the character and generate a direction from the initial

@@ -342,7 +342,7 @@ namespace LanlaNor.AnimationDesign
                 bool hasSelection = false;
                 foreach (Component component in character.components)
                 {
-                    Component c = component.Subdivided ? component.baseMeshComponent : component;
+                    Component c = component.Subdivided ? (Component)component.baseMeshComponent : component;
                     if (component.Disabled || c == null)
                     {
                         continue;
@@ -490,17 +490,6 @@ namespace LanlaNor.AnimationDesign
             ConstraintExtrusionSegment();
             modelDesigner.changeFlags.selectionChanged = true;
             graphicWindow.UpdateAllViews();
-        }
-
-        /// <summary>
-        /// Extrusion from an external call with explicit direction options instead of the panel's.
-        /// </summary>
-        public void Extrude(float amount, Vector3 dir, bool inVertexNormalDirection, bool inAverageNormalDirection, bool inCursorDirection)
-        {
-            exteranlCallInVertexNormalDir = inVertexNormalDirection;
-            exteranlCallInAverageNormalDir = inAverageNormalDirection;
-            exteranlCallInCursorDir = inCursorDirection;
-            Extrude(amount, 0f, dir, true);
         }
 
         #endregion

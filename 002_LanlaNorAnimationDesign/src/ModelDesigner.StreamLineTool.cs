@@ -72,6 +72,8 @@ namespace LanlaNor.AnimationDesign
             public string HelpText = "";
             public bool controlPositionUnchangedInFloatForm;
             public bool autoShowStreamLineToolOptionDialog;
+            /// <summary>The tool keeps its own mouse-button mapping; the settings form does not remap it.</summary>
+            public bool mouseRemapDisabled;
 
             public bool nmbActionUserEnabled, nmbActionUserEnabledInHold, nmbActionUserEnabledOriginal;
             public bool userActionEnabled, userActionEnabledInHold, userActionEnabledOriginal;

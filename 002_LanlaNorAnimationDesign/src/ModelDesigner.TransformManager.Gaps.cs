@@ -306,6 +306,60 @@ namespace LanlaNor.AnimationDesign
 
             #endregion
 
+            /// <summary>
+            /// The edge of vertex v whose line lies closest to moveDir (either way), for sliding the
+            /// vertex along it: edgePt is the vertex position and edgeDir the unit edge direction, both
+            /// in the component's space. edgeDir stays zero when the vertex has no edge or moveDir is zero.
+            /// </summary>
+            public void FindClosestEdge(BaseVertex v, Vector3 moveDir, out Vector3 edgePt, out Vector3 edgeDir)
+            {
+                edgePt = v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+                edgeDir = Vector3.Zero;
+                if (moveDir.Length() < 1e-12f)
+                    return;
+                Vector3 dir = Vector3.Normalize(moveDir);
+                float best = -1f;
+                foreach (BaseEdge e in BaseVertex.GetEdgeArray(v))
+                {
+                    BaseVertex other = BaseEdge.GetVertA(e) == v ? BaseEdge.GetVertB(e) : BaseEdge.GetVertA(e);
+                    Vector3 d = other.component.ar_VertexGeometryInfos[other.vertexIndexInArray].vPos_XXX - edgePt;
+                    if (d.Length() < 1e-12f)
+                        continue;
+                    d = Vector3.Normalize(d);
+                    float dot = Math.Abs(Vector3.Dot(d, dir));
+                    if (dot > best)
+                    {
+                        best = dot;
+                        edgeDir = d;
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Places the manipulator on the selection: at the centre of its bounds, keeping the
+            /// current orientation unless world orientation is chosen. A manual manipulator the user
+            /// placed stays where it is.
+            /// </summary>
+            public void BuildSelectionsAndTransformatrix()
+            {
+                if (UsingSavedManualTransform)
+                    return;
+                Vector3 center = GetSelectionBoundingCenterCenter();
+                Matrix m = modellingControlBottomBar != null && modellingControlBottomBar.rdbWorldOri.Checked ? Matrix.Identity : matTransform;
+                m.M41 = center.X;
+                m.M42 = center.Y;
+                m.M43 = center.Z;
+                matTransform = m;
+                matTransformIni = m;
+                matTransformShadow = m;
+            }
+
+            /// <summary>Brings the manipulator up to date with the selection.</summary>
+            public void Update()
+            {
+                BuildSelectionsAndTransformatrix();
+            }
+
             #region snapping exclusions
 
             public void SetExcludeSnappingObjectsFromVertices(ArrayList vertices)

@@ -47,6 +47,17 @@ namespace LanlaNor.AnimationDesign
                 ArrayList scope = new ArrayList();
                 ArrayList[] lists;
                 CharacterHolder characterCurrent;
+                /// <summary>For a texture paint: what the paint replaced, swapped back on apply.</summary>
+                TexturePaintRecord texturePaintRecord;
+
+                public Record(ModelDesigner modelDesigner, string description, TexturePaintRecord texturePaintRecord)
+                {
+                    this.modelDesigner = modelDesigner;
+                    this.description = description;
+                    this.flags = new UndoRedoFlags();
+                    this.modelingMode = modelDesigner.currentObjectMode;
+                    this.texturePaintRecord = texturePaintRecord;
+                }
 
                 public Record(ModelDesigner modelDesigner, string description, UndoRedoFlags flags, ArrayList scope)
                 {
@@ -72,6 +83,7 @@ namespace LanlaNor.AnimationDesign
                 /// </summary>
                 public void Recapture()
                 {
+                    if (this.texturePaintRecord != null) return;
                     Hashtable copies = new Hashtable();
                     ArrayList scopeNew = new ArrayList();
                     foreach (CharacterHolder ch in this.scope)
@@ -100,6 +112,12 @@ namespace LanlaNor.AnimationDesign
                 /// </summary>
                 public void Apply()
                 {
+                    if (this.texturePaintRecord != null)
+                    {
+                        this.ApplyTexturePaint();
+                        return;
+                    }
+
                     ArrayList[] scene = this.SceneLists;
                     for (int i = 0; i < scene.Length; i++)
                     {
@@ -120,6 +138,32 @@ namespace LanlaNor.AnimationDesign
                     this.modelDesigner.currentObjectMode = this.modelingMode;
                     this.modelingMode = mode;
 
+                    this.modelDesigner.changeFlags.selectionChanged = true;
+                }
+
+                /// <summary>
+                /// Swaps each material's paint stacks, and for a collapse the replaced texels,
+                /// with the ones held.
+                /// </summary>
+                void ApplyTexturePaint()
+                {
+                    foreach (TexturePaintRecord.TexturePaintInfo tpi in this.texturePaintRecord.texturePaintInfos)
+                    {
+                        SkinMaterial sm = tpi.skinMaterial;
+                        SkinMaterial.PixelPaintStack[,] stacks = sm.pixelPaintStacks;
+                        sm.pixelPaintStacks = tpi.pixelPaintStacks;
+                        tpi.pixelPaintStacks = stacks;
+                        if (tpi.textureBrushPaintInfos != null && sm.dataCompare != null)
+                        {
+                            foreach (TexturePaintRecord.TexturePaintInfo.PixelInfo pi in tpi.textureBrushPaintInfos)
+                            {
+                                int color = sm.dataCompare[pi.x, pi.y];
+                                sm.dataCompare[pi.x, pi.y] = pi.color;
+                                pi.color = color;
+                            }
+                        }
+                    }
+                    this.texturePaintRecord.characterHolder.modified = true;
                     this.modelDesigner.changeFlags.selectionChanged = true;
                 }
 
@@ -592,7 +636,7 @@ namespace LanlaNor.AnimationDesign
             public Record CreateTemperaryVertexUVMoveKey(string description, object component, object vertices) { return this.CreateTemperary(description, null, component); }
             public Record CreateTemperaryUVBakeKey(string description, object materials, object characters, object frames, object componentLists, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, characters, componentLists); }
             public Record CreateSkinWeightKey(string description, object component, object vertices, object frameIndices, object weights) { Record r = this.CreateTemperary(description, null, component); this.ConfirmTemperaryKey(); return r; }
-            public Record CreateTexturePaintKey(string description, TexturePaintRecord texturePaintRecord) { Record r = this.CreateTemperary(description, null, texturePaintRecord.characterHolder); this.ConfirmTemperaryKey(); return r; }
+            public Record CreateTexturePaintKey(string description, TexturePaintRecord texturePaintRecord) { Record r = new Record(this.modelDesigner, description, texturePaintRecord); this.Push(r); return r; }
 
             #endregion
 

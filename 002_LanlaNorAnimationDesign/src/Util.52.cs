@@ -150,7 +150,7 @@ namespace LanlaNor.AnimationDesign
             // This is a constant false, so every symmetry branch below is skipped and all vertices
             // end with symmetryNone set.
             bool supportSymmetry = false;
-            EditorSymmetryAxis symmetryAxis = component.symmetryAxis;
+            int symmetryAxis = component.symmetryAxis;
             ArrayList orgVertexs = new ArrayList();
             Hashtable vertexSplitEdge = new Hashtable();
             Hashtable splitEdgeVertex = new Hashtable();

@@ -39,8 +39,8 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
 
-            VectorEdgeInfo[] parentComponent_ar_Edges;
-            VectorPolyInfo3D[] parentComponent_ar_Polys;
+            BaseEdge[] parentComponent_ar_Edges;
+            BasePolygon[] parentComponent_ar_Polys;
             bool[] parentComponent_polySubdivisionInfosSubdivisionInfoUpdateFlag;
             bool[] parentComponent_edgeSubdivisionInfosSubdivisionInfoUpdateFlag;
             int[] parentComponent_edgeSubdivisionInfosSegPosOnTopParentEdge;
@@ -52,10 +52,10 @@ namespace LanlaNor.AnimationDesign
             bool[] parentComponent_vertexSubdivisionInfosHasAdjCreaseEdges;
 
             Vertex[] component_ar_Vertexs;
-            VectorEdgeInfo[] component_ar_Edges;
+            BaseEdge[] component_ar_Edges;
             bool[] component_vertexSubdivisionInfosIsBetweenCreaseVertices;
             float[] component_vertexSubdivisionInfosEdgeDividePos;
-            UVertexSubdivisionInfosCreaseInfo[] component_vertexSubdivisionInfosCreaseInfo;
+            Vertex.SubdivisionInfo.CreaseInfo[] component_vertexSubdivisionInfosCreaseInfo;
             bool[] component_vertexSubdivisionInfosSubdivisionInfoUpdateFlag;
             float[] component_vertexSubdivisionInfosCreaseWeight;
             int[] component_vertexSubdivisionInfosNumberCreaseEdges;

@@ -9,7 +9,7 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class Util
     {
-        public static void InitializeFaces(ComponentInterface component)
+        public static void InitializeFaces(BaseComponent component)
         {
             Component c = (Component)component;
             int numFaces = 0;
@@ -517,7 +517,7 @@ namespace LanlaNor.AnimationDesign
         /// This rebuilds the vertex and face links only for vertices and faces not marked
         /// outsideCutRange; faces and face edges must already exist from InitializeFaces.
         /// </summary>
-        public static void re_InitializeVertexFaces(ComponentInterface component)
+        public static void re_InitializeVertexFaces(BaseComponent component)
         {
             Component c = (Component)component;
             //must be done in order: associative array, primative array, then list 

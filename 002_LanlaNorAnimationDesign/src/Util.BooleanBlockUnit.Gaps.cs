@@ -98,6 +98,77 @@ namespace LanlaNor.AnimationDesign
                 vertices = vs;
                 edges = es;
             }
+            /// <summary>Splits the block's polygons into triangle faces and face edges.</summary>
+            public void BuildFaces()
+            {
+                BuildFaces_OwnMethod();
+            }
+
+            /// <summary>
+            /// Lays a grid over the block's faces. Each cell lists the indices of the faces whose
+            /// boxes reach into it (objectsSecond) and, unless facesOnly, of the face edges whose
+            /// bounding spheres do (objects).
+            /// </summary>
+            public void CreateObjectCubicCellContainer(bool facesOnly)
+            {
+                Vector3 min = new Vector3(float.MaxValue), max = new Vector3(float.MinValue);
+                int count = faces == null ? 0 : faces.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    Face f = (Face)faces[i];
+                    Grow(ref min, ref max, f.bxPos);
+                    Grow(ref min, ref max, f.bxPos + new Vector3(f.bxWx, f.bxWy, f.bxWz));
+                }
+                if (count == 0)
+                {
+                    cubicCellContainer = new Component.CubicCellContainer(Vector3.Zero, 1f, 1f, 1f, 1, 1, 1);
+                    return;
+                }
+                int segs = Math.Max(1, Math.Min(64, (int)Math.Ceiling(Math.Pow(count, 1.0 / 3.0))));
+                Vector3 size = max - min;
+                Component.CubicCellContainer ccc = new Component.CubicCellContainer(min,
+                    Math.Max(size.X / segs, 1e-6f), Math.Max(size.Y / segs, 1e-6f), Math.Max(size.Z / segs, 1e-6f), segs, segs, segs);
+                for (int i = 0; i < count; i++)
+                {
+                    Face f = (Face)faces[i];
+                    AddToCells(ccc, f.bxPos, f.bxPos + new Vector3(f.bxWx, f.bxWy, f.bxWz), i, true);
+                }
+                if (!facesOnly && faceEdges != null)
+                {
+                    for (int i = 0; i < faceEdges.Count; i++)
+                    {
+                        FaceEdge fe = (FaceEdge)faceEdges[i];
+                        Vector3 r = new Vector3(fe.radius);
+                        AddToCells(ccc, fe.center - r, fe.center + r, i, false);
+                    }
+                }
+                cubicCellContainer = ccc;
+            }
+
+            private static void Grow(ref Vector3 min, ref Vector3 max, Vector3 p)
+            {
+                min = new Vector3(Math.Min(min.X, p.X), Math.Min(min.Y, p.Y), Math.Min(min.Z, p.Z));
+                max = new Vector3(Math.Max(max.X, p.X), Math.Max(max.Y, p.Y), Math.Max(max.Z, p.Z));
+            }
+
+            private static int CellIndex(float v, float origin, float inc, int segs)
+            {
+                float t = (v - origin) / inc;
+                if (float.IsNaN(t) || t <= 0f)
+                    return 0;
+                return Math.Min(segs - 1, (int)t);
+            }
+
+            private static void AddToCells(Component.CubicCellContainer ccc, Vector3 lo, Vector3 hi, int index, bool second)
+            {
+                int i0 = CellIndex(lo.X, ccc.vOrigin.X, ccc.incX, ccc.segsX), i1 = CellIndex(hi.X, ccc.vOrigin.X, ccc.incX, ccc.segsX);
+                int j0 = CellIndex(lo.Y, ccc.vOrigin.Y, ccc.incY, ccc.segsY), j1 = CellIndex(hi.Y, ccc.vOrigin.Y, ccc.incY, ccc.segsY);
+                int k0 = CellIndex(lo.Z, ccc.vOrigin.Z, ccc.incZ, ccc.segsZ), k1 = CellIndex(hi.Z, ccc.vOrigin.Z, ccc.incZ, ccc.segsZ);
+                for (int i = i0; i <= i1; i++)
+                    for (int j = j0; j <= j1; j++)
+                        for (int k = k0; k <= k1; k++)
+                            (second ? ccc.cells[i, j, k].objectsSecond : ccc.cells[i, j, k].objects).Add(index);
+            }
         }
     }
 }

@@ -263,7 +263,7 @@ namespace LanlaNor.AnimationDesign
         /// One connected group of selected subobjects: its vertices and polygons, its local space
         /// and the state of copying or instancing it.
         /// </summary>
-        public class SubobjectSelectionGroup
+        public partial class SubobjectSelectionGroup
         {
             /// <summary>
             /// The vertices on the open border of the group's polygons.

@@ -1355,7 +1355,7 @@ namespace LanlaNor.AnimationDesign
 						componentInfo.component.changeFlags.transformed = true;
 						componentInfo.component.UpdateMeshVerticesPositions(componentInfo.vertices2);
 						componentInfo.component.UpdateNormals(componentInfo.vertices2);
-						((MeshContainerDerived)((Frame_SM)componentInfo.component.frame).MeshContainer).UpdateOnDesignMode(componentInfo.component.frame, false);
+						((MeshContainerDerived)((FrameDerived)componentInfo.component.frame).MeshContainer).UpdateOnDesignMode(componentInfo.component.frame, false);
 					}
 					// Custom normals recorded before the operation are reapplied around each moved
 					// vertex that has a smooth-group record.
@@ -2290,7 +2290,7 @@ namespace LanlaNor.AnimationDesign
                             componentInfo.component.changeFlags.transformed = true;
                             componentInfo.component.UpdateMeshVerticesPositions(originalList);
                             componentInfo.component.UpdateNormals(originalList);
-                            ((MeshContainerDerived)((Frame_SM)componentInfo.component.frame).MeshContainer).UpdateOnDesignMode(componentInfo.component.frame, false);
+                            ((MeshContainerDerived)((FrameDerived)componentInfo.component.frame).MeshContainer).UpdateOnDesignMode(componentInfo.component.frame, false);
                         }
                         if (componentInfo.component.normalsModifiedBeforeOperation)
                         {

@@ -4634,7 +4634,7 @@ namespace LanlaNor.AnimationPlay
 									// only if the cursor hits the ground. Otherwise the navigation
 									// cursor is shown.
 									Vector3 pickedVector = Vector3.Zero;
-									if(this.cursorClerk.GetGroundPointFromScreenPoint(ref pickedVector, true))
+									if(this.cursorClerk.GetGroundPointFromScreenPoint(out pickedVector, true))
 									{
 										this.RenderTarget.Cursor = this.setDestPtCursor;
 									}
@@ -4672,7 +4672,7 @@ namespace LanlaNor.AnimationPlay
 							else
 							{
 								Vector3 pickedVector = Vector3.Zero;
-								if(this.cursorClerk.GetGroundPointFromScreenPoint(ref pickedVector, true))
+								if(this.cursorClerk.GetGroundPointFromScreenPoint(out pickedVector, true))
 								{
 									this.RenderTarget.Cursor = this.setDestPtCursor;
 								}
@@ -4824,7 +4824,7 @@ namespace LanlaNor.AnimationPlay
 						{
 							if(e.Button == MouseButtons.Left)
 							{
-								if(this.cursorClerk.GetGroundPointFromScreenPoint(ref pickedVector, true))
+								if(this.cursorClerk.GetGroundPointFromScreenPoint(out pickedVector, true))
 								{
 									this.cursorClerk.canAdjustView = false;
 									this.selectedCharacterObject.hasTurningTarget = true;
@@ -4870,7 +4870,7 @@ namespace LanlaNor.AnimationPlay
 						{
 							Vector3 beginningPosition = Vector3.Zero;
 							Vector3 dirVector = Vector3.Zero;
-							this.cursorClerk.GetCursorPtAndDirInWorldSpace(ref beginningPosition, ref dirVector);
+							this.cursorClerk.GetCursorPtAndDirInWorldSpace(out beginningPosition, out dirVector);
 
 							ArrayList intersectedCharacterObjects = new ArrayList();
 							foreach (CharacterObject characterObj in this.playSet.characters)

@@ -4,6 +4,11 @@ namespace LanlaNor
 {
 	public partial class AbstractGraphicWindow
 	{
+		// The folders the file dialogs last used, for scene files and for user settings
+		// (MyOpenFileDialog, MySaveFileDialog); kept with the preferences.
+		public string currentDirectory = null;
+		public string currentUserSettingDirectory = null;
+
 		/// <summary>
 		/// The ground under a position: its height (NaN where no ground covers it) and normal,
 		/// and the terrain that gave it (null for the default ground).

@@ -828,7 +828,7 @@ namespace LanlaNor
 			
 				foreach (BaseVertex v in affectedVertices)
 				{
-					List<BasePolygon>	polys = BaseVertex.GetAllPolysFromSmoothGroups(v) ;
+					ArrayList	polys = BaseVertex.GetAllPolysFromSmoothGroups(v) ;
 				
 					foreach (BasePolygon p in polys)
 					{
@@ -851,7 +851,7 @@ namespace LanlaNor
 				{
 					if (ar_Vertexs[lp] != null)
 					{
-						List<BasePolygon>	polys = BaseVertex.GetAllPolysFromSmoothGroups(ar_Vertexs[lp]) ;
+						ArrayList	polys = BaseVertex.GetAllPolysFromSmoothGroups(ar_Vertexs[lp]) ;
 				
 						foreach (BasePolygon p in polys)
 						{

@@ -908,7 +908,7 @@ namespace LanlaNor
 
 
 			}
-			this.ExecuteMeshUpdateLoader();
+			ExecuteMeshUpdateLoader();
 
 			My3DUtil.GetMultiThreadDistribution(ar_Vertexs.Length, meshUpdateLoaders.Count, out starts, out ends);
 			for (i = 0; i < meshUpdateLoaders.Count; i++)
@@ -921,7 +921,7 @@ namespace LanlaNor
 				ibl.faceWeightedNormal = faceWeightedNormal;
 				ibl.done = false;
 			}
-			this.ExecuteMeshUpdateLoader();
+			ExecuteMeshUpdateLoader();
 		}
 
 		/// <summary>
@@ -943,7 +943,7 @@ namespace LanlaNor
 				ibl.polysToComputeNormal = affectedPolys;
 				ibl.done = false;
 			}
-			this.ExecuteMeshUpdateLoader();
+			ExecuteMeshUpdateLoader();
 
 			My3DUtil.GetMultiThreadDistribution(affectedVertices.Count, meshUpdateLoaders.Count, out starts, out ends);
 			for (i = 0; i < meshUpdateLoaders.Count; i++)
@@ -956,7 +956,7 @@ namespace LanlaNor
 				ibl.faceWeightedNormal = faceWeightedNormal;
 				ibl.done = false;
 			}
-			this.ExecuteMeshUpdateLoader();
+			ExecuteMeshUpdateLoader();
 		}
 
         /// <summary>

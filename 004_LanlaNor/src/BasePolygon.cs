@@ -220,7 +220,7 @@ namespace LanlaNor {
             // Candidates come only from the smooth groups of the first mirrored vertex, since any
             // mirror polygon must contain it. p itself is skipped, so a polygon lying on the
             // center never finds itself.
-            BasePolygon[] polysFromSmoothGroupsOfAsymVert0 = BaseVertex.GetAllPolysFromSmoothGroups((BaseVertex)(asymmVerts[0]));
+            ArrayList polysFromSmoothGroupsOfAsymVert0 = BaseVertex.GetAllPolysFromSmoothGroups((BaseVertex)(asymmVerts[0]));
             foreach (BasePolygon candidatePoly in polysFromSmoothGroupsOfAsymVert0) {
                 if (candidatePoly != p) {
                     BaseVertex[] candidateVerts = GetVertexArray(candidatePoly);

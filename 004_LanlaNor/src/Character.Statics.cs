@@ -10,20 +10,20 @@ namespace LanlaNor
 	{
 		#region colours and materials
 		public static int boneColor = Color.Yellow.ToArgb();
-		public static int boneSelectedColor = Color.Red.ToArgb();
-		public static int boneParentSelectedColor = Color.Orange.ToArgb();
-		public static int boneSupportColor = Color.LimeGreen.ToArgb();
-		public static int boneSupportColorDark = Color.DarkGreen.ToArgb();
-		public static int boneSelectedAndSupportColor = Color.GreenYellow.ToArgb();
-		public static int boneSelectedForParentColor = Color.Magenta.ToArgb();
-		public static int boneSelectedForParentHighlightColor = Color.Violet.ToArgb();
-		public static int boneSelectedForScalingColor = Color.Cyan.ToArgb();
-		public static int boneSelectedForScalingHighlightColor = Color.LightCyan.ToArgb();
-		public static int boneCharacterSelectedColor = Color.Gold.ToArgb();
-		public static int boneCharacterUnSelectedColor = Color.Gray.ToArgb();
-		public static int boneVirtualColorSelected = Color.Pink.ToArgb();
-		public static int boneVirtualColorUnselected = Color.DarkGray.ToArgb();
-		public static int boneSkinSelectedColor = Color.DeepSkyBlue.ToArgb();
+		public static Color boneSelectedColor = Color.Red;
+		public static Color boneParentSelectedColor = Color.Orange;
+		public static Color boneSupportColor = Color.LimeGreen;
+		public static Color boneSupportColorDark = Color.DarkGreen;
+		public static Color boneSelectedAndSupportColor = Color.GreenYellow;
+		public static Color boneSelectedForParentColor = Color.Magenta;
+		public static Color boneSelectedForParentHighlightColor = Color.Violet;
+		public static Color boneSelectedForScalingColor = Color.Cyan;
+		public static Color boneSelectedForScalingHighlightColor = Color.LightCyan;
+		public static Color boneCharacterSelectedColor = Color.Gold;
+		public static Color boneCharacterUnSelectedColor = Color.Gray;
+		public static Color boneVirtualColorSelected = Color.Pink;
+		public static Color boneVirtualColorUnselected = Color.DarkGray;
+		public static Color boneSkinSelectedColor = Color.DeepSkyBlue;
 		public static Color pinnedFrameColor = Color.Blue;
 		public static int selectedBaseLineColor = Color.White.ToArgb();
 		public static int selectedBaseLineColorX = Color.Red.ToArgb();

@@ -7,7 +7,7 @@ namespace LanlaNor
     using SlimDX;
     using SlimDX.Direct3D9;
 
-    public class FrameDerived : Frame
+    public partial class FrameDerived : Frame
     {
         /// <summary>
         /// Action state lives in this object so that the properties below can forward to it.

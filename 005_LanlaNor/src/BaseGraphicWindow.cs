@@ -15,7 +15,7 @@ namespace LanlaNor
 	public partial class BaseGraphicWindow : AbstractGraphicWindow
 	{
 		public delegate void ModeChangCallBack();
-		public event ModeChangCallBack modeChangCallBack;
+		public ModeChangCallBack modeChangCallBack;
 
 		#region Variables
 
@@ -34,8 +34,6 @@ namespace LanlaNor
 
 		public CameraCharacter lightcamera = null;
 		protected bool isForDesigning = false;
-		public string currentDirectory = null;
-		public string currentUserSettingDirectory = null;
 
 		public AnimationDesign.Floor floor;
 

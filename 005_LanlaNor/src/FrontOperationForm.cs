@@ -257,7 +257,7 @@ namespace LanlaNor
 				{
 					try
 					{
-						graphicWindow.FullRender(canBlockPick: true, allWindows);
+						graphicWindow.FullRender(true, allWindows);
 						return;
 					}
 					catch

@@ -783,8 +783,8 @@ namespace LanlaNor.AnimationDesign
 			tempActionRow["TotalAttaching"] = true;
 			// FirstStepAttachingFree and LastStepAttachingFree index positionAction.steps
 			// directly, so the position action must hold at least one step.
-			tempActionRow["FirstStepAttachingFree"] = theCharacter.boneAction.positionAction.steps[0].frameAttachTo == null;
-			tempActionRow["LastStepAttachingFree"] = theCharacter.boneAction.positionAction.steps[theCharacter.boneAction.positionAction.steps.Count - 1].frameAttachTo == null;
+			tempActionRow["FirstStepAttachingFree"] = ((BoneActionStep)theCharacter.boneAction.positionAction.steps[0]).frameAttachTo == null;
+			tempActionRow["LastStepAttachingFree"] = ((BoneActionStep)theCharacter.boneAction.positionAction.steps[theCharacter.boneAction.positionAction.steps.Count - 1]).frameAttachTo == null;
 			foreach(BoneActionStep step in theCharacter.boneAction.positionAction.steps)
 			{
 				if(step.frameAttachTo != null)
@@ -1017,7 +1017,7 @@ namespace LanlaNor.AnimationDesign
 						// i, which is also that row's ID.
 						subTextureAnimationTable.rows[rowIndex].MainID = i;
 
-						theCharacter.boneAction.textureAnimationObject.GetTextureAnimationInfo((string) rowKeys[i], (string) subRowKeys[j], ref brighten, ref onLightSide, ref effectStrength, ref speed, ref txContainerGuid);
+						theCharacter.boneAction.textureAnimationObject.GetTextureAnimationInfo((string) rowKeys[i], (string) subRowKeys[j], out brighten, out onLightSide, out effectStrength, out speed, out txContainerGuid);
 						subTextureAnimationTable.rows[rowIndex].TxContainerGuid = txContainerGuid;
 						subTextureAnimationTable.rows[rowIndex].Brighten = brighten;
 						subTextureAnimationTable.rows[rowIndex].OnMainLightSide = onLightSide;

@@ -1016,7 +1016,7 @@ namespace LanlaNor.AnimationDesign
                                 // parameter holds afterwards.
                                 if (ImageFileFetcher.GetTextureFromSource(tPath,
                                     true, null, false,
-                                    character.CharacterObject.graphicWindow,
+                                    (BaseGraphicWindow)character.CharacterObject.graphicWindow,
                                     ((BasicVisibleObject)character.CharacterObject).graphicWindow.device,
                                     64,
                                     64,
@@ -1085,7 +1085,7 @@ namespace LanlaNor.AnimationDesign
 
                                 if (ImageFileFetcher.GetTextureFromSource(tPath,
                                     true, null, false,
-                                    character.CharacterObject.graphicWindow,
+                                    (BaseGraphicWindow)character.CharacterObject.graphicWindow,
                                     ((BasicVisibleObject)character.CharacterObject).graphicWindow.device,
                                     64,
                                     64,
@@ -1149,7 +1149,7 @@ namespace LanlaNor.AnimationDesign
 
                                 if (ImageFileFetcher.GetTextureFromSource(tPath,
                                     true, null, false,
-                                    character.CharacterObject.graphicWindow,
+                                    (BaseGraphicWindow)character.CharacterObject.graphicWindow,
                                     ((BasicVisibleObject)character.CharacterObject).graphicWindow.device,
                                     64,
                                     64,

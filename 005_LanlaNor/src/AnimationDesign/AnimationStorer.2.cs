@@ -638,7 +638,7 @@ namespace LanlaNor.AnimationDesign
                 return null;
         }
         //-------------------
-        public static string GetUniqueFileName(string fileName, ArrayList existingFileNames, string exceptionFileName)
+        public static string GetUniqueFileName(string fileName, ArrayList existingFileNames, string exceptionFileName = null)
         {
            return My3DUtil.GetUniqueFileName(fileName, existingFileNames, exceptionFileName);
         }

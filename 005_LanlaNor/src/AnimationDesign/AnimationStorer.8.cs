@@ -47,7 +47,7 @@ namespace LanlaNor.AnimationDesign
             if (character != null)
             {
                 int v = 0, f = 0;
-                character.GetProperties(ref v, ref f);
+                character.GetProperties(out v, out f);
                 dRow["NumVertices"] = v;
                 dRow["NumFaces"] = f;
             }

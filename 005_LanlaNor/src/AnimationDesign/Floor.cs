@@ -819,7 +819,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 else
                 {
-                    List<UndoStep> undoSteps = null;
+                    System.Data.DataSet undoSteps = null;
                     AnimationStorer.FindTexturePack(this.graphicWindow, true, hasAlpha, characterGuid, meshGuid, characterID, meshID, out this.txPackNew, out this.isNewTxPack, out this.isNewTxContainer, undoSteps);
                 }
                 this.texturePack = this.txPackNew;

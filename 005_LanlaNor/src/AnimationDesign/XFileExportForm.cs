@@ -16,7 +16,7 @@ using static LanlaNor.AnimationDesign.ModelDesigner.ModelFormatConverterTopLayer
 
 namespace LanlaNor.AnimationDesign
 {
-	public class XFileExportForm : LanlaNor.GraphicsIterop.FrontOperationForm
+	public class XFileExportForm : FrontOperationForm
 	{
 		// ------------------------------------------------------------------------
 		//

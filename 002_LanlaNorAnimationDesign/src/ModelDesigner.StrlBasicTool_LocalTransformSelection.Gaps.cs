@@ -15,6 +15,12 @@ namespace LanlaNor.AnimationDesign
                 /// <summary>Vertices whose normals change when the groups move, rebuilt after each transform.</summary>
                 public ArrayList normalAffectedVertices = new ArrayList();
             }
+
+            private partial class SelectionGroup
+            {
+                /// <summary>Position in the unit's selectionGroups, rewritten before each chaining pass.</summary>
+                public int index;
+            }
         }
     }
 }
