@@ -726,7 +726,9 @@ namespace LanlaNor.AnimationDesign
             CharacterHolder ch = createdCharacter;
             if (ch != null)
             {
-                objectOriginalCreationMatrix = characterMatrix != null ? characterMatrix.matrix : ComputeObjectCreationMatrix(Vector3.Zero);
+                // at the origin of the drag plane (the work plane's when it is shown)
+                Matrix plane = GetDragPlaneMatrix();
+                objectOriginalCreationMatrix = characterMatrix != null ? characterMatrix.matrix : ComputeObjectCreationMatrix(new Vector3(plane.M41, plane.M42, plane.M43));
                 ch.CharacterObject.BaseMatrix = objectOriginalCreationMatrix;
                 if (characterMatrix == null)
                 {
@@ -930,26 +932,23 @@ namespace LanlaNor.AnimationDesign
                 {
                     CycleFacingAxis();
                 }
-                else
+                else if (createdCharacter != null && e.KeyCode >= Keys.D1 && e.KeyCode <= Keys.D3)
                 {
-                    int segs = GetNumSegsFromKeyDown(modelDesigner);
-                    if (segs > 0 && e.KeyCode >= Keys.D1 && e.KeyCode <= Keys.D9)
+                    // keys 1, 2, 3 add a segment along the first, second, third dimension; Shift removes one
+                    int step = e.Shift ? -1 : 1;
+                    if (e.KeyCode == Keys.D1)
                     {
-                        int step = e.Shift ? -1 : 1;
-                        CreateUndoRedoKey(false);
-                        if (segAxis == 0)
-                        {
-                            IncreaseSeg1(step);
-                        }
-                        else if (segAxis == 1)
-                        {
-                            IncreaseSeg2(step);
-                        }
-                        else
-                        {
-                            IncreaseSeg3(step);
-                        }
+                        IncreaseSeg1(step);
                     }
+                    else if (e.KeyCode == Keys.D2)
+                    {
+                        IncreaseSeg2(step);
+                    }
+                    else
+                    {
+                        IncreaseSeg3(step);
+                    }
+                    graphicWindow.UpdateAllViews();
                 }
             }
             base.OnAppFormKeyDown(sender, e);

@@ -29,6 +29,8 @@ namespace LanlaNor.AnimationDesign
             public ArrayList strlBasicTools = new ArrayList();
             /// <summary>Every StreamLine tool the engine can fire, looked up by idName.</summary>
             public ArrayList strlTools = new ArrayList();
+            /// <summary>The group tree of the customize dialog, as CollectGroupSettings gives it; saved with the tools.</summary>
+            public ArrayList strToolGroups = new ArrayList();
 
             /// <summary>The basic tool currently running, null when none is.</summary>
             public StreamLineBasicTool activatedStrlTool;
@@ -271,6 +273,22 @@ namespace LanlaNor.AnimationDesign
                     ActivateStrlTool((StreamLineBasicTool)(object)strln_DrawRetopo);
                 else
                     ActivateTool("DrawMesh");
+            }
+
+            /// <summary>Orders the tools by group, then by name.</summary>
+            public void SortTools()
+            {
+                strlTools.Sort(new StreamLineToolOrder());
+            }
+
+            private class StreamLineToolOrder : IComparer
+            {
+                public int Compare(object left, object right)
+                {
+                    StreamLineTool a = (StreamLineTool)left, b = (StreamLineTool)right;
+                    int c = string.Compare(a.groupName, b.groupName, StringComparison.OrdinalIgnoreCase);
+                    return c != 0 ? c : string.Compare(a.toolName, b.toolName, StringComparison.OrdinalIgnoreCase);
+                }
             }
 
             /// <summary>The tools the customize dialog edits: a copy of strlTools, so removing from it leaves the engine's list alone.</summary>

@@ -10,6 +10,7 @@ namespace LanlaNor.AnimationDesign
         {
             private partial class StreamLineToolsCustomizeFormDerived
             {
+                private ModelDesigner modelDesigner;
                 /// <summary>The tool whose settings the dialog shows.</summary>
                 private StreamLineTool selectedTool;
                 /// <summary>Settings were changed since the dialog opened or last saved.</summary>

@@ -51,7 +51,7 @@ namespace LanlaNor.AnimationDesign
             float[] parentComponent_vertexSubdivisionInfosCreaseWeight;
             bool[] parentComponent_vertexSubdivisionInfosHasAdjCreaseEdges;
 
-            Vertex[] component_ar_Vertexs;
+            BaseVertex[] component_ar_Vertexs;
             BaseEdge[] component_ar_Edges;
             bool[] component_vertexSubdivisionInfosIsBetweenCreaseVertices;
             float[] component_vertexSubdivisionInfosEdgeDividePos;

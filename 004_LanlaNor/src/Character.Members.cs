@@ -98,6 +98,14 @@ namespace LanlaNor
 		}
 
 		/// <summary>
+		/// True for an environment sky box, whose polygons all render with their own material.
+		/// </summary>
+		public bool isEnvSkyBox
+		{
+			get { return this is SkyBoxCharacter; }
+		}
+
+		/// <summary>
 		/// Lighting and face culling belong to the current action.
 		/// </summary>
 		public bool LightingEnabled

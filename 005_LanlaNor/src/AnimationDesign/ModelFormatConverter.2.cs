@@ -119,11 +119,11 @@ namespace LanlaNor.AnimationDesign
                     {
                         // Angles are stored in radians and written in degrees, as COLLADA rotate
                         // expects.
-                        angleZ = Geometry.RadianToDegree(framePoseInfo.angleZ_xyz);
+                        angleZ = LanlaNor.Geometry.RadianToDegree(framePoseInfo.angleZ_xyz);
                     }
                     else
                     {
-                        angleZ = Geometry.RadianToDegree(framePoseInfo.angleZ_zyx);
+                        angleZ = LanlaNor.Geometry.RadianToDegree(framePoseInfo.angleZ_zyx);
                     }
 
 
@@ -297,7 +297,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     // Each key is axis x, y, z plus the angle in degrees, the same layout as a
                     // static rotate element.
-                    Vector4 angleAxis = new Vector4(framePoseInfo.rotationAxis.X, framePoseInfo.rotationAxis.Y, framePoseInfo.rotationAxis.Z, Geometry.RadianToDegree(framePoseInfo.rotationAngle));
+                    Vector4 angleAxis = new Vector4(framePoseInfo.rotationAxis.X, framePoseInfo.rotationAxis.Y, framePoseInfo.rotationAxis.Z, LanlaNor.Geometry.RadianToDegree(framePoseInfo.rotationAngle));
 
                     rotateOutput_Vector4List.Add(angleAxis);
                 }
@@ -872,7 +872,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteString(ModelFormatConverter.GetTrimedFloatString(rotationAxis.X) + " "
                             + ModelFormatConverter.GetTrimedFloatString(rotationAxis.Y) + " "
                             + ModelFormatConverter.GetTrimedFloatString(rotationAxis.Z) + " "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angle)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angle)));
 
                         writer.WriteEndElement();
 
@@ -890,7 +890,7 @@ namespace LanlaNor.AnimationDesign
 
 
                         writer.WriteString("1 0 0 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleX)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleX)));
                         writer.WriteEndElement();
 
 
@@ -899,7 +899,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteAttributeString("sid", "rotateY");
 
                         writer.WriteString("0 1 0 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleY)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleY)));
 
                         writer.WriteEndElement();
 
@@ -908,7 +908,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteAttributeString("sid", "rotateZ");
 
                         writer.WriteString("0 0 1 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleZ)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleZ)));
 
                         writer.WriteEndElement();
 
@@ -929,7 +929,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteAttributeString("sid", "rotateZ");
 
                         writer.WriteString("0 0 1 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleZ)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleZ)));
 
                         writer.WriteEndElement();
 
@@ -940,7 +940,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteAttributeString("sid", "rotateY");
 
                         writer.WriteString("0 1 0 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleY)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleY)));
 
                         writer.WriteEndElement();
 
@@ -954,7 +954,7 @@ namespace LanlaNor.AnimationDesign
 
 
                         writer.WriteString("1 0 0 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleX)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleX)));
                         writer.WriteEndElement();
 
                     }
@@ -1071,7 +1071,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteString(ModelFormatConverter.GetTrimedFloatString(rotationAxis.X) + " "
                             + ModelFormatConverter.GetTrimedFloatString(rotationAxis.Y) + " "
                             + ModelFormatConverter.GetTrimedFloatString(rotationAxis.Z) + " "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angle)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angle)));
 
                         writer.WriteEndElement();
 
@@ -1089,7 +1089,7 @@ namespace LanlaNor.AnimationDesign
 
 
                         writer.WriteString("1 0 0 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleX)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleX)));
                         writer.WriteEndElement();
 
 
@@ -1098,7 +1098,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteAttributeString("sid", "rotateY");
 
                         writer.WriteString("0 1 0 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleY)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleY)));
 
                         writer.WriteEndElement();
 
@@ -1107,7 +1107,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteAttributeString("sid", "rotateZ");
 
                         writer.WriteString("0 0 1 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleZ)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleZ)));
 
                         writer.WriteEndElement();
 
@@ -1128,7 +1128,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteAttributeString("sid", "rotateZ");
 
                         writer.WriteString("0 0 1 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleZ)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleZ)));
 
                         writer.WriteEndElement();
 
@@ -1139,7 +1139,7 @@ namespace LanlaNor.AnimationDesign
                         writer.WriteAttributeString("sid", "rotateY");
 
                         writer.WriteString("0 1 0 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleY)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleY)));
 
                         writer.WriteEndElement();
 
@@ -1153,7 +1153,7 @@ namespace LanlaNor.AnimationDesign
 
 
                         writer.WriteString("1 0 0 "
-                            + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleX)));
+                            + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleX)));
                         writer.WriteEndElement();
 
                     }
@@ -1329,7 +1329,7 @@ namespace LanlaNor.AnimationDesign
                     writer.WriteString(ModelFormatConverter.GetTrimedFloatString(rotationAxis.X) + " "
                         + ModelFormatConverter.GetTrimedFloatString(rotationAxis.Y) + " "
                         + ModelFormatConverter.GetTrimedFloatString(rotationAxis.Z) + " "
-                        + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angle)));
+                        + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angle)));
 
                     writer.WriteEndElement();
 
@@ -1351,7 +1351,7 @@ namespace LanlaNor.AnimationDesign
 
 
                     writer.WriteString("1 0 0 "
-                        + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleX)));
+                        + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleX)));
                     writer.WriteEndElement();
 
 
@@ -1360,7 +1360,7 @@ namespace LanlaNor.AnimationDesign
                     writer.WriteAttributeString("sid", "rotateY");
 
                     writer.WriteString("0 1 0 "
-                        + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleY)));
+                        + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleY)));
 
                     writer.WriteEndElement();
 
@@ -1369,7 +1369,7 @@ namespace LanlaNor.AnimationDesign
                     writer.WriteAttributeString("sid", "rotateZ");
 
                     writer.WriteString("0 0 1 "
-                        + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleZ)));
+                        + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleZ)));
 
                     writer.WriteEndElement();
 
@@ -1392,7 +1392,7 @@ namespace LanlaNor.AnimationDesign
                     writer.WriteAttributeString("sid", "rotateZ");
 
                     writer.WriteString("0 0 1 "
-                        + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleZ)));
+                        + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleZ)));
 
                     writer.WriteEndElement();
 
@@ -1403,7 +1403,7 @@ namespace LanlaNor.AnimationDesign
                     writer.WriteAttributeString("sid", "rotateY");
 
                     writer.WriteString("0 1 0 "
-                        + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleY)));
+                        + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleY)));
 
                     writer.WriteEndElement();
 
@@ -1417,7 +1417,7 @@ namespace LanlaNor.AnimationDesign
 
 
                     writer.WriteString("1 0 0 "
-                        + ModelFormatConverter.GetTrimedFloatString(Geometry.RadianToDegree(angleX)));
+                        + ModelFormatConverter.GetTrimedFloatString(LanlaNor.Geometry.RadianToDegree(angleX)));
                     writer.WriteEndElement();
 
                 }

@@ -79,11 +79,11 @@ namespace LanlaNor.AnimationDesign
                 baseTransformation.M31 = 0.0f; baseTransformation.M32 = 0.0f; baseTransformation.M33 = -1.0f;
                 if (upAxis == (int)ModelFormatConverter.UpAxisType.X_UP)
                 {
-                    baseTransformation = this.GetConvertMatrix(ModelFormatConverter.UpAxisType.X_UP);
+                    baseTransformation = GetConvertMatrix(ModelFormatConverter.UpAxisType.X_UP);
                 }
                 else if (upAxis == (int)ModelFormatConverter.UpAxisType.Z_UP)
                 {
-                    baseTransformation = this.GetConvertMatrix(ModelFormatConverter.UpAxisType.Z_UP);
+                    baseTransformation = GetConvertMatrix(ModelFormatConverter.UpAxisType.Z_UP);
                 }
                 // The inverse is appended to every frame's combined matrix. This changes the
                 // frames themselves, not copies of them, so running the export twice on the same

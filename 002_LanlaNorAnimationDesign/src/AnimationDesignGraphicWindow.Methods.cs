@@ -1,0 +1,132 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using LanlaNor;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class AnimationDesignGraphicWindow
+    {
+        /// <summary>
+        /// A pixel size of the viewport overlay (HUD, gizmo labels, buttons) scaled by the
+        /// interface scale, so the overlay keeps its proportions on high-dpi screens.
+        /// </summary>
+        public int GetViewportScaledSize(int size)
+        {
+            return (int)(size * My3DUtil.GUIScale + 0.5f);
+        }
+
+        /// <summary>Draws one HUD text at a screen position of the current view.</summary>
+        private void DrawHUDScreenText(SpriteFont spriteFontUsed, int x, int y, Color color, string text)
+        {
+            if (spriteFontUsed == null || string.IsNullOrEmpty(text))
+                return;
+            spriteFontUsed.DrawText(x, y, color, text);
+        }
+            /// <summary>
+        /// Poses the characters at the time: terrain first and the others after it, in the
+        /// update order of that time, so characters resting on terrain see it already placed.
+        /// </summary>
+        public void RunCharactersToTimePosition(ArrayList characters, float timeScaleReading)
+        {
+            ArrayList terrainCharacters;
+            ArrayList charactersInPlay;
+            ReorderCharactersBeforeUpdate(characters, timeScaleReading, out terrainCharacters, out charactersInPlay);
+            foreach (Character character in terrainCharacters)
+            {
+                UpdateCharacter(character, timeScaleReading, false, false, false, true);
+            }
+            foreach (Character character in charactersInPlay)
+            {
+                UpdateCharacter(character, timeScaleReading, false, false, false, true);
+            }
+        }
+
+        /// <summary>Rebuilds the cached pin-frame data of the character's action at the time.</summary>
+        public void DummyRunToSetPinFrameInfo(Character character, int timeScaleReading)
+        {
+            if (character != null && character.boneAction != null)
+            {
+                BoneAction.GeneratePinFrameInfos(character.boneAction, timeScaleReading);
+            }
+        }
+
+        /// <summary>
+        /// After the character's pose changed, re-poses the characters engaged with it (attached
+        /// to it or it to them) at the current time, so they follow.
+        /// </summary>
+        public void UpdateEngagedCharactersMatrices(Character character)
+        {
+            if (character == null)
+                return;
+            foreach (Character engaged in Character.FindAllAttachingCharacters(character, this.containedCharacters))
+            {
+                if (engaged != character)
+                {
+                    UpdateCharacter(engaged, timeScaler.currentScaleNum, false, false, false, false);
+                }
+            }
+        }
+
+        public void UndoAnimationDesign()
+        {
+            undoRedoManager.Undo();
+        }
+
+        public void RedoAnimationDesign()
+        {
+            undoRedoManager.Redo();
+        }
+
+        /// <summary>Undo of the current mode: the modeling history while modeling, the animation history otherwise.</summary>
+        public void OnKeyUndo()
+        {
+            if (designMode == DesignMode.modelDesign)
+                modelDesigner.undoRedoManager.Undo();
+            else
+                UndoAnimationDesign();
+        }
+
+        public void OnKeyRedo()
+        {
+            if (designMode == DesignMode.modelDesign)
+                modelDesigner.undoRedoManager.Redo();
+            else
+                RedoAnimationDesign();
+        }
+
+        /// <summary>Opens the undo list of the current mode's history, as the undo-list buttons do.</summary>
+        public void ShowUndoStack()
+        {
+            ShowUndoRedoStack(true);
+        }
+
+        public void ShowRedoStack()
+        {
+            ShowUndoRedoStack(false);
+        }
+
+        private void ShowUndoRedoStack(bool forUndo)
+        {
+            AnimationDesignForm form = (AnimationDesignForm)mainForm;
+            if (designMode == DesignMode.modelDesign)
+                form.undoRedoControl.Show(form, forUndo ? form.modelDesignMainControl.cbxUndoMod : form.modelDesignMainControl.cbxRedoMod, forUndo, modelDesigner.UndoRedoer);
+            else
+                form.undoRedoControl.Show(form, forUndo ? form.animationMainControl.cbxUndo : form.animationMainControl.cbxRedo, forUndo, undoRedoManager);
+        }
+
+        /// <summary>Hides every character that is not selected (the modeling selection while modeling).</summary>
+        public void HideUnselectedCharacters()
+        {
+            ArrayList selected = designMode == DesignMode.modelDesign ? modelDesigner.AllSelectedCharacters : new ArrayList();
+            if (designMode != DesignMode.modelDesign && SelectedCharacter != null)
+                selected.Add(SelectedCharacter);
+            foreach (Character character in containedCharacters)
+            {
+                if (!selected.Contains(character))
+                    character.isDesignVisible = false;
+            }
+            UpdateAllViews();
+        }
+    }
+}
