@@ -77,6 +77,38 @@ namespace LanlaNor.AnimationDesign
                 return m;
             }
 
+            /// <summary>
+            /// Writes the materials to an OBJ material (.mtl) file, the reverse of ReadOBJMaterial:
+            /// Ka, Kd, Ks, opacity d (capped at 1), power Ns (capped at 1000) and, when textures
+            /// are exported, map_Kd: the texture's original path when keepCurrentTexturesPath is
+            /// set, else the name of the copy written beside the OBJ file.
+            /// </summary>
+            protected void WriteOBJMaterial(ArrayList materials, string fileName, bool exportTexture, bool keepCurrentTexturesPath = false)
+            {
+                using (System.IO.StreamWriter w = new System.IO.StreamWriter(fileName, false, Encoding.Default))
+                {
+                    foreach (SkinMaterial sm in materials)
+                    {
+                        w.WriteLine();
+                        w.WriteLine("newmtl " + sm.name);
+                        w.WriteLine("Ka " + GetColorStringOBJ(sm.material.Ambient.ToColor()));
+                        w.WriteLine("Kd " + GetColorStringOBJ(sm.material.Diffuse.ToColor()));
+                        w.WriteLine("Ks " + GetColorStringOBJ(sm.material.Specular.ToColor()));
+                        w.WriteLine("d " + GetTrimedFloatString(Math.Min(1f, sm.material.Diffuse.Alpha)));
+                        w.WriteLine("Ns " + GetTrimedFloatString(Math.Min(1000f, sm.material.Power)));
+                        if (exportTexture && sm.fileNameOnObject != null)
+                        {
+                            w.WriteLine("map_Kd " + (keepCurrentTexturesPath && sm.fileNameOriginal != null ? sm.fileNameOriginal : sm.fileNameOnObject));
+                        }
+                    }
+                }
+            }
+
+            private static string GetColorStringOBJ(Color color)
+            {
+                return GetTrimedFloatString(color.R / 255f) + " " + GetTrimedFloatString(color.G / 255f) + " " + GetTrimedFloatString(color.B / 255f);
+            }
+
             private partial class Collada
             {
                 /// <summary>

@@ -44,6 +44,9 @@ namespace LanlaNor.AnimationDesign
             // Which side of the selection centre a drag started on.
             private bool mouseDownOnMassCenterLeft;
 
+            // The polygon edges of the layout, alongside uvPolys.
+            private ArrayList uvPolyEdges = new ArrayList();
+
             // Items drawn in the current frame, taken by CollectRenderItems.
             private ArrayList verts_Render = new ArrayList();
             private ArrayList vertsSelected_Render = new ArrayList();
