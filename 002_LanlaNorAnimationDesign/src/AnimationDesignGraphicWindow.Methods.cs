@@ -7,6 +7,21 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class AnimationDesignGraphicWindow
     {
+        /// <summary>The user's snapping distance in pixels, before interface scaling (preference "snappingTolerance").</summary>
+        public static int snappingToleranceSet = 8;
+
+        /// <summary>The snapping distance in screen pixels.</summary>
+        public static float snappingTolerance
+        {
+            get { return My3DUtil.GUIScale * snappingToleranceSet; }
+        }
+
+        /// <summary>The selection radius around the cursor in screen pixels.</summary>
+        public static float mouseSelectionAllowance
+        {
+            get { return My3DUtil.mouseSelectionAllowance; }
+        }
+
         /// <summary>
         /// A pixel size of the viewport overlay (HUD, gizmo labels, buttons) scaled by the
         /// interface scale, so the overlay keeps its proportions on high-dpi screens.
@@ -16,6 +31,16 @@ namespace LanlaNor.AnimationDesign
             return (int)(size * My3DUtil.GUIScale + 0.5f);
         }
 
+        /// <summary>Viewport rotation keeps the world up axis when its menu option is checked.</summary>
+        public override bool UseWorldUpAxisInViewportRotation
+        {
+            get
+            {
+                AnimationDesignForm form = mainForm as AnimationDesignForm;
+                return form != null && form.mnuUseWorldUpAxisInViewportRotation.Checked;
+            }
+        }
+
         /// <summary>Draws one HUD text at a screen position of the current view.</summary>
         private void DrawHUDScreenText(SpriteFont spriteFontUsed, int x, int y, Color color, string text)
         {
@@ -23,7 +48,13 @@ namespace LanlaNor.AnimationDesign
                 return;
             spriteFontUsed.DrawText(x, y, color, text);
         }
-            /// <summary>
+            /// <summary>The animation panels' click entry; see ProcessAnimationControlClick.</summary>
+        public void OnAnimationControlClick(object sender, EventArgs e, bool stopAnimationPlaying, bool returnIfAnimationIsPlaying)
+        {
+            ProcessAnimationControlClick(sender, e, stopAnimationPlaying, returnIfAnimationIsPlaying);
+        }
+
+        /// <summary>
         /// Poses the characters at the time: terrain first and the others after it, in the
         /// update order of that time, so characters resting on terrain see it already placed.
         /// </summary>

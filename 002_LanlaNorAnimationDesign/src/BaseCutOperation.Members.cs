@@ -311,19 +311,28 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Whether the polygon cut holds the cut point at the start item.
+        /// Whether the polygon cut starts the route at the start item: it lies on the picked
+        /// polygon, or holds the cut point at the picked vertex or edge position.
         /// </summary>
         private bool IsStartPolyCut_Initial(ModelDesigner.PolygonCut cut)
         {
-            return cut != null && FindInitialCutPoint(cut.cutPoints) != null;
+            if (cut == null)
+                return false;
+            if (initialVertex == null && initialEdge == null && initialPoly != null)
+                return cut.poly == initialPoly;
+            return FindInitialCutPoint(cut.cutPoints) != null;
         }
 
         /// <summary>
-        /// Whether the polygon cut holds the cut point at the item under the cursor.
+        /// Like IsStartPolyCut_Initial, for the item under the cursor.
         /// </summary>
         private bool IsStartPolyCut_UnderCursor(ModelDesigner.PolygonCut cut)
         {
-            return cut != null && FindUnderCursorCutPoint(cut.cutPoints) != null;
+            if (cut == null)
+                return false;
+            if (underCursorVertex == null && underCursorEdge == null && underCursorPoly != null)
+                return cut.poly == underCursorPoly;
+            return FindUnderCursorCutPoint(cut.cutPoints) != null;
         }
 
         /// <summary>
@@ -553,6 +562,128 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
             }
+        }
+    }
+}
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class BaseCutOperation
+    {
+        /// <summary>
+        /// Cut route search with the plane from the view (or the geometry normals), no excluded
+        /// vertices or polygons, allowing the shortcut between touching picks.
+        /// </summary>
+        void FindCutsSameComponent(float x, float y, bool useGeoNormal)
+        {
+            FindCutsSameComponent(x, y, useGeoNormal, null, null, null, true, 0);
+        }
+
+        /// <summary>
+        /// Picks the item at (screenX, screenY), the constrained point when a constraint is held,
+        /// into the under-cursor fields (an edge pick sits at the edge middle when snapping to it),
+        /// and, when a cut is started on the same component, works out the preview route into
+        /// cutPoints; otherwise cutPoints is null.
+        /// </summary>
+        private void FindUnderCursorItem(ReferenceVector2 initialCutPointCurTargetScrPos, float screenX, float screenY)
+        {
+            Component comp = null;
+            FindDetectedItem(screenX, screenY, ref comp, ref underCursorVertex, ref underCursorEdge, ref underCursorEdgePos,
+                ref underCursorPoly, ref underCursorFaceIndex, ref underCursorFaceEdgeIndex, ref underCursorPolyPt,
+                ref underCursorPolyPtTxU, ref underCursorPolyPtTxV);
+            underCursorComponent = comp;
+            underCursorVertexSecond = null;
+            underCursorEdgeSecond = null;
+            underCursorEdgePosSecond = 0;
+            if (underCursorEdge != null && SnapToEdgeMidPoint && !underCursorEdge.component.Subdivided)
+            {
+                underCursorEdgePos = 0.5f;
+            }
+
+            cutPoints = null;
+            cutPoints_Back = null;
+            BaseComponent initialComp = null;
+            if (initialVertex != null)
+                initialComp = initialVertex.component;
+            else if (initialEdge != null)
+                initialComp = initialEdge.component;
+            else if (initialPoly != null)
+                initialComp = initialPoly.component;
+            if (initialComp != null && initialComp == underCursorComponent && subdivisionComponent == null)
+            {
+                FindCutsSameComponent(screenX, screenY, false);
+            }
+        }
+    }
+}
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class BaseCutOperation
+    {
+        /// <summary>
+        /// Projects the point (component space) along dir, both ways, onto the component's
+        /// surface and returns the nearest hit as a polygon cut location. Polygons using an
+        /// excluded vertex (excludedVertFlags by vertex index, else the excludeVerts list) are
+        /// skipped. Without a hit the returned info refers to nothing. Only reads the mesh, so it
+        /// may run on several threads at once.
+        /// </summary>
+        public CutPointInfo CreateCutPointInfo(Component component, Vector3 pos, Vector3 dir, ArrayList excludeVerts, bool[] excludedVertFlags)
+        {
+            CutPointInfo info = new CutPointInfo();
+            float bestT = float.MaxValue;
+            for (int i = 0; i < component.totalNumPolys; i++)
+            {
+                Polygon p = component.ar_Polys[i] as Polygon;
+                if (p == null || p.hidden)
+                    continue;
+                BaseVertex[] vs = BasePolygon.GetVertexArray(p);
+                if (vs == null || vs.Length < 3)
+                    continue;
+                bool excluded = false;
+                foreach (BaseVertex v in vs)
+                {
+                    if (excludedVertFlags != null ? (v.vertexIndexInArray < excludedVertFlags.Length && excludedVertFlags[v.vertexIndexInArray])
+                        : (excludeVerts != null && excludeVerts.Contains(v)))
+                    {
+                        excluded = true;
+                        break;
+                    }
+                }
+                if (excluded)
+                    continue;
+                Vector3 a = BaseVertex.GetVertexPosition_General(vs[0]);
+                for (int f = 0; f < vs.Length - 2; f++)
+                {
+                    Vector3 e1 = BaseVertex.GetVertexPosition_General(vs[f + 1]) - a;
+                    Vector3 e2 = BaseVertex.GetVertexPosition_General(vs[f + 2]) - a;
+                    Vector3 h = Vector3.Cross(dir, e2);
+                    float det = Vector3.Dot(e1, h);
+                    if (Math.Abs(det) < 1e-12f)
+                        continue;
+                    Vector3 s = pos - a;
+                    float u = Vector3.Dot(s, h) / det;
+                    if (u < 0 || u > 1)
+                        continue;
+                    Vector3 q = Vector3.Cross(s, e1);
+                    float w = Vector3.Dot(dir, q) / det;
+                    if (w < 0 || u + w > 1)
+                        continue;
+                    float t = Vector3.Dot(e2, q) / det;
+                    if (Math.Abs(t) < Math.Abs(bestT))
+                    {
+                        bestT = t;
+                        info.poly = p;
+                        info.polyPt = pos + t * dir;
+                    }
+                }
+            }
+            if (info.poly != null)
+            {
+                info.faceEdgeIndex = -1;
+                GetPolygonPointFaceInfo(component, info.poly, info.polyPt, out info.faceIndex, out info.polyPtTxU, out info.polyPtTxV);
+            }
+            return info;
         }
     }
 }

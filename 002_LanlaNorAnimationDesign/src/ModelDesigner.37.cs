@@ -87,7 +87,7 @@ namespace LanlaNor.AnimationDesign {
                     // Every source id is derived from the component's export name. They must stay
                     // unique across components in the document, because inputs reference them with
                     // "#id".
-                    string str = (string) exportMiscInfo.component_name_table[component];
+                    string str = (string) exportMiscInfo.component_name_talble[component];
                     string str2 = str + "-Pos";
                     string str3 = str + "-0-Normal";
                     string str4 = str + "-Tangent";
@@ -179,7 +179,7 @@ namespace LanlaNor.AnimationDesign {
                         }
                         string mtrName = null;
                         if (key != null) {
-                            mtrName = (string) exportMiscInfo.skinMaterial_name_table[key];
+                            mtrName = (string) exportMiscInfo.skinMaterial_name_talble[key];
                         }
                         ArrayList list11 = new ArrayList();
                         foreach (BasePolygon polygon3 in component.ar_Polys) {

@@ -58,6 +58,7 @@ namespace LanlaNor.AnimationDesign
             this.borderBridgeOp = new BorderBridgeOp(this);
             this.uvUnwrapOp = new UVUnwrapOp(this);
             this.createTextOp = new CreateTextOp(this);
+            this.createBoxOp = new CreateBoxOp(this);
             this.booleanOp = new BooleanOp(this);
             this.componentMergeOp = new ComponentMergeOp(this);
             this.componentNormalMapOp = new ComponentNormalMapOp(this);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using SlimDX;
 using LanlaNor;
 
@@ -25,6 +26,67 @@ namespace LanlaNor.AnimationDesign
                 maxY = Math.Max(maxY, p.Y);
             }
             area = Math.Max(0, maxX - minX) * Math.Max(0, maxY - minY);
+        }
+
+        /// <summary>
+        /// The shortest run of visible edges from vA to vB, measured by edge length, in order from
+        /// vA. Returns null when either vertex is missing, both are the same, they lie on
+        /// different components or no path joins them.
+        /// </summary>
+        public static ArrayList SearchEdgePathFromTwoVertices(Vertex vA, Vertex vB)
+        {
+            if (vA == null || vB == null || vA == vB || vA.component != vB.component) return null;
+            int n = vA.component.ar_Vertexs.Length;
+            float[] dist = new float[n];
+            Edge[] via = new Edge[n];
+            bool[] done = new bool[n];
+            for (int i = 0; i < n; i++) dist[i] = float.MaxValue;
+            SortedSet<int> open = new SortedSet<int>(Comparer<int>.Create((a, b) => a == b ? 0 : (dist[a] != dist[b] ? dist[a].CompareTo(dist[b]) : a.CompareTo(b))));
+            dist[vA.vertexIndexInArray] = 0;
+            open.Add(vA.vertexIndexInArray);
+            while (open.Count > 0)
+            {
+                int cur = open.Min;
+                open.Remove(cur);
+                done[cur] = true;
+                if (cur == vB.vertexIndexInArray) break;
+                Vertex v = (Vertex)vA.component.ar_Vertexs[cur];
+                foreach (Edge edge in v.GetEdgeArray())
+                {
+                    if (edge.IsHidden()) continue;
+                    Vertex other = edge.GetVertA() == v ? edge.GetVertB() : edge.GetVertA();
+                    int o = other.vertexIndexInArray;
+                    if (done[o]) continue;
+                    float d = dist[cur] + edge.ComputeLength();
+                    if (d < dist[o])
+                    {
+                        open.Remove(o);
+                        dist[o] = d;
+                        via[o] = edge;
+                        open.Add(o);
+                    }
+                }
+            }
+            if (via[vB.vertexIndexInArray] == null) return null;
+            ArrayList path = new ArrayList();
+            Vertex walk = vB;
+            while (walk != vA)
+            {
+                Edge edge = via[walk.vertexIndexInArray];
+                path.Add(edge);
+                walk = edge.GetVertA() == walk ? edge.GetVertB() : edge.GetVertA();
+            }
+            path.Reverse();
+            return path;
+        }
+
+        /// <summary>
+        /// A new planar or projection direction was picked on the UV control: the mapping plane
+        /// or object is rebuilt for it as if the mapping style had been chosen again.
+        /// </summary>
+        private void OnMappingDirectionChanged()
+        {
+            OnMappingStyleChanged(true);
         }
 
         /// <summary>
