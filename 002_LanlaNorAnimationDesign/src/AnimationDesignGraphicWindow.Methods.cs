@@ -146,6 +146,38 @@ namespace LanlaNor.AnimationDesign
                 form.undoRedoControl.Show(form, forUndo ? form.animationMainControl.cbxUndo : form.animationMainControl.cbxRedo, forUndo, undoRedoManager);
         }
 
+        /// <summary>View rotation pivot choices, with and without a selection; the menus show the choice.</summary>
+        public void SetViewRotatePivotStyleWithSelectionSelectionCenter() { viewRotationPivotOptionWithSelection = ViewRotationPivotOptionWithSelection.SelectionCenter; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleWithSelectionPointOfInterest() { viewRotationPivotOptionWithSelection = ViewRotationPivotOptionWithSelection.PointOfInterest; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleWithSelectionObjectPivot() { viewRotationPivotOptionWithSelection = ViewRotationPivotOptionWithSelection.ObjectPivot; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleWithSelectionCameraFocusPoint() { viewRotationPivotOptionWithSelection = ViewRotationPivotOptionWithSelection.CameraFocusPoint; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleWithSelectionWorkplaneOrigin() { viewRotationPivotOptionWithSelection = ViewRotationPivotOptionWithSelection.WorkplaneOrigin; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleWithSelectionWorldOrigin() { viewRotationPivotOptionWithSelection = ViewRotationPivotOptionWithSelection.WorldOrigin; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleNoSelectionLastSelectionCenter() { viewRotationPivotOptionNoSelection = ViewRotationPivotOptionNoSelection.LastSelectionCenter; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleNoSelectionObjectPivot() { viewRotationPivotOptionNoSelection = ViewRotationPivotOptionNoSelection.ObjectPivot; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleNoSelectionCameraFocusPoint() { viewRotationPivotOptionNoSelection = ViewRotationPivotOptionNoSelection.CameraFocusPoint; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleNoSelectionWorkplaneOrigin() { viewRotationPivotOptionNoSelection = ViewRotationPivotOptionNoSelection.WorkplaneOrigin; UpdateViewRotatePivotMenus(); }
+        public void SetViewRotatePivotStyleNoSelectionWorldOrigin() { viewRotationPivotOptionNoSelection = ViewRotationPivotOptionNoSelection.WorldOrigin; UpdateViewRotatePivotMenus(); }
+
+        /// <summary>Checks the menu item of each chosen view rotation pivot and unchecks the others.</summary>
+        private void UpdateViewRotatePivotMenus()
+        {
+            AnimationDesignForm form = mainForm as AnimationDesignForm;
+            if (form == null)
+                return;
+            form.mnuViewRotatePivotWithSelectionSelectionCenter.Checked = viewRotationPivotOptionWithSelection == ViewRotationPivotOptionWithSelection.SelectionCenter;
+            form.mnuViewRotatePivotWithSelectionPointOfInterest.Checked = viewRotationPivotOptionWithSelection == ViewRotationPivotOptionWithSelection.PointOfInterest;
+            form.mnuViewRotatePivotWithSelectionObjectPivot.Checked = viewRotationPivotOptionWithSelection == ViewRotationPivotOptionWithSelection.ObjectPivot;
+            form.mnuViewRotatePivotWithSelectionCameraFocusPoint.Checked = viewRotationPivotOptionWithSelection == ViewRotationPivotOptionWithSelection.CameraFocusPoint;
+            form.mnuViewRotatePivotWithSelectionWorkplaneOrigin.Checked = viewRotationPivotOptionWithSelection == ViewRotationPivotOptionWithSelection.WorkplaneOrigin;
+            form.mnuViewRotatePivotWithSelectionWorldOrigin.Checked = viewRotationPivotOptionWithSelection == ViewRotationPivotOptionWithSelection.WorldOrigin;
+            form.mnuViewRotatePivotNoSelectionLastSelectionCenter.Checked = viewRotationPivotOptionNoSelection == ViewRotationPivotOptionNoSelection.LastSelectionCenter;
+            form.mnuViewRotatePivotNoSelectionObjectPivot.Checked = viewRotationPivotOptionNoSelection == ViewRotationPivotOptionNoSelection.ObjectPivot;
+            form.mnuViewRotatePivotNoSelectionCameraFocusPoint.Checked = viewRotationPivotOptionNoSelection == ViewRotationPivotOptionNoSelection.CameraFocusPoint;
+            form.mnuViewRotatePivotNoSelectionWorkplaneOrigin.Checked = viewRotationPivotOptionNoSelection == ViewRotationPivotOptionNoSelection.WorkplaneOrigin;
+            form.mnuViewRotatePivotNoSelectionWorldOrigin.Checked = viewRotationPivotOptionNoSelection == ViewRotationPivotOptionNoSelection.WorldOrigin;
+        }
+
         /// <summary>Hides every character that is not selected (the modeling selection while modeling).</summary>
         public void HideUnselectedCharacters()
         {

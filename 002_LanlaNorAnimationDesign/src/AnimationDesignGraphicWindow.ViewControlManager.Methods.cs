@@ -127,6 +127,30 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
+            /// <summary>
+            /// The surface point under a screen position of the selected view (the camera focus
+            /// point of the modeling tools), or null where the cursor meets nothing or outside modeling.
+            /// </summary>
+            private ReferenceVector3 GetCursorInterceptPoint(float x, float y)
+            {
+                if (graphicWindow.designMode != AnimationDesignGraphicWindow.DesignMode.modelDesign)
+                    return null;
+                return graphicWindow.modelDesigner.GetCameraFocusPoint(x, y);
+            }
+
+            /// <summary>
+            /// Moves the selected view's focus point onto the surface under the screen centre; the
+            /// eye and the view direction stay, since that point lies on the central ray.
+            /// </summary>
+            private void SnapFocusPointByScreenCenter()
+            {
+                PresentTarget ptv = graphicWindow.selectedPresentTarget;
+                ReferenceVector3 cip = GetCursorInterceptPoint(ptv.backBufferWidth / 2.0f, ptv.backBufferHeight / 2.0f);
+                if (cip == null || (cip.v - ptv.vEyePt).Length() < 1e-6f)
+                    return;
+                ptv.CalculateViewMatrix(ptv.vEyePt, cip.v, CursorClerk.GetEyeUpVector(ptv, ptv.vEyePt, cip.v, ptv.vEyeUp, ptv.vFixedEyeUp, ptv.vEyeUp));
+            }
+
             /// <summary>Fits the selected view (or all views) to the whole scene, recorded for undo.</summary>
             public void SetBestFitAllView(bool allViews)
             {
@@ -280,6 +304,62 @@ namespace LanlaNor.AnimationDesign
                 graphicWindow.UpdateAllViews();
             }
 
+            /// <summary>Back to the free (custom) view, perspective, with its kept settings when it has them.</summary>
+            public void SetToCustomPerspectiveView()
+            {
+                SetToCustomView(false);
+            }
+
+            public void SetToCustomOrthographicView()
+            {
+                SetToCustomView(true);
+            }
+
+            private void SetToCustomView(bool orthographic)
+            {
+                if (PanZoom2D)
+                    return;
+                DisableCamera();
+                PresentTarget ptv = graphicWindow.selectedPresentTarget;
+                RecordViewParemeters(graphicWindow.SelectedPresentTargetIndex);
+                ptv.RecordIndividualViewTypeViewSettings();
+                ptv.viewType = AbstractGraphicWindow.ViewType.Custom;
+                ptv.ApplyIndividualViewTypeViewSettings();
+                ptv.orthographicView = orthographic;
+                ptv.RefreshProjectionMatrix();
+                ptv.SetAutoViewPlanePosition();
+                graphicWindow.OnViewChanged();
+                graphicWindow.UpdateAllViews();
+            }
+
+            /// <summary>Turns an axis view round to the opposite side (front and back, left and right, top and bottom).</summary>
+            public void FlipDirectionalOrthographicView()
+            {
+                switch (graphicWindow.selectedPresentTarget.viewType)
+                {
+                    case AbstractGraphicWindow.ViewType.Front: SetToBackView(); break;
+                    case AbstractGraphicWindow.ViewType.Back: SetToFrontView(); break;
+                    case AbstractGraphicWindow.ViewType.Left: SetToRightView(); break;
+                    case AbstractGraphicWindow.ViewType.Right: SetToLeftView(); break;
+                    case AbstractGraphicWindow.ViewType.Top: SetToBottomView(); break;
+                    case AbstractGraphicWindow.ViewType.Bottom: SetToTopView(); break;
+                }
+            }
+
+            /// <summary>Shows or hides the edges in the selected view.</summary>
+            public void SwitchEdgeVisibleControl()
+            {
+                graphicWindow.selectedPresentTarget.showEdges = !graphicWindow.selectedPresentTarget.showEdges;
+                graphicWindow.UpdateAllViews();
+            }
+
+            /// <summary>Shows or hides the vertices in the selected view.</summary>
+            public void SwitchVertexVisibleControl()
+            {
+                graphicWindow.selectedPresentTarget.showVertices = !graphicWindow.selectedPresentTarget.showVertices;
+                graphicWindow.UpdateAllViews();
+            }
+
             /// <summary>Directional views are defined by the world axes.</summary>
             public void SetWorldSpaceDirectionalViewDefinitionMatrix()
             {
@@ -340,8 +420,6 @@ namespace LanlaNor.AnimationDesign
                 else if (sender == form.mnuPasteViewportSettings) PasteViewportSettings();
                 else if (sender == form.mnuBestFitAllViews) SetBestFitView(true);
                 else if (sender == form.mnuBestFitAllAllViews) SetBestFitAllView(true);
-                else if (sender == form.mnuSetViewNavigationSpaceToWorld) SetWorldSpaceDirectionalViewDefinitionMatrix();
-                else if (sender == form.mnuSetViewNavigationSpaceToWorkplane) SetWorkplaneSpaceDirectionalViewDefinitionMatrix();
             }
         }
     }

@@ -87,51 +87,334 @@ namespace LanlaNor.AnimationDesign
 		#endregion
 
 		#region New studio, project and group
-		private string UniqueChildName(TreeNodeCollection nodes, string baseName)
+		private void menuItemTVCNewStudioFolder_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				string newName = "New_Studio";
+				ArrayList nameList = new ArrayList();
+				DataSet dataSet = AnimationStorer.GetCharacterListDataSet();
+				if (dataSet != null)
+				{
+					foreach (DataRow row in dataSet.Tables["StudioTable"].Rows)
+						nameList.Add((string)row["Name"]);
+					newName = My3DUtil.GetUniqueName(nameList, newName);
+					string studioInfo = string.Empty;
+					string studioLink = string.Empty;
+					string uniqueIndex = Guid.NewGuid().ToString();
+					// With studio info setting enabled the user fills in the info and link first.
+					if (this.studioInfoSettingEnabled)
+					{
+						StudioEditWindow studioEditWindow = new StudioEditWindow(this.graphicWindow, this, null, null, uniqueIndex, this.studioInfoSettingEnabled);
+						this.graphicWindow.ShowDialog(studioEditWindow);
+						studioInfo = studioEditWindow.StudioInfo;
+						studioLink = studioEditWindow.StudioLink;
+					}
+					AnimationStorer.AddStudioEntry(this.dsCharacterList, newName, studioInfo, studioLink, uniqueIndex);
+					BaseExplorerOperation.TVCNodeAttribute newNode = new BaseExplorerOperation.TVCNodeAttribute(newName);
+					newNode.AddTo(this.treeViewCharacter.Nodes);
+					this.treeViewCharacter.SelectedNode = newNode;
+					this.menuItemTVCRename_Click(null, null);
+				}
+			}
+			catch { }
+			base.UpdateScene();
+		}
+
+		/// <summary>Adds a project under the selected studio (or beside the selected project) and starts renaming it.</summary>
+		private void menuItemTVCNewFirstGroup_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+				if (tvcn != null && (tvcn.isRootNode || tvcn.isTypeNode))
+				{
+					TreeNode rootNode = tvcn.rootNode;
+					string newName = My3DUtil.GetUniqueName(NodeTexts(rootNode.Nodes), "New_Project");
+					AnimationStorer.AddProjectEntry(dsCharacterList, rootNode.Text, newName);
+					BaseExplorerOperation.TVCNodeAttribute newNode = new BaseExplorerOperation.TVCNodeAttribute(newName);
+					newNode.AddTo(rootNode.Nodes);
+					this.treeViewCharacter.SelectedNode = newNode;
+					this.menuItemTVCRename_Click(null, null);
+				}
+			}
+			catch { }
+		}
+
+		/// <summary>Adds a group under the selected project (or beside the selected group, named after it) and starts renaming it.</summary>
+		private void menuItemTVCNewSecondGroup_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+				if (tvcn != null && (tvcn.isTypeNode || tvcn.isGroupNode))
+				{
+					TreeNode typeNode = tvcn.typeNode;
+					string newName = tvcn.isGroupNode ? tvcn.Text.Trim() : "New_Group";
+					newName = My3DUtil.GetUniqueName(NodeTexts(typeNode.Nodes), newName);
+					AnimationStorer.AddGroupEntry(dsCharacterList, tvcn.rootNode.Text, typeNode.Text, newName);
+					BaseExplorerOperation.TVCNodeAttribute newNode = new BaseExplorerOperation.TVCNodeAttribute(newName);
+					newNode.AddTo(typeNode.Nodes);
+					this.treeViewCharacter.SelectedNode = newNode;
+					this.menuItemTVCRename_Click(null, null);
+				}
+			}
+			catch { }
+		}
+
+		private static ArrayList NodeTexts(TreeNodeCollection nodes)
 		{
 			ArrayList names = new ArrayList();
 			foreach (TreeNode node in nodes) names.Add(node.Text);
-			return My3DUtil.GetUniqueName(names, baseName);
+			return names;
+		}
+		#endregion
+
+		#region Studio visibility and properties
+		/// <summary>Marks the selected studio hidden in the character list and takes it out of the tree.</summary>
+		private void menuItemTVCHideStudio_Click(object sender, System.EventArgs e)
+		{
+			this.TopMost = false;
+			try
+			{
+				if (treeViewCharacter.SelectedNode != null)
+				{
+					foreach (DataRow row in this.dsCharacterList.Tables["StudioTable"].Rows)
+					{
+						if ((string)row["Name"] == this.treeViewCharacter.SelectedNode.Text)
+						{
+							row["Hidden"] = true;
+							AnimationStorer.WriteCharacterListDataSet(this.dsCharacterList);
+							this.treeViewCharacter.SelectedNode.Remove();
+							break;
+						}
+					}
+				}
+			}
+			catch { }
 		}
 
-		/// <summary>Adds a studio (top-level folder) and selects it for renaming.</summary>
-		private void menuItemTVCNewStudioFolder_Click(object sender, System.EventArgs e)
+		/// <summary>Lets the user unhide studios, then rebuilds the tree keeping the selection.</summary>
+		private void menuItemTVCViewHiddenStudio_Click(object sender, System.EventArgs e)
 		{
-			string name = UniqueChildName(treeViewCharacter.Nodes, "studio");
-			AnimationStorer.AddStudioEntry(dsCharacterList, name, string.Empty, string.Empty, Guid.NewGuid().ToString());
-			dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-			PopulateTypeAndCharacterTreeNodes(name, null, null, null, null);
-			TreeNode node = TreeNodeSorter.FindTreeNodeCascade(treeViewCharacter.Nodes, new string[] { name });
-			if (node != null) { treeViewCharacter.SelectedNode = node; BeginRename(treeViewCharacter); }
+			this.TopMost = false;
+			HiddenStudioFolderForm hiddenStudioFolderForm = new HiddenStudioFolderForm(this.graphicWindow, this, this.dsCharacterList);
+			if (DialogResult.OK == this.graphicWindow.ShowDialog(hiddenStudioFolderForm))
+			{
+				BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+				if (tvcn != null)
+					PopulateTypeAndCharacterTreeNodes(
+						tvcn.rootNode == null ? null : tvcn.rootNode.Text,
+						tvcn.typeNode == null ? null : tvcn.typeNode.Text,
+						tvcn.groupNode == null ? null : tvcn.groupNode.Text,
+						tvcn.characterNode == null ? null : tvcn.characterNode.Text,
+						tvcn.meshNode == null ? null : tvcn.meshNode.Text);
+				else
+					PopulateTypeAndCharacterTreeNodes(null, null, null, null, null);
+			}
+			base.UpdateScene();
 		}
 
-		/// <summary>Adds a project (first-level group) under the selected studio.</summary>
-		private void menuItemTVCNewFirstGroup_Click(object sender, System.EventArgs e)
+		private void menuItemPropertiesCharacter_Click(object sender, System.EventArgs e)
 		{
-			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
-			if (tvcn == null || !tvcn.isRootNode) return;
-			string studio = tvcn.Text;
-			string name = UniqueChildName(tvcn.Nodes, "project");
-			AnimationStorer.AddProjectEntry(dsCharacterList, studio, name);
-			dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-			PopulateTypeAndCharacterTreeNodes(studio, name, null, null, null);
-			TreeNode node = TreeNodeSorter.FindTreeNodeCascade(treeViewCharacter.Nodes, new string[] { studio, name });
-			if (node != null) { treeViewCharacter.SelectedNode = node; BeginRename(treeViewCharacter); }
+			if (treeViewCharacter.SelectedNode != null)
+				AnimationStorer.ShowCharacterFileInfo((BaseExplorerOperation.TVCNodeAttribute)this.treeViewCharacter.SelectedNode,
+					this.graphicWindow, true, ref this.dsCharacterIndividual);
 		}
 
-		/// <summary>Adds a group (second-level group) under the selected project.</summary>
-		private void menuItemTVCNewSecondGroup_Click(object sender, System.EventArgs e)
+		/// <summary>Return loads the selected character, Escape closes the explorer.</summary>
+		private void AnimationExplorer_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
-			if (tvcn == null || !tvcn.isTypeNode) return;
-			string studio = tvcn.rootNode.Text;
-			string project = tvcn.Text;
-			string name = UniqueChildName(tvcn.Nodes, "group");
-			AnimationStorer.AddGroupEntry(dsCharacterList, studio, project, name);
-			dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-			PopulateTypeAndCharacterTreeNodes(studio, project, name, null, null);
-			TreeNode node = TreeNodeSorter.FindTreeNodeCascade(treeViewCharacter.Nodes, new string[] { studio, project, name });
-			if (node != null) { treeViewCharacter.SelectedNode = node; BeginRename(treeViewCharacter); }
+			if (e.KeyCode == Keys.Return)
+				btnSelectCharacter_Click(null, null);
+			else if (e.KeyCode == Keys.Escape)
+				this.Close();
+		}
+		#endregion
+
+		#region Character tree mouse and drag
+		/// <summary>Records the press for double-click detection and as the drag source; a right press selects the node.</summary>
+		private void treeViewCharacter_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			TreeView tv = (TreeView)sender;
+			if (tv.SelectedNode != null && tv.SelectedNode.IsEditing)
+				return;
+			BaseExplorerOperation.TVCNodeAttribute tvcNode = tv.GetNodeAt(e.X, e.Y) as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcNode == null)
+				return;
+			if (e.Button == MouseButtons.Left)
+			{
+				this.characterNodeSavedTime2 = this.characterNodeSavedTime;
+				this.characterNodeSavedTime = DateTime.Now;
+				this.mouseDownOnSameNodeTVC = (tvcNode == this.characterNodeSaved);
+				this.characterNodeSaved = tvcNode;
+				if (!tvcNode.isMeshNode)
+					this.tvcDragDropNodeSave = tvcNode;
+			}
+			else if (e.Button == MouseButtons.Right)
+			{
+				tv.SelectedNode = tvcNode;
+			}
+		}
+
+		/// <summary>A quick second click on the same node loads it, as the Load button does.</summary>
+		private void treeViewCharacter_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			double milliSeconds = (DateTime.Now - this.characterNodeSavedTime2).TotalMilliseconds;
+			if (e.Button == MouseButtons.Left && this.mouseDownOnSameNodeTVC && milliSeconds < this.clickInterval)
+			{
+				this.mouseDownOnSameNodeTVC = false;
+				this.characterNodeSaved = null;
+				btnSelectCharacter_Click(null, null);
+			}
+		}
+
+		private void treeViewCharacter_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.None)
+			{
+				if (this.tvcDragDropNodeSave != null)
+					this.tvcDragDropNodeSave.ForeColor = ((TreeView)sender).ForeColor;
+				this.tvcDragDropNodeSave = null;
+			}
+			if (e.Button == MouseButtons.Left && this.tvcDragDropNodeSave != null)
+			{
+				BaseExplorerOperation.TVCNodeAttribute tvcNode = (BaseExplorerOperation.TVCNodeAttribute)this.tvcDragDropNodeSave;
+				// Studio and mesh nodes are never dragged.
+				if (!tvcNode.isRootNode && !tvcNode.isMeshNode)
+				{
+					this.tvcDragDropNodeSave.ForeColor = System.Drawing.Color.Purple;
+					((TreeView)sender).DoDragDrop(this.tvcDragDropNodeSave, DragDropEffects.Move);
+				}
+			}
+		}
+
+		/// <summary>Only nodes dragged within this same tree are accepted.</summary>
+		private void treeViewCharacter_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
+		{
+			TreeNode node = e.Data.GetData(typeof(BaseExplorerOperation.TVCNodeAttribute)) as TreeNode;
+			e.Effect = (node != null && node.TreeView == sender) ? DragDropEffects.Move : DragDropEffects.None;
+		}
+
+		private void treeViewCharacter_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcNode = e.Data.GetData(typeof(BaseExplorerOperation.TVCNodeAttribute)) as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcNode == null || tvcNode.isTypeNode || tvcNode.isGroupNode || tvcNode.isCharacterNode)
+				BaseExplorerOperation.PerformMovingNodeParentSelectionOnDragOver((TreeView)sender, e,
+					typeof(BaseExplorerOperation.TVCNodeAttribute), true, ref this.TVCdragOverTimeSave, false, false);
+		}
+
+		/// <summary>
+		/// Moves the dragged project, group or character one level under the selected studio,
+		/// project or group, in the stored character list and then in the tree. A same-named
+		/// node in the target refuses the move.
+		/// </summary>
+		private void treeViewCharacter_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
+		{
+			try
+			{
+				BaseExplorerOperation.TVCNodeAttribute target = ((TreeView)sender).SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+				BaseExplorerOperation.TVCNodeAttribute dragged = e.Data.GetData(typeof(BaseExplorerOperation.TVCNodeAttribute)) as BaseExplorerOperation.TVCNodeAttribute;
+				if (target == null || dragged == null || dragged.Parent == target)
+					return;
+				foreach (TreeNode node in target.Nodes)
+				{
+					if (node.Text == dragged.Text)
+					{
+						MessageBox.Show("Failed to relocate the node. Because the destination node already has a node with the same name.");
+						return;
+					}
+				}
+				bool success = false;
+				if (dragged.isTypeNode && target.isRootNode)
+				{
+					success = true;
+					AnimationStorer.RelocateProjectEntry(this.dsCharacterList, dragged.rootNode.Text, target.Text, dragged.Text);
+				}
+				else if (dragged.isGroupNode && target.isTypeNode)
+				{
+					success = true;
+					AnimationStorer.RelocateGroupEntry(this.dsCharacterList, dragged.rootNode.Text, dragged.typeNode.Text,
+						target.rootNode.Text, target.typeNode.Text, dragged.Text);
+				}
+				else if (dragged.isCharacterNode && target.isGroupNode)
+				{
+					success = true;
+					AnimationStorer.RelocateCharacterEntry(this.dsCharacterList, dragged.rootNode.Text, dragged.typeNode.Text, dragged.groupNode.Text,
+						target.rootNode.Text, target.typeNode.Text, target.groupNode.Text, dragged.Text);
+				}
+				if (success)
+				{
+					this.dsCharacterIndividual = null;
+					if (this.dsCharacterList != null)
+						this.dsCharacterList.Dispose();
+					this.dsCharacterList = AnimationStorer.GetCharacterListDataSet();
+					dragged.Remove();
+					target.Nodes.Add(dragged);
+					BaseExplorerOperation.UpdateCharacterNodeHierarchyInfo(treeViewCharacter);
+					treeViewCharacter.SelectedNode = null;
+					treeViewCharacter.SelectedNode = dragged;
+					treeViewCharacter.SelectedNode.EnsureVisible();
+				}
+			}
+			catch { }
+		}
+		#endregion
+
+		#region Animation and engaged-animation tree clicks
+		/// <summary>Records a left press for double-click detection; a right press selects the node under the cursor.</summary>
+		private static void RecordPress(TreeView tv, MouseEventArgs e, ref TreeNode nodeSaved, ref DateTime savedTime, ref DateTime savedTime2, ref bool sameNode)
+		{
+			if (tv.SelectedNode != null && tv.SelectedNode.IsEditing)
+				return;
+			TreeNode node = tv.GetNodeAt(e.X, e.Y);
+			if (node == null)
+				return;
+			if (e.Button == MouseButtons.Left)
+			{
+				savedTime2 = savedTime;
+				savedTime = DateTime.Now;
+				sameNode = (node == nodeSaved);
+				nodeSaved = node;
+			}
+			else if (e.Button == MouseButtons.Right)
+			{
+				tv.SelectedNode = node;
+			}
+		}
+
+		private void treeViewAnimationList_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			RecordPress((TreeView)sender, e, ref animationNodeSaved, ref animationNodeSavedTime, ref animationNodeSavedTime2, ref mouseDownOnSameNodeTVA);
+		}
+
+		/// <summary>A quick second click on the same animation loads it with the character, as the button does.</summary>
+		private void treeViewAnimationList_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Left && this.mouseDownOnSameNodeTVA &&
+				(DateTime.Now - this.animationNodeSavedTime2).TotalMilliseconds < this.clickInterval)
+			{
+				this.mouseDownOnSameNodeTVA = false;
+				this.animationNodeSaved = null;
+				btnSelectWithAnimation_Click(null, null);
+			}
+		}
+
+		private void treeViewEngageAnimationList_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			RecordPress((TreeView)sender, e, ref engageAnimationNodeSaved, ref engageAnimationNodeSavedTime, ref engageAnimationNodeSavedTime2, ref mouseDownOnSameNodeTVE);
+		}
+
+		/// <summary>A quick second click on the same engaged animation loads it, as the button does.</summary>
+		private void treeViewEngageAnimationList_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Left && this.mouseDownOnSameNodeTVE &&
+				(DateTime.Now - this.engageAnimationNodeSavedTime2).TotalMilliseconds < this.clickInterval)
+			{
+				this.mouseDownOnSameNodeTVE = false;
+				this.engageAnimationNodeSaved = null;
+				btnSelectEngagedAnimation_Click(null, null);
+			}
 		}
 		#endregion
 

@@ -687,3 +687,29 @@ namespace LanlaNor.AnimationDesign
         }
     }
 }
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class BaseCutOperation
+    {
+        /// <summary>
+        /// The cut tool of the edge panel or the surface cut tool of the polygon panel, each with
+        /// its toggle and option control; the snap-to-edge-middle box of either control keeps
+        /// both in step.
+        /// </summary>
+        public BaseCutOperation(ModelDesigner modelDesigner, System.Windows.Forms.CheckBox cbxControl, System.Windows.Forms.Control opControl)
+            : base(modelDesigner, cbxControl, opControl)
+        {
+            if (opControl is CutOperationCtrl)
+            {
+                gbxSettings = ((CutOperationCtrl)opControl).gbxMain;
+                ((CutOperationCtrl)opControl).cbxSnapToEdgeMidPoint.CheckedChanged += new EventHandler(cbxSnapToEdgeMidPoint_CheckedChanged);
+            }
+            else if (opControl is SurfaceCutOperationCtrl)
+            {
+                gbxSettings = ((SurfaceCutOperationCtrl)opControl).gbxMain;
+                ((SurfaceCutOperationCtrl)opControl).cbxSnapToEdgeMidPoint.CheckedChanged += new EventHandler(cbxSnapToEdgeMidPoint_CheckedChanged);
+            }
+        }
+    }
+}

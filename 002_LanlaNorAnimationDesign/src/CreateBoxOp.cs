@@ -97,66 +97,6 @@ namespace LanlaNor.AnimationDesign
             return ch;
         }
 
-        protected override void IncreaseSeg1(int val)
-        {
-            widthSegs = Math.Max(1, widthSegs + val);
-            OnObjectParamValueChanged();
-        }
-
-        protected override void IncreaseSeg2(int val)
-        {
-            lengthSegs = Math.Max(1, lengthSegs + val);
-            OnObjectParamValueChanged();
-        }
-
-        protected override void IncreaseSeg3(int val)
-        {
-            heightSegs = Math.Max(1, heightSegs + val);
-            OnObjectParamValueChanged();
-        }
-
-        protected override void OnObjectParamValueChanged()
-        {
-            if (createdCharacter != null)
-            {
-                ArrayList materials = createdCharacter.GetMaterialList();
-                Component component = createdCharacter.components[0] as Component;
-                component.Clear(false, false);
-                CreateComponent(component, materials, true);
-                this.graphicWindow.UpdateAllViews();
-            }
-        }
-
-        class UndorRedoExtraData
-        {
-            public float width, length, height;
-            public int widthSegs, lengthSegs, heightSegs;
-        }
-
-        protected override object RetrieveUndoRedoExtraData()
-        {
-            UndorRedoExtraData theData = new UndorRedoExtraData();
-            theData.width = width;
-            theData.length = length;
-            theData.height = height;
-            theData.widthSegs = widthSegs;
-            theData.lengthSegs = lengthSegs;
-            theData.heightSegs = heightSegs;
-            return theData;
-        }
-
-        protected override void ApplyUndoRedoExtraData(object dataIn)
-        {
-            UndorRedoExtraData theData = (UndorRedoExtraData)dataIn;
-            width = theData.width;
-            length = theData.length;
-            height = theData.height;
-            widthSegs = theData.widthSegs;
-            lengthSegs = theData.lengthSegs;
-            heightSegs = theData.heightSegs;
-            OnObjectParamValueChanged();
-        }
-
         /// <summary>
         /// Builds the box surface. The grid points are (i, j, k) with i over the length segments
         /// (X), j over the height segments (Y) and k over the width segments (Z); only the points on
@@ -330,10 +270,10 @@ namespace LanlaNor.AnimationDesign
                     if (sidePolysAtVertex[slot] != null)
                     {
                         VertexSmoothGroup smoothGroup = new VertexSmoothGroup();
-                        smoothGroup.AddPolys(sidePolysAtVertex[slot]);
+                        VertexSmoothGroup.AddPolys(ref smoothGroup, sidePolysAtVertex[slot]);
                         vert.AddSmoothGroup(ref smoothGroup);
                         VertexAttachingGroup attachingGroup = new VertexAttachingGroup();
-                        attachingGroup.AssignPolys(sidePolysAtVertex[slot]);
+                        VertexAttachingGroup.AssignPolys(ref attachingGroup, sidePolysAtVertex[slot]);
                         attachingGroup.u = sideUVsAtVertex[slot * 2];
                         attachingGroup.v = sideUVsAtVertex[slot * 2 + 1];
                         attachingGroups.Add(attachingGroup);

@@ -335,7 +335,8 @@ namespace LanlaNor.AnimationDesign
                 int slot = 0;
                 foreach (RadialMenuUnit.RadialMenuItem item in items)
                 {
-                    rmu.AddItem(slot < 8 ? slot++ : -1, item);
+                    if (item != null)
+                        rmu.AddItem(slot < 8 ? slot++ : -1, item);
                 }
             }
 
