@@ -7,6 +7,12 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class AnimationDesignGraphicWindow
     {
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyCursor(IntPtr hCursor);
+
         /// <summary>The user's snapping distance in pixels, before interface scaling (preference "snappingTolerance").</summary>
         public static int snappingToleranceSet = 8;
 

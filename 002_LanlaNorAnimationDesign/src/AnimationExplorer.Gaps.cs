@@ -449,6 +449,36 @@ namespace LanlaNor.AnimationDesign
 			}
 			animationCopyInfo = info;
 		}
+
+		/// <summary>
+		/// Copies the remembered type, group or animation into the selected character. A single
+		/// animation goes into the group selected in the animation list (or a group of its own
+		/// name when none is selected); groups and types keep their group names. The list is
+		/// then rebuilt on the pasted items.
+		/// </summary>
+		private void mnuPasteAnimation_Click(object sender, System.EventArgs e)
+		{
+			AnimationCopyInfo info = animationCopyInfo;
+			if (info == null || selectedCharacterID == -1 || dsCharacterIndividual == null)
+				return;
+			if (!info.CopyWholeType && !info.CopyWholeGroup && !info.CopySingleAnimation)
+				return;
+			string destGroupName = info.groupName;
+			if (info.CopySingleAnimation)
+			{
+				BaseExplorerOperation.AnimationNode anode = treeViewAnimationList.SelectedNode as BaseExplorerOperation.AnimationNode;
+				if (anode != null && anode.isGroupNode)
+					destGroupName = anode.Text;
+				else if (anode != null && anode.isAnimationNode)
+					destGroupName = anode.Parent.Text;
+			}
+			Cursor.Current = Cursors.WaitCursor;
+			bool copied = AnimationStorer.CopyAnimation(info.characterID, info.typeName, info.groupName, info.animationName,
+				selectedCharacterID, dsCharacterIndividual, destGroupName);
+			Cursor.Current = Cursors.Default;
+			if (copied)
+				PopulateAnimationList(info.typeName, info.CopyWholeType ? null : destGroupName, info.animationName);
+		}
 		#endregion
 	}
 }

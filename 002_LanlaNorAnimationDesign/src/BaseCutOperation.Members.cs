@@ -184,13 +184,7 @@ namespace LanlaNor.AnimationDesign
         {
             get { return modelDesigner.mainForm.Key_Shift_Down && modelDesigner.mainForm.Key_Ctrl_Down && !modelDesigner.mainForm.Key_Alt_Down; }
         }
-    }
-}
 
-namespace LanlaNor.AnimationDesign
-{
-    public partial class BaseCutOperation
-    {
         private void CleartUnderCursorVertexPrev()
         {
             this.underCursorVertexPrev = null;
@@ -445,13 +439,7 @@ namespace LanlaNor.AnimationDesign
             }
             return anyIn;
         }
-    }
-}
 
-namespace LanlaNor.AnimationDesign
-{
-    public partial class BaseCutOperation
-    {
         /// <summary>
         /// Picks the top-most vertex, edge or polygon at screen point (x, y) and fills the given
         /// pick fields: the edge position from vertex A, or for a polygon the point in component
@@ -563,13 +551,7 @@ namespace LanlaNor.AnimationDesign
                 }
             }
         }
-    }
-}
 
-namespace LanlaNor.AnimationDesign
-{
-    public partial class BaseCutOperation
-    {
         /// <summary>
         /// Cut route search with the plane from the view (or the geometry normals), no excluded
         /// vertices or polygons, allowing the shortcut between touching picks.
@@ -614,13 +596,7 @@ namespace LanlaNor.AnimationDesign
                 FindCutsSameComponent(screenX, screenY, false);
             }
         }
-    }
-}
 
-namespace LanlaNor.AnimationDesign
-{
-    public partial class BaseCutOperation
-    {
         /// <summary>
         /// Projects the point (component space) along dir, both ways, onto the component's
         /// surface and returns the nearest hit as a polygon cut location. Polygons using an
@@ -685,13 +661,7 @@ namespace LanlaNor.AnimationDesign
             }
             return info;
         }
-    }
-}
 
-namespace LanlaNor.AnimationDesign
-{
-    public partial class BaseCutOperation
-    {
         /// <summary>
         /// The cut tool of the edge panel or the surface cut tool of the polygon panel, each with
         /// its toggle and option control; the snap-to-edge-middle box of either control keeps

@@ -11,6 +11,10 @@ namespace LanlaNor.AnimationDesign
     {
         public CharacterHolder ch;
         public ArrayList chInstances = new ArrayList();
+        /// <summary>Border vertices of the copy, which of them are corners (blunts), and how many.</summary>
+        public ArrayList borderVerts;
+        public bool[] borderBlunts;
+        public int numBluntsBorderBlunts;
 
         public CharacterCopyInfo(CharacterHolder ch)
         {

@@ -214,7 +214,7 @@ namespace LanlaNor.AnimationDesign
 
 				try
 				{
-					dxMesh = componentA.BuildMesh(graphicWindow, ref vertMemberArray);
+					dxMesh = componentA.BuildMesh(graphicWindow, out vertMemberArray);
 					componentA.characterHolder.ComputeProfileData();
 				}
 				catch (Exception er)
