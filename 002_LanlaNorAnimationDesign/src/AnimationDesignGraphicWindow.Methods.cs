@@ -197,5 +197,29 @@ namespace LanlaNor.AnimationDesign
             }
             UpdateAllViews();
         }
+
+        /// <summary>Shows every character again.</summary>
+        public void UnHideCharacters()
+        {
+            foreach (Character character in containedCharacters)
+            {
+                character.isDesignVisible = true;
+            }
+            UpdateAllViews();
+        }
+
+        /// <summary>Shows all characters when some are hidden, otherwise hides the unselected ones.</summary>
+        public void ToggleUnselectedObjectVisibility()
+        {
+            foreach (Character character in containedCharacters)
+            {
+                if (!character.isDesignVisible)
+                {
+                    UnHideCharacters();
+                    return;
+                }
+            }
+            HideUnselectedCharacters();
+        }
     }
 }

@@ -418,7 +418,85 @@ namespace LanlaNor.AnimationDesign
 		}
 		#endregion
 
+		#region Animation groups
+		/// <summary>Adds a uniquely named animation group to the type selected in the animation list (or the type of the selected group).</summary>
+		private void mnuNewAniGroup_Click(object sender, System.EventArgs e)
+		{
+			BaseExplorerOperation.AnimationNode anode = treeViewAnimationList.SelectedNode as BaseExplorerOperation.AnimationNode;
+			if (anode == null || dsCharacterIndividual == null)
+				return;
+			TreeNode typeNode = anode.isTypeNode ? anode : anode.isGroupNode ? anode.Parent : anode.isAnimationNode ? anode.Parent.Parent : null;
+			if (typeNode == null)
+				return;
+			string typeName = typeNode.Text;
+			string newGroupName = My3DUtil.GetUniqueName(NodeTexts(typeNode.Nodes), AnimationStorer.NewGroupFolderName);
+			AnimationStorer.CreateNewAnimationGroup(dsCharacterIndividual, typeName, newGroupName);
+			AnimationStorer.WriteCharacterIndividualDataSet(dsCharacterIndividual);
+			PopulateAnimationList(typeName, newGroupName, null);
+		}
+		#endregion
+
+		#region Engaged-animation rename
+		/// <summary>Starts renaming an engage entry or group; intrinsic entries and character nodes keep their names.</summary>
+		private void menuItemTVERename_Click(object sender, System.EventArgs e)
+		{
+			if (treeViewEngageAnimationList.SelectedNode == null)
+				return;
+			TVENodeAttribute tven = new TVENodeAttribute(treeViewEngageAnimationList.SelectedNode, this);
+			if (tven.isCharacterNode || tven.isIntrinsic)
+				return;
+			BeginRename(treeViewEngageAnimationList);
+		}
+
+		/// <summary>
+		/// Applies a new engage entry name (the rows' GroupName) or group name (the row's Name) in
+		/// dsEngage and saves it. Empty names, names over 100 characters, invalid characters and
+		/// names already used beside the node are refused.
+		/// </summary>
+		private void treeViewEngageAnimationList_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
+		{
+			((TreeView)sender).LabelEdit = false;
+			if (e.Label == null)
+				return;
+			string newName = e.Label.Trim();
+			TVENodeAttribute tven = new TVENodeAttribute(e.Node, this);
+			TreeNodeCollection siblings = (e.Node.Parent == null) ? ((TreeView)sender).Nodes : e.Node.Parent.Nodes;
+			bool clash = false;
+			foreach (TreeNode node in siblings)
+				if (node != e.Node && node.Text == newName) clash = true;
+			if (e.Label.Length > 100 || newName == string.Empty || clash || tven.isCharacterNode || dsEngage == null ||
+				AnimationStorer.NameContainsInvalidCharacterWhiteSpaceAllowed(newName, true))
+			{
+				e.CancelEdit = true;
+				return;
+			}
+			string oldName = e.Node.Text;
+			foreach (DataRow row in dsEngage.Tables["EngageIDTable"].Rows)
+			{
+				if (tven.isGroupNode && (row["GroupName"] as string) == oldName)
+					row["GroupName"] = newName;
+				else if (tven.isAnimationNode && (row["GroupName"] as string) == e.Node.Parent.Text && (row["Name"] as string) == oldName)
+					row["Name"] = newName;
+			}
+			AnimationStorer.WriteEngageActionDataSet(dsEngage);
+			e.CancelEdit = true;
+			e.Node.Text = newName;
+		}
+		#endregion
+
 		#region Copy animation
+		/// <summary>The character whose animations the animation list shows: that of the node selected in the character tree.</summary>
+		private BaseExplorerOperation.TVCNodeAttribute ListedCharacterNode
+		{
+			get
+			{
+				BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+				if (tvcn == null || tvcn.characterNode == null || tvcn.characterNode.characterID == -1)
+					return null;
+				return tvcn.characterNode;
+			}
+		}
+
 		/// <summary>
 		/// Remembers the selected animation type, group or single animation of the selected
 		/// character for a later paste; the levels below the selected one stay null.
@@ -426,14 +504,15 @@ namespace LanlaNor.AnimationDesign
 		private void mnuCopyAnimation_Click(object sender, System.EventArgs e)
 		{
 			BaseExplorerOperation.AnimationNode anode = treeViewAnimationList.SelectedNode as BaseExplorerOperation.AnimationNode;
-			if (anode == null || selectedCharacterID == -1)
+			BaseExplorerOperation.TVCNodeAttribute character = ListedCharacterNode;
+			if (anode == null || character == null)
 			{
 				animationCopyInfo = null;
 				return;
 			}
 			AnimationCopyInfo info = new AnimationCopyInfo();
-			info.characterID = selectedCharacterID;
-			info.characterType = selectedCharacterType;
+			info.characterID = character.characterID;
+			info.characterType = character.characterType;
 			if (anode.isTypeNode)
 				info.typeName = anode.Text;
 			else if (anode.isGroupNode)
@@ -459,7 +538,8 @@ namespace LanlaNor.AnimationDesign
 		private void mnuPasteAnimation_Click(object sender, System.EventArgs e)
 		{
 			AnimationCopyInfo info = animationCopyInfo;
-			if (info == null || selectedCharacterID == -1 || dsCharacterIndividual == null)
+			BaseExplorerOperation.TVCNodeAttribute character = ListedCharacterNode;
+			if (info == null || character == null || dsCharacterIndividual == null)
 				return;
 			if (!info.CopyWholeType && !info.CopyWholeGroup && !info.CopySingleAnimation)
 				return;
@@ -474,7 +554,7 @@ namespace LanlaNor.AnimationDesign
 			}
 			Cursor.Current = Cursors.WaitCursor;
 			bool copied = AnimationStorer.CopyAnimation(info.characterID, info.typeName, info.groupName, info.animationName,
-				selectedCharacterID, dsCharacterIndividual, destGroupName);
+				character.characterID, dsCharacterIndividual, destGroupName);
 			Cursor.Current = Cursors.Default;
 			if (copied)
 				PopulateAnimationList(info.typeName, info.CopyWholeType ? null : destGroupName, info.animationName);

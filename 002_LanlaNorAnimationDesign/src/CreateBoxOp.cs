@@ -298,6 +298,8 @@ namespace LanlaNor.AnimationDesign
         {
             int nx = lengthSegs, ny = heightSegs, nz = widthSegs;
             component.ar_LatticeVertexs = new LatticeVertex[nx + 1, ny + 1, nz + 1];
+            // surface vertices were made in this same i, j, k order (see CreateComponent)
+            int vCount = 0;
             for (int i = 0; i <= nx; i++)
                 for (int j = 0; j <= ny; j++)
                     for (int k = 0; k <= nz; k++)
@@ -307,14 +309,12 @@ namespace LanlaNor.AnimationDesign
                         lv.y = j;
                         lv.z = k;
                         lv.vPos = GridPosition(i, j, k, nx, ny, nz);
+                        if (IsOnSurface(i, j, k, nx, ny, nz))
+                        {
+                            lv.vertex = (Vertex)component.ar_Vertexs[vCount++];
+                        }
                         component.ar_LatticeVertexs[i, j, k] = lv;
                     }
-            foreach (Vertex vert in component.ar_Vertexs)
-            {
-                Vector3 pos = component.ar_VertexGeometryInfos[vert.vertexIndexInArray].vPos_XXX;
-                int i = GridIndex(pos.X, length, nx), j = GridIndex(pos.Y, height, ny), k = GridIndex(pos.Z, width, nz);
-                component.ar_LatticeVertexs[i, j, k].vertex = vert;
-            }
             component.lattice_length = length;
             component.lattice_height = height;
             component.lattice_width = width;
@@ -328,15 +328,6 @@ namespace LanlaNor.AnimationDesign
         Vector3 GridPosition(int i, int j, int k, int nx, int ny, int nz)
         {
             return new Vector3(-length / 2 + length * i / nx, -height / 2 + height * j / ny, -width / 2 + width * k / nz);
-        }
-
-        static int GridIndex(float pos, float size, int segs)
-        {
-            if (size == 0)
-            {
-                return 0;
-            }
-            return Math.Max(0, Math.Min(segs, (int)Math.Round((pos + size / 2) / size * segs)));
         }
 
         static long EdgeKey(int a, int b)
