@@ -6,7 +6,7 @@ namespace LanlaNor.AnimationDesign
     {
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Panel panel1_Dummy;
-        private System.Windows.Forms.MainMenu mainMenu1;
+        internal System.Windows.Forms.MainMenu mainMenu1;
         private System.Windows.Forms.MenuItem mnuFile2;
         private System.Windows.Forms.MenuItem mnuFile;
         internal System.Windows.Forms.MenuItem mnuMainContextMenu;
@@ -967,7 +967,7 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.MenuItem menuItem248;
         private System.Windows.Forms.MenuItem mnuVisualToolButton_Help;
         private System.Windows.Forms.MenuItem mnuVisualToolButton_URL;
-        private System.Windows.Forms.MenuStrip menuStrip1;
+        internal System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem editToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem geometryToolStripMenuItem;
@@ -1099,13 +1099,13 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.MenuItem mnuUpdateAllViews;
         internal System.Windows.Forms.MenuItem mnuFreezeMatCapAngle;
         private System.Windows.Forms.MenuItem menuItem117;
-        private System.Windows.Forms.MenuItem mnuBarFile;
-        private System.Windows.Forms.MenuItem mnuBarMiscCommand;
-        private System.Windows.Forms.MenuItem mnuBarRendering;
-        private System.Windows.Forms.MenuItem mnuBarSelection;
-        private System.Windows.Forms.MenuItem mnuBarSnapping;
-        private System.Windows.Forms.MenuItem mnuBarUndoRedo;
-        private System.Windows.Forms.MenuItem mnuBarView;
+        internal System.Windows.Forms.MenuItem mnuBarFile;
+        internal System.Windows.Forms.MenuItem mnuBarMiscCommand;
+        internal System.Windows.Forms.MenuItem mnuBarRendering;
+        internal System.Windows.Forms.MenuItem mnuBarSelection;
+        internal System.Windows.Forms.MenuItem mnuBarSnapping;
+        internal System.Windows.Forms.MenuItem mnuBarUndoRedo;
+        internal System.Windows.Forms.MenuItem mnuBarView;
         private System.Windows.Forms.MenuItem menuItem118;
         private System.Windows.Forms.MenuItem mnuBarHideAll;
         private System.Windows.Forms.MenuItem mnuBarShowAll;
@@ -1375,7 +1375,7 @@ namespace LanlaNor.AnimationDesign
         internal System.Windows.Forms.MenuItem mnuSetManipulator;
         private System.Windows.Forms.MenuItem menuItem75;
         private System.Windows.Forms.MenuItem menuItem87;
-        private System.Windows.Forms.MenuItem mnuSnappingEnable;
+        internal System.Windows.Forms.MenuItem mnuSnappingEnable;
         private System.Windows.Forms.MenuItem menuItem140;
         internal System.Windows.Forms.MenuItem mnuSnappingGridPoint;
         internal System.Windows.Forms.MenuItem mnuSnappingGridLine;
@@ -1473,7 +1473,7 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.CheckBox cbxShowObject;
         private System.Windows.Forms.CheckBox cbxHideSelectedObject;
         private System.Windows.Forms.ComboBox cmbxRecord;
-        private System.Windows.Forms.CheckBox cbxCamera;
+        internal System.Windows.Forms.CheckBox cbxCamera;
         private System.Windows.Forms.CheckBox cbxHideBone;
         private System.Windows.Forms.CheckBox cbxBoneDrawMode;
         private System.Windows.Forms.ImageList imageListTwoshotsG5;
@@ -1513,7 +1513,7 @@ namespace LanlaNor.AnimationDesign
         private DevExpress.XtraBars.Bar barSelection;
         private DevExpress.XtraBars.BarButtonItem barBtnSelectionTool;
         internal DevExpress.XtraBars.PopupControlContainer popupControlContainerSelectionTool;
-        private DevExpress.XtraBars.BarCheckItem barcbxSelectionBorderStyle;
+        internal DevExpress.XtraBars.BarCheckItem barcbxSelectionBorderStyle;
         private DevExpress.XtraBars.Bar barUndoRedo;
         internal DevExpress.XtraBars.BarButtonItem barBtnUndo;
         private DevExpress.XtraBars.PopupControlContainer popupControlContainerUndo;
@@ -1524,8 +1524,8 @@ namespace LanlaNor.AnimationDesign
         internal DevExpress.XtraBars.BarButtonItem barBtnTransparentMesh;
         internal DevExpress.XtraBars.BarButtonItem barBtnSolidGrayMesh;
         internal DevExpress.XtraBars.BarButtonItem barBtnWireMesh;
-        private DevExpress.XtraBars.BarCheckItem barCbxToggleSmthHardEdges;
-        private DevExpress.XtraBars.BarCheckItem barCbxShowHideTexture;
+        internal DevExpress.XtraBars.BarCheckItem barCbxToggleSmthHardEdges;
+        internal DevExpress.XtraBars.BarCheckItem barCbxShowHideTexture;
         internal DevExpress.XtraBars.BarCheckItem barCbxBackFaceInGray;
         private DevExpress.XtraBars.BarButtonItem barBtnToggleEdgeColor;
         private DevExpress.XtraBars.BarButtonItem barBtnCullMode;
@@ -1678,7 +1678,7 @@ namespace LanlaNor.AnimationDesign
         internal DevExpress.XtraBars.Docking.DockPanel dockPanelMathSelection;
         private DevExpress.XtraBars.Docking.ControlContainer dockPanelMathSelection_Container;
         internal DevExpress.XtraBars.Docking.DockPanel dockPanelSteppings;
-        private DevExpress.XtraBars.Docking.ControlContainer dockPanelSteppings_Container;
+        internal DevExpress.XtraBars.Docking.ControlContainer dockPanelSteppings_Container;
         internal DevExpress.XtraBars.Docking.DockPanel dockPanelRetopo;
         private DevExpress.XtraBars.Docking.ControlContainer dockPanelRetopo_Container;
         internal DevExpress.XtraBars.Docking.DockPanel dockPanelSubdEdgeCreaseGroups;
@@ -1827,7 +1827,7 @@ namespace LanlaNor.AnimationDesign
         private PoseCopyPasteControl poseCopyPasteControl;
         private RotateBoneControl rotateBoneControl;
         internal MoveBoneControl moveBoneControl;
-        private SymmetryBoneSwapControl symmetryBoneSwapControl;
+        internal SymmetryBoneSwapControl symmetryBoneSwapControl;
         private SwingSpinBoneControl swingSpinBoneControl;
         private LightSettingControl lightSettingControl;
         private RadiantParticleEffectSettingControl radiantParticleEffectSettingControl;
@@ -1835,12 +1835,12 @@ namespace LanlaNor.AnimationDesign
         private CameratSettingControl cameratSettingControl;
         private SweepFlameSettingControl sweepFlameSettingControl;
         private HaloSettingControl haloSettingControl;
-        private FlagSettingControl flagSettingControl;
-        private WaterSettingControl waterSettingControl;
+        internal FlagSettingControl flagSettingControl;
+        internal WaterSettingControl waterSettingControl;
         private BladeSettingControl bladeSettingControl;
         private MoveObjectControl moveObjectControl;
         private ScaleObjectControl scaleObjectControl;
-        private AttachObjectControl attachObjectControl;
+        internal AttachObjectControl attachObjectControl;
         private SplineSymmetryOpControl splineSymmetryOpControl;
         private SplineVertexSelectionMethodControl splineVertexSelectionMethodControl;
         private SkinningBoneControl skinningBoneControl;

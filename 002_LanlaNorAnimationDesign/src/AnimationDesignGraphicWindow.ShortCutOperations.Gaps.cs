@@ -44,12 +44,12 @@ namespace LanlaNor.AnimationDesign
         ShortCutViewOp minimize_Maximize_WindowOp;
         ShortCutViewOp perspectiveOrthographicViewOp;
         ShortCutViewOp toggleFullScreenOp;
-        ShortCutViewOp toggleTopMenuVisible;
+        internal ShortCutViewOp toggleTopMenuVisible;
         ShortCutViewOp undoOp;
         ShortCutViewOp redoOp;
         ShortCutViewOp undoViewOp;
         ShortCutViewOp redoViewOp;
         ShortCutViewOp hideSelectedCharacterOp;
-        ShortCutViewOp hideUnselectedCharacterOp;
+        internal ShortCutViewOp hideUnselectedCharacterOp;
     }
 }

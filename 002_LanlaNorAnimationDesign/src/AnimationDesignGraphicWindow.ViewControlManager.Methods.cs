@@ -421,6 +421,36 @@ namespace LanlaNor.AnimationDesign
                 else if (sender == form.mnuBestFitAllViews) SetBestFitView(true);
                 else if (sender == form.mnuBestFitAllAllViews) SetBestFitAllView(true);
             }
+
+            /// <summary>
+            /// The view buttons of the toolbar, told apart by Name: the six axis views. The other
+            /// buttons on this handler (bone display, gray shading) are not handled here.
+            /// </summary>
+            public void OnObjectViewCbx_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+            {
+                System.Windows.Forms.Control control = sender as System.Windows.Forms.Control;
+                if (control == null)
+                    return;
+                switch (control.Name)
+                {
+                    case "cbxFrontView": SetToFrontView(); break;
+                    case "cbxBackView": SetToBackView(); break;
+                    case "cbxLeftView": SetToLeftView(); break;
+                    case "cbxRightView": SetToRightView(); break;
+                    case "cbxUpView": SetToTopView(); break;
+                    case "cbxDownView": SetToBottomView(); break;
+                }
+            }
+
+            /// <summary>The camera button of the view controls attaches a camera to the selected view or detaches it.</summary>
+            public void OnCheckBoxClick(object sender, EventArgs e)
+            {
+                System.Windows.Forms.Control control = sender as System.Windows.Forms.Control;
+                if (control != null && control.Name == "cbxCamera")
+                {
+                    graphicWindow.AttachOrDetachCamera();
+                }
+            }
         }
     }
 }

@@ -436,6 +436,64 @@ namespace LanlaNor.AnimationDesign
 		}
 		#endregion
 
+		#region Animation rename
+		/// <summary>Starts renaming an animation group or animation; intrinsic ones, types and engaged animations (renamed in the engage tree) keep their names.</summary>
+		private void menuItemTVARename_Click(object sender, System.EventArgs e)
+		{
+			BaseExplorerOperation.AnimationNode anode = treeViewAnimationList.SelectedNode as BaseExplorerOperation.AnimationNode;
+			if (anode == null || anode.isTypeNode || anode.isIntrinsic || dsCharacterIndividual == null)
+				return;
+			TreeNode typeNode = anode.isGroupNode ? anode.Parent : anode.Parent.Parent;
+			if (typeNode.Text == BoneAction.Type.Engaged.ToString())
+				return;
+			BeginRename(treeViewAnimationList);
+		}
+
+		/// <summary>
+		/// Applies a new group name (its ActionGroupTable row and the group's actions) or action
+		/// name (its ActionTable row) in the listed character's data set and saves it. Empty,
+		/// over-long, invalid and duplicate names are refused.
+		/// </summary>
+		private void treeViewAnimationList_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
+		{
+			((TreeView)sender).LabelEdit = false;
+			if (e.Label == null)
+				return;
+			BaseExplorerOperation.AnimationNode anode = e.Node as BaseExplorerOperation.AnimationNode;
+			string newName = e.Label.Trim();
+			bool clash = false;
+			if (e.Node.Parent != null)
+				foreach (TreeNode node in e.Node.Parent.Nodes)
+					if (node != e.Node && node.Text == newName) clash = true;
+			if (anode == null || anode.isTypeNode || e.Label.Length > 100 || newName == string.Empty || clash || dsCharacterIndividual == null ||
+				AnimationStorer.NameContainsInvalidCharacterWhiteSpaceAllowed(newName, true))
+			{
+				e.CancelEdit = true;
+				return;
+			}
+			string oldName = e.Node.Text;
+			if (anode.isGroupNode)
+			{
+				string typeName = e.Node.Parent.Text;
+				foreach (DataRow row in dsCharacterIndividual.Tables["ActionGroupTable"].Rows)
+					if ((string)row["TypeName"] == typeName && (string)row["Name"] == oldName)
+						row["Name"] = newName;
+				foreach (DataRow row in dsCharacterIndividual.Tables["ActionTable"].Rows)
+					if ((string)row["TypeName"] == typeName && (string)row["GroupName"] == oldName)
+						row["GroupName"] = newName;
+			}
+			else if (anode.isAnimationNode)
+			{
+				foreach (DataRow row in dsCharacterIndividual.Tables["ActionTable"].Rows)
+					if ((int)row["ID"] == anode.actionID)
+						row["Name"] = newName;
+			}
+			AnimationStorer.WriteCharacterIndividualDataSet(dsCharacterIndividual);
+			e.CancelEdit = true;
+			e.Node.Text = newName;
+		}
+		#endregion
+
 		#region Engaged-animation rename
 		/// <summary>Starts renaming an engage entry or group; intrinsic entries and character nodes keep their names.</summary>
 		private void menuItemTVERename_Click(object sender, System.EventArgs e)
@@ -471,14 +529,44 @@ namespace LanlaNor.AnimationDesign
 				return;
 			}
 			string oldName = e.Node.Text;
+			// Each engaged character's actions carry the entry and group names of their engage
+			// row, so they are renamed with it.
+			Hashtable renamed = new Hashtable();
 			foreach (DataRow row in dsEngage.Tables["EngageIDTable"].Rows)
 			{
 				if (tven.isGroupNode && (row["GroupName"] as string) == oldName)
 					row["GroupName"] = newName;
 				else if (tven.isAnimationNode && (row["GroupName"] as string) == e.Node.Parent.Text && (row["Name"] as string) == oldName)
 					row["Name"] = newName;
+				else
+					continue;
+				renamed[(int)row["ID"]] = row;
+			}
+			Hashtable characterIDs = new Hashtable();
+			foreach (DataRow setRow in dsEngage.Tables["SetTable"].Rows)
+				if (renamed.ContainsKey((int)setRow["EngageID"]))
+					characterIDs[(int)setRow["CharacterID"]] = true;
+			foreach (int characterID in characterIDs.Keys)
+			{
+				DataSet dsCharacter = AnimationStorer.GetCharacterIndividualDataSet(characterID);
+				if (dsCharacter == null)
+					continue;
+				foreach (DataRow actionRow in dsCharacter.Tables["ActionTable"].Rows)
+				{
+					if ((string)actionRow["TypeName"] != BoneAction.Type.Engaged.ToString() || !(actionRow["EngageID"] is int))
+						continue;
+					DataRow engageRow = renamed[(int)actionRow["EngageID"]] as DataRow;
+					if (engageRow == null)
+						continue;
+					actionRow["GroupName"] = engageRow["GroupName"];
+					actionRow["Name"] = engageRow["Name"];
+				}
+				AnimationStorer.WriteCharacterIndividualDataSet(dsCharacter);
 			}
 			AnimationStorer.WriteEngageActionDataSet(dsEngage);
+			// The cached data set of the listed character is reread so it sees the new names.
+			if (dsCharacterIndividual != null && ListedCharacterNode != null && characterIDs.ContainsKey(ListedCharacterNode.characterID))
+				dsCharacterIndividual = AnimationStorer.GetCharacterIndividualDataSet(ListedCharacterNode.characterID);
 			e.CancelEdit = true;
 			e.Node.Text = newName;
 		}

@@ -9,24 +9,24 @@ namespace LanlaNor.AnimationDesign
         // or the free-form manipulator below yet, so they stay null until that code exists.
 
         // The window the UV layout is drawn in, and the drawing resources (Direct2D on it, GDI+ as fallback).
-        private System.Windows.Forms.Control ctrlUVWindow;
-        private SlimDX.Direct2D.Factory factory;
+        internal System.Windows.Forms.Control ctrlUVWindow;
+        internal SlimDX.Direct2D.Factory factory;
         private SlimDX.DirectWrite.Factory writeFactory;
         private SlimDX.Direct2D.WindowRenderTarget renderTarget;
-        private SlimDX.Direct2D.BitmapRenderTarget bitmapTarget;
+        internal SlimDX.Direct2D.BitmapRenderTarget bitmapTarget;
         private System.Drawing.Size renderTargetSize;
         private bool renderTargetInitialized;
         private bool renderFailed;
         private SlimDX.Direct2D.Bitmap finalD2DBitmap;
         private SlimDX.Direct2D.Bitmap txBitmap2D;
         private SlimDX.DirectWrite.TextFormat textFormat;
-        private SlimDX.Direct2D.StrokeStyle strokeStyle_Solid;
-        private SlimDX.Direct2D.StrokeStyle strokeStyle_Dash;
+        internal SlimDX.Direct2D.StrokeStyle strokeStyle_Solid;
+        internal SlimDX.Direct2D.StrokeStyle strokeStyle_Dash;
         private SlimDX.Direct2D.StrokeStyle strokeStyle_Dot;
-        private SlimDX.Direct3D9.Device device;
-        private SlimDX.Direct3D9.Line line_Grid;
-        private SlimDX.Direct3D9.Texture vertexTexture;
-        private SlimDX.Direct3D9.Texture vertexTextureLocked;
+        internal SlimDX.Direct3D9.Device device;
+        internal SlimDX.Direct3D9.Line line_Grid;
+        internal SlimDX.Direct3D9.Texture vertexTexture;
+        internal SlimDX.Direct3D9.Texture vertexTextureLocked;
         private SlimDX.Direct3D9.Texture textureUsing;
         private SlimDX.Direct3D9.Texture textureUsed;
         private System.Drawing.Graphics graphics;
@@ -41,35 +41,35 @@ namespace LanlaNor.AnimationDesign
         // Brushes
         private SlimDX.Direct2D.SolidColorBrush myBrush;
         private SlimDX.Direct2D.SolidColorBrush gridBrush;
-        private SlimDX.Direct2D.SolidColorBrush edgeBrush;
-        private SlimDX.Direct2D.SolidColorBrush seamBrush;
-        private SlimDX.Direct2D.SolidColorBrush edgeSelectedBrush;
-        private SlimDX.Direct2D.SolidColorBrush vertexBrush;
-        private SlimDX.Direct2D.SolidColorBrush vertexSelectedBrush;
-        private SlimDX.Direct2D.SolidColorBrush vertexSoftSelectedBrush;
-        private SlimDX.Direct2D.SolidColorBrush vertexOverlapBrush;
-        private SlimDX.Direct2D.SolidColorBrush polyBrush;
-        private SlimDX.Direct2D.SolidColorBrush islandBrush;
+        internal SlimDX.Direct2D.SolidColorBrush edgeBrush;
+        internal SlimDX.Direct2D.SolidColorBrush seamBrush;
+        internal SlimDX.Direct2D.SolidColorBrush edgeSelectedBrush;
+        internal SlimDX.Direct2D.SolidColorBrush vertexBrush;
+        internal SlimDX.Direct2D.SolidColorBrush vertexSelectedBrush;
+        internal SlimDX.Direct2D.SolidColorBrush vertexSoftSelectedBrush;
+        internal SlimDX.Direct2D.SolidColorBrush vertexOverlapBrush;
+        internal SlimDX.Direct2D.SolidColorBrush polyBrush;
+        internal SlimDX.Direct2D.SolidColorBrush islandBrush;
         private SlimDX.Direct2D.SolidColorBrush selectionBrush1;
         private SlimDX.Direct2D.SolidColorBrush selectionBrush2;
         private SlimDX.Direct2D.SolidColorBrush linkBrush1;
         private SlimDX.Direct2D.SolidColorBrush linkBrush2;
         private SlimDX.Direct2D.SolidColorBrush manipulatorBrush1;
         private SlimDX.Direct2D.SolidColorBrush manipulatorBrush2;
-        private SlimDX.Direct2D.SolidColorBrush pelt_ControlLine_Brush;
-        private SlimDX.Direct2D.SolidColorBrush pelt_Controlstring_Brush;
+        internal SlimDX.Direct2D.SolidColorBrush pelt_ControlLine_Brush;
+        internal SlimDX.Direct2D.SolidColorBrush pelt_Controlstring_Brush;
         private SlimDX.Direct2D.SolidColorBrush pelt_EdgeTension_Brush;
         private SlimDX.Direct2D.SolidColorBrush pelt_EdgeTensionShrunk_Brush;
         private SlimDX.Direct2D.SolidColorBrush textBrush;
 
         // Colours
         private System.Drawing.Color gridColor;
-        private System.Drawing.Color lineColor;
-        private System.Drawing.Color seamColor;
-        private System.Drawing.Color lineColor_Selected;
-        private System.Drawing.Color overlappingColor;
-        private System.Drawing.Color polyColor;
-        private int polyColorOpacity;
+        internal System.Drawing.Color lineColor;
+        internal System.Drawing.Color seamColor;
+        internal System.Drawing.Color lineColor_Selected;
+        internal System.Drawing.Color overlappingColor;
+        internal System.Drawing.Color polyColor;
+        internal int polyColorOpacity;
 
         // Cursors
         private System.Windows.Forms.Cursor brushCursor;
@@ -98,8 +98,8 @@ namespace LanlaNor.AnimationDesign
         private System.Drawing.Bitmap txBitmap;
         private ArrayList txBitmaps;
         private System.Drawing.Color[,] originalColors;
-        private System.Drawing.Size textureSize;
-        private System.Drawing.Point offset;
+        internal System.Drawing.Size textureSize;
+        internal System.Drawing.Point offset;
         private System.Drawing.Point tilePt;
         private bool tileCaptured;
         private float brightness;
@@ -110,7 +110,7 @@ namespace LanlaNor.AnimationDesign
         // View, tools and items
         private ViewOption viewOption;
         private FreeFormManipulator freeFormManipulator;
-        private ObjectMode objectMode;
+        internal ObjectMode objectMode;
         private ArrayList cbts;
         private ArrayList topControls;
         private System.Windows.Forms.MenuStrip menuStrip1;
@@ -118,10 +118,10 @@ namespace LanlaNor.AnimationDesign
         private object previousClickedUVVertex;
         private object underCursorUVEdge;
         private object previousClickedUVEdge;
-        private object islandDragMoveInfo;
+        internal object islandDragMoveInfo;
         private SlimDX.Vector2 freeFormFunctionPoint;
         private SlimDX.Vector2 accumulatedScale;
-        private SlimDX.Vector2 selectedItemMassCenter;
+        internal SlimDX.Vector2 selectedItemMassCenter;
         private float rotatedAngle;
         private float performedRotationAngle;
         private int brushRadius;
@@ -132,14 +132,14 @@ namespace LanlaNor.AnimationDesign
         private bool mouseDownToolRDBButtonChecked;
 
         // Mouse state
-        private int mouseX;
+        internal int mouseX;
         private int mouseY;
-        private int mouseDownX;
+        internal int mouseDownX;
         private int mouseDownY;
         private ReferencePoint refLastCursorPt;
-        private ReferencePoint edgeDetectFreezePt;
-        private bool leftMoustBtnDown;
-        private bool rightMouseBtnDown;
+        internal ReferencePoint edgeDetectFreezePt;
+        internal bool leftMoustBtnDown;
+        internal bool rightMouseBtnDown;
         private bool middleMouseBtnDown;
         private bool drawSelectionRect;
         private bool mouseMoveBlocked;
@@ -148,25 +148,25 @@ namespace LanlaNor.AnimationDesign
         private bool moveThresholdSkipped;
         private bool brushDragging;
         private bool objectBrushed;
-        private bool itemPosChanged;
+        internal bool itemPosChanged;
         private bool isAnySelectionOperatorKeyDownOnLMBDown;
         private bool inRelaxingMode;
-        private bool inFreeFormMode;
+        internal bool inFreeFormMode;
         private bool inVertexMoveMode;
         private bool inDragManipulationMode;
-        private bool updateOnMouseUpOnly;
+        internal bool updateOnMouseUpOnly;
         private bool formMinized;
-        private bool FlipStateUpdateNeeded;
+        internal bool FlipStateUpdateNeeded;
 
         // Pending redraws
-        private bool FullRenderInWait;
+        internal bool FullRenderInWait;
         private bool drawBaseABSInWait;
-        private SlimDX.Direct2D.SolidColorBrush testBrush;
+        internal SlimDX.Direct2D.SolidColorBrush testBrush;
 
         // Settings mirrored into viewOption
-        private int textureResolution = 1024;
-        private int textureMargin = 16;
-        private float targetTexelDensity = 12;
+        internal int textureResolution = 1024;
+        internal int textureMargin = 16;
+        internal float targetTexelDensity = 12;
         private bool showTexture = true;
         private bool showUdimGrid;
         private SlimDX.Direct3D9.Texture selectedTexture;
@@ -192,10 +192,10 @@ namespace LanlaNor.AnimationDesign
         private bool mouseX1BtnDown;
         private bool mouseX2BtnDown;
         private bool mouseIniMoved;
-        private bool lmbDoubleClicked;
+        internal bool lmbDoubleClicked;
         private bool cursorPtReset;
         private bool frmClosed;
-        private bool movingItems;
+        internal bool movingItems;
         private bool selectComponentPerformedOnLMBDown;
         private bool canChangeToRectSelectOnLMBMove;
         private int mouseOverX;
