@@ -352,7 +352,7 @@ namespace LanlaNor.AnimationDesign
 			Vector3 v = default;
 			if (curveCharacter != null)
 			{
-				CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, ref v);
+				CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, out v);
 				graphicWindow.UpdateAllViews();
 			}
 			return false;
@@ -483,7 +483,7 @@ namespace LanlaNor.AnimationDesign
 						CreateCurveOp.GetSplinePointSnapInfo(modelDesigner, snappedOb, curveCharacter, (Curve)curveCharacter.curves[0], out snappingMoveVect, out snappedObjVertPos, out snapToEVF, out snapToEEF, out snapToPV, out facePolyCenter, out edgeVert1Pos);
 						int newCubicPtInd = 0;
 						ArrayList cutRecords = null;
-						CurveCharacter.AddPoint(curveCharacter, 0, closestPt.v, null, false, snappingMoveVect, snappedObjVertPos, new ReferenceBoolean(snapToEVF), new ReferenceBoolean(snapToEEF), snapToPV, facePolyCenter, edgeVert1Pos, ref newCubicPtInd, ref cutRecords);
+						CurveCharacter.AddPoint(curveCharacter, 0, closestPt.v, null, false, snappingMoveVect, snappedObjVertPos, new ReferenceBoolean(snapToEVF), new ReferenceBoolean(snapToEEF), snapToPV, facePolyCenter, edgeVert1Pos, out newCubicPtInd, out cutRecords);
 						((CubicPoint)curve.points[curve.points.Count - 1]).snappedToSplineVertex = false;
 						// prePt can be null when the curve had no real point yet.
 						prevPt.inTangent = prevPtCp.inTangent;
@@ -821,7 +821,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						// Close Spline
 						Vector3 preCurvePt = default;
-						CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, ref preCurvePt);
+						CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, out preCurvePt);
 						for (int i = 0; i < curve.points.Count; i++)
 						{
 							((CubicPoint)arr[i]).CopyTo((CubicPoint)curve.points[i]);
@@ -904,7 +904,7 @@ namespace LanlaNor.AnimationDesign
 						// Delete the temporary point at this position and add new curve point
 						CubicPoint curPoint = (CubicPoint)curve.points[curve.points.Count - 1];
 						Vector3 oldLastPos = default;
-						CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, ref oldLastPos);
+						CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, out oldLastPos);
 						for (int i = 0; i < curve.points.Count; i++)
 						{
 							((CubicPoint)arr[i]).CopyTo((CubicPoint)curve.points[i]);
@@ -915,7 +915,7 @@ namespace LanlaNor.AnimationDesign
 						modelDesigner.undoRedoManager.CreateTemperarySplineKey(cursorFallInFirstPoint ? "Close spline" : "Add spline vertex", modelDesigner.characterCurrent, true);
 						// The confirmed point is placed where the temporary point was and takes
 						// over its handles and flags, so the preview shape is kept.
-						CurveCharacter.AddPoint(curveCharacter, 0, oldLastPos, false, ref newCubicPtInd, ref newCutRecords);
+						CurveCharacter.AddPoint(curveCharacter, 0, oldLastPos, false, out newCubicPtInd, out newCutRecords);
 						CubicPoint newCubicPoint = (CubicPoint)curve.points[curve.points.Count - 1];
 						if (curPoint.ctrlPtA != null)
 						{
@@ -1127,8 +1127,8 @@ namespace LanlaNor.AnimationDesign
 															snapToPV,
 															facePolyCenter,
 															edgeVert1Pos,
-															ref targetPtIndex, // Return the container index of the curve being adjusted
-															ref nUCutRs
+															out targetPtIndex, // Return the container index of the curve being adjusted
+															out nUCutRs
 															);
 								CubicPoint curptptc = (CubicPoint)cur.points[targetPtIndex];
 								bool modifyInt = IsLineType;
@@ -1360,7 +1360,7 @@ namespace LanlaNor.AnimationDesign
 
 				// Deleting the temporary point recomputes neighbouring tangents. The clones made
 				// above are used to undo those changes where handles or custom tangents must stay.
-				CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, ref temp);
+				CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, out temp);
 
 				if (prePoint != null)
 				{

@@ -156,7 +156,7 @@ namespace LanlaNor.AnimationDesign
                                         bool texturePackFound = false;
                                         bool loadingNewTexturePack = false;
                                         AnimationStorer.FindTexturePack(this, true, resetFilePath, additionalCharacter.shadowTxCharacterGuid, additionalCharacter.shadowTxMeshGuid, -1, -1,
-                                            ref additionalCharacter.boneAction.shadowTexturePack, ref texturePackFound, ref loadingNewTexturePack, null);
+                                            out additionalCharacter.boneAction.shadowTexturePack, out texturePackFound, out loadingNewTexturePack, null);
                                         // A texture container is registered only when the pack was
                                         // newly loaded, so a pack that is already loaded is not
                                         // added twice.
@@ -658,7 +658,7 @@ namespace LanlaNor.AnimationDesign
                 bool texturePackFound = false;
                 bool loadingNewTexturePack = false;
                 AnimationStorer.FindTexturePack(this, true, resetFilePath, character.shadowTxCharacterGuid, character.shadowTxMeshGuid, -1, -1,
-                    ref character.boneAction.shadowTexturePack, ref texturePackFound, ref loadingNewTexturePack, null);
+                    out character.boneAction.shadowTexturePack, out texturePackFound, out loadingNewTexturePack, null);
                 if (loadingNewTexturePack && character.boneAction.shadowTexturePack != null)
                 {
                     this.textureContainers.Add(character.boneAction.shadowTexturePack.container);

@@ -45,7 +45,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             Vector3 rayPoint = Vector3.Zero;
                             Vector3 rayVector = Vector3.Zero;
-                            graphicWindow.cursorClerk.GetCursorPtAndDirInWorldSpace(graphicWindow.device.Viewport.Width / 2.0f, graphicWindow.device.Viewport.Height / 2.0f, ref rayPoint, ref rayVector);
+                            graphicWindow.cursorClerk.GetCursorPtAndDirInWorldSpace(graphicWindow.device.Viewport.Width / 2.0f, graphicWindow.device.Viewport.Height / 2.0f, out rayPoint, out rayVector);
                             direct = -rayVector;
                         }
                         direct.Normalize();
@@ -238,7 +238,7 @@ namespace LanlaNor.AnimationDesign
                     Vector2 midPt = 0.5f * new Vector2(ptA.X + ptB.X, ptA.Y + ptB.Y);
                     Vector3 dOrigin = Vector3.Zero;
                     Vector3 dDir = Vector3.Zero;
-                    graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(midPt.X, midPt.Y, ref dOrigin, ref dDir);
+                    graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(midPt.X, midPt.Y, out dOrigin, out dDir);
                     Vector2 dScreenCenter = 0.5f * new Vector2(graphicWindow.selectedPresentTarget.backBufferWidth, graphicWindow.selectedPresentTarget.backBufferHeight);
                     Vector3 vCamLook = graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtInWorldSpace(dScreenCenter.X, dScreenCenter.Y);
                     Vector3 cameraToLookDir = graphicWindow.selectedPresentTarget.vEyeLookAtPt - vCamLook;
@@ -281,12 +281,12 @@ namespace LanlaNor.AnimationDesign
                         Vector2 pt1 = new Vector2(0.5f * (ptA.X + ptB.X), ptA.Y);
                         Vector3 pt1Origin = Vector3.Zero;
                         Vector3 pt1Dir = Vector3.Zero;
-                        graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(pt1.X, pt1.Y, ref pt1Origin, ref pt1Dir);
+                        graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(pt1.X, pt1.Y, out pt1Origin, out pt1Dir);
 
                         Vector2 pt0 = new Vector2(ptA.X, 0.5f * (ptA.Y + ptB.Y));
                         Vector3 pt0Origin = Vector3.Zero;
                         Vector3 pt0Dir = Vector3.Zero;
-                        graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(pt0.X, pt0.Y, ref pt0Origin, ref pt0Dir);
+                        graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(pt0.X, pt0.Y, out pt0Origin, out pt0Dir);
 
                         float pt0pt1, refpt1;
                         if (graphicWindow.selectedPresentTarget.orthographicView)

@@ -675,9 +675,9 @@ namespace LanlaNor.AnimationDesign
 
                     PresentTarget presentTarget = selectedPresentTarget;
                     if (refScrPt != null)
-                    { presentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(refScrPt.v.X, refScrPt.v.Y, ref localPoint, ref localNormal); }
+                    { presentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(refScrPt.v.X, refScrPt.v.Y, out localPoint, out localNormal); }
                     else
-                    { presentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ref localPoint, ref localNormal); }
+                    { presentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(out localPoint, out localNormal); }
 
                     My3DUtil.GetLineAndPlaneIntersetPoint(localPoint, localNormal, planePoint, planeNormal, ref localIntersectPoint, ref localHit, ref localNearFar);
 

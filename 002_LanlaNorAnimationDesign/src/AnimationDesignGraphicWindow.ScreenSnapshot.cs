@@ -561,7 +561,7 @@ namespace LanlaNor.AnimationDesign
 
                     // If no effect is available, the pass still ends the scene and adds the
                     // cleared zeros to the sum.
-                    Character.GetAOTextureEffect(this.device, ref effect, ref technique);
+                    Character.GetAOTextureEffect(this.device, out effect, out technique);
 
                     if (effect != null)
                     {

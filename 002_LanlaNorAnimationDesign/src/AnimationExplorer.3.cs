@@ -156,7 +156,7 @@ namespace LanlaNor.AnimationDesign
                         }
 
 
-                        BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, treeNodeForCharacter, ref selectedCharacterID, ref selectedMeshID, ref selectedMeshPaletteEntriesModifier);
+                        BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, treeNodeForCharacter, out selectedCharacterID, out selectedMeshID, out selectedMeshPaletteEntriesModifier);
 
 
                         // The dialog closes only when both a character and a mesh were resolved;
@@ -235,7 +235,7 @@ namespace LanlaNor.AnimationDesign
                         return;
                     }
 
-                    BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, treeNodeForCharacter, ref selectedCharacterID, ref selectedMeshID, ref selectedMeshPaletteEntriesModifier);
+                    BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, treeNodeForCharacter, out selectedCharacterID, out selectedMeshID, out selectedMeshPaletteEntriesModifier);
 
                     if (selectedCharacterID != -1)
                     {
@@ -591,7 +591,7 @@ namespace LanlaNor.AnimationDesign
                 // different character is chosen.
                 int previousSelectedID = selectedCharacterID;
                 selectedCharacterType = selectedNodeTVC.characterType;
-                BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, selectedNodeTVC, ref selectedCharacterID, ref selectedMeshID, ref selectedMeshPaletteEntriesModifier);
+                BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, selectedNodeTVC, out selectedCharacterID, out selectedMeshID, out selectedMeshPaletteEntriesModifier);
 
 
                 if (this.pictureBox1.Image != null)
@@ -651,7 +651,7 @@ namespace LanlaNor.AnimationDesign
             }
             else if (selectedNodeTVC.isMeshNode)
             {
-                BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, selectedNodeTVC, ref selectedCharacterID, ref selectedMeshID, ref selectedMeshPaletteEntriesModifier);
+                BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, selectedNodeTVC, out selectedCharacterID, out selectedMeshID, out selectedMeshPaletteEntriesModifier);
                 ShowThumbNeilImage(this.dsCharacterList, this.dsCharacterIndividual, selectedNodeTVC, this.pictureBox1);
 
                 if (dsCharacterIndividual != null)

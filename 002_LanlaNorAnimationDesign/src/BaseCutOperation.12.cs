@@ -247,7 +247,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             // With no cursor element, the plane is built from the cursor ray,
                             // mapped into local space with its direction transformed as a normal.
-                            graphicWindow.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, ref vPos_World, ref vDirection_World);
+                            graphicWindow.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out vPos_World, out vDirection_World);
                             vPos_World = Vector3.TransformCoordinate(vPos_World, Matrix.Invert(comp.frame.CombinedTransformationMatrix));
                             vDirection_World = Vector3.TransformNormal(vDirection_World, Matrix.Invert(comp.frame.CombinedTransformationMatrix));
                             vDirection_World_Cross = Vector3.Cross((vPt_Initial - vPos_World), vDirection_World);

@@ -285,7 +285,7 @@ namespace LanlaNor.AnimationDesign
                         else
                         {
                             // get initial screen cut direction
-                            graphicWindow.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, ref vCursorNearPt, ref vCursorDirection);
+                            graphicWindow.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out vCursorNearPt, out vCursorDirection);
 
                             vCursorNearPt = Vector3.TransformCoordinate(vCursorNearPt, Matrix.Invert(outIntersectionComponent.frame.CombinedTransformationMatrix));
                             // The cursor direction is a vector, so TransformNormal is used to

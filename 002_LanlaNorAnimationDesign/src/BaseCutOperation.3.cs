@@ -423,7 +423,7 @@ namespace LanlaNor.AnimationDesign {
                                     // Each spline is assigned to the component that owns the
                                     // vertex closest to it, measured in world space. A spline
                                     // therefore goes to at most one component.
-                                    CurveCharacter.GetClosestPointOnCurve((CurveCharacter)spHolder.character, vPos, 0, ref paramOnSpline, ref nearestPoint);
+                                    CurveCharacter.GetClosestPointOnCurve((CurveCharacter)spHolder.character, vPos, 0, out paramOnSpline, out nearestPoint);
                                     float distance = (vPos - nearestPoint).Length();
                                     if (nearestDistance > distance)
                                     {

@@ -47,7 +47,7 @@ namespace LanlaNor.AnimationDesign
 							Vector3 vectorNormIni = Vector3.Zero;
 							if (vert.ContainedInComponent())
 							{
-								vert.GetRetopProjectInfo(ref vectorPosIni, ref vectorNormIni);
+								vert.GetRetopProjectInfo(out vectorPosIni, out vectorNormIni);
 							}
 							createProjectPos.Add(vectorPosIni);
 							createProjectNorm.Add(vectorNormIni);

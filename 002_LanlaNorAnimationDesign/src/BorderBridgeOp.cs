@@ -3208,8 +3208,8 @@ namespace LanlaNor.AnimationDesign
                         {
                             Vector3 vStart = default(Vector3);
                             Vector3 vEnd = default(Vector3);
-                            ccPath.GetPointInfo(0, 0, ref vStart);
-                            ccPath.GetPointInfo(0, curvePath.points.Count - 1, ref vEnd);
+                            ccPath.GetPointInfo(0, 0, out vStart);
+                            ccPath.GetPointInfo(0, curvePath.points.Count - 1, out vEnd);
                             // Whichever border centre lies nearer the user curve's first point is
                             // mapped to the curve's start. The other border gets a reversed clone
                             // in ComputePositions.

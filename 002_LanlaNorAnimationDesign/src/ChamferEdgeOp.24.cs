@@ -421,7 +421,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 
 
-                               BaseEdge.GetAdjEdges(edge, currVert, ref adjEdge1, ref adjEdge2);
+                               BaseEdge.GetAdjEdges(edge, currVert, out adjEdge1, out adjEdge2);
                             }
 
                             if (i == 0)

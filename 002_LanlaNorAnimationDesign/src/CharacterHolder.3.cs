@@ -250,7 +250,7 @@ namespace LanlaNor.AnimationDesign {
                             // The image is requested at 32 by 32 with a black fallback. If the
                             // fetch fails, the material keeps its original machine path and alpha
                             // state.
-                            if (ImageFileFetcher.Fetch(character.bodyMeshPath + skinMaterial.fileNameOnMachine, character.device, 32, 32, Color.Black, ref buffer, ref bm, ref hasAlpha, ref usedDefault, ref aspectRatio))
+                            if (ImageFileFetcher.Fetch(character.bodyMeshPath + skinMaterial.fileNameOnMachine, character.device, 32, 32, Color.Black, out buffer, out bm, out hasAlpha, out usedDefault, out aspectRatio))
                             {
                                 skinMaterial.alphaState = hasAlpha;
                                 skinMaterial.fileNameOnMachine = AnimationStorer.WriteTemperaryTextureFile(buffer);

@@ -49,7 +49,7 @@ namespace LanlaNor.AnimationDesign
                     Vector3 projDir = Vector3.Zero;
                     // Converts the cursor pixel into a world-space ray origin and direction for
                     // the current present target. Both are passed by ref and overwritten.
-                    modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace((float)x, (float)y, ref projPt, ref projDir);
+                    modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace((float)x, (float)y, out projPt, out projDir);
                     //水平线通过直线测试，使用光线投射通过探测方式来选择多边形
 
                     var regionScr = this.GetSceneRegion();

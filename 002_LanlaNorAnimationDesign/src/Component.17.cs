@@ -61,7 +61,7 @@ namespace LanlaNor.AnimationDesign
             if (!Disabled && ar_Polys.Length > 0)
             {
                 // get projPt, projDir
-                this.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(pt.X, pt.Y, ref projPt, ref projDir);
+                this.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(pt.X, pt.Y, out projPt, out projDir);
 
                 // get the eye vector
                 SlimDX.Vector3 vEyePt = this.modelDesigner.graphicWindow.selectedPresentTarget.vEyePt;
@@ -957,7 +957,7 @@ namespace LanlaNor.AnimationDesign
                 // get center scrPt and dir
                 SlimDX.Vector3 centerPt3 = default(SlimDX.Vector3);
                 SlimDX.Vector3 centerDir = default(SlimDX.Vector3);
-                this.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(centerPt.X, centerPt.Y, ref centerPt3, ref centerDir);
+                this.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(centerPt.X, centerPt.Y, out centerPt3, out centerDir);
 
                 // init closest
                 float closestNumStepsFromEye_PolyCenter = float.MaxValue;

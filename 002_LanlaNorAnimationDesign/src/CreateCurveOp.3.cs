@@ -98,7 +98,7 @@ namespace LanlaNor.AnimationDesign
 				Vector3 vTangentA = Vector3.Zero, vTangentB = Vector3.Zero;
 				// When the arc tangents cannot be computed, nothing is realigned and the method
 				// falls through to return false.
-				if (CBCurveUnit.ComputeCicleTangents(curve, cp, ref cpArcPt_min_angleChange, ref cpArcPt_max_angleChange, ref vTangentA, ref vTangentB))
+				if (CBCurveUnit.ComputeCicleTangents(curve, cp, out cpArcPt_min_angleChange, out cpArcPt_max_angleChange, out vTangentA, out vTangentB))
 				{
 					int index = -1;
 					for (int j = 0; j < ptsCB.Count; j++)
@@ -299,7 +299,7 @@ namespace LanlaNor.AnimationDesign
 										CBCurvePoint cpArcPt_min_angleChange = null, cpArcPt_max_angleChange = null;
 										Vector3 vTangentA = Vector3.Zero, vTangentB = Vector3.Zero;
 										Vector3 vTangent;
-										if (CBCurveUnit.ComputeCicleTangents(curve, cpCBCircle, ref cpArcPt_min_angleChange, ref cpArcPt_max_angleChange, ref vTangentA, ref vTangentB))
+										if (CBCurveUnit.ComputeCicleTangents(curve, cpCBCircle, out cpArcPt_min_angleChange, out cpArcPt_max_angleChange, out vTangentA, out vTangentB))
 										{
 											// cp at the min-angle-change end uses tangent A here,
 											// the reverse of the circle-point branch above,

@@ -533,7 +533,7 @@ namespace LanlaNor.AnimationDesign
                   // A click on the curve itself, away from the first point, inserts a point there
                   // instead of appending one. This needs more than two points, counting the
                   // temporary one.
-                  if (curve.points.Count > 2 && cursorFallInFirstPoint == false && CurveCharacter.FindMouseOverPosition(curveCharacter, 0, new System.Drawing.Point(e.X, e.Y), null, true, ref ruler, ref dis, ref mouseOverPos))
+                  if (curve.points.Count > 2 && cursorFallInFirstPoint == false && CurveCharacter.FindMouseOverPosition(curveCharacter, 0, new System.Drawing.Point(e.X, e.Y), null, true, out ruler, out dis, out mouseOverPos))
                   {
                     lastRuler = ruler;
                   }
@@ -600,7 +600,7 @@ namespace LanlaNor.AnimationDesign
                       CurveCharacter.DeleteTemperaryPoint(
                         curveCharacter,
                         0,
-                        ref temporaryPos);
+                        out temporaryPos);
 
                       for (int j = 0; j < curve.points.Count; j++)
                       {
@@ -615,8 +615,8 @@ namespace LanlaNor.AnimationDesign
                         0,
                         temporaryPos,
                         false,
-                        ref curvatCount,
-                        ref curvaturePoints);
+                        out curvatCount,
+                        out curvaturePoints);
 
                       CubicPoint cp1 = (CubicPoint)(curve.points[curve.points.Count - 1]);
                       if (priorPoint.ctrlPtA != null)
@@ -672,7 +672,7 @@ namespace LanlaNor.AnimationDesign
                 Vector3 beamPt = Vector3.Zero;
                 Vector3 beamDir = Vector3.Zero;
                 this.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(e.X, e.Y
-                      , ref beamPt, ref beamDir);
+                      , out beamPt, out beamDir);
                 if (snapPoint_mouseDown != null)
                 {
                   ConfineSnapPointOnRetopoMode(modelDesigner, snapPoint_mouseDown, modelDesigner.snappingManager.SnapToPlane);

@@ -84,7 +84,7 @@ namespace LanlaNor.AnimationDesign
                             }
                             if (character != null)
                             {
-                                graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ref vCursorPos, ref vCursorDir);
+                                graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(out vCursorPos, out vCursorDir);
                                 // The fallback drag plane is chosen as the world axis most nearly
                                 // parallel to the cursor ray. For example, a ray of (0.2, 0.9,
                                 // 0.4) gives index 1, the Y axis. Using that axis as the plane
@@ -409,7 +409,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 snapped = false;
                                 SlimDX.Vector3 vPos = default, vDir = default;
-                                graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ref vPos, ref vDir);
+                                graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(out vPos, out vDir);
 
                                 SlimDX.Vector3 vPlaneNormal;
                                 if (planeNormalIndex == 0)
@@ -467,7 +467,7 @@ namespace LanlaNor.AnimationDesign
                                     if (cameraPos.Z > 0 && cameraPos.Z < 1)
                                     {
                                         SlimDX.Vector3 vPos = default, vDir = default;
-                                        modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(cameraPos.X, cameraPos.Y, ref vPos, ref vDir);
+                                        modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(cameraPos.X, cameraPos.Y, out vPos, out vDir);
 
                                         Polygon poly;
                                         SlimDX.Vector3 intersect;

@@ -443,7 +443,7 @@ namespace LanlaNor.AnimationDesign
                                         Vector3 pt = Vector3.Zero;
                                         if (LanlaNor.CurveCharacter.FindMouseOverPosition(
                                             curveCharacter, 0, new Point(e.X, e.Y), null,
-                                            !(curve != null && curve.isEnclosed), ref dist, ref distToMouse, ref pt))
+                                            !(curve != null && curve.isEnclosed), out dist, out distToMouse, out pt))
                                         {
                                             refInsertPt = new ReferenceVector3(pt);
                                         }
@@ -580,7 +580,7 @@ namespace LanlaNor.AnimationDesign
                                                 new ReferenceBoolean(snapOutTangentCutomedInternal),
                                                 snapInTanCurveTanexternal,
                                                 snapPrevPt, snapNextPt,
-                                                ref resultPtIndex, ref resultPtIndices);
+                                                out resultPtIndex, out resultPtIndices);
                                             cubicPt_Plan = (CubicPoint)tempCurve.points[resultPtIndex];
                                             cubicPt_Plan.isLineSegment = this.IsLineType;
                                             bool gismoUpdated = false;
@@ -761,7 +761,7 @@ namespace LanlaNor.AnimationDesign
                                             ConfineSnapPointOnRetopoMode(modelDesigner, refSnapPt_New, modelDesigner.snappingManager.SnapToPlane);
                                             int resultPtIndex = 0;
                                             ArrayList resultPtIndices = null;
-                                            LanlaNor.CurveCharacter.AddPoint(curveCharacter, 0, refSnapPt_New.v, false, ref resultPtIndex, ref resultPtIndices);
+                                            LanlaNor.CurveCharacter.AddPoint(curveCharacter, 0, refSnapPt_New.v, false, out resultPtIndex, out resultPtIndices);
                                             prevAddPointTime = DXUtil.Timer(DirectXTimer.GetAbsoluteTime);
                                         }
                                     }

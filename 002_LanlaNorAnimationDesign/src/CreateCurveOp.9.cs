@@ -52,7 +52,7 @@ namespace LanlaNor.AnimationDesign
                         Vector3 mouseOverPosition = default(Vector3);
                         // At least three points are needed, and a click on the first point is left
                         // for closing the spline rather than inserting.
-                        if (curve.points.Count > 2 && !cursorFallInFirstPoint && CurveCharacter.FindMouseOverPosition(curveCharacter, 0, new Point(e.X, e.Y), null, true, ref mouseOverParam, ref mouseOverDistance, ref mouseOverPosition))
+                        if (curve.points.Count > 2 && !cursorFallInFirstPoint && CurveCharacter.FindMouseOverPosition(curveCharacter, 0, new Point(e.X, e.Y), null, true, out mouseOverParam, out mouseOverDistance, out mouseOverPosition))
                         {
                             insertParam = mouseOverParam;
                         }
@@ -390,7 +390,7 @@ namespace LanlaNor.AnimationDesign
                     if (cursorFallInFirstPoint)
                     {
                         Vector3 removedPosition = default(Vector3);
-                        CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, ref removedPosition);
+                        CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, out removedPosition);
                         // The loop runs over the shortened list, so the saved clone of the
                         // temporary point is not copied.
                         for (int index = 0; index < curve.points.Count; index++)
@@ -405,7 +405,7 @@ namespace LanlaNor.AnimationDesign
                         // and flags can move to the real vertex that replaces it.
                         CubicPoint temporaryPoint = (CubicPoint)curve.points[curve.points.Count - 1];
                         Vector3 temporaryPosition = default(Vector3);
-                        CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, ref temporaryPosition);
+                        CurveCharacter.DeleteTemperaryPoint(curveCharacter, 0, out temporaryPosition);
                         for (int index = 0; index < curve.points.Count; index++)
                         {
                             ((CubicPoint)savedPoints[index]).CopyTo((CubicPoint)curve.points[index]);
@@ -416,7 +416,7 @@ namespace LanlaNor.AnimationDesign
                         modelDesigner.undoRedoManager.CreateTemperarySplineKey(undoName, modelDesigner.characterCurrent, true);
                         // AddPoint appends at the end, which is why the last entry is taken as the
                         // new vertex.
-                        CurveCharacter.AddPoint(curveCharacter, 0, temporaryPosition, false, ref addedIndex, ref addedPoints);
+                        CurveCharacter.AddPoint(curveCharacter, 0, temporaryPosition, false, out addedIndex, out addedPoints);
                         CubicPoint newPoint = (CubicPoint)curve.points[curve.points.Count - 1];
                         if (temporaryPoint.ctrlPtA != null)
                         {

@@ -1225,7 +1225,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						Vector3 rayPt = Vector3.Zero;
 						Vector3 rayDir = Vector3.Zero;
-						graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(e.X, e.Y, ref rayPt, ref rayDir);
+						graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(e.X, e.Y, out rayPt, out rayDir);
 
 						float r_1, r_2;
 						// The cursor ray is intersected with the height axis only when they are

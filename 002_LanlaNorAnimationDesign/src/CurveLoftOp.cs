@@ -2885,7 +2885,7 @@ namespace LanlaNor.AnimationDesign
 	            		for ( int j = 0; j < profCurve.points.Count; j++ )
 	            		{
 							Vector3 point = Vector3.Zero;
-							profCharacter.GetPointInfo( 0, j, ref point );
+							profCharacter.GetPointInfo( 0, j, out point );
 							vCenter += point;
 						}
 						vCenter *= 1.0f / profCurve.points.Count;
@@ -3424,7 +3424,7 @@ namespace LanlaNor.AnimationDesign
 					Vector3[] arHardCornered1 = new Vector3[ creatingCurveBSegments ];
 					for ( int j = 0; j < creatingCurveBSegments; j++ )
 					{
-						lookupRadiusCurveCharacter.GetPoint( 0, ( ( float ) j ) / ( creatingCurveBSegments - 1 ), true, ref posA, ref dirA, ref vTangentDT, ref matrixX );
+						lookupRadiusCurveCharacter.GetPoint( 0, ( ( float ) j ) / ( creatingCurveBSegments - 1 ), true, out posA, out dirA, out vTangentDT, out matrixX );
 						arHardCornered1[ j ] = posA;
 					}
 					// The radius guide is reversed when its end lies nearer the first profile
@@ -3456,7 +3456,7 @@ namespace LanlaNor.AnimationDesign
 					Vector3[] arHardCornered5 = new Vector3[ creatingCurveBSegments ];
 					for ( int j = 0; j < creatingCurveBSegments; j++ )
 					{
-		               	lookupScaleCurveCharacter.GetPoint( 0, ( ( float ) j ) / ( creatingCurveBSegments - 1 ), true, ref posA, ref dirA, ref vTangentDT, ref matrixX );
+		               	lookupScaleCurveCharacter.GetPoint( 0, ( ( float ) j ) / ( creatingCurveBSegments - 1 ), true, out posA, out dirA, out vTangentDT, out matrixX );
 						arHardCornered5[ j ] = posA;
 					}
 					// The scale guide is compared with the last profile point instead, so it is

@@ -682,7 +682,7 @@ namespace LanlaNor.AnimationDesign
                     if (this.curveCharacter.lineList)
                     {
                         Matrix gismoMat = Matrix.Identity;
-                        curveCharacter.GetPointInfo(0, pointIndex, ref vPosition);
+                        curveCharacter.GetPointInfo(0, pointIndex, out vPosition);
                         inTangent = outTangent = Vector3.Zero;
                         inTangentPt = outTangentPt = vPosition;
 
@@ -711,7 +711,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             int ii = (curve.points.Count + i - 1) % curve.points.Count;
                             Vector3 pt = Vector3.Zero;
-                            curveCharacter.GetPointInfo(0, ii, ref pt);
+                            curveCharacter.GetPointInfo(0, ii, out pt);
                             neighborDir = My3DUtil.NormalizeVector3(vPosition - pt);
                         }
 
@@ -721,7 +721,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             int ii = (curve.points.Count + i + 1) % curve.points.Count;
                             Vector3 pt = Vector3.Zero;
-                            curveCharacter.GetPointInfo(0, ii, ref pt);
+                            curveCharacter.GetPointInfo(0, ii, out pt);
                             neighborDir = My3DUtil.NormalizeVector3(pt- vPosition);
                         }
 

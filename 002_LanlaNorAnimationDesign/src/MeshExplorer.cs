@@ -512,12 +512,12 @@ namespace LanlaNor.AnimationDesign
 			if ( tv == this.TVEditableMesh )
 			{
 				BaseExplorerOperation.PopulateCharacterTreeView(false,false,true,false,
-					true,false,true,tv,dsCharacterList,out selectedNode,out this.dsCharacterInUsing,rootNodeName,typeName,groupName,characterName,meshName);
+					true,false,true,tv,dsCharacterList,ref selectedNode,ref this.dsCharacterInUsing,rootNodeName,typeName,groupName,characterName,meshName);
 			}
 			else
 			{
 				BaseExplorerOperation.PopulateCharacterTreeView(false,false,false,true,
-					true,false,true,tv,dsCharacterList,out selectedNode,out this.dsCharacterModifing,rootNodeName,typeName,groupName,characterName,meshName);
+					true,false,true,tv,dsCharacterList,ref selectedNode,ref this.dsCharacterModifing,rootNodeName,typeName,groupName,characterName,meshName);
 			}
 
 			return;
@@ -543,7 +543,7 @@ namespace LanlaNor.AnimationDesign
 				TreeNode selectedNode = null;
 				// Selecting a character node loads that character's own data set and fills in its
 				// mesh nodes on demand.
-				BaseExplorerOperation.PopulatMeshListNodes(this.TVEditableMesh,tvCNodeAttribute,dsCharacterList,out selectedNode,out this.dsCharacterInUsing);
+				BaseExplorerOperation.PopulatMeshListNodes(this.TVEditableMesh,tvCNodeAttribute,dsCharacterList,ref selectedNode,ref this.dsCharacterInUsing);
 			}
 		}
 		private void TVMeshUnderModify_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -667,7 +667,7 @@ namespace LanlaNor.AnimationDesign
 				else if ( tvCNodeAttribute.isCharacterNode )
 				{
 					TreeNode selectedNode = null;
-					BaseExplorerOperation.PopulatMeshListNodes(this.TVMeshUnderModify,tvCNodeAttribute,dsCharacterList,out selectedNode,out this.dsCharacterModifing);
+					BaseExplorerOperation.PopulatMeshListNodes(this.TVMeshUnderModify,tvCNodeAttribute,dsCharacterList,ref selectedNode,ref this.dsCharacterModifing);
 					this.btnMeshDown.Enabled = false;
 					this.btnMeshUp.Enabled	 = false;
 				}

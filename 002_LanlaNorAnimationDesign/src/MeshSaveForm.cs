@@ -1043,7 +1043,7 @@ namespace LanlaNor.AnimationDesign
                     int characterID, meshID;
                     characterID = meshID = -1;
                     float radius = 0;
-                    BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(dsCharacterList, ref dsCharacterIndividual, tvcNode, ref characterID, ref meshID, ref radius);
+                    BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(dsCharacterList, ref dsCharacterIndividual, tvcNode, out characterID, out meshID, out radius);
                     Image bitmap = AnimationStorer.GetCharacterThumbneilImage(characterID, meshID);
                     this.pbxExisting.Image = bitmap;
                 }
@@ -1100,7 +1100,7 @@ namespace LanlaNor.AnimationDesign
                 int characterID = 0, meshID = 0;
                 float radius = 0;
                 DataSet tmpCharacterDataSetIndividual = null;
-                BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(dsCharacterList, ref tmpCharacterDataSetIndividual, tvcNode, ref characterID, ref meshID, ref radius);
+                BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(dsCharacterList, ref tmpCharacterDataSetIndividual, tvcNode, out characterID, out meshID, out radius);
 
                 if (characterID != -1)
                 {

@@ -423,7 +423,7 @@ namespace LanlaNor.AnimationDesign {
 					// evenly in angle.
 					if (evenSpacingEllipse && scriptCurve != null) {
 						thApos /= (float)System.Math.PI * 2f;
-						((CurveCharacter)scriptCurve.character).GetPoint(0, thApos, true, ref instanceCenterPoint, ref refPoint);
+						((CurveCharacter)scriptCurve.character).GetPoint(0, thApos, true, out instanceCenterPoint, out refPoint);
 						instanceCenterPoint = Vector3.TransformCoordinate(instanceCenterPoint, Matrix.Invert(matRadialT));
 						switch (rotationAxis) {
 							case 0:

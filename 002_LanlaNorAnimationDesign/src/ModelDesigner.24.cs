@@ -177,7 +177,7 @@ namespace LanlaNor.AnimationDesign
                             SlimDX.Vector3 firstVisPtV = new SlimDX.Vector3(0f, 0f, 0f);
                             // Reads the already-updated end of the first vertical curve in world
                             // space; it must run after the A borders were written above.
-                            charFirstV.GetPointInfo(0, curveFirstV.points.Count - 1, ref firstVisPtV);
+                            charFirstV.GetPointInfo(0, curveFirstV.points.Count - 1, out firstVisPtV);
                             SlimDX.Vector3 vf = vCorn.v;
                             for (int i = 0; i < curveLastH.points.Count; i++)
                             {
@@ -193,7 +193,7 @@ namespace LanlaNor.AnimationDesign
                             Curve curveFirstH = (Curve)charFirstH.curves[0];
                             SlimDX.Matrix mtxFirstH = SlimDX.Matrix.Invert(charFirstH.GetCurveHoldingMatrix());
                             SlimDX.Vector3 firstVisPtH = new SlimDX.Vector3(0f, 0f, 0f);
-                            charFirstH.GetPointInfo(0, curveFirstH.points.Count - 1, ref firstVisPtH);
+                            charFirstH.GetPointInfo(0, curveFirstH.points.Count - 1, out firstVisPtH);
                             SlimDX.Vector3 vp = vCorn.v;
                             for (int i = 0; i < curveLastV.points.Count; i++)
                             {
@@ -215,8 +215,8 @@ namespace LanlaNor.AnimationDesign
                         SlimDX.Matrix mtxLastH = SlimDX.Matrix.Invert(charLastH.GetCurveHoldingMatrix());
                         SlimDX.Vector3 v0 = new SlimDX.Vector3(0f, 0f, 0f);
                         SlimDX.Vector3 v1 = new SlimDX.Vector3(0f, 0f, 0f);
-                        charFirstH.GetPointInfo(0, curveFirstH.points.Count - 1, ref v0);
-                        charLastH.GetPointInfo(0, curveLastH.points.Count - 1, ref v1);
+                        charFirstH.GetPointInfo(0, curveFirstH.points.Count - 1, out v0);
+                        charLastH.GetPointInfo(0, curveLastH.points.Count - 1, out v1);
                         for (int i = 0; i < curveFirstV.points.Count; i++)
                         {
                             var cp = (CubicPoint)curveFirstV.points[i];
@@ -236,16 +236,16 @@ namespace LanlaNor.AnimationDesign
                     for (int i = 0; i < vertsHA.Length; i++)
                     {
                         SlimDX.Vector3 pv0 = new SlimDX.Vector3(0f, 0f, 0f);
-                        charH0.GetPointInfo(0, i, ref pv0);
+                        charH0.GetPointInfo(0, i, out pv0);
                         SlimDX.Vector3 pv1 = new SlimDX.Vector3(0f, 0f, 0f);
-                        charH1.GetPointInfo(0, i, ref pv1);
+                        charH1.GetPointInfo(0, i, out pv1);
                         workValsA[i] = new SlimDX.Vector3[vertsVA.Length];
                         for (int j = 0; j < vertsVA.Length; j++)
                         {
                             SlimDX.Vector3 ph0 = new SlimDX.Vector3(0f, 0f, 0f);
-                            charV0.GetPointInfo(0, j, ref ph0);
+                            charV0.GetPointInfo(0, j, out ph0);
                             SlimDX.Vector3 ph1 = new SlimDX.Vector3(0f, 0f, 0f);
-                            charV1.GetPointInfo(0, j, ref ph1);
+                            charV1.GetPointInfo(0, j, out ph1);
                             SlimDX.Vector3 workVal = SlimDX.Vector3.Zero;
                             // vertsHA.Length must be at least 2, or this divides by zero and the
                             // fraction becomes NaN.
@@ -263,16 +263,16 @@ namespace LanlaNor.AnimationDesign
                     for (int i = 0; i < vertsHA.Length; i++)
                     {
                         SlimDX.Vector3 pv0 = new SlimDX.Vector3(0f, 0f, 0f);
-                        charH0.GetPointInfo(0, i, ref pv0);
+                        charH0.GetPointInfo(0, i, out pv0);
                         SlimDX.Vector3 pv1 = new SlimDX.Vector3(0f, 0f, 0f);
-                        charH1.GetPointInfo(0, i, ref pv1);
+                        charH1.GetPointInfo(0, i, out pv1);
                         workVals[i] = new SlimDX.Vector3[vertsVA.Length];
                         for (int j = 0; j < vertsVA.Length; j++)
                         {
                             SlimDX.Vector3 ph0 = new SlimDX.Vector3(0f, 0f, 0f);
-                            charV0.GetPointInfo(0, j, ref ph0);
+                            charV0.GetPointInfo(0, j, out ph0);
                             SlimDX.Vector3 ph1 = new SlimDX.Vector3(0f, 0f, 0f);
-                            charV1.GetPointInfo(0, j, ref ph1);
+                            charV1.GetPointInfo(0, j, out ph1);
                             SlimDX.Vector3 workVal = SlimDX.Vector3.Zero;
                             // Border rows are checked before border columns, so the four corners
                             // take their values from the vertical curves.
@@ -495,7 +495,7 @@ namespace LanlaNor.AnimationDesign
                             SlimDX.Vector3 cursorPos = new SlimDX.Vector3();
                             SlimDX.Vector3 cursorDir = new SlimDX.Vector3();
                             pt.cursorClerk.GetCursorPtAndDirInWorldSpace((float)pt.cursorClerk.xCurrent,
-                                (float)pt.cursorClerk.yCurrent, ref cursorPos, ref cursorDir);
+                                (float)pt.cursorClerk.yCurrent, out cursorPos, out cursorDir);
                             SlimDX.Vector3 vInt = new SlimDX.Vector3();
                             bool hit = false;
                             bool paraFlag = false;

@@ -305,7 +305,7 @@ namespace LanlaNor.AnimationDesign
 
                         // The ray is computed for every grid point, even ones the region test then
                         // rejects.
-                        graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(screenPX, screenPY, ref intersectPt, ref intersectDir);
+                        graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(screenPX, screenPY, out intersectPt, out intersectDir);
                         if (regionF.IsVisible(scrPX, scrPY))
                         {
                             // These lists and minVert hold the single winner for this sample

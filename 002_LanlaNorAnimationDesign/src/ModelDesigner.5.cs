@@ -665,7 +665,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 return false;
                             }
-                            Curve.GetPoint(crossCurve, curveParameter, ref curvePoint, ref curveTangent, ref curveNormal, ref curveSegment);
+                            Curve.GetPoint(crossCurve, curveParameter, out curvePoint, out curveTangent, out curveNormal, out curveSegment);
                             if (float.IsInfinity(curvePoint.X) || float.IsNaN(curvePoint.X) ||
                                 float.IsInfinity(curvePoint.Y) || float.IsNaN(curvePoint.Y) ||
                                 float.IsInfinity(curvePoint.Z) || float.IsNaN(curvePoint.Z))
@@ -867,7 +867,7 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     return false;
                                 }
-                                Curve.GetPoint(middleCurve, curveParameter, ref curvePoint, ref curveTangent, ref curveNormal, ref curveSegment);
+                                Curve.GetPoint(middleCurve, curveParameter, out curvePoint, out curveTangent, out curveNormal, out curveSegment);
                                 if (float.IsInfinity(curvePoint.X) || float.IsNaN(curvePoint.X) ||
                                     float.IsInfinity(curvePoint.Y) || float.IsNaN(curvePoint.Y) ||
                                     float.IsInfinity(curvePoint.Z) || float.IsNaN(curvePoint.Z))
@@ -1054,7 +1054,7 @@ namespace LanlaNor.AnimationDesign
                             }
                             return false;
                         }
-                        Curve.GetPoint(firstCurve, curveParameter, ref firstCurvePoint, ref firstCurveTangent, ref firstCurveNormal, ref firstCurveSegment);
+                        Curve.GetPoint(firstCurve, curveParameter, out firstCurvePoint, out firstCurveTangent, out firstCurveNormal, out firstCurveSegment);
                         if (float.IsInfinity(firstCurvePoint.X) || float.IsNaN(firstCurvePoint.X) ||
                             float.IsInfinity(firstCurvePoint.Y) || float.IsNaN(firstCurvePoint.Y) ||
                             float.IsInfinity(firstCurvePoint.Z) || float.IsNaN(firstCurvePoint.Z))
@@ -1194,7 +1194,7 @@ namespace LanlaNor.AnimationDesign
                             }
                             return false;
                         }
-                        Curve.GetPoint(secondCurve, curveParameter, ref secondCurvePoint, ref secondCurveTangent, ref secondCurveNormal, ref secondCurveSegment);
+                        Curve.GetPoint(secondCurve, curveParameter, out secondCurvePoint, out secondCurveTangent, out secondCurveNormal, out secondCurveSegment);
                         if (float.IsInfinity(secondCurvePoint.X) || float.IsNaN(secondCurvePoint.X) ||
                             float.IsInfinity(secondCurvePoint.Y) || float.IsNaN(secondCurvePoint.Y) ||
                             float.IsInfinity(secondCurvePoint.Z) || float.IsNaN(secondCurvePoint.Z))

@@ -98,7 +98,7 @@ namespace LanlaNor.AnimationDesign
 						Curve curve = (Curve)((CurveCharacter)ch.character).curves[0];
 						// The bounding sphere comes from the curve's own data and is used only to
 						// reject vertices cheaply before the segment-by-segment distance search.
-						curve.ComputeBoundingInfo( ref center, ref r );
+						curve.ComputeBoundingInfo( out center, out r );
 
 						vCenters.Add( center );
 						radius.Add( r );

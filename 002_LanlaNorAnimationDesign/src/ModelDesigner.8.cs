@@ -810,7 +810,7 @@ namespace LanlaNor.AnimationDesign
                                             Vector3 wp = BaseVertex.ComputeWorldPosition(vv);
                                             Vector2 scnp = graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(wp);
                                             graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(scnp.X, scnp.Y,
-                                                ref rayStart, ref rayDirection);
+                                                out rayStart, out rayDirection);
                                             Vector3 newpos;
                                             if (sceneExplorerControl.GetNonScreenIntersectPoint(rayStart, rayDirection, out newpos))
                                             {

@@ -217,7 +217,7 @@ namespace LanlaNor.AnimationDesign
                             Bitmap bitmap = null;
                             if (fileName != null)
                             {
-                                if (AnimationStorer.CreateCharacterFromFile(fileName, base.graphicWindow, true, ref loadedCharacter, ref name, ref bitmap))
+                                if (AnimationStorer.CreateCharacterFromFile(fileName, base.graphicWindow, true, out loadedCharacter, out name, out bitmap))
                                 {
                                     character = loadedCharacter;
                                 }

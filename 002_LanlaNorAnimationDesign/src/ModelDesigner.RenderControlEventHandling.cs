@@ -242,12 +242,12 @@ namespace LanlaNor.AnimationDesign
 														Vector3 rayStart = new Vector3();
 														Vector3 rayDir = new Vector3();
 														transformManager.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(
-														ptScreenSpaceVPos.X, ptScreenSpaceVPos.Y, ref rayStart, ref rayDir);
+														ptScreenSpaceVPos.X, ptScreenSpaceVPos.Y, out rayStart, out rayDir);
 
 														// When the setting is on, the ray is replaced by one
 														// based on the vertex normal.
 														if (transformManager.modelDesigner.UseVertexNormalForRetopSnappingOnTransform)
-														BaseVertex.GetRetopProjectInfo(topMostSymmVtx, ref rayStart, ref rayDir);
+														BaseVertex.GetRetopProjectInfo(topMostSymmVtx, out rayStart, out rayDir);
 
 														Vector3 rayEnd;
 
@@ -393,10 +393,10 @@ namespace LanlaNor.AnimationDesign
 														Vector3 rayStart = new Vector3();
 														Vector3 rayDir = new Vector3();
 														transformManager.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(
-														ptScreenSpaceVPos.X, ptScreenSpaceVPos.Y, ref rayStart, ref rayDir);
+														ptScreenSpaceVPos.X, ptScreenSpaceVPos.Y, out rayStart, out rayDir);
 
 														if (transformManager.modelDesigner.UseVertexNormalForRetopSnappingOnTransform)
-														BaseVertex.GetRetopProjectInfo(topMostSymmVtx, ref rayStart, ref rayDir);
+														BaseVertex.GetRetopProjectInfo(topMostSymmVtx, out rayStart, out rayDir);
 
 														Vector3 rayEnd;
 
@@ -651,10 +651,10 @@ namespace LanlaNor.AnimationDesign
 														Vector3 rayStart = new Vector3();
 														Vector3 rayDir = new Vector3();
 														transformManager.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(
-														ptScreenSpaceVPos.X, ptScreenSpaceVPos.Y, ref rayStart, ref rayDir);
+														ptScreenSpaceVPos.X, ptScreenSpaceVPos.Y, out rayStart, out rayDir);
 
 														if (transformManager.modelDesigner.UseVertexNormalForRetopSnappingOnTransform)
-														BaseVertex.GetRetopProjectInfo(v, ref rayStart, ref rayDir);
+														BaseVertex.GetRetopProjectInfo(v, out rayStart, out rayDir);
 
 														Vector3 rayEnd;
 														if (transformManager.modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(
@@ -821,10 +821,10 @@ namespace LanlaNor.AnimationDesign
 														Vector3 rayStart = new Vector3();
 														Vector3 rayDir = new Vector3();
 														transformManager.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(
-														ptScreenSpaceVPos.X, ptScreenSpaceVPos.Y, ref rayStart, ref rayDir);
+														ptScreenSpaceVPos.X, ptScreenSpaceVPos.Y, out rayStart, out rayDir);
 
 														if (transformManager.modelDesigner.UseVertexNormalForRetopSnappingOnTransform)
-														BaseVertex.GetRetopProjectInfo(v, ref rayStart, ref rayDir);
+														BaseVertex.GetRetopProjectInfo(v, out rayStart, out rayDir);
 
 														Vector3 rayEnd;
 														if (transformManager.modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(

@@ -87,7 +87,7 @@ namespace LanlaNor.AnimationDesign
                         y = yIn - lengthOfOneSide / 2 + j;
                         {
                             //Scan out the ray for hit, but no occlusion calculation
-                            modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, ref vec, ref dir);
+                            modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out vec, out dir);
                             dir = My3DUtil.NormalizeVector3(dir);
 
                             object hitObj;
@@ -196,7 +196,7 @@ namespace LanlaNor.AnimationDesign
                 Vector3 dir = Vector3.Zero;
                 try
                 {
-                    modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, ref vec, ref dir);
+                    modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out vec, out dir);
                     dir = My3DUtil.NormalizeVector3(dir);
                     object hitObject;
                     int primitive;

@@ -458,7 +458,7 @@ namespace LanlaNor.AnimationDesign
 									if (((CubicPoint)z.points[i]).selected)
 									{
 										ch.generalFlag = true;
-										cc.GetPointInfo(0, i, ref k);
+										cc.GetPointInfo(0, i, out k);
 										if (xMin > k.X) xMin = k.X;
 										if (xMax < k.X) xMax = k.X;
 										if (yMin > k.Y) yMin = k.Y;
@@ -555,7 +555,7 @@ namespace LanlaNor.AnimationDesign
 										if (((CubicPoint)z.points[i]).selected)
 										{
 											ch.generalFlag = true;
-											cc.GetPointInfo(0, i, ref l);
+											cc.GetPointInfo(0, i, out l);
 
 											float hypotenuse;
 											if (secondPass)
@@ -1031,7 +1031,7 @@ namespace LanlaNor.AnimationDesign
 				{
 					Vector3 vecA = Vector3.Zero;
 					Vector3 vecB = Vector3.Zero;
-					this.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, ref vecA, ref vecB);
+					this.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out vecA, out vecB);
 
 					Polygon polyA;
 					Vector3 vXa;
@@ -1110,7 +1110,7 @@ namespace LanlaNor.AnimationDesign
 
 			Vector3 vStartWorld = Vector3.Zero;
 			Vector3 vDirWorld = Vector3.Zero;
-			prt.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, ref vStartWorld, ref vDirWorld);
+			prt.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out vStartWorld, out vDirWorld);
 
 			Vector3 vXXX = Vector3.Zero;
 			bool lineAndPlaneNotParallel = false, contLength = false;

@@ -54,7 +54,7 @@ namespace LanlaNor.AnimationDesign
 								float t2 = 0;
 								float t3 = 0;
 								Vector3 wt = new Vector3();
-								if (LanlaNor.CurveCharacter.FindMouseOverPosition(chc, 0, new Point(e.X, e.Y), null, true, ref t2, ref t3, ref wt)) {
+								if (LanlaNor.CurveCharacter.FindMouseOverPosition(chc, 0, new Point(e.X, e.Y), null, true, out t2, out t3, out wt)) {
 									iTargetSegmentIndex = t2;
 									vSplineInsertPos = wt;
 								}
@@ -207,7 +207,7 @@ namespace LanlaNor.AnimationDesign
 								// AddPoint returns through idx the index of the new point, which
 								// is then used to attach snap data. okAdded is never set to true
 								// here, so the !okAdded tests always pass.
-								LanlaNor.CurveCharacter.AddPoint(chc, 0, posUCVertex.v, true, ref idx, ref objIdx);
+								LanlaNor.CurveCharacter.AddPoint(chc, 0, posUCVertex.v, true, out idx, out objIdx);
 								{
 									LanlaNor.CubicPoint cuPt = (LanlaNor.CubicPoint)c0.points[idx];
 									if (snappedPointFound && !okAdded) {
@@ -265,7 +265,7 @@ namespace LanlaNor.AnimationDesign
 												{
 													Vector3 origin = new Vector3();
 													Vector3 dir = new Vector3();
-													pAbst.cursorClerk.GetCursorPtAndDirInWorldSpace(p.X, p.Y, ref origin, ref dir);
+													pAbst.cursorClerk.GetCursorPtAndDirInWorldSpace(p.X, p.Y, out origin, out dir);
 													Vector3 intersectionPt = new Vector3();
 													bool nonZeroDenominator = false;
 													bool found = false;
@@ -318,7 +318,7 @@ namespace LanlaNor.AnimationDesign
                                             splineNewPtPos = new LanlaNor.ReferenceVector3(Vector3.TransformCoordinate(
                                                 splineNewPt.vPos, chc.GetCurveHoldingMatrix()));
 											Vector3 deletedPtPos = new Vector3();
-											LanlaNor.CurveCharacter.DeleteTemperaryPoint(chc, 0, ref deletedPtPos);
+											LanlaNor.CurveCharacter.DeleteTemperaryPoint(chc, 0, out deletedPtPos);
 
 											LanlaNor.CurveCharacter.NaturalizeAllTangents(chc, 0, out _);
 											LanlaNor.CurveCharacter.SetupCurveSegment(chc, 0);
@@ -557,7 +557,7 @@ namespace LanlaNor.AnimationDesign
 														{
 															Vector3 origin = new Vector3();
 															Vector3 dir = new Vector3();
-															pAbst.cursorClerk.GetCursorPtAndDirInWorldSpace(p.X, p.Y, ref origin, ref dir);
+															pAbst.cursorClerk.GetCursorPtAndDirInWorldSpace(p.X, p.Y, out origin, out dir);
 															Vector3 intersectionPt = new Vector3();
 															bool nonZeroDenominator = false;
 															bool found = false;

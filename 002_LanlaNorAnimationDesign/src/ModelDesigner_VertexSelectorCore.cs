@@ -657,7 +657,7 @@ namespace LanlaNor.AnimationDesign
                                 if (itemsToMerge.Count > 0)
                                 {
                                     Vector3 worldLineStart = default, worldLineDirection = default;
-                                    graphicWindow.cursorClerk.GetCursorPtAndDirInWorldSpace(ref worldLineStart, ref worldLineDirection);
+                                    graphicWindow.cursorClerk.GetCursorPtAndDirInWorldSpace(out worldLineStart, out worldLineDirection);
                                     // Bones are sorted by distance from the cursor ray origin;
                                     // index 0 after sorting is the one taken as closest.
                                     itemsToMerge.Sort(new FrameDerived.SortClass(worldLineStart));

@@ -1248,9 +1248,9 @@ namespace LanlaNor.AnimationDesign
 						this.dsCharacterList,
 						ref dsCharacterIndividual,
 						tvcNode,
-						ref selectedCharacterID, 
-						ref selectedMeshID,
-						ref selectedMeshPaletteEntriesModifier);
+						out selectedCharacterID, 
+						out selectedMeshID,
+						out selectedMeshPaletteEntriesModifier);
 					#endregion Find_selectedCharacterID_and_selectedMeshID<
 					
 					if(this.pictureBox1.Image != null)
@@ -1327,9 +1327,9 @@ namespace LanlaNor.AnimationDesign
 						this.dsCharacterList,
 						ref dsCharacterIndividual,
 						tvcNode,
-						ref selectedCharacterID, 
-						ref selectedMeshID,
-						ref selectedMeshPaletteEntriesModifier);
+						out selectedCharacterID, 
+						out selectedMeshID,
+						out selectedMeshPaletteEntriesModifier);
 					#endregion Find_selectedCharacterID_and_selectedMeshID<
 					
 					//*** This has to be done after populate MeshListNodes
@@ -1402,9 +1402,9 @@ namespace LanlaNor.AnimationDesign
                                 this.dsCharacterList,
                                 ref dsCharacterIndividual,
                                 tnc as TreeNode,
-                                ref selectedCharacterID,
-                                ref selectedMeshID,
-                                ref selectedMeshPaletteEntriesModifier);
+                                out selectedCharacterID,
+                                out selectedMeshID,
+                                out selectedMeshPaletteEntriesModifier);
 
                             this.selectedCharacterID = -1;
                             this.selectedMeshID = -1;
@@ -2506,9 +2506,9 @@ namespace LanlaNor.AnimationDesign
 						this.dsCharacterList,
 						ref dsCharacterIndividual,
 						selectedNode,
-						ref characterID,
-						ref meshID,
-						ref meshPaletteEntriesModifier);
+						out characterID,
+						out meshID,
+						out meshPaletteEntriesModifier);
 					#endregion Find_selectedCharacterID_and_selectedMeshID<
 
 					foreach(object EachObject in containedCharacters)
@@ -3397,7 +3397,7 @@ namespace LanlaNor.AnimationDesign
 					character.textureAlphaStates.Add((bool)createTextureContainerForm.arAlphaStates[0]);
 					character.textureFileNames.Add((string)createTextureContainerForm.arFileNames[0]);
 					AnimationStorer.PopulateCharacterIndividualDataSet(dataSet, character, 
-						createTextureContainerForm.SkinName, false, false, ref meshID);
+						createTextureContainerForm.SkinName, false, false, out meshID);
 
 					AnimationStorer.SaveCharacterThumbneilImage((System.Drawing.Bitmap)createTextureContainerForm.arBitmaps[0], characterID, meshID);
 				}
@@ -3435,7 +3435,7 @@ namespace LanlaNor.AnimationDesign
 							newCharacter.textureFileNames.Add((string)createTextureContainerForm.arFileNames[i]);
 							
 							AnimationStorer.PopulateCharacterIndividualDataSet(dataSet, newCharacter, 
-								newSkinName, false, false, ref meshID);
+								newSkinName, false, false, out meshID);
 
 							AnimationStorer.SaveCharacterThumbneilImage((System.Drawing.Bitmap)createTextureContainerForm.arBitmaps[i], characterID, meshID);
 						}

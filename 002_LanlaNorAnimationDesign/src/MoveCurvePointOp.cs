@@ -897,7 +897,7 @@ namespace LanlaNor.AnimationDesign
                             #region 3. capture point
 
                             Vector3 camera = Vector3.Zero, dir = Vector3.Zero;
-                            graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ref camera, ref dir);
+                            graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(out camera, out dir);
 
 
                             // The view-ray component with the largest magnitude picks the axis.
@@ -1198,7 +1198,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 Vector3 orig = Vector3.Zero, dir = Vector3.Zero;
                                 modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(rayNearView.X, rayNearView.Y,
-                                    ref orig, ref dir);
+                                    out orig, out dir);
 
                                 Polygon polygon;
                                 Vector3 vIntersectPt;

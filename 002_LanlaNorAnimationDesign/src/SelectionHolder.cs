@@ -242,9 +242,9 @@ namespace LanlaNor.AnimationDesign {
 														Vector2 ptScreen = ((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(vvPos);
 														Vector3 ptClickPointInWorldSpace = new Vector3();
 														Vector3 directionInWorldSpace = new Vector3();
-														((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ptScreen.X, ptScreen.Y, ref ptClickPointInWorldSpace, ref directionInWorldSpace);
+														((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ptScreen.X, ptScreen.Y, out ptClickPointInWorldSpace, out directionInWorldSpace);
 														if (transformManager.modelDesigner.UseVertexNormalForRetopSnappingOnTransform) {
-															BaseVertex.GetRetopProjectInfo(parentV, ref ptClickPointInWorldSpace, ref directionInWorldSpace);
+															BaseVertex.GetRetopProjectInfo(parentV, out ptClickPointInWorldSpace, out directionInWorldSpace);
 														}
 														if (transformManager.modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(ptClickPointInWorldSpace, directionInWorldSpace, out Vector3 ptPosRetop)) {
 															// The hit is in world space, so it goes back to
@@ -307,9 +307,9 @@ namespace LanlaNor.AnimationDesign {
 														Vector2 ptScreen = ((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(vvPos);
 														Vector3 ptClickPointInWorldSpace = new Vector3();
 														Vector3 directionInWorldSpace = new Vector3();
-														((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ptScreen.X, ptScreen.Y, ref ptClickPointInWorldSpace, ref directionInWorldSpace);
+														((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ptScreen.X, ptScreen.Y, out ptClickPointInWorldSpace, out directionInWorldSpace);
 														if (transformManager.modelDesigner.UseVertexNormalForRetopSnappingOnTransform) {
-															BaseVertex.GetRetopProjectInfo(parentV, ref ptClickPointInWorldSpace, ref directionInWorldSpace);
+															BaseVertex.GetRetopProjectInfo(parentV, out ptClickPointInWorldSpace, out directionInWorldSpace);
 														}
 														if (transformManager.modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(ptClickPointInWorldSpace, directionInWorldSpace, out Vector3 ptPosRetop)) {
 															parentV.component.ar_VertexGeometryInfos[parentV.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(ptPosRetop, matTransform);
@@ -394,9 +394,9 @@ namespace LanlaNor.AnimationDesign {
 														Vector2 ptScreen = ((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(vvPos);
 														Vector3 ptClickPointInWorldSpace = new Vector3();
 														Vector3 directionInWorldSpace = new Vector3();
-														((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ptScreen.X, ptScreen.Y, ref ptClickPointInWorldSpace, ref directionInWorldSpace);
+														((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ptScreen.X, ptScreen.Y, out ptClickPointInWorldSpace, out directionInWorldSpace);
 														if (transformManager.modelDesigner.UseVertexNormalForRetopSnappingOnTransform) {
-															BaseVertex.GetRetopProjectInfo(v, ref ptClickPointInWorldSpace, ref directionInWorldSpace);
+															BaseVertex.GetRetopProjectInfo(v, out ptClickPointInWorldSpace, out directionInWorldSpace);
 														}
 														if (transformManager.modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(ptClickPointInWorldSpace, directionInWorldSpace, out Vector3 ptPosRetop)) {
 															v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(ptPosRetop, matTransform);
@@ -470,9 +470,9 @@ namespace LanlaNor.AnimationDesign {
 														Vector2 ptScreen = ((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(vvPos);
 														Vector3 ptClickPointInWorldSpace = new Vector3();
 														Vector3 directionInWorldSpace = new Vector3();
-														((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ptScreen.X, ptScreen.Y, ref ptClickPointInWorldSpace, ref directionInWorldSpace);
+														((AbstractGraphicWindow)transformManager.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(ptScreen.X, ptScreen.Y, out ptClickPointInWorldSpace, out directionInWorldSpace);
 														if (transformManager.modelDesigner.UseVertexNormalForRetopSnappingOnTransform) {
-															BaseVertex.GetRetopProjectInfo(v, ref ptClickPointInWorldSpace, ref directionInWorldSpace);
+															BaseVertex.GetRetopProjectInfo(v, out ptClickPointInWorldSpace, out directionInWorldSpace);
 														}
 														if (transformManager.modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(ptClickPointInWorldSpace, directionInWorldSpace, out Vector3 ptPosRetop)) {
 															if (vec == 0)

@@ -333,7 +333,7 @@ namespace LanlaNor.AnimationDesign
                     int meshIndex = -1;
                     bool restartService = false;
                     BaseExplorerOperation.FindSelectedCharacterGUIDAndMeshGUID(dsCharacterList, ref dsCharacter, tvNodeAttribute,
-                        ref studioName, ref projectName, ref characterIndex, ref meshIndex, ref restartService);
+                        out studioName, out projectName, out characterIndex, out meshIndex, out restartService);
                 }
             }
         }

@@ -76,7 +76,7 @@ namespace LanlaNor.AnimationDesign
                             else
                                 v2 = v2B;
                             Vector3 vCursorDir = Vector3.Zero, vCursorPickPt = Vector3.Zero;
-                            presentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(v2.X, v2.Y, ref vCursorPickPt, ref vCursorDir);
+                            presentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(v2.X, v2.Y, out vCursorPickPt, out vCursorDir);
                             Vector3 planeItsectPt = Vector3.Zero;
                             bool hit = false, front = false;
                             My3DUtil.GetLineAndPlaneIntersetPoint(vCursorPickPt, vCursorDir, planePt, planeNormal,
@@ -557,7 +557,7 @@ namespace LanlaNor.AnimationDesign
                                             float t;
                                             if (!op.GetClosestCurvePoint(VT, arOrigV0, ch2, out t, out fPt))
                                             {
-                                                CurveCharacter.GetClosestPointOnCurve((CurveCharacter)ch2.character, vTestPt, 0, ref t, ref fPt);
+                                                CurveCharacter.GetClosestPointOnCurve((CurveCharacter)ch2.character, vTestPt, 0, out t, out fPt);
                                             }
                                             Vector3 vDiff = fPt - vTestPt;
                                             float dist = vDiff.Length();
@@ -654,7 +654,7 @@ namespace LanlaNor.AnimationDesign
                                                 if (!op.GetClosestCurvePoint(vHSelected.vert, arOrigV0, ch2, out beginPtParam, out pickedPt))
                                                 {
                                                     CurveCharacter.GetClosestPointOnCurve((CurveCharacter)ch2.character,
-                                                        BaseVertex.ComputeWorldPosition(vHSelected.vert), 0, ref beginPtParam, ref pickedPt);
+                                                        BaseVertex.ComputeWorldPosition(vHSelected.vert), 0, out beginPtParam, out pickedPt);
                                                 }
                                             }
                                         }

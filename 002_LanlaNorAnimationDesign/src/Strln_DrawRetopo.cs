@@ -341,7 +341,7 @@ namespace LanlaNor.AnimationDesign
                                         foreach (CubicPoint pt in pts1)
                                         {
                                             Vector3 v3d = Vector3.TransformCoordinate(pt.vPos, m);
-                                            CurveCharacter.AddPoint(curveChar, 0, v3d, false, ref actualPointIndex, ref npcPts);
+                                            CurveCharacter.AddPoint(curveChar, 0, v3d, false, out actualPointIndex, out npcPts);
                                             ((CubicPoint)curve.points[actualPointIndex]).obj = pt.obj;
                                         }
                                         this.DisplayLineEndPoints(curveChar);
@@ -360,7 +360,7 @@ namespace LanlaNor.AnimationDesign
                                         foreach (CubicPoint pt in pts2)
                                         {
                                             Vector3 v3d = Vector3.TransformCoordinate(pt.vPos, m);
-                                            CurveCharacter.AddPoint(tCurveChar, 0, v3d, false, ref actualPointIndex, ref npcPts);
+                                            CurveCharacter.AddPoint(tCurveChar, 0, v3d, false, out actualPointIndex, out npcPts);
                                             ((CubicPoint)tCurve.points[actualPointIndex]).obj = pt.obj;
                                         }
                                         // The split-off line inherits the symmetry setting of the
@@ -438,8 +438,8 @@ namespace LanlaNor.AnimationDesign
                             for (int j = 0; j < curve.points.Count - nn1; j++)
                             {
                                 int n_ = nn1 + j;
-                                curveChR.GetPointInfo(0, n_, ref v3d);
-                                CurveCharacter.AddPoint(curveChRA, 0, v3d, false, ref actualPointIndex, ref npcPts);
+                                curveChR.GetPointInfo(0, n_, out v3d);
+                                CurveCharacter.AddPoint(curveChRA, 0, v3d, false, out actualPointIndex, out npcPts);
                             }
                             Vector3 v3d2 = new Vector3();
                             int actualPointIndex2 = 0;
@@ -447,8 +447,8 @@ namespace LanlaNor.AnimationDesign
                             for (int j = 0; j < nn2 + 1; j++)
                             {
                                 int n_ = j;
-                                curveChR.GetPointInfo(0, n_, ref v3d2);
-                                CurveCharacter.AddPoint(curveChRA, 0, v3d2, false, ref actualPointIndex2, ref npcPts2);
+                                curveChR.GetPointInfo(0, n_, out v3d2);
+                                CurveCharacter.AddPoint(curveChRA, 0, v3d2, false, out actualPointIndex2, out npcPts2);
                             }
                         }
                         else
@@ -459,8 +459,8 @@ namespace LanlaNor.AnimationDesign
                             for (int j = 0; j < (nn2 + 1) - nn1; j++)
                             {
                                 int n_ = nn1 + j;
-                                curveChR.GetPointInfo(0, n_, ref v3d);
-                                CurveCharacter.AddPoint(curveChRA, 0, v3d, false, ref actualPointIndex, ref npcPts);
+                                curveChR.GetPointInfo(0, n_, out v3d);
+                                CurveCharacter.AddPoint(curveChRA, 0, v3d, false, out actualPointIndex, out npcPts);
                                 ((CubicPoint)curveA.points[actualPointIndex]).obj = ((CubicPoint)curve.points[n_]).obj;
                             }
                         }
@@ -568,8 +568,8 @@ namespace LanlaNor.AnimationDesign
                             for (int j = 0; j < curve.points.Count - nn1; j++)
                             {
                                 int n_ = nn1 + j;
-                                curveChR.GetPointInfo(0, n_, ref v3d);
-                                CurveCharacter.AddPoint(curveChRA, 0, v3d, false, ref actualPointIndex, ref npcPts);
+                                curveChR.GetPointInfo(0, n_, out v3d);
+                                CurveCharacter.AddPoint(curveChRA, 0, v3d, false, out actualPointIndex, out npcPts);
                                 ((CubicPoint)curveA.points[actualPointIndex]).obj = ((CubicPoint)curve.points[n_]).obj;
                                 ((CubicPoint)curveA.points[actualPointIndex]).generalFlag = ((CubicPoint)curve.points[n_]).generalFlag;
                             }
@@ -579,8 +579,8 @@ namespace LanlaNor.AnimationDesign
                             for (int j = 0; j < nn2 + 1; j++)
                             {
                                 int n_ = j;
-                                curveChR.GetPointInfo(0, n_, ref v3d2);
-                                CurveCharacter.AddPoint(curveChRA, 0, v3d2, false, ref actualPointIndex2, ref npcPts2);
+                                curveChR.GetPointInfo(0, n_, out v3d2);
+                                CurveCharacter.AddPoint(curveChRA, 0, v3d2, false, out actualPointIndex2, out npcPts2);
                                 ((CubicPoint)curveA.points[actualPointIndex2]).obj = ((CubicPoint)curve.points[n_]).obj;
                                 ((CubicPoint)curveA.points[actualPointIndex2]).generalFlag = ((CubicPoint)curve.points[n_]).generalFlag;
                             }
@@ -593,8 +593,8 @@ namespace LanlaNor.AnimationDesign
                             for (int j = 0; j < (nn2 + 1) - nn1; j++)
                             {
                                 int n_ = nn1 + j;
-                                curveChR.GetPointInfo(0, n_, ref v3d);
-                                CurveCharacter.AddPoint(curveChRA, 0, v3d, false, ref actualPointIndex, ref npcPts);
+                                curveChR.GetPointInfo(0, n_, out v3d);
+                                CurveCharacter.AddPoint(curveChRA, 0, v3d, false, out actualPointIndex, out npcPts);
                                 ((CubicPoint)curveA.points[actualPointIndex]).obj = ((CubicPoint)curve.points[n_]).obj;
                                 ((CubicPoint)curveA.points[actualPointIndex]).generalFlag = ((CubicPoint)curve.points[n_]).generalFlag;
                             }

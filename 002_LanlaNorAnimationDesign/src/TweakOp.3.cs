@@ -54,7 +54,7 @@ namespace LanlaNor.AnimationDesign
                 if (modelDesigner.sceneExplorerControl.RetopoModeEnabled)
                 {
                     Vector3 tipPt = Vector3.Zero, tipDir = Vector3.Zero;
-                    modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(mouseX, mouseY, ref tipPt, ref tipDir);
+                    modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(mouseX, mouseY, out tipPt, out tipDir);
 
                     // In retopology mode the hit on the non-screen surface counts as a found point
                     // even if no component is under the cursor.
@@ -104,7 +104,7 @@ namespace LanlaNor.AnimationDesign
                         if (verticePositions.Count > 0)
                         {
                             Vector3 tipPt = Vector3.Zero, tipDir = Vector3.Zero;
-                            modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(mouseX, mouseY, ref tipPt, ref tipDir);
+                            modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(mouseX, mouseY, out tipPt, out tipDir);
 
                             float closestIntersection = float.MaxValue;
                             for (int i = 0; i < verticePositions.Count; i++)
@@ -309,7 +309,7 @@ namespace LanlaNor.AnimationDesign
                     Vector3 intersectPoint1 = Vector3.Zero;
                     {
                         Vector3 tipPt = Vector3.Zero, tipDir = Vector3.Zero;
-                        modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(mouseX, mouseY, ref tipPt, ref tipDir);
+                        modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(mouseX, mouseY, out tipPt, out tipDir);
 
                         if (directApplying == false)
                         {

@@ -130,7 +130,7 @@ namespace LanlaNor.AnimationDesign
                 var v3Dir = Vector3.Zero;
                 // This is the cursor ray through the brush centre. v3Dir points from the eye into
                 // the scene and is used for depth tests.
-                modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(centerPt.X, centerPt.Y, ref v3Pt, ref v3Dir);
+                modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(centerPt.X, centerPt.Y, out v3Pt, out v3Dir);
                 v3Dir.Normalize();
                 if (insidePaintCircleVerts != null && insidePaintCircleVerts.Count > 0)
                 {
@@ -758,7 +758,7 @@ namespace LanlaNor.AnimationDesign
                                 var v3DPos = Vector3.Zero;
                                 // The relaxUV target is the position taken from UV space when that
                                 // lookup succeeds. Otherwise the vertex stays where it is.
-                                if(BaseComponent.Get3DPositionBaseOnUVSpace(v, ref v3DPos))
+                                if(BaseComponent.Get3DPositionBaseOnUVSpace(v, out v3DPos))
                                 {
                                     vPos = v3DPos;
                                 }
@@ -843,7 +843,7 @@ namespace LanlaNor.AnimationDesign
                                 var v = (VertexOriginalInfo)r.vertexOriginalInfoTable[hitV];
                                 var vTargetPos = hitV.component.ar_VertexGeometryInfos[hitV.vertexIndexInArray].vPos_XXX;
                                 var v3DPos = Vector3.Zero;
-                                if (BaseComponent.Get3DPositionBaseOnUVSpace(hitV, ref v3DPos))
+                                if (BaseComponent.Get3DPositionBaseOnUVSpace(hitV, out v3DPos))
                                 {
                                     vTargetPos = v3DPos;
                                 }

@@ -982,10 +982,18 @@ namespace LanlaNor.AnimationDesign
                 bool set = (kind == 0) ? tb.imageSet : (kind == 1) ? tb.imageCheckedSet : tb.imageHoverSet;
                 if (image != null && set)
                 {
-                    using (MemoryStream ms = new MemoryStream())
+                    try
                     {
-                        image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                        return ms.ToArray();
+                        using (MemoryStream ms = new MemoryStream())
+                        {
+                            image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                            return ms.ToArray();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // An image whose source stream is gone cannot be saved; the saved table is used instead.
+                        if (AbstractGraphicWindow.DebugingStatic) { MessageBox.Show(ex.ToString()); }
                     }
                 }
             }

@@ -685,7 +685,7 @@ namespace LanlaNor.AnimationDesign
 																					// The world position comes from GetPointInfo rather
 																					// than from transforming the stored point, so it
 																					// matches where the curve is evaluated.
-																					curveCharacter.GetPointInfo(0, i, ref pt3D, ref tangent, ref rghtBiTangent, ref btmBiTangent, ref normal);
+																					curveCharacter.GetPointInfo(0, i, out pt3D, out tangent, out rghtBiTangent, out btmBiTangent, out normal);
 																					snapPtSplinePt = new ReferenceVector3(pt3D);
 																					snappedSplinePoint = cubicPt;
 																					CurveCharacter.snapPointDir = btmBiTangent;
@@ -734,7 +734,7 @@ namespace LanlaNor.AnimationDesign
 																						{
 																							minOffPt = offPt;
 																							Vector3 pt3D = Vector3.Zero, tangent = Vector3.Zero, rghtBiTangent = Vector3.Zero, btmBiTangent = Vector3.Zero, normal = Vector3.Zero;
-																							curveCharacter.GetPointInfo(0, i, ref pt3D, ref tangent, ref rghtBiTangent, ref btmBiTangent, ref normal);
+																							curveCharacter.GetPointInfo(0, i, out pt3D, out tangent, out rghtBiTangent, out btmBiTangent, out normal);
 																							snapPtSplinePt = new ReferenceVector3(pt3D);
 																							snappedSplinePoint = cubicPt;
 																							CurveCharacter.snapPointDir = btmBiTangent;

@@ -286,7 +286,7 @@ namespace LanlaNor.AnimationDesign
             {
                 if (p != null)
                 {
-                    BasePolygon.ComputeNormals(p, ref temp01, ref temp02, ref temp03, ref temp04, ref temp05, ref temp06);
+                    BasePolygon.ComputeNormals(p, out temp01, out temp02, out temp03, out temp04, out temp05, out temp06);
 
                     BaseVertex[] v = BasePolygon.GetVertexArray(p);
                     // faces is indexed by polyIndexInArray and holds n - 2 triangles, the same

@@ -505,8 +505,8 @@ namespace LanlaNor.AnimationDesign
                             Vertex vert = (Vertex)arVertex[j];
                             Edge targetEdge = (Edge)arEdge[j];
                             Edge preEdge = (Edge)arEdge[(arEdge.Count + j - 1) % arEdge.Count];
-                            BaseEdge.ComputeBorderEdgeNormals(targetEdge, ref normal_01, ref normal_03);
-                            BaseEdge.ComputeBorderEdgeNormals(preEdge, ref normal_02, ref normal_04);
+                            BaseEdge.ComputeBorderEdgeNormals(targetEdge, out normal_01, out normal_03);
+                            BaseEdge.ComputeBorderEdgeNormals(preEdge, out normal_02, out normal_04);
 
                             ht[vert] = My3DUtil.NormalizeVector3(0.5f * (normal_03 + normal_04));
                         }

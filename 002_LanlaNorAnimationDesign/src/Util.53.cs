@@ -428,7 +428,7 @@ namespace LanlaNor.AnimationDesign
 							vertexAttachingGroupPolyIndicesInfos = null;
 							vertexPostionUVInfos = null;
 							//now we update the  AG UVI_POVRWrapper
-							BaseComponent.RecordVertexPostionUVInfoRecord(component, ref vertexAttachingGroupPolyIndicesInfos, ref vertexPostionUVInfos);
+							BaseComponent.RecordVertexPostionUVInfoRecord(component, out vertexAttachingGroupPolyIndicesInfos, out vertexPostionUVInfos);
 						}
 
 						for(int v = 0; v < allVerts.Length; v++){

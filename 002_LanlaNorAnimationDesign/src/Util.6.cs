@@ -481,9 +481,9 @@ namespace LanlaNor.AnimationDesign
                     SlimDX.Vector3 roll = SlimDX.Vector3.Zero;
 
                     if (iStartCurveSegInd == 0)
-                        seg.GetPoint(ratio * curve.segLengths[iStartCurveSegInd], ref pos, ref tangent, ref roll);
+                        seg.GetPoint(ratio * curve.segLengths[iStartCurveSegInd], out pos, out tangent, out roll);
                     else
-                        seg.GetPoint(ratio * (curve.segLengths[iStartCurveSegInd] - curve.segLengths[iStartCurveSegInd - 1]), ref pos, ref tangent, ref roll);
+                        seg.GetPoint(ratio * (curve.segLengths[iStartCurveSegInd] - curve.segLengths[iStartCurveSegInd - 1]), out pos, out tangent, out roll);
 
                     interpolatedPositions.Add(pos);
                 }

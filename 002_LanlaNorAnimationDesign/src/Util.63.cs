@@ -452,7 +452,7 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     pointBad[i] = false;
                                     Vector3 nearPt = new Vector3(), nearDir = new Vector3();
-                                    component.modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(screenPt.X, screenPt.Y, ref nearPt, ref nearDir);
+                                    component.modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(screenPt.X, screenPt.Y, out nearPt, out nearDir);
 
                                     //find what this is pointing at
                                     ArrayList mustHavePolys = null;
@@ -677,7 +677,7 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     pointBad[i] = false;
                                     Vector3 nearPt = new Vector3(), nearDir = new Vector3();
-                                    component.modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(screenPt.X, screenPt.Y, ref nearPt, ref nearDir);
+                                    component.modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(screenPt.X, screenPt.Y, out nearPt, out nearDir);
 
                                     //find what this is pointing at
                                     ArrayList mustHavePolys = null;

@@ -145,7 +145,7 @@ namespace LanlaNor.AnimationDesign
                         // The snapped position and direction come from the curve character's own
                         // evaluation at index i, not from the screen position used for the
                         // distance test.
-                        curveCharacter.GetPointInfo(0, i, ref pos, ref rotDir, ref posDir, ref rotDirPerpendicular, ref bi);
+                        curveCharacter.GetPointInfo(0, i, out pos, out rotDir, out posDir, out rotDirPerpendicular, out bi);
                         si.snapPtSplinePt = new ReferenceVector3(pos);
                         si.snappedSplinePoint = currPoint;
 

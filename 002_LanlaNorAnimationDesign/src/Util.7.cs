@@ -593,7 +593,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         ratio = relaxPosition;
                     }
-                    ((CubicCurveSegment)curve.segments[0]).GetPoint(ratio * curve.segLengths[0], ref point, ref pointA, ref pointB);
+                    ((CubicCurveSegment)curve.segments[0]).GetPoint(ratio * curve.segLengths[0], out point, out pointA, out pointB);
                     // Writes the new position directly into the component's geometry array for
                     // this vertex.
                     vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = point;

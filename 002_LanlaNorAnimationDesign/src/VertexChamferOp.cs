@@ -2364,7 +2364,7 @@ namespace LanlaNor.AnimationDesign
 							Vector3 vPos = Vector3.Zero, vNor = Vector3.Zero;
 
 							if (BaseVertex.ContainedInComponent(vert))
-								BaseVertex.GetRetopProjectInfo(vert, ref vPos, ref vNor);
+								BaseVertex.GetRetopProjectInfo(vert, out vPos, out vNor);
 
 							pos.Add(vPos);
 							nor.Add(vNor);
@@ -2446,7 +2446,7 @@ namespace LanlaNor.AnimationDesign
 								Vector3 vPos = Vector3.Zero, vNor = Vector3.Zero;
 
 								if (!elwm.deleted && BaseVertex.ContainedInComponent(vert))
-									BaseVertex.GetRetopProjectInfo(vert, ref vPos, ref vNor);
+									BaseVertex.GetRetopProjectInfo(vert, out vPos, out vNor);
 
 								pos.Add(vPos);
 								nor.Add(vNor);
@@ -2700,7 +2700,7 @@ namespace LanlaNor.AnimationDesign
 									Vector3 vPos = Vector3.Zero, vNor = Vector3.Zero;
 
 									if (BaseVertex.ContainedInComponent(vert))
-										BaseVertex.GetRetopProjectInfo(vert, ref vPos, ref vNor);
+										BaseVertex.GetRetopProjectInfo(vert, out vPos, out vNor);
 
 									pos.Add(vPos);
 									nor.Add(vNor);

@@ -436,7 +436,7 @@ namespace LanlaNor.AnimationDesign {
 					Vector3		vLookAtPt = ((AbstractGraphicWindow)graphicWindow).SelectedPresentTarget.vEyeLookAtPt;
 					Vector3		cursorPtInWorldSpace = Vector3.Zero;
 					Vector3		cursorDirInWorldSpace = Vector3.Zero;
-					((AbstractGraphicWindow)graphicWindow).SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace((float)x, (float)y, ref cursorPtInWorldSpace, ref cursorDirInWorldSpace);
+					((AbstractGraphicWindow)graphicWindow).SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace((float)x, (float)y, out cursorPtInWorldSpace, out cursorDirInWorldSpace);
 					Vector3		interPt = Vector3.Zero;
 					bool			insec = false;
 					bool			parallel = false;
@@ -784,7 +784,7 @@ namespace LanlaNor.AnimationDesign {
 					if ((edgeUnderCursor == null) && modelDesigner.sceneExplorerControl.RetopoModeEnabled) {
 						Vector3							cursorPtInWorldSpace = Vector3.Zero;
 						Vector3							cursorDirInWorldSpace = Vector3.Zero;
-						((AbstractGraphicWindow)graphicWindow).SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace((float)e.X, (float)e.Y, ref cursorPtInWorldSpace, ref cursorDirInWorldSpace);
+						((AbstractGraphicWindow)graphicWindow).SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace((float)e.X, (float)e.Y, out cursorPtInWorldSpace, out cursorDirInWorldSpace);
 						
 						Polygon		intersectedTri;
 						Vector3		refVPos;

@@ -2612,8 +2612,8 @@ namespace LanlaNor.AnimationDesign
 
 					Vector3 vCenter = Vector3.Zero;
 					Vector3 vDirection = Vector3.Zero;
-					axisCurve.GetPointInfo(0, 0, ref vCenter);
-					axisCurve.GetPointInfo(0, 1, ref vDirection);
+					axisCurve.GetPointInfo(0, 0, out vCenter);
+					axisCurve.GetPointInfo(0, 1, out vDirection);
 
 					Vector3 vDirectionOriginal = vDirection - vCenter;
 					Vector3 vDirectionNormalized = vDirectionOriginal;

@@ -2318,8 +2318,8 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
 
-                    axisCurve.GetPointInfo(0, 0, ref startPos);
-                    axisCurve.GetPointInfo(0, 1, ref secondPos);
+                    axisCurve.GetPointInfo(0, 0, out startPos);
+                    axisCurve.GetPointInfo(0, 1, out secondPos);
                     Vector3 axisVector = secondPos - startPos;
                     Vector3 axisDir = My3DUtil.NormalizeVector3(axisVector);
                     if (axisDir != Vector3.Zero)

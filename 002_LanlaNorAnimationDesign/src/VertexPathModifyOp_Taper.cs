@@ -2837,8 +2837,8 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
 
-                    axisCurve.GetPointInfo(0, 0, ref startPos);
-                    axisCurve.GetPointInfo(0, 1, ref endPos);
+                    axisCurve.GetPointInfo(0, 0, out startPos);
+                    axisCurve.GetPointInfo(0, 1, out endPos);
                     Vector3 axisVector = endPos - startPos;
                     Vector3 axisDir = axisVector;
                     axisDir = My3DUtil.NormalizeVector3(axisDir);

@@ -1765,9 +1765,9 @@ namespace LanlaNor.AnimationDesign
 						}
 					}
 					Vector3 first = new SlimDX.Vector3();
-					axisCurve.GetPointInfo(0, 0, ref first);
+					axisCurve.GetPointInfo(0, 0, out first);
 					Vector3 second = new SlimDX.Vector3();
-					axisCurve.GetPointInfo(0, 1, ref second);
+					axisCurve.GetPointInfo(0, 1, out second);
 					Vector3 totalV = second - first;
 					Vector3 dirV = totalV;
 

@@ -939,7 +939,7 @@ namespace LanlaNor.AnimationDesign
                                     float resAt = 0f;
                                     float resMin = 0f;
                                     Vector3 mouseOverPT = Vector3.Zero;
-                                    if (CurveCharacter.FindMouseOverPosition(chSel, 0, new System.Drawing.Point(e.X, e.Y), null, false, ref resAt, ref resMin, ref mouseOverPT))
+                                    if (CurveCharacter.FindMouseOverPosition(chSel, 0, new System.Drawing.Point(e.X, e.Y), null, false, out resAt, out resMin, out mouseOverPT))
                                     {
                                         mouseOverAt = resAt;
                                     }

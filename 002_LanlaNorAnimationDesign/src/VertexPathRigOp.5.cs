@@ -219,11 +219,11 @@ namespace LanlaNor.AnimationDesign
                     Vector3 pos1 = Vector3.Zero, pos2 = Vector3.Zero;
                     Vector3 tanVec = Vector3.Zero;
                     int idxPlane = -1;
-                    Curve.GetPoint(curve, pos, ref pos1, ref pos2, ref tanVec, ref idxPlane);
+                    Curve.GetPoint(curve, pos, out pos1, out pos2, out tanVec, out idxPlane);
                     pos1 = Vector3.TransformCoordinate(pos1, cc.GetCurveHoldingMatrix());
                     CubicPoint p1 = null, p2 = null;
                     Single percent = 0;
-                    cc.GetBetweenPointsAtCurve(0, pos, ref p1, ref p2, ref percent);
+                    cc.GetBetweenPointsAtCurve(0, pos, out p1, out p2, out percent);
                     if (p1 != null && p2 != null)
                     {
                       if (p1.refMatRecord != null && p2.refMatRecord != null)

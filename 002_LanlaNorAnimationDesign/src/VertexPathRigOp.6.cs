@@ -89,7 +89,7 @@ namespace LanlaNor.AnimationDesign
                 foreach (CharacterHolder ch_1 in chs)
                 {
                     curve1 = (Curve)((CurveCharacter)ch_1.character).curves[0];
-                    curve1.ComputeBoundingInfo(ref vCenter, ref radius_1);
+                    curve1.ComputeBoundingInfo(out vCenter, out radius_1);
                     vCenters.Add(vCenter);
                     radius.Add(radius_1);
                     maxScale = 0;

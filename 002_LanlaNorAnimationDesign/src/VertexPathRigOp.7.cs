@@ -247,7 +247,7 @@ namespace LanlaNor.AnimationDesign
                   Vector3 derivative1 = Vector3.Zero;
                   Vector3 derivative2 = Vector3.Zero;
                   int index = -1;
-                  Curve.GetPoint(crvDriven, posInCurve_Driven, ref vPos_XYZ, ref derivative1, ref derivative2, ref index);
+                  Curve.GetPoint(crvDriven, posInCurve_Driven, out vPos_XYZ, out derivative1, out derivative2, out index);
                   vPos_XYZ = Vector3.TransformCoordinate(vPos_XYZ, chDriven.GetCurveHoldingMatrix());
                   CubicPoint cpMin = null;
                   CubicPoint cpMax = null;
@@ -256,7 +256,7 @@ namespace LanlaNor.AnimationDesign
                   // The parameter is placed between two cubic points, with blendingValue being the
                   // weight of cpMax. Twist and scale are blended linearly between those two
                   // points.
-                  chDriven.GetBetweenPointsAtCurve(0, posInCurve_Driven, ref cpMin, ref cpMax, ref blendingValue);
+                  chDriven.GetBetweenPointsAtCurve(0, posInCurve_Driven, out cpMin, out cpMax, out blendingValue);
                   if (cpMin != null && cpMax != null)
                   {
                     if (cpMin.refMatRecord != null && cpMax.refMatRecord != null)
@@ -379,13 +379,13 @@ namespace LanlaNor.AnimationDesign
                     Vector3 derivative1 = Vector3.Zero;
                     Vector3 derivative2 = Vector3.Zero;
                     int index = -1;
-                    Curve.GetPoint(crvDriven, posInCurve_Driven, ref vPos_XYZ, ref derivative1, ref derivative2, ref index);
+                    Curve.GetPoint(crvDriven, posInCurve_Driven, out vPos_XYZ, out derivative1, out derivative2, out index);
                     vPos_XYZ = Vector3.TransformCoordinate(vPos_XYZ, chDriven.GetCurveHoldingMatrix());
                     CubicPoint cpMin = null;
                     CubicPoint cpMax = null;
                     float blendingValue = 0;
 
-                    chDriven.GetBetweenPointsAtCurve(0, posInCurve_Driven, ref cpMin, ref cpMax, ref blendingValue);
+                    chDriven.GetBetweenPointsAtCurve(0, posInCurve_Driven, out cpMin, out cpMax, out blendingValue);
                     if (cpMin != null && cpMax != null)
                     {
                       if (cpMin.refMatRecord != null && cpMax.refMatRecord != null)

@@ -652,7 +652,7 @@ public class VertexWeldOp : BaseModelingOperation
 				Vector3 direction = Vector3.Zero;
 				if (BaseVertex.ContainedInComponent(vertex))
 				{
-					BaseVertex.GetRetopProjectInfo(vertex, ref to, ref direction);
+					BaseVertex.GetRetopProjectInfo(vertex, out to, out direction);
 				}
 				component.modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(to, direction, out Polygon polyIn, out Vector3 point4D);
 				if (polyIn != null)
@@ -3192,7 +3192,7 @@ public class VertexWeldOp : BaseModelingOperation
 					Vector3 direction = Vector3.Zero;
 					if (BaseVertex.ContainedInComponent(vertex))
 					{
-						BaseVertex.GetRetopProjectInfo(vertex, ref to, ref direction);
+						BaseVertex.GetRetopProjectInfo(vertex, out to, out direction);
 					}
 					modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(to, direction, out Polygon polyIn, out Vector3 point4D);
 					if (polyIn != null)
@@ -4250,7 +4250,7 @@ public class VertexWeldOp : BaseModelingOperation
 		Vector3 cursorDir = default(Vector3);
 		if (modelDesigner.sceneExplorerControl.RetopoModeEnabled)
 		{
-			modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, ref cursorPt, ref cursorDir);
+			modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out cursorPt, out cursorDir);
 			modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint((CharacterHolder)null, cursorPt, cursorDir, out Polygon polyIn, out Vector3 point4D);
 			if (polyIn != null)
 			{

@@ -79,7 +79,7 @@ namespace LanlaNor.AnimationDesign
                             var present = ((AbstractGraphicWindow)modelDesigner.graphicWindow).selectedPresentTarget;
                             Vector3 paintPoint_In_World_Position = new Vector3();
                             Vector3 paintDir_In_World_Direction = new Vector3();
-                            present.cursorClerk.GetCursorPtAndDirInWorldSpace(centerPt.X, centerPt.Y, ref paintPoint_In_World_Position, ref paintDir_In_World_Direction);
+                            present.cursorClerk.GetCursorPtAndDirInWorldSpace(centerPt.X, centerPt.Y, out paintPoint_In_World_Position, out paintDir_In_World_Direction);
                             // For paint-through the depth reference becomes the cursor's world
                             // point, not the point picked on the surface.
                             if (paintThrough)

@@ -18,7 +18,7 @@ namespace LanlaNor
             {
                 Vector3 rayPt = new Vector3();
                 Vector3 rayDir = new Vector3();
-                modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, ref rayPt, ref rayDir);
+                modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out rayPt, out rayDir);
 
                 // The cheap screen-rect test rejects most polygons before the ray intersection
                 // runs.
