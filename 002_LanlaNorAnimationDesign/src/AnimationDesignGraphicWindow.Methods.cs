@@ -221,5 +221,14 @@ namespace LanlaNor.AnimationDesign
             }
             HideUnselectedCharacters();
         }
+
+        /// <summary>Keeps the smart tips above the viewports after the viewport layout changed.</summary>
+        public void BringSmartTipsToFront()
+        {
+            if (smartTipsSystem != null && smartTipsSystem.menuShown)
+            {
+                smartTipsSystem.ShowMenu(false);
+            }
+        }
     }
 }

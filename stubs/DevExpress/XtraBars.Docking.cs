@@ -1,5 +1,7 @@
 // Stand-in for DevExpress WinForms (DevExpress.XtraBars.Docking): dock manager and dock panels as docked Windows Forms panels, floating tool windows and auto-hide strips, written from what LanlaNor calls.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -74,7 +76,7 @@ namespace DevExpress.XtraBars.Docking
         }
     }
 
-    public class AutoHideContainerCollection : Collection<AutoHideContainer>
+    public class AutoHideContainerCollection : CollectionBase, IEnumerable<AutoHideContainer>
     {
         readonly DockManager manager;
 
@@ -83,16 +85,32 @@ namespace DevExpress.XtraBars.Docking
             this.manager = manager;
         }
 
+        public AutoHideContainer this[int index]
+        {
+            get { return (AutoHideContainer)this.List[index]; }
+        }
+
+        public void Add(AutoHideContainer container)
+        {
+            this.List.Add(container);
+        }
+
         public void AddRange(AutoHideContainer[] containers)
         {
             foreach (AutoHideContainer container in containers) this.Add(container);
         }
 
-        protected override void InsertItem(int index, AutoHideContainer container)
+        protected override void OnInsertComplete(int index, object value)
         {
-            base.InsertItem(index, container);
+            base.OnInsertComplete(index, value);
+            AutoHideContainer container = (AutoHideContainer)value;
             container.Manager = this.manager;
             foreach (DockPanel panel in container.Controls.OfType<DockPanel>().ToList()) this.manager.Register(panel);
+        }
+
+        IEnumerator<AutoHideContainer> IEnumerable<AutoHideContainer>.GetEnumerator()
+        {
+            return this.InnerList.Cast<AutoHideContainer>().GetEnumerator();
         }
     }
 
