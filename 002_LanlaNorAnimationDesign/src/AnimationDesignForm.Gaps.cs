@@ -370,6 +370,12 @@ namespace LanlaNor.AnimationDesign
 			this.dockPanelMaterialLibrary2_Container.Controls.Add(this.materialLibraryControl2);
 
 			this.graphicWindow = new AnimationDesignGraphicWindow(this, this.panel1);
+			// The base window made the present target of panel1 (index 0); the other three views
+			// get theirs here, so presentTargets holds four entries in panel order.
+			this.graphicWindow.presentTargets.Add(new AbstractGraphicWindow.PresentTarget(this.graphicWindow, this.panel2, 1));
+			this.graphicWindow.presentTargets.Add(new AbstractGraphicWindow.PresentTarget(this.graphicWindow, this.panel3, 2));
+			this.graphicWindow.presentTargets.Add(new AbstractGraphicWindow.PresentTarget(this.graphicWindow, this.panel4, 3));
+			this.viewPortLayoutManager = new ViewPortLayoutManager(this);
 			((AnimationDesignGraphicWindow)this.graphicWindow).DoStuffAfterConstruction();
 
 			this.undoRedoControl = new UndoRedoControl(this.graphicWindow);

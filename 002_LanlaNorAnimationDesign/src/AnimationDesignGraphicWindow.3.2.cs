@@ -265,7 +265,7 @@ namespace LanlaNor.AnimationDesign
             modelDesigner.ApplyCustomSettings();
         }
 
-        public void DoUserInitialSettings()
+        public override void DoUserInitialSettings()
         {
             // The flag is cleared before the reset, so the preset hotkey style is applied at most
             // once per first run.

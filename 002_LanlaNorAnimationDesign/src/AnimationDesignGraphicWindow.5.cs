@@ -435,7 +435,7 @@ namespace LanlaNor.AnimationDesign {
         /// This method can therefore be called from a non-UI thread, provided the main form's
         /// handle exists. The delegate is created once and reused.
         /// </summary>
-        public void LaunchPreference() {
+        public override void LaunchPreference() {
             if (miPreferenceForm == null) {
                 miPreferenceForm = new System.Windows.Forms.MethodInvoker(this.ShowPreferenceForm);
             }

@@ -98,7 +98,6 @@ namespace LanlaNor.AnimationDesign
 		public ShortCutRedirectModifierOp shortCutRedirectModifierOp;
 		public bool[] projectionMatrixRestored;
 		public int newAddedMeshID;
-		public bool Key_C_Down;
 		public static int DrawMeshAutoWeldThreshold;
 		public bool keyDown;
 		public bool backwardKeyDown;

@@ -4,10 +4,8 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
     {
-        /// <summary>The window's view commands, its common commands, and both lists together.</summary>
+        /// <summary>The window's view commands (its common commands and both lists together are in BaseGraphicWindow).</summary>
         public ArrayList viewOperations;
-        public ArrayList shortCutCommonOperations;
-        public ArrayList generalShortcutOps;
 
         /// <summary>The window's tool lists (each an ArrayList of tools).</summary>
         public ArrayList ArExecutableTools

@@ -310,7 +310,7 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>Whether an item is selected after applying op to its current state; inList tells whether op's items contain it.</summary>
-        private static bool ApplySelectionOperator(bool current, bool inList, ModelDesigner.SelectionOperator op)
+        internal static bool ApplySelectionOperator(bool current, bool inList, ModelDesigner.SelectionOperator op)
         {
             switch (op)
             {

@@ -24,6 +24,9 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Set to make the next edge draw set up the device state for edges again.</summary>
         public static bool DeviceDrawEdgeNotInitilized = true;
 
+        /// <summary>Set when edges are drawn in the alternative colour scheme; ModelDesigner toggles it.</summary>
+        public static bool EdgeColorSwitched;
+
         static Material CreatePolygonSelectionMaterial(Color color)
         {
             Material material = new Material();
@@ -146,7 +149,163 @@ namespace LanlaNor.AnimationDesign
 
         #endregion
 
+        #region Skinning
+
+        public static void ComputeVertexSkinWeightFromNeighbouringVertices(BaseVertex vertex, ArrayList neighbours, Component component)
+        {
+            BaseVertex[] arr = new BaseVertex[neighbours == null ? 0 : neighbours.Count];
+            if (neighbours != null)
+                neighbours.CopyTo(arr);
+            ComputeVertexSkinWeightFromNeighbouringVertices(vertex, arr, component);
+        }
+
+        /// <summary>
+        /// Gives a new vertex the mean of its neighbours' bone weights: every neighbour counts
+        /// equally, and ApplySkinWeight keeps the strongest bones and normalises them.
+        /// </summary>
+        public static void ComputeVertexSkinWeightFromNeighbouringVertices(BaseVertex vertex, BaseVertex[] neighbours, Component component)
+        {
+            if (vertex == null || component == null || component.ar_VertexSkinInfos == null || neighbours == null)
+                return;
+            ArrayList boneIndices = new ArrayList();
+            ArrayList weights = new ArrayList();
+            foreach (BaseVertex n in neighbours)
+            {
+                if (n == null || n.component == null || n.component.ar_VertexSkinInfos == null || n.vertexIndexInArray < 0 || n.vertexIndexInArray >= n.component.ar_VertexSkinInfos.Length)
+                    continue;
+                int[] frames = n.component.ar_VertexSkinInfos[n.vertexIndexInArray].blendingFrameIndices;
+                float[] ws = n.component.ar_VertexSkinInfos[n.vertexIndexInArray].blendingWeights;
+                if (frames == null || ws == null)
+                    continue;
+                for (int i = 0; i < frames.Length && i < ws.Length; i++)
+                {
+                    int at = boneIndices.IndexOf(frames[i]);
+                    if (at < 0)
+                    {
+                        boneIndices.Add(frames[i]);
+                        weights.Add(ws[i]);
+                    }
+                    else
+                        weights[at] = (float)weights[at] + ws[i];
+                }
+            }
+            BaseVertex.ApplySkinWeight(vertex, boneIndices, weights);
+        }
+
+        #endregion
+
+        #region Ownership and caches
+
+        /// <summary>True while a character holder lists this component among its components.</summary>
+        public bool ContainedInCharacterHolder()
+        {
+            return this.characterHolder != null && this.characterHolder.components != null && this.characterHolder.components.Contains(this);
+        }
+
+        /// <summary>When set, subdivision-hidden edges stay selectable whatever the caller asks.</summary>
+        public static bool AllowSubdEdgeSelection;
+
+        /// <summary>The component is a retopology reference when its holder is one.</summary>
+        public bool IsRetopoReference
+        {
+            get { return this.characterHolder != null && this.characterHolder.IsRetopoReference; }
+        }
+
+        /// <summary>The component is hidden for retopology when its holder is.</summary>
+        public bool IsRetopoHidden
+        {
+            get { return this.characterHolder != null && this.characterHolder.IsRetopoHidden; }
+        }
+
+        /// <summary>
+        /// Rebuilds the mesh so its material subsets and textures come again from the holder's
+        /// material list (BuildMesh reads them), after materials or their textures were replaced.
+        /// </summary>
+        public void UpdateMeshMaterial()
+        {
+            UpdateMesh();
+        }
+
+        /// <summary>
+        /// Forgets the split markers (splitVertex, splitEdge, splitPoly) that link elements to
+        /// their source or mirror elements, unless clearingSubobjectMarkerDisabled keeps them.
+        /// </summary>
+        public void ClearSubObjectMarkers()
+        {
+            if (this.clearingSubobjectMarkerDisabled)
+                return;
+            foreach (BaseVertex v in this.ar_Vertexs)
+                if (v is Vertex) ((Vertex)v).splitVertex = null;
+            foreach (BaseEdge e in this.ar_Edges)
+                if (e != null) this.ar_EdgeModelingAidInfos[e.edgeIndexInArray].splitEdge = null;
+            foreach (BasePolygon p in this.ar_Polys)
+                if (p is Polygon) ((Polygon)p).splitPoly = null;
+        }
+
+        /// <summary>Drops the cubic cell containers of the polygons, so the next spatial query builds them again.</summary>
+        public void ClearPolygonCubicCellContainer()
+        {
+            this.polygonCubicCellContainer = null;
+            this.polygonCubicCellContainer2 = null;
+        }
+
+        #endregion
+
+        #region Subdivision selection
+
+        /// <summary>
+        /// Copies the vertex selection weights of the base mesh onto the most subdivided mesh. The
+        /// first vertices of every subdivision level map one to one onto the parent's vertices
+        /// with the same index, so index i of the base is index i of the finer mesh.
+        /// </summary>
+        public static void SynclonizeSelection_BaseMeshComponentToSubMeshComponent(BaseComponent baseComponent, BaseComponent subComponent)
+        {
+            if (baseComponent == null || subComponent == null || baseComponent == subComponent)
+                return;
+            int n = Math.Min(baseComponent.ar_Vertexs.Length, subComponent.ar_Vertexs.Length);
+            for (int i = 0; i < n; i++)
+            {
+                Vertex vBase = baseComponent.ar_Vertexs[i] as Vertex;
+                Vertex vSub = subComponent.ar_Vertexs[i] as Vertex;
+                if (vBase != null && vSub != null)
+                    vSub.weight = vBase.weight;
+            }
+            if (subComponent is Component)
+                ((Component)subComponent).OnItemSelectionChanged();
+        }
+
+        #endregion
+
         #region Lattice
+
+        /// <summary>Moves every lattice control point bound to a mesh vertex onto that vertex's position.</summary>
+        public static void UpdateLatticeVertexPositionsFromVertexPositions(Component component)
+        {
+            if (component == null || component.ar_LatticeVertexs == null)
+                return;
+            foreach (LatticeVertex lv in component.ar_LatticeVertexs)
+            {
+                if (lv == null || lv.vertex == null || lv.vertex.component == null)
+                    continue;
+                int i = lv.vertex.vertexIndexInArray;
+                if (i > -1 && i < lv.vertex.component.ar_VertexGeometryInfos.Length)
+                    lv.vPos = lv.vertex.component.ar_VertexGeometryInfos[i].vPos_XXX;
+            }
+        }
+
+        /// <summary>True when any lattice control point is hidden.</summary>
+        public bool HasHiddenLatticeVerts
+        {
+            get
+            {
+                if (this.ar_LatticeVertexs == null)
+                    return false;
+                foreach (LatticeVertex lv in this.ar_LatticeVertexs)
+                    if (lv != null && lv.hidden)
+                        return true;
+                return false;
+            }
+        }
 
         /// <summary>A snapshot of the lattice control point positions, indexed like ar_LatticeVertexs.</summary>
         public static Vector3[,,] RetrieveLatticeVerticesPositions(Component component)
@@ -161,6 +320,53 @@ namespace LanlaNor.AnimationDesign
                         if (lv[x, y, z] != null)
                             positions[x, y, z] = lv[x, y, z].vPos;
             return positions;
+        }
+
+        #endregion
+
+        #region Hidden state and border edges
+
+        /// <summary>A vertex counts as hidden by polygons when it has polygons and all of them are hidden.</summary>
+        public void UpdateVertexPolygonHiddenState()
+        {
+            foreach (BaseVertex v in this.ar_Vertexs)
+            {
+                if (v == null)
+                    continue;
+                ArrayList polys = BaseVertex.GetAllPolysFromSmoothGroups(v);
+                bool allHidden = polys.Count > 0;
+                foreach (BasePolygon p in polys)
+                {
+                    if (!p.hidden) { allHidden = false; break; }
+                }
+                v.polyHidden = allHidden;
+            }
+        }
+
+        /// <summary>The edges of the given polygons that have exactly one of those polygons on their sides: the outline of the set.</summary>
+        public static ArrayList GetBorderEdges(ArrayList polys)
+        {
+            ArrayList result = new ArrayList();
+            Hashtable inSet = new Hashtable();
+            foreach (BasePolygon p in polys)
+                if (p != null) inSet[p] = true;
+            Hashtable seen = new Hashtable();
+            foreach (BasePolygon p in polys)
+            {
+                if (p == null)
+                    continue;
+                foreach (BaseEdge e in BasePolygon.GetEdgeArray(p))
+                {
+                    if (e == null || seen.ContainsKey(e))
+                        continue;
+                    seen[e] = true;
+                    BasePolygon a = BaseEdge.GetPolyA(e), b = BaseEdge.GetPolyB(e);
+                    int count = (a != null && inSet.ContainsKey(a) ? 1 : 0) + (b != null && b != a && inSet.ContainsKey(b) ? 1 : 0);
+                    if (count == 1)
+                        result.Add(e);
+                }
+            }
+            return result;
         }
 
         #endregion

@@ -15,6 +15,20 @@ namespace LanlaNor.AnimationDesign
 		public decimal Maximum;
 		public decimal Minimum;
 		public decimal Increment;
+		/// <summary>The form's own NumericUpDown that this control stands in for.</summary>
+		public NumericUpDown nud;
+		/// <summary>The inner control (text box or a button) that has the focus, or null.</summary>
+		public Control focusedCtrl
+		{
+			get
+			{
+				foreach (Control c in this.Controls)
+				{
+					if (c.Focused) return c;
+				}
+				return null;
+			}
+		}
 		private decimal valueOnGotFocus;
 		private bool lmbPressed_btnUp;
 		private float lmbPressedTime;

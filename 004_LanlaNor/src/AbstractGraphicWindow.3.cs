@@ -79,7 +79,7 @@ namespace LanlaNor
 
 
 		[NonSerialized]
-		public ArrayList presentTargets = new ArrayList();
+		public System.Collections.Generic.List<PresentTarget> presentTargets = new System.Collections.Generic.List<PresentTarget>();
 
 
 		public bool isInMultyWindowDisplay = true;

@@ -1,0 +1,329 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using SlimDX;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// Commands of the designer core that the menus, the radial menu and the tools call:
+    /// render modes, edge and vertex selection shortcuts and soft selection.
+    /// </summary>
+    public partial class ModelDesigner
+    {
+        #region render modes
+
+        /// <summary>Sets the three draw flags of each holder's character.</summary>
+        private void SetRenderFlags(IEnumerable holders, bool transparent, bool gray, bool wireFrame)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            foreach (CharacterHolder ch in holders)
+            {
+                if (ch.character == null) continue;
+                ch.character.drawInTransparent = transparent;
+                ch.character.drawInGray = gray;
+                ch.character.drawInWireFrame = wireFrame;
+            }
+            OnRenderOptionChanged();
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Holders of the scene that are not selected.</summary>
+        private ArrayList AllUnselectedCharacters
+        {
+            get
+            {
+                ArrayList a = new ArrayList();
+                foreach (CharacterHolder ch in AllCharacters)
+                {
+                    if (!ch.Selected) a.Add(ch);
+                }
+                return a;
+            }
+        }
+
+        public void OnRenderOptionChanged()
+        {
+            this.changeFlags.selectionChanged = true;
+        }
+
+        public void SetSolidRendering() { SetRenderFlags(AllSelectedCharacters, false, false, false); }
+        public void SetSolidRenderingAll() { SetRenderFlags(AllCharacters, false, false, false); }
+        public void SetSolidRenderingUnselected() { SetRenderFlags(AllUnselectedCharacters, false, false, false); }
+        public void SetSolidGrayRendering() { SetRenderFlags(AllSelectedCharacters, false, true, false); }
+        public void SetSolidGrayRenderingAll() { SetRenderFlags(AllCharacters, false, true, false); }
+        public void SetSolidGrayRenderingUnselected() { SetRenderFlags(AllUnselectedCharacters, false, true, false); }
+        public void SetTransparentRendering() { SetRenderFlags(AllSelectedCharacters, true, false, false); }
+        public void SetTransparentRenderingAll() { SetRenderFlags(AllCharacters, true, false, false); }
+        public void SetTransparentRenderingUnselected() { SetRenderFlags(AllUnselectedCharacters, true, false, false); }
+        public void SetWireMeshRendering() { SetRenderFlags(AllSelectedCharacters, false, false, true); }
+        public void SetWireMeshRenderingAll() { SetRenderFlags(AllCharacters, false, false, true); }
+        public void SetWireMeshRenderingUnselected() { SetRenderFlags(AllUnselectedCharacters, false, false, true); }
+
+        /// <summary>
+        /// Switches the selected characters between transparent and solid, as the graphic window
+        /// does outside model design; gray and wireframe are cleared.
+        /// </summary>
+        public void ToggleTransparentSolidRendering()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            foreach (CharacterHolder ch in AllSelectedCharacters)
+            {
+                if (ch.character == null) continue;
+                ch.character.drawInTransparent = !ch.character.drawInTransparent;
+                ch.character.drawInGray = false;
+                ch.character.drawInWireFrame = false;
+            }
+            OnRenderOptionChanged();
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+
+        #region edge and vertex selection shortcuts
+
+        /// <summary>The editable mesh of each enabled component of the selected editable meshes.</summary>
+        private ArrayList SelectedEditableMeshes()
+        {
+            ArrayList meshes = new ArrayList();
+            foreach (CharacterHolder chi in AllSelectedEditableMeshCharacters)
+            {
+                foreach (Component component in chi.components)
+                {
+                    if (component.Disabled) continue;
+                    Component editableMesh = component;
+                    if (editableMesh.Subdivided)
+                    {
+                        editableMesh = (Component)editableMesh.baseMeshComponent;
+                    }
+                    meshes.Add(editableMesh);
+                }
+            }
+            return meshes;
+        }
+
+        /// <summary>
+        /// Replaces the edge selection of every selected editable mesh with its visible edges that
+        /// match, the way SelectHardEdges does. A mesh whose selection already equals the result is left as it is.
+        /// </summary>
+        private void SelectEdgesWhere(Predicate<Edge> match, string shortcutName)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            if (characterCurrent != null && !characterCurrent.hidden_XXX && characterCurrent.isMeshObject)
+            {
+                Cursor oldCursor = mainForm.Cursor;
+                mainForm.Cursor = Cursors.WaitCursor;
+                bool selectionChanged = false;
+                undoRedoManager.CreateTemperaryEdgeSelectionKey();
+                foreach (Component editableMesh in SelectedEditableMeshes())
+                {
+                    ArrayList aEdges = new ArrayList();
+                    bool differs = false;
+                    foreach (Edge edge in editableMesh.ar_Edges)
+                    {
+                        bool take = !edge.IsHidden() && match(edge);
+                        if (take) aEdges.Add(edge);
+                        if (take != edge.selected) differs = true;
+                    }
+                    if (differs)
+                    {
+                        selectionChanged = true;
+                        editableMesh.MergeEdgeSelection(aEdges, SelectionOperator.replace);
+                        editableMesh.selected = false;
+                    }
+                }
+                if (selectionChanged)
+                {
+                    undoRedoManager.ConfirmTemperaryKey();
+                    OnEdgeOperationPerformed();
+                }
+                else
+                {
+                    undoRedoManager.UnconfirmTemperaryKey();
+                }
+                mainForm.Cursor = oldCursor;
+                graphicWindow.UpdateAllViews();
+            }
+            graphicWindow.SetLastShortcutOperation("Edge Shortcut Tools", shortcutName);
+        }
+
+        public void SelectOpenEdges()
+        {
+            SelectEdgesWhere(delegate (Edge edge) { return edge.IsOpenEdge(); }, "Select Open Edges");
+        }
+
+        public void UVSeamEdgesSelect()
+        {
+            SelectEdgesWhere(delegate (Edge edge) { return edge.IsUVSeamEdge(); }, "Select UV Seam Edges");
+        }
+
+        /// <summary>Selects the visible edges that were not selected and deselects the selected ones.</summary>
+        public void InverseEdgeSelection()
+        {
+            SelectEdgesWhere(delegate (Edge edge) { return !edge.selected; }, "Inverse Selection");
+        }
+
+        /// <summary>Toggles the selection of every visible vertex of the selected editable meshes.</summary>
+        public void InverseVertexSelection()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            if (characterCurrent != null && !characterCurrent.hidden_XXX && characterCurrent.isMeshObject)
+            {
+                undoRedoManager.CreateTemperaryVertexSelectionKey();
+                bool selectionChanged = false;
+                foreach (Component editableMesh in SelectedEditableMeshes())
+                {
+                    ArrayList aVertices = new ArrayList();
+                    foreach (Vertex vertex in editableMesh.ar_Vertexs)
+                    {
+                        if (vertex != null && !vertex.IsHidden()) aVertices.Add(vertex);
+                    }
+                    if (aVertices.Count > 0)
+                    {
+                        selectionChanged = true;
+                        editableMesh.MergeVertexSelection(aVertices, SelectionOperator.toggle);
+                        editableMesh.selected = false;
+                    }
+                }
+                if (selectionChanged)
+                {
+                    undoRedoManager.ConfirmTemperaryKey();
+                    OnVertexOperationPerformed();
+                }
+                else
+                {
+                    undoRedoManager.UnconfirmTemperaryKey();
+                }
+                graphicWindow.UpdateAllViews();
+            }
+            graphicWindow.SetLastShortcutOperation("Vertex Shortcut Tools", "Inverse Selection");
+        }
+
+        /// <summary>The vertex counterpart of OnEdgeOperationPerformed: brings the designer into vertex mode.</summary>
+        private void OnVertexOperationPerformed()
+        {
+            if (this.streamLineEngine.IsDrawMeshToolActivated)
+                return;
+            if (this.currentOperation == this.tweakOp)
+            {
+                return;
+            }
+            if (this.currentObjectMode != ObjectMode.vertex)
+            {
+                this.ConvertSelectionOnObjectModeChangedDisabled = true;
+                this.CurrentObjectMode = ObjectMode.vertex;
+                this.ConvertSelectionOnObjectModeChangedDisabled = false;
+            }
+        }
+
+        #endregion
+
+        #region soft selection
+
+        /// <summary>Switches soft selection on or off and keeps the menu item in step.</summary>
+        public void ToggleSoftSelection()
+        {
+            bool enabled = !this.softSelectionClerk.SoftSelectionEnabled;
+            this.softSelectionClerk.SoftSelectionEnabled = enabled;
+            this.SoftSelectionEnabled = enabled;
+            if (mainForm != null)
+            {
+                mainForm.mnuSoftSelectionEnabled.Checked = enabled;
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+        #region notifications
+
+        /// <summary>One spline was modified; see the overload for a list.</summary>
+        public void OnCurveModified(CharacterHolder curveCharacter)
+        {
+            ArrayList curveCharacters = new ArrayList();
+            if (curveCharacter != null)
+            {
+                curveCharacters.Add(curveCharacter);
+            }
+            OnCurveModified(curveCharacters);
+        }
+
+        /// <summary>
+        /// Splines were modified by a tool: they are flagged as modified and the current
+        /// operation, which may be built on them, is told.
+        /// </summary>
+        public void OnCurveModified(ArrayList curveCharacters)
+        {
+            foreach (CharacterHolder ch in curveCharacters)
+            {
+                ch.changeFlags.modified = true;
+            }
+            if (this.currentOperation != null)
+            {
+                this.currentOperation.OnCurveModified(curveCharacters);
+            }
+        }
+
+        #endregion
+        #region workplane
+
+        /// <summary>
+        /// Shows and locks the workplane on a world plane through the origin. The plane's normal is
+        /// the matrix's second row, built the way WorkPlane.Update builds it for a world axis:
+        /// 0 gives the YZ plane, 1 the ZX plane, 2 the XY plane.
+        /// </summary>
+        private void AlignWorkPlaneToWorld(int axisIndex, string description)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            Matrix r = Matrix.Identity;
+            if (axisIndex == 0)
+            {
+                r.M21 = 1; r.M22 = 0; r.M23 = 0;
+                r.M11 = 0; r.M12 = -1; r.M13 = 0;
+            }
+            else if (axisIndex == 2)
+            {
+                r.M21 = 0; r.M22 = 0; r.M23 = 1;
+                r.M31 = 0; r.M32 = -1; r.M33 = 0;
+            }
+            undoRedoManager.CreateTemproraryWorkplaneKey(description);
+            graphicWindow.workPlane.AssignMatrix(r);
+            graphicWindow.workPlane.matrixChanged = true;
+            undoRedoManager.ConfirmTemperaryKey();
+            graphicWindow.UpdateAllViews();
+        }
+
+        public void AlignWorkPlaneToWorldYZ() { AlignWorkPlaneToWorld(0, "Align workplane to world YZ"); }
+        public void AlignWorkPlaneToWorldZX() { AlignWorkPlaneToWorld(1, "Align workplane to world ZX"); }
+        public void AlignWorkPlaneToWorldXY() { AlignWorkPlaneToWorld(2, "Align workplane to world XY"); }
+
+        #endregion
+
+        #region keyboard state
+
+        /// <summary>
+        /// True while the stepping toggle key, Ctrl (the bottom bar's "stepping enabled on Ctrl
+        /// down" option names it), is held.
+        /// </summary>
+        public bool IsSteppingEnabledToggleKeyActivated
+        {
+            get { return (Control.ModifierKeys & Keys.Control) == Keys.Control; }
+        }
+
+        #endregion
+    }
+}
