@@ -325,5 +325,20 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+        #region background images
+
+        /// <summary>The viewport background images set behind the objects, with the shared transparency.</summary>
+        public void RenderBGImgBack()
+        {
+            this.backGroundImageManager.DrawBackgroundImages(false, true);
+        }
+
+        /// <summary>The viewport background images set in front of the objects, with the shared transparency.</summary>
+        public void RenderBGImgFront()
+        {
+            this.backGroundImageManager.DrawBackgroundImages(true, true);
+        }
+
+        #endregion
     }
 }
