@@ -293,6 +293,64 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>
+        /// Rest position of lattice point (x, y, z): the regular grid the lattice box was created
+        /// with, centred on the origin, lattice_length along x, lattice_height along y and
+        /// lattice_width along z.
+        /// </summary>
+        Vector3 LatticeRestPosition(int x, int y, int z)
+        {
+            int nx = Math.Max(1, this.ar_LatticeVertexs.GetLength(0) - 1);
+            int ny = Math.Max(1, this.ar_LatticeVertexs.GetLength(1) - 1);
+            int nz = Math.Max(1, this.ar_LatticeVertexs.GetLength(2) - 1);
+            return new Vector3(-this.lattice_length / 2 + this.lattice_length * x / nx,
+                               -this.lattice_height / 2 + this.lattice_height * y / ny,
+                               -this.lattice_width / 2 + this.lattice_width * z / nz);
+        }
+
+        /// <summary>True when no lattice control point has left its rest grid position.</summary>
+        public static bool IsAllLatticePointsAtOriginalPosition(Component component)
+        {
+            LatticeVertex[,,] lv = component.ar_LatticeVertexs;
+            if (lv == null)
+                return true;
+            float tolerance = 1e-4f * Math.Max(1f, Math.Max(component.lattice_length, Math.Max(component.lattice_height, component.lattice_width)));
+            for (int x = 0; x < lv.GetLength(0); x++)
+                for (int y = 0; y < lv.GetLength(1); y++)
+                    for (int z = 0; z < lv.GetLength(2); z++)
+                        if (lv[x, y, z] != null && (lv[x, y, z].vPos - component.LatticeRestPosition(x, y, z)).Length() > tolerance)
+                            return false;
+            return true;
+        }
+
+        /// <summary>
+        /// Puts every lattice control point back on its rest grid position. With moveBoundVertices
+        /// the cage vertices bound to the points follow and the mesh is rebuilt.
+        /// </summary>
+        public void RestoreLatticeVertexPosition(bool moveBoundVertices)
+        {
+            LatticeVertex[,,] lv = this.ar_LatticeVertexs;
+            if (lv == null)
+                return;
+            ArrayList moved = new ArrayList();
+            for (int x = 0; x < lv.GetLength(0); x++)
+                for (int y = 0; y < lv.GetLength(1); y++)
+                    for (int z = 0; z < lv.GetLength(2); z++)
+                    {
+                        LatticeVertex p = lv[x, y, z];
+                        if (p == null)
+                            continue;
+                        p.vPos = LatticeRestPosition(x, y, z);
+                        if (moveBoundVertices && p.vertex != null && p.vertex.component == this && p.vertex.vertexIndexInArray > -1)
+                        {
+                            this.ar_VertexGeometryInfos[p.vertex.vertexIndexInArray].vPos_XXX = p.vPos;
+                            moved.Add(p.vertex);
+                        }
+                    }
+            if (moved.Count > 0)
+                UpdateAfterDeforming(moved);
+        }
+
         /// <summary>True when any lattice control point is hidden.</summary>
         public bool HasHiddenLatticeVerts
         {

@@ -260,14 +260,14 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Splines were modified by a tool: they are flagged as modified and the current
+        /// Splines were modified by a tool: they are marked modified (which marks the scene too) and the current
         /// operation, which may be built on them, is told.
         /// </summary>
         public void OnCurveModified(ArrayList curveCharacters)
         {
             foreach (CharacterHolder ch in curveCharacters)
             {
-                ch.changeFlags.modified = true;
+                ch.modified = true;
             }
             if (this.currentOperation != null)
             {
@@ -337,6 +337,162 @@ namespace LanlaNor.AnimationDesign
         public void RenderBGImgFront()
         {
             this.backGroundImageManager.DrawBackgroundImages(true, true);
+        }
+
+        #endregion
+        #region snap point markers
+
+        /// <summary>Draws the marker of a snapped point, as the stream line tools draw their points.</summary>
+        public void RenderSnapPoint(Vector3 pt)
+        {
+            RenderSnapPointCore(pt, 6f, true);
+        }
+
+        public void RenderSnapPoint(ReferenceVector3 refPt)
+        {
+            if (refPt != null)
+            {
+                RenderSnapPoint(refPt.v);
+            }
+        }
+
+        /// <summary>A larger marker; with depthTest false it shows through the objects.</summary>
+        public void RenderSnapPointBold(ReferenceVector3 refPt, bool depthTest)
+        {
+            if (refPt != null)
+            {
+                RenderSnapPointCore(refPt.v, 10f, depthTest);
+            }
+        }
+
+        public void RenderSnapPointBold(ReferenceVector3 refPt)
+        {
+            RenderSnapPointBold(refPt, true);
+        }
+
+        private void RenderSnapPointCore(Vector3 pt, float size, bool depthTest)
+        {
+            if (graphicWindow == null || graphicWindow.selectedPresentTarget == null)
+            {
+                return;
+            }
+            Matrix viewProj = graphicWindow.matView * graphicWindow.matProj;
+            this.streamLineEngine.RenderPoint(pt, viewProj, size, Curve.DotVertexSnapColor, 255, depthTest);
+        }
+
+        #endregion
+        #region isolation
+
+        /// <summary>The holders IsolateSelection hid, shown again when isolation is turned off.</summary>
+        private ArrayList isolationHiddenCharacters = new ArrayList();
+
+        /// <summary>
+        /// Toggles isolation: on, every visible holder that is not selected is hidden; off, the
+        /// holders hidden that way are shown again.
+        /// </summary>
+        private void IsolateSelection()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            if (this.sceneMiscInfo.isIsolationSelectionOn.value)
+            {
+                foreach (CharacterHolder ch in this.isolationHiddenCharacters)
+                {
+                    ch.hidden_XXX = false;
+                }
+                this.isolationHiddenCharacters.Clear();
+                this.sceneMiscInfo.isIsolationSelectionOn.value = false;
+            }
+            else
+            {
+                if (AllSelectedCharacters.Count == 0)
+                {
+                    return;
+                }
+                foreach (CharacterHolder ch in AllCharacters)
+                {
+                    if (!ch.Selected && !ch.hidden_XXX)
+                    {
+                        ch.hidden_XXX = true;
+                        this.isolationHiddenCharacters.Add(ch);
+                    }
+                }
+                this.sceneMiscInfo.isIsolationSelectionOn.value = true;
+            }
+            mainForm.mnuIsolateSelection.Checked = this.sceneMiscInfo.isIsolationSelectionOn.value;
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+        #region workplane visibility, lock and offset
+
+        public void ToggleWorkPlaneVisibility()
+        {
+            graphicWindow.workPlane.visible = !graphicWindow.workPlane.visible;
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Unlocks the workplane, or locks it again when it is unlocked (WorkPlane.locked toggles on false).</summary>
+        public void UnlockWorkPlane()
+        {
+            graphicWindow.workPlane.locked = false;
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Drops the workplane's free space, so it follows the world axes again.</summary>
+        public void ResetWorkplaneOffsetMatrix()
+        {
+            undoRedoManager.CreateTemproraryWorkplaneKey("Reset workplane free space");
+            graphicWindow.workPlane.ResetOffsetMatrix();
+            undoRedoManager.ConfirmTemperaryKey();
+        }
+
+        #endregion
+
+        #region undo and redo
+
+        public void Undo()
+        {
+            this.undoRedoManager.Undo();
+        }
+
+        public void Redo()
+        {
+            this.undoRedoManager.Redo();
+        }
+
+        #endregion
+        #region cameras
+
+        /// <summary>
+        /// The name of the camera object whose camera character has the hash code a viewport keeps
+        /// (the graphic window's camera table holds the characters), or null.
+        /// </summary>
+        public string GetCameraName(int cameraHashCode)
+        {
+            foreach (CharacterHolder ch in cameraCharacters)
+            {
+                if (ch.character != null && ch.character.GetHashCode() == cameraHashCode)
+                {
+                    return ch.name;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The hash code of the named camera object's character, or -1.</summary>
+        public int GetCameraHashCode(string cameraName)
+        {
+            foreach (CharacterHolder ch in cameraCharacters)
+            {
+                if (ch.character != null && ch.name == cameraName)
+                {
+                    return ch.character.GetHashCode();
+                }
+            }
+            return -1;
         }
 
         #endregion

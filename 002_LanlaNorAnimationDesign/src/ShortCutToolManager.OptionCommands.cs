@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Windows.Forms;
+using DevExpress.XtraBars.Docking;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -65,7 +66,10 @@ namespace LanlaNor.AnimationDesign
 
                 public abstract void LoadState(object state);
 
-                protected abstract void Apply();
+                /// <summary>Sets the option; a restore-only command has nothing to set.</summary>
+                protected virtual void Apply()
+                {
+                }
 
                 public override void Execute()
                 {
@@ -277,6 +281,30 @@ namespace LanlaNor.AnimationDesign
             }
 
             #endregion
+
+            /// <summary>Puts every docked tool window back to the visibility Record All Options saw.</summary>
+            class ShortCutOp_Restore_Windows : ShortCutOptionStateOp
+            {
+                public ShortCutOp_Restore_Windows(ModelDesigner modelDesigner) : base(modelDesigner, "Restore Windows", true) { }
+
+                public override object SaveState()
+                {
+                    Hashtable visibility = new Hashtable();
+                    foreach (DockPanel panel in Form.dockManager1.Panels)
+                        visibility[panel] = panel.Visibility;
+                    return visibility;
+                }
+
+                public override void LoadState(object state)
+                {
+                    foreach (DictionaryEntry entry in (Hashtable)state)
+                    {
+                        DockPanel panel = (DockPanel)entry.Key;
+                        if (panel.Visibility != (DockVisibility)entry.Value)
+                            panel.Visibility = (DockVisibility)entry.Value;
+                    }
+                }
+            }
 
             #region Manipulator mode and space
 
@@ -665,6 +693,28 @@ namespace LanlaNor.AnimationDesign
 
             #endregion
             #region Render options without a command of their own before
+
+            class ShortCutOpRenderShadedWireFrame : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderShadedWireFrame(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingShadedPlusWireFrame, false) { }
+            }
+
+            // The three cull commands follow the order of the cull menu entries and buttons:
+            // back facing, none, front facing.
+            class ShortCutOpRenderCull : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderCull(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingCullBackFacing, false) { }
+            }
+
+            class ShortCutOpRenderCull2 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderCull2(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingCullNone, false) { }
+            }
+
+            class ShortCutOpRenderCull3 : ShortCutRenderMenuOp
+            {
+                public ShortCutOpRenderCull3(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuModelingCullFrontFacing, false) { }
+            }
 
             class ShortCutOpShowSplineTangentFlow : ShortCutRenderMenuOp
             {

@@ -6,6 +6,9 @@ namespace LanlaNor.AnimationDesign
     public partial class UVUnwrapForm
     {
         // Designer fields created in InitializeComponent
+        private System.ComponentModel.IContainer components = null;
+        // Where the form was when it last closed; restored when it loads again.
+        private FormPositionRecord formPositionRecord;
         private System.Windows.Forms.ToolTip toolTip1;
         private System.Windows.Forms.ImageList imageListTwoShotsTool;
         internal System.Windows.Forms.Panel panelTexelControl;
