@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
+using System.Drawing;
 using System.Windows.Forms;
+
+using DevExpress.XtraBars.Docking;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -73,6 +77,108 @@ namespace LanlaNor.AnimationDesign
 		{
 			UserToolWindowControl.OpenURL();
 		}
+		#endregion
+
+		#region Viewport layout history
+		/// <summary>
+		/// Drops the per-layout camera settings read from the preferences (the layout array), used
+		/// when reading them failed part way.
+		/// </summary>
+		public void ResetLayoutArray()
+		{
+			this.arCamSettings = new ArrayList();
+		}
+
+		/// <summary>
+		/// Forgets what each layout remembered: the views are back in their panel order and the
+		/// saved cameras of every layout are cleared.
+		/// </summary>
+		public void ClearLayoutHistry()
+		{
+			this.viewPortLayout_Four = new int[] { 0, 1, 2, 3 };
+			this.viewPortLayout_ThreeTop = new int[] { 0, 1, 2 };
+			this.viewPortLayout_ThreeBottom = new int[] { 0, 1, 2 };
+			this.viewPortLayout_ThreeLeft = new int[] { 0, 1, 2 };
+			this.viewPortLayout_ThreeRight = new int[] { 0, 1, 2 };
+			this.viewPortLayout_TwoVertical = new int[] { 0, 1 };
+			this.viewPortLayout_TwoHorizontal = new int[] { 0, 1 };
+			this.viewPortLayout_One = new int[] { 0 };
+			Array.Clear(this.viewPortLayout_Four_CamSettings, 0, this.viewPortLayout_Four_CamSettings.Length);
+			Array.Clear(this.viewPortLayout_ThreeTop_CamSettings, 0, this.viewPortLayout_ThreeTop_CamSettings.Length);
+			Array.Clear(this.viewPortLayout_ThreeBottom_CamSettings, 0, this.viewPortLayout_ThreeBottom_CamSettings.Length);
+			Array.Clear(this.viewPortLayout_ThreeLeft_CamSettings, 0, this.viewPortLayout_ThreeLeft_CamSettings.Length);
+			Array.Clear(this.viewPortLayout_ThreeRight_CamSettings, 0, this.viewPortLayout_ThreeRight_CamSettings.Length);
+			Array.Clear(this.viewPortLayout_TwoVertical_CamSettings, 0, this.viewPortLayout_TwoVertical_CamSettings.Length);
+			Array.Clear(this.viewPortLayout_TwoHorizontal_CamSettings, 0, this.viewPortLayout_TwoHorizontal_CamSettings.Length);
+			Array.Clear(this.viewPortLayout_One_CamSettings, 0, this.viewPortLayout_One_CamSettings.Length);
+			this.arCamSettings = new ArrayList();
+		}
+		#endregion
+
+		#region Dock panel captions
+		/// <summary>
+		/// True when the panel's ID is in the saved list of panels whose caption is hidden.
+		/// </summary>
+		private static bool IsDockPanelCaptionHidden(DockPanel dp)
+		{
+			return Array.IndexOf(strCaptionHiddenDockPanelIDs.Split(';'), dp.ID.ToString()) >= 0;
+		}
+
+		private static void SetDockPanelCaptionHidden(DockPanel dp, bool hidden)
+		{
+			ArrayList ids = new ArrayList();
+			foreach (string id in strCaptionHiddenDockPanelIDs.Split(';'))
+			{
+				if (id.Length > 0 && id != dp.ID.ToString())
+				{
+					ids.Add(id);
+				}
+			}
+			if (hidden)
+			{
+				ids.Add(dp.ID.ToString());
+			}
+			strCaptionHiddenDockPanelIDs = string.Join(";", (string[])ids.ToArray(typeof(string)));
+		}
+
+		/// <summary>
+		/// Hides the captions of all dock panels while any shows one, otherwise shows them all.
+		/// </summary>
+		public void ToggleAllDockPanelsCaptionVisible()
+		{
+			bool anyShown = false;
+			foreach (DockPanel dp in this.allDockPanels)
+			{
+				anyShown |= !IsDockPanelCaptionHidden(dp);
+			}
+			foreach (DockPanel dp in this.allDockPanels)
+			{
+				SetDockPanelCaptionHidden(dp, anyShown);
+			}
+		}
+
+		/// <summary>
+		/// Shows or hides the caption of the dock manager's active panel.
+		/// </summary>
+		public void ToggleActiveDockPanelCaptionVisible()
+		{
+			DockPanel dp = this.dockManager1.ActivePanel;
+			if (dp != null)
+			{
+				SetDockPanelCaptionHidden(dp, !IsDockPanelCaptionHidden(dp));
+			}
+		}
+		#endregion
+
+		#region Time line key colours
+		/// <summary>
+		/// Colours of the key marks the time scaler draws per key kind, and of a selected key.
+		/// </summary>
+		public static Color positionKeyColor = Color.Gold;
+		public static Color boneFrameKeyColor = Color.DodgerBlue;
+		public static Color effectKeyColor = Color.MediumSeaGreen;
+		public static Color specialKeyColor = Color.OrangeRed;
+		public static Color selectedKeyColor = Color.White;
 		#endregion
 	}
 }

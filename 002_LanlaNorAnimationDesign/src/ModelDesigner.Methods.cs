@@ -166,6 +166,24 @@ namespace LanlaNor.AnimationDesign
             SelectEdgesWhere(delegate (Edge edge) { return edge.IsUVSeamEdge(); }, "Select UV Seam Edges");
         }
 
+        /// <summary>A vertex counts as selected at weight 1, as Component's selection does.</summary>
+        private static bool IsHardSelected(Vertex vertex)
+        {
+            return vertex != null && vertex.weight == 1f;
+        }
+
+        /// <summary>"In Selected Vertices": the edges whose two ends are both selected.</summary>
+        public void SelectInVertexEdges()
+        {
+            SelectEdgesWhere(delegate (Edge edge) { return IsHardSelected(edge.GetVertA()) && IsHardSelected(edge.GetVertB()); }, "Select Edges In Selected Vertices");
+        }
+
+        /// <summary>"By Selected Vertices": the edges that touch a selected vertex.</summary>
+        public void SelectByVertexEdges()
+        {
+            SelectEdgesWhere(delegate (Edge edge) { return IsHardSelected(edge.GetVertA()) || IsHardSelected(edge.GetVertB()); }, "Select Edges By Selected Vertices");
+        }
+
         /// <summary>Selects the visible edges that were not selected and deselects the selected ones.</summary>
         public void InverseEdgeSelection()
         {
@@ -493,6 +511,67 @@ namespace LanlaNor.AnimationDesign
                 }
             }
             return -1;
+        }
+
+        #endregion
+        #region soft selection weights
+
+        /// <summary>
+        /// Rebuilds the soft weights from the hard vertex selection (weight 1). With soft selection
+        /// on, every other visible vertex of a selected editable mesh within SoftSelectionFallout of
+        /// a selected vertex gets the clerk's falloff value for its distance; otherwise, and beyond
+        /// the falloff, partial weights are cleared.
+        /// </summary>
+        public void BuildSoftSelection()
+        {
+            bool enabled = this.softSelectionClerk != null && this.softSelectionClerk.SoftSelectionEnabled;
+            float fallOut = this.SoftSelectionFallout;
+            foreach (Component component in SelectedEditableMeshes())
+            {
+                ArrayList sources = new ArrayList();
+                foreach (Vertex v in component.ar_Vertexs)
+                {
+                    if (v != null && v.weight == 1f) sources.Add(BaseVertex.ComputeWorldPosition(v));
+                }
+                foreach (Vertex v in component.ar_Vertexs)
+                {
+                    if (v == null || v.weight == 1f) continue;
+                    v.weight = 0f;
+                    if (!enabled || sources.Count == 0 || fallOut <= 0f || v.IsHidden()) continue;
+                    Vector3 p = BaseVertex.ComputeWorldPosition(v);
+                    float nearest = fallOut;
+                    foreach (Vector3 src in sources)
+                    {
+                        float d = Vector3.Distance(p, src);
+                        if (d < nearest) nearest = d;
+                    }
+                    if (nearest < fallOut)
+                    {
+                        v.weight = this.softSelectionClerk.GetValue(nearest / fallOut);
+                    }
+                }
+                component.changeFlags.subObjectSelectionChanged = true;
+            }
+            this.changeFlags.selectionChanged = true;
+        }
+
+        /// <summary>
+        /// Soft weights by distance from one or two centers (the tweak tool's pick), built by every
+        /// editable mesh; each component applies the crossing limits against pickedComponent.
+        /// </summary>
+        public void BuildSoftSelection(float fallOut, ReferenceVector3 softSelectCenter, ReferenceVector3 softSelectCenter2, Component pickedComponent, int pickedShellIndex)
+        {
+            foreach (CharacterHolder ch in AllEditableMeshCharacters)
+            {
+                foreach (Component component in ch.components)
+                {
+                    if (!component.Disabled)
+                    {
+                        component.BuildSoftSelection(fallOut, softSelectCenter, softSelectCenter2, pickedComponent, pickedShellIndex);
+                    }
+                }
+            }
+            this.changeFlags.selectionChanged = true;
         }
 
         #endregion
