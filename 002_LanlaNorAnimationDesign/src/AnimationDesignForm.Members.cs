@@ -158,6 +158,33 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
+		/// IDs (';'-separated) of the form's dock panels that are hidden now, and of those that show
+		/// (docked, floating or auto-hidden); the preferences store both.
+		/// </summary>
+		public string strHiddenDockPanelIDs
+		{
+			get { return this.JoinDockPanelIDs(true); }
+		}
+
+		public string strVisibleDockPanelIDs
+		{
+			get { return this.JoinDockPanelIDs(false); }
+		}
+
+		private string JoinDockPanelIDs(bool hidden)
+		{
+			ArrayList ids = new ArrayList();
+			foreach (DockPanel dp in this.allDockPanels)
+			{
+				if ((dp.Visibility == DockVisibility.Hidden) == hidden)
+				{
+					ids.Add(dp.ID.ToString());
+				}
+			}
+			return string.Join(";", (string[])ids.ToArray(typeof(string)));
+		}
+
+		/// <summary>
 		/// Shows or hides the caption of the dock manager's active panel.
 		/// </summary>
 		public void ToggleActiveDockPanelCaptionVisible()
