@@ -28,7 +28,7 @@ namespace LanlaNor.AnimationDesign
             /// <remarks>
             ///  Version 1.0, new
             /// </remarks>
-            private class RotateBodyOnCurrent : LiveOnOperation
+            private partial class RotateBodyOnCurrent : LiveOnOperation
             {
                 public override void OnMouseMove(object sender, MouseEventArgs e)
                 {
