@@ -247,5 +247,27 @@ namespace LanlaNor.AnimationDesign
         {
             return GetCrossOppositeEge(edge, v);
         }
+
+        /// <summary>
+        /// Splits [0, count) into at most maxRanges contiguous [start, end) ranges of at least
+        /// minRangeSize elements each, for Parallel.ForEach; an empty array for count 0.
+        /// </summary>
+        public static Tuple<int, int>[] GenerateRanges(int count, int minRangeSize, int maxRanges)
+        {
+            if (count <= 0)
+            {
+                return new Tuple<int, int>[0];
+            }
+            int numRanges = Math.Max(1, Math.Min(maxRanges, count / Math.Max(1, minRangeSize)));
+            Tuple<int, int>[] ranges = new Tuple<int, int>[numRanges];
+            int start = 0;
+            for (int i = 0; i < numRanges; i++)
+            {
+                int end = (int)((long)count * (i + 1) / numRanges);
+                ranges[i] = new Tuple<int, int>(start, end);
+                start = end;
+            }
+            return ranges;
+        }
     }
 }
