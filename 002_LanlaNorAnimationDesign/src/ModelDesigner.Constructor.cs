@@ -59,6 +59,8 @@ namespace LanlaNor.AnimationDesign
             this.uvUnwrapOp = new UVUnwrapOp(this);
             this.createTextOp = new CreateTextOp(this);
             this.createBoxOp = new CreateBoxOp(this);
+            this.extrudeEdgeOp = new ExtrudeEdgeOp(this);
+            this.extrudePolygonOp = new ExtrudePolygonOp(this);
             this.booleanOp = new BooleanOp(this);
             this.componentMergeOp = new ComponentMergeOp(this);
             this.componentNormalMapOp = new ComponentNormalMapOp(this);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using SlimDX;
 
 using LanlaNor;
@@ -7,6 +8,24 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class Util
     {
+        /// <summary>
+        /// Set once the embree scene for vertices, edges or polygons has been committed, so
+        /// picking may use it.
+        /// </summary>
+        public static bool embreeSceneCommited_Vertex, embreeSceneCommited_Edge, embreeSceneCommited_Poly;
+
+        /// <summary>
+        /// The face edges FindCutsForObjectB tests, and the index ranges it splits them into.
+        /// </summary>
+        public static ArrayList es;
+        public static System.Collections.Concurrent.OrderablePartitioner<Tuple<int, int>> esPartitioner;
+
+        /// <summary>
+        /// Last text layout placement recorded by CreateTextOp (matrix, scale and minimum corner).
+        /// </summary>
+        public static ReferenceMatrix refMatTest;
+        public static float scaleTest, minXTest, minYTest;
+
         /// <summary>
         /// Largest magnitude a vertex coordinate may take; positions are clamped per axis to
         /// ±maxPosValue so degenerate transforms cannot write huge or infinite values.
@@ -268,6 +287,72 @@ namespace LanlaNor.AnimationDesign
                 start = end;
             }
             return ranges;
+        }
+
+        static BasePolygon[] GetSmoothGroupPolys(BaseVertex v, int group)
+        {
+            if (group == 0)
+            {
+                return VertexSmoothGroup.GetPolyArray(v.component, ref v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].smoothGroup0);
+            }
+            return VertexSmoothGroup.GetPolyArray(v.component, ref v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].smoothGroupsExtended[group - 1]);
+        }
+
+        /// <summary>
+        /// Copies the transformed custom normals of v, mirrored across the symmetry axis, onto its
+        /// symmetry partner. Each partner smooth group takes the normal of the group of v whose
+        /// polygons mirror onto it (the pairing SetSmoothingGroupOnSymmetryVertex builds). Centre
+        /// vertices, and vertices without transformed normals or without a customized partner, are
+        /// left alone.
+        /// </summary>
+        public static void UpdateSymmetricalVertexTransformedNormal(BaseVertex v)
+        {
+            if (v == null || v.isIsolated || v.component.symmetryAxis < 0 || v.vertexSmoothGroupInfoRecord == null || v.vertexSmoothGroupInfoRecord.transformedNormals == null)
+            {
+                return;
+            }
+            BaseVertex symV = BaseVertex.GetSymmetricalVertex(v);
+            if (symV == null || !symV.normalCustomized || symV.vertexSmoothGroupInfoRecord == null)
+            {
+                return;
+            }
+            Vector3[] srcNormals = v.vertexSmoothGroupInfoRecord.transformedNormals;
+            int numSrc = Math.Min(srcNormals.Length, v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].numSmoothGroups);
+            int numDest = symV.component.ar_VertexSmoothGroupInfos[symV.vertexIndexInArray].numSmoothGroups;
+            VertexSmoothGroupInfoRecord r = symV.vertexSmoothGroupInfoRecord;
+            if (r.vertexSmoothGroupInfo.numSmoothGroups != numDest)
+            {
+                return;
+            }
+            Vector3[] destNormals = new Vector3[numDest];
+            for (int j = 0; j < numDest; j++)
+            {
+                destNormals[j] = (j == 0) ? r.vertexSmoothGroupInfo.smoothGroup0.normal : r.vertexSmoothGroupInfo.smoothGroupsExtended[j - 1].normal;
+                if (r.transformedNormals != null && j < r.transformedNormals.Length)
+                {
+                    destNormals[j] = r.transformedNormals[j];
+                }
+                BasePolygon[] destPolys = GetSmoothGroupPolys(symV, j);
+                for (int i = 0; i < numSrc; i++)
+                {
+                    bool matched = false;
+                    foreach (BasePolygon p in GetSmoothGroupPolys(v, i))
+                    {
+                        BasePolygon mirrored = BasePolygon.GetSymmetricalPolygon(p) ?? p;
+                        if (Array.IndexOf(destPolys, mirrored) >= 0)
+                        {
+                            matched = true;
+                            break;
+                        }
+                    }
+                    if (matched)
+                    {
+                        destNormals[j] = MirrorAcrossSymmetryAxis(v.component, srcNormals[i]);
+                        break;
+                    }
+                }
+            }
+            r.transformedNormals = destNormals;
         }
     }
 }
