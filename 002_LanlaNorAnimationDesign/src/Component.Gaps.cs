@@ -124,7 +124,7 @@ namespace LanlaNor.AnimationDesign
             public Vector3 normal;
             public float u1, u2, u3;
             public float v1, v2, v3;
-            public int vertColor1, vertColor2, vertColor3;
+            public Vector3 vertColor1, vertColor2, vertColor3;
             public Vector3 textureTangent1, textureTangent2, textureTangent3;
             public Vector3 textureBitangent1, textureBitangent2, textureBitangent3;
         }
