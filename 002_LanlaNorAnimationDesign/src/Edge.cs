@@ -449,20 +449,20 @@ namespace LanlaNor
         #endregion
 
         #region instance forms of the statics
-        public Vertex GetVertA() { return (Vertex)GetVertA(this); }
-        public Vertex GetVertB() { return (Vertex)GetVertB(this); }
-        public Polygon GetPolyA() { return (Polygon)GetPolyA(this); }
-        public Polygon GetPolyB() { return (Polygon)GetPolyB(this); }
-        public void SetVertA(BaseVertex vertex) { SetVertA(this, vertex); }
-        public void SetVertB(BaseVertex vertex) { SetVertB(this, vertex); }
-        public void SetPolyA(BasePolygon poly) { SetPolyA(this, poly); }
-        public void SetPolyB(BasePolygon poly) { SetPolyB(this, poly); }
+        public new Vertex GetVertA() { return (Vertex)GetVertA(this); }
+        public new Vertex GetVertB() { return (Vertex)GetVertB(this); }
+        public new Polygon GetPolyA() { return (Polygon)GetPolyA(this); }
+        public new Polygon GetPolyB() { return (Polygon)GetPolyB(this); }
+        public new void SetVertA(BaseVertex vertex) { SetVertA(this, vertex); }
+        public new void SetVertB(BaseVertex vertex) { SetVertB(this, vertex); }
+        public new void SetPolyA(BasePolygon poly) { SetPolyA(this, poly); }
+        public new void SetPolyB(BasePolygon poly) { SetPolyB(this, poly); }
         public bool ContainedInComponent() { return ContainedInComponent(this); }
-        public bool IsHidden() { return IsHidden(this); }
+        public new bool IsHidden() { return IsHidden(this); }
         public bool IsHardEdge() { return IsHardEdge(this); }
         public bool IsOpenEdge() { return IsOpenEdge(this); }
         public bool Contains(BaseEdge[] edges) { return Contains(this, edges); }
-        public Edge GetSymmetricalEdge() { return (Edge)GetSymmetricalEdge(this); }
+        public new Edge GetSymmetricalEdge() { return (Edge)GetSymmetricalEdge(this); }
         public float ComputeLength() { return ComputeLength(this); }
         public Vector3 ComputeVector() { return ComputeVector(this); }
         public Vector3 ComputePositionInVector(float pos) { return ComputePositionInVector(this, pos); }

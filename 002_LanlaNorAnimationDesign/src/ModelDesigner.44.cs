@@ -28,7 +28,7 @@ namespace LanlaNor.AnimationDesign
             /// on. Otherwise a cell-based or whole-mesh search runs over each component. When the
             /// retopo offset is active, the reported point is pulled back toward projPt.
             /// </summary>
-            public void GetNonScreenIntersectPoint(bool ignoreCharacterRetopoOffset, bool checkViewportClippingPlane, bool porjDirectionOnly, bool canChangeProjInfo, System.Collections.ArrayList characters, CharacterHolder hintCharacterHolder, Component hintComponent,
+            public override void GetNonScreenIntersectPoint(bool ignoreCharacterRetopoOffset, bool checkViewportClippingPlane, bool porjDirectionOnly, bool canChangeProjInfo, System.Collections.ArrayList characters, CharacterHolder hintCharacterHolder, Component hintComponent,
             System.Collections.ArrayList excludedPolys, Vector3 projPt, Vector3 projDir, out Polygon interceptedPoly, out Vector3 interceptedPt, ArrayList interceptedPolys, ArrayList interceptedPoints, bool bothDirPtsNeeded, out ReferenceVector3 interceptedPt_L, out ReferenceVector3 interceptedPt_R, out float minLength_L, out float minLength_R, bool isInMultiThreading,
           bool usingRetopoReferenceChs)
             {

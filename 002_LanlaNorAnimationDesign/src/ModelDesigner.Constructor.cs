@@ -25,7 +25,7 @@ namespace LanlaNor.AnimationDesign
             this.streamLineToolOptionControl = new StreamLineToolOptionControl();
 
             // The scene explorer fills its docking window.
-            this.sceneExplorerControl = new SceneExplorerControl(this.mainForm);
+            this.sceneExplorerControl = new SceneExplorerControlDerived(this.mainForm);
             if (this.mainForm.dockPanelSceneExplorer != null)
             {
                 Control host = this.mainForm.dockPanelSceneExplorer.ControlContainer;

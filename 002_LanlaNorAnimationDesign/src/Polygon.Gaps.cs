@@ -15,8 +15,8 @@ namespace LanlaNor.AnimationDesign
         }
 
         public bool ContainedInComponent() { return ContainedInComponent(this); }
-        public Vertex[] GetVertexArray() { return Array.ConvertAll(GetVertexArray(this), v => (Vertex)v); }
-        public Edge[] GetEdgeArray() { return Array.ConvertAll(GetEdgeArray(this), e => (Edge)e); }
+        public new Vertex[] GetVertexArray() { return Array.ConvertAll(GetVertexArray(this), v => (Vertex)v); }
+        public new Edge[] GetEdgeArray() { return Array.ConvertAll(GetEdgeArray(this), e => (Edge)e); }
         public int NumPolyVertexs_XXX() { return NumPolyVertexs_XXX(this); }
         public int NumPolyEdges_XXX() { return NumPolyEdges_XXX(this); }
         public void AddEdge(BaseEdge edge) { AddEdge(this, edge); }
@@ -29,7 +29,7 @@ namespace LanlaNor.AnimationDesign
         public void AddVertex(BaseVertex vertex) { AddVertex(this, vertex); }
         public void InsertVertex(int index, BaseVertex vertex) { InsertVertex(this, index, vertex); }
         public void ReplaceVertex(BaseVertex oldVertex, BaseVertex newVertex) { ReplaceVertex(this, oldVertex, newVertex); }
-        public bool ContainsVertex(BaseVertex vertex) { return ContainsVertex(this, vertex); }
+        public new bool ContainsVertex(BaseVertex vertex) { return ContainsVertex(this, vertex); }
         public bool Contains(BasePolygon[] polys) { return Contains(this, polys); }
         public void AssignVertexs(params BaseVertex[] vertexs) { AssignVertexs(this, vertexs); }
         public void AssignVertexs(ArrayList vertexs) { AssignVertexs(this, vertexs); }
@@ -42,11 +42,11 @@ namespace LanlaNor.AnimationDesign
         public Polygon GetSymmetricalPolygon() { return (Polygon)GetSymmetricalPolygon(this); }
         public bool IsSymmetricalPositive() { return IsSymmetricalPositive(this); }
         public bool IsSymmetricalNegative() { return IsSymmetricalNegative(this); }
-        public Vector3 GetAverageNormal() { return GetAverageNormal(this); }
+        public new Vector3 GetAverageNormal() { return GetAverageNormal(this); }
         public Vector3 GetPolygonNormalBaseOnArea() { return GetPolygonNormalBaseOnArea(this); }
-        public Vector3 GetFaceNormal(BaseEdge e) { return GetFaceNormal(this, e); }
-        public Vector3 GetEdgeInwardDir(BaseEdge e) { return GetEdgeInwardDir(this, e); }
-        public Vector3 GetPolygonCenter() { return GetPolygonCenter(this); }
+        public new Vector3 GetFaceNormal(BaseEdge e) { return GetFaceNormal(this, e); }
+        public new Vector3 GetEdgeInwardDir(BaseEdge e) { return GetEdgeInwardDir(this, e); }
+        public new Vector3 GetPolygonCenter() { return GetPolygonCenter(this); }
         public Vector3 GetPolygonBoundingCenter() { return GetPolygonBoundingCenter(this); }
         public float GetBoundingRadius() { return GetBoundingRadius(this); }
         public void AddSmoothGroup(int index) { AddSmoothGroup(this, index); }

@@ -537,22 +537,22 @@ namespace LanlaNor
         #endregion
 
         #region instance forms of the statics
-        public bool ContainedInComponent() { return ContainedInComponent(this); }
+        public new bool ContainedInComponent() { return ContainedInComponent(this); }
         public bool IsHidden() { return IsHidden(this); }
-        public Edge[] GetEdgeArray() { return Array.ConvertAll(GetEdgeArray(this), e => (Edge)e); }
+        public new Edge[] GetEdgeArray() { return Array.ConvertAll(GetEdgeArray(this), e => (Edge)e); }
         public Vertex[] GetAdjVertexArray() { return Array.ConvertAll(GetAdjVertexArray(this), v => (Vertex)v); }
         public int NumVertexEdges() { return NumVertexEdges(this); }
-        public void AddEdge(BaseEdge edge) { AddEdge(this, edge); }
-        public void RemoveEdge(BaseEdge edge) { RemoveEdge(this, edge); }
+        public new void AddEdge(BaseEdge edge) { AddEdge(this, edge); }
+        public new void RemoveEdge(BaseEdge edge) { RemoveEdge(this, edge); }
         public void ReplaceEdge(BaseEdge oldEdge, BaseEdge newEdge) { ReplaceEdge(this, oldEdge, newEdge); }
         public void AssignEdges(BaseEdge[] edges) { AssignEdges(this, edges); }
         public void AssignEdges(ArrayList edges) { AssignEdges(this, edges); }
-        public bool Contains(BaseVertex[] verts) { return Contains(this, verts); }
+        public new bool Contains(BaseVertex[] verts) { return Contains(this, verts); }
         public Vertex GetSymmetricalVertex() { return (Vertex)GetSymmetricalVertex(this); }
         public bool IsSymmetricalPositive() { return IsSymmetricalPositive(this); }
         public bool IsSymmetricalNegative() { return IsSymmetricalNegative(this); }
         public bool IsSymmetricalCenter() { return IsSymmetricalCenter(this); }
-        public ArrayList GetAllPolysFromSmoothGroups() { return GetAllPolysFromSmoothGroups(this); }
+        public new ArrayList GetAllPolysFromSmoothGroups() { return GetAllPolysFromSmoothGroups(this); }
         public ArrayList GetAllPolysFromEdges() { return GetAllPolysFromEdges(this); }
         public void AssignAttachingSmoothGroup() { AssignAttachingSmoothGroup(this); }
         public void AssignSmoothGroupNew() { AssignSmoothGroupNew(this); }
@@ -570,12 +570,12 @@ namespace LanlaNor
         public void AddAttachingGroups(VertexAttachingGroup[] vags) { AddAttachingGroups(this, vags); }
         public void ClearAttachingGroups() { ClearAttachingGroups(this); }
         public void SmoothWhole() { SmoothWhole(this); }
-        public void SetSmoothingGroupBaseOnThresholdAngle(float thresholdAngle, bool updateSymmetryVertexRequired, bool maintainOldEdgeHardenState)
+        public new void SetSmoothingGroupBaseOnThresholdAngle(float thresholdAngle, bool updateSymmetryVertexRequired, bool maintainOldEdgeHardenState)
         {
             SetSmoothingGroupBaseOnThresholdAngle(this, thresholdAngle, updateSymmetryVertexRequired, maintainOldEdgeHardenState);
         }
         public bool SoftenSelectedEdges() { return SoftenSelectedEdges(this); }
-        public Vector3 GetVertexPosition_General() { return GetVertexPosition_General(this); }
+        public new Vector3 GetVertexPosition_General() { return GetVertexPosition_General(this); }
         public Vector3 ComputeWorldPosition() { return ComputeWorldPosition(this); }
         public Vector3 GetAverageNormal(bool selectedPolysOnly) { return GetAverageNormal(this, selectedPolysOnly); }
         public Vector3 GetAverageNormal(ArrayList polys) { return GetAverageNormal(this, polys); }

@@ -8,7 +8,7 @@ namespace LanlaNor
 	/// An edge stores its end vertices and its one or two faces as indices into its component's
 	/// arrays, so every accessor depends on edgeIndexInArray being current.
 	/// </summary>
-	public class BaseEdge
+	public partial class BaseEdge
 	{
 		public static Vector3 GetVertAPos(BaseEdge edge)
 		{

@@ -12,7 +12,7 @@ namespace LanlaNor {
 	/// on is the Extended array at i - 4. Most helpers need a polygon that already has its
 	/// component and index set.
 	/// </summary>
-	public class BasePolygon {
+	public partial class BasePolygon {
 
 		public SkinMaterial skinMaterial; // this member is for baking skin shadow map
 

@@ -10,7 +10,7 @@ namespace LanlaNor
     /// <summary>
     /// Summary description for BaseVertex.
     /// </summary>
-    public class BaseVertex
+    public partial class BaseVertex
     {
         #region fields
         /// <summary>
