@@ -244,7 +244,7 @@ namespace LanlaNor.AnimationDesign
 		public bool errorOccuredOnLoadingSettings;
 		public bool GuiScaleReset;
 		public bool SettingSavingBlocked;
-		public bool idleTimeThreshold;
+		public float idleTimeThreshold = 0.2f;
 		public bool isFindingColor;
 		public ArrayList ghostCharacters;
 		public ArrayList savedDockingInfosOnDesignModeChanged;

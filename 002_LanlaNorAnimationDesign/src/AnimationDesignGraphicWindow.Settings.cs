@@ -1,0 +1,68 @@
+using System.Collections;
+using System.Drawing;
+using System.Threading;
+using LanlaNor;
+
+namespace LanlaNor.AnimationDesign
+{
+	public partial class AnimationDesignGraphicWindow
+	{
+		// Settings and state fields the window's code and its preference/tool callers assign and read;
+		// each type follows the values assigned to it and the comparisons made on it.
+		public static bool VisualToolEventSuspended;
+		public static float vertexSize;
+		public static int marqueeStartThreshold;
+		public static Color VertexCurvatureFlatColor;
+		public static Color VertexCurvatureConvexColor;
+		public static Color VertexCurvatureConcaveColor;
+		public static Color MarqueeSelectionColor;
+		public static Color BrushCursorColor;
+		public static Color TreeNodeCheckColor;
+		public static Color modelVertexColorOriginal;
+		public static Color modelSoftColorOriginal;
+		public static Color modelSoftColor2Original;
+		public static Color modelSilhouetteColorOriginal;
+		public static Color modelSelectionColorOriginal;
+		public static Color modelHighlightColorOriginal;
+		public static Color modelHighlightColorOriginal2;
+		public static Color modelBackFaceColorOriginal;
+		public static int OrthgraphicGridMinScrnInterval;
+		public static int FileSnapShotSize;
+		public static bool LoadDefaultSettingsOnStart;
+		public static bool ExecutingImportNVilInstructions;
+		public static bool ExecutingCompositeTool;
+		public static Thread CompositeToolThread;
+		public static bool evenEdgeSpacingOnCreaseSubdivisionSave;
+		public static bool UseObjectOrientationInSuobjectSnapping;
+		public static bool CursorSetTestingEnabled;
+
+		public int SelectedCurveIndex;
+		public int SelectedCurvePointIndex;
+		public ArrayList SelectedCurvePointIndices;
+		public WorldAxisPoint worldAxisPointUnderCursor;
+		public float MoveSteppingValueSet;
+		public bool IsRedirectModifierActivated;
+		public bool ActionAffectSelectedBonesOnly;
+		public bool ActionAffectSelectedSplineVerticesOnly;
+		public bool supressWaterUpdate;
+		public SpriteFont spriteFont;
+		public float pointCreateMaxRange;
+		public Character newSkinCharacter;
+		public float newSkinMeshPaletteEntriesModifier;
+		public string newAddedCharacterName;
+		public float newAddedCharacterMeshPaletteEntriesModifier;
+		public GhostSettingForm ghostSettingForm;
+		public FileSoundRecordingSettingForm fileSoundRecordingSettingForm;
+		public float[] snapShot_Depths;
+		public float[] snapShot_DepthsBackFace;
+		public ShortCutOperation executedShortcutOperation;
+		public bool maintainFrameLocalPosOnCreateFrameKey;
+		public bool inTweakIteration;
+		public bool mouseWheelPerformed_UI;
+		public bool lmbDoubleClicked_UI;
+		public bool mainThreadEventBlocked;
+		public float idleStartTime;
+		public bool ViewNavigationHijectKeyDownCausingInputBlocked;
+		public bool UIKeyStrokeSettingsChanged;
+	}
+}
