@@ -533,7 +533,7 @@ namespace LanlaNor.AnimationDesign
 					AbstractGraphicWindow.PresentTarget tar = modelDesigner.graphicWindow.selectedPresentTarget;
 					if (tar.orthographicView)
 					{
-						if (tar.viewType == AbstractGraphicWindow.ViewType.perspective || tar.viewType == AbstractGraphicWindow.ViewType.userDefined)
+						if (tar.viewType == AbstractGraphicWindow.ViewType.Custom || tar.viewType == AbstractGraphicWindow.ViewType.Custom)
 						{
 							// Camera is in arbitrary direction, need to check the view direction
 							Vector3 viewDir = tar.vEyeLookAtPt - tar.vEyePt;
@@ -552,15 +552,15 @@ namespace LanlaNor.AnimationDesign
 						}
 						else
 						{
-							if (tar.viewType == AbstractGraphicWindow.ViewType.top || tar.viewType == AbstractGraphicWindow.ViewType.bottom)
+							if (tar.viewType == AbstractGraphicWindow.ViewType.Top || tar.viewType == AbstractGraphicWindow.ViewType.Bottom)
 							{
 								xyzDimension = 2;
 							}
-							else if (tar.viewType == AbstractGraphicWindow.ViewType.left || tar.viewType == AbstractGraphicWindow.ViewType.right)
+							else if (tar.viewType == AbstractGraphicWindow.ViewType.Left || tar.viewType == AbstractGraphicWindow.ViewType.Right)
 							{
 								xyzDimension = 1;
 							}
-							else if (tar.viewType == AbstractGraphicWindow.ViewType.front || tar.viewType == AbstractGraphicWindow.ViewType.back)
+							else if (tar.viewType == AbstractGraphicWindow.ViewType.Front || tar.viewType == AbstractGraphicWindow.ViewType.Back)
 							{
 								xyzDimension = 0;
 							}

@@ -67,7 +67,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     // Engage rows are handled once per EngageID further down, because one engage
                     // animation spans several characters' actions.
-                    if (((string) row["TypeName"]) != BoneAction.Type.Engage.ToString())
+                    if (((string) row["TypeName"]) != BoneAction.Type.Engaged.ToString())
                     {
                         DataRow existingActionRow = null;
                         foreach (DataRow row4 in dataSet.Tables["ActionTable"].Rows)
@@ -264,7 +264,7 @@ namespace LanlaNor.AnimationDesign
                                     // data set and from the engage data set before being re-added
                                     // under the same ID. Set rows belonging to other characters
                                     // are left to the deletion call.
-                                    AnimationStorer.DeleteActionEntryInIndividualDataSet(dataSet, characterID, "", "", (int) existingEngageRow["ID"], BoneAction.Type.Engage.ToString());
+                                    AnimationStorer.DeleteActionEntryInIndividualDataSet(dataSet, characterID, "", "", (int) existingEngageRow["ID"], BoneAction.Type.Engaged.ToString());
                                     AnimationStorer.DeleteEntryInEngageDataSet(this.dsEngage, (int) existingEngageRow["ID"], -1, -1);
                                 }
                                 else

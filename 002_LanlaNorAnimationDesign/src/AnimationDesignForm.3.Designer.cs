@@ -439,7 +439,7 @@ namespace LanlaNor.AnimationDesign
             // 
             // hideContainerRight
             // 
-            this.hideContainerRight.BackColor = System.Drawing.Color.FromArgb(159, ALT, 170);
+            this.hideContainerRight.BackColor = System.Drawing.Color.FromArgb(159, 164, 170);
             this.hideContainerRight.Controls.Add(this.dockPanelMaterialLibrary);
             this.hideContainerRight.Controls.Add(this.dockPanelSceneInfo);
             this.hideContainerRight.Dock = System.Windows.Forms.DockStyle.Right;
@@ -501,7 +501,7 @@ namespace LanlaNor.AnimationDesign
             // 
             // hideContainerLeft
             // 
-            this.hideContainerLeft.BackColor = System.Drawing.Color.FromArgb(159, ALT, 170);
+            this.hideContainerLeft.BackColor = System.Drawing.Color.FromArgb(159, 164, 170);
             this.hideContainerLeft.Controls.Add(this.dockPanelManipulationInput);
             this.hideContainerLeft.Controls.Add(this.dockPanelToolSearch);
             this.hideContainerLeft.Controls.Add(this.dockPanelSmartTips);

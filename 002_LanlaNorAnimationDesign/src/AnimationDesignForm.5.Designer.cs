@@ -673,7 +673,7 @@ namespace LanlaNor.AnimationDesign
             this.ringGrowStride9ToolStripMenuItem,
             this.ringGrowStride10ToolStripMenuItem});
             this.ringGrowToolStripMenuItem.Name = "ringGrowToolStripMenuItem";
-            this.ringGrowToolStripMenuItem.Size = new System.Drawing.Size(ALT, 22);
+            this.ringGrowToolStripMenuItem.Size = new System.Drawing.Size(164, 22);
             this.ringGrowToolStripMenuItem.Text = "Ring Grow Single";
             // 
             // ringGrowStride1ToolStripMenuItem
@@ -750,7 +750,7 @@ namespace LanlaNor.AnimationDesign
             this.ringGrowFullStride9ToolStripMenuItem,
             this.ringGrowFullStride10ToolStripMenuItem});
             this.ringGrowFullToolStripMenuItem.Name = "ringGrowFullToolStripMenuItem";
-            this.ringGrowFullToolStripMenuItem.Size = new System.Drawing.Size(ALT, 22);
+            this.ringGrowFullToolStripMenuItem.Size = new System.Drawing.Size(164, 22);
             this.ringGrowFullToolStripMenuItem.Text = "Ring Grow Full";
             // 
             // ringGrowFullStride1ToolStripMenuItem

@@ -168,7 +168,7 @@ namespace LanlaNor.AnimationDesign
             // AnimationDesignForm
             // 
             this.AccessibleRole = System.Windows.Forms.AccessibleRole.None;
-            this.BackColor = System.Drawing.Color.FromArgb(159, ALT, 170);
+            this.BackColor = System.Drawing.Color.FromArgb(159, 164, 170);
             this.ClientSize = new System.Drawing.Size(1711, 721);
             this.Controls.Add(this.popupControlContainerSymmetryCut);
             this.Controls.Add(this.popupControlContainerWindowList);

@@ -138,7 +138,7 @@ namespace LanlaNor.AnimationDesign
                                     // other modes create the normal type. The scale is taken from
                                     // the X component of VScale only.
                                     additionalCharacter.boneAction = additionalCharacter.CreateNewBoneAction
-                                            (this.DesignModeForEmbeded ? BoneAction.Type.embededInSwordProject : BoneAction.Type.normal, additionalCharacter.VScale.X);
+                                            (this.DesignModeForEmbeded ? BoneAction.Type.Embeded : BoneAction.Type.Standard, additionalCharacter.VScale.X);
                                     additionalCharacter.boneAction.positionFrame = additionalCharacter.defaultPositionFrame;
                                     additionalCharacter.boneAction.positionFrameDirectionMain = additionalCharacter.defaultPositionFrameDirectionMain;
                                     additionalCharacter.boneAction.positionFrameDirectionSecond = additionalCharacter.defaultPositionFrameDirectionSecond;
@@ -342,7 +342,7 @@ namespace LanlaNor.AnimationDesign
                                 // present and the action is of the normal type. The new character
                                 // then takes the animation name and group of the first character,
                                 // so the whole scene shares one animation name.
-                                if (this.containedCharacters.Count > 1 && additionalCharacter.boneAction.type == BoneAction.Type.normal)
+                                if (this.containedCharacters.Count > 1 && additionalCharacter.boneAction.type == BoneAction.Type.Standard)
                                 {
                                     ArrayList charactersToRecord = new ArrayList();
                                     charactersToRecord.Add(additionalCharacter);
@@ -362,7 +362,7 @@ namespace LanlaNor.AnimationDesign
                                 // The character is taken out before renaming so its own name does
                                 // not count against it, then put back. If the name changed, the
                                 // sound manager is told the old name.
-                                if (additionalCharacter.boneAction.type != BoneAction.Type.sparkChain)
+                                if (additionalCharacter.boneAction.type != BoneAction.Type.Engaged)
                                 {
                                     string oldCharacterName = additionalCharacter.characterName;
                                     this.RemoveCharacter(additionalCharacter);
@@ -642,7 +642,7 @@ namespace LanlaNor.AnimationDesign
         public void InitializeCharacterBoneAction(Character character, bool canIniChPosition)
         {
             character.boneAction = character.CreateNewBoneAction
-                    (this.DesignModeForEmbeded ? BoneAction.Type.embededInSwordProject : BoneAction.Type.normal, character.VScale.X);
+                    (this.DesignModeForEmbeded ? BoneAction.Type.Embeded : BoneAction.Type.Standard, character.VScale.X);
             character.boneAction.positionFrame = character.defaultPositionFrame;
             character.boneAction.positionFrameDirectionMain = character.defaultPositionFrameDirectionMain;
             character.boneAction.positionFrameDirectionSecond = character.defaultPositionFrameDirectionSecond;

@@ -296,7 +296,7 @@ namespace LanlaNor.AnimationDesign
                                 // animation. The timeline stays at the current frame so its pose
                                 // is evaluated again under the new type.
                                 Character character = (Character)containedCharacters[0];
-                                character.boneAction.type = BoneAction.Type.standard;
+                                character.boneAction.type = BoneAction.Type.Standard;
                                 RunAnimationToTimeScale(character, timeScaler.currentScaleNum);
                                 // The highlight and support-frame selections are cleared before
                                 // the three binding frames of the current step are selected again.
@@ -353,7 +353,7 @@ namespace LanlaNor.AnimationDesign
 								}
 								// In embedded mode every frame of the animation is marked as a
 								// support bone, so all bones are treated as supports.
-								character.boneAction.type = BoneAction.Type.embedded;
+								character.boneAction.type = BoneAction.Type.Embeded;
 								character.SelectSupportFrame(null, null);
 								if (character.boneAction != null &&
 									character.boneAction.framesInAnimation != null)

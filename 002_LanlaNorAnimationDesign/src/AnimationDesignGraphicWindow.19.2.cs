@@ -158,8 +158,8 @@ namespace LanlaNor.AnimationDesign
                 MoveGizmoToScreenCenterIsOffSight = BaseGismo.MoveGizmoToScreenCenterIsOffSight;
 
                 LoadDefaultSettingsOnStart = AnimationDesignGraphicWindow.LoadDefaultSettingsOnStart;
-                ViewportVewTypeLablesVisible = AnimationDesignGraphicWindow.ViewportVewTypeLablesVisible;
-                ActiveToolNameViewportDisplayEnabled = AnimationDesignGraphicWindow.ActiveToolNameViewportDisplayEnabled;
+                ViewportVewTypeLablesVisible = ((AnimationDesignGraphicWindow)this.graphicWindow).ViewportVewTypeLablesVisible;
+                ActiveToolNameViewportDisplayEnabled = ((AnimationDesignGraphicWindow)this.graphicWindow).ActiveToolNameViewportDisplayEnabled;
                 ActiveToolNameViewportDisplayNearPivot = AnimationDesignGraphicWindow.ActiveToolNameViewportDisplayNearPivot;
                 DropStreamLineToolByKeyWillActivateLastStreamLineTool = AnimationDesignGraphicWindow.DropStreamLineToolByKeyWillActivateLastStreamLineTool;
 

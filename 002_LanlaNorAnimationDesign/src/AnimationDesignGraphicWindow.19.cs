@@ -572,7 +572,7 @@ namespace LanlaNor.AnimationDesign
                         = Math.Max(0, cmbxViewCornerGadget4Position.SelectedIndex);
 
                     ((AnimationDesignGraphicWindow)graphicWindow).viewCornerGadgetManager.LMBViewNavigateType
-                        = AbstractGraphicWindow.ViewNavigateType.Rotation;
+                        = AbstractGraphicWindow.ViewNavigateType.Rotate;
                     // Rotation is assigned first as the default. Index 1 selects Pan and index 2
                     // selects Zoom, so any other index, including -1, keeps Rotation.
                     if (cmbxLMBViewNavigateType.SelectedIndex == 1)
@@ -587,7 +587,7 @@ namespace LanlaNor.AnimationDesign
                     }
 
                     ((AnimationDesignGraphicWindow)graphicWindow).viewCornerGadgetManager.MMBViewNavigateType
-                        = AbstractGraphicWindow.ViewNavigateType.Rotation;
+                        = AbstractGraphicWindow.ViewNavigateType.Rotate;
                     // This follows the same mapping as the left button: 1 is Pan, 2 is Zoom, and
                     // anything else is Rotation.
                     if (cmbxMMBViewNavigateType.SelectedIndex == 1)
@@ -602,7 +602,7 @@ namespace LanlaNor.AnimationDesign
                     }
 
                     ((AnimationDesignGraphicWindow)graphicWindow).viewCornerGadgetManager.RMBViewNavigateType
-                        = AbstractGraphicWindow.ViewNavigateType.Rotation;
+                        = AbstractGraphicWindow.ViewNavigateType.Rotate;
                     // This follows the same mapping as the left button: 1 is Pan, 2 is Zoom, and
                     // anything else is Rotation.
                     if (cmbxRMBViewNavigateType.SelectedIndex == 1)

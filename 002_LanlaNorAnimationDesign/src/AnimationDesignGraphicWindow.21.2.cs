@@ -548,11 +548,11 @@ namespace LanlaNor.AnimationDesign
                     // FIXED_LOCATION, so the list items and these indices must change together.
                     this.cmbxLMBViewNavigateType.SelectedIndex = 0;
 
-                    if (this.LMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.FLY)
+                    if (this.LMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.Pan)
                     {
                         this.cmbxLMBViewNavigateType.SelectedIndex = 1;
                     }
-                    if (this.LMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.FIXED_LOCATION)
+                    if (this.LMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.Zoom)
                     {
                         this.cmbxLMBViewNavigateType.SelectedIndex = 2;
                     }
@@ -561,11 +561,11 @@ namespace LanlaNor.AnimationDesign
                     // FIXED_LOCATION.
                     this.cmbxMMBViewNavigateType.SelectedIndex = 0;
 
-                    if (this.MMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.FLY)
+                    if (this.MMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.Pan)
                     {
                         this.cmbxMMBViewNavigateType.SelectedIndex = 1;
                     }
-                    if (this.MMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.FIXED_LOCATION)
+                    if (this.MMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.Zoom)
                     {
                         this.cmbxMMBViewNavigateType.SelectedIndex = 2;
                     }
@@ -574,11 +574,11 @@ namespace LanlaNor.AnimationDesign
                     // Same mapping as the left button: 0 is the default, 1 is FLY, 2 is
                     // FIXED_LOCATION.
                     this.cmbxRMBViewNavigateType.SelectedIndex = 0;
-                    if (this.RMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.FLY)
+                    if (this.RMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.Pan)
                     {
                         this.cmbxRMBViewNavigateType.SelectedIndex = 1;
                     }
-                    if (this.RMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.FIXED_LOCATION)
+                    if (this.RMBViewNavigateType == AbstractGraphicWindow.ViewNavigateType.Zoom)
                     {
                         this.cmbxRMBViewNavigateType.SelectedIndex = 2;
                     }

@@ -486,7 +486,9 @@ namespace LanlaNor.AnimationDesign
             animtion,
             meshModify,
             curveCharacterCreation,
-            modelDesign
+            modelDesign,
+            // Names other versions use for the bone animation mode.
+            boneActionLibrary = animtion, animationDesign1stTypeCanAddMovedCharactersCanSelect = animtion
         }
 
         #endregion

@@ -116,7 +116,7 @@ namespace LanlaNor.AnimationDesign
                         }
                         if (graphicWindow.UseWorldUpAxisInViewportRotation || ptv.UseWorldUpAxisInViewportRotation_IndividualViewport)
                         {
-                            if (!CursorClerk.IsTrackBallStyleRotation && !PresentTarget.IsDefaultDirectionalViewDefinitionMatrix && ptv.viewType == AbstractGraphicWindow.ViewType.standard)
+                            if (!CursorClerk.IsTrackBallStyleRotation && !PresentTarget.IsDefaultDirectionalViewDefinitionMatrix && ptv.viewType == AbstractGraphicWindow.ViewType.Custom)
                             {
                                 ptv.RefreshViewMatrix();
                                 ptv.changeFlags.viewChanged = true;
@@ -447,7 +447,7 @@ namespace LanlaNor.AnimationDesign
 
                 Vector3 pivotPt = Vector3.Zero;
                 graphicWindow.selectedPresentTarget.orthographicView = false;
-                graphicWindow.selectedPresentTarget.viewType = AbstractGraphicWindow.ViewType.standard;
+                graphicWindow.selectedPresentTarget.viewType = AbstractGraphicWindow.ViewType.Custom;
                 // The 1.01 on Y keeps the default direction from lying exactly on a diagonal.
                 vDir = -new Vector3(1.0f, 1.01f, -1.0f);
                 vDir = My3DUtil.NormalizeVector3(vDir);

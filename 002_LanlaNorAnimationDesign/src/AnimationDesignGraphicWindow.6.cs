@@ -573,14 +573,14 @@ namespace LanlaNor.AnimationDesign
                 {
                     // During view navigation the navigation mode and its Shift hint replace the
                     // activated tool cue lines.
-                    if (viewNavigateType != AbstractGraphicWindow.ViewNavigateType.Inactive)
+                    if (viewNavigateType != AbstractGraphicWindow.ViewNavigateType.None)
                     {
                         AbstractGraphicWindow.ViewNavigateType presentViewType = selectedPresentTarget.viewNavigateType;
 
                         // A 2D pan-zoom target reports model zoom as point zoom in the label.
                         if (selectedPresentTarget.Is2DPanZoom)
-                            if (presentViewType == ViewNavigateType.ModelZoom)
-                                presentViewType = ViewNavigateType.PointZoom;
+                            if (presentViewType == ViewNavigateType.Zoom)
+                                presentViewType = ViewNavigateType.Zoom;
 
                         // The label is the enum name with an optional "2D " prefix, e.g. "2D
                         // PointZoom View".
@@ -593,8 +593,8 @@ namespace LanlaNor.AnimationDesign
                         {
                             // The hint follows this window's navigate type. The label uses the
                             // present target's type.
-                            if (viewNavigateType == ViewNavigateType.Orbit ||
-                                viewNavigateType == ViewNavigateType.PointOrbit)
+                            if (viewNavigateType == ViewNavigateType.Rotate ||
+                                viewNavigateType == ViewNavigateType.Rotate)
                             {
                                 if (selectedPresentTarget.Is2DPanZoom)
                                 {
@@ -605,8 +605,8 @@ namespace LanlaNor.AnimationDesign
                                     DrawHUDScreenText(spriteFontUsed, GetViewportScaledSize(4), hudYPos, xYZColor, "Best fit view<>Tap Shift");
                                 }
                             }
-                            else if (viewNavigateType == ViewNavigateType.ModelZoom ||
-                                viewNavigateType == ViewNavigateType.PointZoom)
+                            else if (viewNavigateType == ViewNavigateType.Zoom ||
+                                viewNavigateType == ViewNavigateType.Zoom)
                             {
                                 // The rotating snap shortcut takes precedence over the
                                 // view-type-maintaining one. With neither enabled, no zoom hint is

@@ -494,7 +494,7 @@ namespace LanlaNor.AnimationDesign
             {
                 canAccessPlane = true;
 
-                if (apresentTarget.viewType != ViewType.customUserView)
+                if (apresentTarget.viewType != ViewType.Custom)
                 {
                     isDirectionView = true;
 
@@ -516,22 +516,22 @@ namespace LanlaNor.AnimationDesign
 
                     switch (apresentTarget.viewType)
                     {
-                        case ViewType.front:
+                        case ViewType.Front:
                             planeNormal = new Vector3(0, 0, 1);
                             break;
-                        case ViewType.back:
+                        case ViewType.Back:
                             planeNormal = new Vector3(0, 0, 1);
                             break;
-                        case ViewType.top:
+                        case ViewType.Top:
                             planeNormal = new Vector3(0, 1, 0);
                             break;
-                        case ViewType.bottom:
+                        case ViewType.Bottom:
                             planeNormal = new Vector3(0, 1, 0);
                             break;
-                        case ViewType.left:
+                        case ViewType.Left:
                             planeNormal = new Vector3(1, 0, 0);
                             break;
-                        case ViewType.right:
+                        case ViewType.Right:
                             planeNormal = new Vector3(1, 0, 0);
                             break;
                     }
@@ -576,7 +576,7 @@ namespace LanlaNor.AnimationDesign
                 // In perspective custom views with work plane snapping on, the work plane replaces
                 // the grid. Returning here skips the final directionalViewDefinitionMatrix
                 // transform, because the result is already in work plane space.
-                if (workPlaneSnapEnabled && apresentTarget.viewType == ViewType.customUserView)
+                if (workPlaneSnapEnabled && apresentTarget.viewType == ViewType.Custom)
                 {
                     canAccessPlane = true;
                     // The work plane's local up axis, taken through the normalized present matrix,
@@ -588,7 +588,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
 
-                if (apresentTarget.viewType == ViewType.customUserView)
+                if (apresentTarget.viewType == ViewType.Custom)
                 {
                     canAccessPlane = true;
                     planeNormal = new Vector3(0, 1, 0);
@@ -599,22 +599,22 @@ namespace LanlaNor.AnimationDesign
                     canAccessPlane = true;
                     switch (apresentTarget.viewType)
                     {
-                        case ViewType.front:
+                        case ViewType.Front:
                             planeNormal = new Vector3(0, 0, 1);
                             break;
-                        case ViewType.back:
+                        case ViewType.Back:
                             planeNormal = new Vector3(0, 0, 1);
                             break;
-                        case ViewType.top:
+                        case ViewType.Top:
                             planeNormal = new Vector3(0, 1, 0);
                             break;
-                        case ViewType.bottom:
+                        case ViewType.Bottom:
                             planeNormal = new Vector3(0, 1, 0);
                             break;
-                        case ViewType.left:
+                        case ViewType.Left:
                             planeNormal = new Vector3(1, 0, 0);
                             break;
-                        case ViewType.right:
+                        case ViewType.Right:
                             planeNormal = new Vector3(1, 0, 0);
                             break;
                     }

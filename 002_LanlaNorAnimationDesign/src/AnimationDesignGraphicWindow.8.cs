@@ -25,7 +25,7 @@ namespace LanlaNor.AnimationDesign
             bool orthographicViewPlane = false;
             if (orthographicView)
             {
-                if (WindowViewType != ViewType.Free && WindowViewType != ViewType.VerTical)
+                if (WindowViewType != ViewType.Custom && WindowViewType != ViewType.Custom)
                 {
                     orthographicViewPlane = true;
                 }
@@ -196,7 +196,7 @@ namespace LanlaNor.AnimationDesign
                     // In an orthographic view off every axis, the floor is drawn the same way as
                     // in perspective. Axis space is left free only when the workplane is not
                     // facing the view.
-                    floor.Render(!IsPlayingAnimation,out gridStartPt, out numGridH,out numGridV,out gridSpaceH,out gridSpaceV);
+                    floor.Render(!IsPlayingAnimation,out this.CurrentPresentTarget.gridStartPt, out this.CurrentPresentTarget.numGridH,out this.CurrentPresentTarget.numGridV,out this.CurrentPresentTarget.gridSpaceH,out this.CurrentPresentTarget.gridSpaceV);
                     floor.leaveSpaceForAxisRendering = false;
                     floor.renderToBack = false;
 
@@ -217,7 +217,7 @@ namespace LanlaNor.AnimationDesign
             {
                 floor.leaveSpaceForAxisRendering = canRenderGridAxis;
                 floor.renderToBack = RenderGridBehindObjects;
-                floor.Render(!IsPlayingAnimation, out gridStartPt, out numGridH, out numGridV, out gridSpaceH, out gridSpaceV);
+                floor.Render(!IsPlayingAnimation, out this.CurrentPresentTarget.gridStartPt, out this.CurrentPresentTarget.numGridH, out this.CurrentPresentTarget.numGridV, out this.CurrentPresentTarget.gridSpaceH, out this.CurrentPresentTarget.gridSpaceV);
                 floor.leaveSpaceForAxisRendering = false;
                 floor.renderToBack = false;
                 this.CurrentPresentTarget.refFloorSize = new ReferenceSizeF((float)gridSpaceH, (float)gridSpaceV);
@@ -251,7 +251,7 @@ namespace LanlaNor.AnimationDesign
                             {
 
 
-                                if (orthographicView && viewType!= ViewType.Free &&!modelDesigner.IsWorkplaneOpOn)
+                                if (orthographicView && viewType!= ViewType.Custom &&!modelDesigner.IsWorkplaneOpOn)
                                 {
                                     Vector3 viewVector = vEyeLookAtPt - vEyePt;
                                     // The view direction is taken into workplane space, so
@@ -287,7 +287,7 @@ namespace LanlaNor.AnimationDesign
 
 
                         workplaneFloor.renderToBack = RenderGridBehindObjects;
-                        workplaneFloor.RenderWorkPlane(Floor.WorkplaneGridAlpha, planeMatrix, false,out gridStartPt, out numGridH, out numGridV, out gridSpaceH, out gridSpaceV);
+                        workplaneFloor.RenderWorkPlane(Floor.WorkplaneGridAlpha, planeMatrix, false,out this.CurrentPresentTarget.gridStartPt, out this.CurrentPresentTarget.numGridH, out this.CurrentPresentTarget.numGridV, out this.CurrentPresentTarget.gridSpaceH, out this.CurrentPresentTarget.gridSpaceV);
                         workplaneFloor.renderToBack = false;
 
                         refWorkplaneSize = new ReferenceSizeF(workplaneFloor.scale * workplaneFloor.meshSize.Width, workplaneFloor.scale * workplaneFloor.meshSize.Height);

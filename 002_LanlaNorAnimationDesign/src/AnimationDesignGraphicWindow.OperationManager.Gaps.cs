@@ -39,6 +39,9 @@ namespace LanlaNor.AnimationDesign
                 this.scaleBoneSize = new ScaleBoneSize(graphicWindow, this);
                 this.setWater = new SetWater(graphicWindow, this);
                 this.setFlag = new SetFlag(graphicWindow, this);
+                this.selectCharacterOp = new SelectCharacter(graphicWindow, this);
+                this.CreateSpecialFrameSetters();
+                this.moveFrame = new MoveFrame(graphicWindow, this);
             }
 
             /// <summary>

@@ -43,8 +43,8 @@ namespace LanlaNor.AnimationDesign
                 bool keyDisplaySet = false;
                 bool showInputControl;
                 System.Drawing.Point mouseLeftBtnDownPos;
-                bool settingIKEndBones;
-                bool settingCascadStopBones;
+                internal bool settingIKEndBones;
+                internal bool settingCascadStopBones;
 
                 FrameDerived IKEndFrame;
                 FrameDerived IKCrossFrame;

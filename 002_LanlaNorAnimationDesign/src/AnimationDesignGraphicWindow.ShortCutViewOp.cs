@@ -6,7 +6,7 @@ namespace LanlaNor.AnimationDesign
         /// Base of the viewport and layout commands. Each one joins the window's viewOperations
         /// when built; mo is the owning window.
         /// </summary>
-        public class ShortCutViewOp : ShortCutOperation
+        public partial class ShortCutViewOp : ShortCutOperation
         {
             protected AnimationDesignGraphicWindow mo;
 

@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
         /// The snapshot form as the graphic window uses it, with the random normal map the ambient
         /// occlusion pass samples.
         /// </summary>
-        public class SnapShotFormDerived : SnapShotForm
+        public partial class SnapShotFormDerived : SnapShotForm
         {
             private static Texture randomNormalMap;
             private static Device randomNormalMapDevice;

@@ -342,7 +342,7 @@ namespace LanlaNor.AnimationDesign {
 						}else if(presentTargetIdx == 3) {
 							 bpvInfo = comp.ar_BasePolygonVisibleInfos3;
 						}
-                        bool[] visible = BasePolygonVisibleInfo.GetPolyVisibles(cutPt.poly.polyIndexInArray, cutPt.poly.NumPolyVertexs_XXX-2, bpvInfo);
+                        bool[] visible = BasePolygonVisibleInfo.GetPolyVisibles(cutPt.poly.polyIndexInArray, cutPt.poly.NumPolyVertexs_XXX()-2, bpvInfo);
                         rst = visible[cutPt.faceIndex];
                         if(cutPt.faceEdgeIndex == 0) {
                             // The test is greater than 0, so for a point on edge 0 of triangle 1
@@ -351,7 +351,7 @@ namespace LanlaNor.AnimationDesign {
                                 rst = rst || visible[cutPt.faceIndex-1];
                             }
                         }else if(cutPt.faceEdgeIndex == 2) {
-                            if(cutPt.faceIndex+1 < cutPt.poly.NumPolyVertexs_XXX-2) {
+                            if(cutPt.faceIndex+1 < cutPt.poly.NumPolyVertexs_XXX()-2) {
                                 rst = rst || visible[cutPt.faceIndex+1];
                             }
                         }

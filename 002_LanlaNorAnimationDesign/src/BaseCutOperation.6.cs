@@ -260,7 +260,7 @@ namespace LanlaNor.AnimationDesign
                         if (this.initialVertex != null)
                             comp = initialVertex.component;
                         else if (this.initialEdge != null)
-                            comp = Edge.GetVertA(initialEdge).component;
+                            comp = ((Vertex)Edge.GetVertA(initialEdge)).component;
                         else if (this.initialPoly != null)
                             comp = initialPoly.component;
                         if (comp != null)

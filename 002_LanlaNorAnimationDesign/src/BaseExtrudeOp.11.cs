@@ -46,7 +46,7 @@ namespace LanlaNor.AnimationDesign
                                 ArrayList verts = new ArrayList();
                                 foreach (Vertex v in eg.extrudedVertexOriginalPositionTable.Keys)
                                 {
-                                    if (v.ContainedInComponent)
+                                    if (v.ContainedInComponent())
                                     {
                                         verts.Add(v);
                                     }
@@ -182,7 +182,7 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     // IsHidden is read before the null test, so every
                                                     // entry of ar_Vertexs is taken as non-null here.
-                                                    if (!w.IsHidden && w != null && w != cv && w != ov)
+                                                    if (!w.IsHidden() && w != null && w != cv && w != ov)
                                                     {
                                                         Vector3 wVert = component.ar_VertexGeometryInfos[w.vertexIndexInArray].vPos_XXX;
                                                         Vector3 diffToOVert = wVert - ovPos;
@@ -237,7 +237,7 @@ namespace LanlaNor.AnimationDesign
 
                                                       foreach (Vertex w in component.ar_Vertexs)
                                                       {
-                                                          if (!w.IsHidden && w != null && w != cv && w != ov)
+                                                          if (!w.IsHidden() && w != null && w != cv && w != ov)
                                                           {
                                                               Vector3 wVert = component.ar_VertexGeometryInfos[w.vertexIndexInArray].vPos_XXX;
                                                               Vector3 diffToOVert = wVert - ovPos;
@@ -382,7 +382,7 @@ namespace LanlaNor.AnimationDesign
                                 ArrayList verts = new ArrayList();
                                 foreach (Vertex v in eg.extrudedVertexOriginalPositionTable.Keys)
                                 {
-                                    if (v.ContainedInComponent)
+                                    if (v.ContainedInComponent())
                                     {
                                         verts.Add(v);
                                     }
@@ -422,7 +422,7 @@ namespace LanlaNor.AnimationDesign
 
                                             ArrayList aroundVerts = new ArrayList();
                                             Vertex ssOVert = (Vertex)eg.extrudedVertex_originalVertex_table[v];
-                                            if (ssOVert != null && ssOVert.ContainedInComponent)
+                                            if (ssOVert != null && ssOVert.ContainedInComponent())
                                             {
                                                 foreach (Edge edge in ssOVert.GetEdgeArray())
                                                 {

@@ -535,7 +535,7 @@ namespace LanlaNor.AnimationDesign
 				// Normals are averaged here, after all positions are recorded. An empty group
 				// gives zero-length arrays.
 				for(int i=0;i<this.aditionalVertNormalDirs.Length;i++)
-					this.aditionalVertNormalDirs[i]=BaseVertex.GetAverageNormal(this.additionalVerts[i]);
+					this.aditionalVertNormalDirs[i]=BaseVertex.GetAverageNormal(this.additionalVerts[i], false);
 			}
 
 			/// <summary>

@@ -255,7 +255,7 @@ namespace LanlaNor.AnimationDesign
                                                             }
                                                         }
 
-                                                        if (weldA && ModelUtil.Weld2Vertices(vertASide2, vertASide1, false, false, false, true, false))
+                                                        if (weldA && ModelUtil.Weld2Vertices(vertASide2, vertASide1, false, false, false, true, false, null))
                                                         {
                                                             // Both directions of the mapping are stored so the
                                                             // weld can be looked up from either vertex later in
@@ -279,7 +279,7 @@ namespace LanlaNor.AnimationDesign
                                                             }
                                                             foundWeldable = true;
                                                         }
-                                                        if (weldB && ModelUtil.Weld2Vertices(vertBSide2, vertBSide1, false, false, false, true, false))
+                                                        if (weldB && ModelUtil.Weld2Vertices(vertBSide2, vertBSide1, false, false, false, true, false, null))
                                                         {
                                                             extrudeGroup.tb_vertWeldTo_vertWelding[vertBSide1] = vertBSide2;
                                                             extrudeGroup.tb_vertWelding_vertWeldTo[vertBSide2] = vertBSide1;
@@ -340,7 +340,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             Vertex tgtVertA = null;
                             Vertex tgtVertB = null;
-                            if (ModelUtil.Weld2Vertices(curVert, tgtVert, false, false, false, true, false))
+                            if (ModelUtil.Weld2Vertices(curVert, tgtVert, false, false, false, true, false, null))
                             {
                                 extrudeGroup.tb_vertWeldTo_vertWelding[tgtVert] = curVert;
                                 extrudeGroup.tb_vertWelding_vertWeldTo[curVert] = tgtVert;
@@ -352,7 +352,7 @@ namespace LanlaNor.AnimationDesign
                                 ret = true;
                                 if (tgtVertA != null && tgtVertB != null)
                                 {
-                                    ModelUtil.Weld2Vertices(tgtVertB, tgtVertA, false, false, false, true, false);
+                                    ModelUtil.Weld2Vertices(tgtVertB, tgtVertA, false, false, false, true, false, null);
                                     extrudeGroup.tb_vertWeldTo_vertWelding[tgtVertA] = tgtVertB;
                                     extrudeGroup.tb_vertWelding_vertWeldTo[tgtVertB] = tgtVertA;
                                 }
@@ -371,7 +371,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             Vertex tgtVertA = null;
                             Vertex tgtVertB = null;
-                            if (ModelUtil.Weld2Vertices(curVert, tgtVert, false, false, false, true, false))
+                            if (ModelUtil.Weld2Vertices(curVert, tgtVert, false, false, false, true, false, null))
                             {
                                 extrudeGroup.tb_vertWeldTo_vertWelding[tgtVert] = curVert;
                                 extrudeGroup.tb_vertWelding_vertWeldTo[curVert] = tgtVert;
@@ -381,7 +381,7 @@ namespace LanlaNor.AnimationDesign
                             }
                             if (tgtVertA != null && tgtVertB != null)
                             {
-                                ModelUtil.Weld2Vertices(tgtVertB, tgtVertA, false, false, false, true, false);
+                                ModelUtil.Weld2Vertices(tgtVertB, tgtVertA, false, false, false, true, false, null);
                                 extrudeGroup.tb_vertWeldTo_vertWelding[tgtVertA] = tgtVertB;
                                 extrudeGroup.tb_vertWelding_vertWeldTo[tgtVertB] = tgtVertA;
                             }

@@ -115,16 +115,16 @@ namespace LanlaNor.AnimationDesign
 
                                         BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(extrudedV);
 
-                                        Polygon matchedPolyA = BaseEdge.GetPolyA(bridgeEdge);
-                                        Polygon matchedPolyB = BaseEdge.GetPolyB(bridgeEdge);
+                                        Polygon matchedPolyA = (Polygon)BaseEdge.GetPolyA(bridgeEdge);
+                                        Polygon matchedPolyB = (Polygon)BaseEdge.GetPolyB(bridgeEdge);
 
                                         int validEdgeCount = 0;
 
                                         Vector3 dirSum = Vector3.Zero;
                                         foreach (Edge edgeElement in edgeArray)
                                         {
-                                            Polygon polyA = BaseEdge.GetPolyA(edgeElement);
-                                            Polygon polyB = BaseEdge.GetPolyB(edgeElement);
+                                            Polygon polyA = (Polygon)BaseEdge.GetPolyA(edgeElement);
+                                            Polygon polyB = (Polygon)BaseEdge.GetPolyB(edgeElement);
 
                                             // Neighbouring edges count only when they are not
                                             // bridge edges and do not touch either face beside
@@ -154,8 +154,8 @@ namespace LanlaNor.AnimationDesign
                                         {
                                             foreach (Edge edgeElement in edgeArray)
                                             {
-                                                Polygon polyA = BaseEdge.GetPolyA(edgeElement);
-                                                Polygon polyB = BaseEdge.GetPolyB(edgeElement);
+                                                Polygon polyA = (Polygon)BaseEdge.GetPolyA(edgeElement);
+                                                Polygon polyB = (Polygon)BaseEdge.GetPolyB(edgeElement);
 
                                                 if (edgeElement != bridgeEdge)
                                                 {

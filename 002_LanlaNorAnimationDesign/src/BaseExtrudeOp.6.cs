@@ -23,7 +23,7 @@ namespace LanlaNor.AnimationDesign
 				// and negative otherwise.
 				if (!BaseVertex.ContainedInComponent(vertA) && BaseVertex.ContainedInComponent(vertB) && !component.ar_VertexSymmetryInfos[vertB.vertexIndexInArray].symmetryNone && !component.ar_VertexSymmetryInfos[vertB.vertexIndexInArray].symmetryCenter && ((u.hasSelectedPositivePoly && component.ar_VertexSymmetryInfos[vertB.vertexIndexInArray].symmetryPositive) || (!u.hasSelectedPositivePoly && !component.ar_VertexSymmetryInfos[vertB.vertexIndexInArray].symmetryPositive)))
 				{
-					return component.ar_Vertexs[component.ar_VertexSymmetryInfos[vertB.vertexIndexInArray].symmetryVertexIndex];
+					return (Vertex)component.ar_Vertexs[component.ar_VertexSymmetryInfos[vertB.vertexIndexInArray].symmetryVertexIndex];
 				}
 			}
 			return vertA;

@@ -371,7 +371,7 @@ namespace LanlaNor.AnimationDesign
 											eg.includedVertsRandomK = new float[eg.includedVerts.Count];
 											for (int i = 0; i < eg.includedVerts.Count; i++)
 											{
-												eg.includedVertsRandomK[i] = (1.0f - eg.individualVertexRandomWeight) + eg.individualVertexRandomWeight * (float)this.random.NextDouble();
+												eg.includedVertsRandomK[i] = (1.0f - eg.individualVertexRandomWeight) + eg.individualVertexRandomWeight * (float)random.NextDouble();
 											}
 										}
 									}
@@ -988,7 +988,7 @@ namespace LanlaNor.AnimationDesign
 													// the same projection is allowed up to 2000 edge
 													// lengths. This keeps a near-90-degree cosine from
 													// blowing the value up.
-													if (this.isOverlapVariant && angle > (Geometry.DegreeToRadian(180.0f) - maxAngle))
+													if (isOverlapVariant && angle > (Geometry.DegreeToRadian(180.0f) - maxAngle))
 													{
 														//所有四边形都会走这个流程
 														//要限制
@@ -1039,7 +1039,7 @@ namespace LanlaNor.AnimationDesign
 												else
 												{
 													bool specialHandlingXX = false;
-													if (this.isOverlapVariant && angle > (Geometry.DegreeToRadian(180.0f) - maxAngle))
+													if (isOverlapVariant && angle > (Geometry.DegreeToRadian(180.0f) - maxAngle))
 													{
 														//所有四边形都会走这个流程
 														//要限制
@@ -1133,7 +1133,7 @@ namespace LanlaNor.AnimationDesign
                                                 }
 												else
 												{
-													if (this.isOverlapVariant && tb_7[wu.vertA] == null &&
+													if (isOverlapVariant && tb_7[wu.vertA] == null &&
 														angle > (Geometry.DegreeToRadian(180.0f) - maxAngle))
 													{
 														//所有四边形都会走这个流程
@@ -1242,7 +1242,7 @@ namespace LanlaNor.AnimationDesign
                                                 }
                                                 else
 												{
-													if (this.isOverlapVariant && tb_7[wu.vertB] == null &&
+													if (isOverlapVariant && tb_7[wu.vertB] == null &&
 														angle > (Geometry.DegreeToRadian(180.0f) - maxAngle))
 													{
 														//所有四边形都会走这个流程

@@ -259,7 +259,7 @@ namespace LanlaNor.AnimationDesign
             {
                 if (highlightedEdgeOnActivation_Subd && e.component.subdivisionComponent != null)
                 {
-                    e = Edge.GetSubEdges(e)[0];
+                    e = (Edge)Edge.GetSubEdges(e)[0];
                 }
                 modelDesigner.streamLineEngine.HighlightedEdge = e;
             }
@@ -569,27 +569,9 @@ namespace LanlaNor.AnimationDesign
                     Vector3 transPoint = Vector3.Zero;
                     // The ok, oj and oh values are written back by reference. Only oj is used as
                     // the scale factor and shown as the display value.
-                    My3DUtil.ComputeScaleValue(
-                        dirx: -cursorMove,
-                        checkEditError: a,
-                        maxEditError: cma,
-                        x: true, 
-                        y: true, 
-                        z: true,
-                        steppingEnabled: this.steppingEnabledScale,
-                        stepValue: this.stepValueScale,
-                        refTransfOriginPoint: ptRef ,
-                        referencePointedAngleAmount: angleReferenceAmount ,
-                        withinBoundX: ref ok,
-                        withinBoundY: ref oj,
-                        withinBoundZ: ref oh,
-                        scaleMatrix_Center: ref ol,
-                        scaleMatrix_Scale: ref oq,
-                        scaleMatrix_CenterOut: ref oo,
-                        scaleMatrix_Out: ref om,
-                        refFreeLimit: ref vRef,
-                        transPoint: ref transPoint
-                        );
+                    My3DUtil.ComputeScaleValue(-cursorMove, a, cma, true, true, true,
+                        this.steppingEnabledScale, this.stepValueScale, ptRef, angleReferenceAmount,
+                        ref ok, ref oj, ref oh, ref ol, ref oq, ref oo, ref om, ref vRef, ref transPoint);
                 
                     // The transformation origin is set only once, at the cursor position, so later
                     // moves keep measuring from the same point.

@@ -567,7 +567,7 @@ namespace LanlaNor.AnimationDesign
 
                 PinFrameStep nextStep;
                 int nextTime;
-                frame.character.boneAction.pinFrameObject.GetPrevAndCurrentAndNextStep((float)graphicWindow.timeScaler.currentScaleNum, out prevStep, out prevTime, out closestStep, out closestTime, out nextStep, out nextTime);
+                frame.character.boneAction.pinFrameObject.GetPrevAndCurrentAndNextStep(graphicWindow.timeScaler.currentScaleNum, out prevStep, out prevTime, out closestStep, out closestTime, out nextStep, out nextTime);
 
                 if (closestStep == null || (((FrameAction)closestStep.frameActionStep.parent).frame != frame))
                 {

@@ -246,11 +246,11 @@ namespace LanlaNor.AnimationDesign
                                         Vertex vert;
                                         if (ii == 0)
                                         {
-                                            vert = LanlaNor.BaseEdge.GetVertA(edge);
+                                            vert = (Vertex)LanlaNor.BaseEdge.GetVertA(edge);
                                         }
                                         else
                                         {
-                                            vert = LanlaNor.BaseEdge.GetVertB(edge);
+                                            vert = (Vertex)LanlaNor.BaseEdge.GetVertB(edge);
                                         }
                                         foreach (Edge edge0 in LanlaNor.BaseVertex.GetEdgeArray(vert))
                                         {

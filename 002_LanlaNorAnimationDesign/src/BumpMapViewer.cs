@@ -140,11 +140,11 @@ namespace LanlaNor.AnimationDesign
 					this.device.SetRenderState(RenderState.SourceBlend, (int)Blend.SourceAlpha);
 					this.device.SetRenderState(RenderState.DestinationBlend,
 							(int)Blend.InverseSourceAlpha);
-					this.floor.Render();
+					this.floor.Render(true);
 					this.device.SetRenderState(RenderState.AlphaBlendEnable, false);
 				}
 				else
-					this.floor.Render();
+					this.floor.Render(true);
 			}
 
 			protected override void InvalidateDeviceObjects(object sender, EventArgs e)

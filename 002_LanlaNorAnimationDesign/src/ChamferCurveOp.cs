@@ -557,7 +557,7 @@ namespace LanlaNor.AnimationDesign
             }
             public override void OnTotalExtrudeAmountChanged()
             {
-                this.modelDesigner.mainForm.vertexModControl.curveChamferCtrl.nudPtxPairExtrude.Value = (Decimal)this.totalExtrudeAmount;
+                this.modelDesigner.mainForm.vertexModControl.curveChamferCtrl.nudPtxPairExtrude.Value = this.totalExtrudeAmount;
             }
 
             private void CreateExtrudeGroup()

@@ -773,7 +773,7 @@ namespace LanlaNor.AnimationDesign
                                         // The general utility weld is only tried when the model
                                         // weld reports failure.
                                         if (!ModelUtil.Weld2Vertices(currentVert, finalVert, changeWeight, false, false, true, onlyMergeSelectedEdges, null))
-                                            Util.Weld2Vertices(currentVert, finalVert, changeWeight, false, false, true, onlyMergeSelectedEdges);
+                                            Util.Weld2Vertices(currentVert, finalVert, changeWeight, false, false, true, onlyMergeSelectedEdges, null);
 
                                         // If the weld removed the target from the component, the
                                         // vertex that survived becomes the target for the next

@@ -787,7 +787,7 @@ namespace LanlaNor.AnimationDesign
 					// collect the selected polygons
 					for (int i = 0; i < component.ar_Polys.Length; i++)
 					{
-						Polygon p = component.ar_Polys[i];
+						Polygon p = (Polygon)component.ar_Polys[i];
 						if (p.selected)
 						{
 							polysTemp.Add(p);
@@ -807,11 +807,11 @@ namespace LanlaNor.AnimationDesign
 					{
 						if (component.subdivisionComponent != null)
 						{
-							Edge[] subEdges = Edge.GetSubEdges(hightEdge);
+							ArrayList subEdges = Edge.GetSubEdges(hightEdge);
 						
 							// With a subdivision component the highlight goes to the first
 							// sub-edge of the chosen edge.
-							hightEdge = subEdges[0];
+							hightEdge = (Edge)subEdges[0];
 						}
 						
 						chamferEdgeOp.modelDesigner.streamLineEngine.HighlightedEdge = hightEdge;

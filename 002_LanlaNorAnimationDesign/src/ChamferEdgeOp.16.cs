@@ -388,7 +388,7 @@ namespace LanlaNor.AnimationDesign
 								updateVertices.Add( v );
 								if( chamferEdgeOp.modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1 )
 								{
-									Vertex vSym = BaseVertex.GetSymmetricalVertex( v );
+									Vertex vSym = (Vertex)BaseVertex.GetSymmetricalVertex( v );
 									if( vSym != null && ! updateVertices.Contains( vSym ))
 										updateVertices.Add( vSym );
 								}
@@ -565,7 +565,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							if( cp.moveLimitCP.resultVertex != null && BaseVertex.ContainedInComponent( cp.moveLimitCP.resultVertex ))
 							{
-								if( ModelUtil.Weld2Vertices( cp.resultVertex, cp.moveLimitCP.resultVertex, false, false, false, true, false ))
+								if( ModelUtil.Weld2Vertices( cp.resultVertex, cp.moveLimitCP.resultVertex, false, false, false, true, false, null ))
 								{
 									chamfer_XXXForcedConnect = true;
 
@@ -577,7 +577,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							if( BaseVertex.ContainedInComponent( cp.moveLimitVertex ))
 							{
-								if( ModelUtil.Weld2Vertices( cp.resultVertex, cp.moveLimitVertex, false, false, false, true, false ))
+								if( ModelUtil.Weld2Vertices( cp.resultVertex, cp.moveLimitVertex, false, false, false, true, false, null ))
 								{
 									chamfer_XXXForcedConnect = true;
 									newMoveLimitVerts.Add( cp.moveLimitVertex );
@@ -592,7 +592,7 @@ namespace LanlaNor.AnimationDesign
 					Vertex vTarget = ((VerteWeldTarget)tb_VertWeld_VerteWeldTarget[ v0 ]).vert;
 					if( vTarget != null && BaseVertex.ContainedInComponent( v0 ) && BaseVertex.ContainedInComponent( vTarget ))  // just check vTarget not null doesn't work for some strange reason
 					{
-						if( ModelUtil.Weld2Vertices( v0, vTarget, false, false, false, true, false ))
+						if( ModelUtil.Weld2Vertices( v0, vTarget, false, false, false, true, false, null ))
 							chamfer_XXXForcedConnect = true;
 					}
 				}
@@ -619,7 +619,7 @@ namespace LanlaNor.AnimationDesign
 							if(( vTarget1 = (Vertex)replaceVertTable[ vTarget1 ]) == null )
 								break;
 						}
-						if( vTarget0 != null && vTarget1 != null && ModelUtil.Weld2Vertices( vTarget0, vTarget1, false, false, false, true, false ))
+						if( vTarget0 != null && vTarget1 != null && ModelUtil.Weld2Vertices( vTarget0, vTarget1, false, false, false, true, false, null ))
 						{
 							chamfer_XXXForcedConnect = true;
 							// Record the merge so later bridge pairs that named vTarget0 are

@@ -576,7 +576,7 @@ namespace LanlaNor.AnimationDesign
                                     if (tempEdge != null)
                                     {
                                         VertexChamferInfo chamferInfoTable = (VertexChamferInfo)vertexChamferInfoTable[cp.originalVertex];
-                                        AddChamferLoopEdges(chamferInfoTable, tempEdge, tempExtraSideVertex);
+                                        AddChamferLoopEdges(chamferInfoTable, tempEdge, tempExtraSideVertex, false);
 
                                         if (extraInsertVertexNeeded)
                                         {
@@ -694,7 +694,7 @@ namespace LanlaNor.AnimationDesign
                                             // The other half stays as a centre edge.
                                             Edge chamferCutEdge = sideCenterEdge1.GetVertA() == verticalRefVert || sideCenterEdge1.GetVertB() == verticalRefVert ? sideCenterEdge1 : sideCenterEdge2;
                                             Edge actualCenterEdge = sideCenterEdge1 != chamferCutEdge ?sideCenterEdge1: sideCenterEdge2;
-                                            AddChamferLoopEdges(chamferInfoTable, chamferCutEdge, verticalRefVert);
+                                            AddChamferLoopEdges(chamferInfoTable, chamferCutEdge, verticalRefVert, false);
 
                                             interConnectOuterEdges.Add(actualCenterEdge);
                                             chamferEdges.Add(chamferCutEdge);
@@ -738,7 +738,7 @@ namespace LanlaNor.AnimationDesign
                     Edge newEdge;
                     Util.CreateAnEdgeBtwTwoVertices(component, (Vertex)vertSides1[i], (Vertex)vertSides2[i], out newEdge);
                     VertexChamferInfo tempInfo = (VertexChamferInfo)vertSides3[i];
-                    AddChamferLoopEdges(tempInfo, newEdge, (Vertex)vertSides1[i]);
+                    AddChamferLoopEdges(tempInfo, newEdge, (Vertex)vertSides1[i], false);
                 }
                 ArrayList removedEdge = new ArrayList();
                 // Collects the corner divide edges that are no longer needed. Where a second

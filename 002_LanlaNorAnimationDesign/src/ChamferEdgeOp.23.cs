@@ -786,7 +786,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						// Projected edge ends are refreshed only for the selected target when its
 						// navigation type is Perspective.
-						if (chamferEdgeOp.graphicWindow.IsCurrentPresentTargetSelected && ((AbstractGraphicWindow)chamferEdgeOp.graphicWindow).selectedPresentTarget.viewNavigateType == AbstractGraphicWindow.ViewNavigateType.Perspective)
+						if (chamferEdgeOp.graphicWindow.IsCurrentPresentTargetSelected && ((AbstractGraphicWindow)chamferEdgeOp.graphicWindow).selectedPresentTarget.viewNavigateType == AbstractGraphicWindow.ViewNavigateType.Rotate)
 						{
 							foreach (Edge edge in edge_weight_table.Keys)
 							{

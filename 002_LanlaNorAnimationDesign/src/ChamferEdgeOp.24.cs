@@ -528,16 +528,16 @@ namespace LanlaNor.AnimationDesign
                     {
                         uvPolyAA = (Polygon)(BaseEdge.GetPolyA(this.originalEdgeA));
                         uvPolyAAIndex = BaseEdge.GetPolyA(this.originalEdgeA).polyIndexInArray;
-                        ChamferEdgeOp.ChamferPointIni(this.originalVertex, ref this.uvOriginalAA, uvPolyAA);
-                        ChamferEdgeOp.ChamferPointIni(otherVert, ref this.uvEndAA, uvPolyAA);
+                        this.ChamferPointIni(this.originalVertex, ref this.uvOriginalAA, uvPolyAA);
+                        this.ChamferPointIni(otherVert, ref this.uvEndAA, uvPolyAA);
                     }
 
                     if (BaseEdge.GetPolyB(this.originalEdgeA) != null)
                     {
                         uvPolyAB = (Polygon)(BaseEdge.GetPolyB(this.originalEdgeA));
                         uvPolyABIndex = BaseEdge.GetPolyB(this.originalEdgeA).polyIndexInArray;
-                        ChamferEdgeOp.ChamferPointIni(this.originalVertex, ref this.uvOriginalAB, uvPolyAB);
-                        ChamferEdgeOp.ChamferPointIni(otherVert, ref this.uvEndAB, uvPolyAB);
+                        this.ChamferPointIni(this.originalVertex, ref this.uvOriginalAB, uvPolyAB);
+                        this.ChamferPointIni(otherVert, ref this.uvEndAB, uvPolyAB);
                     }
                     
                 }

@@ -256,7 +256,7 @@ namespace LanlaNor.AnimationDesign
 				this.vertex = vertex;
 				this.vOriginal = ChamferEdgeOp.GetVertexPosition(this.vertex);
 				ArrayList arrayList = new ArrayList();
-				Edge[] edgeArray = BaseVertex.GetEdgeArray(vertex);
+				Edge[] edgeArray = ((Vertex)vertex).GetEdgeArray();
 				ArrayList arrayList2 = new ArrayList();
 				Edge[] array = edgeArray;
 				for (int i = 0; i < array.Length; i++)
@@ -309,8 +309,8 @@ namespace LanlaNor.AnimationDesign
 				{
 					Edge edge = (Edge)arrayList2[0];
 					Edge edge2 = (Edge)arrayList2[1];
-					Vertex vertex2 = (BaseEdge.GetVertA(edge) != vertex) ? BaseEdge.GetVertA(edge) : BaseEdge.GetVertB(edge);
-					Vertex vertex3 = (BaseEdge.GetVertA(edge2) != vertex) ? BaseEdge.GetVertA(edge2) : BaseEdge.GetVertB(edge2);
+					Vertex vertex2 = (Vertex)((BaseEdge.GetVertA(edge) != vertex) ? BaseEdge.GetVertA(edge) : BaseEdge.GetVertB(edge));
+					Vertex vertex3 = (Vertex)((BaseEdge.GetVertA(edge2) != vertex) ? BaseEdge.GetVertA(edge2) : BaseEdge.GetVertB(edge2));
 					Vector3 vPos_XXX = vertex2.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX;
 					Vector3 vPos_XXX2 = vertex3.component.ar_VertexGeometryInfos[vertex3.vertexIndexInArray].vPos_XXX;
 					Vector3 vPos_XXX3 = vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX;

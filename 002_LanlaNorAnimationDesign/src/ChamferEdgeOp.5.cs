@@ -31,7 +31,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     // Marks every endpoint first, so each vertex is counted once below even when
                     // several selected edges share it.
-                    if (edge.ContainedInComponent)
+                    if (edge.ContainedInComponent())
                     {
                         edge.GetVertA().generalFlag = true;
                         edge.GetVertB().generalFlag = true;
@@ -39,7 +39,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 foreach (Edge edge in edges)
                 {
-                    if (edge.ContainedInComponent)
+                    if (edge.ContainedInComponent())
                     {
                         for (int vertNo = 0; vertNo < 2; vertNo++)
                         {
@@ -97,7 +97,7 @@ namespace LanlaNor.AnimationDesign
                     #region Search for Edge
                     foreach (Edge edge in edges)
                     {
-                        if (edge.ContainedInComponent)
+                        if (edge.ContainedInComponent())
                         {
                             if (edge.generalFlag)
                             {
@@ -122,7 +122,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         foreach (Edge edge in edges)
                         {
-                            if (edge.ContainedInComponent)
+                            if (edge.ContainedInComponent())
                             {
                                 if (edge.generalFlag)
                                 {
@@ -259,7 +259,7 @@ namespace LanlaNor.AnimationDesign
                             jointEdges.Add(edge);
                             // A chain that holds an edge already removed from the component is not
                             // welded.
-                            if (edge.ContainedInComponent == false)
+                            if (edge.ContainedInComponent() == false)
                             {
                                 disable = true;
                                 break;
@@ -598,7 +598,7 @@ namespace LanlaNor.AnimationDesign
                                     // indices into the loop stay valid for the next round.
                                     foreach (Vertex v in vertexLoop)
                                     {
-                                        if (v.ContainedInComponent)
+                                        if (v.ContainedInComponent())
                                         {
                                             newVertexLoop.Add(v);
                                         }

@@ -639,11 +639,11 @@ namespace LanlaNor.AnimationDesign
 
 												if(i == 0)
 												{
-													vert = BaseEdge.GetVertA(edge);
+													vert = (Vertex)BaseEdge.GetVertA(edge);
 												}
 												else
 												{
-													vert = BaseEdge.GetVertB(edge);
+													vert = (Vertex)BaseEdge.GetVertB(edge);
 												}
 
 												foreach(Edge edge2 in BaseVertex.GetEdgeArray(vert))

@@ -307,9 +307,9 @@ namespace LanlaNor.AnimationDesign {
                                     // 0.1 degrees of the target, where the cross product axis
                                     // would be near zero.
                                     if (Math.Abs(Vector3.Dot(dirZ, normal)) < (float)Math.Cos(Geometry.DegreeToRadian(0.1f))) {
-                                        Vector3 dlt = Vector3.Cross(normal, dirZ);
-                                        float ang = My3DUtil.GetAngleBetweenTwoVectors(normal, dirZ, dlt);
-                                        Matrix mat = SlimDX.Matrix.RotationAxis(dlt, ang);
+                                        Vector3 dltAxis = Vector3.Cross(normal, dirZ);
+                                        float ang = My3DUtil.GetAngleBetweenTwoVectors(normal, dirZ, dltAxis);
+                                        Matrix mat = SlimDX.Matrix.RotationAxis(dltAxis, ang);
                                         for (int i = 0; i < splinePts.Length; ++i) {
                                             splinePts[i] = Vector3.TransformCoordinate(splinePts[i], mat);
                                         }

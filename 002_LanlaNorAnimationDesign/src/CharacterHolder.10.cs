@@ -73,7 +73,7 @@ namespace LanlaNor.AnimationDesign
             }
 
             ReferenceMatrix rm = character.refBaseMatrix;
-            Vector3 vScaleRef = character.refBaseVScale;
+            ReferenceVector3 vScaleRef = character.refBaseVScale;
             character.UpdateFrameMatrices();
             CurveCharacter cc = null;
             Matrix cMat = Matrix.Identity;
@@ -1000,7 +1000,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         AttributeRange[] arAr = mc.attrTable;
                         ExtendedMaterial[] ms = mc.GetMaterials();
-                        ArrayList textureBundles = mc.GetTextureBundles();
+                        DeviceTextureBundle[] textureBundles = mc.GetTextureBundles();
                         for (int i = 0; i < ms.Length; i++)
                         {
                             foreach (SkinMaterial material in materialList)

@@ -233,7 +233,7 @@ namespace LanlaNor.AnimationDesign
                 MeshContainerDerived meshContainer = (MeshContainerDerived)component.frame.MeshContainer;
                 if (meshContainer != null && meshContainer.attrTable != null)
                 {
-                    int[] attrTable = meshContainer.attrTable;
+                    AttributeRange[] attrTable = meshContainer.attrTable;
                     ExtendedMaterial[] materials = meshContainer.GetMaterials();
                     meshContainer.GetTextureBundles();
                     // Marks every library material whose object file name matches a texture used

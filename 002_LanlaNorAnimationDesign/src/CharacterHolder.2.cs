@@ -102,7 +102,7 @@ namespace LanlaNor.AnimationDesign
 						// Units are built before the pivot reset so the geometric centre can be
 						// found, then rebuilt because the pivot move shifts the point positions.
 						Curve.BuildCBCurveUnits(cNew, (Curve) cNew.curves[0]);
-						ResetCurveCharacterPivotToCurveGeoCenter(cNew);
+						ResetCurveCharacterPivotToCurveGeoCenter(cNew, null);
 						Curve.BuildCBCurveUnits(cNew, (Curve) cNew.curves[0]);
 
                         newCH.ComputeProfileData();
@@ -177,7 +177,7 @@ namespace LanlaNor.AnimationDesign
 						cNewFirstCurve.isEnclosed = (l1.Count == 2 && c.isEnclosed);
 
 						retval.Add(newCH);
-						ResetCurveCharacterPivotToCurveGeoCenter(cNew);
+						ResetCurveCharacterPivotToCurveGeoCenter(cNew, null);
 						
 						CurveCharacter.SetupCurveSegment(cNewFirstCurve, cNew.lineList);
 						newCH.ComputeProfileData();
@@ -431,7 +431,7 @@ namespace LanlaNor.AnimationDesign
 
 					resC.lineList = lineList;
 
-					ResetCurveCharacterPivotToCurveGeoCenter(resC);
+					ResetCurveCharacterPivotToCurveGeoCenter(resC, null);
 					CurveCharacter.SetupCurveSegment(resC, 0);
 
 					result.ComputeProfileData();
@@ -642,7 +642,7 @@ namespace LanlaNor.AnimationDesign
 					// Units are built, the pivot reset, then units rebuilt, for the same reason as
 					// in the split.
 					Curve.BuildCBCurveUnits(resC, (Curve) resC.curves[0]);
-					ResetCurveCharacterPivotToCurveGeoCenter(resC);
+					ResetCurveCharacterPivotToCurveGeoCenter(resC, null);
 					Curve.BuildCBCurveUnits(resC, (Curve) resC.curves[0]);
 
 					result.ComputeProfileData();

@@ -303,7 +303,7 @@ namespace LanlaNor.AnimationDesign
             // the rects were just updated in arc-ball navigation. The box step also refreshes the
             // screen rects. With a null modelDesigner, RenderBoundingBox dereferences
             // modelDesigner.graphicWindow.
-            if (this.modelDesigner == null || (rectUpdated && (modelDesigner.graphicWindow.selectedPresentTarget.viewNavigateType == AbstractGraphicWindow.ViewNavigateType.ARC_BALL) || CanrenderBoundingBox))
+            if (this.modelDesigner == null || (rectUpdated && (modelDesigner.graphicWindow.selectedPresentTarget.viewNavigateType == AbstractGraphicWindow.ViewNavigateType.Rotate) || CanrenderBoundingBox))
             { 
                 RenderBoundingBox(isDummy);
             }

@@ -19,7 +19,7 @@ namespace LanlaNor.AnimationDesign
 	/// size and checked state in step with it. Instances stay alive through the static cbxTwins
 	/// list.
 	/// </summary>
-	public class CheckBoxTwin
+	public partial class CheckBoxTwin
 	{
 		public  Control      cbxSrc;
 		public  MyCheckButton cbxReplace;

@@ -460,7 +460,7 @@ namespace LanlaNor.AnimationDesign
             {
                 int targetIndex = modelDesigner.graphicWindow.SelectedPresentTargetIndex;
 
-                bool[] ar_BasePolygonFrontFacingInfos = this.ar_BasePolygonFrontFacingInfos0;
+                BasePolygonFrontFacingInfo[] ar_BasePolygonFrontFacingInfos = this.ar_BasePolygonFrontFacingInfos0;
 
                 if (targetIndex == (int)GraphicWindow.PresentTargetIndex.Target_1)
                 {
@@ -475,7 +475,7 @@ namespace LanlaNor.AnimationDesign
                     ar_BasePolygonFrontFacingInfos = this.ar_BasePolygonFrontFacingInfos3;
                 }
 
-                bool[] ar_BasePolygonBackFacingInfos = this.ar_BasePolygonBackFacingInfos0;
+                BasePolygonBackFacingInfo[] ar_BasePolygonBackFacingInfos = this.ar_BasePolygonBackFacingInfos0;
 
                 if (targetIndex == (int)GraphicWindow.PresentTargetIndex.Target_1)
                 {
@@ -812,7 +812,7 @@ namespace LanlaNor.AnimationDesign
                                 Vector3 projPt, projDir;
                                 modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.
                                     GetCursorPtAndDirInWorldSpace(x, y, out projPt, out projDir);
-                                RectangleF regionScr = this.GetSceneRegion();
+                                Region regionScr = this.GetSceneRegion();
 
                                 // Instance components never report a polygon hit here, so found
                                 // stays false for them.
@@ -954,7 +954,7 @@ namespace LanlaNor.AnimationDesign
                                                     }
                                                 }
 
-                                                Polygon p = ar_Polys[i];
+                                                Polygon p = (Polygon)ar_Polys[i];
 
                                                 if (!p.Hidden && !ar_PolygonCullInfos[p.polyIndexInArray])
                                                 {

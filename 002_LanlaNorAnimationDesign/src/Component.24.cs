@@ -45,7 +45,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						ar_BasePolygonFrontFacingInfos = this.component.ar_BasePolygonFrontFacingInfos3;
 					}
-					BasePolygonFrontFacingInfo[] ar_BasePolygonBackFacingInfos = this.component.ar_BasePolygonBackFacingInfos0;
+					BasePolygonBackFacingInfo[] ar_BasePolygonBackFacingInfos = this.component.ar_BasePolygonBackFacingInfos0;
 					if (this.presentTargetIndex == 1)
 					{
 						ar_BasePolygonBackFacingInfos = this.component.ar_BasePolygonBackFacingInfos1;

@@ -431,7 +431,7 @@ namespace LanlaNor.AnimationDesign
                                                 Polygon poly;
                                                 Vector3 surfPt;
 
-                                                modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(true, false, false, true, retopoObjectsRef, null, (vfbbi == null ? null : vfbbi.component_Face), null, v0, dirz, out poly, out surfPt, null, null);
+                                                modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(true, false, false, true, retopoObjectsRef, null, (vfbbi == null ? null : (Component)vfbbi.component_Face), null, v0, dirz, out poly, out surfPt, null, null);
                                                 if (poly != null)
                                                 {
                                                     surfPt = surfPt + (projectionAxis == 2 ? 1f : -1f) * offset * dirz;

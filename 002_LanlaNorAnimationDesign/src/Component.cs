@@ -193,7 +193,7 @@ namespace LanlaNor.AnimationDesign
 					}
                     BasePolygon.SetPolygonVertices(sp, splitVertexs);
 					
-                    ArrayList a_Edges = BasePolygon.GetEdgeArray(p);
+                    ArrayList a_Edges = new ArrayList(BasePolygon.GetEdgeArray(p));
                     foreach (Edge e in a_Edges)
                     {
                         BasePolygon.AddEdge(sp, sourceComponent.ar_EdgeModelingAidInfos[e.edgeIndexInArray].splitEdge);
@@ -244,7 +244,7 @@ namespace LanlaNor.AnimationDesign
                 // The edge list is cleared first, so it ends up holding exactly the source
                 // vertex's edges, mapped to target edges.
                 BaseVertex.ClearEdges(currVert.splitVertex);
-	            ArrayList a_Edges = BaseVertex.GetEdgeArray(currVert);
+	            ArrayList a_Edges = new ArrayList(BaseVertex.GetEdgeArray(currVert));
                         foreach (Edge e in a_Edges)
                         {
                             BaseVertex.AddEdge(currVert.splitVertex, (BaseEdge)sourceComponent.ar_EdgeModelingAidInfos[e.edgeIndexInArray].splitEdge);

@@ -1580,12 +1580,12 @@ namespace LanlaNor.AnimationDesign
                                     // also a triangle.
                                     if (!SelectionOnly &&
                                         edgeToWorkOn.GetPolyA() != null &&
-                                        edgeToWorkOn.GetPolyA().NumPolyEdges_XXX == 3 &&
+                                        edgeToWorkOn.GetPolyA().NumPolyEdges_XXX() == 3 &&
                                         edgeToWorkOn.GetPolyB() != null &&
-                                        edgeToWorkOn.GetPolyB().NumPolyEdges_XXX == 3)
+                                        edgeToWorkOn.GetPolyB().NumPolyEdges_XXX() == 3)
                                     {
                                         //only with triangles is there a chance that we won't need a special behaviour
-                                        if (polygonKeepHavingFirstLastEdgesEx.NumPolyEdges_XXX == 3)
+                                        if (polygonKeepHavingFirstLastEdgesEx.NumPolyEdges_XXX() == 3)
                                         {
                                             haveQuadPoly = true;
                                         }
@@ -1594,7 +1594,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         haveQuadPoly = true;
                                     }
-                                    else if (polygonKeepHavingFirstLastEdgesEx.NumPolyEdges_XXX == 4)
+                                    else if (polygonKeepHavingFirstLastEdgesEx.NumPolyEdges_XXX() == 4)
                                     {
                                         // examine bounds
                                         foreach (Edge testEdge in Vertex.GetEdgeArray(edgeFirstEx.GetVertA()))
@@ -2956,12 +2956,12 @@ namespace LanlaNor.AnimationDesign
                             {
                                 if (!selectionOnlyEx &&
                                     edgeToWorkOn.GetPolyA() != null &&
-                                    edgeToWorkOn.GetPolyA().NumPolyEdges_XXX == 3 &&
+                                    edgeToWorkOn.GetPolyA().NumPolyEdges_XXX() == 3 &&
                                     edgeToWorkOn.GetPolyB() != null &&
-                                    edgeToWorkOn.GetPolyB().NumPolyEdges_XXX == 3)
+                                    edgeToWorkOn.GetPolyB().NumPolyEdges_XXX() == 3)
                                 {
                                     //only with triangles is there a chance that we won't need a special behaviour
-                                    if (polygonKeepHavingFirstLastEdgesEx.NumPolyEdges_XXX == 3)
+                                    if (polygonKeepHavingFirstLastEdgesEx.NumPolyEdges_XXX() == 3)
                                     {
                                         haveQuadPoly = true;
                                     }
@@ -2970,7 +2970,7 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     haveQuadPoly = true;
                                 }
-                                else if (polygonKeepHavingFirstLastEdgesEx.NumPolyEdges_XXX == 4)
+                                else if (polygonKeepHavingFirstLastEdgesEx.NumPolyEdges_XXX() == 4)
                                 {
                                     // examine bounds
                                     foreach (Edge testEdge in Vertex.GetEdgeArray(firstEdgeEx.GetVertA()))

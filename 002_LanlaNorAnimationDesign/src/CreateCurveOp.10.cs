@@ -214,7 +214,7 @@ namespace LanlaNor.AnimationDesign
                                     if (curve.points.Count > 2)
                                     {
                                         float curveParam;
-                                        int ptIdxAndNextPt_XY;
+                                        float ptIdxAndNextPt_XY;
                                         Vector3 intersectionPt;
                                         if (CurveCharacter.FindMouseOverPosition(curveCharacter, 0, new Point(e.X, e.Y), null,
                                             curve == null || !curve.isEnclosed, out curveParam, out ptIdxAndNextPt_XY, out intersectionPt))

@@ -116,7 +116,7 @@ namespace LanlaNor.AnimationDesign
 										// The dotted link is drawn in world space with clipping,
 										// so it needs the untransformed handle position rather
 										// than vHandleScr.
-										Character.DrawLineFrom2PointsCliping( curveLineDotted, this.handleNormalColor, this.graphicWindow, vHandle, vPnt );
+										Character.DrawLineFrom2PointsCliping( curveLineDotted, this.handleNormalColor, this.graphicWindow, vHandle, vPnt, Matrix.Identity );
 										curveLineDotted.End();
 										curveLine.Begin();
 										// The square's half-size is one pixel larger than a spline
@@ -142,10 +142,10 @@ namespace LanlaNor.AnimationDesign
 									Line curveLine = this.graphicWindow.line_WD1;
 									Line curveLineDotted = this.graphicWindow.line_Stipple_WD1;
 									curveLineDotted.Begin();
-									Character.DrawLineFrom2PointsCliping( curveLineDotted, this.handleNormalColor, this.graphicWindow, Vector3.TransformCoordinate( cp.ctrlPtA.v, m ), Vector3.TransformCoordinate( cp.vPos, m ) );
+									Character.DrawLineFrom2PointsCliping( curveLineDotted, this.handleNormalColor, this.graphicWindow, Vector3.TransformCoordinate( cp.ctrlPtA.v, m ), Vector3.TransformCoordinate( cp.vPos, m ), Matrix.Identity );
 									if ( cpNext != null )
 									{
-										Character.DrawLineFrom2PointsCliping( curveLineDotted, this.handleNormalColor, this.graphicWindow, Vector3.TransformCoordinate( cp.ctrlPtA.v, m ), Vector3.TransformCoordinate( cpNext.vPos, m ) );
+										Character.DrawLineFrom2PointsCliping( curveLineDotted, this.handleNormalColor, this.graphicWindow, Vector3.TransformCoordinate( cp.ctrlPtA.v, m ), Vector3.TransformCoordinate( cpNext.vPos, m ), Matrix.Identity );
 									}
 									curveLineDotted.End();
 									curveLine.Begin();
@@ -168,7 +168,7 @@ namespace LanlaNor.AnimationDesign
 									curveLineDotted.Begin();
 									if ( cpNext != null )
 									{
-										Character.DrawLineFrom2PointsCliping( curveLineDotted, this.handleNormalColor, this.graphicWindow, Vector3.TransformCoordinate( cp.ctrlPtB.v, m ), Vector3.TransformCoordinate( cpNext.vPos, m ) );
+										Character.DrawLineFrom2PointsCliping( curveLineDotted, this.handleNormalColor, this.graphicWindow, Vector3.TransformCoordinate( cp.ctrlPtB.v, m ), Vector3.TransformCoordinate( cpNext.vPos, m ), Matrix.Identity );
 									}
 									curveLineDotted.End();
 									curveLine.Begin();
@@ -409,7 +409,7 @@ namespace LanlaNor.AnimationDesign
 					inTangent = outTangent * ( inTangent.Length() / outTangent.Length() );
 				}
 			}
-			CurveCharacter.UpdateTangent( this.curveCharacter, 0, pointIndex, false, inTangent, outTangent );
+			CurveCharacter.UpdateTangent( this.curveCharacter, 0, pointIndex, false, inTangent, outTangent, null, null );
 			this.character.ComputeProfileData();
 		}
 

@@ -305,8 +305,8 @@ namespace LanlaNor.AnimationDesign
                         AbstractGraphicWindow.PresentTarget pt = modelDesigner.graphicWindow.selectedPresentTarget;
                         if (pt.orthographicView)
                         {
-                            if (pt.viewType == AbstractGraphicWindow.ViewType.NilPresentTarget
-                            || pt.viewType == AbstractGraphicWindow.ViewType.Free)
+                            if (pt.viewType == AbstractGraphicWindow.ViewType.Custom
+                            || pt.viewType == AbstractGraphicWindow.ViewType.Custom)
                             {
                                 Vector3 camVec = pt.vEyeLookAtPt - pt.vEyePt;
                                 camVec.Normalize();
@@ -335,7 +335,7 @@ namespace LanlaNor.AnimationDesign
                                     fixedAxis = 1;
                                 else if (pt.viewType == AbstractGraphicWindow.ViewType.Front)
                                     fixedAxis = 0;
-                                else if (pt.viewType == AbstractGraphicWindow.ViewType.Rear)
+                                else if (pt.viewType == AbstractGraphicWindow.ViewType.Back)
                                     fixedAxis = 0;
                             }
                         }

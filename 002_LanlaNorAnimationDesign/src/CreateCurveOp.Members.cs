@@ -66,16 +66,33 @@ namespace LanlaNor.AnimationDesign
         {
             if (this.selectedCBPts == null)
                 this.selectedCBPts = new ArrayList();
-            else
-                this.selectedCBPts.Clear();
+            if (this.curve != null && this.curve.curveCBPts != null)
+            {
+                foreach (CBCurvePoint cbPt in this.curve.curveCBPts)
+                    cbPt.selected = false;
+            }
+            foreach (CBCurvePoint cbPt in this.selectedCBPts)
+                cbPt.selected = false;
+            this.selectedCBPts.Clear();
         }
 
+        /// <summary>Selects pt; a point already in the selection is deselected instead.</summary>
         public void AddSelectedCBPt(CBCurvePoint pt)
         {
             if (this.selectedCBPts == null)
                 this.selectedCBPts = new ArrayList();
-            if (pt != null && !this.selectedCBPts.Contains(pt))
+            if (pt == null)
+                return;
+            if (this.selectedCBPts.Contains(pt))
+            {
+                this.selectedCBPts.Remove(pt);
+                pt.selected = false;
+            }
+            else
+            {
                 this.selectedCBPts.Add(pt);
+                pt.selected = true;
+            }
         }
     }
 }

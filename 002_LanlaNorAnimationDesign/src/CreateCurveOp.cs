@@ -407,6 +407,7 @@ namespace LanlaNor.AnimationDesign
         public override void SetAsChannelOperation()
         {
             this.firstSnapPtDetectedOnChannelOperation = false;
+            this.mainSelectedCh = this.modelDesigner.characterCurrent;
             this.undoRedoManager = new UndoRedoManager(this);
             this.refSnapPt_New = null;
 

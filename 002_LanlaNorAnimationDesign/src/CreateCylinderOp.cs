@@ -654,7 +654,7 @@ namespace LanlaNor.AnimationDesign
 				device.VertexFormat = LanlaNor.CustomVertex.PositionColored.Format;
 				device.SetTexture(0, null);
 				device.Material = Component.polygonSelectionMaterial;
-				createdCharacter.components[0].RenderPolygons();
+				((Component)createdCharacter.components[0]).RenderPolygons();
 				device.SetRenderState(RenderState.Lighting, oldLighting);
 				device.SetRenderState(RenderState.AlphaBlendEnable, false);
 				device.SetRenderState<Cull>(RenderState.CullMode, oldCulling);
@@ -956,7 +956,7 @@ namespace LanlaNor.AnimationDesign
 				Polygon polyUnderCursor = null;
 				if (canSelectSidePolys)
 				{
-					Component characterComponent = createdCharacter.components[0];
+					Component characterComponent = ((Component)createdCharacter.components[0]);
 					// Face count is rebuilt as the sum of (vertex count - 2) per polygon before
 					// screen picking. For example, 8 quads and 8 triangles give 8*2 + 8*1 = 24.
 					if (characterComponent.numFaces == 0)
@@ -2040,22 +2040,22 @@ namespace LanlaNor.AnimationDesign
 							attachingGroup.u = 1;
 							attachingGroup.v = v;
 
-							VertexAttachingGroup attachingGroup1 = new VertexAttachingGroup();
+							VertexAttachingGroup attachingGroupSeam = new VertexAttachingGroup();
 							if (polysAtTopGap.Count > 0)
 							{
-								attachingGroup1.AddPoly((Polygon)(polysAtTopGap[0]));
+								attachingGroupSeam.AddPoly((Polygon)(polysAtTopGap[0]));
 							}
 							if (polysAtBtmGap.Count > 0)
 							{
-								attachingGroup1.AddPoly((Polygon)(polysAtBtmGap[0]));
+								attachingGroupSeam.AddPoly((Polygon)(polysAtBtmGap[0]));
 							}
-							attachingGroup1.u = 0;
-							attachingGroup1.v = v;
+							attachingGroupSeam.u = 0;
+							attachingGroupSeam.v = v;
 
 							vert.ClearAttachingGroups();
 							ArrayList attachingGroupList2 = new ArrayList();
 							attachingGroupList2.Add(attachingGroup);
-							attachingGroupList2.Add(attachingGroup1);
+							attachingGroupList2.Add(attachingGroupSeam);
 							vert.AssignAttachingGroups(attachingGroupList2);
 							vert.AssignAttachingSmoothGroup();
 						}
@@ -2314,7 +2314,7 @@ namespace LanlaNor.AnimationDesign
 					float dim = 4 * Math.Max(radius1, radius2);
 					foreach (Vertex vert in list)
 					{
-						if (vert.ContainedInComponent)
+						if (vert.ContainedInComponent())
 						{
 							Vector3 refCol0 = vert.component.ar_VertexGeometryInfos[vert.vertexIndexInArray].vPos_XXX;
 							float newU = refCol0.X / dim;
@@ -3311,7 +3311,7 @@ namespace LanlaNor.AnimationDesign
 				offset = new Vector3(0, 0, maxRadius);
 			}
 
-			offset = Vector3.TransformCoordinate(offset, createdCharacter.components[0].frame.CombinedTransformationMatrix);
+			offset = Vector3.TransformCoordinate(offset, ((Component)createdCharacter.components[0]).frame.CombinedTransformationMatrix);
 			mat.M41 = offset.X;
 			mat.M42 = offset.Y;
 			mat.M43 = offset.Z;
@@ -3346,7 +3346,7 @@ namespace LanlaNor.AnimationDesign
 
 		public void SetSize_Old(Vector3 vMoveIn, ReferenceVector3 snapPt)
 		{
-			Matrix mat_component_to_world = createdCharacter.components[0].frame.CombinedTransformationMatrix;
+			Matrix mat_component_to_world = ((Component)createdCharacter.components[0]).frame.CombinedTransformationMatrix;
 			Matrix mat_component_to_world_inverted = Matrix.Invert(mat_component_to_world);
 			Vector3 vMove = Vector3.TransformNormal(vMoveIn, mat_component_to_world_inverted);
 			if (snapPt != null)
@@ -3520,7 +3520,7 @@ namespace LanlaNor.AnimationDesign
 			}
 			else { refSnapPt = null; }
 
-			Matrix mat_component_to_world = createdCharacter.components[0].frame.CombinedTransformationMatrix;
+			Matrix mat_component_to_world = ((Component)createdCharacter.components[0]).frame.CombinedTransformationMatrix;
 			Matrix mat_component_to_world_inverted = Matrix.Invert(mat_component_to_world);
 			Vector3 vMove = Vector3.TransformNormal(vMoveIn, mat_component_to_world_inverted);
 			if (snapPt != null)
@@ -4547,7 +4547,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			if (canSelectSidePolys)
 			{
-				Component comp = createdCharacter.components[0];
+				Component comp = ((Component)createdCharacter.components[0]);
 				foreach (Polygon poly in comp.ar_Polys)
 				{
 					poly.selected = false;

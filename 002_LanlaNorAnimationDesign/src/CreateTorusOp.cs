@@ -2247,8 +2247,8 @@ namespace LanlaNor.AnimationDesign
 
                     component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertA = vertA.vertexIndexInArray;
                     component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertB = vertB.vertexIndexInArray;
-                    edge.component.ar_VertexGeometryInfos[vertA.vertexIndexInArray].AddEdge(edge);
-                    edge.component.ar_VertexGeometryInfos[vertB.vertexIndexInArray].AddEdge(edge);
+                    vertA.AddEdge(edge);
+                    vertB.AddEdge(edge);
                 }
             }
 
@@ -2271,8 +2271,8 @@ namespace LanlaNor.AnimationDesign
 
                     component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertA = vertA.vertexIndexInArray;
                     component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertB = vertB.vertexIndexInArray;
-                    edge.component.ar_VertexGeometryInfos[vertA.vertexIndexInArray].AddEdge(edge);
-                    edge.component.ar_VertexGeometryInfos[vertB.vertexIndexInArray].AddEdge(edge);
+                    vertA.AddEdge(edge);
+                    vertB.AddEdge(edge);
                 }
             }
 

@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
   /// <summary>
 /// Summary description for DifferentialSnapOptionCotrol.
 /// </summary>
-public class DifferentialSnapOptionCotrol : ToolOptionControl
+public partial class DifferentialSnapOptionCotrol : ToolOptionControl
 {
   public System.Windows.Forms.RadioButton rdbZX;
   public System.Windows.Forms.RadioButton rdbYZ;

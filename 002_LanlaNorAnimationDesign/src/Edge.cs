@@ -9,7 +9,7 @@ namespace LanlaNor
     /// The designer's edge: BaseEdge plus modeling state, subdivision links, chain sorting and
     /// instance forms of the base statics. Ends and faces stay indices in the component.
     /// </summary>
-    public class Edge : BaseEdge
+    public partial class Edge : BaseEdge
     {
         public struct SubdivisionInfo
         {

@@ -10,7 +10,7 @@ using SlimDX.Direct3D9;
 
 namespace LanlaNor.AnimationDesign
 {
-	public class EdgePathSelectOp : BaseModelingOperation
+	public partial class EdgePathSelectOp : BaseModelingOperation
 	{
 		private static ArrayList checkMnuItems=new ArrayList();
 		private static AnimationDesignForm mainForm;

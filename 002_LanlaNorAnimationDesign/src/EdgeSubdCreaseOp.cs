@@ -560,7 +560,7 @@ namespace LanlaNor.AnimationDesign
 
 							foreach (Edge edge in c2.ar_Edges)
 							{
-								if (edge.IsHidden == false && edge.selected == true)
+								if (edge.IsHidden() == false && edge.selected == true)
 								{
 									if(arList_EdgesTmp.Contains(edge)==false)
 									{

@@ -2337,7 +2337,7 @@ namespace LanlaNor.AnimationDesign
                             if ((Int32)dr["ID"] == exportingInfo.actionID)
                             {
                                 String typeName = (String)dr["TypeName"];
-                                BoneAction.Type bat = (BoneAction.Type)BoneAction.Type.RegularAction;
+                                BoneAction.Type bat = (BoneAction.Type)BoneAction.Type.Engaged;
                                 // An action that is not a RegularAction is exported alone. A
                                 // RegularAction brings its whole engage group along: the engage
                                 // row, every set member's action, and the sound marks and effects.

@@ -246,7 +246,7 @@ namespace LanlaNor.AnimationDesign
     /// measured in the 3D view. Without one, a drag scales the value. Every change goes to both
     /// callbacks and to primitiveCreator.
     /// </summary>
-    public class NTxtUnitPair
+    public partial class NTxtUnitPair
     {
         public NumericalTextBox ntxt;
 

@@ -514,7 +514,7 @@ namespace LanlaNor.AnimationDesign
                             Vector3 PtTemp;
                             bool processed = false;
                             var src = ch.instanceSourceCharacterHolder;
-                            foreach (var comp in ch.components)
+                            foreach (Component comp in ch.components)
                             {
                                 var mat = comp.instanceSourceComponent.frame.CombinedTransformationMatrix * Matrix.Invert(src.character.ObjectMatrix) * ch.InstanceTransformMatrix;
                                 foreach (var vert in comp.ar_Vertexs)
@@ -551,7 +551,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             bool processed = false;
                             Vector3 PtTemp;
-                            foreach (var comp in ch.components)
+                            foreach (Component comp in ch.components)
                             {
                                 var mat = comp.frame.CombinedTransformationMatrix;
                                 foreach (Vertex vert in comp.ar_Vertexs)

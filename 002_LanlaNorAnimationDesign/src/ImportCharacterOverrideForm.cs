@@ -8,7 +8,7 @@ namespace LanlaNor.AnimationDesign
     /// <summary>
     /// Summary description for ImportCharacterOverrideForm.
     /// </summary>
-    public class ImportCharacterOverrideForm : FrontOperationForm
+    public partial class ImportCharacterOverrideForm : FrontOperationForm
     {
         /// <summary>
         /// After a button click, exactly one of notOverriding and overriding is true. The control

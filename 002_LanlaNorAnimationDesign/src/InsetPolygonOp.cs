@@ -610,7 +610,7 @@ namespace LanlaNor.AnimationDesign
 
 		public override void OnTotalBevelAmountChanged()
 		{
-			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = (decimal)totalBevelAmount;
+			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = totalBevelAmount;
 		}
 
 		protected override bool CreatePolygonExtrusionOnSegmentCommandEnabled
@@ -673,7 +673,7 @@ namespace LanlaNor.AnimationDesign
 			bool rdbScaleChecked = modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.rdbScale.Checked;
 
 			// Controls are set before Inset(true) because it and the style properties read them.
-			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = (decimal)amount;
+			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = amount;
 			this.Segment = segs;
 			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.cbxCreatNewPoly.Checked = createNewPoly;
 
@@ -690,7 +690,7 @@ namespace LanlaNor.AnimationDesign
 
 			this.Inset(true);
 
-			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = (decimal)nudValue;
+			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = nudValue;
 			this.Segment = nudSegmentsValue;
 			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.cbxCreatNewPoly.Checked = cbxCreatNewPolyChecked;
 			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.rdbIndividual.Checked = rdbPolygonGroupChecked;
@@ -745,13 +745,13 @@ namespace LanlaNor.AnimationDesign
 		}
 		public float RestoreLastValue()
 		{
-			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = (decimal)lastValue;
+			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = lastValue;
 			return lastValue;
 		}
 
 		public void SetAmount(float val)
 		{
-			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = (decimal)val;
+			modelDesigner.mainForm.polygonModControl.insetPolygonCtrl.nudPtxPairExtrude.Value = val;
 		}
 
 		/// <summary>

@@ -7,16 +7,13 @@ namespace LanlaNor.AnimationDesign
     /// A polygon of an instance component: the source polygon it repeats, and its own index and
     /// flags in the instance's per-polygon arrays.
     /// </summary>
-    public class InstancePolygon
+    public class InstancePolygon : BasePolygon
     {
         public Polygon polygon;
-        public BaseComponent component;
-        public int polyIndexInArray;
-        public bool generalFlag;
 
         public InstancePolygon(BaseComponent component, Polygon polygon, int polyIndexInArray)
+            : base(component)
         {
-            this.component = component;
             this.polygon = polygon;
             this.polyIndexInArray = polyIndexInArray;
         }

@@ -118,7 +118,7 @@ namespace LanlaNor.AnimationDesign
 			Vector3 vector = new Vector3(1f, 0f, 0f);
 			switch (gismoOrientStyle)
 			{
-			case GismoOrientStyle.Local:
+			case GismoOrientStyle.local:
 				switch (axisIndex)
 				{
 				case 0:

@@ -54,7 +54,7 @@ namespace LanlaNor.AnimationDesign
             get
             {
                 if (isInChanneledOperationMode)
-                    return this.ModelDesigner.StreamLineTool.SnappingPoint;
+                    return ModelDesigner.StreamLineTool.SnappingPoint;
                 else
                     return refSnapPtInternal;
             }

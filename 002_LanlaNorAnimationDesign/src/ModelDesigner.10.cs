@@ -329,7 +329,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         tv = (Vertex)BaseEdge.GetVertB(edge);
                                     }
-                                    ArrayList tempEdgeList = BaseVertex.GetEdgeArray(tv);
+                                    ArrayList tempEdgeList = new ArrayList(BaseVertex.GetEdgeArray(tv));
                                     foreach (Edge tedge in tempEdgeList)
                                     {
                                         if (BaseEdge.GetPolyA(tedge) != null)

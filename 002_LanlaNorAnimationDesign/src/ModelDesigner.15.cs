@@ -25,7 +25,7 @@ namespace LanlaNor.AnimationDesign
                 // Any navigation type other than Normal blocks the refresh, so the scenes keep
                 // their last state while the view is being navigated.
                 if (graphicWindow.selectedPresentTarget.viewNavigateType !=
-                    AbstractGraphicWindow.ViewNavigateType.Normal)
+                    AbstractGraphicWindow.ViewNavigateType.None)
                     return false;
 
                 // Culling must be off; any other cull mode blocks the refresh.

@@ -422,7 +422,7 @@ namespace LanlaNor.AnimationDesign
 				// Embree detection runs only in pan/move navigation, with no culling, no
 				// retopology reference and no exclusions. The Embree scene does not apply
 				// per-character exclusion, so any exclusion falls back to the regular path.
-				if(AbstractGraphicWindow.UseEmbree && !sceneExplorerControl.RetopEnabledAndHasWorkableReferenceObject && graphicWindow.selectedPresentTarget.viewNavigateType == AbstractGraphicWindow.ViewNavigateType.Pan_Move && ObjectCullMode == Cull.None && (excludeChs == null || excludeChs.Count == 0) &&
+				if(AbstractGraphicWindow.UseEmbree && !sceneExplorerControl.RetopEnabledAndHasWorkableReferenceObject && graphicWindow.selectedPresentTarget.viewNavigateType == AbstractGraphicWindow.ViewNavigateType.Pan && ObjectCullMode == Cull.None && (excludeChs == null || excludeChs.Count == 0) &&
 					excludedCharacter == null && excludingComponent == null && (usingVert || usingEdge || usingPoly))
 				{
 					try

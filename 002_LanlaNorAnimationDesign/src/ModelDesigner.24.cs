@@ -454,8 +454,8 @@ namespace LanlaNor.AnimationDesign
                         }
                         if (edgeA != null && edgeB != null)
                         {
-                            vertA = BaseEdge.GetVertA(edgeA) != cornerVert ? BaseEdge.GetVertA(edgeA) : BaseEdge.GetVertB(edgeA);
-                            vertB = BaseEdge.GetVertA(edgeB) != cornerVert ? BaseEdge.GetVertA(edgeB) : BaseEdge.GetVertB(edgeB);
+                            vertA = (Vertex)(BaseEdge.GetVertA(edgeA) != cornerVert ? BaseEdge.GetVertA(edgeA) : BaseEdge.GetVertB(edgeA));
+                            vertB = (Vertex)(BaseEdge.GetVertA(edgeB) != cornerVert ? BaseEdge.GetVertA(edgeB) : BaseEdge.GetVertB(edgeB));
                         }
                     }
                 }

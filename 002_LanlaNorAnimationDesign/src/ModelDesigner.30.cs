@@ -277,11 +277,11 @@ namespace LanlaNor.AnimationDesign
                                                 skinMaterial.meshID = -1;
                                                 skinMaterial.fileNameOnObject = textureFileName;
                                                 skinMaterial.textureBundle = textureBundle;
-                                                skinMaterial.dataCompare = (byte[])null;
-                                                skinMaterial.dataCompare2 = (byte[])null;
-                                                skinMaterial.dataPaintOn = (byte[])null;
-                                                skinMaterial.dataWeight = (byte[])null;
-                                                skinMaterial.dataPaintFlags = (byte[])null;
+                                                skinMaterial.dataCompare = null;
+                                                skinMaterial.dataCompare2 = null;
+                                                skinMaterial.dataPaintOn = null;
+                                                skinMaterial.dataWeight = null;
+                                                skinMaterial.dataPaintFlags = null;
                                                 skinMaterial.alphaState = OriginalAlphaState;
                                                 // The raw image is also written to a temporary file,
                                                 // and that path is stored as the on-machine file

@@ -390,8 +390,8 @@ namespace LanlaNor.AnimationDesign {
                                         // mapped to one that came from this same ColladaMaterial.
                                         // A symbol that now names a different material gets a new
                                         // SkinMaterial.
-                                        if (im.m_symbol != null) {
-                                            skinMaterial = (SkinMaterial)symbol_skinMaterial_table[im.m_symbol];
+                                        if (im.symbol != null) {
+                                            skinMaterial = (SkinMaterial)symbol_skinMaterial_table[im.symbol];
                                             if (skinMaterial != null && (ColladaMaterial)skinMaterial_material_table[skinMaterial] != im.material) {
                                                 skinMaterial = null;
                                             }
@@ -411,8 +411,8 @@ namespace LanlaNor.AnimationDesign {
                                         // For controllers, the symbol entry is written every time,
                                         // even when the material is reused. The symbol always
                                         // points at the most recently bound SkinMaterial.
-                                        if (im.m_symbol != null) {
-                                            symbol_skinMaterial_table[im.m_symbol] = skinMaterial;
+                                        if (im.symbol != null) {
+                                            symbol_skinMaterial_table[im.symbol] = skinMaterial;
                                         }
                                     }
                                 }
@@ -426,8 +426,8 @@ namespace LanlaNor.AnimationDesign {
                                 foreach (Instance_material im in ic.bind_material.ar_instance_material) {
                                     if (im.material != null) {
                                         SkinMaterial skinMaterial = null;
-                                        if (im.m_symbol != null) {
-                                            skinMaterial = (SkinMaterial)symbol_skinMaterial_table[im.m_symbol];
+                                        if (im.symbol != null) {
+                                            skinMaterial = (SkinMaterial)symbol_skinMaterial_table[im.symbol];
                                             if (skinMaterial != null && (ColladaMaterial)skinMaterial_material_table[skinMaterial] != im.material) {
                                                 skinMaterial = null;
                                             }
@@ -442,8 +442,8 @@ namespace LanlaNor.AnimationDesign {
                                             // For geometries, the symbol is mapped only when a new
                                             // SkinMaterial is created. A reused one leaves the
                                             // table as it was.
-                                            if (im.m_symbol != null) {
-                                                symbol_skinMaterial_table[im.m_symbol] = skinMaterial;
+                                            if (im.symbol != null) {
+                                                symbol_skinMaterial_table[im.symbol] = skinMaterial;
                                             }
                                             skinMaterial_material_table[skinMaterial] = im.material;
                                         }

@@ -105,7 +105,7 @@ namespace LanlaNor.AnimationDesign
                                 frame.MeshContainer = BaseCharacterHolder.CreateNewMeshContainer( false, graphicWindow );//not Skinned
                                 component = new Component();
                                 characterHolder.components.Add( component );
-                                component.characterHolder = characterHolder;
+                                component.characterHolder = (CharacterHolder)characterHolder;
                                 component.frame = frame;//(!)
                                 component.Name = name;
 
@@ -114,7 +114,7 @@ namespace LanlaNor.AnimationDesign
                                 // same combined order as componentVertexPoints and
                                 // ar_componentPolygons. The loop below relies on that order
                                 // through vCount and fCount.
-                                ModelFormatConverterTopLayer.ConstructComponentGeometryContent_OBJ( component, scale, componentVertexPoints, null, ar_componentPolygons, out vertexMappings, out int[] ar_polyIndices );
+                                ModelFormatConverterTopLayer.ConstructComponentGeometryContent_OBJ( component, scale, componentVertexPoints, null, null, ar_componentPolygons, false, out vertexMappings, out int[] ar_polyIndices );
                                 
                                 bool bNormalsModified = false;
                                 bool normalsNotChecked = false;

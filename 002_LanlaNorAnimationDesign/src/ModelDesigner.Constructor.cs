@@ -65,6 +65,8 @@ namespace LanlaNor.AnimationDesign
             this.componentMergeOp = new ComponentMergeOp(this);
             this.componentNormalMapOp = new ComponentNormalMapOp(this);
             this.setBackgroundImageOp = new SetBackgroundImageOp(this);
+            this.CreateOperations_mdA();
+            this.CreateOperations_mdB();
 
             // The commands read the manager through this.shortCutToolManager, so it is set first.
             this.shortCutToolManager = new ShortCutToolManager(this);

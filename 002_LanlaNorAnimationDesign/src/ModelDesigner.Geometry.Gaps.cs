@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
         /// A pending edge-loop slide: the screen line it runs along and, per vertex, the curve the
         /// vertex slides on between its two neighbours.
         /// </summary>
-        public class LoopSlideInfo
+        public partial class LoopSlideInfo
         {
             public class LoopSlideVertexInfo
             {

@@ -16,7 +16,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Flags the designer raises for the next redraw/update pass.
         /// </summary>
-        public class ChangeFlags
+        public partial class ChangeFlags
         {
             public bool selectionChanged;
             public bool actionCanceled;

@@ -409,7 +409,7 @@ namespace LanlaNor.AnimationDesign
                                                 }
                                                 arrayList4.Add(text5);
                                                 standardCharacter.characterName = text4;
-                                                AnimationSaveForm.AddAnimationIntoCharacterAnimationCollection(characterIndividualDataSet, standardCharacter, base.graphicWindow, BoneAction.Type.XModel, poseDuration, Guid.NewGuid().ToString(), text5, animationSetFolderName);
+                                                AnimationSaveForm.AddAnimationIntoCharacterAnimationCollection(characterIndividualDataSet, standardCharacter, base.graphicWindow, BoneAction.Type.Standard, poseDuration, Guid.NewGuid().ToString(), text5, animationSetFolderName);
                                             }
                                             catch (Exception ex)
                                             {

@@ -13,7 +13,7 @@ namespace LanlaNor.AnimationDesign
             /// A point where drawn retopology lines cross: the connect points merged into it, its
             /// neighbours, the polygon edges made at it and the vertex it snaps to or created.
             /// </summary>
-            public class FinalPoint
+            public partial class FinalPoint
             {
                 public ArrayList connectPts;
                 public ArrayList adjPts = new ArrayList();
@@ -203,10 +203,10 @@ namespace LanlaNor.AnimationDesign
             /// A polygon to be generated: its corner points in order, its edges and its screen
             /// region.
             /// </summary>
-            public class PolyHolder
+            public partial class PolyHolder
             {
                 public ArrayList polyPts = new ArrayList();
-                public ArrayList polyEdges = new ArrayList();
+                public PolyEdge[] polyEdges = new PolyEdge[0];
                 public float length2D;
                 public Region region;
                 public PointF center;
@@ -320,7 +320,7 @@ namespace LanlaNor.AnimationDesign
             /// per-segment direction (X, Y), 2D length (Z) and 3D length (W), screen boxes and
             /// hidden flags, and the crossings found on it.
             /// </summary>
-            public class RetopoLine
+            public partial class RetopoLine
             {
                 public CharacterHolder chCurve;
                 public CubicPoint[] cpPts;

@@ -12,7 +12,7 @@ namespace LanlaNor.AnimationDesign
         /// A basic tool a StreamLine tool can map to its mouse events, found by group and id.
         /// canMapToNMB tells whether it may be put on the no-mouse-button action.
         /// </summary>
-        public class StreamLineBasicTool : BaseStreamLineBasicTool
+        public partial class StreamLineBasicTool : BaseStreamLineBasicTool
         {
             /// <summary>Preference: a mouse up with no action reverses the last action (by click, by hotkey).</summary>
             public static bool OnNoActionMouseUpReversed;

@@ -540,7 +540,7 @@ namespace LanlaNor.AnimationDesign
 
                             if (result == DialogResult.OK)
                             {
-                                StreamLineTool set = ff.SelectedTool;
+                                StreamLineBasicTool set = ff.SelectedTool;
                                 if (set != null)
                                 {
                                     modified = true;

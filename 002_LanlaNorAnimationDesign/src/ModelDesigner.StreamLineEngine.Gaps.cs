@@ -54,7 +54,7 @@ namespace LanlaNor.AnimationDesign
             /// <summary>Where a sticky highlight was set; the highlight stays until the cursor leaves stickyThreshold.</summary>
             private ReferencePoint refContextItemStickyPoint;
             private float stickyThreshold = 3f;
-            private int hitCount;
+            public static int hitCount;
             private EmbreeHit[,] embreeHits_Edge;
             public bool embreeUpdateBlockedByWheelZoomPrev;
             private bool embreeThreadActive;

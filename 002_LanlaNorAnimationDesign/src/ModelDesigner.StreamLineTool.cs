@@ -12,7 +12,7 @@ namespace LanlaNor.AnimationDesign
         /// exists three times: the applied value, the value being edited in the settings form
         /// (…InHold) and the default (…Original).
         /// </summary>
-        public class StreamLineTool : ShortCutToolManager.ShortCutModelingOperation
+        public partial class StreamLineTool : ShortCutToolManager.ShortCutModelingOperation
         {
             public enum ElementType
             {

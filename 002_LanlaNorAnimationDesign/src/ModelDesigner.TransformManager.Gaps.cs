@@ -41,7 +41,7 @@ namespace LanlaNor.AnimationDesign
             public bool IsInTweakTransformMode;
             public bool SnapToGridPlane;
             public ReferenceVector3 prevSnapPt;
-            public float objectScaleX = 1f, objectScaleY = 1f, objectScaleZ = 1f;
+            public string objectScaleX = "1", objectScaleY = "1", objectScaleZ = "1";
 
             /// <summary>Vertices snapping ignores while they are being moved themselves.</summary>
             public static ArrayList excludeSnappingVertices = new ArrayList();

@@ -150,7 +150,7 @@ namespace LanlaNor.AnimationDesign
                                                 // This call uses the static BaseVertex accessor,
                                                 // while the split branch calls ve.GetEdgeArray().
                                                 // Both walk the edges around one vertex.
-                                                Edge[] eds = BaseVertex.GetEdgeArray(ve);
+                                                Edge[] eds = Array.ConvertAll(BaseVertex.GetEdgeArray(ve), e => (Edge)e);
                                                 foreach (Edge ed in eds)
                                                 {
                                                     // An edge counts as border when either side's

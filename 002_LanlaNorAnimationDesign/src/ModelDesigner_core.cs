@@ -363,7 +363,7 @@ namespace LanlaNor.AnimationDesign
                                                     ArrayList exsmooth = (ArrayList)allBorderVertGroup_SmoothGroupVerts[iq];
                                                     foreach (Edge l in ex)
                                                     {
-                                                        if (l == lastSelectedEdge)
+                                                        if (l == prevPointSelectedEdge)
                                                         {
 
                                                             topology = true;
@@ -1569,7 +1569,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 // A component that has a subdivided version is subdivided again at
                                 // its own level so the subdivided view matches the edited cage.
-                                ModelDesigner.Component.SubDivideComponent(c, c.subdivisionLevel);
+                                Component.SubDivideComponent(c, c.subdivisionLevel);
                             }
                         }
                         foreach (CharacterHolder tch in limitedComponents)
@@ -1638,7 +1638,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         if (cuu.subdivisionLevel == 0)
                                         {
-                                            ModelDesigner.Component.SubDivideComponent(cuu, maxLevel);
+                                            Component.SubDivideComponent(cuu, maxLevel);
                                         }
                                     }
                                 }
@@ -1671,7 +1671,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 foreach (Component cc in allCompPolysAtCharacter)
                                 {
-                                    ModelDesigner.Component.SubDivideComponent(cc, maxSubdivisionLevel);
+                                    Component.SubDivideComponent(cc, maxSubdivisionLevel);
                                 }
                                 c.ComputeProfileData();
                             }

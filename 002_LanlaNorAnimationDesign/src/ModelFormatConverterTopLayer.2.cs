@@ -388,7 +388,7 @@ namespace LanlaNor.AnimationDesign
 					ArrayList textureFullFilePaths;
 					ArrayList textureFileContents;
 
-					CharacterSourceClerk.CharacterSourceClerk.GetTextureFileInfo(characterHolder.CharacterObject.characterID, ClassicCharacterShade.OriginalSkin, out textureFileNames, out textureFileContents, out textureFullFilePaths);
+					CharacterSourceClerk.GetTextureFileInfo(characterHolder.CharacterObject.characterID, characterHolder.CharacterObject.meshID, out textureFileNames, out textureFileContents, out textureFullFilePaths);
 
 					foreach(SkinMaterial skinMaterial in ar_shader)
 					{
@@ -429,7 +429,7 @@ namespace LanlaNor.AnimationDesign
 						ar_frame_md5_BaseFramePoses.Add(framePose);
 					}
 
-					string mainFileTrunk = AnimationStorer.AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
+					string mainFileTrunk = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
 					Character bipedCopy = null;
 
 					ArrayList failedSets = new ArrayList();

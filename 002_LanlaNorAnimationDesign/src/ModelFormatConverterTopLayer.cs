@@ -504,7 +504,7 @@ namespace LanlaNor.AnimationDesign
                                         {
                                             if (p.polygonGroupHolder.groups[0] == group)
                                             {
-                                                ArrayList ar_Vertexs = BasePolygon.GetVertexArray(p);
+                                                ArrayList ar_Vertexs = new ArrayList(BasePolygon.GetVertexArray(p));
                                                 foreach (Vertex v in ar_Vertexs)
                                                 {
                                                     ArrayList ar_Polygons2 = Vertex.GetAllPolysFromEdges(v);

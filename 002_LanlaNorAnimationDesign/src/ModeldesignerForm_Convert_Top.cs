@@ -701,7 +701,7 @@ namespace LanlaNor.AnimationDesign
                                     animationCharacterName = My3DUtil.GetUniqueName(tempNames, animationCharacterName);
 
                                     Character characterAnimation
-                                        = this.CreateAnimationCharacter(this.graphicWindow,
+                                        = CreateAnimationCharacter(this.graphicWindow,
                                         holder, dsCharacterList, 
                                         studioName, projectName, groupName,  
                                         animationCharacterName);
@@ -709,7 +709,7 @@ namespace LanlaNor.AnimationDesign
                                     if (characterAnimation != null)
                                     {
                                         Hashtable frameLinkedHashTable
-                                            = this.BuildFrameLinkTableBTWTwoIdeticalCharacters(
+                                            = BuildFrameLinkTableBTWTwoIdeticalCharacters(
                                             holder.CharacterObject, characterAnimation);
 
                                         foreach (FrameDerived frame3ds in transformHashTable.Keys)
@@ -721,7 +721,7 @@ namespace LanlaNor.AnimationDesign
                                                 = (SlimDX.Matrix)transformHashTable[frame3ds];
                                         }
 
-                                        BoneAction boneAction = this.CreateBoneAction(characterAnimation, 0.1f);
+                                        BoneAction boneAction = CreateBoneAction(characterAnimation, 0.1f);
                                         for (int iNoFrame = 0; iNoFrame < fmiForm.AnimationLength + 1; ++iNoFrame)
                                         {
                                             float reading = ((float)iNoFrame * iStepTotalFrames ) / fmiForm.AnimationLength;
@@ -877,7 +877,7 @@ namespace LanlaNor.AnimationDesign
                                         characterAnimation.characterName = animationCharacterName;
                                         AnimationSaveForm.AddAnimationIntoCharacterAnimationCollection(dsIndividualData,
                                             characterAnimation, this.graphicWindow,
-                                            BoneAction.Type.Common, boneAction.secondsPerTimeScale,
+                                            BoneAction.Type.Standard, boneAction.secondsPerTimeScale,
                                             Guid.NewGuid().ToString(), category, group);
                                     }
                                 }

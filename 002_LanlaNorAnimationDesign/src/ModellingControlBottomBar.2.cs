@@ -246,7 +246,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void LayoutHorizontally()
         {
-            layoutStyle = (int) LAYOUT_STYLE.Uniform;
+            layoutStyle = PositionLayoutStyle.Horizontally;
 
             panelPivot.Location = panelPivot_H.Location;
             panelPivot.Size = panelPivot_H.Size;
@@ -311,7 +311,7 @@ namespace LanlaNor.AnimationDesign
 
         private void LayoutHorizontally_Obselete()
         {
-            layoutStyle = (int) LAYOUT_STYLE.Uniform;
+            layoutStyle = PositionLayoutStyle.Horizontally;
 
             // A wide parent gets the thin, stretched layout. The width threshold drops by 200 when
             // the stepping controls are removed.
@@ -335,7 +335,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void LayoutVertically()
         {
-            layoutStyle = (int) LAYOUT_STYLE.Vertical;
+            layoutStyle = PositionLayoutStyle.Vertically;
 
             panelPivot.Location = panelPivot_V.Location;
             panelPivot.Size = panelPivot_V.Size;
@@ -398,7 +398,7 @@ namespace LanlaNor.AnimationDesign
 
         private void LayoutVertically_Obselete()
         {
-            layoutStyle = (int) LAYOUT_STYLE.Vertical;
+            layoutStyle = PositionLayoutStyle.Vertically;
 
             int insertedLen = 0;
             for (int loopi = 0; loopi < 2; loopi++)

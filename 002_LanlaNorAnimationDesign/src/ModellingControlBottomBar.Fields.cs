@@ -51,7 +51,7 @@ namespace LanlaNor.AnimationDesign
         private int txtMoveStepLengthIni;
         private int cmbxAngleSnapLengthIni;
         private int nudScaleStepMayaLengthIni;
-        private Hashtable tb_miNew_miOriginal;
+        private Hashtable tb_miNew_miOriginal = new Hashtable();
         private bool menuRefreshNeeded;
         private int nudScaleStepLengthIni;
         private bool menuShown;

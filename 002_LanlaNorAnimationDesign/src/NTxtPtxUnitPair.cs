@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace LanlaNor.AnimationDesign
 {
-    public class NTxtPtxUnitPair
+    public partial class NTxtPtxUnitPair
     {
         public bool angleOnly = false;
         public bool ptxMouseDisabled = false;

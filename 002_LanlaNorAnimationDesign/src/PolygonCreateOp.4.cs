@@ -71,7 +71,7 @@ namespace LanlaNor.AnimationDesign
 					previousExtrusionEdges.Add(unit.extrusionEdge);
 				}
 			}
-			base.ClearEdgeExtrusionInfo();
+			this.ClearEdgeExtrusionInfo();
 			this.extursionPlanePt = null;
 			this.extrusionPlaneNormal = null;
 			// For an edge lying across the symmetry centre its own side is ambiguous, so the
@@ -751,7 +751,7 @@ namespace LanlaNor.AnimationDesign
 					// Rolls back the temporary undo key and clears partial extrusion state so no
 					// half-built geometry remains.
 					this.modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
-					base.ClearEdgeExtrusionInfo();
+					this.ClearEdgeExtrusionInfo();
 					this.extrusionEdge = null;
 					result = false;
 				}

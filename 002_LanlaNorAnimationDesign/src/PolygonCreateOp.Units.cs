@@ -51,7 +51,7 @@ namespace LanlaNor.AnimationDesign
         /// A cross edge of a bridge between an old and a new border edge, with the cross edges (and
         /// their units) next to it on either side.
         /// </summary>
-        public class BridgeEdgeUnit
+        public partial class BridgeEdgeUnit
         {
             public Edge edge;
             public Edge edgeOld;

@@ -54,9 +54,9 @@ public class PolygonLocalMoveCotrol : ToolOptionControl
   {
     if (disposing)
     {
-      if (this.appContainer != null)
+      if (this.oy != null)
       {
-				this.appContainer.Dispose();
+				this.oy.Dispose();
 
       }
     }

@@ -11,7 +11,7 @@ namespace LanlaNor.AnimationDesign
 	/// <summary>
 	/// Summary description for ScaleGismo.
 	/// </summary>
-    public class ScaleGismo : SubBaseMotionGismo
+    public partial class ScaleGismo : SubBaseMotionGismo
     {
 
 		#region IsActing

@@ -62,9 +62,9 @@ public class SelectionSnapCotrol : ToolOptionControl
   {
     if (disposing)
     {
-      if (this.appContainer != null)
+      if (this.oy != null)
       {
-				this.appContainer.Dispose();
+				this.oy.Dispose();
 
       }
     }

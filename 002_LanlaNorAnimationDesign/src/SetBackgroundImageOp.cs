@@ -611,7 +611,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         // Rotation of a non-custom image is only applied in a known orthographic
                         // view; in perspective or unknown views the angle is left unchanged.
-                        if (graphicWindow.SelectedPresentTarget != null && graphicWindow.SelectedPresentTarget.orthographicView && graphicWindow.SelectedPresentTarget.viewType != AbstractGraphicWindow.ViewType.Unknown)
+                        if (graphicWindow.SelectedPresentTarget != null && graphicWindow.SelectedPresentTarget.orthographicView && graphicWindow.SelectedPresentTarget.viewType != AbstractGraphicWindow.ViewType.Custom)
                         {
                             // Sign per view and axis so that dragging the gizmo turns the picture
                             // the same way on screen whatever side it is seen from. Axis 3 and the

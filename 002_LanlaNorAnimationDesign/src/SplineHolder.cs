@@ -7,7 +7,7 @@ namespace LanlaNor.AnimationDesign
     /// A point picked on a spline while creating polygons: the curve, which of its curves, and the
     /// position along it.
     /// </summary>
-    public class SplineHolder
+    public partial class SplineHolder
     {
         public CurveCharacter curveCharacter;
         public int curveIndex;

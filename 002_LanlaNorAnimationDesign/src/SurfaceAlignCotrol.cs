@@ -51,9 +51,9 @@ public class SurfaceAlignCotrol : ToolOptionControl
   {
     if (disposing)
     {
-      if (this.appContainer != null)
+      if (this.oy != null)
       {
-				this.appContainer.Dispose();
+				this.oy.Dispose();
 
       }
     }

@@ -111,7 +111,7 @@ namespace LanlaNor.AnimationDesign
 
 		SlimDX.Direct3D9.Line line { get { return graphicWindow.line_WD1; } }
 
-		public enum Mode { tweak, pull, push, inflate, cave, relax, relaxUV, move, flatten, pinch, extend, morph } 
+		public enum Mode { tweak, pull, push, inflate, cave, relax, relaxUV, move, flatten, pinch, extend, morph, transform, none } 
 
 		public int transformManager_motionGismo_selectedAxisIndex1 = -1;
 		public int transformManager_motionGismo_selectedAxisIndex2 = -1;

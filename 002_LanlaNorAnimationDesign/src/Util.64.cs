@@ -176,7 +176,7 @@ namespace LanlaNor.AnimationDesign
                             // Check If they are the endpoints of an Edge
                             if (validPoint == true)
                             {
-                                Edge[] edgesOnA = LanlaNor.BaseVertex.GetEdgeArray(cutPointA.vertex);
+                                Edge[] edgesOnA = System.Array.ConvertAll(LanlaNor.BaseVertex.GetEdgeArray(cutPointA.vertex), x => (Edge)x);
                                 foreach (Edge edge in edgesOnA)
                                 {
                                     // Either direction of the edge counts. An existing edge is
@@ -335,7 +335,7 @@ namespace LanlaNor.AnimationDesign
                                 // This gives a fallback extra vertex: the first polygon vertex
                                 // that is not the start vertex. It is used when no extra vertex is
                                 // found.
-                                Vertex[] verticesOnB = LanlaNor.BasePolygon.GetVertexArray(cutPointB.poly);
+                                Vertex[] verticesOnB = System.Array.ConvertAll(LanlaNor.BasePolygon.GetVertexArray(cutPointB.poly), x => (Vertex)x);
                                 foreach (Vertex vert in verticesOnB)
                                 {
                                     if (vert != cutPointA.vertex)
@@ -582,7 +582,7 @@ namespace LanlaNor.AnimationDesign
                                 // get one vertex as extra vertex
 
                                 Vertex extraVertexOne = null;
-                                Vertex[] verticesOnB = LanlaNor.BasePolygon.GetVertexArray(cutPointB.poly);
+                                Vertex[] verticesOnB = System.Array.ConvertAll(LanlaNor.BasePolygon.GetVertexArray(cutPointB.poly), x => (Vertex)x);
                                 foreach (Vertex vert in verticesOnB)
                                 {
                                     // The fallback extra vertex must not be either end of the edge
@@ -659,7 +659,7 @@ namespace LanlaNor.AnimationDesign
                                 // get one vertex as extra vertex
 
                                 Vertex extraVertexOne = null;
-                                Vertex[] verticesOnA = LanlaNor.BasePolygon.GetVertexArray(cutPointA.poly);
+                                Vertex[] verticesOnA = System.Array.ConvertAll(LanlaNor.BasePolygon.GetVertexArray(cutPointA.poly), x => (Vertex)x);
                                 foreach (Vertex vert in verticesOnA)
                                 {
                                     if (vert != cutPointB.vertex)
@@ -722,7 +722,7 @@ namespace LanlaNor.AnimationDesign
                                 // get one vertex as extra vertex
 
                                 Vertex extraVertexOne = null;
-                                Vertex[] verticesOnE = LanlaNor.BasePolygon.GetVertexArray(cutPointA.poly);
+                                Vertex[] verticesOnE = System.Array.ConvertAll(LanlaNor.BasePolygon.GetVertexArray(cutPointA.poly), x => (Vertex)x);
                                 foreach (Vertex vert in verticesOnE)
                                 {
                                     if (vert != LanlaNor.BaseEdge.GetVertA(cutPointB.edge) && vert != LanlaNor.BaseEdge.GetVertB(cutPointB.edge))
@@ -789,7 +789,7 @@ namespace LanlaNor.AnimationDesign
 
                                 // get one vertex as extra vertex
                                 Vertex extraVertex = null;
-                                Vertex[] verticesOnA = LanlaNor.BasePolygon.GetVertexArray(cutPointB.poly);
+                                Vertex[] verticesOnA = System.Array.ConvertAll(LanlaNor.BasePolygon.GetVertexArray(cutPointB.poly), x => (Vertex)x);
                                 foreach (Vertex vert in verticesOnA)
                                 {
                                     if (vert != vA)

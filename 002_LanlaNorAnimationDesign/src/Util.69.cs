@@ -13,17 +13,17 @@ namespace LanlaNor.AnimationDesign
             int parentComponent_totalNumVertexs = parentComponent.totalNumVertexs;
             int parentComponent_totalNumEdges = parentComponent.totalNumEdges;
             BasePolygon[] parentComponent_ar_Polys = parentComponent.ar_Polys;
-            bool[] parentComponent_polySubdivisionInfosSubdivisionInfoUpdateFlag = parentComponent.polySubdivisionInfos.subdivisionInfoUpdateFlag;
-            float[] parentComponent_vertexSubdivisionInfosCreaseWeight = parentComponent.vertexSubdivisionInfos.creaseWeight;
+            bool[] parentComponent_polySubdivisionInfosSubdivisionInfoUpdateFlag = parentComponent.polySubdivisionInfosSubdivisionInfoUpdateFlag;
+            float[] parentComponent_vertexSubdivisionInfosCreaseWeight = parentComponent.vertexSubdivisionInfosCreaseWeight;
             BaseVertex[] component_ar_Vertexs = component.ar_Vertexs;
-            float[] component_vertexSubdivisionInfosEdgeDividePos = component.vertexSubdivisionInfos.edgeDividePos;
-            Vertex.SubdivisionInfo.CreaseInfo[] component_vertexSubdivisionInfosCreaseInfo = component.vertexSubdivisionInfos.creaseInfo;
-            bool[] component_vertexSubdivisionInfosSubdivisionInfoUpdateFlag = component.vertexSubdivisionInfos.subdivisionInfoUpdateFlag;
-            float[] component_vertexSubdivisionInfosCreaseWeight = component.vertexSubdivisionInfos.creaseWeight;
-            int[] component_vertexSubdivisionInfosNumberCreaseEdges = component.vertexSubdivisionInfos.numberCreaseEdges;
-            bool[] component_vertexSubdivisionInfosHasOpenEdges = component.vertexSubdivisionInfos.hasOpenEdges;
-            bool[] component_vertexSubdivisionInfosHasAdjCreaseEdges = component.vertexSubdivisionInfos.hasAdjCreaseEdges;
-            bool[] component_vertexSubdivisionInfosIsBetweenCreaseVertices = component.vertexSubdivisionInfos.isBetweenCreaseVertices;
+            float[] component_vertexSubdivisionInfosEdgeDividePos = component.vertexSubdivisionInfosEdgeDividePos;
+            Vertex.SubdivisionInfo.CreaseInfo[] component_vertexSubdivisionInfosCreaseInfo = component.vertexSubdivisionInfosCreaseInfo;
+            bool[] component_vertexSubdivisionInfosSubdivisionInfoUpdateFlag = component.vertexSubdivisionInfosSubdivisionInfoUpdateFlag;
+            float[] component_vertexSubdivisionInfosCreaseWeight = component.vertexSubdivisionInfosCreaseWeight;
+            int[] component_vertexSubdivisionInfosNumberCreaseEdges = component.vertexSubdivisionInfosNumberCreaseEdges;
+            bool[] component_vertexSubdivisionInfosHasOpenEdges = component.vertexSubdivisionInfosHasOpenEdges;
+            bool[] component_vertexSubdivisionInfosHasAdjCreaseEdges = component.vertexSubdivisionInfosHasAdjCreaseEdges;
+            bool[] component_vertexSubdivisionInfosIsBetweenCreaseVertices = component.vertexSubdivisionInfosIsBetweenCreaseVertices;
 
             if (parentComponent.numPolysXXXTemp > 0)
             {

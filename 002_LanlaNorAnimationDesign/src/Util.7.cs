@@ -145,14 +145,14 @@ namespace LanlaNor.AnimationDesign
             if ((loopEdgeA != null) && (loopEdgeB != null))
             {
                 // neighbourA is the endpoint of loopEdgeA that is not the vertex.
-                Vertex neighbourA = (BaseEdge.GetVertA(loopEdgeA) != vertex) ? BaseEdge.GetVertA(loopEdgeA) : BaseEdge.GetVertB(loopEdgeA);
+                Vertex neighbourA = (Vertex)((BaseEdge.GetVertA(loopEdgeA) != vertex) ? BaseEdge.GetVertA(loopEdgeA) : BaseEdge.GetVertB(loopEdgeA));
                 if (BaseEdge.GetVertA(loopEdgeB) == vertex)
                 {
-                    Vertex neighbourB = BaseEdge.GetVertB(loopEdgeB);
+                    Vertex neighbourB = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                 }
                 else
                 {
-                    Vertex neighbourB = BaseEdge.GetVertA(loopEdgeB);
+                    Vertex neighbourB = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                 }
                 Curve curve = null;
                 Vertex curveStart = null;
@@ -167,37 +167,37 @@ namespace LanlaNor.AnimationDesign
                     // neighbour on loopEdgeB, and chain[4] is the far end of crossEdgeB.
                     if ((BaseEdge.GetVertA(crossEdgeA) != BaseEdge.GetVertA(loopEdgeA)) && (BaseEdge.GetVertA(crossEdgeA) != BaseEdge.GetVertB(loopEdgeA)))
                     {
-                        chain[0] = BaseEdge.GetVertA(crossEdgeA);
+                        chain[0] = (Vertex)BaseEdge.GetVertA(crossEdgeA);
                     }
                     else
                     {
-                        chain[0] = BaseEdge.GetVertB(crossEdgeA);
+                        chain[0] = (Vertex)BaseEdge.GetVertB(crossEdgeA);
                     }
                     if ((BaseEdge.GetVertA(loopEdgeA) == BaseEdge.GetVertA(crossEdgeA)) || (BaseEdge.GetVertA(loopEdgeA) == BaseEdge.GetVertB(crossEdgeA)))
                     {
-                        chain[1] = BaseEdge.GetVertA(loopEdgeA);
+                        chain[1] = (Vertex)BaseEdge.GetVertA(loopEdgeA);
                     }
                     else
                     {
-                        chain[1] = BaseEdge.GetVertB(loopEdgeA);
+                        chain[1] = (Vertex)BaseEdge.GetVertB(loopEdgeA);
                     }
                     if ((BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertA(loopEdgeA)) || (BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertB(loopEdgeA)))
                     {
-                        chain[2] = BaseEdge.GetVertA(loopEdgeB);
+                        chain[2] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                     }
                     else
                     {
-                        chain[2] = BaseEdge.GetVertB(loopEdgeB);
+                        chain[2] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                     }
                     if ((BaseEdge.GetVertA(crossEdgeB) == BaseEdge.GetVertA(loopEdgeB)) || (BaseEdge.GetVertA(crossEdgeB) == BaseEdge.GetVertB(loopEdgeB)))
                     {
-                        chain[3] = BaseEdge.GetVertA(crossEdgeB);
-                        chain[4] = BaseEdge.GetVertB(crossEdgeB);
+                        chain[3] = (Vertex)BaseEdge.GetVertA(crossEdgeB);
+                        chain[4] = (Vertex)BaseEdge.GetVertB(crossEdgeB);
                     }
                     else
                     {
-                        chain[3] = BaseEdge.GetVertB(crossEdgeB);
-                        chain[4] = BaseEdge.GetVertA(crossEdgeB);
+                        chain[3] = (Vertex)BaseEdge.GetVertB(crossEdgeB);
+                        chain[4] = (Vertex)BaseEdge.GetVertA(crossEdgeB);
                     }
                     // The curve spans neighbour to neighbour with only two control points. The
                     // vertex being moved (the middle) is not a control point, so its current
@@ -234,29 +234,29 @@ namespace LanlaNor.AnimationDesign
                         Vertex[] chain = new Vertex[5];
                         if ((BaseEdge.GetVertA(crossEdgeA) != BaseEdge.GetVertA(loopEdgeA)) && (BaseEdge.GetVertA(crossEdgeA) != BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[0] = BaseEdge.GetVertA(crossEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertA(crossEdgeA);
                         }
                         else
                         {
-                            chain[0] = BaseEdge.GetVertB(crossEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertB(crossEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeA) == BaseEdge.GetVertA(crossEdgeA)) || (BaseEdge.GetVertA(loopEdgeA) == BaseEdge.GetVertB(crossEdgeA)))
                         {
-                            chain[1] = BaseEdge.GetVertA(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertA(loopEdgeA);
                         }
                         else
                         {
-                            chain[1] = BaseEdge.GetVertB(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertB(loopEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertA(loopEdgeA)) || (BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[2] = BaseEdge.GetVertA(loopEdgeB);
-                            chain[3] = BaseEdge.GetVertB(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                         }
                         else
                         {
-                            chain[2] = BaseEdge.GetVertB(loopEdgeB);
-                            chain[3] = BaseEdge.GetVertA(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                         }
                         chain[4] = outerVertexB;
                         curveStart = chain[1];
@@ -282,29 +282,29 @@ namespace LanlaNor.AnimationDesign
                         Vertex[] chain = new Vertex[4];
                         if ((BaseEdge.GetVertA(crossEdgeA) != BaseEdge.GetVertA(loopEdgeA)) && (BaseEdge.GetVertA(crossEdgeA) != BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[0] = BaseEdge.GetVertA(crossEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertA(crossEdgeA);
                         }
                         else
                         {
-                            chain[0] = BaseEdge.GetVertB(crossEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertB(crossEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeA) == BaseEdge.GetVertA(crossEdgeA)) || (BaseEdge.GetVertA(loopEdgeA) == BaseEdge.GetVertB(crossEdgeA)))
                         {
-                            chain[1] = BaseEdge.GetVertA(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertA(loopEdgeA);
                         }
                         else
                         {
-                            chain[1] = BaseEdge.GetVertB(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertB(loopEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertA(loopEdgeA)) || (BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[2] = BaseEdge.GetVertA(loopEdgeB);
-                            chain[3] = BaseEdge.GetVertB(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                         }
                         else
                         {
-                            chain[2] = BaseEdge.GetVertB(loopEdgeB);
-                            chain[3] = BaseEdge.GetVertA(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                         }
                         curveStart = chain[1];
                         curveMiddle = chain[2];
@@ -329,29 +329,29 @@ namespace LanlaNor.AnimationDesign
                         // chain[1] must be neighbourA, the start of the curve.
                         if (BaseEdge.GetVertA(loopEdgeA) == neighbourA)
                         {
-                            chain[1] = BaseEdge.GetVertA(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertA(loopEdgeA);
                         }
                         else
                         {
-                            chain[1] = BaseEdge.GetVertB(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertB(loopEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertA(loopEdgeA)) || (BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[2] = BaseEdge.GetVertA(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                         }
                         else
                         {
-                            chain[2] = BaseEdge.GetVertB(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                         }
                         if ((BaseEdge.GetVertA(crossEdgeB) == BaseEdge.GetVertA(loopEdgeB)) || (BaseEdge.GetVertA(crossEdgeB) == BaseEdge.GetVertB(loopEdgeB)))
                         {
-                            chain[3] = BaseEdge.GetVertA(crossEdgeB);
-                            chain[4] = BaseEdge.GetVertB(crossEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertA(crossEdgeB);
+                            chain[4] = (Vertex)BaseEdge.GetVertB(crossEdgeB);
                         }
                         else
                         {
-                            chain[3] = BaseEdge.GetVertB(crossEdgeB);
-                            chain[4] = BaseEdge.GetVertA(crossEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertB(crossEdgeB);
+                            chain[4] = (Vertex)BaseEdge.GetVertA(crossEdgeB);
                         }
                         curveStart = chain[1];
                         curveMiddle = chain[2];
@@ -376,29 +376,29 @@ namespace LanlaNor.AnimationDesign
                         // is, neighbourA.
                         if ((BaseEdge.GetVertA(loopEdgeA) != BaseEdge.GetVertA(loopEdgeB)) && (BaseEdge.GetVertA(loopEdgeA) != BaseEdge.GetVertB(loopEdgeB)))
                         {
-                            chain[0] = BaseEdge.GetVertA(loopEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertA(loopEdgeA);
                         }
                         else
                         {
-                            chain[0] = BaseEdge.GetVertB(loopEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertB(loopEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertA(loopEdgeA)) || (BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[1] = BaseEdge.GetVertA(loopEdgeB);
+                            chain[1] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                         }
                         else
                         {
-                            chain[1] = BaseEdge.GetVertB(loopEdgeB);
+                            chain[1] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                         }
                         if ((BaseEdge.GetVertA(crossEdgeB) == BaseEdge.GetVertA(loopEdgeB)) || (BaseEdge.GetVertA(crossEdgeB) == BaseEdge.GetVertB(loopEdgeB)))
                         {
-                            chain[2] = BaseEdge.GetVertA(crossEdgeB);
-                            chain[3] = BaseEdge.GetVertB(crossEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertA(crossEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertB(crossEdgeB);
                         }
                         else
                         {
-                            chain[2] = BaseEdge.GetVertB(crossEdgeB);
-                            chain[3] = BaseEdge.GetVertA(crossEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertB(crossEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertA(crossEdgeB);
                         }
                         // The curve again runs neighbourA -> vertex -> neighbourB. The chain is
                         // just shifted by one because it has no outer vertex on the A side.
@@ -428,21 +428,21 @@ namespace LanlaNor.AnimationDesign
                         chain[0] = outerVertexA;
                         if (BaseEdge.GetVertA(loopEdgeA) == neighbourA)
                         {
-                            chain[1] = BaseEdge.GetVertA(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertA(loopEdgeA);
                         }
                         else
                         {
-                            chain[1] = BaseEdge.GetVertB(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertB(loopEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertA(loopEdgeA)) || (BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[2] = BaseEdge.GetVertA(loopEdgeB);
-                            chain[3] = BaseEdge.GetVertB(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                         }
                         else
                         {
-                            chain[2] = BaseEdge.GetVertB(loopEdgeB);
-                            chain[3] = BaseEdge.GetVertA(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                         }
                         chain[4] = outerVertexB;
                         curveStart = chain[1];
@@ -467,21 +467,21 @@ namespace LanlaNor.AnimationDesign
                         chain[0] = outerVertexA;
                         if (BaseEdge.GetVertA(loopEdgeA) == neighbourA)
                         {
-                            chain[1] = BaseEdge.GetVertA(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertA(loopEdgeA);
                         }
                         else
                         {
-                            chain[1] = BaseEdge.GetVertB(loopEdgeA);
+                            chain[1] = (Vertex)BaseEdge.GetVertB(loopEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertA(loopEdgeA)) || (BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[2] = BaseEdge.GetVertA(loopEdgeB);
-                            chain[3] = BaseEdge.GetVertB(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                         }
                         else
                         {
-                            chain[2] = BaseEdge.GetVertB(loopEdgeB);
-                            chain[3] = BaseEdge.GetVertA(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
+                            chain[3] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                         }
                         curveStart = chain[1];
                         curveMiddle = chain[2];
@@ -501,21 +501,21 @@ namespace LanlaNor.AnimationDesign
                         Vertex[] chain = new Vertex[4];
                         if ((BaseEdge.GetVertA(loopEdgeA) != BaseEdge.GetVertA(loopEdgeB)) && (BaseEdge.GetVertA(loopEdgeA) != BaseEdge.GetVertB(loopEdgeB)))
                         {
-                            chain[0] = BaseEdge.GetVertA(loopEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertA(loopEdgeA);
                         }
                         else
                         {
-                            chain[0] = BaseEdge.GetVertB(loopEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertB(loopEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertA(loopEdgeA)) || (BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[1] = BaseEdge.GetVertA(loopEdgeB);
-                            chain[2] = BaseEdge.GetVertB(loopEdgeB);
+                            chain[1] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                         }
                         else
                         {
-                            chain[1] = BaseEdge.GetVertB(loopEdgeB);
-                            chain[2] = BaseEdge.GetVertA(loopEdgeB);
+                            chain[1] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                         }
                         chain[3] = outerVertexB;
                         curveStart = chain[0];
@@ -538,21 +538,21 @@ namespace LanlaNor.AnimationDesign
                         Vertex[] chain = new Vertex[3];
                         if ((BaseEdge.GetVertA(loopEdgeA) != BaseEdge.GetVertA(loopEdgeB)) && (BaseEdge.GetVertA(loopEdgeA) != BaseEdge.GetVertB(loopEdgeB)))
                         {
-                            chain[0] = BaseEdge.GetVertA(loopEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertA(loopEdgeA);
                         }
                         else
                         {
-                            chain[0] = BaseEdge.GetVertB(loopEdgeA);
+                            chain[0] = (Vertex)BaseEdge.GetVertB(loopEdgeA);
                         }
                         if ((BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertA(loopEdgeA)) || (BaseEdge.GetVertA(loopEdgeB) == BaseEdge.GetVertB(loopEdgeA)))
                         {
-                            chain[1] = BaseEdge.GetVertA(loopEdgeB);
-                            chain[2] = BaseEdge.GetVertB(loopEdgeB);
+                            chain[1] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
                         }
                         else
                         {
-                            chain[1] = BaseEdge.GetVertB(loopEdgeB);
-                            chain[2] = BaseEdge.GetVertA(loopEdgeB);
+                            chain[1] = (Vertex)BaseEdge.GetVertB(loopEdgeB);
+                            chain[2] = (Vertex)BaseEdge.GetVertA(loopEdgeB);
                         }
                         curveStart = chain[0];
                         curveMiddle = chain[1];

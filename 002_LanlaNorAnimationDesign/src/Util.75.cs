@@ -17,16 +17,16 @@ namespace LanlaNor.AnimationDesign
             {
                 for (int i = range.Item1; i < range.Item2; i++)
                 {
-                    Edge geometry = parentComponent_ar_Edges[i];
+                    Edge geometry = (Edge)parentComponent_ar_Edges[i];
 
-                    Vertex vertex2 = component_ar_Vertexs[parentComponent.totalNumVertexs + i];
+                    Vertex vertex2 = (Vertex)component_ar_Vertexs[parentComponent.totalNumVertexs + i];
                     
                     if (vertexSymmetrized)
                     {
                         // 0.5 places the symmetry data halfway between the edge's two end
                         // vertices, which matches a midpoint split.
-                        SetInsertedVertexSymmetryInfo(vertex2, parentComponent.ar_Vertexs[parentComponent.ar_EdgeGeometryInfos[i].vertA],
-                            parentComponent.ar_Vertexs[parentComponent.ar_EdgeGeometryInfos[i].vertB], 0.5f);
+                        SetInsertedVertexSymmetryInfo(vertex2, (Vertex)parentComponent.ar_Vertexs[parentComponent.ar_EdgeGeometryInfos[i].vertA],
+                            (Vertex)parentComponent.ar_Vertexs[parentComponent.ar_EdgeGeometryInfos[i].vertB], 0.5f);
 
                         vertexEdgeTable.Add(vertex2, component_ar_Edges[geometry.edgeIndexInArray]);
                         edgeVertexTable.Add(component_ar_Edges[geometry.edgeIndexInArray], vertex2);
@@ -60,17 +60,17 @@ namespace LanlaNor.AnimationDesign
             {
                 for (int i = range.Item1; i < range.Item2; i++)
                 {
-                    Vertex vertex2 = component_ar_Vertexs[parentComponent.totalNumVertexs + parentComponent.totalNumEdges + i];
+                    Vertex vertex2 = (Vertex)component_ar_Vertexs[parentComponent.totalNumVertexs + parentComponent.totalNumEdges + i];
                     int vertexIndexInArray = vertex2.vertexIndexInArray;
 
                     if (vertexSymmetrized)
                     {
-                        SetNewVertexSymmetryNatrue(vertex2, parentComponent_ar_Polys[i]);
+                        SetNewVertexSymmetryNatrue(vertex2, (Polygon)parentComponent_ar_Polys[i]);
                         vertexPolyTable.Add(vertex2, component_ar_Polys[i]);
                         polyVertexTable.Add(component_ar_Polys[i], vertex2);
                     }
 
-                    Polygon polygon = parentComponent_ar_Polys[i];
+                    Polygon polygon = (Polygon)parentComponent_ar_Polys[i];
 
 
                     component_vertexSubdivisionInfos[vertexIndexInArray].assigned = true;
@@ -231,12 +231,12 @@ namespace LanlaNor.AnimationDesign
             {
                 for (int i = range.Item1; i < range.Item2; i++)
                 {
-                    Edge edge = parentComponent_ar_Edges[i];
+                    Edge edge = (Edge)parentComponent_ar_Edges[i];
 
                     int offset = parentComponent.totalNumVertexs + i;
 
-                    Edge subEdge4 = component_ar_Edges[2 * i];
-                    Edge subEdge3 = component_ar_Edges[2 * i + 1];
+                    Edge subEdge4 = (Edge)component_ar_Edges[2 * i];
+                    Edge subEdge3 = (Edge)component_ar_Edges[2 * i + 1];
 
                     // The original-sub-edge marker passes to both halves. It is only ever set
                     // here, never cleared.
@@ -447,9 +447,9 @@ namespace LanlaNor.AnimationDesign
             {
                 for (int i = range.Item1; i < range.Item2; i++)
                 {
-                    Edge edge = parentComponent_ar_Edges[i];
+                    Edge edge = (Edge)parentComponent_ar_Edges[i];
 
-                    Vertex vertex2 = component_ar_Vertexs[parentComponent.totalNumVertexs + i];
+                    Vertex vertex2 = (Vertex)component_ar_Vertexs[parentComponent.totalNumVertexs + i];
                     
 
                     int subEdge4Index = 2 * i;
@@ -572,7 +572,7 @@ namespace LanlaNor.AnimationDesign
             {
                 for (int curPoly = range.Item1; curPoly < range.Item2; curPoly++)
                 {
-                    Polygon polygon = parentComponent_ar_Polys[curPoly];
+                    Polygon polygon = (Polygon)parentComponent_ar_Polys[curPoly];
                     polyDividingPolyIndices[curPoly] = polyVertexInfos[curPoly].vertex0;
 
                     // Each new quad is built around corner i+1 of the parent polygon. Its vertex
@@ -610,7 +610,7 @@ namespace LanlaNor.AnimationDesign
                         // The quad is addressed by the same running index that was used for the
                         // dividing edges. So child polygon indices for a parent polygon are laid
                         // out consecutively from polyVertexInfos[curPoly].vertex0, one per corner.
-                        Polygon polyDividingPoly = component_ar_Polys[vertexIndex];
+                        Polygon polyDividingPoly = (Polygon)component_ar_Polys[vertexIndex];
 
                         // The material and smoothing flags are taken from the parent polygon.
                         polyDividingPoly.skinMaterial = polygon.skinMaterial;

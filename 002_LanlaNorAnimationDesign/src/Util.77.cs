@@ -440,7 +440,7 @@ namespace LanlaNor.AnimationDesign
                                 {
 
                                     #region 这段是筛选出合适的poly
-                                    Edge[] eds = LanlaNor.BasePolygon.GetEdgeArray(polyProto);
+                                    Edge[] eds = System.Array.ConvertAll(LanlaNor.BasePolygon.GetEdgeArray(polyProto), x => (Edge)x);
                                     float ptAX, ptAY, ptBX, ptBY;
                                     for (int a = 0; a < eds.Length; a++)
                                     {
@@ -458,7 +458,7 @@ namespace LanlaNor.AnimationDesign
 
                                     if (!pass)
                                     {
-                                        Vertex[] verts = LanlaNor.BasePolygon.GetVertexArray(polyProto);
+                                        Vertex[] verts = System.Array.ConvertAll(LanlaNor.BasePolygon.GetVertexArray(polyProto), x => (Vertex)x);
                                         // This is the distance from the line within which a vertex
                                         // still counts as near it, in the same units as the screen
                                         // coordinates.

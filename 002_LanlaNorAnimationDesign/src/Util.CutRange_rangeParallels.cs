@@ -9,7 +9,7 @@ namespace LanlaNor.AnimationDesign
         /// Marks every face of bluA that intersects no face of bluB within booleanSnapRange. Its
         /// FaceEdges are marked too, so the later cut search skips them.
         /// </summary>
-        public static void MarkFacesOutsideCutRange(Component c, Util.BooleanBlockUnit bluA, Util.BooleanBlockUnit bluB, float booleanSnapRange)
+        private static void MarkFacesOutsideCutRange(Component c, Util.BooleanBlockUnit bluA, Util.BooleanBlockUnit bluB, float booleanSnapRange)
         {
             {
                 Parallel.ForEach(bluA.facesPartitioner, (range, loopState) =>

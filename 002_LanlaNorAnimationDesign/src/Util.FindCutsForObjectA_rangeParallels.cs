@@ -11,7 +11,7 @@ namespace LanlaNor.AnimationDesign
         /// Tests every FaceEdge of bluB that lies in the grid cells around each live face of bluA.
         /// hasCutPoint becomes true if any of these tests leaves a cut point.
         /// </summary>
-        public static void FindCutsForObjectA(Component c, Util.BooleanBlockUnit bluA, Util.BooleanBlockUnit bluB, float booleanSnapRange, CutPointTarget objectBCutPtTarget, CutPointTarget objectACutPtTarget, out bool hasCutPoint)
+        private static void FindCutsForObjectA(Component c, Util.BooleanBlockUnit bluA, Util.BooleanBlockUnit bluB, float booleanSnapRange, CutPointTarget objectBCutPtTarget, CutPointTarget objectACutPtTarget, out bool hasCutPoint)
         {
             hasCutPoint = false;
             {

@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
         /// Tests every FaceEdge in Util.es against the single targetFace, in parallel. hasCutPoint
         /// becomes true if any edge ends up with a cut point.
         /// </summary>
-        public static void FindCutsForObjectB(Component c, Face targetFace, Util.BooleanBlockUnit bluA, Util.BooleanBlockUnit bluB, float booleanSnapRange, CutPointTarget objectBCutPtTarget, CutPointTarget objectACutPtTarget, out bool hasCutPoint)
+        private static void FindCutsForObjectB(Component c, Face targetFace, Util.BooleanBlockUnit bluA, Util.BooleanBlockUnit bluB, float booleanSnapRange, CutPointTarget objectBCutPtTarget, CutPointTarget objectACutPtTarget, out bool hasCutPoint)
         {
             hasCutPoint = false;
             {

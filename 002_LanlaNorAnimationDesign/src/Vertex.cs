@@ -10,7 +10,7 @@ namespace LanlaNor
     /// The designer's vertex: BaseVertex plus the editing state of the modeling tools (soft
     /// selection weight, split partner, subdivision links) and instance forms of the base statics.
     /// </summary>
-    public class Vertex : BaseVertex
+    public partial class Vertex : BaseVertex
     {
         public struct SubdivisionInfo
         {

@@ -1862,12 +1862,12 @@ namespace LanlaNor.AnimationDesign
 										targetMatrix.M42 = stackPoint.vPos.Y;
 										targetMatrix.M43 = stackPoint.vPos.Z;
 					
-										Vector3 dirV = My3DUtil.NormalizeVector3(stackPoints[i].vDir); 
-										dirV.Normalize();
-										if (dirV == Vector3.Zero || axisCurve.lineList) {
+										Vector3 dirVPt = My3DUtil.NormalizeVector3(stackPoints[i].vDir); 
+										dirVPt.Normalize();
+										if (dirVPt == Vector3.Zero || axisCurve.lineList) {
 											if (axisCurve.lineList) {
-												if (i == 0 && !curve1.isEnclosed) dirV = stackPoints[1].vPos - stackPoints[0].vPos;
-												else if (i == stackPoints.Length - 1 && !curve1.isEnclosed) dirV = stackPoints[stackPoints.Length - 1].vPos - stackPoints[stackPoints.Length - 2].vPos;
+												if (i == 0 && !curve1.isEnclosed) dirVPt = stackPoints[1].vPos - stackPoints[0].vPos;
+												else if (i == stackPoints.Length - 1 && !curve1.isEnclosed) dirVPt = stackPoints[stackPoints.Length - 1].vPos - stackPoints[stackPoints.Length - 2].vPos;
 												else {
 													StackPoint vertexBefore = stackPoints[(stackPoints.Length + i - 1) % stackPoints.Length];
 													StackPoint vertexAfter = stackPoints[(i + 1) % stackPoints.Length];
@@ -1875,24 +1875,24 @@ namespace LanlaNor.AnimationDesign
 													Vector3 dir2 = vertexAfter.vPos - stackPoint.vPos;
 													dir1.Normalize();
 													dir2.Normalize();
-													dirV = dir1 + dir2;
+													dirVPt = dir1 + dir2;
 												}
 											} else {
 												if (curve1.isEnclosed) {
-													dirV = stackPoints[(i + 1) % stackPoints.Length].vPos - stackPoint.vPos;
+													dirVPt = stackPoints[(i + 1) % stackPoints.Length].vPos - stackPoint.vPos;
 												} else if (i < stackPoints.Length - 1) {
-													dirV = stackPoints[(i + 1) % stackPoints.Length].vPos - stackPoint.vPos;
+													dirVPt = stackPoints[(i + 1) % stackPoints.Length].vPos - stackPoint.vPos;
 												} else {
 													StackPoint lastDivid = stackPoints[i - 1];
-													dirV = stackPoint.vPos - lastDivid.vPos;
+													dirVPt = stackPoint.vPos - lastDivid.vPos;
 												}
 											}
-											dirV = My3DUtil.NormalizeVector3(dirV);
+											dirVPt = My3DUtil.NormalizeVector3(dirVPt);
 										}
 					
-										if (dirV != Vector3.Zero) {											
+										if (dirVPt != Vector3.Zero) {											
 											Vector3 nNow = new Vector3(targetMatrix.M11, targetMatrix.M12, targetMatrix.M13);						
-											Vector3 dirTarget = dirV;						
+											Vector3 dirTarget = dirVPt;						
 											Vector3 dirNow = nNow;
 											float angleDirection = My3DUtil.GetAngleBetweenTwoVectors(dirNow, dirTarget);	
 											Vector3 axis2;				

@@ -1691,7 +1691,7 @@ public class VertexWeldOp : BaseModelingOperation
 									}
 									weldedVertices.Add(vertex2);
 									weldedVertices.Add(vertB);
-									val3 = ModelUtil.Weld2Vertices(vertex2, vertB, true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: true, null);
+									val3 = ModelUtil.Weld2Vertices(vertex2, vertB, true, false, false, true, true, null);
 								}
 								else if (!weldToNearest)
 								{
@@ -1925,7 +1925,7 @@ public class VertexWeldOp : BaseModelingOperation
 											foreach (Vertex item26 in arrayList28)
 											{
 												weldedVertices.Add(item26);
-												if (Util.Weld2Vertices(item26, vertex7, updateTopNode: true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: false, referenceVector))
+												if (Util.Weld2Vertices(item26, vertex7, true, false, false, true, false, referenceVector))
 												{
 													val3 = true;
 												}
@@ -2126,7 +2126,7 @@ public class VertexWeldOp : BaseModelingOperation
 										Vertex vertex14 = (Vertex)arrayList35[num4];
 										weldedVertices.Add(vertex13);
 										weldedVertices.Add(vertex14);
-										if (ModelUtil.Weld2Vertices(vertex13, vertex14, true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: true, null))
+										if (ModelUtil.Weld2Vertices(vertex13, vertex14, true, false, false, true, true, null))
 										{
 											val3 = true;
 										}
@@ -2651,7 +2651,7 @@ public class VertexWeldOp : BaseModelingOperation
 								{
 									weldedVertices.Add(vertex2);
 									weldedVertices.Add(vertB);
-									val3 = ModelUtil.Weld2Vertices(vertex2, vertB, true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: true, null);
+									val3 = ModelUtil.Weld2Vertices(vertex2, vertB, true, false, false, true, true, null);
 								}
 								else if (!weldToNearest)
 								{
@@ -2853,7 +2853,7 @@ public class VertexWeldOp : BaseModelingOperation
 											foreach (Vertex item24 in arrayList28)
 											{
 												weldedVertices.Add(item24);
-												if (Util.Weld2Vertices(item24, vertex7, updateTopNode: true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: false, referenceVector))
+												if (Util.Weld2Vertices(item24, vertex7, true, false, false, true, false, referenceVector))
 												{
 													val3 = true;
 												}
@@ -3014,7 +3014,7 @@ public class VertexWeldOp : BaseModelingOperation
 										Vertex vertex12 = (Vertex)arrayList35[num4];
 										weldedVertices.Add(vertex11);
 										weldedVertices.Add(vertex12);
-										if (ModelUtil.Weld2Vertices(vertex11, vertex12, true, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: true, null))
+										if (ModelUtil.Weld2Vertices(vertex11, vertex12, true, false, false, true, true, null))
 										{
 											val3 = true;
 										}
@@ -3350,9 +3350,9 @@ public class VertexWeldOp : BaseModelingOperation
 				bool isSymmetrival = modelDesigner.IsSymmetryFlagOn && Util.GetSymmetricalVertex(vertA) == vertB;
 				// If the first weld routine refuses, the alternative routine is tried with the
 				// same arguments.
-				if (!ModelUtil.Weld2Vertices(vertA, vertB, allowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, isSymmetrival, refTargetPos))
+				if (!ModelUtil.Weld2Vertices(vertA, vertB, allowPivotVertex, false, false, true, isSymmetrival, refTargetPos))
 				{
-					Util.Weld2Vertices(vertA, vertB, allowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, isSymmetrival, refTargetPos);
+					Util.Weld2Vertices(vertA, vertB, allowPivotVertex, false, false, true, isSymmetrival, refTargetPos);
 				}
 				foreach (Polygon item5 in arrayList7)
 				{
@@ -3556,9 +3556,9 @@ public class VertexWeldOp : BaseModelingOperation
 					{
 						refTargetPos = (ReferenceVector3)arRefTargetPos[k];
 					}
-					if (!ModelUtil.Weld2Vertices(vertex6, vertex7, allowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, isSymmetrival, refTargetPos))
+					if (!ModelUtil.Weld2Vertices(vertex6, vertex7, allowPivotVertex, false, false, true, isSymmetrival, refTargetPos))
 					{
-						Util.Weld2Vertices(vertex6, vertex7, allowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, isSymmetrival, refTargetPos);
+						Util.Weld2Vertices(vertex6, vertex7, allowPivotVertex, false, false, true, isSymmetrival, refTargetPos);
 					}
 				}
 				foreach (Polygon item5 in arrayList7)
@@ -3796,7 +3796,7 @@ public class VertexWeldOp : BaseModelingOperation
 
 	public override void RenderTwo()
 	{
-		if (IsDragWeldStyle && selectionInfo != null && modelDesigner.graphicWindow.IsCurrentPresentTargetSelected && modelDesigner.graphicWindow.selectedPresentTarget.viewNavigateType == AbstractGraphicWindow.ViewNavigateType.none)
+		if (IsDragWeldStyle && selectionInfo != null && modelDesigner.graphicWindow.IsCurrentPresentTargetSelected && modelDesigner.graphicWindow.selectedPresentTarget.viewNavigateType == AbstractGraphicWindow.ViewNavigateType.None)
 		{
 			Vector3 displayPoint = GetDisplayPoint(modelDesigner, ref weldThresholdCursorAdjustPt);
 			modelDesigner.graphicWindow.ClearZBuffer();
@@ -4134,7 +4134,7 @@ public class VertexWeldOp : BaseModelingOperation
 			vertA = vertex;
 			vertB = vertex2;
 			comp.ClearSubObjectMarkers();
-			ModelUtil.Weld2Vertices(vertA, vertB, AllowPivotVertex, fromMouseDown: false, isLoopContinute: false, temp: true, bypassSymmetricalTest: false, null);
+			ModelUtil.Weld2Vertices(vertA, vertB, AllowPivotVertex, false, false, true, false, null);
 			comp.UpdateMesh();
 			weldingVertex = vertB;
 			if (comp.subdivisionComponent != null)

@@ -115,9 +115,9 @@ namespace LanlaNor.AnimationDesign
           {this.txtRadius, this.nudNumTwist, this.nudNumRotation, this.nudCurveASegs, this.nudCurveBSegs });
       // Twists and rotation share one change handler, so the host cannot tell which value moved.
       this.nudPtxPairTwists = new NudPtxPair(this.nudNumTwist, this.ptxTwist,
-        new NudPtxPair.OnValueChanged(this.OnNudValueChanged), false, true);
+        new NudPtxPair.OnValueChanged(this.OnNudValueChanged), false, true, 1, 0);
       this.nudPtxPairRotation = new NudPtxPair(this.nudNumRotation, this.ptxRotation,
-        new NudPtxPair.OnValueChanged(this.OnNudValueChanged), false, true);
+        new NudPtxPair.OnValueChanged(this.OnNudValueChanged), false, true, 1, 0);
       this.nudCtrlPairSegsA = new NudCtrlPair(this.nudCurveASegs, this.panelSegsAParent, this.panelSegsAChild, 1);
       this.nudCtrlPairSegsA.onValueChanged = new NudCtrlPair.OnValueChanged(this.OnNudValueChanged);
       this.nudCtrlPairSegsA.onInputValueChanged = new NudCtrlPair.OnInputValueChanged(this.OnNudValueChanged);

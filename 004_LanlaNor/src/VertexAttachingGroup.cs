@@ -6,7 +6,7 @@ namespace LanlaNor
 	/// <summary>
 	/// This is a struct because I hate C#'s garbage collector.
 	/// </summary>
-	public struct VertexAttachingGroup
+	public partial struct VertexAttachingGroup
 	{
 		/// <summary>
 		/// Each group keeps numSmoothGroups smooth groups: the first is smoothGroup0 and the rest

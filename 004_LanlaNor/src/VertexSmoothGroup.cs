@@ -10,7 +10,7 @@ namespace LanlaNor
     /// the same polysExtended array object as the original. Writing into that array through one
     /// copy is therefore visible through the other, while writes to the inline slots are not.
     /// </summary>
-    public struct VertexSmoothGroup
+    public partial struct VertexSmoothGroup
     {
 
         public SlimDX.Vector3 normal;

@@ -1,0 +1,436 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
+    {
+        #region viewport overlays
+
+        /// <summary>Scale of the viewport texts: the user's viewport font scale times the GUI scale.</summary>
+        public float viewPortFontScale
+        {
+            get { return My3DUtil.GUIScale * viewPortFontScaleSet; }
+        }
+
+        // Name of the active tool (and of the second tool line) drawn in the HUD this frame.
+        private string strActiveTool;
+        private string strActiveTool2;
+        private bool isViewportStreamLineTool;
+        private bool isViewportStreamLineTool2;
+
+        /// <summary>
+        /// Error shown at the bottom of the viewport; setting a non-blank message records when it
+        /// was set, so the HUD drops it after a while.
+        /// </summary>
+        public string strOperationError_Bottom
+        {
+            get { return this.strOperationErrorInternal_Bottom; }
+            set
+            {
+                this.strOperationErrorInternal_Bottom = value;
+                if (!string.IsNullOrWhiteSpace(value))
+                {
+                    this.strOperationErrorSetTime_Bottom = DateTime.Now;
+                }
+            }
+        }
+        private string strOperationErrorInternal_Bottom;
+        private DateTime strOperationErrorSetTime_Bottom = DateTime.Now;
+
+        // Set each frame while the hide selected / hide unselected hotkeys are held.
+        private bool selectedObjectRenderBlockedLocal;
+        private bool unselectedObjectRenderBlockedLocal;
+
+        /// <summary>The gradient background of the present target being drawn, made on first use.</summary>
+        private GradientBG gradientBG
+        {
+            get
+            {
+                GradientBG bg = (GradientBG)gradientBGs[CurrentPresentTarget];
+                if (bg == null)
+                {
+                    bg = new GradientBG(CurrentPresentTarget);
+                    gradientBGs[CurrentPresentTarget] = bg;
+                }
+                return bg;
+            }
+        }
+
+        /// <summary>The label header sprite of the present target being drawn, made on first use.</summary>
+        private HeaderSprite headerSprite
+        {
+            get
+            {
+                HeaderSprite sprite = (HeaderSprite)headerSprites[CurrentPresentTarget];
+                if (sprite == null)
+                {
+                    sprite = new HeaderSprite(CurrentPresentTarget);
+                    headerSprites[CurrentPresentTarget] = sprite;
+                }
+                return sprite;
+            }
+        }
+
+        #endregion
+
+        #region hot tools menus and hallo forms
+
+        // The hot tools list menu last opened; CloseLeftOverHotToolsMenu closes it when left.
+        private HotToolsUnit hotToolsUnit_Shown;
+        private float idleLoopCheckStartTimeA;
+        // The halo forms kept above the window.
+        private Form _hallo;
+        private Form _hallo_String;
+
+        #endregion
+
+        #region hotkey settings
+
+        /// <summary>Writes every tool's hotkeys, mouse button and enabled state to the user hotkey file.</summary>
+        public void SaveHotKeySettings()
+        {
+            SaveHotKeySettings(GetHotKeyFileName());
+        }
+
+        /// <summary>Writes every tool's hotkeys, mouse button and enabled state to fileName (DataSet XML).</summary>
+        void SaveHotKeySettings(string fileName)
+        {
+            try
+            {
+                DataSet settingDataSet = new DataSet();
+                DataTable dt = new DataTable("HotKey");
+                settingDataSet.Tables.Add(dt);
+                dt.Columns.Add(new DataColumn("idName", typeof(string)));
+                dt.Columns.Add(new DataColumn("keys", typeof(string)));
+                dt.Columns.Add(new DataColumn("mouseButton", typeof(int)));
+                dt.Columns.Add(new DataColumn("enabled", typeof(bool)));
+
+                Hashtable written = new Hashtable();
+                foreach (ShortCutOperation tool in GetAllShortCutOperations())
+                {
+                    string idName = tool.GetToolIDName();
+                    if (idName == null || written.ContainsKey(idName))
+                    {
+                        continue;
+                    }
+                    written[idName] = tool;
+                    DataRow dr = dt.NewRow();
+                    dt.Rows.Add(dr);
+                    dr["idName"] = idName;
+                    string keys = string.Empty;
+                    foreach (Keys key in tool.GetHotKeys())
+                    {
+                        keys += (keys.Length > 0 ? "," : string.Empty) + ((int)key).ToString();
+                    }
+                    dr["keys"] = keys;
+                    dr["mouseButton"] = (int)tool.GetMouseButton();
+                    dr["enabled"] = tool.IsEnabled();
+                }
+                Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                settingDataSet.WriteXml(fileName, XmlWriteMode.WriteSchema);
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    MessageBox.Show(e.ToString());
+                }
+            }
+        }
+
+        /// <summary>Applies the hotkeys, mouse buttons and enabled states saved in fileName to the tools of the same id.</summary>
+        public void ApplyHotKeySettings(string fileName)
+        {
+            try
+            {
+                if (!File.Exists(fileName))
+                {
+                    return;
+                }
+                DataSet settingDataSet = new DataSet();
+                settingDataSet.ReadXml(fileName, XmlReadMode.ReadSchema);
+                DataTable dt = settingDataSet.Tables["HotKey"];
+                if (dt == null)
+                {
+                    return;
+                }
+                Hashtable rows = new Hashtable();
+                foreach (DataRow dr in dt.Rows)
+                {
+                    if (dr["idName"] != DBNull.Value)
+                    {
+                        rows[(string)dr["idName"]] = dr;
+                    }
+                }
+                foreach (ShortCutOperation tool in GetAllShortCutOperations())
+                {
+                    string idName = tool.GetToolIDName();
+                    DataRow dr = idName != null ? (DataRow)rows[idName] : null;
+                    if (dr == null)
+                    {
+                        continue;
+                    }
+                    if (tool.CanHotKeyBeCustomized() && dr["keys"] != DBNull.Value)
+                    {
+                        ArrayList keys = new ArrayList();
+                        foreach (string s in ((string)dr["keys"]).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            keys.Add((Keys)int.Parse(s));
+                        }
+                        tool.SetHotKeys(keys);
+                    }
+                    if (tool.CanMouseButtonBeCustomized() && dr["mouseButton"] != DBNull.Value)
+                    {
+                        tool.SetMouseButtons((MouseButtons)(int)dr["mouseButton"]);
+                    }
+                    if (tool.EnableStatusCanBeCustomized() && dr["enabled"] != DBNull.Value)
+                    {
+                        tool.SetEnabledStatus((bool)dr["enabled"]);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    MessageBox.Show(e.ToString());
+                }
+            }
+        }
+
+        /// <summary>Every shortcut operation of the window, the modeler and the radial menus.</summary>
+        private ArrayList GetAllShortCutOperations()
+        {
+            ArrayList allTools = new ArrayList();
+            RetrieveAllTools(allTools);
+            ArrayList operations = new ArrayList();
+            foreach (ArrayList tools in allTools)
+            {
+                foreach (object o in tools)
+                {
+                    if (o is ShortCutOperation)
+                    {
+                        operations.Add(o);
+                    }
+                }
+            }
+            return operations;
+        }
+
+        #endregion
+
+        #region view helpers of the shortcut commands
+
+        /// <summary>
+        /// Shifts the view of ptv so that its focus (look-at) point is focus, keeping the view
+        /// direction and distance, and flashes the focus plane.
+        /// </summary>
+        public void MoveViewFocusTo(AbstractGraphicWindow.PresentTarget ptv, SlimDX.Vector3 focus)
+        {
+            SlimDX.Vector3 shift = focus - ptv.vEyeLookAtPt;
+            this.viewControlManager.RecordViewParemeters(this.SelectedPresentTargetIndex);
+            ptv.CalculateViewMatrix(ptv.vEyePt + shift, focus, ptv.vEyeUp);
+            ptv.SetAutoViewPlanePosition();
+            this.viewFocusSetTime = DXUtil.Timer(DirectXTimer.GetAbsoluteTime);
+            this.OnViewChanged();
+            this.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// Turns the selected view to look from the other side of its focus point: an axis view
+        /// becomes the opposite axis view, a free view moves its eye through the focus point.
+        /// </summary>
+        public void FlipSelectedViewDirection()
+        {
+            AbstractGraphicWindow.PresentTarget ptv = this.selectedPresentTarget;
+            if (ptv == null || ptv.Is2DPanZoom)
+            {
+                return;
+            }
+            if (ptv.viewType != AbstractGraphicWindow.ViewType.Custom && ptv.viewType != AbstractGraphicWindow.ViewType.Camera)
+            {
+                this.viewControlManager.FlipDirectionalOrthographicView();
+            }
+            else if (ptv.viewType == AbstractGraphicWindow.ViewType.Custom)
+            {
+                this.viewControlManager.RecordViewParemeters(this.SelectedPresentTargetIndex);
+                ptv.CalculateViewMatrix(2.0f * ptv.vEyeLookAtPt - ptv.vEyePt, ptv.vEyeLookAtPt, ptv.vEyeUp);
+                ptv.SetAutoViewPlanePosition();
+                this.OnViewChanged();
+                this.UpdateAllViews();
+            }
+        }
+
+        /// <summary>
+        /// The surface point under the cursor of ptv and the world normal of the polygon hit, on
+        /// the retopology reference objects only or on every mesh object.
+        /// </summary>
+        public bool FindSurfacePointUnderCursor(AbstractGraphicWindow.PresentTarget ptv, bool retopoReferenceOnly, out SlimDX.Vector3 point, out SlimDX.Vector3 normal)
+        {
+            SlimDX.Vector3 origin, dir;
+            ptv.cursorClerk.GetCursorPtAndDirInWorldSpace(ptv.cursorClerk.XCurrent, ptv.cursorClerk.YCurrent, out origin, out dir);
+            SceneExplorerControl sceneExplorer = this.modelDesigner.sceneExplorerControl;
+            ArrayList characters = retopoReferenceOnly ? sceneExplorer.retopoReferenceObjects : this.modelDesigner.AllModelCharacters;
+            Polygon poly;
+            sceneExplorer.GetNonScreenIntersectPoint(characters, null, null, origin, dir, out poly, out point);
+            normal = SlimDX.Vector3.Zero;
+            if (poly == null)
+            {
+                return false;
+            }
+            normal = SlimDX.Vector3.TransformNormal(poly.GetPolygonNormalBaseOnArea(), ((Component)poly.component).frame.CombinedTransformationMatrix);
+            normal.Normalize();
+            return true;
+        }
+
+        #endregion
+
+        #region customize
+
+        /// <summary>
+        /// Opens the tool customize form (one at a time) on every tool, showing the given tool; the
+        /// form saves, exports and imports hotkeys through SaveHotKeySettings.
+        /// </summary>
+        public void LaunchCustomize(string groupName, string idName)
+        {
+            if (this.customizeFormManager.operationCustomizeForm != null)
+            {
+                this.customizeFormManager.operationCustomizeForm.SelectTool(groupName, idName);
+                this.customizeFormManager.operationCustomizeForm.Activate();
+                return;
+            }
+            ArrayList allTools = new ArrayList();
+            RetrieveAllTools(allTools);
+            if (this.modelDesigner != null && !allTools.Contains(this.modelDesigner.shortCutToolManager.compositeOps))
+            {
+                allTools.Add(this.modelDesigner.shortCutToolManager.compositeOps);
+            }
+            OperationCustomizeFormDerived form = new OperationCustomizeFormDerived(allTools, false, groupName, idName, (Form)this.mainForm, this, null);
+            form.saveHotkeySettings = SaveHotKeySettings;
+            form.Closed += delegate { this.customizeFormManager.operationCustomizeForm = null; };
+            this.customizeFormManager.operationCustomizeForm = form;
+            form.Show();
+        }
+
+        /// <summary>
+        /// The customize form's save callback: exporting writes fileName only; importing applies
+        /// fileName and keeps it as the user settings; otherwise the user settings are saved.
+        /// </summary>
+        void SaveHotKeySettings(string fileName, bool exporting, bool importing)
+        {
+            if (exporting && fileName != null)
+            {
+                SaveHotKeySettings(fileName);
+                return;
+            }
+            if (importing && fileName != null)
+            {
+                ApplyHotKeySettings(fileName);
+                this.customizeFormManager.OnHotkeyChanged();
+            }
+            SaveHotKeySettings();
+        }
+
+        /// <summary>Stops the thread running a composite tool, if one runs.</summary>
+        public static void InterruptCompositeToolThread()
+        {
+            System.Threading.Thread thread = CompositeToolThread;
+            if (thread != null && thread.IsAlive)
+            {
+                thread.Interrupt();
+            }
+            CompositeToolThread = null;
+        }
+
+        #endregion
+
+        #region native
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        public static extern void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool GetIconInfo(IntPtr hIcon, ref IconInfo pIconInfo);
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern IntPtr CreateIconIndirect(ref IconInfo icon);
+
+        #endregion
+
+        #region design mode and help
+
+        /// <summary>True while the modeler blocks user commands (a tool is busy).</summary>
+        public bool UIProcessBlocked
+        {
+            get { return this.modelDesigner.UIProcessBlocked; }
+        }
+
+        // The help file (in the Help folder of the application), set at construction.
+        private string helpFileName;
+
+        /// <summary>
+        /// Switches the window to mode: stops a playing animation, records the mode (also as the
+        /// index saved with the settings), checks the matching animation mode button and tells the
+        /// front forms that the mode changed.
+        /// </summary>
+        public void SetDesignMode(DesignMode mode)
+        {
+            if (this.IsPlayingAnimation)
+            {
+                this.IsPlayingAnimation = false;
+            }
+            this.designMode = mode;
+            this.designModeIndex = (int)mode;
+            AnimationDesignForm form = (AnimationDesignForm)this.mainForm;
+            if (mode == DesignMode.curveCharacterCreation)
+            {
+                form.rdbAnimationMode_Spline.Checked = true;
+            }
+            else if (mode == DesignMode.animtion)
+            {
+                form.rdbAnimationMode_Ani.Checked = true;
+            }
+            this.OnModeChanged();
+            this.UpdateAllViews();
+        }
+
+        /// <summary>Opens the help file on its contents.</summary>
+        void ShowHelp(bool tutorials, bool currentOperation, bool contents)
+        {
+            ShowHelp(tutorials, currentOperation, contents, false, false);
+        }
+
+        void ShowHelp(bool tutorials, bool currentOperation, bool contents, bool hotKeys)
+        {
+            ShowHelp(tutorials, currentOperation, contents, hotKeys, false);
+        }
+
+        /// <summary>
+        /// Opens the help file: at the tutorials, the active tool, the hot keys or the StreamLine
+        /// tools through the help index, or at its contents.
+        /// </summary>
+        void ShowHelp(bool tutorials, bool currentOperation, bool contents, bool hotKeys, bool streamLineTools)
+        {
+            string helpFileFullName = ApplicationFolderPath + @"\Help\" + this.helpFileName;
+            string keyword = null;
+            if (tutorials) keyword = "Tutorials";
+            else if (hotKeys) keyword = "Hot Keys";
+            else if (streamLineTools) keyword = "StreamLine Tools";
+            else if (currentOperation && !string.IsNullOrEmpty(this.strActiveTool)) keyword = this.strActiveTool;
+            if (contents || keyword == null)
+            {
+                Help.ShowHelp((Control)this.mainForm, helpFileFullName, HelpNavigator.TableOfContents);
+            }
+            else
+            {
+                Help.ShowHelp((Control)this.mainForm, helpFileFullName, HelpNavigator.KeywordIndex, keyword);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,128 @@
+using System.Collections;
+using SlimDX;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// The designer's passes of the graphic window's frame: objects other than meshes first,
+    /// opaque meshes, then transparent meshes and edges, then the overlays of the tools.
+    /// </summary>
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>True for holders the passes draw: in the scene, visible and not hidden.</summary>
+        private static bool IsRenderable(CharacterHolder ch)
+        {
+            return ch.character != null && ch.IsVisible && !ch.hidden_XXX;
+        }
+
+        /// <summary>The first pass: splines, lattices, cameras and guide lines (everything that is not a mesh).</summary>
+        public void Render()
+        {
+            foreach (CharacterHolder ch in this.AllCharacters)
+            {
+                if (IsRenderable(ch) && !ch.isMeshObject)
+                {
+                    ch.Render(false, false);
+                }
+            }
+        }
+
+        /// <summary>The viewport background images, each with its own opacity only.</summary>
+        public void RenderBackGroundImage()
+        {
+            this.backGroundImageManager.DrawBackgroundImages(this.graphicWindow.RenderBGImageInFront, false);
+        }
+
+        /// <summary>
+        /// Draws the meshes of one pass: opaque ones when opaquePass, transparent ones otherwise.
+        /// shadowHolderOnly draws only the objects that receive shadows; no object holds that role
+        /// here, so that pass draws nothing. The current tool draws its own meshes in the opaque pass.
+        /// </summary>
+        public void RenderMesh(bool opaquePass, bool shadowHolderOnly)
+        {
+            if (shadowHolderOnly)
+            {
+                return;
+            }
+            foreach (CharacterHolder ch in this.AllCharacters)
+            {
+                if (!IsRenderable(ch) || !ch.isMeshObject) continue;
+                if (ch.character.drawInTransparent == opaquePass) continue;
+                ch.Render(false, false);
+            }
+            if (opaquePass && this.currentOperation != null)
+            {
+                this.currentOperation.RenderMesh();
+            }
+        }
+
+        /// <summary>The stencil shadow passes: the meshes of one pass, without the tools' own meshes.</summary>
+        public void RenderMeshObjects(bool opaquePass, bool shadowHolderOnly, bool shadowCasters, bool firstLight)
+        {
+            if (shadowHolderOnly)
+            {
+                return;
+            }
+            foreach (CharacterHolder ch in this.AllCharacters)
+            {
+                if (!IsRenderable(ch) || !ch.isMeshObject) continue;
+                if (ch.character.drawInTransparent == opaquePass) continue;
+                ch.Render(false, true);
+            }
+        }
+
+        /// <summary>The edges of the meshes; wireFrameOnly (a wire frame snapshot) draws them all as selected.</summary>
+        public void RenderEdges(bool wireFrameOnly)
+        {
+            foreach (CharacterHolder ch in this.AllCharacters)
+            {
+                if (IsRenderable(ch) && ch.isMeshObject)
+                {
+                    ch.RenderEdges(wireFrameOnly || ch.Selected);
+                }
+            }
+        }
+
+        /// <summary>Between the opaque and the transparent meshes: the vertices of the objects edited in vertex mode.</summary>
+        public void RenderOneHalf()
+        {
+            if (this.currentObjectMode != ObjectMode.vertex)
+            {
+                return;
+            }
+            foreach (CharacterHolder ch in this.AllSelectedEditableMeshCharacters)
+            {
+                ch.RenderVertices();
+            }
+        }
+
+        /// <summary>After the edges: the marquee being dragged and the temporary points a tool asked for.</summary>
+        public void RenderOneHalf2()
+        {
+            if (this.selectionOperation != null && this.selectionOperation.Active)
+            {
+                this.selectionOperation.Render();
+            }
+            if (renderTemporaryItemPts.Count > 0)
+            {
+                this.streamLineEngine.RenderPoints(renderTemporaryItemPts);
+            }
+        }
+
+        /// <summary>The overlay pass: what the selected objects and the current tool draw on top.</summary>
+        public void RenderTwo()
+        {
+            foreach (CharacterHolder ch in this.AllSelectedCharacters)
+            {
+                if (IsRenderable(ch))
+                {
+                    ch.RenderTwo();
+                }
+            }
+            if (this.currentOperation != null)
+            {
+                this.currentOperation.RenderTwo();
+            }
+        }
+    }
+}

@@ -1,0 +1,263 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using SlimDX;
+using LanlaNor;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        #region move by last measurement
+
+        /// <summary>
+        /// Moves the selection by the last measured vector (kept by the measure tool), restricted
+        /// to the axes given (x, y, z), in the opposite direction with opposite. Objects are moved
+        /// in object mode, otherwise the selected vertices (or those of the selected edges or
+        /// polygons) of the selected editable meshes.
+        /// </summary>
+        private void MoveByLastMeasurement(bool x, bool y, bool z, bool opposite, string description)
+        {
+            if (UIProcessBlocked || refLastMeasurement == null)
+            {
+                return;
+            }
+            Vector3 delta = new Vector3(x ? refLastMeasurement.v.X : 0, y ? refLastMeasurement.v.Y : 0, z ? refLastMeasurement.v.Z : 0);
+            if (opposite)
+            {
+                delta = -delta;
+            }
+            if (delta == Vector3.Zero)
+            {
+                return;
+            }
+            if (currentObjectMode == ObjectMode.body)
+            {
+                ArrayList chs = AllSelectedCharacters;
+                if (chs.Count == 0)
+                {
+                    return;
+                }
+                undoRedoManager.CreateTemperaryCharacterManipulationKey(description, chs);
+                foreach (CharacterHolder ch in chs)
+                {
+                    ch.CharacterObject.BaseMatrix = ch.CharacterObject.BaseMatrix * Matrix.Translation(delta);
+                    ch.modified = true;
+                }
+                undoRedoManager.ConfirmTemperaryKey();
+                graphicWindow.UpdateAllViews();
+                return;
+            }
+            MoveSelectedVertices(delta, description);
+        }
+
+        /// <summary>The vertices the current element mode's selection covers in one editable mesh.</summary>
+        private ArrayList GetSelectionVertices(Component mesh)
+        {
+            Hashtable found = new Hashtable();
+            ArrayList verts = new ArrayList();
+            if (currentObjectMode == ObjectMode.edge)
+            {
+                foreach (Edge e in mesh.ar_Edges)
+                {
+                    if (e != null && e.selected)
+                    {
+                        foreach (BaseVertex v in new BaseVertex[] { BaseEdge.GetVertA(e), BaseEdge.GetVertB(e) })
+                        {
+                            if (!found.ContainsKey(v)) { found[v] = true; verts.Add(v); }
+                        }
+                    }
+                }
+            }
+            else if (currentObjectMode == ObjectMode.polygon)
+            {
+                foreach (Polygon p in mesh.ar_Polys)
+                {
+                    if (p != null && p.selected)
+                    {
+                        foreach (BaseVertex v in BasePolygon.GetVertexArray(p))
+                        {
+                            if (!found.ContainsKey(v)) { found[v] = true; verts.Add(v); }
+                        }
+                    }
+                }
+            }
+            else
+            {
+                foreach (Vertex v in mesh.ar_Vertexs)
+                {
+                    if (v != null && v.weight == 1f)
+                    {
+                        verts.Add(v);
+                    }
+                }
+            }
+            return verts;
+        }
+
+        /// <summary>Moves the selected vertices of the selected editable meshes by a world vector, as one undo step.</summary>
+        private void MoveSelectedVertices(Vector3 delta, string description)
+        {
+            ArrayList chs = new ArrayList(), comsOfChs = new ArrayList(), vertsOfChs = new ArrayList();
+            foreach (CharacterHolder ch in AllSelectedEditableMeshCharacters)
+            {
+                ArrayList coms = new ArrayList(), vertsOfComs = new ArrayList();
+                foreach (Component component in ch.components)
+                {
+                    if (component.Disabled)
+                    {
+                        continue;
+                    }
+                    Component mesh = component.Subdivided ? (Component)component.baseMeshComponent : component;
+                    ArrayList verts = GetSelectionVertices(mesh);
+                    if (verts.Count > 0)
+                    {
+                        coms.Add(mesh);
+                        vertsOfComs.Add(verts);
+                    }
+                }
+                if (coms.Count > 0)
+                {
+                    chs.Add(ch);
+                    comsOfChs.Add(coms);
+                    vertsOfChs.Add(vertsOfComs);
+                }
+            }
+            if (chs.Count == 0)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperaryVertexPositionRecord(description, chs, comsOfChs, null, vertsOfChs, false);
+            try
+            {
+                for (int i = 0; i < chs.Count; i++)
+                {
+                    ArrayList coms = (ArrayList)comsOfChs[i];
+                    ArrayList vertsOfComs = (ArrayList)vertsOfChs[i];
+                    for (int j = 0; j < coms.Count; j++)
+                    {
+                        Component mesh = (Component)coms[j];
+                        ArrayList verts = (ArrayList)vertsOfComs[j];
+                        BaseComponent.RecordVertexSmoothGroupInfoRecord(mesh);
+                        Matrix toLocal = Matrix.Invert(mesh.frame.CombinedTransformationMatrix);
+                        foreach (BaseVertex v in verts)
+                        {
+                            Vector3 world = BaseVertex.ComputeWorldPosition(v) + delta;
+                            mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(world, toLocal);
+                            if (IsSymmetryFlagOn && mesh.symmetryAxis > -1)
+                            {
+                                Util.UpdateSymmetricalVertexPosition(v, mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX);
+                            }
+                        }
+                        ArrayList normalAffectedVerts = Component.GetNormalAffectedVerts(mesh, verts);
+                        if (mesh.subdivisionComponent != null)
+                        {
+                            Component.UpdateSubdivisionComponentAfterBaseComponentTransformedAndClearNormalCustomizedFlag(mesh, normalAffectedVerts, IsSymmetryFlagOn);
+                        }
+                        else
+                        {
+                            mesh.UpdateAfterDeformingAndClearNormalCustomizedFlag(normalAffectedVerts);
+                        }
+                        BaseComponent.ApplyVertexSmoothGroupInfoRecord(mesh, false);
+                        BaseComponent.ClearVertexSmoothGroupInfoRecord(mesh);
+                    }
+                    ((CharacterHolder)chs[i]).ComputeProfileData();
+                }
+                undoRedoManager.ConfirmTemperaryKey();
+            }
+            catch (Exception ex)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    MessageBox.Show(ex.ToString());
+                }
+                undoRedoManager.RecoverFromTemperaryKey();
+            }
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        public void MoveByLastMeasurement() { MoveByLastMeasurement(true, true, true, false, "Move By Last Measurement"); }
+        public void MoveByLastMeasurementX() { MoveByLastMeasurement(true, false, false, false, "Move By Last Measurement X"); }
+        public void MoveByLastMeasurementY() { MoveByLastMeasurement(false, true, false, false, "Move By Last Measurement Y"); }
+        public void MoveByLastMeasurementZ() { MoveByLastMeasurement(false, false, true, false, "Move By Last Measurement Z"); }
+        public void MoveByLastMeasurementXY() { MoveByLastMeasurement(true, true, false, false, "Move By Last Measurement XY"); }
+        public void MoveByLastMeasurementYZ() { MoveByLastMeasurement(false, true, true, false, "Move By Last Measurement YZ"); }
+        public void MoveByLastMeasurementZX() { MoveByLastMeasurement(true, false, true, false, "Move By Last Measurement ZX"); }
+        public void MoveByLastMeasurementOppositeDirection() { MoveByLastMeasurement(true, true, true, true, "Move By Last Measurement"); }
+        public void MoveByLastMeasurementXOppositeDirection() { MoveByLastMeasurement(true, false, false, true, "Move By Last Measurement X"); }
+        public void MoveByLastMeasurementYOppositeDirection() { MoveByLastMeasurement(false, true, false, true, "Move By Last Measurement Y"); }
+        public void MoveByLastMeasurementZOppositeDirection() { MoveByLastMeasurement(false, false, true, true, "Move By Last Measurement Z"); }
+        public void MoveByLastMeasurementXYOppositeDirection() { MoveByLastMeasurement(true, true, false, true, "Move By Last Measurement XY"); }
+        public void MoveByLastMeasurementYZOppositeDirection() { MoveByLastMeasurement(false, true, true, true, "Move By Last Measurement YZ"); }
+        public void MoveByLastMeasurementZXOppositeDirection() { MoveByLastMeasurement(true, false, true, true, "Move By Last Measurement ZX"); }
+
+        #endregion
+
+        #region workplane from transforms
+
+        /// <summary>
+        /// Shows the workplane on a plane of the frame mat: axisIndex 0 its YZ plane, 1 its ZX
+        /// plane, 2 its XY plane (the rotations AlignWorkPlaneToWorld uses, put into the frame).
+        /// </summary>
+        private void AlignWorkPlaneToFrame(Matrix mat, int axisIndex, string description)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            Matrix r = Matrix.Identity;
+            if (axisIndex == 0)
+            {
+                r.M21 = 1; r.M22 = 0; r.M23 = 0;
+                r.M11 = 0; r.M12 = -1; r.M13 = 0;
+            }
+            else if (axisIndex == 2)
+            {
+                r.M21 = 0; r.M22 = 0; r.M23 = 1;
+                r.M31 = 0; r.M32 = -1; r.M33 = 0;
+            }
+            undoRedoManager.CreateTemproraryWorkplaneKey(description);
+            graphicWindow.workPlane.AssignMatrix(r * My3DUtil.NormalizeMatrix(mat));
+            graphicWindow.workPlane.matrixChanged = true;
+            undoRedoManager.ConfirmTemperaryKey();
+            graphicWindow.UpdateAllViews();
+        }
+
+        private void AlignWorkPlaneToSavedTransform(int axisIndex, string description)
+        {
+            if (transformManager.matTransformSaved != null)
+            {
+                AlignWorkPlaneToFrame(transformManager.matTransformSaved.matrix, axisIndex, description);
+            }
+        }
+
+        public void AlignWorkPlaneToSavedTransformYZ() { AlignWorkPlaneToSavedTransform(0, "Align workplane to saved transform YZ"); }
+        public void AlignWorkPlaneToSavedTransformZX() { AlignWorkPlaneToSavedTransform(1, "Align workplane to saved transform ZX"); }
+        public void AlignWorkPlaneToSavedTransformXY() { AlignWorkPlaneToSavedTransform(2, "Align workplane to saved transform XY"); }
+        public void AlignWorkPlaneToCurrentTransformYZ() { AlignWorkPlaneToFrame(transformManager.MatTransform, 0, "Align workplane to current transform YZ"); }
+        public void AlignWorkPlaneToCurrentTransformZX() { AlignWorkPlaneToFrame(transformManager.MatTransform, 1, "Align workplane to current transform ZX"); }
+        public void AlignWorkPlaneToCurrentTransformXY() { AlignWorkPlaneToFrame(transformManager.MatTransform, 2, "Align workplane to current transform XY"); }
+
+        /// <summary>Puts the workplane at the selection, in the frame the manipulator takes from it.</summary>
+        public void AlignWorkPlaneToSelection()
+        {
+            transformManager.BuildSelectionsAndTransformatrix();
+            AlignWorkPlaneToFrame(transformManager.MatTransform, 1, "Align workplane to selection");
+        }
+
+        /// <summary>Gives the workplane the manipulator's frame as its free space (all of it, or its position or orientation only).</summary>
+        private void AssignWorkplaneOffsetMatrix(bool positionOnly, bool orientationOnly)
+        {
+            undoRedoManager.CreateTemproraryWorkplaneKey("Assign workplane free space");
+            graphicWindow.workPlane.AssignOffsetMatrix(My3DUtil.NormalizeMatrix(transformManager.MatTransform), positionOnly, orientationOnly);
+            undoRedoManager.ConfirmTemperaryKey();
+        }
+
+        public void AssignWorkplaneOffsetMatrix() { AssignWorkplaneOffsetMatrix(false, false); }
+        public void AssignWorkplaneOffsetMatrixPositionOnly() { AssignWorkplaneOffsetMatrix(true, false); }
+        public void AssignWorkplaneOffsetMatrixOrientationOnly() { AssignWorkplaneOffsetMatrix(false, true); }
+
+        #endregion
+    }
+}

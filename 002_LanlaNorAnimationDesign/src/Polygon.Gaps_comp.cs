@@ -1,0 +1,14 @@
+namespace LanlaNor.AnimationDesign
+{
+    public partial class Polygon
+    {
+        /// <summary>
+        /// The owning component typed as the designer's Component (same storage as BasePolygon.component).
+        /// </summary>
+        public new Component component
+        {
+            get { return (Component)base.component; }
+            set { base.component = value; }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using LanlaNor.AnimationDesign;
+
+namespace LanlaNor
+{
+    public partial class Vertex
+    {
+        /// <summary>
+        /// The owning component typed as the designer's Component (same storage as BaseVertex.component).
+        /// </summary>
+        public new Component component
+        {
+            get { return (Component)base.component; }
+            set { base.component = value; }
+        }
+    }
+}
