@@ -432,5 +432,209 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+
+        #region keys from the main form
+
+        /// <summary>
+        /// The operation that takes keys: the modeler's current tool in model design, the live
+        /// operation otherwise.
+        /// </summary>
+        private Operation KeyReceivingOperation
+        {
+            get
+            {
+                if (this.designMode == DesignMode.modelDesign)
+                {
+                    return this.modelDesigner.CurrentOperation;
+                }
+                return this.operationManager == null ? null : this.operationManager.liveOnOperationCurrent;
+            }
+        }
+
+        /// <summary>
+        /// A key went down in the main form: the current operation gets it, then the command whose
+        /// hotkeys are exactly the held keys (and that needs no mouse button) runs.
+        /// </summary>
+        public void OnAppFormKeyDown(object sender, KeyEventArgs e)
+        {
+            Operation operation = this.KeyReceivingOperation;
+            if (operation != null)
+            {
+                operation.OnAppFormKeyDown(sender, e);
+            }
+            ShortCutOperation tool = FindHotKeyTool();
+            if (tool != null)
+            {
+                ExecuteTool(tool, false);
+            }
+        }
+
+        /// <summary>A held key repeats: the current operation gets it again as a key down.</summary>
+        public void OnFormKeyPressed(object sender, KeyEventArgs e)
+        {
+            Operation operation = this.KeyReceivingOperation;
+            if (operation != null)
+            {
+                operation.OnAppFormKeyDown(sender, e);
+            }
+        }
+
+        /// <summary>Called before a key release is recorded; nothing in this window depends on the keys held then.</summary>
+        public void BeforeAppFormKeyUp()
+        {
+        }
+
+        /// <summary>A key went up in the main form: the current operation gets it.</summary>
+        public void OnAppFormKeyUp(object sender, KeyEventArgs e)
+        {
+            Operation operation = this.KeyReceivingOperation;
+            if (operation != null)
+            {
+                operation.OnAppFormKeyUp(sender, e);
+            }
+        }
+
+        /// <summary>A key that went down while key capture was off is handled like any key down.</summary>
+        public void OnDisableKeyCapturedDown(Keys key)
+        {
+            OnAppFormKeyDown(this.mainForm, new KeyEventArgs(key));
+        }
+
+        /// <summary>A key that went up while key capture was off is handled like any key up.</summary>
+        public void OnDisableKeyCapturedUp(Keys key)
+        {
+            OnAppFormKeyUp(this.mainForm, new KeyEventArgs(key));
+        }
+
+        /// <summary>The first executable, keyboard-only command of the current mode whose hotkeys are exactly the held keys.</summary>
+        private ShortCutOperation FindHotKeyTool()
+        {
+            foreach (ShortCutOperation tool in GetAllShortCutOperations())
+            {
+                if (!tool.UsingMouseButton() && tool.Executable() && tool.ModeMatched() && tool.KeyMatched())
+                {
+                    return tool;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>A mouse-up on an animation control acts as its click.</summary>
+        public void OnCbx_MouseUp(object sender, MouseEventArgs e, bool stopAnimationPlaying, bool returnIfAnimationIsPlaying)
+        {
+            if (e.Button == MouseButtons.Left)
+            {
+                OnAnimationControlClick(sender, e, stopAnimationPlaying, returnIfAnimationIsPlaying);
+            }
+        }
+
+        #endregion
+
+        #region sound recording
+
+        // The time scale reading playback started at.
+        private float playAnimationStartTimeScaleReading;
+
+        private System.Windows.Forms.Timer recordingFlashTimerInternal;
+
+        /// <summary>Flashes the record sound box red while recording.</summary>
+        private System.Windows.Forms.Timer recordingFlashTimer
+        {
+            get
+            {
+                if (this.recordingFlashTimerInternal == null)
+                {
+                    this.recordingFlashTimerInternal = new System.Windows.Forms.Timer();
+                    this.recordingFlashTimerInternal.Interval = 500;
+                    this.recordingFlashTimerInternal.Tick += delegate
+                    {
+                        CheckBox cbx = ((AnimationDesignForm)this.mainForm).cbxRecordSound;
+                        cbx.BackColor = cbx.BackColor == System.Drawing.Color.Red ? System.Drawing.SystemColors.Control : System.Drawing.Color.Red;
+                    };
+                }
+                return this.recordingFlashTimerInternal;
+            }
+        }
+
+        /// <summary>Sound is recorded for the selected character, outside go-free playback.</summary>
+        private bool CanRecordSound()
+        {
+            return this.soundManager is SoundManager && this.SelectedCharacter != null && !this.isGoFreeAnimation;
+        }
+
+        /// <summary>Starts recording (push to talk) at the current time, unless already recording.</summary>
+        public void RecordSound()
+        {
+            SoundManager manager = this.soundManager as SoundManager;
+            if (CanRecordSound() && manager.recordingStartTimeScaleReading < 0)
+            {
+                manager.recordingStartTimeScaleReading = this.timeScaler.currentScaleNum;
+                this.recordingSoundBufferCreated = true;
+                this.recordingFlashTimer.Start();
+            }
+        }
+
+        /// <summary>Ends a recording started by RecordSound and stops the flashing.</summary>
+        public void SuspendSoundRecording()
+        {
+            SoundManager manager = this.soundManager as SoundManager;
+            if (manager != null && manager.recordingStartTimeScaleReading >= 0)
+            {
+                manager.TerminateRecording(manager.recordingStartTimeScaleReading, false);
+            }
+            this.recordingFlashTimer.Stop();
+            ((AnimationDesignForm)this.mainForm).cbxRecordSound.BackColor = System.Drawing.SystemColors.Control;
+        }
+
+        /// <summary>Unchecking record sound ends a recording in progress.</summary>
+        private void cbxRecordSound_CheckedChanged(object sender, EventArgs e)
+        {
+            if (!((AnimationDesignForm)this.mainForm).cbxRecordSound.Checked)
+            {
+                SuspendSoundRecording();
+            }
+        }
+
+        /// <summary>Changing the record source ends a recording in progress.</summary>
+        private void cmbxSoundRecordSource_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            SuspendSoundRecording();
+        }
+
+        #endregion
+
+        #region lighting, ghosting, settings state
+
+        /// <summary>The light setting bar box turns the light tool on or off.</summary>
+        private void SetLighting()
+        {
+            if (((AnimationDesignForm)this.mainForm).barCbxLightSetting.Checked)
+            {
+                this.lightManager.Initialize();
+            }
+            else
+            {
+                this.lightManager.Clear();
+            }
+            this.UpdateView();
+        }
+
+        /// <summary>Opens the light settings window.</summary>
+        private void SetLightSetting()
+        {
+            ((AnimationDesignForm)this.mainForm).HotOpenLightSettingWindow();
+        }
+
+        /// <summary>Removes the ghost copies of the selected character.</summary>
+        public void ClearGhosting()
+        {
+            this.ghostCharacters.Clear();
+            this.UpdateAllViews();
+        }
+
+        // Set when saving the settings failed; read through onSettingSavingErrorOccured.
+        private bool onSettingSavingErrorOccured2;
+
+        #endregion
     }
 }

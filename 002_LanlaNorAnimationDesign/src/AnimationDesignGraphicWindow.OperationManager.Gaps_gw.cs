@@ -41,6 +41,28 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
+            // Seconds per time scale at animation speed 1 (the time scaler's default).
+            private const float standardSecondsPerTimeScale = 0.1f;
+
+            /// <summary>The animation speeds offered for water and flag animation, as multiples of the standard speed.</summary>
+            public readonly float[] AnimationSpeedIndications = { 0.1f, 0.25f, 0.5f, 0.75f, 1f, 1.25f, 1.5f, 2f, 3f, 4f, 5f };
+
+            /// <summary>Seconds per time scale of the speed at index; the standard speed for an index outside the list.</summary>
+            public float GetSecondsPerTimeScaleFromIndex(int index)
+            {
+                if (index < 0 || index >= AnimationSpeedIndications.Length)
+                {
+                    return standardSecondsPerTimeScale;
+                }
+                return standardSecondsPerTimeScale / AnimationSpeedIndications[index];
+            }
+
+            /// <summary>The speed (multiple of the standard speed) that secondsPerTimeScale gives.</summary>
+            public float GetAnimationSpeedIndicationFromSecondsPerTimeScale(float secondsPerTimeScale)
+            {
+                return secondsPerTimeScale > 0 ? standardSecondsPerTimeScale / secondsPerTimeScale : 1f;
+            }
+
             // The tools of the object animation level form that pick the position bone and the eye bone.
             private SetSpecialFrame setPositionFrame;
             private SetSpecialFrame setEyeFrame;
@@ -246,6 +268,12 @@ namespace LanlaNor.AnimationDesign
 
             private partial class AttachCharacter : LiveOnOperation
             {
+                // The line from the character to its attaching parent.
+                private SlimDX.Direct3D9.Line line
+                {
+                    get { return graphicWindow.line_Stipple_WD2; }
+                }
+
                 // Clicking the attach object panel starts this operation.
                 public AttachCharacter(AnimationDesignGraphicWindow graphicWindow, OperationManager operationManager)
                     : base(graphicWindow, operationManager)

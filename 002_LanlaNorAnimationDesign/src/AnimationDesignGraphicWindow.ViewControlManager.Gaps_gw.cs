@@ -34,6 +34,53 @@ namespace LanlaNor.AnimationDesign
                 graphicWindow.UpdateAllViews();
             }
 
+            /// <summary>
+            /// A viewport context menu item: the view items of the View menu are handled as there;
+            /// any other item runs the shortcut command it is bound to (the first whose related
+            /// menus hold it).
+            /// </summary>
+            public void OnViewportMenuItem_Click(object sender)
+            {
+                AnimationDesignForm form = (AnimationDesignForm)graphicWindow.mainForm;
+                if (sender == form.mnuCustomPerspective)
+                {
+                    SetToCustomPerspectiveView();
+                    return;
+                }
+                if (sender == form.mnuFrontView || sender == form.mnuBackView || sender == form.mnuLeftView || sender == form.mnuRightView ||
+                    sender == form.mnuTopView || sender == form.mnuBottomView || sender == form.mnuCopyViewportSettings || sender == form.mnuPasteViewportSettings)
+                {
+                    OnMenuItem_Click(sender);
+                    return;
+                }
+                System.Collections.ArrayList allTools = new System.Collections.ArrayList();
+                graphicWindow.RetrieveAllTools(allTools);
+                foreach (System.Collections.ArrayList tools in allTools)
+                {
+                    foreach (object o in tools)
+                    {
+                        ShortCutOperation tool = o as ShortCutOperation;
+                        if (tool != null && tool.relatedMenus != null && tool.relatedMenus.Contains(sender))
+                        {
+                            tool.Execute();
+                            return;
+                        }
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Keeps the camera where it is and the focus at its distance: the eye vector keeps its
+            /// new direction, and the focus point refPt is put that far in front of the current eye.
+            /// </summary>
+            private void AdjustOrthoViewCameraSetting(ref SlimDX.Vector3 refPt, ref SlimDX.Vector3 vEyeVector, PresentTarget ptv)
+            {
+                float distance = (ptv.vEyePt - ptv.vEyeLookAtPt).Length();
+                SlimDX.Vector3 direction = My3DUtil.NormalizeVector3(vEyeVector);
+                vEyeVector = distance * direction;
+                refPt = ptv.vEyePt - vEyeVector;
+            }
+
             public void SelectAndMaximizePerspectiveView() { SelectAndMaximizeView(AbstractGraphicWindow.ViewType.Custom); }
             public void SelectAndMaximizeTopView() { SelectAndMaximizeView(AbstractGraphicWindow.ViewType.Top); }
             public void SelectAndMaximizeBottomView() { SelectAndMaximizeView(AbstractGraphicWindow.ViewType.Bottom); }

@@ -14,6 +14,18 @@ namespace LanlaNor.AnimationDesign
 		protected float oo;
 		protected float om;
 
+		/// <summary>Starts the scale-inset stepping afresh, at scale 1.</summary>
+		protected void ResetScaleInsetState()
+		{
+			this.oj = 1f;
+			this.ok = false;
+			this.oh = 0f;
+			this.ol = 0;
+			this.oq = false;
+			this.oo = 0f;
+			this.om = 0f;
+		}
+
 		/// <summary>Same flag as ou: the extruded groups were moved in this drag.</summary>
 		protected bool somethingWasChanged
 		{

@@ -606,6 +606,7 @@ namespace LanlaNor.AnimationDesign
 				extrudeGroupSortedInternal = value;
 				totalExtrudeAmount = 0f;
 				totalBevelAmount = 0f;
+				ResetScaleInsetState();
 			}
 		}
 

@@ -57,7 +57,7 @@ namespace LanlaNor.AnimationDesign
                 FrameDerived frameBone = null;
                 FrameDerived frameParent = null;
 
-                for (int i = 0; i < modelDesigner.characterCurrent.CharacterObject.allFrames.Count; i++)
+                for (int i = 0; i < modelDesigner.characterCurrent.CharacterObject.allFrames.Length; i++)
                 {
                     FrameDerived frameStart = (FrameDerived)modelDesigner.characterCurrent.CharacterObject.allFrames[i];
 
@@ -321,7 +321,7 @@ namespace LanlaNor.AnimationDesign
         {
             if (modelDesigner.characterCurrent != null)
             {
-                for (int i = 0; i < modelDesigner.characterCurrent.CharacterObject.allFrames.Count; i++)
+                for (int i = 0; i < modelDesigner.characterCurrent.CharacterObject.allFrames.Length; i++)
                 {
                     FrameDerived frameTest = (FrameDerived)modelDesigner.characterCurrent.CharacterObject.allFrames[i];
                     if (frameTest.Name == node.Text.Trim())
@@ -364,7 +364,7 @@ namespace LanlaNor.AnimationDesign
             {
                 FrameDerived frame = null;
 
-                for (int i = 0; i < modelDesigner.characterCurrent.CharacterObject.allFrames.Count; i++)
+                for (int i = 0; i < modelDesigner.characterCurrent.CharacterObject.allFrames.Length; i++)
                 {
                     FrameDerived frameTest = (FrameDerived)modelDesigner.characterCurrent.CharacterObject.allFrames[i];
 
@@ -413,7 +413,7 @@ namespace LanlaNor.AnimationDesign
 
             if (modelDesigner.characterCurrent != null && modelDesigner.characterCurrent.IsFrameEditable)
             {
-                for (int i = 0; i < modelDesigner.characterCurrent.CharacterObject.allFrames.Count; i++)
+                for (int i = 0; i < modelDesigner.characterCurrent.CharacterObject.allFrames.Length; i++)
                 {
                     FrameDerived frameTest = (FrameDerived)modelDesigner.characterCurrent.CharacterObject.allFrames[i];
 

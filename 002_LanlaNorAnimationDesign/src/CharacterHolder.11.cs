@@ -305,7 +305,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     // The showUVSeam argument is not consulted; selection follows the component
                     // object mode only.
-                    component.uvmapingSelected = (modelDesigner.currentObjectMode == ModelDesigner.ObjectModeEnum.Component)? true : false;
+                    component.uvmapingSelected = (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.component)? true : false;
                 }
             }
         }

@@ -845,7 +845,7 @@ namespace LanlaNor.AnimationDesign
                                                     // triangles, so a quad has two. Fewer than three
                                                     // vertices gives no iterations, and the polygon is
                                                     // then skipped unless culling is None.
-                                                    for (int k = 0; k < ar_PolyVertexInfos[p.polyIndexInArray].numVertexs - 2; k++)
+                                                    for (int k = 0; k < ar_PolyVertexInfos[p.polyIndexInArray].numVertexs_XXX - 2; k++)
                                                     {
                                                         bool frontFacing = false;
 
@@ -966,7 +966,7 @@ namespace LanlaNor.AnimationDesign
                                                     }
                                                     else
                                                     {
-                                                        for (int k = 0; k < ar_PolyVertexInfos[p.polyIndexInArray].numVertexs - 2; k++)
+                                                        for (int k = 0; k < ar_PolyVertexInfos[p.polyIndexInArray].numVertexs_XXX - 2; k++)
                                                         {
                                                             bool frontFacing = false;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using SlimDX;
+using SlimDX.Direct3D9;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -55,15 +56,21 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Splits every polygon of the component whose faces need it (after the triangle-face pass
+        /// Splits the polygons of the component whose faces need it (after the triangle-face pass
         /// when optimizeTriangleFaceFirst is set) and compacts the arrays; true when anything changed.
         /// </summary>
         public static bool OptimizePolygons(Component component, bool optimizeTriangleFaceFirst)
         {
+            return OptimizePolygons(component, optimizeTriangleFaceFirst, null);
+        }
+
+        /// <summary>As above for the given polygons only (all polygons when null).</summary>
+        public static bool OptimizePolygons(Component component, bool optimizeTriangleFaceFirst, ArrayList polysIn)
+        {
             ArrayList polys = new ArrayList();
-            foreach (BasePolygon p in component.ar_Polys)
+            foreach (BasePolygon p in polysIn != null ? (IEnumerable)polysIn : component.ar_Polys)
             {
-                if (p != null) polys.Add(p);
+                if (p != null && BasePolygon.ContainedInComponent(p)) polys.Add(p);
             }
             bool hasChanges;
             if (optimizeTriangleFaceFirst)
@@ -291,6 +298,670 @@ namespace LanlaNor.AnimationDesign
         #endregion
 
 
+
+        #region render state and data
+
+        // Values last sent to the shared edge effect; DeviceDrawEdgeNotInitilized forces a resend.
+        private static Vector4 EdgeRenderColor;
+        private static System.Drawing.Color DeviceDiffuse;
+        private static float DeviceAmount;
+        private static float DeviceOffsetToEye;
+        private static bool DeviceUseOffsetToEye;
+        private static bool DeviceUseDefaultDiffuse;
+
+        /// <summary>Edges are drawn through the edge effect (with its depth pull) rather than plain lines.</summary>
+        private bool renderEdgePolyWithEffect = true;
+
+        /// <summary>Picks which of the two shared normal edge colours this component uses.</summary>
+        private bool edgeColorSwitched;
+
+        /// <summary>Number of creased edges found when the render lists were last built.</summary>
+        public int numRenderCreaseEdges;
+
+        private int edgeNormalColor
+        {
+            get { return edgeColorSwitched ? ModelDesigner.EdgeNormalColor1 : ModelDesigner.EdgeNormalColor2; }
+        }
+
+        private int edgeNormalColorInstance
+        {
+            get { return edgeColorSwitched ? ModelDesigner.EdgeNormalColor1Instance : ModelDesigner.EdgeNormalColor2Instance; }
+        }
+
+        private System.Drawing.Color GetNormalEdgeColor()
+        {
+            return System.Drawing.Color.FromArgb(IsInstance ? edgeNormalColorInstance : edgeNormalColor);
+        }
+
+        private bool ShowHardEdgeColor
+        {
+            get { return modelDesigner.ShowHardEdgeColor; }
+        }
+
+        /// <summary>The low-poly-over-high-poly retopo display is on, so edges take the retopo offset.</summary>
+        private bool RenderHPBelowLP
+        {
+            get { return Curve.RenderLPOverHP; }
+        }
+
+        /// <summary>Edges and vertices are hidden while a viewport is being navigated (previewed).</summary>
+        private bool HideSubobjectsOnViewPortNavigation
+        {
+            get
+            {
+                return ((AnimationDesignForm)modelDesigner.mainForm).mnuHideEdgeVertexOnViewportNavigating.Checked &&
+                    (modelDesigner.graphicWindow.PreviewInSelectedViewportEnabled || modelDesigner.graphicWindow.PreviewEnabledInInactiveViewport);
+            }
+        }
+
+        private bool ExceptHardEdgesOnHideSubobjectsOnViewPortNavigation
+        {
+            get { return ((AnimationDesignForm)modelDesigner.mainForm).mnuExceptHardEdgeHidingOnViewportNavigating.Checked; }
+        }
+
+        /// <summary>The index buffers are refilled from the edge lists on every draw.</summary>
+        private bool IsItemVisibleCheckEnabled
+        {
+            get { return true; }
+        }
+
+        /// <summary>The selected view moved since its screen data was built.</summary>
+        public bool ViewChanged
+        {
+            get { return ((AbstractGraphicWindow)modelDesigner.graphicWindow).selectedPresentTarget.changeFlags.viewChanged; }
+        }
+
+        /// <summary>The vertices moved in the world since the screen data was built.</summary>
+        public bool VertexWorldPositionChanged
+        {
+            get { return this.changeFlags != null && this.changeFlags.geometryTransformed; }
+        }
+
+        /// <summary>
+        /// Pulls an object-space point toward the eye: first by the retopo offset, then by
+        /// zOffsetScaler steps of the 16-bit depth buffer, never past the near plane.
+        /// </summary>
+        private Vector3 AdvanceEdgePointInView(Vector3 pos, Vector3 vEyePt, Vector3 vEyeLookAtPt, Vector3 vEyeDir, float nearPlane, float farPlane, float zOffsetScaler, float retopoZOffset)
+        {
+            bool ortho = ((AbstractGraphicWindow)modelDesigner.graphicWindow).orthographicView;
+            Vector3 p = pos;
+            if (RenderHPBelowLP && retopoZOffset != 0f)
+            {
+                p += retopoZOffset * (ortho ? -vEyeDir : My3DUtil.NormalizeVector3(vEyePt - p));
+            }
+            float depth = Vector3.Dot(p - vEyePt, vEyeDir);
+            if (depth <= nearPlane || depth >= farPlane)
+            {
+                return p;
+            }
+            float step = zOffsetScaler / ushort.MaxValue;
+            float newDepth;
+            if (ortho)
+            {
+                float z = (depth - nearPlane) / (farPlane - nearPlane) - step;
+                newDepth = Math.Max(0.01f * (depth - nearPlane), z * (farPlane - nearPlane)) + nearPlane;
+                return p + (newDepth - depth) * vEyeDir;
+            }
+            float zp = farPlane / (farPlane - nearPlane) * (1f - nearPlane / depth) - step;
+            newDepth = nearPlane / (1f - zp * (farPlane - nearPlane) / farPlane);
+            newDepth = Math.Max(nearPlane + 0.01f * (depth - nearPlane), Math.Min(depth, newDepth));
+            return vEyePt + (p - vEyePt) * (newDepth / depth);
+        }
+
+        public void Render()
+        {
+            Render(true);
+        }
+
+        public void Render(bool canRenderVertices)
+        {
+            RenderInternal(canRenderVertices);
+        }
+
+        /// <summary>Sizes the per-element scene arrays to the element arrays.</summary>
+        public void UpdateElementSceneInfoDataHolder()
+        {
+            FitVertexArrays();
+            FitISOVertexArrays();
+            FitEdgeArrays();
+            FitPolyArrays();
+        }
+
+        /// <summary>Projects the vertices into the views, then refreshes polygon rects and visibility.</summary>
+        public void UpdateElementSceneInfo(bool forced)
+        {
+            if (!forced && !ViewChanged && !VertexWorldPositionChanged)
+            {
+                return;
+            }
+            UpdateVertexScreenPositionInfo();
+            UpdatePolygonScrRect();
+            UpdateElementVisible();
+        }
+
+        /// <summary>Object-space positions of the vertices in the edge colour, for the edge lists.</summary>
+        public void SetEdgeRenderGeoInfo()
+        {
+            int n = this.ar_Vertexs.Length;
+            if (this.vertsPositionColored == null || this.vertsPositionColored.Length != n)
+            {
+                this.vertsPositionColored = new CustomVertex.PositionColored[n];
+            }
+            int color = GetNormalEdgeColor().ToArgb();
+            for (int i = 0; i < n; i++)
+            {
+                if (this.ar_Vertexs[i] == null) continue;
+                this.vertsPositionColored[i].Position = this.ar_VertexGeometryInfos[i].vPos_XXX;
+                this.vertsPositionColored[i].Color = color;
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds the edge index lists by kind (all, hard, creased, open, UV seam, subdivision,
+        /// selected) from the visible edges, in 16-bit and 32-bit form.
+        /// </summary>
+        public void UpdateElementsRenderInfo()
+        {
+            SetEdgeRenderGeoInfo();
+            ArrayList all = new ArrayList(), hard = new ArrayList(), hard2 = new ArrayList(), open = new ArrayList(),
+                uvSeam = new ArrayList(), subd = new ArrayList(), selected = new ArrayList();
+            int numCrease = 0;
+            bool subdivided = this.Subdivided;
+            foreach (BaseEdge be in this.ar_Edges)
+            {
+                Edge e = be as Edge;
+                if (e == null || BaseEdge.IsHidden(e)) continue;
+                int i = e.edgeIndexInArray;
+                int[] pair = { BaseEdge.GetVertA(e).vertexIndexInArray, BaseEdge.GetVertB(e).vertexIndexInArray };
+                all.Add(pair);
+                bool creased = this.ar_EdgeSubdCreaseValues[i].creaseWeight != 0f;
+                if (creased) numCrease++;
+                if (e.selected) selected.Add(pair);
+                if (Edge.IsOpenEdge(e)) open.Add(pair);
+                else if (creased) hard2.Add(pair);
+                else if (BaseEdge.IsHardEdge(e)) hard.Add(pair);
+                if (Edge.IsUVSeamEdge(e)) uvSeam.Add(pair);
+                if (subdivided && !this.ar_EdgeModelingAidInfos[i].isFromOriginalSubEdge) subd.Add(pair);
+            }
+            this.numRenderCreaseEdges = numCrease;
+            bool shortFits = this.ar_Vertexs.Length <= ushort.MaxValue;
+            int[] allInt;
+            this.renderEdgeIndicesShort = ToEdgeIndices(all, shortFits, out allInt);
+            this.numRenderHardEdges = hard.Count;
+            this.renderHardEdgeIndices = ToEdgeIndices(hard, shortFits, out this.renderHardEdgeIndicesInt);
+            this.numRenderHardEdges2 = hard2.Count;
+            this.renderHardEdgeIndices2 = ToEdgeIndices(hard2, shortFits, out this.renderHardEdgeIndicesInt2);
+            this.numRenderOpenEdges = open.Count;
+            this.renderOpenEdgeIndices = ToEdgeIndices(open, shortFits, out this.renderOpenEdgeIndicesInt);
+            this.numRenderUVSeamEdges = uvSeam.Count;
+            this.renderUVSeamEdgeIndices = ToEdgeIndices(uvSeam, shortFits, out this.renderUVSeamEdgeIndicesInt);
+            this.numRenderSubdEdges = subd.Count;
+            this.renderSubdEdgeIndices = ToEdgeIndices(subd, shortFits, out this.renderSubdEdgeIndicesInt);
+            this.numRenderEdgesSelected = selected.Count;
+            this.renderEdgeIndicesSelected = ToEdgeIndices(selected, shortFits, out this.renderEdgeIndicesSelectedInt);
+        }
+
+        private static short[] ToEdgeIndices(ArrayList pairs, bool shortFits, out int[] indicesInt)
+        {
+            indicesInt = new int[2 * pairs.Count];
+            for (int k = 0; k < pairs.Count; k++)
+            {
+                int[] pair = (int[])pairs[k];
+                indicesInt[2 * k] = pair[0];
+                indicesInt[2 * k + 1] = pair[1];
+            }
+            if (!shortFits) return null;
+            short[] indices = new short[indicesInt.Length];
+            for (int k = 0; k < indices.Length; k++)
+            {
+                indices[k] = unchecked((short)(ushort)indicesInt[k]);
+            }
+            return indices;
+        }
+
+        #endregion
+
+
+        #region subdivision tables and refresh
+
+        /// <summary>
+        /// As UpdateSubdivisionComponentAfterBaseComponentTransformed, first marking the recorded
+        /// normals of the moved vertices as transformed.
+        /// </summary>
+        public static void UpdateSubdivisionComponentAfterBaseComponentTransformedAndSetVertexNormalTransformedFlag(Component component, ArrayList vertices, bool symmetry)
+        {
+            SetVertexNormalTransformedFlags(vertices);
+            UpdateSubdivisionComponentAfterBaseComponentTransformed(component, vertices, symmetry);
+        }
+
+        /// <summary>
+        /// Rebuilds the subdivision of the component's base mesh so changed crease values take effect.
+        /// </summary>
+        public static void RefreshSubdivisionCreaseEffect(Component component)
+        {
+            Component baseMesh = component.baseMeshComponent;
+            if (baseMesh.subdivisionComponent != null)
+            {
+                SubDivideComponent(baseMesh, baseMesh.subdivisionLevel);
+            }
+        }
+
+        /// <summary>Vertex subdivision tables sized to the vertices, index entries set to value.</summary>
+        public void InitializeVertexSubdivisionInfos(int value)
+        {
+            int n = this.ar_Vertexs.Length;
+            this.vertexSubdivisionInfos = new Vertex.SubdivisionInfo[n];
+            this.vertexSubdivisionInfosParentVertexIndex = Filled(n, value);
+            this.vertexSubdivisionInfosTopParentVertexIndex = Filled(n, value);
+            this.vertexSubdivisionInfosChildVertexIndex = Filled(n, value);
+            this.vertexSubdivisionInfosSubVertexIndex = Filled(n, value);
+        }
+
+        /// <summary>Edge subdivision tables sized to the edges, index entries set to value.</summary>
+        public void InitializeEdgeSubdivisionInfos(int value)
+        {
+            int n = this.ar_Edges.Length;
+            this.edgeSubdivisionInfos = new Edge.SubdivisionInfo[n];
+            this.edgeSubdivisionInfosParentEdgeIndex = Filled(n, value);
+            this.edgeSubdivisionInfosTopParentEdgeIndex = Filled(n, value);
+            this.edgeSubdivisionInfosSegPosOnTopParentEdge = new int[n];
+        }
+
+        /// <summary>Polygon subdivision tables sized to the polygons, index entries set to value.</summary>
+        public void InitializePolygonSubdivisionInfos(int value)
+        {
+            int n = this.ar_Polys.Length;
+            this.polySubdivisionInfos = new Polygon.SubdivisionInfo[n];
+            this.polySubdivisionInfosParentPolyIndex = Filled(n, value);
+            this.polySubdivisionInfosTopParentPolyIndex = Filled(n, value);
+            this.polySubdivisionInfosSubPolyIndices = new int[n][];
+        }
+
+        private static int[] Filled(int length, int value)
+        {
+            int[] array = new int[length];
+            for (int i = 0; i < length; i++) array[i] = value;
+            return array;
+        }
+
+        #endregion
+
+        #region face layout, UV seams, picking helpers
+
+        /// <summary>Set once a face layout pass failed; later passes only clear the layout.</summary>
+        private bool flexiFaceLayoutFailed;
+
+        /// <summary>Drops the rotated fans and explicit triangle faces of every polygon.</summary>
+        public static void ClearPolygonFaceLayoutInfo(Component component)
+        {
+            for (int i = 0; i < component.ar_PolyVertexInfos.Length; i++)
+            {
+                component.ar_PolyVertexInfos[i].vertexOffset = 0;
+                component.ar_PolyVertexInfos[i].triFaces = null;
+            }
+        }
+
+        /// <summary>
+        /// Resets the fan offset of the polygons (all when null) where it no longer fits: triangles
+        /// and offsets outside the polygon's corner count.
+        /// </summary>
+        public void TidyUpPolyVertexOffset(ArrayList polys)
+        {
+            IEnumerable list = polys != null ? (IEnumerable)polys : this.ar_Polys;
+            foreach (BasePolygon p in list)
+            {
+                if (p == null || p.polyIndexInArray < 0 || p.polyIndexInArray >= this.ar_PolyVertexInfos.Length) continue;
+                int n = this.ar_PolyVertexInfos[p.polyIndexInArray].numVertexs_XXX;
+                int offset = this.ar_PolyVertexInfos[p.polyIndexInArray].vertexOffset;
+                if (n <= 3 || offset < 0 || offset >= n)
+                    this.ar_PolyVertexInfos[p.polyIndexInArray].vertexOffset = 0;
+            }
+        }
+
+        /// <summary>Marks every edge whose faces use different UV groups at an end as a UV seam.</summary>
+        public void UpdateEdgesUVSeamInfo()
+        {
+            foreach (BaseEdge e in this.ar_Edges)
+            {
+                if (e != null)
+                    this.ar_EdgeModelingAidInfos[e.edgeIndexInArray].isUVSeamEdge = Edge.IsUVSeamEdge((Edge)e);
+            }
+            this.uvSeamInfoSet = true;
+        }
+
+        /// <summary>Screen depth of the nearest polygon hit, when the pick records it.</summary>
+        public float nearestPolygonScrZ;
+
+        /// <summary>Sample points around the brush circle when the paint point is searched.</summary>
+        private static int ss_minNumPolys = 8;
+
+        /// <summary>True when the world-space line through projPt along projDir passes the component's bounding sphere.</summary>
+        public bool RayRunsThroughBoundingSphere(Vector3 projPt, Vector3 projDir)
+        {
+            Matrix world = this.frame != null ? this.frame.CombinedTransformationMatrix : Matrix.Identity;
+            Vector3 center = Vector3.TransformCoordinate(this.massCenter, world);
+            float scale = Math.Max(Vector3.TransformNormal(Vector3.UnitX, world).Length(), Math.Max(Vector3.TransformNormal(Vector3.UnitY, world).Length(), Vector3.TransformNormal(Vector3.UnitZ, world).Length()));
+            Vector3 dir = My3DUtil.NormalizeVector3(projDir);
+            Vector3 toCenter = center - projPt;
+            Vector3 offAxis = toCenter - Vector3.Dot(toCenter, dir) * dir;
+            return offAxis.Length() <= this.boundingRadius * scale;
+        }
+
+        /// <summary>
+        /// Sorts the polygons into a grid of cubic cells over the component's local bounds, for
+        /// ray picking through polygonCubicCellContainer.
+        /// </summary>
+        public void CreatePolygonCubicCellContainer()
+        {
+            Vector3 min = new Vector3(float.MaxValue), max = new Vector3(float.MinValue);
+            for (int i = 0; i < this.ar_Vertexs.Length; i++)
+            {
+                if (this.ar_Vertexs[i] == null) continue;
+                min = VMin(min, this.ar_VertexGeometryInfos[i].vPos_XXX);
+                max = VMax(max, this.ar_VertexGeometryInfos[i].vPos_XXX);
+            }
+            if (this.totalNumPolys == 0 || min.X > max.X)
+            {
+                this.polygonCubicCellContainer = null;
+                return;
+            }
+            int segs = Math.Max(1, Math.Min(32, (int)Math.Ceiling(Math.Pow(this.totalNumPolys / 8.0, 1.0 / 3.0))));
+            Vector3 size = max - min;
+            size = new Vector3(Math.Max(size.X, 1e-4f), Math.Max(size.Y, 1e-4f), Math.Max(size.Z, 1e-4f));
+            CubicCellContainer container = new CubicCellContainer(min, size.X / segs, size.Y / segs, size.Z / segs, segs, segs, segs);
+            container.minX = min.X; container.minY = min.Y; container.minZ = min.Z;
+            container.widthX = size.X; container.widthY = size.Y; container.widthZ = size.Z;
+            ArrayList[,,] lists = new ArrayList[segs, segs, segs];
+            foreach (BasePolygon p in this.ar_Polys)
+            {
+                if (p == null) continue;
+                Vector3 pMin = new Vector3(float.MaxValue), pMax = new Vector3(float.MinValue);
+                foreach (BaseVertex v in BasePolygon.GetVertexArray(p))
+                {
+                    pMin = VMin(pMin, this.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX);
+                    pMax = VMax(pMax, this.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX);
+                }
+                int x0 = CellIndex(pMin.X, min.X, container.incX, segs), x1 = CellIndex(pMax.X, min.X, container.incX, segs);
+                int y0 = CellIndex(pMin.Y, min.Y, container.incY, segs), y1 = CellIndex(pMax.Y, min.Y, container.incY, segs);
+                int z0 = CellIndex(pMin.Z, min.Z, container.incZ, segs), z1 = CellIndex(pMax.Z, min.Z, container.incZ, segs);
+                for (int i = x0; i <= x1; i++)
+                    for (int j = y0; j <= y1; j++)
+                        for (int k = z0; k <= z1; k++)
+                        {
+                            if (lists[i, j, k] == null) lists[i, j, k] = new ArrayList();
+                            lists[i, j, k].Add(p.polyIndexInArray);
+                        }
+            }
+            container.polyCells = new CubicCellContainer.PolyCell[segs, segs, segs];
+            for (int i = 0; i < segs; i++)
+                for (int j = 0; j < segs; j++)
+                    for (int k = 0; k < segs; k++)
+                    {
+                        CubicCellContainer.PolyCell cell = new CubicCellContainer.PolyCell();
+                        cell.polys = lists[i, j, k] == null ? new int[0] : (int[])lists[i, j, k].ToArray(typeof(int));
+                        cell.vCenter = min + new Vector3((i + 0.5f) * container.incX, (j + 0.5f) * container.incY, (k + 0.5f) * container.incZ);
+                        container.polyCells[i, j, k] = cell;
+                    }
+            this.polygonCubicCellContainer = container;
+        }
+
+        private static Vector3 VMin(Vector3 a, Vector3 b)
+        {
+            return new Vector3(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Min(a.Z, b.Z));
+        }
+
+        private static Vector3 VMax(Vector3 a, Vector3 b)
+        {
+            return new Vector3(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), Math.Max(a.Z, b.Z));
+        }
+
+        private static int CellIndex(float value, float origin, float inc, int segs)
+        {
+            return Math.Max(0, Math.Min(segs - 1, (int)((value - origin) / inc)));
+        }
+
+        #endregion
+
+
+        #region drawing passes
+
+        /// <summary>Vertex squares are drawn in vertex and skin mode on editable components.</summary>
+        public bool CanRenderVertex2
+        {
+            get
+            {
+                return this.modelDesigner != null && !this.IsInstance &&
+                    (this.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex || this.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.skin);
+            }
+        }
+
+        // Vertex squares of the UV buffers, one set per present target.
+        public CustomVertex.TransformedColored[][] arRenderVerticesUV = new CustomVertex.TransformedColored[4][];
+        public ushort[][] arRenderVerticesIndicesUV = new ushort[4][];
+
+        /// <summary>Drops the edge render lists of a component that has no vertices left.</summary>
+        private void ClearRedundantData()
+        {
+            this.vertsPositionColored = null;
+            this.renderEdgeIndicesShort = null;
+            this.renderHardEdgeIndices = this.renderHardEdgeIndices2 = this.renderOpenEdgeIndices = this.renderUVSeamEdgeIndices = this.renderSubdEdgeIndices = this.renderEdgeIndicesSelected = null;
+            this.renderHardEdgeIndicesInt = this.renderHardEdgeIndicesInt2 = this.renderOpenEdgeIndicesInt = this.renderUVSeamEdgeIndicesInt = this.renderSubdEdgeIndicesInt = this.renderEdgeIndicesSelectedInt = null;
+            this.numRenderHardEdges = this.numRenderHardEdges2 = this.numRenderOpenEdges = this.numRenderUVSeamEdges = this.numRenderSubdEdges = this.numRenderEdgesSelected = 0;
+            this.numRenderCreaseEdges = 0;
+        }
+
+        /// <summary>A subdivided level shows the edges of its base cage over the smooth surface.</summary>
+        private void DrawBaseMeshScrLines()
+        {
+            if (!this.Subdivided || this.hidden) return;
+            Component baseMesh = this.baseMeshComponent;
+            baseMesh.UpdateElementsRenderInfo();
+            baseMesh.RenderEdges(this.characterHolder != null && ((CharacterHolder)this.characterHolder).Selected);
+        }
+
+        /// <summary>Draws the component's visible vertices as screen squares in their weight colours.</summary>
+        private void RenderVerticesInternal()
+        {
+            int target = ((AbstractGraphicWindow)modelDesigner.graphicWindow).CurrentPresentTargetIndex;
+            float[] x = target == 1 ? ar_VertexScrPresentInfosScrX1 : target == 2 ? ar_VertexScrPresentInfosScrX2 : target == 3 ? ar_VertexScrPresentInfosScrX3 : ar_VertexScrPresentInfosScrX0;
+            float[] y = target == 1 ? ar_VertexScrPresentInfosScrY1 : target == 2 ? ar_VertexScrPresentInfosScrY2 : target == 3 ? ar_VertexScrPresentInfosScrY3 : ar_VertexScrPresentInfosScrY0;
+            float[] z = target == 1 ? ar_VertexScrPresentInfosScrZ1 : target == 2 ? ar_VertexScrPresentInfosScrZ2 : target == 3 ? ar_VertexScrPresentInfosScrZ3 : ar_VertexScrPresentInfosScrZ0;
+            bool[] culled = target == 1 ? ar_VertexCullInfos1 : target == 2 ? ar_VertexCullInfos2 : target == 3 ? ar_VertexCullInfos3 : ar_VertexCullInfos0;
+            float size = Math.Max(1, AnimationDesignGraphicWindow.vertexSizeSet);
+            ArrayList quads = new ArrayList();
+            ArrayList indices = new ArrayList();
+            for (int i = 0; i < this.ar_Vertexs.Length && i < x.Length; i++)
+            {
+                Vertex v = this.ar_Vertexs[i] as Vertex;
+                if (v == null || BaseVertex.IsHidden(v) || (i < culled.Length && culled[i]) || z[i] <= 0f || z[i] >= 1f) continue;
+                int color = Vertex.GetDrawColor(v);
+                int first = quads.Count;
+                quads.Add(new CustomVertex.TransformedColored(new Vector4(x[i] - size, y[i] - size, z[i], 1f), color));
+                quads.Add(new CustomVertex.TransformedColored(new Vector4(x[i] + size, y[i] - size, z[i], 1f), color));
+                quads.Add(new CustomVertex.TransformedColored(new Vector4(x[i] + size, y[i] + size, z[i], 1f), color));
+                quads.Add(new CustomVertex.TransformedColored(new Vector4(x[i] - size, y[i] + size, z[i], 1f), color));
+                indices.Add(first); indices.Add(first + 1); indices.Add(first + 2);
+                indices.Add(first); indices.Add(first + 2); indices.Add(first + 3);
+            }
+            this.numRenderVertices = quads.Count / 4;
+            this.arNumRenderVertices[target] = this.numRenderVertices;
+            if (this.numRenderVertices == 0) return;
+            Device device = ((AbstractGraphicWindow)this.modelDesigner.graphicWindow).device;
+            device.DrawIndexedUserPrimitives<int, CustomVertex.TransformedColored>(PrimitiveType.TriangleList, 0, quads.Count, indices.Count / 3,
+                (int[])indices.ToArray(typeof(int)), Format.Index32, (CustomVertex.TransformedColored[])quads.ToArray(typeof(CustomVertex.TransformedColored)), CustomVertex.TransformedColored.Size);
+        }
+
+        /// <summary>Draws only the vertex squares, when vertices are shown.</summary>
+        public void RenderVertices()
+        {
+            if (this.hidden || !this.CanRenderVertex2) return;
+            Device device = ((AbstractGraphicWindow)this.modelDesigner.graphicWindow).device;
+            device.VertexFormat = CustomVertex.TransformedColored.Format;
+            device.SetTexture(0, null);
+            RenderVerticesInternal();
+        }
+
+        /// <summary>The second pass of the holder: the component without its vertex squares.</summary>
+        public void RenderTwo()
+        {
+            Render(false);
+        }
+
+        /// <summary>Draws the polygons as fan triangles in the polygon selection colour.</summary>
+        public void RenderPolygons()
+        {
+            if (this.hidden || this.modelDesigner == null) return;
+            ArrayList verts = new ArrayList();
+            foreach (BasePolygon p in this.ar_Polys)
+            {
+                if (p == null || p.hidden) continue;
+                BaseVertex[] pv = BasePolygon.GetVertexArray(p);
+                for (int k = 1; k + 1 < pv.Length; k++)
+                {
+                    verts.Add(new CustomVertex.PositionColored(this.ar_VertexGeometryInfos[pv[0].vertexIndexInArray].vPos_XXX, polygonSelectionColor));
+                    verts.Add(new CustomVertex.PositionColored(this.ar_VertexGeometryInfos[pv[k].vertexIndexInArray].vPos_XXX, polygonSelectionColor));
+                    verts.Add(new CustomVertex.PositionColored(this.ar_VertexGeometryInfos[pv[k + 1].vertexIndexInArray].vPos_XXX, polygonSelectionColor));
+                }
+            }
+            if (verts.Count == 0) return;
+            Device device = ((AbstractGraphicWindow)this.modelDesigner.graphicWindow).device;
+            device.SetTransform(TransformState.World, this.frame != null ? this.frame.CombinedTransformationMatrix : Matrix.Identity);
+            device.DrawUserPrimitives(PrimitiveType.TriangleList, verts.Count / 3, (CustomVertex.PositionColored[])verts.ToArray(typeof(CustomVertex.PositionColored)));
+        }
+
+        /// <summary>Draws all visible edges in the normal colour, then the hard, open, seam, subdivision and selected edges.</summary>
+        public void RenderEdges(bool isObjectSelected)
+        {
+            if (this.hidden || this.modelDesigner == null) return;
+            if (this.vertsPositionColored == null)
+            {
+                UpdateElementsRenderInfo();
+            }
+            if (this.vertsPositionColored == null) return;
+            Device dev = ((AbstractGraphicWindow)modelDesigner.graphicWindow).device;
+            float zOffsetScaler = 1f;
+            System.Drawing.Color colorNormalEdge = GetNormalEdgeColor();
+            if (!HideSubobjectsOnViewPortNavigation)
+            {
+                bool sixteenBit = this.renderEdgeIndicesShort != null;
+                int[] allInt = null;
+                int numEdges = sixteenBit ? this.renderEdgeIndicesShort.Length / 2 : 0;
+                if (!sixteenBit)
+                {
+                    ArrayList pairs = new ArrayList();
+                    foreach (BaseEdge e in this.ar_Edges)
+                    {
+                        if (e != null && !BaseEdge.IsHidden(e))
+                            pairs.Add(new int[] { BaseEdge.GetVertA(e).vertexIndexInArray, BaseEdge.GetVertB(e).vertexIndexInArray });
+                    }
+                    ToEdgeIndices(pairs, false, out allInt);
+                    numEdges = pairs.Count;
+                }
+                if (numEdges > 0)
+                {
+                    DrawEdges(dev, PrimitiveType.LineList, zOffsetScaler, colorNormalEdge, false, this.vertsPositionColored.Length, numEdges,
+                        sixteenBit ? (object)this.renderEdgeIndicesShort : allInt, sixteenBit, this.vertsPositionColored, isObjectSelected);
+                }
+            }
+            RenderMiscEdges(dev, null, null, null, zOffsetScaler, isObjectSelected, colorNormalEdge);
+        }
+
+        /// <summary>
+        /// Marks every vertex, edge and polygon of the view as camera facing; the facing pass then
+        /// clears the entries that turn away.
+        /// </summary>
+        private void PresetElementCameraFacingStatus(int presentTargetIndex)
+        {
+            bool[] v = presentTargetIndex == 1 ? ar_VertexCameraFacingInfos1 : presentTargetIndex == 2 ? ar_VertexCameraFacingInfos2 : presentTargetIndex == 3 ? ar_VertexCameraFacingInfos3 : ar_VertexCameraFacingInfos0;
+            bool[] e = presentTargetIndex == 1 ? ar_EdgeCameraFacingInfos1 : presentTargetIndex == 2 ? ar_EdgeCameraFacingInfos2 : presentTargetIndex == 3 ? ar_EdgeCameraFacingInfos3 : ar_EdgeCameraFacingInfos0;
+            bool[] p = presentTargetIndex == 1 ? ar_PolygonCameraFacingInfos1 : presentTargetIndex == 2 ? ar_PolygonCameraFacingInfos2 : presentTargetIndex == 3 ? ar_PolygonCameraFacingInfos3 : ar_PolygonCameraFacingInfos0;
+            for (int i = 0; i < v.Length; i++) v[i] = true;
+            for (int i = 0; i < e.Length; i++) e[i] = true;
+            for (int i = 0; i < p.Length; i++) p[i] = true;
+        }
+
+        #endregion
+
+
+        #region borders, instances, copies
+
+        /// <summary>
+        /// Selects the given borders (their edges) with the operator the keys give: toggle,
+        /// exclude, include, or replace when none is set; then marks the component's borders
+        /// whose edges are all selected.
+        /// </summary>
+        public void MergeBorderSelection(ArrayList borders, bool toggle, bool exclude, bool include)
+        {
+            ModelDesigner.SelectionOperator op = toggle ? ModelDesigner.SelectionOperator.toggle
+                : exclude ? ModelDesigner.SelectionOperator.exclude
+                : include ? ModelDesigner.SelectionOperator.include
+                : ModelDesigner.SelectionOperator.replace;
+            ArrayList edges = new ArrayList();
+            foreach (Border b in borders)
+            {
+                edges.AddRange(b.edges);
+            }
+            MergeEdgeSelection(edges, op);
+            foreach (Border b in this.borders)
+            {
+                bool all = b.edges.Count > 0;
+                foreach (BaseEdge e in b.edges)
+                {
+                    if (!e.selected) { all = false; break; }
+                }
+                b.selected = all;
+            }
+        }
+
+        /// <summary>
+        /// Makes this component an instance of source: wrappers of the source's vertices, edges and
+        /// polygons at the same indices, so the source's index tables address this component's
+        /// per-element screen arrays.
+        /// </summary>
+        public void BuildIntanceContents(Component source)
+        {
+            this.ClearSubobjectArrays();
+            this.instanceSourceComponent = source;
+            this.frame = source.frame;
+            int nv = source.ar_Vertexs.Length, ne = source.ar_Edges.Length, np = source.ar_Polys.Length;
+            this.AllocateNewGeometryInMemory(nv, ne, np);
+            for (int i = 0; i < nv; i++)
+            {
+                if (source.ar_Vertexs[i] == null) continue;
+                InstanceVertex iv = new InstanceVertex(this, (Vertex)source.ar_Vertexs[i]);
+                iv.vertexIndexInArray = i;
+                this.ar_Vertexs[i] = iv;
+                this.totalNumVertexs++;
+            }
+            for (int i = 0; i < ne; i++)
+            {
+                if (source.ar_Edges[i] == null) continue;
+                InstanceEdge ie = new InstanceEdge(this, (Edge)source.ar_Edges[i]);
+                ie.edgeIndexInArray = i;
+                this.ar_Edges[i] = ie;
+                this.totalNumEdges++;
+            }
+            for (int i = 0; i < np; i++)
+            {
+                if (source.ar_Polys[i] == null) continue;
+                this.ar_Polys[i] = new InstancePolygon(this, (Polygon)source.ar_Polys[i], i);
+                this.totalNumPolys++;
+            }
+            this.lastVertexIndex = nv - 1;
+            this.lastEdgeIndex = ne - 1;
+            this.lastPolyIndex = np - 1;
+            UpdateElementSceneInfoDataHolder();
+        }
+
+        /// <summary>Replaces the contents of target with a copy of this component, sharing materials and groups.</summary>
+        public void Copy(Component target)
+        {
+            target.Clear(true, false);
+            CopyContents(this, target, Matrix.Identity, -1, null, null, null, null);
+        }
+
+        #endregion
+
         #region selection rectangles
 
         /// <summary>The selection rectangles that have an area; empty ones are dropped.</summary>
@@ -394,6 +1065,123 @@ namespace LanlaNor.AnimationDesign
 
         private partial class ElementCullSetter
         {
+            // Set by each job when its slice is finished.
+            public bool RenderThreadActionDone;
+            // Vertex-square job: the slice's offset into vertsToSetRender, the target buffers,
+            // square half sizes and colours, and the UV buffer set m.
+            public int vertexIndexStart;
+            public CustomVertex.TransformedColored[] renderVerticesTemp;
+            public ushort[] renderVerticesIndicesTemp;
+            public int[] renderVerticesIndicesTempInt;
+            public float vertImageSize;
+            public float vertImageSizeUV;
+            public int vertColorUV;
+            public int m;
+
+            private Matrix WorldMatrix
+            {
+                get { return this.component.frame != null ? this.component.frame.CombinedTransformationMatrix : Matrix.Identity; }
+            }
+
+            /// <summary>Stores the eye-advanced world render position of the slice's vertices.</summary>
+            private void AdvanceVerticesInView()
+            {
+                AbstractGraphicWindow gw = (AbstractGraphicWindow)modelDesigner.graphicWindow;
+                Matrix world = WorldMatrix;
+                for (int i = this.startPosition; i < this.endPosition; i++)
+                {
+                    BaseVertex v = this.vertsToAdvanceInview[i];
+                    Vector3 pos = Vector3.TransformCoordinate(this.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX, world);
+                    this.component.ar_VertexRenderingInfos[v.vertexIndexInArray].worldPositionRender = Curve.AdvanceVertexRenderPositionInView(pos, gw, false, false, false, false, false);
+                }
+                this.RenderThreadActionDone = true;
+            }
+
+            /// <summary>Projects the slice's vertices into the present target's screen arrays.</summary>
+            private void UpdateVertexScreenPosition()
+            {
+                AbstractGraphicWindow gw = (AbstractGraphicWindow)modelDesigner.graphicWindow;
+                if (this.presentTargetIndex >= gw.presentTargets.Count) return;
+                AbstractGraphicWindow.PresentTarget target = (AbstractGraphicWindow.PresentTarget)gw.presentTargets[this.presentTargetIndex];
+                int t = this.presentTargetIndex;
+                Component c = this.component;
+                float[] x = t == 1 ? c.ar_VertexScrPresentInfosScrX1 : t == 2 ? c.ar_VertexScrPresentInfosScrX2 : t == 3 ? c.ar_VertexScrPresentInfosScrX3 : c.ar_VertexScrPresentInfosScrX0;
+                float[] y = t == 1 ? c.ar_VertexScrPresentInfosScrY1 : t == 2 ? c.ar_VertexScrPresentInfosScrY2 : t == 3 ? c.ar_VertexScrPresentInfosScrY3 : c.ar_VertexScrPresentInfosScrY0;
+                float[] z = t == 1 ? c.ar_VertexScrPresentInfosScrZ1 : t == 2 ? c.ar_VertexScrPresentInfosScrZ2 : t == 3 ? c.ar_VertexScrPresentInfosScrZ3 : c.ar_VertexScrPresentInfosScrZ0;
+                Matrix world = WorldMatrix;
+                for (int i = this.startPosition; i < this.endPosition; i++)
+                {
+                    int vi = this.verticesToUpdateScreenPosition[i].vertexIndexInArray;
+                    Vector3 sp = target.cursorClerk.GetScreenPtWithZFromWorldSpacePt(Vector3.TransformCoordinate(c.ar_VertexGeometryInfos[vi].vPos_XXX, world));
+                    x[vi] = sp.X; y[vi] = sp.Y; z[vi] = sp.Z;
+                }
+                this.RenderThreadActionDone = true;
+            }
+
+            /// <summary>Refreshes the draw colour of the slice's vertices.</summary>
+            private void UpdateSubobjectRenderData()
+            {
+                for (int i = this.startPosition; i < this.endPosition; i++)
+                {
+                    Vertex v = this.verticesToUpdateSubobjectRenderData[i] as Vertex;
+                    if (v != null)
+                        this.component.ar_VertexRenderingInfos[v.vertexIndexInArray].color = Vertex.GetDrawColor(v);
+                }
+                this.RenderThreadActionDone = true;
+            }
+
+            // The facing, visibility and cull passes work on the whole component per view; the
+            // first slice runs them, the other slices of the same job have nothing left to do.
+            private void SetPolygonFacingStatus()
+            {
+                if (this.startPosition == 0)
+                    this.component.UpdateFaceFacingStatus_ForSideThread(this.presentTargetIndex);
+                this.RenderThreadActionDone = true;
+            }
+
+            private void SetFaceVisibleStatus()
+            {
+                if (this.startPosition == 0)
+                    this.component.UpdateFaceVisibleStatus_ForSideThread(this.presentTargetIndex, ((CharacterHolder)this.component.characterHolder).creating);
+                this.RenderThreadActionDone = true;
+            }
+
+            private void SetCullStatusFromFaceVisiblity()
+            {
+                if (this.startPosition == 0)
+                    this.component.UpdateCullStatusByFaceVisiblility_ForSideThread(this.presentTargetIndex);
+                this.RenderThreadActionDone = true;
+            }
+
+            /// <summary>As SetRenderVertices, for buffers too large for 16-bit indices.</summary>
+            private void SetRenderVerticesInt()
+            {
+                int t = this.presentTargetIndex;
+                Component c = this.component;
+                float[] x = t == 1 ? c.ar_VertexScrPresentInfosScrX1 : t == 2 ? c.ar_VertexScrPresentInfosScrX2 : t == 3 ? c.ar_VertexScrPresentInfosScrX3 : c.ar_VertexScrPresentInfosScrX0;
+                float[] y = t == 1 ? c.ar_VertexScrPresentInfosScrY1 : t == 2 ? c.ar_VertexScrPresentInfosScrY2 : t == 3 ? c.ar_VertexScrPresentInfosScrY3 : c.ar_VertexScrPresentInfosScrY0;
+                float[] z = t == 1 ? c.ar_VertexScrPresentInfosScrZ1 : t == 2 ? c.ar_VertexScrPresentInfosScrZ2 : t == 3 ? c.ar_VertexScrPresentInfosScrZ3 : c.ar_VertexScrPresentInfosScrZ0;
+                for (int i = this.startPosition; i < this.endPosition; i++)
+                {
+                    Vertex v = (Vertex)this.vertsToSetRenderInt[i];
+                    int slot = c.ar_VertexRenderingInfos[v.vertexIndexInArray].renderBufferPos;
+                    if (slot < 0 || IsVertexHidden(v)) continue;
+                    int vi = v.vertexIndexInArray, color = Vertex.GetDrawColor(v);
+                    float h = this.vertImageSize;
+                    this.renderVerticesTemp[slot * 4] = new CustomVertex.TransformedColored(new Vector4(x[vi] - h, y[vi] - h, z[vi], 1f), color);
+                    this.renderVerticesTemp[slot * 4 + 1] = new CustomVertex.TransformedColored(new Vector4(x[vi] + h, y[vi] - h, z[vi], 1f), color);
+                    this.renderVerticesTemp[slot * 4 + 2] = new CustomVertex.TransformedColored(new Vector4(x[vi] + h, y[vi] + h, z[vi], 1f), color);
+                    this.renderVerticesTemp[slot * 4 + 3] = new CustomVertex.TransformedColored(new Vector4(x[vi] - h, y[vi] + h, z[vi], 1f), color);
+                    this.renderVerticesIndicesTempInt[slot * 6] = slot * 4;
+                    this.renderVerticesIndicesTempInt[slot * 6 + 1] = slot * 4 + 1;
+                    this.renderVerticesIndicesTempInt[slot * 6 + 2] = slot * 4 + 2;
+                    this.renderVerticesIndicesTempInt[slot * 6 + 3] = slot * 4;
+                    this.renderVerticesIndicesTempInt[slot * 6 + 4] = slot * 4 + 2;
+                    this.renderVerticesIndicesTempInt[slot * 6 + 5] = slot * 4 + 3;
+                }
+                this.RenderThreadActionDone = true;
+            }
+
             // The setter runs for one component; these read that component's state.
             private bool hideSubDevisionEdge
             {

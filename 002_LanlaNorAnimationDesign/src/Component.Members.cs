@@ -165,9 +165,9 @@ namespace LanlaNor.AnimationDesign
         public bool allBoundingPointsNotInView;
 
         // Vertex counts rendered per pass: [0] all, [1] selected, [2] highlighted.
-        public int[] arNumRenderVertices = new int[3];
-        public int[] arNumRenderVerticesIso = new int[3];
-        public int[] arNumRenderVerticesUV = new int[3];
+        public int[] arNumRenderVertices = new int[4];
+        public int[] arNumRenderVerticesIso = new int[4];
+        public int[] arNumRenderVerticesUV = new int[4];
         public int numRenderVertices;
         public int numRenderVerticesIso;
         public int numRenderVerticesUV;

@@ -58,11 +58,15 @@ namespace LanlaNor.AnimationDesign
             baseMesh.AllocateSubdivisionInfos();
             for (int i = 0; i < baseMesh.ar_Vertexs.Length; i++)
             {
+                // Base vertices and edges are the originals the levels carry forward (and show
+                // when subdivision edges are hidden).
+                if (baseMesh.ar_Vertexs[i] != null) ((Vertex)baseMesh.ar_Vertexs[i]).isOriginalSubVertex = true;
                 baseMesh.vertexSubdivisionInfosParentVertexIndex[i] = -1;
                 baseMesh.vertexSubdivisionInfosTopParentVertexIndex[i] = i;
             }
             for (int i = 0; i < baseMesh.ar_Edges.Length; i++)
             {
+                baseMesh.ar_EdgeModelingAidInfos[i].isFromOriginalSubEdge = true;
                 baseMesh.edgeSubdivisionInfosParentEdgeIndex[i] = -1;
                 baseMesh.edgeSubdivisionInfosTopParentEdgeIndex[i] = i;
                 baseMesh.edgeSubdivisionInfosSegPosOnTopParentEdge[i] = 0;
@@ -97,6 +101,8 @@ namespace LanlaNor.AnimationDesign
                 parent.subdivisionComponent = child;
 
                 child.CreateSubdivisionSlots(parent);
+                // A rebuilt level starts from empty tables, never from the previous build's.
+                child.ClearSubdivisionInfos();
                 child.AllocateSubdivisionInfos();
                 Util.SubDivideComponent(child, parent, subdivisionLevel);
                 parent = child;
@@ -172,6 +178,30 @@ namespace LanlaNor.AnimationDesign
             Fit(ref this.polySubdivisionInfosTopParentPolyIndex, np);
             Fit(ref this.polySubdivisionInfosSubPolyIndices, np);
             Fit(ref this.polySubdivisionInfosSubdivisionInfoUpdateFlag, np);
+        }
+
+        private void ClearSubdivisionInfos()
+        {
+            this.vertexSubdivisionInfos = null;
+            this.vertexSubdivisionInfosParentVertexIndex = this.vertexSubdivisionInfosTopParentVertexIndex = null;
+            this.vertexSubdivisionInfosChildVertexIndex = this.vertexSubdivisionInfosSubVertexIndex = null;
+            this.vertexSubdivisionInfosTransformFlag = null;
+            this.vertexSubdivisionInfosPosBeforeSmooth = null;
+            this.vertexSubdivisionInfosSmoothAdjVertexs = null;
+            this.vertexSubdivisionInfosSourceEdgeVertexIndices = null;
+            this.vertexSubdivisionInfosSourceVertexVAGIndices = null;
+            this.vertexSubdivisionInfosCreaseInfo = null;
+            this.vertexSubdivisionInfosCreaseWeight = this.vertexSubdivisionInfosEdgeDividePos = this.vertexSubdivisionInfosAdjSmoothWeight = null;
+            this.vertexSubdivisionInfosNumberCreaseEdges = null;
+            this.vertexSubdivisionInfosHasOpenEdges = this.vertexSubdivisionInfosIsBetweenCreaseVertices = null;
+            this.vertexSubdivisionInfosHasAdjCreaseEdges = this.vertexSubdivisionInfosSubdivisionInfoUpdateFlag = null;
+            this.edgeSubdivisionInfos = null;
+            this.edgeSubdivisionInfosParentEdgeIndex = this.edgeSubdivisionInfosTopParentEdgeIndex = this.edgeSubdivisionInfosSegPosOnTopParentEdge = null;
+            this.edgeSubdivisionInfosSubdivisionInfoUpdateFlag = null;
+            this.polySubdivisionInfos = null;
+            this.polySubdivisionInfosParentPolyIndex = this.polySubdivisionInfosTopParentPolyIndex = null;
+            this.polySubdivisionInfosSubPolyIndices = null;
+            this.polySubdivisionInfosSubdivisionInfoUpdateFlag = null;
         }
 
         private static void Fit<T>(ref T[] array, int length)

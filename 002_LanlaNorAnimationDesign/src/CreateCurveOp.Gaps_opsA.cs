@@ -9,7 +9,6 @@ namespace LanlaNor.AnimationDesign
             : base(modelDesigner, modelDesigner.mainForm.bodyModControl.cbxCurve, modelDesigner.mainForm.bodyModControl.splineParamControl)
         {
             this.gbxSettings = this.modelDesigner.mainForm.bodyModControl.splineParamControl.gbxParams;
-            this.undoRedoManager = new UndoRedoManager(this);
             this.selectedCBPts = new ArrayList();
         }
 

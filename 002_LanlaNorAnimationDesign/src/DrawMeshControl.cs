@@ -3887,7 +3887,7 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		private void mnuNormalLineColor_Click(object sender, EventArgs e)
 		{
-			MyColorDialog colorDlg = new MyColorDialog(this.graphicWindow);
+			MyColorDialog colorDlg = new MyColorDialog((BaseGraphicWindow)this.graphicWindow);
 			colorDlg.Color = Color.FromArgb(Curve.RetopoLineColor);
 			colorDlg.FullOpen = true;
 			if (colorDlg.ShowMyDialog() == DialogResult.OK)
@@ -3901,7 +3901,7 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		private void mnuNormalLineColorHighlighted_Click(object sender, EventArgs e)
 		{
-			MyColorDialog colorDlg = new MyColorDialog(this.graphicWindow);
+			MyColorDialog colorDlg = new MyColorDialog((BaseGraphicWindow)this.graphicWindow);
 			colorDlg.Color = Color.FromArgb(Curve.RetopoLineHighlightColor);
 			colorDlg.FullOpen = true;
 			if (colorDlg.ShowMyDialog() == DialogResult.OK)

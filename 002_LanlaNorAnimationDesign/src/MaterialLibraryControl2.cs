@@ -1239,7 +1239,7 @@ namespace LanlaNor.AnimationDesign
 			#endregion
 			AddNewGroup("G1");
 			ToolGroup toolGroup2 = (ToolGroup)this.toolGroups[0];
-			MenusUtil.MenusUtil.ReplaceMenuToolStripSeparators(contextMenuStrip1);
+			MenusUtil.ReplaceMenuToolStripSeparators(contextMenuStrip1);
 			foreach (ToolStripItem mnuItem in contextMenuStrip1.Items)
 				originalMenus.Add(mnuItem);
 			this.DoubleClick += new EventHandler(MaterialLibraryControl2_DoubleClick);

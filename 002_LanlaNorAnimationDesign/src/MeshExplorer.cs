@@ -62,7 +62,7 @@ namespace LanlaNor.AnimationDesign
 		DateTime modifiedNodeMouseDownTimeSave;
 		DateTime modifiedNodeMouseDownTimeSave2;
 		private bool mouseDownOnSameNode = false;
-		private int clickInterval = MouseBtnDoubleClickInterval; 
+		private int clickInterval = BaseAppForm.MouseBtnDoubleClickInterval; 
         private System.ComponentModel.IContainer components = null;
 		#endregion
 

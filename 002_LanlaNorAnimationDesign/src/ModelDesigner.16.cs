@@ -996,7 +996,7 @@ namespace LanlaNor.AnimationDesign
 					// Splines are only tried after every mesh and guide candidate has failed.
 					if(snapToSpline || snapToObject)
 					{
-						if(Util.GetSplineSnapPoint(x, y, new ReferenceInt(AnimationDesignGraphicWindow.snappingTolerance), graphicWindow, meshSplineCharacters, excludedCharacter, excludeChs,
+						if(Util.GetSplineSnapPoint(x, y, new ReferenceInt((int)AnimationDesignGraphicWindow.snappingTolerance), graphicWindow, meshSplineCharacters, excludedCharacter, excludeChs,
 						    out splineSnapPt, out Vector3 spliceSnapProjectAxisY, out refV, out curvedChHolder, out minDistSpline))
 						{
 							if(snapToSpline)

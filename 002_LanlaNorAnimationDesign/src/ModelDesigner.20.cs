@@ -827,7 +827,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         // Next, the candidate is accepted if it is a corner of any
                                         // sibling sub-face under the same top parent face.
-                                        ArrayList siblingPolys = Polygon.GetSubPolys(Polygon.GetTopSubParentPoly(p));
+                                        ArrayList siblingPolys = new ArrayList(Polygon.GetSubPolys(Polygon.GetTopSubParentPoly(p)));
                                         foreach (Polygon siblingPoly in siblingPolys)
                                         {
                                             for (int v2i = 0; v2i < siblingPoly.component.ar_PolyVertexInfos[siblingPoly.polyIndexInArray].numVertexs_XXX; v2i++)
@@ -857,7 +857,7 @@ namespace LanlaNor.AnimationDesign
                                     // sibling sub-faces is chosen, gathering each vertex once.
                                     if (topItem == null)
                                     {
-                                        ArrayList siblingPolys = Polygon.GetSubPolys(Polygon.GetTopSubParentPoly(p));
+                                        ArrayList siblingPolys = new ArrayList(Polygon.GetSubPolys(Polygon.GetTopSubParentPoly(p)));
                                         ArrayList selectedVertexsBySiblingPoly = new ArrayList();
 
                                         foreach (Polygon siblingPoly in siblingPolys)
@@ -1266,7 +1266,7 @@ namespace LanlaNor.AnimationDesign
 
                                     if (topItem == null)
                                     {
-                                        ArrayList siblingPolys = Polygon.GetSubPolys(Polygon.GetTopSubParentPoly(ip.polygon));
+                                        ArrayList siblingPolys = new ArrayList(Polygon.GetSubPolys(Polygon.GetTopSubParentPoly(ip.polygon)));
                                         foreach (Polygon siblingPoly in siblingPolys)
                                         {
                                             for (int v2i = 0; v2i < siblingPoly.component.ar_PolyVertexInfos[siblingPoly.polyIndexInArray].numVertexs_XXX; v2i++)
@@ -1295,7 +1295,7 @@ namespace LanlaNor.AnimationDesign
 
                                     if (topItem == null)
                                     {
-                                        ArrayList siblingPolys = Polygon.GetSubPolys(Polygon.GetTopSubParentPoly(ip.polygon));
+                                        ArrayList siblingPolys = new ArrayList(Polygon.GetSubPolys(Polygon.GetTopSubParentPoly(ip.polygon)));
                                         ArrayList selectedVertexsBySiblingPoly = new ArrayList();
 
                                         foreach (Polygon siblingPoly in siblingPolys)

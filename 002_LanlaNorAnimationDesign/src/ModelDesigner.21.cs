@@ -1245,7 +1245,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     string strlExt = ".xml";
 
-                    MySaveFileDialog sfd = new MySaveFileDialog(true, AbstractGraphicWindow.ProdName + "_StreamLineToolSettings", this.graphicWindow, null, true, AnimationDesignForm.GetDocumentAppDataFolderPath(), strlExt + " files (*" + strlExt + ")|*" + strlExt);
+                    MySaveFileDialog sfd = new MySaveFileDialog(true, AbstractGraphicWindow.ProdName + "_StreamLineToolSettings", this.graphicWindow, null, true, AnimationDesignForm.GetDocumentAppDataFolderPath(), strlExt + " files (*" + strlExt + ")|*" + strlExt, 0, false);
 
                     if (sfd.ShowMyDialog() == DialogResult.OK)
                     {
@@ -1275,7 +1275,7 @@ namespace LanlaNor.AnimationDesign
                 /// </summary>
                 protected override void btnImport_Click(object sender, EventArgs e)
                 {
-                    MyOpenFileDialog ofd = new MyOpenFileDialog(true, this.graphicWindow, null, true, AnimationDesignForm.GetDocumentAppDataFolderPath(), "Xml files (*.xml)|*.xml");
+                    MyOpenFileDialog ofd = new MyOpenFileDialog(true, this.graphicWindow, null, true, AnimationDesignForm.GetDocumentAppDataFolderPath(), "Xml files (*.xml)|*.xml", 0, false, false);
 
                     if (DialogResult.OK == ofd.ShowMyDialog())
                     {

@@ -228,8 +228,8 @@ public partial class ModelDesigner : IVertexSelector
                     var scaledY = y / scale;
 
                     ((AbstractGraphicWindow)graphicWindow).selectedPresentTarget.cursorClerk
-                        .GetCursorPtAndDirInWorldSpace(scaledX, scaledY, ref g_v3PickRayOrigin,
-                            ref g_v3PickRayDirection);
+                        .GetCursorPtAndDirInWorldSpace(scaledX, scaledY, out g_v3PickRayOrigin,
+                            out g_v3PickRayDirection);
 
                     // The pick ray above is computed even for pixels outside the region. Only
                     // pixels inside go on to the depth test.

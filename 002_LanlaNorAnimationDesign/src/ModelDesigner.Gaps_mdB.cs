@@ -289,6 +289,31 @@ namespace LanlaNor.AnimationDesign
 
         #endregion
 
+        #region view
+
+        /// <summary>GetBestFitViewInfo for callers that do not ask whether the view is bound to an object.</summary>
+        public void GetBestFitViewInfo(AbstractGraphicWindow.PresentTarget prt, bool objectOnly, bool selectedOnly, bool secondPass, out Vector3 vPos, out float radius, out bool emptyScene)
+        {
+            bool isObjectBound;
+            this.GetBestFitViewInfo(prt, objectOnly, selectedOnly, secondPass, out vPos, out radius, out emptyScene, out isObjectBound);
+        }
+
+        /// <summary>
+        /// A mouse click counts as an object-mode click when the left and the right button are
+        /// used together (one pressed while the other is held).
+        /// </summary>
+        private bool TreatAsInObjectMode(MouseEventArgs me)
+        {
+            if (me == null || this.graphicWindow.selectedPresentTarget == null)
+            {
+                return false;
+            }
+            AbstractGraphicWindow.CursorClerk clerk = this.graphicWindow.selectedPresentTarget.cursorClerk;
+            return (me.Button == MouseButtons.Left && clerk.mouseRightBtnDown) || (me.Button == MouseButtons.Right && clerk.mouseLeftBtnDown);
+        }
+
+        #endregion
+
         #region symmetry
 
         /// <summary>Sets the symmetry axis (0 X, 1 Y, 2 Z) and checks its menu item.</summary>

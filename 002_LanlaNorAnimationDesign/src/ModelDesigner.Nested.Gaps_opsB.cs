@@ -9,6 +9,8 @@ namespace LanlaNor.AnimationDesign
         {
             /// <summary>Preview or silhouette state changed; the render options are rebuilt on the next frame.</summary>
             public bool renderOptionChanged;
+            /// <summary>The view moved; screen-space picking data is rebuilt.</summary>
+            public bool viewChanged;
         }
 
         public partial class LoopSlideInfo

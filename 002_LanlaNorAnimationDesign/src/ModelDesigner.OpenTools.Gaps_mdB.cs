@@ -9,6 +9,11 @@ namespace LanlaNor.AnimationDesign
     public partial class ModelDesigner : IVertexSelector
     {
         #region tools of this part
+
+        /// <summary>Tweak settings set through the designer, held until ApplyCustomSettings passes them to tweakOp.</summary>
+        private bool tweakShortcutPointPickInHold;
+        private bool tweakSubobjectPickModeDependentInHold;
+
         public CreatePlaneOp createPlaneOp;
         public CreateSphereOp createSphereOp;
         public CreateGeoSphereOp createGeoSphereOp;
@@ -39,6 +44,8 @@ namespace LanlaNor.AnimationDesign
         private void CreateOperations_mdB()
         {
             this.CreateSelectionOperations_mdB();
+            this.tweakShortcutPointPickInHold = this.tweakOp.PointPickShortcut;
+            this.tweakSubobjectPickModeDependentInHold = this.tweakOp.SubobjectPickModeDependent;
             this.createPlaneOp = new CreatePlaneOp(this);
             this.createSphereOp = new CreateSphereOp(this);
             this.createGeoSphereOp = new CreateGeoSphereOp(this);

@@ -157,6 +157,54 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
+
+            /// <summary>
+            /// For showing the mirrored side: a copy of each final point of the lines mirrored about
+            /// the symmetry plane of the mesh symmetry works on; points on the plane are marked as
+            /// centre points instead.
+            /// </summary>
+            ArrayList GetScrSymmetryFinalPoints(ArrayList lines)
+            {
+                ArrayList result = new ArrayList();
+                Component comp;
+                int axis;
+                GetSymmetryIndex(out comp, out axis);
+                if (comp == null || axis < 0)
+                {
+                    return result;
+                }
+                Matrix toWorld = comp.frame.CombinedTransformationMatrix;
+                Matrix toLocal = Matrix.Invert(toWorld);
+                ArrayList done = new ArrayList();
+                foreach (RetopoLine line in lines)
+                {
+                    foreach (FinalPoint fp in line.finalPts)
+                    {
+                        if (done.Contains(fp))
+                        {
+                            continue;
+                        }
+                        done.Add(fp);
+                        Vector3 local = Vector3.TransformCoordinate(fp.vPos, toLocal);
+                        float c = axis == 0 ? local.X : axis == 1 ? local.Y : local.Z;
+                        if (Math.Abs(c) <= My3DUtil.generalSnapRange)
+                        {
+                            fp.isSymmetryCenter = true;
+                            fp.symmetryAxis = axis;
+                            continue;
+                        }
+                        if (axis == 0) local.X = -local.X; else if (axis == 1) local.Y = -local.Y; else local.Z = -local.Z;
+                        FinalPoint mirrored = new FinalPoint(new ArrayList(), fp.isValid);
+                        mirrored.vPos = Vector3.TransformCoordinate(local, toWorld);
+                        mirrored.refVPos = new ReferenceVector3(mirrored.vPos);
+                        mirrored.normal = fp.normal;
+                        mirrored.symmetryAxis = axis;
+                        result.Add(mirrored);
+                    }
+                }
+                return result;
+            }
+
             #endregion
 
             #region reference surface

@@ -31,6 +31,86 @@ namespace LanlaNor.AnimationDesign
 
             public SelectionModeManager selectionModeManager = new SelectionModeManager();
 
+            // What snapping leaves out while items are moved: polygons, edges and the components
+            // they belong to, whole components, spline points, and one point of a spline curve.
+            public static ArrayList excludeSnappingPolys = new ArrayList();
+            public static ArrayList excludeSnappingEdges = new ArrayList();
+            public static ArrayList excludeSnappingSuobjectComponents = new ArrayList();
+            public static ArrayList excludeSnappingComponents = new ArrayList();
+            public static ArrayList excludeSnappingSplineVertices = new ArrayList();
+            public static Curve excludeSnappingSplineCurve;
+            public static int excludeSnappingSplineCurvePointIndex = -1;
+            /// <summary>When set, vertex snapping looks only at possibleSnappingVertices of this component.</summary>
+            public static Component possibleSnappingComponent;
+            public static ArrayList possibleSnappingVertices = new ArrayList();
+
+            /// <summary>The manipulator of an object's pivot.</summary>
+            public MotionGismo pivotGismo;
+
+            /// <summary>Menu setting: moved vertices weld to vertices they land on.</summary>
+            public bool AutoWeldEnabled
+            {
+                get { return modelDesigner.mainForm.mnuAutoWeldEnabled.Checked; }
+            }
+
+            /// <summary>The axes of the move manipulator under the cursor (-1 where none).</summary>
+            public void GetMoveManipulatorHilightedAxis(out int axis1, out int axis2)
+            {
+                axis1 = motionGismo != null ? motionGismo.selectedAxisIndex1 : -1;
+                axis2 = motionGismo != null ? motionGismo.selectedAxisIndex2 : -1;
+            }
+
+            /// <summary>
+            /// Keeps a snap point for a point moved from v on what the highlighted move manipulator
+            /// allows: along its one highlighted axis, or in the plane of its two highlighted axes.
+            /// </summary>
+            public Vector3 ConstraintSnapPointBaseOnMotionGismoHighlightStates(Vector3 snapPt, Vector3 v)
+            {
+                int a1, a2;
+                GetMoveManipulatorHilightedAxis(out a1, out a2);
+                if (a1 < 0)
+                {
+                    return snapPt;
+                }
+                Vector3 d = snapPt - v;
+                if (a2 < 0)
+                {
+                    Vector3 axis = My3DUtil.NormalizeVector3(ManipulatorAxis(a1));
+                    return v + Vector3.Dot(d, axis) * axis;
+                }
+                Vector3 normal = My3DUtil.NormalizeVector3(Vector3.Cross(ManipulatorAxis(a1), ManipulatorAxis(a2)));
+                return v + d - Vector3.Dot(d, normal) * normal;
+            }
+
+            private Vector3 ManipulatorAxis(int axis)
+            {
+                return axis == 0 ? new Vector3(matTransform.M11, matTransform.M12, matTransform.M13)
+                    : axis == 1 ? new Vector3(matTransform.M21, matTransform.M22, matTransform.M23)
+                    : new Vector3(matTransform.M31, matTransform.M32, matTransform.M33);
+            }
+
+
+            /// <summary>In bone mode with a bone picked, the manipulator frame of that bone (its scale removed); otherwise null.</summary>
+            public ReferenceMatrix GetBoneSelectionMatrix()
+            {
+                if (modelDesigner.currentObjectMode != ObjectMode.bone || modelDesigner.SelectedFrame == null)
+                {
+                    return null;
+                }
+                return new ReferenceMatrix(My3DUtil.NormalizeMatrix(modelDesigner.SelectedFrame.CombinedTransformationMatrix));
+            }
+
+            /// <summary>Draws the pivot manipulator at the pivot frame mat.</summary>
+            public void RenderPivot(Matrix mat)
+            {
+                if (pivotGismo == null)
+                {
+                    return;
+                }
+                pivotGismo.Update(mat, false);
+                pivotGismo.Render();
+            }
+
             /// <summary>Components whose normals were recorded by SetVertexNormalsRestoreData.</summary>
             private ArrayList normalsRestoreComponents = new ArrayList();
 
@@ -292,6 +372,152 @@ namespace LanlaNor.AnimationDesign
                     Util.UpdateSymmetricalVertexPosition(v, v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX);
                 }
             }
+
+
+            #region dragging the manipulator
+
+            /// <summary>What a left drag on the manipulator does: 0 nothing, 1 move along the picked axis, 2 turn about the picked ring.</summary>
+            private int dragMode;
+            private System.Drawing.Point dragPrevPt;
+
+            /// <summary>
+            /// A left press on the highlighted manipulator starts a drag: the picked ring turns the
+            /// selection, otherwise the picked move axis moves it. The undo key of the positions is
+            /// opened here unless the caller already made one.
+            /// </summary>
+            public void OnMouseDownCore(object sender, System.Windows.Forms.MouseEventArgs e, bool keyAlreadyCreated)
+            {
+                if (e.Button != System.Windows.Forms.MouseButtons.Left || !gizmoHighlighted)
+                {
+                    return;
+                }
+                if (rotationGismo != null && rotationGismo.selectedAxisIndex >= 0)
+                {
+                    rotationGismo.Activate(matTransform);
+                    dragMode = 2;
+                }
+                else if (motionGismo != null && motionGismo.selectedAxisIndex1 >= 0)
+                {
+                    ResetMoveGizmoTransformationStartData();
+                    dragMode = 1;
+                }
+                else
+                {
+                    return;
+                }
+                if (!keyAlreadyCreated)
+                {
+                    CreateSelectionPositionKey();
+                }
+                SetVertexNormalsRestoreData();
+                gizmoActivated = true;
+                dragPrevPt = new System.Drawing.Point(e.X, e.Y);
+            }
+
+            /// <summary>Applies the drag since the last move to the selection and the manipulator.</summary>
+            public void OnMouseMoveCore(object sender, System.Windows.Forms.MouseEventArgs e)
+            {
+                if (!gizmoActivated || dragMode == 0 || e.Button != System.Windows.Forms.MouseButtons.Left)
+                {
+                    return;
+                }
+                Vector2 moved = new Vector2(e.X - dragPrevPt.X, e.Y - dragPrevPt.Y);
+                if (dragMode == 2)
+                {
+                    float angle = rotationGismo.OnGismoRotate(moved, false);
+                    if (angle != 0f)
+                    {
+                        int axis = rotationGismo.selectedAxisIndex;
+                        RotateSelections(axis, angle, matTransform);
+                        RotateManipulator(axis, angle, matTransform);
+                    }
+                }
+                else
+                {
+                    int axis = motionGismo.selectedAxisIndex1;
+                    Vector3 dir = axis == 0 ? new Vector3(matTransform.M11, matTransform.M12, matTransform.M13)
+                        : axis == 1 ? new Vector3(matTransform.M21, matTransform.M22, matTransform.M23)
+                        : new Vector3(matTransform.M31, matTransform.M32, matTransform.M33);
+                    dir = My3DUtil.NormalizeVector3(dir);
+                    var clerk = graphicWindow.selectedPresentTarget.cursorClerk;
+                    Vector3 wPrev = clerk.GetCursorPtInWorldSpace(dragPrevPt.X, dragPrevPt.Y);
+                    Vector3 wNow = clerk.GetCursorPtInWorldSpace(e.X, e.Y);
+                    Vector3 vMoved = Vector3.Dot(wNow - wPrev, dir) * dir;
+                    if (vMoved != Vector3.Zero)
+                    {
+                        MoveSelections(vMoved);
+                        MoveManipulator(vMoved);
+                    }
+                }
+                dragPrevPt = new System.Drawing.Point(e.X, e.Y);
+                graphicWindow.UpdateAllViews();
+            }
+
+            /// <summary>
+            /// Ends a manipulator drag: the normals recorded at the press are put back and the
+            /// position key is confirmed. A release without a drag leaves the selection to the
+            /// caller, which may clear it (canClearSelection).
+            /// </summary>
+            public void OnMouseUpCore(object sender, System.Windows.Forms.MouseEventArgs e, bool canClearSelection)
+            {
+                if (!gizmoActivated)
+                {
+                    return;
+                }
+                if (vertexSelection != null)
+                {
+                    vertexSelection.RestoreNormals();
+                }
+                if (rotationGismo != null)
+                {
+                    rotationGismo.IsActing = false;
+                }
+                modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+                gizmoActivated = false;
+                dragMode = 0;
+                UpdateManualTransform(matTransform);
+                modelDesigner.changeFlags.transformChanged = true;
+                graphicWindow.UpdateAllViews();
+            }
+
+            /// <summary>Moves the selected vertices by a world-space offset (one side of each mirror pair, the other following).</summary>
+            private void MoveSelections(Vector3 vMoved)
+            {
+                foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
+                {
+                    foreach (SelectionUnit unit in BuildSelectionUnits(ch))
+                    {
+                        Component c = unit.component;
+                        bool symmetry = modelDesigner.IsSymmetryFlagOn && c.symmetryAxis != -1;
+                        ArrayList verts = symmetry ? unit.verticesSymmetryA : unit.vertices;
+                        ArrayList moved = new ArrayList();
+                        foreach (Vertex v in verts)
+                        {
+                            Vertex t = c.Subdivided ? Vertex.GetTopSubParentVertex(v) : v;
+                            if (t == null || moved.Contains(t))
+                            {
+                                continue;
+                            }
+                            moved.Add(t);
+                            Vector3 local = Vector3.TransformNormal(vMoved, Matrix.Invert(t.component.frame.CombinedTransformationMatrix));
+                            t.component.ar_VertexGeometryInfos[t.vertexIndexInArray].vPos_XXX += local;
+                            if (symmetry)
+                            {
+                                Util.UpdateSymmetricalVertexPosition(t, t.component.ar_VertexGeometryInfos[t.vertexIndexInArray].vPos_XXX);
+                            }
+                        }
+                        Component mesh = (Component)c.baseMeshComponent;
+                        mesh.changeFlags.transformed = true;
+                        mesh.UpdateMesh();
+                        if (mesh.subdivisionComponent != null)
+                        {
+                            Component.SubDivideComponent(mesh, mesh.subdivisionLevel);
+                        }
+                    }
+                }
+            }
+
+            #endregion
 
             public partial class SelectionHolder
             {

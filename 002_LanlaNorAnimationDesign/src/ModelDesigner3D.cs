@@ -376,7 +376,7 @@ namespace LanlaNor.AnimationDesign
 									// On a subdivided component, the whole set of sub-edges under
 									// the top parent edge is framed, not just the one visible
 									// piece.
-									Edge[] aEdges = edge.component.subdivisionParentComponent == null ? new Edge[] { edge } : Edge.GetSubEdges(Edge.GetTopSubParentEdge(edge));
+									Edge[] aEdges = edge.component.subdivisionParentComponent == null ? new Edge[] { edge } : (Edge[])new ArrayList(Edge.GetSubEdges(Edge.GetTopSubParentEdge(edge))).ToArray(typeof(Edge));
 
 									foreach (Edge edge2 in aEdges)
 									{

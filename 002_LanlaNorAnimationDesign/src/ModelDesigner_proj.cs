@@ -481,7 +481,7 @@ namespace LanlaNor.AnimationDesign
 
                                                                                 foreach (Polygon pol in polysNeedTest)
                                                                                 {
-                                                                                    ArrayList edgesTestRound = pol.GetEdgeArray();
+                                                                                    ArrayList edgesTestRound = new ArrayList(pol.GetEdgeArray());
                                                                                     foreach (Edge ee in edgesTestRound)
                                                                                     {
                                                                                         if (!aRoute.Contains(ee))

@@ -509,7 +509,7 @@ namespace LanlaNor.AnimationDesign
 
 				if (frame != stopFrame)
 				{
-					ArrayList directChildBoneFrames = FrameDerived.FindDirectChildBoneFrames(frame, true);
+					ArrayList directChildBoneFrames = new ArrayList(FrameDerived.FindDirectChildBoneFrames(frame, true));
 					foreach (FrameDerived childFrame in directChildBoneFrames)
 					{
 						Vector3 vFollowMovedRate = childFrame.designPurposeProperties.followParentMoveRate;

@@ -10,5 +10,8 @@ namespace LanlaNor.AnimationDesign
             get { return (Component)base.component; }
             set { base.component = value; }
         }
+
+        /// <summary>Snap-range scale used when a pick ray should hit the polygon itself (UV painting).</summary>
+        public static float PenetratedUV = 1f;
     }
 }

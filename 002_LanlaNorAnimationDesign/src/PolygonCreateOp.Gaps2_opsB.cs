@@ -410,5 +410,84 @@ namespace LanlaNor.AnimationDesign
                 }
             }
         }
+
+        /// <summary>
+        /// Builds a strip of quads between the first two picked splines, each divided into the
+        /// retopo panel's number of segments, in the current mesh; the strip is held under a
+        /// temporary undo key (opened here when createKey) until FinalizeSplineApply confirms it.
+        /// </summary>
+        private void ApplySpline(bool createKey)
+        {
+            if (selectedSplineHolders.Count < 2 || modelDesigner.characterCurrent == null || !modelDesigner.characterCurrent.isMeshObject
+                || modelDesigner.characterCurrent.components.Count == 0)
+            {
+                return;
+            }
+            Component cmp = (Component)modelDesigner.characterCurrent.components[0];
+            CurveCharacter splineA = ((SplineHolder)selectedSplineHolders[0]).curveCharacter;
+            CurveCharacter splineB = ((SplineHolder)selectedSplineHolders[1]).curveCharacter;
+            int segments = Math.Max(1, modelDesigner.mainForm.edgeModControl.retopoCtrl.Segments);
+            if (createKey)
+            {
+                modelDesigner.undoRedoManager.CreateTemperary("Apply spline", null, cmp);
+            }
+            BaseComponent.RecordVertexSmoothGroupInfoRecord(cmp);
+            object prevA = null, prevB = null;
+            for (int i = 0; i < segments; i++)
+            {
+                Vector3 a0 = splineA.GetPoint(0, (float)i / segments, true);
+                Vector3 a1 = splineA.GetPoint(0, (float)(i + 1) / segments, true);
+                Vector3 b0 = splineB.GetPoint(0, (float)i / segments, true);
+                Vector3 b1 = splineB.GetPoint(0, (float)(i + 1) / segments, true);
+                ArrayList verts = new ArrayList() { prevA ?? (object)a0, a1, b1, prevB ?? (object)b0 };
+                ArrayList edges = new ArrayList() { null, null, null, prevA != null ? FindEdgeBetween((Vertex)prevB, (Vertex)prevA) : null };
+                bool windingReversed;
+                ArrayList newVerts;
+                CreatePolygonFromSelectedVertices(cmp, verts, edges, false, i == 0, false, false, false, false, out windingReversed, out newVerts);
+                prevA = ClosestVertex(newVerts, a1);
+                prevB = ClosestVertex(newVerts, b1);
+                if (prevA == null || prevB == null)
+                {
+                    break;
+                }
+            }
+            if (modelDesigner.IsSymmetryFlagOn && cmp.symmetryAxis > -1)
+            {
+                Util.RebuildSymmetrySide(cmp, true);
+            }
+            cmp.UpdateMesh();
+            BaseComponent.ApplyVertexSmoothGroupInfoRecord(cmp, modelDesigner.IsSymmetryFlagOn);
+            ((CharacterHolder)cmp.characterHolder).ComputeProfileData();
+            splineApplied = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        private static Edge FindEdgeBetween(Vertex a, Vertex b)
+        {
+            foreach (BaseEdge e in BaseVertex.GetEdgeArray(a))
+            {
+                if (BaseEdge.GetVertA(e) == b || BaseEdge.GetVertB(e) == b)
+                {
+                    return (Edge)e;
+                }
+            }
+            return null;
+        }
+
+        private static Vertex ClosestVertex(ArrayList verts, Vector3 worldPos)
+        {
+            Vertex best = null;
+            float bestDist = float.MaxValue;
+            foreach (Vertex v in verts)
+            {
+                float d = (BaseVertex.ComputeWorldPosition(v) - worldPos).Length();
+                if (d < bestDist)
+                {
+                    bestDist = d;
+                    best = v;
+                }
+            }
+            return best;
+        }
     }
 }

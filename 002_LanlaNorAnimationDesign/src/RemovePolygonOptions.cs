@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
     /// Asks whether the vertices left without polygons are removed with the deleted polygons.
     /// The choice is kept in RemoveIsolatedVerticesStatic, which the preferences save.
     /// </summary>
-    public class RemovePolygonOptions : FrontOperationForm
+    public partial class RemovePolygonOptions : FrontOperationForm
     {
         private System.Windows.Forms.Button btnOK;
         private System.Windows.Forms.Button btnCancel;

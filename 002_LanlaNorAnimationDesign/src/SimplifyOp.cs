@@ -2633,7 +2633,7 @@ namespace LanlaNor.AnimationDesign
                                 vertPrev = vertEdgeTwoOther;
                             }
                         }
-                        else if (Vertex.IsTwoOpenEdgesVertex(vertEdgeOneOther))
+                        else if (Vertex.IsTwoOpenEdgesVertex((Vertex)vertEdgeOneOther))
                         {
                             vertPrev = vertEdgeTwoOther;
                         }

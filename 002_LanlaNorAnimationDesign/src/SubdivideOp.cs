@@ -20,7 +20,7 @@ namespace LanlaNor.AnimationDesign
 			: base( modelDesigner, modelDesigner.mainForm.polygonModControl.cbxSubdivision, modelDesigner.mainForm.polygonModControl.subDivideCtrl )
 		{
 			helpKeyString = "Topics\\Modeling\\Polygon Section\\Polygon Subdivision.htm";
-			gbxSettings = modelDesigner.mainForm.polygonModControl.subDivideCtrl.gbxParam;
+			gbxSettings = modelDesigner.mainForm.polygonModControl.subDivideCtrl.gbxMain;
 			modelDesigner.mainForm.polygonModControl.subDivideCtrl.btnSudivide.Click += new EventHandler( btnSudivide_Click );
 			modelDesigner.mainForm.componentModControl.cbxMSmooth1.Click += new EventHandler( cbxMSmooth1_Click );
 			modelDesigner.mainForm.componentModControl.cbxMSmooth2.Click += new EventHandler( cbxMSmooth2_Click );

@@ -307,5 +307,54 @@ namespace LanlaNor.AnimationDesign
             float size = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic(modelDesigner.graphicWindow, interceptPoint, new Vector2(paintRadius, paintRadius));
             RenderCage(interceptPoint, size, false, clearZBufferFirst);
         }
+
+        /// <summary>
+        /// A left press: the tweak mode picks the item under the cursor and starts the tweak of
+        /// the selection; the brush modes start a stroke, with one position record per enabled
+        /// component of the editable meshes, in the order PaintVertex reads them.
+        /// </summary>
+        void OnMouseDownCore(object sender, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Left)
+            {
+                return;
+            }
+            mouseLeftBtnDownPos = new System.Drawing.Point(e.X, e.Y);
+            LMBDownPt = mouseLeftBtnDownPos;
+            LMBPrevPt = mouseLeftBtnDownPos;
+            LMBIncreamentToPrev = System.Drawing.Point.Empty;
+            LMBIncreamentToDown = System.Drawing.Point.Empty;
+            changed = false;
+            brushChangedByDragging = false;
+            if (mode == Mode.tweak || (isInChanneledOperationMode && !externalCallBrushStyle))
+            {
+                FindUnderCursorItem(e.X, e.Y);
+                InitializeTweakInfo();
+                return;
+            }
+            painting = true;
+            componentVertexPositionRecords = new ArrayList();
+            foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
+            {
+                foreach (Component c in ch.components)
+                {
+                    if (c.Disabled)
+                    {
+                        continue;
+                    }
+                    componentVertexPositionRecords.Add(new ComponentVertexPositionRecord());
+                    // generalFlag1 marks the vertices already recorded in this stroke.
+                    foreach (BaseVertex v in c.ar_Vertexs)
+                    {
+                        if (v != null)
+                        {
+                            v.generalFlag1 = false;
+                        }
+                    }
+                }
+            }
+            polyCapturedOnStart = null;
+            polyCapturedOnStartSet = false;
+        }
     }
 }

@@ -41,7 +41,7 @@ namespace LanlaNor.AnimationDesign
 
 								if (uvVert.vag == 0)
 								{
-									if (uvVert.vertex.component.ar_VertexSmoothGroupInfos[uvVert.vertex.vertexIndexInArray].smoothGroup0.ContainsPoly(ref
+									if (VertexAttachingGroup.ContainsPoly(ref uvVert.vertex.component.ar_VertexSmoothGroupInfos[uvVert.vertex.vertexIndexInArray].smoothGroup0, ref
 										uvVert.vertex.component.ar_VertexAttachingGroupInfos[uvVert.vertex.vertexIndexInArray].attachingGroup0, poly))
 									{
 										uvPoly.uvVertices.Add(uvVert);
@@ -101,11 +101,11 @@ namespace LanlaNor.AnimationDesign
 											bool isFound = false;
 											if (j == 0)
 											{
-												if (vert.component.ar_VertexSmoothGroupInfos[vert.vertexIndexInArray].smoothGroup0.ContainsPoly(
+												if (VertexAttachingGroup.ContainsPoly(ref vert.component.ar_VertexSmoothGroupInfos[vert.vertexIndexInArray].smoothGroup0,
 													ref vert.component.ar_VertexAttachingGroupInfos[vert.vertexIndexInArray].attachingGroup0, pl))
 												{
-													foreach (Polygon poly1 in vert.component.ar_VertexSmoothGroupInfos[vert.vertexIndexInArray].smoothGroup0.
-														GetPolyArray(vert.component, ref vert.component.ar_VertexAttachingGroupInfos[vert.vertexIndexInArray].attachingGroup0))
+													foreach (Polygon poly1 in VertexAttachingGroup.GetPolyArray(vert.component, ref vert.component.ar_VertexSmoothGroupInfos[vert.vertexIndexInArray].smoothGroup0,
+														ref vert.component.ar_VertexAttachingGroupInfos[vert.vertexIndexInArray].attachingGroup0))
 													{
 														if (poly1.generalFlag)
 														{
@@ -119,8 +119,8 @@ namespace LanlaNor.AnimationDesign
 											{
 												if (vert.component.ar_VertexAttachingGroupInfos[vert.vertexIndexInArray].attachingGroupsExtended[j - 1].ContainsPoly(pl))
 												{
-													foreach (Polygon poly1 in vert.component.ar_VertexAttachingGroupInfos[vert.vertexIndexInArray].attachingGroupsExtended[j - 1].
-														GetPolyArray(vert.component))
+													foreach (Polygon poly1 in VertexAttachingGroup.GetPolyArray(vert.component,
+														ref vert.component.ar_VertexAttachingGroupInfos[vert.vertexIndexInArray].attachingGroupsExtended[j - 1]))
 													{
 														if (poly1.generalFlag)
 														{

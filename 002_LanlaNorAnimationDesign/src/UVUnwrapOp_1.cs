@@ -368,7 +368,7 @@ namespace LanlaNor.AnimationDesign {
 									}
 									int ind0;
 									int ind1;
-									if (PolygonShape.IsSimilar(similarWeight, iniEdge, iniPoly, uvEdge.polyEdge, similarPoly, psA, psB, out ind0, out ind1)) {
+									if (PolygonShape.IsSimilar(similarWeight, iniEdge, iniPoly, (Edge)uvEdge.polyEdge, similarPoly, psA, psB, out ind0, out ind1)) {
 										// The seed pair's corners and edges are recorded in both
 										// directions, aligned from the matched edge.
 										for (int i = 0; i < psA.pes.Length; i++) {

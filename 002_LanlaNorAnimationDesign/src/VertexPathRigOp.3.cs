@@ -438,7 +438,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			LanlaNor.CurveCharacter curveCh = (LanlaNor.CurveCharacter)chSpline.character;
 			Curve curveObjectLevel = curveCh.curves[0] as Curve;
-			curveObjectLevel.DrawCurve(curveCh, curveObjectLevel, true);
+			curveObjectLevel.DrawCurve(curveCh, curveObjectLevel, true, 255);
 
 			Matrix matCurveHolding = curveCh.GetCurveHoldingMatrix();
 
@@ -493,7 +493,7 @@ namespace LanlaNor.AnimationDesign
 				{
 					LanlaNor.CurveCharacter curveCh = (LanlaNor.CurveCharacter)underCurveCharacter.character;
 					Curve curveObjectLevel = curveCh.curves[0] as Curve;
-					curveObjectLevel.DrawCurve(curveCh, curveObjectLevel, true);
+					curveObjectLevel.DrawCurve(curveCh, curveObjectLevel, true, 255);
 				}
 				if (pathCurveCharacter != null)
 				{

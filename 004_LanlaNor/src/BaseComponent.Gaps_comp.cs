@@ -79,5 +79,17 @@ namespace LanlaNor
 				mesh.vertsPositionNormalColoredTextured[mi].Tv = v;
 			}
 		}
+
+		/// <summary>Restores the recorded normals without touching the symmetry side.</summary>
+		public static void ApplyVertexSmoothGroupInfoRecord(BaseComponent component)
+		{
+			ApplyVertexSmoothGroupInfoRecord(component, false);
+		}
+
+		/// <summary>True when the component is listed in its character holder.</summary>
+		public static bool ContainedInCharacterHolder(BaseComponent component)
+		{
+			return component != null && component.characterHolder != null && component.characterHolder.components.Contains(component);
+		}
 	}
 }

@@ -1,0 +1,214 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using SlimDX;
+using LanlaNor;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        #region drawing exchange and Collada helpers
+
+        /// <summary>
+        /// The point of a B-spline (de Boor's algorithm) with control points ctrlPts (Vector3),
+        /// the given degree and knot vector, at parameter t.
+        /// </summary>
+        static Vector3 BSplinePoint(ArrayList ctrlPts, int degree, double[] knots, double t)
+        {
+            int n = ctrlPts.Count;
+            int p = Math.Min(degree, n - 1);
+            if (n == 0)
+            {
+                return Vector3.Zero;
+            }
+            if (p < 1 || knots.Length < n + p + 1)
+            {
+                // Without a full knot vector the point of the control polygon is taken.
+                int index = knots.Length > 0 && knots[knots.Length - 1] > 0 ? (int)Math.Round(t / knots[knots.Length - 1] * (n - 1)) : 0;
+                return (Vector3)ctrlPts[Math.Max(0, Math.Min(n - 1, index))];
+            }
+            // The knot span holding t, kept inside the valid range so t at the end uses the last span.
+            int k = p;
+            for (int i = p; i < n; i++)
+            {
+                if (t >= knots[i])
+                {
+                    k = i;
+                }
+            }
+            Vector3[] d = new Vector3[p + 1];
+            for (int j = 0; j <= p; j++)
+            {
+                d[j] = (Vector3)ctrlPts[j + k - p];
+            }
+            for (int r = 1; r <= p; r++)
+            {
+                for (int j = p; j >= r; j--)
+                {
+                    double denom = knots[j + 1 + k - r] - knots[j + k - p];
+                    float alpha = denom == 0 ? 0f : (float)((t - knots[j + k - p]) / denom);
+                    d[j] = (1f - alpha) * d[j - 1] + alpha * d[j];
+                }
+            }
+            return d[p];
+        }
+
+        /// <summary>
+        /// Whether a drawing exchange text line starts a new entity (or ends the section), so the
+        /// entity read so far must be stored. Inside a polyline its vertices do not, its SEQEND does.
+        /// </summary>
+        static bool IsDxfLineModeChangeMet(string lineT, bool isLINEPolyline)
+        {
+            string[] entityStarts = { "3DFACE", "POLYLINE", "AcDbPolyline", "LWPOLYLINE", "AcDbCircle", "CIRCLE", "ARC", "AcDbEllipse", "ELLIPSE",
+                "LINE", "AcDbLine", "SPLINE", "AcDbSpline", "ENDSEC", "EOF" };
+            foreach (string s in entityStarts)
+            {
+                if (string.Compare(lineT, s, true) == 0)
+                {
+                    return true;
+                }
+            }
+            return isLINEPolyline && string.Compare(lineT, "SEQEND", true) == 0;
+        }
+
+        /// <summary>A colour from red, green, blue (and alpha) values between 0 and 1.</summary>
+        static Color ConvertFloatParamsToColor(float[] values)
+        {
+            Func<float, int> toByte = delegate (float f) { return (int)Math.Round(Math.Max(0f, Math.Min(1f, f)) * 255f); };
+            int a = values.Length > 3 ? toByte(values[3]) : 255;
+            return Color.FromArgb(a, toByte(values[0]), toByte(values[1]), toByte(values[2]));
+        }
+
+        #endregion
+
+        #region soft selection
+
+        /// <summary>Changes the soft selection fall-off by increament (in the fall-off control's steps).</summary>
+        public void AdjustFallOut(float increament, bool fromKeyboard)
+        {
+            if (softSelectionClerk != null)
+            {
+                softSelectionClerk.AdjustFallOut(increament);
+                graphicWindow.UpdateAllViews();
+            }
+        }
+
+        private void IncSoftSelection()
+        {
+            AdjustFallOut(1f, true);
+        }
+
+        private void DecSoftSelection()
+        {
+            AdjustFallOut(-1f, true);
+        }
+
+        #endregion
+
+        #region bones
+
+        /// <summary>Clears the highlight colours the bone tools put on the bones of a character.</summary>
+        public void ClearCharacterBoneColorIndication(CharacterHolder ch)
+        {
+            if (ch == null || ch.CharacterObject == null)
+            {
+                return;
+            }
+            foreach (FrameDerived frame in ch.CharacterObject.allFrames)
+            {
+                frame.designPurposeProperties.isSelectedForScalingHighlight = false;
+                frame.designPurposeProperties.isSelectedForParentHighlight = false;
+                frame.designPurposeProperties.isBoneInSwingSpinStyleSetingHighlight = false;
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+
+        #region tools setup
+
+        /// <summary>Once the device exists, every visual tool may build what needs it.</summary>
+        public void InitializeAfterGraphicEnvironmentCreated()
+        {
+            foreach (BaseModelingOperation op in visualTools)
+            {
+                op.InitializeAfterGraphicEnvironmentCreated();
+            }
+        }
+
+        /// <summary>The open visual tool adds a composite tool holding its current settings.</summary>
+        private void CreateCompositeToolFromCurrentVisualToolSettings()
+        {
+            if (currentOperation != null)
+            {
+                currentOperation.CreateCompositeToolFromSettings();
+            }
+        }
+
+        #endregion
+
+        #region primitives
+
+        /// <summary>Creates one object of a primitive tool with the tool's current settings.</summary>
+        private void CreatePrimitive(CreateBasicObjectOp op)
+        {
+            if (UIProcessBlocked || op == null)
+            {
+                return;
+            }
+            op.CreateObject();
+            graphicWindow.UpdateAllViews();
+        }
+
+        private void CreateBox() { CreatePrimitive(createBoxOp); }
+        private void CreatePlane() { CreatePrimitive(createPlaneOp); }
+        private void CreateSphere() { CreatePrimitive(createSphereOp); }
+        private void CreateGeoSphere() { CreatePrimitive(createGeoSphereOp); }
+        private void CreateCylinder() { CreatePrimitive(createCylinderOp); }
+        private void CreateTorus() { CreatePrimitive(createTorusOp); }
+        private void CreateNGon() { CreatePrimitive(createNGonOp); }
+        private void CreateText() { CreatePrimitive(createTextOp); }
+
+        /// <summary>Puts the default settings back into every primitive tool.</summary>
+        private void LoadDefaultPrimitiveSettings()
+        {
+            foreach (CreateBasicObjectOp op in new CreateBasicObjectOp[] { createBoxOp, createPlaneOp, createSphereOp, createGeoSphereOp, createCylinderOp, createTorusOp, createNGonOp, createTextOp })
+            {
+                if (op != null)
+                {
+                    op.LoadDefaultPrimitiveSettings();
+                }
+            }
+        }
+
+        #endregion
+
+        #region environment map
+
+        /// <summary>
+        /// Renders the scene into a sphere map once (the graphic window does it on the next full
+        /// frame); the file made is left in graphicWindow.sphereMapFileCreated.
+        /// </summary>
+        public void CreateSphereMapFromCurrentScene()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "LanlaNor");
+            Directory.CreateDirectory(folder);
+            graphicWindow.createSphereMapPath = Path.Combine(folder, "SphereMap_" + DateTime.Now.Ticks);
+            graphicWindow.createSphereMapReqired = true;
+            bool testing = Character.TestingEnvMap;
+            Character.TestingEnvMap = true;
+            try
+            {
+                graphicWindow.Refresh3DEvironment();
+            }
+            finally
+            {
+                Character.TestingEnvMap = testing;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,92 @@
+using System.Collections;
+using System.Windows.Forms;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// Scene level commands: a new scene, tool defaults, the settings folder and mirror instances.
+    /// </summary>
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>
+        /// Empties the scene: the open tool closes, every object leaves and the undo history is
+        /// cleared. When objects were changed, the user confirms first.
+        /// </summary>
+        private void NewScene()
+        {
+            if (UIProcessBlocked) return;
+            ArrayList all = this.AllCharacters;
+            bool modified = false;
+            foreach (CharacterHolder ch in all)
+            {
+                if (ch.changeFlags.modified) { modified = true; break; }
+            }
+            if (modified && MessageBox.Show(mainForm, "The scene has changes that were not saved. Clear the scene anyway?",
+                    AbstractGraphicWindow.ProdName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            {
+                return;
+            }
+            if (this.currentOperation != null)
+            {
+                this.CloseCurrentOperation();
+            }
+            this.RemoveObject(this.meshSplineCharacters.Clone() as ArrayList, this.instanceCharacters.Clone() as ArrayList,
+                this.latticeCharacters.Clone() as ArrayList, this.guidlineCharacters.Clone() as ArrayList);
+            this.RemoveObject(this.cameraCharacters.Clone() as ArrayList);
+            this.characterCurrent = null;
+            this.undoRedoManager.Clear();
+            this.CurrentObjectMode = ObjectMode.body;
+            this.graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Stores the current settings of every tool as its defaults.</summary>
+        private void SavePrimitiveSettingsAsDefault()
+        {
+            foreach (object o in this.visualTools)
+            {
+                BaseModelingOperation op = o as BaseModelingOperation;
+                if (op != null)
+                {
+                    op.SavePrimitiveSettingsAsDefault();
+                }
+            }
+        }
+
+        /// <summary>Opens the folder of the user settings in the file browser.</summary>
+        private void OpenUserSettingsFolder()
+        {
+            string folder = AnimationDesignForm.GetCustomSettinsFolderPath();
+            if (System.IO.Directory.Exists(folder))
+            {
+                System.Diagnostics.Process.Start(folder);
+            }
+        }
+
+        /// <summary>Re-derives the mirror instances of the selected objects (or the selected mirror instances).</summary>
+        private void UpdateMirrorInstance()
+        {
+            this.UpdateMirrorInstance(this.AllSelectedCharacters, false);
+            this.graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// Re-derives every mirror instance in the list or made from an object in it.
+        /// realTimeOnly leaves them alone unless mirror instances follow in real time.
+        /// </summary>
+        public void UpdateMirrorInstance(ArrayList characters, bool realTimeOnly)
+        {
+            if (realTimeOnly && !this.UpdateMirrorInstancesInRealTime)
+            {
+                return;
+            }
+            foreach (CharacterHolder inst in this.instanceCharacters)
+            {
+                if (inst.instanceMirrorMatrixInCreation == null) continue;
+                if (characters.Contains(inst) || characters.Contains(inst.directInstanceSourceCharacterHolder))
+                {
+                    CharacterHolder.UpdateMirrorInstancePosition(inst);
+                }
+            }
+        }
+    }
+}

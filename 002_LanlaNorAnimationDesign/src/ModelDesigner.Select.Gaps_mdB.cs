@@ -1,0 +1,335 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using SlimDX;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// Selection commands of the Select menu: vertices, edges or polygons picked by a rule over
+    /// the selected editable meshes, and objects picked by kind.
+    /// </summary>
+    public partial class ModelDesigner : IVertexSelector
+    {
+        #region element selection helpers
+
+        /// <summary>Switches to mode without converting the selection, as the edge and vertex commands do.</summary>
+        private void EnterModeForSelection(ObjectMode mode)
+        {
+            if (this.streamLineEngine.IsDrawMeshToolActivated || this.currentObjectMode == mode)
+            {
+                return;
+            }
+            this.ConvertSelectionOnObjectModeChangedDisabled = true;
+            this.CurrentObjectMode = mode;
+            this.ConvertSelectionOnObjectModeChangedDisabled = false;
+        }
+
+        /// <summary>
+        /// Replaces the vertex selection of every selected editable mesh with its visible vertices
+        /// that match, as one undoable step, and goes to vertex mode.
+        /// </summary>
+        private void SelectVerticesWhere(Predicate<Vertex> match, string shortcutName)
+        {
+            if (UIProcessBlocked || characterCurrent == null || characterCurrent.hidden_XXX || !characterCurrent.isMeshObject)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperaryVertexSelectionKey();
+            bool changed = false;
+            foreach (Component editableMesh in SelectedEditableMeshes())
+            {
+                ArrayList verts = new ArrayList();
+                foreach (Vertex v in editableMesh.ar_Vertexs)
+                {
+                    if (v != null && !v.IsHidden() && match(v)) verts.Add(v);
+                }
+                editableMesh.MergeVertexSelection(verts, SelectionOperator.replace);
+                editableMesh.selected = false;
+                changed = true;
+            }
+            if (changed)
+            {
+                undoRedoManager.ConfirmTemperaryKey();
+                EnterModeForSelection(ObjectMode.vertex);
+            }
+            else
+            {
+                undoRedoManager.UnconfirmTemperaryKey();
+            }
+            graphicWindow.UpdateAllViews();
+            graphicWindow.SetLastShortcutOperation("Vertex Shortcut Tools", shortcutName);
+        }
+
+        /// <summary>The polygon counterpart of SelectVerticesWhere; it goes to polygon mode.</summary>
+        private void SelectPolygonsWhere(Predicate<Polygon> match, string shortcutName)
+        {
+            if (UIProcessBlocked || characterCurrent == null || characterCurrent.hidden_XXX || !characterCurrent.isMeshObject)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperary("Polygon selection", null);
+            bool changed = false;
+            foreach (Component editableMesh in SelectedEditableMeshes())
+            {
+                ArrayList polys = new ArrayList();
+                foreach (Polygon p in editableMesh.ar_Polys)
+                {
+                    if (p != null && !p.hidden && match(p)) polys.Add(p);
+                }
+                editableMesh.MergePolygonSelection(polys, SelectionOperator.replace);
+                editableMesh.selected = false;
+                changed = true;
+            }
+            if (changed)
+            {
+                undoRedoManager.ConfirmTemperaryKey();
+                EnterModeForSelection(ObjectMode.polygon);
+            }
+            else
+            {
+                undoRedoManager.UnconfirmTemperaryKey();
+            }
+            graphicWindow.UpdateAllViews();
+            graphicWindow.SetLastShortcutOperation("Polygon Shortcut Tools", shortcutName);
+        }
+
+        private static ArrayList PolysOf(Vertex v)
+        {
+            return BaseVertex.GetAllPolysFromEdges(v);
+        }
+
+        private static bool AnySelected(IEnumerable items)
+        {
+            foreach (object o in items)
+            {
+                if (o is BasePolygon && ((BasePolygon)o).selected) return true;
+                if (o is BaseEdge && ((BaseEdge)o).selected) return true;
+                if (o is Vertex && IsHardSelected((Vertex)o)) return true;
+            }
+            return false;
+        }
+
+        private static bool AllSelected(IEnumerable items)
+        {
+            bool any = false;
+            foreach (object o in items)
+            {
+                any = true;
+                if (o is BasePolygon && !((BasePolygon)o).selected) return false;
+                if (o is BaseEdge && !((BaseEdge)o).selected) return false;
+                if (o is Vertex && !IsHardSelected((Vertex)o)) return false;
+            }
+            return any;
+        }
+
+        private static ArrayList PolysOf(Edge e)
+        {
+            ArrayList a = new ArrayList();
+            BasePolygon pa = BaseEdge.GetPolyA(e), pb = BaseEdge.GetPolyB(e);
+            if (pa != null) a.Add(pa);
+            if (pb != null) a.Add(pb);
+            return a;
+        }
+
+        #endregion
+
+        #region vertices
+
+        private void SelectVerticesByEdgeSelection() { SelectVerticesWhere(v => AnySelected(BaseVertex.GetAllEdges(v)), "Select Vertices By Selected Edges"); }
+        private void SelectVerticesInsideEdgeSelection() { SelectVerticesWhere(v => AllSelected(BaseVertex.GetAllEdges(v)), "Select Vertices Inside Edge Selection"); }
+        private void SelectVerticesInPolygonSelection() { SelectVerticesWhere(v => AnySelected(PolysOf(v)), "Select Vertices In Polygon Selection"); }
+        private void SelectVerticesInsidePolygonSelection() { SelectVerticesWhere(v => AllSelected(PolysOf(v)), "Select Vertices Inside Polygon Selection"); }
+        private void SelectVerticesOnPolygonSelectionBorder() { SelectVerticesWhere(v => AnySelected(PolysOf(v)) && !AllSelected(PolysOf(v)), "Select Vertices On Polygon Selection Border"); }
+        private void SelectAll2EdgeVertices() { SelectVerticesWhere(v => BaseVertex.NumVertexEdges(v) == 2, "Select All 2-Edge Vertices"); }
+
+        /// <summary>2-edge vertices inside the surface: neither edge is open.</summary>
+        private void SelectClosed2EdgeVertices()
+        {
+            SelectVerticesWhere(delegate (Vertex v)
+            {
+                if (BaseVertex.NumVertexEdges(v) != 2) return false;
+                foreach (Edge e in BaseVertex.GetAllEdges(v))
+                {
+                    if (e.IsOpenEdge()) return false;
+                }
+                return true;
+            }, "Select Closed 2-Edge Vertices");
+        }
+
+        private void SelectNormalCustomizedVertices() { SelectVerticesWhere(v => v.normalCustomized, "Select Normal Customized Vertices"); }
+
+        /// <summary>Vertices that share their position with another vertex of the same mesh.</summary>
+        private void SelectSameSpaceVertices()
+        {
+            SelectVerticesWhere(delegate (Vertex v)
+            {
+                Vector3 p = BaseVertex.GetVertexPosition_General(v);
+                foreach (Vertex o in v.component.ar_Vertexs)
+                {
+                    if (o != null && o != v && (p - BaseVertex.GetVertexPosition_General(o)).Length() < 1e-5f) return true;
+                }
+                return false;
+            }, "Select Same Space Vertices");
+        }
+
+        #endregion
+
+        #region edges
+
+        private void SelectEdgesInPolygonSelection() { SelectEdgesWhere(e => AnySelected(PolysOf(e)), "Select Edges In Polygon Selection"); }
+        private void SelectEdgesInsidePolygonSelection() { SelectEdgesWhere(e => AllSelected(PolysOf(e)) && !e.IsOpenEdge(), "Select Edges Inside Polygon Selection"); }
+        private void SelectEdgesOnPolygonSelectionBorder() { SelectEdgesWhere(e => AnySelected(PolysOf(e)) && (e.IsOpenEdge() || !AllSelected(PolysOf(e))), "Select Edges On Polygon Selection Border"); }
+        private void SelectHardEdgesOnPolygonSelection() { SelectEdgesWhere(e => AnySelected(PolysOf(e)) && e.IsHardEdge(), "Select Hard Edges On Polygon Selection"); }
+
+        #endregion
+
+        #region polygons
+
+        private void SelectPolysInSelectedVertices() { SelectPolygonsWhere(p => AllSelected(BasePolygon.GetVertexArray(p)), "Select Polygons In Selected Vertices"); }
+        private void SelectPolysBySelectedVertices() { SelectPolygonsWhere(p => AnySelected(BasePolygon.GetVertexArray(p)), "Select Polygons By Selected Vertices"); }
+        private void SelectPolysInSelectedEdges() { SelectPolygonsWhere(p => AllSelected(BasePolygon.GetEdgeArray(p)), "Select Polygons In Selected Edges"); }
+        private void SelectPolysBySelectedEdges() { SelectPolygonsWhere(p => AnySelected(BasePolygon.GetEdgeArray(p)), "Select Polygons By Selected Edges"); }
+        private void SelectPolysTri() { SelectPolygonsWhere(p => BasePolygon.GetVertexArray(p).Length == 3, "Select Triangles"); }
+        private void SelectPolysVanilla() { SelectPolygonsWhere(p => BasePolygon.GetVertexArray(p).Length == 4, "Select Quads"); }
+        private void SelectPolysNGon() { SelectPolygonsWhere(p => BasePolygon.GetVertexArray(p).Length > 4, "Select N-Gons"); }
+        private void SelectConvexPolys() { SelectPolygonsWhere(p => BasePolygon.GetVertexArray(p).Length == 4 && IsConvex(p), "Select Convex Quads"); }
+        private void SelectConcavePolys() { SelectPolygonsWhere(p => BasePolygon.GetVertexArray(p).Length == 4 && !IsConvex(p), "Select Concave Quads"); }
+
+        /// <summary>A polygon is convex when every corner turns the same way about its normal.</summary>
+        private static bool IsConvex(Polygon p)
+        {
+            BaseVertex[] vs = BasePolygon.GetVertexArray(p);
+            Vector3 n = BasePolygon.GetPolygonNormalBaseOnArea(p);
+            for (int i = 0; i < vs.Length; i++)
+            {
+                Vector3 a = BaseVertex.GetVertexPosition_General(vs[(i + vs.Length - 1) % vs.Length]);
+                Vector3 b = BaseVertex.GetVertexPosition_General(vs[i]);
+                Vector3 c = BaseVertex.GetVertexPosition_General(vs[(i + 1) % vs.Length]);
+                if (Vector3.Dot(Vector3.Cross(b - a, c - b), n) < 0f) return false;
+            }
+            return true;
+        }
+
+        #endregion
+
+        #region symmetry
+
+        /// <summary>Selects, in the current element mode, the elements the rules for that mode accept.</summary>
+        private void SelectSubobjectsWhere(Predicate<Vertex> v, Predicate<Edge> e, Predicate<Polygon> p, string name)
+        {
+            switch (this.currentObjectMode)
+            {
+                case ObjectMode.vertex: SelectVerticesWhere(v, name); break;
+                case ObjectMode.edge: SelectEdgesWhere(e, name); break;
+                case ObjectMode.polygon: SelectPolygonsWhere(p, name); break;
+            }
+        }
+
+        public void SelectNonSymmetricalSubobjects()
+        {
+            SelectSubobjectsWhere(v => BaseVertex.GetSymmetricalVertex(v) == null, e => BaseEdge.GetSymmetricalEdge(e) == null,
+                p => BasePolygon.GetSymmetricalPolygon(p) == null, "Select Non-symmetrical");
+        }
+
+        public void SelectLeftSymmetricalSubobjects()
+        {
+            SelectSubobjectsWhere(v => BaseVertex.IsSymmetricalNegative(v), e => e.IsSymmetricalNegative(),
+                p => p.IsSymmetricalNegative(), "Select Negative-Symmetrical");
+        }
+
+        public void SelectRightSymmetricalSubobjects()
+        {
+            SelectSubobjectsWhere(v => BaseVertex.IsSymmetricalPositive(v), e => e.IsSymmetricalPositive(),
+                p => p.IsSymmetricalPositive(), "Select Positive-Symmetrical");
+        }
+
+        #endregion
+
+        #region objects
+
+        /// <summary>Makes the given holders the object selection as one undoable step; the last becomes current.</summary>
+        public void SelectCharacters(ArrayList characters)
+        {
+            if (UIProcessBlocked) return;
+            undoRedoManager.CreateCharacterSelectionKey();
+            foreach (CharacterHolder ch in AllCharacters)
+            {
+                ch.Selected = characters.Contains(ch);
+            }
+            if (characters.Count > 0)
+            {
+                this.characterCurrent = (CharacterHolder)characters[characters.Count - 1];
+            }
+            this.changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        private void SelectCharactersWhere(IEnumerable source, Predicate<CharacterHolder> match)
+        {
+            ArrayList a = new ArrayList();
+            foreach (CharacterHolder ch in source)
+            {
+                if (ch.IsVisible && match(ch)) a.Add(ch);
+            }
+            if (this.currentObjectMode != ObjectMode.body)
+            {
+                this.CurrentObjectMode = ObjectMode.body;
+            }
+            SelectCharacters(a);
+        }
+
+        private void SelectAllMeshCharacters() { SelectCharactersWhere(meshSplineCharacters, ch => ch.isMeshObject); }
+        private void SelectAllSplineCharacters() { SelectCharactersWhere(meshSplineCharacters, ch => !ch.isMeshObject); }
+        private void SelectAllInstanceCharacters() { SelectCharactersWhere(instanceCharacters, ch => true); }
+        private void SelectAllCameraCharacters() { SelectCharactersWhere(cameraCharacters, ch => true); }
+        private void SelectAllGuideLineCharacters() { SelectCharactersWhere(guidlineCharacters, ch => true); }
+        private void SelectAllLatticeCharacters() { SelectCharactersWhere(latticeCharacters, ch => true); }
+
+        /// <summary>Objects without any mesh or with meshes that have no faces.</summary>
+        private void SelectEmptyCharacters()
+        {
+            SelectCharactersWhere(meshSplineCharacters, delegate (CharacterHolder ch)
+            {
+                if (!ch.isMeshObject) return false;
+                foreach (Component c in ch.components)
+                {
+                    if (c.NumFaces > 0) return false;
+                }
+                return true;
+            });
+        }
+
+        /// <summary>The instances of the selected sources.</summary>
+        private void SelectInstances()
+        {
+            ArrayList sources = AllSelectedCharacters;
+            SelectCharactersWhere(instanceCharacters, ch => sources.Contains(ch.instanceSourceCharacterHolder));
+        }
+
+        /// <summary>The sources of the selected instances.</summary>
+        private void SelectInstanceSource()
+        {
+            ArrayList sources = new ArrayList();
+            foreach (CharacterHolder ch in AllSelectedCharacters)
+            {
+                if (ch.isInstance && !sources.Contains(ch.instanceSourceCharacterHolder)) sources.Add(ch.instanceSourceCharacterHolder);
+            }
+            SelectCharactersWhere(AllCharacters, ch => sources.Contains(ch));
+        }
+
+        /// <summary>Select All in the current mode: every visible object, or every visible element of the edited meshes.</summary>
+        private void SelectAllSelection()
+        {
+            switch (this.currentObjectMode)
+            {
+                case ObjectMode.vertex: SelectVerticesWhere(v => true, "Select All"); break;
+                case ObjectMode.edge: SelectEdgesWhere(e => true, "Select All"); break;
+                case ObjectMode.polygon: SelectPolygonsWhere(p => true, "Select All"); break;
+                default: SelectCharactersWhere(AllCharacters, ch => true); break;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,241 @@
+using System.Collections;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// Unhide, freeze and saved selection commands, and the selection mode switches.
+    /// </summary>
+    public partial class ModelDesigner : IVertexSelector
+    {
+        #region hide and freeze objects
+
+        /// <summary>Shows the given objects again, as one undo step.</summary>
+        public void UnhideCharacters(ArrayList characters)
+        {
+            ArrayList toShow = new ArrayList();
+            foreach (CharacterHolder ch in characters)
+            {
+                if (ch.hidden_XXX) toShow.Add(ch);
+            }
+            this.SetCharactersHidden(toShow, false, "Unhide objects");
+        }
+
+        /// <summary>Hides the visible objects of the list and shows the hidden ones, as one undo step.</summary>
+        public void ToggleHideCharacters(ArrayList characters)
+        {
+            if (UIProcessBlocked || characters.Count == 0) return;
+            undoRedoManager.CreateTemperaryCharacterManipulationKey("Hide/Unhide objects", characters);
+            foreach (CharacterHolder ch in characters)
+            {
+                ch.hidden_XXX = !ch.hidden_XXX;
+                ch.changeFlags.visibilityChanged = true;
+                if (ch.hidden_XXX) ch.Selected = false;
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            this.OnCharactersVisibilityChanged();
+        }
+
+        /// <summary>Freezes the unfrozen objects of the list and unfreezes the frozen ones, as one undo step.</summary>
+        public void ToggleFreezeCharacters(ArrayList characters)
+        {
+            if (UIProcessBlocked || characters.Count == 0) return;
+            undoRedoManager.CreateTemperaryCharacterManipulationKey("Freeze/Unfreeze objects", characters);
+            foreach (CharacterHolder ch in characters)
+            {
+                ch.freezed = !ch.freezed;
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            graphicWindow.UpdateAllViews();
+        }
+
+        private void SetCharactersHidden(ArrayList characters, bool hidden, string description)
+        {
+            if (UIProcessBlocked || characters.Count == 0) return;
+            undoRedoManager.CreateTemperaryCharacterManipulationKey(description, characters);
+            foreach (CharacterHolder ch in characters)
+            {
+                ch.hidden_XXX = hidden;
+                ch.changeFlags.visibilityChanged = true;
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            this.OnCharactersVisibilityChanged();
+        }
+
+        private void OnCharactersVisibilityChanged()
+        {
+            streamLineEngine.OnCharacterVisibleChanged();
+            sceneExplorerControl.OnCharacterVisibleChanged();
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// Unhide: in object mode every hidden object (guide lines aside) shows again; in the
+        /// element modes the hidden polygons of the selected editable meshes.
+        /// </summary>
+        private void Unhide()
+        {
+            if (UIProcessBlocked) return;
+            if (currentObjectMode == ObjectMode.body || currentObjectMode == ObjectMode.component)
+            {
+                ArrayList hidden = new ArrayList();
+                foreach (CharacterHolder ch in AllCharacters)
+                {
+                    if (ch.hidden_XXX && !ch.isGuidLineObject) hidden.Add(ch);
+                }
+                this.SetCharactersHidden(hidden, false, "Unhide objects");
+                return;
+            }
+            bool changed = false;
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                bool meshChanged = false;
+                foreach (Polygon p in mesh.ar_Polys)
+                {
+                    if (p == null || !p.hidden) continue;
+                    if (!changed)
+                    {
+                        undoRedoManager.CreatePolygonSelectionKey();
+                        changed = true;
+                    }
+                    p.hidden = false;
+                    meshChanged = true;
+                }
+                if (meshChanged) mesh.UpdateMesh();
+            }
+            if (changed)
+            {
+                changeFlags.selectionChanged = true;
+                graphicWindow.UpdateAllViews();
+            }
+        }
+
+        private void UnhideGuidLines()
+        {
+            ArrayList hidden = new ArrayList();
+            foreach (CharacterHolder ch in guidlineCharacters)
+            {
+                if (ch.hidden_XXX) hidden.Add(ch);
+            }
+            this.SetCharactersHidden(hidden, false, "Unhide guide lines");
+        }
+
+        /// <summary>Unfreezes every mesh of the selected objects.</summary>
+        private void UnfreezeComponents()
+        {
+            if (UIProcessBlocked) return;
+            foreach (CharacterHolder ch in AllSelectedCharacters)
+            {
+                foreach (Component c in ch.components)
+                {
+                    c.Freezed = false;
+                }
+            }
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+
+        #region selection mode
+
+        public void TurnOnSelectionMode() { SetSelectionMode(true); }
+        public void TurnOffSelectionMode() { SetSelectionMode(false); }
+
+        private void SetSelectionMode(bool on)
+        {
+            mainForm.modellingControlBottomBar.cbxSelectionMode.Checked = on;
+            mainForm.mnuSelectionMode.Checked = on;
+        }
+
+        #endregion
+
+        #region saved selections
+
+        /// <summary>The object selection Save Current Object Selection kept.</summary>
+        private ArrayList savedCharacterSelection = new ArrayList();
+
+        /// <summary>Each mesh to the elements saved for it, and the mode they were saved in.</summary>
+        private Hashtable savedSubobjectSelection = new Hashtable();
+        private ObjectMode savedSubobjectSelectionMode = ObjectMode.none;
+
+        private void SaveCharacterSelection()
+        {
+            savedCharacterSelection = AllSelectedCharacters;
+        }
+
+        /// <summary>Adds the saved objects still in the scene to the selection.</summary>
+        private void PasteCharacterSelection()
+        {
+            ArrayList all = AllCharacters;
+            ArrayList sel = AllSelectedCharacters;
+            foreach (CharacterHolder ch in savedCharacterSelection)
+            {
+                if (all.Contains(ch) && !sel.Contains(ch)) sel.Add(ch);
+            }
+            SelectCharacters(sel);
+        }
+
+        /// <summary>Keeps the vertex, edge or polygon selection of the selected editable meshes.</summary>
+        public void SaveSubobjectSelection()
+        {
+            savedSubobjectSelection = new Hashtable();
+            savedSubobjectSelectionMode = currentObjectMode;
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList items = new ArrayList();
+                switch (currentObjectMode)
+                {
+                    case ObjectMode.vertex:
+                        foreach (Vertex v in mesh.ar_Vertexs) if (v != null && IsHardSelected(v)) items.Add(v);
+                        break;
+                    case ObjectMode.edge:
+                        foreach (Edge e in mesh.ar_Edges) if (e != null && e.selected) items.Add(e);
+                        break;
+                    case ObjectMode.polygon:
+                        foreach (Polygon p in mesh.ar_Polys) if (p != null && p.selected) items.Add(p);
+                        break;
+                }
+                savedSubobjectSelection[mesh] = items;
+            }
+        }
+
+        /// <summary>Puts the saved element selection back, replacing (op replace) or adding to (op include) the current one.</summary>
+        private void ApplySavedSubobjectSelection(SelectionOperator op)
+        {
+            if (UIProcessBlocked || savedSubobjectSelection.Count == 0) return;
+            undoRedoManager.CreateTemperary("Saved selection", null, new ArrayList(savedSubobjectSelection.Keys));
+            foreach (DictionaryEntry entry in savedSubobjectSelection)
+            {
+                Component mesh = (Component)entry.Key;
+                ArrayList items = (ArrayList)entry.Value;
+                switch (savedSubobjectSelectionMode)
+                {
+                    case ObjectMode.vertex: mesh.MergeVertexSelection(items, op); break;
+                    case ObjectMode.edge: mesh.MergeEdgeSelection(items, op); break;
+                    case ObjectMode.polygon: mesh.MergePolygonSelection(items, op); break;
+                }
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            EnterModeForSelection(savedSubobjectSelectionMode);
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        public void RestoreSubobjectSelection() { ApplySavedSubobjectSelection(SelectionOperator.replace); }
+        public void PasteSavedSubobjectSelection() { ApplySavedSubobjectSelection(SelectionOperator.include); }
+
+        #endregion
+
+        #region symmetry center elements
+
+        public void SelecteSymmetryCenterVertices() { SelectVerticesWhere(v => BaseVertex.IsSymmetricalCenter(v), "Select Symmetry Center Vertices"); }
+
+        public void SelectSymmetryCenterEdges()
+        {
+            SelectEdgesWhere(e => BaseVertex.IsSymmetricalCenter(BaseEdge.GetVertA(e)) && BaseVertex.IsSymmetricalCenter(BaseEdge.GetVertB(e)), "Select Symmetry Center Edges");
+        }
+
+        #endregion
+    }
+}
