@@ -14,6 +14,22 @@ namespace LanlaNor.AnimationDesign
 			get { return true; }
 		}
 
+		/// <summary>
+		/// A context menu strip in the program's colours copying the given menu (clicks go to the
+		/// original items); the converting unit is handed back for later check-state updates.
+		/// </summary>
+		public static ContextMenuStrip CreateReplacementContextMenuStrip(AnimationDesignForm mainForm, object menuSrc, out MenuStripConvertUnit menuStripConvertUnit)
+		{
+			menuStripConvertUnit = new MenuStripConvertUnit(mainForm, menuSrc, new System.Collections.ArrayList(), new System.Collections.ArrayList());
+			return menuStripConvertUnit.contextMenuStrip;
+		}
+
+		/// <summary>The "Save Selected" item of the file menu, for commands that save the selected objects.</summary>
+		internal MenuItem MenuSaveModelSceneSelected
+		{
+			get { return this.mnuSaveModelSceneSelected; }
+		}
+
 		/// <summary>Shows the name and description of the tool the visual tool button stands for.</summary>
 		private void mnuVisualToolButton_Help_Click(object sender, EventArgs e)
 		{

@@ -652,7 +652,7 @@ namespace LanlaNor.AnimationDesign
             bool needToChangCoordinate = false;
             // Only an orthographic view with a view type can move the snapping plane off the
             // origin. Every other view snaps on the X = 0 plane.
-            if (presentTarget.orthographicView && presentTarget.viewType != PresentTarget.ViewType.ViewType_None)
+            if (presentTarget.orthographicView && presentTarget.viewType != AbstractGraphicWindow.ViewType.Custom)
             {
                 // transform into workspace coordinate, projDir is already in workspace
                 SlimDX.Vector3 temp_vEyePt = SlimDX.Vector3.TransformCoordinate(presentTarget.vEyePt, SlimDX.Matrix.Invert(presentTarget.directionalViewDefinitionMatrix));
@@ -689,7 +689,7 @@ namespace LanlaNor.AnimationDesign
 
                 // The snapped point combines the rounded Y and Z grid indices. Its X is set just
                 // below to the plane's X.
-                snappedGridPt = gridStartPt + new SlimDX.Vector3(0, projIndeY * gridSpaceV, projIndeYNocavity * gridSpaceH);
+                snappedGridPt = gridStartPt + new SlimDX.Vector3(0, (float)(projIndeY * gridSpaceV), (float)(projIndeYNocavity * gridSpaceH));
                 if (needToChangCoordinate == false)
                 {
                     snappedGridPt.X = 0;
@@ -704,8 +704,8 @@ namespace LanlaNor.AnimationDesign
                 {
                     // The horizontal line runs along Z across the whole grid, at the rounded Y
                     // row.
-                    SlimDX.Vector3 lineHPt1 = gridStartPt + new SlimDX.Vector3(0, projIndeY * gridSpaceV, 0);
-                    SlimDX.Vector3 lineHPt2 = lineHPt1 + new SlimDX.Vector3(0,0,(numGridH * gridSpaceH));
+                    SlimDX.Vector3 lineHPt1 = gridStartPt + new SlimDX.Vector3(0, (float)(projIndeY * gridSpaceV), 0);
+                    SlimDX.Vector3 lineHPt2 = lineHPt1 + new SlimDX.Vector3(0,0,(float)(numGridH * gridSpaceH));
 
                     if (My3DUtil.GetNeareastPointOnLine(pSnappedGridX, lineHPt1, lineHPt2, out linePtH) == true)
                     {
@@ -736,8 +736,8 @@ namespace LanlaNor.AnimationDesign
                     if (!needToChangCoordinate) { linePtH.X = 0; } else { linePtH.X = vNearestVerticalToCoordinatePoint.X; }
 
                     // snaping on X axis-V or Z: A B C D E ... verical projects on AB C D E line V
-                    SlimDX.Vector3 lineVPt1 = gridStartPt + new SlimDX.Vector3(0, 0, (projIndeYNocavity * gridSpaceH));
-                    SlimDX.Vector3 lineVPt2 = lineVPt1 + new SlimDX.Vector3(0, (numGridV * gridSpaceV), 0);
+                    SlimDX.Vector3 lineVPt1 = gridStartPt + new SlimDX.Vector3(0, 0, (float)(projIndeYNocavity * gridSpaceH));
+                    SlimDX.Vector3 lineVPt2 = lineVPt1 + new SlimDX.Vector3(0, (float)(numGridV * gridSpaceV), 0);
                     if (My3DUtil.GetNeareastPointOnLine(pSnappedGridX, lineVPt1, lineVPt2, out linePtV) == true)
                     {
                         SlimDX.Vector2 vpLinePtV = cursorClerk.GetScreenPtFromWorldSpacePt(SlimDX.Vector3.TransformCoordinate(linePtV, presentTarget.directionalViewDefinitionMatrix));

@@ -196,7 +196,7 @@ namespace LanlaNor.AnimationDesign
             // retry is worth it.
             if (AntiAliasEnabled)
             {
-                if (BaseGraphicWindow.MultisampleType != MultisampleType.None || BaseGraphicWindow.MultisampleQuality != 0)
+                if (BaseGraphicWindow.MultisampleType != (int)SlimDX.Direct3D9.MultisampleType.None || BaseGraphicWindow.MultisampleQuality != 0)
                 {
                     MessageBox.Show("This option is now turned off:    View > Anti-Aliasing Enabled.", string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     AntiAliasEnabled = false;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
+using SlimDX;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -634,6 +635,522 @@ namespace LanlaNor.AnimationDesign
 
         // Set when saving the settings failed; read through onSettingSavingErrorOccured.
         private bool onSettingSavingErrorOccured2;
+
+        #endregion
+
+        #region construction: cursors, timers, form handlers
+
+        // Where and how large the typed input text was last drawn.
+        private System.Drawing.Point locationScrTxt;
+        private System.Drawing.Rectangle rectScrTxt;
+
+        // Number of cursor styles of each view navigation (chosen on the paint brush controls).
+        private const int numViewCursorStyles = 5;
+
+        /// <summary>The zoom cursor styles (zoomViewCursor.cur, zoomViewCursor1.cur ...); zoomViewCursor is the first.</summary>
+        private void CreateZoomCursors()
+        {
+            this.zoomCursors = CreateViewCursors("zoomViewCursor", new ReferenceVector2(0.33f, 0.33f));
+            this.zoomViewCursor = this.zoomCursors[0];
+        }
+
+        /// <summary>The pan cursor styles; panViewCursor is the first.</summary>
+        private void CreatePanCursors()
+        {
+            this.panCursors = CreateViewCursors("panViewCursor", null);
+            this.panViewCursor = this.panCursors[0];
+        }
+
+        /// <summary>The rotate cursor styles; rotateViewCursor is the first.</summary>
+        private void CreateRotateCursors()
+        {
+            this.rotateCursors = CreateViewCursors("rotationViewCursor", null);
+            this.rotateViewCursor = this.rotateCursors[0];
+        }
+
+        /// <summary>Loads baseName.cur and its numbered variants; a missing file gives the arrow.</summary>
+        private Cursor[] CreateViewCursors(string baseName, ReferenceVector2 hotSpot)
+        {
+            Cursor[] cursors = new Cursor[numViewCursorStyles];
+            for (int i = 0; i < cursors.Length; i++)
+            {
+                string fileName = baseName + (i == 0 ? string.Empty : i.ToString()) + ".cur";
+                cursors[i] = hotSpot != null ? CreateCursor(fileName, Cursors.Arrow, hotSpot) : CreateCursor(fileName, Cursors.Arrow);
+            }
+            return cursors;
+        }
+
+        /// <summary>Shows the current operation's instruction in the instruction box when it changes.</summary>
+        private void OnHelpTimer_Tick(object sender, EventArgs e)
+        {
+            Operation operation = this.KeyReceivingOperation;
+            if (operation == null)
+            {
+                return;
+            }
+            int newIndex;
+            string instruction;
+            operation.GetHelpString(this.instructionIndex, out newIndex, out instruction);
+            if (newIndex != this.instructionIndex)
+            {
+                this.instructionIndex = newIndex;
+                ((AnimationDesignForm)this.mainForm).txtInstruction.Text = instruction ?? string.Empty;
+            }
+        }
+
+        /// <summary>Keys held while the message box was up are forgotten, and the views redrawn.</summary>
+        private void OnMyMessageBoxClosed()
+        {
+            this.ClearKeysStatus();
+            this.UpdateAllViews();
+        }
+
+        /// <summary>Go-free playback input; this window reads none (as the player's window).</summary>
+        private void GrabData_Tick(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>Enter in the character name box selects the character of that name (hidden ones are listed with "* ").</summary>
+        private void CharacterNameTextBox_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (e.KeyChar != (char)Keys.Return)
+            {
+                return;
+            }
+            e.Handled = true;
+            string name = ((ComboBox)sender).Text.Trim();
+            if (name.StartsWith("* "))
+            {
+                name = name.Substring(2);
+            }
+            foreach (Character character in this.containedCharacters)
+            {
+                if (character.characterName == name)
+                {
+                    this.SelectedCharacter = character;
+                    this.UpdateAllViews();
+                    break;
+                }
+            }
+        }
+
+        /// <summary>Leaving the name box shows the selected character's name again.</summary>
+        private void CharacterNameTextBox_LostFocus(object sender, EventArgs e)
+        {
+            Character character = this.SelectedCharacter;
+            ((ComboBox)sender).Text = character != null ? character.characterName : string.Empty;
+        }
+
+        /// <summary>The volume bar (-5000 to 0, in hundredths of a decibel) sets the selected character's sound volume.</summary>
+        private void OnTrackBarVolumeChanged(object sender, EventArgs e)
+        {
+            Character character = this.SelectedCharacter;
+            if (character == null || character.boneAction == null)
+            {
+                return;
+            }
+            int volume = ((AnimationDesignForm)this.mainForm).trackBarVolume.Value;
+            character.boneAction.normalVolume = volume;
+            if (character.boneAction.secondaryBuffer != null)
+            {
+                character.boneAction.secondaryBuffer.Volume = volume;
+            }
+        }
+
+        #endregion
+
+        #region setting file names (all in the user's custom settings folder)
+
+        /// <summary>The preferences file.</summary>
+        public static string GetPreferenceFileName()
+        {
+            return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\PreferenceSettings.xml";
+        }
+
+        /// <summary>The colour preferences of the current colour scheme (one file per scheme).</summary>
+        public static string GetPreferenceFileName_Colors()
+        {
+            return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\PreferenceSettings_Colors" + preferenceColorScheme + ".xml";
+        }
+
+        /// <summary>The user's default preferences (Save/Load Default Settings).</summary>
+        public static string GetPreferenceFileName_Default()
+        {
+            return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\PreferenceSettings_Default.xml";
+        }
+
+        /// <summary>The user's default colour preferences of the current colour scheme.</summary>
+        public static string GetPreferenceFileName_Colors_Default()
+        {
+            return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\PreferenceSettings_Colors" + preferenceColorScheme + "_Default.xml";
+        }
+
+        /// <summary>The special preferences (window layout values kept apart from the preferences).</summary>
+        public static string GetSpecialPreferenceFileName()
+        {
+            return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\SpecialPreferenceSettings.xml";
+        }
+
+        /// <summary>The recent files and tool search histories.</summary>
+        public static string GetRecentFilesAndSearchingsFileName()
+        {
+            return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\RecentFilesAndSearchings.xml";
+        }
+
+        /// <summary>The user tool windows and their buttons.</summary>
+        public static string GetUserButtonToolSettingsFileName()
+        {
+            return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\UserButtonToolSettings.xml";
+        }
+
+        #endregion
+
+        #region applying and saving the user settings
+
+        /// <summary>Applies the preferences file.</summary>
+        private void ApplyPreferenceSettings()
+        {
+            ApplyPreferenceSettings(GetPreferenceFileName(), false, false, false);
+        }
+
+        /// <summary>Loads the user's default preferences (saved by Save Default Settings), keeping the history.</summary>
+        public void ApplyPreferenceSettings_Default()
+        {
+            ApplyPreferenceSettings(GetPreferenceFileName_Default(), true, false, false);
+            this.UpdateAllViews();
+        }
+
+        /// <summary>Saves every user setting file: preferences, hotkeys, radial menus and the custom settings.</summary>
+        public void SaveSettings()
+        {
+            SavePreferenceSettings();
+            SaveHotKeySettings();
+            SaveRadialMenuSettings();
+            SaveCustomSettingsXml();
+        }
+
+        /// <summary>The Save User Settings command.</summary>
+        public void SaveCustomSettings_Manually()
+        {
+            SaveSettings();
+            myMessageBox.Show("User settings have been saved.", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        /// <summary>
+        /// The setting files were replaced on disk: the user is told and the program ends, so the
+        /// settings in memory are not written over them.
+        /// </summary>
+        public void CloseOnSettingsRestoration()
+        {
+            myMessageBox.Show("The user settings have been replaced. The program will now close; start it again to use them.", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            Application.Exit();
+        }
+
+        /// <summary>Copies the user setting files into a folder the user picks.</summary>
+        public void BackupUserSettingsCore()
+        {
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
+            {
+                dialog.Description = "Folder to back up the user settings to";
+                if (dialog.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                SaveSettings();
+                CopySettingFiles(AnimationDesignForm.GetCustomSettinsFolderPath(), dialog.SelectedPath);
+            }
+        }
+
+        /// <summary>Copies the setting files of a backup folder over the user settings and closes the program.</summary>
+        public void RestoreUserSettingsCore()
+        {
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
+            {
+                dialog.Description = "Folder of the user settings backup";
+                if (dialog.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                if (Directory.GetFiles(dialog.SelectedPath, "*.xml").Length == 0)
+                {
+                    myMessageBox.Show("The folder holds no user settings.");
+                    return;
+                }
+                CopySettingFiles(dialog.SelectedPath, AnimationDesignForm.GetCustomSettinsFolderPath());
+                CloseOnSettingsRestoration();
+            }
+        }
+
+        /// <summary>After confirmation, deletes the user setting files and closes, so the next start uses the built-in settings.</summary>
+        public void ResetUserSettingsCore()
+        {
+            if (DialogResult.Yes != myMessageBox.Show("All user settings (dockings, options, colors, hotkeys) will be reset. Are you sure you want to go ahead?",
+                "", MessageBoxButtons.YesNo, MessageBoxIcon.Warning))
+            {
+                return;
+            }
+            string folder = AnimationDesignForm.GetCustomSettinsFolderPath();
+            if (Directory.Exists(folder))
+            {
+                foreach (string file in Directory.GetFiles(folder, "*.xml"))
+                {
+                    File.Delete(file);
+                }
+            }
+            CloseOnSettingsRestoration();
+        }
+
+        /// <summary>Copies the XML setting files of one folder into another, overwriting.</summary>
+        private static void CopySettingFiles(string sourceFolder, string targetFolder)
+        {
+            Directory.CreateDirectory(targetFolder);
+            if (!Directory.Exists(sourceFolder))
+            {
+                return;
+            }
+            foreach (string file in Directory.GetFiles(sourceFolder, "*.xml"))
+            {
+                File.Copy(file, Path.Combine(targetFolder, Path.GetFileName(file)), true);
+            }
+        }
+
+        /// <summary>
+        /// Puts a layout read from the preferences into effect: the panes of each layout style, the
+        /// style, the single or multi view display and the selected viewport.
+        /// </summary>
+        private void ApplyViewportLayout(ViewportLayout layout)
+        {
+            AnimationDesignForm form = (AnimationDesignForm)this.mainForm;
+            layout.viewPortLayout_Four.CopyTo(form.viewPortLayout_Four, 0);
+            layout.viewPortLayout_ThreeTop.CopyTo(form.viewPortLayout_ThreeTop, 0);
+            layout.viewPortLayout_ThreeBottom.CopyTo(form.viewPortLayout_ThreeBottom, 0);
+            layout.viewPortLayout_ThreeLeft.CopyTo(form.viewPortLayout_ThreeLeft, 0);
+            layout.viewPortLayout_ThreeRight.CopyTo(form.viewPortLayout_ThreeRight, 0);
+            layout.viewPortLayout_TwoHorizontal.CopyTo(form.viewPortLayout_TwoHorizontal, 0);
+            layout.viewPortLayout_TwoVertical.CopyTo(form.viewPortLayout_TwoVertical, 0);
+            layout.viewPortLayout_One.CopyTo(form.viewPortLayout_One, 0);
+            switch (layout.layoutIndex)
+            {
+                case 1: form.SetLayout_ThreeTop(); break;
+                case 2: form.SetLayout_ThreeBottom(); break;
+                case 3: form.SetLayout_ThreeLeft(); break;
+                case 4: form.SetLayout_ThreeRight(); break;
+                case 5: form.SetLayout_TwoVertical(); break;
+                case 6: form.SetLayout_TwoHorizontal(); break;
+                case 7: form.SetLayout_One(); break;
+                default: form.SetLayout_Four(); break;
+            }
+            if (layout.selectedViewport >= 0 && layout.selectedViewport < this.presentTargets.Count)
+            {
+                this.SelectedPresentTarget = (PresentTarget)this.presentTargets[layout.selectedViewport];
+            }
+            if (this.isInMultyWindowDisplay != layout.multyViewPort)
+            {
+                this.viewControlManager.SwitchSingleMultyWindow();
+            }
+        }
+
+        #endregion
+
+        #region bone (frame) keys
+
+        /// <summary>Keys the frames' current local matrices at the time scaler's reading, with an undo record and a step position rerun.</summary>
+        public void CreateFramesActionKey(ArrayList frames)
+        {
+            CreateFramesActionKey(frames, true, true);
+        }
+
+        public void CreateFramesActionKey(ArrayList frames, bool recordKeyNeeded)
+        {
+            CreateFramesActionKey(frames, recordKeyNeeded, false);
+        }
+
+        /// <summary>
+        /// Keys each frame's current local matrix and scale at the time scaler's reading: the step
+        /// at that reading is updated, otherwise a copy of the step in effect (or a fresh one) is
+        /// added there. With maintainFrameLocalPosOnCreateFrameKey set, a step keeps its local
+        /// position. recordKeyNeeded records an undo entry first; isDummyRunNeeded reruns the step
+        /// positions of the characters afterwards.
+        /// </summary>
+        public void CreateFramesActionKey(ArrayList frames, bool recordKeyNeeded, bool isDummyRunNeeded)
+        {
+            if (this.IsPlayingAnimation || frames == null || frames.Count == 0)
+            {
+                return;
+            }
+            ArrayList characters = new ArrayList();
+            foreach (FrameDerived frame in frames)
+            {
+                if (frame != null && frame.character != null && frame.character.boneAction != null && !characters.Contains(frame.character))
+                {
+                    characters.Add(frame.character);
+                }
+            }
+            if (recordKeyNeeded)
+            {
+                foreach (Character character in characters)
+                {
+                    CreateKeyRecordForUndo(character, "Set bone key");
+                }
+            }
+            foreach (FrameDerived frame in frames)
+            {
+                if (frame != null && frame.character != null && frame.character.boneAction != null)
+                {
+                    GetOrCreateFrameKeyStep(frame);
+                }
+            }
+            foreach (Character character in characters)
+            {
+                if (isDummyRunNeeded)
+                {
+                    DummyRunToSetStepPositions(character, true);
+                }
+            }
+            this.timeScaler.SetKeys();
+            this.UpdateView();
+        }
+
+        /// <summary>Keys one frame (see CreateFramesActionKey), recording description as the undo entry when asked.</summary>
+        public void CreateFrameActionKey(string description, FrameDerived frame, bool isDummyRunNeeded, bool recordKeyNeeded)
+        {
+            if (frame == null || this.IsPlayingAnimation)
+            {
+                return;
+            }
+            if (recordKeyNeeded)
+            {
+                CreateKeyRecordForUndo(frame.character, description);
+            }
+            CreateFramesActionKey(new ArrayList(new object[] { frame }), false, isDummyRunNeeded);
+        }
+
+        /// <summary>
+        /// Nails the frame at the current reading: its key is made (with the keys of all its parents
+        /// when createParentsKey is set, so they hold too) and marked as nailed.
+        /// </summary>
+        public void CreateNailFrameActionKey(FrameDerived frame, bool createParentsKey)
+        {
+            if (frame == null || this.IsPlayingAnimation)
+            {
+                return;
+            }
+            ArrayList frames = new ArrayList();
+            frames.Add(frame);
+            if (createParentsKey)
+            {
+                for (FrameDerived parent = frame.parentFrame; parent != null; parent = parent.parentFrame)
+                {
+                    frames.Add(parent);
+                }
+            }
+            CreateKeyRecordForUndo(frame.character, "Nail bone");
+            CreateFramesActionKey(frames, false, false);
+            GetOrCreateFrameKeyStep(frame).isNailed = true;
+            DummyRunToSetStepPositions(frame.character, true);
+            this.UpdateView();
+        }
+
+        /// <summary>Keeps the frame's key at the current reading up to date while it is being turned (no undo entry).</summary>
+        public void CreateUpdateFrameKey(FrameDerived frame)
+        {
+            if (frame != null && frame.character != null && frame.character.boneAction != null && !this.IsPlayingAnimation)
+            {
+                GetOrCreateFrameKeyStep(frame);
+            }
+        }
+
+        /// <summary>The frame's step at the current reading, made or updated from the frame's local matrix and scale.</summary>
+        private FrameActionStep GetOrCreateFrameKeyStep(FrameDerived frame)
+        {
+            int reading = this.timeScaler.currentScaleNum;
+            BoneAction boneAction = frame.character.boneAction;
+            FrameAction frameAction = (FrameAction)boneAction.frameActionsHashtable[frame];
+            if (frameAction == null)
+            {
+                frameAction = new FrameAction(boneAction, frame);
+                boneAction.frameActionsHashtable[frame] = frameAction;
+            }
+            FrameActionStep prevStep, currentStep, nextStep;
+            int prevIndex, currentIndex, nextIndex;
+            frameAction.GetPrevAndCurrentAndNextSteps(reading, out prevStep, out prevIndex, out currentStep, out currentIndex, out nextStep, out nextIndex);
+            FrameActionStep step = currentStep;
+            if (step == null || step.timeScaleReading != reading)
+            {
+                step = currentStep != null ? (FrameActionStep)currentStep.Clone() : new FrameActionStep();
+                step.timeScaleReading = reading;
+                step.parent = frameAction;
+                frameAction.steps.Add(step);
+                frameAction.SortStepsByTime();
+            }
+            Matrix matrix = frame.TransformMatrixPrev;
+            if (this.maintainFrameLocalPosOnCreateFrameKey)
+            {
+                matrix.M41 = step.boneActionSettings.matrix.M41;
+                matrix.M42 = step.boneActionSettings.matrix.M42;
+                matrix.M43 = step.boneActionSettings.matrix.M43;
+            }
+            step.boneActionSettings.matrix = matrix;
+            step.boneActionSettings.vScale = frame.vScale;
+            return step;
+        }
+
+        #endregion
+
+        #region small window members
+
+        // Written with the preferences; a file without it (-1) gets its interface scales reset.
+        private const int SettingFileVersion = 1;
+
+        /// <summary>Ends the program with the error message shown.</summary>
+        public void CloseApplication(string message)
+        {
+            CloseApplication(message, false);
+        }
+
+        /// <summary>The operation in use: the modeler's tool in model design, the live operation otherwise.</summary>
+        public Operation CurrentOperation
+        {
+            get { return this.KeyReceivingOperation; }
+        }
+
+        /// <summary>Seconds per time scale of the time line.</summary>
+        public float CurrentSecondsPerScale
+        {
+            get { return this.timeScaler.secondsPerScale; }
+        }
+
+        /// <summary>The hand cursor while the cursor is over a clickable viewport label or the world axis point.</summary>
+        public void SetViewCursor()
+        {
+            if (this.mouseUpCursor != Cursors.Hand)
+            {
+                this.mouseUpCursor = Cursors.Hand;
+                SetRenderTargetCursor(this.mouseUpCursor);
+            }
+        }
+
+        /// <summary>Back to the normal cursor once no viewport label is under the cursor.</summary>
+        public void DisableViewCursor()
+        {
+            if (this.mouseUpCursor == Cursors.Hand)
+            {
+                RestoreCursor();
+            }
+        }
+
+        /// <summary>Idle tick: the bottom bar refreshes, and a hot tools menu the cursor has left is closed.</summary>
+        public void OnLoopTimerClick()
+        {
+            ((AnimationDesignForm)this.mainForm).modellingControlBottomBar.OnLoopTimerClick();
+            CloseLeftOverHotToolsMenu();
+        }
+
+        /// <summary>Render tick of the main form (key hook and the running tool's timer).</summary>
+        public void OnRenderTimerClick()
+        {
+            ((AnimationDesignForm)this.mainForm).OnRenderTimerClick();
+        }
 
         #endregion
     }

@@ -35,6 +35,19 @@ namespace LanlaNor.AnimationDesign
             {
                 this.contextMenuStripRapidTools.Close();
             }
+
+            /// <summary>True while an item of the menu is highlighted.</summary>
+            public bool HasSelectedMenu()
+            {
+                foreach (ToolStripItem item in this.contextMenuStripRapidTools.Items)
+                {
+                    if (item.Selected)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
         }
     }
 }

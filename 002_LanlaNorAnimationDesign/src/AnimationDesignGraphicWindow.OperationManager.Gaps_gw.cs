@@ -266,6 +266,125 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
+            private partial class AttachFrame : LiveOnOperation, AnimationDesignGraphicWindow.ISingleInput
+            {
+                public AttachFrame(AnimationDesignGraphicWindow graphicWindow, OperationManager operationManager)
+                    : base(graphicWindow, operationManager)
+                {
+                    helpKeyString = "Topics/Animation Design/Key Level Setting/Object Bone Control/AttachBone.htm";
+                    instructionStrings = new string[]
+                        {
+                            "Mouse over the desired bone, left click to select it as attaching bone.",
+                            "Mouse over the desired attaching target bone or spline, left click to assign bone attaching constraint.",
+                            "Mouse over the different attaching target bone or spline, left click to change bone attaching constraint's attching target. \r\nOr Mouse over the attaching target spline, left click to set new attaching position on the spline. \r\nOr mouse over the attaching target bone, left click to free the current attaching constraint. \r\nOr right double click to clear selections."
+                        };
+                    motionGismo = new MotionGismo(this.operationManager.graphicWindow);
+                    controlCheckBox = (graphicWindow.mainForm as AnimationDesignForm).animationMainControl.cbxAttachFrame;
+                    controlCbxCheckedImgIndex = 23;
+                    controlCbxUnCheckedImgIndex = 22;
+                    this.operationManager.mainForm.KeyDown += new KeyEventHandler(this.mainForm_KeyDown);
+                }
+
+                /// <summary>Drops the bone selection and the attaching targets.</summary>
+                private void CleanUp()
+                {
+                    selectedFrame = null;
+                    attachingTagetFrame = null;
+                    underCursorCurveCharacter = null;
+                    attachingTargetCurveCharacter = null;
+                    movedAlongCurve = false;
+                    motionGismo.IsActing = false;
+                    showInputControl = false;
+                    operationManager.SelectedFrame = null;
+                    graphicWindow.UpdateView();
+                }
+
+                /// <summary>
+                /// Keys frame at the current time as attached to targetFrame, or to targetCurve at
+                /// curvePos (0 to 1 along it), or with detach as freed from any attachment.
+                /// </summary>
+                private void CreateKey(FrameDerived frame, bool recordKeyNeeded, FrameDerived targetFrame, CurveCharacter targetCurve, float curvePos, bool detach)
+                {
+                    if (frame == null || graphicWindow.IsPlayingAnimation)
+                    {
+                        return;
+                    }
+                    if (recordKeyNeeded)
+                    {
+                        graphicWindow.CreateKeyRecordForUndo(frame.character, detach ? "Detach bone" : "Attach bone");
+                    }
+                    FrameActionStep step = graphicWindow.GetOrCreateFrameKeyStep(frame);
+                    if (detach)
+                    {
+                        step.attachingInfo = null;
+                    }
+                    else
+                    {
+                        step.attachingInfo = new FrameActionStep.AttachingInfo();
+                        step.attachingInfo.attachingFrame = targetFrame;
+                        step.attachingInfo.attachingCurveCharacter = targetCurve;
+                        step.attachingInfo.attachingCurvePos = curvePos;
+                    }
+                    attachingTagetFrame = detach ? null : targetFrame;
+                    attachingTargetCurveCharacter = detach ? null : targetCurve;
+                    curveAttachingLengethPos = curvePos;
+                    showInputControl = attachingTargetCurveCharacter != null;
+                    graphicWindow.DummyRunToSetStepPositions(frame.character, true);
+                    graphicWindow.timeScaler.SetKeys();
+                    graphicWindow.UpdateView();
+                }
+
+                public void PresentValue(float val)
+                {
+                    operationManager.mainForm.singleInputControl.PresentValue(val);
+                }
+
+                /// <summary>A typed position along the target spline (wrapped into 0 to 1) moves the attachment there.</summary>
+                public bool ApplyValue(float val)
+                {
+                    if (selectedFrame != null && attachingTargetCurveCharacter != null)
+                    {
+                        float pos = val < 0 ? 0 : val % 1;
+                        CreateKey(selectedFrame, true, null, attachingTargetCurveCharacter, pos, false);
+                        PresentValue(pos);
+                    }
+                    return false;
+                }
+
+                public bool SingleInputControlVisible()
+                {
+                    return showInputControl;
+                }
+            }
+
+            /// <summary>A camera character follows its keys at the current time (after its position changed).</summary>
+            public void UpdateCameraCharacterPosition(Character character)
+            {
+                CameraCharacter camera = character as CameraCharacter;
+                if (camera != null)
+                {
+                    camera.UpdateCameraPosition(this.graphicWindow.timeScaler.currentScaleNum);
+                }
+            }
+
+            /// <summary>While a body is rotated, the selected character is re-run when it rides on a spline.</summary>
+            public void UpdateAttachingToCurveCharacterOnRotationOperation()
+            {
+                this.graphicWindow.UpdateCharacterIfAttachingToCurve(this.selectedCharacter, null);
+            }
+
+            private partial class RotateBodyOnCurrent : LiveOnOperation
+            {
+                // Rotates the selected character's body with the current-orientation gizmo; its box
+                // is the rotate body box of the animation controls.
+                public RotateBodyOnCurrent(AnimationDesignGraphicWindow graphicWindow, OperationManager operationManager)
+                    : base(graphicWindow, operationManager)
+                {
+                    rotationGismoCurrent = new RotationGismoCurrent(graphicWindow);
+                    controlCheckBox = ((AnimationDesignForm)graphicWindow.mainForm).animationMainControl.cbxRotateBody;
+                }
+            }
+
             private partial class AttachCharacter : LiveOnOperation
             {
                 // The line from the character to its attaching parent.

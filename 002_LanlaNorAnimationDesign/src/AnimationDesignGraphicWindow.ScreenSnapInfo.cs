@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
         /// are on, what was snapped (a grid point, or a horizontal or vertical grid line), the
         /// snapped world point, and which grid plane (0, 1, 2) it lies on.
         /// </summary>
-        public class ScreenSnapInfo
+        public partial class ScreenSnapInfo
         {
             public class GridSnapInfo
             {

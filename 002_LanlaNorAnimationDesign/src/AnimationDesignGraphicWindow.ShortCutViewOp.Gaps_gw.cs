@@ -24,6 +24,19 @@ namespace LanlaNor.AnimationDesign
                 return true;
             }
 
+            /// <summary>
+            /// Hotkeys together with a mouse button given by index (0 left, 1 middle, 2 right), for
+            /// commands that act where the cursor is clicked with the keys held.
+            /// </summary>
+            public void InitializeHotKeys(bool bActualKey, bool bLocationSpecific, int mouseButtonIndex, params Keys[] keys)
+            {
+                MouseButtons button = mouseButtonIndex == 2 ? MouseButtons.Right : mouseButtonIndex == 1 ? MouseButtons.Middle : MouseButtons.Left;
+                this.usingMouseButton = true;
+                this.mouseButton = button;
+                this.mouseButtonOriginal = button;
+                InitializeHotKeys(bActualKey, bLocationSpecific, keys);
+            }
+
             /// <summary>Same as KeyDowned: all hotkeys of the command are held.</summary>
             public bool AllKeyPressed()
             {

@@ -962,6 +962,175 @@ namespace LanlaNor.AnimationDesign
 
         #endregion
 
+
+        #region lattice
+
+        /// <summary>
+        /// Moves points given in the lattice's rest space through its deformation: each point is
+        /// evaluated at its normalised position in the rest box (length, height, width along X, Y,
+        /// Z); a point outside the box keeps its offset from the nearest box point.
+        /// </summary>
+        public static void PerformLatticeTransform(Component cLattice, Vector3[] positions, ReferenceFloat refProcessCount)
+        {
+            int numX = cLattice.ar_LatticeVertexs.GetLength(0), numY = cLattice.ar_LatticeVertexs.GetLength(1), numZ = cLattice.ar_LatticeVertexs.GetLength(2);
+            Vector3 size = new Vector3(cLattice.lattice_length, cLattice.lattice_height, cLattice.lattice_width);
+            Vector3 min = -0.5f * size;
+            for (int i = 0; i < positions.Length; i++)
+            {
+                Vector3 local = positions[i] - min;
+                Vector3 t = new Vector3(Ratio(local.X, size.X), Ratio(local.Y, size.Y), Ratio(local.Z, size.Z));
+                Vector3 tClamped = new Vector3(Math.Max(0f, Math.Min(1f, t.X)), Math.Max(0f, Math.Min(1f, t.Y)), Math.Max(0f, Math.Min(1f, t.Z)));
+                Vector3 outside = local - new Vector3(tClamped.X * size.X, tClamped.Y * size.Y, tClamped.Z * size.Z);
+                positions[i] = cLattice.evalTrivariate(tClamped.X, tClamped.Y, tClamped.Z, numX, numY, numZ) + outside;
+                if (refProcessCount != null) refProcessCount.f += 0.33333334f;
+            }
+        }
+
+        private static float Ratio(float value, float extent)
+        {
+            return extent > 0f ? value / extent : 0f;
+        }
+
+        /// <summary>
+        /// Lays the lattice points out as line strips along each dimension (X rows indexed
+        /// [dim1, dim2], Y rows [dim2, dim0], Z rows [dim0, dim1]) and sizes the index lists and
+        /// the point-square buffers.
+        /// </summary>
+        public void BuildLatticeLineverts()
+        {
+            int nx = this.ar_LatticeVertexs.GetLength(0), ny = this.ar_LatticeVertexs.GetLength(1), nz = this.ar_LatticeVertexs.GetLength(2);
+            if (this.latticeLinevertsX == null || this.latticeLinevertsX.GetLength(0) != ny || this.latticeLinevertsX.GetLength(1) != nz ||
+                this.latticeLinevertsY.GetLength(0) != nz || this.latticeLinevertsY.GetLength(1) != nx ||
+                this.latticeLinevertsZ.GetLength(0) != nx || this.latticeLinevertsZ.GetLength(1) != ny ||
+                this.latticeLinevertsX[0, 0].Length != nx)
+            {
+                this.latticeLinevertsX = new CustomVertex.PositionColored[ny, nz][];
+                this.latticeLinevertsY = new CustomVertex.PositionColored[nz, nx][];
+                this.latticeLinevertsZ = new CustomVertex.PositionColored[nx, ny][];
+                for (int j = 0; j < ny; j++) for (int i = 0; i < nz; i++) this.latticeLinevertsX[j, i] = new CustomVertex.PositionColored[nx];
+                for (int i = 0; i < nz; i++) for (int j = 0; j < nx; j++) this.latticeLinevertsY[i, j] = new CustomVertex.PositionColored[ny];
+                for (int i = 0; i < nx; i++) for (int j = 0; j < ny; j++) this.latticeLinevertsZ[i, j] = new CustomVertex.PositionColored[nz];
+                this.lineIndicesX = new short[2 * Math.Max(0, nx - 1)];
+                this.lineIndicesY = new short[2 * Math.Max(0, ny - 1)];
+                this.lineIndicesZ = new short[2 * Math.Max(0, nz - 1)];
+                this.renderVertices_Lattice = new CustomVertex.TransformedColored[4 * nx * ny * nz];
+                this.renderVerticesIndices_Lattice = new int[6 * nx * ny * nz];
+            }
+            for (int j = 0; j < ny; j++) for (int i = 0; i < nz; i++) for (int k = 0; k < nx; k++) this.latticeLinevertsX[j, i][k].Position = this.ar_LatticeVertexs[k, j, i].vPos;
+            for (int i = 0; i < nz; i++) for (int j = 0; j < nx; j++) for (int k = 0; k < ny; k++) this.latticeLinevertsY[i, j][k].Position = this.ar_LatticeVertexs[j, k, i].vPos;
+            for (int i = 0; i < nx; i++) for (int j = 0; j < ny; j++) for (int k = 0; k < nz; k++) this.latticeLinevertsZ[i, j][k].Position = this.ar_LatticeVertexs[i, j, k].vPos;
+        }
+
+        /// <summary>
+        /// Binds vertex vertIndex of the bound component to the triangle of poly the last pick ray
+        /// hit: the target position and its hit point in the face component's space, the signed
+        /// distance to the triangle's plane, the rest position and the weight; the triangle's
+        /// corners go to its face record.
+        /// </summary>
+        private static void CreateBaryBindingInfo(int vertIndex, Polygon poly, Vector3 vPosOriginal, Vector3 vTargetWorld, float weight, ComponentBaryBindingInfo cbi)
+        {
+            BaseComponent face = cbi.component_Face;
+            int p = poly.polyIndexInArray;
+            int faceIndex = ((Component)face).ar_PolygonScrPresentInfos[p].rayIntersetFaceIndex;
+            PolyVertexInfo info = face.ar_PolyVertexInfos[p];
+            int n = info.numVertexs_XXX;
+            int s0, s1, s2;
+            if (info.triFaces != null)
+            {
+                s0 = info.triFaces[faceIndex].pt0; s1 = info.triFaces[faceIndex].pt1; s2 = info.triFaces[faceIndex].pt2;
+            }
+            else
+            {
+                s0 = info.vertexOffset % n; s1 = (faceIndex + 1 + info.vertexOffset) % n; s2 = (faceIndex + 2 + info.vertexOffset) % n;
+            }
+            int i0 = PolyCorner(info, s0), i1 = PolyCorner(info, s1), i2 = PolyCorner(info, s2);
+            Vector3 v0 = face.ar_VertexGeometryInfos[i0].vPos_XXX, v1 = face.ar_VertexGeometryInfos[i1].vPos_XXX, v2 = face.ar_VertexGeometryInfos[i2].vPos_XXX;
+            Vector3 target = Vector3.TransformCoordinate(vTargetWorld, Matrix.Invert(face.frame.CombinedTransformationMatrix));
+            Vector3 faceNorm = My3DUtil.NormalizeVector3(Vector3.Cross(v2 - v0, v1 - v0));
+            float dist = Vector3.Dot(target - v0, faceNorm);
+            Vector3 onFace = target - dist * faceNorm;
+            cbi.ar_VertexBaryBindingInfos[vertIndex].vPos = target;
+            cbi.ar_VertexBaryBindingInfos[vertIndex].distToFace = dist;
+            cbi.ar_VertexBaryBindingInfos[vertIndex].intersectPt = onFace;
+            cbi.ar_VertexBaryBindingInfos[vertIndex].distToIntersectPt = Math.Abs(dist);
+            cbi.ar_VertexBaryBindingInfos[vertIndex].vPosOriginal = vPosOriginal;
+            cbi.ar_VertexBaryBindingInfos[vertIndex].weight = weight;
+            int mappedIndex = faceIndex;
+            for (int q = 0; q < p; q++) mappedIndex += face.ar_PolyVertexInfos[q].numVertexs_XXX - 2;
+            cbi.ar_FaceBaryBindingInfos[mappedIndex].vertA = i0;
+            cbi.ar_FaceBaryBindingInfos[mappedIndex].vertB = i1;
+            cbi.ar_FaceBaryBindingInfos[mappedIndex].vertC = i2;
+            cbi.ar_FaceBaryBindingInfos[mappedIndex].vPosA = v0;
+            cbi.ar_FaceBaryBindingInfos[mappedIndex].vPosB = v1;
+            cbi.ar_FaceBaryBindingInfos[mappedIndex].vPosC = v2;
+            if (cbi.bindingVertexIndices[mappedIndex] == null) cbi.bindingVertexIndices[mappedIndex] = new ArrayList();
+            cbi.bindingVertexIndices[mappedIndex].Add(vertIndex);
+        }
+
+        private static int PolyCorner(PolyVertexInfo info, int slot)
+        {
+            return slot == 0 ? info.vertex0 : slot == 1 ? info.vertex1 : slot == 2 ? info.vertex2 : slot == 3 ? info.vertex3 : info.vertexsExtended[slot - 4];
+        }
+
+        /// <summary>Gives every lattice line vertex the colour.</summary>
+        public void UpdateLatticeLinevertsData(int color)
+        {
+            foreach (CustomVertex.PositionColored[,][] rows in new[] { this.latticeLinevertsX, this.latticeLinevertsY, this.latticeLinevertsZ })
+            {
+                foreach (CustomVertex.PositionColored[] row in rows)
+                {
+                    for (int k = 0; k < row.Length; k++) row[k].Color = color;
+                }
+            }
+        }
+
+        /// <summary>Projects the lattice points into each present target (scrPt0..scrPt3).</summary>
+        public void UpdateLatticeVertexScreenPositionInfo()
+        {
+            AbstractGraphicWindow gw = (AbstractGraphicWindow)this.modelDesigner.graphicWindow;
+            Matrix world = this.frame != null ? this.frame.CombinedTransformationMatrix : Matrix.Identity;
+            int numTargets = Math.Min(4, gw.presentTargets.Count);
+            foreach (LatticeVertex lv in this.ar_LatticeVertexs)
+            {
+                Vector3 w = Vector3.TransformCoordinate(lv.vPos, world);
+                for (int t = 0; t < numTargets; t++)
+                {
+                    AbstractGraphicWindow.PresentTarget target = gw.presentTargets[t] as AbstractGraphicWindow.PresentTarget;
+                    if (target == null || target.cursorClerk == null) continue;
+                    Vector3 sp = target.cursorClerk.GetScreenPtWithZFromWorldSpacePt(w);
+                    if (t == 0) lv.scrPt0 = sp; else if (t == 1) lv.scrPt1 = sp; else if (t == 2) lv.scrPt2 = sp; else lv.scrPt3 = sp;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Symmetry display colour of a lattice point by its side of the symmetry plane: the middle
+        /// colour on the plane, the selected colour on the positive side, the zero-weight colour on
+        /// the negative side.
+        /// </summary>
+        public int GetSymmetryLatticeVertexColor(LatticeVertex lv)
+        {
+            if (this.symmetryAxis < 0 || this.symmetryAxis > 2) return Vertex.vertexNormalColor;
+            float c = this.symmetryAxis == 0 ? lv.vPos.X : this.symmetryAxis == 1 ? lv.vPos.Y : lv.vPos.Z;
+            float extent = this.symmetryAxis == 0 ? this.lattice_length : this.symmetryAxis == 1 ? this.lattice_height : this.lattice_width;
+            if (Math.Abs(c) <= (float)refValBig_Lattice * Math.Max(1f, extent)) return Vertex.MiddleWeightColor.ToArgb();
+            return c > 0f ? Vertex.SelectedColor.ToArgb() : Vertex.ZeroWeightColor.ToArgb();
+        }
+
+        /// <summary>Applies op with the given lattice points to the lattice point selection (weight 1 is selected).</summary>
+        public void MergeLatticeVertexSelection(ArrayList latticeVerts, ModelDesigner.SelectionOperator op)
+        {
+            Hashtable inList = new Hashtable();
+            if (latticeVerts != null) foreach (object o in latticeVerts) if (o != null) inList[o] = true;
+            foreach (LatticeVertex lv in this.ar_LatticeVertexs)
+            {
+                lv.weight = ApplySelectionOperator(lv.weight == 1f, inList.ContainsKey(lv), op) ? 1f : 0f;
+            }
+            if (this.changeFlags != null) this.changeFlags.subObjectSelectionChanged = true;
+        }
+
+        #endregion
+
         #region selection rectangles
 
         /// <summary>The selection rectangles that have an area; empty ones are dropped.</summary>

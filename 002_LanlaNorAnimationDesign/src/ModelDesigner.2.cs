@@ -3257,7 +3257,7 @@ namespace LanlaNor.AnimationDesign
 
             if (sender == mainForm.mnuCreateGuidLines)
             {
-                CreateObjectGuidLinesFromEdgeSelection();
+                CreateGuidLineObjectsFromEdgeSelection();
                 return;
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
+using SlimDX;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign
@@ -57,6 +58,59 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
             this.OnInfoAddRemoveCharacterHolder("Delete objects", null, characters, null, null, null, null, null, null, false, false, false, null);
+        }
+
+        /// <summary>
+        /// Makes copies of characters (not yet in the scene): objects are cloned with the scene
+        /// materials, instances become new instances of the same source at the same place. The
+        /// lock transfer and animation lists are returned empty for the caller's undo record.
+        /// </summary>
+        public void DuplicateCharacters(ArrayList characters, object newNames, object parentFrames, object options,
+            out ArrayList newCharacters, out ArrayList instancesToAdd, out ArrayList lockTransferToAdd, out ArrayList animationChangedIndices, out ArrayList animationChangedCharacters)
+        {
+            newCharacters = new ArrayList();
+            instancesToAdd = new ArrayList();
+            lockTransferToAdd = new ArrayList();
+            animationChangedIndices = new ArrayList();
+            animationChangedCharacters = new ArrayList();
+            foreach (CharacterHolder ch in characters)
+            {
+                if (ch.isInstance && ch.instanceSourceCharacterHolder != null)
+                {
+                    CharacterHolder inst = ch.instanceSourceCharacterHolder.CreateInstance(true);
+                    if (inst != null)
+                    {
+                        inst.instanceBaseMatrix = ch.instanceBaseMatrix;
+                        instancesToAdd.Add(inst);
+                    }
+                }
+                else
+                {
+                    CharacterHolder copy = ch.Clone(true);
+                    if (copy != null)
+                    {
+                        newCharacters.Add(copy);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Duplicates the selected objects into the scene and selects the copies, as one undo step.</summary>
+        public void Duplicate()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList selected = AllSelectedCharacters;
+            if (selected.Count == 0)
+            {
+                return;
+            }
+            ArrayList newCharacters, instancesToAdd, lockTransferToAdd, animationChangedIndices, animationChangedCharacters;
+            DuplicateCharacters(selected, null, null, null, out newCharacters, out instancesToAdd, out lockTransferToAdd, out animationChangedIndices, out animationChangedCharacters);
+            this.OnInfoAddRemoveCharacterHolder("Duplicate object", newCharacters, null, instancesToAdd, null, lockTransferToAdd, null, animationChangedIndices, null, animationChangedCharacters, null, false, true, false, null);
+            changeFlags.selectionChanged = true;
         }
 
         #endregion
@@ -373,6 +427,69 @@ namespace LanlaNor.AnimationDesign
                 foreach (FrameDerived f in ch.CharacterObject.allFrames)
                 {
                     if (f.isBoneFrame) boneNum++;
+                }
+            }
+        }
+
+        #endregion
+        #region pivots and picking
+
+        /// <summary>
+        /// Gives the object a new base matrix (its position only, its orientation only, or all of
+        /// it). With objectPivotOnly only the pivot moves: the root frame takes up the difference,
+        /// so the meshes stay where they are in the world.
+        /// </summary>
+        public void ChangeCharacterBaseMatrix(CharacterHolder ch, Matrix matrix, bool positionOnly, bool orientationOnly, bool objectPivotOnly)
+        {
+            BasicVisibleObject obj = (BasicVisibleObject)ch.CharacterObject;
+            Matrix newBase = matrix;
+            if (positionOnly)
+            {
+                newBase = obj.BaseMatrix;
+                newBase.M41 = matrix.M41; newBase.M42 = matrix.M42; newBase.M43 = matrix.M43;
+            }
+            else if (orientationOnly)
+            {
+                newBase = matrix;
+                newBase.M41 = obj.BaseMatrix.M41; newBase.M42 = obj.BaseMatrix.M42; newBase.M43 = obj.BaseMatrix.M43;
+            }
+            Matrix oldObjectMatrix = obj.ObjectMatrix;
+            obj.BaseMatrix = newBase;
+            if (objectPivotOnly && ch.CharacterObject.frameRoot != null)
+            {
+                Matrix compensation = oldObjectMatrix * Matrix.Invert(obj.ObjectMatrix);
+                FrameDerived root = ch.CharacterObject.frameRoot;
+                root.TransformationMatrix = root.TransformationMatrix * compensation;
+                root.TransformMatrixPrev = root.TransformMatrixPrev * compensation;
+                obj.UpdateFrameMatrices();
+            }
+            ch.changeFlags.transformed = true;
+            ch.modified = true;
+            changeFlags.selectionChanged = true;
+        }
+
+        /// <summary>
+        /// Adds the objects under the screen point to characters: meshes with a polygon there,
+        /// other objects whose screen bounding rectangle holds it. Hidden objects only when not
+        /// visibleOnly, frozen ones only with includeFrozen, instances unless excluded.
+        /// </summary>
+        public void CollectCharactersUnderPoint(float x, float y, ArrayList characters, bool visibleOnly, bool includeFrozen, bool includeInstances = true)
+        {
+            ArrayList candidates = new ArrayList(meshSplineCharacters);
+            if (includeInstances)
+            {
+                candidates.AddRange(instanceCharacters);
+            }
+            foreach (CharacterHolder ch in candidates)
+            {
+                if ((visibleOnly && ch.hidden_XXX) || (!includeFrozen && ch.freezed) || characters.Contains(ch))
+                {
+                    continue;
+                }
+                bool hit = ch.isMeshObject && !ch.isInstance ? ch.HasComponentUnderPoint((int)x, (int)y) : ch.BoundingRectContainsPoint(x, y);
+                if (hit)
+                {
+                    characters.Add(ch);
                 }
             }
         }

@@ -565,5 +565,139 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+        #region polygon loops
+
+        /// <summary>
+        /// The strip of quads through poly that crosses it through the edge with the given index
+        /// and its opposite edge, in walking order; closed tells whether it comes round.
+        /// </summary>
+        private ArrayList CollectQuadStrip(BasePolygon poly, int edgeIndex, out bool closed)
+        {
+            closed = false;
+            BaseEdge[] edges = BasePolygon.GetEdgeArray(poly);
+            ArrayList strip = new ArrayList();
+            if (edges.Length != 4)
+            {
+                strip.Add(poly);
+                return strip;
+            }
+            ArrayList[] sides = new ArrayList[2];
+            for (int side = 0; side < 2; side++)
+            {
+                sides[side] = new ArrayList();
+                BaseEdge crossing = edges[side == 0 ? edgeIndex : (edgeIndex + 2) % 4];
+                BasePolygon current = poly;
+                while (true)
+                {
+                    BasePolygon next = BaseEdge.GetPolyA(crossing) != current ? BaseEdge.GetPolyA(crossing) : BaseEdge.GetPolyB(crossing);
+                    if (next == null || next.hidden || BasePolygon.GetEdgeArray(next).Length != 4)
+                    {
+                        break;
+                    }
+                    if (next == poly)
+                    {
+                        closed = true;
+                        break;
+                    }
+                    if (sides[side].Contains(next))
+                    {
+                        break;
+                    }
+                    sides[side].Add(next);
+                    crossing = GetQuadPolyOppositeEdge(next, crossing);
+                    current = next;
+                    if (crossing == null)
+                    {
+                        break;
+                    }
+                }
+                if (closed)
+                {
+                    break;
+                }
+            }
+            if (!closed)
+            {
+                sides[1].Reverse();
+                strip.AddRange(sides[1]);
+            }
+            strip.Add(poly);
+            strip.AddRange(sides[0]);
+            return strip;
+        }
+
+        /// <summary>The quad strip through polyA that also holds polyB, or null.</summary>
+        private ArrayList FindQuadStripThrough(BasePolygon polyA, BasePolygon polyB, out bool closed)
+        {
+            closed = false;
+            for (int i = 0; i < 2; i++)
+            {
+                ArrayList strip = CollectQuadStrip(polyA, i, out closed);
+                if (strip.Contains(polyB))
+                {
+                    return strip;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The quads of the strip from polyA to polyB (the whole strip with fullLoop); empty when they share none.</summary>
+        public ArrayList GetRangeLoopFromTwoPolygons(BasePolygon polyA, BasePolygon polyB, bool fullLoop)
+        {
+            bool closed;
+            ArrayList strip = FindQuadStripThrough(polyA, polyB, out closed);
+            if (strip == null)
+            {
+                return new ArrayList();
+            }
+            if (fullLoop)
+            {
+                return strip;
+            }
+            int ia = strip.IndexOf(polyA), ib = strip.IndexOf(polyB);
+            ArrayList part = new ArrayList();
+            int step = ib >= ia ? 1 : -1;
+            for (int i = ia; ; i += step)
+            {
+                part.Add(strip[i]);
+                if (i == ib) break;
+            }
+            return part;
+        }
+
+        /// <summary>The quads between polyA and polyB the shorter way round their strip (the whole strip with fullLoop).</summary>
+        public ArrayList GetGapLoopFromTwoPolygons(BasePolygon polyA, BasePolygon polyB, bool fullLoop)
+        {
+            bool closed;
+            ArrayList strip = FindQuadStripThrough(polyA, polyB, out closed);
+            if (strip == null)
+            {
+                return new ArrayList();
+            }
+            return fullLoop ? strip : My3DUtil.GetGapSelection(polyA, polyB, strip);
+        }
+
+        /// <summary>Adds the whole loop (or ring with ring) through edge to edges, leaving out edges already there.</summary>
+        private void CollectExpandLoopEdges(Edge edge, bool ring, ArrayList edges)
+        {
+            bool border = BaseEdge.GetPolyA(edge) == null || BaseEdge.GetPolyB(edge) == null;
+            bool closed;
+            foreach (Edge e in CollectOrderedLoop(edge, ring, border && !ring, false, true, out closed))
+            {
+                if (!edges.Contains(e)) edges.Add(e);
+            }
+        }
+
+        /// <summary>Adds the quad strip through quad to polygons: across its first edge pair, or its second with secondStrip.</summary>
+        private void CollectExpandLoopPolygons(BasePolygon quad, bool secondStrip, ArrayList polygons)
+        {
+            bool closed;
+            foreach (BasePolygon p in CollectQuadStrip(quad, secondStrip ? 1 : 0, out closed))
+            {
+                if (!polygons.Contains(p)) polygons.Add(p);
+            }
+        }
+
+        #endregion
     }
 }

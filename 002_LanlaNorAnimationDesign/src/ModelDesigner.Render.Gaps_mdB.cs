@@ -34,13 +34,13 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Draws the meshes of one pass: opaque ones when opaquePass, transparent ones otherwise.
+        /// Draws the meshes of one pass, when the viewport shows faces: opaque ones when opaquePass, transparent ones otherwise.
         /// shadowHolderOnly draws only the objects that receive shadows; no object holds that role
         /// here, so that pass draws nothing. The current tool draws its own meshes in the opaque pass.
         /// </summary>
         public void RenderMesh(bool opaquePass, bool shadowHolderOnly)
         {
-            if (shadowHolderOnly)
+            if (shadowHolderOnly || !this.graphicWindow.CurrentPresentTarget.showPolygons)
             {
                 return;
             }
@@ -71,9 +71,13 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>The edges of the meshes; wireFrameOnly (a wire frame snapshot) draws them all as selected.</summary>
+        /// <summary>The edges of the meshes when the viewport shows edges; wireFrameOnly (a wire frame snapshot) draws them all as selected.</summary>
         public void RenderEdges(bool wireFrameOnly)
         {
+            if (!wireFrameOnly && !this.graphicWindow.CurrentPresentTarget.showEdges)
+            {
+                return;
+            }
             foreach (CharacterHolder ch in this.AllCharacters)
             {
                 if (IsRenderable(ch) && ch.isMeshObject)

@@ -142,10 +142,10 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// The polygons next to the selected polygons: across an edge with acrossEdgesOnly,
-        /// otherwise sharing a vertex. stopAtHardEdges keeps the growth inside hard edges.
+        /// The polygons next to the selected polygons (steps rings of them): across an edge with
+        /// acrossEdgesOnly, otherwise sharing a vertex. stopAtHardEdges keeps the growth inside hard edges.
         /// </summary>
-        private static ArrayList GrowPolygons(Component mesh, bool full, bool acrossEdgesOnly, bool stopAtHardEdges)
+        private static ArrayList GrowPolygons(Component mesh, int steps, bool acrossEdgesOnly, bool stopAtHardEdges)
         {
             Hashtable selected = new Hashtable();
             ArrayList front = new ArrayList();
@@ -193,7 +193,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 front = next;
             }
-            while (full && front.Count > 0);
+            while (--steps > 0 && front.Count > 0);
             return added;
         }
 
@@ -231,7 +231,7 @@ namespace LanlaNor.AnimationDesign
             }
             else if (mode == ObjectMode.polygon)
             {
-                ChangeSubobjectSelection(mode, delegate (Component m) { return GrowPolygons(m, full, polygonsAcrossEdgesOnly, polygonsStopAtHardEdges); }, SelectionOperator.include, shortcutName);
+                ChangeSubobjectSelection(mode, delegate (Component m) { return GrowPolygons(m, full ? int.MaxValue : 1, polygonsAcrossEdgesOnly, polygonsStopAtHardEdges); }, SelectionOperator.include, shortcutName);
             }
         }
 
@@ -259,7 +259,7 @@ namespace LanlaNor.AnimationDesign
             }
             else if (mode == ObjectMode.polygon)
             {
-                ChangeSubobjectSelection(mode, delegate (Component m) { return GrowPolygons(m, false, true, false); }, SelectionOperator.replace, "Adjacent Selection");
+                ChangeSubobjectSelection(mode, delegate (Component m) { return GrowPolygons(m, 1, true, false); }, SelectionOperator.replace, "Adjacent Selection");
             }
         }
 
@@ -307,6 +307,23 @@ namespace LanlaNor.AnimationDesign
         public void GrowEdgeSelectionWithinSymmetrySide()
         {
             ChangeSubobjectSelection(ObjectMode.edge, delegate (Component m) { return GrowEdges(m, false, SameSymmetrySide); }, SelectionOperator.include, "Grow Selection Within Symmetry Side");
+        }
+
+        /// <summary>Grows the polygon selection by the given number of rings (a large number grows over the whole connected part).</summary>
+        public void GrowPolygonSelection(int steps)
+        {
+            ChangeSubobjectSelection(ObjectMode.polygon, delegate (Component m) { return GrowPolygons(m, steps, false, false); }, SelectionOperator.include, "Grow Selection");
+        }
+
+        /// <summary>Works out the symmetry of the current mesh from the two selected vertices, which lie on either side.</summary>
+        public void CalculateSymmetryFromTwoVertices()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            calculateSymmetryOp.CalculateFromEdge(false);
+            graphicWindow.UpdateAllViews();
         }
 
         #endregion

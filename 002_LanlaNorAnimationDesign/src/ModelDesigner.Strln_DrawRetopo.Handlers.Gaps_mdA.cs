@@ -524,6 +524,52 @@ namespace LanlaNor.AnimationDesign
             void mnuQuadStripPatch_Click(object sender, EventArgs e) { SetPatchMode(DrawMeshControlUsed.mnuQuadStripPatch); }
 
             #endregion
+            #region symmetry, reference and export
+
+            /// <summary>The symmetry switch changed: the lines' screen data are built again with or without their mirror.</summary>
+            void cbxSymmetry_CheckedChanged(object sender, EventArgs e)
+            {
+                updateScrDataRequired = true;
+                modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
+            void mnuSymmetry_Click(object sender, EventArgs e)
+            {
+                CheckBox cbx = modelDesigner.mainForm.modellingControlBottomBar.cbxSymmetry;
+                cbx.Checked = !cbx.Checked;
+            }
+
+            /// <summary>Turns retopo mode (drawing on the reference objects) on or off.</summary>
+            void mnuReference_Click(object sender, EventArgs e)
+            {
+                modelDesigner.sceneExplorerControl.RetopoModeEnabled = !modelDesigner.sceneExplorerControl.RetopoModeEnabled;
+                updateScrDataRequired = true;
+                modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
+            /// <summary>Adds a scene spline for each drawn line (and guide line), as one undo step; the lines stay in the tool.</summary>
+            void mnuExportLinesIntoScene_Click(object sender, EventArgs e)
+            {
+                ArrayList lines = new ArrayList(chCurves);
+                lines.AddRange(guideLines);
+                if (lines.Count == 0)
+                {
+                    return;
+                }
+                ArrayList splines = new ArrayList();
+                foreach (CharacterHolder src in lines)
+                {
+                    CharacterHolder copy = CreateACurveObject(((CurveCharacter)src.character).lineList);
+                    CopyContents(src, copy);
+                    CurveCharacter cc = (CurveCharacter)copy.character;
+                    ((Curve)cc.curves[0]).isRetopoLine = false;
+                    cc.isForRetopo = false;
+                    splines.Add(copy);
+                }
+                modelDesigner.OnInfoAddCharacterHolder("Export lines into scene", splines, null);
+            }
+
+            #endregion
         }
     }
 }

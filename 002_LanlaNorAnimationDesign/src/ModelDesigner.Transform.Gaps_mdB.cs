@@ -65,6 +65,31 @@ namespace LanlaNor.AnimationDesign
 
         #endregion
 
+        #region viewport shading
+
+        /// <summary>Sets what the selected viewport draws of the meshes (faces, edges) and checks its menu item only.</summary>
+        private void SetViewportShading(bool polygons, bool edges, MenuItem item)
+        {
+            AbstractGraphicWindow.PresentTarget target = this.graphicWindow.selectedPresentTarget;
+            if (target != null)
+            {
+                target.showPolygons = polygons;
+                target.showEdges = edges;
+            }
+            foreach (MenuItem m in new MenuItem[] { mainForm.mnuModelingWireFrame, mainForm.mnuModelingShaded, mainForm.mnuModelingShadedPlusWireFrame })
+            {
+                m.Checked = m == item;
+            }
+            this.OnRenderOptionChanged();
+            this.graphicWindow.UpdateAllViews();
+        }
+
+        private void SetWireFrameRendering() { SetViewportShading(false, true, mainForm.mnuModelingWireFrame); }
+        private void SetShadedRendering() { SetViewportShading(true, false, mainForm.mnuModelingShaded); }
+        private void SetShadedAndWireFrameRendering() { SetViewportShading(true, true, mainForm.mnuModelingShadedPlusWireFrame); }
+
+        #endregion
+
         #region culling
 
         /// <summary>Sets the face culling of the objects and checks its menu item only.</summary>

@@ -98,6 +98,15 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Moves the selected vertices of the selected editable meshes by a world vector, as one undo step.</summary>
         private void MoveSelectedVertices(Vector3 delta, string description)
         {
+            TransformSelectedVertices(description, delegate (Component mesh, ArrayList verts) { return delegate (Vector3 p) { return p + delta; }; });
+        }
+
+        /// <summary>Gives, for the selected vertices of one mesh, the function from a world position to its new one.</summary>
+        private delegate Func<Vector3, Vector3> VertexMapping(Component mesh, ArrayList verts);
+
+        /// <summary>Moves the selected vertices of the selected editable meshes through a mapping of world positions, as one undo step.</summary>
+        private void TransformSelectedVertices(string description, VertexMapping mapping)
+        {
             ArrayList chs = new ArrayList(), comsOfChs = new ArrayList(), vertsOfChs = new ArrayList();
             foreach (CharacterHolder ch in AllSelectedEditableMeshCharacters)
             {
@@ -140,9 +149,10 @@ namespace LanlaNor.AnimationDesign
                         ArrayList verts = (ArrayList)vertsOfComs[j];
                         BaseComponent.RecordVertexSmoothGroupInfoRecord(mesh);
                         Matrix toLocal = Matrix.Invert(mesh.frame.CombinedTransformationMatrix);
+                        Func<Vector3, Vector3> map = mapping(mesh, verts);
                         foreach (BaseVertex v in verts)
                         {
-                            Vector3 world = BaseVertex.ComputeWorldPosition(v) + delta;
+                            Vector3 world = map(BaseVertex.ComputeWorldPosition(v));
                             mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(world, toLocal);
                             if (IsSymmetryFlagOn && mesh.symmetryAxis > -1)
                             {
@@ -257,6 +267,42 @@ namespace LanlaNor.AnimationDesign
         public void AssignWorkplaneOffsetMatrix() { AssignWorkplaneOffsetMatrix(false, false); }
         public void AssignWorkplaneOffsetMatrixPositionOnly() { AssignWorkplaneOffsetMatrix(true, false); }
         public void AssignWorkplaneOffsetMatrixOrientationOnly() { AssignWorkplaneOffsetMatrix(false, true); }
+
+        #endregion
+        #region flatten
+
+        /// <summary>
+        /// Moves the selected vertices of each mesh onto one plane: through their centre, facing
+        /// the average normal of the polygons around them.
+        /// </summary>
+        private void FlattenSubobjectSelection()
+        {
+            if (UIProcessBlocked || currentObjectMode == ObjectMode.body)
+            {
+                return;
+            }
+            TransformSelectedVertices("Flatten", delegate (Component mesh, ArrayList verts)
+            {
+                Vector3 center = Vector3.Zero;
+                Vector3 normal = Vector3.Zero;
+                Hashtable polys = new Hashtable();
+                foreach (BaseVertex v in verts)
+                {
+                    center += BaseVertex.ComputeWorldPosition(v);
+                    foreach (BasePolygon p in BaseVertex.GetAllPolysFromEdges(v))
+                    {
+                        if (!polys.ContainsKey(p))
+                        {
+                            polys[p] = true;
+                            normal += BasePolygon.GetPolygonNormalBaseOnArea(p);
+                        }
+                    }
+                }
+                center /= Math.Max(1, verts.Count);
+                normal = My3DUtil.NormalizeVector3(Vector3.TransformNormal(normal, mesh.frame.CombinedTransformationMatrix));
+                return delegate (Vector3 p) { return p - normal * Vector3.Dot(p - center, normal); };
+            });
+        }
 
         #endregion
     }

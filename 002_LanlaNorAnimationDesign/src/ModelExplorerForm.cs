@@ -13,7 +13,7 @@ namespace LanlaNor.AnimationDesign
 {
 	using TVCNodeAttribute = BaseExplorerOperation.TVCNodeAttribute;
 
-	public class ModelExplorerForm : LanlaNor.FrontOperationForm
+	public partial class ModelExplorerForm : LanlaNor.FrontOperationForm
 	{
 		#region Variables declaration>
 
@@ -1576,14 +1576,16 @@ namespace LanlaNor.AnimationDesign
 				
 				if(tvcNode.isRootNode)
 				{
-					selectedCharacterIDs = AnimationStorer.RenameStudioEntry(
+					selectedCharacterIDs = CharacterIDsIn(dsCharacterList, tvcNode.rootNode.Text, null, null, null);
+					AnimationStorer.RenameStudioEntry(
 						dsCharacterList, 
 						tvcNode.rootNode.Text, 
 						label);
 				}
 				else if(tvcNode.isTypeNode)
 				{
-					selectedCharacterIDs = AnimationStorer.RenameProjectEntry(
+					selectedCharacterIDs = CharacterIDsIn(dsCharacterList, tvcNode.rootNode.Text, tvcNode.typeNode.Text, null, null);
+					AnimationStorer.RenameProjectEntry(
 						dsCharacterList, 
 						tvcNode.rootNode.Text,
 						tvcNode.typeNode.Text, 
@@ -1591,7 +1593,8 @@ namespace LanlaNor.AnimationDesign
 				}
 				else if(tvcNode.isGroupNode)
 				{
-					selectedCharacterIDs = AnimationStorer.RenameGroupEntry(
+					selectedCharacterIDs = CharacterIDsIn(dsCharacterList, tvcNode.rootNode.Text, tvcNode.typeNode.Text, tvcNode.groupNode.Text, null);
+					AnimationStorer.RenameGroupEntry(
 						dsCharacterList, 
 						tvcNode.rootNode.Text,
 						tvcNode.typeNode.Text, 
@@ -1600,7 +1603,8 @@ namespace LanlaNor.AnimationDesign
 				}
 				else if(tvcNode.isCharacterNode)
 				{
-					selectedCharacterIDs = AnimationStorer.RenameCharacterEntry(
+					selectedCharacterIDs = CharacterIDsIn(dsCharacterList, tvcNode.rootNode.Text, tvcNode.typeNode.Text, tvcNode.groupNode.Text, tvcNode.characterNode.Text);
+					AnimationStorer.RenameCharacterEntry(
 						dsCharacterList, 
 						tvcNode.rootNode.Text,
 						tvcNode.typeNode.Text, 

@@ -66,7 +66,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     // This path is relative to the data folder and is not prefixed with
                     // ApplicationFolderPathData the way the GDI+ path is.
-                    Texture texture = GraphicsUtility.CreateTexture(device, folderParth + "\\" + fileName, Format.Unknown);
+                    Texture texture = Texture.FromFile(device, folderParth + "\\" + fileName);
                     SurfaceDescription levelDescription = texture.GetLevelDescription(0);
                     Bitmap bitmap = new Bitmap(levelDescription.Width, levelDescription.Height);
                     int[,] colorIntArrayFromTexture = My3DUtil.GetColorIntArrayFromTexture2(texture);

@@ -366,7 +366,7 @@ namespace LanlaNor.AnimationDesign
             /// <summary>Text (or the tooltip as text), image placement and tooltip onto the control.</summary>
             public void UpdateTextSetting()
             {
-                string tip = toolTip;
+                string tip = ShowBuiltInToolTipsOnly ? string.Empty : toolTip;
                 if (tip == string.Empty && UserTools[2] != null) tip = UserTools[2].GetToolDisplayText();
                 ctrl.Text = showText ? (tooltipAsText ? tip : text) : string.Empty;
                 MyUserCheckButton btn = ctrl as MyUserCheckButton;

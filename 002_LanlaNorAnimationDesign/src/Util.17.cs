@@ -22,7 +22,7 @@ public static void CreateAnEdgeBtwOneVertexAndOneEdge(Component component, Edge 
 		}
 		
 		
-		Polygon polyBeSplit = (Polygon)(vertex.GetCommonPolygon(edge));
+		Polygon polyBeSplit = (Polygon)(BaseVertex.GetCommonPolygon(vertex, edge));
 		if(polyBeSplit == null)
 		{
 			throw new Exception();
@@ -286,7 +286,7 @@ public static void CreateAnEdgeBtwTwoVertices(Component component, Polygon polyI
 			commonPoly = polyIn;
 		}
 		else
-			commonPoly = (Polygon)(vertexA.GetCommonPolygon(vertexB));
+			commonPoly = (Polygon)(BaseVertex.GetCommonPolygon(vertexA, vertexB));
 
 		if(commonPoly == null)
 		{

@@ -407,7 +407,7 @@ namespace LanlaNor.AnimationDesign
 
                     // Quad i is made from border edge i, spoke i+1, inner edge i and spoke i,
                     // matching the vertex order old i, old i+1, new i+1, new i.
-                    component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].AssignEdges(arEdges[i], arNewSpokeEdges[(i + 1) % arNewSpokeEdges.Length], arNewOuterEdges[i], arNewSpokeEdges[i]);
+                    PolyEdgeInfo.AssignEdges(ref component.ar_PolyEdgeInfos[newPoly.polyIndexInArray], new BaseEdge[] { arEdges[i], arNewSpokeEdges[(i + 1) % arNewSpokeEdges.Length], arNewOuterEdges[i], arNewSpokeEdges[i] });
                     newPoly.SetPolygonVertices(arVertices[i], arVertices[(i + 1) % arVertices.Length], arNewVertices[(i + 1) % arNewVertices.Length], arNewVertices[i]);
 
                 }
@@ -415,7 +415,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     // The last pass rebinds the original poly to the inner edges and new vertices,
                     // so it must come after the ring quads have taken over the border edges.
-                    component.ar_PolyEdgeInfos[poly.polyIndexInArray].AssignEdges(arNewOuterEdges);
+                    PolyEdgeInfo.AssignEdges(ref component.ar_PolyEdgeInfos[poly.polyIndexInArray], arNewOuterEdges);
                     poly.SetPolygonVertices(arNewVertices);
 
                 }

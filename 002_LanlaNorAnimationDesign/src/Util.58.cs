@@ -313,7 +313,7 @@ namespace LanlaNor.AnimationDesign
 
                         ArrayList vsgPolys = new ArrayList();
 
-                        foreach (Polygon p in v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].smoothGroup0.GetPolyArray(v.component))
+                        foreach (Polygon p in VertexSmoothGroup.GetPolyArray(v.component, ref v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].smoothGroup0))
                         {
                             if (polysFlags[p.polyIndexInArray] == true)
                                 vsgPolys.Add(dupPolys[(Int32)polyIndex_HT[p]]);
@@ -327,7 +327,7 @@ namespace LanlaNor.AnimationDesign
 
                         ArrayList vsgPolys = new ArrayList();
 
-                        foreach (Polygon p in v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].smoothGroupsExtended[j - 1].GetPolyArray(v.component))
+                        foreach (Polygon p in VertexSmoothGroup.GetPolyArray(v.component, ref v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].smoothGroupsExtended[j - 1]))
                         {
                             if (polysFlags[p.polyIndexInArray] == true)
                                 vsgPolys.Add(dupPolys[(Int32)polyIndex_HT[p]]);
@@ -347,7 +347,7 @@ namespace LanlaNor.AnimationDesign
                 //
                 ArrayList attGroups = new ArrayList();                
                 
-                foreach(VertexAttachingGroup vag in v.component.ar_VertexAttachingGroupInfos[v.vertexIndexInArray].GetVertexAttachingGroupArray())
+                foreach(VertexAttachingGroup vag in VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref v.component.ar_VertexAttachingGroupInfos[v.vertexIndexInArray]))
                 {
                     VertexAttachingGroup attGroup_src = vag;
                     VertexAttachingGroup attGroup_dest = new VertexAttachingGroup();
@@ -360,7 +360,7 @@ namespace LanlaNor.AnimationDesign
                     // by the count check below.
                     if (attGroup_src.polysExtended != null)
                     {
-                        foreach (Polygon ap in attGroup_src.GetPolyArray(v.component))
+                        foreach (Polygon ap in VertexAttachingGroup.GetPolyArray(v.component, ref attGroup_src))
                         {
                             if (polysFlags[ap.polyIndexInArray] == true)                            
                                 attGroupPolys.Add(dupPolys[(Int32)polyIndex_HT[ap]]);

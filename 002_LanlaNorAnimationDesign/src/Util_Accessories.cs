@@ -125,11 +125,11 @@ namespace LanlaNor.AnimationDesign
                             }
                             else
                             {
-                                VertexSmoothGroup[] sgArr = cutVert.component.ar_VertexSmoothGroupInfos[cutVert.vertexIndexInArray].GetVertexSmoothGroupArray();
+                                VertexSmoothGroup[] sgArr = VertexSmoothGroupInfo.GetVertexSmoothGroupArray(ref cutVert.component.ar_VertexSmoothGroupInfos[cutVert.vertexIndexInArray]);
                                 borderVert_component_2.AddSmoothGroups(sgArr);
                             }
 
-                            VertexAttachingGroup[] vagArray = cutVert.component.ar_VertexAttachingGroupInfos[cutVert.vertexIndexInArray].GetVertexAttachingGroupArray();
+                            VertexAttachingGroup[] vagArray = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref cutVert.component.ar_VertexAttachingGroupInfos[cutVert.vertexIndexInArray]);
 
                             borderVert_component_2.AddAttachingGroups(vagArray);
                             borderVert_component_2.AssignAttachingSmoothGroup();
@@ -350,13 +350,13 @@ namespace LanlaNor.AnimationDesign
                         cutVert_component2.FillAttachingGroupPolyArrayListFromSmoothGroup();
                         borderVert_component2.FillAttachingGroupPolyArrayListFromSmoothGroup();
 
-                        VertexAttachingGroup[] vagArray = cutVert_component2.component.ar_VertexAttachingGroupInfos[cutVert_component2.vertexIndexInArray].GetVertexAttachingGroupArray();
+                        VertexAttachingGroup[] vagArray = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref cutVert_component2.component.ar_VertexAttachingGroupInfos[cutVert_component2.vertexIndexInArray]);
 
                         borderVert_component2.AddAttachingGroups(vagArray);
 
                         // The copy always takes the cut vertex's smooth groups, with no
                         // organic-type branch like the one in the first pass.
-                        VertexSmoothGroup[] vsgArray = cutVert_component2.component.ar_VertexSmoothGroupInfos[cutVert_component2.vertexIndexInArray].GetVertexSmoothGroupArray();
+                        VertexSmoothGroup[] vsgArray = VertexSmoothGroupInfo.GetVertexSmoothGroupArray(ref cutVert_component2.component.ar_VertexSmoothGroupInfos[cutVert_component2.vertexIndexInArray]);
 
                         borderVert_component2.AddSmoothGroups(vsgArray);
 

@@ -227,7 +227,7 @@ namespace LanlaNor
 		public bool isUpdatingFrameMatrixces;
 		public bool isUpdatingFreeFallData;
 		public ArrayList stringConstraintCharacters;
-		public FrameDerived animationRootFrame;
+		public AnimationRootFrame animationRootFrame; // set by a loader that keeps the X file animation controller
 		#endregion
 
 		#region frame editing state

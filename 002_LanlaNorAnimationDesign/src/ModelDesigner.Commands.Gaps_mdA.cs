@@ -1,0 +1,350 @@
+using System;
+using System.Collections;
+using SlimDX;
+using LanlaNor;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        #region symmetry
+
+        /// <summary>Works out the mesh symmetry about the X (0), Y (1) or Z (2) axis, as the symmetry tool's "All" does.</summary>
+        private void CalculateSymmetryAlongAxis(int axis)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            CalculateSymmetryCtrl ctrl = mainForm.vertexModControl.calculateSymmetryCtrl;
+            ctrl.rdbSkinSymmetryX.Checked = axis == 0;
+            ctrl.rdbSkinSymmetryY.Checked = axis == 1;
+            ctrl.rdbSkinSymmetryZ.Checked = axis == 2;
+            if (ctrl.calculateAll != null)
+            {
+                ctrl.calculateAll();
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        private void CalculateSymmetry_X() { CalculateSymmetryAlongAxis(0); }
+        private void CalculateSymmetry_Y() { CalculateSymmetryAlongAxis(1); }
+        private void CalculateSymmetry_Z() { CalculateSymmetryAlongAxis(2); }
+
+        /// <summary>Works out the symmetry of each selected mesh from its selected edges (topologically).</summary>
+        private void CalculateSymmetryTopologicallyFromEdge()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            bool any = false;
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList edges = new ArrayList();
+                foreach (Edge e in mesh.ar_Edges)
+                {
+                    if (e != null && e.selected && !e.IsHidden()) edges.Add(e);
+                }
+                if (edges.Count > 0 && CalculateSymmetryTopologicallyFromSelectedEdge_Core(mesh, edges, true))
+                {
+                    any = true;
+                }
+            }
+            if (any)
+            {
+                symmetryShowRequired = true;
+                graphicWindow.UpdateAllViews();
+            }
+        }
+
+        #endregion
+
+        #region instances
+
+        /// <summary>Adds an instance of each selected object mirrored across the world plane whose normal is the given axis.</summary>
+        private void CreateMirrorInstance(Vector3 mirrorAxis)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList instances = new ArrayList();
+            foreach (CharacterHolder ch in AllSelectedCharacters)
+            {
+                if (!ch.isMeshObject)
+                {
+                    continue;
+                }
+                CharacterHolder mirrored = ch.CreateMirrorInstance(Matrix.Identity, mirrorAxis, false);
+                if (mirrored != null)
+                {
+                    instances.Add(mirrored);
+                }
+            }
+            if (instances.Count > 0)
+            {
+                this.OnInfoAddRemoveCharacterHolder("Create mirror instance", null, null, instances, null, null, null, null, null, false, true, false);
+            }
+        }
+
+        private void CreateMirrorInstance_X() { CreateMirrorInstance(new Vector3(1, 0, 0)); }
+        private void CreateMirrorInstance_Y() { CreateMirrorInstance(new Vector3(0, 1, 0)); }
+        private void CreateMirrorInstance_Z() { CreateMirrorInstance(new Vector3(0, 0, 1)); }
+
+        #endregion
+
+        #region edges
+
+        /// <summary>
+        /// Sets the smoothing of the selected meshes from their edge angles: the selected edges in
+        /// edge mode, every edge otherwise.
+        /// </summary>
+        private void AutoSmooth()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList edges = new ArrayList();
+                foreach (Edge e in mesh.ar_Edges)
+                {
+                    if (e != null && (currentObjectMode != ObjectMode.edge || e.selected)) edges.Add(e);
+                }
+                if (edges.Count > 0)
+                {
+                    Util.AutoSmooth(mesh, edges);
+                    mesh.UpdateMesh();
+                }
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Makes the selected edges hard (the smoothing splits along them).</summary>
+        private void HardenSelectedEdges()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                Hashtable done = new Hashtable();
+                bool changed = false;
+                foreach (Edge e in mesh.ar_Edges)
+                {
+                    if (e == null || !e.selected) continue;
+                    foreach (BaseVertex v in new BaseVertex[] { BaseEdge.GetVertA(e), BaseEdge.GetVertB(e) })
+                    {
+                        if (done.ContainsKey(v)) continue;
+                        done[v] = true;
+                        BaseVertex.HardenSelectedEdges(v);
+                        changed = true;
+                    }
+                }
+                if (changed)
+                {
+                    mesh.UpdateMesh();
+                }
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+        #region pivots
+
+        /// <summary>Puts the meshes' pivots of the current object on its base matrix (the pivot tool does it).</summary>
+        private void AlignMeshPivotToBaseMatrix()
+        {
+            characterPivotOp.AlignMeshPivotToBaseMatrix();
+        }
+
+        #endregion
+        #region borders and bridges
+
+        /// <summary>Bridges the selected border edges with one row of polygons.</summary>
+        private void BridgeSelectedEdges()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            BridgeSelectedEdgesInternal(false, 0, 0, 0f);
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Caps the selected borders with the segment count of the cap hole panel.</summary>
+        private void CapHole()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList newEdges;
+            BorderCapHoleOp.CapHoles(this, (int)mainForm.edgeModControl.borderCapHoleCtrl.nudSegment.Value, null, out newEdges);
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Caps the selected borders with a single polygon each.</summary>
+        private void CapHoleDefault()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList newEdges;
+            BorderCapHoleOp.CapHoles(this, 1, null, out newEdges);
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+
+        #region instant instance
+
+        /// <summary>Adds an instance of each selected object at the object's own place.</summary>
+        private void CreateInstantInstance()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList instances = new ArrayList();
+            foreach (CharacterHolder ch in AllSelectedCharacters)
+            {
+                CharacterHolder source = ch.isInstance && ch.instanceSourceCharacterHolder != null ? ch.instanceSourceCharacterHolder : ch;
+                if (!source.isMeshObject)
+                {
+                    continue;
+                }
+                CharacterHolder inst = source.CreateInstance(true);
+                if (inst != null)
+                {
+                    if (ch.isInstance)
+                    {
+                        inst.instanceBaseMatrix = ch.instanceBaseMatrix;
+                    }
+                    instances.Add(inst);
+                }
+            }
+            if (instances.Count > 0)
+            {
+                this.OnInfoAddRemoveCharacterHolder("Create instance", null, null, instances, null, null, null, null, null, false, true, false);
+            }
+        }
+
+        #endregion
+        #region flipping and smoothing
+
+        /// <summary>Reverses the facing of the polygons the builder picks in each mesh, as one undo step.</summary>
+        private void FlipPolygonsOf(ArrayList meshes, Func<Component, ArrayList> pick, string description)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList chs = new ArrayList(), comps = new ArrayList(), polyLists = new ArrayList();
+            foreach (Component mesh in meshes)
+            {
+                ArrayList polys = pick(mesh);
+                if (polys.Count == 0) continue;
+                comps.Add(mesh);
+                polyLists.Add(polys);
+                if (!chs.Contains(mesh.characterHolder)) chs.Add(mesh.characterHolder);
+            }
+            if (comps.Count == 0)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperaryPolygonCreateKey(description, chs, comps, polyLists, null);
+            for (int i = 0; i < comps.Count; i++)
+            {
+                Component mesh = (Component)comps[i];
+                Util.FlipPolygons(mesh, (ArrayList)polyLists[i], IsSymmetryFlagOn);
+                mesh.UpdateMesh();
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        private static ArrayList VisiblePolygonsOf(Component mesh, bool selectedOnly)
+        {
+            ArrayList polys = new ArrayList();
+            foreach (Polygon p in mesh.ar_Polys)
+            {
+                if (p != null && !p.hidden && (!selectedOnly || p.selected)) polys.Add(p);
+            }
+            return polys;
+        }
+
+        /// <summary>Every polygon of the selected objects.</summary>
+        private void FlipCharacter()
+        {
+            FlipPolygonsOf(SelectedEditableMeshes(), delegate (Component m) { return VisiblePolygonsOf(m, false); }, "Flip objects");
+        }
+
+        /// <summary>Every polygon of the selected meshes of the current object.</summary>
+        private void FlipComponent()
+        {
+            ArrayList meshes = new ArrayList();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                if (mesh.Selected || (mesh.subdivisionComponent != null && mesh.subdivisionComponent.Selected)) meshes.Add(mesh);
+            }
+            FlipPolygonsOf(meshes, delegate (Component m) { return VisiblePolygonsOf(m, false); }, "Flip meshes");
+        }
+
+        /// <summary>The selected polygons.</summary>
+        private void FlipPolygons()
+        {
+            FlipPolygonsOf(SelectedEditableMeshes(), delegate (Component m) { return VisiblePolygonsOf(m, true); }, "Flip polygons");
+        }
+
+        public void cbxFlip_Click(object sender, EventArgs e)
+        {
+            FlipComponent();
+        }
+
+        /// <summary>Subdivides (mesh smooth) the selected meshes of the current object by the given levels.</summary>
+        private void MeshSmoothSelectedComponent(int level)
+        {
+            if (UIProcessBlocked || characterCurrent == null || !characterCurrent.isMeshObject)
+            {
+                return;
+            }
+            ArrayList comps = new ArrayList();
+            foreach (Component c in characterCurrent.components)
+            {
+                if (c.Selected && !c.Disabled) comps.Add(c);
+            }
+            if (comps.Count == 0)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperaryPolygonCreateKey("Mesh smooth", new ArrayList { characterCurrent }, comps, null, null);
+            bool any = false;
+            foreach (Component c in comps)
+            {
+                Component smoothed = c;
+                any |= SubdivideOp.SmoothComponent(ref smoothed, level);
+            }
+            if (any)
+            {
+                undoRedoManager.ConfirmTemperaryKey();
+                characterCurrent.ComputeProfileData();
+            }
+            else
+            {
+                undoRedoManager.UnconfirmTemperaryKey();
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        public void MeshSmoothSelectedComponent1() { MeshSmoothSelectedComponent(1); }
+        public void MeshSmoothSelectedComponent2() { MeshSmoothSelectedComponent(2); }
+
+        #endregion
+    }
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Collections;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// Polygon commands run on the selected polygons of the edited meshes, and the selection as
+    /// a list of items.
+    /// </summary>
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>
+        /// Runs edit on the selected polygons of each selected editable mesh (with
+        /// highlightedOnly, on the polygon under the cursor) as one undoable step; edit returns
+        /// true when it changed the mesh, which is then rebuilt.
+        /// </summary>
+        private void EditSelectedPolygons(string description, bool highlightedOnly, Func<Component, ArrayList, bool> edit)
+        {
+            if (UIProcessBlocked || characterCurrent == null || !characterCurrent.isMeshObject) return;
+            Hashtable table = new Hashtable();
+            if (highlightedOnly)
+            {
+                Polygon hp = this.streamLineEngine.HighlightedPoly;
+                if (hp != null && hp.ContainedInComponent())
+                {
+                    table[hp.component] = new ArrayList { hp };
+                }
+            }
+            else
+            {
+                foreach (Component mesh in SelectedEditableMeshes())
+                {
+                    ArrayList polys = new ArrayList();
+                    foreach (Polygon p in mesh.ar_Polys)
+                    {
+                        if (p != null && p.selected && !p.hidden) polys.Add(p);
+                    }
+                    if (polys.Count > 0) table[mesh] = polys;
+                }
+            }
+            if (table.Count == 0) return;
+            undoRedoManager.CreateTemperary(description, null, new ArrayList(table.Keys));
+            bool changed = false;
+            foreach (DictionaryEntry entry in table)
+            {
+                Component mesh = (Component)entry.Key;
+                if (edit(mesh, (ArrayList)entry.Value))
+                {
+                    changed = true;
+                    mesh.meshNotUpdated = true;
+                    mesh.UpdateMesh();
+                    mesh.changeFlags.transformed = true;
+                }
+            }
+            if (changed) undoRedoManager.ConfirmTemperaryKey();
+            else undoRedoManager.UnconfirmTemperaryKey();
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        private void TriangulatePolys() { TriangulatePolys(false); }
+
+        /// <summary>Splits the selected polygons (or the one under the cursor) into triangles.</summary>
+        private void TriangulatePolys(bool highlightedOnly)
+        {
+            EditSelectedPolygons("Triangulate", highlightedOnly, delegate (Component mesh, ArrayList polys)
+            {
+                bool changed = false;
+                foreach (Polygon p in polys)
+                {
+                    if (p.ContainedInComponent() && Util.TriangulatPolygon(mesh, p).Count > 0) changed = true;
+                }
+                return changed;
+            });
+        }
+
+        /// <summary>Re-divides the selected polygons into well shaped ones.</summary>
+        private void OptimizePolygons()
+        {
+            EditSelectedPolygons("Optimize polygons", false, delegate (Component mesh, ArrayList polys)
+            {
+                bool changed;
+                Util.OptimizePolygons(mesh, polys, out changed);
+                return changed;
+            });
+        }
+
+        /// <summary>The selected items of the current mode: objects, meshes, or vertices, edges or polygons.</summary>
+        public ArrayList Selection
+        {
+            get
+            {
+                ArrayList items = new ArrayList();
+                switch (currentObjectMode)
+                {
+                    case ObjectMode.vertex:
+                    case ObjectMode.edge:
+                    case ObjectMode.polygon:
+                        foreach (Component mesh in SelectedEditableMeshes())
+                        {
+                            if (currentObjectMode == ObjectMode.vertex)
+                            {
+                                foreach (Vertex v in mesh.ar_Vertexs) if (v != null && IsHardSelected(v)) items.Add(v);
+                            }
+                            else if (currentObjectMode == ObjectMode.edge)
+                            {
+                                foreach (Edge e in mesh.ar_Edges) if (e != null && e.selected) items.Add(e);
+                            }
+                            else
+                            {
+                                foreach (Polygon p in mesh.ar_Polys) if (p != null && p.selected) items.Add(p);
+                            }
+                        }
+                        break;
+                    case ObjectMode.component:
+                        foreach (CharacterHolder ch in AllSelectedCharacters)
+                        {
+                            foreach (Component c in ch.components) if (c.selected) items.Add(c);
+                        }
+                        break;
+                    default:
+                        items.AddRange(AllSelectedCharacters);
+                        break;
+                }
+                return items;
+            }
+        }
+
+        /// <summary>Fires the stream line tool that ran last again.</summary>
+        public void RepeatLastStreamLineTool()
+        {
+            this.streamLineEngine.ActivateLastUsedStreamLineTool(null);
+        }
+    }
+}
