@@ -1153,5 +1153,253 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+
+        #region grid snapping
+
+        /// <summary>
+        /// Looks for the grid point (snapToPoint) or else the nearer grid line (snapToLine) near
+        /// screen point (x, y) of the selected view, and records it in screenSnapInfo.gridSnapInfo
+        /// (in world space).
+        /// </summary>
+        private void FindGridSnapping(int x, int y, bool snapToPoint, bool snapToLine)
+        {
+            ScreenSnapInfo.GridSnapInfo info = this.screenSnapInfo.gridSnapInfo;
+            info.pointSnapped = false;
+            info.lineSnappedH = false;
+            info.lineSnappedV = false;
+            SlimDX.Vector3 projPt, projDir;
+            this.SelectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out projPt, out projDir);
+            bool hasSnapping = false;
+            SlimDX.Vector3 snappedGridPt, linePtH, linePtV;
+            float disH, disV;
+            bool snappedH, snappedV;
+            calculateGridSnappingX(x, y, projPt, projDir, ref hasSnapping, out snappedGridPt, out linePtH, out disH, out snappedH, out linePtV, out disV, out snappedV);
+            if (snapToPoint && snappedH && snappedV)
+            {
+                info.pointSnapped = true;
+                info.snappedPoint = snappedGridPt;
+            }
+            else if (snapToLine && snappedH && (!snappedV || disH <= disV))
+            {
+                info.lineSnappedH = true;
+                info.snappedPoint = linePtH;
+            }
+            else if (snapToLine && snappedV)
+            {
+                info.lineSnappedV = true;
+                info.snappedPoint = linePtV;
+            }
+        }
+
+        #endregion
+
+        #region library and viewport menu helpers
+
+        /// <summary>Opens a file with the program Windows associates with it.</summary>
+        public static void OpenInWin(string fileName)
+        {
+            try
+            {
+                System.Diagnostics.Process.Start(fileName);
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show("Failed to open " + fileName + ".\r\n" + e.Message);
+            }
+        }
+
+        /// <summary>True when a character of the scene was made from the given library character and mesh.</summary>
+        public bool UsingCharacterInfo(int characterID, int meshID)
+        {
+            foreach (Character character in this.containedCharacters)
+            {
+                if (character.characterID == characterID && character.meshID == meshID)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>Checks the view type items of the viewport menu that match the selected view.</summary>
+        public void UpdateViewportMenu()
+        {
+            AnimationDesignForm form = (AnimationDesignForm)this.mainForm;
+            PresentTarget ptv = this.SelectedPresentTarget;
+            ViewType viewType = ptv != null ? ptv.viewType : ViewType.Custom;
+            form.mnuCustomPerspective.Checked = viewType == ViewType.Custom;
+            form.mnuFrontView.Checked = viewType == ViewType.Front;
+            form.mnuBackView.Checked = viewType == ViewType.Back;
+            form.mnuLeftView.Checked = viewType == ViewType.Left;
+            form.mnuRightView.Checked = viewType == ViewType.Right;
+            form.mnuTopView.Checked = viewType == ViewType.Top;
+            form.mnuBottomView.Checked = viewType == ViewType.Bottom;
+            form.mnuCamera.Checked = viewType == ViewType.Camera;
+        }
+
+        #endregion
+
+        #region recent files and searches
+
+        /// <summary>
+        /// Reads the file SaveRecentFilesAndSearchings writes: the recent files that still exist
+        /// and the three tool search histories. A missing file or table leaves that list as it is.
+        /// </summary>
+        private void ApplyRecentFilesAndSearchings()
+        {
+            try
+            {
+                string file = GetRecentFilesAndSearchingsFileName();
+                if (!File.Exists(file))
+                {
+                    return;
+                }
+                DataSet dataSet = new DataSet();
+                dataSet.ReadXml(file, XmlReadMode.ReadSchema);
+
+                DataTable tableRecentFiles = dataSet.Tables["RecentFiles"];
+                if (tableRecentFiles != null)
+                {
+                    ArrayList fileNames = new ArrayList();
+                    foreach (DataRow row in tableRecentFiles.Rows)
+                    {
+                        string fileName = row["FileName"] as string;
+                        if (fileName != null && File.Exists(fileName))
+                        {
+                            fileNames.Add(fileName);
+                        }
+                    }
+                    ((AnimationDesignForm)this.mainForm).RestoreRecentFiles(fileNames);
+                }
+                ArrayList strings = ReadSearchStrings(dataSet, "RecentToolSearchStrings");
+                if (strings != null)
+                {
+                    ToolSearchControl.SetRecentToolSearchStrings(strings);
+                }
+                strings = ReadSearchStrings(dataSet, "RecentToolSearchStringsRadialMenu");
+                if (strings != null)
+                {
+                    RadialMenuCustomizeFormDerived.SetRecentToolSearchStrings(strings);
+                }
+                strings = ReadSearchStrings(dataSet, "RecentToolSearchStringsHotkeyEditor");
+                if (strings != null)
+                {
+                    OperationCustomizeFormDerived.SetRecentToolSearchStrings(strings);
+                }
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    MessageBox.Show(e.ToString());
+                }
+            }
+        }
+
+        /// <summary>The "String" column of the named table, or null when the table is absent.</summary>
+        private static ArrayList ReadSearchStrings(DataSet dataSet, string tableName)
+        {
+            DataTable table = dataSet.Tables[tableName];
+            if (table == null || table.Columns["String"] == null)
+            {
+                return null;
+            }
+            ArrayList strings = new ArrayList();
+            foreach (DataRow row in table.Rows)
+            {
+                strings.Add(row["String"]);
+            }
+            return strings;
+        }
+
+        #endregion
+
+        #region keys of the special characters (first keys when a character is added)
+
+        /// <summary>Puts step into the character's additional action at its reading, replacing a step already there.</summary>
+        private static void PutAdditionalActionStep(Character character, BaseStep step)
+        {
+            AdditionalAction action = character.boneAction.additionalAction;
+            for (int i = action.steps.Count - 1; i >= 0; i--)
+            {
+                if (((BasicStep)action.steps[i]).timeScaleReading == step.timeScaleReading)
+                {
+                    action.steps.RemoveAt(i);
+                }
+            }
+            step.parent = action;
+            action.steps.Add(step);
+            action.SortStepsByTime();
+        }
+
+        /// <summary>A tweening key at the reading, at tweening position 0.</summary>
+        private void CreateTweenKey(Character character, int timeScaleReading)
+        {
+            BaseTweeningCharacter.TweenActionStep step = new BaseTweeningCharacter.TweenActionStep();
+            step.timeScaleReading = timeScaleReading;
+            PutAdditionalActionStep(character, step);
+        }
+
+        /// <summary>A blade key at the reading with the default blade shape.</summary>
+        private void CreateBladeKey(Character character, int timeScaleReading)
+        {
+            BladeCharacter.BladeActionStep step = new BladeCharacter.BladeActionStep();
+            step.timeScaleReading = timeScaleReading;
+            PutAdditionalActionStep(character, step);
+        }
+
+        /// <summary>A camera key at the reading holding the camera's view angle, aspect and clip planes.</summary>
+        private void CreateCameraKey(Character character, int timeScaleReading)
+        {
+            CameraCharacter camera = (CameraCharacter)character;
+            CameraCharacter.CameraActionStep step = new CameraCharacter.CameraActionStep();
+            step.timeScaleReading = timeScaleReading;
+            step.eyeViewAngle = camera.EyeViewAngle;
+            step.fAspect = camera.FAspect;
+            step.nearViewPlanePos = camera.nearViewPlanePos;
+            step.farViewPlanePos = camera.farViewPlanePos;
+            PutAdditionalActionStep(character, step);
+        }
+
+        /// <summary>A light key at the reading holding the light's colours, attenuation, cone and range.</summary>
+        private void CreateLightKey(Character character, int timeScaleReading, bool recordKeyNeeded)
+        {
+            if (recordKeyNeeded)
+            {
+                CreateKeyRecordForUndo(character, "Set light");
+            }
+            LightCharacter light = (LightCharacter)character;
+            LightCharacter.LightActionStep step = new LightCharacter.LightActionStep();
+            step.timeScaleReading = timeScaleReading;
+            step.diffuse = light.diffuse;
+            step.ambient = light.ambient;
+            step.specular = light.specular;
+            step.attenuation0 = light.attenuation0;
+            step.falloff = light.falloff;
+            step.innerConeAngle = light.innerConeAngle;
+            step.outerConeAngle = light.outerConeAngle;
+            step.range = light.range;
+            PutAdditionalActionStep(character, step);
+        }
+
+        #endregion
+
+        #region scene commands of the animation design menu
+
+        /// <summary>Removes the selected character from the scene (asking to save when it is the last one with unsaved keys).</summary>
+        private void RemoveSelectedCharacter()
+        {
+            this.operationManager.OnCharacterRemoved(this.operationManager.SelectedCharacter, true, true);
+            this.UpdateAllViews();
+        }
+
+        /// <summary>Clears the undo and redo history of the animation design.</summary>
+        private void ClearHistry()
+        {
+            this.undoRedoManager.Clear();
+            this.UpdateView();
+        }
+
+        #endregion
     }
 }

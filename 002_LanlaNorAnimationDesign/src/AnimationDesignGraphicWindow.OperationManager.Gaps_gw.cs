@@ -243,6 +243,12 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
+                /// <summary>Shows the bone's local position in the axis input control (as the modeler's bone poser does).</summary>
+                public void PresentPosition(Matrix matrix)
+                {
+                    operationManager.mainForm.axisInputControl.PresentPosition(matrix);
+                }
+
                 /// <summary>
                 /// Moves the selected bone by amount along the gizmo's axis (0 X, 1 Y, 2 Z), as a drag
                 /// on that axis would, and keys the moved bones.
@@ -268,23 +274,6 @@ namespace LanlaNor.AnimationDesign
 
             private partial class AttachFrame : LiveOnOperation, AnimationDesignGraphicWindow.ISingleInput
             {
-                public AttachFrame(AnimationDesignGraphicWindow graphicWindow, OperationManager operationManager)
-                    : base(graphicWindow, operationManager)
-                {
-                    helpKeyString = "Topics/Animation Design/Key Level Setting/Object Bone Control/AttachBone.htm";
-                    instructionStrings = new string[]
-                        {
-                            "Mouse over the desired bone, left click to select it as attaching bone.",
-                            "Mouse over the desired attaching target bone or spline, left click to assign bone attaching constraint.",
-                            "Mouse over the different attaching target bone or spline, left click to change bone attaching constraint's attching target. \r\nOr Mouse over the attaching target spline, left click to set new attaching position on the spline. \r\nOr mouse over the attaching target bone, left click to free the current attaching constraint. \r\nOr right double click to clear selections."
-                        };
-                    motionGismo = new MotionGismo(this.operationManager.graphicWindow);
-                    controlCheckBox = (graphicWindow.mainForm as AnimationDesignForm).animationMainControl.cbxAttachFrame;
-                    controlCbxCheckedImgIndex = 23;
-                    controlCbxUnCheckedImgIndex = 22;
-                    this.operationManager.mainForm.KeyDown += new KeyEventHandler(this.mainForm_KeyDown);
-                }
-
                 /// <summary>Drops the bone selection and the attaching targets.</summary>
                 private void CleanUp()
                 {
@@ -382,6 +371,31 @@ namespace LanlaNor.AnimationDesign
                 {
                     rotationGismoCurrent = new RotationGismoCurrent(graphicWindow);
                     controlCheckBox = ((AnimationDesignForm)graphicWindow.mainForm).animationMainControl.cbxRotateBody;
+                }
+            }
+
+            /// <summary>A click on an animation control box starts the live operation that box belongs to.</summary>
+            public void CheckBoxClick(object sender, EventArgs e)
+            {
+                foreach (LiveOnOperation operation in this.operations)
+                {
+                    if (operation.ControlCheckBox != null && operation.ControlCheckBox == sender)
+                    {
+                        if (this.liveOnOperationCurrent != operation)
+                        {
+                            this.StartLiveOnOperation(operation);
+                        }
+                        return;
+                    }
+                }
+            }
+
+            public partial class LiveOnOperation : BaseLiveOnOperation
+            {
+                /// <summary>The animation control box that shows this operation.</summary>
+                public CheckBox ControlCheckBox
+                {
+                    get { return this.controlCheckBox; }
                 }
             }
 

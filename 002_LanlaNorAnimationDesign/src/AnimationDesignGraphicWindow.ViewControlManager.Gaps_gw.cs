@@ -81,6 +81,24 @@ namespace LanlaNor.AnimationDesign
                 refPt = ptv.vEyePt - vEyeVector;
             }
 
+            // Whether axis view commands may turn a view that looks through a camera into another view.
+            private bool switchOutCameraViewEnabled;
+
+            /// <summary>Turns 2D pan and zoom of the selected view on or off; its projection is rebuilt.</summary>
+            private void Mnu2DPanZoomEnabled_Click(object sender, System.EventArgs e)
+            {
+                PresentTarget ptv = graphicWindow.selectedPresentTarget;
+                if (ptv == null)
+                {
+                    return;
+                }
+                RecordViewParemeters(graphicWindow.SelectedPresentTargetIndex);
+                ptv.is2DanZoomSet = !ptv.is2DanZoomSet;
+                ptv.RefreshProjectionMatrix();
+                graphicWindow.OnViewChanged();
+                graphicWindow.UpdateAllViews();
+            }
+
             public void SelectAndMaximizePerspectiveView() { SelectAndMaximizeView(AbstractGraphicWindow.ViewType.Custom); }
             public void SelectAndMaximizeTopView() { SelectAndMaximizeView(AbstractGraphicWindow.ViewType.Top); }
             public void SelectAndMaximizeBottomView() { SelectAndMaximizeView(AbstractGraphicWindow.ViewType.Bottom); }

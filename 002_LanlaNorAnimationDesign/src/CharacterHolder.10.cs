@@ -206,7 +206,7 @@ namespace LanlaNor.AnimationDesign
 
                     foreach (Vertex vc in comp2.ar_ISOVertexs)
                     {
-                        vc.component.v[vc.Batched_verticeLink_index].vPos = Vector3.TransformCoordinate(vc.component.v[vc.Batched_verticeLink_index].vPos, mn);
+                        if (vc != null && vc.refVPos != null) vc.refVPos.v = Vector3.TransformCoordinate(vc.refVPos.v, mn);
                     }
 
                     // Mirroring reverses triangle winding. The polygons are flipped to restore the

@@ -11,7 +11,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Subdivides the base mesh of component to the given level and puts the most subdivided
         /// level, with its mesh built, in place of the component in its holder's list. Level 0
-        /// removes the subdivision.
+        /// removes the subdivision and shows the base mesh again.
         /// </summary>
         public static void SubDivideComponent(Component component, int subdivisionLevel)
         {
@@ -31,10 +31,8 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
             }
-            if (subdivided != baseMesh)
-            {
-                subdivided.UpdateMesh();
-            }
+            // The shown level owns the shared mesh container, so its mesh is rebuilt.
+            subdivided.UpdateMesh();
         }
 
         /// <summary>
@@ -387,6 +385,13 @@ namespace LanlaNor.AnimationDesign
                 for (int i = nv + ne; i < nv + ne + np; i++)
                 {
                     geo[i].vPos_XXX = ComputeFacePoint(child, i);
+                }
+                // As in the build, a holder with sudNotSmooth keeps the unsmoothed points.
+                if (child.characterHolder != null && child.characterHolder.sudNotSmooth)
+                {
+                    parent = child;
+                    child = child.subdivisionComponent;
+                    continue;
                 }
                 for (int i = 0; i < child.totalNumVertexs; i++)
                 {

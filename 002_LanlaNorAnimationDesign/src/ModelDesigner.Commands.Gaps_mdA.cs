@@ -346,5 +346,70 @@ namespace LanlaNor.AnimationDesign
         public void MeshSmoothSelectedComponent2() { MeshSmoothSelectedComponent(2); }
 
         #endregion
+        #region align to what is under the cursor
+
+        /// <summary>
+        /// Moves the selected objects onto the object (or, with toMesh, the mesh) under the
+        /// cursor: its position, its orientation, or both, as one undo step.
+        /// </summary>
+        private void AlignToUnderPt(bool toMesh, bool position, bool orientation)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList selected = AllSelectedCharacters;
+            if (selected.Count == 0)
+            {
+                return;
+            }
+            AbstractGraphicWindow.CursorClerk clerk = graphicWindow.selectedPresentTarget.cursorClerk;
+            object snapped;
+            ArrayList excluded = TransformManager.excludeSnappingObjects;
+            ArrayList added = new ArrayList();
+            foreach (CharacterHolder ch in selected)
+            {
+                if (!excluded.Contains(ch)) { excluded.Add(ch); added.Add(ch); }
+            }
+            try
+            {
+                GetSnapPoint(false, null, clerk.xCurrent, clerk.yCurrent, false, false, false, false, false, false, false, false, false, !toMesh, toMesh, null, out snapped);
+            }
+            finally
+            {
+                foreach (object o in added) excluded.Remove(o);
+            }
+            Matrix target;
+            if (!toMesh && snapped is CharacterHolder)
+            {
+                target = ((BasicVisibleObject)((CharacterHolder)snapped).CharacterObject).BaseMatrix;
+            }
+            else if (toMesh && snapped is Component)
+            {
+                target = My3DUtil.NormalizeMatrix(((Component)snapped).frame.CombinedTransformationMatrix);
+            }
+            else
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperaryCharacterManipulationKey("Align to object under cursor", selected);
+            foreach (CharacterHolder ch in selected)
+            {
+                if (ch == snapped || ch.isInstance) continue;
+                ChangeCharacterBaseMatrix(ch, target, position && !orientation, orientation && !position, false);
+                ch.ComputeProfileData();
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            graphicWindow.UpdateAllViews();
+        }
+
+        public void AlignToUnderPtObject() { AlignToUnderPt(false, true, true); }
+        public void AlignToUnderPtObjectPosOnly() { AlignToUnderPt(false, true, false); }
+        public void AlignToUnderPtObjectOrientationOnly() { AlignToUnderPt(false, false, true); }
+        public void AlignToUnderPtMesh() { AlignToUnderPt(true, true, true); }
+        public void AlignToUnderPtMeshPosOnly() { AlignToUnderPt(true, true, false); }
+        public void AlignToUnderPtMeshOrientationOnly() { AlignToUnderPt(true, false, true); }
+
+        #endregion
     }
 }

@@ -171,14 +171,24 @@ namespace LanlaNor.AnimationDesign
         private void CreateNGon() { CreatePrimitive(createNGonOp); }
         private void CreateText() { CreatePrimitive(createTextOp); }
 
-        /// <summary>Puts the default settings back into every primitive tool.</summary>
+        /// <summary>Puts the saved default settings back into every tool (the primitive tools keep theirs).</summary>
         private void LoadDefaultPrimitiveSettings()
         {
-            foreach (CreateBasicObjectOp op in new CreateBasicObjectOp[] { createBoxOp, createPlaneOp, createSphereOp, createGeoSphereOp, createCylinderOp, createTorusOp, createNGonOp, createTextOp })
+            foreach (BaseModelingOperation op in visualTools)
             {
+                op.LoadDefaultPrimitiveSettings();
+            }
+        }
+
+        /// <summary>Gives every tool its settings from the preference data set, as RetrieveModelingSettings stored them.</summary>
+        public void ApplyModelingSettings(System.Data.DataSet ds)
+        {
+            foreach (object o in visualTools)
+            {
+                BaseModelingOperation op = o as BaseModelingOperation;
                 if (op != null)
                 {
-                    op.LoadDefaultPrimitiveSettings();
+                    op.LoadPrimitiveSettings(ds);
                 }
             }
         }

@@ -185,6 +185,37 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
+        /// Subdivision on or off for the selected editable meshes: shown subdivided meshes go back
+        /// to their base mesh, keeping their level for the next toggle; otherwise each comes back
+        /// at its kept level (or the preset level).
+        /// </summary>
+        private void ToggleSubdivision()
+        {
+            if (UIProcessBlocked) return;
+            bool anySubdivided = false;
+            foreach (CharacterHolder ch in this.AllSelectedEditableMeshCharacters)
+            {
+                foreach (Component c in ch.components)
+                {
+                    if (c != c.baseMeshComponent)
+                    {
+                        anySubdivided = true;
+                        c.baseMeshComponent.subdToggleLevel = c.subdivisionLevel;
+                    }
+                }
+            }
+            if (anySubdivided)
+            {
+                this.OnInfoSubDivisionObject("Desubdivision", 0);
+                this.graphicWindow.UpdateAllViews();
+            }
+            else
+            {
+                this.TurnOnSubdivisionCore();
+            }
+        }
+
+        /// <summary>
         /// Rebuilds the subdivision of every subdivided mesh of the scene at its level, after a
         /// subdivision setting (smoothing or crease spacing) changed.
         /// </summary>

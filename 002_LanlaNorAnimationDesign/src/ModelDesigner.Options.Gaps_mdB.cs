@@ -292,6 +292,36 @@ namespace LanlaNor.AnimationDesign
 
         #endregion
 
+        #region hard edge style
+
+        /// <summary>
+        /// Hard edges are worked out per polygon (polygon) or per triangle (false); objects shown
+        /// with hard edges rebuild their skin to show the new style.
+        /// </summary>
+        private void SetHardEdgeStyle(bool polygon)
+        {
+            mainForm.mnuHardEdgeStylePolygon.Checked = polygon;
+            mainForm.mnuHardEdgeStyleTriangle.Checked = !polygon;
+            BaseCharacterHolder.polygonBaseSharpEdgeRenderStyle = polygon;
+            foreach (CharacterHolder ch in AllModelCharacters)
+            {
+                if (ch.isInstance || !ch.renderInSharpEdges) continue;
+                ch.changeFlags.boneTransformed = true;
+                ch.changeFlags.skinModified = true;
+                foreach (Component component in ch.components)
+                {
+                    component.changeFlags.skinModified = true;
+                }
+                UpdateCharacter(ch);
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        private void SetHardEdgeStylePolygon() { SetHardEdgeStyle(true); }
+        private void SetHardEdgeStyleTriangle() { SetHardEdgeStyle(false); }
+
+        #endregion
+
         #region organic flag
 
         /// <summary>Marks the selected mesh holders as organic (their sources for instances).</summary>

@@ -98,11 +98,11 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Moves the selected vertices of the selected editable meshes by a world vector, as one undo step.</summary>
         private void MoveSelectedVertices(Vector3 delta, string description)
         {
-            TransformSelectedVertices(description, delegate (Component mesh, ArrayList verts) { return delegate (Vector3 p) { return p + delta; }; });
+            TransformSelectedVertices(description, delegate (Component mesh, ArrayList verts) { return delegate (BaseVertex v, Vector3 p) { return p + delta; }; });
         }
 
         /// <summary>Gives, for the selected vertices of one mesh, the function from a world position to its new one.</summary>
-        private delegate Func<Vector3, Vector3> VertexMapping(Component mesh, ArrayList verts);
+        private delegate Func<BaseVertex, Vector3, Vector3> VertexMapping(Component mesh, ArrayList verts);
 
         /// <summary>Moves the selected vertices of the selected editable meshes through a mapping of world positions, as one undo step.</summary>
         private void TransformSelectedVertices(string description, VertexMapping mapping)
@@ -149,10 +149,10 @@ namespace LanlaNor.AnimationDesign
                         ArrayList verts = (ArrayList)vertsOfComs[j];
                         BaseComponent.RecordVertexSmoothGroupInfoRecord(mesh);
                         Matrix toLocal = Matrix.Invert(mesh.frame.CombinedTransformationMatrix);
-                        Func<Vector3, Vector3> map = mapping(mesh, verts);
+                        Func<BaseVertex, Vector3, Vector3> map = mapping(mesh, verts);
                         foreach (BaseVertex v in verts)
                         {
-                            Vector3 world = map(BaseVertex.ComputeWorldPosition(v));
+                            Vector3 world = map(v, BaseVertex.ComputeWorldPosition(v));
                             mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(world, toLocal);
                             if (IsSymmetryFlagOn && mesh.symmetryAxis > -1)
                             {
@@ -300,9 +300,108 @@ namespace LanlaNor.AnimationDesign
                 }
                 center /= Math.Max(1, verts.Count);
                 normal = My3DUtil.NormalizeVector3(Vector3.TransformNormal(normal, mesh.frame.CombinedTransformationMatrix));
-                return delegate (Vector3 p) { return p - normal * Vector3.Dot(p - center, normal); };
+                return delegate (BaseVertex v, Vector3 p) { return p - normal * Vector3.Dot(p - center, normal); };
             });
         }
+
+        #endregion
+        #region loop relax and tidy
+
+        /// <summary>
+        /// New world positions for the inner vertices of each selected loop run: relaxing moves
+        /// each toward (or, with snapToMiddle, onto) the middle of its two loop neighbours; tidying
+        /// spaces the vertices evenly along the run. The custom option repeats the pass ten times.
+        /// </summary>
+        private Hashtable ComputeLoopAdjustedPositions(Component mesh, bool tidy, bool snapToMiddle, bool custom)
+        {
+            Hashtable result = new Hashtable();
+            foreach (ArrayList run in CollectAllLoopEdges(mesh, false))
+            {
+                bool closed;
+                ArrayList verts = new ArrayList();
+                ArrayList points = RunWorldPoints(run, out closed);
+                foreach (BaseVertex v in LoopEdgesToVertices(run, closed)) verts.Add(v);
+                int n = points.Count;
+                if (n < 3)
+                {
+                    continue;
+                }
+                Vector3[] pos = (Vector3[])points.ToArray(typeof(Vector3));
+                int passes = custom ? 10 : 1;
+                for (int pass = 0; pass < passes; pass++)
+                {
+                    if (tidy)
+                    {
+                        pos = EvenlySpaced(pos, closed);
+                    }
+                    Vector3[] next = (Vector3[])pos.Clone();
+                    for (int i = 0; i < n; i++)
+                    {
+                        if (!closed && (i == 0 || i == n - 1)) continue;
+                        Vector3 mid = (pos[(i - 1 + n) % n] + pos[(i + 1) % n]) * 0.5f;
+                        if (!tidy || snapToMiddle)
+                        {
+                            next[i] = snapToMiddle ? mid : Vector3.Lerp(pos[i], mid, 0.5f);
+                        }
+                    }
+                    pos = next;
+                }
+                for (int i = 0; i < n; i++)
+                {
+                    result[verts[i]] = pos[i];
+                }
+            }
+            return result;
+        }
+
+        /// <summary>Points moved along their polyline so they lie at equal distances (ends kept for an open one).</summary>
+        private static Vector3[] EvenlySpaced(Vector3[] pts, bool closed)
+        {
+            int n = pts.Length;
+            int segs = closed ? n : n - 1;
+            float[] acc = new float[segs + 1];
+            for (int i = 0; i < segs; i++)
+            {
+                acc[i + 1] = acc[i] + (pts[(i + 1) % n] - pts[i]).Length();
+            }
+            float total = acc[segs];
+            Vector3[] result = (Vector3[])pts.Clone();
+            if (total <= 0)
+            {
+                return result;
+            }
+            int count = closed ? n : n - 1;
+            for (int k = 1; k < (closed ? n : n - 1); k++)
+            {
+                float d = total * k / count;
+                int s = 0;
+                while (s < segs - 1 && acc[s + 1] < d) s++;
+                float len = acc[s + 1] - acc[s];
+                float t = len > 0 ? (d - acc[s]) / len : 0;
+                result[k] = Vector3.Lerp(pts[s], pts[(s + 1) % n], t);
+            }
+            return result;
+        }
+
+        private void AdjustLoops(bool tidy, bool snapToMiddle, bool custom, string description)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            TransformSelectedVertices(description, delegate (Component mesh, ArrayList verts)
+            {
+                Hashtable newPos = ComputeLoopAdjustedPositions(mesh, tidy, snapToMiddle, custom);
+                return delegate (BaseVertex v, Vector3 p) { return newPos.ContainsKey(v) ? (Vector3)newPos[v] : p; };
+            });
+        }
+
+        private void LoopRelax() { AdjustLoops(false, false, false, "Loop Relax"); }
+        private void LoopRelax_MidPos() { AdjustLoops(false, true, false, "Loop Relax"); }
+        private void LoopRelax_Custom() { AdjustLoops(false, true, true, "Loop Relax"); }
+        private void LoopTidyStandard() { AdjustLoops(true, false, false, "Loop Tidy"); }
+        private void LoopTidyMidPosition() { AdjustLoops(true, true, false, "Loop Tidy"); }
+        private void LoopTidyAdvanced() { AdjustLoops(true, true, true, "Loop Tidy"); }
 
         #endregion
     }

@@ -766,7 +766,7 @@ namespace LanlaNor.AnimationDesign
             /// Base for live operations. It registers with the manager on construction, and it
             /// restores each operation's previous frame selection when it re-enters.
             /// </summary>
-            public class LiveOnOperation : BaseLiveOnOperation
+            public partial class LiveOnOperation : BaseLiveOnOperation
             {
                 protected OperationManager operationManager;
                 protected BaseStep currentStepSave;

@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
         /// A candidate copy of UV layout from a source island onto a matching patch: the element
         /// maps both ways and how well the two match.
         /// </summary>
-        private class TopoCopyUnit
+        private partial class TopoCopyUnit
         {
             public Component component;
             public UVIsland islandSrc;
@@ -30,7 +30,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Polygons projected together from one direction when UVs are generated automatically.
         /// </summary>
-        public class AutoGenUnit
+        public partial class AutoGenUnit
         {
             public Vector3 vDir;
             public ArrayList polys;

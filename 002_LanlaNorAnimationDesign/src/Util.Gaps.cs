@@ -251,7 +251,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// The selected subobjects of one component, split into connected groups.
         /// </summary>
-        public class SubobjectSelectionUnit
+        public partial class SubobjectSelectionUnit
         {
             public enum SpaceStyle { Local, World }
 

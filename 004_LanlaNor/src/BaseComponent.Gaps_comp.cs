@@ -105,10 +105,12 @@ namespace LanlaNor
 			int numFaces = faceIndices == null ? 0 : faceIndices.Length / 3;
 			newFaceIndex = new int[numFaces];
 			component.AllocateNewGeometryInMemory(points.Length, 0, numFaces);
+			// The designer's components get the designer's element types; others keep the bases.
+			bool designer = component is LanlaNor.AnimationDesign.Component;
 			BaseVertex[] verts = new BaseVertex[points.Length];
 			for (int i = 0; i < points.Length; i++)
 			{
-				verts[i] = new Vertex(component);
+				verts[i] = designer ? new Vertex(component) : new BaseVertex(component);
 				component.AddVertexIntoArray(verts[i]);
 				component.ar_VertexGeometryInfos[verts[i].vertexIndexInArray].vPos_XXX = points[i];
 			}
@@ -126,7 +128,7 @@ namespace LanlaNor
 					if (existing != null && component.ar_EdgeGeometryInfos[existing.edgeIndexInArray].polyB > -1) valid = false;
 				}
 				if (!valid) continue;
-				BasePolygon poly = new LanlaNor.AnimationDesign.Polygon(component);
+				BasePolygon poly = designer ? new LanlaNor.AnimationDesign.Polygon(component) : new BasePolygon(component);
 				component.AddPolyIntoArray(poly);
 				for (int k = 0; k < 3; k++)
 				{
@@ -138,7 +140,7 @@ namespace LanlaNor
 					BaseEdge edge = (BaseEdge)edgeTable[key];
 					if (edge == null)
 					{
-						edge = new Edge(component);
+						edge = designer ? new Edge(component) : new BaseEdge(component);
 						component.AddEdgeIntoArray(edge);
 						component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertA = verts[idx[k]].vertexIndexInArray;
 						component.ar_EdgeGeometryInfos[edge.edgeIndexInArray].vertB = verts[idx[(k + 1) % 3]].vertexIndexInArray;
