@@ -11,8 +11,7 @@ namespace LanlaNor.AnimationDesign
     /// The two small typed-input boxes of the bottom bar: one value (used by operations that take a
     /// single number, such as the position of a bone on a curve) and one position. Operations show
     /// their current value with PresentValue/PresentPosition; Apply hands the typed value to the
-    /// current operation (ApplyValue(float) / SetPosition(Vector3)). The boxes are made on first use
-    /// and start hidden.
+    /// current operation (ApplyValue(float) / SetPosition(Vector3)). The boxes start hidden.
     /// </summary>
     public partial class AnimationDesignForm
     {
@@ -26,7 +25,7 @@ namespace LanlaNor.AnimationDesign
                 if (singleInputControlInternal == null)
                 {
                     singleInputControlInternal = new SingleInputBox(this);
-                    AddBottomInputControl(singleInputControlInternal);
+                    singleInputControlInternal.Visible = false;
                 }
                 return singleInputControlInternal;
             }
@@ -39,16 +38,23 @@ namespace LanlaNor.AnimationDesign
                 if (axisInputControlInternal == null)
                 {
                     axisInputControlInternal = new AxisInputBox(this);
-                    AddBottomInputControl(axisInputControlInternal);
+                    axisInputControlInternal.Visible = false;
                 }
                 return axisInputControlInternal;
             }
         }
 
+        /// <summary>The input boxes go into the bottom bar when the form loads (not while a caller walks its controls).</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            AddBottomInputControl(singleInputControl);
+            AddBottomInputControl(axisInputControl);
+            base.OnLoad(e);
+        }
+
         private void AddBottomInputControl(Control c)
         {
-            c.Visible = false;
-            if (gbxBottomControls != null)
+            if (gbxBottomControls != null && !gbxBottomControls.Controls.Contains(c))
             {
                 c.Location = new Point(Math.Max(0, gbxBottomControls.Width - c.Width - 4), 4);
                 c.Anchor = AnchorStyles.Top | AnchorStyles.Right;

@@ -375,8 +375,8 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Switches the window to mode: stops a playing animation, records the mode (also as the
-        /// index saved with the settings), checks the matching animation mode button and tells the
-        /// front forms that the mode changed.
+        /// index saved with the settings), sets up the main form for it, checks the matching
+        /// animation mode button and tells the front forms that the mode changed.
         /// </summary>
         public void SetDesignMode(DesignMode mode)
         {
@@ -386,6 +386,7 @@ namespace LanlaNor.AnimationDesign
             }
             this.designMode = mode;
             this.designModeIndex = (int)mode;
+            SetMainFormInterFaceMode();
             AnimationDesignForm form = (AnimationDesignForm)this.mainForm;
             if (mode == DesignMode.curveCharacterCreation)
             {
@@ -1393,11 +1394,105 @@ namespace LanlaNor.AnimationDesign
             this.UpdateAllViews();
         }
 
+        /// <summary>Hides the selected character (selectedOnly) or else every other character from the design view.</summary>
+        private void HideCharacter(bool selectedOnly)
+        {
+            if (!selectedOnly)
+            {
+                HideUnselectedCharacters();
+                return;
+            }
+            Character selected = this.SelectedCharacter;
+            if (selected != null)
+            {
+                selected.isDesignVisible = false;
+                ResetCharacterNameComboBox();
+                UpdateAllViews();
+            }
+        }
+
+        /// <summary>The play box starts playback, or stops it while playing.</summary>
+        private void PlayAnimation_Click()
+        {
+            this.IsPlayingAnimation = !this.IsPlayingAnimation;
+        }
+
+        // The scale copied with savedBoneMatrix by "Copy bone matrix".
+        private Vector3 savedBoneScale = new Vector3(1, 1, 1);
+
+        /// <summary>Pastes the copied bone matrix and scale into the bone key selected on the time line.</summary>
+        private void PasteBoneMatrix()
+        {
+            FrameActionStep step = this.timeScaler.selectedStep as FrameActionStep;
+            if (this.savedBoneMatrix == null || step == null)
+            {
+                return;
+            }
+            Character character = step.FrameAction.action.character;
+            CreateKeyRecordForUndo(character, "Paste bone matrix");
+            step.boneActionSettings.matrix = this.savedBoneMatrix.matrix;
+            step.boneActionSettings.vScale = this.savedBoneScale;
+            DummyRunToSetStepPositions(character, true);
+            RunCharactersToTimeScaleReading(this.containedCharacters, this.timeScaler.currentScaleNum);
+            this.UpdateView();
+        }
+
+        /// <summary>Lets the user pick the scene background colour (both ends of the gradient).</summary>
+        private void SetSceneWindowBackColor()
+        {
+            using (ColorDialog dialog = new ColorDialog())
+            {
+                dialog.Color = this.sceneWindowBackColor;
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    this.BackColor1 = dialog.Color;
+                    this.BackColor2 = dialog.Color;
+                    this.UpdateAllViews();
+                }
+            }
+        }
+
         /// <summary>Clears the undo and redo history of the animation design.</summary>
         private void ClearHistry()
         {
             this.undoRedoManager.Clear();
             this.UpdateView();
+        }
+
+        #endregion
+
+        #region user tool windows
+
+        /// <summary>
+        /// Rebuilds every user tool window from the user button tool settings file (window i from
+        /// the rows of window i). When the colour scheme's colours and fonts file exists, the
+        /// colours and fonts are taken from there and not from this file.
+        /// </summary>
+        private void ApplyUserButtonToolSettings()
+        {
+            try
+            {
+                string file = GetUserButtonToolSettingsFileName();
+                if (!File.Exists(file))
+                {
+                    return;
+                }
+                DataSet ds = new DataSet();
+                ds.ReadXml(file, XmlReadMode.ReadSchema);
+                bool colorSettingsMovedToDifferentFile = File.Exists(GetUserButtonToolSettingsFileName_ColorsFonts());
+                ArrayList windows = ((AnimationDesignForm)this.mainForm).userToolWindowControls;
+                for (int i = 0; i < windows.Count; i++)
+                {
+                    ((UserToolWindowControl)windows[i]).ApplyUserButtonToolSettings(i, ds, colorSettingsMovedToDifferentFile);
+                }
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    MessageBox.Show(e.ToString());
+                }
+            }
         }
 
         #endregion

@@ -572,7 +572,7 @@ namespace LanlaNor.AnimationDesign
                                 frame_node_Table.Add(character.frameRoot, rootNode);
                                 node_frame_Table.Add(rootNode, character.frameRoot);
 
-                                rootNode.BuildComponent(graphicWindow, this, characterHolder,
+                                rootNode.BuildComponent((BaseGraphicWindow)graphicWindow, this, characterHolder,
                                                     character.frameRoot, colladaObj, symbol_skinMaterial_table);
 
                                 GrowCharacterHierarchy(graphicWindow, frame_node_Table, node_frame_Table,
@@ -819,7 +819,7 @@ namespace LanlaNor.AnimationDesign
                                 frame_node_Table.Add(frame2, node);
                                 node_frame_Table.Add(node, frame2);
 
-                                node.BuildComponent(graphicWindow, this, characterHolder, frame2, colladaObj,
+                                node.BuildComponent((BaseGraphicWindow)graphicWindow, this, characterHolder, frame2, colladaObj,
                                                     symbol_skinMaterial_table);
 
                                 foreach (Node node2 in node.ar_node)

@@ -495,5 +495,58 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+        #region freezing object transforms
+
+        /// <summary>
+        /// Resets the scale (or the orientation) of the selected objects to identity while their
+        /// meshes stay where they are: the root frame takes up what the object's matrix loses.
+        /// </summary>
+        private void FreezeObjectTransform(bool scale, bool orientation, string description)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList chs = new ArrayList();
+            foreach (CharacterHolder ch in AllSelectedCharacters)
+            {
+                if (!ch.isInstance && ch.CharacterObject != null && ch.CharacterObject.frameRoot != null) chs.Add(ch);
+            }
+            if (chs.Count == 0)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperaryFrameMatricesKey(description, chs, null, null);
+            foreach (CharacterHolder ch in chs)
+            {
+                BasicVisibleObject obj = (BasicVisibleObject)ch.CharacterObject;
+                Matrix oldObjectMatrix = obj.ObjectMatrix;
+                if (scale)
+                {
+                    obj.vScaleInternal = new Vector3(1, 1, 1);
+                }
+                if (orientation)
+                {
+                    Matrix b = obj.BaseMatrix;
+                    obj.BaseMatrix = Matrix.Translation(b.M41, b.M42, b.M43);
+                }
+                Matrix compensation = oldObjectMatrix * Matrix.Invert(obj.ObjectMatrix);
+                FrameDerived root = ch.CharacterObject.frameRoot;
+                root.TransformationMatrix = root.TransformationMatrix * compensation;
+                root.TransformMatrixPrev = root.TransformMatrixPrev * compensation;
+                obj.UpdateFrameMatrices();
+                ch.changeFlags.transformed = true;
+                ch.modified = true;
+                ch.ComputeProfileData();
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        private void FreezeObjectScale() { FreezeObjectTransform(true, false, "Freeze object scale"); }
+        private void FreezeObjectOrientation() { FreezeObjectTransform(false, true, "Freeze object orientation"); }
+
+        #endregion
     }
 }

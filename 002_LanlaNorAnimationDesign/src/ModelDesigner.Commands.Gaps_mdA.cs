@@ -411,5 +411,181 @@ namespace LanlaNor.AnimationDesign
         public void AlignToUnderPtMeshOrientationOnly() { AlignToUnderPt(true, false, true); }
 
         #endregion
+        #region connect vertices
+
+        /// <summary>
+        /// Joins the selected vertices that share a polygon with new edges, splitting the
+        /// polygon (neighbours in the polygon's order, where no edge joins them yet).
+        /// </summary>
+        private void ConnectVertices()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList chs = new ArrayList(), meshes = new ArrayList(), pairsOfMeshes = new ArrayList();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList pairs = new ArrayList();
+                foreach (Polygon p in mesh.ar_Polys)
+                {
+                    if (p == null || p.hidden) continue;
+                    ArrayList sel = new ArrayList();
+                    foreach (BaseVertex v in BasePolygon.GetVertexArray(p))
+                    {
+                        if (((Vertex)v).weight == 1f) sel.Add(v);
+                    }
+                    if (sel.Count < 2) continue;
+                    int count = sel.Count == 2 ? 1 : sel.Count;
+                    for (int i = 0; i < count; i++)
+                    {
+                        BaseVertex a = (BaseVertex)sel[i], b = (BaseVertex)sel[(i + 1) % sel.Count];
+                        if (BaseVertex.GetCommonEdge(a, b) == null) pairs.Add(new BaseVertex[] { a, b });
+                    }
+                }
+                if (pairs.Count > 0)
+                {
+                    meshes.Add(mesh);
+                    pairsOfMeshes.Add(pairs);
+                    if (!chs.Contains(mesh.characterHolder)) chs.Add(mesh.characterHolder);
+                }
+            }
+            if (meshes.Count == 0)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperaryConnectEdgeKey(chs, null, null, null);
+            for (int i = 0; i < meshes.Count; i++)
+            {
+                Component mesh = (Component)meshes[i];
+                foreach (BaseVertex[] pair in (ArrayList)pairsOfMeshes[i])
+                {
+                    // An earlier split may already have joined the pair or separated it.
+                    if (BaseVertex.GetCommonEdge(pair[0], pair[1]) == null && Util.OnSamePolygon(pair[0], pair[1]))
+                    {
+                        Edge created;
+                        Util.CreateAnEdgeBtwTwoVertices(mesh, (Vertex)pair[0], (Vertex)pair[1], out created);
+                    }
+                }
+                mesh.UpdateMesh();
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+        #region mesh density
+
+        /// <summary>
+        /// Splits every polygon of the selected meshes (the selected polygons in polygon mode)
+        /// into smaller ones without smoothing, so the shape stays and the mesh gets denser.
+        /// </summary>
+        private void IncMeshDensity()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList chs = new ArrayList(), meshes = new ArrayList(), polyLists = new ArrayList();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList polys = VisiblePolygonsOf(mesh, currentObjectMode == ObjectMode.polygon);
+                if (polys.Count == 0) continue;
+                meshes.Add(mesh);
+                polyLists.Add(polys);
+                if (!chs.Contains(mesh.characterHolder)) chs.Add(mesh.characterHolder);
+            }
+            if (meshes.Count == 0)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperaryPolygonCreateKey("Increase mesh density", chs, meshes, polyLists, null);
+            for (int i = 0; i < meshes.Count; i++)
+            {
+                Component mesh = (Component)meshes[i];
+                Util.SubDividePolygons(mesh, (ArrayList)polyLists[i], false, false);
+                mesh.UpdateMesh();
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            foreach (CharacterHolder ch in chs)
+            {
+                ch.ComputeProfileData();
+            }
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+        #region subdivision and smoothing flags
+
+        /// <summary>Marks the selected vertices as hard corners of the subdivision surface.</summary>
+        private void MarkAsSubdHardCorner()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList chs = new ArrayList();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                if (!chs.Contains(mesh.characterHolder)) chs.Add(mesh.characterHolder);
+            }
+            if (chs.Count == 0)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperary("Mark as subd hard corner", null, chs);
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                foreach (Vertex v in mesh.ar_Vertexs)
+                {
+                    if (v != null && v.weight == 1f)
+                    {
+                        mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].isSubdHardCorner = true;
+                    }
+                }
+                mesh.UpdateMesh();
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Clears the harden and soften marks of the selected edges (of every edge when none is selected).</summary>
+        private void ClearEdgeHardenSoftenFlag()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList chs = new ArrayList();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                if (!chs.Contains(mesh.characterHolder)) chs.Add(mesh.characterHolder);
+            }
+            if (chs.Count == 0)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperary("Clear edge harden/soften flags", null, chs);
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                bool anySelected = false;
+                foreach (Edge e in mesh.ar_Edges)
+                {
+                    if (e != null && e.selected) { anySelected = true; break; }
+                }
+                foreach (Edge e in mesh.ar_Edges)
+                {
+                    if (e == null || (anySelected && !e.selected)) continue;
+                    mesh.ar_EdgeModelingAidInfos[e.edgeIndexInArray].hardenFlag = false;
+                    mesh.ar_EdgeModelingAidInfos[e.edgeIndexInArray].softenFlag = false;
+                }
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
     }
 }

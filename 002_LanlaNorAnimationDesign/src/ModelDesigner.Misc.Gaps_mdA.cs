@@ -132,9 +132,13 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Once the device exists, every visual tool may build what needs it.</summary>
         public void InitializeAfterGraphicEnvironmentCreated()
         {
-            foreach (BaseModelingOperation op in visualTools)
+            foreach (object o in visualTools)
             {
-                op.InitializeAfterGraphicEnvironmentCreated();
+                BaseModelingOperation op = o as BaseModelingOperation;
+                if (op != null)
+                {
+                    op.InitializeAfterGraphicEnvironmentCreated();
+                }
             }
         }
 
@@ -174,9 +178,13 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Puts the saved default settings back into every tool (the primitive tools keep theirs).</summary>
         private void LoadDefaultPrimitiveSettings()
         {
-            foreach (BaseModelingOperation op in visualTools)
+            foreach (object o in visualTools)
             {
-                op.LoadDefaultPrimitiveSettings();
+                BaseModelingOperation op = o as BaseModelingOperation;
+                if (op != null)
+                {
+                    op.LoadDefaultPrimitiveSettings();
+                }
             }
         }
 
@@ -217,6 +225,36 @@ namespace LanlaNor.AnimationDesign
             {
                 Character.TestingEnvMap = testing;
             }
+        }
+
+        #endregion
+        #region symmetry placement
+
+        /// <summary>
+        /// Keeps a world point on the same symmetry side as a reference point of the component:
+        /// on the symmetry centre when the reference lies there, otherwise not past the centre.
+        /// </summary>
+        static Vector3 ConfineSymmetryPosition(Vector3 v, Vector3 refPos, BaseComponent component)
+        {
+            if (component == null || component.symmetryAxis < 0)
+            {
+                return v;
+            }
+            Matrix world = component.frame.CombinedTransformationMatrix;
+            Matrix toLocal = Matrix.Invert(world);
+            Vector3 local = Vector3.TransformCoordinate(v, toLocal);
+            Vector3 refLocal = Vector3.TransformCoordinate(refPos, toLocal);
+            float value = component.symmetryAxis == 0 ? local.X : component.symmetryAxis == 1 ? local.Y : local.Z;
+            if (BaseVertex.IsSymmetricalCenter(component, refLocal)
+                || (BaseVertex.IsSymmetricalPositive(component, refLocal) && value < 0)
+                || (BaseVertex.IsSymmetricalNegative(component, refLocal) && value > 0))
+            {
+                value = 0;
+            }
+            if (component.symmetryAxis == 0) local.X = value;
+            else if (component.symmetryAxis == 1) local.Y = value;
+            else local.Z = value;
+            return Vector3.TransformCoordinate(local, world);
         }
 
         #endregion

@@ -102,5 +102,31 @@ namespace LanlaNor.AnimationDesign
             SetRefObjectPoseOffset(new ReferenceMatrix(characterCurrent.character.BaseMatrix), characterCurrent.character.VScale);
             graphicWindow.UpdateAllViews();
         }
+
+        /// <summary>Turns automatic subdivision creases on or off for the selected mesh objects; the crease settings are applied again.</summary>
+        private void toggleObjectAutoSubdCrease()
+        {
+            if (UIProcessBlocked) return;
+            foreach (CharacterHolder ch in AllSelectedEditableMeshCharacters)
+            {
+                ch.autoSubdCrease = !ch.autoSubdCrease;
+                ch.changeFlags.edgeSubdCreaseSettingChanged = true;
+                ch.modified = true;
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>MatCap (environment map) on the selected objects on or off: an object without one gets the selected MatCap.</summary>
+        private void ToggleEnvMapEnabledOnCharacters()
+        {
+            if (UIProcessBlocked) return;
+            Character.EnvMapUnit unit = Character.selectedEnvMapUnit ?? Character.defaultEnvMapUnit;
+            foreach (CharacterHolder ch in AllSelectedCharacters)
+            {
+                if (ch.character == null) continue;
+                ch.character.assignedEnvMapUnit = ch.character.assignedEnvMapUnit != null ? null : unit;
+            }
+            graphicWindow.UpdateAllViews();
+        }
     }
 }

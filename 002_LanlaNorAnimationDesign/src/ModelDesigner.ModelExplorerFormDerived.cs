@@ -235,7 +235,7 @@ namespace LanlaNor.AnimationDesign
                             // failure message.
                             if (fileName != null && character != null)
                             {
-                                XFileImportFormDerived xFileImportFormDerived = new XFileImportFormDerived(character.animationRootFrame != null ? character.animationRootFrame.AnimationController : null, base.graphicWindow, null);
+                                XFileImportFormDerived xFileImportFormDerived = new XFileImportFormDerived(character.animationRootFrame.AnimationController, base.graphicWindow, null);
                                 if (System.Windows.Forms.DialogResult.OK == base.graphicWindow.ShowDialog(xFileImportFormDerived))
                                 {
                                     if (xFileImportFormDerived.ImportAnimation && xFileImportFormDerived.animationSets != null && xFileImportFormDerived.animationSets.Count > 0)

@@ -83,5 +83,18 @@ namespace LanlaNor.AnimationDesign
                 return true;
             });
         }
+
+        /// <summary>
+        /// Moves the pivot of an object: its base matrix becomes matrix and its frames follow. The
+        /// pivot tool puts the vertices back at their world positions afterwards.
+        /// </summary>
+        public void TransformCharacterPivots(CharacterHolder character, Matrix matrix)
+        {
+            if (character == null || character.CharacterObject == null) return;
+            character.CharacterObject.BaseMatrix = matrix;
+            character.UpdateFrameRenderingData();
+            character.changeFlags.transformed = true;
+            character.modified = true;
+        }
     }
 }

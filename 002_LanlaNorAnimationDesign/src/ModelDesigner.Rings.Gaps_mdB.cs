@@ -69,5 +69,62 @@ namespace LanlaNor.AnimationDesign
 
         private void ShrinkRingSelection() { ShrinkRingOrLoopSelection(true, "Shrink Ring Selection"); }
         private void ShrinkLoopSelection() { ShrinkRingOrLoopSelection(false, "Shrink Loop Selection"); }
+
+        /// <summary>
+        /// Selects the polygons the selected edges enclose: the polygons of each mesh are split
+        /// into regions by the selected edges, and every region bordered by them but the largest is taken.
+        /// </summary>
+        public void SelectPolygonsInsideEdgeSelection()
+        {
+            Hashtable inside = new Hashtable();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                Hashtable regionOf = new Hashtable();
+                ArrayList regions = new ArrayList();
+                Hashtable bordered = new Hashtable();
+                foreach (Polygon start in mesh.ar_Polys)
+                {
+                    if (start == null || start.hidden || regionOf.ContainsKey(start)) continue;
+                    ArrayList region = new ArrayList();
+                    Queue queue = new Queue();
+                    queue.Enqueue(start);
+                    regionOf[start] = region;
+                    while (queue.Count > 0)
+                    {
+                        Polygon p = (Polygon)queue.Dequeue();
+                        region.Add(p);
+                        foreach (Edge e in BasePolygon.GetEdgeArray(p))
+                        {
+                            if (e.selected)
+                            {
+                                bordered[region] = true;
+                                continue;
+                            }
+                            foreach (Polygon q in PolysOf(e))
+                            {
+                                if (q != p && !q.hidden && !regionOf.ContainsKey(q))
+                                {
+                                    regionOf[q] = region;
+                                    queue.Enqueue(q);
+                                }
+                            }
+                        }
+                    }
+                    regions.Add(region);
+                }
+                if (regions.Count < 2) continue;
+                ArrayList largest = null;
+                foreach (ArrayList r in regions)
+                {
+                    if (bordered.ContainsKey(r) && (largest == null || r.Count > largest.Count)) largest = r;
+                }
+                foreach (ArrayList r in regions)
+                {
+                    if (r == largest || !bordered.ContainsKey(r)) continue;
+                    foreach (Polygon p in r) inside[p] = true;
+                }
+            }
+            SelectPolygonsWhere(p => inside.ContainsKey(p), "Select Polygons Inside Edge Selection");
+        }
     }
 }

@@ -331,5 +331,172 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+
+        #region forms used by the point selection
+
+        /// <summary>Merges with the selection operator held at the moment.</summary>
+        public void MergeCharacterSelection(ArrayList characters)
+        {
+            MergeCharacterSelection(characters, this.selectionOperator);
+        }
+
+        /// <summary>Clears the element selection; with objectsToo (a click in empty space in object mode) the object selection as well.</summary>
+        public bool ClearSelection(bool objectsToo)
+        {
+            bool cleared = ClearSelection();
+            if (objectsToo && AllSelectedCharacters.Count > 0)
+            {
+                undoRedoManager.CreateCharacterSelectionKey();
+                foreach (CharacterHolder ch in AllSelectedCharacters)
+                {
+                    ch.Selected = false;
+                }
+                cleared = true;
+                this.changeFlags.selectionChanged = true;
+            }
+            return cleared;
+        }
+
+        /// <summary>Opens each closed spline at its first selected point, as the spline panel's button does.</summary>
+        private void OpenClosedCurve()
+        {
+            cbxDiscloseCurve_Click(null, EventArgs.Empty);
+        }
+
+        #endregion
+
+        #region similar facing
+
+        /// <summary>
+        /// Selects the polygons facing like the selected ones (normals within
+        /// SelectSimilarThresholdNormal degrees); connectedOnly keeps to polygons joined to the
+        /// selection through such polygons.
+        /// </summary>
+        private void SelectSimilarFacing(bool connectedOnly)
+        {
+            float cosLimit = (float)Math.Cos(SelectSimilarThresholdNormal * Math.PI / 180.0);
+            Hashtable chosen = new Hashtable();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList seeds = new ArrayList();
+                foreach (Polygon p in mesh.ar_Polys) if (p != null && p.selected) seeds.Add(p);
+                if (seeds.Count == 0) continue;
+                ArrayList normals = new ArrayList();
+                foreach (Polygon p in seeds) normals.Add(BasePolygon.GetPolygonNormalBaseOnArea(p));
+                Predicate<Polygon> similar = delegate (Polygon q)
+                {
+                    Vector3 nq = BasePolygon.GetPolygonNormalBaseOnArea(q);
+                    foreach (Vector3 n in normals)
+                    {
+                        float len = n.Length() * nq.Length();
+                        if (len > 1e-12f && Vector3.Dot(n, nq) / len >= cosLimit) return true;
+                    }
+                    return false;
+                };
+                if (!connectedOnly)
+                {
+                    foreach (Polygon q in mesh.ar_Polys) if (q != null && !q.hidden && similar(q)) chosen[q] = true;
+                    continue;
+                }
+                Queue queue = new Queue(seeds);
+                foreach (Polygon p in seeds) chosen[p] = true;
+                while (queue.Count > 0)
+                {
+                    Polygon p = (Polygon)queue.Dequeue();
+                    foreach (Edge e in BasePolygon.GetEdgeArray(p))
+                    {
+                        foreach (Polygon q in PolysOf(e))
+                        {
+                            if (!chosen.ContainsKey(q) && !q.hidden && similar(q))
+                            {
+                                chosen[q] = true;
+                                queue.Enqueue(q);
+                            }
+                        }
+                    }
+                }
+            }
+            SelectPolygonsWhere(p => chosen.ContainsKey(p), connectedOnly ? "Select Similar Facing (Connected)" : "Select Similar Facing");
+        }
+
+        private void SelectSimilarFacing() { SelectSimilarFacing(false); }
+        private void SelectSimilarFacingConnectionOnly() { SelectSimilarFacing(true); }
+
+        #endregion
+
+        #region islands
+
+        /// <summary>
+        /// The polygons joined to the seeds through shared edges; with similarNormalConstrained
+        /// only through polygons facing within SelectSimilarThresholdNormal of the polygon they
+        /// are reached from.
+        /// </summary>
+        private ArrayList FloodPolygons(ArrayList seeds, bool similarNormalConstrained)
+        {
+            float cosLimit = (float)Math.Cos(SelectSimilarThresholdNormal * Math.PI / 180.0);
+            Hashtable reached = new Hashtable();
+            Queue queue = new Queue();
+            foreach (Polygon p in seeds)
+            {
+                if (!reached.ContainsKey(p)) { reached[p] = true; queue.Enqueue(p); }
+            }
+            while (queue.Count > 0)
+            {
+                Polygon p = (Polygon)queue.Dequeue();
+                Vector3 np = BasePolygon.GetPolygonNormalBaseOnArea(p);
+                foreach (Edge e in BasePolygon.GetEdgeArray(p))
+                {
+                    foreach (Polygon q in PolysOf(e))
+                    {
+                        if (reached.ContainsKey(q) || q.hidden) continue;
+                        if (similarNormalConstrained)
+                        {
+                            Vector3 nq = BasePolygon.GetPolygonNormalBaseOnArea(q);
+                            float len = np.Length() * nq.Length();
+                            if (len <= 1e-12f || Vector3.Dot(np, nq) / len < cosLimit) continue;
+                        }
+                        reached[q] = true;
+                        queue.Enqueue(q);
+                    }
+                }
+            }
+            return new ArrayList(reached.Keys);
+        }
+
+        /// <summary>Selects the whole islands (connected polygons) the selected polygons belong to.</summary>
+        private void PolygonIslandSelect(bool similarNormalConstrained)
+        {
+            Hashtable island = new Hashtable();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList seeds = new ArrayList();
+                foreach (Polygon p in mesh.ar_Polys) if (p != null && p.selected) seeds.Add(p);
+                foreach (Polygon p in FloodPolygons(seeds, similarNormalConstrained)) island[p] = true;
+            }
+            SelectPolygonsWhere(p => island.ContainsKey(p), "Select Polygon Island");
+        }
+
+        /// <summary>Selects the vertices of the islands the selected vertices belong to.</summary>
+        private void VertexIslandSelect(bool similarNormalConstrained)
+        {
+            Hashtable island = new Hashtable();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList seeds = new ArrayList();
+                foreach (Vertex v in mesh.ar_Vertexs)
+                {
+                    if (v == null || !IsHardSelected(v)) continue;
+                    island[v] = true;
+                    foreach (Polygon p in PolysOf(v)) if (!seeds.Contains(p)) seeds.Add(p);
+                }
+                foreach (Polygon p in FloodPolygons(seeds, similarNormalConstrained))
+                {
+                    foreach (BaseVertex v in BasePolygon.GetVertexArray(p)) island[v] = true;
+                }
+            }
+            SelectVerticesWhere(v => island.ContainsKey(v), "Select Vertex Island");
+        }
+
+        #endregion
     }
 }

@@ -410,6 +410,12 @@ namespace LanlaNor.AnimationDesign
             }, SelectionOperator.include, shortcutName);
         }
 
+        /// <summary>The ring-grow-by-stride menu items: one growth step at the given stride.</summary>
+        private void GrowSiblingLoopEdges(int index)
+        {
+            GrowSiblingLoopEdges(index, false);
+        }
+
         private void LoopSelect()
         {
             SelectLoopsOfSelectedEdges(false, "Loop Select");

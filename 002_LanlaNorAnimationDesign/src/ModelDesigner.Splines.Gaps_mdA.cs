@@ -120,5 +120,124 @@ namespace LanlaNor.AnimationDesign
         public void CreateSplinesFromEdges_Individual() { CreateSplinesFromSelectedEdges(false, true, "Create splines from edges"); }
 
         #endregion
+        #region split spline
+
+        /// <summary>
+        /// Splits the curves at their selected points: a closed curve opens there, an open one
+        /// becomes two curves of the same spline meeting at the point.
+        /// </summary>
+        public void BreakCurve()
+        {
+            EditSplineCurves("Split spline", delegate (CurveCharacter cc, int ci, Curve curve)
+            {
+                for (int i = 0; i < curve.points.Count; i++)
+                {
+                    CubicPoint p = (CubicPoint)curve.points[i];
+                    if (!p.selected)
+                    {
+                        continue;
+                    }
+                    if (curve.isEnclosed)
+                    {
+                        return CurveCharacter.OpenCurveAt(cc, ci, i);
+                    }
+                    if (i == 0 || i == curve.points.Count - 1)
+                    {
+                        continue;
+                    }
+                    Curve tail = new Curve();
+                    ArrayList tailPoints = new ArrayList();
+                    tailPoints.Add(p.Clone());
+                    for (int j = i + 1; j < curve.points.Count; j++)
+                    {
+                        tailPoints.Add(curve.points[j]);
+                    }
+                    tail.points = tailPoints;
+                    curve.points.RemoveRange(i + 1, curve.points.Count - i - 1);
+                    cc.curves.Add(tail);
+                    CurveCharacter.SetupCurveSegment(cc, cc.curves.Count - 1);
+                    return true;
+                }
+                return false;
+            });
+        }
+
+        #endregion
+        #region join splines
+
+        /// <summary>
+        /// Joins the two open curve ends that are selected: the ends of one curve close it; the
+        /// ends of two curves make one curve of them (the second curve's points are appended to
+        /// the first, and a spline left without curves leaves the scene).
+        /// </summary>
+        public void JoinSplines()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList ends = new ArrayList();
+            foreach (CharacterHolder ch in this.AllVisibleEditableSplineCharacters)
+            {
+                CurveCharacter cc = ch.character as CurveCharacter;
+                if (cc == null) continue;
+                for (int ci = 0; ci < cc.curves.Count; ci++)
+                {
+                    Curve curve = cc.GetCurve(ci);
+                    if (curve.isEnclosed || curve.points.Count < 2) continue;
+                    if (((CubicPoint)curve.points[0]).selected) ends.Add(new object[] { ch, ci, true });
+                    if (((CubicPoint)curve.points[curve.points.Count - 1]).selected) ends.Add(new object[] { ch, ci, false });
+                }
+            }
+            if (ends.Count != 2)
+            {
+                return;
+            }
+            CharacterHolder chA = (CharacterHolder)((object[])ends[0])[0], chB = (CharacterHolder)((object[])ends[1])[0];
+            int ciA = (int)((object[])ends[0])[1], ciB = (int)((object[])ends[1])[1];
+            bool aAtStart = (bool)((object[])ends[0])[2], bAtStart = (bool)((object[])ends[1])[2];
+            CurveCharacter ccA = (CurveCharacter)chA.character, ccB = (CurveCharacter)chB.character;
+            this.undoRedoManager.CreateTemperarySplineKey("Join splines", new ArrayList { chA, chB }, true);
+            if (chA == chB && ciA == ciB)
+            {
+                ArrayList modified;
+                CurveCharacter.CloseSpline(ccA, ciA, out modified);
+                this.undoRedoManager.ConfirmTemperaryKey();
+                this.OnCurveModified(chA);
+                graphicWindow.UpdateAllViews();
+                return;
+            }
+            Curve curveA = ccA.GetCurve(ciA), curveB = ccB.GetCurve(ciB);
+            // A's joined end goes last and B's joined end first, so the points run on through the join.
+            if (aAtStart) Curve.ReverseOrder(curveA);
+            if (!bAtStart) Curve.ReverseOrder(curveB);
+            Matrix relation = ccB.GetCurveHoldingMatrix() * Matrix.Invert(ccA.GetCurveHoldingMatrix());
+            foreach (CubicPoint p in curveB.points)
+            {
+                CubicPoint q = p.Clone();
+                q.vPos = Vector3.TransformCoordinate(p.vPos, relation);
+                q.inTangent = Vector3.TransformNormal(p.inTangent, relation);
+                q.outTangent = Vector3.TransformNormal(p.outTangent, relation);
+                curveA.points.Add(q);
+            }
+            ccB.curves.Remove(curveB);
+            CurveCharacter.SetupCurveSegment(ccA, ciA);
+            this.undoRedoManager.ConfirmTemperaryKey();
+            this.OnCurveModified(chA);
+            if (chB != chA)
+            {
+                if (ccB.curves.Count == 0)
+                {
+                    this.OnInfoAddRemoveCharacterHolder("Join splines", null, new ArrayList { chB }, null, null, null, null, null, null, false, false, false, null);
+                }
+                else
+                {
+                    this.OnCurveModified(chB);
+                }
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
     }
 }

@@ -229,5 +229,30 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+        #region adding a camera
+
+        /// <summary>Adds a camera object placed and turned as the selected viewport's view.</summary>
+        private void AddCamera()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            CameraCharacter camera = new CameraCharacter(-1, -1, string.Empty, false, string.Empty, string.Empty, string.Empty, string.Empty, false,
+                string.Empty, null, graphicWindow, false, false);
+            camera.isInModeling = true;
+            if (!camera.InitializeCharacter(graphicWindow.device, true))
+            {
+                return;
+            }
+            CharacterHolder ch = new CharacterHolder(this, camera);
+            ch.modified = true;
+            ch.name = My3DUtil.GetUniqueName(AllExitingCharacterNames, "Camera");
+            AbstractGraphicWindow.PresentTarget prt = graphicWindow.selectedPresentTarget;
+            ch.CharacterObject.BaseMatrix = Matrix.Invert(Matrix.LookAtLH(prt.vEyePt, prt.vEyeLookAtPt, prt.vEyeUp));
+            this.OnInfoAddCharacterHolder("Add camera", new ArrayList { ch }, null, true);
+        }
+
+        #endregion
     }
 }

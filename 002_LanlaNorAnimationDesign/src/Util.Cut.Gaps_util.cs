@@ -168,5 +168,32 @@ namespace LanlaNor.AnimationDesign
                 extraB = (Vertex)(s <= 0.5f ? vb : va);
             }
         }
+
+        /// <summary>
+        /// Room to reserve before carving cutRoute: each point off a vertex may add a vertex, each
+        /// inner face point one more (its extra split); each step may split an edge and add a cut
+        /// edge and a polygon, each face point two of each more. The polygon count is kept as
+        /// large as the edge count, so the reserve holds whichever way a caller uses them.
+        /// </summary>
+        public static void GetNewGeometryCountAlongCutLine(ModelDesigner.CutRoute cutRoute, out int countVert, out int countEdge, out int countPoly)
+        {
+            int n = cutRoute.cutPoints.Count;
+            int facePoints = 0;
+            int offVertex = 0;
+            foreach (ModelDesigner.CutPoint cp in cutRoute.cutPoints)
+            {
+                if (cp.vertex == null)
+                {
+                    offVertex++;
+                    if (cp.edge == null)
+                    {
+                        facePoints++;
+                    }
+                }
+            }
+            countVert = offVertex + facePoints;
+            countEdge = 3 * n + 2 * facePoints;
+            countPoly = countEdge;
+        }
     }
 }

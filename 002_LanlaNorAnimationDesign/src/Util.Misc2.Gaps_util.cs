@@ -91,5 +91,69 @@ namespace LanlaNor.AnimationDesign
             nextOrder = new ArrayList();
             return result;
         }
+
+        /// <summary>
+        /// True when the links around the polygons are consistent: each polygon, its edges and
+        /// its corners are in component, each edge names the polygon on a side and ends at two of
+        /// its corners, and each corner lists the polygon in its smooth groups and the polygon's
+        /// edges at it in its edge list.
+        /// </summary>
+        public static bool CheckComponentDataIntegrity(Component component, ArrayList polys)
+        {
+            foreach (BasePolygon p in polys)
+            {
+                if (p == null || p.component != component || !BasePolygon.ContainedInComponent(p))
+                {
+                    return false;
+                }
+                BaseVertex[] verts = BasePolygon.GetVertexArray(p);
+                foreach (BaseEdge e in BasePolygon.GetEdgeArray(p))
+                {
+                    if (!BaseEdge.ContainedInComponent(e) || (BaseEdge.GetPolyA(e) != p && BaseEdge.GetPolyB(e) != p))
+                    {
+                        return false;
+                    }
+                    if (Array.IndexOf(verts, BaseEdge.GetVertA(e)) < 0 || Array.IndexOf(verts, BaseEdge.GetVertB(e)) < 0)
+                    {
+                        return false;
+                    }
+                }
+                foreach (BaseVertex v in verts)
+                {
+                    if (!BaseVertex.ContainedInComponent(v) || !BaseVertex.GetAllPolysFromSmoothGroups(v).Contains(p))
+                    {
+                        return false;
+                    }
+                    BaseEdge[] vertexEdges = BaseVertex.GetEdgeArray(v);
+                    foreach (BaseEdge e in BasePolygon.GetEdgeArray(p))
+                    {
+                        if ((BaseEdge.GetVertA(e) == v || BaseEdge.GetVertB(e) == v) && Array.IndexOf(vertexEdges, e) < 0)
+                        {
+                            return false;
+                        }
+                    }
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Converts a cursor movement in pixels into a model distance at the depth of refPoint
+        /// in the selected view: the visible height there (2 d / M22, d the distance from the
+        /// eye; 2 / M22 in an orthographic view) per back-buffer pixel, over the 2D zoom scale.
+        /// </summary>
+        public static float ComputeExtrudeAmountFromMouseMove(AnimationDesignGraphicWindow graphicWindow, float cursorMove, Vector3 refPoint)
+        {
+            AbstractGraphicWindow.PresentTarget target = graphicWindow.SelectedPresentTarget;
+            float visibleHeight = 2f / target.matProjOriginal.M22;
+            if (!target.orthographicView)
+            {
+                Matrix viewInverse = Matrix.Invert(target.matView);
+                Vector3 eye = new Vector3(viewInverse.M41, viewInverse.M42, viewInverse.M43);
+                visibleHeight *= (refPoint - eye).Length();
+            }
+            float amount = visibleHeight * cursorMove / target.backBufferHeight;
+            return amount / target.Get2DZoomScale();
+        }
     }
 }

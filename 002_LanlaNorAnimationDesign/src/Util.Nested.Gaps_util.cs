@@ -24,6 +24,21 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>
+        /// Drops vertices and edges deleted from the component from the block's own lists.
+        /// </summary>
+        private static void RemoveItems(BooleanBlockUnit blu, ArrayList removedVertices, ArrayList removedEdges)
+        {
+            foreach (object v in removedVertices)
+            {
+                blu.vertices.Remove(v);
+            }
+            foreach (object e in removedEdges)
+            {
+                blu.edges.Remove(e);
+            }
+        }
+
         public partial class SubobjectSelectionUnit
         {
             /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using LanlaNor;
+using SlimDX;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -62,6 +63,15 @@ namespace LanlaNor.AnimationDesign
             CreateAnEdgeBtwTwoVertices(component, poly, m0, m1, out edge);
             CreateAnEdgeBtwTwoVertices(component, m1, m2, out edge);
             CreateAnEdgeBtwTwoVertices(component, m2, m0, out edge);
+        }
+
+        /// <summary>
+        /// Splits poly into a fan around a new vertex at centerPos (UV centerU, centerV) joined
+        /// to every corner; see SubDividePolygon.
+        /// </summary>
+        public static Polygon[] SubDividePolygonFull(Component component, Polygon poly, Vector3 centerPos, float centerU, float centerV, bool smoothing, out Vertex newVert)
+        {
+            return SubDividePolygon(component, poly, centerPos, centerU, centerV, smoothing, out newVert);
         }
     }
 }

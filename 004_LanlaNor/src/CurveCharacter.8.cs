@@ -304,7 +304,7 @@ namespace LanlaNor
             }
         }
 
-        public class CurveVertexAction : BaseStepContainer
+        public partial class CurveVertexAction : BaseStepContainer
         {
             public CurveCharacterAnimation action;
             public int curveAttachToIndex = -1;

@@ -9,7 +9,7 @@ namespace LanlaNor
 	/// <summary>
 	/// Edge record holding its two end vertex indices and the two polygons sharing it.
 	/// </summary>
-	public struct EdgeGeometryInfo
+	public partial struct EdgeGeometryInfo
 	{
 		
 		public int vertA;
