@@ -64,6 +64,12 @@ namespace LanlaNor.AnimationDesign
         {
             BarItem item = sender as BarItem;
             if (item == null || UIProcessBlocked) return;
+            if (item.Name == "barcbxSelectionBorderStyle")
+            {
+                // The check item has already changed its own check; the style follows it.
+                SetCrossingSelection(((BarCheckItem)item).Checked);
+                return;
+            }
             if (item.Name == "barBtnCullMode")
             {
                 // Back faces culled, no culling, front faces culled, going round.

@@ -148,10 +148,22 @@ namespace LanlaNor.AnimationDesign
             mainForm.mnuSelectionMode.Checked = cbx.Checked;
         }
 
-        /// <summary>Window or crossing marquee selection: flips the style of the bottom bar's check item.</summary>
+        /// <summary>Window or crossing marquee selection: flips the style, which the toolbar check item and the menu checks show.</summary>
         private void ToggleSelectionBorderStyle()
         {
-            mainForm.barcbxSelectionBorderStyle.Checked = !mainForm.barcbxSelectionBorderStyle.Checked;
+            SetCrossingSelection(!crossingSelection);
+        }
+
+        /// <summary>Crossing (elements touched by the marquee) or window (elements inside it) selection.</summary>
+        private void SetCrossingSelection(bool crossing)
+        {
+            crossingSelection = crossing;
+            if (mainForm.barcbxSelectionBorderStyle.Checked != crossing)
+            {
+                mainForm.barcbxSelectionBorderStyle.Checked = crossing;
+            }
+            mainForm.mnuCrossingSelection.Checked = crossing;
+            mainForm.mnuWindowSelection.Checked = !crossing;
         }
 
         #endregion

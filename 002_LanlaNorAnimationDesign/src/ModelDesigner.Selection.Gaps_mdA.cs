@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
+using SlimDX;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign
@@ -449,6 +450,48 @@ namespace LanlaNor.AnimationDesign
                     return polys;
                 }, SelectionOperator.toggle, "Inverse Selection");
             }
+        }
+
+        #endregion
+        #region coplanar selection
+
+        /// <summary>
+        /// Adds to the polygon selection the polygons reached across edges from the selected ones
+        /// that face the same way as the selected polygon they grow from (within about a degree).
+        /// </summary>
+        private void CooplanarSubobjectSelection()
+        {
+            ChangeSubobjectSelection(ObjectMode.polygon, delegate (Component m)
+            {
+                const float minDot = 0.9998f;
+                Hashtable reached = new Hashtable();
+                ArrayList added = new ArrayList();
+                foreach (Polygon seed in VisiblePolygonsOf(m, true))
+                {
+                    Vector3 seedNormal = My3DUtil.NormalizeVector3(BasePolygon.GetPolygonNormalBaseOnArea(seed));
+                    ArrayList front = new ArrayList { seed };
+                    reached[seed] = true;
+                    while (front.Count > 0)
+                    {
+                        ArrayList next = new ArrayList();
+                        foreach (BasePolygon p in front)
+                        {
+                            foreach (BaseEdge e in BasePolygon.GetEdgeArray(p))
+                            {
+                                BasePolygon q = BaseEdge.GetPolyA(e) == p ? BaseEdge.GetPolyB(e) : BaseEdge.GetPolyA(e);
+                                if (q == null || q.hidden || reached.ContainsKey(q)) continue;
+                                Vector3 n = My3DUtil.NormalizeVector3(BasePolygon.GetPolygonNormalBaseOnArea(q));
+                                if (Vector3.Dot(n, seedNormal) < minDot) continue;
+                                reached[q] = true;
+                                next.Add(q);
+                                if (!q.selected) added.Add(q);
+                            }
+                        }
+                        front = next;
+                    }
+                }
+                return added;
+            }, SelectionOperator.include, "Cooplanar Selection");
         }
 
         #endregion

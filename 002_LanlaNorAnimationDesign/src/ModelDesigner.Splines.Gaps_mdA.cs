@@ -221,7 +221,8 @@ namespace LanlaNor.AnimationDesign
                 curveA.points.Add(q);
             }
             ccB.curves.Remove(curveB);
-            CurveCharacter.SetupCurveSegment(ccA, ciA);
+            // Removing B from the same spline may shift A's index.
+            CurveCharacter.SetupCurveSegment(ccA, ccA.curves.IndexOf(curveA));
             this.undoRedoManager.ConfirmTemperaryKey();
             this.OnCurveModified(chA);
             if (chB != chA)

@@ -52,6 +52,10 @@ namespace LanlaNor.AnimationDesign
             {
                 this.modelDesigner = modelDesigner;
                 this.graphicWindow = modelDesigner.graphicWindow;
+                this.motionGismo = new MotionGismo(this.graphicWindow);
+                this.rotationGismo = new RotationGismo(this.graphicWindow);
+                this.scaleGismo = new ScaleGismo(this.graphicWindow);
+                this.pivotGismo = new MotionGismo(this.graphicWindow);
             }
 
             public Matrix MatTransform
