@@ -634,6 +634,17 @@ namespace LanlaNor.AnimationDesign
             this.UpdateAllViews();
         }
 
+        /// <summary>Shows the ghosting settings window (one instance, made on first use).</summary>
+        private void SetGhostOptions()
+        {
+            if (this.ghostSettingForm == null || this.ghostSettingForm.IsDisposed)
+            {
+                this.ghostSettingForm = new GhostSettingForm(this, null);
+            }
+            this.ghostSettingForm.Show();
+            this.ghostSettingForm.BringToFront();
+        }
+
         // Set when saving the settings failed; read through onSettingSavingErrorOccured.
         private bool onSettingSavingErrorOccured2;
 

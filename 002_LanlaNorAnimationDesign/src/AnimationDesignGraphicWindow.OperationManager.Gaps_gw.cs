@@ -178,6 +178,16 @@ namespace LanlaNor.AnimationDesign
 
             public partial class ObjectAnimationLevelSettingFormDerived : ObjectAnimationLevelSettingForm
             {
+                // The form of the manager's object level tools; closing only hides it.
+                public ObjectAnimationLevelSettingFormDerived(OperationManager operationManager)
+                    : base(operationManager.graphicWindow, null)
+                {
+                    this.operationManager = operationManager;
+                    this.Closing += new System.ComponentModel.CancelEventHandler(this.Form_Closing);
+                    this.cbxShadowImg.Click += new EventHandler(this.cbxShadowImg_Click);
+                    this.cbxAnimationTexture.Click += new EventHandler(this.cbxAnimationTexture_Click);
+                }
+
                 /// <summary>The live operations of this form's six tools (null where the manager has none).</summary>
                 public ArrayList operations
                 {

@@ -79,6 +79,16 @@ namespace LanlaNor.AnimationDesign
             {
                 this.modelDesigner = modelDesigner;
             }
+
+            private partial class XFileExportFormDerived
+            {
+                /// <summary>The export sets wait cursors on the explorer and the main form; they are put back when the form closes.</summary>
+                private void Form_Closed(object sender, EventArgs e)
+                {
+                    activatingForm.Cursor = System.Windows.Forms.Cursors.Default;
+                    graphicWindow.mainForm.Cursor = System.Windows.Forms.Cursors.Default;
+                }
+            }
         }
     }
 }

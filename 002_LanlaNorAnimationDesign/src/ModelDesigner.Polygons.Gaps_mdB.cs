@@ -131,5 +131,19 @@ namespace LanlaNor.AnimationDesign
         {
             this.streamLineEngine.ActivateLastUsedStreamLineTool(null);
         }
+
+        /// <summary>Rotates the start vertex of each selected retopology polygon to the one that best fits the reference surface.</summary>
+        private void RewindPolygons_Retopo()
+        {
+            EditSelectedPolygons("Rewind polygons", false, delegate (Component mesh, ArrayList polys)
+            {
+                bool changed = false;
+                foreach (Polygon p in polys)
+                {
+                    if (Util.RewindRetopoPolygon(p, false, true, true)) changed = true;
+                }
+                return changed;
+            });
+        }
     }
 }

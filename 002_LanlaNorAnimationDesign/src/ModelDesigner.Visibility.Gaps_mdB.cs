@@ -120,6 +120,32 @@ namespace LanlaNor.AnimationDesign
             this.SetCharactersHidden(hidden, false, "Unhide guide lines");
         }
 
+        /// <summary>Shows every hidden mesh of the mesh objects again, as one undo step.</summary>
+        private void UnhideComponentsAll()
+        {
+            if (UIProcessBlocked) return;
+            ArrayList holders = new ArrayList();
+            foreach (CharacterHolder ch in AllModelCharacters)
+            {
+                foreach (Component c in ch.components)
+                {
+                    if (c.hidden) { holders.Add(ch); break; }
+                }
+            }
+            if (holders.Count == 0) return;
+            undoRedoManager.CreateTemperaryCharacterManipulationKey("Unhide all meshes", holders);
+            foreach (CharacterHolder ch in holders)
+            {
+                foreach (Component c in ch.components)
+                {
+                    c.hidden = false;
+                }
+                ch.changeFlags.visibilityChanged = true;
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            this.OnCharactersVisibilityChanged();
+        }
+
         /// <summary>Unfreezes every mesh of the selected objects.</summary>
         private void UnfreezeComponents()
         {

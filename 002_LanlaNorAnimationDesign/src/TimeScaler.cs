@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 namespace LanlaNor.AnimationDesign {
-    public class TimeScaler {
+    public partial class TimeScaler {
         public AnimationDesignGraphicWindow graphicWindow;
         private Graphics graphics;
         Color backColor = Color.FromArgb(240, 240, 240);
