@@ -26,7 +26,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// A group of neighbouring texel points (PixelPoint) searched together.
         /// </summary>
-        public class ControlVertsContainer
+        public partial class ControlVertsContainer
         {
             public ArrayList verts = new ArrayList();
         }

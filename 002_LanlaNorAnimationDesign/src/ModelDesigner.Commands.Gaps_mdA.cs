@@ -587,5 +587,154 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+        #region border bridge and its spline modifier
+
+        /// <summary>Fills between the selected borders with flat polygons (the border bridge tool's flat bridge).</summary>
+        private void BridgeBorders()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            borderBridgeOp.DoFlatBridge();
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Keeps the bridge shaped by the modifier spline.</summary>
+        private void FinalizeSplineModifier()
+        {
+            if (borderBridgeOp.IsInSplineModifyMode)
+            {
+                borderBridgeOp.FinalizeModifier();
+                graphicWindow.UpdateAllViews();
+            }
+        }
+
+        /// <summary>Drops the bridge shaping by the modifier spline.</summary>
+        private void CancelSplineModifier()
+        {
+            if (borderBridgeOp.IsInSplineModifyMode)
+            {
+                borderBridgeOp.CancelModifier();
+                graphicWindow.UpdateAllViews();
+            }
+        }
+
+        /// <summary>The HUD line naming the two ways out of spline modify mode; null when not in it.</summary>
+        public string GetInSplineModifyModeToolsInfoString()
+        {
+            if (!borderBridgeOp.IsInSplineModifyMode)
+            {
+                return null;
+            }
+            return mainForm.mnuFinalizeSplineModifier.Text + "  /  " + mainForm.mnuCancelSplineModifier.Text;
+        }
+
+        #endregion
+        #region weld
+
+        /// <summary>The all-purpose weld is the vertex weld tool.</summary>
+        private void ActivateAllpurposeWeld()
+        {
+            OpenVertexWeldTool();
+        }
+
+        /// <summary>"Weld 2 Loops" with the weld panel's threshold.</summary>
+        private void BridgeWeld()
+        {
+            float value = 0f;
+            try
+            {
+                value = mainForm.vertexModControl.vertexWeldCtrl.nCmbxThreshold.Value;
+            }
+            catch
+            {
+            }
+            BridgeWeldInner(value);
+        }
+
+        /// <summary>
+        /// Welds two selected edge runs of a mesh vertex by vertex (the second run's vertices onto
+        /// the first's), when both have as many vertices; pairs further apart than threshold stay
+        /// (NaN: any distance). The second run is turned (and for loops, rotated) to lie closest.
+        /// </summary>
+        public void BridgeWeldInner(float threshold)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList chs = new ArrayList(), meshes = new ArrayList(), pairLists = new ArrayList();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList runs = CollectAllLoopEdges(mesh, false);
+                if (runs.Count != 2) continue;
+                bool closedA, closedB;
+                ArrayList a = new ArrayList(LoopEdgesToVertices((ArrayList)runs[0], IsRunClosed((ArrayList)runs[0])));
+                ArrayList b = new ArrayList(LoopEdgesToVertices((ArrayList)runs[1], IsRunClosed((ArrayList)runs[1])));
+                closedA = IsRunClosed((ArrayList)runs[0]);
+                closedB = IsRunClosed((ArrayList)runs[1]);
+                if (a.Count != b.Count || a.Count == 0 || closedA != closedB) continue;
+                ArrayList best = null;
+                float bestSum = float.MaxValue;
+                int shifts = closedA ? b.Count : 1;
+                for (int dir = 0; dir < 2; dir++)
+                {
+                    ArrayList candidate = new ArrayList(b);
+                    if (dir == 1) candidate.Reverse();
+                    for (int shift = 0; shift < shifts; shift++)
+                    {
+                        float sum = 0;
+                        for (int i = 0; i < a.Count; i++)
+                        {
+                            sum += (BaseVertex.ComputeWorldPosition((BaseVertex)a[i]) - BaseVertex.ComputeWorldPosition((BaseVertex)candidate[(i + shift) % candidate.Count])).Length();
+                        }
+                        if (sum < bestSum)
+                        {
+                            bestSum = sum;
+                            best = new ArrayList();
+                            for (int i = 0; i < a.Count; i++) best.Add(candidate[(i + shift) % candidate.Count]);
+                        }
+                    }
+                }
+                ArrayList pairs = new ArrayList();
+                for (int i = 0; i < a.Count; i++)
+                {
+                    float d = (BaseVertex.ComputeWorldPosition((BaseVertex)a[i]) - BaseVertex.ComputeWorldPosition((BaseVertex)best[i])).Length();
+                    if (float.IsNaN(threshold) || d <= threshold) pairs.Add(new Vertex[] { (Vertex)best[i], (Vertex)a[i] });
+                }
+                if (pairs.Count == 0) continue;
+                meshes.Add(mesh);
+                pairLists.Add(pairs);
+                if (!chs.Contains(mesh.characterHolder)) chs.Add(mesh.characterHolder);
+            }
+            if (meshes.Count == 0)
+            {
+                return;
+            }
+            undoRedoManager.CreateTemperaryWeldKey(chs, meshes, null, null);
+            for (int i = 0; i < meshes.Count; i++)
+            {
+                Component mesh = (Component)meshes[i];
+                foreach (Vertex[] pair in (ArrayList)pairLists[i])
+                {
+                    Util.Weld2Vertices(pair[0], pair[1], false, false, IsSymmetryFlagOn, true, true, null);
+                }
+                mesh.UpdateMesh();
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Whether an ordered run of edges comes round to its start.</summary>
+        private static bool IsRunClosed(ArrayList run)
+        {
+            bool closed;
+            RunWorldPoints(run, out closed);
+            return closed;
+        }
+
+        #endregion
     }
 }

@@ -116,8 +116,105 @@ namespace LanlaNor.AnimationDesign
                 return copy;
             }
 
+            /// <summary>
+            /// One drag step on an object paste (not a polygon copy): the vertical move scales the
+            /// pasted objects uniformly, as the polygon copy's plain drag does, from the scale
+            /// they had when pasted.
+            /// </summary>
+            private void Transform_PasteObjects(float difY)
+            {
+                ReferencePoint refPt = null;
+                ReferenceVector3 refVec = null;
+                Vector3 transformCenterPt = Vector3.Zero;
+                My3DUtil.ComputeScaleValue(-difY, modelDesigner.graphicWindow.MayaStyleScaleStepping, modelDesigner.graphicWindow.MayaStyleScaleSteppingAbsolute,
+                    true, true, true, steppingEnabledScale, stepValueScale,
+                    refPt, 0.0f, ref freeScaled,
+                    ref accumulatedPerformedScale, ref accumulatedScale, ref stepPos, ref freeScaledAbs,
+                    ref accumulatedPerformedScaleAbs, ref accumulatedScaleAbs, ref refVec,
+                    ref transformCenterPt);
+                AbstractGraphicWindow.strTransformationValueDisplay = accumulatedPerformedScale.ToString("f4");
+                float fApply = accumulatedPerformedScale;
+                lastUniformScale = fApply;
+
+                if (createdObject != null)
+                {
+                    if (createdObject.isInstance)
+                        createdObject.vInstanceScale = fApply * vScale;
+                    else
+                    {
+                        createdObject.character.vScale = fApply * vScale;
+                        createdObject.character.UpdateFrameMatrices();
+                    }
+                }
+                else if (iniObjectCreationDone)
+                {
+                    Vector3 v = fApply * chScale_Ini;
+                    v.X = Math.Max(0.0010f, Math.Min(1000.00f, v.X));
+                    v.Y = Math.Max(0.0010f, Math.Min(1000.00f, v.Y));
+                    v.Z = Math.Max(0.0010f, Math.Min(1000.00f, v.Z));
+                    if (isSourceInScene_Ini)
+                    {
+                        foreach (CharacterHolder ch in createdInstances)
+                            ch.vInstanceScale = v;
+                    }
+                    else if (chInfos_Ini != null && chInfos_Ini.Count > 0)
+                    {
+                        foreach (CharacterCopyInfo chInfo in chInfos_Ini)
+                        {
+                            chInfo.ch.character.vScale = v;
+                            chInfo.ch.character.UpdateFrameMatrices();
+                        }
+                    }
+                    else if (chCopied_Ini != null)
+                    {
+                        chCopied_Ini.character.vScale = v;
+                        chCopied_Ini.character.UpdateFrameMatrices();
+                    }
+                }
+                modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
             public partial class SelectionUnit
             {
+                /// <summary>
+                /// Individually selected polygons: within each patch (a list of selection groups)
+                /// every group's up axis is turned to face the way the first group's does, by the
+                /// same half turn about X the chained groups use.
+                /// </summary>
+                public static void UnifyMatrices(StrlBasicTool_PasteObject op, Component component, ArrayList patches)
+                {
+                    foreach (ArrayList patch in patches)
+                    {
+                        if (patch.Count == 0)
+                            continue;
+                        Matrix first = ((SelectionGroup)patch[0]).matrix_XXX;
+                        Vector3 up = new Vector3(first.M21, first.M22, first.M23);
+                        for (int i = 1; i < patch.Count; i++)
+                        {
+                            SelectionGroup group = (SelectionGroup)patch[i];
+                            Matrix m = group.matrix_XXX;
+                            if (Vector3.Dot(up, new Vector3(m.M21, m.M22, m.M23)) < 0)
+                            {
+                                m.M21 = -m.M21;
+                                m.M22 = -m.M22;
+                                m.M23 = -m.M23;
+                                m.M31 = -m.M31;
+                                m.M32 = -m.M32;
+                                m.M33 = -m.M33;
+                                group.matrix_XXX = m;
+                            }
+                        }
+                    }
+                }
+
+                /// <summary>Chains the groups and aligns their orientations along the chain; endRun also ends the stringing.</summary>
+                void UnifyMatrices_New(bool endRun)
+                {
+                    StringSelectionGroups2();
+                    if (endRun)
+                        StringSelectionGroups_End();
+                }
+
                 /// <summary>
                 /// Gives every selection group a morph shape between the first and the second copy
                 /// info: its position along the chain, remapped so transitionBias lands halfway,

@@ -570,6 +570,62 @@ namespace LanlaNor.AnimationDesign
             }
 
             #endregion
+            #region spline projection
+
+            /// <summary>The curves of the highlighted lines, or of the splines they are built from.</summary>
+            ArrayList HighlightedSplineCurves()
+            {
+                ArrayList curves = new ArrayList();
+                foreach (CharacterHolder line in highlightedLines)
+                {
+                    CharacterHolder spline = chCurve_spline_table[line] as CharacterHolder;
+                    CharacterHolder source = spline != null ? spline : line;
+                    CurveCharacter cc = source.character as CurveCharacter;
+                    if (cc != null && cc.curves.Count > 0 && !curves.Contains(cc.curves[0]))
+                    {
+                        curves.Add(cc.curves[0]);
+                    }
+                }
+                return curves;
+            }
+
+            /// <summary>The highlighted splines take the projection options currently set for new splines.</summary>
+            void mnuSwitchHighlightedSplinesToCurrentProjectionSetting_Click(object sender, EventArgs e)
+            {
+                foreach (Curve curve in HighlightedSplineCurves())
+                {
+                    curve.isSplineNormalProjection = Curve.IsSplineNormalProjection;
+                    curve.isSplineSnapNormalProjection = Curve.IsSplineSnapNormalProjection;
+                }
+                updateScrDataRequired = true;
+                modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
+            /// <summary>Each highlighted spline goes to the next projection: camera, normal, snap normal, and round.</summary>
+            void mnuCycleHighlightedSplinesProjectionOption_Click(object sender, EventArgs e)
+            {
+                foreach (Curve curve in HighlightedSplineCurves())
+                {
+                    if (curve.isSplineSnapNormalProjection)
+                    {
+                        curve.isSplineNormalProjection = false;
+                        curve.isSplineSnapNormalProjection = false;
+                    }
+                    else if (curve.isSplineNormalProjection)
+                    {
+                        curve.isSplineNormalProjection = false;
+                        curve.isSplineSnapNormalProjection = true;
+                    }
+                    else
+                    {
+                        curve.isSplineNormalProjection = true;
+                    }
+                }
+                updateScrDataRequired = true;
+                modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
+            #endregion
         }
     }
 }

@@ -583,7 +583,7 @@ namespace LanlaNor.AnimationDesign
 
                     // IsQuadStripPatch is a member of this class; regularPts keeps the first-seen
                     // order from polyHolders.
-                    if (IsQuadStripPatch && (regularPts.Count > 0))
+                    if (patch.op.IsQuadStripPatch && (regularPts.Count > 0))
                     {
                         patch.quadStripInnerPt = (BorderObject)regularPts[0];
                         patch.innerPts = regularPts;
@@ -623,11 +623,11 @@ namespace LanlaNor.AnimationDesign
                             otherBorderPts.Add(bo);
                     }
 
-                    testLinePts.Clear();
+                    ModelDesigner.testLinePts.Clear();
                     foreach (BorderObject bo in patchBorderPts)
                     {
-                        testLinePts.Add(bo.PointPosition);
-                        testLinePts.Add(bo.refPos.v + bo.refVPosDif.v);
+                        ModelDesigner.testLinePts.Add(bo.PointPosition);
+                        ModelDesigner.testLinePts.Add(bo.refPos.v + bo.refVPosDif.v);
                     }
 
                     foreach (BorderObject bo in otherBorderPts)
@@ -672,11 +672,11 @@ namespace LanlaNor.AnimationDesign
                         if (float.IsInfinity(deno) || float.IsNaN(deno))
                             deno = 1f;
 
-                        testLinePts.Add(bo.PointPosition);
+                        ModelDesigner.testLinePts.Add(bo.PointPosition);
 
                         newDif *= deno;
                         bo.refPos = new ReferenceVector3(bo.PointPosition + newDif);
-                        testLinePts.Add(bo.refPos.v);
+                        ModelDesigner.testLinePts.Add(bo.refPos.v);
 
                     }
                 }

@@ -101,7 +101,7 @@ namespace LanlaNor.AnimationDesign
                                 list4.Add(edge4);
                             }
                         }
-                        ArrayList list5 = base.GetMatchingBorderEdges(uVEdge, island2, selectedEdge2);
+                        ArrayList list5 = this.GetMatchingBorderEdges(uVEdge, island2, selectedEdge2);
                         foreach (UVEdge edge5 in item.uvEdges)
                         {
                             edge5.selected = false;
@@ -129,7 +129,7 @@ namespace LanlaNor.AnimationDesign
                     // single-edge branch runs.
                     if (((this.cbxEdge.Checked || this.cbxPolygon.Checked) || flag) && (uVEdge.selected && (island2 != null)))
                     {
-                        base.FindMatchingSelectionLoops(item, island2, uVEdge, selectedEdge2, out edgeLoop, out edge2Loop, out edge1LoopVertices, out edge2LoopVertices, out additionalEdgeLoops, out additionalEdge2Loops, out additionalEdge1LoopVertices, out additionalEdge2LoopVertices);
+                        this.FindMatchingSelectionLoops(item, island2, uVEdge, selectedEdge2, out edgeLoop, out edge2Loop, out edge1LoopVertices, out edge2LoopVertices, out additionalEdgeLoops, out additionalEdge2Loops, out additionalEdge1LoopVertices, out additionalEdge2LoopVertices);
                     }
                     // Restores the selection saved above, now that the loop search has used the
                     // temporary one.

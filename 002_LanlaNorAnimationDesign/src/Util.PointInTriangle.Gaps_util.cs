@@ -127,5 +127,69 @@ namespace LanlaNor.AnimationDesign
             Vector3 p2 = Vector3.TransformCoordinate(v2.component.ar_VertexGeometryInfos[v2.vertexIndexInArray].vPos_XXX, world);
             return LocatePointInTriangle(snapRange, v0, v1, v2, p0, p1, p2, poly, booleanSnapRange, pos, out vertexIndex, out edgeIndex, out cornerEdgeIndex, out cornerEdgePosition, out txu, out txv);
         }
+
+        /// <summary>
+        /// Where the line lineStart + t * lineDir, t within [tMin, tMax], crosses the triangle
+        /// v0 v1 v2 (world positions p0 p1 p2) of poly, located as by LocatePointInTriangle. On a
+        /// hit t and the crossing point are returned and tMax narrows to t, so later triangles
+        /// only count when nearer. The two flags are not needed by the test.
+        /// </summary>
+        static bool GetProjectLineCrossTriangleFacePositionInPolygon_BooleanOperation(float snapRange, Vertex v0, Vertex v1, Vertex v2, Vector3 p0, Vector3 p1, Vector3 p2,
+            Vector3 lineStart, Vector3 lineDir, Polygon poly, float booleanSnapRange, float tMin, ref float tMax, bool flagA, bool flagB,
+            out float t, out Vector3 position, out int vertexIndex, out int edgeIndex, out int cornerEdgeIndex, out float cornerEdgePosition, out float txu, out float txv)
+        {
+            t = 0f;
+            position = Vector3.Zero;
+            vertexIndex = edgeIndex = cornerEdgeIndex = -1;
+            cornerEdgePosition = txu = txv = 0f;
+            Vector3 n = Vector3.Cross(p1 - p0, p2 - p0);
+            float denom = Vector3.Dot(n, lineDir);
+            if (Math.Abs(denom) < 1e-12f)
+            {
+                return false;
+            }
+            float tHit = Vector3.Dot(n, p0 - lineStart) / denom;
+            if (tHit < tMin || tHit > tMax)
+            {
+                return false;
+            }
+            Vector3 hit = lineStart + tHit * lineDir;
+            if (!LocatePointInTriangle(snapRange, v0, v1, v2, p0, p1, p2, poly, Math.Max(booleanSnapRange, 1e-6f), hit, out vertexIndex, out edgeIndex, out cornerEdgeIndex, out cornerEdgePosition, out txu, out txv))
+            {
+                return false;
+            }
+            t = tHit;
+            position = hit;
+            tMax = tHit;
+            return true;
+        }
+
+        /// <summary>
+        /// GetProjectLineCrossTriangleFacePositionInPolygon_BooleanOperation with one more flag
+        /// the test does not need.
+        /// </summary>
+        static bool GetProjectLineCrossTriangleFacePositionInPolygon(float snapRange, Vertex v0, Vertex v1, Vertex v2, Vector3 p0, Vector3 p1, Vector3 p2,
+            Vector3 lineStart, Vector3 lineDir, bool flag0, Polygon poly, float booleanSnapRange, float tMin, ref float tMax, bool flagA, bool flagB,
+            out float t, out Vector3 position, out int vertexIndex, out int edgeIndex, out int cornerEdgeIndex, out float cornerEdgePosition, out float txu, out float txv)
+        {
+            return GetProjectLineCrossTriangleFacePositionInPolygon_BooleanOperation(snapRange, v0, v1, v2, p0, p1, p2, lineStart, lineDir, poly, booleanSnapRange, tMin, ref tMax, flagA, flagB,
+                out t, out position, out vertexIndex, out edgeIndex, out cornerEdgeIndex, out cornerEdgePosition, out txu, out txv);
+        }
+
+        /// <summary>
+        /// GetProjectLineCrossTriangleFacePositionInPolygon_BooleanOperation with the corners
+        /// taken at their world positions.
+        /// </summary>
+        static bool GetProjectLineCrossTriangleFacePositionInPolygon_BooleanOperation(float snapRange, Vertex v0, Vertex v1, Vertex v2,
+            Vector3 lineStart, Vector3 lineDir, Polygon poly, float booleanSnapRange, float tMin, ref float tMax, bool flagA,
+            out float t, out Vector3 position, out int vertexIndex, out int edgeIndex, out int cornerEdgeIndex, out float cornerEdgePosition, out float txu, out float txv)
+        {
+            Matrix world = ((Component)v0.component).frame.CombinedTransformationMatrix;
+            Vector3 p0 = Vector3.TransformCoordinate(v0.component.ar_VertexGeometryInfos[v0.vertexIndexInArray].vPos_XXX, world);
+            Vector3 p1 = Vector3.TransformCoordinate(v1.component.ar_VertexGeometryInfos[v1.vertexIndexInArray].vPos_XXX, world);
+            Vector3 p2 = Vector3.TransformCoordinate(v2.component.ar_VertexGeometryInfos[v2.vertexIndexInArray].vPos_XXX, world);
+            return GetProjectLineCrossTriangleFacePositionInPolygon_BooleanOperation(snapRange, v0, v1, v2, p0, p1, p2, lineStart, lineDir, poly, booleanSnapRange, tMin, ref tMax, flagA, false,
+                out t, out position, out vertexIndex, out edgeIndex, out cornerEdgeIndex, out cornerEdgePosition, out txu, out txv);
+        }
     }
 }

@@ -1,0 +1,215 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Windows.Forms;
+
+namespace LanlaNor.AnimationDesign
+{
+	/// <summary>
+	/// Character tree menu handlers: texture containers and blades, and exporting a mesh's X
+	/// file, image or sound.
+	/// </summary>
+	public partial class AnimationExplorer
+	{
+		/// <summary>Creates a texture container in the selected group from the textures picked in the create form.</summary>
+		private void menuItemTVCCreateTextureContainer_Click(object sender, System.EventArgs e)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcn == null || !tvcn.isGroupNode)
+				return;
+			string studioName = tvcn.rootNode.Text;
+			string projectName = tvcn.typeNode.Text;
+			string groupName = tvcn.Text;
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
+			TextureContainerCharacter character = new TextureContainerCharacter(-1, -1, string.Empty, false, string.Empty, string.Empty,
+				string.Empty, string.Empty, false, string.Empty, null, window, false, false);
+			CreateTextureContainerObjectForm form = new CreateTextureContainerObjectForm(this.dsCharacterList, studioName, projectName, groupName,
+				window.device, character, this.graphicWindow, this);
+			if (this.graphicWindow.ShowDialog(form) != DialogResult.OK || form.arFileBytes.Count == 0)
+				return;
+
+			// The first texture creates the character; each further texture becomes another mesh of it.
+			character.textureFileBytes = (byte[])form.arFileBytes[0];
+			character.textureAlphaStates.Add((bool)form.arAlphaStates[0]);
+			character.textureFileNames.Add((string)form.arFileNames[0]);
+			int characterID, meshID;
+			AnimationStorer.AddCharacterToDataSet(this.dsCharacterList, character, studioName, projectName, groupName,
+				form.GenericName, form.arSkinNames[0].ToString(), out characterID, out meshID);
+			AnimationStorer.SaveCharacterThumbneilImage((System.Drawing.Bitmap)form.arBitmaps[0], characterID, meshID);
+			if (form.arFileBytes.Count > 1)
+			{
+				System.Data.DataSet dsCharacter = AnimationStorer.GetCharacterIndividualDataSet(characterID);
+				for (int i = 1; i < form.arFileBytes.Count; i++)
+				{
+					TextureContainerCharacter skin = new TextureContainerCharacter(-1, -1, string.Empty, false, string.Empty, string.Empty,
+						string.Empty, string.Empty, false, string.Empty, null, window, false, false);
+					skin.InitializeCharacter(window.device, true);
+					skin.textureFileBytes = (byte[])form.arFileBytes[i];
+					skin.textureAlphaStates.Add((bool)form.arAlphaStates[i]);
+					skin.textureFileNames.Add((string)form.arFileNames[i]);
+					AnimationStorer.PopulateCharacterIndividualDataSet(dsCharacter, skin, (string)form.arSkinNames[i], false, false, out meshID);
+					AnimationStorer.SaveCharacterThumbneilImage((System.Drawing.Bitmap)form.arBitmaps[i], characterID, meshID);
+				}
+			}
+			this.dsCharacterList = AnimationStorer.GetCharacterListDataSet();
+			PopulateTypeAndCharacterTreeNodes(studioName, projectName, groupName, form.GenericName, form.SkinName);
+		}
+
+		/// <summary>Creates a blade object in the selected group, named "blade" made unique in the group.</summary>
+		private void menuItemTVCCreateSimpleBladeObject_Click(object sender, System.EventArgs e)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcn == null || !tvcn.isGroupNode)
+				return;
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
+			ArrayList names = new ArrayList();
+			foreach (TreeNode node in tvcn.Nodes)
+				names.Add(node.Text);
+			string characterName = My3DUtil.GetUniqueName(names, "blade");
+			if (CreateIntrinsicCharacter(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, "BladeObject",
+				delegate(string name, string type, string group, string guid)
+				{
+					return new BladeCharacter(-1, -1, guid, true, name, type, group, guid, true, null, null, window, false, false);
+				}))
+				PopulateTypeAndCharacterTreeNodes(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, string.Empty);
+		}
+
+		/// <summary>Writes the selected mesh's X file, with its textures beside it, unless the mesh is protected.</summary>
+		private void menuItemTVCExportToXFile_Click(object sender, System.EventArgs e)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcn == null || !tvcn.isMeshNode)
+				return;
+			if (tvcn.ExportToXFileDisabled || tvcn.copyRightProtectedFinal)
+			{
+				MessageBox.Show("The selected object is copyright protected.", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+				return;
+			}
+			byte[] xFileBytes;
+			ArrayList textureFileNames, textureFileBytes, alphaStates;
+			AnimationStorer.CharacterSourceClerk.GetXFileBytes(tvcn.characterID, tvcn.meshID, out xFileBytes, out textureFileNames, out textureFileBytes, out alphaStates);
+			if (xFileBytes == null)
+			{
+				MessageBox.Show("The selected object has no mesh file.");
+				return;
+			}
+			using (SaveFileDialog dialog = new SaveFileDialog())
+			{
+				dialog.Filter = "x files (*.x)|*.x";
+				dialog.FileName = tvcn.characterNode.Text + ".x";
+				if (dialog.ShowDialog(this) != DialogResult.OK)
+					return;
+				File.WriteAllBytes(dialog.FileName, xFileBytes);
+				string folder = Path.GetDirectoryName(dialog.FileName);
+				for (int i = 0; textureFileNames != null && textureFileBytes != null && i < textureFileNames.Count && i < textureFileBytes.Count; i++)
+					File.WriteAllBytes(Path.Combine(folder, Path.GetFileName((string)textureFileNames[i])), (byte[])textureFileBytes[i]);
+			}
+		}
+
+		/// <summary>Saves the first image of the selected mesh (a texture container skin) under its file name.</summary>
+		private void menuItemTVCExportImage_Click(object sender, System.EventArgs e)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcn == null || !tvcn.isMeshNode)
+				return;
+			ArrayList fileNames, fileBytes, alphaStates;
+			AnimationStorer.CharacterSourceClerk.GetTextureFileInfo(tvcn.characterID, tvcn.meshID, out fileNames, out fileBytes, out alphaStates);
+			if (fileBytes == null || fileBytes.Count == 0)
+			{
+				MessageBox.Show("The selected object has no image.");
+				return;
+			}
+			string fileName = fileNames != null && fileNames.Count > 0 ? Path.GetFileName((string)fileNames[0]) : tvcn.Text;
+			using (SaveFileDialog dialog = new SaveFileDialog())
+			{
+				string extension = Path.GetExtension(fileName);
+				dialog.Filter = extension.Length > 0 ? "Image files (*" + extension + ")|*" + extension : "All files (*.*)|*.*";
+				dialog.FileName = fileName;
+				if (dialog.ShowDialog(this) == DialogResult.OK)
+					File.WriteAllBytes(dialog.FileName, (byte[])fileBytes[0]);
+			}
+		}
+
+		/// <summary>Saves the sound of the selected mesh (a sound container skin) as a wave file.</summary>
+		private void menuItemTVCExportSound_Click(object sender, System.EventArgs e)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcn == null || !tvcn.isMeshNode)
+				return;
+			byte[] sound = AnimationStorer.GetSoundFile(tvcn.characterID, tvcn.meshID);
+			if (sound == null)
+			{
+				MessageBox.Show("The selected object has no sound.");
+				return;
+			}
+			using (SaveFileDialog dialog = new SaveFileDialog())
+			{
+				dialog.Filter = "Wave files (*.wav)|*.wav";
+				dialog.FileName = tvcn.Text + ".wav";
+				if (dialog.ShowDialog(this) == DialogResult.OK)
+					File.WriteAllBytes(dialog.FileName, sound);
+			}
+		}
+
+		/// <summary>
+		/// Imports an X file as a new skin of the selected character, named after the file (made
+		/// unique among its skins). A standard object's new skin must fit its frame structure.
+		/// </summary>
+		private void menuItemTVCImportSkin_Click(object sender, System.EventArgs e)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcn == null || !tvcn.isCharacterNode || tvcn.characterID == -1)
+				return;
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
+			MyOpenFileDialog dialog = new MyOpenFileDialog(window, null, true,
+				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", "x files (*.x)|*.x", 0, false, false);
+			if (dialog.ShowMyDialog() != DialogResult.OK)
+				return;
+			System.Data.DataSet dsCharacter = AnimationStorer.GetCharacterIndividualDataSet(tvcn.characterID);
+			if (dsCharacter == null)
+				return;
+			ArrayList names = new ArrayList();
+			foreach (TreeNode node in tvcn.Nodes)
+				names.Add(node.Text);
+			string skinName = My3DUtil.GetUniqueName(names, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName));
+			StandardCharacter character;
+			string characterName;
+			System.Drawing.Bitmap bitmap;
+			Cursor.Current = Cursors.WaitCursor;
+			try
+			{
+				if (!AnimationStorer.CreateCharacterFromFile(dialog.FileName, window, false, out character, out characterName, out bitmap))
+				{
+					MessageBox.Show("The selected file is not a valid x file.");
+					return;
+				}
+				try
+				{
+					if (tvcn.characterType == "StandardObject")
+					{
+						bool nameChanged;
+						string error = AnimationStorer.CheckIFNewSkinFrameStructureCompatible(character, dsCharacter, true, out nameChanged);
+						if (error != null)
+						{
+							MessageBox.Show(error);
+							return;
+						}
+					}
+					int meshID;
+					AnimationStorer.PopulateCharacterIndividualDataSet(dsCharacter, character, skinName, true, false, out meshID);
+					AnimationStorer.SaveCharacterThumbneilImage(bitmap, tvcn.characterID, meshID);
+				}
+				finally
+				{
+					character.Dispose();
+				}
+			}
+			finally
+			{
+				Cursor.Current = Cursors.Default;
+			}
+			this.dsCharacterList = AnimationStorer.GetCharacterListDataSet();
+			PopulateTypeAndCharacterTreeNodes(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.groupNode.Text, tvcn.Text, skinName);
+		}
+	}
+}
