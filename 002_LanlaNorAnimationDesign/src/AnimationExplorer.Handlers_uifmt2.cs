@@ -211,5 +211,31 @@ namespace LanlaNor.AnimationDesign
 			this.dsCharacterList = AnimationStorer.GetCharacterListDataSet();
 			PopulateTypeAndCharacterTreeNodes(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.groupNode.Text, tvcn.Text, skinName);
 		}
+
+		/// <summary>Creates a sound container in the selected group from a wave file, named after the file (made unique in the group).</summary>
+		private void menuItemTVCCreateSoundContainer_Click(object sender, System.EventArgs e)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcn == null || !tvcn.isGroupNode)
+				return;
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
+			MyOpenFileDialog dialog = new MyOpenFileDialog(window, null, true,
+				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", "Wave files (*.wav)|*.wav", 0, false, false);
+			if (dialog.ShowMyDialog() != DialogResult.OK)
+				return;
+			byte[] soundFileBytes = File.ReadAllBytes(dialog.FileName);
+			ArrayList names = new ArrayList();
+			foreach (TreeNode node in tvcn.Nodes)
+				names.Add(node.Text);
+			string characterName = My3DUtil.GetUniqueName(names, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName));
+			if (CreateIntrinsicCharacter(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, "SoundContainerObject",
+				delegate(string name, string type, string group, string guid)
+				{
+					SoundContainerCharacter character = new SoundContainerCharacter(-1, -1, guid, false, name, type, group, guid, false, null, null, window, false, false);
+					character.soundFileBytes = soundFileBytes;
+					return character;
+				}))
+				PopulateTypeAndCharacterTreeNodes(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, string.Empty);
+		}
 	}
 }

@@ -663,14 +663,14 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Moves the vertex welded to v onto v's new position.
+            /// Settles the moved vertex v onto the stationary vertex it welds to.
             /// </summary>
             public void ApplyAutoWeldPosition(Vertex v)
             {
                 Vertex partner = this.autoWeldTable[v] as Vertex;
                 if (partner == null) return;
-                partner.component.ar_VertexGeometryInfos[partner.vertexIndexInArray].vPos_XXX =
-                    v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+                v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX =
+                    partner.component.ar_VertexGeometryInfos[partner.vertexIndexInArray].vPos_XXX;
             }
 
             #endregion

@@ -1,0 +1,277 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.IO.Compression;
+using System.Runtime.Serialization.Formatters.Binary;
+
+using LanlaNor.FileManager;
+using LanlaNor.FileManagerTwoPointThree;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>
+        /// Writes and reads the designer's native scene file: a header (format name, version and
+        /// object count) followed by one ObjectInfo chunk per object.
+        /// </summary>
+        private partial class SceneManager
+        {
+            public const string SceneFileHeader = "LanlaNor Model Scene";
+            public const int SceneFileVersion = 1;
+
+            public SceneManager(ModelDesigner modelDesigner)
+            {
+                this.modelDesigner = modelDesigner;
+            }
+
+            /// <summary>
+            /// Writes the characters to fileName. Texture and background image files are put in
+            /// the scene file's folder. ignoreSubdivisionLevel saves every object at its cage level.
+            /// </summary>
+            public void SaveScene(string fileName, ArrayList characters, bool ignoreSubdivisionLevel)
+            {
+                this.destFilePath = Path.GetDirectoryName(Path.GetFullPath(fileName));
+                using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite))
+                using (BinaryWriter writer = new BinaryWriter(stream))
+                {
+                    FileUtil.WriteString(SceneFileHeader, writer);
+                    writer.Write(SceneFileVersion);
+                    writer.Write(characters.Count);
+                    foreach (CharacterHolder character in characters)
+                    {
+                        ObjectInfo objectInfo = new ObjectInfo(this, character, characters, ignoreSubdivisionLevel);
+                        objectInfo.Write(writer);
+                    }
+                    writer.Flush();
+                }
+            }
+
+            /// <summary>
+            /// Reads fileName and builds its objects (not yet added to the scene). Instances are
+            /// linked to their sources by name, among the objects read and, when merging, the
+            /// objects already in the scene.
+            /// </summary>
+            public ArrayList LoadScene(string fileName, bool newScene)
+            {
+                this.newScene = newScene;
+                this.destFilePath = Path.GetDirectoryName(Path.GetFullPath(fileName));
+                ArrayList objectInfos = new ArrayList();
+                using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+                {
+                    string header = FileUtil.ReadString(stream);
+                    if (header != SceneFileHeader)
+                    {
+                        throw new InvalidDataException("Not a scene file: " + fileName);
+                    }
+                    int version = FileUtil.ReadInt(stream);
+                    if (version > SceneFileVersion)
+                    {
+                        throw new InvalidDataException("The scene file was written by a newer version (" + version + ").");
+                    }
+                    int count = FileUtil.ReadInt(stream);
+                    for (int i = 0; i < count; i++)
+                    {
+                        ObjectInfo objectInfo = new ObjectInfo(this);
+                        objectInfo.Read(stream);
+                        objectInfos.Add(objectInfo);
+                    }
+                }
+
+                ArrayList characters = new ArrayList();
+                foreach (ObjectInfo objectInfo in objectInfos)
+                {
+                    CharacterHolder character = objectInfo.CreateCharacterHolder();
+                    if (character != null)
+                    {
+                        characters.Add(character);
+                    }
+                }
+                // Instances come after all sources exist.
+                ArrayList sources = new ArrayList(characters);
+                if (!newScene)
+                {
+                    sources.AddRange(modelDesigner.meshSplineCharacters);
+                }
+                foreach (ObjectInfo objectInfo in objectInfos)
+                {
+                    CharacterHolder instance = objectInfo.CreateInstance(sources);
+                    if (instance != null)
+                    {
+                        characters.Add(instance);
+                    }
+                }
+                return characters;
+            }
+
+            /// <summary>
+            /// One object of the scene file: its name, its model record (BinaryFormatter, gzip)
+            /// and its components as ModelComponentInfo chunks.
+            /// </summary>
+            private partial class ObjectInfo
+            {
+                public string objectName;
+                public ModelInfo modelInfo;
+                private CharacterHolder character;
+                private bool ignoreSubdivisionLevel;
+
+                protected override ushort chunkCode
+                {
+                    get { return 20816; }
+                }
+
+                /// <summary>Record to read.</summary>
+                public ObjectInfo(SceneManager sceneManager)
+                {
+                    this.sceneManager = sceneManager;
+                    this.newScene = sceneManager.newScene;
+                }
+
+                /// <summary>Record of character, saved together with characters.</summary>
+                public ObjectInfo(SceneManager sceneManager, CharacterHolder character, ArrayList characters, bool ignoreSubdivisionLevel)
+                {
+                    this.sceneManager = sceneManager;
+                    this.character = character;
+                    this.characters = characters;
+                    this.objectName = character.name;
+                    this.ignoreSubdivisionLevel = ignoreSubdivisionLevel;
+                }
+
+                public override void Write(BinaryWriter writer)
+                {
+                    ModelInfo info = CreateCharacterHolderModelInfo(this.character, this.sceneManager.destFilePath, this.ignoreSubdivisionLevel);
+                    // Object groups are kept by name; the group objects themselves stay in the scene.
+                    ArrayList groupNames = new ArrayList();
+                    if (info.modelCommonInfo.groups != null)
+                    {
+                        foreach (object group in info.modelCommonInfo.groups)
+                        {
+                            groupNames.Add(group.ToString());
+                        }
+                    }
+                    info.modelCommonInfo.groups = groupNames;
+                    ModelComponentInfo[] componentInfos = info.componentInfoTable != null ? info.componentInfoTable.componentInfos : null;
+                    info.componentInfoTable = null;
+
+                    WriteChunkHead(writer);
+                    FileUtil.WriteString(this.objectName, writer);
+                    byte[] bytes;
+                    using (MemoryStream memory = new MemoryStream())
+                    {
+                        using (GZipStream zip = new GZipStream(memory, CompressionMode.Compress, true))
+                        {
+                            new BinaryFormatter().Serialize(zip, info);
+                        }
+                        bytes = memory.ToArray();
+                    }
+                    writer.Write(bytes.Length);
+                    writer.Write(bytes);
+                    writer.Write(componentInfos == null ? -1 : componentInfos.Length);
+                    if (componentInfos != null)
+                    {
+                        foreach (ModelComponentInfo componentInfo in componentInfos)
+                        {
+                            componentInfo.Write(writer);
+                        }
+                    }
+                    FinshChunkWriting(writer);
+                }
+
+                public override void Read(Stream stream)
+                {
+                    ReadChunkHead(stream);
+                    this.objectName = FileUtil.ReadString(stream);
+                    int length = FileUtil.ReadInt(stream);
+                    byte[] bytes = new byte[length];
+                    int offset = 0;
+                    while (offset < length)
+                    {
+                        int read = stream.Read(bytes, offset, length - offset);
+                        if (read <= 0)
+                        {
+                            throw new EndOfStreamException();
+                        }
+                        offset += read;
+                    }
+                    using (MemoryStream memory = new MemoryStream(bytes))
+                    using (GZipStream zip = new GZipStream(memory, CompressionMode.Decompress))
+                    {
+                        this.modelInfo = (ModelInfo)new BinaryFormatter().Deserialize(zip);
+                    }
+                    int count = FileUtil.ReadInt(stream);
+                    this.modelInfo.componentInfoTable = new ModelComponentInfoTable();
+                    if (count >= 0)
+                    {
+                        this.modelInfo.componentInfoTable.componentInfos = new ModelComponentInfo[count];
+                        for (int i = 0; i < count; i++)
+                        {
+                            ModelComponentInfo componentInfo = new ModelComponentInfo();
+                            componentInfo.Read(stream);
+                            this.modelInfo.componentInfoTable.componentInfos[i] = componentInfo;
+                        }
+                    }
+                    FinishChunkReading(stream);
+                }
+
+                /// <summary>
+                /// Builds the mesh or spline object of this record; null for cameras, guide lines,
+                /// instances and lattices, which this loader leaves out.
+                /// </summary>
+                public CharacterHolder CreateCharacterHolder()
+                {
+                    if (this.modelInfo.modelCameraInfo.isCamera || this.modelInfo.modelGuidLineInfo.isGuidLineObject ||
+                        this.modelInfo.modelInstanceInfo.isInstance || this.modelInfo.modelLatticeInfo != null)
+                    {
+                        return null;
+                    }
+                    CharacterHolder created = CreateCharacterHodlerFromModelInfo(this.modelInfo, this.objectName);
+                    created.hidden_XXX = this.modelInfo.modelMiscInfo.hidden;
+                    created.freezed = this.modelInfo.modelMiscInfo.freezed;
+                    return created;
+                }
+
+                /// <summary>
+                /// Builds the instance of this record from its source among sources (matched by
+                /// name), with its saved placement; null when this is no instance or its source is
+                /// missing.
+                /// </summary>
+                public CharacterHolder CreateInstance(ArrayList sources)
+                {
+                    if (!this.modelInfo.modelInstanceInfo.isInstance)
+                    {
+                        return null;
+                    }
+                    ModelInstanceInfo info = this.modelInfo.modelInstanceInfo;
+                    CharacterHolder source = null;
+                    foreach (CharacterHolder ch in sources)
+                    {
+                        if (ch.name == info.instanceSourceObjectName)
+                        {
+                            source = ch;
+                            break;
+                        }
+                    }
+                    if (source == null)
+                    {
+                        return null;
+                    }
+                    CharacterHolder instance = source.CreateInstance(true);
+                    instance.instanceBaseMatrix = new SlimDX.Matrix
+                    {
+                        M11 = info.InstanceMatrixM11, M12 = info.InstanceMatrixM12, M13 = info.InstanceMatrixM13, M14 = info.InstanceMatrixM14,
+                        M21 = info.InstanceMatrixM21, M22 = info.InstanceMatrixM22, M23 = info.InstanceMatrixM23, M24 = info.InstanceMatrixM24,
+                        M31 = info.InstanceMatrixM31, M32 = info.InstanceMatrixM32, M33 = info.InstanceMatrixM33, M34 = info.InstanceMatrixM34,
+                        M41 = info.InstanceMatrixM41, M42 = info.InstanceMatrixM42, M43 = info.InstanceMatrixM43, M44 = info.InstanceMatrixM44
+                    };
+                    instance.vInstanceScale = info.vInstanceScale;
+                    instance.instanceFlipX = info.instanceFlipX;
+                    instance.instanceFlipY = info.instanceFlipY;
+                    instance.instanceFlipZ = info.instanceFlipZ;
+                    instance.hidden_XXX = info.hidden;
+                    instance.freezed = info.freezed;
+                    return instance;
+                }
+            }
+        }
+    }
+}
