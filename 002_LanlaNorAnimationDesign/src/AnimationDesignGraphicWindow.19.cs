@@ -633,14 +633,14 @@ namespace LanlaNor.AnimationDesign
                 {
                     // The folder options are written only when a registry path is set. Without
                     // one, the static flags below are left unchanged.
-                    if (((GraphicForm)graphicWindow).registryPath != null)
+                    if (graphicWindow.registryPath != null)
                     {
                         try
                         {
                             // CreateSubKey opens the key under the current user's hive and creates
                             // it if it does not exist yet.
                             RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(
-                                ((GraphicForm)graphicWindow).registryPath);
+                                graphicWindow.registryPath);
 
                             // The checkbox state is stored as the string "True" or "False", not as
                             // a registry number, so whatever reads it back must parse the text.

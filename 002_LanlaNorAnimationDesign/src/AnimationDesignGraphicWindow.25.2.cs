@@ -321,7 +321,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						if (method == Methods.cascade && targetFrame!= operationManager.FindCurrentEffectivePinFrame(targetFrame.character))
 						{
-							result= OperationManager.BaseRotateFrameOperation.ShowCascadeRotationIndication_Static(
+							result= BonePoserOp.ShowCascadeRotationIndication_Static(
 								targetFrame, motionGismo.actingFrame, motionGismo.selectedAxisIndex1, 
 									operationManager.FindCurrentEffectivePinFrame(operationManager.SelectedCharacter), false, false);
 						}

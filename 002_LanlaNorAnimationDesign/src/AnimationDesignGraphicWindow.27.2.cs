@@ -149,14 +149,14 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         if (frameToSelect != null)
                                         {
-                                            ArrayList cascadIndicationRecord = BaseRotateFrameOperation.ShowCascadeRotationIndication_Static(targetFrame, motionGismo.actingFrame, -1,
+                                            ArrayList cascadIndicationRecord = BonePoserOp.ShowCascadeRotationIndication_Static(targetFrame, motionGismo.actingFrame, -1,
                                                 operationManager.FindCurrentEffectivePinFrame(targetFrame.character),
                                                 false, false, true);
                                             if (cascadIndicationRecord.Contains(frameToSelect)) frameToSelect.isCascadStopBone = !frameToSelect.isCascadStopBone;
                                             if (frameToSelect == motionGismo.actingFrame) frameToSelect.isCascadStopBone = false;
                                             if (frameToSelect == targetFrame) frameToSelect.isCascadStopBone = false;
                                         }
-                                        BaseRotateFrameOperation.ShowCascadeRotationIndication_Static(targetFrame, motionGismo.actingFrame, -1,
+                                        BonePoserOp.ShowCascadeRotationIndication_Static(targetFrame, motionGismo.actingFrame, -1,
                                             pinnedFrame,
                                             false, true);
                                     }
@@ -216,7 +216,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         method = Methods.cascade;
 
-                                        BaseRotateFrameOperation.ShowCascadeRotationIndication_Static(targetFrame, motionGismo.actingFrame, motionGismo.selectedAxisIndex1,
+                                        BonePoserOp.ShowCascadeRotationIndication_Static(targetFrame, motionGismo.actingFrame, motionGismo.selectedAxisIndex1,
                                             operationManager.FindCurrentEffectivePinFrame(targetFrame.character),
                                             false, true);
                                     }

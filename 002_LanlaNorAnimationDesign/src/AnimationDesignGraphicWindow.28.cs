@@ -787,7 +787,7 @@ namespace LanlaNor.AnimationDesign
                         {
                                 if (rotationGismo.IsActing)
                                 {
-                                    float rotatedAngle = rotationGismo.OnGismoRotate(this.graphicWindow.cursorClerk.GetCursorMovedScreenVector());
+                                    float rotatedAngle = rotationGismo.OnGismoRotate(this.graphicWindow.cursorClerk.GetCursorMovedScreenVector(), false);
                                     RotateCenterPlane(rotationGismo.selectedAxisIndex, rotatedAngle);
                                 }
                                 else if (motionGismo.IsActing)

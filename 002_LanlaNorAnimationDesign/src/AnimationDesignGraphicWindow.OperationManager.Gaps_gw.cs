@@ -379,7 +379,7 @@ namespace LanlaNor.AnimationDesign
                 public RotateBodyOnCurrent(AnimationDesignGraphicWindow graphicWindow, OperationManager operationManager)
                     : base(graphicWindow, operationManager)
                 {
-                    rotationGismoCurrent = new RotationGismoCurrent(graphicWindow);
+                    rotationGismoCurrent = new RotationGismoCurrentPinned(graphicWindow);
                     controlCheckBox = ((AnimationDesignForm)graphicWindow.mainForm).animationMainControl.cbxRotateBody;
                 }
             }

@@ -58,7 +58,7 @@ namespace LanlaNor.AnimationDesign
             private partial class RotateBodyOnCurrent : LiveOnOperation
             {
                 Character targetCharacter;
-                RotationGismoCurrent rotationGismoCurrent;
+                RotationGismoCurrentPinned rotationGismoCurrent;
                 GismoOrientStyle gismoOrientStyle;
                 bool changed;
                 bool keyDisplaySet = false;

@@ -237,5 +237,71 @@ namespace LanlaNor.AnimationDesign
 				}))
 				PopulateTypeAndCharacterTreeNodes(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, string.Empty);
 		}
+
+		private delegate Character MeshFileCharacterFactory(string meshPath, string meshFileName);
+
+		/// <summary>Creates a simple morph (tweening) object in the selected group from an X file.</summary>
+		private void menuItemTVCCreateSimpleTweenObject_Click(object sender, System.EventArgs e)
+		{
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
+			ImportMeshFileCharacter(delegate(string meshPath, string meshFileName)
+			{
+				return new TweeningCharacter(-1, -1, string.Empty, false, string.Empty, string.Empty, string.Empty, string.Empty, false,
+					meshPath, meshFileName, window, false, false);
+			});
+		}
+
+		/// <summary>Creates an advanced morph (tweening) object in the selected group from an X file.</summary>
+		private void menuItemTVCCreateAdvancedTweenObject_Click(object sender, System.EventArgs e)
+		{
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
+			ImportMeshFileCharacter(delegate(string meshPath, string meshFileName)
+			{
+				return new AdvancedTweeningCharacter(-1, -1, string.Empty, false, string.Empty, string.Empty, string.Empty, string.Empty, false,
+					meshPath, meshFileName, window, false, false);
+			});
+		}
+
+		/// <summary>
+		/// Asks for an X file and adds the character the factory builds on it to the selected group,
+		/// named after the file (made unique in the group), with the file's thumbnail.
+		/// </summary>
+		private void ImportMeshFileCharacter(MeshFileCharacterFactory factory)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcn == null || !tvcn.isGroupNode)
+				return;
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
+			MyOpenFileDialog dialog = new MyOpenFileDialog(window, null, true,
+				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", "x files (*.x)|*.x", 0, false, false);
+			if (dialog.ShowMyDialog() != DialogResult.OK)
+				return;
+			ArrayList names = new ArrayList();
+			foreach (TreeNode node in tvcn.Nodes)
+				names.Add(node.Text);
+			string characterName = My3DUtil.GetUniqueName(names, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName));
+			Character character = factory(Path.GetDirectoryName(dialog.FileName) + "\\", Path.GetFileName(dialog.FileName));
+			Cursor.Current = Cursors.WaitCursor;
+			try
+			{
+				if (!character.InitializeCharacter(window.device, true))
+				{
+					MessageBox.Show("The selected file is not a valid x file.");
+					return;
+				}
+				int characterID = -1;
+				int meshID;
+				AnimationStorer.AddCharacterToDataSet(this.dsCharacterList, character, ref characterID, tvcn.rootNode.Text, tvcn.typeNode.Text,
+					tvcn.Text, characterName, string.Empty, out meshID);
+				AnimationStorer.SaveCharacterThumbneilImage(AnimationStorer.GeneratCharacterThumbneilImage(dialog.FileName, window), characterID, meshID);
+			}
+			finally
+			{
+				character.Dispose();
+				Cursor.Current = Cursors.Default;
+			}
+			this.dsCharacterList = AnimationStorer.GetCharacterListDataSet();
+			PopulateTypeAndCharacterTreeNodes(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, null);
+		}
 	}
 }

@@ -70,5 +70,106 @@ namespace LanlaNor.AnimationDesign
         {
             this.SelectEdgeAtPoint(x, y, objects, ignoreCulling, allowSubdEdges, false, ModelDesigner.mouseSelectionAllowance);
         }
+
+        /// <summary>
+        /// The face structure of a boolean source recorded for a copy: the source's face edges
+        /// (their faceA and faceB give the faces to relink by index) and, polygon by polygon, the
+        /// index in faceEdges of each internal edge.
+        /// </summary>
+        public class BooleanInfo
+        {
+            public ArrayList faceEdges;
+            public int[] internalFaceEdges;
+        }
+
+        /// <summary>Recorded face structure of the component this one was copied from for a boolean.</summary>
+        public BooleanInfo booleanInfo;
+
+        /// <summary>
+        /// Records this component's face edges and polygon internal edges into target.booleanInfo,
+        /// so the copy can rebuild the same face links.
+        /// </summary>
+        public void CopyBooleanArray(Component target)
+        {
+            BooleanInfo info = new BooleanInfo();
+            info.faceEdges = this.faceEdges == null ? new ArrayList() : new ArrayList(this.faceEdges);
+            Hashtable edgeIndex = new Hashtable();
+            for (int i = 0; i < info.faceEdges.Count; i++)
+            {
+                if (info.faceEdges[i] != null && !edgeIndex.ContainsKey(info.faceEdges[i]))
+                {
+                    edgeIndex[info.faceEdges[i]] = i;
+                }
+            }
+            ArrayList internals = new ArrayList();
+            for (int i = 0; i < this.ar_Polys.Length && i < this.ar_PolygonFaceInfos.Length; i++)
+            {
+                if (this.ar_Polys[i] == null || this.ar_PolygonFaceInfos[i].internalEdges == null)
+                {
+                    continue;
+                }
+                foreach (FaceEdge fe in this.ar_PolygonFaceInfos[i].internalEdges)
+                {
+                    internals.Add(fe != null && edgeIndex.ContainsKey(fe) ? (int)edgeIndex[fe] : -1);
+                }
+            }
+            info.internalFaceEdges = (int[])internals.ToArray(typeof(int));
+            target.booleanInfo = info;
+        }
+
+        /// <summary>
+        /// Drops the per-element face infos built for boolean operations and the recorded boolean
+        /// structure; the arrays keep their lengths.
+        /// </summary>
+        public void ClearBooleanArrays()
+        {
+            ClearVertexFaceInfoFields();
+            ClearEdgeFaceInfoFields();
+            ClearPolygonFaceInfoFields();
+            this.booleanInfo = null;
+        }
+
+        /// <summary>
+        /// Frees what the component holds: boolean and face data, paint data and cell containers,
+        /// and the frame's mesh container when it was built for this component.
+        /// </summary>
+        public void Dispose()
+        {
+            ClearBooleanArrays();
+            this.faces = null;
+            this.faceEdges = null;
+            this.pixelPointContainers = null;
+            this.pixelPointContainer_insidePaintCirclePixelVerts_table = null;
+            ClearPolygonCubicCellContainer();
+            if (this.frame != null)
+            {
+                MeshContainerDerived mc = this.frame.MeshContainer as MeshContainerDerived;
+                if (mc != null && mc.component == this)
+                {
+                    mc.Dispose();
+                }
+            }
+        }
+
+        /// <summary>
+        /// True when the vertices, in the given order, form a closed loop of the component's
+        /// edges: each one shares an edge with the next, the last with the first.
+        /// </summary>
+        public static bool IsPolyWindingCorrect(BaseComponent component, ArrayList vertices)
+        {
+            if (vertices == null || vertices.Count < 3)
+            {
+                return false;
+            }
+            for (int i = 0; i < vertices.Count; i++)
+            {
+                BaseVertex a = (BaseVertex)vertices[i], b = (BaseVertex)vertices[(i + 1) % vertices.Count];
+                if (a == null || b == null || a.component != component || BaseVertex.GetCommonEdge(a, b) == null)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
     }
 }

@@ -171,5 +171,102 @@ namespace LanlaNor.AnimationDesign
             if (moved.Count > 0)
                 cTarget.UpdateAfterDeforming(moved);
         }
+
+        /// <summary>
+        /// Bends the lattice along surface routes: latXRoutes and latZRoutes are world points of
+        /// the surface cut along the lattice's X and Z axes through its pivot, made of serial runs
+        /// that start at the indices in the StartIndexes lists. Each column of lattice points moves
+        /// so that its bottom follows the run passing nearest the pivot, at the column's distance
+        /// along the axis; xDirOnly or zDirOnly bends along that route only.
+        /// </summary>
+        public static void DeformLattice(CharacterHolder chLattice, ArrayList latXRouteSericialStartIndexes, ArrayList latZRouteSericialStartIndexes,
+            ArrayList latXRoutes, ArrayList latZRoutes, bool xDirOnly, bool zDirOnly)
+        {
+            Component cLattice = (Component)chLattice.components[0];
+            LatticeVertex[,,] lv = cLattice.ar_LatticeVertexs;
+            if (lv == null)
+                return;
+            Matrix world = cLattice.frame.CombinedTransformationMatrix;
+            Matrix invWorld = Matrix.Invert(world);
+            int numX = lv.GetLength(0), numY = lv.GetLength(1), numZ = lv.GetLength(2);
+            Vector3[] offX = new Vector3[numX];
+            Vector3[] offZ = new Vector3[numZ];
+            if (!zDirOnly)
+            {
+                for (int i = 0; i < numX; i++)
+                {
+                    Vector3 rest = cLattice.LatticeRestPosition(i, 0, (numZ - 1) / 2);
+                    rest.Z = 0f;
+                    offX[i] = RouteOffset(latXRoutes, latXRouteSericialStartIndexes, world, rest, rest.X * Vector3.TransformNormal(Vector3.UnitX, world).Length());
+                }
+            }
+            if (!xDirOnly)
+            {
+                for (int k = 0; k < numZ; k++)
+                {
+                    Vector3 rest = cLattice.LatticeRestPosition((numX - 1) / 2, 0, k);
+                    rest.X = 0f;
+                    offZ[k] = RouteOffset(latZRoutes, latZRouteSericialStartIndexes, world, rest, rest.Z * Vector3.TransformNormal(Vector3.UnitZ, world).Length());
+                }
+            }
+            for (int i = 0; i < numX; i++)
+            {
+                for (int k = 0; k < numZ; k++)
+                {
+                    Vector3 localShift = Vector3.TransformNormal(offX[i] + offZ[k], invWorld);
+                    for (int j = 0; j < numY; j++)
+                    {
+                        if (lv[i, j, k] != null)
+                            lv[i, j, k].vPos += localShift;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// World offset from the rest bottom point (lattice space) to the route point lying
+        /// signedLength along the route from where the route passes nearest the pivot's bottom.
+        /// Zero when there is no route.
+        /// </summary>
+        static Vector3 RouteOffset(ArrayList route, ArrayList startIndexes, Matrix world, Vector3 restBottom, float signedLength)
+        {
+            if (route == null || route.Count < 2)
+                return Vector3.Zero;
+            Vector3 pivotBottom = Vector3.TransformCoordinate(new Vector3(0f, restBottom.Y, 0f), world);
+            // the run holding the route point nearest the pivot
+            int nearest = 0;
+            float best = float.MaxValue;
+            for (int n = 0; n < route.Count; n++)
+            {
+                float d = ((Vector3)route[n] - pivotBottom).Length();
+                if (d < best) { best = d; nearest = n; }
+            }
+            int runStart = 0, runEnd = route.Count - 1;
+            if (startIndexes != null)
+            {
+                ArrayList starts = new ArrayList(startIndexes);
+                starts.Sort();
+                for (int n = 0; n < starts.Count; n++)
+                {
+                    int st = (int)starts[n];
+                    if (st <= nearest) runStart = st;
+                    else { runEnd = st - 1; break; }
+                }
+            }
+            if (runEnd - runStart < 1)
+                return Vector3.Zero;
+            // arc length of each run point from the run start
+            float[] arc = new float[runEnd - runStart + 1];
+            for (int n = 1; n < arc.Length; n++)
+                arc[n] = arc[n - 1] + ((Vector3)route[runStart + n] - (Vector3)route[runStart + n - 1]).Length();
+            float target = arc[nearest - runStart] + signedLength;
+            int seg = 0;
+            while (seg < arc.Length - 2 && arc[seg + 1] < target) seg++;
+            Vector3 a = (Vector3)route[runStart + seg], b = (Vector3)route[runStart + seg + 1];
+            float segLength = arc[seg + 1] - arc[seg];
+            float t = segLength > 1e-12f ? (target - arc[seg]) / segLength : 0f;
+            Vector3 onRoute = a + t * (b - a);
+            return onRoute - Vector3.TransformCoordinate(restBottom, world);
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace LanlaNor.AnimationDesign
     /// selected polygons on request. While a measurement is being taken the values show live
     /// (grey); Freeze marks them as the finished result.
     /// </summary>
-    public class MeasureControl : System.Windows.Forms.UserControl
+    public partial class MeasureControl : System.Windows.Forms.UserControl
     {
         public delegate float ComputePolygonSelectionArea();
         public ComputePolygonSelectionArea computePolygonSelectionArea;

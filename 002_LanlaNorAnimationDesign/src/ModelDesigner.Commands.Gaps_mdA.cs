@@ -669,11 +669,10 @@ namespace LanlaNor.AnimationDesign
             {
                 ArrayList runs = CollectAllLoopEdges(mesh, false);
                 if (runs.Count != 2) continue;
-                bool closedA, closedB;
-                ArrayList a = new ArrayList(LoopEdgesToVertices((ArrayList)runs[0], IsRunClosed((ArrayList)runs[0])));
-                ArrayList b = new ArrayList(LoopEdgesToVertices((ArrayList)runs[1], IsRunClosed((ArrayList)runs[1])));
-                closedA = IsRunClosed((ArrayList)runs[0]);
-                closedB = IsRunClosed((ArrayList)runs[1]);
+                bool closedA = IsRunClosed((ArrayList)runs[0]);
+                bool closedB = IsRunClosed((ArrayList)runs[1]);
+                ArrayList a = LoopEdgesToVertices((ArrayList)runs[0], closedA);
+                ArrayList b = LoopEdgesToVertices((ArrayList)runs[1], closedB);
                 if (a.Count != b.Count || a.Count == 0 || closedA != closedB) continue;
                 ArrayList best = null;
                 float bestSum = float.MaxValue;

@@ -66,7 +66,7 @@ namespace LanlaNor.AnimationDesign
                 switch (modelDesigner.currentObjectMode)
                 {
                     case ObjectMode.vertex:
-                        foreach (Vertex v in mesh.ar_Vertexs) if (v != null && modelDesigner.IsHardSelected(v)) table[v] = v;
+                        foreach (Vertex v in mesh.ar_Vertexs) if (v != null && ModelDesigner.IsHardSelected(v)) table[v] = v;
                         break;
                     case ObjectMode.edge:
                         foreach (Edge ed in mesh.ar_Edges)

@@ -71,6 +71,7 @@ namespace LanlaNor.AnimationDesign
             this.curveSlideOp = new CurveSlideOp(this);
             this.curveTubeOp = new CurveTubeOp(this);
             this.curveLoftOp = new CurveLoftOp(this);
+            this.CreateOperations_mdB2();
         }
 
         #endregion

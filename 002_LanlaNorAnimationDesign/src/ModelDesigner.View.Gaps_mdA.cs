@@ -148,6 +148,26 @@ namespace LanlaNor.AnimationDesign
             AlignViewAlongDirection((a + b) * 0.5f, a - b);
         }
 
+        /// <summary>Looks along the guide line under the cursor, at the point of it under the cursor.</summary>
+        public void AlignViewToAlongGuideLine()
+        {
+            AbstractGraphicWindow.CursorClerk clerk = graphicWindow.selectedPresentTarget.cursorClerk;
+            foreach (CharacterHolder ch in AllCharacters)
+            {
+                foreach (GuidLine gl in ch.guidLines)
+                {
+                    Vector3 pt;
+                    if (GuidLine.IsUnderCursor(gl, clerk.xCurrent, clerk.yCurrent, out pt))
+                    {
+                        Vector3 a = Vector3.TransformCoordinate(gl.vPtA, ch.character.ObjectMatrix);
+                        Vector3 b = Vector3.TransformCoordinate(gl.vPtB, ch.character.ObjectMatrix);
+                        AlignViewAlongDirection(pt, a - b);
+                        return;
+                    }
+                }
+            }
+        }
+
         /// <summary>Looks along an axis of the manipulator (0 X, 1 Y, 2 Z) at its centre.</summary>
         public void AlignViewToAlongManipulator(int axisIndex)
         {

@@ -11,7 +11,7 @@ namespace LanlaNor.AnimationDesign
 	/// applied to a whole character, a single frame, or a cascade of frames, optionally keeping
 	/// pinnedFrame fixed in place.
 	/// </summary>
-	public class MotionGismo : BaseMotionGismo
+	public partial class MotionGismo : BaseMotionGismo
 	{
 		public FrameDerived pinnedFrame;
 

@@ -514,7 +514,7 @@ namespace LanlaNor.AnimationDesign
                     // cursor delta to the gizmo and arms key creation for mouse-up.
                     if (this.rotationGismoSwingArrow.IsActing == false)
                     {
-                        this.rotationGismoSwingArrow.FindSelectedAxisToRotate(e.X, e.Y);
+                        this.rotationGismoSwingArrow.FindSelectedAxisToRotate(e.X, e.Y, false);
                     }
                     else
                     {

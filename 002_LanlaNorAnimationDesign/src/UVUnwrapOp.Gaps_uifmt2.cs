@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Windows.Forms;
 using SlimDX;
 
 namespace LanlaNor.AnimationDesign
@@ -71,6 +73,187 @@ namespace LanlaNor.AnimationDesign
                 ((UVVertex)uvVertices[i]).vagu = position.X;
                 ((UVVertex)uvVertices[i]).vagv = position.Y;
             }
+        }
+
+        /// <summary>
+        /// Builds the projection object of the checked mapping style (sphere, cylinder or box) with
+        /// its own UVs; it is not added to the scene. The sizes are unit sizes, PoseMappingCharacter fits it.
+        /// </summary>
+        private CharacterHolder CreateCharacter()
+        {
+            UVUnwrapCtrl ctrl = this.modelDesigner.mainForm.polygonModControl.uvUnwrapCtrl;
+            Component component;
+            ArrayList materials;
+            string name;
+            if (ctrl.cbxSphere.Checked)
+            {
+                CreateSphereOp.CreateComponentStatic(this.modelDesigner, false, 1f, 24, 12, 0, null, out component, out materials);
+                name = "SphereMap";
+            }
+            else if (ctrl.cbxCylinder.Checked)
+            {
+                CreateCylinderOp.CreateComponentStatic(this.modelDesigner, false, false, false, 1f, 1f, 2f, 24, 1, 1, out component, out materials);
+                name = "CylinderMap";
+            }
+            else
+            {
+                return this.modelDesigner.createBoxOp.Create(2f, 2f, 2f, 1, 1, 1, false);
+            }
+            return CharacterHolder.CreateCharacter(this.modelDesigner, name, component, null, materials, false, false, false);
+        }
+
+        /// <summary>
+        /// Centres the mapping object on the selected polygons of the current component (all of them
+        /// when none is selected) and scales it to their extent; a flat axis takes the largest extent.
+        /// </summary>
+        private void PoseMappingCharacter(CharacterHolder character)
+        {
+            if (character == null || this.uvUnwrapForm == null || !this.uvUnwrapForm.HasContents)
+                return;
+            Component c = this.uvUnwrapForm.ComponentCurrent;
+            bool anySelected = false;
+            foreach (Polygon poly in c.ar_Polys)
+            {
+                if (poly.selected)
+                {
+                    anySelected = true;
+                    break;
+                }
+            }
+            Vector3 min = new Vector3(float.MaxValue);
+            Vector3 max = new Vector3(float.MinValue);
+            foreach (Polygon poly in c.ar_Polys)
+            {
+                if (anySelected && !poly.selected)
+                    continue;
+                foreach (Vertex vertex in poly.GetVertexArray())
+                {
+                    Vector3 p = vertex.ComputeWorldPosition();
+                    min = new Vector3(Math.Min(min.X, p.X), Math.Min(min.Y, p.Y), Math.Min(min.Z, p.Z));
+                    max = new Vector3(Math.Max(max.X, p.X), Math.Max(max.Y, p.Y), Math.Max(max.Z, p.Z));
+                }
+            }
+            if (min.X > max.X)
+                return;
+            Vector3 half = (max - min) * 0.5f;
+            float largest = Math.Max(half.X, Math.Max(half.Y, half.Z));
+            if (half.X <= 0f) half.X = largest;
+            if (half.Y <= 0f) half.Y = largest;
+            if (half.Z <= 0f) half.Z = largest;
+            character.CharacterObject.Position = (min + max) * 0.5f;
+            character.CharacterObject.VScale = half;
+            character.CharacterObject.UpdateFrameMatrices();
+        }
+
+        /// <summary>
+        /// Gives the selected polygons of the current component their own UV group. With
+        /// planarMapping they are mapped flat along their average facing into the 0..1 square;
+        /// without it they keep their UVs and are only split from the unselected polygons.
+        /// </summary>
+        private bool MakeTextureGroup(string textureGroupName, bool planarMapping)
+        {
+            if (this.uvUnwrapForm == null || !this.uvUnwrapForm.HasContents || this.modelDesigner.UIProcessBlocked)
+                return false;
+            Component c = this.uvUnwrapForm.ComponentCurrent;
+            ArrayList selectedPolys = new ArrayList();
+            foreach (Polygon poly in c.ar_Polys)
+            {
+                if (poly.selected)
+                    selectedPolys.Add(poly);
+            }
+            if (selectedPolys.Count == 0)
+                return false;
+
+            // Each vertex of the selection once, in component order.
+            foreach (Vertex vertex in c.ar_Vertexs)
+                vertex.generalFlag = false;
+            foreach (Polygon poly in selectedPolys)
+            {
+                foreach (Vertex vertex in poly.GetVertexArray())
+                    vertex.generalFlag = true;
+            }
+            ArrayList vertices = new ArrayList();
+            foreach (Vertex vertex in c.ar_Vertexs)
+            {
+                if (vertex.generalFlag)
+                    vertices.Add(vertex);
+            }
+
+            Cursor currentCursor = this.modelDesigner.mainForm.Cursor;
+            this.modelDesigner.mainForm.Cursor = Cursors.WaitCursor;
+            this.modelDesigner.undoRedoManager.CreateTemperaryTextureGroupKey(planarMapping ? "Planar map" : "Make texture group", c, selectedPolys);
+            try
+            {
+                Vector3 uAxis = Vector3.UnitX, vAxis = Vector3.UnitY;
+                float minU = 0f, minV = 0f, size = 1f;
+                if (planarMapping)
+                {
+                    Vector3 normal = Vector3.Zero;
+                    foreach (Polygon poly in selectedPolys)
+                    {
+                        ArrayList pts = new ArrayList();
+                        foreach (Vertex vertex in poly.GetVertexArray())
+                            pts.Add(vertex.ComputeWorldPosition());
+                        normal += BasePolygon.GetAverageNormalOfPoints(pts);
+                    }
+                    normal.Normalize();
+                    Vector3 up = Math.Abs(normal.Y) < 0.99f ? Vector3.UnitY : Vector3.UnitZ;
+                    uAxis = Vector3.Normalize(Vector3.Cross(up, normal));
+                    vAxis = Vector3.Cross(normal, uAxis);
+                    float maxU = float.MinValue, maxV = float.MinValue;
+                    minU = minV = float.MaxValue;
+                    foreach (Vertex vertex in vertices)
+                    {
+                        Vector3 p = vertex.ComputeWorldPosition();
+                        float pu = Vector3.Dot(p, uAxis), pv = Vector3.Dot(p, vAxis);
+                        minU = Math.Min(minU, pu); maxU = Math.Max(maxU, pu);
+                        minV = Math.Min(minV, pv); maxV = Math.Max(maxV, pv);
+                    }
+                    size = Math.Max(maxU - minU, maxV - minV);
+                    if (size <= 0f)
+                        size = 1f;
+                }
+
+                foreach (Vertex vertex in vertices)
+                {
+                    // Only selected polygons of the vertex's smooth groups take the new group.
+                    ArrayList polysToUse = new ArrayList();
+                    foreach (Polygon poly in vertex.GetAllPolysFromSmoothGroups())
+                    {
+                        if (selectedPolys.Contains(poly))
+                            polysToUse.Add(poly);
+                    }
+                    if (polysToUse.Count == 0)
+                        continue;
+                    if (planarMapping)
+                    {
+                        Vector3 p = vertex.ComputeWorldPosition();
+                        // Texture v runs downwards, so the upper side of the plane maps to v = 0.
+                        float u = (Vector3.Dot(p, uAxis) - minU) / size;
+                        float v = 1f - (Vector3.Dot(p, vAxis) - minV) / size;
+                        BuildPolyAttachingGroup(vertex, polysToUse, u, v);
+                    }
+                    else
+                        BuildPolyAttachingGroup(vertex, polysToUse, 0f, 0f, true);
+                }
+
+                ArrayList normals = c.RetrieveNormals();
+                c.UpdateMesh();
+                c.ApplyNormals(normals);
+                this.modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+                this.modelDesigner.undoRedoManager.RemoveRedundantData();
+            }
+            catch
+            {
+                this.modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+            }
+            this.modelDesigner.mainForm.Cursor = currentCursor;
+            this.modelDesigner.graphicWindow.UpdateAllViews();
+            this.uvUnwrapForm.BuildItems();
+            UpdateItems();
+            CollectTextureGroupingInfo();
+            UpdateTextureGroupList(textureGroupName);
+            return true;
         }
     }
 }

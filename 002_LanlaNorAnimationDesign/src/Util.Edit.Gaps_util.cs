@@ -275,5 +275,41 @@ namespace LanlaNor.AnimationDesign
                 }
             }
         }
+
+        /// <summary>
+        /// For the edges of an edge ring: an edge with a triangle on a side the ring does not go
+        /// on through (no neighbouring ring edge in it) maps, in triEdge_triVert_table, to that
+        /// triangle's vertex across from it, so a cut through the edge can be carried on to it.
+        /// </summary>
+        public static void FindRingEdgeConnectTriangleInfo(ArrayList ringEdges, out Hashtable triEdge_triVert_table)
+        {
+            triEdge_triVert_table = new Hashtable();
+            for (int i = 0; i < ringEdges.Count; i++)
+            {
+                BaseEdge e = (BaseEdge)ringEdges[i];
+                BaseEdge prev = i > 0 ? (BaseEdge)ringEdges[i - 1] : null;
+                BaseEdge next = i < ringEdges.Count - 1 ? (BaseEdge)ringEdges[i + 1] : null;
+                foreach (BasePolygon q in new BasePolygon[] { BaseEdge.GetPolyA(e), BaseEdge.GetPolyB(e) })
+                {
+                    if (q == null || triEdge_triVert_table.ContainsKey(e))
+                    {
+                        continue;
+                    }
+                    BaseEdge[] qEdges = BasePolygon.GetEdgeArray(q);
+                    if (qEdges.Length != 3 || (prev != null && Array.IndexOf(qEdges, prev) >= 0) || (next != null && Array.IndexOf(qEdges, next) >= 0))
+                    {
+                        continue;
+                    }
+                    foreach (BaseVertex v in BasePolygon.GetVertexArray(q))
+                    {
+                        if (v != BaseEdge.GetVertA(e) && v != BaseEdge.GetVertB(e))
+                        {
+                            triEdge_triVert_table[e] = v;
+                            break;
+                        }
+                    }
+                }
+            }
+        }
     }
 }

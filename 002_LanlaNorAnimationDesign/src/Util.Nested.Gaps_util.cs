@@ -115,13 +115,33 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Moves the polygons polysB of componentB, with their vertices and edges, into
-        /// componentA: they are rebuilt in componentA (positions carried over into its space, UVs,
-        /// groups and materials kept) and, with removeMovedItemFromPolyB, deleted from componentB.
-        /// vert maps each old vertex to its new one.
+        /// componentA, keeping the objects. First the set is cut loose from the rest of B: an edge
+        /// shared with a polygon that stays is split in two and a corner shared with staying
+        /// polygons leaves them a copy of itself. Then the items move over with their attributes,
+        /// their index references are renumbered and positions carried into A's space; with
+        /// removeMovedItemFromPolyB they leave B's arrays. vert maps each moved vertex's old
+        /// index to its new one.
         /// </summary>
         public static void MovePolygonsBtwComponents(Component componentA, Component componentB, ArrayList polysB, bool removeMovedItemFromPolyB, out Hashtable vert)
         {
             vert = new Hashtable();
+            Hashtable moving = new Hashtable();
+            foreach (BasePolygon p in polysB)
+            {
+                moving[p] = true;
+            }
+            // Cut the set loose from the staying polygons.
+            foreach (BasePolygon p in polysB)
+            {
+                foreach (BaseEdge e in BasePolygon.GetEdgeArray(p))
+                {
+                    BasePolygon pA = BaseEdge.GetPolyA(e), pB = BaseEdge.GetPolyB(e);
+                    if (pA != null && pB != null && moving.ContainsKey(pA) != moving.ContainsKey(pB))
+                    {
+                        CreateSplitEdge((Edge)e, true, false);
+                    }
+                }
+            }
             ArrayList vertices = new ArrayList(), edges = new ArrayList();
             foreach (BasePolygon p in polysB)
             {
@@ -132,6 +152,24 @@ namespace LanlaNor.AnimationDesign
                         vertices.Add(v);
                     }
                 }
+            }
+            foreach (Vertex v in vertices)
+            {
+                ArrayList staying = new ArrayList();
+                foreach (BasePolygon p in BaseVertex.GetAllPolysFromSmoothGroups(v))
+                {
+                    if (!moving.ContainsKey(p))
+                    {
+                        staying.Add(p);
+                    }
+                }
+                if (staying.Count > 0)
+                {
+                    SplitVertexPolys(v, staying, false);
+                }
+            }
+            foreach (BasePolygon p in polysB)
+            {
                 foreach (BaseEdge e in BasePolygon.GetEdgeArray(p))
                 {
                     if (!edges.Contains(e))
@@ -140,32 +178,125 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
             }
-            CopyComponentContents(componentA, vertices, edges, polysB, true, vert);
+
             Matrix bToA = componentB.frame.CombinedTransformationMatrix * Matrix.Invert(componentA.frame.CombinedTransformationMatrix);
-            foreach (Vertex nv in vert.Values)
+            componentA.AllocateNewGeometryInMemory(vertices.Count, edges.Count, polysB.Count);
+            Hashtable edgeMap = new Hashtable(), polyMap = new Hashtable();
+            ArrayList oldVertexIndices = new ArrayList(), oldEdgeIndices = new ArrayList(), oldPolyIndices = new ArrayList();
+            foreach (BaseVertex v in vertices)
             {
-                componentA.ar_VertexGeometryInfos[nv.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(componentA.ar_VertexGeometryInfos[nv.vertexIndexInArray].vPos_XXX, bToA);
+                int oldIndex = v.vertexIndexInArray;
+                oldVertexIndices.Add(oldIndex);
+                componentA.MoveVertexFromOtherComponent(componentB, v);
+                vert[oldIndex] = v.vertexIndexInArray;
+                int i = v.vertexIndexInArray;
+                componentA.ar_VertexGeometryInfos[i].vPos_XXX = Vector3.TransformCoordinate(componentA.ar_VertexGeometryInfos[i].vPos_XXX, bToA);
+                for (int g = 0; g < componentA.ar_VertexSmoothGroupInfos[i].numSmoothGroups; g++)
+                {
+                    if (g == 0)
+                        componentA.ar_VertexSmoothGroupInfos[i].smoothGroup0.normal = Vector3.TransformNormal(componentA.ar_VertexSmoothGroupInfos[i].smoothGroup0.normal, bToA);
+                    else
+                        componentA.ar_VertexSmoothGroupInfos[i].smoothGroupsExtended[g - 1].normal = Vector3.TransformNormal(componentA.ar_VertexSmoothGroupInfos[i].smoothGroupsExtended[g - 1].normal, bToA);
+                }
             }
+            foreach (BaseEdge e in edges)
+            {
+                int oldIndex = e.edgeIndexInArray;
+                oldEdgeIndices.Add(oldIndex);
+                componentA.MoveEdgeFromOtherComponent(componentB, e);
+                edgeMap[oldIndex] = e.edgeIndexInArray;
+            }
+            foreach (BasePolygon p in polysB)
+            {
+                int oldIndex = p.polyIndexInArray;
+                oldPolyIndices.Add(oldIndex);
+                componentA.MovePolyFromOtherComponent(componentB, p);
+                polyMap[oldIndex] = p.polyIndexInArray;
+            }
+
+            // Index references now point into A.
+            foreach (BaseEdge e in edges)
+            {
+                int i = e.edgeIndexInArray;
+                componentA.ar_EdgeGeometryInfos[i].vertA = RemapIndex(componentA.ar_EdgeGeometryInfos[i].vertA, vert);
+                componentA.ar_EdgeGeometryInfos[i].vertB = RemapIndex(componentA.ar_EdgeGeometryInfos[i].vertB, vert);
+                componentA.ar_EdgeGeometryInfos[i].polyA = RemapIndex(componentA.ar_EdgeGeometryInfos[i].polyA, polyMap);
+                componentA.ar_EdgeGeometryInfos[i].polyB = RemapIndex(componentA.ar_EdgeGeometryInfos[i].polyB, polyMap);
+            }
+            foreach (BaseVertex v in vertices)
+            {
+                int i = v.vertexIndexInArray;
+                for (int k = 0; k < componentA.ar_VertexEdgeInfos[i].numEdges; k++)
+                {
+                    switch (k)
+                    {
+                        case 0: componentA.ar_VertexEdgeInfos[i].edge0 = RemapIndex(componentA.ar_VertexEdgeInfos[i].edge0, edgeMap); break;
+                        case 1: componentA.ar_VertexEdgeInfos[i].edge1 = RemapIndex(componentA.ar_VertexEdgeInfos[i].edge1, edgeMap); break;
+                        case 2: componentA.ar_VertexEdgeInfos[i].edge2 = RemapIndex(componentA.ar_VertexEdgeInfos[i].edge2, edgeMap); break;
+                        case 3: componentA.ar_VertexEdgeInfos[i].edge3 = RemapIndex(componentA.ar_VertexEdgeInfos[i].edge3, edgeMap); break;
+                        case 4: componentA.ar_VertexEdgeInfos[i].edge4 = RemapIndex(componentA.ar_VertexEdgeInfos[i].edge4, edgeMap); break;
+                        case 5: componentA.ar_VertexEdgeInfos[i].edge5 = RemapIndex(componentA.ar_VertexEdgeInfos[i].edge5, edgeMap); break;
+                        case 6: componentA.ar_VertexEdgeInfos[i].edge6 = RemapIndex(componentA.ar_VertexEdgeInfos[i].edge6, edgeMap); break;
+                        case 7: componentA.ar_VertexEdgeInfos[i].edge7 = RemapIndex(componentA.ar_VertexEdgeInfos[i].edge7, edgeMap); break;
+                        default: componentA.ar_VertexEdgeInfos[i].edgesExtended[k - 8] = RemapIndex(componentA.ar_VertexEdgeInfos[i].edgesExtended[k - 8], edgeMap); break;
+                    }
+                }
+                MovePolygonsBtwComponentsSmoothGroup(componentA, v, polyMap);
+                MovePolygonsBtwComponentsAttachingGroup(componentA, v, polyMap);
+            }
+            foreach (BasePolygon p in polysB)
+            {
+                int i = p.polyIndexInArray;
+                for (int k = 0; k < componentA.ar_PolyEdgeInfos[i].numEdges_XXX; k++)
+                {
+                    switch (k)
+                    {
+                        case 0: componentA.ar_PolyEdgeInfos[i].edge0 = RemapIndex(componentA.ar_PolyEdgeInfos[i].edge0, edgeMap); break;
+                        case 1: componentA.ar_PolyEdgeInfos[i].edge1 = RemapIndex(componentA.ar_PolyEdgeInfos[i].edge1, edgeMap); break;
+                        case 2: componentA.ar_PolyEdgeInfos[i].edge2 = RemapIndex(componentA.ar_PolyEdgeInfos[i].edge2, edgeMap); break;
+                        case 3: componentA.ar_PolyEdgeInfos[i].edge3 = RemapIndex(componentA.ar_PolyEdgeInfos[i].edge3, edgeMap); break;
+                        default: componentA.ar_PolyEdgeInfos[i].edgesExtended[k - 4] = RemapIndex(componentA.ar_PolyEdgeInfos[i].edgesExtended[k - 4], edgeMap); break;
+                    }
+                }
+                for (int k = 0; k < componentA.ar_PolyVertexInfos[i].numVertexs_XXX; k++)
+                {
+                    switch (k)
+                    {
+                        case 0: componentA.ar_PolyVertexInfos[i].vertex0 = RemapIndex(componentA.ar_PolyVertexInfos[i].vertex0, vert); break;
+                        case 1: componentA.ar_PolyVertexInfos[i].vertex1 = RemapIndex(componentA.ar_PolyVertexInfos[i].vertex1, vert); break;
+                        case 2: componentA.ar_PolyVertexInfos[i].vertex2 = RemapIndex(componentA.ar_PolyVertexInfos[i].vertex2, vert); break;
+                        case 3: componentA.ar_PolyVertexInfos[i].vertex3 = RemapIndex(componentA.ar_PolyVertexInfos[i].vertex3, vert); break;
+                        default: componentA.ar_PolyVertexInfos[i].vertexsExtended[k - 4] = RemapIndex(componentA.ar_PolyVertexInfos[i].vertexsExtended[k - 4], vert); break;
+                    }
+                }
+            }
+
             if (removeMovedItemFromPolyB)
             {
-                Hashtable selection = new Hashtable();
-                foreach (BasePolygon p in componentB.ar_Polys)
+                foreach (int i in oldVertexIndices)
                 {
-                    if (p != null)
-                    {
-                        selection[p] = p.selected;
-                        p.selected = polysB.Contains(p);
-                    }
+                    componentB.RemoveVertexFromArray(i);
                 }
-                RemovePolygons(componentB, polysB);
-                foreach (BasePolygon p in componentB.ar_Polys)
+                foreach (int i in oldEdgeIndices)
                 {
-                    if (p != null && selection.ContainsKey(p))
-                    {
-                        p.selected = (bool)selection[p];
-                    }
+                    componentB.RemoveEdgeFromArray(i);
                 }
+                foreach (int i in oldPolyIndices)
+                {
+                    componentB.RemovePolyFromArray(i);
+                }
+                componentB.TidyUpSubobjectArrays();
             }
+        }
+
+        /// <summary>index through map (old to new); -1 and unmapped indices stay as they are.</summary>
+        static int RemapIndex(int index, Hashtable map)
+        {
+            if (index < 0 || map[index] == null)
+            {
+                return index;
+            }
+            return (int)map[index];
         }
     }
 }

@@ -327,7 +327,7 @@ namespace LanlaNor
             /// Holds one view's off-screen render surface, full-screen quad and AO and shadow
             /// textures, and rebuilds them when the view size changes.
             /// </summary>
-            public class AOObject
+            public partial class AOObject
             {
                 public PresentTarget prt;
                 /// <summary>

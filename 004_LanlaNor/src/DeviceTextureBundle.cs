@@ -31,12 +31,12 @@ namespace LanlaNor
 		}
 		
 		/// <summary>
-		/// Creates textures from a MemoryStream.
+		/// Creates textures from a stream (e.g. a MemoryStream).
 		/// </summary>
 		/// <param name="mst"></param>
 		/// <param name="graphicWindow"></param>
 		/// <returns></returns>
-		public static DeviceTextureBundle Create(MemoryStream mst, AbstractGraphicWindow graphicWindow)
+		public static DeviceTextureBundle Create(Stream mst, AbstractGraphicWindow graphicWindow)
 		{
 			return Create(null, mst, null, graphicWindow);
 		}
