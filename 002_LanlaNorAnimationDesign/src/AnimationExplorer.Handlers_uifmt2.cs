@@ -165,20 +165,27 @@ namespace LanlaNor.AnimationDesign
 				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", "x files (*.x)|*.x", 0, false, false);
 			if (dialog.ShowMyDialog() != DialogResult.OK)
 				return;
+			AddSkinFromXFile(tvcn, dialog.FileName, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName));
+		}
+
+		/// <summary>Adds the X file as a new skin of the character node, under the base name made unique among its skins.</summary>
+		private void AddSkinFromXFile(BaseExplorerOperation.TVCNodeAttribute tvcn, string fileName, string baseName)
+		{
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
 			System.Data.DataSet dsCharacter = AnimationStorer.GetCharacterIndividualDataSet(tvcn.characterID);
 			if (dsCharacter == null)
 				return;
 			ArrayList names = new ArrayList();
 			foreach (TreeNode node in tvcn.Nodes)
 				names.Add(node.Text);
-			string skinName = My3DUtil.GetUniqueName(names, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName));
+			string skinName = My3DUtil.GetUniqueName(names, baseName);
 			StandardCharacter character;
 			string characterName;
 			System.Drawing.Bitmap bitmap;
 			Cursor.Current = Cursors.WaitCursor;
 			try
 			{
-				if (!AnimationStorer.CreateCharacterFromFile(dialog.FileName, window, false, out character, out characterName, out bitmap))
+				if (!AnimationStorer.CreateCharacterFromFile(fileName, window, false, out character, out characterName, out bitmap))
 				{
 					MessageBox.Show("The selected file is not a valid x file.");
 					return;
@@ -276,11 +283,18 @@ namespace LanlaNor.AnimationDesign
 				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", "x files (*.x)|*.x", 0, false, false);
 			if (dialog.ShowMyDialog() != DialogResult.OK)
 				return;
+			AddMeshFileCharacter(tvcn, dialog.FileName, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName), factory);
+		}
+
+		/// <summary>Adds the character the factory builds on the X file to the group node, under the base name made unique in the group.</summary>
+		private void AddMeshFileCharacter(BaseExplorerOperation.TVCNodeAttribute tvcn, string fileName, string baseName, MeshFileCharacterFactory factory)
+		{
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
 			ArrayList names = new ArrayList();
 			foreach (TreeNode node in tvcn.Nodes)
 				names.Add(node.Text);
-			string characterName = My3DUtil.GetUniqueName(names, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName));
-			Character character = factory(Path.GetDirectoryName(dialog.FileName) + "\\", Path.GetFileName(dialog.FileName));
+			string characterName = My3DUtil.GetUniqueName(names, baseName);
+			Character character = factory(Path.GetDirectoryName(fileName) + "\\", Path.GetFileName(fileName));
 			Cursor.Current = Cursors.WaitCursor;
 			try
 			{
@@ -293,7 +307,7 @@ namespace LanlaNor.AnimationDesign
 				int meshID;
 				AnimationStorer.AddCharacterToDataSet(this.dsCharacterList, character, ref characterID, tvcn.rootNode.Text, tvcn.typeNode.Text,
 					tvcn.Text, characterName, string.Empty, out meshID);
-				AnimationStorer.SaveCharacterThumbneilImage(AnimationStorer.GeneratCharacterThumbneilImage(dialog.FileName, window), characterID, meshID);
+				AnimationStorer.SaveCharacterThumbneilImage(AnimationStorer.GeneratCharacterThumbneilImage(fileName, window), characterID, meshID);
 			}
 			finally
 			{
@@ -302,6 +316,68 @@ namespace LanlaNor.AnimationDesign
 			}
 			this.dsCharacterList = AnimationStorer.GetCharacterListDataSet();
 			PopulateTypeAndCharacterTreeNodes(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, null);
+		}
+
+		/// <summary>
+		/// Creates a standard shape (box, sphere or cylinder) with the modeler's builders, as a new
+		/// character of the given object type in the selected group, or with asSkin as a new skin of
+		/// the selected character. The shape goes through a temporary X file like an import.
+		/// </summary>
+		private void CreateShape(string shapeName, string objectType, bool asSkin)
+		{
+			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			if (tvcn == null || (asSkin ? !tvcn.isCharacterNode || tvcn.characterID == -1 : !tvcn.isGroupNode))
+				return;
+			ModelDesigner modelDesigner = this.graphicWindow.modelDesigner;
+			CharacterHolder ch = null;
+			if (shapeName == "Box")
+				ch = modelDesigner.createBoxOp.Create(2f, 2f, 2f, 1, 1, 1, false);
+			else if (shapeName == "Sphere" || shapeName == "Cylinder")
+			{
+				Component component;
+				ArrayList materials;
+				if (shapeName == "Sphere")
+					CreateSphereOp.CreateComponentStatic(modelDesigner, false, 1f, 24, 12, 0, null, out component, out materials);
+				else
+					CreateCylinderOp.CreateComponentStatic(modelDesigner, false, false, false, 1f, 1f, 2f, 24, 1, 1, out component, out materials);
+				ch = CharacterHolder.CreateCharacter(modelDesigner, shapeName, component, null, materials, false, false, false);
+			}
+			if (ch == null)
+			{
+				MessageBox.Show("A " + shapeName + " shape cannot be created here.");
+				return;
+			}
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
+			string xFile = Path.Combine(Path.GetTempPath(), shapeName + ".x");
+			try
+			{
+				AnimationStorer.SaveHierarchyToXFile(window.device, xFile, ch.CharacterObject.frameRoot, SlimDX.Direct3D9.XFileFormat.Text, null);
+			}
+			finally
+			{
+				ch.Dispose();
+			}
+			if (asSkin)
+				AddSkinFromXFile(tvcn, xFile, shapeName);
+			else
+			{
+				AddMeshFileCharacter(tvcn, xFile, shapeName, delegate(string meshPath, string meshFileName)
+				{
+					if (objectType == "TweeningObject")
+						return new TweeningCharacter(-1, -1, string.Empty, false, string.Empty, string.Empty, string.Empty, string.Empty, false,
+							meshPath, meshFileName, window, false, false);
+					if (objectType == "AdvancedTweeningObject")
+						return new AdvancedTweeningCharacter(-1, -1, string.Empty, false, string.Empty, string.Empty, string.Empty, string.Empty, false,
+							meshPath, meshFileName, window, false, false);
+					return new StandardCharacter(-1, -1, string.Empty, false, string.Empty, string.Empty, string.Empty, string.Empty, false,
+						meshPath, meshFileName, window, false, false);
+				});
+			}
+			try
+			{
+				File.Delete(xFile);
+			}
+			catch (IOException) { }
 		}
 	}
 }

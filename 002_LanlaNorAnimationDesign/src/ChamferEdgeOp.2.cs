@@ -944,7 +944,7 @@ namespace LanlaNor.AnimationDesign
 			// temporary undo record is still open.
 			if (!extrudeStyle && isInChanneledOperationMode && chamferConstructed && modelDesigner.undoRedoManager.HasTemperaryRecord)
 			{
-				if(modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc && modelDesigner.mainForm.Key_Alt_Down)
+				if(modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated && modelDesigner.mainForm.Key_Alt_Down)
 				{
 					chamferKeyDown = true;
 				}

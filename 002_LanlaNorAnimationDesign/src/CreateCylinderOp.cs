@@ -3357,7 +3357,7 @@ namespace LanlaNor.AnimationDesign
 
 			Vector3 vMove_FrameRotated = Vector3.TransformNormal(vMove, mat_hFrame_Rotation_Inverted);
 
-			bool altDown = modelDesigner.mainForm.Key_Alt_Down && modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc;
+			bool altDown = modelDesigner.mainForm.Key_Alt_Down && modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 
 
 			if (snapPt != null && modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)// x drag == UI - no anchor point position
@@ -3547,7 +3547,7 @@ namespace LanlaNor.AnimationDesign
 			bool altDown = modelDesigner.mainForm.Key_Alt_Down;
 			// The option cycler inverts Alt. Alt held means only the selected end's radius
 			// changes.
-			if (modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc)
+			if (modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated)
 			{
 				altDown = !altDown;
 			}

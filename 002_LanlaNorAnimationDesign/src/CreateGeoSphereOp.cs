@@ -1526,7 +1526,7 @@ namespace LanlaNor.AnimationDesign
 				refRelSnapPt=new ReferenceVector3( Vector3.TransformCoordinate(snapPt.v,Matrix.Invert(mm) ));
 			}
 
-			bool snapMoved=modelDesigner.mainForm.Key_Alt_Down && modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc;
+			bool snapMoved=modelDesigner.mainForm.Key_Alt_Down && modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			
 			#region set size
 			float tubeRadius=this.CreatedCylinderRadia1;

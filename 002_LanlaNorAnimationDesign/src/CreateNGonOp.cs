@@ -1069,7 +1069,7 @@ namespace LanlaNor.AnimationDesign
 			}
 			SlimDX.Matrix matrix = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			SlimDX.Vector3 point = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(matrix));
-			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc;
+			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			if (snapPt != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
 			{
 				SlimDX.Vector3 vector = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(matrix));
@@ -1232,7 +1232,7 @@ namespace LanlaNor.AnimationDesign
 				referenceVector = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
 			}
 			SlimDX.Vector3 vector2 = vector;
-			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc;
+			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			if (referenceVector != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
 			{
 				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
@@ -1385,7 +1385,7 @@ namespace LanlaNor.AnimationDesign
 				referenceVector = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
 			}
 			SlimDX.Vector3 vector2 = vector;
-			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc;
+			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			float cylinderHeight = this.CreatedCylinderHeight;
 			// num is the larger of the two radii, treated as the half-width of the shape for the
 			// side-anchored resizes below.

@@ -858,7 +858,7 @@ namespace LanlaNor.AnimationDesign
             ReferenceVector3 snapCalc = null;
             if (snapPt != null) snapCalc = new ReferenceVector3(Vector3.TransformCoordinate(snapPt.v, Matrix.Invert(matCalc)));
             bool forceAddition;
-            forceAddition = this.modelDesigner.mainForm.Key_Alt_Down ? this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc : false;
+            forceAddition = this.modelDesigner.mainForm.Key_Alt_Down ? this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated : false;
 
             if (snapCalc != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
             {
@@ -945,7 +945,7 @@ namespace LanlaNor.AnimationDesign
             ReferenceVector3 snapCalc = null;
             if (snapPt != null) snapCalc = new ReferenceVector3(Vector3.TransformCoordinate(snapPt.v, Matrix.Invert(matCalc)));
             bool forceAddition;
-            forceAddition = this.modelDesigner.mainForm.Key_Alt_Down ? this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc : false;
+            forceAddition = this.modelDesigner.mainForm.Key_Alt_Down ? this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated : false;
 
             float locOldRadius = this.CreatedCylinderRadia1;
 

@@ -1088,7 +1088,7 @@ namespace LanlaNor.AnimationDesign
             Matrix m = My3DUtil.NormalizeMatrix(GetSideSettingMatrix() * Matrix.Invert(fMatrix));
             Vector3 localV = Vector3.TransformNormal(vMove, Matrix.Invert(m));
 
-            bool sizingAdjusted = modelDesigner.mainForm.Key_Alt_Down && modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivatedc;
+            bool sizingAdjusted = modelDesigner.mainForm.Key_Alt_Down && modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 
             if (snapPt != null &&
                 modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)

@@ -21,7 +21,7 @@ namespace LanlaNor.AnimationDesign
         /// The two flags passed to LoopSpace choose between curve, space and even-vertex spacing,
         /// as the three callers below show.
         /// </summary>
-        private void CurveLoop()
+        public void CurveLoop()
         {
             LoopSpace(false, false);
             this.graphicWindow.SetLastShortcutOperation("Subobject Shortcut Tools", "Curve Loop");

@@ -25,6 +25,7 @@ namespace LanlaNor.AnimationDesign
             this.calculateSymmetryOp = new CalculateSymmetryOp(this);
             this.createCurveOp = new CreateCurveOp(this);
             this.addCurvePointOp = new AddCurvePointOp(this);
+            this.booleanStackOp = new BooleanStackOp(this);
             ((SceneExplorerControlDerived)this.sceneExplorerControl).modelDesigner = this;
         }
 

@@ -105,7 +105,7 @@ namespace LanlaNor.AnimationDesign
         private void ToggleSubobjectRotationSlideEnabled() { SubobjectRotationSlideEnabled = !SubobjectRotationSlideEnabled; }
         private void ToggleSubobjectRotationSlideEnabledEdgeDir() { SubobjectRotationSlideEnabled_EdgeDir = !SubobjectRotationSlideEnabled_EdgeDir; }
         private void ToggleUpdateMirrorInstancesInRealTime() { UpdateMirrorInstancesInRealTime = !UpdateMirrorInstancesInRealTime; }
-        private void ToggleAutoSubdCreaseEnabled() { AutoSubdCreaseEnabled = !AutoSubdCreaseEnabled; OnOptionToggled(); }
+        public void ToggleAutoSubdCreaseEnabled() { AutoSubdCreaseEnabled = !AutoSubdCreaseEnabled; OnOptionToggled(); }
         private void ToggleAutoSceneScale() { AutoSetSceneScaleEnabled = !AutoSetSceneScaleEnabled; }
         private void TogglePreserveUVsEnabled() { mainForm.mnuPreserveUVsEnabled.Checked = !mainForm.mnuPreserveUVsEnabled.Checked; }
         private void ToggleLoopSlideAlowThroughNGonsOption() { mainForm.mnuAllowLoopSlideInMixedNPolygons.Checked = !mainForm.mnuAllowLoopSlideInMixedNPolygons.Checked; }

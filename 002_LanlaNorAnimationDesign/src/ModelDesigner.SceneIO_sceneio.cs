@@ -443,6 +443,25 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
+            /// <summary>Writes the selected objects as Clipboard.obj into the clipboard folder, for other programs to take.</summary>
+            public void ClipboardCopyObj()
+            {
+                ArrayList selected = modelDesigner.AllSelectedCharacters;
+                if (selected.Count == 0)
+                {
+                    MessageBox.Show(modelDesigner.mainForm, "No object is selected.", AbstractGraphicWindow.ProdName);
+                    return;
+                }
+                try
+                {
+                    ExportOBJ(selected, Path.Combine(AbstractGraphicWindow.ClipboardFolderPath, "Clipboard.obj"));
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(modelDesigner.mainForm, "The objects could not be copied.\n" + ex.Message, AbstractGraphicWindow.ProdName);
+                }
+            }
+
             #endregion
 
             #region helpers

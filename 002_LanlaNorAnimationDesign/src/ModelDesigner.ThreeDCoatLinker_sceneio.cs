@@ -13,8 +13,8 @@ namespace LanlaNor.AnimationDesign
         /// The 3D-Coat AppLink: exchanges files with 3D-Coat through folders only. A "Paint/Drop
         /// ... in 3D-Coat" command writes the selected objects as OBJ into the export folder and
         /// an instruction file (model file, file to send back, command) into the exchange folder;
-        /// ImportNVilInstructions reads an instruction file and brings the files it names into
-        /// the scene. 3D-Coat itself is never started from here.
+        /// ImportNVilInstructions carries out an instruction file (scene files to bring in, tools
+        /// to run). 3D-Coat itself is never started from here.
         /// </summary>
         private class ThreeDCoatLinker
         {
@@ -149,9 +149,10 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Reads an instruction file and brings each scene file it names into the scene, as
-            /// the import mode says. askForFile lets the user pick the instruction file; otherwise
-            /// the one 3D-Coat left in the exchange folder is read (and removed once done).
+            /// Carries out an instruction file line by line: a line naming a scene file brings it
+            /// into the scene as the import mode says, any other line runs the tool it names.
+            /// askForFile lets the user pick the file; otherwise the one left in the exchange folder
+            /// is read (and removed once done).
             /// </summary>
             public void ImportNVilInstructions(bool askForFile)
             {
@@ -186,24 +187,42 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 string baseFolder = Path.GetDirectoryName(Path.GetFullPath(instructionFile));
-                foreach (string line in lines)
+                AnimationDesignGraphicWindow.ExecutingImportNVilInstructions = true;
+                try
                 {
-                    string entry = line.Trim();
-                    if (entry.Length == 0 || entry.StartsWith("[") || entry.StartsWith("#"))
+                    foreach (string line in lines)
                     {
-                        continue;
+                        string entry = line.Trim();
+                        if (entry.Length == 0 || entry.StartsWith("[") || entry.StartsWith("#"))
+                        {
+                            continue;
+                        }
+                        string fileName = Path.IsPathRooted(entry) ? entry : Path.Combine(baseFolder, entry);
+                        if (File.Exists(fileName))
+                        {
+                            if (string.Compare(Path.GetExtension(fileName), SceneIO.SceneFileExtension, true) == 0)
+                            {
+                                ImportFile(fileName);
+                            }
+                            else
+                            {
+                                MessageBox.Show(modelDesigner.mainForm, "\"" + fileName + "\" is not a scene file; only scene files can be brought in here.", AbstractGraphicWindow.ProdName);
+                            }
+                            continue;
+                        }
+                        // Any other line names a tool to run, as "Group/Tool" or "Tool".
+                        int slash = entry.IndexOf('/');
+                        ShortCutOperation tool = slash > 0 ? modelDesigner.FindShortCutTool(entry.Substring(0, slash).Trim(), entry.Substring(slash + 1).Trim())
+                            : modelDesigner.FindShortCutTool(null, entry);
+                        if (tool != null)
+                        {
+                            tool.Execute();
+                        }
                     }
-                    string fileName = Path.IsPathRooted(entry) ? entry : Path.Combine(baseFolder, entry);
-                    if (!File.Exists(fileName))
-                    {
-                        continue;
-                    }
-                    if (string.Compare(Path.GetExtension(fileName), SceneIO.SceneFileExtension, true) != 0)
-                    {
-                        MessageBox.Show(modelDesigner.mainForm, "\"" + fileName + "\" is not a scene file; only scene files can be brought in here.", AbstractGraphicWindow.ProdName);
-                        continue;
-                    }
-                    ImportFile(fileName);
+                }
+                finally
+                {
+                    AnimationDesignGraphicWindow.ExecutingImportNVilInstructions = false;
                 }
                 if (!askForFile)
                 {

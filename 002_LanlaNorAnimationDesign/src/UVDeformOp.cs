@@ -231,7 +231,8 @@ namespace LanlaNor.AnimationDesign
                 Vector3 a = corners[k], e = corners[(k + 1) % 3] - a;
                 float len2 = Vector3.Dot(e, e);
                 float s = len2 > 0 ? Math.Max(0, Math.Min(1, Vector3.Dot(p - a, e) / len2)) : 0;
-                float dist = (a + e * s - p).LengthSquared();
+                Vector3 off = a + e * s - p;
+                float dist = Vector3.Dot(off, off);
                 if (dist < bestDist)
                 {
                     bestDist = dist;
@@ -252,7 +253,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Barycentric weights of uv in the UV triangle of t.</summary>
         private static Vector3 UVBarycentric(Vector2 uv, SurfaceTriangle t)
         {
-            return Barycentric(new Vector3(uv, 0), new Vector3(t.uv0, 0), new Vector3(t.uv1, 0), new Vector3(t.uv2, 0));
+            return Barycentric(new Vector3(uv.X, uv.Y, 0), new Vector3(t.uv0.X, t.uv0.Y, 0), new Vector3(t.uv1.X, t.uv1.Y, 0), new Vector3(t.uv2.X, t.uv2.Y, 0));
         }
 
         private void DoAction()
@@ -276,7 +277,8 @@ namespace LanlaNor.AnimationDesign
                 foreach (SurfaceTriangle t in trianglesB)
                 {
                     Vector3 b = ClampedBarycentric(p, t);
-                    float d = (PointAt(t, b) - p).LengthSquared();
+                    Vector3 off = PointAt(t, b) - p;
+                    float d = Vector3.Dot(off, off);
                     if (d < best)
                     {
                         best = d;

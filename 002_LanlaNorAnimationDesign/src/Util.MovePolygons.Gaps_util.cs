@@ -31,14 +31,14 @@ namespace LanlaNor.AnimationDesign
         static void RemapSmoothGroupPolys(ref VertexSmoothGroup vsg, Hashtable table)
         {
             int n = vsg.numPolys;
-            if (n > 0) vsg.poly0 = (int)table[vsg.poly0];
-            if (n > 1) vsg.poly1 = (int)table[vsg.poly1];
-            if (n > 2) vsg.poly2 = (int)table[vsg.poly2];
-            if (n > 3) vsg.poly3 = (int)table[vsg.poly3];
-            if (n > 4) vsg.poly4 = (int)table[vsg.poly4];
-            if (n > 5) vsg.poly5 = (int)table[vsg.poly5];
-            if (n > 6) vsg.poly6 = (int)table[vsg.poly6];
-            if (n > 7) vsg.poly7 = (int)table[vsg.poly7];
+            if (n > 0) vsg.poly0 = RemapIndex(vsg.poly0, table);
+            if (n > 1) vsg.poly1 = RemapIndex(vsg.poly1, table);
+            if (n > 2) vsg.poly2 = RemapIndex(vsg.poly2, table);
+            if (n > 3) vsg.poly3 = RemapIndex(vsg.poly3, table);
+            if (n > 4) vsg.poly4 = RemapIndex(vsg.poly4, table);
+            if (n > 5) vsg.poly5 = RemapIndex(vsg.poly5, table);
+            if (n > 6) vsg.poly6 = RemapIndex(vsg.poly6, table);
+            if (n > 7) vsg.poly7 = RemapIndex(vsg.poly7, table);
             if (n > 8 && vsg.polysExtended != null)
             {
                 RemapPolyIndices(vsg.polysExtended, table);
@@ -53,7 +53,7 @@ namespace LanlaNor.AnimationDesign
             }
             for (int j = 0; j < polys.Length; j++)
             {
-                polys[j] = (int)table[polys[j]];
+                polys[j] = RemapIndex(polys[j], table);
             }
         }
 

@@ -1,0 +1,23 @@
+using System.Windows.Forms;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>
+        /// Reloads every open model explorer from the library, so an object just stored shows up;
+        /// the explorer reselects the nodes named in its saved node texts.
+        /// </summary>
+        public void RefreshModelExplorerFor()
+        {
+            foreach (Form form in Application.OpenForms)
+            {
+                ModelExplorerForm explorer = form as ModelExplorerForm;
+                if (explorer != null && !explorer.IsDisposed)
+                {
+                    explorer.LoadData();
+                }
+            }
+        }
+    }
+}
