@@ -27,9 +27,9 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         partial class SceneIO
         {
-            public const string SceneFileExtension = ".nvil";
-            const string SceneFileFilter = "Scene files (*.nvil)|*.nvil";
-            const string ExportFileFilter = "Scene files (*.nvil)|*.nvil|Wavefront OBJ (*.obj)|*.obj";
+            public const string SceneFileExtension = ".lnscene";
+            const string SceneFileFilter = "Scene files (*.lnscene)|*.lnscene";
+            const string ExportFileFilter = "Scene files (*.lnscene)|*.lnscene|Wavefront OBJ (*.obj)|*.obj";
 
             /// <summary>The file the scene was last opened from or saved to; null for a new scene.</summary>
             public string currentSceneFileName;
@@ -221,8 +221,8 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Saves to the next free numbered name beside the current file: "ship.nvil" gives
-            /// "ship_001.nvil", "ship_001.nvil" gives "ship_002.nvil".
+            /// Saves to the next free numbered name beside the current file: "ship.lnscene" gives
+            /// "ship_001.lnscene", "ship_001.lnscene" gives "ship_002.lnscene".
             /// </summary>
             private void SaveSceneIncremental()
             {
