@@ -173,8 +173,10 @@ namespace LanlaNor.AnimationDesign
 			{
 				ch.ComputeProfileData();
 				Vector3 r = new Vector3(ch.character.ObjectRadius);
-				vMin = Vector3.Minimize(vMin, ch.Position - r);
-				vMax = Vector3.Maximize(vMax, ch.Position + r);
+				Vector3 lo = ch.Position - r;
+				Vector3 hi = ch.Position + r;
+				vMin = new Vector3(Math.Min(vMin.X, lo.X), Math.Min(vMin.Y, lo.Y), Math.Min(vMin.Z, lo.Z));
+				vMax = new Vector3(Math.Max(vMax.X, hi.X), Math.Max(vMax.Y, hi.Y), Math.Max(vMax.Z, hi.Z));
 				emptyScene = false;
 			}
 			if (!emptyScene)

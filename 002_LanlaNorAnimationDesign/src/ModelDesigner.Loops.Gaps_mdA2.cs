@@ -153,7 +153,7 @@ namespace LanlaNor.AnimationDesign
                     if (acc[steps] <= 0) continue;
                     for (int j = 1; j < steps; j++)
                     {
-                        result[(a + j) % n] = Vector3.CatmullRom(pPrev, pA, pB, pNext, acc[j] / acc[steps]);
+                        result[(a + j) % n] = CatmullRomPoint(pPrev, pA, pB, pNext, acc[j] / acc[steps]);
                     }
                 }
             }
@@ -181,6 +181,14 @@ namespace LanlaNor.AnimationDesign
             return moved;
         }
 
+        /// <summary>Catmull-Rom point between p1 and p2 at t (0..1).</summary>
+        private static Vector3 CatmullRomPoint(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
+        {
+            float t2 = t * t;
+            float t3 = t2 * t;
+            return 0.5f * ((2f * p1) + (p2 - p0) * t + (2f * p0 - 5f * p1 + 4f * p2 - p3) * t2 + (3f * p1 - p0 - 3f * p2 + p3) * t3);
+        }
+
         /// <summary>Length along a polyline to the polyline vertex nearest to pt.</summary>
         private static float ArcOfNearestPathPoint(ArrayList pathPts, float[] pathLen, Vector3 pt)
         {
@@ -188,7 +196,7 @@ namespace LanlaNor.AnimationDesign
             float bestDist = float.MaxValue;
             for (int i = 0; i < pathPts.Count; i++)
             {
-                float d = Vector3.DistanceSquared((Vector3)pathPts[i], pt);
+                float d = Vector3.Distance((Vector3)pathPts[i], pt);
                 if (d < bestDist)
                 {
                     bestDist = d;
