@@ -42,6 +42,7 @@ namespace LanlaNor.AnimationDesign
                 this.selectCharacterOp = new SelectCharacter(graphicWindow, this);
                 this.CreateSpecialFrameSetters();
                 this.moveFrame = new MoveFrame(graphicWindow, this);
+                this.moveObject = new MoveObject(graphicWindow, this);
                 this.objectAnimationLevelSettingForm = new ObjectAnimationLevelSettingFormDerived(this);
             }
 

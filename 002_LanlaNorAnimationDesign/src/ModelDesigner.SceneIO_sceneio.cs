@@ -29,7 +29,8 @@ namespace LanlaNor.AnimationDesign
         {
             public const string SceneFileExtension = ".lnscene";
             const string SceneFileFilter = "Scene files (*.lnscene)|*.lnscene";
-            const string ExportFileFilter = "Scene files (*.lnscene)|*.lnscene|Wavefront OBJ (*.obj)|*.obj";
+            const string ExportFileFilter = "Scene files (*.lnscene)|*.lnscene|Wavefront OBJ (*.obj)|*.obj|3D Studio (*.3ds)|*.3ds";
+            const string ImportFileFilter = "Scene files (*.lnscene)|*.lnscene|Wavefront OBJ (*.obj)|*.obj";
 
             /// <summary>The file the scene was last opened from or saved to; null for a new scene.</summary>
             public string currentSceneFileName;
@@ -148,11 +149,29 @@ namespace LanlaNor.AnimationDesign
             /// <summary>Imports a scene file into the open scene; the file stays the import file of the options.</summary>
             private void ImportScene()
             {
-                string fileName = AskFileToOpen(SceneFileFilter);
-                if (fileName != null && MergeSceneFile(fileName, "Import scene"))
+                string fileName = AskFileToOpen(ImportFileFilter);
+                bool isObj = fileName != null && string.Compare(Path.GetExtension(fileName), ".obj", true) == 0;
+                if (fileName != null && (isObj ? ImportOBJ(fileName) : MergeSceneFile(fileName, "Import scene")))
                 {
                     currentImportFileName = fileName;
-                    lastUsedImportFormat = FileFormats.Native;
+                    lastUsedImportFormat = isObj ? FileFormats.Obj : FileFormats.Native;
+                }
+            }
+
+            /// <summary>Adds the OBJ file's objects (import scale and up axis of the options) to the scene as one undoable step.</summary>
+            public bool ImportOBJ(string fileName)
+            {
+                FileFormatOptionSettingFormDerived.CustomSettings settings = FileFormatOptionSettingFormDerived.customSettingsUsed;
+                try
+                {
+                    ArrayList characters = new ModelFormatConverterTopLayer(modelDesigner).ImportOBJ(fileName, (float)settings.importScaleObj, settings.objImport_upAxisType);
+                    modelDesigner.OnInfoAddRemoveCharacterHolder("Import OBJ", characters, null, null, null, null, null, false, true);
+                    return characters.Count > 0;
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(modelDesigner.mainForm, "The OBJ file \"" + fileName + "\" could not be imported.\n" + ex.Message, AbstractGraphicWindow.ProdName);
+                    return false;
                 }
             }
 
@@ -339,7 +358,7 @@ namespace LanlaNor.AnimationDesign
                     MessageBox.Show(modelDesigner.mainForm, "There is nothing to export.", AbstractGraphicWindow.ProdName);
                     return;
                 }
-                int formatIndex = lastUsedExportFormat == FileFormats.Obj ? 2 : 1;
+                int formatIndex = lastUsedExportFormat == FileFormats.Obj ? 2 : (lastUsedExportFormat == FileFormats.ThreeDS ? 3 : 1);
                 string initialName = currentExportFileName != string.Empty ? Path.GetFileNameWithoutExtension(currentExportFileName) : null;
                 MySaveFileDialog dialog = new MySaveFileDialog(initialName, modelDesigner.graphicWindow, modelDesigner.mainForm, true, string.Empty, ExportFileFilter, formatIndex, false);
                 if (dialog.ShowMyDialog() != DialogResult.OK)
@@ -359,6 +378,28 @@ namespace LanlaNor.AnimationDesign
                         return;
                     }
                     lastUsedExportFormat = FileFormats.Obj;
+                }
+                else if (dialog.FormatIndex == 3)
+                {
+                    try
+                    {
+                        // As in the OBJ export, only the mesh objects' own cages are written.
+                        ArrayList meshObjects = new ArrayList();
+                        foreach (CharacterHolder ch in characters)
+                        {
+                            if (!(ch.isInstance || ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject))
+                            {
+                                meshObjects.Add(ch);
+                            }
+                        }
+                        new ModelFormatConverterTopLayer(modelDesigner).Export3ds(meshObjects, fileName, FileFormatOptionSettingFormDerived.customSettingsUsed.exportTexturesObj);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(modelDesigner.mainForm, "The 3DS file could not be written.\n" + ex.Message, AbstractGraphicWindow.ProdName);
+                        return;
+                    }
+                    lastUsedExportFormat = FileFormats.ThreeDS;
                 }
                 else
                 {

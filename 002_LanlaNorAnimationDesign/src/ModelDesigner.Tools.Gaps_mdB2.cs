@@ -1,18 +1,24 @@
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Tools added to this part later: the UV deform tool and its menu command.
+    /// Tools added to this part later: the UV deform, copy shape and vertex normal tools and their menu commands.
     /// </summary>
     public partial class ModelDesigner : IVertexSelector
     {
         public UVDeformOp uvDeformOp;
+        public ImportShapeOp importShapeOp;
+        public NormalOp normalOp;
 
         /// <summary>Creates the tools of this file; called from CreateOperations_mdB.</summary>
         private void CreateOperations_mdB2()
         {
             this.uvDeformOp = new UVDeformOp(this);
+            this.importShapeOp = new ImportShapeOp(this);
+            this.normalOp = new NormalOp(this);
         }
 
         private void OpenComponentUVDeformTool() { OpenTool(this.uvDeformOp, ObjectMode.component, true, false); }
+        private void OpenVertexNormalTool() { OpenTool(this.normalOp, ObjectMode.vertex, true, false); }
+        private void OpenVertexCopyShapeTool() { OpenTool(this.importShapeOp, ObjectMode.vertex, true, false); }
     }
 }

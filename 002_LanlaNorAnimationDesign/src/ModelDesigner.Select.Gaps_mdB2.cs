@@ -1,0 +1,115 @@
+using System;
+using System.Collections;
+using LanlaNor;
+using SlimDX;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// More selection rules (similar, symmetrized, retopo-rewindable) and polygon rewinding.
+    /// </summary>
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>Adds the symmetry partners of the selected vertices, edges or polygons to the selection.</summary>
+        private void SymmetrizeSubobjectSelection()
+        {
+            SelectSubobjectsWhere(
+                v => IsHardSelected(v) || IsHardSelected((Vertex)BaseVertex.GetSymmetricalVertex(v)),
+                delegate (Edge e)
+                {
+                    BaseEdge s = BaseEdge.GetSymmetricalEdge(e);
+                    return e.selected || (s != null && s.selected);
+                },
+                delegate (Polygon p)
+                {
+                    BasePolygon s = BasePolygon.GetSymmetricalPolygon(p);
+                    return p.selected || (s != null && s.selected);
+                },
+                "Symmetrize Selection");
+        }
+
+        /// <summary>True when a and b differ by no more than SelectSimilarThreshold (as a share of the larger).</summary>
+        private static bool IsSimilarMeasure(float a, float b)
+        {
+            float max = Math.Max(Math.Abs(a), Math.Abs(b));
+            if (max < 1e-12f) return true;
+            return Math.Abs(a - b) / max <= SelectSimilarThreshold;
+        }
+
+        private static float EdgeLength(Edge e)
+        {
+            return (BaseVertex.ComputeWorldPosition(e.GetVertA()) - BaseVertex.ComputeWorldPosition(e.GetVertB())).Length();
+        }
+
+        /// <summary>
+        /// Selects the elements like the selected ones: vertices with as many edges, edges of
+        /// similar length, polygons with as many sides and similar area; similar means within
+        /// SelectSimilarThreshold.
+        /// </summary>
+        private void SelectSimilar()
+        {
+            ArrayList valences = new ArrayList(), lengths = new ArrayList(), shapes = new ArrayList();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                foreach (Vertex v in mesh.ar_Vertexs) if (v != null && IsHardSelected(v)) valences.Add(v.GetEdgeArray().Length);
+                foreach (Edge e in mesh.ar_Edges) if (e != null && e.selected) lengths.Add(EdgeLength(e));
+                foreach (Polygon p in mesh.ar_Polys) if (p != null && p.selected) shapes.Add(new Vector2(p.GetVertexArray().Length, BasePolygon.GetPolygonNormalBaseOnArea(p).Length()));
+            }
+            SelectSubobjectsWhere(
+                v => valences.Contains(v.GetEdgeArray().Length),
+                delegate (Edge e)
+                {
+                    float len = EdgeLength(e);
+                    foreach (float l in lengths) if (IsSimilarMeasure(len, l)) return true;
+                    return false;
+                },
+                delegate (Polygon p)
+                {
+                    int sides = p.GetVertexArray().Length;
+                    float area = BasePolygon.GetPolygonNormalBaseOnArea(p).Length();
+                    foreach (Vector2 s in shapes) if ((int)s.X == sides && IsSimilarMeasure(area, s.Y)) return true;
+                    return false;
+                },
+                "Select Similar");
+        }
+
+        /// <summary>Selects the retopology polygons whose start vertex would fit the reference surface better elsewhere.</summary>
+        private void SelectPolysRetopoRewindable()
+        {
+            SelectPolygonsWhere(p => Util.RewindRetopoPolygon(p, true, false, true), "Select Retopo Rewindable Polygons");
+        }
+
+        /// <summary>
+        /// Moves the start vertex of each selected polygon with four or more sides one place on,
+        /// which changes how it is split into triangles; the symmetry partner follows.
+        /// </summary>
+        private void RewindPolygons()
+        {
+            EditSelectedPolygons("Rewind polygons", false, delegate (Component mesh, ArrayList polys)
+            {
+                bool changed = false;
+                foreach (Polygon p in polys)
+                {
+                    BaseVertex[] verts = BasePolygon.GetVertexArray(p);
+                    BaseEdge[] edges = BasePolygon.GetEdgeArray(p);
+                    if (verts.Length < 4) continue;
+                    ArrayList newVerts = new ArrayList(), newEdges = new ArrayList();
+                    for (int i = 0; i < verts.Length; i++)
+                    {
+                        newVerts.Add(verts[(i + 1) % verts.Length]);
+                        newEdges.Add(edges[(i + 1) % edges.Length]);
+                    }
+                    BasePolygon.AssignVertexs(p, newVerts);
+                    BasePolygon.AssignEdges(p, newEdges);
+                    if (IsSymmetryFlagOn && mesh.symmetryAxis > -1)
+                    {
+                        BasePolygon pSymm = BasePolygon.GetSymmetricalPolygon(p);
+                        if (pSymm != null && !polys.Contains(pSymm)) Util.RewindPolygonOnResymmetry(p, pSymm);
+                    }
+                    changed = true;
+                }
+                return changed;
+            });
+        }
+    }
+}

@@ -1,0 +1,350 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using SlimDX;
+using LanlaNor;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        public partial class ModelFormatConverterTopLayer
+        {
+            /// <summary>A converter of the designer's scene: models are built for it and use its window.</summary>
+            public ModelFormatConverterTopLayer(ModelDesigner modelDesigner)
+            {
+                this.modelDesigner = modelDesigner;
+                this.graphicWindow = modelDesigner.graphicWindow;
+            }
+
+            /// <summary>A converter of the object library, which has the window but no designer.</summary>
+            protected ModelFormatConverterTopLayer(BaseGraphicWindow graphicWindow)
+            {
+                this.graphicWindow = graphicWindow;
+            }
+
+            #region scene import / export
+
+            /// <summary>
+            /// Reads an OBJ file into scene objects, one per file object that has faces, scaled by
+            /// scale and turned from the file's up axis (0 X, 1 Y, 2 Z) into the program's space.
+            /// Empty list when the file has no faces.
+            /// </summary>
+            public ArrayList ImportOBJ(string fileName, float scale, int upAxisType)
+            {
+                SkinMaterial smIn = new SkinMaterial("Default");
+                bool objectNameExistsInFile;
+                Object_OBJ object_OBJ = this.ReadOBJ(this.graphicWindow, fileName, null, out objectNameExistsInFile, smIn);
+                ArrayList characters = new ArrayList();
+                if (object_OBJ == null)
+                {
+                    return characters;
+                }
+                Matrix convertMatrix = GetConvertMatrix(upAxisType == 0 ? UpAxisType.X_UP : (upAxisType == 2 ? UpAxisType.Z_UP : UpAxisType.Y_UP));
+                string baseName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
+                for (int i = 0; i < object_OBJ.objectNames.Count; i++)
+                {
+                    ArrayList faces = (ArrayList)object_OBJ.ar_arFaceIndices[i];
+                    if (faces == null || faces.Count == 0)
+                    {
+                        continue;
+                    }
+                    string name = objectNameExistsInFile ? (string)object_OBJ.objectNames[i] : baseName;
+                    CharacterHolder characterHolder = this.ConvertOBJObjectToCharacterHolder(object_OBJ, i, name, scale, smIn, false);
+                    this.DoCommonImportTask(characterHolder, true, convertMatrix, true, false);
+                    characters.Add(characterHolder);
+                }
+                return characters;
+            }
+
+            /// <summary>
+            /// Writes the holders' meshes to one 3DS file: a node per mesh under an unwritten root,
+            /// points in file space (Z up, right-handed), triangles fanned from each polygon's first
+            /// vertex, smoothing flags and faces bundled by material. With exportTexture the points
+            /// are split by texture coordinate and the textures are copied beside the file.
+            /// </summary>
+            public void Export3ds(ArrayList characterHolders, string fileName, bool exportTexture)
+            {
+                // Swapping Y and Z is its own inverse; the importer applies the same matrix.
+                Matrix axis = Matrix.Identity;
+                axis.M22 = 0f; axis.M23 = 1f;
+                axis.M32 = 1f; axis.M33 = 0f;
+
+                Object_3ds object_3ds = new Object_3ds();
+                object_3ds.filename = fileName;
+                object_3ds.rootFrame = new FrameDerived();
+                object_3ds.rootFrame.Name = "Root";
+                object_3ds.rootFrame.TransformationMatrix = Matrix.Identity;
+                object_3ds.rootFrame.CombinedTransformationMatrix = Matrix.Identity;
+                ArrayList meshNames = new ArrayList();
+                string folder = AnimationStorer.GetFilePathFromFileFullName(fileName);
+
+                foreach (BaseCharacterHolder characterHolder in characterHolders)
+                {
+                    ArrayList usedMaterials = new ArrayList();
+                    foreach (BaseComponent component in characterHolder.components)
+                    {
+                        if (component.ar_Polys == null || component.totalNumPolys == 0)
+                        {
+                            continue;
+                        }
+                        Matrix world = component.frame.CombinedTransformationMatrix;
+                        Mesh_3ds mesh = new Mesh_3ds();
+                        mesh.name = My3DUtil.GetUniqueName(meshNames, component.Name);
+                        meshNames.Add(mesh.name);
+
+                        FrameDerived frame = new FrameDerived();
+                        frame.Name = mesh.name;
+                        FrameDerived.AppendChild(object_3ds.rootFrame, frame);
+                        frame.TransformationMatrix = axis * world * axis;
+                        frame.CombinedTransformationMatrix = frame.TransformationMatrix;
+                        frame.transformPrev = frame.TransformationMatrix;
+                        mesh.frame_3ds = new Frame_3ds();
+                        mesh.frame_3ds.frame = frame;
+
+                        ArrayList points = new ArrayList();
+                        ArrayList us = new ArrayList();
+                        ArrayList vs = new ArrayList();
+                        Hashtable pointIndex = new Hashtable();
+                        ArrayList faceIndices = new ArrayList();
+                        ArrayList faceSmooths = new ArrayList();
+                        Hashtable materialFaces = new Hashtable();
+                        ArrayList materials = new ArrayList();
+                        foreach (BasePolygon poly in component.ar_Polys)
+                        {
+                            if (poly == null)
+                            {
+                                continue;
+                            }
+                            BaseVertex[] vertexs = BasePolygon.GetVertexArray(poly);
+                            int[] corners = new int[vertexs.Length];
+                            for (int i = 0; i < vertexs.Length; i++)
+                            {
+                                BaseVertex vertex = vertexs[i];
+                                int vag = 0;
+                                float u = 0f, v = 0f;
+                                if (exportTexture)
+                                {
+                                    GetTextureCoord(vertex, poly, out vag, out u, out v);
+                                }
+                                string key = vertex.vertexIndexInArray + "/" + vag;
+                                if (pointIndex[key] == null)
+                                {
+                                    pointIndex[key] = points.Count;
+                                    points.Add(Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, world * axis));
+                                    us.Add(u);
+                                    vs.Add(1f - v);
+                                }
+                                corners[i] = (int)pointIndex[key];
+                            }
+                            SkinMaterial material = poly.skinMaterial != null ? poly.skinMaterial : SkinMaterial.DefaultMaterial;
+                            ArrayList bundle = (ArrayList)materialFaces[material];
+                            if (bundle == null)
+                            {
+                                bundle = new ArrayList();
+                                materialFaces[material] = bundle;
+                                materials.Add(material);
+                            }
+                            // The axis swap mirrors the mesh, so every triangle is written reversed.
+                            for (int i = 1; i + 1 < corners.Length; i++)
+                            {
+                                bundle.Add((ushort)(faceIndices.Count / 3));
+                                faceIndices.Add(corners[0]);
+                                faceIndices.Add(corners[i + 1]);
+                                faceIndices.Add(corners[i]);
+                                faceSmooths.Add(poly.smoothFlags);
+                            }
+                        }
+                        mesh.points = (Vector3[])points.ToArray(typeof(Vector3));
+                        if (exportTexture)
+                        {
+                            mesh.mappingUs = (float[])us.ToArray(typeof(float));
+                            mesh.mappingVs = (float[])vs.ToArray(typeof(float));
+                        }
+                        mesh.faceIndices = (int[])faceIndices.ToArray(typeof(int));
+                        mesh.faceSmooths = (int[])faceSmooths.ToArray(typeof(int));
+                        foreach (SkinMaterial material in materials)
+                        {
+                            MaterialFaceBundle_3ds bundle = new MaterialFaceBundle_3ds();
+                            bundle.materialName = material.name;
+                            bundle.faceIndcies = (ushort[])((ArrayList)materialFaces[material]).ToArray(typeof(ushort));
+                            mesh.materialFaceBundles.Add(bundle);
+                            if (!object_3ds.skinMaterials.Contains(material))
+                            {
+                                object_3ds.skinMaterials.Add(material);
+                            }
+                            if (!usedMaterials.Contains(material))
+                            {
+                                usedMaterials.Add(material);
+                            }
+                        }
+                        object_3ds.meshes.Add(mesh);
+                    }
+                    if (exportTexture)
+                    {
+                        CopyTextureFiles(characterHolder, usedMaterials, folder);
+                    }
+                }
+
+                using (FileStream st = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite))
+                {
+                    BinaryWriter writer = new BinaryWriter(st, Encoding.Default);
+                    ChunkInfo_3ds mainInfo = this.WriteChunkInfoStart((short)ChunkType.MAIN3DS, st, writer);
+                    this.WriteMainChunk(object_3ds, st, writer);
+                    this.WriteChunkInfoEnd(mainInfo, st, writer);
+                    writer.Flush();
+                }
+            }
+
+            /// <summary>
+            /// The texture coordinate the vertex has in the polygon, and the number of its
+            /// attaching group (0 when none contains the polygon).
+            /// </summary>
+            private static void GetTextureCoord(BaseVertex vertex, BasePolygon poly, out int vag, out float u, out float v)
+            {
+                BaseComponent component = vertex.component;
+                int index = vertex.vertexIndexInArray;
+                vag = 0;
+                u = component.ar_VertexAttachingGroupInfos[index].attachingGroup0.u;
+                v = component.ar_VertexAttachingGroupInfos[index].attachingGroup0.v;
+                if (VertexAttachingGroup.ContainsPoly(ref component.ar_VertexSmoothGroupInfos[index].smoothGroup0, ref component.ar_VertexAttachingGroupInfos[index].attachingGroup0, poly))
+                {
+                    return;
+                }
+                for (int j = 1; j < component.ar_VertexAttachingGroupInfos[index].numAttachingGroups; j++)
+                {
+                    if (VertexAttachingGroup.ContainsPoly(ref component.ar_VertexAttachingGroupInfos[index].attachingGroupsExtended[j - 1], poly))
+                    {
+                        vag = j;
+                        u = component.ar_VertexAttachingGroupInfos[index].attachingGroupsExtended[j - 1].u;
+                        v = component.ar_VertexAttachingGroupInfos[index].attachingGroupsExtended[j - 1].v;
+                        return;
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Puts the materials' texture files into folder under their fileNameOnObject: a scene
+            /// object (characterID -1) copies them from their original files, a library model takes
+            /// them from its stored source. Failures are shown only in debug mode.
+            /// </summary>
+            private static void CopyTextureFiles(BaseCharacterHolder characterHolder, ArrayList materials, string folder)
+            {
+                ArrayList fileNames = null, fileBuffers = null, bufLens = null;
+                if (characterHolder.CharacterObject.characterID != -1)
+                {
+                    AnimationStorer.CharacterSourceClerk.GetTextureFileInfo(characterHolder.CharacterObject.characterID, characterHolder.CharacterObject.meshID, out fileNames, out fileBuffers, out bufLens);
+                }
+                foreach (SkinMaterial material in materials)
+                {
+                    if (material.fileNameOnObject == null)
+                    {
+                        continue;
+                    }
+                    try
+                    {
+                        if (fileNames == null)
+                        {
+                            if (material.fileNameOriginal != null && File.Exists(material.fileNameOriginal))
+                            {
+                                File.Copy(material.fileNameOriginal, folder + material.fileNameOnObject, true);
+                            }
+                            continue;
+                        }
+                        int i = fileNames.IndexOf(material.fileNameOnSource != null ? material.fileNameOnSource : material.fileNameOnObject);
+                        if (i >= 0)
+                        {
+                            File.WriteAllBytes(folder + material.fileNameOnObject, (byte[])fileBuffers[i]);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        if (AbstractGraphicWindow.DebugingStatic)
+                        {
+                            MessageBox.Show(ex.ToString());
+                        }
+                    }
+                }
+            }
+
+            #endregion
+
+            #region library export
+
+            /// <summary>
+            /// Asks for a file and writes the stored model there in the format of extensionWithDot
+            /// through write. The model is loaded for export and dropped afterwards.
+            /// </summary>
+            protected void ExportLibraryModel(Form activatingForm, int characterID, string characterName, string extensionWithDot, bool exportTexture, Action<BaseCharacterHolder, string> write)
+            {
+                MySaveFileDialog mySaveFileDialog = new MySaveFileDialog(characterName, this.graphicWindow, null, true, AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\My Models", extensionWithDot + " files (*" + extensionWithDot + ")|*" + extensionWithDot, 0, false);
+                if (mySaveFileDialog.ShowMyDialog() != DialogResult.OK)
+                {
+                    return;
+                }
+                string fileName = AnimationStorer.CorrectFileName(mySaveFileDialog.FileName, extensionWithDot);
+                Cursor cursor = activatingForm.Cursor;
+                Cursor cursor2 = this.graphicWindow.mainForm.Cursor;
+                activatingForm.Cursor = Cursors.WaitCursor;
+                this.graphicWindow.mainForm.Cursor = Cursors.WaitCursor;
+                try
+                {
+                    LanlaNor.FileManagerTwoPointThree.CharacterMediaFile mf;
+                    BaseCharacterHolder characterHolder = AnimationStorer.CreateCharacterHolderFromFile(this.graphicWindow, characterID, true, false, false, exportTexture, out mf, exportTexture);
+                    if (characterHolder == null)
+                    {
+                        throw new Exception("The model could not be loaded.");
+                    }
+                    characterHolder.CharacterObject.UpdateFrameMatrices();
+                    write(characterHolder, fileName);
+                    MessageBox.Show("Exporting completed.", "Exporting", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                }
+                catch (Exception ex)
+                {
+                    if (this.graphicWindow.Debuging)
+                    {
+                        MessageBox.Show(ex.ToString());
+                    }
+                    MessageBox.Show("Exporting failed.", "Exporting", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }
+                finally
+                {
+                    activatingForm.Cursor = cursor;
+                    this.graphicWindow.mainForm.Cursor = cursor2;
+                }
+            }
+
+            /// <summary>Exports a stored mesh model to a 3DS file the user picks.</summary>
+            public void ExportTo3ds(Form activatingForm, int characterID, string characterName, bool exportTexture)
+            {
+                this.ExportLibraryModel(activatingForm, characterID, characterName, ".3ds", exportTexture,
+                    (characterHolder, fileName) => this.Export3ds(new ArrayList { characterHolder }, fileName, exportTexture));
+            }
+
+            /// <summary>
+            /// Exports a stored mesh model to an .md5mesh file the user picks, with its textures
+            /// beside it; no animation is written (no animation set is chosen here).
+            /// </summary>
+            public void ExportToMD5(bool productRegistered, string generatorName, Form activatingForm, int characterID, string characterName,
+                string studioName, string projectName, string groupName)
+            {
+                this.ExportLibraryModel(activatingForm, characterID, characterName, ".md5mesh", true, (characterHolder, fileName) =>
+                {
+                    Hashtable frame_name_talble, frame_component_table, component_name_talble, skinMaterial_name_talble, txFileName_imageName_table, txFileName_txFilenameNew_table;
+                    ArrayList usedMaterials;
+                    BaseCharacterHolder.CollectCommonExportingData(characterHolder, false, out frame_name_talble, out frame_component_table, out component_name_talble,
+                        out skinMaterial_name_talble, out txFileName_imageName_table, out txFileName_txFilenameNew_table, out usedMaterials);
+                    MD5Exporter.exportMiscInfo = new MD5Exporter.ExportMiscInfo();
+                    MD5Exporter.exportMiscInfo.productRegistered = productRegistered;
+                    MD5Exporter.exportMiscInfo.characterHolder = characterHolder;
+                    MD5Exporter.exportMiscInfo.txFileName_txFilenameNew_table = txFileName_txFilenameNew_table;
+                    new Object_md5(this.graphicWindow, fileName).Export();
+                });
+            }
+
+            #endregion
+        }
+    }
+}
