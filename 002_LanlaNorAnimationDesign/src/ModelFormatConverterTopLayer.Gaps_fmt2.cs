@@ -344,6 +344,108 @@ namespace LanlaNor.AnimationDesign
                 });
             }
 
+
+            /// <summary>
+            /// Exports a stored mesh model with its skeleton and skinning to a Collada file the user
+            /// picks, using the up axis, rotation style, unit and face style last chosen in the
+            /// Collada export options, with the textures beside it. No animation is written.
+            /// </summary>
+            public void ExportToCollada(bool productRegistered, string generatorName, Form activatingForm, int characterID, string characterName,
+                string studioName, string projectName, string groupName)
+            {
+                ColladaExportForm.CustInfo custInfo = ColladaExportForm.custInfo != null ? ColladaExportForm.custInfo : new ColladaExportForm.CustInfo();
+                this.ExportLibraryModel(activatingForm, characterID, characterName, ".dae", true, (characterHolder, fileName) =>
+                {
+                    Collada.ExportMiscInfo info = new Collada.ExportMiscInfo();
+                    BaseCharacterHolder.CollectCommonExportingData(characterHolder, false, out info.frame_name_talble, out info.frame_component_table, out info.component_name_talble,
+                        out info.skinMaterial_name_talble, out info.txFileName_imageName_table, out info.txFileName_txFilenameNew_table, out info.usedMaterials);
+                    info.characterHolder = characterHolder;
+                    info.exportTexture = true;
+                    info.exportGrouping = true;
+                    info.polylist = custInfo.polylist;
+                    info.traditionalAnimationScaling = custInfo.animationScalingStyleIndex == 0;
+                    info.rotationStyle = (RotationStyle)custInfo.rotationStyleIndex;
+                    info.upAxisType = custInfo.upAxisIndex == 0 ? UpAxisType.X_UP : (custInfo.upAxisIndex == 2 ? UpAxisType.Z_UP : UpAxisType.Y_UP);
+                    Collada.exportMiscInfo = info;
+                    string[] unitNames = { "centimeter", "meter", "inch", "foot" };
+                    new Collada().Export(fileName, generatorName, unitNames[Math.Max(0, Math.Min(3, custInfo.meterNameIndex))], custInfo.meterValue);
+
+                    // The images refer to the texture files by their new names, written beside the file.
+                    ArrayList textureFileNames, textureFileContents, textureFullFilePaths;
+                    AnimationStorer.CharacterSourceClerk.GetTextureFileInfo(characterHolder.CharacterObject.characterID, characterHolder.CharacterObject.meshID, out textureFileNames, out textureFileContents, out textureFullFilePaths);
+                    string folder = AnimationStorer.GetFilePathFromFileFullName(fileName);
+                    for (int i = 0; i < textureFileNames.Count; i++)
+                    {
+                        string newName = (string)info.txFileName_txFilenameNew_table[(string)textureFileNames[i]];
+                        if (newName != null && textureFileContents[i] != null)
+                        {
+                            File.WriteAllBytes(folder + newName, (byte[])textureFileContents[i]);
+                        }
+                    }
+                });
+            }
+
+            private partial class Collada
+            {
+                /// <summary>
+                /// Writes the document of exportMiscInfo: the asset (tool, dates, unit as "value
+                /// units per scene unit", up axis), the image, material, effect, geometry, controller
+                /// and (for a scene) light libraries, the visual scene and the scene that uses it.
+                /// </summary>
+                public void Export(string fileName, string generatorName, string unitName, string unitValue)
+                {
+                    float value;
+                    if (!float.TryParse(unitValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) || value <= 0f)
+                    {
+                        value = 1f;
+                    }
+                    float meterPerUnit = (unitName == "centimeter" ? 0.01f : unitName == "inch" ? 0.0254f : unitName == "foot" ? 0.3048f : 1f) * value;
+                    using (System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(fileName, Encoding.UTF8))
+                    {
+                        writer.Formatting = System.Xml.Formatting.Indented;
+                        writer.WriteStartDocument();
+                        writer.WriteStartElement("COLLADA", "http://www.collada.org/2005/11/COLLADASchema");
+                        writer.WriteAttributeString("version", "1.4.1");
+
+                        writer.WriteStartElement("asset");
+                        writer.WriteStartElement("contributor");
+                        writer.WriteElementString("authoring_tool", generatorName);
+                        writer.WriteEndElement();
+                        string now = DateTime.Now.ToString("s");
+                        writer.WriteElementString("created", now);
+                        writer.WriteElementString("modified", now);
+                        writer.WriteStartElement("unit");
+                        writer.WriteAttributeString("name", unitName);
+                        writer.WriteAttributeString("meter", GetTrimedFloatString(meterPerUnit));
+                        writer.WriteEndElement();
+                        writer.WriteElementString("up_axis", exportMiscInfo.upAxisType.ToString());
+                        writer.WriteEndElement();
+
+                        Write_library_images_Element(writer);
+                        Write_library_materials_Element(writer);
+                        Write_library_effects_Element(writer);
+                        if (exportMiscInfo.forSceneExporting)
+                        {
+                            Write_library_lights_Element(writer);
+                        }
+                        else
+                        {
+                            Write_library_geometries_Element(writer);
+                            Write_library_controllers_Element(writer);
+                        }
+                        Write_library_visual_scenes_Element(writer);
+
+                        writer.WriteStartElement("scene");
+                        writer.WriteStartElement("instance_visual_scene");
+                        writer.WriteAttributeString("url", "#DefaultScene");
+                        writer.WriteEndElement();
+                        writer.WriteEndElement();
+
+                        writer.WriteEndElement();
+                        writer.WriteEndDocument();
+                    }
+                }
+            }
             #endregion
         }
     }
