@@ -716,7 +716,7 @@ namespace LanlaNor.AnimationDesign
                             Matrix convertMatrix = GetConvertMatrix(importMiscInfo.upAxisType);
 
 
-                            DoCommonImportTask(characterHolder, bConvertRHToLH, convertMatrix,
+                            new ModelFormatConverterTopLayer((BaseGraphicWindow)graphicWindow).DoCommonImportTask(characterHolder, bConvertRHToLH, convertMatrix,
                                                isRootFrameNew, false);
 
                             if (characterHolder.renderInSharpEdges || characterHolder.renderInSoftEdges)

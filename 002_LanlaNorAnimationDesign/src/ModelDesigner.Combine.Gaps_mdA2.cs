@@ -51,7 +51,7 @@ namespace LanlaNor.AnimationDesign
             ((CharacterHolder)host.characterHolder).modified = true;
         }
 
-        /// <summary>Within each selected object, the selected meshes are merged into the first of them.</summary>
+        /// <summary>Within each selected object, the selected meshes are combined into one (Util.DuplicateComponents).</summary>
         private void CombineComponents()
         {
             if (UIProcessBlocked) return;
@@ -65,16 +65,15 @@ namespace LanlaNor.AnimationDesign
             this.undoRedoManager.ConfirmTemperaryKey();
             foreach (CharacterHolder ch in holders)
             {
-                ArrayList comps = GetCombinableComponents(ch, true);
-                Component host = (Component)comps[0];
-                comps.RemoveAt(0);
-                MergeComponentsInto(host, comps);
+                Util.DuplicateComponents(ch, GetCombinableComponents(ch, true), true);
+                ch.ComputeProfileData();
+                ch.modified = true;
             }
             this.changeFlags.selectionChanged = true;
             this.graphicWindow.UpdateAllViews();
         }
 
-        /// <summary>Each selected object's meshes are merged into its first mesh.</summary>
+        /// <summary>Each selected object's meshes are combined into one mesh.</summary>
         private void FlattenSelectedCharacters()
         {
             if (UIProcessBlocked) return;
@@ -88,10 +87,9 @@ namespace LanlaNor.AnimationDesign
             this.undoRedoManager.ConfirmTemperaryKey();
             foreach (CharacterHolder ch in holders)
             {
-                ArrayList comps = GetCombinableComponents(ch, false);
-                Component host = (Component)comps[0];
-                comps.RemoveAt(0);
-                MergeComponentsInto(host, comps);
+                Util.DuplicateComponents(ch, GetCombinableComponents(ch, false), true);
+                ch.ComputeProfileData();
+                ch.modified = true;
             }
             this.changeFlags.selectionChanged = true;
             this.graphicWindow.UpdateAllViews();

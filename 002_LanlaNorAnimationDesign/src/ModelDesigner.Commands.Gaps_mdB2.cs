@@ -4,7 +4,7 @@ using SlimDX;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Menu commands for surface deform bindings and lattice control points.
+    /// Menu commands for surface deform bindings, lattice control points and isolated vertices.
     /// </summary>
     public partial class ModelDesigner : IVertexSelector
     {
@@ -97,6 +97,28 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                 if (moved.Count > 0) c.UpdateAfterDeforming(moved);
+                c.changeFlags.transformed = true;
+            }
+            undoRedoManager.ConfirmTemperaryKey();
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Deletes the isolated vertices (those without edges) of the selected meshes, as one undoable step.</summary>
+        private void RemoveIsolatedVertices()
+        {
+            if (UIProcessBlocked) return;
+            ArrayList meshes = new ArrayList();
+            foreach (Component c in SelectedEditableMeshes())
+            {
+                if (c.ConvertISOVertexArrayToArrayList().Count > 0) meshes.Add(c);
+            }
+            if (meshes.Count == 0) return;
+            undoRedoManager.CreateTemperary("Remove isolated vertices", null, meshes);
+            foreach (Component c in meshes)
+            {
+                c.ClearISOVertexArray();
+                c.UpdateMesh();
                 c.changeFlags.transformed = true;
             }
             undoRedoManager.ConfirmTemperaryKey();

@@ -164,7 +164,7 @@ namespace LanlaNor.AnimationDesign
                 FileFormatOptionSettingFormDerived.CustomSettings settings = FileFormatOptionSettingFormDerived.customSettingsUsed;
                 try
                 {
-                    ArrayList characters = new ModelFormatConverterTopLayer(modelDesigner).ImportOBJ(fileName, (float)settings.importScaleObj, settings.objImport_upAxisType);
+                    ArrayList characters = new ModelFormatConverterTopLayer(modelDesigner).ImportOBJ(fileName, (float)settings.importScaleObj);
                     modelDesigner.OnInfoAddRemoveCharacterHolder("Import OBJ", characters, null, null, null, null, null, false, true);
                     return characters.Count > 0;
                 }

@@ -6,7 +6,7 @@ using SlimDX;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// More selection rules (similar, symmetrized, retopo-rewindable) and polygon rewinding.
+    /// More selection rules (similar, symmetrized, overlapping, retopo-rewindable) and polygon rewinding.
     /// </summary>
     public partial class ModelDesigner : IVertexSelector
     {
@@ -110,6 +110,67 @@ namespace LanlaNor.AnimationDesign
                 }
                 return changed;
             });
+        }
+
+        /// <summary>
+        /// Selects the polygons that lie on another polygon of the same mesh: as many corners,
+        /// each within 1% of the shortest edge of a corner of the other.
+        /// </summary>
+        private void SelectPolysWithOverlapFaces()
+        {
+            Hashtable overlapping = new Hashtable();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList polys = new ArrayList();
+                foreach (Polygon p in mesh.ar_Polys) if (p != null && !p.hidden) polys.Add(p);
+                if (polys.Count < 2) continue;
+                float tolerance = 0.01f * Util.GetShortestNoneZeroEdgeSize(polys);
+                // Sorted by the x of their centres, so only near neighbours in x are compared.
+                Vector3[] centers = new Vector3[polys.Count];
+                for (int i = 0; i < polys.Count; i++)
+                {
+                    BaseVertex[] verts = ((Polygon)polys[i]).GetVertexArray();
+                    foreach (BaseVertex v in verts) centers[i] += mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+                    centers[i] *= 1f / verts.Length;
+                }
+                int[] order = new int[polys.Count];
+                for (int i = 0; i < order.Length; i++) order[i] = i;
+                Array.Sort(order, (a, b) => centers[a].X.CompareTo(centers[b].X));
+                for (int i = 0; i < order.Length; i++)
+                {
+                    for (int j = i + 1; j < order.Length && centers[order[j]].X - centers[order[i]].X <= tolerance; j++)
+                    {
+                        Polygon pa = (Polygon)polys[order[i]], pb = (Polygon)polys[order[j]];
+                        if ((centers[order[i]] - centers[order[j]]).Length() <= tolerance && CornersCoincide(mesh, pa, pb, tolerance))
+                        {
+                            overlapping[pa] = true;
+                            overlapping[pb] = true;
+                        }
+                    }
+                }
+            }
+            SelectPolygonsWhere(p => overlapping.ContainsKey(p), "Select Polygons With Overlap Faces");
+        }
+
+        private static bool CornersCoincide(Component mesh, Polygon pa, Polygon pb, float tolerance)
+        {
+            BaseVertex[] va = pa.GetVertexArray(), vb = pb.GetVertexArray();
+            if (va.Length != vb.Length) return false;
+            foreach (BaseVertex a in va)
+            {
+                Vector3 pos = mesh.ar_VertexGeometryInfos[a.vertexIndexInArray].vPos_XXX;
+                bool found = false;
+                foreach (BaseVertex b in vb)
+                {
+                    if ((mesh.ar_VertexGeometryInfos[b.vertexIndexInArray].vPos_XXX - pos).Length() <= tolerance)
+                    {
+                        found = true;
+                        break;
+                    }
+                }
+                if (!found) return false;
+            }
+            return true;
         }
     }
 }

@@ -29,10 +29,10 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// Reads an OBJ file into scene objects, one per file object that has faces, scaled by
-            /// scale and turned from the file's up axis (0 X, 1 Y, 2 Z) into the program's space.
+            /// scale and turned from the options' OBJ import up axis into the program's space.
             /// Empty list when the file has no faces.
             /// </summary>
-            public ArrayList ImportOBJ(string fileName, float scale, int upAxisType)
+            public ArrayList ImportOBJ(string fileName, float scale)
             {
                 SkinMaterial smIn = new SkinMaterial("Default");
                 bool objectNameExistsInFile;
@@ -42,7 +42,6 @@ namespace LanlaNor.AnimationDesign
                 {
                     return characters;
                 }
-                Matrix convertMatrix = GetConvertMatrix(upAxisType == 0 ? UpAxisType.X_UP : (upAxisType == 2 ? UpAxisType.Z_UP : UpAxisType.Y_UP));
                 string baseName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
                 for (int i = 0; i < object_OBJ.objectNames.Count; i++)
                 {
@@ -52,9 +51,7 @@ namespace LanlaNor.AnimationDesign
                         continue;
                     }
                     string name = objectNameExistsInFile ? (string)object_OBJ.objectNames[i] : baseName;
-                    CharacterHolder characterHolder = this.ConvertOBJObjectToCharacterHolder(object_OBJ, i, name, scale, smIn, false);
-                    this.DoCommonImportTask(characterHolder, true, convertMatrix, true, false);
-                    characters.Add(characterHolder);
+                    characters.Add(this.ConvertOBJObjectToCharacterHolder(object_OBJ, i, name, scale, smIn, false));
                 }
                 return characters;
             }
@@ -383,6 +380,104 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                 });
+            }
+
+            /// <summary>
+            /// Exports a stored mesh model to a Valve SMD reference file the user picks (Z up): its
+            /// frames as nodes, their rest pose as the skeleton at time 0, and its polygons fanned
+            /// into triangles, each corner bound to its part's frame; textures go beside it.
+            /// </summary>
+            public void ExportToSMD(bool productRegistered, string generatorName, Form activatingForm, int characterID, string characterName,
+                string studioName, string projectName, string groupName)
+            {
+                this.ExportLibraryModel(activatingForm, characterID, characterName, ".smd", true, (characterHolder, fileName) =>
+                {
+                    Matrix axis = Matrix.Identity;
+                    axis.M22 = 0f; axis.M23 = 1f;
+                    axis.M32 = 1f; axis.M33 = 0f;
+                    ArrayList frames = new ArrayList(characterHolder.CharacterObject.allFrames);
+                    ArrayList usedMaterials = new ArrayList();
+                    using (StreamWriter sw = new StreamWriter(fileName, false, Encoding.ASCII))
+                    {
+                        sw.WriteLine("version 1");
+                        sw.WriteLine("nodes");
+                        for (int i = 0; i < frames.Count; i++)
+                        {
+                            FrameDerived frame = (FrameDerived)frames[i];
+                            sw.WriteLine(i + " \"" + frame.Name + "\" " + frames.IndexOf(frame.parentFrame));
+                        }
+                        sw.WriteLine("end");
+                        sw.WriteLine("skeleton");
+                        sw.WriteLine("time 0");
+                        for (int i = 0; i < frames.Count; i++)
+                        {
+                            FrameDerived frame = (FrameDerived)frames[i];
+                            Matrix m = frame.parentFrame == null ? frame.CombinedTransformationMatrix : frame.TransformationMatrix;
+                            m = axis * m * axis;
+                            Matrix r = My3DUtil.NormalizeMatrix(m);
+                            // The rotation is taken as X, then Y, then Z: m = Rx * Ry * Rz (row vectors).
+                            float ry = (float)Math.Asin(Math.Max(-1f, Math.Min(1f, -r.M13)));
+                            float rz = (float)Math.Atan2(r.M12, r.M11);
+                            float rx = (float)Math.Atan2(r.M23, r.M33);
+                            sw.WriteLine(i + " " + GetNoneTrimedFloatString(m.M41) + " " + GetNoneTrimedFloatString(m.M42) + " " + GetNoneTrimedFloatString(m.M43) + " " +
+                                GetNoneTrimedFloatString(rx) + " " + GetNoneTrimedFloatString(ry) + " " + GetNoneTrimedFloatString(rz));
+                        }
+                        sw.WriteLine("end");
+                        sw.WriteLine("triangles");
+                        foreach (BaseComponent component in characterHolder.components)
+                        {
+                            Matrix world = component.frame.CombinedTransformationMatrix * axis;
+                            int bone = frames.IndexOf(component.frame);
+                            foreach (BasePolygon poly in component.ar_Polys)
+                            {
+                                if (poly == null)
+                                {
+                                    continue;
+                                }
+                                SkinMaterial material = poly.skinMaterial != null ? poly.skinMaterial : SkinMaterial.DefaultMaterial;
+                                if (!usedMaterials.Contains(material))
+                                {
+                                    usedMaterials.Add(material);
+                                }
+                                string materialName = material.fileNameOnObject != null ? material.fileNameOnObject : material.name + ".bmp";
+                                BaseVertex[] vertexs = BasePolygon.GetVertexArray(poly);
+                                // The axis swap mirrors the mesh, so every triangle is written reversed.
+                                for (int i = 1; i + 1 < vertexs.Length; i++)
+                                {
+                                    sw.WriteLine(materialName);
+                                    foreach (BaseVertex vertex in new BaseVertex[] { vertexs[0], vertexs[i + 1], vertexs[i] })
+                                    {
+                                        int vag;
+                                        float u, v;
+                                        GetTextureCoord(vertex, poly, out vag, out u, out v);
+                                        Vector3 p = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, world);
+                                        Vector3 n = My3DUtil.NormalizeVector3(Vector3.TransformNormal(GetNormal(vertex, poly), world));
+                                        sw.WriteLine(bone + " " + GetNoneTrimedFloatString(p.X) + " " + GetNoneTrimedFloatString(p.Y) + " " + GetNoneTrimedFloatString(p.Z) + " " +
+                                            GetNoneTrimedFloatString(n.X) + " " + GetNoneTrimedFloatString(n.Y) + " " + GetNoneTrimedFloatString(n.Z) + " " +
+                                            GetNoneTrimedFloatString(u) + " " + GetNoneTrimedFloatString(1f - v));
+                                    }
+                                }
+                            }
+                        }
+                        sw.WriteLine("end");
+                    }
+                    CopyTextureFiles(characterHolder, usedMaterials, AnimationStorer.GetFilePathFromFileFullName(fileName));
+                });
+            }
+
+            /// <summary>The normal of the vertex's smooth group that holds the polygon (the first group's when none does).</summary>
+            private static Vector3 GetNormal(BaseVertex vertex, BasePolygon poly)
+            {
+                BaseComponent component = vertex.component;
+                int index = vertex.vertexIndexInArray;
+                for (int j = 1; j < component.ar_VertexSmoothGroupInfos[index].numSmoothGroups; j++)
+                {
+                    if (VertexSmoothGroup.ContainsPoly(ref component.ar_VertexSmoothGroupInfos[index].smoothGroupsExtended[j - 1], poly))
+                    {
+                        return component.ar_VertexSmoothGroupInfos[index].smoothGroupsExtended[j - 1].normal;
+                    }
+                }
+                return component.ar_VertexSmoothGroupInfos[index].smoothGroup0.normal;
             }
 
             private partial class Collada
