@@ -14,6 +14,8 @@ namespace LanlaNor.AnimationDesign
 		private ArrayList operands = new ArrayList();
 		private CharacterHolder resultCharacter;
 		private bool stackOn;
+		/// <summary>Set while the result is rebuilt, so the add/remove notifications it raises do not rebuild again.</summary>
+		private bool evaluating;
 
 		public BooleanStackOp(ModelDesigner modelDesigner)
 			: base(modelDesigner, null, null)
@@ -81,8 +83,20 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		private void Evaluate()
 		{
-			if (!this.stackOn) return;
+			if (!this.stackOn || this.evaluating) return;
+			this.evaluating = true;
+			try
+			{
+				this.EvaluateCore();
+			}
+			finally
+			{
+				this.evaluating = false;
+			}
+		}
 
+		private void EvaluateCore()
+		{
 			if (this.resultCharacter != null)
 			{
 				ArrayList rmList = new ArrayList();
