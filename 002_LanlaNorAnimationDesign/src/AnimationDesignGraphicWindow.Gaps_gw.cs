@@ -608,7 +608,7 @@ namespace LanlaNor.AnimationDesign
         #region lighting, ghosting, settings state
 
         /// <summary>The light setting bar box turns the light tool on or off.</summary>
-        private void SetLighting()
+        public override void SetLighting()
         {
             if (((AnimationDesignForm)this.mainForm).barCbxLightSetting.Checked)
             {

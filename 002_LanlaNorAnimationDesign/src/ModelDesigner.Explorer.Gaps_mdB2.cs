@@ -10,7 +10,8 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public void RefreshModelExplorerFor()
         {
-            foreach (Form form in Application.OpenForms)
+            // A copy, because reloading may open a message box and so change the open forms.
+            foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
             {
                 ModelExplorerForm explorer = form as ModelExplorerForm;
                 if (explorer != null && !explorer.IsDisposed)

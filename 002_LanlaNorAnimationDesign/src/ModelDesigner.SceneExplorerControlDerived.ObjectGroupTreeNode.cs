@@ -11,7 +11,7 @@ namespace LanlaNor.AnimationDesign
             /// trees; an object keeps its nodes (CharacterHolder.parentNode, hierarchyNode) so its
             /// selection can be mirrored in the tree's check state.
             /// </summary>
-            public class ObjectGroupTreeNode : TreeNode
+            public partial class ObjectGroupTreeNode : TreeNode
             {
                 public ObjectGroupTreeNode(string text)
                     : base(text)

@@ -6,10 +6,10 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class SceneExplorerControl
     {
-        /// <summary>The node selected in the groups tree (null when none).</summary>
-        public TreeNode SelectedGroupNode
+        /// <summary>The object group node selected in the groups tree (null when none); it carries the group pivot.</summary>
+        public ModelDesigner.SceneExplorerControlDerived.ObjectGroupTreeNode SelectedGroupNode
         {
-            get { return this.treeViewGroups.SelectedNode; }
+            get { return this.treeViewGroups.SelectedNode as ModelDesigner.SceneExplorerControlDerived.ObjectGroupTreeNode; }
         }
 
         #region sub-object groups

@@ -58,6 +58,7 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutSetRestoreTools();
                 BuildShortCutRenderTools();
                 BuildShortCutPolygonOperations();
+                BuildModifierTools();
             }
         }
     }

@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
             /// Base of the commands that open a tool window in hot box style (it closes again
             /// when the cursor leaves it). Each joins shortCutHotWindows and works in every mode.
             /// </summary>
-            public class ShortCutHotWindows : ShortCutModelingOperation
+            public partial class ShortCutHotWindows : ShortCutModelingOperation
             {
                 public ShortCutHotWindows(ModelDesigner modelDesigner) : base(modelDesigner)
                 {

@@ -19,6 +19,12 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public static void DividPolygon(Polygon p, ArrayList faceCutPointHolders, bool throwOnDanglingCut, bool selectNewEdges)
         {
+            DividPolygonCore(p, faceCutPointHolders, throwOnDanglingCut, selectNewEdges);
+        }
+
+        /// <summary>DividPolygon, returning the polygons made in p's place.</summary>
+        static ArrayList DividPolygonCore(Polygon p, ArrayList faceCutPointHolders, bool throwOnDanglingCut, bool selectNewEdges)
+        {
             Component component = (Component)p.component;
             BaseVertex[] corners = BasePolygon.GetVertexArray(p);
             Hashtable edgeInserts = new Hashtable();
@@ -99,11 +105,12 @@ namespace LanlaNor.AnimationDesign
             } while (pruned);
             ArrayList loops = TracePlanarFaces(component, boundary, adj);
             ArrayList newEdges = new ArrayList();
-            ReplacePolygonByLoops(component, p, loops, newEdges);
+            ArrayList newPolys = ReplacePolygonByLoops(component, p, loops, newEdges);
             if (selectNewEdges)
             {
                 foreach (BaseEdge e in newEdges) e.selected = true;
             }
+            return newPolys;
         }
 
         static void LinkNodes(Hashtable adj, object a, object b)

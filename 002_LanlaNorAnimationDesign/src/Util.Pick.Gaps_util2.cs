@@ -85,7 +85,7 @@ namespace LanlaNor.AnimationDesign
                             minOff = off;
                             minDepth = depth;
                             intersectPt = snapToMidPoint ? 0.5f * (wa + wb) : wa + t * (wb - wa);
-                            snappedEdge = c.IsInstance ? c.ar_Edges[i] : e;
+                            snappedEdge = c.IsInstance && i < c.ar_Edges.Length ? c.ar_Edges[i] : e;
                         }
                     }
                 }
@@ -169,7 +169,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 minDist = dist;
                                 position = worldHit;
-                                hitPolygon = c.IsInstance ? (object)c.ar_Polys[i] : p;
+                                hitPolygon = c.IsInstance && i < c.ar_Polys.Length ? (object)c.ar_Polys[i] : p;
                             }
                         }
                     }
