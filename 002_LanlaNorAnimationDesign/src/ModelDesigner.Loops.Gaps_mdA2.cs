@@ -86,11 +86,6 @@ namespace LanlaNor.AnimationDesign
                 {
                     vertArc[i] = ArcOfNearestPathPoint(pathPts, pathLen, cur[i]);
                 }
-                if (!isClosed)
-                {
-                    vertArc[0] = 0;
-                    vertArc[n - 1] = total;
-                }
 
                 // Free vertices between two anchors are spread evenly by length.
                 for (int k = 0; k < segCount + 1; k++)
@@ -123,6 +118,11 @@ namespace LanlaNor.AnimationDesign
                 for (int i = 0; i < n; i++)
                 {
                     if (anchor[i]) anchors.Add(i);
+                }
+                // A closed loop needs three anchors to span a curve; with fewer it is left as it is.
+                if (isClosed && anchors.Count < 3)
+                {
+                    return false;
                 }
                 for (int k = 0; k < anchors.Count; k++)
                 {
