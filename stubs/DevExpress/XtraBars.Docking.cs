@@ -40,6 +40,14 @@ namespace DevExpress.XtraBars.Docking
         public bool ShowAutoHideButton { get { return this.showAutoHideButton; } set { this.showAutoHideButton = value; this.Changed?.Invoke(); } }
         public bool ShowCloseButton { get { return this.showCloseButton; } set { this.showCloseButton = value; this.Changed?.Invoke(); } }
         public bool ShowMaximizeButton { get { return this.showMaximizeButton; } set { this.showMaximizeButton = value; this.Changed?.Invoke(); } }
+
+        // Kept for the caller; the stand-in's panels are not dragged between docks.
+        public bool AllowDockLeft { get; set; } = true;
+        public bool AllowDockRight { get; set; } = true;
+        public bool AllowDockTop { get; set; } = true;
+        public bool AllowDockBottom { get; set; } = true;
+        public bool AllowDockFill { get; set; } = true;
+        public bool AllowFloating { get; set; } = true;
     }
 
     /// <summary>Fonts and colours of panel captions, floating windows and auto-hide tabs.</summary>
@@ -686,6 +694,29 @@ namespace DevExpress.XtraBars.Docking
                     panel.UpdateCaptionPadding();
                     panel.Invalidate();
                 }
+            }
+        }
+
+        /// <summary>Writes each panel's caption, dock side, visibility and size as XML.</summary>
+        public void SaveLayoutToXml(string xmlFile)
+        {
+            var doc = new System.Xml.Linq.XElement("Layout", this.Panels.Select(p => new System.Xml.Linq.XElement("Panel",
+                new System.Xml.Linq.XAttribute("Text", p.Text ?? ""), new System.Xml.Linq.XAttribute("Dock", p.Dock),
+                new System.Xml.Linq.XAttribute("Visibility", p.Visibility), new System.Xml.Linq.XAttribute("Width", p.Width),
+                new System.Xml.Linq.XAttribute("Height", p.Height))));
+            doc.Save(xmlFile);
+        }
+
+        /// <summary>Gives the panels named in a layout written by SaveLayoutToXml their saved dock, visibility and size.</summary>
+        public void RestoreLayoutFromStream(System.IO.Stream stream)
+        {
+            foreach (var e in System.Xml.Linq.XElement.Load(stream).Elements("Panel"))
+            {
+                DockPanel p = this.Panels.FirstOrDefault(x => x.Text == (string)e.Attribute("Text"));
+                if (p == null) continue;
+                p.Dock = (DockingStyle)Enum.Parse(typeof(DockingStyle), (string)e.Attribute("Dock"));
+                p.Size = new Size((int)e.Attribute("Width"), (int)e.Attribute("Height"));
+                p.Visibility = (DockVisibility)Enum.Parse(typeof(DockVisibility), (string)e.Attribute("Visibility"));
             }
         }
 

@@ -492,6 +492,13 @@ namespace DevExpress.XtraBars
             }
         }
 
+        /// <summary>Shows the panel in a borderless window at a screen point.</summary>
+        public void ShowPopup(Point screenLocation)
+        {
+            Form owner = this.FindForm();
+            this.ShowPopupAt(screenLocation, owner == null || owner == this.popupForm ? Form.ActiveForm : owner);
+        }
+
         internal void ShowPopupAt(Point screenLocation, Form owner)
         {
             if (this.popupForm == null)
