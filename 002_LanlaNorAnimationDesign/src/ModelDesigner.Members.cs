@@ -476,13 +476,13 @@ namespace LanlaNor.AnimationDesign
         public InsertCurvePointOp insertCurvePointOp;
 
         /// <summary>Longest gap, in seconds, between two clicks that still makes a double click.</summary>
-        public float DoubleClickSelectTime = 0.5f;
+        public static float DoubleClickSelectTime = 0.5f;
         /// <summary>Largest normal angle, in degrees, for select-similar by facing.</summary>
-        public float SelectSimilarThresholdNormal = 30f;
+        public static float SelectSimilarThresholdNormal = 30f;
         public SelectionOperator pointSelectionOperator = SelectionOperator.replace;
         public SelectionOperator DoubleClickSelectionOperator = SelectionOperator.include;
         public bool UseInitialUnderCursorItemSelectStateForSelectionOperator;
-        public bool SwitchObjectCycleSelectionFromMMBToLMB;
+        public static bool SwitchObjectCycleSelectionFromMMBToLMB;
         public bool singleMouseSelectionDisabled;
         public bool singlePointSelectionDisabled;
         public bool singelePointSelectionMade;

@@ -32,7 +32,7 @@ namespace LanlaNor.AnimationDesign
                 Edge seed = null;
                 foreach (Edge e in mesh.ar_Edges)
                 {
-                    if (e != null && e.selected && !e.hidden)
+                    if (e != null && e.selected)
                     {
                         seed = e;
                         break;

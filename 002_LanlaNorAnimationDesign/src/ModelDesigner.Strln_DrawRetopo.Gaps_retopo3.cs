@@ -134,6 +134,37 @@ namespace LanlaNor.AnimationDesign
                 scrLines = lines;
             }
 
+            /// <summary>
+            /// The polygon holds the click point: two neighbouring corners of it lie on the hint line
+            /// and the clicked position (selectedCurveLength) is between them.
+            /// </summary>
+            bool ContainsClickPoint(ArrayList polyPts, CharacterHolder hintObj)
+            {
+                for (int i = 0; i < polyPts.Count; i++)
+                {
+                    FinalPoint fpA = (FinalPoint)polyPts[i];
+                    FinalPoint fpB = (FinalPoint)polyPts[(i + 1) % polyPts.Count];
+                    if (fpA.connectPts == null)
+                    {
+                        continue;
+                    }
+                    foreach (ConnectPoint cp in fpA.connectPts)
+                    {
+                        if (cp.line == null || cp.line.chCurve != hintObj)
+                        {
+                            continue;
+                        }
+                        float posA = cp.GetInLinePos();
+                        float posB = fpB.GetInLinePos(cp.line);
+                        if (posB >= 0 && selectedCurveLength >= Math.Min(posA, posB) && selectedCurveLength <= Math.Max(posA, posB))
+                        {
+                            return true;
+                        }
+                    }
+                }
+                return false;
+            }
+
             #region option control delegates
 
             /// <summary>The control's symmetry button: cuts all normal lines at the symmetry plane.</summary>
@@ -302,7 +333,6 @@ namespace LanlaNor.AnimationDesign
             {
                 underCursorCharacter = null;
                 underCursorGuideLine = null;
-                highlightedLines.Clear();
                 modelDesigner.graphicWindow.UpdateAllViews();
             }
 
