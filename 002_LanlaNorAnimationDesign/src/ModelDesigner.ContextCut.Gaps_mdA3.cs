@@ -20,6 +20,17 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>Polygon menu: turns the selected convex quads concave (flips their diagonal).</summary>
+        private void ConcavePolygons() { ConcaveConvexPolygons(true); }
+        /// <summary>Polygon menu: turns the selected concave quads convex (flips their diagonal).</summary>
+        private void ConvexPolygons() { ConcaveConvexPolygons(false); }
+
+        /// <summary>Edge menu "Break": splits the mesh apart along the selected edges.</summary>
+        private void BreakEdge()
+        {
+            SplitSelectedEdges();
+        }
+
         public void CutContextuallyNotBreakEdges() { CutContextually(false, false); }
         public void CutContextuallyBreakEdges() { CutContextually(true, false); }
         /// <summary>As CutContextuallyNotBreakEdges, then only the new edges stay selected in edge mode.</summary>

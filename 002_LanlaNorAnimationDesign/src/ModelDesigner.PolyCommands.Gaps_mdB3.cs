@@ -103,5 +103,84 @@ namespace LanlaNor.AnimationDesign
             changeFlags.selectionChanged = true;
             graphicWindow.UpdateAllViews();
         }
+
+        /// <summary>
+        /// Turns the edge flow of the selected polygons by 45 degrees: each edge shared by two
+        /// selected polygons becomes a quad through its ends and the centres of both polygons,
+        /// each other edge a triangle with the centre of its polygon. One undoable step.
+        /// </summary>
+        private void Turn45FlowPolys()
+        {
+            if (UIProcessBlocked || currentObjectMode != ObjectMode.polygon) return;
+            ArrayList meshes = SelectedEditableMeshes();
+            undoRedoManager.CreateTemperary("Turn 45 flow", null, meshes);
+            bool changed = false;
+            foreach (Component mesh in meshes)
+            {
+                ArrayList selectedPolys = VisiblePolygonsOf(mesh, true);
+                if (selectedPolys.Count == 0) continue;
+                Hashtable centerOf = new Hashtable();
+                foreach (Polygon p in selectedPolys)
+                {
+                    Vector3 center = Vector3.Zero;
+                    BaseVertex[] verts = BasePolygon.GetVertexArray(p);
+                    foreach (BaseVertex v in verts) center += mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+                    centerOf[p] = center * (1f / verts.Length);
+                }
+                ArrayList created = new ArrayList();
+                Hashtable doneEdges = new Hashtable();
+                foreach (Polygon p in selectedPolys)
+                {
+                    BaseVertex[] v = BasePolygon.GetVertexArray(p);
+                    for (int i = 0; i < v.Length; i++)
+                    {
+                        BaseVertex a = v[i], b = v[(i + 1) % v.Length];
+                        Polygon q = null;
+                        foreach (Polygon other in selectedPolys)
+                        {
+                            if (other != p && System.Array.IndexOf(BasePolygon.GetVertexArray(other), a) >= 0
+                                && System.Array.IndexOf(BasePolygon.GetVertexArray(other), b) >= 0) q = other;
+                        }
+                        ArrayList owners = new ArrayList();
+                        ArrayList corners = new ArrayList();
+                        if (q != null)
+                        {
+                            string key = System.Math.Min(a.vertexIndexInArray, b.vertexIndexInArray) + "_" + System.Math.Max(a.vertexIndexInArray, b.vertexIndexInArray);
+                            if (doneEdges.ContainsKey(key)) continue;
+                            doneEdges[key] = true;
+                            corners.Add(a); corners.Add(centerOf[q]); corners.Add(b); corners.Add(centerOf[p]);
+                            owners.Add(null); owners.Add(q); owners.Add(null); owners.Add(p);
+                        }
+                        else
+                        {
+                            corners.Add(a); corners.Add(b); corners.Add(centerOf[p]);
+                            owners.Add(null); owners.Add(null); owners.Add(p);
+                        }
+                        Polygon newPoly;
+                        ArrayList newVertices;
+                        Util.CreatePolygon(mesh, corners, null, out newPoly, out newVertices);
+                        // A centre given as a position became a new vertex; later polygons share it.
+                        int n = 0;
+                        for (int k = 0; k < corners.Count; k++)
+                        {
+                            if (corners[k] is Vector3 && n < newVertices.Count) centerOf[owners[k]] = newVertices[n++];
+                        }
+                        if (newPoly != null) created.Add(newPoly);
+                    }
+                }
+                foreach (Polygon p in created) p.selected = false;
+                Util.RemovePolygons(mesh, selectedPolys);
+                foreach (Polygon p in created) p.selected = true;
+                mesh.SynclonizeSelectionByPolygons();
+                mesh.meshNotUpdated = true;
+                mesh.UpdateMesh();
+                mesh.changeFlags.transformed = true;
+                changed = true;
+            }
+            if (changed) undoRedoManager.ConfirmTemperaryKey();
+            else undoRedoManager.UnconfirmTemperaryKey();
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
     }
 }
