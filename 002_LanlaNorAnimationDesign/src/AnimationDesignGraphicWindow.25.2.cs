@@ -26,7 +26,7 @@ namespace LanlaNor.AnimationDesign
 				/// Writes the keys that hold a frame in place. Holding Ctrl forces keys for the rig
 				/// frames as well.
 				/// </summary>
-				private void NailFrame(FrameDerived frame, bool createFixingFrameKeys)
+				private void NailFrame(FrameDerived frame, bool createFixingFrameKeys = false)
 				{
 					if (frame == null) return;
 

@@ -118,7 +118,7 @@ namespace LanlaNor.AnimationDesign
                 /// indicationOnly true, the method field stays as it was and the target is cleared
                 /// again at the end, so only the highlighting is left behind.
                 /// </summary>
-                void SelectFrame(FrameDerived frameToSelect, bool indicationOnly)
+                void SelectFrame(FrameDerived frameToSelect, bool indicationOnly = false)
                 {
                     if (settingIKEndBones || settingCascadStopBones)
                     {

@@ -98,7 +98,7 @@ namespace LanlaNor.AnimationDesign
 		public ShortCutRedirectModifierOp shortCutRedirectModifierOp;
 		public bool[] projectionMatrixRestored;
 		public int newAddedMeshID;
-		public static int DrawMeshAutoWeldThreshold;
+		public static float DrawMeshAutoWeldThreshold;
 		public bool keyDown;
 		public bool backwardKeyDown;
 		public bool forwardKeyDown;

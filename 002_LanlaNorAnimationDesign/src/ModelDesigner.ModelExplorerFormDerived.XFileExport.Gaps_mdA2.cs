@@ -2,7 +2,7 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class ModelDesigner : IVertexSelector
     {
-        private partial class ModelExplorerFormDerived
+        internal partial class ModelExplorerFormDerived
         {
             private partial class XFileExportFormDerived
             {

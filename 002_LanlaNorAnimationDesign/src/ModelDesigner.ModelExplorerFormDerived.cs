@@ -11,7 +11,7 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class ModelDesigner : IVertexSelector
     {
-        private partial class ModelExplorerFormDerived : ModelExplorerForm
+        internal partial class ModelExplorerFormDerived : ModelExplorerForm
         {
             /// <summary>
             /// Lookup tables gathered during an X export. The table names are used as they stand.

@@ -70,7 +70,7 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        private partial class ModelExplorerFormDerived
+        internal partial class ModelExplorerFormDerived
         {
             ModelDesigner modelDesigner;
 

@@ -12,7 +12,7 @@ namespace LanlaNor.AnimationDesign
     public partial class ModelDesigner : IVertexSelector
     {
         private SceneIO sceneIO;
-        private ThreeDCoatLinker threeDCoatLinker;
+        internal ThreeDCoatLinker threeDCoatLinker;
 
         /// <summary>Creates the scene file commands and the 3D-Coat file exchange; called from the constructor.</summary>
         private void CreateSceneIO_sceneio()

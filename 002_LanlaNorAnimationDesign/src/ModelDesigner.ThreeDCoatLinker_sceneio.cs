@@ -16,7 +16,7 @@ namespace LanlaNor.AnimationDesign
         /// ImportNVilInstructions carries out an instruction file (scene files to bring in, tools
         /// to run). 3D-Coat itself is never started from here.
         /// </summary>
-        private class ThreeDCoatLinker
+        internal class ThreeDCoatLinker
         {
             /// <summary>Name of the instruction file written into the exchange folder.</summary>
             public const string ExportInstructionFileName = "import.txt";

@@ -307,8 +307,8 @@ namespace LanlaNor.AnimationDesign
             AnimationDesignGraphicWindow.FileSnapShotSize = (int)nudFileSnapShotSize.Value;
             BaseGismo.MoveGizmoToScreenCenterIsOffSight = cbxMoveGizmoToScreenCenterIsOffSight.Checked;
             AnimationDesignGraphicWindow.LoadDefaultSettingsOnStart = cbxLoadDefaultSettingsOnStart.Checked;
-            AnimationDesignGraphicWindow.ViewportVewTypeLablesVisible = cbxViewportVewTypeLablesVisible.Checked;
-            AnimationDesignGraphicWindow.ActiveToolNameViewportDisplayEnabled = cbxActiveToolNameViewportDisplayEnabled.Checked;
+            this.aniGraphicWindow.ViewportVewTypeLablesVisible = cbxViewportVewTypeLablesVisible.Checked;
+            this.aniGraphicWindow.ActiveToolNameViewportDisplayEnabled = cbxActiveToolNameViewportDisplayEnabled.Checked;
             AnimationDesignGraphicWindow.ActiveToolNameViewportDisplayNearPivot = cbxActiveToolNameViewportDisplayNearPivot.Checked;
             AnimationDesignGraphicWindow.DropStreamLineToolByKeyWillActivateLastStreamLineTool = cbxDropStreamLineToolByKeyWillActivateLastStreamLineTool.Checked;
             AnimationDesignGraphicWindow.ShowHUDInbiggestViewport = cbxShowHUDInbiggestViewport.Checked;

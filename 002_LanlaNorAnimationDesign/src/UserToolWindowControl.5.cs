@@ -457,7 +457,7 @@ namespace LanlaNor.AnimationDesign
         /// ImportCompositeTools relies on that order. Adding tables whose names already exist in ds
         /// makes Tables.Add throw.
         /// </summary>
-        private static void ExportCompositeTools(DataSet ds, ArrayList compositeTools, UserToolWindowControl userToolWindowControl)
+        internal static void ExportCompositeTools(DataSet ds, ArrayList compositeTools, UserToolWindowControl userToolWindowControl)
         {
             ArrayList customizedAnims = compositeTools;
             DataTable dtGroup = new DataTable(CompositeToolGroupName);
@@ -589,7 +589,7 @@ namespace LanlaNor.AnimationDesign
         /// attached by saved ID, and ID and name clashes with the existing composite tools are
         /// resolved. Survivors are added to the manager, and the group menus are tidied.
         /// </summary>
-        private static void ImportCompositeTools(DataSet ds, ArrayList compositeTools, Hashtable oldID_newID_table, UserToolWindowControl userToolWindowControl)
+        internal static void ImportCompositeTools(DataSet ds, ArrayList compositeTools, Hashtable oldID_newID_table, UserToolWindowControl userToolWindowControl)
         {
             ArrayList customizedAnims = compositeTools;
             DataTable dtGroup = ds.Tables[CompositeToolGroupName];

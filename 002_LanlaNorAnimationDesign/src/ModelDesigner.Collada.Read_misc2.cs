@@ -1,0 +1,213 @@
+using System;
+using System.Collections;
+using System.Xml;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        public partial class ModelFormatConverterTopLayer
+        {
+            private partial class Collada
+            {
+                /// <summary>The visual scenes the file's scene element instances.</summary>
+                private Scene scene_misc2 = null;
+
+                /// <summary>
+                /// Reads a .dae file: the asset (up axis), the geometry, controller, light,
+                /// material and visual scene libraries and the scene. Other libraries are skipped.
+                /// </summary>
+                public void Read(string fileName)
+                {
+                    using (XmlTextReader reader = new XmlTextReader(fileName))
+                    {
+                        reader.WhitespaceHandling = WhitespaceHandling.None;
+                        while (reader.Read())
+                        {
+                            if (reader.NodeType == XmlNodeType.Element && reader.Name == "COLLADA")
+                            {
+                                Read_COLLADA(reader);
+                                return;
+                            }
+                        }
+                    }
+                    throw new Exception();
+                }
+
+                private void Read_COLLADA(XmlTextReader reader)
+                {
+                    string element_name = reader.Name;
+                    bool bEmptyElement = reader.IsEmptyElement;
+                    while (reader.MoveToNextAttribute()) ;
+                    if (bEmptyElement) return;
+
+                    while (reader.Read())
+                    {
+                        switch (reader.NodeType)
+                        {
+                            case XmlNodeType.Element:
+                                switch (reader.Name)
+                                {
+                                    case "asset":
+                                        new Asset().Read(reader);
+                                        break;
+                                    case "library_geometries":
+                                        Library_geometries lg = new Library_geometries();
+                                        ar_library_geometries.Add(lg);
+                                        lg.Read(reader);
+                                        break;
+                                    case "library_controllers":
+                                        Library_controllers lc = new Library_controllers();
+                                        ar_library_controllers.Add(lc);
+                                        lc.Read(reader);
+                                        break;
+                                    case "library_lights":
+                                        Library_lights ll = new Library_lights();
+                                        ar_library_lights.Add(ll);
+                                        ll.Read(reader);
+                                        break;
+                                    case "library_materials":
+                                        Library_materials lm = new Library_materials();
+                                        ar_library_materials.Add(lm);
+                                        Read_library_materials(reader, lm);
+                                        break;
+                                    case "library_visual_scenes":
+                                        Library_visual_scenes lvs = new Library_visual_scenes();
+                                        ar_library_visual_scenes.Add(lvs);
+                                        lvs.Read(reader);
+                                        break;
+                                    case "scene":
+                                        scene_misc2 = new Scene();
+                                        scene_misc2.Read(reader);
+                                        break;
+                                    default:
+                                        DummyRead(reader);
+                                        break;
+                                }
+                                break;
+                            case XmlNodeType.EndElement:
+                                if (reader.Name != element_name)
+                                    throw new Exception();
+                                return;
+                        }
+                    }
+                    throw new Exception();
+                }
+
+                /// <summary>Reads the id and name of each material element of a library_materials.</summary>
+                private static void Read_library_materials(XmlTextReader reader, Library_materials lm)
+                {
+                    string element_name = reader.Name;
+                    bool bEmptyElement = reader.IsEmptyElement;
+                    while (reader.MoveToNextAttribute()) ;
+                    if (bEmptyElement) return;
+
+                    while (reader.Read())
+                    {
+                        switch (reader.NodeType)
+                        {
+                            case XmlNodeType.Element:
+                                if (reader.Name == "material")
+                                {
+                                    ColladaMaterial material = new ColladaMaterial();
+                                    material.id = reader.GetAttribute("id");
+                                    material.name = reader.GetAttribute("name");
+                                    lm.ar_material.Add(material);
+                                }
+                                DummyRead(reader);
+                                break;
+                            case XmlNodeType.EndElement:
+                                if (reader.Name != element_name)
+                                    throw new Exception();
+                                return;
+                        }
+                    }
+                    throw new Exception();
+                }
+
+                /// <summary>
+                /// The model of the visual scene the scene element points at (the first visual
+                /// scene when none is named), its nodes linked to their geometries, controllers,
+                /// lights and materials. Null when the file has no visual scene.
+                /// </summary>
+                private Model CreateModel()
+                {
+                    Visual_scene visualScene = null;
+                    foreach (Library_visual_scenes lvs in ar_library_visual_scenes)
+                    {
+                        foreach (Visual_scene vs in lvs.ar_visual_scene)
+                        {
+                            if (visualScene == null)
+                            {
+                                visualScene = vs;
+                            }
+                            if (scene_misc2 != null && scene_misc2.instance_visual_scene != null &&
+                                scene_misc2.instance_visual_scene.url == "#" + vs.id)
+                            {
+                                visualScene = vs;
+                            }
+                        }
+                    }
+                    if (visualScene == null || visualScene.ar_node.Count == 0)
+                    {
+                        return null;
+                    }
+                    Model model = new Model();
+                    model.colladaObj = this;
+                    foreach (Node node in visualScene.ar_node)
+                    {
+                        node.LinkInstanceObject(this);
+                        SetNodeModel(node, model);
+                        model.nodes.Add(node);
+                    }
+                    return model;
+                }
+
+                /// <summary>The character of the file's model, or null when the file has no visual scene.</summary>
+                public CharacterHolder CreateCharacter(ModelDesigner modelDesigner, ArrayList existingCharacterNames,
+                    ref string characterName, AbstractGraphicWindow graphicWindow)
+                {
+                    Model model = CreateModel();
+                    return model == null ? null : model.CreateCharacter(modelDesigner, existingCharacterNames, ref characterName, graphicWindow);
+                }
+
+                private static void SetNodeModel(Node node, Model model)
+                {
+                    node.model = model;
+                    foreach (Node child in node.ar_node)
+                    {
+                        SetNodeModel(child, model);
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Asks for the Collada import options, reads the .dae file and stores its model in
+            /// the library group as a model of the given type, under a name unique against
+            /// existingNames (the root node's name when it has one). True when it was stored.
+            /// </summary>
+            public bool ImportCollada(FrontOperationForm parentForm, string fileName, string typeName, System.Data.DataSet dsCharacterList,
+                string studioName, string projectName, string groupName, string characterName, ArrayList existingNames)
+            {
+                ColladaImportForm form = new ColladaImportForm(this.graphicWindow, parentForm);
+                if (this.graphicWindow.ShowDialog(form) != System.Windows.Forms.DialogResult.OK)
+                {
+                    return false;
+                }
+                Collada.importMiscInfo = new Collada.ImportMiscInfo();
+                Collada.importMiscInfo.flipTextureCoordV = form.FlipTextureCoordV;
+                Collada.importMiscInfo.usingBindMatrixForInitialPose = form.SkinBindPose;
+
+                Collada collada = new Collada();
+                collada.Read(fileName);
+                string name = characterName;
+                CharacterHolder characterHolder = collada.CreateCharacter(this.modelDesigner, existingNames, ref name, this.graphicWindow);
+                if (characterHolder == null)
+                {
+                    return false;
+                }
+                return AnimationStorer.SaveCharacterHolder(dsCharacterList, characterHolder, null, studioName, projectName, groupName, name, typeName, -1);
+            }
+        }
+    }
+}

@@ -1,0 +1,236 @@
+using System.Collections;
+using System.Data;
+using System.Windows.Forms;
+using SlimDX;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>Bridges the hole borders left by the selected polygons with single-segment bridges.</summary>
+        private void BridgePolygons()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            if (BridgePolygonsInner(true, 1))
+            {
+                changeFlags.selectionChanged = true;
+                graphicWindow.UpdateAllViews();
+            }
+        }
+
+        /// <summary>
+        /// Fills the gap along the selected border edges of each selected editable mesh. A single
+        /// selected concave border vertex stands for its two border edges and fills one quad.
+        /// </summary>
+        private void FillOpenEdgeGap()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            foreach (Component component in SelectedEditableMeshes())
+            {
+                ArrayList edges = new ArrayList();
+                foreach (Edge edge in component.ar_Edges)
+                {
+                    if (edge != null && edge.selected && !BaseEdge.IsHidden(edge))
+                    {
+                        edges.Add(edge);
+                    }
+                }
+                Vertex iniVert = null;
+                if (edges.Count == 0)
+                {
+                    int selectedCount = 0;
+                    foreach (Vertex vertex in component.ar_Vertexs)
+                    {
+                        if (vertex != null && vertex.weight == 1.0f)
+                        {
+                            iniVert = vertex;
+                            selectedCount++;
+                        }
+                    }
+                    if (selectedCount != 1)
+                    {
+                        iniVert = null;
+                    }
+                    BaseEdge borderEdgeA;
+                    BaseEdge borderEdgeB;
+                    if (iniVert != null && iniVert.IsConcaveBorderVertes(out borderEdgeA, out borderEdgeB))
+                    {
+                        edges.Add(borderEdgeA);
+                        edges.Add(borderEdgeB);
+                    }
+                }
+                if (edges.Count > 0)
+                {
+                    FillOpenEdgeGap(component, edges, iniVert != null, false, iniVert, true);
+                }
+            }
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Opens the tool customize form at the composite tool t for editing.</summary>
+        public void EditCompositeTool(ITool t)
+        {
+            ShortCutOperation tool = t as ShortCutOperation;
+            if (tool != null)
+            {
+                graphicWindow.LaunchCustomize(OperationCustomizeFormDerived.combinedToolGroupName, tool.idName);
+            }
+        }
+
+        /// <summary>Writes the composite tool t (with the composite tool groups) to an xml file the user picks.</summary>
+        public void ExportCompositeTool(ITool t)
+        {
+            ShortCutToolManager.CompositeOperation tool = t as ShortCutToolManager.CompositeOperation;
+            if (tool == null)
+            {
+                return;
+            }
+            MySaveFileDialog dlg = new MySaveFileDialog(true, null, graphicWindow, null, true,
+                AnimationDesignForm.GetDocumentAppDataFolderPath(), "Xml files (*.xml)|*.xml", 0, false);
+            if (dlg.ShowMyDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            ArrayList tools = new ArrayList();
+            tools.Add(tool);
+            using (UserToolWindowControl exporter = new UserToolWindowControl())
+            using (DataSet ds = new DataSet())
+            {
+                exporter.graphicWindow = graphicWindow;
+                UserToolWindowControl.ExportCompositeTools(ds, tools, exporter);
+                ds.WriteXml(dlg.FileName, XmlWriteMode.WriteSchema);
+            }
+        }
+
+        /// <summary>Adds the composite tools of an exported xml file the user picks.</summary>
+        private void ImportCompositeTools()
+        {
+            MyOpenFileDialog dlg = new MyOpenFileDialog(true, graphicWindow, null, true,
+                AnimationDesignForm.GetDocumentAppDataFolderPath(), "Xml files (*.xml)|*.xml", 0, false, false);
+            if (dlg.ShowMyDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            using (UserToolWindowControl importer = new UserToolWindowControl())
+            using (DataSet ds = new DataSet())
+            {
+                importer.graphicWindow = graphicWindow;
+                ds.ReadXml(dlg.FileName, XmlReadMode.ReadSchema);
+                UserToolWindowControl.ImportCompositeTools(ds, new ArrayList(), new Hashtable(), importer);
+            }
+            InitializeCompositeTools();
+            PopulateCompositeToolContents();
+            graphicWindow.customizeFormManager.OnCompositeToolContentsChanged();
+        }
+
+        /// <summary>Merges each connected group of selected polygons into one n-gon by dissolving the edges between them.</summary>
+        private void MakeNGon()
+        {
+            if (UIProcessBlocked || currentObjectMode != ObjectMode.polygon)
+            {
+                return;
+            }
+            ArrayList meshes = SelectedEditableMeshes();
+            undoRedoManager.CreateTemperary("Make NGon", null, meshes);
+            bool changed = false;
+            foreach (Component mesh in meshes)
+            {
+                // Only the edges with a selected polygon on both sides are dissolved.
+                foreach (Edge edge in mesh.ar_Edges)
+                {
+                    if (edge == null)
+                    {
+                        continue;
+                    }
+                    BasePolygon polyA = edge.GetPolyA();
+                    BasePolygon polyB = edge.GetPolyB();
+                    edge.selected = polyA != null && polyB != null && polyA.selected && polyB.selected;
+                }
+                if (Util.RemoveEdges(mesh, false, true, true, false, true, true))
+                {
+                    changed = true;
+                    mesh.UpdateMesh();
+                }
+            }
+            if (changed)
+            {
+                undoRedoManager.ConfirmTemperaryKey();
+            }
+            else
+            {
+                undoRedoManager.UnconfirmTemperaryKey();
+            }
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// Gives every vertex of the selected polygons of each mesh the average normal of those
+        /// polygons, as custom normals.
+        /// </summary>
+        private void AlignVertexNormalsToPolygonAverageNormal()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList meshes = SelectedEditableMeshes();
+            undoRedoManager.CreateTemperary("Align vertex normals to polygon average normal", null, meshes);
+            bool changed = false;
+            foreach (Component mesh in meshes)
+            {
+                ArrayList polys = new ArrayList();
+                ArrayList verts = new ArrayList();
+                Vector3 normal = Vector3.Zero;
+                foreach (Polygon poly in mesh.ar_Polys)
+                {
+                    if (poly == null || !poly.selected || poly.hidden)
+                    {
+                        continue;
+                    }
+                    polys.Add(poly);
+                    normal += poly.GetAverageNormal();
+                    foreach (BaseVertex vertex in poly.GetVertexArray())
+                    {
+                        if (!verts.Contains(vertex))
+                        {
+                            verts.Add(vertex);
+                        }
+                    }
+                }
+                if (polys.Count == 0 || normal == Vector3.Zero)
+                {
+                    continue;
+                }
+                normal.Normalize();
+                foreach (BaseVertex vertex in verts)
+                {
+                    for (int i = 0; i < mesh.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].numSmoothGroups; i++)
+                    {
+                        BaseVertex.SetNormal(vertex, i, normal);
+                    }
+                    vertex.normalCustomized = true;
+                }
+                mesh.normalsModified = true;
+                mesh.UpdateRenderMeshNormals();
+                changed = true;
+            }
+            if (changed)
+            {
+                undoRedoManager.ConfirmTemperaryKey();
+            }
+            else
+            {
+                undoRedoManager.UnconfirmTemperaryKey();
+            }
+            graphicWindow.UpdateAllViews();
+        }
+    }
+}

@@ -1,0 +1,393 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using SlimDX;
+using LanlaNor;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        #region random selection
+
+        /// <summary>When set, region selections keep only a random share (randomSelectionRatio) of the hit elements.</summary>
+        public bool randomSelectionEnabled;
+        public float randomSelectionRatio = 0.5f;
+        private Random randomSelectionRandom = new Random();
+
+        /// <summary>
+        /// With random selection on, replaces items by a new list holding each of its elements
+        /// with the chance randomSelectionRatio; otherwise items is left as it is.
+        /// </summary>
+        public void ProcessRandomSelection(ref ArrayList items)
+        {
+            if (!this.randomSelectionEnabled || items == null || items.Count == 0)
+            {
+                return;
+            }
+            ArrayList kept = new ArrayList();
+            foreach (object o in items)
+            {
+                if (this.randomSelectionRandom.NextDouble() < this.randomSelectionRatio)
+                {
+                    kept.Add(o);
+                }
+            }
+            items = kept;
+        }
+
+        #endregion
+
+        #region lattice
+
+        /// <summary>Stores in each lattice point of component its grid indices in ar_LatticeVertexs.</summary>
+        public static void SetLatticeArrayIndex(Component component)
+        {
+            if (component.ar_LatticeVertexs == null)
+            {
+                return;
+            }
+            for (int i = 0; i < component.ar_LatticeVertexs.GetLength(0); i++)
+            {
+                for (int j = 0; j < component.ar_LatticeVertexs.GetLength(1); j++)
+                {
+                    for (int k = 0; k < component.ar_LatticeVertexs.GetLength(2); k++)
+                    {
+                        LatticeVertex lv = component.ar_LatticeVertexs[i, j, k];
+                        if (lv == null) continue;
+                        lv.x = i;
+                        lv.y = j;
+                        lv.z = k;
+                    }
+                }
+            }
+        }
+
+        #endregion
+
+        #region self boolean
+
+        /// <summary>
+        /// Self boolean of a mesh: its selected polygons (or polysIn of componentIn) are moved into
+        /// a second mesh, which is then unioned back into the rest (split false), or cut against
+        /// it and added back so both sides are split along the intersection (split true). With
+        /// componentIn null, every selected editable mesh with selected polygons is processed.
+        /// </summary>
+        public void SelfBoolean(bool split, Component componentIn, ArrayList polysIn)
+        {
+            ArrayList comps = new ArrayList();
+            ArrayList polyLists = new ArrayList();
+            if (componentIn != null)
+            {
+                ArrayList polys = polysIn != null ? polysIn : SelectedPolygonsOf(componentIn);
+                if (polys.Count > 0 && polys.Count < componentIn.totalNumPolys)
+                {
+                    comps.Add(componentIn);
+                    polyLists.Add(polys);
+                }
+            }
+            else
+            {
+                foreach (CharacterHolder ch in this.AllSelectedEditableMeshCharacters)
+                {
+                    if (ch.isInstance) continue;
+                    foreach (Component c in GetCombinableComponents(ch, false))
+                    {
+                        ArrayList polys = SelectedPolygonsOf(c);
+                        if (polys.Count > 0 && polys.Count < c.totalNumPolys)
+                        {
+                            comps.Add(c);
+                            polyLists.Add(polys);
+                        }
+                    }
+                }
+            }
+            if (comps.Count == 0)
+            {
+                return;
+            }
+
+            ArrayList holders = new ArrayList();
+            foreach (Component c in comps)
+            {
+                if (!holders.Contains(c.characterHolder)) holders.Add(c.characterHolder);
+            }
+            Cursor cursorPrev = mainForm.Cursor;
+            mainForm.Cursor = Cursors.WaitCursor;
+            graphicWindow.renderBlocked = true;
+            undoRedoManager.CreateTemperary(split ? "Self boolean (split)" : "Self boolean (union)", null, holders);
+            try
+            {
+                for (int i = 0; i < comps.Count; i++)
+                {
+                    Component c = (Component)comps[i];
+                    ArrayList polys = (ArrayList)polyLists[i];
+                    CharacterHolder ch = (CharacterHolder)c.characterHolder;
+
+                    // The second mesh sits on a frame of its own placed where c is drawn.
+                    FrameDerived frame;
+                    string meshName;
+                    CharacterHolder.CreateNewFrame(ch, "", Vector3.Zero, false, out frame, out meshName);
+                    frame.transformPrev = frame.TransformationMatrix = c.frame.CombinedTransformationMatrix * Matrix.Invert(ch.character.frameRoot.CombinedTransformationMatrix);
+                    ch.CharacterObject.UpdateFrameMatrices();
+                    Component second = CharacterHolder.CreateEmptyComponent(ch, frame, c.Name);
+                    AddPolyCopies(second, polys);
+                    second.UpdateMesh();
+
+                    foreach (Polygon p in polys) p.selected = true;
+                    Util.RemovePolygons(c, polys);
+                    c.TidyUpSubobjectArrays();
+                    c.UpdateMesh();
+
+                    if (split)
+                    {
+                        Util.DoMeshBoolean(c, second, this.BooleanFullConnectionLines, false, false, false, false, false, false, false, false, false, true, false, false, false);
+                        c.UpdateMesh();
+                        second.UpdateMesh();
+                        // The split pieces of the second mesh go back into c.
+                        Util.DoMeshBoolean(c, second, this.BooleanFullConnectionLines, true, true, true, false, false, false, false, false, false, false, false, false, false);
+                    }
+                    else
+                    {
+                        Util.DoMeshBoolean(c, second, this.BooleanFullConnectionLines, false, false, true, false, false, false, false, false, false, false, false, false, false);
+                    }
+                    ch.RemoveComponents(new ArrayList { second });
+                    c.TidyUpSubobjectArrays();
+                    c.UpdateMesh();
+                    Util.RemoveFaceInfoData(c);
+                    c.SynclonizeSelectionByComponent();
+                    ch.ComputeProfileData();
+                    ch.modified = true;
+                    Component.ClearVertexSmoothGroupInfoRecord(ch.components);
+                }
+                undoRedoManager.ConfirmTemperaryKey();
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                    MessageBox.Show(e.ToString());
+                undoRedoManager.RecoverFromTemperaryKey();
+            }
+            graphicWindow.renderBlocked = false;
+            mainForm.Cursor = cursorPrev;
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>The selected polygons of component.</summary>
+        private static ArrayList SelectedPolygonsOf(Component component)
+        {
+            ArrayList polys = new ArrayList();
+            foreach (Polygon p in component.ar_Polys)
+            {
+                if (p != null && p.selected) polys.Add(p);
+            }
+            return polys;
+        }
+
+        #endregion
+
+        #region GUI
+
+        /// <summary>
+        /// Shows in the View, Selection and Geometry menus only the sections of mode: a section
+        /// starts at an item named mnu{Object|Mesh|Polygon|Edge|Vertex|Spline}{Commands|Selections}
+        /// and runs up to the next such item; items before the first section stay as they are.
+        /// </summary>
+        public void SetGUIBaseOnObjectMode_MenuItem(ObjectMode mode)
+        {
+            string section = mode == ObjectMode.body ? "Object" : mode == ObjectMode.component ? "Mesh" :
+                mode == ObjectMode.polygon ? "Polygon" : mode == ObjectMode.edge ? "Edge" :
+                mode == ObjectMode.vertex ? "Vertex" : null;
+            string[] sections = { "Object", "Mesh", "Polygon", "Edge", "Vertex", "Spline" };
+            MenuItem[] tops = { mainForm.mnuView, mainForm.mnuModelingSelections, mainForm.mnuGeometry };
+            foreach (MenuItem top in tops)
+            {
+                string current = null;
+                foreach (MenuItem mi in top.MenuItems)
+                {
+                    string name = mi.Name ?? string.Empty;
+                    foreach (string s in sections)
+                    {
+                        if (name == "mnu" + s + "Commands" || name == "mnu" + s + "Selections")
+                        {
+                            current = s;
+                        }
+                    }
+                    if (current != null)
+                    {
+                        mi.Visible = (current == section) || (current == "Spline" && mode == ObjectMode.vertex);
+                    }
+                }
+            }
+        }
+
+        /// <summary>HUD line of the path selection tool while it is active, else null.</summary>
+        public string StrPathSelect
+        {
+            get
+            {
+                if (this.edgePathSelectOp == null || this.currentOperation != this.edgePathSelectOp)
+                {
+                    return null;
+                }
+                EdgePathSelectCtrl ctrl = mainForm.edgeModControl.edgePathSelectCtrl;
+                return "Path select: length " + ctrl.Length + ", gap " + ctrl.Gap + ", offset " + ctrl.Offset;
+            }
+        }
+
+        /// <summary>Applies changed GUI scale values that take effect at once (toolbar icons) and redraws.</summary>
+        public void UpdateOnGeneralScaleValueChanged()
+        {
+            mainForm.SetTooBarIconSize();
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>The user tool window commands take their names and menu captions from the renamed panels again.</summary>
+        public void OnUserToolsWindowNameChanged()
+        {
+            foreach (ShortCutOperation op in this.shortCutToolManager.shortCutWindows)
+            {
+                op.SetHotKeys(op.GetHotKeys());
+            }
+        }
+
+        #endregion
+
+        #region parameter commands
+
+        /// <summary>
+        /// Value input of the P_ command being run (its fields separated by semicolons, in the
+        /// order of the command's strInputParamFormat), set by whoever runs the command.
+        /// </summary>
+        public string paramsInputString;
+
+        /// <summary>The trimmed fields of paramsInputString.</summary>
+        private string[] ParamsInputFields()
+        {
+            string[] fields = (this.paramsInputString ?? string.Empty).Split(';');
+            for (int i = 0; i < fields.Length; i++)
+            {
+                fields[i] = fields[i].Trim();
+            }
+            return fields;
+        }
+
+        private static bool ParamBool(string[] fields, int index, bool defaultValue)
+        {
+            bool b;
+            return index < fields.Length && bool.TryParse(fields[index], out b) ? b : defaultValue;
+        }
+
+        private static float ParamFloat(string[] fields, int index, float defaultValue)
+        {
+            float f;
+            return index < fields.Length && float.TryParse(fields[index], out f) ? f : defaultValue;
+        }
+
+        private static string ParamString(string[] fields, int index)
+        {
+            return index < fields.Length ? fields[index] : string.Empty;
+        }
+
+        /// <summary>P_Show/Hide User Windows: "Show(bool); Word(string)".</summary>
+        public void ShowHideUserWindows_Params()
+        {
+            string[] fields = ParamsInputFields();
+            mainForm.ShowHideUserWindowsWithWord(ParamString(fields, 1), ParamBool(fields, 0, false));
+        }
+
+        /// <summary>P_Show/Hide User Group: "Show(bool); GroupIDs(string)", the IDs separated by spaces.</summary>
+        public void ShowHideUserWindowGroup_Params()
+        {
+            string[] fields = ParamsInputFields();
+            bool show = ParamBool(fields, 0, false);
+            ArrayList ids = new ArrayList(ParamString(fields, 1).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+            foreach (UserToolWindowControl w in mainForm.userToolWindowControls)
+            {
+                bool changed = false;
+                foreach (UserToolWindowControl.ToolGroup g in w.toolGroups)
+                {
+                    if (ids.Contains(g.Id))
+                    {
+                        g.hiddenAllTime = !show;
+                        changed = true;
+                    }
+                }
+                if (changed)
+                {
+                    UserToolWindowControl.ButtonSettingChanged = true;
+                    w.RelocateControls();
+                    w.Invalidate(true);
+                }
+            }
+        }
+
+        /// <summary>P_Show/Hide User Button: "Show(bool); ButtonIDs(string)", the IDs separated by spaces.</summary>
+        public void ShowHideUserWindowButton_Params()
+        {
+            string[] fields = ParamsInputFields();
+            bool show = ParamBool(fields, 0, false);
+            ArrayList ids = new ArrayList(ParamString(fields, 1).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+            foreach (UserToolWindowControl w in mainForm.userToolWindowControls)
+            {
+                bool changed = false;
+                foreach (UserToolWindowControl.ToolGroup g in w.toolGroups)
+                {
+                    foreach (UserToolWindowControl.ToolButton tb in g.toolBtns)
+                    {
+                        if (ids.Contains(tb.strID))
+                        {
+                            tb.visible2 = show;
+                            changed = true;
+                        }
+                    }
+                }
+                if (changed)
+                {
+                    UserToolWindowControl.ButtonSettingChanged = true;
+                    w.RelocateControls();
+                    w.Invalidate(true);
+                }
+            }
+        }
+
+        /// <summary>P_Select Concave/Convex Polygons: "Concave(bool)", selects the concave or the convex quads.</summary>
+        public void SelectConcaveConvexPolygons_Params()
+        {
+            if (ParamBool(ParamsInputFields(), 0, true))
+                SelectConcavePolys();
+            else
+                SelectConvexPolys();
+        }
+
+        /// <summary>
+        /// P_SetClipPlanes: "AppAutoSet(bool); AppAutoSetFarPlane(bool); NearPlane(float);
+        /// FarPlane(float); NearPlaneScale(float); FarPlaneScale(float)" for the selected viewport;
+        /// a value of 0 leaves that setting unchanged.
+        /// </summary>
+        public void ViewportClipPlanes_Params()
+        {
+            AbstractGraphicWindow.PresentTarget target = graphicWindow.selectedPresentTarget;
+            if (target == null)
+            {
+                return;
+            }
+            string[] fields = ParamsInputFields();
+            target.usingUserClippingPlanes = !ParamBool(fields, 0, !target.usingUserClippingPlanes);
+            target.computeAutoFarClipPlaneBaseOnSceneObjects = ParamBool(fields, 1, target.computeAutoFarClipPlaneBaseOnSceneObjects);
+            float nearPlane = ParamFloat(fields, 2, 0f);
+            float farPlane = ParamFloat(fields, 3, 0f);
+            float nearScale = ParamFloat(fields, 4, 0f);
+            float farScale = ParamFloat(fields, 5, 0f);
+            if (nearPlane != 0f) target.nearViewPlanePos = nearPlane;
+            if (farPlane != 0f) target.farViewPlanePos = farPlane;
+            if (nearScale != 0f) AbstractGraphicWindow.PresentTarget.NearPlaneScale = nearScale;
+            if (farScale != 0f) AbstractGraphicWindow.PresentTarget.FarPlaneScale = farScale;
+            target.RefreshProjectionMatrix();
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+    }
+}
