@@ -191,32 +191,37 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Shows in the View, Selection and Geometry menus only the sections of mode: a section
-        /// starts at an item named mnu{Object|Mesh|Polygon|Edge|Vertex|Spline}{Commands|Selections}
-        /// and runs up to the next such item; items before the first section stay as they are.
+        /// starts at one of the Object/Mesh/Polygon/Edge/Vertex/Spline Commands or Selections
+        /// items and runs up to the next one; items before the first section and the spline
+        /// section stay shown.
         /// </summary>
         public void SetGUIBaseOnObjectMode_MenuItem(ObjectMode mode)
         {
-            string section = mode == ObjectMode.body ? "Object" : mode == ObjectMode.component ? "Mesh" :
-                mode == ObjectMode.polygon ? "Polygon" : mode == ObjectMode.edge ? "Edge" :
-                mode == ObjectMode.vertex ? "Vertex" : null;
-            string[] sections = { "Object", "Mesh", "Polygon", "Edge", "Vertex", "Spline" };
+            Hashtable headerModes = new Hashtable();
+            headerModes[mainForm.mnuObjectCommands] = ObjectMode.body;
+            headerModes[mainForm.mnuObjectSelections] = ObjectMode.body;
+            headerModes[mainForm.mnuMeshCommands] = ObjectMode.component;
+            headerModes[mainForm.mnuPolygonCommands] = ObjectMode.polygon;
+            headerModes[mainForm.mnuPolygonSelections] = ObjectMode.polygon;
+            headerModes[mainForm.mnuEdgeCommands] = ObjectMode.edge;
+            headerModes[mainForm.mnuEdgeSelections] = ObjectMode.edge;
+            headerModes[mainForm.mnuVertexCommands] = ObjectMode.vertex;
+            headerModes[mainForm.mnuVertexSelections] = ObjectMode.vertex;
+            headerModes[mainForm.mnuSplineCommands] = ObjectMode.none;
             MenuItem[] tops = { mainForm.mnuView, mainForm.mnuModelingSelections, mainForm.mnuGeometry };
             foreach (MenuItem top in tops)
             {
-                string current = null;
+                object current = null;
                 foreach (MenuItem mi in top.MenuItems)
                 {
-                    string name = mi.Name ?? string.Empty;
-                    foreach (string s in sections)
+                    if (headerModes.ContainsKey(mi))
                     {
-                        if (name == "mnu" + s + "Commands" || name == "mnu" + s + "Selections")
-                        {
-                            current = s;
-                        }
+                        current = headerModes[mi];
                     }
                     if (current != null)
                     {
-                        mi.Visible = (current == section) || (current == "Spline" && mode == ObjectMode.vertex);
+                        ObjectMode sectionMode = (ObjectMode)current;
+                        mi.Visible = sectionMode == mode || sectionMode == ObjectMode.none;
                     }
                 }
             }
