@@ -191,32 +191,30 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Shows in the View, Selection and Geometry menus only the sections of mode: a section
-        /// starts at one of the Object/Mesh/Polygon/Edge/Vertex/Spline Commands or Selections
-        /// items and runs up to the next one; items before the first section and the spline
+        /// starts at one of the Object/Mesh/Polygon/Edge/Vertex/Spline "Commands n Tools" or
+        /// "Selections" items and runs up to the next one; items before the first section and the spline
         /// section stay shown.
         /// </summary>
         public void SetGUIBaseOnObjectMode_MenuItem(ObjectMode mode)
         {
+            // The section headers are told by their captions ("Polygon Commands n Tools", "Polygon Selections", ...).
             Hashtable headerModes = new Hashtable();
-            headerModes[mainForm.mnuObjectCommands] = ObjectMode.body;
-            headerModes[mainForm.mnuObjectSelections] = ObjectMode.body;
-            headerModes[mainForm.mnuMeshCommands] = ObjectMode.component;
-            headerModes[mainForm.mnuPolygonCommands] = ObjectMode.polygon;
-            headerModes[mainForm.mnuPolygonSelections] = ObjectMode.polygon;
-            headerModes[mainForm.mnuEdgeCommands] = ObjectMode.edge;
-            headerModes[mainForm.mnuEdgeSelections] = ObjectMode.edge;
-            headerModes[mainForm.mnuVertexCommands] = ObjectMode.vertex;
-            headerModes[mainForm.mnuVertexSelections] = ObjectMode.vertex;
-            headerModes[mainForm.mnuSplineCommands] = ObjectMode.none;
+            headerModes["Object"] = ObjectMode.body;
+            headerModes["Mesh"] = ObjectMode.component;
+            headerModes["Polygon"] = ObjectMode.polygon;
+            headerModes["Edge"] = ObjectMode.edge;
+            headerModes["Vertex"] = ObjectMode.vertex;
+            headerModes["Spline"] = ObjectMode.none;
             MenuItem[] tops = { mainForm.mnuView, mainForm.mnuModelingSelections, mainForm.mnuGeometry };
             foreach (MenuItem top in tops)
             {
                 object current = null;
                 foreach (MenuItem mi in top.MenuItems)
                 {
-                    if (headerModes.ContainsKey(mi))
+                    string[] words = (mi.Text ?? string.Empty).Split(' ');
+                    if (words.Length > 1 && headerModes.ContainsKey(words[0]) && (mi.Text.EndsWith(" Commands n Tools") || mi.Text.EndsWith(" Selections")))
                     {
-                        current = headerModes[mi];
+                        current = headerModes[words[0]];
                     }
                     if (current != null)
                     {
@@ -364,6 +362,35 @@ namespace LanlaNor.AnimationDesign
                 SelectConcavePolys();
             else
                 SelectConvexPolys();
+        }
+
+        /// <summary>
+        /// P_Select Retopo Offset Polygons: "Offset(float)". Selects the polygons whose centre lies
+        /// farther than Offset from the retopology reference surface, measured along the polygon
+        /// normal, and those whose normal line misses the reference.
+        /// </summary>
+        public void SelectRetopoOffsetPolygons_Params()
+        {
+            if (!sceneExplorerControl.HasRetopoReferenceObject)
+            {
+                return;
+            }
+            float offset = Math.Abs(ParamFloat(ParamsInputFields(), 0, 0f));
+            SelectPolygonsWhere(delegate (Polygon p)
+            {
+                BaseVertex[] pv = BasePolygon.GetVertexArray(p);
+                if (pv.Length < 3) return false;
+                Vector3 center = Vector3.Zero;
+                foreach (BaseVertex v in pv) center += BaseVertex.ComputeWorldPosition(v);
+                center *= 1f / pv.Length;
+                Vector3 p0 = BaseVertex.ComputeWorldPosition(pv[0]);
+                Vector3 normal = Vector3.Cross(BaseVertex.ComputeWorldPosition(pv[1]) - p0, BaseVertex.ComputeWorldPosition(pv[2]) - p0);
+                if (normal.LengthSquared() == 0f) return false;
+                normal.Normalize();
+                Vector3 hit;
+                if (!sceneExplorerControl.GetNonScreenIntersectPoint(center, normal, out hit)) return true;
+                return Vector3.Distance(hit, center) > offset;
+            }, "Select Retopo Offset Polygons");
         }
 
         /// <summary>

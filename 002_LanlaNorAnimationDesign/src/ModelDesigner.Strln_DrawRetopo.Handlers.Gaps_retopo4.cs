@@ -346,6 +346,52 @@ namespace LanlaNor.AnimationDesign
 
             #region patches
 
+            /// <summary>
+            /// Adds guide lines along the borders of Voronoi cells grown over each retopo reference
+            /// mesh; each route becomes one line tied to the mesh vertices it starts and ends on.
+            /// </summary>
+            void mnuCreateVoronoiLines_Click(object sender, EventArgs e)
+            {
+                ArrayList routes = new ArrayList();
+                foreach (CharacterHolder refCh in modelDesigner.sceneExplorerControl.retopoReferenceObjects)
+                {
+                    if (!refCh.isMeshObject)
+                    {
+                        continue;
+                    }
+                    foreach (Component c in refCh.components)
+                    {
+                        Util.CreateVertexVoronoiSelection2(c, routes);
+                    }
+                }
+                if (routes.Count == 0)
+                {
+                    return;
+                }
+                var record = undoRedoManager.CreateRecord("Create Voronoi lines");
+                foreach (ArrayList route in routes)
+                {
+                    if (route.Count < 2)
+                    {
+                        continue;
+                    }
+                    CharacterHolder line = CreateACurveObject(false);
+                    CurveCharacter cc = (CurveCharacter)line.character;
+                    Matrix toCurve = Matrix.Invert(cc.GetCurveHoldingMatrix());
+                    Curve curve = FirstCurve(line);
+                    foreach (CubicPoint cp in route)
+                    {
+                        cp.vPos = Vector3.TransformCoordinate(cp.vPos, toCurve);
+                        curve.points.Add(cp);
+                    }
+                    CurveCharacter.SetupCurveSegment(cc, 0);
+                    guideLines.Add(line);
+                    undoRedoManager.InsertAddGuideLineRecord(record, line);
+                }
+                updateScrDataRequired = true;
+                modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
             /// <summary>Builds the mesh from the lines in quad strip patch mode.</summary>
             void CreateQuadStrips()
             {

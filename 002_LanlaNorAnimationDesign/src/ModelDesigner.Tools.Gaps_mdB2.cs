@@ -8,6 +8,7 @@ namespace LanlaNor.AnimationDesign
         public UVDeformOp uvDeformOp;
         public ImportShapeOp importShapeOp;
         public NormalOp normalOp;
+        public SkinEnvelopeOp skinEnvelopeOp;
 
         /// <summary>Creates the tools of this file; called from CreateOperations_mdB.</summary>
         private void CreateOperations_mdB2()
@@ -15,6 +16,7 @@ namespace LanlaNor.AnimationDesign
             this.uvDeformOp = new UVDeformOp(this);
             this.importShapeOp = new ImportShapeOp(this);
             this.normalOp = new NormalOp(this);
+            this.skinEnvelopeOp = new SkinEnvelopeOp(this);
         }
 
         private void OpenComponentUVDeformTool() { OpenTool(this.uvDeformOp, ObjectMode.component, true, false); }

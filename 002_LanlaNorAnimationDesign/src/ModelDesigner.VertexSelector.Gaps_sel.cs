@@ -196,7 +196,8 @@ namespace LanlaNor.AnimationDesign
                     undoRedoManager.UndoNoWait();
                 }
                 SelectVertexFromRetanglesInternal(info.boundingRectF, info.rectsF, info.region, info.raycast);
-                realTimeSelectionRecordSet = true;
+                // The request is cleared only when the step was recorded.
+                realTimeSelectionRecordSet = rectsSelectionInfo == null;
             }
             if (currentObjectMode == ObjectMode.vertex || currentObjectMode == ObjectMode.edge || currentObjectMode == ObjectMode.polygon)
             {
