@@ -385,7 +385,7 @@ namespace LanlaNor.AnimationDesign
                 center *= 1f / pv.Length;
                 Vector3 p0 = BaseVertex.ComputeWorldPosition(pv[0]);
                 Vector3 normal = Vector3.Cross(BaseVertex.ComputeWorldPosition(pv[1]) - p0, BaseVertex.ComputeWorldPosition(pv[2]) - p0);
-                if (normal.LengthSquared() == 0f) return false;
+                if (normal.Length() == 0f) return false;
                 normal.Normalize();
                 Vector3 hit;
                 if (!sceneExplorerControl.GetNonScreenIntersectPoint(center, normal, out hit)) return true;

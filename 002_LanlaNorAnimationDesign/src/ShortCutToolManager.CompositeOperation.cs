@@ -70,16 +70,20 @@ namespace LanlaNor.AnimationDesign
                 {
                     bool first = ConditionMet();
                     ArrayList tools = first ? tools1 : tools2;
+                    ArrayList inputs = first ? toolValueInputs1 : toolValueInputs2;
                     int loops = first ? numLoops1 : numLoops2;
                     for (int loop = 0; loop < loops; loop++)
                     {
-                        foreach (object o in tools)
+                        for (int i = 0; i < tools.Count; i++)
                         {
-                            ShortCutOperation op = o as ShortCutOperation;
+                            ShortCutOperation op = tools[i] as ShortCutOperation;
+                            // A P_ step reads its value input from the designer while it runs.
+                            modelDesigner.paramsInputString = i < inputs.Count ? (string)inputs[i] : null;
                             if (op != null && op != this && op.Executable())
                                 op.Execute();
                         }
                     }
+                    modelDesigner.paramsInputString = null;
                     base.Execute();
                 }
             }

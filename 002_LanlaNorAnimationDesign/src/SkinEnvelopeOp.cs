@@ -49,7 +49,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 Matrix m = frame.designPurposeProperties.skinEnvelope.matrix * frame.CombinedTransformationMatrix;
                 Vector2 sp = gw.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(m.M41, m.M42, m.M43));
-                float d = Vector2.Distance(sp, new Vector2(x, y));
+                float d = (sp - new Vector2(x, y)).Length();
                 if (d < bestDist)
                 {
                     bestDist = d;
