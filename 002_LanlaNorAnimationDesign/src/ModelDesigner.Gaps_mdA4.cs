@@ -7,6 +7,30 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class ModelDesigner : IVertexSelector
     {
+        /// <summary>
+        /// Edge menu "Cut Selected": cuts a loop across the middle of the selected edges (as the
+        /// context cut in edge mode); with breakEdges the new edges are then split apart. Returns
+        /// true when edges were added.
+        /// </summary>
+        private bool CutSelectedEdges(bool breakEdges)
+        {
+            if (currentObjectMode != ObjectMode.edge)
+            {
+                return false;
+            }
+            int edgeCount = 0;
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                edgeCount -= mesh.totalNumEdges;
+            }
+            CutContextually(breakEdges, false);
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                edgeCount += mesh.totalNumEdges;
+            }
+            return edgeCount > 0;
+        }
+
         /// <summary>Bridges the hole borders left by the selected polygons with single-segment bridges.</summary>
         private void BridgePolygons()
         {

@@ -225,6 +225,9 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>Opens (or closes) the boolean stack tool in mesh mode, as the boolean tool.</summary>
+        private void OpenBooleanStackTool() { OpenTool(this.booleanStackOp, ObjectMode.component, true, false); }
+
         /// <summary>HUD line of the path selection tool while it is active, else null.</summary>
         public string StrPathSelect
         {

@@ -17,6 +17,7 @@ namespace SlimDX
         public static Vector2 Zero { get { return new Vector2(0f, 0f); } }
 
         public float Length() { return (float)Math.Sqrt(X * X + Y * Y); }
+        public static float Distance(Vector2 a, Vector2 b) { return (a - b).Length(); }
 
         public void Normalize()
         {

@@ -23,6 +23,7 @@ namespace SlimDX
         public static Vector3 UnitZ { get { return new Vector3(0f, 0f, 1f); } }
 
         public float Length() { return (float)Math.Sqrt(X * X + Y * Y + Z * Z); }
+        public float LengthSquared() { return X * X + Y * Y + Z * Z; }
 
         public void Normalize()
         {
