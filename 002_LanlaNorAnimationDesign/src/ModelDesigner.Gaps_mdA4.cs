@@ -31,6 +31,42 @@ namespace LanlaNor.AnimationDesign
             return edgeCount > 0;
         }
 
+        /// <summary>
+        /// Copies the selected polygons of each selected mesh into a new polygon patch object at
+        /// the same place; patches are drawn with a depth offset so they show on the surface they
+        /// were copied from.
+        /// </summary>
+        private void CopyPolygonPatch()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList patches = new ArrayList();
+            foreach (Component mesh in SelectedEditableMeshes())
+            {
+                ArrayList polys = new ArrayList();
+                foreach (Polygon poly in mesh.ar_Polys)
+                {
+                    if (poly != null && poly.selected && !poly.hidden)
+                    {
+                        polys.Add(poly);
+                    }
+                }
+                if (polys.Count > 0)
+                {
+                    CharacterHolder patch = CreateMeshCharacterFromPolys(mesh, polys, "Polygon Patch");
+                    patch.isPolyPatchInstance = true;
+                    patches.Add(patch);
+                }
+            }
+            if (patches.Count > 0)
+            {
+                this.OnInfoAddCharacterHolder("Copy polygon patch", patches, null, true);
+                graphicWindow.UpdateAllViews();
+            }
+        }
+
         /// <summary>Bridges the hole borders left by the selected polygons with single-segment bridges.</summary>
         private void BridgePolygons()
         {

@@ -124,15 +124,13 @@ namespace LanlaNor.AnimationDesign
                     ArrayList polys = (ArrayList)polyLists[i];
                     CharacterHolder ch = (CharacterHolder)c.characterHolder;
 
-                    // The second mesh sits on a frame of its own placed where c is drawn.
-                    FrameDerived frame;
-                    string meshName;
-                    CharacterHolder.CreateNewFrame(ch, "", Vector3.Zero, false, out frame, out meshName);
-                    frame.transformPrev = frame.TransformationMatrix = c.frame.CombinedTransformationMatrix * Matrix.Invert(ch.character.frameRoot.CombinedTransformationMatrix);
-                    ch.CharacterObject.UpdateFrameMatrices();
-                    Component second = CharacterHolder.CreateEmptyComponent(ch, frame, c.Name);
+                    // The second mesh is a scratch copy of the polygons in c's space (as Util.CopyComponent makes).
+                    Component second = new Component();
+                    second.frame = c.frame;
+                    second.characterHolder = c.characterHolder;
                     AddPolyCopies(second, polys);
-                    second.UpdateMesh();
+                    second.symmetryAxis = c.symmetryAxis;
+                    second.symmetryWeld = c.symmetryWeld;
 
                     foreach (Polygon p in polys) p.selected = true;
                     Util.RemovePolygons(c, polys);
@@ -142,8 +140,6 @@ namespace LanlaNor.AnimationDesign
                     if (split)
                     {
                         Util.DoMeshBoolean(c, second, this.BooleanFullConnectionLines, false, false, false, false, false, false, false, false, false, true, false, false, false);
-                        c.UpdateMesh();
-                        second.UpdateMesh();
                         // The split pieces of the second mesh go back into c.
                         Util.DoMeshBoolean(c, second, this.BooleanFullConnectionLines, true, true, true, false, false, false, false, false, false, false, false, false, false);
                     }
@@ -151,7 +147,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         Util.DoMeshBoolean(c, second, this.BooleanFullConnectionLines, false, false, true, false, false, false, false, false, false, false, false, false, false);
                     }
-                    ch.RemoveComponents(new ArrayList { second });
+                    second.Dispose();
                     c.TidyUpSubobjectArrays();
                     c.UpdateMesh();
                     Util.RemoveFaceInfoData(c);
