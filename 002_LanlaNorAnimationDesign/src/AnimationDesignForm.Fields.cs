@@ -1828,7 +1828,7 @@ namespace LanlaNor.AnimationDesign
         private RotateBoneControl rotateBoneControl;
         internal MoveBoneControl moveBoneControl;
         internal SymmetryBoneSwapControl symmetryBoneSwapControl;
-        private SwingSpinBoneControl swingSpinBoneControl;
+        internal SwingSpinBoneControl swingSpinBoneControl;
         private LightSettingControl lightSettingControl;
         private RadiantParticleEffectSettingControl radiantParticleEffectSettingControl;
         private ExplosionParticleEffectSettingControl explosionParticleEffectSettingControl;

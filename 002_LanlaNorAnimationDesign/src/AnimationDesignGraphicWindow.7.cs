@@ -278,6 +278,7 @@ namespace LanlaNor.AnimationDesign
             }
 
             RenderObjectsInOrder(false, true);
+            RenderGhostCharacters();
 
             if (designMode == DesignMode.modelDesign)
             { modelDesigner.RenderMesh(false, false); }

@@ -25,7 +25,7 @@ namespace LanlaNor.AnimationDesign
                 if (dataTable == null || dataTable.Rows.Count == 0) return;
                 DataRow row = dataTable.Rows[0];
 
-                if (Has(row, "SelectedViewport")) SelectedPresentTargetIndex = (int)row["SelectedViewport"];
+                if (Has(row, "SelectedViewport")) SelectedPresentTarget = presentTargets[(int)row["SelectedViewport"]];
                 if (Has(row, "FullScreen")) isInFullScreenMode = (bool)row["FullScreen"];
                 if (Has(row, "ViewPortLayoutStyle")) mainForm.viewPortLayoutIndex = (int)row["ViewPortLayoutStyle"];
                 if (Has(row, "viewPortLayout_Four0")) mainForm.viewPortLayout_Four[0] = (int)row["viewPortLayout_Four0"];
@@ -84,10 +84,10 @@ namespace LanlaNor.AnimationDesign
                 if (Has(row, "orthoLength1")) presentTargets[1].orthoLength = (float)row["orthoLength1"];
                 if (Has(row, "orthoLength2")) presentTargets[2].orthoLength = (float)row["orthoLength2"];
                 if (Has(row, "orthoLength3")) presentTargets[3].orthoLength = (float)row["orthoLength3"];
-                if (Has(row, "viewType0")) (int)presentTargets[0].viewType = (int)row["viewType0"];
-                if (Has(row, "viewType1")) (int)presentTargets[1].viewType = (int)row["viewType1"];
-                if (Has(row, "viewType2")) (int)presentTargets[2].viewType = (int)row["viewType2"];
-                if (Has(row, "viewType3")) (int)presentTargets[3].viewType = (int)row["viewType3"];
+                if (Has(row, "viewType0")) presentTargets[0].viewType = (AbstractGraphicWindow.ViewType)(int)row["viewType0"];
+                if (Has(row, "viewType1")) presentTargets[1].viewType = (AbstractGraphicWindow.ViewType)(int)row["viewType1"];
+                if (Has(row, "viewType2")) presentTargets[2].viewType = (AbstractGraphicWindow.ViewType)(int)row["viewType2"];
+                if (Has(row, "viewType3")) presentTargets[3].viewType = (AbstractGraphicWindow.ViewType)(int)row["viewType3"];
                 if (Has(row, "orthographicView0")) presentTargets[0].orthographicView = (bool)row["orthographicView0"];
                 if (Has(row, "orthographicView1")) presentTargets[1].orthographicView = (bool)row["orthographicView1"];
                 if (Has(row, "orthographicView2")) presentTargets[2].orthographicView = (bool)row["orthographicView2"];
@@ -100,10 +100,6 @@ namespace LanlaNor.AnimationDesign
                 if (Has(row, "isUVView1")) presentTargets[1].isUVView = (bool)row["isUVView1"];
                 if (Has(row, "isUVView2")) presentTargets[2].isUVView = (bool)row["isUVView2"];
                 if (Has(row, "isUVView3")) presentTargets[3].isUVView = (bool)row["isUVView3"];
-                if (Has(row, "smartTipsSystemX")) smartTipsSystem.LocationX = (int)row["smartTipsSystemX"];
-                if (Has(row, "smartTipsSystemY")) smartTipsSystem.LocationY = (int)row["smartTipsSystemY"];
-                if (Has(row, "toolInstantHelpSystemX")) toolInstantHelpSystem.LocationX = (int)row["toolInstantHelpSystemX"];
-                if (Has(row, "toolInstantHelpSystemY")) toolInstantHelpSystem.LocationY = (int)row["toolInstantHelpSystemY"];
                 if (Has(row, "ToolSearchWindowHeight")) mainForm.toolSearchControl.ToolSearchWindowHeight2 = (int)row["ToolSearchWindowHeight"];
                 if (Has(row, "ShowMesh0")) presentTargets[0].showMeshSelected = (bool)row["ShowMesh0"];
                 if (Has(row, "ShowMesh1")) presentTargets[1].showMeshSelected = (bool)row["ShowMesh1"];
@@ -137,8 +133,6 @@ namespace LanlaNor.AnimationDesign
                 if (Has(row, "aoEnabledBase1")) presentTargets[1].aoEnabledBase = (bool)row["aoEnabledBase1"];
                 if (Has(row, "aoEnabledBase2")) presentTargets[2].aoEnabledBase = (bool)row["aoEnabledBase2"];
                 if (Has(row, "aoEnabledBase3")) presentTargets[3].aoEnabledBase = (bool)row["aoEnabledBase3"];
-                if (Has(row, "HiddenDockPanelIDs")) mainForm.strHiddenDockPanelIDs = (string)row["HiddenDockPanelIDs"];
-                if (Has(row, "VisibleDockPanelIDs")) mainForm.strVisibleDockPanelIDs = (string)row["VisibleDockPanelIDs"];
                 if (Has(row, "SteppingEnabledOnCtrlDown")) mainForm.modellingControlBottomBar.SteppingEnabledOnCtrlDown = (bool)row["SteppingEnabledOnCtrlDown"];
                 if (Has(row, "SnappingEnabled")) mainForm.modellingControlBottomBar.SnappingEnabled = (bool)row["SnappingEnabled"];
                 if (Has(row, "SnapToVertex")) mainForm.mnuSnappingVertex.Checked = (bool)row["SnapToVertex"];
@@ -152,7 +146,11 @@ namespace LanlaNor.AnimationDesign
                 if (Has(row, "SnapToGridLine")) mainForm.mnuSnappingGridLine.Checked = (bool)row["SnapToGridLine"];
                 if (Has(row, "SnapToObject")) mainForm.mnuSnappingObject.Checked = (bool)row["SnapToObject"];
                 if (Has(row, "SnapToMesh")) mainForm.mnuSnappingMesh.Checked = (bool)row["SnapToMesh"];
-                if (Has(row, "SurfaceSoftSelectionStyle")) mainForm.modellingSoftSelectionControl.SurfaceSoftSelectionStyle = (bool)row["SurfaceSoftSelectionStyle"];
+                if (Has(row, "SurfaceSoftSelectionStyle"))
+                {
+                    if ((bool)row["SurfaceSoftSelectionStyle"]) mainForm.modellingSoftSelectionControl.SetSurfaceStyleSoftSelection();
+                    else mainForm.modellingSoftSelectionControl.SetSphericalStyleSoftSelection();
+                }
                 if (Has(row, "ThreeDCoatAppLingkEnabled")) modelDesigner.ThreeDCoatAppLingkEnabled = (bool)row["ThreeDCoatAppLingkEnabled"];
                 if (Has(row, "SymmetryEnabled")) mainForm.modellingControlBottomBar.cbxSymmetry.Checked = (bool)row["SymmetryEnabled"];
                 if (Has(row, "AutoWeldEnabled")) mainForm.mnuAutoWeldEnabled.Checked = (bool)row["AutoWeldEnabled"];
@@ -195,6 +193,34 @@ namespace LanlaNor.AnimationDesign
         static bool Has(DataRow row, string column)
         {
             return row.Table.Columns.Contains(column) && row[column] != DBNull.Value;
+        }
+
+        /// <summary>Saves the current object to the object library through its save form.</summary>
+        private void Save()
+        {
+            CharacterHolder holder = modelDesigner.CharacterCurrent;
+            if (holder != null)
+            {
+                holder.SaveObject();
+            }
+        }
+
+        /// <summary>
+        /// Lets the user pick the form back colour and applies the colour scheme to the main form.
+        /// Started on a worker thread, so the dialog is shown on the UI thread.
+        /// </summary>
+        private void SetDesignFormBackColor()
+        {
+            this.mainForm.Invoke(new MethodInvoker(delegate
+            {
+                MyColorDialog dialog = new MyColorDialog(this);
+                dialog.Color = LanlaNor.GraphicForm.formColorScheme.controlBackColor;
+                if (dialog.ShowMyDialog() == DialogResult.OK)
+                {
+                    LanlaNor.GraphicForm.formColorScheme.controlBackColor = dialog.Color;
+                    LanlaNor.GraphicForm.formColorScheme.Apply(this.mainForm);
+                }
+            }));
         }
     }
 }

@@ -43,6 +43,7 @@ namespace LanlaNor.AnimationDesign
                 this.CreateSpecialFrameSetters();
                 this.moveFrame = new MoveFrame(graphicWindow, this);
                 this.moveObject = new MoveObject(graphicWindow, this);
+                this.swingSpinFrameSetter = new SwingSpinFrameSetter(graphicWindow, this);
                 this.objectAnimationLevelSettingForm = new ObjectAnimationLevelSettingFormDerived(this);
             }
 

@@ -67,6 +67,7 @@ namespace LanlaNor.AnimationDesign
             this.setBackgroundImageOp = new SetBackgroundImageOp(this);
             this.CreateOperations_mdA();
             this.CreateOperations_mdB();
+            this.CreateOperations_opens();
             this.CreateSceneIO_sceneio();
 
             // The commands read the manager through this.shortCutToolManager, so it is set first.

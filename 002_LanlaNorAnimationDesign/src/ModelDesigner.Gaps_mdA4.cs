@@ -67,6 +67,105 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>
+        /// Polygon menu "Ridge": flips the diagonal (ridge) of every selected quad, so convex quads
+        /// turn concave and concave ones convex, as one undo step.
+        /// </summary>
+        private void FlipPolygonRidgeSelections()
+        {
+            if (UIProcessBlocked || characterCurrent == null || !characterCurrent.isMeshObject)
+            {
+                return;
+            }
+            ArrayList characters = new ArrayList();
+            ArrayList componentsPerCharacter = new ArrayList();
+            ArrayList quadsPerCharacter = new ArrayList();
+            foreach (CharacterHolder ch in AllSelectedEditableMeshCharacters)
+            {
+                ArrayList components = new ArrayList();
+                ArrayList quadsPerComponent = new ArrayList();
+                foreach (Component component in ch.components)
+                {
+                    if (component.Disabled || component.Subdivided)
+                    {
+                        continue;
+                    }
+                    ArrayList quads = new ArrayList();
+                    foreach (Polygon poly in component.ar_Polys)
+                    {
+                        if (poly != null && poly.selected && component.ar_PolyEdgeInfos[poly.polyIndexInArray].numEdges_XXX == 4)
+                        {
+                            quads.Add(poly);
+                        }
+                    }
+                    if (quads.Count > 0)
+                    {
+                        components.Add(component);
+                        quadsPerComponent.Add(quads);
+                    }
+                }
+                if (components.Count > 0)
+                {
+                    characters.Add(ch);
+                    componentsPerCharacter.Add(components);
+                    quadsPerCharacter.Add(quadsPerComponent);
+                }
+            }
+            if (characters.Count == 0)
+            {
+                return;
+            }
+            graphicWindow.renderBlocked = true;
+            UndoRedoManager.UndoRedoFlags flags = new UndoRedoManager.UndoRedoFlags();
+            flags.vertexSymmetryInfoClearingSuppressed = true;
+            undoRedoManager.CreateTemperaryTopologyKey("Flip polygon ridges", characters, componentsPerCharacter, quadsPerCharacter, flags);
+            undoRedoManager.ConfirmTemperaryKey();
+            foreach (ArrayList components in componentsPerCharacter)
+            {
+                BaseComponent.RecordVertexSmoothGroupInfoRecord(components);
+            }
+            for (int i = 0; i < characters.Count; i++)
+            {
+                ArrayList components = (ArrayList)componentsPerCharacter[i];
+                ArrayList quadsPerComponent = (ArrayList)quadsPerCharacter[i];
+                for (int j = 0; j < components.Count; j++)
+                {
+                    Component component = (Component)components[j];
+                    foreach (Polygon quad in (ArrayList)quadsPerComponent[j])
+                    {
+                        if (component.normalsModifiedBeforeOperation)
+                        {
+                            BasePolygon.SetSurroundingVerticesNormalModifyFlags(quad);
+                        }
+                        // Starting the quad one corner later moves its diagonal to the other pair
+                        // of corners.
+                        BaseEdge[] edges = BasePolygon.GetEdgeArray(quad);
+                        BaseVertex[] vertices = BasePolygon.GetVertexArray(quad);
+                        ArrayList newVertices = new ArrayList();
+                        ArrayList newEdges = new ArrayList();
+                        for (int k = 0; k < vertices.Length; k++)
+                        {
+                            newVertices.Add(vertices[(k + 1) % vertices.Length]);
+                            newEdges.Add(edges[(k + 1) % edges.Length]);
+                        }
+                        BasePolygon.AssignVertexs(quad, newVertices);
+                        BasePolygon.AssignEdges(quad, newEdges);
+                    }
+                    component.UpdateMesh();
+                    BaseComponent.ApplyVertexSmoothGroupInfoRecord(component, IsSymmetryFlagOn);
+                }
+                ((CharacterHolder)characters[i]).ComputeProfileData();
+            }
+            foreach (ArrayList components in componentsPerCharacter)
+            {
+                BaseComponent.ClearVertexSmoothGroupInfoRecord(components);
+            }
+            undoRedoManager.RemoveRedundantData();
+            graphicWindow.renderBlocked = false;
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
+        }
+
         /// <summary>Bridges the hole borders left by the selected polygons with single-segment bridges.</summary>
         private void BridgePolygons()
         {

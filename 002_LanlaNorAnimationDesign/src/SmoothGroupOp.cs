@@ -7,7 +7,7 @@ namespace LanlaNor.AnimationDesign
     /// <summary>
     /// Smoothing group tool. Only the automatic smoothing used by other tools is present here.
     /// </summary>
-    public class SmoothGroupOp
+    public partial class SmoothGroupOp
     {
         /// <summary>
         /// Splits the smoothing groups of a mesh object at edges whose polygons meet at more than

@@ -1,0 +1,43 @@
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>More Open...Tool commands of the menus, each a toggle as its siblings in OpenTools.Gaps_mdB.</summary>
+    public partial class ModelDesigner
+    {
+        public HingePolygonOp hingePolygonOp;
+        public SmoothGroupOp smoothGroupOp;
+        public VertexAlignOp vertexAlignOp;
+        public VertexColorOp vertexColorOp;
+        public HeightSmoothOp heightSmoothOp;
+        public CurveLatheOp curveLatheOp;
+        public CurveLatheSimpleOp curveLatheSimpleOp;
+        public ComponentShellOp componentShellOp;
+        public ComponentSymmetryOp componentSymmetryOp;
+        public ComponentShapeReplaceOp componentShapeReplaceOp;
+
+        /// <summary>Creates the tools opened below; called from the constructor with the other tools.</summary>
+        private void CreateOperations_opens()
+        {
+            this.hingePolygonOp = new HingePolygonOp(this);
+            this.smoothGroupOp = new SmoothGroupOp(this);
+            this.vertexAlignOp = new VertexAlignOp(this);
+            this.vertexColorOp = new VertexColorOp(this);
+            this.heightSmoothOp = new HeightSmoothOp(this);
+            this.curveLatheOp = new CurveLatheOp(this);
+            this.curveLatheSimpleOp = new CurveLatheSimpleOp(this);
+            this.componentShellOp = new ComponentShellOp(this);
+            this.componentSymmetryOp = new ComponentSymmetryOp(this);
+            this.componentShapeReplaceOp = new ComponentShapeReplaceOp(this);
+        }
+
+        private void OpenComponentShellTool() { OpenTool(this.componentShellOp, ObjectMode.component, true, false); }
+        private void OpenComponentReplaceTool() { OpenTool(this.componentShapeReplaceOp, ObjectMode.component, true, false); }
+        private void OpenComponentSymmetryTool() { OpenTool(this.componentSymmetryOp, ObjectMode.component, true, false); }
+        private void OpenPolygonHingeTool() { OpenTool(this.hingePolygonOp, ObjectMode.polygon, true, false); }
+        private void OpenPolygonSmoothGroupTool() { OpenTool(this.smoothGroupOp, ObjectMode.polygon, true, false); }
+        private void OpenVertexAlignTool() { OpenTool(this.vertexAlignOp, ObjectMode.vertex, true, false); }
+        private void OpenVertexHeightTool() { OpenTool(this.heightSmoothOp, ObjectMode.vertex, true, false); }
+        private void OpenVertexColorTool() { OpenTool(this.vertexColorOp, ObjectMode.vertex, true, false); }
+        private void OpenSplineVertexLatheTool() { OpenTool(this.curveLatheOp, ObjectMode.vertex, false, true); }
+        private void OpenSplineVertexLatheSimpleTool() { OpenTool(this.curveLatheSimpleOp, ObjectMode.vertex, false, true); }
+    }
+}
