@@ -166,6 +166,40 @@ namespace LanlaNor.AnimationDesign
             graphicWindow.UpdateAllViews();
         }
 
+        /// <summary>Binds every selected mesh object to every selected lattice object, so the lattices deform them.</summary>
+        private void LinkLattice()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            ArrayList lattices = new ArrayList();
+            ArrayList targets = new ArrayList();
+            foreach (CharacterHolder ch in AllSelectedCharacters)
+            {
+                if (latticeCharacters.Contains(ch))
+                {
+                    lattices.Add(ch);
+                }
+                else
+                {
+                    targets.Add(ch);
+                }
+            }
+            foreach (CharacterHolder lattice in lattices)
+            {
+                Component cLattice = (Component)lattice.components[0];
+                foreach (CharacterHolder target in targets)
+                {
+                    if (!cLattice.LatticeDeformInfoContains(target))
+                    {
+                        cLattice.BuildLatticeDeformContent(target, false, false);
+                    }
+                }
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
         /// <summary>Bridges the hole borders left by the selected polygons with single-segment bridges.</summary>
         private void BridgePolygons()
         {
