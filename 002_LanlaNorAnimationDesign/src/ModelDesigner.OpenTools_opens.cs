@@ -13,6 +13,7 @@ namespace LanlaNor.AnimationDesign
         public ComponentShellOp componentShellOp;
         public ComponentSymmetryOp componentSymmetryOp;
         public ComponentShapeReplaceOp componentShapeReplaceOp;
+        public TransformRotateOp transformRotateOp;
 
         /// <summary>Creates the tools opened below; called from the constructor with the other tools.</summary>
         private void CreateOperations_opens()
@@ -27,6 +28,7 @@ namespace LanlaNor.AnimationDesign
             this.componentShellOp = new ComponentShellOp(this);
             this.componentSymmetryOp = new ComponentSymmetryOp(this);
             this.componentShapeReplaceOp = new ComponentShapeReplaceOp(this);
+            this.transformRotateOp = new TransformRotateOp(this);
         }
 
         private void OpenComponentShellTool() { OpenTool(this.componentShellOp, ObjectMode.component, true, false); }
@@ -38,6 +40,8 @@ namespace LanlaNor.AnimationDesign
         private void OpenVertexHeightTool() { OpenTool(this.heightSmoothOp, ObjectMode.vertex, true, false); }
         private void OpenVertexColorTool() { OpenTool(this.vertexColorOp, ObjectMode.vertex, true, false); }
         private void OpenSplineVertexLatheTool() { OpenTool(this.curveLatheOp, ObjectMode.vertex, false, true); }
+        /// <summary>Opens (or closes) the visual manipulator setting tool, staying in the current object mode.</summary>
+        private void OpenSetManipulatorTool() { OpenTool(this.transformRotateOp, this.currentObjectMode, false, false); }
         private void OpenSplineVertexLatheSimpleTool() { OpenTool(this.curveLatheSimpleOp, ObjectMode.vertex, false, true); }
     }
 }
