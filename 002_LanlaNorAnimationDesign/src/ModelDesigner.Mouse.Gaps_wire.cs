@@ -1,0 +1,54 @@
+using System;
+using System.Windows.Forms;
+
+namespace LanlaNor.AnimationDesign
+{
+    /// <summary>
+    /// Viewport mouse events in model design: the current tool gets them first, then the click
+    /// selection and the marquee style in use (each is started on its first press).
+    /// </summary>
+    public partial class ModelDesigner : IVertexSelector
+    {
+        /// <summary>
+        /// None while the current tool locks item selection; only the click selection while the
+        /// tool allows selection at a point only.
+        /// </summary>
+        private VertexSelectionOperation[] MouseSelectionOps
+        {
+            get
+            {
+                if (this.currentOperation != null && this.currentOperation.ItemSelectionOpLocked) return new VertexSelectionOperation[0];
+                if (this.selectionOperation == this.singleSelection || this.currentOperation != null && this.currentOperation.AllowSelectAtPointOnly) return new VertexSelectionOperation[] { this.singleSelection };
+                return new VertexSelectionOperation[] { this.singleSelection, this.selectionOperation };
+            }
+        }
+
+        public void OnMouseDown(object sender, MouseEventArgs e)
+        {
+            if (this.currentOperation != null) this.currentOperation.OnMouseDown(sender, e);
+            foreach (VertexSelectionOperation op in this.MouseSelectionOps)
+            {
+                if (!op.Active) op.Begin();
+                op.OnMouseDown(sender, e);
+            }
+        }
+
+        public void OnMouseMove(object sender, MouseEventArgs e)
+        {
+            if (this.currentOperation != null) this.currentOperation.OnMouseMove(sender, e);
+            foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseMove(sender, e);
+        }
+
+        public void OnMouseUp(object sender, MouseEventArgs e)
+        {
+            if (this.currentOperation != null) this.currentOperation.OnMouseUp(sender, e);
+            foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseUp(sender, e);
+        }
+
+        public void OnMouseLeave(object sender, EventArgs e)
+        {
+            if (this.currentOperation != null) this.currentOperation.OnMouseLeave(sender, e);
+            foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseLeave(sender, e);
+        }
+    }
+}
