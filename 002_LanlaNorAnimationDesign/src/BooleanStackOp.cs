@@ -18,7 +18,8 @@ namespace LanlaNor.AnimationDesign
 		private bool evaluating;
 
 		public BooleanStackOp(ModelDesigner modelDesigner)
-			: base(modelDesigner, null, null)
+			// Menu-only tool: an unparented checkbox stands in for a panel button, since Begin/Exit toggle it.
+			: base(modelDesigner, new System.Windows.Forms.CheckBox(), null)
 		{
 			this.toolName = "Boolean Stack";
 		}

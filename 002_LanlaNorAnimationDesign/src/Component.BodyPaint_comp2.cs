@@ -176,6 +176,7 @@ namespace LanlaNor.AnimationDesign
                 if (sm.dataCompare == null || sm.dataCompare.GetLength(0) != w || sm.dataCompare.GetLength(1) != h)
                 {
                     int[] colors = My3DUtil.GetColorIntArrayFromTexture(texture0);
+                    texture0.UnlockRectangle(0);
                     sm.dataCompare = new int[w, h];
                     sm.dataCompare2 = new int[w, h];
                     sm.dataPaintOn = new int[w, h];

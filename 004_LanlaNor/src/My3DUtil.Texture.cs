@@ -23,7 +23,7 @@ namespace LanlaNor
             SurfaceDescription desc = texture.GetLevelDescription(0);
             int w = desc.Width, h = desc.Height;
             int[] pixels = new int[w * h];
-            DataRectangle rect = texture.LockRectangle(0, LockFlags.ReadOnly);
+            DataRectangle rect = texture.LockRectangle(0, LockFlags.None);
             byte[] row = new byte[Math.Max(rect.Pitch, w * 4)];
             for (int y = 0; y < h; y++)
             {
@@ -31,8 +31,26 @@ namespace LanlaNor
                 rect.Data.Read(row, 0, w * 4);
                 Buffer.BlockCopy(row, 0, pixels, y * w * 4, w * 4);
             }
-            texture.UnlockRectangle(0);
+            // Level 0 stays locked: callers write into the array and then unlock, which writes it back.
+            Texture.Unlocking = WriteBackOnUnlock;
+            lock (lockedPixels) lockedPixels[texture] = pixels;
             return pixels;
+        }
+
+        /// <summary>Arrays handed out by GetColorIntArrayFromTexture whose level 0 is still locked.</summary>
+        private static readonly Dictionary<Texture, int[]> lockedPixels = new Dictionary<Texture, int[]>();
+
+        /// <summary>On unlock of level 0, writes the handed-out array back into the texture (Direct3D locks are live views).</summary>
+        private static void WriteBackOnUnlock(Texture texture, int level)
+        {
+            int[] pixels;
+            lock (lockedPixels)
+            {
+                if (level != 0 || !lockedPixels.TryGetValue(texture, out pixels)) return;
+                lockedPixels.Remove(texture);
+            }
+            SurfaceDescription desc = texture.GetLevelDescription(0);
+            WritePixels(texture, pixels, desc.Width, desc.Height);
         }
 
         /// <summary>The pixels of level 0 as ARGB ints indexed [y, x].</summary>
@@ -40,6 +58,7 @@ namespace LanlaNor
         {
             SurfaceDescription desc = texture.GetLevelDescription(0);
             int[] pixels = GetColorIntArrayFromTexture(texture);
+            texture.UnlockRectangle(0);
             int[,] result = new int[desc.Height, desc.Width];
             for (int y = 0; y < desc.Height; y++)
                 for (int x = 0; x < desc.Width; x++)
@@ -75,6 +94,7 @@ namespace LanlaNor
                 return;
             SurfaceDescription s = source.GetLevelDescription(0), d = destination.GetLevelDescription(0);
             int[] pixels = GetColorIntArrayFromTexture(source);
+            source.UnlockRectangle(0);
             if (s.Width != d.Width || s.Height != d.Height)
             {
                 int[] scaled = new int[d.Width * d.Height];

@@ -5,7 +5,10 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+
+[assembly: InternalsVisibleTo("LanlaNor")]
 
 namespace SlimDX.Direct3D9
 {
@@ -200,7 +203,10 @@ namespace SlimDX.Direct3D9
         public Surface GetSurfaceLevel(int level) { return this.levels[level]; }
         public SurfaceDescription GetLevelDescription(int level) { return this.levels[level].Description; }
         public DataRectangle LockRectangle(int level, LockFlags flags) { return this.levels[level].LockRectangle(flags); }
-        public Result UnlockRectangle(int level) { return ResultCode.Success; }
+        public Result UnlockRectangle(int level) { Unlocking?.Invoke(this, level); return ResultCode.Success; }
+
+        /// <summary>Stand-in only (not public API): raised by UnlockRectangle, so a copy of locked pixels can be written back.</summary>
+        internal static Action<Texture, int> Unlocking;
 
         public static Texture FromFile(Device device, string fileName)
         {
