@@ -26,8 +26,9 @@ namespace LanlaNor.AnimationDesign
         int heightSegs = 1;
         bool facingInward;
 
+        // The body panel has no box button; Begin/Exit tick this one, which no panel shows.
         public CreateBoxOp(ModelDesigner modelDesigner)
-            : base(modelDesigner, null, null)
+            : base(modelDesigner, new System.Windows.Forms.CheckBox(), null)
         {
             this.objectName = "Box";
         }

@@ -17,13 +17,26 @@ namespace LanlaNor
     {
         #region textures
 
-        /// <summary>The pixels of level 0, row by row (index y * width + x), as ARGB ints.</summary>
+        /// <summary>
+        /// The pixels of level 0, row by row (index y * width + x), as ARGB ints. Level 0 is left
+        /// locked: the caller may write into the array, and unlocking level 0 writes it back.
+        /// </summary>
         public static int[] GetColorIntArrayFromTexture(Texture texture)
+        {
+            int[] pixels = ReadPixels(texture);
+            texture.LockRectangle(0, LockFlags.None);
+            Texture.Unlocking = WriteBackOnUnlock;
+            lock (lockedPixels) lockedPixels[texture] = pixels;
+            return pixels;
+        }
+
+        /// <summary>A copy of the pixels of level 0, row by row, as ARGB ints (the level is unlocked again).</summary>
+        private static int[] ReadPixels(Texture texture)
         {
             SurfaceDescription desc = texture.GetLevelDescription(0);
             int w = desc.Width, h = desc.Height;
             int[] pixels = new int[w * h];
-            DataRectangle rect = texture.LockRectangle(0, LockFlags.None);
+            DataRectangle rect = texture.LockRectangle(0, LockFlags.ReadOnly);
             byte[] row = new byte[Math.Max(rect.Pitch, w * 4)];
             for (int y = 0; y < h; y++)
             {
@@ -31,9 +44,7 @@ namespace LanlaNor
                 rect.Data.Read(row, 0, w * 4);
                 Buffer.BlockCopy(row, 0, pixels, y * w * 4, w * 4);
             }
-            // Level 0 stays locked: callers write into the array and then unlock, which writes it back.
-            Texture.Unlocking = WriteBackOnUnlock;
-            lock (lockedPixels) lockedPixels[texture] = pixels;
+            texture.UnlockRectangle(0);
             return pixels;
         }
 
@@ -57,8 +68,7 @@ namespace LanlaNor
         public static int[,] GetColorIntArrayFromTexture2(Texture texture)
         {
             SurfaceDescription desc = texture.GetLevelDescription(0);
-            int[] pixels = GetColorIntArrayFromTexture(texture);
-            texture.UnlockRectangle(0);
+            int[] pixels = ReadPixels(texture);
             int[,] result = new int[desc.Height, desc.Width];
             for (int y = 0; y < desc.Height; y++)
                 for (int x = 0; x < desc.Width; x++)
@@ -93,8 +103,7 @@ namespace LanlaNor
             if (source == null || destination == null)
                 return;
             SurfaceDescription s = source.GetLevelDescription(0), d = destination.GetLevelDescription(0);
-            int[] pixels = GetColorIntArrayFromTexture(source);
-            source.UnlockRectangle(0);
+            int[] pixels = ReadPixels(source);
             if (s.Width != d.Width || s.Height != d.Height)
             {
                 int[] scaled = new int[d.Width * d.Height];
@@ -153,7 +162,7 @@ namespace LanlaNor
         public static void GetBitmapFromTexture(Texture texture, Color backColor, ref Bitmap bitmap, out bool hasAlpha)
         {
             SurfaceDescription desc = texture.GetLevelDescription(0);
-            int[] pixels = GetColorIntArrayFromTexture(texture);
+            int[] pixels = ReadPixels(texture);
             hasAlpha = false;
             foreach (int p in pixels)
             {
@@ -209,7 +218,7 @@ namespace LanlaNor
             SurfaceDescription desc = texture.GetLevelDescription(0);
             if (desc.Format != Format.A8R8G8B8)
                 return false;
-            foreach (int p in GetColorIntArrayFromTexture(texture))
+            foreach (int p in ReadPixels(texture))
             {
                 if (((uint)p >> 24) != 0xFF)
                     return true;
