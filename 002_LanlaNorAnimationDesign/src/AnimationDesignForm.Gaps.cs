@@ -837,54 +837,20 @@ namespace LanlaNor.AnimationDesign
 		/// Check sources of the layout entries in radial menus: each is true while the form shows
 		/// its layout; writes are ignored.
 		/// </summary>
-		internal class IsLayout_Four : ReferenceContextBoolean
+		internal class IsLayout : ReferenceContextBoolean
 		{
-			private AnimationDesignForm mainForm;
-			public IsLayout_Four(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
-			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.Four; } set { } }
+			private Func<bool> isShown;
+			protected IsLayout(Func<bool> isShown) { this.isShown = isShown; }
+			public override bool value { get { return this.isShown(); } set { } }
 		}
-		internal class IsLayout_ThreeTop : ReferenceContextBoolean
-		{
-			private AnimationDesignForm mainForm;
-			public IsLayout_ThreeTop(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
-			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.ThreeTop; } set { } }
-		}
-		internal class IsLayout_ThreeBottom : ReferenceContextBoolean
-		{
-			private AnimationDesignForm mainForm;
-			public IsLayout_ThreeBottom(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
-			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.ThreeBottom; } set { } }
-		}
-		internal class IsLayout_ThreeLeft : ReferenceContextBoolean
-		{
-			private AnimationDesignForm mainForm;
-			public IsLayout_ThreeLeft(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
-			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.ThreeLeft; } set { } }
-		}
-		internal class IsLayout_ThreeRight : ReferenceContextBoolean
-		{
-			private AnimationDesignForm mainForm;
-			public IsLayout_ThreeRight(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
-			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.ThreeRight; } set { } }
-		}
-		internal class IsLayout_TwoHorizontal : ReferenceContextBoolean
-		{
-			private AnimationDesignForm mainForm;
-			public IsLayout_TwoHorizontal(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
-			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.TwoHorizontal; } set { } }
-		}
-		internal class IsLayout_TwoVertical : ReferenceContextBoolean
-		{
-			private AnimationDesignForm mainForm;
-			public IsLayout_TwoVertical(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
-			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.TwoVertical; } set { } }
-		}
-		internal class IsLayout_One : ReferenceContextBoolean
-		{
-			private AnimationDesignForm mainForm;
-			public IsLayout_One(AnimationDesignForm mainForm) { this.mainForm = mainForm; }
-			public override bool value { get { return this.mainForm.viewPorLayout == ViewPorLayout.One; } set { } }
-		}
+		internal class IsLayout_Four : IsLayout { public IsLayout_Four(AnimationDesignForm mainForm) : base(() => mainForm.viewPorLayout == ViewPorLayout.Four) { } }
+		internal class IsLayout_ThreeTop : IsLayout { public IsLayout_ThreeTop(AnimationDesignForm mainForm) : base(() => mainForm.viewPorLayout == ViewPorLayout.ThreeTop) { } }
+		internal class IsLayout_ThreeBottom : IsLayout { public IsLayout_ThreeBottom(AnimationDesignForm mainForm) : base(() => mainForm.viewPorLayout == ViewPorLayout.ThreeBottom) { } }
+		internal class IsLayout_ThreeLeft : IsLayout { public IsLayout_ThreeLeft(AnimationDesignForm mainForm) : base(() => mainForm.viewPorLayout == ViewPorLayout.ThreeLeft) { } }
+		internal class IsLayout_ThreeRight : IsLayout { public IsLayout_ThreeRight(AnimationDesignForm mainForm) : base(() => mainForm.viewPorLayout == ViewPorLayout.ThreeRight) { } }
+		internal class IsLayout_TwoHorizontal : IsLayout { public IsLayout_TwoHorizontal(AnimationDesignForm mainForm) : base(() => mainForm.viewPorLayout == ViewPorLayout.TwoHorizontal) { } }
+		internal class IsLayout_TwoVertical : IsLayout { public IsLayout_TwoVertical(AnimationDesignForm mainForm) : base(() => mainForm.viewPorLayout == ViewPorLayout.TwoVertical) { } }
+		internal class IsLayout_One : IsLayout { public IsLayout_One(AnimationDesignForm mainForm) : base(() => mainForm.viewPorLayout == ViewPorLayout.One) { } }
 		#endregion
 
 		#region Toolbar icon size

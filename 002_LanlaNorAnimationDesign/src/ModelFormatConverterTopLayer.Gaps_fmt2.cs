@@ -451,7 +451,7 @@ namespace LanlaNor.AnimationDesign
                                         float u, v;
                                         GetTextureCoord(vertex, poly, out vag, out u, out v);
                                         Vector3 p = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, world);
-                                        Vector3 n = My3DUtil.NormalizeVector3(Vector3.TransformNormal(GetNormal(vertex, poly), world));
+                                        Vector3 n = My3DUtil.NormalizeVector3(Vector3.TransformNormal(VertexNormalInPolygon(vertex, poly), world));
                                         sw.WriteLine(bone + " " + GetNoneTrimedFloatString(p.X) + " " + GetNoneTrimedFloatString(p.Y) + " " + GetNoneTrimedFloatString(p.Z) + " " +
                                             GetNoneTrimedFloatString(n.X) + " " + GetNoneTrimedFloatString(n.Y) + " " + GetNoneTrimedFloatString(n.Z) + " " +
                                             GetNoneTrimedFloatString(u) + " " + GetNoneTrimedFloatString(1f - v));
@@ -463,21 +463,6 @@ namespace LanlaNor.AnimationDesign
                     }
                     CopyTextureFiles(characterHolder, usedMaterials, AnimationStorer.GetFilePathFromFileFullName(fileName));
                 });
-            }
-
-            /// <summary>The normal of the vertex's smooth group that holds the polygon (the first group's when none does).</summary>
-            private static Vector3 GetNormal(BaseVertex vertex, BasePolygon poly)
-            {
-                BaseComponent component = vertex.component;
-                int index = vertex.vertexIndexInArray;
-                for (int j = 1; j < component.ar_VertexSmoothGroupInfos[index].numSmoothGroups; j++)
-                {
-                    if (VertexSmoothGroup.ContainsPoly(ref component.ar_VertexSmoothGroupInfos[index].smoothGroupsExtended[j - 1], poly))
-                    {
-                        return component.ar_VertexSmoothGroupInfos[index].smoothGroupsExtended[j - 1].normal;
-                    }
-                }
-                return component.ar_VertexSmoothGroupInfos[index].smoothGroup0.normal;
             }
 
             private partial class Collada

@@ -160,24 +160,6 @@ namespace LanlaNor.AnimationDesign
             public Vector2 uv0, uv1, uv2;
         }
 
-        /// <summary>UV of vertex v at the corner of poly (from the attaching group holding poly).</summary>
-        private static Vector2 CornerUV(BaseVertex v, BasePolygon poly)
-        {
-            BaseComponent c = v.component;
-            int i = v.vertexIndexInArray;
-            for (int g = 0; g < c.ar_VertexAttachingGroupInfos[i].numAttachingGroups; g++)
-            {
-                bool contains = g == 0
-                    ? VertexAttachingGroup.ContainsPoly(ref c.ar_VertexSmoothGroupInfos[i].smoothGroup0, ref c.ar_VertexAttachingGroupInfos[i].attachingGroup0, poly)
-                    : VertexAttachingGroup.ContainsPoly(ref c.ar_VertexAttachingGroupInfos[i].attachingGroupsExtended[g - 1], poly);
-                if (contains)
-                {
-                    return BaseVertex.GetUVValue(v, g);
-                }
-            }
-            return BaseVertex.GetUVValue(v, 0);
-        }
-
         /// <summary>The fan triangles of every visible polygon of c in world space.</summary>
         private static ArrayList BuildTriangles(Component c)
         {
@@ -195,9 +177,9 @@ namespace LanlaNor.AnimationDesign
                     Vector3 n = Vector3.Cross(t.p1 - t.p0, t.p2 - t.p0);
                     if (n.Length() < 1e-12f) continue;
                     t.normal = Vector3.Normalize(n);
-                    t.uv0 = CornerUV(verts[0], poly);
-                    t.uv1 = CornerUV(verts[k], poly);
-                    t.uv2 = CornerUV(verts[k + 1], poly);
+                    t.uv0 = BaseVertex.GetUVValue(verts[0], Util.GetAttachingGroupIndexOfPoly(verts[0], poly));
+                    t.uv1 = BaseVertex.GetUVValue(verts[k], Util.GetAttachingGroupIndexOfPoly(verts[k], poly));
+                    t.uv2 = BaseVertex.GetUVValue(verts[k + 1], Util.GetAttachingGroupIndexOfPoly(verts[k + 1], poly));
                     triangles.Add(t);
                 }
             }

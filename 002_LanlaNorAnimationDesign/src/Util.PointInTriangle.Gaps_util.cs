@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Index of the attaching group of v that holds poly (0 when none does).
         /// </summary>
-        static int GetAttachingGroupIndexOfPoly(BaseVertex v, BasePolygon poly)
+        internal static int GetAttachingGroupIndexOfPoly(BaseVertex v, BasePolygon poly)
         {
             BaseComponent c = v.component;
             int i = v.vertexIndexInArray;
