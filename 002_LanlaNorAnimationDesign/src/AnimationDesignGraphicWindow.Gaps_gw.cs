@@ -832,13 +832,16 @@ namespace LanlaNor.AnimationDesign
             this.UpdateAllViews();
         }
 
-        /// <summary>Saves every user setting file: preferences, hotkeys, radial menus and the custom settings.</summary>
+        /// <summary>Saves every user setting file: preferences, hotkeys, radial menus, the custom settings, tool texts, hot tools lists and the material library.</summary>
         public void SaveSettings()
         {
             SavePreferenceSettings();
             SaveHotKeySettings();
             SaveRadialMenuSettings();
             SaveCustomSettingsXml();
+            SaveCustomToolText();
+            SaveHotToolsListSettings();
+            SaveMaterialLibrary();
         }
 
         /// <summary>The Save User Settings command.</summary>

@@ -8,7 +8,7 @@ namespace LanlaNor.AnimationDesign
         /// Settings of the view corner gadgets: which corner slot (preference combo index) each of
         /// the four gadgets takes, and the view navigation each mouse button does on them.
         /// </summary>
-        public class ViewCornerGadgetManager
+        public partial class ViewCornerGadgetManager
         {
             public AnimationDesignGraphicWindow graphicWindow;
             public int ViewCornerGadget1Position;

@@ -35,19 +35,19 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Draws the meshes of one pass, when the viewport shows faces: opaque ones when opaquePass, transparent ones otherwise.
-        /// shadowHolderOnly draws only the objects that receive shadows; no object holds that role
-        /// here, so that pass draws nothing. The current tool draws its own meshes in the opaque pass.
+        /// shadowHolderOnly draws only the objects flagged as shadow holders, opaque or not.
+        /// The current tool draws its own meshes in the opaque pass.
         /// </summary>
         public void RenderMesh(bool opaquePass, bool shadowHolderOnly)
         {
-            if (shadowHolderOnly || !this.graphicWindow.CurrentPresentTarget.showPolygons)
+            if (!this.graphicWindow.CurrentPresentTarget.showPolygons)
             {
                 return;
             }
             foreach (CharacterHolder ch in this.AllCharacters)
             {
                 if (!IsRenderable(ch) || !ch.isMeshObject) continue;
-                if (ch.character.drawInTransparent == opaquePass) continue;
+                if (shadowHolderOnly ? !ch.isShadowHolder : ch.character.drawInTransparent == opaquePass) continue;
                 ch.Render(false, false);
             }
             if (opaquePass && this.currentOperation != null)

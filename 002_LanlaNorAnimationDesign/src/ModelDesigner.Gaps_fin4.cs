@@ -1,0 +1,156 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class ModelDesigner : IVertexSelector
+    {
+        #region clipboard
+
+        /// <summary>
+        /// File > Clipboard > Copy_Dae: the selected objects go to the clipboard folder as Collada
+        /// files, one document per object (Clipboard.dae, then Clipboard_1.dae, ...), skipping what
+        /// the OBJ copy skips.
+        /// </summary>
+        private void ClipboardCopy_Dae()
+        {
+            ArrayList selected = AllSelectedCharacters;
+            if (selected.Count == 0)
+            {
+                MessageBox.Show(mainForm, "No object is selected.", AbstractGraphicWindow.ProdName);
+                return;
+            }
+            try
+            {
+                int n = 0;
+                foreach (CharacterHolder ch in selected)
+                {
+                    if (ch.isInstance || ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
+                    {
+                        continue;
+                    }
+                    string fileName = n == 0 ? "Clipboard.dae" : "Clipboard_" + n + ".dae";
+                    ModelFormatConverterTopLayer.ExportToColladaFile(ch, Path.Combine(AbstractGraphicWindow.ClipboardFolderPath, fileName));
+                    n++;
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(mainForm, "The objects could not be copied.\n" + ex.Message, AbstractGraphicWindow.ProdName);
+            }
+        }
+
+        /// <summary>File > Clipboard > Copy_Fbx: the program has no FBX writer, so the user is told so.</summary>
+        private void ClipboardCopy_Fbx()
+        {
+            MessageBox.Show(mainForm, "Copying as FBX is not available.", AbstractGraphicWindow.ProdName);
+        }
+
+        public partial class ModelFormatConverterTopLayer
+        {
+            /// <summary>
+            /// Writes one scene object to a Collada file with the designer's DAE export options;
+            /// the images keep the objects' current texture paths, so no texture is copied.
+            /// </summary>
+            public static void ExportToColladaFile(BaseCharacterHolder characterHolder, string fileName)
+            {
+                SceneIO.FileFormatOptionSettingFormDerived.CustomSettings settings = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed;
+                Collada.ExportMiscInfo info = new Collada.ExportMiscInfo();
+                BaseCharacterHolder.CollectCommonExportingData(characterHolder, true, out info.frame_name_talble, out info.frame_component_table, out info.component_name_talble,
+                    out info.skinMaterial_name_talble, out info.txFileName_imageName_table, out info.txFileName_txFilenameNew_table, out info.usedMaterials);
+                info.characterHolder = characterHolder;
+                info.exportTexture = settings.daeExport_exportTexture;
+                info.exportVertexColor = settings.daeExport_exportVertexColor;
+                info.exportGrouping = settings.daeExport_exportGrouping;
+                info.flipV = settings.daeExport_flipTextureCoordV;
+                info.polylist = settings.daeExport_polylist;
+                info.rotationStyle = (RotationStyle)settings.daeExport_rotationStyle;
+                info.upAxisType = settings.daeExport_upAxisType == 0 ? UpAxisType.X_UP : (settings.daeExport_upAxisType == 2 ? UpAxisType.Z_UP : UpAxisType.Y_UP);
+                Collada.exportMiscInfo = info;
+                new Collada().Export(fileName, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, settings.daeExport_output_unit_term, settings.daeExport_output_unit);
+            }
+        }
+
+        #endregion
+
+        #region tool panels without an operation
+
+        private TerrainCtrl terrainCtrl;
+        private RandomMoveControl randomMoveControl;
+
+        /// <summary>Create > Terrain: shows (or hides) the terrain panel in the object tool panel, in object mode.</summary>
+        private void OpenTerrainCreateTool()
+        {
+            if (this.terrainCtrl == null)
+            {
+                this.terrainCtrl = new TerrainCtrl(mainForm, mainForm.bodyModControl);
+            }
+            OpenToolPanel(this.terrainCtrl, ObjectMode.body);
+        }
+
+        /// <summary>Random Move Vertex: shows (or hides) the random move panel in the object tool panel, in vertex mode.</summary>
+        private void OpenRandomMoveTool()
+        {
+            if (this.randomMoveControl == null)
+            {
+                this.randomMoveControl = new RandomMoveControl(mainForm, mainForm.bodyModControl);
+            }
+            OpenToolPanel(this.randomMoveControl, ObjectMode.vertex);
+        }
+
+        /// <summary>
+        /// Places panel over the other option panels of the object tool panel on first use, then
+        /// hides it when shown, else closes the current tool, switches to mode and shows it.
+        /// </summary>
+        private void OpenToolPanel(Control panel, ObjectMode mode)
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            if (panel.Parent == null)
+            {
+                panel.Location = new Point(0, 0);
+                mainForm.bodyModControl.gbxParams.Controls.Add(panel);
+            }
+            if (panel.Visible)
+            {
+                panel.Visible = false;
+                return;
+            }
+            CloseCurrentOperation();
+            if (this.currentObjectMode != mode)
+            {
+                this.CurrentObjectMode = mode;
+            }
+            panel.Visible = true;
+            panel.BringToFront();
+        }
+
+        #endregion
+
+        #region shadow holder flag
+
+        private void SetShadowHolderFlag() { SetShadowHolderFlag(true, false); }
+        private void ClearShadowHolderFlag() { SetShadowHolderFlag(false, false); }
+        private void ToggleShadowHolderFlag() { SetShadowHolderFlag(false, true); }
+
+        /// <summary>Sets, clears or toggles (toggle) the shadow holder flag of the selected mesh objects.</summary>
+        private void SetShadowHolderFlag(bool value, bool toggle)
+        {
+            if (UIProcessBlocked) return;
+            foreach (CharacterHolder ch in AllSelectedCharacters)
+            {
+                if (!ch.isMeshObject) continue;
+                ch.isShadowHolder = toggle ? !ch.isShadowHolder : value;
+                ch.modified = true;
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+    }
+}
