@@ -65,7 +65,11 @@ namespace LanlaNor.AnimationDesign
             this.txt = txt;
             this.presentDecimalPlaces = presentDecimalPlaces;
 
-            mainForm.onUnitSettingChanged += new OnUnitSettingChanged(OnUnitSettingChanged);
+            // A box made without a form (TxtCtrlPair passes none) does not follow the unit setting.
+            if (mainForm != null)
+            {
+                mainForm.onUnitSettingChanged += new OnUnitSettingChanged(OnUnitSettingChanged);
+            }
 
             this.txt.KeyPress += new KeyPressEventHandler(txt_KeyPress);
             this.txt.GotFocus += new EventHandler(txt_GotFocus);
