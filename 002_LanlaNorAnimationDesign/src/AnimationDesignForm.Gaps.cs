@@ -483,8 +483,12 @@ namespace LanlaNor.AnimationDesign
 				new Guid("5c0f1b7e-2f61-4f52-9a43-4854424f5850"), new Size(217, 400));
 		}
 
+		/// <summary>
+		/// The graphic window's start-up (settings, design mode, tools) runs when the form loads.
+		/// </summary>
 		private void AnimationDesignForm_Load(object sender, EventArgs e)
 		{
+			((AnimationDesignGraphicWindow)this.graphicWindow).mainForm_Load();
 			this.canRenderOnceInternal = true;
 		}
 

@@ -477,6 +477,7 @@ namespace LanlaNor.AnimationDesign
 			
 			// Modelling Control Bottom Bar
 			modellingControlBottomBar = new ModellingControlBottomBar(this);
+			this.Controls.Add(modellingControlBottomBar);
 			
 			modellingControlBottomBar.onSnappingOptionChanged = new ModellingControlBottomBar.OnSnappingOptionChanged(OnSnappingOptionChangedInButtonControl);
 			modellingControlBottomBar.onSymmetryOptionChanged = new ModellingControlBottomBar.OnSymmetryOptionChanged(OnSymmetryOptionChangedInButtonControl);

@@ -152,6 +152,17 @@ namespace LanlaNor.AnimationDesign
                     {
                         return null;
                     }
+                    // The face sets of every geometry read become its point and face lists.
+                    foreach (Library_geometries lg in ar_library_geometries)
+                    {
+                        foreach (Geometry geometry in lg.ar_geometry)
+                        {
+                            if (geometry.mesh != null)
+                            {
+                                geometry.mesh.ConvertToMeshData();
+                            }
+                        }
+                    }
                     Model model = new Model();
                     model.colladaObj = this;
                     foreach (Node node in visualScene.ar_node)

@@ -34,6 +34,11 @@ namespace LanlaNor.AnimationDesign
                 host.Controls.Add(this.sceneExplorerControl);
             }
 
+            // Soft selection reads its falloff from the form's soft selection panel.
+            SoftSelectionControl softSelectionControl = this.mainForm.modellingSoftSelectionControl;
+            this.softSelectionClerk = new VertexSoftSelectionClerk(softSelectionControl.panelCurve, softSelectionControl.cbxVertexSoftSelectionEnable,
+                softSelectionControl.nudFallOut, softSelectionControl.panelWeightParent_FallOut, softSelectionControl.panelWeightChild_FallOut);
+
             this.streamLineEngine = new StreamLineEngine(this);
             this.radialMenuManager = new RadialMenuManager(this);
 

@@ -467,7 +467,7 @@ namespace LanlaNor.AnimationDesign
                                 vertexIndex[vertex] = nextIndex++;
                             }
                             // As in the library export, the winding turns when the matrix isn't left-handed (first vertex kept).
-                            bool reverse = !My3DUtil.IsMatrixLeftHanded(m);
+                            bool reverse = !My3DUtil.IsMatrixLeftHanded(component.frame.CombinedTransformationMatrix);
                             foreach (BasePolygon poly in component.ar_Polys)
                             {
                                 BaseVertex[] vertexs = BasePolygon.GetVertexArray(poly);

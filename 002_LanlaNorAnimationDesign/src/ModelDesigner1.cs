@@ -94,7 +94,6 @@ namespace LanlaNor.AnimationDesign
                 commonToolsGroupItmes.Add(retVal[25]);
                 commonToolsGroupItmes.Add(retVal[26]);
                 commonToolsGroupItmes.Add(retVal[27]);
-                commonToolsGroupItmes.Add(retVal[28]);
             }
 
 

@@ -42,6 +42,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     return characters;
                 }
+                ToFaceLists(object_OBJ);
                 string baseName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
                 for (int i = 0; i < object_OBJ.objectNames.Count; i++)
                 {
@@ -54,6 +55,41 @@ namespace LanlaNor.AnimationDesign
                     characters.Add(this.ConvertOBJObjectToCharacterHolder(object_OBJ, i, name, scale, smIn, false));
                 }
                 return characters;
+            }
+
+            /// <summary>
+            /// The scene reader keeps each object's faces as FaceInts arrays with per-face numbers;
+            /// BuildComponentFromOBJ reads them as the library reader gives them: lists of index
+            /// arrays, smoothing groups, group lists and materials, over one point list.
+            /// </summary>
+            private static void ToFaceLists(Object_OBJ obj)
+            {
+                obj.vPoints = (Vector3[])obj.ar_vPoints[0];
+                obj.vTexturePoints = (Vector3[])obj.ar_vTexturePoints[0];
+                obj.vNormals = (Vector3[])obj.ar_vNormals[0];
+                for (int i = 0; i < obj.objectNames.Count; i++)
+                {
+                    FaceInts[] faces = (FaceInts[])obj.ar_arFaceIndices[i], uvws = (FaceInts[])obj.ar_arFaceUVWs[i], normals = (FaceInts[])obj.ar_arFaceNormals[i];
+                    int[] smooth = (int[])obj.ar_faceSmoothGroups[i], groups = (int[])obj.ar_arPolyGroups[i], materials = (int[])obj.ar_faceMaterials[i];
+                    ArrayList existingGroups = (ArrayList)obj.ar_existingPolyGroups[i];
+                    ArrayList lFaces = new ArrayList(), lUVWs = new ArrayList(), lNormals = new ArrayList(), lSmooth = new ArrayList(), lGroups = new ArrayList(), lMaterials = new ArrayList();
+                    for (int f = 0; faces != null && f < faces.Length; f++)
+                    {
+                        lFaces.Add(FaceInts.GetPoints(ref faces[f]));
+                        lUVWs.Add(uvws != null ? FaceInts.GetPoints(ref uvws[f]) : null);
+                        lNormals.Add(normals != null ? FaceInts.GetPoints(ref normals[f]) : null);
+                        lSmooth.Add(smooth != null ? smooth[f] : 0);
+                        lGroups.Add(groups != null && groups[f] > -1 ? new ArrayList { existingGroups[groups[f]] } : null);
+                        int m = materials != null ? materials[f] : 0;
+                        lMaterials.Add(m > 0 ? obj.skinMaterials[m - 1] : (m < 0 ? obj.skinMaterialsInPending[-m - 1] : null));
+                    }
+                    obj.ar_arFaceIndices[i] = lFaces;
+                    obj.ar_arFaceUVWs[i] = lUVWs;
+                    obj.ar_arFaceNormals[i] = lNormals;
+                    obj.ar_faceSmoothGroups[i] = lSmooth;
+                    obj.ar_arPolyGroups[i] = lGroups;
+                    obj.ar_faceMaterials[i] = lMaterials;
+                }
             }
 
             /// <summary>

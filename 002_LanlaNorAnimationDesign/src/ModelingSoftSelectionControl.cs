@@ -44,6 +44,11 @@ namespace LanlaNor.AnimationDesign
     public class SoftSelectionControl : ModelingSoftSelectionControl
     {
         public CheckBox cbxVertexSoftSelectionEnable;
+        /// <summary>The falloff curve the designer's soft selection clerk draws and edits, and its falloff distance with its weight bar.</summary>
+        public Panel panelCurve;
+        public NumericUpDown nudFallOut;
+        public Panel panelWeightParent_FallOut;
+        public Panel panelWeightChild_FallOut;
         private RadioButton rdbSurface;
         private RadioButton rdbSpherical;
         private AnimationDesignForm mainForm;
@@ -68,9 +73,36 @@ namespace LanlaNor.AnimationDesign
             this.rdbSpherical.Name = "rdbSpherical";
             this.rdbSpherical.Size = new System.Drawing.Size(176, 20);
             this.rdbSpherical.Text = "Spherical";
+            this.panelCurve = new Panel();
+            this.panelCurve.BackColor = System.Drawing.Color.WhiteSmoke;
+            this.panelCurve.Location = new System.Drawing.Point(8, 150);
+            this.panelCurve.Name = "panelCurve";
+            this.panelCurve.Size = new System.Drawing.Size(176, 88);
+            this.nudFallOut = new NumericUpDown();
+            this.nudFallOut.DecimalPlaces = 2;
+            this.nudFallOut.Location = new System.Drawing.Point(8, 244);
+            this.nudFallOut.Maximum = 100000;
+            this.nudFallOut.Name = "nudFallOut";
+            this.nudFallOut.Size = new System.Drawing.Size(176, 20);
+            this.nudFallOut.Value = 1;
+            this.panelWeightParent_FallOut = new Panel();
+            this.panelWeightChild_FallOut = new Panel();
+            this.panelWeightParent_FallOut.BackColor = System.Drawing.Color.DarkSlateGray;
+            this.panelWeightParent_FallOut.Controls.Add(this.panelWeightChild_FallOut);
+            this.panelWeightParent_FallOut.Location = new System.Drawing.Point(8, 266);
+            this.panelWeightParent_FallOut.Name = "panelWeightParent_FallOut";
+            this.panelWeightParent_FallOut.Size = new System.Drawing.Size(176, 10);
+            this.panelWeightChild_FallOut.BackColor = System.Drawing.Color.Gray;
+            this.panelWeightChild_FallOut.Location = new System.Drawing.Point(0, 0);
+            this.panelWeightChild_FallOut.Name = "panelWeightChild_FallOut";
+            this.panelWeightChild_FallOut.Size = new System.Drawing.Size(0, 10);
             this.Controls.Add(this.cbxVertexSoftSelectionEnable);
             this.Controls.Add(this.rdbSurface);
             this.Controls.Add(this.rdbSpherical);
+            this.Controls.Add(this.panelCurve);
+            this.Controls.Add(this.nudFallOut);
+            this.Controls.Add(this.panelWeightParent_FallOut);
+            this.Size = new System.Drawing.Size(192, 284);
             this.Name = "SoftSelectionControl";
             this.ResumeLayout(false);
             this.mainForm.SetShiftFocusControl(this);

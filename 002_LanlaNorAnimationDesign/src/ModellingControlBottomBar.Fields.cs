@@ -5,9 +5,8 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class ModellingControlBottomBar
     {
-        // NOTE: this bar has no InitializeComponent; the controls below are declared with the types
-        // their uses imply, but nothing creates or lays them out yet (the designer code is missing),
-        // and the *_H/*_V/*_S layout records are never captured.
+        // NOTE: the controls below are created in ModellingControlBottomBar.Designer.cs; the *_H/*_V
+        // layout records are never captured.
         private AnimationDesignForm mainForm;
 
         private AnimationDesignGraphicWindow graphicWindow
@@ -20,7 +19,24 @@ namespace LanlaNor.AnimationDesign
 
         public ModellingControlBottomBar(AnimationDesignForm mainForm)
         {
+            InitializeComponent();
+
             this.mainForm = mainForm;
+
+            // The absolute and offset fields take numbers in the current unit.
+            ntxtXAbs = new NumericalTextBox(txtXAbs, mainForm);
+            ntxtYAbs = new NumericalTextBox(txtYAbs, mainForm);
+            ntxtZAbs = new NumericalTextBox(txtZAbs, mainForm);
+            ntxtXOffset = new NumericalTextBox(txtXOffset, mainForm);
+            ntxtYOffset = new NumericalTextBox(txtYOffset, mainForm);
+            ntxtZOffset = new NumericalTextBox(txtZOffset, mainForm);
+
+            // The stepping panels keep their designed bounds for when they are moved out of the bar.
+            panelStepping_S = panelStepping.Bounds;
+            panelSteppings1_S = panelSteppings1.Bounds;
+            panelSteppings2_S = panelSteppings2.Bounds;
+
+            SetToolStripMenuClickEvents();
         }
 
         // Callbacks set by the main form.

@@ -12,6 +12,7 @@ namespace LanlaNor.AnimationDesign
         public UVUnwrapForm()
         {
             InitializeComponent();
+            CreateCursors();
             cbts = new ArrayList();
             topControls = new ArrayList();
             // The picture box is the UV window: every mouse handler and the render target work on it.

@@ -100,6 +100,7 @@ namespace LanlaNor.AnimationDesign
         {
             if (e.Button != MouseButtons.Right || !UserToolWindowCustomizeEnabled) return;
             contextMenuFromObject = this;
+            InitializeMenus();
             SetMenuDropDownDirection(mnu_level_table);
             contextMenuStrip1.Show(Cursor.Position);
         }

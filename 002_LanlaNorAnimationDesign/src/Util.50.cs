@@ -176,6 +176,9 @@ namespace LanlaNor.AnimationDesign
                 // vertex passed in for reference.
                 oldVert.UpdateGroupingsAfterPolysRemoved(null);  //these edges are unconnected from the new polys created and need to be removed is smoothing group info
                 newVert.AssignEdges(arNewEdgesForVert);
+                // The split poly and its two new edges at this corner now run through the new vertex.
+                foreach (Edge e in arNewEdgesForVert) { if (e.GetVertA() == oldVert) e.SetVertA(newVert); if (e.GetVertB() == oldVert) e.SetVertB(newVert); }
+                poly.ReplaceVertex(oldVert, newVert);
                 newVert.UpdateGroupingsAfterPolysRemoved(oldVert); //these edges are UNCONNECTED from the old polys and need to be removed from smoothing groups
 
                 SetNewVertexSymmetryNatrue(newVert, oldVert);

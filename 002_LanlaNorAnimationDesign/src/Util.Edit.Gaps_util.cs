@@ -8,7 +8,7 @@ namespace LanlaNor.AnimationDesign
     public partial class Util
     {
         /// <summary>
-        /// Puts the edges of the chain in walking order, each sharing a vertex with the next,
+        /// Puts the edges of the chain in walking order, each running on (VertA) from the previous one's VertB,
         /// starting with the chain's first edge and leaving it through its vertB, so two chains
         /// copied from each other pair entry by entry.
         /// </summary>
@@ -43,7 +43,13 @@ namespace LanlaNor.AnimationDesign
                 }
                 rest.Remove(next);
                 ordered.Add(next);
-                end = BaseEdge.GetVertA(next) == end ? BaseEdge.GetVertB(next) : BaseEdge.GetVertA(next);
+                // Each edge is turned to run on from the previous one's VertB.
+                if (BaseEdge.GetVertA(next) != end)
+                {
+                    BaseEdge.SetVertB(next, BaseEdge.GetVertA(next));
+                    BaseEdge.SetVertA(next, end);
+                }
+                end = BaseEdge.GetVertB(next);
             }
             edgeChain.Clear();
             edgeChain.AddRange(ordered);

@@ -17,7 +17,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// The face edges FindCutsForObjectB tests, and the index ranges it splits them into.
         /// </summary>
-        public static ArrayList es;
+        public static ArrayList es = new ArrayList();
         public static System.Collections.Concurrent.OrderablePartitioner<Tuple<int, int>> esPartitioner;
 
         /// <summary>

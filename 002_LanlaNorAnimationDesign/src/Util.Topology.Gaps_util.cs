@@ -110,9 +110,12 @@ namespace LanlaNor.AnimationDesign
             poly.skinMaterial = material;
             BasePolygon.SetPolygonVertices(poly, verts);
             BasePolygon.AssignEdges(poly, edges);
-            foreach (BaseEdge e in edges)
+            for (int i = 0; i < n; i++)
             {
-                if (BaseEdge.GetPolyA(e) == null)
+                BaseEdge e = (BaseEdge)edges[i];
+                // On an edge still held on both sides (a polygon being replaced), the new polygon
+                // takes the side of the one that runs the edge the same way.
+                if (BaseEdge.GetPolyA(e) == null || (BaseEdge.GetPolyB(e) != null && RunsFromTo(BaseEdge.GetPolyA(e), verts[i], verts[(i + 1) % n])))
                 {
                     BaseEdge.SetPolyA(e, poly);
                 }
@@ -133,6 +136,14 @@ namespace LanlaNor.AnimationDesign
                 BaseVertex.AssignAttachingSmoothGroup(v);
             }
             createdPoly = poly;
+        }
+
+        /// <summary>Whether polygon p has corner b right after corner a.</summary>
+        static bool RunsFromTo(BasePolygon p, BaseVertex a, BaseVertex b)
+        {
+            BaseVertex[] pv = BasePolygon.GetVertexArray(p);
+            int k = Array.IndexOf(pv, a);
+            return k > -1 && pv[(k + 1) % pv.Length] == b;
         }
 
         public static void RebuildSymmetrySide(Component component, bool positiveSide)

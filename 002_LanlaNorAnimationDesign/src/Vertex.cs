@@ -317,14 +317,18 @@ namespace LanlaNor
         /// </summary>
         public static void ReplacePoly(BaseVertex vertex, int polyOld, int polyNew)
         {
-            FillAttachingGroupPolyArrayListFromSmoothGroup(vertex);
-            for (int i = 0; i < NumVsg(vertex); i++)
+            // The parallel subdivision build reaches one vertex from several polygons at once.
+            lock (vertex)
             {
-                VertexSmoothGroup.ReplacePoly(ref Vsg(vertex, i), polyNew, polyOld);
-            }
-            for (int i = 0; i < NumVag(vertex); i++)
-            {
-                VertexAttachingGroup.ReplacePoly(ref Vag(vertex, i), polyNew, polyOld);
+                FillAttachingGroupPolyArrayListFromSmoothGroup(vertex);
+                for (int i = 0; i < NumVsg(vertex); i++)
+                {
+                    VertexSmoothGroup.ReplacePoly(ref Vsg(vertex, i), polyNew, polyOld);
+                }
+                for (int i = 0; i < NumVag(vertex); i++)
+                {
+                    VertexAttachingGroup.ReplacePoly(ref Vag(vertex, i), polyNew, polyOld);
+                }
             }
         }
         public static void ReplacePoly(BaseVertex vertex, BasePolygon polyOld, BasePolygon polyNew)

@@ -254,6 +254,7 @@ namespace LanlaNor.AnimationPlay
 		public AnimationPlayGraphicWindow(BaseAppForm mainForm, Control ourRenderTarget)
 			: base((GraphicForm)mainForm, ourRenderTarget)
 		{
+			CreateCursorsAndTimer();
 		}
 		#endregion
 

@@ -292,13 +292,13 @@ namespace LanlaNor.AnimationDesign
 				switch(j)
 				{
 					case 0:
-						row["Name"]=(BoneAction.Type.NoType).ToString(); 
+						row["Name"]=(BoneAction.Type.Standard).ToString(); 
 						break; 
 					case 1:
-						row["Name"]=(BoneAction.Type.PoseAction).ToString(); 
+						row["Name"]=(BoneAction.Type.Engaged).ToString(); 
 						break; 
 					case 2: 
-						row["Name"]=(BoneAction.Type.KeyFrameAction).ToString(); 
+						row["Name"]=(BoneAction.Type.Embeded).ToString(); 
 						break; 
 				}
 				typeTable.Rows.Add(row); 
@@ -560,7 +560,7 @@ namespace LanlaNor.AnimationDesign
 				if(!shared)
 				{
 					DataSet individualDataSet=GetCharacterIndividualDataSet(characterID);
-					DeleteActionEntryInIndividualDataSet(individualDataSet, characterID, "", "", engageID, ((BoneAction.Type.PoseAction).ToString()));
+					DeleteActionEntryInIndividualDataSet(individualDataSet, characterID, "", "", engageID, ((BoneAction.Type.Engaged).ToString()));
 					WriteCharacterIndividualDataSet(individualDataSet); 
 					MessageBox.Show("fdsf"); 
 					return; 
@@ -612,7 +612,7 @@ namespace LanlaNor.AnimationDesign
 				{
 
 					DataSet individualDataSet=GetCharacterIndividualDataSet(char_id);
-					DeleteActionEntryInIndividualDataSet(individualDataSet, char_id, "", "", engageID, ((BoneAction.Type.PoseAction).ToString()));
+					DeleteActionEntryInIndividualDataSet(individualDataSet, char_id, "", "", engageID, ((BoneAction.Type.Engaged).ToString()));
 					WriteCharacterIndividualDataSet(individualDataSet); 
 
 				}

@@ -135,6 +135,8 @@ namespace LanlaNor.AnimationPlay
                     // The original rate is kept so SetSpeed always scales from it rather than
                     // compounding earlier speed changes.
                     secondsPerTimeScaleOriginal = value.secondsPerTimeScale;
+                    // The play length comes with the action, as read from the library.
+                    maxActionKeyTime = value.maxActionKeyTime;
                 }
             }
         }

@@ -807,6 +807,86 @@ namespace LanlaNor.AnimationPlay
         //取得指定的角色动画集对应的AnimationPlaySet
         public static AnimationPlaySet GetAnimationSet(DataSet dsAnimationPlaySetList, DataTable dtStudioList, String studioName, String projectName, String groupName, String setName)
         {
+            // Rebuilds the set AddAnimationPlayDataSet wrote: master characters with their
+            // placement and camera, engaged characters as hints, and the animation infos. The
+            // characters and bone actions themselves are made by the player from the library.
+            String studioGuid = FindStudioGuid(dtStudioList, studioName);
+            foreach (DataRow dr in dsAnimationPlaySetList.Tables["PlaySetTable"].Rows)
+            {
+                if (((String)dr["StudioGuid"]).Equals(studioGuid) && ((String)dr["ProjectName"]).Equals(projectName) && ((String)dr["GroupName"]).Equals(groupName) && ((String)dr["SetName"]).Equals(setName))
+                {
+                    DataSet dsAnimationPlay = GetAnimationPlayDataSet((int)dr["SetID"]);
+                    if (dsAnimationPlay == null)
+                    {
+                        return null;
+                    }
+                    AnimationPlaySet playSet = new AnimationPlaySet();
+                    playSet.setGuid = (String)dr["SetGuid"];
+                    Hashtable masterInfos = new Hashtable();
+                    foreach (DataRow drC in dsAnimationPlay.Tables["CharacterInfoTable"].Rows)
+                    {
+                        int parentID = (int)drC["ParentCharacterInfoID"];
+                        if (parentID == -1)
+                        {
+                            Matrix m = new Matrix();
+                            m.M11 = (float)drC["StartMatrixM11"]; m.M12 = (float)drC["StartMatrixM12"]; m.M13 = (float)drC["StartMatrixM13"]; m.M14 = (float)drC["StartMatrixM14"];
+                            m.M21 = (float)drC["StartMatrixM21"]; m.M22 = (float)drC["StartMatrixM22"]; m.M23 = (float)drC["StartMatrixM23"]; m.M24 = (float)drC["StartMatrixM24"];
+                            m.M31 = (float)drC["StartMatrixM31"]; m.M32 = (float)drC["StartMatrixM32"]; m.M33 = (float)drC["StartMatrixM33"]; m.M34 = (float)drC["StartMatrixM34"];
+                            m.M41 = (float)drC["StartMatrixM41"]; m.M42 = (float)drC["StartMatrixM42"]; m.M43 = (float)drC["StartMatrixM43"]; m.M44 = (float)drC["StartMatrixM44"];
+                            MasterCharacterInfo mci = new MasterCharacterInfo((String)drC["CharacterName"], (String)drC["CharacterGuid"], (String)drC["MeshGuid"], m, (float)drC["StartScale"]);
+                            mci.maxNumSimutaneousEmbededAnimations = (int)drC["MaxNumSimuEmbededAnis"];
+                            if (drC["EyePtX"] != DBNull.Value)
+                            {
+                                mci.cameraSetting = new CharacterInfo.CameraSetting(
+                                    new Vector3((float)drC["EyePtX"], (float)drC["EyePtY"], (float)drC["EyePtZ"]),
+                                    new Vector3((float)drC["LookAtPtX"], (float)drC["LookAtPtY"], (float)drC["LookAtPtZ"]),
+                                    new Vector3((float)drC["EyeUpX"], (float)drC["EyeUpY"], (float)drC["EyeUpZ"]));
+                            }
+                            mci.characterInfoID = (int)drC["CharacterInfoID"];
+                            masterInfos[mci.characterInfoID] = mci;
+                            playSet.characterInfos.Add(mci);
+                        }
+                        else if (masterInfos[parentID] != null)
+                        {
+                            // Engaged rows follow their master, as AddAnimationPlayDataSet numbers them.
+                            MasterCharacterInfo parent = (MasterCharacterInfo)masterInfos[parentID];
+                            CharacterInfo ci = new CharacterInfo((String)drC["CharacterName"], (String)drC["CharacterGuid"], (String)drC["MeshGuid"]);
+                            ci.characterInfoID = (int)drC["CharacterInfoID"];
+                            ci.parentCharacterInfoID = parentID;
+                            if (parent.hintEngageCharacterInfos == null)
+                            {
+                                parent.hintEngageCharacterInfos = new ArrayList();
+                            }
+                            parent.hintEngageCharacterInfos.Add(ci);
+                        }
+                    }
+                    foreach (DataRow drA in dsAnimationPlay.Tables["AnimationInfoTable"].Rows)
+                    {
+                        MasterCharacterInfo mci = (MasterCharacterInfo)masterInfos[(int)drA["CharacterInfoID"]];
+                        if (mci == null)
+                        {
+                            continue;
+                        }
+                        BoneAction.Type type = (BoneAction.Type)Enum.Parse(typeof(BoneAction.Type), (String)drA["AnimationTypeString"]);
+                        AnimationInfo ai;
+                        if (type == BoneAction.Type.Embeded)
+                        {
+                            ai = new EmbededAnimationInfo(mci, (String)drA["AnimationName"], (String)drA["AnimationGuid"], type);
+                        }
+                        else
+                        {
+                            ai = new MainAnimationInfo(mci, (String)drA["AnimationName"], (String)drA["AnimationGuid"], type);
+                        }
+                        ai.restoreToDesignedGroundHeightOnActivated = (Boolean)drA["MaintainDesignHeight"];
+                        ai.supressMainActionSound = (Boolean)drA["SupressMainActionSound"];
+                        ai.strKey = (String)drA["KeyboardKey"];
+                        ai.key = ai.strKey == String.Empty ? SlimDX.DirectInput.Key.Space : (SlimDX.DirectInput.Key)Enum.Parse(typeof(SlimDX.DirectInput.Key), ai.strKey);
+                        ai.speed = (float)drA["Speed"];
+                        mci.animationInfos.Add(ai);
+                    }
+                    return playSet;
+                }
+            }
             return null;
         }
     }

@@ -183,6 +183,7 @@ namespace LanlaNor.AnimationPlay
 				if (value != null)
 				{
 					secondsPerTimeScaleOriginal = value.secondsPerTimeScale;
+					maxActionKeyTime = value.maxActionKeyTime;
 					
 					// A new blending object is built for each frame in the action whenever the
 					// action is set, so objects from an earlier action are dropped.

@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>
+    /// Mono's WinForms is not safe to use from parallel threads, so tests that make a graphic
+    /// window run alone.
+    /// </summary>
+    [CollectionDefinition("GraphicWindow", DisableParallelization = true)]
+    public class GraphicWindowCollection
+    {
+    }
+
+    [Collection("GraphicWindow")]
+    public class AnimationTests
+    {
+        /// <summary>A window with a (stand-in) device, as the designer and player make it.</summary>
+        internal static BaseGraphicWindow NewWindow()
+        {
+            BaseGraphicWindow window = new BaseGraphicWindow(new GraphicForm(null), new Control());
+            window.soundManager = new BaseSoundManager();
+            window.NumLights = 8;
+            window.defaultPresentTarget.ChangeDevice();
+            return window;
+        }
+
+        internal static LightCharacter NewLight(BaseGraphicWindow window)
+        {
+            LightCharacter light = new LightCharacter(7, 0, Guid.NewGuid().ToString(), false, "Lamp", "Light", "Lights",
+                Guid.NewGuid().ToString(), false, null, null, window, true, false);
+            light.InitializeCharacter(window.device);
+            return light;
+        }
+
+        /// <summary>Adds a key for the frame to the character's action.</summary>
+        internal static void Key(Character character, FrameDerived frame, int time, Matrix matrix, Vector3 scale)
+        {
+            FrameAction frameAction = (FrameAction)character.boneAction.frameActionsHashtable[frame];
+            FrameActionStep step = new FrameActionStep(time);
+            step.parent = frameAction;
+            step.boneActionSettings.matrix = matrix;
+            step.boneActionSettings.vScale = scale;
+            frameAction.steps.Add(step);
+            character.boneAction.SortTime();
+        }
+
+        static Vector3 Origin(Matrix m) { return new Vector3(m.M41, m.M42, m.M43); }
+
+        [Fact]
+        public void CharacterIsCreatedFromTextXFile()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "lanlanor_x_" + Guid.NewGuid().ToString("N"));
+            // The importer splits the path at a backslash and joins it again with Path.Combine.
+            Directory.CreateDirectory(root + "/m\\");
+            try
+            {
+                File.WriteAllText(root + "/m\\/tri.x", "xof 0303txt 0032\nMesh {\n 3;\n 0.0;0.0;0.0;,\n 2.0;0.0;0.0;,\n 0.0;4.0;0.0;;\n 1;\n 3;0,1,2;;\n}\n");
+                // The thumbnail reads the file under the name as given (the same file on Windows).
+                File.Copy(root + "/m\\/tri.x", root + "/m\\tri.x", true);
+                StandardCharacter character;
+                string name;
+                System.Drawing.Bitmap bitmap;
+                Assert.True(AnimationStorer.CreateCharacterFromFile(root + "/m\\tri.x", NewWindow(), false, out character, out name, out bitmap));
+
+                Assert.Equal("tri", name);
+                Assert.Equal(128, bitmap.Width);
+                Assert.Single(character.allFrames);
+                Assert.Equal(3, character.frameRoot.MeshContainer.MeshData.Mesh.VertexCount);
+                Assert.Equal(1, character.frameRoot.MeshContainer.MeshData.Mesh.FaceCount);
+                Assert.Equal(new Vector3(1, 2, 0), character.ObjectCenter);
+                Assert.Equal(Math.Sqrt(5), character.ObjectRadius, 4);
+                Assert.Single(((FrameAction)character.boneAction.frameActionsHashtable[character.frameRoot]).steps);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void TwoKeyActionAtHalfTimePutsBoneHalfway()
+        {
+            LightCharacter light = NewLight(NewWindow());
+            FrameDerived bone = light.GetFrame("Bone_Second");
+            Key(light, bone, 40, Matrix.RotationZ((float)Math.PI / 2) * Matrix.Translation(10, 0, 0), new Vector3(3, 1, 1));
+
+            light.UpdateCharacter(20);
+            Matrix half = bone.TransformMatrixPrev;
+            Assert.Equal(5f, half.M41, 4);
+            Assert.Equal(Math.Cos(Math.PI / 4), half.M11, 4);
+            Assert.Equal(Math.Sin(Math.PI / 4), half.M12, 4);
+            Assert.Equal(2f, bone.vScale.X, 4);
+
+            // Past the last key the bone holds the last key; before the first it holds the first.
+            light.UpdateCharacter(60);
+            Assert.Equal(10f, bone.TransformMatrixPrev.M41, 4);
+            Assert.Equal(1f, bone.TransformMatrixPrev.M12, 4);
+            light.UpdateCharacter(0);
+            Assert.Equal(0f, bone.TransformMatrixPrev.M41, 4);
+            Assert.Equal(1f, bone.vScale.X, 4);
+        }
+
+        [Fact]
+        public void ChildFrameWorldMatrixFollowsParent()
+        {
+            LightCharacter light = NewLight(NewWindow());
+            FrameDerived bone = light.GetFrame("Bone_Second");
+            Key(light, light.frameRoot, 40, Matrix.RotationY((float)Math.PI / 2) * Matrix.Translation(0, 3, 0), new Vector3(2, 2, 2));
+            Key(light, bone, 40, Matrix.Translation(10, 0, 0), new Vector3(1, 1, 1));
+
+            light.UpdateCharacter(40);
+            Matrix world = light.ObjectMatrix;
+            // The root turns the bone's offset from +X to -Z, lifts it by 3 and stretches it by its scale 2.
+            Vector3 expected = Vector3.TransformCoordinate(new Vector3(0, 3, -20), world);
+            Vector3 actual = Origin(bone.CombinedTransformationMatrix);
+            Assert.Equal(expected.X, actual.X, 3);
+            Assert.Equal(expected.Y, actual.Y, 3);
+            Assert.Equal(expected.Z, actual.Z, 3);
+            // The parent's scale does not scale the child itself.
+            Matrix relative = bone.CombinedTransformationMatrix * Matrix.Invert(world);
+            Assert.Equal(1f, new Vector3(relative.M11, relative.M12, relative.M13).Length(), 4);
+        }
+
+        [Fact]
+        public void BlendingMixesPoseWithBlendingCharacter()
+        {
+            BaseGraphicWindow window = NewWindow();
+            LightCharacter light = NewLight(window);
+            FrameDerived bone = light.GetFrame("Bone_Second");
+            Key(light, bone, 40, Matrix.Translation(10, 0, 0), new Vector3(1, 1, 1));
+            light.CreateAnimationBlendingCharacter(false);
+            light.animationBlendingCharacter.UpdateCharacter(0);
+
+            light.animationBlendingPos = 0.25f;
+            light.Update(40, window.soundManager, Matrix.Identity, false, false, true, false, false, false);
+            Assert.Equal(7.5f, bone.TransformMatrixPrev.M41, 4);
+
+            light.animationBlendingPos = 0;
+            light.Update(40, window.soundManager, Matrix.Identity, false, false, true, false, false, false);
+            Assert.Equal(10f, bone.TransformMatrixPrev.M41, 4);
+        }
+    }
+}

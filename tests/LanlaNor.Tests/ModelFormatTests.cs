@@ -1,0 +1,200 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+using Converter = LanlaNor.AnimationDesign.ModelDesigner.ModelFormatConverterTopLayer;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>
+    /// Model formats: each file written by the program's exporters is read back by its importers.
+    /// The designer's main form does not build headless yet, so the entries the menus call are
+    /// reached from a designer made without its constructor; private steps (the scene OBJ
+    /// export, the library OBJ writer, the readers behind dialogs) are called by reflection.
+    /// </summary>
+    public class ModelFormatTests : IDisposable
+    {
+        // A quad and a triangle sharing an edge, a texture point per corner (Y up, right-handed).
+        const string Mesh = "o Plane\nv 0 0 0\nv 2 0 0\nv 2 0 -3\nv 0 0 -3\nv 1 1 -4\n" +
+            "vt 0 0\nvt 1 0\nvt 1 1\nvt 0 1\nvt 0.5 0.25\nf 1/1 2/2 3/3 4/4\nf 4/4 3/3 5/5\n";
+        // The same mesh in the program's left-handed space (Z negated).
+        static readonly string[] MeshPositions = { "0 0 0", "0 0 3", "1 1 4", "2 0 0", "2 0 3" };
+
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        readonly string folder = Path.Combine(Path.GetTempPath(), "mf_" + Guid.NewGuid().ToString("N"));
+        readonly ModelDesigner designer = Designer();
+
+        public ModelFormatTests() { Directory.CreateDirectory(folder); }
+
+        public void Dispose()
+        {
+            // The library OBJ writer puts its material file beside the folder on Mono (see ObjLibraryWriterKeepsTextureCoords).
+            File.Delete(AnimationStorer.GetFilePathFromFileFullName(File_("lib.obj")) + "lib.mtl");
+            Directory.Delete(folder, true);
+        }
+
+        static ModelDesigner Designer()
+        {
+            ModelDesigner md = (ModelDesigner)FormatterServices.GetUninitializedObject(typeof(ModelDesigner));
+            md.mainForm = (AnimationDesignForm)FormatterServices.GetUninitializedObject(typeof(AnimationDesignForm));
+            GC.SuppressFinalize(md.mainForm);
+            // CharacterHolder's constructor reads this menu item.
+            typeof(AnimationDesignForm).GetField("mnuSharpEdgesOnOnNewObject", Any).SetValue(md.mainForm, new MenuItem());
+            return md;
+        }
+
+        static object Call(object target, string name, params object[] args)
+        {
+            MethodInfo m = target.GetType().GetMethods(Any).First(x => x.Name == name && x.GetParameters().Length == args.Length);
+            return m.Invoke(target, args);
+        }
+
+        static object Nested(Type outer, string name, params object[] args)
+        {
+            Type t = outer.GetNestedType(name, Any);
+            return args.Length == 0 ? Activator.CreateInstance(t, true) : Activator.CreateInstance(t, Any, null, args, null);
+        }
+
+        string File_(string name, string text = null)
+        {
+            string file = Path.Combine(folder, name);
+            if (text != null) File.WriteAllText(file, text);
+            return file;
+        }
+
+        ArrayList ImportObj(string file)
+        {
+            return new Converter(designer).ImportOBJ(file, 1f);
+        }
+
+        static BaseComponent Only(IList characters)
+        {
+            BaseCharacterHolder ch = (BaseCharacterHolder)Assert.Single(characters);
+            return (BaseComponent)Assert.Single(ch.components);
+        }
+
+        static Vector3 Pos(BaseComponent c, BaseVertex v)
+        {
+            return Vector3.TransformCoordinate(c.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX, c.frame.CombinedTransformationMatrix);
+        }
+
+        static string[] Positions(BaseComponent c)
+        {
+            return c.ar_Vertexs.Take(c.totalNumVertexs).Select(v => Pos(c, v)).Select(p => p.X.ToString("0.###") + " " + p.Y.ToString("0.###") + " " + p.Z.ToString("0.###")).OrderBy(s => s).ToArray();
+        }
+
+        // The texture coordinate of the mesh's top vertex (the triangle's apex).
+        static string ApexUV(BaseComponent c)
+        {
+            BaseVertex apex = c.ar_Vertexs.Take(c.totalNumVertexs).Single(v => Pos(c, v).Y > 0.5f);
+            VertexAttachingGroup g = c.ar_VertexAttachingGroupInfos[apex.vertexIndexInArray].attachingGroup0;
+            return g.u.ToString("0.###") + " " + g.v.ToString("0.###");
+        }
+
+        static int[] PolygonSizes(BaseComponent c)
+        {
+            return c.ar_Polys.Take(c.totalNumPolys).Select(p => BasePolygon.GetVertexArray(p).Length).OrderBy(n => n).ToArray();
+        }
+
+        [Fact]
+        public void ObjImportBuildsMeshWithTextureCoords()
+        {
+            BaseComponent c = Only(new Converter(designer).ImportOBJ(File_("in.obj", Mesh), 2f));
+
+            Assert.Equal(new[] { "0 0 0", "0 0 6", "2 2 8", "4 0 0", "4 0 6" }, Positions(c));
+            Assert.Equal(new[] { 3, 4 }, PolygonSizes(c));
+            Assert.Equal("0.5 0.25", ApexUV(c));
+        }
+
+        [Fact]
+        public void ObjSceneExportThenImportGivesSameMesh()
+        {
+            ArrayList characters = ImportObj(File_("in.obj", Mesh));
+            object sceneIO = Nested(typeof(ModelDesigner), "SceneIO", designer);
+            Call(sceneIO, "ExportOBJ", characters, File_("out.obj"), 1f);
+
+            BaseComponent c = Only(ImportObj(File_("out.obj")));
+            Assert.Equal(MeshPositions, Positions(c));
+            Assert.Equal(new[] { 3, 4 }, PolygonSizes(c));
+        }
+
+        [Fact]
+        public void ObjLibraryWriterKeepsTextureCoords()
+        {
+            // The writer behind the library's OBJ export (whose public entry asks for a file). Its
+            // material file goes to GetFilePathFromFileFullName(file) + name, a folder path
+            // ending in '\', which Mono does not map: the .mtl lands beside the folder.
+            ArrayList characters = ImportObj(File_("in.obj", Mesh));
+            using (StreamWriter writer = new StreamWriter(File_("lib.obj")))
+            {
+                Call(new ModelFormatConverter(null), "ExportToOBJ", characters, File_("lib.obj"), writer, true, false, true, false, 1f, false, false,
+                    (int)Converter.UpAxisType.Y_UP, false, null);
+            }
+
+            BaseComponent c = Only(ImportObj(File_("lib.obj")));
+            Assert.Equal(MeshPositions, Positions(c));
+            Assert.Equal("0.5 0.25", ApexUV(c));
+        }
+
+        [Fact]
+        public void ThreeDsExportThenImportGivesSameMesh()
+        {
+            Converter converter = new Converter(designer);
+            converter.Export3ds(ImportObj(File_("in.obj", Mesh)), File_("out.3ds"), true);
+
+            // As Import3ds, without its options dialog.
+            Converter.Object_3ds object_3ds = new Converter.Object_3ds();
+            object_3ds.filename = File_("out.3ds");
+            using (FileStream st = new FileStream(File_("out.3ds"), FileMode.Open, FileAccess.Read))
+            {
+                Call(converter, "ReadMainChunk", Call(converter, "ReadChunkInfo", st), st, object_3ds);
+            }
+            BaseCharacterHolder holder = (BaseCharacterHolder)Call(converter, "Convert3dsObjectToCharacterHolder", object_3ds, "Plane", false);
+            Matrix axis = Matrix.Identity;
+            axis.M22 = 0f; axis.M23 = 1f; axis.M32 = 1f; axis.M33 = 0f;
+            converter.DoCommonImportTask(holder, true, axis, true, true);
+
+            BaseComponent c = Only(new[] { holder });
+            Assert.Equal(MeshPositions, Positions(c));
+            Assert.Equal(new[] { 3, 3, 3 }, PolygonSizes(c));
+            Assert.Equal("0.5 0.25", ApexUV(c));
+        }
+
+        [Fact]
+        public void ColladaClipboardCopyReadsBack()
+        {
+            Converter.ExportToColladaFile((BaseCharacterHolder)ImportObj(File_("in.obj", Mesh))[0], File_("out.dae"));
+
+            // As ImportCollada, without its options dialog.
+            Type collada = typeof(Converter).GetNestedType("Collada", Any);
+            collada.GetField("importMiscInfo", Any).SetValue(null, Nested(collada, "ImportMiscInfo"));
+            object reader = Nested(typeof(Converter), "Collada");
+            Call(reader, "Read", File_("out.dae"));
+            object[] args = { designer, new ArrayList(), "Plane", null };
+            BaseComponent c = Only(new[] { (BaseCharacterHolder)Call(reader, "CreateCharacter", args) });
+
+            Assert.Equal(5, c.totalNumVertexs);
+            Assert.Equal(new[] { 3, 4 }, PolygonSizes(c));
+        }
+
+        [Fact]
+        public void Md5MeshReadPlacesVerticesAtBindPose()
+        {
+            string md5 = "MD5Version 10\ncommandline \"\"\nnumJoints 1\nnumMeshes 1\njoints {\n \"root\" -1 ( 1 2 3 ) ( 0 0 0 )\n}\n" +
+                "mesh {\n shader \"skin.tga\"\n numverts 3\n vert 0 ( 0 0 ) 0 1\n vert 1 ( 1 0 ) 1 1\n vert 2 ( 0 1 ) 2 1\n" +
+                " numtris 1\n tri 0 0 2 1\n numweights 3\n weight 0 0 1.0 ( 0 0 0 )\n weight 1 0 1.0 ( 1 0 0 )\n weight 2 0 1.0 ( 0 1 0 )\n}\n";
+            Converter.Object_3ds object_3ds = (Converter.Object_3ds)Call(Nested(typeof(Converter), "Object_md5", null, File_("in.md5mesh", md5)), "ReadMeshes", "Skin");
+
+            Converter.Mesh_3ds mesh = (Converter.Mesh_3ds)Assert.Single(object_3ds.meshes);
+            // The triangle's corners 0, 2, 1 become points 0, 1, 2.
+            Assert.Equal(new[] { new Vector3(1, 2, 3), new Vector3(1, 3, 3), new Vector3(2, 2, 3) }, mesh.points);
+            Assert.Equal(new[] { 0, 1, 2 }, mesh.faceIndices);
+        }
+    }
+}

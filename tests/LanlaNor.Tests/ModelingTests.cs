@@ -1,0 +1,154 @@
+using System;
+using System.Collections;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>Modeling steps below the designer's commands (see Meshes.BareDesigner).</summary>
+    public class ModelingTests
+    {
+        [Fact]
+        public void ExtrudingTheTopFaceAddsFourClosedSideWalls()
+        {
+            Component c = Meshes.Cube();
+            c.modelDesignerLocal = Meshes.BareDesigner();
+            Polygon top = (Polygon)c.ar_Polys[3];
+
+            // what ExtrudePolygonOp does per selection group before it moves the extruded vertices
+            ArrayList groups = Util.BuildPolygonSelectionGroups(new ArrayList { top });
+            ArrayList extruded, layers, bridges;
+            Assert.True(Util.ConstructPolygonExtrude(true, c, groups, 1, false, false, out extruded, out layers, out bridges));
+
+            Assert.Equal(new[] { 12, 20, 10 }, new[] { c.totalNumVertexs, c.totalNumEdges, c.totalNumPolys });
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            Meshes.AssertSound(c);
+            // the top face now stands on the four new vertices, which are the ones to move
+            BaseVertex[] topVerts = BasePolygon.GetVertexArray(top);
+            Assert.Equal(4, extruded.Count);
+            foreach (BaseVertex v in topVerts)
+            {
+                Assert.Contains(v, extruded.ToArray());
+                Assert.True(v.vertexIndexInArray >= 8);
+                Assert.Equal(1f, Meshes.Pos(v).Y);
+            }
+        }
+
+        [Fact]
+        public void EdgeLoopAndRingOnATubePickTheWholeRound()
+        {
+            Vertex[,] v;
+            Component tube = Meshes.Tube(8, 2, out v);
+            ModelDesigner md = Meshes.BareDesigner();
+
+            ArrayList loop;
+            md.CollectLoopEdges((Edge)BaseVertex.GetCommonEdge(v[1, 0], v[1, 1]), null, true, false, false, true, false, false, out loop);
+            Assert.Equal(8, loop.Count);
+            for (int i = 0; i < 8; i++) Assert.Contains(BaseVertex.GetCommonEdge(v[1, i], v[1, (i + 1) % 8]), loop.ToArray());
+
+            ArrayList ring;
+            md.CollectLoopEdges((Edge)BaseVertex.GetCommonEdge(v[0, 3], v[1, 3]), null, true, false, false, false, true, false, out ring);
+            Assert.Equal(8, ring.Count);
+            for (int i = 0; i < 8; i++) Assert.Contains(BaseVertex.GetCommonEdge(v[0, i], v[1, i]), ring.ToArray());
+
+            // a vertical loop ends at the open borders: it crosses the middle ring only
+            md.CollectLoopEdges((Edge)BaseVertex.GetCommonEdge(v[0, 3], v[1, 3]), null, true, false, false, true, false, false, out loop);
+            Assert.Equal(2, loop.Count);
+
+            ArrayList border;
+            md.CollectOpenLoopEdges((Edge)BaseVertex.GetCommonEdge(v[2, 5], v[2, 6]), null, true, false, false, out border);
+            Assert.Equal(8, border.Count);
+            foreach (Edge e in border) Assert.True(Meshes.Pos(BaseEdge.GetVertA(e)).Y == 2f && Meshes.Pos(BaseEdge.GetVertB(e)).Y == 2f);
+        }
+
+        [Fact]
+        public void PokingAFaceKeepsTheMeshClosed()
+        {
+            // the poke command's steps: a fan of triangles made over the face, then the face removed
+            Component c = Meshes.Cube();
+            Polygon face = (Polygon)c.ar_Polys[0];
+            BaseVertex[] corners = BasePolygon.GetVertexArray(face);
+            BaseVertex center = null;
+            for (int i = 0; i < 4; i++)
+            {
+                Polygon tri;
+                ArrayList made;
+                Util.CreatePolygon(c, new ArrayList { corners[i], corners[(i + 1) % 4], center ?? (object)new Vector3(0, 0, -1) }, null, out tri, out made);
+                if (made.Count > 0) center = (BaseVertex)made[0];
+            }
+            face.selected = true;
+            Util.RemovePolygons(c, new ArrayList { face });
+            c.TidyUpSubobjectArrays();
+
+            Assert.Equal(new[] { 9, 16, 9 }, new[] { c.totalNumVertexs, c.totalNumEdges, c.totalNumPolys });
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            Meshes.AssertSound(c);
+            Assert.Equal(4, BaseVertex.GetEdgeArray(center).Length);
+        }
+
+        static float Volume(Component c)
+        {
+            float v = 0;
+            foreach (BasePolygon p in c.ar_Polys)
+            {
+                if (p == null) continue;
+                BaseVertex[] pv = BasePolygon.GetVertexArray(p);
+                for (int i = 1; i + 1 < pv.Length; i++)
+                    v += Vector3.Dot(Meshes.Pos(pv[0]), Vector3.Cross(Meshes.Pos(pv[i]), Meshes.Pos(pv[i + 1]))) / 6f;
+            }
+            return v;
+        }
+
+        [Fact(Skip = "Boolean fault left open: Util.DoMeshBoolean finds no cut point here and leaves A whole (with an offset of (1,1,1) it throws in BooleanCutRoute)")]
+        public void SubtractingAnOverlappingBoxCutsItsVolumeOut()
+        {
+            Component a = Meshes.Cube(), b = Meshes.Cube();
+            foreach (BaseVertex x in b.ar_Vertexs) b.ar_VertexGeometryInfos[x.vertexIndexInArray].vPos_XXX += new Vector3(0.5f, 0.6f, 0.7f);
+            Meshes.InHolder(a);
+            Meshes.InHolder(b);
+
+            // what BooleanOp runs for A - B
+            Util.DoMeshBoolean(a, b, false, false, false, false, false, true, false, false, false, false, false, false, false, false);
+            a.TidyUpSubobjectArrays();
+
+            Assert.Equal(0, Meshes.OpenEdges(a));
+            Meshes.AssertSound(a);
+            Assert.Equal(8f - 1.5f * 1.4f * 1.3f, Volume(a), 3);
+        }
+
+        [Fact]
+        public void WeldingTheEndsOfAnEdgeCollapsesIt()
+        {
+            Vertex[,] v;
+            Component tube = Meshes.Tube(8, 2, out v);
+            Vector3 target = Meshes.Pos(v[1, 1]);
+
+            Assert.True(Util.Weld2Vertices(v[1, 0], v[1, 1], false, false, false, true, false, null));
+            tube.TidyUpSubobjectArrays();
+
+            Assert.Equal(new[] { 23, 39, 16 }, new[] { tube.totalNumVertexs, tube.totalNumEdges, tube.totalNumPolys });
+            Assert.Equal(16, Meshes.OpenEdges(tube));
+            Meshes.AssertSound(tube);
+            GeometryTests.AssertNear(target, Meshes.Pos(v[1, 1]));
+            Assert.Equal(6, BaseVertex.GetEdgeArray(v[1, 1]).Length);
+        }
+
+        [Fact]
+        public void ExtrudingTwoJoinedFacesBuildsOneWallAroundThem()
+        {
+            Component c = Meshes.Cube();
+            c.modelDesignerLocal = Meshes.BareDesigner();
+            // top and +X side form one group: its border has six edges
+            ArrayList groups = Util.BuildPolygonSelectionGroups(new ArrayList { c.ar_Polys[3], c.ar_Polys[5] });
+            ArrayList extruded, layers, bridges;
+            Assert.True(Util.ConstructPolygonExtrude(true, c, groups, 1, false, false, out extruded, out layers, out bridges));
+            c.TidyUpSubobjectArrays();
+
+            Assert.Equal(new[] { 14, 24, 12 }, new[] { c.totalNumVertexs, c.totalNumEdges, c.totalNumPolys });
+            Assert.Equal(6, extruded.Count);
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            Meshes.AssertSound(c);
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using LanlaNor.AnimationDesign;
+using LanlaNor.AnimationPlay;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    [Collection("LibraryStore")]
+    public class PlayerTests
+    {
+        /// <summary>Runs body with the library store (ApplicationFolderPathData) under a fresh temp folder.</summary>
+        static void InTempStore(Action body)
+        {
+            string root = Path.Combine(Path.GetTempPath(), "lanlanor_play_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            string oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "cfg"));
+            try
+            {
+                body();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
+                Directory.Delete(root, true);
+            }
+        }
+
+        /// <summary>
+        /// Mono writes the store's backslash paths as single file names but reads them back as
+        /// folders; this copies each such file to the folder path, as Windows sees it.
+        /// </summary>
+        static void NestBackslashFiles()
+        {
+            string root = Path.GetDirectoryName(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"));
+            foreach (string file in Directory.GetFiles(root))
+            {
+                string nested = Path.Combine(root, Path.GetFileName(file).Replace('\\', '/'));
+                if (nested != file)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(nested));
+                    File.Copy(file, nested, true);
+                }
+            }
+        }
+
+        [Fact]
+        public void PlayerPlaysLibraryAnimationOverTime()
+        {
+            InTempStore(() =>
+            {
+                BaseGraphicWindow window = AnimationTests.NewWindow();
+                LightCharacter light = AnimationTests.NewLight(window);
+                FrameDerived bone = light.GetFrame("Bone_Second");
+                DataSet dsCharacter = AnimationStorer.CreateCharacterIndividualDataSet(7);
+                int frameID = 0;
+                AnimationStorer.FillFrameTable(light.frameRoot, ref frameID, -1, dsCharacter.Tables["FrameTable"], new ArrayList());
+                AnimationTests.Key(light, bone, 40, Matrix.Translation(10, 0, 0), new Vector3(1, 1, 1));
+                light.boneAction.secondsPerTimeScale = 0.05f; // as the designer's time scaler sets it
+                string guid = Guid.NewGuid().ToString();
+                AnimationSaveForm.AddAnimationIntoCharacterAnimationCollection(dsCharacter, light, window, BoneAction.Type.Standard,
+                    0.05f, guid, "Swing", "Moves");
+                int actionID = (int)dsCharacter.Tables["ActionTable"].Rows[0]["ID"];
+
+                // What the player does for each character and animation of a play set.
+                MasterCharacterInfo info = new MasterCharacterInfo("Lamp", light.characterGuid, light.meshGUID, Matrix.Identity, 1f);
+                info.character = light;
+                light.CreateAnimationBlendingCharacter(false);
+                MainAnimationInfo animation = new MainAnimationInfo(info, "Swing", guid, BoneAction.Type.Standard);
+                info.animationInfos.Add(animation);
+                animation.BoneAction = AnimationStorer.CreacteBoneActionFromDataSet(null, dsCharacter, light, actionID, window,
+                    window.soundManager, null, false, false);
+                info.SetDefaultAnimationInfo();
+
+                // 0.05 s per time scale: one second is time 20 of the 40 long action.
+                info.Update(1f, window, false);
+                Assert.Equal(5f, bone.TransformMatrixPrev.M41, 3);
+                // Keys ease in and out by default, so three quarters of the time is 87% of the way.
+                info.Update(1.5f, window, false);
+                Assert.Equal(8.708f, bone.TransformMatrixPrev.M41, 2);
+                // A pause holds the pose while the clock runs on.
+                info.Pause();
+                info.Update(1.9f, window, false);
+                Assert.Equal(8.708f, bone.TransformMatrixPrev.M41, 2);
+            });
+        }
+
+        [Fact]
+        public void StorerReopensPlaySetItSaved()
+        {
+            InTempStore(() =>
+            {
+                DataSet list = CharacterAnimationPlayStorer.GetAnimationPlayBaseDataSet();
+                DataTable studios = new DataTable("StudioTable");
+                studios.Columns.Add("Name", typeof(string));
+                studios.Columns.Add("GUID", typeof(string));
+                studios.Rows.Add("Studio", Guid.NewGuid().ToString());
+                CharacterAnimationPlayStorer.CreateNewProjectEntry(list, studios, "Studio", "Project");
+                CharacterAnimationPlayStorer.CreateNewGroupEntry(list, studios, "Studio", "Project", "Group");
+
+                AnimationPlaySet set = new AnimationPlaySet();
+                MasterCharacterInfo lamp = new MasterCharacterInfo("Lamp", "lamp-guid", "mesh-guid", Matrix.Translation(1, 2, 3), 1.5f);
+                lamp.cameraSetting = new CharacterInfo.CameraSetting(new Vector3(0, 5, -10), new Vector3(0, 1, 0), new Vector3(0, 1, 0));
+                MainAnimationInfo walk = new MainAnimationInfo(lamp, "Walk", "walk-guid", BoneAction.Type.Standard);
+                walk.strKey = "W";
+                walk.speed = 2f;
+                lamp.animationInfos.Add(walk);
+                lamp.animationInfos.Add(new EmbededAnimationInfo(lamp, "Wave", "wave-guid", BoneAction.Type.Embeded));
+                set.characterInfos.Add(lamp);
+                set.characterInfos.Add(new MasterCharacterInfo("Box", "box-guid", "box-mesh", Matrix.Identity, 1f));
+                CharacterAnimationPlayStorer.AddAnimationPlayDataSet(list, studios, false, "Studio", "Project", "Group", "Show", set);
+                NestBackslashFiles();
+
+                AnimationPlaySet read = CharacterAnimationPlayStorer.GetAnimationSet(CharacterAnimationPlayStorer.GetAnimationPlayBaseDataSet(),
+                    studios, "Studio", "Project", "Group", "Show");
+
+                Assert.NotNull(read);
+                Assert.Equal(2, read.characterInfos.Count);
+                MasterCharacterInfo readLamp = (MasterCharacterInfo)read.characterInfos[0];
+                Assert.Equal("lamp-guid", readLamp.characterGuid);
+                Assert.Equal(3f, readLamp.startMatrix.M43);
+                Assert.Equal(1.5f, readLamp.startScale);
+                Assert.Equal(-10f, readLamp.cameraSetting.vEyePoint.Z);
+                Assert.Equal(2, readLamp.animationInfos.Count);
+                MainAnimationInfo readWalk = Assert.IsType<MainAnimationInfo>(readLamp.animationInfos[0]);
+                Assert.Equal("walk-guid", readWalk.aniGuid);
+                Assert.Equal("W", readWalk.strKey);
+                Assert.Equal(SlimDX.DirectInput.Key.W, readWalk.key);
+                Assert.Equal(2f, readWalk.speed);
+                Assert.IsType<EmbededAnimationInfo>(readLamp.animationInfos[1]);
+                Assert.Equal("box-guid", ((MasterCharacterInfo)read.characterInfos[1]).characterGuid);
+            });
+        }
+    }
+}
