@@ -1,0 +1,42 @@
+using SlimDX.Direct3D9;
+
+namespace LanlaNor.AnimationDesign
+{
+    public partial class AnimationDesignGraphicWindow
+    {
+        /// <summary>
+        /// The three other viewports (panel2 to panel4, added by the form) get their devices when
+        /// the default one is made.
+        /// </summary>
+        protected override void CreateExtraRenderWindows(int deviceOrdinal, DeviceType deviceType, CreateFlags createFlags, PresentParameters presentParameters)
+        {
+            for (int i = 1; i < presentTargets.Count; i++)
+            {
+                ((PresentTarget)presentTargets[i]).CreateDevice(deviceOrdinal, deviceType, createFlags, presentParameters);
+            }
+        }
+
+        /// <summary>
+        /// One viewport's frame: the gradient background, the scene, the camera focus plane, the
+        /// view spin circle and the corner gadgets on top.
+        /// </summary>
+        protected override void Render()
+        {
+            device.Clear(ClearFlags.Target | ClearFlags.ZBuffer | ClearFlags.Stencil, sceneWindowBackColor, 1, 0);
+            device.BeginScene();
+
+            RenderViewportColor();
+            Character.UpdateEffectValues(this);
+            RenderObjects();
+            RenderViewportCameraFocusPointPlane();
+            RenderViewSpinCircle();
+            RenderViewCornerGadgets();
+
+            // As in the base window, a lost device only flags the target for later recovery.
+            if (device.EndScene() == ResultCode.DeviceLost)
+            {
+                CurrentPresentTarget.SetDeviceLostFlag();
+            }
+        }
+    }
+}
