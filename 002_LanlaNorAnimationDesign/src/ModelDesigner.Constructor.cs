@@ -34,6 +34,20 @@ namespace LanlaNor.AnimationDesign
                 host.Controls.Add(this.sceneExplorerControl);
             }
 
+            // The transform manager reads snapping and pivot options from the form's bottom bar.
+            this.transformManager.modellingControlBottomBar = this.mainForm.modellingControlBottomBar;
+
+            // The numeric move/rotate/scale input sits in its (auto-scrolling) docking window and
+            // follows that window's width.
+            this.transformManager.manipulationInputControl = new ManipulationInputControl(this.mainForm);
+            if (this.mainForm.dockPanelManipulationInput != null)
+            {
+                Control host = this.mainForm.dockPanelManipulationInput.ControlContainer;
+                if (host == null) host = this.mainForm.dockPanelManipulationInput;
+                host.Controls.Add(this.transformManager.manipulationInputControl);
+                this.transformManager.manipulationInputControl.SetSizeEventControl();
+            }
+
             // Soft selection reads its falloff from the form's soft selection panel.
             SoftSelectionControl softSelectionControl = this.mainForm.modellingSoftSelectionControl;
             this.softSelectionClerk = new VertexSoftSelectionClerk(softSelectionControl.panelCurve, softSelectionControl.cbxVertexSoftSelectionEnable,

@@ -329,8 +329,8 @@ namespace LanlaNor.AnimationDesign
 
             public FaceCutPoint(FaceEdge edge, Face face)
             {
-                this.edge = edge;
-                this.face = face;
+                // edge and face only name the pair being tested: the caller sets the one field
+                // (vertex, edge or face) the point lies on.
             }
 
             public FaceCutPoint(FaceEdge edge, Face face, CutPointTarget cutPointTarget, CutPointTarget cutPointTargetOnBooleanObject)

@@ -5,8 +5,9 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class UVUnwrapForm
     {
-        // NOTE: UVUnwrapForm has no constructor here; nothing creates the window, brushes, cursors
-        // or the free-form manipulator below yet, so they stay null until that code exists.
+        // The constructor (UVUnwrapForm.Members.cs) makes the cursors, the free-form manipulator and
+        // the UV window with its colours (CreateUVWindow); UpdateRenderTarget makes the Direct2D objects
+        // and brushes on the first render.
 
         // The window the UV layout is drawn in, and the drawing resources (Direct2D on it, GDI+ as fallback).
         internal System.Windows.Forms.Control ctrlUVWindow;
@@ -110,7 +111,8 @@ namespace LanlaNor.AnimationDesign
         // View, tools and items
         private ViewOption viewOption;
         private FreeFormManipulator freeFormManipulator;
-        internal ObjectMode objectMode;
+        // The sub-object mode follows the checked mode button (vertex when none other is).
+        internal ObjectMode objectMode { get { return cbxEdge.Checked ? ObjectMode.edge : cbxPolygon.Checked ? ObjectMode.polygon : cbxIsland.Checked ? ObjectMode.island : ObjectMode.vertex; } }
         private ArrayList cbts;
         private ArrayList topControls;
         private System.Windows.Forms.MenuStrip menuStrip1;
@@ -151,10 +153,11 @@ namespace LanlaNor.AnimationDesign
         internal bool itemPosChanged;
         private bool isAnySelectionOperatorKeyDownOnLMBDown;
         private bool inRelaxingMode;
-        internal bool inFreeFormMode;
-        private bool inVertexMoveMode;
-        private bool inDragManipulationMode;
-        internal bool updateOnMouseUpOnly;
+        internal bool inFreeFormMode { get { return rdbFreeForm.Checked; } }
+        private bool inVertexMoveMode { get { return rdbMove.Checked; } }
+        // A press on an item may drag it in the move and free-form tools.
+        private bool inDragManipulationMode { get { return inVertexMoveMode || inFreeFormMode; } }
+        internal bool updateOnMouseUpOnly { get { return mnuUpdateOnMouseUpOnly.Checked; } }
         private bool formMinized;
         internal bool FlipStateUpdateNeeded;
 

@@ -51,7 +51,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>A dashed brush circle of the given radius (before GUI scaling), SizeAll when it cannot be drawn.</summary>
         private static Cursor CreateCircleCursor(int radius)
         {
-            return AnimationDesignGraphicWindow.CreateBrushCursor((int)(My3DUtil.GUIScale * radius + 0.5f), System.Drawing.Color.White).cursor;
+            return AnimationDesignGraphicWindow.CreateBrushCursor((int)(My3DUtil.GUIScale * radius + 0.5f), System.Drawing.Color.White).cursor ?? Cursors.SizeAll;
         }
     }
 }

@@ -15,13 +15,7 @@ namespace LanlaNor.AnimationDesign
             CreateCursors();
             cbts = new ArrayList();
             topControls = new ArrayList();
-            // The picture box is the UV window: every mouse handler and the render target work on it.
-            ctrlUVWindow = pictureBox1;
-            pictureBox1.MouseDown += new MouseEventHandler(pictureBox1_MouseDown);
-            pictureBox1.MouseMove += new MouseEventHandler(pictureBox1_MouseMove);
-            pictureBox1.MouseUp += new MouseEventHandler(pictureBox1_MouseUp);
-            pictureBox1.MouseWheel += new MouseEventHandler(pictureBox1_MouseWheel);
-            pictureBox1.MouseEnter += new EventHandler(pictureBox1_MouseEnter);
+            CreateUVWindow();
             FormClosing += new FormClosingEventHandler(UVUnwrapForm_FormClosing);
             FormClosed += new FormClosedEventHandler(UVUnwrapForm_FormClosed);
             Resize += new EventHandler(UVUnwrapForm_Resize);

@@ -42,6 +42,8 @@ namespace LanlaNor.AnimationDesign
                 maxX = maxY = maxZ = float.MinValue;
                 foreach (BaseVertex v in vertices)
                 {
+                    // vertices the operation removed or moved to the other component are gone
+                    if (v.component != component || v.vertexIndexInArray >= component.ar_Vertexs.Length || component.ar_Vertexs[v.vertexIndexInArray] != v) continue;
                     Vector3 w = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX, world);
                     vertexWorldPositions[v.vertexIndexInArray] = w;
                     minX = Math.Min(minX, w.X); minY = Math.Min(minY, w.Y); minZ = Math.Min(minZ, w.Z);

@@ -91,7 +91,7 @@ namespace LanlaNor.AnimationDesign
             for (int pass = 0; pass < 2; pass++)
             {
                 BooleanBlockUnit own = pass == 0 ? bluA : bluB, other = pass == 0 ? bluB : bluA;
-                foreach (FaceEdge fe in own.faceEdges)
+                foreach (FaceEdge fe in other.faceEdges)
                 {
                     foreach (FaceCutPoint cp in fe.cutPoints)
                     {

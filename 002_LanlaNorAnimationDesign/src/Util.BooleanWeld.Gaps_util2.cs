@@ -88,33 +88,42 @@ namespace LanlaNor.AnimationDesign
             return null;
         }
 
-        /// <summary>Edge counterpart of PickBooleanSideVertex, through the split-edge link.</summary>
-        static Edge PickBooleanSideEdge(Edge e, Component component, ArrayList polys, bool inPolys)
+        /// <summary>
+        /// The open edges at the welded vertices that join the same two vertices twice, as pairs
+        /// (kept side edge, moved side edge). The split copies of the route edges are found this
+        /// way, whichever side of the split each copy went to.
+        /// </summary>
+        static ArrayList BooleanWeldEdgePairs(ArrayList mergedVertices, ArrayList movedPolys)
         {
-            if (e == null)
+            ArrayList pairs = new ArrayList();
+            foreach (Vertex v in mergedVertices)
             {
-                return null;
-            }
-            Edge[] candidates = { e, ((Component)e.component).ar_EdgeModelingAidInfos[e.edgeIndexInArray].splitEdge };
-            foreach (Edge c in candidates)
-            {
-                if (c == null || c.component != component)
+                foreach (Edge edgeB in v.GetEdgeArray())
                 {
-                    continue;
-                }
-                BasePolygon pa = BaseEdge.GetPolyA(c), pb = BaseEdge.GetPolyB(c);
-                if ((pa != null && polys.Contains(pa) == inPolys) || (pb != null && polys.Contains(pb) == inPolys))
-                {
-                    return c;
+                    Polygon pb = edgeB.GetPolyA() != null ? edgeB.GetPolyA() : edgeB.GetPolyB();
+                    if (pb == null || !movedPolys.Contains(pb) || (edgeB.GetPolyA() != null && edgeB.GetPolyB() != null))
+                    {
+                        continue;
+                    }
+                    BaseVertex end = edgeB.GetVertA() == v ? edgeB.GetVertB() : edgeB.GetVertA();
+                    foreach (Edge edgeA in v.GetEdgeArray())
+                    {
+                        Polygon pa = edgeA.GetPolyA() != null ? edgeA.GetPolyA() : edgeA.GetPolyB();
+                        if (edgeA != edgeB && (edgeA.GetVertA() == end || edgeA.GetVertB() == end) && pa != null && !movedPolys.Contains(pa))
+                        {
+                            pairs.Add(new Edge[] { edgeA, edgeB });
+                            break;
+                        }
+                    }
                 }
             }
-            return null;
+            return pairs;
         }
 
         /// <summary>
         /// Welds movedPolys, already in bluTarget's component, onto the rest of it along the cut
         /// routes: each route holder's vertex on the kept side (the A holder, or the B holder when
-        /// swapped) takes over the matching open vertex of the moved side, and duplicate open
+        /// swapped; on keptPolys when given) takes over the matching open vertex of the moved side, and duplicate open
         /// edges are collapsed, as BooleanUnion does. The moved polygons take the material of a
         /// welded edge (else of keptPolys or the component) with adpaptComponentAMaterial.
         /// </summary>
@@ -134,7 +143,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     Vertex keptSource = swapped ? holder.cutPtHolderOnBooleanObject.resultVertex : holder.resultVertex;
                     Vertex movedSource = swapped ? holder.resultVertex : holder.cutPtHolderOnBooleanObject.resultVertex;
-                    Vertex targetVertex = PickBooleanSideVertex(keptSource, component, movedPolys, false);
+                    Vertex targetVertex = keptPolys != null ? PickBooleanSideVertex(keptSource, component, keptPolys, true) : PickBooleanSideVertex(keptSource, component, movedPolys, false);
                     Vertex booleanVertex = PickBooleanSideVertex(movedSource, component, movedPolys, true);
                     if (targetVertex == null || booleanVertex == null || targetVertex == booleanVertex || removedVertices.Contains(booleanVertex) ||
                         !targetVertex.IsOpenVertex() || !booleanVertex.IsOpenVertex())
@@ -175,42 +184,38 @@ namespace LanlaNor.AnimationDesign
                 }
             }
             SkinMaterial material = null;
-            foreach (BooleanCutRoute route in booleanCutRoutes)
+            foreach (Edge[] pair in BooleanWeldEdgePairs(mergedVertices, movedPolys))
             {
-                for (int k = 0; k < route.edgesA.Count && k < route.edgesB.Count; k++)
+                Edge edgeA = pair[0], edgeB = pair[1];
+                if (removedEdges.Contains(edgeA) || removedEdges.Contains(edgeB))
                 {
-                    Edge edgeA = PickBooleanSideEdge((Edge)(swapped ? route.edgesB[k] : route.edgesA[k]), component, movedPolys, false);
-                    Edge edgeB = PickBooleanSideEdge((Edge)(swapped ? route.edgesA[k] : route.edgesB[k]), component, movedPolys, true);
-                    if (edgeA == null || edgeB == null || edgeA == edgeB || removedEdges.Contains(edgeB))
+                    continue;
+                }
+                if (material == null)
+                {
+                    material = edgeA.GetPolyA() != null ? edgeA.GetPolyA().skinMaterial : (edgeA.GetPolyB() != null ? edgeA.GetPolyB().skinMaterial : null);
+                }
+                bool sameEnds = (edgeB.GetVertA() == edgeA.GetVertA() && edgeB.GetVertB() == edgeA.GetVertB()) ||
+                    (edgeB.GetVertA() == edgeA.GetVertB() && edgeB.GetVertB() == edgeA.GetVertA());
+                if (sameEnds && (edgeB.GetPolyA() == null || edgeB.GetPolyB() == null) && (edgeA.GetPolyA() == null || edgeA.GetPolyB() == null))
+                {
+                    Polygon poly = edgeB.GetPolyA() != null ? edgeB.GetPolyA() : edgeB.GetPolyB();
+                    if (poly != null)
                     {
-                        continue;
-                    }
-                    if (material == null)
-                    {
-                        material = edgeA.GetPolyA() != null ? edgeA.GetPolyA().skinMaterial : (edgeA.GetPolyB() != null ? edgeA.GetPolyB().skinMaterial : null);
-                    }
-                    bool sameEnds = (edgeB.GetVertA() == edgeA.GetVertA() && edgeB.GetVertB() == edgeA.GetVertB()) ||
-                        (edgeB.GetVertA() == edgeA.GetVertB() && edgeB.GetVertB() == edgeA.GetVertA());
-                    if (sameEnds && (edgeB.GetPolyA() == null || edgeB.GetPolyB() == null) && (edgeA.GetPolyA() == null || edgeA.GetPolyB() == null))
-                    {
-                        Polygon poly = edgeB.GetPolyA() != null ? edgeB.GetPolyA() : edgeB.GetPolyB();
-                        if (poly != null)
+                        if (edgeA.GetPolyA() == null)
                         {
-                            if (edgeA.GetPolyA() == null)
-                            {
-                                edgeA.SetPolyA(poly);
-                            }
-                            else
-                            {
-                                edgeA.SetPolyB(poly);
-                            }
-                            poly.ReplaceEdge(edgeB, edgeA);
+                            edgeA.SetPolyA(poly);
                         }
-                        edgeA.GetVertA().RemoveEdge(edgeB);
-                        edgeA.GetVertB().RemoveEdge(edgeB);
-                        component.RemoveEdgeFromArray(edgeB);
-                        removedEdges.Add(edgeB);
+                        else
+                        {
+                            edgeA.SetPolyB(poly);
+                        }
+                        poly.ReplaceEdge(edgeB, edgeA);
                     }
+                    edgeA.GetVertA().RemoveEdge(edgeB);
+                    edgeA.GetVertB().RemoveEdge(edgeB);
+                    component.RemoveEdgeFromArray(edgeB);
+                    removedEdges.Add(edgeB);
                 }
             }
             RemoveItems(bluTarget, removedVertices, removedEdges);

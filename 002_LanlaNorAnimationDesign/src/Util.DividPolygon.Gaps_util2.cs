@@ -71,6 +71,8 @@ namespace LanlaNor.AnimationDesign
         {
             foreach (BaseEdge e in BasePolygon.GetEdgeArray(poly))
             {
+                // a border edge InsertVerticesIntoEdge replaced is gone from the array
+                if (e == null) continue;
                 if (BaseEdge.GetPolyA(e) == poly) BaseEdge.SetPolyA(e, null);
                 if (BaseEdge.GetPolyB(e) == poly) BaseEdge.SetPolyB(e, null);
             }

@@ -86,20 +86,30 @@ namespace LanlaNor.AnimationDesign
                 return c.frame != null ? c.frame.CombinedTransformationMatrix : Matrix.Identity;
             }
 
-            static Vector3 PolyCenterWorld(BasePolygon p)
+            /// <summary>
+            /// The world direction from edge into polygon p, in p's plane (a centre point can lie
+            /// on the other side of the edge when p is not convex).
+            /// </summary>
+            static Vector3 InwardWorld(BasePolygon p, BaseEdge edge)
             {
-                Vector3 sum = Vector3.Zero;
                 BaseVertex[] verts = BasePolygon.GetVertexArray(p);
-                foreach (BaseVertex v in verts)
+                Vector3 n = Vector3.Zero;
+                for (int i = 0; i < verts.Length; i++)
                 {
-                    sum += BaseVertex.GetVertexPosition_General(v);
+                    n += Vector3.Cross(BaseVertex.GetVertexPosition_General(verts[i]), BaseVertex.GetVertexPosition_General(verts[(i + 1) % verts.Length]));
                 }
-                return Vector3.TransformCoordinate(sum * (1f / Math.Max(1, verts.Length)), WorldMatrix(p.component));
+                BaseVertex a = BaseEdge.GetVertA(edge), b = BaseEdge.GetVertB(edge);
+                Vector3 dir = BaseVertex.GetVertexPosition_General(b) - BaseVertex.GetVertexPosition_General(a);
+                if (verts[(Array.IndexOf(verts, a) + 1) % verts.Length] != b)
+                {
+                    dir = -dir;
+                }
+                return Vector3.TransformNormal(Vector3.Cross(n, dir), WorldMatrix(p.component));
             }
 
             /// <summary>
             /// Marks the polygons on both sides of edge as inside or outside of the surface the
-            /// other edge lies on: a polygon whose centre is behind that surface's normal is inner.
+            /// other edge lies on: a polygon lying behind that surface (seen from the edge) is inner.
             /// </summary>
             static void Classify(Edge edge, Edge otherEdge)
             {
@@ -117,12 +127,11 @@ namespace LanlaNor.AnimationDesign
                 {
                     return;
                 }
-                Vector3 mid = Vector3.TransformCoordinate(BaseEdge.GetEdgeCenter(edge), WorldMatrix(c));
                 foreach (BasePolygon p in new BasePolygon[] { BaseEdge.GetPolyA(edge), BaseEdge.GetPolyB(edge) })
                 {
                     if (p != null)
                     {
-                        bool inner = Vector3.Dot(PolyCenterWorld(p) - mid, normal) < 0f;
+                        bool inner = Vector3.Dot(InwardWorld(p, edge), normal) < 0f;
                         c.ar_PolygonModelingAidInfos[p.polyIndexInArray].isInner = inner;
                         c.ar_PolygonModelingAidInfos[p.polyIndexInArray].isOuter = !inner;
                     }

@@ -255,6 +255,7 @@ namespace LanlaNor.AnimationPlay
 			: base((GraphicForm)mainForm, ourRenderTarget)
 		{
 			CreateCursorsAndTimer();
+			CreatePlayerObjects();
 		}
 		#endregion
 
@@ -478,6 +479,7 @@ namespace LanlaNor.AnimationPlay
 
 		protected override void FrameMove()
 		{
+			this.PlayFrame();
 		}
 
 		/// <summary>
@@ -3699,6 +3701,7 @@ namespace LanlaNor.AnimationPlay
 
 			public void SetContents(ArrayList names)
 			{
+				this.names = names;
 			}
 
 			/// <summary>

@@ -100,7 +100,7 @@ namespace LanlaNor.Tests
             return v;
         }
 
-        [Fact(Skip = "Boolean fault left open: Util.DoMeshBoolean finds no cut point here and leaves A whole (with an offset of (1,1,1) it throws in BooleanCutRoute)")]
+        [Fact]
         public void SubtractingAnOverlappingBoxCutsItsVolumeOut()
         {
             Component a = Meshes.Cube(), b = Meshes.Cube();

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using LanlaNor.AnimationDesign;
 using LanlaNor.AnimationPlay;
 using SlimDX;
@@ -48,33 +49,42 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// What the player does for a character and animation of a play set: a lamp on the window
+        /// whose bone moves 10 along X over its 40 long "Swing" action, read back from its data set.
+        /// </summary>
+        static MasterCharacterInfo SwingingLamp(BaseGraphicWindow window, out FrameDerived bone)
+        {
+            LightCharacter light = AnimationTests.NewLight(window);
+            bone = light.GetFrame("Bone_Second");
+            DataSet dsCharacter = AnimationStorer.CreateCharacterIndividualDataSet(7);
+            int frameID = 0;
+            AnimationStorer.FillFrameTable(light.frameRoot, ref frameID, -1, dsCharacter.Tables["FrameTable"], new ArrayList());
+            AnimationTests.Key(light, bone, 40, Matrix.Translation(10, 0, 0), new Vector3(1, 1, 1));
+            light.boneAction.secondsPerTimeScale = 0.05f; // as the designer's time scaler sets it
+            string guid = Guid.NewGuid().ToString();
+            AnimationSaveForm.AddAnimationIntoCharacterAnimationCollection(dsCharacter, light, window, BoneAction.Type.Standard,
+                0.05f, guid, "Swing", "Moves");
+            int actionID = (int)dsCharacter.Tables["ActionTable"].Rows[0]["ID"];
+            MasterCharacterInfo info = new MasterCharacterInfo("Lamp", light.characterGuid, light.meshGUID, Matrix.Identity, 1f);
+            info.character = light;
+            light.CreateAnimationBlendingCharacter(false);
+            MainAnimationInfo animation = new MainAnimationInfo(info, "Swing", guid, BoneAction.Type.Standard);
+            info.animationInfos.Add(animation);
+            animation.BoneAction = AnimationStorer.CreacteBoneActionFromDataSet(null, dsCharacter, light, actionID, window,
+                window.soundManager, null, false, false);
+            info.SetDefaultAnimationInfo();
+            return info;
+        }
+
         [Fact]
         public void PlayerPlaysLibraryAnimationOverTime()
         {
             InTempStore(() =>
             {
                 BaseGraphicWindow window = AnimationTests.NewWindow();
-                LightCharacter light = AnimationTests.NewLight(window);
-                FrameDerived bone = light.GetFrame("Bone_Second");
-                DataSet dsCharacter = AnimationStorer.CreateCharacterIndividualDataSet(7);
-                int frameID = 0;
-                AnimationStorer.FillFrameTable(light.frameRoot, ref frameID, -1, dsCharacter.Tables["FrameTable"], new ArrayList());
-                AnimationTests.Key(light, bone, 40, Matrix.Translation(10, 0, 0), new Vector3(1, 1, 1));
-                light.boneAction.secondsPerTimeScale = 0.05f; // as the designer's time scaler sets it
-                string guid = Guid.NewGuid().ToString();
-                AnimationSaveForm.AddAnimationIntoCharacterAnimationCollection(dsCharacter, light, window, BoneAction.Type.Standard,
-                    0.05f, guid, "Swing", "Moves");
-                int actionID = (int)dsCharacter.Tables["ActionTable"].Rows[0]["ID"];
-
-                // What the player does for each character and animation of a play set.
-                MasterCharacterInfo info = new MasterCharacterInfo("Lamp", light.characterGuid, light.meshGUID, Matrix.Identity, 1f);
-                info.character = light;
-                light.CreateAnimationBlendingCharacter(false);
-                MainAnimationInfo animation = new MainAnimationInfo(info, "Swing", guid, BoneAction.Type.Standard);
-                info.animationInfos.Add(animation);
-                animation.BoneAction = AnimationStorer.CreacteBoneActionFromDataSet(null, dsCharacter, light, actionID, window,
-                    window.soundManager, null, false, false);
-                info.SetDefaultAnimationInfo();
+                FrameDerived bone;
+                MasterCharacterInfo info = SwingingLamp(window, out bone);
 
                 // 0.05 s per time scale: one second is time 20 of the 40 long action.
                 info.Update(1f, window, false);
@@ -86,6 +96,45 @@ namespace LanlaNor.Tests
                 info.Pause();
                 info.Update(1.9f, window, false);
                 Assert.Equal(8.708f, bone.TransformMatrixPrev.M41, 2);
+            });
+        }
+
+        static void SetField(object o, Type type, string name, object value)
+        {
+            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+        }
+
+        /// <summary>
+        /// The player started as StartForm starts it draws a first frame with its panels; a
+        /// character of its play set follows the player's clock frame by frame.
+        /// </summary>
+        [Fact]
+        public void PlayerWindowStartsAndStepsItsPlaySet()
+        {
+            InTempStore(() =>
+            {
+                AnimationPlayForm form = new AnimationPlayForm(null);
+                Assert.True(form.CreateGraphicsInvironment());
+                form.Show();
+                form.renderReady = true;
+                form.Render();
+                AnimationPlayGraphicWindow window = (AnimationPlayGraphicWindow)form.graphicWindow;
+                Assert.Equal(5, ((ArrayList)typeof(AnimationPlayGraphicWindow).GetField("controlPanels", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window)).Count);
+
+                FrameDerived bone;
+                MasterCharacterInfo info = SwingingLamp(window, out bone);
+                AnimationPlayGraphicWindow.CharacterPlaySet playSet = (AnimationPlayGraphicWindow.CharacterPlaySet)
+                    typeof(AnimationPlayGraphicWindow).GetField("playSet", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+                playSet.characters.Add(new AnimationPlayGraphicWindow.CharacterObject(info));
+                SetField(window, typeof(AnimationPlayGraphicWindow), "localAppTime", 0f);
+                SetField(window, typeof(AnimationPlayGraphicWindow), "appTimeSave", 0f);
+                SetField(window, typeof(AbstractGraphicWindow), "appTime", 1f);
+                window.AdvanceGraphicFrame();
+                Assert.Equal(5f, bone.TransformMatrixPrev.M41, 3);
+                SetField(window, typeof(AbstractGraphicWindow), "appTime", 1.5f);
+                window.AdvanceGraphicFrame();
+                Assert.Equal(8.708f, bone.TransformMatrixPrev.M41, 2);
+                form.Close();
             });
         }
 
