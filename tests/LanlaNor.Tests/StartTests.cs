@@ -5,35 +5,40 @@ using Xunit;
 namespace LanlaNor.Tests
 {
     /// <summary>
-    /// The start into the designer, in StartForm.GenerateApp's order: the form, its 3D
-    /// environment, the window shown (its Load runs the graphic window's start-up), the set-up
-    /// that needs the devices, a first frame and the user's initial settings.
+    /// Starts the designer in StartForm.GenerateApp's order: the form, its 3D environment, the
+    /// window shown (its Load runs the graphic window's start-up), the set-up that needs the
+    /// devices, a first frame and the user's initial settings.
     /// </summary>
+    public static class Designer
+    {
+        public static AnimationDesignForm Start()
+        {
+            AnimationDesignForm designForm = new AnimationDesignForm(false, new Form(), 800, 600, FormWindowState.Normal);
+            Assert.True(designForm.CreateGraphicsInvironment());
+            designForm.Show();
+            designForm.InitializeAfterGraphicEnvironmentCreated();
+            designForm.renderReady = true;
+            designForm.Render();
+            designForm.DoUserInitialSettings();
+            return designForm;
+        }
+    }
+
     [Collection("GraphicWindow")]
     public class StartTests
     {
         [Fact]
         public void DesignerStartsWithFourDrawingViewports()
         {
-            using (Form startForm = new Form())
+            AnimationDesignForm designForm = Designer.Start();
+            AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)designForm.graphicWindow;
+            Assert.Equal(4, window.presentTargets.Count);
+            foreach (AbstractGraphicWindow.PresentTarget target in window.presentTargets)
             {
-                AnimationDesignForm designForm = new AnimationDesignForm(false, startForm, 800, 600, FormWindowState.Normal);
-                Assert.True(designForm.CreateGraphicsInvironment());
-                designForm.Show();
-                designForm.InitializeAfterGraphicEnvironmentCreated();
-                designForm.renderReady = true;
-                designForm.Render();
-                designForm.DoUserInitialSettings();
-
-                AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)designForm.graphicWindow;
-                Assert.Equal(4, window.presentTargets.Count);
-                foreach (AbstractGraphicWindow.PresentTarget target in window.presentTargets)
-                {
-                    Assert.NotNull(target.device);
-                }
-                Assert.NotNull(window.modelDesigner.softSelectionClerk);
-                designForm.Close();
+                Assert.NotNull(target.device);
             }
+            Assert.NotNull(window.modelDesigner.softSelectionClerk);
+            designForm.Close();
         }
     }
 }
