@@ -360,14 +360,17 @@ namespace LanlaNor.AnimationDesign
 			this.matCapControl = new MatCapControl(this);
 			this.matCapControl.Dock = DockStyle.Fill;
 			this.dockPanelMatCap_Container.Controls.Add(this.matCapControl);
+			this.matCapControl.dockPanel = this.dockPanelMatCap;
 
 			this.simpleMaterialControl = new SimpleMaterialControl(this);
 			this.simpleMaterialControl.Dock = DockStyle.Fill;
 			this.dockPanelSimpleMaterial_Container.Controls.Add(this.simpleMaterialControl);
+			this.simpleMaterialControl.dockPanel = this.dockPanelSimpleMaterial;
 
 			this.materialLibraryControl2 = new MaterialLibraryControl2(this);
 			this.materialLibraryControl2.Dock = DockStyle.Fill;
 			this.dockPanelMaterialLibrary2_Container.Controls.Add(this.materialLibraryControl2);
+			this.materialLibraryControl2.dockPanel = this.dockPanelMaterialLibrary2;
 
 			this.graphicWindow = new AnimationDesignGraphicWindow(this, this.panel1);
 			// The base window made the present target of panel1 (index 0); the other three views

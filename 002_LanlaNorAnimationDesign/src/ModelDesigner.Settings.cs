@@ -40,17 +40,17 @@ namespace LanlaNor.AnimationDesign
         public static int GridAxisColorY;
         public static int GridAxisColorZ;
         public static int GridAxisAlpha;
-        public static int GridAxisWidthSet;
+        public static int GridAxisWidthSet = 2;
         public static int HierarchyLineColor;
         public static int HierarchyLineColorOriginal;
         public static int HierarchyLineColorAlpha;
-        public static int HierarchArrowSizeSet;
+        public static int HierarchArrowSizeSet = 16;
 
-        // Key stroke display.
+        // Key stroke display. Sizes start at the preference form's designed values.
         public static float KeyStrokeColorAlpha;
         public static float KeyStrokeColorAlpha_UI;
-        public static float KeyStrokeIconScale;
-        public static float KeyStrokeIconScale_UI;
+        public static float KeyStrokeIconScale = 0.5f;
+        public static float KeyStrokeIconScale_UI = 0.5f;
         public static Color KeyStrokeColorBtns;
         public static Color KeyStrokeColorBtns1_UI;
         public static Color KeyStrokeColorBtns2_UI;

@@ -23,9 +23,9 @@ namespace LanlaNor.AnimationDesign
             }
         }
         /// <summary>Position of the editor opened from the simple material panel.</summary>
-        public static FormRecord formRecord = null;
+        public static FormRecord formRecord = new FormRecord(Point.Empty);
         /// <summary>Position of the editor opened from the material library.</summary>
-        public static FormRecord formRecord2 = null;
+        public static FormRecord formRecord2 = new FormRecord(Point.Empty);
 
         private bool fromLibrary;
         private SkinMaterial selectedMaterial;
