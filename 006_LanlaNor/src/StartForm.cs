@@ -879,14 +879,6 @@ namespace LanlaNor
                             Thread.Sleep(10);
                         }
 
-                         Application.DoEvents();
-
-                        // Closing the design window inside DoEvents clears designFormRef.
-                        // Returning here ends the loop, and with it Main.
-                        if (this.designFormRef == null)
-                        {
-                            return;
-                        }
                     }
                     else if (this.playFormRef != null)
                     {
@@ -901,6 +893,14 @@ namespace LanlaNor
                         }
                     }
 
+                    // Messages are pumped for either form, and between them while a switch is
+                    // queued. Closing without a switch closes this form, which ends the loop and
+                    // with it Main.
+                    Application.DoEvents();
+                    if (this.IsDisposed)
+                    {
+                        return;
+                    }
                 }
 
             }  while (true);
