@@ -11,7 +11,8 @@ namespace LanlaNor.AnimationDesign
 
         #endregion
 
-        protected ArrayList ot = null;
+        /// <summary>The extrude units under their other name; the same list as extrudeUnits.</summary>
+        protected ArrayList ot { get { return extrudeUnits; } }
 
         #region Object Manipulation Based Work
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -6,9 +8,19 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    [Collection("GraphicWindow")]
-    public class UVEditorTests
+    public sealed class UVDesigner : IDisposable
     {
+        public readonly AnimationDesignForm form = Designer.Start();
+        public ModelDesigner md { get { return ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner; } }
+        public void Dispose() { form.Close(); }
+    }
+
+    [Collection("GraphicWindow")]
+    public class UVEditorTests : IClassFixture<UVDesigner>
+    {
+        readonly UVDesigner d;
+        public UVEditorTests(UVDesigner d) { this.d = d; }
+
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         static object Field(object target, string name)
@@ -50,6 +62,54 @@ namespace LanlaNor.Tests
             {
                 form.Close();
             }
+        }
+
+        static void Invoke(object target, string name, params object[] args)
+        {
+            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethod(name, Any | BindingFlags.DeclaredOnly);
+                if (m != null) { m.Invoke(target, args); return; }
+            }
+            throw new MissingMethodException(name);
+        }
+
+        /// <summary>
+        /// Polygon > UV Map on a new box with its faces selected opens the UV window on the box's UVs;
+        /// a box pick over the whole window selects them and U +1 / V -1 shift every UV of the mesh by that amount.
+        /// Leaving the tool closes the window.
+        /// </summary>
+        [Fact]
+        public void UVMapMenuOpensTheMeshAndUVCommandsMoveItsUVs()
+        {
+            ModelDesigner md = d.md;
+            md.OnMenuItem_Click(typeof(AnimationDesignForm).GetField("mnuCreateBox", Any).GetValue(d.form));
+            Component box = (Component)md.CharacterCurrent.components[0];
+            md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
+            foreach (Polygon p in box.ar_Polys) p.selected = true;
+            md.OnMenuItem_Click(typeof(AnimationDesignForm).GetField("mnuPolygonUVMap", Any).GetValue(d.form));
+            Application.DoEvents();
+
+            UVUnwrapForm uv = (UVUnwrapForm)Field(md.uvUnwrapOp, "uvUnwrapForm");
+            Assert.Same(md.uvUnwrapOp, md.currentOperation);
+            Assert.True(uv.Visible);
+            Assert.Equal(new object[] { box }, ((ArrayList)Field(uv, "components")).ToArray());
+            Assert.NotEmpty((ArrayList)Field(uv, "uvVerticesInternal"));
+
+            VertexAttachingGroupInfo info = box.ar_VertexAttachingGroupInfos[0];
+            float u0 = info.attachingGroup0.u, v0 = info.attachingGroup0.v;
+            Invoke(uv, "SelectVertex", new Rectangle(-10000, -10000, 20000, 20000), false, false, false, false, false);
+            Assert.NotEmpty((ArrayList)Field(uv, "selectedUVVerticesInternal"));
+            Invoke(uv, "mnuUPlusOne_Click", null, EventArgs.Empty);
+            Invoke(uv, "mnuVMinusOne_Click", null, EventArgs.Empty);
+
+            info = box.ar_VertexAttachingGroupInfos[0];
+            Assert.Equal(u0 + 1, info.attachingGroup0.u, 4);
+            Assert.Equal(v0 - 1, info.attachingGroup0.v, 4);
+
+            md.CurrentOperation = null;
+            Assert.Null(Field(md.uvUnwrapOp, "uvUnwrapForm"));
+            Assert.True(uv.IsDisposed || !uv.Visible);
         }
     }
 }

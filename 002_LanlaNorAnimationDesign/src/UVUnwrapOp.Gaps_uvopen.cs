@@ -1,0 +1,29 @@
+namespace LanlaNor.AnimationDesign
+{
+    public partial class UVUnwrapOp
+    {
+        /// <summary>
+        /// Opening the tool opens the UV window on the current mesh. The items are built once the
+        /// window is uvUnwrapForm, as the islands read it.
+        /// </summary>
+        public override void Begin()
+        {
+            base.Begin();
+            this.uvUnwrapForm = new UVUnwrapFormDerived(this);
+            this.uvUnwrapForm.SetMeshObject(this.modelDesigner.characterCurrent);
+            this.ShowUVWrapForm();
+        }
+
+        /// <summary>Leaving the tool closes the UV window.</summary>
+        public override void Exit()
+        {
+            UVUnwrapFormDerived form = this.uvUnwrapForm;
+            this.uvUnwrapForm = null;
+            if (form != null && !form.IsDisposed)
+            {
+                form.Close();
+            }
+            base.Exit();
+        }
+    }
+}

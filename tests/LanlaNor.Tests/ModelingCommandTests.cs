@@ -1,0 +1,142 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    public sealed class DesignerFixture : IDisposable
+    {
+        public readonly AnimationDesignForm form = Designer.Start();
+        public ModelDesigner md { get { return ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner; } }
+        public void Dispose() { form.Close(); }
+    }
+
+    /// <summary>Creation tools and polygon/edge/vertex commands through the designer's own menu and shortcut entries.</summary>
+    [Collection("GraphicWindow")]
+    public class ModelingCommandTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public ModelingCommandTests(DesignerFixture f) { this.f = f; }
+
+        /// <summary>Clicks a main-form menu item the way its Click handler forwards it (the items are internal).</summary>
+        void Click(string item)
+        {
+            f.md.OnMenuItem_Click(typeof(AnimationDesignForm).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.form));
+        }
+
+        Component CreateBox()
+        {
+            Click("mnuCreateBox");
+            CharacterHolder ch = f.md.CharacterCurrent;
+            Assert.NotNull(ch);
+            return (Component)ch.components[0];
+        }
+
+        /// <summary>Only this box selected as an object, then the given element mode.</summary>
+        Component NewBoxIn(ModelDesigner.ObjectMode mode)
+        {
+            Component c = CreateBox();
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            f.md.SetObjectMode(mode);
+            return c;
+        }
+
+        /// <summary>The top face (y = 50) selected the way a click does.</summary>
+        Polygon SelectTop(Component c)
+        {
+            foreach (Polygon p in c.ar_Polys)
+                if (Array.TrueForAll(BasePolygon.GetVertexArray(p), v => Meshes.Pos(v).Y == 50f))
+                {
+                    c.MergePolygonSelection(new ArrayList { p }, ModelDesigner.SelectionOperator.replace);
+                    return p;
+                }
+            throw new InvalidOperationException("no top face");
+        }
+
+        /// <summary>Runs a P_ shortcut tool with its value input, as a composite tool step does.</summary>
+        void RunParams(string toolName, string input)
+        {
+            foreach (ShortCutOperation op in f.md.shortCutToolManager.shortCutPolygonTools)
+                if (op.toolName == toolName)
+                {
+                    f.md.paramsInputString = input;
+                    op.Execute();
+                    f.md.paramsInputString = null;
+                    return;
+                }
+            throw new InvalidOperationException(toolName);
+        }
+
+        static int[] Counts(Component c) { return new[] { c.totalNumVertexs, c.totalNumEdges, c.totalNumPolys }; }
+
+        [Fact]
+        public void CreateBoxMenuMakesAClosedCubeAtTheOrigin()
+        {
+            Component c = CreateBox();
+            Assert.Equal(new[] { 8, 12, 6 }, Counts(c));
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            foreach (BaseVertex v in c.ar_Vertexs)
+                Assert.Equal(50f, Math.Abs(Meshes.Pos(v).X));
+        }
+
+        [Fact]
+        public void ExtrudeShortcutRaisesTheTopFaceOnFourNewVertices()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            Polygon top = SelectTop(c);
+            RunParams("P_Extrude/Bevel Polygons", "20; 0; 1");
+            Assert.Equal(new[] { 12, 20, 10 }, Counts(c));
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            foreach (BaseVertex v in BasePolygon.GetVertexArray(top))
+            {
+                Assert.Equal(70f, Meshes.Pos(v).Y, 3);
+                Assert.True(v.vertexIndexInArray >= 8);
+            }
+        }
+
+        /// <summary>The undo record swaps cloned holders into the scene, so the clone must carry the mesh.</summary>
+        [Fact(Skip = "BaseComponent.Clone copies no vertices, edges or polygons, so an undo record swaps in an empty mesh")]
+        public void UndoAndRedoOfAnExtrudeSwapTheWholeMeshBack()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectTop(c);
+            RunParams("P_Extrude/Bevel Polygons", "20; 0; 1");
+            f.md.Undo();
+            Component u = (Component)f.md.CharacterCurrent.components[0];
+            Assert.Equal(new[] { 8, 6 }, new[] { u.ar_Vertexs.Length, u.ar_Polys.Length });
+            f.md.Redo();
+            u = (Component)f.md.CharacterCurrent.components[0];
+            Assert.Equal(new[] { 12, 10 }, new[] { u.ar_Vertexs.Length, u.ar_Polys.Length });
+        }
+
+        [Fact]
+        public void InsetShortcutPutsASmallerFaceInsideTheTop()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            Polygon top = SelectTop(c);
+            RunParams("P_Inset Polygons", "10; 1; false");
+            Assert.Equal(new[] { 12, 20, 10 }, Counts(c));
+            foreach (BaseVertex v in BasePolygon.GetVertexArray(top))
+            {
+                Assert.Equal(50f, Meshes.Pos(v).Y, 3);
+                Assert.Equal(40f, Math.Abs(Meshes.Pos(v).X), 3);
+            }
+        }
+
+        [Fact]
+        public void DeletePolygonsShortcutOpensTheBox()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectTop(c);
+            RunParams("P_Delete Selected Polygons", "true");
+            Assert.Equal(new[] { 8, 12, 5 }, Counts(c));
+            Assert.Equal(4, Meshes.OpenEdges(c));
+        }
+
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>Selection, transform and view jobs through a running designer holding one box.</summary>
+    public sealed class BoxDesigner : IDisposable
+    {
+        public readonly AnimationDesignForm form = Designer.Start();
+        public AnimationDesignGraphicWindow Window { get { return (AnimationDesignGraphicWindow)form.graphicWindow; } }
+        public ModelDesigner Md { get { return Window.modelDesigner; } }
+        /// <summary>A menu item of the form (internal fields), as its Click hands it to OnMenuItem_Click.</summary>
+        public System.Windows.Forms.MenuItem Mnu(string name)
+        {
+            return (System.Windows.Forms.MenuItem)typeof(AnimationDesignForm).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(form);
+        }
+        public void Dispose() { form.Close(); }
+
+        /// <summary>A fresh 100-unit box made by the box tool into the scene (earlier ones deselected), in object mode.</summary>
+        public CharacterHolder NewBox()
+        {
+            Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            foreach (CharacterHolder old in Md.AllCharacters.Cast<CharacterHolder>().ToArray()) old.Selected = false;
+            return Md.createBoxOp.Create(100, 100, 100, 1, 1, 1, false, true);
+        }
+    }
+
+    [Collection("GraphicWindow")]
+    public class SelectionViewTests : IClassFixture<BoxDesigner>
+    {
+        readonly BoxDesigner d;
+        public SelectionViewTests(BoxDesigner d) { this.d = d; }
+
+        static Component Mesh(CharacterHolder ch) { return (Component)ch.components[0]; }
+        static int SelectedPolys(CharacterHolder ch) { return Mesh(ch).ar_Polys.Cast<Polygon>().Count(p => p.selected); }
+
+        static Vector3 Center(CharacterHolder ch)
+        {
+            Component c = Mesh(ch);
+            Vector3 s = Vector3.Zero;
+            for (int i = 0; i < c.totalNumVertexs; i++) s += BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i]);
+            return s * (1f / c.totalNumVertexs);
+        }
+
+        [Fact]
+        public void SelectAllInvertAndGrowFollowTheMode()
+        {
+            CharacterHolder box = d.NewBox();
+            ModelDesigner md = d.Md;
+            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            Assert.True(box.Selected);
+
+            md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            Assert.Equal(6, SelectedPolys(box));
+            md.OnMenuItem_Click(d.Mnu("mnuModelingClearSelection"));
+            Assert.Equal(0, SelectedPolys(box));
+            ((Polygon)Mesh(box).ar_Polys[0]).selected = true;
+            md.OnMenuItem_Click(d.Mnu("mnuGrowSelection"));
+            Assert.Equal(5, SelectedPolys(box));
+            md.OnMenuItem_Click(d.Mnu("mnuInverseSelection"));
+            Assert.Equal(1, SelectedPolys(box));
+            md.OnMenuItem_Click(d.Mnu("mnuShrinkSelection"));
+            Assert.Equal(0, SelectedPolys(box));
+            md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
+        public void FlippingTheSelectionTurnsItAboutTheManipulator()
+        {
+            CharacterHolder box = d.NewBox();
+            ModelDesigner md = d.Md;
+            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            md.transformManager.Update();
+            Matrix t = md.transformManager.MatTransform;
+            Assert.Equal(Vector3.Zero, new Vector3(t.M41, t.M42, t.M43));
+            BaseVertex corner = Mesh(box).ar_Vertexs[0];
+            Vector3 before = BaseVertex.ComputeWorldPosition(corner);
+
+            md.transformRotateOp.FlipAxis(0);
+            Vector3 now = BaseVertex.ComputeWorldPosition(corner);
+            Assert.Equal(before.X, now.X, 2);
+            Assert.Equal(-before.Y, now.Y, 2);
+            Assert.Equal(-before.Z, now.Z, 2);
+            md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
+        public void TopViewLooksDownAndBestFitCentresTheBox()
+        {
+            CharacterHolder box = d.NewBox();
+            box.Selected = true;
+            AnimationDesignGraphicWindow w = d.Window;
+            AbstractGraphicWindow.PresentTarget ptv = w.selectedPresentTarget;
+            w.viewControlManager.SetToTopView();
+            Vector3 look = Vector3.Normalize(ptv.vEyeLookAtPt - ptv.vEyePt);
+            Assert.True(ptv.orthographicView);
+            Assert.Equal(-1f, look.Y, 3);
+
+            w.SetBestFitView(false);
+            Assert.True((ptv.vEyeLookAtPt - Center(box)).Length() < 1f);
+
+            w.viewControlManager.SwithViewStyle();
+            Assert.False(ptv.orthographicView);
+        }
+
+        [Fact]
+        public void ViewportCommandFoundByNameSwitchesSingleAndMultiView()
+        {
+            AnimationDesignGraphicWindow w = d.Window;
+            System.Collections.ArrayList all = new System.Collections.ArrayList();
+            w.RetrieveAllTools(all);
+            ShortCutOperation op = all.Cast<System.Collections.ArrayList>().SelectMany(l => l.OfType<ShortCutOperation>())
+                .First(o => o.GetToolName() == "Minimize/Maximize Viewport");
+            bool multi = w.isInMultyWindowDisplay;
+            op.Execute();
+            Assert.Equal(!multi, w.isInMultyWindowDisplay);
+            op.Execute();
+            Assert.Equal(multi, w.isInMultyWindowDisplay);
+        }
+    }
+}
