@@ -362,6 +362,7 @@ namespace LanlaNor.AnimationDesign
             {
                 if (e != null) e.selected = ApplySelectionOperator(e.selected, inList.ContainsKey(e), op);
             }
+            SelectVerticesOf(this.ar_Edges);
             OnItemSelectionChanged();
         }
 
@@ -374,7 +375,29 @@ namespace LanlaNor.AnimationDesign
             {
                 if (p != null) p.selected = ApplySelectionOperator(p.selected, inList.ContainsKey(p), op);
             }
+            SelectVerticesOf(this.ar_Polys);
             OnItemSelectionChanged();
+        }
+
+        /// <summary>
+        /// The vertices follow a polygon or edge selection, so the transform (which moves the
+        /// selected vertices) takes what was picked.
+        /// </summary>
+        private void SelectVerticesOf(IEnumerable items)
+        {
+            foreach (BaseVertex v in this.ar_Vertexs) if (v != null) SetVertexSelected(v, false);
+            foreach (object o in items)
+            {
+                if (o is BasePolygon && ((BasePolygon)o).selected)
+                {
+                    foreach (BaseVertex v in BasePolygon.GetVertexArray((BasePolygon)o)) SetVertexSelected(v, true);
+                }
+                else if (o is BaseEdge && ((BaseEdge)o).selected)
+                {
+                    SetVertexSelected(BaseEdge.GetVertA((BaseEdge)o), true);
+                    SetVertexSelected(BaseEdge.GetVertB((BaseEdge)o), true);
+                }
+            }
         }
 
         /// <summary>Vertices and polygons follow the edges: a vertex of a selected edge is selected, a polygon with all edges selected is selected.</summary>

@@ -74,7 +74,7 @@ namespace LanlaNor.Tests
             CharacterHolder box = d.NewBox();
             ModelDesigner md = d.Md;
             md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
-            md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
             md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
             md.transformManager.Update();
             Matrix t = md.transformManager.MatTransform;
