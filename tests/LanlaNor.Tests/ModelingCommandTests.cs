@@ -100,7 +100,7 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>The undo record swaps cloned holders into the scene, so the clone must carry the mesh.</summary>
-        [Fact(Skip = "BaseComponent.Clone copies no vertices, edges or polygons, so an undo record swaps in an empty mesh")]
+        [Fact]
         public void UndoAndRedoOfAnExtrudeSwapTheWholeMeshBack()
         {
             Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
