@@ -40,6 +40,7 @@ namespace LanlaNor.AnimationDesign
             // The numeric move/rotate/scale input sits in its (auto-scrolling) docking window and
             // follows that window's width.
             this.transformManager.manipulationInputControl = new ManipulationInputControl(this.mainForm);
+            this.transformManager.HookManipulationInput();
             if (this.mainForm.dockPanelManipulationInput != null)
             {
                 Control host = this.mainForm.dockPanelManipulationInput.ControlContainer;

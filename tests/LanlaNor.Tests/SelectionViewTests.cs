@@ -91,6 +91,30 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void TypedXOffsetInTheManipulationPanelMovesTheSelectedVertices()
+        {
+            CharacterHolder box = d.NewBox();
+            ModelDesigner md = d.Md;
+            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            Component c = Mesh(box);
+            Vector3[] before = Enumerable.Range(0, c.totalNumVertexs).Select(i => BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i])).ToArray();
+
+            NumericalTextBox ntxt = md.transformManager.manipulationInputControl.ntxtXOffsetMove;
+            ntxt.txt.Text = My3DUtil.ConvertFloatValueToUnitString(10f, -1);
+            typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(ntxt.txt, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Return) });
+            for (int i = 0; i < before.Length; i++)
+            {
+                Vector3 now = BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i]);
+                Assert.Equal(before[i].X + 10f, now.X, 2);
+                Assert.Equal(before[i].Y, now.Y, 2);
+            }
+            md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
         public void TopViewLooksDownAndBestFitCentresTheBox()
         {
             CharacterHolder box = d.NewBox();
