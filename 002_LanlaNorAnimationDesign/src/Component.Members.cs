@@ -403,13 +403,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Vertices and polygons follow the edges: a vertex of a selected edge is selected, a polygon with all edges selected is selected.</summary>
         public void SynclonizeSelectionByEdges()
         {
-            foreach (BaseVertex v in this.ar_Vertexs) if (v != null) SetVertexSelected(v, false);
-            foreach (BaseEdge e in this.ar_Edges)
-            {
-                if (e == null || !e.selected) continue;
-                SetVertexSelected(BaseEdge.GetVertA(e), true);
-                SetVertexSelected(BaseEdge.GetVertB(e), true);
-            }
+            SelectVerticesOf(this.ar_Edges);
             foreach (BasePolygon p in this.ar_Polys)
             {
                 if (p == null) continue;
@@ -423,14 +417,13 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Edges and vertices follow the polygons: those of a selected polygon are selected.</summary>
         public void SynclonizeSelectionByPolygons()
         {
-            foreach (BaseVertex v in this.ar_Vertexs) if (v != null) SetVertexSelected(v, false);
             foreach (BaseEdge e in this.ar_Edges) if (e != null) e.selected = false;
             foreach (BasePolygon p in this.ar_Polys)
             {
                 if (p == null || !p.selected) continue;
                 foreach (BaseEdge e in BasePolygon.GetEdgeArray(p)) e.selected = true;
-                foreach (BaseVertex v in BasePolygon.GetVertexArray(p)) SetVertexSelected(v, true);
             }
+            SelectVerticesOf(this.ar_Polys);
             OnItemSelectionChanged();
         }
 

@@ -58,19 +58,30 @@ namespace LanlaNor.AnimationDesign
             public static void ExportToColladaFile(BaseCharacterHolder characterHolder, string fileName)
             {
                 SceneIO.FileFormatOptionSettingFormDerived.CustomSettings settings = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed;
-                Collada.ExportMiscInfo info = new Collada.ExportMiscInfo();
-                BaseCharacterHolder.CollectCommonExportingData(characterHolder, true, out info.frame_name_talble, out info.frame_component_table, out info.component_name_talble,
-                    out info.skinMaterial_name_talble, out info.txFileName_imageName_table, out info.txFileName_txFilenameNew_table, out info.usedMaterials);
-                info.characterHolder = characterHolder;
+                Collada.ExportMiscInfo info = CreateColladaExportInfo(characterHolder, true, settings.daeExport_polylist, settings.daeExport_rotationStyle, settings.daeExport_upAxisType);
                 info.exportTexture = settings.daeExport_exportTexture;
                 info.exportVertexColor = settings.daeExport_exportVertexColor;
                 info.exportGrouping = settings.daeExport_exportGrouping;
                 info.flipV = settings.daeExport_flipTextureCoordV;
-                info.polylist = settings.daeExport_polylist;
-                info.rotationStyle = (RotationStyle)settings.daeExport_rotationStyle;
-                info.upAxisType = settings.daeExport_upAxisType == 0 ? UpAxisType.X_UP : (settings.daeExport_upAxisType == 2 ? UpAxisType.Z_UP : UpAxisType.Y_UP);
                 Collada.exportMiscInfo = info;
                 new Collada().Export(fileName, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, settings.daeExport_output_unit_term, settings.daeExport_output_unit);
+            }
+
+            /// <summary>
+            /// The Collada writer's export data for one object: its frames, parts, materials and
+            /// texture names (collectFlag as CollectCommonExportingData takes it), the face style,
+            /// the rotation style and the up axis (0 X, 1 Y, 2 Z).
+            /// </summary>
+            static Collada.ExportMiscInfo CreateColladaExportInfo(BaseCharacterHolder characterHolder, bool collectFlag, bool polylist, int rotationStyle, int upAxisIndex)
+            {
+                Collada.ExportMiscInfo info = new Collada.ExportMiscInfo();
+                BaseCharacterHolder.CollectCommonExportingData(characterHolder, collectFlag, out info.frame_name_talble, out info.frame_component_table, out info.component_name_talble,
+                    out info.skinMaterial_name_talble, out info.txFileName_imageName_table, out info.txFileName_txFilenameNew_table, out info.usedMaterials);
+                info.characterHolder = characterHolder;
+                info.polylist = polylist;
+                info.rotationStyle = (RotationStyle)rotationStyle;
+                info.upAxisType = upAxisIndex == 0 ? UpAxisType.X_UP : (upAxisIndex == 2 ? UpAxisType.Z_UP : UpAxisType.Y_UP);
+                return info;
             }
         }
 

@@ -389,16 +389,10 @@ namespace LanlaNor.AnimationDesign
                 ColladaExportForm.CustInfo custInfo = ColladaExportForm.custInfo != null ? ColladaExportForm.custInfo : new ColladaExportForm.CustInfo();
                 this.ExportLibraryModel(activatingForm, characterID, characterName, ".dae", true, (characterHolder, fileName) =>
                 {
-                    Collada.ExportMiscInfo info = new Collada.ExportMiscInfo();
-                    BaseCharacterHolder.CollectCommonExportingData(characterHolder, false, out info.frame_name_talble, out info.frame_component_table, out info.component_name_talble,
-                        out info.skinMaterial_name_talble, out info.txFileName_imageName_table, out info.txFileName_txFilenameNew_table, out info.usedMaterials);
-                    info.characterHolder = characterHolder;
+                    Collada.ExportMiscInfo info = CreateColladaExportInfo(characterHolder, false, custInfo.polylist, custInfo.rotationStyleIndex, custInfo.upAxisIndex);
                     info.exportTexture = true;
                     info.exportGrouping = true;
-                    info.polylist = custInfo.polylist;
                     info.traditionalAnimationScaling = custInfo.animationScalingStyleIndex == 0;
-                    info.rotationStyle = (RotationStyle)custInfo.rotationStyleIndex;
-                    info.upAxisType = custInfo.upAxisIndex == 0 ? UpAxisType.X_UP : (custInfo.upAxisIndex == 2 ? UpAxisType.Z_UP : UpAxisType.Y_UP);
                     Collada.exportMiscInfo = info;
                     string[] unitNames = { "centimeter", "meter", "inch", "foot" };
                     new Collada().Export(fileName, generatorName, unitNames[Math.Max(0, Math.Min(3, custInfo.meterNameIndex))], custInfo.meterValue);
