@@ -131,10 +131,7 @@ namespace LanlaNor.AnimationDesign
 			string studioName = tvcn.rootNode.Text;
 			string projectName = tvcn.typeNode.Text;
 			string groupName = tvcn.Text;
-			ArrayList names = new ArrayList();
-			foreach (TreeNode node in tvcn.Nodes)
-				names.Add(node.Text);
-			string characterName = My3DUtil.GetUniqueName(names, baseName);
+			string characterName = UniqueNameInGroup(tvcn, baseName);
 			if (CreateIntrinsicCharacter(studioName, projectName, groupName, characterName, typeName, factory))
 				PopulateTypeAndCharacterTreeNodes(studioName, projectName, groupName, characterName, string.Empty);
 		}

@@ -368,10 +368,7 @@ namespace LanlaNor.AnimationDesign
 				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", "x files (*.x)|*.x", 0, false, false);
 			if (dialog.ShowMyDialog() != DialogResult.OK)
 				return;
-			ArrayList names = new ArrayList();
-			foreach (TreeNode node in tvcn.Nodes)
-				names.Add(node.Text);
-			string name = My3DUtil.GetUniqueName(names, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName));
+			string name = UniqueNameInGroup(tvcn, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName));
 			StandardCharacter character;
 			Cursor.Current = Cursors.WaitCursor;
 			bool imported = AnimationStorer.ImportCharacterStatic(this.dsCharacterList, (AbstractGraphicWindow)this.graphicWindow, dialog.FileName,

@@ -62,10 +62,7 @@ namespace LanlaNor.AnimationDesign
 			if (tvcn == null || !tvcn.isGroupNode)
 				return;
 			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
-			ArrayList names = new ArrayList();
-			foreach (TreeNode node in tvcn.Nodes)
-				names.Add(node.Text);
-			string characterName = My3DUtil.GetUniqueName(names, "blade");
+			string characterName = UniqueNameInGroup(tvcn, "blade");
 			if (CreateIntrinsicCharacter(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, "BladeObject",
 				delegate(string name, string type, string group, string guid)
 				{
@@ -175,10 +172,7 @@ namespace LanlaNor.AnimationDesign
 			System.Data.DataSet dsCharacter = AnimationStorer.GetCharacterIndividualDataSet(tvcn.characterID);
 			if (dsCharacter == null)
 				return;
-			ArrayList names = new ArrayList();
-			foreach (TreeNode node in tvcn.Nodes)
-				names.Add(node.Text);
-			string skinName = My3DUtil.GetUniqueName(names, baseName);
+			string skinName = UniqueNameInGroup(tvcn, baseName);
 			StandardCharacter character;
 			string characterName;
 			System.Drawing.Bitmap bitmap;
@@ -222,19 +216,13 @@ namespace LanlaNor.AnimationDesign
 		/// <summary>Creates a sound container in the selected group from a wave file, named after the file (made unique in the group).</summary>
 		private void menuItemTVCCreateSoundContainer_Click(object sender, System.EventArgs e)
 		{
-			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
-			if (tvcn == null || !tvcn.isGroupNode)
+			BaseExplorerOperation.TVCNodeAttribute tvcn;
+			string fileName = AskFileForSelectedGroup("Wave files (*.wav)|*.wav", out tvcn);
+			if (fileName == null)
 				return;
 			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
-			MyOpenFileDialog dialog = new MyOpenFileDialog(window, null, true,
-				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", "Wave files (*.wav)|*.wav", 0, false, false);
-			if (dialog.ShowMyDialog() != DialogResult.OK)
-				return;
-			byte[] soundFileBytes = File.ReadAllBytes(dialog.FileName);
-			ArrayList names = new ArrayList();
-			foreach (TreeNode node in tvcn.Nodes)
-				names.Add(node.Text);
-			string characterName = My3DUtil.GetUniqueName(names, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName));
+			byte[] soundFileBytes = File.ReadAllBytes(fileName);
+			string characterName = UniqueNameInGroup(tvcn, AnimationStorer.GetFileNameNoExtensionFromFullName(fileName));
 			if (CreateIntrinsicCharacter(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, "SoundContainerObject",
 				delegate(string name, string type, string group, string guid)
 				{
@@ -275,25 +263,41 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		private void ImportMeshFileCharacter(MeshFileCharacterFactory factory)
 		{
-			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
+			BaseExplorerOperation.TVCNodeAttribute tvcn;
+			string fileName = AskFileForSelectedGroup("x files (*.x)|*.x", out tvcn);
+			if (fileName == null)
+				return;
+			AddMeshFileCharacter(tvcn, fileName, AnimationStorer.GetFileNameNoExtensionFromFullName(fileName), factory);
+		}
+
+		/// <summary>
+		/// Asks for a file of the filter's kind (from the media folder) to add to the selected
+		/// group; null when no group is selected or the user cancels.
+		/// </summary>
+		private string AskFileForSelectedGroup(string filter, out BaseExplorerOperation.TVCNodeAttribute tvcn)
+		{
+			tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
 			if (tvcn == null || !tvcn.isGroupNode)
-				return;
-			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
-			MyOpenFileDialog dialog = new MyOpenFileDialog(window, null, true,
-				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", "x files (*.x)|*.x", 0, false, false);
-			if (dialog.ShowMyDialog() != DialogResult.OK)
-				return;
-			AddMeshFileCharacter(tvcn, dialog.FileName, AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName), factory);
+				return null;
+			MyOpenFileDialog dialog = new MyOpenFileDialog((AbstractGraphicWindow)this.graphicWindow, null, true,
+				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", filter, 0, false, false);
+			return dialog.ShowMyDialog() == DialogResult.OK ? dialog.FileName : null;
+		}
+
+		/// <summary>baseName, made unique among the names in the group node.</summary>
+		private static string UniqueNameInGroup(BaseExplorerOperation.TVCNodeAttribute tvcn, string baseName)
+		{
+			ArrayList names = new ArrayList();
+			foreach (TreeNode node in tvcn.Nodes)
+				names.Add(node.Text);
+			return My3DUtil.GetUniqueName(names, baseName);
 		}
 
 		/// <summary>Adds the character the factory builds on the X file to the group node, under the base name made unique in the group.</summary>
 		private void AddMeshFileCharacter(BaseExplorerOperation.TVCNodeAttribute tvcn, string fileName, string baseName, MeshFileCharacterFactory factory)
 		{
 			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
-			ArrayList names = new ArrayList();
-			foreach (TreeNode node in tvcn.Nodes)
-				names.Add(node.Text);
-			string characterName = My3DUtil.GetUniqueName(names, baseName);
+			string characterName = UniqueNameInGroup(tvcn, baseName);
 			Character character = factory(Path.GetDirectoryName(fileName) + "\\", Path.GetFileName(fileName));
 			Cursor.Current = Cursors.WaitCursor;
 			try

@@ -50,21 +50,13 @@ namespace LanlaNor.AnimationDesign
 		/// <summary>Creates a terrain in the selected group from an X file; its heights are sampled from the mesh.</summary>
 		private void menuItemTVCCreateTerrainCharacterFromMeshFile_Click(object sender, System.EventArgs e)
 		{
-			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
-			if (tvcn == null || !tvcn.isGroupNode)
+			BaseExplorerOperation.TVCNodeAttribute tvcn;
+			string fileName = AskFileForSelectedGroup("x files (*.x)|*.x", out tvcn);
+			if (fileName == null)
 				return;
-			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
-			MyOpenFileDialog dialog = new MyOpenFileDialog(window, null, true,
-				AbstractGraphicWindow.ApplicationFolderPathData + "\\Media", "x files (*.x)|*.x", 0, false, false);
-			if (dialog.ShowMyDialog() != DialogResult.OK)
-				return;
-			string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName);
-			ArrayList names = new ArrayList();
-			foreach (TreeNode node in tvcn.Nodes)
-				names.Add(node.Text);
-			characterName = My3DUtil.GetUniqueName(names, characterName);
-			if (SaveTerrainCharacter(tvcn, false, dialog.FileName, true, characterName, string.Empty,
-				AnimationStorer.GeneratCharacterThumbneilImage(dialog.FileName, window)))
+			string characterName = UniqueNameInGroup(tvcn, AnimationStorer.GetFileNameNoExtensionFromFullName(fileName));
+			if (SaveTerrainCharacter(tvcn, false, fileName, true, characterName, string.Empty,
+				AnimationStorer.GeneratCharacterThumbneilImage(fileName, (AbstractGraphicWindow)this.graphicWindow)))
 			{
 				PopulateTypeAndCharacterTreeNodes(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.Text, characterName, null);
 			}
