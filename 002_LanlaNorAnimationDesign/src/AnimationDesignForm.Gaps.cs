@@ -383,6 +383,9 @@ namespace LanlaNor.AnimationDesign
 
 			this.undoRedoControl = new UndoRedoControl(this.graphicWindow);
 			this.undoRedoControl.Visible = false;
+
+			BuildMenuItemEvent();
+			BuildViewportMenuItemEvent();
 		}
 
 		/// <summary>
@@ -536,9 +539,27 @@ namespace LanlaNor.AnimationDesign
 			this.selectedMenuItem = sender as MenuItem;
 		}
 
+		/// <summary>
+		/// Main menu clicks: with the end key held the item is linked to a shortcut tool, as a
+		/// viewport menu click is; otherwise the graphic window runs its command.
+		/// </summary>
 		private void OnMenuItem_Click(object sender, EventArgs e)
 		{
 			this.selectedMenuItem = null;
+			bool linkBytoolCustomization = this.LinkToCustomizationOnMenuItemClick;
+			keyboardControler.pressedDownKeysBeforeKeyStateClearing.Clear();
+			if (linkBytoolCustomization)
+			{
+				keyboardControler.ClearKeysStatus();
+#pragma warning disable 612, 618
+				((AnimationDesignGraphicWindow)this.graphicWindow).LinkMenuItemToShortcutTool(sender);
+#pragma warning restore 612, 618
+			}
+			else
+			{
+				((AnimationDesignGraphicWindow)this.graphicWindow).OnMenuItem_Click(sender);
+			}
+			LanlaNor.AbstractGraphicWindow.toolSearchRequired = true;
 		}
 
 		private void mnuTest_Click(object sender, EventArgs e)

@@ -21,10 +21,10 @@ namespace LanlaNor.Tests
         readonly DesignerFixture f;
         public ModelingCommandTests(DesignerFixture f) { this.f = f; }
 
-        /// <summary>Clicks a main-form menu item the way its Click handler forwards it (the items are internal).</summary>
+        /// <summary>Clicks a main-form menu item (the items are internal).</summary>
         void Click(string item)
         {
-            f.md.OnMenuItem_Click(typeof(AnimationDesignForm).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.form));
+            ((MenuItem)typeof(AnimationDesignForm).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.form)).PerformClick();
         }
 
         Component CreateBox()
