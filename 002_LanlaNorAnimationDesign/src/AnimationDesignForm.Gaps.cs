@@ -99,6 +99,15 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
+		/// Asks for one frame: the next Render draws even without continuous rendering (the
+		/// graphic window asks whenever a view changed).
+		/// </summary>
+		public void RenderOnce()
+		{
+			this.canRenderOnceInternal = true;
+		}
+
+		/// <summary>
 		/// Draws one frame through the graphic window when CanPerformRealRendering allows it.
 		/// </summary>
 		public void Render()
@@ -133,6 +142,13 @@ namespace LanlaNor.AnimationDesign
 			}
 
 			this.OnRenderTimerClickKeyHooking();
+
+			// Mouse events a viewport's cursor clerk queued (a release that came in while its
+			// press was still being handled) are replayed, one per viewport and tick.
+			foreach (AbstractGraphicWindow.PresentTarget target in this.graphicWindow.presentTargets)
+			{
+				target.cursorClerk.ProcessMouseEventQueue();
+			}
 
 			AnimationDesignGraphicWindow window = this.graphicWindow as AnimationDesignGraphicWindow;
 			if (window != null && window.modelDesigner != null)

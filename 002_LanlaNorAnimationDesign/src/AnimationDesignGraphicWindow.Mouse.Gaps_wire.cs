@@ -9,6 +9,12 @@ namespace LanlaNor.AnimationDesign
     /// </summary>
     public partial class AnimationDesignGraphicWindow
     {
+        /// <summary>A changed view is drawn in the next frame of the main form's loop.</summary>
+        public override void UpdateView()
+        {
+            ((AnimationDesignForm)this.mainForm).RenderOnce();
+        }
+
         public override void OnMouseDown(object sender, MouseEventArgs e)
         {
             if (this.designMode == DesignMode.modelDesign) this.modelDesigner.OnMouseDown(sender, e);

@@ -46,7 +46,8 @@ namespace LanlaNor.AnimationDesign
 		public bool ActionAffectSelectedSplineVerticesOnly;
 		public bool supressWaterUpdate;
 		public SpriteFont spriteFont;
-		public float pointCreateMaxRange;
+		/// <summary>Farthest distance from the origin at which a point is created on the grid plane: the default far view plane.</summary>
+		public float pointCreateMaxRange = defaultFarViewPlanePos;
 		public Character newSkinCharacter;
 		public float newSkinMeshPaletteEntriesModifier;
 		public string newAddedCharacterName;

@@ -427,7 +427,10 @@ namespace LanlaNor.AnimationDesign
             FitPolyArrays();
         }
 
-        /// <summary>Projects the vertices into the views, then refreshes polygon rects and visibility.</summary>
+        /// <summary>
+        /// Projects the vertices into the views, then refreshes polygon rects, the facing of the
+        /// polygons in the selected view and, from it, their visibility.
+        /// </summary>
         public void UpdateElementSceneInfo(bool forced)
         {
             if (!forced && !ViewChanged && !VertexWorldPositionChanged)
@@ -436,6 +439,7 @@ namespace LanlaNor.AnimationDesign
             }
             UpdateVertexScreenPositionInfo();
             UpdatePolygonScrRect();
+            UpdateFaceFacingStatus_ForSideThread(((AbstractGraphicWindow)modelDesigner.graphicWindow).SelectedPresentTargetIndex);
             UpdateElementVisible();
         }
 

@@ -707,6 +707,10 @@ namespace LanlaNor.AnimationDesign
             {
                 ch.character.FaceCullMode = SlimDX.Direct3D9.Cull.None;
             }
+            // The mesh (with its normals) and the bounds are built before the object enters the
+            // scene, as the text tool does; picking reads both.
+            component.UpdateMesh();
+            ch.ComputeProfileData();
             ch.modified = true;
             createdCharacter = ch;
             AddCharacterIntoDesigner(ch);

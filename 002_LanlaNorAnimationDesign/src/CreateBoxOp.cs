@@ -321,6 +321,68 @@ namespace LanlaNor.AnimationDesign
             component.lattice_width = width;
         }
 
+        #region mouse
+
+        /// <summary>
+        /// A left drag spans the base of the box on the drag plane, as the plane tool's drag does;
+        /// the release creates the box over it, as high as the shorter side of the base.
+        /// </summary>
+        public override void OnMouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && createdCharacter == null && !DropToCreate)
+            {
+                DetectFirstDragePoint(e.X, e.Y);
+            }
+            base.OnMouseDown(sender, e);
+        }
+
+        public override void OnMouseMove(object sender, MouseEventArgs e)
+        {
+            if ((e.Button & MouseButtons.Left) == MouseButtons.Left && dragStartPt != null)
+            {
+                DetectSecondDragePoint();
+                graphicWindow.UpdateAllViews();
+            }
+            base.OnMouseMove(sender, e);
+        }
+
+        public override void OnMouseUp(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && dragStartPt != null && dragSecondPt != null && createdCharacter == null && !DropToCreate)
+            {
+                // the second point in the drag frame, whose origin is the first point; the base
+                // lies in its XZ plane
+                Vector3 v = Vector3.TransformCoordinate(dragSecondPt.v, Matrix.Invert(dragMatrix));
+                length = Math.Abs(v.X);
+                width = Math.Abs(v.Z);
+                height = Math.Min(length, width);
+                if (height > 0)
+                {
+                    widthSegs = lengthSegs = heightSegs = 1;
+                    facingInward = false;
+                    CreateObject2();
+                    if (createdCharacter != null)
+                    {
+                        Vector3 center = new Vector3(Math.Min(0, v.X) + length / 2, height / 2, Math.Min(0, v.Z) + width / 2);
+                        createdCharacter.CharacterObject.BaseMatrix = Matrix.Translation(center) * dragMatrix;
+                        dragStartPt = null;
+                        dragSecondPt = null;
+                        TidyUpObjectMatrix(createdCharacter);
+                        objectOriginalCreationMatrix = createdCharacter.character.baseMatrix;
+                        graphicWindow.UpdateAllViews();
+                    }
+                }
+            }
+            if (e.Button == MouseButtons.Left)
+            {
+                dragStartPt = null;
+                dragSecondPt = null;
+            }
+            base.OnMouseUp(sender, e);
+        }
+
+        #endregion
+
         static bool IsOnSurface(int i, int j, int k, int nx, int ny, int nz)
         {
             return i == 0 || i == nx || j == 0 || j == ny || k == 0 || k == nz;

@@ -7,7 +7,15 @@ namespace LanlaNor.AnimationDesign
     {
         // State of the spline being created or edited; types from the assignments and uses in
         // the CreateCurveOp pieces.
-        private CurveCharacter curveCharacter;
+        /// <summary>The curve object of the spline's holder (character), and its curve.</summary>
+        private CurveCharacter curveCharacter
+        {
+            get { return this.character == null ? null : this.character.character as CurveCharacter; }
+        }
+        private Curve curve
+        {
+            get { return this.curveCharacter == null || this.curveCharacter.curves.Count == 0 ? null : (Curve)this.curveCharacter.curves[0]; }
+        }
         private ArrayList selectedCBPts;
         private UndoRedoManager undoRedoManager;
         private LanlaNor.CubicPoint capturedPt;
@@ -46,7 +54,6 @@ namespace LanlaNor.AnimationDesign
         private bool createMethodSet;
         private int capturedPt_Index;
         private bool byClicking;
-        private Curve curve;
         private CharacterHolder character;
         private CharacterHolder convertingCharacter;
         private LanlaNor.CBCurvePoint capturedCurvePt;

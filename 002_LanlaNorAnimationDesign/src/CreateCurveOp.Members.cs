@@ -53,6 +53,20 @@ namespace LanlaNor.AnimationDesign
             get { return this.modelDesigner.mainForm.vertexModControl.moveCurvePointCtrl.rdbCurveTangentAsymmetry.Checked; }
         }
 
+        // Snapping follows the snapping settings, as for the add-curve-point tool; a point that
+        // snaps to nothing else lands on the grid plane.
+        public override bool SnapToVertex { get { return modelDesigner.snappingManager.SnapToVertex; } }
+        public override bool SnapToEdgeMidPoint { get { return modelDesigner.snappingManager.SnapToEdgeMidPoint; } }
+        public override bool SnapToEdge { get { return modelDesigner.snappingManager.SnapToEdge; } }
+        public override bool SnapToFace { get { return modelDesigner.snappingManager.SnapToFace; } }
+        public override bool SnapToPolyCenter { get { return modelDesigner.snappingManager.SnapToPolyCenter; } }
+        public override bool SnapToSpline { get { return modelDesigner.snappingManager.SnapToSpline; } }
+        public override bool SnapToPlane { get { return true; } }
+        public override bool SnapToGridPoint { get { return modelDesigner.snappingManager.SnapToGridPoint; } }
+        public override bool SnapToGridLine { get { return modelDesigner.snappingManager.SnapToGridLine; } }
+        public override bool SnapToObject { get { return modelDesigner.snappingManager.SnapToObject; } }
+        public override bool SnapToMesh { get { return modelDesigner.snappingManager.SnapToMesh; } }
+
         private bool MoveInViewPlane
         {
             get { return this.modelDesigner.mainForm.vertexModControl.moveCurvePointCtrl.MoveInViewPlane; }

@@ -5,7 +5,7 @@ namespace LanlaNor.AnimationDesign
 {
     /// <summary>
     /// Viewport mouse events in model design: the current tool gets them first, then the click
-    /// selection and the marquee style in use (each is started on its first press).
+    /// selection and the marquee style in use (each is started on the press that begins a gesture).
     /// </summary>
     public partial class ModelDesigner : IVertexSelector
     {
@@ -28,7 +28,8 @@ namespace LanlaNor.AnimationDesign
             if (this.currentOperation != null) this.currentOperation.OnMouseDown(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps)
             {
-                if (!op.Active) op.Begin();
+                // a press that is no part of a gesture in progress (a fence being clicked) starts one
+                if (!op.Activated) op.Begin();
                 op.OnMouseDown(sender, e);
             }
         }

@@ -130,16 +130,20 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public bool SelectVertexAtPoint(Point pt, MouseEventArgs e)
         {
-            bool isFromMouseUp = (Control.MouseButtons & e.Button) == 0;
+            // The viewport's cursor clerk marks a button down (its second flag) before it passes
+            // the press on and clears the mark before it passes the release on; the button state
+            // of the system may already show a release that is still queued.
+            AbstractGraphicWindow.CursorClerk clerk = graphicWindow.selectedPresentTarget != null ? graphicWindow.selectedPresentTarget.cursorClerk : null;
+            bool isFromMouseUp = clerk == null ? (Control.MouseButtons & e.Button) == 0
+                : !(e.Button == MouseButtons.Left && clerk.mouseLeftBtnDown2 || e.Button == MouseButtons.Middle && clerk.mouseMiddleBtnDown2 || e.Button == MouseButtons.Right && clerk.mouseRightBtnDown2);
             if (!isFromMouseUp)
             {
                 pointSelectPressedButton = e.Button;
                 return SelectVertexAtPointCore(pt, e, false, false, false, -1, false);
             }
             // A release that ends a drag (view navigation or marquee) is no click.
-            if (graphicWindow.selectedPresentTarget != null)
+            if (clerk != null)
             {
-                AbstractGraphicWindow.CursorClerk clerk = graphicWindow.selectedPresentTarget.cursorClerk;
                 if (e.Button == MouseButtons.Left && clerk.mouseLeftBtnDragged || e.Button == MouseButtons.Middle && clerk.mouseMiddleBtnDragged)
                 {
                     pointSelectPressedButton = MouseButtons.None;

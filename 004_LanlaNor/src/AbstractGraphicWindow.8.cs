@@ -387,12 +387,13 @@ namespace LanlaNor
                 graphicWindow.RestoreDeviceObjects(this);
                 device.SetRenderState(RenderState.Ambient, graphicWindow.globalAmbientColor.ToArgb());
 
-                // The projection must be rebuilt before the back-buffer size is refreshed. The
-                // aspect used here therefore comes from the previous size.
-                SetProjectionMatrix(nearViewPlanePos, farViewPlanePos, eyeViewAngle);
-
+                // The back-buffer size is refreshed first, so the projection takes the aspect of
+                // the new size; the view transform, which a reset also loses, is rebuilt from the
+                // eye data.
                 backBufferWidth = renderTarget.ClientRectangle.Width;
                 backBufferHeight = renderTarget.ClientRectangle.Height;
+                SetProjectionMatrix(nearViewPlanePos, farViewPlanePos, eyeViewAngle);
+                CalculateViewMatrix(vEyePt, vEyeLookAtPt, vEyeUp);
                 device.SetRenderState(RenderState.ColorVertex, false);
 
                 device.SetRenderState<ColorSource>(RenderState.DiffuseMaterialSource, ColorSource.Material);

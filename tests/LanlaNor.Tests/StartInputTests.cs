@@ -1,0 +1,120 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>The start file, keys and the mouse in the viewports, through the controls' own events.</summary>
+    [Collection("GraphicWindow")]
+    public class StartInputTests
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        // a mouse event as Windows Forms raises it on the control
+        static void Mouse(Control c, string name, MouseButtons button, Vector2 p)
+        {
+            typeof(Control).GetMethod(name, Any, null, new[] { typeof(MouseEventArgs) }, null)
+                .Invoke(c, new object[] { new MouseEventArgs(button, name == "OnMouseMove" ? 0 : 1, (int)p.X, (int)p.Y, 0) });
+        }
+
+        static void Click(Control c, Vector2 p)
+        {
+            Mouse(c, "OnMouseMove", MouseButtons.None, p);
+            Mouse(c, "OnMouseDown", MouseButtons.Left, p);
+            Mouse(c, "OnMouseUp", MouseButtons.Left, p);
+        }
+
+        static void Drag(Control c, Vector2 from, Vector2 to)
+        {
+            Mouse(c, "OnMouseDown", MouseButtons.Left, from);
+            for (int i = 1; i <= 4; i++) Mouse(c, "OnMouseMove", MouseButtons.Left, from + (to - from) * (i / 4f));
+            Mouse(c, "OnMouseUp", MouseButtons.Left, to);
+        }
+
+        static void Menu(AnimationDesignForm form, string item)
+        {
+            ((MenuItem)typeof(AnimationDesignForm).GetField(item, Any).GetValue(form)).PerformClick();
+        }
+
+        static int SelectedFaces(CharacterHolder ch)
+        {
+            return ((Component)ch.components[0]).ar_Polys.Cast<Polygon>().Count(q => q.selected);
+        }
+
+        [Fact]
+        public void ClickInAViewportSelectsAnObjectAndMarqueeOrFenceItsFaces()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Control view = form.graphicWindow.selectedPresentTarget.renderTarget;
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Menu(form, "mnuCreateBox");
+                CharacterHolder box = (CharacterHolder)md.AllCharacters[0];
+                box.Selected = false;
+                form.Render();
+                Vector2 p = form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+
+                Click(view, p);
+                Assert.True(box.Selected);
+
+                md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+                Drag(view, p - new Vector2(80, 80), p + new Vector2(80, 80));
+                Assert.Equal(6, SelectedFaces(box));
+
+                // a fence: clicks around the box, the last one back on the first
+                Menu(form, "mnuModelingClearSelection");
+                Menu(form, "mnuFenceMarquee");
+                foreach (Vector2 d in new[] { new Vector2(-80, -80), new Vector2(80, -80), new Vector2(80, 80), new Vector2(-80, 80), new Vector2(-80, -80) })
+                {
+                    Click(view, p + d);
+                }
+                Assert.Equal(6, SelectedFaces(box));
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void DraggingTheBoxToolAndClickingTheSplineToolCreateObjects()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Control view = form.graphicWindow.selectedPresentTarget.renderTarget;
+                Vector2 p = form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+
+                // the dragged base becomes the bottom of the box, on the ground plane
+                Menu(form, "mnuOpenBoxTool");
+                Drag(view, p, p + new Vector2(60, 30));
+                Component c = (Component)md.AllCharacters.Cast<CharacterHolder>().Single().components[0];
+                Assert.Equal(6, c.totalNumPolys);
+                float[] ys = Enumerable.Range(0, c.totalNumVertexs).Select(i => BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i]).Y).ToArray();
+                Assert.Equal(0, ys.Min(), 1);
+                Assert.True(ys.Max() > 1);
+                Menu(form, "mnuOpenBoxTool");
+
+                // three clicks of Create Spline make a spline of three points once the tool closes
+                Menu(form, "mnuCreateSpline");
+                Click(view, p);
+                Click(view, p + new Vector2(50, 0));
+                Click(view, p + new Vector2(50, 50));
+                Menu(form, "mnuCreateSpline");
+                CurveCharacter spline = md.AllCharacters.Cast<CharacterHolder>().Select(ch => ch.character).OfType<CurveCharacter>().Single();
+                Assert.Equal(3, ((Curve)spline.curves[0]).points.Count);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+    }
+}
