@@ -1657,8 +1657,8 @@ namespace LanlaNor.AnimationDesign
 					}
 					else if (stackLevel == numVerts_body - 2)
 					{
-						ArrayList horizontalEdges = horizontalEdgesPerStack[stackLevel];
-						ArrayList verticalEdges = verticalEdgesPerStackGap[stackLevel - 1];
+						ArrayList horizontalEdges = horizontalEdgesPerStack[stackLevel - 1];
+						ArrayList verticalEdges = verticalEdgesPerStackGap[stackLevel];
 						ArrayList tops = verticesSetPerStack[stackLevel];
 						ArrayList bottoms = verticesSetPerStack[stackLevel + 1];
 						for (int i = 0; i < slices; i++)
@@ -1668,9 +1668,9 @@ namespace LanlaNor.AnimationDesign
 							PolysBottom.Add(poly);
 							polysPerStackGap[stackLevel].Add(poly);
 
-							Edge edge1 = (Edge)horizontalEdges[i];
-							Edge edge2 = (Edge)verticalEdges[i];
-							Edge edge3 = (Edge)horizontalEdges[(i + 1) % slices];
+							Edge edge1 = (Edge)verticalEdges[i];
+							Edge edge2 = (Edge)horizontalEdges[i];
+							Edge edge3 = (Edge)verticalEdges[(i + 1) % slices];
 							poly.AssignEdges(edge1, edge2, edge3);
 							Vertex vert1 = (Vertex)(bottoms[0]);
 							Vertex vert2 = (Vertex)(tops[i]);
@@ -1680,9 +1680,9 @@ namespace LanlaNor.AnimationDesign
 					}
 					else
 					{
-						ArrayList horizontalEdges = horizontalEdgesPerStack[stackLevel];
-						ArrayList verticalEdgesUp = verticalEdgesPerStackGap[stackLevel - 1];
-						ArrayList verticalEdgesDn = verticalEdgesPerStackGap[stackLevel];
+						ArrayList verticalEdges = verticalEdgesPerStackGap[stackLevel];
+						ArrayList horizontalEdgesUp = horizontalEdgesPerStack[stackLevel - 1];
+						ArrayList horizontalEdgesDn = horizontalEdgesPerStack[stackLevel];
 						ArrayList tops = verticesSetPerStack[stackLevel];
 						ArrayList bottoms = verticesSetPerStack[stackLevel + 1];
 						for (int i = 0; i < slices; i++)
@@ -1699,10 +1699,10 @@ namespace LanlaNor.AnimationDesign
 							}
 							polysPerStackGap[stackLevel].Add(poly);
 
-							Edge edge1 = (Edge)horizontalEdges[i];
-							Edge edge2 = (Edge)verticalEdgesUp[i];
-							Edge edge3 = (Edge)horizontalEdges[(i + 1) % slices];
-							Edge edge4 = (Edge)verticalEdgesDn[i];
+							Edge edge1 = (Edge)verticalEdges[i];
+							Edge edge2 = (Edge)horizontalEdgesUp[i];
+							Edge edge3 = (Edge)verticalEdges[(i + 1) % slices];
+							Edge edge4 = (Edge)horizontalEdgesDn[i];
 							poly.AssignEdges(edge1, edge2, edge3, edge4);
 							Vertex vert1 = (Vertex)(bottoms[i]);
 							Vertex vert2 = (Vertex)(tops[i]);

@@ -154,7 +154,9 @@ namespace LanlaNor.AnimationDesign
                 return false;
             }
             Vector3 hit = lineStart + tHit * lineDir;
-            if (!LocatePointInTriangle(snapRange, v0, v1, v2, p0, p1, p2, poly, Math.Max(booleanSnapRange, 1e-6f), hit, out vertexIndex, out edgeIndex, out cornerEdgeIndex, out cornerEdgePosition, out txu, out txv))
+            // The hit lies on the plane up to float rounding, which grows with the coordinates.
+            float rounding = My3DUtil.GetSnapRange(Math.Max(hit.Length(), Math.Max(p0.Length(), Math.Max(p1.Length(), p2.Length()))));
+            if (!LocatePointInTriangle(snapRange, v0, v1, v2, p0, p1, p2, poly, Math.Max(booleanSnapRange, rounding), hit, out vertexIndex, out edgeIndex, out cornerEdgeIndex, out cornerEdgePosition, out txu, out txv))
             {
                 return false;
             }

@@ -1,0 +1,73 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>Creation and object tools through the designer's main menu.</summary>
+    [Collection("GraphicWindow")]
+    public class CreationToolTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public CreationToolTests(DesignerFixture f) { this.f = f; }
+
+        /// <summary>A field of the main form (its menu items and panels are internal).</summary>
+        T Form<T>(string name)
+        {
+            return (T)typeof(AnimationDesignForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.form);
+        }
+
+        void Click(string item) { Form<MenuItem>(item).PerformClick(); }
+
+        Component Create(string item)
+        {
+            CharacterHolder before = f.md.CharacterCurrent;
+            Click(item);
+            Assert.NotSame(before, f.md.CharacterCurrent);
+            return (Component)f.md.CharacterCurrent.components[0];
+        }
+
+        [Fact]
+        public void CreateCylinderMenuMakesAClosedCylinderWithAndWithoutQuadCaps()
+        {
+            CheckBox quadCap = Form<BodyModControl>("bodyModControl").cylinderParamControl.cbxQuadCap;
+            foreach (bool quad in new[] { false, true })
+            {
+                quadCap.Checked = quad;
+                Component c = Create("mnuCreateCylinder");
+                Assert.True(c.totalNumPolys > 0);
+                Assert.Equal(0, Meshes.OpenEdges(c));
+                Meshes.AssertSound(c);
+            }
+        }
+
+        [Fact]
+        public void BooleanGeneralSubtractCutsTheSecondBoxOutOfTheFirst()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            Component a = Create("mnuCreateBox");
+            Component b = Create("mnuCreateBox");
+            foreach (BaseVertex v in b.ar_Vertexs) b.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += new Vector3(50, 60, 70);
+            b.UpdateMesh();
+            f.md.ClearSelection(true);
+            ((CharacterHolder)a.characterHolder).Selected = true;
+            ((CharacterHolder)b.characterHolder).Selected = true;
+            Form<ComponentModControl>("componentModControl").booleanCtrl.rdbSubtractAB.Checked = true;
+            Click("mnuBooleanGeneral");
+            a.TidyUpSubobjectArrays();
+            Assert.Equal(0, Meshes.OpenEdges(a));
+            Meshes.AssertSound(a);
+            // the corner (50, 50, 50) inside the second box is cut away: 8 - 1 + 7 corners
+            Assert.Equal(14, a.totalNumVertexs);
+            foreach (BaseVertex v in a.ar_Vertexs)
+            {
+                Vector3 p = BaseVertex.ComputeWorldPosition(v);
+                Assert.False(p.X > 0.01f && p.Y > 10.01f && p.Z > 20.01f, p.ToString());
+            }
+        }
+    }
+}
+
