@@ -123,7 +123,7 @@ namespace LanlaNor
 
 		#region cloning
 		/// <summary>
-		/// A new character of the same class sharing this one's frames and meshes.
+		/// A new character of the same class with its own copy of this one's frames.
 		/// </summary>
 		public virtual Character Clone()
 		{
@@ -132,7 +132,8 @@ namespace LanlaNor
 
 		/// <summary>
 		/// Fills the given new character with this one's identity, placement, media and state;
-		/// the frame hierarchy is shared, and the action is cloned for the new character.
+		/// the frame hierarchy and its mesh pieces are copied for the new character, so each
+		/// copy places its frames by its own base matrix, and the action is cloned for it.
 		/// </summary>
 		protected virtual Character Clone(Character character)
 		{
@@ -161,8 +162,27 @@ namespace LanlaNor
 			character.objectCenter = this.objectCenter;
 			character.objectBoundingBox = this.objectBoundingBox;
 
-			character.frameRoot = this.frameRoot;
-			character.allFrames = this.allFrames;
+			if (this.frameRoot != null)
+			{
+				Hashtable clonedFrames = new Hashtable();
+				character.frameRoot = this.CloneFrames(this.frameRoot, character, clonedFrames);
+				character.UpdateAllFrameHashtable();
+				// The mesh pieces look their bone frames up by name, so they follow the frames.
+				foreach (DictionaryEntry entry in clonedFrames)
+				{
+					MeshContainerDerived meshContainer = ((FrameDerived)entry.Key).MeshContainer as MeshContainerDerived;
+					if (meshContainer != null)
+					{
+						MeshContainerDerived meshContainerNew = meshContainer.Clone(character);
+						meshContainerNew.frame = (FrameDerived)entry.Value;
+						meshContainerNew.frame.MeshContainer = meshContainerNew;
+					}
+				}
+			}
+			else
+			{
+				character.allFrames = this.allFrames;
+			}
 			character.isSingleMesh = this.isSingleMesh;
 			character.hasTransparentMaterial = this.hasTransparentMaterial;
 			character.textureFileNames = this.textureFileNames;
@@ -187,6 +207,22 @@ namespace LanlaNor
 			}
 
 			return character;
+		}
+
+		/// <summary>
+		/// Copies the frame and what hangs below it (its children and their siblings) for the
+		/// new character, linked as here; each source frame is mapped to its copy.
+		/// </summary>
+		private FrameDerived CloneFrames(FrameDerived frame, Character character, Hashtable clonedFrames)
+		{
+			FrameDerived frameNew = frame.Clone(character);
+			frameNew.actionSetting = new BoneActionSettings();
+			clonedFrames[frame] = frameNew;
+			for (Frame child = frame.FirstChild; child != null; child = child.Sibling)
+			{
+				FrameDerived.AppendChild(frameNew, this.CloneFrames((FrameDerived)child, character, clonedFrames));
+			}
+			return frameNew;
 		}
 		#endregion
 
