@@ -261,7 +261,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			ArrayList result = new ArrayList();
 			if (mainForm.graphicWindow == null) return result;
-			foreach (object o in graphicWindow.containedCharacters)
+			foreach (object o in graphicWindow.modelDesigner.AllModelCharacters)
 			{
 				BaseCharacterHolder ch = o as BaseCharacterHolder;
 				if (ch != null) result.AddRange(ch.components);
@@ -288,7 +288,7 @@ namespace LanlaNor.AnimationDesign
 			ModelDesigner.UndoRedoManager undoRedoManager = graphicWindow.modelDesigner.undoRedoManager;
 			if (undoRedoManager == null) return;
 			ArrayList characters = new ArrayList();
-			foreach (object o in graphicWindow.containedCharacters)
+			foreach (object o in graphicWindow.modelDesigner.AllModelCharacters)
 			{
 				BaseCharacterHolder ch = o as BaseCharacterHolder;
 				if (ch == null) continue;
@@ -313,7 +313,7 @@ namespace LanlaNor.AnimationDesign
 			if (mtrl == null || mainForm.graphicWindow == null) return false;
 			ArrayList targets = new ArrayList();
 			ArrayList selectedCharacterComponents = new ArrayList();
-			foreach (object o in graphicWindow.containedCharacters)
+			foreach (object o in graphicWindow.modelDesigner.AllModelCharacters)
 			{
 				CharacterHolder ch = o as CharacterHolder;
 				if (ch == null) continue;
@@ -536,7 +536,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			SkinMaterial mtrl = SelectedMaterial;
 			if (mtrl == null) return;
-			foreach (object o in graphicWindow.containedCharacters)
+			foreach (object o in graphicWindow.modelDesigner.AllModelCharacters)
 			{
 				CharacterHolder ch = o as CharacterHolder;
 				if (ch == null) continue;
@@ -558,13 +558,13 @@ namespace LanlaNor.AnimationDesign
 		public void SelectObjectsCascadeByMaterial()
 		{
 			ArrayList materials = new ArrayList();
-			foreach (object o in graphicWindow.containedCharacters)
+			foreach (object o in graphicWindow.modelDesigner.AllModelCharacters)
 			{
 				CharacterHolder ch = o as CharacterHolder;
 				if (ch == null || !ch.Selected) continue;
 				foreach (BaseComponent com in ch.components) foreach (SkinMaterial sm in com.skinMaterialsUsed) if (!materials.Contains(sm)) materials.Add(sm);
 			}
-			foreach (object o in graphicWindow.containedCharacters)
+			foreach (object o in graphicWindow.modelDesigner.AllModelCharacters)
 			{
 				CharacterHolder ch = o as CharacterHolder;
 				if (ch == null) continue;

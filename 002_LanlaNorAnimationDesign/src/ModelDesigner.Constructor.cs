@@ -85,6 +85,7 @@ namespace LanlaNor.AnimationDesign
             this.componentMergeOp = new ComponentMergeOp(this);
             this.componentNormalMapOp = new ComponentNormalMapOp(this);
             this.setBackgroundImageOp = new SetBackgroundImageOp(this);
+            this.polygonCreateOp = new PolygonCreateOp(this);
             this.CreateOperations_mdA();
             this.CreateOperations_mdB();
             this.CreateOperations_opens();
