@@ -478,42 +478,41 @@ namespace LanlaNor.AnimationDesign
         #region mesh density
 
         /// <summary>
-        /// Splits every polygon of the selected meshes (the selected polygons in polygon mode)
-        /// into smaller ones without smoothing, so the shape stays and the mesh gets denser.
+        /// Shows the density options for the selected meshes (the selected polygons in polygon
+        /// mode); its Go runs IncMeshDensityProcess, Accept keeps the result and Cancel undoes it.
         /// </summary>
         private void IncMeshDensity()
         {
-            if (UIProcessBlocked)
+            if (UIProcessBlocked || SelectedEditableMeshes().Count == 0)
             {
                 return;
             }
-            ArrayList chs = new ArrayList(), meshes = new ArrayList(), polyLists = new ArrayList();
-            foreach (Component mesh in SelectedEditableMeshes())
+            if (IncMeshDensityForm.frm == null || IncMeshDensityForm.frm.IsDisposed)
             {
-                ArrayList polys = VisiblePolygonsOf(mesh, currentObjectMode == ObjectMode.polygon);
-                if (polys.Count == 0) continue;
-                meshes.Add(mesh);
-                polyLists.Add(polys);
-                if (!chs.Contains(mesh.characterHolder)) chs.Add(mesh.characterHolder);
+                IncMeshDensityForm.frm = new IncMeshDensityForm(graphicWindow, null, new System.Threading.ThreadStart(IncMeshDensityProcess));
             }
-            if (meshes.Count == 0)
+            IncMeshDensityForm.frm.WorkOnSelectionOnly = currentObjectMode == ObjectMode.polygon;
+            IncMeshDensityForm.frm.Show();
+        }
+
+        /// <summary>
+        /// Go's side-thread work: densifies each selected mesh under one temporary undo key, which
+        /// stays open for the form's Accept or Cancel.
+        /// </summary>
+        private void IncMeshDensityProcess()
+        {
+            IncMeshDensityForm.KeyCreating = true;
+            ArrayList meshes = SelectedEditableMeshes();
+            undoRedoManager.CreateTemperary("Increase mesh density", null, meshes);
+            foreach (Component mesh in meshes)
             {
-                return;
-            }
-            undoRedoManager.CreateTemperaryPolygonCreateKey("Increase mesh density", chs, meshes, polyLists, null);
-            for (int i = 0; i < meshes.Count; i++)
-            {
-                Component mesh = (Component)meshes[i];
-                Util.SubDividePolygons(mesh, (ArrayList)polyLists[i], false, false);
+                Util.IncComponentDesity(mesh, null, false, currentObjectMode == ObjectMode.polygon);
                 mesh.UpdateMesh();
+                mesh.characterHolder.ComputeProfileData();
             }
-            undoRedoManager.ConfirmTemperaryKey();
-            foreach (CharacterHolder ch in chs)
-            {
-                ch.ComputeProfileData();
-            }
+            IncMeshDensityForm.KeyCreated = true;
+            IncMeshDensityForm.KeyCreating = false;
             changeFlags.selectionChanged = true;
-            graphicWindow.UpdateAllViews();
         }
 
         #endregion

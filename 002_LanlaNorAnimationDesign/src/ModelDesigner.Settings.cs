@@ -68,7 +68,7 @@ namespace LanlaNor.AnimationDesign
         // Subdivision.
         public static int startupSubdivisionLevel;
         public static int PresetSubdivisionLevel;
-        public static int SubdivisionIncreaseCapLevel;
+        public static int SubdivisionIncreaseCapLevel = 2;
         public static int MaxSubdPolyNumber;
 
         // Selection, hotkey and mouse options.

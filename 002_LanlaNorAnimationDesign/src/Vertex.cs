@@ -430,9 +430,14 @@ namespace LanlaNor
             }
         }
 
+        /// <summary>
+        /// Drops poly from the vertex's groups; the tidy renumbers the smooth groups, so the
+        /// attaching groups are matched to them again.
+        /// </summary>
         public static void RemovePoly(BaseVertex vertex, BasePolygon poly)
         {
             ModelUtil.RemoveVertexPolysForWelding(vertex, poly);
+            AssignAttachingSmoothGroup(vertex);
         }
 
         public static void OffsetPolyIndex(BaseVertex vertex, int offset)
