@@ -232,10 +232,10 @@ namespace LanlaNor.AnimationDesign
         internal System.Windows.Forms.MenuItem mnuGhostSetting;
         private System.Windows.Forms.MenuItem menuItem2;
         private System.Windows.Forms.MenuItem menuItem156;
-        private System.Windows.Forms.MenuItem mnuCustomizeCompositeTool;
+        internal System.Windows.Forms.MenuItem mnuCustomizeCompositeTool;
         internal System.Windows.Forms.MenuItem mnuCustomizeRadialMenus;
         internal System.Windows.Forms.MenuItem mnuCustomizeModelingStreamLineTools;
-        private System.Windows.Forms.MenuItem mnuCustomize;
+        internal System.Windows.Forms.MenuItem mnuCustomize;
         private System.Windows.Forms.MenuItem menuItem84;
         internal System.Windows.Forms.MenuItem mnuCustomizeKeyChartLayout;
         private System.Windows.Forms.MenuItem menuItem80;
@@ -1417,7 +1417,7 @@ namespace LanlaNor.AnimationDesign
         internal System.Windows.Forms.MenuItem mnuCreateNewCompositeTool;
         internal System.Windows.Forms.MenuItem mnuCreateCompositeToolFromCurrentVisualToolSettings;
         private System.Windows.Forms.MenuItem menuItem191;
-        private System.Windows.Forms.MenuItem mnuCustomizeCompositeTool2;
+        internal System.Windows.Forms.MenuItem mnuCustomizeCompositeTool2;
         internal System.Windows.Forms.MenuItem mnuImportCompositeTools;
         private System.Windows.Forms.MenuItem menuItem190;
         private System.Windows.Forms.MenuItem mnuHelp;

@@ -386,6 +386,25 @@ namespace LanlaNor.AnimationDesign
 
 			BuildMenuItemEvent();
 			BuildViewportMenuItemEvent();
+			BuildBarItemEvent();
+			foreach (MenuItem item in this.mainMenu1.MenuItems)
+			{
+				SetMenuItemAdditionalSettings(item);
+			}
+			SetControAdditionalSettings(this);
+			this.modellingControlBottomBar.BuiltMainMenuStrip();
+
+			this.animationControlMenuItems = new MenuItem[] { this.mnuUndo, this.mnuRedo, this.mnuUndoStack, this.mnuRedoStack,
+				this.menuUndoView, this.menuRedoView, this.mnuPerspectiveOrthographicView, this.mnuMinMaxViewport, this.mnuToggleFullScreen,
+				this.mnuCustomizeRadialMenus, this.mnuOpenObjectLibrary, this.mnuSaveToLibrary, this.menCreateObjectThumbnailImage,
+				this.mnuClearHistry, this.mnuSetNumProcessor, this.mnuSetUndoRedoLevel, this.mnuSceneBackColor, this.mnuContentsPage,
+				this.mnuHotKeysPage, this.mnuShowHelpOnCurrentOperation, this.mnuStreamLineEnginePage, this.mnuTutorial,
+				this.mnuObjectProperties, this.mnuObjAttachingDiagram, this.mnuItemReg, this.mnuUnReg, this.mnuAbout };
+			this.toolMenuItems = new MenuItem[] { this.mnuitemPreference, this.mnuCustomize, this.mnuCustomizeCompositeTool,
+				this.mnuCustomizeCompositeTool2, this.mnuCustomizeModelingStreamLineTools, this.mnuGameModeNavigationEnabled,
+				this.mnuKeylessViewNavigationEnabled, this.mnuAdvanceLookAtPointOnZoomingInOrthographicView, this.mnuRotatSpinViewOn,
+				this.mnuSynchronizeViewZooming, this.mnuSynchronizeViewports, this.mnuWindowZoomViewEnabled, this.mnuResetFOV,
+				this.mnuResetCameraUpVector, this.mnuBestFit, this.mnuBestFitAll };
 		}
 
 		/// <summary>
@@ -540,8 +559,18 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
+		/// Items whose commands stand in the graphic window's shared click handler
+		/// (ProcessAnimationControlClick), like the Mode and Action items the designer wires to it;
+		/// and items whose command is only the shortcut tool bound to them, like every item of the
+		/// Windows and Viewport Layout menus. Set when the menus are wired.
+		/// </summary>
+		private MenuItem[] animationControlMenuItems, toolMenuItems;
+
+		/// <summary>
 		/// Main menu clicks: with the end key held the item is linked to a shortcut tool, as a
-		/// viewport menu click is; otherwise the graphic window runs its command.
+		/// viewport menu click is; otherwise the graphic window runs its command, and the items it
+		/// has no branch for go to the handler or tool that holds their command. Items with a Click
+		/// handler of their own run through that handler only.
 		/// </summary>
 		private void OnMenuItem_Click(object sender, EventArgs e)
 		{
@@ -557,9 +586,44 @@ namespace LanlaNor.AnimationDesign
 			}
 			else
 			{
-				((AnimationDesignGraphicWindow)this.graphicWindow).OnMenuItem_Click(sender);
+				AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)this.graphicWindow;
+				window.OnMenuItem_Click(sender);
+				Menu parent = ((MenuItem)sender).Parent;
+				if (Array.IndexOf(this.animationControlMenuItems, sender) >= 0)
+				{
+					this.animationControl_Click_StopAnimationPlaying_NotReturn(sender, e);
+				}
+				else if (Array.IndexOf(this.toolMenuItems, sender) >= 0 || parent == this.menuItem91 || parent == this.menuItem171)
+				{
+					window.ExecuteMenuItemTool(sender);
+				}
+				else if (sender == this.mnuCloseApp && window.CloseApplication())
+				{
+					this.Close();
+				}
+				else
+				{
+					ToggleBarVisible(sender);
+				}
+				// The form's option handlers; each acts on its own items only.
+				this.mnuManipulatroPivotPosManual_Click(sender, e);
+				this.mnuManipulatroPivotOrientationManual_Click(sender, e);
+				this.mnuSnappingGridPoint_Click(sender, e);
+				this.mnuRadialMenuQuickStyle_Click(sender, e);
 			}
 			LanlaNor.AbstractGraphicWindow.toolSearchRequired = true;
+		}
+
+		/// <summary>View > Toolbars: each bar's item shows or hides that bar.</summary>
+		private void ToggleBarVisible(object sender)
+		{
+			if (sender == this.mnuBarFile) ToggleBarFileVisible();
+			else if (sender == this.mnuBarMiscCommand) ToggleBarMiscCommandVisible();
+			else if (sender == this.mnuBarRendering) ToggleBarRenderingVisible();
+			else if (sender == this.mnuBarSelection) ToggleBarSelectionVisible();
+			else if (sender == this.mnuBarSnapping) ToggleBarSnappingVisible();
+			else if (sender == this.mnuBarUndoRedo) ToggleBarUndoRedoVisible();
+			else if (sender == this.mnuBarView) ToggleBarViewVisible();
 		}
 
 		private void mnuTest_Click(object sender, EventArgs e)

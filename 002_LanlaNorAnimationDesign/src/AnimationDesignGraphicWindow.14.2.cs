@@ -705,6 +705,9 @@ namespace LanlaNor.AnimationDesign
 						case "Register Product":
 							HouseSetup();
 							break;
+						case "Deregister Product":
+							HouseRelease();
+							break;
                         case "About":
                             About aboutForm = new About(this, null);
                             this.ShowDialog(aboutForm);

@@ -20,5 +20,18 @@ namespace LanlaNor.AnimationDesign
                 myMessageBox.Show(message);
             }
         }
+
+        /// <summary>
+        /// "Deregister Product": releasing the licence goes through the licence server as well;
+        /// the request is refused and the reason shown.
+        /// </summary>
+        void HouseRelease()
+        {
+            string message;
+            if (!LanlaNor.Rocket3DAuth.Unlicense(out message))
+            {
+                myMessageBox.Show(message);
+            }
+        }
     }
 }

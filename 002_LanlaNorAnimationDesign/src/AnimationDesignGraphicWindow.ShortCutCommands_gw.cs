@@ -383,6 +383,14 @@ namespace LanlaNor.AnimationDesign
                 mo.LaunchCustomize(null, null);
                 base.Execute();
             }
+
+            protected override void OnHotKeyChanged()
+            {
+                ((AnimationDesignForm)mo.mainForm).mnuCustomize.Text = "Tools    " + base.GetHotKeyString(true);
+                this.relatedMenus = new ArrayList();
+                this.relatedMenus.Add(((AnimationDesignForm)mo.mainForm).mnuCustomize);
+                base.OnHotKeyChanged();
+            }
         }
 
         /// <summary>Opens the tool customize form at the composite tools.</summary>
@@ -402,6 +410,17 @@ namespace LanlaNor.AnimationDesign
                 ArrayList compositeOps = mo.modelDesigner.shortCutToolManager.compositeOps;
                 mo.LaunchCustomize("Composite Tools", compositeOps.Count > 0 ? ((ShortCutOperation)compositeOps[0]).idName : null);
                 base.Execute();
+            }
+
+            protected override void OnHotKeyChanged()
+            {
+                AnimationDesignForm form = (AnimationDesignForm)mo.mainForm;
+                form.mnuCustomizeCompositeTool.Text = "Composite Tools    " + base.GetHotKeyString(true);
+                form.mnuCustomizeCompositeTool2.Text = "Customize Composite Tools    " + base.GetHotKeyString(true);
+                this.relatedMenus = new ArrayList();
+                this.relatedMenus.Add(form.mnuCustomizeCompositeTool);
+                this.relatedMenus.Add(form.mnuCustomizeCompositeTool2);
+                base.OnHotKeyChanged();
             }
         }
     }

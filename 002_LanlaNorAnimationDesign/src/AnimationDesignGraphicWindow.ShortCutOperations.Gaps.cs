@@ -37,6 +37,29 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>
+        /// Runs the shortcut tool a menu item is bound to (the first whose related menus hold it);
+        /// false when no tool is bound to it.
+        /// </summary>
+        public bool ExecuteMenuItemTool(object menuItem)
+        {
+            ArrayList allTools = new ArrayList();
+            RetrieveAllTools(allTools);
+            foreach (ArrayList tools in allTools)
+            {
+                foreach (object o in tools)
+                {
+                    ShortCutOperation tool = o as ShortCutOperation;
+                    if (tool != null && tool.relatedMenus != null && tool.relatedMenus.Contains(menuItem))
+                    {
+                        tool.Execute();
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
         ShortCutViewOp bestFitViewOp;
         ShortCutViewOp bestFitAllViewOp;
         ShortCutViewOp minimize_Maximize_WindowOp;

@@ -53,20 +53,7 @@ namespace LanlaNor.AnimationDesign
                     OnMenuItem_Click(sender);
                     return;
                 }
-                System.Collections.ArrayList allTools = new System.Collections.ArrayList();
-                graphicWindow.RetrieveAllTools(allTools);
-                foreach (System.Collections.ArrayList tools in allTools)
-                {
-                    foreach (object o in tools)
-                    {
-                        ShortCutOperation tool = o as ShortCutOperation;
-                        if (tool != null && tool.relatedMenus != null && tool.relatedMenus.Contains(sender))
-                        {
-                            tool.Execute();
-                            return;
-                        }
-                    }
-                }
+                graphicWindow.ExecuteMenuItemTool(sender);
             }
 
             /// <summary>

@@ -40,6 +40,11 @@ namespace LanlaNor.AnimationDesign
                 case "barBtnToggleSubd": return mainForm.mnuToggleSubdivision;
                 case "barBtnSubd1": return mainForm.mnuSubdivision1;
                 case "barBtnSubd2": return mainForm.mnuSubdivision2;
+                case "barBtnSaveScene": return mainForm.mnuSaveModelScene;
+                case "barBtnSaveSceneInc": return mainForm.mnuSaveModelSceneIncremental;
+                case "barBtnSaveSceneAs": return mainForm.mnuSaveModelSceneAs;
+                case "barBtnOpenScene": return mainForm.mnuLoadModelScene;
+                case "barBtnMergeScene": return mainForm.mnuMergeModelScene;
                 case "barCbxFreeze": return mainForm.mnuFreezeMeshes;
                 case "barCbxUnfreezeSubset": return mainForm.mnuUnfreezeSubset;
                 case "barCbxUnhideSubset": return mainForm.mnuUnhideSubset;
@@ -62,6 +67,20 @@ namespace LanlaNor.AnimationDesign
 
         public void OnBarItem_Click(object sender)
         {
+            Control button = sender as Control;
+            if (button != null && !UIProcessBlocked)
+            {
+                // The 3D-Coat bar's pop-up buttons carry the captions of the File > 3D-Coat AppLink items.
+                foreach (MenuItem linkItem in mainForm.mnu3DCoat_ppp.Parent.MenuItems)
+                {
+                    if (linkItem.Text == button.Text)
+                    {
+                        ((PopupControlContainer)button.Parent).HidePopup();
+                        graphicWindow.OnMenuItem_Click(linkItem);
+                    }
+                }
+                return;
+            }
             BarItem item = sender as BarItem;
             if (item == null || UIProcessBlocked) return;
             if (item.Name == "barcbxSelectionBorderStyle")

@@ -12,7 +12,7 @@ namespace LanlaNor.Tests
         public readonly AnimationDesignForm form = Designer.Start();
         public AnimationDesignGraphicWindow Window { get { return (AnimationDesignGraphicWindow)form.graphicWindow; } }
         public ModelDesigner Md { get { return Window.modelDesigner; } }
-        /// <summary>A menu item of the form (internal fields), as its Click hands it to OnMenuItem_Click.</summary>
+        /// <summary>A menu item of the form (internal fields).</summary>
         public System.Windows.Forms.MenuItem Mnu(string name)
         {
             return (System.Windows.Forms.MenuItem)typeof(AnimationDesignForm).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(form);
@@ -50,20 +50,20 @@ namespace LanlaNor.Tests
         {
             CharacterHolder box = d.NewBox();
             ModelDesigner md = d.Md;
-            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            d.Mnu("mnuSelectAll").PerformClick();
             Assert.True(box.Selected);
 
             md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
-            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            d.Mnu("mnuSelectAll").PerformClick();
             Assert.Equal(6, SelectedPolys(box));
-            md.OnMenuItem_Click(d.Mnu("mnuModelingClearSelection"));
+            d.Mnu("mnuModelingClearSelection").PerformClick();
             Assert.Equal(0, SelectedPolys(box));
             ((Polygon)Mesh(box).ar_Polys[0]).selected = true;
-            md.OnMenuItem_Click(d.Mnu("mnuGrowSelection"));
+            d.Mnu("mnuGrowSelection").PerformClick();
             Assert.Equal(5, SelectedPolys(box));
-            md.OnMenuItem_Click(d.Mnu("mnuInverseSelection"));
+            d.Mnu("mnuInverseSelection").PerformClick();
             Assert.Equal(1, SelectedPolys(box));
-            md.OnMenuItem_Click(d.Mnu("mnuShrinkSelection"));
+            d.Mnu("mnuShrinkSelection").PerformClick();
             Assert.Equal(0, SelectedPolys(box));
             md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
@@ -73,9 +73,9 @@ namespace LanlaNor.Tests
         {
             CharacterHolder box = d.NewBox();
             ModelDesigner md = d.Md;
-            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            d.Mnu("mnuSelectAll").PerformClick();
             md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
-            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            d.Mnu("mnuSelectAll").PerformClick();
             md.transformManager.Update();
             Matrix t = md.transformManager.MatTransform;
             Assert.Equal(Vector3.Zero, new Vector3(t.M41, t.M42, t.M43));
@@ -95,9 +95,9 @@ namespace LanlaNor.Tests
         {
             CharacterHolder box = d.NewBox();
             ModelDesigner md = d.Md;
-            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            d.Mnu("mnuSelectAll").PerformClick();
             md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
-            md.OnMenuItem_Click(d.Mnu("mnuSelectAll"));
+            d.Mnu("mnuSelectAll").PerformClick();
             Component c = Mesh(box);
             Vector3[] before = Enumerable.Range(0, c.totalNumVertexs).Select(i => BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i])).ToArray();
 

@@ -83,11 +83,11 @@ namespace LanlaNor.Tests
         public void UVMapMenuOpensTheMeshAndUVCommandsMoveItsUVs()
         {
             ModelDesigner md = d.md;
-            md.OnMenuItem_Click(typeof(AnimationDesignForm).GetField("mnuCreateBox", Any).GetValue(d.form));
+            ((MenuItem)typeof(AnimationDesignForm).GetField("mnuCreateBox", Any).GetValue(d.form)).PerformClick();
             Component box = (Component)md.CharacterCurrent.components[0];
             md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
             foreach (Polygon p in box.ar_Polys) p.selected = true;
-            md.OnMenuItem_Click(typeof(AnimationDesignForm).GetField("mnuPolygonUVMap", Any).GetValue(d.form));
+            ((MenuItem)typeof(AnimationDesignForm).GetField("mnuPolygonUVMap", Any).GetValue(d.form)).PerformClick();
             Application.DoEvents();
 
             UVUnwrapForm uv = (UVUnwrapForm)Field(md.uvUnwrapOp, "uvUnwrapForm");

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Docking;
+using LanlaNor.AnimationDesign;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>Main menu, toolbar, viewport menu and Esc reach their commands through the form's own wiring.</summary>
+    [Collection("GraphicWindow")]
+    public class MenuRoutingTests : IClassFixture<DesignerFixture>
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        readonly DesignerFixture f;
+        public MenuRoutingTests(DesignerFixture f) { this.f = f; }
+
+        T Field<T>(string name) { return (T)typeof(AnimationDesignForm).GetField(name, Any).GetValue(f.form); }
+        void Click(string item) { Field<MenuItem>(item).PerformClick(); }
+
+        /// <summary>The modal forms that open while the click runs, closed again by a timer.</summary>
+        static List<string> Dialogs(Action click)
+        {
+            List<string> shown = new List<string>();
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form form in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                        if (form.Modal) { shown.Add(form.GetType().Name); form.Close(); }
+                };
+                timer.Start();
+                click();
+            }
+            return shown;
+        }
+
+        [Fact]
+        public void MenuItemsRunTheirCommandOnce()
+        {
+            int count = f.md.AllCharacters.Count;
+            Click("mnuCreateBox");
+            Click("mnuCreateBox");
+            Click("mnuUndo");   // its branch stands in the shared animation control handler
+            Assert.Equal(count + 1, f.md.AllCharacters.Count);
+            Click("mnuRedo");
+            Assert.Equal(count + 2, f.md.AllCharacters.Count);
+
+            BarCheckItem crossing = Field<BarCheckItem>("barcbxSelectionBorderStyle");
+            bool wasCrossing = crossing.Checked;
+            Click("mnuCrossingSelection");   // has a Click handler of its own
+            Assert.NotEqual(wasCrossing, crossing.Checked);
+
+            DockPanel explorer = Field<DockPanel>("dockPanelSceneExplorer");
+            DockVisibility shown = explorer.Visibility;
+            Click("mnuSceneExplorerWindow");   // its command is the shortcut tool bound to it
+            Assert.NotEqual(shown, explorer.Visibility);
+            Click("mnuSceneExplorerWindow");
+
+            Assert.Equal(new[] { "About" }, Dialogs(() => Click("mnuAbout")));
+        }
+
+        [Fact]
+        public void BarButtonViewportMenuAndEscReachTheirCommands()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "routing_" + Guid.NewGuid().ToString("N") + ".lnscene");
+            object sceneIO = typeof(ModelDesigner).GetField("sceneIO", Any).GetValue(f.md);
+            sceneIO.GetType().GetField("currentSceneFileName").SetValue(sceneIO, file);
+            Click("mnuCreateBox");
+            BarItem save = Field<BarItem>("barBtnSaveScene");
+            ((List<ToolStripItem>)typeof(BarItem).GetField("toolItems", Any).GetValue(save))[0].PerformClick();
+            Assert.True(File.Exists(file));
+            File.Delete(file);
+
+            Click("mnuBottomView");   // an item of the viewport's context menu
+            Assert.Equal(AbstractGraphicWindow.ViewType.Bottom, ((AnimationDesignGraphicWindow)f.form.graphicWindow).selectedPresentTarget.viewType);
+
+            // Esc closes the second menu row's menus; no window is ever active under Xvfb, so the key
+            // goes to the handler that the form's key events reach once it is.
+            typeof(AnimationDesignForm).GetMethod("OnKeyDown", Any, null, new[] { typeof(object), typeof(KeyEventArgs) }, null)
+                .Invoke(f.form, new object[] { f.form, new KeyEventArgs(Keys.Escape) });
+            Assert.False(f.form.IsDisposed);
+        }
+    }
+}
