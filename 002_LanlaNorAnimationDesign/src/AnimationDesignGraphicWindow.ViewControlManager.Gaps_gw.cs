@@ -47,6 +47,11 @@ namespace LanlaNor.AnimationDesign
                     SetToCustomPerspectiveView();
                     return;
                 }
+                if (sender == form.mnu2DPanZoomEnabled)
+                {
+                    Mnu2DPanZoomEnabled_Click(sender, null);
+                    return;
+                }
                 if (sender == form.mnuFrontView || sender == form.mnuBackView || sender == form.mnuLeftView || sender == form.mnuRightView ||
                     sender == form.mnuTopView || sender == form.mnuBottomView || sender == form.mnuCopyViewportSettings || sender == form.mnuPasteViewportSettings)
                 {

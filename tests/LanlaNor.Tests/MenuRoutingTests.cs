@@ -75,8 +75,14 @@ namespace LanlaNor.Tests
             Assert.True(File.Exists(file));
             File.Delete(file);
 
-            Click("mnuBottomView");   // an item of the viewport's context menu
-            Assert.Equal(AbstractGraphicWindow.ViewType.Bottom, ((AnimationDesignGraphicWindow)f.form.graphicWindow).selectedPresentTarget.viewType);
+            AbstractGraphicWindow.PresentTarget view = ((AnimationDesignGraphicWindow)f.form.graphicWindow).selectedPresentTarget;
+            Click("mnuBottomView");   // items of the viewport's context menu
+            Assert.Equal(AbstractGraphicWindow.ViewType.Bottom, view.viewType);
+            bool panZoom2D = view.is2DanZoomSet;
+            Click("mnu2DPanZoomEnabled");   // its shortcut tool hands the click back to this menu
+            Assert.NotEqual(panZoom2D, view.is2DanZoomSet);
+            Click("mnu2DPanZoomEnabled");
+            Click("mnuShowBoundingBox");   // its tool hands it back too, and nothing else holds it: no endless loop
 
             // Esc closes the second menu row's menus; no window is ever active under Xvfb, so the key
             // goes to the handler that the form's key events reach once it is.
