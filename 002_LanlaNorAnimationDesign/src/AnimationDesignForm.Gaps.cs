@@ -601,6 +601,19 @@ namespace LanlaNor.AnimationDesign
 				{
 					this.Close();
 				}
+				else if (sender == this.mnuSnappingEnable)
+				{
+					this.modellingControlBottomBar.ToggleSnapping();
+				}
+				else if (sender == this.mnuHeadLightOn)
+				{
+					window.HeadLightOn = !window.HeadLightOn;
+					OnHeadLightStatusChanged();
+				}
+				else if (sender == this.mnuLightToolOn)
+				{
+					window.ExecuteTool(window.toggleLightToolOnOff, false);
+				}
 				else
 				{
 					ToggleBarVisible(sender);
