@@ -1857,7 +1857,7 @@ namespace LanlaNor.AnimationDesign
         internal PaintModControl paintModControl;
         internal VertexModControl vertexModControl;
         internal EdgeModControl edgeModControl;
-        private BorderModControl borderModControl;
+        internal BorderModControl borderModControl;
         internal PolygonModControl polygonModControl;
         internal ComponentModControl componentModControl;
         internal BodyModControl bodyModControl;

@@ -404,7 +404,7 @@ namespace LanlaNor.AnimationDesign
 			panel1.Location = txtInstruction.Location;
 
 			modelDesignMainControl = new ModelDesignMainControl(this);
-			this.Controls.Add(modelDesignMainControl);
+			panelMainControl.Controls.Add(modelDesignMainControl);
 						
 			// Animation Layer
 			animationSplineControl = new AnimationSplineControl(this);

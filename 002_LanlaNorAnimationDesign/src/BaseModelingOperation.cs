@@ -21,6 +21,11 @@ namespace LanlaNor.AnimationDesign
         public GroupBox gbxSettings = null;
 
         protected bool floatingFormSuppressed = false;
+        /// <summary>The option control the visual tool float control holds while the tool runs (none when the float form is suppressed).</summary>
+        public Control FloatFormOptionControl
+        {
+            get { return floatingFormSuppressed || opControlHidden ? null : opControl; }
+        }
         public bool controlPositionUnchangedInFloatForm = false;
         protected bool isInChanneledOperationMode = false;
         /// <summary>

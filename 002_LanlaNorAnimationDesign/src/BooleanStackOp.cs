@@ -19,7 +19,8 @@ namespace LanlaNor.AnimationDesign
 
 		public BooleanStackOp(ModelDesigner modelDesigner)
 			// Menu-only tool: an unparented checkbox stands in for a panel button, since Begin/Exit toggle it.
-			: base(modelDesigner, new System.Windows.Forms.CheckBox(), null)
+			// Its options are the boolean panel's, which it reads when it evaluates.
+			: base(modelDesigner, new System.Windows.Forms.CheckBox(), modelDesigner.mainForm.componentModControl.booleanCtrl)
 		{
 			this.toolName = "Boolean Stack";
 		}

@@ -94,6 +94,7 @@ namespace LanlaNor.AnimationDesign
             // The commands read the manager through this.shortCutToolManager, so it is set first.
             this.shortCutToolManager = new ShortCutToolManager(this);
             this.shortCutToolManager.BuildShortCutTools();
+            this.ShowModControl(this.currentObjectMode);
         }
     }
 }

@@ -265,6 +265,7 @@ namespace LanlaNor.AnimationDesign
             {
                 if (this.currentObjectMode == value) return;
                 this.currentObjectMode = value;
+                this.ShowModControl(value);
                 this.changeFlags.selectionChanged = true;
             }
         }

@@ -4,20 +4,26 @@ using System.Windows.Forms;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// A small floating panel over the main form naming the active visual tool. It is shown
-    /// when a visual tool begins and hidden when it exits; its location is kept in the
-    /// preferences.
+    /// A small floating panel over the main form naming the active visual tool and holding its
+    /// option control (unless the tool suppresses the float form). It is shown when a visual
+    /// tool begins and hidden when it exits, which gives the option control back to its panel;
+    /// its location is kept in the preferences.
     /// </summary>
     public class VisualToolFloatControl : UserControl
     {
         private Label lblToolName;
         /// <summary>The tool shown, or null while hidden.</summary>
         public BaseModelingOperation operation;
+        /// <summary>The option control held, with the panel and place it came from.</summary>
+        private Control optionControl;
+        private Control optionControlParent;
+        private Point optionControlLocation;
 
         public VisualToolFloatControl()
         {
             this.lblToolName = new Label();
-            this.lblToolName.Dock = DockStyle.Fill;
+            this.lblToolName.Dock = DockStyle.Top;
+            this.lblToolName.Height = 24;
             this.lblToolName.TextAlign = ContentAlignment.MiddleCenter;
             this.Controls.Add(this.lblToolName);
             this.Size = new Size(180, 24);
@@ -35,6 +41,8 @@ namespace LanlaNor.AnimationDesign
                 if (this.Parent != null) this.Parent.Controls.Remove(this);
                 owner.Controls.Add(this);
             }
+            this.HoldOptionControl(operation != null ? operation.FloatFormOptionControl : null);
+            this.PlaceInView(owner);
             this.Visible = true;
             this.BringToFront();
         }
@@ -42,8 +50,58 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Hides the panel; its location is kept for the next tool.</summary>
         public void ExitShow()
         {
+            this.HoldOptionControl(null);
             this.operation = null;
             this.Visible = false;
+        }
+
+        /// <summary>Takes the option control under the name (giving back the one held before) and fits the panel to it.</summary>
+        private void HoldOptionControl(Control control)
+        {
+            if (control == this.optionControl)
+            {
+                return;
+            }
+            if (this.optionControl != null)
+            {
+                this.Controls.Remove(this.optionControl);
+                this.optionControl.Location = this.optionControlLocation;
+                if (this.optionControlParent != null)
+                {
+                    this.optionControlParent.Controls.Add(this.optionControl);
+                }
+            }
+            this.optionControl = control;
+            this.optionControlParent = control != null ? control.Parent : null;
+            this.Size = new Size(180, this.lblToolName.Height + 2);
+            if (control != null)
+            {
+                this.optionControlLocation = control.Location;
+                if (this.optionControlParent != null)
+                {
+                    this.optionControlParent.Controls.Remove(control);
+                }
+                control.Location = new Point(0, this.lblToolName.Height);
+                this.Controls.Add(control);
+                this.Size = new Size(System.Math.Max(180, control.Width) + 2, this.lblToolName.Height + control.Height + 2);
+            }
+        }
+
+        /// <summary>Moves the panel into the top left of the viewport in use when it does not lie inside that viewport.</summary>
+        private void PlaceInView(Form owner)
+        {
+            BaseAppForm form = owner as BaseAppForm;
+            AbstractGraphicWindow graphicWindow = form != null ? form.graphicWindow as AbstractGraphicWindow : null;
+            Control view = graphicWindow != null && graphicWindow.selectedPresentTarget != null ? graphicWindow.selectedPresentTarget.renderTarget : null;
+            if (view == null || this.Parent == null)
+            {
+                return;
+            }
+            Rectangle area = this.Parent.RectangleToClient(view.RectangleToScreen(view.ClientRectangle));
+            if (!area.Contains(this.Location))
+            {
+                this.Location = new Point(area.Left + 10, area.Top + 10);
+            }
         }
     }
 }
