@@ -16,9 +16,11 @@ namespace LanlaNor.AnimationDesign
 	public partial class AnimationExplorer
 	{
 		/// <summary>Distance between two grid points of a generated terrain.</summary>
-		private const float TerrainGridSpacing = 2f;
+		internal const float TerrainGridSpacing = 2f;
 		/// <summary>Height given to white in a height image (black is 0).</summary>
-		private const float TerrainMaxHeight = 20f;
+		internal const float TerrainMaxHeight = 20f;
+		/// <summary>Grid points along each side of a generated terrain.</summary>
+		internal const int TerrainGridPoints = 51;
 
 		private void mnuPlaneSkin_Click(object sender, System.EventArgs e)
 		{
@@ -73,8 +75,8 @@ namespace LanlaNor.AnimationDesign
 		{
 			textureName = null;
 			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
-			int numColumns = 51;
-			int numRows = 51;
+			int numColumns = TerrainGridPoints;
+			int numRows = TerrainGridPoints;
 			float[,] heights = new float[numColumns, numRows];
 			string skinName = "Plane";
 			Bitmap thumbnail = null;
@@ -86,15 +88,7 @@ namespace LanlaNor.AnimationDesign
 					return false;
 				using (Bitmap image = new Bitmap(dialog.FileName))
 				{
-					for (int i = 0; i < numColumns; i++)
-					{
-						for (int j = 0; j < numRows; j++)
-						{
-							// Row 0 of the image is the far (largest z) edge of the terrain.
-							Color c = image.GetPixel(i * (image.Width - 1) / (numColumns - 1), (numRows - 1 - j) * (image.Height - 1) / (numRows - 1));
-							heights[i, j] = (c.R * 0.299f + c.G * 0.587f + c.B * 0.114f) / 255f * TerrainMaxHeight;
-						}
-					}
+					heights = ReadTerrainHeights(image, numColumns, numRows);
 					thumbnail = new Bitmap(image);
 				}
 				skinName = AnimationStorer.GetFileNameNoExtensionFromFullName(dialog.FileName);
@@ -130,6 +124,24 @@ namespace LanlaNor.AnimationDesign
 			}
 			textureName = skinName;
 			return true;
+		}
+
+		/// <summary>
+		/// The grey levels of the image sampled on a numColumns x numRows grid as terrain heights
+		/// (white TerrainMaxHeight, black 0); row 0 of the image is the far (largest z) edge.
+		/// </summary>
+		internal static float[,] ReadTerrainHeights(Bitmap image, int numColumns, int numRows)
+		{
+			float[,] heights = new float[numColumns, numRows];
+			for (int i = 0; i < numColumns; i++)
+			{
+				for (int j = 0; j < numRows; j++)
+				{
+					Color c = image.GetPixel(i * (image.Width - 1) / (numColumns - 1), (numRows - 1 - j) * (image.Height - 1) / (numRows - 1));
+					heights[i, j] = (c.R * 0.299f + c.G * 0.587f + c.B * 0.114f) / 255f * TerrainMaxHeight;
+				}
+			}
+			return heights;
 		}
 
 		/// <summary>

@@ -14,7 +14,7 @@ namespace LanlaNor.AnimationDesign
 	{
 		private delegate Character TexturedCharacterFactory(string characterName, string typeName, string groupName, string guid, byte[][] textures);
 
-		private const string ImageFileFilter = "Image files (*.bmp;*.jpg;*.png;*.gif)|*.bmp;*.jpg;*.png;*.gif";
+		internal const string ImageFileFilter = "Image files (*.bmp;*.jpg;*.png;*.gif)|*.bmp;*.jpg;*.png;*.gif";
 
 		private bool CreateBillBoardCharacter(BaseExplorerOperation.TVCNodeAttribute tvcn, bool isForSkin, ref string characterName, out string textureName)
 		{

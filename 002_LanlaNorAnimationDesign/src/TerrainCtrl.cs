@@ -80,9 +80,28 @@ namespace LanlaNor.AnimationDesign
 
             this.parent = parent;
 
+            this.cbxCreateNew.Click += new EventHandler(this.cbxCreateNew_Click);
+            this.cbxCreateHeightMap.Click += new EventHandler(this.cbxCreateHeightMap_Click);
+
             // Starts hidden; the owning form decides when the panel is shown.
             this.Visible = false;
         }
+        #endregion
+
+        #region event handlers
+
+        /// <summary>A new terrain in the scene from a height image.</summary>
+        private void cbxCreateNew_Click(object sender, EventArgs e)
+        {
+            graphicWindow.modelDesigner.CreateTerrainFromImage();
+        }
+
+        /// <summary>The height map of the selected meshes, in the format chosen below the button.</summary>
+        private void cbxCreateHeightMap_Click(object sender, EventArgs e)
+        {
+            graphicWindow.modelDesigner.CreateTerrainHeightMap(rdbDDS.Checked);
+        }
+
         #endregion
 
         #region Dispose
