@@ -94,22 +94,25 @@ namespace LanlaNor.AnimationDesign
         /// the selected editable characters. Returns true only if at least one border was capped;
         /// newEdges holds every edge the caps created.
         /// </summary>
-        public static bool CapHoles(ModelDesigner modelDesigner, int numSegments, Border borderIn, out ArrayList newEdges)
+        public static bool CapHoles(ModelDesigner modelDesigner, int numSegments, Border borderIn, out ArrayList newEdges, bool withOptions = true)
         {
             newEdges = new ArrayList();
 
-            // The dialog sets the final segment count and triangle setting; the passed segment
-            // count is replaced by the dialog value, and cancelling returns false with an empty
-            // edge list before anything changes.
-            CapHoleOption capHoleOption = new CapHoleOption(modelDesigner.KeepTrianglesInHoleCapping, modelDesigner.graphicWindow, null);
-            if (modelDesigner.graphicWindow.ShowDialog(capHoleOption) == DialogResult.OK)
+            // With options, the dialog sets the final segment count and triangle setting; the
+            // passed segment count is replaced by the dialog value, and cancelling returns false
+            // with an empty edge list before anything changes.
+            if (withOptions)
             {
-                numSegments = capHoleOption.Segs;
-                modelDesigner.KeepTrianglesInHoleCapping = capHoleOption.KeepTriangles;
-            }
-            else
-            {
-                return false;
+                CapHoleOption capHoleOption = new CapHoleOption(modelDesigner.KeepTrianglesInHoleCapping, modelDesigner.graphicWindow, null);
+                if (modelDesigner.graphicWindow.ShowDialog(capHoleOption) == DialogResult.OK)
+                {
+                    numSegments = capHoleOption.Segs;
+                    modelDesigner.KeepTrianglesInHoleCapping = capHoleOption.KeepTriangles;
+                }
+                else
+                {
+                    return false;
+                }
             }
             bool result = false;
             if ((modelDesigner.characterCurrent != null) && !modelDesigner.characterCurrent.hidden_XXX)

@@ -580,6 +580,8 @@ namespace LanlaNor.AnimationDesign
         public void ClearBorderInfo()
         {
             this.borders.Clear();
+            foreach (BaseEdge e in this.ar_Edges)
+                if (e != null) this.ar_EdgeModelingAidInfos[e.edgeIndexInArray].border = null;
         }
 
         #endregion

@@ -97,19 +97,23 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Finds the open-edge loops of the component and stores them in borders. Each border
         /// holds its edges and vertices in walking order; a vertex where more than two open
-        /// edges meet marks the border as branching.
+        /// edges meet marks the border as branching; a selected edge selects its border, and each
+        /// edge's modeling aid info holds its border.
+        /// With selectionBorders, an edge between a selected and an unselected polygon counts as
+        /// open too.
         /// </summary>
-        public void BuildBorders()
+        public void BuildBorders(bool selectionBorders = false)
         {
+            Func<Edge, bool> isOpen = e => Edge.IsOpenEdge(e) || (selectionBorders && BaseEdge.GetPolyA(e).selected != BaseEdge.GetPolyB(e).selected);
             if (this.borders == null)
                 this.borders = new ArrayList();
-            this.borders.Clear();
+            ClearBorderInfo();
 
             Hashtable used = new Hashtable();
             foreach (BaseEdge be in this.ar_Edges)
             {
                 Edge start = be as Edge;
-                if (start == null || used.ContainsKey(start) || !Edge.IsOpenEdge(start))
+                if (start == null || used.ContainsKey(start) || !isOpen(start))
                     continue;
 
                 Border border = new Border();
@@ -119,6 +123,8 @@ namespace LanlaNor.AnimationDesign
                 while (edge != null)
                 {
                     used[edge] = true;
+                    this.ar_EdgeModelingAidInfos[edge.edgeIndexInArray].border = border;
+                    border.selected |= edge.selected;
                     border.edges.Add(edge);
                     border.vertices.Add(current);
                     BaseVertex next = BaseEdge.GetVertA(edge) == current ? BaseEdge.GetVertB(edge) : BaseEdge.GetVertA(edge);
@@ -130,7 +136,7 @@ namespace LanlaNor.AnimationDesign
                     foreach (BaseEdge ce in BaseVertex.GetEdgeArray(next))
                     {
                         Edge candidate = ce as Edge;
-                        if (candidate == null || !Edge.IsOpenEdge(candidate))
+                        if (candidate == null || !isOpen(candidate))
                             continue;
                         openCount++;
                         if (candidate != edge && nextEdge == null && !used.ContainsKey(candidate))

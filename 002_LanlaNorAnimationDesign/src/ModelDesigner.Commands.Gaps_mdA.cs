@@ -183,11 +183,12 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
             ArrayList newEdges;
+            foreach (Component mesh in SelectedEditableMeshes()) mesh.BuildBorders();
             BorderCapHoleOp.CapHoles(this, (int)mainForm.edgeModControl.borderCapHoleCtrl.nudSegment.Value, null, out newEdges);
             graphicWindow.UpdateAllViews();
         }
 
-        /// <summary>Caps the selected borders with a single polygon each.</summary>
+        /// <summary>Caps the selected borders with a single polygon each, without the options dialog.</summary>
         private void CapHoleDefault()
         {
             if (UIProcessBlocked)
@@ -195,7 +196,8 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
             ArrayList newEdges;
-            BorderCapHoleOp.CapHoles(this, 1, null, out newEdges);
+            foreach (Component mesh in SelectedEditableMeshes()) mesh.BuildBorders();
+            BorderCapHoleOp.CapHoles(this, 1, null, out newEdges, false);
             graphicWindow.UpdateAllViews();
         }
 

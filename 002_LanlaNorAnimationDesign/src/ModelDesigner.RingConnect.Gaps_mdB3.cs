@@ -20,9 +20,8 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Runs the connect edge tool as an external call (selected edges only, numCuts evenly
-        /// spaced cuts) from the first selected edge of each selected editable mesh; the tool
-        /// records its own undo step.
+        /// Runs the connect edge tool as an external call (numCuts evenly spaced cuts) from the
+        /// first selected edge of each selected editable mesh; the tool records its own undo step.
         /// </summary>
         private void RingConnectSelectedEdges(int numCuts)
         {
@@ -39,9 +38,15 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
                 if (seed == null) continue;
+                // A lone selected edge is cut across its whole ring, a selected run across the run.
+                bool selectionOnly = false;
+                foreach (Edge e in mesh.ar_Edges)
+                {
+                    if (e != null && e.selected && e != seed) selectionOnly = true;
+                }
                 connectEdgeOp.ClearInnerInfo();
                 ArrayList createdLoopEdges;
-                connectEdgeOp.ConnectEdge(ref seed, false, 0.5f, true, true, numCuts, true, false, false, false, out createdLoopEdges);
+                connectEdgeOp.ConnectEdge(ref seed, false, 0.5f, true, selectionOnly, numCuts, true, false, false, false, out createdLoopEdges);
                 connectEdgeOp.ClearInnerInfo();
             }
             changeFlags.selectionChanged = true;

@@ -74,6 +74,52 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
+        /// The selected edges of mesh joined end to end into runs, each in walking order; a run
+        /// goes on through any vertex where a further selected edge meets it.
+        /// </summary>
+        private static ArrayList ChainSelectedEdges(Component mesh)
+        {
+            ArrayList runs = new ArrayList();
+            Hashtable used = new Hashtable();
+            foreach (BaseEdge be in mesh.ar_Edges)
+            {
+                Edge e = be as Edge;
+                if (e == null || e.IsHidden() || used.ContainsKey(e) || !IsEdgeInSelection(e))
+                {
+                    continue;
+                }
+                used[e] = true;
+                ArrayList run = new ArrayList { e };
+                for (int side = 0; side < 2; side++)
+                {
+                    BaseVertex v = side == 0 ? BaseEdge.GetVertB(e) : BaseEdge.GetVertA(e);
+                    Edge next = e;
+                    while (next != null)
+                    {
+                        next = null;
+                        foreach (BaseEdge ce in BaseVertex.GetEdgeArray(v))
+                        {
+                            Edge c = ce as Edge;
+                            if (c != null && !c.IsHidden() && !used.ContainsKey(c) && IsEdgeInSelection(c))
+                            {
+                                next = c;
+                                break;
+                            }
+                        }
+                        if (next != null)
+                        {
+                            used[next] = true;
+                            run.Insert(side == 0 ? run.Count : 0, next);
+                            v = BaseEdge.GetVertA(next) == v ? BaseEdge.GetVertB(next) : BaseEdge.GetVertA(next);
+                        }
+                    }
+                }
+                runs.Add(run);
+            }
+            return runs;
+        }
+
+        /// <summary>
         /// Makes spline objects from the runs of selected edges of the selected meshes: each run
         /// open, closed, or as it is (forceClosed null); with individual one spline per edge.
         /// </summary>
@@ -98,7 +144,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     continue;
                 }
-                foreach (ArrayList run in CollectAllLoopEdges(mesh, false))
+                foreach (ArrayList run in ChainSelectedEdges(mesh))
                 {
                     bool closed;
                     ArrayList pts = RunWorldPoints(run, out closed);

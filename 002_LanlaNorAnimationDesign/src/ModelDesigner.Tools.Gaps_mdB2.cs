@@ -17,6 +17,7 @@ namespace LanlaNor.AnimationDesign
             this.importShapeOp = new ImportShapeOp(this);
             this.normalOp = new NormalOp(this);
             this.skinEnvelopeOp = new SkinEnvelopeOp(this);
+            this.edgePathSelectOp = new EdgePathSelectOp(this);
         }
 
         private void OpenComponentUVDeformTool() { OpenTool(this.uvDeformOp, ObjectMode.component, true, false); }

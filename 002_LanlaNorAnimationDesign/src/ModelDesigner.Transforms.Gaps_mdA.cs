@@ -273,7 +273,8 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Moves the selected vertices of each mesh onto one plane: through their centre, facing
-        /// the average normal of the polygons around them.
+        /// the average normal of the polygons they cover wholly (of all polygons around them when
+        /// they cover none).
         /// </summary>
         private void FlattenSubobjectSelection()
         {
@@ -285,6 +286,7 @@ namespace LanlaNor.AnimationDesign
             {
                 Vector3 center = Vector3.Zero;
                 Vector3 normal = Vector3.Zero;
+                Vector3 normalAround = Vector3.Zero;
                 Hashtable polys = new Hashtable();
                 foreach (BaseVertex v in verts)
                 {
@@ -294,10 +296,13 @@ namespace LanlaNor.AnimationDesign
                         if (!polys.ContainsKey(p))
                         {
                             polys[p] = true;
-                            normal += BasePolygon.GetPolygonNormalBaseOnArea(p);
+                            normalAround += BasePolygon.GetPolygonNormalBaseOnArea(p);
+                            if (Array.TrueForAll(BasePolygon.GetVertexArray(p), verts.Contains))
+                                normal += BasePolygon.GetPolygonNormalBaseOnArea(p);
                         }
                     }
                 }
+                if (normal.LengthSquared() == 0f) normal = normalAround;
                 center /= Math.Max(1, verts.Count);
                 normal = My3DUtil.NormalizeVector3(Vector3.TransformNormal(normal, mesh.frame.CombinedTransformationMatrix));
                 return delegate (BaseVertex v, Vector3 p) { return p - normal * Vector3.Dot(p - center, normal); };

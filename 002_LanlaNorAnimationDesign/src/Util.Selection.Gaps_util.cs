@@ -15,12 +15,12 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Finds the open-edge loops of the component (Component.BuildBorders). With
         /// selectedPolysOnly, only borders whose every edge lies on a selected polygon are kept.
-        /// With followPolygonWinding, each border is turned to run the way its polygons run
-        /// along their open edges.
+        /// With selectionBorders, the borders of the polygon selection count too, and each border
+        /// is turned to run the way its (selected) polygons run along it.
         /// </summary>
-        public static void BuildBorders(Component component, bool selectedPolysOnly, bool followPolygonWinding)
+        public static void BuildBorders(Component component, bool selectedPolysOnly, bool selectionBorders)
         {
-            component.BuildBorders();
+            component.BuildBorders(selectionBorders);
             if (component.borders == null)
             {
                 return;
@@ -45,10 +45,10 @@ namespace LanlaNor.AnimationDesign
                 {
                     continue;
                 }
-                if (followPolygonWinding && border.edges.Count > 0 && border.vertices.Count > 1)
+                if (selectionBorders && border.edges.Count > 0 && border.vertices.Count > 1)
                 {
                     BaseEdge first = (BaseEdge)border.edges[0];
-                    BasePolygon p = BaseEdge.GetPolyA(first) ?? BaseEdge.GetPolyB(first);
+                    BasePolygon p = BaseEdge.GetPolyA(first) != null && BaseEdge.GetPolyA(first).selected ? BaseEdge.GetPolyA(first) : BaseEdge.GetPolyB(first) ?? BaseEdge.GetPolyA(first);
                     if (p != null && IsVertexOrderInversedInPoly((BaseVertex)border.vertices[0], (BaseVertex)border.vertices[1], p))
                     {
                         border.edges.Reverse();

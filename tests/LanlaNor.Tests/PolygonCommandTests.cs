@@ -43,6 +43,27 @@ namespace LanlaNor.Tests
             c.MergePolygonSelection(sel, ModelDesigner.SelectionOperator.replace);
         }
 
+        /// <summary>Selects the edges whose ends both meet the test.</summary>
+        static void SelectEdges(Component c, Func<Vector3, Vector3, bool> edge)
+        {
+            ArrayList sel = new ArrayList();
+            foreach (Edge e in c.ar_Edges)
+                if (edge(Meshes.Pos(BaseEdge.GetVertA(e)), Meshes.Pos(BaseEdge.GetVertB(e)))) sel.Add(e);
+            c.MergeEdgeSelection(sel, ModelDesigner.SelectionOperator.replace);
+        }
+
+        /// <summary>Runs a P_ shortcut tool with its value input, as a composite tool step does.</summary>
+        void RunParams(string toolName, string input)
+        {
+            foreach (ShortCutOperation op in f.md.shortCutToolManager.shortCutPolygonTools)
+                if (op.toolName == toolName)
+                {
+                    f.md.paramsInputString = input;
+                    op.Execute();
+                    f.md.paramsInputString = null;
+                }
+        }
+
         static int[] Counts(Component c) { return new[] { c.totalNumVertexs, c.totalNumEdges, c.totalNumPolys }; }
 
         Component Current { get { return (Component)f.md.CharacterCurrent.components[0]; } }
@@ -88,6 +109,65 @@ namespace LanlaNor.Tests
             }
             f.md.Undo();
             Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
+        }
+
+        [Fact]
+        public void DeleteInPolygonModeRemovesTheSelectedFace()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.X == -50f);
+            Click("mnuModelingDelete");
+            Assert.Equal(new[] { 8, 12, 5 }, Counts(Current));
+            Assert.Equal(4, Meshes.OpenEdges(Current));
+        }
+
+        /// <summary>Two inset faces on opposite sides are bridged into a tunnel through the box.</summary>
+        [Fact]
+        public void BridgeOfTwoFacesMakesATunnel()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f, v => v.Y == -50f);
+            RunParams("P_Inset Polygons", "10; 1; false");
+            Click("mnuBridgePolygons");
+            Assert.Equal(new[] { 16, 32, 16 }, Counts(Current));
+            Assert.Equal(0, Meshes.OpenEdges(Current));
+        }
+
+        /// <summary>Single Insert on one side edge cuts a loop round the box through the edge's ring.</summary>
+        [Fact]
+        public void ConnectSingleInsertCutsTheRingOfTheSelectedEdge()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.edge);
+            SelectEdges(c, (a, b) => a.X == 50f && b.X == 50f && a.Z == 50f && b.Z == 50f);
+            Click("mnuLoopInsert");
+            Assert.Equal(new[] { 12, 20, 10 }, Counts(Current));
+            Assert.Equal(8, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y != 0f).Length);
+        }
+
+        /// <summary>The top and +X faces are flattened onto the 45 degree plane through their corners' centre.</summary>
+        [Fact]
+        public void FlattenPutsTheSelectedFacesOnOnePlane()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f, v => v.X == 50f);
+            Click("mnuFlattenPolygon");
+            int moved = 0;
+            foreach (BaseVertex v in Current.ar_Vertexs)
+            {
+                Vector3 p = Meshes.Pos(v);
+                if (p.X != -50f || p.Y != -50f) { Assert.Equal(100f / 3f, p.X + p.Y, 2); moved++; }
+            }
+            Assert.Equal(6, moved);
+        }
+
+        [Fact]
+        public void EdgePathSelectMenuOpensItsTool()
+        {
+            NewBoxIn(ModelDesigner.ObjectMode.body);
+            Click("mnuEdgePathSelect");
+            Assert.IsType<EdgePathSelectOp>(f.md.currentOperation);
+            Click("mnuEdgePathSelect");
+            Assert.Null(f.md.currentOperation);
         }
     }
 }
