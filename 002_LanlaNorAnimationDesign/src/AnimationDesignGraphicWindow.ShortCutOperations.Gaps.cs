@@ -37,6 +37,30 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>
+        /// Runs the shortcut tool a menu item is bound to (the first whose related menus hold it);
+        /// false when no tool is bound to it. A tool that hands its work back to the viewport menu
+        /// (ShortCutViewportMenuOp) holds no command of its own, so it is not run from there.
+        /// </summary>
+        public bool ExecuteMenuItemTool(object menuItem)
+        {
+            ArrayList allTools = new ArrayList();
+            RetrieveAllTools(allTools);
+            foreach (ArrayList tools in allTools)
+            {
+                foreach (object o in tools)
+                {
+                    ShortCutOperation tool = o as ShortCutOperation;
+                    if (tool != null && !(tool is ShortCutViewportMenuOp) && tool.relatedMenus != null && tool.relatedMenus.Contains(menuItem))
+                    {
+                        tool.Execute();
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
         ShortCutViewOp bestFitViewOp;
         ShortCutViewOp bestFitAllViewOp;
         ShortCutViewOp minimize_Maximize_WindowOp;

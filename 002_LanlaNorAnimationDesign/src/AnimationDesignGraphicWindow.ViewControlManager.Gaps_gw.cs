@@ -47,26 +47,18 @@ namespace LanlaNor.AnimationDesign
                     SetToCustomPerspectiveView();
                     return;
                 }
+                if (sender == form.mnu2DPanZoomEnabled)
+                {
+                    Mnu2DPanZoomEnabled_Click(sender, null);
+                    return;
+                }
                 if (sender == form.mnuFrontView || sender == form.mnuBackView || sender == form.mnuLeftView || sender == form.mnuRightView ||
                     sender == form.mnuTopView || sender == form.mnuBottomView || sender == form.mnuCopyViewportSettings || sender == form.mnuPasteViewportSettings)
                 {
                     OnMenuItem_Click(sender);
                     return;
                 }
-                System.Collections.ArrayList allTools = new System.Collections.ArrayList();
-                graphicWindow.RetrieveAllTools(allTools);
-                foreach (System.Collections.ArrayList tools in allTools)
-                {
-                    foreach (object o in tools)
-                    {
-                        ShortCutOperation tool = o as ShortCutOperation;
-                        if (tool != null && tool.relatedMenus != null && tool.relatedMenus.Contains(sender))
-                        {
-                            tool.Execute();
-                            return;
-                        }
-                    }
-                }
+                graphicWindow.ExecuteMenuItemTool(sender);
             }
 
             /// <summary>

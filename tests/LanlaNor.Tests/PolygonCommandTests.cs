@@ -1,0 +1,173 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>Polygon, edge and vertex commands through the designer's main menu items.</summary>
+    [Collection("GraphicWindow")]
+    public class PolygonCommandTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public PolygonCommandTests(DesignerFixture f) { this.f = f; }
+
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        void Click(string item) { ((MenuItem)Field(f.form, item)).PerformClick(); }
+
+        /// <summary>A new box, the only object selected, in the given element mode.</summary>
+        Component NewBoxIn(ModelDesigner.ObjectMode mode)
+        {
+            Click("mnuCreateBox");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            f.md.SetObjectMode(mode);
+            return (Component)f.md.CharacterCurrent.components[0];
+        }
+
+        /// <summary>Selects the faces whose corners all meet one of the tests.</summary>
+        static void SelectFaces(Component c, params Func<Vector3, bool>[] faces)
+        {
+            ArrayList sel = new ArrayList();
+            foreach (Polygon p in c.ar_Polys)
+                foreach (Func<Vector3, bool> face in faces)
+                    if (Array.TrueForAll(BasePolygon.GetVertexArray(p), v => face(Meshes.Pos(v)))) sel.Add(p);
+            c.MergePolygonSelection(sel, ModelDesigner.SelectionOperator.replace);
+        }
+
+        /// <summary>Selects the edges whose ends both meet the test.</summary>
+        static void SelectEdges(Component c, Func<Vector3, Vector3, bool> edge)
+        {
+            ArrayList sel = new ArrayList();
+            foreach (Edge e in c.ar_Edges)
+                if (edge(Meshes.Pos(BaseEdge.GetVertA(e)), Meshes.Pos(BaseEdge.GetVertB(e)))) sel.Add(e);
+            c.MergeEdgeSelection(sel, ModelDesigner.SelectionOperator.replace);
+        }
+
+        /// <summary>Runs a P_ shortcut tool with its value input, as a composite tool step does.</summary>
+        void RunParams(string toolName, string input)
+        {
+            foreach (ShortCutOperation op in f.md.shortCutToolManager.shortCutPolygonTools)
+                if (op.toolName == toolName)
+                {
+                    f.md.paramsInputString = input;
+                    op.Execute();
+                    f.md.paramsInputString = null;
+                }
+        }
+
+        static int[] Counts(Component c) { return new[] { c.totalNumVertexs, c.totalNumEdges, c.totalNumPolys }; }
+
+        Component Current { get { return (Component)f.md.CharacterCurrent.components[0]; } }
+
+        /// <summary>Poke fans a face around its centre; Turn 45 Flow makes a quad across the shared edge. Each is one undo step.</summary>
+        [Fact]
+        public void PokeAndTurn45FlowRebuildTheSelectedFacesAsOneUndoStep()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuPokePolygon");
+            Assert.Equal(new[] { 9, 16, 9 }, Counts(c));
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            f.md.Undo();
+            Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
+
+            c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f, v => v.X == 50f);
+            Click("mnuTurn45Flow");
+            Assert.Equal(new[] { 10, 19, 11 }, Counts(c));
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            f.md.Undo();
+            Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
+        }
+
+        /// <summary>The menu opens the density options; Go divides the box's surface, Accept keeps it as one undo step.</summary>
+        [Fact]
+        public void IncreaseMeshDensityRunsFromItsOptionsFormAndUndoes()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.body);
+            Click("mnuIncreaseMeshDensity");
+            Form form = IncMeshDensityForm.frm;
+            Assert.True(form.Visible);
+            ((Button)Field(form, "btnOK")).PerformClick();
+            ((Button)Field(form, "btnAccept")).PerformClick();
+            Assert.False(form.Visible);
+            Assert.True(c.totalNumVertexs > 8);
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            foreach (BaseVertex v in c.ar_Vertexs)
+            {
+                Vector3 p = Meshes.Pos(v);
+                Assert.Equal(50f, Math.Max(Math.Abs(p.X), Math.Max(Math.Abs(p.Y), Math.Abs(p.Z))), 2);
+            }
+            f.md.Undo();
+            Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
+        }
+
+        [Fact]
+        public void DeleteInPolygonModeRemovesTheSelectedFace()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.X == -50f);
+            Click("mnuModelingDelete");
+            Assert.Equal(new[] { 8, 12, 5 }, Counts(Current));
+            Assert.Equal(4, Meshes.OpenEdges(Current));
+        }
+
+        /// <summary>Two inset faces on opposite sides are bridged into a tunnel through the box.</summary>
+        [Fact]
+        public void BridgeOfTwoFacesMakesATunnel()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f, v => v.Y == -50f);
+            RunParams("P_Inset Polygons", "10; 1; false");
+            Click("mnuBridgePolygons");
+            Assert.Equal(new[] { 16, 32, 16 }, Counts(Current));
+            Assert.Equal(0, Meshes.OpenEdges(Current));
+        }
+
+        /// <summary>Single Insert on one side edge cuts a loop round the box through the edge's ring.</summary>
+        [Fact]
+        public void ConnectSingleInsertCutsTheRingOfTheSelectedEdge()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.edge);
+            SelectEdges(c, (a, b) => a.X == 50f && b.X == 50f && a.Z == 50f && b.Z == 50f);
+            Click("mnuLoopInsert");
+            Assert.Equal(new[] { 12, 20, 10 }, Counts(Current));
+            Assert.Equal(8, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y != 0f).Length);
+        }
+
+        /// <summary>The top and +X faces are flattened onto the 45 degree plane through their corners' centre.</summary>
+        [Fact]
+        public void FlattenPutsTheSelectedFacesOnOnePlane()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f, v => v.X == 50f);
+            Click("mnuFlattenPolygon");
+            int moved = 0;
+            foreach (BaseVertex v in Current.ar_Vertexs)
+            {
+                Vector3 p = Meshes.Pos(v);
+                if (p.X != -50f || p.Y != -50f) { Assert.Equal(100f / 3f, p.X + p.Y, 2); moved++; }
+            }
+            Assert.Equal(6, moved);
+        }
+
+        [Fact]
+        public void EdgePathSelectMenuOpensItsTool()
+        {
+            NewBoxIn(ModelDesigner.ObjectMode.body);
+            Click("mnuEdgePathSelect");
+            Assert.IsType<EdgePathSelectOp>(f.md.currentOperation);
+            Click("mnuEdgePathSelect");
+            Assert.Null(f.md.currentOperation);
+        }
+    }
+}
