@@ -498,8 +498,8 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Go's side-thread work: densifies each selected mesh under one temporary undo key, which
-        /// stays open for the form's Accept or Cancel.
+        /// Go's side-thread work: triangulates and densifies each selected mesh under one temporary
+        /// undo key, which stays open for the form's Accept or Cancel.
         /// </summary>
         private void IncMeshDensityProcess()
         {
@@ -508,6 +508,10 @@ namespace LanlaNor.AnimationDesign
             undoRedoManager.CreateTemperary("Increase mesh density", null, meshes);
             foreach (Component mesh in meshes)
             {
+                // The densifier splits and flips triangles, so the polygons are triangulated first.
+                foreach (Polygon p in VisiblePolygonsOf(mesh, currentObjectMode == ObjectMode.polygon))
+                    if (p.ContainedInComponent()) Util.TriangulatPolygon(mesh, p);
+                mesh.TidyUpSubobjectArrays();
                 Util.IncComponentDesity(mesh, null, false, currentObjectMode == ObjectMode.polygon);
                 mesh.UpdateMesh();
                 mesh.characterHolder.ComputeProfileData();

@@ -89,7 +89,7 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
         }
 
-        /// <summary>The menu opens the density options; Go divides the box's surface, Accept keeps it as one undo step.</summary>
+        /// <summary>The menu opens the density options; Go divides the box's surface into triangles, Accept keeps it as one undo step.</summary>
         [Fact]
         public void IncreaseMeshDensityRunsFromItsOptionsFormAndUndoes()
         {
@@ -102,6 +102,7 @@ namespace LanlaNor.Tests
             Assert.False(form.Visible);
             Assert.True(c.totalNumVertexs > 8);
             Assert.Equal(0, Meshes.OpenEdges(c));
+            Assert.True(Array.TrueForAll(c.ar_Polys, p => BasePolygon.GetVertexArray(p).Length == 3));
             foreach (BaseVertex v in c.ar_Vertexs)
             {
                 Vector3 p = Meshes.Pos(v);
