@@ -15,6 +15,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public void Initialize(string characterName, CharacterSourceFile sf, CharacterMediaFile mf, DataTable frameTable, int characterID)
         {
+            sf.ConvertFileToModelInfo();
             this.InitializeAsStandardModel(characterName, characterName, sf, mf, frameTable, characterID);
         }
 

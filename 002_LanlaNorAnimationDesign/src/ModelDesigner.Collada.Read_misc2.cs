@@ -190,27 +190,67 @@ namespace LanlaNor.AnimationDesign
                         SetNodeModel(child, model);
                     }
                 }
+
+                /// <summary>
+                /// The import options form showing the read file: its visual scenes, their node
+                /// trees and the number of nodes holding a geometry or a skin controller (models).
+                /// </summary>
+                public class ImportForm : ColladaImportForm
+                {
+                    public ImportForm(Collada collada, BaseGraphicWindow graphicWindow, FrontOperationForm parentForm)
+                        : base(graphicWindow, parentForm)
+                    {
+                        int numModels = 0;
+                        foreach (Library_visual_scenes lvs in collada.ar_library_visual_scenes)
+                        {
+                            foreach (Visual_scene vs in lvs.ar_visual_scene)
+                            {
+                                cmbxScene.Items.Add(vs.name ?? vs.id);
+                                foreach (Node node in vs.ar_node)
+                                {
+                                    numModels += AddNode(tvScene.Nodes, node);
+                                }
+                            }
+                        }
+                        if (cmbxScene.Items.Count > 0)
+                        {
+                            cmbxScene.SelectedIndex = 0;
+                        }
+                        lblNumbModels.Text = numModels.ToString();
+                    }
+
+                    /// <summary>Lists the node and its children; returns how many of them are models.</summary>
+                    private static int AddNode(System.Windows.Forms.TreeNodeCollection nodes, Node node)
+                    {
+                        System.Windows.Forms.TreeNode treeNode = nodes.Add(node.name ?? node.id ?? string.Empty);
+                        int numModels = node.ar_instance_geometry.Count + node.ar_instance_controller.Count > 0 ? 1 : 0;
+                        foreach (Node child in node.ar_node)
+                        {
+                            numModels += AddNode(treeNode.Nodes, child);
+                        }
+                        return numModels;
+                    }
+                }
             }
 
             /// <summary>
-            /// Asks for the Collada import options, reads the .dae file and stores its model in
+            /// Reads the .dae file, asks for the import options on it and stores its model in
             /// the library group as a model of the given type, under a name unique against
             /// existingNames (the root node's name when it has one). True when it was stored.
             /// </summary>
             public bool ImportCollada(FrontOperationForm parentForm, string fileName, string typeName, System.Data.DataSet dsCharacterList,
                 string studioName, string projectName, string groupName, string characterName, ArrayList existingNames)
             {
-                ColladaImportForm form = new ColladaImportForm(this.graphicWindow, parentForm);
+                Collada.importMiscInfo = new Collada.ImportMiscInfo();
+                Collada collada = new Collada();
+                collada.Read(fileName);
+                ColladaImportForm form = new Collada.ImportForm(collada, this.graphicWindow, parentForm);
                 if (this.graphicWindow.ShowDialog(form) != System.Windows.Forms.DialogResult.OK)
                 {
                     return false;
                 }
-                Collada.importMiscInfo = new Collada.ImportMiscInfo();
                 Collada.importMiscInfo.flipTextureCoordV = form.FlipTextureCoordV;
                 Collada.importMiscInfo.usingBindMatrixForInitialPose = form.SkinBindPose;
-
-                Collada collada = new Collada();
-                collada.Read(fileName);
                 string name = characterName;
                 CharacterHolder characterHolder = collada.CreateCharacter(this.modelDesigner, existingNames, ref name, this.graphicWindow);
                 if (characterHolder == null)

@@ -367,25 +367,25 @@ namespace LanlaNor.AnimationDesign
 
             #region animations of imported models
             /// <summary>
-            /// Stores a copy of the imported holder in the library under the given name (the
-            /// character the imported animations are saved on) and returns it loaded as a
-            /// character; null when it cannot be loaded. The holder keeps its own library ids.
+            /// Stores the imported holder's frames and meshes in the library under the given name
+            /// as an animation object (an X file character, the one the imported animations are
+            /// saved on) and returns it loaded as a character; null when it cannot be stored or
+            /// loaded.
             /// </summary>
             public static Character CreateAnimationCharacter(BaseGraphicWindow graphicWindow, BaseCharacterHolder characterHolder,
                 DataSet dsCharacterList, string studioName, string projectName, string groupName, string characterName)
             {
-                int characterID = characterHolder.characterID;
-                int meshID = characterHolder.meshID;
-                string genericName = characterHolder.genericName;
-                string typeName = characterHolder.CharacterObject.typeName;
+                string xFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".x");
                 try
                 {
-                    AnimationStorer.SaveCharacterHolder(dsCharacterList, characterHolder, null, studioName, projectName, groupName,
-                        characterName, string.IsNullOrEmpty(typeName) ? "MeshModel" : typeName, -1);
-                    int newCharacterID = characterHolder.characterID;
-                    int newMeshID = characterHolder.meshID;
-                    DataSet dsCharacter = AnimationStorer.GetCharacterIndividualDataSet(newCharacterID);
-                    Character character = AnimationStorer.CreateCharacter(dsCharacterList, newCharacterID, newMeshID, graphicWindow, dsCharacter);
+                    AnimationStorer.SaveHierarchyToXFile(graphicWindow.device, xFile, characterHolder.CharacterObject.frameRoot, SlimDX.Direct3D9.XFileFormat.Text, null);
+                    StandardCharacter stored;
+                    if (!AnimationStorer.ImportCharacterStatic(dsCharacterList, graphicWindow, xFile, out stored, AnimationStorer.GeneratCharacterThumbneilImage(xFile, graphicWindow),
+                        studioName, projectName, groupName, characterName, string.Empty))
+                    {
+                        return null;
+                    }
+                    Character character = AnimationStorer.CreateCharacter(dsCharacterList, stored.characterID, stored.meshID, graphicWindow, null);
                     if (character == null || !character.InitializeCharacter(graphicWindow.device))
                     {
                         return null;
@@ -395,9 +395,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 finally
                 {
-                    characterHolder.characterID = characterID;
-                    characterHolder.meshID = meshID;
-                    characterHolder.genericName = genericName;
+                    System.IO.File.Delete(xFile);
                 }
             }
 

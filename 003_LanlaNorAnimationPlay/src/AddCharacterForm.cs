@@ -261,7 +261,7 @@ namespace LanlaNor.AnimationPlay
 			try
 			{
 				this.dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-				BaseExplorerOperation.PopulateCharacterTreeView(false, true, true, true, false, false, false,
+				BaseExplorerOperation.PopulateCharacterTreeView(false, false, true, true, false, false, false,
 					this.treeViewCharacter, this.dsCharacterList, ref this.characterNodeOfDataSet, ref this.dsCharacterIndividual,
 					characterRootNodeTextSave, characterTypeNodeTextSave, characterGroupNodeTextSave, characterNodeTextSave, characterMeshNodeTextSave);
 			}

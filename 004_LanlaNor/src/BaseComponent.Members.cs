@@ -96,7 +96,7 @@ namespace LanlaNor
 
 		#region Per-element infos
 
-		public VertexSkinInfo[] ar_VertexSkinInfos = new VertexSkinInfo[0];
+		public VertexSkinInfo[] ar_VertexSkinInfos;
 		public VertexAttachingGroupMiscInfo[] ar_VertexAttachingGroupMiscInfos = new VertexAttachingGroupMiscInfo[0];
 		public VertexBaryBindingInfo[] ar_VertexBaryBindingInfos;
 		public LanlaNor.AnimationDesign.VertexRenderingInfo[] ar_VertexRenderingInfos = new LanlaNor.AnimationDesign.VertexRenderingInfo[0];

@@ -63,8 +63,9 @@ namespace LanlaNor
 		}
 
 		/// <summary>
-		/// Builds frameRoot and the meshes from the body file. By default the file is read as
-		/// one mesh on a single root frame; without a file the root frame stays empty.
+		/// Builds frameRoot and the meshes from the body file (or from xFileStream when set): its
+		/// frames with their meshes and the controller of its animation sets, as the X file
+		/// hierarchy loader gives them. Without a file the root frame stays empty.
 		/// </summary>
 		protected virtual void CreateAnimation(string file)
 		{
@@ -73,20 +74,34 @@ namespace LanlaNor
 			this.frameRoot.character = this;
 			this.frameRoot.TransformationMatrix = Matrix.Identity;
 			this.frameRoot.TransformMatrixPrev = Matrix.Identity;
-			this.EmptyMeshContainers();
 
-			if (file != null && (File.Exists(file) || this.xFileStream != null) && this.device != null)
+			if ((file != null && File.Exists(file) || this.xFileStream != null) && this.device != null)
 			{
-				Mesh mesh;
-				DataStream stream;
-				ExtendedMaterial[] materials;
-				this.CreateAnimationSingleMesh(file, true, out mesh, out stream, out materials);
-				if (mesh != null)
+				AnimationController controller;
+				Frame root;
+				if (this.xFileStream != null)
 				{
-					this.frameRoot.MeshContainer.MeshData = new MeshData(mesh);
-					this.frameRoot.MeshContainer.SetMaterials(materials);
-					((MeshContainerDerived)this.frameRoot.MeshContainer).SetOriginalMaterial(materials);
-					this.frameRoot.hasMesh = true;
+					this.xFileStream.Position = 0;
+					root = Frame.LoadHierarchyFromX(this.device, this.xFileStream, MeshFlags.Managed, new AllocateHierarchyDerived(this), null, out controller);
+				}
+				else
+				{
+					root = Frame.LoadHierarchyFromX(this.device, file, MeshFlags.Managed, new AllocateHierarchyDerived(this), null, out controller);
+				}
+				this.frameRoot = (FrameDerived)root;
+				this.frameRoot.Name = this.frameRoot.Name ?? FrameRootDefaultName;
+				this.animationRootFrame = new AnimationRootFrame();
+				this.animationRootFrame.Frame = root;
+				this.animationRootFrame.AnimationController = controller;
+			}
+			// Frames without a mesh get an empty mesh container.
+			this.CollectFrames();
+			foreach (FrameDerived frame in this.allFrames)
+			{
+				if (frame.MeshContainer == null)
+				{
+					frame.MeshContainer = new MeshContainerDerived();
+					frame.MeshContainer.MeshData = new MeshData((Mesh)null);
 				}
 			}
 			this.SetupBoneMatrices(this.frameRoot);

@@ -58,7 +58,7 @@ namespace LanlaNor
 		#endregion
 
 		#region media
-		public ArrayList textureFileNames;
+		public ArrayList textureFileNames = new ArrayList();
 		public ArrayList textureFileNames_FromSourceFile;
 		public ArrayList textureStreams;
 		public ArrayList textureAlphaStates;

@@ -1046,6 +1046,7 @@ namespace LanlaNor.FileManagerTwoPointThree
 	//End ModelEdgeInfo
 
 	//XmcGen_0220_1117_12.01.06: Begin ModelEdgeCreaseInfo
+	[Serializable]
 	public class ModelEdgeCreaseInfo
 	{
 		public float creaseBias;

@@ -1,6 +1,7 @@
 // Stand-in for SlimDX.Direct3D9: the frame hierarchy and skinning data holders (Frame, MeshContainer,
-// IAllocateHierarchy, SkinInfo, BoneCombination) and a keyframe-free AnimationController/AnimationSet that
-// keep their tracks and time. Frame and MeshContainer are subclassed by the program.
+// IAllocateHierarchy, SkinInfo, BoneCombination), the hierarchy loader of text X files, and an
+// AnimationController/AnimationSet that keep their tracks and time and, for sets read from a file, move the
+// registered frames by their keys. Frame and MeshContainer are subclassed by the program.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,6 +48,30 @@ namespace SlimDX.Direct3D9
             if (this.Name == name) return this;
             Frame found = this.FirstChild != null ? this.FirstChild.FindChild(name) : null;
             return found ?? (this.Sibling != null ? this.Sibling.FindChild(name) : null);
+        }
+
+        /// <summary>Reads the frames, meshes and animation sets of a text X file, as D3DXLoadMeshHierarchyFromX does.</summary>
+        public static Frame LoadHierarchyFromX(Device device, string fileName, MeshFlags options, IAllocateHierarchy allocator, object userDataLoader, out AnimationController animationController)
+        {
+            using (FileStream stream = File.OpenRead(fileName))
+            {
+                return LoadHierarchyFromX(device, stream, options, allocator, userDataLoader, out animationController);
+            }
+        }
+
+        public static Frame LoadHierarchyFromX(Device device, Stream stream, MeshFlags options, IAllocateHierarchy allocator, object userDataLoader, out AnimationController animationController)
+        {
+            return XFile.ReadHierarchy(device, stream, options, allocator, out animationController);
+        }
+
+        /// <summary>Lets the controller move the named frames of the hierarchy.</summary>
+        public static void RegisterNamedMatrices(Frame root, AnimationController controller)
+        {
+            for (Frame f = root; f != null; f = f.Sibling)
+            {
+                if (f.Name != null) controller.outputs[f.Name] = f;
+                if (f.FirstChild != null) RegisterNamedMatrices(f.FirstChild, controller);
+            }
         }
 
         /// <summary>Writes the hierarchy (frames, transforms, meshes with normals, texture coordinates and materials) as a text X file.</summary>
@@ -177,10 +202,59 @@ namespace SlimDX.Direct3D9
         }
     }
 
-    /// <summary>A named set of animations with a period; the stand-in holds no keyframes.</summary>
+    /// <summary>A named set of animations with a period; sets read from a file hold each animation's keys (times in seconds).</summary>
     public class AnimationSet : IDisposable
     {
         private readonly string[] animationNames;
+        internal Keys[] keys;
+
+        internal class Keys
+        {
+            public readonly SortedList<double, Quaternion> Rotation = new SortedList<double, Quaternion>();
+            public readonly SortedList<double, Vector3> Scale = new SortedList<double, Vector3>();
+            public readonly SortedList<double, Vector3> Translation = new SortedList<double, Vector3>();
+            public readonly SortedList<double, Matrix> Transform = new SortedList<double, Matrix>();
+        }
+
+        /// <summary>The keys around the time and how far it lies between them (0 to 1).</summary>
+        private static bool Around<T>(SortedList<double, T> keys, double time, out T a, out T b, out float t)
+        {
+            a = b = default(T);
+            t = 0f;
+            if (keys.Count == 0) return false;
+            int i = 0;
+            while (i + 1 < keys.Count && keys.Keys[i + 1] <= time) i++;
+            a = keys.Values[i];
+            b = i + 1 < keys.Count ? keys.Values[i + 1] : a;
+            double span = i + 1 < keys.Count ? keys.Keys[i + 1] - keys.Keys[i] : 0;
+            t = span > 0 ? (float)Math.Max(0, Math.Min(1, (time - keys.Keys[i]) / span)) : 0f;
+            return true;
+        }
+
+        /// <summary>The local matrix of the animation at the time (linear between keys), or null without keys.</summary>
+        internal Matrix? Sample(int animation, double time)
+        {
+            if (this.keys == null || animation >= this.keys.Length) return null;
+            Keys k = this.keys[animation];
+            Matrix ma, mb;
+            float t;
+            if (Around(k.Transform, time, out ma, out mb, out t)) return Matrix.Lerp(ma, mb, t);
+            Vector3 sa, sb, pa, pb;
+            Quaternion qa, qb;
+            bool any = false;
+            Matrix m = Matrix.Identity;
+            if (Around(k.Scale, time, out sa, out sb, out t)) { m = Matrix.Scaling(Vector3.Lerp(sa, sb, t)); any = true; }
+            if (Around(k.Rotation, time, out qa, out qb, out t))
+            {
+                float sign = qa.X * qb.X + qa.Y * qb.Y + qa.Z * qb.Z + qa.W * qb.W < 0 ? -1f : 1f;
+                Quaternion q = new Quaternion(qa.X + (sign * qb.X - qa.X) * t, qa.Y + (sign * qb.Y - qa.Y) * t, qa.Z + (sign * qb.Z - qa.Z) * t, qa.W + (sign * qb.W - qa.W) * t);
+                float length = (float)Math.Sqrt(q.X * q.X + q.Y * q.Y + q.Z * q.Z + q.W * q.W);
+                if (length > 0) m = m * Matrix.RotationQuaternion(new Quaternion(q.X / length, q.Y / length, q.Z / length, q.W / length));
+                any = true;
+            }
+            if (Around(k.Translation, time, out pa, out pb, out t)) { m = m * Matrix.Translation(Vector3.Lerp(pa, pb, t)); any = true; }
+            return any ? m : (Matrix?)null;
+        }
 
         public AnimationSet(string name, double period, params string[] animationNames)
         {
@@ -197,10 +271,14 @@ namespace SlimDX.Direct3D9
         public void Dispose() { }
     }
 
-    /// <summary>Holds the registered animation sets, the set on each track and the track positions; time advances, nothing is sampled.</summary>
+    /// <summary>
+    /// Holds the registered animation sets, the set on each track and the track positions; advancing the time
+    /// poses the registered frames that the sets on the tracks animate.
+    /// </summary>
     public class AnimationController : IDisposable
     {
         private readonly List<AnimationSet> sets = new List<AnimationSet>();
+        internal readonly Dictionary<string, Frame> outputs = new Dictionary<string, Frame>();
         private readonly AnimationSet[] tracks;
         private readonly double[] positions;
 
@@ -233,7 +311,17 @@ namespace SlimDX.Direct3D9
         public Result AdvanceTime(double time, object handler)
         {
             this.Time += time;
-            for (int i = 0; i < this.positions.Length; i++) this.positions[i] += time;
+            for (int i = 0; i < this.positions.Length; i++)
+            {
+                this.positions[i] += time;
+                AnimationSet set = this.tracks[i];
+                for (int a = 0; set != null && a < set.AnimationCount; a++)
+                {
+                    Frame frame;
+                    Matrix? m = this.outputs.TryGetValue(set.GetAnimationName(a), out frame) ? set.Sample(a, set.GetPeriodicPosition(this.positions[i])) : null;
+                    if (m.HasValue) frame.TransformationMatrix = m.Value;
+                }
+            }
             return ResultCode.Success;
         }
 

@@ -1,5 +1,5 @@
-// Stand-in for SlimDX.Direct3D9: reading meshes from and writing frame hierarchies to DirectX's text X file
-// format ("xof 0303txt"). Binary and compressed X files are not read.
+// Stand-in for SlimDX.Direct3D9: reading meshes, frame hierarchies and animation sets from, and writing frame
+// hierarchies to DirectX's text X file format ("xof 0303txt"). Binary and compressed X files are not read.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -256,18 +256,7 @@ namespace SlimDX.Direct3D9
                 return;
             }
             if (node.Type != "Frame") return;
-            Matrix local = Matrix.Identity;
-            Node ftm = node.Children.FirstOrDefault(c => c.Type == "FrameTransformMatrix");
-            if (ftm != null && ftm.Values.Count >= 16)
-            {
-                float[] m = ftm.Values.Take(16).Select(F).ToArray();
-                local = new Matrix
-                {
-                    M11 = m[0], M12 = m[1], M13 = m[2], M14 = m[3], M21 = m[4], M22 = m[5], M23 = m[6], M24 = m[7],
-                    M31 = m[8], M32 = m[9], M33 = m[10], M34 = m[11], M41 = m[12], M42 = m[13], M43 = m[14], M44 = m[15]
-                };
-            }
-            Matrix world = local * parent;
+            Matrix world = LocalMatrix(node) * parent;
             foreach (Node child in node.Children) Collect(b, child, world, named);
         }
 
@@ -280,7 +269,133 @@ namespace SlimDX.Direct3D9
             Builder b = new Builder();
             foreach (Node n in nodes) Collect(b, n, Matrix.Identity, named);
             if (b.Indices.Count == 0) throw new InvalidDataException("The X file holds no mesh.");
+            return ToMesh(device, b, options);
+        }
 
+        private static Matrix ToMatrix(List<string> v, int at)
+        {
+            float[] m = v.Skip(at).Take(16).Select(F).ToArray();
+            return new Matrix
+            {
+                M11 = m[0], M12 = m[1], M13 = m[2], M14 = m[3], M21 = m[4], M22 = m[5], M23 = m[6], M24 = m[7],
+                M31 = m[8], M32 = m[9], M33 = m[10], M34 = m[11], M41 = m[12], M42 = m[13], M43 = m[14], M44 = m[15]
+            };
+        }
+
+        private static Matrix LocalMatrix(Node frame)
+        {
+            Node ftm = frame.Children.FirstOrDefault(c => c.Type == "FrameTransformMatrix");
+            return ftm != null && ftm.Values.Count >= 16 ? ToMatrix(ftm.Values, 0) : Matrix.Identity;
+        }
+
+        /// <summary>
+        /// The frames of the file made by the allocator, each with its transform and its meshes (in the frame's own
+        /// space) as mesh containers; top-level meshes and several top-level frames hang under an unnamed root. The
+        /// controller holds the animation sets, the first on track 0, and moves the frames they name.
+        /// </summary>
+        internal static Frame ReadHierarchy(Device device, Stream stream, MeshFlags options, IAllocateHierarchy allocator, out AnimationController controller)
+        {
+            List<Node> nodes = Parse(stream);
+            Dictionary<string, Node> named = new Dictionary<string, Node>();
+            foreach (Node n in nodes) if (n.Name != null) named[n.Name] = n;
+            List<Frame> frames = new List<Frame>();
+            List<Node> top = nodes.Where(n => n.Type == "Frame" || n.Type == "Mesh").ToList();
+            if (top.Count == 0) throw new InvalidDataException("The X file holds no frame or mesh.");
+            Frame root;
+            if (top.Count == 1 && top[0].Type == "Frame")
+            {
+                root = BuildFrame(device, top[0], options, allocator, named, frames);
+            }
+            else
+            {
+                root = allocator.CreateFrame(null);
+                frames.Add(root);
+                AddChildren(device, root, top, options, allocator, named, frames);
+            }
+
+            Node ticks = nodes.FirstOrDefault(n => n.Type == "AnimTicksPerSecond");
+            double ticksPerSecond = ticks != null && ticks.Values.Count > 0 ? I(ticks.Values[0]) : 4800;
+            List<AnimationSet> sets = nodes.Where(n => n.Type == "AnimationSet").Select(n => ReadAnimationSet(n, ticksPerSecond)).ToList();
+            controller = new AnimationController(frames.Count, Math.Max(1, sets.Count), 2, 0);
+            foreach (AnimationSet set in sets) controller.RegisterAnimationSet(set);
+            if (sets.Count > 0) controller.SetTrackAnimationSet(0, sets[0]);
+            Frame.RegisterNamedMatrices(root, controller);
+            return root;
+        }
+
+        private static Frame BuildFrame(Device device, Node node, MeshFlags options, IAllocateHierarchy allocator, Dictionary<string, Node> named, List<Frame> frames)
+        {
+            Frame frame = allocator.CreateFrame(node.Name);
+            frame.TransformationMatrix = LocalMatrix(node);
+            frames.Add(frame);
+            AddChildren(device, frame, node.Children, options, allocator, named, frames);
+            return frame;
+        }
+
+        private static void AddChildren(Device device, Frame frame, List<Node> children, MeshFlags options, IAllocateHierarchy allocator, Dictionary<string, Node> named, List<Frame> frames)
+        {
+            MeshContainer last = null;
+            foreach (Node child in children)
+            {
+                Node mesh = child.Reference != null && named.ContainsKey(child.Reference) && named[child.Reference].Type == "Mesh" ? named[child.Reference] : child;
+                if (mesh.Type == "Frame")
+                {
+                    frame.AppendChild(BuildFrame(device, mesh, options, allocator, named, frames));
+                }
+                else if (mesh.Type == "Mesh")
+                {
+                    Builder b = new Builder();
+                    AddMesh(b, mesh, Matrix.Identity, named);
+                    if (b.Indices.Count == 0) continue;
+                    Mesh m = ToMesh(device, b, options);
+                    MeshContainer container = allocator.CreateMeshContainer(mesh.Name, new MeshData(m), m.GetMaterials(), new EffectInstance[0],
+                        Enumerable.Repeat(-1, 3 * m.FaceCount).ToArray(), null);
+                    if (last == null) frame.MeshContainer = container; else last.NextMeshContainer = container;
+                    last = container;
+                }
+            }
+        }
+
+        /// <summary>An AnimationSet object: per Animation the frame it names and its rotation, scale, position or matrix keys.</summary>
+        private static AnimationSet ReadAnimationSet(Node node, double ticksPerSecond)
+        {
+            List<string> names = new List<string>();
+            List<AnimationSet.Keys> keys = new List<AnimationSet.Keys>();
+            double lastTime = 0;
+            foreach (Node animation in node.Children.Where(c => c.Type == "Animation"))
+            {
+                Node target = animation.Children.FirstOrDefault(c => c.Reference != null) ?? animation.Children.FirstOrDefault(c => c.Type == "Frame");
+                if (target == null) continue;
+                AnimationSet.Keys k = new AnimationSet.Keys();
+                foreach (Node key in animation.Children.Where(c => c.Type == "AnimationKey"))
+                {
+                    List<string> v = key.Values;
+                    int type = I(v[0]), count = I(v[1]), p = 2;
+                    for (int i = 0; i < count; i++)
+                    {
+                        double time = I(v[p]) / ticksPerSecond;
+                        int n = I(v[p + 1]);
+                        p += 2;
+                        lastTime = Math.Max(lastTime, time);
+                        switch (type)
+                        {
+                            case 0: k.Rotation.Add(time, new Quaternion(F(v[p + 1]), F(v[p + 2]), F(v[p + 3]), F(v[p]))); break;
+                            case 1: k.Scale.Add(time, new Vector3(F(v[p]), F(v[p + 1]), F(v[p + 2]))); break;
+                            case 2: k.Translation.Add(time, new Vector3(F(v[p]), F(v[p + 1]), F(v[p + 2]))); break;
+                            case 3:
+                            case 4: k.Transform.Add(time, ToMatrix(v, p)); break;
+                        }
+                        p += n;
+                    }
+                }
+                names.Add(target.Reference ?? target.Name);
+                keys.Add(k);
+            }
+            return new AnimationSet(node.Name, lastTime, names.ToArray()) { keys = keys.ToArray() };
+        }
+
+        private static Mesh ToMesh(Device device, Builder b, MeshFlags options)
+        {
             VertexFormat fvf = VertexFormat.Position | (b.HasNormals ? VertexFormat.Normal : 0) | (b.HasColors ? VertexFormat.Diffuse : 0) | (b.HasUV ? VertexFormat.Texture1 : 0);
             if (b.Vertices.Count > 65535) options |= MeshFlags.Use32Bit;
             Mesh mesh = new Mesh(device, b.Indices.Count / 3, b.Vertices.Count, options, fvf);

@@ -222,6 +222,16 @@ namespace SlimDX
             return r;
         }
 
+        public static Matrix Lerp(Matrix a, Matrix b, float t)
+        {
+            Matrix r;
+            r.M11 = a.M11 + (b.M11 - a.M11) * t; r.M12 = a.M12 + (b.M12 - a.M12) * t; r.M13 = a.M13 + (b.M13 - a.M13) * t; r.M14 = a.M14 + (b.M14 - a.M14) * t;
+            r.M21 = a.M21 + (b.M21 - a.M21) * t; r.M22 = a.M22 + (b.M22 - a.M22) * t; r.M23 = a.M23 + (b.M23 - a.M23) * t; r.M24 = a.M24 + (b.M24 - a.M24) * t;
+            r.M31 = a.M31 + (b.M31 - a.M31) * t; r.M32 = a.M32 + (b.M32 - a.M32) * t; r.M33 = a.M33 + (b.M33 - a.M33) * t; r.M34 = a.M34 + (b.M34 - a.M34) * t;
+            r.M41 = a.M41 + (b.M41 - a.M41) * t; r.M42 = a.M42 + (b.M42 - a.M42) * t; r.M43 = a.M43 + (b.M43 - a.M43) * t; r.M44 = a.M44 + (b.M44 - a.M44) * t;
+            return r;
+        }
+
         public static bool operator ==(Matrix a, Matrix b)
         {
             return a.M11 == b.M11 && a.M12 == b.M12 && a.M13 == b.M13 && a.M14 == b.M14

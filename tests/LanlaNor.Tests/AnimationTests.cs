@@ -55,17 +55,14 @@ namespace LanlaNor.Tests
         public void CharacterIsCreatedFromTextXFile()
         {
             string root = Path.Combine(Path.GetTempPath(), "lanlanor_x_" + Guid.NewGuid().ToString("N"));
-            // The importer splits the path at a backslash and joins it again with Path.Combine.
-            Directory.CreateDirectory(root + "/m\\");
+            Directory.CreateDirectory(root);
             try
             {
-                File.WriteAllText(root + "/m\\/tri.x", "xof 0303txt 0032\nMesh {\n 3;\n 0.0;0.0;0.0;,\n 2.0;0.0;0.0;,\n 0.0;4.0;0.0;;\n 1;\n 3;0,1,2;;\n}\n");
-                // The thumbnail reads the file under the name as given (the same file on Windows).
-                File.Copy(root + "/m\\/tri.x", root + "/m\\tri.x", true);
+                File.WriteAllText(root + "/tri.x", "xof 0303txt 0032\nMesh {\n 3;\n 0.0;0.0;0.0;,\n 2.0;0.0;0.0;,\n 0.0;4.0;0.0;;\n 1;\n 3;0,1,2;;\n}\n");
                 StandardCharacter character;
                 string name;
                 System.Drawing.Bitmap bitmap;
-                Assert.True(AnimationStorer.CreateCharacterFromFile(root + "/m\\tri.x", NewWindow(), false, out character, out name, out bitmap));
+                Assert.True(AnimationStorer.CreateCharacterFromFile(root + "/tri.x", NewWindow(), false, out character, out name, out bitmap));
 
                 Assert.Equal("tri", name);
                 Assert.Equal(128, bitmap.Width);

@@ -784,11 +784,8 @@ namespace LanlaNor.AnimationDesign
             bitmap = null;
 
             //find out the file name
-            int indexLastSlash = selectedFileName.LastIndexOf('\\'); //we get index so we can break apart the file name and its directory
-            // Only backslash is treated as a separator here. Without one, indexLastSlash is -1 and
-            // Substring throws.
-            string dirPath = selectedFileName.Substring(0, indexLastSlash) + @"\";
-            string fileName = selectedFileName.Substring(indexLastSlash + 1, selectedFileName.Length - indexLastSlash - 1);
+            string dirPath = Path.GetDirectoryName(selectedFileName) + Path.DirectorySeparatorChar;
+            string fileName = Path.GetFileName(selectedFileName);
 
             testCharacter.bodyMeshFileName = fileName;
             testCharacter.bodyMeshPath = dirPath;

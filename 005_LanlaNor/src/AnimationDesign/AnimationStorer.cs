@@ -396,13 +396,13 @@ namespace LanlaNor.AnimationDesign
 			// base set is built and written. If even that fails, the application exits.
 			try
 			{
-                ds.ReadXml(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets\\CharacterListDataSet.xml", XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets\\CharacterListDataSet.xml")) ds.ReadXml(fs, XmlReadMode.ReadSchema);
 			}
 			catch
 			{
 				try
 				{
-                    ds.ReadXml(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets Spare\\CharacterListDataSet.xml", XmlReadMode.ReadSchema);
+                    using (FileStream fs = File.OpenRead(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets Spare\\CharacterListDataSet.xml")) ds.ReadXml(fs, XmlReadMode.ReadSchema);
 				}
 				catch
 				{
@@ -473,13 +473,13 @@ namespace LanlaNor.AnimationDesign
 			DataSet ds=new DataSet(); 
 			try
 			{
-                ds.ReadXml(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets\\EngageActionDataSet.xml", XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets\\EngageActionDataSet.xml")) ds.ReadXml(fs, XmlReadMode.ReadSchema);
 			}
 			catch
 			{
 				try
 				{
-                    ds.ReadXml(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets Spare\\EngageActionDataSet.xml", XmlReadMode.ReadSchema);
+                    using (FileStream fs = File.OpenRead(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets Spare\\EngageActionDataSet.xml")) ds.ReadXml(fs, XmlReadMode.ReadSchema);
 				}
 				catch
 				{
@@ -496,13 +496,13 @@ namespace LanlaNor.AnimationDesign
 			DataSet ds=new DataSet(); 
 			try
 			{
-                ds.ReadXml(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets\\EngageActionSoundDataSet.xml", XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets\\EngageActionSoundDataSet.xml")) ds.ReadXml(fs, XmlReadMode.ReadSchema);
 			}
 			catch
 			{
 				try
 				{
-                    ds.ReadXml(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets Spare\\EngageActionSoundDataSet.xml", XmlReadMode.ReadSchema);
+                    using (FileStream fs = File.OpenRead(AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\Animation Data\\Base Data Sets Spare\\EngageActionSoundDataSet.xml")) ds.ReadXml(fs, XmlReadMode.ReadSchema);
 				}
 				catch
 				{

@@ -473,8 +473,8 @@ namespace LanlaNor.AnimationPlay
             Once,
             OnceAndRetreat,
             Stop,
-            // Loops, blending the end of the cycle into its start.
-            LoopSelfBlended
+            // The name the character infos give Loop: it loops, blending the end of the cycle into its start.
+            LoopSelfBlended = Loop
         }
     }
 }
