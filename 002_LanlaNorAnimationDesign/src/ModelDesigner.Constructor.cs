@@ -85,6 +85,7 @@ namespace LanlaNor.AnimationDesign
             this.componentMergeOp = new ComponentMergeOp(this);
             this.componentNormalMapOp = new ComponentNormalMapOp(this);
             this.setBackgroundImageOp = new SetBackgroundImageOp(this);
+            this.polygonCreateOp = new PolygonCreateOp(this);
             this.CreateOperations_mdA();
             this.CreateOperations_mdB();
             this.CreateOperations_opens();
@@ -93,6 +94,7 @@ namespace LanlaNor.AnimationDesign
             // The commands read the manager through this.shortCutToolManager, so it is set first.
             this.shortCutToolManager = new ShortCutToolManager(this);
             this.shortCutToolManager.BuildShortCutTools();
+            this.ShowModControl(this.currentObjectMode);
         }
     }
 }
