@@ -85,45 +85,13 @@ namespace LanlaNor.AnimationDesign
             });
         }
 
-        /// <summary>The selected items of the current mode: objects, meshes, or vertices, edges or polygons.</summary>
+        /// <summary>
+        /// The selected objects, whatever the element mode: the UV editor, which works in polygon mode
+        /// on the objects' meshes, reads its first entry (HasContents).
+        /// </summary>
         public ArrayList Selection
         {
-            get
-            {
-                ArrayList items = new ArrayList();
-                switch (currentObjectMode)
-                {
-                    case ObjectMode.vertex:
-                    case ObjectMode.edge:
-                    case ObjectMode.polygon:
-                        foreach (Component mesh in SelectedEditableMeshes())
-                        {
-                            if (currentObjectMode == ObjectMode.vertex)
-                            {
-                                foreach (Vertex v in mesh.ar_Vertexs) if (v != null && IsHardSelected(v)) items.Add(v);
-                            }
-                            else if (currentObjectMode == ObjectMode.edge)
-                            {
-                                foreach (Edge e in mesh.ar_Edges) if (e != null && e.selected) items.Add(e);
-                            }
-                            else
-                            {
-                                foreach (Polygon p in mesh.ar_Polys) if (p != null && p.selected) items.Add(p);
-                            }
-                        }
-                        break;
-                    case ObjectMode.component:
-                        foreach (CharacterHolder ch in AllSelectedCharacters)
-                        {
-                            foreach (Component c in ch.components) if (c.selected) items.Add(c);
-                        }
-                        break;
-                    default:
-                        items.AddRange(AllSelectedCharacters);
-                        break;
-                }
-                return items;
-            }
+            get { return AllSelectedCharacters; }
         }
 
         /// <summary>Fires the stream line tool that ran last again.</summary>

@@ -21,6 +21,8 @@ namespace LanlaNor.AnimationDesign
             Resize += new EventHandler(UVUnwrapForm_Resize);
             // FormClosed disposes the manipulator unconditionally, so it is made here.
             freeFormManipulator = new FreeFormManipulator(this);
+            // The keys held over this window (W, E, R force move, rotate, scale); its menu clears them.
+            keyboardControler = new KeyboardControler(this, null, null, null, null);
             ReplaceButtons();
             ReplaceMenus();
         }

@@ -9,6 +9,7 @@ namespace LanlaNor.AnimationDesign
             {
                 this.operation = operation;
                 this.graphicWindow = operation.modelDesigner.graphicWindow;
+                this.overlappingVerts = new System.Collections.ArrayList();
                 this.FormClosed += delegate
                 {
                     if (this.operation.modelDesigner.currentOperation == this.operation)
@@ -64,6 +65,34 @@ namespace LanlaNor.AnimationDesign
                 }
                 FullRender();
                 UpdateMeshUVMappings();
+            }
+
+            /// <summary>
+            /// Save uv layout to file: the edges of the layout, as exported (plain line colour, no
+            /// point markers), drawn over the unit square into a PNG of the editor's texture
+            /// resolution on a transparent background.
+            /// </summary>
+            protected override void RenderToFile()
+            {
+                if (operation.modelDesigner.UIProcessBlocked || this.uvVerticesInternal == null) return;
+                MySaveFileDialog dialog = new MySaveFileDialog("UVLayout", this.graphicWindow, this, true, string.Empty, "PNG files (*.png)|*.png", 1, false);
+                if (dialog.ShowMyDialog() != System.Windows.Forms.DialogResult.OK) return;
+                System.Drawing.Size size = new System.Drawing.Size(this.textureResolution, this.textureResolution);
+                using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(size.Width, size.Height))
+                {
+                    using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
+                    {
+                        foreach (UVVertex vert in this.uvVerticesInternal)
+                        {
+                            vert.ConvertUVValuesToPosition(System.Drawing.Point.Empty, size);
+                        }
+                        DrawItemsCore(graphics, size, System.Drawing.Point.Empty, true, false);
+                    }
+                    bitmap.Save(AnimationStorer.CorrectFileName(dialog.FileName, ".png"), System.Drawing.Imaging.ImageFormat.Png);
+                }
+                // Back to the window's positions.
+                UpdateVertexWindowPosition();
+                FullRender();
             }
 
             /// <summary>The edited UVs are written into the shown meshes.</summary>

@@ -751,8 +751,8 @@ namespace LanlaNor.AnimationDesign
 				// distance is zero.
 				if (this.mainBorder != null)
 				{
-					pin_index = ((VertexInfo)this.mainBorder.vertexInfos[0]).uvVertex.index;
-					pin_index2 = ((VertexInfo)this.mainBorder.vertexInfos[1]).uvVertex.index;
+					pin_index = ((VertexInfo)this.mainBorder.vertexInfos[0]).index;
+					pin_index2 = ((VertexInfo)this.mainBorder.vertexInfos[1]).index;
 
 					float maxDis = 0;
 					for (int i = 0; i < this.mainBorder.vertexInfos.Count; i++)
@@ -769,8 +769,8 @@ namespace LanlaNor.AnimationDesign
 							if (maxDis < dist)
 							{
 								maxDis = dist;
-								pin_index = uvvInfo_i.uvVertex.index;
-								pin_index2 = uvvInfo_j.uvVertex.index;
+								pin_index = uvvInfo_i.index;
+								pin_index2 = uvvInfo_j.index;
 							}
 						}
 					}

@@ -74,13 +74,21 @@ namespace LanlaNor.Tests
             throw new MissingMethodException(name);
         }
 
+        static ToolStripMenuItem Item(ToolStripItemCollection items, string text)
+        {
+            foreach (ToolStripItem i in items)
+                if (i.Text == text) return (ToolStripMenuItem)i;
+            throw new InvalidOperationException(text);
+        }
+
         /// <summary>
-        /// Polygon > UV Map on a new box with its faces selected opens the UV window on the box's UVs;
-        /// a box pick over the whole window selects them and U +1 / V -1 shift every UV of the mesh by that amount.
-        /// Leaving the tool closes the window.
+        /// Polygon > UV Map on a new box with its faces selected opens the UV window on the box's UVs.
+        /// Over a box pick of the whole window, the window's own Extra Tools menu runs its commands:
+        /// U +1 / V -1 shift every UV of the mesh by that amount, Rotate +90 turns them about the
+        /// selection's centre. Leaving the tool closes the window.
         /// </summary>
         [Fact]
-        public void UVMapMenuOpensTheMeshAndUVCommandsMoveItsUVs()
+        public void UVMapMenuOpensTheMeshAndItsMenuCommandsChangeItsUVs()
         {
             ModelDesigner md = d.md;
             ((MenuItem)typeof(AnimationDesignForm).GetField("mnuCreateBox", Any).GetValue(d.form)).PerformClick();
@@ -94,18 +102,21 @@ namespace LanlaNor.Tests
             Assert.Same(md.uvUnwrapOp, md.currentOperation);
             Assert.True(uv.Visible);
             Assert.Equal(new object[] { box }, ((ArrayList)Field(uv, "components")).ToArray());
-            Assert.NotEmpty((ArrayList)Field(uv, "uvVerticesInternal"));
 
             VertexAttachingGroupInfo info = box.ar_VertexAttachingGroupInfos[0];
             float u0 = info.attachingGroup0.u, v0 = info.attachingGroup0.v;
             Invoke(uv, "SelectVertex", new Rectangle(-10000, -10000, 20000, 20000), false, false, false, false, false);
-            Assert.NotEmpty((ArrayList)Field(uv, "selectedUVVerticesInternal"));
-            Invoke(uv, "mnuUPlusOne_Click", null, EventArgs.Empty);
-            Invoke(uv, "mnuVMinusOne_Click", null, EventArgs.Empty);
-
+            ToolStripMenuItem tools = Item(((MenuStrip)Field(uv, "menuStrip1")).Items, "Extra Tools");
+            tools.PerformClick();
+            Item(tools.DropDownItems, "U +1").PerformClick();
+            Item(tools.DropDownItems, "V -1").PerformClick();
             info = box.ar_VertexAttachingGroupInfos[0];
             Assert.Equal(u0 + 1, info.attachingGroup0.u, 4);
             Assert.Equal(v0 - 1, info.attachingGroup0.v, 4);
+
+            float[] before = Array.ConvertAll(box.ar_VertexAttachingGroupInfos, i => i.attachingGroup0.u);
+            Item(tools.DropDownItems, "Rotate +90").PerformClick();
+            Assert.NotEqual(before, Array.ConvertAll(box.ar_VertexAttachingGroupInfos, i => i.attachingGroup0.u));
 
             md.CurrentOperation = null;
             Assert.Null(Field(md.uvUnwrapOp, "uvUnwrapForm"));
