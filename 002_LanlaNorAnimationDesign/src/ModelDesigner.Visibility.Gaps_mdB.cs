@@ -202,12 +202,44 @@ namespace LanlaNor.AnimationDesign
             SelectCharacters(sel);
         }
 
-        /// <summary>Keeps the vertex, edge or polygon selection of the selected editable meshes.</summary>
+        /// <summary>
+        /// Save Current Subobject Selection. With a selection of this element mode saved before, the
+        /// dialog asks whether the current one replaces it, is merged with it or is excluded from it:
+        /// Merge and Exclude show the result in the scene, Confirm keeps it and Cancel puts the current
+        /// selection back. With none saved, the current selection is saved at once.
+        /// </summary>
         public void SaveSubobjectSelection()
         {
-            savedSubobjectSelection = new Hashtable();
+            if (savedSubobjectSelection.Count > 0 && savedSubobjectSelectionMode == currentObjectMode)
+            {
+                ArrayList meshes = SelectedEditableMeshes();
+                foreach (Component mesh in savedSubobjectSelection.Keys) if (!meshes.Contains(mesh)) meshes.Add(mesh);
+                Hashtable current = CaptureSubobjectSelection(meshes);
+                Hashtable saved = savedSubobjectSelection;
+                SaveSubobjectSelectionForm dlg = new SaveSubobjectSelectionForm(graphicWindow, null);
+                dlg.SaveSubobjectSelection_Merge = delegate { MergeSubobjectSelection(saved, currentObjectMode, SelectionOperator.include); };
+                dlg.SaveSubobjectSelection_Exclude = delegate
+                {
+                    MergeSubobjectSelection(saved, currentObjectMode, SelectionOperator.replace);
+                    MergeSubobjectSelection(current, currentObjectMode, SelectionOperator.exclude);
+                };
+                System.Windows.Forms.DialogResult result = graphicWindow.ShowDialog(dlg);
+                dlg.Dispose();
+                if (result != System.Windows.Forms.DialogResult.OK)
+                {
+                    MergeSubobjectSelection(current, currentObjectMode, SelectionOperator.replace);
+                    return;
+                }
+            }
+            savedSubobjectSelection = CaptureSubobjectSelection(SelectedEditableMeshes());
             savedSubobjectSelectionMode = currentObjectMode;
-            foreach (Component mesh in SelectedEditableMeshes())
+        }
+
+        /// <summary>Each mesh to its selected vertices, edges or polygons (by the current mode).</summary>
+        private Hashtable CaptureSubobjectSelection(ArrayList meshes)
+        {
+            Hashtable selection = new Hashtable();
+            foreach (Component mesh in meshes)
             {
                 ArrayList items = new ArrayList();
                 switch (currentObjectMode)
@@ -222,8 +254,27 @@ namespace LanlaNor.AnimationDesign
                         foreach (Polygon p in mesh.ar_Polys) if (p != null && p.selected) items.Add(p);
                         break;
                 }
-                savedSubobjectSelection[mesh] = items;
+                selection[mesh] = items;
             }
+            return selection;
+        }
+
+        /// <summary>Merges the elements kept for each mesh into its selection by the operator.</summary>
+        private void MergeSubobjectSelection(Hashtable selection, ObjectMode mode, SelectionOperator op)
+        {
+            foreach (DictionaryEntry entry in selection)
+            {
+                Component mesh = (Component)entry.Key;
+                ArrayList items = (ArrayList)entry.Value;
+                switch (mode)
+                {
+                    case ObjectMode.vertex: mesh.MergeVertexSelection(items, op); break;
+                    case ObjectMode.edge: mesh.MergeEdgeSelection(items, op); break;
+                    case ObjectMode.polygon: mesh.MergePolygonSelection(items, op); break;
+                }
+            }
+            changeFlags.selectionChanged = true;
+            graphicWindow.UpdateAllViews();
         }
 
         /// <summary>Puts the saved element selection back, replacing (op replace) or adding to (op include) the current one.</summary>
@@ -231,17 +282,7 @@ namespace LanlaNor.AnimationDesign
         {
             if (UIProcessBlocked || savedSubobjectSelection.Count == 0) return;
             undoRedoManager.CreateTemperary("Saved selection", null, new ArrayList(savedSubobjectSelection.Keys));
-            foreach (DictionaryEntry entry in savedSubobjectSelection)
-            {
-                Component mesh = (Component)entry.Key;
-                ArrayList items = (ArrayList)entry.Value;
-                switch (savedSubobjectSelectionMode)
-                {
-                    case ObjectMode.vertex: mesh.MergeVertexSelection(items, op); break;
-                    case ObjectMode.edge: mesh.MergeEdgeSelection(items, op); break;
-                    case ObjectMode.polygon: mesh.MergePolygonSelection(items, op); break;
-                }
-            }
+            MergeSubobjectSelection(savedSubobjectSelection, savedSubobjectSelectionMode, op);
             undoRedoManager.ConfirmTemperaryKey();
             EnterModeForSelection(savedSubobjectSelectionMode);
             changeFlags.selectionChanged = true;

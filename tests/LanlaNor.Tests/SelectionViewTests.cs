@@ -68,6 +68,41 @@ namespace LanlaNor.Tests
             md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
+        /// <summary>
+        /// Save Current Subobject Selection keeps the polygon selection and Restore Last puts it back;
+        /// saving again opens the dialog, where Merge and Confirm keep the union of both selections.
+        /// </summary>
+        [Fact]
+        public void SavedSubobjectSelectionIsRestoredAndMergedThroughTheDialog()
+        {
+            CharacterHolder box = d.NewBox();
+            box.Selected = true;
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            Polygon[] polys = Mesh(box).ar_Polys.Cast<Polygon>().ToArray();
+            Mesh(box).MergePolygonSelection(new System.Collections.ArrayList { polys[0] }, ModelDesigner.SelectionOperator.replace);
+            d.Mnu("mnuSaveSubobjectSelection").PerformClick();
+            Mesh(box).MergePolygonSelection(new System.Collections.ArrayList { polys[1] }, ModelDesigner.SelectionOperator.replace);
+            d.Mnu("mnuRestoreLastSubobjectSelection").PerformClick();
+            Assert.True(polys[0].selected && !polys[1].selected);
+
+            Mesh(box).MergePolygonSelection(new System.Collections.ArrayList { polys[1] }, ModelDesigner.SelectionOperator.replace);
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                var dlg = System.Windows.Forms.Application.OpenForms.OfType<SaveSubobjectSelectionForm>().FirstOrDefault();
+                if (dlg == null) return;
+                timer.Stop();
+                foreach (string button in new[] { "btnMerge", "btnConfirm" })
+                    ((System.Windows.Forms.Button)typeof(SaveSubobjectSelectionForm).GetField(button, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dlg)).PerformClick();
+            };
+            timer.Start();
+            d.Mnu("mnuSaveSubobjectSelection").PerformClick();
+            d.Mnu("mnuModelingClearSelection").PerformClick();
+            d.Mnu("mnuRestoreLastSubobjectSelection").PerformClick();
+            Assert.Equal(2, SelectedPolys(box));
+            Assert.True(polys[0].selected && polys[1].selected);
+        }
+
         [Fact]
         public void FlippingTheSelectionTurnsItAboutTheManipulator()
         {
