@@ -298,7 +298,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
 			string characterName = UniqueNameInGroup(tvcn, baseName);
-			Character character = factory(Path.GetDirectoryName(fileName) + "\\", Path.GetFileName(fileName));
+			Character character = factory(Path.GetDirectoryName(fileName) + Path.DirectorySeparatorChar, Path.GetFileName(fileName));
 			Cursor.Current = Cursors.WaitCursor;
 			try
 			{

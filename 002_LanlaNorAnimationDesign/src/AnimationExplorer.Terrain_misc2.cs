@@ -154,7 +154,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
 			TerrainCharacter character = new TerrainCharacter(-1, -1, string.Empty, false, string.Empty, string.Empty, string.Empty, string.Empty, false,
-				Path.GetDirectoryName(xFile) + "\\", Path.GetFileName(xFile), window, false, false);
+				Path.GetDirectoryName(xFile) + Path.DirectorySeparatorChar, Path.GetFileName(xFile), window, false, false);
 			Cursor.Current = Cursors.WaitCursor;
 			try
 			{

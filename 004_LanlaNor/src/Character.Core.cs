@@ -61,7 +61,7 @@ namespace LanlaNor
 		public ArrayList textureFileNames = new ArrayList();
 		public ArrayList textureFileNames_FromSourceFile;
 		public ArrayList textureStreams;
-		public ArrayList textureAlphaStates;
+		public ArrayList textureAlphaStates = new ArrayList();
 		public Stream xFileStream;
 		#endregion
 

@@ -144,6 +144,35 @@ namespace LanlaNor.Tests
             Assert.Equal(read.actionID, node.actionID);
         }
 
+        /// <summary>
+        /// The object library's explorer: a studio, project and group made through its own menu
+        /// items, then Create object > Shape > Box stores a box object in the group.
+        /// </summary>
+        [Fact]
+        public void ExplorerCreatesABoxObjectInANewGroup()
+        {
+            InTempStore(() =>
+            {
+                AnimationDesignForm form = Designer.Start();
+                AnimationExplorer explorer = new AnimationExplorer((AnimationDesignGraphicWindow)form.graphicWindow, null);
+                try
+                {
+                    explorer.Show();
+                    foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
+                    {
+                        if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                        ((MenuItem)typeof(AnimationExplorer).GetField(item, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(explorer)).PerformClick();
+                    }
+                    Assert.Equal("Box", explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].Nodes[0].Text);
+                }
+                finally
+                {
+                    explorer.Close();
+                    form.Close();
+                }
+            });
+        }
+
         [Fact]
         public void DeletingEngageActionRemovesItsCharacterActions()
         {
