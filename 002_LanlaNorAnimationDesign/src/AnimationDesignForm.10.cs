@@ -504,9 +504,15 @@ namespace LanlaNor.AnimationDesign
         private void OnFormKeyDown(object sender, KeyEventArgs e)
         {
             // Keys are ignored unless this form is the active one, so floating tool forms do not
-            // drive the 3D view.
+            // drive the 3D view. Where no form is reported active (no window manager activates
+            // windows) the key this form's window received goes on as the Windows key hook hands
+            // on the keys it takes (StartForm.captureKey).
             if (System.Windows.Forms.Form.ActiveForm != this )
+            {
+                if (System.Windows.Forms.Form.ActiveForm == null)
+                    this.OnDisableKeyCapturedDown(e.KeyCode);
                 return;
+            }
 
             // An operation in progress may consume the hotkey first.
             if (((AnimationDesignGraphicWindow)this.graphicWindow).modelDesigner.HotkeyConsumedByActiveOperation(e))
@@ -527,7 +533,11 @@ namespace LanlaNor.AnimationDesign
         private void OnFormKeyUp(object sender, KeyEventArgs e)
         {
             if (System.Windows.Forms.Form.ActiveForm != this)
+            {
+                if (System.Windows.Forms.Form.ActiveForm == null)
+                    this.OnDisableKeyCapturedUp(e.KeyCode);
                 return;
+            }
 
             ((AnimationDesignGraphicWindow)this.graphicWindow).OnAppFormKeyUp(sender, e);
             this.graphicWindow.UpdateAllViews();

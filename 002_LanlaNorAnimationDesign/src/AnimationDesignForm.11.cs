@@ -765,6 +765,18 @@ namespace LanlaNor.AnimationDesign
         public void DoUserInitialSettings()
         {
             graphicWindow.DoUserInitialSettings();
+            // The designer is up: the file StartForm handed over from the command line opens now.
+            // The loading dialog, which stays on top, is closed first (as the first activation
+            // would), so that a message about the file is not hidden under it.
+            if (startupFileName != null)
+            {
+                if (!loadingFormClosed)
+                {
+                    loadingFormClosed = true;
+                    CloseLoadingForm();
+                }
+                ((AnimationDesignGraphicWindow)graphicWindow).modelDesigner.OpenStartupFile(startupFileName);
+            }
         }
 
         public void LaunchPreference()

@@ -183,6 +183,11 @@ namespace LanlaNor.AnimationDesign
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
+			// the viewports fill what the docks and bars leave of the new size
+			if (this.graphicWindow != null)
+			{
+				this.AdjustRenderwindowGeometries();
+			}
 			this.canRenderOnceInternal = true;
 		}
 
@@ -530,7 +535,23 @@ namespace LanlaNor.AnimationDesign
 		private void AnimationDesignForm_Load(object sender, EventArgs e)
 		{
 			((AnimationDesignGraphicWindow)this.graphicWindow).mainForm_Load();
+			this.ApplyStartBounds();
 			this.canRenderOnceInternal = true;
+		}
+
+		/// <summary>
+		/// The window takes the size and state of startWidth, startHeight and startWindowState (the
+		/// saved preferences, else 600x400 and maximized): centred in the screen's working area and
+		/// no larger than it, or covering it when maximized (also where no window manager
+		/// maximizes it).
+		/// </summary>
+		private void ApplyStartBounds()
+		{
+			Rectangle area = Screen.FromControl(this).WorkingArea;
+			Size size = this.startWindowState == FormWindowState.Maximized ? area.Size
+				: new Size(Math.Min(this.startWidth, area.Width), Math.Min(this.startHeight, area.Height));
+			this.Bounds = new Rectangle(area.X + (area.Width - size.Width) / 2, area.Y + (area.Height - size.Height) / 2, size.Width, size.Height);
+			this.WindowState = this.startWindowState;
 		}
 
 		private void dockPanelSplineTools_GotFocus(object sender, EventArgs e)

@@ -653,6 +653,10 @@ namespace LanlaNor.AnimationDesign
 			
 			DoStuffAterConstruction();
 			
+			// Every control is in place: the layout held since the viewport panels were added runs
+			// now, and the viewports take their places in it.
+			ResumeUILayout();
+			
 			// Auto-sizing runs last, after every control has been added to the form.
 			GraphicForm.ApplyAutoSize(this);
 		}

@@ -454,8 +454,8 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// A key went down in the main form: the current operation gets it, then the command whose
-        /// hotkeys are exactly the held keys (and that needs no mouse button) runs.
+        /// A key went down in the main form: the current operation gets it, then full screen or the
+        /// command whose hotkeys are exactly the held keys (and that needs no mouse button) runs.
         /// </summary>
         public void OnAppFormKeyDown(object sender, KeyEventArgs e)
         {
@@ -463,6 +463,13 @@ namespace LanlaNor.AnimationDesign
             if (operation != null)
             {
                 operation.OnAppFormKeyDown(sender, e);
+            }
+            // Full screen is no view command (BuildShortCutOperations takes it out of them); its
+            // key works in every mode.
+            if (this.toggleFullScreenOp.KeyMatched())
+            {
+                this.toggleFullScreenOp.Execute();
+                return;
             }
             ShortCutOperation tool = FindHotKeyTool();
             if (tool != null)

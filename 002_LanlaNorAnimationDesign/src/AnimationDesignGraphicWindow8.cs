@@ -766,6 +766,35 @@ namespace LanlaNor.AnimationDesign
             this.modelDesigner.OnSideProcessCanceled();
         }
         
+        private FormWindowState windowStateBeforeFullScreen;
+        private Rectangle boundsBeforeFullScreen;
+
+        /// <summary>
+        /// F5 and View > Toggle Full Screen: the designer covers the whole screen without its window
+        /// frame; the next toggle gives back the frame, state and place it had.
+        /// </summary>
+        public override void ToggleFullscreen()
+        {
+            Form form = (Form)this.mainForm;
+            this.isInFullScreenMode = !this.isInFullScreenMode;
+            if (this.isInFullScreenMode)
+            {
+                this.windowStateBeforeFullScreen = form.WindowState;
+                form.WindowState = FormWindowState.Normal;
+                this.boundsBeforeFullScreen = form.Bounds;
+                form.FormBorderStyle = FormBorderStyle.None;
+                form.Bounds = Screen.FromControl(form).Bounds;
+                HideUI();
+            }
+            else
+            {
+                form.FormBorderStyle = FormBorderStyle.Sizable;
+                form.Bounds = this.boundsBeforeFullScreen;
+                form.WindowState = this.windowStateBeforeFullScreen;
+                ShowUI();
+            }
+        }
+
         void ShowUI()
         {
         }

@@ -21,6 +21,12 @@ namespace LanlaNor.AnimationDesign
             this.threeDCoatLinker = new ThreeDCoatLinker(this);
         }
 
+        /// <summary>Opens or imports the file given on the command line (see SceneIO.OpenStartupFile).</summary>
+        public void OpenStartupFile(string fileName)
+        {
+            this.sceneIO.OpenStartupFile(fileName);
+        }
+
         /// <summary>
         /// The File menu's scene commands: open, merge, import, save (plain, incremental, as,
         /// selected), export, the recent files and the file format options.
@@ -155,6 +161,27 @@ namespace LanlaNor.AnimationDesign
                 {
                     currentImportFileName = fileName;
                     lastUsedImportFormat = isObj ? FileFormats.Obj : FileFormats.Native;
+                }
+            }
+
+            /// <summary>
+            /// The file given on the command line: an OBJ file is imported as Import Scene imports
+            /// it, any other file is opened as Open Scene opens it (a missing one gets its message).
+            /// </summary>
+            public void OpenStartupFile(string fileName)
+            {
+                fileName = Path.GetFullPath(fileName);
+                if (File.Exists(fileName) && string.Compare(Path.GetExtension(fileName), ".obj", true) == 0)
+                {
+                    if (ImportOBJ(fileName))
+                    {
+                        currentImportFileName = fileName;
+                        lastUsedImportFormat = FileFormats.Obj;
+                    }
+                }
+                else
+                {
+                    OpenScene(fileName);
                 }
             }
 

@@ -4,9 +4,10 @@ using System.Windows.Forms;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// One of the four viewport panels of the designer, the render target of a view. The graphic
-    /// window draws the whole client area, so the panel paints no background of its own (which
-    /// would flicker between frames) and takes focus when clicked so view keys reach the form.
+    /// One of the four viewport panels of the designer, the render target of a view. The panel
+    /// paints its plain background whenever it is uncovered (the Direct3D stand-in draws no frame
+    /// over it), so no picture of a closed window stays on it, and it takes focus when clicked so
+    /// view keys reach the form.
     /// </summary>
     public class ViewPortPanel : Panel
     {
@@ -15,7 +16,7 @@ namespace LanlaNor.AnimationDesign
         public ViewPortPanel(AnimationDesignForm mainForm)
         {
             this.mainForm = mainForm;
-            this.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.Opaque | ControlStyles.UserPaint, true);
+            this.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint, true);
             this.SetStyle(ControlStyles.Selectable, true);
             this.TabStop = false;
         }
@@ -53,10 +54,6 @@ namespace LanlaNor.AnimationDesign
                 }
                 return null;
             }
-        }
-
-        protected override void OnPaintBackground(PaintEventArgs e)
-        {
         }
 
         protected override void OnMouseDown(MouseEventArgs e)

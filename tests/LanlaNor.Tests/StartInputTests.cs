@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -43,6 +44,75 @@ namespace LanlaNor.Tests
         static int SelectedFaces(CharacterHolder ch)
         {
             return ((Component)ch.components[0]).ar_Polys.Cast<Polygon>().Count(q => q.selected);
+        }
+
+        [Fact]
+        public void TheFileHandedOverAtStartIsOpenedOrImported()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "start_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string scene = Path.Combine(folder, "box.lnscene"), obj = Path.Combine(folder, "tri.obj");
+            File.WriteAllText(obj, "v 0 0 0\nv 10 0 0\nv 0 10 0\nf 1 2 3\n");
+            AnimationDesignForm form = Designer.Start();
+            ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+            Menu(form, "mnuCreateBox");
+            object sceneIO = typeof(ModelDesigner).GetField("sceneIO", Any).GetValue(md);
+            sceneIO.GetType().GetMethod("SaveWholeScene", Any).Invoke(sceneIO, new object[] { scene });   // Save As after its dialog
+            ((CharacterHolder)md.AllCharacters[0]).changeFlags.modifiedPersist = false;
+            form.Close();
+            try
+            {
+                foreach (string file in new[] { scene, obj })
+                {
+                    form = Designer.Start(file);
+                    md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                    Assert.Equal(file == scene ? "Object_Box" : "tri", ((CharacterHolder)md.AllCharacters.Cast<CharacterHolder>().Single()).name);
+                    form.Close();
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // a key as Windows Forms raises it on the form (KeyPreview)
+        static void Key(Form form, string name, Keys keyData)
+        {
+            typeof(Control).GetMethod(name, Any, null, new[] { typeof(KeyEventArgs) }, null).Invoke(form, new object[] { new KeyEventArgs(keyData) });
+        }
+
+        static void Press(Form form, Keys key, Keys modifier)
+        {
+            if (modifier != Keys.None) Key(form, "OnKeyDown", (modifier == Keys.Control ? Keys.ControlKey : Keys.ShiftKey) | modifier);
+            Key(form, "OnKeyDown", key | modifier);
+            Key(form, "OnKeyUp", key | modifier);
+            if (modifier != Keys.None) Key(form, "OnKeyUp", modifier == Keys.Control ? Keys.ControlKey : Keys.ShiftKey);
+        }
+
+        [Fact]
+        public void HotkeysRunTheirToolOnce()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Menu(form, "mnuCreateBox");
+                Menu(form, "mnuCreateBox");
+                Press(form, Keys.Z, Keys.Control);
+                Assert.Single(md.AllCharacters);
+                Press(form, Keys.Y, Keys.Control);
+                Assert.Equal(2, md.AllCharacters.Count);
+
+                Press(form, Keys.F5, Keys.None);
+                Assert.Equal(FormBorderStyle.None, form.FormBorderStyle);
+                Press(form, Keys.F5, Keys.None);
+                Assert.Equal(FormBorderStyle.Sizable, form.FormBorderStyle);
+            }
+            finally
+            {
+                form.Close();
+            }
         }
 
         [Fact]

@@ -7,13 +7,15 @@ namespace LanlaNor.Tests
     /// <summary>
     /// Starts the designer in StartForm.GenerateApp's order: the form, its 3D environment, the
     /// window shown (its Load runs the graphic window's start-up), the set-up that needs the
-    /// devices, a first frame and the user's initial settings.
+    /// devices, a first frame and the user's initial settings; a file from the command line is
+    /// handed over as StartForm hands it.
     /// </summary>
     public static class Designer
     {
-        public static AnimationDesignForm Start()
+        public static AnimationDesignForm Start(string startupFileName = null)
         {
             AnimationDesignForm designForm = new AnimationDesignForm(false, new Form(), 800, 600, FormWindowState.Normal);
+            designForm.startupFileName = startupFileName;
             Assert.True(designForm.CreateGraphicsInvironment());
             designForm.Show();
             designForm.InitializeAfterGraphicEnvironmentCreated();
