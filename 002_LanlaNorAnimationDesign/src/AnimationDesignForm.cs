@@ -497,6 +497,11 @@ namespace LanlaNor.AnimationDesign
 			transformListControl = new TransformListControl(this);
 			toolSearchControl = new ToolSearchControl(this);
 			mathSelectionControl = new MathSelectionControl(this);
+			// Each fills its window of the View > Windows list.
+			transformListControl.Dock = toolSearchControl.Dock = mathSelectionControl.Dock = DockStyle.Fill;
+			dockPanelTransformList_Container.Controls.Add(transformListControl);
+			dockPanelToolSearch_Container.Controls.Add(toolSearchControl);
+			dockPanelMathSelection_Container.Controls.Add(mathSelectionControl);
 			
 			paintModControl = new PaintModControl(this);
 			vertexModControl = new VertexModControl(this);

@@ -6,7 +6,7 @@ namespace LanlaNor.AnimationDesign
     public partial class SceneExplorerControl
     {
         // Designer fields created in InitializeComponent
-        private LanlaNor.MyTreeView treeViewHierarchy;
+        protected LanlaNor.MyTreeView treeViewHierarchy;
         private LanlaNor.MyTreeView treeViewGroups;
         private System.Windows.Forms.ImageList imageListGroup;
         private System.Windows.Forms.ImageList imageListGroup48;
@@ -16,7 +16,7 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.TabPage tabPageRetopo;
         private System.Windows.Forms.TabPage tabPageHierarchy;
         private System.Windows.Forms.TabPage tabPageList;
-        private System.Windows.Forms.ListView characterListView;
+        protected System.Windows.Forms.ListView characterListView;
         private System.Windows.Forms.TabPage tabPageGroups;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Panel panel5;

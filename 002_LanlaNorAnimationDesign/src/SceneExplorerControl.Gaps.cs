@@ -45,9 +45,9 @@ namespace LanlaNor.AnimationDesign
         private float lastClickTimeGroup;
         private ArrayList renamedGroupNodes;
 
-        // Sort column (0 to 4) and direction of the object list.
-        private int ObjectListSortType;
-        private bool ObjectListSortAccent;
+        // Sort column (0 to 4) and direction (true: ascending) of the object list.
+        protected int ObjectListSortType;
+        protected bool ObjectListSortAccent = true;
 
         /// <summary>The objects the retopology projects onto.</summary>
         public ArrayList retopoReferenceObjects = new ArrayList();

@@ -189,7 +189,7 @@ namespace LanlaNor.AnimationDesign
             return false;
         }
 
-        private static ArrayList AllNodes(TreeNodeCollection nodes)
+        protected static ArrayList AllNodes(TreeNodeCollection nodes)
         {
             ArrayList result = new ArrayList();
             foreach (TreeNode node in nodes)

@@ -57,10 +57,16 @@ namespace LanlaNor.AnimationDesign
             get { return (AnimationDesignGraphicWindow)this.mainForm.graphicWindow; }
         }
 
+        /// <summary>Every tool of the window's tool groups (RetrieveAllTools gives one list per group).</summary>
         private ArrayList AllTools()
         {
+            ArrayList groups = new ArrayList();
+            this.graphicWindow.RetrieveAllTools(groups);
             ArrayList tools = new ArrayList();
-            this.graphicWindow.RetrieveAllTools(tools);
+            foreach (ArrayList group in groups)
+            {
+                tools.AddRange(group);
+            }
             return tools;
         }
 
@@ -102,6 +108,7 @@ namespace LanlaNor.AnimationDesign
             {
                 return;
             }
+            this.listBxNames.BeginUpdate();
             foreach (object o in this.AllTools())
             {
                 ShortCutOperation tool = o as ShortCutOperation;
@@ -112,6 +119,7 @@ namespace LanlaNor.AnimationDesign
                     this.listBxNames.Items.Add(tool.groupName + " > " + tool.toolName + (string.IsNullOrEmpty(hotkey) ? string.Empty : "  " + hotkey));
                 }
             }
+            this.listBxNames.EndUpdate();
         }
 
         private void cmbxSearchInput_KeyUp(object sender, KeyEventArgs e)

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>
+    /// Answers the modal windows a command opens, as a user would, from a timer that ticks in
+    /// their message loop: a file dialog gets the next file name typed (its file type picked by
+    /// the extension) and Open/Save pressed, a message box the given button (its text is kept),
+    /// any other dialog OK.
+    /// </summary>
+    sealed class Modal : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        readonly Queue<string> files;
+        readonly HashSet<Form> answered = new HashSet<Form>();
+        readonly Timer timer = new Timer { Interval = 50 };
+        public readonly List<string> messages = new List<string>();
+
+        public Modal(DialogResult answer, params string[] files)
+        {
+            this.files = new Queue<string>(files);
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && answered.Add(f)).ToArray())
+                {
+                    FieldInfo owner = form.GetType().GetField("owner", Any);
+                    FileDialog dialog = owner != null ? owner.GetValue(form) as FileDialog : null;
+                    if (dialog != null)
+                    {
+                        string file = this.files.Dequeue();
+                        int type = dialog.Filter.Split('|').Where((s, i) => i % 2 == 1).ToList().FindIndex(p => p.EndsWith(Path.GetExtension(file)));
+                        if (type >= 0) Field<ComboBox>(dialog, "fileTypeComboBox").SelectedIndex = type;
+                        Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
+                        form.BeginInvoke((MethodInvoker)Field<Button>(dialog, "openSaveButton").PerformClick);
+                    }
+                    else
+                    {
+                        if (form.GetType().Name == "MessageBoxForm") messages.Add(Field<string>(form, "msgbox_text"));
+                        form.DialogResult = form.GetType().Name == "MessageBoxForm" ? answer : DialogResult.OK;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+                if (t.GetField(name, Any) != null) return (T)t.GetField(name, Any).GetValue(o);
+            throw new MissingFieldException(name);
+        }
+
+        public void Dispose() { timer.Dispose(); }
+    }
+
+    /// <summary>The scene explorer and the scene file commands of the File and Action menus, clicked as a user clicks them.</summary>
+    [Collection("GraphicWindow")]
+    public class ScenePanelTests : IClassFixture<DesignerFixture>, IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        readonly DesignerFixture f;
+        readonly string folder = Path.Combine(Path.GetTempPath(), "lnpanel_" + Guid.NewGuid().ToString("N"));
+
+        public ScenePanelTests(DesignerFixture f)
+        {
+            this.f = f;
+            Directory.CreateDirectory(folder);
+            f.md.graphicWindow.currentDirectory = folder;   // the file dialogs open there
+            Click("mnuClearScene", DialogResult.Yes);
+        }
+
+        public void Dispose()
+        {
+            Click("mnuClearScene", DialogResult.Yes);
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>Clicks a main-form menu item while the dialogs it opens are answered; returns the messages shown.</summary>
+        List<string> Click(string item, DialogResult answer = DialogResult.OK, params string[] files)
+        {
+            using (Modal modal = new Modal(answer, files))
+            {
+                ((MenuItem)typeof(AnimationDesignForm).GetField(item, Any).GetValue(f.form)).PerformClick();
+                return modal.messages;
+            }
+        }
+
+        string File_(string name) { return Path.Combine(folder, name); }
+
+        CharacterHolder[] Objects() { return f.md.AllCharacters.Cast<CharacterHolder>().ToArray(); }
+
+        [Fact]
+        public void SceneExplorerListsTheObjectsAndFollowsTheirSelection()
+        {
+            Click("mnuCreateBox");
+            Click("mnuCreateBox");
+            TreeView hierarchy = (TreeView)typeof(SceneExplorerControl).GetField("treeViewHierarchy", Any).GetValue(f.md.sceneExplorerControl);
+            ListView list = (ListView)typeof(SceneExplorerControl).GetField("characterListView", Any).GetValue(f.md.sceneExplorerControl);
+            Assert.NotEqual(IntPtr.Zero, list.Handle);   // the list on screen (Mono sends its selection events only then)
+            CharacterHolder[] boxes = Objects();
+
+            Assert.Equal(boxes, hierarchy.Nodes.Cast<TreeNode>().Select(n => n.Tag));
+            Assert.All(boxes, b => Assert.Same(hierarchy, b.hierarchyNode.TreeView));
+            Assert.Equal(boxes.Select(b => b.name).OrderBy(n => n), list.Items.Cast<ListViewItem>().Select(i => i.Text));
+            // a selection made in the scene shows in the list; picking the first box in the list selects it alone in the scene
+            Click("mnuSelectAll");
+            Assert.All(list.Items.Cast<ListViewItem>(), i => Assert.True(i.Selected));
+            foreach (ListViewItem item in list.Items) item.Selected = item.Tag == boxes[0];
+            Assert.Equal(new[] { true, false }, boxes.Select(b => b.Selected));
+
+            Click("mnuClearScene", DialogResult.Yes);
+            Assert.Empty(hierarchy.Nodes);
+            Assert.Empty(list.Items);
+        }
+    }
+}
