@@ -2,6 +2,18 @@ namespace LanlaNor.AnimationDesign
 {
     public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
     {
+        /// <summary>Action > Save Scene To File: the modeler writes its scene and the lights.</summary>
+        public override void SaveScene()
+        {
+            this.modelDesigner.SaveSceneToFile();
+        }
+
+        /// <summary>Action > Load Scene From File: the modeler reads a scene file's objects and lights.</summary>
+        public override void LoadScene()
+        {
+            this.modelDesigner.LoadSceneFromFile();
+        }
+
         /// <summary>
         /// Every view is to be drawn anew after a change; a change of the scene's objects or of
         /// their selection also shows in the scene explorer.

@@ -19,7 +19,10 @@ namespace LanlaNor.AnimationDesign
                 /// </summary>
                 public void Read(string fileName)
                 {
-                    using (XmlTextReader reader = new XmlTextReader(fileName))
+                    // Read from a file stream: a name given to the reader is taken as a URI,
+                    // which maps the backslashes of the program's folder paths on Mono.
+                    using (System.IO.FileStream stream = System.IO.File.OpenRead(fileName))
+                    using (XmlTextReader reader = new XmlTextReader(stream))
                     {
                         reader.WhitespaceHandling = WhitespaceHandling.None;
                         while (reader.Read())

@@ -25,17 +25,7 @@ namespace LanlaNor.AnimationDesign
             }
             try
             {
-                int n = 0;
-                foreach (CharacterHolder ch in selected)
-                {
-                    if (ch.isInstance || ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
-                    {
-                        continue;
-                    }
-                    string fileName = n == 0 ? "Clipboard.dae" : "Clipboard_" + n + ".dae";
-                    ModelFormatConverterTopLayer.ExportToColladaFile(ch, Path.Combine(AbstractGraphicWindow.ClipboardFolderPath, fileName));
-                    n++;
-                }
+                sceneIO.ExportDAE(selected, Path.Combine(AbstractGraphicWindow.ClipboardFolderPath, "Clipboard.dae"));
             }
             catch (Exception ex)
             {
@@ -65,6 +55,30 @@ namespace LanlaNor.AnimationDesign
                 info.flipV = settings.daeExport_flipTextureCoordV;
                 Collada.exportMiscInfo = info;
                 new Collada().Export(fileName, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, settings.daeExport_output_unit_term, settings.daeExport_output_unit);
+            }
+
+            /// <summary>
+            /// Reads a Collada file's model as a scene object with the designer's DAE import options,
+            /// named after the file (made unique against existingNames); null when the file has no
+            /// visual scene.
+            /// </summary>
+            public static CharacterHolder ImportFromColladaFile(ModelDesigner modelDesigner, string fileName, ArrayList existingNames)
+            {
+                Collada.importMiscInfo = new Collada.ImportMiscInfo();
+                Collada.importMiscInfo.flipTextureCoordV = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeImport_flipTextureCoordV;
+                Collada collada = new Collada();
+                collada.Read(fileName);
+                string name = Path.GetFileNameWithoutExtension(fileName);
+                CharacterHolder characterHolder = collada.CreateCharacter(modelDesigner, existingNames, ref name, modelDesigner.graphicWindow);
+                if (characterHolder != null)
+                {
+                    // As the OBJ import finishes its holder: frames listed, bones, profile and drawing data set up.
+                    characterHolder.SetBoneProperties();
+                    characterHolder.ComputeProfileData();
+                    Character.SetupHelpingFrameInfos(characterHolder.CharacterObject);
+                    characterHolder.CharacterObject.SetupAnimationDrawingData();
+                }
+                return characterHolder;
             }
 
             /// <summary>

@@ -162,6 +162,7 @@ namespace LanlaNor.AnimationDesign
             {
                 return;
             }
+            this.SceneModified = true;
 
             // The record is the scene before the change, so undo puts it back.
             this.undoRedoManager.CreateTemperary(description, null, removed);

@@ -10,13 +10,14 @@ namespace LanlaNor.AnimationDesign
     {
         /// <summary>
         /// Empties the scene: the open tool closes, every object leaves and the undo history is
-        /// cleared. When objects were changed, the user confirms first.
+        /// cleared. When the scene (an object added or marked modified) or an object's mesh was
+        /// changed since it was last saved or opened, the user confirms first.
         /// </summary>
         private void NewScene()
         {
             if (UIProcessBlocked) return;
             ArrayList all = this.AllCharacters;
-            bool modified = false;
+            bool modified = this.SceneModified && all.Count > 0;
             foreach (CharacterHolder ch in all)
             {
                 if (ch.changeFlags.modified) { modified = true; break; }
@@ -35,6 +36,7 @@ namespace LanlaNor.AnimationDesign
             this.RemoveObject(this.cameraCharacters.Clone() as ArrayList);
             this.characterCurrent = null;
             this.undoRedoManager.Clear();
+            this.SceneModified = false;
             this.CurrentObjectMode = ObjectMode.body;
             this.graphicWindow.UpdateAllViews();
         }

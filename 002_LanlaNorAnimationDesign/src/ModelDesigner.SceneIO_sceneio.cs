@@ -21,6 +21,18 @@ namespace LanlaNor.AnimationDesign
             this.threeDCoatLinker = new ThreeDCoatLinker(this);
         }
 
+        /// <summary>Action > Save Scene To File: the scene and the lights go to a file the user picks.</summary>
+        public void SaveSceneToFile()
+        {
+            this.sceneIO.SaveSceneToFile();
+        }
+
+        /// <summary>Action > Load Scene From File: the objects and lights of a scene file, as the user chooses.</summary>
+        public void LoadSceneFromFile()
+        {
+            this.sceneIO.LoadSceneFromFile();
+        }
+
         /// <summary>
         /// The File menu's scene commands: open, merge, import, save (plain, incremental, as,
         /// selected), export, the recent files and the file format options.
@@ -29,8 +41,8 @@ namespace LanlaNor.AnimationDesign
         {
             public const string SceneFileExtension = ".lnscene";
             const string SceneFileFilter = "Scene files (*.lnscene)|*.lnscene";
-            const string ExportFileFilter = "Scene files (*.lnscene)|*.lnscene|Wavefront OBJ (*.obj)|*.obj|3D Studio (*.3ds)|*.3ds";
-            const string ImportFileFilter = "Scene files (*.lnscene)|*.lnscene|Wavefront OBJ (*.obj)|*.obj";
+            const string ExportFileFilter = "Scene files (*.lnscene)|*.lnscene|Wavefront OBJ (*.obj)|*.obj|3D Studio (*.3ds)|*.3ds|Collada (*.dae)|*.dae";
+            const string ImportFileFilter = "Scene files (*.lnscene)|*.lnscene|Wavefront OBJ (*.obj)|*.obj|Collada (*.dae)|*.dae";
 
             /// <summary>The file the scene was last opened from or saved to; null for a new scene.</summary>
             public string currentSceneFileName;
@@ -108,8 +120,9 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Replaces the scene by the file's objects. The current scene is cleared first (the
-            /// user confirms when it has changes); nothing is opened if it is kept.
+            /// Replaces the scene by the file's objects. The file is read first, so a file that
+            /// can't be read leaves the scene as it is; then the current scene is cleared (the user
+            /// confirms when it has changes), and nothing is opened if it is kept.
             /// </summary>
             public void OpenScene(string fileName)
             {
@@ -119,13 +132,13 @@ namespace LanlaNor.AnimationDesign
                     RemoveRecentFile(fileName);
                     return;
                 }
-                modelDesigner.NewScene();
-                if (modelDesigner.AllCharacters.Count > 0)
+                ArrayList characters = LoadSceneFile(fileName, true);
+                if (characters == null)
                 {
                     return;
                 }
-                ArrayList characters = LoadSceneFile(fileName, true);
-                if (characters == null)
+                modelDesigner.NewScene();
+                if (modelDesigner.AllCharacters.Count > 0)
                 {
                     return;
                 }
@@ -146,16 +159,51 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
-            /// <summary>Imports a scene file into the open scene; the file stays the import file of the options.</summary>
+            /// <summary>Imports a scene, OBJ or Collada file into the open scene; the file stays the import file of the options.</summary>
             private void ImportScene()
             {
                 string fileName = AskFileToOpen(ImportFileFilter);
-                bool isObj = fileName != null && string.Compare(Path.GetExtension(fileName), ".obj", true) == 0;
-                if (fileName != null && (isObj ? ImportOBJ(fileName) : MergeSceneFile(fileName, "Import scene")))
+                string extension = fileName != null ? Path.GetExtension(fileName).ToLowerInvariant() : null;
+                bool imported = extension == ".obj" ? ImportOBJ(fileName) : extension == ".dae" ? ImportDAE(fileName) : fileName != null && MergeSceneFile(fileName, "Import scene");
+                if (imported)
                 {
                     currentImportFileName = fileName;
-                    lastUsedImportFormat = isObj ? FileFormats.Obj : FileFormats.Native;
+                    lastUsedImportFormat = extension == ".obj" ? FileFormats.Obj : extension == ".dae" ? FileFormats.Collada : FileFormats.Native;
                 }
+            }
+
+            /// <summary>
+            /// Adds the Collada files' models to the scene as one undoable step, each under a name
+            /// no object has yet. False (after a message) when a file can't be read.
+            /// </summary>
+            public bool ImportDAE(params string[] fileNames)
+            {
+                ArrayList names = new ArrayList();
+                foreach (CharacterHolder ch in modelDesigner.AllCharacters)
+                {
+                    names.Add(ch.name);
+                }
+                ArrayList characters = new ArrayList();
+                foreach (string fileName in fileNames)
+                {
+                    try
+                    {
+                        CharacterHolder character = ModelFormatConverterTopLayer.ImportFromColladaFile(modelDesigner, fileName, names);
+                        if (character == null)
+                        {
+                            throw new InvalidDataException("The file has no visual scene.");
+                        }
+                        characters.Add(character);
+                        names.Add(character.name);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(modelDesigner.mainForm, "The Collada file \"" + fileName + "\" could not be imported.\n" + ex.Message, AbstractGraphicWindow.ProdName);
+                        return false;
+                    }
+                }
+                modelDesigner.OnInfoAddRemoveCharacterHolder("Import DAE", characters, null, null, null, null, null, false, true);
+                return true;
             }
 
             /// <summary>Adds the OBJ file's objects (import scale and up axis of the options) to the scene as one undoable step.</summary>
@@ -204,11 +252,17 @@ namespace LanlaNor.AnimationDesign
             /// <summary>Reads the objects of a scene file; null (after a message) when it can't be read.</summary>
             public ArrayList LoadSceneFile(string fileName, bool newScene)
             {
+                return LoadSceneFile(fileName, newScene, new SceneManager(modelDesigner));
+            }
+
+            /// <summary>As LoadSceneFile(fileName, newScene), the file read by sceneManager, which keeps the file's lights.</summary>
+            private ArrayList LoadSceneFile(string fileName, bool newScene, SceneManager sceneManager)
+            {
                 Cursor cursor = modelDesigner.mainForm.Cursor;
                 modelDesigner.mainForm.Cursor = Cursors.WaitCursor;
                 try
                 {
-                    return new SceneManager(modelDesigner).LoadScene(fileName, newScene);
+                    return sceneManager.LoadScene(fileName, newScene);
                 }
                 catch (Exception ex)
                 {
@@ -225,9 +279,52 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
+            /// <summary>
+            /// Action > Load Scene From File: tells how many objects and lights the scene file
+            /// holds, then adds its objects to the scene (one undoable step, selected) and gives
+            /// the window its lights, as the user chooses.
+            /// </summary>
+            public void LoadSceneFromFile()
+            {
+                string fileName = AskFileToOpen(SceneFileFilter);
+                SceneManager sceneManager = new SceneManager(modelDesigner);
+                ArrayList characters = fileName != null ? LoadSceneFile(fileName, false, sceneManager) : null;
+                if (characters == null)
+                {
+                    return;
+                }
+                LoadSceneForm form = new LoadSceneForm(characters.Count, sceneManager.numLights, modelDesigner.graphicWindow, null);
+                if (modelDesigner.graphicWindow.ShowDialog(form) != DialogResult.OK)
+                {
+                    return;
+                }
+                if (form.LoadObjects && characters.Count > 0)
+                {
+                    modelDesigner.OnInfoAddRemoveCharacterHolder("Load scene", characters, null, null, null, null, null, false, true);
+                }
+                if (form.ApplyLights)
+                {
+                    sceneManager.ApplyLights();
+                }
+                modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
             #endregion
 
             #region save, export
+
+            /// <summary>
+            /// Action > Save Scene To File: the scene's objects and the window's lights go to a
+            /// scene file the user picks; the scene keeps its own file.
+            /// </summary>
+            public void SaveSceneToFile()
+            {
+                string fileName = AskFileToSave(null, SceneFileFilter, 1);
+                if (fileName != null)
+                {
+                    SaveSceneFile(fileName, modelDesigner.AllCharacters);
+                }
+            }
 
             private void SaveScene()
             {
@@ -314,8 +411,8 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Writes a scene file and, as the options ask, an OBJ copy beside it. Returns false
-            /// (after a message) when the file can't be written.
+            /// Writes a scene file and, as the options ask, OBJ and Collada copies beside it.
+            /// Returns false (after a message) when the file can't be written.
             /// </summary>
             public bool SaveSceneFile(string fileName, ArrayList characters)
             {
@@ -327,6 +424,10 @@ namespace LanlaNor.AnimationDesign
                     if (FileFormatOptionSettingFormDerived.customSettingsUsed.SaveToObjToo)
                     {
                         ExportOBJ(characters, Path.ChangeExtension(fileName, ".obj"));
+                    }
+                    if (FileFormatOptionSettingFormDerived.customSettingsUsed.SaveToDaeToo)
+                    {
+                        ExportDAE(characters, Path.ChangeExtension(fileName, ".dae"));
                     }
                     AddRecentFile(fileName);
                     return true;
@@ -347,8 +448,8 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Writes the scene (or the selection) as a scene file or an OBJ file; neither changes
-            /// the scene's own file.
+            /// Writes the scene (or the selection) as a scene, OBJ, 3DS or Collada file; none
+            /// changes the scene's own file.
             /// </summary>
             private void ExportSceneAs(bool selectedOnly)
             {
@@ -358,7 +459,7 @@ namespace LanlaNor.AnimationDesign
                     MessageBox.Show(modelDesigner.mainForm, "There is nothing to export.", AbstractGraphicWindow.ProdName);
                     return;
                 }
-                int formatIndex = lastUsedExportFormat == FileFormats.Obj ? 2 : (lastUsedExportFormat == FileFormats.ThreeDS ? 3 : 1);
+                int formatIndex = lastUsedExportFormat == FileFormats.Obj ? 2 : (lastUsedExportFormat == FileFormats.ThreeDS ? 3 : (lastUsedExportFormat == FileFormats.Collada ? 4 : 1));
                 string initialName = currentExportFileName != string.Empty ? Path.GetFileNameWithoutExtension(currentExportFileName) : null;
                 MySaveFileDialog dialog = new MySaveFileDialog(initialName, modelDesigner.graphicWindow, modelDesigner.mainForm, true, string.Empty, ExportFileFilter, formatIndex, false);
                 if (dialog.ShowMyDialog() != DialogResult.OK)
@@ -401,6 +502,19 @@ namespace LanlaNor.AnimationDesign
                     }
                     lastUsedExportFormat = FileFormats.ThreeDS;
                 }
+                else if (dialog.FormatIndex == 4)
+                {
+                    try
+                    {
+                        ExportDAE(characters, fileName);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(modelDesigner.mainForm, "The Collada file could not be written.\n" + ex.Message, AbstractGraphicWindow.ProdName);
+                        return;
+                    }
+                    lastUsedExportFormat = FileFormats.Collada;
+                }
                 else
                 {
                     if (!SaveSceneFile(fileName, characters))
@@ -415,7 +529,10 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Writes the mesh objects' cages as one OBJ file in world space: an "o" per object,
             /// a "g" per component, positions scaled and turned to the export up axis of the
-            /// options. Hidden objects are left out when the options ask for visible ones only.
+            /// options. As the options ask, each vertex's texture points (one per attaching group)
+            /// and normals (one per smooth group) follow it, and the face corners name the ones of
+            /// their polygon (v/vt/vn). Hidden objects are left out when the options ask for
+            /// visible ones only.
             /// </summary>
             public void ExportOBJ(ArrayList characters, string fileName)
             {
@@ -441,7 +558,7 @@ namespace LanlaNor.AnimationDesign
                 using (StreamWriter sw = new StreamWriter(fileName, false, Encoding.Default))
                 {
                     sw.WriteLine("# " + AbstractGraphicWindow.ProdName);
-                    int nextIndex = 1;
+                    int nextIndex = 1, nextUV = 1, nextNormal = 1;
                     foreach (CharacterHolder ch in characters)
                     {
                         if (ch.isInstance || ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
@@ -458,6 +575,8 @@ namespace LanlaNor.AnimationDesign
                             Matrix m = component.frame.CombinedTransformationMatrix * convertFrom;
                             sw.WriteLine("g " + ModelFormatConverterTopLayer.RegulateStringOBJ(component.Name));
                             Hashtable vertexIndex = new Hashtable();
+                            Hashtable uvIndex = new Hashtable();
+                            Hashtable normalIndex = new Hashtable();
                             foreach (BaseVertex vertex in component.ar_Vertexs)
                             {
                                 Vector3 p = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, m) * scale;
@@ -465,6 +584,20 @@ namespace LanlaNor.AnimationDesign
                                     ModelFormatConverterTopLayer.GetTrimedFloatString(p.Y) + " " +
                                     ModelFormatConverterTopLayer.GetTrimedFloatString(p.Z));
                                 vertexIndex[vertex] = nextIndex++;
+                                uvIndex[vertex] = nextUV;
+                                for (int g = 0; settings.exportTexturesObj && g < component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups; g++, nextUV++)
+                                {
+                                    Vector2 uv = BaseVertex.GetUVValue(vertex, g);
+                                    sw.WriteLine("vt " + ModelFormatConverterTopLayer.GetTrimedFloatString(uv.X) + " " + ModelFormatConverterTopLayer.GetTrimedFloatString(uv.Y));
+                                }
+                                normalIndex[vertex] = nextNormal;
+                                for (int g = 0; settings.exportVertexNormalObj && g < component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].numSmoothGroups; g++, nextNormal++)
+                                {
+                                    Vector3 n = My3DUtil.NormalizeVector3(Vector3.TransformNormal(BaseVertex.GetNormal(vertex, g), m));
+                                    sw.WriteLine("vn " + ModelFormatConverterTopLayer.GetTrimedFloatString(n.X) + " " +
+                                        ModelFormatConverterTopLayer.GetTrimedFloatString(n.Y) + " " +
+                                        ModelFormatConverterTopLayer.GetTrimedFloatString(n.Z));
+                                }
                             }
                             // As in the library export, the winding turns when the matrix isn't left-handed (first vertex kept).
                             bool reverse = !My3DUtil.IsMatrixLeftHanded(component.frame.CombinedTransformationMatrix);
@@ -476,11 +609,52 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     BaseVertex vertex = reverse && i > 0 ? vertexs[vertexs.Length - i] : vertexs[i];
                                     line.Append(' ').Append((int)vertexIndex[vertex]);
+                                    if (settings.exportTexturesObj || settings.exportVertexNormalObj)
+                                    {
+                                        line.Append('/');
+                                        if (settings.exportTexturesObj)
+                                        {
+                                            line.Append((int)uvIndex[vertex] + Util.GetAttachingGroupIndexOfPoly(vertex, poly));
+                                        }
+                                    }
+                                    if (settings.exportVertexNormalObj)
+                                    {
+                                        // The smooth group holding the polygon, the first one when none does.
+                                        int s = 0;
+                                        for (int j = 1; j < component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].numSmoothGroups && s == 0; j++)
+                                        {
+                                            if (VertexSmoothGroup.ContainsPoly(ref component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroupsExtended[j - 1], poly))
+                                            {
+                                                s = j;
+                                            }
+                                        }
+                                        line.Append('/').Append((int)normalIndex[vertex] + s);
+                                    }
                                 }
                                 sw.WriteLine(line.ToString());
                             }
                         }
                     }
+                }
+            }
+
+            /// <summary>
+            /// Writes the mesh objects to Collada with the options' DAE settings, one document each
+            /// (the writer takes one object): the first to fileName, the next ones beside it as
+            /// name_1.dae, name_2.dae, ...
+            /// </summary>
+            public void ExportDAE(ArrayList characters, string fileName)
+            {
+                int n = 0;
+                foreach (CharacterHolder ch in characters)
+                {
+                    if (ch.isInstance || ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
+                    {
+                        continue;
+                    }
+                    string name = n == 0 ? fileName : Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + "_" + n + ".dae");
+                    ModelFormatConverterTopLayer.ExportToColladaFile(ch, name);
+                    n++;
                 }
             }
 
@@ -536,9 +710,10 @@ namespace LanlaNor.AnimationDesign
                 modelDesigner.mainForm.RestoreRecentFiles(fileNames);
             }
 
-            /// <summary>The saved or loaded objects no longer count as changed.</summary>
-            private static void ClearModifiedFlags(ArrayList characters)
+            /// <summary>The saved or loaded objects, which make the whole scene, no longer count as changed.</summary>
+            private void ClearModifiedFlags(ArrayList characters)
             {
+                modelDesigner.SceneModified = false;
                 foreach (CharacterHolder ch in characters)
                 {
                     ch.modified = false;

@@ -13,12 +13,19 @@ namespace LanlaNor.AnimationDesign
     {
         /// <summary>
         /// Writes and reads the designer's native scene file: a header (format name, version and
-        /// object count) followed by one ObjectInfo chunk per object.
+        /// object count) followed by one ObjectInfo chunk per object, then (from version 2) the
+        /// graphic window's lights.
         /// </summary>
         private partial class SceneManager
         {
             public const string SceneFileHeader = "LanlaNor Model Scene";
-            public const int SceneFileVersion = 1;
+            public const int SceneFileVersion = 2;
+            // Each light: its type, direction, position, three colours and seven numbers, 4 bytes each.
+            const int LightRecordSize = 17 * 4;
+
+            /// <summary>The number of lights the file read held, and their records.</summary>
+            public int numLights;
+            private byte[] lightRecords = new byte[0];
 
             public SceneManager(ModelDesigner modelDesigner)
             {
@@ -42,6 +49,23 @@ namespace LanlaNor.AnimationDesign
                     {
                         ObjectInfo objectInfo = new ObjectInfo(this, character, characters, ignoreSubdivisionLevel);
                         objectInfo.Write(writer);
+                    }
+                    AbstractGraphicWindow.LightObject[] lights = modelDesigner.graphicWindow.lights;
+                    writer.Write(lights.Length);
+                    foreach (AbstractGraphicWindow.LightObject light in lights)
+                    {
+                        writer.Write((int)light.Type);
+                        foreach (float value in new float[] { light.Direction.X, light.Direction.Y, light.Direction.Z, light.Position.X, light.Position.Y, light.Position.Z })
+                        {
+                            writer.Write(value);
+                        }
+                        writer.Write(light.Diffuse.ToArgb());
+                        writer.Write(light.Ambient.ToArgb());
+                        writer.Write(light.Specular.ToArgb());
+                        foreach (float value in new float[] { light.Attenuation0, light.Attenuation1, light.Attenuation2, light.Falloff, light.InnerConeAngle, light.OuterConeAngle, light.Range })
+                        {
+                            writer.Write(value);
+                        }
                     }
                     writer.Flush();
                 }
@@ -76,6 +100,11 @@ namespace LanlaNor.AnimationDesign
                         objectInfo.Read(stream);
                         objectInfos.Add(objectInfo);
                     }
+                    if (version >= 2)
+                    {
+                        this.numLights = FileUtil.ReadInt(stream);
+                        this.lightRecords = new BinaryReader(stream).ReadBytes(this.numLights * LightRecordSize);
+                    }
                 }
 
                 ArrayList characters = new ArrayList();
@@ -102,6 +131,31 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
                 return characters;
+            }
+
+            /// <summary>Gives the graphic window's lights the settings of the lights the file held, in order.</summary>
+            public void ApplyLights()
+            {
+                ArrayList lights = modelDesigner.graphicWindow.RetrieveLights();
+                BinaryReader reader = new BinaryReader(new MemoryStream(this.lightRecords));
+                for (int i = 0; i < this.numLights && i < lights.Count; i++)
+                {
+                    AbstractGraphicWindow.LightObject light = (AbstractGraphicWindow.LightObject)lights[i];
+                    light.Type = (SlimDX.Direct3D9.LightType)reader.ReadInt32();
+                    light.Direction = new SlimDX.Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+                    light.Position = new SlimDX.Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+                    light.Diffuse = System.Drawing.Color.FromArgb(reader.ReadInt32());
+                    light.Ambient = System.Drawing.Color.FromArgb(reader.ReadInt32());
+                    light.Specular = System.Drawing.Color.FromArgb(reader.ReadInt32());
+                    light.Attenuation0 = reader.ReadSingle();
+                    light.Attenuation1 = reader.ReadSingle();
+                    light.Attenuation2 = reader.ReadSingle();
+                    light.Falloff = reader.ReadSingle();
+                    light.InnerConeAngle = reader.ReadSingle();
+                    light.OuterConeAngle = reader.ReadSingle();
+                    light.Range = reader.ReadSingle();
+                }
+                modelDesigner.graphicWindow.ApplyLights(lights);
             }
 
             /// <summary>

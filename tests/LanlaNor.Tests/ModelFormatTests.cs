@@ -122,6 +122,15 @@ namespace LanlaNor.Tests
             BaseComponent c = Only(ImportObj(File_("out.obj")));
             Assert.Equal(MeshPositions, Positions(c));
             Assert.Equal(new[] { 3, 4 }, PolygonSizes(c));
+            Assert.Equal("0.5 0.25", ApexUV(c));
+            Assert.Contains(File.ReadAllLines(File_("out.obj")), l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^f \d+/\d+/\d+ "));
+
+            // the options' texture coordinate and normal boxes unticked: positions and faces only
+            object settings = typeof(ModelDesigner).GetNestedType("SceneIO", Any).GetNestedType("FileFormatOptionSettingFormDerived", Any).GetField("customSettings_Specific", Any).GetValue(null);
+            foreach (string box in new[] { "exportTexturesObj", "exportVertexNormalObj" }) settings.GetType().GetField(box).SetValue(settings, false);
+            Call(sceneIO, "ExportOBJ", characters, File_("out.obj"), 1f);
+            foreach (string box in new[] { "exportTexturesObj", "exportVertexNormalObj" }) settings.GetType().GetField(box).SetValue(settings, true);
+            Assert.DoesNotContain(File.ReadAllLines(File_("out.obj")), l => l.StartsWith("vt") || l.StartsWith("vn") || l.Contains("/"));
         }
 
         [Fact]

@@ -120,5 +120,64 @@ namespace LanlaNor.Tests
             Assert.Empty(hierarchy.Nodes);
             Assert.Empty(list.Items);
         }
+
+        [Fact]
+        public void ActionSaveSceneToFileAndLoadSceneFromFileBringBackObjectsAndLights()
+        {
+            Click("mnuCreateBox");
+            AbstractGraphicWindow.LightObject light = f.md.graphicWindow.lights[0];
+            Color diffuse = light.Diffuse;
+            light.Diffuse = Color.FromArgb(255, 200, 100, 50);
+            Click("mnuSaveScene", DialogResult.OK, File_("action.lnscene"));
+            Click("mnuClearScene", DialogResult.Yes);
+            light.Diffuse = Color.Black;
+
+            // the file, then OK in Load Scene (objects and lights ticked)
+            Click("mnuLoadScene", DialogResult.OK, File_("action.lnscene"));
+            Assert.Equal(8, Assert.Single(Objects()).NumVertices);
+            Assert.Equal(Color.FromArgb(255, 200, 100, 50).ToArgb(), f.md.graphicWindow.lights[0].Diffuse.ToArgb());
+            light.Diffuse = diffuse;
+        }
+
+        [Fact]
+        public void FailedOpenAndUnconfirmedNewSceneKeepTheSceneAndItsUndo()
+        {
+            Click("mnuCreateBox");
+            File.WriteAllText(File_("tri.obj"), "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+
+            Assert.Contains("could not be loaded", Assert.Single(Click("mnuLoadModelScene", DialogResult.OK, File_("tri.obj"))));
+            Assert.Single(Objects());
+            // a new box counts as a change, so New Scene asks first
+            Assert.Contains("not saved", Assert.Single(Click("mnuClearScene", DialogResult.No)));
+            Assert.Single(Objects());
+            Assert.NotEmpty(f.md.undoRedoManager.GetActionDiscriptions(true));
+        }
+
+        [Fact]
+        public void ColladaExportImportSaveCopyAndClipboardPaste()
+        {
+            Click("mnuCreateBox");
+            int[] box = { Objects()[0].NumVertices, Objects()[0].NumFaces };
+            Click("mnuExportSceneAs", DialogResult.OK, File_("box.dae"));
+            Click("mnuClearScene", DialogResult.Yes);
+            Click("mnuImportScene", DialogResult.OK, File_("box.dae"));
+            Assert.Equal(box, new[] { Assert.Single(Objects()).NumVertices, Objects()[0].NumFaces });
+
+            // "save to these formats too: DAE" writes a Collada copy beside the scene file
+            object settings = typeof(ModelDesigner).GetNestedType("SceneIO", Any).GetNestedType("FileFormatOptionSettingFormDerived", Any)
+                .GetField("customSettings_Specific", Any).GetValue(null);
+            FieldInfo daeToo = settings.GetType().GetField("SaveToDaeToo");
+            daeToo.SetValue(settings, true);
+            Click("mnuSaveModelSceneAs", DialogResult.OK, File_("ship.lnscene"));
+            daeToo.SetValue(settings, false);
+            Assert.True(File.Exists(File_("ship.dae")));
+
+            // Copy_Dae, then Paste reads that copy back
+            Click("mnuClipboardCopyDae");
+            Click("mnuClipboardPaste");
+            File.Delete(Path.Combine(AbstractGraphicWindow.ClipboardFolderPath, "Clipboard.dae"));
+            Assert.Equal(2, Objects().Length);
+            Assert.Equal(Objects()[0].NumFaces, Objects()[1].NumFaces);
+        }
     }
 }
