@@ -99,7 +99,7 @@ namespace LanlaNor.AnimationDesign
             {
                 this.terrainCtrl = new TerrainCtrl(mainForm, mainForm.bodyModControl);
             }
-            OpenToolPanel(this.terrainCtrl, ObjectMode.body);
+            OpenToolPanel(this.terrainCtrl, "Create Terrain", ObjectMode.body);
         }
 
         /// <summary>Random Move Vertex: shows (or hides) the random move panel in the object tool panel, in vertex mode.</summary>
@@ -109,26 +109,22 @@ namespace LanlaNor.AnimationDesign
             {
                 this.randomMoveControl = new RandomMoveControl(mainForm, mainForm.bodyModControl);
             }
-            OpenToolPanel(this.randomMoveControl, ObjectMode.vertex);
+            OpenToolPanel(this.randomMoveControl, "Random Move", ObjectMode.vertex);
         }
 
         /// <summary>
-        /// Places panel over the other option panels of the object tool panel on first use, then
-        /// hides it when shown, else closes the current tool, switches to mode and shows it.
+        /// Hides panel when the visual tool float control shows it, else closes the current tool,
+        /// switches to mode and shows panel, named toolName, in the float control over the viewport.
         /// </summary>
-        private void OpenToolPanel(Control panel, ObjectMode mode)
+        private void OpenToolPanel(Control panel, string toolName, ObjectMode mode)
         {
             if (UIProcessBlocked)
             {
                 return;
             }
-            if (panel.Parent == null)
+            if (visualToolFloatControl.IsShowing(panel))
             {
-                panel.Location = new Point(0, 0);
-                mainForm.bodyModControl.gbxParams.Controls.Add(panel);
-            }
-            if (panel.Visible)
-            {
+                visualToolFloatControl.ExitShow();
                 panel.Visible = false;
                 return;
             }
@@ -138,7 +134,7 @@ namespace LanlaNor.AnimationDesign
                 this.CurrentObjectMode = mode;
             }
             panel.Visible = true;
-            panel.BringToFront();
+            visualToolFloatControl.PutOnShow(toolName, panel, mainForm);
         }
 
         #endregion

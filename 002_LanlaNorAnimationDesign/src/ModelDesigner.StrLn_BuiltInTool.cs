@@ -12,7 +12,7 @@ namespace LanlaNor.AnimationDesign
         /// options (a tool may swap in its own variants before building its help), and the flags
         /// that tell the StreamLine engine how the tool takes selection, navigation and mouse input.
         /// </summary>
-        public class StrLn_BuiltInTool : StreamLineTool
+        public class StrLn_BuiltInTool : StreamLineTool, IToolOptionControl
         {
             /// <summary>Cursor travel in pixels under which a move is not taken as a drag.</summary>
             public static int MinMouseMoveDetectionThreshold = 3;
@@ -65,6 +65,21 @@ namespace LanlaNor.AnimationDesign
                     HelpText = value;
                 }
             }
+
+            #region IToolOptionControl
+
+            /// <summary>The option control stays shown after the tool ends.</summary>
+            private bool ctrlSticky;
+
+            public ToolOptionControl GetToolOptionControl() { return toolOptionControl; }
+            public bool AutoShowStreamLineToolOptionDialog() { return autoShowStreamLineToolOptionDialog; }
+            public bool ControlPositionUnchangedInFloatForm() { return controlPositionUnchangedInFloatForm; }
+            public void SetCtrlSticky(bool val) { ctrlSticky = val; }
+            public void SetAutoShowStreamLineToolOptionDialog(bool val) { autoShowStreamLineToolOptionDialog = val; }
+            public void SetControlPositionUnchangedInFloatForm(bool val) { controlPositionUnchangedInFloatForm = val; }
+            public string DisplayTitleName() { return toolName; }
+
+            #endregion
 
             /// <summary>Plain text of an RTF help string: bold switches dropped, \line as a line break.</summary>
             protected static string RemoveRTF(string rtf)

@@ -80,7 +80,7 @@ namespace LanlaNor.AnimationDesign
 
             public bool IsDrawMeshToolActivated
             {
-                get { return strln_DrawRetopo != null && (object)activatedStrlTool == (object)strln_DrawRetopo; }
+                get { return strln_DrawRetopo != null && activatedStrlTool != null && activatedStrlTool == strln_DrawRetopo.basicTools[0]; }
             }
 
             public bool IsEmbreeThreadActive
@@ -180,6 +180,9 @@ namespace LanlaNor.AnimationDesign
                 for (int i = 0; i < tool.basicTools.Length && basicTool == null; i++)
                     basicTool = tool.basicTools[i] ?? FindBasicTool(tool.basicToolNames[i]);
                 ActivateStrlTool(basicTool);
+                IToolOptionControl optionTool = tool as IToolOptionControl;
+                if (basicTool != null && optionTool != null && optionTool.AutoShowStreamLineToolOptionDialog() && optionTool.GetToolOptionControl() != null)
+                    modelDesigner.streamLineToolOptionControl.PutOnShow(optionTool, modelDesigner.mainForm);
             }
 
             public void ActivateLastUsedStreamLineTool(RadialMenuUnit rmu)
@@ -201,6 +204,7 @@ namespace LanlaNor.AnimationDesign
             {
                 activatedStrlTool = null;
                 refContextItemStickyPoint = null;
+                modelDesigner.streamLineToolOptionControl.ExitShow();
             }
 
             public void ExitBasicStreamLineTool()
@@ -269,10 +273,39 @@ namespace LanlaNor.AnimationDesign
 
             public void ActivateDrawMeshStreamLineTool()
             {
-                if (strln_DrawRetopo != null)
-                    ActivateStrlTool((StreamLineBasicTool)(object)strln_DrawRetopo);
-                else
-                    ActivateTool("DrawMesh");
+                ActivateTool("DrawMesh");
+            }
+
+            /// <summary>
+            /// Builds the StreamLine tools at start-up: the draw-mesh (retopo) tool, whose own
+            /// function is the DrawMesh basic tool in its first slot (the others are named in its
+            /// constructor), and the brush and local tweak basic tools, each group a list of
+            /// strlBasicTools.
+            /// </summary>
+            public void BuildTools()
+            {
+                ArrayList meshTools = new ArrayList();
+                meshTools.Add(NewBasicTool("Mesh Tools", "Brushes", "Brushes"));
+                meshTools.Add(NewBasicTool("Mesh Tools", "LocalTweak", "Local Tweak"));
+                strlBasicTools.Add(meshTools);
+
+                strln_DrawRetopo = new Strln_DrawRetopo(modelDesigner);
+                strln_DrawRetopo.idName = "DrawMesh";
+                StreamLineBasicTool drawMesh = NewBasicTool("Retopo Tools", "DrawMesh", "Draw Mesh");
+                strln_DrawRetopo.basicTools[0] = drawMesh;
+                strln_DrawRetopo.basicToolGroupNamesOriginal[0] = drawMesh.groupName;
+                strln_DrawRetopo.basicToolNamesOriginal[0] = drawMesh.idName;
+                strlBasicTools.Add(new ArrayList { drawMesh });
+                strlTools.Add(strln_DrawRetopo);
+            }
+
+            private static StreamLineBasicTool NewBasicTool(string groupName, string idName, string optionName)
+            {
+                StreamLineBasicTool tool = new StreamLineBasicTool();
+                tool.groupName = groupName;
+                tool.idName = idName;
+                tool.OptionName = optionName;
+                return tool;
             }
 
             /// <summary>Orders the tools by group, then by name.</summary>

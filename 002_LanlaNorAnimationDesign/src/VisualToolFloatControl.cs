@@ -34,17 +34,30 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Shows the panel for operation on top of owner.</summary>
         public void PutOnShow(BaseModelingOperation operation, Form owner)
         {
+            this.PutOnShow(operation != null ? operation.toolName : "", operation != null ? operation.FloatFormOptionControl : null, owner);
             this.operation = operation;
-            this.lblToolName.Text = operation != null ? operation.toolName : "";
+        }
+
+        /// <summary>Shows the panel named toolName holding optionControl (a tool panel of no visual tool) on top of owner.</summary>
+        public void PutOnShow(string toolName, Control optionControl, Form owner)
+        {
+            this.operation = null;
+            this.lblToolName.Text = toolName;
             if (owner != null && this.Parent != owner)
             {
                 if (this.Parent != null) this.Parent.Controls.Remove(this);
                 owner.Controls.Add(this);
             }
-            this.HoldOptionControl(operation != null ? operation.FloatFormOptionControl : null);
+            this.HoldOptionControl(optionControl);
             this.PlaceInView(owner);
             this.Visible = true;
             this.BringToFront();
+        }
+
+        /// <summary>Whether the panel shows optionControl.</summary>
+        public bool IsShowing(Control optionControl)
+        {
+            return this.Visible && optionControl != null && this.optionControl == optionControl;
         }
 
         /// <summary>Hides the panel; its location is kept for the next tool.</summary>
