@@ -26,8 +26,8 @@ namespace LanlaNor.AnimationDesign
         /// Slices every selected editable mesh on the plane through the origin normal to axis
         /// (world axes, or the mesh's own axes) and deletes the polygons on one side: removeSide
         /// -1 negative, 1 positive, 0 the side with fewer polygons. With weld the mesh becomes
-        /// symmetrical on that axis and, in mesh space, the kept half is mirrored back welded on
-        /// the centre. One undoable step.
+        /// symmetrical on that axis: the kept half is mirrored back welded on the centre, across
+        /// the mesh's own centre plane of that axis. One undoable step.
         /// </summary>
         private void SymmetryCutMeshes(bool worldSpace, int axis, int removeSide, bool weld)
         {
@@ -84,7 +84,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     mesh.symmetryAxis = axis;
                     mesh.symmetryWeld = true;
-                    if (!worldSpace) Util.RebuildSymmetrySide(mesh, side < 0);
+                    Util.RebuildSymmetrySide(mesh, side < 0);
                     changed = true;
                 }
                 mesh.SynclonizeSelectionByPolygons();

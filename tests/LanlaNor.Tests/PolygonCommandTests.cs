@@ -161,6 +161,17 @@ namespace LanlaNor.Tests
             Assert.Equal(6, moved);
         }
 
+        /// <summary>World Space X (Weld) on a box at the origin cuts it at x = 0 and mirrors the kept +X half back, welded.</summary>
+        [Fact]
+        public void SymmetryCutWorldSpaceXWeldMirrorsTheKeptHalf()
+        {
+            NewBoxIn(ModelDesigner.ObjectMode.body);
+            Click("mnuSymmetryCutWorldSpaceXWeld");
+            Assert.Equal(new[] { 12, 20, 10 }, Counts(Current));
+            Assert.Equal(0, Meshes.OpenEdges(Current));
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).X == -50f).Length);
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
