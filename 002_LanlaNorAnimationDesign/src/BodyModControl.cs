@@ -17,6 +17,7 @@ namespace LanlaNor.AnimationDesign
         public MeasureControl measureControl;
         public BackgroundImageControl backgroundImageControl;
         public SplineParamControl splineParamControl;
+        public BoxParamControl boxParamControl;
         public SphereParamControl sphereParamControl;
         public GeoSphereParamControl geoSphereParamControl;
         public CylinderParamControl cylinderParamControl;
@@ -54,6 +55,9 @@ namespace LanlaNor.AnimationDesign
             this.splineParamControl = new SplineParamControl(this.mainForm, this);
             this.splineParamControl.Location = new Point(0, 0);
             this.gbxParams.Controls.Add(this.splineParamControl);
+            this.boxParamControl = new BoxParamControl(this.mainForm, this);
+            this.boxParamControl.Location = new Point(0, 0);
+            this.gbxParams.Controls.Add(this.boxParamControl);
             this.sphereParamControl = new SphereParamControl(this.mainForm, this);
             this.sphereParamControl.Location = new Point(0, 0);
             this.gbxParams.Controls.Add(this.sphereParamControl);

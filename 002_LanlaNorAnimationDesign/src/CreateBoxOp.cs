@@ -26,11 +26,107 @@ namespace LanlaNor.AnimationDesign
         int heightSegs = 1;
         bool facingInward;
 
-        // The body panel has no box button; Begin/Exit tick this one, which no panel shows.
+        BoxParamControl Ctrl
+        {
+            get { return modelDesigner.mainForm.bodyModControl.boxParamControl; }
+        }
+
+        protected override bool Organic
+        {
+            get { return !Ctrl.cbxOrganic.Checked; }
+            set { Ctrl.cbxOrganic.Checked = !value; }
+        }
+
+        protected override bool UsingSnapPtNormal { get { return Ctrl.UsingSnapNormal; } }
+
+        protected override bool DropToCreate { get { return Ctrl.DropToCreate; } }
+
+        public override bool TabControlFocused { get { return Ctrl.TabControlFocused; } }
+
+        // The body panel has no box button; Begin/Exit tick this one, which no panel shows. The
+        // box panel holds the sizes and segment counts, starting at the tool's box size.
         public CreateBoxOp(ModelDesigner modelDesigner)
-            : base(modelDesigner, new System.Windows.Forms.CheckBox(), null)
+            : base(modelDesigner, new System.Windows.Forms.CheckBox(), modelDesigner.mainForm.bodyModControl.boxParamControl)
         {
             this.objectName = "Box";
+            gbxSettings = Ctrl.gbxParams;
+            Ctrl.SizeW = width;
+            Ctrl.SizeL = length;
+            Ctrl.SizeH = height;
+            Ctrl.create += new BoxParamControl.Create(this.CreateObject);
+            Ctrl.onObjectParamValueChanged += new BoxParamControl.OnObjectParamValueChanged(this.OnObjectParamValueChanged);
+            Ctrl.cbxReset.Click += new EventHandler(cbxReset_Click);
+            Ctrl.onFacingOptionChanged += new BoxParamControl.OnFacingOptionChanged(this.OnFacingOptionChanged);
+            Ctrl.nTxtPairWidth.primitiveCreator = this;
+            Ctrl.nTxtPairLength.primitiveCreator = this;
+            Ctrl.nTxtPairHeight.primitiveCreator = this;
+        }
+
+        /// <summary>Takes the sizes and segment counts of the next box from the box panel.</summary>
+        void ReadParams()
+        {
+            Ctrl.GetBoxParams(out width, out length, out height, out widthSegs, out lengthSegs, out heightSegs);
+            facingInward = false;
+        }
+
+        /// <summary>Creates a box from the panel values (the menu item and the panel's Create button).</summary>
+        public override void CreateObject()
+        {
+            ReadParams();
+            base.CreateObject();
+        }
+
+        /// <summary>A changed panel value rebuilds the box just created.</summary>
+        protected override void OnObjectParamValueChanged()
+        {
+            if (createdCharacter != null)
+            {
+                ReadParams();
+                ArrayList materials = createdCharacter.GetMaterialList();
+                Component component = (Component)createdCharacter.components[0];
+                component.Clear(false, false);
+                CreateComponent(component, materials, true);
+                component.UpdateMesh();
+                createdCharacter.ComputeProfileData();
+                createdCharacter.updatePolyScrRectRequired = true;
+                graphicWindow.UpdateAllViews();
+            }
+        }
+
+        public override void OnValueChanged(object sender, float valOld, float valNew)
+        {
+            OnObjectParamValueChanged();
+            base.OnValueChanged(sender, valOld, valNew);
+        }
+
+        protected override void OnCharacterCreated()
+        {
+            Ctrl.OnCharacterCreated();
+        }
+
+        protected override void OnToolBegin()
+        {
+            Ctrl.OnToolBegin();
+        }
+
+        protected override int FacingAxis
+        {
+            get { return base.FacingAxis; }
+            set
+            {
+                Ctrl.SetFacingOptionsCheckState(value);
+                base.FacingAxis = value;
+            }
+        }
+
+        public override void OnVolumeScaleChanged(float volumeScalePrev, float volumeScaleCurrent)
+        {
+            Ctrl.OnVolumeScaleChanged(volumeScalePrev, volumeScaleCurrent);
+        }
+
+        public override void OnPreferenceCustomized()
+        {
+            Ctrl.OnPreferenceCustomized();
         }
 
         /// <summary>
@@ -358,8 +454,10 @@ namespace LanlaNor.AnimationDesign
                 height = Math.Min(length, width);
                 if (height > 0)
                 {
-                    widthSegs = lengthSegs = heightSegs = 1;
-                    facingInward = false;
+                    Ctrl.SizeL = length;
+                    Ctrl.SizeW = width;
+                    Ctrl.SizeH = height;
+                    ReadParams();
                     CreateObject2();
                     if (createdCharacter != null)
                     {

@@ -44,6 +44,31 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>The box tool shows its panel over the viewport; Create Box takes the panel's sizes and segments.</summary>
+        [Fact]
+        public void BoxToolShowsItsPanelWhoseValuesMakeTheBox()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            BoxParamControl panel = Form<BodyModControl>("bodyModControl").boxParamControl;
+            Click("mnuOpenBoxTool");
+            Assert.True(f.md.visualToolFloatControl.IsShowing(panel));
+            Click("mnuOpenBoxTool");
+            panel.SizeL = 200;
+            panel.WidthSeg = 2;
+            try
+            {
+                Component c = Create("mnuCreateBox");
+                Assert.Equal(12, c.totalNumVertexs);
+                Assert.Equal(0, Meshes.OpenEdges(c));
+                Assert.Equal(200f, c.boundingBoxWidth, 3);
+            }
+            finally
+            {
+                panel.SizeL = 100;
+                panel.WidthSeg = 1;
+            }
+        }
+
         [Fact]
         public void BooleanGeneralSubtractCutsTheSecondBoxOutOfTheFirst()
         {
