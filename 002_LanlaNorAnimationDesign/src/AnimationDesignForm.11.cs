@@ -219,6 +219,7 @@ namespace LanlaNor.AnimationDesign
             // Key state is cleared before the menu opens, so modifier keys held when it popped up
             // are not treated as still pressed afterwards.
             ClearKeysStatus();
+            ((AnimationDesignGraphicWindow)graphicWindow).viewControlManager.UpdateViewportMenuChecks();
             modellingControlBottomBar.ShowMenuStrip(viewContextMenu);
         }
 

@@ -489,7 +489,7 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.MenuItem mnuEdgeCapHole;
         internal System.Windows.Forms.MenuItem mnuCapHoleOptions;
         internal System.Windows.Forms.MenuItem mnuCapHoleSimple;
-        private System.Windows.Forms.MenuItem mnuCalculateSymmetryTopologicallyFromEdge;
+        internal System.Windows.Forms.MenuItem mnuCalculateSymmetryTopologicallyFromEdge;
         internal System.Windows.Forms.MenuItem mnuClearEdgeHardenSoftenFlags;
         internal System.Windows.Forms.MenuItem mnuCollapseLoopEdges;
         internal System.Windows.Forms.MenuItem mnuCollapseRingEdges;
@@ -828,7 +828,7 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.MenuItem menuItem160;
         private System.Windows.Forms.MenuItem menuItem98;
         private System.Windows.Forms.MenuItem menuItem201;
-        private System.Windows.Forms.MenuItem mnuPreviewEnabledToggle;
+        internal System.Windows.Forms.MenuItem mnuPreviewEnabledToggle;
         private System.Windows.Forms.MenuItem menuItem202;
         internal System.Windows.Forms.MenuItem mnuHideEdgeVertexOnViewportNavigating;
         internal System.Windows.Forms.MenuItem mnuRenderPreviewObjectInSilhouette;
@@ -1370,7 +1370,7 @@ namespace LanlaNor.AnimationDesign
         internal System.Windows.Forms.MenuItem mnuCycleManipulatorPositionDown;
         private System.Windows.Forms.MenuItem menuItem108;
         private System.Windows.Forms.MenuItem mnuTurnOnManipulatorPosManualTool;
-        private System.Windows.Forms.MenuItem mnuTurnOnManipulatorOriManualTool;
+        internal System.Windows.Forms.MenuItem mnuTurnOnManipulatorOriManualTool;
         internal System.Windows.Forms.MenuItem mnuPivotTool;
         internal System.Windows.Forms.MenuItem mnuSetManipulator;
         private System.Windows.Forms.MenuItem menuItem75;
@@ -1754,9 +1754,9 @@ namespace LanlaNor.AnimationDesign
         internal System.Windows.Forms.MenuItem mnuAlignViewToGuideLine;
         internal System.Windows.Forms.MenuItem mnuAlignViewToEdge;
         private System.Windows.Forms.MenuItem menuItem6;
-        private System.Windows.Forms.MenuItem mnuAlignViewToManipulatorX;
-        private System.Windows.Forms.MenuItem mnuAlignViewToManipulatorY;
-        private System.Windows.Forms.MenuItem mnuAlignViewToManipulatorZ;
+        internal System.Windows.Forms.MenuItem mnuAlignViewToManipulatorX;
+        internal System.Windows.Forms.MenuItem mnuAlignViewToManipulatorY;
+        internal System.Windows.Forms.MenuItem mnuAlignViewToManipulatorZ;
         internal System.Windows.Forms.MenuItem mnuAlignViewAlongSubobjectSelectionNormal;
         internal System.Windows.Forms.MenuItem mnuAlignToCamera;
         internal System.Windows.Forms.MenuItem mnuAlignViewAgainstWorkplane;
@@ -1764,7 +1764,7 @@ namespace LanlaNor.AnimationDesign
         internal System.Windows.Forms.MenuItem mnuCopyViewportSettings;
         internal System.Windows.Forms.MenuItem mnuPasteViewportSettings;
         private System.Windows.Forms.MenuItem menuItem183;
-        private System.Windows.Forms.MenuItem mnuResetCameraUpVector2;
+        internal System.Windows.Forms.MenuItem mnuResetCameraUpVector2;
         internal System.Windows.Forms.MenuItem mnu2DPanZoomEnabled;
         internal System.Windows.Forms.Panel gbxMis;
         internal System.Windows.Forms.Panel gbxPlay;

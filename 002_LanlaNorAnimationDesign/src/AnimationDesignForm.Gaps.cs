@@ -404,7 +404,20 @@ namespace LanlaNor.AnimationDesign
 				this.mnuCustomizeCompositeTool2, this.mnuCustomizeModelingStreamLineTools, this.mnuGameModeNavigationEnabled,
 				this.mnuKeylessViewNavigationEnabled, this.mnuAdvanceLookAtPointOnZoomingInOrthographicView, this.mnuRotatSpinViewOn,
 				this.mnuSynchronizeViewZooming, this.mnuSynchronizeViewports, this.mnuWindowZoomViewEnabled, this.mnuResetFOV,
-				this.mnuResetCameraUpVector, this.mnuBestFit, this.mnuBestFitAll };
+				this.mnuResetCameraUpVector, this.mnuBestFit, this.mnuBestFitAll,
+				this.mnuToggleAllDockPanelCaptionVisible, this.mnuToggleActiveDockPanelCaptionVisible };
+			this.optionMenuItems = new MenuItem[] { this.mnuRealtimeSelectionEnabled, this.mnuManipulatorGoesWithSelectionInManualMode,
+				this.mnuTweakMultiSelection, this.mnuTweakPointPick, this.mnuAllowBridgingHolesWithDifferentNumberEdges,
+				this.mnuEqualChamferAmount, this.mnuEdgeLoopStopsAtPoles, this.mnuEnsureSteppingHappeningInExtrusionOperations,
+				this.mnuEvenBrushWeight, this.mnuKeepObjectSelectionsInSeperateStack, this.mnuKeepSuobjectSelectionsInSeperateStack,
+				this.mnuViewInfoEnabledOnUndoRedo, this.mnuRadialMenuCenterOnCursorPosition, this.mnuRadialMenuPositioningDefault,
+				this.mnuShowRadialMenuCenterScr, this.mnuRevertToDefaultRadialMenuInEmptySpace, this.mnuShowInstantHelp,
+				this.mnuShowHUD, this.mnuHUDHorizontalStyle, this.mnuHUDVerticalStyle, this.mnuShowActivatedToolCueInfo,
+				this.mnuDisplayGridSize, this.mnuShowManipulatorState, this.mnuShowManipulationData, this.mnuShowObjectScale,
+				this.mnuShowSceneInfo, this.mnuShowSnappingState, this.mnuShowSteppingState, this.mnuShowStreamLineToolHotkeyPrompt,
+				this.mnuShowViewSize, this.mnuFPS, this.mnuShowHierarchyLine, this.mnuShowLastExecutedCommand,
+				this.mnuShowViewportCornerGadgets, this.mnuTransformValueDisplayEnabled, this.mnuTransformValueDisplayFixedPos,
+				this.mnuTransformValueDisplayFloatingPos };
 		}
 
 		/// <summary>
@@ -562,9 +575,10 @@ namespace LanlaNor.AnimationDesign
 		/// Items whose commands stand in the graphic window's shared click handler
 		/// (ProcessAnimationControlClick), like the Mode and Action items the designer wires to it;
 		/// and items whose command is only the shortcut tool bound to them, like every item of the
-		/// Windows and Viewport Layout menus. Set when the menus are wired.
+		/// Windows and Viewport Layout menus; and options that only their check state holds (the
+		/// code that uses the option reads it, the preferences save it). Set when the menus are wired.
 		/// </summary>
-		private MenuItem[] animationControlMenuItems, toolMenuItems;
+		private MenuItem[] animationControlMenuItems, toolMenuItems, optionMenuItems;
 
 		/// <summary>
 		/// Main menu clicks: with the end key held the item is linked to a shortcut tool, as a
@@ -614,22 +628,55 @@ namespace LanlaNor.AnimationDesign
 				{
 					window.ExecuteTool(window.toggleLightToolOnOff, false);
 				}
+				else if (Array.IndexOf(this.optionMenuItems, sender) >= 0)
+				{
+					ToggleOption((MenuItem)sender);
+				}
 				else
 				{
-					ToggleBarVisible(sender);
+					RunViewMenuItem(sender);
 				}
 				// The form's option handlers; each acts on its own items only.
 				this.mnuManipulatroPivotPosManual_Click(sender, e);
 				this.mnuManipulatroPivotOrientationManual_Click(sender, e);
 				this.mnuSnappingGridPoint_Click(sender, e);
 				this.mnuRadialMenuQuickStyle_Click(sender, e);
+				// The SmartTips timing handler clears the tips for any sender, so it gets its own items only.
+				if (parent == this.menuItem59 && sender != this.mnuSmartTipDockable)
+				{
+					this.mnuSmartTipsHalfSecond_Click(sender, e);
+				}
 			}
 			LanlaNor.AbstractGraphicWindow.toolSearchRequired = true;
 		}
 
-		/// <summary>View > Toolbars: each bar's item shows or hides that bar.</summary>
-		private void ToggleBarVisible(object sender)
+		/// <summary>An option item turns its option over; a radio item is picked among its radio siblings.</summary>
+		private static void ToggleOption(MenuItem item)
 		{
+			if (!item.RadioCheck)
+			{
+				item.Checked = !item.Checked;
+				return;
+			}
+			foreach (MenuItem sibling in item.Parent.MenuItems)
+			{
+				if (sibling.RadioCheck)
+				{
+					sibling.Checked = sibling == item;
+				}
+			}
+		}
+
+		/// <summary>
+		/// View menu items whose command stands in the form: each bar's item of View > Toolbars
+		/// shows or hides that bar, Hide All and Show All all bars; Windows > Appearance sets or
+		/// resets the dock panels' caption font and auto hide button colour; Multi-Selection and
+		/// Update All Views switch the boxes they mirror; Set View Navigation Space as the
+		/// workplane panel's World and Workplane buttons; Top Menu Visible as its hotkey.
+		/// </summary>
+		private void RunViewMenuItem(object sender)
+		{
+			AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)this.graphicWindow;
 			if (sender == this.mnuBarFile) ToggleBarFileVisible();
 			else if (sender == this.mnuBarMiscCommand) ToggleBarMiscCommandVisible();
 			else if (sender == this.mnuBarRendering) ToggleBarRenderingVisible();
@@ -637,6 +684,40 @@ namespace LanlaNor.AnimationDesign
 			else if (sender == this.mnuBarSnapping) ToggleBarSnappingVisible();
 			else if (sender == this.mnuBarUndoRedo) ToggleBarUndoRedoVisible();
 			else if (sender == this.mnuBarView) ToggleBarViewVisible();
+			else if (sender == this.mnuBarHideAll || sender == this.mnuBarShowAll)
+			{
+				foreach (DevExpress.XtraBars.Bar bar in this.barManager1.Bars)
+				{
+					bar.Visible = sender == this.mnuBarShowAll;
+				}
+			}
+			else if (sender == this.mnuDockPanelCaptionFont)
+			{
+				using (FontDialog dialog = new FontDialog())
+				{
+					if (dialog.ShowDialog() == DialogResult.OK)
+					{
+						SetDockPanelCaptionFontUserSetting(dialog.Font, true);
+					}
+				}
+			}
+			else if (sender == this.mnuDockPanelCaptionFontReset) ResetSetDockPanelCaptionFontUserSetting();
+			else if (sender == this.mnuAutoHideButtonForeColor)
+			{
+				using (ColorDialog dialog = new ColorDialog())
+				{
+					if (dialog.ShowDialog() == DialogResult.OK)
+					{
+						AutoHideButtonColor = new ReferenceColor(dialog.Color);
+					}
+				}
+			}
+			else if (sender == this.mnuResetAutoHideButtonForeColor) ResetAutoHideButtonForeColor();
+			else if (sender == this.mnuStreamLineEngineMultiSelection) SetStreamLineEngineMode(this.mnuStreamLineEngineMultiSelection.Checked ? 1 : 0);
+			else if (sender == this.mnuUpdateAllViews) this.modellingControlTopBar.cbxUpdateAll.Checked = !this.modellingControlTopBar.cbxUpdateAll.Checked;
+			else if (sender == this.mnuSetViewNavigationSpaceToWorkplane) window.viewControlManager.SetWorkplaneSpaceDirectionalViewDefinitionMatrix();
+			else if (sender == this.mnuSetViewNavigationSpaceToWorld) window.viewControlManager.SetWorldSpaceDirectionalViewDefinitionMatrix();
+			else if (sender == this.menuItem206) window.toggleTopMenuVisible.Execute();
 		}
 
 		private void mnuTest_Click(object sender, EventArgs e)

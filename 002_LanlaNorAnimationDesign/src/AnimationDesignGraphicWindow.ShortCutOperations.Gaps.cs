@@ -40,7 +40,8 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Runs the shortcut tool a menu item is bound to (the first whose related menus hold it);
         /// false when no tool is bound to it. A tool that hands its work back to the viewport menu
-        /// (ShortCutViewportMenuOp) holds no command of its own, so it is not run from there.
+        /// (ShortCutViewportMenuOp) holds no command of its own, so it is not run from there; one
+        /// that switches its check item (ShortCutViewCheckMenuOp) is.
         /// </summary>
         public bool ExecuteMenuItemTool(object menuItem)
         {
@@ -51,7 +52,7 @@ namespace LanlaNor.AnimationDesign
                 foreach (object o in tools)
                 {
                     ShortCutOperation tool = o as ShortCutOperation;
-                    if (tool != null && !(tool is ShortCutViewportMenuOp) && tool.relatedMenus != null && tool.relatedMenus.Contains(menuItem))
+                    if (tool != null && (!(tool is ShortCutViewportMenuOp) || tool is ShortCutViewCheckMenuOp) && tool.relatedMenus != null && tool.relatedMenus.Contains(menuItem))
                     {
                         tool.Execute();
                         return true;

@@ -942,6 +942,7 @@ namespace LanlaNor.AnimationDesign
                 ((AnimationDesignForm)mo.mainForm).mnuResetCameraUpVector.Text = "Reset Camera Up Vector    " + base.GetHotKeyString(true);
                 this.relatedMenus = new ArrayList();
                 this.relatedMenus.Add(((AnimationDesignForm)mo.mainForm).mnuResetCameraUpVector);
+                this.relatedMenus.Add(((AnimationDesignForm)mo.mainForm).mnuResetCameraUpVector2);
                 base.OnHotKeyChanged();
             }
         }

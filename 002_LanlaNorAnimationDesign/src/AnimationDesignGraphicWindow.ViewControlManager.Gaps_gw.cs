@@ -36,8 +36,9 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// A viewport context menu item: the view items of the View menu are handled as there;
-            /// any other item runs the shortcut command it is bound to (the first whose related
-            /// menus hold it).
+            /// the display items show or hide their part in the selected view, Align Along
+            /// Manipulator aligns it as the window's view commands do; any other item runs the
+            /// shortcut command it is bound to (the first whose related menus hold it).
             /// </summary>
             public void OnViewportMenuItem_Click(object sender)
             {
@@ -58,7 +59,33 @@ namespace LanlaNor.AnimationDesign
                     OnMenuItem_Click(sender);
                     return;
                 }
-                graphicWindow.ExecuteMenuItemTool(sender);
+                PresentTarget ptv = graphicWindow.selectedPresentTarget;
+                if (sender == form.mnuShowEdges) graphicWindow.SwitchEdgeVisibleControl();
+                else if (sender == form.mnuShowVertices) graphicWindow.SwitchVertexVisibleControl();
+                else if (sender == form.MnuShowMesh) ptv.showMeshSelected = !ptv.showMeshSelected;
+                else if (sender == form.MnuShowMeshUnselected) ptv.showMeshUnselected = !ptv.showMeshUnselected;
+                else if (sender == form.mnuShowPolygons) ptv.showPolygons = !ptv.showPolygons;
+                else if (sender == form.mnuShowBoundingBox) ptv.showBoundingBox = !ptv.showBoundingBox;
+                else if (sender == form.mnuToggleGridVisible) ptv.showGrid = !ptv.showGrid;
+                else if (sender == form.mnuAlignViewToManipulatorX) graphicWindow.AlignViewToAlongManipulatorX();
+                else if (sender == form.mnuAlignViewToManipulatorY) graphicWindow.AlignViewToAlongManipulatorY();
+                else if (sender == form.mnuAlignViewToManipulatorZ) graphicWindow.modelDesigner.AlignViewToAlongManipulator(2);
+                else graphicWindow.ExecuteMenuItemTool(sender);
+                UpdateViewportMenuChecks();
+            }
+
+            /// <summary>The viewport menu's display items (and the grid's) are checked as the selected view shows its parts.</summary>
+            public void UpdateViewportMenuChecks()
+            {
+                AnimationDesignForm form = (AnimationDesignForm)graphicWindow.mainForm;
+                PresentTarget ptv = graphicWindow.selectedPresentTarget;
+                form.MnuShowMesh.Checked = ptv.showMeshSelected;
+                form.MnuShowMeshUnselected.Checked = ptv.showMeshUnselected;
+                form.mnuShowVertices.Checked = ptv.showVertices;
+                form.mnuShowEdges.Checked = ptv.showEdges;
+                form.mnuShowPolygons.Checked = ptv.showPolygons;
+                form.mnuShowBoundingBox.Checked = ptv.showBoundingBox;
+                form.mnuToggleGridVisible.Checked = ptv.showGrid;
             }
 
             /// <summary>

@@ -55,7 +55,7 @@ namespace LanlaNor.AnimationDesign
 
 
             //view port........................
-            if (sender == mainForm.mnuPreview)
+            if (sender == mainForm.mnuPreview || sender == mainForm.mnuPreviewEnabledToggle)
             {
                 TogglePreviewEnabled();
                 return;
@@ -1650,7 +1650,7 @@ namespace LanlaNor.AnimationDesign
                 BreakEdge();
                 return;
             }
-            if (sender == mainForm.mnuCalculateSymmetryByEdges)
+            if (sender == mainForm.mnuCalculateSymmetryByEdges || sender == mainForm.mnuCalculateSymmetryTopologicallyFromEdge)
             {
                 CalculateSymmetryTopologicallyFromEdge();
                 return;
@@ -3828,7 +3828,7 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
 
-            if (sender == mainForm.mnuSetManipulator)
+            if (sender == mainForm.mnuSetManipulator || sender == mainForm.mnuTurnOnManipulatorOriManualTool)
             {
                 OpenSetManipulatorTool();
                 return;

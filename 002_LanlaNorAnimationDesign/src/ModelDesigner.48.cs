@@ -448,10 +448,16 @@ namespace LanlaNor.AnimationDesign
                 ShortCutOpShowHideUserWindowGroup_Params so1p4 = new ShortCutOpShowHideUserWindowGroup_Params(modelDesigner);
                 so1p4.InitializeHotKeys(true, false);
 
-                // This covers the buttons of user windows and is the last shortcut this method
-                // builds.
+                // This covers the buttons of user windows.
                 ShortCutOpShowHideUserWindowButton_Params so1p1 = new ShortCutOpShowHideUserWindowButton_Params(modelDesigner);
                 so1p1.InitializeHotKeys(true, false);
+
+                // The caption toggles of the Windows > Appearance menu.
+                ShortCutToggleAllDockPanelsCaptionVisible so1p9 = new ShortCutToggleAllDockPanelsCaptionVisible(modelDesigner);
+                so1p9.InitializeHotKeys(true, false);
+
+                ShortCutToggleActiveDockPanelCaptionVisible so1p10 = new ShortCutToggleActiveDockPanelCaptionVisible(modelDesigner);
+                so1p10.InitializeHotKeys(true, false);
 
             }
 

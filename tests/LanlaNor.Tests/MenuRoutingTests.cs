@@ -90,5 +90,22 @@ namespace LanlaNor.Tests
                 .Invoke(f.form, new object[] { f.form, new KeyEventArgs(Keys.Escape) });
             Assert.False(f.form.IsDisposed);
         }
+
+        [Fact]
+        public void OptionAndViewDisplayItemsSwitchTheirState()
+        {
+            bool equal = f.md.EqualChamferAmount;
+            Click("mnuEqualChamferAmount");   // an option only its check holds, read by the chamfer
+            Assert.NotEqual(equal, f.md.EqualChamferAmount);
+            Click("mnuEqualChamferAmount");
+            Click("mnuHUDHorizontalStyle");   // a radio option: its sibling is cleared
+            Assert.True(Field<MenuItem>("mnuHUDHorizontalStyle").Checked && !Field<MenuItem>("mnuHUDVerticalStyle").Checked);
+
+            AbstractGraphicWindow.PresentTarget view = ((AnimationDesignGraphicWindow)f.form.graphicWindow).selectedPresentTarget;
+            bool grid = view.showGrid;
+            Click("mnuToggleGridVisible");   // a display item of the viewport menu
+            Assert.NotEqual(grid, view.showGrid);
+            Click("mnuToggleGridVisible");
+        }
     }
 }
