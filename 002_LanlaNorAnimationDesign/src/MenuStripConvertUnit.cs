@@ -67,9 +67,23 @@ namespace LanlaNor.AnimationDesign
             Construct(hiddenItems);
         }
 
+        /// <summary>
+        /// The main form is not focused for a menu of a modal dialog (a library window): the main
+        /// form is disabled behind it, and taking the focus there closes the menu at once under Mono.
+        /// </summary>
+        private bool CanFocusMainForm
+        {
+            get
+            {
+                Control owner = this.contextMenuStrip != null ? this.contextMenuStrip.SourceControl : this.menuStrip;
+                Form menuForm = owner != null ? owner.FindForm() : null;
+                return mainForm != null && (menuForm == null || !menuForm.Modal);
+            }
+        }
+
         private void contextMenuStrip_Opening(object sender, CancelEventArgs e)
         {
-            if (mainForm != null)
+            if (CanFocusMainForm)
             {
                 mainForm.Focus();
                 mainForm.BringToFront();
@@ -167,7 +181,7 @@ namespace LanlaNor.AnimationDesign
 
         private void contextMenuStrip_Opened(object sender, EventArgs e)
         {
-            if (mainForm != null)
+            if (CanFocusMainForm)
             {
                 mainForm.Focus();
                 mainForm.BringToFront();
@@ -490,7 +504,7 @@ namespace LanlaNor.AnimationDesign
 
         private void mi_DropDownOpened(object sender, EventArgs e)
         {
-            if (mainForm != null)
+            if (CanFocusMainForm)
             {
                 mainForm.Focus();
                 mainForm.BringToFront();

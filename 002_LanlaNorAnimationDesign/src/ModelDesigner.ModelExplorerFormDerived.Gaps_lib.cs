@@ -37,6 +37,26 @@ namespace LanlaNor.AnimationDesign
                 base.graphicWindow.mainForm.Cursor = Cursors.Default;
                 this.Cursor = cursor;
             }
+
+            /// <summary>
+            /// What "Save selected in scene" stores: the first object selected in the scene and
+            /// its thumbnail (none for an instance), as the save form makes it.
+            /// </summary>
+            protected override void GetObjectSavingInfo(out CharacterHolder character, out System.Drawing.Bitmap bitmap)
+            {
+                ArrayList selected = this.modelDesigner.AllSelectedCharacters;
+                character = selected.Count > 0 ? (CharacterHolder)selected[0] : null;
+                bitmap = null;
+                if (character != null && !character.isInstance)
+                {
+                    bool frozenObject = true;
+                    foreach (Component component in character.components)
+                    {
+                        if (component.totalNumPolys > 0) { frozenObject = false; break; }
+                    }
+                    bitmap = character.CharacterObject is CurveCharacter ? character.character.GenerateThumbneilImage() : character.character.GenerateThumbneilImage(frozenObject);
+                }
+            }
         }
     }
 }

@@ -1,0 +1,265 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using LanlaNor.AnimationPlay;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>
+    /// The object library through the designer's own windows: File > Open Object Library, the
+    /// library's menu items and the file dialogs filled in as a user would, on a library store in a
+    /// fresh temp folder.
+    /// </summary>
+    [Collection("GraphicWindow")]
+    public class ObjectLibraryTests : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        readonly string root = Path.Combine(Path.GetTempPath(), "lanlanor_lib_" + Guid.NewGuid().ToString("N"));
+        readonly string oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+        /// <summary>Closes the message boxes of failed commands, so a failure ends the test instead of waiting.</summary>
+        readonly Timer messageCloser = new Timer { Interval = 100 };
+
+        public ObjectLibraryTests()
+        {
+            Directory.CreateDirectory(root);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "cfg"));
+            messageCloser.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray()) f.Close();
+            };
+            messageCloser.Start();
+        }
+
+        public void Dispose()
+        {
+            messageCloser.Dispose();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
+            Directory.Delete(root, true);
+        }
+
+        static object Field(object target, string name)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+                if (f != null) return f.GetValue(target);
+            }
+            return null;
+        }
+
+        /// <summary>A failure inside a modal loop, thrown again when the loop has ended.</summary>
+        static Exception failure;
+
+        /// <summary>Runs act on the first shown form that matches, inside the modal loop that shows it.</summary>
+        static void When(Func<Form, bool> match, Action<Form> act)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && match(f));
+                if (form == null) return;
+                timer.Dispose();
+                try { act(form); }
+                catch (Exception ex) { failure = failure ?? ex; }
+            };
+            timer.Start();
+        }
+
+        static void ThrowFailure()
+        {
+            Exception ex = failure;
+            failure = null;
+            if (ex != null) throw new Exception("in a dialog", ex);
+        }
+
+        /// <summary>Types the file name into the next file dialog and presses its Open button.</summary>
+        static void PickFile(string fileName)
+        {
+            When(f => Field(f, "owner") is FileDialog, f =>
+            {
+                FileDialog dialog = (FileDialog)Field(f, "owner");
+                // Into the file's folder first: Mono's dialog takes no full path in a virtual folder (Desktop).
+                object view = Field(dialog, "mwfFileView");
+                view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, Path.GetDirectoryName(fileName) });
+                ((ComboBox)Field(dialog, "fileNameComboBox")).Text = fileName;
+                ((Button)Field(dialog, "openSaveButton")).PerformClick();
+            });
+        }
+
+        static void Click(object form, string item)
+        {
+            ((MenuItem)Field(form, item)).PerformClick();
+        }
+
+        /// <summary>File > Open Object Library; act runs in the library window, which then closes.</summary>
+        static void OpenLibrary(AnimationDesignForm designForm, Action<ModelExplorerForm> act)
+        {
+            When(f => f is ModelExplorerForm, f =>
+            {
+                try { act((ModelExplorerForm)f); }
+                finally { f.Close(); }
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+        }
+
+        /// <summary>New studio, project and group folders; the new group stays selected.</summary>
+        static void NewFolders(ModelExplorerForm explorer)
+        {
+            Click(explorer, "menuItemTVCNewStudioFolder");
+            Click(explorer, "menuItemTVCNewFirstGroup");
+            Click(explorer, "menuItemTVCNewSecondGroup");
+        }
+
+        static string[] Names(TreeView tv)
+        {
+            List<string> names = new List<string>();
+            Action<TreeNodeCollection, string> walk = null;
+            walk = (nodes, path) => { foreach (TreeNode n in nodes) { names.Add(path + n.Text.Trim()); walk(n.Nodes, path + n.Text.Trim() + "/"); } };
+            walk(tv.Nodes, "");
+            return names.ToArray();
+        }
+
+        [Fact]
+        public void LibraryKeepsItsFoldersAfterRestart()
+        {
+            AnimationDesignForm designForm = Designer.Start();
+            OpenLibrary(designForm, NewFolders);
+            designForm.Close();
+
+            designForm = Designer.Start();
+            string[] names = null;
+            OpenLibrary(designForm, explorer => names = Names(explorer.treeViewCharacter));
+            designForm.Close();
+            Assert.Equal(new[] { "New_Studio", "New_Studio/New_Project", "New_Studio/New_Project/New_Group" }, names);
+        }
+
+        [Fact]
+        public void ObjImportsIntoLibraryLoadsIntoSceneAndSavesBack()
+        {
+            string obj = Path.Combine(root, "crate.obj");
+            File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n");
+            AnimationDesignForm designForm = Designer.Start();
+            string imported = null, saved = null;
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(obj);
+                Click(explorer, "menuItemImportFromObj");
+                TreeNode crate = explorer.treeViewCharacter.SelectedNode;
+                imported = crate.FullPath.Replace('\\', '/');
+                Click(explorer, "menuItemTVCSelect");
+                // and back: the loaded object selected in the scene is saved into the group again
+                Click(designForm, "mnuSelectAllMeshObjects");
+                explorer.treeViewCharacter.SelectedNode = crate.Parent;
+                Click(explorer, "menuItemSave");
+                saved = Names(explorer.treeViewCharacter).Last();
+            });
+            ModelDesigner md = ((AnimationDesignGraphicWindow)designForm.graphicWindow).modelDesigner;
+            CharacterHolder loaded = (CharacterHolder)md.AllCharacters.Cast<object>().Single();
+            BaseComponent mesh = (BaseComponent)loaded.components[0];
+            designForm.Close();
+            Assert.Equal("New_Studio/New_Project/New_Group/crate", imported);
+            Assert.Equal("New_Studio/New_Project/New_Group/crate2", saved);
+            Assert.Equal(new[] { 4, 1 }, new[] { mesh.totalNumVertexs, mesh.totalNumPolys });
+        }
+
+        const string WavingArm = @"xof 0303txt 0032
+Frame Root {
+ FrameTransformMatrix { 1,0,0,0, 0,1,0,0, 0,0,1,0, 0,0,0,1;; }
+ Frame Arm {
+  FrameTransformMatrix { 1,0,0,0, 0,1,0,0, 0,0,1,0, 0,0,0,1;; }
+  Mesh { 4; 0;0;0;, 1;0;0;, 1;1;0;, 0;1;0;; 1; 4;0,1,2,3;; }
+ }
+}
+AnimationSet Wave {
+ Animation { {Arm} AnimationKey { 2; 2; 0;3; 0,0,0;;, 4800;3; 10,0,0;;; } }
+}
+";
+
+        /// <summary>
+        /// An animated .x file imported into the library (its animation saved on the arm_x copy) is
+        /// added to the player through its Add Characters button and dialog; Loop plays the arm
+        /// 10 to the right over the set's second and starts over, Pause holds it, Once plays to
+        /// the end and stays there.
+        /// </summary>
+        [Fact]
+        public void PlayerPlaysAnimationOfImportedXFile()
+        {
+            string x = Path.Combine(root, "arm.x");
+            File.WriteAllText(x, WavingArm);
+            AnimationDesignForm designForm = Designer.Start();
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(x);
+                When(f => f is XFileImportForm, f => ((Button)Field(f, "btnOK")).PerformClick());
+                Click(explorer, "menuItemImportXCharacter");
+            });
+            designForm.Close();
+
+            AnimationPlayForm player = new AnimationPlayForm(null);
+            player.CreateGraphicsInvironment();
+            player.Show();
+            player.renderReady = true;
+            player.Render();
+            AnimationPlayGraphicWindow window = (AnimationPlayGraphicWindow)player.graphicWindow;
+            MethodInfo down = typeof(Control).GetMethod("OnMouseDown", Any), up = typeof(Control).GetMethod("OnMouseUp", Any), move = typeof(Control).GetMethod("OnMouseMove", Any);
+            Action<object> press = button =>
+            {
+                Point p = (Point)Field(button, "location");
+                Application.DoEvents();
+                move.Invoke(window.RenderTarget, new object[] { new MouseEventArgs(MouseButtons.None, 0, p.X + 3, p.Y + 3, 0) });
+                MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, p.X + 3, p.Y + 3, 0);
+                down.Invoke(window.RenderTarget, new object[] { click });
+                up.Invoke(window.RenderTarget, new object[] { click });
+            };
+            string[] listed = null;
+            When(f => f is AddCharacterForm, f =>
+            {
+                TreeView tv = (TreeView)Field(f, "treeViewCharacter");
+                listed = Names(tv);
+                tv.SelectedNode = tv.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                ((Button)Field(f, "btnAddCharacter")).PerformClick();
+                ((Button)Field(f, "btnOK")).PerformClick();
+            });
+            object panel = ((ArrayList)Field(window, "controlPanels")).Cast<object>().First(c => c.GetType().Name == "MiscControlPanelV");
+            press(Field(panel, "addCharacterBtn"));
+            ThrowFailure();
+            Assert.Equal("New_Studio/New_Project/New_Group/arm_x", listed.Last());
+
+            MasterCharacterInfo info = (MasterCharacterInfo)Field(((ArrayList)Field(Field(window, "playSet"), "characters"))[0], "characterInfo");
+            Assert.Equal("Wave", ((AnimationInfo)info.animationInfos.Cast<object>().Single()).aniName);
+            object controls = Field(window, "animationControlManager");
+            ArrayList buttons = (ArrayList)Field(((ArrayList)Field(controls, "animationControlBars"))[0], "animationControlButtons");
+            FrameDerived arm = info.character.GetFrame("Arm");
+            float start = (float)typeof(AbstractGraphicWindow).GetField("appTime", Any).GetValue(window);
+            Func<float, float> armXAt = t =>
+            {
+                typeof(AbstractGraphicWindow).GetField("appTime", Any).SetValue(window, start + t);
+                window.AdvanceGraphicFrame();
+                return arm.TransformMatrixPrev.M41;
+            };
+            armXAt(0f);   // the player's frames run on while the user goes to the button
+            press(buttons.Cast<object>().First(b => b.GetType().Name == "AniLoopButton"));
+            float[] loop = { armXAt(0.1f), armXAt(0.6f), armXAt(1.4f), armXAt(1.7f) };
+            press(Field(controls, "pauseButton"));
+            float paused = armXAt(1.9f);
+            press(Field(controls, "pauseButton"));
+            press(buttons.Cast<object>().First(b => b.GetType().Name == "AniOnceButton"));
+            float[] once = { armXAt(2.0f), armXAt(2.5f), armXAt(3.0f), armXAt(3.8f), armXAt(4.6f), armXAt(5.5f) };
+            player.Close();
+            Assert.Equal(new[] { 0f, 5f, 3f, 6f }, loop.Select(v => (float)Math.Round(v, 2)));
+            Assert.Equal(6f, paused, 2);
+            // The resumed loop runs to its cycle's end (0.2 over), where Once starts and then holds the end.
+            Assert.Equal(new[] { 7f, 2f, 0f, 8f, 10f, 10f }, once.Select(v => (float)Math.Round(v, 2)));
+        }
+    }
+}
