@@ -68,7 +68,7 @@ namespace LanlaNor.AnimationDesign
                 Collada.importMiscInfo.flipTextureCoordV = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeImport_flipTextureCoordV;
                 Collada collada = new Collada();
                 collada.Read(fileName);
-                string name = Path.GetFileNameWithoutExtension(fileName);
+                string name = My3DUtil.GetUniqueName(existingNames, Path.GetFileNameWithoutExtension(fileName));
                 CharacterHolder characterHolder = collada.CreateCharacter(modelDesigner, existingNames, ref name, modelDesigner.graphicWindow);
                 if (characterHolder != null)
                 {

@@ -212,11 +212,7 @@ namespace LanlaNor.AnimationDesign
             /// </summary>
             public bool ImportDAE(params string[] fileNames)
             {
-                ArrayList names = new ArrayList();
-                foreach (CharacterHolder ch in modelDesigner.AllCharacters)
-                {
-                    names.Add(ch.name);
-                }
+                ArrayList names = modelDesigner.AllExitingCharacterNames;
                 ArrayList characters = new ArrayList();
                 foreach (string fileName in fileNames)
                 {

@@ -29,7 +29,8 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// Reads an OBJ file into scene objects, one per file object that has faces, scaled by
-            /// scale and turned from the options' OBJ import up axis into the program's space.
+            /// scale and turned from the options' OBJ import up axis into the program's space,
+            /// named as in the file (or after the file) under a name no scene object has yet.
             /// Empty list when the file has no faces.
             /// </summary>
             public ArrayList ImportOBJ(string fileName, float scale)
@@ -44,6 +45,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 ToFaceLists(object_OBJ);
                 string baseName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
+                ArrayList names = modelDesigner.AllExitingCharacterNames;
                 for (int i = 0; i < object_OBJ.objectNames.Count; i++)
                 {
                     ArrayList faces = (ArrayList)object_OBJ.ar_arFaceIndices[i];
@@ -51,7 +53,8 @@ namespace LanlaNor.AnimationDesign
                     {
                         continue;
                     }
-                    string name = objectNameExistsInFile ? (string)object_OBJ.objectNames[i] : baseName;
+                    string name = My3DUtil.GetUniqueName(names, objectNameExistsInFile ? (string)object_OBJ.objectNames[i] : baseName);
+                    names.Add(name);
                     characters.Add(this.ConvertOBJObjectToCharacterHolder(object_OBJ, i, name, scale, smIn, false));
                 }
                 return characters;

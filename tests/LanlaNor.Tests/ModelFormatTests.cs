@@ -46,6 +46,8 @@ namespace LanlaNor.Tests
             GC.SuppressFinalize(md.mainForm);
             // CharacterHolder's constructor reads this menu item.
             typeof(AnimationDesignForm).GetField("mnuSharpEdgesOnOnNewObject", Any).SetValue(md.mainForm, new MenuItem());
+            // The importers name new objects apart from the (empty) scene's.
+            md.meshSplineCharacters = md.instanceCharacters = md.latticeCharacters = md.cameraCharacters = md.guidlineCharacters = new ArrayList();
             return md;
         }
 

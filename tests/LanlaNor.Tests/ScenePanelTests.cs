@@ -179,5 +179,17 @@ namespace LanlaNor.Tests
             Assert.Equal(2, Objects().Length);
             Assert.Equal(Objects()[0].NumFaces, Objects()[1].NumFaces);
         }
+
+        [Fact]
+        public void ImportedObjectsTakeNamesNoObjectHas()
+        {
+            Click("mnuCreateBox");
+            Click("mnuExportSceneAs", DialogResult.OK, File_("box.obj"));
+            Click("mnuExportSceneAs", DialogResult.OK, File_("box.dae"));
+            // a Collada model whose root node has no name is named after its file
+            File.WriteAllText(File_("box.dae"), File.ReadAllText(File_("box.dae")).Replace(" name=\"Bone_Root\"", ""));
+            foreach (string file in new[] { "box.obj", "box.obj", "box.dae", "box.dae" }) Click("mnuImportScene", DialogResult.OK, File_(file));
+            Assert.Equal(5, Objects().Select(o => o.name).Distinct().Count());
+        }
     }
 }
