@@ -336,6 +336,8 @@ namespace LanlaNor.AnimationDesign {
                                                 ig.geometry = geometry;
                                                 if (ig.bind_material != null) {
                                                     foreach (Instance_material im in ig.bind_material.ar_instance_material) {
+                                                        // Keyed as the geometry's face sets name their material (see Polylist.Read).
+                                                        im.m_symbol = im.symbol != null ? "#" + geometry.id + im.symbol : null;
                                                         foreach (Library_materials lm in colladaObj.ar_library_materials) {
                                                             foreach (ColladaMaterial material in lm.ar_material) {
                                                                 if (im.target == "#" + material.id) {
@@ -390,8 +392,8 @@ namespace LanlaNor.AnimationDesign {
                                         // mapped to one that came from this same ColladaMaterial.
                                         // A symbol that now names a different material gets a new
                                         // SkinMaterial.
-                                        if (im.symbol != null) {
-                                            skinMaterial = (SkinMaterial)symbol_skinMaterial_table[im.symbol];
+                                        if (im.m_symbol != null) {
+                                            skinMaterial = (SkinMaterial)symbol_skinMaterial_table[im.m_symbol];
                                             if (skinMaterial != null && (ColladaMaterial)skinMaterial_material_table[skinMaterial] != im.material) {
                                                 skinMaterial = null;
                                             }
@@ -411,8 +413,8 @@ namespace LanlaNor.AnimationDesign {
                                         // For controllers, the symbol entry is written every time,
                                         // even when the material is reused. The symbol always
                                         // points at the most recently bound SkinMaterial.
-                                        if (im.symbol != null) {
-                                            symbol_skinMaterial_table[im.symbol] = skinMaterial;
+                                        if (im.m_symbol != null) {
+                                            symbol_skinMaterial_table[im.m_symbol] = skinMaterial;
                                         }
                                     }
                                 }
@@ -426,8 +428,8 @@ namespace LanlaNor.AnimationDesign {
                                 foreach (Instance_material im in ic.bind_material.ar_instance_material) {
                                     if (im.material != null) {
                                         SkinMaterial skinMaterial = null;
-                                        if (im.symbol != null) {
-                                            skinMaterial = (SkinMaterial)symbol_skinMaterial_table[im.symbol];
+                                        if (im.m_symbol != null) {
+                                            skinMaterial = (SkinMaterial)symbol_skinMaterial_table[im.m_symbol];
                                             if (skinMaterial != null && (ColladaMaterial)skinMaterial_material_table[skinMaterial] != im.material) {
                                                 skinMaterial = null;
                                             }
@@ -442,8 +444,8 @@ namespace LanlaNor.AnimationDesign {
                                             // For geometries, the symbol is mapped only when a new
                                             // SkinMaterial is created. A reused one leaves the
                                             // table as it was.
-                                            if (im.symbol != null) {
-                                                symbol_skinMaterial_table[im.symbol] = skinMaterial;
+                                            if (im.m_symbol != null) {
+                                                symbol_skinMaterial_table[im.m_symbol] = skinMaterial;
                                             }
                                             skinMaterial_material_table[skinMaterial] = im.material;
                                         }

@@ -281,6 +281,8 @@ namespace LanlaNor.AnimationDesign
                     CharacterHolder created = CreateCharacterHodlerFromModelInfo(this.modelInfo, this.objectName);
                     created.hidden_XXX = this.modelInfo.modelMiscInfo.hidden;
                     created.freezed = this.modelInfo.modelMiscInfo.freezed;
+                    // The reader computes the bounds of component-less models only; the object list shows them.
+                    created.ComputeProfileData();
                     return created;
                 }
 

@@ -97,6 +97,8 @@ namespace LanlaNor.Tests
 
         CharacterHolder[] Objects() { return f.md.AllCharacters.Cast<CharacterHolder>().ToArray(); }
 
+        static string Material(CharacterHolder ch) { return ((BasePolygon)((BaseComponent)ch.components[0]).ar_Polys[0]).skinMaterial.name; }
+
         [Fact]
         public void SceneExplorerListsTheObjectsAndFollowsTheirSelection()
         {
@@ -158,10 +160,12 @@ namespace LanlaNor.Tests
         {
             Click("mnuCreateBox");
             int[] box = { Objects()[0].NumVertices, Objects()[0].NumFaces };
+            string material = Material(Objects()[0]);
             Click("mnuExportSceneAs", DialogResult.OK, File_("box.dae"));
             Click("mnuClearScene", DialogResult.Yes);
             Click("mnuImportScene", DialogResult.OK, File_("box.dae"));
             Assert.Equal(box, new[] { Assert.Single(Objects()).NumVertices, Objects()[0].NumFaces });
+            Assert.Equal(material, Material(Objects()[0]));
 
             // "save to these formats too: DAE" writes a Collada copy beside the scene file
             object settings = typeof(ModelDesigner).GetNestedType("SceneIO", Any).GetNestedType("FileFormatOptionSettingFormDerived", Any)

@@ -378,6 +378,8 @@ namespace LanlaNor.AnimationDesign
 			        {
 				        public string symbol;
 				        public string target;
+				        /// <summary>The symbol as the bound geometry's face sets name the material: '#', the geometry id, then the symbol; set when the node is linked.</summary>
+				        public string m_symbol;
 				        private string sid;
 				        private string name;
 				
