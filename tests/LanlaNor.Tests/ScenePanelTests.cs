@@ -97,6 +97,8 @@ namespace LanlaNor.Tests
 
         CharacterHolder[] Objects() { return f.md.AllCharacters.Cast<CharacterHolder>().ToArray(); }
 
+        static string Material(CharacterHolder ch) { return ((BasePolygon)((BaseComponent)ch.components[0]).ar_Polys[0]).skinMaterial.name; }
+
         [Fact]
         public void SceneExplorerListsTheObjectsAndFollowsTheirSelection()
         {
@@ -158,10 +160,12 @@ namespace LanlaNor.Tests
         {
             Click("mnuCreateBox");
             int[] box = { Objects()[0].NumVertices, Objects()[0].NumFaces };
+            string material = Material(Objects()[0]);
             Click("mnuExportSceneAs", DialogResult.OK, File_("box.dae"));
             Click("mnuClearScene", DialogResult.Yes);
             Click("mnuImportScene", DialogResult.OK, File_("box.dae"));
             Assert.Equal(box, new[] { Assert.Single(Objects()).NumVertices, Objects()[0].NumFaces });
+            Assert.Equal(material, Material(Objects()[0]));
 
             // "save to these formats too: DAE" writes a Collada copy beside the scene file
             object settings = typeof(ModelDesigner).GetNestedType("SceneIO", Any).GetNestedType("FileFormatOptionSettingFormDerived", Any)
@@ -178,6 +182,18 @@ namespace LanlaNor.Tests
             File.Delete(Path.Combine(AbstractGraphicWindow.ClipboardFolderPath, "Clipboard.dae"));
             Assert.Equal(2, Objects().Length);
             Assert.Equal(Objects()[0].NumFaces, Objects()[1].NumFaces);
+        }
+
+        [Fact]
+        public void ImportedObjectsTakeNamesNoObjectHas()
+        {
+            Click("mnuCreateBox");
+            Click("mnuExportSceneAs", DialogResult.OK, File_("box.obj"));
+            Click("mnuExportSceneAs", DialogResult.OK, File_("box.dae"));
+            // a Collada model whose root node has no name is named after its file
+            File.WriteAllText(File_("box.dae"), File.ReadAllText(File_("box.dae")).Replace(" name=\"Bone_Root\"", ""));
+            foreach (string file in new[] { "box.obj", "box.obj", "box.dae", "box.dae" }) Click("mnuImportScene", DialogResult.OK, File_(file));
+            Assert.Equal(5, Objects().Select(o => o.name).Distinct().Count());
         }
     }
 }
