@@ -43,7 +43,9 @@ namespace LanlaNor.AnimationDesign
 		public bool takingScreenSnapShot;
 		public int undoLevels;
 		public bool isGoFreeAnimation;
-		public static float orthgraphicGridInterval;
+		// Orthographic grid defaults until the preferences are read: the preference load's 0.01 fallback and
+		// the preference form's 10 segments (a grid of 0 segments divided by zero in the front/top/side views).
+		public static float orthgraphicGridInterval = 0.01f;
 		public bool DiscardObjectTransformingOptionsOnLoad;
 		public bool ViewportVewTypeLablesVisible;
 		public bool[] maintainCameraPositionOnOrhtoViewZoomings;
@@ -79,7 +81,7 @@ namespace LanlaNor.AnimationDesign
 		public static int highlightHardOpenEdgeWidth;
 		public int designModeIndex;
 		public static bool OrthgraphicGridIntervalAutoShrinkDisabled;
-		public static int orthgraphicGridNumIntervals;
+		public static int orthgraphicGridNumIntervals = 10;
 		public bool computeAutoFarClipPlaneBaseOnSceneObjects0;
 		public bool computeAutoFarClipPlaneBaseOnSceneObjects1;
 		public bool computeAutoFarClipPlaneBaseOnSceneObjects2;

@@ -26,7 +26,8 @@ namespace LanlaNor.AnimationDesign
 		public static Color modelHighlightColorOriginal;
 		public static Color modelHighlightColorOriginal2;
 		public static Color modelBackFaceColorOriginal;
-		public static int OrthgraphicGridMinScrnInterval;
+		// The preference form's default; the preference load keeps it at least 2.
+		public static int OrthgraphicGridMinScrnInterval = 5;
 		public static int FileSnapShotSize;
 		public static bool LoadDefaultSettingsOnStart;
 		public static bool ExecutingImportNVilInstructions;

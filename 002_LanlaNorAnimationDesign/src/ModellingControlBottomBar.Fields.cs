@@ -68,7 +68,8 @@ namespace LanlaNor.AnimationDesign
         private int cmbxAngleSnapLengthIni;
         private int nudScaleStepMayaLengthIni;
         private Hashtable tb_miNew_miOriginal = new Hashtable();
-        private bool menuRefreshNeeded;
+        // The object menu is built on its first showing, as the menu strip units' refreshNeeded starts true.
+        private bool menuRefreshNeeded = true;
         private int nudScaleStepLengthIni;
         private bool menuShown;
         private Hashtable tb_MenuItem_StripUnit = new Hashtable();

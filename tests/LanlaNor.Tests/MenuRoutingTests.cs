@@ -84,6 +84,12 @@ namespace LanlaNor.Tests
             Click("mnu2DPanZoomEnabled");
             Click("mnuShowBoundingBox");   // its tool hands it back too, and nothing else holds it: no endless loop
 
+            ModellingControlBottomBar bottomBar = Field<ModellingControlBottomBar>("modellingControlBottomBar");
+            ContextMenuStrip objectMenu = (ContextMenuStrip)typeof(ModellingControlBottomBar).GetField("contextMenuStrip1", Any).GetValue(bottomBar);
+            Click("mnuMainContextMenu");   // the object menu, built on its first showing
+            Assert.True(objectMenu.Visible);
+            objectMenu.Close();
+
             // Esc closes the second menu row's menus; no window is ever active under Xvfb, so the key
             // goes to the handler that the form's key events reach once it is.
             typeof(AnimationDesignForm).GetMethod("OnKeyDown", Any, null, new[] { typeof(object), typeof(KeyEventArgs) }, null)
