@@ -153,7 +153,9 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 DataSet settingDataSet = new DataSet();
-                settingDataSet.ReadXml(fileName, XmlReadMode.ReadSchema);
+                // read from a stream: given a path, the reader takes it as a URI (the folder's
+                // backslashes became separators and the file was not found under Mono)
+                using (FileStream fs = File.OpenRead(fileName)) settingDataSet.ReadXml(fs, XmlReadMode.ReadSchema);
                 DataTable dt = settingDataSet.Tables["HotKey"];
                 if (dt == null)
                 {

@@ -478,7 +478,14 @@ namespace DevExpress.XtraBars.Docking
                     base.Visible = true;
                     this.floatForm.Location = this.floatLocation;
                     this.floatForm.ClientSize = this.floatSize.IsEmpty ? this.Size : this.floatSize;
-                    if (!this.floatForm.Visible) this.floatForm.Show(owner);
+                    if (!this.floatForm.Visible)
+                    {
+                        // The floating window opens without taking the keyboard from the main
+                        // form's focused control, so the main form's keys still reach it.
+                        Control focused = owner != null ? owner.ActiveControl : null;
+                        this.floatForm.Show(owner);
+                        if (focused != null) focused.Focus();
+                    }
                     return;
                 }
                 this.floatForm?.Hide();

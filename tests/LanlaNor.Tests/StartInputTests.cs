@@ -116,6 +116,36 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void AKeyAssignedUnderCustomizeRunsItsToolAfterTheNextStart()
+        {
+            AnimationDesignForm form = Designer.Start();
+            AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)form.graphicWindow;
+            string file = (string)typeof(AnimationDesignGraphicWindow).GetMethod("GetHotKeyFileName", Any).Invoke(window, null);
+            string kept = File.Exists(file) ? File.ReadAllText(file) : null;
+            try
+            {
+                // what Edit > Customize > Tools does when F9 is given to the tool and OK pressed
+                ShortCutOperation tool = ((System.Collections.ArrayList)typeof(AnimationDesignGraphicWindow).GetMethod("GetAllShortCutOperations", Any)
+                    .Invoke(window, null)).Cast<ShortCutOperation>().First(t => t.GetToolIDName() == "Light Setting Window");
+                tool.SetHotKeys(new System.Collections.ArrayList { Keys.F9 });
+                window.SaveHotKeySettings();
+                form.Close();
+
+                form = Designer.Start();
+                DevExpress.XtraBars.Docking.DockPanel panel = (DevExpress.XtraBars.Docking.DockPanel)typeof(AnimationDesignForm).GetField("dockPanelLightSettings", Any).GetValue(form);
+                Press(form, Keys.F9, Keys.None);
+                Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, panel.Visibility);
+                Press(form, Keys.F9, Keys.None);
+                Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Hidden, panel.Visibility);
+            }
+            finally
+            {
+                form.Close();
+                if (kept != null) File.WriteAllText(file, kept); else File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void ClickInAViewportSelectsAnObjectAndMarqueeOrFenceItsFaces()
         {
             AnimationDesignForm form = Designer.Start();
