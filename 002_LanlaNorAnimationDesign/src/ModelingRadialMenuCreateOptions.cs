@@ -7,7 +7,8 @@ namespace LanlaNor.AnimationDesign
     /// <summary>
     /// Asks which element a new radial menu works on: spline vertices, vertices, edges,
     /// polygons, meshes, objects, any subobject, anything (generic), or a subobject toolset. The
-    /// choice is remembered for the next time the dialog opens.
+    /// choice is remembered, per dialog type, for the next time the dialog opens; the StreamLine
+    /// tool dialog is this dialog under its own title.
     /// </summary>
     public class ModelingRadialMenuCreateOptions : FrontOperationForm
     {
@@ -25,9 +26,9 @@ namespace LanlaNor.AnimationDesign
         private RadioButton rdbSubobjectToolset;
 
         /// <summary>
-        /// Index in the list of element types of the last confirmed choice.
+        /// Index in the list of element types of the last confirmed choice, per dialog type.
         /// </summary>
-        private static int elementTypeSaved = 0;
+        private static readonly System.Collections.Generic.Dictionary<Type, int> elementTypeSaved = new System.Collections.Generic.Dictionary<Type, int>();
 
         public bool splineVertexTool { get { return rdbSplineVertexTool.Checked; } }
         public bool vertexTool { get { return rdbVertexTool.Checked; } }
@@ -44,7 +45,9 @@ namespace LanlaNor.AnimationDesign
         {
             InitializeComponent();
             RadioButton[] buttons = { rdbSplineVertexTool, rdbVertexTool, rdbEdgeTool, rdbPolygonTool, rdbMeshTool, rdbObjectTool, rdbSubobjectTool, rdbGenericTool, rdbSubobjectToolset };
-            buttons[elementTypeSaved].Checked = true;
+            int saved;
+            elementTypeSaved.TryGetValue(this.GetType(), out saved);
+            buttons[saved].Checked = true;
             CheckBoxTwin.Create(new Control[] { btnCancel, btnOK });
         }
 
@@ -200,7 +203,7 @@ namespace LanlaNor.AnimationDesign
         private void btnOK_Click(object sender, EventArgs e)
         {
             RadioButton[] buttons = { rdbSplineVertexTool, rdbVertexTool, rdbEdgeTool, rdbPolygonTool, rdbMeshTool, rdbObjectTool, rdbSubobjectTool, rdbGenericTool, rdbSubobjectToolset };
-            elementTypeSaved = Math.Max(0, Array.FindIndex(buttons, b => b.Checked));
+            elementTypeSaved[this.GetType()] = Math.Max(0, Array.FindIndex(buttons, b => b.Checked));
             this.DialogResult = System.Windows.Forms.DialogResult.OK;
         }
     }
