@@ -129,6 +129,7 @@ namespace LanlaNor.AnimationDesign
                     shell.Add(v);
                     foreach (BaseEdge e in BaseVertex.GetEdgeArray(v))
                     {
+                        if (e == null) continue;
                         BaseVertex other = BaseEdge.GetVertA(e) == v ? BaseEdge.GetVertB(e) : BaseEdge.GetVertA(e);
                         if (other is Vertex && !visited.ContainsKey(other))
                         {

@@ -652,33 +652,12 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public Vertex[][] GetShellVerticesArray()
         {
-            ArrayList shells = new ArrayList();
-            Hashtable visited = new Hashtable();
-            foreach (BaseVertex start in this.ar_Vertexs)
+            ArrayList starts = new ArrayList();
+            foreach (BaseVertex v in this.ar_Vertexs)
             {
-                if (!(start is Vertex) || visited.ContainsKey(start)) continue;
-                ArrayList shell = new ArrayList();
-                Stack stack = new Stack();
-                stack.Push(start);
-                visited[start] = true;
-                while (stack.Count > 0)
-                {
-                    Vertex v = (Vertex)stack.Pop();
-                    shell.Add(v);
-                    foreach (BaseEdge e in BaseVertex.GetEdgeArray(v))
-                    {
-                        if (e == null) continue;
-                        BaseVertex other = BaseEdge.GetVertA(e) == v ? BaseEdge.GetVertB(e) : BaseEdge.GetVertA(e);
-                        if (other is Vertex && !visited.ContainsKey(other))
-                        {
-                            visited[other] = true;
-                            stack.Push(other);
-                        }
-                    }
-                }
-                shells.Add((Vertex[])shell.ToArray(typeof(Vertex)));
+                if (v is Vertex) starts.Add(v);
             }
-            return (Vertex[][])shells.ToArray(typeof(Vertex[]));
+            return BuildShellVertices_Core_Static(this, starts);
         }
 
         /// <summary>True when the component has no vertex, so no shell.</summary>

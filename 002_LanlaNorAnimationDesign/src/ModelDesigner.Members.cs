@@ -138,29 +138,24 @@ namespace LanlaNor.AnimationDesign
 
         public ArrayList AllSelectedCharacters
         {
-            get
-            {
-                ArrayList a = new ArrayList();
-                foreach (CharacterHolder ch in AllCharacters)
-                {
-                    if (ch.Selected) a.Add(ch);
-                }
-                return a;
-            }
+            get { return CharactersWhere(AllCharacters, ch => ch.Selected); }
         }
 
         /// <summary>Mesh characters of the scene.</summary>
         public ArrayList AllModelCharacters
         {
-            get
+            get { return CharactersWhere(meshSplineCharacters, ch => ch.isMeshObject); }
+        }
+
+        /// <summary>The characters of list that keep passes, in list order.</summary>
+        private static ArrayList CharactersWhere(ArrayList list, Predicate<CharacterHolder> keep)
+        {
+            ArrayList a = new ArrayList();
+            foreach (CharacterHolder ch in list)
             {
-                ArrayList a = new ArrayList();
-                foreach (CharacterHolder ch in meshSplineCharacters)
-                {
-                    if (ch.isMeshObject) a.Add(ch);
-                }
-                return a;
+                if (keep(ch)) a.Add(ch);
             }
+            return a;
         }
 
         private static bool IsEditable(CharacterHolder ch)
@@ -171,55 +166,23 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Visible, unfrozen mesh characters.</summary>
         public ArrayList AllEditableMeshCharacters
         {
-            get
-            {
-                ArrayList a = new ArrayList();
-                foreach (CharacterHolder ch in meshSplineCharacters)
-                {
-                    if (ch.isMeshObject && IsEditable(ch)) a.Add(ch);
-                }
-                return a;
-            }
+            get { return CharactersWhere(meshSplineCharacters, ch => ch.isMeshObject && IsEditable(ch)); }
         }
 
         public ArrayList AllSelectedEditableMeshCharacters
         {
-            get
-            {
-                ArrayList a = new ArrayList();
-                foreach (CharacterHolder ch in AllEditableMeshCharacters)
-                {
-                    if (ch.Selected) a.Add(ch);
-                }
-                return a;
-            }
+            get { return CharactersWhere(AllEditableMeshCharacters, ch => ch.Selected); }
         }
 
         /// <summary>Visible, unfrozen spline characters.</summary>
         public ArrayList AllVisibleEditableSplineCharacters
         {
-            get
-            {
-                ArrayList a = new ArrayList();
-                foreach (CharacterHolder ch in meshSplineCharacters)
-                {
-                    if (!ch.isMeshObject && IsEditable(ch)) a.Add(ch);
-                }
-                return a;
-            }
+            get { return CharactersWhere(meshSplineCharacters, ch => !ch.isMeshObject && IsEditable(ch)); }
         }
 
         public ArrayList AllSelectedEditableSplineCharacters
         {
-            get
-            {
-                ArrayList a = new ArrayList();
-                foreach (CharacterHolder ch in AllVisibleEditableSplineCharacters)
-                {
-                    if (ch.Selected) a.Add(ch);
-                }
-                return a;
-            }
+            get { return CharactersWhere(AllVisibleEditableSplineCharacters, ch => ch.Selected); }
         }
 
         /// <summary>Names of all characters, for making new names unique.</summary>
@@ -383,15 +346,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Selected mesh characters, which can show a MatCap material.</summary>
         public ArrayList AllSelectedMatCapCapableCharacters
         {
-            get
-            {
-                ArrayList a = new ArrayList();
-                foreach (CharacterHolder ch in AllModelCharacters)
-                {
-                    if (ch.Selected) a.Add(ch);
-                }
-                return a;
-            }
+            get { return CharactersWhere(AllModelCharacters, ch => ch.Selected); }
         }
 
         /// <summary>Number of selected polygons with more than four vertices on the selected meshes.</summary>
