@@ -15,12 +15,9 @@ namespace LanlaNor.Tests
         public CreationToolTests(DesignerFixture f) { this.f = f; }
 
         /// <summary>A field of the main form (its menu items and panels are internal).</summary>
-        T Form<T>(string name)
-        {
-            return (T)typeof(AnimationDesignForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.form);
-        }
+        T Form<T>(string name) { return DesignerFixture.Field<T>(f.form, name); }
 
-        void Click(string item) { Form<MenuItem>(item).PerformClick(); }
+        void Click(string item) { f.Click(item); }
 
         Component Create(string item)
         {

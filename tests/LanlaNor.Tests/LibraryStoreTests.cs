@@ -22,7 +22,7 @@ namespace LanlaNor.Tests
     public class LibraryStoreTests
     {
         /// <summary>Runs body with the library store (ApplicationFolderPathData) under a fresh temp folder.</summary>
-        private static void InTempStore(Action body)
+        internal static void InTempStore(Action body)
         {
             string root = Path.Combine(Path.GetTempPath(), "lanlanor_store_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(root);

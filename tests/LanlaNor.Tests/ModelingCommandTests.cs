@@ -12,6 +12,18 @@ namespace LanlaNor.Tests
         public readonly AnimationDesignForm form = Designer.Start();
         public ModelDesigner md { get { return ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner; } }
         public void Dispose() { form.Close(); }
+
+        /// <summary>Clicks a main-form menu item (the items are internal).</summary>
+        public void Click(string item) { Field<MenuItem>(form, item).PerformClick(); }
+
+        /// <summary>A field of o, declared in its type or a base type, however visible.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+                if (t.GetField(name, Any) != null) return (T)t.GetField(name, Any).GetValue(o);
+            throw new MissingFieldException(name);
+        }
     }
 
     /// <summary>Creation tools and polygon/edge/vertex commands through the designer's own menu and shortcut entries.</summary>
@@ -21,11 +33,7 @@ namespace LanlaNor.Tests
         readonly DesignerFixture f;
         public ModelingCommandTests(DesignerFixture f) { this.f = f; }
 
-        /// <summary>Clicks a main-form menu item (the items are internal).</summary>
-        void Click(string item)
-        {
-            ((MenuItem)typeof(AnimationDesignForm).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.form)).PerformClick();
-        }
+        void Click(string item) { f.Click(item); }
 
         Component CreateBox()
         {

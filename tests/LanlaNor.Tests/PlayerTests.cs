@@ -13,23 +13,7 @@ namespace LanlaNor.Tests
     [Collection("LibraryStore")]
     public class PlayerTests
     {
-        /// <summary>Runs body with the library store (ApplicationFolderPathData) under a fresh temp folder.</summary>
-        static void InTempStore(Action body)
-        {
-            string root = Path.Combine(Path.GetTempPath(), "lanlanor_play_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(root);
-            string oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "cfg"));
-            try
-            {
-                body();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
-                Directory.Delete(root, true);
-            }
-        }
+        static void InTempStore(Action body) { LibraryStoreTests.InTempStore(body); }
 
         /// <summary>
         /// Mono writes the store's backslash paths as single file names but reads them back as

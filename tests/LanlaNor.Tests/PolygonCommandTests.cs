@@ -15,12 +15,7 @@ namespace LanlaNor.Tests
         readonly DesignerFixture f;
         public PolygonCommandTests(DesignerFixture f) { this.f = f; }
 
-        static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        void Click(string item) { ((MenuItem)Field(f.form, item)).PerformClick(); }
+        void Click(string item) { f.Click(item); }
 
         /// <summary>A new box, the only object selected, in the given element mode.</summary>
         Component NewBoxIn(ModelDesigner.ObjectMode mode)
@@ -97,8 +92,8 @@ namespace LanlaNor.Tests
             Click("mnuIncreaseMeshDensity");
             Form form = IncMeshDensityForm.frm;
             Assert.True(form.Visible);
-            ((Button)Field(form, "btnOK")).PerformClick();
-            ((Button)Field(form, "btnAccept")).PerformClick();
+            DesignerFixture.Field<Button>(form, "btnOK").PerformClick();
+            DesignerFixture.Field<Button>(form, "btnAccept").PerformClick();
             Assert.False(form.Visible);
             Assert.True(c.totalNumVertexs > 8);
             Assert.Equal(0, Meshes.OpenEdges(c));

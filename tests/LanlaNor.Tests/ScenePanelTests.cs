@@ -51,12 +51,7 @@ namespace LanlaNor.Tests
             timer.Start();
         }
 
-        static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-                if (t.GetField(name, Any) != null) return (T)t.GetField(name, Any).GetValue(o);
-            throw new MissingFieldException(name);
-        }
+        static T Field<T>(object o, string name) { return DesignerFixture.Field<T>(o, name); }
 
         public void Dispose() { timer.Dispose(); }
     }
@@ -88,7 +83,7 @@ namespace LanlaNor.Tests
         {
             using (Modal modal = new Modal(answer, files))
             {
-                ((MenuItem)typeof(AnimationDesignForm).GetField(item, Any).GetValue(f.form)).PerformClick();
+                f.Click(item);
                 return modal.messages;
             }
         }
