@@ -169,6 +169,12 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Binds every selected mesh object to every selected lattice object, so the lattices deform them.</summary>
         private void LinkLattice()
         {
+            LinkLattice(true);
+        }
+
+        /// <summary>Binds (link) or unbinds every selected object to or from every selected lattice object.</summary>
+        private void LinkLattice(bool link)
+        {
             if (UIProcessBlocked)
             {
                 return;
@@ -191,9 +197,13 @@ namespace LanlaNor.AnimationDesign
                 Component cLattice = (Component)lattice.components[0];
                 foreach (CharacterHolder target in targets)
                 {
-                    if (!cLattice.LatticeDeformInfoContains(target))
+                    if (link && !cLattice.LatticeDeformInfoContains(target))
                     {
                         cLattice.BuildLatticeDeformContent(target, false, false);
+                    }
+                    else if (!link && cLattice.LatticeDeformInfoContains(target))
+                    {
+                        cLattice.RemoveLatticeDeformInfo(target);
                     }
                 }
             }

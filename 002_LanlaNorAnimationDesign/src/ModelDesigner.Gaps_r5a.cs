@@ -77,35 +77,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Unbinds every selected object from every selected lattice object (the inverse of LinkLattice).</summary>
         private void UnlinkLattice()
         {
-            if (UIProcessBlocked)
-            {
-                return;
-            }
-            ArrayList lattices = new ArrayList();
-            ArrayList targets = new ArrayList();
-            foreach (CharacterHolder ch in AllSelectedCharacters)
-            {
-                if (latticeCharacters.Contains(ch))
-                {
-                    lattices.Add(ch);
-                }
-                else
-                {
-                    targets.Add(ch);
-                }
-            }
-            foreach (CharacterHolder lattice in lattices)
-            {
-                Component cLattice = (Component)lattice.components[0];
-                foreach (CharacterHolder target in targets)
-                {
-                    if (cLattice.LatticeDeformInfoContains(target))
-                    {
-                        cLattice.RemoveLatticeDeformInfo(target);
-                    }
-                }
-            }
-            graphicWindow.UpdateAllViews();
+            LinkLattice(false);
         }
 
         /// <summary>
