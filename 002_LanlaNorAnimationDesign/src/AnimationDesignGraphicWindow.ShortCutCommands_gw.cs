@@ -275,6 +275,26 @@ namespace LanlaNor.AnimationDesign
                 }
                 return inputs;
             }
+
+            /// <summary>
+            /// Starts the program, document or address of the first input, with the second input as
+            /// its arguments when withArguments; a failure becomes the operation error.
+            /// </summary>
+            protected void StartFirstInput(string failure, bool withArguments)
+            {
+                string[] inputs = GetInputs();
+                if (inputs.Length > 0 && inputs[0].Length > 0)
+                {
+                    try
+                    {
+                        System.Diagnostics.Process.Start(inputs[0], withArguments && inputs.Length > 1 ? inputs[1] : string.Empty);
+                    }
+                    catch (Exception e)
+                    {
+                        mo.strOperationError = failure + inputs[0] + ": " + e.Message;
+                    }
+                }
+            }
         }
 
         /// <summary>User command: starts the program (with optional arguments) given as its input.</summary>
@@ -294,18 +314,7 @@ namespace LanlaNor.AnimationDesign
 
             public override void Execute()
             {
-                string[] inputs = GetInputs();
-                if (inputs.Length > 0 && inputs[0].Length > 0)
-                {
-                    try
-                    {
-                        System.Diagnostics.Process.Start(inputs[0], inputs.Length > 1 ? inputs[1] : string.Empty);
-                    }
-                    catch (Exception e)
-                    {
-                        mo.strOperationError = "Failed to launch " + inputs[0] + ": " + e.Message;
-                    }
-                }
+                StartFirstInput("Failed to launch ", true);
                 base.Execute();
             }
         }
@@ -327,18 +336,7 @@ namespace LanlaNor.AnimationDesign
 
             public override void Execute()
             {
-                string[] inputs = GetInputs();
-                if (inputs.Length > 0 && inputs[0].Length > 0)
-                {
-                    try
-                    {
-                        System.Diagnostics.Process.Start(inputs[0]);
-                    }
-                    catch (Exception e)
-                    {
-                        mo.strOperationError = "Failed to open " + inputs[0] + ": " + e.Message;
-                    }
-                }
+                StartFirstInput("Failed to open ", false);
                 base.Execute();
             }
         }

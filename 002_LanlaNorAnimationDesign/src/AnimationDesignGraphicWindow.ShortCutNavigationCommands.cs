@@ -273,22 +273,7 @@ namespace LanlaNor.AnimationDesign
 
             public override void Execute()
             {
-                AbstractGraphicWindow.PresentTarget ptv = mo.selectedPresentTarget;
-                if (ptv != null && !ptv.Is2DPanZoom)
-                {
-                    if (ptv.viewType != AbstractGraphicWindow.ViewType.Custom && ptv.viewType != AbstractGraphicWindow.ViewType.Camera)
-                    {
-                        mo.viewControlManager.FlipDirectionalOrthographicView();
-                    }
-                    else if (ptv.viewType == AbstractGraphicWindow.ViewType.Custom)
-                    {
-                        mo.viewControlManager.RecordViewParemeters(mo.SelectedPresentTargetIndex);
-                        ptv.CalculateViewMatrix(2.0f * ptv.vEyeLookAtPt - ptv.vEyePt, ptv.vEyeLookAtPt, ptv.vEyeUp);
-                        ptv.SetAutoViewPlanePosition();
-                        mo.OnViewChanged();
-                        mo.UpdateAllViews();
-                    }
-                }
+                mo.FlipSelectedViewDirection();
                 base.Execute();
             }
         }
