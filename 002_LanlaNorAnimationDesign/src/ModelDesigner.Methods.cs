@@ -303,26 +303,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void AlignWorkPlaneToWorld(int axisIndex, string description)
         {
-            if (UIProcessBlocked)
-            {
-                return;
-            }
-            Matrix r = Matrix.Identity;
-            if (axisIndex == 0)
-            {
-                r.M21 = 1; r.M22 = 0; r.M23 = 0;
-                r.M11 = 0; r.M12 = -1; r.M13 = 0;
-            }
-            else if (axisIndex == 2)
-            {
-                r.M21 = 0; r.M22 = 0; r.M23 = 1;
-                r.M31 = 0; r.M32 = -1; r.M33 = 0;
-            }
-            undoRedoManager.CreateTemproraryWorkplaneKey(description);
-            graphicWindow.workPlane.AssignMatrix(r);
-            graphicWindow.workPlane.matrixChanged = true;
-            undoRedoManager.ConfirmTemperaryKey();
-            graphicWindow.UpdateAllViews();
+            AlignWorkPlaneToFrame(Matrix.Identity, axisIndex, description);
         }
 
         public void AlignWorkPlaneToWorldYZ() { AlignWorkPlaneToWorld(0, "Align workplane to world YZ"); }
