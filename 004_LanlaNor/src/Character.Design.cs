@@ -440,6 +440,12 @@ namespace LanlaNor
 		/// </summary>
 		public FrameDerived FindUnderCursorBone(Vector3 rayOrigin, Vector3 rayDirection, bool excludeVirtualBone)
 		{
+			return FindUnderCursorBone(rayOrigin, rayDirection, excludeVirtualBone, false);
+		}
+
+		/// <summary>The nearest bone to the ray by its segment, or with pivotOnly by its pivot.</summary>
+		private FrameDerived FindUnderCursorBone(Vector3 rayOrigin, Vector3 rayDirection, bool excludeVirtualBone, bool pivotOnly)
+		{
 			FrameDerived best = null;
 			float bestDistance = this.ObjectRadius * 0.1f;
 			if (rayDirection.Length() == 0)
@@ -454,7 +460,7 @@ namespace LanlaNor
 					continue;
 				}
 				Vector3 a = GetFramePosition(frame);
-				Vector3 b = frame.parentFrame != null ? GetFramePosition(frame.parentFrame) : a;
+				Vector3 b = !pivotOnly && frame.parentFrame != null ? GetFramePosition(frame.parentFrame) : a;
 				float distance = DistanceRayToSegment(rayOrigin, rayDirection, a, b);
 				if (distance < bestDistance)
 				{
@@ -470,28 +476,7 @@ namespace LanlaNor
 		/// </summary>
 		public FrameDerived FindUnderCursorBone2(Vector3 rayOrigin, Vector3 rayDirection, bool excludeVirtualBone)
 		{
-			FrameDerived best = null;
-			float bestDistance = this.ObjectRadius * 0.1f;
-			if (rayDirection.Length() == 0)
-			{
-				return null;
-			}
-			rayDirection.Normalize();
-			foreach (FrameDerived frame in this.allFrames)
-			{
-				if (!frame.isBoneFrame || (excludeVirtualBone && frame.isVirtualBoneFrame))
-				{
-					continue;
-				}
-				Vector3 p = GetFramePosition(frame);
-				float distance = DistanceRayToSegment(rayOrigin, rayDirection, p, p);
-				if (distance < bestDistance)
-				{
-					bestDistance = distance;
-					best = frame;
-				}
-			}
-			return best;
+			return FindUnderCursorBone(rayOrigin, rayDirection, excludeVirtualBone, true);
 		}
 
 		private static float DistanceRayToSegment(Vector3 origin, Vector3 direction, Vector3 a, Vector3 b)
