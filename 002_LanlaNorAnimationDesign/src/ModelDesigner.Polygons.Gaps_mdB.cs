@@ -38,6 +38,15 @@ namespace LanlaNor.AnimationDesign
                     if (polys.Count > 0) table[mesh] = polys;
                 }
             }
+            EditMeshes(description, table, edit);
+        }
+
+        /// <summary>
+        /// Runs edit on each mesh of table (mesh to its elements) as one undoable step; a mesh
+        /// edit changed is rebuilt. Nothing is recorded when table is empty.
+        /// </summary>
+        private void EditMeshes(string description, Hashtable table, Func<Component, ArrayList, bool> edit)
+        {
             if (table.Count == 0) return;
             undoRedoManager.CreateTemperary(description, null, new ArrayList(table.Keys));
             bool changed = false;

@@ -54,24 +54,7 @@ namespace LanlaNor.AnimationDesign
                     if (verts.Count > 0) table[mesh] = verts;
                 }
             }
-            if (table.Count == 0) return;
-            undoRedoManager.CreateTemperary("Remove vertices", null, new ArrayList(table.Keys));
-            bool changed = false;
-            foreach (DictionaryEntry entry in table)
-            {
-                Component mesh = (Component)entry.Key;
-                if (Util.RemoveVertices(mesh, (ArrayList)entry.Value, polygonRemoveAllowed))
-                {
-                    changed = true;
-                    mesh.meshNotUpdated = true;
-                    mesh.UpdateMesh();
-                    mesh.changeFlags.transformed = true;
-                }
-            }
-            if (changed) undoRedoManager.ConfirmTemperaryKey();
-            else undoRedoManager.UnconfirmTemperaryKey();
-            changeFlags.selectionChanged = true;
-            graphicWindow.UpdateAllViews();
+            EditMeshes("Remove vertices", table, delegate (Component mesh, ArrayList verts) { return Util.RemoveVertices(mesh, verts, polygonRemoveAllowed); });
         }
 
         #endregion

@@ -163,6 +163,23 @@ namespace LanlaNor.AnimationDesign
                 Array.Sort(angles, arr);
                 sortedAdj[v] = new ArrayList(arr);
             }
+            ArrayList faces = TraceFaces(adj, sortedAdj, pos2, -1);
+            // The outer region is the one wound against the boundary; if the boundary runs
+            // clockwise in this plane, the kept regions are those wound the other way.
+            if (SignedArea(boundary, pos2) < 0f)
+            {
+                faces = TraceFaces(adj, sortedAdj, pos2, 1);
+            }
+            return faces;
+        }
+
+        /// <summary>
+        /// Walks every directed edge of the graph once into face loops, turning at each vertex to
+        /// the neighbour turn places (in counter-clockwise order around it) from the one it came
+        /// from; keeps the loops of at least three vertices wound the way opposite to turn.
+        /// </summary>
+        static ArrayList TraceFaces(Hashtable adj, Hashtable sortedAdj, Hashtable pos2, int turn)
+        {
             Hashtable used = new Hashtable();
             ArrayList faces = new ArrayList();
             foreach (BaseVertex start in adj.Keys)
@@ -176,42 +193,15 @@ namespace LanlaNor.AnimationDesign
                     {
                         used[new DictionaryEntry(from, to)] = true;
                         face.Add(from);
-                        // Turn as far right as possible: the neighbour just before 'from'
-                        // in counter-clockwise order around 'to'.
+                        // With turn -1, turn as far right as possible: the neighbour just before
+                        // 'from' in counter-clockwise order around 'to'.
                         ArrayList around = (ArrayList)sortedAdj[to];
                         int idx = around.IndexOf(from);
-                        BaseVertex next = (BaseVertex)around[(idx - 1 + around.Count) % around.Count];
+                        BaseVertex next = (BaseVertex)around[(idx + turn + around.Count) % around.Count];
                         from = to;
                         to = next;
                     }
-                    if (face.Count >= 3 && SignedArea(face, pos2) > 0f) faces.Add(face);
-                }
-            }
-            // The outer region is the one wound against the boundary; if the boundary runs
-            // clockwise in this plane, the kept regions are those wound the other way.
-            if (SignedArea(boundary, pos2) < 0f)
-            {
-                faces.Clear();
-                used.Clear();
-                foreach (BaseVertex start in adj.Keys)
-                {
-                    foreach (BaseVertex first in (ArrayList)sortedAdj[start])
-                    {
-                        if (used.ContainsKey(new DictionaryEntry(start, first))) continue;
-                        ArrayList face = new ArrayList();
-                        BaseVertex from = start, to = first;
-                        while (!used.ContainsKey(new DictionaryEntry(from, to)) && face.Count <= adj.Count * 2)
-                        {
-                            used[new DictionaryEntry(from, to)] = true;
-                            face.Add(from);
-                            ArrayList around = (ArrayList)sortedAdj[to];
-                            int idx = around.IndexOf(from);
-                            BaseVertex next = (BaseVertex)around[(idx + 1) % around.Count];
-                            from = to;
-                            to = next;
-                        }
-                        if (face.Count >= 3 && SignedArea(face, pos2) < 0f) faces.Add(face);
-                    }
+                    if (face.Count >= 3 && SignedArea(face, pos2) * -turn > 0f) faces.Add(face);
                 }
             }
             return faces;
