@@ -12,9 +12,9 @@ namespace LanlaNor.AnimationDesign
 	{
 		/// <summary>
 		/// Static, so a copied matrix outlives this dialog and can be pasted into any later
-		/// instance; it stays null until the first copy.
+		/// instance of the same dialog type (keyed by type); it stays null until the first copy.
 		/// </summary>
-		private static ReferenceMatrix matrixSave;
+		private static System.Collections.Hashtable matrixSave = new System.Collections.Hashtable();
 
 		private ObjectAnimationLevelSettingForm objectAnimationLevelSettingForm;
 
@@ -22,7 +22,7 @@ namespace LanlaNor.AnimationDesign
 
 		private System.Windows.Forms.Label label1;
 
-		private System.Windows.Forms.Label label3;
+		protected System.Windows.Forms.Label label3;
 
 		private System.Windows.Forms.Button btnCancel;
 
@@ -46,7 +46,7 @@ namespace LanlaNor.AnimationDesign
 
 		private System.Windows.Forms.MenuItem mnuPast;
 
-		private System.Windows.Forms.Label label2;
+		protected System.Windows.Forms.Label label2;
 
 		private System.Windows.Forms.TextBox txtMatrix;
 
@@ -75,7 +75,7 @@ namespace LanlaNor.AnimationDesign
 			LayoutMatrix(matrix);
 			// Paste is enabled only if a copy existed when the dialog opened; a copy made in this
 			// dialog does not enable it here.
-			if (matrixSave != null)
+			if (matrixSave[GetType()] != null)
 			{
 				mnuPast.Enabled = true;
 			}
@@ -293,7 +293,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			// Stores the raw matrix kept by LayoutMatrix, not the normalized values shown in the
 			// text box.
-			matrixSave = new ReferenceMatrix(matrix);
+			matrixSave[GetType()] = new ReferenceMatrix(matrix);
 		}
 
 		/// <summary>
@@ -302,8 +302,9 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		private void mnuPast_Click(object sender, EventArgs e)
 		{
-			objectAnimationLevelSettingForm.SetSpecialFrameEmbededMatrix(matrixSave.matrix);
-			LayoutMatrix(matrixSave.matrix);
+			Matrix saved = ((ReferenceMatrix)matrixSave[GetType()]).matrix;
+			objectAnimationLevelSettingForm.SetSpecialFrameEmbededMatrix(saved);
+			LayoutMatrix(saved);
 			UpdateScene();
 		}
 
