@@ -161,7 +161,7 @@ namespace LanlaNor.Tests
                     foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
                     {
                         if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
-                        ((MenuItem)typeof(AnimationExplorer).GetField(item, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(explorer)).PerformClick();
+                        DesignerFixture.Field<MenuItem>(explorer, item).PerformClick();
                     }
                     Assert.Equal("Box", explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].Nodes[0].Text);
                 }

@@ -13,10 +13,7 @@ namespace LanlaNor.Tests
         public AnimationDesignGraphicWindow Window { get { return (AnimationDesignGraphicWindow)form.graphicWindow; } }
         public ModelDesigner Md { get { return Window.modelDesigner; } }
         /// <summary>A menu item of the form (internal fields).</summary>
-        public System.Windows.Forms.MenuItem Mnu(string name)
-        {
-            return (System.Windows.Forms.MenuItem)typeof(AnimationDesignForm).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(form);
-        }
+        public System.Windows.Forms.MenuItem Mnu(string name) { return DesignerFixture.Field<System.Windows.Forms.MenuItem>(form, name); }
         public void Dispose() { form.Close(); }
 
         /// <summary>A fresh 100-unit box made by the box tool into the scene (earlier ones deselected), in object mode.</summary>

@@ -23,15 +23,7 @@ namespace LanlaNor.Tests
 
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        static object Field(object target, string name)
-        {
-            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any);
-                if (f != null) return f.GetValue(target);
-            }
-            return null;
-        }
+        static object Field(object target, string name) { return DesignerFixture.Field<object>(target, name); }
 
         /// <summary>
         /// The form is the UV window: showing it renders the layout (the Direct2D target on the form
@@ -91,11 +83,11 @@ namespace LanlaNor.Tests
         public void UVMapMenuOpensTheMeshAndItsMenuCommandsChangeItsUVs()
         {
             ModelDesigner md = d.md;
-            ((MenuItem)typeof(AnimationDesignForm).GetField("mnuCreateBox", Any).GetValue(d.form)).PerformClick();
+            DesignerFixture.Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
             Component box = (Component)md.CharacterCurrent.components[0];
             md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
             foreach (Polygon p in box.ar_Polys) p.selected = true;
-            ((MenuItem)typeof(AnimationDesignForm).GetField("mnuPolygonUVMap", Any).GetValue(d.form)).PerformClick();
+            DesignerFixture.Field<MenuItem>(d.form, "mnuPolygonUVMap").PerformClick();
             Application.DoEvents();
 
             UVUnwrapForm uv = (UVUnwrapForm)Field(md.uvUnwrapOp, "uvUnwrapForm");
