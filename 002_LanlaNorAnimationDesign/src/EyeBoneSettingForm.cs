@@ -12,9 +12,9 @@ namespace LanlaNor.AnimationDesign
 	{
 		/// <summary>
 		/// Static, so a copied matrix outlives this dialog and can be pasted into any later
-		/// instance of the same dialog type (keyed by type); it stays null until the first copy.
+		/// instance; it stays null until the first copy.
 		/// </summary>
-		private static System.Collections.Hashtable matrixSave = new System.Collections.Hashtable();
+		private static ReferenceMatrix matrixSave;
 
 		private ObjectAnimationLevelSettingForm objectAnimationLevelSettingForm;
 
@@ -22,7 +22,7 @@ namespace LanlaNor.AnimationDesign
 
 		private System.Windows.Forms.Label label1;
 
-		protected System.Windows.Forms.Label label3;
+		private System.Windows.Forms.Label label3;
 
 		private System.Windows.Forms.Button btnCancel;
 
@@ -46,7 +46,7 @@ namespace LanlaNor.AnimationDesign
 
 		private System.Windows.Forms.MenuItem mnuPast;
 
-		protected System.Windows.Forms.Label label2;
+		private System.Windows.Forms.Label label2;
 
 		private System.Windows.Forms.TextBox txtMatrix;
 
@@ -75,7 +75,7 @@ namespace LanlaNor.AnimationDesign
 			LayoutMatrix(matrix);
 			// Paste is enabled only if a copy existed when the dialog opened; a copy made in this
 			// dialog does not enable it here.
-			if (matrixSave[GetType()] != null)
+			if (matrixSave != null)
 			{
 				mnuPast.Enabled = true;
 			}
@@ -293,7 +293,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			// Stores the raw matrix kept by LayoutMatrix, not the normalized values shown in the
 			// text box.
-			matrixSave[GetType()] = new ReferenceMatrix(matrix);
+			matrixSave = new ReferenceMatrix(matrix);
 		}
 
 		/// <summary>
@@ -302,9 +302,8 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		private void mnuPast_Click(object sender, EventArgs e)
 		{
-			Matrix saved = ((ReferenceMatrix)matrixSave[GetType()]).matrix;
-			objectAnimationLevelSettingForm.SetSpecialFrameEmbededMatrix(saved);
-			LayoutMatrix(saved);
+			objectAnimationLevelSettingForm.SetSpecialFrameEmbededMatrix(matrixSave.matrix);
+			LayoutMatrix(matrixSave.matrix);
 			UpdateScene();
 		}
 
