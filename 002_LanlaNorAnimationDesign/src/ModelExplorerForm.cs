@@ -3583,6 +3583,8 @@ namespace LanlaNor.AnimationDesign
 				if(this.ptx.Image != null)
 				{
 					this.ptx.Image.Dispose();
+					// Under Mono a removed picture box may still be painted, which fails on a disposed image.
+					this.ptx.Image = null;
 				}
 			}
 			

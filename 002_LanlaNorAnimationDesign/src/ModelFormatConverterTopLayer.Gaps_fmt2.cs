@@ -373,6 +373,18 @@ namespace LanlaNor.AnimationDesign
                     MD5Exporter.exportMiscInfo.productRegistered = productRegistered;
                     MD5Exporter.exportMiscInfo.characterHolder = characterHolder;
                     MD5Exporter.exportMiscInfo.txFileName_txFilenameNew_table = txFileName_txFilenameNew_table;
+                    // A holder loaded for export keeps no built meshes, so its frames' bone nature
+                    // (sorted out before the parts were attached) took each part's frame for an end
+                    // (virtual) bone, which then had no joint; the parts' frames carry meshes.
+                    // Its meshes are built again for MD5, which keeps their face indices (exportToMD5).
+                    characterHolder.exportToMD5 = true;
+                    foreach (BaseComponent component in characterHolder.components)
+                    {
+                        component.frame.hasMesh = true;
+                        component.UpdateMesh(this.graphicWindow);
+                    }
+                    Character.SetBoneNature(characterHolder.CharacterObject);
+                    Character.SetVirtualBone(characterHolder.CharacterObject);
                     new Object_md5(this.graphicWindow, fileName).Export();
                 });
             }

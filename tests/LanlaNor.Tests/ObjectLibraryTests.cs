@@ -171,6 +171,26 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 4, 1 }, new[] { mesh.totalNumVertexs, mesh.totalNumPolys });
         }
 
+        /// <summary>The Properties of an imported object count its stored files (its data set, mesh and media files).</summary>
+        [Fact]
+        public void LibraryPropertiesCountObjectFiles()
+        {
+            string obj = Path.Combine(root, "crate.obj");
+            File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n");
+            AnimationDesignForm designForm = Designer.Start();
+            string files = null;
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(obj);
+                Click(explorer, "menuItemImportFromObj");
+                When(f => f is ObjectPropertyInfoForm, f => { files = ((Label)Field(f, "lblNumFiles")).Text; ((Button)Field(f, "btnCancel")).PerformClick(); });
+                Click(explorer, "menuItemPropertiesCharacter");
+            });
+            designForm.Close();
+            Assert.Equal("Files: 3   files", files);
+        }
+
         const string WavingArm = @"xof 0303txt 0032
 Frame Root {
  FrameTransformMatrix { 1,0,0,0, 0,1,0,0, 0,0,1,0, 0,0,0,1;; }
@@ -183,6 +203,34 @@ AnimationSet Wave {
  Animation { {Arm} AnimationKey { 2; 2; 0;3; 0,0,0;;, 4800;3; 10,0,0;;; } }
 }
 ";
+
+        /// <summary>
+        /// The arm of an imported .x file exported from the library to .md5mesh: its frames as
+        /// joints and its mesh bound to the arm's joint.
+        /// </summary>
+        [Fact]
+        public void LibraryModelExportsToMD5()
+        {
+            string x = Path.Combine(root, "arm.x"), md5 = Path.Combine(root, "arm.md5mesh");
+            File.WriteAllText(x, WavingArm);
+            AnimationDesignForm designForm = Designer.Start();
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(x);
+                When(f => f is XFileImportForm, f => ((Button)Field(f, "btnOK")).PerformClick());
+                Click(explorer, "menuItemImportXCharacter");
+                explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.SelectedNode.Parent.Nodes[0];
+                PickFile(md5);
+                Click(explorer, "menuItemTVCExportToMD5File");
+            });
+            designForm.Close();
+            string text = File.ReadAllText(md5);
+            Assert.Contains("numJoints 2", text);
+            Assert.Contains("\"Arm\"            0", text);
+            Assert.Contains("numtris 2", text);
+            Assert.Contains("weight 2 1 1.000000 ( 1.000000 1.000000 0.000000 )", text);
+        }
 
         /// <summary>
         /// An animated .x file imported into the library (its animation saved on the arm_x copy) is

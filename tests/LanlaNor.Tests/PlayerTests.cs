@@ -32,24 +32,6 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
-        /// Mono writes the store's backslash paths as single file names but reads them back as
-        /// folders; this copies each such file to the folder path, as Windows sees it.
-        /// </summary>
-        static void NestBackslashFiles()
-        {
-            string root = Path.GetDirectoryName(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"));
-            foreach (string file in Directory.GetFiles(root))
-            {
-                string nested = Path.Combine(root, Path.GetFileName(file).Replace('\\', '/'));
-                if (nested != file)
-                {
-                    Directory.CreateDirectory(Path.GetDirectoryName(nested));
-                    File.Copy(file, nested, true);
-                }
-            }
-        }
-
-        /// <summary>
         /// What the player does for a character and animation of a play set: a lamp on the window
         /// whose bone moves 10 along X over its 40 long "Swing" action, read back from its data set.
         /// </summary>
@@ -162,7 +144,6 @@ namespace LanlaNor.Tests
                 set.characterInfos.Add(lamp);
                 set.characterInfos.Add(new MasterCharacterInfo("Box", "box-guid", "box-mesh", Matrix.Identity, 1f));
                 CharacterAnimationPlayStorer.AddAnimationPlayDataSet(list, studios, false, "Studio", "Project", "Group", "Show", set);
-                NestBackslashFiles();
 
                 AnimationPlaySet read = CharacterAnimationPlayStorer.GetAnimationSet(CharacterAnimationPlayStorer.GetAnimationPlayBaseDataSet(),
                     studios, "Studio", "Project", "Group", "Show");

@@ -321,6 +321,17 @@ namespace LanlaNor.AnimationDesign
                     totalFileBytes += file.Length;
                 }
             }
+            // Where '\' is no separator (Linux), the store's files lie beside the folder, named
+            // with their path below it ("Character_1\Mesh_1\MeshSource.srm").
+            foreach (FileInfo file in Path.DirectorySeparatorChar == '\\' ? new FileInfo[0] : di.Parent.GetFiles(di.Name + "\\*"))
+            {
+                string[] folders = file.Name.Split('\\');
+                if (folders[folders.Length - 2] != "Animation" && folders[folders.Length - 2] != "Sound")
+                {
+                    numFiles += 1;
+                    totalFileBytes += file.Length;
+                }
+            }
             foreach(DirectoryInfo folder in di.GetDirectories())
             {
                 GetFileInfos(folder, ref numFiles, ref totalFileBytes);

@@ -113,14 +113,14 @@ namespace LanlaNor.AnimationPlay
             DataSet dataSet = new DataSet();
             try
             {
-                dataSet.ReadXml(AbstractGraphicWindow.ApplicationFolderPathData + @"\Media\Animation Play Data\Base Data Set\CharacterListDataSet.xml", XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(AbstractGraphicWindow.ApplicationFolderPathData + @"\Media\Animation Play Data\Base Data Set\CharacterListDataSet.xml")) dataSet.ReadXml(fs, XmlReadMode.ReadSchema);
             }
             catch
             {
                 try
                 {
                     // ReadXml here loads into the same DataSet the failed main read used.
-                    dataSet.ReadXml(AbstractGraphicWindow.ApplicationFolderPathData + @"\Media\Animation Play Data\Base Data Set Spare\CharacterListDataSet.xml", XmlReadMode.ReadSchema);
+                    using (FileStream fs = File.OpenRead(AbstractGraphicWindow.ApplicationFolderPathData + @"\Media\Animation Play Data\Base Data Set Spare\CharacterListDataSet.xml")) dataSet.ReadXml(fs, XmlReadMode.ReadSchema);
                 }
                 catch
                 {
@@ -350,10 +350,7 @@ namespace LanlaNor.AnimationPlay
         {
             try
             {
-                // The extra backslash gives a doubled separator. Windows path handling treats this
-                // the same as a single one, and GetAnimationPlayDataSet builds its path the same
-                // way.
-                FileInfo fi = new FileInfo(AbstractGraphicWindow.ApplicationFolderPathData + @"\" + @"\Media\Animation Play Data\Play Sets\AnimationPlayDataSet_" + setID.ToString() + ".xml");
+                FileInfo fi = new FileInfo(AbstractGraphicWindow.ApplicationFolderPathData + @"\Media\Animation Play Data\Play Sets\AnimationPlayDataSet_" + setID.ToString() + ".xml");
                 if (fi.Exists)
                 {
                     fi.Delete();
@@ -795,7 +792,7 @@ namespace LanlaNor.AnimationPlay
             try
             {
                 DataSet dataSet = new DataSet();
-                dataSet.ReadXml(AbstractGraphicWindow.ApplicationFolderPathData + @"\" + @"\Media\Animation Play Data\Play Sets\AnimationPlayDataSet_" + setID.ToString() + ".xml", XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(AbstractGraphicWindow.ApplicationFolderPathData + @"\Media\Animation Play Data\Play Sets\AnimationPlayDataSet_" + setID.ToString() + ".xml")) dataSet.ReadXml(fs, XmlReadMode.ReadSchema);
                 return dataSet;
             }
             catch
