@@ -35,6 +35,11 @@ namespace LanlaNor
 				{
 					frame.actionSetting = new BoneActionSettings();
 				}
+				// A character in the designer keeps design data on its frames (its stored pose is read into them).
+				if (frame.designPurposeProperties == null && this.IsInDesignMode)
+				{
+					frame.designPurposeProperties = new FrameDerived.DesignPurposeProperties(frame);
+				}
 				if (frame.transformPrev == Matrix.Identity)
 				{
 					frame.transformPrev = frame.TransformationMatrix;

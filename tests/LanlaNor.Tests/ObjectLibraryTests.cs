@@ -191,6 +191,33 @@ namespace LanlaNor.Tests
             Assert.Equal("Files: 3   files", files);
         }
 
+        /// <summary>
+        /// In animation design the library is the Animation Explorer: a box object made there
+        /// through its items and picked with its Select button is added to the scene.
+        /// </summary>
+        [Fact]
+        public void AnimationExplorerAddsLibraryObjectToScene()
+        {
+            AnimationDesignForm designForm = Designer.Start();
+            Click(designForm, "menuItemAnimationDesign");
+            When(f => f is AnimationExplorer, f =>
+            {
+                AnimationExplorer explorer = (AnimationExplorer)f;
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
+                {
+                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    Click(explorer, item);
+                }
+                explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+            object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
+            designForm.Close();
+            Assert.Equal("Box", ((Character)Assert.Single(added)).characterName);
+        }
+
         const string WavingArm = @"xof 0303txt 0032
 Frame Root {
  FrameTransformMatrix { 1,0,0,0, 0,1,0,0, 0,0,1,0, 0,0,0,1;; }
