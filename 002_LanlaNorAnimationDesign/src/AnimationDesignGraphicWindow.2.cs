@@ -53,7 +53,7 @@ namespace LanlaNor.AnimationDesign
 					// direct (int), (float), (bool) and (string) casts below rely on. A type
 					// mismatch or a DBNull value throws InvalidCastException. The outer catch
 					// handles it and the rest of the file is skipped.
-					dataSetDefault.ReadXml(fileName, XmlReadMode.ReadSchema);
+					using (FileStream fs = File.OpenRead(fileName)) dataSetDefault.ReadXml(fs, XmlReadMode.ReadSchema);
 
 					// The theme list is replaced, not merged, whenever the file carries a Themes
 					// table. A file without one keeps the current names.

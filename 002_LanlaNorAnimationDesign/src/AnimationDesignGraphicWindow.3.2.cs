@@ -356,7 +356,7 @@ namespace LanlaNor.AnimationDesign
                         ArrayList menuUnitsFromsSources = radialMenuProvider.GetMenuUnits();
 
                         DataSet settingDataSet = new DataSet();
-                        settingDataSet.ReadXml(fileName, XmlReadMode.ReadSchema);
+                        using (FileStream fs = File.OpenRead(fileName)) settingDataSet.ReadXml(fs, XmlReadMode.ReadSchema);
 
                         #endregion
 

@@ -523,7 +523,7 @@ namespace LanlaNor.AnimationDesign {
         private void RetrieveCustomSettingsXml() {
             try {
                 System.Data.DataSet ds = new System.Data.DataSet();
-                ds.ReadXml(AnimationDesignForm.GetCustomSettinsFolderPath() + "\\CustomSettings.xml");
+                using (System.IO.FileStream fs = System.IO.File.OpenRead(AnimationDesignForm.GetCustomSettinsFolderPath() + "\\CustomSettings.xml")) ds.ReadXml(fs);
                 meshModifier.RetrieveCustomSettings(ds);
 
             } catch {

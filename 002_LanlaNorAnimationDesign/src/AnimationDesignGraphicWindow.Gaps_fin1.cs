@@ -31,7 +31,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 DataSet ds = new DataSet();
-                ds.ReadXml(file, XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(file)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
                 modelDesigner.mainForm.materialLibraryControl2.Apply(ds, true);
             }
             catch (Exception e)
@@ -80,7 +80,7 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
             DataSet ds = new DataSet();
-            ds.ReadXml(file, XmlReadMode.ReadSchema);
+            using (FileStream fs = File.OpenRead(file)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
             modelDesigner.mainForm.materialLibraryControl2.Apply(ds, isFromLoading);
             if (saveLibrary)
             {
@@ -109,7 +109,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 DataSet ds = new DataSet();
-                ds.ReadXml(file, XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(file)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
                 DataTable dt = ds.Tables["ToolText"];
                 if (dt == null)
                 {
@@ -202,7 +202,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 DataSet ds = new DataSet();
-                ds.ReadXml(file, XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(file)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
                 Hashtable tools = new Hashtable();
                 foreach (ShortCutOperation tool in GetAllShortCutOperations())
                 {

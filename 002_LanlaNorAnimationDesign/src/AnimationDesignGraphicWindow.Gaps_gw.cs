@@ -853,6 +853,19 @@ namespace LanlaNor.AnimationDesign
             SaveMaterialLibrary();
         }
 
+        /// <summary>Set once the setting files were replaced on disk, so closing does not write over them.</summary>
+        bool settingFilesReplaced = false;
+
+        /// <summary>At closing (BaseGraphicWindow.OnClosing) the user setting files are saved with the registry settings.</summary>
+        protected override void SaveCustomSettings()
+        {
+            base.SaveCustomSettings();
+            if (!settingFilesReplaced)
+            {
+                SaveSettings();
+            }
+        }
+
         /// <summary>The Save User Settings command.</summary>
         public void SaveCustomSettings_Manually()
         {
@@ -867,6 +880,7 @@ namespace LanlaNor.AnimationDesign
         public void CloseOnSettingsRestoration()
         {
             myMessageBox.Show("The user settings have been replaced. The program will now close; start it again to use them.", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            settingFilesReplaced = true;
             Application.Exit();
         }
 
@@ -1279,7 +1293,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 DataSet dataSet = new DataSet();
-                dataSet.ReadXml(file, XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(file)) dataSet.ReadXml(fs, XmlReadMode.ReadSchema);
 
                 DataTable tableRecentFiles = dataSet.Tables["RecentFiles"];
                 if (tableRecentFiles != null)
@@ -1501,7 +1515,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 DataSet ds = new DataSet();
-                ds.ReadXml(file, XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(file)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
                 bool colorSettingsMovedToDifferentFile = File.Exists(GetUserButtonToolSettingsFileName_ColorsFonts());
                 ArrayList windows = ((AnimationDesignForm)this.mainForm).userToolWindowControls;
                 for (int i = 0; i < windows.Count; i++)

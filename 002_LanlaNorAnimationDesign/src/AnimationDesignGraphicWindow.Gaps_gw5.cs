@@ -20,7 +20,7 @@ namespace LanlaNor.AnimationDesign
             try
             {
                 DataSet ds = new DataSet();
-                ds.ReadXml(strFileName, XmlReadMode.ReadSchema);
+                using (System.IO.FileStream fs = System.IO.File.OpenRead(strFileName)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
                 DataTable dataTable = ds.Tables[IsRocket3DSave ? "SpecialPreferenceTable_Rocket" : "SpecialPreferenceTable"];
                 if (dataTable == null || dataTable.Rows.Count == 0) return;
                 DataRow row = dataTable.Rows[0];

@@ -43,7 +43,7 @@ namespace LanlaNor.AnimationDesign
                             ds = new DataSet();
                             // ReadSchema keeps the column types stored in the file, so the
                             // write-back further down keeps the same layout.
-                            ds.ReadXml(previousSettingFilePath, XmlReadMode.ReadSchema);
+                            using (System.IO.FileStream fs = System.IO.File.OpenRead(previousSettingFilePath)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
                             DataTable settings = ds.Tables["PreferenceTable_Rocket"];
                             if (settings != null)
                             {

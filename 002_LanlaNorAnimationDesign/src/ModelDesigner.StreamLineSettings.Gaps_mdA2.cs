@@ -36,7 +36,7 @@ namespace LanlaNor.AnimationDesign
             try
             {
                 DataSet ds = new DataSet();
-                ds.ReadXml(fileName, XmlReadMode.ReadSchema);
+                using (FileStream fs = File.OpenRead(fileName)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
                 DataTable dt = ds.Tables["StreamLineTool"];
                 if (dt == null)
                 {

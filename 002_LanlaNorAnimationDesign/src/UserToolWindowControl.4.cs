@@ -61,7 +61,7 @@ namespace LanlaNor.AnimationDesign
                         ds2 = new DataSet();
                         // ReadSchema keeps the column types stored in the file, so the image
                         // columns of "ButtonTable" come back as byte arrays rather than strings.
-                        ds2.ReadXml(fileName2, XmlReadMode.ReadSchema);
+                        using (FileStream fs = File.OpenRead(fileName2)) ds2.ReadXml(fs, XmlReadMode.ReadSchema);
                     }
 
                 }

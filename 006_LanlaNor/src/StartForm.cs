@@ -261,7 +261,7 @@ namespace LanlaNor
                     DataSet ds = new DataSet();
                     // ReadSchema uses the inline schema, so the columns come back typed and the
                     // bool casts below succeed.
-                    ds.ReadXml(registryFilePath, XmlReadMode.ReadSchema);
+                    using (FileStream fs = File.OpenRead(registryFilePath)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
                     
                     
                     DataTable table = ds.Tables["PreferenceTable"];

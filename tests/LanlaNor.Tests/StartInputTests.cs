@@ -131,7 +131,7 @@ namespace LanlaNor.Tests
                 window.SaveHotKeySettings();
                 form.Close();
 
-                form = Designer.Start();
+                form = Designer.Start(keepUserSettings: true);
                 DevExpress.XtraBars.Docking.DockPanel panel = (DevExpress.XtraBars.Docking.DockPanel)typeof(AnimationDesignForm).GetField("dockPanelLightSettings", Any).GetValue(form);
                 Press(form, Keys.F9, Keys.None);
                 Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, panel.Visibility);
@@ -142,6 +142,31 @@ namespace LanlaNor.Tests
             {
                 form.Close();
                 if (kept != null) File.WriteAllText(file, kept); else File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void APreferenceAppliedIsThereAfterTheNextStart()
+        {
+            int kept = AnimationDesignGraphicWindow.OrthgraphicGridMinScrnInterval;
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Menu(form, "mnuitemPreference");
+                Application.DoEvents();
+                Form preference = Application.OpenForms.OfType<PreferenceForm>().Single();
+                ((NumericUpDown)typeof(PreferenceForm).GetField("nudOrthgraphicGridMinScrnInterval", Any).GetValue(preference)).Value = 9;
+                ((Button)typeof(PreferenceForm).GetField("btnApply", Any).GetValue(preference)).PerformClick();
+                form.Close();
+                AnimationDesignGraphicWindow.OrthgraphicGridMinScrnInterval = kept;
+
+                form = Designer.Start(keepUserSettings: true);
+                Assert.Equal(9, AnimationDesignGraphicWindow.OrthgraphicGridMinScrnInterval);
+            }
+            finally
+            {
+                form.Close();
+                AnimationDesignGraphicWindow.OrthgraphicGridMinScrnInterval = kept;
             }
         }
 

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
 using Xunit;
@@ -8,12 +10,18 @@ namespace LanlaNor.Tests
     /// Starts the designer in StartForm.GenerateApp's order: the form, its 3D environment, the
     /// window shown (its Load runs the graphic window's start-up), the set-up that needs the
     /// devices, a first frame and the user's initial settings; a file from the command line is
-    /// handed over as StartForm hands it.
+    /// handed over as StartForm hands it. The user setting files that an earlier close saved are
+    /// removed first unless keepUserSettings, so every test starts from the same settings.
     /// </summary>
     public static class Designer
     {
-        public static AnimationDesignForm Start(string startupFileName = null)
+        public static AnimationDesignForm Start(string startupFileName = null, bool keepUserSettings = false)
         {
+            string settings = AnimationDesignForm.GetCustomSettinsFolderPath() + "\\";
+            if (!keepUserSettings && Directory.Exists(Path.GetDirectoryName(settings)))
+            {
+                foreach (string file in Directory.GetFiles(Path.GetDirectoryName(settings)).Where(f => f.StartsWith(settings))) File.Delete(file);
+            }
             AnimationDesignForm designForm = new AnimationDesignForm(false, new Form(), 800, 600, FormWindowState.Normal);
             designForm.startupFileName = startupFileName;
             Assert.True(designForm.CreateGraphicsInvironment());
