@@ -113,5 +113,33 @@ namespace LanlaNor.Tests
             Assert.NotEqual(grid, view.showGrid);
             Click("mnuToggleGridVisible");
         }
+
+        [Fact]
+        public void StreamLineToolsNewToolAddsAToolThatCancelTakesBack()
+        {
+            int count = f.md.streamLineEngine.strlTools.Count, during = -1;
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form form in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                        if (form.Modal && form.GetType().Name == "StreamLineToolsCustomizeFormDerived" && during < 0)
+                        {
+                            during = 0;
+                            form.BeginInvoke((MethodInvoker)delegate
+                            {
+                                DesignerFixture.Field<Button>(form, "btnNew").PerformClick();   // its options dialog is answered OK below
+                                during = f.md.streamLineEngine.strlTools.Count;
+                                DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
+                            });
+                        }
+                        else if (form.Modal && form.GetType().Name != "StreamLineToolsCustomizeFormDerived") form.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                Click("mnuCustomizeModelingStreamLineTools");
+            }
+            Assert.Equal(count + 1, during);
+            Assert.Equal(count, f.md.streamLineEngine.strlTools.Count);
+        }
     }
 }
