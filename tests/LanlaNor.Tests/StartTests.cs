@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -11,10 +12,16 @@ namespace LanlaNor.Tests
     /// window shown (its Load runs the graphic window's start-up), the set-up that needs the
     /// devices, a first frame and the user's initial settings; a file from the command line is
     /// handed over as StartForm hands it. The user setting files that an earlier close saved are
-    /// removed first unless keepUserSettings, so every test starts from the same settings.
+    /// removed first unless keepUserSettings, so every test starts from the same settings. The
+    /// settings and the library live under a temporary ApplicationData folder, not the user's.
     /// </summary>
     public static class Designer
     {
+        static Designer()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "lanlanor_tests_" + Guid.NewGuid().ToString("N")));
+        }
+
         public static AnimationDesignForm Start(string startupFileName = null, bool keepUserSettings = false)
         {
             string settings = AnimationDesignForm.GetCustomSettinsFolderPath() + "\\";
