@@ -400,6 +400,15 @@ namespace LanlaNor.AnimationDesign
 			this.graphicWindow.presentTargets.Add(new AbstractGraphicWindow.PresentTarget(this.graphicWindow, this.panel3, 2));
 			this.graphicWindow.presentTargets.Add(new AbstractGraphicWindow.PresentTarget(this.graphicWindow, this.panel4, 3));
 			this.viewPortLayoutManager = new ViewPortLayoutManager(this);
+			// Each User Tools panel holds its user tool window, kept in panel order.
+			foreach (DockPanel dp in this.userToolWindowDockPanels)
+			{
+				UserToolWindowControl userToolWindowControl = new UserToolWindowControl(this);
+				userToolWindowControl.Dock = DockStyle.Fill;
+				dp.ControlContainer.Controls.Add(userToolWindowControl);
+				userToolWindowControl.dockPanel = dp;
+				this.userToolWindowControls.Add(userToolWindowControl);
+			}
 			((AnimationDesignGraphicWindow)this.graphicWindow).DoStuffAfterConstruction();
 
 			this.undoRedoControl = new UndoRedoControl(this.graphicWindow);

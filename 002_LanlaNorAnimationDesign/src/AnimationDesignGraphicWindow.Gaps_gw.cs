@@ -841,10 +841,11 @@ namespace LanlaNor.AnimationDesign
             this.UpdateAllViews();
         }
 
-        /// <summary>Saves every user setting file: preferences, hotkeys, radial menus, the custom settings, tool texts, hot tools lists and the material library.</summary>
+        /// <summary>Saves every user setting file: preferences, hotkeys, radial menus, user tool windows, the custom settings, tool texts, hot tools lists and the material library.</summary>
         public void SaveSettings()
         {
             SavePreferenceSettings();
+            SaveUserButtonToolSettings();
             SaveHotKeySettings();
             SaveRadialMenuSettings();
             SaveCustomSettingsXml();
@@ -1522,6 +1523,37 @@ namespace LanlaNor.AnimationDesign
                 {
                     ((UserToolWindowControl)windows[i]).ApplyUserButtonToolSettings(i, ds, colorSettingsMovedToDifferentFile);
                 }
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    MessageBox.Show(e.ToString());
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes every user tool window (window i as the rows of window i) to the user button tool
+        /// settings file that ApplyUserButtonToolSettings reads, when a button setting changed
+        /// since the last load or save.
+        /// </summary>
+        private void SaveUserButtonToolSettings()
+        {
+            if (!UserToolWindowControl.ButtonSettingChanged)
+            {
+                return;
+            }
+            try
+            {
+                DataSet ds = new DataSet();
+                ArrayList windows = ((AnimationDesignForm)this.mainForm).userToolWindowControls;
+                for (int i = 0; i < windows.Count; i++)
+                {
+                    ((UserToolWindowControl)windows[i]).SaveUserButtonToolSettings(i, ds);
+                }
+                using (FileStream fs = File.Create(GetUserButtonToolSettingsFileName())) ds.WriteXml(fs, XmlWriteMode.WriteSchema);
+                UserToolWindowControl.ButtonSettingChanged = false;
             }
             catch (Exception e)
             {

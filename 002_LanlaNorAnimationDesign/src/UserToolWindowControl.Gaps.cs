@@ -9,6 +9,22 @@ namespace LanlaNor.AnimationDesign
     {
         public AnimationDesignGraphicWindow graphicWindow;
 
+        public UserToolWindowControl()
+        {
+        }
+
+        /// <summary>
+        /// A user tool window of the designer's form: a right click on its empty space opens the
+        /// customization menu, as one on its dock panel does.
+        /// </summary>
+        public UserToolWindowControl(AnimationDesignForm mainForm)
+        {
+            this.mainForm = mainForm;
+            mainForm_Static = mainForm;
+            this.graphicWindow = (AnimationDesignGraphicWindow)mainForm.graphicWindow;
+            this.MouseDown += new MouseEventHandler(dockPane_MouseDown);
+        }
+
         /// <summary>Text that, typed as a button's text, makes it a plain button with no text and no image.</summary>
         public static string SpecailText = "<blank>";
         /// <summary>The context menu items that open a submenu.</summary>

@@ -969,6 +969,33 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
+        /// Adds this window, its groups and buttons to ds in the saved-settings form
+        /// ApplyUserButtonToolSettings reads back: the export tables under the names
+        /// "WindowTable", "GroupTable" and "ButtonTable", each row marked with windowIndex in
+        /// "Window", and the current colour scheme's images as "Image", "ImageChecked", "ImageHover".
+        /// </summary>
+        public void SaveUserButtonToolSettings(int windowIndex, DataSet ds)
+        {
+            using (DataSet exported = ExportGroups(this, toolGroups, true))
+            {
+                string[] names = { "WindowTable", "GroupTable", "ButtonTable" };
+                DataTable[] tables = { exported.Tables[WindowTableExportName], exported.Tables[GroupTableExportName], exported.Tables[ButtonTableExportName] };
+                for (int t = 0; t < 3; t++)
+                {
+                    tables[t].TableName = names[t];
+                    tables[t].Columns.Add(new DataColumn("Window", typeof(int)));
+                    foreach (DataRow row in tables[t].Rows) row["Window"] = windowIndex;
+                }
+                foreach (string column in new string[] { "Image", "ImageChecked", "ImageHover" })
+                {
+                    DataColumn schemeColumn = tables[2].Columns[column + AnimationDesignGraphicWindow.preferenceColorScheme];
+                    if (schemeColumn != null) schemeColumn.ColumnName = column;
+                }
+                foreach (DataTable table in tables) ds.Merge(table);
+            }
+        }
+
+        /// <summary>
         /// The bytes of one of the button's images for a colour scheme, kind 0 normal, 1 checked,
         /// 2 hover. The current scheme takes the image the button holds (PNG); other schemes take
         /// the image saved for the button in that scheme's colours-and-fonts table. DBNull when

@@ -171,6 +171,27 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void AButtonAddedInAUserToolWindowIsThereAfterTheNextStart()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                UserToolWindowControl tools = (UserToolWindowControl)form.userToolWindowControls[0];
+                Mouse(tools, "OnMouseDown", MouseButtons.Right, new Vector2(20, 20));   // its customization menu, Add Button > 1
+                ((ToolStripMenuItem)typeof(UserToolWindowControl).GetField("add1BtnToolStripMenuItem", Any).GetValue(tools)).PerformClick();
+                form.Close();
+
+                form = Designer.Start(keepUserSettings: true);
+                tools = (UserToolWindowControl)form.userToolWindowControls[0];
+                Assert.Single(((UserToolWindowControl.ToolGroup)Assert.Single(tools.toolGroups.Cast<object>())).toolBtns.Cast<object>());
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void ClickInAViewportSelectsAnObjectAndMarqueeOrFenceItsFaces()
         {
             AnimationDesignForm form = Designer.Start();
