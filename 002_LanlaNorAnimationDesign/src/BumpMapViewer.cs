@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 
 
@@ -36,15 +37,16 @@ namespace LanlaNor.AnimationDesign
 				this.mouseUpCursor = this.normalCursor;
 				this.RenderTarget.Cursor = this.normalCursor;
 
+				// The cursor files ship with the program, where the designer reads them too.
 				this.rotateViewCursor = new Cursor(
-						AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\AnimationDesign" +
-						"\\Cursors\\rotationViewCursor.cur");
+						Path.Combine(AbstractGraphicWindow.ApplicationFolderPath, "Media", "AnimationDesign",
+						"Cursors", "rotationViewCursor.cur"));
 				this.panViewCursor = new Cursor(
-						AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\AnimationDesign" +
-						"\\Cursors\\panViewCursor.cur");
+						Path.Combine(AbstractGraphicWindow.ApplicationFolderPath, "Media", "AnimationDesign",
+						"Cursors", "panViewCursor.cur"));
 				this.zoomViewCursor = new Cursor(
-						AbstractGraphicWindow.ApplicationFolderPathData + "\\Media\\AnimationDesign" +
-						"\\Cursors\\zoomViewCursor.cur");
+						Path.Combine(AbstractGraphicWindow.ApplicationFolderPath, "Media", "AnimationDesign",
+						"Cursors", "zoomViewCursor.cur"));
 				this.floor = new Floor(this);
 			}
 

@@ -207,10 +207,10 @@ namespace LanlaNor
             return FromRows(x, y, z, Vector3.Zero);
         }
 
-        /// <summary>A rotation whose Z axis looks along dir (billboards and arrows).</summary>
+        /// <summary>A rotation whose X axis looks along dir (the light tool's arrows, and its circle drawn in the YZ plane).</summary>
         public static Matrix CreateDirectionalMatrix(Vector3 dir)
         {
-            return BuildMatrixFromZAxis(dir);
+            return BuildMatrixFromXAxis(dir);
         }
 
         private static Quaternion RotationOf(Matrix m)

@@ -105,7 +105,7 @@ namespace LanlaNor
 			{
 				try
 				{
-					Mesh mesh = Mesh.FromFile(graphicWindow.device, AbstractGraphicWindow.ApplicationFolderPath + "\\Media\\AnimationDesign\\swingArrow.x", MeshFlags.Managed);
+					Mesh mesh = Mesh.FromFile(graphicWindow.device, Path.Combine(AbstractGraphicWindow.ApplicationFolderPath, "Media", "AnimationDesign", "swingArrow.x"), MeshFlags.Managed);
 					// The file's vertices are read as position-normal-texture and copied without
 					// the texture coordinates, to match the layout used when drawing.
 					CustomVertex.PositionNormalTextured[] array = new CustomVertex.PositionNormalTextured[mesh.VertexCount];

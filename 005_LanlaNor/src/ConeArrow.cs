@@ -41,7 +41,7 @@ namespace LanlaNor
 			{
 				try
 				{
-					Mesh mesh = Mesh.FromFile(this.graphicWindow.device, AbstractGraphicWindow.ApplicationFolderPath + "\\Media\\Character\\Mis\\lightArrow.x", MeshFlags.Managed);
+					Mesh mesh = Mesh.FromFile(this.graphicWindow.device, Path.Combine(AbstractGraphicWindow.ApplicationFolderPath, "Media", "Character", "Mis", "lightArrow.x"), MeshFlags.Managed);
 					DataStream dataStream = mesh.LockVertexBuffer(LockFlags.None);
 					dataStream.Seek(0L, SeekOrigin.Begin);
 					CustomVertex.PositionNormalTextured[] array = new CustomVertex.PositionNormalTextured[mesh.VertexCount];
