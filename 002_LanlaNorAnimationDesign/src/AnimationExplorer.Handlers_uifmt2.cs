@@ -323,7 +323,7 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
-		/// Creates a standard shape (box, sphere or cylinder) with the modeler's builders, as a new
+		/// Creates a standard shape (box, sphere, cylinder, n-gon, torus or text) with the modeler's builders, as a new
 		/// character of the given object type in the selected group, or with asSkin as a new skin of
 		/// the selected character. The shape goes through a temporary X file like an import.
 		/// </summary>
@@ -346,6 +346,9 @@ namespace LanlaNor.AnimationDesign
 					CreateCylinderOp.CreateComponentStatic(modelDesigner, false, false, false, 1f, 1f, 2f, 24, 1, 1, out component, out materials);
 				ch = CharacterHolder.CreateCharacter(modelDesigner, shapeName, component, null, materials, false, false, false);
 			}
+			else if (shapeName == "Polygon" || shapeName == "Torus" || shapeName == "Text")
+				ch = (shapeName == "Polygon" ? (CreateBasicObjectOp)modelDesigner.createNGonOp
+					: shapeName == "Torus" ? (CreateBasicObjectOp)modelDesigner.createTorusOp : modelDesigner.createTextOp).CreateDetached(shapeName);
 			if (ch == null)
 			{
 				MessageBox.Show("A " + shapeName + " shape cannot be created here.");
@@ -355,6 +358,10 @@ namespace LanlaNor.AnimationDesign
 			string xFile = Path.Combine(Path.GetTempPath(), shapeName + ".x");
 			try
 			{
+				// the frames keep the built meshes only while exporting to X
+				ch.exportingToXNew = true;
+				foreach (BaseComponent component in ch.components)
+					component.UpdateMesh(window);
 				AnimationStorer.SaveHierarchyToXFile(window.device, xFile, ch.CharacterObject.frameRoot, SlimDX.Direct3D9.XFileFormat.Text, null);
 			}
 			finally

@@ -285,6 +285,15 @@ namespace LanlaNor.AnimationDesign
             CreateComponent(component, materials, final);
         }
 
+        /// <summary>Builds the object from the panel's current parameters without adding it to the scene.</summary>
+        public CharacterHolder CreateDetached(string name)
+        {
+            Component component;
+            ArrayList materials;
+            CreateComponent(true, out component, out materials);
+            return CharacterHolder.CreateCharacter(modelDesigner, name, component, null, materials, false, false, false);
+        }
+
         protected virtual void AddCharacterIntoDesigner(CharacterHolder character)
         {
             CharacterHolder.AddCharacterIntoDesigner(modelDesigner, character);

@@ -192,30 +192,38 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
-        /// In animation design the library is the Animation Explorer: a box object made there
-        /// through its items and picked with its Select button is added to the scene.
+        /// In animation design the library is the Animation Explorer: shapes made there through
+        /// its Create object > Shape items are stored in the group, and one picked with its Select
+        /// button is added to the scene with its mesh.
         /// </summary>
         [Fact]
         public void AnimationExplorerAddsLibraryObjectToScene()
         {
             AnimationDesignForm designForm = Designer.Start();
             Click(designForm, "menuItemAnimationDesign");
+            string[] stored = null;
             When(f => f is AnimationExplorer, f =>
             {
                 AnimationExplorer explorer = (AnimationExplorer)f;
-                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox", "mnuPolygon", "mnuTorus", "mnuText" })
                 {
                     if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    if (item.StartsWith("mnu")) explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0];
                     Click(explorer, item);
                 }
-                explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                TreeNode group = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0];
+                stored = group.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                explorer.treeViewCharacter.SelectedNode = group.LastNode;
                 ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
             });
             Click(designForm, "mnuOpenObjectLibrary");
             ThrowFailure();
             object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
             designForm.Close();
-            Assert.Equal("Box", ((Character)Assert.Single(added)).characterName);
+            Assert.Equal(new[] { "Box", "Polygon", "Text", "Torus" }, stored);
+            Character torus = (Character)Assert.Single(added);
+            Assert.Equal("Torus", torus.characterName);
+            Assert.True(((SlimDX.Direct3D9.Frame)torus.frameRoot.FirstChild).MeshContainer.MeshData.Mesh.VertexCount > 0);
         }
 
         const string WavingArm = @"xof 0303txt 0032
