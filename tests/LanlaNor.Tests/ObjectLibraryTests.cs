@@ -218,6 +218,54 @@ namespace LanlaNor.Tests
             Assert.Equal("Box", ((Character)Assert.Single(added)).characterName);
         }
 
+        /// <summary>
+        /// Create object > Terrain > From image file in the Animation Explorer: the terrain built
+        /// from a height image lists in the group and its Select button adds it to the scene.
+        /// </summary>
+        [Fact]
+        public void AnimationExplorerTerrainFromImageLoadsIntoScene()
+        {
+            string image = Path.Combine(root, "hills.png");
+            using (Bitmap bitmap = new Bitmap(8, 8))
+            {
+                bitmap.SetPixel(4, 4, Color.White);
+                bitmap.Save(image);
+            }
+            AnimationDesignForm designForm = Designer.Start();
+            Click(designForm, "menuItemAnimationDesign");
+            string[] names = null;
+            When(f => f is AnimationExplorer, f =>
+            {
+                AnimationExplorer explorer = (AnimationExplorer)f;
+                try
+                {
+                    foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup" })
+                    {
+                        if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                        Click(explorer, item);
+                    }
+                    explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    PickFile(image);
+                    Click(explorer, "menuItemTVCCreateTerrainCharacterFromImage");
+                    names = Names(explorer.treeViewCharacter);
+                    explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                    ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
+                }
+                catch
+                {
+                    f.Close();
+                    throw;
+                }
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+            object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
+            designForm.Close();
+            Assert.Contains(names, n => n.EndsWith("/terrain"));
+            TerrainCharacter terrain = Assert.IsType<TerrainCharacter>(Assert.Single(added));
+            Assert.Equal(51 * 51, terrain.numVertices);
+        }
+
         const string WavingArm = @"xof 0303txt 0032
 Frame Root {
  FrameTransformMatrix { 1,0,0,0, 0,1,0,0, 0,0,1,0, 0,0,0,1;; }
