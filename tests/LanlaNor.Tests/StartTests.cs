@@ -17,13 +17,12 @@ namespace LanlaNor.Tests
     /// </summary>
     public static class Designer
     {
-        static Designer()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "lanlanor_tests_" + Guid.NewGuid().ToString("N")));
-        }
+        static readonly string config = Path.Combine(Path.GetTempPath(), "lanlanor_tests_" + Guid.NewGuid().ToString("N"));
 
         public static AnimationDesignForm Start(string startupFileName = null, bool keepUserSettings = false)
         {
+            // a test's own temporary store (XDG_CONFIG_HOME) is kept; else this run's folder
+            if (Environment.GetEnvironmentVariable("XDG_CONFIG_HOME") == null) Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             string settings = AnimationDesignForm.GetCustomSettinsFolderPath() + "\\";
             if (!keepUserSettings && Directory.Exists(Path.GetDirectoryName(settings)))
             {
