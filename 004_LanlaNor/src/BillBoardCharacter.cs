@@ -280,17 +280,8 @@ namespace LanlaNor {
 			}
 			return base.InitializeCharacter(device);
 		}
-		/// <summary>
-		/// No mesh is loaded: the bill board is built on the device. Only a root bone frame with an
-		/// identity transform is made, as the sound container does.
-		/// </summary>
 		protected override void CreateAnimation(string file) {
-			frameRoot = new FrameDerived();
-			frameRoot.character = this;
-			frameRoot.isBoneFrame = true;
-			frameRoot.Name = FrameRootDefaultName;
-			frameRoot.TransformationMatrix = SlimDX.Matrix.Identity;
-			frameRoot.TransformMatrixPrev = frameRoot.TransformationMatrix;
+			CreateIdentityRootBoneFrame();
 		}
 
 		protected override void RestoreDeviceObjects(object sender, System.EventArgs e) {

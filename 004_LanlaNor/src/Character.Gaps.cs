@@ -23,5 +23,19 @@ namespace LanlaNor
 		/// <summary>One flag per face of textureBakingMesh: whether the baking pass draws it.</summary>
 		public bool[] faceDrawStates;
 		#endregion
+
+		/// <summary>
+		/// The root of a character that loads no mesh (its body is built on the device): a bone
+		/// frame with an identity transform, as the sound container makes it.
+		/// </summary>
+		protected void CreateIdentityRootBoneFrame()
+		{
+			frameRoot = new FrameDerived();
+			frameRoot.character = this;
+			frameRoot.isBoneFrame = true;
+			frameRoot.Name = FrameRootDefaultName;
+			frameRoot.TransformationMatrix = SlimDX.Matrix.Identity;
+			frameRoot.TransformMatrixPrev = frameRoot.TransformationMatrix;
+		}
 	}
 }

@@ -736,18 +736,9 @@ namespace LanlaNor
 			CreateFlagNodesAndSprings(false); 
 			return base.InitializeCharacter(device, isImportingCharacter);
 		}
-		/// <summary>
-		/// No mesh is loaded: the flag cloth is built on the device. Only a root bone frame with an
-		/// identity transform is made, as the sound container does.
-		/// </summary>
 		protected override void CreateAnimation(string file)
 		{
-			frameRoot = new FrameDerived();
-			frameRoot.character = this;
-			frameRoot.isBoneFrame = true;
-			frameRoot.Name = FrameRootDefaultName;
-			frameRoot.TransformationMatrix = SlimDX.Matrix.Identity;
-			frameRoot.TransformMatrixPrev = frameRoot.TransformationMatrix;
+			CreateIdentityRootBoneFrame();
 		}
 		public override ArrayList GetAnimationTextureHoldingFrames()
 		{

@@ -375,18 +375,9 @@ namespace LanlaNor
 		#endregion
 
 		#region CreateAnimation
-		/// <summary>
-		/// No mesh is loaded: the sky box is built on the device. Only a root bone frame with an
-		/// identity transform is made, as the sound container does.
-		/// </summary>
 		protected override void CreateAnimation(string file)
 		{
-			frameRoot = new FrameDerived();
-			frameRoot.character = this;
-			frameRoot.isBoneFrame = true;
-			frameRoot.Name = FrameRootDefaultName;
-			frameRoot.TransformationMatrix = SlimDX.Matrix.Identity;
-			frameRoot.TransformMatrixPrev = frameRoot.TransformationMatrix;
+			CreateIdentityRootBoneFrame();
 		}
 		#endregion
 		

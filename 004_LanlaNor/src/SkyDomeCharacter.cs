@@ -143,18 +143,9 @@ namespace LanlaNor
 		{
 		}
 
-		/// <summary>
-		/// No mesh is loaded: the sky dome is built on the device. Only a root bone frame with an
-		/// identity transform is made, as the sound container does.
-		/// </summary>
 		protected override void CreateAnimation(string file)
 		{
-			frameRoot = new FrameDerived();
-			frameRoot.character = this;
-			frameRoot.isBoneFrame = true;
-			frameRoot.Name = FrameRootDefaultName;
-			frameRoot.TransformationMatrix = SlimDX.Matrix.Identity;
-			frameRoot.TransformMatrixPrev = frameRoot.TransformationMatrix;
+			CreateIdentityRootBoneFrame();
 		}
 
 		protected override float SetBoneLength(FrameDerived frame, float boneLength, float boneWidth)

@@ -876,18 +876,9 @@ namespace LanlaNor
             base.ChangeCharacterSkin(characterWithNewSkin);
         }
 
-        /// <summary>
-        /// No mesh is loaded: the water surface is built on the device. Only a root bone frame with
-        /// an identity transform is made, as the sound container does.
-        /// </summary>
         protected override void CreateAnimation(string file)
         {
-            frameRoot = new FrameDerived();
-            frameRoot.character = this;
-            frameRoot.isBoneFrame = true;
-            frameRoot.Name = FrameRootDefaultName;
-            frameRoot.TransformationMatrix = SlimDX.Matrix.Identity;
-            frameRoot.TransformMatrixPrev = frameRoot.TransformationMatrix;
+            CreateIdentityRootBoneFrame();
         }
 
         protected override void RestoreDeviceObjects(object sender, EventArgs e)
