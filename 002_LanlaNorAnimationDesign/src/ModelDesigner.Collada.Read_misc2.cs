@@ -238,8 +238,8 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// Reads the .dae file, asks for the import options on it and stores its model in
-            /// the library group as a model of the given type, under a name unique against
-            /// existingNames (the root node's name when it has one). True when it was stored.
+            /// the library group as a model of the given type, under characterName, which the
+            /// caller made unique in the group and selects afterwards. True when it was stored.
             /// </summary>
             public bool ImportCollada(FrontOperationForm parentForm, string fileName, string typeName, System.Data.DataSet dsCharacterList,
                 string studioName, string projectName, string groupName, string characterName, ArrayList existingNames)
@@ -260,7 +260,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     return false;
                 }
-                return AnimationStorer.SaveCharacterHolder(dsCharacterList, characterHolder, null, studioName, projectName, groupName, name, typeName, -1);
+                return AnimationStorer.SaveCharacterHolder(dsCharacterList, characterHolder, null, studioName, projectName, groupName, characterName, typeName, -1);
             }
         }
     }

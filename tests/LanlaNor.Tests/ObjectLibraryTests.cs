@@ -171,7 +171,7 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 4, 1 }, new[] { mesh.totalNumVertexs, mesh.totalNumPolys });
         }
 
-        /// <summary>Import from > .dae and the options dialog's Import button store the model; the library stays open.</summary>
+        /// <summary>Import from > .dae and the options dialog's Import button store the model under its file name; the library stays open.</summary>
         [Fact]
         public void DaeImportsIntoLibraryThatStaysOpen()
         {
@@ -180,7 +180,7 @@ namespace LanlaNor.Tests
                 + "<source id=\"p\"><float_array id=\"a\" count=\"9\">0 0 0 1 0 0 0 1 0</float_array><technique_common><accessor source=\"#a\" count=\"3\" stride=\"3\">"
                 + "<param name=\"X\" type=\"float\"/><param name=\"Y\" type=\"float\"/><param name=\"Z\" type=\"float\"/></accessor></technique_common></source>"
                 + "<vertices id=\"v\"><input semantic=\"POSITION\" source=\"#p\"/></vertices><triangles count=\"1\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><p>0 1 2</p></triangles>"
-                + "</mesh></geometry></library_geometries><library_visual_scenes><visual_scene id=\"s\"><node id=\"tri\" name=\"tri\"><instance_geometry url=\"#g\"/></node></visual_scene></library_visual_scenes>"
+                + "</mesh></geometry></library_geometries><library_visual_scenes><visual_scene id=\"s\"><node id=\"n\" name=\"n\"><instance_geometry url=\"#g\"/></node></visual_scene></library_visual_scenes>"
                 + "<scene><instance_visual_scene url=\"#s\"/></scene></COLLADA>");
             AnimationDesignForm designForm = Designer.Start();
             string[] names = null;
