@@ -122,7 +122,10 @@ namespace LanlaNor.AnimationDesign
             if (this.randomMoveControl == null)
             {
                 this.randomMoveControl = new RandomMoveControl(mainForm, mainForm.bodyModControl);
+                this.randomMoveControl.nTxtPairRadius.onValueChanged = new NTxtUnitPair.OnValueChanged(this.OnRandomMoveAmountChanged);
+                this.randomMoveControl.onInitializeTubeRadiusValue = new RandomMoveControl.OnInitializeTubeRadiusValue(this.OnInitializeRandomMoveAmount);
             }
+            this.randomMoveRecord = null;
             OpenToolPanel(this.randomMoveControl, "Random Move", ObjectMode.vertex);
         }
 

@@ -104,8 +104,14 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Gives, for the selected vertices of one mesh, the function from a world position to its new one.</summary>
         private delegate Func<BaseVertex, Vector3, Vector3> VertexMapping(Component mesh, ArrayList verts);
 
-        /// <summary>Moves the selected vertices of the selected editable meshes through a mapping of world positions, as one undo step.</summary>
-        private void TransformSelectedVertices(string description, VertexMapping mapping)
+        /// <summary>Moves the selected vertices of the selected editable meshes through a mapping of world positions, as one undo step (returned; null when nothing moved).</summary>
+        private UndoRedoManager.Record TransformSelectedVertices(string description, VertexMapping mapping)
+        {
+            return TransformSelectedVertices(description, mapping, true);
+        }
+
+        /// <summary>As above; with newUndoStep false the move joins the last undo step, which keeps the state from before both.</summary>
+        private UndoRedoManager.Record TransformSelectedVertices(string description, VertexMapping mapping, bool newUndoStep)
         {
             ArrayList chs = new ArrayList(), comsOfChs = new ArrayList(), vertsOfChs = new ArrayList();
             foreach (CharacterHolder ch in AllSelectedEditableMeshCharacters)
@@ -134,9 +140,9 @@ namespace LanlaNor.AnimationDesign
             }
             if (chs.Count == 0)
             {
-                return;
+                return null;
             }
-            undoRedoManager.CreateTemperaryVertexPositionRecord(description, chs, comsOfChs, null, vertsOfChs, false);
+            UndoRedoManager.Record record = undoRedoManager.CreateTemperaryVertexPositionRecord(description, chs, comsOfChs, null, vertsOfChs, false);
             try
             {
                 for (int i = 0; i < chs.Count; i++)
@@ -173,7 +179,14 @@ namespace LanlaNor.AnimationDesign
                     }
                     ((CharacterHolder)chs[i]).ComputeProfileData();
                 }
-                undoRedoManager.ConfirmTemperaryKey();
+                if (newUndoStep)
+                {
+                    undoRedoManager.ConfirmTemperaryKey();
+                }
+                else
+                {
+                    undoRedoManager.ClearTemporaryKey();
+                }
             }
             catch (Exception ex)
             {
@@ -182,9 +195,11 @@ namespace LanlaNor.AnimationDesign
                     MessageBox.Show(ex.ToString());
                 }
                 undoRedoManager.RecoverFromTemperaryKey();
+                record = null;
             }
             changeFlags.selectionChanged = true;
             graphicWindow.UpdateAllViews();
+            return record;
         }
 
         public void MoveByLastMeasurement() { MoveByLastMeasurement(true, true, true, false, "Move By Last Measurement"); }

@@ -167,6 +167,37 @@ namespace LanlaNor.Tests
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).X == -50f).Length);
         }
 
+        /// <summary>
+        /// An amount typed in Random Move's panel moves the selected (top) vertices by up to it and no other; a second
+        /// amount scales that same move, and one undo puts them back.
+        /// </summary>
+        [Fact]
+        public void RandomMoveMovesOnlyTheSelectedVerticesAsOneUndoStep()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.vertex);
+            c.MergeVertexSelection(new ArrayList(Array.FindAll(c.ar_Vertexs, v => Meshes.Pos(v).Y == 50f)), ModelDesigner.SelectionOperator.replace);
+            Vector3[] before = Array.ConvertAll(c.ar_Vertexs, v => Meshes.Pos(v));
+            Click("mnuRandomMoveVertex");
+            NumericalTextBox ntxt = DesignerFixture.Field<RandomMoveControl>(f.md, "randomMoveControl").nTxtPairRadius.ntxt;
+            Func<float, Vector3[]> type = amount =>
+            {
+                ntxt.txt.Text = My3DUtil.ConvertFloatValueToUnitString(amount, -1);
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ntxt.txt, new object[] { new KeyEventArgs(Keys.Return) });
+                return Array.ConvertAll(Current.ar_Vertexs, v => Meshes.Pos(v));
+            };
+            Vector3[] at5 = type(5f), at10 = type(10f);
+            Click("mnuRandomMoveVertex");
+            for (int i = 0; i < before.Length; i++)
+            {
+                float d = Vector3.Distance(before[i], at5[i]);
+                if (before[i].Y == 50f) Assert.InRange(d, 0.001f, 5f * (float)Math.Sqrt(3));
+                else Assert.Equal(0f, d);
+                Assert.Equal(0f, Vector3.Distance(at10[i] - before[i], 2 * (at5[i] - before[i])), 3);
+            }
+            f.md.Undo();
+            for (int i = 0; i < before.Length; i++) Assert.Equal(before[i], Meshes.Pos(Current.ar_Vertexs[i]));
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
