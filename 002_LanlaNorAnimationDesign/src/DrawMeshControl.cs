@@ -1858,6 +1858,8 @@ namespace LanlaNor.AnimationDesign
 			this.rdbDraw.TabIndex = 10;
 			this.rdbDraw.Text = "Draw";
 			this.rdbDraw.UseVisualStyleBackColor = false;
+			// Draw is the option the control starts in (the constructor's first handler run is for it)
+			this.rdbDraw.Checked = true;
 			this.rdbDraw.CheckedChanged += new System.EventHandler(this.rdbClose_CheckedChanged);
 			this.rdbDraw.Enter += new System.EventHandler(this.rdbMask_Enter);
 			// 

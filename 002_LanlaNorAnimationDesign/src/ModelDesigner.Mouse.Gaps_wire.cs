@@ -25,6 +25,8 @@ namespace LanlaNor.AnimationDesign
 
         public void OnMouseDown(object sender, MouseEventArgs e)
         {
+            // the draw-mesh tool takes the viewport's mouse while it runs (it blocks selection)
+            if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseDown(e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseDown(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps)
             {
@@ -36,12 +38,14 @@ namespace LanlaNor.AnimationDesign
 
         public void OnMouseMove(object sender, MouseEventArgs e)
         {
+            if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseMove(e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseMove(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseMove(sender, e);
         }
 
         public void OnMouseUp(object sender, MouseEventArgs e)
         {
+            if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseUp(e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseUp(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseUp(sender, e);
         }

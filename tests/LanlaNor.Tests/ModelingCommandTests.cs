@@ -3,6 +3,7 @@ using System.Collections;
 using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
+using SlimDX;
 using Xunit;
 
 namespace LanlaNor.Tests
@@ -144,6 +145,39 @@ namespace LanlaNor.Tests
             RunParams("P_Delete Selected Polygons", "true");
             Assert.Equal(new[] { 8, 12, 5 }, Counts(c));
             Assert.Equal(4, Meshes.OpenEdges(c));
+        }
+
+        /// <summary>Draw Mesh: three strokes each way over the viewport, then the option panel's convert button.</summary>
+        [Fact]
+        public void DrawMeshStrokesGridBecomesFourQuads()
+        {
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            Action<string, MouseButtons, Vector2> mouse = (name, b, q) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(view, new object[] { new MouseEventArgs(b, 1, (int)q.X, (int)q.Y, 0) });
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);   // with one mesh selected, the new polygons would join it
+            int before = f.md.AllCharacters.Count;
+            Click("mnuDrawMesh");
+            try
+            {
+                foreach (Vector2 dir in new[] { new Vector2(1, 0), new Vector2(0, 1) })
+                    for (int i = -1; i <= 1; i++)
+                    {
+                        Vector2 s = p + new Vector2(dir.Y, dir.X) * (60 * i) - dir * 100;
+                        mouse("OnMouseDown", MouseButtons.Left, s);
+                        for (int k = 1; k <= 20; k++) mouse("OnMouseMove", MouseButtons.Left, s + dir * (10 * k));
+                        mouse("OnMouseUp", MouseButtons.Left, s + dir * 200);
+                    }
+                f.md.streamLineEngine.drawMeshControl.btnConvertLinesToMesh.PerformClick();
+                Assert.Equal(before + 1, f.md.AllCharacters.Count);
+                Component c = (Component)f.md.CharacterCurrent.components[0];
+                Assert.Equal(new[] { 9, 12, 4 }, Counts(c));
+            }
+            finally
+            {
+                f.md.streamLineEngine.ExitBasicStreamLineTool();
+            }
         }
 
     }
