@@ -11,32 +11,40 @@ namespace LanlaNor.AnimationDesign
             public ModelDesigner modelDesigner;
 
             /// <summary>
-            /// Casts the world ray (projPt, projDir) into the Embree scene and returns the visible
-            /// polygon it hits first, with the hit point in world space; null when nothing is hit.
+            /// Casts the world ray (projPt, projDir) into the Embree scene of the retopo reference
+            /// objects (made on first use, and given the shown, unselected reference objects first)
+            /// and returns the visible polygon it hits first, with the hit point in world space;
+            /// null when nothing is hit.
             /// </summary>
             public Polygon DetectPolygonByEmbree(Vector3 projPt, Vector3 projDir, out Vector3 pt)
             {
                 pt = Vector3.Zero;
                 try
                 {
+                    if (EmbreeSample.Renderer.scene_Static_Retopo == null)
+                    {
+                        EmbreeSample.Renderer.CreateScene(Embree.RTC.device);
+                    }
+                    Util.ManageEmbreeInstances_Retopo(modelDesigner);
                     Vector3 dir = My3DUtil.NormalizeVector3(projDir);
                     object hitObject;
-                    int primitive;
-                    int geomId;
-                    int triIndex;
-                    EmbreeSample.Renderer.Trace(EmbreeSample.Renderer.scene_Static, projPt.X, projPt.Y, projPt.Z,
-                        dir.X, dir.Y, dir.Z, out hitObject, out primitive, out geomId, out triIndex, out float u, out float v, out float depth);
-                    if (hitObject != null && primitive > -1 && geomId > -1)
+                    int polyIndex;
+                    int faceIndex;
+                    int faceIndexInPoly;
+                    float hitX, hitY, hitZ;
+                    EmbreeSample.Renderer.Trace(EmbreeSample.Renderer.scene_Static_Retopo, projPt.X, projPt.Y, projPt.Z,
+                        dir.X, dir.Y, dir.Z, out hitObject, out polyIndex, out faceIndex, out faceIndexInPoly, out hitX, out hitY, out hitZ);
+                    if (hitObject != null && polyIndex > -1)
                     {
                         Component hit = (Component)hitObject;
-                        if (primitive < hit.ar_Polys.Length)
+                        if (polyIndex < hit.ar_Polys.Length)
                         {
-                            Polygon poly = (Polygon)hit.ar_Polys[primitive];
+                            Polygon poly = (Polygon)hit.ar_Polys[polyIndex];
                             if (poly == null || poly.hidden || poly.isolatedHidden)
                             {
                                 return null;
                             }
-                            pt = projPt + dir * depth;
+                            pt = new Vector3(hitX, hitY, hitZ);
                             return poly;
                         }
                     }
