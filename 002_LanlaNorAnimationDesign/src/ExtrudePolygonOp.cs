@@ -54,12 +54,29 @@ namespace LanlaNor.AnimationDesign
 
         #region options
 
-        /// <summary>True when both auto-weld and its snapping are on for this tool.</summary>
+        /// <summary>True when the Options menu turns both auto-weld and its snapping on, so push-pull is always on.</summary>
         public bool BothAutoWeldSnapEnabled
         {
             get
             {
-                return AutoWeldEnabled && AutoWeldSnapEnabled;
+                return modelDesigner.PolygonExtrusionAutoWeldEnabled && modelDesigner.PolygonExtrusionAutoWeldSnapEnabled;
+            }
+        }
+
+        /// <summary>The Options menu's setting, or push-pull: the panel's Push-Pull box or the Push-Pull tools (Ctrl+Alt toggles them).</summary>
+        protected override bool AutoWeldEnabled
+        {
+            get
+            {
+                return modelDesigner.PolygonExtrusionAutoWeldEnabled || Ctrl.PushPull || AutoWeldAutoWeldSnapAlways;
+            }
+        }
+
+        protected override bool AutoWeldSnapEnabled
+        {
+            get
+            {
+                return modelDesigner.PolygonExtrusionAutoWeldSnapEnabled || Ctrl.PushPull || AutoWeldAutoWeldSnapAlways;
             }
         }
 
@@ -201,6 +218,13 @@ namespace LanlaNor.AnimationDesign
         public override void OnTotalExtrudeAmountChanged()
         {
             Ctrl.nudPtxPairExtrude.Value = this.totalExtrudeAmount;
+        }
+
+        /// <summary>Push-pull forced on by the Push-Pull tools lasts while the tool is open.</summary>
+        public override void Exit()
+        {
+            AutoWeldAutoWeldSnapAlways = false;
+            base.Exit();
         }
 
         #endregion

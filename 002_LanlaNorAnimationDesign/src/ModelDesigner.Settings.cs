@@ -93,7 +93,7 @@ namespace LanlaNor.AnimationDesign
         // Modelling tool options.
         public static int EdgeDoubleLoopSlideConstraintStyle;
         public static int MinMouseMoveExtrusionThresholdSet;
-        public static int PolygonExtrusionAutoWeldThreshAngle;
+        public static int PolygonExtrusionAutoWeldThreshAngle = 30;
         public static float RelaxDefaultWeight;
         public static float RelaxLoopDefaultWeight;
         public static bool SurfaceAlignIsDefaultCircularize;

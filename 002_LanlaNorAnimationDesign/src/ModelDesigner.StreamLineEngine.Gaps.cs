@@ -171,6 +171,19 @@ namespace LanlaNor.AnimationDesign
                     ActivateStrlTool(FindBasicTool(idName));
             }
 
+            /// <summary>
+            /// Push-Pull is the polygon extrude tool with auto-weld and its snapping forced on
+            /// (BaseExtrudeOp.IsInPushPullMode) until the tool closes; the variant also welds
+            /// side faces that fold back over their neighbours (isOverlapVariant).
+            /// </summary>
+            private void ActivatePushPull(bool overlapVariant)
+            {
+                BaseExtrudeOp.isOverlapVariant = overlapVariant;
+                modelDesigner.extrudePolygonOp.AutoWeldAutoWeldSnapAlways = true;
+                if (modelDesigner.currentOperation != modelDesigner.extrudePolygonOp)
+                    modelDesigner.OpenPolygonExtrudeTool();
+            }
+
             public void FireStreamLineTool(StreamLineTool tool, RadialMenuUnit rmu)
             {
                 if (tool == null || !tool.enabled)
@@ -245,8 +258,8 @@ namespace LanlaNor.AnimationDesign
             public void ActivateChamferStreamLineTool() { ActivateTool("Chamfer"); }
             public void ActivateCutStreamLineTool() { ActivateTool("Cut"); }
             public void ActivateNormalMoveStreamLineTool() { ActivateTool("NormalMove"); }
-            public void ActivatePushPullStreamLineTool() { ActivateTool("PushPull"); }
-            public void ActivatePushPullOverlapStreamLineTool() { ActivateTool("PushPullOverlap"); }
+            public void ActivatePushPullStreamLineTool() { ActivatePushPull(false); }
+            public void ActivatePushPullOverlapStreamLineTool() { ActivatePushPull(true); }
             public void ActivateVertexSStreamLineTool() { ActivateTool("VertexS"); }
             public void ActivateVertexDStreamLineTool() { ActivateTool("VertexD"); }
             public void ActivateVertexGStreamLineTool() { ActivateTool("VertexG"); }

@@ -167,6 +167,23 @@ namespace LanlaNor.Tests
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).X == -50f).Length);
         }
 
+        /// <summary>Push-Pull opens the extrude tool with auto-weld and its snapping on; the panel's Extrude then pulls the top face up.</summary>
+        [Fact]
+        public void PushPullMenuPullsTheSelectedFaceInPushPullMode()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuPushPull");
+            Assert.True(f.md.extrudePolygonOp.IsInPushPullMode);
+            ExtrudePolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").extrudePolygonCtrl;
+            ctrl.nudPtxPairExtrude.Value = 20f;
+            ctrl.btnExtrude.PerformClick();
+            Assert.Equal(new[] { 12, 20, 10 }, Counts(Current));
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y > 50f).Length);
+            f.md.CloseCurrentOperation();
+            Assert.False(f.md.extrudePolygonOp.IsInPushPullMode);
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
