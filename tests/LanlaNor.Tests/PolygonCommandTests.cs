@@ -198,6 +198,23 @@ namespace LanlaNor.Tests
             for (int i = 0; i < before.Length; i++) Assert.Equal(before[i], Meshes.Pos(Current.ar_Vertexs[i]));
         }
 
+        /// <summary>Push-Pull opens the extrude tool with auto-weld and its snapping on; the panel's Extrude then pulls the top face up.</summary>
+        [Fact]
+        public void PushPullMenuPullsTheSelectedFaceInPushPullMode()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuPushPull");
+            Assert.True(f.md.extrudePolygonOp.IsInPushPullMode);
+            ExtrudePolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").extrudePolygonCtrl;
+            ctrl.nudPtxPairExtrude.Value = 20f;
+            ctrl.btnExtrude.PerformClick();
+            Assert.Equal(new[] { 12, 20, 10 }, Counts(Current));
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y > 50f).Length);
+            f.md.CloseCurrentOperation();
+            Assert.False(f.md.extrudePolygonOp.IsInPushPullMode);
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
