@@ -4,8 +4,9 @@ using System.Windows.Forms;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Viewport mouse events in model design: the current tool gets them first, then the click
-    /// selection and the marquee style in use (each is started on the press that begins a gesture).
+    /// Viewport mouse events in model design: a running StreamLine tool's channelled operation takes
+    /// them alone; else the current tool gets them first, then the click selection and the marquee
+    /// style in use (each is started on the press that begins a gesture).
     /// </summary>
     public partial class ModelDesigner : IVertexSelector
     {
@@ -25,6 +26,7 @@ namespace LanlaNor.AnimationDesign
 
         public void OnMouseDown(object sender, MouseEventArgs e)
         {
+            if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseDown(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseDown(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps)
             {
@@ -36,12 +38,14 @@ namespace LanlaNor.AnimationDesign
 
         public void OnMouseMove(object sender, MouseEventArgs e)
         {
+            if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseMove(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseMove(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseMove(sender, e);
         }
 
         public void OnMouseUp(object sender, MouseEventArgs e)
         {
+            if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseUp(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseUp(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseUp(sender, e);
         }

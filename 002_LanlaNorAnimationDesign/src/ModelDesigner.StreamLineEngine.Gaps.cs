@@ -124,6 +124,12 @@ namespace LanlaNor.AnimationDesign
                 get { return activatedStrlTool != null; }
             }
 
+            /// <summary>The operation the running tool hands its viewport strokes to: the tweak tool for Brushes and Local Tweak, else null.</summary>
+            public BaseModelingOperation ChanneledOperation
+            {
+                get { return IsToolOf(activatedStrlTool, "Brushes") || IsToolOf(activatedStrlTool, "LocalTweak") ? modelDesigner.tweakOp : null; }
+            }
+
             private static bool IsToolOf(StreamLineBasicTool tool, string idName)
             {
                 return tool != null && string.Equals(tool.idName, idName, StringComparison.OrdinalIgnoreCase);
@@ -159,6 +165,14 @@ namespace LanlaNor.AnimationDesign
                     DeactivateToolCore();
                 activatedStrlTool = tool;
                 ClearHighlightedItems();
+                if (ChanneledOperation != null)
+                    modelDesigner.tweakOp.SetAsChannelOperation();
+                // Brushes paint in the brush mode strBrushMode names; Local Tweak is the brush's move mode, the vertices under it following the cursor.
+                if (IsToolOf(tool, "Brushes"))
+                    modelDesigner.tweakOp.SetExternalCallSettings_Brush(false, strBrushMode == "pull", strBrushMode == "push", strBrushMode == "explode", strBrushMode == "cave",
+                        strBrushMode == "smooth", strBrushMode == "flatten", strBrushMode == "pinch", strBrushMode == "extend", strBrushMode == "move", strBrushMode == "morph", strBrushMode == "smoothUV");
+                else if (IsToolOf(tool, "LocalTweak"))
+                    modelDesigner.tweakOp.SetExternalCallSettings_Brush(false, false, false, false, false, false, false, false, false, true, false, false);
             }
 
             /// <summary>Fires the StreamLine tool with this id, or else starts the basic tool with it.</summary>
@@ -202,6 +216,8 @@ namespace LanlaNor.AnimationDesign
 
             public void DeactivateToolCore()
             {
+                if (ChanneledOperation != null)
+                    ChanneledOperation.ExitChannelOperation();
                 activatedStrlTool = null;
                 refContextItemStickyPoint = null;
                 modelDesigner.streamLineToolOptionControl.ExitShow();

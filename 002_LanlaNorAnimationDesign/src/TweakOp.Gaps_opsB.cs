@@ -309,6 +309,58 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
+        /// A left drag of a brush stroke paints at each cursor position it reaches; the paint waits
+        /// for Update, which a channelled brush call runs at once.
+        /// </summary>
+        public override void OnMouseMove(object sender, MouseEventArgs e)
+        {
+            if (!painting || e.Button != MouseButtons.Left)
+            {
+                return;
+            }
+            dragging = true;
+            paintWaiting = true;
+            paintPt = new System.Drawing.Point(e.X, e.Y);
+            if (isInChanneledOperationMode && externalCallBrushStyle)
+            {
+                this.Update();
+            }
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// Runs the waiting paint at paintPt. A paint at a point (a click) is a whole stroke: it
+        /// gets its undo key and the stroke's start records are released.
+        /// </summary>
+        public override void Update()
+        {
+            if (!paintWaiting)
+            {
+                return;
+            }
+            paintWaiting = false;
+            // The move mode sets the vertices off by the cursor's world move since the press.
+            AbstractGraphicWindow.CursorClerk clerk = graphicWindow.selectedPresentTarget.cursorClerk;
+            Vector3 cursorMove = clerk.GetCursorPtInWorldSpace(paintPt.X, paintPt.Y) - clerk.GetCursorPtInWorldSpace(LMBDownPt.X, LMBDownPt.Y);
+            if (PaintVertex(paintPt.X, paintPt.Y, 5.0f, false, cursorMove))
+            {
+                changed = true;
+            }
+            if (isPaintAtPoint)
+            {
+                isPaintAtPoint = false;
+                if (changed)
+                {
+                    changed = false;
+                    CreatePaintKey();
+                }
+                componentVertexPositionRecords = null;
+                polyCapturedOnStart = null;
+                polyCapturedOnStartSet = false;
+            }
+        }
+
+        /// <summary>
         /// A left press: the tweak mode picks the item under the cursor and starts the tweak of
         /// the selection; the brush modes start a stroke, with one position record per enabled
         /// component of the editable meshes, in the order PaintVertex reads them.

@@ -1049,7 +1049,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         // Move sets the position from the stored original plus the
                                         // drag offset, so the result does not drift across calls.
-                                        vp = Vector3.TransformCoordinate( v.vPos,component.frame.CombinedTransformationMatrix) + changeAmount * cursorMoveWD;
+                                        vp = Vector3.TransformCoordinate( v.vPos,component.frame.CombinedTransformationMatrix) + paintWeight * cursorMoveWD;
                                     }
                                 }
                                 else if(op == Mode.flatten)

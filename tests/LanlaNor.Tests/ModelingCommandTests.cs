@@ -80,6 +80,13 @@ namespace LanlaNor.Tests
             throw new InvalidOperationException(toolName);
         }
 
+        /// <summary>A mouse event as Windows Forms raises it on the control.</summary>
+        static void Mouse(Control c, string name, MouseButtons button, float x, float y)
+        {
+            typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(MouseEventArgs) }, null)
+                .Invoke(c, new object[] { new MouseEventArgs(button, name == "OnMouseMove" ? 0 : 1, (int)x, (int)y, 0) });
+        }
+
         static int[] Counts(Component c) { return new[] { c.totalNumVertexs, c.totalNumEdges, c.totalNumPolys }; }
 
         [Fact]
@@ -146,5 +153,42 @@ namespace LanlaNor.Tests
             Assert.Equal(4, Meshes.OpenEdges(c));
         }
 
+        /// <summary>
+        /// Starts the StreamLine tool by its menu item on a new sphere, the only one selected, and drags in the
+        /// viewport from (dx0, dy0) to (dx1, dy1) pixels off the sphere's centre; the number of
+        /// vertices moved.
+        /// </summary>
+        int StrokeOnSphere(string tool, int dx0, int dy0, int dx1, int dy1)
+        {
+            Click("mnuCreateSphere");
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            Component c = (Component)f.md.CharacterCurrent.components[0];
+            SlimDX.Vector3[] before = Array.ConvertAll(c.ar_Vertexs, v => Meshes.Pos(v));
+            f.form.Render();
+            SlimDX.Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(SlimDX.Vector3.Zero);
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Click(tool);
+            Mouse(view, "OnMouseDown", MouseButtons.Left, p.X + dx0, p.Y + dy0);
+            for (int i = 0; i <= 8; i++) Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + dx0 + (dx1 - dx0) * i / 8, p.Y + dy0 + (dy1 - dy0) * i / 8);
+            Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + dx1, p.Y + dy1);
+            f.md.streamLineEngine.ExitBasicStreamLineTool();
+            int moved = 0;
+            for (int i = 0; i < before.Length; i++) if (SlimDX.Vector3.Distance(before[i], Meshes.Pos(c.ar_Vertexs[i])) > 0.01f) moved++;
+            return moved;
+        }
+
+        [Fact]
+        public void BrushesStrokeAcrossTheSpherePullsItsVertices()
+        {
+            Assert.True(StrokeOnSphere("mnuBrushes", -20, 0, 20, 0) > 0);
+        }
+
+        /// <summary>Local Tweak is the brush's move mode: the vertices caught at the first step follow the drag.</summary>
+        [Fact]
+        public void LocalTweakDragCarriesTheVerticesUnderIt()
+        {
+            Assert.True(StrokeOnSphere("mnuLocalTweak", 0, 5, 0, -35) > 0);
+        }
     }
 }
