@@ -4,8 +4,9 @@ using System.Windows.Forms;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Viewport mouse events in model design: the current tool gets them first, then the click
-    /// selection and the marquee style in use (each is started on the press that begins a gesture).
+    /// Viewport mouse events in model design: a running StreamLine tool's channelled operation takes
+    /// them alone; else the current tool gets them first, then the click selection and the marquee
+    /// style in use (each is started on the press that begins a gesture).
     /// </summary>
     public partial class ModelDesigner : IVertexSelector
     {
@@ -27,6 +28,7 @@ namespace LanlaNor.AnimationDesign
         {
             // the draw-mesh tool takes the viewport's mouse while it runs (it blocks selection)
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseDown(e); return; }
+            if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseDown(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseDown(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps)
             {
@@ -39,6 +41,7 @@ namespace LanlaNor.AnimationDesign
         public void OnMouseMove(object sender, MouseEventArgs e)
         {
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseMove(e); return; }
+            if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseMove(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseMove(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseMove(sender, e);
         }
@@ -46,6 +49,7 @@ namespace LanlaNor.AnimationDesign
         public void OnMouseUp(object sender, MouseEventArgs e)
         {
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseUp(e); return; }
+            if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseUp(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseUp(sender, e);
             foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseUp(sender, e);
         }
