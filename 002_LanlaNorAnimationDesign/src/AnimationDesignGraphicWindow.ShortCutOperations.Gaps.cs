@@ -15,7 +15,7 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Adds every tool list to allTools: the window's lists, the modeling tool groups of the
-        /// shortcut tool manager, and one list holding the radial menus.
+        /// shortcut tool manager, the StreamLine tools, and one list holding the radial menus.
         /// </summary>
         public void RetrieveAllTools(ArrayList allTools)
         {
@@ -28,6 +28,11 @@ namespace LanlaNor.AnimationDesign
             {
                 foreach (ArrayList tools in modelDesigner.shortCutToolManager.ArExecutableTools)
                     allTools.Add(tools);
+            }
+            if (modelDesigner != null && modelDesigner.streamLineEngine != null)
+            {
+                // The StreamLine tools: their keys are saved and checked with the others'.
+                allTools.Add(modelDesigner.streamLineEngine.strlTools);
             }
             if (modelDesigner != null && modelDesigner.radialMenuManager != null)
             {

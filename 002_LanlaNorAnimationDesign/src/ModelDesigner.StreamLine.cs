@@ -791,9 +791,13 @@ namespace LanlaNor.AnimationDesign
                                 return (StreamLineBasicTool)this.node_tool_table[this.treeView1.SelectedNode];
                             }
 
-                            return null;
+                            return this.selectedToolOnClosing;
                         }
                     }
+
+                    // Mono's tree drops its selected node once the closed dialog's window is gone, so
+                    // the tool selected when it closed is kept for the caller.
+                    private StreamLineBasicTool selectedToolOnClosing;
 
                     private System.Windows.Forms.TreeNode mouseDownNodeSaved = null;
                     private DateTime mouseDownNodeSavedTime;
@@ -1153,6 +1157,7 @@ namespace LanlaNor.AnimationDesign
                     private void ModelingStreamLineBasicToolFormDerived_Closing(object sender, CancelEventArgs e)
                     {
                         StreamLineBasicTool t = this.SelectedTool;
+                        this.selectedToolOnClosing = t;
                         if (t != null)
                         {
                             toolGroupNamePrev = t.groupName;

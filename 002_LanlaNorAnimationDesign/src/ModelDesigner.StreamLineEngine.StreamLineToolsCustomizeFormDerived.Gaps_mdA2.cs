@@ -16,6 +16,8 @@ namespace LanlaNor.AnimationDesign
                     form.SelectToolOnOpen(tool);
                 }
                 form.saveStreamlineToolSettings = modelDesigner.SaveStreamLineToolSettings;
+                // New names and keys show in the other open customize forms.
+                form.onToolNameChanged = delegate { modelDesigner.graphicWindow.customizeFormManager.OnHotkeyChanged(); };
                 modelDesigner.graphicWindow.ShowDialog(form);
             }
 

@@ -90,9 +90,10 @@ namespace LanlaNor.AnimationDesign
             public bool[] options = new bool[NumOptions];
             public bool[] optionsInHold = new bool[NumOptions];
             public bool[] optionsOriginal = new bool[NumOptions];
-            public int[] mouseMappings = new int[NumMouseMappings];
-            public int[] mouseMappingsInHold = new int[NumMouseMappings];
-            public int[] mouseMappingsOriginal = new int[NumMouseMappings];
+            // Each button maps to itself (LMB, MMB, RMB, X1, X2) until remapped, as a reset sets it.
+            public int[] mouseMappings = { 0, 1, 2, 3, 4 };
+            public int[] mouseMappingsInHold = { 0, 1, 2, 3, 4 };
+            public int[] mouseMappingsOriginal = { 0, 1, 2, 3, 4 };
 
             /// <summary>The basic tools and user tools in use, and the names (being edited) they come from.</summary>
             public StreamLineBasicTool[] basicTools = new StreamLineBasicTool[NumBasicTools];
@@ -210,27 +211,31 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Fills the basic tool and user tool slots from the names being edited (or, with
-            /// fromInHold false, from the default names), looking the tools up among all the
-            /// tools of the window. A name that matches no tool leaves its slot empty.
+            /// Fills the basic tool and user tool slots from the names being edited, looking the
+            /// tools up among all the tools of the window. A name that matches no tool leaves its
+            /// slot empty. The settings form passes applying false after it set a slot's names (a
+            /// reset copies the default names into them first), and applying the settings passes
+            /// true; both read the names being edited.
             /// </summary>
-            public void SetUserToolFromSettings(bool setBasicTools, bool fromInHold)
+            public void SetUserToolFromSettings(bool setBasicTools, bool applying)
             {
                 ArrayList allTools = new ArrayList();
                 oz.RetrieveAllTools(allTools);
+                // The basic tools are listed in the engine's groups of them.
+                allTools.AddRange(modelDesigner.streamLineEngine.strlBasicTools);
                 if (setBasicTools)
                 {
                     for (int i = 0; i < NumBasicTools; i++)
                     {
-                        string g = fromInHold ? basicToolGroupNames[i] : basicToolGroupNamesOriginal[i];
-                        string n = fromInHold ? basicToolNames[i] : basicToolNamesOriginal[i];
+                        string g = basicToolGroupNames[i];
+                        string n = basicToolNames[i];
                         basicTools[i] = FindTool(allTools, g, n) as StreamLineBasicTool;
                     }
                 }
                 for (int i = 0; i < NumUserTools; i++)
                 {
-                    string g = fromInHold ? userActionToolGroupNames[i] : userActionToolGroupNamesOriginal[i];
-                    string n = fromInHold ? userActionToolIDNames[i] : userActionToolNamesOriginal[i];
+                    string g = userActionToolGroupNames[i];
+                    string n = userActionToolIDNames[i];
                     userTools[i] = FindTool(allTools, g, n) as ShortCutOperation;
                 }
             }
@@ -326,6 +331,9 @@ namespace LanlaNor.AnimationDesign
                 secondGroupName = savedSecondGroupName;
                 hotKeys = new ArrayList(savedHotKeys);
                 mouseButton = savedMouseButton;
+                // The settings being edited start again from the restored ones, so applying them
+                // after a cancel keeps what was restored.
+                PopulateCutomInHoldData();
             }
         }
 

@@ -141,5 +141,40 @@ namespace LanlaNor.Tests
             Assert.Equal(count + 1, during);
             Assert.Equal(count, f.md.streamLineEngine.strlTools.Count);
         }
+
+        [Fact]
+        public void StreamLineToolsOpensWithItsToolsAndSetHotkeyKeysTheSelectedOne()
+        {
+            ModelDesigner.StreamLineTool tool = (ModelDesigner.StreamLineTool)f.md.streamLineEngine.strlTools[0];
+            string text = null;
+            bool listed = false;
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form form in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+                        if (form.Modal && form.GetType().Name == "StreamLineToolsCustomizeFormDerived" && text == null)
+                        {
+                            text = string.Empty;
+                            form.BeginInvoke((MethodInvoker)delegate
+                            {
+                                TreeView tree = DesignerFixture.Field<TreeView>(form, "treeView1");
+                                TreeNode node = (TreeNode)DesignerFixture.Field<System.Collections.Hashtable>(form, "tool_node_table")[tool];
+                                listed = node != null && node.TreeView == tree;
+                                tree.SelectedNode = node;
+                                DesignerFixture.Field<Button>(form, "btnSetHotkey").PerformClick();   // J is pressed on its key layout below
+                                text = listed ? node.Text : "";
+                                DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
+                            });
+                        }
+                        else if (form is KeyLayoutFormDerived && form.DialogResult == DialogResult.None) DesignerFixture.Field<Button>(form, "btnJ").PerformClick();
+                        else if (form.Modal && form.GetType().Name != "StreamLineToolsCustomizeFormDerived") form.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                Click("mnuCustomizeModelingStreamLineTools");
+            }
+            Assert.True(listed);
+            Assert.EndsWith("J", text);
+        }
     }
 }
