@@ -408,6 +408,15 @@ namespace LanlaNor.AnimationDesign
             base.DoPostFullRender();
         }
 
+        /// <summary>Once per frame: the current operation of the design mode does its queued work.</summary>
+        protected override void FrameMove()
+        {
+            if (designMode == DesignMode.animtion)
+            { operationManager.Update(); }
+            else if (designMode == DesignMode.modelDesign && modelDesigner.currentOperation != null)
+            { modelDesigner.currentOperation.Update(); }
+        }
+
         void RenderViewSpinCircle()
         {
             // No spin circle is drawn when the viewport looks through a scene camera.

@@ -187,7 +187,7 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
-        /// Starts the StreamLine tool by its menu item on a new sphere, the only one selected, and drags in the
+        /// Starts the tool by its menu item on a new sphere, the only one selected, and drags in the
         /// viewport from (dx0, dy0) to (dx1, dy1) pixels off the sphere's centre; the number of
         /// vertices moved.
         /// </summary>
@@ -203,7 +203,11 @@ namespace LanlaNor.Tests
             Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
             Click(tool);
             Mouse(view, "OnMouseDown", MouseButtons.Left, p.X + dx0, p.Y + dy0);
-            for (int i = 0; i <= 8; i++) Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + dx0 + (dx1 - dx0) * i / 8, p.Y + dy0 + (dy1 - dy0) * i / 8);
+            for (int i = 0; i <= 8; i++)
+            {
+                Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + dx0 + (dx1 - dx0) * i / 8, p.Y + dy0 + (dy1 - dy0) * i / 8);
+                f.form.Render();   // a frame: the current tool's Update
+            }
             Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + dx1, p.Y + dy1);
             f.md.streamLineEngine.ExitBasicStreamLineTool();
             int moved = 0;
@@ -222,6 +226,13 @@ namespace LanlaNor.Tests
         public void LocalTweakDragCarriesTheVerticesUnderIt()
         {
             Assert.True(StrokeOnSphere("mnuLocalTweak", 0, 5, 0, -35) > 0);
+        }
+
+        /// <summary>Vertex > Sculpt: the tweak tool paints the waiting stroke point in each frame's Update.</summary>
+        [Fact]
+        public void SculptDragAcrossTheSphereMovesItsVertices()
+        {
+            Assert.True(StrokeOnSphere("mnuVertexTweak", -20, 0, 20, 0) > 0);
         }
     }
 }
