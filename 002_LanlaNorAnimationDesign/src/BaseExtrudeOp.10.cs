@@ -579,7 +579,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							// Welding can delete geometry, so only live, non-duplicate vertices
 							// and edges are queued for the smoothing update.
-							if (tVert.ContainedInComponent()
+							if (Vertex.ContainedInComponent(tVert)
 								&& !vertsToSetSmoothGroup_Weld.Contains(tVert))
 
 								vertsToSetSmoothGroup_Weld.Add(tVert);
@@ -588,7 +588,7 @@ namespace LanlaNor.AnimationDesign
 						// edges to set smooth group
 						foreach (Edge tEdge in arWeldEdgeOutput)
 						{
-							if (tEdge.ContainedInComponent()
+							if (Edge.ContainedInComponent(tEdge)
 								&& !edgesToSetSmoothGroup_Weld.Contains(tEdge))
 								edgesToSetSmoothGroup_Weld.Add(tEdge);
 						} // foreach

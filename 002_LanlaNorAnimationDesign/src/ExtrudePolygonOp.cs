@@ -25,6 +25,9 @@ namespace LanlaNor.AnimationDesign
 
         private Point ptxExtrudeMousePt;
         private bool updateInWait;
+        /// <summary>A viewport drag in progress and the cursor point of its last move.</summary>
+        private bool dragging;
+        private Point dragPt;
 
         ExtrudePolygonCtrl Ctrl
         {
@@ -429,8 +432,8 @@ namespace LanlaNor.AnimationDesign
             return false;
         }
 
-        /// <summary>Groups the selection, moves it by amount, bevels it and adds the segments.</summary>
-        bool BuildExtrusion(float amount, float bevelAmount, Vector3 dir)
+        /// <summary>Groups the selection and builds the extrusion in place.</summary>
+        bool StartExtrusion()
         {
             extrudeIndividualPoly = extrudeIndividualPolyInternal;
             ResetExtrusionState();
@@ -442,6 +445,16 @@ namespace LanlaNor.AnimationDesign
             foreach (ExtrudeUnit eu in extrudeUnits)
             {
                 eu.RecordVertexOriginalPositions();
+            }
+            return true;
+        }
+
+        /// <summary>Groups the selection, moves it by amount, bevels it and adds the segments.</summary>
+        bool BuildExtrusion(float amount, float bevelAmount, Vector3 dir)
+        {
+            if (!StartExtrusion())
+            {
+                return false;
             }
             MoveExtrudeGroup(amount, dir, null, null, false, false, null, 1f, 1f, 0f, 0f);
             if (bevelAmount != 0f)
@@ -514,6 +527,132 @@ namespace LanlaNor.AnimationDesign
             ConstraintExtrusionSegment();
             modelDesigner.changeFlags.selectionChanged = true;
             graphicWindow.UpdateAllViews();
+        }
+
+        #endregion
+
+        #region viewport drag
+
+        /// <summary>As the inset tool: there is a selection when a selected editable mesh has a selected polygon.</summary>
+        public override void SetSelectionState()
+        {
+            bool selected = false;
+            if (modelDesigner.characterCurrent != null && modelDesigner.characterCurrent.isMeshObject)
+            {
+                foreach (CharacterHolder character in modelDesigner.AllSelectedEditableMeshCharacters)
+                {
+                    foreach (Component component in character.components)
+                    {
+                        if (!component.Disabled)
+                        {
+                            foreach (Polygon poly in component.ar_Polys)
+                            {
+                                if (poly.selected)
+                                {
+                                    selected = true;
+                                    break;
+                                }
+                            }
+                        }
+                        if (selected)
+                            break;
+                    }
+                    if (selected)
+                        break;
+                }
+            }
+            hasSelection = selected;
+        }
+
+        /// <summary>A left press with polygons selected anchors a drag that extrudes them.</summary>
+        public override void OnMouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && hasSelection && extrudPreviewForm == null && extrudePolygonAlongSplineForm == null && !modelDesigner.UIProcessBlocked)
+            {
+                mouseLeftBtnDownPt = new Vector2(e.X, e.Y);
+                dragPt = new Point(e.X, e.Y);
+                dragging = true;
+            }
+            base.OnMouseDown(sender, e);
+        }
+
+        /// <summary>
+        /// Once the cursor leaves the threshold box around the press, the selected polygons are
+        /// extruded in place under a temporary undo key; every move then queues its vertical move
+        /// (upward pulls out) for Update. In push-pull mode the drag ends its move once the step
+        /// has jumped (a weld or a snap starts a new push-pull extrusion).
+        /// </summary>
+        public override void OnMouseMove(object sender, MouseEventArgs e)
+        {
+            if (dragging && (e.Button & MouseButtons.Left) == MouseButtons.Left)
+            {
+                int move = -(e.Y - dragPt.Y);
+                if (AnimationDesignGraphicWindow.cursorUpDownTransformingInvert)
+                {
+                    move = -move;
+                }
+                if (AnimationDesignGraphicWindow.cursorLeftRightTransforming || AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert)
+                {
+                    move = AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert ? e.X - dragPt.X : dragPt.X - e.X;
+                }
+                dragPt = new Point(e.X, e.Y);
+                if (!extrudeGroupSorted)
+                {
+                    if (Math.Abs(mouseLeftBtnDownPt.X - e.X) <= ModelDesigner.MinMouseMoveExtrusionThreshold && Math.Abs(mouseLeftBtnDownPt.Y - e.Y) <= ModelDesigner.MinMouseMoveExtrusionThreshold)
+                    {
+                        move = 0;
+                    }
+                    else if (!CreateUndoKey())
+                    {
+                        dragging = false;
+                    }
+                    else if (!StartExtrusion())
+                    {
+                        modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+                        dragging = false;
+                    }
+                }
+                else if (pushPullExtrudeWaiting)
+                {
+                    // the push-pull step has jumped (welded or snapped): this drag is done with it
+                    move = 0;
+                }
+                if (dragging && move != 0 && extrudeGroupSorted)
+                {
+                    MoveExtrudeGroupFromSCR(move, Vector3.Zero, null, null, false, false);
+                    graphicWindow.UpdateAllViews();
+                }
+            }
+            base.OnMouseMove(sender, e);
+        }
+
+        /// <summary>The release applies the last queued move and keeps the drag as one undo step, or undoes a drag that moved nothing.</summary>
+        public override void OnMouseUp(object sender, MouseEventArgs e)
+        {
+            if (dragging && e.Button == MouseButtons.Left)
+            {
+                dragging = false;
+                if (extrudeGroupSorted)
+                {
+                    Update();
+                    AbstractGraphicWindow.strTransformationValueDisplay = null;
+                    if (somethingWasChanged)
+                    {
+                        modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+                        modelDesigner.undoRedoManager.RemoveRedundantData();
+                        UpdateExtrudedComponents();
+                    }
+                    else
+                    {
+                        modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+                    }
+                    ResetExtrusionState();
+                    ClearPushPullStateInfo();
+                    modelDesigner.changeFlags.selectionChanged = true;
+                    graphicWindow.UpdateAllViews();
+                }
+            }
+            base.OnMouseUp(sender, e);
         }
 
         #endregion

@@ -215,6 +215,45 @@ namespace LanlaNor.Tests
             Assert.False(f.md.extrudePolygonOp.IsInPushPullMode);
         }
 
+        /// <summary>Push-Pull's Extrude pulls the top face out by one wall length; pushing it in again welds the new walls back: the box, not a collapse.</summary>
+        [Fact]
+        public void PushPullInwardPushWeldsThePulledWallsBack()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuPushPull");
+            ExtrudePolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").extrudePolygonCtrl;
+            ctrl.nudPtxPairExtrude.Value = 20f;
+            ctrl.btnExtrude.PerformClick();
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y == 150f).Length);
+            ctrl.nudPtxPairExtrude.Value = -20f;
+            ctrl.btnExtrude.PerformClick();
+            f.md.CloseCurrentOperation();
+            Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y == 50f).Length);
+        }
+
+        /// <summary>A left drag upward in the viewport with the extrude tool open extrudes the selected face, as one undo step.</summary>
+        [Fact]
+        public void ExtrudeToolViewportDragPullsTheFaceAsOneUndoStep()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuPolygonExtrude");
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(0, 50, 0));
+            Action<string, Vector2> mouse = (name, q) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (int)q.X, (int)q.Y, 0) });
+            mouse("OnMouseDown", p);
+            for (int k = 1; k <= 4; k++) mouse("OnMouseMove", p - new Vector2(0, 10 * k));
+            mouse("OnMouseUp", p - new Vector2(0, 40));
+            f.md.CloseCurrentOperation();
+            Assert.Equal(new[] { 12, 20, 10 }, Counts(Current));
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y > 60f).Length);
+            f.md.Undo();
+            Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
