@@ -536,32 +536,8 @@ namespace LanlaNor.AnimationDesign
         /// <summary>As the inset tool: there is a selection when a selected editable mesh has a selected polygon.</summary>
         public override void SetSelectionState()
         {
-            bool selected = false;
-            if (modelDesigner.characterCurrent != null && modelDesigner.characterCurrent.isMeshObject)
-            {
-                foreach (CharacterHolder character in modelDesigner.AllSelectedEditableMeshCharacters)
-                {
-                    foreach (Component component in character.components)
-                    {
-                        if (!component.Disabled)
-                        {
-                            foreach (Polygon poly in component.ar_Polys)
-                            {
-                                if (poly.selected)
-                                {
-                                    selected = true;
-                                    break;
-                                }
-                            }
-                        }
-                        if (selected)
-                            break;
-                    }
-                    if (selected)
-                        break;
-                }
-            }
-            hasSelection = selected;
+            hasSelection = modelDesigner.characterCurrent != null && modelDesigner.characterCurrent.isMeshObject
+                && modelDesigner.transformManager.HasPolygonSelection();
         }
 
         /// <summary>A left press with polygons selected anchors a drag that extrudes them.</summary>
