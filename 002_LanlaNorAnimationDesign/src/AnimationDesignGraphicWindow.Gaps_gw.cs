@@ -457,7 +457,7 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// A key went down in the main form: the current operation gets it, then full screen or the
-        /// command whose hotkeys are exactly the held keys (and that needs no mouse button) runs.
+        /// command whose hotkeys are exactly the held keys (a keyboard-only command or a StreamLine tool) runs.
         /// </summary>
         public void OnAppFormKeyDown(object sender, KeyEventArgs e)
         {
@@ -517,12 +517,16 @@ namespace LanlaNor.AnimationDesign
             OnAppFormKeyUp(this.mainForm, new KeyEventArgs(key));
         }
 
-        /// <summary>The first executable, keyboard-only command of the current mode whose hotkeys are exactly the held keys.</summary>
+        /// <summary>
+        /// The first executable command of the current mode whose hotkeys are exactly the held keys:
+        /// a keyboard-only command, or a StreamLine tool (its key fires it; the mouse buttons then
+        /// run the basic tools it maps them to).
+        /// </summary>
         private ShortCutOperation FindHotKeyTool()
         {
             foreach (ShortCutOperation tool in GetAllShortCutOperations())
             {
-                if (!tool.UsingMouseButton() && tool.Executable() && tool.ModeMatched() && tool.KeyMatched())
+                if ((!tool.UsingMouseButton() || tool.isStreamLineTool) && tool.Executable() && tool.ModeMatched() && tool.KeyMatched())
                 {
                     return tool;
                 }

@@ -129,6 +129,17 @@ namespace LanlaNor.AnimationDesign
                 return elementType == ElementType.AllModes ? "" : elementType.ToString();
             }
 
+            /// <summary>
+            /// The tool's hotkey fires it in the modeling modes of its element type (those in which
+            /// the user tool windows show it), whether or not a visual tool is open.
+            /// </summary>
+            public override bool ModeMatched()
+            {
+                ElementType[] modeTypes = { ElementType.SplineVertex, ElementType.Vertex, ElementType.Edge, ElementType.Polygon, ElementType.Mesh, ElementType.Object };
+                int mode = oz.ModelingMode;
+                return elementType == ElementType.AllModes || elementType == modeTypes[mode] || (elementType == ElementType.Subobjects && mode <= 3);
+            }
+
             /// <summary>Enabled, off the smart tips, no default key.</summary>
             public void InitializeHotKeys()
             {

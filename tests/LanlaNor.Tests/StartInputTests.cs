@@ -116,6 +116,24 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void AStreamLineToolsKeyOverTheViewportFiresIt()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                // what Edit > Customize > StreamLine Tools' Set Hotkey gives Draw Mesh
+                md.streamLineEngine.strln_DrawRetopo.SetHotKeys(new System.Collections.ArrayList { Keys.L });
+                Press(form, Keys.L, Keys.None);
+                Assert.True(md.streamLineEngine.IsDrawMeshToolActivated);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void AKeyAssignedUnderCustomizeRunsItsToolAfterTheNextStart()
         {
             AnimationDesignForm form = Designer.Start();
