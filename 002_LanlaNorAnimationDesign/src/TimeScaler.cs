@@ -2230,7 +2230,7 @@ namespace LanlaNor.AnimationDesign {
                 this.timeScaler = timeScaler;
 
                 try {
-                    this.img = Image.FromFile(AbstractGraphicWindow.ApplicationFolderPath + "\\Media\\AnimationDesign\\slidebtn.gif");
+                    this.img = Image.FromFile(System.IO.Path.Combine(AbstractGraphicWindow.ApplicationFolderPath, "Media", "AnimationDesign", "slidebtn.gif"));
                 }
                 catch {
 
