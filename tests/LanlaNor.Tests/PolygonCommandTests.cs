@@ -198,9 +198,12 @@ namespace LanlaNor.Tests
             for (int i = 0; i < before.Length; i++) Assert.Equal(before[i], Meshes.Pos(Current.ar_Vertexs[i]));
         }
 
-        /// <summary>Push-Pull opens the extrude tool with auto-weld and its snapping on; the panel's Extrude then pulls the top face up.</summary>
+        /// <summary>
+        /// Push-Pull opens the extrude tool in push-pull mode; its Extrude pulls the top face out by one wall length, and
+        /// pushing it in again welds the new walls back: the box, not a collapse. Closing the tool ends push-pull mode.
+        /// </summary>
         [Fact]
-        public void PushPullMenuPullsTheSelectedFaceInPushPullMode()
+        public void PushPullPullsTheFaceOutAndWeldsItBackIn()
         {
             Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
             SelectFaces(c, v => v.Y == 50f);
@@ -209,26 +212,11 @@ namespace LanlaNor.Tests
             ExtrudePolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").extrudePolygonCtrl;
             ctrl.nudPtxPairExtrude.Value = 20f;
             ctrl.btnExtrude.PerformClick();
-            Assert.Equal(new[] { 12, 20, 10 }, Counts(Current));
-            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y > 50f).Length);
-            f.md.CloseCurrentOperation();
-            Assert.False(f.md.extrudePolygonOp.IsInPushPullMode);
-        }
-
-        /// <summary>Push-Pull's Extrude pulls the top face out by one wall length; pushing it in again welds the new walls back: the box, not a collapse.</summary>
-        [Fact]
-        public void PushPullInwardPushWeldsThePulledWallsBack()
-        {
-            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
-            SelectFaces(c, v => v.Y == 50f);
-            Click("mnuPushPull");
-            ExtrudePolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").extrudePolygonCtrl;
-            ctrl.nudPtxPairExtrude.Value = 20f;
-            ctrl.btnExtrude.PerformClick();
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y == 150f).Length);
             ctrl.nudPtxPairExtrude.Value = -20f;
             ctrl.btnExtrude.PerformClick();
             f.md.CloseCurrentOperation();
+            Assert.False(f.md.extrudePolygonOp.IsInPushPullMode);
             Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y == 50f).Length);
         }
