@@ -7,10 +7,21 @@ namespace LanlaNor.AnimationDesign
         /// <summary>The window's view commands (its common commands and both lists together are in BaseGraphicWindow).</summary>
         public ArrayList viewOperations;
 
-        /// <summary>The window's tool lists (each an ArrayList of tools).</summary>
+        /// <summary>
+        /// The window's tool lists (each an ArrayList of tools), as copies: a tool picker drops from
+        /// the lists it is handed the tools it does not offer.
+        /// </summary>
         public ArrayList ArExecutableTools
         {
-            get { return generalShortcutOps; }
+            get
+            {
+                ArrayList lists = new ArrayList();
+                foreach (ArrayList tools in generalShortcutOps)
+                {
+                    lists.Add(new ArrayList(tools));
+                }
+                return lists;
+            }
         }
 
         /// <summary>

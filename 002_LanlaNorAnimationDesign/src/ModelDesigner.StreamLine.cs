@@ -768,6 +768,8 @@ namespace LanlaNor.AnimationDesign
                             {
                                 this.selectedToolControlHolder.tcc.BackColor = Color.SkyBlue;
                                 this.cmbxToolGroup.SelectedIndex = value.groupIndex;
+                                // The tree holds the pick that SelectedTool (OK) reads.
+                                this.treeView1.SelectedNode = (TreeNode)this.tool_node_table[value.tool];
                             }
                         }
                     }

@@ -720,7 +720,7 @@ namespace LanlaNor.AnimationDesign
                     // selected as a tool.
                     if (selectedNode != null && selectedNode.IsChildGroupNode)
                     {
-                        txtToolName.Text = selectedNode.tool.toolName;
+                        txtToolName.Text = selectedNode.tool.toolNameInternal;
                     }
 
                 }
@@ -805,7 +805,7 @@ namespace LanlaNor.AnimationDesign
                     if(selectedTool != null)
                     {
                         StreamLineTool tool1 = selectedTool;
-                        txtToolName.Text = tool1.toolName;
+                        txtToolName.Text = tool1.toolNameInHold;
 
 
                         txtToolDescription.Text = tool1.GetFixedFunctionHelpStringFromInHoldData();

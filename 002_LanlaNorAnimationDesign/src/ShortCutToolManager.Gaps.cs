@@ -42,10 +42,21 @@ namespace LanlaNor.AnimationDesign
                 this.modelDesigner = modelDesigner;
             }
 
-            /// <summary>All tool group lists whose tools can be executed.</summary>
+            /// <summary>
+            /// All tool group lists whose tools can be executed, as copies: a tool picker drops from
+            /// the lists it is handed the tools it does not offer.
+            /// </summary>
             public ArrayList ArExecutableTools
             {
-                get { return arModelingShortcutTools; }
+                get
+                {
+                    ArrayList lists = new ArrayList();
+                    foreach (ArrayList tools in arModelingShortcutTools)
+                    {
+                        lists.Add(new ArrayList(tools));
+                    }
+                    return lists;
+                }
             }
 
             /// <summary>

@@ -114,31 +114,50 @@ namespace LanlaNor.Tests
             Click("mnuToggleGridVisible");
         }
 
-        [Fact]
-        public void StreamLineToolsNewToolAddsAToolThatCancelTakesBack()
+        /// <summary>
+        /// Opens Edit > Customize > StreamLine Tools and runs inDialog on it once shown (ending with a
+        /// click that closes it); every other modal form is handed to onOther until it is answered.
+        /// </summary>
+        void StreamLineTools(Action<Form> inDialog, Action<Form> onOther)
         {
-            int count = f.md.streamLineEngine.strlTools.Count, during = -1;
+            bool started = false;
             using (Timer timer = new Timer { Interval = 50 })
             {
                 timer.Tick += delegate
                 {
                     foreach (Form form in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
-                        if (form.Modal && form.GetType().Name == "StreamLineToolsCustomizeFormDerived" && during < 0)
+                        if (form.Modal && form.GetType().Name == "StreamLineToolsCustomizeFormDerived" && !started)
                         {
-                            during = 0;
-                            form.BeginInvoke((MethodInvoker)delegate
-                            {
-                                DesignerFixture.Field<Button>(form, "btnNew").PerformClick();   // its options dialog is answered OK below
-                                during = f.md.streamLineEngine.strlTools.Count;
-                                DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
-                            });
+                            started = true;
+                            form.BeginInvoke((MethodInvoker)delegate { inDialog(form); });
                         }
-                        else if (form.Modal && form.GetType().Name != "StreamLineToolsCustomizeFormDerived") form.DialogResult = DialogResult.OK;
+                        else if (form.Modal && form.GetType().Name != "StreamLineToolsCustomizeFormDerived" && form.DialogResult == DialogResult.None) onOther(form);
                 };
                 timer.Start();
                 Click("mnuCustomizeModelingStreamLineTools");
             }
+        }
+
+        /// <summary>Selects the tool's node in the dialog's tree.</summary>
+        static void SelectInTree(Form form, ModelDesigner.StreamLineTool tool)
+        {
+            DesignerFixture.Field<TreeView>(form, "treeView1").SelectedNode = (TreeNode)DesignerFixture.Field<System.Collections.Hashtable>(form, "tool_node_table")[tool];
+        }
+
+        [Fact]
+        public void StreamLineToolsNewToolAddsAToolThatCancelTakesBack()
+        {
+            int count = f.md.streamLineEngine.strlTools.Count, during = -1;
+            string name = null;
+            StreamLineTools(form =>
+            {
+                DesignerFixture.Field<Button>(form, "btnNew").PerformClick();   // its options dialog is answered OK
+                during = f.md.streamLineEngine.strlTools.Count;
+                name = DesignerFixture.Field<TextBox>(form, "txtToolName").Text;   // the new tool's name, not its id
+                DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
+            }, form => form.DialogResult = DialogResult.OK);
             Assert.Equal(count + 1, during);
+            Assert.StartsWith("New Tool", name);
             Assert.Equal(count, f.md.streamLineEngine.strlTools.Count);
         }
 
@@ -148,33 +167,76 @@ namespace LanlaNor.Tests
             ModelDesigner.StreamLineTool tool = (ModelDesigner.StreamLineTool)f.md.streamLineEngine.strlTools[0];
             string text = null;
             bool listed = false;
-            using (Timer timer = new Timer { Interval = 50 })
+            StreamLineTools(form =>
             {
-                timer.Tick += delegate
-                {
-                    foreach (Form form in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
-                        if (form.Modal && form.GetType().Name == "StreamLineToolsCustomizeFormDerived" && text == null)
-                        {
-                            text = string.Empty;
-                            form.BeginInvoke((MethodInvoker)delegate
-                            {
-                                TreeView tree = DesignerFixture.Field<TreeView>(form, "treeView1");
-                                TreeNode node = (TreeNode)DesignerFixture.Field<System.Collections.Hashtable>(form, "tool_node_table")[tool];
-                                listed = node != null && node.TreeView == tree;
-                                tree.SelectedNode = node;
-                                DesignerFixture.Field<Button>(form, "btnSetHotkey").PerformClick();   // J is pressed on its key layout below
-                                text = listed ? node.Text : "";
-                                DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
-                            });
-                        }
-                        else if (form is KeyLayoutFormDerived && form.DialogResult == DialogResult.None) DesignerFixture.Field<Button>(form, "btnJ").PerformClick();
-                        else if (form.Modal && form.GetType().Name != "StreamLineToolsCustomizeFormDerived") form.DialogResult = DialogResult.OK;
-                };
-                timer.Start();
-                Click("mnuCustomizeModelingStreamLineTools");
-            }
+                TreeNode node = (TreeNode)DesignerFixture.Field<System.Collections.Hashtable>(form, "tool_node_table")[tool];
+                listed = node != null && node.TreeView == DesignerFixture.Field<TreeView>(form, "treeView1");
+                SelectInTree(form, tool);
+                DesignerFixture.Field<Button>(form, "btnSetHotkey").PerformClick();   // J is pressed on its key layout
+                text = listed ? node.Text : "";
+                DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
+            }, form =>
+            {
+                if (form is KeyLayoutFormDerived) DesignerFixture.Field<Button>(form, "btnJ").PerformClick();
+                else form.DialogResult = DialogResult.OK;
+            });
             Assert.True(listed);
             Assert.EndsWith("J", text);
+        }
+
+        [Fact]
+        public void StreamLineToolsEventActionToolListLeavesEveryToolListed()
+        {
+            Func<int> toolCount = () =>
+            {
+                System.Collections.ArrayList all = new System.Collections.ArrayList();
+                ((AnimationDesignGraphicWindow)f.form.graphicWindow).RetrieveAllTools(all);
+                return System.Linq.Enumerable.Sum(System.Linq.Enumerable.Cast<System.Collections.ArrayList>(all), l => l.Count);
+            };
+            int count = toolCount(), offered = 0;
+            StreamLineTools(form =>
+            {
+                SelectInTree(form, (ModelDesigner.StreamLineTool)f.md.streamLineEngine.strlTools[0]);
+                DesignerFixture.Field<Button[]>(form, "btnSets")[0].PerformClick();   // its Tool List is cancelled
+                DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
+            }, form =>
+            {
+                if (form is OperationCustomizeFormDerived)
+                {
+                    offered = DesignerFixture.Field<System.Collections.ArrayList>(form, "toolControlHolders").Count;
+                    DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
+                }
+                else form.DialogResult = DialogResult.OK;
+            });
+            Assert.True(offered > 20);
+            Assert.Equal(count, toolCount());   // the list drops the tools it does not offer from copies only
+        }
+
+        [Fact]
+        public void StreamLineToolsSetBasicToolTakesTheToolChosenInTheList()
+        {
+            ModelDesigner.StreamLineTool tool = (ModelDesigner.StreamLineTool)f.md.streamLineEngine.strlTools[0];
+            object chosen = null, set = null;
+            StreamLineTools(form =>
+            {
+                SelectInTree(form, tool);
+                DesignerFixture.Field<Button[]>(form, "btnSetMBFunctions")[1].PerformClick();   // the LMB tool's picker
+                set = tool.basicTools[1];
+                DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
+            }, form =>
+            {
+                if (form.GetType().Name != "ModelingStreamLineBasicToolFormDerived") { form.DialogResult = DialogResult.OK; return; }
+                foreach (object holder in DesignerFixture.Field<System.Collections.ArrayList>(form, "toolControlHolders"))
+                    if ((chosen = holder.GetType().GetProperty("tool").GetValue(holder)) != null && chosen != tool.basicTools[1])
+                    {
+                        // a press on the tool's tile in the right-hand list, then OK
+                        typeof(Control).GetMethod("OnMouseDown", Any).Invoke(DesignerFixture.Field<Control>(holder, "tcc"), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+                        break;
+                    }
+                DesignerFixture.Field<Button>(form, "btnOK").PerformClick();
+            });
+            Assert.NotNull(chosen);
+            Assert.Same(chosen, set);
         }
     }
 }
