@@ -75,8 +75,8 @@ namespace LanlaNor.AnimationDesign
 
 		/// <summary>
 		/// True when a frame may be drawn now: the form is ready and visible, rendering is not
-		/// held by an operation, and continuous rendering is on, a frame was requested or the
-		/// repeat time has passed.
+		/// held by an operation, and continuous rendering is on, a frame was requested, the mouse
+		/// moved over the viewport lately or the repeat time has passed.
 		/// </summary>
 		public bool CanPerformRealRendering
 		{
@@ -89,6 +89,13 @@ namespace LanlaNor.AnimationDesign
 				}
 
 				if (this.canRenderSwitch || this.canRenderOnceInternal)
+				{
+					return true;
+				}
+
+				// While the mouse moves over the viewport frames keep coming, so work a tool queues
+				// for its Update during a drag is applied
+				if (DXUtil.Timer(DirectXTimer.GetAbsoluteTime) - this.graphicWindow.selectedPresentTarget.cursorClerk.lastActiveTime < this.idleTimeThreshold_ViewportRefresh)
 				{
 					return true;
 				}

@@ -215,6 +215,37 @@ namespace LanlaNor.Tests
             return moved;
         }
 
+        /// <summary>
+        /// Create Sphere tool: a drag on the ground makes the sphere, then each step of a vertical drag
+        /// adds a stack; the tool queues the step for its Update, which runs in the frame the moving
+        /// mouse asks for.
+        /// </summary>
+        [Fact]
+        public void SphereToolUpwardDragAddsAStackPerStep()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            SlimDX.Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(SlimDX.Vector3.Zero);
+            SphereParamControl panel = DesignerFixture.Field<BodyModControl>(f.form, "bodyModControl").sphereParamControl;
+            int stacks = panel.GetSegments(1);
+            Click("mnuOpenSphereTool");
+            Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+            for (int k = 1; k <= 4; k++) Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 15 * k, p.Y);
+            Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 60, p.Y);
+            Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y - 80);
+            for (int k = 1; k <= 5; k++)
+            {
+                // the tool puts the cursor back where the drag began, so each move is one step up
+                Mouse(view, "OnMouseMove", MouseButtons.Left, p.X, p.Y - 100 - k % 2);
+                f.form.Render();   // the main loop's frame, drawn only when one is due
+            }
+            Mouse(view, "OnMouseUp", MouseButtons.Left, p.X, p.Y - 100);
+            Click("mnuOpenSphereTool");
+            int after = panel.GetSegments(1);
+            panel.SetSegments(stacks, 1);
+            Assert.Equal(stacks + 4, after);
+        }
+
         [Fact]
         public void BrushesStrokeAcrossTheSpherePullsItsVertices()
         {
