@@ -1311,6 +1311,14 @@ namespace LanlaNor.AnimationDesign
 
 			if (numSeg < 1)
 			{
+				// Alt+C in push-pull mode releases the transform lock (free-move, with snapping)
+				// or locks it again, as the operation cue shows.
+				if (e.KeyCode == Keys.C && modelDesigner.mainForm.Key_Alt_Down && this.IsInPushPullMode)
+				{
+					this.pushPullTransformLockReleased = !this.pushPullTransformLockReleased;
+					return;
+				}
+
 				if (e.KeyCode == Keys.ControlKey)
 				{
 					// Ctrl with Alt, while another operation is current, toggles always-on

@@ -254,6 +254,29 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
         }
 
+        /// <summary>Alt+C in Push-Pull releases the transform lock (free-move), as the tool's cue offers, and locks it again.</summary>
+        [Fact]
+        public void PushPullAltCTogglesFreeMove()
+        {
+            NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            Click("mnuPushPull");
+            Action<string, Keys> key = (name, k) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(KeyEventArgs) }, null)
+                .Invoke(f.form, new object[] { new KeyEventArgs(k) });
+            Action altC = () =>
+            {
+                key("OnKeyDown", Keys.Menu | Keys.Alt);
+                key("OnKeyDown", Keys.C | Keys.Alt);
+                f.form.Render();   // the tool reads keys in its Update
+                key("OnKeyUp", Keys.C | Keys.Alt);
+                key("OnKeyUp", Keys.Menu);
+            };
+            altC();
+            Assert.Contains("Disable free-move<>Alt+C", f.md.extrudePolygonOp.GetOperationCueStrs().ToArray());
+            altC();
+            Assert.False(f.md.extrudePolygonOp.pushPullTransformLockReleased);
+            f.md.CloseCurrentOperation();
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
