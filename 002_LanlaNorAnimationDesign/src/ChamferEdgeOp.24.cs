@@ -519,6 +519,10 @@ namespace LanlaNor.AnimationDesign
                     // taken before normalizing so that edgeLengthA keeps the real edge length.
                     this.moveDirA = ChamferEdgeOp.GetVertexPosition(otherVert) - ChamferEdgeOp.GetVertexPosition(this.originalVertex);
                     this.edgeLengthA = moveDirA.Length();
+                    // edgeLengthB, read by maxMoveLengthB, is set beside it: edge B's length (unbounded
+                    // for an edge without component, as for A); a point on one edge has no B side.
+                    this.edgeLengthB = (this.originalEdgeB == null) ? 0f : (this.originalEdgeB.component == null) ? float.MaxValue
+                        : (ChamferEdgeOp.GetVertexPosition((BaseEdge.GetVertA(this.originalEdgeB) != this.originalVertex) ? BaseEdge.GetVertA(this.originalEdgeB) : BaseEdge.GetVertB(this.originalEdgeB)) - this.originalPos).Length();
 
                     this.moveDirA = LanlaNor.My3DUtil.NormalizeVector3(this.moveDirA);
 

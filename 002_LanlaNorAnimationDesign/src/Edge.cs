@@ -17,7 +17,7 @@ namespace LanlaNor
             public float creaseWeight2;
         }
 
-        public float chamferWeight;
+        public float chamferWeight = 1f;
 
         public Edge(BaseComponent component)
             : base(component)

@@ -57,7 +57,7 @@ namespace LanlaNor
         /// Soft-selection weight: 1 for selected, 0 for untouched, in between for falloff.
         /// </summary>
         public float weight;
-        public float chamferWeight;
+        public float chamferWeight = 1f;
         /// <summary>
         /// The partner vertex a split/extrude created from this one (and back).
         /// </summary>

@@ -265,6 +265,26 @@ namespace LanlaNor.Tests
             f.md.CloseCurrentOperation();
         }
 
+        /// <summary>Edge Chamfer's typed Width and Apply on one top edge put its new vertices that width down both faces beside it.</summary>
+        [Fact]
+        public void EdgeChamferApplyPutsTheNewVerticesTheWidthAlongTheAdjacentFaces()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.edge);
+            SelectEdges(c, (a, b) => a.Y == 50f && b.Y == 50f && a.Z == 50f && b.Z == 50f);
+            Click("mnuEdgeChamfer");
+            ChamferEdgeCtrl ctrl = DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").chamferEdgeCtrl;
+            ctrl.nudPtxPairExtrude.Value = 10f;
+            ctrl.btnExtrude.PerformClick();
+            f.md.CloseCurrentOperation();
+            Func<float, float, int> at = (y, z) => Array.FindAll(Current.ar_Vertexs, v =>
+            {
+                Vector3 p = Meshes.Pos(v);
+                return Math.Abs(Math.Abs(p.X) - 50f) < 0.001f && Math.Abs(p.Y - y) < 0.001f && Math.Abs(p.Z - z) < 0.001f;
+            }).Length;
+            Assert.Equal(2, at(40f, 50f));
+            Assert.Equal(2, at(50f, 40f));
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
