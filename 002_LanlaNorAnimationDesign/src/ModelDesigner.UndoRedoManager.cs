@@ -89,6 +89,8 @@ namespace LanlaNor.AnimationDesign
                     foreach (CharacterHolder ch in this.scope)
                     {
                         CharacterHolder copy = ch.Clone(false, false, false, false);
+                        // The copy keeps the object's selection, so an undo leaves it selected.
+                        if (ch.Selected) copy.Selected = true;
                         copies[ch] = copy;
                         scopeNew.Add(copy);
                     }

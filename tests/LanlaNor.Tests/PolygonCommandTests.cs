@@ -167,6 +167,19 @@ namespace LanlaNor.Tests
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).X == -50f).Length);
         }
 
+        /// <summary>Edit > Undo of a cut leaves the box selected, so the cut applies to it again at once.</summary>
+        [Fact]
+        public void UndoKeepsTheObjectSelectedForTheNextEdit()
+        {
+            NewBoxIn(ModelDesigner.ObjectMode.body);
+            Click("mnuSymmetryCutWorldSpaceXWeld");
+            Click("mnuUndo");
+            Assert.Equal(8, Current.totalNumVertexs);
+            Assert.True(f.md.CharacterCurrent.Selected);
+            Click("mnuSymmetryCutWorldSpaceXWeld");
+            Assert.Equal(12, Current.totalNumVertexs);
+        }
+
         /// <summary>
         /// An amount typed in Random Move's panel moves the selected (top) vertices by up to it and no other; a second
         /// amount scales that same move, and one undo puts them back.
