@@ -91,6 +91,20 @@ namespace LanlaNor.AnimationDesign
                         CharacterHolder copy = ch.Clone(false, false, false, false);
                         // The copy keeps the object's selection, so an undo leaves it selected.
                         if (ch.Selected) copy.Selected = true;
+                        // And the picked polygons and edges inside it (vertices keep theirs as their weight);
+                        // the copy holds each component's items in order without the holes.
+                        for (int i = 0; i < ch.components.Count && i < copy.components.Count; i++)
+                        {
+                            Component s = ch.components[i] as Component, t = copy.components[i] as Component;
+                            if (s == null || t == null) continue;
+                            Hashtable verts = new Hashtable();
+                            int k = 0;
+                            foreach (BaseVertex v in s.ar_Vertexs) if (v != null) verts[v] = t.ar_Vertexs[k++];
+                            k = 0;
+                            foreach (BasePolygon p in s.ar_Polys) if (p != null) t.ar_Polys[k++].selected = p.selected;
+                            foreach (BaseEdge e in s.ar_Edges)
+                                if (e != null && e.selected) BaseVertex.GetCommonEdge((BaseVertex)verts[BaseEdge.GetVertA(e)], (BaseVertex)verts[BaseEdge.GetVertB(e)]).selected = true;
+                        }
                         copies[ch] = copy;
                         scopeNew.Add(copy);
                     }

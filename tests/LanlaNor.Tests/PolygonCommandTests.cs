@@ -167,7 +167,7 @@ namespace LanlaNor.Tests
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).X == -50f).Length);
         }
 
-        /// <summary>Edit > Undo of a cut leaves the box selected, so the cut applies to it again at once.</summary>
+        /// <summary>Edit > Undo of a cut leaves the box selected, so the cut applies to it again at once; likewise its picked faces after undoing a Poke.</summary>
         [Fact]
         public void UndoKeepsTheObjectSelectedForTheNextEdit()
         {
@@ -178,6 +178,16 @@ namespace LanlaNor.Tests
             Assert.True(f.md.CharacterCurrent.Selected);
             Click("mnuSymmetryCutWorldSpaceXWeld");
             Assert.Equal(12, Current.totalNumVertexs);
+
+            // The faces picked inside the object stay picked too, so a face edit applies again after its undo.
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(Current, v => v.Y == 50f);
+            Click("mnuPokePolygon");
+            int[] poked = Counts(Current);
+            Click("mnuUndo");
+            Assert.Equal(2, Array.FindAll(Current.ar_Polys, p => p != null && p.selected).Length);
+            Click("mnuPokePolygon");
+            Assert.Equal(poked, Counts(Current));
         }
 
         /// <summary>
