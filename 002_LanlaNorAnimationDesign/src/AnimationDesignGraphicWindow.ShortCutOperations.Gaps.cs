@@ -13,15 +13,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public ArrayList ArExecutableTools
         {
-            get
-            {
-                ArrayList lists = new ArrayList();
-                foreach (ArrayList tools in generalShortcutOps)
-                {
-                    lists.Add(new ArrayList(tools));
-                }
-                return lists;
-            }
+            get { return ModelDesigner.ShortCutToolManager.CopyToolLists(generalShortcutOps); }
         }
 
         /// <summary>

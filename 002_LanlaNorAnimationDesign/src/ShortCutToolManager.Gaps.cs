@@ -48,15 +48,18 @@ namespace LanlaNor.AnimationDesign
             /// </summary>
             public ArrayList ArExecutableTools
             {
-                get
+                get { return CopyToolLists(arModelingShortcutTools); }
+            }
+
+            /// <summary>A new list holding a copy of each tool list.</summary>
+            public static ArrayList CopyToolLists(ArrayList toolLists)
+            {
+                ArrayList lists = new ArrayList();
+                foreach (ArrayList tools in toolLists)
                 {
-                    ArrayList lists = new ArrayList();
-                    foreach (ArrayList tools in arModelingShortcutTools)
-                    {
-                        lists.Add(new ArrayList(tools));
-                    }
-                    return lists;
+                    lists.Add(new ArrayList(tools));
                 }
+                return lists;
             }
 
             /// <summary>
