@@ -82,7 +82,7 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>A mouse event as Windows Forms raises it on the control.</summary>
-        static void Mouse(Control c, string name, MouseButtons button, float x, float y)
+        internal static void Mouse(Control c, string name, MouseButtons button, float x, float y)
         {
             typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(MouseEventArgs) }, null)
                 .Invoke(c, new object[] { new MouseEventArgs(button, name == "OnMouseMove" ? 0 : 1, (int)x, (int)y, 0) });

@@ -253,8 +253,7 @@ namespace LanlaNor.Tests
             Click("mnuPolygonExtrude");
             Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
             Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(0, 50, 0));
-            Action<string, Vector2> mouse = (name, q) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (int)q.X, (int)q.Y, 0) });
+            Action<string, Vector2> mouse = (name, q) => ModelingCommandTests.Mouse(view, name, MouseButtons.Left, q.X, q.Y);
             mouse("OnMouseDown", p);
             for (int k = 1; k <= 4; k++) mouse("OnMouseMove", p - new Vector2(0, 10 * k));
             mouse("OnMouseUp", p - new Vector2(0, 40));
@@ -271,8 +270,7 @@ namespace LanlaNor.Tests
         {
             NewBoxIn(ModelDesigner.ObjectMode.polygon);
             Click("mnuPushPull");
-            Action<string, Keys> key = (name, k) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(KeyEventArgs) }, null)
-                .Invoke(f.form, new object[] { new KeyEventArgs(k) });
+            Action<string, Keys> key = (name, k) => StartInputTests.Key(f.form, name, k);
             Action altC = () =>
             {
                 key("OnKeyDown", Keys.Menu | Keys.Alt);

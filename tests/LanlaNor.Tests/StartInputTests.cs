@@ -77,7 +77,7 @@ namespace LanlaNor.Tests
         }
 
         // a key as Windows Forms raises it on the form (KeyPreview)
-        static void Key(Form form, string name, Keys keyData)
+        internal static void Key(Form form, string name, Keys keyData)
         {
             typeof(Control).GetMethod(name, Any, null, new[] { typeof(KeyEventArgs) }, null).Invoke(form, new object[] { new KeyEventArgs(keyData) });
         }
