@@ -392,13 +392,14 @@ namespace LanlaNor.AnimationDesign
                 modelDesigner.undoRedoManager.CreateCharacterNameKey(this);
             }
 
+            string oldName = this.name;
             this.name = newName;
             if (modelDesigner.currentOperation == modelDesigner.characterListOp)
             {
-                modelDesigner.characterListOp.OnObjectRenamed(name, newName);
+                modelDesigner.characterListOp.OnObjectRenamed(oldName, newName);
             }
 
-            modelDesigner.sceneExplorerControl.OnObjectRenamed(name, newName);
+            modelDesigner.sceneExplorerControl.OnObjectRenamed(oldName, newName);
 
             if (modelDesigner.characterCurrent == this)
             {

@@ -424,7 +424,12 @@ namespace LanlaNor.AnimationDesign
                         tsmi_src.CheckedChanged += new EventHandler(tsmi_Sric_CheckedChanged);
                         tsmi_src.EnabledChanged += new EventHandler(tsmi_Sric_EnabledChanged);
                         tsmi_src.AvailableChanged += new EventHandler(tsmi_Sric_AvailableChanged);                                       
+                        tsmi_src.VisibleChanged += new EventHandler(tsmi_Sric_VisibleChanged);
                     }
+                }
+                else if (ob is ToolStripSeparator && tb_miNew_miOriginal[ob] is ToolStripSeparator)
+                {
+                    ((ToolStripSeparator)tb_miNew_miOriginal[ob]).VisibleChanged += new EventHandler(tsmi_Sric_VisibleChanged);
                 }
             }        
         }
@@ -453,8 +458,17 @@ namespace LanlaNor.AnimationDesign
         }
 
 
+        /// <summary>
+        /// Under Mono, setting Visible on a source item raises VisibleChanged alone (no
+        /// AvailableChanged), so the mirror item or separator takes the source's Available here.
+        /// </summary>
         private void tsmi_Sric_VisibleChanged(object sender, EventArgs e)
         {
+            ToolStripItem mirror = this.tb_miOriginal_miNew[sender] as ToolStripItem;
+            if (mirror != null)
+            {
+                mirror.Available = ((ToolStripItem)sender).Available;
+            }
         }
         
         private void tsmi_Sric_EnabledChanged(object sender, EventArgs e)

@@ -12,12 +12,19 @@ namespace LanlaNor.AnimationDesign
             // own selection events are not sent back to it.
             private Hashtable listedObjects = new Hashtable();
             private bool followingScene;
+            // The tree the group menu was opened on and the node under the pointer then (null:
+            // empty space); the menu's commands work there.
+            private TreeView menuTree;
+            private TreeNode menuNode;
 
             public SceneExplorerControlDerived(AnimationDesignForm mainForm) : base(mainForm)
             {
                 // The checks are the hierarchy's own node selection (the "checked" commands); they
                 // mirror the object selection when the preference asks for it.
                 this.treeViewHierarchy.CheckBoxes = true;
+                // A label is edited only through Rename, so a click on the highlighted node
+                // selects its object instead of starting an edit.
+                this.treeViewHierarchy.LabelEdit = this.treeViewGroups.LabelEdit = false;
             }
 
             /// <summary>
@@ -57,7 +64,9 @@ namespace LanlaNor.AnimationDesign
                 }
                 this.followingScene = true;
                 this.treeViewHierarchy.BeginUpdate();
-                foreach (TreeNode node in AllNodes(this.treeViewHierarchy.Nodes))
+                ArrayList nodes = AllNodes(this.treeViewHierarchy.Nodes);
+                nodes.AddRange(AllNodes(this.treeViewGroups.Nodes));
+                foreach (TreeNode node in nodes)
                 {
                     if (node.Tag is CharacterHolder && !this.listedObjects.ContainsKey(node.Tag))
                     {
@@ -149,16 +158,410 @@ namespace LanlaNor.AnimationDesign
                 this.modelDesigner.graphicWindow.UpdateAllViews();
             }
 
-            /// <summary>Clicking an object's node in the hierarchy selects the object.</summary>
+            /// <summary>Going to a node with the keys selects its objects; a click selects them on MouseUp.</summary>
             protected override void treeView_AfterSelect(TreeView treeView, TreeViewEventArgs e)
             {
-                CharacterHolder ch = e.Node != null ? e.Node.Tag as CharacterHolder : null;
-                if (treeView == this.treeViewHierarchy && ch != null && e.Action != TreeViewAction.Unknown)
+                if (e.Node != null && e.Action == TreeViewAction.ByKeyboard)
                 {
-                    this.modelDesigner.MergeCharacterSelection(new ArrayList { ch }, SelectionOperator.replace);
+                    this.SelectNodeObjects(e.Node, SelectionOperator.replace);
+                }
+            }
+
+            /// <summary>
+            /// A left click on a node's label selects its objects, also when the node is highlighted
+            /// already; with Ctrl they are added to the selection.
+            /// </summary>
+            protected override void treeView_MouseUp(TreeView treeView, MouseEventArgs e)
+            {
+                TreeNode node = treeView.GetNodeAt(e.X, e.Y);
+                if (e.Button == MouseButtons.Left && node != null && node.Bounds.Contains(e.Location) && !((LanlaNor.MyTreeView)treeView).isEditing)
+                {
+                    if (treeView.SelectedNode != node)
+                    {
+                        treeView.SelectedNode = node;
+                    }
+                    this.SelectNodeObjects(node, (Control.ModifierKeys & Keys.Control) != 0 ? SelectionOperator.include : SelectionOperator.replace);
+                }
+            }
+
+            /// <summary>
+            /// The right button picks the node the group menu works on and shows the items of its
+            /// kind; the middle button hides or shows the node's objects (with Shift it hides the
+            /// selected objects).
+            /// </summary>
+            protected override void treeView_MouseDown(TreeView treeView, MouseEventArgs e)
+            {
+                TreeNode node = treeView.GetNodeAt(e.X, e.Y);
+                if (e.Button == MouseButtons.Right)
+                {
+                    this.menuTree = treeView;
+                    this.menuNode = node;
+                    if (node == null)
+                    {
+                        this.ShowEmptyNodeMenus();
+                        return;
+                    }
+                    treeView.SelectedNode = node;
+                    if (treeView == this.treeViewHierarchy)
+                    {
+                        if (node.Tag is CharacterHolder) this.ShowHierarchyCharacterNodeMenus(); else this.ShowHierarchyGroupNodeMenus();
+                    }
+                    else
+                    {
+                        if (node.Tag is CharacterHolder) this.ShowObjectNodeMenus(); else this.ShowGroupNodeMenus();
+                    }
+                }
+                else if (e.Button == MouseButtons.Middle)
+                {
+                    if (Control.ModifierKeys == Keys.Shift)
+                    {
+                        this.modelDesigner.HideCharacters(true);
+                    }
+                    else if (node != null)
+                    {
+                        this.modelDesigner.ToggleHideCharacters(NodeObjects(node));
+                    }
+                }
+            }
+
+            /// <summary>The object of an object's node; for a group node, every object within it.</summary>
+            private static ArrayList NodeObjects(TreeNode node)
+            {
+                ArrayList objects = new ArrayList();
+                if (node.Tag is CharacterHolder)
+                {
+                    objects.Add(node.Tag);
+                    return objects;
+                }
+                foreach (TreeNode each in AllNodes(node.Nodes))
+                {
+                    if (each.Tag is CharacterHolder && !objects.Contains(each.Tag))
+                    {
+                        objects.Add(each.Tag);
+                    }
+                }
+                return objects;
+            }
+
+            private void SelectNodeObjects(TreeNode node, SelectionOperator op)
+            {
+                ArrayList objects = NodeObjects(node);
+                if (objects.Count > 0)
+                {
+                    this.modelDesigner.MergeCharacterSelection(objects, op);
                     this.modelDesigner.graphicWindow.UpdateAllViews();
                 }
             }
+
+            #region group menu
+
+            protected override void mnuRename_Click(object sender, EventArgs e)
+            {
+                if (this.menuNode != null && this.menuNode.TreeView == this.menuTree)
+                {
+                    this.menuTree.LabelEdit = true;
+                    this.menuNode.BeginEdit();
+                }
+            }
+
+            /// <summary>
+            /// An object's node renames the object (made unique among the scene's objects; its
+            /// nodes then show the name it got, so the typed label itself is not taken); a group
+            /// node keeps the label.
+            /// </summary>
+            protected override bool AfterLabelEdit(TreeView treeView, TreeNode node, string newText, ArrayList affectedNodes)
+            {
+                CharacterHolder ch = node.Tag as CharacterHolder;
+                if (ch == null)
+                {
+                    return true;
+                }
+                this.ChangeObjectName(ch, newText);
+                return false;
+            }
+
+            protected override void HideUnhideByGroup()
+            {
+                if (this.menuNode != null)
+                {
+                    this.modelDesigner.ToggleHideCharacters(NodeObjects(this.menuNode));
+                }
+            }
+
+            protected override void FreezeUnfreezeByGroup()
+            {
+                if (this.menuNode != null)
+                {
+                    this.modelDesigner.ToggleFreezeCharacters(NodeObjects(this.menuNode));
+                    this.btnRefresh_Click(this, EventArgs.Empty);
+                }
+            }
+
+            protected override void deleteHierarchyNodeToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                if (this.menuNode != null)
+                {
+                    this.modelDesigner.DeleteCharacters(NodeObjects(this.menuNode));
+                }
+            }
+
+            /// <summary>New Group goes into the group node the menu was opened on, or beside the object node, or at the top.</summary>
+            protected override void CreateNewGroupNode()
+            {
+                if (this.menuTree != null)
+                {
+                    this.NewGroup(this.menuTree, this.menuNode != null && this.menuNode.Tag is CharacterHolder ? this.menuNode.Parent : this.menuNode);
+                }
+            }
+
+            protected override void CreateNewGroup()
+            {
+                this.NewGroup(this.treeViewGroups, null);
+            }
+
+            protected override void CreateNewTopGroupFromSelectedObjects()
+            {
+                this.NewGroup(this.treeViewGroups, null);
+            }
+
+            /// <summary>
+            /// A group node ("New Group", made unique among the tree's group nodes) holding the
+            /// selected objects: in the hierarchy their nodes move into it, in the object groups
+            /// tree it gets a node for each.
+            /// </summary>
+            private void NewGroup(TreeView treeView, TreeNode parent)
+            {
+                ArrayList names = new ArrayList();
+                foreach (TreeNode node in AllNodes(treeView.Nodes))
+                {
+                    if (!(node.Tag is CharacterHolder))
+                    {
+                        names.Add(node.Text);
+                    }
+                }
+                ObjectGroupTreeNode group = new ObjectGroupTreeNode(My3DUtil.GetUniqueName(names, "New Group"));
+                (parent != null ? parent.Nodes : treeView.Nodes).Add(group);
+                if (treeView == this.treeViewHierarchy)
+                {
+                    this.MoveNodesUnder(this.SelectedObjectNodes(), group);
+                    return;
+                }
+                foreach (CharacterHolder ch in this.modelDesigner.AllSelectedCharacters)
+                {
+                    ObjectGroupTreeNode node = new ObjectGroupTreeNode(ch.name);
+                    node.Tag = ch;
+                    group.Nodes.Add(node);
+                }
+                group.Expand();
+            }
+
+            /// <summary>Remove Group: the group's nodes take its place, and it goes.</summary>
+            protected override void removeHierarchyGroupToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                TreeNode group = this.menuNode;
+                if (group != null && !(group.Tag is CharacterHolder) && group.TreeView == this.treeViewHierarchy)
+                {
+                    this.MoveNodesUnder(new ArrayList(group.Nodes), group.Parent);
+                    group.Remove();
+                }
+            }
+
+            /// <summary>Remove All Empty Groups of the tree the menu was opened on.</summary>
+            protected override void RemoveEmptyNodes()
+            {
+                if (this.menuTree == null)
+                {
+                    return;
+                }
+                foreach (TreeNode node in AllNodes(this.menuTree.Nodes))
+                {
+                    if (!(node.Tag is CharacterHolder) && NodeObjects(node).Count == 0)
+                    {
+                        node.Remove();
+                    }
+                }
+            }
+
+            #endregion
+
+            #region hierarchy
+
+            /// <summary>
+            /// The node the hierarchy commands put nodes under: the one the menu was opened on, or
+            /// for the View menu's commands (sent by this control) the current object's node.
+            /// </summary>
+            private TreeNode CursorNode(object sender)
+            {
+                if (sender != this)
+                {
+                    return this.menuTree == this.treeViewHierarchy ? this.menuNode : null;
+                }
+                CharacterHolder current = this.modelDesigner.characterCurrent;
+                return current != null && current.Selected && current.hierarchyNode != null && current.hierarchyNode.TreeView == this.treeViewHierarchy ? current.hierarchyNode : null;
+            }
+
+            /// <summary>The hierarchy nodes of the selected objects.</summary>
+            private ArrayList SelectedObjectNodes()
+            {
+                ArrayList nodes = new ArrayList();
+                foreach (CharacterHolder ch in this.modelDesigner.AllSelectedCharacters)
+                {
+                    if (ch.hierarchyNode != null && ch.hierarchyNode.TreeView == this.treeViewHierarchy)
+                    {
+                        nodes.Add(ch.hierarchyNode);
+                    }
+                }
+                return nodes;
+            }
+
+            private ArrayList CheckedNodes()
+            {
+                ArrayList nodes = new ArrayList();
+                foreach (TreeNode node in AllNodes(this.treeViewHierarchy.Nodes))
+                {
+                    if (node.Checked)
+                    {
+                        nodes.Add(node);
+                    }
+                }
+                return nodes;
+            }
+
+            /// <summary>Moves the nodes under the parent (null: to the top level); none goes under itself or its own descendants.</summary>
+            private void MoveNodesUnder(ArrayList nodes, TreeNode parent)
+            {
+                this.treeViewHierarchy.BeginUpdate();
+                foreach (TreeNode node in nodes)
+                {
+                    if (node == parent || node.Parent == parent || IsUnder(parent, node))
+                    {
+                        continue;
+                    }
+                    node.Remove();
+                    (parent != null ? parent.Nodes : this.treeViewHierarchy.Nodes).Add(node);
+                }
+                if (parent != null)
+                {
+                    parent.Expand();
+                }
+                this.treeViewHierarchy.EndUpdate();
+            }
+
+            protected override void moveSelectionUnderToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                TreeNode parent = this.CursorNode(sender);
+                if (parent != null)
+                {
+                    this.MoveNodesUnder(this.SelectedObjectNodes(), parent);
+                }
+            }
+
+            protected override void unparentSelectionToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                this.MoveNodesUnder(this.SelectedObjectNodes(), null);
+            }
+
+            protected override void moveCheckedUnderToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                TreeNode parent = this.CursorNode(sender);
+                if (parent != null)
+                {
+                    this.MoveNodesUnder(this.CheckedNodes(), parent);
+                }
+            }
+
+            protected override void unparentCheckedToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                this.MoveNodesUnder(this.CheckedNodes(), null);
+            }
+
+            /// <summary>Expands the hierarchy down to the selected objects' nodes.</summary>
+            protected override void RevealObjectSelection()
+            {
+                foreach (TreeNode node in this.SelectedObjectNodes())
+                {
+                    node.EnsureVisible();
+                }
+            }
+
+            /// <summary>
+            /// Batch Rename: the selected objects take the name asked for, each made unique among
+            /// the scene's objects (a second "Wheel" becomes "Wheel2").
+            /// </summary>
+            protected override void batchRenameToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                ArrayList selected = this.modelDesigner.AllSelectedCharacters;
+                if (selected.Count == 0)
+                {
+                    return;
+                }
+                GenericNameInputForm form = new GenericNameInputForm("Batch Rename", ((CharacterHolder)selected[0]).name, false, null, this.modelDesigner.graphicWindow, null);
+                if (this.modelDesigner.graphicWindow.ShowDialog(form) == DialogResult.OK)
+                {
+                    foreach (CharacterHolder ch in selected)
+                    {
+                        this.ChangeObjectName(ch, form.ChosenName);
+                    }
+                }
+                form.Dispose();
+            }
+
+            #endregion
+
+            #region object list menu
+
+            /// <summary>The objects picked in the object list.</summary>
+            private ArrayList ListSelection()
+            {
+                ArrayList objects = new ArrayList();
+                foreach (ListViewItem item in this.characterListView.SelectedItems)
+                {
+                    objects.Add(item.Tag);
+                }
+                return objects;
+            }
+
+            protected override void renameToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                this.btnRename_Click(sender, e);
+            }
+
+            protected override void btnRename_Click(object sender, EventArgs e)
+            {
+                if (this.characterListView.SelectedItems.Count == 1)
+                {
+                    this.characterListView.LabelEdit = true;
+                    this.characterListView.SelectedItems[0].BeginEdit();
+                }
+            }
+
+            /// <summary>The object takes the typed name as in the trees; its item then shows the name it got.</summary>
+            protected override void characterListView_AfterLabelEdit(object sender, LabelEditEventArgs e)
+            {
+                if (e.Label != null)
+                {
+                    this.ChangeObjectName((CharacterHolder)this.characterListView.Items[e.Item].Tag, e.Label);
+                    e.CancelEdit = true;
+                }
+            }
+
+            protected override void deleteToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                this.modelDesigner.DeleteCharacters(this.ListSelection());
+            }
+
+            protected override void hideUnhideToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                this.modelDesigner.ToggleHideCharacters(this.ListSelection());
+            }
+
+            protected override void freezeUnfreezeToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                this.modelDesigner.ToggleFreezeCharacters(this.ListSelection());
+                this.btnRefresh_Click(this, EventArgs.Empty);
+            }
+
+            #endregion
         }
     }
 }

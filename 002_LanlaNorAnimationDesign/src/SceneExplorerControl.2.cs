@@ -558,6 +558,8 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		void treeView_AfterLabelEdit(System.Windows.Forms.TreeView treeView, System.Windows.Forms.NodeLabelEditEventArgs e)
 		{
+			// Label editing is switched on only for the edit Rename starts.
+			treeView.LabelEdit = false;
 			if (e.Label != null && e.Node != null)
 			{
 				#region affected nodes

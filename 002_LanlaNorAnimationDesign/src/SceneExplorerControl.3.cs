@@ -14,7 +14,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void ReplaceMenus()
 		{
-            // The fallback is assigned before the conversion, so panel1 still gets a menu when
+            // The fallback is assigned before the conversion, so the trees still get a menu when
             // MenuStripConvertUnit throws.
             this.mnuStripGroup_Used = this.mnuStripGroup;
 			try
@@ -33,7 +33,7 @@ namespace LanlaNor.AnimationDesign
 					MessageBox.Show(ex.ToString());
 			}
 
-            this.panel1.ContextMenuStrip = this.mnuStripGroup_Used;
+            this.treeViewHierarchy.ContextMenuStrip = this.treeViewGroups.ContextMenuStrip = this.mnuStripGroup_Used;
 
 
 

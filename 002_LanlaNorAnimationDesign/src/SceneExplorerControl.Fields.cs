@@ -7,7 +7,7 @@ namespace LanlaNor.AnimationDesign
     {
         // Designer fields created in InitializeComponent
         protected LanlaNor.MyTreeView treeViewHierarchy;
-        private LanlaNor.MyTreeView treeViewGroups;
+        protected LanlaNor.MyTreeView treeViewGroups;
         private System.Windows.Forms.ImageList imageListGroup;
         private System.Windows.Forms.ImageList imageListGroup48;
         private System.Windows.Forms.ImageList imageListGroup24;

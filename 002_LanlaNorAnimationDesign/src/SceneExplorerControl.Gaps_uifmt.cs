@@ -179,7 +179,7 @@ namespace LanlaNor.AnimationDesign
         public void RevealSelectionInHierarchy() { this.RevealObjectSelection(); }
         #endregion
 
-        private static bool IsUnder(TreeNode node, TreeNode ancestor)
+        protected static bool IsUnder(TreeNode node, TreeNode ancestor)
         {
             for (TreeNode n = node != null ? node.Parent : null; n != null; n = n.Parent)
             {

@@ -52,9 +52,10 @@ namespace LanlaNor.AnimationDesign
             emptyNodeMnus.Add(mnuGuidLines);
             emptyNodeMnus.Add(seperatorRefresh);
             emptyNodeMnus.Add(refreshToolStripMenuItem);
-            // The menu for clicks on empty space has only view commands: collapse, expand, guide
-            // lines, refresh and reveal.
+            // The menu for clicks on empty space has the view commands (collapse, expand, guide
+            // lines, refresh and reveal) and New Group, the way to a tree's first group.
             emptyNodeMnus.Add(revealSelectedToolStripMenuItem);            
+            emptyNodeMnus.Add(mnuNewGroup);
 
             hierarchyCharacterNodeMnus.Add(mnuNewGroup);
             hierarchyCharacterNodeMnus.Add(mnuRename);

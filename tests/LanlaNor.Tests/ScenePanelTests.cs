@@ -118,6 +118,83 @@ namespace LanlaNor.Tests
             Assert.Empty(list.Items);
         }
 
+        T Explorer<T>(string name) { return DesignerFixture.Field<T>(f.md.sceneExplorerControl, name); }
+
+        /// <summary>A right click on the tree at the node (null: empty space), which opens the group menu there.</summary>
+        static void RightClick(TreeView tree, TreeNode node)
+        {
+            Point p = node != null ? new Point(node.Bounds.X + 2, node.Bounds.Y + 2) : new Point(2, tree.ClientSize.Height - 2);
+            ModelingCommandTests.Mouse(tree, "OnMouseDown", MouseButtons.Right, p.X, p.Y);
+        }
+
+        /// <summary>The group menu's Rename on the node, the text typed in its label, Enter.</summary>
+        void Rename(TreeView tree, TreeNode node, string typed)
+        {
+            RightClick(tree, node);
+            Explorer<ToolStripMenuItem>("mnuRename").PerformClick();
+            tree.Controls.OfType<TextBox>().Single().Text = typed;
+            node.EndEdit(false);
+        }
+
+        [Fact]
+        public void RenamingAHierarchyNodeRenamesItsObjectToAUniqueNameAndRefusesAnEmptyOne()
+        {
+            Click("mnuCreateBox");
+            Click("mnuCreateBox");
+            CharacterHolder[] boxes = Objects();
+            string old = boxes[1].name;
+            TreeView hierarchy = Explorer<TreeView>("treeViewHierarchy");
+            Rename(hierarchy, boxes[1].hierarchyNode, boxes[0].name);
+            string renamed = boxes[1].name;
+            Assert.NotEqual(old, renamed);
+            Assert.NotEqual(boxes[0].name, renamed);
+            Rename(hierarchy, boxes[1].hierarchyNode, " ");
+            Assert.Equal(renamed, boxes[1].name);
+            Assert.Equal(renamed, boxes[1].hierarchyNode.Text);
+        }
+
+        [Fact]
+        public void ObjectListHideUnhideHidesTheObjectsPickedInTheList()
+        {
+            Click("mnuCreateBox");
+            Click("mnuCreateBox");
+            ListView list = Explorer<ListView>("characterListView");
+            Assert.NotEqual(IntPtr.Zero, list.Handle);
+            foreach (ListViewItem item in list.Items) item.Selected = item.Tag == Objects()[0];
+            Explorer<ToolStripMenuItem>("hideUnhideToolStripMenuItem").PerformClick();
+            Assert.Equal(new[] { true, false }, Objects().Select(b => b.hidden_XXX));
+        }
+
+        [Fact]
+        public void ViewHierarchyParentAndUnparentSelectionMoveTheSelectedObjectsUnderTheCurrentOneAndBack()
+        {
+            Click("mnuCreateBox");
+            Click("mnuCreateBox");
+            Click("mnuCreateBox");
+            Click("mnuSelectAll");
+            CharacterHolder parent = f.md.CharacterCurrent;
+            Click("mnuSetHierarchyFromSelection");
+            Assert.All(Objects().Where(b => b != parent), b => Assert.Same(parent.hierarchyNode, b.hierarchyNode.Parent));
+            Click("mnuUnparentSelection");
+            Assert.All(Objects(), b => Assert.Null(b.hierarchyNode.Parent));
+        }
+
+        [Fact]
+        public void NewGroupInTheObjectGroupsTreeHoldsTheSelectedObjects()
+        {
+            Click("mnuCreateBox");
+            Click("mnuCreateBox");
+            Click("mnuSelectAll");
+            TreeView groups = Explorer<TreeView>("treeViewGroups");
+            int count = groups.Nodes.Count;
+            RightClick(groups, null);
+            Explorer<ToolStripMenuItem>("mnuNewGroup").PerformClick();
+            Assert.Equal(count + 1, groups.Nodes.Count);
+            TreeNode group = groups.Nodes[count];
+            Assert.StartsWith("New Group", group.Text);
+            Assert.Equal(Objects().OrderBy(b => b.name), group.Nodes.Cast<TreeNode>().Select(n => (CharacterHolder)n.Tag).OrderBy(b => b.name));
+        }
+
         [Fact]
         public void ActionSaveSceneToFileAndLoadSceneFromFileBringBackObjectsAndLights()
         {
