@@ -188,8 +188,9 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Shows in the View, Selection and Geometry menus only the sections of mode: a section
         /// starts at one of the Object/Mesh/Polygon/Edge/Vertex/Spline "Commands n Tools" or
-        /// "Selections" items and runs up to the next one; items before the first section and the spline
-        /// section stay shown.
+        /// "Selections" items and runs up to the next one (the Selection menu's last section up to
+        /// the separator before the loop selections); items before the first section, the loop
+        /// and later selections and the spline section stay shown.
         /// </summary>
         public void SetGUIBaseOnObjectMode_MenuItem(ObjectMode mode)
         {
@@ -205,12 +206,17 @@ namespace LanlaNor.AnimationDesign
             foreach (MenuItem top in tops)
             {
                 object current = null;
-                foreach (MenuItem mi in top.MenuItems)
+                for (int i = 0; i < top.MenuItems.Count; i++)
                 {
+                    MenuItem mi = top.MenuItems[i];
                     string[] words = (mi.Text ?? string.Empty).Split(' ');
                     if (words.Length > 1 && headerModes.ContainsKey(words[0]) && (mi.Text.EndsWith(" Commands n Tools") || mi.Text.EndsWith(" Selections")))
                     {
                         current = headerModes[words[0]];
+                    }
+                    else if (i + 1 < top.MenuItems.Count && top.MenuItems[i + 1] == mainForm.mnuContextualLoopSelectionGap)
+                    {
+                        current = null;
                     }
                     if (current != null)
                     {

@@ -220,7 +220,7 @@ namespace LanlaNor.AnimationDesign
 
         public ObjectMode currentObjectMode;
 
-        /// <summary>The element mode; changing it flags the selection as changed.</summary>
+        /// <summary>The element mode; changing it shows the mode's panel and menu sections and flags the selection as changed.</summary>
         public ObjectMode CurrentObjectMode
         {
             get { return this.currentObjectMode; }
@@ -229,6 +229,9 @@ namespace LanlaNor.AnimationDesign
                 if (this.currentObjectMode == value) return;
                 this.currentObjectMode = value;
                 this.ShowModControl(value);
+                // The menus and the second menu row show the sections of the new mode.
+                this.SetGUIBaseOnObjectMode_MenuItem(value);
+                this.mainForm.modellingControlBottomBar.SetGUIBaseOnObjectMode();
                 this.changeFlags.selectionChanged = true;
             }
         }

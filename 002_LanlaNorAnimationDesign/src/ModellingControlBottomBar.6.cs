@@ -37,8 +37,10 @@ namespace LanlaNor.AnimationDesign
                 ModelDesigner.ObjectMode currObjMode = modelDesigner.CurrentObjectMode;
                 // The current mode's list is filled while the source menus are walked below:
                 // AddMenuItem9 adds the View, Selections and Geometry items to the list of
-                // whatever mode is current at that moment.
+                // whatever mode is current at that moment, so the form's menus show that mode's
+                // sections first.
                 tb_objMode_tmi[currObjMode] = new ArrayList();
+                modelDesigner.SetGUIBaseOnObjectMode_MenuItem(currObjMode);
 
 
                 // The source may be a single MenuItem, a ContextMenu or a MainMenu; only their

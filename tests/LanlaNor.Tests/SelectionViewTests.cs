@@ -100,6 +100,20 @@ namespace LanlaNor.Tests
             Assert.True(polys[0].selected && polys[1].selected);
         }
 
+        /// <summary>Edge mode shows the edge sections in the menus and in the second menu row, not the vertex ones; the shared selections stay.</summary>
+        [Fact]
+        public void AModeChangeSwitchesTheMenuSections()
+        {
+            d.Mnu("mnuSetEdgeMode").PerformClick();
+            Assert.True(d.Mnu("mnuEdgeLoopInsert").Visible && d.Mnu("mnuEdgeSelectionTools").Visible && d.Mnu("mnuInverseSelection").Visible);
+            Assert.False(d.Mnu("mnuVertexCommands").Visible || d.Mnu("mnuAll2EdgeVertices").Visible);
+            string[] geometry = d.form.MainMenuStrip.Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Available && i.Text == "Geometry")
+                .DropDownItems.Cast<System.Windows.Forms.ToolStripItem>().Where(i => i.Available).Select(i => i.Text).ToArray();
+            Assert.Contains("Connect", geometry);
+            Assert.DoesNotContain("Vertex Commands n Tools", geometry);
+            d.Mnu("mnuSetObjectMode").PerformClick();
+        }
+
         [Fact]
         public void FlippingTheSelectionTurnsItAboutTheManipulator()
         {
