@@ -95,6 +95,7 @@ namespace LanlaNor.AnimationDesign
             this.shortCutToolManager = new ShortCutToolManager(this);
             this.shortCutToolManager.BuildShortCutTools();
             this.ShowModControl(this.currentObjectMode);
+            this.HandModControlCommandsOn();
             this.streamLineEngine.BuildTools();
         }
     }

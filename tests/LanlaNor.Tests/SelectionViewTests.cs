@@ -100,6 +100,49 @@ namespace LanlaNor.Tests
             Assert.True(polys[0].selected && polys[1].selected);
         }
 
+        /// <summary>Presses a tool panel button as shown (its twin) and releases it over the label of its press-and-drag menu, or clicks it.</summary>
+        void Press(string panel, string button, string item = null)
+        {
+            System.Windows.Forms.Control src = DesignerFixture.Field<System.Windows.Forms.Control>(DesignerFixture.Field<object>(d.form, panel), button);
+            System.Windows.Forms.Control twin = (System.Windows.Forms.Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[src];
+            ModelingCommandTests.Mouse(twin, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, 5, 5);
+            System.Drawing.Point at = new System.Drawing.Point(5, 5);
+            if (item != null)
+            {
+                System.Windows.Forms.Control label = src.Parent.Parent.Controls.OfType<System.Windows.Forms.Panel>()
+                    .SelectMany(p => p.Controls.OfType<System.Windows.Forms.Label>()).First(l => l.Text == item && l.Visible);
+                at = label.Parent.Location + (System.Drawing.Size)label.Location - (System.Drawing.Size)src.Location - (System.Drawing.Size)src.Parent.Location + new System.Drawing.Size(3, 3);
+            }
+            else
+                typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(twin, new object[] { EventArgs.Empty });
+            ModelingCommandTests.Mouse(twin, "OnMouseMove", System.Windows.Forms.MouseButtons.Left, at.X, at.Y);
+            ModelingCommandTests.Mouse(twin, "OnMouseUp", System.Windows.Forms.MouseButtons.Left, at.X, at.Y);
+        }
+
+        [Fact]
+        public void VertexPanelSelectMenuPicksThePolygonsInTheSelectedVertices()
+        {
+            CharacterHolder box = d.NewBox();
+            box.Selected = true;
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            Mesh(box).MergeVertexSelection(new System.Collections.ArrayList(Array.FindAll(Mesh(box).ar_Vertexs, v => Meshes.Pos(v).Y == 50f)), ModelDesigner.SelectionOperator.replace);
+            Press("vertexModControl", "btnSelect2EV", "Polygons in selected vertices");
+            Assert.Equal(1, SelectedPolys(box));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
+        public void PolygonPanelTriangulateButtonSplitsTheSelectedFaces()
+        {
+            CharacterHolder box = d.NewBox();
+            d.Mnu("mnuSelectAll").PerformClick();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            d.Mnu("mnuSelectAll").PerformClick();
+            Press("polygonModControl", "cbxTriangulate");
+            Assert.Equal(12, Mesh(box).totalNumPolys);
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
         /// <summary>Edge mode shows the edge sections in the menus and in the second menu row, not the vertex ones; the shared selections stay.</summary>
         [Fact]
         public void AModeChangeSwitchesTheMenuSections()
