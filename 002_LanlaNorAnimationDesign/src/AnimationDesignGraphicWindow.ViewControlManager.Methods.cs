@@ -78,6 +78,15 @@ namespace LanlaNor.AnimationDesign
                     viewHistory.RemoveAt(0);
                 }
                 viewHistoryPosition = viewHistory.Count - 1;
+                UpdateUndoRedoViewMenus();
+            }
+
+            /// <summary>View > Undo/Redo View Change are enabled while there is a change to undo or redo.</summary>
+            private void UpdateUndoRedoViewMenus()
+            {
+                AnimationDesignForm form = (AnimationDesignForm)graphicWindow.mainForm;
+                form.menuUndoView.Enabled = viewHistoryPosition >= 0;
+                form.menuRedoView.Enabled = viewHistoryPosition < viewHistory.Count - 1;
             }
 
             /// <summary>Puts the step's views back and returns the views as they were before.</summary>
@@ -102,6 +111,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 viewHistory[viewHistoryPosition] = ApplyViewHistoryStep((ViewHistoryStep)viewHistory[viewHistoryPosition]);
                 viewHistoryPosition--;
+                UpdateUndoRedoViewMenus();
             }
 
             public void RedoViewChange()
@@ -110,6 +120,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 viewHistoryPosition++;
                 viewHistory[viewHistoryPosition] = ApplyViewHistoryStep((ViewHistoryStep)viewHistory[viewHistoryPosition]);
+                UpdateUndoRedoViewMenus();
             }
 
             /// <summary>Keeps the views aside (outside the history) while a tool borrows them.</summary>

@@ -158,6 +158,19 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void UndoViewChangeIsEnabledByAViewChangeAndPutsTheViewBack()
+        {
+            AbstractGraphicWindow.PresentTarget ptv = d.Window.selectedPresentTarget;
+            d.Mnu("mnuFrontView").PerformClick();
+            Vector3 front = ptv.vEyeLookAtPt - ptv.vEyePt;
+            d.Mnu("mnuTopView").PerformClick();
+            Assert.True(d.Mnu("menuUndoView").Enabled);
+            d.Mnu("menuUndoView").PerformClick();
+            Assert.True((ptv.vEyeLookAtPt - ptv.vEyePt - front).Length() < 1e-3f);
+            Assert.True(d.Mnu("menuRedoView").Enabled);
+        }
+
+        [Fact]
         public void FlippingTheSelectionTurnsItAboutTheManipulator()
         {
             CharacterHolder box = d.NewBox();
