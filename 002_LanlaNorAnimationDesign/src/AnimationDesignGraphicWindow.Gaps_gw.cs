@@ -456,11 +456,13 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// A key went down in the main form: the current operation gets it, then full screen or the
-        /// command whose hotkeys are exactly the held keys (a keyboard-only command or a StreamLine tool) runs.
+        /// A key went down in the main form: the held keys set the selection operator, the current
+        /// operation gets the key, then full screen or the command whose hotkeys are exactly the held
+        /// keys (a keyboard-only command or a StreamLine tool) runs.
         /// </summary>
         public void OnAppFormKeyDown(object sender, KeyEventArgs e)
         {
+            this.modelDesigner.UpdateSelectionOperator(((AnimationDesignForm)this.mainForm).keyboardControler);
             Operation operation = this.KeyReceivingOperation;
             if (operation != null)
             {
@@ -495,9 +497,10 @@ namespace LanlaNor.AnimationDesign
         {
         }
 
-        /// <summary>A key went up in the main form: the current operation gets it.</summary>
+        /// <summary>A key went up in the main form: the held keys set the selection operator, the current operation gets the key.</summary>
         public void OnAppFormKeyUp(object sender, KeyEventArgs e)
         {
+            this.modelDesigner.UpdateSelectionOperator(((AnimationDesignForm)this.mainForm).keyboardControler);
             Operation operation = this.KeyReceivingOperation;
             if (operation != null)
             {

@@ -251,6 +251,19 @@ namespace LanlaNor.AnimationDesign
             get { return this.selectionOperator != SelectionOperator.replace; }
         }
 
+        /// <summary>
+        /// Sets the selection operator a click or marquee merges with from the held keys: Shift
+        /// adds, the exclude key (Ctrl) removes, Shift with Ctrl toggles, none replaces.
+        /// </summary>
+        public void UpdateSelectionOperator(KeyboardControler keys)
+        {
+            bool shift = keys.IsKeyDown(Keys.ShiftKey);
+            if (shift && keys.IsKeyDown(Keys.ControlKey)) this.selectionOperator = SelectionOperator.toggle;
+            else if (this.shortCutToolManager.shortCutExcludeSelectionOp.Activated) this.selectionOperator = SelectionOperator.exclude;
+            else if (shift) this.selectionOperator = SelectionOperator.include;
+            else this.selectionOperator = SelectionOperator.replace;
+        }
+
         /// <summary>Blocks user input handling while a process runs.</summary>
         public bool UIProcessBlocked;
         public bool ConvertSelectionOnObjectModeChangedDisabled;

@@ -26,6 +26,7 @@ namespace LanlaNor.AnimationDesign
 
         public void OnMouseDown(object sender, MouseEventArgs e)
         {
+            this.streamLineEngine.SetContextItem(e.X, e.Y);   // the element under the cursor, which a click picks
             // the draw-mesh tool takes the viewport's mouse while it runs (it blocks selection)
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseDown(e); return; }
             if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseDown(sender, e); return; }
@@ -40,6 +41,7 @@ namespace LanlaNor.AnimationDesign
 
         public void OnMouseMove(object sender, MouseEventArgs e)
         {
+            if (e.Button == MouseButtons.None) this.streamLineEngine.SetContextItem(e.X, e.Y);
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseMove(e); return; }
             if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseMove(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseMove(sender, e);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
 using SlimDX;
 using Xunit;
@@ -40,6 +41,93 @@ namespace LanlaNor.Tests
             Vector3 s = Vector3.Zero;
             for (int i = 0; i < c.totalNumVertexs; i++) s += BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i]);
             return s * (1f / c.totalNumVertexs);
+        }
+
+        /// <summary>A fresh 100-unit box from Geometry > Create > Box, the current object and the only one selected, seen from the top.</summary>
+        CharacterHolder MenuBoxFromTheTop()
+        {
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            foreach (CharacterHolder old in d.Md.AllCharacters.Cast<CharacterHolder>().ToArray()) old.Selected = false;
+            d.Mnu("mnuCreateBox").PerformClick();
+            d.Md.CharacterCurrent.Selected = true;
+            d.Window.viewControlManager.SetToTopView();
+            d.form.Render();
+            return d.Md.CharacterCurrent;
+        }
+
+        Vector2 Screen(Vector3 world) { return d.Window.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(world); }
+
+        void Mouse(string name, MouseButtons button, Vector2 p)
+        {
+            ModelingCommandTests.Mouse(d.Window.selectedPresentTarget.renderTarget, name, button, p.X, p.Y);
+        }
+
+        void Click(Vector2 p)
+        {
+            Mouse("OnMouseMove", MouseButtons.None, p);
+            Mouse("OnMouseDown", MouseButtons.Left, p);
+            Mouse("OnMouseUp", MouseButtons.Left, p);
+        }
+
+        void Marquee(Vector2 from, Vector2 to)
+        {
+            Mouse("OnMouseDown", MouseButtons.Left, from);
+            for (int i = 1; i <= 4; i++) Mouse("OnMouseMove", MouseButtons.Left, from + (to - from) * (i / 4f));
+            Mouse("OnMouseUp", MouseButtons.Left, to);
+        }
+
+        /// <summary>The world points of the ends of the selected edges.</summary>
+        static Vector3[] SelectedEdgeEnds(CharacterHolder ch)
+        {
+            return Mesh(ch).ar_Edges.Cast<Edge>().Where(e => e.selected)
+                .SelectMany(e => new[] { BaseVertex.ComputeWorldPosition(e.GetVertA()), BaseVertex.ComputeWorldPosition(e.GetVertB()) }).ToArray();
+        }
+
+        /// <summary>In edge mode a click picks the edge under the cursor, and Shift+click adds the next one.</summary>
+        [Fact]
+        public void AClickInEdgeModePicksTheEdgeUnderTheCursorAndShiftClickAddsOne()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            Click(Screen(new Vector3(0, 50, 50)));
+            Vector3[] ends = SelectedEdgeEnds(box);
+            Assert.Equal(2, ends.Length);
+            Assert.All(ends, p => Assert.Equal(new Vector2(50, 50), new Vector2(Math.Abs(p.X), p.Z)));
+
+            StartInputTests.Key(d.form, "OnKeyDown", Keys.ShiftKey | Keys.Shift);
+            Click(Screen(new Vector3(0, 50, -50)));
+            StartInputTests.Key(d.form, "OnKeyUp", Keys.ShiftKey);
+            Assert.Equal(new[] { -50f, -50f, 50f, 50f }, SelectedEdgeEnds(box).Select(p => p.Z).OrderBy(z => z));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        /// <summary>
+        /// In the top view a marquee picks the vertices whose projection lies inside it; with Shift
+        /// held a second marquee adds its vertices, with Ctrl held it removes them.
+        /// </summary>
+        [Fact]
+        public void ShiftAndCtrlMarqueesAddAndRemoveTheVerticesTheyProjectAround()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            Component c = Mesh(box);
+            Vector2 centre = Screen(Vector3.Zero);
+            float r = c.ar_Vertexs.Max(v => (Screen(BaseVertex.ComputeWorldPosition(v)) - centre).Length()) + 20;
+            Vector2 upper = centre - new Vector2(r, r), middle = centre + new Vector2(r, 0), lower = centre + new Vector2(-r, r);
+            Func<Func<float, bool>, bool[]> expected = inside => c.ar_Vertexs.Select(v => inside(Screen(BaseVertex.ComputeWorldPosition(v)).Y - centre.Y)).ToArray();
+            Func<bool[]> selected = () => c.ar_Vertexs.Select(v => ((Vertex)v).weight == 1f).ToArray();
+
+            Marquee(upper, middle);
+            Assert.Equal(expected(dy => dy < 0), selected());
+            StartInputTests.Key(d.form, "OnKeyDown", Keys.ShiftKey | Keys.Shift);
+            Marquee(lower, middle);
+            StartInputTests.Key(d.form, "OnKeyUp", Keys.ShiftKey);
+            Assert.Equal(expected(dy => true), selected());
+            StartInputTests.Key(d.form, "OnKeyDown", Keys.ControlKey | Keys.Control);
+            Marquee(upper, middle);
+            StartInputTests.Key(d.form, "OnKeyUp", Keys.ControlKey);
+            Assert.Equal(expected(dy => dy > 0), selected());
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
         [Fact]
