@@ -4,8 +4,9 @@ using System.Windows.Forms;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Viewport mouse events (from the cursor clerk) go to the modeler in model design and to the
-    /// live operation manager otherwise, as keys do (KeyReceivingOperation).
+    /// Viewport mouse events (from the cursor clerk) go to the light tool while it is on (a drag of
+    /// a light arrow to it alone), then to the modeler in model design and to the live operation
+    /// manager otherwise, as keys do (KeyReceivingOperation).
     /// </summary>
     public partial class AnimationDesignGraphicWindow
     {
@@ -15,20 +16,40 @@ namespace LanlaNor.AnimationDesign
             ((AnimationDesignForm)this.mainForm).RenderOnce();
         }
 
+        /// <summary>A light arrow of the light tool was pressed: the drag turns that light and goes nowhere else.</summary>
+        private bool lightArrowDragged;
+
         public override void OnMouseDown(object sender, MouseEventArgs e)
         {
+            if (!this.lightManager.Cleared)
+            {
+                this.lightManager.OnMouseDown(sender, e);
+                this.lightArrowDragged = e.Button == MouseButtons.Left && this.lightManager.UnderCursorLightIndex >= 0;
+                if (this.lightArrowDragged) return;
+            }
             if (this.designMode == DesignMode.modelDesign) this.modelDesigner.OnMouseDown(sender, e);
             else if (this.operationManager != null) this.operationManager.OnMouseDown(sender, e);
         }
 
         public override void OnMouseMove(object sender, MouseEventArgs e)
         {
+            if (!this.lightManager.Cleared)
+            {
+                this.lightManager.OnMouseMove(sender, e);
+                if (this.lightArrowDragged) return;
+            }
             if (this.designMode == DesignMode.modelDesign) this.modelDesigner.OnMouseMove(sender, e);
             else if (this.operationManager != null) this.operationManager.OnMouseMove(sender, e);
         }
 
         public override void OnMouseUp(object sender, MouseEventArgs e)
         {
+            if (!this.lightManager.Cleared) this.lightManager.OnMouseUp(sender, e);
+            if (this.lightArrowDragged)
+            {
+                this.lightArrowDragged = false;
+                return;
+            }
             if (this.designMode == DesignMode.modelDesign) this.modelDesigner.OnMouseUp(sender, e);
             else if (this.operationManager != null) this.operationManager.OnMouseUp(sender, e);
         }
