@@ -184,6 +184,11 @@ namespace LanlaNor.AnimationDesign
 
         static bool InTriangle(Vector2 p, Vector2 a, Vector2 b, Vector2 c)
         {
+            // a plane seen edge-on covers no area on screen
+            if (Math.Abs(Cross(b - a, c - a)) < 1e-3f)
+            {
+                return false;
+            }
             float d1 = Cross(b - a, p - a);
             float d2 = Cross(c - b, p - b);
             float d3 = Cross(a - c, p - c);

@@ -82,6 +82,8 @@ namespace LanlaNor.AnimationDesign
                 BaseModelingOperation old = this.currentOperation;
                 this.currentOperation = value;
                 if (old != null) old.Exit();
+                // a manipulator part picked before belongs to no tool: the new one picks its own
+                this.transformManager.DeactivateGizmo();
                 if (value != null) value.Begin();
                 this.changeFlags.selectionChanged = true;
             }

@@ -5,8 +5,9 @@ namespace LanlaNor.AnimationDesign
 {
     /// <summary>
     /// Viewport mouse events in model design: a running StreamLine tool's channelled operation takes
-    /// them alone; else the current tool gets them first, then the click selection and the marquee
-    /// style in use (each is started on the press that begins a gesture).
+    /// them alone; else the current tool gets them first (with none, the manipulator, whose drag
+    /// takes them alone), then the click selection and the marquee style in use (each is started
+    /// on the press that begins a gesture).
     /// </summary>
     public partial class ModelDesigner : IVertexSelector
     {
@@ -30,6 +31,8 @@ namespace LanlaNor.AnimationDesign
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseDown(e); return; }
             if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseDown(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseDown(sender, e);
+            // with no tool open, a press on the manipulator drags it instead of selecting
+            else if (e.Button == MouseButtons.Left && this.transformManager.HighlightGizmo(e.X, e.Y)) { this.transformManager.OnMouseDownCore(sender, e, false); return; }
             foreach (VertexSelectionOperation op in this.MouseSelectionOps)
             {
                 // a press that is no part of a gesture in progress (a fence being clicked) starts one
@@ -43,6 +46,7 @@ namespace LanlaNor.AnimationDesign
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseMove(e); return; }
             if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseMove(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseMove(sender, e);
+            else { this.transformManager.OnMouseMoveCore(sender, e); if (this.transformManager.gizmoActivated) return; }
             foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseMove(sender, e);
         }
 
@@ -51,6 +55,7 @@ namespace LanlaNor.AnimationDesign
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseUp(e); return; }
             if (this.streamLineEngine.ChanneledOperation != null) { this.streamLineEngine.ChanneledOperation.OnMouseUp(sender, e); return; }
             if (this.currentOperation != null) this.currentOperation.OnMouseUp(sender, e);
+            else if (this.transformManager.gizmoActivated) { this.transformManager.OnMouseUpCore(sender, e, false); return; }
             foreach (VertexSelectionOperation op in this.MouseSelectionOps) op.OnMouseUp(sender, e);
         }
 

@@ -113,7 +113,7 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>The overlay pass: what the selected objects and the current tool draw on top.</summary>
+        /// <summary>The overlay pass: what the selected objects and the current tool draw on top (with no tool, the manipulator).</summary>
         public void RenderTwo()
         {
             foreach (CharacterHolder ch in this.AllSelectedCharacters)
@@ -126,6 +126,10 @@ namespace LanlaNor.AnimationDesign
             if (this.currentOperation != null)
             {
                 this.currentOperation.RenderTwo();
+            }
+            else
+            {
+                this.transformManager.RenderGizmo();
             }
         }
     }

@@ -102,12 +102,13 @@ namespace LanlaNor.AnimationDesign
             get { return AbstractGraphicWindow.IsSideProcessThreadOn; }
         }
 
-        /// <summary>Before a full frame: a changed selection rebuilds the manipulator frame.</summary>
+        /// <summary>Before a full frame: a changed selection rebuilds the manipulator frame and shows its values in the manipulation input panel.</summary>
         public void DoPriorFullRender()
         {
             if (changeFlags.selectionChanged || changeFlags.transformChanged)
             {
                 transformManager.BuildSelectionsAndTransformatrix();
+                transformManager.ShowSelectionValues();
             }
         }
 

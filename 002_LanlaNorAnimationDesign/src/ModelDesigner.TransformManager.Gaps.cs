@@ -166,7 +166,6 @@ namespace LanlaNor.AnimationDesign
 
             public void UpdateManualTransform(Matrix mat)
             {
-                UsingSavedManualTransform = true;
                 matTransform = mat;
                 matTransformShadow = mat;
             }
@@ -207,33 +206,94 @@ namespace LanlaNor.AnimationDesign
                 return vertexSelection != null && !HasEdgeSelection() && !HasPolygonSelection();
             }
 
-            /// <summary>The center of the world-space bounding box of the selected polygons and edges.</summary>
-            public Vector3 GetSelectionBoundingCenterCenter()
+            /// <summary>The editable meshes of the selected objects, the base mesh of a subdivided one.</summary>
+            private IEnumerable SelectionMeshes()
             {
-                Vector3 min = new Vector3(float.MaxValue), max = new Vector3(float.MinValue);
-                bool any = false;
+                Hashtable seen = new Hashtable();
                 foreach (Component c in SelectedMeshComponents())
                 {
-                    Matrix world = c.frame.CombinedTransformationMatrix;
-                    ArrayList verts = new ArrayList();
-                    foreach (BasePolygon p in c.ar_Polys)
-                        if (p != null && p.selected)
-                            verts.AddRange(BasePolygon.GetVertexArray(p));
-                    foreach (BaseEdge e in c.ar_Edges)
-                        if (e != null && e.selected)
-                        {
-                            verts.Add(BaseEdge.GetVertA(e));
-                            verts.Add(BaseEdge.GetVertB(e));
-                        }
-                    foreach (BaseVertex v in verts)
+                    Component mesh = c.Subdivided ? (Component)c.baseMeshComponent : c;
+                    if (!c.Disabled && !seen.ContainsKey(mesh))
                     {
-                        Vector3 w = Vector3.TransformCoordinate(c.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX, world);
-                        min = new Vector3(Math.Min(min.X, w.X), Math.Min(min.Y, w.Y), Math.Min(min.Z, w.Z));
-                        max = new Vector3(Math.Max(max.X, w.X), Math.Max(max.Y, w.Y), Math.Max(max.Z, w.Z));
-                        any = true;
+                        seen[mesh] = true;
+                        yield return mesh;
                     }
                 }
-                if (!any)
+            }
+
+            /// <summary>
+            /// The vertices of one editable mesh that the element selection covers: the selected ones in
+            /// vertex mode (with soft, the soft-selected ones too), else the corners of the selected edges
+            /// or polygons.
+            /// </summary>
+            private ArrayList SelectionVertices(Component mesh, bool soft)
+            {
+                if (!soft || modelDesigner.currentObjectMode != ObjectMode.vertex)
+                    return modelDesigner.GetSelectionVertices(mesh);
+                ArrayList verts = new ArrayList();
+                foreach (Vertex v in mesh.ar_Vertexs)
+                    if (v != null && v.weight > 0f && !BaseVertex.IsHidden(v))
+                        verts.Add(v);
+                return verts;
+            }
+
+            /// <summary>World positions of an object: the vertices of its meshes, or its origin when it has none.</summary>
+            private static ArrayList ObjectWorldPoints(CharacterHolder ch)
+            {
+                ArrayList pts = new ArrayList();
+                foreach (object o in ch.components)
+                    if (o is Component && !((Component)o).Disabled)
+                        foreach (BaseVertex v in ((Component)o).ar_Vertexs)
+                            if (v != null)
+                                pts.Add(BaseVertex.ComputeWorldPosition(v));
+                if (pts.Count == 0)
+                {
+                    Matrix b = ch.CharacterObject.BaseMatrix;
+                    pts.Add(new Vector3(b.M41, b.M42, b.M43));
+                }
+                return pts;
+            }
+
+            /// <summary>World positions of what the selection covers: the selected objects in object mode, else the selected elements.</summary>
+            private ArrayList SelectionWorldPoints()
+            {
+                ArrayList pts = new ArrayList();
+                if (modelDesigner.currentObjectMode == ObjectMode.body)
+                {
+                    foreach (CharacterHolder ch in modelDesigner.AllSelectedCharacters)
+                        pts.AddRange(ObjectWorldPoints(ch));
+                    return pts;
+                }
+                foreach (Component mesh in SelectionMeshes())
+                    foreach (BaseVertex v in SelectionVertices(mesh, false))
+                        pts.Add(BaseVertex.ComputeWorldPosition(v));
+                return pts;
+            }
+
+            /// <summary>
+            /// The bounds of world points along the axes of the orientation frame (its position left out),
+            /// in that frame's coordinates; false when there are none.
+            /// </summary>
+            private static bool GetBounds(ArrayList pts, Matrix orientation, out Vector3 min, out Vector3 max)
+            {
+                min = new Vector3(float.MaxValue);
+                max = new Vector3(float.MinValue);
+                orientation.M41 = orientation.M42 = orientation.M43 = 0;
+                Matrix toFrame = Matrix.Invert(orientation);
+                foreach (Vector3 p in pts)
+                {
+                    Vector3 w = Vector3.TransformNormal(p, toFrame);
+                    min = new Vector3(Math.Min(min.X, w.X), Math.Min(min.Y, w.Y), Math.Min(min.Z, w.Z));
+                    max = new Vector3(Math.Max(max.X, w.X), Math.Max(max.Y, w.Y), Math.Max(max.Z, w.Z));
+                }
+                return pts.Count > 0;
+            }
+
+            /// <summary>The center of the world-space bounding box of the selection (objects in object mode, else the selected elements).</summary>
+            public Vector3 GetSelectionBoundingCenterCenter()
+            {
+                Vector3 min, max;
+                if (!GetBounds(SelectionWorldPoints(), Matrix.Identity, out min, out max))
                     return new Vector3(matTransform.M41, matTransform.M42, matTransform.M43);
                 return (min + max) * 0.5f;
             }
@@ -339,17 +399,29 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
+            /// <summary>The current object when it is selected, else the first selected one (null when none is).</summary>
+            private CharacterHolder CurrentSelectedObject
+            {
+                get
+                {
+                    ArrayList chs = modelDesigner.AllSelectedCharacters;
+                    return chs.Contains(modelDesigner.CharacterCurrent) ? modelDesigner.CharacterCurrent : chs.Count > 0 ? (CharacterHolder)chs[0] : null;
+                }
+            }
+
             /// <summary>
-            /// Places the manipulator on the selection: at the centre of its bounds, keeping the
-            /// current orientation unless world orientation is chosen. A manual manipulator the user
-            /// placed stays where it is.
+            /// Places the manipulator on the selection: at the centre of its bounds, turned as the
+            /// world with world orientation, as the current object with local orientation, else
+            /// keeping its orientation. A manipulator in manual position stays where the user placed it.
             /// </summary>
             public void BuildSelectionsAndTransformatrix()
             {
-                if (UsingSavedManualTransform)
+                if (modellingControlBottomBar != null && modellingControlBottomBar.rdbManualPos.Checked)
                     return;
                 Vector3 center = GetSelectionBoundingCenterCenter();
                 Matrix m = modellingControlBottomBar != null && modellingControlBottomBar.rdbWorldOri.Checked ? Matrix.Identity : matTransform;
+                if (modellingControlBottomBar != null && modellingControlBottomBar.rdbLocalOri.Checked && CurrentSelectedObject != null)
+                    m = My3DUtil.NormalizeMatrix(CurrentSelectedObject.CharacterObject.BaseMatrix);
                 m.M41 = center.X;
                 m.M42 = center.Y;
                 m.M43 = center.Z;

@@ -162,7 +162,7 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// The selected vertices as the undo manager's vertex position record takes them:
+            /// The vertices the element selection covers, as the undo manager's vertex position record takes them:
             /// characters, and per character its components, an empty list per component and the
             /// vertices of each component.
             /// </summary>
@@ -184,18 +184,7 @@ namespace LanlaNor.AnimationDesign
                             continue;
                         }
                         Component level = c.Subdivided ? (Component)c.baseMeshComponent : c;
-                        ArrayList verts = new ArrayList();
-                        foreach (BaseVertex v in c.ar_Vertexs)
-                        {
-                            if (v is Vertex && ((Vertex)v).weight != 0)
-                            {
-                                Vertex t = c.Subdivided ? Vertex.GetTopSubParentVertex((Vertex)v) : (Vertex)v;
-                                if (t != null && !verts.Contains(t))
-                                {
-                                    verts.Add(t);
-                                }
-                            }
-                        }
+                        ArrayList verts = SelectionVertices(level, true);
                         if (verts.Count > 0)
                         {
                             chComponents.Add(level);
@@ -213,9 +202,14 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
-            /// <summary>Opens the temporary undo key of the selected vertices' positions.</summary>
+            /// <summary>Opens the temporary undo key of the selected vertices' positions (of the selected objects in object mode).</summary>
             public void CreateSelectionPositionKey()
             {
+                if (modelDesigner.currentObjectMode == ObjectMode.body)
+                {
+                    modelDesigner.undoRedoManager.CreateTemperaryCharacterManipulationKey("Transform", modelDesigner.AllSelectedCharacters);
+                    return;
+                }
                 ArrayList characters, components, extras, vertices;
                 RetreiveVertexSelectionInfo(out characters, out components, out extras, out vertices);
                 modelDesigner.undoRedoManager.CreateTemperaryVertexPositionRecord("Transform", characters, components, extras, vertices, true);
@@ -376,14 +370,97 @@ namespace LanlaNor.AnimationDesign
 
             #region dragging the manipulator
 
-            /// <summary>What a left drag on the manipulator does: 0 nothing, 1 move along the picked axis, 2 turn about the picked ring.</summary>
+            /// <summary>What a left drag on the manipulator does: 0 nothing, 1 move along the picked axis or plane, 2 turn about the picked ring, 3 scale along the picked axes.</summary>
             private int dragMode;
             private System.Drawing.Point dragPrevPt;
+            /// <summary>The drag changed the selection, or its undo key came from the caller: the key is confirmed on release.</summary>
+            private bool dragKeyKept;
+
+            /// <summary>The manipulator the bottom bar shows: move, rotate or scale; the universal one moves and rotates.</summary>
+            private bool MoveGizmoOn { get { return modellingControlBottomBar == null || modellingControlBottomBar.cbxMove.Checked || modellingControlBottomBar.cbxUM.Checked; } }
+            private bool RotateGizmoOn { get { return modellingControlBottomBar != null && (modellingControlBottomBar.cbxRotate.Checked || modellingControlBottomBar.cbxUM.Checked); } }
+            private bool ScaleGizmoOn { get { return modellingControlBottomBar != null && modellingControlBottomBar.cbxScale.Checked; } }
 
             /// <summary>
-            /// A left press on the highlighted manipulator starts a drag: the picked ring turns the
-            /// selection, otherwise the picked move axis moves it. The undo key of the positions is
-            /// opened here unless the caller already made one.
+            /// Picks the axis, plane or ring of the shown manipulator under the cursor; the manipulator
+            /// is highlighted while one is. With no tool open the manipulator first goes to the selection
+            /// (a tool places it itself); with nothing selected, or the manipulator hidden, nothing is picked.
+            /// Returns whether a part is picked.
+            /// </summary>
+            public bool HighlightGizmo(int x, int y)
+            {
+                gizmoHighlighted = false;
+                motionGismo.selectedAxisIndex1 = motionGismo.selectedAxisIndex2 = motionGismo.selectedAxisIndex3 = -1;
+                scaleGismo.selectedAxisIndex1 = scaleGismo.selectedAxisIndex2 = scaleGismo.selectedAxisIndex3 = -1;
+                rotationGismo.selectedAxisIndex = -1;
+                if (modelDesigner.ManipulatorVisibleToggleDisabled || SelectionWorldPoints().Count == 0)
+                {
+                    return false;
+                }
+                if (modelDesigner.currentOperation == null)
+                {
+                    Update();
+                }
+                if (ScaleGizmoOn)
+                {
+                    scaleGismo.Update(matTransform);
+                    scaleGismo.FindSelectedAxes(x, y);
+                    return gizmoHighlighted = scaleGismo.selectedAxisIndex1 >= 0;
+                }
+                if (MoveGizmoOn)
+                {
+                    motionGismo.Update(matTransform);
+                    motionGismo.FindSelectedAxes(x, y);
+                    gizmoHighlighted = motionGismo.selectedAxisIndex1 >= 0;
+                }
+                if (!gizmoHighlighted && RotateGizmoOn)
+                {
+                    rotationGismo.Update(matTransform);
+                    rotationGismo.FindSelectedAxisToRotate(x, y, MoveGizmoOn);
+                    gizmoHighlighted = rotationGismo.selectedAxisIndex >= 0;
+                }
+                return gizmoHighlighted;
+            }
+
+            /// <summary>The device the gizmos last took (each viewport draws with its own).</summary>
+            private SlimDX.Direct3D9.Device gizmoDevice;
+
+            /// <summary>Draws the manipulator the bottom bar shows at the manipulator's frame, its picked part highlighted.</summary>
+            public void RenderGizmo()
+            {
+                if (modelDesigner.ManipulatorVisibleToggleDisabled || SelectionWorldPoints().Count == 0)
+                {
+                    return;
+                }
+                if (gizmoDevice != graphicWindow.device)
+                {
+                    gizmoDevice = graphicWindow.device;
+                    motionGismo.InitializeDeviceObjects(gizmoDevice);
+                    rotationGismo.InitializeDeviceObjects(gizmoDevice);
+                    scaleGismo.InitializeDeviceObjects(gizmoDevice);
+                }
+                if (ScaleGizmoOn)
+                {
+                    scaleGismo.Update(matTransform);
+                    scaleGismo.Render();
+                    return;
+                }
+                if (MoveGizmoOn)
+                {
+                    motionGismo.Update(matTransform);
+                    motionGismo.Render();
+                }
+                if (RotateGizmoOn)
+                {
+                    rotationGismo.Update(matTransform);
+                    rotationGismo.Render();
+                }
+            }
+
+            /// <summary>
+            /// A left press on the highlighted manipulator starts a drag of the part picked: the scale
+            /// handles scale the selection, the move axes move it, the rings turn it. The undo key of
+            /// the selection is opened here unless the caller already made one.
             /// </summary>
             public void OnMouseDownCore(object sender, System.Windows.Forms.MouseEventArgs e, bool keyAlreadyCreated)
             {
@@ -391,15 +468,20 @@ namespace LanlaNor.AnimationDesign
                 {
                     return;
                 }
-                if (rotationGismo != null && rotationGismo.selectedAxisIndex >= 0)
+                if (ScaleGizmoOn && scaleGismo.selectedAxisIndex1 >= 0)
                 {
-                    rotationGismo.Activate(matTransform);
-                    dragMode = 2;
+                    scaleGismo.IsActing = true;
+                    dragMode = 3;
                 }
-                else if (motionGismo != null && motionGismo.selectedAxisIndex1 >= 0)
+                else if (MoveGizmoOn && motionGismo.selectedAxisIndex1 >= 0)
                 {
                     ResetMoveGizmoTransformationStartData();
                     dragMode = 1;
+                }
+                else if (RotateGizmoOn && rotationGismo.selectedAxisIndex >= 0)
+                {
+                    rotationGismo.Activate(matTransform);
+                    dragMode = 2;
                 }
                 else
                 {
@@ -409,44 +491,58 @@ namespace LanlaNor.AnimationDesign
                 {
                     CreateSelectionPositionKey();
                 }
-                SetVertexNormalsRestoreData();
+                dragKeyKept = keyAlreadyCreated;
                 gizmoActivated = true;
                 dragPrevPt = new System.Drawing.Point(e.X, e.Y);
             }
 
-            /// <summary>Applies the drag since the last move to the selection and the manipulator.</summary>
+            /// <summary>
+            /// With no button down, highlights the manipulator part under the cursor; during a drag,
+            /// applies the drag since the last move to the selection and the manipulator.
+            /// </summary>
             public void OnMouseMoveCore(object sender, System.Windows.Forms.MouseEventArgs e)
             {
+                if (!gizmoActivated && e.Button == System.Windows.Forms.MouseButtons.None)
+                {
+                    HighlightGizmo(e.X, e.Y);
+                    return;
+                }
                 if (!gizmoActivated || dragMode == 0 || e.Button != System.Windows.Forms.MouseButtons.Left)
                 {
                     return;
                 }
                 Vector2 moved = new Vector2(e.X - dragPrevPt.X, e.Y - dragPrevPt.Y);
+                if (moved == Vector2.Zero)
+                {
+                    return;
+                }
+                Matrix frame = My3DUtil.NormalizeMatrix(matTransform);
                 if (dragMode == 2)
                 {
                     float angle = rotationGismo.OnGismoRotate(moved, false);
                     if (angle != 0f)
                     {
-                        int axis = rotationGismo.selectedAxisIndex;
-                        RotateSelections(axis, angle, matTransform);
-                        RotateManipulator(axis, angle, matTransform);
+                        RotateSelectionsAboutManipulator(rotationGismo.selectedAxisIndex, angle);
+                        dragKeyKept = true;
+                    }
+                }
+                else if (dragMode == 3)
+                {
+                    Vector3 sd = scaleGismo.OnMouseEffectiveMove(dragPrevPt, new System.Drawing.Point(e.X, e.Y));
+                    if (sd != Vector3.Zero)
+                    {
+                        TransformSelections(Matrix.Invert(frame) * Matrix.Scaling(sd + new Vector3(1, 1, 1)) * frame);
+                        dragKeyKept = true;
                     }
                 }
                 else
                 {
-                    int axis = motionGismo.selectedAxisIndex1;
-                    Vector3 dir = axis == 0 ? new Vector3(matTransform.M11, matTransform.M12, matTransform.M13)
-                        : axis == 1 ? new Vector3(matTransform.M21, matTransform.M22, matTransform.M23)
-                        : new Vector3(matTransform.M31, matTransform.M32, matTransform.M33);
-                    dir = My3DUtil.NormalizeVector3(dir);
-                    var clerk = graphicWindow.selectedPresentTarget.cursorClerk;
-                    Vector3 wPrev = clerk.GetCursorPtInWorldSpace(dragPrevPt.X, dragPrevPt.Y);
-                    Vector3 wNow = clerk.GetCursorPtInWorldSpace(e.X, e.Y);
-                    Vector3 vMoved = Vector3.Dot(wNow - wPrev, dir) * dir;
+                    Vector3 vMoved = motionGismo.OnGismoMove(moved);
                     if (vMoved != Vector3.Zero)
                     {
                         MoveSelections(vMoved);
                         MoveManipulator(vMoved);
+                        dragKeyKept = true;
                     }
                 }
                 dragPrevPt = new System.Drawing.Point(e.X, e.Y);
@@ -454,9 +550,9 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Ends a manipulator drag: the normals recorded at the press are put back and the
-            /// position key is confirmed. A release without a drag leaves the selection to the
-            /// caller, which may clear it (canClearSelection).
+            /// Ends a manipulator drag: the undo key is confirmed when the drag changed the selection
+            /// (or the caller opened it), else dropped. A release without a drag leaves the selection
+            /// to the caller, which may clear it (canClearSelection).
             /// </summary>
             public void OnMouseUpCore(object sender, System.Windows.Forms.MouseEventArgs e, bool canClearSelection)
             {
@@ -464,57 +560,80 @@ namespace LanlaNor.AnimationDesign
                 {
                     return;
                 }
-                if (vertexSelection != null)
+                rotationGismo.IsActing = false;
+                if (dragMode == 3)
                 {
-                    vertexSelection.RestoreNormals();
+                    scaleGismo.IsActing = false;
                 }
-                if (rotationGismo != null)
+                if (dragKeyKept)
                 {
-                    rotationGismo.IsActing = false;
+                    modelDesigner.undoRedoManager.ConfirmTemperaryKey();
                 }
-                modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+                else
+                {
+                    modelDesigner.undoRedoManager.ClearTemporaryKey();
+                }
                 gizmoActivated = false;
                 dragMode = 0;
-                UpdateManualTransform(matTransform);
+                matTransformShadow = matTransform;
                 modelDesigner.changeFlags.transformChanged = true;
+                ShowSelectionValues();
                 graphicWindow.UpdateAllViews();
             }
 
-            /// <summary>Moves the selected vertices by a world-space offset (one side of each mirror pair, the other following).</summary>
+            /// <summary>Moves the selection by a world-space offset.</summary>
             private void MoveSelections(Vector3 vMoved)
             {
-                foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
+                TransformSelections(Matrix.Translation(vMoved));
+            }
+
+            /// <summary>Turns the selection and the manipulator by angle about an axis (0 X, 1 Y, 2 Z) of the manipulator, through its position.</summary>
+            private void RotateSelectionsAboutManipulator(int axis, float angle)
+            {
+                Vector3 c = ManipulatorPosition;
+                Vector3 dir = ManipulatorAxis(axis);
+                if (dir.Length() < 1e-12f)
                 {
-                    foreach (SelectionUnit unit in BuildSelectionUnits(ch))
+                    return;
+                }
+                TransformSelections(Matrix.Translation(-c) * Matrix.RotationAxis(dir, angle) * Matrix.Translation(c));
+                RotateManipulator(axis, angle, matTransform);
+            }
+
+            /// <summary>
+            /// Applies a world-space transform to the selection: to the selected objects in object
+            /// mode, else to the vertices the element selection covers (a soft-selected vertex in
+            /// part, by its weight), their mirrors following.
+            /// </summary>
+            public void TransformSelections(Matrix m)
+            {
+                if (modelDesigner.currentObjectMode == ObjectMode.body)
+                {
+                    foreach (CharacterHolder ch in modelDesigner.AllSelectedCharacters)
                     {
-                        Component c = unit.component;
-                        bool symmetry = modelDesigner.IsSymmetryFlagOn && c.symmetryAxis != -1;
-                        ArrayList verts = symmetry ? unit.verticesSymmetryA : unit.vertices;
-                        ArrayList moved = new ArrayList();
-                        foreach (Vertex v in verts)
-                        {
-                            Vertex t = c.Subdivided ? Vertex.GetTopSubParentVertex(v) : v;
-                            if (t == null || moved.Contains(t))
-                            {
-                                continue;
-                            }
-                            moved.Add(t);
-                            Vector3 local = Vector3.TransformNormal(vMoved, Matrix.Invert(t.component.frame.CombinedTransformationMatrix));
-                            t.component.ar_VertexGeometryInfos[t.vertexIndexInArray].vPos_XXX += local;
-                            if (symmetry)
-                            {
-                                Util.UpdateSymmetricalVertexPosition(t, t.component.ar_VertexGeometryInfos[t.vertexIndexInArray].vPos_XXX);
-                            }
-                        }
-                        Component mesh = (Component)c.baseMeshComponent;
-                        mesh.changeFlags.transformed = true;
-                        mesh.UpdateMesh();
-                        if (mesh.subdivisionComponent != null)
-                        {
-                            Component.SubDivideComponent(mesh, mesh.subdivisionLevel);
-                        }
+                        ch.CharacterObject.BaseMatrix = ch.CharacterObject.BaseMatrix * m;
+                        ch.modified = true;
                     }
                 }
+                else
+                {
+                    bool weighted = modelDesigner.currentObjectMode == ObjectMode.vertex;
+                    foreach (Component mesh in SelectionMeshes())
+                    {
+                        ArrayList verts = SelectionVertices(mesh, true);
+                        if (verts.Count == 0)
+                        {
+                            continue;
+                        }
+                        modelDesigner.ApplyVertexMapping(mesh, verts, delegate (BaseVertex v, Vector3 p)
+                        {
+                            Vector3 q = Vector3.TransformCoordinate(p, m);
+                            return weighted ? Vector3.Lerp(p, q, ((Vertex)v).weight) : q;
+                        });
+                        mesh.characterHolder.ComputeProfileData();
+                    }
+                }
+                modelDesigner.changeFlags.transformChanged = true;
             }
 
             #endregion

@@ -153,29 +153,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         Component mesh = (Component)coms[j];
                         ArrayList verts = (ArrayList)vertsOfComs[j];
-                        BaseComponent.RecordVertexSmoothGroupInfoRecord(mesh);
-                        Matrix toLocal = Matrix.Invert(mesh.frame.CombinedTransformationMatrix);
-                        Func<BaseVertex, Vector3, Vector3> map = mapping(mesh, verts);
-                        foreach (BaseVertex v in verts)
-                        {
-                            Vector3 world = map(v, BaseVertex.ComputeWorldPosition(v));
-                            mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(world, toLocal);
-                            if (IsSymmetryFlagOn && mesh.symmetryAxis > -1)
-                            {
-                                Util.UpdateSymmetricalVertexPosition(v, mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX);
-                            }
-                        }
-                        ArrayList normalAffectedVerts = Component.GetNormalAffectedVerts(mesh, verts);
-                        if (mesh.subdivisionComponent != null)
-                        {
-                            Component.UpdateSubdivisionComponentAfterBaseComponentTransformedAndClearNormalCustomizedFlag(mesh, normalAffectedVerts, IsSymmetryFlagOn);
-                        }
-                        else
-                        {
-                            mesh.UpdateAfterDeformingAndClearNormalCustomizedFlag(normalAffectedVerts);
-                        }
-                        BaseComponent.ApplyVertexSmoothGroupInfoRecord(mesh, false);
-                        BaseComponent.ClearVertexSmoothGroupInfoRecord(mesh);
+                        ApplyVertexMapping(mesh, verts, mapping(mesh, verts));
                     }
                     ((CharacterHolder)chs[i]).ComputeProfileData();
                 }
@@ -200,6 +178,33 @@ namespace LanlaNor.AnimationDesign
             changeFlags.selectionChanged = true;
             graphicWindow.UpdateAllViews();
             return record;
+        }
+
+        /// <summary>Moves the given vertices of one mesh to the world positions map gives them, mirrors following, and updates the mesh (its subdivision too).</summary>
+        private void ApplyVertexMapping(Component mesh, ArrayList verts, Func<BaseVertex, Vector3, Vector3> map)
+        {
+            BaseComponent.RecordVertexSmoothGroupInfoRecord(mesh);
+            Matrix toLocal = Matrix.Invert(mesh.frame.CombinedTransformationMatrix);
+            foreach (BaseVertex v in verts)
+            {
+                Vector3 world = map(v, BaseVertex.ComputeWorldPosition(v));
+                mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(world, toLocal);
+                if (IsSymmetryFlagOn && mesh.symmetryAxis > -1)
+                {
+                    Util.UpdateSymmetricalVertexPosition(v, mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX);
+                }
+            }
+            ArrayList normalAffectedVerts = Component.GetNormalAffectedVerts(mesh, verts);
+            if (mesh.subdivisionComponent != null)
+            {
+                Component.UpdateSubdivisionComponentAfterBaseComponentTransformedAndClearNormalCustomizedFlag(mesh, normalAffectedVerts, IsSymmetryFlagOn);
+            }
+            else
+            {
+                mesh.UpdateAfterDeformingAndClearNormalCustomizedFlag(normalAffectedVerts);
+            }
+            BaseComponent.ApplyVertexSmoothGroupInfoRecord(mesh, false);
+            BaseComponent.ClearVertexSmoothGroupInfoRecord(mesh);
         }
 
         public void MoveByLastMeasurement() { MoveByLastMeasurement(true, true, true, false, "Move By Last Measurement"); }

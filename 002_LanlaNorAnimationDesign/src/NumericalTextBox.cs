@@ -252,6 +252,9 @@ namespace LanlaNor.AnimationDesign
                         {
                             this.onExitWithValueChanged2(this, val.f, false, valPrev);
                         }
+                        // the value as now shown ("2" reads "2.0000") is the one taken: Return, whose
+                        // focus move already took it, finds nothing new
+                        this.strPrev = this.txt.Text;
                     }
                 }
                 else if (this.clearContentsAfterUsed == false)

@@ -133,10 +133,7 @@ namespace LanlaNor.Tests
             Component c = Mesh(box);
             Vector3[] before = Enumerable.Range(0, c.totalNumVertexs).Select(i => BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i])).ToArray();
 
-            NumericalTextBox ntxt = md.transformManager.manipulationInputControl.ntxtXOffsetMove;
-            ntxt.txt.Text = My3DUtil.ConvertFloatValueToUnitString(10f, -1);
-            typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(ntxt.txt, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Return) });
+            Type(md.transformManager.manipulationInputControl.ntxtXOffsetMove, 10f);
             for (int i = 0; i < before.Length; i++)
             {
                 Vector3 now = BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i]);
@@ -144,6 +141,81 @@ namespace LanlaNor.Tests
                 Assert.Equal(before[i].Y, now.Y, 2);
             }
             md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
+        public void DraggingTheMoveManipulatorMovesTheSelectionAsOneUndoStep()
+        {
+            CharacterHolder box = d.NewBox();
+            box.Selected = true;
+            ModelDesigner md = d.Md;
+            md.SetMoveManipulator();
+            AbstractGraphicWindow.PresentTarget target = d.Window.selectedPresentTarget;
+            System.Windows.Forms.Control view = target.renderTarget;
+            Vector2 o = target.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            Vector2 dir = target.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(10, 0, 0)) - o;
+            dir.Normalize();
+            Vector2 p = o + dir * 80;                                   // on the X arrow of the manipulator at the box's centre
+            int steps = md.undoRedoManager.Position;
+
+            ModelingCommandTests.Mouse(view, "OnMouseMove", System.Windows.Forms.MouseButtons.None, p.X, p.Y);
+            Assert.True(md.transformManager.gizmoHighlighted);
+            ModelingCommandTests.Mouse(view, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, p.X, p.Y);
+            for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", System.Windows.Forms.MouseButtons.Left, p.X + dir.X * 10 * k, p.Y + dir.Y * 10 * k);
+            ModelingCommandTests.Mouse(view, "OnMouseUp", System.Windows.Forms.MouseButtons.Left, p.X + dir.X * 40, p.Y + dir.Y * 40);
+            Vector3 moved = Center(box);
+            Assert.True(moved.X > 1f);
+            Assert.Equal(0f, moved.Y, 2);
+            Assert.Equal(0f, moved.Z, 2);
+            Assert.True(box.Selected);
+            Assert.Equal(steps + 1, md.undoRedoManager.Position);
+
+            d.Mnu("mnuUndo").PerformClick();
+            Assert.Equal(0f, Center(md.CharacterCurrent).X, 2);
+        }
+
+        static void Near(Vector3 expected, Vector3 actual)
+        {
+            Assert.True((expected - actual).Length() < 1e-3f, expected + " != " + actual);
+        }
+
+        /// <summary>A value typed into a box of the manipulation input panel and taken with Return.</summary>
+        static void Type(NumericalTextBox box, float value)
+        {
+            box.txt.Text = box.pureNumericalOnly ? value.ToString() : My3DUtil.ConvertFloatValueToUnitString(value, -1);
+            StartInputTests.Key(box.txt, "OnKeyDown", System.Windows.Forms.Keys.Return);
+        }
+
+        [Fact]
+        public void TypedValuesInTheManipulationPanelMoveTurnAndScaleTheObject()
+        {
+            CharacterHolder box = d.NewBox();
+            box.Selected = true;
+            ModelDesigner md = d.Md;
+            ManipulationInputControl mic = md.transformManager.manipulationInputControl;
+            Component c = Mesh(box);
+            BaseVertex corner = c.ar_Vertexs.Cast<BaseVertex>().First(v => { Vector3 p = BaseVertex.ComputeWorldPosition(v); return p.X > 0 && p.Y > 0 && p.Z > 0; });
+            int steps = md.undoRedoManager.Position;
+
+            Type(mic.ntxtXOffsetMove, 10f);
+            Assert.Equal(10f, Center(box).X, 2);
+            Assert.Equal(10f, mic.ntxtXAbsMove.Value, 2);
+            Type(mic.ntxtYAbsMove, 30f);
+            Assert.Equal(30f, Center(box).Y, 2);
+            Near(new Vector3(60, 80, 50), BaseVertex.ComputeWorldPosition(corner));
+
+            Type(mic.ntxtYOffsetRotate, 90f);                        // about the manipulator's Y axis, through the box's centre
+            Near(new Vector3(10, 30, 0), Center(box));
+            Near(new Vector3(60, 80, -50), BaseVertex.ComputeWorldPosition(corner));
+            Assert.Equal(90f, mic.ntxtOriY.Value, 2);
+
+            Type(mic.ntxtYOffsetScale, 2f);
+            Assert.Equal(130f, BaseVertex.ComputeWorldPosition(corner).Y, 2);
+            Assert.Equal(200f, mic.ntxtYAbsScale.Value, 2);              // the selection's size along Y
+            Assert.Equal(steps + 4, md.undoRedoManager.Position);
+            Assert.Equal(box.name, mic.lblObjectName.Text);
+            Assert.Equal(30f, mic.ntxtPosY.Value, 2);
+            for (int i = 0; i < 4; i++) d.Mnu("mnuUndo").PerformClick();
         }
 
         [Fact]

@@ -76,10 +76,10 @@ namespace LanlaNor.Tests
             }
         }
 
-        // a key as Windows Forms raises it on the form (KeyPreview)
-        internal static void Key(Form form, string name, Keys keyData)
+        // a key as Windows Forms raises it on the form (KeyPreview) or another control
+        internal static void Key(Control control, string name, Keys keyData)
         {
-            typeof(Control).GetMethod(name, Any, null, new[] { typeof(KeyEventArgs) }, null).Invoke(form, new object[] { new KeyEventArgs(keyData) });
+            typeof(Control).GetMethod(name, Any, null, new[] { typeof(KeyEventArgs) }, null).Invoke(control, new object[] { new KeyEventArgs(keyData) });
         }
 
         static void Press(Form form, Keys key, Keys modifier)
