@@ -772,9 +772,21 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Called by the panel's create button: creates one object from the panel values.</summary>
+        /// <summary>
+        /// Called by the panel's create button: creates one object from the panel values. Once a
+        /// drag has made the object the button reads Done, and it finishes that object instead.
+        /// </summary>
         public virtual void CreateObject()
         {
+            if (createdCharacter != null && modelDesigner.currentOperation == this)
+            {
+                FinishCreation();
+                if (closeToolOnCharacterCreated)
+                {
+                    CloseTool();
+                }
+                return;
+            }
             CreateObjectAndCloseTool(true, objectName);
         }
 

@@ -25,6 +25,8 @@ namespace LanlaNor.AnimationDesign
         int lengthSegs = 1;
         int heightSegs = 1;
         bool facingInward;
+        /// <summary>The next box carries a lattice (the panel's "Create as lattice object", or Create's asLattice).</summary>
+        bool asLattice;
 
         BoxParamControl Ctrl
         {
@@ -67,13 +69,59 @@ namespace LanlaNor.AnimationDesign
         {
             Ctrl.GetBoxParams(out width, out length, out height, out widthSegs, out lengthSegs, out heightSegs);
             facingInward = false;
+            asLattice = Ctrl.cbxCreateAsLatticeObject.Checked;
         }
 
-        /// <summary>Creates a box from the panel values (the menu item and the panel's Create button).</summary>
+        /// <summary>
+        /// Creates a box from the panel values (the menu item and the panel's Create button). With
+        /// the tool open and one of the panel's "in selected" options on, the box fills the
+        /// bounding box of the selected objects (in the world or in the first one's frame) or of
+        /// the selected polygons and edges; otherwise it stands at the origin.
+        /// </summary>
         public override void CreateObject()
         {
             ReadParams();
-            base.CreateObject();
+            ReferenceMatrix refMatrix = null;
+            float sizeX = 0, sizeY = 0, sizeZ = 0;
+            if (modelDesigner.currentOperation == this && createdCharacter == null &&
+                (Ctrl.createInSelectedObjectsBoundingBox || Ctrl.createInSelectedSubobjctsBoundingBox || Ctrl.createInSelectedObjectsWorldBoundingBox))
+            {
+                GetSelectionSpaceInfo(modelDesigner, Ctrl.createInSelectedObjectsWorldBoundingBox, Ctrl.createInSelectedObjectsBoundingBox,
+                    Ctrl.createInSelectedSubobjctsBoundingBox, out sizeX, out sizeY, out sizeZ, out refMatrix);
+            }
+            if (refMatrix == null)
+            {
+                base.CreateObject();
+                return;
+            }
+            // a flat selection still gives a solid: a missing side takes the largest other one
+            float largest = Math.Max(sizeX, Math.Max(sizeY, sizeZ));
+            if (largest > 0)
+            {
+                Ctrl.SizeL = sizeX > 0 ? sizeX : largest;
+                Ctrl.SizeH = sizeY > 0 ? sizeY : largest;
+                Ctrl.SizeW = sizeZ > 0 ? sizeZ : largest;
+                ReadParams();
+            }
+            CreateTheObject(true);
+            if (createdCharacter != null)
+            {
+                createdCharacter.CharacterObject.BaseMatrix = refMatrix.matrix;
+                objectOriginalCreationMatrix = createdCharacter.character.baseMatrix;
+                SetFacing(createdCharacter);
+                modelDesigner.CharacterCurrent = createdCharacter;
+                graphicWindow.UpdateAllViews();
+            }
+        }
+
+        /// <summary>The box's mesh, with its lattice when one is asked for.</summary>
+        protected override void CreateComponent(bool final, out Component component, out ArrayList materials)
+        {
+            base.CreateComponent(final, out component, out materials);
+            if (asLattice)
+            {
+                BuildLattice(component);
+            }
         }
 
         /// <summary>A changed panel value rebuilds the box just created.</summary>
@@ -84,8 +132,13 @@ namespace LanlaNor.AnimationDesign
                 ReadParams();
                 ArrayList materials = createdCharacter.GetMaterialList();
                 Component component = (Component)createdCharacter.components[0];
+                bool lattice = component.IsLatticeObject;
                 component.Clear(false, false);
                 CreateComponent(component, materials, true);
+                if (lattice)
+                {
+                    BuildLattice(component);
+                }
                 component.UpdateMesh();
                 createdCharacter.ComputeProfileData();
                 createdCharacter.updatePolyScrRectRequired = true;
@@ -93,8 +146,10 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>A typed size comes before the box stores it (see NTxtUnitPair.BeforeValueChanged): it is stored first, as the other tools do.</summary>
         public override void OnValueChanged(object sender, float valOld, float valNew)
         {
+            ((NTxtUnitPair)sender).Value = valNew;
             OnObjectParamValueChanged();
             base.OnValueChanged(sender, valOld, valNew);
         }
@@ -149,13 +204,10 @@ namespace LanlaNor.AnimationDesign
             this.lengthSegs = Math.Max(1, lengthSegs);
             this.heightSegs = Math.Max(1, heightSegs);
             this.facingInward = false;
+            this.asLattice = asLattice;
             Component component;
             ArrayList materials;
             CreateComponent(true, out component, out materials);
-            if (asLattice)
-            {
-                BuildLattice(component);
-            }
             CharacterHolder ch = CharacterHolder.CreateCharacter(modelDesigner, asLattice ? "Lattice" : objectName, component, null, materials, false, false, addIntoScene);
             if (ch != null && addIntoScene)
             {

@@ -162,6 +162,11 @@ namespace LanlaNor.AnimationDesign
             {
                 return;
             }
+            // an object the open tool is still editing is finished first: the menu makes a new one
+            if (this.currentOperation == op && op.CreatedCharacter != null)
+            {
+                CloseCurrentOperation();
+            }
             op.CreateObject();
             graphicWindow.UpdateAllViews();
         }

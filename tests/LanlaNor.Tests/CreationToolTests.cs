@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
@@ -64,6 +65,85 @@ namespace LanlaNor.Tests
                 panel.SizeL = 100;
                 panel.WidthSeg = 1;
             }
+        }
+
+        /// <summary>Presses the box panel's Create/Done button as shown (its twin) by the space key.</summary>
+        static void PressCreate(BoxParamControl panel)
+        {
+            Control twin = (Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[panel.cbxCreate];
+            StartInputTests.Key(twin, "OnKeyDown", Keys.Space);
+            StartInputTests.Key(twin, "OnKeyUp", Keys.Space);
+        }
+
+        /// <summary>
+        /// Box tool: a drag in the viewport makes a box; a height typed into the panel (Return)
+        /// rebuilds it at that height, and the panel's Done button finishes it, making no other box.
+        /// </summary>
+        [Fact]
+        public void BoxToolTypedHeightAfterADragAppliesAtOnceAndDoneMakesNoSecondBox()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            BoxParamControl panel = Form<BodyModControl>("bodyModControl").boxParamControl;
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            int count = f.md.AllCharacters.Count;
+            Click("mnuOpenBoxTool");
+            try
+            {
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 15 * k, p.Y + 10 * k);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 60, p.Y + 40);
+                Assert.Equal(count + 1, f.md.AllCharacters.Count);
+                Component c = (Component)f.md.CharacterCurrent.components[0];
+                TextBox height = panel.nTxtPairHeight.ntxt.txt;
+                height.Focus();
+                height.Text = "150";
+                StartInputTests.Key(height, "OnKeyDown", Keys.Return);
+                float[] ys = Array.ConvertAll(c.ar_Vertexs, v => Meshes.Pos(v).Y);
+                Assert.Equal(150f, ys.Max() - ys.Min(), 3);
+                PressCreate(panel);
+                Assert.Equal(count + 1, f.md.AllCharacters.Count);
+                Assert.Null(f.md.currentOperation);
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenBoxTool");
+                panel.SizeL = panel.SizeW = panel.SizeH = 100;
+            }
+        }
+
+        /// <summary>
+        /// The box panel's "Create as lattice object" makes a lattice, which Link Lattice binds to
+        /// the selected box and Unlink Lattice frees.
+        /// </summary>
+        [Fact]
+        public void BoxPanelLatticeOptionMakesALatticeThatLinkAndUnlinkLatticeFind()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            BoxParamControl panel = Form<BodyModControl>("bodyModControl").boxParamControl;
+            Create("mnuCreateBox");
+            CharacterHolder box = f.md.CharacterCurrent;
+            f.md.ClearSelection(true);
+            Click("mnuOpenBoxTool");
+            panel.cbxCreateAsLatticeObject.Checked = true;
+            try
+            {
+                PressCreate(panel);
+            }
+            finally
+            {
+                panel.cbxCreateAsLatticeObject.Checked = false;
+            }
+            CharacterHolder lattice = f.md.CharacterCurrent;
+            Assert.True(f.md.latticeCharacters.Contains(lattice));
+            Component cLattice = (Component)lattice.components[0];
+            f.md.ClearSelection(true);
+            lattice.Selected = true;
+            box.Selected = true;
+            Click("mnuLinkLattice");
+            Assert.True(cLattice.LatticeDeformInfoContains(box));
+            Click("mnuUnlinkLattice");
+            Assert.False(cLattice.LatticeDeformInfoContains(box));
         }
 
         [Fact]

@@ -76,8 +76,8 @@ namespace LanlaNor.Tests
             }
         }
 
-        // a key as Windows Forms raises it on the form (KeyPreview)
-        internal static void Key(Form form, string name, Keys keyData)
+        // a key as Windows Forms raises it on the form (KeyPreview) or a control
+        internal static void Key(Control form, string name, Keys keyData)
         {
             typeof(Control).GetMethod(name, Any, null, new[] { typeof(KeyEventArgs) }, null).Invoke(form, new object[] { new KeyEventArgs(keyData) });
         }
