@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 
@@ -120,9 +122,29 @@ namespace LanlaNor.AnimationDesign
             get { return this.viewPortBackgroundImageSet.backgroundImage_Custom != null; }
         }
 
-        /// <summary>Gives the selected view an image when it has none, and selects the view's image.</summary>
+        /// <summary>
+        /// Asks for a picture (from the file system or the object library, as the image plane
+        /// does) and puts it in front of the selected view's image, giving the view an image when
+        /// it has none; the view's image is then selected. Nothing is made when no picture is chosen.
+        /// </summary>
         public void Create()
         {
+            AnimationDesignGraphicWindow graphicWindow = this.modelDesigner.graphicWindow;
+            TextureSourceSelectionForm tssf = new TextureSourceSelectionForm(graphicWindow, null);
+            graphicWindow.ShowDialog(tssf);
+            if (DialogResult.OK != tssf.DialogResult && DialogResult.Yes != tssf.DialogResult) return;
+            byte[] fileData; Bitmap thumbnail; bool alphaState; string skinName; string fileName; float heightWidthRatio; string fileNameOriginal;
+            if (!ImageFileFetcher.GetTextureFromSource(DialogResult.OK == tssf.DialogResult, null, false, graphicWindow, graphicWindow.device, 64, 64,
+                Color.Gray, out fileData, out thumbnail, out alphaState, out skinName, out fileName, out heightWidthRatio, out fileNameOriginal)) return;
+            if (thumbnail != null) thumbnail.Dispose();
+            if (fileData == null) return;
+            DeviceTextureBundle textureBundle = DeviceTextureBundle.Create(new MemoryStream(fileData), graphicWindow);
+            if (textureBundle == null) return;
+            BaseCharacterHolder.ViewBackgroundImage content = new BaseCharacterHolder.ViewBackgroundImage(textureBundle,
+                AnimationStorer.WriteTemperaryTextureFile(fileData), fileNameOriginal, fileName);
+            // the square quad takes the picture's proportions
+            if (!float.IsNaN(heightWidthRatio) && !float.IsInfinity(heightWidthRatio)) content.vScale.Y *= heightWidthRatio;
+
             ViewPortBackgroundImage img = GetWorkableBGViewportImage();
             if (img == null)
             {
@@ -130,6 +152,7 @@ namespace LanlaNor.AnimationDesign
                 img.opacity = 1f - ViewPortBackgroundImage.BGImgTransparency;
                 this.viewPortBackgroundImageSet[this.SelectedTarget] = img;
             }
+            img.imgContents.Insert(0, content);
             this.selectedImage = img;
         }
 
