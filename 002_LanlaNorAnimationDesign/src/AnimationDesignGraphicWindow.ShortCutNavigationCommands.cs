@@ -398,7 +398,7 @@ namespace LanlaNor.AnimationDesign
             protected override void Move(AbstractGraphicWindow.CursorClerk cursorClerk) { cursorClerk.MoveViewDown(1.0f); }
         }
 
-        /// <summary>Escape: the current modeling tool cancels its running action.</summary>
+        /// <summary>Escape: a running StreamLine tool ends, else the current modeling tool cancels its running action.</summary>
         public class ShortCutActionCancelOp : ShortCutViewOp
         {
             public ShortCutActionCancelOp(AnimationDesignGraphicWindow graphicWindow) : base(graphicWindow)
@@ -412,7 +412,7 @@ namespace LanlaNor.AnimationDesign
 
             public override void Execute()
             {
-                if (mo.modelDesigner != null && mo.modelDesigner.CurrentOperation != null)
+                if (!mo.DeactivateStreamLineTool() && mo.modelDesigner != null && mo.modelDesigner.CurrentOperation != null)
                 {
                     mo.modelDesigner.CurrentOperation.OnActionCancelPerformed();
                     mo.UpdateAllViews();

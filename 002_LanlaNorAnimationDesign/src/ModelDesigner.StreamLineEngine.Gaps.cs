@@ -124,10 +124,64 @@ namespace LanlaNor.AnimationDesign
                 get { return activatedStrlTool != null; }
             }
 
-            /// <summary>The operation the running tool hands its viewport strokes to: the tweak tool for Brushes and Local Tweak, else null.</summary>
+            /// <summary>The operation the running tool hands its viewport strokes to (set on activation by ChannelOperationOf), else null.</summary>
             public BaseModelingOperation ChanneledOperation
             {
-                get { return IsToolOf(activatedStrlTool, "Brushes") || IsToolOf(activatedStrlTool, "LocalTweak") ? modelDesigner.tweakOp : null; }
+                get { return activatedStrlTool != null ? channeledOperation : null; }
+            }
+
+            private BaseModelingOperation channeledOperation;
+            /// <summary>The tool the running basic tool opened as the current operation, closed when it ends.</summary>
+            private BaseModelingOperation openedOperation;
+
+            /// <summary>The tweak tool, which does the brush and transform functions on the strokes handed to it; none for the others.</summary>
+            private BaseModelingOperation ChannelOperationOf(StreamLineBasicTool tool)
+            {
+                return Array.IndexOf(new string[] { "Brushes", "LocalTweak", "Move", "Rotate", "Scale", "Tweak", "NormalMove", "VertexG", "VertexH" }, tool.idName) >= 0 ? modelDesigner.tweakOp : null;
+            }
+
+            /// <summary>
+            /// Opens the existing tool of the basic tool's function for the object mode as the
+            /// current operation: extrude (a vertex extrude is the vertex chamfer's extrude style),
+            /// chamfer, cut, weld and create; the selection tools and draw mesh close the open one.
+            /// </summary>
+            private void OpenOperationOf(StreamLineBasicTool tool)
+            {
+                ObjectMode mode = modelDesigner.currentObjectMode;
+                switch (tool.idName)
+                {
+                    case "Extrude":
+                        if (mode == ObjectMode.polygon) modelDesigner.OpenPolygonExtrudeTool();
+                        else if (mode == ObjectMode.edge) modelDesigner.OpenEdgeExtrudeTool();
+                        else OpenVertexChamferTool(true);
+                        break;
+                    case "Chamfer":
+                        if (mode == ObjectMode.polygon) modelDesigner.OpenPolygonChamferTool();
+                        else if (mode == ObjectMode.edge) modelDesigner.OpenEdgeChamferTool();
+                        else OpenVertexChamferTool(false);
+                        break;
+                    case "Cut":
+                        if (mode == ObjectMode.edge) modelDesigner.OpenEdgeCutTool();
+                        else modelDesigner.OpenPolygonCutTool();
+                        break;
+                    case "VertexS": modelDesigner.OpenVertexWeldTool(); break;
+                    case "VertexD": modelDesigner.OpenVertexCreateTool(); break;
+                    default:
+                        if (modelDesigner.currentOperation != null)
+                            modelDesigner.CloseCurrentOperation();
+                        return;
+                }
+                openedOperation = modelDesigner.currentOperation;
+            }
+
+            private void OpenVertexChamferTool(bool extrude)
+            {
+                modelDesigner.OpenVertexChamferTool();
+                if (modelDesigner.currentOperation == modelDesigner.vertexChamferOp)
+                {
+                    modelDesigner.vertexChamferOp.SetAsChannelOperation();
+                    modelDesigner.vertexChamferOp.SetExternalCallSettings(extrude, extrude);
+                }
             }
 
             private static bool IsToolOf(StreamLineBasicTool tool, string idName)
@@ -164,22 +218,35 @@ namespace LanlaNor.AnimationDesign
                 if (activatedStrlTool != null && activatedStrlTool != tool)
                     DeactivateToolCore();
                 activatedStrlTool = tool;
+                channeledOperation = ChannelOperationOf(tool);
                 ClearHighlightedItems();
+                if (channeledOperation == null)
+                    OpenOperationOf(tool);
                 if (ChanneledOperation != null)
-                    modelDesigner.tweakOp.SetAsChannelOperation();
+                    ChanneledOperation.SetAsChannelOperation();
                 // Brushes paint in the brush mode strBrushMode names; Local Tweak is the brush's move mode, the vertices under it following the cursor.
                 if (IsToolOf(tool, "Brushes"))
                     modelDesigner.tweakOp.SetExternalCallSettings_Brush(false, strBrushMode == "pull", strBrushMode == "push", strBrushMode == "explode", strBrushMode == "cave",
                         strBrushMode == "smooth", strBrushMode == "flatten", strBrushMode == "pinch", strBrushMode == "extend", strBrushMode == "move", strBrushMode == "morph", strBrushMode == "smoothUV");
                 else if (IsToolOf(tool, "LocalTweak"))
                     modelDesigner.tweakOp.SetExternalCallSettings_Brush(false, false, false, false, false, false, false, false, false, true, false, false);
+                // Relax/NormalMove relaxes (smooths) under the brush.
+                else if (IsToolOf(tool, "VertexH"))
+                    modelDesigner.tweakOp.SetExternalCallSettings_Brush(false, false, false, false, false, true, false, false, false, false, false, false);
+                // Move, Rotate and Scale transform the selection by a drag (transform style 0, 1, 2), Normal Move moves it along its normals and
+                // Slide along its edges; Tweak picks the item under the cursor and moves it.
+                else if (channeledOperation == modelDesigner.tweakOp)
+                    modelDesigner.tweakOp.SetExternalCallSettings(true, !IsToolOf(tool, "Tweak"), IsToolOf(tool, "Rotate") ? 1 : IsToolOf(tool, "Scale") ? 2 : 0, false,
+                        IsToolOf(tool, "VertexG"), IsToolOf(tool, "NormalMove"), false, false, false, false);
             }
 
-            /// <summary>Fires the StreamLine tool with this id, or else starts the basic tool with it.</summary>
+            /// <summary>Fires the StreamLine tool with this id, or else starts the basic tool with it; the running one ends instead (its button again).</summary>
             private void ActivateTool(string idName)
             {
                 StreamLineTool tool = FindStreamLineTool(idName);
-                if (tool != null)
+                if (activatedStrlTool != null && (IsToolOf(activatedStrlTool, idName) || tool != null && Array.IndexOf(tool.basicTools, activatedStrlTool) >= 0))
+                    modelDesigner.graphicWindow.DeactivateStreamLineTool();
+                else if (tool != null)
                     FireStreamLineTool(tool, null);
                 else
                     ActivateStrlTool(FindBasicTool(idName));
@@ -231,6 +298,9 @@ namespace LanlaNor.AnimationDesign
             {
                 if (ChanneledOperation != null)
                     ChanneledOperation.ExitChannelOperation();
+                if (openedOperation != null && modelDesigner.currentOperation == openedOperation)
+                    modelDesigner.CloseCurrentOperation();
+                openedOperation = null;
                 activatedStrlTool = null;
                 refContextItemStickyPoint = null;
                 modelDesigner.streamLineToolOptionControl.ExitShow();
@@ -253,8 +323,7 @@ namespace LanlaNor.AnimationDesign
             {
                 if (sender == modelDesigner.mainForm.mnuCancelOrRepeatLastStreamLineTool)
                     return;
-                if (activatedStrlTool != null && !IsDrawMeshToolActivated)
-                    ExitBasicStreamLineTool();
+                modelDesigner.graphicWindow.DeactivateStreamLineTool();
             }
 
             /// <summary>A hidden character can no longer hold highlighted items.</summary>
@@ -308,8 +377,8 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Builds the StreamLine tools at start-up: the draw-mesh (retopo) tool, whose own
             /// function is the DrawMesh basic tool in its first slot (the others are named in its
-            /// constructor), and the brush and local tweak basic tools, each group a list of
-            /// strlBasicTools.
+            /// constructor), the brush and local tweak basic tools and the basic tools of the
+            /// panels' other StreamLine buttons, each group a list of strlBasicTools.
             /// </summary>
             public void BuildTools()
             {
@@ -317,6 +386,16 @@ namespace LanlaNor.AnimationDesign
                 meshTools.Add(NewBasicTool("Mesh Tools", "Brushes", "Brushes"));
                 meshTools.Add(NewBasicTool("Mesh Tools", "LocalTweak", "Local Tweak"));
                 strlBasicTools.Add(meshTools);
+
+                // Each works through the operation ChannelOperationOf or OpenOperationOf names for it.
+                ArrayList subobjectTools = new ArrayList();
+                subobjectTools.Add(NewBasicTool(new StrlBasicTool_GenericTool(modelDesigner), "Subobject Tools", "SelectionTools", "Selection Tools"));
+                foreach (string[] t in new string[][] { new[] { "Move", "Move" }, new[] { "Rotate", "Rotate" }, new[] { "Scale", "Scale" }, new[] { "Tweak", "Tweak" },
+                    new[] { "Extrude", "Extrude" }, new[] { "Chamfer", "Chamfer" }, new[] { "Cut", "Cut" }, new[] { "NormalMove", "Normal Move" } })
+                    subobjectTools.Add(NewBasicTool(new StrlBasicTool_SubobjectTool(modelDesigner), "Subobject Tools", t[0], t[1]));
+                foreach (string[] t in new string[][] { new[] { "VertexS", "Weld" }, new[] { "VertexD", "Create/Snap" }, new[] { "VertexG", "Slide" }, new[] { "VertexH", "Relax" } })
+                    subobjectTools.Add(NewBasicTool(new StrlBasicTool_SubobjectTool(modelDesigner), "Vertex Tools", t[0], t[1]));
+                strlBasicTools.Add(subobjectTools);
 
                 strln_DrawRetopo = new Strln_DrawRetopo(modelDesigner);
                 strln_DrawRetopo.idName = "DrawMesh";
@@ -330,7 +409,11 @@ namespace LanlaNor.AnimationDesign
 
             private static StreamLineBasicTool NewBasicTool(string groupName, string idName, string optionName)
             {
-                StreamLineBasicTool tool = new StreamLineBasicTool();
+                return NewBasicTool(new StreamLineBasicTool(), groupName, idName, optionName);
+            }
+
+            private static StreamLineBasicTool NewBasicTool(StreamLineBasicTool tool, string groupName, string idName, string optionName)
+            {
                 tool.groupName = groupName;
                 tool.idName = idName;
                 tool.OptionName = optionName;

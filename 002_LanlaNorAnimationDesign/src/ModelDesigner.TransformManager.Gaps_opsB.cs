@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using SlimDX;
 using LanlaNor;
@@ -483,6 +484,59 @@ namespace LanlaNor.AnimationDesign
             /// <summary>Moves the selected vertices by a world-space offset (one side of each mirror pair, the other following).</summary>
             private void MoveSelections(Vector3 vMoved)
             {
+                TransformSelections(delegate (Vertex v, Vector3 pos) { return pos + vMoved; });
+            }
+
+            /// <summary>
+            /// One step of a tweak drag on the selection: style 0 moves it by the cursor's world
+            /// move vMoved, 1 turns it about the view axis through the manipulator a degree per
+            /// pixel of dx, 2 scales it about the manipulator a percent per pixel of dx; normalMove
+            /// moves each vertex amount along its normal, slide moves it along the edge nearest
+            /// the direction of vMoved.
+            /// </summary>
+            public void TweakSelections(int transformStyle, bool normalMove, bool slide, Vector3 vMoved, int dx, float amount)
+            {
+                Vector3 center = ManipulatorPosition;
+                AbstractGraphicWindow.PresentTarget target = graphicWindow.selectedPresentTarget;
+                if (normalMove)
+                {
+                    TransformSelections(delegate (Vertex v, Vector3 pos) { return pos + amount * My3DUtil.NormalizeVector3(Vector3.TransformNormal(BaseVertex.GetAverageNormal(v, false), v.component.frame.CombinedTransformationMatrix)); });
+                }
+                else if (slide)
+                {
+                    TransformSelections(delegate (Vertex v, Vector3 pos)
+                    {
+                        Vector3 best = Vector3.Zero;
+                        foreach (BaseEdge e in BaseVertex.GetAllEdges(v))
+                        {
+                            BaseVertex other = BaseEdge.GetVertA(e) == v ? BaseEdge.GetVertB(e) : BaseEdge.GetVertA(e);
+                            Vector3 dir = My3DUtil.NormalizeVector3(BaseVertex.ComputeWorldPosition(other) - pos);
+                            if (Vector3.Dot(dir, vMoved) > Vector3.Dot(best, vMoved))
+                            {
+                                best = dir;
+                            }
+                        }
+                        return pos + Vector3.Dot(best, vMoved) * best;
+                    });
+                }
+                else if (transformStyle == 1 || transformStyle == 2)
+                {
+                    float s = Math.Max(0.01f, 1f + dx * 0.01f);
+                    Matrix m = Matrix.Translation(-center) * (transformStyle == 1 ? Matrix.RotationAxis(My3DUtil.NormalizeVector3(target.vEyeLookAtPt - target.vEyePt), dx * (float)Math.PI / 180f)
+                        : Matrix.Scaling(s, s, s)) * Matrix.Translation(center);
+                    TransformSelections(delegate (Vertex v, Vector3 pos) { return Vector3.TransformCoordinate(pos, m); });
+                }
+                else
+                {
+                    MoveSelections(vMoved);
+                    MoveManipulator(vMoved);
+                }
+                graphicWindow.UpdateAllViews();
+            }
+
+            /// <summary>Puts each selected vertex (one side of each mirror pair, the other following) at the world position newPos gives for it and its world position.</summary>
+            private void TransformSelections(Func<Vertex, Vector3, Vector3> newPos)
+            {
                 foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
                 {
                     foreach (SelectionUnit unit in BuildSelectionUnits(ch))
@@ -499,8 +553,9 @@ namespace LanlaNor.AnimationDesign
                                 continue;
                             }
                             moved.Add(t);
-                            Vector3 local = Vector3.TransformNormal(vMoved, Matrix.Invert(t.component.frame.CombinedTransformationMatrix));
-                            t.component.ar_VertexGeometryInfos[t.vertexIndexInArray].vPos_XXX += local;
+                            Matrix frame = t.component.frame.CombinedTransformationMatrix;
+                            Vector3 world = Vector3.TransformCoordinate(t.component.ar_VertexGeometryInfos[t.vertexIndexInArray].vPos_XXX, frame);
+                            t.component.ar_VertexGeometryInfos[t.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(newPos(t, world), Matrix.Invert(frame));
                             if (symmetry)
                             {
                                 Util.UpdateSymmetricalVertexPosition(t, t.component.ar_VertexGeometryInfos[t.vertexIndexInArray].vPos_XXX);

@@ -310,10 +310,26 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// A left drag of a brush stroke paints at each cursor position it reaches; the paint waits
-        /// for Update, which a channelled brush call runs at once.
+        /// for Update, which a channelled brush call runs at once. A drag of a started tweak
+        /// transforms the tweaked selection each step (TransformManager.TweakSelections), its
+        /// positions recorded in the undo key the release confirms.
         /// </summary>
         public override void OnMouseMove(object sender, MouseEventArgs e)
         {
+            if (tweaking && tweakingTransformSet && e.Button == MouseButtons.Left)
+            {
+                if (!modelDesigner.undoRedoManager.HasTemperaryRecord)
+                {
+                    modelDesigner.transformManager.CreateSelectionPositionKey();
+                }
+                dragging = true;
+                AbstractGraphicWindow.CursorClerk clerk = graphicWindow.selectedPresentTarget.cursorClerk;
+                Vector3 moved = clerk.GetCursorPtInWorldSpace(e.X, e.Y) - clerk.GetCursorPtInWorldSpace(LMBPrevPt.X, LMBPrevPt.Y);
+                modelDesigner.transformManager.TweakSelections(TransformStyle, externalCallNormalMove, externalCallConstraintItemMove, moved, e.X - LMBPrevPt.X,
+                    ComputeExtrudeAmountFromMouseMove(LMBPrevPt.Y - e.Y));
+                LMBPrevPt = new System.Drawing.Point(e.X, e.Y);
+                return;
+            }
             if (!painting || e.Button != MouseButtons.Left)
             {
                 return;
@@ -380,6 +396,8 @@ namespace LanlaNor.AnimationDesign
             brushChangedByDragging = false;
             if (mode == Mode.tweak || (isInChanneledOperationMode && !externalCallBrushStyle))
             {
+                // A tweak of the existing selection keeps it after the release.
+                hasSelectionBeforeTweaking = isInChanneledOperationMode && externalCallUseExistingSelection && HasVertexSelection();
                 FindUnderCursorItem(e.X, e.Y);
                 InitializeTweakInfo();
                 return;

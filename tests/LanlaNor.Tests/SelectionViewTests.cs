@@ -207,6 +207,31 @@ namespace LanlaNor.Tests
             ModelingCommandTests.Mouse(twin, "OnMouseUp", System.Windows.Forms.MouseButtons.Left, at.X, at.Y);
         }
 
+        /// <summary>
+        /// The vertex panel's StreamLine Move button starts the Move tool: a drag in the top view carries the selected vertex
+        /// with the cursor (the others stay) as one undo step; the button again ends the tool.
+        /// </summary>
+        [Fact]
+        public void StreamLineMoveButtonDragMovesTheSelectedVertex()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            Vertex corner = (Vertex)Mesh(box).ar_Vertexs.First(v => Meshes.Pos(v) == new Vector3(50, 50, 50));
+            Mesh(box).MergeVertexSelection(new System.Collections.ArrayList { corner }, ModelDesigner.SelectionOperator.replace);
+            Vector2 p = Screen(new Vector3(50, 50, 50));
+            Press("vertexModControl", "cbxMove");
+            Mouse("OnMouseDown", MouseButtons.Left, p);
+            for (int i = 1; i <= 4; i++) Mouse("OnMouseMove", MouseButtons.Left, p + new Vector2(10 * i, 0));
+            Mouse("OnMouseUp", MouseButtons.Left, p + new Vector2(40, 0));
+            Press("vertexModControl", "cbxMove");
+            Assert.False(d.Md.streamLineEngine.HasToolActivated);
+            Assert.Equal(p.X + 40, Screen(Meshes.Pos(corner)).X, 0);
+            Assert.Equal(7, Mesh(box).ar_Vertexs.Count(v => Math.Abs(Meshes.Pos(v).X) == 50f));
+            d.Md.Undo();
+            Assert.Equal(8, Mesh(d.Md.CharacterCurrent).ar_Vertexs.Count(v => Math.Abs(Meshes.Pos(v).X) == 50f));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
         [Fact]
         public void VertexPanelSelectMenuPicksThePolygonsInTheSelectedVertices()
         {

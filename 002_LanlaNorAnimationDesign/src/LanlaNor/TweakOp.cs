@@ -33,6 +33,13 @@ namespace LanlaNor
 
             modelDesigner.transformManager.DeactivateGizmo();
 
+            // A tweak drag that transformed the selection ends as one undo step.
+            if ( tweaking && dragging )
+            {
+              modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+              tweakKeyCreated = false;
+            }
+
             if ( inVertexSelectionMode )
             {
 
