@@ -13,10 +13,10 @@ namespace LanlaNor.AnimationDesign
             ModelDesigner modelDesigner;
 
             public string objectToolGroupName = "Object";
-            public string polygonToolGroupName = "Polygon";
-            public string edgeToolGroupName = "Edge";
-            public string vertexToolGroupName = "Vertex";
-            public string commonToolGroupName = "Common";
+            public string polygonToolGroupName = "Polygon Shortcut Tools";
+            public string edgeToolGroupName = "Edge Shortcut Tools";
+            public string vertexToolGroupName = "Vertex Shortcut Tools";
+            public string commonToolGroupName = "Common Modeling Shortcut Tools";
             public string optionToolGroupName = "Options";
             public string workplaneToolGroupName = "Workplane";
             public string windowsToolGroupName = "Windows";

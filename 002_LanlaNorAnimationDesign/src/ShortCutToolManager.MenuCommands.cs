@@ -467,12 +467,12 @@ namespace LanlaNor.AnimationDesign
 
             class ShortCutOpSelfBooleanSplit : ShortCutPolygonMenuOp
             {
-                public ShortCutOpSelfBooleanSplit(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuSelfbooleanSplit, false) { }
+                public ShortCutOpSelfBooleanSplit(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuSelfbooleanSplit, false) { this.toolName = "Selfboolean(Split)"; }
             }
 
             class ShortCutOpSelfBooleanUnion : ShortCutPolygonMenuOp
             {
-                public ShortCutOpSelfBooleanUnion(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuSelfbooleanUnion, false) { }
+                public ShortCutOpSelfBooleanUnion(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuSelfbooleanUnion, false) { this.toolName = "Selfboolean(Union)"; }
             }
 
             class ShortCutOpSharpEdgeStyleRenderingDisabledOnPreview : ShortCutRenderMenuOp

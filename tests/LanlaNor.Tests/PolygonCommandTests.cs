@@ -244,6 +244,29 @@ namespace LanlaNor.Tests
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y == 50f).Length);
         }
 
+        /// <summary>
+        /// Polygon > Turn Quad Flow on an L of three quads of a plane, then Edit > Repeat Last Command on another L: each run
+        /// turns its corner's flow (a vertex and a polygon more).
+        /// </summary>
+        [Fact]
+        public void RepeatLastCommandRunsTurnQuadFlowAgain()
+        {
+            Click("mnuCreatePlane");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            // the quads of the 3x3 plane centred at (x, z) thirds
+            Action<float[]> selectL = cells => SelectFaces(Current, Array.ConvertAll(new[] { 0, 2, 4 }, i => (Func<Vector3, bool>)(v =>
+                Math.Abs(v.X - cells[i] / 3f) <= 0.17f && Math.Abs(v.Z - cells[i + 1] / 3f) <= 0.17f)));
+            selectL(new float[] { -1, -1, 0, -1, 0, 0 });
+            Click("mnuTurnQuadFlow");
+            Assert.Equal(new[] { 17, 10 }, new[] { Current.totalNumVertexs, Current.totalNumPolys });
+            selectL(new float[] { 1, 1, 1, 0, 0, 1 });
+            Click("mnuRepeatLastCommand");
+            Assert.Equal(new[] { 18, 11 }, new[] { Current.totalNumVertexs, Current.totalNumPolys });
+        }
+
         /// <summary>A left drag upward in the viewport with the extrude tool open extrudes the selected face, as one undo step.</summary>
         [Fact]
         public void ExtrudeToolViewportDragPullsTheFaceAsOneUndoStep()
