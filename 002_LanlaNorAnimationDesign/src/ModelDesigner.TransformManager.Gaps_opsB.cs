@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using SlimDX;
 using LanlaNor;
@@ -587,6 +588,52 @@ namespace LanlaNor.AnimationDesign
                 TransformSelections(Matrix.Translation(vMoved));
             }
 
+            /// <summary>
+            /// One step of a tweak drag on the selection: style 0 moves it by the cursor's world
+            /// move vMoved, 1 turns it about the view axis through the manipulator a degree per
+            /// pixel of dx, 2 scales it about the manipulator a percent per pixel of dx; normalMove
+            /// moves each vertex amount along its normal, slide moves it along the edge nearest
+            /// the direction of vMoved.
+            /// </summary>
+            public void TweakSelections(int transformStyle, bool normalMove, bool slide, Vector3 vMoved, int dx, float amount)
+            {
+                Vector3 center = ManipulatorPosition;
+                AbstractGraphicWindow.PresentTarget target = graphicWindow.selectedPresentTarget;
+                if (normalMove)
+                {
+                    TransformSelections(Matrix.Identity, delegate (BaseVertex v, Vector3 pos) { return pos + amount * My3DUtil.NormalizeVector3(Vector3.TransformNormal(BaseVertex.GetAverageNormal(v, false), v.component.frame.CombinedTransformationMatrix)); });
+                }
+                else if (slide)
+                {
+                    TransformSelections(Matrix.Identity, delegate (BaseVertex v, Vector3 pos)
+                    {
+                        Vector3 best = Vector3.Zero;
+                        foreach (BaseEdge e in BaseVertex.GetAllEdges(v))
+                        {
+                            BaseVertex other = BaseEdge.GetVertA(e) == v ? BaseEdge.GetVertB(e) : BaseEdge.GetVertA(e);
+                            Vector3 dir = My3DUtil.NormalizeVector3(BaseVertex.ComputeWorldPosition(other) - pos);
+                            if (Vector3.Dot(dir, vMoved) > Vector3.Dot(best, vMoved))
+                            {
+                                best = dir;
+                            }
+                        }
+                        return pos + Vector3.Dot(best, vMoved) * best;
+                    });
+                }
+                else if (transformStyle == 1 || transformStyle == 2)
+                {
+                    float s = Math.Max(0.01f, 1f + dx * 0.01f);
+                    TransformSelections(Matrix.Translation(-center) * (transformStyle == 1 ? Matrix.RotationAxis(My3DUtil.NormalizeVector3(target.vEyeLookAtPt - target.vEyePt), dx * (float)Math.PI / 180f)
+                        : Matrix.Scaling(s, s, s)) * Matrix.Translation(center));
+                }
+                else
+                {
+                    MoveSelections(vMoved);
+                    MoveManipulator(vMoved);
+                }
+                graphicWindow.UpdateAllViews();
+            }
+
             /// <summary>Turns the selection and the manipulator by angle about an axis (0 X, 1 Y, 2 Z) of the manipulator, through its position.</summary>
             private void RotateSelectionsAboutManipulator(int axis, float angle)
             {
@@ -605,7 +652,7 @@ namespace LanlaNor.AnimationDesign
             /// mode, else to the vertices the element selection covers (a soft-selected vertex in
             /// part, by its weight), their mirrors following.
             /// </summary>
-            public void TransformSelections(Matrix m)
+            public void TransformSelections(Matrix m, Func<BaseVertex, Vector3, Vector3> map = null)
             {
                 if (modelDesigner.currentObjectMode == ObjectMode.body)
                 {
@@ -625,7 +672,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             continue;
                         }
-                        modelDesigner.ApplyVertexMapping(mesh, verts, delegate (BaseVertex v, Vector3 p)
+                        modelDesigner.ApplyVertexMapping(mesh, verts, map ?? delegate (BaseVertex v, Vector3 p)
                         {
                             Vector3 q = Vector3.TransformCoordinate(p, m);
                             return weighted ? Vector3.Lerp(p, q, ((Vertex)v).weight) : q;
