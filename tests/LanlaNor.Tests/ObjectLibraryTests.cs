@@ -255,6 +255,40 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// Create a copy in the Animation Explorer copies the Box's stored mesh files with it, so
+        /// the copy picked with the Select button loads into the scene with its mesh.
+        /// </summary>
+        [Fact]
+        public void AnimationExplorerCopyLoadsIntoScene()
+        {
+            AnimationDesignForm designForm = Designer.Start();
+            Click(designForm, "menuItemAnimationDesign");
+            string[] stored = null;
+            When(f => f is AnimationExplorer, f =>
+            {
+                AnimationExplorer explorer = (AnimationExplorer)f;
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox", "menuItemTVCCopy" })
+                {
+                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    if (item.StartsWith("mnu")) explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0];
+                    Click(explorer, item);
+                }
+                TreeNode group = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0];
+                stored = group.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                explorer.treeViewCharacter.SelectedNode = group.LastNode;
+                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+            object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
+            designForm.Close();
+            Assert.Equal(new[] { "Box", "Box2" }, stored);
+            Character copy = (Character)Assert.Single(added);
+            Assert.Equal("Box2", copy.characterName);
+            Assert.True(((SlimDX.Direct3D9.Frame)copy.frameRoot.FirstChild).MeshContainer.MeshData.Mesh.VertexCount > 0);
+        }
+
+        /// <summary>
         /// Create object > Terrain > From image file in the Animation Explorer: the terrain built
         /// from a height image lists in the group and its Select button adds it to the scene.
         /// </summary>

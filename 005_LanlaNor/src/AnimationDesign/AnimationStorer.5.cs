@@ -81,6 +81,19 @@ namespace LanlaNor.AnimationDesign {
             CreateCharacterCopyWithSpecifiedMeshInternal(studioName, projectName, groupName, isInModifying, copyAnimationToo, dsCharacterList, sourceCharacterID, newGenericName, meshName, specifiedMeshID, numBones, out characterID, out genericName, out meshID);
         }
 
+        /// <summary>
+        /// The folders right below a store folder. Where '\' is no separator (Linux), the store's
+        /// folders and files lie beside it, named with their path below it ("Character_1\Mesh_1").
+        /// </summary>
+        private static DirectoryInfo[] GetStoreFolders(DirectoryInfo folder) {
+            return Path.DirectorySeparatorChar == '\\' ? folder.GetDirectories() : Array.FindAll(folder.Parent.GetDirectories(folder.Name + "\\*"), d => d.Name.LastIndexOf('\\') == folder.Name.Length);
+        }
+
+        /// <summary>The files right in a store folder (beside it, named with their path, where '\' is no separator).</summary>
+        private static FileInfo[] GetStoreFiles(DirectoryInfo folder) {
+            return Path.DirectorySeparatorChar == '\\' ? folder.GetFiles() : Array.FindAll(folder.Parent.GetFiles(folder.Name + "\\*"), f => f.Name.LastIndexOf('\\') == folder.Name.Length);
+        }
+
         private static void CreateCharacterCopyWithSpecifiedMeshInternal(string studioName, string projectName, string groupName, bool isInModifying, bool copyAnimationToo, DataSet dsCharacterList, int sourceCharacterID, string newGenericName, string meshName, int specifiedMeshID, int numBones, out int characterID, out string genericName, out int meshID) {
             characterID = -1;
             genericName = null;
@@ -216,7 +229,7 @@ namespace LanlaNor.AnimationDesign {
                         rowMesh.Delete();
                     }
 
-                    foreach (DirectoryInfo folderSource in folder.GetDirectories()) {
+                    foreach (DirectoryInfo folderSource in GetStoreFolders(folder)) {
                         string folderName = GetFileNameFromFullName(folderSource.Name);
                         // Mesh_ folders are always visited. Other folders, such as Animation and
                         // Sound, are copied only when animation is copied too.
@@ -229,7 +242,7 @@ namespace LanlaNor.AnimationDesign {
                                     //rename the specified mesh's file
                                     DirectoryInfo meshFolder = new DirectoryInfo(folderNameDest + "\\Mesh_" + meshID.ToString());
                                     meshFolder.Create();
-                                    foreach (FileInfo fileSource in folderSource.GetFiles()) {
+                                    foreach (FileInfo fileSource in GetStoreFiles(folderSource)) {
                                         string fileName = GetFileNameFromFullName(fileSource.Name);
 
                                         fileSource.CopyTo(meshFolder.ToString() + "\\" + fileName, true);
@@ -239,7 +252,7 @@ namespace LanlaNor.AnimationDesign {
                             else {
                                 DirectoryInfo folderDest = new DirectoryInfo(folderNameDest + "\\" + folderName);
                                 folderDest.Create();
-                                foreach (FileInfo fileSource in folderSource.GetFiles()) {
+                                foreach (FileInfo fileSource in GetStoreFiles(folderSource)) {
                                     string fileName = GetFileNameFromFullName(fileSource.Name);
 
                                     string fileBody;
@@ -277,12 +290,12 @@ namespace LanlaNor.AnimationDesign {
                         rowMesh["IsIntrinsic"] = false;
                     }
 
-                    foreach (DirectoryInfo folderSource in folder.GetDirectories()) {
+                    foreach (DirectoryInfo folderSource in GetStoreFolders(folder)) {
                         string folderName = GetFileNameFromFullName(folderSource.Name);
                         if (copyAnimationToo || folderName.StartsWith("Mesh_")) {
                             DirectoryInfo folderDest = new DirectoryInfo(folderNameDest + "\\" + folderName);
                             folderDest.Create();
-                            foreach (FileInfo fileSource in folderSource.GetFiles()) {
+                            foreach (FileInfo fileSource in GetStoreFiles(folderSource)) {
                                 string fileName = GetFileNameFromFullName(fileSource.Name);
 
                                 string fileBody;
