@@ -12,7 +12,7 @@ namespace LanlaNor
 		/// <summary>
 		/// Loads the body, links the frames, finds the bones and the bounds, gives the character
 		/// a first action holding its pose and makes its device objects. False when there is no
-		/// frame to animate.
+		/// frame to animate, as when the loader cannot read the body file.
 		/// </summary>
 		public virtual bool InitializeCharacter(Device device)
 		{
@@ -22,7 +22,14 @@ namespace LanlaNor
 			{
 				file = string.IsNullOrEmpty(this.bodyMeshPath) ? this.bodyMeshFileName : Path.Combine(this.bodyMeshPath, this.bodyMeshFileName);
 			}
-			this.CreateAnimation(file);
+			try
+			{
+				this.CreateAnimation(file);
+			}
+			catch (SlimDXException)
+			{
+				this.frameRoot = null;
+			}
 			if (this.frameRoot == null)
 			{
 				return false;

@@ -1,4 +1,4 @@
-// Stand-in for SlimDX.Direct3D9: Device, Direct3D, PresentParameters, Viewport, Material, Light, Capabilities,
+// Stand-in for SlimDX.Direct3D9: Device, Direct3D, PresentParameters, Viewport, Material, Light, Capabilities, Direct3D9Exception,
 // ResultCode, Query and the common resource base. Nothing is drawn; every state the program sets is kept and
 // handed back by the matching Get call.
 using System;
@@ -18,6 +18,13 @@ namespace SlimDX.Direct3D9
         {
             this.Disposed = true;
         }
+    }
+
+    /// <summary>A failed Direct3D 9 call, such as a file the X loader cannot read.</summary>
+    [Serializable]
+    public class Direct3D9Exception : SlimDXException
+    {
+        public Direct3D9Exception(string message) : base(message) { }
     }
 
     public static class ResultCode

@@ -93,7 +93,7 @@ namespace SlimDX.Direct3D9
             string magic = Encoding.ASCII.GetString(header, 0, read);
             if (!magic.StartsWith("xof ") || magic.Length < 12 || magic.Substring(8, 4) != "txt ")
             {
-                throw new NotSupportedException("Only text X files can be read by the SlimDX stand-in.");
+                throw new Direct3D9Exception("Only text X files can be read by the SlimDX stand-in.");
             }
             List<string> tokens = Tokenize(new StreamReader(stream, Encoding.ASCII).ReadToEnd());
             List<Node> nodes = new List<Node>();
@@ -268,7 +268,7 @@ namespace SlimDX.Direct3D9
             foreach (Node n in nodes) if (n.Name != null) named[n.Name] = n;
             Builder b = new Builder();
             foreach (Node n in nodes) Collect(b, n, Matrix.Identity, named);
-            if (b.Indices.Count == 0) throw new InvalidDataException("The X file holds no mesh.");
+            if (b.Indices.Count == 0) throw new Direct3D9Exception("The X file holds no mesh.");
             return ToMesh(device, b, options);
         }
 
@@ -300,7 +300,7 @@ namespace SlimDX.Direct3D9
             foreach (Node n in nodes) if (n.Name != null) named[n.Name] = n;
             List<Frame> frames = new List<Frame>();
             List<Node> top = nodes.Where(n => n.Type == "Frame" || n.Type == "Mesh").ToList();
-            if (top.Count == 0) throw new InvalidDataException("The X file holds no frame or mesh.");
+            if (top.Count == 0) throw new Direct3D9Exception("The X file holds no frame or mesh.");
             Frame root;
             if (top.Count == 1 && top[0].Type == "Frame")
             {
