@@ -159,6 +159,11 @@ ArrayList numPolysArray = new ArrayList();
                         SkinMaterial curMaterial;
                         if (c < materialList.Count) {
                             curMaterial = (SkinMaterial)materialList[c];
+                            // The default material (a library's first entry) is left to the last
+                            // group, which takes its polygons with the unassigned ones.
+                            if (curMaterial == SkinMaterial.DefaultMaterial) {
+                                continue;
+                            }
                             int numPolys = 0;
                             foreach (BasePolygon poly in ar_Polys) {
 // When exporting to the new X format, grouping stops once the running triangle total reaches
