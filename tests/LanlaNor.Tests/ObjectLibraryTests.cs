@@ -255,6 +255,38 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// Special object > Simple morph object > Shape > Box in the Animation Explorer stores a
+        /// morph object with the box's body, and its Select button adds it to the scene.
+        /// </summary>
+        [Fact]
+        public void AnimationExplorerMorphObjectLoadsIntoScene()
+        {
+            AnimationDesignForm designForm = Designer.Start();
+            Click(designForm, "menuItemAnimationDesign");
+            string[] stored = null;
+            When(f => f is AnimationExplorer, f =>
+            {
+                AnimationExplorer explorer = (AnimationExplorer)f;
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBoxSimpleTween" })
+                {
+                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    Click(explorer, item);
+                }
+                TreeNode group = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0];
+                stored = group.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                explorer.treeViewCharacter.SelectedNode = group.LastNode;
+                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+            object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
+            designForm.Close();
+            Assert.Equal(new[] { "Box" }, stored);
+            TweeningCharacter morph = Assert.IsType<TweeningCharacter>(Assert.Single(added));
+            Assert.Equal(new[] { 24, 12 }, new[] { morph.tweenVertices, morph.numFaces });
+        }
+
+        /// <summary>
         /// Create a copy in the Animation Explorer copies the Box's stored mesh files with it, so
         /// the copy picked with the Select button loads into the scene with its mesh.
         /// </summary>

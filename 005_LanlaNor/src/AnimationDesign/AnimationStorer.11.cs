@@ -165,12 +165,52 @@ namespace LanlaNor.AnimationDesign
 
         public static void CreateCharacterTweenMeshes(TweeningCharacter character, SlimDX.Direct3D9.Device device)
         {
-          
+            CreateCharacterTweenMeshes((BaseTweeningCharacter)character, device);
         }
 
         public static void CreateCharacterAdvancedTweenMeshes(AdvancedTweeningCharacter character, SlimDX.Direct3D9.Device device)
         {
-           
+            ArrayList descriptions = CreateCharacterTweenMeshes((BaseTweeningCharacter)character, device);
+            character.meshDescriptions = (string[])descriptions.ToArray(typeof(string));
+            character.advancedTweeningPositions = new float[descriptions.Count];
+        }
+
+        /// <summary>
+        /// Reads the morph targets of a stored morph object: the body of each of its meshes in the
+        /// mesh table's order becomes one tween vertex buffer; the first gives the faces, subsets
+        /// and materials. Returns the meshes' descriptions.
+        /// </summary>
+        private static ArrayList CreateCharacterTweenMeshes(BaseTweeningCharacter character, SlimDX.Direct3D9.Device device)
+        {
+            ArrayList vertexBuffers = new ArrayList();
+            ArrayList descriptions = new ArrayList();
+            foreach (DataRow row in GetCharacterIndividualDataSet(character.characterID).Tables["CharacterMeshTable"].Rows)
+            {
+                MemoryStream stream;
+                ArrayList textureFileNames, textureStreams, alphaStates;
+                CharacterSourceClerk.GetXFileStream(character.characterID, (int)row["ID"], out stream, out textureFileNames, out textureStreams, out alphaStates);
+                if (stream == null)
+                {
+                    continue;
+                }
+                Mesh mesh = Mesh.FromStream(device, stream, MeshFlags.Managed);
+                stream.Close();
+                if (vertexBuffers.Count == 0)
+                {
+                    ExtendedMaterial[] materials = mesh.GetMaterials();
+                    character.tweenIB = mesh.IndexBuffer;
+                    character.tweenVertexSize = mesh.BytesPerVertex;
+                    character.tweenVertices = mesh.VertexCount;
+                    character.numFaces = mesh.FaceCount;
+                    character.TweenMaterialsOriginal = materials;
+                    character.tweenTextures = new Texture[materials.Length];
+                    character.tweenAttributeRanges = mesh.GetAttributeTable();
+                }
+                vertexBuffers.Add(mesh.VertexBuffer);
+                descriptions.Add((string)row["Description"]);
+            }
+            character.tweenVBs = (VertexBuffer[])vertexBuffers.ToArray(typeof(VertexBuffer));
+            return descriptions;
         }
 
         public static void SetCharacterName(Character character, ArrayList characters)
