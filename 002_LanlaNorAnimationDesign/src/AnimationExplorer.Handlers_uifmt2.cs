@@ -84,7 +84,7 @@ namespace LanlaNor.AnimationDesign
 			}
 			byte[] xFileBytes;
 			ArrayList textureFileNames, textureFileBytes, alphaStates;
-			AnimationStorer.CharacterSourceClerk.GetXFileBytes(tvcn.characterID, tvcn.meshID, out xFileBytes, out textureFileNames, out textureFileBytes, out alphaStates);
+			AnimationStorer.CharacterSourceClerk.GetXFileBytes(tvcn.characterNode.characterID, tvcn.meshID, out xFileBytes, out textureFileNames, out textureFileBytes, out alphaStates);
 			if (xFileBytes == null)
 			{
 				MessageBox.Show("The selected object has no mesh file.");
@@ -110,7 +110,7 @@ namespace LanlaNor.AnimationDesign
 			if (tvcn == null || !tvcn.isMeshNode)
 				return;
 			ArrayList fileNames, fileBytes, alphaStates;
-			AnimationStorer.CharacterSourceClerk.GetTextureFileInfo(tvcn.characterID, tvcn.meshID, out fileNames, out fileBytes, out alphaStates);
+			AnimationStorer.CharacterSourceClerk.GetTextureFileInfo(tvcn.characterNode.characterID, tvcn.meshID, out fileNames, out fileBytes, out alphaStates);
 			if (fileBytes == null || fileBytes.Count == 0)
 			{
 				MessageBox.Show("The selected object has no image.");
@@ -133,7 +133,7 @@ namespace LanlaNor.AnimationDesign
 			BaseExplorerOperation.TVCNodeAttribute tvcn = treeViewCharacter.SelectedNode as BaseExplorerOperation.TVCNodeAttribute;
 			if (tvcn == null || !tvcn.isMeshNode)
 				return;
-			byte[] sound = AnimationStorer.GetSoundFile(tvcn.characterID, tvcn.meshID);
+			byte[] sound = AnimationStorer.GetSoundFile(tvcn.characterNode.characterID, tvcn.meshID);
 			if (sound == null)
 			{
 				MessageBox.Show("The selected object has no sound.");
@@ -323,9 +323,10 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
-		/// Creates a standard shape (box, sphere, cylinder, n-gon, torus or text) with the modeler's builders, as a new
-		/// character of the given object type in the selected group, or with asSkin as a new skin of
-		/// the selected character. The shape goes through a temporary X file like an import.
+		/// Creates a standard shape (box, sphere, cylinder, n-gon, torus or text with the modeler's
+		/// builders, the teapot as Direct3D's mesh), as a new character of the given object type in the
+		/// selected group, or with asSkin as a new skin of the selected character. The shape goes
+		/// through a temporary X file like an import.
 		/// </summary>
 		private void CreateShape(string shapeName, string objectType, bool asSkin)
 		{
@@ -333,7 +334,9 @@ namespace LanlaNor.AnimationDesign
 			if (tvcn == null || (asSkin ? !tvcn.isCharacterNode || tvcn.characterID == -1 : !tvcn.isGroupNode))
 				return;
 			ModelDesigner modelDesigner = this.graphicWindow.modelDesigner;
+			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
 			CharacterHolder ch = null;
+			SlimDX.Direct3D9.Mesh teapot = null;
 			if (shapeName == "Box")
 				ch = modelDesigner.createBoxOp.Create(2f, 2f, 2f, 1, 1, 1, false);
 			else if (shapeName == "Sphere" || shapeName == "Cylinder")
@@ -349,24 +352,42 @@ namespace LanlaNor.AnimationDesign
 			else if (shapeName == "Polygon" || shapeName == "Torus" || shapeName == "Text")
 				ch = (shapeName == "Polygon" ? (CreateBasicObjectOp)modelDesigner.createNGonOp
 					: shapeName == "Torus" ? (CreateBasicObjectOp)modelDesigner.createTorusOp : modelDesigner.createTextOp).CreateDetached(shapeName);
-			if (ch == null)
+			else if (shapeName == "Teapot")
+				teapot = SlimDX.Direct3D9.Mesh.CreateTeapot(window.device);
+			if (ch == null && teapot == null)
 			{
 				MessageBox.Show("A " + shapeName + " shape cannot be created here.");
 				return;
 			}
-			AbstractGraphicWindow window = (AbstractGraphicWindow)this.graphicWindow;
 			string xFile = Path.Combine(Path.GetTempPath(), shapeName + ".x");
-			try
+			if (teapot != null)
 			{
-				// the frames keep the built meshes only while exporting to X
-				ch.exportingToXNew = true;
-				foreach (BaseComponent component in ch.components)
-					component.UpdateMesh(window);
-				AnimationStorer.SaveHierarchyToXFile(window.device, xFile, ch.CharacterObject.frameRoot, SlimDX.Direct3D9.XFileFormat.Text, null);
+				// Direct3D's teapot mesh on one frame, in white
+				FrameDerived frame = new FrameDerived();
+				frame.Name = shapeName;
+				frame.TransformationMatrix = SlimDX.Matrix.Identity;
+				frame.MeshContainer = new MeshContainerDerived();
+				frame.MeshContainer.MeshData = new SlimDX.Direct3D9.MeshData(teapot);
+				SlimDX.Direct3D9.ExtendedMaterial white = new SlimDX.Direct3D9.ExtendedMaterial();
+				white.MaterialD3D = new SlimDX.Direct3D9.Material { Diffuse = new SlimDX.Color4(1f, 1f, 1f, 1f), Ambient = new SlimDX.Color4(1f, 1f, 1f, 1f) };
+				frame.MeshContainer.SetMaterials(new SlimDX.Direct3D9.ExtendedMaterial[] { white });
+				AnimationStorer.SaveHierarchyToXFile(window.device, xFile, frame, SlimDX.Direct3D9.XFileFormat.Text, null);
+				teapot.Dispose();
 			}
-			finally
+			else
 			{
-				ch.Dispose();
+				try
+				{
+					// the frames keep the built meshes only while exporting to X
+					ch.exportingToXNew = true;
+					foreach (BaseComponent component in ch.components)
+						component.UpdateMesh(window);
+					AnimationStorer.SaveHierarchyToXFile(window.device, xFile, ch.CharacterObject.frameRoot, SlimDX.Direct3D9.XFileFormat.Text, null);
+				}
+				finally
+				{
+					ch.Dispose();
+				}
 			}
 			if (asSkin)
 				AddSkinFromXFile(tvcn, xFile, shapeName);

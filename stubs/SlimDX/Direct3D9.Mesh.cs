@@ -1,6 +1,6 @@
 // Stand-in for SlimDX.Direct3D9: Mesh with real vertex/index/attribute memory (sizes from the face count,
 // vertex count, options and vertex format or declaration), cloning, attribute tables, ComputeNormals,
-// OptimizeInPlace, CreateBox/CreateSphere geometry; plus the mesh data holders (MeshData, AttributeRange,
+// OptimizeInPlace, CreateBox/CreateSphere/CreateTeapot geometry; plus the mesh data holders (MeshData, AttributeRange,
 // ExtendedMaterial, EffectInstance).
 using System;
 using System.Collections.Generic;
@@ -414,6 +414,76 @@ namespace SlimDX.Direct3D9
                 indices.AddRange(new[] { bottom, last + j, last + j1 });
             }
             return Build(device, vertices, indices);
+        }
+
+        /// <summary>
+        /// A coarse teapot around the origin (Y up, spout along +X): the body and lid as a surface of
+        /// revolution of their profile, the spout and the handle as tubes along bent paths; normals
+        /// from the faces.
+        /// </summary>
+        public static Mesh CreateTeapot(Device device)
+        {
+            List<float> vertices = new List<float>();
+            List<int> indices = new List<int>();
+            // Faces between neighbouring rings of points, clockwise seen from outside; none where a
+            // ring closes to a point (the body's poles).
+            Action<List<Vector3[]>> join = ringList =>
+            {
+                int start = vertices.Count / 6, n = ringList[0].Length;
+                foreach (Vector3[] ring in ringList)
+                    foreach (Vector3 p in ring) vertices.AddRange(new[] { p.X, p.Y, p.Z, 0f, 0f, 0f });
+                for (int k = 0; k + 1 < ringList.Count; k++)
+                    for (int j = 0; j < n; j++)
+                    {
+                        int a = start + k * n + j, b = a + n, c = start + (k + 1) * n + (j + 1) % n, d = start + k * n + (j + 1) % n;
+                        if (ringList[k][0] != ringList[k][1]) indices.AddRange(new[] { a, b, c });
+                        if (ringList[k + 1][0] != ringList[k + 1][1]) indices.AddRange(new[] { a, c, d });
+                    }
+            };
+            // Body and lid: the profile (radius, height) from the bottom's centre to the knob's top.
+            float[,] profile = { { 0f, -0.75f }, { 0.8f, -0.75f }, { 1f, -0.55f }, { 1.1f, -0.2f }, { 1.05f, 0.2f }, { 0.9f, 0.5f }, { 0.75f, 0.6f },
+                { 0.5f, 0.7f }, { 0.15f, 0.75f }, { 0.1f, 0.82f }, { 0.18f, 0.9f }, { 0f, 0.95f } };
+            List<Vector3[]> body = new List<Vector3[]>();
+            for (int k = 0; k < profile.GetLength(0); k++)
+            {
+                Vector3[] ring = new Vector3[16];
+                for (int j = 0; j < ring.Length; j++)
+                {
+                    double angle = 2 * Math.PI * j / ring.Length;
+                    ring[j] = new Vector3(profile[k, 0] * (float)Math.Cos(angle), profile[k, 1], profile[k, 0] * (float)Math.Sin(angle));
+                }
+                body.Add(ring);
+            }
+            join(body);
+            // Spout and handle: tubes along paths in the XY plane, their rings across the path.
+            Action<Vector3[], float[]> tube = (path, radii) =>
+            {
+                List<Vector3[]> tubeRings = new List<Vector3[]>();
+                for (int k = 0; k < path.Length; k++)
+                {
+                    Vector3 along = Vector3.Normalize(path[Math.Min(k + 1, path.Length - 1)] - path[Math.Max(k - 1, 0)]);
+                    Vector3 side = Vector3.Normalize(Vector3.Cross(new Vector3(0f, 0f, 1f), along));
+                    Vector3[] ring = new Vector3[8];
+                    for (int j = 0; j < ring.Length; j++)
+                    {
+                        double angle = 2 * Math.PI * j / ring.Length;
+                        ring[j] = path[k] + radii[k] * (new Vector3(0f, 0f, (float)Math.Cos(angle)) + side * (float)Math.Sin(angle));
+                    }
+                    tubeRings.Add(ring);
+                }
+                join(tubeRings);
+            };
+            tube(new[] { new Vector3(0.85f, -0.25f, 0f), new Vector3(1.3f, 0f, 0f), new Vector3(1.55f, 0.35f, 0f), new Vector3(1.75f, 0.6f, 0f) }, new[] { 0.3f, 0.2f, 0.15f, 0.13f });
+            Vector3[] handle = new Vector3[7];
+            for (int k = 0; k < handle.Length; k++)
+            {
+                double angle = 0.9 * Math.PI * (k / 6.0 - 0.5);
+                handle[k] = new Vector3(-0.95f - 0.5f * (float)Math.Cos(angle), 0.05f + 0.45f * (float)Math.Sin(angle), 0f);
+            }
+            tube(handle, Enumerable.Repeat(0.08f, handle.Length).ToArray());
+            Mesh mesh = Build(device, vertices, indices);
+            mesh.ComputeNormals();
+            return mesh;
         }
 
         /// <summary>Outline text meshes are not built by this stand-in.</summary>
