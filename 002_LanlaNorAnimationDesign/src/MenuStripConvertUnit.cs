@@ -27,6 +27,11 @@ namespace LanlaNor.AnimationDesign
         /// handlers go through this direction to find the item to refresh.
         /// </summary>
         public Hashtable tb_miOriginal_miNew = new Hashtable();
+        /// <summary>
+        /// Classic MenuItem sub-items hidden when the menu was converted (hidden in the designer).
+        /// Under Mono a MenuItem shown again shows its sub-items too, so UpdateText keeps these hidden.
+        /// </summary>
+        private ArrayList hiddenSubItems = new ArrayList();
         public object menu_Src;
         public MenuStrip menuStrip;
         public ContextMenuStrip contextMenuStrip;
@@ -114,7 +119,7 @@ namespace LanlaNor.AnimationDesign
                         if (menu_Src_Item is MenuItem)
                     {
                         tsmi.Text = ((MenuItem)menu_Src_Item).Text;
-                        tsmi.Visible = ((MenuItem)menu_Src_Item).Visible;
+                        tsmi.Visible = ((MenuItem)menu_Src_Item).Visible && !hiddenSubItems.Contains(menu_Src_Item);
                         tsmi.Enabled = ((MenuItem)menu_Src_Item).Enabled;
                     }
                 }
@@ -123,7 +128,7 @@ namespace LanlaNor.AnimationDesign
                     ToolStripSeparator tss = (ToolStripSeparator)tsi;
                     if (menu_Src_Item is MenuItem)
                     {
-                        tss.Visible = ((MenuItem)menu_Src_Item).Visible;
+                        tss.Visible = ((MenuItem)menu_Src_Item).Visible && !hiddenSubItems.Contains(menu_Src_Item);
                         tss.Enabled = ((MenuItem)menu_Src_Item).Enabled;
                     }
                 }
@@ -252,6 +257,8 @@ namespace LanlaNor.AnimationDesign
         {
             if ((this.mainForm != null) && (mi == this.mainForm.mnuMainContextMenu))
                 return;
+            if (miParent != null && !mi.Visible)
+                hiddenSubItems.Add(mi);
 
 
             if (mi.Text == "-")
