@@ -657,14 +657,14 @@ namespace LanlaNor.AnimationDesign
 
                     if (holder.renderInSharpEdges == true || holder.renderInSoftEdges == true)
                     {
-                        foreach (Component comp in holder.components)
+                        foreach (BaseComponent comp in holder.components)
                         {
                             comp.SetUpCustomNormals();
                         }
                     }
 
 
-                    foreach (Component comp in holder.components)
+                    foreach (BaseComponent comp in holder.components)
                     {
                         foreach (BaseVertex baseVertex in comp.ar_Vertexs)
                         {

@@ -199,6 +199,36 @@ namespace LanlaNor.Tests
             Assert.True(open);
         }
 
+        /// <summary>
+        /// An object of the library exported through Export to > .3ds comes back through Import
+        /// from > .3ds (the import options' OK) as a new object of the group.
+        /// </summary>
+        [Fact]
+        public void Library3dsExportImportsBack()
+        {
+            string obj = Path.Combine(root, "crate.obj"), file3ds = Path.Combine(root, "box.3ds");
+            File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n");
+            AnimationDesignForm designForm = Designer.Start();
+            string[] names = null;
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(obj);
+                Click(explorer, "menuItemImportFromObj");
+                TreeNode group = explorer.treeViewCharacter.SelectedNode.Parent;
+                When(f => f is File3dsExportOptions, f => ((Button)Field(f, "btnOK")).PerformClick());
+                PickFile(file3ds);
+                Click(explorer, "menuItemTVCExportTo3dsFile");
+                explorer.treeViewCharacter.SelectedNode = group;
+                PickFile(file3ds);
+                When(f => f is File3dsImportOptions, f => ((Button)Field(f, "btnOK")).PerformClick());
+                Click(explorer, "menuItemImportFrom3ds");
+                names = Names(explorer.treeViewCharacter);
+            });
+            designForm.Close();
+            Assert.Contains("New_Studio/New_Project/New_Group/box", names);
+        }
+
         /// <summary>The Properties of an imported object count its stored files (its data set, mesh and media files).</summary>
         [Fact]
         public void LibraryPropertiesCountObjectFiles()
