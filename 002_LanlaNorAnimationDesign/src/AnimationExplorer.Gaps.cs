@@ -222,9 +222,15 @@ namespace LanlaNor.AnimationDesign
 					this.graphicWindow, true, ref this.dsCharacterIndividual);
 		}
 
-		/// <summary>Return loads the selected character, Escape closes the explorer.</summary>
+		/// <summary>
+		/// Return loads the selected character, Escape closes the explorer; the keys that end a
+		/// rename belong to the node's label.
+		/// </summary>
 		private void AnimationExplorer_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
+			foreach (TreeView tv in new TreeView[] { treeViewCharacter, treeViewAnimationList, treeViewEngageAnimationList })
+				if (tv.SelectedNode != null && tv.SelectedNode.IsEditing)
+					return;
 			if (e.KeyCode == Keys.Return)
 				btnSelectCharacter_Click(null, null);
 			else if (e.KeyCode == Keys.Escape)

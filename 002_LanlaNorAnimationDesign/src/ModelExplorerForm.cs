@@ -3460,6 +3460,11 @@ namespace LanlaNor.AnimationDesign
 
 		private void ModelExplorerForm_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
+			// The keys that end a rename belong to the node's label.
+			if(this.treeViewCharacter.SelectedNode != null && this.treeViewCharacter.SelectedNode.IsEditing)
+			{
+				return;
+			}
 			if(e.KeyCode == Keys.Return || e.KeyCode == Keys.Return)
 			{
 				btnSelectCharacter_Click(null, null);
