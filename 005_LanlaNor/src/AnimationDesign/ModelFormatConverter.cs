@@ -1328,7 +1328,7 @@ namespace LanlaNor.AnimationDesign
             writerClosed = true;
             // Everything after this point is written into the OBJ file's folder. The code joins
             // that folder with file names by plain concatenation.
-            string localDirecPath = AnimationStorer.GetFilePathFromFileFullName(fileName);
+            string localDirecPath = AnimationStorer.GetFilePathFromFileFullName(fileName, false) + Path.DirectorySeparatorChar;
             if (outMaterialFile != null)
             {
                 this.WriteOBJMaterial(finalMaterials, localDirecPath + outMaterialFile, exportTexture, keepCurrentTexturesPath);
