@@ -199,6 +199,36 @@ namespace LanlaNor.Tests
             Assert.True(open);
         }
 
+        /// <summary>
+        /// An object of the library exported through Export to > .3ds comes back through Import
+        /// from > .3ds (the import options' OK) as a new object of the group.
+        /// </summary>
+        [Fact]
+        public void Library3dsExportImportsBack()
+        {
+            string obj = Path.Combine(root, "crate.obj"), file3ds = Path.Combine(root, "box.3ds");
+            File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n");
+            AnimationDesignForm designForm = Designer.Start();
+            string[] names = null;
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(obj);
+                Click(explorer, "menuItemImportFromObj");
+                TreeNode group = explorer.treeViewCharacter.SelectedNode.Parent;
+                When(f => f is File3dsExportOptions, f => ((Button)Field(f, "btnOK")).PerformClick());
+                PickFile(file3ds);
+                Click(explorer, "menuItemTVCExportTo3dsFile");
+                explorer.treeViewCharacter.SelectedNode = group;
+                PickFile(file3ds);
+                When(f => f is File3dsImportOptions, f => ((Button)Field(f, "btnOK")).PerformClick());
+                Click(explorer, "menuItemImportFrom3ds");
+                names = Names(explorer.treeViewCharacter);
+            });
+            designForm.Close();
+            Assert.Contains("New_Studio/New_Project/New_Group/box", names);
+        }
+
         /// <summary>The Properties of an imported object count its stored files (its data set, mesh and media files).</summary>
         [Fact]
         public void LibraryPropertiesCountObjectFiles()
@@ -252,6 +282,72 @@ namespace LanlaNor.Tests
             Character torus = (Character)Assert.Single(added);
             Assert.Equal("Torus", torus.characterName);
             Assert.True(((SlimDX.Direct3D9.Frame)torus.frameRoot.FirstChild).MeshContainer.MeshData.Mesh.VertexCount > 0);
+        }
+
+        /// <summary>
+        /// Special object > Simple morph object > Shape > Box in the Animation Explorer stores a
+        /// morph object with the box's body, and its Select button adds it to the scene.
+        /// </summary>
+        [Fact]
+        public void AnimationExplorerMorphObjectLoadsIntoScene()
+        {
+            AnimationDesignForm designForm = Designer.Start();
+            Click(designForm, "menuItemAnimationDesign");
+            string[] stored = null;
+            When(f => f is AnimationExplorer, f =>
+            {
+                AnimationExplorer explorer = (AnimationExplorer)f;
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBoxSimpleTween" })
+                {
+                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    Click(explorer, item);
+                }
+                TreeNode group = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0];
+                stored = group.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                explorer.treeViewCharacter.SelectedNode = group.LastNode;
+                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+            object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
+            designForm.Close();
+            Assert.Equal(new[] { "Box" }, stored);
+            TweeningCharacter morph = Assert.IsType<TweeningCharacter>(Assert.Single(added));
+            Assert.Equal(new[] { 24, 12 }, new[] { morph.tweenVertices, morph.numFaces });
+        }
+
+        /// <summary>
+        /// Create a copy in the Animation Explorer copies the Box's stored mesh files with it, so
+        /// the copy picked with the Select button loads into the scene with its mesh.
+        /// </summary>
+        [Fact]
+        public void AnimationExplorerCopyLoadsIntoScene()
+        {
+            AnimationDesignForm designForm = Designer.Start();
+            Click(designForm, "menuItemAnimationDesign");
+            string[] stored = null;
+            When(f => f is AnimationExplorer, f =>
+            {
+                AnimationExplorer explorer = (AnimationExplorer)f;
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox", "menuItemTVCCopy" })
+                {
+                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    if (item.StartsWith("mnu")) explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0];
+                    Click(explorer, item);
+                }
+                TreeNode group = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0];
+                stored = group.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                explorer.treeViewCharacter.SelectedNode = group.LastNode;
+                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+            object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
+            designForm.Close();
+            Assert.Equal(new[] { "Box", "Box2" }, stored);
+            Character copy = (Character)Assert.Single(added);
+            Assert.Equal("Box2", copy.characterName);
+            Assert.True(((SlimDX.Direct3D9.Frame)copy.frameRoot.FirstChild).MeshContainer.MeshData.Mesh.VertexCount > 0);
         }
 
         /// <summary>
