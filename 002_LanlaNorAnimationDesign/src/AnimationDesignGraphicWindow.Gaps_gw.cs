@@ -1494,10 +1494,13 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Clears the undo and redo history of the animation design.</summary>
+        /// <summary>Clears the undo and redo history of the current mode: the modeling history while modeling, the animation history otherwise.</summary>
         private void ClearHistry()
         {
-            this.undoRedoManager.Clear();
+            if (designMode == DesignMode.modelDesign)
+                modelDesigner.undoRedoManager.Clear();
+            else
+                this.undoRedoManager.Clear();
             this.UpdateView();
         }
 

@@ -115,6 +115,15 @@ namespace LanlaNor.Tests
             }
         }
 
+        [Fact]
+        public void EditClearHistoryEmptiesTheModelingUndoHistory()
+        {
+            CreateBox();
+            Assert.True(f.md.undoRedoManager.CanUndo);
+            Click("mnuClearHistry");
+            Assert.False(f.md.undoRedoManager.CanUndo);
+        }
+
         /// <summary>The undo record swaps cloned holders into the scene, so the clone must carry the mesh.</summary>
         [Fact]
         public void UndoAndRedoOfAnExtrudeSwapTheWholeMeshBack()
