@@ -875,7 +875,7 @@ namespace LanlaNor.AnimationDesign
 
                                     lvi.Text = tName;
 
-                                    this.selectedTool.toolNameInHold = this.selectedTool.toolNameInHold = tName;
+                                    this.selectedTool.toolNameInternal = this.selectedTool.toolNameInHold = tName;
 
                                     // The description is rebuilt from the in-hold data, because
                                     // the help string includes the tool name.
