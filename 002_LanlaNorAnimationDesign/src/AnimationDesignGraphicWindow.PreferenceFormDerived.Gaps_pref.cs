@@ -16,6 +16,17 @@ namespace LanlaNor.AnimationDesign
                     this.graphicWindow.UpdateAllViews();
                 }
             }
+
+            /// <summary>
+            /// Cancel lands here: the controls get back the values the settings had when the dialog
+            /// opened (the fields the constructor filled), and these are applied, which takes back
+            /// what the live change handlers already applied.
+            /// </summary>
+            public override void RestoreSettings()
+            {
+                this.UpdateControlValuesWithUsedData();
+                this.ApplySettings(true);
+            }
         }
     }
 }

@@ -229,7 +229,7 @@ namespace LanlaNor.AnimationDesign
 		}
         /// <summary>
         /// Places the tolerance preview circles, then selects the tabs, then restores the saved
-        /// geometry, and finally fits the client height to the tab control.
+        /// geometry, and finally fits the client size to the tab control.
         /// </summary>
         private void PreferenceForm_Load(object sender, System.EventArgs e)
         {
@@ -263,7 +263,9 @@ namespace LanlaNor.AnimationDesign
                     tabControl1.SelectedIndex = formRecord.tpIndexPrev;
                 }
             }
-            int cWidth = this.ClientSize.Width;
+            // The width fits the tab control too, with its left margin on the right, so a size
+            // recorded before (or none) does not cut the pages off.
+            int cWidth = this.tabControl1.Right + this.tabControl1.Left;
             int cHeightOffset = 10;
             // The bottom margin scales with the overall UI scale. For example, an offset of 10 at
             // OverallScale 1.5 gives 15.5 + 0.5 truncated to 16 pixels below the tab control.

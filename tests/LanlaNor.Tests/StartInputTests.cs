@@ -189,6 +189,29 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void PreferenceCancelTakesBackWhatTheDialogAppliedWhileOpen()
+        {
+            bool kept = AbstractGraphicWindow.zoomAtCursor;
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Menu(form, "mnuitemPreference");
+                Application.DoEvents();
+                Form preference = Application.OpenForms.OfType<PreferenceForm>().Single();
+                CheckBox zoomAtCursor = (CheckBox)typeof(PreferenceForm).GetField("cbxZoomAtCursor", Any).GetValue(preference);
+                zoomAtCursor.Checked = !kept;
+                Assert.Equal(!kept, AbstractGraphicWindow.zoomAtCursor);   // applied at once
+                ((Button)typeof(PreferenceForm).GetField("btnCancel", Any).GetValue(preference)).PerformClick();
+                Assert.Equal(kept, AbstractGraphicWindow.zoomAtCursor);
+            }
+            finally
+            {
+                form.Close();
+                AbstractGraphicWindow.zoomAtCursor = kept;
+            }
+        }
+
+        [Fact]
         public void AButtonAddedInAUserToolWindowIsThereAfterTheNextStart()
         {
             AnimationDesignForm form = Designer.Start();
