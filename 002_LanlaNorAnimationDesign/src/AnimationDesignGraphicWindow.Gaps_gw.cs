@@ -943,17 +943,27 @@ namespace LanlaNor.AnimationDesign
             CloseOnSettingsRestoration();
         }
 
-        /// <summary>Copies the XML setting files of one folder into another, overwriting.</summary>
+        /// <summary>
+        /// Copies the XML setting files of one folder into another, overwriting. The settings are
+        /// written as the folder path, a backslash and the file name; where a backslash is no
+        /// separator (Mono) and no folder has that path, the files stand in the folder holding it,
+        /// their names starting with the path and a backslash, and are copied that way.
+        /// </summary>
         private static void CopySettingFiles(string sourceFolder, string targetFolder)
         {
-            Directory.CreateDirectory(targetFolder);
-            if (!Directory.Exists(sourceFolder))
+            string source = Directory.Exists(sourceFolder) ? sourceFolder + Path.DirectorySeparatorChar : sourceFolder + @"\";
+            string target = Directory.Exists(targetFolder) ? targetFolder + Path.DirectorySeparatorChar : targetFolder + @"\";
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            if (!Directory.Exists(Path.GetDirectoryName(source)))
             {
                 return;
             }
-            foreach (string file in Directory.GetFiles(sourceFolder, "*.xml"))
+            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(source), "*.xml"))
             {
-                File.Copy(file, Path.Combine(targetFolder, Path.GetFileName(file)), true);
+                if (file.StartsWith(source))
+                {
+                    File.Copy(file, target + file.Substring(source.Length), true);
+                }
             }
         }
 

@@ -54,14 +54,14 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Opens the folder of the user settings in the file browser.</summary>
+        /// <summary>
+        /// Opens the folder of the user settings in the file browser, or tells why it cannot. The
+        /// setting files are named with the folder path and a backslash; where a backslash is no
+        /// separator (Mono) they stand in the folder that holds that path.
+        /// </summary>
         private void OpenUserSettingsFolder()
         {
-            string folder = AnimationDesignForm.GetCustomSettinsFolderPath();
-            if (System.IO.Directory.Exists(folder))
-            {
-                System.Diagnostics.Process.Start(folder);
-            }
+            AnimationDesignGraphicWindow.OpenInWin(System.IO.Path.GetDirectoryName(AnimationDesignForm.GetCustomSettinsFolderPath() + @"\"));
         }
 
         /// <summary>Re-derives the mirror instances of the selected objects (or the selected mirror instances).</summary>
