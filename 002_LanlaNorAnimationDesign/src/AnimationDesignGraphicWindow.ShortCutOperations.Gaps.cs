@@ -31,6 +31,8 @@ namespace LanlaNor.AnimationDesign
             {
                 foreach (ArrayList tools in modelDesigner.shortCutToolManager.ArExecutableTools)
                     allTools.Add(tools);
+                // The composite tools: their keys run them like the other commands'.
+                allTools.Add(modelDesigner.shortCutToolManager.compositeOps);
             }
             if (modelDesigner != null && modelDesigner.streamLineEngine != null)
             {

@@ -277,14 +277,41 @@ namespace LanlaNor.AnimationDesign
             graphicWindow.UpdateAllViews();
         }
 
-        /// <summary>Opens the tool customize form at the composite tool t for editing.</summary>
+        /// <summary>
+        /// Edits the composite tool t: the value input of each of its steps that takes one (a P_
+        /// tool, whose format is shown) is asked for in turn; then the tool customize form shows t.
+        /// </summary>
         public void EditCompositeTool(ITool t)
         {
+            ShortCutToolManager.CompositeOperation composite = t as ShortCutToolManager.CompositeOperation;
+            if (composite != null && EditStepInputs(composite.tools1, composite.toolValueInputs1))
+            {
+                EditStepInputs(composite.tools2, composite.toolValueInputs2);
+            }
             ShortCutOperation tool = t as ShortCutOperation;
             if (tool != null)
             {
                 graphicWindow.LaunchCustomize(OperationCustomizeFormDerived.combinedToolGroupName, tool.idName);
             }
+        }
+
+        /// <summary>Asks for the value input of each step that takes one; false once the user cancels.</summary>
+        private bool EditStepInputs(ArrayList steps, ArrayList inputs)
+        {
+            for (int i = 0; i < steps.Count && i < inputs.Count; i++)
+            {
+                ShortCutOperation step = (ShortCutOperation)steps[i];
+                if (step.strInputParamFormat != null)
+                {
+                    GenericNameInputForm form = new GenericNameInputForm(step.GetToolName() + ":  " + step.strInputParamFormat, (string)inputs[i], true, null, graphicWindow, null);
+                    if (DialogResult.OK != graphicWindow.ShowDialog(form))
+                    {
+                        return false;
+                    }
+                    inputs[i] = form.ChosenName;
+                }
+            }
+            return true;
         }
 
         /// <summary>Writes the composite tool t (with the composite tool groups) to an xml file the user picks.</summary>
@@ -312,7 +339,7 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Adds the composite tools of an exported xml file the user picks.</summary>
+        /// <summary>Adds the composite tools of an exported xml file the user picks; a file that cannot be read is reported.</summary>
         private void ImportCompositeTools()
         {
             MyOpenFileDialog dlg = new MyOpenFileDialog(true, graphicWindow, null, true,
@@ -325,7 +352,15 @@ namespace LanlaNor.AnimationDesign
             using (DataSet ds = new DataSet())
             {
                 importer.graphicWindow = graphicWindow;
-                ds.ReadXml(dlg.FileName, XmlReadMode.ReadSchema);
+                try
+                {
+                    ds.ReadXml(dlg.FileName, XmlReadMode.ReadSchema);
+                }
+                catch (System.Exception e)
+                {
+                    MessageBox.Show("Failed to read " + dlg.FileName + ".\r\n" + e.Message);
+                    return;
+                }
                 UserToolWindowControl.ImportCompositeTools(ds, new ArrayList(), new Hashtable(), importer);
             }
             InitializeCompositeTools();

@@ -419,6 +419,49 @@ namespace LanlaNor.AnimationDesign
             graphicWindow.UpdateAllViews();
         }
 
+        /// <summary>P_Create Cylinder: "Radius1; Radius2; Length; Slices; Stacks; Caps; QuadCap", as the cylinder tool's settings are written.</summary>
+        public void CreateCylinder_Params()
+        {
+            string[] fields = ParamsInputFields();
+            createCylinderOp.Create(ParamFloat(fields, 0, 50f), ParamFloat(fields, 1, 50f), ParamFloat(fields, 2, 100f), (int)ParamFloat(fields, 3, 16f),
+                (int)ParamFloat(fields, 4, 1f), (int)ParamFloat(fields, 5, 1f), ParamBool(fields, 6, false));
+        }
+
+        /// <summary>P_Create Sphere: "Radius; Slices; Stacks; QuadCap".</summary>
+        public void CreateSphere_Params()
+        {
+            string[] fields = ParamsInputFields();
+            createSphereOp.Create(ParamFloat(fields, 0, 50f), (int)ParamFloat(fields, 1, 16f), (int)ParamFloat(fields, 2, 8f), ParamBool(fields, 3, false));
+        }
+
+        /// <summary>P_Create Plane: "Width; Length; WidthSegs; LengthSegs".</summary>
+        public void CreatePlane_Params()
+        {
+            string[] fields = ParamsInputFields();
+            createPlaneOp.Create(ParamFloat(fields, 0, 100f), ParamFloat(fields, 1, 100f), (int)ParamFloat(fields, 2, 1f), (int)ParamFloat(fields, 3, 1f));
+        }
+
+        /// <summary>P_Create Torus: "Radius1; Radius2; Slides; Rings".</summary>
+        public void CreateTorus_Params()
+        {
+            string[] fields = ParamsInputFields();
+            createTorusOp.Create(ParamFloat(fields, 0, 20f), ParamFloat(fields, 1, 50f), (int)ParamFloat(fields, 2, 16f), (int)ParamFloat(fields, 3, 8f));
+        }
+
+        /// <summary>P_Create GeoSphere: "Radius; Level; Icosa; Octa; Tetra".</summary>
+        public void CreateGeoSphere_Params()
+        {
+            string[] fields = ParamsInputFields();
+            createGeoSphereOp.Create(ParamFloat(fields, 0, 50f), (int)ParamFloat(fields, 1, 2f), ParamBool(fields, 2, true), ParamBool(fields, 3, false), ParamBool(fields, 4, false));
+        }
+
+        /// <summary>P_Create NGon: "Radius1; Radius2; Sides".</summary>
+        public void CreateNGon_Params()
+        {
+            string[] fields = ParamsInputFields();
+            createNGonOp.Create(ParamFloat(fields, 0, 50f), ParamFloat(fields, 1, 50f), (int)ParamFloat(fields, 2, 6f));
+        }
+
         #endregion
     }
 }

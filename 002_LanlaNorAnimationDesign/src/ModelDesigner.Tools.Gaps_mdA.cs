@@ -56,11 +56,12 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Runs a tool picked from a tool list or radial menu: a command is executed (its
-        /// redirect form when asked and it has one), a StreamLine tool is fired.
+        /// redirect form when asked and it has one), a StreamLine tool is fired (a composite tool,
+        /// built on StreamLineTool, is a command).
         /// </summary>
         public void ExecuteTool(object tool, bool redirect, MouseButtons mouseBtn)
         {
-            if (tool is StreamLineTool)
+            if (tool is StreamLineTool && ((StreamLineTool)tool).isStreamLineTool)
             {
                 streamLineEngine.FireStreamLineTool((StreamLineTool)tool, null);
             }

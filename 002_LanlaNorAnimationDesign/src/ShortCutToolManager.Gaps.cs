@@ -72,6 +72,7 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutSetRestoreTools();
                 BuildShortCutRenderTools();
                 BuildShortCutPolygonOperations();
+                BuildShortCutObjectParamsTools();
                 BuildModifierTools();
             }
         }

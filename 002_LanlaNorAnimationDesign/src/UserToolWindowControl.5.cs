@@ -625,7 +625,7 @@ namespace LanlaNor.AnimationDesign
                         newOps.toolGroupNames2 = new ArrayList();
                         string toolName = (string)dr["ID"];
                         op_id_table[newOps] = toolName;
-                        newOps.toolName = toolName;
+                        newOps.idName = toolName;
                         string name = (string)dr["Name"];
                         newOps.toolNameInternalSet2 = newOps.toolShortName = name;
                         newOps.elementType = (ModelDesigner.ShortCutToolManager.CompositeOperation.ElementType)((int)dr["Mode"]);
@@ -763,9 +763,9 @@ namespace LanlaNor.AnimationDesign
                                     break;
                                 }
                             }
-                            string name = My3DUtil.GetUniqueName(toolNameArray, op.toolName);
+                            string name = My3DUtil.GetUniqueName(toolNameArray, op.toolNameInternal);
                             toolNameArray.Add(name);
-                            op.toolNameInternal = name;
+                            op.toolNameInternal = op.toolName = name;
                         }
                         // Tools are added only when at least one survived the clash checks. The
                         // group menus are tidied after the add, so they include the new tools.
