@@ -26,9 +26,13 @@ namespace LanlaNor.AnimationDesign
             public ReferenceMatrix matTransformSaved;
             public ReferenceMatrix matTransformSavedForAligning;
             public ReferenceMatrix refCharacterDummyPivotMat;
-            /// <summary>Frames stored by SaveTransformToList, read back one after another by LoadTransformList.</summary>
+            /// <summary>Frames stored by SaveTransformToList, read back one after another by LoadTransformList; listed with their names in the Transform List panel.</summary>
             private ArrayList savedTransforms = new ArrayList();
+            private ArrayList savedTransformNames = new ArrayList();
             private int savedTransformIndex = -1;
+            /// <summary>Workplane frames stored in the panel's Workplane List, with their names.</summary>
+            private ArrayList savedWorkplanes = new ArrayList();
+            private ArrayList savedWorkplaneNames = new ArrayList();
 
             public bool gizmoHighlighted;
             public bool gizmoActivated;
@@ -127,8 +131,155 @@ namespace LanlaNor.AnimationDesign
 
             public void SaveTransformToList()
             {
-                savedTransforms.Add(new ReferenceMatrix(matTransform));
+                SaveTransformToList(false, false);
+            }
+
+            /// <summary>
+            /// Adds a frame under a new name: the manipulator's, the selection's (the current
+            /// object's placement in object mode, else the manipulator moved to the selection's
+            /// centre) or the workplane's.
+            /// </summary>
+            public void SaveTransformToList(bool selected, bool workplaneMatrix)
+            {
+                Matrix mat = matTransform;
+                if (workplaneMatrix)
+                {
+                    mat = graphicWindow.workPlane.matrix;
+                }
+                else if (selected && modelDesigner.currentObjectMode == ObjectMode.body && modelDesigner.characterCurrent != null)
+                {
+                    mat = ((BasicVisibleObject)modelDesigner.characterCurrent.CharacterObject).BaseMatrix;
+                }
+                else if (selected)
+                {
+                    Vector3 center = GetSelectionBoundingCenterCenter();
+                    mat.M41 = center.X; mat.M42 = center.Y; mat.M43 = center.Z;
+                }
+                savedTransforms.Add(new ReferenceMatrix(mat));
+                savedTransformNames.Add(My3DUtil.GetUniqueName(savedTransformNames, "Transform"));
                 savedTransformIndex = savedTransforms.Count - 1;
+                modelDesigner.mainForm.transformListControl.UpdateList(savedTransformNames, new ArrayList(new object[savedTransforms.Count]), savedTransformIndex);
+            }
+
+            /// <summary>
+            /// The panel's selection of saved frames becomes the saved transform: one frame, or two
+            /// blended by interpolationValue; none clears it.
+            /// </summary>
+            public void SetSelectedMatrixFromList(ArrayList selectedIndices, float interpolationValue)
+            {
+                matTransformSaved = null;
+                if (selectedIndices.Count == 1)
+                {
+                    matTransformSaved = (ReferenceMatrix)savedTransforms[(int)selectedIndices[0]];
+                }
+                else if (selectedIndices.Count >= 2)
+                {
+                    matTransformSaved = new ReferenceMatrix(Character.InterpolateMatrices(((ReferenceMatrix)savedTransforms[(int)selectedIndices[0]]).matrix,
+                        ((ReferenceMatrix)savedTransforms[(int)selectedIndices[1]]).matrix, interpolationValue));
+                }
+                matTransformSavedForAligning = matTransformSaved;
+                graphicWindow.UpdateAllViews();
+            }
+
+            public void RenameSavedTransform(string name, int index)
+            {
+                savedTransformNames[index] = name;
+                modelDesigner.mainForm.transformListControl.UpdateList(savedTransformNames, new ArrayList(new object[savedTransforms.Count]), index);
+            }
+
+            public void DeleteSavedTransforms(ArrayList selectedIndices)
+            {
+                ArrayList indices = new ArrayList(selectedIndices);
+                indices.Sort();
+                for (int i = indices.Count - 1; i >= 0; i--)
+                {
+                    savedTransforms.RemoveAt((int)indices[i]);
+                    savedTransformNames.RemoveAt((int)indices[i]);
+                }
+                savedTransformIndex = savedTransforms.Count - 1;
+                modelDesigner.mainForm.transformListControl.UpdateList(savedTransformNames, new ArrayList(new object[savedTransforms.Count]), -1);
+            }
+
+            /// <summary>
+            /// Brings the selection onto the saved transform as one undo step: the selected objects
+            /// take it as their placement in object mode; otherwise the selected vertices move with
+            /// the manipulator from its frame onto it.
+            /// </summary>
+            public void AlignSelectionToSavedTransform()
+            {
+                if (matTransformSavedForAligning == null || modelDesigner.UIProcessBlocked)
+                {
+                    return;
+                }
+                Matrix target = matTransformSavedForAligning.matrix;
+                if (modelDesigner.currentObjectMode == ObjectMode.body)
+                {
+                    ArrayList chs = modelDesigner.AllSelectedCharacters;
+                    modelDesigner.undoRedoManager.CreateTemperaryCharacterManipulationKey("Align to saved transform", chs);
+                    foreach (CharacterHolder ch in chs)
+                    {
+                        modelDesigner.ChangeCharacterBaseMatrix(ch, target, false, false, false);
+                        ch.ComputeProfileData();
+                    }
+                    modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+                }
+                else
+                {
+                    Matrix move = Matrix.Invert(matTransform) * target;
+                    modelDesigner.TransformSelectedVertices("Align to saved transform", delegate (Component mesh, ArrayList verts) { return delegate (BaseVertex v, Vector3 p) { return Vector3.TransformCoordinate(p, move); }; });
+                    UpdateManualTransform(target);
+                }
+                graphicWindow.UpdateAllViews();
+            }
+
+            public void SaveWorkplaneToList()
+            {
+                savedWorkplanes.Add(new ReferenceMatrix(graphicWindow.workPlane.matrix));
+                savedWorkplaneNames.Add(My3DUtil.GetUniqueName(savedWorkplaneNames, "Workplane"));
+                modelDesigner.mainForm.transformListControl.UpdateWorkplaneList(savedWorkplaneNames, savedWorkplanes.Count - 1);
+            }
+
+            public void RenameSavedWorkplane(string name, int index)
+            {
+                savedWorkplaneNames[index] = name;
+                modelDesigner.mainForm.transformListControl.UpdateWorkplaneList(savedWorkplaneNames, index);
+            }
+
+            public void DeleteSavedWorkplanes(ArrayList selectedIndices)
+            {
+                ArrayList indices = new ArrayList(selectedIndices);
+                indices.Sort();
+                for (int i = indices.Count - 1; i >= 0; i--)
+                {
+                    savedWorkplanes.RemoveAt((int)indices[i]);
+                    savedWorkplaneNames.RemoveAt((int)indices[i]);
+                }
+                modelDesigner.mainForm.transformListControl.UpdateWorkplaneList(savedWorkplaneNames, -1);
+            }
+
+            /// <summary>Puts the workplane back on a saved one, as one undo step.</summary>
+            public void RestoreSavedWorkplane(int index)
+            {
+                modelDesigner.undoRedoManager.CreateTemproraryWorkplaneKey("Restore workplane");
+                graphicWindow.workPlane.AssignMatrix(((ReferenceMatrix)savedWorkplanes[index]).matrix);
+                graphicWindow.workPlane.matrixChanged = true;
+                modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+                graphicWindow.UpdateAllViews();
+            }
+
+            /// <summary>Hands the Transform List panel's buttons and lists to the saved transforms and workplanes.</summary>
+            public void HookTransformList()
+            {
+                TransformListControl tlc = modelDesigner.mainForm.transformListControl;
+                tlc.saveTransform = SaveTransformToList;
+                tlc.setSelectedMatrixFromList = SetSelectedMatrixFromList;
+                tlc.renameTransform = RenameSavedTransform;
+                tlc.deleteTransforms = DeleteSavedTransforms;
+                tlc.performTransformAligning = AlignSelectionToSavedTransform;
+                tlc.saveWorkplane = SaveWorkplaneToList;
+                tlc.renameWorkplane = RenameSavedWorkplane;
+                tlc.deleteWorkplanes = DeleteSavedWorkplanes;
+                tlc.restoreWorkplane = RestoreSavedWorkplane;
             }
 
             /// <summary>Makes the next frame of the list the saved one, going round.</summary>

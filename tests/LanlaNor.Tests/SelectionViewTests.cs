@@ -147,6 +147,49 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void TransformListSavesAlignsBackRenamesAndDeletes()
+        {
+            CharacterHolder box = d.NewBox();
+            ModelDesigner md = d.Md;
+            d.Mnu("mnuSelectAll").PerformClick();
+            md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            d.Mnu("mnuSelectAll").PerformClick();
+            md.transformManager.Update();
+            Component c = Mesh(box);
+            Vector3[] before = Enumerable.Range(0, c.totalNumVertexs).Select(i => BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i])).ToArray();
+            d.Mnu("mnuTransformListWindow").PerformClick();
+            TransformListControl tl = DesignerFixture.Field<TransformListControl>(d.form, "transformListControl");
+            System.Windows.Forms.ListBox names = DesignerFixture.Field<System.Windows.Forms.ListBox>(tl, "listBxNames");
+            DesignerFixture.Field<System.Windows.Forms.TabControl>(tl, "tabControl1").SelectedTab = DesignerFixture.Field<System.Windows.Forms.TabPage>(tl, "tabPage1");
+            DesignerFixture.Field<System.Windows.Forms.Button>(tl, "btnSave").PerformClick();
+            DesignerFixture.Field<System.Windows.Forms.Button>(tl, "btnSave").PerformClick();
+            Assert.Equal(2, names.Items.Count);
+
+            NumericalTextBox ntxt = md.transformManager.manipulationInputControl.ntxtXOffsetMove;
+            ntxt.txt.Text = My3DUtil.ConvertFloatValueToUnitString(10f, -1);
+            typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(ntxt.txt, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Return) });
+            Assert.Equal(before[0].X + 10f, BaseVertex.ComputeWorldPosition(c.ar_Vertexs[0]).X, 2);
+            names.ClearSelected();
+            names.SetSelected(0, true);
+            DesignerFixture.Field<System.Windows.Forms.Button>(tl, "btnApply").PerformClick();
+            for (int i = 0; i < before.Length; i++)
+            {
+                Assert.True((BaseVertex.ComputeWorldPosition(c.ar_Vertexs[i]) - before[i]).Length() < 0.01f);
+            }
+
+            System.Windows.Forms.TextBox txtName = DesignerFixture.Field<System.Windows.Forms.TextBox>(tl, "txtName");
+            typeof(System.Windows.Forms.Control).GetMethod("OnGotFocus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(txtName, new object[] { EventArgs.Empty });
+            txtName.Text = "Rest";
+            typeof(System.Windows.Forms.Control).GetMethod("OnLostFocus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(txtName, new object[] { EventArgs.Empty });
+            Assert.Equal("Rest", names.Items[0]);
+            DesignerFixture.Field<System.Windows.Forms.Button>(tl, "btnDelete").PerformClick();
+            Assert.Single(names.Items);
+            Assert.NotEqual("Rest", names.Items[0]);
+            md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
         public void TopViewLooksDownAndBestFitCentresTheBox()
         {
             CharacterHolder box = d.NewBox();
