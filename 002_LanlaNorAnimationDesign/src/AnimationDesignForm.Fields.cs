@@ -1852,6 +1852,7 @@ namespace LanlaNor.AnimationDesign
         internal ModellingControlBottomBar modellingControlBottomBar;
         internal SoftSelectionControl modellingSoftSelectionControl;
         internal TransformListControl transformListControl;
+        internal SceneInfoControl sceneInfoControl;
         internal ToolSearchControl toolSearchControl;
         private MathSelectionControl mathSelectionControl;
         internal PaintModControl paintModControl;

@@ -502,6 +502,12 @@ namespace LanlaNor.AnimationDesign
 			dockPanelTransformList_Container.Controls.Add(transformListControl);
 			dockPanelToolSearch_Container.Controls.Add(toolSearchControl);
 			dockPanelMathSelection_Container.Controls.Add(mathSelectionControl);
+			// The scene info and the light setting key each stand in their own window.
+			sceneInfoControl = new SceneInfoControl(this);
+			dockPanelSceneInfo_Container.Controls.Add(sceneInfoControl);
+			sceneInfoControl.SetSizeEventControl();
+			lightSettingControl.Visible = true;
+			dockPanelLightSettings_Container.Controls.Add(lightSettingControl);
 			
 			paintModControl = new PaintModControl(this);
 			vertexModControl = new VertexModControl(this);

@@ -16,7 +16,8 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Every view is to be drawn anew after a change; a change of the scene's objects or of
-        /// their selection also shows in the scene explorer.
+        /// their selection also shows in the scene explorer, the counts in the scene info and the
+        /// scene's materials in the material library.
         /// </summary>
         public override void UpdateAllViews()
         {
@@ -24,6 +25,15 @@ namespace LanlaNor.AnimationDesign
             if (this.modelDesigner != null && this.modelDesigner.changeFlags.selectionChanged && this.modelDesigner.sceneExplorerControl != null)
             {
                 ((ModelDesigner.SceneExplorerControlDerived)this.modelDesigner.sceneExplorerControl).OnSceneChanged();
+            }
+            AnimationDesignForm form = this.mainForm as AnimationDesignForm;
+            if (form != null && form.sceneInfoControl != null && form.sceneInfoControl.Visible)
+            {
+                form.sceneInfoControl.UpdateContents();
+            }
+            if (this.modelDesigner != null && this.modelDesigner.materialLibraryControl.Visible)
+            {
+                this.modelDesigner.materialLibraryControl.AddSceneMaterials();
             }
         }
     }

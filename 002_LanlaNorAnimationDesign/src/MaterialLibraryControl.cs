@@ -84,6 +84,25 @@ namespace LanlaNor.AnimationDesign
 			SetImage(sm);
 		}
 
+		/// <summary>
+		/// Adds the materials the scene's objects use that the library does not hold yet; it runs
+		/// when the panel comes into view and, while it is in view, when the views are drawn anew.
+		/// </summary>
+		public void AddSceneMaterials()
+		{
+			if (graphicWindow == null || graphicWindow.modelDesigner == null) return;
+			foreach (CharacterHolder ch in graphicWindow.modelDesigner.AllModelCharacters)
+			{
+				foreach (SkinMaterial sm in ch.GetUsedMaterialList()) AddMaterial(sm);
+			}
+		}
+
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (Visible) AddSceneMaterials();
+		}
+
 		public void RemoveMaterial(SkinMaterial sm)
 		{
 			if (sm == null) return;

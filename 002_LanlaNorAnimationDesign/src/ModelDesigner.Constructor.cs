@@ -34,6 +34,9 @@ namespace LanlaNor.AnimationDesign
                 host.Controls.Add(this.sceneExplorerControl);
             }
 
+            // The material library fills its docking window from the start.
+            _ = this.materialLibraryControl;
+
             // The transform manager reads snapping and pivot options from the form's bottom bar.
             this.transformManager.modellingControlBottomBar = this.mainForm.modellingControlBottomBar;
             this.transformManager.HookTransformList();

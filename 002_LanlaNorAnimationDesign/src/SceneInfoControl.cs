@@ -32,6 +32,38 @@ namespace LanlaNor.AnimationDesign
 
         #region Miscellaneous
         /// <summary>
+        /// Shows the counts of the scene and of the selection. It runs when the panel comes into
+        /// view and, while it is in view, whenever the views are drawn anew after a change.
+        /// </summary>
+        public void UpdateContents()
+        {
+            ModelDesigner md = graphicWindow == null ? null : graphicWindow.modelDesigner;
+            if (md == null)
+            {
+                return;
+            }
+            txtObjectsScene.Text = md.strObjectsScene;
+            txtMeshesScene.Text = md.strMeshesScene;
+            txtPolygonsScene.Text = md.strPolygonsScene;
+            txtFacesScene.Text = md.strFacesScene;
+            txtEdgesScene.Text = md.strEdgesScene;
+            txtVerticesScene.Text = md.strVerticesScene;
+            txtObjectsSelection.Text = md.strObjectsSelection;
+            txtMeshesSelection.Text = md.strMeshesSelection;
+            txtPolygonsSelection.Text = md.strPolygonsSelection;
+            txtFacesSelection.Text = md.strFacesSelection;
+            txtEdgesSelection.Text = md.strEdgesSelection;
+            txtVerticesSelection.Text = md.strVerticesSelection;
+        }
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible)
+            {
+                UpdateContents();
+            }
+        }
+        /// <summary>
         /// Wire the Parent to resize this control when the parent is resized
         /// </summary>
         public void SetSizeEventControl()
