@@ -1854,7 +1854,7 @@ namespace LanlaNor.AnimationDesign
         internal TransformListControl transformListControl;
         internal SceneInfoControl sceneInfoControl;
         internal ToolSearchControl toolSearchControl;
-        private MathSelectionControl mathSelectionControl;
+        internal MathSelectionControl mathSelectionControl;
         internal PaintModControl paintModControl;
         internal VertexModControl vertexModControl;
         internal EdgeModControl edgeModControl;

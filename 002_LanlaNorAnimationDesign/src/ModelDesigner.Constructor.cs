@@ -40,6 +40,7 @@ namespace LanlaNor.AnimationDesign
             // The transform manager reads snapping and pivot options from the form's bottom bar.
             this.transformManager.modellingControlBottomBar = this.mainForm.modellingControlBottomBar;
             this.transformManager.HookTransformList();
+            this.HookMathSelection();
 
             // The numeric move/rotate/scale input sits in its (auto-scrolling) docking window and
             // follows that window's width.

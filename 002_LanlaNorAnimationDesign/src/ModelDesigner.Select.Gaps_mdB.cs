@@ -498,5 +498,55 @@ namespace LanlaNor.AnimationDesign
         }
 
         #endregion
+
+        #region math selection
+
+        /// <summary>
+        /// The rules of the Math Selection window, three per measure (more than, less than, equal
+        /// to the value within the threshold): edge length (in units), polygon sides and the
+        /// number of edges at a vertex.
+        /// </summary>
+        private static readonly string[] mathSelectionRules = { "Edge length >", "Edge length <", "Edge length =",
+            "Polygon sides >", "Polygon sides <", "Polygon sides =", "Vertex edges >", "Vertex edges <", "Vertex edges =" };
+
+        /// <summary>Lists the rules in the Math Selection window and takes its Apply.</summary>
+        public void HookMathSelection()
+        {
+            ArrayList rules = new ArrayList(mathSelectionRules), isFloat = new ArrayList(), isUnit = new ArrayList();
+            for (int i = 0; i < rules.Count; i++)
+            {
+                isFloat.Add(i < 3);
+                isUnit.Add(i < 3);
+            }
+            mainForm.mathSelectionControl.AddItem(rules, isFloat, isUnit);
+            mainForm.mathSelectionControl.mathSelect = MathSelect;
+        }
+
+        /// <summary>
+        /// Selects, in the selected editable meshes, the edges, polygons or vertices whose measure
+        /// meets rule style against val (equal: within val2); booleanStyle 0 replaces the
+        /// selection, 1 adds to it, 2 takes from it.
+        /// </summary>
+        public void MathSelect(int style, float val, float val2, int booleanStyle)
+        {
+            int compare = style % 3;
+            Predicate<float> meets = x => compare == 0 ? x > val : compare == 1 ? x < val : Math.Abs(x - val) <= val2;
+            Func<bool, float, bool> take = (selected, x) => booleanStyle == 1 ? selected || meets(x) : booleanStyle == 2 ? selected && !meets(x) : meets(x);
+            if (style < 3)
+            {
+                EnterModeForSelection(ObjectMode.edge);
+                SelectEdgesWhere(e => take(e.selected, (BaseVertex.ComputeWorldPosition(e.GetVertA()) - BaseVertex.ComputeWorldPosition(e.GetVertB())).Length()), "Math Selection");
+            }
+            else if (style < 6)
+            {
+                SelectPolygonsWhere(p => take(p.selected, BasePolygon.GetVertexArray(p).Length), "Math Selection");
+            }
+            else
+            {
+                SelectVerticesWhere(v => take(IsHardSelected(v), BaseVertex.GetEdgeArray(v).Length), "Math Selection");
+            }
+        }
+
+        #endregion
     }
 }

@@ -190,6 +190,29 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void MathSelectionAppliesItsRuleWithTheBooleanOption()
+        {
+            CharacterHolder box = d.NewBox();
+            d.Mnu("mnuSelectAll").PerformClick();
+            d.Mnu("mnuMathSelectionWindow").PerformClick();
+            MathSelectionControl ms = DesignerFixture.Field<MathSelectionControl>(d.form, "mathSelectionControl");
+            System.Windows.Forms.ComboBox rule = DesignerFixture.Field<System.Windows.Forms.ComboBox>(ms, "cmbxMath");
+            System.Windows.Forms.NumericUpDown value = DesignerFixture.Field<System.Windows.Forms.NumericUpDown>(ms, "numNumber");
+            System.Windows.Forms.Button apply = DesignerFixture.Field<System.Windows.Forms.Button>(ms, "btnApply");
+            rule.SelectedItem = "Polygon sides =";
+            value.Value = 4;
+            apply.PerformClick();
+            Assert.Equal(6, SelectedPolys(box));
+
+            rule.SelectedItem = "Polygon sides >";
+            value.Value = 3;
+            DesignerFixture.Field<System.Windows.Forms.ComboBox>(ms, "cmbxBoolean").SelectedItem = "Exclude";
+            apply.PerformClick();
+            Assert.Equal(0, SelectedPolys(box));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
         public void TopViewLooksDownAndBestFitCentresTheBox()
         {
             CharacterHolder box = d.NewBox();
