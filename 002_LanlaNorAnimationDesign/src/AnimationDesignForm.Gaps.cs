@@ -950,6 +950,27 @@ namespace LanlaNor.AnimationDesign
 				&& this.dockPanelSmartTips.Dock != DockingStyle.Float;
 		}
 
+		/// <summary>True while the smart tips stand in their window and it is in view.</summary>
+		public bool SmartTipsInView
+		{
+			get { return this.panelSmartTips.Parent == this.dockPanelSmartTips_Container && this.dockPanelSmartTips_Container.Visible; }
+		}
+
+		/// <summary>
+		/// When the Smart Tips window comes into view the tips move into it and list the current
+		/// tool's tips.
+		/// </summary>
+		private void dockPanelSmartTips_Container_VisibleChanged(object sender, EventArgs e)
+		{
+			AnimationDesignGraphicWindow window = this.graphicWindow as AnimationDesignGraphicWindow;
+			if (window != null && window.modelDesigner != null && this.dockPanelSmartTips_Container.Visible)
+			{
+				this.panelSmartTips.Location = Point.Empty;
+				this.dockPanelSmartTips_Container.Controls.Add(this.panelSmartTips);
+				window.OnSmartTipsContentsChanged();
+			}
+		}
+
 		/// <summary>
 		/// Lays the docked smart tips out again after the form changed between normal and
 		/// maximized.

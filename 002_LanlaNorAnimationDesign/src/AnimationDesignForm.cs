@@ -508,6 +508,7 @@ namespace LanlaNor.AnimationDesign
 			sceneInfoControl.SetSizeEventControl();
 			lightSettingControl.Visible = true;
 			dockPanelLightSettings_Container.Controls.Add(lightSettingControl);
+			dockPanelSmartTips_Container.VisibleChanged += new EventHandler(dockPanelSmartTips_Container_VisibleChanged);
 			
 			paintModControl = new PaintModControl(this);
 			vertexModControl = new VertexModControl(this);

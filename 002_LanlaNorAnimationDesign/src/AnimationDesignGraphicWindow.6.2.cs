@@ -92,6 +92,7 @@ namespace LanlaNor.AnimationDesign
 
                     if (displaySmartTips)
                     {
+                        smartTipsSystem.SetContents(modelDesigner.GetSmartTips(), -1);
                         smartTipsSystem.ShowMenu(refresh);
                     }
 

@@ -206,7 +206,7 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>Every shortcut operation of the window, the modeler and the radial menus.</summary>
-        private ArrayList GetAllShortCutOperations()
+        internal ArrayList GetAllShortCutOperations()
         {
             ArrayList allTools = new ArrayList();
             RetrieveAllTools(allTools);

@@ -71,7 +71,7 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// The active tool. Setting another tool exits the old one first and then begins the new
-        /// one; setting the active tool again does nothing.
+        /// one, and the smart tips in view turn to it; setting the active tool again does nothing.
         /// </summary>
         public BaseModelingOperation CurrentOperation
         {
@@ -84,6 +84,7 @@ namespace LanlaNor.AnimationDesign
                 if (old != null) old.Exit();
                 if (value != null) value.Begin();
                 this.changeFlags.selectionChanged = true;
+                if (this.mainForm.SmartTipsInView) this.graphicWindow.OnSmartTipsContentsChanged();
             }
         }
 

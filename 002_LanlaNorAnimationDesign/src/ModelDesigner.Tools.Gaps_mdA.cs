@@ -165,6 +165,37 @@ namespace LanlaNor.AnimationDesign
             return lines;
         }
 
+        /// <summary>
+        /// The smart tips of the current tool: the open visual tool's name and cue lines, or, when
+        /// no tool with cue lines is open, the commands marked for smart tips that work in the
+        /// current mode.
+        /// </summary>
+        public ArrayList GetSmartTips()
+        {
+            string header;
+            string[] cues = GetActivatedToolInfoString(out header);
+            ArrayList tips = new ArrayList();
+            if (cues != null)
+            {
+                // A cue reads "action<>keys"; it is listed keys first, as the commands are.
+                tips.Add(header);
+                foreach (string cue in cues)
+                {
+                    int at = cue.IndexOf("<>");
+                    tips.Add(at < 0 ? cue : cue.Substring(at + 2) + "   " + cue.Substring(0, at));
+                }
+                return tips;
+            }
+            foreach (ShortCutOperation tool in graphicWindow.GetAllShortCutOperations())
+            {
+                if (tool.CanShowOnSmartTips() && tool.Executable() && tool.ModeMatched() && !tips.Contains(tool))
+                {
+                    tips.Add(tool);
+                }
+            }
+            return tips;
+        }
+
         #endregion
     }
 }
