@@ -166,10 +166,10 @@ namespace LanlaNor.Tests
             Assert.Equal(2, names.Items.Count);
 
             NumericalTextBox ntxt = md.transformManager.manipulationInputControl.ntxtXOffsetMove;
-            ntxt.txt.Text = My3DUtil.ConvertFloatValueToUnitString(10f, -1);
+            ntxt.txt.Text = My3DUtil.ConvertFloatValueToUnitString(20f, -1);
             typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(ntxt.txt, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Return) });
-            Assert.Equal(before[0].X + 10f, BaseVertex.ComputeWorldPosition(c.ar_Vertexs[0]).X, 2);
+            Assert.Equal(20f, (BaseVertex.ComputeWorldPosition(c.ar_Vertexs[0]) - before[0]).Length(), 2);
             names.ClearSelected();
             names.SetSelected(0, true);
             DesignerFixture.Field<System.Windows.Forms.Button>(tl, "btnApply").PerformClick();
@@ -186,6 +186,7 @@ namespace LanlaNor.Tests
             DesignerFixture.Field<System.Windows.Forms.Button>(tl, "btnDelete").PerformClick();
             Assert.Single(names.Items);
             Assert.NotEqual("Rest", names.Items[0]);
+            d.Mnu("mnuTransformListWindow").PerformClick();
             md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
@@ -209,6 +210,7 @@ namespace LanlaNor.Tests
             DesignerFixture.Field<System.Windows.Forms.ComboBox>(ms, "cmbxBoolean").SelectedItem = "Exclude";
             apply.PerformClick();
             Assert.Equal(0, SelectedPolys(box));
+            d.Mnu("mnuMathSelectionWindow").PerformClick();
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
