@@ -1852,8 +1852,9 @@ namespace LanlaNor.AnimationDesign
         internal ModellingControlBottomBar modellingControlBottomBar;
         internal SoftSelectionControl modellingSoftSelectionControl;
         internal TransformListControl transformListControl;
+        internal SceneInfoControl sceneInfoControl;
         internal ToolSearchControl toolSearchControl;
-        private MathSelectionControl mathSelectionControl;
+        internal MathSelectionControl mathSelectionControl;
         internal PaintModControl paintModControl;
         internal VertexModControl vertexModControl;
         internal EdgeModControl edgeModControl;

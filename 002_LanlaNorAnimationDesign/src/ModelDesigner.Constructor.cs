@@ -34,8 +34,13 @@ namespace LanlaNor.AnimationDesign
                 host.Controls.Add(this.sceneExplorerControl);
             }
 
+            // The material library fills its docking window from the start.
+            _ = this.materialLibraryControl;
+
             // The transform manager reads snapping and pivot options from the form's bottom bar.
             this.transformManager.modellingControlBottomBar = this.mainForm.modellingControlBottomBar;
+            this.transformManager.HookTransformList();
+            this.HookMathSelection();
 
             // The numeric move/rotate/scale input sits in its (auto-scrolling) docking window and
             // follows that window's width.
