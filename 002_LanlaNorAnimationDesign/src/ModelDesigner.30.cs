@@ -876,6 +876,9 @@ namespace LanlaNor.AnimationDesign
                                 component1 = dividedComponent;
                             }
                             character.components.Add((object)component1);
+                            // The mesh is built (and its normals computed) before the saved
+                            // normals are applied, as the other loaders do.
+                            component1.UpdateMesh();
                             // With no saved normals, custom normals are switched off and the
                             // custom-normal state is synchronised.
                             if (arrayList1 == null || arrayList1.Count == 0)

@@ -285,6 +285,10 @@ namespace LanlaNor.AnimationDesign
                         {
                             component.ar_PolygonFlags[i].normalUpdateFlag = true;
                         }
+                        for (int i = 0; i < component.ar_VertexFlags.Length; i++)
+                        {
+                            component.ar_VertexFlags[i].normalUpdateFlag = true;
+                        }
                         component.ComputeNormals();
                     }
                 }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
+using SlimDX;
 using Xunit;
 
 namespace LanlaNor.Tests
@@ -177,6 +178,23 @@ namespace LanlaNor.Tests
             File.Delete(Path.Combine(AbstractGraphicWindow.ClipboardFolderPath, "Clipboard.dae"));
             Assert.Equal(2, Objects().Length);
             Assert.Equal(Objects()[0].NumFaces, Objects()[1].NumFaces);
+        }
+
+        [Fact]
+        public void ObjExportOfAReopenedBoxHasOutwardNormals()
+        {
+            Click("mnuCreateBox");
+            Click("mnuSaveModelScene", DialogResult.OK, File_("box.lnscene"));
+            Click("mnuClearScene", DialogResult.Yes);
+            Click("mnuLoadModelScene", DialogResult.OK, File_("box.lnscene"));
+            Click("mnuExportSceneAs", DialogResult.OK, File_("box.obj"));
+            string[][] lines = File.ReadAllLines(File_("box.obj")).Select(l => l.Split(' ')).ToArray();
+            Func<string, Vector3[]> read = tag => lines.Where(l => l[0] == tag).Select(l => new Vector3(float.Parse(l[1]), float.Parse(l[2]), float.Parse(l[3]))).ToArray();
+            Vector3[] points = read("v"), normals = read("vn");
+            // every corner's normal points away from the box's centre at the origin, along its face
+            string[][] corners = lines.Where(l => l[0] == "f").SelectMany(l => l.Skip(1)).Select(c => c.Split('/')).ToArray();
+            Assert.Equal(24, corners.Length);
+            Assert.All(corners, c => Assert.InRange(Vector3.Dot(points[int.Parse(c[0]) - 1], normals[int.Parse(c[2]) - 1]), 49.9f, 50.1f));
         }
 
         [Fact]
