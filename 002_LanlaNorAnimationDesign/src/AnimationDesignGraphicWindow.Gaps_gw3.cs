@@ -62,11 +62,22 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// The application may close once a modified animation is saved or given up; Cancel,
-        /// or a save dialog that is not confirmed, keeps it open.
+        /// The application may close once a modified animation is saved or given up and, as
+        /// New Scene asks, unsaved scene changes are given up; Cancel, or a save dialog that is
+        /// not confirmed, keeps it open. Once agreed, closing the window asks no more.
         /// </summary>
         public override bool CloseApplication()
         {
+            if (this.closeAgreed)
+            {
+                return base.CloseApplication();
+            }
+            if (this.modelDesigner != null && this.modelDesigner.SceneHasUnsavedChanges &&
+                this.myMessageBox.Show("The scene has changes that were not saved. Close anyway?", "Closing",
+                    MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
+            {
+                return false;
+            }
             if (this.keyChanged && this.containedCharacters.Count > 0)
             {
                 DialogResult result = this.myMessageBox.Show("The animation has been modified. Do you want to save it?", "Closing",
@@ -80,7 +91,21 @@ namespace LanlaNor.AnimationDesign
                     return false;
                 }
             }
-            return base.CloseApplication();
+            this.closeAgreed = base.CloseApplication();
+            return this.closeAgreed;
+        }
+
+        private bool closeAgreed;
+
+        /// <summary>Closing the window (not through File > Close) asks as File > Close does; a refusal keeps it open.</summary>
+        protected override void OnClosing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (!CloseApplication())
+            {
+                e.Cancel = true;
+                return;
+            }
+            base.OnClosing(sender, e);
         }
 
         /// <summary>The manipulator is rebuilt for the new orientation style, as on a selection change.</summary>

@@ -16,13 +16,7 @@ namespace LanlaNor.AnimationDesign
         private void NewScene()
         {
             if (UIProcessBlocked) return;
-            ArrayList all = this.AllCharacters;
-            bool modified = this.SceneModified && all.Count > 0;
-            foreach (CharacterHolder ch in all)
-            {
-                if (ch.changeFlags.modified) { modified = true; break; }
-            }
-            if (modified && MessageBox.Show(mainForm, "The scene has changes that were not saved. Clear the scene anyway?",
+            if (this.SceneHasUnsavedChanges && MessageBox.Show(mainForm, "The scene has changes that were not saved. Clear the scene anyway?",
                     AbstractGraphicWindow.ProdName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             {
                 return;
@@ -39,6 +33,24 @@ namespace LanlaNor.AnimationDesign
             this.SceneModified = false;
             this.CurrentObjectMode = ObjectMode.body;
             this.graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// True when the scene (an object added or marked modified) or an object's mesh was
+        /// changed since it was last saved or opened.
+        /// </summary>
+        public bool SceneHasUnsavedChanges
+        {
+            get
+            {
+                ArrayList all = this.AllCharacters;
+                bool modified = this.SceneModified && all.Count > 0;
+                foreach (CharacterHolder ch in all)
+                {
+                    if (ch.changeFlags.modified) { modified = true; break; }
+                }
+                return modified;
+            }
         }
 
         /// <summary>Stores the current settings of every tool as its defaults.</summary>

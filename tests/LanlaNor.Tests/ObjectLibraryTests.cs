@@ -132,12 +132,12 @@ namespace LanlaNor.Tests
         {
             AnimationDesignForm designForm = Designer.Start();
             OpenLibrary(designForm, NewFolders);
-            designForm.Close();
+            Designer.Close(designForm);
 
             designForm = Designer.Start();
             string[] names = null;
             OpenLibrary(designForm, explorer => names = Names(explorer.treeViewCharacter));
-            designForm.Close();
+            Designer.Close(designForm);
             Assert.Equal(new[] { "New_Studio", "New_Studio/New_Project", "New_Studio/New_Project/New_Group" }, names);
         }
 
@@ -165,7 +165,7 @@ namespace LanlaNor.Tests
             ModelDesigner md = ((AnimationDesignGraphicWindow)designForm.graphicWindow).modelDesigner;
             CharacterHolder loaded = (CharacterHolder)md.AllCharacters.Cast<object>().Single();
             BaseComponent mesh = (BaseComponent)loaded.components[0];
-            designForm.Close();
+            Designer.Close(designForm);
             Assert.Equal("New_Studio/New_Project/New_Group/crate", imported);
             Assert.Equal("New_Studio/New_Project/New_Group/crate2", saved);
             Assert.Equal(new[] { 4, 1 }, new[] { mesh.totalNumVertexs, mesh.totalNumPolys });
@@ -194,7 +194,7 @@ namespace LanlaNor.Tests
                 names = Names(explorer.treeViewCharacter);
                 open = explorer.Visible && !explorer.IsDisposed;
             });
-            designForm.Close();
+            Designer.Close(designForm);
             Assert.Equal("New_Studio/New_Project/New_Group/tri", names.Last());
             Assert.True(open);
         }
@@ -215,7 +215,7 @@ namespace LanlaNor.Tests
                 When(f => f is ObjectPropertyInfoForm, f => { files = ((Label)Field(f, "lblNumFiles")).Text; ((Button)Field(f, "btnCancel")).PerformClick(); });
                 Click(explorer, "menuItemPropertiesCharacter");
             });
-            designForm.Close();
+            Designer.Close(designForm);
             Assert.Equal("Files: 3   files", files);
         }
 
@@ -247,7 +247,7 @@ namespace LanlaNor.Tests
             Click(designForm, "mnuOpenObjectLibrary");
             ThrowFailure();
             object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
-            designForm.Close();
+            Designer.Close(designForm);
             Assert.Equal(new[] { "Box", "Polygon", "Text", "Torus" }, stored);
             Character torus = (Character)Assert.Single(added);
             Assert.Equal("Torus", torus.characterName);
@@ -296,7 +296,7 @@ namespace LanlaNor.Tests
             Click(designForm, "mnuOpenObjectLibrary");
             ThrowFailure();
             object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
-            designForm.Close();
+            Designer.Close(designForm);
             Assert.Contains(names, n => n.EndsWith("/terrain"));
             TerrainCharacter terrain = Assert.IsType<TerrainCharacter>(Assert.Single(added));
             Assert.Equal(51 * 51, terrain.numVertices);
@@ -335,7 +335,7 @@ AnimationSet Wave {
                 PickFile(md5);
                 Click(explorer, "menuItemTVCExportToMD5File");
             });
-            designForm.Close();
+            Designer.Close(designForm);
             string text = File.ReadAllText(md5);
             Assert.Contains("numJoints 2", text);
             Assert.Contains("\"Arm\"            0", text);
@@ -362,7 +362,7 @@ AnimationSet Wave {
                 When(f => f is XFileImportForm, f => ((Button)Field(f, "btnOK")).PerformClick());
                 Click(explorer, "menuItemImportXCharacter");
             });
-            designForm.Close();
+            Designer.Close(designForm);
 
             AnimationPlayForm player = new AnimationPlayForm(null);
             player.CreateGraphicsInvironment();

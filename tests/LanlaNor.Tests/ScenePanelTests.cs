@@ -198,6 +198,22 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void CloseWithUnsavedChangesAsksAndCancelKeepsTheProgramOpen()
+        {
+            Click("mnuCreateBox");
+            Assert.Contains("not saved", Assert.Single(Click("mnuCloseApp", DialogResult.Cancel)));
+            // closing the window asks the same
+            using (Modal modal = new Modal(DialogResult.Cancel))
+            {
+                f.form.Close();
+                Assert.Contains("not saved", Assert.Single(modal.messages));
+            }
+            Assert.False(f.form.IsDisposed);
+            Assert.True(f.form.Visible);
+            Assert.Single(Objects());
+        }
+
+        [Fact]
         public void ImportedObjectsTakeNamesNoObjectHas()
         {
             Click("mnuCreateBox");

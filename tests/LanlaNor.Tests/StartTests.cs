@@ -38,6 +38,12 @@ namespace LanlaNor.Tests
             designForm.DoUserInitialSettings();
             return designForm;
         }
+
+        /// <summary>Closes the designer, answering OK when it asks about unsaved scene changes.</summary>
+        public static void Close(AnimationDesignForm designForm)
+        {
+            using (new Modal(DialogResult.OK)) designForm.Close();
+        }
     }
 
     [Collection("GraphicWindow")]
