@@ -178,6 +178,7 @@ namespace LanlaNor.Tests
             File.Delete(Path.Combine(AbstractGraphicWindow.ClipboardFolderPath, "Clipboard.dae"));
             Assert.Equal(2, Objects().Length);
             Assert.Equal(Objects()[0].NumFaces, Objects()[1].NumFaces);
+            Assert.Equal(new[] { "Object_Box", "Object_Box2" }, Objects().Select(o => o.name));   // the objects' own names come back
         }
 
         [Fact]
@@ -220,7 +221,7 @@ namespace LanlaNor.Tests
             Click("mnuExportSceneAs", DialogResult.OK, File_("box.obj"));
             Click("mnuExportSceneAs", DialogResult.OK, File_("box.dae"));
             // a Collada model whose root node has no name is named after its file
-            File.WriteAllText(File_("box.dae"), File.ReadAllText(File_("box.dae")).Replace(" name=\"Bone_Root\"", ""));
+            File.WriteAllText(File_("box.dae"), File.ReadAllText(File_("box.dae")).Replace(" name=\"Object_Box\"", ""));
             foreach (string file in new[] { "box.obj", "box.obj", "box.dae", "box.dae" }) Click("mnuImportScene", DialogResult.OK, File_(file));
             Assert.Equal(5, Objects().Select(o => o.name).Distinct().Count());
         }

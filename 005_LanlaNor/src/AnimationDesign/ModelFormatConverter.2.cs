@@ -1217,10 +1217,11 @@ namespace LanlaNor.AnimationDesign
 
                 writer.WriteStartElement("node");
 
-                // id, name and sid are all the frame name, which lets both "#name" URI fragments
-                // and "name/sid" target paths resolve.
+                // id and sid are the frame name, which lets "#id" URI fragments and "id/sid"
+                // target paths resolve. The name is the frame name too, except that the root
+                // node carries the object's name, which the importer gives the object.
                 writer.WriteAttributeString("id", frame_name);
-                writer.WriteAttributeString("name", frame_name);
+                writer.WriteAttributeString("name", frame == exportMiscInfo.characterHolder.CharacterObject.frameRoot ? exportMiscInfo.characterHolder.name : frame_name);
                 writer.WriteAttributeString("sid", frame_name);
 
 
