@@ -168,7 +168,7 @@ namespace LanlaNor.Tests
                 finally
                 {
                     explorer.Close();
-                    form.Close();
+                    Designer.Close(form);
                 }
             });
         }

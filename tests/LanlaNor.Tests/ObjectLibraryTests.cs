@@ -225,7 +225,7 @@ namespace LanlaNor.Tests
                 Click(explorer, "menuItemImportFrom3ds");
                 names = Names(explorer.treeViewCharacter);
             });
-            designForm.Close();
+            Designer.Close(designForm);
             Assert.Contains("New_Studio/New_Project/New_Group/box", names);
         }
 
@@ -310,7 +310,7 @@ namespace LanlaNor.Tests
             Click(designForm, "mnuOpenObjectLibrary");
             ThrowFailure();
             object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
-            designForm.Close();
+            Designer.Close(designForm);
             Assert.Equal(new[] { "Box" }, stored);
             TweeningCharacter morph = Assert.IsType<TweeningCharacter>(Assert.Single(added));
             Assert.Equal(new[] { 24, 12 }, new[] { morph.tweenVertices, morph.numFaces });
@@ -343,7 +343,7 @@ namespace LanlaNor.Tests
             Click(designForm, "mnuOpenObjectLibrary");
             ThrowFailure();
             object[] added = designForm.graphicWindow.containedCharacters.Cast<object>().ToArray();
-            designForm.Close();
+            Designer.Close(designForm);
             Assert.Equal(new[] { "Box", "Box2" }, stored);
             Character copy = (Character)Assert.Single(added);
             Assert.Equal("Box2", copy.characterName);

@@ -15,7 +15,7 @@ namespace LanlaNor.Tests
         public ModelDesigner Md { get { return Window.modelDesigner; } }
         /// <summary>A menu item of the form (internal fields).</summary>
         public System.Windows.Forms.MenuItem Mnu(string name) { return DesignerFixture.Field<System.Windows.Forms.MenuItem>(form, name); }
-        public void Dispose() { form.Close(); }
+        public void Dispose() { Designer.Close(form); }
 
         /// <summary>A fresh 100-unit box made by the box tool into the scene (earlier ones deselected), in object mode.</summary>
         public CharacterHolder NewBox()

@@ -59,7 +59,7 @@ namespace LanlaNor.Tests
             object sceneIO = typeof(ModelDesigner).GetField("sceneIO", Any).GetValue(md);
             sceneIO.GetType().GetMethod("SaveWholeScene", Any).Invoke(sceneIO, new object[] { scene });   // Save As after its dialog
             ((CharacterHolder)md.AllCharacters[0]).changeFlags.modifiedPersist = false;
-            form.Close();
+            Designer.Close(form);
             try
             {
                 foreach (string file in new[] { scene, obj })
@@ -67,7 +67,7 @@ namespace LanlaNor.Tests
                     form = Designer.Start(file);
                     md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
                     Assert.Equal(file == scene ? "Object_Box" : "tri", ((CharacterHolder)md.AllCharacters.Cast<CharacterHolder>().Single()).name);
-                    form.Close();
+                    Designer.Close(form);
                 }
             }
             finally
@@ -111,7 +111,7 @@ namespace LanlaNor.Tests
             }
             finally
             {
-                form.Close();
+                Designer.Close(form);
             }
         }
 
@@ -129,7 +129,7 @@ namespace LanlaNor.Tests
             }
             finally
             {
-                form.Close();
+                Designer.Close(form);
             }
         }
 
@@ -147,7 +147,7 @@ namespace LanlaNor.Tests
                     .Invoke(window, null)).Cast<ShortCutOperation>().First(t => t.GetToolIDName() == "Light Setting Window");
                 tool.SetHotKeys(new System.Collections.ArrayList { Keys.F9 });
                 window.SaveHotKeySettings();
-                form.Close();
+                Designer.Close(form);
 
                 form = Designer.Start(keepUserSettings: true);
                 DevExpress.XtraBars.Docking.DockPanel panel = (DevExpress.XtraBars.Docking.DockPanel)typeof(AnimationDesignForm).GetField("dockPanelLightSettings", Any).GetValue(form);
@@ -158,7 +158,7 @@ namespace LanlaNor.Tests
             }
             finally
             {
-                form.Close();
+                Designer.Close(form);
                 if (kept != null) File.WriteAllText(file, kept); else File.Delete(file);
             }
         }
@@ -175,7 +175,7 @@ namespace LanlaNor.Tests
                 Form preference = Application.OpenForms.OfType<PreferenceForm>().Single();
                 ((NumericUpDown)typeof(PreferenceForm).GetField("nudOrthgraphicGridMinScrnInterval", Any).GetValue(preference)).Value = 9;
                 ((Button)typeof(PreferenceForm).GetField("btnApply", Any).GetValue(preference)).PerformClick();
-                form.Close();
+                Designer.Close(form);
                 AnimationDesignGraphicWindow.OrthgraphicGridMinScrnInterval = kept;
 
                 form = Designer.Start(keepUserSettings: true);
@@ -183,7 +183,7 @@ namespace LanlaNor.Tests
             }
             finally
             {
-                form.Close();
+                Designer.Close(form);
                 AnimationDesignGraphicWindow.OrthgraphicGridMinScrnInterval = kept;
             }
         }
@@ -206,7 +206,7 @@ namespace LanlaNor.Tests
             }
             finally
             {
-                form.Close();
+                Designer.Close(form);
                 AbstractGraphicWindow.zoomAtCursor = kept;
             }
         }
@@ -220,7 +220,7 @@ namespace LanlaNor.Tests
                 UserToolWindowControl tools = (UserToolWindowControl)form.userToolWindowControls[0];
                 Mouse(tools, "OnMouseDown", MouseButtons.Right, new Vector2(20, 20));   // its customization menu, Add Button > 1
                 ((ToolStripMenuItem)typeof(UserToolWindowControl).GetField("add1BtnToolStripMenuItem", Any).GetValue(tools)).PerformClick();
-                form.Close();
+                Designer.Close(form);
 
                 form = Designer.Start(keepUserSettings: true);
                 tools = (UserToolWindowControl)form.userToolWindowControls[0];
@@ -228,7 +228,7 @@ namespace LanlaNor.Tests
             }
             finally
             {
-                form.Close();
+                Designer.Close(form);
             }
         }
 
@@ -265,7 +265,7 @@ namespace LanlaNor.Tests
             }
             finally
             {
-                form.Close();
+                Designer.Close(form);
             }
         }
 
@@ -300,7 +300,7 @@ namespace LanlaNor.Tests
             }
             finally
             {
-                form.Close();
+                Designer.Close(form);
             }
         }
     }
