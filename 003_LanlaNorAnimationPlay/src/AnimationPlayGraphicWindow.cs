@@ -5096,16 +5096,44 @@ namespace LanlaNor.AnimationPlay
 
 		#region Character interface Variables and Methods
 
+		/// <summary>
+		/// Reads the keys held over the player's window on every tick of the grabData timer.
+		/// </summary>
 		private void GrabData_Tick(object sender, EventArgs e)
 		{
-
+			KeyboardState keyBoardState = ((Keyboard)this.keyBoardInputDevice).GetCurrentState();
+			this.AnimationKeyBoardControl(keyBoardState);
+			this.MusicKeyBoardControl(keyBoardState);
 		}
 
+		/// <summary>
+		/// A letter key going down asks the next frame to change the selected character to the
+		/// animation assigned to it (ChangeAnimation). Holding it asks nothing more until it is let go.
+		/// </summary>
 		private void AnimationKeyBoardControl(KeyboardState keyBoardState)
 		{
+			this.spaceKeyDown = keyBoardState.IsPressed(Key.Space);
 
+			if(keyBoardState.IsPressed(this.currentPressedAnimationKey))
+			{
+				return;
+			}
+			this.currentPressedAnimationKey = Key.Unknown;
+			foreach(Key key in this.animationKeys)
+			{
+				if(keyBoardState.IsPressed(key))
+				{
+					this.currentPressedAnimationKey = key;
+					this.changingAnimation = true;
+					this.UpdateView();
+					break;
+				}
+			}
 		}
 
+		/// <summary>
+		/// The jukebox plays nothing yet, so no key is read for it.
+		/// </summary>
 		private void MusicKeyBoardControl(KeyboardState state)
 		{
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using LanlaNor.AnimationDesign;
 using LanlaNor.AnimationPlay;
@@ -101,6 +102,52 @@ namespace LanlaNor.Tests
                 window.AdvanceGraphicFrame();
                 Assert.Equal(8.708f, bone.TransformMatrixPrev.M41, 2);
                 form.Close();
+            });
+        }
+
+        /// <summary>
+        /// A letter key held over the player is read by its grabData timer: the selected character,
+        /// paused halfway, takes the animation the key is assigned to in the selected play style
+        /// (Once: to the end of the running cycle, then once more, holding the end).
+        /// </summary>
+        [Fact]
+        public void PlayerKeyPlaysItsAnimation()
+        {
+            InTempStore(() =>
+            {
+                AnimationPlayForm form = new AnimationPlayForm(null);
+                Assert.True(form.CreateGraphicsInvironment());
+                form.Show();
+                AnimationPlayGraphicWindow window = (AnimationPlayGraphicWindow)form.graphicWindow;
+                FrameDerived bone;
+                MasterCharacterInfo info = SwingingLamp(window, out bone);
+                ((AnimationInfo)info.animationInfos[0]).key = SlimDX.DirectInput.Key.W;
+                AnimationPlayGraphicWindow.CharacterObject lamp = new AnimationPlayGraphicWindow.CharacterObject(info);
+                DesignerFixture.Field<AnimationPlayGraphicWindow.CharacterPlaySet>(window, "playSet").characters.Add(lamp);
+                SetField(window, typeof(AnimationPlayGraphicWindow), "selectedCharacterObject", lamp);
+                SetField(window, typeof(AnimationPlayGraphicWindow), "selectedAnimationPlayStyle", AnimationInfo.PlayStyle.Once);
+                SetField(window, typeof(AnimationPlayGraphicWindow), "localAppTime", 0f);
+                SetField(window, typeof(AnimationPlayGraphicWindow), "appTimeSave", 0f);
+                Func<float, float> boneXAt = t =>
+                {
+                    SetField(window, typeof(AbstractGraphicWindow), "appTime", t);
+                    window.AdvanceGraphicFrame();
+                    return bone.TransformMatrixPrev.M41;
+                };
+                boneXAt(1f);
+                info.Pause();
+                System.Windows.Forms.Timer grabData = DesignerFixture.Field<System.Windows.Forms.Timer>(window, "grabData");
+                MethodInfo tick = typeof(System.Windows.Forms.Timer).GetMethod("OnTick", BindingFlags.Instance | BindingFlags.NonPublic);
+                tick.Invoke(grabData, new object[] { EventArgs.Empty });
+                float paused = boneXAt(1.5f);
+                StartInputTests.Key(form, "OnKeyDown", System.Windows.Forms.Keys.W);
+                tick.Invoke(grabData, new object[] { EventArgs.Empty });
+                StartInputTests.Key(form, "OnKeyUp", System.Windows.Forms.Keys.W);
+                float[] played = { boneXAt(1.6f), boneXAt(2.6f), boneXAt(3.1f), boneXAt(4.1f), boneXAt(5.1f), boneXAt(6.1f) };
+                form.Close();
+                Assert.Equal(5f, paused, 2);
+                // The swing resumes, runs to its cycle's end and is played once more from there, holding the end.
+                Assert.Equal(new[] { 5.86f, 0.05f, 0f, 5f, 10f, 10f }, played.Select(v => (float)Math.Round(v, 2)));
             });
         }
 

@@ -480,10 +480,20 @@ namespace LanlaNor.AnimationPlay
         }
 
         /// <summary>
-        /// Takes no action with any arguments.
+        /// The player's keyboard entry: obj is the pressed key and obj2 the play style. The first
+        /// animation the key is assigned to is changed to at the end of the current cycle, as a left
+        /// click on a button of the animation panel does; a key assigned to none changes nothing.
         /// </summary>
         public void ChangeAnimation(object obj, object obj2, bool canBlendPosition, bool canBlendStartPosition)
         {
+            foreach (AnimationInfo animationInfo in this.animationInfos)
+            {
+                if (animationInfo.key.Equals(obj))
+                {
+                    this.ChangeAnimation(animationInfo, (AnimationInfo.PlayStyle)obj2, AnimationInfo.ChangeStyle.Wait, canBlendPosition, canBlendStartPosition);
+                    return;
+                }
+            }
         }
 
         /// <summary>
