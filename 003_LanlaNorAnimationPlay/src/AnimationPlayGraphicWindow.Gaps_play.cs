@@ -10,8 +10,9 @@ namespace LanlaNor.AnimationPlay
 		/// <summary>
 		/// Builds what the player's rendering, mouse handling and character loading use: the view
 		/// and light managers, the floor, the sound manager, the debug font, the on-screen panels
-		/// and the keyboard and mouse input devices with the letter keys that play animations. InitializeDeviceObjects acquires the devices
-		/// and sets up the floor and the font once the 3D device exists.
+		/// and the keyboard and mouse input devices with the letter keys that play animations.
+		/// InitializeDeviceObjects acquires the devices and sets up the floor and the font once the
+		/// 3D device exists.
 		/// </summary>
 		private void CreatePlayerObjects()
 		{
