@@ -7,7 +7,8 @@ namespace LanlaNor.AnimationDesign
     /// <summary>
     /// This class controls the vertex normal tool: the vertex under the cursor is picked by a
     /// click, and the panel's buttons compute the normals of the selected (or all) vertices,
-    /// plain or face weighted, or copy them from the positive symmetry side.
+    /// plain or face weighted, reverse them, lengthen or shorten them, or copy them from the
+    /// positive symmetry side.
     /// </summary>
     public class NormalOp : BaseModelingOperation
     {
@@ -25,7 +26,14 @@ namespace LanlaNor.AnimationDesign
             normalCtrl.cbxComputeNormalsWeightedNormalClick = delegate (object sender, EventArgs e) { ComputeNormals(true, true); };
             normalCtrl.cbxComputeNormalsAllWeightedNormalClick = delegate (object sender, EventArgs e) { ComputeNormals(false, true); };
             normalCtrl.cbxResymmetryClick = delegate (object sender, EventArgs e) { ResymmetryNormals(); };
+            normalCtrl.cbxReverseClick = delegate (object sender, EventArgs e) { ScaleNormals(true, -1f, "Reverse normals"); };
+            normalCtrl.cbxReverseAllClick = delegate (object sender, EventArgs e) { ScaleNormals(false, -1f, "Reverse normals"); };
+            normalCtrl.cbxIncreaseClick = delegate (object sender, EventArgs e) { ScaleNormals(true, NormalLengthStep, "Increase normal length"); };
+            normalCtrl.cbxDecreaseClick = delegate (object sender, EventArgs e) { ScaleNormals(true, 1f / NormalLengthStep, "Decrease normal length"); };
         }
+
+        /// <summary>The factor one press of Increase (or, inverted, Decrease) Normal Length scales the normals by.</summary>
+        private const float NormalLengthStep = 1.1f;
 
         /// <summary>
         /// Picks the vertex under the cursor with the held selection operator. False when no
@@ -76,6 +84,34 @@ namespace LanlaNor.AnimationDesign
                 mesh.GetNormalUpdateAffectedPolygons((ArrayList)entry.Value, out verts, out polys);
                 foreach (BaseVertex v in verts) v.normalCustomized = false;
                 mesh.UpdateNormals(verts, polys, true, false, faceWeighted);
+            }
+            modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+            modelDesigner.graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// Scales every smooth group normal of the picked (or all) vertices by factor (-1 reverses
+        /// them) and keeps them as custom normals, as one undo step.
+        /// </summary>
+        private void ScaleNormals(bool selectedOnly, float factor, string description)
+        {
+            if (modelDesigner.UIProcessBlocked) return;
+            Hashtable table = MeshVertices(selectedOnly);
+            if (table.Count == 0) return;
+            modelDesigner.undoRedoManager.CreateTemperary(description, null, new ArrayList(table.Keys));
+            foreach (DictionaryEntry entry in table)
+            {
+                Component mesh = (Component)entry.Key;
+                foreach (Vertex v in (ArrayList)entry.Value)
+                {
+                    for (int i = 0; i < mesh.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].numSmoothGroups; i++)
+                    {
+                        BaseVertex.SetNormal(v, i, BaseVertex.GetNormal(v, i) * factor);
+                    }
+                    v.normalCustomized = true;
+                }
+                mesh.normalsModified = true;
+                mesh.UpdateRenderMeshNormals();
             }
             modelDesigner.undoRedoManager.ConfirmTemperaryKey();
             modelDesigner.graphicWindow.UpdateAllViews();

@@ -37,12 +37,12 @@ namespace LanlaNor.AnimationDesign
         public bool SelectionOnly { get { return this.cbxSelectionOnly.Checked; } }
 
         /// <summary>
-        /// The buttons that act on the mesh are disabled while the edge or polygon mode is active.
+        /// Outside the vertex, edge and polygon modes (noElementMode) the whole mesh is simplified,
+        /// so Selection only is disabled there; Generate and Select Border always stay enabled.
         /// </summary>
-        public void UpdateUI(bool enabled)
+        public void UpdateUI(bool noElementMode)
         {
-            this.cbxGenerate.Enabled = enabled;
-            this.cbxSelectBorderVertices.Enabled = enabled;
+            this.cbxSelectionOnly.Enabled = !noElementMode;
         }
 
         /// <summary>

@@ -191,8 +191,13 @@ namespace LanlaNor.Tests
         /// <summary>Presses a tool panel button as shown (its twin) and releases it over the label of its press-and-drag menu, or clicks it.</summary>
         void Press(string panel, string button, string item = null)
         {
-            System.Windows.Forms.Control src = DesignerFixture.Field<System.Windows.Forms.Control>(DesignerFixture.Field<object>(d.form, panel), button);
-            System.Windows.Forms.Control twin = (System.Windows.Forms.Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[src];
+            Press(DesignerFixture.Field<System.Windows.Forms.Control>(DesignerFixture.Field<object>(d.form, panel), button), item);
+        }
+
+        /// <summary>As above, for a button of a tool's option panel (one without a twin is pressed itself).</summary>
+        void Press(System.Windows.Forms.Control src, string item = null)
+        {
+            System.Windows.Forms.Control twin = (System.Windows.Forms.Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[src] ?? src;
             ModelingCommandTests.Mouse(twin, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, 5, 5);
             System.Drawing.Point at = new System.Drawing.Point(5, 5);
             if (item != null)
@@ -228,6 +233,57 @@ namespace LanlaNor.Tests
             d.Mnu("mnuSelectAll").PerformClick();
             Press("polygonModControl", "cbxTriangulate");
             Assert.Equal(12, Mesh(box).totalNumPolys);
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
+        public void PolygonPanelFlipButtonTurnsTheSelectedFacesOver()
+        {
+            CharacterHolder box = d.NewBox();
+            box.Selected = true;
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            d.Mnu("mnuSelectAll").PerformClick();
+            Polygon p = (Polygon)Mesh(box).ar_Polys[0];
+            BaseVertex[] before = BasePolygon.GetVertexArray(p);
+            Press("polygonModControl", "cbxFlipNormal");
+            BaseVertex[] after = BasePolygon.GetVertexArray(p);
+            Assert.True(after.SequenceEqual(Enumerable.Reverse(before)) || after.SequenceEqual(before.Take(1).Concat(Enumerable.Reverse(before.Skip(1)))));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        /// <summary>Simplify opens in vertex mode, where its Generate button must stay usable; it removes vertices of the flat faces.</summary>
+        [Fact]
+        public void SimplifyGenerateRemovesVerticesOfTheMesh()
+        {
+            d.NewBox();
+            CharacterHolder box = d.Md.createBoxOp.Create(100, 100, 100, 3, 3, 3, false, true);
+            box.Selected = true;
+            d.Md.CharacterCurrent = box;
+            int before = Mesh(box).totalNumVertexs;
+            d.Mnu("mnuVertexSimplify").PerformClick();
+            System.Windows.Forms.Control generate = DesignerFixture.Field<System.Windows.Forms.Control>(DesignerFixture.Field<VertexModControl>(d.form, "vertexModControl").simplifyCtrl, "cbxGenerate");
+            Assert.True(generate.Enabled);
+            Press(generate);
+            for (int i = 0; i < 400 && Mesh(box).totalNumVertexs == before; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
+            Assert.True(Mesh(box).totalNumVertexs < before);
+            d.Mnu("mnuVertexSimplify").PerformClick();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
+        public void NormalPanelReverseAllTurnsTheNormalsAround()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Mnu("mnuVertexNormal").PerformClick();
+            BaseVertex v = Mesh(box).ar_Vertexs[0];
+            Vector3 before = BaseVertex.GetNormal(v, 0);
+            Press(DesignerFixture.Field<VertexModControl>(d.form, "vertexModControl").vertexNormalCtrl.cbxReverseAll);
+            Assert.True((BaseVertex.GetNormal(v, 0) + before).Length() < 1e-5f && before.Length() > 0.5f);
+            d.Mnu("mnuVertexNormal").PerformClick();
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
