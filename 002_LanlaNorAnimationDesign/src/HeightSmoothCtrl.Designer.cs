@@ -3,30 +3,30 @@ namespace LanlaNor.AnimationDesign
     partial class HeightSmoothCtrl
     {
         public System.Windows.Forms.GroupBox gbxMain;
-        private System.Windows.Forms.Label lblInfo;
+        public System.Windows.Forms.Button btnSmooth;
 
         #region Component Designer generated code
 
         private void InitializeComponent()
         {
             this.gbxMain = new System.Windows.Forms.GroupBox();
-            this.lblInfo = new System.Windows.Forms.Label();
+            this.btnSmooth = new System.Windows.Forms.Button();
             this.gbxMain.SuspendLayout();
             this.SuspendLayout();
             // 
-            // lblInfo
+            // btnSmooth
             // 
-            this.lblInfo.Location = new System.Drawing.Point(8, 16);
-            this.lblInfo.Name = "lblInfo";
-            this.lblInfo.Size = new System.Drawing.Size(176, 36);
-            this.lblInfo.Text = "Height Smooth";
+            this.btnSmooth.Location = new System.Drawing.Point(8, 16);
+            this.btnSmooth.Name = "btnSmooth";
+            this.btnSmooth.Size = new System.Drawing.Size(176, 24);
+            this.btnSmooth.Text = "Smooth Height";
             // 
             // gbxMain
             // 
-            this.gbxMain.Controls.Add(this.lblInfo);
+            this.gbxMain.Controls.Add(this.btnSmooth);
             this.gbxMain.Location = new System.Drawing.Point(0, 0);
             this.gbxMain.Name = "gbxMain";
-            this.gbxMain.Size = new System.Drawing.Size(192, 62);
+            this.gbxMain.Size = new System.Drawing.Size(192, 50);
             this.gbxMain.TabIndex = 0;
             this.gbxMain.TabStop = false;
             // 
@@ -34,7 +34,7 @@ namespace LanlaNor.AnimationDesign
             // 
             this.Controls.Add(this.gbxMain);
             this.Name = "HeightSmoothCtrl";
-            this.Size = new System.Drawing.Size(192, 62);
+            this.Size = new System.Drawing.Size(192, 50);
             this.gbxMain.ResumeLayout(false);
             this.ResumeLayout(false);
         }

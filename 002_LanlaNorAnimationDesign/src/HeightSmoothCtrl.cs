@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Option panel of the height smooth tool. The tool takes no options from this panel (no caller reads one);
-    /// it shows the tool's name and holds its place among the option panels.
+    /// Option panel of the height smooth tool: its button smooths the heights of the selected
+    /// vertices (HeightSmoothOp handles it).
     /// </summary>
     public partial class HeightSmoothCtrl : ToolOptionControl
     {

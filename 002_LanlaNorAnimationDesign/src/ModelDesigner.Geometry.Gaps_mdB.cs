@@ -5,7 +5,7 @@ using SlimDX;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Commands that move the selected vertices: align on an axis, relax and spherize.
+    /// Commands that move the selected vertices: align on an axis, relax, height smooth and spherize.
     /// </summary>
     public partial class ModelDesigner : IVertexSelector
     {
@@ -130,6 +130,24 @@ namespace LanlaNor.AnimationDesign
                 foreach (BaseVertex a in adj) avg += GetWorldPosition(a);
                 avg *= 1f / adj.Length;
                 return p + (avg - p) * 0.5f;
+            });
+        }
+
+        /// <summary>
+        /// Vertex "Height": moves each covered vertex up or down (world Y) halfway to the mean
+        /// height of its neighbours, so bumps flatten while X and Z stay.
+        /// </summary>
+        public void HeightSmoothSelection()
+        {
+            MoveSelectedVertices("Height smooth", delegate (BaseVertex v, ArrayList all)
+            {
+                Vector3 p = GetWorldPosition(v);
+                BaseVertex[] adj = BaseVertex.GetAdjVertexArray(v);
+                if (adj == null || adj.Length == 0) return p;
+                float height = 0f;
+                foreach (BaseVertex a in adj) height += GetWorldPosition(a).Y;
+                p.Y += (height / adj.Length - p.Y) * 0.5f;
+                return p;
             });
         }
 

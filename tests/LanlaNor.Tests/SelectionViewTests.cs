@@ -287,6 +287,26 @@ namespace LanlaNor.Tests
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
+        /// <summary>Height moves each selected vertex halfway to its neighbours' mean height (world Y only), as one undo step.</summary>
+        [Fact]
+        public void HeightSmoothMovesTheSelectedVerticesTowardsTheirNeighboursHeight()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Mnu("mnuVertexHeight").PerformClick();
+            d.Mnu("mnuSelectAll").PerformClick();
+            BaseVertex top = Array.Find(Mesh(box).ar_Vertexs, x => Meshes.Pos(x) == new Vector3(50, 50, 50));
+            Press(DesignerFixture.Field<VertexModControl>(d.form, "vertexModControl").heightSmoothCtrl.btnSmooth);
+            Vector3 p = Meshes.Pos(top);
+            Assert.Equal(50f + (50f / 3f - 50f) / 2f, p.Y, 3);
+            Assert.Equal(50f, p.X, 3);
+            Assert.Equal(50f, p.Z, 3);
+            d.Mnu("mnuUndo").PerformClick();
+            // Undo swaps a copy of the object in.
+            Assert.Contains(new Vector3(50, 50, 50), Mesh(d.Md.CharacterCurrent).ar_Vertexs.Select(x => Meshes.Pos(x)));
+            d.Mnu("mnuVertexHeight").PerformClick();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
         /// <summary>Edge mode shows the edge sections in the menus and in the second menu row, not the vertex ones; the shared selections stay.</summary>
         [Fact]
         public void AModeChangeSwitchesTheMenuSections()
