@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Option panel of the component symmetry tool. The tool takes no options from this panel (no caller reads one);
-    /// it shows the tool's name and holds its place among the option panels.
+    /// Option panel of the mesh mirror tool: the axis, and the buttons that mirror the positive
+    /// side onto the negative one or back (ComponentSymmetryOp handles them).
     /// </summary>
     public partial class ComponentSymmetryCtrl : ToolOptionControl
     {
@@ -18,6 +18,12 @@ namespace LanlaNor.AnimationDesign
             this.mainForm.SetShiftFocusControl(this);
             this.parent = parent;
             this.Visible = false;
+        }
+
+        /// <summary>The chosen mirror axis: 0 X, 1 Y, 2 Z.</summary>
+        public int Axis
+        {
+            get { return this.rdbX.Checked ? 0 : (this.rdbY.Checked ? 1 : 2); }
         }
 
     }

@@ -29,7 +29,7 @@ namespace LanlaNor.AnimationDesign
         /// symmetrical on that axis: the kept half is mirrored back welded on the centre, across
         /// the mesh's own centre plane of that axis. One undoable step.
         /// </summary>
-        private void SymmetryCutMeshes(bool worldSpace, int axis, int removeSide, bool weld)
+        public void SymmetryCutMeshes(bool worldSpace, int axis, int removeSide, bool weld)
         {
             if (UIProcessBlocked || axis < 0 || axis > 2) return;
             ArrayList meshes = SelectedEditableMeshes();

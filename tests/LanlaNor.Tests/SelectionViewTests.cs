@@ -307,6 +307,28 @@ namespace LanlaNor.Tests
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
+        /// <summary>Mesh > Mirror with X and "+ > -": the positive half is mirrored onto the negative one and welded.</summary>
+        [Fact]
+        public void MirrorToolMakesTheMeshSymmetricOnTheChosenAxis()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            Component c = Mesh(box);
+            BaseVertex corner = Array.Find(c.ar_Vertexs, x => Meshes.Pos(x) == new Vector3(50, 50, 50));
+            c.ar_VertexGeometryInfos[corner.vertexIndexInArray].vPos_XXX = new Vector3(50, 80, 50);
+            d.Mnu("mnuMeshSymmetry").PerformClick();
+            ComponentSymmetryCtrl ctrl = DesignerFixture.Field<ComponentModControl>(d.form, "componentModControl").componentSymmetryCtrl;
+            ctrl.rdbX.Checked = true;
+            Press(ctrl.btnPositiveToNegative);
+            c = Mesh(box);
+            Vector3[] pos = c.ar_Vertexs.Take(c.totalNumVertexs).Select(x => Meshes.Pos(x)).ToArray();
+            Assert.Contains(new Vector3(-50, 80, 50), pos);
+            Assert.All(pos, q => Assert.Contains(pos, r => (r - new Vector3(-q.X, q.Y, q.Z)).Length() < 1e-3f));
+            Assert.Equal(pos.Length, pos.Distinct().Count());
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            d.Mnu("mnuMeshSymmetry").PerformClick();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
         /// <summary>Edge mode shows the edge sections in the menus and in the second menu row, not the vertex ones; the shared selections stay.</summary>
         [Fact]
         public void AModeChangeSwitchesTheMenuSections()
