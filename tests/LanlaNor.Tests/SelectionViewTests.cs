@@ -191,8 +191,13 @@ namespace LanlaNor.Tests
         /// <summary>Presses a tool panel button as shown (its twin) and releases it over the label of its press-and-drag menu, or clicks it.</summary>
         void Press(string panel, string button, string item = null)
         {
-            System.Windows.Forms.Control src = DesignerFixture.Field<System.Windows.Forms.Control>(DesignerFixture.Field<object>(d.form, panel), button);
-            System.Windows.Forms.Control twin = (System.Windows.Forms.Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[src];
+            Press(DesignerFixture.Field<System.Windows.Forms.Control>(DesignerFixture.Field<object>(d.form, panel), button), item);
+        }
+
+        /// <summary>As above, for a button of a tool's option panel (one without a twin is pressed itself).</summary>
+        void Press(System.Windows.Forms.Control src, string item = null)
+        {
+            System.Windows.Forms.Control twin = (System.Windows.Forms.Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[src] ?? src;
             ModelingCommandTests.Mouse(twin, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, 5, 5);
             System.Drawing.Point at = new System.Drawing.Point(5, 5);
             if (item != null)
@@ -253,6 +258,99 @@ namespace LanlaNor.Tests
             d.Mnu("mnuSelectAll").PerformClick();
             Press("polygonModControl", "cbxTriangulate");
             Assert.Equal(12, Mesh(box).totalNumPolys);
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
+        public void PolygonPanelFlipButtonTurnsTheSelectedFacesOver()
+        {
+            CharacterHolder box = d.NewBox();
+            box.Selected = true;
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            d.Mnu("mnuSelectAll").PerformClick();
+            Polygon p = (Polygon)Mesh(box).ar_Polys[0];
+            BaseVertex[] before = BasePolygon.GetVertexArray(p);
+            Press("polygonModControl", "cbxFlipNormal");
+            BaseVertex[] after = BasePolygon.GetVertexArray(p);
+            Assert.True(after.SequenceEqual(Enumerable.Reverse(before)) || after.SequenceEqual(before.Take(1).Concat(Enumerable.Reverse(before.Skip(1)))));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        /// <summary>Simplify opens in vertex mode, where its Generate button must stay usable; it removes vertices of the flat faces.</summary>
+        [Fact]
+        public void SimplifyGenerateRemovesVerticesOfTheMesh()
+        {
+            d.NewBox();
+            CharacterHolder box = d.Md.createBoxOp.Create(100, 100, 100, 3, 3, 3, false, true);
+            box.Selected = true;
+            d.Md.CharacterCurrent = box;
+            int before = Mesh(box).totalNumVertexs;
+            d.Mnu("mnuVertexSimplify").PerformClick();
+            System.Windows.Forms.Control generate = DesignerFixture.Field<System.Windows.Forms.Control>(DesignerFixture.Field<VertexModControl>(d.form, "vertexModControl").simplifyCtrl, "cbxGenerate");
+            Assert.True(generate.Enabled);
+            Press(generate);
+            for (int i = 0; i < 400 && Mesh(box).totalNumVertexs == before; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
+            Assert.True(Mesh(box).totalNumVertexs < before);
+            d.Mnu("mnuVertexSimplify").PerformClick();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        [Fact]
+        public void NormalPanelReverseAllTurnsTheNormalsAround()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Mnu("mnuVertexNormal").PerformClick();
+            BaseVertex v = Mesh(box).ar_Vertexs[0];
+            Vector3 before = BaseVertex.GetNormal(v, 0);
+            Press(DesignerFixture.Field<VertexModControl>(d.form, "vertexModControl").vertexNormalCtrl.cbxReverseAll);
+            Assert.True((BaseVertex.GetNormal(v, 0) + before).Length() < 1e-5f && before.Length() > 0.5f);
+            d.Mnu("mnuVertexNormal").PerformClick();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        /// <summary>Height moves each selected vertex halfway to its neighbours' mean height (world Y only), as one undo step.</summary>
+        [Fact]
+        public void HeightSmoothMovesTheSelectedVerticesTowardsTheirNeighboursHeight()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Mnu("mnuVertexHeight").PerformClick();
+            d.Mnu("mnuSelectAll").PerformClick();
+            BaseVertex top = Array.Find(Mesh(box).ar_Vertexs, x => Meshes.Pos(x) == new Vector3(50, 50, 50));
+            Press(DesignerFixture.Field<VertexModControl>(d.form, "vertexModControl").heightSmoothCtrl.btnSmooth);
+            Vector3 p = Meshes.Pos(top);
+            Assert.Equal(50f + (50f / 3f - 50f) / 2f, p.Y, 3);
+            Assert.Equal(50f, p.X, 3);
+            Assert.Equal(50f, p.Z, 3);
+            d.Mnu("mnuUndo").PerformClick();
+            // Undo swaps a copy of the object in.
+            Assert.Contains(new Vector3(50, 50, 50), Mesh(d.Md.CharacterCurrent).ar_Vertexs.Select(x => Meshes.Pos(x)));
+            d.Mnu("mnuVertexHeight").PerformClick();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        /// <summary>Mesh > Mirror with X and "+ > -": the positive half is mirrored onto the negative one and welded.</summary>
+        [Fact]
+        public void MirrorToolMakesTheMeshSymmetricOnTheChosenAxis()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            Component c = Mesh(box);
+            BaseVertex corner = Array.Find(c.ar_Vertexs, x => Meshes.Pos(x) == new Vector3(50, 50, 50));
+            c.ar_VertexGeometryInfos[corner.vertexIndexInArray].vPos_XXX = new Vector3(50, 80, 50);
+            d.Mnu("mnuMeshSymmetry").PerformClick();
+            ComponentSymmetryCtrl ctrl = DesignerFixture.Field<ComponentModControl>(d.form, "componentModControl").componentSymmetryCtrl;
+            ctrl.rdbX.Checked = true;
+            Press(ctrl.btnPositiveToNegative);
+            c = Mesh(box);
+            Vector3[] pos = c.ar_Vertexs.Take(c.totalNumVertexs).Select(x => Meshes.Pos(x)).ToArray();
+            Assert.Contains(new Vector3(-50, 80, 50), pos);
+            Assert.All(pos, q => Assert.Contains(pos, r => (r - new Vector3(-q.X, q.Y, q.Z)).Length() < 1e-3f));
+            Assert.Equal(pos.Length, pos.Distinct().Count());
+            Assert.Equal(0, Meshes.OpenEdges(c));
+            d.Mnu("mnuMeshSymmetry").PerformClick();
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
