@@ -60,7 +60,7 @@ namespace LanlaNor.Tests
                 Assert.NotNull(target.device);
             }
             Assert.NotNull(window.modelDesigner.softSelectionClerk);
-            designForm.Close();
+            Designer.Close(designForm);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace LanlaNor.Tests
     {
         public readonly AnimationDesignForm form = Designer.Start();
         public ModelDesigner md { get { return ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner; } }
-        public void Dispose() { form.Close(); }
+        public void Dispose() { Designer.Close(form); }
     }
 
     [Collection("GraphicWindow")]
