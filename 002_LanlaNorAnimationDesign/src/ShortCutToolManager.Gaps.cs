@@ -17,6 +17,7 @@ namespace LanlaNor.AnimationDesign
             public string edgeToolGroupName = "Edge Shortcut Tools";
             public string vertexToolGroupName = "Vertex Shortcut Tools";
             public string commonToolGroupName = "Common Modeling Shortcut Tools";
+            public string subobjectToolGroupName = "Subobject Shortcut Tools";
             public string optionToolGroupName = "Options";
             public string workplaneToolGroupName = "Workplane";
             public string windowsToolGroupName = "Windows";
@@ -29,6 +30,10 @@ namespace LanlaNor.AnimationDesign
             public ArrayList shortCutSetRestoreTools = new ArrayList();
             public ArrayList shortCutRenderTools = new ArrayList();
             public ArrayList shortCutPolygonTools = new ArrayList();
+            public ArrayList shortCutEdgeTools = new ArrayList();
+            public ArrayList shortCutVertexTools = new ArrayList();
+            public ArrayList shortCutCommonTools = new ArrayList();
+            public ArrayList shortCutSubobjectTools = new ArrayList();
             public ArrayList shortCutRadialMenuTools = new ArrayList();
             public ArrayList shortCutManipulatorTools = new ArrayList();
             /// <summary>Tools checked before all others (the snapping setting operators).</summary>
@@ -72,6 +77,7 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutSetRestoreTools();
                 BuildShortCutRenderTools();
                 BuildShortCutPolygonOperations();
+                BuildShortCutGroupMenuOperations();
                 BuildModifierTools();
             }
         }

@@ -75,6 +75,62 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
+            /// <summary>
+            /// Edge, vertex, common and subobject commands; they join their group's list under the
+            /// name their command records for Repeat Last Command (SetLastShortcutOperation).
+            /// </summary>
+            public class ShortCutGroupMenuOp : ShortCutModelingMenuOp
+            {
+                public ShortCutGroupMenuOp(ModelDesigner modelDesigner, MenuItem menuItem, string groupName, ArrayList groupTools, string toolName)
+                    : base(modelDesigner, menuItem, false)
+                {
+                    this.groupName = groupName;
+                    this.toolName = toolName;
+                    groupTools.Add(this);
+                }
+            }
+
+            /// <summary>Builds the edge, vertex, common and subobject commands, each as its menu item.</summary>
+            private void BuildShortCutGroupMenuOperations()
+            {
+                AnimationDesignForm f = modelDesigner.mainForm;
+                AddGroupMenuOps(commonToolGroupName, shortCutCommonTools,
+                    f.mnuModelingDelete, "Delete", f.mnuModelingSplit, "Split", f.mnuFlipXYZ, "Flip XYZ",
+                    f.mnuFlipPolygonFacing, "Flip Polygon Facing", f.mnuUnifyPolygonFacings, "Unify Polygon Facings");
+                AddGroupMenuOps(edgeToolGroupName, shortCutEdgeTools,
+                    f.mnuSelectHardEdges, "Select Hard Edges", f.mnuStraightenEdges, "Straighten Edges",
+                    f.mnuSelectSubdCreaseEdges, "Select Subd Crease Edges", f.mnuFlipEdgeVertexOrder, "Flip Edge Vertex Order",
+                    f.mnuSelectOpenEdges, "Select Open Edges", f.mnuSelectUVSeamEdges, "Select UV Seam Edges",
+                    f.mnuEdgesInSelectedVertices, "Select Edges In Selected Vertices", f.mnuEdgesBySelectedVertices, "Select Edges By Selected Vertices",
+                    f.mnuSelectRingEdges, "Select Ring Edges", f.mnuEdgeRingGrowMainNew, "Grow Ring Selection",
+                    f.mnuShrinkRingSelection, "Shrink Ring Selection", f.mnuShrinkLoopSelection, "Shrink Loop Selection",
+                    f.mnuSelectEdgesInEmptyFaces, "Select Edges In Empty Faces", f.mnuSelectSlashEdges, "Select Slash Edges");
+                AddGroupMenuOps(vertexToolGroupName, shortCutVertexTools,
+                    f.mnuSetEdgeFirstVertex, "Set Edge First Vertex", f.mnuInverseSelection, "Inverse Selection",
+                    f.mnuAll2EdgeVertices, "Select All 2-Edge Vertices", f.mnuClosed2EdgeVertices, "Select Closed 2-Edge Vertices",
+                    f.mnuSelectNormalCustomizedVertices, "Select Normal Customized Vertices", f.mnuSelectSameSpaceVertices, "Select Same Space Vertices",
+                    f.mnuVerticesBySelectedEdges, "Select Vertices By Selected Edges", f.mnuVerticesInsideEdgeSelection, "Select Vertices Inside Edge Selection");
+                AddGroupMenuOps(subobjectToolGroupName, shortCutSubobjectTools,
+                    f.mnuEdgeSpaceLoop, "Space Loop", f.mnuLayOn, "Lay On", f.mnuLayOnPositionOnly, "Lay On(Position Only)",
+                    f.mnuEvenVertexSpacing, "Even Vertex Spacing", f.mnuEdgeCurveLoop, "Curve Loop",
+                    f.mnuGrowSelection, "Grow Selection", f.mnuFullGrowSelection, "Full Grow Selection", f.mnuAdjacentSelection, "Adjacent Selection",
+                    f.mnuGrowSelectionWithinSymmetrySide, "Grow Selection Within Symmetry Side",
+                    f.mnuGrowSelectionWithinHardEdgeBoundary, "Grow Selection Within Hard Edge Boundary",
+                    f.mnuGrowAlongSymmetryCenter, "Grow Along Symmetry Center", f.mnuGrowLoopSelection, "Grow Loop Selection",
+                    f.mnuGrowRingSelection, "Grow Ring Selection", f.mnuLoopSelectSubobjects, "Loop Select",
+                    f.mnuLoopSelectHardEdges, "Loop Select Hard Edges", f.mnuCooplanarSelection, "Cooplanar Selection");
+            }
+
+            /// <summary>Adds the group's list and builds a command for each menu item and name that follow it.</summary>
+            private void AddGroupMenuOps(string groupName, ArrayList groupTools, params object[] menuItemsAndNames)
+            {
+                arModelingShortcutTools.Add(groupTools);
+                for (int i = 0; i < menuItemsAndNames.Length; i += 2)
+                {
+                    new ShortCutGroupMenuOp(modelDesigner, (MenuItem)menuItemsAndNames[i], groupName, groupTools, (string)menuItemsAndNames[i + 1]).InitializeHotKeys(true, false);
+                }
+            }
+
             class ShortCutOpAOEnabled : ShortCutRenderMenuOp
             {
                 public ShortCutOpAOEnabled(ModelDesigner modelDesigner) : base(modelDesigner, modelDesigner.mainForm.mnuAOEnabled, false) { }

@@ -267,6 +267,21 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 18, 11 }, new[] { Current.totalNumVertexs, Current.totalNumPolys });
         }
 
+        /// <summary>Polygon > Flip Polygon Facing turns the top face down; Edit > Repeat Last Command then turns the bottom face up.</summary>
+        [Fact]
+        public void RepeatLastCommandRunsFlipPolygonFacingAgain()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            Func<float, float> facingOf = y => BasePolygon.GetPolygonNormalBaseOnArea(Array.Find(c.ar_Polys,
+                p => p != null && Array.TrueForAll(BasePolygon.GetVertexArray(p), v => Meshes.Pos(v).Y == y))).Y;
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuFlipPolygonFacing");
+            Assert.True(facingOf(50f) < 0f);
+            SelectFaces(c, v => v.Y == -50f);
+            Click("mnuRepeatLastCommand");
+            Assert.True(facingOf(-50f) > 0f);
+        }
+
         /// <summary>A left drag upward in the viewport with the extrude tool open extrudes the selected face, as one undo step.</summary>
         [Fact]
         public void ExtrudeToolViewportDragPullsTheFaceAsOneUndoStep()
