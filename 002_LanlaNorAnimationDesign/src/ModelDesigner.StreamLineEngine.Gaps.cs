@@ -137,13 +137,15 @@ namespace LanlaNor.AnimationDesign
             /// <summary>The tweak tool, which does the brush and transform functions on the strokes handed to it; none for the others.</summary>
             private BaseModelingOperation ChannelOperationOf(StreamLineBasicTool tool)
             {
-                return Array.IndexOf(new string[] { "Brushes", "LocalTweak", "Move", "Rotate", "Scale", "Tweak", "NormalMove", "VertexG", "VertexH" }, tool.idName) >= 0 ? modelDesigner.tweakOp : null;
+                return Array.IndexOf(new string[] { "Brushes", "LocalTweak", "Move", "Rotate", "Scale", "Tweak", "NormalMove", "VertexG", "VertexH", "EdgeG" }, tool.idName) >= 0 ? modelDesigner.tweakOp : null;
             }
 
             /// <summary>
             /// Opens the existing tool of the basic tool's function for the object mode as the
             /// current operation: extrude (a vertex extrude is the vertex chamfer's extrude style),
-            /// chamfer, cut, weld and create; the selection tools and draw mesh close the open one.
+            /// chamfer, cut, weld and create, the edge panel's Loop Cut (Loop Insert) and Bridge (Bridge
+            /// Holes), the polygon panel's Bevel and Create (the polygon create tool); the selection
+            /// tools and draw mesh close the open one.
             /// </summary>
             private void OpenOperationOf(StreamLineBasicTool tool)
             {
@@ -166,6 +168,10 @@ namespace LanlaNor.AnimationDesign
                         break;
                     case "VertexS": modelDesigner.OpenVertexWeldTool(); break;
                     case "VertexD": modelDesigner.OpenVertexCreateTool(); break;
+                    case "EdgeS": modelDesigner.OpenEdgeConnectTool(); break;
+                    case "EdgeD": modelDesigner.OpenEdgeBridgeHolesTool(); break;
+                    case "PolygonS": modelDesigner.OpenPolygonBelvelTool(); break;
+                    case "PolygonD": modelDesigner.OpenRetopoTool(); break;
                     default:
                         if (modelDesigner.currentOperation != null)
                             modelDesigner.CloseCurrentOperation();
@@ -234,10 +240,10 @@ namespace LanlaNor.AnimationDesign
                 else if (IsToolOf(tool, "VertexH"))
                     modelDesigner.tweakOp.SetExternalCallSettings_Brush(false, false, false, false, false, true, false, false, false, false, false, false);
                 // Move, Rotate and Scale transform the selection by a drag (transform style 0, 1, 2), Normal Move moves it along its normals and
-                // Slide along its edges; Tweak picks the item under the cursor and moves it.
+                // Slide (and the edge panel's Loop Select/Slide) along its edges; Tweak picks the item under the cursor and moves it.
                 else if (channeledOperation == modelDesigner.tweakOp)
                     modelDesigner.tweakOp.SetExternalCallSettings(true, !IsToolOf(tool, "Tweak"), IsToolOf(tool, "Rotate") ? 1 : IsToolOf(tool, "Scale") ? 2 : 0, false,
-                        IsToolOf(tool, "VertexG"), IsToolOf(tool, "NormalMove"), false, false, false, false);
+                        IsToolOf(tool, "VertexG") || IsToolOf(tool, "EdgeG"), IsToolOf(tool, "NormalMove"), false, false, false, false);
             }
 
             /// <summary>Fires the StreamLine tool with this id, or else starts the basic tool with it; the running one ends instead (its button again).</summary>
@@ -395,6 +401,10 @@ namespace LanlaNor.AnimationDesign
                     subobjectTools.Add(NewBasicTool(new StrlBasicTool_SubobjectTool(modelDesigner), "Subobject Tools", t[0], t[1]));
                 foreach (string[] t in new string[][] { new[] { "VertexS", "Weld" }, new[] { "VertexD", "Create/Snap" }, new[] { "VertexG", "Slide" }, new[] { "VertexH", "Relax" } })
                     subobjectTools.Add(NewBasicTool(new StrlBasicTool_SubobjectTool(modelDesigner), "Vertex Tools", t[0], t[1]));
+                foreach (string[] t in new string[][] { new[] { "EdgeS", "Loop Cut/Slide" }, new[] { "EdgeD", "Bridge/Cap" }, new[] { "EdgeG", "Loop Select/Slide" } })
+                    subobjectTools.Add(NewBasicTool(new StrlBasicTool_SubobjectTool(modelDesigner), "Edge Tools", t[0], t[1]));
+                foreach (string[] t in new string[][] { new[] { "PolygonS", "Bevel/Inset" }, new[] { "PolygonD", "Create" } })
+                    subobjectTools.Add(NewBasicTool(new StrlBasicTool_SubobjectTool(modelDesigner), "Polygon Tools", t[0], t[1]));
                 strlBasicTools.Add(subobjectTools);
 
                 strln_DrawRetopo = new Strln_DrawRetopo(modelDesigner);

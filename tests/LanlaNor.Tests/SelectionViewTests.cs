@@ -232,6 +232,26 @@ namespace LanlaNor.Tests
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
+        /// <summary>The polygon panel's StreamLine Bevel/Inset button opens the bevel tool, whose Apply pulls the selected face out; the button again closes it (undone for the later tests).</summary>
+        [Fact]
+        public void StreamLineBevelInsetButtonOpensTheBevelTool()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            Mesh(box).MergePolygonSelection(new System.Collections.ArrayList(Mesh(box).ar_Polys.Cast<Polygon>().Where(p =>
+                BasePolygon.GetVertexArray(p).All(v => Meshes.Pos(v).Y == 50f)).ToArray()), ModelDesigner.SelectionOperator.replace);
+            Press("polygonModControl", "cbxStrSTools");
+            Assert.Same(d.Md.bevelPolygonOp, d.Md.currentOperation);
+            BevelPolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(d.form, "polygonModControl").bevelPolygonCtrl;
+            ctrl.nudPtxPairExtrude.Value = 20f;
+            ctrl.btnExtrude.PerformClick();
+            Assert.Equal(4, Mesh(d.Md.CharacterCurrent).ar_Vertexs.Count(v => Meshes.Pos(v).Y == 70f));
+            Press("polygonModControl", "cbxStrSTools");
+            Assert.Null(d.Md.currentOperation);
+            d.Md.Undo();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
         [Fact]
         public void VertexPanelSelectMenuPicksThePolygonsInTheSelectedVertices()
         {
