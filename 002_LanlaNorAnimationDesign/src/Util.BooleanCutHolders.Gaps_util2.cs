@@ -58,18 +58,46 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>The holder of cut point cp, made when missing; cut points on one vertex share one.</summary>
-        static FaceCutPointHolder GetOrCreateHolder(FaceCutPoint cp, Hashtable byVertex, ArrayList holders)
+        /// <summary>
+        /// The holder of cut point cp, made when missing; cut points at one place (on one vertex,
+        /// or within snap of each other) share one, which lies on the vertex, else on the real
+        /// edge, else on the internal edge of any of them.
+        /// </summary>
+        static FaceCutPointHolder GetOrCreateHolder(FaceCutPoint cp, Hashtable byVertex, ArrayList holders, float snap)
         {
             if (cp.cph != null)
             {
                 return cp.cph;
             }
-            if (cp.vertex != null && byVertex.ContainsKey(cp.vertex))
+            FaceCutPointHolder shared = cp.vertex != null ? (FaceCutPointHolder)byVertex[cp.vertex] : null;
+            if (shared == null)
             {
-                FaceCutPointHolder shared = (FaceCutPointHolder)byVertex[cp.vertex];
+                Vector3 pos = FaceCutPoint.GetPosition(cp);
+                foreach (FaceCutPointHolder other in holders)
+                {
+                    if ((other.Position - pos).Length() < snap)
+                    {
+                        shared = other;
+                        break;
+                    }
+                }
+            }
+            if (shared != null)
+            {
                 shared.faceCutPoints.Add(cp);
                 cp.cph = shared;
+                if (shared.vertex == null && cp.vertex != null)
+                {
+                    shared.vertex = cp.vertex;
+                    shared.edge = null;
+                    shared.face = null;
+                }
+                else if (shared.vertex == null && cp.edge != null && (shared.edge == null || (shared.edge.edge == null && cp.edge.edge != null)))
+                {
+                    shared.edge = cp.edge;
+                    shared.face = null;
+                }
+                if (shared.vertex != null) byVertex[shared.vertex] = shared;
                 return shared;
             }
             FaceCutPointHolder h = new FaceCutPointHolder(cp);
@@ -79,8 +107,8 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Step 8: one holder per cut point place on each object (cut points on a vertex share
-        /// it), paired with the holder of the matching cut point on the other object, and linked
+        /// Step 8: one holder per cut point place on each object (cut points on a vertex or within
+        /// snap of each other share it), paired with the holder of the matching cut point on the other object, and linked
         /// like their cut points.
         /// </summary>
         static void BuildFaceCutPointHolders(BooleanBlockUnit bluA, BooleanBlockUnit bluB)
@@ -88,6 +116,7 @@ namespace LanlaNor.AnimationDesign
             bluA.faceCutPointHolders = new ArrayList();
             bluB.faceCutPointHolders = new ArrayList();
             Hashtable byVertexA = new Hashtable(), byVertexB = new Hashtable();
+            float snapA = My3DUtil.GetSnapRange_Fine(bluA.component.boundingRadius), snapB = My3DUtil.GetSnapRange_Fine(bluB.component.boundingRadius);
             for (int pass = 0; pass < 2; pass++)
             {
                 BooleanBlockUnit own = pass == 0 ? bluA : bluB, other = pass == 0 ? bluB : bluA;
@@ -95,9 +124,9 @@ namespace LanlaNor.AnimationDesign
                 {
                     foreach (FaceCutPoint cp in fe.cutPoints)
                     {
-                        FaceCutPointHolder h = GetOrCreateHolder(cp, pass == 0 ? byVertexA : byVertexB, own.faceCutPointHolders);
+                        FaceCutPointHolder h = GetOrCreateHolder(cp, pass == 0 ? byVertexA : byVertexB, own.faceCutPointHolders, pass == 0 ? snapA : snapB);
                         if (cp.cutPtOnBooleanObject == null) continue;
-                        FaceCutPointHolder partner = GetOrCreateHolder(cp.cutPtOnBooleanObject, pass == 0 ? byVertexB : byVertexA, other.faceCutPointHolders);
+                        FaceCutPointHolder partner = GetOrCreateHolder(cp.cutPtOnBooleanObject, pass == 0 ? byVertexB : byVertexA, other.faceCutPointHolders, pass == 0 ? snapB : snapA);
                         if (h.cutPtHolderOnBooleanObject == null) h.cutPtHolderOnBooleanObject = partner;
                         if (partner.cutPtHolderOnBooleanObject == null) partner.cutPtHolderOnBooleanObject = h;
                     }

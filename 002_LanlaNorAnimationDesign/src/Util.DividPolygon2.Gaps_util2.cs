@@ -147,6 +147,7 @@ namespace LanlaNor.AnimationDesign
                 Vector3 d = component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX - origin;
                 pos2[v] = new Vector2(Vector3.Dot(d, u), Vector3.Dot(d, w));
             }
+            BridgeFreeLoops(boundary, adj, pos2);
             // Neighbours in counter-clockwise order around each vertex.
             Hashtable sortedAdj = new Hashtable();
             foreach (BaseVertex v in adj.Keys)
@@ -205,6 +206,93 @@ namespace LanlaNor.AnimationDesign
                 }
             }
             return faces;
+        }
+
+        /// <summary>
+        /// Joins each group of cut lines that touches neither the boundary nor a group joined to
+        /// it (a hole cut inside the polygon) by two links from two of its vertices to two joined
+        /// vertices, the shortest that cross no other line, so that every region is a simple loop.
+        /// </summary>
+        static void BridgeFreeLoops(ArrayList boundary, Hashtable adj, Hashtable pos2)
+        {
+            Hashtable joined = new Hashtable();
+            ArrayList front = new ArrayList(boundary);
+            while (true)
+            {
+                while (front.Count > 0)
+                {
+                    object v = front[front.Count - 1];
+                    front.RemoveAt(front.Count - 1);
+                    if (joined.ContainsKey(v)) continue;
+                    joined[v] = true;
+                    front.AddRange((ArrayList)adj[v]);
+                }
+                ArrayList free = new ArrayList();
+                foreach (object v in adj.Keys)
+                {
+                    if (!joined.ContainsKey(v)) free.Add(v);
+                }
+                if (free.Count == 0) return;
+                // The free group holding the first free vertex.
+                Hashtable group = new Hashtable();
+                ArrayList walk = new ArrayList { free[0] };
+                while (walk.Count > 0)
+                {
+                    object v = walk[walk.Count - 1];
+                    walk.RemoveAt(walk.Count - 1);
+                    if (group.ContainsKey(v)) continue;
+                    group[v] = true;
+                    walk.AddRange((ArrayList)adj[v]);
+                }
+                object usedFree = null, usedJoined = null;
+                for (int bridge = 0; bridge < 2; bridge++)
+                {
+                    object bestA = null, bestB = null;
+                    float best = float.MaxValue;
+                    foreach (object a in group.Keys)
+                    {
+                        foreach (object b in joined.Keys)
+                        {
+                            if (a == usedFree || b == usedJoined) continue;
+                            float d = ((Vector2)pos2[a] - (Vector2)pos2[b]).Length();
+                            if (d < best && !CrossesAnyLink(a, b, adj, pos2))
+                            {
+                                best = d;
+                                bestA = a;
+                                bestB = b;
+                            }
+                        }
+                    }
+                    if (bestA == null) break;
+                    LinkNodes(adj, bestA, bestB);
+                    usedFree = bestA;
+                    usedJoined = bestB;
+                }
+                if (usedFree == null) return;
+                front.AddRange(group.Keys);
+            }
+        }
+
+        /// <summary>Whether the segment a - b crosses a link of adj not ending at a or b.</summary>
+        static bool CrossesAnyLink(object a, object b, Hashtable adj, Hashtable pos2)
+        {
+            Vector2 p = (Vector2)pos2[a], q = (Vector2)pos2[b];
+            foreach (object c in adj.Keys)
+            {
+                if (c == a || c == b) continue;
+                foreach (object d in (ArrayList)adj[c])
+                {
+                    if (d == a || d == b) continue;
+                    Vector2 r = (Vector2)pos2[c], s = (Vector2)pos2[d];
+                    if (Side(p, q, r) * Side(p, q, s) <= 0f && Side(r, s, p) * Side(r, s, q) <= 0f) return true;
+                }
+            }
+            return false;
+        }
+
+        static float Side(Vector2 a, Vector2 b, Vector2 c)
+        {
+            return (b.X - a.X) * (c.Y - a.Y) - (b.Y - a.Y) * (c.X - a.X);
         }
 
         static float SignedArea(ArrayList loop, Hashtable pos2)

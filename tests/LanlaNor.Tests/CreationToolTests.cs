@@ -90,6 +90,41 @@ namespace LanlaNor.Tests
                 Assert.False(p.X > 0.01f && p.Y > 10.01f && p.Z > 20.01f, p.ToString());
             }
         }
+
+        /// <summary>
+        /// A - B of a pillar passing through a slab, both centred, leaves the slab closed with a
+        /// square hole through it (the pillar's corners lie on the slab's face diagonals).
+        /// </summary>
+        [Fact]
+        public void BooleanGeneralSubtractOfAPillarThroughASlabCutsAClosedHole()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            BoxParamControl panel = Form<BodyModControl>("bodyModControl").boxParamControl;
+            Component slab, pillar;
+            try
+            {
+                panel.SizeH = 50;
+                slab = Create("mnuCreateBox");
+                panel.SizeL = panel.SizeW = 30;
+                panel.SizeH = 200;
+                pillar = Create("mnuCreateBox");
+            }
+            finally
+            {
+                panel.SizeL = panel.SizeW = panel.SizeH = 100;
+            }
+            f.md.ClearSelection(true);
+            ((CharacterHolder)slab.characterHolder).Selected = true;
+            ((CharacterHolder)pillar.characterHolder).Selected = true;
+            Form<ComponentModControl>("componentModControl").booleanCtrl.rdbSubtractAB.Checked = true;
+            Click("mnuBooleanGeneral");
+            slab.TidyUpSubobjectArrays();
+            Assert.Equal(0, Meshes.OpenEdges(slab));
+            Meshes.AssertSound(slab);
+            // 8 outer and 8 hole corners; 4 sides, 4 hole walls, top and bottom each a ring of two
+            Assert.Equal(new[] { 16, 12 }, new[] { slab.totalNumVertexs, slab.totalNumPolys });
+            Assert.Equal(100f * 50f * 100f - 30f * 50f * 30f, ModelingTests.Volume(slab), 0);
+        }
     }
 }
 

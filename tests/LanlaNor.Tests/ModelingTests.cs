@@ -87,7 +87,7 @@ namespace LanlaNor.Tests
             Assert.Equal(4, BaseVertex.GetEdgeArray(center).Length);
         }
 
-        static float Volume(Component c)
+        internal static float Volume(Component c)
         {
             float v = 0;
             foreach (BasePolygon p in c.ar_Polys)
