@@ -594,6 +594,10 @@ namespace LanlaNor.AnimationDesign
             {
                 operation.XAtlasUnfold_Whole();
             }
+            public override void Pack(bool isTilePack, int offsetU, int offsetV)
+            {
+                operation.XAtlasPack(isTilePack, offsetU, offsetV);
+            }
             protected override void ProjectUnwrap()
             {
                 operation.ProjectUnwrap();

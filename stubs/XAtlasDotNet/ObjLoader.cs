@@ -191,11 +191,12 @@ namespace XAtlasDotNet.Core
                 }
                 string[] refs = token.Split('/');
                 this.positions.AddRange(v[Resolve(refs[0], v.Count)]);
-                if (refs.Length > 1 && refs[1].Length > 0)
+                // A reference to texcoords or normals the file does not have is left out.
+                if (refs.Length > 1 && refs[1].Length > 0 && vt.Count > 0)
                 {
                     this.texcoords.AddRange(vt[Resolve(refs[1], vt.Count)]);
                 }
-                if (refs.Length > 2 && refs[2].Length > 0)
+                if (refs.Length > 2 && refs[2].Length > 0 && vn.Count > 0)
                 {
                     this.normals.AddRange(vn[Resolve(refs[2], vn.Count)]);
                 }

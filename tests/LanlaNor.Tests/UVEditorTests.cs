@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
+using SlimDX;
 using Xunit;
 
 namespace LanlaNor.Tests
@@ -113,6 +114,95 @@ namespace LanlaNor.Tests
             md.CurrentOperation = null;
             Assert.Null(Field(md.uvUnwrapOp, "uvUnwrapForm"));
             Assert.True(uv.IsDisposed || !uv.Visible);
+        }
+
+        /// <summary>The UV of each corner of each polygon of c (from the corner's attaching group holding the polygon).</summary>
+        static Vector2[][] PolygonUVs(Component c)
+        {
+            ArrayList result = new ArrayList();
+            foreach (Polygon p in c.ar_Polys)
+            {
+                BaseVertex[] corners = BasePolygon.GetVertexArray(p);
+                Vector2[] uvs = new Vector2[corners.Length];
+                for (int k = 0; k < corners.Length; k++)
+                {
+                    VertexAttachingGroupInfo info = c.ar_VertexAttachingGroupInfos[corners[k].vertexIndexInArray];
+                    for (int g = 0; g < info.numAttachingGroups; g++)
+                    {
+                        VertexAttachingGroup group = g == 0 ? info.attachingGroup0 : info.attachingGroupsExtended[g - 1];
+                        if (BasePolygon.Contains(p, VertexAttachingGroup.GetPolyArray(c, ref group)))
+                            uvs[k] = BaseVertex.GetUVValue(corners[k], g);
+                    }
+                }
+                result.Add(uvs);
+            }
+            return (Vector2[][])result.ToArray(typeof(Vector2[]));
+        }
+
+        /// <summary>All UVs lie in the unit square and no point of it is covered by two polygons' UVs.</summary>
+        static void AssertLaidOutWithoutOverlap(Component c)
+        {
+            Vector2[][] polys = PolygonUVs(c);
+            foreach (Vector2[] uvs in polys)
+                foreach (Vector2 t in uvs)
+                    Assert.True(t.X >= -1e-4f && t.X <= 1.0001f && t.Y >= -1e-4f && t.Y <= 1.0001f, t.ToString());
+            for (float x = 0.0025f; x < 1f; x += 0.005f)
+                for (float y = 0.0025f; y < 1f; y += 0.005f)
+                {
+                    int covering = 0;
+                    foreach (Vector2[] uvs in polys)
+                    {
+                        bool inside = false;
+                        for (int i = 0, j = uvs.Length - 1; i < uvs.Length; j = i++)
+                            if ((uvs[i].Y > y) != (uvs[j].Y > y) && x < uvs[j].X + (y - uvs[j].Y) * (uvs[i].X - uvs[j].X) / (uvs[i].Y - uvs[j].Y))
+                                inside = !inside;
+                        if (inside) covering++;
+                    }
+                    Assert.True(covering <= 1, "(" + x + ", " + y + ") is under " + covering + " faces");
+                }
+        }
+
+        /// <summary>
+        /// In the UV window of a box whose six face islands overlap (each a 0.6 square, shifted
+        /// 0.06 from the last), the Pack button packs them into the unit square apart.
+        /// </summary>
+        [Fact]
+        public void PackButtonPacksOverlappingIslandsApartIntoTheSquare()
+        {
+            ModelDesigner md = d.md;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
+            Component box = (Component)md.CharacterCurrent.components[0];
+            Vector2[] square = { new Vector2(0, 0), new Vector2(0.6f, 0), new Vector2(0.6f, 0.6f), new Vector2(0, 0.6f) };
+            for (int i = 0; i < box.ar_Polys.Length; i++)
+            {
+                Polygon p = (Polygon)box.ar_Polys[i];
+                BaseVertex[] corners = BasePolygon.GetVertexArray(p);
+                for (int k = 0; k < corners.Length; k++)
+                {
+                    VertexAttachingGroupInfo info = box.ar_VertexAttachingGroupInfos[corners[k].vertexIndexInArray];
+                    for (int g = 0; g < info.numAttachingGroups; g++)
+                    {
+                        VertexAttachingGroup group = g == 0 ? info.attachingGroup0 : info.attachingGroupsExtended[g - 1];
+                        if (BasePolygon.Contains(p, VertexAttachingGroup.GetPolyArray(box, ref group)))
+                            BaseVertex.AssignUVValue(corners[k], g, square[k].X + 0.06f * i, square[k].Y + 0.06f * i);
+                    }
+                }
+            }
+            md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
+            foreach (Polygon p in box.ar_Polys) p.selected = true;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuPolygonUVMap").PerformClick();
+            Application.DoEvents();
+            UVUnwrapForm uv = (UVUnwrapForm)Field(md.uvUnwrapOp, "uvUnwrapForm");
+            try
+            {
+                Invoke(uv, "SelectVertex", new Rectangle(-10000, -10000, 20000, 20000), false, false, false, false, false);
+                ((Button)Field(uv, "btnPack")).PerformClick();
+                AssertLaidOutWithoutOverlap(box);
+            }
+            finally
+            {
+                md.CurrentOperation = null;
+            }
         }
     }
 }
