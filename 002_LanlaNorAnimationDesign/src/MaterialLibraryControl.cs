@@ -288,14 +288,21 @@ namespace LanlaNor.AnimationDesign
 			return result;
 		}
 
-		/// <summary>Recomputes which materials a component's polygons use.</summary>
+		/// <summary>
+		/// Recomputes which materials a component's polygons use; each goes into its object's material
+		/// list too (its own, or the library it shares), from which the exporters name the materials.
+		/// </summary>
 		private static void UpdateUsedMaterials(BaseComponent com)
 		{
 			com.skinMaterialsUsed.Clear();
 			for (int i = 0; i < com.totalNumPolys; i++)
 			{
 				BasePolygon p = com.ar_Polys[i];
-				if (p != null && p.skinMaterial != null && !com.skinMaterialsUsed.Contains(p.skinMaterial)) com.skinMaterialsUsed.Add(p.skinMaterial);
+				if (p != null && p.skinMaterial != null && !com.skinMaterialsUsed.Contains(p.skinMaterial))
+				{
+					com.skinMaterialsUsed.Add(p.skinMaterial);
+					com.characterHolder.AddMaterial(p.skinMaterial);
+				}
 			}
 		}
 

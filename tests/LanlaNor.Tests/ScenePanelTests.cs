@@ -259,6 +259,25 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void ColladaSceneExportWritesEachObjectWithItsFacesAfterAMaterialAssignment()
+        {
+            Click("mnuCreateBox");
+            Click("mnuSelectAll");
+            Click("mnuNewMaterialAndAssign");
+            Click("mnuCreateTorus");
+            Click("mnuExportSceneAs", DialogResult.OK, File_("scene.dae"));
+            // one document per object, the next ones beside the first; every polygon in a polylist with its material
+            string[] files = { File_("scene.dae"), File_("scene_1.dae") };
+            for (int i = 0; i < 2; i++)
+            {
+                var polylists = System.Xml.Linq.XDocument.Load(files[i]).Descendants().Where(e => e.Name.LocalName == "polylist").ToArray();
+                Assert.Equal(((BaseComponent)Objects()[i].components[0]).totalNumPolys, polylists.Sum(p => int.Parse((string)p.Attribute("count"))));
+                Assert.All(polylists, p => Assert.Equal(Material(Objects()[i]), (string)p.Attribute("material")));
+            }
+            Assert.NotEqual(Material(Objects()[0]), Material(Objects()[1]));
+        }
+
+        [Fact]
         public void ObjExportOfAReopenedBoxHasOutwardNormals()
         {
             Click("mnuCreateBox");
