@@ -497,7 +497,14 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 string fileName = dialog.FileName;
-                if (dialog.FormatIndex == 2)
+                // The name's own extension picks the format (a typed "scene.dae" stays so under
+                // another shown type); a name without one of them takes the chosen type.
+                formatIndex = Array.IndexOf(new string[] { ".lnscene", ".obj", ".3ds", ".dae" }, Path.GetExtension(fileName).ToLowerInvariant()) + 1;
+                if (formatIndex == 0)
+                {
+                    formatIndex = dialog.FormatIndex;
+                }
+                if (formatIndex == 2)
                 {
                     try
                     {
@@ -510,7 +517,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     lastUsedExportFormat = FileFormats.Obj;
                 }
-                else if (dialog.FormatIndex == 3)
+                else if (formatIndex == 3)
                 {
                     try
                     {
@@ -532,7 +539,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     lastUsedExportFormat = FileFormats.ThreeDS;
                 }
-                else if (dialog.FormatIndex == 4)
+                else if (formatIndex == 4)
                 {
                     try
                     {
