@@ -281,12 +281,14 @@ namespace SlimDX.Direct3D9
         internal readonly Dictionary<string, Frame> outputs = new Dictionary<string, Frame>();
         private readonly AnimationSet[] tracks;
         private readonly double[] positions;
+        private readonly bool[] disabled;
 
         public AnimationController(int maxAnimationOutputs, int maxAnimationSets, int maxTracks, int maxEvents)
         {
             this.MaxAnimationSets = maxAnimationSets;
             this.tracks = new AnimationSet[Math.Max(1, maxTracks)];
             this.positions = new double[this.tracks.Length];
+            this.disabled = new bool[this.tracks.Length];
         }
 
         public int MaxAnimationSets { get; private set; }
@@ -305,6 +307,9 @@ namespace SlimDX.Direct3D9
             return ResultCode.Success;
         }
 
+        /// <summary>The set on a disabled track moves no frame when the time advances.</summary>
+        public Result DisableTrack(int track) { this.disabled[track] = true; return ResultCode.Success; }
+
         public Result SetTrackPosition(int track, double position) { this.positions[track] = position; return ResultCode.Success; }
         public double GetTrackPosition(int track) { return this.positions[track]; }
 
@@ -314,7 +319,7 @@ namespace SlimDX.Direct3D9
             for (int i = 0; i < this.positions.Length; i++)
             {
                 this.positions[i] += time;
-                AnimationSet set = this.tracks[i];
+                AnimationSet set = this.disabled[i] ? null : this.tracks[i];
                 for (int a = 0; set != null && a < set.AnimationCount; a++)
                 {
                     Frame frame;

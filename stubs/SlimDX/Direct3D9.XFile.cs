@@ -291,7 +291,8 @@ namespace SlimDX.Direct3D9
         /// <summary>
         /// The frames of the file made by the allocator, each with its transform and its meshes (in the frame's own
         /// space) as mesh containers; top-level meshes and several top-level frames hang under an unnamed root. The
-        /// controller holds the animation sets, the first on track 0, and moves the frames they name.
+        /// controller holds the animation sets, each on its own track (set i on track i, where the import dialog reads
+        /// them), and only the set on track 0 moves the frames it names.
         /// </summary>
         internal static Frame ReadHierarchy(Device device, Stream stream, MeshFlags options, IAllocateHierarchy allocator, out AnimationController controller)
         {
@@ -316,9 +317,13 @@ namespace SlimDX.Direct3D9
             Node ticks = nodes.FirstOrDefault(n => n.Type == "AnimTicksPerSecond");
             double ticksPerSecond = ticks != null && ticks.Values.Count > 0 ? I(ticks.Values[0]) : 4800;
             List<AnimationSet> sets = nodes.Where(n => n.Type == "AnimationSet").Select(n => ReadAnimationSet(n, ticksPerSecond)).ToList();
-            controller = new AnimationController(frames.Count, Math.Max(1, sets.Count), 2, 0);
-            foreach (AnimationSet set in sets) controller.RegisterAnimationSet(set);
-            if (sets.Count > 0) controller.SetTrackAnimationSet(0, sets[0]);
+            controller = new AnimationController(frames.Count, Math.Max(1, sets.Count), Math.Max(2, sets.Count), 0);
+            for (int i = 0; i < sets.Count; i++)
+            {
+                controller.RegisterAnimationSet(sets[i]);
+                controller.SetTrackAnimationSet(i, sets[i]);
+                if (i > 0) controller.DisableTrack(i);
+            }
             Frame.RegisterNamedMatrices(root, controller);
             return root;
         }

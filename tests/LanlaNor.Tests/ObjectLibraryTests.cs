@@ -412,6 +412,40 @@ AnimationSet Wave {
 ";
 
         /// <summary>
+        /// An .x file with two animation sets: the Import X File dialog lists both, and each is saved
+        /// on the arm_x copy with its own keys (Wave moves the arm along X, Lift along Y).
+        /// </summary>
+        [Fact]
+        public void XFileImportTakesEveryAnimationSet()
+        {
+            string x = Path.Combine(root, "arm.x");
+            File.WriteAllText(x, WavingArm + "AnimationSet Lift {\n Animation { {Arm} AnimationKey { 2; 2; 0;3; 0,0,0;;, 4800;3; 0,5,0;;; } }\n}\n");
+            AnimationDesignForm designForm = Designer.Start();
+            string[] listed = null;
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(x);
+                When(f => f is XFileImportForm, f =>
+                {
+                    listed = ((ListView)Field(f, "listViewAni")).Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                    ((Button)Field(f, "btnOK")).PerformClick();
+                });
+                Click(explorer, "menuItemImportXCharacter");
+            });
+            Designer.Close(designForm);
+            Assert.Equal(new[] { "Wave", "Lift" }, listed);
+
+            int id = (int)AnimationStorer.GetCharacterListDataSet().Tables["CharacterTable"].Rows.Cast<System.Data.DataRow>().Single(r => (string)r["Name"] == "arm_x")["ID"];
+            string[] moves = AnimationStorer.GetCharacterIndividualDataSet(id).Tables["ActionTable"].Rows.Cast<System.Data.DataRow>().Select(a =>
+            {
+                var rows = AnimationStorer.GetCharacterActionDataSetPrimitive(id, (int)a["ID"]).frameStepTable.rows;
+                return a["Name"] + " " + Math.Round(rows.Max(r => r.MatrixPosX)) + " " + Math.Round(rows.Max(r => r.MatrixPosY));   // the last key is read just before the end
+            }).ToArray();
+            Assert.Equal(new[] { "Wave 10 0", "Lift 0 5" }, moves);
+        }
+
+        /// <summary>
         /// The arm of an imported .x file exported from the library to .md5mesh: its frames as
         /// joints and its mesh bound to the arm's joint.
         /// </summary>
