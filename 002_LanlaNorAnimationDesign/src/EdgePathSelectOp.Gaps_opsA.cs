@@ -9,6 +9,8 @@ namespace LanlaNor.AnimationDesign
 			: base(modelDesigner, modelDesigner.mainForm.edgeModControl.cbxPathSelect, modelDesigner.mainForm.edgeModControl.edgePathSelectCtrl)
 		{
 			this.gbxSettings = modelDesigner.mainForm.edgeModControl.edgePathSelectCtrl.gbxMain;
+			// the tool picks vertices itself: the click and marquee selection stay out (as in Sub-D Select)
+			itemSelectionOpLocked = true;
 			mainForm = modelDesigner.mainForm;
 			mainForm_Static = modelDesigner.mainForm;
 			this.BuildEdgeLoopMenu();

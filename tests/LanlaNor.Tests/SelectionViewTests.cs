@@ -62,8 +62,11 @@ namespace LanlaNor.Tests
             ModelingCommandTests.Mouse(d.Window.selectedPresentTarget.renderTarget, name, button, p.X, p.Y);
         }
 
+        /// <summary>A click at p with the pointer there (the system reports its moves too).</summary>
         void Click(Vector2 p)
         {
+            Cursor.Position = d.Window.selectedPresentTarget.renderTarget.PointToScreen(new System.Drawing.Point((int)p.X, (int)p.Y));
+            Application.DoEvents();
             Mouse("OnMouseMove", MouseButtons.None, p);
             Mouse("OnMouseDown", MouseButtons.Left, p);
             Mouse("OnMouseUp", MouseButtons.Left, p);
@@ -98,6 +101,24 @@ namespace LanlaNor.Tests
             Click(Screen(new Vector3(0, 50, -50)));
             StartInputTests.Key(d.form, "OnKeyUp", Keys.ShiftKey);
             Assert.Equal(new[] { -50f, -50f, 50f, 50f }, SelectedEdgeEnds(box).Select(p => p.Z).OrderBy(z => z));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        /// <summary>
+        /// Selection > Edge Selection Tools > Path Select: a click on a vertex starts the path and
+        /// selects nothing, a click on the next vertex selects the edges between them.
+        /// </summary>
+        [Fact]
+        public void PathSelectSelectsTheEdgesBetweenTheClickedVertices()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Mnu("mnuEdgePathSelect").PerformClick();
+            Click(Screen(new Vector3(-50, 50, 50)));
+            Assert.Empty(SelectedEdgeEnds(box));
+            Click(Screen(new Vector3(50, 50, 50)));
+            d.Mnu("mnuEdgePathSelect").PerformClick();
+            Assert.Equal(new[] { -50f, 50f }, SelectedEdgeEnds(box).Select(p => p.X).OrderBy(x => x));
+            Assert.All(SelectedEdgeEnds(box), p => Assert.Equal(new Vector2(50, 50), new Vector2(p.Y, p.Z)));
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
