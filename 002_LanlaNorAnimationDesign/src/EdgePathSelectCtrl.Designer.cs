@@ -54,7 +54,7 @@ namespace LanlaNor.AnimationDesign
             this.nudGap.Size = new System.Drawing.Size(86, 20);
             this.nudGap.Minimum = new decimal(new int[] { 0, 0, 0, 0 });
             this.nudGap.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
-            this.nudGap.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            this.nudGap.Value = new decimal(new int[] { 0, 0, 0, 0 });
             // 
             // lblOffset
             // 
