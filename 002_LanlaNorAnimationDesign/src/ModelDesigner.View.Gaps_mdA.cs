@@ -235,6 +235,7 @@ namespace LanlaNor.AnimationDesign
             }
             int next = index < 0 ? (step > 0 ? 0 : cameraCharacters.Count - 1) : (index + step + cameraCharacters.Count) % cameraCharacters.Count;
             graphicWindow.cameraTable[prt] = ((CharacterHolder)cameraCharacters[next]).character;
+            graphicWindow.SelectedPresentTarget.viewType = AbstractGraphicWindow.ViewType.Camera;
             graphicWindow.UpdateAllViews();
         }
 
@@ -251,7 +252,7 @@ namespace LanlaNor.AnimationDesign
         #endregion
         #region adding a camera
 
-        /// <summary>Adds a camera object placed and turned as the selected viewport's view.</summary>
+        /// <summary>Adds a camera object placed and turned as the selected viewport's view (a camera looks along its -Z, see ResetView).</summary>
         private void AddCamera()
         {
             if (UIProcessBlocked)
@@ -269,7 +270,7 @@ namespace LanlaNor.AnimationDesign
             ch.modified = true;
             ch.name = My3DUtil.GetUniqueName(AllExitingCharacterNames, "Camera");
             AbstractGraphicWindow.PresentTarget prt = graphicWindow.selectedPresentTarget;
-            ch.CharacterObject.BaseMatrix = Matrix.Invert(Matrix.LookAtLH(prt.vEyePt, prt.vEyeLookAtPt, prt.vEyeUp));
+            ch.CharacterObject.BaseMatrix = Matrix.RotationY((float)Math.PI) * Matrix.Invert(Matrix.LookAtLH(prt.vEyePt, prt.vEyeLookAtPt, prt.vEyeUp));
             this.OnInfoAddCharacterHolder("Add camera", new ArrayList { ch }, null, true);
         }
 

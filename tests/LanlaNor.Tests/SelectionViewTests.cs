@@ -434,5 +434,28 @@ namespace LanlaNor.Tests
             op.Execute();
             Assert.Equal(multi, w.isInMultyWindowDisplay);
         }
+
+        /// <summary>
+        /// Geometry > Create > Add Camera puts a camera at the view's eye looking (along its -Z, as
+        /// Reset View reads a camera) at the view's focus point; Viewport > Cycle Camera Up views
+        /// through it and Viewport > Cameras is then ticked.
+        /// </summary>
+        [Fact]
+        public void AddCameraLooksAtTheFocusPointAndCyclingToItTicksCameras()
+        {
+            AbstractGraphicWindow.PresentTarget ptv = d.Window.selectedPresentTarget;
+            d.Mnu("mnuFrontView").PerformClick();
+            d.Mnu("mnuAddCamera").PerformClick();
+            Matrix m = d.Md.CharacterCurrent.CharacterObject.BaseMatrix;
+            Assert.True((Vector3.TransformCoordinate(Vector3.Zero, m) - ptv.vEyePt).Length() < 0.01f);
+            Vector3 look = Vector3.Normalize(Vector3.TransformNormal(new Vector3(0, 0, -1), m));
+            Assert.True(Vector3.Dot(look, Vector3.Normalize(ptv.vEyeLookAtPt - ptv.vEyePt)) > 0.999f);
+
+            d.Mnu("mnuCycleCameraUp").PerformClick();
+            d.form.MainMenuStrip.Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == "Viewport").PerformClick();
+            Assert.True(d.Mnu("mnuCamera").Checked);
+            d.Mnu("mnuResetView").PerformClick();
+            d.Md.RemoveObject(new System.Collections.ArrayList { d.Md.CharacterCurrent });
+        }
     }
 }
