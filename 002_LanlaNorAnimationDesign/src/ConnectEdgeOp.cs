@@ -2488,8 +2488,12 @@ namespace LanlaNor.AnimationDesign
         {
             if (modelDesigner.UIProcessBlocked)
                 return;
-            // Only a run of at least two edges has anything to commit.
-            if (runthroughEdges.Count > 1)
+            // A run of at least two edges is committed; without one the selected edges are connected.
+            if (runthroughEdges.Count < 2)
+            {
+                modelDesigner.RingConnect();
+            }
+            else
             {
                 ArrayList slideVertsA;
                 ArrayList slideVertOriginalPositionsA;

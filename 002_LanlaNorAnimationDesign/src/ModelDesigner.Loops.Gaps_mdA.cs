@@ -304,6 +304,16 @@ namespace LanlaNor.AnimationDesign
             ring.Add(edge);
             ring.AddRange(forward);
 
+            if (selectionOnly && closed)
+            {
+                // A closed ring's run may go on past the list's end round to edge: the list then
+                // starts after the last edge left out.
+                int k = ring.Count;
+                while (k > 1 && ((Edge)ring[k - 1]).selected) k--;
+                ArrayList tail = new ArrayList(ring.GetRange(k, ring.Count - k));
+                ring.RemoveRange(k, ring.Count - k);
+                ring.InsertRange(0, tail);
+            }
             if (selectionOnly)
             {
                 // Only the run of selected edges around edge stays.

@@ -13,8 +13,8 @@ namespace LanlaNor.AnimationDesign
             RingConnectSelectedEdges(1);
         }
 
-        /// <summary>Ring-connects the selected edges with the cut count of the connect edge panel.</summary>
-        private void RingConnect()
+        /// <summary>Ring-connects the selected edges with the cut count of the connect edge panel (also its Apply).</summary>
+        public void RingConnect()
         {
             RingConnectSelectedEdges(mainForm.edgeModControl.connectEdgeCtrl.NumConnections);
         }

@@ -538,7 +538,8 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// Finds the vertex, edge and polygon under the screen point (x, y), each the nearest to
-            /// the eye among those within the selection allowance, with their world points.
+            /// the eye among those within the selection allowance, with their world points; an
+            /// edge's point is also kept as its rayIntersectPos (0 at A to 1 at B).
             /// </summary>
             private void DetectCandidates(Component componentIn, float x, float y, float tolerance, bool detectAllVisibleObject, bool allowHiddenVertex,
                 bool wantVertex, bool wantEdge, bool wantPoly,
@@ -585,6 +586,7 @@ namespace LanlaNor.AnimationDesign
                             if (Dist(cursor, foot) < tolerance && z < eBest)
                             {
                                 eBest = z; edge = e; edgePt = Vector3.Lerp(WorldPos(a), WorldPos(b), t);
+                                c.ar_EdgeScrPresentInfos[e.edgeIndexInArray].rayIntersectPos = t;
                             }
                         }
                     }

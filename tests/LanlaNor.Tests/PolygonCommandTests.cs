@@ -338,5 +338,20 @@ namespace LanlaNor.Tests
             Click("mnuEdgePathSelect");
             Assert.Null(f.md.currentOperation);
         }
+
+        /// <summary>Edge > Loop Insert's Apply with two cuts splits the face between the two selected edges into three.</summary>
+        [Fact]
+        public void LoopInsertApplyConnectsTheSelectedEdges()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.edge);
+            SelectEdges(c, (a, b) => a.Z == 50f && b.Z == 50f && a.Y == b.Y);
+            Click("mnuEdgeConnect");
+            ConnectEdgeCtrl ctrl = DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").connectEdgeCtrl;
+            ctrl.nudNumConnection.Value = 2;
+            DesignerFixture.Field<Button>(ctrl, "btnApply").PerformClick();
+            f.md.CloseCurrentOperation();
+            Assert.Equal(new[] { 12, 18, 8 }, Counts(Current));
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Math.Abs(Math.Abs(Meshes.Pos(v).X) - 50f / 3f) < 0.01f && Meshes.Pos(v).Z == 50f).Length);
+        }
     }
 }

@@ -457,5 +457,24 @@ namespace LanlaNor.Tests
             d.Mnu("mnuResetView").PerformClick();
             d.Md.RemoveObject(new System.Collections.ArrayList { d.Md.CharacterCurrent });
         }
+
+        /// <summary>With Edge > Loop Insert's Auto grow, a click 30% along a top edge cuts the edge's ring there.</summary>
+        [Fact]
+        public void LoopInsertClickCutsTheRingWhereTheEdgeIsClicked()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            d.Mnu("mnuEdgeConnect").PerformClick();
+            ConnectEdgeCtrl ctrl = DesignerFixture.Field<EdgeModControl>(d.form, "edgeModControl").connectEdgeCtrl;
+            ctrl.rdbAutoSelect.Checked = true;
+            Application.DoEvents();   // the pointer's own moves come before the hover, as a user's do
+            Click(Screen(new Vector3(-20, 50, 50)));
+            ctrl.rdbSelectionOnly.Checked = true;
+            d.Md.CloseCurrentOperation();
+            Component c = Mesh(box);
+            Assert.Equal(12, c.totalNumVertexs);
+            Assert.Equal(4, c.ar_Vertexs.Count(v => Math.Abs(BaseVertex.ComputeWorldPosition(v).X + 20f) < 1f));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
     }
 }
