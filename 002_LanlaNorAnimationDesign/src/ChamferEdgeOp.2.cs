@@ -498,6 +498,8 @@ namespace LanlaNor.AnimationDesign
 
                             Component component0 = tc;
                             if (component0.Subdivided) component0 = component0.baseMeshComponent;
+                            // A polygon chamfer works on the edges of the selected polygons.
+                            if (chamferPolygon && chsIn == null) component0.SynclonizeSelectionByPolygons();
 
                             ArrayList edges = new ArrayList();
 							foreach (Edge te in component0.ar_Edges)

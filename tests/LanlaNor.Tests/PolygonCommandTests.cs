@@ -353,5 +353,20 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 12, 18, 8 }, Counts(Current));
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Math.Abs(Math.Abs(Meshes.Pos(v).X) - 50f / 3f) < 0.01f && Meshes.Pos(v).Z == 50f).Length);
         }
+
+        /// <summary>Polygon > Chamfer on the selected top face with width 10 bevels the face's border edges.</summary>
+        [Fact]
+        public void PolygonChamferBevelsTheBorderOfTheSelectedFace()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuPolygonChamfer");
+            ChamferPolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").chamferPolygonCtrl;
+            ctrl.nudPtxPairExtrude.Value = 10f;
+            ctrl.btnExtrude.PerformClick();
+            f.md.CloseCurrentOperation();
+            Assert.Equal(new[] { 16, 28, 14 }, Counts(Current));
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y == 50f && Math.Abs(Meshes.Pos(v).X) == 40f && Math.Abs(Meshes.Pos(v).Z) == 40f).Length);
+        }
     }
 }
