@@ -92,7 +92,7 @@ namespace LanlaNor.AnimationDesign
 
         // Modelling tool options.
         public static int EdgeDoubleLoopSlideConstraintStyle;
-        public static int MinMouseMoveExtrusionThresholdSet;
+        public static int MinMouseMoveExtrusionThresholdSet = 6;   // the preference form's default, until preferences are read
         public static int PolygonExtrusionAutoWeldThreshAngle = 30;
         public static float RelaxDefaultWeight;
         public static float RelaxLoopDefaultWeight;

@@ -116,6 +116,25 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>
+        /// A move without a button finds what the next click takes (the first creation point, which
+        /// closes the polygon, or a vertex, edge or spline under the cursor); in cut mode the move
+        /// goes to the cut tool.
+        /// </summary>
+        public override void OnMouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+        {
+            if (isInCutMode)
+            {
+                modelDesigner.cutOperation.OnMouseMove(sender, e);
+                return;
+            }
+            if (e.Button == System.Windows.Forms.MouseButtons.None)
+            {
+                DetectUnderCursorItems(e);
+            }
+            base.OnMouseMove(sender, e);
+        }
+
         public override void OnMeshModified()
         {
             if (OnMeshModifiedEventBlocked)
