@@ -24,8 +24,10 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// P_Inset Polygons: "Amount(float); Segments(int); ByIndividualPolygon(bool)". The other
-        /// inset options come from the inset panel (inner shape when no shape is chosen).
+        /// P_Inset Polygon: "Amount(float); Segments(int); CreateNewPolygon(bool); Outset(bool);
+        /// ByIndividualPolygon(bool); MaintainInnerShape(bool); FollowBorderShape(bool); EvenGap(bool)",
+        /// as InsetPolygonOp.CreateCompositeToolFromSettings writes them; a missing field takes the
+        /// inset panel's value (inner shape when no shape is chosen).
         /// </summary>
         public void InsetPolygon_Params()
         {
@@ -35,22 +37,25 @@ namespace LanlaNor.AnimationDesign
             }
             string[] fields = ParamsInputFields();
             InsetPolygonCtrl ctrl = mainForm.polygonModControl.insetPolygonCtrl;
-            bool followInside = ctrl.rdbMaintainInnerShape.Checked;
-            bool followBorder = ctrl.rdbFollowBorderShape.Checked;
-            bool followOutside = ctrl.rdbEvenGap.Checked;
+            bool followInside = ParamBool(fields, 5, ctrl.rdbMaintainInnerShape.Checked);
+            bool followBorder = ParamBool(fields, 6, ctrl.rdbFollowBorderShape.Checked);
+            bool followOutside = ParamBool(fields, 7, ctrl.rdbEvenGap.Checked);
             if (!followInside && !followBorder && !followOutside)
             {
                 followInside = true;
             }
-            this.insetPolygonOp.Inset(ParamFloat(fields, 0, 0.1f), ParamInt(fields, 1, 1), ctrl.cbxCreatNewPoly.Checked,
-                ParamBool(fields, 2, false), ctrl.cbxOutSet.Checked, followInside, followBorder, followOutside);
+            this.insetPolygonOp.Inset(ParamFloat(fields, 0, 0.1f), ParamInt(fields, 1, 1), ParamBool(fields, 2, ctrl.cbxCreatNewPoly.Checked),
+                ParamBool(fields, 4, ctrl.rdbIndividual.Checked), ParamBool(fields, 3, ctrl.cbxOutSet.Checked), followInside, followBorder, followOutside);
             graphicWindow.UpdateAllViews();
         }
 
         /// <summary>
-        /// P_Extrude/Bevel Polygons: "Extrude(float); Bevel(float); Segments(int)". New polygon,
-        /// grouping and direction come from the bevel panel; cursor and spline directions fall
-        /// back to the vertex normal direction.
+        /// P_Extrude/Bevel Polygon: "Extrude(float); Bevel(float); Segments(int); CreateNewPolygon(bool);
+        /// ByIndividualPolygon(bool); InOneDirection(bool); InIndividualDirection(bool);
+        /// InVertexNormalDirection(bool); InSelectedPolygonSideVertexNormalDirection(bool);
+        /// InCursorDirection(bool)", as BevelPolygonOp.CreateCompositeToolFromSettings writes them; a
+        /// missing field takes the bevel panel's value, with no direction chosen the vertex normal
+        /// direction.
         /// </summary>
         public void ExtrudeBevelPolygon_Params()
         {
@@ -60,11 +65,49 @@ namespace LanlaNor.AnimationDesign
             }
             string[] fields = ParamsInputFields();
             BevelPolygonCtrl ctrl = mainForm.polygonModControl.bevelPolygonCtrl;
-            bool inOneDirection = ctrl.rdbInOneDirection.Checked;
-            bool inIndividualDirection = ctrl.rdbIndividualDir.Checked;
-            bool inVertexNormalDirection = ctrl.rdbInVertexNormal.Checked || (!inOneDirection && !inIndividualDirection);
+            bool inOneDirection = ParamBool(fields, 5, ctrl.rdbInOneDirection.Checked);
+            bool inIndividualDirection = ParamBool(fields, 6, ctrl.rdbIndividualDir.Checked);
+            bool inVertexNormalDirection = ParamBool(fields, 7, ctrl.rdbInVertexNormal.Checked) || (!inOneDirection && !inIndividualDirection);
             this.bevelPolygonOp.Extrude(ParamFloat(fields, 0, 0.1f), ParamFloat(fields, 1, 0f), ParamInt(fields, 2, 1), Vector3.Zero,
-                ctrl.cbxCreatNewPoly.Checked, ctrl.rdbIndividual.Checked, inOneDirection, inIndividualDirection, inVertexNormalDirection, true, false);
+                ParamBool(fields, 3, ctrl.cbxCreatNewPoly.Checked), ParamBool(fields, 4, ctrl.rdbIndividual.Checked), inOneDirection, inIndividualDirection,
+                inVertexNormalDirection, ParamBool(fields, 8, true), ParamBool(fields, 9, false));
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// P_Chamfer Edge: "Amount(float); ChopCornerOff(bool); Refine(bool); HardEdges(bool);
+        /// Rounded(bool); Flat(bool); Segments(int); OffsetSegments(int); EqualAmount(bool);
+        /// Option1(bool); BooleanStyle(bool); FlattenAxis(int); Option2(bool)", the order of
+        /// ChamferEdgeOp.Chamfer in which ChamferEdgeOp.CreateCompositeToolFromSettings writes them.
+        /// </summary>
+        public void ChamferEdge_Params()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            string[] fields = ParamsInputFields();
+            this.chamferEdgeOp.Chamfer(ParamFloat(fields, 0, 1f), ParamBool(fields, 1, false), ParamBool(fields, 2, true), ParamBool(fields, 3, false),
+                ParamBool(fields, 4, false), ParamBool(fields, 5, true), ParamInt(fields, 6, 1), ParamInt(fields, 7, 0), ParamBool(fields, 8, this.EqualChamferAmount),
+                ParamBool(fields, 9, this.EdgeChamferOption1Enabled), null, ParamBool(fields, 10, false), false, ParamInt(fields, 11, -1),
+                ParamBool(fields, 12, this.EdgeChamferOption2Enabled));
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// P_Chamfer Vertex: "Amount(float); ChopCornerOff(bool); Refine(bool); Segments(int);
+        /// ExtrudeScale(float)", the order of VertexChamferOp.Chamfer in which
+        /// VertexChamferOp.CreateCompositeToolFromSettings writes them.
+        /// </summary>
+        public void ChamferVertex_Params()
+        {
+            if (UIProcessBlocked)
+            {
+                return;
+            }
+            string[] fields = ParamsInputFields();
+            this.vertexChamferOp.Chamfer(ParamFloat(fields, 0, 1f), ParamBool(fields, 1, false), ParamBool(fields, 2, true), ParamInt(fields, 3, 1),
+                ParamFloat(fields, 4, 0f));
             graphicWindow.UpdateAllViews();
         }
 

@@ -73,6 +73,7 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutRenderTools();
                 BuildShortCutPolygonOperations();
                 BuildShortCutObjectParamsTools();
+                BuildShortCutChamferParamsTools();
                 BuildModifierTools();
             }
         }

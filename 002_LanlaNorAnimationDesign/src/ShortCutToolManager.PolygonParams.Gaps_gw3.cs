@@ -50,12 +50,12 @@ namespace LanlaNor.AnimationDesign
             {
                 public ShortCutOpExtrudeBevelPolygon_Params(ModelDesigner modelDesigner) : base(modelDesigner)
                 {
-                    this.toolName = "P_Extrude/Bevel Polygons";
+                    this.toolName = "P_Extrude/Bevel Polygon";
                     this.groupName = modelDesigner.shortCutToolManager.polygonToolGroupName;
                     this.groupColor = ShortCutOperation.CommonModelingPolygonColor;
                     this.canbeUserDisable = true;
-                    this.strInputParamFormat = "Extrude(float); Bevel(float); Segments(int)";
-                    this.strInputParamSample = "0.1;          0;             1";
+                    this.strInputParamFormat = "Extrude(float); Bevel(float); Segments(int); CreateNewPolygon(bool); ByIndividualPolygon(bool); InOneDirection(bool); InIndividualDirection(bool); InVertexNormalDirection(bool); InSelectedPolygonSideVertexNormalDirection(bool); InCursorDirection(bool)";
+                    this.strInputParamSample = "0.1;          0;             1;             false;                  false;                     false;                false;                       true;                          true;                                             false";
                     modelDesigner.shortCutToolManager.shortCutPolygonTools.Add(this);
                 }
 
@@ -90,12 +90,12 @@ namespace LanlaNor.AnimationDesign
             {
                 public ShortCutOpInsetPolygon_Params(ModelDesigner modelDesigner) : base(modelDesigner)
                 {
-                    this.toolName = "P_Inset Polygons";
+                    this.toolName = "P_Inset Polygon";
                     this.groupName = modelDesigner.shortCutToolManager.polygonToolGroupName;
                     this.groupColor = ShortCutOperation.CommonModelingPolygonColor;
                     this.canbeUserDisable = true;
-                    this.strInputParamFormat = "Amount(float); Segments(int); ByIndividualPolygon(bool)";
-                    this.strInputParamSample = "0.1;              1;                 false";
+                    this.strInputParamFormat = "Amount(float); Segments(int); CreateNewPolygon(bool); Outset(bool); ByIndividualPolygon(bool); MaintainInnerShape(bool); FollowBorderShape(bool); EvenGap(bool)";
+                    this.strInputParamSample = "0.1;              1;                 false;                  false;        false;                     true;                     false;                  false";
                     modelDesigner.shortCutToolManager.shortCutPolygonTools.Add(this);
                 }
 

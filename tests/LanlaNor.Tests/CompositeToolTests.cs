@@ -60,6 +60,36 @@ namespace LanlaNor.Tests
             Assert.Equal(CurrentPolys(), polys);
         }
 
+        /// <summary>
+        /// Inset with its panel's amount 10, Create From Current Visual Tool Settings gives the step P_Inset Polygon; its
+        /// Execute on another face, with 25 in the panel, insets that face by the saved 10.
+        /// </summary>
+        [Fact]
+        public void ACompositeToolFromTheInsetSettingsInsetsAnotherFaceByTheSavedAmount()
+        {
+            f.Click("mnuCreateBox");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            Component c = (Component)f.md.CharacterCurrent.components[0];
+            Func<float, Polygon> face = y => c.ar_Polys.Cast<Polygon>().Single(p => BasePolygon.GetVertexArray(p).All(v => Meshes.Pos(v).Y == y));
+            Polygon bottom = face(-50f);
+            c.MergePolygonSelection(new System.Collections.ArrayList { face(50f) }, ModelDesigner.SelectionOperator.replace);
+            f.Click("mnuPolygonInset");
+            NTxtPtxUnitPair amount = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").insetPolygonCtrl.nudPtxPairExtrude;
+            amount.Value = 10f;
+            object[] before = f.md.shortCutToolManager.compositeOps.ToArray();
+            f.Click("mnuCreateCompositeToolFromCurrentVisualToolSettings");
+            ModelDesigner.ShortCutToolManager.CompositeOperation composite = Added(before);
+            Assert.Equal(new[] { "P_Inset Polygon" }, composite.tools1.Cast<ShortCutOperation>().Select(op => op.toolName));
+            amount.Value = 25f;
+            c.MergePolygonSelection(new System.Collections.ArrayList { bottom }, ModelDesigner.SelectionOperator.replace);
+            RowMenu(composite, "executeToolStripMenuItem");
+            Assert.Equal(new[] { 12, 10 }, new[] { c.totalNumVertexs, c.totalNumPolys });
+            Assert.All(BasePolygon.GetVertexArray(bottom), v => Assert.Equal(40f, Math.Abs(Meshes.Pos(v).X), 3));
+        }
+
         [Fact]
         public void ImportCompositeToolsAddsAnExportedToolAndReportsAFileThatIsNotXml()
         {

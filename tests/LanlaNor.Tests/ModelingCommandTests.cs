@@ -105,7 +105,7 @@ namespace LanlaNor.Tests
         {
             Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
             Polygon top = SelectTop(c);
-            RunParams("P_Extrude/Bevel Polygons", "20; 0; 1");
+            RunParams("P_Extrude/Bevel Polygon", "20; 0; 1");
             Assert.Equal(new[] { 12, 20, 10 }, Counts(c));
             Assert.Equal(0, Meshes.OpenEdges(c));
             foreach (BaseVertex v in BasePolygon.GetVertexArray(top))
@@ -130,7 +130,7 @@ namespace LanlaNor.Tests
         {
             Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
             SelectTop(c);
-            RunParams("P_Extrude/Bevel Polygons", "20; 0; 1");
+            RunParams("P_Extrude/Bevel Polygon", "20; 0; 1");
             f.md.Undo();
             Component u = (Component)f.md.CharacterCurrent.components[0];
             Assert.Equal(new[] { 8, 6 }, new[] { u.ar_Vertexs.Length, u.ar_Polys.Length });
@@ -144,7 +144,7 @@ namespace LanlaNor.Tests
         {
             Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
             Polygon top = SelectTop(c);
-            RunParams("P_Inset Polygons", "10; 1; false");
+            RunParams("P_Inset Polygon", "10; 1; True; True; False");
             Assert.Equal(new[] { 12, 20, 10 }, Counts(c));
             foreach (BaseVertex v in BasePolygon.GetVertexArray(top))
             {
