@@ -4,10 +4,6 @@ namespace LanlaNor.AnimationDesign
     {
         public partial class ShortCutToolManager
         {
-            /// <summary>The parameter-driven edge and vertex commands (the steps of the composite tools made from the chamfer tools' settings).</summary>
-            public System.Collections.ArrayList shortCutEdgeTools = new System.Collections.ArrayList();
-            public System.Collections.ArrayList shortCutVertexTools = new System.Collections.ArrayList();
-
             // Parameter-driven chamfer commands, as the P_ polygon commands: the format string lists
             // the fields (semicolon separated) in the order CreateCompositeToolFromSettings writes them.
             class ShortCutOpChamferEdge_Params : ShortCutModelingOperation
@@ -50,11 +46,19 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
-            /// <summary>Builds the parameter-driven chamfer commands, with no default key.</summary>
+            /// <summary>
+            /// Builds the parameter-driven chamfer commands, with no default key, into the edge and
+            /// vertex tool lists (listed in arModelingShortcutTools unless already there).
+            /// </summary>
             private void BuildShortCutChamferParamsTools()
             {
-                arModelingShortcutTools.Add(shortCutEdgeTools);
-                arModelingShortcutTools.Add(shortCutVertexTools);
+                foreach (System.Collections.ArrayList groupTools in new[] { shortCutEdgeTools, shortCutVertexTools })
+                {
+                    if (!arModelingShortcutTools.Contains(groupTools))
+                    {
+                        arModelingShortcutTools.Add(groupTools);
+                    }
+                }
                 new ShortCutOpChamferEdge_Params(modelDesigner).InitializeHotKeys(true, false);
                 new ShortCutOpChamferVertex_Params(modelDesigner).InitializeHotKeys(true, false);
             }

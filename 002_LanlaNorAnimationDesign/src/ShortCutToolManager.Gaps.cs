@@ -29,6 +29,8 @@ namespace LanlaNor.AnimationDesign
             public ArrayList shortCutSetRestoreTools = new ArrayList();
             public ArrayList shortCutRenderTools = new ArrayList();
             public ArrayList shortCutPolygonTools = new ArrayList();
+            public ArrayList shortCutEdgeTools = new ArrayList();
+            public ArrayList shortCutVertexTools = new ArrayList();
             public ArrayList shortCutRadialMenuTools = new ArrayList();
             public ArrayList shortCutManipulatorTools = new ArrayList();
             /// <summary>Tools checked before all others (the snapping setting operators).</summary>
@@ -73,8 +75,8 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutRenderTools();
                 BuildShortCutPolygonOperations();
                 BuildShortCutObjectParamsTools();
-                BuildShortCutChamferParamsTools();
                 BuildModifierTools();
+                BuildShortCutChamferParamsTools();
             }
         }
     }

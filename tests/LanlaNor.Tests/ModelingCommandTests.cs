@@ -144,7 +144,7 @@ namespace LanlaNor.Tests
         {
             Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
             Polygon top = SelectTop(c);
-            RunParams("P_Inset Polygon", "10; 1; True; True; False");
+            RunParams("P_Inset Polygon", "10; 1; True; False; False");
             Assert.Equal(new[] { 12, 20, 10 }, Counts(c));
             foreach (BaseVertex v in BasePolygon.GetVertexArray(top))
             {

@@ -123,7 +123,7 @@ namespace LanlaNor.Tests
         {
             Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
             SelectFaces(c, v => v.Y == 50f, v => v.Y == -50f);
-            RunParams("P_Inset Polygon", "10; 1; True; True; False");
+            RunParams("P_Inset Polygon", "10; 1; True; False; False");
             Click("mnuBridgePolygons");
             Assert.Equal(new[] { 16, 32, 16 }, Counts(Current));
             Assert.Equal(0, Meshes.OpenEdges(Current));
