@@ -28,7 +28,7 @@ namespace LanlaNor.AnimationDesign
 		public static Color modelBackFaceColorOriginal;
 		// The preference form's default; the preference load keeps it at least 2.
 		public static int OrthgraphicGridMinScrnInterval = 5;
-		public static int FileSnapShotSize;
+		public static int FileSnapShotSize = 256;
 		public static bool LoadDefaultSettingsOnStart;
 		public static bool ExecutingImportNVilInstructions;
 		public static bool ExecutingCompositeTool;

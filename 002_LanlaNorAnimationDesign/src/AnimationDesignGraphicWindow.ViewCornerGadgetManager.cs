@@ -15,9 +15,9 @@ namespace LanlaNor.AnimationDesign
             public int ViewCornerGadget2Position;
             public int ViewCornerGadget3Position;
             public int ViewCornerGadget4Position;
-            public AbstractGraphicWindow.ViewNavigateType LMBViewNavigateType;
-            public AbstractGraphicWindow.ViewNavigateType MMBViewNavigateType;
-            public AbstractGraphicWindow.ViewNavigateType RMBViewNavigateType;
+            public AbstractGraphicWindow.ViewNavigateType LMBViewNavigateType = AbstractGraphicWindow.ViewNavigateType.Rotate;
+            public AbstractGraphicWindow.ViewNavigateType MMBViewNavigateType = AbstractGraphicWindow.ViewNavigateType.Rotate;
+            public AbstractGraphicWindow.ViewNavigateType RMBViewNavigateType = AbstractGraphicWindow.ViewNavigateType.Rotate;
 
             public ViewCornerGadgetManager(AnimationDesignGraphicWindow graphicWindow)
             {

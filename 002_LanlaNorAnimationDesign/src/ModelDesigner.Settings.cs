@@ -12,14 +12,14 @@ namespace LanlaNor.AnimationDesign
     /// </summary>
     public partial class ModelDesigner
     {
-        // Edge colours (held as Color).
-        public static Color HardEdgeColor;
+        // Edge colours (held as Color); those the preference form applies start at its designed label colour.
+        public static Color HardEdgeColor = Color.Green;
         public static Color HardEdgeColorInactive;
-        public static Color HardenSoftenFlaggedEdgeColor;
-        public static Color CreationEdgeColor;
-        public static Color CreaseEdgeThickColor;
-        public static Color CreaseEdgeThinColor;
-        public static Color OpenEdgeColor;
+        public static Color HardenSoftenFlaggedEdgeColor = Color.Green;
+        public static Color CreationEdgeColor = Color.Green;
+        public static Color CreaseEdgeThickColor = Color.Green;
+        public static Color CreaseEdgeThinColor = Color.Green;
+        public static Color OpenEdgeColor = Color.Green;
         public static Color TextureObjEdgeColor;
 
         // Edge and guide colours (held as ARGB).
@@ -62,11 +62,11 @@ namespace LanlaNor.AnimationDesign
 
         // Auto save.
         public static bool AutoSaveEnabled;
-        public static int AutoSaveTimeInterval;
+        public static int AutoSaveTimeInterval = 10;
         public static int MaxNumAutoSaveFiles;
 
         // Subdivision.
-        public static int startupSubdivisionLevel;
+        public static int startupSubdivisionLevel = 2;
         public static int PresetSubdivisionLevel;
         public static int SubdivisionIncreaseCapLevel = 2;
         public static int MaxSubdPolyNumber;
@@ -92,7 +92,7 @@ namespace LanlaNor.AnimationDesign
 
         // Modelling tool options.
         public static int EdgeDoubleLoopSlideConstraintStyle;
-        public static int MinMouseMoveExtrusionThresholdSet;
+        public static int MinMouseMoveExtrusionThresholdSet = 6;   // the preference form's default, until preferences are read
         public static int PolygonExtrusionAutoWeldThreshAngle = 30;
         public static float RelaxDefaultWeight;
         public static float RelaxLoopDefaultWeight;
@@ -100,7 +100,7 @@ namespace LanlaNor.AnimationDesign
         public static bool UseSplineDirectionStripStyle;
         public static int streamLineSelectionRotationSpeed;
         public static float StreamLineClickEventTiming;
-        public static float StreamLineDelayEventTiming;
+        public static float StreamLineDelayEventTiming = 0.5f;
         public static float StreamLineMBEventTiming;
 
         // Materials, files and messages.

@@ -188,6 +188,27 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>File > Save User Settings on a new home, the preference dialog never opened, writes the dialog's defaults, not 0.</summary>
+        [Fact]
+        public void AFirstSaveUserSettingsWritesThePreferenceDefaults()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                using (new Modal(DialogResult.OK)) Menu(form, "mnuSaveUserSettings");
+                System.Data.DataSet saved = new System.Data.DataSet();
+                using (FileStream fs = File.OpenRead(AnimationDesignGraphicWindow.GetPreferenceFileName())) saved.ReadXml(fs, System.Data.XmlReadMode.ReadSchema);
+                System.Data.DataRow row = saved.Tables.Cast<System.Data.DataTable>().Single(t => t.Columns.Contains("vertexSize")).Rows[0];
+                Assert.Equal(4, row["vertexSize"]);
+                Assert.Equal(6, row["ExtrudeThreshold"]);
+                Assert.Equal((int)AbstractGraphicWindow.ViewNavigateType.Rotate, row["LMBViewNavigateType"]);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
         [Fact]
         public void PreferenceCancelTakesBackWhatTheDialogAppliedWhileOpen()
         {
