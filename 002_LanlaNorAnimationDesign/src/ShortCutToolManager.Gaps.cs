@@ -80,6 +80,7 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutObjectParamsTools();
                 BuildShortCutGroupMenuOperations();
                 BuildModifierTools();
+                BuildShortCutChamferParamsTools();
             }
         }
     }
