@@ -203,6 +203,10 @@ namespace LanlaNor.AnimationDesign
 				// Each side writes only when the values differ, which stops the two CheckedChanged
 				// handlers from calling each other without end.
 				if(cbxReplace.Checked != ((CheckBox)this.cbxSrc).Checked){
+					// Only the twin's own change (the user's click or key) gets here. The source,
+					// hidden under it, takes the focus, so its handlers that heed only a focused
+					// (user-clicked) box see the change as the user's.
+					this.cbxSrc.Focus();
 					((CheckBox)this.cbxSrc).Checked =  cbxReplace.Checked;
 				}
 			}

@@ -901,27 +901,24 @@ namespace LanlaNor.AnimationDesign
                     bool intersected = false;
                     if (useProjection == true)
                     {
-                        Vector3 rayDirection = Vector3.Zero;
+                        // The ray runs in the mapping object's local frame, where its polygons
+                        // lie, from its centre out through the vertex, so a vertex outside the
+                        // object still meets it.
+                        Vector3 rayStart = Vector3.Zero;
+                        Vector3 localPosition = Vector3.TransformCoordinate(vertex.ComputeWorldPosition(), matrix2);
                         if (modelDesigner.mainForm.polygonModControl.uvUnwrapCtrl.cbxSphere.Checked == true ||
                             modelDesigner.mainForm.polygonModControl.uvUnwrapCtrl.cbxBox.Checked == true)
                         {
-                            rayDirection = vertex.ComputeWorldPosition() - positionCenter;
                         }
                         else if (modelDesigner.mainForm.polygonModControl.uvUnwrapCtrl.cbxCylinder.Checked == true)
                         {
-                            // For the cylinder, the vertex is moved into the mapping object's
-                            // local frame and X and Z are zeroed, which leaves the nearest point
-                            // on its local Y axis. That point is moved back to world space, so the
-                            // ray runs straight out from the axis.
-                            Vector3 orignalPosition = vertex.ComputeWorldPosition();
-                            orignalPosition = Vector3.TransformCoordinate(orignalPosition, matrix2);
-                            orignalPosition.X = 0.0f;
-                            orignalPosition.Z = 0.0f;
-                            orignalPosition = Vector3.TransformCoordinate(orignalPosition, matrix);
-                            rayDirection = vertex.ComputeWorldPosition() - orignalPosition;
+                            // For the cylinder, X and Z are zeroed, which leaves the nearest point
+                            // on its local Y axis, so the ray runs straight out from the axis.
+                            rayStart = new Vector3(0.0f, localPosition.Y, 0.0f);
                         }
                         else
                             throw new Exception();
+                        Vector3 rayDirection = localPosition - rayStart;
 
                         // A vertex lying at the centre or on the axis gives a zero vector, which
                         // Normalize cannot make unit length. That ray is zeroed and the vertex
@@ -932,7 +929,6 @@ namespace LanlaNor.AnimationDesign
 
                         if (rayDirection != Vector3.Zero)
                         {
-                            Vector3 rayStart = vertex.ComputeWorldPosition();
                             Vector3 originalRayDirection = rayDirection;
                             Component cComponent = (Component)mappingCharacter.components[0];
                             // The first pass tests the mapping object's polygons at scale 1. If
@@ -954,6 +950,15 @@ namespace LanlaNor.AnimationDesign
                                         ref closestPolyDistance, out closestVertexArrayIndex, out closestEdgeArrayIndex, out newU, out newV,
                                         out hitPosition) == true)
                                     {
+                                        // newU, newV weigh the hit triangle's corners 1 and 2; the
+                                        // mapping object's UVs there, so weighted, give the hit's UV.
+                                        int i0, i1, i2;
+                                        Util.GetPolyTriangle(cComponent, poly.polyIndexInArray, closestVertexArrayIndex, out i0, out i1, out i2);
+                                        Vector2 hitUV = (1.0f - newU - newV) * GetMappingUV(cComponent, i0, poly) + newU * GetMappingUV(cComponent, i1, poly) +
+                                            newV * GetMappingUV(cComponent, i2, poly);
+                                        newU = hitUV.X;
+                                        newV = hitUV.Y;
+
                                         // A non-finite hit UV is ignored. The vertex is still
                                         // attached with the previous u, v value.
                                         if (float.IsNaN(newU) == false && float.IsInfinity(newU) == false && float.IsNaN(newV) == false &&
@@ -980,6 +985,13 @@ namespace LanlaNor.AnimationDesign
                         BuildPolyAttachingGroup(vertex, polysToUse, u, v);
                 }
             }
+        }
+
+        //---------------------------------------------------------------------------------------------------
+        private static Vector2 GetMappingUV(Component c, int vertexIndex, Polygon poly)
+        {
+            BaseVertex vertex = c.ar_Vertexs[vertexIndex];
+            return BaseVertex.GetUVValue(vertex, Util.GetAttachingGroupIndexOfPoly(vertex, poly));
         }
 
         //---------------------------------------------------------------------------------------------------

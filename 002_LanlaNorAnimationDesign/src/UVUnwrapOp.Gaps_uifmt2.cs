@@ -147,8 +147,9 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Gives the selected polygons of the current component their own UV group. With
-        /// planarMapping they are mapped flat along their average facing into the 0..1 square;
-        /// without it they keep their UVs and are only split from the unselected polygons.
+        /// planarMapping they are mapped flat along the picked axis or their average facing into
+        /// the 0..1 square; without it they keep their UVs and are only split from the unselected
+        /// polygons.
         /// </summary>
         private bool MakeTextureGroup(string textureGroupName, bool planarMapping)
         {
@@ -188,13 +189,22 @@ namespace LanlaNor.AnimationDesign
                 float minU = 0f, minV = 0f, size = 1f;
                 if (planarMapping)
                 {
-                    Vector3 normal = Vector3.Zero;
-                    foreach (Polygon poly in selectedPolys)
+                    // The axis picked under Planar Options (X, Y or Z), else the average facing.
+                    UVUnwrapCtrl ctrl = this.modelDesigner.mainForm.polygonModControl.uvUnwrapCtrl;
+                    Vector3 normal = ctrl.xfacingMapping ? Vector3.UnitX : ctrl.yfacingMapping ? Vector3.UnitY : ctrl.zfacingMapping ? Vector3.UnitZ : Vector3.Zero;
+                    if (normal == Vector3.Zero)
                     {
-                        ArrayList pts = new ArrayList();
-                        foreach (Vertex vertex in poly.GetVertexArray())
-                            pts.Add(vertex.ComputeWorldPosition());
-                        normal += BasePolygon.GetAverageNormalOfPoints(pts);
+                        foreach (Polygon poly in selectedPolys)
+                        {
+                            ArrayList pts = new ArrayList();
+                            foreach (Vertex vertex in poly.GetVertexArray())
+                                pts.Add(vertex.ComputeWorldPosition());
+                            normal += BasePolygon.GetAverageNormalOfPoints(pts);
+                        }
+                        // Facings that cancel out (a closed selection such as a whole box) leave
+                        // no average; the map then projects along Z.
+                        if (normal.Length() < 0.001f * selectedPolys.Count)
+                            normal = Vector3.UnitZ;
                     }
                     normal.Normalize();
                     Vector3 up = Math.Abs(normal.Y) < 0.99f ? Vector3.UnitY : Vector3.UnitZ;

@@ -85,7 +85,7 @@ namespace LanlaNor.AnimationDesign
         /// The three component vertex indices of triangle f of a polygon: its triFaces when
         /// present, else the fan from corner vertexOffset.
         /// </summary>
-        static void GetPolyTriangle(BaseComponent c, int polyIndex, int f, out int i0, out int i1, out int i2)
+        internal static void GetPolyTriangle(BaseComponent c, int polyIndex, int f, out int i0, out int i1, out int i2)
         {
             int n = c.ar_PolyVertexInfos[polyIndex].numVertexs_XXX;
             TriFace[] tris = c.ar_PolyVertexInfos[polyIndex].triFaces;

@@ -204,5 +204,58 @@ namespace LanlaNor.Tests
                 md.CurrentOperation = null;
             }
         }
+
+        /// <summary>Presses a button of the UV Map panel as shown (its twin) by the space key.</summary>
+        void Press(string button)
+        {
+            UVUnwrapCtrl ctrl = DesignerFixture.Field<PolygonModControl>(d.form, "polygonModControl").uvUnwrapCtrl;
+            Control twin = (Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[DesignerFixture.Field<CheckBox>(ctrl, button)];
+            StartInputTests.Key(twin, "OnKeyDown", Keys.Space);
+            StartInputTests.Key(twin, "OnKeyUp", Keys.Space);
+        }
+
+        /// <summary>The area the UVs of a polygon enclose.</summary>
+        static float Area(Vector2[] uvs)
+        {
+            float twice = 0f;
+            for (int i = 0, j = uvs.Length - 1; i < uvs.Length; j = i++)
+                twice += uvs[j].X * uvs[i].Y - uvs[i].X * uvs[j].Y;
+            return Math.Abs(twice) / 2f;
+        }
+
+        /// <summary>
+        /// UV Map panel, a box with all faces selected: Planar Map's Apply (Ave Normal, whose
+        /// facings cancel out on a closed box) projects along Z, so the front and back faces cover
+        /// the square and the four others lie edge on; Box Map's Apply then maps each corner from
+        /// the box-shaped mapping object, so every face spans an area again.
+        /// </summary>
+        [Fact]
+        public void PlanarAndBoxMapApplyGiveTheSelectedFacesUVsAcrossTheFace()
+        {
+            ModelDesigner md = d.md;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
+            Component box = (Component)md.CharacterCurrent.components[0];
+            md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
+            foreach (Polygon p in box.ar_Polys) p.selected = true;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuPolygonUVMap").PerformClick();
+            Application.DoEvents();
+            try
+            {
+                Press("cbxPlanar");
+                Press("cbxPlanarMap");
+                float[] areas = Array.ConvertAll(PolygonUVs(box), Area);
+                Assert.Equal(2, Array.FindAll(areas, a => Math.Abs(a - 1f) < 1e-3f).Length);
+                Assert.Equal(4, Array.FindAll(areas, a => a < 1e-3f).Length);
+
+                Press("cbxBox");
+                Press("cbxApplyBox");
+                foreach (Vector2[] uvs in PolygonUVs(box))
+                    Assert.True(Area(uvs) > 0.25f, string.Join(" ", uvs));
+            }
+            finally
+            {
+                md.CurrentOperation = null;
+            }
+        }
     }
 }
