@@ -11,6 +11,9 @@ namespace LanlaNor.AnimationDesign
             base.Begin();
             this.uvUnwrapForm = new UVUnwrapFormDerived(this);
             this.uvUnwrapForm.SetMeshObject(this.modelDesigner.characterCurrent);
+            // While the tool is on, the pelt flags mark the mesh's UV seams (unfold groups and seam
+            // edits read them), as every seam change of the tool keeps them.
+            this.UnifyEdgeUVSeamPeltFlags();
             this.ShowUVWrapForm();
         }
 

@@ -257,5 +257,38 @@ namespace LanlaNor.Tests
                 md.CurrentOperation = null;
             }
         }
+        /// <summary>
+        /// In the UV window of a new box (six face islands, all UV vertices selected), Extra Tools >
+        /// Unfold unfolds each face island (through xatlas) and lays them out apart in the square,
+        /// with no message.
+        /// </summary>
+        [Fact]
+        public void UnfoldMenuUnfoldsTheBoxFaceIslandsApartIntoTheSquare()
+        {
+            ModelDesigner md = d.md;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
+            Component box = (Component)md.CharacterCurrent.components[0];
+            md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
+            foreach (Polygon p in box.ar_Polys) p.selected = true;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuPolygonUVMap").PerformClick();
+            Application.DoEvents();
+            UVUnwrapForm uv = (UVUnwrapForm)Field(md.uvUnwrapOp, "uvUnwrapForm");
+            try
+            {
+                Invoke(uv, "SelectVertex", new Rectangle(-10000, -10000, 20000, 20000), false, false, false, false, false);
+                ToolStripMenuItem tools = Item(((MenuStrip)Field(uv, "menuStrip1")).Items, "Extra Tools");
+                tools.PerformClick();
+                using (Modal modal = new Modal(DialogResult.OK))
+                {
+                    Item(tools.DropDownItems, "Unfold      J").PerformClick();
+                    Assert.Empty(modal.messages);
+                }
+                AssertLaidOutWithoutOverlap(box);
+            }
+            finally
+            {
+                md.CurrentOperation = null;
+            }
+        }
     }
 }
