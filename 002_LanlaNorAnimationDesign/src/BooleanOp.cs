@@ -903,7 +903,7 @@ namespace LanlaNor.AnimationDesign
 			{
 				// Add runs even when one part has no polygons; the other modes need polygons on
 				// both A and B.
-				if(this.add || (booleanComponentA.totalNumPolys > 0 && booleanComponent != null && booleanComponent.totalNumPolys > 0))
+				if(addIn || (booleanComponentA.totalNumPolys > 0 && booleanComponent != null && booleanComponent.totalNumPolys > 0))
 				{
 					// Do boolean
 					this.renderingPoints.Clear();
