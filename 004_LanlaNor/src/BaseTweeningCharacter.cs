@@ -256,42 +256,8 @@ namespace LanlaNor
 		protected override void CreateAnimation( string file )
 		{
 			Mesh mesh;
-			SlimDX.DataStream stream;
 			ExtendedMaterial[] materials;
-
-			if ( this.xFileStream == null && file != null && File.Exists( file ) )
-			{
-				this.xFileBytes = File.ReadAllBytes( file );
-			}
-			this.CreateAnimationSingleMesh( file, true, out mesh, out stream, out materials );
-			if ( this.xFileStream != null )
-			{
-				this.xFileStream.Close();
-				this.xFileStream = null;
-			}
-
-			this.frameRoot = new FrameDerived();
-			this.frameRoot.Name = FrameRootDefaultName;
-			this.frameRoot.character = this;
-			this.frameRoot.TransformationMatrix = Matrix.Identity;
-			this.frameRoot.TransformMatrixPrev = Matrix.Identity;
-			MeshContainerDerived meshContainer = new MeshContainerDerived();
-			meshContainer.character = this;
-			meshContainer.frame = this.frameRoot;
-			meshContainer.MeshData = new MeshData( mesh );
-			this.frameRoot.MeshContainer = meshContainer;
-			this.frameRoot.hasMesh = true;
-
-			for ( int i = 0; i < materials.Length; i++ )
-			{
-				// Ambient follows diffuse, as for the other mesh characters.
-				Material mat = materials[i].MaterialD3D;
-				mat.Ambient = mat.Diffuse;
-				materials[i].MaterialD3D = mat;
-			}
-			meshContainer.SetMaterials( materials );
-			meshContainer.SetOriginalMaterial( materials );
-			meshContainer.SetTextures( new Texture[materials.Length] );
+			this.CreateSingleMeshBody( file, out mesh, out materials );
 
 			// A morph object from the library has its targets read already (AnimationStorer's
 			// CreateCharacterTweenMeshes); a new one starts with its body as the only target.

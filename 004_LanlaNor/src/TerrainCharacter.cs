@@ -54,42 +54,8 @@ namespace LanlaNor
         protected override void CreateAnimation(string file)
         {
             SlimDX.Direct3D9.Mesh mesh;
-            SlimDX.DataStream stream;
             SlimDX.Direct3D9.ExtendedMaterial[] materials;
-
-            if (this.xFileStream == null && file != null && System.IO.File.Exists(file))
-            {
-                this.xFileBytes = System.IO.File.ReadAllBytes(file);
-            }
-            this.CreateAnimationSingleMesh(file, true, out mesh, out stream, out materials);
-            if (this.xFileStream != null)
-            {
-                this.xFileStream.Close();
-                this.xFileStream = null;
-            }
-
-            this.frameRoot = new FrameDerived();
-            this.frameRoot.Name = FrameRootDefaultName;
-            this.frameRoot.character = this;
-            this.frameRoot.TransformationMatrix = Matrix.Identity;
-            this.frameRoot.TransformMatrixPrev = Matrix.Identity;
-            MeshContainerDerived meshContainer = new MeshContainerDerived();
-            meshContainer.character = this;
-            meshContainer.frame = this.frameRoot;
-            meshContainer.MeshData = new MeshData(mesh);
-            this.frameRoot.MeshContainer = meshContainer;
-            this.frameRoot.hasMesh = mesh != null;
-
-            for (int i = 0; i < materials.Length; i++)
-            {
-                // Ambient follows diffuse, as for the other mesh characters.
-                SlimDX.Direct3D9.Material mat = materials[i].MaterialD3D;
-                mat.Ambient = mat.Diffuse;
-                materials[i].MaterialD3D = mat;
-            }
-            meshContainer.SetMaterials(materials);
-            meshContainer.SetOriginalMaterial(materials);
-            meshContainer.SetTextures(new Texture[materials.Length]);
+            this.CreateSingleMeshBody(file, out mesh, out materials);
 
             this.numVertices = mesh != null ? mesh.VertexCount : 0;
             this.numFaces = mesh != null ? mesh.FaceCount : 0;
