@@ -332,7 +332,9 @@ namespace LanlaNor.AnimationDesign
             }
             if (sender == mainForm.mnuModelingClearSelection)
             {
-                ClearSelection();
+                // In object mode the objects are what is selected.
+                ClearSelection(currentObjectMode == ObjectMode.body);
+                graphicWindow.UpdateAllViews();
                 return;
             }
             if (sender == mainForm.mnuInverseSelection)

@@ -562,6 +562,102 @@ namespace LanlaNor.AnimationDesign
             }
 
             #endregion
+
+            #region retopo reference list
+
+            /// <summary>
+            /// Lists the retopo reference objects on the Retopo page (objects no longer in the scene
+            /// leave the references first) and redraws; the retopo hit test reads the same list.
+            /// </summary>
+            protected override void RefreshRetopo()
+            {
+                ArrayList gone = new ArrayList();
+                ArrayList all = this.modelDesigner.AllCharacters;
+                foreach (CharacterHolder ch in this.retopoReferenceObjects)
+                {
+                    if (!all.Contains(ch))
+                    {
+                        gone.Add(ch);
+                    }
+                }
+                if (gone.Count > 0)
+                {
+                    this.RemoveRetopoRefernceObjects(gone);
+                    return;
+                }
+                this.listViewRetopoRef.BeginUpdate();
+                this.listViewRetopoRef.Items.Clear();
+                foreach (CharacterHolder ch in this.retopoReferenceObjects)
+                {
+                    ListViewItem item = new ListViewItem(ch.name);
+                    item.Tag = ch;
+                    this.listViewRetopoRef.Items.Add(item);
+                }
+                this.listViewRetopoRef.EndUpdate();
+                this.modelDesigner.graphicWindow.UpdateAllViews();
+            }
+
+            protected override void AddFromSceneSelectionRetopo()
+            {
+                this.AddRetopoRefernceObjects(this.modelDesigner.AllSelectedCharacters);
+            }
+
+            protected override void RemoveBySceneSelectionRetopo()
+            {
+                this.RemoveRetopoRefernceObjects(this.modelDesigner.AllSelectedCharacters);
+            }
+
+            /// <summary>Remove: the objects picked in the reference list.</summary>
+            protected override void RemoveRetopo()
+            {
+                ArrayList picked = new ArrayList();
+                foreach (ListViewItem item in this.listViewRetopoRef.SelectedItems)
+                {
+                    picked.Add(item.Tag);
+                }
+                this.RemoveRetopoRefernceObjects(picked);
+            }
+
+            protected override void ClearRetopo()
+            {
+                this.RemoveRetopoRefernceObjects(new ArrayList(this.retopoReferenceObjects));
+            }
+
+            /// <summary>The tree menu's items work on the objects of the node it was opened on.</summary>
+            protected override void AddToRetopoReferenceList()
+            {
+                if (this.menuNode != null)
+                {
+                    this.AddRetopoRefernceObjects(NodeObjects(this.menuNode));
+                }
+            }
+
+            protected override void RemoveFromRetopoReferenceList()
+            {
+                if (this.menuNode != null)
+                {
+                    this.RemoveRetopoRefernceObjects(NodeObjects(this.menuNode));
+                }
+            }
+
+            protected override void addToRetopReferenceListToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                this.AddRetopoRefernceObjects(this.ListSelection());
+            }
+
+            protected override void removeFromRetopoReferenceListToolStripMenuItem_Click(object sender, EventArgs e)
+            {
+                this.RemoveRetopoRefernceObjects(this.ListSelection());
+            }
+
+            /// <summary>The Retopo page's check box holds the mode; the Options menu item and the toolbar button show it.</summary>
+            protected override void SetRetopMode(bool enabled)
+            {
+                this.modelDesigner.mainForm.mnuRetopoModeEnabled.Checked = enabled;
+                this.modelDesigner.mainForm.barCbxRetopoEnabled.Checked = enabled;
+            }
+
+            #endregion
         }
     }
 }

@@ -310,8 +310,10 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Makes the polygon through the creation points, in the mesh of the first picked vertex
-        /// (else the current object's first mesh).
+        /// Makes the polygon through the creation points, in the mesh of the first picked vertex,
+        /// else the current object's first mesh while it is selected, else (as the retopo drawing
+        /// does when no mesh is selected, so the unselected reference stays untouched) in a new
+        /// empty mesh object.
         /// </summary>
         private void CreatePolygon(bool canOptimizeRetopoFaceWinding)
         {
@@ -324,9 +326,15 @@ namespace LanlaNor.AnimationDesign
                     break;
                 }
             }
-            if (cmp == null && modelDesigner.characterCurrent != null && modelDesigner.characterCurrent.isMeshObject && modelDesigner.characterCurrent.components.Count > 0)
+            if (cmp == null && modelDesigner.characterCurrent != null && modelDesigner.characterCurrent.isMeshObject && modelDesigner.characterCurrent.Selected && modelDesigner.characterCurrent.components.Count > 0)
             {
                 cmp = (Component)modelDesigner.characterCurrent.components[0];
+            }
+            if (cmp == null && selectedVertices.Count > 2)
+            {
+                CharacterHolder newCharacter = CharacterHolder.CreateEmptyMeshCharacter(modelDesigner, false);
+                modelDesigner.CharacterCurrent = newCharacter;
+                cmp = (Component)newCharacter.components[0];
             }
             if (cmp == null || selectedVertices.Count < 3 || runThroughEdges.Count != selectedVertices.Count)
             {

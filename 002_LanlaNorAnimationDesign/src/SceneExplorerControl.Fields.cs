@@ -24,7 +24,7 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.Panel panel3;
         private System.Windows.Forms.Panel panel2;
         private System.Windows.Forms.PictureBox ctrlScaleRetopoOffset;
-        private System.Windows.Forms.ListView listViewRetopoRef;
+        protected System.Windows.Forms.ListView listViewRetopoRef;
         private System.Windows.Forms.PictureBox ctrlScaleRetopoDebugOffset;
         private System.Windows.Forms.NumericUpDown nudRetopoZOffset;
         private System.Windows.Forms.Panel panel01;

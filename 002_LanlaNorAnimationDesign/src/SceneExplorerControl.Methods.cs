@@ -65,7 +65,8 @@ namespace LanlaNor.AnimationDesign
         /// <summary>The object the morph tweak copies vertex positions from.</summary>
         public CharacterHolder targetMorph;
 
-        // Adds the objects that are not yet retopo references and lets each rebuild for its new state.
+        // Adds the objects that are not yet retopo references and lets each rebuild for its new state;
+        // the Retopo page's list then shows them.
         public void AddRetopoRefernceObjects(ArrayList characters)
         {
             foreach (CharacterHolder ch in characters)
@@ -77,6 +78,7 @@ namespace LanlaNor.AnimationDesign
                     ch.RefereshOnReferenceStateChanged();
                 }
             }
+            this.RefreshRetopo();
         }
 
         public void RemoveRetopoRefernceObjects(ArrayList characters)
@@ -90,6 +92,7 @@ namespace LanlaNor.AnimationDesign
                     ch.RefereshOnReferenceStateChanged();
                 }
             }
+            this.RefreshRetopo();
         }
 
         // Every distinct group used by the vertices (kind 0), edges (1) or polygons (2) of the object.

@@ -321,5 +321,53 @@ namespace LanlaNor.Tests
             foreach (string file in new[] { "box.obj", "box.obj", "box.dae", "box.dae" }) Click("mnuImportScene", DialogResult.OK, File_(file));
             Assert.Equal(5, Objects().Select(o => o.name).Distinct().Count());
         }
+
+        /// <summary>
+        /// The Retopo tab's Add from Scene Selection makes the box a retopo reference; with the box
+        /// unselected (Selection > Clear Selection) and Retopo Mode on (Options menu, ticked), Create >
+        /// Retopo's clicks in the top view put points on its top face and a click on the first point
+        /// makes the polygon, in a new object.
+        /// </summary>
+        [Fact]
+        public void RetopoReferenceFromTheRetopoTabTakesThePolygonCreateClicks()
+        {
+            Click("mnuCreateBox");
+            CharacterHolder box = Objects().Single();
+            Click("mnuSelectAll");
+            Explorer<TabControl>("tabControl1").SelectedTab = Explorer<TabPage>("tabPageRetopo");
+            Control add = (Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[Explorer<Button>("btnAddFromSceneSelectionRetopo")];   // the button as shown
+            StartInputTests.Key(add, "OnKeyDown", Keys.Space);
+            StartInputTests.Key(add, "OnKeyUp", Keys.Space);
+            Assert.Equal(new[] { box.name }, Explorer<ListView>("listViewRetopoRef").Items.Cast<ListViewItem>().Select(i => i.Text));
+            Click("mnuTopView");
+            Click("mnuModelingClearSelection");   // in object mode: the hit test leaves selected references out
+            Assert.False(box.Selected);
+            Click("mnuRetopoModeEnabled");
+            MenuItem retopoMode = DesignerFixture.Field<MenuItem>(f.form, "mnuRetopoModeEnabled");
+            Assert.True(Explorer<CheckBox>("cbxRetopoModeEnabled").Checked && retopoMode.Checked);
+            Click("mnuRetopo");
+            AbstractGraphicWindow.PresentTarget view = f.form.graphicWindow.selectedPresentTarget;
+            Action<string, MouseButtons, Vector2> mouse = (name, b, q) => ModelingCommandTests.Mouse(view.renderTarget, name, b, q.X, q.Y);
+            try
+            {
+                foreach (Vector3 corner in new[] { new Vector3(-25, 50, -25), new Vector3(25, 50, -25), new Vector3(25, 50, 25), new Vector3(-25, 50, 25), new Vector3(-25, 50, -25) })
+                {
+                    Vector2 p = view.cursorClerk.GetScreenPtFromWorldSpacePt(corner);
+                    mouse("OnMouseMove", MouseButtons.None, p);
+                    mouse("OnMouseDown", MouseButtons.Left, p);
+                    mouse("OnMouseUp", MouseButtons.Left, p);
+                }
+            }
+            finally
+            {
+                f.md.CloseCurrentOperation();
+                Click("mnuRetopoModeEnabled");
+            }
+            Assert.False(Explorer<CheckBox>("cbxRetopoModeEnabled").Checked || retopoMode.Checked);
+            Assert.Equal(6, ((Component)box.components[0]).totalNumPolys);
+            Component quad = (Component)Objects().Single(o => o != box).components[0];
+            Assert.Equal(1, quad.totalNumPolys);
+            Assert.All(quad.ar_Vertexs, v => Assert.Equal(50f, Meshes.Pos(v).Y, 2));
+        }
     }
 }
