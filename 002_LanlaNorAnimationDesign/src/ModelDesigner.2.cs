@@ -332,7 +332,8 @@ namespace LanlaNor.AnimationDesign
             }
             if (sender == mainForm.mnuModelingClearSelection)
             {
-                ClearSelection();
+                // in object mode the objects are the selection
+                ClearSelection(currentObjectMode == ObjectMode.body);
                 return;
             }
             if (sender == mainForm.mnuInverseSelection)

@@ -158,6 +158,9 @@ namespace LanlaNor.Tests
             ModelDesigner md = d.Md;
             d.Mnu("mnuSelectAll").PerformClick();
             Assert.True(box.Selected);
+            d.Mnu("mnuModelingClearSelection").PerformClick();
+            Assert.False(box.Selected);
+            d.Mnu("mnuSelectAll").PerformClick();
 
             md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
             d.Mnu("mnuSelectAll").PerformClick();
