@@ -597,9 +597,10 @@ namespace LanlaNor.AnimationDesign
             Matrix plane = dragStartPt != null ? dragMatrixIni : GetDragPlaneMatrix();
             Vector3 planePt = new Vector3(plane.M41, plane.M42, plane.M43);
             Vector3 normal = new Vector3(plane.M21, plane.M22, plane.M23);
-            if (dragStartPt != null && dragSecondPt != null)
+            if (dragStartPt != null && dragSecondPt != null && dragThirdPt != null)
             {
-                // Beyond the base, the point moves on the plane through the base that faces the eye.
+                // Beyond the base (its second point is still found on the base plane), the point
+                // moves on the plane through the base that faces the eye.
                 Vector3 toEye = graphicWindow.selectedPresentTarget.vEyePt - dragSecondPt.v;
                 normal = My3DUtil.NormalizeVector3(toEye - normal * Vector3.Dot(toEye, normal));
                 planePt = dragSecondPt.v;

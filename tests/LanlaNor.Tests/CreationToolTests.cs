@@ -95,6 +95,9 @@ namespace LanlaNor.Tests
                 ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 60, p.Y + 40);
                 Assert.Equal(count + 1, f.md.AllCharacters.Count);
                 Component c = (Component)f.md.CharacterCurrent.components[0];
+                // the base spans the whole drag: a corner lies under the release point
+                Vector2 end = new Vector2(p.X + 60, p.Y + 40);
+                Assert.Contains(c.ar_Vertexs, v => (f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(BaseVertex.ComputeWorldPosition(v)) - end).Length() < 2);
                 TextBox height = panel.nTxtPairHeight.ntxt.txt;
                 height.Focus();
                 height.Text = "150";
