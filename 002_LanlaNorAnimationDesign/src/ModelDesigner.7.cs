@@ -554,7 +554,7 @@ namespace LanlaNor.AnimationDesign {
 				mainForm.Cursor = oldCursor;
 				graphicWindow.UpdateAllViews();
 			}
-			graphicWindow.SetLastShortcutOperation("Edge Shortcut Tools", "Select Hard Edges");
+			graphicWindow.SetLastShortcutOperation("Edge Shortcut Tools", "Select Uncreased Hard Edges");
 		}
 		private void SelectFlipEdges() {
 			if(UIProcessBlocked) {
@@ -677,7 +677,7 @@ namespace LanlaNor.AnimationDesign {
 				mainForm.Cursor = oldCursor;
 				graphicWindow.UpdateAllViews();
 			}
-			graphicWindow.SetLastShortcutOperation("Edge Shortcut Tools", "Select Hard Edges");
+			graphicWindow.SetLastShortcutOperation("Edge Shortcut Tools", "Select Flip Edges");
 		}
 
 

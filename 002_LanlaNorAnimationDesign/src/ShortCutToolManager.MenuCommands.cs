@@ -104,7 +104,8 @@ namespace LanlaNor.AnimationDesign
                     f.mnuEdgesInSelectedVertices, "Select Edges In Selected Vertices", f.mnuEdgesBySelectedVertices, "Select Edges By Selected Vertices",
                     f.mnuSelectRingEdges, "Select Ring Edges", f.mnuEdgeRingGrowMainNew, "Grow Ring Selection",
                     f.mnuShrinkRingSelection, "Shrink Ring Selection", f.mnuShrinkLoopSelection, "Shrink Loop Selection",
-                    f.mnuSelectEdgesInEmptyFaces, "Select Edges In Empty Faces", f.mnuSelectSlashEdges, "Select Slash Edges");
+                    f.mnuSelectEdgesInEmptyFaces, "Select Edges In Empty Faces", f.mnuSelectSlashEdges, "Select Slash Edges",
+                    f.mnuSelectHardEdgesNotSudCreased, "Select Uncreased Hard Edges", f.mnuSelectFlipEdges, "Select Flip Edges");
                 AddGroupMenuOps(vertexToolGroupName, shortCutVertexTools,
                     f.mnuSetEdgeFirstVertex, "Set Edge First Vertex", f.mnuInverseSelection, "Inverse Selection",
                     f.mnuAll2EdgeVertices, "Select All 2-Edge Vertices", f.mnuClosed2EdgeVertices, "Select Closed 2-Edge Vertices",

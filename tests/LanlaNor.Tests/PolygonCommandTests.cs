@@ -282,6 +282,23 @@ namespace LanlaNor.Tests
             Assert.True(facingOf(-50f) > 0f);
         }
 
+        /// <summary>Selection > Flip Edges picks the border of a flipped face; Edit > Repeat Last Command picks it again, not the hard edges.</summary>
+        [Fact]
+        public void RepeatLastCommandRunsSelectFlipEdgesAgain()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuFlipPolygonFacing");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            Func<BaseEdge[]> selected = () => Array.FindAll(Current.ar_Edges, e => e != null && e.selected);
+            Click("mnuSelectFlipEdges");
+            Assert.Equal(4, selected().Length);
+            SelectEdges(Current, (a, b) => false);
+            Click("mnuRepeatLastCommand");
+            Assert.Equal(4, selected().Length);
+            Assert.True(Array.TrueForAll(selected(), e => Meshes.Pos(BaseEdge.GetVertA(e)).Y == 50f && Meshes.Pos(BaseEdge.GetVertB(e)).Y == 50f));
+        }
+
         /// <summary>A left drag upward in the viewport with the extrude tool open extrudes the selected face, as one undo step.</summary>
         [Fact]
         public void ExtrudeToolViewportDragPullsTheFaceAsOneUndoStep()
