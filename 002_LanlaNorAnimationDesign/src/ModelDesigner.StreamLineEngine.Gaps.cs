@@ -358,7 +358,7 @@ namespace LanlaNor.AnimationDesign
             public void ActivateEdgeSStreamLineTool() { ActivateTool("EdgeS"); }
             public void ActivateEdgeDStreamLineTool() { ActivateTool("EdgeD"); }
             public void ActivateEdgeGStreamLineTool() { ActivateTool("EdgeG"); }
-            public void ActivateEdgeHStreamLineTool() { ActivateTool("EdgeH"); }
+            public void ActivateEdgeHStreamLineTool() { modelDesigner.mainForm.mnuSelectRingEdges.PerformClick(); }
             public void ActivatePolygonSStreamLineTool() { ActivateTool("PolygonS"); }
             public void ActivatePolygonDStreamLineTool() { ActivateTool("PolygonD"); }
             public void ActivatePolygonGStreamLineTool() { ActivateTool("PolygonG"); }

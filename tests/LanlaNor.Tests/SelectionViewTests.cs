@@ -281,6 +281,21 @@ namespace LanlaNor.Tests
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
+        /// <summary>The edge panel's StreamLine Ring Select button selects the ring of the selected edge, as Selection > Ring Edges does.</summary>
+        [Fact]
+        public void StreamLineRingSelectButtonSelectsTheRingOfTheSelectedEdge()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            Mesh(box).MergeEdgeSelection(new System.Collections.ArrayList(Mesh(box).ar_Edges.Cast<Edge>().Where(e =>
+                Meshes.Pos(BaseEdge.GetVertA(e)).Y == 50f && Meshes.Pos(BaseEdge.GetVertB(e)).Y == 50f && Meshes.Pos(BaseEdge.GetVertA(e)).Z == 50f && Meshes.Pos(BaseEdge.GetVertB(e)).Z == 50f).ToArray()), ModelDesigner.SelectionOperator.replace);
+            Press("edgeModControl", "cbxStrHTools");
+            Edge[] ring = Mesh(box).ar_Edges.Cast<Edge>().Where(e => e.selected).ToArray();
+            Assert.Equal(4, ring.Length);
+            Assert.True(ring.All(e => Meshes.Pos(BaseEdge.GetVertA(e)).X != Meshes.Pos(BaseEdge.GetVertB(e)).X));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
         [Fact]
         public void VertexPanelSelectMenuPicksThePolygonsInTheSelectedVertices()
         {
