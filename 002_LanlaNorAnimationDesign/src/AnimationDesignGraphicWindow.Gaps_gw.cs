@@ -831,6 +831,12 @@ namespace LanlaNor.AnimationDesign
             return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\UserButtonToolSettings.xml";
         }
 
+        /// <summary>The user's composite tools.</summary>
+        public static string GetCompositeToolSettingsFileName()
+        {
+            return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\CompositeToolSettings.xml";
+        }
+
         #endregion
 
         #region applying and saving the user settings
@@ -848,13 +854,14 @@ namespace LanlaNor.AnimationDesign
             this.UpdateAllViews();
         }
 
-        /// <summary>Saves every user setting file: preferences, hotkeys, radial menus, user tool windows, the custom settings, tool texts, hot tools lists and the material library.</summary>
+        /// <summary>Saves every user setting file: preferences, hotkeys, radial menus, composite tools, user tool windows, the custom settings, tool texts, hot tools lists and the material library.</summary>
         public void SaveSettings()
         {
             SavePreferenceSettings();
             SaveUserButtonToolSettings();
             SaveHotKeySettings();
             SaveRadialMenuSettings();
+            modelDesigner.SaveCompositeToolSettings();
             SaveCustomSettingsXml();
             SaveCustomToolText();
             SaveHotToolsListSettings();

@@ -675,6 +675,7 @@ namespace LanlaNor.AnimationDesign
             RetrieveCustomSettingsXml();
             // Runs after RetrieveCustomSettingsXml, which supplies designModeIndex.
             SetDesignMode((DesignMode)this.designModeIndex);
+            modelDesigner.ApplyCompositeToolSettings();
             modelDesigner.InitializeCompositeTools();
             // The stream-line tool settings are read before the radial menu is built and applied
             // again after it, because the radial menu setup resets what they touch.

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Data;
+using System.IO;
 using LanlaNor;
 
 namespace LanlaNor.AnimationDesign
@@ -206,6 +208,55 @@ namespace LanlaNor.AnimationDesign
                 if (op.conditionOp2ToolName != null)
                 {
                     op.conditionOp2 = FindShortCutTool(op.conditionOp2GroupName, op.conditionOp2ToolName);
+                }
+            }
+        }
+
+        /// <summary>Writes the composite tools to the user's composite tool settings file, which ApplyCompositeToolSettings reads at the start.</summary>
+        public void SaveCompositeToolSettings()
+        {
+            try
+            {
+                using (UserToolWindowControl exporter = new UserToolWindowControl())
+                using (DataSet ds = new DataSet())
+                {
+                    exporter.graphicWindow = graphicWindow;
+                    UserToolWindowControl.ExportCompositeTools(ds, this.shortCutToolManager.compositeOps, exporter);
+                    using (FileStream fs = File.Create(AnimationDesignGraphicWindow.GetCompositeToolSettingsFileName())) ds.WriteXml(fs, XmlWriteMode.WriteSchema);
+                }
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    System.Windows.Forms.MessageBox.Show(e.ToString());
+                }
+            }
+        }
+
+        /// <summary>Adds the composite tools of the user's composite tool settings file (at the start, before their hotkeys, menus and buttons are applied).</summary>
+        public void ApplyCompositeToolSettings()
+        {
+            try
+            {
+                string file = AnimationDesignGraphicWindow.GetCompositeToolSettingsFileName();
+                if (!File.Exists(file))
+                {
+                    return;
+                }
+                using (UserToolWindowControl importer = new UserToolWindowControl())
+                using (DataSet ds = new DataSet())
+                {
+                    importer.graphicWindow = graphicWindow;
+                    using (FileStream fs = File.OpenRead(file)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
+                    UserToolWindowControl.ImportCompositeTools(ds, new ArrayList(), new Hashtable(), importer);
+                }
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    System.Windows.Forms.MessageBox.Show(e.ToString());
                 }
             }
         }

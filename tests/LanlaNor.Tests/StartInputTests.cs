@@ -188,6 +188,26 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>A composite tool made with Composite Tools > Create New is there again after the designer is closed and started.</summary>
+        [Fact]
+        public void ACompositeToolMadeIsThereAfterTheNextStart()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Menu(form, "mnuCreateNewCompositeTool");
+                Designer.Close(form);
+
+                form = Designer.Start(keepUserSettings: true);
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Assert.Equal(new[] { "Composite Tool" }, md.shortCutToolManager.compositeOps.Cast<ShortCutOperation>().Select(t => t.toolName).ToArray());
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
         /// <summary>File > Save User Settings on a new home, the preference dialog never opened, writes the dialog's defaults, not 0.</summary>
         [Fact]
         public void AFirstSaveUserSettingsWritesThePreferenceDefaults()
