@@ -1277,7 +1277,10 @@ namespace LanlaNor.AnimationDesign
             return false;
         }
 
-        /// <summary>Checks the view type items of the viewport menu that match the selected view.</summary>
+        /// <summary>
+        /// Checks the view type items of the viewport menu that match the selected view, and lists
+        /// the scene's cameras under Cameras, the one the view looks through ticked.
+        /// </summary>
         public void UpdateViewportMenu()
         {
             AnimationDesignForm form = (AnimationDesignForm)this.mainForm;
@@ -1291,6 +1294,13 @@ namespace LanlaNor.AnimationDesign
             form.mnuTopView.Checked = viewType == ViewType.Top;
             form.mnuBottomView.Checked = viewType == ViewType.Bottom;
             form.mnuCamera.Checked = viewType == ViewType.Camera;
+            form.mnuCamera.MenuItems.Clear();
+            foreach (CharacterHolder ch in this.modelDesigner.cameraCharacters)
+            {
+                MenuItem mi = new MenuItem(ch.name, new EventHandler(form.OnViewportMenuItem_Click));
+                mi.Checked = ptv != null && ch.character != null && this.cameraTable[ptv.index] == ch.character;
+                form.mnuCamera.MenuItems.Add(mi);
+            }
         }
 
         #endregion

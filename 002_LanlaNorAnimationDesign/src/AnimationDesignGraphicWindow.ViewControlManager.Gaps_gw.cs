@@ -36,7 +36,7 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// A viewport context menu item: the view items of the View menu are handled as there;
-            /// the display items show or hide their part in the selected view, Align Along
+            /// a camera under Cameras is looked through; the display items show or hide their part in the selected view, Align Along
             /// Manipulator aligns it as the window's view commands do; any other item runs the
             /// shortcut command it is bound to (the first whose related menus hold it).
             /// </summary>
@@ -51,6 +51,11 @@ namespace LanlaNor.AnimationDesign
                 if (sender == form.mnu2DPanZoomEnabled)
                 {
                     Mnu2DPanZoomEnabled_Click(sender, null);
+                    return;
+                }
+                if (sender is System.Windows.Forms.MenuItem && ((System.Windows.Forms.MenuItem)sender).Parent == form.mnuCamera)
+                {
+                    graphicWindow.modelDesigner.ViewThroughCamera(((System.Windows.Forms.MenuItem)sender).Index);
                     return;
                 }
                 if (sender == form.mnuFrontView || sender == form.mnuBackView || sender == form.mnuLeftView || sender == form.mnuRightView ||

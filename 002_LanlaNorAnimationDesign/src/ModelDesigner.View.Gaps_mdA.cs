@@ -233,8 +233,13 @@ namespace LanlaNor.AnimationDesign
             {
                 if (((CharacterHolder)cameraCharacters[i]).character == attached) index = i;
             }
-            int next = index < 0 ? (step > 0 ? 0 : cameraCharacters.Count - 1) : (index + step + cameraCharacters.Count) % cameraCharacters.Count;
-            graphicWindow.cameraTable[prt] = ((CharacterHolder)cameraCharacters[next]).character;
+            ViewThroughCamera(index < 0 ? (step > 0 ? 0 : cameraCharacters.Count - 1) : (index + step + cameraCharacters.Count) % cameraCharacters.Count);
+        }
+
+        /// <summary>The selected viewport looks through the camera object at the index of cameraCharacters (Viewport > Cameras).</summary>
+        public void ViewThroughCamera(int index)
+        {
+            graphicWindow.cameraTable[graphicWindow.SelectedPresentTargetIndex] = ((CharacterHolder)cameraCharacters[index]).character;
             graphicWindow.SelectedPresentTarget.viewType = AbstractGraphicWindow.ViewType.Camera;
             graphicWindow.UpdateAllViews();
         }

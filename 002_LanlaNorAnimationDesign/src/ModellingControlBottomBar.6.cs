@@ -201,6 +201,7 @@ namespace LanlaNor.AnimationDesign
             private void tmi_Viewport_Click(object sender, EventArgs e)
             {
                 ((AnimationDesignGraphicWindow)mainForm.graphicWindow).UpdateViewportMenu();
+                PopulateCamerasMenu9();
             }
 
             private void DropDown_Closed(object sender, ToolStripDropDownClosedEventArgs e)

@@ -668,6 +668,26 @@ namespace LanlaNor.Tests
             d.Md.RemoveObject(new System.Collections.ArrayList { d.Md.CharacterCurrent });
         }
 
+        /// <summary>Viewport > Cameras lists the scene's cameras; a click on the second views through it, and it is then ticked.</summary>
+        [Fact]
+        public void ViewportCamerasListsTheCamerasAndViewsThroughTheClickedOne()
+        {
+            d.Mnu("mnuAddCamera").PerformClick();
+            CharacterHolder first = d.Md.CharacterCurrent;
+            d.Mnu("mnuAddCamera").PerformClick();
+            CharacterHolder second = d.Md.CharacterCurrent;
+            ToolStripMenuItem viewport = d.form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Viewport");
+            viewport.PerformClick();
+            ToolStripMenuItem cameras = viewport.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Cameras");
+            Assert.Equal(new[] { first.name, second.name }, cameras.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+            cameras.DropDownItems[1].PerformClick();
+            Assert.Same(second.character, d.Window.cameraTable[d.Window.SelectedPresentTargetIndex]);
+            viewport.PerformClick();
+            Assert.Equal(new[] { false, true }, cameras.DropDownItems.Cast<ToolStripMenuItem>().Select(i => i.Checked));
+            d.Mnu("mnuResetView").PerformClick();
+            d.Md.RemoveObject(new System.Collections.ArrayList { first, second });
+        }
+
         /// <summary>With Edge > Loop Insert's Auto grow, a click 30% along a top edge cuts the edge's ring there.</summary>
         [Fact]
         public void LoopInsertClickCutsTheRingWhereTheEdgeIsClicked()
