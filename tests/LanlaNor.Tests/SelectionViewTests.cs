@@ -672,6 +672,8 @@ namespace LanlaNor.Tests
         [Fact]
         public void ViewportCamerasListsTheCamerasAndViewsThroughTheClickedOne()
         {
+            CharacterHolder current = d.Md.CharacterCurrent;
+            d.Mnu("mnuFrontView").PerformClick();
             d.Mnu("mnuAddCamera").PerformClick();
             CharacterHolder first = d.Md.CharacterCurrent;
             d.Mnu("mnuAddCamera").PerformClick();
@@ -684,8 +686,9 @@ namespace LanlaNor.Tests
             Assert.Same(second.character, d.Window.cameraTable[d.Window.SelectedPresentTargetIndex]);
             viewport.PerformClick();
             Assert.Equal(new[] { false, true }, cameras.DropDownItems.Cast<ToolStripMenuItem>().Select(i => i.Checked));
-            d.Mnu("mnuResetView").PerformClick();
+            d.Mnu("mnuFrontView").PerformClick();
             d.Md.RemoveObject(new System.Collections.ArrayList { first, second });
+            d.Md.CharacterCurrent = current;
         }
 
         /// <summary>With Edge > Loop Insert's Auto grow, a click 30% along a top edge cuts the edge's ring there.</summary>
