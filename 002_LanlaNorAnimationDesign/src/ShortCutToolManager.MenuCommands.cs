@@ -29,6 +29,12 @@ namespace LanlaNor.AnimationDesign
                     this.canbeUserDisable = true;
                 }
 
+                /// <summary>A menu command's key does what its menu item does, which is there with no tool open as well.</summary>
+                public override bool ModeMatched()
+                {
+                    return true;
+                }
+
                 public override void Execute()
                 {
                     if (byGraphicWindow)
@@ -55,11 +61,6 @@ namespace LanlaNor.AnimationDesign
                 {
                     this.groupName = "Render";
                     modelDesigner.shortCutToolManager.shortCutRenderTools.Add(this);
-                }
-
-                public override bool ModeMatched()
-                {
-                    return true;
                 }
             }
 

@@ -116,6 +116,28 @@ namespace LanlaNor.Tests
             Assert.True(uv.IsDisposed || !uv.Visible);
         }
 
+        /// <summary>U, the UV Map menu item's key, opens the UV window with no tool open as well.</summary>
+        [Fact]
+        public void UKeyOpensTheUVMapWithNoToolOpen()
+        {
+            ModelDesigner md = d.md;
+            md.CurrentOperation = null;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
+            md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
+            foreach (Polygon p in ((Component)md.CharacterCurrent.components[0]).ar_Polys) p.selected = true;
+            try
+            {
+                StartInputTests.Key(d.form, "OnKeyDown", Keys.U);
+                StartInputTests.Key(d.form, "OnKeyUp", Keys.U);
+                Application.DoEvents();
+                Assert.Same(md.uvUnwrapOp, md.currentOperation);
+            }
+            finally
+            {
+                md.CurrentOperation = null;
+            }
+        }
+
         /// <summary>The UV of each corner of each polygon of c (from the corner's attaching group holding the polygon).</summary>
         static Vector2[][] PolygonUVs(Component c)
         {
