@@ -89,16 +89,18 @@ namespace LanlaNor.AnimationDesign
             this.lblSnapPos.Location = new System.Drawing.Point(8, 158);
             this.lblSnapPos.Name = "lblSnapPos";
             this.lblSnapPos.Size = new System.Drawing.Size(86, 18);
-            this.lblSnapPos.Text = "Position %";
+            this.lblSnapPos.Text = "Position";
             // 
             // nudSnapPos
             // 
             this.nudSnapPos.Location = new System.Drawing.Point(98, 158);
             this.nudSnapPos.Name = "nudSnapPos";
             this.nudSnapPos.Size = new System.Drawing.Size(86, 20);
+            this.nudSnapPos.DecimalPlaces = 2;
+            this.nudSnapPos.Increment = new decimal(new int[] { 5, 0, 0, 131072 });
             this.nudSnapPos.Minimum = new decimal(new int[] { 0, 0, 0, 0 });
-            this.nudSnapPos.Maximum = new decimal(new int[] { 100, 0, 0, 0 });
-            this.nudSnapPos.Value = new decimal(new int[] { 50, 0, 0, 0 });
+            this.nudSnapPos.Maximum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.nudSnapPos.Value = new decimal(new int[] { 5, 0, 0, 65536 });
             // 
             // lblLength
             // 

@@ -686,5 +686,26 @@ namespace LanlaNor.Tests
             Assert.Equal(4, c.ar_Vertexs.Count(v => Math.Abs(BaseVertex.ComputeWorldPosition(v).X + 20f) < 1f));
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
+
+        /// <summary>Loop Insert with Use snapping cuts the clicked edge at the panel's Position (0.50 as it starts), wherever it is clicked.</summary>
+        [Fact]
+        public void LoopInsertSnappedClickCutsAtThePanelsPosition()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            d.Mnu("mnuEdgeConnect").PerformClick();
+            ConnectEdgeCtrl ctrl = DesignerFixture.Field<EdgeModControl>(d.form, "edgeModControl").connectEdgeCtrl;
+            ctrl.rdbAutoSelect.Checked = true;
+            ctrl.cbxUseSnapping.Checked = true;
+            Application.DoEvents();
+            Click(Screen(new Vector3(-35, 50, 50)));
+            ctrl.cbxUseSnapping.Checked = false;
+            ctrl.rdbSelectionOnly.Checked = true;
+            d.Md.CloseCurrentOperation();
+            Component c = Mesh(box);
+            Assert.Equal(12, c.totalNumVertexs);
+            Assert.Equal(4, c.ar_Vertexs.Count(v => Math.Abs(BaseVertex.ComputeWorldPosition(v).X) < 0.01f));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
     }
 }
