@@ -61,8 +61,19 @@ namespace LanlaNor.AnimationDesign
 			segmentKeyCommanding = false;
 		}
 
+		/// <summary>
+		/// Hands the segment count on to every constructed chamfer unit; each unit subdivides
+		/// once.
+		/// </summary>
 		void SubdivideChamfer(int extrusionDivision)
 		{
+			foreach (ChamferUnit c in chamferUnits)
+			{
+				if (c.constructed)
+				{
+					c.SubdivideChamfer(extrusionDivision);
+				}
+			}
 		}
 
 		/// <summary>
