@@ -245,12 +245,14 @@ namespace LanlaNor.AnimationDesign
 					Vertex vert2 = (Vertex)tmp_Array1[i];
 
 					bool createEdge = true;
-					// A pair that is already joined by an edge is skipped, so no duplicate edge is
-					// made.
+					// A pair that is already joined by an edge gets no duplicate edge; the joining
+					// edge is still one of the loop edges the segments subdivide.
 					foreach (Edge edge in vert.GetEdgeArray())
 					{
 						if (edge.GetVertA() == vert2 || edge.GetVertB() == vert2)
 						{
+							internalLoopEdges.Add(edge);
+							chamferLoopEdges.Add(edge);
 							createEdge = false;
 							break;
 						}
@@ -280,6 +282,7 @@ namespace LanlaNor.AnimationDesign
 						Edge edge = null;
 						Util.CreateAnEdgeBtwTwoVertices(component, vert, vert2, out edge);
 						internalLoopEdges.Add(edge);
+						chamferLoopEdges.Add(edge);
 					}
 				}
 

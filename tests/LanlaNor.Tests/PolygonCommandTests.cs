@@ -383,5 +383,24 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 16, 28, 14 }, Counts(Current));
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y == 50f && Math.Abs(Meshes.Pos(v).X) == 40f && Math.Abs(Meshes.Pos(v).Z) == 40f).Length);
         }
+
+        /// <summary>Polygon Chamfer with Chop corner off and Segments 3 bevels the selected face's border in three rows.</summary>
+        [Fact]
+        public void PolygonChamferChopWithThreeSegmentsAddsTwoRows()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuPolygonChamfer");
+            ChamferPolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").chamferPolygonCtrl;
+            DesignerFixture.Field<RadioButton>(ctrl, "rdbChop").Checked = true;
+            ctrl.nudSeg.Value = 3;
+            ctrl.nudPtxPairExtrude.Value = 10f;
+            ctrl.btnExtrude.PerformClick();
+            f.md.CloseCurrentOperation();
+            DesignerFixture.Field<RadioButton>(ctrl, "rdbRefine").Checked = true;
+            ctrl.nudSeg.Value = 2;
+            Assert.Equal(new[] { 20, 36, 18 }, Counts(Current));
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Math.Abs(Meshes.Pos(v).Y - 140f / 3f) < 0.01f && Math.Abs(Math.Abs(Meshes.Pos(v).X) - 130f / 3f) < 0.01f).Length);
+        }
     }
 }
