@@ -397,6 +397,15 @@ namespace LanlaNor.AnimationDesign
             else if (mode == DesignMode.animtion)
             {
                 form.rdbAnimationMode_Ani.Checked = true;
+                // Model objects come without a bone action, which the animation's dry runs and
+                // key times read of every object: each gets one in place, as nailing gives it.
+                foreach (Character character in this.containedCharacters)
+                {
+                    if (character.boneAction == null)
+                    {
+                        this.InitializeCharacterBoneAction(character, false);
+                    }
+                }
             }
             this.OnModeChanged();
             this.UpdateAllViews();

@@ -25,6 +25,8 @@ namespace LanlaNor.Tests
         readonly string oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
         /// <summary>Closes the message boxes of failed commands, so a failure ends the test instead of waiting.</summary>
         readonly Timer messageCloser = new Timer { Interval = 100 };
+        /// <summary>The texts of the message boxes closed.</summary>
+        readonly List<string> messages = new List<string>();
 
         public ObjectLibraryTests()
         {
@@ -32,7 +34,11 @@ namespace LanlaNor.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "cfg"));
             messageCloser.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray()) f.Close();
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                {
+                    messages.Add((string)Field(f, "msgbox_text"));
+                    f.Close();
+                }
             };
             messageCloser.Start();
         }
@@ -282,6 +288,37 @@ namespace LanlaNor.Tests
             Character torus = (Character)Assert.Single(added);
             Assert.Equal("Torus", torus.characterName);
             Assert.True(((SlimDX.Direct3D9.Frame)torus.frameRoot.FirstChild).MeshContainer.MeshData.Mesh.VertexCount > 0);
+        }
+
+        /// <summary>
+        /// With a model object in the scene (an OBJ opened at the start), Animation Design's
+        /// library adds a Box beside it instead of "Failed to add object to scene".
+        /// </summary>
+        [Fact]
+        public void AnimationExplorerAddsLibraryObjectBesideAModelObject()
+        {
+            string obj = Path.Combine(root, "crate.obj");
+            File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n");
+            AnimationDesignForm designForm = Designer.Start(obj);
+            Click(designForm, "menuItemAnimationDesign");
+            When(f => f is AnimationExplorer, f =>
+            {
+                AnimationExplorer explorer = (AnimationExplorer)f;
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
+                {
+                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    Click(explorer, item);
+                }
+                explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].LastNode;
+                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+            string[] names = designForm.graphicWindow.containedCharacters.Cast<Character>().Select(c => c.characterName).ToArray();
+            string[] shown = messages.ToArray();
+            Designer.Close(designForm);
+            Assert.Empty(shown);
+            Assert.Equal(new[] { "crate", "Box" }, names);
         }
 
         /// <summary>
