@@ -147,9 +147,9 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Gives the selected polygons of the current component their own UV group. With
-        /// planarMapping they are mapped flat along the picked axis or their average facing into
-        /// the 0..1 square; without it they keep their UVs and are only split from the unselected
-        /// polygons.
+        /// planarMapping they are mapped flat into the 0..1 square as Planar Options say (all
+        /// together, or each polygon alone with Individual); without it they keep their UVs and are
+        /// only split from the unselected polygons.
         /// </summary>
         private bool MakeTextureGroup(string textureGroupName, bool planarMapping)
         {
@@ -185,66 +185,28 @@ namespace LanlaNor.AnimationDesign
             this.modelDesigner.undoRedoManager.CreateTemperaryTextureGroupKey(planarMapping ? "Planar map" : "Make texture group", c, selectedPolys);
             try
             {
-                Vector3 uAxis = Vector3.UnitX, vAxis = Vector3.UnitY;
-                float minU = 0f, minV = 0f, size = 1f;
-                if (planarMapping)
+                UVUnwrapCtrl ctrl = this.modelDesigner.mainForm.polygonModControl.uvUnwrapCtrl;
+                if (planarMapping && ctrl.individualFacingMapping)
                 {
-                    // The axis picked under Planar Options (X, Y or Z), else the average facing.
-                    UVUnwrapCtrl ctrl = this.modelDesigner.mainForm.polygonModControl.uvUnwrapCtrl;
-                    Vector3 normal = ctrl.xfacingMapping ? Vector3.UnitX : ctrl.yfacingMapping ? Vector3.UnitY : ctrl.zfacingMapping ? Vector3.UnitZ : Vector3.Zero;
-                    if (normal == Vector3.Zero)
-                    {
-                        foreach (Polygon poly in selectedPolys)
-                        {
-                            ArrayList pts = new ArrayList();
-                            foreach (Vertex vertex in poly.GetVertexArray())
-                                pts.Add(vertex.ComputeWorldPosition());
-                            normal += BasePolygon.GetAverageNormalOfPoints(pts);
-                        }
-                        // Facings that cancel out (a closed selection such as a whole box) leave
-                        // no average; the map then projects along Z.
-                        if (normal.Length() < 0.001f * selectedPolys.Count)
-                            normal = Vector3.UnitZ;
-                    }
-                    normal.Normalize();
-                    Vector3 up = Math.Abs(normal.Y) < 0.99f ? Vector3.UnitY : Vector3.UnitZ;
-                    uAxis = Vector3.Normalize(Vector3.Cross(up, normal));
-                    vAxis = Vector3.Cross(normal, uAxis);
-                    float maxU = float.MinValue, maxV = float.MinValue;
-                    minU = minV = float.MaxValue;
+                    // Individual: each polygon is mapped along its own facing into the square.
+                    foreach (Polygon poly in selectedPolys)
+                        PlanarMap(new ArrayList { poly }, new ArrayList(poly.GetVertexArray()), ctrl);
+                }
+                else if (planarMapping)
+                    PlanarMap(selectedPolys, vertices, ctrl);
+                else
+                {
                     foreach (Vertex vertex in vertices)
                     {
-                        Vector3 p = vertex.ComputeWorldPosition();
-                        float pu = Vector3.Dot(p, uAxis), pv = Vector3.Dot(p, vAxis);
-                        minU = Math.Min(minU, pu); maxU = Math.Max(maxU, pu);
-                        minV = Math.Min(minV, pv); maxV = Math.Max(maxV, pv);
+                        ArrayList polysToUse = new ArrayList();
+                        foreach (Polygon poly in vertex.GetAllPolysFromSmoothGroups())
+                        {
+                            if (selectedPolys.Contains(poly))
+                                polysToUse.Add(poly);
+                        }
+                        if (polysToUse.Count > 0)
+                            BuildPolyAttachingGroup(vertex, polysToUse, 0f, 0f, true);
                     }
-                    size = Math.Max(maxU - minU, maxV - minV);
-                    if (size <= 0f)
-                        size = 1f;
-                }
-
-                foreach (Vertex vertex in vertices)
-                {
-                    // Only selected polygons of the vertex's smooth groups take the new group.
-                    ArrayList polysToUse = new ArrayList();
-                    foreach (Polygon poly in vertex.GetAllPolysFromSmoothGroups())
-                    {
-                        if (selectedPolys.Contains(poly))
-                            polysToUse.Add(poly);
-                    }
-                    if (polysToUse.Count == 0)
-                        continue;
-                    if (planarMapping)
-                    {
-                        Vector3 p = vertex.ComputeWorldPosition();
-                        // Texture v runs downwards, so the upper side of the plane maps to v = 0.
-                        float u = (Vector3.Dot(p, uAxis) - minU) / size;
-                        float v = 1f - (Vector3.Dot(p, vAxis) - minV) / size;
-                        BuildPolyAttachingGroup(vertex, polysToUse, u, v);
-                    }
-                    else
-                        BuildPolyAttachingGroup(vertex, polysToUse, 0f, 0f, true);
                 }
 
                 ArrayList normals = c.RetrieveNormals();
@@ -264,6 +226,68 @@ namespace LanlaNor.AnimationDesign
             CollectTextureGroupingInfo();
             UpdateTextureGroupList(textureGroupName);
             return true;
+        }
+
+        /// <summary>
+        /// Maps the polygons flat into the 0..1 square, repeated Tile U and Tile V times: along the
+        /// X, Y or Z picked under Planar Options, the current view's direction (View), else their
+        /// average facing, and along Z where the facings cancel out.
+        /// </summary>
+        private void PlanarMap(ArrayList polys, ArrayList vertices, UVUnwrapCtrl ctrl)
+        {
+            Vector3 normal = ctrl.xfacingMapping ? Vector3.UnitX : ctrl.yfacingMapping ? Vector3.UnitY : ctrl.zfacingMapping ? Vector3.UnitZ : Vector3.Zero;
+            AbstractGraphicWindow.PresentTarget view = ctrl.viewfacingMapping ? this.modelDesigner.graphicWindow.selectedPresentTarget : null;
+            if (view != null)
+                normal = view.vEyePt - view.vEyeLookAtPt;
+            if (normal == Vector3.Zero)
+            {
+                foreach (Polygon poly in polys)
+                {
+                    ArrayList pts = new ArrayList();
+                    foreach (Vertex vertex in poly.GetVertexArray())
+                        pts.Add(vertex.ComputeWorldPosition());
+                    normal += BasePolygon.GetAverageNormalOfPoints(pts);
+                }
+                // Facings that cancel out (a closed selection such as a whole box) leave no
+                // average; the map then projects along Z.
+                if (normal.Length() < 0.001f * polys.Count)
+                    normal = Vector3.UnitZ;
+            }
+            normal.Normalize();
+            // The view keeps its own up direction, so the map stands as the view shows it.
+            Vector3 up = view != null ? view.vEyeUp : Math.Abs(normal.Y) < 0.99f ? Vector3.UnitY : Vector3.UnitZ;
+            Vector3 uAxis = Vector3.Normalize(Vector3.Cross(up, normal));
+            Vector3 vAxis = Vector3.Cross(normal, uAxis);
+            float minU = float.MaxValue, minV = float.MaxValue, maxU = float.MinValue, maxV = float.MinValue;
+            foreach (Vertex vertex in vertices)
+            {
+                Vector3 p = vertex.ComputeWorldPosition();
+                float pu = Vector3.Dot(p, uAxis), pv = Vector3.Dot(p, vAxis);
+                minU = Math.Min(minU, pu); maxU = Math.Max(maxU, pu);
+                minV = Math.Min(minV, pv); maxV = Math.Max(maxV, pv);
+            }
+            float size = Math.Max(maxU - minU, maxV - minV);
+            if (size <= 0f)
+                size = 1f;
+            float tileU = (float)ctrl.nudTileU.Value, tileV = (float)ctrl.nudTileV.Value;
+
+            foreach (Vertex vertex in vertices)
+            {
+                // Only the given polygons of the vertex's smooth groups take the new group.
+                ArrayList polysToUse = new ArrayList();
+                foreach (Polygon poly in vertex.GetAllPolysFromSmoothGroups())
+                {
+                    if (polys.Contains(poly))
+                        polysToUse.Add(poly);
+                }
+                if (polysToUse.Count == 0)
+                    continue;
+                Vector3 p = vertex.ComputeWorldPosition();
+                // Texture v runs downwards, so the upper side of the plane maps to v = 0.
+                float u = (Vector3.Dot(p, uAxis) - minU) / size;
+                float v = 1f - (Vector3.Dot(p, vAxis) - minV) / size;
+                BuildPolyAttachingGroup(vertex, polysToUse, u * tileU, v * tileV);
+            }
         }
     }
 }

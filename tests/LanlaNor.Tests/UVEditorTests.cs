@@ -258,6 +258,40 @@ namespace LanlaNor.Tests
             }
         }
         /// <summary>
+        /// Planar Options Individual with Tile U 2: Planar Map's Apply maps each face of a box
+        /// along its own facing, over the square twice in U, instead of the whole box along Z.
+        /// </summary>
+        [Fact]
+        public void PlanarMapIndividualTiledMapsEachFaceOnItsOwn()
+        {
+            ModelDesigner md = d.md;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
+            Component box = (Component)md.CharacterCurrent.components[0];
+            md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
+            foreach (Polygon p in box.ar_Polys) p.selected = true;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuPolygonUVMap").PerformClick();
+            Application.DoEvents();
+            UVUnwrapCtrl ctrl = DesignerFixture.Field<PolygonModControl>(d.form, "polygonModControl").uvUnwrapCtrl;
+            try
+            {
+                Press("cbxPlanar");
+                DesignerFixture.Field<RadioButton>(ctrl, "rdbIndividual").Checked = true;
+                ctrl.nudTileU.Value = 2;
+                Press("cbxPlanarMap");
+                foreach (Vector2[] uvs in PolygonUVs(box))
+                    Assert.True(Math.Abs(Area(uvs) - 2f) < 1e-3f, string.Join(" ", uvs));
+            }
+            finally
+            {
+                ctrl.nudTileU.Value = 1;
+                DesignerFixture.Field<RadioButton>(ctrl, "rdbIndividual").Checked = false;
+                DesignerFixture.Field<RadioButton>(ctrl, "rdbAveNormals").Checked = true;
+                DesignerFixture.Field<CheckBox>(ctrl, "cbxPlanar").Checked = false;
+                md.CurrentOperation = null;
+            }
+        }
+
+        /// <summary>
         /// In the UV window of a new box (six face islands, all UV vertices selected), Extra Tools >
         /// Unfold unfolds each face island (through xatlas) and lays them out apart in the square,
         /// with no message.
