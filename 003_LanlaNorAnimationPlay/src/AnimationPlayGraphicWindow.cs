@@ -489,6 +489,16 @@ namespace LanlaNor.AnimationPlay
 		/// </summary>
 		private void UpdateCharacters()
 		{
+			// The turn and move controls are the manipulator's held buttons. A control not held
+			// keeps its time stamp at the present, so a press starts with no built-up time.
+			this.turningAnimationCCW = this.objectManipulateManager.RotateCCWBtnDown;
+			this.turningAnimationCW = this.objectManipulateManager.RotateCWBtnDown;
+			this.movingAnimationUp = this.objectManipulateManager.MoveUpBtnDown;
+			this.movingAnimationDown = this.objectManipulateManager.MoveDownBtnDown;
+			this.movingAnimationLeft = this.objectManipulateManager.MoveLeftBtnDown;
+			this.movingAnimationRight = this.objectManipulateManager.MoveRightBtnDown;
+			if(!this.turningAnimationCCW) this.turningAnimationCCWTimeSave = this.appTime;
+			if(!this.turningAnimationCW) this.turningAnimationCWTimeSave = this.appTime;
 			if(this.selectedCharacterObject != null)
 			{
 				float localAppTime = this.appTime;

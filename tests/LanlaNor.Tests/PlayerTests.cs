@@ -151,6 +151,46 @@ namespace LanlaNor.Tests
             });
         }
 
+        /// <summary>
+        /// The player's manipulator: the left button held on its top right (turn) button turns the
+        /// selected character as frames pass, by the time held; let go, it turns no further.
+        /// </summary>
+        [Fact]
+        public void ManipulatorTurnButtonTurnsTheSelectedCharacter()
+        {
+            InTempStore(() =>
+            {
+                AnimationPlayForm form = new AnimationPlayForm(null);
+                Assert.True(form.CreateGraphicsInvironment());
+                form.Show();
+                AnimationPlayGraphicWindow window = (AnimationPlayGraphicWindow)form.graphicWindow;
+                FrameDerived bone;
+                MasterCharacterInfo info = SwingingLamp(window, out bone);
+                AnimationPlayGraphicWindow.CharacterObject lamp = new AnimationPlayGraphicWindow.CharacterObject(info);
+                DesignerFixture.Field<AnimationPlayGraphicWindow.CharacterPlaySet>(window, "playSet").characters.Add(lamp);
+                SetField(window, typeof(AnimationPlayGraphicWindow), "selectedCharacterObject", lamp);
+                Func<float, float> facingAt = t =>
+                {
+                    SetField(window, typeof(AbstractGraphicWindow), "appTime", t);
+                    window.AdvanceGraphicFrame();
+                    Matrix m = bone.CombinedTransformationMatrix;
+                    return (float)Math.Atan2(m.M13, m.M11);
+                };
+                info.Pause();
+                float before = facingAt(1f);
+                System.Drawing.Point panel = DesignerFixture.Field<System.Drawing.Point>(DesignerFixture.Field<object>(window, "objectManipulateManager"), "location");
+                System.Windows.Forms.Control target = window.RenderTarget;
+                ModelingCommandTests.Mouse(target, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, panel.X + 2 * 25 + 12, panel.Y + 12);
+                float held = facingAt(1.25f);
+                ModelingCommandTests.Mouse(target, "OnMouseUp", System.Windows.Forms.MouseButtons.Left, panel.X + 2 * 25 + 12, panel.Y + 12);
+                float after = facingAt(2f);
+                form.Close();
+                // turning speed 2 per second: 0.25 s held turns 0.5
+                Assert.Equal(0.5f, Math.Abs(held - before), 2);
+                Assert.Equal(held, after, 4);
+            });
+        }
+
         [Fact]
         public void StorerReopensPlaySetItSaved()
         {
