@@ -472,6 +472,11 @@ namespace LanlaNor.AnimationDesign
         public void OnAppFormKeyDown(object sender, KeyEventArgs e)
         {
             this.modelDesigner.UpdateSelectionOperator(((AnimationDesignForm)this.mainForm).keyboardControler);
+            // the draw-mesh tool takes its keys while it runs, as it takes the viewport's mouse
+            if (this.modelDesigner.streamLineEngine.IsDrawMeshToolActivated && this.modelDesigner.streamLineEngine.strln_DrawRetopo.OnKeyDown(e))
+            {
+                return;
+            }
             Operation operation = this.KeyReceivingOperation;
             if (operation != null)
             {

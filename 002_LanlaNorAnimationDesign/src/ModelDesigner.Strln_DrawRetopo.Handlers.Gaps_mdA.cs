@@ -152,6 +152,17 @@ namespace LanlaNor.AnimationDesign
                 RemoveLines(new ArrayList { ch });
             }
 
+            /// <summary>A key while the tool runs: Delete removes the highlighted line, as the line menu's Remove Highlighted Lines says.</summary>
+            public bool OnKeyDown(KeyEventArgs e)
+            {
+                if (e.KeyCode != Keys.Delete)
+                {
+                    return false;
+                }
+                mnuDelete_Click(this, e);
+                return true;
+            }
+
             void mnuDeleteAll_Click(object sender, EventArgs e)
             {
                 if (chCurves.Count == 0)

@@ -62,6 +62,11 @@ namespace LanlaNor.AnimationDesign
             {
                 if (!DrawMeshControlUsed.Draw || (object)chCurve == null)
                 {
+                    // with no line being drawn, a hover highlights the line under the cursor (Delete and the line menu remove it)
+                    if (DrawMeshControlUsed.Draw && e.Button == MouseButtons.None && !modelDesigner_sceneExplorerControl_RetopoModeEnabled)
+                    {
+                        DetectUnderCursorLine(e);
+                    }
                     return;
                 }
                 if (e.Button == MouseButtons.Left && !isInSplineMode && (object)capturedSplinePt != null &&

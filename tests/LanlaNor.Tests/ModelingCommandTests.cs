@@ -163,12 +163,15 @@ namespace LanlaNor.Tests
             Assert.Equal(4, Meshes.OpenEdges(c));
         }
 
-        /// <summary>Draw Mesh: three strokes each way over the viewport, then the option panel's convert button.</summary>
-        [Fact]
-        public void DrawMeshStrokesGridBecomesFourQuads()
+        /// <summary>
+        /// Draw Mesh: three strokes each way over the viewport 60 pixels apart around p, dx pixels
+        /// right of the origin's screen point (a grid drawn over an earlier one would snap to it),
+        /// then what is given to do with the lines and to build the mesh from them.
+        /// </summary>
+        void DrawMeshGrid(int dx, Action<Control, Vector2> withLines, int[] counts)
         {
             Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
-            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero) + new Vector2(dx, 0);
             Action<string, MouseButtons, Vector2> mouse = (name, b, q) => Mouse(view, name, b, q.X, q.Y);
             f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
             f.md.ClearSelection(true);   // with one mesh selected, the new polygons would join it
@@ -184,15 +187,36 @@ namespace LanlaNor.Tests
                         for (int k = 1; k <= 20; k++) mouse("OnMouseMove", MouseButtons.Left, s + dir * (10 * k));
                         mouse("OnMouseUp", MouseButtons.Left, s + dir * 200);
                     }
-                f.md.streamLineEngine.drawMeshControl.btnConvertLinesToMesh.PerformClick();
+                withLines(view, p);
                 Assert.Equal(before + 1, f.md.AllCharacters.Count);
                 Component c = (Component)f.md.CharacterCurrent.components[0];
-                Assert.Equal(new[] { 9, 12, 4 }, Counts(c));
+                Assert.Equal(counts, Counts(c));
             }
             finally
             {
+                f.md.streamLineEngine.drawMeshControl.mnuDeleteAll.PerformClick();   // the lines stay after the convert
                 f.md.streamLineEngine.ExitBasicStreamLineTool();
             }
+        }
+
+        [Fact]
+        public void DrawMeshStrokesGridBecomesFourQuads()
+        {
+            DrawMeshGrid(0, (view, p) => f.md.streamLineEngine.drawMeshControl.btnConvertLinesToMesh.PerformClick(), new[] { 9, 12, 4 });
+        }
+
+        /// <summary>Delete over a drawn line removes it, as the line menu's Remove Highlighted Lines (Shift+RMB or Delete) says.</summary>
+        [Fact]
+        public void DrawMeshDeleteRemovesTheLineUnderTheCursor()
+        {
+            DrawMeshGrid(300, (view, p) =>
+            {
+                Mouse(view, "OnMouseMove", MouseButtons.None, p.X + 30, p.Y - 60);   // over the top stroke, between two others
+                StartInputTests.Key(f.form, "OnKeyDown", Keys.Delete);
+                StartInputTests.Key(f.form, "OnKeyUp", Keys.Delete);
+                Mouse(view, "OnMouseDown", MouseButtons.Middle, p.X, p.Y);   // a middle click builds the mesh
+                Mouse(view, "OnMouseUp", MouseButtons.Middle, p.X, p.Y);
+            }, new[] { 6, 7, 2 });
         }
 
         /// <summary>
