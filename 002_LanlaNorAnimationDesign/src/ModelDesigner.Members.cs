@@ -235,8 +235,20 @@ namespace LanlaNor.AnimationDesign
                 // The menus and the second menu row show the sections of the new mode.
                 this.SetGUIBaseOnObjectMode_MenuItem(value);
                 this.mainForm.modellingControlBottomBar.SetGUIBaseOnObjectMode();
+                this.SetObjectModeMenuChecks();
                 this.changeFlags.selectionChanged = true;
             }
+        }
+
+        /// <summary>Ticks the item of the current mode in Selection > Selection Modes (the form lists them as check items).</summary>
+        public void SetObjectModeMenuChecks()
+        {
+            this.mainForm.mnuSetObjectMode.Checked = this.currentObjectMode == ObjectMode.body;
+            this.mainForm.mnuSetMeshMode.Checked = this.currentObjectMode == ObjectMode.component;
+            this.mainForm.mnuSetPolygonMode.Checked = this.currentObjectMode == ObjectMode.polygon;
+            this.mainForm.mnuSetEdgeMode.Checked = this.currentObjectMode == ObjectMode.edge;
+            this.mainForm.mnuSetVertexMode.Checked = this.currentObjectMode == ObjectMode.vertex;
+            this.mainForm.mnuSetBoneMode.Checked = this.currentObjectMode == ObjectMode.bone;
         }
 
         /// <summary>Symmetric editing follows the symmetry box of the modeling bottom bar.</summary>

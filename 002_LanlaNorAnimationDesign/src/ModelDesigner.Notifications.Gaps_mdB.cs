@@ -105,6 +105,7 @@ namespace LanlaNor.AnimationDesign
             this.mainForm.mnuAntiAliasEnabled.Checked = this.graphicWindow.AntiAliasEnabled;
             this.mainForm.mnuFogEnabled.Checked = this.graphicWindow.FogEnabled;
             this.mainForm.mnuUsingShoulderStyleEdgeExtrusion.Checked = this.extrudeEdgeOp.shoulderStyleExtusion;
+            this.SetObjectModeMenuChecks();
             this.SetCrossingSelection(this.mainForm.barcbxSelectionBorderStyle.Checked);
         }
 

@@ -427,6 +427,17 @@ namespace LanlaNor.Tests
             d.Mnu("mnuSetObjectMode").PerformClick();
         }
 
+        /// <summary>Selection > Selection Modes ticks the mode it switched to and only that one.</summary>
+        [Fact]
+        public void SelectionModesTicksTheCurrentMode()
+        {
+            d.Mnu("mnuSetEdgeMode").PerformClick();
+            Assert.True(d.Mnu("mnuSetEdgeMode").Checked);
+            d.Mnu("mnuSetObjectMode").PerformClick();
+            Assert.True(d.Mnu("mnuSetObjectMode").Checked);
+            Assert.False(d.Mnu("mnuSetEdgeMode").Checked);
+        }
+
         [Fact]
         public void UndoViewChangeIsEnabledByAViewChangeAndPutsTheViewBack()
         {
