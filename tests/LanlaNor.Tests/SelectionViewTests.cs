@@ -325,6 +325,7 @@ namespace LanlaNor.Tests
         {
             CharacterHolder box = d.NewBox();
             box.Selected = true;
+            d.Md.CharacterCurrent = box;   // Select All picks elements only with a current mesh object
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
             d.Mnu("mnuSelectAll").PerformClick();
             Polygon p = (Polygon)Mesh(box).ar_Polys[0];
