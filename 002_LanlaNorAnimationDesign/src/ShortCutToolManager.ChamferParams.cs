@@ -48,10 +48,17 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// Builds the parameter-driven chamfer commands, with no default key, into the edge and
-            /// vertex tool lists (listed in arModelingShortcutTools by BuildShortCutGroupMenuOperations, which runs first).
+            /// vertex tool lists (listed in arModelingShortcutTools unless already there).
             /// </summary>
             private void BuildShortCutChamferParamsTools()
             {
+                foreach (System.Collections.ArrayList groupTools in new[] { shortCutEdgeTools, shortCutVertexTools })
+                {
+                    if (!arModelingShortcutTools.Contains(groupTools))
+                    {
+                        arModelingShortcutTools.Add(groupTools);
+                    }
+                }
                 new ShortCutOpChamferEdge_Params(modelDesigner).InitializeHotKeys(true, false);
                 new ShortCutOpChamferVertex_Params(modelDesigner).InitializeHotKeys(true, false);
             }
