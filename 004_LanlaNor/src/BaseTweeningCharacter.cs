@@ -264,22 +264,14 @@ namespace LanlaNor
 			if ( this.tweenVBs == null )
 			{
 				this.tweenVBs = new VertexBuffer[] { mesh.VertexBuffer };
-				this.SetTweenBody( mesh, materials );
+				this.tweenIB = mesh.IndexBuffer;
+				this.tweenVertexSize = mesh.BytesPerVertex;
+				this.tweenVertices = mesh.VertexCount;
+				this.numFaces = mesh.FaceCount;
+				this.TweenMaterialsOriginal = materials;
+				this.tweenTextures = new Texture[materials.Length];
+				this.tweenAttributeRanges = mesh.GetAttributeTable();
 			}
-		}
-
-		/// <summary>
-		/// Hands the tween the body mesh's index buffer, vertex size, counts, materials and subsets.
-		/// </summary>
-		public void SetTweenBody( Mesh mesh, ExtendedMaterial[] materials )
-		{
-			this.tweenIB = mesh.IndexBuffer;
-			this.tweenVertexSize = mesh.BytesPerVertex;
-			this.tweenVertices = mesh.VertexCount;
-			this.numFaces = mesh.FaceCount;
-			this.TweenMaterialsOriginal = materials;
-			this.tweenTextures = new Texture[materials.Length];
-			this.tweenAttributeRanges = mesh.GetAttributeTable();
 		}
 		public override System.Collections.ArrayList GetAnimationTextureHoldingFrames()
 		{

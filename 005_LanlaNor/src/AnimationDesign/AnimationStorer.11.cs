@@ -197,7 +197,14 @@ namespace LanlaNor.AnimationDesign
                 stream.Close();
                 if (vertexBuffers.Count == 0)
                 {
-                    character.SetTweenBody(mesh, mesh.GetMaterials());
+                    ExtendedMaterial[] materials = mesh.GetMaterials();
+                    character.tweenIB = mesh.IndexBuffer;
+                    character.tweenVertexSize = mesh.BytesPerVertex;
+                    character.tweenVertices = mesh.VertexCount;
+                    character.numFaces = mesh.FaceCount;
+                    character.TweenMaterialsOriginal = materials;
+                    character.tweenTextures = new Texture[materials.Length];
+                    character.tweenAttributeRanges = mesh.GetAttributeTable();
                 }
                 vertexBuffers.Add(mesh.VertexBuffer);
                 descriptions.Add((string)row["Description"]);
