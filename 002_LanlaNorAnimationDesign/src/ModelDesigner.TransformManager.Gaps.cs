@@ -421,17 +421,6 @@ namespace LanlaNor.AnimationDesign
                 return pts;
             }
 
-            /// <summary>Whether the selection covers nothing (SelectionWorldPoints would be empty), found without taking world positions.</summary>
-            private bool SelectionEmpty()
-            {
-                if (modelDesigner.currentObjectMode == ObjectMode.body)
-                    return modelDesigner.AllSelectedCharacters.Count == 0;
-                foreach (Component mesh in SelectionMeshes())
-                    if (SelectionVertices(mesh, false).Count > 0)
-                        return false;
-                return true;
-            }
-
             /// <summary>
             /// The bounds of world points along the axes of the orientation frame (its position left out),
             /// in that frame's coordinates; false when there are none.

@@ -394,7 +394,7 @@ namespace LanlaNor.AnimationDesign
                 motionGismo.selectedAxisIndex1 = motionGismo.selectedAxisIndex2 = motionGismo.selectedAxisIndex3 = -1;
                 scaleGismo.selectedAxisIndex1 = scaleGismo.selectedAxisIndex2 = scaleGismo.selectedAxisIndex3 = -1;
                 rotationGismo.selectedAxisIndex = -1;
-                if (modelDesigner.ManipulatorVisibleToggleDisabled || SelectionEmpty())
+                if (modelDesigner.ManipulatorVisibleToggleDisabled || SelectionWorldPoints().Count == 0)
                 {
                     return false;
                 }
@@ -429,7 +429,7 @@ namespace LanlaNor.AnimationDesign
             /// <summary>Draws the manipulator the bottom bar shows at the manipulator's frame, its picked part highlighted.</summary>
             public void RenderGizmo()
             {
-                if (modelDesigner.ManipulatorVisibleToggleDisabled || SelectionEmpty())
+                if (modelDesigner.ManipulatorVisibleToggleDisabled || SelectionWorldPoints().Count == 0)
                 {
                     return;
                 }
