@@ -72,7 +72,11 @@ namespace LanlaNor.AnimationDesign
                 CharacterHolder characterHolder = collada.CreateCharacter(modelDesigner, existingNames, ref name, modelDesigner.graphicWindow);
                 if (characterHolder != null)
                 {
-                    // As the OBJ import finishes its holder: frames listed, bones, profile and drawing data set up.
+                    // As the OBJ import finishes its holder: normals computed, frames listed, bones, profile and drawing data set up.
+                    foreach (BaseComponent component in characterHolder.components)
+                    {
+                        component.UpdateNormals(component.ConvertVertexArrayToArrayList());
+                    }
                     characterHolder.SetBoneProperties();
                     characterHolder.ComputeProfileData();
                     Character.SetupHelpingFrameInfos(characterHolder.CharacterObject);

@@ -9,9 +9,10 @@ namespace LanlaNor.AnimationDesign
     public partial class ModelDesigner : IVertexSelector
     {
         /// <summary>
-        /// Empties the scene: the open tool closes, every object leaves and the undo history is
-        /// cleared. When the scene (an object added or marked modified) or an object's mesh was
-        /// changed since it was last saved or opened, the user confirms first.
+        /// Empties the scene: the open tool closes, every object leaves, the undo history is
+        /// cleared and the scene has no file any more. When the scene (an object added or marked
+        /// modified) or an object's mesh was changed since it was last saved or opened, the user
+        /// confirms first.
         /// </summary>
         private void NewScene()
         {
@@ -31,6 +32,7 @@ namespace LanlaNor.AnimationDesign
             this.characterCurrent = null;
             this.undoRedoManager.Clear();
             this.SceneModified = false;
+            this.sceneIO.currentSceneFileName = null;
             this.CurrentObjectMode = ObjectMode.body;
             this.graphicWindow.UpdateAllViews();
         }

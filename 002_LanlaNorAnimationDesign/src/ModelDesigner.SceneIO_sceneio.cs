@@ -57,18 +57,7 @@ namespace LanlaNor.AnimationDesign
             public void OnMenuItem_Click(object sender)
             {
                 AnimationDesignForm mainForm = modelDesigner.mainForm;
-                if (sender == mainForm.mnuClearScene)
-                {
-                    // New Scene runs after this forward; once it has emptied the scene, the scene has no file.
-                    mainForm.BeginInvoke(new MethodInvoker(delegate
-                    {
-                        if (modelDesigner.AllCharacters.Count == 0)
-                        {
-                            currentSceneFileName = null;
-                        }
-                    }));
-                }
-                else if (sender == mainForm.mnuLoadModelScene)
+                if (sender == mainForm.mnuLoadModelScene)
                 {
                     OpenScene();
                 }

@@ -15,7 +15,7 @@ namespace LanlaNor.AnimationDesign
             /// with their material (smIn for faces without one), polygon groups, smoothing groups
             /// (by the file's normals when it has them, else by its "s" groups) and texture
             /// coordinates. A CC3 style object keeps the file's point order. usedSkinMaterial tells
-            /// whether smIn was given to some face.
+            /// whether smIn was given to some face; the object lists the faces' materials.
             /// </summary>
             protected void BuildComponentFromOBJ(BaseCharacterHolder characterHolder, FrameDerived frame, float scale,
                 Object_OBJ object_OBJ, int index, SkinMaterial smIn, bool isCC3Style, out bool usedSkinMaterial)
@@ -75,6 +75,10 @@ namespace LanlaNor.AnimationDesign
                         usedSkinMaterial = true;
                     }
                     poly.skinMaterial = material;
+                    if (material != null)
+                    {
+                        characterHolder.AddMaterial(material);
+                    }
                     ArrayList groups = polyGroups != null ? polyGroups[f] as ArrayList : null;
                     if (groups != null && groups.Count > 0)
                     {
