@@ -572,7 +572,7 @@ namespace LanlaNor.AnimationDesign
                 Vector3 center = GetSelectionBoundingCenterCenter();
                 Matrix m = modellingControlBottomBar != null && modellingControlBottomBar.rdbWorldOri.Checked ? Matrix.Identity : matTransform;
                 if (modellingControlBottomBar != null && modellingControlBottomBar.rdbLocalOri.Checked && CurrentSelectedObject != null)
-                    m = My3DUtil.NormalizeMatrix(CurrentSelectedObject.CharacterObject.BaseMatrix);
+                    m = My3DUtil.NormalizeMatrix(CurrentSelectedObject.ObjectMatrix);
                 m.M41 = center.X;
                 m.M42 = center.Y;
                 m.M43 = center.Z;
