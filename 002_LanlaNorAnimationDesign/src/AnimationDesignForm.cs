@@ -498,8 +498,9 @@ namespace LanlaNor.AnimationDesign
 			toolSearchControl = new ToolSearchControl(this);
 			mathSelectionControl = new MathSelectionControl(this);
 			// Each fills its window of the View > Windows list.
-			transformListControl.Dock = toolSearchControl.Dock = mathSelectionControl.Dock = DockStyle.Fill;
+			transformListControl.Dock = toolSearchControl.Dock = mathSelectionControl.Dock = modellingSoftSelectionControl.Dock = DockStyle.Fill;
 			dockPanelTransformList_Container.Controls.Add(transformListControl);
+			dockPanelSoftSelection_Container.Controls.Add(modellingSoftSelectionControl);
 			dockPanelToolSearch_Container.Controls.Add(toolSearchControl);
 			dockPanelMathSelection_Container.Controls.Add(mathSelectionControl);
 			// The scene info and the light setting key each stand in their own window.

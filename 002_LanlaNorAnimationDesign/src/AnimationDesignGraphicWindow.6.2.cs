@@ -146,7 +146,8 @@ namespace LanlaNor.AnimationDesign
 
         public void HideTemperaryPopupControls()
         {
-            HideSmartTips();
+            // The tips standing in the docked Smart Tips window are no popup; they stay.
+            if (!((AnimationDesignForm)mainForm).SmartTipsInView) HideSmartTips();
         }
 
         public void SetViewportMenu(RadialMenuUnit rmu)

@@ -331,25 +331,28 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
-		/// Gives mtrl to the selected polygons, or, when no polygon is selected, to every polygon of
-		/// the selected characters. Returns whether anything changed.
+		/// Gives mtrl, in the element modes, to the selected polygons of the selected characters, or,
+		/// in the other modes or when no polygon is selected, to every polygon of the selected
+		/// characters. Returns whether anything changed.
 		/// </summary>
 		private bool AssignMaterial(SkinMaterial mtrl)
 		{
 			if (mtrl == null || mainForm.graphicWindow == null) return false;
+			ModelDesigner.ObjectMode mode = graphicWindow.modelDesigner.currentObjectMode;
+			bool elementMode = mode == ModelDesigner.ObjectMode.vertex || mode == ModelDesigner.ObjectMode.edge || mode == ModelDesigner.ObjectMode.polygon || mode == ModelDesigner.ObjectMode.border;
 			ArrayList targets = new ArrayList();
 			ArrayList selectedCharacterComponents = new ArrayList();
 			foreach (object o in graphicWindow.modelDesigner.AllModelCharacters)
 			{
 				CharacterHolder ch = o as CharacterHolder;
-				if (ch == null) continue;
+				if (ch == null || !ch.Selected) continue;
 				foreach (BaseComponent com in ch.components)
 				{
 					for (int i = 0; i < com.totalNumPolys; i++)
 					{
-						if (com.ar_Polys[i] != null && com.ar_Polys[i].selected) targets.Add(com.ar_Polys[i]);
+						if (elementMode && com.ar_Polys[i] != null && com.ar_Polys[i].selected) targets.Add(com.ar_Polys[i]);
 					}
-					if (ch.Selected) selectedCharacterComponents.Add(com);
+					selectedCharacterComponents.Add(com);
 				}
 			}
 			if (targets.Count == 0)

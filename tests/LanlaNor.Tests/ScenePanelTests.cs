@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.XtraBars.Docking;
 using LanlaNor.AnimationDesign;
 using SlimDX;
 using Xunit;
@@ -320,6 +321,57 @@ namespace LanlaNor.Tests
             File.WriteAllText(File_("box.dae"), File.ReadAllText(File_("box.dae")).Replace(" name=\"Object_Box\"", ""));
             foreach (string file in new[] { "box.obj", "box.obj", "box.dae", "box.dae" }) Click("mnuImportScene", DialogResult.OK, File_(file));
             Assert.Equal(5, Objects().Select(o => o.name).Distinct().Count());
+        }
+
+        [Fact]
+        public void AssignToSelectionInObjectModeGivesTheMaterialToTheSelectedObjectOnly()
+        {
+            ModelDesigner.ObjectMode mode = f.md.currentObjectMode;
+            for (int i = 0; i < 3; i++) Click("mnuCreateBox");
+            Click("mnuSelectAll");
+            Click("mnuSetPolygonMode");
+            Click("mnuSelectAll");   // every polygon of the three boxes stays flagged selected
+            Click("mnuSetObjectMode");
+            CharacterHolder[] boxes = Objects();
+            string old = Material(boxes[0]);
+            ListView list = Explorer<ListView>("characterListView");
+            Assert.NotEqual(IntPtr.Zero, list.Handle);
+            foreach (ListViewItem item in list.Items) item.Selected = item.Tag == boxes[2];
+            Click("mnuNewMaterialAndAssign");
+            f.md.SetObjectMode(mode);
+            Assert.Equal(new[] { old, old }, boxes.Take(2).Select(Material));
+            Assert.NotEqual(old, Material(boxes[2]));
+        }
+
+        [Fact]
+        public void ViewWindowsSoftSelectionShowsTheSoftSelectionSettings()
+        {
+            Control soft = DesignerFixture.Field<Control>(f.form, "modellingSoftSelectionControl");
+            Click("mnuSoftSelectionWindow");
+            try
+            {
+                Assert.Same(DesignerFixture.Field<DockPanel>(f.form, "dockPanelSoftSelection").ControlContainer, soft.Parent);
+                Assert.True(soft.Visible);
+            }
+            finally { Click("mnuSoftSelectionWindow"); }
+        }
+
+        [Fact]
+        public void DockedSmartTipsKeepTheirTipsAfterADialog()
+        {
+            Click("mnuCreateBox");
+            Click("mnuSelectAll");
+            DockPanel window = DesignerFixture.Field<DockPanel>(f.form, "dockPanelSmartTips");
+            Panel tips = DesignerFixture.Field<Panel>(f.form, "panelSmartTips");
+            DockVisibility was = window.Visibility;
+            window.Visibility = DockVisibility.Visible;   // the window pinned open
+            try
+            {
+                Assert.True(tips.Visible);
+                Click("mnuBatchRename");   // the name dialog, answered OK
+                Assert.True(tips.Visible);
+            }
+            finally { window.Visibility = was; }
         }
 
         /// <summary>
