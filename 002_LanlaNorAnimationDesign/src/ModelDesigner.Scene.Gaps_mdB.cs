@@ -28,6 +28,7 @@ namespace LanlaNor.AnimationDesign
             this.RemoveObject(this.meshSplineCharacters.Clone() as ArrayList, this.instanceCharacters.Clone() as ArrayList,
                 this.latticeCharacters.Clone() as ArrayList, this.guidlineCharacters.Clone() as ArrayList);
             this.RemoveObject(this.cameraCharacters.Clone() as ArrayList);
+            ((SceneExplorerControlDerived)this.sceneExplorerControl).ClearObjectGroups();
             this.characterCurrent = null;
             this.undoRedoManager.Clear();
             this.SceneModified = false;

@@ -149,6 +149,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 modelDesigner.AddObject(characters);
+                ((SceneExplorerControlDerived)modelDesigner.sceneExplorerControl).ListObjectGroups(characters);
                 ClearModifiedFlags(characters);
                 modelDesigner.undoRedoManager.Clear();
                 currentSceneFileName = fileName;
@@ -275,6 +276,7 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
                 modelDesigner.OnInfoAddRemoveCharacterHolder(description, objects, null, instances, null, null, null, false, true);
+                ((SceneExplorerControlDerived)modelDesigner.sceneExplorerControl).ListObjectGroups(characters);
                 AddRecentFile(fileName);
                 return true;
             }

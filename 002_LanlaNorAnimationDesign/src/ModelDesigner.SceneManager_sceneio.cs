@@ -39,6 +39,8 @@ namespace LanlaNor.AnimationDesign
             public void SaveScene(string fileName, ArrayList characters, bool ignoreSubdivisionLevel)
             {
                 this.destFilePath = Path.GetDirectoryName(Path.GetFullPath(fileName));
+                // The objects' groups are those of the Object Groups tree.
+                ((SceneExplorerControlDerived)modelDesigner.sceneExplorerControl).StoreObjectGroups();
                 using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite))
                 using (BinaryWriter writer = new BinaryWriter(stream))
                 {
@@ -281,6 +283,7 @@ namespace LanlaNor.AnimationDesign
                     CharacterHolder created = CreateCharacterHodlerFromModelInfo(this.modelInfo, this.objectName);
                     created.hidden_XXX = this.modelInfo.modelMiscInfo.hidden;
                     created.freezed = this.modelInfo.modelMiscInfo.freezed;
+                    created.groupHolder = this.GroupHolder();
                     // The reader computes the bounds of component-less models only; the object list shows them.
                     created.ComputeProfileData();
                     return created;
@@ -325,7 +328,23 @@ namespace LanlaNor.AnimationDesign
                     instance.instanceFlipZ = info.instanceFlipZ;
                     instance.hidden_XXX = info.hidden;
                     instance.freezed = info.freezed;
+                    instance.groupHolder = this.GroupHolder();
                     return instance;
+                }
+
+                /// <summary>The object groups of the record, by their names (null: none).</summary>
+                private GeneralGroupHolder GroupHolder()
+                {
+                    if (this.modelInfo.modelCommonInfo.groups == null)
+                    {
+                        return null;
+                    }
+                    GeneralGroupHolder holder = new GeneralGroupHolder();
+                    foreach (string name in this.modelInfo.modelCommonInfo.groups)
+                    {
+                        holder.groups.Add(new GeneralGroup(name));
+                    }
+                    return holder;
                 }
             }
         }

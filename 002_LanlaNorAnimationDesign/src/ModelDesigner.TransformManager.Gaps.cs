@@ -389,7 +389,7 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>World positions of an object: the vertices of its meshes, or its origin when it has none.</summary>
-            private static ArrayList ObjectWorldPoints(CharacterHolder ch)
+            internal static ArrayList ObjectWorldPoints(CharacterHolder ch)
             {
                 ArrayList pts = new ArrayList();
                 foreach (object o in ch.components)
@@ -425,7 +425,7 @@ namespace LanlaNor.AnimationDesign
             /// The bounds of world points along the axes of the orientation frame (its position left out),
             /// in that frame's coordinates; false when there are none.
             /// </summary>
-            private static bool GetBounds(ArrayList pts, Matrix orientation, out Vector3 min, out Vector3 max)
+            internal static bool GetBounds(ArrayList pts, Matrix orientation, out Vector3 min, out Vector3 max)
             {
                 min = new Vector3(float.MaxValue);
                 max = new Vector3(float.MinValue);

@@ -1,0 +1,142 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>The Object Groups menu of the scene explorer, and the groups a scene file keeps.</summary>
+    [Collection("GraphicWindow")]
+    public class SceneGroupTests : IClassFixture<DesignerFixture>, IDisposable
+    {
+        readonly DesignerFixture f;
+        readonly string folder = Path.Combine(Path.GetTempPath(), "lngroups_" + Guid.NewGuid().ToString("N"));
+        readonly TreeView groups;
+        readonly CharacterHolder[] boxes;
+
+        /// <summary>Three boxes; the first two make a group of the Object Groups tree.</summary>
+        public SceneGroupTests(DesignerFixture f)
+        {
+            this.f = f;
+            Directory.CreateDirectory(folder);
+            f.md.graphicWindow.currentDirectory = folder;
+            Click("mnuClearScene", DialogResult.Yes);
+            groups = DesignerFixture.Field<TreeView>(f.md.sceneExplorerControl, "treeViewGroups");
+            for (int i = 0; i < 3; i++) Click("mnuCreateBox");
+            boxes = f.md.AllCharacters.Cast<CharacterHolder>().ToArray();
+            Select(boxes[0], boxes[1]);
+            Menu(null, "mnuNewGroup");
+        }
+
+        public void Dispose()
+        {
+            Click("mnuClearScene", DialogResult.Yes);
+            Directory.Delete(folder, true);
+        }
+
+        void Click(string item, DialogResult answer = DialogResult.OK, params string[] files)
+        {
+            using (new Modal(answer, files)) f.Click(item);
+        }
+
+        void Select(params CharacterHolder[] objects) { f.md.MergeCharacterSelection(new ArrayList(objects), ModelDesigner.SelectionOperator.replace); }
+
+        TreeNode Group { get { return groups.Nodes[groups.Nodes.Count - 1]; } }
+
+        CharacterHolder[] Members(TreeNode group) { return group.Nodes.Cast<TreeNode>().Select(n => (CharacterHolder)n.Tag).ToArray(); }
+
+        /// <summary>A right click on the node (null: empty space), then the menu item.</summary>
+        void Menu(TreeNode node, string item)
+        {
+            Point p = node != null ? new Point(node.Bounds.X + 2, node.Bounds.Y + 2) : new Point(2, groups.ClientSize.Height - 2);
+            ModelingCommandTests.Mouse(groups, "OnMouseDown", MouseButtons.Right, p.X, p.Y);
+            DesignerFixture.Field<ToolStripMenuItem>(f.md.sceneExplorerControl, item).PerformClick();
+        }
+
+        [Fact]
+        public void SelectReplaceAndToggleActOnTheGroupsObjects()
+        {
+            Select(boxes[2]);
+            Menu(Group, "MnuSelectReplace");
+            Assert.Equal(new[] { true, true, false }, boxes.Select(b => b.Selected));
+            Menu(Group, "mnuSelectionToggle");
+            Assert.Equal(new[] { false, false, false }, boxes.Select(b => b.Selected));
+        }
+
+        [Fact]
+        public void CollapseAndExpandAllNodes()
+        {
+            Assert.True(Group.IsExpanded);
+            Menu(Group, "mnuCollapseAllNodes");
+            Assert.False(Group.IsExpanded);
+            Menu(null, "mnuExpandAllNodes");
+            Assert.True(Group.IsExpanded);
+        }
+
+        [Fact]
+        public void AddRemoveAndEmptyChangeTheGroupsObjects()
+        {
+            Select(boxes[2]);
+            Menu(Group, "mnuAddToGroup");
+            Assert.Equal(boxes, Members(Group));
+            Select(boxes[0]);
+            Menu(Group, "mnuRemoveFromGroup");
+            Assert.Equal(new[] { boxes[1], boxes[2] }, Members(Group));
+            Menu(Group, "mnuClearGroupContents");
+            Assert.Empty(Members(Group));
+        }
+
+        [Fact]
+        public void DeleteGroupOnlyObjectOnlyAndBoth()
+        {
+            int count = groups.Nodes.Count;
+            Menu(Group, "mnuDeleteGroupOnly");
+            Assert.Equal(count - 1, groups.Nodes.Count);
+            Assert.Equal(3, f.md.AllCharacters.Count);
+            Select(boxes[0]);
+            Menu(null, "mnuNewGroup");
+            Menu(Group, "mnuDeleteObjectOnly");
+            Assert.Equal(new[] { boxes[1], boxes[2] }, f.md.AllCharacters.Cast<CharacterHolder>());
+            Assert.Equal(count, groups.Nodes.Count);
+            Select(boxes[1]);
+            Menu(null, "mnuNewGroup");
+            Menu(Group, "mnuDeleteGroupAndObject");
+            Assert.Equal(new[] { boxes[2] }, f.md.AllCharacters.Cast<CharacterHolder>());
+            Assert.Equal(count, groups.Nodes.Count);
+        }
+
+        [Fact]
+        public void GroupPivotGivesTheManipulatorItsPositionAndGoesToTheBoundingBoxCenter()
+        {
+            var group = (ModelDesigner.SceneExplorerControlDerived.ObjectGroupTreeNode)Group;
+            group.matrix = Matrix.Translation(7, 8, 9);
+            Menu(group, "mnuSetAsManipulatorPosition");
+            Matrix manipulator = f.md.transformManager.MatTransform;
+            Assert.Equal(new Vector3(7, 8, 9), new Vector3(manipulator.M41, manipulator.M42, manipulator.M43));
+            Menu(group, "mnuAlignGroupPivotToBoundingBoxCenter");
+            Matrix pivot = group.matrix;
+            Assert.Equal(new Vector3(0, 0, 0), new Vector3(pivot.M41, pivot.M42, pivot.M43));   // the boxes' center
+        }
+
+        [Fact]
+        public void SaveSceneAsAndOpenSceneBringBackTheGroups()
+        {
+            Select(boxes[2]);
+            Menu(null, "mnuNewGroup");
+            string file = Path.Combine(folder, "groups.lnscene");
+            Click("mnuSaveModelSceneAs", DialogResult.OK, file);
+            Click("mnuClearScene", DialogResult.Yes);
+            Assert.Empty(groups.Nodes);
+            Click("mnuLoadModelScene", DialogResult.OK, file);
+            Assert.Equal(new[] { "New Group", "New Group2" }, groups.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(new[] { boxes[0].name, boxes[1].name }, Members(groups.Nodes[0]).Select(b => b.name));
+            Assert.Equal(new[] { boxes[2].name }, Members(groups.Nodes[1]).Select(b => b.name));
+            Assert.Equal(f.md.AllCharacters.Cast<CharacterHolder>().Take(2), Members(groups.Nodes[0]));
+        }
+    }
+}
