@@ -138,6 +138,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 modelDesigner.AddObject(characters);
+                ((SceneExplorerControlDerived)modelDesigner.sceneExplorerControl).ListObjectGroups(characters);
                 ClearModifiedFlags(characters);
                 modelDesigner.undoRedoManager.Clear();
                 currentSceneFileName = fileName;
@@ -264,6 +265,7 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
                 modelDesigner.OnInfoAddRemoveCharacterHolder(description, objects, null, instances, null, null, null, false, true);
+                ((SceneExplorerControlDerived)modelDesigner.sceneExplorerControl).ListObjectGroups(characters);
                 AddRecentFile(fileName);
                 return true;
             }
