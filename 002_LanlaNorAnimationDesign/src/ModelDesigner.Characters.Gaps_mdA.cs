@@ -336,7 +336,10 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Hides the selected (or the unselected) polygons of the selected editable meshes.</summary>
+        /// <summary>
+        /// Hides the selected (or the unselected) polygons of the selected editable meshes; in vertex
+        /// and edge mode the polygons of the selected vertices or edges count as selected.
+        /// </summary>
         private void HidePolygons(bool selected)
         {
             if (UIProcessBlocked)
@@ -349,7 +352,8 @@ namespace LanlaNor.AnimationDesign
                 ArrayList polys = new ArrayList();
                 foreach (Polygon p in mesh.ar_Polys)
                 {
-                    if (p != null && !p.hidden && p.selected == selected)
+                    if (p != null && !p.hidden && (currentObjectMode == ObjectMode.vertex ? AnySelected(BasePolygon.GetVertexArray(p))
+                        : currentObjectMode == ObjectMode.edge ? AnySelected(BasePolygon.GetEdgeArray(p)) : p.selected) == selected)
                     {
                         polys.Add(p);
                     }

@@ -36,8 +36,8 @@ namespace LanlaNor.AnimationDesign
             else if (e.Button == MouseButtons.Left && this.transformManager.HighlightGizmo(e.X, e.Y)) { this.transformManager.OnMouseDownCore(sender, e, false); return; }
             foreach (VertexSelectionOperation op in this.MouseSelectionOps)
             {
-                // a press that is no part of a gesture in progress (a fence being clicked) starts one
-                if (!op.Activated) op.Begin();
+                // a press that is no part of a gesture in progress (a fence being clicked, a button pressed while another is held) starts one
+                if (!op.Activated && this.graphicWindow.selectedPresentTarget.cursorClerk.TheOnlyDownButton == e.Button) op.Begin();
                 op.OnMouseDown(sender, e);
             }
         }

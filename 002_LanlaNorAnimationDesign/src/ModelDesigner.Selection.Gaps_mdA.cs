@@ -427,7 +427,7 @@ namespace LanlaNor.AnimationDesign
             SelectLoopsOfSelectedEdges(true, "Loop Select Hard Edges");
         }
 
-        /// <summary>Inverts the selection of the current element mode.</summary>
+        /// <summary>Inverts the selection of the current element mode, or of the visible objects in object mode.</summary>
         private void InverseSelection()
         {
             if (currentObjectMode == ObjectMode.vertex)
@@ -449,6 +449,15 @@ namespace LanlaNor.AnimationDesign
                     }
                     return polys;
                 }, SelectionOperator.toggle, "Inverse Selection");
+            }
+            else if (currentObjectMode == ObjectMode.body)
+            {
+                ArrayList visible = new ArrayList();
+                foreach (CharacterHolder ch in AllCharacters)
+                {
+                    if (ch.IsVisible) visible.Add(ch);
+                }
+                MergeCharacterSelection(visible, SelectionOperator.toggle);
             }
         }
 

@@ -91,12 +91,14 @@ namespace LanlaNor.AnimationDesign
                         CharacterHolder copy = ch.Clone(false, false, false, false);
                         // The copy keeps the object's selection, so an undo leaves it selected.
                         if (ch.Selected) copy.Selected = true;
-                        // And the picked polygons and edges inside it (vertices keep theirs as their weight);
-                        // the copy holds each component's items in order without the holes.
+                        // And the picked polygons and edges inside it (vertices keep theirs as their weight,
+                        // each component its note that it has selected vertices); the copy holds each
+                        // component's items in order without the holes.
                         for (int i = 0; i < ch.components.Count && i < copy.components.Count; i++)
                         {
                             Component s = ch.components[i] as Component, t = copy.components[i] as Component;
                             if (s == null || t == null) continue;
+                            t.hasSelectedVertices = s.hasSelectedVertices;
                             Hashtable verts = new Hashtable();
                             int k = 0;
                             foreach (BaseVertex v in s.ar_Vertexs) if (v != null) verts[v] = t.ar_Vertexs[k++];

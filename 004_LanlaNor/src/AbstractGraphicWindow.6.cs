@@ -721,6 +721,9 @@ namespace LanlaNor
             #region Event CallBack
             public void OnMouseDownCall(object sender, MouseEventArgs e)
             {
+                // Mono reports the buttons already held with a press, and those still held with a
+                // release; the clerk takes the one button pressed or released
+                if (e.Button != TheOnlyDownButton && (e.Button & TheOnlyDownButton) != 0) e = new MouseEventArgs(e.Button & ~TheOnlyDownButton, e.Clicks, e.X, e.Y, e.Delta);
                 ProcessMouseCall(true,false,false,false, sender, e);
             }
             public void OnMouseMoveCall(object sender, MouseEventArgs e)
@@ -730,6 +733,7 @@ namespace LanlaNor
 
             public void OnMouseUpCall(object sender, MouseEventArgs e)
             {
+                if (e.Button != Control.MouseButtons && (e.Button & Control.MouseButtons) != 0) e = new MouseEventArgs(e.Button & ~Control.MouseButtons, e.Clicks, e.X, e.Y, e.Delta);
                 ProcessMouseCall(false, false, true, false, sender, e);
             }
 

@@ -388,6 +388,8 @@ namespace LanlaNor.Tests
             d.Mnu("mnuUndo").PerformClick();
             // Undo swaps a copy of the object in.
             Assert.Contains(new Vector3(50, 50, 50), Mesh(d.Md.CharacterCurrent).ar_Vertexs.Select(x => Meshes.Pos(x)));
+            d.Mnu("mnuModelingClearSelection").PerformClick();   // issue 39.4: it clears after an undo too
+            Assert.DoesNotContain(Mesh(d.Md.CharacterCurrent).ar_Vertexs, x => ((Vertex)x).weight == 1f);
             d.Mnu("mnuVertexHeight").PerformClick();
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
@@ -756,6 +758,48 @@ namespace LanlaNor.Tests
             Assert.Equal(12, c.totalNumVertexs);
             Assert.Equal(4, c.ar_Vertexs.Count(v => Math.Abs(BaseVertex.ComputeWorldPosition(v).X) < 0.01f));
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        /// <summary>Issue 39.1: a left+right click on empty space in object mode deselects, and marquees work after it.</summary>
+        [Fact]
+        public void LeftRightClickOnEmptySpaceDeselectsAndMarqueesStillSelect()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            Vector2 empty = new Vector2(3, 3), centre = Screen(Vector3.Zero), r = Screen(new Vector3(60, 50, 60)) - centre;
+            Mouse("OnMouseDown", MouseButtons.Left, empty);
+            Mouse("OnMouseDown", MouseButtons.Right, empty);
+            Mouse("OnMouseUp", MouseButtons.Left, empty);
+            Mouse("OnMouseUp", MouseButtons.Right, empty);
+            Assert.False(box.Selected);
+            Marquee(centre - r, centre + r);
+            Assert.True(box.Selected);
+        }
+
+        /// <summary>Issue 39.2: the vertex panel's Hide Selected hides the polygons of the picked vertex, not a polygon flagged in polygon mode.</summary>
+        [Fact]
+        public void HideSelectedInVertexModeHidesThePolygonsOfTheSelectedVertex()
+        {
+            CharacterHolder box = MenuBoxFromTheTop();
+            Polygon[] polys = Mesh(box).ar_Polys.Cast<Polygon>().ToArray();
+            BaseVertex corner = Mesh(box).ar_Vertexs.First(v => Meshes.Pos(v) == new Vector3(50, 50, 50));
+            Func<Polygon, bool> ofCorner = p => BasePolygon.GetVertexArray(p).Contains(corner);
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            Mesh(box).MergePolygonSelection(new System.Collections.ArrayList { polys.First(p => !ofCorner(p)) }, ModelDesigner.SelectionOperator.replace);
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            Mesh(box).MergeVertexSelection(new System.Collections.ArrayList { corner }, ModelDesigner.SelectionOperator.replace);
+            Press("vertexModControl", "cbxHide");
+            Assert.Equal(polys.Select(ofCorner), polys.Select(p => p.hidden));
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
+        /// <summary>Issue 39.3: Selection > Inverse Selection in object mode inverts the visible objects' selection.</summary>
+        [Fact]
+        public void InverseSelectionInObjectModeInvertsTheObjectSelection()
+        {
+            CharacterHolder other = d.NewBox(), box = MenuBoxFromTheTop();
+            d.Mnu("mnuInverseSelection").PerformClick();
+            Assert.False(box.Selected);
+            Assert.True(other.Selected);
         }
     }
 }
