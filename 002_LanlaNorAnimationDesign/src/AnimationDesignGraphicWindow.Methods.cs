@@ -47,6 +47,18 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>View > Orthographic View Zoom Options: the wheel moves camera and focus point together when checked.</summary>
+        protected override bool AdvanceLookAtPointOnZoomingInOrthographicView
+        {
+            get { return modelDesigner.AdvanceLookAtPointOnZoomingInOrthographicView; }
+        }
+
+        /// <summary>View > Orthographic View Zoom Options: the wheel keeps camera and focus point and scales the view when checked.</summary>
+        public override bool MaintainBothCameraFocusPositionOnOrhtoViewZooming
+        {
+            get { return modelDesigner.MaintainBothCameraFocusPositionOnOrhtoViewZooming; }
+        }
+
         /// <summary>Draws one HUD text at a screen position of the current view.</summary>
         private void DrawHUDScreenText(SpriteFont spriteFontUsed, int x, int y, Color color, string text)
         {

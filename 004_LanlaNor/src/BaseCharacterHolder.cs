@@ -1266,6 +1266,7 @@ namespace LanlaNor
                     // objectRadius is the box half-diagonal. objectRadiusStatic is the farthest
                     // point from the origin, floored at 0.000001.
                     this.character.objectRadius = this.boundingRadius;
+                    this.character.objectCenter = this.boundingBoxCenterPoint;
                     this.character.objectRadiusStatic = (tmpObjectRadius > MinObjectRadiusValue) ? tmpObjectRadius : MinObjectRadiusValue;
                 }
                 else
@@ -1459,6 +1460,7 @@ namespace LanlaNor
                         zHalf = 0.5f * this.boundingBoxLength;
                         this.boundingRadius = (float)Math.Sqrt((xHalf * xHalf) + (yHalf * yHalf) + (zHalf * zHalf));
                         this.character.objectRadius = this.boundingRadius;
+                        this.character.objectCenter = this.boundingBoxCenterPoint;
                         this.character.objectRadiusStatic = (tmpObjectRadius > MinObjectRadiusValue) ? tmpObjectRadius : MinObjectRadiusValue;
                     }
                     else

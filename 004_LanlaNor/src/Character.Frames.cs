@@ -374,7 +374,8 @@ namespace LanlaNor
 		/// <summary>
 		/// Computes objectCenter, objectRadius and objectBoundingBox (object space) from the
 		/// meshes as posed now. A character without mesh vertices is bounded by its frame
-		/// pivots, keeping the radius its type gave it when the pivots lie closer together.
+		/// pivots, keeping the centre and radius its type or holder gave it when the pivots lie
+		/// closer together.
 		/// The radius never drops below MinRadius.
 		/// </summary>
 		public void ComputeBoundingSphere()
@@ -402,11 +403,15 @@ namespace LanlaNor
 				max = new Vector3(Math.Max(max.X, v.X), Math.Max(max.Y, v.Y), Math.Max(max.Z, v.Z));
 			}
 			this.objectBoundingBox = new BoundingBox(min, max);
-			this.objectCenter = (min + max) * 0.5f;
+			Vector3 center = (min + max) * 0.5f;
 			float radius = 0;
 			foreach (Vector3 v in positions)
 			{
-				radius = Math.Max(radius, (v - this.objectCenter).Length());
+				radius = Math.Max(radius, (v - center).Length());
+			}
+			if (fromMeshes || radius > this.objectRadius)
+			{
+				this.objectCenter = center;
 			}
 			this.objectRadius = Math.Max(fromMeshes ? radius : Math.Max(radius, this.objectRadius), MinRadius);
 		}

@@ -114,6 +114,42 @@ namespace LanlaNor.Tests
             Click("mnuToggleGridVisible");
         }
 
+        [Fact]
+        public void BestFitAllFramesAndTheWheelZoomsTheTopView()
+        {
+            string obj = Path.Combine(Path.GetTempPath(), "boxes_" + Guid.NewGuid().ToString("N") + ".obj"), text = "";
+            foreach (int o in new[] { 0, 20 })   // two 10-unit boxes off the origin: x 20..30 and 40..50, z 10..20 and 30..40
+            {
+                text += "o Box" + o + "\n";
+                for (int i = 0; i < 8; i++) text += string.Format("v {0} {1} {2}\n", 20 + o + 10 * (i >> 2), 10 * (i >> 1 & 1), 10 + o + 10 * (i & 1));
+                foreach (string face in new[] { "1 2 4 3", "5 7 8 6", "1 5 6 2", "3 4 8 7", "1 3 7 5", "2 6 8 4" })
+                    text += "f " + string.Join(" ", Array.ConvertAll(face.Split(' '), v => (int.Parse(v) + o / 20 * 8).ToString())) + "\n";
+            }
+            File.WriteAllText(obj, text);
+            AnimationDesignForm form = Designer.Start(obj);
+            try
+            {
+                AbstractGraphicWindow.PresentTarget top = form.graphicWindow.selectedPresentTarget;
+                DesignerFixture.Field<MenuItem>(form, "mnuTopView").PerformClick();
+                DesignerFixture.Field<MenuItem>(form, "mnuBestFitAll").PerformClick();
+                // the middle of the boxes (z flipped by the import) comes to the view's centre
+                Func<float, float, float, SlimDX.Vector2> screen = (x, y, z) => top.cursorClerk.GetScreenPtFromWorldSpacePt(new SlimDX.Vector3(x, y, z));
+                SlimDX.Vector2 mid = screen(35, 5, -25);
+                float span = (screen(20, 0, -10) - screen(50, 0, -40)).Length();
+                Assert.Equal(top.backBufferWidth / 2f, mid.X, 0);
+                Assert.Equal(top.backBufferHeight / 2f, mid.Y, 0);
+
+                Cursor.Position = top.renderTarget.PointToScreen(new System.Drawing.Point((int)mid.X, (int)mid.Y));
+                typeof(Control).GetMethod("OnMouseWheel", Any).Invoke(top.renderTarget, new object[] { new MouseEventArgs(MouseButtons.None, 0, (int)mid.X, (int)mid.Y, 120) });
+                Assert.True((screen(20, 0, -10) - screen(50, 0, -40)).Length() > 1.1f * span);   // zoomed in
+            }
+            finally
+            {
+                Designer.Close(form);
+                File.Delete(obj);
+            }
+        }
+
         /// <summary>
         /// Opens Edit > Customize > StreamLine Tools and runs inDialog on it once shown (ending with a
         /// click that closes it); every other modal form is handed to onOther until it is answered.
