@@ -59,6 +59,12 @@ namespace LanlaNor.AnimationDesign
             get { return modelDesigner.MaintainBothCameraFocusPositionOnOrhtoViewZooming; }
         }
 
+        /// <summary>View > Synchronize View Zooming: the wheel zooms the other views by the same fraction when checked.</summary>
+        protected override bool SynchronizeViewZooming
+        {
+            get { return ((AnimationDesignForm)mainForm).mnuSynchronizeViewZooming.Checked; }
+        }
+
         /// <summary>Draws one HUD text at a screen position of the current view.</summary>
         private void DrawHUDScreenText(SpriteFont spriteFontUsed, int x, int y, Color color, string text)
         {

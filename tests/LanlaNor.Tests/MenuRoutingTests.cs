@@ -139,9 +139,14 @@ namespace LanlaNor.Tests
                 Assert.Equal(top.backBufferWidth / 2f, mid.X, 0);
                 Assert.Equal(top.backBufferHeight / 2f, mid.Y, 0);
 
+                // with View > Synchronize View Zooming the other views zoom too
+                DesignerFixture.Field<MenuItem>(form, "mnuSynchronizeViewZooming").PerformClick();
+                AbstractGraphicWindow.PresentTarget other = form.graphicWindow.presentTargets.Find(t => t != top && !t.orthographicView);
+                float distance = (other.vEyePt - other.vEyeLookAtPt).Length();
                 Cursor.Position = top.renderTarget.PointToScreen(new System.Drawing.Point((int)mid.X, (int)mid.Y));
                 typeof(Control).GetMethod("OnMouseWheel", Any).Invoke(top.renderTarget, new object[] { new MouseEventArgs(MouseButtons.None, 0, (int)mid.X, (int)mid.Y, 120) });
                 Assert.True((screen(20, 0, -10) - screen(50, 0, -40)).Length() > 1.1f * span);   // zoomed in
+                Assert.True((other.vEyePt - other.vEyeLookAtPt).Length() < 0.95f * distance);
             }
             finally
             {
