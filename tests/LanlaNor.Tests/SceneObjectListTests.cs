@@ -1,0 +1,137 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>The Scene Explorer's Object List menu, Sort By, drag and drop, and the tree menu's remaining items.</summary>
+    [Collection("GraphicWindow")]
+    public class SceneObjectListTests : IClassFixture<DesignerFixture>, IDisposable
+    {
+        readonly DesignerFixture f;
+        readonly CharacterHolder[] boxes;
+
+        public SceneObjectListTests(DesignerFixture f)
+        {
+            this.f = f;
+            Clear();
+            for (int i = 0; i < 3; i++) f.Click("mnuCreateBox");
+            boxes = f.md.AllCharacters.Cast<CharacterHolder>().ToArray();
+        }
+
+        public void Dispose() { Clear(); }
+
+        void Clear()
+        {
+            using (new Modal(DialogResult.Yes)) f.Click("mnuClearScene");
+        }
+
+        T Explorer<T>(string name) { return DesignerFixture.Field<T>(f.md.sceneExplorerControl, name); }
+
+        /// <summary>Right click on the node (null: on empty space) of the tree, then the menu item.</summary>
+        void Menu(string tree, TreeNode node, string item)
+        {
+            TreeView t = Explorer<TreeView>(tree);
+            ModelingCommandTests.Mouse(t, "OnMouseDown", MouseButtons.Right, node != null ? node.Bounds.X + 2 : 2, node != null ? node.Bounds.Y + 2 : t.ClientSize.Height - 2);
+            Explorer<ToolStripMenuItem>(item).PerformClick();
+        }
+
+        /// <summary>Picks the objects in the object list, then the list menu's item.</summary>
+        void ListMenu(string item, params CharacterHolder[] objects)
+        {
+            ListView list = Explorer<ListView>("characterListView");
+            Assert.NotEqual(IntPtr.Zero, list.Handle);
+            foreach (ListViewItem i in list.Items) i.Selected = objects.Contains(i.Tag);
+            Explorer<ToolStripMenuItem>(item).PerformClick();
+        }
+
+        [Fact]
+        public void ObjectListDuplicateRenderOptionsAndMorphTargetActOnThePickedObjects()
+        {
+            ListMenu("wireMeshToolStripMenuItem", boxes[1]);
+            Assert.Equal(new[] { false, true, false }, boxes.Select(b => b.character.drawInWireFrame));
+            ListMenu("sharpEdgesToolStripMenuItem", boxes[0], boxes[1]);
+            Assert.Equal(new[] { true, true, false }, boxes.Select(b => b.renderInSharpEdges));
+            ListMenu("setAsMorphTargetToolStripMenuItem1", boxes[2]);
+            Assert.Same(boxes[2], f.md.sceneExplorerControl.morphTarget);
+            ListMenu("duplicateToolStripMenuItem1", boxes[0], boxes[2]);
+            Assert.Equal(5, f.md.AllCharacters.Count);
+        }
+
+        [Fact]
+        public void NodeRenderOptionsSetMatCapVertexColorTextureAndShadowHolderFlags()
+        {
+            CharacterHolder box = boxes[1];
+            bool texture = box.ShowTexture;
+            Character.EnvMapUnit selected = Character.selectedEnvMapUnit;
+            Character.selectedEnvMapUnit = new Character.EnvMapUnit("MatCap");   // the MatCap picked in the MatCap window
+            Menu("treeViewHierarchy", box.hierarchyNode, "enableMatCapToolStripMenuItem");
+            Menu("treeViewHierarchy", box.hierarchyNode, "enableDisableVertexColorToolStripMenuItem");
+            Menu("treeViewHierarchy", box.hierarchyNode, "mnuTextureVisible");
+            Menu("treeViewHierarchy", box.hierarchyNode, "setShadowHolderFlagToolStripMenuItem");
+            Assert.True(box.character.assignedEnvMapUnit == Character.selectedEnvMapUnit && box.VertexColorRenderEnabled && box.ShowTexture != texture && box.isShadowHolder);
+            Assert.False(boxes[0].isShadowHolder || boxes[0].VertexColorRenderEnabled);
+            Menu("treeViewHierarchy", box.hierarchyNode, "clearShadowHolderFlagToolStripMenuItem");
+            Assert.False(box.isShadowHolder);
+            Character.selectedEnvMapUnit = selected;
+        }
+
+        [Fact]
+        public void SetAsMorphTargetAndReferenceSplineTakeTheNodesObject()
+        {
+            Menu("treeViewHierarchy", boxes[2].hierarchyNode, "setAsMorphTargetToolStripMenuItem2");
+            Assert.Same(boxes[2], f.md.sceneExplorerControl.morphTarget);
+            f.Click("mnuSelectAll");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            f.Click("mnuSelectAll");
+            f.Click("mnuCreateSplinesFromSelectedEdges");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            CharacterHolder spline = f.md.AllCharacters.Cast<CharacterHolder>().First(ch => !ch.isMeshObject);
+            Menu("treeViewHierarchy", spline.hierarchyNode, "setAsReferenceSplineToolStripMenuItem");
+            Assert.Same(spline, f.md.sceneExplorerControl.referenceSpline);
+        }
+
+        [Fact]
+        public void ClearGroupEmptiesTheObjectGroupsTreeAndRefreshListsTheScene()
+        {
+            f.Click("mnuSelectAll");
+            Menu("treeViewGroups", null, "mnuNewGroup");
+            TreeView groups = Explorer<TreeView>("treeViewGroups");
+            Menu("treeViewGroups", groups.Nodes[0], "clearGroupToolStripMenuItem");
+            Assert.Empty(groups.Nodes);
+            Assert.Equal(3, f.md.AllCharacters.Count);
+            ListView list = Explorer<ListView>("characterListView");
+            list.Items.Clear();
+            Menu("treeViewHierarchy", null, "refreshToolStripMenuItem");
+            Assert.Equal(boxes.Length, list.Items.Count);
+        }
+
+        [Fact]
+        public void SortByNameOrdersTheHierarchyNodes()
+        {
+            TreeNodeCollection nodes = Explorer<TreeView>("treeViewHierarchy").Nodes;
+            TreeNode first = nodes[0];
+            first.Remove();
+            nodes.Add(first);
+            Button sort = Explorer<Button>("btnSortByHierarchy");
+            ModelingCommandTests.Mouse(sort, "OnMouseDown", MouseButtons.Left, 20, 10);
+            ModelingCommandTests.Mouse(sort, "OnMouseUp", MouseButtons.Left, 20, 10);
+            Assert.Equal(boxes.Select(b => b.name).OrderBy(n => n), nodes.Cast<TreeNode>().Select(n => n.Text));
+        }
+
+        [Fact]
+        public void DroppingANodeOnAnotherPutsItUnderIt()
+        {
+            TreeView tree = Explorer<TreeView>("treeViewHierarchy");
+            TreeNode target = boxes[0].hierarchyNode;
+            Point p = tree.PointToScreen(new Point(target.Bounds.X + 2, target.Bounds.Y + 2));
+            typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree,
+                new object[] { new DragEventArgs(new DataObject(boxes[2].hierarchyNode), 1, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move) });
+            Assert.Same(target, boxes[2].hierarchyNode.Parent);
+        }
+    }
+}
