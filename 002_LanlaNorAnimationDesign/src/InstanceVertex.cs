@@ -17,5 +17,16 @@ namespace LanlaNor.AnimationDesign {
             base(component) {
                 this.vertex = vertex;
         }
+
+        /// <summary>
+        /// The world position of this copy: the source vertex through the source frame, then out of the
+        /// source object's matrix (its scale kept) and into the instance's transform with its mirror.
+        /// </summary>
+        public Vector3 WorldPosition {
+            get {
+                BasicVisibleObject source = (BasicVisibleObject)((Component)this.component).instanceSourceComponent.characterHolder.CharacterObject;
+                return Vector3.TransformCoordinate(BaseVertex.ComputeWorldPosition(this.vertex), Matrix.Invert(source.ObjectMatrix) * Matrix.Scaling(source.vScale) * ((CharacterHolder)this.component.characterHolder).InstanceTransformMatrix);
+            }
+        }
     }
 }

@@ -596,13 +596,15 @@ namespace LanlaNor.AnimationDesign
                 {
                     sw.WriteLine("# " + AbstractGraphicWindow.ProdName);
                     int nextIndex = 1, nextUV = 1, nextNormal = 1;
-                    foreach (CharacterHolder ch in characters)
+                    foreach (CharacterHolder chInScene in characters)
                     {
-                        if (ch.isInstance || ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
+                        // An instance is written as a de-instanced copy, as the library save does.
+                        CharacterHolder ch = chInScene.isInstance ? chInScene.Deinstance() : chInScene;
+                        if (ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
                         {
                             continue;
                         }
-                        if (settings.exportVisibleObjectOnlyObj && ch.hidden_XXX)
+                        if (settings.exportVisibleObjectOnlyObj && chInScene.hidden_XXX)
                         {
                             continue;
                         }

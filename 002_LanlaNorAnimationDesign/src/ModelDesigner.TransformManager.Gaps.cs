@@ -396,7 +396,7 @@ namespace LanlaNor.AnimationDesign
                     if (o is Component && !((Component)o).Disabled)
                         foreach (BaseVertex v in ((Component)o).ar_Vertexs)
                             if (v != null)
-                                pts.Add(BaseVertex.ComputeWorldPosition(v));
+                                pts.Add(v is InstanceVertex ? ((InstanceVertex)v).WorldPosition : BaseVertex.ComputeWorldPosition(v));
                 if (pts.Count == 0)
                 {
                     Matrix b = ch.CharacterObject.BaseMatrix;
@@ -572,7 +572,7 @@ namespace LanlaNor.AnimationDesign
                 Vector3 center = GetSelectionBoundingCenterCenter();
                 Matrix m = modellingControlBottomBar != null && modellingControlBottomBar.rdbWorldOri.Checked ? Matrix.Identity : matTransform;
                 if (modellingControlBottomBar != null && modellingControlBottomBar.rdbLocalOri.Checked && CurrentSelectedObject != null)
-                    m = My3DUtil.NormalizeMatrix(CurrentSelectedObject.CharacterObject.BaseMatrix);
+                    m = My3DUtil.NormalizeMatrix(CurrentSelectedObject.ObjectMatrix);
                 m.M41 = center.X;
                 m.M42 = center.Y;
                 m.M43 = center.Z;

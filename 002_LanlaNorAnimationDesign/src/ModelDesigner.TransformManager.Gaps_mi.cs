@@ -225,7 +225,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 Vector3 scale, angles, pos;
-                DecomposeObjectMatrix(ch.CharacterObject.BaseMatrix, out scale, out angles, out pos);
+                DecomposeObjectMatrix(ch.ObjectMatrix, out scale, out angles, out pos);
                 GetBounds(ObjectWorldPoints(ch), EulerMatrix(angles), out min, out max);
                 ShowValues(new NumericalTextBox[] { mic.ntxtPosX, mic.ntxtPosY, mic.ntxtPosZ }, pos);
                 ShowValues(new NumericalTextBox[] { mic.ntxtOriX, mic.ntxtOriY, mic.ntxtOriZ }, Degrees(angles));

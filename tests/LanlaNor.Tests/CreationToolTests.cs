@@ -208,6 +208,48 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 16, 12 }, new[] { slab.totalNumVertexs, slab.totalNumPolys });
             Assert.Equal(100f * 50f * 100f - 30f * 50f * 30f, ModelingTests.Volume(slab), 0);
         }
+
+        /// <summary>
+        /// Create Mirror Instance_X of a box at x = 200 makes an instance at x = -200 that frames
+        /// draw; a face poked in the box shows in the instance's OBJ export, and Deinstance turns
+        /// the instance into a mesh of its own.
+        /// </summary>
+        [Fact]
+        public void MirrorInstanceFollowsItsSourceInTheExportAndDeinstanceMakesAMesh()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            Component box = Create("mnuCreateBox");
+            CharacterHolder source = f.md.CharacterCurrent;
+            source.Position = new Vector3(200, 0, 0);
+            f.md.ClearSelection(true);
+            source.Selected = true;
+            Click("mnuCreateMirrorInstance");
+            CharacterHolder inst = f.md.CharacterCurrent;
+            Assert.True(inst.isInstance);
+            f.form.Render();
+            f.md.ClearSelection(true);
+            source.Selected = true;
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            box.MergePolygonSelection(new System.Collections.ArrayList { box.ar_Polys.First(p => BasePolygon.GetVertexArray(p).All(v => Meshes.Pos(v).Y == 50f)) }, ModelDesigner.SelectionOperator.replace);
+            Click("mnuPokePolygon");
+            Assert.Equal(9, box.totalNumVertexs);
+            f.form.Render();
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            inst.Selected = true;
+            f.form.Render();
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lninst_" + Guid.NewGuid().ToString("N") + ".obj");
+            using (new Modal(DialogResult.OK, file)) Click("mnuExportSelected");
+            string[] vs = System.IO.File.ReadAllLines(file).Where(l => l.StartsWith("v ")).ToArray();
+            System.IO.File.Delete(file);
+            Assert.Equal(9, vs.Length);
+            Assert.Equal(new[] { -250f, -200f, -150f }, vs.Select(l => float.Parse(l.Split(' ')[1])).Distinct().OrderBy(x => x));
+            Click("mnuDeinstance");
+            Assert.True(f.md.CharacterCurrent.isEditableMeshObject);
+            Assert.Equal(9, ((Component)f.md.CharacterCurrent.components[0]).totalNumVertexs);
+            Assert.DoesNotContain(inst, f.md.AllCharacters.Cast<CharacterHolder>());
+            f.form.Render();
+        }
     }
 }
 
