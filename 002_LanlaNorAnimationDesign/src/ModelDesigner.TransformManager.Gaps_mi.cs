@@ -144,7 +144,7 @@ namespace LanlaNor.AnimationDesign
                 foreach (CharacterHolder ch in chs)
                 {
                     Vector3 scale, angles, pos;
-                    DecomposeObjectMatrix(ch.CharacterObject.BaseMatrix, out scale, out angles, out pos);
+                    DecomposeObjectMatrix(ch.ObjectMatrix, out scale, out angles, out pos);
                     if (row == 0)
                     {
                         pos = WithComponent(pos, axis, val);
@@ -168,7 +168,10 @@ namespace LanlaNor.AnimationDesign
                         }
                         scale = WithComponent(scale, axis, Coord(scale, axis) * factor);
                     }
-                    ch.CharacterObject.BaseMatrix = Matrix.Scaling(scale) * EulerMatrix(angles) * Matrix.Translation(pos);
+                    if (ch.isInstance)
+                        ch.instanceBaseMatrix = Matrix.Scaling(scale) * EulerMatrix(angles) * Matrix.Translation(pos);
+                    else
+                        ch.CharacterObject.BaseMatrix = Matrix.Scaling(scale) * EulerMatrix(angles) * Matrix.Translation(pos);
                     ch.modified = true;
                 }
                 modelDesigner.undoRedoManager.ConfirmTemperaryKey();

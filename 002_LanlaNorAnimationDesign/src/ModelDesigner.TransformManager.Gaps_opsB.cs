@@ -658,7 +658,11 @@ namespace LanlaNor.AnimationDesign
                 {
                     foreach (CharacterHolder ch in modelDesigner.AllSelectedCharacters)
                     {
-                        ch.CharacterObject.BaseMatrix = ch.CharacterObject.BaseMatrix * m;
+                        // an instance has no character: its own base matrix places it
+                        if (ch.isInstance)
+                            ch.instanceBaseMatrix = ch.instanceBaseMatrix * m;
+                        else
+                            ch.CharacterObject.BaseMatrix = ch.CharacterObject.BaseMatrix * m;
                         ch.modified = true;
                     }
                 }
