@@ -172,6 +172,7 @@ namespace LanlaNor
         public int cubicPointIndex = -1;
         public bool isPlaneSnapPoint;
         public bool isSplineSnapPoint;
+        [NonSerialized]
         public CurveCharacter curveCharacter;
         public float curvePos;
         public bool isGuideLinePoint = false;
