@@ -521,13 +521,13 @@ namespace LanlaNor.AnimationDesign
                 {
                     try
                     {
-                        // As in the OBJ export, only the mesh objects' own cages are written.
+                        // As in the OBJ export, the mesh objects' cages are written, an instance as a de-instanced copy.
                         ArrayList meshObjects = new ArrayList();
                         foreach (CharacterHolder ch in characters)
                         {
-                            if (!(ch.isInstance || ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject))
+                            if (!(ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject))
                             {
-                                meshObjects.Add(ch);
+                                meshObjects.Add(ch.isInstance ? ch.Deinstance() : ch);
                             }
                         }
                         new ModelFormatConverterTopLayer(modelDesigner).Export3ds(meshObjects, fileName, FileFormatOptionSettingFormDerived.customSettingsUsed.exportTexturesObj);
@@ -685,9 +685,11 @@ namespace LanlaNor.AnimationDesign
             public void ExportDAE(ArrayList characters, string fileName)
             {
                 int n = 0;
-                foreach (CharacterHolder ch in characters)
+                foreach (CharacterHolder chInScene in characters)
                 {
-                    if (ch.isInstance || ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
+                    // An instance is written as a de-instanced copy, as in the OBJ export.
+                    CharacterHolder ch = chInScene.isInstance ? chInScene.Deinstance() : chInScene;
+                    if (ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
                     {
                         continue;
                     }
