@@ -323,6 +323,23 @@ namespace LanlaNor.AnimationDesign
                     instance.instanceFlipX = info.instanceFlipX;
                     instance.instanceFlipY = info.instanceFlipY;
                     instance.instanceFlipZ = info.instanceFlipZ;
+                    // a mirror instance: the record holds a plane normal only when it has one
+                    if (info.mirrorPlaneNormal != SlimDX.Vector3.Zero)
+                    {
+                        instance.mirrorPlaneNormal = new ReferenceVector3(info.mirrorPlaneNormal);
+                    }
+                    instance.mirrorPlanePos = info.mirrorPlanePos;
+                    instance.mirrorSourceMatrix = info.mirrorSourceMatrix;
+                    instance.refPolygonOrderReversed = info.refPolygonOrderReversed;
+                    foreach (CharacterHolder ch in sources)
+                    {
+                        if (ch.name == info.directInstanceSourceObjectName)
+                        {
+                            instance.directInstanceSourceCharacterHolder = ch;
+                        }
+                    }
+                    instance.instanceMirrorMatrixInCreation = info.instanceMirrorMatrixInCreation;
+                    instance.instanceMirrorAxisInCreation = info.instanceMirrorAxisInCreation;
                     instance.hidden_XXX = info.hidden;
                     instance.freezed = info.freezed;
                     return instance;
