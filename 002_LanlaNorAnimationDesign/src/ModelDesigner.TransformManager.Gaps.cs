@@ -396,7 +396,7 @@ namespace LanlaNor.AnimationDesign
                     if (o is Component && !((Component)o).Disabled)
                         foreach (BaseVertex v in ((Component)o).ar_Vertexs)
                             if (v != null)
-                                pts.Add(BaseVertex.ComputeWorldPosition(v));
+                                pts.Add(v is InstanceVertex ? ((InstanceVertex)v).WorldPosition : BaseVertex.ComputeWorldPosition(v));
                 if (pts.Count == 0)
                 {
                     Matrix b = ch.CharacterObject.BaseMatrix;

@@ -144,7 +144,7 @@ namespace LanlaNor.AnimationDesign
                 foreach (CharacterHolder ch in chs)
                 {
                     Vector3 scale, angles, pos;
-                    DecomposeObjectMatrix(ch.CharacterObject.BaseMatrix, out scale, out angles, out pos);
+                    DecomposeObjectMatrix(ch.ObjectMatrix, out scale, out angles, out pos);
                     if (row == 0)
                     {
                         pos = WithComponent(pos, axis, val);
@@ -168,7 +168,10 @@ namespace LanlaNor.AnimationDesign
                         }
                         scale = WithComponent(scale, axis, Coord(scale, axis) * factor);
                     }
-                    ch.CharacterObject.BaseMatrix = Matrix.Scaling(scale) * EulerMatrix(angles) * Matrix.Translation(pos);
+                    if (ch.isInstance)
+                        ch.instanceBaseMatrix = Matrix.Scaling(scale) * EulerMatrix(angles) * Matrix.Translation(pos);
+                    else
+                        ch.CharacterObject.BaseMatrix = Matrix.Scaling(scale) * EulerMatrix(angles) * Matrix.Translation(pos);
                     ch.modified = true;
                 }
                 modelDesigner.undoRedoManager.ConfirmTemperaryKey();
@@ -225,7 +228,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 Vector3 scale, angles, pos;
-                DecomposeObjectMatrix(ch.CharacterObject.BaseMatrix, out scale, out angles, out pos);
+                DecomposeObjectMatrix(ch.ObjectMatrix, out scale, out angles, out pos);
                 GetBounds(ObjectWorldPoints(ch), EulerMatrix(angles), out min, out max);
                 ShowValues(new NumericalTextBox[] { mic.ntxtPosX, mic.ntxtPosY, mic.ntxtPosZ }, pos);
                 ShowValues(new NumericalTextBox[] { mic.ntxtOriX, mic.ntxtOriY, mic.ntxtOriZ }, Degrees(angles));
