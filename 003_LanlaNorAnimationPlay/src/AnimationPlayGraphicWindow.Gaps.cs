@@ -24,6 +24,8 @@ namespace LanlaNor.AnimationPlay
 			DataSet dsCharacterList = AnimationStorer.GetCharacterListDataSet();
 			DataSet dsEngage = null;
 			ArrayList names = new ArrayList();
+			// The set is built anew from the setting, as the scene's characters were cleared.
+			this.playSet.characters.Clear();
 
 			foreach (MasterCharacterInfo characterInfo in setting.characterInfos)
 			{

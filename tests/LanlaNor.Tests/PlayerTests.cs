@@ -236,5 +236,60 @@ namespace LanlaNor.Tests
                 Assert.Equal("box-guid", ((MasterCharacterInfo)read.characterInfos[1]).characterGuid);
             });
         }
+
+        /// <summary>
+        /// A box object of the library added to the player through its Add Characters button and
+        /// dialog; Add Characters > OK once more keeps the set at that one shown character.
+        /// </summary>
+        [Fact]
+        public void AddCharactersAgainKeepsEachCharacterOnce()
+        {
+            InTempStore(() =>
+            {
+                AnimationDesignForm designForm = Designer.Start();
+                AnimationExplorer explorer = new AnimationExplorer((AnimationDesignGraphicWindow)designForm.graphicWindow, null);
+                explorer.Show();
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
+                {
+                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    DesignerFixture.Field<System.Windows.Forms.MenuItem>(explorer, item).PerformClick();
+                }
+                explorer.Close();
+                Designer.Close(designForm);
+
+                AnimationPlayForm form = new AnimationPlayForm(null);
+                Assert.True(form.CreateGraphicsInvironment());
+                form.Show();
+                form.renderReady = true;
+                form.Render();
+                AnimationPlayGraphicWindow window = (AnimationPlayGraphicWindow)form.graphicWindow;
+                object panel = DesignerFixture.Field<ArrayList>(window, "controlPanels").Cast<object>().First(c => c.GetType().Name == "MiscControlPanelV");
+                System.Drawing.Point p = DesignerFixture.Field<System.Drawing.Point>(DesignerFixture.Field<object>(panel, "addCharacterBtn"), "location");
+                System.Windows.Forms.Timer pick = new System.Windows.Forms.Timer { Interval = 50 };
+                pick.Tick += delegate
+                {
+                    AddCharacterForm f = System.Windows.Forms.Application.OpenForms.OfType<AddCharacterForm>().FirstOrDefault(x => x.Visible);
+                    if (f == null) return;
+                    pick.Dispose();
+                    System.Windows.Forms.TreeView tv = DesignerFixture.Field<System.Windows.Forms.TreeView>(f, "treeViewCharacter");
+                    tv.SelectedNode = tv.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                    DesignerFixture.Field<System.Windows.Forms.Button>(f, "btnAddCharacter").PerformClick();
+                    DesignerFixture.Field<System.Windows.Forms.Button>(f, "btnOK").PerformClick();
+                };
+                pick.Start();
+                for (int i = 0; i < 2; i++)
+                {
+                    using (i == 0 ? null : new Modal(System.Windows.Forms.DialogResult.OK))
+                    {
+                        ModelingCommandTests.Mouse(window.RenderTarget, "OnMouseMove", System.Windows.Forms.MouseButtons.None, p.X + 3, p.Y + 3);
+                        ModelingCommandTests.Mouse(window.RenderTarget, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, p.X + 3, p.Y + 3);
+                        ModelingCommandTests.Mouse(window.RenderTarget, "OnMouseUp", System.Windows.Forms.MouseButtons.Left, p.X + 3, p.Y + 3);
+                    }
+                }
+                ArrayList characters = DesignerFixture.Field<AnimationPlayGraphicWindow.CharacterPlaySet>(window, "playSet").characters;
+                form.Close();
+                Assert.Equal(new[] { "Box" }, characters.Cast<AnimationPlayGraphicWindow.CharacterObject>().Select(c => c.characterInfo.characterName));
+            });
+        }
     }
 }
