@@ -373,17 +373,21 @@ namespace LanlaNor.AnimationDesign
                 /// </summary>
                 public void AddIntersectPoint(IntersectPoint ip)
                 {
-                    int at = intersectPts.Count;
-                    float pos = ip.PosInCurve;
-                    for (int i = 0; i < intersectPts.Count; i++)
+                    // The intersection search adds from parallel workers (one line's segments at once).
+                    lock (intersectPts)
                     {
-                        if (((IntersectPoint)intersectPts[i]).PosInCurve > pos)
+                        int at = intersectPts.Count;
+                        float pos = ip.PosInCurve;
+                        for (int i = 0; i < intersectPts.Count; i++)
                         {
-                            at = i;
-                            break;
+                            if (((IntersectPoint)intersectPts[i]).PosInCurve > pos)
+                            {
+                                at = i;
+                                break;
+                            }
                         }
+                        intersectPts.Insert(at, ip);
                     }
-                    intersectPts.Insert(at, ip);
                 }
             }
 

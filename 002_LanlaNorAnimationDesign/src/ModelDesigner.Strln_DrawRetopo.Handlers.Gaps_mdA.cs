@@ -17,33 +17,15 @@ namespace LanlaNor.AnimationDesign
                 get { return modelDesigner.streamLineEngine.drawMeshControl; }
             }
 
-            /// <summary>
-            /// The help button and the control's help delegate both lead to btnHelp_Click (and the
-            /// convert button and delegate to btnConvertLinesToMesh_Click) for one click; the event
-            /// handled last is kept so the second call of the same click does nothing.
-            /// </summary>
-            EventArgs lastHelpToggleEvent;
-            EventArgs lastConvertToMeshEvent;
-
             /// <summary>Shows or hides the option control's help and hotkey text.</summary>
             void btnHelp_Click(object sender, EventArgs e)
             {
-                if (e != null && e == lastHelpToggleEvent)
-                {
-                    return;
-                }
-                lastHelpToggleEvent = e;
                 DrawMeshControlUsed.txtHotKey.Visible = !DrawMeshControlUsed.txtHotKey.Visible;
             }
 
             /// <summary>Builds the mesh from the drawn lines.</summary>
             void btnConvertLinesToMesh_Click(object sender, EventArgs e)
             {
-                if (e != null && e == lastConvertToMeshEvent)
-                {
-                    return;
-                }
-                lastConvertToMeshEvent = e;
                 ConvertLinesToMesh();
             }
 

@@ -251,9 +251,8 @@ namespace LanlaNor.AnimationDesign
 
                     modelDesigner.streamLineEngine.drawMeshControl.convertToMesh = new DrawMeshControl.ConvertToMesh(btnConvertLinesToMesh_Click);
 
-                    // btnHelp_Click is reached both through this delegate and through the
-                    // btnHelp.Click subscription further down. Both paths call the same handler,
-                    // so it has to cope with being reached either way.
+                    // btnHelp_Click is reached through this delegate only: the control's own
+                    // btnHelp.Click handler calls it, so a click toggles the help once.
                     modelDesigner.streamLineEngine.drawMeshControl.toggleTxtHelpVisible = new DrawMeshControl.ToggleTxtHelpVisible(btnHelp_Click);
 
                     modelDesigner.streamLineEngine.drawMeshControl.onOptChanged = new DrawMeshControl.OnOptChanged(OnOptChanged);
@@ -403,8 +402,6 @@ namespace LanlaNor.AnimationDesign
                     // this constructor runs. Nothing here unsubscribes it, so building a second
                     // instance would attach a second handler.
                     modelDesigner.mainForm.modellingControlBottomBar.cbxSymmetry.CheckedChanged += new EventHandler(cbxSymmetry_CheckedChanged);
-
-                    modelDesigner.streamLineEngine.drawMeshControl.btnHelp.Click += new EventHandler(btnHelp_Click);
 
                     // btnConvertLinesToMesh_Click is also set as the convertToMesh delegate above,
                     // so the button and the delegate lead to the same conversion.

@@ -151,4 +151,92 @@ namespace LanlaNor.Tests
             Meshes.AssertSound(c);
         }
     }
+
+    /// <summary>Draw Mesh's convert button and the light tool's arrows, through the designer's buttons, menu items and viewport mouse.</summary>
+    [Collection("GraphicWindow")]
+    public class DrawMeshAndLightToolTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public DrawMeshAndLightToolTests(DesignerFixture f) { this.f = f; }
+
+        /// <summary>Each click of Convert Lines To Mesh builds a mesh of the lines drawn since the last one.</summary>
+        [Fact]
+        public void ConvertLinesToMeshWorksOnEveryClick()
+        {
+            System.Windows.Forms.Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            f.md.ClearSelection(true);
+            int before = f.md.AllCharacters.Count;
+            f.Click("mnuDrawMesh");
+            try
+            {
+                for (int n = 0; n < 2; n++)
+                {
+                    foreach (Vector2 dir in new[] { new Vector2(1, 0), new Vector2(0, 1) })
+                        for (int i = -1; i <= 1; i++)
+                        {
+                            Vector2 s = p + new Vector2(300 * n, 0) + new Vector2(dir.Y, dir.X) * (60 * i) - dir * 100;
+                            ModelingCommandTests.Mouse(view, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, s.X, s.Y);
+                            for (int k = 1; k <= 20; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", System.Windows.Forms.MouseButtons.Left, s.X + dir.X * 10 * k, s.Y + dir.Y * 10 * k);
+                            ModelingCommandTests.Mouse(view, "OnMouseUp", System.Windows.Forms.MouseButtons.Left, s.X + dir.X * 200, s.Y + dir.Y * 200);
+                        }
+                    f.md.streamLineEngine.drawMeshControl.btnConvertLinesToMesh.PerformClick();
+                    Assert.Equal(before + n + 1, f.md.AllCharacters.Count);
+                }
+            }
+            finally
+            {
+                f.md.streamLineEngine.drawMeshControl.mnuDeleteAll.PerformClick();
+                f.md.streamLineEngine.ExitBasicStreamLineTool();
+            }
+        }
+
+        /// <summary>
+        /// View > Light Options > Light Tool On, a drag on light 0's arrow in the viewport turns the
+        /// light as that viewport holds it (its lights follow its camera), and File > Save User
+        /// Settings keeps the new direction (LightViewportAttachDir of the viewport).
+        /// </summary>
+        [Fact]
+        public void DraggingALightArrowTurnsTheLightAndTheSaveKeepsIt()
+        {
+            AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)f.form.graphicWindow;
+            AbstractGraphicWindow.PresentTarget target = window.selectedPresentTarget;
+            // the tool reads its arrow from the program's folder (Media beside LanlaNor.exe), here the test host's
+            string arrow = System.IO.Path.Combine(AbstractGraphicWindow.ApplicationFolderPath, "Media", "Character", "Mis", "lightArrow.x");
+            bool copied = !System.IO.File.Exists(arrow);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(arrow));
+            if (copied) System.IO.File.Copy(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(ModelingTests).Assembly.Location), "Media", "Character", "Mis", "lightArrow.x"), arrow);
+            f.Click("mnuLightToolOn");
+            try
+            {
+                f.form.Render();
+                Vector3 before = Vector3.Normalize(target.lightsViewportAttachingInfo.refDir0);
+                // a point a third along light 0's arrow as drawn (10 units long from its base on the circle)
+                Matrix m = DesignerFixture.Field<Matrix>(DesignerFixture.Field<ArrayList>(window.lightManager, "lights")[0], "matrix");
+                Vector2 p = target.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(m.M41 + 3 * m.M11, m.M42 + 3 * m.M12, m.M43 + 3 * m.M13));
+                System.Windows.Forms.Application.DoEvents();   // the pointer's own moves first, as they come before a user's
+                ModelingCommandTests.Mouse(target.renderTarget, "OnMouseMove", System.Windows.Forms.MouseButtons.None, p.X, p.Y);
+                ModelingCommandTests.Mouse(target.renderTarget, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, p.X, p.Y);
+                for (int k = 1; k <= 10; k++)
+                {
+                    ModelingCommandTests.Mouse(target.renderTarget, "OnMouseMove", System.Windows.Forms.MouseButtons.Left, p.X + 5 * k, p.Y);
+                    f.form.Render();   // the arrow is moved from where it was last drawn
+                }
+                ModelingCommandTests.Mouse(target.renderTarget, "OnMouseUp", System.Windows.Forms.MouseButtons.Left, p.X + 50, p.Y);
+                Vector3 after = target.lightsViewportAttachingInfo.refDir0;
+                Assert.True(Vector3.Dot(before, Vector3.Normalize(after)) < 0.99f, before + " -> " + after);
+                using (new Modal(System.Windows.Forms.DialogResult.OK)) f.Click("mnuSaveUserSettings");
+                System.Data.DataSet saved = new System.Data.DataSet();
+                using (System.IO.FileStream fs = System.IO.File.OpenRead(AnimationDesignGraphicWindow.GetPreferenceFileName())) saved.ReadXml(fs, System.Data.XmlReadMode.ReadSchema);
+                string n = target.index + "0";
+                System.Data.DataRow row = System.Linq.Enumerable.Single(System.Linq.Enumerable.Cast<System.Data.DataTable>(saved.Tables), t => t.Columns.Contains("LightViewportAttachDirX" + n)).Rows[0];
+                Assert.Equal(after, new Vector3((float)row["LightViewportAttachDirX" + n], (float)row["LightViewportAttachDiry" + n], (float)row["LightViewportAttachDirz" + n]));
+            }
+            finally
+            {
+                f.Click("mnuLightToolOn");
+                if (copied) System.IO.File.Delete(arrow);
+            }
+        }
+    }
 }
