@@ -23,7 +23,7 @@ namespace LanlaNor.AnimationDesign
                 DrawMeshControlUsed.txtHotKey.Visible = !DrawMeshControlUsed.txtHotKey.Visible;
             }
 
-            /// <summary>Builds the mesh from the drawn lines.</summary>
+            /// <summary>Builds the mesh from the drawn lines; the lines are taken out once it is made.</summary>
             void btnConvertLinesToMesh_Click(object sender, EventArgs e)
             {
                 ConvertLinesToMesh();
@@ -35,7 +35,13 @@ namespace LanlaNor.AnimationDesign
                 {
                     return;
                 }
+                // the lines a mesh is made of are used up, as CreateMesh's linesToRemove; undo brings them back
+                createdMeshPolys.Clear();
                 CreateGeometry(null, false, null, false, true, false, true);
+                if (createdMeshPolys.Count > 0)
+                {
+                    RemoveLines(new ArrayList(chCurves));
+                }
                 modelDesigner.graphicWindow.UpdateAllViews();
             }
 

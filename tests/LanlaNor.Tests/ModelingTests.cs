@@ -159,7 +159,7 @@ namespace LanlaNor.Tests
         readonly DesignerFixture f;
         public DrawMeshAndLightToolTests(DesignerFixture f) { this.f = f; }
 
-        /// <summary>Each click of Convert Lines To Mesh builds a mesh of the lines drawn since the last one.</summary>
+        /// <summary>Each click of Convert Lines To Mesh builds a mesh of the lines drawn since the last one (the lines used are taken out).</summary>
         [Fact]
         public void ConvertLinesToMeshWorksOnEveryClick()
         {
@@ -182,6 +182,7 @@ namespace LanlaNor.Tests
                         }
                     f.md.streamLineEngine.drawMeshControl.btnConvertLinesToMesh.PerformClick();
                     Assert.Equal(before + n + 1, f.md.AllCharacters.Count);
+                    Assert.Equal(4, ((Component)f.md.CharacterCurrent.components[0]).totalNumPolys);   // this grid's 2x2 only
                 }
             }
             finally
