@@ -194,7 +194,7 @@ namespace LanlaNor.Tests
             }
             finally
             {
-                f.md.streamLineEngine.drawMeshControl.mnuDeleteAll.PerformClick();   // the lines stay after the convert
+                f.md.streamLineEngine.drawMeshControl.mnuDeleteAll.PerformClick();   // lines a test left unconverted
                 f.md.streamLineEngine.ExitBasicStreamLineTool();
             }
         }
