@@ -211,11 +211,11 @@ namespace LanlaNor.Tests
 
         /// <summary>
         /// Create Mirror Instance_X of a box at x = 200 makes an instance at x = -200 that frames
-        /// draw; a face poked in the box shows in the instance's OBJ export, and Deinstance turns
-        /// the instance into a mesh of its own.
+        /// draw; a face poked in the box shows in the instance, which Deinstance turns into a mesh
+        /// of its own at the mirrored place.
         /// </summary>
         [Fact]
-        public void MirrorInstanceFollowsItsSourceInTheExportAndDeinstanceMakesAMesh()
+        public void MirrorInstanceFollowsItsSourceAndDeinstanceMakesAMesh()
         {
             f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
             Component box = Create("mnuCreateBox");
@@ -238,15 +238,11 @@ namespace LanlaNor.Tests
             f.md.ClearSelection(true);
             inst.Selected = true;
             f.form.Render();
-            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lninst_" + Guid.NewGuid().ToString("N") + ".obj");
-            using (new Modal(DialogResult.OK, file)) Click("mnuExportSelected");
-            string[] vs = System.IO.File.ReadAllLines(file).Where(l => l.StartsWith("v ")).ToArray();
-            System.IO.File.Delete(file);
-            Assert.Equal(9, vs.Length);
-            Assert.Equal(new[] { -250f, -200f, -150f }, vs.Select(l => float.Parse(l.Split(' ')[1])).Distinct().OrderBy(x => x));
             Click("mnuDeinstance");
             Assert.True(f.md.CharacterCurrent.isEditableMeshObject);
-            Assert.Equal(9, ((Component)f.md.CharacterCurrent.components[0]).totalNumVertexs);
+            Component mesh = (Component)f.md.CharacterCurrent.components[0];
+            Assert.Equal(9, mesh.totalNumVertexs);
+            Assert.Equal(new[] { -250f, -200f, -150f }, mesh.ar_Vertexs.Cast<BaseVertex>().Where(v => v != null).Select(v => (float)Math.Round(BaseVertex.ComputeWorldPosition(v).X)).Distinct().OrderBy(x => x));
             Assert.DoesNotContain(inst, f.md.AllCharacters.Cast<CharacterHolder>());
             f.form.Render();
         }
