@@ -120,8 +120,14 @@ namespace LanlaNor.AnimationDesign
         private void ToggleEnvMapEnabledOnCharacters()
         {
             if (UIProcessBlocked) return;
+            ToggleEnvMapEnabledOnCharacters(AllSelectedCharacters);
+        }
+
+        /// <summary>MatCap on the given objects on or off (the Scene Explorer's Render Options give a node's objects).</summary>
+        private void ToggleEnvMapEnabledOnCharacters(IEnumerable holders)
+        {
             Character.EnvMapUnit unit = Character.selectedEnvMapUnit ?? Character.defaultEnvMapUnit;
-            foreach (CharacterHolder ch in AllSelectedCharacters)
+            foreach (CharacterHolder ch in holders)
             {
                 if (ch.character == null) continue;
                 ch.character.assignedEnvMapUnit = ch.character.assignedEnvMapUnit != null ? null : unit;

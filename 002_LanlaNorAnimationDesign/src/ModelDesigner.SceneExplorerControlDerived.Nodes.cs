@@ -67,21 +67,10 @@ namespace LanlaNor.AnimationDesign
             /// <summary>The draw mode of the node's objects (of the sources of instances), as the object list sets it: all false is solid.</summary>
             private void SetDrawMode(bool gray, bool transparent, bool wireFrame)
             {
-                if (this.menuNode == null)
+                if (this.menuNode != null)
                 {
-                    return;
+                    this.SetDrawModeOf(NodeObjects(this.menuNode), transparent, gray, wireFrame);
                 }
-                foreach (CharacterHolder ch in NodeObjects(this.menuNode))
-                {
-                    CharacterHolder ct = ch.isInstance ? ch.instanceSourceCharacterHolder : ch;
-                    if (ct != null && ct.character != null)
-                    {
-                        ct.character.drawInGray = gray;
-                        ct.character.drawInTransparent = transparent;
-                        ct.character.drawInWireFrame = wireFrame;
-                    }
-                }
-                this.modelDesigner.graphicWindow.UpdateAllViews();
             }
 
             protected override void RenderInSolid()

@@ -138,15 +138,7 @@ namespace LanlaNor.AnimationDesign
             /// <summary>Enable/Disable MatCap: as Options' Enable MatCap, on the node's objects (an object without one gets the selected MatCap).</summary>
             protected override void EnableMatCap()
             {
-                Character.EnvMapUnit unit = Character.selectedEnvMapUnit ?? Character.defaultEnvMapUnit;
-                foreach (CharacterHolder ch in this.MenuNodeObjects())
-                {
-                    if (ch.character != null)
-                    {
-                        ch.character.assignedEnvMapUnit = ch.character.assignedEnvMapUnit != null ? null : unit;
-                    }
-                }
-                this.modelDesigner.graphicWindow.UpdateAllViews();
+                this.modelDesigner.ToggleEnvMapEnabledOnCharacters(this.MenuNodeObjects());
             }
 
             protected override void EnableVertexColor()
@@ -228,10 +220,20 @@ namespace LanlaNor.AnimationDesign
             /// <summary>The draw mode of the picked objects (of the sources of instances).</summary>
             private void SetListDrawMode(bool transparent, bool gray, bool wireFrame)
             {
+                this.SetDrawModeOf(this.ListSelection(), transparent, gray, wireFrame);
+            }
+
+            /// <summary>The draw mode of the objects, of the sources for instances, as the main menu's render items set it.</summary>
+            private void SetDrawModeOf(ArrayList objects, bool transparent, bool gray, bool wireFrame)
+            {
                 ArrayList targets = new ArrayList();
-                foreach (CharacterHolder ch in this.ListSelection())
+                foreach (CharacterHolder ch in objects)
                 {
-                    targets.Add(ch.isInstance ? ch.instanceSourceCharacterHolder : ch);
+                    CharacterHolder ct = ch.isInstance ? ch.instanceSourceCharacterHolder : ch;
+                    if (ct != null)
+                    {
+                        targets.Add(ct);
+                    }
                 }
                 this.modelDesigner.SetRenderFlags(targets, transparent, gray, wireFrame);
             }
