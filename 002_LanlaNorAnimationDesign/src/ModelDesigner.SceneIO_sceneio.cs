@@ -560,7 +560,9 @@ namespace LanlaNor.AnimationDesign
             /// options. As the options ask, each vertex's texture points (one per attaching group)
             /// and normals (one per smooth group) follow it, and the face corners name the ones of
             /// their polygon (v/vt/vn). Hidden objects are left out when the options ask for
-            /// visible ones only.
+            /// visible ones only. The faces' materials go to an MTL file of the same name beside
+            /// it (mtllib, and a usemtl line where a face's material changes), their textures
+            /// copied beside it when the options export textures.
             /// </summary>
             public void ExportOBJ(ArrayList characters, string fileName)
             {
@@ -583,22 +585,75 @@ namespace LanlaNor.AnimationDesign
                 }
                 Matrix convertFrom = Matrix.Invert(convertTo);
 
+                ArrayList holders = new ArrayList();
+                foreach (CharacterHolder chInScene in characters)
+                {
+                    // An instance is written as a de-instanced copy, as the library save does.
+                    CharacterHolder ch = chInScene.isInstance ? chInScene.Deinstance() : chInScene;
+                    if (ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
+                    {
+                        continue;
+                    }
+                    if (settings.exportVisibleObjectOnlyObj && chInScene.hidden_XXX)
+                    {
+                        continue;
+                    }
+                    holders.Add(ch);
+                }
+                // The materials the polygons use, each once, go to an MTL file beside the OBJ file
+                // under names fit for OBJ lines and unique, "default" being kept for faces without
+                // one, as the library's OBJ writer names them; holderMaterials holds each object's
+                // share of them for its textures.
+                ArrayList materials = new ArrayList();
+                ArrayList holderMaterials = new ArrayList();
+                foreach (CharacterHolder ch in holders)
+                {
+                    ArrayList used = new ArrayList();
+                    foreach (BaseComponent component in ch.components)
+                    {
+                        foreach (BasePolygon poly in component.ar_Polys)
+                        {
+                            if (poly.skinMaterial != null && poly.skinMaterial != SkinMaterial.DefaultMaterial && !materials.Contains(poly.skinMaterial))
+                            {
+                                materials.Add(poly.skinMaterial);
+                                used.Add(poly.skinMaterial);
+                            }
+                        }
+                    }
+                    holderMaterials.Add(used);
+                }
+                foreach (SkinMaterial material in materials)
+                {
+                    material.name = ModelFormatConverterTopLayer.RegulateStringOBJ(material.name);
+                    material.fileNameOnObject = ModelFormatConverterTopLayer.RegulateStringOBJ(material.fileNameOnObject);
+                }
+                foreach (SkinMaterial material in materials)
+                {
+                    ArrayList otherNames = new ArrayList();
+                    foreach (SkinMaterial other in materials)
+                    {
+                        if (other != material)
+                        {
+                            otherNames.Add(other.name);
+                        }
+                    }
+                    otherNames.Add(SkinMaterial.DefaultMaterial.name);
+                    otherNames.Add("default");
+                    material.name = My3DUtil.GetUniqueName(otherNames, material.name);
+                }
+                string materialFileName = Path.ChangeExtension(fileName, ".mtl");
+
                 using (StreamWriter sw = new StreamWriter(fileName, false, Encoding.Default))
                 {
                     sw.WriteLine("# " + AbstractGraphicWindow.ProdName);
-                    int nextIndex = 1, nextUV = 1, nextNormal = 1;
-                    foreach (CharacterHolder chInScene in characters)
+                    if (materials.Count > 0)
                     {
-                        // An instance is written as a de-instanced copy, as the library save does.
-                        CharacterHolder ch = chInScene.isInstance ? chInScene.Deinstance() : chInScene;
-                        if (ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
-                        {
-                            continue;
-                        }
-                        if (settings.exportVisibleObjectOnlyObj && chInScene.hidden_XXX)
-                        {
-                            continue;
-                        }
+                        sw.WriteLine("mtllib " + Path.GetFileName(materialFileName));
+                    }
+                    int nextIndex = 1, nextUV = 1, nextNormal = 1;
+                    string materialName = null;
+                    foreach (CharacterHolder ch in holders)
+                    {
                         sw.WriteLine("o " + ModelFormatConverterTopLayer.RegulateStringOBJ(ch.name));
                         foreach (BaseComponent component in ch.components)
                         {
@@ -633,6 +688,13 @@ namespace LanlaNor.AnimationDesign
                             bool reverse = !My3DUtil.IsMatrixLeftHanded(component.frame.CombinedTransformationMatrix);
                             foreach (BasePolygon poly in component.ar_Polys)
                             {
+                                // A "usemtl" line where the material changes, "default" for a face without one.
+                                string polyMaterialName = poly.skinMaterial != null && poly.skinMaterial != SkinMaterial.DefaultMaterial ? poly.skinMaterial.name : "default";
+                                if (polyMaterialName != materialName)
+                                {
+                                    materialName = polyMaterialName;
+                                    sw.WriteLine("usemtl " + materialName);
+                                }
                                 BaseVertex[] vertexs = BasePolygon.GetVertexArray(poly);
                                 StringBuilder line = new StringBuilder("f");
                                 for (int i = 0; i < vertexs.Length; i++)
@@ -665,6 +727,14 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                     }
+                }
+                if (materials.Count > 0)
+                {
+                    new ModelFormatConverterTopLayer(modelDesigner).WriteOBJMaterial(materials, materialFileName, settings.exportTexturesObj, settings.keepCurrentTexturesPathObj);
+                }
+                for (int i = 0; settings.exportTexturesObj && i < holders.Count; i++)
+                {
+                    ModelFormatConverterTopLayer.CopyTextureFiles((CharacterHolder)holders[i], (ArrayList)holderMaterials[i], Path.GetDirectoryName(Path.GetFullPath(fileName)) + Path.DirectorySeparatorChar);
                 }
             }
 

@@ -149,10 +149,10 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Carries out an instruction file line by line: a line naming a scene file brings it
-            /// into the scene as the import mode says, any other line runs the tool it names.
-            /// askForFile lets the user pick the file; otherwise the one left in the exchange folder
-            /// is read (and removed once done).
+            /// Carries out an instruction file line by line: a line naming a scene, OBJ or Collada
+            /// file brings it into the scene as the import mode says, any other line runs the tool
+            /// it names. askForFile lets the user pick the file; otherwise the one left in the
+            /// exchange folder is read (and removed once done).
             /// </summary>
             public void ImportNVilInstructions(bool askForFile)
             {
@@ -200,13 +200,14 @@ namespace LanlaNor.AnimationDesign
                         string fileName = Path.IsPathRooted(entry) ? entry : Path.Combine(baseFolder, entry);
                         if (File.Exists(fileName))
                         {
-                            if (string.Compare(Path.GetExtension(fileName), SceneIO.SceneFileExtension, true) == 0)
+                            string extension = Path.GetExtension(fileName).ToLowerInvariant();
+                            if (extension == SceneIO.SceneFileExtension || extension == ".obj" || extension == ".dae")
                             {
                                 ImportFile(fileName);
                             }
                             else
                             {
-                                MessageBox.Show(modelDesigner.mainForm, "\"" + fileName + "\" is not a scene file; only scene files can be brought in here.", AbstractGraphicWindow.ProdName);
+                                MessageBox.Show(modelDesigner.mainForm, "\"" + fileName + "\" is not a scene, OBJ or Collada file; only these can be brought in here.", AbstractGraphicWindow.ProdName);
                             }
                             continue;
                         }
@@ -230,7 +231,10 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
-            /// <summary>Brings a scene file in, merged or replacing the objects of the same names.</summary>
+            /// <summary>
+            /// Brings a scene, OBJ or Collada file in as File > Import Scene reads it (an OBJ file at
+            /// the AppLink's import scale), merged or replacing the objects of the same names.
+            /// </summary>
             private void ImportFile(string fileName)
             {
                 bool replace = importMode == 1;
@@ -244,12 +248,13 @@ namespace LanlaNor.AnimationDesign
                     }
                     replace = answer == DialogResult.Yes;
                 }
-                if (!replace)
+                bool isScene = string.Compare(Path.GetExtension(fileName), SceneIO.SceneFileExtension, true) == 0;
+                if (!replace && isScene)
                 {
                     modelDesigner.sceneIO.MergeSceneFile(fileName, "Import from 3D-Coat");
                     return;
                 }
-                ArrayList loaded = modelDesigner.sceneIO.LoadSceneFile(fileName, false);
+                ArrayList loaded = isScene ? modelDesigner.sceneIO.LoadSceneFile(fileName, false) : LoadModelFile(fileName, replace);
                 if (loaded == null)
                 {
                     return;
@@ -262,13 +267,48 @@ namespace LanlaNor.AnimationDesign
                     (ch.isInstance ? instances : objects).Add(ch);
                     foreach (CharacterHolder existing in modelDesigner.meshSplineCharacters)
                     {
-                        if (existing.name == ch.name && !removed.Contains(existing))
+                        if (replace && existing.name == ch.name && !removed.Contains(existing))
                         {
                             removed.Add(existing);
                         }
                     }
                 }
                 modelDesigner.OnInfoAddRemoveCharacterHolder("Import from 3D-Coat", objects, removed, instances, null, null, null, false, true);
+            }
+
+            /// <summary>
+            /// The objects of an OBJ or Collada file, read as Import Scene reads them, an OBJ file
+            /// at the AppLink's import scale; when they replace objects, a name they share with a
+            /// mesh or spline object is kept. Null (after a message) when the file can't be read.
+            /// </summary>
+            private ArrayList LoadModelFile(string fileName, bool replace)
+            {
+                ArrayList names = modelDesigner.AllExitingCharacterNames;
+                if (replace)
+                {
+                    foreach (CharacterHolder existing in modelDesigner.meshSplineCharacters)
+                    {
+                        names.Remove(existing.name);
+                    }
+                }
+                try
+                {
+                    if (string.Compare(Path.GetExtension(fileName), ".dae", true) != 0)
+                    {
+                        return new ModelFormatConverterTopLayer(modelDesigner).ImportOBJ(fileName, (float)importScale, names);
+                    }
+                    CharacterHolder character = ModelFormatConverterTopLayer.ImportFromColladaFile(modelDesigner, fileName, names);
+                    if (character == null)
+                    {
+                        throw new InvalidDataException("The file has no visual scene.");
+                    }
+                    return new ArrayList(new object[] { character });
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(modelDesigner.mainForm, "The file \"" + fileName + "\" could not be imported.\n" + ex.Message, AbstractGraphicWindow.ProdName);
+                    return null;
+                }
             }
 
             /// <summary>The AppLink settings dialog bound to the linker's settings.</summary>

@@ -442,6 +442,26 @@ namespace LanlaNor.AnimationDesign
 
                     if (character.isMeshObject)
                     {
+                        // As the library save: one entry per used material, whose place in the
+                        // table (skinMat.index) each polygon saves; the texture file table runs
+                        // parallel to it.
+                        ArrayList materials = character.GetUsedMaterialList();
+                        modelInfo.skinMaterialInfoTable.skinMaterialInfos = new ModelSkinMaterialInfo[materials.Count];
+                        for (int i = 0; i < materials.Count; i++)
+                        {
+                            SkinMaterial skinMat = (SkinMaterial)materials[i];
+                            skinMat.index = i;
+                            modelInfo.skinMaterialInfoTable.skinMaterialInfos[i] = new ModelSkinMaterialInfo();
+                            modelInfo.skinMaterialInfoTable.skinMaterialInfos[i].name = skinMat.name;
+                            modelInfo.skinMaterialInfoTable.skinMaterialInfos[i].textureFileName = skinMat.fileNameOnObject;
+                            modelInfo.skinMaterialInfoTable.skinMaterialInfos[i].diffuse = skinMat.material.Diffuse.ToArgb();
+                            modelInfo.skinMaterialInfoTable.skinMaterialInfos[i].ambient = skinMat.material.Ambient.ToArgb();
+                            modelInfo.skinMaterialInfoTable.skinMaterialInfos[i].emissive = skinMat.material.Emissive.ToArgb();
+                            modelInfo.skinMaterialInfoTable.skinMaterialInfos[i].specular = skinMat.material.Specular.ToArgb();
+                            modelInfo.skinMaterialInfoTable.skinMaterialInfos[i].specularSharpness = skinMat.material.Power;
+                            modelInfo.modelTextureFileTable.arTexturOriginalFileNames.Add(skinMat.fileNameOriginal);
+                        }
+
                         modelInfo.componentInfoTable.componentInfos = new ModelComponentInfo[character.components.Count];
 
                         for (int ci = 0; ci < character.components.Count; ci++)

@@ -83,7 +83,7 @@ namespace LanlaNor.AnimationDesign
             /// are exported, map_Kd: the texture's original path when keepCurrentTexturesPath is
             /// set, else the name of the copy written beside the OBJ file.
             /// </summary>
-            protected void WriteOBJMaterial(ArrayList materials, string fileName, bool exportTexture, bool keepCurrentTexturesPath = false)
+            protected internal void WriteOBJMaterial(ArrayList materials, string fileName, bool exportTexture, bool keepCurrentTexturesPath = false)
             {
                 using (System.IO.StreamWriter w = new System.IO.StreamWriter(fileName, false, Encoding.Default))
                 {

@@ -30,10 +30,10 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Reads an OBJ file into scene objects, one per file object that has faces, scaled by
             /// scale and turned from the options' OBJ import up axis into the program's space,
-            /// named as in the file (or after the file) under a name no scene object has yet.
-            /// Empty list when the file has no faces.
+            /// named as in the file (or after the file) under a name not among names (by default
+            /// those of the scene's objects). Empty list when the file has no faces.
             /// </summary>
-            public ArrayList ImportOBJ(string fileName, float scale)
+            public ArrayList ImportOBJ(string fileName, float scale, ArrayList names = null)
             {
                 SkinMaterial smIn = new SkinMaterial("Default");
                 bool objectNameExistsInFile;
@@ -45,7 +45,10 @@ namespace LanlaNor.AnimationDesign
                 }
                 ToFaceLists(object_OBJ);
                 string baseName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
-                ArrayList names = modelDesigner.AllExitingCharacterNames;
+                if (names == null)
+                {
+                    names = modelDesigner.AllExitingCharacterNames;
+                }
                 for (int i = 0; i < object_OBJ.objectNames.Count; i++)
                 {
                     ArrayList faces = (ArrayList)object_OBJ.ar_arFaceIndices[i];
@@ -266,7 +269,7 @@ namespace LanlaNor.AnimationDesign
             /// object (characterID -1) copies them from their original files, a library model takes
             /// them from its stored source. Failures are shown only in debug mode.
             /// </summary>
-            private static void CopyTextureFiles(BaseCharacterHolder characterHolder, ArrayList materials, string folder)
+            internal static void CopyTextureFiles(BaseCharacterHolder characterHolder, ArrayList materials, string folder)
             {
                 ArrayList fileNames = null, fileBuffers = null, bufLens = null;
                 if (characterHolder.CharacterObject.characterID != -1)
