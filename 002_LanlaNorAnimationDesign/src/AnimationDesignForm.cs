@@ -477,7 +477,11 @@ namespace LanlaNor.AnimationDesign
 			
 			// Modelling Control Bottom Bar
 			modellingControlBottomBar = new ModellingControlBottomBar(this);
-			this.Controls.Add(modellingControlBottomBar);
+			// The bar stands in the Manipulation window at the bottom (View > Windows > Manipulation),
+			// which is made as high as the bar.
+			dockPanelManipulation_Container.Controls.Add(modellingControlBottomBar);
+			modellingControlBottomBar.SetSizeEventControl();
+			dockPanelManipulation.Height += modellingControlBottomBar.Height - dockPanelManipulation_Container.Height;
 			
 			modellingControlBottomBar.onSnappingOptionChanged = new ModellingControlBottomBar.OnSnappingOptionChanged(OnSnappingOptionChangedInButtonControl);
 			modellingControlBottomBar.onSymmetryOptionChanged = new ModellingControlBottomBar.OnSymmetryOptionChanged(OnSymmetryOptionChangedInButtonControl);

@@ -101,6 +101,7 @@ namespace LanlaNor.AnimationDesign
             this.shortCutToolManager.BuildShortCutTools();
             this.ShowModControl(this.currentObjectMode);
             this.HandModControlCommandsOn();
+            this.HandBarCommandsOn();
             this.streamLineEngine.BuildTools();
         }
     }

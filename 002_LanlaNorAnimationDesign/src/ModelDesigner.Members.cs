@@ -240,7 +240,7 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Ticks the item of the current mode in Selection > Selection Modes (the form lists them as check items).</summary>
+        /// <summary>Ticks the item of the current mode in Selection > Selection Modes (the form lists them as check items) and its mode button.</summary>
         public void SetObjectModeMenuChecks()
         {
             this.mainForm.mnuSetObjectMode.Checked = this.currentObjectMode == ObjectMode.body;
@@ -249,6 +249,14 @@ namespace LanlaNor.AnimationDesign
             this.mainForm.mnuSetEdgeMode.Checked = this.currentObjectMode == ObjectMode.edge;
             this.mainForm.mnuSetVertexMode.Checked = this.currentObjectMode == ObjectMode.vertex;
             this.mainForm.mnuSetBoneMode.Checked = this.currentObjectMode == ObjectMode.bone;
+            // The mode buttons of the Visual Tools window do not check themselves.
+            ModelDesignMainControl mc = this.mainForm.modelDesignMainControl;
+            mc.cbxModBody.Checked = this.mainForm.mnuSetObjectMode.Checked;
+            mc.cbxModComponent.Checked = this.mainForm.mnuSetMeshMode.Checked;
+            mc.cbxModPolygon.Checked = this.mainForm.mnuSetPolygonMode.Checked;
+            mc.cbxModEdge.Checked = this.mainForm.mnuSetEdgeMode.Checked;
+            mc.cbxModVertex.Checked = this.mainForm.mnuSetVertexMode.Checked;
+            mc.cbxModBone.Checked = this.mainForm.mnuSetBoneMode.Checked;
         }
 
         /// <summary>Symmetric editing follows the symmetry box of the modeling bottom bar.</summary>

@@ -755,6 +755,14 @@ namespace LanlaNor.AnimationDesign
             { this.oncbxSelectionMode_Click(sender, e); }
         }
 
+        /// <summary>
+        /// Opens the object options (the object context menu of the selection) at the cursor.
+        /// </summary>
+        private void btnObjectOpt_Click(object sender, EventArgs e)
+        {
+            this.ShowObjectSelectionMenus9(btnObjectOpt, null, null, false);
+        }
+
 
         private class TransformContraintStyle
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
@@ -297,6 +298,51 @@ namespace LanlaNor.Tests
         public void SculptDragAcrossTheSphereMovesItsVertices()
         {
             Assert.True(StrokeOnSphere("mnuVertexTweak", -20, 0, 20, 0) > 0);
+        }
+
+        /// <summary>
+        /// Visual Tools > Normal: a click on a top corner of the box, just inside the top face, captures
+        /// the corner. Reverse (Selected) turns its normal of the top face alone with Single normal, and
+        /// all its normals with Normals of captured vertex; Compute Normals (Selected) with Unify makes
+        /// them one, the mean of its three faces' normals.
+        /// </summary>
+        [Fact]
+        public void NormalPanelButtonsActOnTheTargetThePanelNames()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.body);
+            Vertex corner = (Vertex)Array.Find(c.ar_Vertexs, v => Meshes.Pos(v) == new Vector3(50, 50, 50));
+            Func<Vector3[]> normals = () => new[] { 0, 1, 2 }.Select(i => BaseVertex.GetNormal(corner, i)).ToArray();
+            f.form.Render();
+            VertexNormalCtrl ctrl = DesignerFixture.Field<VertexModControl>(f.form, "vertexModControl").vertexNormalCtrl;
+            Click("mnuVertexNormal");
+            try
+            {
+                Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+                Func<Vector3, Vector2> screen = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt;
+                Vector2 at = screen(new Vector3(50, 50, 50)), inward = screen(new Vector3(0, 50, 0)) - at;
+                at += inward * (3f / inward.Length());
+                Cursor.Position = view.PointToScreen(new System.Drawing.Point((int)at.X, (int)at.Y));
+                Application.DoEvents();
+                Mouse(view, "OnMouseMove", MouseButtons.None, at.X, at.Y);
+                Mouse(view, "OnMouseDown", MouseButtons.Left, at.X, at.Y);
+                Mouse(view, "OnMouseUp", MouseButtons.Left, at.X, at.Y);
+                Vector3[] before = normals();
+                DockBarTests.Press(ctrl.cbxReverse);
+                Assert.Equal(before.Select(n => n.Y > 0.5f ? -n : n), normals());
+                ctrl.rdbAllNormalOfCapturedVertex.Checked = true;
+                DockBarTests.Press(ctrl.cbxReverse);
+                Assert.Equal(before.Select(n => n.Y > 0.5f ? n : -n), normals());
+                ctrl.cbxUnify.Checked = true;
+                DockBarTests.Press(ctrl.cbxComputeNormals);
+                Assert.All(normals(), n => GeometryTests.AssertNear(Vector3.Normalize(new Vector3(1, 1, 1)), n));
+            }
+            finally
+            {
+                ctrl.cbxUnify.Checked = false;
+                ctrl.rdbSingleNormal.Checked = true;
+                Click("mnuVertexNormal");
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            }
         }
     }
 }

@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>The mode buttons of the Visual Tools window and the modeling bar in the Manipulation window.</summary>
+    [Collection("GraphicWindow")]
+    public class DockBarTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public DockBarTests(DesignerFixture f) { this.f = f; }
+
+        ModellingControlBottomBar Bar { get { return DesignerFixture.Field<ModellingControlBottomBar>(f.form, "modellingControlBottomBar"); } }
+
+        /// <summary>A click on the control as shown (its twin where it has one).</summary>
+        internal static void Press(Control c)
+        {
+            Control shown = (Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[c] ?? c;
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shown, new object[] { EventArgs.Empty });
+        }
+
+        [Fact]
+        public void ModeButtonsSwitchTheSelectionModeAsTheMenuDoes()
+        {
+            ModelDesignMainControl mc = DesignerFixture.Field<ModelDesignMainControl>(f.form, "modelDesignMainControl");
+            Press(mc.cbxModEdge);
+            Assert.Equal(ModelDesigner.ObjectMode.edge, f.md.currentObjectMode);
+            Assert.True(mc.cbxModEdge.Checked && DesignerFixture.Field<MenuItem>(f.form, "mnuSetEdgeMode").Checked);
+            Press(mc.cbxModBody);
+            Assert.Equal(ModelDesigner.ObjectMode.body, f.md.currentObjectMode);
+            Assert.False(mc.cbxModEdge.Checked);
+        }
+
+        /// <summary>The bar fills the Manipulation window at the bottom, which is as high as the bar.</summary>
+        [Fact]
+        public void BottomBarStandsWholeInTheManipulationWindow()
+        {
+            Control host = DesignerFixture.Field<Control>(f.form, "dockPanelManipulation_Container");
+            Assert.Same(host, Bar.Parent);
+            Assert.True(host.Visible && Bar.Bottom <= host.ClientSize.Height);
+        }
+
+        [Fact]
+        public void ObjectOptionsButtonOpensTheObjectMenu()
+        {
+            Button btn = DesignerFixture.Field<Button>(Bar, "btnObjectOpt");
+            ContextMenuStrip menu = DesignerFixture.Field<ContextMenuStrip>(Bar, "contextMenuStrip1");
+            Press(btn);
+            Assert.True(menu.Visible);
+            menu.Close();
+        }
+
+        /// <summary>The bar's Manual Position button opens Set Manipulator Position, and closes it again.</summary>
+        [Fact]
+        public void ManualPositionButtonOpensTheSetManipulatorPositionTool()
+        {
+            Press(Bar.cbxManualPos);
+            Assert.IsType<TransformMoveOp>(f.md.currentOperation);
+            Press(Bar.cbxManualPos);
+            Assert.Null(f.md.currentOperation);
+        }
+
+        [Fact]
+        public void SelectionModeButtonTurnsSelectToolOn()
+        {
+            Press(Bar.cbxSelectionMode);
+            Assert.True(Bar.cbxSelectionMode.Checked && DesignerFixture.Field<MenuItem>(f.form, "mnuSelectionMode").Checked);
+            Press(Bar.cbxSelectionMode);
+            Assert.False(DesignerFixture.Field<MenuItem>(f.form, "mnuSelectionMode").Checked);
+        }
+
+        /// <summary>C copies where the manipulator stands, P moves the selection back there after a move, 0 to the origin.</summary>
+        [Fact]
+        public void CopyPasteAndZeroButtonsPlaceTheSelectedBox()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.Click("mnuCreateBox");
+            CharacterHolder box = f.md.CharacterCurrent;
+            f.md.ClearSelection(true);
+            box.Selected = true;
+            Component c = (Component)box.components[0];
+            Func<Vector3> centre = () => c.ar_Vertexs.Select(v => BaseVertex.ComputeWorldPosition(v)).Aggregate((a, b) => a + b) * (1f / 8);
+            f.md.transformManager.MoveSelectionByInput(0, 30, true);
+            Press(DesignerFixture.Field<Button>(Bar, "btnCopy_Coord"));
+            f.md.transformManager.MoveSelectionByInput(2, -40, true);
+            Press(DesignerFixture.Field<Button>(Bar, "btnPaste_Coord"));
+            GeometryTests.AssertNear(new Vector3(30, 0, 0), centre());
+            Press(DesignerFixture.Field<Button>(Bar, "btnZero_Coord"));
+            GeometryTests.AssertNear(Vector3.Zero, centre());
+        }
+    }
+}
