@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Windows.Forms;
 
 namespace LanlaNor.AnimationDesign
@@ -18,6 +20,84 @@ namespace LanlaNor.AnimationDesign
         public ExtrudeEdgeOp(ModelDesigner modelDesigner)
             : base(modelDesigner, modelDesigner.mainForm.edgeModControl.cbxExtrude, modelDesigner.mainForm.edgeModControl.extrudeEdgeCtrl)
         {
+            Ctrl.btnExtrudeClick += new ExtrudeEdgeCtrl.BtnClick(this.btnExtrude_Click);
+            Ctrl.btnPreviewClick += new ExtrudeEdgeCtrl.BtnClick(this.btnPreview_Click);
+            Ctrl.onExtrudStyleChanged += new ExtrudeEdgeCtrl.OnExtrudStyleChanged(this.OnExtrudStyleChanged);
+            Ctrl.onExtrudValueChanged += new ExtrudeEdgeCtrl.OnExtrudValueChanged(this.OnExtrudValueChanged);
+            Ctrl.onScaleValueChanged += new ExtrudeEdgeCtrl.OnScaleValueChanged(this.OnExtrudValueChanged);
+        }
+
+        /// <summary>A style or direction change rebuilds an open preview.</summary>
+        private void OnExtrudStyleChanged()
+        {
+            if (extrudPreviewForm != null)
+            {
+                extrudPreviewForm.OnExtrudStyleChanged();
+            }
+        }
+
+        /// <summary>An amount or inset scale change moves an open preview again.</summary>
+        private void OnExtrudValueChanged()
+        {
+            if (extrudPreviewForm != null)
+            {
+                extrudPreviewForm.OnExtrudValueChanged(Ctrl.nudPtxPairExtrude.Value);
+            }
+        }
+
+        /// <summary>Apply: the selected open edges are extruded by the panel's amount and kept as one undo step.</summary>
+        private void btnExtrude_Click(object sender, EventArgs e)
+        {
+            if (modelDesigner.UIProcessBlocked || extrudPreviewForm != null || EmptyExtrusion)
+            {
+                return;
+            }
+            if (ExtrudPreview())
+            {
+                modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+                modelDesigner.undoRedoManager.RemoveRedundantData();
+                UpdateExtrudedComponents();
+            }
+            this.extrudeGroupSorted = false;
+            this.extrudeUnits.Clear();
+            graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>Preview: the extrusion is shown in a form that keeps or undoes it, and follows the panel meanwhile.</summary>
+        private void btnPreview_Click(object sender, EventArgs e)
+        {
+            if (modelDesigner.UIProcessBlocked || extrudPreviewForm != null)
+            {
+                return;
+            }
+            if (modelDesigner.characterCurrent != null && modelDesigner.characterCurrent.isMeshObject)
+            {
+                extrudPreviewForm = new ExtrusionPreviewFormDerived(this, graphicWindow, null);
+                extrudPreviewForm.Show();
+            }
+        }
+
+        /// <summary>
+        /// Ends a kept extrusion: each unit's final update, its mesh rebuilt and its character's
+        /// profile data recomputed. The base's form walks polygon extrusion units instead.
+        /// </summary>
+        private new void UpdateExtrudedComponents()
+        {
+            ArrayList characterHolders = new ArrayList();
+            foreach (ExtrudeUnit unit in this.extrudeUnits)
+            {
+                unit.FinalUpdate();
+                unit.component.UpdateMesh();
+                if (!characterHolders.Contains(unit.component.characterHolder))
+                {
+                    characterHolders.Add(unit.component.characterHolder);
+                }
+            }
+            foreach (CharacterHolder ch in characterHolders)
+            {
+                ch.ComputeProfileData();
+            }
+            modelDesigner.changeFlags.selectionChanged = true;
         }
 
         /// <summary>Common extrusion directions of all groups when they move together (horizontal / vertical edge normals).</summary>

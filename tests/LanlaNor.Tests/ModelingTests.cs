@@ -240,4 +240,62 @@ namespace LanlaNor.Tests
             }
         }
     }
+
+    /// <summary>Edge mode's Visual Tools > Extrude, through its panel's buttons.</summary>
+    [Collection("GraphicWindow")]
+    public class EdgeExtrudePanelTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public EdgeExtrudePanelTests(DesignerFixture f) { this.f = f; }
+
+        static float MaxX(Component c)
+        {
+            float x = float.MinValue;
+            foreach (BaseVertex v in c.ar_Vertexs) if (v != null) x = Math.Max(x, Meshes.Pos(v).X);
+            return x;
+        }
+
+        /// <summary>
+        /// With all edges of a plane selected, Apply raises a wall on the open border by the panel's
+        /// amount; Preview builds another and its form's Apply keeps it.
+        /// </summary>
+        [Fact]
+        public void ApplyAndPreviewExtrudeTheOpenBorder()
+        {
+            f.Click("mnuCreatePlane");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            Component c = (Component)f.md.CharacterCurrent.components[0];
+            int border = Meshes.OpenEdges(c);
+            float width = MaxX(c);
+            int[] before = { c.totalNumVertexs, c.totalNumEdges, c.totalNumPolys };
+            f.Click("mnuSetEdgeMode");
+            f.Click("mnuSelectAll");
+            f.Click("mnuEdgeExtrude");
+            ExtrudeEdgeCtrl panel = DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").extrudeEdgeCtrl;
+            panel.nudPtxPairExtrude.Value = 5;
+            try
+            {
+                panel.btnExtrude.PerformClick();
+                c = (Component)f.md.CharacterCurrent.components[0];
+                Assert.Equal(new[] { before[0] + border, before[1] + 2 * border, before[2] + border }, new[] { c.totalNumVertexs, c.totalNumEdges, c.totalNumPolys });
+                Assert.Equal(border, Meshes.OpenEdges(c));
+                Meshes.AssertSound(c);
+                Assert.Equal(width + 5, MaxX(c), 3);
+
+                f.Click("mnuSelectAll");   // the new border
+                panel.btnPreview.PerformClick();
+                System.Windows.Forms.Form preview = DesignerFixture.Field<System.Windows.Forms.Form>(f.md.extrudeEdgeOp, "extrudPreviewForm");
+                foreach (System.Windows.Forms.Control b in preview.Controls)
+                    if (b.Text == "Apply") ((System.Windows.Forms.Button)b).PerformClick();
+                c = (Component)f.md.CharacterCurrent.components[0];
+                Assert.Equal(before[2] + 2 * border, c.totalNumPolys);
+            }
+            finally
+            {
+                f.Click("mnuEdgeExtrude");
+            }
+        }
+    }
 }
