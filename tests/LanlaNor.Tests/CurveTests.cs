@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using LanlaNor.AnimationDesign;
 using SlimDX;
 using Xunit;
 
@@ -91,6 +92,52 @@ namespace LanlaNor.Tests
 
             curve.UpdateCharacter(40);
             Near(new Vector3(10, 10, 0), ((CubicPoint)curve.GetCurve(0).points[1]).vPos);
+        }
+    }
+
+    /// <summary>The spline tools' panels, through their buttons.</summary>
+    [Collection("GraphicWindow")]
+    public class SplineToolPanelTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public SplineToolPanelTests(DesignerFixture f) { this.f = f; }
+
+        /// <summary>
+        /// Spline Lathe (Simple) on a profile from the Y axis outwards, Apply: one closed round of
+        /// the panel's spin segments about Y, the axis point shared (a fan of triangles), the
+        /// profile's end a ring at its radius and height.
+        /// </summary>
+        [Fact]
+        public void LatheSimpleApplySpinsTheSelectedSplineRoundTheAxis()
+        {
+            CharacterHolder spline = CreateCurveOp.CreateCurveObject(f.md, new ArrayList { new Vector3(0, 0, 0), new Vector3(20, 10, 0), new Vector3(10, 30, 0) }, false);
+            CharacterHolder.AddCharactersIntoDesigner(f.md, new ArrayList { spline }, false);
+            CurveTubeOp.SelectObjects(f.md, new ArrayList { spline });
+            int before = f.md.AllCharacters.Count;
+            f.Click("mnuModelingSplineLatheSimple");
+            CurveLatheSimpleCtrl panel = DesignerFixture.Field<VertexModControl>(f.form, "vertexModControl").curveLatheSimpleCtrl;
+            panel.nudSpinSegs.Value = 8;
+            panel.nudCurveSegs.Value = 4;
+            System.Windows.Forms.Control apply = (System.Windows.Forms.Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[panel.cbxApply];
+            StartInputTests.Key(apply, "OnKeyDown", System.Windows.Forms.Keys.Space);
+            StartInputTests.Key(apply, "OnKeyUp", System.Windows.Forms.Keys.Space);
+
+            Assert.Equal(before + 1, f.md.AllCharacters.Count);
+            Component c = (Component)f.md.CharacterCurrent.components[0];
+            Assert.Equal(new[] { 1 + 4 * 8, 8 + 3 * 8 }, new[] { c.totalNumVertexs, c.totalNumPolys });
+            Assert.Equal(8, Meshes.OpenEdges(c));
+            Meshes.AssertSound(c);
+            int top = 0;
+            foreach (BaseVertex v in c.ar_Vertexs)
+            {
+                Vector3 p = Meshes.Pos(v);
+                if (Math.Abs(p.Y - 30) < 1e-3f)
+                {
+                    top++;
+                    Assert.Equal(10f, new Vector2(p.X, p.Z).Length(), 3);
+                }
+            }
+            Assert.Equal(8, top);
         }
     }
 }
