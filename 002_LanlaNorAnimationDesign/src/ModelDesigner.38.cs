@@ -716,8 +716,11 @@ namespace LanlaNor.AnimationDesign
                             Matrix convertMatrix = GetConvertMatrix(importMiscInfo.upAxisType);
 
 
+                            // The conversion goes into the frames and the points whether or not the
+                            // root frame is new: taken on by a one-node file's own root, it left the
+                            // points unflipped under the reversed polygons (the file came in inside out).
                             new ModelFormatConverterTopLayer((BaseGraphicWindow)graphicWindow).DoCommonImportTask(characterHolder, bConvertRHToLH, convertMatrix,
-                                               isRootFrameNew, false);
+                                               true, false);
 
                             if (characterHolder.renderInSharpEdges || characterHolder.renderInSoftEdges)
                             {

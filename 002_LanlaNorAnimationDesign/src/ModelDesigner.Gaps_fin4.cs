@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using SlimDX;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -44,11 +45,33 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Writes one scene object to a Collada file with the designer's DAE export options;
             /// the images keep the objects' current texture paths, so no texture is copied.
+            /// The writer writes each frame's own transform and the points in their frame's space,
+            /// so the object's place (its base matrix, a mirror too) and the turn into the file's
+            /// right-handed space go into the points of the holder, a copy, under frames put to
+            /// identity: imported again, the object comes back where it was.
             /// </summary>
             public static void ExportToColladaFile(BaseCharacterHolder characterHolder, string fileName)
             {
                 SceneIO.FileFormatOptionSettingFormDerived.CustomSettings settings = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed;
                 Collada.ExportMiscInfo info = CreateColladaExportInfo(characterHolder, true, settings.daeExport_polylist, settings.daeExport_rotationStyle, settings.daeExport_upAxisType);
+                Matrix convertFrom = Matrix.Invert(GetConvertMatrix(info.upAxisType));
+                foreach (BaseComponent component in characterHolder.components)
+                {
+                    Matrix m = component.frame.CombinedTransformationMatrix * convertFrom;
+                    TransformComponentPoints(component, m);
+                    // As in the OBJ export, the winding turns when the matrix isn't left-handed.
+                    if (!My3DUtil.IsMatrixLeftHanded(m))
+                    {
+                        foreach (BasePolygon poly in component.ar_Polys)
+                        {
+                            ReverseWinding(poly);
+                        }
+                    }
+                }
+                foreach (FrameDerived frame in characterHolder.CharacterObject.allFrames)
+                {
+                    frame.TransformMatrixPrev = frame.TransformationMatrix = frame.CombinedTransformationMatrix = Matrix.Identity;
+                }
                 info.exportTexture = settings.daeExport_exportTexture;
                 info.exportVertexColor = settings.daeExport_exportVertexColor;
                 info.exportGrouping = settings.daeExport_exportGrouping;

@@ -630,7 +630,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                             }
                             // As in the library export, the winding turns when the matrix isn't left-handed (first vertex kept).
-                            bool reverse = !My3DUtil.IsMatrixLeftHanded(component.frame.CombinedTransformationMatrix);
+                            bool reverse = !My3DUtil.IsMatrixLeftHanded(m);
                             foreach (BasePolygon poly in component.ar_Polys)
                             {
                                 BaseVertex[] vertexs = BasePolygon.GetVertexArray(poly);
@@ -685,7 +685,8 @@ namespace LanlaNor.AnimationDesign
                         continue;
                     }
                     string name = n == 0 ? fileName : Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + "_" + n + ".dae");
-                    ModelFormatConverterTopLayer.ExportToColladaFile(ch, name);
+                    // The writer bakes the object's place into what it is given: a copy.
+                    ModelFormatConverterTopLayer.ExportToColladaFile(ch == chInScene ? ch.Clone(!ch.useSelfMaterials, true) : ch, name);
                     n++;
                 }
             }

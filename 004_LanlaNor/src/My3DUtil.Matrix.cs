@@ -95,16 +95,19 @@ namespace LanlaNor
                 z * Row(previousMatrix, 2).Length(), Row(newMatrix, 3));
         }
 
-        /// <summary>True when the matrix mirrors (its axes form a left-handed set, determinant below 0).</summary>
+        /// <summary>
+        /// True when the matrix keeps Direct3D's left-handed axes left-handed: it does not mirror
+        /// (determinant not below 0). A mirroring matrix is taken for a right-handed one.
+        /// </summary>
         public static bool IsMatrixLeftHanded(Matrix m)
         {
-            return Vector3.Dot(Vector3.Cross(Row(m, 0), Row(m, 1)), Row(m, 2)) < 0;
+            return Vector3.Dot(Vector3.Cross(Row(m, 0), Row(m, 1)), Row(m, 2)) >= 0;
         }
 
         /// <summary>A mirroring matrix made non-mirroring by flipping its Z axis.</summary>
         public static Matrix MakeSquareLeftHanded(Matrix m)
         {
-            if (!IsMatrixLeftHanded(m))
+            if (IsMatrixLeftHanded(m))
                 return m;
             m.M31 = -m.M31;
             m.M32 = -m.M32;
@@ -267,7 +270,7 @@ namespace LanlaNor
             Vector3 s = Vector3.Lerp(sa, sb, t);
             Matrix rot = Matrix.RotationQuaternion(Slerp(RotationOf(a), RotationOf(b), t));
             Vector3 tr = Vector3.Lerp(Row(a, 3), Row(b, 3), t);
-            bool mirrored = IsMatrixLeftHanded(t < 0.5f ? a : b);
+            bool mirrored = !IsMatrixLeftHanded(t < 0.5f ? a : b);
             return FromRows(Row(rot, 0) * s.X, Row(rot, 1) * s.Y, Row(rot, 2) * (mirrored ? -s.Z : s.Z), tr);
         }
 

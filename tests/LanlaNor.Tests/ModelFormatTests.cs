@@ -21,7 +21,7 @@ namespace LanlaNor.Tests
     public class ModelFormatTests : IDisposable
     {
         // A quad and a triangle sharing an edge, a texture point per corner (Y up, right-handed).
-        const string Mesh = "o Plane\nv 0 0 0\nv 2 0 0\nv 2 0 -3\nv 0 0 -3\nv 1 1 -4\n" +
+        internal const string Mesh = "o Plane\nv 0 0 0\nv 2 0 0\nv 2 0 -3\nv 0 0 -3\nv 1 1 -4\n" +
             "vt 0 0\nvt 1 0\nvt 1 1\nvt 0 1\nvt 0.5 0.25\nf 1/1 2/2 3/3 4/4\nf 4/4 3/3 5/5\n";
         // The same mesh in the program's left-handed space (Z negated).
         static readonly string[] MeshPositions = { "0 0 0", "0 0 3", "1 1 4", "2 0 0", "2 0 3" };
@@ -32,12 +32,7 @@ namespace LanlaNor.Tests
 
         public ModelFormatTests() { Directory.CreateDirectory(folder); }
 
-        public void Dispose()
-        {
-            // The library OBJ writer puts its material file beside the folder on Mono (see ObjLibraryWriterKeepsTextureCoords).
-            File.Delete(AnimationStorer.GetFilePathFromFileFullName(File_("lib.obj")) + "lib.mtl");
-            Directory.Delete(folder, true);
-        }
+        public void Dispose() { Directory.Delete(folder, true); }
 
         static ModelDesigner Designer()
         {
@@ -136,24 +131,6 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
-        public void ObjLibraryWriterKeepsTextureCoords()
-        {
-            // The writer behind the library's OBJ export (whose public entry asks for a file). Its
-            // material file goes to GetFilePathFromFileFullName(file) + name, a folder path
-            // ending in '\', which Mono does not map: the .mtl lands beside the folder.
-            ArrayList characters = ImportObj(File_("in.obj", Mesh));
-            using (StreamWriter writer = new StreamWriter(File_("lib.obj")))
-            {
-                Call(new ModelFormatConverter(null), "ExportToOBJ", characters, File_("lib.obj"), writer, true, false, true, false, 1f, false, false,
-                    (int)Converter.UpAxisType.Y_UP, false, null);
-            }
-
-            BaseComponent c = Only(ImportObj(File_("lib.obj")));
-            Assert.Equal(MeshPositions, Positions(c));
-            Assert.Equal("0.5 0.25", ApexUV(c));
-        }
-
-        [Fact]
         public void ThreeDsExportThenImportGivesSameMesh()
         {
             Converter converter = new Converter(designer);
@@ -206,6 +183,159 @@ namespace LanlaNor.Tests
             // The triangle's corners 0, 2, 1 become points 0, 1, 2.
             Assert.Equal(new[] { new Vector3(1, 2, 3), new Vector3(1, 3, 3), new Vector3(2, 2, 3) }, mesh.points);
             Assert.Equal(new[] { 0, 1, 2 }, mesh.faceIndices);
+        }
+    }
+
+    /// <summary>The model formats through the designer's own File menu and panels, their dialogs answered.</summary>
+    [Collection("GraphicWindow")]
+    public class ModelFormatMenuTests : IClassFixture<DesignerFixture>, IDisposable
+    {
+        readonly DesignerFixture f;
+        readonly string folder = Path.Combine(Path.GetTempPath(), "mfm_" + Guid.NewGuid().ToString("N"));
+
+        public ModelFormatMenuTests(DesignerFixture f)
+        {
+            this.f = f;
+            Directory.CreateDirectory(folder);
+            f.md.graphicWindow.currentDirectory = folder;   // the file dialogs open there
+            Click("mnuClearScene", DialogResult.Yes);
+        }
+
+        public void Dispose()
+        {
+            Click("mnuClearScene", DialogResult.Yes);
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>Clicks a main-form menu item while the dialogs it opens are answered.</summary>
+        void Click(string item, DialogResult answer = DialogResult.OK, params string[] files)
+        {
+            using (new Modal(answer, files)) f.Click(item);
+        }
+
+        string File_(string name) { return Path.Combine(folder, name); }
+
+        /// <summary>
+        /// The faces of an OBJ file, sorted, each as its corners' rounded positions (with their
+        /// texture points when uv) in the file's order from the smallest corner on.
+        /// </summary>
+        internal static string[] Faces(string file, bool uv = false)
+        {
+            string[][] lines = File.ReadAllLines(file).Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).Where(l => l.Length > 0).ToArray();
+            Func<string, string[]> values = tag => lines.Where(l => l[0] == tag).Select(l => string.Join(" ", l.Skip(1).Take(tag == "vt" ? 2 : 3).Select(x => (Math.Round(double.Parse(x), 3) + 0.0).ToString("0.###")))).ToArray();
+            string[] v = values("v"), vt = values("vt");
+            return lines.Where(l => l[0] == "f").Select(l =>
+            {
+                string[] corners = l.Skip(1).Select(c => c.Split('/')).Select(c => v[int.Parse(c[0]) - 1] + (uv ? " | " + vt[int.Parse(c[1]) - 1] : "")).ToArray();
+                int first = Array.IndexOf(corners, corners.OrderBy(c => c, StringComparer.Ordinal).First());
+                return string.Join(", ", corners.Skip(first).Concat(corners.Take(first)));
+            }).OrderBy(x => x, StringComparer.Ordinal).ToArray();
+        }
+
+        /// <summary>
+        /// A box moved 20 along X through the manipulation input panel and its mirror instance:
+        /// the Collada files of File > Export Scene As, imported again, hold the faces where and
+        /// as the OBJ export has them.
+        /// </summary>
+        [Fact]
+        public void ColladaSceneExportImportsBackWhereTheObjExportHasTheObjects()
+        {
+            Click("mnuSetObjectMode");
+            Click("mnuCreateBox");
+            Click("mnuSelectAll");
+            NumericalTextBox x = f.md.transformManager.manipulationInputControl.ntxtXOffsetMove;
+            x.txt.Text = My3DUtil.ConvertFloatValueToUnitString(20f, -1);
+            StartInputTests.Key(x.txt, "OnKeyDown", Keys.Return);
+            Click("mnuCreateMirrorInstance");
+            Click("mnuExportSceneAs", DialogResult.OK, File_("scene.obj"));
+            Click("mnuExportSceneAs", DialogResult.OK, File_("scene.dae"));
+
+            Click("mnuClearScene", DialogResult.Yes);
+            Click("mnuImportScene", DialogResult.OK, File_("scene.dae"));
+            Click("mnuImportScene", DialogResult.OK, File_("scene_1.dae"));
+            Click("mnuExportSceneAs", DialogResult.OK, File_("again.obj"));
+            Assert.Equal(12, Faces(File_("scene.obj")).Distinct().Count());
+            Assert.Equal(Faces(File_("scene.obj")), Faces(File_("again.obj")));
+        }
+
+        /// <summary>
+        /// A tetrahedron (faces counter-clockwise, as Collada has them) under one node, and under
+        /// the first of two nodes: both come in alike, the OBJ export writing the file's faces
+        /// (SceneFileTests.ColladaImportHasOutwardNormals checks the normals).
+        /// </summary>
+        [Fact]
+        public void OneNodeColladaImportsAsTwoNodesDo()
+        {
+            string geometry = "<COLLADA xmlns=\"http://www.collada.org/2005/11/COLLADASchema\" version=\"1.4.1\"><library_geometries><geometry id=\"g\"><mesh>"
+                + "<source id=\"p\"><float_array id=\"a\" count=\"12\">0 0 0 1 0 0 0 0 1 0 1 0</float_array><technique_common><accessor source=\"#a\" count=\"4\" stride=\"3\">"
+                + "<param name=\"X\" type=\"float\"/><param name=\"Y\" type=\"float\"/><param name=\"Z\" type=\"float\"/></accessor></technique_common></source>"
+                + "<vertices id=\"v\"><input semantic=\"POSITION\" source=\"#p\"/></vertices><triangles count=\"4\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/>"
+                + "<p>0 1 2 0 3 1 0 2 3 1 3 2</p></triangles></mesh></geometry></library_geometries><library_visual_scenes><visual_scene id=\"s\">"
+                + "<node id=\"n\" name=\"tetra\"><instance_geometry url=\"#g\"/></node>{0}</visual_scene></library_visual_scenes><scene><instance_visual_scene url=\"#s\"/></scene></COLLADA>";
+            File.WriteAllText(File_("one.dae"), string.Format(geometry, ""));
+            File.WriteAllText(File_("two.dae"), string.Format(geometry, "<node id=\"e\" name=\"empty\"/>"));
+            Click("mnuImportScene", DialogResult.OK, File_("one.dae"));
+            Click("mnuImportScene", DialogResult.OK, File_("two.dae"));
+
+            Click("mnuExportSceneAs", DialogResult.OK, File_("both.obj"));
+            string[] faces = { "0 0 0, 0 0 1, 0 1 0", "0 0 0, 0 1 0, 1 0 0", "0 0 0, 1 0 0, 0 0 1", "0 0 1, 1 0 0, 0 1 0" };
+            Assert.Equal(faces.Concat(faces).OrderBy(x => x, StringComparer.Ordinal), Faces(File_("both.obj")));
+        }
+    }
+
+    /// <summary>The object library's OBJ import and export, on a library store in a fresh temp folder.</summary>
+    [Collection("GraphicWindow")]
+    public class ModelFormatLibraryTests : IDisposable
+    {
+        readonly string root = Path.Combine(Path.GetTempPath(), "mfl_" + Guid.NewGuid().ToString("N"));
+        readonly string oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+        /// <summary>Closes the message boxes the library shows ("Exporting completed.").</summary>
+        readonly Timer messageCloser = new Timer { Interval = 100 };
+
+        public ModelFormatLibraryTests()
+        {
+            Directory.CreateDirectory(root);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(root, "cfg"));
+            messageCloser.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(form => form.GetType().Name == "MessageBoxForm").ToArray()) form.Close();
+            };
+            messageCloser.Start();
+        }
+
+        public void Dispose()
+        {
+            messageCloser.Dispose();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
+            Directory.Delete(root, true);
+        }
+
+        /// <summary>A command helper of ObjectLibraryTests (OpenLibrary, NewFolders, PickFile, When, Click).</summary>
+        static void Library(string helper, params object[] args)
+        {
+            typeof(ObjectLibraryTests).GetMethod(helper, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args);
+        }
+
+        /// <summary>An OBJ file imported into the library and exported from it to .obj keeps its faces and texture points.</summary>
+        [Fact]
+        public void LibraryObjExportKeepsTheFilesFacesAndTextureCoords()
+        {
+            string input = Path.Combine(root, "plane.obj"), output = Path.Combine(root, "out.obj");
+            File.WriteAllText(input, ModelFormatTests.Mesh);
+            AnimationDesignForm designForm = Designer.Start();
+            Library("OpenLibrary", designForm, (Action<ModelExplorerForm>)(explorer =>
+            {
+                Library("NewFolders", explorer);
+                Library("PickFile", input);
+                Library("Click", explorer, "menuItemImportFromObj");
+                Library("When", (Func<Form, bool>)(form => form is OBJFileExportOptions), (Action<Form>)(form => DesignerFixture.Field<Button>(form, "btnOK").PerformClick()));
+                Library("PickFile", output);
+                Library("Click", explorer, "menuItemTVCExportToObjFile");
+            }));
+            Designer.Close(designForm);
+            // Mono keeps the '\' of the material file's folder path: it lands beside the folder.
+            File.Delete(AnimationStorer.GetFilePathFromFileFullName(output) + "out.mtl");
+            Assert.Equal(ModelFormatMenuTests.Faces(input, true), ModelFormatMenuTests.Faces(output, true));
         }
     }
 }
