@@ -133,6 +133,28 @@ namespace LanlaNor.Tests
             return names.ToArray();
         }
 
+        /// <summary>An OBJ file imported into the library and exported from it to .obj keeps its faces and texture points.</summary>
+        [Fact]
+        public void LibraryObjExportKeepsTheFilesFacesAndTextureCoords()
+        {
+            string input = Path.Combine(root, "plane.obj"), output = Path.Combine(root, "out.obj");
+            File.WriteAllText(input, ModelFormatTests.Mesh);
+            AnimationDesignForm designForm = Designer.Start();
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(input);
+                Click(explorer, "menuItemImportFromObj");
+                When(form => form is OBJFileExportOptions, form => DesignerFixture.Field<Button>(form, "btnOK").PerformClick());
+                PickFile(output);
+                Click(explorer, "menuItemTVCExportToObjFile");
+            });
+            Designer.Close(designForm);
+            // Mono keeps the '\' of the material file's folder path: it lands beside the folder.
+            File.Delete(AnimationStorer.GetFilePathFromFileFullName(output) + "out.mtl");
+            Assert.Equal(ModelFormatMenuTests.Faces(input, true), ModelFormatMenuTests.Faces(output, true));
+        }
+
         [Fact]
         public void LibraryKeepsItsFoldersAfterRestart()
         {
