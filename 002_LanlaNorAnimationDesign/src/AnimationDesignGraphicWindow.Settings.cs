@@ -12,9 +12,10 @@ namespace LanlaNor.AnimationDesign
 		public static bool VisualToolEventSuspended;
 		public static float vertexSize;
 		public static int marqueeStartThreshold;
-		public static Color VertexCurvatureFlatColor;
-		public static Color VertexCurvatureConvexColor;
-		public static Color VertexCurvatureConcaveColor;
+		// The vertex colour tool's curvature colours start as a mesh's own (Component).
+		public static Color VertexCurvatureFlatColor = Color.Gray;
+		public static Color VertexCurvatureConvexColor = Color.White;
+		public static Color VertexCurvatureConcaveColor = Color.Black;
 		public static Color MarqueeSelectionColor;
 		public static Color BrushCursorColor;
 		public static Color TreeNodeCheckColor;

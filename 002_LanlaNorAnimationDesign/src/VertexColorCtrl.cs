@@ -283,10 +283,10 @@ namespace LanlaNor.AnimationDesign
             this.mainForm.SetShiftFocusControl(this);
             this.parent = parent;
             this.Visible = false;
-            // The runtime size is smaller than the designer size. The mode group boxes are then
-            // stacked on gbxPaint's location so they overlap, and visibility decides which one is
-            // seen.
-            this.Size = new System.Drawing.Size(192, 396);
+            // The runtime size is smaller than the designer size, just tall enough for a mode group
+            // box. The mode group boxes are then stacked on gbxPaint's location so they overlap,
+            // and visibility decides which one is seen.
+            this.Size = new System.Drawing.Size(192, gbxPaint.Bottom + 4);
 
             gbxMain.Size = this.Size;
             gbxSymmetry.Location = gbxPaint.Location;

@@ -28,6 +28,7 @@ namespace LanlaNor.AnimationDesign
             this.Controls.Add(this.lblToolName);
             this.Size = new Size(180, 24);
             this.BorderStyle = BorderStyle.FixedSingle;
+            this.AutoScroll = true;
             this.Visible = false;
         }
 
@@ -75,6 +76,7 @@ namespace LanlaNor.AnimationDesign
             {
                 return;
             }
+            this.AutoScrollPosition = Point.Empty;
             if (this.optionControl != null)
             {
                 this.Controls.Remove(this.optionControl);
@@ -100,7 +102,10 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Moves the panel into the top left of the viewport in use when it does not lie inside that viewport.</summary>
+        /// <summary>
+        /// Moves the panel into the top left of the viewport in use when it does not lie inside that
+        /// viewport, and cuts it at the viewport's bottom.
+        /// </summary>
         private void PlaceInView(Form owner)
         {
             BaseAppForm form = owner as BaseAppForm;
@@ -114,6 +119,12 @@ namespace LanlaNor.AnimationDesign
             if (!area.Contains(this.Location))
             {
                 this.Location = new Point(area.Left + 10, area.Top + 10);
+            }
+            // A panel taller than the viewport below it is cut there and scrolls.
+            int room = area.Bottom - this.Top;
+            if (this.Height > room && room > 2 * this.lblToolName.Height)
+            {
+                this.Size = new Size(this.Width + SystemInformation.VerticalScrollBarWidth, room);
             }
         }
     }
