@@ -197,7 +197,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     Vector3 rest = cLattice.LatticeRestPosition(i, 0, (numZ - 1) / 2);
                     rest.Z = 0f;
-                    offX[i] = RouteOffset(latXRoutes, latXRouteSericialStartIndexes, world, rest, rest.X * Vector3.TransformNormal(Vector3.UnitX, world).Length());
+                    offX[i] = RouteOffset(latXRoutes, latXRouteSericialStartIndexes, world, rest, rest.X * Vector3.TransformNormal(Vector3.UnitX, world).Length(), Vector3.TransformNormal(Vector3.UnitX, world));
                 }
             }
             if (!xDirOnly)
@@ -206,14 +206,21 @@ namespace LanlaNor.AnimationDesign
                 {
                     Vector3 rest = cLattice.LatticeRestPosition((numX - 1) / 2, 0, k);
                     rest.X = 0f;
-                    offZ[k] = RouteOffset(latZRoutes, latZRouteSericialStartIndexes, world, rest, rest.Z * Vector3.TransformNormal(Vector3.UnitZ, world).Length());
+                    offZ[k] = RouteOffset(latZRoutes, latZRouteSericialStartIndexes, world, rest, rest.Z * Vector3.TransformNormal(Vector3.UnitZ, world).Length(), Vector3.TransformNormal(Vector3.UnitZ, world));
                 }
+            }
+            // bent both ways, the two routes share the move of the pivot's column, counted once
+            Vector3 common = Vector3.Zero;
+            if (!xDirOnly && !zDirOnly)
+            {
+                Vector3 pivotRest = cLattice.LatticeRestPosition((numX - 1) / 2, 0, (numZ - 1) / 2);
+                common = RouteOffset(latXRoutes, latXRouteSericialStartIndexes, world, new Vector3(0f, pivotRest.Y, 0f), 0f, Vector3.TransformNormal(Vector3.UnitX, world));
             }
             for (int i = 0; i < numX; i++)
             {
                 for (int k = 0; k < numZ; k++)
                 {
-                    Vector3 localShift = Vector3.TransformNormal(offX[i] + offZ[k], invWorld);
+                    Vector3 localShift = Vector3.TransformNormal(offX[i] + offZ[k] - common, invWorld);
                     for (int j = 0; j < numY; j++)
                     {
                         if (lv[i, j, k] != null)
@@ -225,41 +232,45 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// World offset from the rest bottom point (lattice space) to the route point lying
-        /// signedLength along the route from where the route passes nearest the pivot's bottom.
-        /// Zero when there is no route.
+        /// signedLength along the route, in the way axis points, from where the route passes
+        /// nearest the pivot's bottom. Zero when there is no route.
         /// </summary>
-        static Vector3 RouteOffset(ArrayList route, ArrayList startIndexes, Matrix world, Vector3 restBottom, float signedLength)
+        static Vector3 RouteOffset(ArrayList route, ArrayList startIndexes, Matrix world, Vector3 restBottom, float signedLength, Vector3 axis)
         {
             if (route == null || route.Count < 2)
                 return Vector3.Zero;
             Vector3 pivotBottom = Vector3.TransformCoordinate(new Vector3(0f, restBottom.Y, 0f), world);
-            // the run holding the route point nearest the pivot
-            int nearest = 0;
+            ArrayList starts = startIndexes != null ? new ArrayList(startIndexes) : new ArrayList();
+            starts.Sort();
+            // the point nearest the pivot on a segment of a run
+            int nearest = -1;
+            float nearestT = 0f;
             float best = float.MaxValue;
-            for (int n = 0; n < route.Count; n++)
+            for (int n = 0; n + 1 < route.Count; n++)
             {
-                float d = ((Vector3)route[n] - pivotBottom).Length();
-                if (d < best) { best = d; nearest = n; }
+                if (starts.Contains(n + 1)) continue;
+                Vector3 p0 = (Vector3)route[n], p1 = (Vector3)route[n + 1];
+                float len2 = (p1 - p0).LengthSquared();
+                float u = len2 > 1e-12f ? Math.Max(0f, Math.Min(1f, Vector3.Dot(pivotBottom - p0, p1 - p0) / len2)) : 0f;
+                float d = (p0 + u * (p1 - p0) - pivotBottom).Length();
+                if (d < best) { best = d; nearest = n; nearestT = u; }
             }
-            int runStart = 0, runEnd = route.Count - 1;
-            if (startIndexes != null)
-            {
-                ArrayList starts = new ArrayList(startIndexes);
-                starts.Sort();
-                for (int n = 0; n < starts.Count; n++)
-                {
-                    int st = (int)starts[n];
-                    if (st <= nearest) runStart = st;
-                    else { runEnd = st - 1; break; }
-                }
-            }
-            if (runEnd - runStart < 1)
+            if (nearest < 0)
                 return Vector3.Zero;
+            int runStart = 0, runEnd = route.Count - 1;
+            for (int n = 0; n < starts.Count; n++)
+            {
+                int st = (int)starts[n];
+                if (st <= nearest) runStart = st;
+                else { runEnd = st - 1; break; }
+            }
             // arc length of each run point from the run start
             float[] arc = new float[runEnd - runStart + 1];
             for (int n = 1; n < arc.Length; n++)
                 arc[n] = arc[n - 1] + ((Vector3)route[runStart + n] - (Vector3)route[runStart + n - 1]).Length();
-            float target = arc[nearest - runStart] + signedLength;
+            int k = nearest - runStart;
+            bool backwards = Vector3.Dot((Vector3)route[nearest + 1] - (Vector3)route[nearest], axis) < 0f;
+            float target = arc[k] + nearestT * (arc[k + 1] - arc[k]) + (backwards ? -signedLength : signedLength);
             int seg = 0;
             while (seg < arc.Length - 2 && arc[seg + 1] < target) seg++;
             Vector3 a = (Vector3)route[runStart + seg], b = (Vector3)route[runStart + seg + 1];

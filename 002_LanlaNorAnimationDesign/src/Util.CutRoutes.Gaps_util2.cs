@@ -111,6 +111,8 @@ namespace LanlaNor.AnimationDesign
                     cur = next;
                 }
                 if (run.Count < 2) continue;
+                // a closed loop ends where it began
+                if (((ArrayList)links[s]).Count != 1 && run.Count > 2) run.Add(run[0]);
                 if (Vector3.Dot((Vector3)run[run.Count - 1] - (Vector3)run[0], axisDir) < 0f) run.Reverse();
                 startIndexes.Add(route.Count);
                 route.AddRange(run);

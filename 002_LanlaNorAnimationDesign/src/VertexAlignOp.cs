@@ -8,7 +8,9 @@ namespace LanlaNor.AnimationDesign
     /// <summary>
     /// The vertex align tool: the panel's Apply buttons flatten the selected vertices onto a plane
     /// or an axis line through their centre, mirror them about their centre, or push them onto a
-    /// sphere or cylinder around it, in world space or in the manipulator's space.
+    /// sphere or cylinder around it, in world space or in the manipulator's space; the Object
+    /// Surface Deform and Lattice Spline-Surface Deform groups' Apply buttons deform them onto a
+    /// surface.
     /// </summary>
     public class VertexAlignOp : BaseModelingOperation
     {
@@ -22,6 +24,146 @@ namespace LanlaNor.AnimationDesign
         {
             gbxSettings = Ctrl.gbxMain;
             Ctrl.alingVerticesToPlane = new VertexAlignCtrl.AlignVerticesToPlane(this.AlignVertices);
+            Ctrl.cbxApplyWholeMeshClick = new VertexAlignCtrl.BtnClick(this.ApplyObjectSurfaceDeform);
+            Ctrl.cbxApplyLatticeAlignClick = new VertexAlignCtrl.BtnClick(this.ApplyLatticeSplineSurfaceDeform);
+        }
+
+        /// <summary>The editable mesh of each enabled component of the selected meshes.</summary>
+        private ArrayList SelectedMeshes()
+        {
+            ArrayList meshes = new ArrayList();
+            foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
+            {
+                foreach (Component c in ch.components)
+                {
+                    if (!c.Disabled) meshes.Add(c.Subdivided ? (Component)c.baseMeshComponent : c);
+                }
+            }
+            return meshes;
+        }
+
+        /// <summary>
+        /// Handler of the Object Surface Deform group's Apply: in Retopo mode the selected vertices
+        /// of each selected mesh (all of them when none is) are deformed onto the retopo reference
+        /// surface through a box lattice round the mesh in its object axes, Deform resolution cells
+        /// along X and Z (Component.DeformComponentByLattice). Surface curvature conform first bends
+        /// the lattice along the surface's cuts through its centre (X, Z or both); each vertex's
+        /// column is then pressed onto the surface along the object's down axis, Project offset
+        /// above it, unless No surface projection. No deform only binds; Create binding binds the
+        /// mesh to the surface for Update Surface Deform. One undo step.
+        /// </summary>
+        private void ApplyObjectSurfaceDeform(object sender, EventArgs e)
+        {
+            ArrayList meshes = SelectedMeshes();
+            if (modelDesigner.UIProcessBlocked || !modelDesigner.sceneExplorerControl.RetopEnabledAndHasWorkableReferenceObject || meshes.Count == 0) return;
+            ArrayList surfaces = modelDesigner.sceneExplorerControl.EffectiveRetopoObjects;
+            // the rays find the surfaces' polygons through their cells, as the paste tool's do
+            foreach (CharacterHolder ch in surfaces) ch.CreatePolygonCubicCellContainer();
+            Component surface = (Component)((CharacterHolder)surfaces[0]).components[0];
+            modelDesigner.undoRedoManager.CreateTemperary("Object surface deform", null, meshes);
+            foreach (Component mesh in meshes)
+            {
+                Matrix world = mesh.frame.CombinedTransformationMatrix;
+                Matrix baseMatrix = ((CharacterHolder)mesh.characterHolder).character.baseMatrix;
+                Matrix toBase = world * Matrix.Invert(baseMatrix);
+                Vector3[] inBase = new Vector3[mesh.ar_Vertexs.Length];
+                Vector3[] original = new Vector3[mesh.ar_Vertexs.Length];
+                for (int i = 0; i < inBase.Length; i++)
+                {
+                    inBase[i] = Vector3.TransformCoordinate(mesh.ar_VertexGeometryInfos[i].vPos_XXX, toBase);
+                    original[i] = Vector3.TransformCoordinate(mesh.ar_VertexGeometryInfos[i].vPos_XXX, world);
+                }
+                float dx = 0, dy = 0, dz = 0, extent = 0;
+                Vector3 pivot = Vector3.Zero;
+                My3DUtil.GetBoundingInfo(inBase, ref dx, ref dy, ref dz, ref extent, ref pivot);
+                // a little padding, so that no side of the lattice is zero; the offset takes off
+                // its lower half, so that the mesh's bottom comes onto the surface
+                float pad = 0.001f * Math.Max(dx, dz) + 0.0001f;
+                int n = Ctrl.deformResolution;
+                CharacterHolder chLattice = modelDesigner.createBoxOp.Create(dz + pad, dx + pad, dy + pad, n, n, 1, true);
+                Matrix latticeMatrix = My3DUtil.NormalizeMatrix(baseMatrix);
+                // the lattice sits round the bounds' centre (pivot is their bottom centre)
+                Vector3 center = Vector3.TransformCoordinate(pivot + new Vector3(0f, 0.5f * dy, 0f), baseMatrix);
+                latticeMatrix.M41 = center.X;
+                latticeMatrix.M42 = center.Y;
+                latticeMatrix.M43 = center.Z;
+                chLattice.ObjectMatrix = latticeMatrix;
+                chLattice.character.UpdateFrameMatrices();
+                if (Ctrl.wrapAndProject && !Ctrl.noDeform)
+                {
+                    Vector3 hit;
+                    ArrayList xRoutes, zRoutes, xStarts, zStarts;
+                    Util.BuildCutRoutesAndFindIntersectionPoint(surface, true, center, new Vector3(latticeMatrix.M11, latticeMatrix.M12, latticeMatrix.M13),
+                        center, new Vector3(latticeMatrix.M31, latticeMatrix.M32, latticeMatrix.M33), out hit, out xRoutes, out zRoutes, out xStarts, out zStarts);
+                    Component.DeformLattice(chLattice, xStarts, zStarts, xRoutes, zRoutes, Ctrl.xDirOnly, Ctrl.zDirOnly);
+                }
+                else if (Ctrl.projectOnly && Ctrl.noSurfaceProject && !Ctrl.noDeform)
+                {
+                    Component.ProjectLattice(modelDesigner, chLattice, surfaces, 0f, false);
+                }
+                FaceBaryBindingInfo[] faceBindings;
+                VertexBaryBindingInfo[] vertexBindings;
+                Vector3[] newOriginals;
+                BaseComponent bound;
+                Component.DeformComponentByLattice(modelDesigner, mesh, world, chLattice, surfaces, Ctrl.noDeform ? 0f : Ctrl.projectOffset - pad / 2f, Ctrl.noSurfaceProject, Ctrl.noDeform,
+                    false, null, Ctrl.keepBinding, true, original, out faceBindings, out vertexBindings, out newOriginals, out bound);
+                if (vertexBindings != null)
+                {
+                    mesh.ar_VertexBaryBindingInfos = vertexBindings;
+                    mesh.vertexBaryBindingComponent = bound;
+                    if (bound.baseMeshComponent.tb_FaceBaryBindingInfo == null) bound.baseMeshComponent.tb_FaceBaryBindingInfo = new Hashtable();
+                    bound.baseMeshComponent.tb_FaceBaryBindingInfo[mesh] = faceBindings;
+                }
+                mesh.UpdateAfterDeforming(mesh.ConvertVertexArrayToArrayList());
+            }
+            modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+            modelDesigner.graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// Handler of the Lattice Spline-Surface Deform group's Apply: each lattice linked to a
+        /// selected mesh (Link Lattice) moves that mesh's selected vertices onto its spline surfaces
+        /// along the lattice's Y (Component.PerformLatticeDeform, projection axis 1); in Retopo mode
+        /// they are pressed onto the reference surface, Offset above it, unless No surface
+        /// projection, and Create binding binds them to it. One undo step.
+        /// </summary>
+        private void ApplyLatticeSplineSurfaceDeform(object sender, EventArgs e)
+        {
+            ArrayList meshes = SelectedMeshes();
+            if (modelDesigner.UIProcessBlocked || meshes.Count == 0) return;
+            modelDesigner.undoRedoManager.CreateTemperary("Lattice spline-surface deform", null, meshes);
+            foreach (CharacterHolder ch in modelDesigner.sceneExplorerControl.EffectiveRetopoObjects) ch.CreatePolygonCubicCellContainer();
+            bool deformed = false;
+            foreach (CharacterHolder chLattice in modelDesigner.latticeCharacters)
+            {
+                Component cLattice = (Component)chLattice.components[0];
+                ArrayList targets = new ArrayList();
+                foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
+                {
+                    if (cLattice.LatticeDeformInfoContains(ch)) targets.Add(ch);
+                }
+                if (targets.Count == 0) continue;
+                // the link's contents give way, for this deform, to ones of the selected vertices
+                ArrayList linked = cLattice.latticeDeformContents;
+                cLattice.latticeDeformContents = null;
+                foreach (CharacterHolder ch in targets) cLattice.BuildLatticeDeformContent(ch, false, true);
+                if (cLattice.latticeDeformContents != null)
+                {
+                    cLattice.PerformLatticeDeform(true, true, 1, null, Ctrl.latticeOffset, Ctrl.noSurfaceProjectLattice, Ctrl.createBinding_Lattice, false);
+                    foreach (LatticeDeformContent content in cLattice.latticeDeformContents)
+                    {
+                        foreach (LatticeDeformContent.ComponentLatticeDeformContent cdc in content.componentDeformContents)
+                        {
+                            cdc.component.UpdateAfterDeforming(new ArrayList(cdc.verts));
+                        }
+                    }
+                    deformed = true;
+                }
+                cLattice.latticeDeformContents = linked;
+            }
+            if (deformed) modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+            else modelDesigner.undoRedoManager.UnconfirmTemperaryKey();
+            modelDesigner.graphicWindow.UpdateAllViews();
         }
 
         /// <summary>
