@@ -220,8 +220,27 @@ namespace LanlaNor.AnimationDesign
 
         #region hooks
 
+        /// <summary>
+        /// A changed panel value (or drag) rebuilds the object being created: the tool's
+        /// CreateComponent builds the mesh again and it takes the old mesh's frame and name.
+        /// </summary>
         protected virtual void OnObjectParamValueChanged()
         {
+            if (createdCharacter != null)
+            {
+                Component component;
+                ArrayList materials;
+                CreateComponent(true, out component, out materials);
+                Component old = (Component)createdCharacter.components[0];
+                FrameDerived frame = old.frame;
+                string name = frame.MeshContainer.Name;
+                createdCharacter.RemoveComponents(new ArrayList { old });
+                createdCharacter.AddComponent(component, name, frame);
+                component.UpdateMesh();
+                createdCharacter.ComputeProfileData();
+                createdCharacter.modified = true;
+                graphicWindow.UpdateAllViews();
+            }
         }
 
         protected virtual void OnCharacterCreated()
@@ -753,6 +772,12 @@ namespace LanlaNor.AnimationDesign
                 if (closeTool && closeToolOnCharacterCreated && modelDesigner.currentOperation == this)
                 {
                     CloseTool();
+                }
+                else if (modelDesigner.currentOperation != this)
+                {
+                    // made with the tool closed (menu, composite tool): it is finished, so panel
+                    // values put back afterwards do not rebuild it
+                    createdCharacter = null;
                 }
             }
             graphicWindow.UpdateAllViews();

@@ -95,6 +95,8 @@ namespace LanlaNor.AnimationDesign
             this.CreateOperations_mdB();
             this.CreateOperations_opens();
             this.CreateSceneIO_sceneio();
+            // The soft selection settings reach the spline rig tool, so they are hooked after the tools.
+            this.HookSoftSelectionClerk();
 
             // The commands read the manager through this.shortCutToolManager, so it is set first.
             this.shortCutToolManager = new ShortCutToolManager(this);

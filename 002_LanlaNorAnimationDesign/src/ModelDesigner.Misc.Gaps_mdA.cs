@@ -85,7 +85,7 @@ namespace LanlaNor.AnimationDesign
 
         #region soft selection
 
-        /// <summary>Changes the soft selection fall-off by increament (in the fall-off control's steps).</summary>
+        /// <summary>Scales the soft selection fall-off by (1 + increament); the clerk reports the new value back (OnSoftSelectionSettingsChanged).</summary>
         public void AdjustFallOut(float increament, bool fromKeyboard)
         {
             if (softSelectionClerk != null)
@@ -95,14 +95,36 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>Doubles the fall-off.</summary>
         private void IncSoftSelection()
         {
             AdjustFallOut(1f, true);
         }
 
+        /// <summary>Halves the fall-off, undoing one Increase.</summary>
         private void DecSoftSelection()
         {
-            AdjustFallOut(-1f, true);
+            AdjustFallOut(-0.5f, true);
+        }
+
+        /// <summary>The soft selection window's check box, fall-off and curve drive the designer's own soft selection settings.</summary>
+        void HookSoftSelectionClerk()
+        {
+            softSelectionClerk.onEnableCheckBoxChanged = delegate (bool controlChecked, bool controlFocused) { OnSoftSelectionSettingsChanged(); };
+            softSelectionClerk.onFallOutControlValueChanged = delegate (float fallOut, bool controlContainsFocus) { OnSoftSelectionSettingsChanged(); };
+            softSelectionClerk.onFallOutControlGotFocus = OnSoftSelectionSettingsChanged;
+            softSelectionClerk.aftereCurveChanged = delegate (bool curveChanged) { if (curveChanged) OnSoftSelectionSettingsChanged(); };
+        }
+
+        /// <summary>Takes soft selection on or off and the fall-off from the window, and weights the selection again by them.</summary>
+        void OnSoftSelectionSettingsChanged()
+        {
+            SoftSelectionEnabled = softSelectionClerk.SoftSelectionEnabled;
+            SoftSelectionFallout = softSelectionClerk.FallOut;
+            mainForm.mnuSoftSelectionEnabled.Checked = SoftSelectionEnabled;
+            BuildSoftSelection();
+            vertexPathRigOp.OnSoftSelectionFalloutChanged();
+            graphicWindow.UpdateAllViews();
         }
 
         #endregion

@@ -457,12 +457,15 @@ namespace LanlaNor
             return IsTriangleContainsPoint(p, a, b, c, 0f);
         }
 
-        /// <summary>True when p lies in the 2D triangle a, b, c or within tolerance of its edges.</summary>
+        /// <summary>
+        /// True when p lies in the 2D triangle a, b, c or within tolerance of its edges. A triangle
+        /// of no area (a plane seen edge-on) holds no point; only its tolerance band counts.
+        /// </summary>
         public static bool IsTriangleContainsPoint(Vector2 p, Vector2 a, Vector2 b, Vector2 c, float tolerance)
         {
             float d1 = Cross2(a, b, p), d2 = Cross2(b, c, p), d3 = Cross2(c, a, p);
             bool neg = d1 < 0 || d2 < 0 || d3 < 0, pos = d1 > 0 || d2 > 0 || d3 > 0;
-            if (!(neg && pos))
+            if (!(neg && pos) && Cross2(a, b, c) != 0)
                 return true;
             if (tolerance <= 0)
                 return false;

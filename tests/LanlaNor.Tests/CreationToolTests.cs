@@ -116,6 +116,43 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// Cylinder tool: a viewport drag (radius, height, second radius) makes a cylinder; a
+        /// length typed into the panel afterwards (Return) rebuilds it at that length.
+        /// </summary>
+        [Fact]
+        public void CylinderToolTypedLengthAfterADragRebuildsTheCylinder()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            CylinderParamControl panel = Form<BodyModControl>("bodyModControl").cylinderParamControl;
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            int count = f.md.AllCharacters.Count;
+            Click("mnuOpenCylinderTool");
+            try
+            {
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 10 * k, p.Y);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, p.X + 40, p.Y - 10 * k);
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X + 40, p.Y - 40);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y - 40);
+                Assert.Equal(count + 1, f.md.AllCharacters.Count);
+                TextBox length = panel.nTxtPairLength.ntxt.txt;
+                length.Focus();
+                length.Text = "150";
+                StartInputTests.Key(length, "OnKeyDown", Keys.Return);
+                Component c = (Component)((CharacterHolder)f.md.AllCharacters[count]).components[0];
+                float[] ys = c.ar_Vertexs.Where(v => v != null).Select(v => Meshes.Pos(v).Y).ToArray();
+                Assert.Equal(150f, ys.Max() - ys.Min(), 3);
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenCylinderTool");
+                panel.nTxtPairLength.Value = 1f;
+            }
+        }
+
+        /// <summary>
         /// The box panel's "Create as lattice object" makes a lattice, which Link Lattice binds to
         /// the selected box and Unlink Lattice frees.
         /// </summary>
