@@ -161,7 +161,7 @@ public class CharacterPivotOp : BaseModelingOperation
 
     public void AlignMeshPivotToBaseMatrix() => this.AlignMeshPivotToBaseMatrix(false);
 
-    private void AlignMeshPivotToBaseMatrix(bool positionOnly)
+    public void AlignMeshPivotToBaseMatrix(bool positionOnly)
     {
         this.AlignMeshPivotToBaseMatrix(positionOnly, false, true, (ReferenceMatrix) null);
     }

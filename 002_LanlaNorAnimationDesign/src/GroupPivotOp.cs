@@ -435,9 +435,18 @@ namespace LanlaNor.AnimationDesign
             }
             base.OnMouseDown(sender, e);
         }
+        /// <summary>
+        /// The mesh pivots of the group's objects (selected, as a click on the group selects them,
+        /// the same objects AlignGeometryCenter measures) go to each object's base, as the Object
+        /// Pivot tool's button of the same name does.
+        /// </summary>
         private void AlignMeshPivotToBaseMatrix(bool positionOnly)
         {
             var pivotTreeNode = modelDesigner.sceneExplorerControl.SelectedGroupNode;
+            if (pivotTreeNode != null)
+            {
+                modelDesigner.characterPivotOp.AlignMeshPivotToBaseMatrix(positionOnly);
+            }
         }
 
         private void AlignGeometryCenter(bool boundingBoxCenter)

@@ -78,6 +78,7 @@ namespace LanlaNor.AnimationDesign
             this.vertexPathRigOp = new VertexPathRigOp(this);
             this.subDivisionEdgeSelectOp = new SubDivisionEdgeSelectOp(this);
             this.characterPivotOp = new CharacterPivotOp(this);
+            this.groupPivotOp = new GroupPivotOp(this);
             this.characterListOp = new CharacterListOp(this);
             this.borderCapHoleOp = new BorderCapHoleOp(this);
             this.borderBridgeOp = new BorderBridgeOp(this);

@@ -59,6 +59,7 @@ namespace LanlaNor.AnimationDesign
         public SubDivisionEdgeSelectOp subDivisionEdgeSelectOp;
         public EdgePathSelectOp edgePathSelectOp;
         public CharacterPivotOp characterPivotOp;
+        public GroupPivotOp groupPivotOp;
         public CharacterListOp characterListOp;
         public BorderCapHoleOp borderCapHoleOp;
         public BorderBridgeOp borderBridgeOp;

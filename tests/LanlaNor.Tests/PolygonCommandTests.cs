@@ -319,6 +319,33 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
         }
 
+        /// <summary>
+        /// With Hinge open (Segments 4, Angle 90), a click on the top face's front edge swings the face up around it in
+        /// four extrusions: its back corners end 100 above that edge. One undo step.
+        /// </summary>
+        [Fact]
+        public void HingeClickOnAnEdgeSwingsTheFaceAroundItAsOneUndoStep()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.polygon);
+            SelectFaces(c, v => v.Y == 50f);
+            Click("mnuPolygonHinge");
+            HingeOperationCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").hingeOperationCtrl;
+            DesignerFixture.Field<NumericUpDown>(ctrl, "nudSegments").Value = 4;
+            DesignerFixture.Field<NumericUpDown>(ctrl, "nudAngle").Value = 90;
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(0, 50, 50));
+            f.form.Render();   // a frame puts the mesh on the screen, where the edge is picked
+            ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+            ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X, p.Y);
+            f.md.CloseCurrentOperation();
+            Assert.Equal(new[] { 24, 22 }, new[] { Current.totalNumVertexs, Current.totalNumPolys });
+            Func<Vector3, int> at = q => Array.FindAll(Current.ar_Vertexs, v => v != null && Vector3.Distance(Meshes.Pos(v), q) < 0.01f).Length;
+            Assert.Equal(1, at(new Vector3(50, 150, 50)));
+            Assert.Equal(1, at(new Vector3(-50, 150, 50)));
+            f.md.Undo();
+            Assert.Equal(new[] { 8, 12, 6 }, Counts(Current));
+        }
+
         /// <summary>Alt+C in Push-Pull releases the transform lock (free-move), as the tool's cue offers, and locks it again.</summary>
         [Fact]
         public void PushPullAltCTogglesFreeMove()
