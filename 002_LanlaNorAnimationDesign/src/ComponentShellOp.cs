@@ -27,14 +27,7 @@ namespace LanlaNor.AnimationDesign
         private void CreateShell()
         {
             if (modelDesigner.UIProcessBlocked || Ctrl.Thickness == 0f) return;
-            ArrayList meshes = new ArrayList();
-            foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
-            {
-                foreach (Component c in ch.components)
-                {
-                    if (!c.Disabled) meshes.Add(c.Subdivided ? (Component)c.baseMeshComponent : c);
-                }
-            }
+            ArrayList meshes = modelDesigner.AllSelectedEditableMeshes;
             if (meshes.Count == 0) return;
             modelDesigner.undoRedoManager.CreateTemperary("Shell", null, meshes);
             bool changed = false;

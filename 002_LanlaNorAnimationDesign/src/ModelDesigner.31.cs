@@ -14,6 +14,37 @@ namespace LanlaNor.AnimationDesign
         public partial class ModelFormatConverterTopLayer
         {
             /// <summary>
+            /// Gives the materials names fit for OBJ lines (and their texture names), each unique
+            /// among them, as the OBJ writers write them.
+            /// </summary>
+            internal static void NameMaterialsForOBJ(ArrayList materials)
+            {
+                foreach (SkinMaterial material in materials)
+                {
+                    material.name = RegulateStringOBJ(material.name);
+                    material.fileNameOnObject = RegulateStringOBJ(material.fileNameOnObject);
+                }
+                foreach (SkinMaterial material_i in materials)
+                {
+                    ArrayList otherNames = new ArrayList();
+                    foreach (SkinMaterial material_j in materials)
+                    {
+                        if (material_j != material_i)
+                        {
+                            otherNames.Add(material_j.name);
+                        }
+                    }
+                    // The default material's name and the literal "default" are reserved, because
+                    // faces without a material are written as "usemtl default".
+                    otherNames.Add(SkinMaterial.DefaultMaterial.name);
+                    otherNames.Add("default");
+                    // Names are made unique one at a time against the current names of all the
+                    // others, so a renamed material affects the checks that follow.
+                    material_i.name = My3DUtil.GetUniqueName(otherNames, material_i.name);
+                }
+            }
+
+            /// <summary>
             /// Writes the character as OBJ text, then the MTL file and texture images. It changes
             /// the model as it goes: frame matrices, vertex positions, normals, polygon winding,
             /// and material and group names are all rewritten in place.
@@ -199,29 +230,7 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                 }
-                foreach (SkinMaterial material in materials_3)
-                {
-                    material.name = RegulateStringOBJ(material.name);
-                    material.fileNameOnObject = RegulateStringOBJ(material.fileNameOnObject);
-                }
-                foreach (SkinMaterial material_i in materials_3)
-                {
-                    ArrayList otherNames = new ArrayList();
-                    foreach (SkinMaterial material_j in materials_3)
-                    {
-                        if (material_j != material_i)
-                        {
-                            otherNames.Add(material_j.name);
-                        }
-                    }
-                    // The default material's name and the literal "default" are reserved, because
-                    // faces without a material are written as "usemtl default".
-                    otherNames.Add(SkinMaterial.DefaultMaterial.name);
-                    otherNames.Add("default");
-                    // Names are made unique one at a time against the current names of all the
-                    // others, so a renamed material affects the checks that follow.
-                    material_i.name = My3DUtil.GetUniqueName(otherNames, material_i.name);
-                }
+                NameMaterialsForOBJ(materials_3);
                 ArrayList groups_1 = new ArrayList();
                 foreach (BasePolygon poly in polys)
                 {

@@ -178,6 +178,23 @@ namespace LanlaNor.AnimationDesign
             get { return CharactersWhere(AllEditableMeshCharacters, ch => ch.Selected); }
         }
 
+        /// <summary>The editable mesh (the base mesh of a subdivided one) of each enabled component of the selected editable meshes.</summary>
+        public ArrayList AllSelectedEditableMeshes
+        {
+            get
+            {
+                ArrayList meshes = new ArrayList();
+                foreach (CharacterHolder ch in AllSelectedEditableMeshCharacters)
+                {
+                    foreach (Component c in ch.components)
+                    {
+                        if (!c.Disabled) meshes.Add(c.Subdivided ? (Component)c.baseMeshComponent : c);
+                    }
+                }
+                return meshes;
+            }
+        }
+
         /// <summary>Visible, unfrozen spline characters.</summary>
         public ArrayList AllVisibleEditableSplineCharacters
         {

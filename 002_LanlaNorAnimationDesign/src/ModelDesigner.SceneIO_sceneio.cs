@@ -622,25 +622,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     holderMaterials.Add(used);
                 }
-                foreach (SkinMaterial material in materials)
-                {
-                    material.name = ModelFormatConverterTopLayer.RegulateStringOBJ(material.name);
-                    material.fileNameOnObject = ModelFormatConverterTopLayer.RegulateStringOBJ(material.fileNameOnObject);
-                }
-                foreach (SkinMaterial material in materials)
-                {
-                    ArrayList otherNames = new ArrayList();
-                    foreach (SkinMaterial other in materials)
-                    {
-                        if (other != material)
-                        {
-                            otherNames.Add(other.name);
-                        }
-                    }
-                    otherNames.Add(SkinMaterial.DefaultMaterial.name);
-                    otherNames.Add("default");
-                    material.name = My3DUtil.GetUniqueName(otherNames, material.name);
-                }
+                ModelFormatConverterTopLayer.NameMaterialsForOBJ(materials);
                 string materialFileName = Path.ChangeExtension(fileName, ".mtl");
 
                 using (StreamWriter sw = new StreamWriter(fileName, false, Encoding.Default))

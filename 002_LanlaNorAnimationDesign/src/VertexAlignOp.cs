@@ -28,20 +28,6 @@ namespace LanlaNor.AnimationDesign
             Ctrl.cbxApplyLatticeAlignClick = new VertexAlignCtrl.BtnClick(this.ApplyLatticeSplineSurfaceDeform);
         }
 
-        /// <summary>The editable mesh of each enabled component of the selected meshes.</summary>
-        private ArrayList SelectedMeshes()
-        {
-            ArrayList meshes = new ArrayList();
-            foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
-            {
-                foreach (Component c in ch.components)
-                {
-                    if (!c.Disabled) meshes.Add(c.Subdivided ? (Component)c.baseMeshComponent : c);
-                }
-            }
-            return meshes;
-        }
-
         /// <summary>
         /// Handler of the Object Surface Deform group's Apply: in Retopo mode the selected vertices
         /// of each selected mesh (all of them when none is) are deformed onto the retopo reference
@@ -54,7 +40,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void ApplyObjectSurfaceDeform(object sender, EventArgs e)
         {
-            ArrayList meshes = SelectedMeshes();
+            ArrayList meshes = modelDesigner.AllSelectedEditableMeshes;
             if (modelDesigner.UIProcessBlocked || !modelDesigner.sceneExplorerControl.RetopEnabledAndHasWorkableReferenceObject || meshes.Count == 0) return;
             ArrayList surfaces = modelDesigner.sceneExplorerControl.EffectiveRetopoObjects;
             // the rays find the surfaces' polygons through their cells, as the paste tool's do
@@ -129,7 +115,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void ApplyLatticeSplineSurfaceDeform(object sender, EventArgs e)
         {
-            ArrayList meshes = SelectedMeshes();
+            ArrayList meshes = modelDesigner.AllSelectedEditableMeshes;
             if (modelDesigner.UIProcessBlocked || meshes.Count == 0) return;
             modelDesigner.undoRedoManager.CreateTemperary("Lattice spline-surface deform", null, meshes);
             foreach (CharacterHolder ch in modelDesigner.sceneExplorerControl.EffectiveRetopoObjects) ch.CreatePolygonCubicCellContainer();

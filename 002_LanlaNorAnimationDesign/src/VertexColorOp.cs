@@ -110,20 +110,6 @@ namespace LanlaNor.AnimationDesign
             color = canceled ? originalColor : dialog.Color;
         }
 
-        /// <summary>The editable meshes of the selected objects.</summary>
-        private ArrayList SelectedMeshes()
-        {
-            ArrayList meshes = new ArrayList();
-            foreach (CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters)
-            {
-                foreach (Component component in ch.components)
-                {
-                    if (!component.Disabled) meshes.Add(component.Subdivided ? (Component)component.baseMeshComponent : component);
-                }
-            }
-            return meshes;
-        }
-
         /// <summary>The selected vertices of a mesh.</summary>
         private static ArrayList SelectedVertices(Component mesh)
         {
@@ -163,7 +149,7 @@ namespace LanlaNor.AnimationDesign
         private void OpenKey(string description)
         {
             if (keyOpen) return;
-            modelDesigner.undoRedoManager.CreateTemperary(description, null, SelectedMeshes());
+            modelDesigner.undoRedoManager.CreateTemperary(description, null, modelDesigner.AllSelectedEditableMeshes);
             keyOpen = true;
         }
 
@@ -185,7 +171,7 @@ namespace LanlaNor.AnimationDesign
             bool opened = !keyOpen;
             OpenKey(description);
             bool changed = false;
-            foreach (Component mesh in SelectedMeshes())
+            foreach (Component mesh in modelDesigner.AllSelectedEditableMeshes)
             {
                 int[] colors = colorsOf(mesh);
                 if (colors == null) continue;
@@ -221,7 +207,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Takes the colour of the first selected vertex and makes it the panel's current colour.</summary>
         private void CopyColor()
         {
-            foreach (Component mesh in SelectedMeshes())
+            foreach (Component mesh in modelDesigner.AllSelectedEditableMeshes)
             {
                 ArrayList verts = SelectedVertices(mesh);
                 if (verts.Count == 0) continue;
@@ -279,7 +265,7 @@ namespace LanlaNor.AnimationDesign
         {
             int radius = brushRadii[BrushIndex];
             bool through = Ctrl.cbxPainthrough.Checked;
-            foreach (Component mesh in SelectedMeshes())
+            foreach (Component mesh in modelDesigner.AllSelectedEditableMeshes)
             {
                 Vector3 paintPoint;
                 bool hit;
@@ -298,7 +284,7 @@ namespace LanlaNor.AnimationDesign
         private void PickColor(int x, int y)
         {
             float best = float.MaxValue;
-            foreach (Component mesh in SelectedMeshes())
+            foreach (Component mesh in modelDesigner.AllSelectedEditableMeshes)
             {
                 Vector3 paintPoint;
                 bool hit;
@@ -319,7 +305,7 @@ namespace LanlaNor.AnimationDesign
         {
             if (modelDesigner.UIProcessBlocked) return;
             modelDesigner.undoRedoManager.CreateTemperaryVertexSelectionKey();
-            foreach (Component mesh in SelectedMeshes())
+            foreach (Component mesh in modelDesigner.AllSelectedEditableMeshes)
             {
                 foreach (Vertex v in mesh.ar_Vertexs)
                 {
@@ -401,7 +387,7 @@ namespace LanlaNor.AnimationDesign
         {
             if (modelDesigner.UIProcessBlocked) return;
             Ctrl.StartTimeCounting();
-            foreach (Component mesh in SelectedMeshes()) compute(mesh);
+            foreach (Component mesh in modelDesigner.AllSelectedEditableMeshes) compute(mesh);
             Ctrl.DisplayTime();
         }
 
@@ -583,7 +569,7 @@ namespace LanlaNor.AnimationDesign
 
         private Component FirstSelectedMesh()
         {
-            ArrayList meshes = SelectedMeshes();
+            ArrayList meshes = modelDesigner.AllSelectedEditableMeshes;
             return meshes.Count > 0 ? (Component)meshes[0] : null;
         }
 
