@@ -152,7 +152,7 @@ namespace LanlaNor.Tests
             Designer.Close(designForm);
             // Mono keeps the '\' of the material file's folder path: it lands beside the folder.
             File.Delete(AnimationStorer.GetFilePathFromFileFullName(output) + "out.mtl");
-            Assert.Equal(ModelFormatMenuTests.Faces(input, true), ModelFormatMenuTests.Faces(output, true));
+            Assert.Equal(SceneFileTests.Faces(input, true), SceneFileTests.Faces(output, true));
         }
 
         [Fact]
