@@ -44,12 +44,13 @@ namespace LanlaNor.AnimationDesign
                 }
                 ModelUtil.RemoveVertexPolysForWelding(vertex, sp);
             }
+            // the clone leaves every edge that stays on vertex, loose ones included
+            foreach (BaseEdge ue in BaseVertex.GetEdgeArray(vertex))
+            {
+                BaseVertex.RemoveEdge(newVertex, ue);
+            }
             foreach (BasePolygon up in stayingPolys)
             {
-                foreach (BaseEdge ue in BasePolygon.GetEdgeArray(up))
-                {
-                    BaseVertex.RemoveEdge(newVertex, ue);
-                }
                 ModelUtil.RemoveVertexPolysForWelding(newVertex, up);
             }
             BaseVertex.AssignAttachingSmoothGroup(vertex);
@@ -65,8 +66,9 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Splits a vertex whose polygons form several fans (for instance after the edges through
-        /// it were split): one fan goes onto a new vertex - the fan holding edge when given,
-        /// else the last one. Returns the new vertex, or null for a single fan.
+        /// it were split): one fan goes onto a new vertex - the fan holding edge when given (or
+        /// the twin of a marked loose edge), else the last one. Returns the new vertex, or null
+        /// for a single fan.
         /// </summary>
         static Vertex CreateSplitVertex(Vertex vertex, Edge edge, bool markSplitItemLink)
         {
@@ -78,6 +80,15 @@ namespace LanlaNor.AnimationDesign
                 return null;
             }
             int fan = polysGroup.Count - 1;
+            for (int i = 0; i < polysGroup.Count; i++)
+            {
+                // A loose edge, the marked split copy of an open edge, makes a group without
+                // polygon: it stays here, and the fan holding its twin goes.
+                if (edge == null && markSplitItemLink && ((ArrayList)polysGroup[i])[0] == null)
+                {
+                    edge = vertex.component.ar_EdgeModelingAidInfos[((Edge)((ArrayList)edgesGroup[i])[0]).edgeIndexInArray].splitEdge;
+                }
+            }
             if (edge != null)
             {
                 for (int i = 0; i < edgesGroup.Count; i++)

@@ -116,6 +116,41 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// Visual Tools > Extrude on two joined quads at the border of a new plane: they go up as one group, the walls
+        /// only around the pair, the border between them and the rest of the plane included.
+        /// </summary>
+        [Fact]
+        public void ExtrudePanelRaisesTwoJoinedBorderQuadsOfAPlaneAsOneGroup()
+        {
+            Click("mnuCreatePlane");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            Component c = (Component)f.md.CharacterCurrent.components[0];
+            float max = c.ar_Vertexs.Max(v => Meshes.Pos(v).X), third = max / 3;
+            int[] counts = Counts(c);
+            int open = Meshes.OpenEdges(c);
+            ArrayList pair = new ArrayList();
+            foreach (Polygon p in c.ar_Polys)
+                if (Array.TrueForAll(BasePolygon.GetVertexArray(p), v => Meshes.Pos(v).X >= -third - 0.01f && Math.Abs(Meshes.Pos(v).Z) <= third + 0.01f)) pair.Add(p);
+            Assert.Equal(2, pair.Count);
+            c.MergePolygonSelection(pair, ModelDesigner.SelectionOperator.replace);
+            Click("mnuPolygonExtrude");
+            ExtrudePolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").extrudePolygonCtrl;
+            ctrl.nudPtxPairExtrude.Value = 10f;
+            ctrl.btnExtrude.PerformClick();
+            f.md.CloseCurrentOperation();
+            c = (Component)f.md.CharacterCurrent.components[0];
+            // six new vertices, a wall on each of the six edges of the pair's outline, the border one too
+            Assert.Equal(new[] { counts[0] + 6, counts[1] + 12, counts[2] + 6 }, Counts(c));
+            Assert.Equal(open, Meshes.OpenEdges(c));
+            Meshes.AssertSound(c);
+            foreach (Polygon p in pair)
+                Assert.All(BasePolygon.GetVertexArray(p), v => Assert.Equal(10f, Meshes.Pos(v).Y, 3));
+        }
+
         [Fact]
         public void EditClearHistoryEmptiesTheModelingUndoHistory()
         {
