@@ -74,6 +74,11 @@ namespace LanlaNor.AnimationDesign
             // before nudCtrlPair exists and before any derived constructor body has run.
             cbxScale.Checked = customSettings.gbxScaleEnabled;
             cbxFlip.Checked = customSettings.gbxFlipEnabled;
+            // The saved scale and flips show as well, so that OK without a change keeps them.
+            nudScale.Value = (decimal)customSettings.scale;
+            cbxFlipX.Checked = customSettings.flipX;
+            cbxFlipY.Checked = customSettings.flipY;
+            cbxFlipZ.Checked = customSettings.flipZ;
             nudCtrlPair = new NudCtrlPair(nudScale, panelParent, panelChild, 1);
             // All four slider notifications go to the same hook, so overrides cannot tell typing,
             // scrolling and dragging apart.

@@ -475,10 +475,24 @@ namespace LanlaNor.AnimationDesign
                 this.MoveNodesUnder(this.CheckedNodes(), null);
             }
 
-            /// <summary>Expands the hierarchy down to the selected objects' nodes.</summary>
+            /// <summary>
+            /// Expands the hierarchy down to the selected objects' nodes; opened in the object
+            /// groups tree, the menu expands the groups holding them there too.
+            /// </summary>
             protected override void RevealObjectSelection()
             {
-                foreach (TreeNode node in this.SelectedObjectNodes())
+                ArrayList nodes = this.SelectedObjectNodes();
+                if (this.menuTree == this.treeViewGroups)
+                {
+                    foreach (TreeNode node in AllNodes(this.treeViewGroups.Nodes))
+                    {
+                        if (node.Tag is CharacterHolder && ((CharacterHolder)node.Tag).Selected)
+                        {
+                            nodes.Add(node);
+                        }
+                    }
+                }
+                foreach (TreeNode node in nodes)
                 {
                     node.EnsureVisible();
                 }

@@ -28,9 +28,18 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
             float[,] heights;
-            using (Bitmap image = new Bitmap(dialog.FileName))
+            try
             {
-                heights = AnimationExplorer.ReadTerrainHeights(image, AnimationExplorer.TerrainGridPoints, AnimationExplorer.TerrainGridPoints);
+                using (Bitmap image = new Bitmap(dialog.FileName))
+                {
+                    heights = AnimationExplorer.ReadTerrainHeights(image, AnimationExplorer.TerrainGridPoints, AnimationExplorer.TerrainGridPoints);
+                }
+            }
+            catch (ArgumentException)
+            {
+                // A file that is no image is refused as the background image tool refuses it.
+                MessageBox.Show("The selected file is invalid.");
+                return;
             }
             CreateTerrain(heights, AnimationExplorer.TerrainGridSpacing, "Terrain");
         }

@@ -103,13 +103,21 @@ namespace LanlaNor.AnimationDesign
             get { return AbstractGraphicWindow.IsSideProcessThreadOn; }
         }
 
-        /// <summary>Before a full frame: a changed selection rebuilds the manipulator frame and shows its values in the manipulation input panel.</summary>
+        /// <summary>
+        /// Before a full frame: a changed selection rebuilds the manipulator frame and shows its
+        /// values in the manipulation input panel, and its counts and flags in the scene info panel
+        /// (a click changes the selection after the views were last updated).
+        /// </summary>
         public void DoPriorFullRender()
         {
             if (changeFlags.selectionChanged || changeFlags.transformChanged)
             {
                 transformManager.BuildSelectionsAndTransformatrix();
                 transformManager.ShowSelectionValues();
+            }
+            if (changeFlags.selectionChanged && mainForm.sceneInfoControl != null && mainForm.sceneInfoControl.Visible)
+            {
+                mainForm.sceneInfoControl.UpdateContents();
             }
         }
 

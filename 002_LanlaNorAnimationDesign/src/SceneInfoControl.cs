@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
@@ -32,8 +33,9 @@ namespace LanlaNor.AnimationDesign
 
         #region Miscellaneous
         /// <summary>
-        /// Shows the counts of the scene and of the selection. It runs when the panel comes into
-        /// view and, while it is in view, whenever the views are drawn anew after a change.
+        /// Shows the counts of the scene and of the selection, and the display flags of the
+        /// selected objects. It runs when the panel comes into view and, while it is in view,
+        /// whenever the views are drawn anew after a change.
         /// </summary>
         public void UpdateContents()
         {
@@ -54,6 +56,39 @@ namespace LanlaNor.AnimationDesign
             txtFacesSelection.Text = md.strFacesSelection;
             txtEdgesSelection.Text = md.strEdgesSelection;
             txtVerticesSelection.Text = md.strVerticesSelection;
+
+            // An instance is shown with the flags of its source, which the render commands set.
+            ArrayList objects = new ArrayList();
+            foreach (CharacterHolder ch in md.AllSelectedCharacters)
+            {
+                CharacterHolder ct = ch.isInstance ? ch.instanceSourceCharacterHolder : ch;
+                if (ct != null && ct.character != null) objects.Add(ct);
+            }
+            // The four draw modes and the three edge styles are each one flag combination, as the
+            // bottom bar's object menu checks them.
+            ShowFlag(cbxSolid, objects, ct => !ct.character.drawInTransparent && !ct.character.drawInGray && !ct.character.drawInWireFrame);
+            ShowFlag(cbxSolidGray, objects, ct => !ct.character.drawInTransparent && ct.character.drawInGray && !ct.character.drawInWireFrame);
+            ShowFlag(cbxTransparent, objects, ct => ct.character.drawInTransparent && !ct.character.drawInGray && !ct.character.drawInWireFrame);
+            ShowFlag(cbxWireMesh, objects, ct => !ct.character.drawInTransparent && !ct.character.drawInGray && ct.character.drawInWireFrame);
+            ShowFlag(cbxNormalEdge, objects, ct => !ct.RenderInSharpEdges && !ct.RenderInSoftEdges);
+            ShowFlag(cbxSharpEdge, objects, ct => ct.RenderInSharpEdges && !ct.RenderInSoftEdges);
+            ShowFlag(cbxSmoothEdge, objects, ct => !ct.RenderInSharpEdges && ct.RenderInSoftEdges);
+            ShowFlag(cbxHardEdge, objects, ct => !ct.isOrganicType);
+            ShowFlag(cbxOrganic, objects, ct => ct.isOrganicType);
+            ShowFlag(cbxMatCapEnabled, objects, ct => ct.character.canRenderInMatCap);
+            ShowFlag(cbxTextureVisible, objects, ct => ct.ShowTexture);
+            ShowFlag(cbxVertexColorEnabled, objects, ct => ct.VertexColorRenderEnabled);
+        }
+
+        /// <summary>Ticks the box when all the objects have the flag, half ticks it when only some have it.</summary>
+        private static void ShowFlag(CheckBox box, ArrayList objects, Predicate<CharacterHolder> flag)
+        {
+            int count = 0;
+            foreach (CharacterHolder ct in objects)
+            {
+                if (flag(ct)) count++;
+            }
+            box.CheckState = count == 0 ? CheckState.Unchecked : (count == objects.Count ? CheckState.Checked : CheckState.Indeterminate);
         }
         protected override void OnVisibleChanged(EventArgs e)
         {

@@ -78,6 +78,20 @@ namespace LanlaNor.Tests
             Assert.True(Group.IsExpanded);
         }
 
+        /// <summary>Expand Nodes Containing Selected Objects in the groups tree expands the groups holding the selection only (issue 46, item 5).</summary>
+        [Fact]
+        public void ExpandNodesContainingSelectedObjectsExpandsTheirGroups()
+        {
+            TreeNode first = Group;
+            Select(boxes[2]);
+            Menu(null, "mnuNewGroup");
+            Menu(null, "mnuCollapseAllNodes");
+            Select(boxes[1]);
+            Menu(null, "revealSelectedToolStripMenuItem");
+            Assert.True(first.IsExpanded);
+            Assert.False(Group.IsExpanded);
+        }
+
         [Fact]
         public void AddRemoveAndEmptyChangeTheGroupsObjects()
         {

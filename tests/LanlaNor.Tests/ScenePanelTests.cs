@@ -374,6 +374,70 @@ namespace LanlaNor.Tests
             finally { window.Visibility = was; }
         }
 
+        /// <summary>Runs act with the Scene Info window pinned open (gives it the panel); the selection mode is set back after.</summary>
+        void WithSceneInfo(Action<Control> act)
+        {
+            DockPanel window = DesignerFixture.Field<DockPanel>(f.form, "dockPanelSceneInfo");
+            DockVisibility was = window.Visibility;
+            ModelDesigner.ObjectMode mode = f.md.currentObjectMode;
+            window.Visibility = DockVisibility.Visible;
+            try { act(DesignerFixture.Field<Control>(f.form, "sceneInfoControl")); }
+            finally
+            {
+                window.Visibility = was;
+                f.md.SetObjectMode(mode);
+            }
+        }
+
+        /// <summary>Scene Info's selection counts follow a click on one of three selected boxes and a left+right click that clears (issue 46, item 4).</summary>
+        [Fact]
+        public void SceneInfoCountsFollowViewportClicks()
+        {
+            for (int i = 0; i < 3; i++) Click("mnuCreateBox");
+            Click("mnuSetObjectMode");
+            Click("mnuTopView");
+            Click("mnuSelectAll");
+            f.form.Render();   // the top view drawn
+            AbstractGraphicWindow.PresentTarget view = f.form.graphicWindow.selectedPresentTarget;
+            Action<string, MouseButtons, Vector2> mouse = (name, b, q) => ModelingCommandTests.Mouse(view.renderTarget, name, b, q.X, q.Y);
+            WithSceneInfo(info =>
+            {
+                TextBox objects = DesignerFixture.Field<TextBox>(info, "txtObjectsSelection");
+                Assert.Equal("3", objects.Text);
+                Vector2 box = view.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(-40, 50, 40)), empty = new Vector2(3, 3);
+                mouse("OnMouseMove", MouseButtons.None, box);
+                mouse("OnMouseDown", MouseButtons.Left, box);
+                mouse("OnMouseUp", MouseButtons.Left, box);
+                f.form.Render();   // the main loop's next frame
+                Assert.NotEqual(3, f.md.AllSelectedCharacters.Count);
+                Assert.Equal(f.md.AllSelectedCharacters.Count.ToString(), objects.Text);
+                mouse("OnMouseDown", MouseButtons.Left, empty);
+                mouse("OnMouseDown", MouseButtons.Right, empty);
+                mouse("OnMouseUp", MouseButtons.Left, empty);
+                mouse("OnMouseUp", MouseButtons.Right, empty);
+                f.form.Render();
+                Assert.Equal("0", objects.Text);
+            });
+        }
+
+        /// <summary>Scene Info's Misc Info boxes show the selected box's draw mode and organic flag (issue 48, item 6).</summary>
+        [Fact]
+        public void SceneInfoMiscInfoShowsTheSelectedObjectsDisplayFlags()
+        {
+            Click("mnuCreateBox");
+            Click("mnuSetObjectMode");
+            Click("mnuSelectAll");
+            WithSceneInfo(info =>
+            {
+                Func<string, bool> ticked = name => DesignerFixture.Field<CheckBox>(info, name).Checked;
+                Assert.True(ticked("cbxSolid") && ticked("cbxNormalEdge") && ticked("cbxHardEdge"));
+                Click("mnuModelingWireMesh");
+                Click("mnuOrganicControl");
+                Assert.True(ticked("cbxWireMesh") && ticked("cbxOrganic"));
+                Assert.False(ticked("cbxSolid") || ticked("cbxHardEdge"));
+            });
+        }
+
         /// <summary>
         /// The Retopo tab's Add from Scene Selection makes the box a retopo reference; with the box
         /// unselected (Selection > Clear Selection) and Retopo Mode on (Options menu, ticked), Create >
