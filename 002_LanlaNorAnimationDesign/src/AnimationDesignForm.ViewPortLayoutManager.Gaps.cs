@@ -269,10 +269,15 @@ namespace LanlaNor.AnimationDesign
 
       /// <summary>
       /// Shows the vertical measures the layout works from: client area, menu and bar heights,
-      /// the render area and each view's bounds.
+      /// the render area and each view's bounds. A test box: shown in debug mode only, as the
+      /// program's other debug boxes are.
       /// </summary>
       public void ShowYTestInfo()
       {
+        if (!AbstractGraphicWindow.DebugingStatic)
+        {
+          return;
+        }
         StringBuilder sb = new StringBuilder();
         sb.AppendLine("Client: " + this.mainForm.ClientRectangle);
         sb.AppendLine("Menu height: " + (this.mainForm.MainMenuStrip != null ? this.mainForm.MainMenuStrip.Height : 0));

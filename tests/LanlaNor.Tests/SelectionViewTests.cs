@@ -801,5 +801,16 @@ namespace LanlaNor.Tests
             Assert.False(box.Selected);
             Assert.True(other.Selected);
         }
+
+        /// <summary>View > Refresh redraws the views and stops at no box (the layout's measures box is for debug mode).</summary>
+        [Fact]
+        public void ViewRefreshShowsNoBox()
+        {
+            using (Modal modal = new Modal(DialogResult.OK))
+            {
+                d.Mnu("mnuModelingRefresh").PerformClick();
+                Assert.Empty(modal.messages);
+            }
+        }
     }
 }
