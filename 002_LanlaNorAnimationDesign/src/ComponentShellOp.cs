@@ -20,6 +20,13 @@ namespace LanlaNor.AnimationDesign
             Ctrl.createShell = new ComponentShellCtrl.CreateShell(this.CreateShell);
         }
 
+        public override void Begin()
+        {
+            Ctrl.UpdateUI();
+
+            base.Begin();
+        }
+
         /// <summary>
         /// Handler of the panel's Create: gives the selected polygons of each selected mesh (all its
         /// polygons when none is selected) the panel's thickness, as one undo step.
@@ -48,16 +55,22 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// A copy of the polygons is moved back by the thickness (with In both directions half of
         /// it, the originals moving the other half forward) and turned round, and Segments rows of
-        /// quads join the two layers along the polygons' open border (a mesh without one is
-        /// shelled only with Allow closed mesh). The direction at a vertex keeps the faces'
+        /// quads join the two layers along the polygons' open border; selected polygons are split
+        /// from the unselected ones first, so that the border runs there too (a mesh without one
+        /// is shelled only with Allow closed mesh). The direction at a vertex keeps the faces'
         /// distance (Default), is its normal (Vertex normal) or the chosen axis on the normal's
-        /// side; Random Weight shortens each vertex's move by up to that part.
+        /// side; Random Weight shortens each vertex's move by up to that part. Each layer's move
+        /// (A the originals', B the copy's) is scaled by the vertex's soft selection weight and by
+        /// the mean material alpha of its polygons, as the Weight Control boxes say. With
+        /// overlapping fixing, each run of copy polygons with an edge the move turned over (to
+        /// within Max merge angle of pointing back) is merged into its centre.
         /// </summary>
         private bool Shell(Component mesh)
         {
             ArrayList polys = new ArrayList();
             foreach (Polygon p in mesh.ar_Polys) if (p != null && p.selected) polys.Add(p);
             if (polys.Count == 0) foreach (Polygon p in mesh.ar_Polys) if (p != null) polys.Add(p);
+            if (polys.Count < mesh.totalNumPolys) Util.SplitPolygons(mesh, polys, false, false);
             Hashtable inSet = new Hashtable();
             foreach (Polygon p in polys) inSet[p] = true;
 
@@ -67,6 +80,8 @@ namespace LanlaNor.AnimationDesign
             Random random = new Random();
             int axis = Ctrl.ConstraintAxis;
             Vector3 axisDir = axis == 0 ? Vector3.UnitX : (axis == 1 ? Vector3.UnitY : Vector3.UnitZ);
+            float back = Ctrl.InBothDirections ? 0.5f * Ctrl.Thickness : Ctrl.Thickness;
+            float front = Ctrl.Thickness - back;
             foreach (Polygon p in polys)
             {
                 BaseVertex[] pv = BasePolygon.GetVertexArray(p);
@@ -80,7 +95,9 @@ namespace LanlaNor.AnimationDesign
                     Vector3 normal = BaseVertex.GetAverageNormal(pv[i], around);
                     Vector3 dir = axis >= 0 ? (Vector3.Dot(normal, axisDir) < 0 ? -axisDir : axisDir)
                         : (Ctrl.UseVertexNormalDir ? normal : BaseVertex.GetTransformVector(pv[i], around));
-                    dirs[pv[i]] = dir * (1f - (float)Ctrl.nudRandomWeight.Value * (float)random.NextDouble());
+                    dir *= 1f - (float)Ctrl.nudRandomWeight.Value * (float)random.NextDouble();
+                    dirs[pv[i]] = new Vector3[] { dir * front * LayerWeight((Vertex)pv[i], around, Ctrl.cbxUseSoftSelectionA, Ctrl.UseMaterialA),
+                        dir * back * LayerWeight((Vertex)pv[i], around, Ctrl.cbxUseSoftSelectionB, Ctrl.UseMaterialB) };
                 }
             }
             if (polys.Count == 0 || (border.Count == 0 && !Ctrl.AllowClosedMesh)) return false;
@@ -88,14 +105,37 @@ namespace LanlaNor.AnimationDesign
             ArrayList copies, copyEdges, copyVertices;
             Hashtable polyCopies, edgeCopies, vertexCopies;
             Util.DuplicatePolygons(mesh, polys, false, out copies, out copyEdges, out copyVertices, out polyCopies, out edgeCopies, out vertexCopies);
-            float back = Ctrl.InBothDirections ? 0.5f * Ctrl.Thickness : Ctrl.Thickness;
-            float front = Ctrl.Thickness - back;
+            Hashtable edgeDirs = new Hashtable();
+            foreach (BaseEdge e in copyEdges) edgeDirs[e] = Vector3.Normalize(EdgeVector(mesh, e));
             foreach (DictionaryEntry entry in dirs)
             {
                 Vertex v = (Vertex)entry.Key;
                 Vector3 pos = mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
-                mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = pos + front * (Vector3)entry.Value;
-                mesh.ar_VertexGeometryInfos[((Vertex)vertexCopies[v]).vertexIndexInArray].vPos_XXX = pos - back * (Vector3)entry.Value;
+                mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = pos + ((Vector3[])entry.Value)[0];
+                mesh.ar_VertexGeometryInfos[((Vertex)vertexCopies[v]).vertexIndexInArray].vPos_XXX = pos - ((Vector3[])entry.Value)[1];
+            }
+            if (Ctrl.AutoFixEnabled)
+            {
+                ArrayList turned = new ArrayList();
+                foreach (Polygon q in copies)
+                {
+                    foreach (BaseEdge e in BasePolygon.GetEdgeArray(q))
+                    {
+                        if (Vector3.Dot(Vector3.Normalize(EdgeVector(mesh, e)), (Vector3)edgeDirs[e]) < -Math.Cos(Ctrl.MergeAngle * Math.PI / 180.0))
+                        {
+                            turned.Add(q);
+                            break;
+                        }
+                    }
+                }
+                foreach (Util.PolygonSelectionGroup group in Util.BuildPolygonSelectionGroups(turned))
+                {
+                    Hashtable corners = new Hashtable();
+                    Vector3 centre = Vector3.Zero;
+                    foreach (Polygon q in group.polys) foreach (BaseVertex v in BasePolygon.GetVertexArray(q)) corners[v] = v;
+                    foreach (Vertex v in corners.Keys) centre += mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX / corners.Count;
+                    foreach (Vertex v in corners.Keys) mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = centre;
+                }
             }
             Util.FlipPolygons(mesh, copies);
 
@@ -126,6 +166,28 @@ namespace LanlaNor.AnimationDesign
                 }
             }
             return true;
+        }
+
+        private static Vector3 EdgeVector(Component mesh, BaseEdge e)
+        {
+            return mesh.ar_VertexGeometryInfos[BaseEdge.GetVertB(e).vertexIndexInArray].vPos_XXX - mesh.ar_VertexGeometryInfos[BaseEdge.GetVertA(e).vertexIndexInArray].vPos_XXX;
+        }
+
+        /// <summary>
+        /// The part of a layer's move at v: its soft selection weight while soft selection is on
+        /// and the layer's Use soft selection box is ticked (and offered), times the mean alpha of
+        /// the materials of its polygons when the layer's Use material Alpha box is ticked.
+        /// </summary>
+        private float LayerWeight(Vertex v, ArrayList around, System.Windows.Forms.CheckBox useSoftSelection, bool useMaterial)
+        {
+            float weight = modelDesigner.SoftSelectionEnabled && useSoftSelection.Checked && useSoftSelection.Enabled ? v.weight : 1f;
+            if (useMaterial && around.Count > 0)
+            {
+                float alpha = 0f;
+                foreach (Polygon p in around) alpha += p.skinMaterial == null ? 1f : p.skinMaterial.material.Diffuse.Alpha;
+                weight *= alpha / around.Count;
+            }
+            return weight;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace LanlaNor.Tests
         public DeformToolTests(DesignerFixture f) { this.f = f; }
 
         /// <summary>Clicks a panel button as shown (its twin).</summary>
-        static void Press(Control src)
+        internal static void Press(Control src)
         {
             Control twin = (Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[src] ?? src;
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(twin, new object[] { EventArgs.Empty });

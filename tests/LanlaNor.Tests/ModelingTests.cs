@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using LanlaNor.AnimationDesign;
 using SlimDX;
 using Xunit;
@@ -296,6 +297,113 @@ namespace LanlaNor.Tests
             {
                 f.Click("mnuEdgeExtrude");
             }
+        }
+    }
+
+    /// <summary>Geometry > Common Commands n Tools > Shell, through its panel.</summary>
+    [Collection("GraphicWindow")]
+    public class ShellPanelTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public ShellPanelTests(DesignerFixture f) { this.f = f; }
+
+        ComponentShellCtrl Panel { get { return DesignerFixture.Field<ComponentModControl>(f.form, "componentModControl").componentShellCtrl; } }
+
+        Component Current { get { return (Component)f.md.CharacterCurrent.components[0]; } }
+
+        /// <summary>A new menu box or plane, alone selected, in the given element mode.</summary>
+        Component New(string item, ModelDesigner.ObjectMode mode)
+        {
+            f.Click(item);
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            f.md.SetObjectMode(mode);
+            return Current;
+        }
+
+        /// <summary>Opens Shell, sets its panel, presses Create and closes the tool; the panel's boxes are set back.</summary>
+        void Create(float thickness, System.Windows.Forms.CheckBox tick)
+        {
+            f.Click("mnuMeshShell");
+            try
+            {
+                Panel.Thickness = thickness;
+                if (tick != null) tick.Checked = true;
+                DeformToolTests.Press(DesignerFixture.Field<System.Windows.Forms.Button>(Panel, "btnCreate"));
+            }
+            finally
+            {
+                if (tick != null) tick.Checked = false;
+                f.Click("mnuMeshShell");
+            }
+        }
+
+        /// <summary>The box's top alone, shelled 10, is split off as a closed slab (walls where it met the sides); the sides keep their rim open.</summary>
+        [Fact]
+        public void ShellingTheTopOfABoxClosesItWithWallsWhereItMetTheSides()
+        {
+            Component c = New("mnuCreateBox", ModelDesigner.ObjectMode.polygon);
+            ArrayList top = new ArrayList();
+            foreach (Polygon p in c.ar_Polys) if (Array.TrueForAll(BasePolygon.GetVertexArray(p), v => Meshes.Pos(v).Y == 50f)) top.Add(p);
+            c.MergePolygonSelection(top, ModelDesigner.SelectionOperator.replace);
+            Create(10, null);
+            c = Current;
+            Assert.Equal(new[] { 16, 11 }, new[] { c.totalNumVertexs, c.totalNumPolys });
+            Assert.Equal(4, Meshes.OpenEdges(c));
+            Meshes.AssertSound(c);
+            foreach (BaseEdge e in c.ar_Edges)
+                if (BaseEdge.GetPolyA(e) == null || BaseEdge.GetPolyB(e) == null) Assert.Equal(50f, Meshes.Pos(BaseEdge.GetVertA(e)).Y);
+            Assert.Equal(new[] { -50f, 40f, 50f }, c.ar_Vertexs.Where(v => v != null).Select(v => Meshes.Pos(v).Y).Distinct().OrderBy(y => y));
+        }
+
+        /// <summary>Opening Shell (in mesh mode) greys the soft selection boxes, which the panel offers in vertex, edge and polygon mode only.</summary>
+        [Fact]
+        public void OpeningShellGreysSoftSelectionOutsideElementModes()
+        {
+            New("mnuCreateBox", ModelDesigner.ObjectMode.vertex);
+            f.Click("mnuMeshShell");
+            bool offered = Panel.cbxUseSoftSelectionA.Enabled;
+            f.Click("mnuMeshShell");
+            Assert.False(offered);
+        }
+
+        /// <summary>With Use material Alpha B, the copy layer moves by the thickness times its polygons' material alpha.</summary>
+        [Fact]
+        public void TheCopyLayerTakesTheMaterialAlpha()
+        {
+            Component c = New("mnuCreatePlane", ModelDesigner.ObjectMode.body);
+            float y = Meshes.Pos(c.ar_Vertexs[0]).Y;
+            Color4 was = c.ar_Polys[0].skinMaterial.material.Diffuse;
+            foreach (Polygon p in c.ar_Polys) p.skinMaterial.material.Diffuse = new Color4(0.5f, 1f, 1f, 1f);
+            try
+            {
+                Create(2, Panel.cbxUseMaterialB);
+            }
+            finally
+            {
+                foreach (Polygon p in c.ar_Polys) p.skinMaterial.material.Diffuse = was;
+            }
+            Assert.Equal(new[] { y - 1f, y }, Current.ar_Vertexs.Where(v => v != null).Select(v => (float)Math.Round(Meshes.Pos(v).Y, 3)).Distinct().OrderBy(h => h));
+        }
+
+        /// <summary>A closed box shelled deeper than its half size: the turned-over inner layer is merged into one point when overlapping fixing is on.</summary>
+        [Fact]
+        public void OverlappingFixingMergesTheTurnedOverInnerLayer()
+        {
+            Component c = New("mnuCreateBox", ModelDesigner.ObjectMode.body);
+            Panel.AllowClosedMesh = true;
+            try
+            {
+                Create(60, Panel.cbxOverlapFixingEnabled);
+            }
+            finally
+            {
+                Panel.AllowClosedMesh = false;
+            }
+            c = Current;
+            Assert.Equal(new[] { 16, 12 }, new[] { c.totalNumVertexs, c.totalNumPolys });
+            for (int i = 8; i < 16; i++) Assert.Equal(Vector3.Zero, Meshes.Pos((BaseVertex)c.ar_Vertexs[i]));
         }
     }
 }
