@@ -144,6 +144,31 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>As Spline Loft: Return applies unless the panel's tab cycling has the focus.</summary>
+        public override void OnAppFormKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Return)
+            {
+                if (!Ctrl.TabControlFocused)
+                {
+                    cbxApply_Click(null, null);
+                    modelDesigner.changeFlags.selectionChanged = true;
+                }
+            }
+            base.OnAppFormKeyDown(sender, e);
+        }
+
+        /// <summary>As Spline Loft: E does what the panel's E button does.</summary>
+        public override void OnAppFormKeyUp(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.E)
+            {
+                btnE_Click(null, null);
+                modelDesigner.changeFlags.selectionChanged = true;
+            }
+            base.OnAppFormKeyUp(sender, e);
+        }
+
         /// <summary>Rebuilds the previews from the panel's values.</summary>
         private void CreateObject(bool temporary)
         {

@@ -27,6 +27,19 @@ namespace LanlaNor.AnimationDesign
             Ctrl.onScaleValueChanged += new ExtrudeEdgeCtrl.OnScaleValueChanged(this.OnExtrudValueChanged);
         }
 
+        /// <summary>The panel's flat style Segments: the rings the wall is cut into.</summary>
+        protected override int Segment
+        {
+            get
+            {
+                return Ctrl.Segment;
+            }
+            set
+            {
+                Ctrl.Segment = value;
+            }
+        }
+
         /// <summary>A style or direction change rebuilds an open preview.</summary>
         private void OnExtrudStyleChanged()
         {

@@ -76,6 +76,27 @@ namespace LanlaNor.AnimationDesign
                     {
                         continue;
                     }
+                    // The panel's Segments: each further ring is extruded from the last one; the
+                    // inner rings stay evenly between the border and the outer ring.
+                    ArrayList innerRings = new ArrayList();
+                    for (int s = 1; s < op.Segment; s++)
+                    {
+                        ArrayList ringVertices, ringInitialVertices, ringBridgeEdges;
+                        innerRings.Add(extrudedVertices);
+                        ExtrudeEdgeOp.ConstructEdgeExtrude_Static(false, extrudedEdges, oesg.closed, true,
+                            out ringVertices, out ringInitialVertices, out extrudedEdges, out ringBridgeEdges);
+                        extrudedVertices = ringVertices;
+                        bridgeEdges.AddRange(ringBridgeEdges);
+                    }
+                    for (int s = 0; s < innerRings.Count; s++)
+                    {
+                        ArrayList ring = (ArrayList)innerRings[s];
+                        for (int i = 0; i < ring.Count; i++)
+                        {
+                            oesg.edgeInsertVerts.Add(new EdgeInsertVertex((Vertex)ring[i], (s + 1f) / op.Segment, (Vertex)initialVertices[i], (Vertex)extrudedVertices[i]));
+                            this.affectedVertices.Add(ring[i]);
+                        }
+                    }
                     oesg.extrudedVertices = extrudedVertices;
                     oesg.iniVerts = initialVertices;
                     oesg.extrudedEdges = extrudedEdges;
@@ -232,7 +253,19 @@ namespace LanlaNor.AnimationDesign
                     this.MoveExtrudeGroup(false, amount, Vector3.Zero, true);
                     foreach (ExtrudeUnit unit in this.extrudeUnits)
                     {
-                        unit.SetSmoothingGroup(1);
+                        unit.SetSmoothingGroup(this.Segment);
+                        // the new border becomes the selection, as the polygon extrude keeps its moved polygons
+                        foreach (OpenEdgeSelectionGroup oesg in unit.openEdgeSelectionGroups)
+                        {
+                            foreach (Edge edge in oesg.edges)
+                            {
+                                edge.selected = false;
+                            }
+                            foreach (Edge edge in oesg.extrudedEdges)
+                            {
+                                edge.selected = true;
+                            }
+                        }
                         unit.component.SynclonizeSelectionByEdges();
                     }
                     changed = true;

@@ -139,5 +139,25 @@ namespace LanlaNor.Tests
             }
             Assert.Equal(8, top);
         }
+
+        /// <summary>Spline Lathe (Simple)'s keys, as Spline Loft's: Return applies the lathe, E leaves the tool.</summary>
+        [Fact]
+        public void LatheSimpleReturnAppliesAndELeaves()
+        {
+            CharacterHolder spline = CreateCurveOp.CreateCurveObject(f.md, new ArrayList { new Vector3(5, 0, 0), new Vector3(10, 10, 0) }, false);
+            CharacterHolder.AddCharactersIntoDesigner(f.md, new ArrayList { spline }, false);
+            CurveTubeOp.SelectObjects(f.md, new ArrayList { spline });
+            int before = f.md.AllCharacters.Count;
+            f.Click("mnuModelingSplineLatheSimple");
+            StartInputTests.Key(f.form, "OnKeyDown", System.Windows.Forms.Keys.Return);
+            Assert.Equal(before + 1, f.md.AllCharacters.Count);
+            Assert.Null(f.md.CurrentOperation);
+
+            CurveTubeOp.SelectObjects(f.md, new ArrayList { spline });
+            f.Click("mnuModelingSplineLatheSimple");
+            StartInputTests.Key(f.form, "OnKeyUp", System.Windows.Forms.Keys.E);
+            Assert.Null(f.md.CurrentOperation);
+            Assert.Equal(before + 1, f.md.AllCharacters.Count);
+        }
     }
 }

@@ -446,5 +446,80 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 20, 36, 18 }, Counts(Current));
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Math.Abs(Meshes.Pos(v).Y - 140f / 3f) < 0.01f && Math.Abs(Math.Abs(Meshes.Pos(v).X) - 130f / 3f) < 0.01f).Length);
         }
+
+        /// <summary>A new plane, the only object selected, its open edges selected, in Edge mode with Visual Tools > Extrude open; returns its panel.</summary>
+        ExtrudeEdgeCtrl PlaneEdgeExtrude(out Component c)
+        {
+            Click("mnuCreatePlane");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            c = (Component)f.md.CharacterCurrent.components[0];
+            Click("mnuSetEdgeMode");
+            Click("mnuSelectOpenEdges");
+            Click("mnuEdgeExtrude");
+            return DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").extrudeEdgeCtrl;
+        }
+
+        static float MaxX(Component c)
+        {
+            float x = float.MinValue;
+            foreach (BaseVertex v in c.ar_Vertexs) if (v != null) x = Math.Max(x, Meshes.Pos(v).X);
+            return x;
+        }
+
+        /// <summary>Edge Extrude's flat style Segments: the wall on the open border is cut into that many rings, evenly.</summary>
+        [Fact]
+        public void EdgeExtrudeFlatSegmentsDivideTheWall()
+        {
+            Component c;
+            ExtrudeEdgeCtrl panel = PlaneEdgeExtrude(out c);
+            int border = Meshes.OpenEdges(c), polys = c.totalNumPolys, verts = c.totalNumVertexs;
+            float width = MaxX(c);
+            try
+            {
+                panel.nudPtxPairExtrude.Value = 6;
+                panel.nudSeg.Value = 3;
+                panel.btnExtrude.PerformClick();
+                c = (Component)f.md.CharacterCurrent.components[0];
+                Assert.Equal(new[] { verts + 3 * border, polys + 3 * border }, new[] { c.totalNumVertexs, c.totalNumPolys });
+                Assert.Equal(border, Meshes.OpenEdges(c));
+                Meshes.AssertSound(c);
+                Assert.Equal(width + 6, MaxX(c), 3);
+                int rings = 0;
+                foreach (BaseVertex v in c.ar_Vertexs)
+                    if (v != null && (Math.Abs(Meshes.Pos(v).X - width - 2) < 1e-3f || Math.Abs(Meshes.Pos(v).X - width - 4) < 1e-3f)) rings++;
+                Assert.Equal(2 * 4, rings);   // the side's four vertices in each inner ring, at 1/3 and 2/3 of the amount
+            }
+            finally
+            {
+                panel.nudSeg.Value = 1;
+                Click("mnuEdgeExtrude");
+            }
+        }
+
+        /// <summary>After an Edge Extrude the new border is the selection, as a polygon extrude keeps its moved caps: Apply again extrudes on from it.</summary>
+        [Fact]
+        public void EdgeExtrudeLeavesTheNewBorderSelected()
+        {
+            Component c;
+            ExtrudeEdgeCtrl panel = PlaneEdgeExtrude(out c);
+            int border = Meshes.OpenEdges(c), polys = c.totalNumPolys;
+            float width = MaxX(c);
+            try
+            {
+                panel.nudPtxPairExtrude.Value = 5;
+                panel.btnExtrude.PerformClick();
+                panel.btnExtrude.PerformClick();
+                c = (Component)f.md.CharacterCurrent.components[0];
+                Assert.Equal(polys + 2 * border, c.totalNumPolys);
+                Assert.Equal(width + 10, MaxX(c), 3);
+                foreach (Edge e in c.ar_Edges) if (e != null) Assert.Equal(Edge.IsOpenEdge(e), e.selected);
+            }
+            finally
+            {
+                Click("mnuEdgeExtrude");
+            }
+        }
     }
 }
