@@ -126,8 +126,17 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                     TurnCaps(pt, dir, 1f / segments);
+                    ArrayList meshes = new ArrayList();
+                    foreach (ExtrudeUnit u in ot)
+                    {
+                        meshes.Add(u.component);
+                    }
                     ou = true;
                     UpdateExtrudedComponents();
+                    foreach (Component c in meshes)
+                    {
+                        WeldOnHinge(c, pt, dir);
+                    }
                     done = true;
                 }
             }
@@ -192,6 +201,36 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The caps' edges that stay on the hinge leave the walls built on them without area: each
+        /// such wall edge is welded to its end in the mesh, so the polygons stay joined to it there.
+        /// </summary>
+        private static void WeldOnHinge(Component c, Vector3 pt, Vector3 dir)
+        {
+            Matrix mat = c.frame.CombinedTransformationMatrix;
+            foreach (Edge e in c.ar_Edges)
+            {
+                if (e == null || !BaseEdge.ContainedInComponent(e))
+                {
+                    continue;
+                }
+                Vertex a = e.GetVertA();
+                Vertex b = e.GetVertB();
+                Vector3 pa = Vector3.TransformCoordinate(c.ar_VertexGeometryInfos[a.vertexIndexInArray].vPos_XXX, mat) - pt;
+                Vector3 pb = Vector3.TransformCoordinate(c.ar_VertexGeometryInfos[b.vertexIndexInArray].vPos_XXX, mat) - pt;
+                float tolerance = 1e-4f * (1f + pa.Length());
+                if ((pa - pb).Length() < tolerance && (pa - Vector3.Dot(pa, dir) * dir).Length() < tolerance)
+                {
+                    // the mesh's own (older) vertex stays
+                    Vertex keep = a.vertexIndexInArray < b.vertexIndexInArray ? a : b;
+                    Util.Weld2Vertices(keep == a ? b : a, keep, false, false, false, true, false, null);
+                }
+            }
+            c.TidyUpSubobjectArrays();
+            c.SynclonizeSelectionByPolygons();
+            c.UpdateMesh();
         }
 
         /// <summary>The share k of a scale, as a uniform scaling.</summary>

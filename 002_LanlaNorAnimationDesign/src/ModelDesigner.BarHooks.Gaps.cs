@@ -45,6 +45,20 @@ namespace LanlaNor.AnimationDesign
             bar.zero_Coord = delegate { this.transformManager.MoveSelectionTo(Vector3.Zero); };
             bar.copy_Scale = this.transformManager.CopySize;
             bar.paste_Scale = this.transformManager.PasteSize;
+            // A value typed in the Absolute (Size) or Offset (Scale) boxes moves, turns or scales the
+            // selection as the Manipulation Input's boxes of the bar's mode do (Universal moves).
+            NumericalTextBox[] boxes = { bar.ntxtXAbs, bar.ntxtYAbs, bar.ntxtZAbs, bar.ntxtXOffset, bar.ntxtYOffset, bar.ntxtZOffset };
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                int axis = i % 3;
+                bool absolute = i < 3;
+                boxes[i].onExitWithValueChanged += delegate (NumericalTextBox n, float val)
+                {
+                    if (bar.cbxRotate.Checked) this.transformManager.RotateSelectionByInput(axis, val, absolute);
+                    else if (bar.cbxScale.Checked) this.transformManager.ScaleSelectionByInput(axis, val, absolute);
+                    else this.transformManager.MoveSelectionByInput(axis, val, absolute);
+                };
+            }
         }
 
         public partial class TransformManager

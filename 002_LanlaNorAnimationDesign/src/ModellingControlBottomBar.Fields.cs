@@ -234,12 +234,12 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.ToolStripMenuItem mnuFenceSelection9;
         private System.Windows.Forms.ToolStripMenuItem mnuCrossingSelection9;
         private System.Windows.Forms.ToolStripMenuItem mnuWindowSelection9;
-        private NumericalTextBox ntxtXAbs;
-        private NumericalTextBox ntxtYAbs;
-        private NumericalTextBox ntxtZAbs;
-        private NumericalTextBox ntxtXOffset;
-        private NumericalTextBox ntxtYOffset;
-        private NumericalTextBox ntxtZOffset;
+        public NumericalTextBox ntxtXAbs;
+        public NumericalTextBox ntxtYAbs;
+        public NumericalTextBox ntxtZAbs;
+        public NumericalTextBox ntxtXOffset;
+        public NumericalTextBox ntxtYOffset;
+        public NumericalTextBox ntxtZOffset;
         private System.Windows.Forms.Button btnCopy_Coord;
         private System.Windows.Forms.Button btnPaste_Coord;
         private System.Windows.Forms.ToolStripMenuItem mnuInstance9;

@@ -93,5 +93,30 @@ namespace LanlaNor.Tests
             Press(DesignerFixture.Field<Button>(Bar, "btnZero_Coord"));
             GeometryTests.AssertNear(Vector3.Zero, centre());
         }
+
+        /// <summary>The bar's Absolute box in Move mode places the selected box; in Scale mode its Offset (Scale) box scales it.</summary>
+        [Fact]
+        public void AbsoluteAndOffsetBoxesActInTheBarsMode()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.Click("mnuCreateBox");
+            CharacterHolder box = f.md.CharacterCurrent;
+            f.md.ClearSelection(true);
+            box.Selected = true;
+            Component c = (Component)box.components[0];
+            Action<NumericalTextBox, float> type = (n, val) =>
+            {
+                n.txt.Text = n.pureNumericalOnly ? val.ToString() : My3DUtil.ConvertFloatValueToUnitString(val, -1);
+                StartInputTests.Key(n.txt, "OnKeyDown", Keys.Return);
+            };
+            Press(Bar.cbxMove);
+            type(Bar.ntxtXAbs, 30);
+            Assert.Equal(30f, c.ar_Vertexs.Average(v => BaseVertex.ComputeWorldPosition(v).X), 2);
+            Press(Bar.cbxScale);
+            type(Bar.ntxtYOffset, 2);
+            Assert.Equal(200f, c.ar_Vertexs.Max(v => BaseVertex.ComputeWorldPosition(v).Y) - c.ar_Vertexs.Min(v => BaseVertex.ComputeWorldPosition(v).Y), 2);
+            Press(Bar.cbxMove);
+            type(Bar.ntxtXAbs, 0);   // the manipulator back at the origin, where the next test expects it
+        }
     }
 }

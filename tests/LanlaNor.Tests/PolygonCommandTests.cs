@@ -338,7 +338,7 @@ namespace LanlaNor.Tests
             ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
             ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X, p.Y);
             f.md.CloseCurrentOperation();
-            Assert.Equal(new[] { 24, 22 }, new[] { Current.totalNumVertexs, Current.totalNumPolys });
+            Assert.Equal(new[] { 16, 18 }, new[] { Current.totalNumVertexs, Current.totalNumPolys });   // joined at the edge: no walls on it
             Func<Vector3, int> at = q => Array.FindAll(Current.ar_Vertexs, v => v != null && Vector3.Distance(Meshes.Pos(v), q) < 0.01f).Length;
             Assert.Equal(1, at(new Vector3(50, 150, 50)));
             Assert.Equal(1, at(new Vector3(-50, 150, 50)));
