@@ -933,6 +933,12 @@ namespace LanlaNor.AnimationDesign
 
         private void MoveChamferPoints(float amount)
         {
+            // Extrude style pushes the edges by the edge extrude's total (ChamferUnit.MoveChamferPoints,
+            // Smooth); Apply and Preview hand the panel's amount here, the drag its total.
+            if (extrudeStyle)
+            {
+                modelDesigner.extrudeEdgeOp.totalExtrudeAmount = amount;
+            }
             foreach (ChamferUnit c in chamferUnits)
             {
                 c.component.changeFlags.transformed = true;

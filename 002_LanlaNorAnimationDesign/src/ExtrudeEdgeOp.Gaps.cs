@@ -40,18 +40,20 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>A style or direction change rebuilds an open preview.</summary>
+        /// <summary>A style or direction change rebuilds an open preview (a shoulder style one is the chamfer's).</summary>
         private void OnExtrudStyleChanged()
         {
+            modelDesigner.chamferEdgeOp.OnExtrudStyleChanged();
             if (extrudPreviewForm != null)
             {
                 extrudPreviewForm.OnExtrudStyleChanged();
             }
         }
 
-        /// <summary>An amount or inset scale change moves an open preview again.</summary>
+        /// <summary>An amount or inset scale change moves an open preview again; a shoulder style one is rebuilt.</summary>
         private void OnExtrudValueChanged()
         {
+            modelDesigner.chamferEdgeOp.OnExtrudStyleChanged();
             if (extrudPreviewForm != null)
             {
                 extrudPreviewForm.OnExtrudValueChanged(Ctrl.nudPtxPairExtrude.Value);
@@ -61,6 +63,12 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Apply: the selected open edges are extruded by the panel's amount and kept as one undo step.</summary>
         private void btnExtrude_Click(object sender, EventArgs e)
         {
+            // Shoulder style is the edge chamfer in its extrude style, which reads this panel.
+            if (shoulderStyleExtusion)
+            {
+                modelDesigner.chamferEdgeOp.btnExtrude_Click(sender, e);
+                return;
+            }
             if (modelDesigner.UIProcessBlocked || extrudPreviewForm != null || EmptyExtrusion)
             {
                 return;
@@ -79,6 +87,11 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Preview: the extrusion is shown in a form that keeps or undoes it, and follows the panel meanwhile.</summary>
         private void btnPreview_Click(object sender, EventArgs e)
         {
+            if (shoulderStyleExtusion)
+            {
+                modelDesigner.chamferEdgeOp.btnPreview_Click(sender, e);
+                return;
+            }
             if (modelDesigner.UIProcessBlocked || extrudPreviewForm != null)
             {
                 return;

@@ -521,5 +521,30 @@ namespace LanlaNor.Tests
                 Click("mnuEdgeExtrude");
             }
         }
+
+        /// <summary>Edge Extrude's Shoulder Style raises the selected inner edges of the plane by the amount (times Extrude scale), a shoulder the amount wide on each side, as one undo step.</summary>
+        [Fact]
+        public void EdgeExtrudeShoulderStyleRaisesTheEdgesWithAShoulder()
+        {
+            Component c;
+            ExtrudeEdgeCtrl panel = PlaneEdgeExtrude(out c);
+            SelectEdges(c, (a, b) => Math.Abs(a.X - 1f / 6) < 1e-3f && Math.Abs(b.X - 1f / 6) < 1e-3f);
+            try
+            {
+                panel.rdbShoulderStyle.Checked = true;
+                panel.nudPtxPairExtrude.Value = 0.1f;
+                panel.btnExtrude.PerformClick();
+                Func<float, float, int> at = (x, y) => Array.FindAll(Current.ar_Vertexs, v => v != null && Math.Abs(Meshes.Pos(v).X - x) < 1e-4f && Math.Abs(Meshes.Pos(v).Y - y) < 1e-4f).Length;
+                Assert.Equal(new[] { 4, 4, 4 }, new[] { at(1f / 6, 0.1f), at(1f / 6 - 0.1f, 0), at(1f / 6 + 0.1f, 0) });
+                Meshes.AssertSound(Current);
+                f.md.Undo();
+                Assert.Equal(new[] { 16, 24, 9 }, Counts(Current));
+            }
+            finally
+            {
+                panel.rdbFlatStyle.Checked = true;
+                Click("mnuEdgeExtrude");
+            }
+        }
     }
 }
