@@ -82,10 +82,10 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// Reads a Collada file's model as a scene object with the designer's DAE import options,
-            /// named after the file (made unique against existingNames); null when the file has no
-            /// visual scene.
+            /// named after the file (made unique against existingNames), its points and place times
+            /// scale; null when the file has no visual scene.
             /// </summary>
-            public static CharacterHolder ImportFromColladaFile(ModelDesigner modelDesigner, string fileName, ArrayList existingNames)
+            public static CharacterHolder ImportFromColladaFile(ModelDesigner modelDesigner, string fileName, ArrayList existingNames, float scale = 1f)
             {
                 Collada.importMiscInfo = new Collada.ImportMiscInfo();
                 Collada.importMiscInfo.flipTextureCoordV = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeImport_flipTextureCoordV;
@@ -95,6 +95,10 @@ namespace LanlaNor.AnimationDesign
                 CharacterHolder characterHolder = collada.CreateCharacter(modelDesigner, existingNames, ref name, modelDesigner.graphicWindow);
                 if (characterHolder != null)
                 {
+                    // Scaled as the OBJ import scales its points: the frames and the object's place go with them.
+                    Matrix scaling = Matrix.Scaling(scale, scale, scale);
+                    new ModelFormatConverterTopLayer(modelDesigner).DoCommonImportTask(characterHolder, false, scaling, true, false);
+                    characterHolder.CharacterObject.baseMatrix = Matrix.Invert(scaling) * characterHolder.CharacterObject.baseMatrix * scaling;
                     // As the OBJ import finishes its holder: normals computed, frames listed, bones, profile and drawing data set up.
                     foreach (BaseComponent component in characterHolder.components)
                     {

@@ -232,7 +232,7 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Brings a scene, OBJ or Collada file in as File > Import Scene reads it (an OBJ file at
+            /// Brings a scene, OBJ or Collada file in as File > Import Scene reads it (a model file at
             /// the AppLink's import scale), merged or replacing the objects of the same names.
             /// </summary>
             private void ImportFile(string fileName)
@@ -277,8 +277,8 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// The objects of an OBJ or Collada file, read as Import Scene reads them, an OBJ file
-            /// at the AppLink's import scale; when they replace objects, a name they share with a
+            /// The objects of an OBJ or Collada file, read as Import Scene reads them, at the
+            /// AppLink's import scale; when they replace objects, a name they share with a
             /// mesh or spline object is kept. Null (after a message) when the file can't be read.
             /// </summary>
             private ArrayList LoadModelFile(string fileName, bool replace)
@@ -297,7 +297,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         return new ModelFormatConverterTopLayer(modelDesigner).ImportOBJ(fileName, (float)importScale, names);
                     }
-                    CharacterHolder character = ModelFormatConverterTopLayer.ImportFromColladaFile(modelDesigner, fileName, names);
+                    CharacterHolder character = ModelFormatConverterTopLayer.ImportFromColladaFile(modelDesigner, fileName, names, (float)importScale);
                     if (character == null)
                     {
                         throw new InvalidDataException("The file has no visual scene.");
