@@ -640,6 +640,8 @@ namespace LanlaNor.AnimationDesign
                         foreach (BaseComponent component in ch.components)
                         {
                             Matrix m = component.frame.CombinedTransformationMatrix * convertFrom;
+                            // Normals turn by its inverse transpose, upright on a non-uniformly scaled face.
+                            Matrix normalMatrix = Matrix.Transpose(Matrix.Invert(m));
                             sw.WriteLine("g " + ModelFormatConverterTopLayer.RegulateStringOBJ(component.Name));
                             Hashtable vertexIndex = new Hashtable();
                             Hashtable uvIndex = new Hashtable();
@@ -660,7 +662,7 @@ namespace LanlaNor.AnimationDesign
                                 normalIndex[vertex] = nextNormal;
                                 for (int g = 0; settings.exportVertexNormalObj && g < component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].numSmoothGroups; g++, nextNormal++)
                                 {
-                                    Vector3 n = My3DUtil.NormalizeVector3(Vector3.TransformNormal(BaseVertex.GetNormal(vertex, g), m));
+                                    Vector3 n = My3DUtil.NormalizeVector3(Vector3.TransformNormal(BaseVertex.GetNormal(vertex, g), normalMatrix));
                                     sw.WriteLine("vn " + ModelFormatConverterTopLayer.GetTrimedFloatString(n.X) + " " +
                                         ModelFormatConverterTopLayer.GetTrimedFloatString(n.Y) + " " +
                                         ModelFormatConverterTopLayer.GetTrimedFloatString(n.Z));

@@ -332,6 +332,8 @@ namespace LanlaNor.AnimationDesign
             // Points (in their frame's space) and the normals given by the file go through the matrix.
             private static void TransformComponentPoints(BaseComponent component, Matrix m)
             {
+                // A normal turns by the inverse transpose, which keeps it upright on a non-uniformly scaled face.
+                Matrix normalMatrix = Matrix.Transpose(Matrix.Invert(m));
                 foreach (BaseVertex vertex in component.ar_Vertexs)
                 {
                     if (vertex == null)
@@ -345,7 +347,7 @@ namespace LanlaNor.AnimationDesign
                         Vector3 n = BaseVertex.GetNormal(vertex, g);
                         if (n != Vector3.Zero)
                         {
-                            BaseVertex.SetNormal(vertex, g, My3DUtil.NormalizeVector3(Vector3.TransformNormal(n, m)));
+                            BaseVertex.SetNormal(vertex, g, My3DUtil.NormalizeVector3(Vector3.TransformNormal(n, normalMatrix)));
                         }
                     }
                 }

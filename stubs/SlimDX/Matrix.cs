@@ -80,6 +80,17 @@ namespace SlimDX
             return r;
         }
 
+        public static Matrix Transpose(Matrix m)
+        {
+            return new Matrix
+            {
+                M11 = m.M11, M12 = m.M21, M13 = m.M31, M14 = m.M41,
+                M21 = m.M12, M22 = m.M22, M23 = m.M32, M24 = m.M42,
+                M31 = m.M13, M32 = m.M23, M33 = m.M33, M34 = m.M43,
+                M41 = m.M14, M42 = m.M24, M43 = m.M34, M44 = m.M44
+            };
+        }
+
         public static Matrix Multiply(Matrix a, Matrix b)
         {
             Matrix r;
