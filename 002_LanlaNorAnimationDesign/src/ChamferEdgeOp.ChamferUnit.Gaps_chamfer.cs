@@ -244,6 +244,17 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
+                // Refine style keeps the chamfer vertices: the edges joining each to its chamfer
+                // points are its internal chamfer loop edges, which the segments divide.
+                if (refine)
+                {
+                    foreach (VertexChamferInfo vci in this.vertexChamferInfoTable.Values)
+                    {
+                        foreach (ChamferPoint cp in vci.chamferPoints)
+                            AddChamferLoopEdges(vci, GetConnectorEdge(vci.vertex, cp), vci.vertex, true);
+                    }
+                }
+
                 // The split edges are replaced by their pieces.
                 foreach (Edge f in splitEdges)
                 {

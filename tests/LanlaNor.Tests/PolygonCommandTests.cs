@@ -388,6 +388,26 @@ namespace LanlaNor.Tests
             Assert.Equal(2, at(50f, 40f));
         }
 
+        /// <summary>Edge Chamfer, Refine corners, Flat, Segments 3 on one top edge: the bevel is cut into three flat segments each side of the kept edge, its five vertices evenly along the chord.</summary>
+        [Fact]
+        public void EdgeChamferSegmentsCutTheFlatBevelEvenly()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.edge);
+            SelectEdges(c, (a, b) => a.Y == 50f && b.Y == 50f && a.Z == 50f && b.Z == 50f);
+            Click("mnuEdgeChamfer");
+            ChamferEdgeCtrl ctrl = DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").chamferEdgeCtrl;
+            DesignerFixture.Field<RadioButton>(ctrl, "rdbFlat").Checked = true;
+            ctrl.nudSeg.Value = 3;
+            ctrl.nudPtxPairExtrude.Value = 10f;
+            ctrl.btnExtrude.PerformClick();
+            f.md.CloseCurrentOperation();
+            ctrl.nudSeg.Value = 1;
+            DesignerFixture.Field<RadioButton>(ctrl, "rdbRounded").Checked = true;
+            Func<float, int> at = y => Array.FindAll(Current.ar_Vertexs, v => v != null && Math.Abs(Math.Abs(Meshes.Pos(v).X) - 50f) < 0.01f && Math.Abs(Meshes.Pos(v).Y - y) < 0.01f && Math.Abs(Meshes.Pos(v).Z - (90f - y)) < 0.01f).Length;
+            Assert.Equal(new[] { 2, 2, 2, 2, 2 }, new[] { at(40f + 10f / 6), at(40f + 20f / 6), at(45f), at(50f - 20f / 6), at(50f - 10f / 6) });
+            Meshes.AssertSound(Current);
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
@@ -424,7 +444,8 @@ namespace LanlaNor.Tests
             ctrl.nudPtxPairExtrude.Value = 10f;
             ctrl.btnExtrude.PerformClick();
             f.md.CloseCurrentOperation();
-            Assert.Equal(new[] { 16, 28, 14 }, Counts(Current));
+            Assert.Equal(new[] { 24, 44, 22 }, Counts(Current));   // Segments 2: each corner's two internal edges halved
+            Meshes.AssertSound(Current);
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => Meshes.Pos(v).Y == 50f && Math.Abs(Meshes.Pos(v).X) == 40f && Math.Abs(Meshes.Pos(v).Z) == 40f).Length);
         }
 
@@ -522,7 +543,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Edge Extrude's Shoulder Style raises the selected inner edges of the plane by the amount (times Extrude scale), a shoulder the amount wide on each side, as one undo step.</summary>
+        /// <summary>Edge Extrude's Shoulder Style raises the selected inner edges of the plane by the amount (times Extrude scale), a shoulder the amount wide on each side, as one undo step; not Rounded, its Segments (2) rise straight from the Offset ring (1) left flat.</summary>
         [Fact]
         public void EdgeExtrudeShoulderStyleRaisesTheEdgesWithAShoulder()
         {
@@ -532,10 +553,13 @@ namespace LanlaNor.Tests
             try
             {
                 panel.rdbShoulderStyle.Checked = true;
+                panel.cbxRounded.Checked = false;
+                panel.nudOffsetSeg.Value = 1;
                 panel.nudPtxPairExtrude.Value = 0.1f;
                 panel.btnExtrude.PerformClick();
                 Func<float, float, int> at = (x, y) => Array.FindAll(Current.ar_Vertexs, v => v != null && Math.Abs(Meshes.Pos(v).X - x) < 1e-4f && Math.Abs(Meshes.Pos(v).Y - y) < 1e-4f).Length;
                 Assert.Equal(new[] { 4, 4, 4 }, new[] { at(1f / 6, 0.1f), at(1f / 6 - 0.1f, 0), at(1f / 6 + 0.1f, 0) });
+                Assert.Equal(new[] { 4, 4, 4, 4 }, new[] { at(1f / 6 - 0.2f / 3, 0), at(1f / 6 + 0.2f / 3, 0), at(1f / 6 - 0.1f / 3, 0.05f), at(1f / 6 + 0.1f / 3, 0.05f) });
                 Meshes.AssertSound(Current);
                 f.md.Undo();
                 Assert.Equal(new[] { 16, 24, 9 }, Counts(Current));
@@ -543,6 +567,8 @@ namespace LanlaNor.Tests
             finally
             {
                 panel.rdbFlatStyle.Checked = true;
+                panel.cbxRounded.Checked = true;
+                panel.nudOffsetSeg.Value = 0;
                 Click("mnuEdgeExtrude");
             }
         }
