@@ -71,7 +71,20 @@ namespace LanlaNor.AnimationDesign
                 if (this.chamferEdgeOp.extrudeStyle || this.chamferEdgeOp.Rounded)
                     this.roundSegments = totalSegments;
                 else
+                {
                     this.flatSegments = totalSegments;
+                    // A border vertex has one chamfer point, nothing to flatten towards: Flatten
+                    // would average it onto that point. Without controls it stays, and its divide
+                    // vertices keep their even places on the edge (UpdatePos).
+                    foreach (VertexChamferInfo vci in this.vertexChamferInfoTable.Values)
+                    {
+                        if (vci.chamferPoints.Count < 2)
+                        {
+                            vci.adjEdgePairCouples.Clear();
+                            vci.internalEdges.Clear();
+                        }
+                    }
+                }
                 Smooth(true);
             }
         }

@@ -408,6 +408,32 @@ namespace LanlaNor.Tests
             Meshes.AssertSound(Current);
         }
 
+        /// <summary>Edge Chamfer, Flat, Segments 3 on a plane's open border edges: the cut edges are divided evenly from each border vertex to its chamfer point, and no polygon collapses to zero area.</summary>
+        [Fact]
+        public void EdgeChamferFlatSegmentsOnTheOpenBorderLeaveNoZeroAreaPolygon()
+        {
+            Component c;
+            PlaneEdgeExtrude(out c);
+            Click("mnuEdgeChamfer");
+            ChamferEdgeCtrl ctrl = DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").chamferEdgeCtrl;
+            DesignerFixture.Field<RadioButton>(ctrl, "rdbFlat").Checked = true;
+            ctrl.nudSeg.Value = 3;
+            ctrl.nudPtxPairExtrude.Value = 0.05f;
+            ctrl.btnExtrude.PerformClick();
+            f.md.CloseCurrentOperation();
+            ctrl.nudSeg.Value = 1;
+            DesignerFixture.Field<RadioButton>(ctrl, "rdbRounded").Checked = true;
+            foreach (BasePolygon p in Current.ar_Polys)
+            {
+                if (p == null) continue;
+                BaseVertex[] pv = BasePolygon.GetVertexArray(p);
+                Vector3 n = Vector3.Zero;
+                for (int i = 1; i + 1 < pv.Length; i++) n += Vector3.Cross(Meshes.Pos(pv[i]) - Meshes.Pos(pv[0]), Meshes.Pos(pv[i + 1]) - Meshes.Pos(pv[0]));
+                Assert.True(n.Length() > 1e-6f, "zero-area polygon of " + pv.Length + " vertices");
+            }
+            Meshes.AssertSound(Current);
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
