@@ -519,6 +519,16 @@ namespace LanlaNor.AnimationDesign
                             ArrayList ar_skinMaterial;
                             Hashtable symbol_skinMaterial_table;
                             CreateMaterials(graphicWindow, out ar_skinMaterial, out symbol_skinMaterial_table);
+                            // Ignore materials in file: every material of the file is the default material.
+                            if (importMiscInfo.ignoreMaterialsInFile)
+                            {
+                                SkinMaterial defaultMaterial = CreateBasicObjectOp.GetDefaultMaterial(modelDesigner.materialLibraryControl.skinMaterials);
+                                ar_skinMaterial = new ArrayList(new object[] { defaultMaterial });
+                                foreach (object symbol in new ArrayList(symbol_skinMaterial_table.Keys))
+                                {
+                                    symbol_skinMaterial_table[symbol] = defaultMaterial;
+                                }
+                            }
 
                             Character character = new StandardCharacter(-1, -1, null, false,
                                 characterName, null, null, Guid.NewGuid().ToString(), false, null, null,

@@ -22,6 +22,7 @@ namespace LanlaNor.AnimationDesign
                     public UpAxisType upAxisType = UpAxisType.Y_UP;
                     public bool flipTextureCoordV;
                     public bool usingBindMatrixForInitialPose;
+                    public bool ignoreMaterialsInFile;
                 }
 
                 public static ImportMiscInfo importMiscInfo = new ImportMiscInfo();

@@ -89,6 +89,7 @@ namespace LanlaNor.AnimationDesign
             {
                 Collada.importMiscInfo = new Collada.ImportMiscInfo();
                 Collada.importMiscInfo.flipTextureCoordV = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeImport_flipTextureCoordV;
+                Collada.importMiscInfo.ignoreMaterialsInFile = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeImport_ignoreMaterialsInFile;
                 Collada collada = new Collada();
                 collada.Read(fileName);
                 string name = My3DUtil.GetUniqueName(existingNames, Path.GetFileNameWithoutExtension(fileName));

@@ -31,11 +31,13 @@ namespace LanlaNor.AnimationDesign
             /// Reads an OBJ file into scene objects, one per file object that has faces, scaled by
             /// scale and turned from the options' OBJ import up axis into the program's space,
             /// named as in the file (or after the file) under a name not among names (by default
-            /// those of the scene's objects). Empty list when the file has no faces.
+            /// those of the scene's objects). Empty list when the file has no faces. With the options'
+            /// Ignore materials in file every face gets the default material.
             /// </summary>
             public ArrayList ImportOBJ(string fileName, float scale, ArrayList names = null)
             {
-                SkinMaterial smIn = new SkinMaterial("Default");
+                bool ignoreMaterials = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.objImport_ignoreMaterialsInFile;
+                SkinMaterial smIn = ignoreMaterials ? CreateBasicObjectOp.GetDefaultMaterial(modelDesigner.materialLibraryControl.skinMaterials) : new SkinMaterial("Default");
                 bool objectNameExistsInFile;
                 Object_OBJ object_OBJ = this.ReadOBJ(this.graphicWindow, fileName, null, out objectNameExistsInFile, smIn);
                 ArrayList characters = new ArrayList();
@@ -43,7 +45,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     return characters;
                 }
-                ToFaceLists(object_OBJ);
+                ToFaceLists(object_OBJ, ignoreMaterials);
                 string baseName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
                 if (names == null)
                 {
@@ -66,9 +68,10 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// The scene reader keeps each object's faces as FaceInts arrays with per-face numbers;
             /// BuildComponentFromOBJ reads them as the library reader gives them: lists of index
-            /// arrays, smoothing groups, group lists and materials, over one point list.
+            /// arrays, smoothing groups, group lists and materials (none with ignoreMaterials), over
+            /// one point list.
             /// </summary>
-            private static void ToFaceLists(Object_OBJ obj)
+            private static void ToFaceLists(Object_OBJ obj, bool ignoreMaterials)
             {
                 obj.vPoints = (Vector3[])obj.ar_vPoints[0];
                 obj.vTexturePoints = (Vector3[])obj.ar_vTexturePoints[0];
@@ -86,7 +89,7 @@ namespace LanlaNor.AnimationDesign
                         lNormals.Add(normals != null ? FaceInts.GetPoints(ref normals[f]) : null);
                         lSmooth.Add(smooth != null ? smooth[f] : 0);
                         lGroups.Add(groups != null && groups[f] > -1 ? new ArrayList { existingGroups[groups[f]] } : null);
-                        int m = materials != null ? materials[f] : 0;
+                        int m = materials != null && !ignoreMaterials ? materials[f] : 0;
                         lMaterials.Add(m > 0 ? obj.skinMaterials[m - 1] : (m < 0 ? obj.skinMaterialsInPending[-m - 1] : null));
                     }
                     obj.ar_arFaceIndices[i] = lFaces;
