@@ -51,8 +51,8 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// Lists the scene's objects: each keeps its hierarchy node (a new object's node goes to
-            /// the top level, the nodes of objects no longer in the scene go), and the object list
-            /// is filled anew in its sort order.
+            /// the top level or under the node its import names, the nodes of objects no longer in
+            /// the scene go), and the object list is filled anew in its sort order.
             /// </summary>
             protected override void btnRefresh_Click(object sender, EventArgs e)
             {
@@ -80,7 +80,15 @@ namespace LanlaNor.AnimationDesign
                     {
                         ch.hierarchyNode = new ObjectGroupTreeNode(ch.name);
                         ch.hierarchyNode.Tag = ch;
-                        this.treeViewHierarchy.Nodes.Add(ch.hierarchyNode);
+                        TreeNode parent = null;
+                        foreach (TreeNode node in AllNodes(this.treeViewHierarchy.Nodes))
+                        {
+                            if (parent == null && !string.IsNullOrEmpty(ch.importToNodeName) && node.Text == ch.importToNodeName)
+                            {
+                                parent = node;
+                            }
+                        }
+                        (parent != null ? parent.Nodes : this.treeViewHierarchy.Nodes).Add(ch.hierarchyNode);
                     }
                     ch.hierarchyNode.Text = ch.name;
                 }
@@ -324,12 +332,18 @@ namespace LanlaNor.AnimationDesign
                 this.NewGroup(this.treeViewGroups, null);
             }
 
+            /// <summary>Import into own file group node: a new object group named after the file, of the selected (just imported) objects.</summary>
+            public void NewFileGroup(string fileName)
+            {
+                this.NewGroup(this.treeViewGroups, null, System.IO.Path.GetFileNameWithoutExtension(fileName));
+            }
+
             /// <summary>
-            /// A group node ("New Group", made unique among the tree's group nodes) holding the
-            /// selected objects: in the hierarchy their nodes move into it, in the object groups
-            /// tree it gets a node for each.
+            /// A group node (name, "New Group" by default, made unique among the tree's group nodes)
+            /// holding the selected objects: in the hierarchy their nodes move into it, in the object
+            /// groups tree it gets a node for each.
             /// </summary>
-            private void NewGroup(TreeView treeView, TreeNode parent)
+            private void NewGroup(TreeView treeView, TreeNode parent, string name = "New Group")
             {
                 ArrayList names = new ArrayList();
                 foreach (TreeNode node in AllNodes(treeView.Nodes))
@@ -339,7 +353,7 @@ namespace LanlaNor.AnimationDesign
                         names.Add(node.Text);
                     }
                 }
-                ObjectGroupTreeNode group = new ObjectGroupTreeNode(My3DUtil.GetUniqueName(names, "New Group"));
+                ObjectGroupTreeNode group = new ObjectGroupTreeNode(My3DUtil.GetUniqueName(names, name));
                 (parent != null ? parent.Nodes : treeView.Nodes).Add(group);
                 if (treeView == this.treeViewHierarchy)
                 {

@@ -172,6 +172,11 @@ namespace LanlaNor.AnimationDesign
                 bool imported = extension == ".obj" ? ImportOBJ(fileName) : extension == ".dae" ? ImportDAE(fileName) : MergeSceneFile(fileName, "Import scene");
                 if (imported)
                 {
+                    // Import into own file group node: the imported objects, still selected, make a new group named after the file.
+                    if ((extension == ".obj" || extension == ".dae") && FileFormatOptionSettingFormDerived.customSettingsUsed.importToOwnFileGroup)
+                    {
+                        ((SceneExplorerControlDerived)modelDesigner.sceneExplorerControl).NewFileGroup(fileName);
+                    }
                     currentImportFileName = fileName;
                     lastUsedImportFormat = extension == ".obj" ? FileFormats.Obj : extension == ".dae" ? FileFormats.Collada : FileFormats.Native;
                 }
@@ -197,18 +202,20 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Adds the Collada files' models to the scene as one undoable step, each under a name
-            /// no object has yet. False (after a message) when a file can't be read.
+            /// Adds the Collada files' models (at the options' DAE import scale) to the scene as one
+            /// undoable step, each under a name no object has yet (see AddImported for replace by
+            /// name). False (after a message) when a file can't be read.
             /// </summary>
             public bool ImportDAE(params string[] fileNames)
             {
-                ArrayList names = modelDesigner.AllExitingCharacterNames;
+                FileFormatOptionSettingFormDerived.CustomSettings settings = FileFormatOptionSettingFormDerived.customSettingsUsed;
+                ArrayList names = ImportNames(settings.daeImport_ReplaceByName);
                 ArrayList characters = new ArrayList();
                 foreach (string fileName in fileNames)
                 {
                     try
                     {
-                        CharacterHolder character = ModelFormatConverterTopLayer.ImportFromColladaFile(modelDesigner, fileName, names);
+                        CharacterHolder character = ModelFormatConverterTopLayer.ImportFromColladaFile(modelDesigner, fileName, names, settings.daeImport_Scale);
                         if (character == null)
                         {
                             throw new InvalidDataException("The file has no visual scene.");
@@ -222,7 +229,7 @@ namespace LanlaNor.AnimationDesign
                         return false;
                     }
                 }
-                modelDesigner.OnInfoAddRemoveCharacterHolder("Import DAE", characters, null, null, null, null, null, false, true);
+                AddImported("Import DAE", characters, settings.daeImport_ReplaceByName, settings.importToNodeName_dae);
                 return true;
             }
 
@@ -232,14 +239,64 @@ namespace LanlaNor.AnimationDesign
                 FileFormatOptionSettingFormDerived.CustomSettings settings = FileFormatOptionSettingFormDerived.customSettingsUsed;
                 try
                 {
-                    ArrayList characters = new ModelFormatConverterTopLayer(modelDesigner).ImportOBJ(fileName, (float)settings.importScaleObj);
-                    modelDesigner.OnInfoAddRemoveCharacterHolder("Import OBJ", characters, null, null, null, null, null, false, true);
+                    ArrayList characters = new ModelFormatConverterTopLayer(modelDesigner).ImportOBJ(fileName, (float)settings.importScaleObj, ImportNames(settings.objImport_ReplaceByName));
+                    AddImported("Import OBJ", characters, settings.objImport_ReplaceByName, settings.importToNodeName_obj);
                     return characters.Count > 0;
                 }
                 catch (Exception ex)
                 {
                     MessageBox.Show(modelDesigner.mainForm, "The OBJ file \"" + fileName + "\" could not be imported.\n" + ex.Message, AbstractGraphicWindow.ProdName);
                     return false;
+                }
+            }
+
+            /// <summary>
+            /// The names an imported object may not take: the scene's, less those of the mesh and
+            /// spline objects it replaces with replaceByName (as the 3D-Coat AppLink's LoadModelFile).
+            /// </summary>
+            private ArrayList ImportNames(bool replaceByName)
+            {
+                ArrayList names = modelDesigner.AllExitingCharacterNames;
+                if (replaceByName)
+                {
+                    foreach (CharacterHolder existing in modelDesigner.meshSplineCharacters)
+                    {
+                        names.Remove(existing.name);
+                    }
+                }
+                return names;
+            }
+
+            /// <summary>
+            /// Adds the imported objects to the scene as one undoable step, selected: with
+            /// replaceByName each replaces the mesh or spline object of its name (as the 3D-Coat
+            /// AppLink's Replace By Name return), its hierarchy node goes under the scene node named
+            /// nodeName when there is one; then they get the options' surface type and hard edges
+            /// as the object menu's commands give them (Auto detect keeps what the import gives).
+            /// </summary>
+            private void AddImported(string description, ArrayList characters, bool replaceByName, string nodeName)
+            {
+                FileFormatOptionSettingFormDerived.CustomSettings settings = FileFormatOptionSettingFormDerived.customSettingsUsed;
+                ArrayList removed = new ArrayList();
+                foreach (CharacterHolder ch in characters)
+                {
+                    ch.importToNodeName = nodeName;
+                    foreach (CharacterHolder existing in modelDesigner.meshSplineCharacters)
+                    {
+                        if (replaceByName && existing.name == ch.name && !removed.Contains(existing))
+                        {
+                            removed.Add(existing);
+                        }
+                    }
+                }
+                modelDesigner.OnInfoAddRemoveCharacterHolder(description, characters, removed, null, null, null, null, false, true);
+                if (settings.importObjectSurfaceType != 0)
+                {
+                    modelDesigner.SetCharacterOrganicFlag(settings.importObjectSurfaceType == 1, false);
+                }
+                if (settings.importAsHardEdgeObject)
+                {
+                    modelDesigner.SetEdgeStyle(characters, EdgeStyle.sharp);
                 }
             }
 
