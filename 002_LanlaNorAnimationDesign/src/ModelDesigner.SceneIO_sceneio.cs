@@ -271,8 +271,9 @@ namespace LanlaNor.AnimationDesign
             /// Adds the imported objects to the scene as one undoable step, selected: with
             /// replaceByName each replaces the mesh or spline object of its name (as the 3D-Coat
             /// AppLink's Replace By Name return), its hierarchy node goes under the scene node named
-            /// nodeName when there is one; then they get the options' surface type and hard edges
-            /// as the object menu's commands give them (Auto detect keeps what the import gives).
+            /// nodeName when there is one; then the object menu's Set / Clear Object Organic Flag
+            /// gives them the options' surface type (a hard edge object is one that isn't organic,
+            /// as Scene Info shows it; Auto detect keeps what the import gives).
             /// </summary>
             private void AddImported(string description, ArrayList characters, bool replaceByName, string nodeName)
             {
@@ -290,13 +291,13 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
                 modelDesigner.OnInfoAddRemoveCharacterHolder(description, characters, removed, null, null, null, null, false, true);
-                if (settings.importObjectSurfaceType != 0)
+                if (settings.importObjectSurfaceType == 1)
                 {
-                    modelDesigner.SetCharacterOrganicFlag(settings.importObjectSurfaceType == 1, false);
+                    modelDesigner.SetCharacterOrganicFlag();
                 }
-                if (settings.importAsHardEdgeObject)
+                else if (settings.importObjectSurfaceType == 2 || settings.importAsHardEdgeObject)
                 {
-                    modelDesigner.SetEdgeStyle(characters, EdgeStyle.sharp);
+                    modelDesigner.ClearCharacterOrganicFlag();
                 }
             }
 

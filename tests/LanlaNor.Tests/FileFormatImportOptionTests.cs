@@ -99,8 +99,8 @@ namespace LanlaNor.Tests
         SkinMaterial DefaultMaterial { get { return CreateBasicObjectOp.GetDefaultMaterial(f.md.materialLibraryControl.skinMaterials); } }
 
         /// <summary>
-        /// General: the imported objects make a group named after the file and come organic with
-        /// hard edges; Open Scene with Ignore subdivision on loading gives the objects level 0.
+        /// General: the imported objects make a group named after the file and come organic; Open
+        /// Scene with Ignore subdivision on loading gives the objects level 0.
         /// </summary>
         [Fact]
         public void GeneralOptionsGroupTheImportSetItsSurfaceAndOpenAtLevelZero()
@@ -108,14 +108,12 @@ namespace LanlaNor.Tests
             Options(form =>
             {
                 Field<CheckBox>(form, "cbxImportToOwnFileGroup").Checked = true;
-                Field<CheckBox>(form, "cbxImportAsHardEdgeObject").Checked = true;
                 Field<RadioButton>(form, "rdbSurfaceTypeOrganic").Checked = true;
                 Field<CheckBox>(form, "cbxVWSIgnoreSubdOnLoading").Checked = true;
             });
             Click("mnuImportScene", DialogResult.OK, Wedge());
             CharacterHolder wedge = Object("Wedge");
             Assert.True(wedge.isOrganicType);
-            Assert.True(wedge.renderInSharpEdges);
             TreeNode group = Field<TreeView>(f.md.sceneExplorerControl, "treeViewGroups").Nodes.Cast<TreeNode>().Single();
             Assert.Equal("wedge", group.Text);
             Assert.Same(wedge, group.Nodes.Cast<TreeNode>().Single().Tag);
