@@ -555,12 +555,13 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Writes the mesh objects' cages as one OBJ file in world space: an "o" per object,
-            /// a "g" per component, positions scaled and turned to the export up axis of the
-            /// options. As the options ask, each vertex's texture points (one per attaching group)
-            /// and normals (one per smooth group) follow it, and the face corners name the ones of
-            /// their polygon (v/vt/vn). Hidden objects are left out when the options ask for
-            /// visible ones only. The faces' materials go to an MTL file of the same name beside
+            /// Writes the mesh objects as one OBJ file in world space: an "o" per object, a "g" per
+            /// component, positions scaled and turned to the export up axis of the options; the
+            /// mesh as subdivided, or its cage at level 0 without the options' Export subdivision.
+            /// As the options ask, each vertex's colour (v x y z r g b), texture points (one per
+            /// attaching group) and normals (one per smooth group) follow it, and the face corners
+            /// name the ones of their polygon (v/vt/vn). Hidden objects are left out when the
+            /// options ask for visible ones only. The faces' materials go to an MTL file of the same name beside
             /// it (mtllib, and a usemtl line where a face's material changes), their textures
             /// copied beside it when the options export textures.
             /// </summary>
@@ -637,8 +638,10 @@ namespace LanlaNor.AnimationDesign
                     foreach (CharacterHolder ch in holders)
                     {
                         sw.WriteLine("o " + ModelFormatConverterTopLayer.RegulateStringOBJ(ch.name));
-                        foreach (BaseComponent component in ch.components)
+                        foreach (BaseComponent subdivided in ch.components)
                         {
+                            // Without the options' Export subdivision, the cage at level 0.
+                            BaseComponent component = settings.exportSubdivision ? subdivided : subdivided.baseMeshComponent;
                             Matrix m = component.frame.CombinedTransformationMatrix * convertFrom;
                             // Normals turn by its inverse transpose, upright on a non-uniformly scaled face.
                             Matrix normalMatrix = Matrix.Transpose(Matrix.Invert(m));
@@ -649,9 +652,14 @@ namespace LanlaNor.AnimationDesign
                             foreach (BaseVertex vertex in component.ar_Vertexs)
                             {
                                 Vector3 p = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, m) * scale;
+                                // With the options' Export vertex color, the vertex's colour follows: v x y z r g b.
+                                System.Drawing.Color color = System.Drawing.Color.FromArgb(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vertexColor);
                                 sw.WriteLine("v " + ModelFormatConverterTopLayer.GetTrimedFloatString(p.X) + " " +
                                     ModelFormatConverterTopLayer.GetTrimedFloatString(p.Y) + " " +
-                                    ModelFormatConverterTopLayer.GetTrimedFloatString(p.Z));
+                                    ModelFormatConverterTopLayer.GetTrimedFloatString(p.Z) + (settings.exportVertexColorObj ? " " +
+                                    ModelFormatConverterTopLayer.GetTrimedFloatString(color.R / 255f) + " " +
+                                    ModelFormatConverterTopLayer.GetTrimedFloatString(color.G / 255f) + " " +
+                                    ModelFormatConverterTopLayer.GetTrimedFloatString(color.B / 255f) : string.Empty));
                                 vertexIndex[vertex] = nextIndex++;
                                 uvIndex[vertex] = nextUV;
                                 for (int g = 0; settings.exportTexturesObj && g < component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups; g++, nextUV++)
