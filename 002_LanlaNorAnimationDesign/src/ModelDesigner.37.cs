@@ -63,14 +63,14 @@ namespace LanlaNor.AnimationDesign {
                         }
                         // Each attaching group emits one UV, one tangent and one bitangent at the
                         // same position num3. That is why one index can address the TEXCOORD,
-                        // TANGENT and BINORMAL sources together.
+                        // TEXTANGENT and TEXBINORMAL sources together.
                         for (int j = 0; j < vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups; j++) {
                             if (j == 0) {
                                 list4.Add(new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v));
                                 VertexAttachingGroup.TextrueTangentInfo info = VertexAttachingGroup.TextrueTangentInfo.ComputeTextureTengents(ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0, vertex);
                                 list5.Add(info.txTangent);
                                 list6.Add(info.txBitangent);
-                                // The stored num3 is later written for the TANGENT, BINORMAL and
+                                // The stored num3 is later written for the TEXTANGENT, TEXBINORMAL and
                                 // TEXCOORD inputs of every face corner that uses this group.
                                 vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].attachingGroup0.index = num3;
                             } else {
@@ -111,7 +111,7 @@ namespace LanlaNor.AnimationDesign {
                             }
                         }
                         // Tangents require exportTexture as well as the tangent setting. The face
-                        // writers test the same pair of conditions before adding TANGENT/BINORMAL
+                        // writers test the same pair of conditions before adding TEXTANGENT/TEXBINORMAL
                         // inputs.
                         if (ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportTxTangents) {
                             this.Write_Vector3_source_Element(writer, list5, str4);
@@ -307,9 +307,9 @@ namespace LanlaNor.AnimationDesign {
                         offset++;
                     }
                     if (exportMiscInfo.exportTexture && ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportTxTangents) {
-                        this.Write_input_Element(writer, "TANGENT", "#" + tangentSourceID, offset);
+                        this.Write_input_Element(writer, "TEXTANGENT", "#" + tangentSourceID, offset);
                         offset++;
-                        this.Write_input_Element(writer, "BINORMAL", "#" + bitangentSourceID, offset);
+                        this.Write_input_Element(writer, "TEXBINORMAL", "#" + bitangentSourceID, offset);
                         offset++;
                     }
                     if (exportMiscInfo.exportVertexColor) {
@@ -361,8 +361,8 @@ namespace LanlaNor.AnimationDesign {
                                 }
                                 if (exportMiscInfo.exportTexture && ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportTxTangents) {
                                     // The tangent and bitangent of an attaching group share its
-                                    // index, so the same number is written twice: once for TANGENT
-                                    // and once for BINORMAL.
+                                    // index, so the same number is written twice: once for TEXTANGENT
+                                    // and once for TEXBINORMAL.
                                     int num5 = 0;
                                     VertexAttachingGroup[] vertexAttachingGroupArray = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray]);
                                     VertexAttachingGroupMiscData[] vertexAttachingGroupMiscDataArray = VertexAttachingGroupMiscInfo.GetVertexAttachingGroupArray(ref vertex4.component.ar_VertexAttachingGroupMiscInfos[vertex4.vertexIndexInArray]);
@@ -436,9 +436,9 @@ namespace LanlaNor.AnimationDesign {
                         offset++;
                     }
                     if (exportMiscInfo.exportTexture && ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportTxTangents) {
-                        this.Write_input_Element(writer, "TANGENT", "#" + tangentSourceID, offset);
+                        this.Write_input_Element(writer, "TEXTANGENT", "#" + tangentSourceID, offset);
                         offset++;
-                        this.Write_input_Element(writer, "BINORMAL", "#" + bitangentSourceID, offset);
+                        this.Write_input_Element(writer, "TEXBINORMAL", "#" + bitangentSourceID, offset);
                         offset++;
                     }
                     if (exportMiscInfo.exportVertexColor) {

@@ -44,20 +44,46 @@ namespace LanlaNor.AnimationDesign
         {
             /// <summary>
             /// Writes one scene object to a Collada file with the designer's DAE export options;
-            /// the images keep the objects' current texture paths, so no texture is copied.
-            /// The writer writes each frame's own transform and the points in their frame's space,
-            /// so the object's place (its base matrix, a mirror too) and the turn into the file's
-            /// right-handed space go into the points of the holder, a copy, under frames put to
-            /// identity: imported again, the object comes back where it was.
+            /// the images keep the objects' current texture paths when the options say so, else
+            /// the textures are copied beside the file.
+            /// The writer writes each frame's own transform and the points in their frame's space.
+            /// Into the points of the holder, a copy, go the turn into the file's right-handed
+            /// space and the export scale, and what the options bake: the frames' transforms
+            /// (Flatten hierarchy) and the object's scale, turn and position (Freeze object scale,
+            /// Align top node to world orientation / origin); the top node keeps the rest of the
+            /// object's place, all of it when keepPlace (an instance the options don't deinstance).
+            /// Imported again, the object comes back where it was.
             /// </summary>
-            public static void ExportToColladaFile(BaseCharacterHolder characterHolder, string fileName)
+            public static void ExportToColladaFile(BaseCharacterHolder characterHolder, string fileName, bool keepPlace = false)
             {
                 SceneIO.FileFormatOptionSettingFormDerived.CustomSettings settings = SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed;
-                Collada.ExportMiscInfo info = CreateColladaExportInfo(characterHolder, true, settings.daeExport_polylist, settings.daeExport_rotationStyle, settings.daeExport_upAxisType);
-                Matrix convertFrom = Matrix.Invert(GetConvertMatrix(info.upAxisType));
+                Collada.ExportMiscInfo info = CreateColladaExportInfo(characterHolder, settings.daeExport_KeepCurrentTexturesPath, settings.daeExport_polylist, settings.daeExport_rotationStyle, settings.daeExport_upAxisType);
+                Matrix convertFrom = Matrix.Invert(GetConvertMatrix(info.upAxisType)) * Matrix.Scaling(settings.daeExport_Scale, settings.daeExport_Scale, settings.daeExport_Scale);
+                Matrix convertTo = Matrix.Invert(convertFrom);
+                Character character = characterHolder.CharacterObject;
+                // The object's scale (its own and its base matrix's axis lengths), turn and position;
+                // a mirror goes into the points: the writer's nodes keep none.
+                Vector3 scale = Vector3.Zero;
+                Matrix turn = My3DUtil.NormalizeMatrix(My3DUtil.MakeSquareLeftHanded(character.baseMatrix), ref scale);
+                turn.M41 = turn.M42 = turn.M43 = 0f;
+                Matrix kept = (settings.daeExport_freezeScale && !keepPlace ? Matrix.Identity : Matrix.Scaling(character.vScale.X * scale.X, character.vScale.Y * scale.Y, character.vScale.Z * scale.Z))
+                    * (settings.daeExport_alignTopNodeToWorldOrientation && !keepPlace ? Matrix.Identity : turn)
+                    * (settings.daeExport_alignTopNodeToWorldPosition && !keepPlace ? Matrix.Identity : Matrix.Translation(character.baseMatrix.M41, character.baseMatrix.M42, character.baseMatrix.M43));
+                // Each frame's place as the nodes give it: the frames' own transforms up to the top
+                // node (none when flattened), then what the top node keeps.
+                Hashtable nodes = new Hashtable();
+                foreach (FrameDerived frame in character.allFrames)
+                {
+                    Matrix place = Matrix.Identity;
+                    for (FrameDerived f = frame; !settings.daeExport_flattenHierarchy && f != null; f = f.parentFrame)
+                    {
+                        place = place * f.TransformMatrixPrev;
+                    }
+                    nodes[frame] = place * kept;
+                }
                 foreach (BaseComponent component in characterHolder.components)
                 {
-                    Matrix m = component.frame.CombinedTransformationMatrix * convertFrom;
+                    Matrix m = component.frame.CombinedTransformationMatrix * Matrix.Invert((Matrix)nodes[component.frame]) * convertFrom;
                     TransformComponentPoints(component, m);
                     // As in the OBJ export, the winding turns when the matrix isn't left-handed.
                     if (!My3DUtil.IsMatrixLeftHanded(m))
@@ -68,16 +94,23 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                 }
-                foreach (FrameDerived frame in characterHolder.CharacterObject.allFrames)
+                foreach (FrameDerived frame in character.allFrames)
                 {
-                    frame.TransformMatrixPrev = frame.TransformationMatrix = frame.CombinedTransformationMatrix = Matrix.Identity;
+                    Matrix local = (settings.daeExport_flattenHierarchy ? Matrix.Identity : frame.TransformMatrixPrev) * (frame == character.frameRoot ? kept : Matrix.Identity);
+                    frame.TransformMatrixPrev = frame.TransformationMatrix = convertTo * local * convertFrom;
+                    frame.CombinedTransformationMatrix = convertTo * (Matrix)nodes[frame] * convertFrom;
                 }
                 info.exportTexture = settings.daeExport_exportTexture;
                 info.exportVertexColor = settings.daeExport_exportVertexColor;
                 info.exportGrouping = settings.daeExport_exportGrouping;
                 info.flipV = settings.daeExport_flipTextureCoordV;
+                info.author = settings.daeExport_author;
                 Collada.exportMiscInfo = info;
                 new Collada().Export(fileName, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, settings.daeExport_output_unit_term, settings.daeExport_output_unit);
+                if (info.exportTexture && !settings.daeExport_KeepCurrentTexturesPath)
+                {
+                    CopyTextureFiles(characterHolder, info.usedMaterials, Path.GetDirectoryName(Path.GetFullPath(fileName)) + Path.DirectorySeparatorChar);
+                }
             }
 
             /// <summary>

@@ -733,22 +733,30 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Writes the mesh objects to Collada with the options' DAE settings, one document each
             /// (the writer takes one object): the first to fileName, the next ones beside it as
-            /// name_1.dae, name_2.dae, ...
+            /// name_1.dae, name_2.dae, ... Without the options' Export subdivision, the cages
+            /// are written at level 0.
             /// </summary>
             public void ExportDAE(ArrayList characters, string fileName)
             {
+                FileFormatOptionSettingFormDerived.CustomSettings settings = FileFormatOptionSettingFormDerived.customSettingsUsed;
                 int n = 0;
                 foreach (CharacterHolder chInScene in characters)
                 {
-                    // An instance is written as a de-instanced copy, as in the OBJ export.
+                    // An instance is written as a de-instanced copy, as in the OBJ export; unless the
+                    // options deinstance it, its top node keeps its whole place.
                     CharacterHolder ch = chInScene.isInstance ? chInScene.Deinstance() : chInScene;
                     if (ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
                     {
                         continue;
                     }
                     string name = n == 0 ? fileName : Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + "_" + n + ".dae");
-                    // The writer bakes the object's place into what it is given: a copy.
-                    ModelFormatConverterTopLayer.ExportToColladaFile(ch == chInScene ? ch.Clone(!ch.useSelfMaterials, true) : ch, name);
+                    // The writer bakes into the points of what it is given: a copy.
+                    CharacterHolder copy = ch == chInScene ? ch.Clone(!ch.useSelfMaterials, true) : ch;
+                    for (int i = 0; !settings.daeExport_exportSubdivision && i < copy.components.Count; i++)
+                    {
+                        copy.components[i] = ((BaseComponent)copy.components[i]).baseMeshComponent;
+                    }
+                    ModelFormatConverterTopLayer.ExportToColladaFile(copy, name, chInScene.isInstance && !settings.daeExport_deInstance);
                     n++;
                 }
             }

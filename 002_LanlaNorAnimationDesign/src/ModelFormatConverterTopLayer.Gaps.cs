@@ -127,6 +127,8 @@ namespace LanlaNor.AnimationDesign
                     public RotationStyle rotationStyle = RotationStyle.RotationZYX;
                     public UpAxisType upAxisType = UpAxisType.Y_UP;
                     public Color ambientColor = Color.Black;
+                    // The asset's contributor, written when not empty.
+                    public string author;
                     // The single holder exported, or, for a scene, its characters and lights.
                     public BaseCharacterHolder characterHolder;
                     public ArrayList characters = new ArrayList();

@@ -537,6 +537,10 @@ namespace LanlaNor.AnimationDesign
 
                         writer.WriteStartElement("asset");
                         writer.WriteStartElement("contributor");
+                        if (!string.IsNullOrEmpty(exportMiscInfo.author))
+                        {
+                            writer.WriteElementString("author", exportMiscInfo.author);
+                        }
                         writer.WriteElementString("authoring_tool", generatorName);
                         writer.WriteEndElement();
                         string now = DateTime.Now.ToString("s");

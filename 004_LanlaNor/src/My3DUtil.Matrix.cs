@@ -320,25 +320,14 @@ namespace LanlaNor
             angleZ = z;
         }
 
-        /// <summary>Euler angles for the order Z, then Y, then X (m = Rz * Ry * Rx).</summary>
+        /// <summary>
+        /// Euler angles for rotations listed Z, Y, X outermost first, as the Collada writer lists
+        /// its rotate elements: the point turns about X, then Y, then Z (m = Rx * Ry * Rz).
+        /// </summary>
         public static void GetMatrixRotationRepresentationZYX(Matrix m, float offsetX, float offsetY, float offsetZ, bool inDegrees,
             ref float angleX, ref float angleY, ref float angleZ)
         {
-            Matrix n = NormalizeMatrix(m, true);
-            // Rz*Ry*Rx: M31 = sin(y), M32 = -cos(y)sin(x), M33 = cos(y)cos(x), M21 = -sin(z)cos(y), M11 = cos(z)cos(y)
-            double y = Math.Asin(Math.Max(-1.0, Math.Min(1.0, n.M31)));
-            double x, z;
-            if (Math.Abs(n.M31) < 0.99999)
-            {
-                x = Math.Atan2(-n.M32, n.M33);
-                z = Math.Atan2(-n.M21, n.M11);
-            }
-            else
-            {
-                x = Math.Atan2(n.M23, n.M22);
-                z = 0;
-            }
-            SetAngles(x, y, z, offsetX, offsetY, offsetZ, inDegrees, out angleX, out angleY, out angleZ);
+            GetMatrixRotationRepresentationXYZ(m, offsetX, offsetY, offsetZ, inDegrees, out angleX, out angleY, out angleZ);
         }
 
         private static void SetAngles(double x, double y, double z, float offsetX, float offsetY, float offsetZ, bool inDegrees,
