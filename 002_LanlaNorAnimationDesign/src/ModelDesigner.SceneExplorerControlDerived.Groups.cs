@@ -85,7 +85,7 @@ namespace LanlaNor.AnimationDesign
                 group.Expand();
             }
 
-            /// <summary>The nodes of the selected objects leave the group (and the groups within it).</summary>
+            /// <summary>The nodes of the selected objects leave the group (and the groups within it, unless constrained to one level).</summary>
             protected override void RemoveSelectionFromGroup()
             {
                 TreeNode group = this.MenuGroupNode;
@@ -93,7 +93,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     return;
                 }
-                foreach (TreeNode node in AllNodes(group.Nodes))
+                foreach (TreeNode node in this.cbxOneLevel.Checked ? new ArrayList(group.Nodes) : AllNodes(group.Nodes))
                 {
                     if (node.Tag is CharacterHolder && ((CharacterHolder)node.Tag).Selected)
                     {

@@ -224,8 +224,16 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
-            /// <summary>The object of an object's node; for a group node, every object within it.</summary>
-            private static ArrayList NodeObjects(TreeNode node)
+            /// <summary>
+            /// The object of an object's node; for a group node, every object within it, or with the
+            /// tree's "Constrain operation within one level only" ticked the objects directly in it.
+            /// </summary>
+            private ArrayList NodeObjects(TreeNode node)
+            {
+                return NodeObjects(node, (node.TreeView == this.treeViewHierarchy ? this.cbxOneLevelHierarchy : this.cbxOneLevel).Checked);
+            }
+
+            private static ArrayList NodeObjects(TreeNode node, bool oneLevel)
             {
                 ArrayList objects = new ArrayList();
                 if (node.Tag is CharacterHolder)
@@ -233,7 +241,7 @@ namespace LanlaNor.AnimationDesign
                     objects.Add(node.Tag);
                     return objects;
                 }
-                foreach (TreeNode each in AllNodes(node.Nodes))
+                foreach (TreeNode each in oneLevel ? (IEnumerable)node.Nodes : AllNodes(node.Nodes))
                 {
                     if (each.Tag is CharacterHolder && !objects.Contains(each.Tag))
                     {
@@ -375,7 +383,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 foreach (TreeNode node in AllNodes(this.menuTree.Nodes))
                 {
-                    if (!(node.Tag is CharacterHolder) && NodeObjects(node).Count == 0)
+                    if (!(node.Tag is CharacterHolder) && NodeObjects(node, false).Count == 0)
                     {
                         node.Remove();
                     }

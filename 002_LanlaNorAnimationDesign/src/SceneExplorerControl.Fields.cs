@@ -102,8 +102,8 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.ToolStripMenuItem unparentSelectionToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem mnuAlignGroupPivotToBoundingBoxCenter;
         private System.Windows.Forms.Label lblMorphTargetHierarchy;
-        private System.Windows.Forms.CheckBox cbxOneLevelHierarchy;
-        private System.Windows.Forms.CheckBox cbxOneLevel;
+        protected System.Windows.Forms.CheckBox cbxOneLevelHierarchy;
+        protected System.Windows.Forms.CheckBox cbxOneLevel;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label label60;
