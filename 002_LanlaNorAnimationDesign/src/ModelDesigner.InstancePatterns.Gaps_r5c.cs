@@ -70,11 +70,21 @@ namespace LanlaNor.AnimationDesign
             return inst;
         }
 
-        /// <summary>Adds the new instances to the scene as one undo step and selects them.</summary>
+        /// <summary>Adds the new instances to the scene as one undo step and selects them; each gets a name no other object has.</summary>
         private void AddPatternInstances(string description, ArrayList instances)
         {
             if (instances.Count > 0)
             {
+                ArrayList names = new ArrayList();
+                foreach (CharacterHolder ch in AllCharacters)
+                {
+                    names.Add(ch.name);
+                }
+                foreach (CharacterHolder inst in instances)
+                {
+                    inst.name = My3DUtil.GetUniqueName(names, inst.name);
+                    names.Add(inst.name);
+                }
                 this.OnInfoAddRemoveCharacterHolder(description, null, null, instances, null, null, null, null, null, false, true, false);
             }
             graphicWindow.UpdateAllViews();
