@@ -9,10 +9,10 @@ namespace LanlaNor.AnimationDesign
     public partial class ModelDesigner : IVertexSelector
     {
         /// <summary>
-        /// Empties the scene: the open tool closes, every object leaves, the undo history is
-        /// cleared and the scene has no file any more. When the scene (an object added or marked
-        /// modified) or an object's mesh was changed since it was last saved or opened, the user
-        /// confirms first.
+        /// Empties the scene: the open tool closes, every object leaves with its materials, the
+        /// undo history is cleared and the scene has no file any more. When the scene (an object
+        /// added or marked modified) or an object's mesh was changed since it was last saved or
+        /// opened, the user confirms first.
         /// </summary>
         private void NewScene()
         {
@@ -30,6 +30,7 @@ namespace LanlaNor.AnimationDesign
                 this.latticeCharacters.Clone() as ArrayList, this.guidlineCharacters.Clone() as ArrayList);
             this.RemoveObject(this.cameraCharacters.Clone() as ArrayList);
             ((SceneExplorerControlDerived)this.sceneExplorerControl).ClearObjectGroups();
+            this.materialLibraryControl.DeleteUnusedMaterials();
             this.characterCurrent = null;
             this.undoRedoManager.Clear();
             this.SceneModified = false;
