@@ -535,15 +535,16 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Counts over the mesh characters: [0] objects, [1] meshes, [2] vertices, [3] edges,
-        /// [4] polygons, [5] triangles. With selectedOnly, only selected objects, meshes and
-        /// elements (a vertex at weight 1) are counted.
+        /// [4] polygons, [5] triangles. With selectedOnly, only the selected objects and their
+        /// selected meshes and elements (a vertex at weight 1) are counted.
         /// </summary>
         private int[] CountMeshContents(bool selectedOnly)
         {
             int[] n = new int[6];
             foreach (CharacterHolder ch in AllModelCharacters)
             {
-                if (!selectedOnly || ch.Selected) n[0]++;
+                if (selectedOnly && !ch.Selected) continue;
+                n[0]++;
                 foreach (object o in ch.components)
                 {
                     BaseComponent c = o as BaseComponent;
