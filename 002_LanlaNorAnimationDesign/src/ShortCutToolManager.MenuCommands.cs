@@ -120,7 +120,8 @@ namespace LanlaNor.AnimationDesign
                     f.mnuGrowSelectionWithinHardEdgeBoundary, "Grow Selection Within Hard Edge Boundary",
                     f.mnuGrowAlongSymmetryCenter, "Grow Along Symmetry Center", f.mnuGrowLoopSelection, "Grow Loop Selection",
                     f.mnuGrowRingSelection, "Grow Ring Selection", f.mnuLoopSelectSubobjects, "Loop Select",
-                    f.mnuLoopSelectHardEdges, "Loop Select Hard Edges", f.mnuCooplanarSelection, "Cooplanar Selection");
+                    f.mnuLoopSelectHardEdges, "Loop Select Hard Edges", f.mnuCooplanarSelection, "Cooplanar Selection",
+                    f.mnuIncSoftSelection, "Increase Soft Selection", f.mnuDecSoftSelection, "Decrease Soft Selection");
             }
 
             /// <summary>Adds the group's list and builds a command for each menu item and name that follow it.</summary>
