@@ -63,7 +63,7 @@ namespace LanlaNor.AnimationDesign
         /// (A the originals', B the copy's) is scaled by the vertex's soft selection weight and by
         /// the mean material alpha of its polygons, as the Weight Control boxes say. With
         /// overlapping fixing, each run of copy polygons with an edge the move turned over (to
-        /// within Max merge angle of pointing back) is merged into its centre.
+        /// within Max merge angle of pointing back) is merged into its centre and welded there.
         /// </summary>
         private bool Shell(Component mesh)
         {
@@ -114,6 +114,7 @@ namespace LanlaNor.AnimationDesign
                 mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = pos + ((Vector3[])entry.Value)[0];
                 mesh.ar_VertexGeometryInfos[((Vertex)vertexCopies[v]).vertexIndexInArray].vPos_XXX = pos - ((Vector3[])entry.Value)[1];
             }
+            ArrayList collapsed = new ArrayList();
             if (Ctrl.AutoFixEnabled)
             {
                 ArrayList turned = new ArrayList();
@@ -135,6 +136,7 @@ namespace LanlaNor.AnimationDesign
                     foreach (Polygon q in group.polys) foreach (BaseVertex v in BasePolygon.GetVertexArray(q)) corners[v] = v;
                     foreach (Vertex v in corners.Keys) centre += mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX / corners.Count;
                     foreach (Vertex v in corners.Keys) mesh.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = centre;
+                    collapsed.Add(new ArrayList(corners.Keys));
                 }
             }
             Util.FlipPolygons(mesh, copies);
@@ -163,6 +165,16 @@ namespace LanlaNor.AnimationDesign
                 for (int k = 0; k < segments; k++)
                 {
                     Util.CreatePolygon(new ArrayList { b[k], a[k], a[k + 1], b[k + 1] });
+                }
+            }
+            // the corners merged into one point are welded, so no polygon of no area stays (the weld
+            // leaves two triangles on the last three corners of a closed layer)
+            foreach (ArrayList corners in collapsed)
+            {
+                ModelUtil.WeldVertices(corners, 0f, true, false, true, null);
+                foreach (Polygon q in new ArrayList(mesh.ar_Polys))
+                {
+                    if (q != null && Array.TrueForAll(BasePolygon.GetVertexArray(q), v => corners.Contains(v))) Util.RemoveSinglePolygon(q);
                 }
             }
             return true;

@@ -387,7 +387,7 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { y - 1f, y }, Current.ar_Vertexs.Where(v => v != null).Select(v => (float)Math.Round(Meshes.Pos(v).Y, 3)).Distinct().OrderBy(h => h));
         }
 
-        /// <summary>A closed box shelled deeper than its half size: the turned-over inner layer is merged into one point when overlapping fixing is on.</summary>
+        /// <summary>A closed box shelled deeper than its half size: the turned-over inner layer is merged into one point and welded away when overlapping fixing is on.</summary>
         [Fact]
         public void OverlappingFixingMergesTheTurnedOverInnerLayer()
         {
@@ -402,8 +402,7 @@ namespace LanlaNor.Tests
                 Panel.AllowClosedMesh = false;
             }
             c = Current;
-            Assert.Equal(new[] { 16, 12 }, new[] { c.totalNumVertexs, c.totalNumPolys });
-            for (int i = 8; i < 16; i++) Assert.Equal(Vector3.Zero, Meshes.Pos((BaseVertex)c.ar_Vertexs[i]));
+            Assert.Equal(new[] { 8, 6 }, new[] { c.totalNumVertexs, c.totalNumPolys });
         }
     }
 }
