@@ -509,6 +509,14 @@ namespace LanlaNor.AnimationDesign
                 OnGeneralScaleValueChanged();
                 OnRadialMenuScaleValueChanged();
                 OnSmartTipsScaleValueChanged();
+                OnToolBarScaleValueChanged(false);
+                OnMenuScaleValueChanged(false);
+                OnTreeViewScaleValueChanged(false);
+                OnToolTipsScaleValueChanged();
+                OnViewportBtnScaleValueChanged();
+                OnFontScaleValueChanged();
+                OnViewPortFontScaleValueChanged();
+                OnHiddenDockPanelTitleScaleValueChanged();
                 OnTooltipElapseTimeValueChanged();
                 OnClipPlaneParamValueChanged();
 

@@ -2158,6 +2158,12 @@ namespace LanlaNor.AnimationDesign
 							if (tablePreference.Columns["ToolbarScale"] != null)
 								My3DUtil.ToolbarScale = Math.Max(1, (float)rowPreference["ToolbarScale"]);
 
+							if (tablePreference.Columns["OverallScale"] != null)
+							{
+								My3DUtil.OverallScale = (float)rowPreference["OverallScale"];
+								My3DUtil.TextFontScale = (float)rowPreference["TextFontScale"];
+							}
+
 
 							if (tablePreference.Columns["menuItemScaleSet"] != null)
 							{
