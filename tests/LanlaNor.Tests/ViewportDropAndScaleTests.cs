@@ -1,0 +1,133 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>Materials and MatCaps dropped on a view, and Preference > GUI Scale.</summary>
+    [Collection("GraphicWindow")]
+    public class ViewportDropAndScaleTests
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static T Field<T>(object o, string name) { return DesignerFixture.Field<T>(o, name); }
+
+        /// <summary>Raises a drag event on a control as Windows Forms does at the screen point of the view point p.</summary>
+        static void Drag(Control c, string name, object data, Vector2 p)
+        {
+            Point s = c.PointToScreen(new Point((int)p.X, (int)p.Y));
+            typeof(Control).GetMethod(name, Any, null, new[] { typeof(DragEventArgs) }, null)
+                .Invoke(c, new object[] { new DragEventArgs(new DataObject(data), 0, s.X, s.Y, DragDropEffects.Move, DragDropEffects.None) });
+        }
+
+        static Polygon[] Polys(CharacterHolder ch) { return ((Component)ch.components[0]).ar_Polys.Cast<Polygon>().ToArray(); }
+
+        [Fact]
+        public void AMaterialOrMatCapDroppedOnAViewGoesToTheObjectUnderThePoint()
+        {
+            bool keptOption = ModelDesigner.MatCapDragDropAssignmentWorksOnlyOnSelectedObjects;
+            string png = Path.Combine(Path.GetTempPath(), "matcap_" + Guid.NewGuid().ToString("N") + ".png");
+            using (Bitmap bmp = new Bitmap(16, 16)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                AnimationDesignGraphicWindow w = (AnimationDesignGraphicWindow)form.graphicWindow;
+                ModelDesigner md = w.modelDesigner;
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                CharacterHolder a = md.createBoxOp.Create(100, 100, 100, 1, 1, 1, false, true);
+                CharacterHolder b = md.createBoxOp.Create(100, 100, 100, 1, 1, 1, false, true);
+                Component bc = (Component)b.components[0];
+                foreach (BaseVertex v in bc.ar_Vertexs) bc.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += new Vector3(300, 0, 0);
+                a.Selected = false;
+                b.Selected = true;
+                w.viewControlManager.SetToTopView();
+                form.Render();
+                AbstractGraphicWindow.PresentTarget view = w.selectedPresentTarget;
+                Vector2 overA = view.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(0, 50, 0));
+                Vector2 overB = view.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(300, 50, 0));
+
+                // two materials of the Material Library panel (its New Group and New), the first dragged onto box A
+                MaterialLibraryControl2 materials = Field<MaterialLibraryControl2>(form, "materialLibraryControl2");
+                Field<ToolStripMenuItem>(materials, "newGroupToolStripMenuItem").PerformClick();
+                Field<ToolStripMenuItem>(materials, "newToolStripMenuItem").PerformClick();
+                Field<ToolStripMenuItem>(materials, "newToolStripMenuItem").PerformClick();
+                object[] buttons = Field<ArrayList>(Field<ArrayList>(materials, "toolGroups")[0], "toolBtns").Cast<object>().ToArray();
+                PictureBox ptx1 = Field<PictureBox>(buttons[0], "ptx"), ptx2 = Field<PictureBox>(buttons[1], "ptx");
+                SkinMaterial m1 = materials.GetMaterial(ptx1), m2 = materials.GetMaterial(ptx2);
+                Drag(view.renderTarget, "OnDragEnter", ptx1, overA);
+                Drag(view.renderTarget, "OnDragDrop", ptx1, overA);
+                Assert.All(Polys(a), p => Assert.Same(m1, p.skinMaterial));
+                Assert.DoesNotContain(Polys(b), p => p.skinMaterial == m1);
+
+                // in polygon mode the second goes to box B's selected polygon only
+                md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+                Polys(b)[0].selected = true;
+                Drag(view.renderTarget, "OnDragDrop", ptx2, overB);
+                Assert.Equal(new[] { Polys(b)[0] }, Polys(b).Where(p => p.skinMaterial == m2));
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+
+                // a MatCap (an image dropped on the MatCap panel) dragged onto box A; with the preference option it goes to the selection, B
+                MatCapControl matCaps = Field<MatCapControl>(form, "matCapControl");
+                Field<ToolStripMenuItem>(matCaps, "newGroupToolStripMenuItem").PerformClick();
+                typeof(Control).GetMethod("OnDragDrop", Any).Invoke(matCaps, new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { png }), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move) });
+                object matCapGroup = Field<ArrayList>(matCaps, "toolGroups")[0];
+                MatCapControl.MaterialUnit unit = Field<MatCapControl.MaterialUnit>(Field<ArrayList>(matCapGroup, "toolBtns").Cast<object>().Last(), "mtrlUnit");
+                Drag(view.renderTarget, "OnDragDrop", unit, overA);
+                Assert.NotNull(a.character.assignedEnvMapUnit);
+                Assert.Null(b.character.assignedEnvMapUnit);
+                a.character.assignedEnvMapUnit = null;
+                Field<MenuItem>(form, "mnuitemPreference").PerformClick();
+                Application.DoEvents();
+                PreferenceForm preference = Application.OpenForms.OfType<PreferenceForm>().Single();
+                Field<CheckBox>(preference, "cbxMatCapDragDropAssignmentWorksOnlyOnSelectedObjects").Checked = true;
+                Field<Button>(preference, "btnApply").PerformClick();
+                Drag(view.renderTarget, "OnDragDrop", unit, overA);
+                Assert.Null(a.character.assignedEnvMapUnit);
+                Assert.NotNull(b.character.assignedEnvMapUnit);
+            }
+            finally
+            {
+                Designer.Close(form);
+                ModelDesigner.MatCapDragDropAssignmentWorksOnlyOnSelectedObjects = keptOption;
+                File.Delete(png);
+            }
+        }
+
+        [Fact]
+        public void GuiScaleSetsTheScalesThatTheControlsTake()
+        {
+            float[] kept = { My3DUtil.ToolbarScale, My3DUtil.menuItemScaleSet, My3DUtil.treeViewItemScaleSet, My3DUtil.tooltipScaleSet, My3DUtil.viewPortBtnScaleSet, RadialMenuUnit.RadialMenuItem.FontScaleSet, RadialMenuUnit.RadialMenuItem.FontScale };
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Field<MenuItem>(form, "mnuitemPreference").PerformClick();
+                Application.DoEvents();
+                PreferenceForm preference = Application.OpenForms.OfType<PreferenceForm>().Single();
+                foreach (string box in new[] { "nudToolbarScale", "nudMenuScale", "nudTreeViewScale", "nudTooltipsScale", "nudViewPortBtnScale", "nudRadialMenuFontScale" })
+                {
+                    Field<NumericUpDown>(preference, box).Value = 2;
+                }
+                using (new Modal(DialogResult.OK)) Field<Button>(preference, "btnApply").PerformClick();   // asks for a restart
+
+                Assert.Equal(new[] { 2f, 2f, 2f, 2f }, new[] { My3DUtil.menuItemScaleSet, My3DUtil.treeViewItemScaleSet, My3DUtil.viewPortBtnScaleSet, RadialMenuUnit.RadialMenuItem.FontScale });
+                Size icon = Field<ImageList>(form, "imageListToolBar").ImageSize;
+                Assert.Equal(new Size(icon.Width * 2, icon.Height * 2), Field<DevExpress.XtraBars.BarManager>(form, "barManager1").Images.ImageSize);
+                Assert.NotEmpty(AbstractGraphicWindow.ToolTipControls);
+                Assert.All(AbstractGraphicWindow.ToolTipControls.Cast<ToolTip>(), t => Assert.True(t.OwnerDraw));   // drawn at the tooltip scale
+            }
+            finally
+            {
+                Designer.Close(form);
+                My3DUtil.ToolbarScale = kept[0]; My3DUtil.menuItemScaleSet = kept[1]; My3DUtil.treeViewItemScaleSet = kept[2]; My3DUtil.tooltipScaleSet = kept[3];
+                My3DUtil.viewPortBtnScaleSet = kept[4]; RadialMenuUnit.RadialMenuItem.FontScaleSet = kept[5]; RadialMenuUnit.RadialMenuItem.FontScale = kept[6];
+            }
+        }
+    }
+}
