@@ -89,7 +89,7 @@ namespace LanlaNor.AnimationDesign
 		public static bool viewSpinCircleVisible;
 		public static bool WindowDockingDisabled;
 		public static bool MaitainMatCapWindowAndMaterialWinodwNotShowAtTheSameTime;
-		public static float viewPortFontScaleSet;
+		public static float viewPortFontScaleSet = 1f;
 		public bool isNewStartup;
 		public float soundRecodingTimeScalerPosition;
 		public System.Windows.Forms.MethodInvoker miPreferenceForm;
