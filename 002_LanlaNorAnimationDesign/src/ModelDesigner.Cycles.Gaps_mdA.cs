@@ -9,16 +9,32 @@ namespace LanlaNor.AnimationDesign
     {
         #region cycling options
 
-        /// <summary>Checks the next (step 1) or previous (step -1) radio button of a group, going round.</summary>
-        private static void CycleRadioButtons(RadioButton[] buttons, int step)
+        /// <summary>
+        /// The entry step (1 or -1) places on from index, going round and passing over the entries
+        /// whose filter flag is set (unticked in Preference > Filters); index itself when no other
+        /// entry is left.
+        /// </summary>
+        private static int NextCycleIndex(int index, int step, bool[] filtered)
+        {
+            int next = index;
+            for (int i = 0; i < filtered.Length; i++)
+            {
+                next = next < 0 ? 0 : (next + step + filtered.Length) % filtered.Length;
+                if (!filtered[next]) return next;
+            }
+            return index;
+        }
+
+        /// <summary>Checks the next (step 1) or previous (step -1) radio button of a group the filter leaves in, going round.</summary>
+        private static void CycleRadioButtons(RadioButton[] buttons, int step, bool[] filtered)
         {
             int index = -1;
             for (int i = 0; i < buttons.Length; i++)
             {
                 if (buttons[i].Checked) index = i;
             }
-            int next = index < 0 ? 0 : (index + step + buttons.Length) % buttons.Length;
-            buttons[next].Checked = true;
+            int next = NextCycleIndex(index, step, filtered);
+            if (next >= 0) buttons[next].Checked = true;
         }
 
         private RadioButton[] ManipulatorOrientationButtons
@@ -40,20 +56,19 @@ namespace LanlaNor.AnimationDesign
         }
 
         // The manipulator's orientation and position styles, in the order of the Selection menu.
-        private void CycleManipulatorOrientationStyleUp() { CycleRadioButtons(ManipulatorOrientationButtons, 1); changeFlags.selectionChanged = true; graphicWindow.UpdateAllViews(); }
-        private void CycleManipulatorOrientationStyleDown() { CycleRadioButtons(ManipulatorOrientationButtons, -1); changeFlags.selectionChanged = true; graphicWindow.UpdateAllViews(); }
-        private void CycleManipulatorPositionStyleUp() { CycleRadioButtons(ManipulatorPositionButtons, 1); changeFlags.selectionChanged = true; graphicWindow.UpdateAllViews(); }
-        private void CycleManipulatorPositionStyleDown() { CycleRadioButtons(ManipulatorPositionButtons, -1); changeFlags.selectionChanged = true; graphicWindow.UpdateAllViews(); }
+        private void CycleManipulatorOrientationStyleUp() { CycleRadioButtons(ManipulatorOrientationButtons, 1, CycleManipulatorOrientationStyleFilterFlags); changeFlags.selectionChanged = true; graphicWindow.UpdateAllViews(); }
+        private void CycleManipulatorOrientationStyleDown() { CycleRadioButtons(ManipulatorOrientationButtons, -1, CycleManipulatorOrientationStyleFilterFlags); changeFlags.selectionChanged = true; graphicWindow.UpdateAllViews(); }
+        private void CycleManipulatorPositionStyleUp() { CycleRadioButtons(ManipulatorPositionButtons, 1, CycleManipulatorPositionStyleFilterFlags); changeFlags.selectionChanged = true; graphicWindow.UpdateAllViews(); }
+        private void CycleManipulatorPositionStyleDown() { CycleRadioButtons(ManipulatorPositionButtons, -1, CycleManipulatorPositionStyleFilterFlags); changeFlags.selectionChanged = true; graphicWindow.UpdateAllViews(); }
 
-        /// <summary>The selection modes in the order of the Selection Modes menu, object mode first.</summary>
-        private static readonly ObjectMode[] CycledObjectModes = { ObjectMode.body, ObjectMode.component, ObjectMode.polygon, ObjectMode.edge, ObjectMode.vertex };
+        /// <summary>The selection modes in the order of the Selection Modes menu (and of the mode cycle filters), object mode first.</summary>
+        private static readonly ObjectMode[] CycledObjectModes = { ObjectMode.body, ObjectMode.component, ObjectMode.polygon, ObjectMode.edge, ObjectMode.vertex, ObjectMode.bone };
 
-        /// <summary>Goes to the next selection mode up (toward object mode) or down (toward vertex mode), going round.</summary>
+        /// <summary>Goes to the next selection mode up (toward object mode) or down (toward bone mode) the filter leaves in, going round.</summary>
         private void CycleObjectMode(int step)
         {
-            int index = Array.IndexOf(CycledObjectModes, currentObjectMode);
-            int next = index < 0 ? 0 : (index + step + CycledObjectModes.Length) % CycledObjectModes.Length;
-            SetObjectMode(CycledObjectModes[next]);
+            int next = NextCycleIndex(Array.IndexOf(CycledObjectModes, currentObjectMode), step, CycleObjectModeFilterFlags);
+            if (next >= 0) SetObjectMode(CycledObjectModes[next]);
         }
 
         private void CycleObjectModeUp() { CycleObjectMode(-1); }
@@ -113,14 +128,20 @@ namespace LanlaNor.AnimationDesign
 
         #region shading
 
-        /// <summary>Wire frame, shaded, shaded with wire frame, going round (the viewport shading menu items).</summary>
+        /// <summary>
+        /// Wire frame, shaded, shaded with wire frame, going round (the viewport shading menu
+        /// items) and passing over those the filter leaves out.
+        /// </summary>
         private void CycleShading()
         {
-            if (mainForm.mnuModelingWireFrame.Checked)
+            // in the order of the filter flags: shaded with wire frame, shaded, wire frame
+            int state = mainForm.mnuModelingWireFrame.Checked ? 2 : mainForm.mnuModelingShaded.Checked ? 1 : 0;
+            int next = NextCycleIndex(state, -1, CycleShadingFilterFlags);
+            if (next == 1)
             {
                 SetShadedRendering();
             }
-            else if (mainForm.mnuModelingShaded.Checked)
+            else if (next == 0)
             {
                 SetShadedAndWireFrameRendering();
             }
@@ -132,7 +153,8 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// The next individual shading of the objects after the one the first of them has:
-        /// solid, solid gray, transparent, wire mesh, going round.
+        /// solid, solid gray, transparent, wire mesh, going round and passing over those the
+        /// filter leaves out.
         /// </summary>
         private void CycleIndividualShading(ArrayList holders)
         {
@@ -150,7 +172,7 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
             int state = first.drawInWireFrame ? 3 : first.drawInTransparent ? 2 : first.drawInGray ? 1 : 0;
-            int next = (state + 1) % 4;
+            int next = NextCycleIndex(state, 1, CycleObjectIndividualShadingFilterFlags);
             SetRenderFlags(holders, next == 2, next == 1, next == 3);
         }
 
