@@ -768,6 +768,7 @@ namespace LanlaNor.AnimationDesign
                                       cbxAllowCrossingMeshes.Checked;
                 bool allowCrossingShells = ((ModelingSoftSelectionControl)modelDesigner.mainForm.modellingSoftSelectionControl).
                                       cbxAllowCrossingShells.Checked;
+                bool overSurface = modelDesigner.mainForm.modellingSoftSelectionControl.SurfaceSoftSelectionStyle;
                 // The crossing settings cascade: objects implies meshes, and meshes implies
                 // shells. For example, checking only "objects" turns all three on. The two tests
                 // below rely on this ordering.
@@ -817,6 +818,9 @@ namespace LanlaNor.AnimationDesign
                        ((pickedShellIndex <= -1) || (pickedShellIndex == shellIndex)))
 
                    {
+                       // Over surface: the distance runs along the shell's edges instead of straight.
+                       System.Collections.Generic.Dictionary<BaseVertex, float> surfaceDistances = overSurface ?
+                           GetSurfaceDistances(shells[shellIndex], softSelectCenter, softSelectCenter2, fallOut) : null;
                        foreach (Vertex v0 in shells[shellIndex])
                        {
                            if (false == BaseVertex.IsHidden(v0))   
@@ -834,7 +838,11 @@ namespace LanlaNor.AnimationDesign
                                    // With one center, the falloff is a sphere around it. The
                                    // per-axis box test again rejects far vertices before the
                                    // square root.
-                                   if (softSelectCenter2 == null)
+                                   if (surfaceDistances != null)
+                                   {
+                                       XXXhit = surfaceDistances.TryGetValue(v0, out XXXfallOut);
+                                   }
+                                   else if (softSelectCenter2 == null)
                                    {
                                        Vector3 dif = BaseVertex.ComputeWorldPosition(v0) -
                                                        softSelectCenter.v;

@@ -500,20 +500,28 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Rebuilds the soft weights from the hard vertex selection (weight 1). With soft selection
         /// on, every other visible vertex of a selected editable mesh within SoftSelectionFallout of
-        /// a selected vertex gets the clerk's falloff value for its distance; otherwise, and beyond
-        /// the falloff, partial weights are cleared.
+        /// a selected vertex gets the clerk's falloff value for its distance, straight (Spherical) or
+        /// along the mesh edges (Over surface); otherwise, and beyond the falloff, partial weights
+        /// are cleared.
         /// </summary>
         public void BuildSoftSelection()
         {
             bool enabled = this.softSelectionClerk != null && this.softSelectionClerk.SoftSelectionEnabled;
+            bool overSurface = mainForm.modellingSoftSelectionControl.SurfaceSoftSelectionStyle;
             float fallOut = this.SoftSelectionFallout;
             foreach (Component component in SelectedEditableMeshes())
             {
                 ArrayList sources = new ArrayList();
+                System.Collections.Generic.Dictionary<BaseVertex, float> seeds = new System.Collections.Generic.Dictionary<BaseVertex, float>();
                 foreach (Vertex v in component.ar_Vertexs)
                 {
-                    if (v != null && v.weight == 1f) sources.Add(BaseVertex.ComputeWorldPosition(v));
+                    if (v != null && v.weight == 1f)
+                    {
+                        sources.Add(BaseVertex.ComputeWorldPosition(v));
+                        seeds[v] = 0f;
+                    }
                 }
+                System.Collections.Generic.Dictionary<BaseVertex, float> surfaceDistances = enabled && overSurface ? Component.GetSurfaceDistances(seeds, fallOut) : null;
                 foreach (Vertex v in component.ar_Vertexs)
                 {
                     if (v == null || v.weight == 1f) continue;
@@ -521,10 +529,17 @@ namespace LanlaNor.AnimationDesign
                     if (!enabled || sources.Count == 0 || fallOut <= 0f || v.IsHidden()) continue;
                     Vector3 p = BaseVertex.ComputeWorldPosition(v);
                     float nearest = fallOut;
-                    foreach (Vector3 src in sources)
+                    if (surfaceDistances != null)
                     {
-                        float d = Vector3.Distance(p, src);
-                        if (d < nearest) nearest = d;
+                        if (!surfaceDistances.TryGetValue(v, out nearest)) nearest = fallOut;
+                    }
+                    else
+                    {
+                        foreach (Vector3 src in sources)
+                        {
+                            float d = Vector3.Distance(p, src);
+                            if (d < nearest) nearest = d;
+                        }
                     }
                     if (nearest < fallOut)
                     {

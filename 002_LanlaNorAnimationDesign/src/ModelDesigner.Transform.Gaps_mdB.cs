@@ -137,6 +137,7 @@ namespace LanlaNor.AnimationDesign
             mainForm.modellingSoftSelectionControl.SetSphericalStyleSoftSelection();
             mainForm.mnuSoftSelectionSpherical.Checked = true;
             mainForm.mnuSoftSelectionSurface.Checked = false;
+            BuildSoftSelection();
             graphicWindow.UpdateAllViews();
         }
 
@@ -145,6 +146,7 @@ namespace LanlaNor.AnimationDesign
             mainForm.modellingSoftSelectionControl.SetSurfaceStyleSoftSelection();
             mainForm.mnuSoftSelectionSpherical.Checked = false;
             mainForm.mnuSoftSelectionSurface.Checked = true;
+            BuildSoftSelection();
             graphicWindow.UpdateAllViews();
         }
 

@@ -73,6 +73,9 @@ namespace LanlaNor.AnimationDesign
             this.rdbSpherical.Name = "rdbSpherical";
             this.rdbSpherical.Size = new System.Drawing.Size(176, 20);
             this.rdbSpherical.Text = "Spherical";
+            // the panel's style goes the Selection menu's way, which weights the selection again
+            this.rdbSurface.Click += delegate { this.mainForm.mnuSoftSelectionSurface.PerformClick(); };
+            this.rdbSpherical.Click += delegate { this.mainForm.mnuSoftSelectionSpherical.PerformClick(); };
             this.panelCurve = new Panel();
             this.panelCurve.BackColor = System.Drawing.Color.WhiteSmoke;
             this.panelCurve.Location = new System.Drawing.Point(8, 150);

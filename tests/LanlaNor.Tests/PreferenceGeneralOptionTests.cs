@@ -1,0 +1,127 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>Edit > Preference's General, Filters and Colors options and the soft selection style, each through its control and the action it names.</summary>
+    [Collection("GraphicWindow")]
+    public class PreferenceGeneralOptionTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public PreferenceGeneralOptionTests(DesignerFixture f) { this.f = f; }
+
+        /// <summary>Opens Edit > Preference, sets its controls and presses Apply (which closes it).</summary>
+        void Preference(Action<PreferenceForm> set)
+        {
+            f.Click("mnuitemPreference");
+            Application.DoEvents();
+            PreferenceForm preference = Application.OpenForms.OfType<PreferenceForm>().Single();
+            try
+            {
+                set(preference);
+                DesignerFixture.Field<Button>(preference, "btnApply").PerformClick();
+            }
+            finally
+            {
+                if (!preference.IsDisposed) preference.Close();
+            }
+        }
+
+        static void Tick(PreferenceForm p, string box, bool value) { DesignerFixture.Field<CheckBox>(p, box).Checked = value; }
+
+        /// <summary>A fresh box from Geometry > Create > Box, the only object selected.</summary>
+        CharacterHolder NewBox()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.Click("mnuCreateBox");
+            f.md.CharacterCurrent.Selected = true;
+            return f.md.CharacterCurrent;
+        }
+
+        /// <summary>
+        /// Entries unticked on the Filters tab are passed over by Selection Modes > Cycle Down,
+        /// Cycle Shading, the manipulator orientation's Cycle Up and Cycle Individual Object Shading.
+        /// </summary>
+        [Fact]
+        public void CyclesPassOverTheEntriesTheFiltersUntick()
+        {
+            NewBox();
+            ModellingControlBottomBar bar = DesignerFixture.Field<ModellingControlBottomBar>(f.form, "modellingControlBottomBar");
+            try
+            {
+                Preference(p =>
+                {
+                    Tick(p, "cbxEdgeMode", false);
+                    Tick(p, "cbxShadingShaded", false);
+                    Tick(p, "cbxManipulatorOriObject", false);
+                    Tick(p, "cbxIndividualMeshShadingSolidGray", false);
+                });
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+                f.Click("mnuCycleSelectionModeDown");
+                Assert.Equal(ModelDesigner.ObjectMode.vertex, f.md.currentObjectMode);
+
+                f.Click("mnuModelingWireFrame");
+                f.Click("mnuModelingCycleShading");
+                Assert.True(DesignerFixture.Field<MenuItem>(f.form, "mnuModelingShadedPlusWireFrame").Checked);
+
+                bar.rdbWorldOri.Checked = true;
+                f.Click("mnuCycleManipulatorOrientationUp");
+                Assert.True(bar.rdbSelectionOri.Checked);
+
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Character box = f.md.CharacterCurrent.character;
+                box.drawInGray = box.drawInTransparent = box.drawInWireFrame = false;
+                f.Click("mnuCycleIndividualObjectShading");
+                Assert.True(box.drawInTransparent);
+            }
+            finally
+            {
+                foreach (bool[] flags in new[] { f.md.CycleObjectModeFilterFlags, f.md.CycleShadingFilterFlags, f.md.CycleManipulatorOrientationStyleFilterFlags, f.md.CycleObjectIndividualShadingFilterFlags })
+                    Array.Clear(flags, 0, flags.Length);
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            }
+        }
+
+        /// <summary>
+        /// With a box corner selected and a fall-off of 180, Spherical weights every corner but the
+        /// opposite one (173 away in a straight line); Over surface, chosen on the Soft Selection
+        /// panel, only the three along an edge (the others are 200 and 300 away along the mesh);
+        /// Selection > Soft Selection Options > Spherical brings the others back.
+        /// </summary>
+        [Fact]
+        public void OverSurfaceWeightsByTheDistanceAlongTheMesh()
+        {
+            Component c = (Component)NewBox().components[0];
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            Vertex corner = (Vertex)c.ar_Vertexs.First(v => Meshes.Pos(v) == new Vector3(50, 50, 50));
+            c.MergeVertexSelection(new ArrayList { corner }, ModelDesigner.SelectionOperator.replace);
+            SoftSelectionControl window = DesignerFixture.Field<SoftSelectionControl>(f.form, "modellingSoftSelectionControl");
+            try
+            {
+                window.cbxVertexSoftSelectionEnable.Checked = true;
+                window.nudFallOut.Value = 180;
+                Assert.Equal(7, c.ar_Vertexs.Cast<Vertex>().Count(v => v.weight > 0));
+
+                DesignerFixture.Field<RadioButton>(window, "rdbSurface").PerformClick();
+                Assert.True(window.SurfaceSoftSelectionStyle);
+                Assert.Equal(4, c.ar_Vertexs.Cast<Vertex>().Count(v => v.weight > 0));
+
+                f.Click("mnuSoftSelectionSpherical");
+                Assert.Equal(7, c.ar_Vertexs.Cast<Vertex>().Count(v => v.weight > 0));
+            }
+            finally
+            {
+                f.Click("mnuSoftSelectionSpherical");
+                window.cbxVertexSoftSelectionEnable.Checked = false;
+                window.nudFallOut.Value = 1;
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            }
+        }
+    }
+}
