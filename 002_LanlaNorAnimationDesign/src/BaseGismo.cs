@@ -76,10 +76,17 @@ namespace LanlaNor.AnimationDesign
         protected int BackBufferWidth { get { return ((AbstractGraphicWindow)graphicWindow).selectedPresentTarget.backBufferWidth; } }
         protected int BackBufferHeight { get { return ((AbstractGraphicWindow)graphicWindow).selectedPresentTarget.backBufferHeight; } }
 
+        /// <summary>The gizmo shows an object's pivot: it has Preference's Pivot size and stays at the pivot.</summary>
+        public bool IsForObjectPivotDisplay
+        {
+            get { return isForObjectPivotDisplay; }
+            set { isForObjectPivotDisplay = value; }
+        }
+
         /// <summary>Half the world-space size the gizmo's screen size covers at its render position.</summary>
         protected float GetGismoWroldSpaceHalfSize()
         {
-            float size = gismoScreenSize;
+            float size = isForObjectPivotDisplay ? PivotManipulatorSize : gismoScreenSize;
             if (imgScale != null)
                 size *= imgScale.f;
             Vector3 pos = new Vector3(matrixRender.M41, matrixRender.M42, matrixRender.M43);

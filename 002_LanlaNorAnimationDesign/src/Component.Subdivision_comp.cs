@@ -74,6 +74,7 @@ namespace LanlaNor.AnimationDesign
                 baseMesh.polySubdivisionInfosParentPolyIndex[i] = -1;
                 baseMesh.polySubdivisionInfosTopParentPolyIndex[i] = i;
             }
+            SetAutoSubdCrease(baseMesh);
             ComputeVertexCreaseWeight(baseMesh);
 
             Component parent = baseMesh;
@@ -246,6 +247,30 @@ namespace LanlaNor.AnimationDesign
                 for (int i = 0; i < subPolys.Length; i++)
                 {
                     c.polySubdivisionInfosSubPolyIndices[i] = subPolys[i] == null ? new int[0] : (int[])subPolys[i].ToArray(typeof(int));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Auto Subd Crease of the object: its hard edges not creased by hand get Preference's Auto
+        /// subd crease weight; with the option off (or an edge no longer hard) such an automatic
+        /// crease is taken off again.
+        /// </summary>
+        static void SetAutoSubdCrease(Component baseMesh)
+        {
+            bool auto = baseMesh.characterHolder != null && baseMesh.characterHolder.autoSubdCrease;
+            foreach (BaseEdge e in baseMesh.ar_Edges)
+            {
+                if (e == null) continue;
+                if (auto && BaseEdge.IsHardEdge(e) && (baseMesh.ar_EdgeSubdCreaseValues[e.edgeIndexInArray].creaseWeight == 0f || baseMesh.ar_EdgeSubdCreaseValues[e.edgeIndexInArray].autCreaseWeightSet))
+                {
+                    baseMesh.ar_EdgeSubdCreaseValues[e.edgeIndexInArray].creaseWeight = BaseCharacterHolder.AutoSubDCreaseWeight;
+                    baseMesh.ar_EdgeSubdCreaseValues[e.edgeIndexInArray].autCreaseWeightSet = true;
+                }
+                else if (baseMesh.ar_EdgeSubdCreaseValues[e.edgeIndexInArray].autCreaseWeightSet)
+                {
+                    baseMesh.ar_EdgeSubdCreaseValues[e.edgeIndexInArray].creaseWeight = 0f;
+                    baseMesh.ar_EdgeSubdCreaseValues[e.edgeIndexInArray].autCreaseWeightSet = false;
                 }
             }
         }

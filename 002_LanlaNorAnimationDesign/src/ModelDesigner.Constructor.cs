@@ -13,6 +13,9 @@ namespace LanlaNor.AnimationDesign
         {
             this.graphicWindow = graphicWindow;
             this.mainForm = (AnimationDesignForm)graphicWindow.mainForm;
+            // Subdivision comes on at the Startup subdivision level until a level is picked (the
+            // preferences read at start-up set both).
+            PresetSubdivisionLevel = startupSubdivisionLevel;
 
             this.undoRedoManager = new UndoRedoManager(this);
             this.transformManager = new TransformManager(this);

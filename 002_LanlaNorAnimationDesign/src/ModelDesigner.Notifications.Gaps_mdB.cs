@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.Data;
+using System.Windows.Forms;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -155,12 +157,32 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Subdivides the enabled meshes of the selected editable objects to level as one undoable
         /// step; levels holds a level per base mesh (keyed by the mesh or its hash code) that
-        /// replaces level. A level below 1 removes the subdivision.
+        /// replaces level. A level below 1 removes the subdivision. When the subdivided meshes
+        /// would have more polygons than Preference's warning amount (0: no warning), the user is
+        /// asked first.
         /// </summary>
         public void OnInfoSubDivisionObject(string description, int level, Hashtable levels, bool levelsPerMesh)
         {
             ArrayList holders = this.AllSelectedEditableMeshCharacters;
             if (holders.Count == 0)
+            {
+                return;
+            }
+            long numPolys = 0;
+            foreach (CharacterHolder ch in holders)
+            {
+                foreach (Component c in ch.components)
+                {
+                    int l = SubdivisionLevelOf(c, level, levels);
+                    // each polygon corner makes a quad at level 1, each quad four at the next levels
+                    for (int p = 0; l > 0 && p < c.baseMeshComponent.totalNumPolys; p++)
+                    {
+                        numPolys += c.baseMeshComponent.ar_PolyVertexInfos[p].numVertexs_XXX * (long)Math.Pow(4, l - 1);
+                    }
+                }
+            }
+            if (MaxSubdPolyNumber > 0 && numPolys > MaxSubdPolyNumber && MessageBox.Show("The subdivision makes " + numPolys + " polygons, more than the "
+                + MaxSubdPolyNumber + " set in Preference > General. Subdivide anyway?", "Subdivision", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
             {
                 return;
             }
@@ -171,19 +193,26 @@ namespace LanlaNor.AnimationDesign
                 foreach (Component c in new ArrayList(ch.components))
                 {
                     if (c.Disabled) continue;
-                    int l = level;
-                    if (levels != null)
-                    {
-                        Component baseMesh = c.baseMeshComponent;
-                        if (levels.ContainsKey(baseMesh)) l = (int)levels[baseMesh];
-                        else if (levels.ContainsKey(baseMesh.GetHashCode())) l = (int)levels[baseMesh.GetHashCode()];
-                    }
-                    Component.SubDivideComponent(c, System.Math.Max(0, l));
+                    Component.SubDivideComponent(c, SubdivisionLevelOf(c, level, levels));
                 }
                 ch.changeFlags.transformed = true;
                 ch.updatePolyScrRectRequired = true;
             }
             this.changeFlags.selectionChanged = true;
+        }
+
+        /// <summary>The level an enabled mesh gets: its own in levels, else level (0 for a disabled one).</summary>
+        private static int SubdivisionLevelOf(Component c, int level, Hashtable levels)
+        {
+            if (c.Disabled) return 0;
+            int l = level;
+            if (levels != null)
+            {
+                Component baseMesh = c.baseMeshComponent;
+                if (levels.ContainsKey(baseMesh)) l = (int)levels[baseMesh];
+                else if (levels.ContainsKey(baseMesh.GetHashCode())) l = (int)levels[baseMesh.GetHashCode()];
+            }
+            return System.Math.Max(0, l);
         }
 
         /// <summary>

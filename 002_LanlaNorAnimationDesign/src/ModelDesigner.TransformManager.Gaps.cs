@@ -59,7 +59,7 @@ namespace LanlaNor.AnimationDesign
                 this.motionGismo = new MotionGismo(this.graphicWindow);
                 this.rotationGismo = new RotationGismo(this.graphicWindow);
                 this.scaleGismo = new ScaleGismo(this.graphicWindow);
-                this.pivotGismo = new MotionGismo(this.graphicWindow);
+                this.pivotGismo = new MotionGismo(this.graphicWindow) { IsForObjectPivotDisplay = true };
             }
 
             public Matrix MatTransform

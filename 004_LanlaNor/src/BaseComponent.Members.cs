@@ -34,8 +34,11 @@ namespace LanlaNor
 		}
 
 		public int stateSubdivisionLevel;
-		/// <summary>Level the subdivision toggle restores; -1 when nothing is stored.</summary>
-		public int subdToggleLevel = -1;
+		/// <summary>
+		/// Level the subdivision toggle restores: 0 when nothing is stored (the toggle takes the
+		/// preset level), below 0 while toggled off (see ModelDesigner.DisableSubdivisionOnToggling).
+		/// </summary>
+		public int subdToggleLevel;
 		/// <summary>1 for even edge spacing on creases, -1 for off, 0 when not set.</summary>
 		public int evenEdgeSpacingOnCreaseSubdivisionFlag;
 

@@ -44,6 +44,63 @@ namespace LanlaNor.Tests
             return f.md.CharacterCurrent;
         }
 
+        static void Set(PreferenceForm p, string nud, decimal value) { DesignerFixture.Field<NumericUpDown>(p, nud).Value = value; }
+
+        /// <summary>
+        /// General tab: Subdivision toggles on at the Startup subdivision level; with a warning
+        /// amount of 100 polygons, Subdivision 3 of a box (384 quads) asks first and a No leaves it
+        /// as it was, while Subdivision 1 (24) does not ask; an object with Auto Subd Crease gets
+        /// its hard edges creased by the Auto subd crease weight; the Pivot tool's manipulator
+        /// has the Pivot size.
+        /// </summary>
+        [Fact]
+        public void GeneralOptionsActOnSubdivisionAndThePivot()
+        {
+            Component c = (Component)NewBox().components[0];
+            float keptWeight = BaseCharacterHolder.AutoSubDCreaseWeight;
+            int keptPolys = ModelDesigner.MaxSubdPolyNumber, keptPivot = BaseGismo.PivotManipulatorSize;
+            try
+            {
+                f.Click("mnuToggleSubdivision");
+                Assert.Equal(ModelDesigner.startupSubdivisionLevel, ((Component)f.md.CharacterCurrent.components[0]).subdivisionLevel);
+                f.Click("mnuToggleSubdivision");
+
+                Preference(p =>
+                {
+                    Set(p, "nudMaxSubdPolyNumber", 100);
+                    Set(p, "nudAutoSubdCreaseWeight", 0.5m);
+                    Set(p, "nudPivotManipulatorSize", 32);
+                });
+                using (Modal modal = new Modal(DialogResult.No))
+                {
+                    f.Click("mnuSubdivision3");
+                    Assert.Single(modal.messages);
+                }
+                Assert.Equal(0, ((Component)f.md.CharacterCurrent.components[0]).subdivisionLevel);
+
+                f.Click("mnuAutoSubdCrease");
+                f.Click("mnuSubdivision1");
+                Assert.Equal(1, ((Component)f.md.CharacterCurrent.components[0]).subdivisionLevel);
+                Assert.Equal(12, c.ar_Edges.Take(c.totalNumEdges).Count(e => c.ar_EdgeSubdCreaseValues[e.edgeIndexInArray].creaseWeight == 0.5f));
+                f.Click("mnuSubdivision0");
+
+                f.Click("mnuPivotTool");
+                f.form.Render();
+                MotionGismo pivot = f.md.transformManager.pivotGismo;
+                Vector3 centre = new Vector3(pivot.Matrix.M41, pivot.Matrix.M42, pivot.Matrix.M43);
+                float expected = My3DUtil.GetGismoWroldSpaceHalfSizeStatic(f.md.graphicWindow, centre, new Vector2(32, 32));
+                Assert.Equal(expected, Vector3.Distance(pivot.GetAxisEndPoint(0, false), centre), 2);
+                f.Click("mnuPivotTool");
+            }
+            finally
+            {
+                BaseCharacterHolder.AutoSubDCreaseWeight = keptWeight;
+                ModelDesigner.MaxSubdPolyNumber = keptPolys;
+                BaseGismo.PivotManipulatorSize = keptPivot;
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            }
+        }
+
         /// <summary>
         /// Entries unticked on the Filters tab are passed over by Selection Modes > Cycle Down,
         /// Cycle Shading, the manipulator orientation's Cycle Up and Cycle Individual Object Shading.
