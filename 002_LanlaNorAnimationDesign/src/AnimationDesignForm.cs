@@ -14,10 +14,26 @@ namespace LanlaNor.AnimationDesign
 	public partial class AnimationDesignForm : LanlaNor.BaseAppForm
 	{
 		/// <summary>
-		/// Index of the colour scheme. The numbers match scheme choices defined elsewhere.
+		/// Index of the colour scheme. The numbers match scheme choices defined elsewhere (the dock
+		/// caption schemes of Preference > Colors); the form takes the scheme's look.
 		/// </summary>
-		public int DxpScheme = 7;
-		public  int dockHideSpeed = 10;
+		public int DxpScheme
+		{
+			get { return dxpScheme; }
+			set
+			{
+				dxpScheme = value;
+				if (value >= 0 && value < DxpSchemeNames.Length) defaultLookAndFeel1.LookAndFeel.SkinName = DxpSchemeNames[value];
+			}
+		}
+		int dxpScheme = 7;
+		static readonly string[] DxpSchemeNames = { "Standard", "Caramel", "iMaginary", "Lilian", "Money Twins", "Black", "Blue", "Dark", "WindowsXP" };
+		/// <summary>How fast auto-hidden dock panels hide (1 to 10): the dock manager's.</summary>
+		public int dockHideSpeed
+		{
+			get { return dockManager1.AutoHideSpeed; }
+			set { dockManager1.AutoHideSpeed = value; }
+		}
 		
 		#region File History
 		/// <summary>

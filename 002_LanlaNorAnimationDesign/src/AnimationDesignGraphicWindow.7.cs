@@ -175,6 +175,8 @@ namespace LanlaNor.AnimationDesign
             Character.DeviceSpecularEnable = !(device.GetRenderState(RenderState.SpecularEnable) == 0.0);
 
             bool localDeviceFogEnable = (device.GetRenderState(RenderState.FogEnable) != 0);
+            // the objects fade into Preference's fog colour
+            device.SetRenderState(RenderState.FogColor, Character.FogColor.ToArgb());
             
             Cull localCullState = (Cull)device.GetRenderState(RenderState.CullMode);
             Character.DeviceCull = localCullState;

@@ -18,7 +18,12 @@ namespace LanlaNor.AnimationDesign
 		public static Color VertexCurvatureConcaveColor = Color.Black;
 		public static Color MarqueeSelectionColor;
 		public static Color BrushCursorColor;
-		public static Color TreeNodeCheckColor;
+		/// <summary>The colour of checked (selected) object nodes in the trees: the form colour scheme's.</summary>
+		public static Color TreeNodeCheckColor
+		{
+			get { return GraphicForm.FormColorScheme.TreeNodeCheckColor; }
+			set { GraphicForm.FormColorScheme.TreeNodeCheckColor = value; }
+		}
 		public static Color modelVertexColorOriginal;
 		public static Color modelSoftColorOriginal;
 		public static Color modelSoftColor2Original;

@@ -253,6 +253,11 @@ namespace LanlaNor.AnimationDesign
                 line.DrawTransformed(new Vector3[] { q * AxisUnit(axis), q * (AxisUnit(axis) + AxisUnit(b)), q * AxisUnit(b) }, transform,
                     new Color4(selectedAxisIndex1 == axis && selectedAxisIndex2 == b ? selectedColor : colors[axis]));
             }
+            // the pivot: a small square round the gizmo's centre
+            Vector2 c = screenCenterPos;
+            float h = ManipulatorTolerance;
+            line.Draw(new Vector2[] { c + new Vector2(-h, -h), c + new Vector2(h, -h), c + new Vector2(h, h), c + new Vector2(-h, h), c + new Vector2(-h, -h) },
+                new Color4(drawInGrayColor ? Color.Gray : PivotColor));
             line.End();
         }
     }

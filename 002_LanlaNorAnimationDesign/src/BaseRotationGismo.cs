@@ -86,7 +86,12 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Ring point i of an axis in gizmo space (unit radius).</summary>
         protected static Vector3 GetRingPoint(int axis, int i)
         {
-            double t = 2.0 * Math.PI * i / RingPointCount;
+            return GetRingPoint(axis, 2.0 * Math.PI * i / RingPointCount);
+        }
+
+        /// <summary>The point at angle t (radians) on the ring of an axis in gizmo space (unit radius).</summary>
+        static Vector3 GetRingPoint(int axis, double t)
+        {
             float c = (float)Math.Cos(t);
             float s = (float)Math.Sin(t);
             switch (axis)
@@ -204,7 +209,50 @@ namespace LanlaNor.AnimationDesign
             return (p - (a + t * ab)).Length();
         }
 
-        /// <summary>Draws the three rings, the picked one in the highlight colour.</summary>
+        /// <summary>The screen point of a point in gizmo space.</summary>
+        Vector2 ToScreen(Vector3 local)
+        {
+            return graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.TransformCoordinate(local, matrixRender));
+        }
+
+        /// <summary>Screen points round a circle facing the eye.</summary>
+        static Vector2[] GetCirclePoints(Vector2 center, float radius)
+        {
+            Vector2[] pts = new Vector2[RingPointCount + 1];
+            for (int i = 0; i <= RingPointCount; i++)
+            {
+                double t = 2.0 * Math.PI * i / RingPointCount;
+                pts[i] = center + radius * new Vector2((float)Math.Cos(t), (float)Math.Sin(t));
+            }
+            return pts;
+        }
+
+        /// <summary>Fills the fan from the centre through the screen points in the colour with its alpha (0 to 255).</summary>
+        void FillFan(Vector2 center, Vector2[] pts, Color color, int alpha)
+        {
+            int argb = Color.FromArgb(Math.Max(0, Math.Min(255, alpha)), drawInGrayColor ? Color.Gray : color).ToArgb();
+            CustomVertex.TransformedColored[] verts = new CustomVertex.TransformedColored[(pts.Length - 1) * 3];
+            for (int i = 0; i + 1 < pts.Length; i++)
+            {
+                verts[i * 3] = new CustomVertex.TransformedColored(new Vector4(center.X, center.Y, 0f, 1f), argb);
+                verts[i * 3 + 1] = new CustomVertex.TransformedColored(new Vector4(pts[i].X, pts[i].Y, 0f, 1f), argb);
+                verts[i * 3 + 2] = new CustomVertex.TransformedColored(new Vector4(pts[i + 1].X, pts[i + 1].Y, 0f, 1f), argb);
+            }
+            bool blend = device.GetRenderState<bool>(RenderState.AlphaBlendEnable);
+            device.SetRenderState(RenderState.AlphaBlendEnable, true);
+            device.SetRenderState(RenderState.SourceBlend, Blend.SourceAlpha);
+            device.SetRenderState(RenderState.DestinationBlend, Blend.InverseSourceAlpha);
+            device.VertexFormat = CustomVertex.TransformedColored.Format;
+            device.SetTexture(0, null);
+            device.DrawUserPrimitives(PrimitiveType.TriangleList, pts.Length - 1, verts);
+            device.SetRenderState(RenderState.AlphaBlendEnable, blend);
+        }
+
+        /// <summary>
+        /// Draws the sphere the rings lie on (a disc facing the eye), the area a drag has turned
+        /// on the picked ring, the three rings (the picked one in the highlight colour) and the
+        /// outer circle round them, in the manipulator colours of Preference > Colors.
+        /// </summary>
         public override void Render()
         {
             if (line == null || device == null)
@@ -212,6 +260,22 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
             float radius = RingRadius;
+            Vector2 center = screenCenterPos;
+            Matrix view = graphicWindow.matView;
+            Vector3 right = My3DUtil.NormalizeVector3(Vector3.TransformNormal(new Vector3(view.M11, view.M21, view.M31), Matrix.Invert(matrixRender)));
+            float screenRadius = (ToScreen(radius * right) - center).Length();
+            FillFan(center, GetCirclePoints(center, screenRadius), RotationSphereColor, RotationSphereColorAlpha);
+            if (isActing && selectedAxisIndex >= 0 && selectedPtIndex >= 0 && totalAccumulatedRotationAngle != 0)
+            {
+                double start = 2.0 * Math.PI * selectedPtIndex / RingPointCount;
+                int n = Math.Max(2, (int)Math.Ceiling(Math.Abs(totalAccumulatedRotationAngle) / (2.0 * Math.PI) * RingPointCount));
+                Vector2[] swept = new Vector2[n + 1];
+                for (int i = 0; i <= n; i++)
+                {
+                    swept[i] = ToScreen(radius * GetRingPoint(selectedAxisIndex, start + totalAccumulatedRotationAngle * i / n));
+                }
+                FillFan(center, swept, RotationAreaColor, RotationAreaColorAlpha);
+            }
             Matrix transform = Matrix.Scaling(radius, radius, radius) * matrixRender * graphicWindow.matView * graphicWindow.matProj;
             Color[] colors = new Color[] { XColor, YColor, ZColor };
             bool[] active = new bool[] { isXAxisActive, isYAxisActive, isZAxisActive };
@@ -230,6 +294,7 @@ namespace LanlaNor.AnimationDesign
                 Color color = drawInGrayColor ? Color.Gray : (axis == selectedAxisIndex ? HighlightColor : colors[axis]);
                 line.DrawTransformed(pts, transform, new Color4(color));
             }
+            line.Draw(GetCirclePoints(center, screenRadius * 1.2f), new Color4(drawInGrayColor ? Color.Gray : RotationOuterCircleColor));
             line.End();
             base.Render();
         }

@@ -15,7 +15,10 @@ namespace LanlaNor.AnimationDesign
             return ch.character != null && ch.IsVisible && !ch.hidden_XXX;
         }
 
-        /// <summary>The first pass: splines, lattices, cameras and guide lines (everything that is not a mesh).</summary>
+        /// <summary>
+        /// The first pass: splines, lattices, cameras and guide line objects (everything that is
+        /// not a mesh), then the objects' guide lines and hierarchy lines.
+        /// </summary>
         public void Render()
         {
             foreach (CharacterHolder ch in this.AllCharacters)
@@ -23,6 +26,62 @@ namespace LanlaNor.AnimationDesign
                 if (IsRenderable(ch) && !ch.isMeshObject)
                 {
                     ch.Render(false, false);
+                }
+            }
+            RenderGuidLines();
+            RenderHierarchyLines();
+        }
+
+        /// <summary>
+        /// Draws the visible guide lines of the objects in Preference's guide line colour; in the
+        /// selected viewport each keeps its screen points, which picking and snapping read.
+        /// </summary>
+        private void RenderGuidLines()
+        {
+            AnimationDesignGraphicWindow gw = this.graphicWindow;
+            foreach (CharacterHolder ch in this.AllCharacters)
+            {
+                if (ch.character == null) continue;
+                Matrix world = ch.character.ObjectMatrix;
+                foreach (GuidLine g in ch.guidLines)
+                {
+                    if (!g.Visible) continue;
+                    Vector3 a = Vector3.TransformCoordinate(g.vPtA, world), b = Vector3.TransformCoordinate(g.vPtB, world);
+                    bool inView = gw.orthographicView || Vector3.TransformCoordinate(a, gw.matView).Z >= gw.nearViewPlanePos
+                        || Vector3.TransformCoordinate(b, gw.matView).Z >= gw.nearViewPlanePos;
+                    if (gw.IsCurrentPresentTargetSelected)
+                    {
+                        Vector2 sa = gw.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(a);
+                        Vector2 sb = gw.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(b);
+                        g.scrPtA = new System.Drawing.PointF(sa.X, sa.Y);
+                        g.scrPtB = new System.Drawing.PointF(sb.X, sb.Y);
+                        g.inView = inView;
+                    }
+                    if (inView)
+                    {
+                        Character.DrawLineFrom2PointsCliping(gw.line_WD1, GuidLineColor, gw, g.vPtA, g.vPtB, world);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// With View > Show Hierarch Line, a line from each object's parent in the scene hierarchy
+        /// to the object, in Preference's hierarchy line colour and opacity.
+        /// </summary>
+        private void RenderHierarchyLines()
+        {
+            if (!this.mainForm.mnuShowHierarchyLine.Checked)
+            {
+                return;
+            }
+            int color = System.Drawing.Color.FromArgb(System.Math.Min(255, System.Math.Max(0, HierarchyLineColorAlpha)), System.Drawing.Color.FromArgb(HierarchyLineColor)).ToArgb();
+            foreach (CharacterHolder ch in this.AllCharacters)
+            {
+                CharacterHolder parent = ch.hierarchyNode != null && ch.hierarchyNode.Parent != null ? ch.hierarchyNode.Parent.Tag as CharacterHolder : null;
+                if (parent != null && IsRenderable(ch) && IsRenderable(parent))
+                {
+                    Character.DrawLineFrom2PointsCliping(this.graphicWindow.line_WD1, color, this.graphicWindow, parent.Position, ch.Position, Matrix.Identity);
                 }
             }
         }

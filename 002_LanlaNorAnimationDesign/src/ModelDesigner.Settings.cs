@@ -33,17 +33,18 @@ namespace LanlaNor.AnimationDesign
         public static int EdgeColorInObjectMode;
         public static int EdgeColorInObjectModeInactive;
         public static int EdgeUVSeamColor;
-        public static int GuidLineColor;
+        public static int GuidLineColor = Color.Cyan.ToArgb();
 
-        // Grid axes and hierarchy lines.
-        public static int GridAxisColorX;
-        public static int GridAxisColorY;
-        public static int GridAxisColorZ;
-        public static int GridAxisAlpha;
+        // Grid axes and hierarchy lines; the axes start red, green and blue at the preference
+        // form's alpha.
+        public static int GridAxisColorX = Color.Red.ToArgb();
+        public static int GridAxisColorY = Color.Lime.ToArgb();
+        public static int GridAxisColorZ = Color.Blue.ToArgb();
+        public static int GridAxisAlpha = 100;
         public static int GridAxisWidthSet = 2;
-        public static int HierarchyLineColor;
-        public static int HierarchyLineColorOriginal;
-        public static int HierarchyLineColorAlpha;
+        public static int HierarchyLineColor = Color.Yellow.ToArgb();
+        public static int HierarchyLineColorOriginal = Color.Yellow.ToArgb();
+        public static int HierarchyLineColorAlpha = 100;
         public static int HierarchArrowSizeSet = 16;
 
         // Key stroke display. Sizes start at the preference form's designed values.

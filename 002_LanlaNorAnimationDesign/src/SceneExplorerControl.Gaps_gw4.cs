@@ -7,7 +7,8 @@ namespace LanlaNor.AnimationDesign
     {
         /// <summary>
         /// Draws the grid axes over the centre line halves the floor leaves free for them (+X and
-        /// -Z, in the axis colours), when the grid axis is on and the floor grid was drawn.
+        /// -Z) and up from the floor (+Y), in Preference's grid axis colours and alpha, when the
+        /// grid axis is on and the floor grid was drawn.
         /// </summary>
         public void RenderGridAxis(bool floorGridVisible)
         {
@@ -21,9 +22,15 @@ namespace LanlaNor.AnimationDesign
             float halfHeight = gw.floor.scale * gw.floor.meshSize.Height / 2f;
             Line line = gw.line_WD1;
             line.Begin();
-            LanlaNor.Character.DrawLineFrom2PointsCliping(line, LanlaNor.Character.selectedBaseLineColorX, gw, Vector3.Zero, new Vector3(halfWidth, 0f, 0f), Matrix.Identity);
-            LanlaNor.Character.DrawLineFrom2PointsCliping(line, LanlaNor.Character.selectedBaseLineColorZ, gw, Vector3.Zero, new Vector3(0f, 0f, -halfHeight), Matrix.Identity);
+            LanlaNor.Character.DrawLineFrom2PointsCliping(line, GridAxisColor(ModelDesigner.GridAxisColorX), gw, Vector3.Zero, new Vector3(halfWidth, 0f, 0f), Matrix.Identity);
+            LanlaNor.Character.DrawLineFrom2PointsCliping(line, GridAxisColor(ModelDesigner.GridAxisColorY), gw, Vector3.Zero, new Vector3(0f, halfHeight, 0f), Matrix.Identity);
+            LanlaNor.Character.DrawLineFrom2PointsCliping(line, GridAxisColor(ModelDesigner.GridAxisColorZ), gw, Vector3.Zero, new Vector3(0f, 0f, -halfHeight), Matrix.Identity);
             line.End();
+        }
+
+        static int GridAxisColor(int argb)
+        {
+            return System.Drawing.Color.FromArgb(System.Math.Min(255, System.Math.Max(0, ModelDesigner.GridAxisAlpha)), System.Drawing.Color.FromArgb(argb)).ToArgb();
         }
     }
 }

@@ -539,9 +539,10 @@ namespace DevExpress.XtraBars.Docking
             this.BringToFront();
             if (this.slideTimer == null)
             {
-                this.slideTimer = new Timer { Interval = 400 };
+                this.slideTimer = new Timer();
                 this.slideTimer.Tick += (s, e) => this.CheckSlideCursor();
             }
+            this.slideTimer.Interval = 4000 / Math.Max(1, this.manager.AutoHideSpeed);
             this.slideTimer.Start();
         }
 
@@ -684,6 +685,9 @@ namespace DevExpress.XtraBars.Docking
         }
 
         public int DockModeVS2005FadeFramesCount { get; set; }
+
+        /// <summary>How fast a slid-out auto-hidden panel goes back once the cursor has left it (1 to 10).</summary>
+        public int AutoHideSpeed { get; set; } = 10;
 
         public ContainerControl Form { get; set; }
 

@@ -370,7 +370,10 @@ namespace SlimDX.Direct3D9
 
         public Result Clear(ClearFlags clearFlags, Color4 color, float zdepth, int stencil) { return ResultCode.Success; }
         public Result Clear(ClearFlags clearFlags, int color, float zdepth, int stencil) { return ResultCode.Success; }
-        public Result BeginScene() { return ResultCode.Success; }
+        /// <summary>The colours of the lines drawn on this device since its scene began: nothing is drawn, they are kept as the states are.</summary>
+        public List<Color4> LineColors { get; } = new List<Color4>();
+
+        public Result BeginScene() { this.LineColors.Clear(); return ResultCode.Success; }
         public Result EndScene() { return ResultCode.Success; }
         public Result Present() { return ResultCode.Success; }
         public Result TestCooperativeLevel() { return ResultCode.Success; }

@@ -193,8 +193,8 @@ namespace SlimDX.Direct3D9
 
         public Result Begin() { return ResultCode.Success; }
         public Result End() { return ResultCode.Success; }
-        public Result Draw(Vector2[] vertices, Color4 color) { return ResultCode.Success; }
-        public Result DrawTransformed(Vector3[] vertices, Matrix transform, Color4 color) { return ResultCode.Success; }
+        public Result Draw(Vector2[] vertices, Color4 color) { this.Device?.LineColors.Add(color); return ResultCode.Success; }
+        public Result DrawTransformed(Vector3[] vertices, Matrix transform, Color4 color) { this.Device?.LineColors.Add(color); return ResultCode.Success; }
         public Result OnLostDevice() { return ResultCode.Success; }
         public Result OnResetDevice() { return ResultCode.Success; }
     }

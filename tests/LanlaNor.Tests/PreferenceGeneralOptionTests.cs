@@ -101,6 +101,86 @@ namespace LanlaNor.Tests
             }
         }
 
+        static void Colour(PreferenceForm p, string label, System.Drawing.Color colour) { DesignerFixture.Field<Label>(p, label).BackColor = colour; }
+
+        /// <summary>The colours of the lines the last frame drew (the stand-in device keeps them).</summary>
+        int[] DrawnLines()
+        {
+            f.form.Render();
+            return ((AnimationDesignGraphicWindow)f.form.graphicWindow).presentTargets.Cast<AbstractGraphicWindow.PresentTarget>()
+                .SelectMany(t => t.device.LineColors).Select(c => c.ToArgb()).ToArray();
+        }
+
+        /// <summary>
+        /// Colors tab: the frame draws with the fog colour, the grid axis in its colour and alpha,
+        /// the move manipulator's pivot, the rotation manipulator's outer circle and a guide line
+        /// (Create Object Guide Lines from an edge) in theirs; a selected object's hierarchy node
+        /// is marked in the tree node check colour; the form takes the dock caption scheme and its
+        /// dock manager the hide speed.
+        /// </summary>
+        [Fact]
+        public void ColorsReachWhatTheFrameAndTheTreesDraw()
+        {
+            CharacterHolder box = NewBox();
+            System.Drawing.Color fog = LanlaNor.Character.FogColor, pivot = BaseGismo.PivotColor, outer = BaseGismo.RotationOuterCircleColor;
+            System.Drawing.Color check = AnimationDesignGraphicWindow.TreeNodeCheckColor;
+            int axisX = ModelDesigner.GridAxisColorX, axisAlpha = ModelDesigner.GridAxisAlpha, guide = ModelDesigner.GuidLineColor;
+            bool sync = f.md.SynchronizeObjectHierarchyNodeSelection;
+            MenuItem gridAxis = DesignerFixture.Field<MenuItem>(f.form, "mnuShowGridAxis");
+            bool gridAxisShown = gridAxis.Checked;
+            try
+            {
+                Preference(p =>
+                {
+                    Colour(p, "lblFogColor", System.Drawing.Color.FromArgb(10, 20, 30));
+                    Colour(p, "lblClrGridAxisColorX", System.Drawing.Color.FromArgb(40, 50, 60));
+                    Set(p, "nudGridAxisAlpha", 200);
+                    Colour(p, "lblPivotColor", System.Drawing.Color.FromArgb(70, 80, 90));
+                    Colour(p, "lblRotationOuterCircleColor", System.Drawing.Color.FromArgb(100, 110, 120));
+                    Colour(p, "lblClrGuidLine", System.Drawing.Color.FromArgb(130, 140, 150));
+                    Colour(p, "lblTreeNodeCheckColor", System.Drawing.Color.FromArgb(160, 170, 180));
+                    Tick(p, "cbxSynchronizeObjectHierarchyNodeSelection", true);
+                    DesignerFixture.Field<ComboBox>(p, "cmbxDxpScheme").SelectedIndex = 2;
+                    Set(p, "nudDockHideSpeed", 5);
+                });
+                if (!gridAxis.Checked) f.Click("mnuShowGridAxis");
+                f.Click("mnuMoveManipulator");
+                int[] lines = DrawnLines();
+                Assert.Equal(System.Drawing.Color.FromArgb(10, 20, 30).ToArgb(), f.md.graphicWindow.device.GetRenderState(SlimDX.Direct3D9.RenderState.FogColor));
+                Assert.Contains(System.Drawing.Color.FromArgb(200, 40, 50, 60).ToArgb(), lines);
+                Assert.Contains(System.Drawing.Color.FromArgb(70, 80, 90).ToArgb(), lines);
+                f.Click("mnuRotateManipulator");
+                Assert.Contains(System.Drawing.Color.FromArgb(100, 110, 120).ToArgb(), DrawnLines());
+
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+                Component c = (Component)box.components[0];
+                c.MergeEdgeSelection(new ArrayList { c.ar_Edges[0] }, ModelDesigner.SelectionOperator.replace);
+                f.Click("mnuCreateGuidLines");
+                Assert.Contains(System.Drawing.Color.FromArgb(130, 140, 150).ToArgb(), DrawnLines());
+
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                box.Selected = false;
+                box.Selected = true;
+                Assert.Equal(System.Drawing.Color.FromArgb(160, 170, 180), box.hierarchyNode.BackColor);
+                Assert.Equal("iMaginary", DesignerFixture.Field<DevExpress.LookAndFeel.DefaultLookAndFeel>(f.form, "defaultLookAndFeel1").LookAndFeel.SkinName);
+                Assert.Equal(5, DesignerFixture.Field<DevExpress.XtraBars.Docking.DockManager>(f.form, "dockManager1").AutoHideSpeed);
+            }
+            finally
+            {
+                LanlaNor.Character.FogColor = fog;
+                BaseGismo.PivotColor = pivot;
+                BaseGismo.RotationOuterCircleColor = outer;
+                AnimationDesignGraphicWindow.TreeNodeCheckColor = check;
+                ModelDesigner.GridAxisColorX = axisX;
+                ModelDesigner.GridAxisAlpha = axisAlpha;
+                ModelDesigner.GuidLineColor = guide;
+                f.md.SynchronizeObjectHierarchyNodeSelection = sync;
+                if (gridAxis.Checked != gridAxisShown) f.Click("mnuShowGridAxis");
+                f.Click("mnuMoveManipulator");
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            }
+        }
+
         /// <summary>
         /// Entries unticked on the Filters tab are passed over by Selection Modes > Cycle Down,
         /// Cycle Shading, the manipulator orientation's Cycle Up and Cycle Individual Object Shading.
