@@ -119,6 +119,18 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
+            /// The items were rebuilt (an Apply, Unfold or seam change): as on opening, the pelt
+            /// flags follow the mesh's seams again and the layout is drawn, which makes the new
+            /// points selectable.
+            /// </summary>
+            public override void UpdateItems()
+            {
+                this.UnifyEdgeUVSeamPeltFlags();
+                this.FullRender();
+                this.UpdateVertexSelectionNumberMessage();
+            }
+
+            /// <summary>
             /// Finds the shown, selectable UV vertex nearest the window point (x, y), within
             /// SelectionAllowance pixels: whether it lies on an open edge of the mesh, whether it
             /// belongs to the same mesh vertex as sourceItem, whether one was found and whether it is
