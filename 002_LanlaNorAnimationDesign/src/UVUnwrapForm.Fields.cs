@@ -63,7 +63,7 @@ namespace LanlaNor.AnimationDesign
         private System.Windows.Forms.CheckBox cbxWeld;
         private System.Windows.Forms.CheckBox cbxSplit;
         internal System.Windows.Forms.MenuItem mnuShowPeltLines;
-        private System.Windows.Forms.NumericUpDown nudSoftSelectionFalloff;
+        internal System.Windows.Forms.NumericUpDown nudSoftSelectionFalloff;
         private System.Windows.Forms.ComboBox cmbxTextures;
         private System.Windows.Forms.NumericUpDown nudSimilar;
         private System.Windows.Forms.CheckBox cbxFlip;

@@ -349,6 +349,102 @@ namespace LanlaNor.AnimationDesign
 				this.Cursor = oldCursor;
 				return result;
 			}
+			/// <summary>
+			/// Welds the unlocked selected points of the current mesh that lie within the UV
+			/// selection radius of each other (in the window, as a pick reaches them): each such
+			/// group goes to its average, and the points of one mesh vertex in it become one UV
+			/// point, as Weld does, all as one undo step.
+			/// </summary>
+			protected override void WeldSelecteVertsWithThreshold()
+			{
+				if (operation.modelDesigner.UIProcessBlocked || this.ComponentCurrent == null) return;
+				ArrayList candidates = new ArrayList();
+				foreach (UVVertex v in selectedUVVerticesInternal)
+				{
+					if (!v.locked && v.vertex.component == this.ComponentCurrent)
+					{
+						Vertex.FillAttachingGroupPolyArrayListFromSmoothGroup(v.vertex);
+						v.generalFlag = true;
+						candidates.Add(v);
+					}
+				}
+				// Groups by nearness, each point joining the group of any point it is near.
+				ArrayList groups = new ArrayList();
+				foreach (UVVertex v in candidates)
+				{
+					if (!v.generalFlag) continue;
+					v.generalFlag = false;
+					ArrayList group = new ArrayList();
+					group.Add(v);
+					for (int i = 0; i < group.Count; i++)
+					{
+						Vector2 p = GetUVWindowPoint(((UVVertex)group[i]).vagu, ((UVVertex)group[i]).vagv);
+						foreach (UVVertex w in candidates)
+						{
+							if (w.generalFlag && (GetUVWindowPoint(w.vagu, w.vagv) - p).Length() <= UVUnwrapForm.SelectionAllowance)
+							{
+								w.generalFlag = false;
+								group.Add(w);
+							}
+						}
+					}
+					if (group.Count > 1) groups.Add(group);
+				}
+				if (groups.Count == 0) return;
+
+				// The polygons of each point are read before any group changes, so the points are
+				// found by their polygons rather than by their (shifting) group indices.
+				ArrayList vertices = new ArrayList();
+				ArrayList welds = new ArrayList();
+				foreach (ArrayList group in groups)
+				{
+					Vector2 ave = Vector2.Zero;
+					foreach (UVVertex v in group) ave += new Vector2(v.vagu, v.vagv);
+					ave *= 1.0f / group.Count;
+					Hashtable vertex_polys = new Hashtable();
+					foreach (UVVertex v in group)
+					{
+						ArrayList polys = (ArrayList)vertex_polys[v.vertex];
+						if (polys == null)
+						{
+							polys = new ArrayList();
+							vertex_polys[v.vertex] = polys;
+							vertices.Add(v.vertex);
+						}
+						polys.AddRange(v.vagPolys);
+					}
+					welds.Add(new object[] { vertex_polys, ave });
+				}
+				this.operation.modelDesigner.undoRedoManager.CreateTemperaryVertexUVKey("Weld UV vertex", this.ComponentCurrent, vertices);
+				try
+				{
+					foreach (object[] weld in welds)
+					{
+						Vector2 ave = (Vector2)weld[1];
+						foreach (DictionaryEntry entry in (Hashtable)weld[0])
+						{
+							Vertex.BuildPolyAttachingGroup((Vertex)entry.Key, (ArrayList)entry.Value, ave.X, ave.Y, false);
+						}
+					}
+					ArrayList oldNormals = this.ComponentCurrent.RetrieveNormals();
+					this.ComponentCurrent.UpdateMesh();
+					this.ComponentCurrent.ApplyNormals(oldNormals);
+					this.operation.modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+					this.operation.modelDesigner.undoRedoManager.RemoveRedundantData();
+				}
+				catch (Exception ex)
+				{
+					if (AbstractGraphicWindow.DebugingStatic)
+					{
+						MessageBox.Show(ex.ToString());
+					}
+					this.operation.modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+				}
+				this.BuildItems();
+				this.UpdateItems();
+				this.UpdateMeshUVMappings();
+				this.graphicWindow.UpdateAllViews();
+			}
 			protected override void Split()
 			{
 				if (operation.modelDesigner.UIProcessBlocked) return;

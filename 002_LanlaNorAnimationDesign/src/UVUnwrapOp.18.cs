@@ -566,6 +566,54 @@ namespace LanlaNor.AnimationDesign
 			}
 
 			/// <summary>
+			/// Keeps the UV of every point, in point order, for Paste UVs.
+			/// </summary>
+			protected override void SaveUVs()
+			{
+				if (this.uvVerticesInternal == null || this.uvVerticesInternal.Count == 0)
+				{
+					return;
+				}
+				this.savedUVs = new ArrayList();
+				foreach (UVUnwrapOp.UVVertex uvvertex in this.uvVerticesInternal)
+				{
+					this.savedUVs.Add(new Vector2(uvvertex.vagu, uvvertex.vagv));
+				}
+			}
+
+			/// <summary>
+			/// Puts the UVs kept by Save UVs back on the unlocked points, as one undo step; it needs
+			/// the same number of points, as on the mesh they were saved from.
+			/// </summary>
+			protected override void PasteUVs()
+			{
+				if (this.operation.modelDesigner.UIProcessBlocked)
+				{
+					return;
+				}
+				if (this.savedUVs == null || this.uvVerticesInternal == null || this.savedUVs.Count != this.uvVerticesInternal.Count)
+				{
+					return;
+				}
+				this.CreateTemperaryUVMoveKey("Paste uvs", true);
+				this.ConfirmUVMoveKey();
+				for (int i = 0; i < this.uvVerticesInternal.Count; i++)
+				{
+					UVUnwrapOp.UVVertex uvvertex = (UVUnwrapOp.UVVertex)this.uvVerticesInternal[i];
+					if (!uvvertex.locked)
+					{
+						uvvertex.vagu = ((Vector2)this.savedUVs[i]).X;
+						uvvertex.vagv = ((Vector2)this.savedUVs[i]).Y;
+					}
+				}
+				this.FlipStateUpdateNeeded = true;
+				this.FullRender();
+				this.UpdateMeshUVMappings();
+			}
+
+			private ArrayList savedUVs;
+
+			/// <summary>
 			/// Pastes the stored source island onto groups of selected polygons. When mirroring and
 			/// the whole selection lies inside the source island, the paste is done within that
 			/// island; otherwise each selection group is first given its own UV map and then pasted

@@ -1072,6 +1072,234 @@ namespace LanlaNor.AnimationDesign
 					this.FullRender();
 				}
 			}
+
+			/// <summary>
+			/// Selects the selectable vertices of every island that winds the other way in UV (its
+			/// texture shows mirrored).
+			/// </summary>
+			protected override void FlippedIslandVertices()
+			{
+				System.Collections.ArrayList islands = new System.Collections.ArrayList();
+				foreach (UVUnwrapOp.UVIsland island in this.uvIslands)
+				{
+					island.UpdateFlipState();
+					if (island.flipped)
+					{
+						islands.Add(island);
+					}
+				}
+				this.SelectIslandVertices(islands, "Select flipped island vertices");
+			}
+
+			/// <summary>
+			/// Selects the vertices of the islands that lie exactly on another island (the same
+			/// UV bounds and counts, as Pack finds them).
+			/// </summary>
+			protected override void SelectStackedIslandVertices()
+			{
+				System.Collections.ArrayList islands = new System.Collections.ArrayList();
+				foreach (UVUnwrapOp.UVIsland island in this.uvIslands)
+				{
+					island.ComputeUVRect();
+				}
+				foreach (UVUnwrapOp.UVIsland island in this.uvIslands)
+				{
+					foreach (UVUnwrapOp.UVIsland other in this.uvIslands)
+					{
+						if (other != island && island.IsSameUV(other))
+						{
+							islands.Add(island);
+							break;
+						}
+					}
+				}
+				this.SelectIslandVertices(islands, "Select stacked island vertices");
+			}
+
+			/// <summary>
+			/// Selects the vertices of the islands whose faces cover some of another island's area
+			/// in UV; islands that only touch are left out.
+			/// </summary>
+			protected override void SelectOverlappingIslands()
+			{
+				System.Collections.ArrayList islands = new System.Collections.ArrayList();
+				foreach (UVUnwrapOp.UVIsland island in this.uvIslands)
+				{
+					island.ComputeUVRect();
+				}
+				foreach (UVUnwrapOp.UVIsland island in this.uvIslands)
+				{
+					foreach (UVUnwrapOp.UVIsland other in this.uvIslands)
+					{
+						if (other != island && island.uvRect.IntersectsWith(other.uvRect) && IslandsOverlap(island, other))
+						{
+							islands.Add(island);
+							break;
+						}
+					}
+				}
+				this.SelectIslandVertices(islands, "Select overlap island vertices");
+			}
+
+			static bool IslandsOverlap(UVUnwrapOp.UVIsland islandA, UVUnwrapOp.UVIsland islandB)
+			{
+				foreach (UVUnwrapOp.UVFace faceA in islandA.uvFaces)
+				{
+					foreach (UVUnwrapOp.UVFace faceB in islandB.uvFaces)
+					{
+						if (FacesOverlap(faceA, faceB) && FacesOverlap(faceB, faceA))
+						{
+							return true;
+						}
+					}
+				}
+				return false;
+			}
+
+			/// <summary>
+			/// False when one of faceA's edges separates the two triangles (faceB lies wholly on its
+			/// outer side, or on the edge itself).
+			/// </summary>
+			static bool FacesOverlap(UVUnwrapOp.UVFace faceA, UVUnwrapOp.UVFace faceB)
+			{
+				for (int i = 0; i < 3; i++)
+				{
+					UVUnwrapOp.UVVertex a = faceA.vertices[i];
+					UVUnwrapOp.UVVertex b = faceA.vertices[(i + 1) % 3];
+					UVUnwrapOp.UVVertex c = faceA.vertices[(i + 2) % 3];
+					Vector2 normal = new Vector2(a.vagv - b.vagv, b.vagu - a.vagu);
+					float side = normal.X * (c.vagu - a.vagu) + normal.Y * (c.vagv - a.vagv);
+					float tolerance = 1e-5f * normal.Length();
+					bool separated = true;
+					foreach (UVUnwrapOp.UVVertex v in faceB.vertices)
+					{
+						float d = normal.X * (v.vagu - a.vagu) + normal.Y * (v.vagv - a.vagv);
+						if ((side > 0 && d > tolerance) || (side < 0 && d < -tolerance))
+						{
+							separated = false;
+							break;
+						}
+					}
+					if (separated)
+					{
+						return false;
+					}
+				}
+				return true;
+			}
+
+			/// <summary>
+			/// Selects every selectable vertex on a seam or border of its island (an edge of it has
+			/// a face on one side only).
+			/// </summary>
+			protected override void SelectSeamVertices()
+			{
+				if (operation.modelDesigner.UIProcessBlocked)
+				{
+					return;
+				}
+				System.Collections.ArrayList seamVertexList = new System.Collections.ArrayList();
+				foreach (UVUnwrapOp.UVVertex uvVertex in this.uvVerticesInternal)
+				{
+					if (uvVertex.selectable && UVUnwrapOp.UVVertex.onUVSeam(uvVertex))
+					{
+						seamVertexList.Add(uvVertex);
+					}
+				}
+				this.ReplaceSelection(seamVertexList, "Select seam uv vertices");
+			}
+
+			void SelectIslandVertices(System.Collections.ArrayList islands, string description)
+			{
+				if (operation.modelDesigner.UIProcessBlocked)
+				{
+					return;
+				}
+				System.Collections.ArrayList islandVertexList = new System.Collections.ArrayList();
+				foreach (UVUnwrapOp.UVIsland island in islands)
+				{
+					foreach (UVUnwrapOp.UVVertex uvVertex in island.uvVertices)
+					{
+						if (uvVertex.selectable)
+						{
+							islandVertexList.Add(uvVertex);
+						}
+					}
+				}
+				this.ReplaceSelection(islandVertexList, description);
+			}
+
+			/// <summary>
+			/// Makes the vertices the selection under one undo key, as the other selection commands
+			/// do, and shows it in the 3D view.
+			/// </summary>
+			void ReplaceSelection(System.Collections.ArrayList vertices, string description)
+			{
+				if (this.HasContents && ((this.selectedUVVerticesInternal.Count > 0) || (vertices.Count > 0)))
+				{
+					operation.modelDesigner.undoRedoManager.CreateUVUnwrapSelectionKey(description);
+
+					this.ClearSelectionInternal();
+					this.AddSelectedItem(vertices);
+					foreach (UVUnwrapOp.UVVertex uvVertex in this.uvVerticesInternal)
+					{
+						uvVertex.vertex.component.ar_VertexRenderingInfos[uvVertex.vertex.vertexIndexInArray].uvmapingSelected = false;
+					}
+					foreach (UVUnwrapOp.UVVertex uvVertex in this.selectedUVVerticesInternal)
+					{
+						uvVertex.vertex.component.ar_VertexRenderingInfos[uvVertex.vertex.vertexIndexInArray].uvmapingSelected = true;
+					}
+
+					this.graphicWindow.UpdateAllViews();
+					this.FullRender();
+				}
+			}
+
+			/// <summary>
+			/// Weights the unselected points within the soft selection falloff (a UV distance) of
+			/// the nearest selected point, by the default soft selection curve; moves, rotations
+			/// and scales then carry them along by their weights.
+			/// </summary>
+			protected override void GenerateSoftSelection()
+			{
+				if (operation.modelDesigner.UIProcessBlocked)
+				{
+					return;
+				}
+				if (this.HasContents)
+				{
+					float falloff = (float)this.nudSoftSelectionFalloff.Value;
+					System.Collections.ArrayList softList = new System.Collections.ArrayList();
+					foreach (UVUnwrapOp.UVVertex uvVertex in this.uvVerticesInternal)
+					{
+						uvVertex.generalFlag = true;
+					}
+					foreach (UVUnwrapOp.UVVertex uvVertex in this.selectedUVVerticesInternal)
+					{
+						uvVertex.generalFlag = false;
+					}
+					foreach (UVUnwrapOp.UVVertex uvVertex in this.uvVerticesInternal)
+					{
+						if (uvVertex.generalFlag && uvVertex.selectable)
+						{
+							float minDistance = falloff;
+							foreach (UVUnwrapOp.UVVertex selected in this.selectedUVVerticesInternal)
+							{
+								minDistance = Math.Min(minDistance, new Vector2(uvVertex.vagu - selected.vagu, uvVertex.vagv - selected.vagv).Length());
+							}
+							if (minDistance < falloff)
+							{
+								uvVertex.selectionWeight = VertexSoftSelectionClerk.GetDefaultValue(minDistance / falloff);
+								softList.Add(uvVertex);
+							}
+						}
+					}
+					operation.modelDesigner.undoRedoManager.CreateUVUnwrapSelectionKey("Generate soft selection");
+					this.ClearSoftSelection();
+					this.SetSoftSelection(softList);
+					this.FullRender();
+				}
+			}
 		}
 	}
 }
