@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
 using SlimDX;
@@ -23,6 +22,18 @@ namespace LanlaNor.Tests
             DesignerFixture.Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
             d.md.MergeCharacterSelection(new ArrayList { d.md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
             return (Component)d.md.CharacterCurrent.components[0];
+        }
+
+        /// <summary>A new box whose UV seams are removed (Remove UV Seam From Selected on all its edges): one island.</summary>
+        Component NewBoxWithoutSeams()
+        {
+            Component box = NewBox();
+            ModelDesigner.ObjectMode mode = d.md.currentObjectMode;
+            d.md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            foreach (Edge e in box.ar_Edges) e.selected = true;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuRemoveUVSeamFromSelectedEdges").PerformClick();
+            d.md.SetObjectMode(mode);
+            return box;
         }
 
         /// <summary>The UV editor opened (Polygon > UV Map) on the box with all its faces selected.</summary>
@@ -59,21 +70,16 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
-        /// A box whose UV seams were removed (Remove UV Seam From Selected Edges on all its edges:
-        /// one island of 8 points), opened in the UV editor; Planar Map Individual's Apply gives it
-        /// six face islands (24 points) and leaves the editor as opening it does: Selection >
-        /// Inverse selects all 24 points and Unfold unfolds the six faces with no message.
+        /// A box without UV seams (one island of 8 points), opened in the UV editor; Planar Map
+        /// Individual's Apply gives it six face islands (24 points) and leaves the editor as opening
+        /// it does: Selection > Inverse selects all 24 points and Unfold unfolds the six faces with
+        /// no message.
         /// </summary>
         [Fact]
         public void AfterPlanarMapApplyPointsSelectAndUnfoldWorks()
         {
             ModelDesigner md = d.md;
-            Component box = NewBox();
-            ModelDesigner.ObjectMode mode = md.currentObjectMode;
-            md.SetObjectMode(ModelDesigner.ObjectMode.edge);
-            foreach (Edge e in box.ar_Edges) e.selected = true;
-            DesignerFixture.Field<MenuItem>(d.form, "mnuRemoveUVSeamFromSelectedEdges").PerformClick();
-            md.SetObjectMode(mode);
+            Component box = NewBoxWithoutSeams();
             UVUnwrapForm uv = Open(box);
             UVUnwrapCtrl ctrl = DesignerFixture.Field<PolygonModControl>(d.form, "polygonModControl").uvUnwrapCtrl;
             try
@@ -140,7 +146,8 @@ namespace LanlaNor.Tests
         /// Box faces laid out as 0.6 squares: faces 0 and 1 on the same spot, face 2 half over
         /// them, faces 3 to 5 apart, face 4 mirrored. The Selection menu's Select Stacked Island
         /// Vertices selects the points of faces 0 and 1, Select Overlap Island Vertices those of
-        /// faces 0 to 2, Select Flipped Island Vertices those of face 4.
+        /// faces 0 to 2, Select Flipped Island Vertices those of face 4; Generate soft selection
+        /// then weights the points within the falloff of those.
         /// </summary>
         [Fact]
         public void IslandSelectionCommandsSelectStackedOverlappingAndFlippedIslands()
@@ -193,12 +200,7 @@ namespace LanlaNor.Tests
         public void SelectSeamVerticesSelectsThePointsOnTheCut()
         {
             ModelDesigner md = d.md;
-            Component box = NewBox();
-            ModelDesigner.ObjectMode mode = md.currentObjectMode;
-            md.SetObjectMode(ModelDesigner.ObjectMode.edge);
-            foreach (Edge e in box.ar_Edges) e.selected = true;
-            DesignerFixture.Field<MenuItem>(d.form, "mnuRemoveUVSeamFromSelectedEdges").PerformClick();
-            md.SetObjectMode(mode);
+            Component box = NewBoxWithoutSeams();
             UVUnwrapForm uv = Open(box);
             UVUnwrapCtrl ctrl = DesignerFixture.Field<PolygonModControl>(d.form, "polygonModControl").uvUnwrapCtrl;
             try
