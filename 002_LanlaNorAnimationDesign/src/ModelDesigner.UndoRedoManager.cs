@@ -324,6 +324,7 @@ namespace LanlaNor.AnimationDesign
             public void Undo()
             {
                 this.UndoNoWait();
+                this.OnUndoRedo();
                 this.Refresh();
             }
 
@@ -342,6 +343,7 @@ namespace LanlaNor.AnimationDesign
                 if (this.position >= this.records.Count - 1) return;
                 this.position++;
                 this.Run((Record)this.records[this.position]);
+                this.OnUndoRedo();
                 this.Refresh();
             }
 
@@ -361,6 +363,12 @@ namespace LanlaNor.AnimationDesign
                 {
                     this.inAction = false;
                 }
+            }
+
+            /// <summary>The open tool takes up the objects the steps put back.</summary>
+            void OnUndoRedo()
+            {
+                if (this.modelDesigner.currentOperation != null) this.modelDesigner.currentOperation.OnUndoRedo();
             }
 
             void Refresh()
@@ -390,6 +398,7 @@ namespace LanlaNor.AnimationDesign
                     if (forUndo) this.UndoNoWait();
                     else if (this.position < this.records.Count - 1) this.Run((Record)this.records[++this.position]);
                 }
+                this.OnUndoRedo();
                 this.Refresh();
             }
 

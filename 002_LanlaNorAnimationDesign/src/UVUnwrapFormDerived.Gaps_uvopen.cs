@@ -39,6 +39,20 @@ namespace LanlaNor.AnimationDesign
                 this.SetComponent(component);
             }
 
+            /// <summary>
+            /// When the mesh worked on is no longer the current object's (an undo or redo put the
+            /// record's copy in its place), shows the current object's meshes, the one at the same
+            /// place worked on.
+            /// </summary>
+            public void FollowUndoRedo()
+            {
+                CharacterHolder character = this.operation.modelDesigner.characterCurrent;
+                if (this.ComponentCurrent != null && this.ComponentCurrent.characterHolder == character) return;
+                int index = this.components != null ? this.components.IndexOf(this.ComponentCurrent) : -1;
+                this.SetMeshObject(character);
+                if (index > 0 && index < this.components.Count) this.SetComponent((Component)this.components[index]);
+            }
+
             /// <summary>Shifts the unlocked selected UVs by (u, v) under a UV move key, as Flip does.</summary>
             protected override void IncreamentMoveUV(float u, float v)
             {

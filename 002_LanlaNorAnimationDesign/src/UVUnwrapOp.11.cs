@@ -301,6 +301,38 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
+            /// <summary>
+            /// The UV edit's undo key, over the UVs of every point of the shown meshes or of the
+            /// selected and soft selected ones.
+            /// </summary>
+            public override void CreateTemperaryUVMoveKey(string strKey, bool allVertices)
+            {
+                ArrayList vertices = new ArrayList();
+                foreach (UVVertex vert in allVertices ? uvVerticesInternal : selectedUVVerticesInternal) vertices.Add(vert.vertex);
+                if (!allVertices) foreach (UVVertex vert in softSelectedUVVertices) vertices.Add(vert.vertex);
+                operation.modelDesigner.undoRedoManager.CreateTemperaryVertexUVMoveKey(strKey, ComponentCurrent, vertices);
+            }
+
+            public override void ConfirmUVMoveKey()
+            {
+                operation.modelDesigner.undoRedoManager.ConfirmTemperaryKey();
+            }
+
+            protected override void ConfirmUVSelectMoveKey(string strKey)
+            {
+                operation.modelDesigner.undoRedoManager.ConfirmTemperaryKey(strKey);
+            }
+
+            protected override void UnconfirmUVMoveKey()
+            {
+                operation.modelDesigner.undoRedoManager.UnconfirmTemperaryKey();
+            }
+
+            protected override void CreateTemporaryVertexSelectionKey()
+            {
+                operation.modelDesigner.undoRedoManager.CreateTemperaryVertexSelectionKey();
+            }
+
             protected override void FireUpRadialMenu()
             {
                 operation.FireUpRadialMenu();

@@ -28,5 +28,20 @@ namespace LanlaNor.AnimationDesign
             }
             base.Exit();
         }
+
+        /// <summary>
+        /// An undo or redo puts the objects its record holds into the scene: the UV window takes
+        /// up the current object's meshes again and is redrawn.
+        /// </summary>
+        public override void OnUndoRedo()
+        {
+            base.OnUndoRedo();
+            if (this.uvUnwrapForm != null)
+            {
+                this.uvUnwrapForm.FollowUndoRedo();
+                this.uvUnwrapForm.OnUndoRedo();
+                this.uvUnwrapForm.FullRender();
+            }
+        }
     }
 }
