@@ -51,6 +51,7 @@ namespace LanlaNor.AnimationDesign
                 int index = this.components != null ? this.components.IndexOf(this.ComponentCurrent) : -1;
                 this.SetMeshObject(character);
                 if (index > 0 && index < this.components.Count) this.SetComponent((Component)this.components[index]);
+                this.UpdateVertexSelectionNumberMessage();
             }
 
             /// <summary>Shifts the unlocked selected UVs by (u, v) under a UV move key, as Flip does.</summary>
