@@ -135,7 +135,7 @@ namespace LanlaNor.AnimationDesign
 
         // Mouse state
         internal int mouseX;
-        private int mouseY;
+        internal int mouseY;
         internal int mouseDownX;
         private int mouseDownY;
         private ReferencePoint refLastCursorPt;
@@ -171,7 +171,8 @@ namespace LanlaNor.AnimationDesign
         internal int textureMargin = 16;
         internal float targetTexelDensity = 12;
         private bool showTexture = true;
-        private bool showUdimGrid;
+        // The tile hot spots (island drag, pack into a tile) work while the tile grid is shown.
+        private bool showUdimGrid { get { return mnuShowTileGrid.Checked; } }
         private SlimDX.Direct3D9.Texture selectedTexture;
         private System.Drawing.Bitmap srcBitmap;
         private ArrayList txBitmapSizes;

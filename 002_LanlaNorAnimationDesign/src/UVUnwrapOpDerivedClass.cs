@@ -676,6 +676,42 @@ namespace LanlaNor.AnimationDesign
                 public Hashtable tb_uvVert_uv = new Hashtable();
             }
 
+            /// <summary>
+            /// A middle button drag from a tile's hot spot takes the selected islands, or with none
+            /// selected the islands in the tile as the tile's Pack does, under one UV move key; they
+            /// move from the press point.
+            /// </summary>
+            protected override void CreateIslandDrag(System.Windows.Forms.MouseEventArgs e)
+            {
+                ArrayList islands = GetSelectedIslands();
+                if (islands == null || islands.Count == 0)
+                    islands = GetIslandsInTile();
+                if (islands.Count == 0)
+                    return;
+
+                IslandDragMoveInfo info = new IslandDragMoveInfo();
+                info.e = new System.Drawing.Point(mouseX, mouseY);
+                foreach (UVIsland island in islands)
+                {
+                    foreach (UVVertex uvVert in island.uvVertices)
+                        info.tb_uvVert_uv[uvVert] = new Vector2(uvVert.vagu, uvVert.vagv);
+                }
+                CreateTemperaryUVMoveKey("Move uv island", true);
+                islandDragMoveInfo = info;
+                DragMoveIslands(e);
+            }
+
+            /// <summary>
+            /// The release ends the island drag: the mesh takes the moved UVs and the move is one
+            /// undo step.
+            /// </summary>
+            protected override void FinishIslandDrage()
+            {
+                UpdateMeshUVMappings();
+                ConfirmUVMoveKey();
+                islandDragMoveInfo = null;
+            }
+
             protected override void DragMoveIslands(System.Windows.Forms.MouseEventArgs e)
             {
                 if (null == islandDragMoveInfo)

@@ -133,5 +133,33 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// With View > Show Tile Grid on, a middle button drag from the hot spot at a tile's border
+        /// moves the selected islands with the pointer, as one undo step.
+        /// </summary>
+        [Fact]
+        public void MiddleDragFromATileHotSpotMovesTheSelectedIslands()
+        {
+            UVUnwrapForm uv = OpenBox();
+            try
+            {
+                string start = UVs();
+                Item(uv, "View", "Show Tile Grid").PerformClick();
+                Item(uv, "Selection", "Inverse uv vertex selection").PerformClick();
+                Component box = (Component)d.md.CharacterCurrent.components[0];
+                Vector2 t = BaseVertex.GetUVValue(box.ar_Vertexs[0], 0);
+                Point p = At(uv, 1, 0.5f);
+                p.X -= 5;
+                Drag(uv, MouseButtons.Middle, p, new Point(p.X + 100, p.Y));
+                Assert.Equal(t.X + 100f / Field<Size>(uv, "textureSize").Width, BaseVertex.GetUVValue(box.ar_Vertexs[0], 0).X, 3);
+                Assert.Equal(t.Y, BaseVertex.GetUVValue(box.ar_Vertexs[0], 0).Y, 3);
+                Item(uv, "Edit", "Undo  Ctr+Z").PerformClick();
+                Assert.Equal(start, UVs());
+            }
+            finally
+            {
+                d.md.CurrentOperation = null;
+            }
+        }
     }
 }
