@@ -167,9 +167,11 @@ namespace LanlaNor.AnimationDesign
         internal SlimDX.Direct2D.SolidColorBrush testBrush;
 
         // Settings mirrored into viewOption
-        internal int textureResolution = 1024;
-        internal int textureMargin = 16;
-        internal float targetTexelDensity = 12;
+        // The texel density panel's Resolution, Padding and Target Texel Density; a box holding no
+        // number gives the panel's first value.
+        internal int textureResolution { get { int value; return int.TryParse(txtRes.Text, out value) ? value : 1024; } }
+        internal int textureMargin { get { int value; return int.TryParse(txtMargin.Text, out value) ? value : 16; } }
+        internal float targetTexelDensity { get { float value; return float.TryParse(txtTargetTD.Text, out value) ? value : 12; } }
         private bool showTexture = true;
         // The tile hot spots (island drag, pack into a tile) work while the tile grid is shown.
         private bool showUdimGrid { get { return mnuShowTileGrid.Checked; } }

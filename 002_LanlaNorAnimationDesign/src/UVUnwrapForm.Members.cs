@@ -25,6 +25,10 @@ namespace LanlaNor.AnimationDesign
             keyboardControler = new KeyboardControler(this, null, null, null, null);
             ReplaceButtons();
             ReplaceMenus();
+            // The densities shown follow the resolution typed; a new falloff weights the soft
+            // selection again.
+            txtRes.TextChanged += delegate { FullRender(); };
+            nudSoftSelectionFalloff.ValueChanged += delegate { OnSoftSelectionFalloffChanged(); };
         }
 
         // Set when the tool is left (e.g. after a render failure); mouse handling stops from then on.

@@ -161,5 +161,48 @@ namespace LanlaNor.Tests
                 d.md.CurrentOperation = null;
             }
         }
+
+        /// <summary>The lowest and highest island texel density the panel shows.</summary>
+        static float[] Densities(UVUnwrapForm uv)
+        {
+            Application.DoEvents();
+            string[] words = Field<Label>(uv, "lblTDRange").Text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            return new[] { float.Parse(words[2]), float.Parse(words[4]) };
+        }
+
+        /// <summary>
+        /// The texel density panel's boxes act: Resolution 2048 doubles the densities shown, Target
+        /// Texel Density 24 and Apply scale the selected islands to 24, and Pack lays the islands
+        /// out otherwise with Padding 200 than with Padding 16.
+        /// </summary>
+        [Fact]
+        public void TexelDensityPanelResolutionTargetAndPaddingAct()
+        {
+            UVUnwrapForm uv = OpenBox();
+            try
+            {
+                Item(uv, "Selection", "Inverse uv vertex selection").PerformClick();
+                float at1024 = Densities(uv)[0];
+                Field<TextBox>(uv, "txtRes").Text = "2048";
+                Assert.InRange(Densities(uv)[0], 2 * at1024 - 0.02f, 2 * at1024 + 0.02f);
+
+                Field<TextBox>(uv, "txtTargetTD").Text = "24";
+                Field<Button>(uv, "btnApplyTargetTD").PerformClick();
+                Assert.Equal(new[] { 24f, 24f }, Densities(uv));
+
+                Field<TextBox>(uv, "txtMargin").Text = "16";
+                Field<Button>(uv, "btnPack").PerformClick();
+                string padded16 = UVs();
+                Item(uv, "Edit", "Undo  Ctr+Z").PerformClick();
+                Item(uv, "Selection", "Inverse uv vertex selection").PerformClick();
+                Field<TextBox>(uv, "txtMargin").Text = "200";
+                Field<Button>(uv, "btnPack").PerformClick();
+                Assert.NotEqual(padded16, UVs());
+            }
+            finally
+            {
+                d.md.CurrentOperation = null;
+            }
+        }
     }
 }
