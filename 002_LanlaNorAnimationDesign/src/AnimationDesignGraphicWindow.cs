@@ -574,8 +574,14 @@ namespace LanlaNor.AnimationDesign
 
             ((Form)mainForm).Activated+=new System.EventHandler(mainForm_Activated);
 
-            // Static event. It holds a reference to this window until it is unhooked.
+            // Static event. It holds a reference to this window until it is unhooked, which the
+            // closed form does; it also stops the help timer, which would tick on after it.
             Microsoft.Win32.SystemEvents.PowerModeChanged += OnPowerModeChanged;
+            ((Form)mainForm).FormClosed += delegate
+            {
+                Microsoft.Win32.SystemEvents.PowerModeChanged -= OnPowerModeChanged;
+                helpTimer.Dispose();
+            };
         }
 
 

@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
 using Xunit;
@@ -28,6 +31,7 @@ namespace LanlaNor.Tests
             {
                 foreach (string file in Directory.GetFiles(Path.GetDirectoryName(settings)).Where(f => f.StartsWith(settings))) File.Delete(file);
             }
+            Snapshot before = new Snapshot();
             AnimationDesignForm designForm = new AnimationDesignForm(false, new Form(), 800, 600, FormWindowState.Normal);
             designForm.startupFileName = startupFileName;
             Assert.True(designForm.CreateGraphicsInvironment());
@@ -36,6 +40,7 @@ namespace LanlaNor.Tests
             designForm.renderReady = true;
             designForm.Render();
             designForm.DoUserInitialSettings();
+            started[designForm] = before;
             return designForm;
         }
 
@@ -43,6 +48,65 @@ namespace LanlaNor.Tests
         public static void Close(AnimationDesignForm designForm)
         {
             using (new Modal(DialogResult.OK)) designForm.Close();
+            Snapshot before;
+            if (started.TryGetValue(designForm, out before)) before.Forget();
+            started.Remove(designForm);
+        }
+
+        static readonly Dictionary<AnimationDesignForm, Snapshot> started = new Dictionary<AnimationDesignForm, Snapshot>();
+    }
+
+    /// <summary>
+    /// What the program keeps for its whole life, taken before a designer starts: once the designer
+    /// has closed, Forget disposes the menus, dock panels and tool tip windows it left with no
+    /// parent (Mono disposes no menu item's drop-down with its strip, nor does .NET a context menu
+    /// with the control that shows it), and takes out of the program's registries of controls what
+    /// the designer put there, so a run holds one designer at a time.
+    /// </summary>
+    public sealed class Snapshot
+    {
+        const BindingFlags Any = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        readonly HashSet<Control> windows = Windows();
+        readonly ArrayList[] registries = { GraphicForm.UIScaleForms, CheckBoxTwin.cbxTwins, NumericalTextBox.NumericalTextBoxCotrols,
+            NumericalComboBox.NumericalComboBoxCotrols, NudResetter.nudResetters, NudTwin.nudTwins, AnimationDesignForm.tabControlCyclerContainer, AbstractGraphicWindow.ToolTipControls };
+        readonly int[] counts;
+        readonly HashSet<object> twinKeys = new HashSet<object>(CheckBoxTwin.tb_cbxSrc_cbxTwin.Keys.Cast<object>());
+
+        // the controls the program keeps in static fields live on into the next designer
+        static readonly FieldInfo[] statics = typeof(AnimationDesignForm).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(Any | BindingFlags.DeclaredOnly)).Where(f => f.IsStatic && typeof(Control).IsAssignableFrom(f.FieldType)).ToArray();
+
+        public Snapshot() { counts = registries.Select(r => r.Count).ToArray(); }
+
+        // the outermost controls of every window now (Mono keeps the windows by handle)
+        static HashSet<Control> Windows()
+        {
+            Type hwnd = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd");
+            IDictionary all = (IDictionary)hwnd.GetField("windows", Any).GetValue(null);
+            HashSet<Control> tops = new HashSet<Control>();
+            lock (all)
+            {
+                foreach (Control control in all.Values.Cast<object>().Select(w => Control.FromHandle((IntPtr)hwnd.GetProperty("Handle").GetValue(w))).Where(c => c != null))
+                {
+                    Control top = control;
+                    while (top.Parent != null) top = top.Parent;
+                    tops.Add(top);
+                }
+            }
+            return tops;
+        }
+
+        public void Forget()
+        {
+            HashSet<object> kept = new HashSet<object>(statics.Select(f => f.GetValue(null)).Where(v => v != null));
+            foreach (Control control in Windows().Where(c => (c is ToolStripDropDown || c is DevExpress.XtraBars.Docking.DockPanel || c.GetType().DeclaringType == typeof(ToolTip)) && !windows.Contains(c) && !kept.Contains(c) && !c.IsDisposed)) control.Dispose();
+            for (int i = 0; i < registries.Length; i++) registries[i].RemoveRange(counts[i], registries[i].Count - counts[i]);
+            foreach (object key in CheckBoxTwin.tb_cbxSrc_cbxTwin.Keys.Cast<object>().Where(k => !twinKeys.Contains(k)).ToList()) CheckBoxTwin.tb_cbxSrc_cbxTwin.Remove(key);
+            // the editors' shared tool tip (DevExpress stand-in) lets go of the disposed controls
+            ToolTip tip = (ToolTip)typeof(DevExpress.Utils.SuperToolTip).GetField("Shared", Any).GetValue(null);
+            ArrayList tipped = (ArrayList)typeof(ToolTip).GetField("controls", Any).GetValue(tip);
+            Hashtable tips = (Hashtable)typeof(ToolTip).GetField("tooltip_strings", Any).GetValue(tip);
+            foreach (Control control in tipped.Cast<Control>().Where(c => c.IsDisposed).ToList()) { tipped.Remove(control); tips.Remove(control); }
         }
     }
 
