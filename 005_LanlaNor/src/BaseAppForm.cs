@@ -83,6 +83,11 @@ namespace LanlaNor {
 
             savedMenu = Menu;
 
+            // The form's window comes before the render views' windows that the devices take, so
+            // theirs are made inside it (a view window made first stays outside when it is hidden
+            // while the form is first shown).
+            CreateHandle();
+
             // Only starts the timer when a graphic window exists and its device setup succeeds;
             // with no graphic window this returns false without touching the timer.
             if (graphicWindow != null && graphicWindow.CreateGraphicsInvironment()) {
