@@ -816,10 +816,14 @@ namespace LanlaNor.AnimationDesign
             CreateObjectAndCloseTool(true, objectName);
         }
 
-        /// <summary>Creates one object from the panel values without closing the tool.</summary>
+        /// <summary>
+        /// Creates one object from the panel values without closing the tool (a composite tool's
+        /// step). The object is finished, so the panel values put back afterwards do not rebuild it.
+        /// </summary>
         protected void CreateObject_Params()
         {
             CreateObjectAndCloseTool(false, objectName);
+            createdCharacter = null;
         }
 
         /// <summary>Creates the object at the end of a drag, in the drag frame.</summary>

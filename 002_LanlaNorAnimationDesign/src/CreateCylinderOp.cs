@@ -165,6 +165,8 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		public void Create(float Radius1, float Radius2, float Length, int SliceSegs, int StackSegs, int CapSegs, bool QuadCap)
 		{
+			CharacterHolder createdCharacterBefore = createdCharacter;
+			createdCharacter = null;
 			bool createInOrigin_saved = createInOrigin;
 			bool createInSelectedObjectsWorldBoundingBox_saved = createInSelectedObjectsWorldBoundingBox;
 			bool createInSelectedObjectsBoundingBox_saved = createInSelectedObjectsBoundingBox;
@@ -204,6 +206,7 @@ namespace LanlaNor.AnimationDesign
 			createInSelectedObjectsWorldBoundingBox = createInSelectedObjectsWorldBoundingBox_saved;
 			createInSelectedObjectsBoundingBox = createInSelectedObjectsBoundingBox_saved;
 			createInSelectedSubobjctsBoundingBox = createInSelectedSubobjctsBoundingBox_saved;
+			createdCharacter = createdCharacterBefore;
 		}
 
 		public override void CreateCompositeToolFromSettings()

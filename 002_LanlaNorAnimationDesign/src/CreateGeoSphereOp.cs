@@ -553,6 +553,8 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		public void Create(float radius,int level,bool icosa,bool octa,bool tetra)
 		{
+			CharacterHolder createdCharacterBefore=this.createdCharacter;
+			this.createdCharacter=null;
 			bool valCreateInOriginBefore=createInOrigin;
 			bool valCreateInSelectedObjectsWorldBoundingBoxBefore=createInSelectedObjectsWorldBoundingBox;
 			bool valCreateInSelectedObjectsBoundingBoxBefore=createInSelectedObjectsBoundingBox;
@@ -587,6 +589,7 @@ namespace LanlaNor.AnimationDesign
 			createInSelectedObjectsWorldBoundingBox=valCreateInSelectedObjectsWorldBoundingBoxBefore;
 			createInSelectedObjectsBoundingBox=valCreateInSelectedObjectsBoundingBoxBefore;
 			createInSelectedSubobjctsBoundingBox=valCreateInSelectedSubobjctsBoundingBoxBefore;
+			this.createdCharacter=createdCharacterBefore;
 		}
 
 		public override void CreateCompositeToolFromSettings()

@@ -147,6 +147,8 @@ namespace LanlaNor.AnimationDesign
 
 		public void Create(float Radius1, float Radius2, int Sides)
 		{
+			CharacterHolder createdCharacterBefore = this.createdCharacter;
+			this.createdCharacter = null;
 			// Create is a scripted path. It forces creation at the origin and puts the given radii
 			// and side count in the UI. After building, it restores the previous UI values and
 			// placement flags, so the panel looks unchanged.
@@ -172,6 +174,7 @@ namespace LanlaNor.AnimationDesign
 			this.createInSelectedObjectsWorldBoundingBox = flag2;
 			this.createInSelectedObjectsBoundingBox = flag3;
 			this.createInSelectedSubobjctsBoundingBox = flag4;
+			this.createdCharacter = createdCharacterBefore;
 		}
 
 		public override void CreateCompositeToolFromSettings()

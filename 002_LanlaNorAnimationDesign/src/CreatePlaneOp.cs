@@ -167,6 +167,8 @@ namespace LanlaNor.AnimationDesign
         /// <param name="lengthSegs"></param>
         public void Create(float width, float length, int widthSegs, int lengthSegs)
         {
+            CharacterHolder createdCharacterBefore = createdCharacter;
+            createdCharacter = null;
             // These two values are read but not restored below.
             bool isSquare = IsSquareType;
             bool isLinked = IsSegmentsLinked;
@@ -198,6 +200,7 @@ namespace LanlaNor.AnimationDesign
             this.createInSelectedObjectsWorldBoundingBox = createInSelectedObjectsWorldBoundingBoxBeforeCall;
             this.createInSelectedObjectsBoundingBox = createInSelectedObjectsBoundingBoxBeforeCall;
             this.createInSelectedSubobjctsBoundingBox = createInSelectedSubobjctsBoundingBoxBeforeCall;
+            createdCharacter = createdCharacterBefore;
         }
         /// <summary>
         /// called to generate a composite tool recording for the current creation settings

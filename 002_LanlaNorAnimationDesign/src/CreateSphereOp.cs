@@ -76,6 +76,8 @@ namespace LanlaNor.AnimationDesign
 
         public void Create(float radius, int slices, int stacks, bool QuadCap)
         {
+            CharacterHolder createdCharacterBefore = this.createdCharacter;
+            this.createdCharacter = null;
             // Creation from parameters is forced at the origin. The UI values and placement flags
             // are changed only for this call and then restored.
             Boolean origInOrigin = this.createInOrigin;
@@ -107,6 +109,7 @@ namespace LanlaNor.AnimationDesign
             this.createInSelectedObjectsWorldBoundingBox = origInSelectedObjectsWorldBoundingBox;
             this.createInSelectedObjectsBoundingBox = origInSelectedObjectsBoundingBox;
             this.createInSelectedSubobjctsBoundingBox = origInSelectedSubobjctsBoundingBox;
+            this.createdCharacter = createdCharacterBefore;
         }
 
         public override void CreateCompositeToolFromSettings()

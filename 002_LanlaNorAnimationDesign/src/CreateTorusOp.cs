@@ -93,6 +93,8 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public void Create(float Radius1, float Radius2, int Slides, int Rings)
         {
+            CharacterHolder createdCharacterBefore = this.createdCharacter;
+            this.createdCharacter = null;
             bool createInOrigin = this.createInOrigin;
             bool createInSelectedObjectsWorldBoundingBox = this.createInSelectedObjectsWorldBoundingBox;
             bool createInSelectedObjectsBoundingBox = this.createInSelectedObjectsBoundingBox;
@@ -121,6 +123,7 @@ namespace LanlaNor.AnimationDesign
             this.createInSelectedObjectsWorldBoundingBox = createInSelectedObjectsWorldBoundingBox;
             this.createInSelectedObjectsBoundingBox = createInSelectedObjectsBoundingBox;
             this.createInSelectedSubobjctsBoundingBox = createInSelectedSubobjctsBoundingBox;
+            this.createdCharacter = createdCharacterBefore;
         }
 
         public override void CreateCompositeToolFromSettings()

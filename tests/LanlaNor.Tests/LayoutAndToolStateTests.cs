@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
+using SlimDX;
 using Xunit;
 
 namespace LanlaNor.Tests
@@ -37,6 +38,53 @@ namespace LanlaNor.Tests
                         Assert.Equal(form.PointToScreen(view.Location), view.PointToScreen(Point.Empty));
                     }
                 }
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        /// <summary>
+        /// With the Cylinder tool open and a cylinder dragged at 9 slices, a composite tool saved at 5 slices (run from
+        /// Customize Composite Tools) makes its own 5-slice cylinder and leaves the dragged one and the panel at 9.
+        /// </summary>
+        [Fact]
+        public void ACompositeToolRunBesideTheOpenCylinderToolMakesItsOwnCylinder()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                NudCtrlPair slices = DesignerFixture.Field<BodyModControl>(form, "bodyModControl").cylinderParamControl.nudCtrlPairSlice;
+                Menu(form, "mnuOpenCylinderTool");
+                slices.SetValue(5);
+                Menu(form, "mnuCreateCompositeToolFromCurrentVisualToolSettings");
+                ShortCutOperation composite = (ShortCutOperation)md.shortCutToolManager.compositeOps[0];
+                slices.SetValue(9);
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Control view = form.graphicWindow.selectedPresentTarget.renderTarget;
+                Vector2 p = form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 10 * k, p.Y);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, p.X + 40, p.Y - 10 * k);
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X + 40, p.Y - 40);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y - 40);
+                Component dragged = (Component)((CharacterHolder)Assert.Single(md.AllCharacters.Cast<CharacterHolder>())).components[0];
+                int draggedVertices = dragged.totalNumVertexs;
+
+                Menu(form, "mnuCustomizeCompositeTool2");
+                OperationCustomizeFormDerived customize = md.graphicWindow.customizeFormManager.operationCustomizeForm;
+                customize.SelectTool(OperationCustomizeFormDerived.combinedToolGroupName, composite.GetToolIDName());
+                DesignerFixture.Field<ToolStripMenuItem>(customize, "executeToolStripMenuItem").PerformClick();
+                customize.Close();
+
+                Assert.Equal(2, md.AllCharacters.Count);
+                Assert.Equal(draggedVertices, ((Component)((CharacterHolder)md.AllCharacters[0]).components[0]).totalNumVertexs);
+                // five vertices a slice
+                Assert.Equal(draggedVertices - 4 * 5, ((Component)((CharacterHolder)md.AllCharacters[1]).components[0]).totalNumVertexs);
+                Assert.Equal(9, (int)slices.GetValue());
             }
             finally
             {
