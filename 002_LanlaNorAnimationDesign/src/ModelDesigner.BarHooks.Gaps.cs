@@ -37,6 +37,13 @@ namespace LanlaNor.AnimationDesign
             ModellingControlBottomBar bar = f.modellingControlBottomBar;
             // The box has already changed its check when the click comes; the menu follows it.
             bar.oncbxSelectionMode_Click = delegate { SetSelectionMode(bar.cbxSelectionMode.Checked); };
+            // Sele's check, from the bar, the menu or a command, puts the selection mode on or off;
+            // Mo, Rot, Sca or Uni checked puts it off.
+            bar.cbxSelectionMode.CheckedChanged += delegate { SwitchSelectionModeManager(bar.cbxSelectionMode.Checked); };
+            foreach (CheckBox manipulator in new CheckBox[] { bar.cbxMove, bar.cbxRotate, bar.cbxScale, bar.cbxUM })
+            {
+                manipulator.CheckedChanged += delegate(object sender, EventArgs e) { if (((CheckBox)sender).Checked) TurnOffSelectionMode(); };
+            }
             bar.isBGImageOpActive = delegate { return this.currentOperation == this.setBackgroundImageOp; };
             bar.saveTransformToList = delegate { f.mnuSaveTransformToList.PerformClick(); };
             bar.loadTransformList = delegate { f.mnuLoadTransformList.PerformClick(); };

@@ -23,6 +23,12 @@ namespace LanlaNor.AnimationDesign
                     return isOn;
                 }
 
+                public void TurnOn()
+                {
+                    isOn = true;
+                    turningOn = false;
+                }
+
                 public void TurnOff()
                 {
                     isOn = false;

@@ -174,6 +174,30 @@ namespace LanlaNor.AnimationDesign
             mainForm.mnuSelectionMode.Checked = on;
         }
 
+        /// <summary>
+        /// Follows Sele's check (Select Tool in the menu). On, the transform tool open exits
+        /// (turningOn tells it why) and the manipulators go off, so clicks and drags select; a
+        /// manipulator checked again puts the mode off.
+        /// </summary>
+        private void SwitchSelectionModeManager(bool on)
+        {
+            TransformManager.SelectionModeManager manager = transformManager.selectionModeManager;
+            if (!on)
+            {
+                manager.TurnOff();
+                return;
+            }
+            manager.turningOn = true;
+            if (currentOperation == transformRotateOp || currentOperation == transformMoveOp)
+            {
+                CloseCurrentOperation();
+            }
+            ModellingControlBottomBar bar = mainForm.modellingControlBottomBar;
+            bar.cbxMove.Checked = bar.cbxRotate.Checked = bar.cbxScale.Checked = bar.cbxUM.Checked = false;
+            mainForm.mnuMoveManipulator.Checked = mainForm.mnuRotateManipulator.Checked = mainForm.mnuScaleManipulator.Checked = mainForm.mnuUniversalManipulator.Checked = false;
+            manager.TurnOn();
+        }
+
         #endregion
 
         #region saved selections

@@ -91,5 +91,62 @@ namespace LanlaNor.Tests
                 Designer.Close(form);
             }
         }
+
+        static void Click(Control c)
+        {
+            typeof(Control).GetMethod("OnClick", Any).Invoke(c, new object[] { EventArgs.Empty });
+        }
+
+        static void Drag(Control view, Vector2 from, Vector2 to)
+        {
+            ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, from.X, from.Y);
+            ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, from.X, from.Y);
+            for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, from.X + (to.X - from.X) * k / 4, from.Y + (to.Y - from.Y) * k / 4);
+            ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, to.X, to.Y);
+        }
+
+        /// <summary>
+        /// The bottom bar's Sele puts selection mode on and the manipulator buttons off, so a drag from the move
+        /// manipulator's X axis selects and leaves the box; Mo puts selection mode off and the same drag moves the box.
+        /// </summary>
+        [Fact]
+        public void SeleLetsADragOnTheManipulatorSelectAndMoEndsIt()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                ModellingControlBottomBar bar = DesignerFixture.Field<ModellingControlBottomBar>(form, "modellingControlBottomBar");
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Menu(form, "mnuCreateBox");
+                CharacterHolder box = md.CharacterCurrent;
+                box.Selected = true;
+                form.Render();
+                AbstractGraphicWindow.PresentTarget target = form.graphicWindow.selectedPresentTarget;
+                MotionGismo gismo = md.transformManager.motionGismo;
+                Vector2 p = (target.cursorClerk.GetScreenPtFromWorldSpacePt(gismo.GetAxisEndPoint(0, false)) + target.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero)) * 0.5f;
+                Func<float> x = () => box.CharacterObject.BaseMatrix.M41;
+
+                Click(bar.cbxSelectionMode);
+                Assert.True(md.transformManager.selectionModeManager.IsOn());
+                Assert.False(bar.cbxMove.Checked);
+                Drag(target.renderTarget, p, p + new Vector2(40, 0));
+                Assert.Equal(0f, x());
+                Assert.False(box.Selected);   // the marquee, holding no object, took the selection
+
+                box.Selected = true;
+                form.Render();
+
+                Click(bar.cbxMove);
+                Assert.False(md.transformManager.selectionModeManager.IsOn());
+                Assert.False(bar.cbxSelectionMode.Checked);
+                Drag(target.renderTarget, p, p + new Vector2(40, 0));
+                Assert.True(x() > 1f);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
     }
 }
