@@ -49,6 +49,9 @@ namespace LanlaNor.AnimationDesign
                 CharacterHolder characterCurrent;
                 /// <summary>For a texture paint: what the paint replaced, swapped back on apply.</summary>
                 TexturePaintRecord texturePaintRecord;
+                /// <summary>For a group pivot change: the group node and the pivot it had, swapped back on apply.</summary>
+                public SceneExplorerControlDerived.ObjectGroupTreeNode groupPivotNode;
+                public SlimDX.Matrix groupPivotMatrix;
 
                 public Record(ModelDesigner modelDesigner, string description, TexturePaintRecord texturePaintRecord)
                 {
@@ -134,6 +137,13 @@ namespace LanlaNor.AnimationDesign
                     {
                         this.ApplyTexturePaint();
                         return;
+                    }
+
+                    if (this.groupPivotNode != null)
+                    {
+                        SlimDX.Matrix pivot = this.groupPivotNode.matrix;
+                        this.groupPivotNode.matrix = this.groupPivotMatrix;
+                        this.groupPivotMatrix = pivot;
                     }
 
                     ArrayList[] scene = this.SceneLists;
@@ -605,7 +615,14 @@ namespace LanlaNor.AnimationDesign
             public Record CreateTemperaryCharacterManipulationKey(string description, object characters) { return this.CreateTemperary(description, null, characters); }
             public Record CreateTemperaryCharacterManipulationKey(string description, object pathCharacter, object characters, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, pathCharacter, characters); }
             public Record CreateTemperaryCharacterManipulationAndAddCharactersKey(string description, object characters, object charactersNew) { return this.CreateTemperary(description, null, characters); }
-            public Record CreateTemperaryGroupPivotManipulationKey(object characters) { return this.CreateTemperary("Manipulate group pivot", null, characters); }
+            /// <summary>Also keeps the group node picked in the Scene Explorer and its pivot, which undo and redo put back.</summary>
+            public Record CreateTemperaryGroupPivotManipulationKey(object characters)
+            {
+                Record r = this.CreateTemperary("Manipulate group pivot", null, characters);
+                r.groupPivotNode = this.modelDesigner.sceneExplorerControl.SelectedGroupNode;
+                if (r.groupPivotNode != null) r.groupPivotMatrix = r.groupPivotNode.matrix;
+                return r;
+            }
             public Record CreateTemperaryManipulatorTransformKey(string description) { return this.CreateTemperary(description, null); }
             public Record CreateTemproraryWorkplaneKey(string description) { return this.CreateTemperary(description, null); }
 

@@ -148,5 +148,46 @@ namespace LanlaNor.Tests
                 Designer.Close(form);
             }
         }
+
+        /// <summary>Edit > Undo after Group Pivot's Align to Bounding Box Center puts the group pivot back; Edit > Redo moves it there again.</summary>
+        [Fact]
+        public void UndoAndRedoPutTheGroupPivotBackAndAgainAfterItsAlign()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                BodyModControl panel = DesignerFixture.Field<BodyModControl>(form, "bodyModControl");
+                TreeView groups = DesignerFixture.Field<TreeView>(md.sceneExplorerControl, "treeViewGroups");
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Menu(form, "mnuCreateBox");
+                CharacterHolder box = md.CharacterCurrent;
+                Component c = (Component)box.components[0];
+                foreach (BaseVertex v in c.ar_Vertexs) c.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += new Vector3(200, 100, 0);
+                md.MergeCharacterSelection(new System.Collections.ArrayList { box }, ModelDesigner.SelectionOperator.replace);
+                // a new group of the Object Groups tree (its menu on empty space), clicked there
+                ModelingCommandTests.Mouse(groups, "OnMouseDown", MouseButtons.Right, 2, groups.ClientSize.Height - 2);
+                DesignerFixture.Field<ToolStripMenuItem>(md.sceneExplorerControl, "mnuNewGroup").PerformClick();
+                TreeNode node = groups.Nodes[groups.Nodes.Count - 1];
+                ModelingCommandTests.Mouse(groups, "OnMouseDown", MouseButtons.Left, node.Bounds.X + 2, node.Bounds.Y + 2);
+                ModelingCommandTests.Mouse(groups, "OnMouseUp", MouseButtons.Left, node.Bounds.X + 2, node.Bounds.Y + 2);
+                var group = (ModelDesigner.SceneExplorerControlDerived.ObjectGroupTreeNode)node;
+                Func<Vector3> pivot = () => new Vector3(group.matrix.M41, group.matrix.M42, group.matrix.M43);
+                Vector3 before = pivot();
+
+                Click(panel.cbxGroupPivot);
+                DesignerFixture.Field<Button>(panel.groupPivotControl, "btnAlignToBoundingBoxCenter").PerformClick();
+                Click(panel.cbxGroupPivot);
+                Assert.Equal(new Vector3(200, 100, 0), pivot());
+                Menu(form, "mnuUndo");
+                Assert.Equal(before, pivot());
+                Menu(form, "mnuRedo");
+                Assert.Equal(new Vector3(200, 100, 0), pivot());
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
     }
 }
