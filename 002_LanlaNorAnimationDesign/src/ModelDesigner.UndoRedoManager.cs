@@ -615,10 +615,15 @@ namespace LanlaNor.AnimationDesign
             public Record CreateTemperaryCharacterManipulationKey(string description, object characters) { return this.CreateTemperary(description, null, characters); }
             public Record CreateTemperaryCharacterManipulationKey(string description, object pathCharacter, object characters, UndoRedoFlags flags) { return this.CreateTemperary(description, flags, pathCharacter, characters); }
             public Record CreateTemperaryCharacterManipulationAndAddCharactersKey(string description, object characters, object charactersNew) { return this.CreateTemperary(description, null, characters); }
-            /// <summary>Also keeps the group node picked in the Scene Explorer and its pivot, which undo and redo put back.</summary>
+            /// <summary>
+            /// Keeps the group node picked in the Scene Explorer and its pivot, which undo and redo
+            /// put back; only the characters given are copied, so the group's objects stay its own.
+            /// </summary>
             public Record CreateTemperaryGroupPivotManipulationKey(object characters)
             {
-                Record r = this.CreateTemperary("Manipulate group pivot", null, characters);
+                ArrayList holders = new ArrayList();
+                CollectCharacters(characters, holders);
+                Record r = this.temperaryRecordInternal = new Record(this.modelDesigner, "Manipulate group pivot", new UndoRedoFlags(), holders);
                 r.groupPivotNode = this.modelDesigner.sceneExplorerControl.SelectedGroupNode;
                 if (r.groupPivotNode != null) r.groupPivotMatrix = r.groupPivotNode.matrix;
                 return r;

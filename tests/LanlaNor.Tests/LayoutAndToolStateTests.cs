@@ -181,6 +181,8 @@ namespace LanlaNor.Tests
                 Assert.Equal(new Vector3(200, 100, 0), pivot());
                 Menu(form, "mnuUndo");
                 Assert.Equal(before, pivot());
+                Assert.Same(group, groups.Nodes[groups.Nodes.Count - 1]);
+                Assert.Single(group.Nodes);   // the group keeps its box
                 Menu(form, "mnuRedo");
                 Assert.Equal(new Vector3(200, 100, 0), pivot());
             }
