@@ -1,0 +1,195 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using SlimDX;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>Viewport layouts after a restart, composite tools beside an open creation tool, selection mode, group pivot undo.</summary>
+    [Collection("GraphicWindow")]
+    public class LayoutAndToolStateTests
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static void Menu(AnimationDesignForm form, string item)
+        {
+            ((MenuItem)typeof(AnimationDesignForm).GetField(item, Any).GetValue(form)).PerformClick();
+        }
+
+        /// <summary>After File > Save User Settings and a restart, Four Views and Three Views show each view on the form where the layout puts it.</summary>
+        [Fact]
+        public void LayoutsAfterSavedSettingsAndARestartShowEveryViewInTheForm()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                using (new Modal(DialogResult.OK)) Menu(form, "mnuSaveUserSettings");
+                Designer.Close(form);
+                form = Designer.Start(keepUserSettings: true);
+                foreach (string layout in new[] { "mnuFourViews", "mnuThreeViewsLeft" })
+                {
+                    Menu(form, layout);
+                    foreach (Control view in form.graphicWindow.presentTargets.Cast<AbstractGraphicWindow.PresentTarget>().Select(t => t.renderTarget).Where(v => v.Visible))
+                    {
+                        Assert.Equal(form.PointToScreen(view.Location), view.PointToScreen(Point.Empty));
+                    }
+                }
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        /// <summary>
+        /// With the Cylinder tool open and a cylinder dragged at 9 slices, a composite tool saved at 5 slices (run from
+        /// Customize Composite Tools) makes its own 5-slice cylinder and leaves the dragged one and the panel at 9.
+        /// </summary>
+        [Fact]
+        public void ACompositeToolRunBesideTheOpenCylinderToolMakesItsOwnCylinder()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                NudCtrlPair slices = DesignerFixture.Field<BodyModControl>(form, "bodyModControl").cylinderParamControl.nudCtrlPairSlice;
+                Menu(form, "mnuOpenCylinderTool");
+                slices.SetValue(5);
+                Menu(form, "mnuCreateCompositeToolFromCurrentVisualToolSettings");
+                ShortCutOperation composite = (ShortCutOperation)md.shortCutToolManager.compositeOps[0];
+                slices.SetValue(9);
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Control view = form.graphicWindow.selectedPresentTarget.renderTarget;
+                Vector2 p = form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 10 * k, p.Y);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, p.X + 40, p.Y - 10 * k);
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X + 40, p.Y - 40);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y - 40);
+                Component dragged = (Component)((CharacterHolder)Assert.Single(md.AllCharacters.Cast<CharacterHolder>())).components[0];
+                int draggedVertices = dragged.totalNumVertexs;
+
+                Menu(form, "mnuCustomizeCompositeTool2");
+                OperationCustomizeFormDerived customize = md.graphicWindow.customizeFormManager.operationCustomizeForm;
+                customize.SelectTool(OperationCustomizeFormDerived.combinedToolGroupName, composite.GetToolIDName());
+                DesignerFixture.Field<ToolStripMenuItem>(customize, "executeToolStripMenuItem").PerformClick();
+                customize.Close();
+
+                Assert.Equal(2, md.AllCharacters.Count);
+                Assert.Equal(draggedVertices, ((Component)((CharacterHolder)md.AllCharacters[0]).components[0]).totalNumVertexs);
+                // five vertices a slice
+                Assert.Equal(draggedVertices - 4 * 5, ((Component)((CharacterHolder)md.AllCharacters[1]).components[0]).totalNumVertexs);
+                Assert.Equal(9, (int)slices.GetValue());
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        static void Click(Control c)
+        {
+            typeof(Control).GetMethod("OnClick", Any).Invoke(c, new object[] { EventArgs.Empty });
+        }
+
+        static void Drag(Control view, Vector2 from, Vector2 to)
+        {
+            ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, from.X, from.Y);
+            ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, from.X, from.Y);
+            for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, from.X + (to.X - from.X) * k / 4, from.Y + (to.Y - from.Y) * k / 4);
+            ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, to.X, to.Y);
+        }
+
+        /// <summary>
+        /// The bottom bar's Sele puts selection mode on and the manipulator buttons off, so a drag from the move
+        /// manipulator's X axis selects and leaves the box; Mo puts selection mode off and the same drag moves the box.
+        /// </summary>
+        [Fact]
+        public void SeleLetsADragOnTheManipulatorSelectAndMoEndsIt()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                ModellingControlBottomBar bar = DesignerFixture.Field<ModellingControlBottomBar>(form, "modellingControlBottomBar");
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Menu(form, "mnuCreateBox");
+                CharacterHolder box = md.CharacterCurrent;
+                box.Selected = true;
+                form.Render();
+                AbstractGraphicWindow.PresentTarget target = form.graphicWindow.selectedPresentTarget;
+                MotionGismo gismo = md.transformManager.motionGismo;
+                Vector2 p = (target.cursorClerk.GetScreenPtFromWorldSpacePt(gismo.GetAxisEndPoint(0, false)) + target.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero)) * 0.5f;
+                Func<float> x = () => box.CharacterObject.BaseMatrix.M41;
+
+                Click(bar.cbxSelectionMode);
+                Assert.True(md.transformManager.selectionModeManager.IsOn());
+                Assert.False(bar.cbxMove.Checked);
+                Drag(target.renderTarget, p, p + new Vector2(40, 0));
+                Assert.Equal(0f, x());
+                Assert.False(box.Selected);   // the marquee, holding no object, took the selection
+
+                box.Selected = true;
+                form.Render();
+
+                Click(bar.cbxMove);
+                Assert.False(md.transformManager.selectionModeManager.IsOn());
+                Assert.False(bar.cbxSelectionMode.Checked);
+                Drag(target.renderTarget, p, p + new Vector2(40, 0));
+                Assert.True(x() > 1f);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        /// <summary>Edit > Undo after Group Pivot's Align to Bounding Box Center puts the group pivot back; Edit > Redo moves it there again.</summary>
+        [Fact]
+        public void UndoAndRedoPutTheGroupPivotBackAndAgainAfterItsAlign()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                BodyModControl panel = DesignerFixture.Field<BodyModControl>(form, "bodyModControl");
+                TreeView groups = DesignerFixture.Field<TreeView>(md.sceneExplorerControl, "treeViewGroups");
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Menu(form, "mnuCreateBox");
+                CharacterHolder box = md.CharacterCurrent;
+                Component c = (Component)box.components[0];
+                foreach (BaseVertex v in c.ar_Vertexs) c.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += new Vector3(200, 100, 0);
+                md.MergeCharacterSelection(new System.Collections.ArrayList { box }, ModelDesigner.SelectionOperator.replace);
+                // a new group of the Object Groups tree (its menu on empty space), clicked there
+                ModelingCommandTests.Mouse(groups, "OnMouseDown", MouseButtons.Right, 2, groups.ClientSize.Height - 2);
+                DesignerFixture.Field<ToolStripMenuItem>(md.sceneExplorerControl, "mnuNewGroup").PerformClick();
+                TreeNode node = groups.Nodes[groups.Nodes.Count - 1];
+                ModelingCommandTests.Mouse(groups, "OnMouseDown", MouseButtons.Left, node.Bounds.X + 2, node.Bounds.Y + 2);
+                ModelingCommandTests.Mouse(groups, "OnMouseUp", MouseButtons.Left, node.Bounds.X + 2, node.Bounds.Y + 2);
+                var group = (ModelDesigner.SceneExplorerControlDerived.ObjectGroupTreeNode)node;
+                Func<Vector3> pivot = () => new Vector3(group.matrix.M41, group.matrix.M42, group.matrix.M43);
+                Vector3 before = pivot();
+
+                Click(panel.cbxGroupPivot);
+                DesignerFixture.Field<Button>(panel.groupPivotControl, "btnAlignToBoundingBoxCenter").PerformClick();
+                Click(panel.cbxGroupPivot);
+                Assert.Equal(new Vector3(200, 100, 0), pivot());
+                Menu(form, "mnuUndo");
+                Assert.Equal(before, pivot());
+                Assert.Same(group, groups.Nodes[groups.Nodes.Count - 1]);
+                Assert.Single(group.Nodes);   // the group keeps its box
+                Menu(form, "mnuRedo");
+                Assert.Equal(new Vector3(200, 100, 0), pivot());
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+    }
+}
