@@ -70,8 +70,9 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Unhide: in object mode every hidden object (guide lines aside) shows again; in the
-        /// element modes the hidden polygons of the selected editable meshes.
+        /// Unhide: in object mode every hidden object (guide lines aside) shows again, and joins
+        /// the selection with Auto select unhidden objects; in the element modes the hidden
+        /// polygons of the selected editable meshes.
         /// </summary>
         private void Unhide()
         {
@@ -84,6 +85,10 @@ namespace LanlaNor.AnimationDesign
                     if (ch.hidden_XXX && !ch.isGuidLineObject) hidden.Add(ch);
                 }
                 this.SetCharactersHidden(hidden, false, "Unhide objects");
+                if (AutoSelectUnhiddenObjects && hidden.Count > 0)
+                {
+                    this.MergeCharacterSelection(hidden, SelectionOperator.include);
+                }
                 return;
             }
             bool changed = false;
