@@ -430,6 +430,7 @@ namespace LanlaNor.AnimationDesign
 			}
 			SetControAdditionalSettings(this);
 			this.modellingControlBottomBar.BuiltMainMenuStrip();
+			this.SetTopMenuVisible(true);
 
 			this.animationControlMenuItems = new MenuItem[] { this.mnuUndo, this.mnuRedo, this.mnuUndoStack, this.mnuRedoStack,
 				this.menuUndoView, this.menuRedoView, this.mnuPerspectiveOrthographicView, this.mnuMinMaxViewport, this.mnuToggleFullScreen,
@@ -1259,17 +1260,22 @@ namespace LanlaNor.AnimationDesign
 		#endregion
 
 		#region Top menu
+		private bool topMenuVisible = true;
+
 		public bool IsTopMenuVisible
 		{
-			get { return this.Menu != null; }
+			get { return this.topMenuVisible; }
 		}
 
 		/// <summary>
-		/// Shows or hides the main menu bar of the form.
+		/// Shows or hides the top menu of the form: the menu strip where it replaces the main menu
+		/// (GraphicForm.ReplaceMainMenuWithMenuStrip), else the main menu bar; never both.
 		/// </summary>
 		public void SetTopMenuVisible(bool visible)
 		{
-			this.Menu = visible ? this.mainMenu1 : null;
+			this.topMenuVisible = visible;
+			this.Menu = visible && !GraphicForm.ReplaceMainMenuWithMenuStrip ? this.mainMenu1 : null;
+			this.menuStrip1.Visible = visible && GraphicForm.ReplaceMainMenuWithMenuStrip;
 		}
 		#endregion
 
