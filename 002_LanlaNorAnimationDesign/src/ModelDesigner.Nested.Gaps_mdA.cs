@@ -75,6 +75,7 @@ namespace LanlaNor.AnimationDesign
             public SceneIO(ModelDesigner modelDesigner)
             {
                 this.modelDesigner = modelDesigner;
+                StartAutoSaveTimer();
             }
         }
 
