@@ -97,13 +97,20 @@ namespace LanlaNor.AnimationDesign
 
         private bool closeAgreed;
 
-        /// <summary>Closing the window (not through File > Close) asks as File > Close does; a refusal keeps it open.</summary>
+        /// <summary>
+        /// Closing the window (not through File > Close) asks as File > Close does; a refusal keeps
+        /// it open. With Clear clipboard on shut down the clipboard folder is emptied.
+        /// </summary>
         protected override void OnClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             if (!CloseApplication())
             {
                 e.Cancel = true;
                 return;
+            }
+            if (this.modelDesigner.ClearClipboardOnShutDown)
+            {
+                this.modelDesigner.ClearClipboard();
             }
             base.OnClosing(sender, e);
         }

@@ -78,6 +78,22 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>
+        /// Save snap shot when save to file: the selected view rendered as the snapshot's scene
+        /// pass, FileSnapShotSize pixels square, written to fileName as PNG.
+        /// </summary>
+        public void SaveFileSnapShot(string fileName)
+        {
+            bool resetDeviceRequired = false;
+            bool textureFailedToCreate = false;
+            Texture texture = RenderScreenSnapShot_SceneTexture(FileSnapShotSize, FileSnapShotSize, ref resetDeviceRequired, ref textureFailedToCreate);
+            if (texture != null)
+            {
+                Texture.ToFile(texture, fileName, ImageFileFormat.Png);
+                texture.Dispose();
+            }
+        }
+
         public partial class SnapShotFormDerived
         {
             // Cleared when the form can no longer take the render (closed while waiting).

@@ -534,6 +534,13 @@ namespace LanlaNor.AnimationDesign
             // can tell when default config files have to be used.
             RocketConfigFileMissing= CheckRocketConfigFiles();
             ApplyPreferenceSettings();
+            // Load default settings on startup: the defaults Save Default Settings wrote come in
+            // over them, as Load Default Settings brings them; the option itself stays on.
+            if (LoadDefaultSettingsOnStart)
+            {
+                ApplyPreferenceSettings(GetPreferenceFileName_Default(), true, false, false);
+                LoadDefaultSettingsOnStart = true;
+            }
             ApplySpecialPreferenceSettings();
 
             // The order matters: preferences first, then the files and libraries that rely on

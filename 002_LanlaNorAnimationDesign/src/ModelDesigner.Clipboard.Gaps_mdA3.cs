@@ -12,6 +12,15 @@ namespace LanlaNor.AnimationDesign
             get { return Path.Combine(AbstractGraphicWindow.ClipboardFolderPath, "Clipboard.obj"); }
         }
 
+        /// <summary>Removes the copies the clipboard folder holds (Clear clipboard on shut down).</summary>
+        public void ClearClipboard()
+        {
+            foreach (string file in Directory.GetFiles(AbstractGraphicWindow.ClipboardFolderPath))
+            {
+                File.Delete(file);
+            }
+        }
+
         /// <summary>File > Clipboard > Paste: adds the objects of the clipboard folder's last copy to the scene.</summary>
         private void ClipboardPaste()
         {

@@ -16,8 +16,18 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void NewScene()
         {
+            NewScene(true);
+        }
+
+        /// <summary>
+        /// As NewScene(); without warning (a scene opened with the load scene warning disabled)
+        /// unsaved changes are dropped unasked. With Clear viewport layout on New Scene the
+        /// layouts forget their views (Reset Layout).
+        /// </summary>
+        private void NewScene(bool warning)
+        {
             if (UIProcessBlocked) return;
-            if (this.SceneHasUnsavedChanges && MessageBox.Show(mainForm, "The scene has changes that were not saved. Clear the scene anyway?",
+            if (warning && this.SceneHasUnsavedChanges && MessageBox.Show(mainForm, "The scene has changes that were not saved. Clear the scene anyway?",
                     AbstractGraphicWindow.ProdName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             {
                 return;
@@ -35,6 +45,10 @@ namespace LanlaNor.AnimationDesign
             this.SceneModified = false;
             this.sceneIO.currentSceneFileName = null;
             this.CurrentObjectMode = ObjectMode.body;
+            if (this.ClearViewportLayoutOnNewScene)
+            {
+                this.mainForm.ClearLayoutHistry();
+            }
             this.graphicWindow.UpdateAllViews();
         }
 

@@ -57,6 +57,12 @@ namespace LanlaNor.AnimationDesign
             public void OnMenuItem_Click(object sender)
             {
                 AnimationDesignForm mainForm = modelDesigner.mainForm;
+                // Show format options on import/export: File Format Options opens first, its Cancel cancels the command.
+                if (ModelDesigner.ShowFormatOptionsOnImportExport && (sender == mainForm.mnuImportScene || sender == mainForm.mnuExportSceneAs || sender == mainForm.mnuExportSelected)
+                    && !LaunchFileFormatOptionSetting(-1))
+                {
+                    return;
+                }
                 if (sender == mainForm.mnuLoadModelScene)
                 {
                     OpenScene();
@@ -117,7 +123,9 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Replaces the scene by the file's objects. The file is read first, so a file that
             /// can't be read leaves the scene as it is; then the current scene is cleared (the user
-            /// confirms when it has changes), and nothing is opened if it is kept.
+            /// confirms when it has changes, unless the load scene warning is disabled), and nothing
+            /// is opened if it is kept. The file's lights and viewport layout are put in effect as
+            /// the preferences ask, its viewport background images in any case.
             /// </summary>
             public void OpenScene(string fileName)
             {
@@ -127,12 +135,13 @@ namespace LanlaNor.AnimationDesign
                     RemoveRecentFile(fileName);
                     return;
                 }
-                ArrayList characters = LoadSceneFile(fileName, true);
+                SceneManager sceneManager = new SceneManager(modelDesigner);
+                ArrayList characters = LoadSceneFile(fileName, true, sceneManager);
                 if (characters == null)
                 {
                     return;
                 }
-                modelDesigner.NewScene();
+                modelDesigner.NewScene(!ModelDesigner.LoadSceneWarningMsgDisabled);
                 if (modelDesigner.AllCharacters.Count > 0)
                 {
                     return;
@@ -144,6 +153,15 @@ namespace LanlaNor.AnimationDesign
                 currentSceneFileName = fileName;
                 lastUsedFormat = FileFormats.Native;
                 AddRecentFile(fileName);
+                if (modelDesigner.LoadLightSettingsFromFile)
+                {
+                    sceneManager.ApplyLights();
+                }
+                if (modelDesigner.LoadViewportLayoutFromFile)
+                {
+                    sceneManager.ApplyViewportLayout();
+                }
+                sceneManager.ApplyBackgroundImages();
             }
 
             private void MergeScene()
@@ -432,7 +450,8 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Writes a scene file and, as the options ask, OBJ and Collada copies beside it.
+            /// Writes a scene file and, as the options ask, OBJ and Collada copies beside it; as the
+            /// preferences ask, a snapshot of the view beside it (the file's name and ".png").
             /// Returns false (after a message) when the file can't be written.
             /// </summary>
             public bool SaveSceneFile(string fileName, ArrayList characters)
@@ -442,6 +461,10 @@ namespace LanlaNor.AnimationDesign
                 try
                 {
                     new SceneManager(modelDesigner).SaveScene(fileName, characters, false);
+                    if (AnimationDesignGraphicWindow.SaveFileSnapShotFileEnabled)
+                    {
+                        modelDesigner.graphicWindow.SaveFileSnapShot(fileName + ".png");
+                    }
                     if (FileFormatOptionSettingFormDerived.customSettingsUsed.SaveToObjToo)
                     {
                         ExportOBJ(characters, Path.ChangeExtension(fileName, ".obj"));

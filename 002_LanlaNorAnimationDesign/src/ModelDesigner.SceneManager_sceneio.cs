@@ -14,18 +14,23 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Writes and reads the designer's native scene file: a header (format name, version and
         /// object count) followed by one ObjectInfo chunk per object, then (from version 2) the
-        /// graphic window's lights.
+        /// graphic window's lights and (from version 3) the viewport layout and the viewport
+        /// background images (Save BG image in scene file; none written without it).
         /// </summary>
         private partial class SceneManager
         {
             public const string SceneFileHeader = "LanlaNor Model Scene";
-            public const int SceneFileVersion = 2;
+            public const int SceneFileVersion = 3;
             // Each light: its type, direction, position, three colours and seven numbers, 4 bytes each.
             const int LightRecordSize = 17 * 4;
 
             /// <summary>The number of lights the file read held, and their records.</summary>
             public int numLights;
             private byte[] lightRecords = new byte[0];
+            /// <summary>The viewport layout the file read held; null when it has none.</summary>
+            public AnimationDesignGraphicWindow.ViewportLayout viewportLayout;
+            /// <summary>The viewport background images the file read held, in ViewPortBackgroundImageSet.All order; null when it has none.</summary>
+            public ViewPortBackgroundImage[] backgroundImages;
 
             public SceneManager(ModelDesigner modelDesigner)
             {
@@ -69,6 +74,50 @@ namespace LanlaNor.AnimationDesign
                             writer.Write(value);
                         }
                     }
+                    AnimationDesignForm form = modelDesigner.mainForm;
+                    writer.Write(form.viewPortLayoutIndex);
+                    writer.Write(modelDesigner.graphicWindow.SelectedPresentTargetIndex);
+                    writer.Write(modelDesigner.graphicWindow.isInMultyWindowDisplay);
+                    foreach (int[] panes in new int[][] { form.viewPortLayout_Four, form.viewPortLayout_ThreeTop, form.viewPortLayout_ThreeBottom, form.viewPortLayout_ThreeLeft,
+                        form.viewPortLayout_ThreeRight, form.viewPortLayout_TwoHorizontal, form.viewPortLayout_TwoVertical, form.viewPortLayout_One })
+                    {
+                        foreach (int pane in panes)
+                        {
+                            writer.Write(pane);
+                        }
+                    }
+                    ViewPortBackgroundImage[] images = AnimationDesignGraphicWindow.SaveBGImageWithFile ? modelDesigner.backGroundImageManager.viewPortBackgroundImageSet.All : new ViewPortBackgroundImage[0];
+                    writer.Write(images.Length);
+                    foreach (ViewPortBackgroundImage image in images)
+                    {
+                        writer.Write(image != null);
+                        if (image != null)
+                        {
+                            writer.Write(image.visible);
+                            writer.Write(image.renderInFront);
+                            writer.Write(image.flipHorizotal);
+                            writer.Write(image.flipVertical);
+                            foreach (float value in new float[] { image.opacity, image.vPos.X, image.vPos.Y, image.vPos.Z, image.vScale.X, image.vScale.Y, image.vScale.Z, image.scale, image.rotationAngle })
+                            {
+                                writer.Write(value);
+                            }
+                            // each picture with its image file's bytes
+                            writer.Write(image.imgContents.Count);
+                            foreach (BaseCharacterHolder.ViewBackgroundImage content in image.imgContents)
+                            {
+                                byte[] bytes = content.fileBytes ?? new byte[0];
+                                writer.Write(content.fileNameOriginal ?? string.Empty);
+                                writer.Write(content.imageSetNameOnSource ?? string.Empty);
+                                writer.Write(content.color);
+                                foreach (float value in new float[] { content.vPos.X, content.vPos.Y, content.vPos.Z, content.vScale.X, content.vScale.Y, content.vScale.Z })
+                                {
+                                    writer.Write(value);
+                                }
+                                writer.Write(bytes.Length);
+                                writer.Write(bytes);
+                            }
+                        }
+                    }
                     writer.Flush();
                 }
             }
@@ -106,6 +155,67 @@ namespace LanlaNor.AnimationDesign
                     {
                         this.numLights = FileUtil.ReadInt(stream);
                         this.lightRecords = new BinaryReader(stream).ReadBytes(this.numLights * LightRecordSize);
+                    }
+                    if (version >= 3)
+                    {
+                        BinaryReader reader = new BinaryReader(stream);
+                        AnimationDesignGraphicWindow.ViewportLayout layout = new AnimationDesignGraphicWindow.ViewportLayout();
+                        layout.layoutIndex = reader.ReadInt32();
+                        layout.selectedViewport = reader.ReadInt32();
+                        layout.multyViewPort = reader.ReadBoolean();
+                        foreach (int[] panes in new int[][] { layout.viewPortLayout_Four, layout.viewPortLayout_ThreeTop, layout.viewPortLayout_ThreeBottom, layout.viewPortLayout_ThreeLeft,
+                            layout.viewPortLayout_ThreeRight, layout.viewPortLayout_TwoHorizontal, layout.viewPortLayout_TwoVertical, layout.viewPortLayout_One })
+                        {
+                            for (int i = 0; i < panes.Length; i++)
+                            {
+                                panes[i] = reader.ReadInt32();
+                            }
+                        }
+                        this.viewportLayout = layout;
+                        int numImages = reader.ReadInt32();
+                        if (numImages > 0)
+                        {
+                            this.backgroundImages = new ViewPortBackgroundImage[numImages];
+                        }
+                        for (int i = 0; i < numImages; i++)
+                        {
+                            if (!reader.ReadBoolean())
+                            {
+                                continue;
+                            }
+                            ViewPortBackgroundImage image = new ViewPortBackgroundImage();
+                            image.visible = reader.ReadBoolean();
+                            image.renderInFront = reader.ReadBoolean();
+                            image.flipHorizotal = reader.ReadBoolean();
+                            image.flipVertical = reader.ReadBoolean();
+                            image.opacity = reader.ReadSingle();
+                            image.vPos = new SlimDX.Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+                            image.vScale = new SlimDX.Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+                            image.scale = reader.ReadSingle();
+                            image.rotationAngle = reader.ReadSingle();
+                            int numContents = reader.ReadInt32();
+                            for (int j = 0; j < numContents; j++)
+                            {
+                                string fileNameOriginal = reader.ReadString();
+                                string imageSetNameOnSource = reader.ReadString();
+                                int color = reader.ReadInt32();
+                                SlimDX.Vector3 vPos = new SlimDX.Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+                                SlimDX.Vector3 vScale = new SlimDX.Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+                                byte[] bytes = reader.ReadBytes(reader.ReadInt32());
+                                DeviceTextureBundle textureBundle = bytes.Length > 0 ? DeviceTextureBundle.Create(new MemoryStream(bytes), modelDesigner.graphicWindow) : null;
+                                if (textureBundle == null)
+                                {
+                                    continue;
+                                }
+                                BaseCharacterHolder.ViewBackgroundImage content = new BaseCharacterHolder.ViewBackgroundImage(textureBundle, AnimationStorer.WriteTemperaryTextureFile(bytes),
+                                    fileNameOriginal != string.Empty ? fileNameOriginal : null, imageSetNameOnSource != string.Empty ? imageSetNameOnSource : null);
+                                content.color = color;
+                                content.vPos = vPos;
+                                content.vScale = vScale;
+                                image.imgContents.Add(content);
+                            }
+                            this.backgroundImages[i] = image;
+                        }
                     }
                 }
 
@@ -158,6 +268,33 @@ namespace LanlaNor.AnimationDesign
                     light.Range = reader.ReadSingle();
                 }
                 modelDesigner.graphicWindow.ApplyLights(lights);
+            }
+
+            /// <summary>The viewport background images the file held replace the viewports' ones; a file without any leaves them.</summary>
+            public void ApplyBackgroundImages()
+            {
+                if (this.backgroundImages != null)
+                {
+                    BackGroundImageManager.ViewPortBackgroundImageSet set = new BackGroundImageManager.ViewPortBackgroundImageSet();
+                    set.backgroundImage_Front = this.backgroundImages[0];
+                    set.backgroundImage_Back = this.backgroundImages[1];
+                    set.backgroundImage_Right = this.backgroundImages[2];
+                    set.backgroundImage_Left = this.backgroundImages[3];
+                    set.backgroundImage_Top = this.backgroundImages[4];
+                    set.backgroundImage_Bottom = this.backgroundImages[5];
+                    set.backgroundImage_Custom = this.backgroundImages[6];
+                    modelDesigner.backGroundImageManager.viewPortBackgroundImageSet = set;
+                }
+            }
+
+            /// <summary>Puts the viewport layout the file held into effect, as the preferences' layout is at start.</summary>
+            public void ApplyViewportLayout()
+            {
+                if (this.viewportLayout != null)
+                {
+                    AnimationDesignGraphicWindow.viewportLayout = this.viewportLayout;
+                    modelDesigner.graphicWindow.ApplyViewportLayout();
+                }
             }
 
             /// <summary>
