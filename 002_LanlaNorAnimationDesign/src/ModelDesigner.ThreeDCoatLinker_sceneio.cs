@@ -12,7 +12,8 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// The 3D-Coat AppLink: exchanges files with 3D-Coat through folders only. A "Paint/Drop
         /// ... in 3D-Coat" command writes the selected objects as OBJ into the export folder and
-        /// an instruction file (model file, file to send back, command) into the exchange folder;
+        /// an instruction file (model file, file to send back, command, the settings' entries) into
+        /// the exchange folder;
         /// ImportNVilInstructions carries out an instruction file (scene files to bring in, tools
         /// to run). 3D-Coat itself is never started from here.
         /// </summary>
@@ -140,6 +141,9 @@ namespace LanlaNor.AnimationDesign
                     if (skipImport) lines.Add("[SkipImport]");
                     if (skipExport) lines.Add("[SkipExport]");
                     if (textureFolder != string.Empty) lines.Add("[TexOutput:" + textureFolder + "]");
+                    if (autoDetectRunning3DC) lines.Add("[AutoDetect]");
+                    lines.Add("[Resolution:" + new string[] { "LOW-POLY", "MID-POLY" }[resolution] + "]");
+                    lines.Add("[DiffuseTextureType:" + new string[] { "TGA", "BMP", "PNG", "JPG" }[diffuseTextureType] + "]");
                     File.WriteAllLines(Path.Combine(exchangeFolder, ExportInstructionFileName), (string[])lines.ToArray(typeof(string)));
                 }
                 catch (Exception ex)
