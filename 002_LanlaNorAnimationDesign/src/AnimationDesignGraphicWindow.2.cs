@@ -974,6 +974,9 @@ namespace LanlaNor.AnimationDesign
 							if (tablePreference.Columns["SaveBGImageWithFile"] != null)
 								SaveBGImageWithFile = (bool)rowPreference["SaveBGImageWithFile"];
 
+							if (tablePreference.Columns["LoadDefaultSettingsOnStart"] != null)
+								LoadDefaultSettingsOnStart = (bool)rowPreference["LoadDefaultSettingsOnStart"];
+
 							if (tablePreference.Columns["DrawMeshToolHelpTextVisible"] != null)
 								DrawMeshToolHelpTextVisible = (bool)rowPreference["DrawMeshToolHelpTextVisible"];
 

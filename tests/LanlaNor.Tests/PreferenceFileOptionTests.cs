@@ -198,6 +198,8 @@ namespace LanlaNor.Tests
                 Assert.NotEmpty(Directory.GetFiles(AbstractGraphicWindow.ClipboardFolderPath));
                 Designer.Close(form);
                 Assert.Empty(Directory.GetFiles(AbstractGraphicWindow.ClipboardFolderPath));
+                AnimationDesignGraphicWindow.LoadDefaultSettingsOnStart = false;   // as a new run of the program has them
+                AnimationDesignGraphicWindow.OrthgraphicGridMinScrnInterval = 5;
 
                 form = Designer.Start(keepUserSettings: true);
                 Assert.Equal(9, AnimationDesignGraphicWindow.OrthgraphicGridMinScrnInterval);
