@@ -138,6 +138,7 @@ namespace LanlaNor.AnimationDesign
             {
                 SaveCurrentLayoutCamSettings();
                 viewPorLayout = ViewPorLayout.Four;
+                viewPortLayoutIndex = 0;
                 SetLayout();
             }
         }
@@ -148,6 +149,7 @@ namespace LanlaNor.AnimationDesign
             {
                 SaveCurrentLayoutCamSettings();
                 viewPorLayout = ViewPorLayout.ThreeBottom;
+                viewPortLayoutIndex = 1;
                 SetLayout();
             }
         }
@@ -158,6 +160,7 @@ namespace LanlaNor.AnimationDesign
             {
                 SaveCurrentLayoutCamSettings();
                 viewPorLayout = ViewPorLayout.ThreeTop;
+                viewPortLayoutIndex = 2;
                 SetLayout();
             }
         }
@@ -168,6 +171,7 @@ namespace LanlaNor.AnimationDesign
             {
                 SaveCurrentLayoutCamSettings();
                 viewPorLayout = ViewPorLayout.ThreeRight;
+                viewPortLayoutIndex = 3;
                 SetLayout();
             }
         }
@@ -178,6 +182,7 @@ namespace LanlaNor.AnimationDesign
             {
                 SaveCurrentLayoutCamSettings();
                 viewPorLayout = ViewPorLayout.ThreeLeft;
+                viewPortLayoutIndex = 4;
                 SetLayout();
             }
         }
@@ -188,6 +193,7 @@ namespace LanlaNor.AnimationDesign
             {
                 SaveCurrentLayoutCamSettings();
                 viewPorLayout = ViewPorLayout.TwoVertical;
+                viewPortLayoutIndex = 6;
                 SetLayout();
             }
         }
@@ -198,6 +204,7 @@ namespace LanlaNor.AnimationDesign
             {
                 SaveCurrentLayoutCamSettings();
                 viewPorLayout = ViewPorLayout.TwoHorizontal;
+                viewPortLayoutIndex = 5;
                 SetLayout();
             }
         }
@@ -208,6 +215,7 @@ namespace LanlaNor.AnimationDesign
             {
                 SaveCurrentLayoutCamSettings();
                 viewPorLayout = ViewPorLayout.One;
+                viewPortLayoutIndex = 7;
                 SetLayout();
             }
         }

@@ -127,6 +127,7 @@ namespace LanlaNor.Tests
                 AnimationDesignGraphicWindow window = md.graphicWindow;
                 Box(form);
                 window.lights[0].Diffuse = Color.Red;
+                Menu(form, "mnuThreeViewsTop");
                 form.viewPortLayout_Four = new[] { 3, 2, 1, 0 };
                 string picture = Path.Combine(folder, "front.png");
                 using (Bitmap bitmap = new Bitmap(4, 4)) bitmap.Save(picture);
@@ -139,11 +140,13 @@ namespace LanlaNor.Tests
 
                 Box(form);   // a change not saved
                 window.lights[0].Diffuse = Color.Blue;
+                Menu(form, "mnuFourViews");
                 form.viewPortLayout_Four = new[] { 0, 1, 2, 3 };
                 md.backGroundImageManager.RemoveAllImages();
                 Assert.Empty(Menu(form, "mnuLoadModelScene", DialogResult.No, scene));
                 Assert.Single(md.AllCharacters);
                 Assert.Equal(Color.Red.ToArgb(), window.lights[0].Diffuse.ToArgb());
+                Assert.Equal(1, form.viewPortLayoutIndex);   // Three Views (Top)
                 Assert.Equal(new[] { 3, 2, 1, 0 }, form.viewPortLayout_Four);
                 ViewPortBackgroundImage opened = md.backGroundImageManager.viewPortBackgroundImageSet.backgroundImage_Front;
                 Assert.NotNull(opened);
