@@ -489,6 +489,13 @@ namespace LanlaNor.AnimationDesign
                 this.toggleFullScreenOp.Execute();
                 return;
             }
+            // Edit > Preference's Key+NMB pan: the View Pan keys held with no mouse button pan the view as the cursor moves.
+            if (AbstractGraphicWindow.KeyNMBPanView && this.viewPanOp.KeyMatched() && this.selectedPresentTarget.cursorClerk.TheOnlyDownButton == MouseButtons.None)
+            {
+                this.viewPanOp.Execute();
+                this.selectedPresentTarget.cursorClerk.canAdjustView = true;
+                return;
+            }
             ShortCutOperation tool = FindHotKeyTool();
             if (tool != null)
             {
@@ -515,6 +522,10 @@ namespace LanlaNor.AnimationDesign
         public void OnAppFormKeyUp(object sender, KeyEventArgs e)
         {
             this.modelDesigner.UpdateSelectionOperator(((AnimationDesignForm)this.mainForm).keyboardControler);
+            if (AbstractGraphicWindow.KeyNMBPanView && this.viewNavigateType == ViewNavigateType.Pan && !this.viewPanOp.KeyDowned())
+            {
+                this.viewNavigateType = ViewNavigateType.None;
+            }
             Operation operation = this.KeyReceivingOperation;
             if (operation != null)
             {

@@ -192,6 +192,12 @@ namespace LanlaNor.AnimationDesign
                 AbstractGraphicWindow.PresentTarget ptv = mo.selectedPresentTarget;
                 if (ptv != null && !ptv.Is2DPanZoom)
                 {
+                    // Edit > Preference: the navigation space follows the workplane's visibility.
+                    if (AnimationDesignGraphicWindow.AutoChangeViewNavigationSpaceBaseOnWorkplaneVisible)
+                    {
+                        if (mo.workPlane.visible) mo.viewControlManager.SetWorkplaneSpaceDirectionalViewDefinitionMatrix();
+                        else mo.viewControlManager.SetWorldSpaceDirectionalViewDefinitionMatrix();
+                    }
                     Matrix definition = AbstractGraphicWindow.PresentTarget.GetDirectionalViewDefinitionMatrix2(ptv);
                     // The frame's rows are its axes, so the look direction in the frame is its dot with each row.
                     Vector3 lookWorld = ptv.vEyeLookAtPt - ptv.vEyePt;
@@ -242,6 +248,7 @@ namespace LanlaNor.AnimationDesign
                         mo.OnViewChanged();
                         mo.UpdateAllViews();
                     }
+                    ptv.cursorClerk.viewSetBySnapView = true;
                 }
                 base.Execute();
             }
@@ -412,7 +419,7 @@ namespace LanlaNor.AnimationDesign
 
             public override void Execute()
             {
-                if (!mo.DeactivateStreamLineTool() && mo.modelDesigner != null && mo.modelDesigner.CurrentOperation != null)
+                if (!mo.modelDesigner.streamLineEngine.DropTool() && mo.modelDesigner.CurrentOperation != null)
                 {
                     mo.modelDesigner.CurrentOperation.OnActionCancelPerformed();
                     mo.UpdateAllViews();

@@ -287,6 +287,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 DisableCamera();
                 PresentTarget ptv = graphicWindow.selectedPresentTarget;
+                ptv.cursorClerk.viewSetBySnapView = false;
                 RecordViewParemeters(graphicWindow.SelectedPresentTargetIndex);
                 ptv.RecordIndividualViewTypeViewSettings();
                 ptv.viewType = viewType;
@@ -332,6 +333,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 DisableCamera();
                 PresentTarget ptv = graphicWindow.selectedPresentTarget;
+                ptv.cursorClerk.viewSetBySnapView = false;
                 RecordViewParemeters(graphicWindow.SelectedPresentTargetIndex);
                 ptv.RecordIndividualViewTypeViewSettings();
                 ptv.viewType = AbstractGraphicWindow.ViewType.Custom;

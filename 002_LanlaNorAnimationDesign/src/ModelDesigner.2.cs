@@ -774,22 +774,22 @@ namespace LanlaNor.AnimationDesign
             }
             if (sender == mainForm.mnuSetMeshMode)
             {
-                SetObjectMode(ObjectMode.component);
+                SetSubobjectMode(ObjectMode.component);
                 return;
             }
             if (sender == mainForm.mnuSetPolygonMode)
             {
-                SetObjectMode(ObjectMode.polygon);
+                SetSubobjectMode(ObjectMode.polygon);
                 return;
             }
             if (sender == mainForm.mnuSetEdgeMode)
             {
-                SetObjectMode(ObjectMode.edge);
+                SetSubobjectMode(ObjectMode.edge);
                 return;
             }
             if (sender == mainForm.mnuSetVertexMode)
             {
-                SetObjectMode(ObjectMode.vertex);
+                SetSubobjectMode(ObjectMode.vertex);
                 return;
             }
             if(sender == mainForm.mnuSetBoneMode)

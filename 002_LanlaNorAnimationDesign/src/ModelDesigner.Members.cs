@@ -240,6 +240,8 @@ namespace LanlaNor.AnimationDesign
         #region Modes and shared state
 
         public ObjectMode currentObjectMode;
+        /// <summary>The mode before the current one, which a subobject type hotkey may toggle back to.</summary>
+        public ObjectMode previousObjectMode = ObjectMode.body;
 
         /// <summary>The element mode; changing it shows the mode's panel and menu sections and flags the selection as changed.</summary>
         public ObjectMode CurrentObjectMode
@@ -248,7 +250,10 @@ namespace LanlaNor.AnimationDesign
             set
             {
                 if (this.currentObjectMode == value) return;
+                this.previousObjectMode = this.currentObjectMode;
                 this.currentObjectMode = value;
+                // Edit > Preference: Multi-Selection turned off on object mode changed.
+                if (MultiSelectionTurnedOffOnModeChanged) this.mainForm.SetStreamLineEngineMode(1);
                 this.ShowModControl(value);
                 // The menus and the second menu row show the sections of the new mode.
                 this.SetGUIBaseOnObjectMode_MenuItem(value);
@@ -494,7 +499,11 @@ namespace LanlaNor.AnimationDesign
         public static float SelectSimilarThresholdNormal = 30f;
         public SelectionOperator pointSelectionOperator = SelectionOperator.replace;
         public SelectionOperator DoubleClickSelectionOperator = SelectionOperator.include;
-        public bool UseInitialUnderCursorItemSelectStateForSelectionOperator;
+        /// <summary>Edit > Preference's keyless contextual selection operator: a click removes a selected item and adds an unselected one.</summary>
+        public bool UseInitialUnderCursorItemSelectStateForSelectionOperator
+        {
+            get { return AnimationDesignGraphicWindow.UseKeylessContextualSelectionOperator; }
+        }
         public static bool SwitchObjectCycleSelectionFromMMBToLMB;
         public bool singleMouseSelectionDisabled;
         public bool singlePointSelectionDisabled;
@@ -527,6 +536,18 @@ namespace LanlaNor.AnimationDesign
         {
             this.CurrentObjectMode = mode;
             if (this.graphicWindow != null) this.graphicWindow.UpdateAllViews();
+        }
+
+        /// <summary>
+        /// A subobject type's item (and hotkey) of Selection > Selection Modes: pressed again in
+        /// that type, it goes back to the type before it or to object mode when Edit > Preference
+        /// allows it.
+        /// </summary>
+        private void SetSubobjectMode(ObjectMode mode)
+        {
+            if (this.currentObjectMode == mode && AllowSuobjectTypeHotkeyToggleBetweenPreviousType) mode = this.previousObjectMode;
+            else if (this.currentObjectMode == mode && AllowSuobjectTypeHotkeyToggleBetweenObjectType) mode = ObjectMode.body;
+            SetObjectMode(mode);
         }
 
         #endregion

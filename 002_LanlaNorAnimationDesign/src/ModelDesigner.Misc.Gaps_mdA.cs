@@ -110,10 +110,24 @@ namespace LanlaNor.AnimationDesign
         /// <summary>The soft selection window's check box, fall-off and curve drive the designer's own soft selection settings.</summary>
         void HookSoftSelectionClerk()
         {
-            softSelectionClerk.onEnableCheckBoxChanged = delegate (bool controlChecked, bool controlFocused) { OnSoftSelectionSettingsChanged(); };
+            softSelectionClerk.onEnableCheckBoxChanged = delegate (bool controlChecked, bool controlFocused) { OnSoftSelectionSettingsChanged(); ShowSoftSelectionWindowIfLinked(); };
+            // Linked by the preference, closing the soft selection window turns soft selection off.
+            mainForm.dockPanelSoftSelection.VisibilityChanged += delegate (object sender, DevExpress.XtraBars.Docking.VisibilityChangedEventArgs e)
+            {
+                if (AnimationDesignGraphicWindow.LinkSoftSelectionEnabledAndSoftSelectionWindowVisibled && e.Visibility == DevExpress.XtraBars.Docking.DockVisibility.Hidden && softSelectionClerk.SoftSelectionEnabled)
+                    ToggleSoftSelection();
+            };
             softSelectionClerk.onFallOutControlValueChanged = delegate (float fallOut, bool controlContainsFocus) { OnSoftSelectionSettingsChanged(); };
             softSelectionClerk.onFallOutControlGotFocus = OnSoftSelectionSettingsChanged;
             softSelectionClerk.aftereCurveChanged = delegate (bool curveChanged) { if (curveChanged) OnSoftSelectionSettingsChanged(); };
+        }
+
+        /// <summary>With Edit > Preference's link on, the soft selection window shows while soft selection is on and hides while it is off.</summary>
+        void ShowSoftSelectionWindowIfLinked()
+        {
+            DevExpress.XtraBars.Docking.DockVisibility dv = mainForm.dockPanelSoftSelection.Visibility;
+            if (AnimationDesignGraphicWindow.LinkSoftSelectionEnabledAndSoftSelectionWindowVisibled && (dv != DevExpress.XtraBars.Docking.DockVisibility.Hidden) != SoftSelectionEnabled)
+                mainForm.ToggleSoftSelectionWindowVisible(false);
         }
 
         /// <summary>Takes soft selection on or off and the fall-off from the window, and weights the selection again by them.</summary>

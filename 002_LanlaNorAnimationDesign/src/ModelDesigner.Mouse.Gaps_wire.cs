@@ -27,6 +27,18 @@ namespace LanlaNor.AnimationDesign
 
         public void OnMouseDown(object sender, MouseEventArgs e)
         {
+            // Edit > Preference's RMB action cancel: a right press while the left button acts cancels as Escape does; a manipulator drag is put back.
+            if (RMBActionCancelEnabled && e.Button == MouseButtons.Right && this.graphicWindow.selectedPresentTarget.cursorClerk.mouseLeftBtnDown)
+            {
+                if (this.transformManager.gizmoActivated)
+                {
+                    this.undoRedoManager.RecoverFromTemperaryKey();
+                    this.transformManager.OnMouseUpCore(sender, e, false);
+                    this.changeFlags.selectionChanged = true;
+                }
+                this.graphicWindow.shortCutActionCancelOp.Execute();
+                return;
+            }
             this.streamLineEngine.SetContextItem(e.X, e.Y);   // the element under the cursor, which a click picks
             // the draw-mesh tool takes the viewport's mouse while it runs (it blocks selection)
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseDown(e); return; }

@@ -251,7 +251,7 @@ namespace LanlaNor.AnimationDesign
             {
                 StreamLineTool tool = FindStreamLineTool(idName);
                 if (activatedStrlTool != null && (IsToolOf(activatedStrlTool, idName) || tool != null && Array.IndexOf(tool.basicTools, activatedStrlTool) >= 0))
-                    modelDesigner.graphicWindow.DeactivateStreamLineTool();
+                    DropTool();
                 else if (tool != null)
                     FireStreamLineTool(tool, null);
                 else
@@ -283,6 +283,20 @@ namespace LanlaNor.AnimationDesign
                 IToolOptionControl optionTool = tool as IToolOptionControl;
                 if (basicTool != null && optionTool != null && optionTool.AutoShowStreamLineToolOptionDialog() && optionTool.GetToolOptionControl() != null)
                     modelDesigner.streamLineToolOptionControl.PutOnShow(optionTool, modelDesigner.mainForm);
+            }
+
+            /// <summary>
+            /// Ends the running tool as its key or button does; with Edit > Preference's option on,
+            /// the StreamLine tool fired last starts again when the tool ended was not its own.
+            /// </summary>
+            public bool DropTool()
+            {
+                StreamLineBasicTool dropped = activatedStrlTool;
+                if (!modelDesigner.graphicWindow.DeactivateStreamLineTool())
+                    return false;
+                if (AnimationDesignGraphicWindow.DropStreamLineToolByKeyWillActivateLastStreamLineTool && lastFiredStreamLineTool != null && Array.IndexOf(lastFiredStreamLineTool.basicTools, dropped) < 0)
+                    FireStreamLineTool(lastFiredStreamLineTool, null);
+                return true;
             }
 
             public void ActivateLastUsedStreamLineTool(RadialMenuUnit rmu)

@@ -18,10 +18,10 @@ namespace LanlaNor.AnimationDesign
             get { return this.modelDesigner.mainForm != null ? this.modelDesigner.mainForm.modellingControlBottomBar : null; }
         }
 
-        /// <summary>True when snapping as a whole is switched on.</summary>
+        /// <summary>True when snapping as a whole is switched on, and Space is not held while Edit > Preference has Space disable it.</summary>
         public bool SnappingEnabled
         {
-            get { return this.BottomBar != null && this.BottomBar.SnappingEnabled; }
+            get { return this.BottomBar != null && this.BottomBar.SnappingEnabled && !(ModelDesigner.DisableSnappingBySpace && this.modelDesigner.mainForm.Key_Space_Down); }
         }
 
         public bool SnapToVertex { get { return this.SnappingEnabled && this.BottomBar.cbxSnapToVertex.Checked; } }

@@ -52,9 +52,28 @@ namespace LanlaNor.AnimationDesign
             RectangleF[] regionRectangles;
             Region newSelectionRegion;
             My3DUtil.GetRectanglesFromPts(GetRectanglePoints(), out regionRectangle, out regionRectangles, out newSelectionRegion);
-            parent.SelectVertexFromRetangles(regionRectangle, regionRectangles, newSelectionRegion, parent.IsRaycastSelection(mouseBtn));
-            parent.OnSelectionPerformed();
+            InDragDirectionStyle(delegate
+            {
+                parent.SelectVertexFromRetangles(regionRectangle, regionRectangles, newSelectionRegion, parent.IsRaycastSelection(mouseBtn));
+                parent.OnSelectionPerformed();
+            });
             oz.UpdateView();
+        }
+
+        /// <summary>
+        /// Runs the action with the window or crossing style the drag direction gives when a
+        /// direction option is chosen: the chosen direction selects in window style (elements
+        /// inside), the other one crossing; the Selection menu's style is kept otherwise.
+        /// </summary>
+        void InDragDirectionStyle(Action action)
+        {
+            bool crossing = oz.modelDesigner.crossingSelection;
+            if (!DefaultBehaviour)
+            {
+                oz.modelDesigner.crossingSelection = (lastPt.X >= firstPt.X) != LeftToRightWindow;
+            }
+            action();
+            oz.modelDesigner.crossingSelection = crossing;
         }
 
         public override void OnMouseDown(object sender, MouseEventArgs e)
@@ -102,7 +121,7 @@ namespace LanlaNor.AnimationDesign
         {
             if (mouseDowned && regionDraggedOut)
             {
-                parent.SetSelectionRegionPoints(GetRectanglePoints(), mouseBtn);
+                InDragDirectionStyle(delegate { parent.SetSelectionRegionPoints(GetRectanglePoints(), mouseBtn); });
                 oz.UpdateAllViews();
                 this.regionDraggedOut = false;
             }
@@ -123,7 +142,7 @@ namespace LanlaNor.AnimationDesign
                     linePts[i] = new Vector2(pts[i].X, pts[i].Y);
                 }
                 this.parent.GetVertexSelectionLine_Back().Begin();
-                parent.GetVertexSelectionLine_Back().Draw(linePts, lineColor_Bottom);
+                InDragDirectionStyle(delegate { parent.GetVertexSelectionLine_Back().Draw(linePts, lineColor_Bottom); });
                 parent.GetVertexSelectionLine_Back().End();
                 TopLine.Begin();
                 TopLine.Draw(linePts, lineColor);

@@ -276,11 +276,15 @@ namespace LanlaNor {
         public bool ViewRotationDisabledOnDirectionalOrthgraphicView { // 20111221
             get {
                 // Requires the global lock and either a flagged directional view or an
-                // orthographic non-free view.
-                bool ret = AbstractGraphicWindow.DirectionalOrthgraphicViewRotationLocked && ( inDirectionalOrthographicView || (presentTarget.orthographicView && (presentTarget.viewType != ViewType.Custom)));
+                // orthographic non-free view; a view that Snap View set is free of it while the
+                // preference ignores the lock there.
+                bool ret = AbstractGraphicWindow.DirectionalOrthgraphicViewRotationLocked && ( inDirectionalOrthographicView || (presentTarget.orthographicView && (presentTarget.viewType != ViewType.Custom)))
+                    && !(AbstractGraphicWindow.IngoreDirectionalOrthgraphicViewRotationLockedInSnapView && viewSetBySnapView);
                 return ret;
             } 
         }
+        /// <summary>The view was last set by Snap View.</summary>
+        public bool viewSetBySnapView;
         public bool rotationPivotOutOfSight;
 
         #region left and right mouse double clicking manipulation
