@@ -79,7 +79,17 @@ namespace LanlaNor.AnimationDesign
 
                     if (this.ActiveToolNameViewportDisplayEnabled)
                     {
-                        strActiveToolDisplay += strActiveTool;
+                        // Edit > Preference: the tool name goes beside the manipulator's pivot instead of the top line.
+                        if (ActiveToolNameViewportDisplayNearPivot)
+                        {
+                            Matrix manipulator = modelDesigner.transformManager.MatTransform;
+                            Vector2 pivot = CurrentPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(manipulator.M41, manipulator.M42, manipulator.M43));
+                            DrawHUDScreenText(spriteFontUsed, (int)pivot.X + GetViewportScaledSize(16), (int)pivot.Y + GetViewportScaledSize(16), Color.FromArgb(this.clrKeyStates), strActiveTool);
+                        }
+                        else
+                        {
+                            strActiveToolDisplay += strActiveTool;
+                        }
                     }
 
                     if (strActiveToolDisplay != string.Empty)
