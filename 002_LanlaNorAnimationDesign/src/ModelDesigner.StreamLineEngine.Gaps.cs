@@ -712,6 +712,32 @@ namespace LanlaNor.AnimationDesign
                         GetTopMostItem(dismissWirePolygonCondition, getNearEyeObj, x, y, tol, allowHiddenVertex, v, e, p, vPt, ePt, pPt, out item, out pt);
                         break;
                 }
+                if (item != null && ModelDesigner.OcclusionSelectionSnappingIncludeRetopoReferenceObjects && OccludedByRetopoReference(x, y, item, pt))
+                    item = null;
+            }
+
+            /// <summary>
+            /// Edit > Preference's retopo reference occlusion: a retopology reference surface under
+            /// (x, y) that lies nearer the eye than the item's point (pt, in its mesh's space) by
+            /// more than a hundredth of its distance, since retopo items lie on that surface,
+            /// hides the item from selection and snapping.
+            /// </summary>
+            private bool OccludedByRetopoReference(float x, float y, object item, Vector3 pt)
+            {
+                BaseComponent component = item is BaseVertex ? ((BaseVertex)item).component : item is BaseEdge ? ((BaseEdge)item).component : ((BasePolygon)item).component;
+                pt = Vector3.TransformCoordinate(pt, ((Component)component).frame.CombinedTransformationMatrix);
+                SceneExplorerControl sceneExplorer = modelDesigner.sceneExplorerControl;
+                if (sceneExplorer.retopoReferenceObjects.Count == 0)
+                    return false;
+                Vector3 org, dir, hit;
+                Polygon poly;
+                modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetCursorPtAndDirInWorldSpace(x, y, out org, out dir);
+                sceneExplorer.GetNonScreenIntersectPoint(sceneExplorer.retopoReferenceObjects, null, null, org, dir, out poly, out hit);
+                if (poly == null)
+                    return false;
+                Vector3 eye = modelDesigner.graphicWindow.selectedPresentTarget.vEyePt;
+                float distance = (pt - eye).Length();
+                return (hit - eye).Length() < distance - distance * 0.01f;
             }
 
             public void DetectItem(bool canUseEmbree, bool dismissWirePolygonCondition, bool getNearEyeObj, Component component, float x, float y, bool isFineDetection, int where, out object item, out Vector3 pt)

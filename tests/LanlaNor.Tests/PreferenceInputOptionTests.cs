@@ -69,6 +69,12 @@ namespace LanlaNor.Tests
             return Md(form).CharacterCurrent;
         }
 
+        static void Type(NumericalTextBox box, float value)
+        {
+            box.txt.Text = box.pureNumericalOnly ? value.ToString() : My3DUtil.ConvertFloatValueToUnitString(value, -1);
+            StartInputTests.Key(box.txt, "OnKeyDown", Keys.Return);
+        }
+
         static int SelectedFaces(CharacterHolder ch)
         {
             return ((Component)ch.components[0]).ar_Polys.Cast<Polygon>().Count(p => p.selected);
@@ -115,7 +121,8 @@ namespace LanlaNor.Tests
         /// <summary>
         /// Options 2, Selection: with the keyless contextual operator a second click on the
         /// selected face deselects it; with Multi-Selection turned off on mode change, Edge Mode
-        /// unticks Multi-Selection.
+        /// unticks Multi-Selection; with retopo reference objects in the occlusion, a click on a
+        /// face under a reference object's surface picks nothing.
         /// </summary>
         [Fact]
         public void ContextualClickAndMultiSelectionOffOnModeChange()
@@ -123,7 +130,8 @@ namespace LanlaNor.Tests
             AnimationDesignForm form = Designer.Start();
             try
             {
-                ApplyPreference(form, "cbxUseKeylessContextualSelectionOperator", "cbxMultiSelectionTurnedOffOnModeChanged");
+                ApplyPreference(form, "cbxUseKeylessContextualSelectionOperator", "cbxMultiSelectionTurnedOffOnModeChanged",
+                    "cbxOcclusionSelectionSnappingIncludeRetopoReferenceObjects");
                 CharacterHolder box = BoxFromTheTop(form);
                 Md(form).SetObjectMode(ModelDesigner.ObjectMode.polygon);
                 Vector2 top = Screen(form, new Vector3(35, 50, -35));   // off the manipulator at its centre
@@ -138,12 +146,27 @@ namespace LanlaNor.Tests
                 Assert.True(multi.Checked);
                 Menu(form, "mnuSetEdgeMode");
                 Assert.False(multi.Checked);
+
+                // a second box 300 below the first, which becomes a retopo reference: its top face hides the lower box's
+                Md(form).SetObjectMode(ModelDesigner.ObjectMode.body);
+                box.Selected = false;
+                Menu(form, "mnuCreateBox");
+                CharacterHolder lower = Md(form).CharacterCurrent;
+                lower.Selected = true;
+                Type(Md(form).transformManager.manipulationInputControl.ntxtYOffsetMove, -300f);
+                Md(form).sceneExplorerControl.AddRetopoRefernceObjects(new System.Collections.ArrayList { box });
+                Md(form).SetObjectMode(ModelDesigner.ObjectMode.polygon);
+                form.Render();
+                System.Threading.Thread.Sleep(600);
+                Click(form, Screen(form, new Vector3(35, -250, -35)));
+                Assert.Equal(0, SelectedFaces(lower));
             }
             finally
             {
                 Designer.Close(form);
                 AnimationDesignGraphicWindow.UseKeylessContextualSelectionOperator = false;
                 ModelDesigner.MultiSelectionTurnedOffOnModeChanged = false;
+                ModelDesigner.OcclusionSelectionSnappingIncludeRetopoReferenceObjects = false;
             }
         }
 
