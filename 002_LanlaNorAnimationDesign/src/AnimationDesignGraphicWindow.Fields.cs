@@ -143,7 +143,8 @@ namespace LanlaNor.AnimationDesign
 		public static float primitiveObjectSpecularPower;
 		public static bool sudivisionSmoothingSameAsBaseMesh;
 		public static bool evenEdgeSpacingOnCreaseSubdivision;
-		public static bool CameraRenderingEnabled;
+		/// <summary>Edit > Preference: camera objects are drawn in the viewports.</summary>
+		public static bool CameraRenderingEnabled = true;
 		public static bool cursorLeftRightTransforming;
 		public static bool cursorLeftRightTransformingInvert;
 		public static bool cursorUpDownTransforming;

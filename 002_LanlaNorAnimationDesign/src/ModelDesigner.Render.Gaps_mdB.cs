@@ -15,12 +15,12 @@ namespace LanlaNor.AnimationDesign
             return ch.character != null && ch.IsVisible && !ch.hidden_XXX;
         }
 
-        /// <summary>The first pass: splines, lattices, cameras and guide lines (everything that is not a mesh).</summary>
+        /// <summary>The first pass: splines, lattices, cameras (while Edit > Preference's camera rendering is on) and guide lines (everything that is not a mesh).</summary>
         public void Render()
         {
             foreach (CharacterHolder ch in this.AllCharacters)
             {
-                if (IsRenderable(ch) && !ch.isMeshObject)
+                if (IsRenderable(ch) && !ch.isMeshObject && (!ch.IsCameraObject || AnimationDesignGraphicWindow.CameraRenderingEnabled))
                 {
                     ch.Render(false, false);
                 }
