@@ -1076,7 +1076,8 @@ namespace LanlaNor.AnimationDesign
         {
             RMBDownPt = null;
             // The previous right button point is dropped before the shared mouse up handling runs.
-            OnMouseUpCore(sender, e, true);
+            // A paint select ends as the left button's does.
+            OnMouseUpCore(sender, inVertexSelectionMode && e.Button == PaintSelectButton ? new MouseEventArgs(MouseButtons.Left, e.Clicks, e.X, e.Y, e.Delta) : e, true);
         }
     }
 }

@@ -179,6 +179,12 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>The button that paints the vertex selection: the middle one, the left one with Edit > Preference's switch.</summary>
+        MouseButtons PaintSelectButton
+        {
+            get { return ModelDesigner.SwitchPaintSelectFromMMBToLMB ? MouseButtons.Left : MouseButtons.Middle; }
+        }
+
         /// <summary>Vertices of the editable meshes whose screen points lie inside the brush circle around (x, y).</summary>
         ArrayList GetUnderBrushVertices(int x, int y)
         {
@@ -316,6 +322,21 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public override void OnMouseMove(object sender, MouseEventArgs e)
         {
+            // A paint select drag selects the vertices under the brush (with Shift held, deselects them).
+            if (inVertexSelectionMode && e.Button == PaintSelectButton)
+            {
+                dragging = true;
+                foreach (Vertex v in GetUnderBrushVertices(e.X, e.Y))
+                {
+                    if (modelDesigner.mainForm.Key_Shift_Down ? v.weight == 1f : v.weight < 1f)
+                    {
+                        Vertex.SetVertexWeight(v, modelDesigner.mainForm.Key_Shift_Down ? 0f : 1f);
+                        vertexSelectionChanged = true;
+                    }
+                }
+                graphicWindow.UpdateAllViews();
+                return;
+            }
             if (tweaking && tweakingTransformSet && e.Button == MouseButtons.Left)
             {
                 if (!modelDesigner.undoRedoManager.HasTemperaryRecord)

@@ -121,7 +121,8 @@ namespace LanlaNor.Tests
         /// <summary>
         /// Options 2, Selection: with the keyless contextual operator a second click on the
         /// selected face deselects it; with Multi-Selection turned off on mode change, Edge Mode
-        /// unticks Multi-Selection; with retopo reference objects in the occlusion, a click on a
+        /// unticks Multi-Selection; with paint select on the left button, a Brushes drag selects
+        /// the vertices it passes; with retopo reference objects in the occlusion, a click on a
         /// face under a reference object's surface picks nothing.
         /// </summary>
         [Fact]
@@ -131,7 +132,7 @@ namespace LanlaNor.Tests
             try
             {
                 ApplyPreference(form, "cbxUseKeylessContextualSelectionOperator", "cbxMultiSelectionTurnedOffOnModeChanged",
-                    "cbxOcclusionSelectionSnappingIncludeRetopoReferenceObjects");
+                    "cbxOcclusionSelectionSnappingIncludeRetopoReferenceObjects", "cbxSwitchPaintSelectFromMMBToLMB");
                 CharacterHolder box = BoxFromTheTop(form);
                 Md(form).SetObjectMode(ModelDesigner.ObjectMode.polygon);
                 Vector2 top = Screen(form, new Vector3(35, 50, -35));   // off the manipulator at its centre
@@ -146,6 +147,14 @@ namespace LanlaNor.Tests
                 Assert.True(multi.Checked);
                 Menu(form, "mnuSetEdgeMode");
                 Assert.False(multi.Checked);
+
+                // Brushes with paint select on the left button: a drag over a corner selects the vertices under the brush
+                Md(form).SetObjectMode(ModelDesigner.ObjectMode.vertex);
+                Menu(form, "mnuBrushes");
+                Vector2 corner = Screen(form, new Vector3(50, 50, 50));
+                Drag(form, corner - new Vector2(3, 3), corner + new Vector2(3, 3));
+                Menu(form, "mnuBrushes");
+                Assert.Contains(((Component)box.components[0]).ar_Vertexs.Cast<Vertex>(), v => BaseVertex.ComputeWorldPosition(v) == new Vector3(50, 50, 50) && v.weight == 1f);
 
                 // a second box 300 below the first, which becomes a retopo reference: its top face hides the lower box's
                 Md(form).SetObjectMode(ModelDesigner.ObjectMode.body);
@@ -167,6 +176,7 @@ namespace LanlaNor.Tests
                 AnimationDesignGraphicWindow.UseKeylessContextualSelectionOperator = false;
                 ModelDesigner.MultiSelectionTurnedOffOnModeChanged = false;
                 ModelDesigner.OcclusionSelectionSnappingIncludeRetopoReferenceObjects = false;
+                ModelDesigner.SwitchPaintSelectFromMMBToLMB = false;
             }
         }
 

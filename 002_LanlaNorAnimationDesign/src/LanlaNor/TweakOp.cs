@@ -339,6 +339,15 @@ namespace LanlaNor
             }
           }
 
+          // Paint select: the middle button (the left one with Edit > Preference's switch) selects
+          // the vertices the brush passes over, as a click with the selection mode on does.
+          if ( e.Button == PaintSelectButton && !( mode == Mode.tweak || ( isInChanneledOperationMode && !externalCallBrushStyle ) ) )
+          {
+            modelDesigner.undoRedoManager.CreateTemperaryVertexSelectionKey();
+            this.inVertexSelectionMode = true;
+            return;
+          }
+
           OnMouseDownCore( sender, e );
 
         } //end OnMouseDown
