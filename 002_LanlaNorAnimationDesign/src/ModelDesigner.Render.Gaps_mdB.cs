@@ -16,14 +16,15 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// The first pass: splines, lattices, cameras and guide line objects (everything that is
-        /// not a mesh), then the objects' guide lines and hierarchy lines.
+        /// The first pass: splines, lattices, cameras (while Edit > Preference's camera rendering
+        /// is on) and guide line objects (everything that is not a mesh), then the objects' guide
+        /// lines and hierarchy lines.
         /// </summary>
         public void Render()
         {
             foreach (CharacterHolder ch in this.AllCharacters)
             {
-                if (IsRenderable(ch) && !ch.isMeshObject)
+                if (IsRenderable(ch) && !ch.isMeshObject && (!ch.IsCameraObject || AnimationDesignGraphicWindow.CameraRenderingEnabled))
                 {
                     ch.Render(false, false);
                 }
