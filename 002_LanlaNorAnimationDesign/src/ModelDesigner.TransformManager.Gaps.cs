@@ -562,8 +562,9 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// Places the manipulator on the selection: at the centre of its bounds, turned as the
-            /// world with world orientation, as the current object with local orientation, else
-            /// keeping its orientation. A manipulator in manual position stays where the user placed it.
+            /// world with world orientation, as the current object with local orientation, with
+            /// selection orientation up along the normal of a vertex, edge or polygon selection (its other
+            /// axes kept as near as can be to the manipulator's), else keeping its orientation. A manipulator in manual position stays where the user placed it.
             /// </summary>
             public void BuildSelectionsAndTransformatrix()
             {
@@ -573,6 +574,14 @@ namespace LanlaNor.AnimationDesign
                 Matrix m = modellingControlBottomBar != null && modellingControlBottomBar.rdbWorldOri.Checked ? Matrix.Identity : matTransform;
                 if (modellingControlBottomBar != null && modellingControlBottomBar.rdbLocalOri.Checked && CurrentSelectedObject != null)
                     m = My3DUtil.NormalizeMatrix(CurrentSelectedObject.ObjectMatrix);
+                if (modellingControlBottomBar != null && modellingControlBottomBar.rdbSelectionOri.Checked && modelDesigner.currentObjectMode != ObjectMode.body)
+                {
+                    Vector3 normal = Vector3.Zero;
+                    foreach (Component mesh in SelectionMeshes())
+                        normal += ModelDesigner.GetSelectionNormal(mesh, SelectionVertices(mesh, false));
+                    if (normal != Vector3.Zero)
+                        m = My3DUtil.BuildMatrixFromYAxis(normal, new ReferenceMatrix(m));
+                }
                 m.M41 = center.X;
                 m.M42 = center.Y;
                 m.M43 = center.Z;

@@ -305,28 +305,40 @@ namespace LanlaNor.AnimationDesign
             TransformSelectedVertices("Flatten", delegate (Component mesh, ArrayList verts)
             {
                 Vector3 center = Vector3.Zero;
-                Vector3 normal = Vector3.Zero;
-                Vector3 normalAround = Vector3.Zero;
-                Hashtable polys = new Hashtable();
                 foreach (BaseVertex v in verts)
                 {
                     center += BaseVertex.ComputeWorldPosition(v);
-                    foreach (BasePolygon p in BaseVertex.GetAllPolysFromEdges(v))
-                    {
-                        if (!polys.ContainsKey(p))
-                        {
-                            polys[p] = true;
-                            normalAround += BasePolygon.GetPolygonNormalBaseOnArea(p);
-                            if (Array.TrueForAll(BasePolygon.GetVertexArray(p), verts.Contains))
-                                normal += BasePolygon.GetPolygonNormalBaseOnArea(p);
-                        }
-                    }
                 }
-                if (normal.LengthSquared() == 0f) normal = normalAround;
                 center /= Math.Max(1, verts.Count);
-                normal = My3DUtil.NormalizeVector3(Vector3.TransformNormal(normal, mesh.frame.CombinedTransformationMatrix));
+                Vector3 normal = GetSelectionNormal(mesh, verts);
                 return delegate (BaseVertex v, Vector3 p) { return p - normal * Vector3.Dot(p - center, normal); };
             });
+        }
+
+        /// <summary>
+        /// The unit world normal of the given vertices of a mesh: the average normal of the polygons
+        /// they cover wholly (of all polygons around them when they cover none); zero when there are none.
+        /// </summary>
+        internal static Vector3 GetSelectionNormal(Component mesh, ArrayList verts)
+        {
+            Vector3 normal = Vector3.Zero;
+            Vector3 normalAround = Vector3.Zero;
+            Hashtable polys = new Hashtable();
+            foreach (BaseVertex v in verts)
+            {
+                foreach (BasePolygon p in BaseVertex.GetAllPolysFromEdges(v))
+                {
+                    if (!polys.ContainsKey(p))
+                    {
+                        polys[p] = true;
+                        normalAround += BasePolygon.GetPolygonNormalBaseOnArea(p);
+                        if (Array.TrueForAll(BasePolygon.GetVertexArray(p), verts.Contains))
+                            normal += BasePolygon.GetPolygonNormalBaseOnArea(p);
+                    }
+                }
+            }
+            if (normal.LengthSquared() == 0f) normal = normalAround;
+            return My3DUtil.NormalizeVector3(Vector3.TransformNormal(normal, mesh.frame.CombinedTransformationMatrix));
         }
 
         #endregion
