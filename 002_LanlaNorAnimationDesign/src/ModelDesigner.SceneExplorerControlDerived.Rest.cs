@@ -283,6 +283,12 @@ namespace LanlaNor.AnimationDesign
             }
 
             #endregion
+
+            /// <summary>The Retopo page's Using Vertex Normal For Snap On Transform: the designer's option of that name, which the retopo snapping of a transform reads.</summary>
+            protected override void cbxUsingVertexNormalForRetopoSnapOnTransform_CheckedChanged(object sender, EventArgs e)
+            {
+                this.modelDesigner.UseVertexNormalForRetopSnappingOnTransform = ((CheckBox)sender).Checked;
+            }
         }
     }
 }

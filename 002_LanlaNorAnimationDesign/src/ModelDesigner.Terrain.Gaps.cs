@@ -13,7 +13,8 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Terrain tool, Create New: a terrain grid in the scene with the heights of a height image
         /// the user picks, read as the library's terrain from an image is
-        /// (AnimationExplorer.ReadTerrainHeights), as one undo step.
+        /// (AnimationExplorer.ReadTerrainHeights), its outer edges at the ground unless the panel's
+        /// "including outer edges" is on, as one undo step.
         /// </summary>
         public void CreateTerrainFromImage()
         {
@@ -40,6 +41,15 @@ namespace LanlaNor.AnimationDesign
                 // A file that is no image is refused as the background image tool refuses it.
                 MessageBox.Show("The selected file is invalid.");
                 return;
+            }
+            if (!this.terrainCtrl.cbxIncludingOuterEdges.Checked)
+            {
+                // The outer edges are left out of the image's heights: they stay at the ground (black).
+                int last = AnimationExplorer.TerrainGridPoints - 1;
+                for (int k = 0; k <= last; k++)
+                {
+                    heights[0, k] = heights[last, k] = heights[k, 0] = heights[k, last] = 0f;
+                }
             }
             CreateTerrain(heights, AnimationExplorer.TerrainGridSpacing, "Terrain");
         }

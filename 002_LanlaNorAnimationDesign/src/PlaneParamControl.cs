@@ -611,6 +611,12 @@ namespace LanlaNor.AnimationDesign
                 alignToFront = false;
                 alignToSide = false;
             }
+            // Without Align to viewport plane the plane lies on the ground, as from the top view.
+            if (!this.cbxAlignToViewPort.Checked)
+            {
+                alignToFront = false;
+                alignToSide = false;
+            }
 
             // The length-fixed radio is passed as heightFixed. The width-fixed radio shares its
             // panel, so false here means width fixed.
