@@ -7,17 +7,20 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Opens the object library: the model explorer in model design mode, otherwise the
         /// animation explorer, whose picked object (with its action) is then added to the scene.
+        /// Each is disposed once closed, which stops its render timer.
         /// </summary>
         public void Open()
         {
             if (this.designMode == DesignMode.modelDesign)
             {
-                ModelDesigner.ModelExplorerFormDerived modelExplorer = new ModelDesigner.ModelExplorerFormDerived(this.modelDesigner, -1, null);
-                this.ShowDialog(modelExplorer);
+                using (ModelDesigner.ModelExplorerFormDerived modelExplorer = new ModelDesigner.ModelExplorerFormDerived(this.modelDesigner, -1, null))
+                {
+                    this.ShowDialog(modelExplorer);
+                }
                 return;
             }
 
-            AnimationExplorer explorer = new AnimationExplorer(this, null);
+            using (AnimationExplorer explorer = new AnimationExplorer(this, null))
             if (this.ShowDialog(explorer) == DialogResult.OK && explorer.selectedCharacterID != -1)
             {
                 this.newAddedCharacterID = explorer.selectedCharacterID;

@@ -143,6 +143,9 @@ namespace LanlaNor
 			timer.Interval = 10;
 			timer.Tick += timer_Tick;
 			timer.Start();
+			// It ticks while the form is shown: the closed form stops it.
+			Timer shown = timer;
+			FormClosed += delegate { shown.Dispose(); };
 		}
 
 		private void timer_Tick(object sender, EventArgs e)
