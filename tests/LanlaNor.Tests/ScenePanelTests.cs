@@ -16,13 +16,15 @@ namespace LanlaNor.Tests
     /// Answers the modal windows a command opens, as a user would, from a timer that ticks in
     /// their message loop: a file dialog gets the next file name typed (its file type picked by
     /// the extension) and Open/Save pressed, a message box the given button (its text is kept),
-    /// any other dialog OK.
+    /// any other dialog OK. A dialog still open a second after its answer (its start took the
+    /// answer back, or the press was lost) is answered again while it is the top one.
     /// </summary>
     sealed class Modal : IDisposable
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
         readonly Queue<string> files;
-        readonly HashSet<Form> answered = new HashSet<Form>();
+        readonly Dictionary<Form, DateTime> answered = new Dictionary<Form, DateTime>();
+        readonly Dictionary<Form, string> typed = new Dictionary<Form, string>();
         readonly Timer timer = new Timer { Interval = 50 };
         public readonly List<string> messages = new List<string>();
 
@@ -31,13 +33,17 @@ namespace LanlaNor.Tests
             this.files = new Queue<string>(files);
             timer.Tick += delegate
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && answered.Add(f)).ToArray())
+                Form[] open = Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToArray();
+                foreach (Form form in open)
                 {
+                    bool first = !answered.ContainsKey(form);
+                    if (!first && (form != open.Last() || DateTime.Now - answered[form] < TimeSpan.FromSeconds(1))) continue;
+                    answered[form] = DateTime.Now;
                     FieldInfo owner = form.GetType().GetField("owner", Any);
                     FileDialog dialog = owner != null ? owner.GetValue(form) as FileDialog : null;
                     if (dialog != null)
                     {
-                        string file = this.files.Dequeue();
+                        string file = typed[form] = first ? this.files.Dequeue() : typed[form];
                         int type = dialog.Filter.Split('|').Where((s, i) => i % 2 == 1).ToList().FindIndex(p => p.EndsWith(Path.GetExtension(file)));
                         if (type >= 0) Field<ComboBox>(dialog, "fileTypeComboBox").SelectedIndex = type;
                         Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
@@ -45,7 +51,7 @@ namespace LanlaNor.Tests
                     }
                     else
                     {
-                        if (form.GetType().Name == "MessageBoxForm") messages.Add(Field<string>(form, "msgbox_text"));
+                        if (first && form.GetType().Name == "MessageBoxForm") messages.Add(Field<string>(form, "msgbox_text"));
                         form.DialogResult = form.GetType().Name == "MessageBoxForm" ? answer : DialogResult.OK;
                     }
                 }
