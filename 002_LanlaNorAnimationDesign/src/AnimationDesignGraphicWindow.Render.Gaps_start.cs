@@ -17,8 +17,23 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
+        /// A present target's device content includes its viewport text font (as high as a HUD row
+        /// at the viewport font scale); the font lets go of the device before a reset.
+        /// </summary>
+        protected override void LoadDeviceContent(PresentTarget prt)
+        {
+            spriteFonts[prt] = new SpriteFont((int)(viewPortFontScale * 15 + 0.5f), prt.device);
+        }
+
+        protected override void UnloadDeviceContent(PresentTarget prt)
+        {
+            if (spriteFonts[prt] != null)
+                ((SpriteFont)spriteFonts[prt]).UnloadContent();
+        }
+
+        /// <summary>
         /// One viewport's frame: the gradient background, the scene, the camera focus plane, the
-        /// view spin circle and the corner gadgets on top.
+        /// view spin circle, the corner gadgets and the HUD on top.
         /// </summary>
         protected override void Render()
         {
@@ -31,6 +46,7 @@ namespace LanlaNor.AnimationDesign
             RenderViewportCameraFocusPointPlane();
             RenderViewSpinCircle();
             RenderViewCornerGadgets();
+            RenderHUD(spriteFont, 0, GetViewportScaledSize(15));
 
             // As in the base window, a lost device only flags the target for later recovery.
             if (device.EndScene() == ResultCode.DeviceLost)

@@ -52,7 +52,8 @@ namespace LanlaNor.AnimationDesign
 		public bool ActionAffectSelectedBonesOnly;
 		public bool ActionAffectSelectedSplineVerticesOnly;
 		public bool supressWaterUpdate;
-		public SpriteFont spriteFont;
+		/// <summary>The viewport text font of the present target being drawn (made with its device content).</summary>
+		public SpriteFont spriteFont { get { return (SpriteFont)spriteFonts[CurrentPresentTarget]; } }
 		/// <summary>Farthest distance from the origin at which a point is created on the grid plane: the default far view plane.</summary>
 		public float pointCreateMaxRange = defaultFarViewPlanePos;
 		public Character newSkinCharacter;

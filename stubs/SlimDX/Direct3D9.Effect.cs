@@ -1,5 +1,5 @@
 // Stand-in for SlimDX.Direct3D9: Effect (parameter values are kept, techniques run one pass that draws
-// nothing), Sprite, Font (text is measured with System.Drawing, nothing is drawn) and Line.
+// nothing), Sprite, Font (text is measured with System.Drawing, nothing is drawn; the device keeps the texts) and Line.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -157,11 +157,13 @@ namespace SlimDX.Direct3D9
 
         public int DrawString(Sprite sprite, string text, int x, int y, Color4 color)
         {
+            this.Device?.Texts.Add(new KeyValuePair<string, Point>(text, new Point(x, y)));
             return this.MeasureString(sprite, text, DrawTextFormat.Left).Height;
         }
 
         public int DrawString(Sprite sprite, string text, Rectangle rect, DrawTextFormat format, Color4 color)
         {
+            this.Device?.Texts.Add(new KeyValuePair<string, Point>(text, rect.Location));
             return this.MeasureString(sprite, text, format).Height;
         }
 
