@@ -33,7 +33,7 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// One viewport's frame: the gradient background, the scene, the camera focus plane, the
-        /// view spin circle, the corner gadgets and the HUD on top.
+        /// view spin circle, the corner gadgets, the HUD and the open radial menu on top.
         /// </summary>
         protected override void Render()
         {
@@ -47,6 +47,7 @@ namespace LanlaNor.AnimationDesign
             RenderViewSpinCircle();
             RenderViewCornerGadgets();
             RenderHUD(spriteFont, 0, GetViewportScaledSize(15));
+            modelDesigner.radialMenuManager.Render(spriteFont);
 
             // As in the base window, a lost device only flags the target for later recovery.
             if (device.EndScene() == ResultCode.DeviceLost)

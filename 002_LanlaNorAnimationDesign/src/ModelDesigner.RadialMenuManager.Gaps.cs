@@ -1,4 +1,5 @@
 using System.Collections;
+using SlimDX;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -485,6 +486,42 @@ namespace LanlaNor.AnimationDesign
                     return;
                 this.highlightedItem = PickItem(System.Windows.Forms.Cursor.Position);
                 FireItem(this.highlightedItem);
+            }
+
+            /// <summary>
+            /// Draws the open menu over the selected viewport: each ring item's label at its slot
+            /// around the point the menu was opened at, on a box in the item back colour (the
+            /// highlighted item in the highlight colours); the rows of boxes and the side boxes
+            /// from the centre are spaced by the item gap. A box is filled by a line as thick as
+            /// the box is high.
+            /// </summary>
+            public void Render(SpriteFont font)
+            {
+                AnimationDesignGraphicWindow gw = this.modelDesigner.graphicWindow;
+                RadialMenuUnit rmu = this.currentRadialMenuUnit;
+                if (rmu == null || font == null || !gw.IsCurrentPresentTargetSelected)
+                    return;
+                System.Drawing.Point c = gw.CurrentPresentTarget.renderTarget.PointToClient(this.menuCenterScr);
+                int gap = (int)(RadialMenuUnit.RadialMenuItem.ItemGap * RadialMenuUnit.RadialMenuScaleSet + 0.5f);
+                int r = (int)(20 * RadialMenuUnit.RadialMenuScaleSet) + gap;
+                int alpha = (int)(255 * RadialMenuUnit.RadialMenuItem.Opacity);
+                SlimDX.Direct3D9.Line line = gw.line_WDX;
+                float lineWidth = line.Width;
+                for (int i = 0; i < rmu.radialMenuItems.Count; i++)
+                {
+                    RadialMenuUnit.RadialMenuItem item = (RadialMenuUnit.RadialMenuItem)rmu.radialMenuItems[i];
+                    bool lit = item == this.highlightedItem;
+                    double angle = (int)rmu.radialMenuItemLayouts[i] * System.Math.PI / 4;
+                    int sx = System.Math.Sign(System.Math.Round(System.Math.Sin(angle), 3)), sy = -System.Math.Sign(System.Math.Round(System.Math.Cos(angle), 3));
+                    System.Drawing.Rectangle box = font.GetDisplayRect(item.lblText);
+                    box.X = sx > 0 ? c.X + r : sx < 0 ? c.X - r - box.Width : c.X - box.Width / 2;
+                    box.Y = c.Y - box.Height / 2 + sy * (sx == 0 ? 2 : 1) * (box.Height + gap);
+                    line.Width = box.Height;
+                    line.Draw(new Vector2[] { new Vector2(box.Left, box.Top + box.Height / 2f), new Vector2(box.Right, box.Top + box.Height / 2f) },
+                        new Color4(System.Drawing.Color.FromArgb(alpha, lit ? RadialMenuUnit.RadialMenuItem.fixedHighlightBackColor : RadialMenuUnit.RadialMenuItem.fixedBackColor)));
+                    font.DrawText(box.X, box.Y, System.Drawing.Color.FromArgb(alpha, lit ? RadialMenuUnit.RadialMenuItem.fixedHighlightForeColor : RadialMenuUnit.RadialMenuItem.fixedForeColor), item.lblText);
+                }
+                line.Width = lineWidth;
             }
 
             private void FireItem(RadialMenuUnit.RadialMenuItem item)

@@ -376,7 +376,10 @@ namespace SlimDX.Direct3D9
         /// <summary>The texts drawn on this device since its scene began, each with its top-left corner.</summary>
         public List<KeyValuePair<string, System.Drawing.Point>> Texts { get; } = new List<KeyValuePair<string, System.Drawing.Point>>();
 
-        public Result BeginScene() { this.LineColors.Clear(); this.Texts.Clear(); return ResultCode.Success; }
+        /// <summary>The colours of those texts, in the same order.</summary>
+        public List<Color4> TextColors { get; } = new List<Color4>();
+
+        public Result BeginScene() { this.LineColors.Clear(); this.Texts.Clear(); this.TextColors.Clear(); return ResultCode.Success; }
         public Result EndScene() { return ResultCode.Success; }
         public Result Present() { return ResultCode.Success; }
         public Result TestCooperativeLevel() { return ResultCode.Success; }

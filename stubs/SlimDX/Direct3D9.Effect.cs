@@ -158,12 +158,14 @@ namespace SlimDX.Direct3D9
         public int DrawString(Sprite sprite, string text, int x, int y, Color4 color)
         {
             this.Device?.Texts.Add(new KeyValuePair<string, Point>(text, new Point(x, y)));
+            this.Device?.TextColors.Add(color);
             return this.MeasureString(sprite, text, DrawTextFormat.Left).Height;
         }
 
         public int DrawString(Sprite sprite, string text, Rectangle rect, DrawTextFormat format, Color4 color)
         {
             this.Device?.Texts.Add(new KeyValuePair<string, Point>(text, rect.Location));
+            this.Device?.TextColors.Add(color);
             return this.MeasureString(sprite, text, format).Height;
         }
 
