@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -22,11 +21,12 @@ namespace LanlaNor.Tests
             typeof(Control).GetMethod(name, Any).Invoke(c, new object[] { new MouseEventArgs(button, 1, p.X, p.Y, 0) });
         }
 
-        /// <summary>A real key press or release (the held modifiers are read from the display).</summary>
-        static void XKey(string upOrDown, string key)
+        /// <summary>Shift held or let go, as Mono's keyboard state gives it to Control.ModifierKeys.</summary>
+        static void Shift(bool down)
         {
-            using (Process p = Process.Start(new ProcessStartInfo("xdotool", "key" + upOrDown + " " + key) { UseShellExecute = false })) p.WaitForExit();
-            for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+            Type x11 = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+            object keyboard = x11.GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            ((byte[])keyboard.GetType().GetField("key_state_table", Any).GetValue(keyboard))[(int)Keys.ShiftKey] = (byte)(down ? 0x80 : 0);
         }
 
         /// <summary>
@@ -72,14 +72,14 @@ namespace LanlaNor.Tests
                 UVUnwrapForm uv = (UVUnwrapForm)typeof(UVUnwrapOp).GetField("uvUnwrapForm", Any).GetValue(md.uvUnwrapOp);
                 Point at = new Point(uv.ClientSize.Width / 2, uv.ClientSize.Height / 2);
                 Cursor.Position = uv.PointToScreen(at);
-                XKey("down", "shift");
+                Shift(true);
                 try
                 {
                     Mouse(uv, "OnMouseDown", MouseButtons.Right, at);
                 }
                 finally
                 {
-                    XKey("up", "shift");
+                    Shift(false);
                 }
                 Assert.True(md.RadialMenuActivated);
                 Mouse(uv, "OnMouseMove", MouseButtons.None, new Point(at.X + 60, at.Y));
