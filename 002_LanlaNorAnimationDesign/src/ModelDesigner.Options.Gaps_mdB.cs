@@ -32,7 +32,7 @@ namespace LanlaNor.AnimationDesign
 
         private void ToggleUnselectedEdgeVisibility() { ToggleMenuOption(mainForm.mnuShowEdgesOnUnselected); }
         private void ToggleFrozenEdgeVisibility() { ToggleMenuOption(mainForm.mnuShowEdgesOnFrozen); }
-        private void ToggleBackFaceColor() { ToggleMenuOption(mainForm.mnuModelingBackFaceInGray); }
+        private void ToggleBackFaceColor() { Character.isRenderingBackFaceInBlack = !mainForm.mnuModelingBackFaceInGray.Checked; ToggleMenuOption(mainForm.mnuModelingBackFaceInGray); }
         private void ToggleUsingInstanceMaterial() { ToggleMenuOption(mainForm.mnuRenderInstancesInInstanceMaterial); }
         private void ToggleCreaseEdgeColorVisibility() { ShowCreaseEdgeColor = !ShowCreaseEdgeColor; OnOptionToggled(); }
         private void ToggleCreaseEdgeColorVisibility2() { ShowCreaseEdgeColorOnUnsubdOrganicMesh = !ShowCreaseEdgeColorOnUnsubdOrganicMesh; OnOptionToggled(); }

@@ -1,5 +1,6 @@
 using System.Collections;
 using SlimDX;
+using SlimDX.Direct3D9;
 
 namespace LanlaNor.AnimationDesign
 {
@@ -114,6 +115,41 @@ namespace LanlaNor.AnimationDesign
             {
                 this.currentOperation.RenderMesh();
             }
+            if (opaquePass && !shadowHolderOnly && (this.isInSilhouetteState || Character.isRenderingBackFaceInBlack))
+            {
+                RenderFacesFlat(!this.isInSilhouetteState, this.isInSilhouetteState ? AbstractGraphicWindow.modelSilhouetteColor : AnimationDesignGraphicWindow.modelBackFaceColor);
+            }
+        }
+
+        /// <summary>
+        /// View > Silhouette: the meshes' faces drawn flat in Preference's silhouette colour; Back
+        /// Face In Gray (backFacesOnly): their back faces, the cull mode reversed, in the back face colour.
+        /// </summary>
+        private void RenderFacesFlat(bool backFacesOnly, System.Drawing.Color color)
+        {
+            Device device = this.graphicWindow.device;
+            Cull cull = (Cull)device.GetRenderState(RenderState.CullMode);
+            bool lighting = device.GetRenderState(RenderState.Lighting) != 0;
+            int colorOperation = device.GetTextureStageState(0, TextureStage.ColorOperation), colorArg1 = device.GetTextureStageState(0, TextureStage.ColorArg1);
+            device.SetRenderState(RenderState.Lighting, false);
+            device.SetRenderState(RenderState.CullMode, backFacesOnly ? Cull.Clockwise : Cull.None);
+            device.SetRenderState(RenderState.TextureFactor, color.ToArgb());
+            device.SetTextureStageState(0, TextureStage.ColorOperation, TextureOperation.SelectArg1);
+            device.SetTextureStageState(0, TextureStage.ColorArg1, TextureArgument.TFactor);
+            device.VertexFormat = CustomVertex.PositionColored.Format;
+            device.SetTexture(0, null);
+            foreach (CharacterHolder ch in this.AllCharacters)
+            {
+                if (!IsRenderable(ch) || !ch.isMeshObject) continue;
+                foreach (Component comp in ch.components)
+                {
+                    comp.RenderPolygons();
+                }
+            }
+            device.SetTextureStageState(0, TextureStage.ColorOperation, colorOperation);
+            device.SetTextureStageState(0, TextureStage.ColorArg1, colorArg1);
+            device.SetRenderState(RenderState.CullMode, cull);
+            device.SetRenderState(RenderState.Lighting, lighting);
         }
 
         /// <summary>The stencil shadow passes: the meshes of one pass, without the tools' own meshes.</summary>
