@@ -531,6 +531,7 @@ namespace LanlaNor.AnimationDesign
             {
                 operation.OnAppFormKeyUp(sender, e);
             }
+            this.modelDesigner.streamLineEngine.OnAppFormKeyUp(e);
         }
 
         /// <summary>A key that went down while key capture was off is handled like any key down.</summary>

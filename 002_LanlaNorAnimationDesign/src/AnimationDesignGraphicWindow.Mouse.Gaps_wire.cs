@@ -29,6 +29,7 @@ namespace LanlaNor.AnimationDesign
             }
             if (this.designMode == DesignMode.modelDesign) this.modelDesigner.OnMouseDown(sender, e);
             else if (this.operationManager != null) this.operationManager.OnMouseDown(sender, e);
+            if (this.designMode == DesignMode.modelDesign) this.modelDesigner.streamLineEngine.OnViewportMouseDown(e);   // the running StreamLine tool's event actions
         }
 
         public override void OnMouseMove(object sender, MouseEventArgs e)
@@ -52,6 +53,7 @@ namespace LanlaNor.AnimationDesign
             }
             if (this.designMode == DesignMode.modelDesign) this.modelDesigner.OnMouseUp(sender, e);
             else if (this.operationManager != null) this.operationManager.OnMouseUp(sender, e);
+            if (this.designMode == DesignMode.modelDesign) this.modelDesigner.streamLineEngine.OnViewportMouseUp(e);
         }
 
         public override void OnMouseLeave(object sender, EventArgs e)

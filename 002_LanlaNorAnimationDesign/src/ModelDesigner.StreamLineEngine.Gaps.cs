@@ -283,7 +283,74 @@ namespace LanlaNor.AnimationDesign
                 IToolOptionControl optionTool = tool as IToolOptionControl;
                 if (basicTool != null && optionTool != null && optionTool.AutoShowStreamLineToolOptionDialog() && optionTool.GetToolOptionControl() != null)
                     modelDesigner.streamLineToolOptionControl.PutOnShow(optionTool, modelDesigner.mainForm);
+                if (activatedStrlTool == null)
+                    return;
+                activeStreamLineTool = tool;
+                activeStreamLineToolActed = false;
+                activeStreamLineToolFiredTime = DXUtil.Timer(DirectXTimer.AppAbsolute);
+                FireEventAction(tool, 1);
             }
+
+            #region event actions
+
+            /// <summary>The StreamLine tool whose basic tool runs, its start time, and whether a mouse button acted since.</summary>
+            private StreamLineTool activeStreamLineTool;
+            private float activeStreamLineToolFiredTime;
+            private bool activeStreamLineToolActed;
+            private System.Drawing.Point strlMouseDownPoint;
+            private float strlMouseDownTime;
+            private static readonly System.Windows.Forms.MouseButtons[] strlEventButtons = { System.Windows.Forms.MouseButtons.Left, System.Windows.Forms.MouseButtons.Middle,
+                System.Windows.Forms.MouseButtons.Right, System.Windows.Forms.MouseButtons.XButton1, System.Windows.Forms.MouseButtons.XButton2 };
+
+            /// <summary>Runs the action tool set on the event (lblEvent0..29 of the settings form) with user event actions enabled.</summary>
+            private void FireEventAction(StreamLineTool tool, int eventIndex)
+            {
+                if (tool != null && tool.userActionEnabled && tool.userTools[eventIndex] != null)
+                    modelDesigner.ExecuteTool(tool.userTools[eventIndex], false, System.Windows.Forms.MouseButtons.None);
+            }
+
+            /// <summary>On LMB..X2 Down: a viewport button pressed while the tool runs.</summary>
+            public void OnViewportMouseDown(System.Windows.Forms.MouseEventArgs e)
+            {
+                int b = Array.IndexOf(strlEventButtons, e.Button);
+                if (activeStreamLineTool == null || b < 0)
+                    return;
+                activeStreamLineToolActed = true;
+                strlMouseDownPoint = new System.Drawing.Point(e.X, e.Y);
+                strlMouseDownTime = DXUtil.Timer(DirectXTimer.AppAbsolute);
+                FireEventAction(activeStreamLineTool, 2 + b);
+            }
+
+            /// <summary>
+            /// On LMB..X2 Up, and On ... Click when the cursor did not travel (a drag) and the button went up within
+            /// Preference's StreamLine mouse event timing, used doubled as the click timing is (0: any time).
+            /// </summary>
+            public void OnViewportMouseUp(System.Windows.Forms.MouseEventArgs e)
+            {
+                int b = Array.IndexOf(strlEventButtons, e.Button);
+                StreamLineTool tool = activeStreamLineTool;
+                if (tool == null || b < 0)
+                    return;
+                bool click = Math.Abs(strlMouseDownPoint.X - e.X) + Math.Abs(strlMouseDownPoint.Y - e.Y) < StreamLineTool.CursorMoveResolution
+                    && (StreamLineMBEventTiming <= 0 || DXUtil.Timer(DirectXTimer.AppAbsolute) - strlMouseDownTime < StreamLineMBEventTiming * 2f);
+                FireEventAction(tool, 20 + b);
+                if (click)
+                    FireEventAction(tool, 25 + b);
+            }
+
+            /// <summary>
+            /// The tool's hotkey released with no button pressed since it started: On Tapped within Preference's
+            /// StreamLine delay event timing, On Delayed after it.
+            /// </summary>
+            public void OnAppFormKeyUp(System.Windows.Forms.KeyEventArgs e)
+            {
+                StreamLineTool tool = activeStreamLineTool;
+                if (tool == null || activeStreamLineToolActed || !tool.hotKeys.Contains(e.KeyCode))
+                    return;
+                FireEventAction(tool, DXUtil.Timer(DirectXTimer.AppAbsolute) - activeStreamLineToolFiredTime < StreamLineDelayEventTiming ? 17 : 18);
+            }
+
+            #endregion
 
             /// <summary>
             /// Ends the running tool as its key or button does; with Edit > Preference's option on,
@@ -324,6 +391,10 @@ namespace LanlaNor.AnimationDesign
                 activatedStrlTool = null;
                 refContextItemStickyPoint = null;
                 modelDesigner.streamLineToolOptionControl.ExitShow();
+                StreamLineTool exited = activeStreamLineTool;
+                activeStreamLineTool = null;
+                if (!activeStreamLineToolActed)
+                    FireEventAction(exited, 19);
             }
 
             public void ExitBasicStreamLineTool()
