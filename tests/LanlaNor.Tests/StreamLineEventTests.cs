@@ -78,5 +78,31 @@ namespace LanlaNor.Tests
                 Assert.Equal(before, shown());   // no click, no exit after use
             });
         }
+
+        /// <summary>
+        /// On Tapped as the tool's key is released within the StreamLine delay event timing, not after it (On Delayed then)
+        /// nor after a button was pressed while it ran.
+        /// </summary>
+        [Fact]
+        public void TappedActionRunsOnAQuickReleaseOfTheToolsKey()
+        {
+            WithTool(new[] { 17 }, (form, shown) =>
+            {
+                bool before = shown();
+                ModelDesigner.StreamLineDelayEventTiming = 100f;
+                Key(form, "OnKeyDown");
+                Key(form, "OnKeyUp");
+                Assert.NotEqual(before, shown());
+                Key(form, "OnKeyDown");
+                Mouse(form, "OnMouseDown", 40);
+                Mouse(form, "OnMouseUp", 40);
+                Key(form, "OnKeyUp");
+                Assert.NotEqual(before, shown());
+                ModelDesigner.StreamLineDelayEventTiming = 0f;
+                Key(form, "OnKeyDown");
+                Key(form, "OnKeyUp");
+                Assert.NotEqual(before, shown());
+            });
+        }
     }
 }
