@@ -100,7 +100,7 @@ namespace LanlaNor.AnimationDesign
         public static bool SurfaceAlignIsDefaultCircularize;
         public static bool UseSplineDirectionStripStyle;
         public static int streamLineSelectionRotationSpeed;
-        public static float StreamLineClickEventTiming;
+        public static float StreamLineClickEventTiming = 0.15f;
         public static float StreamLineDelayEventTiming = 0.5f;
         public static float StreamLineMBEventTiming;
 
