@@ -472,6 +472,11 @@ namespace LanlaNor.AnimationDesign
         public void OnAppFormKeyDown(object sender, KeyEventArgs e)
         {
             this.modelDesigner.UpdateSelectionOperator(((AnimationDesignForm)this.mainForm).keyboardControler);
+            // the temporary snapping keys note their press, so that their release can tell a tap from a hold
+            foreach (ModelDesigner.ShortCutToolManager.ShortCutOpBaseEnableSnappingTemporary op in this.modelDesigner.shortCutToolManager.SnappingTemporaryOps)
+            {
+                op.OnKeyDown();
+            }
             // the draw-mesh tool takes its keys while it runs, as it takes the viewport's mouse
             if (this.modelDesigner.streamLineEngine.IsDrawMeshToolActivated && this.modelDesigner.streamLineEngine.strln_DrawRetopo.OnKeyDown(e))
             {
@@ -518,10 +523,14 @@ namespace LanlaNor.AnimationDesign
         {
         }
 
-        /// <summary>A key went up in the main form: the held keys set the selection operator, the current operation gets the key.</summary>
+        /// <summary>A key went up in the main form: the held keys set the selection operator, a temporary snapping key tapped toggles its snapping, the current operation gets the key.</summary>
         public void OnAppFormKeyUp(object sender, KeyEventArgs e)
         {
             this.modelDesigner.UpdateSelectionOperator(((AnimationDesignForm)this.mainForm).keyboardControler);
+            foreach (ModelDesigner.ShortCutToolManager.ShortCutOpBaseEnableSnappingTemporary op in this.modelDesigner.shortCutToolManager.SnappingTemporaryOps)
+            {
+                op.OnKeyUp();
+            }
             if (AbstractGraphicWindow.KeyNMBPanView && this.viewNavigateType == ViewNavigateType.Pan && !this.viewPanOp.KeyDowned())
             {
                 this.viewNavigateType = ViewNavigateType.None;

@@ -81,6 +81,26 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutGroupMenuOperations();
                 BuildModifierTools();
                 BuildShortCutChamferParamsTools();
+                BuildShortCutSnappingSettingTools();
+            }
+
+            /// <summary>
+            /// Builds the temporary snapping commands, with no default keys; each puts itself in
+            /// topPriorityTools, the Snapping group of the customize list, and in SnappingTemporaryOps.
+            /// </summary>
+            private void BuildShortCutSnappingSettingTools()
+            {
+                arModelingShortcutTools.Add(topPriorityTools);
+                new ShortCutOpEnableSnappingToEdgeTemporary(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutOpEnableSnappingToEdgeMidPointTemporary(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutOpEnableSnappingToFaceTemporary(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutOpEnableSnappingToPolygonCenterTemporary(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutOpEnableSnappingToSplineTemporary(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutOpEnableSnappingToObjectTemporary(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutOpEnableSnappingToMeshTemporary(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutOpEnableSnappingToPlaneTemporary(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutOpEnableSnappingToGridPointTemporary(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutOpEnableSnappingToGridLineTemporary(modelDesigner).InitializeHotKeys(true, false);
             }
         }
     }

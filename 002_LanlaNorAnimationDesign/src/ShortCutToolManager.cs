@@ -358,7 +358,7 @@ namespace LanlaNor.AnimationDesign
                         hotKeyDown = true;
                         // The press time is stored so that OnKeyUp can tell a short tap from a
                         // hold.
-                        hotKeyDownTime = DXUtil.Timer(DirectXTimer.GetElapsedTime);
+                        hotKeyDownTime = DXUtil.Timer(DirectXTimer.GetAbsoluteTime);
                     }
                 }
 
@@ -372,7 +372,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (hotKeyDown)
                     {
-                        if (DXUtil.Timer(DirectXTimer.GetElapsedTime) - hotKeyDownTime < ModelDesigner.StreamLineClickEventTimingUsed 
+                        if (DXUtil.Timer(DirectXTimer.GetAbsoluteTime) - hotKeyDownTime < ModelDesigner.StreamLineClickEventTimingUsed 
                             && AnimationDesignGraphicWindow.TemporarySnappingHotKeyStickyEnabled)
                         {
                             // A short tap makes the change persistent. A longer hold leaves the
