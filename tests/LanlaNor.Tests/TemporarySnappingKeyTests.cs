@@ -13,7 +13,8 @@ namespace LanlaNor.Tests
     {
         /// <summary>
         /// With Edit > Preference's sticky option on, the key Edit > Customize > Tools gives Enable Snapping To Edge
-        /// Temporary toggles edge snapping (and snapping as a whole with it) when tapped, and leaves it as it was when held.
+        /// Temporary toggles edge snapping (and snapping as a whole with it) when tapped, and leaves it as it was when held
+        /// longer than twice the StreamLine click event timing.
         /// </summary>
         [Fact]
         public void ATapOfTheKeyTogglesEdgeSnappingAndAHoldLeavesIt()
@@ -29,6 +30,9 @@ namespace LanlaNor.Tests
                 using (PreferenceForm preference = Application.OpenForms.OfType<PreferenceForm>().Single())
                 {
                     DesignerFixture.Field<CheckBox>(preference, "cbxTemporarySnappingHotKeyStickyEnabled").Checked = true;
+                    NumericUpDown clickTiming = DesignerFixture.Field<NumericUpDown>(preference, "nudStreamLineClickEventTiming");
+                    Assert.Equal(0.15m, clickTiming.Value);   // the default its tool tip gives
+                    clickTiming.Value = 0.5m;   // a tap is then a press shorter than 1 s
                     DesignerFixture.Field<Button>(preference, "btnApply").PerformClick();
                 }
                 DesignerFixture.Field<MenuItem>(form, "mnuCustomize").PerformClick();
@@ -46,8 +50,9 @@ namespace LanlaNor.Tests
                 Assert.Equal(!edge, bar.SnapToEdge);
                 Assert.Equal(bar.SnapToEdge, bar.IsSnappingEnabled());
 
+                Thread.Sleep(1100);   // a moment later, the key held
                 StartInputTests.Key(form, "OnKeyDown", Keys.F8);
-                Thread.Sleep((int)(ModelDesigner.StreamLineClickEventTimingUsed * 1000) + 100);
+                Thread.Sleep(1100);
                 StartInputTests.Key(form, "OnKeyUp", Keys.F8);
                 Assert.Equal(!edge, bar.SnapToEdge);
 
