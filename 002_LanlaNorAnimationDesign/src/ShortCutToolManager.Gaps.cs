@@ -81,6 +81,21 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutGroupMenuOperations();
                 BuildModifierTools();
                 BuildShortCutChamferParamsTools();
+                BuildShortCutRadialMenuTools();
+            }
+
+            /// <summary>The shortcuts that open the radial menus; none has a default key.</summary>
+            private void BuildShortCutRadialMenuTools()
+            {
+                arModelingShortcutTools.Add(shortCutRadialMenuTools);
+                new ShowMainRadilaMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowCommonToolsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowRenderingRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowViewsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowSelectionMethodsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowToolsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowCommandsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowSelectionsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
             }
         }
     }
