@@ -531,6 +531,9 @@ namespace LanlaNor.AnimationDesign
             {
                 operation.OnAppFormKeyUp(sender, e);
             }
+            // the key that opened a radial menu runs its highlighted item when let go
+            if (this.modelDesigner.RadialMenuActivated)
+                this.modelDesigner.radialMenuManager.OnKeyUp(e);
         }
 
         /// <summary>A key that went down while key capture was off is handled like any key down.</summary>

@@ -4,9 +4,10 @@ using System.Windows.Forms;
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Viewport mouse events (from the cursor clerk) go to the light tool while it is on (a drag of
-    /// a light arrow to it alone), then to the modeler in model design and to the live operation
-    /// manager otherwise, as keys do (KeyReceivingOperation).
+    /// Viewport mouse events (from the cursor clerk) go to an open radial menu alone (as the UV
+    /// window hands them on), else to the light tool while it is on (a drag of a light arrow to it
+    /// alone), then to the modeler in model design and to the live operation manager otherwise, as
+    /// keys do (KeyReceivingOperation).
     /// </summary>
     public partial class AnimationDesignGraphicWindow
     {
@@ -21,6 +22,7 @@ namespace LanlaNor.AnimationDesign
 
         public override void OnMouseDown(object sender, MouseEventArgs e)
         {
+            if (this.RadialMenuActivated) { this.modelDesigner.radialMenuManager.OnMouseDown(sender, e); return; }
             if (!this.lightManager.Cleared)
             {
                 this.lightManager.OnMouseDown(sender, e);
@@ -33,6 +35,7 @@ namespace LanlaNor.AnimationDesign
 
         public override void OnMouseMove(object sender, MouseEventArgs e)
         {
+            if (this.RadialMenuActivated) { this.modelDesigner.radialMenuManager.OnMouseMove(e); return; }
             if (!this.lightManager.Cleared)
             {
                 this.lightManager.OnMouseMove(sender, e);
@@ -44,6 +47,7 @@ namespace LanlaNor.AnimationDesign
 
         public override void OnMouseUp(object sender, MouseEventArgs e)
         {
+            if (this.RadialMenuActivated) { this.modelDesigner.radialMenuManager.OnMouseUp(sender, e); return; }
             if (!this.lightManager.Cleared) this.lightManager.OnMouseUp(sender, e);
             if (this.lightArrowDragged)
             {

@@ -488,6 +488,13 @@ namespace LanlaNor.AnimationDesign
                 FireItem(this.highlightedItem);
             }
 
+            /// <summary>Letting go a key of the shortcut that opened the menu runs the highlighted item; over nothing the menu stays for a click.</summary>
+            public void OnKeyUp(System.Windows.Forms.KeyEventArgs e)
+            {
+                if (this.activatingTool != null && this.activatingTool.hotKeys.Contains(e.KeyCode) && this.highlightedItem != null)
+                    FireItem(this.highlightedItem);
+            }
+
             /// <summary>
             /// Draws the open menu over the selected viewport: each ring item's label at its slot
             /// around the point the menu was opened at, on a box in the item back colour (the
