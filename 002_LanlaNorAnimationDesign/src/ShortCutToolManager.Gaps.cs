@@ -82,6 +82,7 @@ namespace LanlaNor.AnimationDesign
                 BuildModifierTools();
                 BuildShortCutChamferParamsTools();
                 BuildShortCutSnappingSettingTools();
+                BuildShortCutRadialMenuTools();
             }
 
             /// <summary>
@@ -101,6 +102,20 @@ namespace LanlaNor.AnimationDesign
                 new ShortCutOpEnableSnappingToPlaneTemporary(modelDesigner).InitializeHotKeys(true, false);
                 new ShortCutOpEnableSnappingToGridPointTemporary(modelDesigner).InitializeHotKeys(true, false);
                 new ShortCutOpEnableSnappingToGridLineTemporary(modelDesigner).InitializeHotKeys(true, false);
+            }
+
+            /// <summary>The shortcuts that open the radial menus; none has a default key.</summary>
+            private void BuildShortCutRadialMenuTools()
+            {
+                arModelingShortcutTools.Add(shortCutRadialMenuTools);
+                new ShowMainRadilaMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowCommonToolsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowRenderingRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowViewsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowSelectionMethodsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowToolsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowCommandsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+                new ShowSelectionsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
             }
         }
     }
