@@ -84,9 +84,9 @@ namespace LanlaNor.AnimationDesign
             this.graphicWindow.UpdateAllViews();
         }
 
-        private void SetWireFrameRendering() { SetViewportShading(false, true, mainForm.mnuModelingWireFrame); }
-        private void SetShadedRendering() { SetViewportShading(true, false, mainForm.mnuModelingShaded); }
-        private void SetShadedAndWireFrameRendering() { SetViewportShading(true, true, mainForm.mnuModelingShadedPlusWireFrame); }
+        public void SetWireFrameRendering() { SetViewportShading(false, true, mainForm.mnuModelingWireFrame); }
+        public void SetShadedRendering() { SetViewportShading(true, false, mainForm.mnuModelingShaded); }
+        public void SetShadedAndWireFrameRendering() { SetViewportShading(true, true, mainForm.mnuModelingShadedPlusWireFrame); }
 
         #endregion
 

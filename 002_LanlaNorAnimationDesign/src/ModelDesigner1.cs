@@ -111,9 +111,9 @@ namespace LanlaNor.AnimationDesign
                 renderGroupItems.Add( new RadialMenuItem(modelDesigner.mainForm, renderGroupName, "Shaded", "Shaded", null, false, null, RetrieveCommand("SetShadedRendering") as ApplyCommand, null));
                 renderGroupItems.Add( new RadialMenuItem(modelDesigner.mainForm, renderGroupName, "Shaded + Wire Frame", "Shaded + Wire Frame", null, false, null, RetrieveCommand("SetShadedAndWireFrameRendering") as ApplyCommand, null));
                 // Cull BackFacing pairs SetBackCullingRenderMode as the first action with the
-                // retrieved SetNonCullingRenderMode command as the second, and carries
+                // retrieved SetNoneCullingRenderMode command as the second, and carries
                 // rmcCullBackFacing as its extra object.
-                renderGroupItems.Add( new RadialMenuItem(modelDesigner.mainForm, renderGroupName, "Cull BackFacing", "Cull BackFacing", rmcCullBackFacing, true, null, modelDesigner.SetBackCullingRenderMode, RetrieveCommand("SetNonCullingRenderMode") as ApplyCommand));
+                renderGroupItems.Add( new RadialMenuItem(modelDesigner.mainForm, renderGroupName, "Cull BackFacing", "Cull BackFacing", rmcCullBackFacing, true, null, modelDesigner.SetBackCullingRenderMode, RetrieveCommand("SetNoneCullingRenderMode") as ApplyCommand));
                 renderGroupItems.Add( new RadialMenuItem(modelDesigner.mainForm, renderGroupName, "Solid", "Solid", null, true, null,  modelDesigner.SetSolidRendering,  modelDesigner.SetSolidRenderingAll));
                 renderGroupItems.Add( new RadialMenuItem(modelDesigner.mainForm, renderGroupName, "Solid Gray", "Solid Gray", null, true, null,  modelDesigner.SetSolidGrayRendering, modelDesigner.SetSolidGrayRenderingAll));
                 renderGroupItems.Add( new RadialMenuItem(modelDesigner.mainForm, renderGroupName, "Transparent", "Transparent", null, true, null,  modelDesigner.SetTransparentRendering, modelDesigner.SetTransparentRenderingAll));

@@ -76,5 +76,43 @@ namespace LanlaNor.Tests
                 Designer.Close(form);
             }
         }
+
+        /// <summary>
+        /// The Rendering menu's Wire Frame and Cull BackFacing items run their commands (looked up
+        /// by name: the shading commands are the designer's own, Cull BackFacing's unchecked one is
+        /// SetNoneCullingRenderMode): each picked by its key released over the item.
+        /// </summary>
+        [Fact]
+        public void RenderingMenuItemsRunTheirCommands()
+        {
+            AnimationDesignForm form = Designer.Start();
+            AnimationDesignGraphicWindow gw = (AnimationDesignGraphicWindow)form.graphicWindow;
+            ModelDesigner md = gw.modelDesigner;
+            try
+            {
+                ArrayList lists = new ArrayList();
+                gw.RetrieveAllTools(lists);
+                lists.Cast<ArrayList>().SelectMany(l => l.OfType<ShortCutOperation>()).Single(t => t.toolName == "Show Rendering Radial Menu").SetHotKeys(new ArrayList { Keys.F9 });
+                Control view = gw.selectedPresentTarget.renderTarget;
+                Point at = new Point(view.Width / 2, view.Height / 2);
+                foreach (string item in new[] { "Wire Frame", "Cull BackFacing", "Cull BackFacing" })
+                {
+                    Mouse(view, "OnMouseMove", MouseButtons.None, at);
+                    StartInputTests.Key(form, "OnKeyDown", Keys.F9);
+                    RadialMenuUnit rmu = md.radialMenuManager.CurrentRadialMenuUnit;
+                    int index = rmu.radialMenuItems.Cast<RadialMenuUnit.RadialMenuItem>().ToList().FindIndex(i => i.lblText == item);
+                    double angle = (int)rmu.radialMenuItemLayouts[index] * System.Math.PI / 4;
+                    Mouse(view, "OnMouseMove", MouseButtons.None, new Point(at.X + (int)(60 * System.Math.Sin(angle)), at.Y - (int)(60 * System.Math.Cos(angle))));
+                    StartInputTests.Key(form, "OnKeyUp", Keys.F9);
+                    Assert.False(md.RadialMenuActivated);
+                }
+                Assert.True(DesignerFixture.Field<MenuItem>(form, "mnuModelingWireFrame").Checked);
+                Assert.True(DesignerFixture.Field<MenuItem>(form, "mnuModelingCullNone").Checked);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
     }
 }
