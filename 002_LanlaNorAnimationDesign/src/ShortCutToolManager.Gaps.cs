@@ -83,6 +83,7 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutChamferParamsTools();
                 BuildShortCutSnappingSettingTools();
                 BuildShortCutRadialMenuTools();
+                BuildShortCutManipulatorTools();
             }
 
             /// <summary>
@@ -116,6 +117,19 @@ namespace LanlaNor.AnimationDesign
                 new ShowToolsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
                 new ShowCommandsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
                 new ShowSelectionsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+            }
+
+            /// <summary>The manipulator and pivot commands; none has a default key.</summary>
+            private void BuildShortCutManipulatorTools()
+            {
+                arModelingShortcutTools.Add(shortCutManipulatorTools);
+                new ShortCutTurnOnMoveManipulator(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutTurnOnRotateManipulator(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutTurnOnScaleManipulator(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutTurnOnUniversalManipulator(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutPivotWorld(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutPivotObject(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutPivotSelection(modelDesigner).InitializeHotKeys(true, false);
             }
         }
     }

@@ -1,0 +1,50 @@
+using System.Collections;
+using System.Linq;
+using System.Windows.Forms;
+using LanlaNor.AnimationDesign;
+using Xunit;
+
+namespace LanlaNor.Tests
+{
+    /// <summary>The manipulator shortcut commands: listed in Edit > Customize, and a key given there runs them.</summary>
+    [Collection("GraphicWindow")]
+    public class ShortcutGroupsBuiltTests
+    {
+        /// <summary>Gives the listed command named toolName the key, presses and lets it go.</summary>
+        static void PressAs(AnimationDesignForm form, string toolName, Keys key)
+        {
+            ArrayList lists = new ArrayList();
+            ((AnimationDesignGraphicWindow)form.graphicWindow).RetrieveAllTools(lists);
+            lists.Cast<ArrayList>().SelectMany(l => l.OfType<ShortCutOperation>()).Single(t => t.toolName == toolName).SetHotKeys(new ArrayList { key });
+            StartInputTests.Key(form, "OnKeyDown", key);
+            StartInputTests.Key(form, "OnKeyUp", key);
+        }
+
+        /// <summary>
+        /// Turn On Rotation-Manipulator's key checks the bottom bar's rotate box and the menu's Rotate Manipulator;
+        /// Pivot(Object)'s key checks the bar's object pivot and the menu's Object.
+        /// </summary>
+        [Fact]
+        public void ManipulatorAndPivotKeysSetTheBarAndMenus()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModellingControlBottomBar bar = DesignerFixture.Field<ModellingControlBottomBar>(form, "modellingControlBottomBar");
+                Assert.False(bar.cbxRotate.Checked);
+                Assert.False(bar.rdbLocalPos.Checked);
+                PressAs(form, "Turn On Rotation-Manipulator", Keys.F9);
+                Assert.True(bar.cbxRotate.Checked);
+                Assert.False(bar.cbxMove.Checked);
+                Assert.True(DesignerFixture.Field<MenuItem>(form, "mnuRotateManipulator").Checked);
+                PressAs(form, "Pivot(Object)", Keys.F10);
+                Assert.True(bar.rdbLocalPos.Checked);
+                Assert.True(DesignerFixture.Field<MenuItem>(form, "mnuManipulatroPivotPosObject").Checked);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+    }
+}
