@@ -36,6 +36,7 @@ namespace LanlaNor.AnimationDesign
             public ArrayList shortCutSubobjectTools = new ArrayList();
             public ArrayList shortCutRadialMenuTools = new ArrayList();
             public ArrayList shortCutManipulatorTools = new ArrayList();
+            public ArrayList shortCutWorkplaneTools = new ArrayList();
             /// <summary>Tools checked before all others (the snapping setting operators).</summary>
             public ArrayList topPriorityTools = new ArrayList();
             public ArrayList SnappingTemporaryOps = new ArrayList();
@@ -83,6 +84,7 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutChamferParamsTools();
                 BuildShortCutSnappingSettingTools();
                 BuildShortCutRadialMenuTools();
+                BuildShortCutWorkplaneTools();
                 BuildShortCutManipulatorTools();
             }
 
@@ -117,6 +119,25 @@ namespace LanlaNor.AnimationDesign
                 new ShowToolsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
                 new ShowCommandsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
                 new ShowSelectionsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+            }
+
+            /// <summary>The workplane commands; none has a default key.</summary>
+            private void BuildShortCutWorkplaneTools()
+            {
+                arModelingShortcutTools.Add(shortCutWorkplaneTools);
+                new ShortCutAlignWorkplaneToCurrentTransformZX(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToSavedTransformXY(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToSavedTransformYZ(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToSavedTransformZX(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToWorldXY(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToWorldYZ(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToWorldZX(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutToggleWorkplaneAsInputSpace(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutWorkplane(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAssignWorkplaneFreeSpaceToManipulatorSpace(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAssignWorkplaneFreeSpaceToManipulatorSpaceOrientation(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAssignWorkplaneFreeSpaceToManipulatorSpacePosition(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutResetWorkplaneFreeSpace(modelDesigner).InitializeHotKeys(true, false);
             }
 
             /// <summary>The manipulator and pivot commands; none has a default key.</summary>

@@ -44,13 +44,20 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
-            /// <summary>Base of the workplane commands.</summary>
+            /// <summary>Base of the workplane commands, each listed in shortCutWorkplaneTools.</summary>
             public class ShortCutModelingWorkplane : ShortCutModelingOperation
             {
                 public ShortCutModelingWorkplane(ModelDesigner modelDesigner)
                     : base(modelDesigner)
                 {
                     this.groupName = "Workplane";
+                    modelDesigner.shortCutToolManager.shortCutWorkplaneTools.Add(this);
+                }
+
+                /// <summary>Always true: the workplane can be set with or without a tool open.</summary>
+                public override bool ModeMatched()
+                {
+                    return true;
                 }
             }
         }

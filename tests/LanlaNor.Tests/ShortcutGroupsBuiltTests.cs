@@ -6,7 +6,7 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>The manipulator shortcut commands: listed in Edit > Customize, and a key given there runs them.</summary>
+    /// <summary>The workplane and manipulator shortcut commands: listed in Edit > Customize, and a key given there runs them.</summary>
     [Collection("GraphicWindow")]
     public class ShortcutGroupsBuiltTests
     {
@@ -18,6 +18,25 @@ namespace LanlaNor.Tests
             lists.Cast<ArrayList>().SelectMany(l => l.OfType<ShortCutOperation>()).Single(t => t.toolName == toolName).SetHotKeys(new ArrayList { key });
             StartInputTests.Key(form, "OnKeyDown", key);
             StartInputTests.Key(form, "OnKeyUp", key);
+        }
+
+        /// <summary>Align Workplane to World XY's key puts the workplane, aligned to world YZ by the menu, on world XY.</summary>
+        [Fact]
+        public void WorkplaneAlignKeyAlignsTheWorkplane()
+        {
+            AnimationDesignForm form = Designer.Start();
+            ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+            try
+            {
+                DesignerFixture.Field<MenuItem>(form, "mnuAlignWorkPlaneToWorldYZ").PerformClick();
+                Assert.True(md.sceneMiscInfo.isWorkplaneAlingedToWorldYZ.value);
+                PressAs(form, "Align Workplane to World XY", Keys.F9);
+                Assert.True(md.sceneMiscInfo.isWorkplaneAlingedToWorldXY.value);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
         }
 
         /// <summary>
