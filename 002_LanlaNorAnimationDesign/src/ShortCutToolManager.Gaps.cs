@@ -85,6 +85,7 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutSnappingSettingTools();
                 BuildShortCutRadialMenuTools();
                 BuildShortCutWorkplaneTools();
+                BuildShortCutSnappingTools();
                 BuildShortCutManipulatorTools();
             }
 
@@ -138,6 +139,27 @@ namespace LanlaNor.AnimationDesign
                 new ShortCutAssignWorkplaneFreeSpaceToManipulatorSpaceOrientation(modelDesigner).InitializeHotKeys(true, false);
                 new ShortCutAssignWorkplaneFreeSpaceToManipulatorSpacePosition(modelDesigner).InitializeHotKeys(true, false);
                 new ShortCutResetWorkplaneFreeSpace(modelDesigner).InitializeHotKeys(true, false);
+            }
+
+            /// <summary>
+            /// The align to under cursor object/mesh and move by last measurement commands, in the
+            /// Snapping group's list (topPriorityTools) beside the temporary snapping commands; none
+            /// has a default key.
+            /// </summary>
+            private void BuildShortCutSnappingTools()
+            {
+                foreach (ShortCutSnappingTools tool in new ShortCutSnappingTools[] {
+                    new ShortCutOpSnapToObject(modelDesigner), new ShortCutOpSnapToObjectPositionOnly(modelDesigner),
+                    new ShortCutOpSnapToObjectOrientationOnly(modelDesigner), new ShortCutOpSnapToMesh(modelDesigner),
+                    new ShortCutOpSnapToMeshPositionOnly(modelDesigner), new ShortCutOpSnapToMeshOrientationOnly(modelDesigner),
+                    new ShortCutOpMoveByLastMeasurement(modelDesigner), new ShortCutOpMoveByLastMeasurementX(modelDesigner),
+                    new ShortCutOpMoveByLastMeasurementY(modelDesigner), new ShortCutOpMoveByLastMeasurementZ(modelDesigner),
+                    new ShortCutOpMoveByLastMeasurementXY(modelDesigner), new ShortCutOpMoveByLastMeasurementYZ(modelDesigner),
+                    new ShortCutOpMoveByLastMeasurementZX(modelDesigner) })
+                {
+                    topPriorityTools.Add(tool);
+                    tool.InitializeHotKeys(true, false);
+                }
             }
 
             /// <summary>The manipulator and pivot commands; none has a default key.</summary>

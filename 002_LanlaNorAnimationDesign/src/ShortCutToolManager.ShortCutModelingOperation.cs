@@ -42,6 +42,12 @@ namespace LanlaNor.AnimationDesign
                 {
                     this.groupName = "Snapping";
                 }
+
+                /// <summary>Always true: they act on the selection or the snapping, with or without a tool open.</summary>
+                public override bool ModeMatched()
+                {
+                    return true;
+                }
             }
 
             /// <summary>Base of the workplane commands, each listed in shortCutWorkplaneTools.</summary>

@@ -2,11 +2,12 @@ using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
+using SlimDX;
 using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>The workplane and manipulator shortcut commands: listed in Edit > Customize, and a key given there runs them.</summary>
+    /// <summary>The workplane, snapping and manipulator shortcut commands: listed in Edit > Customize, and a key given there runs them.</summary>
     [Collection("GraphicWindow")]
     public class ShortcutGroupsBuiltTests
     {
@@ -32,6 +33,31 @@ namespace LanlaNor.Tests
                 Assert.True(md.sceneMiscInfo.isWorkplaneAlingedToWorldYZ.value);
                 PressAs(form, "Align Workplane to World XY", Keys.F9);
                 Assert.True(md.sceneMiscInfo.isWorkplaneAlingedToWorldXY.value);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        /// <summary>Move By Last Measurement X's key moves the selected box (object mode) by the last measurement's X only.</summary>
+        [Fact]
+        public void MoveByLastMeasurementKeyMovesTheSelection()
+        {
+            AnimationDesignForm form = Designer.Start();
+            ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+            try
+            {
+                DesignerFixture.Field<MenuItem>(form, "mnuCreateBox").PerformClick();
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
+                Matrix before = md.CharacterCurrent.CharacterObject.BaseMatrix;
+                md.refLastMeasurement = new ReferenceVector3(new Vector3(5, 3, 2));
+                PressAs(form, "Move By Last Measurement X", Keys.F9);
+                Matrix after = md.CharacterCurrent.CharacterObject.BaseMatrix;
+                Assert.Equal(before.M41 + 5, after.M41, 3);
+                Assert.Equal(before.M42, after.M42, 3);
+                Assert.Equal(before.M43, after.M43, 3);
             }
             finally
             {
