@@ -36,6 +36,7 @@ namespace LanlaNor.AnimationDesign
             public ArrayList shortCutSubobjectTools = new ArrayList();
             public ArrayList shortCutRadialMenuTools = new ArrayList();
             public ArrayList shortCutManipulatorTools = new ArrayList();
+            public ArrayList shortCutWorkplaneTools = new ArrayList();
             /// <summary>Tools checked before all others (the snapping setting operators).</summary>
             public ArrayList topPriorityTools = new ArrayList();
             public ArrayList SnappingTemporaryOps = new ArrayList();
@@ -83,6 +84,9 @@ namespace LanlaNor.AnimationDesign
                 BuildShortCutChamferParamsTools();
                 BuildShortCutSnappingSettingTools();
                 BuildShortCutRadialMenuTools();
+                BuildShortCutWorkplaneTools();
+                BuildShortCutSnappingTools();
+                BuildShortCutManipulatorTools();
             }
 
             /// <summary>
@@ -116,6 +120,59 @@ namespace LanlaNor.AnimationDesign
                 new ShowToolsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
                 new ShowCommandsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
                 new ShowSelectionsRadialMenu(modelDesigner).InitializeHotKeys(true, false);
+            }
+
+            /// <summary>The workplane commands; none has a default key.</summary>
+            private void BuildShortCutWorkplaneTools()
+            {
+                arModelingShortcutTools.Add(shortCutWorkplaneTools);
+                new ShortCutAlignWorkplaneToCurrentTransformZX(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToSavedTransformXY(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToSavedTransformYZ(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToSavedTransformZX(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToWorldXY(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToWorldYZ(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAlignWorkplaneToWorldZX(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutToggleWorkplaneAsInputSpace(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutWorkplane(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAssignWorkplaneFreeSpaceToManipulatorSpace(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAssignWorkplaneFreeSpaceToManipulatorSpaceOrientation(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutAssignWorkplaneFreeSpaceToManipulatorSpacePosition(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutResetWorkplaneFreeSpace(modelDesigner).InitializeHotKeys(true, false);
+            }
+
+            /// <summary>
+            /// The align to under cursor object/mesh and move by last measurement commands, in the
+            /// Snapping group's list (topPriorityTools) beside the temporary snapping commands; none
+            /// has a default key.
+            /// </summary>
+            private void BuildShortCutSnappingTools()
+            {
+                foreach (ShortCutSnappingTools tool in new ShortCutSnappingTools[] {
+                    new ShortCutOpSnapToObject(modelDesigner), new ShortCutOpSnapToObjectPositionOnly(modelDesigner),
+                    new ShortCutOpSnapToObjectOrientationOnly(modelDesigner), new ShortCutOpSnapToMesh(modelDesigner),
+                    new ShortCutOpSnapToMeshPositionOnly(modelDesigner), new ShortCutOpSnapToMeshOrientationOnly(modelDesigner),
+                    new ShortCutOpMoveByLastMeasurement(modelDesigner), new ShortCutOpMoveByLastMeasurementX(modelDesigner),
+                    new ShortCutOpMoveByLastMeasurementY(modelDesigner), new ShortCutOpMoveByLastMeasurementZ(modelDesigner),
+                    new ShortCutOpMoveByLastMeasurementXY(modelDesigner), new ShortCutOpMoveByLastMeasurementYZ(modelDesigner),
+                    new ShortCutOpMoveByLastMeasurementZX(modelDesigner) })
+                {
+                    topPriorityTools.Add(tool);
+                    tool.InitializeHotKeys(true, false);
+                }
+            }
+
+            /// <summary>The manipulator and pivot commands; none has a default key.</summary>
+            private void BuildShortCutManipulatorTools()
+            {
+                arModelingShortcutTools.Add(shortCutManipulatorTools);
+                new ShortCutTurnOnMoveManipulator(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutTurnOnRotateManipulator(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutTurnOnScaleManipulator(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutTurnOnUniversalManipulator(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutPivotWorld(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutPivotObject(modelDesigner).InitializeHotKeys(true, false);
+                new ShortCutPivotSelection(modelDesigner).InitializeHotKeys(true, false);
             }
         }
     }

@@ -42,15 +42,28 @@ namespace LanlaNor.AnimationDesign
                 {
                     this.groupName = "Snapping";
                 }
+
+                /// <summary>Always true: they act on the selection or the snapping, with or without a tool open.</summary>
+                public override bool ModeMatched()
+                {
+                    return true;
+                }
             }
 
-            /// <summary>Base of the workplane commands.</summary>
+            /// <summary>Base of the workplane commands, each listed in shortCutWorkplaneTools.</summary>
             public class ShortCutModelingWorkplane : ShortCutModelingOperation
             {
                 public ShortCutModelingWorkplane(ModelDesigner modelDesigner)
                     : base(modelDesigner)
                 {
                     this.groupName = "Workplane";
+                    modelDesigner.shortCutToolManager.shortCutWorkplaneTools.Add(this);
+                }
+
+                /// <summary>Always true: the workplane can be set with or without a tool open.</summary>
+                public override bool ModeMatched()
+                {
+                    return true;
                 }
             }
         }
