@@ -17,12 +17,13 @@ namespace LanlaNor.AnimationDesign
                 this.autoSaveTimer.Interval = 1000;
                 this.autoSaveTimer.Tick += new EventHandler(OnAutoSaveTimerTick);
                 this.autoSaveTimer.Start();
+                modelDesigner.mainForm.FormClosed += delegate { this.autoSaveTimer.Dispose(); };
             }
 
             /// <summary>
             /// While auto save is enabled, every AutoSaveTimeInterval minutes the scene (when it has
             /// objects) is saved to the next file of the cycle; the interval counts from the last
-            /// save or from when auto save was turned on. The timer ends with the designer.
+            /// save or from when auto save was turned on. The timer ends as the designer closes.
             /// </summary>
             private void OnAutoSaveTimerTick(object sender, EventArgs e)
             {

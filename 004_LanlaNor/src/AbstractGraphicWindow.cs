@@ -960,6 +960,8 @@ namespace LanlaNor
 					}
 				}
 			}
+			// the ended thread lets go of its job (and the job's designer)
+			AbstractGraphicWindow.sideProcessThread = null;
 
 			// Cleanup runs only when form is not null and closeFormOnFinish is set; with a null
 			// form the wait cursor set above is not reset here.
