@@ -46,6 +46,8 @@ namespace LanlaNor.Tests
         public void Dispose()
         {
             messageCloser.Dispose();
+            // a designer the test left open (failed, or the closer refused its close) closes here
+            foreach (AnimationDesignForm form in Application.OpenForms.OfType<AnimationDesignForm>().ToArray()) Designer.Close(form);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
             Directory.Delete(root, true);
         }

@@ -49,7 +49,8 @@ namespace LanlaNor.Tests
         {
             using (new Modal(DialogResult.OK)) designForm.Close();
             Snapshot before;
-            if (started.TryGetValue(designForm, out before)) before.Forget();
+            if (!designForm.IsDisposed || !started.TryGetValue(designForm, out before)) return;
+            before.Forget();
             started.Remove(designForm);
         }
 
@@ -58,17 +59,21 @@ namespace LanlaNor.Tests
 
     /// <summary>
     /// What the program keeps for its whole life, taken before a designer starts: once the designer
-    /// has closed, Forget disposes the menus, dock panels and tool tip windows it left with no
-    /// parent (Mono disposes no menu item's drop-down with its strip, nor does .NET a context menu
-    /// with the control that shows it), and takes out of the program's registries of controls what
-    /// the designer put there, so a run holds one designer at a time.
+    /// has closed, Forget disposes the windows it left with no parent (menus, dock panels, tool tip
+    /// windows, the panels it keeps off screen: Mono disposes no menu item's drop-down with its strip,
+    /// nor does .NET a context menu with the control that shows it) and its floating panels' windows
+    /// (Mono disposes no owned form with its owner), and the Hwnds of the destroyed windows, which Mono
+    /// keeps with their menus; it takes out of the program's registries what the designer put there
+    /// and gives its single objects (main form, last export, reselected tools) their old values, so a
+    /// run holds one designer at a time.
     /// </summary>
     public sealed class Snapshot
     {
         const BindingFlags Any = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         readonly HashSet<Control> windows = Windows();
         readonly ArrayList[] registries = { GraphicForm.UIScaleForms, CheckBoxTwin.cbxTwins, NumericalTextBox.NumericalTextBoxCotrols,
-            NumericalComboBox.NumericalComboBoxCotrols, NudResetter.nudResetters, NudTwin.nudTwins, AnimationDesignForm.tabControlCyclerContainer, AbstractGraphicWindow.ToolTipControls };
+            NumericalComboBox.NumericalComboBoxCotrols, NudResetter.nudResetters, NudTwin.nudTwins, AnimationDesignForm.tabControlCyclerContainer, AbstractGraphicWindow.ToolTipControls,
+            CreateBasicObjectOp.PolysTop, CreateBasicObjectOp.PolysBottom, CreateBasicObjectOp.PolysLeft, CreateBasicObjectOp.PolysRight, CreateBasicObjectOp.PolysFront, CreateBasicObjectOp.PolysBack };
         readonly int[] counts;
         readonly HashSet<object> twinKeys = new HashSet<object>(CheckBoxTwin.tb_cbxSrc_cbxTwin.Keys.Cast<object>());
 
@@ -76,12 +81,21 @@ namespace LanlaNor.Tests
         static readonly FieldInfo[] statics = typeof(AnimationDesignForm).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
             .SelectMany(t => t.GetFields(Any | BindingFlags.DeclaredOnly)).Where(f => f.IsStatic && typeof(Control).IsAssignableFrom(f.FieldType)).ToArray();
 
+        // and its single objects: the main form, the last export's options, the mesh density window, the tools a customize window reselects, the retopology trace scene
+        static readonly FieldInfo[] singles = typeof(AnimationDesignForm).Assembly.GetTypes().SelectMany(t => t.GetFields(Any | BindingFlags.DeclaredOnly))
+            .Where(f => f.IsStatic && new[] { "mainForm", "frm", "exportMiscInfo", "toolSavedOnExit", "scene_Static_Retopo" }.Contains(f.Name)).ToArray();
+        readonly object[] values = singles.Select(f => f.GetValue(null)).ToArray();
+        static readonly ToolTip tip = (ToolTip)typeof(DevExpress.Utils.SuperToolTip).GetField("Shared", Any).GetValue(null);
+        static readonly ArrayList tipped = (ArrayList)typeof(ToolTip).GetField("controls", Any).GetValue(tip);
+        readonly HashSet<object> tippedBefore = new HashSet<object>(tipped.Cast<object>());
+
         public Snapshot() { counts = registries.Select(r => r.Count).ToArray(); }
+
+        static readonly Type hwnd = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd");
 
         // the outermost controls of every window now (Mono keeps the windows by handle)
         static HashSet<Control> Windows()
         {
-            Type hwnd = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd");
             IDictionary all = (IDictionary)hwnd.GetField("windows", Any).GetValue(null);
             HashSet<Control> tops = new HashSet<Control>();
             lock (all)
@@ -99,14 +113,19 @@ namespace LanlaNor.Tests
         public void Forget()
         {
             HashSet<object> kept = new HashSet<object>(statics.Select(f => f.GetValue(null)).Where(v => v != null));
-            foreach (Control control in Windows().Where(c => (c is ToolStripDropDown || c is DevExpress.XtraBars.Docking.DockPanel || c.GetType().DeclaringType == typeof(ToolTip)) && !windows.Contains(c) && !kept.Contains(c) && !c.IsDisposed)) control.Dispose();
+            foreach (Control control in Windows().Where(c => (!(c is Form) || c is DevExpress.XtraBars.Docking.FloatForm) && !windows.Contains(c) && !kept.Contains(c) && !c.IsDisposed))
+            {
+                // a floating panel disposes its window with it (the window's own Dispose would come back to the panel)
+                (control.Controls.OfType<DevExpress.XtraBars.Docking.DockPanel>().FirstOrDefault() ?? control).Dispose();
+            }
+            IDictionary all = (IDictionary)hwnd.GetField("windows", Any).GetValue(null);
+            lock (all) foreach (IDisposable zombie in all.Values.Cast<object>().Distinct().Where(w => (bool)hwnd.GetField("zombie", Any).GetValue(w)).ToList()) zombie.Dispose();
             for (int i = 0; i < registries.Length; i++) registries[i].RemoveRange(counts[i], registries[i].Count - counts[i]);
+            for (int i = 0; i < singles.Length; i++) singles[i].SetValue(null, values[i]);
             foreach (object key in CheckBoxTwin.tb_cbxSrc_cbxTwin.Keys.Cast<object>().Where(k => !twinKeys.Contains(k)).ToList()) CheckBoxTwin.tb_cbxSrc_cbxTwin.Remove(key);
-            // the editors' shared tool tip (DevExpress stand-in) lets go of the disposed controls
-            ToolTip tip = (ToolTip)typeof(DevExpress.Utils.SuperToolTip).GetField("Shared", Any).GetValue(null);
-            ArrayList tipped = (ArrayList)typeof(ToolTip).GetField("controls", Any).GetValue(tip);
+            // the editors' shared tool tip (DevExpress stand-in) lets go of the disposed controls and the designer's
             Hashtable tips = (Hashtable)typeof(ToolTip).GetField("tooltip_strings", Any).GetValue(tip);
-            foreach (Control control in tipped.Cast<Control>().Where(c => c.IsDisposed).ToList()) { tipped.Remove(control); tips.Remove(control); }
+            foreach (Control control in tipped.Cast<Control>().Where(c => c.IsDisposed || !tippedBefore.Contains(c)).ToList()) { tipped.Remove(control); tips.Remove(control); }
         }
     }
 
