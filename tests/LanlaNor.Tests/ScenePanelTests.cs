@@ -38,9 +38,10 @@ namespace LanlaNor.Tests
                 {
                     bool first = !answered.ContainsKey(form);
                     if (!first && (form != open.Last() || DateTime.Now - answered[form] < TimeSpan.FromSeconds(1))) continue;
-                    answered[form] = DateTime.Now;
                     FieldInfo owner = form.GetType().GetField("owner", Any);
                     FileDialog dialog = owner != null ? owner.GetValue(form) as FileDialog : null;
+                    if (dialog != null && !ThumbnailsStopped(dialog)) continue;
+                    answered[form] = DateTime.Now;
                     if (dialog != null)
                     {
                         string file = typed[form] = first ? this.files.Dequeue() : typed[form];
@@ -60,6 +61,21 @@ namespace LanlaNor.Tests
         }
 
         static T Field<T>(object o, string name) { return DesignerFixture.Field<T>(o, name); }
+
+        /// <summary>
+        /// Stops the file view's thumbnail thread, when it is not inside its call to this thread: Mono's
+        /// dialog stops it on closing under a lock that the thread holds while it waits for this thread.
+        /// </summary>
+        static bool ThumbnailsStopped(FileDialog dialog)
+        {
+            object creator = Field<object>(Field<object>(dialog, "mwfFileView"), "thumbCreator");
+            if (creator == null) return true;
+            object gate = Field<object>(creator, "lockobject");
+            if (!System.Threading.Monitor.TryEnter(gate)) return false;
+            creator.GetType().GetField("stopped", Any).SetValue(creator, true);
+            System.Threading.Monitor.Exit(gate);
+            return true;
+        }
 
         public void Dispose() { timer.Dispose(); }
     }

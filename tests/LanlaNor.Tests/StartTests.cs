@@ -52,6 +52,9 @@ namespace LanlaNor.Tests
             if (!designForm.IsDisposed || !started.TryGetValue(designForm, out before)) return;
             before.Forget();
             started.Remove(designForm);
+            // its drawing objects' finalizers run now, not on the finalizer thread beside the next test's (libgdiplus is not safe from two threads at once)
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
 
         static readonly Dictionary<AnimationDesignForm, Snapshot> started = new Dictionary<AnimationDesignForm, Snapshot>();
