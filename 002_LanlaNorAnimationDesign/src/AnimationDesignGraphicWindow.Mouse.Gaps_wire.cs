@@ -29,9 +29,12 @@ namespace LanlaNor.AnimationDesign
                 this.lightArrowDragged = e.Button == MouseButtons.Left && this.lightManager.UnderCursorLightIndex >= 0;
                 if (this.lightArrowDragged) return;
             }
-            if (this.designMode == DesignMode.modelDesign) this.modelDesigner.OnMouseDown(sender, e);
+            if (this.designMode == DesignMode.modelDesign)
+            {
+                this.modelDesigner.OnMouseDown(sender, e);
+                this.modelDesigner.streamLineEngine.OnViewportMouseDown(e);   // the running StreamLine tool's event actions
+            }
             else if (this.operationManager != null) this.operationManager.OnMouseDown(sender, e);
-            if (this.designMode == DesignMode.modelDesign) this.modelDesigner.streamLineEngine.OnViewportMouseDown(e);   // the running StreamLine tool's event actions
         }
 
         public override void OnMouseMove(object sender, MouseEventArgs e)
@@ -55,9 +58,12 @@ namespace LanlaNor.AnimationDesign
                 this.lightArrowDragged = false;
                 return;
             }
-            if (this.designMode == DesignMode.modelDesign) this.modelDesigner.OnMouseUp(sender, e);
+            if (this.designMode == DesignMode.modelDesign)
+            {
+                this.modelDesigner.OnMouseUp(sender, e);
+                this.modelDesigner.streamLineEngine.OnViewportMouseUp(e);
+            }
             else if (this.operationManager != null) this.operationManager.OnMouseUp(sender, e);
-            if (this.designMode == DesignMode.modelDesign) this.modelDesigner.streamLineEngine.OnViewportMouseUp(e);
         }
 
         public override void OnMouseLeave(object sender, EventArgs e)

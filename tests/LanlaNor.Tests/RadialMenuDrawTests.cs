@@ -15,12 +15,6 @@ namespace LanlaNor.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-        static void Mouse(Control c, string name, MouseButtons button, Point p)
-        {
-            Cursor.Position = c.PointToScreen(p);
-            typeof(Control).GetMethod(name, Any).Invoke(c, new object[] { new MouseEventArgs(button, 1, p.X, p.Y, 0) });
-        }
-
         /// <summary>Shift held or let go, as Mono's keyboard state gives it to Control.ModifierKeys.</summary>
         static void Shift(bool down)
         {
@@ -75,14 +69,14 @@ namespace LanlaNor.Tests
                 Shift(true);
                 try
                 {
-                    Mouse(uv, "OnMouseDown", MouseButtons.Right, at);
+                    RadialMenuShortcutTests.Mouse(uv, "OnMouseDown", MouseButtons.Right, at);
                 }
                 finally
                 {
                     Shift(false);
                 }
                 Assert.True(md.RadialMenuActivated);
-                Mouse(uv, "OnMouseMove", MouseButtons.None, new Point(at.X + 60, at.Y));
+                RadialMenuShortcutTests.Mouse(uv, "OnMouseMove", MouseButtons.None, new Point(at.X + 60, at.Y));
 
                 form.Render();
                 SlimDX.Direct3D9.Device device = gw.selectedPresentTarget.device;
@@ -100,7 +94,7 @@ namespace LanlaNor.Tests
                 }
                 Assert.Contains(Color.FromArgb(10, 20, 30).ToArgb(), device.LineColors.Select(c => c.ToArgb()));
                 Assert.Contains(Color.FromArgb(40, 50, 60).ToArgb(), device.LineColors.Select(c => c.ToArgb()));
-                Mouse(uv, "OnMouseDown", MouseButtons.Right, at);
+                RadialMenuShortcutTests.Mouse(uv, "OnMouseDown", MouseButtons.Right, at);
                 Assert.False(md.RadialMenuActivated);
             }
             finally

@@ -13,11 +13,11 @@ namespace LanlaNor.Tests
     [Collection("GraphicWindow")]
     public class RadialMenuShortcutTests
     {
-        static void Mouse(Control c, string name, MouseButtons button, Point p)
+        /// <summary>A mouse event of the control at p, the screen pointer put there first (the menu picks by the pointer).</summary>
+        internal static void Mouse(Control c, string name, MouseButtons button, Point p)
         {
             Cursor.Position = c.PointToScreen(p);
-            typeof(Control).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null)
-                .Invoke(c, new object[] { new MouseEventArgs(button, name == "OnMouseMove" ? 0 : 1, p.X, p.Y, 0) });
+            ModelingCommandTests.Mouse(c, name, button, p.X, p.Y);
         }
 
         /// <summary>
