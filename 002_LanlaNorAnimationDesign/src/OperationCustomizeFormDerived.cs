@@ -2071,8 +2071,8 @@ namespace LanlaNor.AnimationDesign
                         = "(To open this form from a main menu item, press down 'End' key on keyboard, then open the main menu and click the menu item. The tool related to that menu item will be selected automatically.)";
                     this.richTxtToolDescription.Text 
                         += "(To open this form from a tool bar item, press down 'End' key on keyboard and click the bar item. The tool related to that bar item will be selected automatically.)";
-                    this.richTxtToolDescription.Text +="\r(To open this form from SmartTips, right click a command hotkey label.)";
-                    this.richTxtToolDescription.Text +="\r(If a tools name ends with '#', it means the redirect hot key can be used with that tool's hot key to perform a similar or opposite action. Default redirect hotkey is Caps Lock.)";                    
+                    this.richTxtToolDescription.Text +="\n(To open this form from SmartTips, right click a command hotkey label.)";
+                    this.richTxtToolDescription.Text +="\n(If a tools name ends with '#', it means the redirect hot key can be used with that tool's hot key to perform a similar or opposite action. Default redirect hotkey is Caps Lock.)";                    
                 }
             }
         }
