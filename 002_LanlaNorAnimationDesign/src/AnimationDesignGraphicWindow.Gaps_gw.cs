@@ -501,6 +501,11 @@ namespace LanlaNor.AnimationDesign
                 this.selectedPresentTarget.cursorClerk.canAdjustView = true;
                 return;
             }
+            // a StreamLine tool's keys with the Redirect Modifier's held run its Redirect event action instead
+            if (this.designMode == DesignMode.modelDesign && this.modelDesigner.streamLineEngine.OnRedirectKeyDown(((AnimationDesignForm)this.mainForm).keyboardControler))
+            {
+                return;
+            }
             ShortCutOperation tool = FindHotKeyTool();
             if (tool != null)
             {

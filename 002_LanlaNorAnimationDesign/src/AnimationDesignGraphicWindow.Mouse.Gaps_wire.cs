@@ -45,7 +45,11 @@ namespace LanlaNor.AnimationDesign
                 this.lightManager.OnMouseMove(sender, e);
                 if (this.lightArrowDragged) return;
             }
-            if (this.designMode == DesignMode.modelDesign) this.modelDesigner.OnMouseMove(sender, e);
+            if (this.designMode == DesignMode.modelDesign)
+            {
+                this.modelDesigner.OnMouseMove(sender, e);
+                this.modelDesigner.streamLineEngine.OnViewportMouseMove(e);
+            }
             else if (this.operationManager != null) this.operationManager.OnMouseMove(sender, e);
         }
 
@@ -64,6 +68,12 @@ namespace LanlaNor.AnimationDesign
                 this.modelDesigner.streamLineEngine.OnViewportMouseUp(e);
             }
             else if (this.operationManager != null) this.operationManager.OnMouseUp(sender, e);
+        }
+
+        /// <summary>The wheel zooms the view in the cursor clerk; in model design it is the running StreamLine tool's wheel event too.</summary>
+        public override void OnMouseWheel(object sender, MouseEventArgs e)
+        {
+            if (!this.RadialMenuActivated && this.designMode == DesignMode.modelDesign) this.modelDesigner.streamLineEngine.OnViewportMouseWheel(e);
         }
 
         public override void OnMouseLeave(object sender, EventArgs e)

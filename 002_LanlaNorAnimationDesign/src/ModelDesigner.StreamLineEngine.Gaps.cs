@@ -297,7 +297,7 @@ namespace LanlaNor.AnimationDesign
             private StreamLineTool activeStreamLineTool;
             private float activeStreamLineToolFiredTime;
             private bool activeStreamLineToolActed;
-            private System.Drawing.Point strlMouseDownPoint;
+            private System.Drawing.Point strlMouseDownPoint, strlMouseMovePoint;
             private float strlMouseDownTime;
             private static readonly System.Windows.Forms.MouseButtons[] strlEventButtons = { System.Windows.Forms.MouseButtons.Left, System.Windows.Forms.MouseButtons.Middle,
                 System.Windows.Forms.MouseButtons.Right, System.Windows.Forms.MouseButtons.XButton1, System.Windows.Forms.MouseButtons.XButton2 };
@@ -318,7 +318,60 @@ namespace LanlaNor.AnimationDesign
                 activeStreamLineToolActed = true;
                 strlMouseDownPoint = new System.Drawing.Point(e.X, e.Y);
                 strlMouseDownTime = DXUtil.Timer(DirectXTimer.AppAbsolute);
+                strlMouseMovePoint = strlMouseDownPoint;
                 FireEventAction(activeStreamLineTool, 2 + b);
+                // On RMB+X2, LMB+MMB, RMB+MMB Down: the second button pressed while the first is held
+                AbstractGraphicWindow.CursorClerk clerk = modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk;
+                if (e.Button == System.Windows.Forms.MouseButtons.XButton2 && clerk.mouseRightBtnDown)
+                    FireEventAction(activeStreamLineTool, 12);
+                if (e.Button == System.Windows.Forms.MouseButtons.Middle && clerk.mouseLeftBtnDown)
+                    FireEventAction(activeStreamLineTool, 13);
+                if (e.Button == System.Windows.Forms.MouseButtons.Middle && clerk.mouseRightBtnDown)
+                    FireEventAction(activeStreamLineTool, 14);
+            }
+
+            /// <summary>On LMB..X2 Move: once per StreamLineTool.CursorMoveResolution pixels the cursor travels with the button held.</summary>
+            public void OnViewportMouseMove(System.Windows.Forms.MouseEventArgs e)
+            {
+                int b = Array.IndexOf(strlEventButtons, e.Button);
+                if (activeStreamLineTool == null || b < 0)
+                    return;
+                int steps = (Math.Abs(strlMouseMovePoint.X - e.X) + Math.Abs(strlMouseMovePoint.Y - e.Y)) / StreamLineTool.CursorMoveResolution;
+                if (steps > 0)
+                    strlMouseMovePoint = new System.Drawing.Point(e.X, e.Y);
+                for (int i = 0; i < steps; i++)
+                    FireEventAction(activeStreamLineTool, 7 + b);
+            }
+
+            /// <summary>On WMB Up / On WMB Down: the viewport's wheel scrolled up or down.</summary>
+            public void OnViewportMouseWheel(System.Windows.Forms.MouseEventArgs e)
+            {
+                if (activeStreamLineTool != null && e.Delta != 0)
+                    FireEventAction(activeStreamLineTool, e.Delta > 0 ? 15 : 16);
+            }
+
+            /// <summary>
+            /// Redirect: a StreamLine tool's keys pressed with the Redirect Modifier's held (Customize > Common Shortcut
+            /// Tools, default Caps Lock) run its event action instead of starting the tool.
+            /// </summary>
+            public bool OnRedirectKeyDown(KeyboardControler keys)
+            {
+                AnimationDesignGraphicWindow.ShortCutRedirectModifierOp redirect = modelDesigner.graphicWindow.shortCutRedirectModifierOp;
+                if (!redirect.IsEnabled() || !redirect.KeyDowned())
+                    return false;
+                foreach (StreamLineTool tool in strlTools)
+                {
+                    int held = 0;
+                    foreach (System.Windows.Forms.Keys key in tool.GetHotKeys())
+                        if (keys.IsKeyDown(key))
+                            held++;
+                    if (tool.Executable() && held > 0 && held == tool.GetHotKeys().Count && keys.arPressedDownKeys.Count == held + redirect.GetHotKeys().Count)
+                    {
+                        FireEventAction(tool, 0);
+                        return true;
+                    }
+                }
+                return false;
             }
 
             /// <summary>
