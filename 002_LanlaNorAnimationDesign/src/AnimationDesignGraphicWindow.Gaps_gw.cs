@@ -467,11 +467,13 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// A key went down in the main form: the held keys set the selection operator, the current
         /// operation gets the key, then full screen or the command whose hotkeys are exactly the held
-        /// keys (a keyboard-only command or a StreamLine tool) runs.
+        /// keys (a keyboard-only command or a StreamLine tool) runs; the Redirect Modifier's keys
+        /// held set IsRedirectModifierActivated.
         /// </summary>
         public void OnAppFormKeyDown(object sender, KeyEventArgs e)
         {
             this.modelDesigner.UpdateSelectionOperator(((AnimationDesignForm)this.mainForm).keyboardControler);
+            this.IsRedirectModifierActivated = this.shortCutRedirectModifierOp.IsEnabled() && this.shortCutRedirectModifierOp.KeyDowned();
             // the temporary snapping keys note their press, so that their release can tell a tap from a hold
             foreach (ModelDesigner.ShortCutToolManager.ShortCutOpBaseEnableSnappingTemporary op in this.modelDesigner.shortCutToolManager.SnappingTemporaryOps)
             {
@@ -506,10 +508,15 @@ namespace LanlaNor.AnimationDesign
             {
                 return;
             }
-            ShortCutOperation tool = FindHotKeyTool();
+            ShortCutOperation tool = FindHotKeyTool(false);
             if (tool != null)
             {
                 ExecuteTool(tool, false);
+            }
+            // a command's keys with the Redirect Modifier's held run its redirect ('#' in Edit > Customize)
+            else if (this.IsRedirectModifierActivated && (tool = FindHotKeyTool(true)) != null)
+            {
+                ExecuteTool(tool, true);
             }
         }
 
@@ -532,6 +539,7 @@ namespace LanlaNor.AnimationDesign
         public void OnAppFormKeyUp(object sender, KeyEventArgs e)
         {
             this.modelDesigner.UpdateSelectionOperator(((AnimationDesignForm)this.mainForm).keyboardControler);
+            this.IsRedirectModifierActivated = this.shortCutRedirectModifierOp.IsEnabled() && this.shortCutRedirectModifierOp.KeyDowned();
             foreach (ModelDesigner.ShortCutToolManager.ShortCutOpBaseEnableSnappingTemporary op in this.modelDesigner.shortCutToolManager.SnappingTemporaryOps)
             {
                 op.OnKeyUp();
@@ -566,13 +574,14 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// The first executable command of the current mode whose hotkeys are exactly the held keys:
         /// a keyboard-only command, or a StreamLine tool (its key fires it; the mouse buttons then
-        /// run the basic tools it maps them to).
+        /// run the basic tools it maps them to). With redirect, a command with a redirect function
+        /// whose hotkeys and the Redirect Modifier's are exactly the held keys.
         /// </summary>
-        private ShortCutOperation FindHotKeyTool()
+        private ShortCutOperation FindHotKeyTool(bool redirect)
         {
             foreach (ShortCutOperation tool in GetAllShortCutOperations())
             {
-                if ((!tool.UsingMouseButton() || tool.isStreamLineTool) && tool.Executable() && tool.ModeMatched() && tool.KeyMatched())
+                if ((!tool.UsingMouseButton() || tool.isStreamLineTool) && tool.Executable() && tool.ModeMatched() && (redirect ? tool.HasRedirectFunction() && tool.RedirectKeyMatched() : tool.KeyMatched()))
                 {
                     return tool;
                 }

@@ -228,6 +228,27 @@ namespace LanlaNor.AnimationDesign
             return true;
         }
 
+        /// <summary>True when exactly this tool's hotkeys and the redirect modifier's (redirectOperation) are held.</summary>
+        public bool RedirectKeyMatched()
+        {
+            KeyboardControler keys = KeyState;
+            if (keys == null || redirectOperation == null || hotKeys == null || hotKeys.Count == 0)
+                return false;
+            if (keys.arPressedDownKeys.Count != hotKeys.Count + redirectOperation.hotKeys.Count)
+                return false;
+            foreach (Keys key in hotKeys)
+            {
+                if (!keys.IsKeyDown(key))
+                    return false;
+            }
+            foreach (Keys key in redirectOperation.hotKeys)
+            {
+                if (!keys.IsKeyDown(key))
+                    return false;
+            }
+            return true;
+        }
+
         #endregion hotkeys
 
         #region mouse
@@ -348,10 +369,9 @@ namespace LanlaNor.AnimationDesign
         {
         }
 
-        /// <summary>The work run while the redirect modifier is held; by default the normal command.</summary>
+        /// <summary>The work run while the redirect modifier is held; as with Execute, the overrides call the base, which has nothing more to do.</summary>
         public virtual void ExecuteRedirect()
         {
-            Execute();
         }
 
         #endregion execution
