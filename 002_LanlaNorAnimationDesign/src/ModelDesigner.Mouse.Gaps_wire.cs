@@ -39,6 +39,7 @@ namespace LanlaNor.AnimationDesign
                 this.graphicWindow.shortCutActionCancelOp.Execute();
                 return;
             }
+            this.streamLineEngine.ActivateMouseButtonTool(e);   // the running StreamLine tool's tool for the button
             this.streamLineEngine.SetContextItem(e.X, e.Y);   // the element under the cursor, which a click picks
             // the draw-mesh tool takes the viewport's mouse while it runs (it blocks selection)
             if (this.streamLineEngine.IsDrawMeshToolActivated) { this.streamLineEngine.strln_DrawRetopo.OnMouseDown(e); return; }

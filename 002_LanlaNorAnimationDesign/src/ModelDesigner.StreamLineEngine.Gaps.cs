@@ -330,6 +330,24 @@ namespace LanlaNor.AnimationDesign
                     FireEventAction(activeStreamLineTool, 14);
             }
 
+            /// <summary>
+            /// The Mouse Function Tools: a viewport button (remapped by the tool's Mouse Remap) whose slot has a basic tool
+            /// makes that one the running tool for the press; the StreamLine tool keeps running.
+            /// </summary>
+            public void ActivateMouseButtonTool(System.Windows.Forms.MouseEventArgs e)
+            {
+                int b = Array.IndexOf(strlEventButtons, e.Button);
+                StreamLineTool tool = activeStreamLineTool;
+                if (tool == null || b < 0)
+                    return;
+                int slot = 1 + tool.mouseMappings[b];
+                StreamLineBasicTool basicTool = tool.basicTools[slot] ?? FindBasicTool(tool.basicToolNames[slot]);
+                if (basicTool == null || basicTool == activatedStrlTool)
+                    return;
+                EndBasicTool();
+                ActivateStrlTool(basicTool);
+            }
+
             /// <summary>On LMB..X2 Move: once per StreamLineTool.CursorMoveResolution pixels the cursor travels with the button held.</summary>
             public void OnViewportMouseMove(System.Windows.Forms.MouseEventArgs e)
             {
@@ -436,18 +454,24 @@ namespace LanlaNor.AnimationDesign
 
             public void DeactivateToolCore()
             {
-                if (ChanneledOperation != null)
-                    ChanneledOperation.ExitChannelOperation();
-                if (openedOperation != null && modelDesigner.currentOperation == openedOperation)
-                    modelDesigner.CloseCurrentOperation();
-                openedOperation = null;
-                activatedStrlTool = null;
+                EndBasicTool();
                 refContextItemStickyPoint = null;
                 modelDesigner.streamLineToolOptionControl.ExitShow();
                 StreamLineTool exited = activeStreamLineTool;
                 activeStreamLineTool = null;
                 if (!activeStreamLineToolActed)
                     FireEventAction(exited, 19);
+            }
+
+            /// <summary>Ends the running basic tool's operation; its StreamLine tool stays.</summary>
+            private void EndBasicTool()
+            {
+                if (ChanneledOperation != null)
+                    ChanneledOperation.ExitChannelOperation();
+                if (openedOperation != null && modelDesigner.currentOperation == openedOperation)
+                    modelDesigner.CloseCurrentOperation();
+                openedOperation = null;
+                activatedStrlTool = null;
             }
 
             public void ExitBasicStreamLineTool()
