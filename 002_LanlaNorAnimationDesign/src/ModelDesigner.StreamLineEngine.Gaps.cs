@@ -275,11 +275,6 @@ namespace LanlaNor.AnimationDesign
             {
                 if (tool == null || !tool.enabled)
                     return;
-                // a visual tool (an operation the engine did not open) refuses tools not allowed with it; a Retopo-only tool needs the retopo tool on
-                BaseModelingOperation visualTool = modelDesigner.currentOperation != openedOperation ? modelDesigner.currentOperation : null;
-                bool retopoOn = modelDesigner.currentOperation != null && modelDesigner.currentOperation == modelDesigner.polygonCreateOp;
-                if (tool.canOpenOnlyWhenRetopoToolOn ? !retopoOn : visualTool != null && !tool.canOpenWhenVisualToolOn)
-                    return;
                 lastFiredStreamLineTool = tool;
                 StreamLineBasicTool basicTool = null;
                 for (int i = 0; i < tool.basicTools.Length && basicTool == null; i++)
@@ -416,18 +411,14 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// The tool's hotkey released with no button pressed since it started: On Tapped within Preference's
-            /// StreamLine delay event timing (the tool then ends unless Allow tapped to stay live), On Delayed after it.
+            /// StreamLine delay event timing, On Delayed after it.
             /// </summary>
             public void OnAppFormKeyUp(System.Windows.Forms.KeyEventArgs e)
             {
                 StreamLineTool tool = activeStreamLineTool;
                 if (tool == null || activeStreamLineToolActed || !tool.hotKeys.Contains(e.KeyCode))
                     return;
-                bool tapped = DXUtil.Timer(DirectXTimer.AppAbsolute) - activeStreamLineToolFiredTime < StreamLineDelayEventTiming;
-                FireEventAction(tool, tapped ? 17 : 18);
-                // a tap ends the tool unless it may stay live
-                if (tapped && !tool.allowTappedToStayLive && activeStreamLineTool == tool)
-                    modelDesigner.DeactivateStreamLineTool();
+                FireEventAction(tool, DXUtil.Timer(DirectXTimer.AppAbsolute) - activeStreamLineToolFiredTime < StreamLineDelayEventTiming ? 17 : 18);
             }
 
             #endregion
