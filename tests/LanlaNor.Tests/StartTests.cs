@@ -31,6 +31,7 @@ namespace LanlaNor.Tests
             {
                 foreach (string file in Directory.GetFiles(Path.GetDirectoryName(settings)).Where(f => f.StartsWith(settings))) File.Delete(file);
             }
+            FinalizerGate.Shut();
             Snapshot before = new Snapshot();
             AnimationDesignForm designForm = new AnimationDesignForm(false, new Form(), 800, 600, FormWindowState.Normal);
             designForm.startupFileName = startupFileName;
@@ -52,9 +53,34 @@ namespace LanlaNor.Tests
             if (!designForm.IsDisposed || !started.TryGetValue(designForm, out before)) return;
             before.Forget();
             started.Remove(designForm);
-            // its drawing objects' finalizers run now, not on the finalizer thread beside the next test's (libgdiplus is not safe from two threads at once)
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
+            FinalizerGate.Release();
+        }
+
+        /// <summary>
+        /// Holds the finalizer thread while a designer runs: libgdiplus is not safe from two threads at once, and the
+        /// drawing objects the program leaves to the collector (its fonts above all) would be deleted there beside the
+        /// test's own drawing, now and then breaking the native heap. Release lets them run while this thread waits.
+        /// </summary>
+        sealed class FinalizerGate
+        {
+            static readonly System.Threading.ManualResetEvent open = new System.Threading.ManualResetEvent(true);
+
+            ~FinalizerGate() { open.WaitOne(); }
+
+            public static void Shut()
+            {
+                Release();
+                open.Reset();
+                new FinalizerGate();
+                GC.Collect();
+            }
+
+            public static void Release()
+            {
+                open.Set();
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
         }
 
         static readonly Dictionary<AnimationDesignForm, Snapshot> started = new Dictionary<AnimationDesignForm, Snapshot>();
