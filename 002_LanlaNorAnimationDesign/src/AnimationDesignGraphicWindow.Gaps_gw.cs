@@ -504,7 +504,7 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
             // a StreamLine tool's keys with the Redirect Modifier's held run its Redirect event action instead
-            if (this.designMode == DesignMode.modelDesign && this.modelDesigner.streamLineEngine.OnRedirectKeyDown(((AnimationDesignForm)this.mainForm).keyboardControler))
+            if (this.IsRedirectModifierActivated && this.designMode == DesignMode.modelDesign && this.modelDesigner.streamLineEngine.OnRedirectKeyDown())
             {
                 return;
             }

@@ -372,18 +372,11 @@ namespace LanlaNor.AnimationDesign
             /// Redirect: a StreamLine tool's keys pressed with the Redirect Modifier's held (Customize > Common Shortcut
             /// Tools, default Caps Lock) run its event action instead of starting the tool.
             /// </summary>
-            public bool OnRedirectKeyDown(KeyboardControler keys)
+            public bool OnRedirectKeyDown()
             {
-                AnimationDesignGraphicWindow.ShortCutRedirectModifierOp redirect = modelDesigner.graphicWindow.shortCutRedirectModifierOp;
-                if (!redirect.IsEnabled() || !redirect.KeyDowned())
-                    return false;
                 foreach (StreamLineTool tool in strlTools)
                 {
-                    int held = 0;
-                    foreach (System.Windows.Forms.Keys key in tool.GetHotKeys())
-                        if (keys.IsKeyDown(key))
-                            held++;
-                    if (tool.Executable() && held > 0 && held == tool.GetHotKeys().Count && keys.arPressedDownKeys.Count == held + redirect.GetHotKeys().Count)
+                    if (tool.Executable() && tool.RedirectKeyMatched())
                     {
                         FireEventAction(tool, 0);
                         return true;
