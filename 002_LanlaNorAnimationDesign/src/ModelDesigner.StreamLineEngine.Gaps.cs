@@ -404,14 +404,17 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// The tool's hotkey released with no button pressed since it started: On Tapped within Preference's
-            /// StreamLine delay event timing, On Delayed after it.
+            /// StreamLine delay event timing (the tool then ends unless Allow tapped to stay live), On Delayed after it.
             /// </summary>
             public void OnAppFormKeyUp(System.Windows.Forms.KeyEventArgs e)
             {
                 StreamLineTool tool = activeStreamLineTool;
                 if (tool == null || activeStreamLineToolActed || !tool.hotKeys.Contains(e.KeyCode))
                     return;
-                FireEventAction(tool, DXUtil.Timer(DirectXTimer.AppAbsolute) - activeStreamLineToolFiredTime < StreamLineDelayEventTiming ? 17 : 18);
+                bool tapped = DXUtil.Timer(DirectXTimer.AppAbsolute) - activeStreamLineToolFiredTime < StreamLineDelayEventTiming;
+                FireEventAction(tool, tapped ? 17 : 18);
+                if (tapped && !tool.allowTappedToStayLive && activeStreamLineTool == tool)
+                    modelDesigner.DeactivateStreamLineTool();
             }
 
             #endregion

@@ -185,6 +185,43 @@ namespace LanlaNor.Tests
             DesignerFixture.Field<TreeView>(form, "treeView1").SelectedNode = (TreeNode)DesignerFixture.Field<System.Collections.Hashtable>(form, "tool_node_table")[tool];
         }
 
+        /// <summary>A quick tap of a StreamLine tool's key leaves it running only while its Allow tapped to stay live is ticked (unticked here in the dialog and applied).</summary>
+        [Fact]
+        public void StreamLineToolsTappedToolStaysLiveOnlyWhenAllowed()
+        {
+            ModelDesigner.StreamLineTool tool = f.md.streamLineEngine.strln_DrawRetopo;
+            System.Collections.ArrayList keys = tool.GetHotKeys();
+            float delay = ModelDesigner.StreamLineDelayEventTiming;
+            Func<bool> tap = () =>
+            {
+                StartInputTests.Key(f.form, "OnKeyDown", Keys.L);
+                StartInputTests.Key(f.form, "OnKeyUp", Keys.L);
+                bool live = f.md.streamLineEngine.HasToolActivated;
+                f.md.streamLineEngine.ExitBasicStreamLineTool();
+                return live;
+            };
+            try
+            {
+                tool.SetHotKeys(new System.Collections.ArrayList { Keys.L });
+                ModelDesigner.StreamLineDelayEventTiming = 100f;
+                Assert.True(tap());
+                StreamLineTools(form =>
+                {
+                    SelectInTree(form, tool);
+                    DesignerFixture.Field<CheckBox>(form, "cbxAllowTappedToStayLive").Checked = false;
+                    DesignerFixture.Field<Button>(form, "btnOK").PerformClick();   // Apply, confirmed
+                }, form => form.DialogResult = DialogResult.Yes);
+                Assert.False(tool.allowTappedToStayLive);
+                Assert.False(tap());
+            }
+            finally
+            {
+                tool.allowTappedToStayLive = tool.allowTappedToStayLiveInHold = true;
+                tool.SetHotKeys(keys);
+                ModelDesigner.StreamLineDelayEventTiming = delay;
+            }
+        }
+
         [Fact]
         public void StreamLineToolsNewToolAddsAToolThatCancelTakesBack()
         {
