@@ -273,7 +273,7 @@ namespace LanlaNor.AnimationDesign
 
             public void FireStreamLineTool(StreamLineTool tool, RadialMenuUnit rmu)
             {
-                if (tool == null || !tool.enabled)
+                if (tool == null || !tool.enabled || tool.canOpenOnlyWhenRetopoToolOn && modelDesigner.currentOperation != modelDesigner.polygonCreateOp)
                     return;
                 lastFiredStreamLineTool = tool;
                 StreamLineBasicTool basicTool = null;

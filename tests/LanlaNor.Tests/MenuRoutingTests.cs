@@ -222,6 +222,42 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>A StreamLine tool with Can be activated only when Retopo tool is on (ticked in the dialog and applied) starts by its key only under Geometry's Retopo tool.</summary>
+        [Fact]
+        public void StreamLineToolsRetopoOnlyToolStartsOnlyUnderRetopo()
+        {
+            ModelDesigner.StreamLineTool tool = f.md.streamLineEngine.strln_DrawRetopo;
+            System.Collections.ArrayList keys = tool.GetHotKeys();
+            Func<bool> press = () =>
+            {
+                StartInputTests.Key(f.form, "OnKeyDown", Keys.L);
+                bool live = f.md.streamLineEngine.HasToolActivated;
+                f.md.streamLineEngine.ExitBasicStreamLineTool();
+                StartInputTests.Key(f.form, "OnKeyUp", Keys.L);
+                return live;
+            };
+            try
+            {
+                tool.SetHotKeys(new System.Collections.ArrayList { Keys.L });
+                StreamLineTools(form =>
+                {
+                    SelectInTree(form, tool);
+                    DesignerFixture.Field<CheckBox>(form, "cbxCanOpenOnlyWhenRetopoToolOn").Checked = true;
+                    DesignerFixture.Field<Button>(form, "btnOK").PerformClick();   // Apply, confirmed
+                }, form => form.DialogResult = DialogResult.Yes);
+                Assert.False(press());
+                Click("mnuRetopo");
+                Assert.Same(f.md.polygonCreateOp, f.md.currentOperation);
+                Assert.True(press());
+            }
+            finally
+            {
+                tool.canOpenOnlyWhenRetopoToolOn = tool.canOpenOnlyWhenRetopoToolOnInHold = false;
+                tool.SetHotKeys(keys);
+                f.md.CloseCurrentOperation();
+            }
+        }
+
         [Fact]
         public void StreamLineToolsNewToolAddsAToolThatCancelTakesBack()
         {
