@@ -571,6 +571,7 @@ namespace LanlaNor.AnimationDesign
                 strln_DrawRetopo.basicTools[0] = drawMesh;
                 strln_DrawRetopo.basicToolGroupNamesOriginal[0] = drawMesh.groupName;
                 strln_DrawRetopo.basicToolNamesOriginal[0] = drawMesh.idName;
+                strln_DrawRetopo.allowTappedToStayLiveOriginal = strln_DrawRetopo.allowTappedToStayLive;   // its constructor's, which Reset puts back
                 strlBasicTools.Add(new ArrayList { drawMesh });
                 strlTools.Add(strln_DrawRetopo);
             }

@@ -185,7 +185,10 @@ namespace LanlaNor.Tests
             DesignerFixture.Field<TreeView>(form, "treeView1").SelectedNode = (TreeNode)DesignerFixture.Field<System.Collections.Hashtable>(form, "tool_node_table")[tool];
         }
 
-        /// <summary>A quick tap of a StreamLine tool's key leaves it running only while its Allow tapped to stay live is ticked (unticked here in the dialog and applied).</summary>
+        /// <summary>
+        /// A quick tap of a StreamLine tool's key leaves it running only while its Allow tapped to stay live is ticked (unticked here in the
+        /// dialog and applied); Reset Selected ticks it again for Draw Mesh, whose constructor does.
+        /// </summary>
         [Fact]
         public void StreamLineToolsTappedToolStaysLiveOnlyWhenAllowed()
         {
@@ -213,6 +216,13 @@ namespace LanlaNor.Tests
                 }, form => form.DialogResult = DialogResult.Yes);
                 Assert.False(tool.allowTappedToStayLive);
                 Assert.False(tap());
+                StreamLineTools(form =>   // Reset Selected puts back the tool's own setting
+                {
+                    SelectInTree(form, tool);
+                    DesignerFixture.Field<Button>(form, "btnResetSelected").PerformClick();
+                    DesignerFixture.Field<Button>(form, "btnOK").PerformClick();
+                }, form => form.DialogResult = DialogResult.Yes);
+                Assert.True(tap());
             }
             finally
             {
