@@ -215,36 +215,35 @@ namespace LanlaNor.AnimationDesign
         /// <summary>True when exactly this tool's hotkeys are held (none more, none less).</summary>
         public virtual bool KeyMatched()
         {
-            KeyboardControler keys = KeyState;
-            if (keys == null || hotKeys == null || hotKeys.Count == 0)
-                return false;
-            if (keys.arPressedDownKeys.Count != hotKeys.Count)
-                return false;
-            foreach (Keys key in hotKeys)
-            {
-                if (!keys.IsKeyDown(key))
-                    return false;
-            }
-            return true;
+            return HotKeysHeldWith(null);
         }
 
         /// <summary>True when exactly this tool's hotkeys and the redirect modifier's (redirectOperation) are held.</summary>
         public bool RedirectKeyMatched()
         {
+            return redirectOperation != null && HotKeysHeldWith(redirectOperation.hotKeys);
+        }
+
+        /// <summary>True when exactly this tool's hotkeys, and the other keys given, are held (none more, none less).</summary>
+        private bool HotKeysHeldWith(ArrayList otherKeys)
+        {
             KeyboardControler keys = KeyState;
-            if (keys == null || redirectOperation == null || hotKeys == null || hotKeys.Count == 0)
+            if (keys == null || hotKeys == null || hotKeys.Count == 0)
                 return false;
-            if (keys.arPressedDownKeys.Count != hotKeys.Count + redirectOperation.hotKeys.Count)
+            if (keys.arPressedDownKeys.Count != hotKeys.Count + (otherKeys == null ? 0 : otherKeys.Count))
                 return false;
             foreach (Keys key in hotKeys)
             {
                 if (!keys.IsKeyDown(key))
                     return false;
             }
-            foreach (Keys key in redirectOperation.hotKeys)
+            if (otherKeys != null)
             {
-                if (!keys.IsKeyDown(key))
-                    return false;
+                foreach (Keys key in otherKeys)
+                {
+                    if (!keys.IsKeyDown(key))
+                        return false;
+                }
             }
             return true;
         }
