@@ -185,6 +185,17 @@ namespace LanlaNor.Tests
             DesignerFixture.Field<TreeView>(form, "treeView1").SelectedNode = (TreeNode)DesignerFixture.Field<System.Collections.Hashtable>(form, "tool_node_table")[tool];
         }
 
+        /// <summary>In the StreamLine Tools dialog: the tool selected, the edit made, Apply clicked and confirmed.</summary>
+        void ApplyInStreamLineTools(ModelDesigner.StreamLineTool tool, Action<Form> edit)
+        {
+            StreamLineTools(form =>
+            {
+                SelectInTree(form, tool);
+                edit(form);
+                DesignerFixture.Field<Button>(form, "btnOK").PerformClick();
+            }, form => form.DialogResult = DialogResult.Yes);
+        }
+
         /// <summary>
         /// A quick tap of a StreamLine tool's key leaves it running only while its Allow tapped to stay live is ticked (unticked here in the
         /// dialog and applied); Reset Selected ticks it again for Draw Mesh, whose constructor does.
@@ -208,20 +219,10 @@ namespace LanlaNor.Tests
                 tool.SetHotKeys(new System.Collections.ArrayList { Keys.L });
                 ModelDesigner.StreamLineDelayEventTiming = 100f;
                 Assert.True(tap());
-                StreamLineTools(form =>
-                {
-                    SelectInTree(form, tool);
-                    DesignerFixture.Field<CheckBox>(form, "cbxAllowTappedToStayLive").Checked = false;
-                    DesignerFixture.Field<Button>(form, "btnOK").PerformClick();   // Apply, confirmed
-                }, form => form.DialogResult = DialogResult.Yes);
+                ApplyInStreamLineTools(tool, form => DesignerFixture.Field<CheckBox>(form, "cbxAllowTappedToStayLive").Checked = false);
                 Assert.False(tool.allowTappedToStayLive);
                 Assert.False(tap());
-                StreamLineTools(form =>   // Reset Selected puts back the tool's own setting
-                {
-                    SelectInTree(form, tool);
-                    DesignerFixture.Field<Button>(form, "btnResetSelected").PerformClick();
-                    DesignerFixture.Field<Button>(form, "btnOK").PerformClick();
-                }, form => form.DialogResult = DialogResult.Yes);
+                ApplyInStreamLineTools(tool, form => DesignerFixture.Field<Button>(form, "btnResetSelected").PerformClick());   // the tool's own setting back
                 Assert.True(tap());
             }
             finally
@@ -249,12 +250,7 @@ namespace LanlaNor.Tests
             try
             {
                 tool.SetHotKeys(new System.Collections.ArrayList { Keys.L });
-                StreamLineTools(form =>
-                {
-                    SelectInTree(form, tool);
-                    DesignerFixture.Field<CheckBox>(form, "cbxCanOpenOnlyWhenRetopoToolOn").Checked = true;
-                    DesignerFixture.Field<Button>(form, "btnOK").PerformClick();   // Apply, confirmed
-                }, form => form.DialogResult = DialogResult.Yes);
+                ApplyInStreamLineTools(tool, form => DesignerFixture.Field<CheckBox>(form, "cbxCanOpenOnlyWhenRetopoToolOn").Checked = true);
                 Assert.False(press());
                 Click("mnuRetopo");
                 Assert.Same(f.md.polygonCreateOp, f.md.currentOperation);
