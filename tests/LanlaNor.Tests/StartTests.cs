@@ -53,33 +53,37 @@ namespace LanlaNor.Tests
             if (!designForm.IsDisposed || !started.TryGetValue(designForm, out before)) return;
             before.Forget();
             started.Remove(designForm);
-            FinalizerGate.Release();
+            FinalizerGate.Shut();
         }
 
         /// <summary>
-        /// Holds the finalizer thread while a designer runs: libgdiplus is not safe from two threads at once, and the
-        /// drawing objects the program leaves to the collector (its fonts above all) would be deleted there beside the
-        /// test's own drawing, now and then breaking the native heap. Release lets them run while this thread waits.
+        /// Holds the finalizer thread for the whole run, from the test assembly's load: libgdiplus is not safe from two
+        /// threads at once, and the drawing objects the program and the tests' windows leave to the collector (their
+        /// fonts above all) would be deleted there beside a test's own drawing, now and then breaking the native heap.
+        /// Shut lets those waiting run while this thread waits, then holds the thread again; the process's end lets it go.
         /// </summary>
-        sealed class FinalizerGate
+        internal sealed class FinalizerGate
         {
             static readonly System.Threading.ManualResetEvent open = new System.Threading.ManualResetEvent(true);
 
             ~FinalizerGate() { open.WaitOne(); }
 
-            public static void Shut()
+            [System.Runtime.CompilerServices.ModuleInitializer]
+            internal static void Hold()
             {
-                Release();
-                open.Reset();
-                new FinalizerGate();
-                GC.Collect();
+                AppDomain.CurrentDomain.DomainUnload += delegate { open.Set(); };   // the tests run in an app domain of their own
+                AppDomain.CurrentDomain.ProcessExit += delegate { open.Set(); };
+                Shut();
             }
 
-            public static void Release()
+            public static void Shut()
             {
                 open.Set();
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
+                open.Reset();
+                new FinalizerGate();
+                GC.Collect();
             }
         }
 
@@ -175,4 +179,11 @@ namespace LanlaNor.Tests
             Designer.Close(designForm);
         }
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>The compiler's mark for a method run as the module loads (not in net48's library; Mono runs it).</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    sealed class ModuleInitializerAttribute : Attribute { }
 }
