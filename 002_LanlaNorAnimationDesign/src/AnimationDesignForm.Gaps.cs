@@ -1114,6 +1114,23 @@ namespace LanlaNor.AnimationDesign
 		internal class IsLayout_One : IsLayout { public IsLayout_One(AnimationDesignForm mainForm) : base(() => mainForm.viewPorLayout == ViewPorLayout.One) { } }
 		#endregion
 
+		#region Mono's collector
+		/// <summary>
+		/// Keeps the form's last 512 bytes free of references. The form is over 8000 bytes, so Mono's
+		/// generational collector (SGen) keeps it with its large objects, and a minor collection reads
+		/// the card marks of such an object only up to its last whole card: a reference stored in the
+		/// bytes after that (this form's fields laid out last) was not followed, and was left
+		/// pointing where a moved object had been, which crashed the next full collection. Mono lays
+		/// out plain values after references, so this block moves every reference out of that tail.
+		/// </summary>
+		private ReferenceFreeTail referenceFreeTail;
+
+		private unsafe struct ReferenceFreeTail
+		{
+			private fixed byte bytes[512];
+		}
+		#endregion
+
 		#region Toolbar icon size
 		private ImageList imageListToolBarScaled;
 
