@@ -47,6 +47,9 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>View > Fog Enabled, kept with the preferences; the frame fogs the objects while it is set.</summary>
+        public override bool FogEnabled { get; set; } = true;
+
         public void ToggleBGImageFrontBack()
         {
             RenderBGImageInFront = !RenderBGImageInFront;
@@ -174,8 +177,12 @@ namespace LanlaNor.AnimationDesign
             Character.DeviceLightingEnanbled = localDeviceLightingEnanbled;
             Character.DeviceSpecularEnable = !(device.GetRenderState(RenderState.SpecularEnable) == 0.0);
 
+            device.SetRenderState(RenderState.FogEnable, FogEnabled);
+            device.SetRenderState(RenderState.FogTableMode, FogMode.Linear);
+            device.SetRenderState(RenderState.FogStart, Character.FogStart);
+            device.SetRenderState(RenderState.FogEnd, Character.FogEnd);
             bool localDeviceFogEnable = (device.GetRenderState(RenderState.FogEnable) != 0);
-            // the objects fade into Preference's fog colour
+            // the objects fade into Preference's fog colour, from its fog start to its fog end
             device.SetRenderState(RenderState.FogColor, Character.FogColor.ToArgb());
             
             Cull localCullState = (Cull)device.GetRenderState(RenderState.CullMode);

@@ -60,6 +60,7 @@ namespace SlimDX.Direct3D9
     public enum Cull { None = 1, Clockwise = 2, Counterclockwise = 3, CounterClockwise = 3 }
     public enum FillMode { Point = 1, Wireframe = 2, Solid = 3 }
     public enum ShadeMode { Flat = 1, Gouraud = 2, Phong = 3 }
+    public enum FogMode { None = 0, Exponential = 1, ExponentialSquared = 2, Linear = 3 }
 
     public enum Blend
     {

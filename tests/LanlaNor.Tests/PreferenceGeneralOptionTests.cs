@@ -182,6 +182,38 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// View > Fog Enabled unticks and ticks again; the frame fogs with the preferences' fog start
+        /// and end only while it is ticked, and File > Save User Settings keeps it.
+        /// </summary>
+        [Fact]
+        public void FogEnabledTurnsTheFrameFogOnAndOffAndTheSaveKeepsIt()
+        {
+            MenuItem fog = DesignerFixture.Field<MenuItem>(f.form, "mnuFogEnabled");
+            SlimDX.Direct3D9.Device device = f.md.graphicWindow.device;
+            bool ticked = fog.Checked;
+            try
+            {
+                if (!ticked) f.Click("mnuFogEnabled");
+                f.form.Render();
+                Assert.Equal(1, device.GetRenderState(SlimDX.Direct3D9.RenderState.FogEnable));
+                Assert.Equal(LanlaNor.Character.FogStart, device.GetRenderState<float>(SlimDX.Direct3D9.RenderState.FogStart));
+                Assert.Equal(LanlaNor.Character.FogEnd, device.GetRenderState<float>(SlimDX.Direct3D9.RenderState.FogEnd));
+                f.Click("mnuFogEnabled");
+                Assert.False(fog.Checked);
+                f.form.Render();
+                Assert.Equal(0, device.GetRenderState(SlimDX.Direct3D9.RenderState.FogEnable));
+                using (new Modal(DialogResult.OK)) f.Click("mnuSaveUserSettings");
+                System.Data.DataSet saved = new System.Data.DataSet();
+                using (System.IO.FileStream fs = System.IO.File.OpenRead(AnimationDesignGraphicWindow.GetPreferenceFileName())) saved.ReadXml(fs, System.Data.XmlReadMode.ReadSchema);
+                Assert.Equal(false, saved.Tables.Cast<System.Data.DataTable>().Single(t => t.Columns.Contains("FogEnabled")).Rows[0]["FogEnabled"]);
+            }
+            finally
+            {
+                if (fog.Checked != ticked) f.Click("mnuFogEnabled");
+            }
+        }
+
+        /// <summary>
         /// Entries unticked on the Filters tab are passed over by Selection Modes > Cycle Down,
         /// Cycle Shading, the manipulator orientation's Cycle Up and Cycle Individual Object Shading.
         /// </summary>
