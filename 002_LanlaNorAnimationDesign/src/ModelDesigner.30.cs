@@ -259,7 +259,7 @@ namespace LanlaNor.AnimationDesign
                                     if (!new FileInfo(input).Exists)
                                     {
                                         AnimationStorer.GetFilePathAndFileNameFromFullPath(input, out string _, out string fileNameOriginal);
-                                        input = string.Format("{0}\\{1}", (object)this.sceneManager.destFilePath, (object)fileNameOriginal);
+                                        input = Path.Combine(this.sceneManager.destFilePath, fileNameOriginal);
                                     }
                                     if (new FileInfo(input).Exists)
                                     {

@@ -178,7 +178,8 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Gives the material the texture of its map_Kd line, looked for as written, in the
             /// material file's folder (pathString) and then in alternativeTextureFilePath. The
-            /// material then points at a temporary copy of the image and keeps the file name.
+            /// material then points at a temporary copy of the image and keeps the file name and
+            /// the file found, which the scene file keeps and the export copies.
             /// </summary>
             static void CreateTexture(BaseGraphicWindow graphicWindow, string pathString, string alternativeTextureFilePath,
                 string textureName, SkinMaterial material)
@@ -217,6 +218,7 @@ namespace LanlaNor.AnimationDesign
                             material.fileNameOnObject = fileName;
                             material.alphaState |= hasAlphaInformation;
                             material.fileNameOnMachine = AnimationStorer.WriteTemperaryTextureFile(fileContentInBytes);
+                            material.fileNameOriginal = System.IO.Path.GetFullPath(candidate);
                         }
                     }
                     return;

@@ -543,8 +543,8 @@ namespace LanlaNor.AnimationDesign
             int lastIndexForward = fileFullName.LastIndexOf('/');
             int lastIndex = Math.Max(lastIndexSlash, lastIndexForward);
             // With no separator, lastIndex is -1 and Substring throws. The appended end slash is
-            // always a backslash, even when the input used '/'.
-            return fileFullName.Substring(0, lastIndex) + (withEndSlash ? "\\": string.Empty);
+            // the system's separator, even when the input used the other one.
+            return fileFullName.Substring(0, lastIndex) + (withEndSlash ? Path.DirectorySeparatorChar.ToString() : string.Empty);
         }
         //-------------------
         public static void GetFilePathAndFileNameFromFullPath(string fullPath, out string filePath, out string fileName)
