@@ -608,14 +608,91 @@ namespace LanlaNor.AnimationDesign
                 {
                     public string id;
                     public string name;
+                    public string effectUrl;
+                    public Effect effect;
 
                     /// <summary>
                     /// A new skin material standing for this Collada material, named after it
-                    /// (its id when it has no name).
+                    /// (its id when it has no name), in its effect's diffuse colour.
                     /// </summary>
                     public SkinMaterial CreateSkinMaterial()
                     {
-                        return new SkinMaterial(!string.IsNullOrEmpty(this.name) ? this.name : this.id);
+                        SkinMaterial skinMaterial = new SkinMaterial(!string.IsNullOrEmpty(this.name) ? this.name : this.id);
+                        if (this.effect != null && this.effect.diffuse != System.Drawing.Color.Empty)
+                        {
+                            skinMaterial.material.Diffuse = this.effect.diffuse;
+                        }
+                        return skinMaterial;
+                    }
+                }
+
+                /// <summary>
+                /// An effect element of a library_effects: its diffuse colour, or the texture its
+                /// diffuse names, with the sid of each newparam to its sampler's source (a
+                /// surface sid) or its surface's init_from (an image id).
+                /// </summary>
+                private class Effect
+                {
+                    public string id;
+                    public System.Drawing.Color diffuse = System.Drawing.Color.Empty;
+                    public string texture;
+                    public Hashtable sid_source_table = new Hashtable();
+
+                    public void Read(XmlTextReader reader)
+                    {
+                        this.id = reader.GetAttribute("id");
+                        if (reader.IsEmptyElement) return;
+                        int depth = reader.Depth;
+                        string sid = string.Empty;
+                        while (reader.Read())
+                        {
+                            switch (reader.NodeType)
+                            {
+                                case XmlNodeType.Element:
+                                    switch (reader.Name)
+                                    {
+                                        case "newparam":
+                                            sid = reader.GetAttribute("sid") ?? string.Empty;
+                                            break;
+                                        case "init_from":
+                                        case "source":
+                                            this.sid_source_table[sid] = ReadElementText(reader).Trim();
+                                            break;
+                                        case "diffuse":
+                                            // A color or texture element, or the colour as text (the extra
+                                            // technique this program writes).
+                                            if (reader.IsEmptyElement || !reader.Read())
+                                                break;
+                                            if (reader.NodeType == XmlNodeType.Text)
+                                                this.diffuse = ReadColorFromString(reader.Value);
+                                            else if (reader.Name == "color")
+                                                this.diffuse = ReadColorFromString(ReadElementText(reader));
+                                            else if (reader.Name == "texture")
+                                                this.texture = reader.GetAttribute("texture") ?? ReadElementText(reader).Trim();
+                                            break;
+                                    }
+                                    break;
+                                case XmlNodeType.EndElement:
+                                    if (reader.Depth == depth)
+                                        return;
+                                    break;
+                            }
+                        }
+                        throw new Exception();
+                    }
+
+                    /// <summary>
+                    /// The file of the image the diffuse texture names (the sampler names its
+                    /// surface, the surface its image), or null.
+                    /// </summary>
+                    public string GetTextureFileName(Hashtable image_fileName_table)
+                    {
+                        string name = this.texture;
+                        for (int i = 0; i < 2 && name != null && this.sid_source_table.ContainsKey(name); i++)
+                        {
+                            name = (string)this.sid_source_table[name];
+                        }
+                        return name != null ? (string)image_fileName_table[name] : null;
                     }
                 }
             }

@@ -27,7 +27,8 @@ namespace LanlaNor.AnimationDesign
 
                     /// <summary>
                     /// Builds the skin materials of every node's bound materials, shared across
-                    /// the node tree, with the table from material symbol to skin material.
+                    /// the node tree, with their effects' textures, and the table from material
+                    /// symbol to skin material.
                     /// </summary>
                     void CreateMaterials(AbstractGraphicWindow graphicWindow, out ArrayList ar_skinMaterial, out Hashtable symbol_skinMaterial_table)
                     {
@@ -37,6 +38,16 @@ namespace LanlaNor.AnimationDesign
                         foreach (Node node in nodes)
                         {
                             node.CreateMaterials(this, ar_skinMaterial, symbol_skinMaterial_table, skinMaterial_material_table);
+                        }
+                        // Each takes the texture of its effect, looked for beside the file.
+                        foreach (SkinMaterial skinMaterial in ar_skinMaterial)
+                        {
+                            Effect effect = ((ColladaMaterial)skinMaterial_material_table[skinMaterial]).effect;
+                            string textureFileName = effect != null ? effect.GetTextureFileName(colladaObj.image_fileName_table) : null;
+                            if (textureFileName != null)
+                            {
+                                CreateTexture((BaseGraphicWindow)graphicWindow, colladaObj.folder_misc2, null, textureFileName, skinMaterial);
+                            }
                         }
                     }
                 }

@@ -33,6 +33,9 @@ namespace LanlaNor.AnimationDesign
                 public ArrayList ar_library_geometries = new ArrayList();
                 public ArrayList ar_library_controllers = new ArrayList();
                 public ArrayList ar_library_visual_scenes = new ArrayList();
+                // The effects of the library_effects, and the file of each image id of the library_images.
+                public ArrayList ar_effect = new ArrayList();
+                public Hashtable image_fileName_table = new Hashtable();
 
                 /// <summary>The whitespace-separated words of an attribute or text.</summary>
                 public static string[] ReadWordArrayFromString(string text)

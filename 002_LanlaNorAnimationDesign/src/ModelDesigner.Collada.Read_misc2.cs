@@ -13,12 +13,17 @@ namespace LanlaNor.AnimationDesign
                 /// <summary>The visual scenes the file's scene element instances.</summary>
                 private Scene scene_misc2 = null;
 
+                /// <summary>The folder of the file read, where its images are looked for.</summary>
+                private string folder_misc2 = null;
+
                 /// <summary>
                 /// Reads a .dae file: the asset (up axis), the geometry, controller, light,
-                /// material and visual scene libraries and the scene. Other libraries are skipped.
+                /// material, effect, image and visual scene libraries and the scene. Other
+                /// libraries are skipped.
                 /// </summary>
                 public void Read(string fileName)
                 {
+                    folder_misc2 = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(fileName));
                     // Read from a file stream: a name given to the reader is taken as a URI,
                     // which maps the backslashes of the program's folder paths on Mono.
                     using (System.IO.FileStream stream = System.IO.File.OpenRead(fileName))
@@ -74,6 +79,10 @@ namespace LanlaNor.AnimationDesign
                                         ar_library_materials.Add(lm);
                                         Read_library_materials(reader, lm);
                                         break;
+                                    case "library_effects":
+                                    case "library_images":
+                                        Read_library_effects(reader);
+                                        break;
                                     case "library_visual_scenes":
                                         Library_visual_scenes lvs = new Library_visual_scenes();
                                         ar_library_visual_scenes.Add(lvs);
@@ -97,7 +106,7 @@ namespace LanlaNor.AnimationDesign
                     throw new Exception();
                 }
 
-                /// <summary>Reads the id and name of each material element of a library_materials.</summary>
+                /// <summary>Reads the id, name and effect url of each material element of a library_materials.</summary>
                 private static void Read_library_materials(XmlTextReader reader, Library_materials lm)
                 {
                     string element_name = reader.Name;
@@ -116,8 +125,68 @@ namespace LanlaNor.AnimationDesign
                                     material.id = reader.GetAttribute("id");
                                     material.name = reader.GetAttribute("name");
                                     lm.ar_material.Add(material);
+                                    // The effect the material takes is named by its instance_effect.
+                                    int depth = reader.Depth;
+                                    bool bEmptyMaterial = reader.IsEmptyElement;
+                                    while (!bEmptyMaterial && reader.Read() && reader.Depth > depth)
+                                    {
+                                        if (reader.NodeType == XmlNodeType.Element && reader.Name == "instance_effect")
+                                        {
+                                            material.effectUrl = reader.GetAttribute("url");
+                                        }
+                                    }
                                 }
-                                DummyRead(reader);
+                                else
+                                {
+                                    DummyRead(reader);
+                                }
+                                break;
+                            case XmlNodeType.EndElement:
+                                if (reader.Name != element_name)
+                                    throw new Exception();
+                                return;
+                        }
+                    }
+                    throw new Exception();
+                }
+
+                /// <summary>
+                /// Reads the effects of a library_effects, or the file (init_from) of each image of a
+                /// library_images.
+                /// </summary>
+                private void Read_library_effects(XmlTextReader reader)
+                {
+                    string element_name = reader.Name;
+                    if (reader.IsEmptyElement) return;
+
+                    while (reader.Read())
+                    {
+                        switch (reader.NodeType)
+                        {
+                            case XmlNodeType.Element:
+                                if (reader.Name == "effect")
+                                {
+                                    Effect effect = new Effect();
+                                    ar_effect.Add(effect);
+                                    effect.Read(reader);
+                                }
+                                else if (reader.Name == "image")
+                                {
+                                    string id = reader.GetAttribute("id");
+                                    int depth = reader.Depth;
+                                    bool bEmptyImage = reader.IsEmptyElement;
+                                    while (!bEmptyImage && reader.Read() && reader.Depth > depth)
+                                    {
+                                        if (reader.NodeType == XmlNodeType.Element && reader.Name == "init_from")
+                                        {
+                                            image_fileName_table[id] = ReadElementText(reader).Trim();
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    DummyRead(reader);
+                                }
                                 break;
                             case XmlNodeType.EndElement:
                                 if (reader.Name != element_name)
@@ -163,6 +232,20 @@ namespace LanlaNor.AnimationDesign
                             if (geometry.mesh != null)
                             {
                                 geometry.mesh.ConvertToMeshData();
+                            }
+                        }
+                    }
+                    // Each material takes the effect its instance_effect names.
+                    foreach (Library_materials lm in ar_library_materials)
+                    {
+                        foreach (ColladaMaterial material in lm.ar_material)
+                        {
+                            foreach (Effect effect in ar_effect)
+                            {
+                                if ("#" + effect.id == material.effectUrl)
+                                {
+                                    material.effect = effect;
+                                }
                             }
                         }
                     }
