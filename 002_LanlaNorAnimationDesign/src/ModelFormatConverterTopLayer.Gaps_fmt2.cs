@@ -289,7 +289,9 @@ namespace LanlaNor.AnimationDesign
                     {
                         if (fileNames == null)
                         {
-                            if (material.fileNameOriginal != null && File.Exists(material.fileNameOriginal))
+                            // a texture already in folder stays as it is: Mono empties a file copied onto itself
+                            if (material.fileNameOriginal != null && File.Exists(material.fileNameOriginal)
+                                && Path.GetFullPath(material.fileNameOriginal) != Path.GetFullPath(folder + material.fileNameOnObject))
                             {
                                 File.Copy(material.fileNameOriginal, folder + material.fileNameOnObject, true);
                             }
