@@ -50,6 +50,9 @@ namespace LanlaNor.AnimationDesign
         /// <summary>View > Fog Enabled, kept with the preferences; the frame fogs the objects while it is set.</summary>
         public override bool FogEnabled { get; set; } = true;
 
+        /// <summary>View > Render Options > Anti-Alias Enabled, kept with the preferences; each viewport's device is made with the preferences' multisample while it is set.</summary>
+        public override bool AntiAliasEnabled { get; set; }
+
         public void ToggleBGImageFrontBack()
         {
             RenderBGImageInFront = !RenderBGImageInFront;

@@ -63,6 +63,7 @@ namespace LanlaNor.AnimationDesign
             graphicWindow.AntiAliasEnabled = !graphicWindow.AntiAliasEnabled;
             mainForm.mnuAntiAliasEnabled.Checked = graphicWindow.AntiAliasEnabled;
             graphicWindow.OnMultisampleSettingChanged();
+            foreach (AbstractGraphicWindow.PresentTarget presentTarget in graphicWindow.presentTargets) presentTarget.ChangeDevice();
             graphicWindow.UpdateAllViews();
         }
 

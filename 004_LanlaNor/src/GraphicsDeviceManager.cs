@@ -92,6 +92,9 @@ namespace LanlaNor
 			pp.AutoDepthStencilFormat = Format.D24S8;
 			pp.SwapEffect = SwapEffect.Discard;
 			pp.PresentationInterval = PresentInterval.Immediate;
+			// View > Anti-Alias Enabled: the back buffer takes the preferences' multisample type and quality
+			pp.Multisample = this.presentTarget.AntiAliasEnabled ? (MultisampleType)AbstractGraphicWindow.MultisampleType : MultisampleType.None;
+			pp.MultisampleQuality = this.presentTarget.AntiAliasEnabled ? AbstractGraphicWindow.MultisampleQuality : 0;
 			pp.DeviceWindowHandle = this.presentTarget.renderTarget.Handle;
 
 			this.ReleaseDevice();

@@ -213,6 +213,47 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>File > Save User Settings, then the saved value of the column.</summary>
+        object SavedUserSetting(string column)
+        {
+            using (new Modal(DialogResult.OK)) f.Click("mnuSaveUserSettings");
+            System.Data.DataSet saved = new System.Data.DataSet();
+            using (System.IO.FileStream fs = System.IO.File.OpenRead(AnimationDesignGraphicWindow.GetPreferenceFileName())) saved.ReadXml(fs, System.Data.XmlReadMode.ReadSchema);
+            return saved.Tables.Cast<System.Data.DataTable>().Single(t => t.Columns.Contains(column)).Rows[0][column];
+        }
+
+        /// <summary>
+        /// View > Render Options > Anti-Alias Enabled ticks and unticks; every viewport's device is made again, with the
+        /// preferences' multisample type and quality while it is ticked and with none after, and
+        /// File > Save User Settings keeps it.
+        /// </summary>
+        [Fact]
+        public void AntiAliasEnabledRemakesTheDevicesMultisampledAndTheSaveKeepsIt()
+        {
+            MenuItem antiAlias = DesignerFixture.Field<MenuItem>(f.form, "mnuAntiAliasEnabled");
+            bool ticked = antiAlias.Checked;
+            try
+            {
+                if (ticked) f.Click("mnuAntiAliasEnabled");
+                f.Click("mnuAntiAliasEnabled");
+                Assert.True(antiAlias.Checked);
+                foreach (AbstractGraphicWindow.PresentTarget pt in f.md.graphicWindow.presentTargets)
+                {
+                    Assert.Equal((SlimDX.Direct3D9.MultisampleType)AbstractGraphicWindow.MultisampleType, pt.device.PresentParameters.Multisample);
+                    Assert.Equal(AbstractGraphicWindow.MultisampleQuality, pt.device.PresentParameters.MultisampleQuality);
+                }
+                Assert.Equal(true, SavedUserSetting("AntiAliasEnabled"));
+                f.Click("mnuAntiAliasEnabled");
+                Assert.False(antiAlias.Checked);
+                foreach (AbstractGraphicWindow.PresentTarget pt in f.md.graphicWindow.presentTargets)
+                    Assert.Equal(SlimDX.Direct3D9.MultisampleType.None, pt.device.PresentParameters.Multisample);
+            }
+            finally
+            {
+                if (antiAlias.Checked != ticked) f.Click("mnuAntiAliasEnabled");
+            }
+        }
+
         /// <summary>
         /// Entries unticked on the Filters tab are passed over by Selection Modes > Cycle Down,
         /// Cycle Shading, the manipulator orientation's Cycle Up and Cycle Individual Object Shading.
