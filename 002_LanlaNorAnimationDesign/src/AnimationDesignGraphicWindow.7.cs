@@ -53,6 +53,9 @@ namespace LanlaNor.AnimationDesign
         /// <summary>View > Render Options > Anti-Alias Enabled, kept with the preferences; each viewport's device is made with the preferences' multisample while it is set.</summary>
         public override bool AntiAliasEnabled { get; set; }
 
+        /// <summary>View > Object Shading > Freeze MatCap Angle, kept with the preferences; the env map keeps the view of the frame that froze it.</summary>
+        public override bool EnvMapFrozen { get; set; }
+
         public void ToggleBGImageFrontBack()
         {
             RenderBGImageInFront = !RenderBGImageInFront;

@@ -106,6 +106,7 @@ namespace LanlaNor.AnimationDesign
             this.mainForm.mnuSelectionMode.Checked = this.mainForm.modellingControlBottomBar.cbxSelectionMode.Checked;
             this.mainForm.mnuAntiAliasEnabled.Checked = this.graphicWindow.AntiAliasEnabled;
             this.mainForm.mnuFogEnabled.Checked = this.graphicWindow.FogEnabled;
+            this.mainForm.mnuFreezeMatCapAngle.Checked = this.graphicWindow.EnvMapFrozen;
             this.mainForm.mnuUsingShoulderStyleEdgeExtrusion.Checked = this.extrudeEdgeOp.shoulderStyleExtusion;
             this.SetObjectModeMenuChecks();
             this.SetCrossingSelection(this.mainForm.barcbxSelectionBorderStyle.Checked);

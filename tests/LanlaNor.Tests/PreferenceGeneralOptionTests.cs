@@ -255,6 +255,43 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// View > Object Shading > Freeze MatCap Angle ticks; with a MatCap in use, the env map pass keeps the view of
+        /// the frame that froze it when the camera turns after, and File > Save User Settings keeps it.
+        /// </summary>
+        [Fact]
+        public void FreezeMatCapAngleKeepsTheEnvMapViewOfTheFrameThatFrozeItAndTheSaveKeepsIt()
+        {
+            MenuItem freeze = DesignerFixture.Field<MenuItem>(f.form, "mnuFreezeMatCapAngle");
+            AbstractGraphicWindow.PresentTarget pt = f.md.graphicWindow.selectedPresentTarget;
+            Character.EnvMapUnit selected = Character.selectedEnvMapUnit;
+            bool ticked = freeze.Checked;
+            try
+            {
+                Character.selectedEnvMapUnit = new Character.EnvMapUnit("MatCap");   // the MatCap picked in the MatCap window
+                Character.TestingEnvMap = true;   // the env map pass, on while MatCap > Create From Scene renders
+                if (ticked) f.Click("mnuFreezeMatCapAngle");
+                f.Click("mnuFrontView");
+                f.Click("mnuFreezeMatCapAngle");
+                Assert.True(freeze.Checked);
+                f.form.Render();
+                Matrix front = pt.matView;
+                Assert.True(pt.envMapFrozen);
+                Assert.Equal(front, pt.envMapFrozenMatView);
+                f.Click("mnuTopView");
+                f.form.Render();
+                Assert.NotEqual(front, pt.matView);
+                Assert.Equal(front, pt.envMapFrozenMatView);
+                Assert.Equal(true, SavedUserSetting("EnvMapFrozen"));
+            }
+            finally
+            {
+                Character.TestingEnvMap = false;
+                Character.selectedEnvMapUnit = selected;
+                if (freeze.Checked != ticked) f.Click("mnuFreezeMatCapAngle");
+            }
+        }
+
+        /// <summary>
         /// Entries unticked on the Filters tab are passed over by Selection Modes > Cycle Down,
         /// Cycle Shading, the manipulator orientation's Cycle Up and Cycle Individual Object Shading.
         /// </summary>
