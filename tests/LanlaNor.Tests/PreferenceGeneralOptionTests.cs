@@ -213,6 +213,84 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>File > Save User Settings, then the saved value of the column.</summary>
+        object SavedUserSetting(string column)
+        {
+            using (new Modal(DialogResult.OK)) f.Click("mnuSaveUserSettings");
+            System.Data.DataSet saved = new System.Data.DataSet();
+            using (System.IO.FileStream fs = System.IO.File.OpenRead(AnimationDesignGraphicWindow.GetPreferenceFileName())) saved.ReadXml(fs, System.Data.XmlReadMode.ReadSchema);
+            return saved.Tables.Cast<System.Data.DataTable>().Single(t => t.Columns.Contains(column)).Rows[0][column];
+        }
+
+        /// <summary>
+        /// View > Render Options > Anti-Alias Enabled ticks and unticks; every viewport's device is made again, with the
+        /// preferences' multisample type and quality while it is ticked and with none after, and
+        /// File > Save User Settings keeps it.
+        /// </summary>
+        [Fact]
+        public void AntiAliasEnabledRemakesTheDevicesMultisampledAndTheSaveKeepsIt()
+        {
+            MenuItem antiAlias = DesignerFixture.Field<MenuItem>(f.form, "mnuAntiAliasEnabled");
+            bool ticked = antiAlias.Checked;
+            try
+            {
+                if (ticked) f.Click("mnuAntiAliasEnabled");
+                f.Click("mnuAntiAliasEnabled");
+                Assert.True(antiAlias.Checked);
+                foreach (AbstractGraphicWindow.PresentTarget pt in f.md.graphicWindow.presentTargets)
+                {
+                    Assert.Equal((SlimDX.Direct3D9.MultisampleType)AbstractGraphicWindow.MultisampleType, pt.device.PresentParameters.Multisample);
+                    Assert.Equal(AbstractGraphicWindow.MultisampleQuality, pt.device.PresentParameters.MultisampleQuality);
+                }
+                Assert.Equal(true, SavedUserSetting("AntiAliasEnabled"));
+                f.Click("mnuAntiAliasEnabled");
+                Assert.False(antiAlias.Checked);
+                foreach (AbstractGraphicWindow.PresentTarget pt in f.md.graphicWindow.presentTargets)
+                    Assert.Equal(SlimDX.Direct3D9.MultisampleType.None, pt.device.PresentParameters.Multisample);
+            }
+            finally
+            {
+                if (antiAlias.Checked != ticked) f.Click("mnuAntiAliasEnabled");
+            }
+        }
+
+        /// <summary>
+        /// View > Object Shading > Freeze MatCap Angle ticks; with a MatCap in use, the env map pass keeps the view of
+        /// the frame that froze it when the camera turns after, and File > Save User Settings keeps it.
+        /// </summary>
+        [Fact]
+        public void FreezeMatCapAngleKeepsTheEnvMapViewOfTheFrameThatFrozeItAndTheSaveKeepsIt()
+        {
+            MenuItem freeze = DesignerFixture.Field<MenuItem>(f.form, "mnuFreezeMatCapAngle");
+            AbstractGraphicWindow.PresentTarget pt = f.md.graphicWindow.selectedPresentTarget;
+            Character.EnvMapUnit selected = Character.selectedEnvMapUnit;
+            bool ticked = freeze.Checked;
+            try
+            {
+                Character.selectedEnvMapUnit = new Character.EnvMapUnit("MatCap");   // the MatCap picked in the MatCap window
+                Character.TestingEnvMap = true;   // the env map pass, on while MatCap > Create From Scene renders
+                if (ticked) f.Click("mnuFreezeMatCapAngle");
+                f.Click("mnuFrontView");
+                f.Click("mnuFreezeMatCapAngle");
+                Assert.True(freeze.Checked);
+                f.form.Render();
+                Matrix front = pt.matView;
+                Assert.True(pt.envMapFrozen);
+                Assert.Equal(front, pt.envMapFrozenMatView);
+                f.Click("mnuTopView");
+                f.form.Render();
+                Assert.NotEqual(front, pt.matView);
+                Assert.Equal(front, pt.envMapFrozenMatView);
+                Assert.Equal(true, SavedUserSetting("EnvMapFrozen"));
+            }
+            finally
+            {
+                Character.TestingEnvMap = false;
+                Character.selectedEnvMapUnit = selected;
+                if (freeze.Checked != ticked) f.Click("mnuFreezeMatCapAngle");
+            }
+        }
+
         /// <summary>
         /// Entries unticked on the Filters tab are passed over by Selection Modes > Cycle Down,
         /// Cycle Shading, the manipulator orientation's Cycle Up and Cycle Individual Object Shading.
