@@ -50,6 +50,29 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
+            /// An undo or redo puts objects in the place of others (replaced: each object that goes
+            /// to the one that comes): the one that comes takes over the nodes of the one it
+            /// replaces, in the hierarchy and in the object groups.
+            /// </summary>
+            public void ReplaceNodeObjects(Hashtable replaced)
+            {
+                ArrayList nodes = AllNodes(this.treeViewHierarchy.Nodes);
+                nodes.AddRange(AllNodes(this.treeViewGroups.Nodes));
+                foreach (TreeNode node in nodes)
+                {
+                    CharacterHolder ch = node.Tag != null ? replaced[node.Tag] as CharacterHolder : null;
+                    if (ch != null)
+                    {
+                        node.Tag = ch;
+                        if (node.TreeView == this.treeViewHierarchy)
+                        {
+                            ch.hierarchyNode = (ObjectGroupTreeNode)node;
+                        }
+                    }
+                }
+            }
+
+            /// <summary>
             /// Lists the scene's objects: each keeps its hierarchy node (a new object's node goes to
             /// the top level or under the node its import names, the nodes of objects no longer in
             /// the scene go), and the object list is filled anew in its sort order.

@@ -147,13 +147,18 @@ namespace LanlaNor.AnimationDesign
                     }
 
                     ArrayList[] scene = this.SceneLists;
+                    // Each object put back in the place of another (at its index) takes over its nodes in the Scene Explorer.
+                    Hashtable replaced = new Hashtable();
                     for (int i = 0; i < scene.Length; i++)
                     {
                         ArrayList current = new ArrayList(scene[i]);
+                        for (int j = 0; j < current.Count && j < this.lists[i].Count; j++)
+                            if (!this.lists[i].Contains(current[j]) && !current.Contains(this.lists[i][j])) replaced[current[j]] = this.lists[i][j];
                         scene[i].Clear();
                         scene[i].AddRange(this.lists[i]);
                         this.lists[i] = current;
                     }
+                    ((SceneExplorerControlDerived)this.modelDesigner.sceneExplorerControl).ReplaceNodeObjects(replaced);
 
                     if (this.componentSelectionRestored)
                     {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
 using SlimDX;
@@ -16,7 +17,7 @@ namespace LanlaNor.Tests
     {
         readonly DesignerFixture f;
         readonly string folder = Path.Combine(Path.GetTempPath(), "lngroups_" + Guid.NewGuid().ToString("N"));
-        readonly TreeView groups;
+        readonly TreeView groups, hierarchy;
         readonly CharacterHolder[] boxes;
 
         /// <summary>Three boxes; the first two make a group of the Object Groups tree.</summary>
@@ -27,6 +28,7 @@ namespace LanlaNor.Tests
             f.md.graphicWindow.currentDirectory = folder;
             Click("mnuClearScene", DialogResult.Yes);
             groups = DesignerFixture.Field<TreeView>(f.md.sceneExplorerControl, "treeViewGroups");
+            hierarchy = DesignerFixture.Field<TreeView>(f.md.sceneExplorerControl, "treeViewHierarchy");
             for (int i = 0; i < 3; i++) Click("mnuCreateBox");
             boxes = f.md.AllCharacters.Cast<CharacterHolder>().ToArray();
             Select(boxes[0], boxes[1]);
@@ -50,12 +52,20 @@ namespace LanlaNor.Tests
 
         CharacterHolder[] Members(TreeNode group) { return group.Nodes.Cast<TreeNode>().Select(n => (CharacterHolder)n.Tag).ToArray(); }
 
-        /// <summary>A right click on the node (null: empty space), then the menu item.</summary>
+        /// <summary>A right click on the node (null: empty space of the groups tree), then the menu item.</summary>
         void Menu(TreeNode node, string item)
         {
             Point p = node != null ? new Point(node.Bounds.X + 2, node.Bounds.Y + 2) : new Point(2, groups.ClientSize.Height - 2);
-            ModelingCommandTests.Mouse(groups, "OnMouseDown", MouseButtons.Right, p.X, p.Y);
+            ModelingCommandTests.Mouse(node != null ? node.TreeView : groups, "OnMouseDown", MouseButtons.Right, p.X, p.Y);
             DesignerFixture.Field<ToolStripMenuItem>(f.md.sceneExplorerControl, item).PerformClick();
+        }
+
+        /// <summary>The hierarchy node dragged and dropped on the target node.</summary>
+        void Drop(TreeNode node, TreeNode target)
+        {
+            Point p = hierarchy.PointToScreen(new Point(target.Bounds.X + 2, target.Bounds.Y + 2));
+            typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hierarchy,
+                new object[] { new DragEventArgs(new DataObject(node), 1, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move) });
         }
 
         [Fact]
@@ -135,6 +145,26 @@ namespace LanlaNor.Tests
             Menu(group, "mnuAlignGroupPivotToBoundingBoxCenter");
             Matrix pivot = group.matrix;
             Assert.Equal(new Vector3(0, 0, 0), new Vector3(pivot.M41, pivot.M42, pivot.M43));   // the boxes' center
+        }
+
+        /// <summary>Edit > Undo and Redo of a move (the bottom bar's Absolute X) leave the box in its group and under its hierarchy parent (issue 69, item 2).</summary>
+        [Fact]
+        public void UndoAndRedoOfAMoveKeepTheObjectInItsGroupAndHierarchyPlace()
+        {
+            Drop(boxes[1].hierarchyNode, boxes[0].hierarchyNode);
+            Select(boxes[1]);
+            ModellingControlBottomBar bar = DesignerFixture.Field<ModellingControlBottomBar>(f.form, "modellingControlBottomBar");
+            DockBarTests.Press(bar.cbxMove);
+            bar.ntxtXAbs.txt.Text = bar.ntxtXAbs.pureNumericalOnly ? "50" : My3DUtil.ConvertFloatValueToUnitString(50, -1);
+            StartInputTests.Key(bar.ntxtXAbs.txt, "OnKeyDown", Keys.Return);
+            Click("mnuUndo");
+            CharacterHolder restored = (CharacterHolder)f.md.AllCharacters[1];
+            Assert.NotSame(boxes[1], restored);   // the undo puts the copy it kept in the box's place
+            Assert.Equal(new[] { boxes[0], restored }, Members(Group));
+            Assert.Same(boxes[0].hierarchyNode, restored.hierarchyNode.Parent);
+            Click("mnuRedo");
+            Assert.Equal(new[] { boxes[0], boxes[1] }, Members(Group));
+            Assert.Same(boxes[0].hierarchyNode, boxes[1].hierarchyNode.Parent);
         }
 
         [Fact]
