@@ -27,6 +27,8 @@ namespace LanlaNor.AnimationDesign
         public ModelDesigner.SceneExplorerControlDerived.ObjectGroupTreeNode parentNode;
         public ModelDesigner.SceneExplorerControlDerived.ObjectGroupTreeNode hierarchyNode;
         public string importToNodeName;
+        /// <summary>The texts of the hierarchy nodes above the object's node, as the scene file keeps them, the top one first.</summary>
+        public ArrayList hierarchyPath;
         public string importToMainGroupNodeName;
         public bool importToNodeIsNew;
         public GeneralGroup[] polyGroups;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using System.Windows.Forms;
 using SlimDX;
 
@@ -186,13 +187,19 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// Gives each object the groups of the Object Groups tree it stands in (its groupHolder,
-            /// which the scene file keeps): one GeneralGroup per group node, named as the node.
+            /// which the scene file keeps): one GeneralGroup per group node, named as the node; and
+            /// the texts of the nodes above its hierarchy node (its hierarchyPath, kept likewise).
             /// </summary>
             public void StoreObjectGroups()
             {
                 foreach (CharacterHolder ch in this.modelDesigner.AllCharacters)
                 {
                     ch.groupHolder = null;
+                    ch.hierarchyPath = new ArrayList();
+                    for (TreeNode node = ch.hierarchyNode != null ? ch.hierarchyNode.Parent : null; node != null; node = node.Parent)
+                    {
+                        ch.hierarchyPath.Insert(0, node.Text);
+                    }
                 }
                 foreach (TreeNode group in AllNodes(this.treeViewGroups.Nodes))
                 {
@@ -218,7 +225,9 @@ namespace LanlaNor.AnimationDesign
 
             /// <summary>
             /// The objects read from a scene file join their groups (by name): a group the tree has
-            /// at its top level takes them, else a new one is made.
+            /// at its top level takes them, else a new one is made. Their hierarchy nodes go under
+            /// the nodes their paths name (a group node is made where none has the text), those with
+            /// the shorter paths first, so that an object's node is in its place before its children go under it.
             /// </summary>
             public void ListObjectGroups(ArrayList characters)
             {
@@ -248,6 +257,21 @@ namespace LanlaNor.AnimationDesign
                         objectNode.Tag = ch;
                         group.Nodes.Add(objectNode);
                     }
+                }
+                foreach (CharacterHolder ch in characters.Cast<CharacterHolder>().Where(c => c.hierarchyPath != null).OrderBy(c => c.hierarchyPath.Count))
+                {
+                    TreeNode parent = null;
+                    foreach (string text in ch.hierarchyPath)
+                    {
+                        TreeNodeCollection nodes = parent != null ? parent.Nodes : this.treeViewHierarchy.Nodes;
+                        parent = nodes.Cast<TreeNode>().FirstOrDefault(node => node.Text == text);
+                        if (parent == null)
+                        {
+                            parent = new ObjectGroupTreeNode(text);
+                            nodes.Add(parent);
+                        }
+                    }
+                    this.MoveNodesUnder(new ArrayList { ch.hierarchyNode }, parent);
                 }
             }
 

@@ -421,6 +421,7 @@ namespace LanlaNor.AnimationDesign
                     created.hidden_XXX = this.modelInfo.modelMiscInfo.hidden;
                     created.freezed = this.modelInfo.modelMiscInfo.freezed;
                     created.groupHolder = this.GroupHolder();
+                    created.hierarchyPath = this.modelInfo.modelCommonInfo.hierarchyPath;
                     // The reader computes the bounds of component-less models only; the object list shows them.
                     created.ComputeProfileData();
                     return created;
@@ -483,6 +484,7 @@ namespace LanlaNor.AnimationDesign
                     instance.hidden_XXX = info.hidden;
                     instance.freezed = info.freezed;
                     instance.groupHolder = this.GroupHolder();
+                    instance.hierarchyPath = this.modelInfo.modelCommonInfo.hierarchyPath;
                     return instance;
                 }
 

@@ -28,6 +28,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     ModelInfo modelInfo = new ModelInfo();
                     modelInfo.modelCommonInfo.groups = (character.groupHolder != null) ? character.groupHolder.groups : new ArrayList();
+                    modelInfo.modelCommonInfo.hierarchyPath = character.hierarchyPath;
                     modelInfo.modelCommonInfo.isolatedHidden = character.isolatedHidden;
                     modelInfo.modelCommonInfo.freezeSubsetHidden = character.freezeSubsetHidden;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Runtime.Serialization;
 
 namespace LanlaNor.FileManagerTwoPointThree
 {
@@ -35,7 +36,7 @@ namespace LanlaNor.FileManagerTwoPointThree
 	}
 
 	/// <summary>
-	/// Group membership and hidden states shared by every kind of object.
+	/// Group membership, place in the hierarchy and hidden states shared by every kind of object.
 	/// </summary>
 	[Serializable]
 	public class ModelCommonInfo
@@ -43,6 +44,9 @@ namespace LanlaNor.FileManagerTwoPointThree
 		public ArrayList groups;
 		public bool isolatedHidden;
 		public bool freezeSubsetHidden;
+		/// <summary>The texts of the nodes above the object's hierarchy node, the top one first (older files have none).</summary>
+		[OptionalField]
+		public ArrayList hierarchyPath;
 	}
 
 	/// <summary>

@@ -68,6 +68,12 @@ namespace LanlaNor.Tests
                 new object[] { new DragEventArgs(new DataObject(node), 1, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move) });
         }
 
+        /// <summary>The nodes' texts, each followed by its nodes in brackets.</summary>
+        static string Tree(TreeNodeCollection nodes)
+        {
+            return string.Join(",", nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "(" + Tree(n.Nodes) + ")" : "")));
+        }
+
         [Fact]
         public void SelectReplaceAndToggleActOnTheGroupsObjects()
         {
@@ -167,11 +173,17 @@ namespace LanlaNor.Tests
             Assert.Same(boxes[0].hierarchyNode, boxes[1].hierarchyNode.Parent);
         }
 
+        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it (issue 68, item 4).</summary>
         [Fact]
         public void SaveSceneAsAndOpenSceneBringBackTheGroups()
         {
             Select(boxes[2]);
             Menu(null, "mnuNewGroup");
+            Drop(boxes[2].hierarchyNode, boxes[0].hierarchyNode);
+            Select(boxes[1]);
+            Menu(boxes[2].hierarchyNode, "mnuNewGroup");
+            string tree = Tree(hierarchy.Nodes);
+            Assert.Equal(boxes[0].name + "(" + boxes[2].name + ",New Group(" + boxes[1].name + "))", tree);
             string file = Path.Combine(folder, "groups.lnscene");
             Click("mnuSaveModelSceneAs", DialogResult.OK, file);
             Click("mnuClearScene", DialogResult.Yes);
@@ -181,6 +193,8 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { boxes[0].name, boxes[1].name }, Members(groups.Nodes[0]).Select(b => b.name));
             Assert.Equal(new[] { boxes[2].name }, Members(groups.Nodes[1]).Select(b => b.name));
             Assert.Equal(f.md.AllCharacters.Cast<CharacterHolder>().Take(2), Members(groups.Nodes[0]));
+            Assert.Equal(tree, Tree(hierarchy.Nodes));
+            Assert.All(f.md.AllCharacters.Cast<CharacterHolder>(), b => Assert.Same(b, b.hierarchyNode.Tag));
         }
     }
 }
