@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
 using SlimDX;
@@ -16,7 +17,7 @@ namespace LanlaNor.Tests
     {
         readonly DesignerFixture f;
         readonly string folder = Path.Combine(Path.GetTempPath(), "lngroups_" + Guid.NewGuid().ToString("N"));
-        readonly TreeView groups;
+        readonly TreeView groups, hierarchy;
         readonly CharacterHolder[] boxes;
 
         /// <summary>Three boxes; the first two make a group of the Object Groups tree.</summary>
@@ -27,6 +28,7 @@ namespace LanlaNor.Tests
             f.md.graphicWindow.currentDirectory = folder;
             Click("mnuClearScene", DialogResult.Yes);
             groups = DesignerFixture.Field<TreeView>(f.md.sceneExplorerControl, "treeViewGroups");
+            hierarchy = DesignerFixture.Field<TreeView>(f.md.sceneExplorerControl, "treeViewHierarchy");
             for (int i = 0; i < 3; i++) Click("mnuCreateBox");
             boxes = f.md.AllCharacters.Cast<CharacterHolder>().ToArray();
             Select(boxes[0], boxes[1]);
@@ -50,12 +52,26 @@ namespace LanlaNor.Tests
 
         CharacterHolder[] Members(TreeNode group) { return group.Nodes.Cast<TreeNode>().Select(n => (CharacterHolder)n.Tag).ToArray(); }
 
-        /// <summary>A right click on the node (null: empty space), then the menu item.</summary>
+        /// <summary>A right click on the node (null: empty space of the groups tree), then the menu item.</summary>
         void Menu(TreeNode node, string item)
         {
             Point p = node != null ? new Point(node.Bounds.X + 2, node.Bounds.Y + 2) : new Point(2, groups.ClientSize.Height - 2);
-            ModelingCommandTests.Mouse(groups, "OnMouseDown", MouseButtons.Right, p.X, p.Y);
+            ModelingCommandTests.Mouse(node != null ? node.TreeView : groups, "OnMouseDown", MouseButtons.Right, p.X, p.Y);
             DesignerFixture.Field<ToolStripMenuItem>(f.md.sceneExplorerControl, item).PerformClick();
+        }
+
+        /// <summary>The hierarchy node dragged and dropped on the target node.</summary>
+        void Drop(TreeNode node, TreeNode target)
+        {
+            Point p = hierarchy.PointToScreen(new Point(target.Bounds.X + 2, target.Bounds.Y + 2));
+            typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hierarchy,
+                new object[] { new DragEventArgs(new DataObject(node), 1, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move) });
+        }
+
+        /// <summary>The nodes' texts, each followed by its nodes in brackets.</summary>
+        static string Tree(TreeNodeCollection nodes)
+        {
+            return string.Join(",", nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "(" + Tree(n.Nodes) + ")" : "")));
         }
 
         [Fact]
@@ -137,11 +153,37 @@ namespace LanlaNor.Tests
             Assert.Equal(new Vector3(0, 0, 0), new Vector3(pivot.M41, pivot.M42, pivot.M43));   // the boxes' center
         }
 
+        /// <summary>Edit > Undo and Redo of a move (the bottom bar's Absolute X) leave the box in its group and under its hierarchy parent (issue 69, item 2).</summary>
+        [Fact]
+        public void UndoAndRedoOfAMoveKeepTheObjectInItsGroupAndHierarchyPlace()
+        {
+            Drop(boxes[1].hierarchyNode, boxes[0].hierarchyNode);
+            Select(boxes[1]);
+            ModellingControlBottomBar bar = DesignerFixture.Field<ModellingControlBottomBar>(f.form, "modellingControlBottomBar");
+            DockBarTests.Press(bar.cbxMove);
+            bar.ntxtXAbs.txt.Text = bar.ntxtXAbs.pureNumericalOnly ? "50" : My3DUtil.ConvertFloatValueToUnitString(50, -1);
+            StartInputTests.Key(bar.ntxtXAbs.txt, "OnKeyDown", Keys.Return);
+            Click("mnuUndo");
+            CharacterHolder restored = (CharacterHolder)f.md.AllCharacters[1];
+            Assert.NotSame(boxes[1], restored);   // the undo puts the copy it kept in the box's place
+            Assert.Equal(new[] { boxes[0], restored }, Members(Group));
+            Assert.Same(boxes[0].hierarchyNode, restored.hierarchyNode.Parent);
+            Click("mnuRedo");
+            Assert.Equal(new[] { boxes[0], boxes[1] }, Members(Group));
+            Assert.Same(boxes[0].hierarchyNode, boxes[1].hierarchyNode.Parent);
+        }
+
+        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it (issue 68, item 4).</summary>
         [Fact]
         public void SaveSceneAsAndOpenSceneBringBackTheGroups()
         {
             Select(boxes[2]);
             Menu(null, "mnuNewGroup");
+            Drop(boxes[2].hierarchyNode, boxes[0].hierarchyNode);
+            Select(boxes[1]);
+            Menu(boxes[2].hierarchyNode, "mnuNewGroup");
+            string tree = Tree(hierarchy.Nodes);
+            Assert.Equal(boxes[0].name + "(" + boxes[2].name + ",New Group(" + boxes[1].name + "))", tree);
             string file = Path.Combine(folder, "groups.lnscene");
             Click("mnuSaveModelSceneAs", DialogResult.OK, file);
             Click("mnuClearScene", DialogResult.Yes);
@@ -151,6 +193,8 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { boxes[0].name, boxes[1].name }, Members(groups.Nodes[0]).Select(b => b.name));
             Assert.Equal(new[] { boxes[2].name }, Members(groups.Nodes[1]).Select(b => b.name));
             Assert.Equal(f.md.AllCharacters.Cast<CharacterHolder>().Take(2), Members(groups.Nodes[0]));
+            Assert.Equal(tree, Tree(hierarchy.Nodes));
+            Assert.All(f.md.AllCharacters.Cast<CharacterHolder>(), b => Assert.Same(b, b.hierarchyNode.Tag));
         }
     }
 }
