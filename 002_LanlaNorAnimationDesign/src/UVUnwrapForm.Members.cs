@@ -22,7 +22,8 @@ namespace LanlaNor.AnimationDesign
             // FormClosed disposes the manipulator unconditionally, so it is made here.
             freeFormManipulator = new FreeFormManipulator(this);
             // The keys held over this window (W, E, R force move, rotate, scale); its menu clears them.
-            keyboardControler = new KeyboardControler(this, null, null, null, null);
+            // A key that goes down runs the menu item that names it.
+            keyboardControler = new KeyboardControler(this, OnFormKeyDown, null, null, null);
             ReplaceButtons();
             ReplaceMenus();
             // The densities shown follow the resolution typed; a new falloff weights the soft
@@ -413,6 +414,23 @@ namespace LanlaNor.AnimationDesign
         public void OnDisableKeyCapturedDown(Keys key)
         {
             OnKeyDown(new KeyEventArgs(key));
+        }
+
+        /// <summary>
+        /// A key that goes down over this window (or is handed on as the Windows key hook does)
+        /// runs the menu item whose text names it, with Ctrl held where the name has it; keys typed
+        /// into a text box stay there.
+        /// </summary>
+        private void OnFormKeyDown(object sender, KeyEventArgs e)
+        {
+            if (My3DUtil.IsAnyControlInTextEditingState(this))
+                return;
+            Keys key = e.KeyCode | (keyboardControler.IsKeyDown(Keys.ControlKey) ? Keys.Control : Keys.None);
+            Keys[] keys = { Keys.Control | Keys.Z, Keys.Control | Keys.Y, Keys.Control | Keys.O, Keys.Control | Keys.F1, Keys.F2, Keys.C, Keys.I, Keys.J, Keys.U, Keys.O };
+            MenuItem[] items = { mnuUndo, menuRedo, mnuSelectOverlapVertices, mnuSaveSelection, mnuRestoreSelection, mnuCutOrSewByEdges, mnuStraighten, mnuUnfold, mnuLSCM, mnuOrientIsland };
+            int i = Array.IndexOf(keys, key);
+            if (i >= 0)
+                items[i].PerformClick();
         }
 
         public void OnDisableKeyCapturedUp(Keys key)

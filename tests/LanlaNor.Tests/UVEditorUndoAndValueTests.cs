@@ -97,10 +97,19 @@ namespace LanlaNor.Tests
             Mouse(uv, "OnMouseUp", button, to);
         }
 
+        static void Press(UVUnwrapForm uv, Keys key)
+        {
+            StartInputTests.Key(uv, "OnKeyDown", Keys.ControlKey | Keys.Control);
+            StartInputTests.Key(uv, "OnKeyDown", key | Keys.Control);
+            StartInputTests.Key(uv, "OnKeyUp", key | Keys.Control);
+            StartInputTests.Key(uv, "OnKeyUp", Keys.ControlKey);
+        }
+
         /// <summary>
         /// In the UV window, Pack and a drag of a point are each one step of the window's Edit >
         /// Undo and of the designer's Edit > Undo: each puts the UVs back, and the window goes on
-        /// working on the object the undo put back (a second Pack packs it again).
+        /// working on the object the undo put back (a second Pack packs it again); Ctrl+Z and
+        /// Ctrl+Y over the window undo and redo as its items do.
         /// </summary>
         [Fact]
         public void PackAndAPointDragAreEachOneUndoStep()
@@ -125,6 +134,12 @@ namespace LanlaNor.Tests
                 Field<MenuItem>(d.form, "mnuUndo").PerformClick();
                 Assert.Equal(start, UVs());
                 Item(uv, "Edit", "Redo  Ctr+Y").PerformClick();
+                Assert.Equal(moved, UVs());
+
+                // the keys the items name, pressed over the UV window
+                Press(uv, Keys.Z);
+                Assert.Equal(start, UVs());
+                Press(uv, Keys.Y);
                 Assert.Equal(moved, UVs());
             }
             finally
