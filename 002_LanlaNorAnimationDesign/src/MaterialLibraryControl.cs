@@ -72,7 +72,10 @@ namespace LanlaNor.AnimationDesign
 
 		#region library contents
 
-		/// <summary>Adds sm with its preview unless the library holds it already.</summary>
+		/// <summary>
+		/// Adds sm with its preview unless the library holds it already. The Simple Material panel
+		/// shows the library's materials: it follows each one added, removed and renamed here.
+		/// </summary>
 		public void AddMaterial(SkinMaterial sm)
 		{
 			if (sm == null || skinMaterials.Contains(sm)) return;
@@ -81,7 +84,7 @@ namespace LanlaNor.AnimationDesign
 			item.Tag = sm;
 			material_Item_Table[sm] = item;
 			listView1.Items.Add(item);
-			SetImage(sm);
+			mainForm.simpleMaterialControl.AddMaterial(sm, SetImage(sm));
 		}
 
 		/// <summary>
@@ -107,6 +110,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			if (sm == null) return;
 			skinMaterials.Remove(sm);
+			mainForm.simpleMaterialControl.RemoveMaterial(sm);
 			ListViewItem item = (ListViewItem)material_Item_Table[sm];
 			if (item != null)
 			{
@@ -643,6 +647,7 @@ namespace LanlaNor.AnimationDesign
 				return;
 			}
 			mtrl.name = name;
+			mainForm.simpleMaterialControl.UpdateMaterialName(mtrl);
 		}
 
 		private void newToolStripMenuItem_Click(object sender, EventArgs e) { AddNewItem(null); }

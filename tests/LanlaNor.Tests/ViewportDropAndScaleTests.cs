@@ -73,6 +73,24 @@ namespace LanlaNor.Tests
                 Assert.Equal(new[] { Polys(b)[0] }, Polys(b).Where(p => p.skinMaterial == m2));
                 md.SetObjectMode(ModelDesigner.ObjectMode.body);
 
+                // the Simple Material panel shows the Materials panel's list as a material is made (its double click),
+                // renamed (the list's label) and removed (Delete Unused); one dragged from it onto box B goes to it
+                SimpleMaterialControl simple = Field<SimpleMaterialControl>(form, "simpleMaterialControl");
+                typeof(Control).GetMethod("OnDoubleClick", Any).Invoke(simple, new object[] { EventArgs.Empty });
+                SkinMaterialEditForm editor = Field<SkinMaterialEditForm>(simple, "skinMaterialEditForm");
+                SkinMaterial m3 = editor.SelectedMaterial;
+                editor.Close();
+                ListView list = Field<ListView>(md.materialLibraryControl, "listView1");
+                typeof(ListView).GetMethod("OnAfterLabelEdit", Any).Invoke(list, new object[] { new LabelEditEventArgs(list.Items.Cast<ListViewItem>().Single(i => i.Tag == m3).Index, "Red") });
+                Func<object[]> simpleButtons = () => Field<ArrayList>(Field<ArrayList>(simple, "toolGroups")[0], "toolBtns").Cast<object>().ToArray();
+                object button3 = simpleButtons().Single(btn => Field<SkinMaterial>(btn, "mtrl") == m3);
+                Assert.Equal("Red", Field<Label>(button3, "lblName").Text);
+                Drag(view.renderTarget, "OnDragDrop", Field<PictureBox>(button3, "ptx"), overB);
+                Assert.All(Polys(b), p => Assert.Same(m3, p.skinMaterial));
+                Field<ToolStripMenuItem>(md.materialLibraryControl, "deleteUnusedToolStripMenuItem").PerformClick();
+                Assert.DoesNotContain(m2, md.materialLibraryControl.skinMaterials.Cast<SkinMaterial>());
+                Assert.Equal(md.materialLibraryControl.skinMaterials.Cast<object>(), simpleButtons().Select(btn => Field<SkinMaterial>(btn, "mtrl")));
+
                 // a MatCap (an image dropped on the MatCap panel) dragged onto box A; with the preference option it goes to the selection, B
                 MatCapControl matCaps = Field<MatCapControl>(form, "matCapControl");
                 Field<ToolStripMenuItem>(matCaps, "newGroupToolStripMenuItem").PerformClick();
