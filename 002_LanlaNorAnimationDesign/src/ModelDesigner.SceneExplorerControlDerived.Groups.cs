@@ -275,10 +275,11 @@ namespace LanlaNor.AnimationDesign
                 }
             }
 
-            /// <summary>A new scene has no object groups.</summary>
+            /// <summary>A new scene has no object groups, and no hierarchy group nodes.</summary>
             public void ClearObjectGroups()
             {
                 this.treeViewGroups.Nodes.Clear();
+                this.treeViewHierarchy.Nodes.Clear();
             }
 
             #endregion

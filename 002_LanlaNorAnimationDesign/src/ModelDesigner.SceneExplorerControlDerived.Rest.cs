@@ -14,7 +14,7 @@ namespace LanlaNor.AnimationDesign
             /// <summary>Clear Group (the groups page's Clear): the Object Groups tree loses all its groups; the objects stay.</summary>
             protected override void ClearObjectGroupNodes()
             {
-                this.ClearObjectGroups();
+                this.treeViewGroups.Nodes.Clear();
             }
 
             /// <summary>Refresh: the trees and the object list show the scene anew (names, counts, objects gone).</summary>

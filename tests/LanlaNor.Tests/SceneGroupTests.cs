@@ -173,7 +173,7 @@ namespace LanlaNor.Tests
             Assert.Same(boxes[0].hierarchyNode, boxes[1].hierarchyNode.Parent);
         }
 
-        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it (issue 68, item 4).</summary>
+        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it, the first in a top group (issue 68, item 4); New Scene leaves no group.</summary>
         [Fact]
         public void SaveSceneAsAndOpenSceneBringBackTheGroups()
         {
@@ -182,12 +182,15 @@ namespace LanlaNor.Tests
             Drop(boxes[2].hierarchyNode, boxes[0].hierarchyNode);
             Select(boxes[1]);
             Menu(boxes[2].hierarchyNode, "mnuNewGroup");
+            Select(boxes[0]);
+            Menu(boxes[0].hierarchyNode, "mnuNewGroup");
             string tree = Tree(hierarchy.Nodes);
-            Assert.Equal(boxes[0].name + "(" + boxes[2].name + ",New Group(" + boxes[1].name + "))", tree);
+            Assert.Equal("New Group2(" + boxes[0].name + "(" + boxes[2].name + ",New Group(" + boxes[1].name + ")))", tree);
             string file = Path.Combine(folder, "groups.lnscene");
             Click("mnuSaveModelSceneAs", DialogResult.OK, file);
             Click("mnuClearScene", DialogResult.Yes);
             Assert.Empty(groups.Nodes);
+            Assert.Empty(hierarchy.Nodes);
             Click("mnuLoadModelScene", DialogResult.OK, file);
             Assert.Equal(new[] { "New Group", "New Group2" }, groups.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Equal(new[] { boxes[0].name, boxes[1].name }, Members(groups.Nodes[0]).Select(b => b.name));
