@@ -226,7 +226,8 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// The objects read from a scene file join their groups (by name): a group the tree has
             /// at its top level takes them, else a new one is made. Their hierarchy nodes go under
-            /// the nodes their paths name (a group node is made where none has the text), those with
+            /// the nodes their paths name (a group node is made where none has the text; of a merged
+            /// file's objects, whose names the scene may hold too, the read object's own node), those with
             /// the shorter paths first, so that an object's node is in its place before its children go under it.
             /// </summary>
             public void ListObjectGroups(ArrayList characters)
@@ -264,7 +265,7 @@ namespace LanlaNor.AnimationDesign
                     foreach (string text in ch.hierarchyPath)
                     {
                         TreeNodeCollection nodes = parent != null ? parent.Nodes : this.treeViewHierarchy.Nodes;
-                        parent = nodes.Cast<TreeNode>().FirstOrDefault(node => node.Text == text);
+                        parent = nodes.Cast<TreeNode>().Where(node => node.Text == text).OrderBy(node => !characters.Contains(node.Tag)).FirstOrDefault();
                         if (parent == null)
                         {
                             parent = new ObjectGroupTreeNode(text);

@@ -173,7 +173,7 @@ namespace LanlaNor.Tests
             Assert.Same(boxes[0].hierarchyNode, boxes[1].hierarchyNode.Parent);
         }
 
-        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it, the first in a top group (issue 68, item 4); New Scene leaves no group.</summary>
+        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it, the first in a top group (issue 68, item 4); New Scene leaves no group, Merge Scene of the file keeps its tree.</summary>
         [Fact]
         public void SaveSceneAsAndOpenSceneBringBackTheGroups()
         {
@@ -184,8 +184,8 @@ namespace LanlaNor.Tests
             Menu(boxes[2].hierarchyNode, "mnuNewGroup");
             Select(boxes[0]);
             Menu(boxes[0].hierarchyNode, "mnuNewGroup");
-            string tree = Tree(hierarchy.Nodes);
-            Assert.Equal("New Group2(" + boxes[0].name + "(" + boxes[2].name + ",New Group(" + boxes[1].name + ")))", tree);
+            string tree = Tree(hierarchy.Nodes), inner = boxes[0].name + "(" + boxes[2].name + ",New Group(" + boxes[1].name + "))";
+            Assert.Equal("New Group2(" + inner + ")", tree);
             string file = Path.Combine(folder, "groups.lnscene");
             Click("mnuSaveModelSceneAs", DialogResult.OK, file);
             Click("mnuClearScene", DialogResult.Yes);
@@ -198,6 +198,8 @@ namespace LanlaNor.Tests
             Assert.Equal(f.md.AllCharacters.Cast<CharacterHolder>().Take(2), Members(groups.Nodes[0]));
             Assert.Equal(tree, Tree(hierarchy.Nodes));
             Assert.All(f.md.AllCharacters.Cast<CharacterHolder>(), b => Assert.Same(b, b.hierarchyNode.Tag));
+            Click("mnuMergeModelScene", DialogResult.OK, file);   // the same names again: each merged box goes under its own merged parent
+            Assert.Equal("New Group2(" + inner + "," + inner + ")", Tree(hierarchy.Nodes));
         }
     }
 }
