@@ -173,7 +173,7 @@ namespace LanlaNor.Tests
             Assert.Same(boxes[0].hierarchyNode, boxes[1].hierarchyNode.Parent);
         }
 
-        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it (issue 68, item 4).</summary>
+        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it, the first in a top group (issue 68, item 4); New Scene leaves no group, Merge Scene of the file keeps its tree.</summary>
         [Fact]
         public void SaveSceneAsAndOpenSceneBringBackTheGroups()
         {
@@ -182,12 +182,15 @@ namespace LanlaNor.Tests
             Drop(boxes[2].hierarchyNode, boxes[0].hierarchyNode);
             Select(boxes[1]);
             Menu(boxes[2].hierarchyNode, "mnuNewGroup");
-            string tree = Tree(hierarchy.Nodes);
-            Assert.Equal(boxes[0].name + "(" + boxes[2].name + ",New Group(" + boxes[1].name + "))", tree);
+            Select(boxes[0]);
+            Menu(boxes[0].hierarchyNode, "mnuNewGroup");
+            string tree = Tree(hierarchy.Nodes), inner = boxes[0].name + "(" + boxes[2].name + ",New Group(" + boxes[1].name + "))";
+            Assert.Equal("New Group2(" + inner + ")", tree);
             string file = Path.Combine(folder, "groups.lnscene");
             Click("mnuSaveModelSceneAs", DialogResult.OK, file);
             Click("mnuClearScene", DialogResult.Yes);
             Assert.Empty(groups.Nodes);
+            Assert.Empty(hierarchy.Nodes);
             Click("mnuLoadModelScene", DialogResult.OK, file);
             Assert.Equal(new[] { "New Group", "New Group2" }, groups.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Equal(new[] { boxes[0].name, boxes[1].name }, Members(groups.Nodes[0]).Select(b => b.name));
@@ -195,6 +198,8 @@ namespace LanlaNor.Tests
             Assert.Equal(f.md.AllCharacters.Cast<CharacterHolder>().Take(2), Members(groups.Nodes[0]));
             Assert.Equal(tree, Tree(hierarchy.Nodes));
             Assert.All(f.md.AllCharacters.Cast<CharacterHolder>(), b => Assert.Same(b, b.hierarchyNode.Tag));
+            Click("mnuMergeModelScene", DialogResult.OK, file);   // the same names again: each merged box goes under its own merged parent
+            Assert.Equal("New Group2(" + inner + "," + inner + ")", Tree(hierarchy.Nodes));
         }
     }
 }
