@@ -491,7 +491,8 @@ namespace DevExpress.XtraBars.Docking
                 this.floatForm?.Hide();
                 if (form != null && (this.Parent != form || this.slidOut)) this.manager.AttachToForm(this);
                 this.slidOut = false;
-                base.Dock = ToDockStyle(this.dock);
+                // a panel filling a container stands beside the panel it was saved with (no tabs here), not over the form
+                base.Dock = ToDockStyle(this.dock == DockingStyle.Fill && this.SavedParent != null ? this.SavedParent.Dock : this.dock);
                 base.Visible = true;
             }
             finally

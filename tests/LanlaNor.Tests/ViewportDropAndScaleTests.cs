@@ -53,7 +53,11 @@ namespace LanlaNor.Tests
                 Vector2 overA = view.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(0, 50, 0));
                 Vector2 overB = view.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(300, 50, 0));
 
-                // two materials of the Material Library panel (its New Group and New), the first dragged onto box A
+                // two materials of the Material Library panel (View > Windows, beside the views; its New Group and New),
+                // the first made red in its editor (a double click, the Diffuse colour picked) and dragged onto box A
+                Field<MenuItem>(form, "mnuMaterialLibrary2Window").PerformClick();
+                Control window = Field<Control>(form, "dockPanelMaterialLibrary2");
+                Assert.False(window.RectangleToScreen(window.ClientRectangle).IntersectsWith(view.renderTarget.RectangleToScreen(view.renderTarget.ClientRectangle)));
                 MaterialLibraryControl2 materials = Field<MaterialLibraryControl2>(form, "materialLibraryControl2");
                 Field<ToolStripMenuItem>(materials, "newGroupToolStripMenuItem").PerformClick();
                 Field<ToolStripMenuItem>(materials, "newToolStripMenuItem").PerformClick();
@@ -61,6 +65,25 @@ namespace LanlaNor.Tests
                 object[] buttons = Field<ArrayList>(Field<ArrayList>(materials, "toolGroups")[0], "toolBtns").Cast<object>().ToArray();
                 PictureBox ptx1 = Field<PictureBox>(buttons[0], "ptx"), ptx2 = Field<PictureBox>(buttons[1], "ptx");
                 SkinMaterial m1 = materials.GetMaterial(ptx1), m2 = materials.GetMaterial(ptx2);
+                typeof(Control).GetMethod("OnMouseDoubleClick", Any).Invoke(ptx1, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
+                SkinMaterialEditForm libraryEditor = Field<SkinMaterialEditForm>(materials, "skinMaterialEditForm");
+                using (Timer pick = new Timer { Interval = 50 })
+                {
+                    pick.Tick += delegate
+                    {
+                        ColorDialog dialog = Application.OpenForms.Cast<Form>().Where(d => d.Modal).Select(d => Field<object>(d, "owner")).OfType<ColorDialog>().FirstOrDefault();
+                        if (dialog == null) return;
+                        pick.Stop();
+                        Field<Panel>(dialog, "selectedColorPanel").BackColor = Color.Red;
+                        Field<Button>(dialog, "okButton").PerformClick();
+                    };
+                    pick.Start();
+                    typeof(Control).GetMethod("OnClick", Any).Invoke(Field<Label>(libraryEditor, "lblDiffuse"), new object[] { EventArgs.Empty });
+                }
+                libraryEditor.Close();
+                Assert.Equal(Color.Red.ToArgb(), m1.material.Diffuse.ToColor().ToArgb());
+                Color middle = ((Bitmap)ptx1.Image).GetPixel(ptx1.Image.Width / 2, ptx1.Image.Height / 2);
+                Assert.True(middle.R > 2 * middle.G, middle.ToString());   // the button's preview is red
                 Drag(view.renderTarget, "OnDragEnter", ptx1, overA);
                 Drag(view.renderTarget, "OnDragDrop", ptx1, overA);
                 Assert.All(Polys(a), p => Assert.Same(m1, p.skinMaterial));
