@@ -229,7 +229,7 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Gives every tool its settings from the preference data set, as RetrieveModelingSettings stored them.</summary>
+        /// <summary>Gives every tool and the File Format Options their settings from the preference data set, as RetrieveModelingSettings stored them.</summary>
         public void ApplyModelingSettings(System.Data.DataSet ds)
         {
             foreach (object o in visualTools)
@@ -240,6 +240,7 @@ namespace LanlaNor.AnimationDesign
                     op.LoadPrimitiveSettings(ds);
                 }
             }
+            sceneIO.ApplyFileFormatSettings_Specific(ds);
         }
 
         #endregion

@@ -132,7 +132,7 @@ namespace LanlaNor.AnimationDesign
 
         #region settings
 
-        /// <summary>Adds the settings of every tool to the preference data set, as each tool saves them.</summary>
+        /// <summary>Adds the settings of every tool and the File Format Options to the preference data set, as each saves them.</summary>
         public void RetrieveModelingSettings(DataSet ds)
         {
             foreach (object o in this.visualTools)
@@ -143,6 +143,7 @@ namespace LanlaNor.AnimationDesign
                     op.SavePrimitiveSettings(ds);
                 }
             }
+            this.sceneIO.RetrieveFileFormatSettings_Specific(ds);
         }
 
         #endregion

@@ -13,8 +13,8 @@ namespace LanlaNor.Tests
 {
     /// <summary>
     /// Edit > Preference options of Options 1 (File, Application, GUI, Scene Auto Save) and
-    /// Options 2 (Selection), and the 3D-Coat AppLink settings: set in their form, then the
-    /// command they act on, as a user runs it.
+    /// Options 2 (Selection), the 3D-Coat AppLink settings and File Format Options: set in their
+    /// form, then the command they act on, as a user runs it.
     /// </summary>
     [Collection("GraphicWindow")]
     public class PreferenceFileOptionTests : IDisposable
@@ -207,6 +207,56 @@ namespace LanlaNor.Tests
                 form = Designer.Start(keepUserSettings: true);
                 Assert.Equal(9, AnimationDesignGraphicWindow.OrthgraphicGridMinScrnInterval);
                 Assert.True(AnimationDesignGraphicWindow.LoadDefaultSettingsOnStart);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        /// <summary>Edit > Options > File Format Options opened; act runs on the dialog, then Apply, or a close.</summary>
+        static void FileFormatOptions(AnimationDesignForm form, Action<Form> act, bool apply)
+        {
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    Form options = Application.OpenForms.OfType<FileFormatOptionSettingForm>().FirstOrDefault();
+                    if (options == null) return;
+                    timer.Stop();
+                    act(options);
+                    if (apply) Field<Button>(options, "btnApply").PerformClick();
+                    else options.Close();
+                };
+                timer.Start();
+                Menu(form, "mnuFileFormatOptions");
+            }
+        }
+
+        /// <summary>File Format Options applied are saved as the designer closes and are in the dialog again at the next start.</summary>
+        [Fact]
+        public void FileFormatOptionsComeBackAfterARestart()
+        {
+            FieldInfo specific = typeof(ModelDesigner).GetNestedType("SceneIO", Static).GetNestedType("FileFormatOptionSettingFormDerived", Static).GetField("customSettings_Specific", Static);
+            Keep(specific.DeclaringType, specific.Name);
+            string[] boxes = { "cbxSaveToObjToo", "cbxExportVertexColorObj", "cbxDaeExportFlipTxV", "cbxFbxImportReplaceByName" };
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                FileFormatOptions(form, options =>
+                {
+                    foreach (string box in boxes) Field<CheckBox>(options, box).Checked = true;
+                    Field<NumericUpDown>(options, "nudDaeExportScale").Value = 2.5m;
+                    Field<TextBox>(options, "txtDaeExportAuthor").Text = "Ann";
+                }, true);
+                Designer.Close(form);
+                specific.SetValue(null, Activator.CreateInstance(specific.FieldType));   // as a new run of the program has them
+
+                form = Designer.Start(keepUserSettings: true);
+                object[] shown = null;
+                FileFormatOptions(form, options => shown = boxes.Select(box => (object)Field<CheckBox>(options, box).Checked)
+                    .Concat(new object[] { Field<NumericUpDown>(options, "nudDaeExportScale").Value, Field<TextBox>(options, "txtDaeExportAuthor").Text }).ToArray(), false);
+                Assert.Equal(new object[] { true, true, true, true, 2.5m, "Ann" }, shown);
             }
             finally
             {
