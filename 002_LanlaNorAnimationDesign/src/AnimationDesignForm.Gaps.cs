@@ -1299,8 +1299,9 @@ namespace LanlaNor.AnimationDesign
 		#region Recent files
 		/// <summary>
 		/// Replaces the recent-files list with the saved names (most recent first, at most
-		/// maxFileHistory) and rebuilds the Recent Files menu from it. Its items are routed like
-		/// every other menu item, through the graphic window's menu dispatcher.
+		/// maxFileHistory) and rebuilds the Recent Files menu from it, and the menu strip's copy
+		/// of it. Its items are routed like every other menu item, through the graphic window's
+		/// menu dispatcher.
 		/// </summary>
 		public void RestoreRecentFiles(ArrayList fileNames)
 		{
@@ -1329,6 +1330,7 @@ namespace LanlaNor.AnimationDesign
 				this.recentFileMenuItems.Add(mi);
 				this.mnuRecentFiles.MenuItems.Add(mi);
 			}
+			this.OnMenuItemsChanged();
 		}
 
 		private void RecentFileMenuItem_Click(object sender, EventArgs e)

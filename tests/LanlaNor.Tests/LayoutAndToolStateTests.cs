@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -9,7 +10,7 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>Viewport layouts after a restart, composite tools beside an open creation tool, selection mode, group pivot undo.</summary>
+    /// <summary>Viewport layouts and Recent Files after a restart, composite tools beside an open creation tool, selection mode, group pivot undo.</summary>
     [Collection("GraphicWindow")]
     public class LayoutAndToolStateTests
     {
@@ -42,6 +43,42 @@ namespace LanlaNor.Tests
             finally
             {
                 Designer.Close(form);
+            }
+        }
+
+        /// <summary>File > Recent Files of the menu strip (the top menu by default): its items, as the strip shows them.</summary>
+        static ToolStripItemCollection StripRecentFiles(AnimationDesignForm form)
+        {
+            MenuItem recent = DesignerFixture.Field<MenuItem>(form, "mnuRecentFiles");
+            ToolStripMenuItem file = DesignerFixture.Field<MenuStrip>(form, "menuStrip1").Items.OfType<ToolStripMenuItem>().Single(i => i.Text == ((MenuItem)recent.Parent).Text);
+            return file.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == recent.Text).DropDownItems;
+        }
+
+        /// <summary>A scene saved is listed under the menu strip's File > Recent Files, also after a restart, and opens from there.</summary>
+        [Fact]
+        public void RecentFilesOfTheMenuStripListASavedSceneAlsoAfterARestartAndOpenIt()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "lnrecent_" + Guid.NewGuid().ToString("N"))).FullName;
+            string scene = Path.Combine(folder, "s.lnscene");
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Menu(form, "mnuCreateBox");
+                ((AnimationDesignGraphicWindow)form.graphicWindow).currentDirectory = folder;   // the file dialog opens there
+                using (new Modal(DialogResult.OK, scene)) Menu(form, "mnuSaveModelSceneAs");
+                Assert.Equal(new[] { scene }, StripRecentFiles(form).Cast<ToolStripItem>().Select(i => i.Text));
+                Designer.Close(form);
+
+                form = Designer.Start(keepUserSettings: true);
+                ToolStripItem item = StripRecentFiles(form).Cast<ToolStripItem>().Single();
+                Assert.Equal(scene, item.Text);
+                item.PerformClick();
+                Assert.Single(((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner.AllCharacters);
+            }
+            finally
+            {
+                Designer.Close(form);
+                Directory.Delete(folder, true);
             }
         }
 
