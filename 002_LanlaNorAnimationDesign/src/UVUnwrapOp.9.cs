@@ -32,7 +32,7 @@ namespace LanlaNor.AnimationDesign
 
             public bool HasContents
             {
-                get { return operation.modelDesigner.FindMeshCharacter(operation.modelDesigner.Selection[0]) != null; }
+                get { return operation.modelDesigner.Selection.Count > 0 && operation.modelDesigner.FindMeshCharacter(operation.modelDesigner.Selection[0]) != null; }
             }
             public Component ComponentCurrent
             {

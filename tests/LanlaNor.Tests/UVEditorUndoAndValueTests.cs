@@ -149,6 +149,29 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// With no object selected (Selection > Clear Selection) the UV window has no contents: a
+        /// marquee over the current box's layout selects nothing.
+        /// </summary>
+        [Fact]
+        public void AMarqueeWithNoObjectSelectedSelectsNothing()
+        {
+            Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
+            Field<MenuItem>(d.form, "mnuModelingClearSelection").PerformClick();
+            Field<MenuItem>(d.form, "mnuPolygonUVMap").PerformClick();
+            Application.DoEvents();
+            UVUnwrapForm uv = Field<UVUnwrapForm>(d.md.uvUnwrapOp, "uvUnwrapForm");
+            try
+            {
+                Drag(uv, MouseButtons.Left, At(uv, -0.2f, -0.2f), At(uv, 1.2f, 1.2f));
+                Assert.Empty(Field<ArrayList>(uv, "selectedUVVerticesInternal"));
+            }
+            finally
+            {
+                d.md.CurrentOperation = null;
+            }
+        }
+
+        /// <summary>
         /// With View > Show Tile Grid on, a middle button drag from the hot spot at a tile's border
         /// moves the selected islands with the pointer, as one undo step.
         /// </summary>
