@@ -31,7 +31,8 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// An undo or redo puts the objects its record holds into the scene: the UV window takes
-        /// up the current object's meshes again and is redrawn.
+        /// up the current object's meshes again, their pelt flags mark their UV seams again (the
+        /// record's copies keep none), and the window is redrawn.
         /// </summary>
         public override void OnUndoRedo()
         {
@@ -39,6 +40,7 @@ namespace LanlaNor.AnimationDesign
             if (this.uvUnwrapForm != null)
             {
                 this.uvUnwrapForm.FollowUndoRedo();
+                this.UnifyEdgeUVSeamPeltFlags();
                 this.uvUnwrapForm.OnUndoRedo();
                 this.uvUnwrapForm.FullRender();
             }

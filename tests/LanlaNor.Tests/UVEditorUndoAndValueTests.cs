@@ -108,8 +108,8 @@ namespace LanlaNor.Tests
         /// <summary>
         /// In the UV window, Pack and a drag of a point are each one step of the window's Edit >
         /// Undo and of the designer's Edit > Undo: each puts the UVs back, and the window goes on
-        /// working on the object the undo put back (a second Pack packs it again); Ctrl+Z and
-        /// Ctrl+Y over the window undo and redo as its items do.
+        /// working on the object the undo put back (a second Pack packs it again, and its seams
+        /// still cut it for Unfold); Ctrl+Z and Ctrl+Y over the window undo and redo as its items do.
         /// </summary>
         [Fact]
         public void PackAndAPointDragAreEachOneUndoStep()
@@ -121,6 +121,17 @@ namespace LanlaNor.Tests
                 Item(uv, "Selection", "Inverse uv vertex selection").PerformClick();
                 Field<Button>(uv, "btnPack").PerformClick();
                 Assert.NotEqual(start, UVs());
+                Item(uv, "Edit", "Undo  Ctr+Z").PerformClick();
+                Assert.Equal(start, UVs());
+
+                // the seams still cut the box put back: Unfold takes its six face islands, as one step
+                Item(uv, "Selection", "Inverse uv vertex selection").PerformClick();
+                using (Modal modal = new Modal(DialogResult.OK))
+                {
+                    Item(uv, "Extra Tools", "Unfold      J").PerformClick();
+                    Assert.Empty(modal.messages);
+                }
+                Assert.Equal(6, Field<ArrayList>(uv, "uvIslands").Count);
                 Item(uv, "Edit", "Undo  Ctr+Z").PerformClick();
                 Assert.Equal(start, UVs());
 
