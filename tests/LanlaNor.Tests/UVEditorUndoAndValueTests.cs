@@ -108,8 +108,8 @@ namespace LanlaNor.Tests
         /// <summary>
         /// In the UV window, Pack and a drag of a point are each one step of the window's Edit >
         /// Undo and of the designer's Edit > Undo: each puts the UVs back, and the window goes on
-        /// working on the object the undo put back (a second Pack packs it again); Ctrl+Z and
-        /// Ctrl+Y over the window undo and redo as its items do.
+        /// working on the object the undo put back (a second Pack packs it again, and its seams
+        /// still cut it for Unfold); Ctrl+Z and Ctrl+Y over the window undo and redo as its items do.
         /// </summary>
         [Fact]
         public void PackAndAPointDragAreEachOneUndoStep()
@@ -121,6 +121,17 @@ namespace LanlaNor.Tests
                 Item(uv, "Selection", "Inverse uv vertex selection").PerformClick();
                 Field<Button>(uv, "btnPack").PerformClick();
                 Assert.NotEqual(start, UVs());
+                Item(uv, "Edit", "Undo  Ctr+Z").PerformClick();
+                Assert.Equal(start, UVs());
+
+                // the seams still cut the box put back: Unfold takes its six face islands, as one step
+                Item(uv, "Selection", "Inverse uv vertex selection").PerformClick();
+                using (Modal modal = new Modal(DialogResult.OK))
+                {
+                    Item(uv, "Extra Tools", "Unfold      J").PerformClick();
+                    Assert.Empty(modal.messages);
+                }
+                Assert.Equal(6, Field<ArrayList>(uv, "uvIslands").Count);
                 Item(uv, "Edit", "Undo  Ctr+Z").PerformClick();
                 Assert.Equal(start, UVs());
 
@@ -141,6 +152,29 @@ namespace LanlaNor.Tests
                 Assert.Equal(start, UVs());
                 Press(uv, Keys.Y);
                 Assert.Equal(moved, UVs());
+            }
+            finally
+            {
+                d.md.CurrentOperation = null;
+            }
+        }
+
+        /// <summary>
+        /// With no object selected (Selection > Clear Selection) the UV window has no contents: a
+        /// marquee over the current box's layout selects nothing.
+        /// </summary>
+        [Fact]
+        public void AMarqueeWithNoObjectSelectedSelectsNothing()
+        {
+            Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
+            Field<MenuItem>(d.form, "mnuModelingClearSelection").PerformClick();
+            Field<MenuItem>(d.form, "mnuPolygonUVMap").PerformClick();
+            Application.DoEvents();
+            UVUnwrapForm uv = Field<UVUnwrapForm>(d.md.uvUnwrapOp, "uvUnwrapForm");
+            try
+            {
+                Drag(uv, MouseButtons.Left, At(uv, -0.2f, -0.2f), At(uv, 1.2f, 1.2f));
+                Assert.Empty(Field<ArrayList>(uv, "selectedUVVerticesInternal"));
             }
             finally
             {
