@@ -139,7 +139,8 @@ namespace LanlaNor.AnimationDesign
 
 		/// <summary>
 		/// Called by StartForm after each Render: keeps the foreground check of the key hook
-		/// current and gives the running operation its timer tick.
+		/// current, gives the running operation its timer tick and the graphic window its idle
+		/// tick (OnLoopTimerClick).
 		/// </summary>
 		public void OnRenderTimerClick()
 		{
@@ -160,6 +161,7 @@ namespace LanlaNor.AnimationDesign
 			AnimationDesignGraphicWindow window = this.graphicWindow as AnimationDesignGraphicWindow;
 			if (window != null && window.modelDesigner != null)
 			{
+				window.OnLoopTimerClick();
 				BaseModelingOperation op = window.modelDesigner.currentOperation as BaseModelingOperation;
 				if (op != null)
 				{

@@ -83,6 +83,8 @@ namespace LanlaNor.AnimationDesign
         // The hot tools list menu last opened; CloseLeftOverHotToolsMenu closes it when left.
         private HotToolsUnit hotToolsUnit_Shown;
         private float idleLoopCheckStartTimeA;
+        // When the bottom bar and the material panels last ran their DoLoopCheck (OnLoopTimerClick).
+        private float panelsLoopCheckStartTime;
         // The halo forms kept above the window.
         private Form _hallo;
         private Form _hallo_String;
@@ -1254,11 +1256,23 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Idle tick: the bottom bar refreshes, and a hot tools menu the cursor has left is closed.</summary>
+        /// <summary>
+        /// Idle tick: the bottom bar refreshes, a hot tools menu the cursor has left is closed, and
+        /// every idleLoopCheckTimeThresholdA the bottom bar and the shown MatCap and Material
+        /// Library panels check their state (DoLoopCheck).
+        /// </summary>
         public void OnLoopTimerClick()
         {
-            ((AnimationDesignForm)this.mainForm).modellingControlBottomBar.OnLoopTimerClick();
+            AnimationDesignForm form = (AnimationDesignForm)this.mainForm;
+            form.modellingControlBottomBar.OnLoopTimerClick();
             CloseLeftOverHotToolsMenu();
+            if (DXUtil.Timer(DirectXTimer.GetAbsoluteTime) - this.panelsLoopCheckStartTime > this.idleLoopCheckTimeThresholdA)
+            {
+                this.panelsLoopCheckStartTime = DXUtil.Timer(DirectXTimer.GetAbsoluteTime);
+                form.modellingControlBottomBar.DoLoopCheck();
+                if (form.dockPanelMatCap.Visibility != DevExpress.XtraBars.Docking.DockVisibility.Hidden) form.matCapControl.DoLoopCheck();
+                if (form.dockPanelMaterialLibrary2.Visibility != DevExpress.XtraBars.Docking.DockVisibility.Hidden) form.materialLibraryControl2.DoLoopCheck();
+            }
         }
 
         /// <summary>Render tick of the main form (key hook and the running tool's timer).</summary>

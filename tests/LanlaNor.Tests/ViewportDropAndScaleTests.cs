@@ -11,7 +11,7 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>Materials and MatCaps dropped on a view, and Preference > GUI Scale.</summary>
+    /// <summary>Materials and MatCaps dropped on a view, the idle loop's checks of the bottom bar and the material panels, and Preference > GUI Scale.</summary>
     [Collection("GraphicWindow")]
     public class ViewportDropAndScaleTests
     {
@@ -137,6 +137,64 @@ namespace LanlaNor.Tests
             {
                 Designer.Close(form);
                 ModelDesigner.MatCapDragDropAssignmentWorksOnlyOnSelectedObjects = keptOption;
+                File.Delete(png);
+            }
+        }
+
+        [Fact]
+        public void TheIdleLoopShowsTheScaleStepBoxOfTheScalingStyleAndChecksTheMaterialButtonsInUse()
+        {
+            string png = Path.Combine(Path.GetTempPath(), "matcap_" + Guid.NewGuid().ToString("N") + ".png");
+            using (Bitmap bmp = new Bitmap(16, 16)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                // a pass of the start form's loop, once the checks' half second has gone by
+                Action tick = () => { System.Threading.Thread.Sleep(600); form.OnRenderTimerClick(); };
+                Func<object, bool> isChecked = btn => (bool)btn.GetType().GetProperty("Checked").GetValue(btn);
+
+                // Edit > Options > Transforming Options > Scaling Options > Scaling Styles: Iterate steps by the plain box,
+                // Relative adds (Maya style) by the other
+                ModellingControlBottomBar bar = Field<ModellingControlBottomBar>(form, "modellingControlBottomBar");
+                Field<MenuItem>(form, "mnuObjectSteppingScaleRelative").PerformClick();
+                tick();
+                Assert.False(Field<NumericUpDown>(bar, "nudScaleStep").Visible);
+                Assert.True(Field<NumericUpDown>(bar, "nudScaleStepMaya").Visible);
+                Field<MenuItem>(form, "mnuObjectSteppingScaleIterate").PerformClick();
+                tick();
+                Assert.True(Field<NumericUpDown>(bar, "nudScaleStep").Visible);
+                Assert.False(Field<NumericUpDown>(bar, "nudScaleStepMaya").Visible);
+
+                // the Material Library Window's button of the material open in its editor is checked; deleting it closes the editor
+                Field<MenuItem>(form, "mnuMaterialLibrary2Window").PerformClick();
+                MaterialLibraryControl2 materials = Field<MaterialLibraryControl2>(form, "materialLibraryControl2");
+                Field<ToolStripMenuItem>(materials, "newGroupToolStripMenuItem").PerformClick();
+                Field<ToolStripMenuItem>(materials, "newToolStripMenuItem").PerformClick();
+                object button = Field<ArrayList>(Field<ArrayList>(materials, "toolGroups")[0], "toolBtns")[0];
+                typeof(Control).GetMethod("OnMouseDoubleClick", Any).Invoke(Field<PictureBox>(button, "ptx"), new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
+                SkinMaterialEditForm editor = Field<SkinMaterialEditForm>(materials, "skinMaterialEditForm");
+                tick();
+                Assert.True(isChecked(button));
+                using (new Modal(DialogResult.Yes)) Field<ToolStripMenuItem>(materials, "deleteToolStripMenuItem").PerformClick();
+                Assert.False(editor.IsDisposed);
+                tick();
+                Assert.True(editor.IsDisposed);
+
+                // the MatCap panel's button of the global MatCap (its context menu's Assign To Global MatCap) is checked
+                Field<MenuItem>(form, "mnuMatCapWindow").PerformClick();
+                MatCapControl matCaps = Field<MatCapControl>(form, "matCapControl");
+                Field<ToolStripMenuItem>(matCaps, "newGroupToolStripMenuItem").PerformClick();
+                typeof(Control).GetMethod("OnDragDrop", Any).Invoke(matCaps, new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { png }), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move) });
+                object matCap = Field<ArrayList>(Field<ArrayList>(matCaps, "toolGroups")[0], "toolBtns")[0];
+                typeof(Control).GetMethod("OnMouseDown", Any).Invoke(Field<Control>(matCap, "ctrl"), new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+                Field<ToolStripMenuItem>(matCaps, "assignToObjectToolStripMenuItem").PerformClick();
+                tick();
+                Assert.True(isChecked(matCap));
+            }
+            finally
+            {
+                Field<ToolStripMenuItem>(Field<MatCapControl>(form, "matCapControl"), "removeMatCapInSceneToolStripMenuItem").PerformClick();   // the global MatCap outlives the designer
+                Designer.Close(form);
                 File.Delete(png);
             }
         }
