@@ -70,14 +70,21 @@ namespace LanlaNor
             get { return contents; }
         }
 
-        /// <summary>Replaces the listed tips; the highlighted line is the one at highlightIndex (or none).</summary>
+        /// <summary>
+        /// Replaces the listed tips; the highlighted line is the one at highlightIndex (or none).
+        /// Shown tips are laid out again only when they changed.
+        /// </summary>
         public void SetContents(ICollection items, int highlightIndex)
         {
+            ArrayList before = new ArrayList(contents);
             contents.Clear();
             if (items != null)
                 contents.AddRange(items);
+            bool changed = highlightIndex != highlightedIndex || before.Count != contents.Count;
+            for (int i = 0; !changed && i < contents.Count; i++)
+                changed = !Equals(before[i], contents[i]);
             highlightedIndex = highlightIndex;
-            if (menuShown)
+            if (menuShown && changed)
                 ShowMenu(true);
         }
 

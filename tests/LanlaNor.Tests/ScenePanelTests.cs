@@ -396,6 +396,40 @@ namespace LanlaNor.Tests
             finally { window.Visibility = was; }
         }
 
+        /// <summary>
+        /// The Smart Tips window pinned open lists the open tool's keys and follows them: after a
+        /// drag makes the sphere, a pass of the start form's loop lists the sphere's new keys.
+        /// </summary>
+        [Fact]
+        public void DockedSmartTipsFollowTheKeysOfTheOpenTool()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            DockPanel window = DesignerFixture.Field<DockPanel>(f.form, "dockPanelSmartTips");
+            Panel tips = DesignerFixture.Field<Panel>(f.form, "panelSmartTips");
+            Func<string[]> lines = () => tips.Controls.Cast<Control>().Select(c => c.Text).ToArray();
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            DockVisibility was = window.Visibility;
+            window.Visibility = DockVisibility.Visible;
+            Click("mnuOpenSphereTool");
+            try
+            {
+                Assert.Contains("LMB-Drag   Create", lines());
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 15 * k, p.Y);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 60, p.Y);
+                System.Threading.Thread.Sleep(600);   // the idle loop's checks run every half second
+                f.form.OnRenderTimerClick();
+                Assert.Contains("Tab   Cycle facing", lines());
+                Assert.DoesNotContain("LMB-Drag   Create", lines());
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenSphereTool");
+                window.Visibility = was;
+            }
+        }
+
         /// <summary>Runs act with the Scene Info window pinned open (gives it the panel); the selection mode is set back after.</summary>
         void WithSceneInfo(Action<Control> act)
         {
