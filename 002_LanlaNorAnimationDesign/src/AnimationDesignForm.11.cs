@@ -226,8 +226,8 @@ namespace LanlaNor.AnimationDesign
         private void mnuSmartTipsHalfSecond_Click(object sender, System.EventArgs e)
         {
             // This one handler serves all seven smart-tip items and keeps exactly one of them
-            // checked. A sender that is none of them changes no checkmark but still clears the
-            // contents.
+            // checked; a timing also sets the idle delay before the tips show (idleTimeThreshold).
+            // A sender that is none of them changes no checkmark but still clears the contents.
             if (sender == mnuSmartTipsHalfSecond)
             {
                 mnuSmartTipsHalfSecond.Checked = true;
@@ -238,6 +238,7 @@ namespace LanlaNor.AnimationDesign
 
                 mnuSmartTipsNeverShow.Checked = false;
                 mnuSmartTipsVisibleAllTime.Checked = false;
+                ((AnimationDesignGraphicWindow)graphicWindow).idleTimeThreshold = 0.1f;
             }
             else if (sender == mnuSmartTips1Second)
             {
@@ -249,6 +250,7 @@ namespace LanlaNor.AnimationDesign
 
                 mnuSmartTipsNeverShow.Checked = false;
                 mnuSmartTipsVisibleAllTime.Checked = false;
+                ((AnimationDesignGraphicWindow)graphicWindow).idleTimeThreshold = 0.2f;
             }
             else if (sender == mnuSmartTips2Second)
             {
@@ -260,6 +262,7 @@ namespace LanlaNor.AnimationDesign
 
                 mnuSmartTipsNeverShow.Checked = false;
                 mnuSmartTipsVisibleAllTime.Checked = false;
+                ((AnimationDesignGraphicWindow)graphicWindow).idleTimeThreshold = 0.5f;
 
             }
             else if (sender == mnuSmartTips3Second)
@@ -272,6 +275,7 @@ namespace LanlaNor.AnimationDesign
 
                 mnuSmartTipsNeverShow.Checked = false;
                 mnuSmartTipsVisibleAllTime.Checked = false;
+                ((AnimationDesignGraphicWindow)graphicWindow).idleTimeThreshold = 1f;
 
             }
             else if (sender == mnuSmartTips4Second)
@@ -284,6 +288,7 @@ namespace LanlaNor.AnimationDesign
 
                 mnuSmartTipsNeverShow.Checked = false;
                 mnuSmartTipsVisibleAllTime.Checked = false;
+                ((AnimationDesignGraphicWindow)graphicWindow).idleTimeThreshold = 2f;
 
             }
             else if (sender == mnuSmartTipsNeverShow)
@@ -362,8 +367,8 @@ namespace LanlaNor.AnimationDesign
 
         public int GetSmartTipsOptionIndex()
         {
-            // The indices are -2 for always visible, -1 for never, and 0 to 4 for the half-second
-            // to 4-second delays. With nothing checked the result is 0, the same as half a second.
+            // The indices are -2 for always visible, -1 for never, and 0 to 4 for the 0.1-second
+            // to 2-second delays. With nothing checked the result is 0, the same as 0.1 second.
             if (mnuSmartTipsVisibleAllTime.Checked)
                 return -2;
             else if (mnuSmartTipsNeverShow.Checked)

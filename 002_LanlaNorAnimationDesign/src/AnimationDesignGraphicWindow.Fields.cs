@@ -247,7 +247,7 @@ namespace LanlaNor.AnimationDesign
 		public bool errorOccuredOnLoadingSettings;
 		public bool GuiScaleReset;
 		public bool SettingSavingBlocked;
-		public float idleTimeThreshold = 0.2f;
+		public float idleTimeThreshold = 0.5f;
 		public bool isFindingColor;
 		public ArrayList ghostCharacters;
 		public ArrayList savedDockingInfosOnDesignModeChanged;

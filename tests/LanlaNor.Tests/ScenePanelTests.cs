@@ -430,6 +430,39 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// A SmartTips timing sets the idle delay: with View > Tool Helper Options > SmartTips
+        /// Options > 2 second the floating Smart Tips window, cleared by the choice, shows its tips
+        /// again at the first check two idle seconds on, not at the half-second one before.
+        /// </summary>
+        [Fact]
+        public void SmartTipsTimingSetsTheIdleDelayOfTheFloatingWindow()
+        {
+            DockPanel window = DesignerFixture.Field<DockPanel>(f.form, "dockPanelSmartTips");
+            Panel tips = DesignerFixture.Field<Panel>(f.form, "panelSmartTips");
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            DockVisibility was = window.Visibility;
+            window.Visibility = DockVisibility.Visible;
+            window.Dock = DockingStyle.Float;
+            try
+            {
+                Click("mnuSmartTips4Second");
+                ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, 50, 50);   // the cursor rests in the viewport
+                System.Threading.Thread.Sleep(600);
+                f.form.OnRenderTimerClick();
+                Assert.False(tips.Visible);
+                System.Threading.Thread.Sleep(1500);
+                f.form.OnRenderTimerClick();
+                Assert.True(tips.Visible);
+            }
+            finally
+            {
+                Click("mnuSmartTips2Second");
+                window.Dock = DockingStyle.Left;
+                window.Visibility = was;
+            }
+        }
+
         /// <summary>Runs act with the Scene Info window pinned open (gives it the panel); the selection mode is set back after.</summary>
         void WithSceneInfo(Action<Control> act)
         {
