@@ -144,11 +144,13 @@ namespace LanlaNor.AnimationDesign
             }
             if (this.graphicWindow != null)
             {
-                // the previews of the material panels and of this editor follow the change
+                // the previews and names of the material panels and of this editor follow the change
                 ModelDesigner md = ((AnimationDesignGraphicWindow)this.graphicWindow).modelDesigner;
                 Image img = md.materialLibraryControl.SetImage(this.selectedMaterial);
                 md.mainForm.simpleMaterialControl.UpdateImage(this.selectedMaterial, img);
+                md.mainForm.simpleMaterialControl.UpdateMaterialName(this.selectedMaterial);
                 md.mainForm.materialLibraryControl2.UpdateImage(this.selectedMaterial);
+                md.mainForm.materialLibraryControl2.UpdateMaterialName(this.selectedMaterial);
                 this.UpdateImage(img);
                 this.graphicWindow.UpdateAllViews();
             }

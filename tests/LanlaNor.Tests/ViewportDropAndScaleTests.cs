@@ -54,7 +54,7 @@ namespace LanlaNor.Tests
                 Vector2 overB = view.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(300, 50, 0));
 
                 // two materials of the Material Library panel (View > Windows, beside the views; its New Group and New),
-                // the first made red in its editor (a double click, the Diffuse colour picked) and dragged onto box A
+                // the first made red and renamed Blue in its editor (a double click, the Diffuse colour picked, its name box) and dragged onto box A
                 Field<MenuItem>(form, "mnuMaterialLibrary2Window").PerformClick();
                 Control window = Field<Control>(form, "dockPanelMaterialLibrary2");
                 Assert.False(window.RectangleToScreen(window.ClientRectangle).IntersectsWith(view.renderTarget.RectangleToScreen(view.renderTarget.ClientRectangle)));
@@ -80,7 +80,9 @@ namespace LanlaNor.Tests
                     pick.Start();
                     typeof(Control).GetMethod("OnClick", Any).Invoke(Field<Label>(libraryEditor, "lblDiffuse"), new object[] { EventArgs.Empty });
                 }
+                Field<TextBox>(libraryEditor, "txtName").Text = "Blue";
                 libraryEditor.Close();
+                Assert.Equal("Blue", Field<Label>(buttons[0], "lblName").Text);
                 Assert.Equal(Color.Red.ToArgb(), m1.material.Diffuse.ToColor().ToArgb());
                 Color middle = ((Bitmap)ptx1.Image).GetPixel(ptx1.Image.Width / 2, ptx1.Image.Height / 2);
                 Assert.True(middle.R > 2 * middle.G, middle.ToString());   // the button's preview is red
@@ -97,17 +99,19 @@ namespace LanlaNor.Tests
                 md.SetObjectMode(ModelDesigner.ObjectMode.body);
 
                 // the Simple Material panel shows the Materials panel's list as a material is made (its double click),
-                // renamed (the list's label) and removed (Delete Unused); one dragged from it onto box B goes to it
+                // renamed (the list's label, then its editor's name box) and removed (Delete Unused); one dragged from it onto box B goes to it
                 SimpleMaterialControl simple = Field<SimpleMaterialControl>(form, "simpleMaterialControl");
                 typeof(Control).GetMethod("OnDoubleClick", Any).Invoke(simple, new object[] { EventArgs.Empty });
                 SkinMaterialEditForm editor = Field<SkinMaterialEditForm>(simple, "skinMaterialEditForm");
                 SkinMaterial m3 = editor.SelectedMaterial;
-                editor.Close();
                 ListView list = Field<ListView>(md.materialLibraryControl, "listView1");
                 typeof(ListView).GetMethod("OnAfterLabelEdit", Any).Invoke(list, new object[] { new LabelEditEventArgs(list.Items.Cast<ListViewItem>().Single(i => i.Tag == m3).Index, "Red") });
                 Func<object[]> simpleButtons = () => Field<ArrayList>(Field<ArrayList>(simple, "toolGroups")[0], "toolBtns").Cast<object>().ToArray();
                 object button3 = simpleButtons().Single(btn => Field<SkinMaterial>(btn, "mtrl") == m3);
                 Assert.Equal("Red", Field<Label>(button3, "lblName").Text);
+                Field<TextBox>(editor, "txtName").Text = "Green";
+                editor.Close();
+                Assert.Equal(new[] { "Green", "Green" }, new[] { Field<Label>(button3, "lblName").Text, list.Items.Cast<ListViewItem>().Single(i => i.Tag == m3).Text });
                 Drag(view.renderTarget, "OnDragDrop", Field<PictureBox>(button3, "ptx"), overB);
                 Assert.All(Polys(b), p => Assert.Same(m3, p.skinMaterial));
                 Field<ToolStripMenuItem>(md.materialLibraryControl, "deleteUnusedToolStripMenuItem").PerformClick();
