@@ -18,6 +18,7 @@ namespace LanlaNor.Tests
     /// reached from a designer made without its constructor; private steps (the scene OBJ
     /// export, the library OBJ writer, the readers behind dialogs) are called by reflection.
     /// </summary>
+    [Collection("GraphicWindow")]
     public class ModelFormatTests : IDisposable
     {
         // A quad and a triangle sharing an edge, a texture point per corner (Y up, right-handed).
@@ -169,6 +170,48 @@ namespace LanlaNor.Tests
 
             Assert.Equal(5, c.totalNumVertexs);
             Assert.Equal(new[] { 3, 4 }, PolygonSizes(c));
+        }
+
+        /// <summary>
+        /// Two OBJ files, each with an image of its own, imported by File > Import: each material keeps
+        /// a temporary texture file of its own holding its image, also after a move (its undo record
+        /// clones the objects) and after Save Scene As, New Scene and Open Scene.
+        /// </summary>
+        [Fact]
+        public void EachImportedTextureKeepsItsOwnTemporaryFile()
+        {
+            foreach (string name in new[] { "red", "blue" })
+            {
+                using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(name.Length, 4)) bmp.Save(File_(name + ".png"), System.Drawing.Imaging.ImageFormat.Png);   // images apart
+                File_(name + ".mtl", "newmtl " + name + "\nmap_Kd " + name + ".png\n");
+                File_(name + ".obj", "mtllib " + name + ".mtl\nusemtl " + name + "\n" + Mesh);
+            }
+            AnimationDesignForm form = LanlaNor.Tests.Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Action<string, string> menu = (item, file) => { md.graphicWindow.currentDirectory = folder; using (new Modal(DialogResult.OK, file)) DesignerFixture.Field<MenuItem>(form, item).PerformClick(); };
+                // each material's file holds its own image's bytes
+                Action check = () => Assert.Equal(new[] { "blue", "red" }.Select(n => File.ReadAllBytes(File_(n + ".png"))), md.AllCharacters.Cast<CharacterHolder>()
+                    .SelectMany(ch => ch.GetUsedMaterialList().Cast<SkinMaterial>()).OrderBy(m => m.name).Select(m => File.ReadAllBytes(m.fileNameOnMachine)));
+                menu("mnuImportScene", File_("red.obj"));
+                menu("mnuImportScene", File_("blue.obj"));
+                check();
+                DesignerFixture.Field<MenuItem>(form, "mnuSetObjectMode").PerformClick();
+                DesignerFixture.Field<MenuItem>(form, "mnuSelectAll").PerformClick();
+                NumericalTextBox x = md.transformManager.manipulationInputControl.ntxtXOffsetMove;
+                x.txt.Text = My3DUtil.ConvertFloatValueToUnitString(20f, -1);
+                StartInputTests.Key(x.txt, "OnKeyDown", Keys.Return);
+                check();
+                menu("mnuSaveModelSceneAs", File_("two.lnscene"));
+                using (new Modal(DialogResult.Yes)) DesignerFixture.Field<MenuItem>(form, "mnuClearScene").PerformClick();
+                menu("mnuLoadModelScene", File_("two.lnscene"));
+                check();
+            }
+            finally
+            {
+                LanlaNor.Tests.Designer.Close(form);
+            }
         }
 
         [Fact]

@@ -140,7 +140,7 @@ namespace LanlaNor.AnimationDesign
 						}
 						ih++; 
 					}
-					return tempfilepath+"\\"+filename; 
+					return Path.Combine(tempfilepath, filename); 
 			}
 			catch
 			{}
