@@ -17,7 +17,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Every view is to be drawn anew after a change; a change of the scene's objects or of
         /// their selection also shows in the scene explorer, the counts in the scene info and the
-        /// scene's materials in the material library.
+        /// scene's materials in the material library while it or the Simple Material panel is in view.
         /// </summary>
         public override void UpdateAllViews()
         {
@@ -31,7 +31,7 @@ namespace LanlaNor.AnimationDesign
             {
                 form.sceneInfoControl.UpdateContents();
             }
-            if (this.modelDesigner != null && this.modelDesigner.materialLibraryControl.Visible)
+            if (this.modelDesigner != null && (this.modelDesigner.materialLibraryControl.Visible || form != null && form.simpleMaterialControl.Visible))
             {
                 this.modelDesigner.materialLibraryControl.AddSceneMaterials();
             }

@@ -1313,6 +1313,12 @@ namespace LanlaNor.AnimationDesign {
             }
         }
 
+        /// <summary>The panel shows the library's materials, so the scene's enter the library as it comes into view.</summary>
+        protected override void OnVisibleChanged(EventArgs e) {
+            base.OnVisibleChanged(e);
+            if (Visible && graphicWindow != null && graphicWindow.modelDesigner != null) graphicWindow.modelDesigner.materialLibraryControl.AddSceneMaterials();
+        }
+
         private AnimationDesignGraphicWindow graphicWindow {
             get {
                 return (AnimationDesignGraphicWindow) this.mainForm.graphicWindow;

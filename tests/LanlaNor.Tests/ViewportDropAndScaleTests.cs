@@ -204,6 +204,25 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void TheSimpleMaterialPanelListsTheSceneMaterialsOnceShown()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Field<MenuItem>(form, "mnuCreateBox").PerformClick();
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                SkinMaterial boxMaterial = (SkinMaterial)Assert.Single(((CharacterHolder)md.AllCharacters[0]).GetUsedMaterialList());
+                Field<MenuItem>(form, "mnuSimpleMaterialWindow").PerformClick();
+                SimpleMaterialControl simple = Field<SimpleMaterialControl>(form, "simpleMaterialControl");
+                Assert.Contains(boxMaterial, Field<ArrayList>(Field<ArrayList>(simple, "toolGroups")[0], "toolBtns").Cast<object>().Select(btn => Field<SkinMaterial>(btn, "mtrl")));
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        [Fact]
         public void GuiScaleSetsTheScalesThatTheControlsTake()
         {
             float[] kept = { My3DUtil.ToolbarScale, My3DUtil.menuItemScaleSet, My3DUtil.treeViewItemScaleSet, My3DUtil.tooltipScaleSet, My3DUtil.viewPortBtnScaleSet, RadialMenuUnit.RadialMenuItem.FontScaleSet, RadialMenuUnit.RadialMenuItem.FontScale };
