@@ -345,7 +345,9 @@ namespace LanlaNor.AnimationDesign
                 }
                 dragging = true;
                 AbstractGraphicWindow.CursorClerk clerk = graphicWindow.selectedPresentTarget.cursorClerk;
-                Vector3 moved = clerk.GetCursorPtInWorldSpace(e.X, e.Y) - clerk.GetCursorPtInWorldSpace(LMBPrevPt.X, LMBPrevPt.Y);
+                // The cursor's step at the manipulator's depth, so that in perspective the selection stays under the cursor.
+                Vector3 at = Vector3.TransformCoordinate(Vector3.Zero, modelDesigner.transformManager.MatTransform);
+                Vector3 moved = clerk.GetDepthPointFromScreenPoint(e.X, e.Y, at) - clerk.GetDepthPointFromScreenPoint(LMBPrevPt.X, LMBPrevPt.Y, at);
                 modelDesigner.transformManager.TweakSelections(TransformStyle, externalCallNormalMove, externalCallConstraintItemMove, moved, e.X - LMBPrevPt.X,
                     ComputeExtrudeAmountFromMouseMove(LMBPrevPt.Y - e.Y));
                 LMBPrevPt = new System.Drawing.Point(e.X, e.Y);

@@ -219,7 +219,7 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>As above, for a button of a tool's option panel (one without a twin is pressed itself).</summary>
-        void Press(System.Windows.Forms.Control src, string item = null)
+        internal static void Press(System.Windows.Forms.Control src, string item = null)
         {
             System.Windows.Forms.Control twin = (System.Windows.Forms.Control)CheckBoxTwin.tb_cbxSrc_cbxTwin[src] ?? src;
             ModelingCommandTests.Mouse(twin, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, 5, 5);

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
 using LanlaNor.AnimationDesign;
+using SlimDX;
 using Xunit;
 
 namespace LanlaNor.Tests
@@ -40,6 +41,39 @@ namespace LanlaNor.Tests
                 ModelingCommandTests.Mouse(c, "OnMouseDown", MouseButtons.Right, 40, 40);
                 Assert.Same(move, engine.activatedStrlTool);
                 ModelingCommandTests.Mouse(c, "OnMouseUp", MouseButtons.Right, 40, 40);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        /// <summary>The vertex panel's StreamLine Move: a drag in a perspective view keeps the selected vertex under the cursor.</summary>
+        [Fact]
+        public void MoveDragInPerspectiveKeepsTheVertexUnderTheCursor()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                AnimationDesignGraphicWindow w = (AnimationDesignGraphicWindow)form.graphicWindow;
+                DesignerFixture.Field<MenuItem>(form, "mnuCreateBox").PerformClick();
+                ModelDesigner md = w.modelDesigner;
+                md.CharacterCurrent.Selected = true;
+                w.viewControlManager.SetToCustomPerspectiveView();
+                w.SetBestFitView(false);
+                form.Render();
+                md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+                Component mesh = (Component)md.CharacterCurrent.components[0];
+                Vertex corner = (Vertex)mesh.ar_Vertexs.First(v => Meshes.Pos(v) == new Vector3(50, 50, 50));
+                mesh.MergeVertexSelection(new System.Collections.ArrayList { corner }, ModelDesigner.SelectionOperator.replace);
+                AbstractGraphicWindow.PresentTarget ptv = w.selectedPresentTarget;
+                Assert.False(ptv.orthographicView);
+                Vector2 p = ptv.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(50, 50, 50));
+                SelectionViewTests.Press(DesignerFixture.Field<Control>(DesignerFixture.Field<object>(form, "vertexModControl"), "cbxMove"));
+                ModelingCommandTests.Mouse(ptv.renderTarget, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                for (int i = 1; i <= 4; i++) ModelingCommandTests.Mouse(ptv.renderTarget, "OnMouseMove", MouseButtons.Left, p.X + 10 * i, p.Y + 5 * i);
+                ModelingCommandTests.Mouse(ptv.renderTarget, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y + 20);
+                Assert.True((ptv.cursorClerk.GetScreenPtFromWorldSpacePt(Meshes.Pos(corner)) - (p + new Vector2(40, 20))).Length() < 1f);
             }
             finally
             {
