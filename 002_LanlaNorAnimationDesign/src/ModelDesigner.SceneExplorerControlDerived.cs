@@ -52,9 +52,10 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// An undo or redo puts objects in the place of others (replaced: each object that goes
             /// to the one that comes): the one that comes takes over the nodes of the one it
-            /// replaces, in the hierarchy and in the object groups.
+            /// replaces, in the hierarchy and in the object groups. The objects restored in no other's place
+            /// (an undone delete) go back under their hierarchy parents and into their groups.
             /// </summary>
-            public void ReplaceNodeObjects(Hashtable replaced)
+            public void ReplaceNodeObjects(Hashtable replaced, ArrayList restored)
             {
                 ArrayList nodes = AllNodes(this.treeViewHierarchy.Nodes);
                 nodes.AddRange(AllNodes(this.treeViewGroups.Nodes));
@@ -69,6 +70,11 @@ namespace LanlaNor.AnimationDesign
                             ch.hierarchyNode = (ObjectGroupTreeNode)node;
                         }
                     }
+                }
+                if (restored.Count > 0)
+                {
+                    this.btnRefresh_Click(this, EventArgs.Empty);
+                    this.ListObjectGroups(restored);
                 }
             }
 

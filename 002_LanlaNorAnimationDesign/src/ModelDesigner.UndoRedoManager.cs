@@ -52,6 +52,9 @@ namespace LanlaNor.AnimationDesign
                 /// <summary>For a group pivot change: the group node and the pivot it had, swapped back on apply.</summary>
                 public SceneExplorerControlDerived.ObjectGroupTreeNode groupPivotNode;
                 public SlimDX.Matrix groupPivotMatrix;
+                /// <summary>For a workplane change: the workplane as it was and whether it showed, swapped back on apply.</summary>
+                WorkPlane workPlane;
+                bool workPlaneVisible;
 
                 public Record(ModelDesigner modelDesigner, string description, TexturePaintRecord texturePaintRecord)
                 {
@@ -87,11 +90,16 @@ namespace LanlaNor.AnimationDesign
                 public void Recapture()
                 {
                     if (this.texturePaintRecord != null) return;
+                    // Each copy keeps where its object stands in the Hierarchy and the Object Groups (as a
+                    // scene file keeps it), for an undo that brings it back with none leaving, as after a delete.
+                    ((SceneExplorerControlDerived)this.modelDesigner.sceneExplorerControl).StoreObjectGroups();
                     Hashtable copies = new Hashtable();
                     ArrayList scopeNew = new ArrayList();
                     foreach (CharacterHolder ch in this.scope)
                     {
                         CharacterHolder copy = ch.Clone(false, false, false, false);
+                        copy.groupHolder = ch.groupHolder;
+                        copy.hierarchyPath = ch.hierarchyPath;
                         // The copy keeps the object's selection, so an undo leaves it selected.
                         if (ch.Selected) copy.Selected = true;
                         // And the picked polygons and edges inside it (vertices keep theirs as their weight,
@@ -146,19 +154,26 @@ namespace LanlaNor.AnimationDesign
                         this.groupPivotMatrix = pivot;
                     }
 
+                    if (this.workPlane != null) this.SwapWorkPlane();
+
                     ArrayList[] scene = this.SceneLists;
-                    // Each object put back in the place of another (at its index) takes over its nodes in the Scene Explorer.
+                    // Each object put back in the place of another (at its index) takes over its nodes in the Scene Explorer;
+                    // the others that come back go to the place they had.
                     Hashtable replaced = new Hashtable();
+                    ArrayList restored = new ArrayList();
                     for (int i = 0; i < scene.Length; i++)
                     {
                         ArrayList current = new ArrayList(scene[i]);
                         for (int j = 0; j < current.Count && j < this.lists[i].Count; j++)
                             if (!this.lists[i].Contains(current[j]) && !current.Contains(this.lists[i][j])) replaced[current[j]] = this.lists[i][j];
+                        foreach (object ch in this.lists[i])
+                            if (!current.Contains(ch)) restored.Add(ch);
                         scene[i].Clear();
                         scene[i].AddRange(this.lists[i]);
                         this.lists[i] = current;
                     }
-                    ((SceneExplorerControlDerived)this.modelDesigner.sceneExplorerControl).ReplaceNodeObjects(replaced);
+                    foreach (object ch in replaced.Values) restored.Remove(ch);
+                    ((SceneExplorerControlDerived)this.modelDesigner.sceneExplorerControl).ReplaceNodeObjects(replaced, restored);
 
                     if (this.componentSelectionRestored)
                     {
@@ -172,6 +187,29 @@ namespace LanlaNor.AnimationDesign
                     this.modelingMode = mode;
 
                     this.modelDesigner.changeFlags.selectionChanged = true;
+                }
+
+                /// <summary>Keeps the workplane as it is; with one kept already, puts that one in its place.</summary>
+                public void SwapWorkPlane()
+                {
+                    WorkPlane wp = this.modelDesigner.graphicWindow.workPlane, was = this.workPlane;
+                    bool visible = this.workPlaneVisible;
+                    this.workPlane = CopyWorkPlane(wp, new WorkPlane(wp.matrix));
+                    this.workPlaneVisible = wp.visible;
+                    if (was == null) return;
+                    CopyWorkPlane(was, wp).lockedInternal = was.lockedInternalCore;
+                    wp.visible = visible;
+                }
+
+                static WorkPlane CopyWorkPlane(WorkPlane from, WorkPlane to)
+                {
+                    to.matrix = from.matrix;
+                    to.vScale = from.vScale;
+                    to.lockedInternalCore = from.lockedInternalCore;
+                    to.worldAxisIndex = from.worldAxisIndex;
+                    to.refMatBeforeUnlocked = from.refMatBeforeUnlocked;
+                    to.refOffsetMatrix = from.refOffsetMatrix;
+                    return to;
                 }
 
                 /// <summary>
@@ -643,7 +681,7 @@ namespace LanlaNor.AnimationDesign
                 return r;
             }
             public Record CreateTemperaryManipulatorTransformKey(string description) { return this.CreateTemperary(description, null); }
-            public Record CreateTemproraryWorkplaneKey(string description) { return this.CreateTemperary(description, null); }
+            public Record CreateTemproraryWorkplaneKey(string description) { Record r = this.CreateTemperary(description, null); r.SwapWorkPlane(); return r; }
 
             public Record CreateTemperaryWeldKey(object characters, object components, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Weld vertices", flags, characters, components); }
             public Record CreateTemperaryConnectEdgeKey(object characters, object vertices, object polys, UndoRedoFlags flags) { return this.CreateTemperary("Connect edges", flags, characters); }

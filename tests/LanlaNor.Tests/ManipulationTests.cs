@@ -65,6 +65,23 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Edit > WorkPlane > Align to Selection on a box away from the origin; Edit > Undo puts the workplane back, Redo on the box again (issue 72, item 2).</summary>
+        [Fact]
+        public void UndoAndRedoOfAlignWorkPlaneToSelectionMoveTheWorkplaneBackAndForth()
+        {
+            NewBox().CharacterObject.BaseMatrix = Matrix.Translation(300, 0, 0);
+            WorkPlane plane = ((AnimationDesignGraphicWindow)f.form.graphicWindow).workPlane;
+            Matrix before = plane.matrix;
+            f.Click("mnuAlignWorkPlaneToSelection");
+            Matrix after = plane.matrix;
+            Assert.Equal(300f, after.M41, 3);
+            f.Click("mnuUndo");
+            Assert.Equal(before, plane.matrix);
+            f.Click("mnuRedo");
+            Assert.Equal(after, plane.matrix);
+            f.Click("mnuAlignWorkPlaneToWorldZX");
+        }
+
         /// <summary>
         /// In the Top view a press exactly on the scale manipulator's X handle and a drag right
         /// scale the box along X only (the XY plane, seen edge-on there, holds no point).

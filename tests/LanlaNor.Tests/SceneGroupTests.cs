@@ -173,6 +173,27 @@ namespace LanlaNor.Tests
             Assert.Same(boxes[0].hierarchyNode, boxes[1].hierarchyNode.Parent);
         }
 
+        /// <summary>Hierarchy > Delete of a box under another and in two groups, then Edit > Undo, Redo, Undo: it comes back under its parent and in both groups, and goes again (issue 72, item 1).</summary>
+        [Fact]
+        public void UndoOfADeleteBringsTheObjectBackToItsGroupsAndHierarchyPlace()
+        {
+            Drop(boxes[1].hierarchyNode, boxes[0].hierarchyNode);
+            Select(boxes[1]);
+            Menu(null, "mnuNewGroup");
+            Menu(boxes[1].hierarchyNode, "deleteHierarchyNodeToolStripMenuItem");
+            for (int i = 0; i < 2; i++)
+            {
+                Click("mnuUndo");
+                CharacterHolder restored = (CharacterHolder)f.md.AllCharacters[1];
+                Assert.Equal(boxes[1].name, restored.name);
+                Assert.Same(boxes[0].hierarchyNode, restored.hierarchyNode.Parent);
+                Assert.Equal(new[] { boxes[0], restored, restored }, groups.Nodes.Cast<TreeNode>().SelectMany(Members));
+                Click("mnuRedo");
+                Assert.Equal(new[] { boxes[0], boxes[2] }, f.md.AllCharacters.Cast<CharacterHolder>());
+                Assert.Equal(new[] { boxes[0] }, groups.Nodes.Cast<TreeNode>().SelectMany(Members));
+            }
+        }
+
         /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it, the first in a top group (issue 68, item 4); New Scene leaves no group, Merge Scene of the file keeps its tree.</summary>
         [Fact]
         public void SaveSceneAsAndOpenSceneBringBackTheGroups()
