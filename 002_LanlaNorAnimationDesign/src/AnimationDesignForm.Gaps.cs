@@ -944,13 +944,12 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
-		/// True when the smart tips panel is docked into the layout rather than floating or hidden.
+		/// True when the smart tips stand in their window docked into the layout and in view, rather
+		/// than floating, hidden or collapsed to its tab.
 		/// </summary>
 		public bool SmartTipsDocked()
 		{
-			return this.dockPanelSmartTips != null
-				&& this.dockPanelSmartTips.Visibility != DockVisibility.Hidden
-				&& this.dockPanelSmartTips.Dock != DockingStyle.Float;
+			return this.SmartTipsInView && this.dockPanelSmartTips.Dock != DockingStyle.Float;
 		}
 
 		/// <summary>True while the smart tips stand in their window and it is in view.</summary>

@@ -1259,8 +1259,9 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Idle tick: the bottom bar refreshes, a hot tools menu the cursor has left is closed, and
         /// every idleLoopCheckTimeThresholdA the bottom bar and the shown MatCap and Material
-        /// Library panels check their state (DoLoopCheck) and the tips in the Smart Tips window
-        /// in view follow the current tool (ShowSmartTips).
+        /// Library panels check their state (DoLoopCheck) and the tips follow the current tool, in
+        /// the Smart Tips window in view or else over the viewport once the cursor rests there
+        /// (ShowSmartTips).
         /// </summary>
         public void OnLoopTimerClick()
         {
@@ -1273,7 +1274,7 @@ namespace LanlaNor.AnimationDesign
                 form.modellingControlBottomBar.DoLoopCheck();
                 if (form.dockPanelMatCap.Visibility != DevExpress.XtraBars.Docking.DockVisibility.Hidden) form.matCapControl.DoLoopCheck();
                 if (form.dockPanelMaterialLibrary2.Visibility != DevExpress.XtraBars.Docking.DockVisibility.Hidden) form.materialLibraryControl2.DoLoopCheck();
-                if (form.SmartTipsInView) ShowSmartTips(false, false);
+                ShowSmartTips(false, false);
             }
         }
 

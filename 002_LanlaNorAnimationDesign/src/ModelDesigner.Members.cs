@@ -72,7 +72,8 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// The active tool. Setting another tool exits the old one first and then begins the new
-        /// one, and the smart tips in view turn to it; setting the active tool again does nothing.
+        /// one, and the smart tips turn to it (over the viewport once the cursor rests there, unless
+        /// the Smart Tips window is in view); setting the active tool again does nothing.
         /// </summary>
         public BaseModelingOperation CurrentOperation
         {
@@ -88,6 +89,7 @@ namespace LanlaNor.AnimationDesign
                 if (value != null) value.Begin();
                 this.changeFlags.selectionChanged = true;
                 if (this.mainForm.SmartTipsInView) this.graphicWindow.OnSmartTipsContentsChanged();
+                else this.graphicWindow.ShowSmartTips(false, true);
             }
         }
 

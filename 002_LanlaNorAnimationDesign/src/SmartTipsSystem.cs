@@ -8,8 +8,8 @@ namespace LanlaNor
 {
     /// <summary>
     /// The SmartTips panel: a list of short tips (a tool's hotkey and name per line) shown in a
-    /// panel over or beside the viewport. The colours and scales are user preferences shared by
-    /// every instance.
+    /// panel over the viewport, at the form's SmartTipsSystemLocation, or in the Smart Tips window.
+    /// The colours and scales are user preferences shared by every instance.
     /// </summary>
     public class SmartTipsSystem
     {
@@ -54,14 +54,20 @@ namespace LanlaNor
                 panel.Visible = false;
         }
 
+        /// <summary>The designer form, which keeps where the tips stand over the viewport (SmartTipsSystemLocation).</summary>
+        private AnimationDesignForm Form
+        {
+            get { return (AnimationDesignForm)((BaseGraphicWindow)graphicWindow).mainForm; }
+        }
+
         public int LocationX
         {
-            get { return panel != null ? panel.Location.X : 0; }
+            get { return Form.SmartTipsSystemLocation.X; }
         }
 
         public int LocationY
         {
-            get { return panel != null ? panel.Location.Y : 0; }
+            get { return Form.SmartTipsSystemLocation.Y; }
         }
 
         /// <summary>The tips listed: each entry is a line of text, or a tool whose hotkey and name are shown.</summary>
@@ -126,6 +132,13 @@ namespace LanlaNor
             }
             if (!menuShown || refresh || labels.Count != contents.Count)
                 BuildLabels();
+            // Out of the Smart Tips window the tips stand on the form, over the viewport, at the kept location.
+            if (!Form.SmartTipsInView)
+            {
+                if (panel.Parent != Form)
+                    Form.Controls.Add(panel);
+                panel.Location = Form.SmartTipsSystemLocation;
+            }
             panel.Visible = true;
             panel.BringToFront();
             menuShown = true;

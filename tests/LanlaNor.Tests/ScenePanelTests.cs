@@ -463,6 +463,69 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// With the Smart Tips window not in view and View > Tool Helper Options > SmartTips
+        /// Options > Visible All Time, the idle tick shows the open tool's tips over the viewport;
+        /// Never Show keeps them hidden.
+        /// </summary>
+        [Fact]
+        public void SmartTipsShowOverTheViewportWithTheirWindowClosed()
+        {
+            Panel tips = DesignerFixture.Field<Panel>(f.form, "panelSmartTips");
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Click("mnuOpenSphereTool");
+            try
+            {
+                Click("mnuSmartTipsVisibleAllTime");
+                ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, 50, 50);   // the cursor rests in the viewport
+                System.Threading.Thread.Sleep(600);
+                f.form.OnRenderTimerClick();
+                Assert.True(tips.Visible);
+                Assert.Contains("LMB-Drag   Create", tips.Controls.Cast<Control>().Select(c => c.Text));
+                Click("mnuSmartTipsNeverShow");
+                System.Threading.Thread.Sleep(600);
+                f.form.OnRenderTimerClick();
+                Assert.False(tips.Visible);
+            }
+            finally
+            {
+                Click("mnuSmartTipsHalfSecond");
+                if (f.md.currentOperation != null) Click("mnuOpenSphereTool");
+            }
+        }
+
+        /// <summary>
+        /// After the Smart Tips window was in view and closed again, the tips stand on the form at
+        /// the location kept with the preferences, and a click on another control hides them.
+        /// </summary>
+        [Fact]
+        public void FloatingSmartTipsStandAtTheKeptLocationAndHideOnAClickElsewhere()
+        {
+            DockPanel window = DesignerFixture.Field<DockPanel>(f.form, "dockPanelSmartTips");
+            Panel tips = DesignerFixture.Field<Panel>(f.form, "panelSmartTips");
+            Point kept = f.form.SmartTipsSystemLocation;
+            DockVisibility was = window.Visibility;
+            f.form.SmartTipsSystemLocation = new Point(300, 200);
+            window.Visibility = DockVisibility.Visible;
+            window.Visibility = was;
+            Click("mnuSmartTipsVisibleAllTime");
+            try
+            {
+                System.Threading.Thread.Sleep(600);
+                f.form.OnRenderTimerClick();
+                Assert.Same(f.form, tips.Parent);
+                Assert.Equal(new Point(300, 200), tips.Location);
+                Assert.True(tips.Visible);
+                ModelingCommandTests.Mouse(DesignerFixture.Field<Control>(f.form, "modellingControlBottomBar"), "OnMouseDown", MouseButtons.Left, 5, 5);
+                Assert.False(tips.Visible);
+            }
+            finally
+            {
+                Click("mnuSmartTipsHalfSecond");
+                f.form.SmartTipsSystemLocation = kept;
+            }
+        }
+
         /// <summary>Runs act with the Scene Info window pinned open (gives it the panel); the selection mode is set back after.</summary>
         void WithSceneInfo(Action<Control> act)
         {
