@@ -250,7 +250,7 @@ namespace LanlaNor.AnimationPlay
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Play Set Characters";
 			this.Load += new System.EventHandler(this.AddCharacterForm_Load);
-			this.Closed += new System.EventHandler(this.AddCharacterForm_Closed);
+			this.HandleDestroyed += new System.EventHandler(this.AddCharacterForm_HandleDestroyed);
 			this.ResumeLayout(false);
 		}
 		#endregion
@@ -272,7 +272,11 @@ namespace LanlaNor.AnimationPlay
 			this.PopulateSetCharacters(0);
 		}
 
-		private void AddCharacterForm_Closed(object sender, EventArgs e)
+		/// <summary>
+		/// The key picker closes with this dialog. Not on Closed: that comes while this dialog is
+		/// still the modal form, and Mono closes no other form then; the handle goes after.
+		/// </summary>
+		private void AddCharacterForm_HandleDestroyed(object sender, EventArgs e)
 		{
 			if (this.animationShortCutKeyForm != null)
 			{

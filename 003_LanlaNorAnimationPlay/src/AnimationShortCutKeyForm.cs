@@ -14,6 +14,11 @@ namespace LanlaNor.AnimationPlay
 	{
 		#region Data Members
 		AddCharacterForm addCharacterForm;
+		/// <summary>
+		/// Set while SetKeyCheckBoxCheckeState sets the buttons from code, so cbx_CheckedChanged
+		/// sends nothing then, even for a button that kept the focus from the user's last click.
+		/// </summary>
+		private bool settingKeyCheckBoxes = false;
 		private CheckBox cbxQ;
 		private CheckBox cbxW;
 		private CheckBox cbxR;
@@ -511,14 +516,15 @@ namespace LanlaNor.AnimationPlay
             // currentKey is the key of the animation being edited. allKeys holds the keys of all
             // animations, including the current one.
             this.addCharacterForm.GetCurrentAnimationKey(out currentKey, out allKeys);
+            this.settingKeyCheckBoxes = true;
 
             // Every control in groupBox1 is cast to CheckBox, so adding any other kind of control
             // to that group box makes this loop, and the one in cbx_CheckedChanged, throw
             // InvalidCastException.
             foreach (CheckBox cbx in this.groupBox1.Controls)
             {
-                // Unchecking here raises cbx_CheckedChanged. The boxes are not focused at this
-                // point, so the character form is not told the key was cleared.
+                // Unchecking here raises cbx_CheckedChanged. settingKeyCheckBoxes is set, so the
+                // character form is not told the key was cleared.
                 cbx.Checked = false;
                 cbx.Enabled = true;
             }
@@ -691,7 +697,7 @@ namespace LanlaNor.AnimationPlay
                     {
                         // Setting Checked here raises cbx_CheckedChanged. That handler paints the
                         // button yellow and unchecks the others, which are already clear. It sends
-                        // nothing back, because the button is not focused.
+                        // nothing back, because settingKeyCheckBoxes is set.
                         this.cbxQ.Checked = true;
 
                         break;
@@ -847,6 +853,7 @@ namespace LanlaNor.AnimationPlay
                         break;
                     }
             }
+            this.settingKeyCheckBoxes = false;
         }
 
         #endregion
@@ -855,10 +862,10 @@ namespace LanlaNor.AnimationPlay
         /// <summary>
         /// Shared by all 26 letter buttons. With Appearance.Button they act as toggle buttons, and
         /// this handler makes them behave like a radio group that may also have no selection.
-        /// Changes are reported to the character form only when the changed button has focus. This
-        /// tells a user click apart from changes made in code, such as the setup in
-        /// SetKeyCheckBoxCheckeState or the unchecking loop below. Without that check, opening the
-        /// window or switching keys would send extra updates.
+        /// Changes are reported to the character form only when the changed button has focus and
+        /// SetKeyCheckBoxCheckeState is not setting the buttons. This tells a user click apart from
+        /// changes made in code, such as that setup or the unchecking loop below. Without that
+        /// check, opening the window or switching keys would send extra updates.
         /// </summary>
         private void cbx_CheckedChanged(object sender, EventArgs e)
 		{
@@ -871,7 +878,7 @@ namespace LanlaNor.AnimationPlay
             // empty key is sent.
             if (!cbx.Checked)
             {
-                if (cbx.Focused)
+                if (cbx.Focused && !this.settingKeyCheckBoxes)
                 {
                     this.addCharacterForm.SetAnimationKey(string.Empty);
                 }
@@ -889,7 +896,7 @@ namespace LanlaNor.AnimationPlay
 					}
 				}
 
-                if (cbx.Focused)
+                if (cbx.Focused && !this.settingKeyCheckBoxes)
                 {
                     string key;
 

@@ -191,6 +191,133 @@ namespace LanlaNor.Tests
             });
         }
 
+        static AnimationPlayForm StartedPlayer()
+        {
+            AnimationPlayForm form = new AnimationPlayForm(null);
+            Assert.True(form.CreateGraphicsInvironment());
+            form.Show();
+            form.renderReady = true;
+            form.Render();
+            return form;
+        }
+
+        /// <summary>
+        /// A fast click on the player's Add Characters button: its release came while the press
+        /// handler pumped messages, so it waits in the cursor clerk's queue; the player's loop
+        /// replays it and the dialog opens once.
+        /// </summary>
+        [Fact]
+        public void PlayerLoopReplaysAReleaseQueuedDuringItsPress()
+        {
+            InTempStore(() =>
+            {
+                AnimationPlayForm form = StartedPlayer();
+                AnimationPlayGraphicWindow window = (AnimationPlayGraphicWindow)form.graphicWindow;
+                object panel = DesignerFixture.Field<ArrayList>(window, "controlPanels").Cast<object>().First(c => c.GetType().Name == "MiscControlPanelV");
+                System.Drawing.Point p = DesignerFixture.Field<System.Drawing.Point>(DesignerFixture.Field<object>(panel, "addCharacterBtn"), "location");
+                var opened = new System.Collections.Generic.HashSet<AddCharacterForm>();
+                System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer { Interval = 50 };
+                cancel.Tick += delegate
+                {
+                    foreach (AddCharacterForm f in System.Windows.Forms.Application.OpenForms.OfType<AddCharacterForm>().Where(f => f.Visible && opened.Add(f)).ToArray())
+                        DesignerFixture.Field<System.Windows.Forms.Button>(f, "btnCancel").PerformClick();
+                };
+                cancel.Start();
+                ModelingCommandTests.Mouse(window.RenderTarget, "OnMouseMove", System.Windows.Forms.MouseButtons.None, p.X + 3, p.Y + 3);
+                ModelingCommandTests.Mouse(window.RenderTarget, "OnMouseUp", System.Windows.Forms.MouseButtons.Left, p.X + 3, p.Y + 3);
+                ModelingCommandTests.Mouse(window.RenderTarget, "OnMouseDown", System.Windows.Forms.MouseButtons.Left, p.X + 3, p.Y + 3);
+                form.Render();
+                cancel.Dispose();
+                form.Close();
+                Assert.Single(opened);
+            });
+        }
+
+        /// <summary>
+        /// The Play Set Characters dialog over the player, with robot_x's and robot_x2's Swing.
+        /// </summary>
+        static AddCharacterForm RobotsDialog(AnimationPlayForm form)
+        {
+            AnimationPlaySet set = new AnimationPlaySet();
+            foreach (string name in new[] { "robot_x", "robot_x2" })
+            {
+                MasterCharacterInfo robot = new MasterCharacterInfo(name, Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Matrix.Identity, 1f);
+                robot.animationInfos.Add(new MainAnimationInfo(robot, "Swing", Guid.NewGuid().ToString(), BoneAction.Type.Standard));
+                set.characterInfos.Add(robot);
+            }
+            return new AddCharacterForm((AnimationPlayGraphicWindow)form.graphicWindow, set);
+        }
+
+        /// <summary>
+        /// Names a window active on the root window, as a window manager does (none runs in the
+        /// tests); no window names none.
+        /// </summary>
+        static void ActiveWindow(IntPtr window)
+        {
+            Type x11 = typeof(System.Windows.Forms.Control).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+            Func<string, object> get = n => x11.GetField(n, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            x11.GetMethod("XChangeProperty", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), typeof(IntPtr), typeof(IntPtr), typeof(IntPtr),
+                typeof(int), x11.Assembly.GetType("System.Windows.Forms.PropertyMode"), typeof(IntPtr).MakeByRefType(), typeof(int) }, null)
+                .Invoke(null, new object[] { get("DisplayHandle"), get("RootWindow"), get("_NET_ACTIVE_WINDOW"), (IntPtr)33, 32, 0, window, window == IntPtr.Zero ? 0 : 1 });
+        }
+
+        /// <summary>
+        /// Key... opens the key picker beside the Play Set Characters dialog, the active window;
+        /// OK closes the picker with the dialog.
+        /// </summary>
+        [Fact]
+        public void AddCharactersOKClosesTheKeyPicker()
+        {
+            InTempStore(() =>
+            {
+                AnimationPlayForm form = StartedPlayer();
+                AddCharacterForm dialog = RobotsDialog(form);
+                AnimationShortCutKeyForm picker = null;
+                dialog.Shown += delegate
+                {
+                    DesignerFixture.Field<System.Windows.Forms.Button>(dialog, "btnKey").PerformClick();
+                    picker = dialog.animationShortCutKeyForm;
+                    ActiveWindow(dialog.Handle);
+                    DesignerFixture.Field<System.Windows.Forms.Button>(dialog, "btnOK").PerformClick();
+                };
+                dialog.ShowDialog();
+                ActiveWindow(IntPtr.Zero);
+                bool open = picker.Visible;
+                picker.Dispose();
+                form.Close();
+                Assert.False(open);
+            });
+        }
+
+        /// <summary>
+        /// W given to robot_x's Swing and E to robot_x2's in the key picker; picking robot_x again
+        /// in the dialog's list keeps its W.
+        /// </summary>
+        [Fact]
+        public void PickingACharacterWithTheKeyPickerOpenKeepsItsKey()
+        {
+            InTempStore(() =>
+            {
+                AnimationPlayForm form = StartedPlayer();
+                AddCharacterForm dialog = RobotsDialog(form);
+                dialog.Show();
+                System.Windows.Forms.ListBox characters = DesignerFixture.Field<System.Windows.Forms.ListBox>(dialog, "lbxSetCharacters");
+                DesignerFixture.Field<System.Windows.Forms.Button>(dialog, "btnKey").PerformClick();
+                foreach (string key in new[] { "W", "E" })
+                {
+                    System.Windows.Forms.CheckBox box = DesignerFixture.Field<System.Windows.Forms.CheckBox>(dialog.animationShortCutKeyForm, "cbx" + key);
+                    box.Focus();
+                    box.Checked = true;
+                    if (key == "W") characters.SelectedIndex = 1;
+                }
+                characters.SelectedIndex = 0;
+                string[] keys = dialog.playSet.characterInfos.Cast<MasterCharacterInfo>().Select(c => ((AnimationInfo)c.animationInfos[0]).strKey).ToArray();
+                dialog.Close();
+                form.Close();
+                Assert.Equal(new[] { "W", "E" }, keys);
+            });
+        }
+
         [Fact]
         public void StorerReopensPlaySetItSaved()
         {
