@@ -179,6 +179,7 @@ namespace LanlaNor.AnimationPlay
 			this.lbxAnimations.Size = new System.Drawing.Size(224, 121);
 			this.lbxAnimations.TabIndex = 7;
 			this.lbxAnimations.DoubleClick += new System.EventHandler(this.btnKey_Click);
+			this.lbxAnimations.SelectedIndexChanged += new System.EventHandler(this.lbxAnimations_SelectedIndexChanged);
 			// 
 			// btnKey
 			// 
@@ -299,6 +300,14 @@ namespace LanlaNor.AnimationPlay
 		private void lbxSetCharacters_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			this.PopulateAnimations(0);
+			this.lbxAnimations_SelectedIndexChanged(sender, e);
+		}
+
+		/// <summary>
+		/// The open key picker shows the keys of the animation now selected.
+		/// </summary>
+		private void lbxAnimations_SelectedIndexChanged(object sender, EventArgs e)
+		{
 			if (this.animationShortCutKeyForm != null)
 			{
 				this.animationShortCutKeyForm.SetKeyCheckBoxCheckeState();

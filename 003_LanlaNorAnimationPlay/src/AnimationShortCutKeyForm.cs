@@ -16,7 +16,7 @@ namespace LanlaNor.AnimationPlay
 		AddCharacterForm addCharacterForm;
 		/// <summary>
 		/// Set while SetKeyCheckBoxCheckeState sets the buttons from code, so cbx_CheckedChanged
-		/// sends nothing then, even for a button that kept the focus from the user's last click.
+		/// sends nothing then, even for the button that is still active from the user's last click.
 		/// </summary>
 		private bool settingKeyCheckBoxes = false;
 		private CheckBox cbxQ;
@@ -862,10 +862,13 @@ namespace LanlaNor.AnimationPlay
         /// <summary>
         /// Shared by all 26 letter buttons. With Appearance.Button they act as toggle buttons, and
         /// this handler makes them behave like a radio group that may also have no selection.
-        /// Changes are reported to the character form only when the changed button has focus and
-        /// SetKeyCheckBoxCheckeState is not setting the buttons. This tells a user click apart from
-        /// changes made in code, such as that setup or the unchecking loop below. Without that
-        /// check, opening the window or switching keys would send extra updates.
+        /// Changes are reported to the character form only when the changed button is the form's
+        /// active control (the button pressed) and SetKeyCheckBoxCheckeState is not setting the
+        /// buttons. This tells a user click apart from changes made in code, such as that setup or
+        /// the unchecking loop below. Without that check, opening the window or switching keys
+        /// would send extra updates. Not Focused: under Mono a press on this window while another
+        /// one is active makes the button active, but the focus comes only with the activation,
+        /// after the click.
         /// </summary>
         private void cbx_CheckedChanged(object sender, EventArgs e)
 		{
@@ -878,7 +881,7 @@ namespace LanlaNor.AnimationPlay
             // empty key is sent.
             if (!cbx.Checked)
             {
-                if (cbx.Focused && !this.settingKeyCheckBoxes)
+                if (this.ActiveControl == cbx && !this.settingKeyCheckBoxes)
                 {
                     this.addCharacterForm.SetAnimationKey(string.Empty);
                 }
@@ -886,7 +889,7 @@ namespace LanlaNor.AnimationPlay
 			else
 			{
 				// Unchecking each other checked button re-enters this handler for that button.
-				// Those buttons are not focused, so they only reset their colour and do not send
+				// Those buttons are not active, so they only reset their colour and do not send
 				// an empty key. When this loop ends, only cbx is checked.
 				foreach(CheckBox cbxTemp in this.groupBox1.Controls)
 				{
@@ -896,7 +899,7 @@ namespace LanlaNor.AnimationPlay
 					}
 				}
 
-                if (cbx.Focused && !this.settingKeyCheckBoxes)
+                if (this.ActiveControl == cbx && !this.settingKeyCheckBoxes)
                 {
                     string key;
 

@@ -318,6 +318,63 @@ namespace LanlaNor.Tests
             });
         }
 
+        /// <summary>
+        /// O pressed and released in the key picker (the messages Mono dispatches for a click) while
+        /// the dialog's list has the focus: robot_x's Swing gets O; a second click on the lit O
+        /// clears it.
+        /// </summary>
+        [Fact]
+        public void KeyPickerLetterClickedWhileAnotherWindowHasTheFocusSetsTheKey()
+        {
+            InTempStore(() =>
+            {
+                AnimationPlayForm form = StartedPlayer();
+                AddCharacterForm dialog = RobotsDialog(form);
+                dialog.Show();
+                DesignerFixture.Field<System.Windows.Forms.Button>(dialog, "btnKey").PerformClick();
+                System.Windows.Forms.CheckBox box = DesignerFixture.Field<System.Windows.Forms.CheckBox>(dialog.animationShortCutKeyForm, "cbxO");
+                MethodInfo wndProc = typeof(System.Windows.Forms.Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+                AnimationInfo swing = (AnimationInfo)((MasterCharacterInfo)dialog.playSet.characterInfos[0]).animationInfos[0];
+                var keys = new System.Collections.Generic.List<string>();
+                for (int i = 0; i < 2; i++)
+                {
+                    DesignerFixture.Field<System.Windows.Forms.ListBox>(dialog, "lbxSetCharacters").Focus();
+                    foreach (int msg in new[] { 0x201, 0x202 }) // WM_LBUTTONDOWN, WM_LBUTTONUP at (5, 5)
+                        wndProc.Invoke(box, new object[] { System.Windows.Forms.Message.Create(box.Handle, msg, (IntPtr)(0x202 - msg), (IntPtr)(5 << 16 | 5)) });
+                    keys.Add(swing.strKey);
+                }
+                dialog.Close();
+                form.Close();
+                Assert.Equal(new[] { "O", "" }, keys);
+            });
+        }
+
+        /// <summary>
+        /// robot_x's Hop keyed O, its Swing selected with the key picker open: O is taken; Hop
+        /// selected in the dialog's list, the picker shows O as its key, free to clear.
+        /// </summary>
+        [Fact]
+        public void KeyPickerFollowsTheSelectedAnimation()
+        {
+            InTempStore(() =>
+            {
+                AnimationPlayForm form = StartedPlayer();
+                AddCharacterForm dialog = RobotsDialog(form);
+                MasterCharacterInfo robot = (MasterCharacterInfo)dialog.playSet.characterInfos[0];
+                robot.animationInfos.Add(new MainAnimationInfo(robot, "Hop", Guid.NewGuid().ToString(), BoneAction.Type.Standard) { strKey = "O" });
+                dialog.Show();
+                DesignerFixture.Field<System.Windows.Forms.Button>(dialog, "btnKey").PerformClick();
+                System.Windows.Forms.CheckBox box = DesignerFixture.Field<System.Windows.Forms.CheckBox>(dialog.animationShortCutKeyForm, "cbxO");
+                bool takenForSwing = !box.Enabled;
+                DesignerFixture.Field<System.Windows.Forms.ListBox>(dialog, "lbxAnimations").SelectedIndex = 1;
+                bool[] forHop = { box.Enabled, box.Checked };
+                dialog.Close();
+                form.Close();
+                Assert.True(takenForSwing);
+                Assert.Equal(new[] { true, true }, forHop);
+            });
+        }
+
         [Fact]
         public void StorerReopensPlaySetItSaved()
         {
