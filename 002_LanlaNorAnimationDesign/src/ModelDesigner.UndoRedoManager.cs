@@ -55,6 +55,8 @@ namespace LanlaNor.AnimationDesign
                 /// <summary>For a workplane change: the workplane as it was and whether it showed, swapped back on apply.</summary>
                 WorkPlane workPlane;
                 bool workPlaneVisible;
+                /// <summary>The objects under the recorded ones in the Hierarchy, and their paths there, put back when those come back (an undone delete).</summary>
+                Hashtable hierarchyPaths = new Hashtable();
 
                 public Record(ModelDesigner modelDesigner, string description, TexturePaintRecord texturePaintRecord)
                 {
@@ -93,6 +95,17 @@ namespace LanlaNor.AnimationDesign
                     // Each copy keeps where its object stands in the Hierarchy and the Object Groups (as a
                     // scene file keeps it), for an undo that brings it back with none leaving, as after a delete.
                     ((SceneExplorerControlDerived)this.modelDesigner.sceneExplorerControl).StoreObjectGroups();
+                    // And the objects under the recorded ones in the Hierarchy keep their paths, for the undo of their delete.
+                    ArrayList under = new ArrayList();
+                    this.hierarchyPaths.Clear();
+                    foreach (CharacterHolder ch in this.scope)
+                        if (ch.hierarchyNode != null) under.AddRange(ch.hierarchyNode.Nodes);
+                    for (int i = 0; i < under.Count; i++)
+                    {
+                        TreeNode node = (TreeNode)under[i];
+                        under.AddRange(node.Nodes);
+                        if (node.Tag is CharacterHolder) this.hierarchyPaths[node.Tag] = ((CharacterHolder)node.Tag).hierarchyPath;
+                    }
                     Hashtable copies = new Hashtable();
                     ArrayList scopeNew = new ArrayList();
                     foreach (CharacterHolder ch in this.scope)
@@ -173,6 +186,16 @@ namespace LanlaNor.AnimationDesign
                         this.lists[i] = current;
                     }
                     foreach (object ch in replaced.Values) restored.Remove(ch);
+                    // The objects that stood under those coming back went to the top when these went: they go back
+                    // under them too, and keep the groups they are in (no group is added to them).
+                    ArrayList all = restored.Count > 0 ? this.modelDesigner.AllCharacters : new ArrayList();
+                    foreach (CharacterHolder ch in this.hierarchyPaths.Keys)
+                        if (all.Contains(ch) && !restored.Contains(ch))
+                        {
+                            ch.hierarchyPath = (ArrayList)this.hierarchyPaths[ch];
+                            ch.groupHolder = null;
+                            restored.Add(ch);
+                        }
                     ((SceneExplorerControlDerived)this.modelDesigner.sceneExplorerControl).ReplaceNodeObjects(replaced, restored);
 
                     if (this.componentSelectionRestored)

@@ -194,6 +194,20 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Hierarchy > Delete of a box with a box under it, then Edit > Undo: the child stands under it again, once in its group; Redo: as after the delete (issue 72, item 1).</summary>
+        [Fact]
+        public void UndoOfADeleteOfAParentPutsItsChildBackUnderIt()
+        {
+            Drop(boxes[1].hierarchyNode, boxes[0].hierarchyNode);
+            Menu(boxes[0].hierarchyNode, "deleteHierarchyNodeToolStripMenuItem");
+            string after = Tree(hierarchy.Nodes);
+            Click("mnuUndo");
+            Assert.Same(((CharacterHolder)f.md.AllCharacters[0]).hierarchyNode, boxes[1].hierarchyNode.Parent);
+            Assert.Equal(new[] { boxes[1], f.md.AllCharacters[0] }, Members(Group));
+            Click("mnuRedo");
+            Assert.Equal(after, Tree(hierarchy.Nodes));
+        }
+
         /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it, the first in a top group (issue 68, item 4); New Scene leaves no group, Merge Scene of the file keeps its tree.</summary>
         [Fact]
         public void SaveSceneAsAndOpenSceneBringBackTheGroups()
