@@ -151,12 +151,7 @@ namespace LanlaNor.AnimationDesign
 
 			this.OnRenderTimerClickKeyHooking();
 
-			// Mouse events a viewport's cursor clerk queued (a release that came in while its
-			// press was still being handled) are replayed, one per viewport and tick.
-			foreach (AbstractGraphicWindow.PresentTarget target in this.graphicWindow.presentTargets)
-			{
-				target.cursorClerk.ProcessMouseEventQueue();
-			}
+			this.graphicWindow.ProcessMouseEventQueues();
 
 			AnimationDesignGraphicWindow window = this.graphicWindow as AnimationDesignGraphicWindow;
 			if (window != null && window.modelDesigner != null)

@@ -87,13 +87,7 @@ namespace LanlaNor.AnimationPlay
 				return;
 			}
 
-			// Mouse events a viewport's cursor clerk queued (a release that came in while its
-			// press was still being handled) are replayed, one per viewport and pass, as the
-			// designer's loop does.
-			foreach (AbstractGraphicWindow.PresentTarget target in this.graphicWindow.presentTargets)
-			{
-				target.cursorClerk.ProcessMouseEventQueue();
-			}
+			this.graphicWindow.ProcessMouseEventQueues();
 
 			if (this.canRenderSwitch || this.canRenderOnce)
 			{

@@ -10,6 +10,19 @@ namespace LanlaNor
 		public string currentUserSettingDirectory = null;
 
 		/// <summary>
+		/// Replays the mouse events each viewport's cursor clerk queued (a release that came in
+		/// while its press was still being handled), one per viewport and call; the designer's and
+		/// the player's loops call it each pass.
+		/// </summary>
+		public void ProcessMouseEventQueues()
+		{
+			foreach (PresentTarget target in this.presentTargets)
+			{
+				target.cursorClerk.ProcessMouseEventQueue();
+			}
+		}
+
+		/// <summary>
 		/// The ground under a position: its height (NaN where no ground covers it) and normal,
 		/// and the terrain that gave it (null for the default ground).
 		/// </summary>
