@@ -188,14 +188,17 @@ namespace LanlaNor.AnimationDesign
                     foreach (object ch in replaced.Values) restored.Remove(ch);
                     // The objects that stood under those coming back went to the top when these went: they go back
                     // under them too, and keep the groups they are in (no group is added to them).
-                    ArrayList all = restored.Count > 0 ? this.modelDesigner.AllCharacters : new ArrayList();
-                    foreach (CharacterHolder ch in this.hierarchyPaths.Keys)
-                        if (all.Contains(ch) && !restored.Contains(ch))
-                        {
-                            ch.hierarchyPath = (ArrayList)this.hierarchyPaths[ch];
-                            ch.groupHolder = null;
-                            restored.Add(ch);
-                        }
+                    if (restored.Count > 0)
+                    {
+                        ArrayList all = this.modelDesigner.AllCharacters;
+                        foreach (CharacterHolder ch in this.hierarchyPaths.Keys)
+                            if (all.Contains(ch) && !restored.Contains(ch))
+                            {
+                                ch.hierarchyPath = (ArrayList)this.hierarchyPaths[ch];
+                                ch.groupHolder = null;
+                                restored.Add(ch);
+                            }
+                    }
                     ((SceneExplorerControlDerived)this.modelDesigner.sceneExplorerControl).ReplaceNodeObjects(replaced, restored);
 
                     if (this.componentSelectionRestored)
