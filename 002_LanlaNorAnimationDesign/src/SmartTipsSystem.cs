@@ -8,7 +8,7 @@ namespace LanlaNor
 {
     /// <summary>
     /// The SmartTips panel: a list of short tips (a tool's hotkey and name per line) shown in a
-    /// panel over the viewport, at the form's SmartTipsSystemLocation, or in the Smart Tips window.
+    /// panel over the viewport, at the form's SmartTipsSystemLocation within it, or in the Smart Tips window.
     /// The colours and scales are user preferences shared by every instance.
     /// </summary>
     public class SmartTipsSystem
@@ -132,12 +132,15 @@ namespace LanlaNor
             }
             if (!menuShown || refresh || labels.Count != contents.Count)
                 BuildLabels();
-            // Out of the Smart Tips window the tips stand on the form, over the viewport, at the kept location.
+            // Out of the Smart Tips window the tips stand on the form over the selected viewport, at the
+            // kept location within it, held inside the viewport so that they cover no other panel.
             if (!Form.SmartTipsInView)
             {
                 if (panel.Parent != Form)
                     Form.Controls.Add(panel);
-                panel.Location = Form.SmartTipsSystemLocation;
+                Rectangle view = graphicWindow.SelectedPresentTarget.renderTarget.Bounds;
+                panel.Location = new Point(Math.Max(view.X, Math.Min(view.X + LocationX, view.Right - panel.Width)),
+                    Math.Max(view.Y, Math.Min(view.Y + LocationY, view.Bottom - panel.Height)));
             }
             panel.Visible = true;
             panel.BringToFront();

@@ -496,7 +496,7 @@ namespace LanlaNor.Tests
 
         /// <summary>
         /// After the Smart Tips window was in view and closed again, the tips stand on the form at
-        /// the location kept with the preferences, and a click on another control hides them.
+        /// the location kept with the preferences, within the viewport, and a click on another control hides them.
         /// </summary>
         [Fact]
         public void FloatingSmartTipsStandAtTheKeptLocationAndHideOnAClickElsewhere()
@@ -514,10 +514,38 @@ namespace LanlaNor.Tests
                 System.Threading.Thread.Sleep(600);
                 f.form.OnRenderTimerClick();
                 Assert.Same(f.form, tips.Parent);
-                Assert.Equal(new Point(300, 200), tips.Location);
+                Assert.Equal(new Point(300, 200) + (Size)f.form.graphicWindow.selectedPresentTarget.renderTarget.Location, tips.Location);
                 Assert.True(tips.Visible);
                 ModelingCommandTests.Mouse(DesignerFixture.Field<Control>(f.form, "modellingControlBottomBar"), "OnMouseDown", MouseButtons.Left, 5, 5);
                 Assert.False(tips.Visible);
+            }
+            finally
+            {
+                Click("mnuSmartTipsHalfSecond");
+                f.form.SmartTipsSystemLocation = kept;
+            }
+        }
+
+        /// <summary>
+        /// The floating Smart Tips at the default location stand inside the viewport, clear of the
+        /// Scene Explorer beside it, so they take none of its clicks.
+        /// </summary>
+        [Fact]
+        public void FloatingSmartTipsAtTheDefaultLocationStandInsideTheViewport()
+        {
+            Panel tips = DesignerFixture.Field<Panel>(f.form, "panelSmartTips");
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Control explorer = DesignerFixture.Field<Control>(f.form, "dockPanelSceneExplorer");
+            Point kept = f.form.SmartTipsSystemLocation;
+            f.form.SmartTipsSystemLocation = GraphicForm.MiscFormStartLocation;
+            Click("mnuSmartTipsVisibleAllTime");
+            try
+            {
+                System.Threading.Thread.Sleep(600);
+                f.form.OnRenderTimerClick();
+                Assert.Same(f.form, tips.Parent);
+                Assert.True(view.Bounds.Contains(tips.Bounds), tips.Bounds + " in " + view.Bounds);
+                Assert.False(tips.Bounds.IntersectsWith(f.form.RectangleToClient(explorer.RectangleToScreen(explorer.ClientRectangle))));
             }
             finally
             {
