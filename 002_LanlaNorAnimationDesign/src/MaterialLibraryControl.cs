@@ -56,6 +56,8 @@ namespace LanlaNor.AnimationDesign
 		private Hashtable material_Item_Table = new Hashtable();
 		private SkinMaterial copiedMaterial;
 		private SkinMaterial lastAssignedMaterial;
+		/// <summary>The materials AddSceneMaterials took from the scene's objects.</summary>
+		private Hashtable sceneMaterials = new Hashtable();
 
 		private AnimationDesignGraphicWindow graphicWindow
 		{
@@ -90,13 +92,21 @@ namespace LanlaNor.AnimationDesign
 		/// <summary>
 		/// Adds the materials the scene's objects use that the library does not hold yet; it runs
 		/// when the panel comes into view and, while it is in view, when the views are drawn anew.
+		/// Those it took from the scene leave again once no object uses them (an undo puts back a
+		/// copy of an object with copies of its materials); ones made with New or loaded stay.
 		/// </summary>
 		public void AddSceneMaterials()
 		{
 			if (graphicWindow == null || graphicWindow.modelDesigner == null) return;
-			foreach (CharacterHolder ch in graphicWindow.modelDesigner.AllModelCharacters)
+			ArrayList used = new ArrayList();
+			foreach (CharacterHolder ch in graphicWindow.modelDesigner.AllModelCharacters) used.AddRange(ch.GetUsedMaterialList());
+			foreach (SkinMaterial sm in new ArrayList(sceneMaterials.Keys))
 			{
-				foreach (SkinMaterial sm in ch.GetUsedMaterialList()) AddMaterial(sm);
+				if (!used.Contains(sm) && sm != AnimationDesignGraphicWindow.fixedDefaultMaterial) { sceneMaterials.Remove(sm); RemoveMaterial(sm); }
+			}
+			foreach (SkinMaterial sm in used)
+			{
+				if (!skinMaterials.Contains(sm)) { sceneMaterials[sm] = sm; AddMaterial(sm); }
 			}
 		}
 

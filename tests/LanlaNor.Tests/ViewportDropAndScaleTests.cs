@@ -222,6 +222,37 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Geometry > Create Box, a New material, Object Mode, Select All, Delete and Edit > Undo: the Simple Material panel (View > Windows) and the Materials panel list the New material and the box's once, the one it now uses; after Redo the New one only (issue 76, item 2).</summary>
+        [Fact]
+        public void UndoOfADeleteListsTheObjectsMaterialOnceInTheMaterialPanels()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Field<MenuItem>(form, "mnuCreateBox").PerformClick();
+                Field<MenuItem>(form, "mnuSimpleMaterialWindow").PerformClick();
+                Func<object[]> listed = () => Field<ListView>(md.materialLibraryControl, "listView1").Items.Cast<ListViewItem>().Select(i => i.Tag).ToArray();
+                Field<ToolStripMenuItem>(md.materialLibraryControl, "newToolStripMenuItem").PerformClick();
+                object made = listed().Last();
+                Field<MenuItem>(form, "mnuSetObjectMode").PerformClick();
+                Field<MenuItem>(form, "mnuSelectAll").PerformClick();
+                Field<MenuItem>(form, "mnuModelingDelete").PerformClick();
+                Assert.Equal(new[] { made }, listed());
+                Field<MenuItem>(form, "mnuUndo").PerformClick();
+                SkinMaterial boxMaterial = (SkinMaterial)Assert.Single(((CharacterHolder)Assert.Single(md.AllCharacters)).GetUsedMaterialList());
+                Assert.Equal(new object[] { made, boxMaterial }, listed());
+                SimpleMaterialControl simple = Field<SimpleMaterialControl>(form, "simpleMaterialControl");
+                Assert.Equal(listed(), Field<ArrayList>(Field<ArrayList>(simple, "toolGroups")[0], "toolBtns").Cast<object>().Select(btn => Field<SkinMaterial>(btn, "mtrl")));
+                Field<MenuItem>(form, "mnuRedo").PerformClick();
+                Assert.Equal(new object[] { made }, listed());
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
         [Fact]
         public void GuiScaleSetsTheScalesThatTheControlsTake()
         {
