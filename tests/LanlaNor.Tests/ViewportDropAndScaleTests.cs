@@ -254,6 +254,35 @@ namespace LanlaNor.Tests
         }
 
         [Fact]
+        public void UndoOfAMoveKeepsTheNewMaterialOfTheObjectListedOnceAndInUse()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Field<MenuItem>(form, "mnuCreateBox").PerformClick();
+                Field<MenuItem>(form, "mnuSimpleMaterialWindow").PerformClick();
+                Field<MenuItem>(form, "mnuSetObjectMode").PerformClick();
+                Field<MenuItem>(form, "mnuSelectAll").PerformClick();
+                Field<MenuItem>(form, "mnuNewMaterialAndAssign").PerformClick();
+                Func<object[]> listed = () => Field<ListView>(md.materialLibraryControl, "listView1").Items.Cast<ListViewItem>().Select(i => i.Tag).ToArray();
+                object[] kept = listed();
+                SkinMaterial made = (SkinMaterial)kept.Last();
+                Assert.Equal("Mtrl_01", made.name);
+                NumericalTextBox x = md.transformManager.manipulationInputControl.ntxtXOffsetMove;
+                x.txt.Text = My3DUtil.ConvertFloatValueToUnitString(5f, -1);
+                StartInputTests.Key(x.txt, "OnKeyDown", Keys.Return);
+                Field<MenuItem>(form, "mnuUndo").PerformClick();
+                Assert.Equal(kept, listed());
+                Assert.All(Polys((CharacterHolder)Assert.Single(md.AllCharacters)), p => Assert.Same(made, p.skinMaterial));
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        [Fact]
         public void GuiScaleSetsTheScalesThatTheControlsTake()
         {
             float[] kept = { My3DUtil.ToolbarScale, My3DUtil.menuItemScaleSet, My3DUtil.treeViewItemScaleSet, My3DUtil.tooltipScaleSet, My3DUtil.viewPortBtnScaleSet, RadialMenuUnit.RadialMenuItem.FontScaleSet, RadialMenuUnit.RadialMenuItem.FontScale };
