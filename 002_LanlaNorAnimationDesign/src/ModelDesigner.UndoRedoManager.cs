@@ -110,7 +110,7 @@ namespace LanlaNor.AnimationDesign
                     ArrayList scopeNew = new ArrayList();
                     foreach (CharacterHolder ch in this.scope)
                     {
-                        CharacterHolder copy = ch.Clone(false, false, false, false);
+                        CharacterHolder copy = ch.Clone(!ch.useSelfMaterials, false, false, false);
                         // Materials are no part of undo: the copy uses the object's own ones, not the clones Clone made of
                         // them (in the order of its list), so an undo puts back an object that uses the listed materials.
                         if (ch.useSelfMaterials && !ch.isInstance)

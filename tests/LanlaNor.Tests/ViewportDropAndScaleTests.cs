@@ -222,7 +222,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Geometry > Create Box, a New material, Object Mode, Select All, Delete and Edit > Undo: the Simple Material panel (View > Windows) and the Materials panel list the New material and the box's once, the one it now uses; after Redo the New one only (issue 76, item 2).</summary>
+        /// <summary>Geometry > Create Box twice (the second box takes the listed material), a New material, Object Mode, Select All, Delete and Edit > Undo: the Simple Material panel (View > Windows) and the Materials panel list the New material and the boxes' once, the one they now use; after Redo the New one only (issue 76, item 2).</summary>
         [Fact]
         public void UndoOfADeleteListsTheObjectsMaterialOnceInTheMaterialPanels()
         {
@@ -232,6 +232,7 @@ namespace LanlaNor.Tests
                 ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
                 Field<MenuItem>(form, "mnuCreateBox").PerformClick();
                 Field<MenuItem>(form, "mnuSimpleMaterialWindow").PerformClick();
+                Field<MenuItem>(form, "mnuCreateBox").PerformClick();
                 Func<object[]> listed = () => Field<ListView>(md.materialLibraryControl, "listView1").Items.Cast<ListViewItem>().Select(i => i.Tag).ToArray();
                 Field<ToolStripMenuItem>(md.materialLibraryControl, "newToolStripMenuItem").PerformClick();
                 object made = listed().Last();
@@ -240,7 +241,8 @@ namespace LanlaNor.Tests
                 Field<MenuItem>(form, "mnuModelingDelete").PerformClick();
                 Assert.Equal(new[] { made }, listed());
                 Field<MenuItem>(form, "mnuUndo").PerformClick();
-                SkinMaterial boxMaterial = (SkinMaterial)Assert.Single(((CharacterHolder)Assert.Single(md.AllCharacters)).GetUsedMaterialList());
+                SkinMaterial boxMaterial = (SkinMaterial)Assert.Single(((CharacterHolder)md.AllCharacters[0]).GetUsedMaterialList());
+                Assert.All(md.AllCharacters.Cast<CharacterHolder>(), ch => Assert.Equal(new object[] { boxMaterial }, ch.GetUsedMaterialList().Cast<object>()));
                 Assert.Equal(new object[] { made, boxMaterial }, listed());
                 SimpleMaterialControl simple = Field<SimpleMaterialControl>(form, "simpleMaterialControl");
                 Assert.Equal(listed(), Field<ArrayList>(Field<ArrayList>(simple, "toolGroups")[0], "toolBtns").Cast<object>().Select(btn => Field<SkinMaterial>(btn, "mtrl")));
@@ -253,6 +255,7 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Create Box, New Material And Assign, a move by the Manipulation Offset and Edit > Undo: the panel lists the same materials, and the box uses the New one itself, not a copy (issue 76, item 2).</summary>
         [Fact]
         public void UndoOfAMoveKeepsTheNewMaterialOfTheObjectListedOnceAndInUse()
         {
