@@ -92,8 +92,8 @@ namespace LanlaNor.AnimationDesign
 		/// <summary>
 		/// Adds the materials the scene's objects use that the library does not hold yet; it runs
 		/// when the panel comes into view and, while it is in view, when the views are drawn anew.
-		/// Those it took from the scene leave again once no object uses them (an undo puts back a
-		/// copy of an object with copies of its materials); ones made with New or loaded stay.
+		/// Those it took from the scene leave again once no object uses them (after a delete, or an
+		/// undo that takes an object out); ones made with New or loaded stay.
 		/// </summary>
 		public void AddSceneMaterials()
 		{
