@@ -200,6 +200,12 @@ namespace LanlaNor.AnimationDesign
                         this.lists[i] = current;
                     }
                     foreach (object ch in replaced.Values) restored.Remove(ch);
+                    // The instances of an object that left follow the one put in its place.
+                    foreach (CharacterHolder ch in this.modelDesigner.instanceCharacters)
+                    {
+                        if (ch.instanceSourceCharacterHolder != null && replaced.ContainsKey(ch.instanceSourceCharacterHolder)) ch.ReplaceInstanceSource((CharacterHolder)replaced[ch.instanceSourceCharacterHolder]);
+                        if (ch.directInstanceSourceCharacterHolder != null && replaced.ContainsKey(ch.directInstanceSourceCharacterHolder)) ch.directInstanceSourceCharacterHolder = (CharacterHolder)replaced[ch.directInstanceSourceCharacterHolder];
+                    }
                     // The objects that stood under those coming back went to the top when these went: they go back
                     // under them too, and keep the groups they are in (no group is added to them).
                     if (restored.Count > 0)

@@ -149,6 +149,28 @@ namespace LanlaNor.Tests
             StartInputTests.Key(f.form, "OnKeyUp", Keys.ControlKey);
         }
 
+        /// <summary>Create Box, Create Instant Instance, the box moved by the Manipulation Offset and Ctrl+Z: the instance follows the box's vertices moved then (issue 79, item 1).</summary>
+        [Fact]
+        public void InstanceFollowsItsSourceAfterAnUndoneMove()
+        {
+            ManipulationInputControl panel = f.md.transformManager.manipulationInputControl;
+            Action<NumericalTextBox, float> type = (box, value) =>
+            {
+                box.txt.Text = My3DUtil.ConvertFloatValueToUnitString(value, -1);
+                StartInputTests.Key(box.txt, "OnKeyDown", Keys.Return);
+            };
+            Select(Boxes(1)[0]);
+            Click("mnuCreateInstantInstance");
+            Select((CharacterHolder)f.md.meshSplineCharacters[0]);
+            type(panel.ntxtXOffsetMove, 5);
+            Press(Keys.Z);
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            Click("mnuSelectAll");
+            type(panel.ntxtYOffsetMove, 10);
+            Component c = (Component)((CharacterHolder)Assert.Single(f.md.instanceCharacters)).components[0];
+            Assert.Equal(60f, c.ar_Vertexs.OfType<InstanceVertex>().Max(v => v.WorldPosition.Y), 2);
+        }
+
         /// <summary>Edit > Customize > Tools lists Increase and Decrease Soft Selection; a key given there doubles and halves the fall-off.</summary>
         [Fact]
         public void CustomizeGivesIncreaseAndDecreaseSoftSelectionKeys()
