@@ -680,12 +680,31 @@ namespace LanlaNor.AnimationDesign
                     {
                         continue;
                     }
+                    if (ch != chInScene)
+                    {
+                        // The copy's polygons take back the source's materials, of which it holds copies in the same order.
+                        ArrayList copies = ch.GetMaterialList(), sources = chInScene.instanceSourceCharacterHolder.GetMaterialList();
+                        foreach (BaseComponent component in ch.components)
+                        {
+                            foreach (BaseComponent level in new BaseComponent[] { component, component.baseMeshComponent })
+                            {
+                                foreach (BasePolygon poly in level.ar_Polys)
+                                {
+                                    if (copies.IndexOf(poly.skinMaterial) >= 0)
+                                    {
+                                        poly.skinMaterial = (SkinMaterial)sources[copies.IndexOf(poly.skinMaterial)];
+                                    }
+                                }
+                            }
+                        }
+                    }
                     holders.Add(ch);
                 }
                 // The materials the polygons use, each once, go to an MTL file beside the OBJ file
                 // under names fit for OBJ lines and unique, "default" being kept for faces without
-                // one, as the library's OBJ writer names them; holderMaterials holds each object's
-                // share of them for its textures.
+                // one, as the library's OBJ writer names them (for the file only: the scene's names
+                // come back after it is written); holderMaterials holds each object's share of them
+                // for its textures.
                 ArrayList materials = new ArrayList();
                 ArrayList holderMaterials = new ArrayList();
                 foreach (CharacterHolder ch in holders)
@@ -703,6 +722,11 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                     holderMaterials.Add(used);
+                }
+                ArrayList sceneNames = new ArrayList();
+                foreach (SkinMaterial material in materials)
+                {
+                    sceneNames.Add(new string[] { material.name, material.fileNameOnObject });
                 }
                 ModelFormatConverterTopLayer.NameMaterialsForOBJ(materials);
                 string materialFileName = Path.ChangeExtension(fileName, ".mtl");
@@ -808,6 +832,11 @@ namespace LanlaNor.AnimationDesign
                 for (int i = 0; settings.exportTexturesObj && i < holders.Count; i++)
                 {
                     ModelFormatConverterTopLayer.CopyTextureFiles((CharacterHolder)holders[i], (ArrayList)holderMaterials[i], Path.GetDirectoryName(Path.GetFullPath(fileName)) + Path.DirectorySeparatorChar);
+                }
+                for (int i = 0; i < materials.Count; i++)
+                {
+                    ((SkinMaterial)materials[i]).name = ((string[])sceneNames[i])[0];
+                    ((SkinMaterial)materials[i]).fileNameOnObject = ((string[])sceneNames[i])[1];
                 }
             }
 

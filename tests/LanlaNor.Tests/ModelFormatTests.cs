@@ -214,6 +214,35 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// An OBJ whose material is red_mat, Create Instant Instance, File > Export Scene As OBJ twice:
+        /// the object and its instance both use red_mat, listed once, and the scene's material keeps its name.
+        /// </summary>
+        [Fact]
+        public void ObjExportWritesAnInstanceWithItsSourcesMaterials()
+        {
+            File_("red.mtl", "newmtl red_mat\nKd 1 0 0\n");
+            File_("red.obj", "mtllib red.mtl\nusemtl red_mat\n" + Mesh);
+            AnimationDesignForm form = LanlaNor.Tests.Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Action<string, string> menu = (item, file) => { md.graphicWindow.currentDirectory = folder; using (new Modal(DialogResult.OK, file)) DesignerFixture.Field<MenuItem>(form, item).PerformClick(); };
+                menu("mnuImportScene", File_("red.obj"));
+                DesignerFixture.Field<MenuItem>(form, "mnuCreateInstantInstance").PerformClick();
+                SkinMaterial red = (SkinMaterial)Assert.Single(md.AllCharacters.Cast<CharacterHolder>().Single(ch => !ch.isInstance).GetUsedMaterialList());
+                menu("mnuExportSceneAs", File_("out.obj"));
+                menu("mnuExportSceneAs", File_("out.obj"));
+                Assert.Equal(new[] { "usemtl red_mat" }, File.ReadAllLines(File_("out.obj")).Where(l => l.StartsWith("usemtl")).Distinct());
+                Assert.Equal(new[] { "newmtl red_mat" }, File.ReadAllLines(File_("out.mtl")).Where(l => l.StartsWith("newmtl")));
+                Assert.Equal("red_mat", red.name);
+            }
+            finally
+            {
+                LanlaNor.Tests.Designer.Close(form);
+            }
+        }
+
         [Fact]
         public void Md5MeshReadPlacesVerticesAtBindPose()
         {
