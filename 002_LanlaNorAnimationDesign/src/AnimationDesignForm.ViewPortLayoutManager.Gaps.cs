@@ -209,6 +209,18 @@ namespace LanlaNor.AnimationDesign
       }
 
       /// <summary>
+      /// Frames the form's selected view again once the graphic window selects another view; the
+      /// frame shows only while the layout puts more than one view side by side.
+      /// </summary>
+      public static void PlaceSelectionBorder(AnimationDesignForm form)
+      {
+        if (form != null && form.viewPortLayoutManager != null && form.graphicWindow != null)
+        {
+          form.viewPortLayoutManager.PlaceSelectionBorder(form.graphicWindow.isInMultyWindowDisplay && form.viewPorLayout != ViewPorLayout.One);
+        }
+      }
+
+      /// <summary>
       /// Frames the selected view with the four border panels, cut to the render area; the frame
       /// is hidden when only one view shows.
       /// </summary>

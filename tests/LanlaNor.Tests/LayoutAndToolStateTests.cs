@@ -46,6 +46,33 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>In Four Views a click in each view moves the teal frame (panelSelectedT/B/L/R) round that view.</summary>
+        [Fact]
+        public void AClickInEachViewOfFourViewsMovesTheSelectionFrameThere()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Menu(form, "mnuFourViews");
+                foreach (Control view in form.graphicWindow.presentTargets.Cast<AbstractGraphicWindow.PresentTarget>().Select(t => t.renderTarget).Where(v => v.Visible))
+                {
+                    ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, 20, 20);
+                    ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, 20, 20);
+                    Control[] frame = new[] { "panelSelectedT", "panelSelectedB", "panelSelectedL", "panelSelectedR" }
+                        .Select(n => DesignerFixture.Field<Control>(form, n)).Where(p => p.Visible).ToArray();
+                    Assert.NotEmpty(frame);
+                    foreach (Control p in frame)   // each side shown lies in the gap round the view
+                    {
+                        Assert.True(Rectangle.Inflate(view.Bounds, 3, 3).Contains(p.Bounds) && !p.Bounds.IntersectsWith(view.Bounds), p.Name + " " + p.Bounds + " round " + view.Bounds);
+                    }
+                }
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
         /// <summary>File > Recent Files of the menu strip (the top menu by default): its items, as the strip shows them.</summary>
         static ToolStripItemCollection StripRecentFiles(AnimationDesignForm form)
         {
