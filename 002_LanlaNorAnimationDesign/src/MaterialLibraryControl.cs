@@ -344,6 +344,15 @@ namespace LanlaNor.AnimationDesign
 			undoRedoManager.ConfirmTemperaryKey();
 		}
 
+		/// <summary>Records the characters of scope as one undo step before their polygons take another material.</summary>
+		private void CreateAssignRecord(object scope)
+		{
+			ModelDesigner.UndoRedoManager undoRedoManager = graphicWindow.modelDesigner.undoRedoManager;
+			if (undoRedoManager == null) return;
+			undoRedoManager.CreateTemperary("Assign material", null, scope);
+			undoRedoManager.ConfirmTemperaryKey();
+		}
+
 		/// <summary>
 		/// Gives mtrl, in the element modes, to the selected polygons of the selected characters, or,
 		/// in the other modes or when no polygon is selected, to every polygon of the selected
@@ -376,6 +385,7 @@ namespace LanlaNor.AnimationDesign
 						if (com.ar_Polys[i] != null) targets.Add(com.ar_Polys[i]);
 			}
 			if (targets.Count == 0) return false;
+			CreateAssignRecord(selectedCharacterComponents);
 			AddMaterial(mtrl);
 			foreach (BasePolygon p in targets)
 			{
@@ -419,6 +429,7 @@ namespace LanlaNor.AnimationDesign
 		public void ReplaceMaterial(SkinMaterial newMtrl, SkinMaterial oldMtrl)
 		{
 			if (newMtrl == null || oldMtrl == null || newMtrl == oldMtrl) return;
+			CreateMaterialModifyRecord("Replace material", oldMtrl);
 			AddMaterial(newMtrl);
 			foreach (BaseComponent com in AllComponents())
 			{
@@ -454,6 +465,7 @@ namespace LanlaNor.AnimationDesign
 		public void DropMaterial(object obj, SkinMaterial mtrl)
 		{
 			if (mtrl == null || obj == null) return;
+			CreateAssignRecord(obj is BasePolygon ? ((BasePolygon)obj).component.characterHolder : obj);
 			ArrayList comps = new ArrayList();
 			if (obj is BasePolygon)
 			{

@@ -285,6 +285,33 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Create Box twice, the second box selected, New Material And Assign, Edit > Undo and Redo: the undo gives the box back its material and keeps the box before it, the redo assigns again (issue 79, item 3).</summary>
+        [Fact]
+        public void AssigningAMaterialIsOneUndoStep()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Field<MenuItem>(form, "mnuCreateBox").PerformClick();
+                Field<MenuItem>(form, "mnuCreateBox").PerformClick();
+                ((CharacterHolder)md.AllCharacters[1]).Selected = true;
+                SkinMaterial former = Polys((CharacterHolder)md.AllCharacters[1])[0].skinMaterial;
+                Field<MenuItem>(form, "mnuNewMaterialAndAssign").PerformClick();
+                SkinMaterial made = Polys((CharacterHolder)md.AllCharacters[1])[0].skinMaterial;
+                Assert.NotSame(former, made);
+                Field<MenuItem>(form, "mnuUndo").PerformClick();
+                Assert.Equal(2, md.AllCharacters.Count);
+                Assert.All(Polys((CharacterHolder)md.AllCharacters[1]), p => Assert.Same(former, p.skinMaterial));
+                Field<MenuItem>(form, "mnuRedo").PerformClick();
+                Assert.All(Polys((CharacterHolder)md.AllCharacters[1]), p => Assert.Same(made, p.skinMaterial));
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
         [Fact]
         public void GuiScaleSetsTheScalesThatTheControlsTake()
         {
