@@ -60,6 +60,8 @@ namespace LanlaNor.AnimationDesign
                 }
                 PictureBox ptx = (PictureBox)e.Data.GetData(typeof(PictureBox));
                 SkinMaterial mtrl = mainForm.materialLibraryControl2.GetMaterial(ptx);
+                // One undo step for the drop, however many polygons take the material.
+                modelDesigner.materialLibraryControl.CreateAssignRecord(ch);
                 foreach (object target in targets)
                 {
                     if (!mainForm.simpleMaterialControl.DropMaterial(target, ptx, e.KeyState) && mtrl != null)

@@ -345,7 +345,7 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>Records the characters of scope as one undo step before their polygons take another material.</summary>
-		private void CreateAssignRecord(object scope)
+		internal void CreateAssignRecord(object scope)
 		{
 			ModelDesigner.UndoRedoManager undoRedoManager = graphicWindow.modelDesigner.undoRedoManager;
 			if (undoRedoManager == null) return;
@@ -460,12 +460,11 @@ namespace LanlaNor.AnimationDesign
 
 		/// <summary>
 		/// Drops mtrl onto obj: a polygon takes it, a component or character gives it to all its
-		/// polygons.
+		/// polygons. The view's drop records the undo step, once for all the polygons it drops on.
 		/// </summary>
 		public void DropMaterial(object obj, SkinMaterial mtrl)
 		{
 			if (mtrl == null || obj == null) return;
-			CreateAssignRecord(obj is BasePolygon ? ((BasePolygon)obj).component.characterHolder : obj);
 			ArrayList comps = new ArrayList();
 			if (obj is BasePolygon)
 			{
