@@ -91,11 +91,13 @@ namespace LanlaNor.Tests
                 Assert.All(Polys(a), p => Assert.Same(m1, p.skinMaterial));
                 Assert.DoesNotContain(Polys(b), p => p.skinMaterial == m1);
 
-                // in polygon mode the second goes to box B's selected polygon only
+                // in polygon mode the second goes to box B's selected polygons only, as one undo step
                 md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
-                Polys(b)[0].selected = true;
+                Polys(b)[0].selected = Polys(b)[1].selected = true;
+                int step = md.undoRedoManager.Position;
                 Drag(view.renderTarget, "OnDragDrop", ptx2, overB);
-                Assert.Equal(new[] { Polys(b)[0] }, Polys(b).Where(p => p.skinMaterial == m2));
+                Assert.Equal(new[] { Polys(b)[0], Polys(b)[1] }, Polys(b).Where(p => p.skinMaterial == m2));
+                Assert.Equal(step + 1, md.undoRedoManager.Position);
                 md.SetObjectMode(ModelDesigner.ObjectMode.body);
 
                 // the Simple Material panel shows the Materials panel's list as a material is made (its double click),
