@@ -47,6 +47,8 @@ namespace LanlaNor.AnimationDesign
                 ArrayList scope = new ArrayList();
                 ArrayList[] lists;
                 CharacterHolder characterCurrent;
+                /// <summary>Each recorded object to the copy taken of it, which the undo puts in its place.</summary>
+                public Hashtable copies = new Hashtable();
                 /// <summary>For a texture paint: what the paint replaced, swapped back on apply.</summary>
                 TexturePaintRecord texturePaintRecord;
                 /// <summary>For a group pivot change: the group node and the pivot it had, swapped back on apply.</summary>
@@ -106,7 +108,7 @@ namespace LanlaNor.AnimationDesign
                         under.AddRange(node.Nodes);
                         if (node.Tag is CharacterHolder) this.hierarchyPaths[node.Tag] = ((CharacterHolder)node.Tag).hierarchyPath;
                     }
-                    Hashtable copies = new Hashtable();
+                    Hashtable copies = this.copies = new Hashtable();
                     ArrayList scopeNew = new ArrayList();
                     foreach (CharacterHolder ch in this.scope)
                     {
@@ -200,12 +202,7 @@ namespace LanlaNor.AnimationDesign
                         this.lists[i] = current;
                     }
                     foreach (object ch in replaced.Values) restored.Remove(ch);
-                    // The instances of an object that left follow the one put in its place.
-                    foreach (CharacterHolder ch in this.modelDesigner.instanceCharacters)
-                    {
-                        if (ch.instanceSourceCharacterHolder != null && replaced.ContainsKey(ch.instanceSourceCharacterHolder)) ch.ReplaceInstanceSource((CharacterHolder)replaced[ch.instanceSourceCharacterHolder]);
-                        if (ch.directInstanceSourceCharacterHolder != null && replaced.ContainsKey(ch.directInstanceSourceCharacterHolder)) ch.directInstanceSourceCharacterHolder = (CharacterHolder)replaced[ch.directInstanceSourceCharacterHolder];
-                    }
+                    RepointInstances(this.modelDesigner.instanceCharacters, replaced);
                     // The objects that stood under those coming back went to the top when these went: they go back
                     // under them too, and keep the groups they are in (no group is added to them).
                     if (restored.Count > 0)
@@ -233,6 +230,40 @@ namespace LanlaNor.AnimationDesign
                     this.modelingMode = mode;
 
                     this.modelDesigner.changeFlags.selectionChanged = true;
+                }
+
+                /// <summary>The instances of an object that left follow the one put in its place.</summary>
+                static void RepointInstances(ArrayList instances, Hashtable replaced)
+                {
+                    foreach (CharacterHolder ch in instances)
+                    {
+                        if (ch.instanceSourceCharacterHolder != null && replaced.ContainsKey(ch.instanceSourceCharacterHolder)) ch.ReplaceInstanceSource((CharacterHolder)replaced[ch.instanceSourceCharacterHolder]);
+                        if (ch.directInstanceSourceCharacterHolder != null && replaced.ContainsKey(ch.directInstanceSourceCharacterHolder)) ch.directInstanceSourceCharacterHolder = (CharacterHolder)replaced[ch.directInstanceSourceCharacterHolder];
+                    }
+                }
+
+                /// <summary>
+                /// A later step, undone or cancelled, put in the place of each object it had changed in place the copy taken
+                /// before (copies: object to copy). This record, of a state before that change, holds the copies instead,
+                /// and keys its own copies and Hierarchy paths on them.
+                /// </summary>
+                public void Repoint(Hashtable copies)
+                {
+                    if (this.lists == null) return;
+                    foreach (ArrayList list in this.lists)
+                        for (int i = 0; i < list.Count; i++)
+                            if (copies.ContainsKey(list[i])) list[i] = copies[list[i]];
+                    if (this.characterCurrent != null && copies.ContainsKey(this.characterCurrent)) this.characterCurrent = (CharacterHolder)copies[this.characterCurrent];
+                    RepointInstances(this.lists[1], copies);
+                    this.copies = Rekey(this.copies, copies);
+                    this.hierarchyPaths = Rekey(this.hierarchyPaths, copies);
+                }
+
+                static Hashtable Rekey(Hashtable table, Hashtable copies)
+                {
+                    Hashtable rekeyed = new Hashtable();
+                    foreach (DictionaryEntry e in table) rekeyed[copies.ContainsKey(e.Key) ? copies[e.Key] : e.Key] = e.Value;
+                    return rekeyed;
                 }
 
                 /// <summary>Keeps the workplane as it is; with one kept already, puts that one in its place.</summary>
@@ -433,7 +464,7 @@ namespace LanlaNor.AnimationDesign
             public void UndoNoWait()
             {
                 if (this.position < 0) return;
-                this.Run((Record)this.records[this.position]);
+                this.RunBack((Record)this.records[this.position], this.position);
                 this.position--;
             }
 
@@ -462,6 +493,13 @@ namespace LanlaNor.AnimationDesign
                 {
                     this.inAction = false;
                 }
+            }
+
+            /// <summary>Puts back the record's state; the steps before it take the copies it put in place of the objects it changed.</summary>
+            void RunBack(Record record, int earlier)
+            {
+                this.Run(record);
+                for (int i = 0; i < earlier; i++) ((Record)this.records[i]).Repoint(record.copies);
             }
 
             /// <summary>The open tool takes up the objects the steps put back.</summary>
@@ -613,7 +651,7 @@ namespace LanlaNor.AnimationDesign
             public void RecoverFromKey(Record record, bool keepKey)
             {
                 if (record == null) return;
-                this.Run(record);
+                this.RunBack(record, this.position + 1);
                 if (keepKey) record.Recapture();
             }
 
@@ -633,7 +671,7 @@ namespace LanlaNor.AnimationDesign
             public void RecoverFromTemperaryKey2()
             {
                 if (this.temperaryRecordInternal2 == null) return;
-                this.Run(this.temperaryRecordInternal2);
+                this.RunBack(this.temperaryRecordInternal2, this.position + 1);
                 this.temperaryRecordInternal2 = null;
                 this.Refresh();
             }
@@ -651,7 +689,7 @@ namespace LanlaNor.AnimationDesign
             public void RecoverFromSelectionRecord()
             {
                 if (this.prerecordedSelectionRecord == null) return;
-                this.Run(this.prerecordedSelectionRecord);
+                this.RunBack(this.prerecordedSelectionRecord, this.position + 1);
                 this.prerecordedSelectionRecord = null;
                 this.Refresh();
             }

@@ -171,6 +171,27 @@ namespace LanlaNor.Tests
             Assert.Equal(60f, c.ar_Vertexs.OfType<InstanceVertex>().Max(v => v.WorldPosition.Y), 2);
         }
 
+        /// <summary>Create Box twice, box 1 moved by the Manipulation Offset, Ctrl+Z step by step to before the second box's add: box 1 stays unmoved; Ctrl+Y as often moves it again.</summary>
+        [Fact]
+        public void UndoingPastAMoveLeavesTheObjectUnmoved()
+        {
+            CharacterHolder[] boxes = Boxes(2);
+            Select(boxes[0]);
+            NumericalTextBox x = f.md.transformManager.manipulationInputControl.ntxtXOffsetMove;
+            x.txt.Text = My3DUtil.ConvertFloatValueToUnitString(5f, -1);
+            StartInputTests.Key(x.txt, "OnKeyDown", Keys.Return);
+            Func<float> right = () => ((Component)((CharacterHolder)f.md.meshSplineCharacters[0]).components[0]).ar_Vertexs.Cast<BaseVertex>().Where(v => v != null).Max(v => BaseVertex.ComputeWorldPosition(v).X);
+            for (int i = 0; i < 3; i++)     // the move, the selection of box 1, the second box's add
+            {
+                Press(Keys.Z);
+                Assert.Equal(50f, right(), 2);
+            }
+            Assert.Single(f.md.meshSplineCharacters);
+            for (int i = 0; i < 3; i++) Press(Keys.Y);
+            Assert.Equal(2, f.md.meshSplineCharacters.Count);
+            Assert.Equal(55f, right(), 2);
+        }
+
         /// <summary>Edit > Customize > Tools lists Increase and Decrease Soft Selection; a key given there doubles and halves the fall-off.</summary>
         [Fact]
         public void CustomizeGivesIncreaseAndDecreaseSoftSelectionKeys()
