@@ -188,5 +188,23 @@ namespace LanlaNor.AnimationDesign
             }
             return hitComps;
         }
+
+        /// <summary>
+        /// This copy of source (made with its own materials, by Clone or Deinstance) uses source's own
+        /// materials instead of the clones made of them, which stand in its list in the same order: its
+        /// list, each polygon, and each component's used list at every subdivision level.
+        /// </summary>
+        public void UseMaterialsOf(CharacterHolder source)
+        {
+            Hashtable own = new Hashtable();
+            for (int i = 0; i < this.GetMaterialList().Count; i++) own[this.GetMaterialList()[i]] = source.GetMaterialList()[i];
+            this.SetMaterialList(new ArrayList(source.GetMaterialList()));
+            foreach (Component top in this.components)
+                for (BaseComponent c = top.baseMeshComponent; c != null; c = c.subdivisionComponent)
+                {
+                    foreach (BasePolygon p in c.ar_Polys) if (p != null && p.skinMaterial != null && own.ContainsKey(p.skinMaterial)) p.skinMaterial = (SkinMaterial)own[p.skinMaterial];
+                    for (int i = 0; i < c.skinMaterialsUsed.Count; i++) if (own.ContainsKey(c.skinMaterialsUsed[i])) c.skinMaterialsUsed[i] = own[c.skinMaterialsUsed[i]];
+                }
+        }
     }
 }

@@ -680,23 +680,10 @@ namespace LanlaNor.AnimationDesign
                     {
                         continue;
                     }
-                    if (ch != chInScene)
+                    if (ch != chInScene && chInScene.instanceSourceCharacterHolder.useSelfMaterials)
                     {
-                        // The copy's polygons take back the source's materials, of which it holds copies in the same order.
-                        ArrayList copies = ch.GetMaterialList(), sources = chInScene.instanceSourceCharacterHolder.GetMaterialList();
-                        foreach (BaseComponent component in ch.components)
-                        {
-                            foreach (BaseComponent level in new BaseComponent[] { component, component.baseMeshComponent })
-                            {
-                                foreach (BasePolygon poly in level.ar_Polys)
-                                {
-                                    if (copies.IndexOf(poly.skinMaterial) >= 0)
-                                    {
-                                        poly.skinMaterial = (SkinMaterial)sources[copies.IndexOf(poly.skinMaterial)];
-                                    }
-                                }
-                            }
-                        }
+                        // The copy of an instance takes back its source's own materials, of which it holds clones.
+                        ch.UseMaterialsOf(chInScene.instanceSourceCharacterHolder);
                     }
                     holders.Add(ch);
                 }

@@ -115,18 +115,7 @@ namespace LanlaNor.AnimationDesign
                         CharacterHolder copy = ch.Clone(!ch.useSelfMaterials, false, false, false);
                         // Materials are no part of undo: the copy uses the object's own ones, not the clones Clone made of
                         // them (in the order of its list), so an undo puts back an object that uses the listed materials.
-                        if (ch.useSelfMaterials && !ch.isInstance)
-                        {
-                            Hashtable own = new Hashtable();
-                            for (int i = 0; i < copy.GetMaterialList().Count; i++) own[copy.GetMaterialList()[i]] = ch.GetMaterialList()[i];
-                            copy.SetMaterialList(new ArrayList(ch.GetMaterialList()));
-                            foreach (Component top in copy.components)
-                                for (BaseComponent c = top.baseMeshComponent; c != null; c = c.subdivisionComponent)
-                                {
-                                    foreach (BasePolygon p in c.ar_Polys) if (p != null && p.skinMaterial != null && own.ContainsKey(p.skinMaterial)) p.skinMaterial = (SkinMaterial)own[p.skinMaterial];
-                                    for (int i = 0; i < c.skinMaterialsUsed.Count; i++) if (own.ContainsKey(c.skinMaterialsUsed[i])) c.skinMaterialsUsed[i] = own[c.skinMaterialsUsed[i]];
-                                }
-                        }
+                        if (ch.useSelfMaterials && !ch.isInstance) copy.UseMaterialsOf(ch);
                         copy.groupHolder = ch.groupHolder;
                         copy.hierarchyPath = ch.hierarchyPath;
                         // The copy keeps the object's selection, so an undo leaves it selected.
