@@ -118,16 +118,17 @@ namespace LanlaNor.AnimationDesign
 		#region Set Backcolor of Good3DViewPortPanel
 		/// <summary>
 		/// One slot per viewport in each layout, so the array size equals the number of viewports:
-		/// Four has 4, each Three layout has 3, each Two layout has 2 and One has 1.
+		/// Four has 4, each Three layout has 3, each Two layout has 2 and One has 1. Each slot holds
+		/// the index of the view shown there; they start in order, as Reset Layout (ClearLayoutHistry) sets them.
 		/// </summary>
-		public int [] viewPortLayout_Four = new int[4];
-		public int [] viewPortLayout_ThreeTop = new int[3];
-		public int [] viewPortLayout_ThreeBottom = new int[3];
-		public int [] viewPortLayout_ThreeLeft = new int[3];
-		public int [] viewPortLayout_ThreeRight = new int[3];
-		public int [] viewPortLayout_TwoHorizontal = new int[2];
-		public int [] viewPortLayout_TwoVertical = new int[2];
-		public int [] viewPortLayout_One = new int[1];
+		public int [] viewPortLayout_Four = new int[] { 0, 1, 2, 3 };
+		public int [] viewPortLayout_ThreeTop = new int[] { 0, 1, 2 };
+		public int [] viewPortLayout_ThreeBottom = new int[] { 0, 1, 2 };
+		public int [] viewPortLayout_ThreeLeft = new int[] { 0, 1, 2 };
+		public int [] viewPortLayout_ThreeRight = new int[] { 0, 1, 2 };
+		public int [] viewPortLayout_TwoHorizontal = new int[] { 0, 1 };
+		public int [] viewPortLayout_TwoVertical = new int[] { 0, 1 };
+		public int [] viewPortLayout_One = new int[] { 0 };
 		#endregion
 		
 		/// <summary>

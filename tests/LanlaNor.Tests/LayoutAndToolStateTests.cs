@@ -73,6 +73,32 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>From a fresh start, Step Viewport Forward moves the selected view to another view's place, in Four, Three and Two Views; Backward brings it back.</summary>
+        [Fact]
+        public void StepViewportForwardAndBackwardMoveTheSelectedViewFromAFreshStart()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                foreach (string layout in new[] { "mnuFourViews", "mnuThreeViewsLeft", "mnuTwoViewsVertical" })
+                {
+                    Menu(form, layout);
+                    Control[] views = form.graphicWindow.presentTargets.Cast<AbstractGraphicWindow.PresentTarget>().Select(t => t.renderTarget).Where(v => v.Visible).ToArray();
+                    Rectangle[] before = views.Select(v => v.Bounds).ToArray();
+                    ModelingCommandTests.Mouse(views[1], "OnMouseDown", MouseButtons.Left, 20, 20);
+                    ModelingCommandTests.Mouse(views[1], "OnMouseUp", MouseButtons.Left, 20, 20);
+                    Menu(form, "mnuStepViewForward");
+                    Assert.Contains(views[1].Bounds, before.Where(b => b != before[1]));
+                    Menu(form, "mnuStepViewBackward");
+                    Assert.Equal(before[1], views[1].Bounds);
+                }
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
         /// <summary>File > Recent Files of the menu strip (the top menu by default): its items, as the strip shows them.</summary>
         static ToolStripItemCollection StripRecentFiles(AnimationDesignForm form)
         {
