@@ -466,7 +466,7 @@ namespace DevExpress.XtraBars
 
     /// <summary>
     /// Panel that drops down under a bar button. It opens in a borderless window of its own, which
-    /// closes when it loses activation; Popup and CloseUp tell when it opens and closes.
+    /// closes on Escape and when it loses activation; Popup and CloseUp tell when it opens and closes.
     /// </summary>
     public class PopupControlContainer : Panel, ISupportInitialize
     {
@@ -511,6 +511,7 @@ namespace DevExpress.XtraBars
                     KeyPreview = true
                 };
                 this.popupForm.Deactivate += (s, e) => this.HidePopup();
+                this.popupForm.KeyDown += (s, e) => { if (e.KeyCode == Keys.Escape) this.HidePopup(); };
                 this.popupForm.VisibleChanged += (s, e) =>
                 {
                     if (this.popupForm.Visible) this.Popup?.Invoke(this, EventArgs.Empty);
@@ -529,6 +530,7 @@ namespace DevExpress.XtraBars
             this.popupForm.ClientSize = size;
             this.popupForm.Location = screenLocation;
             this.popupForm.Show(owner);
+            this.popupForm.Activate();
         }
 
         /// <summary>Closes the window that shows the panel.</summary>

@@ -118,5 +118,17 @@ namespace LanlaNor.Tests
             Press(Bar.cbxMove);
             type(Bar.ntxtXAbs, 0);   // the manipulator back at the origin, where the next test expects it
         }
+
+        /// <summary>The panel of the Undo button's arrow closes on Escape, as a drop-down does.</summary>
+        [Fact]
+        public void UndoArrowPanelClosesOnEscape()
+        {
+            ToolStripItem undo = DesignerFixture.Field<System.Collections.Generic.List<ToolStripItem>>(DesignerFixture.Field<object>(f.form, "barBtnUndo"), "toolItems").Single();
+            typeof(ToolStripItem).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(undo, new object[] { new MouseEventArgs(MouseButtons.Left, 1, undo.Width - 1, 1, 0) });
+            Form panel = DesignerFixture.Field<Control>(f.form, "popupControlContainerUndo").FindForm();
+            Assert.True(panel.Visible);
+            StartInputTests.Key(panel, "OnKeyDown", Keys.Escape);
+            Assert.False(panel.Visible);
+        }
     }
 }
