@@ -1313,10 +1313,14 @@ namespace LanlaNor.AnimationDesign {
             }
         }
 
-        /// <summary>The panel shows the library's materials, so the scene's enter the library as it comes into view.</summary>
+        /// <summary>
+        /// The panel shows the library's materials, so the scene's enter the library as it comes into view. Buttons
+        /// made while it was hidden still stand at (-100,-100), so all are laid out as it comes into view.
+        /// </summary>
         protected override void OnVisibleChanged(EventArgs e) {
             base.OnVisibleChanged(e);
             if (Visible && graphicWindow != null && graphicWindow.modelDesigner != null) graphicWindow.modelDesigner.materialLibraryControl.AddSceneMaterials();
+            if (Visible && this.Parent != null) RelocateControls();
         }
 
         private AnimationDesignGraphicWindow graphicWindow {

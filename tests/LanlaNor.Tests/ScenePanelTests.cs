@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -551,6 +552,48 @@ namespace LanlaNor.Tests
             {
                 Click("mnuSmartTipsHalfSecond");
                 f.form.SmartTipsSystemLocation = kept;
+            }
+        }
+
+        /// <summary>
+        /// Materials > New while the Simple Material panel is hidden, then View > Windows > Material(Simple) Window: every
+        /// button of the panel lies in its client area, docked and floating (a double click on its caption) (issue 82, item 2).
+        /// </summary>
+        [Fact]
+        public void TheSimpleMaterialPanelLaysOutTheMaterialsMadeWhileItWasHidden()
+        {
+            DockPanel simplePanel = DesignerFixture.Field<DockPanel>(f.form, "dockPanelSimpleMaterial"), materialsPanel = DesignerFixture.Field<DockPanel>(f.form, "dockPanelMaterialLibrary");
+            DockVisibility simpleWas = simplePanel.Visibility, materialsWas = materialsPanel.Visibility;
+            SimpleMaterialControl simple = DesignerFixture.Field<SimpleMaterialControl>(f.form, "simpleMaterialControl");
+            ToolStripMenuItem newMaterial = DesignerFixture.Field<ToolStripMenuItem>(f.md.materialLibraryControl, "newToolStripMenuItem");
+            Action shownWithItsButtons = () =>
+            {
+                Click("mnuSimpleMaterialWindow");
+                Rectangle area = simple.Parent.RectangleToScreen(simple.Parent.ClientRectangle);
+                object[] buttons = DesignerFixture.Field<ArrayList>(DesignerFixture.Field<ArrayList>(simple, "toolGroups")[0], "toolBtns").Cast<object>().ToArray();
+                Assert.Equal(f.md.materialLibraryControl.skinMaterials.Count, buttons.Length);
+                Assert.All(buttons, b => { Control c = DesignerFixture.Field<Control>(b, "ctrl"); Assert.True(area.Contains(c.RectangleToScreen(c.ClientRectangle)), c.Bounds + " in " + area); });
+                Click("mnuSimpleMaterialWindow");   // hidden again
+            };
+            try
+            {
+                if (simplePanel.Visibility != DockVisibility.Hidden) Click("mnuSimpleMaterialWindow");
+                while (materialsPanel.Visibility != DockVisibility.Visible) Click("mnuMaterialLibraryWindow");   // from auto-hide through hidden
+                newMaterial.PerformClick();
+                newMaterial.PerformClick();
+                shownWithItsButtons();
+                Click("mnuSimpleMaterialWindow");
+                ModelingCommandTests.Mouse(simplePanel, "OnMouseDoubleClick", MouseButtons.Left, 5, 5);   // floats
+                Assert.Equal(DockingStyle.Float, simplePanel.Dock);
+                Click("mnuSimpleMaterialWindow");
+                newMaterial.PerformClick();
+                shownWithItsButtons();
+            }
+            finally
+            {
+                simplePanel.Dock = DockingStyle.Right;
+                simplePanel.Visibility = simpleWas;
+                materialsPanel.Visibility = materialsWas;
             }
         }
 
