@@ -356,6 +356,8 @@ namespace LanlaNor.AnimationDesign
             private ArrayList LoadSceneFile(string fileName, bool newScene, SceneManager sceneManager)
             {
                 Cursor cursor = modelDesigner.mainForm.Cursor;
+                // The file's instances are built as new ones, which marks the scene changed; the scene keeps its own state.
+                bool sceneModified = modelDesigner.SceneModified;
                 modelDesigner.mainForm.Cursor = Cursors.WaitCursor;
                 try
                 {
@@ -373,6 +375,7 @@ namespace LanlaNor.AnimationDesign
                 finally
                 {
                     modelDesigner.mainForm.Cursor = cursor;
+                    modelDesigner.SceneModified = sceneModified;
                 }
             }
 
@@ -595,6 +598,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         // As in the OBJ export, the mesh objects' cages are written, an instance as a de-instanced copy.
                         ArrayList meshObjects = new ArrayList();
+                        bool sceneModified = modelDesigner.SceneModified;
                         foreach (CharacterHolder ch in characters)
                         {
                             if (!(ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject))
@@ -602,6 +606,7 @@ namespace LanlaNor.AnimationDesign
                                 meshObjects.Add(ch.isInstance ? ch.Deinstance() : ch);
                             }
                         }
+                        modelDesigner.SceneModified = sceneModified;
                         new ModelFormatConverterTopLayer(modelDesigner).Export3ds(meshObjects, fileName, FileFormatOptionSettingFormDerived.customSettingsUsed.exportTexturesObj);
                     }
                     catch (Exception ex)
@@ -668,10 +673,13 @@ namespace LanlaNor.AnimationDesign
                 Matrix convertFrom = Matrix.Invert(convertTo);
 
                 ArrayList holders = new ArrayList();
+                bool sceneModified = modelDesigner.SceneModified;
                 foreach (CharacterHolder chInScene in characters)
                 {
-                    // An instance is written as a de-instanced copy, as the library save does.
+                    // An instance is written as a de-instanced copy, as the library save does; the
+                    // copy, marked modified, leaves the scene's state as it was.
                     CharacterHolder ch = chInScene.isInstance ? chInScene.Deinstance() : chInScene;
+                    modelDesigner.SceneModified = sceneModified;
                     if (ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
                     {
                         continue;
@@ -837,11 +845,13 @@ namespace LanlaNor.AnimationDesign
             {
                 FileFormatOptionSettingFormDerived.CustomSettings settings = FileFormatOptionSettingFormDerived.customSettingsUsed;
                 int n = 0;
+                bool sceneModified = modelDesigner.SceneModified;
                 foreach (CharacterHolder chInScene in characters)
                 {
                     // An instance is written as a de-instanced copy, as in the OBJ export; unless the
                     // options deinstance it, its top node keeps its whole place.
                     CharacterHolder ch = chInScene.isInstance ? chInScene.Deinstance() : chInScene;
+                    modelDesigner.SceneModified = sceneModified;
                     if (ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
                     {
                         continue;

@@ -243,6 +243,39 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// Create Box, Create Instant Instance, Save Scene As: Open Scene of it from the unchanged
+        /// scene asks nothing, nor does New Scene after File > Export Scene As OBJ.
+        /// </summary>
+        [Fact]
+        public void OpenAndExportOfASceneWithAnInstanceLeaveItUnchanged()
+        {
+            AnimationDesignForm form = LanlaNor.Tests.Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Func<string, string, System.Collections.Generic.List<string>> menu = (item, file) =>
+                {
+                    md.graphicWindow.currentDirectory = folder;
+                    using (Modal modal = new Modal(DialogResult.No, file)) { DesignerFixture.Field<MenuItem>(form, item).PerformClick(); return modal.messages; }
+                };
+                menu("mnuCreateBox", null);
+                menu("mnuSetObjectMode", null);
+                menu("mnuSelectAll", null);
+                menu("mnuCreateInstantInstance", null);
+                menu("mnuSaveModelSceneAs", File_("inst.lnscene"));
+                Assert.Empty(menu("mnuLoadModelScene", File_("inst.lnscene")));
+                Assert.Equal(2, md.AllCharacters.Count);
+                menu("mnuExportSceneAs", File_("out.obj"));
+                Assert.Empty(menu("mnuClearScene", null));
+                Assert.Empty(md.AllCharacters);
+            }
+            finally
+            {
+                LanlaNor.Tests.Designer.Close(form);
+            }
+        }
+
         [Fact]
         public void Md5MeshReadPlacesVerticesAtBindPose()
         {
