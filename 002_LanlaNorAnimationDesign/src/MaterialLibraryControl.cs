@@ -321,7 +321,7 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
-		/// Records the state of the characters that use mtrl as one undo step before it is changed.
+		/// Records the state of the characters that use mtrl, and mtrl's colours and power, as one undo step before it is changed.
 		/// </summary>
 		public void CreateMaterialModifyRecord(string description, SkinMaterial mtrl)
 		{
@@ -537,7 +537,7 @@ namespace LanlaNor.AnimationDesign
 			target.material.Emissive = copiedMaterial.material.Emissive;
 			target.material.Specular = copiedMaterial.material.Specular;
 			target.material.Power = copiedMaterial.material.Power;
-			SetImage(target);
+			mainForm.simpleMaterialControl.UpdateImage(target, SetImage(target));
 			graphicWindow.UpdateAllViews();
 		}
 

@@ -39,6 +39,8 @@ namespace LanlaNor.AnimationDesign
                 public UndoRedoFlags flags;
                 public ObjectMode modelingMode;
                 public ArrayList materialsRecord = new ArrayList();
+                /// <summary>Each material of materialsRecord to its colours and power as recorded, swapped back on apply.</summary>
+                Hashtable materialValues = new Hashtable();
 
                 /// <summary>False when the record should leave the current character alone.</summary>
                 public bool componentSelectionRestored = true;
@@ -173,6 +175,8 @@ namespace LanlaNor.AnimationDesign
                     }
 
                     if (this.workPlane != null) this.SwapWorkPlane();
+
+                    foreach (SkinMaterial sm in this.materialsRecord) this.SwapMaterial(sm);
 
                     ArrayList[] scene = this.SceneLists;
                     // Each object put back in the place of another (at its index) takes over its nodes in the Scene Explorer;
@@ -314,6 +318,16 @@ namespace LanlaNor.AnimationDesign
                 public void AppendMaterialsRecord(ArrayList list)
                 {
                     if (list != null) this.materialsRecord.AddRange(list);
+                    if (list != null) foreach (SkinMaterial sm in list) this.materialValues[sm] = sm.material;
+                }
+
+                /// <summary>Gives sm the colours and power held and keeps the ones it had; the Materials and Simple Material panels show them.</summary>
+                void SwapMaterial(SkinMaterial sm)
+                {
+                    SlimDX.Direct3D9.Material material = sm.material;
+                    sm.material = (SlimDX.Direct3D9.Material)this.materialValues[sm];
+                    this.materialValues[sm] = material;
+                    this.modelDesigner.mainForm.simpleMaterialControl.UpdateImage(sm, this.modelDesigner.materialLibraryControl.SetImage(sm));
                 }
 
                 /// <summary>

@@ -314,6 +314,51 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Create Box, a yellow New material, the Materials panel's Copy and Paste To the box's material, Edit > Undo and Redo: the undo gives the box's material its former colours and power, the redo the pasted ones, and both material panels show them (issue 82, item 1).</summary>
+        [Fact]
+        public void UndoOfPasteMaterialGivesTheMaterialItsFormerColours()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Field<MenuItem>(form, "mnuCreateBox").PerformClick();
+                Field<MenuItem>(form, "mnuSimpleMaterialWindow").PerformClick();
+                Field<DevExpress.XtraBars.Docking.DockPanel>(form, "dockPanelMaterialLibrary").Show();   // its tab at the side clicked: the Materials panel slides out
+                SkinMaterial boxMaterial = Polys((CharacterHolder)md.AllCharacters[0])[0].skinMaterial;
+                ListView list = Field<ListView>(md.materialLibraryControl, "listView1");
+                Field<ToolStripMenuItem>(md.materialLibraryControl, "newToolStripMenuItem").PerformClick();
+                SkinMaterial yellow = (SkinMaterial)list.SelectedItems[0].Tag;
+                yellow.material.Diffuse = yellow.material.Ambient = new Color4(Color.Yellow);
+                yellow.material.Power = 40f;
+                SlimDX.Direct3D9.Material former = boxMaterial.material;
+                // the centre of the box material's picture on its Simple Material panel button and in the Materials list
+                object button = Field<ArrayList>(Field<ArrayList>(Field<SimpleMaterialControl>(form, "simpleMaterialControl"), "toolGroups")[0], "toolBtns").Cast<object>().Single(btn => Field<SkinMaterial>(btn, "mtrl") == boxMaterial);
+                ListViewItem item = list.Items.Cast<ListViewItem>().Single(i => i.Tag == boxMaterial);
+                Func<Image, Color> centre = img => ((Bitmap)img).GetPixel(img.Width / 2, img.Height / 2);
+                Func<Color[]> shown = () => new[] { centre(Field<PictureBox>(button, "ptx").Image), centre(Field<ImageList>(md.materialLibraryControl, "imageList1").Images[item.ImageKey]) };
+                Color[] formerShown = shown();
+                Field<ToolStripMenuItem>(md.materialLibraryControl, "copyToolStripMenuItem").PerformClick();
+                list.SelectedItems.Clear();
+                item.Selected = true;
+                Field<ToolStripMenuItem>(md.materialLibraryControl, "pasteToolStripMenuItem").PerformClick();
+                Assert.Equal(yellow.material, boxMaterial.material);
+                Color[] pastedShown = shown();
+                Assert.NotEqual(formerShown[0], pastedShown[0]);
+                Assert.Equal(pastedShown[0], pastedShown[1]);
+                Field<MenuItem>(form, "mnuUndo").PerformClick();
+                Assert.Equal(former, boxMaterial.material);
+                Assert.Equal(formerShown, shown());
+                Field<MenuItem>(form, "mnuRedo").PerformClick();
+                Assert.Equal(yellow.material, boxMaterial.material);
+                Assert.Equal(pastedShown, shown());
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
         [Fact]
         public void GuiScaleSetsTheScalesThatTheControlsTake()
         {
