@@ -376,26 +376,27 @@ namespace LanlaNor.AnimationDesign
 		internal MaterialLibraryControl2 materialLibraryControl2;
 
 		/// <summary>
-		/// Last step of the constructor: puts the material windows into their dock panels, builds
+		/// Last step of the constructor: puts the material windows into their dock panels (not docked: each lays
+		/// its buttons out and sizes itself, for its own scrolling, as its panel is resized), builds
 		/// the designer's graphic window on the first viewport panel, lets it finish its own set-up against the finished controls, and creates the
 		/// undo/redo list that pops up under the undo and redo buttons.
 		/// </summary>
 		private void DoStuffAterConstruction()
 		{
 			this.matCapControl = new MatCapControl(this);
-			this.matCapControl.Dock = DockStyle.Fill;
 			this.dockPanelMatCap_Container.Controls.Add(this.matCapControl);
 			this.matCapControl.dockPanel = this.dockPanelMatCap;
+			this.matCapControl.SetSizeEventControl();
 
 			this.simpleMaterialControl = new SimpleMaterialControl(this);
-			this.simpleMaterialControl.Dock = DockStyle.Fill;
 			this.dockPanelSimpleMaterial_Container.Controls.Add(this.simpleMaterialControl);
 			this.simpleMaterialControl.dockPanel = this.dockPanelSimpleMaterial;
+			this.simpleMaterialControl.SetSizeEventControl();
 
 			this.materialLibraryControl2 = new MaterialLibraryControl2(this);
-			this.materialLibraryControl2.Dock = DockStyle.Fill;
 			this.dockPanelMaterialLibrary2_Container.Controls.Add(this.materialLibraryControl2);
 			this.materialLibraryControl2.dockPanel = this.dockPanelMaterialLibrary2;
+			this.materialLibraryControl2.SetSizeEventControl();
 
 			this.graphicWindow = new AnimationDesignGraphicWindow(this, this.panel1);
 			// The base window made the present target of panel1 (index 0); the other three views

@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.XtraBars.Docking;
 using LanlaNor.AnimationDesign;
 using SlimDX;
 using Xunit;
@@ -160,6 +161,36 @@ namespace LanlaNor.Tests
             finally
             {
                 box.Checked = false;
+            }
+        }
+
+        /// <summary>
+        /// View > Windows > Material(Simple) Window with a few materials from the Materials panel's New: widening
+        /// the dock panel lays the buttons out again, side by side within the new width.
+        /// </summary>
+        [Fact]
+        public void TheSimpleMaterialPanelLaysItsButtonsOutAgainWhenItIsWidened()
+        {
+            DockPanel simplePanel = DesignerFixture.Field<DockPanel>(f.form, "dockPanelSimpleMaterial");
+            DockVisibility was = simplePanel.Visibility;
+            int width = simplePanel.Width;
+            SimpleMaterialControl simple = DesignerFixture.Field<SimpleMaterialControl>(f.form, "simpleMaterialControl");
+            ToolStripMenuItem newMaterial = DesignerFixture.Field<ToolStripMenuItem>(f.md.materialLibraryControl, "newToolStripMenuItem");
+            try
+            {
+                if (simplePanel.Visibility != DockVisibility.Visible) f.Click("mnuSimpleMaterialWindow");
+                for (int i = 0; i < 4; i++) newMaterial.PerformClick();
+                simplePanel.Width = 400;
+                Rectangle area = simple.Parent.RectangleToScreen(simple.Parent.ClientRectangle);
+                Control[] buttons = DesignerFixture.Field<ArrayList>(DesignerFixture.Field<ArrayList>(simple, "toolGroups")[0], "toolBtns").Cast<object>().Select(b => DesignerFixture.Field<Control>(b, "ctrl")).ToArray();
+                Assert.True(buttons.Length >= 4);
+                Assert.All(buttons, c => Assert.True(area.Contains(c.RectangleToScreen(c.ClientRectangle)), c.Bounds + " in " + area));
+                Assert.True(buttons.Select(c => c.Left).Distinct().Count() > 1, "one column: " + string.Join(", ", buttons.Select(c => c.Bounds)));
+            }
+            finally
+            {
+                simplePanel.Width = width;
+                simplePanel.Visibility = was;
             }
         }
     }
