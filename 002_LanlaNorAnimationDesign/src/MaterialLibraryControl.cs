@@ -271,7 +271,15 @@ namespace LanlaNor.AnimationDesign
 
 		public SkinMaterial SelectedMaterial
 		{
-			get { return (listView1.SelectedItems.Count > 0) ? (SkinMaterial)listView1.SelectedItems[0].Tag : null; }
+			get { ArrayList selected = SelectedItems(); return (selected.Count > 0) ? (SkinMaterial)((ListViewItem)selected[0]).Tag : null; }
+		}
+
+		/// <summary>The list's selected items, read from the items: under Mono, SelectedItems stays empty until the list has a handle, which it lacks while its panel has never shown.</summary>
+		private ArrayList SelectedItems()
+		{
+			ArrayList selected = new ArrayList();
+			foreach (ListViewItem item in listView1.Items) if (item.Selected) selected.Add(item);
+			return selected;
 		}
 
 		/// <summary>Selects mtrl alone in the list; false when the library does not hold it.</summary>
@@ -279,7 +287,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			ListViewItem item = (mtrl != null) ? (ListViewItem)material_Item_Table[mtrl] : null;
 			if (item == null) return false;
-			listView1.SelectedItems.Clear();
+			foreach (ListViewItem selected in SelectedItems()) selected.Selected = false;
 			item.Selected = true;
 			item.EnsureVisible();
 			return true;
@@ -491,7 +499,7 @@ namespace LanlaNor.AnimationDesign
 		{
 			ArrayList used = UsedMaterials();
 			ArrayList toDelete = new ArrayList();
-			foreach (ListViewItem item in listView1.SelectedItems) toDelete.Add(item.Tag);
+			foreach (ListViewItem item in SelectedItems()) toDelete.Add(item.Tag);
 			foreach (SkinMaterial sm in toDelete)
 			{
 				if (used.Contains(sm))
@@ -538,6 +546,8 @@ namespace LanlaNor.AnimationDesign
 			target.material.Specular = copiedMaterial.material.Specular;
 			target.material.Power = copiedMaterial.material.Power;
 			mainForm.simpleMaterialControl.UpdateImage(target, SetImage(target));
+			mainForm.simpleMaterialControl.UpdateEditContents();
+			mainForm.materialLibraryControl2.UpdateEditContents();
 			graphicWindow.UpdateAllViews();
 		}
 

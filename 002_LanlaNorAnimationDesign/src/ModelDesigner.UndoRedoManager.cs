@@ -321,13 +321,15 @@ namespace LanlaNor.AnimationDesign
                     if (list != null) foreach (SkinMaterial sm in list) this.materialValues[sm] = sm.material;
                 }
 
-                /// <summary>Gives sm the colours and power held and keeps the ones it had; the Materials and Simple Material panels show them.</summary>
+                /// <summary>Gives sm the colours and power held and keeps the ones it had; the Materials and Simple Material panels and the material editor show them.</summary>
                 void SwapMaterial(SkinMaterial sm)
                 {
                     SlimDX.Direct3D9.Material material = sm.material;
                     sm.material = (SlimDX.Direct3D9.Material)this.materialValues[sm];
                     this.materialValues[sm] = material;
                     this.modelDesigner.mainForm.simpleMaterialControl.UpdateImage(sm, this.modelDesigner.materialLibraryControl.SetImage(sm));
+                    this.modelDesigner.mainForm.simpleMaterialControl.UpdateEditContents();
+                    this.modelDesigner.mainForm.materialLibraryControl2.UpdateEditContents();
                 }
 
                 /// <summary>

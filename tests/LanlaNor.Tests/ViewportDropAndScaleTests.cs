@@ -314,7 +314,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Create Box, a yellow New material, the Materials panel's Copy and Paste To the box's material, Edit > Undo and Redo: the undo gives the box's material its former colours and power, the redo the pasted ones, and both material panels show them (issue 82, item 1).</summary>
+        /// <summary>Create Box, a yellow New material, the Simple Material panel's Copy and Paste on the box's material (the Materials panel, never shown, has no list handle under Mono), Edit > Undo and Redo: the undo gives the box's material its former colours and power, the redo the pasted ones, and both material panels show them (issue 82, item 1).</summary>
         [Fact]
         public void UndoOfPasteMaterialGivesTheMaterialItsFormerColours()
         {
@@ -324,24 +324,29 @@ namespace LanlaNor.Tests
                 ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
                 Field<MenuItem>(form, "mnuCreateBox").PerformClick();
                 Field<MenuItem>(form, "mnuSimpleMaterialWindow").PerformClick();
-                Field<DevExpress.XtraBars.Docking.DockPanel>(form, "dockPanelMaterialLibrary").Show();   // its tab at the side clicked: the Materials panel slides out
                 SkinMaterial boxMaterial = Polys((CharacterHolder)md.AllCharacters[0])[0].skinMaterial;
                 ListView list = Field<ListView>(md.materialLibraryControl, "listView1");
                 Field<ToolStripMenuItem>(md.materialLibraryControl, "newToolStripMenuItem").PerformClick();
-                SkinMaterial yellow = (SkinMaterial)list.SelectedItems[0].Tag;
+                SkinMaterial yellow = (SkinMaterial)list.Items[list.Items.Count - 1].Tag;
                 yellow.material.Diffuse = yellow.material.Ambient = new Color4(Color.Yellow);
                 yellow.material.Power = 40f;
                 SlimDX.Direct3D9.Material former = boxMaterial.material;
                 // the centre of the box material's picture on its Simple Material panel button and in the Materials list
-                object button = Field<ArrayList>(Field<ArrayList>(Field<SimpleMaterialControl>(form, "simpleMaterialControl"), "toolGroups")[0], "toolBtns").Cast<object>().Single(btn => Field<SkinMaterial>(btn, "mtrl") == boxMaterial);
+                SimpleMaterialControl simple = Field<SimpleMaterialControl>(form, "simpleMaterialControl");
+                Func<SkinMaterial, object> buttonOf = m => Field<ArrayList>(Field<ArrayList>(simple, "toolGroups")[0], "toolBtns").Cast<object>().Single(btn => Field<SkinMaterial>(btn, "mtrl") == m);
+                Action<SkinMaterial, string> menu = (m, item) =>
+                {
+                    ModelingCommandTests.Mouse(Field<Control>(buttonOf(m), "ctrl"), "OnMouseDown", MouseButtons.Right, 5, 5);
+                    ModelingCommandTests.Mouse(Field<Control>(buttonOf(m), "ctrl"), "OnMouseUp", MouseButtons.Right, 5, 5);
+                    Field<ToolStripMenuItem>(simple, item).PerformClick();
+                };
+                object button = buttonOf(boxMaterial);
                 ListViewItem item = list.Items.Cast<ListViewItem>().Single(i => i.Tag == boxMaterial);
                 Func<Image, Color> centre = img => ((Bitmap)img).GetPixel(img.Width / 2, img.Height / 2);
                 Func<Color[]> shown = () => new[] { centre(Field<PictureBox>(button, "ptx").Image), centre(Field<ImageList>(md.materialLibraryControl, "imageList1").Images[item.ImageKey]) };
                 Color[] formerShown = shown();
-                Field<ToolStripMenuItem>(md.materialLibraryControl, "copyToolStripMenuItem").PerformClick();
-                list.SelectedItems.Clear();
-                item.Selected = true;
-                Field<ToolStripMenuItem>(md.materialLibraryControl, "pasteToolStripMenuItem").PerformClick();
+                menu(yellow, "copyToolStripMenuItem");
+                menu(boxMaterial, "pasteToolStripMenuItem");
                 Assert.Equal(yellow.material, boxMaterial.material);
                 Color[] pastedShown = shown();
                 Assert.NotEqual(formerShown[0], pastedShown[0]);
