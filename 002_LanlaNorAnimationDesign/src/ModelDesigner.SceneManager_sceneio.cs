@@ -236,7 +236,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 foreach (ObjectInfo objectInfo in objectInfos)
                 {
-                    CharacterHolder instance = objectInfo.CreateInstance(sources);
+                    CharacterHolder instance = objectInfo.CreateInstance(sources, objectInfos);
                     if (instance != null)
                     {
                         characters.Add(instance);
@@ -424,15 +424,16 @@ namespace LanlaNor.AnimationDesign
                     created.hierarchyPath = this.modelInfo.modelCommonInfo.hierarchyPath;
                     // The reader computes the bounds of component-less models only; the object list shows them.
                     created.ComputeProfileData();
+                    this.character = created;
                     return created;
                 }
 
                 /// <summary>
                 /// Builds the instance of this record from its source among sources (matched by
-                /// name), with its saved placement; null when this is no instance or its source is
-                /// missing.
+                /// name), with its saved placement and size; null when this is no instance or its
+                /// source is missing. records are the file's records, each with the object it built.
                 /// </summary>
-                public CharacterHolder CreateInstance(ArrayList sources)
+                public CharacterHolder CreateInstance(ArrayList sources, ArrayList records)
                 {
                     if (!this.modelInfo.modelInstanceInfo.isInstance)
                     {
@@ -461,6 +462,18 @@ namespace LanlaNor.AnimationDesign
                         M41 = info.InstanceMatrixM41, M42 = info.InstanceMatrixM42, M43 = info.InstanceMatrixM43, M44 = info.InstanceMatrixM44
                     };
                     instance.vInstanceScale = info.vInstanceScale;
+                    // The source's reading moves a scale of its saved matrix into its vScale, which
+                    // the instance takes on (its matrix the instance does not): its own scale takes
+                    // that back, so that it stands as large as it was saved.
+                    foreach (ObjectInfo record in records)
+                    {
+                        if (record.character == source)
+                        {
+                            ModelMiscInfo saved = record.modelInfo.modelMiscInfo;
+                            instance.vInstanceScale = new SlimDX.Vector3(info.vInstanceScale.X * saved.ModelScaleX / source.character.vScale.X,
+                                info.vInstanceScale.Y * saved.ModelScaleY / source.character.vScale.Y, info.vInstanceScale.Z * saved.ModelScaleZ / source.character.vScale.Z);
+                        }
+                    }
                     instance.instanceFlipX = info.instanceFlipX;
                     instance.instanceFlipY = info.instanceFlipY;
                     instance.instanceFlipZ = info.instanceFlipZ;
