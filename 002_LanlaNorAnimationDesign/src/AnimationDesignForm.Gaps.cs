@@ -418,6 +418,9 @@ namespace LanlaNor.AnimationDesign
 
 			this.undoRedoControl = new UndoRedoControl(this.graphicWindow);
 			this.undoRedoControl.Visible = false;
+			// The arrows of the toolbar's Undo and Redo buttons drop the list down in their panels.
+			this.popupControlContainerUndo.Popup += (s, e) => ((AnimationDesignGraphicWindow)this.graphicWindow).ShowUndoRedoStack(true, this.popupControlContainerUndo);
+			this.popupControlContainerRedo.Popup += (s, e) => ((AnimationDesignGraphicWindow)this.graphicWindow).ShowUndoRedoStack(false, this.popupControlContainerRedo);
 
 			BuildMenuItemEvent();
 			BuildViewportMenuItemEvent();

@@ -170,6 +170,12 @@ namespace LanlaNor.AnimationDesign
                 form.undoRedoControl.Show(form, forUndo ? form.animationMainControl.cbxUndo : form.animationMainControl.cbxRedo, forUndo, undoRedoManager);
         }
 
+        /// <summary>Shows the current mode's undo or redo list in a drop-down panel, which takes the list's size.</summary>
+        public void ShowUndoRedoStack(bool forUndo, System.Windows.Forms.Control popup)
+        {
+            ((AnimationDesignForm)mainForm).undoRedoControl.Show(popup, null, forUndo, designMode == DesignMode.modelDesign ? (IUndoRedo)modelDesigner.UndoRedoer : undoRedoManager);
+        }
+
         /// <summary>View rotation pivot choices, with and without a selection; the menus show the choice.</summary>
         public void SetViewRotatePivotStyleWithSelectionSelectionCenter() { viewRotationPivotOptionWithSelection = ViewRotationPivotOptionWithSelection.SelectionCenter; UpdateViewRotatePivotMenus(); }
         public void SetViewRotatePivotStyleWithSelectionPointOfInterest() { viewRotationPivotOptionWithSelection = ViewRotationPivotOptionWithSelection.PointOfInterest; UpdateViewRotatePivotMenus(); }

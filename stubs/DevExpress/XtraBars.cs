@@ -457,7 +457,10 @@ namespace DevExpress.XtraBars
             {
                 bool vertical = this.Owner.Height > this.Owner.Width;
                 Rectangle rc = this.Bounds;
-                this.popup.ShowPopupAt(this.Owner.PointToScreen(vertical ? new Point(rc.Right, rc.Top) : new Point(rc.Left, rc.Bottom)), this.Owner.FindForm());
+                Point at = this.Owner.PointToScreen(vertical ? new Point(rc.Right, rc.Top) : new Point(rc.Left, rc.Bottom));
+                Form owner = this.Owner.FindForm();
+                // Once the bar's own MouseDown handlers have run, so that the panel opens over what they do.
+                this.Owner.BeginInvoke((MethodInvoker)(() => this.popup.ShowPopupAt(at, owner)));
                 return;
             }
             base.OnMouseDown(e);
@@ -514,11 +517,12 @@ namespace DevExpress.XtraBars
                 this.popupForm.KeyDown += (s, e) => { if (e.KeyCode == Keys.Escape) this.HidePopup(); };
                 this.popupForm.VisibleChanged += (s, e) =>
                 {
-                    if (this.popupForm.Visible) this.Popup?.Invoke(this, EventArgs.Empty);
-                    else this.CloseUp?.Invoke(this, EventArgs.Empty);
+                    if (!this.popupForm.Visible) this.CloseUp?.Invoke(this, EventArgs.Empty);
                 };
             }
             if (this.popupForm.Visible) return;
+            // Before it shows, so that a handler may fill and size the panel.
+            this.Popup?.Invoke(this, EventArgs.Empty);
             Size size = this.Size;
             if (this.Parent != this.popupForm)
             {

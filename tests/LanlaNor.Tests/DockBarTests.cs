@@ -119,16 +119,32 @@ namespace LanlaNor.Tests
             type(Bar.ntxtXAbs, 0);   // the manipulator back at the origin, where the next test expects it
         }
 
-        /// <summary>The panel of the Undo button's arrow closes on Escape, as a drop-down does.</summary>
+        /// <summary>The arrow of the Undo button drops the undo list down in its panel, which Escape closes; a click on a step of the list undoes it and closes the panel.</summary>
         [Fact]
-        public void UndoArrowPanelClosesOnEscape()
+        public void UndoArrowDropsTheUndoListDown()
         {
+            f.Click("mnuCreateBox");
+            int count = f.md.AllCharacters.Count;
             ToolStripItem undo = DesignerFixture.Field<System.Collections.Generic.List<ToolStripItem>>(DesignerFixture.Field<object>(f.form, "barBtnUndo"), "toolItems").Single();
-            typeof(ToolStripItem).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(undo, new object[] { new MouseEventArgs(MouseButtons.Left, 1, undo.Width - 1, 1, 0) });
+            Action open = () =>
+            {
+                foreach (string e in new[] { "OnMouseMove", "OnMouseDown" })   // on the arrow
+                    ModelingCommandTests.Mouse(undo.Owner, e, MouseButtons.Left, undo.Bounds.Right - 1, undo.Bounds.Top + 1);
+                Application.DoEvents();
+            };
+            open();
             Form panel = DesignerFixture.Field<Control>(f.form, "popupControlContainerUndo").FindForm();
             Assert.True(panel.Visible);
             StartInputTests.Key(panel, "OnKeyDown", Keys.Escape);
             Assert.False(panel.Visible);
+            open();
+            Assert.True(f.form.undoRedoControl.Visible && panel.Contains(f.form.undoRedoControl));
+            Assert.Equal(f.form.undoRedoControl.Size, panel.ClientSize);
+            ListBox list = DesignerFixture.Field<ListBox>(f.form.undoRedoControl, "listBox1");
+            list.SelectedIndex = 0;   // the item under the pointer
+            ModelingCommandTests.Mouse(list, "OnMouseUp", MouseButtons.Left, 5, 5);
+            Assert.False(panel.Visible);
+            Assert.Equal(count - 1, f.md.AllCharacters.Count);
         }
     }
 }
