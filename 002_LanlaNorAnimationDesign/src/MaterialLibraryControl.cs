@@ -545,10 +545,16 @@ namespace LanlaNor.AnimationDesign
 			target.material.Emissive = copiedMaterial.material.Emissive;
 			target.material.Specular = copiedMaterial.material.Specular;
 			target.material.Power = copiedMaterial.material.Power;
-			mainForm.simpleMaterialControl.UpdateImage(target, SetImage(target));
+			ShowMaterialChange(target);
+			graphicWindow.UpdateAllViews();
+		}
+
+		/// <summary>Shows sm's new colours and power: its picture here and on the Simple Material panel, and the material editor's fields.</summary>
+		public void ShowMaterialChange(SkinMaterial sm)
+		{
+			mainForm.simpleMaterialControl.UpdateImage(sm, SetImage(sm));
 			mainForm.simpleMaterialControl.UpdateEditContents();
 			mainForm.materialLibraryControl2.UpdateEditContents();
-			graphicWindow.UpdateAllViews();
 		}
 
 		/// <summary>Makes the selected material the default: it moves to the head of the library.</summary>

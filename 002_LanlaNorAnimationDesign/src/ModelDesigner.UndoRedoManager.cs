@@ -327,9 +327,7 @@ namespace LanlaNor.AnimationDesign
                     SlimDX.Direct3D9.Material material = sm.material;
                     sm.material = (SlimDX.Direct3D9.Material)this.materialValues[sm];
                     this.materialValues[sm] = material;
-                    this.modelDesigner.mainForm.simpleMaterialControl.UpdateImage(sm, this.modelDesigner.materialLibraryControl.SetImage(sm));
-                    this.modelDesigner.mainForm.simpleMaterialControl.UpdateEditContents();
-                    this.modelDesigner.mainForm.materialLibraryControl2.UpdateEditContents();
+                    this.modelDesigner.materialLibraryControl.ShowMaterialChange(sm);
                 }
 
                 /// <summary>
