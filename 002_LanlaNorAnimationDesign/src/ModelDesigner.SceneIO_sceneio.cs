@@ -352,6 +352,19 @@ namespace LanlaNor.AnimationDesign
                 return LoadSceneFile(fileName, newScene, new SceneManager(modelDesigner));
             }
 
+            /// <summary>
+            /// What an export writes for ch: an instance as a de-instanced copy. The copy is made as a new,
+            /// modified object; the scene keeps its unsaved state as it was.
+            /// </summary>
+            private CharacterHolder ObjectToWrite(CharacterHolder ch)
+            {
+                if (!ch.isInstance) return ch;
+                bool sceneModified = modelDesigner.SceneModified;
+                CharacterHolder copy = ch.Deinstance();
+                modelDesigner.SceneModified = sceneModified;
+                return copy;
+            }
+
             /// <summary>As LoadSceneFile(fileName, newScene), the file read by sceneManager, which keeps the file's lights.</summary>
             private ArrayList LoadSceneFile(string fileName, bool newScene, SceneManager sceneManager)
             {
@@ -598,15 +611,13 @@ namespace LanlaNor.AnimationDesign
                     {
                         // As in the OBJ export, the mesh objects' cages are written, an instance as a de-instanced copy.
                         ArrayList meshObjects = new ArrayList();
-                        bool sceneModified = modelDesigner.SceneModified;
                         foreach (CharacterHolder ch in characters)
                         {
                             if (!(ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject))
                             {
-                                meshObjects.Add(ch.isInstance ? ch.Deinstance() : ch);
+                                meshObjects.Add(ObjectToWrite(ch));
                             }
                         }
-                        modelDesigner.SceneModified = sceneModified;
                         new ModelFormatConverterTopLayer(modelDesigner).Export3ds(meshObjects, fileName, FileFormatOptionSettingFormDerived.customSettingsUsed.exportTexturesObj);
                     }
                     catch (Exception ex)
@@ -673,13 +684,10 @@ namespace LanlaNor.AnimationDesign
                 Matrix convertFrom = Matrix.Invert(convertTo);
 
                 ArrayList holders = new ArrayList();
-                bool sceneModified = modelDesigner.SceneModified;
                 foreach (CharacterHolder chInScene in characters)
                 {
-                    // An instance is written as a de-instanced copy, as the library save does; the
-                    // copy, marked modified, leaves the scene's state as it was.
-                    CharacterHolder ch = chInScene.isInstance ? chInScene.Deinstance() : chInScene;
-                    modelDesigner.SceneModified = sceneModified;
+                    // An instance is written as a de-instanced copy, as the library save does.
+                    CharacterHolder ch = ObjectToWrite(chInScene);
                     if (ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
                     {
                         continue;
@@ -845,13 +853,11 @@ namespace LanlaNor.AnimationDesign
             {
                 FileFormatOptionSettingFormDerived.CustomSettings settings = FileFormatOptionSettingFormDerived.customSettingsUsed;
                 int n = 0;
-                bool sceneModified = modelDesigner.SceneModified;
                 foreach (CharacterHolder chInScene in characters)
                 {
                     // An instance is written as a de-instanced copy, as in the OBJ export; unless the
                     // options deinstance it, its top node keeps its whole place.
-                    CharacterHolder ch = chInScene.isInstance ? chInScene.Deinstance() : chInScene;
-                    modelDesigner.SceneModified = sceneModified;
+                    CharacterHolder ch = ObjectToWrite(chInScene);
                     if (ch.IsCameraObject || ch.isGuidLineObject || ch.IsLatticeObject || ch.components.Count == 0)
                     {
                         continue;

@@ -317,8 +317,9 @@ namespace LanlaNor.AnimationDesign
 
                 public void AppendMaterialsRecord(ArrayList list)
                 {
-                    if (list != null) this.materialsRecord.AddRange(list);
-                    if (list != null) foreach (SkinMaterial sm in list) this.materialValues[sm] = sm.material;
+                    if (list == null) return;
+                    this.materialsRecord.AddRange(list);
+                    foreach (SkinMaterial sm in list) this.materialValues[sm] = sm.material;
                 }
 
                 /// <summary>Gives sm the colours and power held and keeps the ones it had; the Materials and Simple Material panels and the material editor show them.</summary>
