@@ -207,8 +207,8 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Resets the viewports through the form's ClearLayoutHistry. The description tells the
-        /// user this returns to the four-viewport layout.
+        /// Resets the viewports through the form's ClearLayoutHistry and shows Four Views with the
+        /// views in their panel order, as the description tells the user.
         /// </summary>
         private class ClearLayoutHistryOp : ShortCutViewOp
         {
@@ -216,7 +216,7 @@ namespace LanlaNor.AnimationDesign
             {
                 this.toolName = "Reset Layout";
                 // This text is what the user sees. It describes the reset as returning to four
-                // viewports, so keep it in step with what ClearLayoutHistry does.
+                // viewports, so keep it in step with what Execute does.
                 this.description = "Reset to 4 viewports layout.";
                 this.canbeUserDisable = true;
                 this.maxHotKeys = 4;
@@ -227,6 +227,7 @@ namespace LanlaNor.AnimationDesign
             public override void Execute()
             {
                 ((AnimationDesignForm)oz.mainForm).ClearLayoutHistry();
+                ((AnimationDesignForm)oz.mainForm).SetLayout_Four();
                 base.Execute();
             }
 

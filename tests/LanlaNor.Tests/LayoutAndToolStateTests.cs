@@ -99,6 +99,36 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Reset Layout after steps in Four Views or Two Views shows Four Views with the views in panel order; a Step then moves only the selected view (and the one it swaps with).</summary>
+        [Fact]
+        public void ResetLayoutShowsFourViewsInPanelOrderAndAStepThenMovesOnlyTheSelectedView()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Control[] views = form.graphicWindow.presentTargets.Cast<AbstractGraphicWindow.PresentTarget>().Select(t => t.renderTarget).ToArray();
+                Menu(form, "mnuFourViews");
+                Rectangle[] panelOrder = views.Select(v => v.Bounds).ToArray();
+                foreach (var (layout, steps) in new[] { ("mnuFourViews", 2), ("mnuTwoViewsVertical", 1) })
+                {
+                    Menu(form, layout);
+                    for (int i = 0; i < steps; i++) Menu(form, "mnuStepViewForward");
+                    Menu(form, "mnuClearLayoutHistry");
+                    Assert.Equal(panelOrder, views.Select(v => v.Bounds));
+                    Assert.All(views, v => Assert.True(v.Visible));
+                    Control selected = form.graphicWindow.SelectedPresentTarget.renderTarget;
+                    Menu(form, "mnuStepViewForward");
+                    Control[] moved = views.Where((v, i) => v.Bounds != panelOrder[i]).ToArray();
+                    Assert.Equal(2, moved.Length);
+                    Assert.Contains(selected, moved);
+                }
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
         /// <summary>File > Recent Files of the menu strip (the top menu by default): its items, as the strip shows them.</summary>
         static ToolStripItemCollection StripRecentFiles(AnimationDesignForm form)
         {
