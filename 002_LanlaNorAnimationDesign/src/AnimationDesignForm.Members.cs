@@ -90,8 +90,8 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
-		/// Forgets what each layout remembered: the views are back in their panel order and the
-		/// saved cameras of every layout are cleared.
+		/// Forgets what each layout remembered: the views are back in their panel order, also on
+		/// the screen, and the saved cameras of every layout are cleared.
 		/// </summary>
 		public void ClearLayoutHistry()
 		{
@@ -112,6 +112,7 @@ namespace LanlaNor.AnimationDesign
 			Array.Clear(this.viewPortLayout_TwoHorizontal_CamSettings, 0, this.viewPortLayout_TwoHorizontal_CamSettings.Length);
 			Array.Clear(this.viewPortLayout_One_CamSettings, 0, this.viewPortLayout_One_CamSettings.Length);
 			this.arCamSettings = new ArrayList();
+			this.SetEvenRenderWindows();
 		}
 		#endregion
 

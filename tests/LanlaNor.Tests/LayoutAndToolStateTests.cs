@@ -99,7 +99,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Reset Layout after steps in Four Views or Two Views shows Four Views with the views in panel order; a Step then moves only the selected view (and the one it swaps with).</summary>
+        /// <summary>Reset Layout after steps in Four Views or Two Views shows Four Views with the views in panel order; a Step then moves only the selected view (and the one it swaps with). New Scene, set to clear the layout, puts a stepped view back.</summary>
         [Fact]
         public void ResetLayoutShowsFourViewsInPanelOrderAndAStepThenMovesOnlyTheSelectedView()
         {
@@ -122,6 +122,11 @@ namespace LanlaNor.Tests
                     Assert.Equal(2, moved.Length);
                     Assert.Contains(selected, moved);
                 }
+                // New Scene with Clear viewport layout on New Scene: the views of the layout shown go back to panel order
+                ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner.ClearViewportLayoutOnNewScene = true;
+                Menu(form, "mnuStepViewForward");
+                using (new Modal(DialogResult.Yes)) Menu(form, "mnuClearScene");
+                Assert.Equal(panelOrder, views.Select(v => v.Bounds));
             }
             finally
             {
