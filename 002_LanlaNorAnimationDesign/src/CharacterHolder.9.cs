@@ -184,6 +184,8 @@ namespace LanlaNor.AnimationDesign
 								{
 									sm.textureBundle = AnimationStorer.CreateDeviceTextureBundle(modelDesigner.graphicWindow, 
 									((byte[]) mf.arBytes[s]));
+									sm.fileNameOnMachine = AnimationStorer.WriteTemperaryTextureFile((byte[]) mf.arBytes[s]);
+									sm.fileNameOriginal = sm.fileNameOnMachine;
 								}
 							}
 							// When no device texture could be made outside export, the file names

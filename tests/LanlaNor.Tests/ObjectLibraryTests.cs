@@ -201,6 +201,33 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 4, 1 }, new[] { mesh.totalNumVertexs, mesh.totalNumPolys });
         }
 
+        /// <summary>A textured OBJ stored in the library and loaded into the scene keeps its texture file through Save Scene As, New and Open.</summary>
+        [Fact]
+        public void LibraryObjectKeepsItsTextureThroughSceneSaveAndOpen()
+        {
+            string obj = Path.Combine(root, "tex.obj"), scene = Path.Combine(root, "tex.lnscene");
+            using (Bitmap chk = new Bitmap(4, 4)) chk.Save(Path.Combine(root, "chk.png"), System.Drawing.Imaging.ImageFormat.Png);
+            File.WriteAllText(Path.Combine(root, "tex.mtl"), "newmtl tex_mat\nmap_Kd chk.png\n");
+            File.WriteAllText(obj, "mtllib tex.mtl\nv 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nvt 0 0\nvt 1 0\nvt 1 1\nvt 0 1\nusemtl tex_mat\nf 1/1 2/2 3/3 4/4\n");
+            AnimationDesignForm designForm = Designer.Start();
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(obj);
+                Click(explorer, "menuItemImportFromObj");
+                Click(explorer, "menuItemTVCSelect");
+            });
+            designForm.graphicWindow.currentDirectory = root;
+            using (new Modal(DialogResult.No, scene)) Click(designForm, "mnuSaveModelSceneAs");
+            using (new Modal(DialogResult.No)) Click(designForm, "mnuClearScene");
+            using (new Modal(DialogResult.No, scene)) Click(designForm, "mnuLoadModelScene");
+            ModelDesigner md = ((AnimationDesignGraphicWindow)designForm.graphicWindow).modelDesigner;
+            SkinMaterial texMat = ((CharacterHolder)md.AllCharacters.Cast<object>().Single()).GetMaterialList().Cast<SkinMaterial>().Single(m => m.name == "tex_mat");
+            Designer.Close(designForm);
+            Assert.Equal("chk.png", texMat.fileNameOnObject);
+            Assert.True(File.Exists(texMat.fileNameOnMachine));
+        }
+
         /// <summary>Import from > .dae and the options dialog's Import button store the model under its file name; the library stays open.</summary>
         [Fact]
         public void DaeImportsIntoLibraryThatStaysOpen()
