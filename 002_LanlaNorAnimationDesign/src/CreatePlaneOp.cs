@@ -337,6 +337,7 @@ namespace LanlaNor.AnimationDesign
                 Component component = createdCharacter.components[0] as Component;
                 component.Clear(false, false);
                 CreateComponent(component, materials, true);
+                component.UpdateMesh();
                 this.graphicWindow.UpdateAllViews();
             }
         }

@@ -283,6 +283,37 @@ namespace LanlaNor.Tests
             Assert.DoesNotContain(inst, f.md.AllCharacters.Cast<CharacterHolder>());
             f.form.Render();
         }
+
+        /// <summary>A plane made by a drag and then given a typed width segment count has unit normals.</summary>
+        [Fact]
+        public void PlaneToolTypedSegmentsAfterADragKeepUnitNormals()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            NumericUpDown segs = Form<BodyModControl>("bodyModControl").planeParamControl.nudWSegs;
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            int count = f.md.AllCharacters.Count;
+            decimal old = segs.Value;
+            Click("mnuOpenPlaneTool");
+            try
+            {
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 10 * k, p.Y + 10 * k);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y + 40);
+                Assert.Equal(count + 1, f.md.AllCharacters.Count);
+                segs.Focus();
+                segs.Text = (old + 3).ToString();
+                StartInputTests.Key(segs, "OnKeyDown", Keys.Return);
+                Component c = (Component)((CharacterHolder)f.md.AllCharacters[count]).components[0];
+                Assert.Equal((int)(old + 4), c.ar_Vertexs.Where(v => v != null).Select(v => Math.Round(Meshes.Pos(v).X, 3)).Distinct().Count());
+                Assert.All(c.ar_Vertexs.Cast<BaseVertex>().Where(v => v != null).Select(v => BaseVertex.GetNormal(v, 0).Length()), n => Assert.Equal(1f, n, 3));
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenPlaneTool");
+                segs.Value = old;
+            }
+        }
     }
 }
 
