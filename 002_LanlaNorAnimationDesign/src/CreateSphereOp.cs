@@ -297,6 +297,7 @@ namespace LanlaNor.AnimationDesign
                 // numFaces counts triangles: a polygon with n vertices adds n - 2.
                 for (int i = 0; i < component.ar_Polys.Length; i++) component.numFaces += component.ar_PolyVertexInfos[i].numVertexs_XXX - 2;
                 component.UpdateElementSceneInfoDataHolder();
+                component.UpdateMesh();
                 
                 createdCharacter.updatePolyScrRectRequired = true;
                 UpdateSidePolySelection();

@@ -153,6 +153,42 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// Sphere tool: a viewport drag makes a sphere; a radius typed into the panel afterwards
+        /// (Return) resizes it, and every vertex keeps a unit normal.
+        /// </summary>
+        [Fact]
+        public void SphereToolTypedRadiusAfterADragKeepsUnitNormals()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            SphereParamControl panel = Form<BodyModControl>("bodyModControl").sphereParamControl;
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            int count = f.md.AllCharacters.Count;
+            float r0 = panel.nTxtPairRadius.Value;
+            Click("mnuOpenSphereTool");
+            try
+            {
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 15 * k, p.Y);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 60, p.Y);
+                Assert.Equal(count + 1, f.md.AllCharacters.Count);
+                CharacterHolder sphere = ((CreateSphereOp)f.md.currentOperation).CreatedCharacter;
+                TextBox radius = panel.nTxtPairRadius.ntxt.txt;
+                radius.Focus();
+                radius.Text = "30";
+                StartInputTests.Key(radius, "OnKeyDown", Keys.Return);
+                Component c = (Component)sphere.components[0];
+                Assert.Equal(30f, Meshes.Pos(c.ar_Vertexs[0]).Length(), 3);
+                Assert.All(c.ar_Vertexs, v => Assert.Equal(1f, BaseVertex.GetNormal(v, 0).Length(), 3));
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenSphereTool");
+                panel.nTxtPairRadius.Value = r0;
+            }
+        }
+
+        /// <summary>
         /// The box panel's "Create as lattice object" makes a lattice, which Link Lattice binds to
         /// the selected box and Unlink Lattice frees.
         /// </summary>
