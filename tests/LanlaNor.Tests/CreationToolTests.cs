@@ -20,6 +20,14 @@ namespace LanlaNor.Tests
 
         void Click(string item) { f.Click(item); }
 
+        /// <summary>A left-button drag in view from p by (dx, dy), in four moves.</summary>
+        static void Drag(Control view, Vector2 p, float dx, float dy)
+        {
+            ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+            for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + dx * k / 4, p.Y + dy * k / 4);
+            ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + dx, p.Y + dy);
+        }
+
         Component Create(string item)
         {
             CharacterHolder before = f.md.CharacterCurrent;
@@ -90,9 +98,7 @@ namespace LanlaNor.Tests
             Click("mnuOpenBoxTool");
             try
             {
-                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
-                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 15 * k, p.Y + 10 * k);
-                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 60, p.Y + 40);
+                Drag(view, p, 60, 40);
                 Assert.Equal(count + 1, f.md.AllCharacters.Count);
                 Component c = (Component)f.md.CharacterCurrent.components[0];
                 // the base spans the whole drag: a corner lies under the release point
@@ -130,9 +136,7 @@ namespace LanlaNor.Tests
             Click("mnuOpenCylinderTool");
             try
             {
-                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
-                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 10 * k, p.Y);
-                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y);
+                Drag(view, p, 40, 0);
                 for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, p.X + 40, p.Y - 10 * k);
                 ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X + 40, p.Y - 40);
                 ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y - 40);
@@ -168,9 +172,7 @@ namespace LanlaNor.Tests
             Click("mnuOpenSphereTool");
             try
             {
-                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
-                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 15 * k, p.Y);
-                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 60, p.Y);
+                Drag(view, p, 60, 0);
                 Assert.Equal(count + 1, f.md.AllCharacters.Count);
                 CharacterHolder sphere = ((CreateSphereOp)f.md.currentOperation).CreatedCharacter;
                 TextBox radius = panel.nTxtPairRadius.ntxt.txt;
@@ -333,14 +335,12 @@ namespace LanlaNor.Tests
             Click("mnuOpenPlaneTool");
             try
             {
-                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
-                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + 10 * k, p.Y + 10 * k);
-                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y + 40);
+                Drag(view, p, 40, 40);
                 Assert.Equal(count + 1, f.md.AllCharacters.Count);
                 segs.Focus();
                 segs.Text = (old + 3).ToString();
                 StartInputTests.Key(segs, "OnKeyDown", Keys.Return);
-                Component c = (Component)((CharacterHolder)f.md.AllCharacters[count]).components[0];
+                Component c = (Component)((CreatePlaneOp)f.md.currentOperation).CreatedCharacter.components[0];
                 Assert.Equal((int)(old + 4), c.ar_Vertexs.Where(v => v != null).Select(v => Math.Round(Meshes.Pos(v).X, 3)).Distinct().Count());
                 Assert.All(c.ar_Vertexs.Cast<BaseVertex>().Where(v => v != null).Select(v => BaseVertex.GetNormal(v, 0).Length()), n => Assert.Equal(1f, n, 3));
             }
