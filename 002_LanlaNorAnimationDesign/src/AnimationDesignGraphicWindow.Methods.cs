@@ -133,21 +133,21 @@ namespace LanlaNor.AnimationDesign
             undoRedoManager.Redo();
         }
 
-        /// <summary>Undo of the current mode: the modeling history while modeling, the animation history otherwise.</summary>
+        /// <summary>Undo of the current mode: the open operation's own steps first, then the modeling history while modeling; the animation history otherwise.</summary>
         public void OnKeyUndo()
         {
-            if (designMode == DesignMode.modelDesign)
-                modelDesigner.undoRedoManager.Undo();
-            else
+            if (designMode != DesignMode.modelDesign)
                 UndoAnimationDesign();
+            else if (!(modelDesigner.currentOperation is BaseModelingOperation op && op.Undo()))
+                modelDesigner.undoRedoManager.Undo();
         }
 
         public void OnKeyRedo()
         {
-            if (designMode == DesignMode.modelDesign)
-                modelDesigner.undoRedoManager.Redo();
-            else
+            if (designMode != DesignMode.modelDesign)
                 RedoAnimationDesign();
+            else if (!(modelDesigner.currentOperation is BaseModelingOperation op && op.Redo()))
+                modelDesigner.undoRedoManager.Redo();
         }
 
         /// <summary>Opens the undo list of the current mode's history, as the undo-list buttons do.</summary>
