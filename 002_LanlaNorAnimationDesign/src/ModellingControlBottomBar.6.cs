@@ -201,6 +201,7 @@ namespace LanlaNor.AnimationDesign
             private void tmi_Viewport_Click(object sender, EventArgs e)
             {
                 ((AnimationDesignGraphicWindow)mainForm.graphicWindow).UpdateViewportMenu();
+                ((AnimationDesignGraphicWindow)mainForm.graphicWindow).viewControlManager.UpdateViewportMenuChecks();
                 PopulateCamerasMenu9();
             }
 

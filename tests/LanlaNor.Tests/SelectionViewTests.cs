@@ -720,6 +720,21 @@ namespace LanlaNor.Tests
             d.Md.CharacterCurrent = current;
         }
 
+        /// <summary>Viewport on the second menu row ticks Toggle Grid Visibility as the selected view shows its grid, on opening and after a click.</summary>
+        [Fact]
+        public void ViewportGridItemIsTickedAsTheSelectedViewShowsItsGrid()
+        {
+            ToolStripMenuItem viewport = d.form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Viewport");
+            ToolStripMenuItem grid = viewport.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text.Trim() == "Toggle Grid Visibility");
+            Assert.True(d.Window.selectedPresentTarget.showGrid);
+            viewport.PerformClick();
+            Assert.True(grid.Checked);
+            grid.PerformClick();
+            viewport.PerformClick();
+            Assert.False(grid.Checked);
+            grid.PerformClick();
+        }
+
         /// <summary>With Edge > Loop Insert's Auto grow, a click 30% along a top edge cuts the edge's ring there.</summary>
         [Fact]
         public void LoopInsertClickCutsTheRingWhereTheEdgeIsClicked()
