@@ -191,6 +191,42 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// Sphere tool: with the tool open, Edit > Undo takes back a radius typed after the drag
+        /// (mesh and panel go back to the dragged radius) and Edit > Redo puts it back.
+        /// </summary>
+        [Fact]
+        public void SphereToolEditUndoAndRedoTakeBackAndPutBackATypedRadius()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            SphereParamControl panel = Form<BodyModControl>("bodyModControl").sphereParamControl;
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            float r0 = panel.nTxtPairRadius.Value;
+            Click("mnuOpenSphereTool");
+            try
+            {
+                Drag(view, p, 60, 0);
+                Component c = (Component)((CreateSphereOp)f.md.currentOperation).CreatedCharacter.components[0];
+                float dragged = panel.nTxtPairRadius.Value;
+                TextBox radius = panel.nTxtPairRadius.ntxt.txt;
+                radius.Focus();
+                radius.Text = "20";
+                StartInputTests.Key(radius, "OnKeyDown", Keys.Return);
+                Click("mnuUndo");
+                Assert.Equal(dragged, Meshes.Pos(c.ar_Vertexs[0]).Length(), 3);
+                Assert.Equal(dragged, float.Parse(radius.Text), 3);
+                Click("mnuRedo");
+                Assert.Equal(20f, Meshes.Pos(c.ar_Vertexs[0]).Length(), 3);
+                Assert.Equal(20f, float.Parse(radius.Text), 3);
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenSphereTool");
+                panel.nTxtPairRadius.Value = r0;
+            }
+        }
+
+        /// <summary>
         /// The box panel's "Create as lattice object" makes a lattice, which Link Lattice binds to
         /// the selected box and Unlink Lattice frees.
         /// </summary>
