@@ -903,6 +903,13 @@ namespace LanlaNor.AnimationDesign
             graphicWindow.UpdateAllViews();
         }
 
+        /// <summary>A step of the scene history ends the edit of the created object, so its own steps no longer come before the scene's.</summary>
+        public override void OnUndoRedo()
+        {
+            base.OnUndoRedo();
+            FinishCreation();
+        }
+
         public override void Begin()
         {
             base.Begin();

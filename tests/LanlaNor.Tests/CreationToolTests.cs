@@ -192,7 +192,8 @@ namespace LanlaNor.Tests
 
         /// <summary>
         /// Sphere tool: with the tool open, Edit > Undo takes back a radius typed after the drag
-        /// (mesh and panel go back to the dragged radius) and Edit > Redo puts it back.
+        /// (mesh and panel go back to the dragged radius) and Edit > Redo puts it back; once an Undo
+        /// has gone on to the scene history, Redo redoes that scene step, not the tool's radius.
         /// </summary>
         [Fact]
         public void SphereToolEditUndoAndRedoTakeBackAndPutBackATypedRadius()
@@ -218,6 +219,10 @@ namespace LanlaNor.Tests
                 Click("mnuRedo");
                 Assert.Equal(20f, Meshes.Pos(c.ar_Vertexs[0]).Length(), 3);
                 Assert.Equal(20f, float.Parse(radius.Text), 3);
+                Click("mnuUndo");
+                Click("mnuUndo");
+                Click("mnuRedo");
+                Assert.Equal(dragged, Meshes.Pos(c.ar_Vertexs[0]).Length(), 3);
             }
             finally
             {
