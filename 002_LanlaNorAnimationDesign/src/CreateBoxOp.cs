@@ -154,6 +154,21 @@ namespace LanlaNor.AnimationDesign
             base.OnValueChanged(sender, valOld, valNew);
         }
 
+        /// <summary>An undo step of the open tool keeps the panel's sizes; applying it rebuilds the box at them.</summary>
+        protected override object RetrieveUndoRedoExtraData()
+        {
+            return new float[] { Ctrl.SizeW, Ctrl.SizeL, Ctrl.SizeH };
+        }
+
+        protected override void ApplyUndoRedoExtraData(object dataIn)
+        {
+            float[] sizes = (float[])dataIn;
+            Ctrl.SizeW = sizes[0];
+            Ctrl.SizeL = sizes[1];
+            Ctrl.SizeH = sizes[2];
+            OnObjectParamValueChanged();
+        }
+
         protected override void OnCharacterCreated()
         {
             Ctrl.OnCharacterCreated();

@@ -448,6 +448,11 @@ namespace LanlaNor.AnimationDesign
 				keys.Clear();
 				position = -1;
 			}
+
+			/// <summary>A resumed spline's steps are the designer's; a new curve's are its keys up to (after) position.</summary>
+			public bool CanUndo { get { return op.modifyingExistingSpline || position > -1; } }
+
+			public bool CanRedo { get { return op.modifyingExistingSpline || position < keys.Count - 1; } }
 	
 			public void CreateTemporaryRecord()
 			{

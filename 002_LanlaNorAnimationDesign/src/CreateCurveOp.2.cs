@@ -200,11 +200,21 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
-		/// Returns false when internal undo is off, so the caller can fall back to its own undo.
+		/// The tool takes its own steps while it holds a curve: a new curve's in undoRedoManager, a
+		/// resumed spline's through it in the designer's history.
+		/// </summary>
+		public override bool AllowInternalUndoRedo
+		{
+			get { return this.character != null && this.undoRedoManager != null; }
+		}
+
+		/// <summary>
+		/// Returns false when internal undo is off or has no step left, so the caller can fall back
+		/// to its own undo.
 		/// </summary>
 		public override bool Undo()
 		{
-			if ( this.AllowInternalUndoRedo )
+			if ( this.AllowInternalUndoRedo && this.undoRedoManager.CanUndo )
 			{
 				// The temporary cursor point must be removed first, or it would be recorded into
 				// or restored with the undo state.
@@ -229,7 +239,7 @@ namespace LanlaNor.AnimationDesign
 
 		public override bool Redo()
 		{
-			if ( this.AllowInternalUndoRedo )
+			if ( this.AllowInternalUndoRedo && this.undoRedoManager.CanRedo )
 			{
 				// Same order as Undo: the temporary point goes before the state changes.
 				this.RemoveTemporaryPoint();

@@ -350,6 +350,65 @@ namespace LanlaNor.Tests
                 segs.Value = old;
             }
         }
+
+        /// <summary>Box tool: Edit > Undo takes back a height typed after the drag (box and panel), Edit > Redo puts it back.</summary>
+        [Fact]
+        public void BoxToolTypedHeightIsUndoneAndRedoneByTheEditMenu()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            BoxParamControl panel = Form<BodyModControl>("bodyModControl").boxParamControl;
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            Click("mnuOpenBoxTool");
+            try
+            {
+                Drag(view, p, 60, 40);
+                Component c = (Component)((CreateBoxOp)f.md.currentOperation).CreatedCharacter.components[0];
+                Func<float> height = () => c.ar_Vertexs.Max(v => Meshes.Pos(v).Y) - c.ar_Vertexs.Min(v => Meshes.Pos(v).Y);
+                float h0 = height();
+                TextBox txt = panel.nTxtPairHeight.ntxt.txt;
+                txt.Focus();
+                txt.Text = "150";
+                StartInputTests.Key(txt, "OnKeyDown", Keys.Return);
+                Click("mnuUndo");
+                Assert.Equal(new[] { h0, h0 }, new[] { height(), panel.SizeH });
+                Click("mnuRedo");
+                Assert.Equal(new[] { 150f, 150f }, new[] { height(), panel.SizeH });
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenBoxTool");
+                panel.SizeL = panel.SizeW = panel.SizeH = 100;
+            }
+        }
+
+        /// <summary>Spline tool: Edit > Undo takes back the last clicked point of the new curve, Edit > Redo puts it back.</summary>
+        [Fact]
+        public void SplineToolPointIsUndoneAndRedoneByTheEditMenu()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            Click("mnuCreateSpline");
+            try
+            {
+                foreach (Vector2 q in new[] { p, p + new Vector2(50, 0), p + new Vector2(50, 50) })
+                {
+                    ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, q.X, q.Y);
+                    ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, q.X, q.Y);
+                    ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, q.X, q.Y);
+                }
+                Curve curve = (Curve)((CurveCharacter)DesignerFixture.Field<CharacterHolder>(f.md.currentOperation, "character").character).curves[0];
+                Click("mnuUndo");
+                Assert.Equal(2, curve.points.Count);
+                Click("mnuRedo");
+                Assert.Equal(3, curve.points.Count);
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuCreateSpline");
+            }
+        }
     }
 }
 
