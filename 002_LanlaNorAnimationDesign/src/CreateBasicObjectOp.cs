@@ -104,6 +104,8 @@ namespace LanlaNor.AnimationDesign
         public CreateBasicObjectOp(ModelDesigner modelDesigner, CheckBox cbxControl, Control opControl)
             : base(modelDesigner, cbxControl, opControl)
         {
+            // The tool takes every left-button drag and click in the views: no selection runs beside it.
+            itemSelectionOpLocked = true;
         }
 
         #region properties the tools override

@@ -231,6 +231,21 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Sphere tool: a drag that makes the sphere and a segment drag on it are the tool's alone; the scene history gets the added object and no selection step.</summary>
+        [Fact]
+        public void SphereToolDragsRecordNoSelectionStep()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            int steps = f.md.undoRedoManager.GetActionDiscriptions(true).Count;
+            Click("mnuOpenSphereTool");
+            try { Drag(view, p, 60, 0); Drag(view, p + new Vector2(5, 5), 0, 60); }
+            finally { if (f.md.currentOperation != null) Click("mnuOpenSphereTool"); }
+            System.Collections.ArrayList undo = f.md.undoRedoManager.GetActionDiscriptions(true);
+            Assert.Equal(new object[] { "Add objects" }, undo.GetRange(0, undo.Count - steps).ToArray());
+        }
+
         /// <summary>
         /// The box panel's "Create as lattice object" makes a lattice, which Link Lattice binds to
         /// the selected box and Unlink Lattice frees.
