@@ -289,7 +289,8 @@ namespace LanlaNor.AnimationDesign {
                 {
                     throw new Exception();
                 }
-                SaveAsNewMeshModel(characterListDataSet, newCH, objectBitmap, studioName, projectName, groupName, characterName, info, -1);
+                // Its parts took their texture coordinates from the Direct3D mesh as they are.
+                SaveAsNewMeshModel(characterListDataSet, newCH, objectBitmap, studioName, projectName, groupName, characterName, info, -1, false);
                 AnimationStorer.UpdateCharacterFrameSymmetryInfo(character);
                 return newCH;
             }

@@ -523,9 +523,12 @@ namespace LanlaNor.AnimationDesign
 									{
 										LanlaNor.VertexAttachingGroup vag = new LanlaNor.VertexAttachingGroup();
 										// Each attaching group carries its own u and v values from
-										// the file.
+										// the file. The library keeps Direct3D's v (its OBJ, 3DS,
+										// Collada and SMD readers store 1 - v of the file's, its
+										// writers and the player read it so), the scene a file's
+										// own v (Import Scene, Export Scene As): v turns over here.
 										vag.u = ag.u;
-										vag.v = ag.v;
+										vag.v = 1f - ag.v;
 										ArrayList list = new ArrayList();
 										foreach (int pi in ag.polygonIndices)
 										{

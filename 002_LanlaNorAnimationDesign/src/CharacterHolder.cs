@@ -87,7 +87,7 @@ namespace LanlaNor.AnimationDesign
         public bool isPolyCopySource;
         public bool isMorphInstance;
 
-        public static bool SaveAsNewMeshModel(System.Data.DataSet dsCharacterList, CharacterHolder character, System.Drawing.Bitmap bitmap, string studioName, string projectName, string groupName, string characterName, string typeName, int overrideingCharacterID) {
+        public static bool SaveAsNewMeshModel(System.Data.DataSet dsCharacterList, CharacterHolder character, System.Drawing.Bitmap bitmap, string studioName, string projectName, string groupName, string characterName, string typeName, int overrideingCharacterID, bool fromScene = true) {
             CharacterHolder orignalCharacterHolder = null;
             // An instance is saved as a de-instanced copy. That temporary copy is disposed after a
             // successful save.
@@ -100,6 +100,13 @@ namespace LanlaNor.AnimationDesign
                 CharacterSourceFile sourceFile;
                 CharacterMediaFile mediaFile;
                 character.CreateSourceFile(out sourceFile, out mediaFile);
+                // A scene mesh holds a file's texture v, the library Direct3D's 1 - v, which
+                // InitializeAsStandardModel turns back on loading (a spline has no components).
+                if (fromScene && character.isMeshObject) {
+                    foreach (ModelComponentInfo c in sourceFile.modelInfo.componentInfoTable.componentInfos)
+                        foreach (ModelVertexInfo v in c.vertexInfos)
+                            foreach (ModelVertexAttachingGroupInfo ag in v.attachingGroupInfos) ag.v = 1f - ag.v;
+                }
                 sourceFile.ConvertModelInfoToFile();
                 int characterID;
                 int meshID;

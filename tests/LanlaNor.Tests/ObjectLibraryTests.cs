@@ -157,6 +157,31 @@ namespace LanlaNor.Tests
             Assert.Equal(SceneFileTests.Faces(input, true), SceneFileTests.Faces(output, true));
         }
 
+        /// <summary>
+        /// A textured OBJ brought in by File > Import Scene and the same file imported into the
+        /// library and loaded: File > Export Scene As OBJ writes the file's texture points for both.
+        /// </summary>
+        [Fact]
+        public void LibraryObjLoadedExportsTheFilesTextureCoordsAsImportSceneDoes()
+        {
+            string input = Path.Combine(root, "plane.obj"), output = Path.Combine(root, "scene.obj");
+            File.WriteAllText(input, ModelFormatTests.Mesh);
+            AnimationDesignForm designForm = Designer.Start();
+            designForm.graphicWindow.currentDirectory = root;
+            using (new Modal(DialogResult.OK, input)) Click(designForm, "mnuImportScene");
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(input);
+                Click(explorer, "menuItemImportFromObj");
+                Click(explorer, "menuItemTVCSelect");
+            });
+            using (new Modal(DialogResult.OK, output)) Click(designForm, "mnuExportSceneAs");
+            Designer.Close(designForm);
+            string[] faces = SceneFileTests.Faces(input, true);
+            Assert.Equal(faces.Concat(faces).OrderBy(f => f, StringComparer.Ordinal), SceneFileTests.Faces(output, true));
+        }
+
         [Fact]
         public void LibraryKeepsItsFoldersAfterRestart()
         {
@@ -174,8 +199,8 @@ namespace LanlaNor.Tests
         [Fact]
         public void ObjImportsIntoLibraryLoadsIntoSceneAndSavesBack()
         {
-            string obj = Path.Combine(root, "crate.obj");
-            File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n");
+            string obj = Path.Combine(root, "crate.obj"), output = Path.Combine(root, "out.obj");
+            File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nvt 0 0\nvt 1 0\nvt 1 1\nvt 0 0.25\nf 1/1 2/2 3/3 4/4\n");
             AnimationDesignForm designForm = Designer.Start();
             string imported = null, saved = null;
             OpenLibrary(designForm, explorer =>
@@ -191,6 +216,10 @@ namespace LanlaNor.Tests
                 explorer.treeViewCharacter.SelectedNode = crate.Parent;
                 Click(explorer, "menuItemSave");
                 saved = Names(explorer.treeViewCharacter).Last();
+                // the saved object, exported from the library, has the file's texture points
+                When(form => form is OBJFileExportOptions, form => DesignerFixture.Field<Button>(form, "btnOK").PerformClick());
+                PickFile(output);
+                Click(explorer, "menuItemTVCExportToObjFile");
             });
             ModelDesigner md = ((AnimationDesignGraphicWindow)designForm.graphicWindow).modelDesigner;
             CharacterHolder loaded = (CharacterHolder)md.AllCharacters.Cast<object>().Single();
@@ -199,6 +228,8 @@ namespace LanlaNor.Tests
             Assert.Equal("New_Studio/New_Project/New_Group/crate", imported);
             Assert.Equal("New_Studio/New_Project/New_Group/crate2", saved);
             Assert.Equal(new[] { 4, 1 }, new[] { mesh.totalNumVertexs, mesh.totalNumPolys });
+            File.Delete(AnimationStorer.GetFilePathFromFileFullName(output) + "out.mtl");
+            Assert.Equal(SceneFileTests.Faces(obj, true), SceneFileTests.Faces(output, true));
         }
 
         /// <summary>A textured OBJ stored in the library and loaded into the scene keeps its texture file through Save Scene As, New and Open.</summary>
