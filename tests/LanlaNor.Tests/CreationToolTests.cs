@@ -20,14 +20,6 @@ namespace LanlaNor.Tests
 
         void Click(string item) { f.Click(item); }
 
-        /// <summary>A left-button drag in view from p by (dx, dy), in four moves.</summary>
-        static void Drag(Control view, Vector2 p, float dx, float dy)
-        {
-            ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
-            for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Left, p.X + dx * k / 4, p.Y + dy * k / 4);
-            ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + dx, p.Y + dy);
-        }
-
         Component Create(string item)
         {
             CharacterHolder before = f.md.CharacterCurrent;
@@ -98,7 +90,7 @@ namespace LanlaNor.Tests
             Click("mnuOpenBoxTool");
             try
             {
-                Drag(view, p, 60, 40);
+                StartInputTests.Drag(view, p, p + new Vector2(60, 40));
                 Assert.Equal(count + 1, f.md.AllCharacters.Count);
                 Component c = (Component)f.md.CharacterCurrent.components[0];
                 // the base spans the whole drag: a corner lies under the release point
@@ -136,7 +128,7 @@ namespace LanlaNor.Tests
             Click("mnuOpenCylinderTool");
             try
             {
-                Drag(view, p, 40, 0);
+                StartInputTests.Drag(view, p, p + new Vector2(40, 0));
                 for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, p.X + 40, p.Y - 10 * k);
                 ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X + 40, p.Y - 40);
                 ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y - 40);
@@ -172,7 +164,7 @@ namespace LanlaNor.Tests
             Click("mnuOpenSphereTool");
             try
             {
-                Drag(view, p, 60, 0);
+                StartInputTests.Drag(view, p, p + new Vector2(60, 0));
                 Assert.Equal(count + 1, f.md.AllCharacters.Count);
                 CharacterHolder sphere = ((CreateSphereOp)f.md.currentOperation).CreatedCharacter;
                 TextBox radius = panel.nTxtPairRadius.ntxt.txt;
@@ -206,7 +198,7 @@ namespace LanlaNor.Tests
             Click("mnuOpenSphereTool");
             try
             {
-                Drag(view, p, 60, 0);
+                StartInputTests.Drag(view, p, p + new Vector2(60, 0));
                 Component c = (Component)((CreateSphereOp)f.md.currentOperation).CreatedCharacter.components[0];
                 float dragged = panel.nTxtPairRadius.Value;
                 TextBox radius = panel.nTxtPairRadius.ntxt.txt;
@@ -240,7 +232,7 @@ namespace LanlaNor.Tests
             Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
             int steps = f.md.undoRedoManager.GetActionDiscriptions(true).Count;
             Click("mnuOpenSphereTool");
-            try { Drag(view, p, 60, 0); Drag(view, p + new Vector2(5, 5), 0, 60); }
+            try { StartInputTests.Drag(view, p, p + new Vector2(60, 0)); StartInputTests.Drag(view, p + new Vector2(5, 5), p + new Vector2(5, 65)); }
             finally { if (f.md.currentOperation != null) Click("mnuOpenSphereTool"); }
             System.Collections.ArrayList undo = f.md.undoRedoManager.GetActionDiscriptions(true);
             Assert.Equal(new object[] { "Add objects" }, undo.GetRange(0, undo.Count - steps).ToArray());
@@ -391,7 +383,7 @@ namespace LanlaNor.Tests
             Click("mnuOpenPlaneTool");
             try
             {
-                Drag(view, p, 40, 40);
+                StartInputTests.Drag(view, p, p + new Vector2(40, 40));
                 Assert.Equal(count + 1, f.md.AllCharacters.Count);
                 segs.Focus();
                 segs.Text = (old + 3).ToString();
@@ -418,7 +410,7 @@ namespace LanlaNor.Tests
             Click("mnuOpenBoxTool");
             try
             {
-                Drag(view, p, 60, 40);
+                StartInputTests.Drag(view, p, p + new Vector2(60, 40));
                 Component c = (Component)((CreateBoxOp)f.md.currentOperation).CreatedCharacter.components[0];
                 Func<float> height = () => c.ar_Vertexs.Max(v => Meshes.Pos(v).Y) - c.ar_Vertexs.Min(v => Meshes.Pos(v).Y);
                 float h0 = height();
@@ -449,11 +441,7 @@ namespace LanlaNor.Tests
             try
             {
                 foreach (Vector2 q in new[] { p, p + new Vector2(50, 0), p + new Vector2(50, 50) })
-                {
-                    ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, q.X, q.Y);
-                    ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, q.X, q.Y);
-                    ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, q.X, q.Y);
-                }
+                    StartInputTests.Click(view, q);
                 Curve curve = (Curve)((CurveCharacter)DesignerFixture.Field<CharacterHolder>(f.md.currentOperation, "character").character).curves[0];
                 Click("mnuUndo");
                 Assert.Equal(2, curve.points.Count);

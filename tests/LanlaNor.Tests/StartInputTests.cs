@@ -22,14 +22,14 @@ namespace LanlaNor.Tests
                 .Invoke(c, new object[] { new MouseEventArgs(button, name == "OnMouseMove" ? 0 : 1, (int)p.X, (int)p.Y, 0) });
         }
 
-        static void Click(Control c, Vector2 p)
+        internal static void Click(Control c, Vector2 p)
         {
             Mouse(c, "OnMouseMove", MouseButtons.None, p);
             Mouse(c, "OnMouseDown", MouseButtons.Left, p);
             Mouse(c, "OnMouseUp", MouseButtons.Left, p);
         }
 
-        static void Drag(Control c, Vector2 from, Vector2 to)
+        internal static void Drag(Control c, Vector2 from, Vector2 to)
         {
             Mouse(c, "OnMouseDown", MouseButtons.Left, from);
             for (int i = 1; i <= 4; i++) Mouse(c, "OnMouseMove", MouseButtons.Left, from + (to - from) * (i / 4f));
