@@ -618,7 +618,7 @@ namespace LanlaNor.AnimationDesign
                                 meshObjects.Add(ObjectToWrite(ch));
                             }
                         }
-                        new ModelFormatConverterTopLayer(modelDesigner).Export3ds(meshObjects, fileName, FileFormatOptionSettingFormDerived.customSettingsUsed.exportTexturesObj);
+                        new ModelFormatConverterTopLayer(modelDesigner).Export3ds(meshObjects, fileName, FileFormatOptionSettingFormDerived.customSettingsUsed.exportTexturesObj, true);
                     }
                     catch (Exception ex)
                     {

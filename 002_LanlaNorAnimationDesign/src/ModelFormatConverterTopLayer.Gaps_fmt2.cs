@@ -106,8 +106,10 @@ namespace LanlaNor.AnimationDesign
             /// points in file space (Z up, right-handed), triangles fanned from each polygon's first
             /// vertex, smoothing flags and faces bundled by material. With exportTexture the points
             /// are split by texture coordinate and the textures are copied beside the file.
+            /// The library keeps Direct3D's v, written as 1 - v; scene objects (fromScene) keep
+            /// the file's v, written as it is.
             /// </summary>
-            public void Export3ds(ArrayList characterHolders, string fileName, bool exportTexture)
+            public void Export3ds(ArrayList characterHolders, string fileName, bool exportTexture, bool fromScene = false)
             {
                 // Swapping Y and Z is its own inverse; the importer applies the same matrix.
                 Matrix axis = Matrix.Identity;
@@ -177,7 +179,7 @@ namespace LanlaNor.AnimationDesign
                                     pointIndex[key] = points.Count;
                                     points.Add(Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, world * axis));
                                     us.Add(u);
-                                    vs.Add(1f - v);
+                                    vs.Add(fromScene ? v : 1f - v);
                                 }
                                 corners[i] = (int)pointIndex[key];
                             }
@@ -413,6 +415,43 @@ namespace LanlaNor.AnimationDesign
                 this.ExportLibraryModel(activatingForm, characterID, characterName, ".dae", true, (characterHolder, fileName) =>
                 {
                     Collada.ExportMiscInfo info = CreateColladaExportInfo(characterHolder, false, custInfo.polylist, custInfo.rotationStyleIndex, custInfo.upAxisIndex);
+                    // The stored model has the program's space and Direct3D's v: as the library's OBJ
+                    // export does, its points turn into the file's right-handed space of the up axis
+                    // (the writer writes them in their frame's space, so the frames turn with them,
+                    // as in the scene's ExportToColladaFile) and v turns back to the file's.
+                    Matrix convertFrom = Matrix.Invert(GetConvertMatrix(info.upAxisType));
+                    Matrix convertTo = GetConvertMatrix(info.upAxisType);
+                    foreach (BaseComponent component in characterHolder.components)
+                    {
+                        TransformComponentPoints(component, convertFrom);
+                        // A skinned part's bind (its points into each bone's space) turns with them.
+                        Matrix[] offsets = component.GetOffsetMatrices();
+                        for (int k = 0; offsets != null && k < offsets.Length; k++)
+                        {
+                            offsets[k] = convertTo * offsets[k] * convertFrom;
+                        }
+                        // Every up axis's turn is a mirror, so the winding turns, as in the OBJ export.
+                        foreach (BasePolygon poly in component.ar_Polys)
+                        {
+                            if (poly != null)
+                            {
+                                ReverseWinding(poly);
+                            }
+                        }
+                        foreach (BaseVertex vertex in component.ar_Vertexs)
+                        {
+                            for (int j = 0; vertex != null && j < component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups; j++)
+                            {
+                                Vector2 uv = BaseVertex.GetUVValue(vertex, j);
+                                BaseVertex.AssignUVValue(vertex, j, uv.X, 1f - uv.Y);
+                            }
+                        }
+                    }
+                    foreach (FrameDerived frame in characterHolder.CharacterObject.allFrames)
+                    {
+                        frame.TransformMatrixPrev = frame.TransformationMatrix = convertTo * frame.TransformMatrixPrev * convertFrom;
+                        frame.CombinedTransformationMatrix = convertTo * frame.CombinedTransformationMatrix * convertFrom;
+                    }
                     info.exportTexture = true;
                     info.exportGrouping = true;
                     info.traditionalAnimationScaling = custInfo.animationScalingStyleIndex == 0;

@@ -669,5 +669,60 @@ AnimationSet Wave {
             // The resumed loop runs to its cycle's end (0.2 over), where Once starts and then holds the end.
             Assert.Equal(new[] { 7f, 2f, 0f, 8f, 10f, 10f }, once.Select(v => (float)Math.Round(v, 2)));
         }
+
+        /// <summary>
+        /// A textured OBJ brought in by File > Import Scene and written by Export Scene As .3ds:
+        /// the file, imported into the library from .3ds and exported to .obj, has the OBJ's texture points.
+        /// </summary>
+        [Fact]
+        public void Scene3dsExportWritesTheFilesTextureCoords()
+        {
+            string input = Path.Combine(root, "plane.obj"), file3ds = Path.Combine(root, "scene.3ds"), output = Path.Combine(root, "out.obj");
+            File.WriteAllText(input, ModelFormatTests.Mesh);
+            AnimationDesignForm designForm = Designer.Start();
+            designForm.graphicWindow.currentDirectory = root;
+            using (new Modal(DialogResult.OK, input)) Click(designForm, "mnuImportScene");
+            using (new Modal(DialogResult.OK, file3ds)) Click(designForm, "mnuExportSceneAs");
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(file3ds);
+                When(f => f is File3dsImportOptions, f => ((Button)Field(f, "btnOK")).PerformClick());
+                Click(explorer, "menuItemImportFrom3ds");
+                When(form => form is OBJFileExportOptions, form => DesignerFixture.Field<Button>(form, "btnOK").PerformClick());
+                PickFile(output);
+                Click(explorer, "menuItemTVCExportToObjFile");
+            });
+            Designer.Close(designForm);
+            File.Delete(AnimationStorer.GetFilePathFromFileFullName(output) + "out.mtl");
+            // the .3ds holds triangles: their corners are the OBJ's
+            Func<string, string[]> corners = file => SceneFileTests.Faces(file, true).SelectMany(f => f.Split(new[] { ", " }, StringSplitOptions.None)).Distinct().OrderBy(c => c, StringComparer.Ordinal).ToArray();
+            Assert.Equal(corners(input), corners(output));
+        }
+
+        /// <summary>
+        /// A textured OBJ imported into the library and exported from it to .dae: File > Import Scene
+        /// of the .dae and Export Scene As OBJ write the file's faces and texture points.
+        /// </summary>
+        [Fact]
+        public void LibraryDaeExportKeepsTheFilesFacesAndTextureCoords()
+        {
+            string input = Path.Combine(root, "plane.obj"), dae = Path.Combine(root, "out.dae"), output = Path.Combine(root, "scene.obj");
+            File.WriteAllText(input, ModelFormatTests.Mesh);
+            AnimationDesignForm designForm = Designer.Start();
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(input);
+                Click(explorer, "menuItemImportFromObj");
+                PickFile(dae);
+                Click(explorer, "menuItemTVCExportToDaeFile");
+            });
+            designForm.graphicWindow.currentDirectory = root;
+            using (new Modal(DialogResult.OK, dae)) Click(designForm, "mnuImportScene");
+            using (new Modal(DialogResult.OK, output)) Click(designForm, "mnuExportSceneAs");
+            Designer.Close(designForm);
+            Assert.Equal(SceneFileTests.Faces(input, true), SceneFileTests.Faces(output, true));
+        }
     }
 }
