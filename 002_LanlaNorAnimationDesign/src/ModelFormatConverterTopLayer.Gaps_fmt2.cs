@@ -424,12 +424,6 @@ namespace LanlaNor.AnimationDesign
                     foreach (BaseComponent component in characterHolder.components)
                     {
                         TransformComponentPoints(component, convertFrom);
-                        // A skinned part's bind (its points into each bone's space) turns with them.
-                        Matrix[] offsets = component.GetOffsetMatrices();
-                        for (int k = 0; offsets != null && k < offsets.Length; k++)
-                        {
-                            offsets[k] = convertTo * offsets[k] * convertFrom;
-                        }
                         // Every up axis's turn is a mirror, so the winding turns, as in the OBJ export.
                         foreach (BasePolygon poly in component.ar_Polys)
                         {

@@ -197,7 +197,7 @@ namespace LanlaNor.AnimationDesign
                                 vag = vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[j - 1];
                             }
                             // V goes back to OBJ's bottom-left origin, as the library's OBJ
-                            // reader flipped it (and its 3DS and SMD writers flip it back).
+                            // reader flipped it (and its 3DS, SMD and Collada writers flip it back).
                             Point_OBJ_VAG pointVAG = new Point_OBJ_VAG(j, vag.u, 1f - vag.v);
                             tempPointsList_VAG.Add(pointVAG);
                             pointVAG.index = tempPointsList_VAG.Count - 1;
