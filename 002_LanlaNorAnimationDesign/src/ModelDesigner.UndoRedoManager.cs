@@ -219,7 +219,7 @@ namespace LanlaNor.AnimationDesign
                     }
 
                     ObjectMode mode = this.modelDesigner.currentObjectMode;
-                    this.modelDesigner.currentObjectMode = this.modelingMode;
+                    this.modelDesigner.CurrentObjectMode = this.modelingMode;
                     this.modelingMode = mode;
 
                     this.modelDesigner.changeFlags.selectionChanged = true;

@@ -316,5 +316,41 @@ namespace LanlaNor.Tests
                 Designer.Close(form);
             }
         }
+
+        /// <summary>
+        /// Create Box in Vertex Mode, then Object Mode, Select All and a typed Offset X: Edit > Undo back over the move, the
+        /// selection and the box ticks Vertex Mode and shows its panel, as the designer's mode; Edit > Redo ticks and shows Object Mode again.
+        /// </summary>
+        [Fact]
+        public void UndoAndRedoOverAModeChangeTickAndShowTheModeTheyPutBack()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Func<string, bool> shown = name => DesignerFixture.Field<Control>(form, name).Visible;
+                Menu(form, "mnuSetVertexMode");
+                Menu(form, "mnuCreateBox");   // a step made in Vertex Mode
+                Menu(form, "mnuSetObjectMode");
+                Menu(form, "mnuSelectAll");
+                NumericalTextBox x = md.transformManager.manipulationInputControl.ntxtXOffsetMove;
+                x.txt.Text = My3DUtil.ConvertFloatValueToUnitString(5f, -1);
+                StartInputTests.Key(x.txt, "OnKeyDown", Keys.Return);
+                for (int i = 0; i < 3; i++) Menu(form, "mnuUndo");   // the move, the selection, the box's add
+                Assert.Empty(md.AllCharacters);
+                Assert.Equal(ModelDesigner.ObjectMode.vertex, md.CurrentObjectMode);
+                Assert.True(DesignerFixture.Field<MenuItem>(form, "mnuSetVertexMode").Checked);
+                Assert.False(DesignerFixture.Field<MenuItem>(form, "mnuSetObjectMode").Checked);
+                Assert.True(shown("vertexModControl") && !shown("bodyModControl"));
+                Menu(form, "mnuRedo");
+                Assert.Equal(ModelDesigner.ObjectMode.body, md.CurrentObjectMode);
+                Assert.True(DesignerFixture.Field<MenuItem>(form, "mnuSetObjectMode").Checked);
+                Assert.True(shown("bodyModControl") && !shown("vertexModControl"));
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
     }
 }
