@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using SlimDX;
 using LanlaNor;
@@ -890,7 +891,7 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
-        /// <summary>Ends the edit of the created object; the next drag creates a new one.</summary>
+        /// <summary>Ends the edit of the created object; the next drag creates a new one, and the panel reads Create as when the tool opens.</summary>
         void FinishCreation()
         {
             if (createdCharacter != null)
@@ -902,6 +903,7 @@ namespace LanlaNor.AnimationDesign
             createdCharacter = null;
             undoRecords.Clear();
             redoRecords.Clear();
+            OnToolBegin();
             graphicWindow.UpdateAllViews();
         }
 
@@ -1155,9 +1157,33 @@ namespace LanlaNor.AnimationDesign
         {
             if (temporaryRecord != null)
             {
-                PushRecord(temporaryRecord);
+                if (!SameState(temporaryRecord, GrabRecord()))
+                {
+                    PushRecord(temporaryRecord);
+                }
                 temporaryRecord = null;
             }
+        }
+
+        /// <summary>True when two records hold the same matrix and parameters (the tools' parameters are arrays or plain fields).</summary>
+        static bool SameState(UndoRedoRecord a, UndoRedoRecord b)
+        {
+            if (a.baseMatrix != b.baseMatrix)
+            {
+                return false;
+            }
+            if (a.extraData == null || a.extraData is Array)
+            {
+                return StructuralComparisons.StructuralEqualityComparer.Equals(a.extraData, b.extraData);
+            }
+            foreach (FieldInfo field in a.extraData.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!Equals(field.GetValue(a.extraData), field.GetValue(b.extraData)))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         UndoRedoRecord GrabRecord()

@@ -259,6 +259,19 @@ namespace LanlaNor.AnimationDesign
 			return false;
 		}
 
+		/// <summary>
+		/// A step of the scene history ends the new curve's own steps, so its redo steps no longer
+		/// come before the scene's.
+		/// </summary>
+		public override void OnUndoRedo()
+		{
+			base.OnUndoRedo();
+			if ( this.undoRedoManager != null )
+			{
+				this.undoRedoManager.Clear();
+			}
+		}
+
 		public override void Update()
 		{
 			this.Update_Tagent();

@@ -453,6 +453,81 @@ namespace LanlaNor.Tests
                 if (f.md.currentOperation != null) Click("mnuCreateSpline");
             }
         }
+
+        /// <summary>Sphere tool: once Undo has gone past the tool's steps to the scene history (the sphere leaves) and Redo, the panel is ready for a new sphere: Create, placement options enabled.</summary>
+        [Fact]
+        public void SphereToolPanelIsReadyToCreateAfterUndoGoesOnToTheSceneHistory()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            SphereParamControl panel = Form<BodyModControl>("bodyModControl").sphereParamControl;
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            float r0 = panel.nTxtPairRadius.Value;
+            Click("mnuOpenSphereTool");
+            try
+            {
+                StartInputTests.Drag(view, p, p + new Vector2(60, 0));
+                Click("mnuUndo");
+                Click("mnuRedo");
+                Assert.Equal("Create", panel.cbxCreate.Text);
+                Assert.True(DesignerFixture.Field<RadioButton>(panel, "rdbX").Enabled);
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenSphereTool");
+                panel.nTxtPairRadius.Value = r0;
+            }
+        }
+
+        /// <summary>Spline tool: once Undo has gone past the new curve's points to the scene step before the tool, Redo puts back that scene step first.</summary>
+        [Fact]
+        public void SplineToolRedoAfterUndoPastItsPointsPutsBackTheSceneStepFirst()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Click("mnuCreateBox");
+            int count = f.md.AllCharacters.Count;
+            Click("mnuCreateSpline");
+            try
+            {
+                // points in a corner of the view, clear of the objects about the origin
+                foreach (Vector2 q in new[] { new Vector2(15, 15), new Vector2(65, 15) })
+                    StartInputTests.Click(view, q);
+                for (int i = 0; i < 3; i++) Click("mnuUndo");
+                Assert.Equal(count - 1, f.md.AllCharacters.Count);
+                Click("mnuRedo");
+                Assert.Equal(count, f.md.AllCharacters.Count);
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuCreateSpline");
+            }
+        }
+
+        /// <summary>Sphere tool: a segment drag on the sphere that changes no segment count leaves no tool step, so the next Undo takes the sphere out.</summary>
+        [Fact]
+        public void SphereToolSegmentDragThatChangesNothingLeavesNoStep()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            SphereParamControl panel = Form<BodyModControl>("bodyModControl").sphereParamControl;
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            int count = f.md.AllCharacters.Count;
+            Click("mnuOpenSphereTool");
+            try
+            {
+                StartInputTests.Drag(view, p, p + new Vector2(60, 0));
+                int[] segs = { panel.SegSlice, panel.SegStack };
+                StartInputTests.Drag(view, p + new Vector2(5, 5), p + new Vector2(5, 65));
+                Assert.Equal(segs, new[] { panel.SegSlice, panel.SegStack });
+                Click("mnuUndo");
+                Assert.Equal(count, f.md.AllCharacters.Count);
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenSphereTool");
+            }
+        }
     }
 }
 
