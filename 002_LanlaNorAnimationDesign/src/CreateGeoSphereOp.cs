@@ -870,6 +870,7 @@ namespace LanlaNor.AnimationDesign
 				{
                     component.ar_VertexGeometryInfos[i].vPos_XXX = vertexDirs[i] * radius;
 				}
+				createdCharacter.ComputeProfileData();
 				
 				graphicWindow.UpdateAllViews();
 			}
@@ -1324,6 +1325,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 component.ar_VertexGeometryInfos[i].vPos_XXX = distance * vertexDirs[i];
                             }							
+							createdCharacter.ComputeProfileData();
 						}
 						modelDesigner.mainForm.bodyModControl.geoSphereParamControl.nTxtPairRadius.Value=distance;
 					}

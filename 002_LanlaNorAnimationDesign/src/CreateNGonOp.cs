@@ -875,6 +875,7 @@ namespace LanlaNor.AnimationDesign
 									SlimDX.Vector3 v = My3DUtil.NormalizeVector3(this.vertOriginalPositions[vertex.vertexIndexInArray]);
 									vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = v * value;
 								}
+								this.createdCharacter.ComputeProfileData();
 							}
 						}
 					}
@@ -897,6 +898,7 @@ namespace LanlaNor.AnimationDesign
 						SlimDX.Vector3 v2 = My3DUtil.NormalizeVector3(this.vertOriginalPositions[vertex.vertexIndexInArray]);
 						vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = v2 * value;
 					}
+					this.createdCharacter.ComputeProfileData();
 				}
 				if (this.dragStartPt != null && this.modelDesigner.transformManager.updateAllViewsOnTransforming)
 				{

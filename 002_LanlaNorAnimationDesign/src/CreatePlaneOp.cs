@@ -338,6 +338,7 @@ namespace LanlaNor.AnimationDesign
                 component.Clear(false, false);
                 CreateComponent(component, materials, true);
                 component.UpdateMesh();
+                createdCharacter.ComputeProfileData();
                 this.graphicWindow.UpdateAllViews();
             }
         }

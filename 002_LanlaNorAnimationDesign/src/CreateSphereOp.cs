@@ -298,6 +298,7 @@ namespace LanlaNor.AnimationDesign
                 for (int i = 0; i < component.ar_Polys.Length; i++) component.numFaces += component.ar_PolyVertexInfos[i].numVertexs_XXX - 2;
                 component.UpdateElementSceneInfoDataHolder();
                 component.UpdateMesh();
+                createdCharacter.ComputeProfileData();
                 
                 createdCharacter.updatePolyScrRectRequired = true;
                 UpdateSidePolySelection();
@@ -321,6 +322,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     component.ar_VertexGeometryInfos[i].vPos_XXX = radius * this.vertexDirs[i];
                 }
+                createdCharacter.ComputeProfileData();
 
                 createdCharacter.updatePolyScrRectRequired = true;
                 modelDesigner.changeFlags.selectionChanged = true;
@@ -711,6 +713,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 component.ar_VertexGeometryInfos[i].vPos_XXX = radius * this.vertexDirs[i];
                             }
+                            createdCharacter.ComputeProfileData();
                         }
 
                         this.modelDesigner.mainForm.bodyModControl.sphereParamControl.nTxtPairRadius.Value = radius;

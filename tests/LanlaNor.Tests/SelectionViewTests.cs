@@ -827,5 +827,45 @@ namespace LanlaNor.Tests
                 Assert.Empty(modal.messages);
             }
         }
+
+        /// <summary>
+        /// Issue 91.4: an object made by the sphere, geosphere, N-gon or plane tool (a view drag, some
+        /// with a size typed after it, twice the dragged one), the tool closed, is selected by a click on
+        /// it in the top view away from its centre.
+        /// </summary>
+        [Fact]
+        public void ObjectsMadeByTheirCreationToolsAreSelectedByAClickOnThem()
+        {
+            BodyModControl body = DesignerFixture.Field<BodyModControl>(d.form, "bodyModControl");
+            // the boxes other tests left at the origin are hidden while the click looks for the new object
+            CharacterHolder[] shown = d.Md.AllCharacters.Cast<CharacterHolder>().Where(x => !x.hidden_XXX).ToArray();
+            foreach (CharacterHolder x in shown) x.hidden_XXX = true;
+            foreach (var tool in new[] { ("mnuOpenSphereTool", Vector2.Zero, null), ("mnuOpenSphereTool", Vector2.Zero, body.sphereParamControl.nTxtPairRadius),
+                ("mnuOpenGeoSphereTool", Vector2.Zero, null), ("mnuOpenNPolygonTool", Vector2.Zero, null), ("mnuOpenPlaneTool", new Vector2(-30, -20), body.planeParamControl.nTxtPairWidth) })
+            {
+                d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                d.Window.viewControlManager.SetToTopView();
+                Control view = d.Window.selectedPresentTarget.renderTarget;
+                Vector2 p = Screen(Vector3.Zero);
+                float size = tool.Item3 == null ? 0 : tool.Item3.Value;
+                d.Mnu(tool.Item1).PerformClick();
+                StartInputTests.Drag(view, p + tool.Item2, p + tool.Item2 + new Vector2(60, 40));
+                CharacterHolder ch = ((CreateBasicObjectOp)d.Md.currentOperation).CreatedCharacter;
+                if (tool.Item3 != null)
+                {
+                    tool.Item3.ntxt.txt.Focus();
+                    tool.Item3.ntxt.txt.Text = My3DUtil.ConvertFloatValueToUnitString(2 * tool.Item3.Value, -1);
+                    StartInputTests.Key(tool.Item3.ntxt.txt, "OnKeyDown", Keys.Return);
+                }
+                d.Mnu(tool.Item1).PerformClick();
+                if (tool.Item3 != null) tool.Item3.Value = size;
+                d.Mnu("mnuModelingClearSelection").PerformClick();
+                d.form.Render();
+                StartInputTests.Click(view, p - new Vector2(50, 0));
+                Assert.True(ch.Selected, tool.Item1);
+                d.Md.RemoveObject(new System.Collections.ArrayList { ch });
+            }
+            foreach (CharacterHolder x in shown) x.hidden_XXX = false;
+        }
     }
 }
