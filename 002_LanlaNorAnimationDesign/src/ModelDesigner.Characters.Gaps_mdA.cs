@@ -120,7 +120,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Merges characters into the object selection with the operator, as one undo step.</summary>
         public void MergeCharacterSelection(ArrayList characters, SelectionOperator op)
         {
-            undoRedoManager.CreateCharacterSelectionKey();
+            undoRedoManager.CreateCharacterSelectionKey(characters);
             if (op == SelectionOperator.replace)
             {
                 foreach (CharacterHolder ch in AllSelectedCharacters)

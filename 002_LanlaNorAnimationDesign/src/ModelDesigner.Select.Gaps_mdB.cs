@@ -252,7 +252,7 @@ namespace LanlaNor.AnimationDesign
         public void SelectCharacters(ArrayList characters)
         {
             if (UIProcessBlocked) return;
-            undoRedoManager.CreateCharacterSelectionKey();
+            undoRedoManager.CreateCharacterSelectionKey(characters);
             foreach (CharacterHolder ch in AllCharacters)
             {
                 ch.Selected = characters.Contains(ch);

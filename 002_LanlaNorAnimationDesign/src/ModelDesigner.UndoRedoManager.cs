@@ -723,7 +723,8 @@ namespace LanlaNor.AnimationDesign
             public Record CreatePolygonSelectionKey() { return this.CreateSelectionKey("Polygon selection", null); }
             public Record CreatePolygonSelectionKey(ArrayList characterHolders) { return this.CreateSelectionKey("Polygon selection", characterHolders); }
             public Record CreateComponentSelectionKey() { return this.CreateSelectionKey("Mesh selection", null); }
-            public Record CreateCharacterSelectionKey() { return this.CreateSelectionKey("Object selection", null); }
+            /// <summary>The key holds the objects about to be selected as well as the selected ones, so its undo unselects them.</summary>
+            public Record CreateCharacterSelectionKey(ArrayList characters = null) { return this.CreateSelectionKey("Object selection", new object[] { this.SelectionScope(), characters }); }
             public Record CreateSplineVertexSelectionKey() { return this.CreateSelectionKey("Spline vertex selection", null); }
             public Record CreateLatticeVertexSelectionKey(string description) { return this.CreateSelectionKey(description, null); }
             public Record CreateUVUnwrapSelectionKey(string description) { return this.CreateSelectionKey(description, null); }

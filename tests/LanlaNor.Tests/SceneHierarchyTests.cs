@@ -144,5 +144,22 @@ namespace LanlaNor.Tests
             Menu("treeViewHierarchy", box.hierarchyNode, "toggleOrganicToolStripMenuItem");
             Assert.NotEqual(organic, box.isOrganicType);
         }
+
+        /// <summary>Undo of a click on an object's Hierarchy node gives back the selection before it, Redo the click's (issue 91, item 1).</summary>
+        [Fact]
+        public void UndoOfAHierarchyClickGivesBackTheSelectionBefore()
+        {
+            CharacterHolder box = Boxes(1)[0];
+            f.Click("mnuCreateSphere");
+            Action<CharacterHolder> click = ch => ModelingCommandTests.Mouse(Explorer<TreeView>("treeViewHierarchy"), "OnMouseUp", MouseButtons.Left, ch.hierarchyNode.Bounds.X + 2, ch.hierarchyNode.Bounds.Y + 2);
+            click(f.md.CharacterCurrent);
+            string sphere = f.md.CharacterCurrent.name;
+            click(box);
+            Assert.Equal(new[] { box }, f.md.AllSelectedCharacters.Cast<CharacterHolder>());
+            f.Click("mnuUndo");
+            Assert.Equal(new[] { sphere }, f.md.AllSelectedCharacters.Cast<CharacterHolder>().Select(ch => ch.name));
+            f.Click("mnuRedo");
+            Assert.Equal(new[] { box }, f.md.AllSelectedCharacters.Cast<CharacterHolder>());
+        }
     }
 }
