@@ -185,7 +185,7 @@ namespace LanlaNor.Tests
         /// <summary>
         /// Sphere tool: with the tool open, Edit > Undo takes back a radius typed after the drag
         /// (mesh and panel go back to the dragged radius) and Edit > Redo puts it back; once an Undo
-        /// has gone on to the scene history, Redo redoes that scene step, not the tool's radius.
+        /// has gone on to the scene history, Redo redoes that scene step, not the tool's radius, and the panel reads Create.
         /// </summary>
         [Fact]
         public void SphereToolEditUndoAndRedoTakeBackAndPutBackATypedRadius()
@@ -215,6 +215,9 @@ namespace LanlaNor.Tests
                 Click("mnuUndo");
                 Click("mnuRedo");
                 Assert.Equal(dragged, Meshes.Pos(c.ar_Vertexs[0]).Length(), 3);
+                // past the tool's steps, the scene step ends its edit: the panel is ready for a new sphere
+                Assert.Equal("Create", panel.cbxCreate.Text);
+                Assert.True(DesignerFixture.Field<RadioButton>(panel, "rdbX").Enabled);
             }
             finally
             {
@@ -451,31 +454,6 @@ namespace LanlaNor.Tests
             finally
             {
                 if (f.md.currentOperation != null) Click("mnuCreateSpline");
-            }
-        }
-
-        /// <summary>Sphere tool: once Undo has gone past the tool's steps to the scene history (the sphere leaves) and Redo, the panel is ready for a new sphere: Create, placement options enabled.</summary>
-        [Fact]
-        public void SphereToolPanelIsReadyToCreateAfterUndoGoesOnToTheSceneHistory()
-        {
-            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
-            SphereParamControl panel = Form<BodyModControl>("bodyModControl").sphereParamControl;
-            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
-            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
-            float r0 = panel.nTxtPairRadius.Value;
-            Click("mnuOpenSphereTool");
-            try
-            {
-                StartInputTests.Drag(view, p, p + new Vector2(60, 0));
-                Click("mnuUndo");
-                Click("mnuRedo");
-                Assert.Equal("Create", panel.cbxCreate.Text);
-                Assert.True(DesignerFixture.Field<RadioButton>(panel, "rdbX").Enabled);
-            }
-            finally
-            {
-                if (f.md.currentOperation != null) Click("mnuOpenSphereTool");
-                panel.nTxtPairRadius.Value = r0;
             }
         }
 
