@@ -115,13 +115,15 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Intersects the ray rayPt + t * rayDir (component-local space) with the triangles of
-        /// poly. A hit counts when t is not negative (any t with bothDirections) and, with
-        /// nearerOnly, when |t| is below minDistance, which then takes it. Hits within the
-        /// component's snap range (times snapRangeScale) outside a triangle still count. Outputs
-        /// the triangle index in the polygon, the triangle edge nearest the hit (0: corners 0-1,
-        /// 1: 1-2, 2: 2-0), the barycentric weights of corners 1 and 2 and the hit point. The
-        /// screen position (x, y) only documents where the ray came from.
+        /// Intersects the ray rayPt + t * rayDir with the triangles of poly. With screenRay the ray
+        /// is in world space (the cursor's ray) and is first taken into the component's local
+        /// space by the inverse of its frame's combined matrix; without, it is local already. A
+        /// hit counts when t is not negative (any t with bothDirections) and, with nearerOnly,
+        /// when |t| is below minDistance, which then takes it. Hits within the component's snap
+        /// range (times snapRangeScale) outside a triangle still count. Outputs the triangle
+        /// index in the polygon, the triangle edge nearest the hit (0: corners 0-1, 1: 1-2, 2:
+        /// 2-0), the barycentric weights of corners 1 and 2 and the hit point, in local space.
+        /// The screen position (x, y) only documents where the ray came from.
         /// </summary>
         public static bool GetPolygonRayIntersectInfo(BaseComponent c, BasePolygon poly, float snapRangeScale, bool screenRay, bool bothDirections, float x, float y, bool cullBackFaces,
             Vector3 rayPt, Vector3 rayDir, bool nearerOnly, ref float minDistance, out int faceIndex, out int faceEdgeIndex, out float baryV, out float baryW, out Vector3 intersectPoint)
@@ -134,6 +136,12 @@ namespace LanlaNor.AnimationDesign
             if (c == null || poly == null || poly.polyIndexInArray < 0)
             {
                 return false;
+            }
+            if (screenRay)
+            {
+                Matrix toLocal = Matrix.Invert(c.frame.CombinedTransformationMatrix);
+                rayPt = Vector3.TransformCoordinate(rayPt, toLocal);
+                rayDir = Vector3.TransformNormal(rayDir, toLocal);
             }
             int polyIndex = poly.polyIndexInArray;
             int numFaces = c.ar_PolyVertexInfos[polyIndex].numVertexs_XXX - 2;

@@ -160,7 +160,7 @@ namespace LanlaNor.AnimationDesign
                         int faceIndex, faceEdgeIndex;
                         float baryV, baryW;
                         Vector3 hit;
-                        if (GetPolygonRayIntersectInfo(geo, p, 0f, true, bothDirections, x, y, cullBackFaces, localPt, localDir, ref localMin,
+                        if (GetPolygonRayIntersectInfo(geo, p, 0f, false, bothDirections, x, y, cullBackFaces, localPt, localDir, ref localMin,
                             out faceIndex, out faceEdgeIndex, out baryV, out baryW, out hit))
                         {
                             Vector3 worldHit = Vector3.TransformCoordinate(hit, world);

@@ -867,5 +867,39 @@ namespace LanlaNor.Tests
             }
             foreach (CharacterHolder x in shown) x.hidden_XXX = false;
         }
+
+        /// <summary>
+        /// Issue 91.4: a box dragged with the box tool away from the origin is selected by a click on
+        /// its far side in the top view, and so it is after an Offset X typed into the manipulation
+        /// panel has moved it by its width (the click's ray meets its polygons where the view shows them).
+        /// </summary>
+        [Fact]
+        public void ABoxAwayFromTheOriginIsSelectedByAClickOnItsFarSide()
+        {
+            CharacterHolder[] shown = d.Md.AllCharacters.Cast<CharacterHolder>().Where(x => !x.hidden_XXX).ToArray();
+            foreach (CharacterHolder x in shown) x.hidden_XXX = true;
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            d.Window.viewControlManager.SetToTopView();
+            Control view = d.Window.selectedPresentTarget.renderTarget;
+            Vector2 p = Screen(Vector3.Zero);
+            d.Mnu("mnuOpenBoxTool").PerformClick();
+            StartInputTests.Drag(view, p + new Vector2(20, 20), p + new Vector2(80, 60));
+            CharacterHolder box = ((CreateBasicObjectOp)d.Md.currentOperation).CreatedCharacter;
+            d.Mnu("mnuOpenBoxTool").PerformClick();
+            BoxParamControl panel = DesignerFixture.Field<BodyModControl>(d.form, "bodyModControl").boxParamControl;
+            panel.SizeL = panel.SizeW = panel.SizeH = 100;
+            for (int moved = 0; moved < 2; moved++)
+            {
+                if (moved == 1) Type(d.Md.transformManager.manipulationInputControl.ntxtXOffsetMove, Mesh(box).boundingBoxWidth);
+                // near the corner farthest from the origin
+                Vector3 far = Mesh(box).ar_Vertexs.Select(BaseVertex.ComputeWorldPosition).OrderBy(v => v.Length()).Last();
+                d.Mnu("mnuModelingClearSelection").PerformClick();
+                d.form.Render();
+                StartInputTests.Click(view, Screen(Center(box) + 0.8f * (far - Center(box))));
+                Assert.True(box.Selected, "moved: " + moved);
+            }
+            d.Md.RemoveObject(new System.Collections.ArrayList { box });
+            foreach (CharacterHolder x in shown) x.hidden_XXX = false;
+        }
     }
 }
