@@ -10,6 +10,8 @@ namespace LanlaNor.AnimationDesign
         {
             this.gbxSettings = this.modelDesigner.mainForm.bodyModControl.splineParamControl.gbxParams;
             this.selectedCBPts = new ArrayList();
+            // The tool takes the views' left-button clicks and drags: no object selection runs beside it.
+            this.itemSelectionOpLocked = true;
         }
 
         // Mouse state of the current press and drag.

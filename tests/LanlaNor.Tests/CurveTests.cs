@@ -159,5 +159,30 @@ namespace LanlaNor.Tests
             Assert.Null(f.md.CurrentOperation);
             Assert.Equal(before + 1, f.md.AllCharacters.Count);
         }
+
+        /// <summary>Spline tool: points clicked over a box are the tool's alone; the box is not selected and the scene history gets no selection step.</summary>
+        [Fact]
+        public void SplineToolClicksOverABoxLeaveItUnselected()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            System.Windows.Forms.Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            f.Click("mnuCreateBox");
+            CharacterHolder box = f.md.CharacterCurrent;
+            f.form.Render();
+            f.Click("mnuCreateSpline");
+            int steps = f.md.undoRedoManager.GetActionDiscriptions(true).Count;
+            try
+            {
+                foreach (Vector2 q in new[] { p, p + new Vector2(5, 0), p + new Vector2(5, 5) })
+                    StartInputTests.Click(view, q);
+                Assert.DoesNotContain(box, f.md.AllSelectedCharacters.ToArray());
+                Assert.Equal(steps, f.md.undoRedoManager.GetActionDiscriptions(true).Count);
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) f.Click("mnuCreateSpline");
+            }
+        }
     }
 }
