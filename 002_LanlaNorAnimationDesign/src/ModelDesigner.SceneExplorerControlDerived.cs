@@ -25,6 +25,8 @@ namespace LanlaNor.AnimationDesign
                 // A label is edited only through Rename, so a click on the highlighted node
                 // selects its object instead of starting an edit.
                 this.treeViewHierarchy.LabelEdit = this.treeViewGroups.LabelEdit = false;
+                // A click in the object list picks its objects once, when the button is let go.
+                this.characterListView.MouseUp += this.characterListView_SelectedIndexChanged;
             }
 
             /// <summary>
@@ -176,20 +178,31 @@ namespace LanlaNor.AnimationDesign
                 this.followingScene = false;
             }
 
-            /// <summary>Picking objects in the list selects them in the scene.</summary>
+            /// <summary>
+            /// Picking objects in the list selects them in the scene. The list also tells of the
+            /// selection it follows when it is first shown, and of each state on the way while the
+            /// mouse picks (nothing, then the clicked item): only what differs from the scene's
+            /// selection once the button is up selects.
+            /// </summary>
             protected override void characterListView_SelectedIndexChanged(object sender, EventArgs e)
             {
-                if (this.followingScene)
+                if (this.followingScene || Control.MouseButtons != MouseButtons.None)
                 {
                     return;
                 }
                 ArrayList picked = new ArrayList();
+                bool same = true;
                 foreach (ListViewItem item in this.characterListView.Items)
                 {
+                    same = same && item.Selected == ((CharacterHolder)item.Tag).Selected;
                     if (item.Selected)
                     {
                         picked.Add(item.Tag);
                     }
+                }
+                if (same)
+                {
+                    return;
                 }
                 this.modelDesigner.MergeCharacterSelection(picked, SelectionOperator.replace);
                 this.modelDesigner.graphicWindow.UpdateAllViews();

@@ -133,5 +133,19 @@ namespace LanlaNor.Tests
                 new object[] { new DragEventArgs(new DataObject(boxes[2].hierarchyNode), 1, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move) });
             Assert.Same(target, boxes[2].hierarchyNode.Parent);
         }
+
+        /// <summary>Showing the Object List keeps the scene's selection and adds no step: Redo still puts back the undone click (issue 91).</summary>
+        [Fact]
+        public void ShowingTheObjectListKeepsTheSelectionAndTheRedoStep()
+        {
+            TreeView tree = Explorer<TreeView>("treeViewHierarchy");
+            foreach (CharacterHolder box in new[] { boxes[1], boxes[0] })
+                ModelingCommandTests.Mouse(tree, "OnMouseUp", MouseButtons.Left, box.hierarchyNode.Bounds.X + 2, box.hierarchyNode.Bounds.Y + 2);
+            f.Click("mnuUndo");
+            Explorer<TabControl>("tabControl1").SelectedTab = Explorer<TabPage>("tabPageList");
+            Assert.Equal(new[] { boxes[1].name }, f.md.AllSelectedCharacters.Cast<CharacterHolder>().Select(ch => ch.name));
+            f.Click("mnuRedo");
+            Assert.Equal(new[] { boxes[0].name }, f.md.AllSelectedCharacters.Cast<CharacterHolder>().Select(ch => ch.name));
+        }
     }
 }
