@@ -419,8 +419,8 @@ namespace LanlaNor.AnimationDesign
                     // export does, its points turn into the file's right-handed space of the up axis
                     // (the writer writes them in their frame's space, so the frames turn with them,
                     // as in the scene's ExportToColladaFile) and v turns back to the file's.
-                    Matrix convertFrom = Matrix.Invert(GetConvertMatrix(info.upAxisType));
                     Matrix convertTo = GetConvertMatrix(info.upAxisType);
+                    Matrix convertFrom = Matrix.Invert(convertTo);
                     foreach (BaseComponent component in characterHolder.components)
                     {
                         TransformComponentPoints(component, convertFrom);
