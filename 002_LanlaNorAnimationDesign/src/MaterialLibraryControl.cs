@@ -329,10 +329,11 @@ namespace LanlaNor.AnimationDesign
 		}
 
 		/// <summary>
-		/// Records the state of the characters that use mtrl, and mtrl's colours and power, as one undo step before it is changed.
+		/// Records the state of the characters that use mtrl, and mtrl's colours and power, as one undo step before it is changed; the scene counts as changed.
 		/// </summary>
 		public void CreateMaterialModifyRecord(string description, SkinMaterial mtrl)
 		{
+			graphicWindow.modelDesigner.SceneModified = true;
 			ModelDesigner.UndoRedoManager undoRedoManager = graphicWindow.modelDesigner.undoRedoManager;
 			if (undoRedoManager == null) return;
 			ArrayList characters = new ArrayList();
@@ -685,6 +686,7 @@ namespace LanlaNor.AnimationDesign
 			}
 			mtrl.name = name;
 			mainForm.simpleMaterialControl.UpdateMaterialName(mtrl);
+			graphicWindow.modelDesigner.SceneModified = true;
 		}
 
 		private void newToolStripMenuItem_Click(object sender, EventArgs e) { AddNewItem(null); }

@@ -146,6 +146,7 @@ namespace LanlaNor.AnimationDesign
             {
                 // the previews and names of the material panels and of this editor follow the change
                 ModelDesigner md = ((AnimationDesignGraphicWindow)this.graphicWindow).modelDesigner;
+                md.SceneModified = true;   // Close, New Scene and Open Scene ask before the change is lost
                 Image img = md.materialLibraryControl.SetImage(this.selectedMaterial);
                 md.mainForm.simpleMaterialControl.UpdateImage(this.selectedMaterial, img);
                 md.mainForm.simpleMaterialControl.UpdateMaterialName(this.selectedMaterial);

@@ -708,5 +708,37 @@ namespace LanlaNor.Tests
             Assert.Equal(1, quad.totalNumPolys);
             Assert.All(quad.ar_Vertexs, v => Assert.Equal(50f, Meshes.Pos(v).Y, 2));
         }
+
+        /// <summary>A colour picked in the material editor (a double click on a Simple Material button, Diffuse red, OK) is a change of the saved scene that Close asks about (issue 94, item 4).</summary>
+        [Fact]
+        public void AColourPickedInTheMaterialEditorMakesCloseAsk()
+        {
+            Click("mnuCreateBox");
+            Click("mnuSaveModelSceneAs", DialogResult.OK, File_("box.lnscene"));
+            bool hidden = DesignerFixture.Field<DockPanel>(f.form, "dockPanelSimpleMaterial").Visibility == DockVisibility.Hidden;
+            if (hidden) Click("mnuSimpleMaterialWindow");   // View > Windows > Simple Material Window
+            SimpleMaterialControl simple = DesignerFixture.Field<SimpleMaterialControl>(f.form, "simpleMaterialControl");
+            object button = DesignerFixture.Field<ArrayList>(DesignerFixture.Field<ArrayList>(simple, "toolGroups")[0], "toolBtns")[0];
+            ModelingCommandTests.Mouse(DesignerFixture.Field<PictureBox>(button, "ptx"), "OnMouseDoubleClick", MouseButtons.Left, 5, 5);
+            SkinMaterialEditForm editor = DesignerFixture.Field<SkinMaterialEditForm>(simple, "skinMaterialEditForm");
+            using (Timer pick = new Timer { Interval = 50 })
+            {
+                pick.Tick += delegate
+                {
+                    ColorDialog dialog = Application.OpenForms.Cast<Form>().Where(d => d.Modal).Select(d => DesignerFixture.Field<object>(d, "owner")).OfType<ColorDialog>().FirstOrDefault();
+                    if (dialog == null) return;
+                    pick.Stop();
+                    DesignerFixture.Field<Panel>(dialog, "selectedColorPanel").BackColor = Color.Red;
+                    DesignerFixture.Field<Button>(dialog, "okButton").PerformClick();
+                };
+                pick.Start();
+                typeof(Control).GetMethod("OnClick", Any).Invoke(DesignerFixture.Field<Label>(editor, "lblDiffuse"), new object[] { EventArgs.Empty });
+            }
+            editor.Close();
+            Assert.Equal(Color.Red.ToArgb(), editor.SelectedMaterial.material.Diffuse.ToColor().ToArgb());
+            Assert.True(f.md.SceneHasUnsavedChanges);   // else Close below would end the shared designer
+            Assert.Contains("not saved", Assert.Single(Click("mnuCloseApp", DialogResult.Cancel)));
+            if (hidden) Click("mnuSimpleMaterialWindow");
+        }
     }
 }
