@@ -353,9 +353,10 @@ namespace LanlaNor.AnimationDesign
 			undoRedoManager.ConfirmTemperaryKey();
 		}
 
-		/// <summary>Records the characters of scope as one undo step before their polygons take another material.</summary>
+		/// <summary>Records the characters of scope as one undo step before their polygons take another material; the scene counts as changed.</summary>
 		internal void CreateAssignRecord(object scope)
 		{
+			graphicWindow.modelDesigner.SceneModified = true;
 			ModelDesigner.UndoRedoManager undoRedoManager = graphicWindow.modelDesigner.undoRedoManager;
 			if (undoRedoManager == null) return;
 			undoRedoManager.CreateTemperary("Assign material", null, scope);

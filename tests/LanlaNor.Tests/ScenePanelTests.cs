@@ -740,5 +740,17 @@ namespace LanlaNor.Tests
             Assert.Contains("not saved", Assert.Single(Click("mnuCloseApp", DialogResult.Cancel)));
             if (hidden) Click("mnuSimpleMaterialWindow");
         }
+
+        /// <summary>Create Box, Save Scene As, Select All and New Material And Assign: the saved scene reads changed, so Close would ask (issue 94, item 4's neighbour).</summary>
+        [Fact]
+        public void AMaterialAssignedAfterASaveIsAChangeOfTheScene()
+        {
+            Click("mnuCreateBox");
+            Click("mnuSaveModelSceneAs", DialogResult.OK, File_("assigned.lnscene"));
+            Assert.False(f.md.SceneHasUnsavedChanges);
+            Click("mnuSelectAll");
+            Click("mnuNewMaterialAndAssign");
+            Assert.True(f.md.SceneHasUnsavedChanges);
+        }
     }
 }
