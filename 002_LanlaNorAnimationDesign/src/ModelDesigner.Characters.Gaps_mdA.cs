@@ -165,6 +165,22 @@ namespace LanlaNor.AnimationDesign
             changeFlags.selectionChanged = true;
         }
 
+        /// <summary>Applies the operator to the object and the objects under it in the Hierarchy, as one undo step.</summary>
+        public void SelectWithinHierarchy(CharacterHolder ch, SelectionOperator op)
+        {
+            ArrayList within = new ArrayList { ch }, nodes = new ArrayList();
+            if (ch.hierarchyNode != null) nodes.AddRange(ch.hierarchyNode.Nodes);
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                TreeNode node = (TreeNode)nodes[i];
+                nodes.AddRange(node.Nodes);
+                if (node.Tag is CharacterHolder) within.Add(node.Tag);
+            }
+            undoRedoManager.CreateCharacterSelectionKey(within);
+            sceneExplorerControl.SelectWithinHierarchy(ch, op);
+            changeFlags.selectionChanged = true;
+        }
+
         /// <summary>The object a pick goes through: drawn as wireframe, or transparent while transparent polygons are ignored.</summary>
         private static bool CanSelectThroughAsObject(ModelDesigner modelDesigner, CharacterHolder ch)
         {

@@ -869,14 +869,11 @@ namespace LanlaNor.AnimationDesign
 
                     ArrayList singlePointSelected = new ArrayList();
 
-                    // Object selection. The undo key is created first, so the previous character
-                    // selection is what gets recorded.
+                    // Object selection. The selection below takes its own undo key.
                     if (isFromMouseUpTreatAsInObjectMode ||
                         currentObjectMode == ObjectMode.body ||
                         characterCurrent == null)
                     {
-                        undoRedoManager.CreateCharacterSelectionKey();
-
                         foreach (CharacterHolder ch in itemsToMerge)
                         {
                             if (ch.isMeshObject &&
@@ -933,7 +930,7 @@ namespace LanlaNor.AnimationDesign
                             CharacterHolder ch = (CharacterHolder)itemsToMerge[itemsToMerge.Count - 1];
                             if (!ch.freezed)
                             {
-                                sceneExplorerControl.SelectWithinHierarchy(ch, selOpToUse);
+                                SelectWithinHierarchy(ch, selOpToUse);
                             }
                         }
                         else

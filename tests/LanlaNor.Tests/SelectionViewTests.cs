@@ -901,5 +901,46 @@ namespace LanlaNor.Tests
             d.Md.RemoveObject(new System.Collections.ArrayList { box });
             foreach (CharacterHolder x in shown) x.hidden_XXX = false;
         }
+
+        /// <summary>Issue 94.2: a click on an object in the top view is one undo step, and its Undo gives back the selection before.</summary>
+        [Fact]
+        public void AClickOnAnObjectInAViewIsOneStepWhoseUndoGivesBackTheSelectionBefore()
+        {
+            CharacterHolder[] shown = d.Md.AllCharacters.Cast<CharacterHolder>().Where(x => !x.hidden_XXX).ToArray();
+            foreach (CharacterHolder x in shown) x.hidden_XXX = true;
+            CharacterHolder box = MenuBoxFromTheTop();
+            d.Mnu("mnuModelingClearSelection").PerformClick();
+            object[] steps = d.Md.undoRedoManager.Records.Cast<object>().ToArray();
+            Click(Screen(Center(box)));
+            Assert.True(box.Selected);
+            Assert.Single(d.Md.undoRedoManager.Records.Cast<object>().Except(steps));
+            d.Mnu("mnuUndo").PerformClick();
+            Assert.Empty(d.Md.AllSelectedCharacters);
+            d.Md.RemoveObject(new System.Collections.ArrayList(d.Md.AllCharacters.Cast<CharacterHolder>().Except(shown).ToArray()));
+            foreach (CharacterHolder x in shown) x.hidden_XXX = false;
+        }
+
+        /// <summary>Issue 94.2: a second quick click on a parent selects its child too, as one step whose Undo leaves the parent alone selected.</summary>
+        [Fact]
+        public void ADoubleClickOnAParentIsOneStepWhoseUndoUnselectsItsChild()
+        {
+            CharacterHolder[] shown = d.Md.AllCharacters.Cast<CharacterHolder>().Where(x => !x.hidden_XXX).ToArray();
+            foreach (CharacterHolder x in shown) x.hidden_XXX = true;
+            CharacterHolder child = MenuBoxFromTheTop();
+            Type(d.Md.transformManager.manipulationInputControl.ntxtXOffsetMove, 300);
+            CharacterHolder parent = MenuBoxFromTheTop();
+            d.Mnu("mnuSelectAll").PerformClick();
+            d.Mnu("mnuSetHierarchyFromSelection").PerformClick();
+            d.Mnu("mnuModelingClearSelection").PerformClick();
+            Click(Screen(new Vector3(-30, 50, 30)));
+            object[] steps = d.Md.undoRedoManager.Records.Cast<object>().ToArray();
+            Click(Screen(new Vector3(-30, 50, 30)));
+            Assert.True(child.Selected);
+            Assert.Single(d.Md.undoRedoManager.Records.Cast<object>().Except(steps));
+            d.Mnu("mnuUndo").PerformClick();
+            Assert.Equal(new[] { parent.name }, d.Md.AllSelectedCharacters.Cast<CharacterHolder>().Select(ch => ch.name));
+            d.Md.RemoveObject(new System.Collections.ArrayList(d.Md.AllCharacters.Cast<CharacterHolder>().Except(shown).ToArray()));
+            foreach (CharacterHolder x in shown) x.hidden_XXX = false;
+        }
     }
 }
