@@ -161,6 +161,22 @@ namespace LanlaNor
                 BuildLabels();
         }
 
+        /// <summary>
+        /// The floating lines stand over the view: a press on one hides the tips, as a press anywhere
+        /// but on their panel does, and goes on to the view under it.
+        /// </summary>
+        private void OnLineMouseDown(object sender, MouseEventArgs e)
+        {
+            if (Form.SmartTipsInView)
+                return;
+            Form.HideTemperaryPopupControls();
+            // The view holds the mouse from the press on, as after a press of its own, so that it takes the release.
+            AbstractGraphicWindow.PresentTarget target = graphicWindow.SelectedPresentTarget;
+            Point at = target.renderTarget.PointToClient(((Control)sender).PointToScreen(e.Location));
+            target.renderTarget.Capture = true;
+            target.cursorClerk.OnMouseDownCall(target.renderTarget, new MouseEventArgs(e.Button, e.Clicks, at.X, at.Y, e.Delta));
+        }
+
         private static string TextOf(object item)
         {
             ITool tool = item as ITool;
@@ -195,6 +211,7 @@ namespace LanlaNor
                 label.ForeColor = highlighted ? SmartTipsTextColorHighlight : SmartTipsTextColor;
                 label.Padding = new Padding((int)(4 * scale + 0.5f), (int)(2 * scale + 0.5f), (int)(4 * scale + 0.5f), (int)(2 * scale + 0.5f));
                 label.Location = new Point(0, y);
+                label.MouseDown += OnLineMouseDown;
                 panel.Controls.Add(label);
                 labels.Add(label);
                 y += label.PreferredHeight;

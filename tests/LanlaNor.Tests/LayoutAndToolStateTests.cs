@@ -352,5 +352,44 @@ namespace LanlaNor.Tests
                 Designer.Close(form);
             }
         }
+
+        /// <summary>
+        /// The floating Smart Tips shown after the cursor rests over a box in the view: a click there, which reaches the
+        /// tip line standing topmost at that point, selects the box as with the tips off (issue 94, item 5).
+        /// </summary>
+        [Fact]
+        public void AClickWhereTheFloatingSmartTipsStandSelectsTheObjectUnderThem()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Menu(form, "mnuCreateBox");
+                CharacterHolder box = md.CharacterCurrent;
+                form.Render();
+                Control view = form.graphicWindow.selectedPresentTarget.renderTarget;
+                Vector2 p = form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+                form.SmartTipsSystemLocation = new Point((int)p.X - 20, (int)p.Y - 10);   // the tips' kept place, over the box
+                Cursor.Position = view.PointToScreen(new Point((int)p.X, (int)p.Y));
+                ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, p.X, p.Y);   // the cursor rests there
+                System.Threading.Thread.Sleep(600);
+                form.OnRenderTimerClick();
+                Assert.True(DesignerFixture.Field<Panel>(form, "panelSmartTips").Visible);
+                Control top = form;   // the click goes to the topmost control at the cursor
+                for (Control c = form; c != null; c = c.GetChildAtPoint(c.PointToClient(Cursor.Position))) top = c;
+                Assert.NotSame(view, top);
+                Point at = top.PointToClient(Cursor.Position);
+                ModelingCommandTests.Mouse(top, "OnMouseDown", MouseButtons.Left, at.X, at.Y);
+                Control up = view.Capture ? view : top;   // the release goes to the control holding the mouse
+                at = up.PointToClient(Cursor.Position);
+                ModelingCommandTests.Mouse(up, "OnMouseUp", MouseButtons.Left, at.X, at.Y);
+                Assert.True(box.Selected);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
     }
 }
