@@ -31,6 +31,8 @@ namespace LanlaNor.AnimationDesign
             public AnimationDesignGraphicWindow.ViewportLayout viewportLayout;
             /// <summary>The viewport background images the file read held, in ViewPortBackgroundImageSet.All order; null when it has none.</summary>
             public ViewPortBackgroundImage[] backgroundImages;
+            /// <summary>The scene's materials and their numbers in the file: saving gives each material its number, reading keeps the first material made for each number.</summary>
+            private Hashtable sceneMaterials = new Hashtable();
 
             public SceneManager(ModelDesigner modelDesigner)
             {
@@ -298,8 +300,8 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// One object of the scene file: its name, its model record (BinaryFormatter, gzip)
-            /// and its components as ModelComponentInfo chunks.
+            /// One object of the scene file: its name, its model record (BinaryFormatter, gzip),
+            /// its components as ModelComponentInfo chunks and its materials' numbers in the scene.
             /// </summary>
             private partial class ObjectInfo
             {
@@ -307,6 +309,8 @@ namespace LanlaNor.AnimationDesign
                 public ModelInfo modelInfo;
                 private CharacterHolder character;
                 private bool ignoreSubdivisionLevel;
+                /// <summary>The number in the scene of each material of the record's table (-1: the shared default); null when the file has none.</summary>
+                private int[] materialNumbers;
 
                 protected override ushort chunkCode
                 {
@@ -367,6 +371,18 @@ namespace LanlaNor.AnimationDesign
                             componentInfo.Write(writer);
                         }
                     }
+                    // An optional trailing section: each material of the table by its number in the scene, so that objects that share one share it again when read.
+                    int numMaterials = info.skinMaterialInfoTable.skinMaterialInfos != null ? info.skinMaterialInfoTable.skinMaterialInfos.Length : 0;
+                    writer.Write(numMaterials);
+                    for (int i = 0; i < numMaterials; i++)
+                    {
+                        SkinMaterial material = (SkinMaterial)this.character.GetUsedMaterialList()[i];
+                        if (!this.sceneManager.sceneMaterials.ContainsKey(material))
+                        {
+                            this.sceneManager.sceneMaterials[material] = this.sceneManager.sceneMaterials.Count;
+                        }
+                        writer.Write(material == SkinMaterial.DefaultMaterial ? -1 : (int)this.sceneManager.sceneMaterials[material]);
+                    }
                     FinshChunkWriting(writer);
                 }
 
@@ -403,6 +419,14 @@ namespace LanlaNor.AnimationDesign
                             this.modelInfo.componentInfoTable.componentInfos[i] = componentInfo;
                         }
                     }
+                    if (stream.Position < this.readerStartPos - 2 + this.chungLength)
+                    {
+                        this.materialNumbers = new int[FileUtil.ReadInt(stream)];
+                        for (int i = 0; i < this.materialNumbers.Length; i++)
+                        {
+                            this.materialNumbers[i] = FileUtil.ReadInt(stream);
+                        }
+                    }
                     FinishChunkReading(stream);
                 }
 
@@ -422,6 +446,44 @@ namespace LanlaNor.AnimationDesign
                     created.freezed = this.modelInfo.modelMiscInfo.freezed;
                     created.groupHolder = this.GroupHolder();
                     created.hierarchyPath = this.modelInfo.modelCommonInfo.hierarchyPath;
+                    // The reader makes each object's materials anew: one that objects shared is the
+                    // first made for its number (the shared default itself), in the list, the polygons
+                    // and the components' used lists at every subdivision level.
+                    Hashtable shared = new Hashtable();
+                    for (int i = 0; this.materialNumbers != null && i < this.materialNumbers.Length; i++)
+                    {
+                        SkinMaterial read = (SkinMaterial)created.GetMaterialList()[i];
+                        SkinMaterial material = this.materialNumbers[i] < 0 ? SkinMaterial.DefaultMaterial : (SkinMaterial)this.sceneManager.sceneMaterials[this.materialNumbers[i]];
+                        if (material == null)
+                        {
+                            this.sceneManager.sceneMaterials[this.materialNumbers[i]] = read;
+                        }
+                        else
+                        {
+                            shared[read] = material;
+                            created.GetMaterialList()[i] = material;
+                        }
+                    }
+                    foreach (Component top in created.components)
+                    {
+                        for (BaseComponent c = top.baseMeshComponent; c != null; c = c.subdivisionComponent)
+                        {
+                            foreach (BasePolygon p in c.ar_Polys)
+                            {
+                                if (p != null && p.skinMaterial != null && shared.ContainsKey(p.skinMaterial))
+                                {
+                                    p.skinMaterial = (SkinMaterial)shared[p.skinMaterial];
+                                }
+                            }
+                            for (int i = 0; i < c.skinMaterialsUsed.Count; i++)
+                            {
+                                if (shared.ContainsKey(c.skinMaterialsUsed[i]))
+                                {
+                                    c.skinMaterialsUsed[i] = shared[c.skinMaterialsUsed[i]];
+                                }
+                            }
+                        }
+                    }
                     // The reader computes the bounds of component-less models only; the object list shows them.
                     created.ComputeProfileData();
                     this.character = created;
