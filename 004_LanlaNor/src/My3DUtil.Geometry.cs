@@ -208,11 +208,11 @@ namespace LanlaNor
         }
 
         /// <summary>
-        /// Closest points of the lines p1-p2 and p3-p4: t1 and t2 are the positions along each
-        /// (0..1 on the segment). False when the lines are parallel or pass farther apart than
-        /// tolerance (a tolerance of 0 accepts any distance).
+        /// Closest points of the lines p1-p2 and p3-p4: the first out value (t2) is the position along
+        /// p3-p4, the second (t1) along p1-p2 (0..1 on the segment). False when the lines are parallel
+        /// or pass farther apart than tolerance (a tolerance of 0 accepts any distance).
         /// </summary>
-        public static bool GetCrossLineIntersectPosition(Vector3 p1, Vector3 p2, Vector3 p3, Vector3 p4, float tolerance, out float t1, out float t2)
+        public static bool GetCrossLineIntersectPosition(Vector3 p1, Vector3 p2, Vector3 p3, Vector3 p4, float tolerance, out float t2, out float t1)
         {
             Vector3 d1 = p2 - p1, d2 = p4 - p3, r = p1 - p3;
             float a = Vector3.Dot(d1, d1), e = Vector3.Dot(d2, d2), f = Vector3.Dot(d2, r);
@@ -237,7 +237,7 @@ namespace LanlaNor
         public static bool GetCrossLineInterceptPoint(Vector3 a, Vector3 b, Vector3 c, Vector3 d, float tolerance, out Vector3 intercept)
         {
             float t1, t2;
-            if (!GetCrossLineIntersectPosition(a, b, c, d, tolerance, out t1, out t2))
+            if (!GetCrossLineIntersectPosition(a, b, c, d, tolerance, out t2, out t1))
             {
                 intercept = Vector3.Zero;
                 return false;
@@ -288,7 +288,7 @@ namespace LanlaNor
         public static bool LineIntersectWithEachOther_NoParallelCheck(Vector3 a, Vector3 b, Vector3 c, Vector3 d, float tolerance)
         {
             float t1, t2;
-            if (!GetCrossLineIntersectPosition(a, b, c, d, tolerance, out t1, out t2))
+            if (!GetCrossLineIntersectPosition(a, b, c, d, tolerance, out t2, out t1))
                 return false;
             float e1 = tolerance / Math.Max(1e-20f, (b - a).Length()), e2 = tolerance / Math.Max(1e-20f, (d - c).Length());
             return t1 > e1 && t1 < 1f - e1 && t2 > e2 && t2 < 1f - e2;

@@ -506,6 +506,32 @@ namespace LanlaNor.Tests
                 if (f.md.currentOperation != null) Click("mnuOpenSphereTool");
             }
         }
+
+        /// <summary>Cylinder tool: after the radius drag, moving the cursor 20 px up gives the height where the cursor meets the axis, about 20 px tall on screen.</summary>
+        [Fact]
+        public void CylinderToolHeightFollowsTheCursorUpTheAxis()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            AbstractGraphicWindow.PresentTarget pt = f.form.graphicWindow.selectedPresentTarget;
+            Vector2 p = pt.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+            CharacterHolder[] before = f.md.AllCharacters.Cast<CharacterHolder>().ToArray();
+            Click("mnuOpenCylinderTool");
+            try
+            {
+                StartInputTests.Drag(pt.renderTarget, p, p + new Vector2(40, 0));
+                ModelingCommandTests.Mouse(pt.renderTarget, "OnMouseMove", MouseButtons.None, p.X + 40, p.Y - 20);
+                ModelingCommandTests.Mouse(pt.renderTarget, "OnMouseDown", MouseButtons.Left, p.X + 40, p.Y - 20);
+                ModelingCommandTests.Mouse(pt.renderTarget, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y - 20);
+                Component c = (Component)f.md.AllCharacters.Cast<CharacterHolder>().Single(h => !before.Contains(h)).components[0];
+                float[] ys = c.ar_Vertexs.Where(v => v != null).Select(v => BaseVertex.ComputeWorldPosition(v).Y).ToArray();
+                Vector2 top = pt.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(0, ys.Max() - ys.Min(), 0));
+                Assert.InRange(p.Y - top.Y, 15f, 25f);
+            }
+            finally
+            {
+                if (f.md.currentOperation != null) Click("mnuOpenCylinderTool");
+            }
+        }
     }
 }
 
