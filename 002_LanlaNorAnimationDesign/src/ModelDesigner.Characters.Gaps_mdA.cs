@@ -168,15 +168,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Applies the operator to the object and the objects under it in the Hierarchy, as one undo step.</summary>
         public void SelectWithinHierarchy(CharacterHolder ch, SelectionOperator op)
         {
-            ArrayList within = new ArrayList { ch }, nodes = new ArrayList();
-            if (ch.hierarchyNode != null) nodes.AddRange(ch.hierarchyNode.Nodes);
-            for (int i = 0; i < nodes.Count; i++)
-            {
-                TreeNode node = (TreeNode)nodes[i];
-                nodes.AddRange(node.Nodes);
-                if (node.Tag is CharacterHolder) within.Add(node.Tag);
-            }
-            undoRedoManager.CreateCharacterSelectionKey(within);
+            undoRedoManager.CreateCharacterSelectionKey(sceneExplorerControl.CharactersWithinHierarchy(ch));
             sceneExplorerControl.SelectWithinHierarchy(ch, op);
             changeFlags.selectionChanged = true;
         }

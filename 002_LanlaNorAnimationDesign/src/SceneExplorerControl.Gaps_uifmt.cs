@@ -123,9 +123,10 @@ namespace LanlaNor.AnimationDesign
         public void SelectWithinHierarchy(CharacterHolder ch, ModelDesigner.SelectionOperator selOp)
         {
             ArrayList all = this.graphicWindow.modelDesigner.AllCharacters;
+            ArrayList withinHierarchy = CharactersWithinHierarchy(ch);
             foreach (CharacterHolder other in all)
             {
-                bool within = other == ch || (ch.hierarchyNode != null && IsUnder(other.hierarchyNode, ch.hierarchyNode));
+                bool within = withinHierarchy.Contains(other);
                 switch (selOp)
                 {
                     case ModelDesigner.SelectionOperator.replace:
@@ -142,6 +143,18 @@ namespace LanlaNor.AnimationDesign
                         break;
                 }
             }
+        }
+
+        /// <summary>The object and every object below it in the hierarchy.</summary>
+        public ArrayList CharactersWithinHierarchy(CharacterHolder ch)
+        {
+            ArrayList within = new ArrayList();
+            foreach (CharacterHolder other in this.graphicWindow.modelDesigner.AllCharacters)
+            {
+                if (other == ch || (ch.hierarchyNode != null && IsUnder(other.hierarchyNode, ch.hierarchyNode)))
+                    within.Add(other);
+            }
+            return within;
         }
 
         /// <summary>Keeps the object as the one to paste (replacing a library character copied before).</summary>
