@@ -374,9 +374,10 @@ namespace LanlaNor.AnimationDesign
                     // An optional trailing section: each material of the table by its number in the scene, so that objects that share one share it again when read.
                     int numMaterials = info.skinMaterialInfoTable.skinMaterialInfos != null ? info.skinMaterialInfoTable.skinMaterialInfos.Length : 0;
                     writer.Write(numMaterials);
+                    ArrayList usedMaterials = numMaterials > 0 ? this.character.GetUsedMaterialList() : null;
                     for (int i = 0; i < numMaterials; i++)
                     {
-                        SkinMaterial material = (SkinMaterial)this.character.GetUsedMaterialList()[i];
+                        SkinMaterial material = (SkinMaterial)usedMaterials[i];
                         if (!this.sceneManager.sceneMaterials.ContainsKey(material))
                         {
                             this.sceneManager.sceneMaterials[material] = this.sceneManager.sceneMaterials.Count;
