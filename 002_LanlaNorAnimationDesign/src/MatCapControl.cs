@@ -3538,7 +3538,8 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Outside a boolean stack operation an undo key is recorded first, unless undo for this is
-        /// on and another operation is still hanging, in which case nothing changes.
+        /// on and another operation is still hanging, in which case nothing changes; else the scene
+        /// counts as changed.
         /// </summary>
         public void Assign(MaterialUnit mtrlUnit, ArrayList chs, bool toggleMatcapEnabled, bool removeAssignedMatcap)
         {
@@ -3553,6 +3554,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 graphicWindow.modelDesigner.undoRedoManager.CreateCharacterMatCapAssignmentKey(chs);
             }
+            graphicWindow.modelDesigner.SceneModified = true;
 
             if (toggleMatcapEnabled || removeAssignedMatcap)
             {
@@ -3692,6 +3694,7 @@ namespace LanlaNor.AnimationDesign
             }
             if (chList.Count > 0)
             {
+                graphicWindow.modelDesigner.SceneModified = true;
                 foreach (CharacterHolder ch in chList)
                 {
                     if (ch.isInstance)
@@ -3714,6 +3717,7 @@ namespace LanlaNor.AnimationDesign
             ArrayList chList = graphicWindow.modelDesigner.AllSelectedMatCapCapableCharacters;
             if (chList.Count > 0)
             {
+                graphicWindow.modelDesigner.SceneModified = true;
                 bool allMatCap = false;
                 foreach (CharacterHolder ch in chList)
                 {

@@ -752,5 +752,26 @@ namespace LanlaNor.Tests
             Click("mnuNewMaterialAndAssign");
             Assert.True(f.md.SceneHasUnsavedChanges);
         }
+
+        /// <summary>Create Box, Save Scene As, a MatCap of the MatCap panel dropped on the box: the saved scene reads changed, so Close would ask (issue 97, item 4).</summary>
+        [Fact]
+        public void AMatCapDroppedAfterASaveIsAChangeOfTheScene()
+        {
+            Click("mnuCreateBox");
+            Click("mnuTopView");
+            Click("mnuSaveModelSceneAs", DialogResult.OK, File_("matcap.lnscene"));
+            MatCapControl matCaps = DesignerFixture.Field<MatCapControl>(f.form, "matCapControl");
+            DesignerFixture.Field<ToolStripMenuItem>(matCaps, "newGroupToolStripMenuItem").PerformClick();
+            using (Bitmap bmp = new Bitmap(16, 16)) bmp.Save(File_("matcap.png"), System.Drawing.Imaging.ImageFormat.Png);
+            typeof(Control).GetMethod("OnDragDrop", Any).Invoke(matCaps, new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { File_("matcap.png") }), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move) });
+            object button = DesignerFixture.Field<ArrayList>(DesignerFixture.Field<ArrayList>(matCaps, "toolGroups").Cast<object>().Last(), "toolBtns").Cast<object>().Last();
+            f.form.Render();   // the top view drawn
+            AbstractGraphicWindow.PresentTarget view = f.form.graphicWindow.selectedPresentTarget;
+            Vector2 box = view.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(0, 50, 0));
+            Point p = view.renderTarget.PointToScreen(new Point((int)box.X, (int)box.Y));
+            typeof(Control).GetMethod("OnDragDrop", Any).Invoke(view.renderTarget, new object[] { new DragEventArgs(new DataObject(DesignerFixture.Field<object>(button, "mtrlUnit")), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None) });
+            Assert.NotNull(Objects()[0].character.assignedEnvMapUnit);
+            Assert.True(f.md.SceneHasUnsavedChanges);
+        }
     }
 }
