@@ -136,6 +136,15 @@ namespace LanlaNor
             // kept location within it, held inside the viewport so that they cover no other panel.
             if (!Form.SmartTipsInView)
             {
+                // They do not show while the pointer rests on a panel standing in the view (a tool's panel),
+                // and go when it moves from the view onto one.
+                if (PointerOnPanelInView())
+                {
+                    HideMenu();
+                    return;
+                }
+                graphicWindow.SelectedPresentTarget.renderTarget.MouseLeave -= OnViewMouseLeave;
+                graphicWindow.SelectedPresentTarget.renderTarget.MouseLeave += OnViewMouseLeave;
                 if (panel.Parent != Form)
                     Form.Controls.Add(panel);
                 Rectangle view = graphicWindow.SelectedPresentTarget.renderTarget.Bounds;
@@ -161,18 +170,63 @@ namespace LanlaNor
                 BuildLabels();
         }
 
+        /// <summary>The topmost control at a screen point but the tips: the view, or a panel standing in it.</summary>
+        private Control ControlUnder(Point screen)
+        {
+            Control under = null;
+            for (Control c = Form; c != null; )
+            {
+                under = c;
+                Point at = c.PointToClient(screen);
+                c = null;
+                foreach (Control child in under.Controls)
+                {
+                    if (child != panel && child.Visible && child.Bounds.Contains(at))
+                    {
+                        c = child;
+                        break;
+                    }
+                }
+            }
+            return under;
+        }
+
+        /// <summary>True while the pointer is within the selected view but on a control standing over it.</summary>
+        private bool PointerOnPanelInView()
+        {
+            Control view = graphicWindow.SelectedPresentTarget.renderTarget;
+            return view.RectangleToScreen(view.ClientRectangle).Contains(Cursor.Position) && ControlUnder(Cursor.Position) != view;
+        }
+
+        private void OnViewMouseLeave(object sender, EventArgs e)
+        {
+            if (menuShown && !Form.SmartTipsInView && PointerOnPanelInView())
+                HideMenu();
+        }
+
         /// <summary>
         /// The floating lines stand over the view: a press on one hides the tips, as a press anywhere
-        /// but on their panel does, and goes on to the view under it.
+        /// but on their panel does, and goes on to the control under it (the view, or a field of a panel in it).
         /// </summary>
         private void OnLineMouseDown(object sender, MouseEventArgs e)
         {
             if (Form.SmartTipsInView)
                 return;
             Form.HideTemperaryPopupControls();
-            // The view holds the mouse from the press on, as after a press of its own, so that it takes the release.
+            Point screen = ((Control)sender).PointToScreen(e.Location);
+            Control under = ControlUnder(screen);
             AbstractGraphicWindow.PresentTarget target = graphicWindow.SelectedPresentTarget;
-            Point at = target.renderTarget.PointToClient(((Control)sender).PointToScreen(e.Location));
+            if (under != target.renderTarget)
+            {
+                // The control takes the press as its own button-down message (focus, capture for the release, MouseDown).
+                Point p = under.PointToClient(screen);
+                int button = e.Button == MouseButtons.Right ? 1 : e.Button == MouseButtons.Middle ? 2 : 0;
+                Message m = Message.Create(under.Handle, new[] { 0x201, 0x204, 0x207 }[button], (IntPtr)new[] { 1, 2, 0x10 }[button], (IntPtr)((p.Y << 16) | (p.X & 0xFFFF)));
+                under.WindowTarget.OnMessage(ref m);
+                return;
+            }
+            // The view holds the mouse from the press on, as after a press of its own, so that it takes the release.
+            Point at = target.renderTarget.PointToClient(screen);
             target.renderTarget.Capture = true;
             target.cursorClerk.OnMouseDownCall(target.renderTarget, new MouseEventArgs(e.Button, e.Clicks, at.X, at.Y, e.Delta));
         }

@@ -391,5 +391,43 @@ namespace LanlaNor.Tests
                 Designer.Close(form);
             }
         }
+
+        /// <summary>Box tool panel open in the view, floating Smart Tips over its Height field: a press on them there reaches the field, not the view, and they stay away while the pointer rests on the panel.</summary>
+        [Fact]
+        public void APressOnTheFloatingSmartTipsOverAToolPanelReachesTheFieldUnderThem()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Menu(form, "mnuOpenBoxTool");
+                TextBox field = DesignerFixture.Field<TextBox>(DesignerFixture.Field<BodyModControl>(form, "bodyModControl").boxParamControl, "txtHeight");
+                Control view = form.graphicWindow.selectedPresentTarget.renderTarget;
+                Point onField = view.PointToClient(field.PointToScreen(new Point(5, 5)));
+                form.SmartTipsSystemLocation = new Point(onField.X - 10, onField.Y - 5);   // the tips' kept place, over the field
+                Cursor.Position = view.PointToScreen(new Point(view.Width - 20, view.Height - 20));
+                ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, view.Width - 20, view.Height - 20);   // the cursor rests in the view
+                System.Threading.Thread.Sleep(600);
+                form.OnRenderTimerClick();
+                Panel tips = DesignerFixture.Field<Panel>(form, "panelSmartTips");
+                Assert.True(tips.Visible);
+                Cursor.Position = field.PointToScreen(new Point(5, 5));   // then on the field, under the tips
+                Control top = form;
+                for (Control c = form; c != null; c = c.GetChildAtPoint(c.PointToClient(Cursor.Position))) top = c;
+                Assert.True(tips.Contains(top));
+                Point at = top.PointToClient(Cursor.Position);
+                ModelingCommandTests.Mouse(top, "OnMouseDown", MouseButtons.Left, at.X, at.Y);
+                Control up = view.Capture ? view : field.Capture ? field : top;   // the release goes to the control holding the mouse
+                at = up.PointToClient(Cursor.Position);
+                ModelingCommandTests.Mouse(up, "OnMouseUp", MouseButtons.Left, at.X, at.Y);
+                Assert.True(field.Focused);
+                System.Threading.Thread.Sleep(600);
+                form.OnRenderTimerClick();
+                Assert.False(tips.Visible);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
     }
 }
