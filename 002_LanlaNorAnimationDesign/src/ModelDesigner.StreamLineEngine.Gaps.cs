@@ -708,7 +708,8 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Finds the vertex, edge and polygon under the screen point (x, y), each the nearest to
             /// the eye among those within the selection allowance, with their world points; an
-            /// edge's point is also kept as its rayIntersectPos (0 at A to 1 at B).
+            /// edge's point is the one nearest the pick ray (the screen fraction where there is
+            /// none), also kept as its rayIntersectPos (0 at A to 1 at B).
             /// </summary>
             private void DetectCandidates(Component componentIn, float x, float y, float tolerance, bool detectAllVisibleObject, bool allowHiddenVertex,
                 bool wantVertex, bool wantEdge, bool wantPoly,
@@ -754,8 +755,11 @@ namespace LanlaNor.AnimationDesign
                             float z = s.Z + (sB.Z - s.Z) * t;
                             if (Dist(cursor, foot) < tolerance && z < eBest)
                             {
-                                eBest = z; edge = e; edgePt = Vector3.Lerp(WorldPos(a), WorldPos(b), t);
+                                eBest = z; edge = e;
                                 c.ar_EdgeScrPresentInfos[e.edgeIndexInArray].rayIntersectPos = t;
+                                if (modelDesigner.ComputeEdgeRayIntersectInfo(e, x, y))
+                                    t = c.ar_EdgeScrPresentInfos[e.edgeIndexInArray].rayIntersectPos = Math.Max(0f, Math.Min(1f, c.ar_EdgeScrPresentInfos[e.edgeIndexInArray].rayIntersectPos));
+                                edgePt = Vector3.Lerp(WorldPos(a), WorldPos(b), t);
                             }
                         }
                     }

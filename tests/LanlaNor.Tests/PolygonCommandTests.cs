@@ -598,5 +598,32 @@ namespace LanlaNor.Tests
                 Click("mnuEdgeExtrude");
             }
         }
+
+        /// <summary>Loop Insert's click on a long box's top edge that recedes from the eye cuts the ring at the clicked point, not at the click's on-screen fraction of the edge.</summary>
+        [Fact]
+        public void LoopInsertCutsARecedingEdgeWhereItIsClicked()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.edge);
+            foreach (BaseVertex v in c.ar_Vertexs)   // x 300..500, y 0..100, z -600..600
+                c.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = new Vector3(400 + 2 * Meshes.Pos(v).X, Meshes.Pos(v).Y + 50, 12 * Meshes.Pos(v).Z);
+            AbstractGraphicWindow.PresentTarget view = f.form.graphicWindow.selectedPresentTarget;
+            Vector3 eye = view.vEyePt, at = view.vEyeLookAtPt, up = view.vEyeUp;
+            view.CalculateViewMatrix(new Vector3(1100, 700, -1100), new Vector3(400, 50, 0), new Vector3(0, 1, 0));   // perspective, looking along the box
+            f.form.Render();
+            Vector2 p = view.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(300, 100, -300));
+            Click("mnuEdgeConnect");
+            ConnectEdgeCtrl ctrl = DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").connectEdgeCtrl;
+            ctrl.rdbAutoSelect.Checked = true;
+            ctrl.nudNumConnection.Value = 1;
+            Cursor.Position = view.renderTarget.PointToScreen(new System.Drawing.Point((int)p.X, (int)p.Y));
+            Application.DoEvents();
+            foreach (string e in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                ModelingCommandTests.Mouse(view.renderTarget, e, e == "OnMouseMove" ? MouseButtons.None : MouseButtons.Left, p.X, p.Y);
+            ctrl.rdbSelectionOnly.Checked = true;
+            f.md.CloseCurrentOperation();
+            view.CalculateViewMatrix(eye, at, up);
+            Assert.Equal(12, Current.totalNumVertexs);
+            Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => v != null && Math.Abs(Meshes.Pos(v).Z + 300) < 1f).Length);
+        }
     }
 }
