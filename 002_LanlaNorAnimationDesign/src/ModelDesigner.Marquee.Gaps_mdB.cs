@@ -42,18 +42,21 @@ namespace LanlaNor.AnimationDesign
         private void SelectVertexFromRetanglesInternal(RectangleF boundingRectF, RectangleF[] rectsF, Region region, bool raycast)
         {
             if (UIProcessBlocked) return;
-            undoRedoManager.CreateTemperary("Marquee selection", null);
+            // In object mode the key holds the objects the marquee meets as well as the selected ones
+            // and the current one, so its undo unselects them (as the key of a click does).
+            ArrayList hitObjects = new ArrayList();
+            if (currentObjectMode == ObjectMode.body)
+                foreach (CharacterHolder ch in AllCharacters)
+                    foreach (Component c in ch.components)
+                        if (ch.IsVisible && !ch.freezed && c.RectsContainsOrIntersectsWithAnyPoly(boundingRectF, rectsF, true)) { hitObjects.Add(ch); break; }
+            undoRedoManager.CreateTemperary("Marquee selection", null, AllSelectedCharacters, characterCurrent, hitObjects);
             switch (currentObjectMode)
             {
                 case ObjectMode.body:
                     foreach (CharacterHolder ch in AllCharacters)
                     {
                         if (!ch.IsVisible || ch.freezed) continue;
-                        bool hit = false;
-                        foreach (Component c in ch.components)
-                        {
-                            if (c.RectsContainsOrIntersectsWithAnyPoly(boundingRectF, rectsF, true)) { hit = true; break; }
-                        }
+                        bool hit = hitObjects.Contains(ch);
                         ch.Selected = MergeSelectedFlag(ch.Selected, hit);
                         if (hit && ch.Selected) characterCurrent = ch;
                     }

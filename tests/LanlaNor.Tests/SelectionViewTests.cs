@@ -942,5 +942,27 @@ namespace LanlaNor.Tests
             d.Md.RemoveObject(new System.Collections.ArrayList(d.Md.AllCharacters.Cast<CharacterHolder>().Except(shown).ToArray()));
             foreach (CharacterHolder x in shown) x.hidden_XXX = false;
         }
+
+        /// <summary>Issue 97.1: a marquee round one of two objects (not the current one) is one step whose Undo gives back the selection before and whose Redo selects it again.</summary>
+        [Fact]
+        public void AMarqueeRoundAnObjectIsOneStepWhoseUndoGivesBackTheSelectionBeforeAndRedoSelectsItAgain()
+        {
+            CharacterHolder[] shown = d.Md.AllCharacters.Cast<CharacterHolder>().Where(x => !x.hidden_XXX).ToArray();
+            foreach (CharacterHolder x in shown) x.hidden_XXX = true;
+            CharacterHolder box = MenuBoxFromTheTop();
+            Type(d.Md.transformManager.manipulationInputControl.ntxtXOffsetMove, 300);
+            MenuBoxFromTheTop();
+            d.Mnu("mnuModelingClearSelection").PerformClick();
+            object[] steps = d.Md.undoRedoManager.Records.Cast<object>().ToArray();
+            Marquee(Screen(new Vector3(220, 50, -80)), Screen(new Vector3(380, 50, 80)));
+            Assert.Equal(new[] { box.name }, d.Md.AllSelectedCharacters.Cast<CharacterHolder>().Select(ch => ch.name));
+            Assert.Single(d.Md.undoRedoManager.Records.Cast<object>().Except(steps));
+            d.Mnu("mnuUndo").PerformClick();
+            Assert.Empty(d.Md.AllSelectedCharacters);
+            d.Mnu("mnuRedo").PerformClick();
+            Assert.Equal(new[] { box.name }, d.Md.AllSelectedCharacters.Cast<CharacterHolder>().Select(ch => ch.name));
+            d.Md.RemoveObject(new System.Collections.ArrayList(d.Md.AllCharacters.Cast<CharacterHolder>().Except(shown).ToArray()));
+            foreach (CharacterHolder x in shown) x.hidden_XXX = false;
+        }
     }
 }
