@@ -109,7 +109,8 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// Step 8: one holder per cut point place on each object (cut points on a vertex or within
         /// snap of each other share it), paired with the holder of the matching cut point on the other object, and linked
-        /// like their cut points.
+        /// like their cut points, but not along a stretch where B lies flat on A (LiesInSharedPlane): in a face
+        /// plane both share, every cut point links with every other, and such a web of links cuts nothing.
         /// </summary>
         static void BuildFaceCutPointHolders(BooleanBlockUnit bluA, BooleanBlockUnit bluB)
         {
@@ -140,12 +141,39 @@ namespace LanlaNor.AnimationDesign
                     {
                         foreach (FaceCutPoint adj in cp.adjCutPts)
                         {
-                            if (adj.cph != null && adj.cph != h && !h.adjCutPointHolders.Contains(adj.cph))
+                            if (adj.cph != null && adj.cph != h && !h.adjCutPointHolders.Contains(adj.cph)
+                                && !(blu == bluA ? LiesInSharedPlane(h, adj.cph, h.cutPtHolderOnBooleanObject, adj.cph.cutPtHolderOnBooleanObject)
+                                                 : LiesInSharedPlane(h.cutPtHolderOnBooleanObject, adj.cph.cutPtHolderOnBooleanObject, h, adj.cph)))
                                 h.adjCutPointHolders.Add(adj.cph);
                         }
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// True when B's surface lies flat on A's along the stretch between two places (a0, a1 their
+        /// holders on A, b0, b1 on B): every face of B holding both lies in the plane of a face of A
+        /// holding both. B does not leave A's surface there (faces sharing a plane), so it is no cut
+        /// line of A; the lines where B's faces leave that plane still are.
+        /// </summary>
+        static bool LiesInSharedPlane(FaceCutPointHolder a0, FaceCutPointHolder a1, FaceCutPointHolder b0, FaceCutPointHolder b1)
+        {
+            if (a0 == null || a1 == null || b0 == null || b1 == null) return false;
+            ArrayList facesA0 = GetHolderFaces(a0), facesA1 = GetHolderFaces(a1), facesB1 = GetHolderFaces(b1);
+            bool any = false;
+            foreach (Face fb in GetHolderFaces(b0))
+            {
+                if (!facesB1.Contains(fb)) continue;
+                bool flat = false;
+                foreach (Face fa in facesA0)
+                {
+                    flat |= facesA1.Contains(fa) && My3DUtil.TwoVectorsAlligned(fa.normal, fb.normal);
+                }
+                if (!flat) return false;
+                any = true;
+            }
+            return any;
         }
 
         /// <summary>
@@ -404,6 +432,8 @@ namespace LanlaNor.AnimationDesign
             foreach (FaceCutPointHolder h in blu.faceCutPointHolders)
             {
                 h.adjCutPointHoldersSave = new ArrayList(h.adjCutPointHolders);
+                // a corner holder is its vertex, also where no polygon of it is divided
+                if (h.resultVertex == null) h.resultVertex = h.vertex;
             }
             foreach (Polygon p in new ArrayList(blu.polys))
             {

@@ -532,6 +532,45 @@ namespace LanlaNor.Tests
                 if (f.md.currentOperation != null) Click("mnuOpenCylinderTool");
             }
         }
+
+        /// <summary>
+        /// Boolean(General) of boxes sharing face planes: Intersect with a second box moved by
+        /// (50, 0, 30), which shares the top and bottom planes, leaves the closed 50 x 100 x 70 box;
+        /// A - B of a pillar standing on those planes inside the box cuts a closed hole through it.
+        /// </summary>
+        [Fact]
+        public void BooleanGeneralOfBoxesSharingFacePlanesGivesClosedSolids()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            BooleanCtrl options = Form<ComponentModControl>("componentModControl").booleanCtrl;
+            BoxParamControl panel = Form<BodyModControl>("bodyModControl").boxParamControl;
+            foreach (bool intersect in new[] { true, false })
+            {
+                Component a = Create("mnuCreateBox"), b;
+                try
+                {
+                    if (!intersect) panel.SizeL = panel.SizeW = 30;
+                    b = Create("mnuCreateBox");
+                }
+                finally
+                {
+                    panel.SizeL = panel.SizeW = 100;
+                }
+                if (intersect)
+                {
+                    foreach (BaseVertex v in b.ar_Vertexs) b.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += new Vector3(50, 0, 30);
+                    b.UpdateMesh();
+                }
+                f.md.ClearSelection(true);
+                ((CharacterHolder)a.characterHolder).Selected = true;
+                ((CharacterHolder)b.characterHolder).Selected = true;
+                (intersect ? options.rdbIntersect : options.rdbSubtractAB).Checked = true;
+                Click("mnuBooleanGeneral");
+                a.TidyUpSubobjectArrays();
+                Assert.Equal(0, Meshes.OpenEdges(a));
+                Meshes.AssertSound(a);
+                Assert.Equal(intersect ? 50f * 100f * 70f : 100f * 100f * 100f - 30f * 100f * 30f, ModelingTests.Volume(a), 0);
+            }
+        }
     }
 }
-
