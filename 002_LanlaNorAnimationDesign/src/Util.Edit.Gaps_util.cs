@@ -155,7 +155,8 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Splits edge in two along its length: a new edge on the same vertices takes over the
-        /// polygon on edge's B side, so the two polygons no longer share an edge. An open edge is
+        /// polygon on edge's B side, or the one off the positive side where the side marks tell
+        /// them apart, so the two polygons no longer share an edge. An open edge is
         /// split only with splitUnconditional (the new edge then stays without polygon). With
         /// markSplitItemLink the pair is linked through splitEdge. Returns the new edge, or null.
         /// </summary>
@@ -166,6 +167,14 @@ namespace LanlaNor.AnimationDesign
             if (!splitUnconditional && (polyB == null || BaseEdge.GetPolyA(edge) == null))
             {
                 return null;
+            }
+            BasePolygon polyA = BaseEdge.GetPolyA(edge);
+            // The polygon off the positive side (SplitPolygons' selected one) goes to the new edge,
+            // whose fan CreateSplitVertex then moves (the last one walked): edge keeps the vertex.
+            if (polyA != null && polyB != null && !component.ar_PolygonModelingAidInfos[polyA.polyIndexInArray].OnPositiveSide && component.ar_PolygonModelingAidInfos[polyB.polyIndexInArray].OnPositiveSide)
+            {
+                BaseEdge.SetPolyA(edge, polyB);
+                polyB = polyA;
             }
             Edge newEdge = new Edge(component);
             component.AddEdgeIntoArray(newEdge);

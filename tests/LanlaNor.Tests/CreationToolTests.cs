@@ -536,7 +536,8 @@ namespace LanlaNor.Tests
         /// <summary>
         /// Boolean(General) of boxes sharing face planes: Intersect with a second box moved by
         /// (50, 0, 30), which shares the top and bottom planes, leaves the closed 50 x 100 x 70 box;
-        /// A - B of a pillar standing on those planes inside the box cuts a closed hole through it.
+        /// A - B of a pillar standing on those planes inside the box cuts a closed hole through it;
+        /// Union of the moved box, and of one moved by (50, 30, 30), gives the closed joined solid.
         /// </summary>
         [Fact]
         public void BooleanGeneralOfBoxesSharingFacePlanesGivesClosedSolids()
@@ -544,32 +545,38 @@ namespace LanlaNor.Tests
             f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
             BooleanCtrl options = Form<ComponentModControl>("componentModControl").booleanCtrl;
             BoxParamControl panel = Form<BodyModControl>("bodyModControl").boxParamControl;
-            foreach (bool intersect in new[] { true, false })
+            // A - B cuts a pillar out; the others take a box moved to share the top and bottom planes
+            // (Union also one that shares no plane)
+            var cases = new (RadioButton op, Vector3 move, float volume)[]
+            {
+                (options.rdbIntersect, new Vector3(50, 0, 30), 50f * 100f * 70f),
+                (options.rdbSubtractAB, Vector3.Zero, 1e6f - 30f * 100f * 30f),
+                (options.rdbUnion, new Vector3(50, 0, 30), 2e6f - 50f * 100f * 70f),
+                (options.rdbUnion, new Vector3(50, 30, 30), 2e6f - 50f * 70f * 70f),
+            };
+            foreach (var c in cases)
             {
                 Component a = Create("mnuCreateBox"), b;
                 try
                 {
-                    if (!intersect) panel.SizeL = panel.SizeW = 30;
+                    if (c.op == options.rdbSubtractAB) panel.SizeL = panel.SizeW = 30;
                     b = Create("mnuCreateBox");
                 }
                 finally
                 {
                     panel.SizeL = panel.SizeW = 100;
                 }
-                if (intersect)
-                {
-                    foreach (BaseVertex v in b.ar_Vertexs) b.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += new Vector3(50, 0, 30);
-                    b.UpdateMesh();
-                }
+                foreach (BaseVertex v in b.ar_Vertexs) b.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += c.move;
+                b.UpdateMesh();
                 f.md.ClearSelection(true);
                 ((CharacterHolder)a.characterHolder).Selected = true;
                 ((CharacterHolder)b.characterHolder).Selected = true;
-                (intersect ? options.rdbIntersect : options.rdbSubtractAB).Checked = true;
+                c.op.Checked = true;
                 Click("mnuBooleanGeneral");
                 a.TidyUpSubobjectArrays();
                 Assert.Equal(0, Meshes.OpenEdges(a));
                 Meshes.AssertSound(a);
-                Assert.Equal(intersect ? 50f * 100f * 70f : 100f * 100f * 100f - 30f * 100f * 30f, ModelingTests.Volume(a), 0);
+                Assert.Equal(c.volume, ModelingTests.Volume(a), 0);
             }
         }
     }
