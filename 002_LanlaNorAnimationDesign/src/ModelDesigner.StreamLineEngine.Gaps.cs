@@ -755,11 +755,8 @@ namespace LanlaNor.AnimationDesign
                             float z = s.Z + (sB.Z - s.Z) * t;
                             if (Dist(cursor, foot) < tolerance && z < eBest)
                             {
-                                eBest = z; edge = e;
+                                eBest = z; edge = e; edgePt = Vector3.Lerp(WorldPos(a), WorldPos(b), t);
                                 c.ar_EdgeScrPresentInfos[e.edgeIndexInArray].rayIntersectPos = t;
-                                if (modelDesigner.ComputeEdgeRayIntersectInfo(e, x, y))
-                                    t = c.ar_EdgeScrPresentInfos[e.edgeIndexInArray].rayIntersectPos = Math.Max(0f, Math.Min(1f, c.ar_EdgeScrPresentInfos[e.edgeIndexInArray].rayIntersectPos));
-                                edgePt = Vector3.Lerp(WorldPos(a), WorldPos(b), t);
                             }
                         }
                     }
@@ -791,6 +788,13 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                     }
+                }
+                // The edge found takes the point nearest the pick ray, held within it, where there is one.
+                if (edge != null && modelDesigner.ComputeEdgeRayIntersectInfo(edge, x, y))
+                {
+                    Component ec = (Component)edge.component;
+                    float t = ec.ar_EdgeScrPresentInfos[edge.edgeIndexInArray].rayIntersectPos = Math.Max(0f, Math.Min(1f, ec.ar_EdgeScrPresentInfos[edge.edgeIndexInArray].rayIntersectPos));
+                    edgePt = Vector3.Lerp(WorldPos(BaseEdge.GetVertA(edge)), WorldPos(BaseEdge.GetVertB(edge)), t);
                 }
             }
 
