@@ -248,8 +248,8 @@ namespace LanlaNor.AnimationDesign
         #region environment map
 
         /// <summary>
-        /// Renders the scene into a sphere map once (the graphic window does it on the next full
-        /// frame); the file made is left in graphicWindow.sphereMapFileCreated.
+        /// Renders the scene into a sphere map once (the graphic window does it in a full frame,
+        /// drawn here); the file made is left in graphicWindow.sphereMapFileCreated.
         /// </summary>
         public void CreateSphereMapFromCurrentScene()
         {
@@ -261,7 +261,7 @@ namespace LanlaNor.AnimationDesign
             Character.TestingEnvMap = true;
             try
             {
-                graphicWindow.Refresh3DEvironment();
+                graphicWindow.FullRender(true, false);
             }
             finally
             {

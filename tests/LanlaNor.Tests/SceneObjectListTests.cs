@@ -147,5 +147,17 @@ namespace LanlaNor.Tests
             f.Click("mnuRedo");
             Assert.Equal(new[] { boxes[0].name }, f.md.AllSelectedCharacters.Cast<CharacterHolder>().Select(ch => ch.name));
         }
+
+        /// <summary>MatCap > Create From Scene with a group selected and a box in the scene adds a sphere map with its file to the group (issue 100, item 2).</summary>
+        [Fact]
+        public void MatCapCreateFromSceneAddsASphereMapToTheSelectedGroup()
+        {
+            MatCapControl matCaps = DesignerFixture.Field<MatCapControl>(f.form, "matCapControl");
+            DesignerFixture.Field<ToolStripMenuItem>(matCaps, "newGroupToolStripMenuItem").PerformClick();
+            using (new Modal(DialogResult.OK)) DesignerFixture.Field<ToolStripMenuItem>(matCaps, "createFromSceneToolStripMenuItem").PerformClick();
+            object group = typeof(MatCapControl).GetProperty("SelectedGroup", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(matCaps);
+            MatCapControl.MaterialUnit unit = DesignerFixture.Field<System.Collections.ArrayList>(group, "mtrlUnits").Cast<MatCapControl.MaterialUnit>().Single();
+            Assert.True(System.IO.File.Exists((string)unit.txFiles[0]));
+        }
     }
 }
