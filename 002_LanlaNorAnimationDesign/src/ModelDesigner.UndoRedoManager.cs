@@ -47,7 +47,7 @@ namespace LanlaNor.AnimationDesign
 
                 ModelDesigner modelDesigner;
                 ArrayList scope = new ArrayList();
-                ArrayList[] lists;
+                public ArrayList[] lists;
                 CharacterHolder characterCurrent;
                 /// <summary>Each recorded object to the copy taken of it, which the undo puts in its place.</summary>
                 public Hashtable copies = new Hashtable();
@@ -831,9 +831,14 @@ namespace LanlaNor.AnimationDesign
                 return frames;
             }
 
+            /// <summary>The objects the steps and the open keys hold, which an undo, redo or cancel can put (back) in the scene.</summary>
             public ArrayList GetAllCharacters()
             {
-                return this.modelDesigner.AllCharacters;
+                Hashtable held = new Hashtable();
+                foreach (Record r in new ArrayList(this.records) { this.temperaryRecordInternal, this.temperaryRecordInternal2, this.prerecordedSelectionRecord })
+                    if (r != null && r.lists != null)
+                        foreach (ArrayList list in r.lists) foreach (object ch in list) held[ch] = ch;
+                return new ArrayList(held.Keys);
             }
 
             public void RenameFrame(CharacterHolder character, string oldName, string newName)

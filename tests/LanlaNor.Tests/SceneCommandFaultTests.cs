@@ -260,5 +260,37 @@ namespace LanlaNor.Tests
             }
             Meshes.AssertSound(c);
         }
+
+        /// <summary>
+        /// Two MatCaps of the MatCap panel given in turn to two boxes (Assign To Selected Objects), then Edit > Undo: the first,
+        /// back on the boxes, keeps its textures, and its Select Assigned To Objects selects both (issue 100, item 4).
+        /// </summary>
+        [Fact]
+        public void AMatCapThatAnUndoBringsBackKeepsItsTextures()
+        {
+            CharacterHolder[] boxes = Boxes(2);
+            MatCapControl matCaps = DesignerFixture.Field<MatCapControl>(f.form, "matCapControl");
+            DesignerFixture.Field<ToolStripMenuItem>(matCaps, "newGroupToolStripMenuItem").PerformClick();
+            string[] pngs = { System.IO.Path.GetTempPath() + Guid.NewGuid().ToString("N") + ".png", System.IO.Path.GetTempPath() + Guid.NewGuid().ToString("N") + ".png" };
+            foreach (string png in pngs) using (Bitmap bmp = new Bitmap(8, 8)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(matCaps, new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, pngs), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move) });
+            object[] buttons = DesignerFixture.Field<ArrayList>(DesignerFixture.Field<ArrayList>(matCaps, "toolGroups").Cast<object>().Last(), "toolBtns").Cast<object>().Reverse().Take(2).Reverse().ToArray();
+            Action<object, string> menu = (button, item) =>
+            {
+                ModelingCommandTests.Mouse(DesignerFixture.Field<Control>(button, "ctrl"), "OnMouseDown", MouseButtons.Right, 5, 5);
+                DesignerFixture.Field<ToolStripMenuItem>(matCaps, item).PerformClick();
+            };
+            Select(boxes);
+            menu(buttons[0], "assignToSelectedObjectsToolStripMenuItem");
+            menu(buttons[1], "assignToSelectedObjectsToolStripMenuItem");
+            Click("mnuUndo");
+            Character.EnvMapUnit unit = DesignerFixture.Field<MatCapControl.MaterialUnit>(buttons[0], "mtrlUnit").envMapUnit;
+            Assert.NotNull(unit);
+            Assert.NotEmpty(unit.textureBundles);
+            Select();
+            menu(buttons[0], "selectAssignedToObjectsToolStripMenuItem");
+            Assert.Equal(2, f.md.AllSelectedCharacters.Count);
+            foreach (string png in pngs) System.IO.File.Delete(png);
+        }
     }
 }
