@@ -26,7 +26,8 @@ namespace LanlaNor.AnimationDesign
         /// selection: in polygon mode to the object's selected polygons, else (or when none is
         /// selected) to all its polygons. A MatCap goes to the object under the drop point, or with
         /// the preference "MatCap dragdrop assignment works only on all selected objects" to the
-        /// selected objects.
+        /// selected objects; with Shift (KeyState bit 4) their matcap is removed instead, with Ctrl
+        /// (bit 8) their MatCap Enabled is toggled.
         /// </summary>
         protected override void renderTarget_DragDrop(PresentTarget prt, object sender, DragEventArgs e)
         {
@@ -83,7 +84,10 @@ namespace LanlaNor.AnimationDesign
                 }
                 if (chs.Count > 0)
                 {
-                    mainForm.matCapControl.Assign((MatCapControl.MaterialUnit)e.Data.GetData(typeof(MatCapControl.MaterialUnit)), chs, false, false);
+                    // Mono's X11 drag and drop gives every drop a KeyState of 0, so the modifier keys are read too.
+                    Keys keys = Control.ModifierKeys;
+                    mainForm.matCapControl.Assign((MatCapControl.MaterialUnit)e.Data.GetData(typeof(MatCapControl.MaterialUnit)), chs,
+                        (e.KeyState & 8) == 8 || (keys & Keys.Control) != 0, (e.KeyState & 4) == 4 || (keys & Keys.Shift) != 0);
                 }
             }
         }

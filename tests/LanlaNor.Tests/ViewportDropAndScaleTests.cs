@@ -393,5 +393,44 @@ namespace LanlaNor.Tests
                 My3DUtil.viewPortBtnScaleSet = kept[4]; RadialMenuUnit.RadialMenuItem.FontScaleSet = kept[5]; RadialMenuUnit.RadialMenuItem.FontScale = kept[6];
             }
         }
+
+        /// <summary>A MatCap dropped on a box, then dropped again with Shift (KeyState 4) and with Ctrl (KeyState 8), as the panel's items say: Shift removes the box's matcap, Ctrl toggles its MatCap Enabled, neither assigns (issue 100, item 3).</summary>
+        [Fact]
+        public void ShiftAndCtrlMatCapDropsRemoveAndToggle()
+        {
+            string png = Path.Combine(Path.GetTempPath(), "matcap_" + Guid.NewGuid().ToString("N") + ".png");
+            using (Bitmap bmp = new Bitmap(16, 16)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                AnimationDesignGraphicWindow w = (AnimationDesignGraphicWindow)form.graphicWindow;
+                w.modelDesigner.SetObjectMode(ModelDesigner.ObjectMode.body);
+                CharacterHolder box = w.modelDesigner.createBoxOp.Create(100, 100, 100, 1, 1, 1, false, true);
+                w.viewControlManager.SetToTopView();
+                form.Render();
+                Control view = w.selectedPresentTarget.renderTarget;
+                Vector2 overBox = w.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(0, 50, 0));
+                MatCapControl matCaps = Field<MatCapControl>(form, "matCapControl");
+                Field<ToolStripMenuItem>(matCaps, "newGroupToolStripMenuItem").PerformClick();
+                typeof(Control).GetMethod("OnDragDrop", Any).Invoke(matCaps, new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { png }), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move) });
+                MatCapControl.MaterialUnit unit = Field<MatCapControl.MaterialUnit>(Field<ArrayList>(Field<ArrayList>(matCaps, "toolGroups")[0], "toolBtns").Cast<object>().Last(), "mtrlUnit");
+                Point s = view.PointToScreen(new Point((int)overBox.X, (int)overBox.Y));
+                Action<int> drop = keys => typeof(Control).GetMethod("OnDragDrop", Any, null, new[] { typeof(DragEventArgs) }, null)
+                    .Invoke(view, new object[] { new DragEventArgs(new DataObject(unit), keys, s.X, s.Y, DragDropEffects.Move, DragDropEffects.None) });
+                drop(0);
+                Assert.NotNull(box.character.assignedEnvMapUnit);
+                Assert.True(box.character.canRenderInMatCap);
+                drop(4);
+                Assert.Null(box.character.assignedEnvMapUnit);
+                drop(8);
+                Assert.Null(box.character.assignedEnvMapUnit);
+                Assert.False(box.character.canRenderInMatCap);
+            }
+            finally
+            {
+                Designer.Close(form);
+                File.Delete(png);
+            }
+        }
     }
 }
