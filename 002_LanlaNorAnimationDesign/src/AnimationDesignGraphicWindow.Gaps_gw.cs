@@ -901,10 +901,14 @@ namespace LanlaNor.AnimationDesign
             ApplyPreferenceSettings(GetPreferenceFileName(), false, false, false);
         }
 
-        /// <summary>Loads the user's default preferences (saved by Save Default Settings), keeping the history.</summary>
+        /// <summary>Loads the user's default preferences and docking (saved by Save Default Settings), keeping the history.</summary>
         public void ApplyPreferenceSettings_Default()
         {
             ApplyPreferenceSettings(GetPreferenceFileName_Default(), true, false, false);
+            // The docking Save Default Settings wrote with the defaults comes back with them.
+            string dockingFile = AnimationDesignForm.GetDockingFileName(true);
+            if (File.Exists(dockingFile))
+                using (FileStream stream = File.OpenRead(dockingFile)) RestoreDockingFromStream(stream);
             this.UpdateAllViews();
         }
 

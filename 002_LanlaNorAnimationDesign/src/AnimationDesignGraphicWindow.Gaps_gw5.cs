@@ -180,12 +180,28 @@ namespace LanlaNor.AnimationDesign
                 if (Has(row, "ExtrusionPreviewFormX") && Has(row, "ExtrusionPreviewFormY")) ExtrusionPreviewForm.location = new System.Drawing.Point((int)row["ExtrusionPreviewFormX"], (int)row["ExtrusionPreviewFormY"]);
                 if (Has(row, "MaterialEditFormLocationX") && Has(row, "MaterialEditFormLocationY")) SkinMaterialEditForm.formRecord.location = new System.Drawing.Point((int)row["MaterialEditFormLocationX"], (int)row["MaterialEditFormLocationY"]);
                 if (Has(row, "MaterialEditFormLocationX2") && Has(row, "MaterialEditFormLocationY2")) SkinMaterialEditForm.formRecord2.location = new System.Drawing.Point((int)row["MaterialEditFormLocationX2"], (int)row["MaterialEditFormLocationY2"]);
+                if (Has(row, "smartTipsSystemX") && Has(row, "smartTipsSystemY")) mainForm.SmartTipsSystemLocation = new System.Drawing.Point((int)row["smartTipsSystemX"], (int)row["smartTipsSystemY"]);
+                if (Has(row, "toolInstantHelpSystemX") && Has(row, "toolInstantHelpSystemY")) mainForm.panelToolInstantHelp.Location = mainForm.ToolInstantHelpSystemLocation = new System.Drawing.Point((int)row["toolInstantHelpSystemX"], (int)row["toolInstantHelpSystemY"]);
+                // The panels closed at the last closing stay closed, those shown then show again.
+                if (Has(row, "HiddenDockPanelIDs")) SetDockPanelsVisible(mainForm, (string)row["HiddenDockPanelIDs"], false);
+                if (Has(row, "VisibleDockPanelIDs")) SetDockPanelsVisible(mainForm, (string)row["VisibleDockPanelIDs"], true);
             }
             catch (Exception exception)
             {
                 OnLoadingError(strFileName);
                 if (DebugingStatic)
                     System.Windows.Forms.MessageBox.Show(exception.ToString());
+            }
+        }
+
+        /// <summary>Hides, or shows again where hidden, the form's dock panels whose IDs are in the ';'-separated list (as strHiddenDockPanelIDs writes them).</summary>
+        static void SetDockPanelsVisible(AnimationDesignForm form, string ids, bool visible)
+        {
+            string[] list = ids.Split(';');
+            foreach (DevExpress.XtraBars.Docking.DockPanel dp in form.dockManager1.Panels)
+            {
+                if (Array.IndexOf(list, dp.ID.ToString()) >= 0 && (dp.Visibility == DevExpress.XtraBars.Docking.DockVisibility.Hidden) == visible)
+                    dp.Visibility = visible ? DevExpress.XtraBars.Docking.DockVisibility.Visible : DevExpress.XtraBars.Docking.DockVisibility.Hidden;
             }
         }
 

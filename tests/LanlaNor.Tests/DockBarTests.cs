@@ -146,5 +146,43 @@ namespace LanlaNor.Tests
             Assert.False(panel.Visible);
             Assert.Equal(count - 1, f.md.AllCharacters.Count);
         }
+
+        /// <summary>Visual Tools closed with the ✕ of its caption.</summary>
+        static DevExpress.XtraBars.Docking.DockPanel CloseVisualTools(AnimationDesignForm form)
+        {
+            var tools = DesignerFixture.Field<DevExpress.XtraBars.Docking.DockPanel>(form, "dockPanelTools");
+            var close = (System.Drawing.Rectangle)tools.GetType().GetProperty("CloseButtonBounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tools);
+            ModelingCommandTests.Mouse(tools, "OnMouseDown", MouseButtons.Left, close.X + 4, close.Y + 4);
+            Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Hidden, tools.Visibility);
+            return tools;
+        }
+
+        /// <summary>A panel closed, the program closed (which saves the settings) and started again: the panel stays closed.</summary>
+        [Fact]
+        public void APanelClosedStaysClosedAtTheNextStart()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                CloseVisualTools(form);
+                Designer.Close(form);
+                form = Designer.Start(keepUserSettings: true);
+                Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Hidden, DesignerFixture.Field<DevExpress.XtraBars.Docking.DockPanel>(form, "dockPanelTools").Visibility);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        /// <summary>Load Default Settings brings back the docking Save Default Settings saved.</summary>
+        [Fact]
+        public void LoadDefaultSettingsBringsTheSavedDockingBack()
+        {
+            using (new Modal(DialogResult.Yes)) f.Click("mnuSaveDefaultSettings");   // its question comes three times
+            var tools = CloseVisualTools(f.form);
+            f.Click("mnuLoadDefaultSettings");
+            Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, tools.Visibility);
+        }
     }
 }
