@@ -1,24 +1,11 @@
-using System;
-using System.Windows.Forms;
-
 namespace LanlaNor.AnimationDesign
 {
-    /// <summary>
-    /// Option panel of the spline lathe tool. The tool takes no options from this panel (no caller reads one);
-    /// it shows the tool's name and holds its place among the option panels.
-    /// </summary>
-    public partial class CurveLatheCtrl : ToolOptionControl
+    /// <summary>Option panel of the spline lathe tool: the simple lathe tool's panel.</summary>
+    public class CurveLatheCtrl : CurveLatheSimpleCtrl
     {
-        private AnimationDesignForm mainForm;
-        private VertexModControl parent;
         public CurveLatheCtrl(AnimationDesignForm mainForm, VertexModControl parent)
+            : base(mainForm, parent)
         {
-            this.InitializeComponent();
-            this.mainForm = mainForm;
-            this.mainForm.SetShiftFocusControl(this);
-            this.parent = parent;
-            this.Visible = false;
         }
-
     }
 }

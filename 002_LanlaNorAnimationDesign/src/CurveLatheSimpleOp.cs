@@ -19,7 +19,7 @@ namespace LanlaNor.AnimationDesign
         {
             get
             {
-                return modelDesigner.mainForm.vertexModControl.curveLatheSimpleCtrl;
+                return (CurveLatheSimpleCtrl)opControl;
             }
         }
 
@@ -30,9 +30,15 @@ namespace LanlaNor.AnimationDesign
         private bool updateInWait = false;
 
         public CurveLatheSimpleOp(ModelDesigner modelDesigner)
-            : base(modelDesigner, modelDesigner.mainForm.vertexModControl.cbxLatheSimple, modelDesigner.mainForm.vertexModControl.curveLatheSimpleCtrl)
+            : this(modelDesigner, modelDesigner.mainForm.vertexModControl.cbxLatheSimple, modelDesigner.mainForm.vertexModControl.curveLatheSimpleCtrl)
         {
-            gbxSettings = modelDesigner.mainForm.vertexModControl.curveLatheSimpleCtrl.gbxMain;
+        }
+
+        /// <summary>The same tool on another button and panel (Spline Lathe).</summary>
+        protected CurveLatheSimpleOp(ModelDesigner modelDesigner, CheckBox cbxControl, CurveLatheSimpleCtrl ctrl)
+            : base(modelDesigner, cbxControl, ctrl)
+        {
+            gbxSettings = ctrl.gbxMain;
             Ctrl.onInputValueChanged += new CurveLatheSimpleCtrl.OnInputValueChanged(OnInputValueChanged);
             Ctrl.onInitializeMovePerTurnValue += new CurveLatheSimpleCtrl.OnInitializeMovePerTurnValue(OnInitializeMovePerTurnValue);
             Ctrl.cbxApplyClick += new CurveLatheSimpleCtrl.BtnClick(cbxApply_Click);

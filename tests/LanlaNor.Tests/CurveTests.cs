@@ -184,5 +184,21 @@ namespace LanlaNor.Tests
                 if (f.md.currentOperation != null) f.Click("mnuCreateSpline");
             }
         }
+
+        /// <summary>Spline Lathe (not Simple) from the menu, Return: the selected spline is lathed into a mesh.</summary>
+        [Fact]
+        public void SplineLatheReturnLathesTheSelectedSpline()
+        {
+            CharacterHolder spline = CreateCurveOp.CreateCurveObject(f.md, new ArrayList { new Vector3(5, 0, 0), new Vector3(10, 10, 0) }, false);
+            CharacterHolder.AddCharactersIntoDesigner(f.md, new ArrayList { spline }, false);
+            CurveTubeOp.SelectObjects(f.md, new ArrayList { spline });
+            int before = f.md.AllCharacters.Count;
+            f.Click("mnuModelingSplineLathe");
+            StartInputTests.Key(f.form, "OnKeyDown", System.Windows.Forms.Keys.Return);
+            StartInputTests.Key(f.form, "OnKeyUp", System.Windows.Forms.Keys.Return);
+            Assert.Equal(before + 1, f.md.AllCharacters.Count);
+            Assert.Null(f.md.CurrentOperation);
+            Assert.True(((Component)f.md.CharacterCurrent.components[0]).totalNumPolys > 0);
+        }
     }
 }
