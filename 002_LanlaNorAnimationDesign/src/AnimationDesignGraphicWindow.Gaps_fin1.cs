@@ -63,6 +63,57 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        /// <summary>The user's MatCap library (groups and matcaps of the MatCap window).</summary>
+        public static string GetMatCapLibraryFileName()
+        {
+            return AnimationDesignForm.GetCustomSettinsFolderPath() + @"\MatCapLibrary.xml";
+        }
+
+        /// <summary>
+        /// Fills the MatCap window from the user's MatCap library file, before the graphics restore
+        /// the unit saved as assigned and before a scene looks its matcaps up there.
+        /// </summary>
+        private void ApplyMatCapLibrary()
+        {
+            try
+            {
+                string file = GetMatCapLibraryFileName();
+                if (File.Exists(file))
+                {
+                    DataSet ds = new DataSet();
+                    using (FileStream fs = File.OpenRead(file)) ds.ReadXml(fs, XmlReadMode.ReadSchema);
+                    modelDesigner.mainForm.matCapControl.Apply(ds);
+                }
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    MessageBox.Show(e.ToString());
+                }
+            }
+        }
+
+        /// <summary>Writes the MatCap window's groups and matcaps to the user's MatCap library file.</summary>
+        public void SaveMatCapLibrary()
+        {
+            try
+            {
+                DataSet ds = new DataSet();
+                modelDesigner.mainForm.matCapControl.Save(ds);
+                string file = GetMatCapLibraryFileName();
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                ds.WriteXml(file, XmlWriteMode.WriteSchema);
+            }
+            catch (Exception e)
+            {
+                if (AbstractGraphicWindow.DebugingStatic)
+                {
+                    MessageBox.Show(e.ToString());
+                }
+            }
+        }
+
         /// <summary>
         /// Loads the preset material library into the material library window. Not from loading,
         /// the window asks whether to replace or add to its contents. saveLibrary writes the result

@@ -908,7 +908,7 @@ namespace LanlaNor.AnimationDesign
             this.UpdateAllViews();
         }
 
-        /// <summary>Saves every user setting file: preferences, hotkeys, radial menus, composite tools, user tool windows, the custom settings, tool texts, hot tools lists and the material library.</summary>
+        /// <summary>Saves every user setting file: preferences, hotkeys, radial menus, composite tools, user tool windows, the custom settings, tool texts, hot tools lists, the material library and the MatCap library.</summary>
         public void SaveSettings()
         {
             SavePreferenceSettings();
@@ -920,6 +920,7 @@ namespace LanlaNor.AnimationDesign
             SaveCustomToolText();
             SaveHotToolsListSettings();
             SaveMaterialLibrary();
+            SaveMatCapLibrary();
         }
 
         /// <summary>Set once the setting files were replaced on disk, so closing does not write over them.</summary>

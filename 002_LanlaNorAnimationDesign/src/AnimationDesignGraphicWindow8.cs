@@ -548,6 +548,7 @@ namespace LanlaNor.AnimationDesign
             // loading is not counted as a user edit.
             ApplyRecentFilesAndSearchings();
             ApplyMaterialLibrary();
+            ApplyMatCapLibrary();
             CreateBrushCursors();
             modelDesigner.OnApplicationStartup();
             modelDesigner.RefreshChangeFlags();

@@ -774,4 +774,70 @@ namespace LanlaNor.Tests
             Assert.True(f.md.SceneHasUnsavedChanges);
         }
     }
+
+    /// <summary>The MatCap panel's library across a close and a new start (issue 100, item 1).</summary>
+    [Collection("GraphicWindow")]
+    public class MatCapLibraryRestartTests : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        readonly string folder = Path.Combine(Path.GetTempPath(), "lnmatcap_" + Guid.NewGuid().ToString("N"));
+
+        public MatCapLibraryRestartTests() { Directory.CreateDirectory(Path.Combine(folder, "maps")); }
+
+        public void Dispose() { Directory.Delete(folder, true); }
+
+        /// <summary>Clicks a menu item while its dialogs are answered; the file dialogs open in the test's folder, which holds no image.</summary>
+        void Click(AnimationDesignForm form, string item, params string[] files)
+        {
+            form.graphicWindow.currentDirectory = folder;
+            using (new Modal(DialogResult.OK, files)) DesignerFixture.Field<MenuItem>(form, item).PerformClick();
+        }
+
+        /// <summary>
+        /// New Group and a PNG dropped on the MatCap panel, the matcap dropped on a box, Save Scene As and Close; at the
+        /// next start the panel holds the group and the matcap, and Open Scene gives the box that matcap.
+        /// </summary>
+        [Fact]
+        public void TheMatCapPanelAndTheMatCapOfASavedSceneAreThereAfterTheNextStart()
+        {
+            string scene = Path.Combine(folder, "matcap.lnscene"), png = Path.Combine(folder, "maps", "matcap.png");
+            using (Bitmap bmp = new Bitmap(16, 16)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Click(form, "mnuCreateBox");
+                Click(form, "mnuTopView");
+                MatCapControl matCaps = DesignerFixture.Field<MatCapControl>(form, "matCapControl");
+                DesignerFixture.Field<ToolStripMenuItem>(matCaps, "newGroupToolStripMenuItem").PerformClick();
+                typeof(Control).GetMethod("OnDragDrop", Any).Invoke(matCaps, new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { png }), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move) });
+                object button = DesignerFixture.Field<ArrayList>(DesignerFixture.Field<ArrayList>(matCaps, "toolGroups").Cast<object>().Last(), "toolBtns").Cast<object>().Last();
+                form.Render();
+                AbstractGraphicWindow.PresentTarget view = form.graphicWindow.selectedPresentTarget;
+                Vector2 box = view.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(0, 50, 0));
+                Point p = view.renderTarget.PointToScreen(new Point((int)box.X, (int)box.Y));
+                typeof(Control).GetMethod("OnDragDrop", Any).Invoke(view.renderTarget, new object[] { new DragEventArgs(new DataObject(DesignerFixture.Field<object>(button, "mtrlUnit")), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None) });
+                Click(form, "mnuSaveModelSceneAs", scene);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+
+            form = Designer.Start(keepUserSettings: true);
+            try
+            {
+                MatCapControl matCaps = DesignerFixture.Field<MatCapControl>(form, "matCapControl");
+                object group = Assert.Single(DesignerFixture.Field<ArrayList>(matCaps, "materialGroups").Cast<object>());
+                MatCapControl.MaterialUnit unit = Assert.Single(DesignerFixture.Field<ArrayList>(group, "mtrlUnits").Cast<MatCapControl.MaterialUnit>());
+                Assert.Single(DesignerFixture.Field<ArrayList>(DesignerFixture.Field<ArrayList>(matCaps, "toolGroups").Cast<object>().Last(), "toolBtns"));
+                Click(form, "mnuLoadModelScene", scene);
+                CharacterHolder box = Assert.Single(((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner.AllCharacters.Cast<CharacterHolder>());
+                Assert.Same(unit, box.character.assignedEnvMapUnit.sourceObj);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+    }
 }
