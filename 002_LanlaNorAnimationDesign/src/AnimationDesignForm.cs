@@ -343,7 +343,7 @@ namespace LanlaNor.AnimationDesign
 			modelingWindowListController.Add(cbxWindowSplineTools, dockPanelSplineTools);
 			
 			splineToolsControl = new SplineToolsControl(this);
-			this.Controls.Add(splineToolsControl);
+			dockPanelSplineTools_Container.Controls.Add(splineToolsControl);
 			
 
 			//
@@ -403,7 +403,8 @@ namespace LanlaNor.AnimationDesign
 			modelingWindowListController.Add(cbxWindowTweakSettings, dockPanelTweakSettings);
 			
 			miscModControl = new MiscModControl(this);
-			this.Controls.Add(miscModControl);
+			dockPanelTweakSettings_Container.Controls.Add(miscModControl);
+			miscModControl.SetSizeEventControl();
 			
 			// Keyboard Controler
 			keyboardControler = new KeyboardControler(this, 

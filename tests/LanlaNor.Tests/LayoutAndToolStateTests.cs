@@ -429,5 +429,28 @@ namespace LanlaNor.Tests
                 Designer.Close(form);
             }
         }
+
+        /// <summary>View > Windows > Spline Tools Window and Tweak Settings Window show their panels in their windows, the tweak panel as wide as its window (issue 103, item 1).</summary>
+        [Fact]
+        public void SplineToolsAndTweakSettingsWindowsShowTheirPanels()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                foreach (string name in new[] { "SplineTools", "TweakSettings" })
+                {
+                    Menu(form, "mnu" + name + "Window");
+                    Control host = DesignerFixture.Field<Control>(form, "dockPanel" + name + "_Container");
+                    Control panel = DesignerFixture.Field<Control>(form, name == "SplineTools" ? "splineToolsControl" : "miscModControl");
+                    Assert.True(host.Visible && panel.Visible);
+                    Assert.Same(host, panel.Parent);
+                }
+                Assert.Equal(DesignerFixture.Field<Control>(form, "dockPanelTweakSettings_Container").ClientSize.Width, DesignerFixture.Field<Control>(form, "miscModControl").Width);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
     }
 }
