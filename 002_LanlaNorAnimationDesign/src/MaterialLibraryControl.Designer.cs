@@ -64,6 +64,7 @@ namespace LanlaNor.AnimationDesign
 			this.listView1.View = System.Windows.Forms.View.LargeIcon;
 			this.listView1.DoubleClick += new System.EventHandler(this.listView1_DoubleClick);
 			this.listView1.AfterLabelEdit += new System.Windows.Forms.LabelEditEventHandler(this.listView1_AfterLabelEdit);
+			this.listView1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.listView1_MouseDown);
 			// 
 			// contextMenuStrip1
 			// 

@@ -675,6 +675,16 @@ namespace LanlaNor.AnimationDesign
 			Assign();
 		}
 
+		/// <summary>
+		/// Only a left press on the selected material renames it. Mono's list begins a rename on any press of the
+		/// selected item, ending an open one first with the queued events handled, the button's release among them,
+		/// which clears the pressed item that the press reads next: a right click during a rename ended the program.
+		/// </summary>
+		private void listView1_MouseDown(object sender, MouseEventArgs e)
+		{
+			listView1.LabelEdit = e.Button == MouseButtons.Left;
+		}
+
 		private void listView1_AfterLabelEdit(object sender, LabelEditEventArgs e)
 		{
 			if (e.Label == null) return;

@@ -773,6 +773,41 @@ namespace LanlaNor.Tests
             Assert.NotNull(Objects()[0].character.assignedEnvMapUnit);
             Assert.True(f.md.SceneHasUnsavedChanges);
         }
+
+        /// <summary>
+        /// Materials window, New, a left click on the selected material (its rename opens), then a right click on it whose
+        /// release waits in the queue, as Mono's list gets a quick click: the list goes on, and Return still renames (issue 103, item 5).
+        /// </summary>
+        [Fact]
+        public void ARightClickOnTheMaterialBeingRenamedLeavesTheRenameToReturn()
+        {
+            DockPanel panel = DesignerFixture.Field<DockPanel>(f.form, "dockPanelMaterialLibrary");
+            DockVisibility was = panel.Visibility;
+            MaterialLibraryControl library = f.md.materialLibraryControl;
+            try
+            {
+                while (panel.Visibility != DockVisibility.Visible) Click("mnuMaterialLibraryWindow");
+                DesignerFixture.Field<ToolStripMenuItem>(library, "newToolStripMenuItem").PerformClick();
+                SkinMaterial mtrl = library.SelectedMaterial;
+                ListView list = DesignerFixture.Field<ListView>(library, "listView1");
+                Control items = DesignerFixture.Field<Control>(list, "item_control");
+                Rectangle bounds = list.Items.Cast<ListViewItem>().Single(i => i.Tag == mtrl).Bounds;
+                Point p = new Point(bounds.X + bounds.Width / 2, bounds.Y + 8);
+                ModelingCommandTests.Mouse(items, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                ModelingCommandTests.Mouse(items, "OnMouseUp", MouseButtons.Left, p.X, p.Y);
+                items.BeginInvoke((MethodInvoker)(() => ModelingCommandTests.Mouse(items, "OnMouseUp", MouseButtons.Right, p.X, p.Y)));
+                ModelingCommandTests.Mouse(items, "OnMouseDown", MouseButtons.Right, p.X, p.Y);
+                Application.DoEvents();
+                TextBox label = items.Controls.OfType<TextBox>().Single();
+                label.Text = "Renamed";
+                typeof(Control).GetMethod("OnKeyDown", Any).Invoke(label, new object[] { new KeyEventArgs(Keys.Return) });
+                Assert.Equal("Renamed", mtrl.name);
+            }
+            finally
+            {
+                panel.Visibility = was;
+            }
+        }
     }
 
     /// <summary>The MatCap panel's library across a close and a new start (issue 100, item 1).</summary>
