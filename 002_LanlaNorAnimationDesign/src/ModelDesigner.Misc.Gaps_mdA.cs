@@ -249,10 +249,14 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Renders the scene into a sphere map once (the graphic window does it in a full frame,
-        /// drawn here); the file made is left in graphicWindow.sphereMapFileCreated.
+        /// drawn here); the file made is left in graphicWindow.sphereMapFileCreated. The capture
+        /// leaves the selected view's matrices on its last cube face and the designer's render
+        /// does not set them again, so they are put back here for picking and drops.
         /// </summary>
         public void CreateSphereMapFromCurrentScene()
         {
+            AbstractGraphicWindow.PresentTarget view = graphicWindow.selectedPresentTarget;
+            Matrix matView = view.matView, matProj = view.matProjOriginal;
             string folder = Path.Combine(Path.GetTempPath(), "LanlaNor");
             Directory.CreateDirectory(folder);
             graphicWindow.createSphereMapPath = Path.Combine(folder, "SphereMap_" + DateTime.Now.Ticks);
@@ -266,6 +270,10 @@ namespace LanlaNor.AnimationDesign
             finally
             {
                 Character.TestingEnvMap = testing;
+                view.matView = matView;
+                view.matProj = matProj;
+                view.device.SetTransform(SlimDX.Direct3D9.TransformState.View, matView);
+                view.device.SetTransform(SlimDX.Direct3D9.TransformState.Projection, view.matProj);
             }
         }
 

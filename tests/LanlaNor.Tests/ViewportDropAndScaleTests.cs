@@ -432,5 +432,37 @@ namespace LanlaNor.Tests
                 File.Delete(png);
             }
         }
+
+        /// <summary>MatCap > Create From Scene renders the scene into cube faces through the selected view; the view picks as before it, so the new matcap dropped on the box goes to the box (issue 103, item 3).</summary>
+        [Fact]
+        public void AfterCreateFromSceneADropOnTheBoxStillHitsIt()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                AnimationDesignGraphicWindow w = (AnimationDesignGraphicWindow)form.graphicWindow;
+                w.modelDesigner.SetObjectMode(ModelDesigner.ObjectMode.body);
+                CharacterHolder box = w.modelDesigner.createBoxOp.Create(100, 100, 100, 1, 1, 1, false, true);
+                Component bc = (Component)box.components[0];
+                // off the origin, where the capture's eye stands inside the box
+                foreach (BaseVertex v in bc.ar_Vertexs) bc.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += new Vector3(300, 0, 300);
+                w.viewControlManager.SetToTopView();
+                form.Render();
+                Control view = w.selectedPresentTarget.renderTarget;
+                Vector2 overBox = w.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(300, 50, 300));
+                Point s = view.PointToScreen(new Point((int)overBox.X, (int)overBox.Y));
+                MatCapControl matCaps = Field<MatCapControl>(form, "matCapControl");
+                Field<ToolStripMenuItem>(matCaps, "newGroupToolStripMenuItem").PerformClick();
+                using (new Modal(DialogResult.OK)) Field<ToolStripMenuItem>(matCaps, "createFromSceneToolStripMenuItem").PerformClick();
+                MatCapControl.MaterialUnit unit = Field<MatCapControl.MaterialUnit>(Field<ArrayList>(Field<ArrayList>(matCaps, "toolGroups")[0], "toolBtns").Cast<object>().Last(), "mtrlUnit");
+                typeof(Control).GetMethod("OnDragDrop", Any, null, new[] { typeof(DragEventArgs) }, null)
+                    .Invoke(view, new object[] { new DragEventArgs(new DataObject(unit), 0, s.X, s.Y, DragDropEffects.Move, DragDropEffects.None) });
+                Assert.NotNull(box.character.assignedEnvMapUnit);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
     }
 }
