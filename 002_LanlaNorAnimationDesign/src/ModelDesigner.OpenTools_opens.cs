@@ -10,6 +10,8 @@ namespace LanlaNor.AnimationDesign
         public HeightSmoothOp heightSmoothOp;
         public CurveLatheOp curveLatheOp;
         public CurveLatheSimpleOp curveLatheSimpleOp;
+        public ChamferCurveOp chamferCurveOp;
+        public ExtrudeCurveOp extrudeCurveOp;
         public ComponentShellOp componentShellOp;
         public ComponentSymmetryOp componentSymmetryOp;
         public ComponentShapeReplaceOp componentShapeReplaceOp;
@@ -25,6 +27,8 @@ namespace LanlaNor.AnimationDesign
             this.heightSmoothOp = new HeightSmoothOp(this);
             this.curveLatheOp = new CurveLatheOp(this);
             this.curveLatheSimpleOp = new CurveLatheSimpleOp(this);
+            this.chamferCurveOp = new ChamferCurveOp(this);
+            this.extrudeCurveOp = new ExtrudeCurveOp(this);
             this.componentShellOp = new ComponentShellOp(this);
             this.componentSymmetryOp = new ComponentSymmetryOp(this);
             this.componentShapeReplaceOp = new ComponentShapeReplaceOp(this);
@@ -43,5 +47,8 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Opens (or closes) the visual manipulator setting tool, staying in the current object mode.</summary>
         private void OpenSetManipulatorTool() { OpenTool(this.transformRotateOp, this.currentObjectMode, false, false); }
         private void OpenSplineVertexLatheSimpleTool() { OpenTool(this.curveLatheSimpleOp, ObjectMode.vertex, false, true); }
+        /// <summary>The Spline Tools panel's Spline Chamfer (the selected spline corners) and Spline Extrude (the selected splines, by a drag in the view).</summary>
+        private void OpenSplineVertexChamferTool() { OpenTool(this.chamferCurveOp, ObjectMode.vertex, false, true); }
+        private void OpenSplineVertexExtrudeTool() { OpenTool(this.extrudeCurveOp, ObjectMode.vertex, false, true); }
     }
 }

@@ -524,10 +524,10 @@ namespace LanlaNor.AnimationDesign
             public void ActivateCreateSplineTool() { ActivateTool("CreateSpline"); }
             public void ActivateOffsetSplineTool() { ActivateTool("OffsetSpline"); }
             public void ActivateRefineSplineTool() { ActivateTool("RefineSpline"); }
-            public void ActivateSplineChamferTool() { ActivateTool("SplineChamfer"); }
+            public void ActivateSplineChamferTool() { modelDesigner.OpenSplineVertexChamferTool(); }
             public void ActivateSplineCircleRectTool() { ActivateTool("SplineCircleRect"); }
-            public void ActivateSplineExtrudeTool() { ActivateTool("SplineExtrude"); }
-            public void ActivateSplineTubeTool() { ActivateTool("SplineTube"); }
+            public void ActivateSplineExtrudeTool() { modelDesigner.OpenSplineVertexExtrudeTool(); }
+            public void ActivateSplineTubeTool() { modelDesigner.mainForm.mnuModelingSplineTube.PerformClick(); }
             public void ActivateSplineMeshCutTool() { ActivateTool("SplineMeshCut"); }
             public void ActivateSplinePolygonTool() { ActivateTool("SplinePolygon"); }
             public void ActivateSplineSurfaceTool() { ActivateTool("SplineSurface"); }

@@ -26,8 +26,8 @@ namespace LanlaNor.AnimationDesign
         }
 
         /// <summary>
-        /// Hands the panels' command buttons (the delegates the vertex, mesh, polygon and edge
-        /// panels call) the commands of the menu items that run the same jobs.
+        /// Hands the panels' command buttons (the delegates the vertex, spline tools, mesh, polygon
+        /// and edge panels call) the commands of the menu items that run the same jobs.
         /// </summary>
         private void HandModControlCommandsOn()
         {
@@ -52,6 +52,9 @@ namespace LanlaNor.AnimationDesign
             v.smoothNormal = delegate { f.mnuSmoothVertexNormal.PerformClick(); };
             v.copyCurve = delegate { f.mnuModelingCopyCurve.PerformClick(); };
             v.pasteCurve = delegate { f.mnuModelingPasteCurve.PerformClick(); };
+            SplineToolsControl s = f.splineToolsControl;
+            s.copyCurve = delegate { f.mnuModelingCopyCurve.PerformClick(); };
+            s.pasteCurve = delegate { f.mnuModelingPasteCurve.PerformClick(); };
 
             ComponentModControl m = f.componentModControl;
             m.remove = delegate { f.mnuModelingDelete.PerformClick(); };

@@ -200,5 +200,59 @@ namespace LanlaNor.Tests
             Assert.Null(f.md.CurrentOperation);
             Assert.True(((Component)f.md.CharacterCurrent.components[0]).totalNumPolys > 0);
         }
+    
+
+        SplineToolsControl SplineTools { get { return DesignerFixture.Field<SplineToolsControl>(f.form, "splineToolsControl"); } }
+
+        /// <summary>A new spline through the points, the only selected object.</summary>
+        CharacterHolder SelectedSpline(params Vector3[] points)
+        {
+            CharacterHolder spline = CreateCurveOp.CreateCurveObject(f.md, new ArrayList(points), false);
+            CharacterHolder.AddCharactersIntoDesigner(f.md, new ArrayList { spline }, false);
+            CurveTubeOp.SelectObjects(f.md, new ArrayList { spline });
+            return spline;
+        }
+
+        /// <summary>The Spline Tools panel's Copy Curve then Paste Curve: a spline with the copied points is added.</summary>
+        [Fact]
+        public void SplineToolsCopyThenPasteCurveAddsACopyOfTheSpline()
+        {
+            SelectedSpline(new Vector3(0, 0, 0), new Vector3(10, 5, 0), new Vector3(20, 0, 0));
+            int before = f.md.AllCharacters.Count;
+            SplineTools.btnSplinVertexCopy.PerformClick();
+            SplineTools.btnSplinVertexPaste.PerformClick();
+            Assert.Equal(before + 1, f.md.AllCharacters.Count);
+            Curve copy = (Curve)((CurveCharacter)((CharacterHolder)f.md.AllCharacters[before]).CharacterObject).curves[0];
+            Assert.Equal(3, copy.points.Count);
+        }
+
+        /// <summary>
+        /// The Spline Tools panel's Spline Chamfer with an amount and Apply cuts the selected corner into
+        /// two points; Spline Extrude and a drag in the view make a mesh of the spline; Spline Tube opens the tube tool.
+        /// </summary>
+        [Fact]
+        public void SplineToolsChamferExtrudeAndTubeWorkOnTheSelectedSpline()
+        {
+            CharacterHolder spline = SelectedSpline(new Vector3(0, 0, 0), new Vector3(20, 20, 0), new Vector3(40, 0, 0));
+            Curve curve = (Curve)((CurveCharacter)spline.CharacterObject).curves[0];
+            ((CubicPoint)curve.points[1]).selected = true;
+            DockBarTests.Press(SplineTools.cbxSplineChamfer);
+            VertexModControl v = DesignerFixture.Field<VertexModControl>(f.form, "vertexModControl");
+            v.curveChamferCtrl.nudPtxPairExtrude.Value = 5;
+            v.curveChamferCtrl.btnApply.PerformClick();
+            Assert.Equal(4, curve.points.Count);
+
+            int before = f.md.AllCharacters.Count;
+            DockBarTests.Press(SplineTools.cbxSplineExtrude);
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(20, 10, 0));
+            StartInputTests.Drag(f.form.graphicWindow.selectedPresentTarget.renderTarget, p, p + new Vector2(0, -40));
+            Assert.Equal(before + 1, f.md.AllCharacters.Count);
+            Assert.True(((Component)f.md.CharacterCurrent.components[0]).totalNumPolys > 0);
+
+            CurveTubeOp.SelectObjects(f.md, new ArrayList { spline });
+            DockBarTests.Press(SplineTools.cbxSplineTube);
+            Assert.Same(f.md.curveTubeOp, f.md.CurrentOperation);
+            f.md.CloseCurrentOperation();
+        }
     }
 }
