@@ -905,11 +905,16 @@ namespace LanlaNor.AnimationDesign
         public void ApplyPreferenceSettings_Default()
         {
             ApplyPreferenceSettings(GetPreferenceFileName_Default(), true, false, false);
-            // The docking Save Default Settings wrote with the defaults comes back with them.
+            RestoreDefaultDocking();
+            this.UpdateAllViews();
+        }
+
+        /// <summary>The docking Save Default Settings wrote with the defaults comes back with them.</summary>
+        void RestoreDefaultDocking()
+        {
             string dockingFile = AnimationDesignForm.GetDockingFileName(true);
             if (File.Exists(dockingFile))
                 using (FileStream stream = File.OpenRead(dockingFile)) RestoreDockingFromStream(stream);
-            this.UpdateAllViews();
         }
 
         /// <summary>Saves every user setting file: preferences, hotkeys, radial menus, composite tools, user tool windows, the custom settings, tool texts, hot tools lists, the material library and the MatCap library.</summary>

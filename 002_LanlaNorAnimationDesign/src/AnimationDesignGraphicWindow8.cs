@@ -535,11 +535,14 @@ namespace LanlaNor.AnimationDesign
             RocketConfigFileMissing= CheckRocketConfigFiles();
             ApplyPreferenceSettings();
             // Load default settings on startup: the defaults Save Default Settings wrote come in
-            // over them, as Load Default Settings brings them; the option itself stays on.
+            // over them, as Load Default Settings brings them; the option itself stays on. Their
+            // docking comes once the form is loaded, after the panels it shows and hides below and
+            // after the form's scaling, so the saved sizes stay as saved.
             if (LoadDefaultSettingsOnStart)
             {
                 ApplyPreferenceSettings(GetPreferenceFileName_Default(), true, false, false);
                 LoadDefaultSettingsOnStart = true;
+                mainForm.Load += delegate { RestoreDefaultDocking(); };
             }
             ApplySpecialPreferenceSettings();
 

@@ -184,5 +184,26 @@ namespace LanlaNor.Tests
             f.Click("mnuLoadDefaultSettings");
             Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, tools.Visibility);
         }
+
+        /// <summary>With Load default settings on startup ticked, the start brings the saved default docking, not the last closing's.</summary>
+        [Fact]
+        public void LoadDefaultSettingsOnStartupBringsTheDefaultDocking()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                using (new Modal(DialogResult.Yes)) DesignerFixture.Field<MenuItem>(form, "mnuSaveDefaultSettings").PerformClick();
+                CloseVisualTools(form);
+                PreferenceFileOptionTests.Preference(form, "cbxLoadDefaultSettingsOnStart", true);
+                Designer.Close(form);
+                form = Designer.Start(keepUserSettings: true);
+                Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, DesignerFixture.Field<DevExpress.XtraBars.Docking.DockPanel>(form, "dockPanelTools").Visibility);
+            }
+            finally
+            {
+                Designer.Close(form);
+                AnimationDesignGraphicWindow.LoadDefaultSettingsOnStart = false;
+            }
+        }
     }
 }

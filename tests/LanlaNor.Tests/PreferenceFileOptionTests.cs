@@ -68,7 +68,7 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>Edit > Preference: the given boxes and spinners set, then Apply, and the dialog closed.</summary>
-        static void Preference(AnimationDesignForm form, params object[] controlsAndValues)
+        internal static void Preference(AnimationDesignForm form, params object[] controlsAndValues)
         {
             Menu(form, "mnuitemPreference");
             Application.DoEvents();
