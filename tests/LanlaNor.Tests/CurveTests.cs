@@ -202,7 +202,16 @@ namespace LanlaNor.Tests
         }
     
 
-        SplineToolsControl SplineTools { get { return DesignerFixture.Field<SplineToolsControl>(f.form, "splineToolsControl"); } }
+        /// <summary>The Spline Tools panel, its window opened from View > Windows first where it is closed.</summary>
+        SplineToolsControl SplineTools
+        {
+            get
+            {
+                SplineToolsControl s = DesignerFixture.Field<SplineToolsControl>(f.form, "splineToolsControl");
+                if (!s.Visible) f.Click("mnuSplineToolsWindow");
+                return s;
+            }
+        }
 
         /// <summary>A new spline through the points, the only selected object.</summary>
         CharacterHolder SelectedSpline(params Vector3[] points)
