@@ -77,7 +77,11 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public ArrayList cutPoints;
         public ArrayList cutPoints_Back;
-        public ModelDesigner.CutPoint initialCutPt;
+        /// <summary>The cut point at the start pick (its vertex, edge position or polygon point).</summary>
+        public ModelDesigner.CutPoint initialCutPt
+        {
+            get { return new ModelDesigner.CutPoint { vertex = initialVertex, edge = initialEdge, edgePosition = initialEdgeMidPt ? 0.5f : initialEdgePos, poly = initialPoly, facePoint = initialPolyPt }; }
+        }
         public ModelDesigner.CutPoint underCursorCutPt;
         public bool currentCutPointsOrderReversed;
         public bool currentCutPointsOrderReversed_Back;

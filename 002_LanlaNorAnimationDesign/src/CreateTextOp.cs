@@ -2597,7 +2597,7 @@ namespace LanlaNor.AnimationDesign
             public bool generalFlag;
             public Vector3[] points;
             public RectangleF rect;
-            public Region region;
+            public System.Drawing.Drawing2D.GraphicsPath region;   // a path, not a Region: Mono's Region aborts on IsVisible past ~1450 units, and outlines are scaled to 10000
             public ArrayList polyCutLineUnits = new ArrayList();
             public ArrayList fcphs;
             public ArrayList polysToRemove = new ArrayList();
@@ -2656,7 +2656,7 @@ namespace LanlaNor.AnimationDesign
                     pathTypes[i] = (byte)System.Drawing.Drawing2D.PathPointType.Line;
                 }
                 System.Drawing.Drawing2D.GraphicsPath pGraphics = new System.Drawing.Drawing2D.GraphicsPath(ps, pathTypes);
-                region = new Region(pGraphics);
+                region = pGraphics;
             }
 
             /// <summary>

@@ -523,13 +523,13 @@ namespace LanlaNor.AnimationDesign
             public void ActivatePolygonHStreamLineTool() { ActivateTool("PolygonH"); }
             public void ActivateCreateSplineTool() { ActivateTool("CreateSpline"); }
             public void ActivateOffsetSplineTool() { ActivateTool("OffsetSpline"); }
-            public void ActivateRefineSplineTool() { ActivateTool("RefineSpline"); }
+            public void ActivateRefineSplineTool() { modelDesigner.mainForm.mnuModelingSplineInsert.PerformClick(); }
             public void ActivateSplineChamferTool() { ActivateTool("SplineChamfer"); }
             public void ActivateSplineCircleRectTool() { ActivateTool("SplineCircleRect"); }
             public void ActivateSplineExtrudeTool() { ActivateTool("SplineExtrude"); }
             public void ActivateSplineTubeTool() { ActivateTool("SplineTube"); }
-            public void ActivateSplineMeshCutTool() { ActivateTool("SplineMeshCut"); }
-            public void ActivateSplinePolygonTool() { ActivateTool("SplinePolygon"); }
+            public void ActivateSplineMeshCutTool() { modelDesigner.mainForm.mnuEdgeCutBySpline.PerformClick(); }
+            public void ActivateSplinePolygonTool() { modelDesigner.mainForm.mnuSpline2DMesh.PerformClick(); }
             public void ActivateSplineSurfaceTool() { ActivateTool("SplineSurface"); }
             public void ActivateSplinePatchTool() { ActivateTool("SplinePatch"); }
 

@@ -81,4 +81,70 @@ namespace LanlaNor.Tests
             }
         }
     }
+
+    /// <summary>The Spline Tools panel's StreamLine spline buttons that run a first-commit command or tool, through the panel's own buttons.</summary>
+    [Collection("GraphicWindow")]
+    public class SplineToolsStreamLineButtonTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+        public SplineToolsStreamLineButtonTests(DesignerFixture f) { this.f = f; }
+
+        CharacterHolder NewSelectedSpline(bool closed, params Vector3[] points)
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            CharacterHolder spline = CreateCurveOp.CreateCurveObject(f.md, new System.Collections.ArrayList(points), closed, true);
+            CharacterHolder.AddCharactersIntoDesigner(f.md, new System.Collections.ArrayList { spline }, false);
+            CurveTubeOp.SelectObjects(f.md, new System.Collections.ArrayList { spline });
+            return spline;
+        }
+
+        void Press(string button)
+        {
+            SelectionViewTests.Press(DesignerFixture.Field<Control>(DesignerFixture.Field<object>(f.form, "splineToolsControl"), button));
+        }
+
+        /// <summary>Spline Polygon (Geometry > Create > Spline_2DMesh): a closed square spline gets one face on its four corners.</summary>
+        [Fact]
+        public void SplinePolygonFacesTheClosedSelectedSpline()
+        {
+            NewSelectedSpline(true, new Vector3(0, 0, 0), new Vector3(20, 0, 0), new Vector3(20, 0, 20), new Vector3(0, 0, 20));
+            int before = f.md.AllCharacters.Count;
+            Press("cbxSplinePolygon");
+            Assert.Equal(before + 1, f.md.AllCharacters.Count);
+            Component c = (Component)f.md.CharacterCurrent.components[0];
+            Assert.Equal(new[] { 4, 1 }, new[] { c.totalNumVertexs, c.totalNumPolys });
+        }
+
+        /// <summary>Mesh Cut (Cut Edges By Spline): a closed spline round the selected box through its four X edges cuts a loop (6 faces become 10).</summary>
+        [Fact]
+        public void MeshCutCutsTheSelectedBoxAlongTheSpline()
+        {
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.Click("mnuCreateBox");
+            CharacterHolder box = f.md.CharacterCurrent;
+            f.form.Render();
+            NewSelectedSpline(true, new Vector3(0, 50, -50), new Vector3(0, 50, 50), new Vector3(0, -50, 50), new Vector3(0, -50, -50));
+            box.Selected = true;
+            Press("cbxSplineMeshCut");
+            for (int i = 0; i < 50 && AbstractGraphicWindow.ProcessStateForm != null; i++) Application.DoEvents();   // the cut runs from its progress form's Shown
+            Component c = (Component)box.components[0];
+            Assert.Equal(10, c.totalNumPolys);
+            Meshes.AssertSound(c);
+        }
+
+        /// <summary>Refine Spline (the Insert tool): a click on the selected spline between its points adds a point there.</summary>
+        [Fact]
+        public void RefineSplineClickAddsAPointOnTheSpline()
+        {
+            CharacterHolder spline = NewSelectedSpline(false, new Vector3(-40, 0, 0), new Vector3(40, 0, 0));
+            f.form.Render();
+            Press("cbxRefineSpline");
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(10, 0, 0));
+            Cursor.Position = view.PointToScreen(new System.Drawing.Point((int)p.X, (int)p.Y));   // the real pointer's moves, handled while the press is, stay on the spline
+            Application.DoEvents();
+            StartInputTests.Click(view, p);
+            Assert.Equal(3, ((Curve)((CurveCharacter)spline.character).curves[0]).points.Count);
+        }
+    }
 }
