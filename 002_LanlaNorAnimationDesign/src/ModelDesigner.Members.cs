@@ -241,7 +241,7 @@ namespace LanlaNor.AnimationDesign
 
         #region Modes and shared state
 
-        public ObjectMode currentObjectMode;
+        public ObjectMode currentObjectMode = ObjectMode.body;
         /// <summary>The mode before the current one, which a subobject type hotkey may toggle back to.</summary>
         public ObjectMode previousObjectMode = ObjectMode.body;
 

@@ -965,4 +965,29 @@ namespace LanlaNor.Tests
             foreach (CharacterHolder x in shown) x.hidden_XXX = false;
         }
     }
+
+    /// <summary>The designer starts in object mode, as its manipulation bar shows.</summary>
+    [Collection("GraphicWindow")]
+    public class StartModeSelectionTests
+    {
+        /// <summary>Right after the start, a click on the box from Geometry > Create > Create Box selects it.</summary>
+        [Fact]
+        public void AClickOnTheBoxMadeRightAfterTheStartSelectsIt()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                DesignerFixture.Field<System.Windows.Forms.MenuItem>(form, "mnuCreateBox").PerformClick();
+                form.Render();
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                AbstractGraphicWindow.PresentTarget view = form.graphicWindow.selectedPresentTarget;
+                StartInputTests.Click(view.renderTarget, view.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero));
+                Assert.True(md.CharacterCurrent.Selected);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+    }
 }
