@@ -70,6 +70,7 @@ namespace LanlaNor.AnimationDesign
                 CurveCharacter.SetupCurveSegment(cc, 0);
                 splines.Add(ch);
             }
+            NameNewSplines(splines);
             this.OnInfoAddCharacterHolder("Paste curve", splines, null, true);
             graphicWindow.UpdateAllViews();
         }

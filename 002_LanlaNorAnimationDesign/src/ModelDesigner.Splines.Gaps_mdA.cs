@@ -156,7 +156,19 @@ namespace LanlaNor.AnimationDesign
             }
             if (splines.Count > 0)
             {
+                NameNewSplines(splines);
                 this.OnInfoAddCharacterHolder(description, splines, null, true);
+            }
+        }
+
+        /// <summary>Gives each new spline, before it enters the scene, a name no object in the scene and no spline before it in the list has.</summary>
+        private void NameNewSplines(ArrayList splines)
+        {
+            ArrayList names = AllExitingCharacterNames;
+            foreach (CharacterHolder ch in splines)
+            {
+                ch.name = My3DUtil.GetUniqueName(names, ch.name);
+                names.Add(ch.name);
             }
         }
 

@@ -160,4 +160,54 @@ namespace LanlaNor.Tests
             Assert.True(System.IO.File.Exists((string)unit.txFiles[0]));
         }
     }
+
+    /// <summary>Splines made by Paste Curve and by Create Splines From Selected Edges take names no other object has (issue 106, item 2).</summary>
+    [Collection("GraphicWindow")]
+    public class NewSplineNameTests : IClassFixture<DesignerFixture>
+    {
+        readonly DesignerFixture f;
+
+        public NewSplineNameTests(DesignerFixture f)
+        {
+            this.f = f;
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            using (new Modal(DialogResult.Yes)) f.Click("mnuClearScene");
+        }
+
+        void AssertNamesDistinct(int count)
+        {
+            string[] names = f.md.AllCharacters.Cast<CharacterHolder>().Select(ch => ch.name).ToArray();
+            Assert.Equal(count, names.Length);
+            Assert.Equal(names.Distinct(), names);
+        }
+
+        /// <summary>Two splines copied, then pasted twice: two new splines a paste, six names.</summary>
+        [Fact]
+        public void PastedCurvesTakeUnusedNames()
+        {
+            System.Collections.ArrayList splines = new System.Collections.ArrayList();
+            for (int i = 0; i < 2; i++)
+            {
+                splines.Add(CreateCurveOp.CreateCurveObject(f.md, new System.Collections.ArrayList { new SlimDX.Vector3(0, 10 * i, 0), new SlimDX.Vector3(10, 10 * i, 0) }, false));
+                CharacterHolder.AddCharacterIntoDesigner(f.md, (CharacterHolder)splines[i]);
+            }
+            CurveTubeOp.SelectObjects(f.md, splines);
+            f.Click("mnuModelingCopyCurve");
+            f.Click("mnuModelingPasteCurve");
+            f.Click("mnuModelingPasteCurve");
+            AssertNamesDistinct(6);
+        }
+
+        /// <summary>All edges of a box selected: its four runs of edges make four splines at once, each of its own name.</summary>
+        [Fact]
+        public void SplinesFromEdgesTakeUnusedNames()
+        {
+            f.Click("mnuCreateBox");
+            f.Click("mnuSelectAll");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            f.Click("mnuSelectAll");
+            f.Click("mnuCreateSplinesFromSelectedEdges");
+            AssertNamesDistinct(5);
+        }
+    }
 }
