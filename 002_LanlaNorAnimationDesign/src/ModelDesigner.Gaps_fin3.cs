@@ -72,6 +72,7 @@ namespace LanlaNor.AnimationDesign
             }
             if (splines.Count > 0)
             {
+                NameNewSplines(splines);
                 this.OnInfoAddCharacterHolder("Create transform splines from edges", splines, null, true);
             }
         }

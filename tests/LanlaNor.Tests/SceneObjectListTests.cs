@@ -198,16 +198,20 @@ namespace LanlaNor.Tests
             AssertNamesDistinct(6);
         }
 
-        /// <summary>All edges of a box selected: its four runs of edges make four splines at once, each of its own name.</summary>
+        /// <summary>All edges of a box selected: its four runs of edges make four splines at once, then a transform spline for each of its twelve edges, each of its own name.</summary>
         [Fact]
         public void SplinesFromEdgesTakeUnusedNames()
         {
             f.Click("mnuCreateBox");
-            f.Click("mnuSelectAll");
-            f.md.SetObjectMode(ModelDesigner.ObjectMode.edge);
-            f.Click("mnuSelectAll");
-            f.Click("mnuCreateSplinesFromSelectedEdges");
-            AssertNamesDistinct(5);
+            foreach (var (item, count) in new[] { ("mnuCreateSplinesFromSelectedEdges", 5), ("mnuCreateSplineFromEdgesTransform", 17) })
+            {
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+                f.Click("mnuSelectAll");
+                f.md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+                f.Click("mnuSelectAll");
+                f.Click(item);
+                AssertNamesDistinct(count);
+            }
         }
     }
 }
