@@ -815,6 +815,7 @@ namespace LanlaNor.AnimationDesign
 			this.cbxSwitchCurveStyle.Size = new Size(0x58, 0x17);
 			this.cbxSwitchCurveStyle.TabIndex = 0x89;
 			this.cbxSwitchCurveStyle.Text = "Line List";
+			this.cbxSwitchCurveStyle.CheckedChanged += new EventHandler(this.cbxSwitchCurveStyle_CheckedChanged);
 			this.cbxNaturalizeAll.Appearance = Appearance.Button;
 			this.cbxNaturalizeAll.AutoCheck = false;
 			this.cbxNaturalizeAll.FlatStyle = FlatStyle.Flat;
@@ -949,6 +950,11 @@ namespace LanlaNor.AnimationDesign
 		private void cbxReverseOrder_Click(object sender, EventArgs e)
 		{
 			this.graphicWindow.modelDesigner.cbxReverseOrder_Click(sender, e);
+		}
+
+		private void cbxSwitchCurveStyle_CheckedChanged(object sender, EventArgs e)
+		{
+			this.mainForm.mnuModelingToggleSplineType.PerformClick();
 		}
 
 		/// <summary>

@@ -1887,6 +1887,7 @@ namespace LanlaNor.AnimationDesign
             cbxSwitchCurveStyle.Size = new System.Drawing.Size(88, 23);
             cbxSwitchCurveStyle.TabIndex = 137;
             cbxSwitchCurveStyle.Text = "Line List";
+            cbxSwitchCurveStyle.CheckedChanged += new EventHandler(cbxSwitchCurveStyle_CheckedChanged);
             //
             // cbxSnap
             //
@@ -2830,6 +2831,11 @@ namespace LanlaNor.AnimationDesign
         private void cbxReverseOrder_Click(object sender, EventArgs e)
         {
             graphicWindow.modelDesigner.cbxReverseOrder_Click(sender, e);
+        }
+
+        private void cbxSwitchCurveStyle_CheckedChanged(object sender, EventArgs e)
+        {
+            mainForm.mnuModelingToggleSplineType.PerformClick();
         }
 
         /// <summary>

@@ -263,5 +263,23 @@ namespace LanlaNor.Tests
             Assert.Same(f.md.curveTubeOp, f.md.CurrentOperation);
             f.md.CloseCurrentOperation();
         }
+
+        /// <summary>Line List on the Spline Tools window, then on the vertex panel's spline group: each toggles the selected spline's type, one "Toggle spline type" step.</summary>
+        [Fact]
+        public void LineListBoxesToggleTheSelectedSplineType()
+        {
+            CurveCharacter cc = (CurveCharacter)SelectedSpline(new Vector3(0, 0, 0), new Vector3(10, 5, 0), new Vector3(20, 0, 0)).CharacterObject;
+            VertexModControl v = DesignerFixture.Field<VertexModControl>(f.form, "vertexModControl");
+            bool was = cc.lineList;
+            int steps = f.md.undoRedoManager.GetActionDiscriptions(true).Count;
+            DockBarTests.Press(SplineTools.cbxSwitchCurveStyle);
+            Assert.Equal(!was, cc.lineList);
+            v.SwitchMode(true);     // the spline group, as the vertex path tools leave it with a spline current
+            try { DockBarTests.Press(v.cbxSwitchCurveStyle); }
+            finally { v.SwitchMode(false); }
+            Assert.Equal(was, cc.lineList);
+            ArrayList undo = f.md.undoRedoManager.GetActionDiscriptions(true);
+            Assert.Equal(new object[] { "Toggle spline type", "Toggle spline type" }, undo.GetRange(0, undo.Count - steps).ToArray());
+        }
     }
 }
