@@ -1133,6 +1133,7 @@ internal partial class Module1
   {
     IntPtr fileName = Marshal.StringToHGlobalAnsi(file);
     abz(worker, gSdkManager, gScene, (sbyte*)fileName.ToPointer(), fileFormat, false);
+    Marshal.FreeHGlobal(fileName);
   }
 
   /// <summary>
