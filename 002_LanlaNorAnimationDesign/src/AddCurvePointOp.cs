@@ -486,8 +486,11 @@ namespace LanlaNor.AnimationDesign
 						CurveCharacter.AddPoint(curveCharacter, 0, closestPt.v, null, false, snappingMoveVect, snappedObjVertPos, new ReferenceBoolean(snapToEVF), new ReferenceBoolean(snapToEEF), snapToPV, facePolyCenter, edgeVert1Pos, out newCubicPtInd, out cutRecords);
 						((CubicPoint)curve.points[curve.points.Count - 1]).snappedToSplineVertex = false;
 						// prePt can be null when the curve had no real point yet.
-						prevPt.inTangent = prevPtCp.inTangent;
-						prevPt.outTangent = prevPtCp.outTangent;
+						if (prevPt != null)
+						{
+							prevPt.inTangent = prevPtCp.inTangent;
+							prevPt.outTangent = prevPtCp.outTangent;
+						}
 						CurveCharacter.SetupCurveSegment(curveCharacter, 0);
 
 						Curve pC = (Curve)curveCharacter.curves[0];
@@ -997,10 +1000,10 @@ namespace LanlaNor.AnimationDesign
 							// Shift alone locks the new point to horizontal or vertical from the
 							// previous real point on screen. Ctrl locks it to angle steps, and
 							// Ctrl+Shift selects the other step mode.
-							if (VHConstrained || StepConstrained)
+							if (VHConstrained || StepConstrained || StepConstrained2)
 							{
 								ReferenceFloat refAngleStep = null;
-								if (StepConstrained)
+								if (StepConstrained || StepConstrained2)
 								{
 									refAngleStep = new ReferenceFloat(modelDesigner.sliceOperation.StepAngle);
 								}
@@ -1038,7 +1041,7 @@ namespace LanlaNor.AnimationDesign
 							// held. In channel mode it runs only until the first snap point is
 							// found.
 							bool realTimeDetecting = isInChanneledOperationMode ? !firstSnapPtDetectedOnChannelOperation : false;
-							if (VHConstrained || StepConstrained)
+							if (VHConstrained || StepConstrained || StepConstrained2)
 								realTimeDetecting = true;
 							snapPt = GetSnapPoint(xPos, yPos, realTimeDetecting, out var snapOb);
 							if (isInChanneledOperationMode)
@@ -1311,7 +1314,7 @@ namespace LanlaNor.AnimationDesign
 				if (curve == null || curve.IsEnclosed || !curve.lastPointIsTemperary)
 					return;
 				// bk_points is filled only when cpStart is a valid index. The restore loop below
-				// relies on this and reads it for i up to cpStart.
+				// reads it only for indices it holds.
 				ArrayList bk_points = new ArrayList();
 				if (cpStart > -1 && cpStart < curve.points.Count)
 				{
@@ -1406,7 +1409,7 @@ namespace LanlaNor.AnimationDesign
 				// through the curve setup.
 				for (int i = 0; i <= cpStart; i++)
 				{
-					if (i < curve.points.Count)
+					if (i < curve.points.Count && i < bk_points.Count)
 					{
 						CubicPoint curPt = (CubicPoint)curve.points[i];
 						CubicPoint curPt_bk = (CubicPoint)bk_points[i];
