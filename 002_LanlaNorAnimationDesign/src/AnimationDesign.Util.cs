@@ -136,9 +136,9 @@ namespace LanlaNor.AnimationDesign
                         }
                         else if (hitFaceEdgeIndex == 2)
                         {
-                            // This is the same flip for the third triangle edge, which is checked
-                            // against targetVert3 like the second one.
-                            if (edge.vertA == targetVert3)
+                            // This is the same flip for the third triangle edge, whose far vertex
+                            // is targetVert1.
+                            if (edge.vertA == targetVert1)
                             {
                                 targetEdgePosition = 1.0f - targetEdgePosition;
                             }
