@@ -306,10 +306,10 @@ namespace LanlaNor.AnimationDesign
                     // Does the same vertically so the bottom edge stays on screen.
                     p.Y = p.Y  - (p.Y + cy - rcScreen.Y - rcScreen.Height);
                 }
-                // Coordinates are never negative after this step, even on a monitor placed left of
-                // or above the primary one.
-                p.X = Math.Max(0, p.X);
-                p.Y = Math.Max(0, p.Y);
+                // Keeps the pop-up within the screen's left and top edges, even on a monitor placed
+                // left of or above the primary one.
+                p.X = Math.Max(rcScreen.X, p.X);
+                p.Y = Math.Max(rcScreen.Y, p.Y);
 
                 dp.FloatLocation = p;
 
@@ -452,9 +452,8 @@ namespace LanlaNor.AnimationDesign
         private void ToolBarItem_Click(object sender, ItemClickEventArgs e)
         {
             this.HideTemperaryPopupControls();
-            // Leftover keys are cleared before and after the check, so each click judges only the
-            // key state captured at that moment.
-            base.keyboardControler.pressedDownKeysBeforeKeyStateClearing.Clear();
+            // Leftover keys are cleared after the check, so each click judges only the key state
+            // captured at that moment.
 
             bool shortcutKeyTarget = false;
             // When the end key is the only key held, or was the only one just before the key state
@@ -937,11 +936,6 @@ namespace LanlaNor.AnimationDesign
             base.ClearKeysStatus();
             this.graphicWindow.ClearKeysStatus();
             this.keyboardControler.ClearKeysStatus();
-            // Drains any pending console input so stale keystrokes are not read later.
-            while (Console.In.Peek() != -1)
-            {
-                Console.In.Read();
-            }
 
         }
 
