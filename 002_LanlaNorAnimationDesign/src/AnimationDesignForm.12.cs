@@ -652,6 +652,7 @@ namespace LanlaNor.AnimationDesign
 							{
 								System.Windows.Forms.MessageBox.Show(ex.ToString());
 							}
+							throw;
 						}
 					}
 					newMeshRow["MeshData"] = System.DBNull.Value;
