@@ -126,7 +126,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 else
                 {
-                    cbx.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.UltraFlat;
+                    cbx.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
                     // Both visible and auto-hidden panels are hidden when the box is cleared,
                     // which keeps the rule the popup sync uses: any state but Hidden counts as
                     // checked.
