@@ -16,6 +16,21 @@ namespace LanlaNor.AnimationDesign {
         /// </summary>
         private void AnimationDesignForm_FormClosing(object sender, FormClosingEventArgs e) {
             if (!b_FormLoaded) return;
+            // Asks to save only when EnableNotification returns true. Cancel or closing the
+            // box keeps the form open and skips all cleanup below.
+            if (graphicModel != null && graphicModel.EnableNotification()) {
+                DialogResult A = MessageBox.Show("Save file " + FileName + "?",
+                    "WorkShop 3D", MessageBoxButtons.YesNoCancel,
+                    MessageBoxIcon.Warning);
+                switch (A) {
+                    case DialogResult.OK:
+                    // The box offers Yes, No and Cancel, so OK never arrives from it. Saving
+                    // runs before Free so the model is still intact.
+                    case DialogResult.Yes: sM_Save_Click(sender, null); break;
+                    case DialogResult.No: break;
+                    default: e.Cancel = true; return;
+                }
+            }
             if (mainContainer != null) {
                 mainContainer.StopMS_Clock();
                 mainContainer.StopMS_GraphicRendererThread();
@@ -26,21 +41,6 @@ namespace LanlaNor.AnimationDesign {
             b_CollapseRightViewContainer = mainContainer.Panel2.Width <= 0 || mainContainer.Panel2.Width < 50;
 
             if (graphicModel != null) {
-                // Asks to save only when EnableNotification returns true. Cancel or closing the
-                // box keeps the form open and skips all cleanup below.
-                if (graphicModel.EnableNotification()) {
-                    DialogResult A = MessageBox.Show("Save file " + FileName + "?",
-                        "WorkShop 3D", MessageBoxButtons.YesNoCancel,
-                        MessageBoxIcon.Warning);
-                    switch (A) {
-                        case DialogResult.OK:
-                        // The box offers Yes, No and Cancel, so OK never arrives from it. Saving
-                        // runs before Free so the model is still intact.
-                        case DialogResult.Yes: sM_Save_Click(sender, null); break;
-                        case DialogResult.No: break;
-                        default: e.Cancel = true; return;
-                    }
-                }
                 graphicModel.Free();
             }
             StopThreads();
