@@ -553,6 +553,7 @@ namespace LanlaNor.AnimationDesign
 				FontStyle.Regular);
 			// Measure the size of the text.
 			SizeF textSize = e.Graphics.MeasureString(mi.Text, font);
+			font.Dispose();
 			// The width reserved at the left scales with the truncated text height, by a factor of
 			// about 15/11. For example, a measured height of 22.4 truncates to 22 and reserves 30
 			// pixels.
