@@ -282,6 +282,10 @@ namespace LanlaNor.AnimationDesign
                 int maxImageSize = 0;
                 foreach (var vp in viewPortLayoutManager.viewPorts)
                 {
+                    if (vp.presentTarget == null)
+                    {
+                        continue;
+                    }
                     int imageSize = vp.presentTarget.renderTarget.Width * vp.presentTarget.renderTarget.Height;
 
                     if (maxImageSize < imageSize)
