@@ -292,10 +292,14 @@ namespace LanlaNor.AnimationDesign
             else
             {
                 // An unchecked item goes back to its original icon. The border set while checked
-                // is not cleared here.
+                // is cleared here.
                 if (tb_BarItem_ImgIndexOriginal[cbxSymmetry] != null)
                 {
                     cbxSymmetry.ImageIndex = (int)tb_BarItem_ImgIndexOriginal[cbxSymmetry];
+                }
+                if (tb_BarItem_ImgIndexChecked[cbxSymmetry] == null)
+                {
+                    cbxSymmetry.Border = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
                 }
             }
         }
