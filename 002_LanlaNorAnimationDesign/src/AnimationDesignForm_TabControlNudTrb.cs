@@ -23,6 +23,14 @@ namespace LanlaNor.AnimationDesign
             if (cycler != null)
             {
                 AnimationDesignForm.tabControlCyclerContainer.Remove(cycler);
+                if (cycler.mainForm is AnimationDesignForm)
+                {
+                    ((AnimationDesignForm)cycler.mainForm).appKeyDownPasser -= new AnimationDesignForm.AppKeyDownPasser(cycler.ctrl_KeyDownFromMainForm);
+                }
+                foreach (Control ctrl in cycler.controls)
+                {
+                    ctrl.KeyDown -= new KeyEventHandler(cycler.ctrl_KeyDownFromLocalControl);
+                }
             }
         }
         /// <summary>
@@ -49,6 +57,7 @@ namespace LanlaNor.AnimationDesign
         public TabControlCycler(Form mainForm, params Control[] controls)
         {
             this.controls = controls;
+            this.mainForm = mainForm;
             if (mainForm is AnimationDesignForm)
             {
                 ((AnimationDesignForm)mainForm).appKeyDownPasser += new AnimationDesignForm.AppKeyDownPasser(ctrl_KeyDownFromMainForm);
@@ -379,7 +388,10 @@ namespace LanlaNor.AnimationDesign
         }
         private void OnNudTwinValueChaged()
         {
-            OnNudValueChanged();
+            if (!nud.ContainsFocus)
+            {
+                OnNudValueChanged();
+            }
         }
         private void ResetValue()
         {
@@ -413,6 +425,7 @@ namespace LanlaNor.AnimationDesign
         Form frm;
         UserControl userCtrl;
         UserControl backCtrl;
+        bool backCtrlHidden;
 
         /// <summary>
         /// Drops twins whose form or user control has been disposed, then lays out the rest again.
@@ -555,7 +568,16 @@ namespace LanlaNor.AnimationDesign
             }
             if (backCtrl != null)
             {
-                backCtrl.Visible = nud.Visible;
+                if (backCtrlHidden)
+                {
+                    backCtrlHidden = false;
+                    backCtrl.Visible = true;
+                }
+                else if ((backCtrl.Parent == null || backCtrl.Parent.Visible) && !nud.Visible)
+                {
+                    backCtrlHidden = true;
+                    backCtrl.Visible = false;
+                }
                 if(backCtrl.Visible)
                 {
                     backCtrl.BringToFront();
@@ -740,8 +762,8 @@ namespace LanlaNor.AnimationDesign
         }
         /// <summary>
         /// Each pixel of drag multiplies the value once. Downward drag shrinks it, by 0.99 per px
-        /// normally, so 10 px gives about 0.904. Upward drag grows it by 1 + 0.1 * speed per px, or
-        /// by 1.001 per px in fine mode.
+        /// normally, so 10 px gives about 0.904. Upward drag grows it by 1.01 per px, or by
+        /// 1 + 0.01 * speed per px in fine mode.
         /// </summary>
         private void Scale(int yDif)
         {
@@ -767,10 +789,10 @@ namespace LanlaNor.AnimationDesign
             }
             else
             {
-                float scaleRate = 1 + 0.1f * AbstractGraphicWindow.fineTransformNavigateSpeed;
+                float scaleRate = 1.01f;
                 if (AbstractGraphicWindow.IsFineTransformingFlagOn)
                 {
-                    scaleRate = 1.001f;
+                    scaleRate = 1 + 0.01f * AbstractGraphicWindow.fineTransformNavigateSpeed;
                 }
                 for (int i = 0; i < -yDif; i++)
                 {
