@@ -14,16 +14,18 @@ namespace LanlaNor.AnimationDesign
         private void BlurViewportAOTexture(PresentTarget prt, Texture txAO, Texture blureTexture, bool gHorizontalBlur, ref bool resetDeviceRequired) {
             Texture texture = null;
           
+            Surface blurSurface = null;
             try {
                 texture = blureTexture;
 
-                Surface blurSurface = texture.GetSurfaceLevel(0);
+                blurSurface = texture.GetSurfaceLevel(0);
                 Size sz = new Size(blurSurface.Description.Width, blurSurface.Description.Height);
 
                 int sizeW = sz.Width;
                 int sizeH = sz.Height;
 
                 RenderToSurface r_s_blur = prt.aoObject.rts;
+                blurSurface.Dispose();
                 blurSurface = texture.GetSurfaceLevel(0);
                 // The AO viewport of the present target is used, so the blur output must match its
                 // size.
@@ -81,6 +83,8 @@ namespace LanlaNor.AnimationDesign
                 }
             } catch (Exception exc) {
                 if (DebugingStatic) MessageBox.Show(exc.ToString());
+            } finally {
+                if (blurSurface != null) blurSurface.Dispose();
             }
         }
 
@@ -117,6 +121,7 @@ namespace LanlaNor.AnimationDesign
             try {
                 Surface aoSurface = tx.GetSurfaceLevel(0);
                 Size sz = new Size(aoSurface.Description.Width, aoSurface.Description.Height);
+                aoSurface.Dispose();
                 int sizeW = sz.Width;
                 int sizeH = sz.Height;
 
@@ -230,6 +235,7 @@ namespace LanlaNor.AnimationDesign
 
                 int sizeW = sz.Width;
                 int sizeH = sz.Height;
+                blurSurface.Dispose();
 
                 Color clBlack = Color.Transparent;
 
