@@ -421,6 +421,7 @@ namespace LanlaNor.AnimationDesign
                 int[] fdata = new int[numSamples];
                 byte[] rgba32;
                 rgba32 = new byte[4 * numSamples];
+                Random rand = new Random(DateTime.Now.Millisecond);
 
                 // Eight randomised passes are averaged to reduce per-pass noise in the AO.
                 int numIters = 8;
@@ -528,9 +529,8 @@ namespace LanlaNor.AnimationDesign
                         effect.SetValue("g_intensity", SnapShotForm.g_intensity);
                         effect.SetValue("g_scale", SnapShotForm.g_scale);
                         effect.SetValue("g_bias", SnapShotForm.g_bias);
-                        // Seeded from the current millisecond, so passes in the same millisecond
-                        // get the same offsets and radii. The randRd values lie in [0.5, 1.5).
-                        Random rand = new Random(DateTime.Now.Millisecond);
+                        // One generator is shared by all passes, so each pass gets its own
+                        // offsets and radii. The randRd values lie in [0.5, 1.5).
                         effect.SetValue("randX", (float)rand.NextDouble());
                         effect.SetValue("randY", (float)rand.NextDouble());
                         effect.SetValue("randRd0", .5f + (float)rand.NextDouble());
@@ -554,6 +554,7 @@ namespace LanlaNor.AnimationDesign
                         renderingTexture = null;
                         blurTexture.Dispose();
                         blurTexture = null;
+                        break;
                     }
                     else
                     {
