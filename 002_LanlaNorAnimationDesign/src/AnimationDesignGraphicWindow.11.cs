@@ -316,6 +316,7 @@ namespace LanlaNor.AnimationDesign
             msgErrorScreenSnapshot_Texture = "Device lost when generating scene map.";
             // A device lost at EndScene leaves the texture content undefined, so it is dropped
             // here as well as by the flag check below.
+            newTexture.Dispose();
             newTexture = null;
           }
 
@@ -333,6 +334,10 @@ namespace LanlaNor.AnimationDesign
         }
         textureFailedToCreate = true;
         msgErrorScreenSnapshot = "Failed when generating scene map.";
+        if (newTexture != null)
+        {
+          newTexture.Dispose();
+        }
         newTexture = null;
       }
 
