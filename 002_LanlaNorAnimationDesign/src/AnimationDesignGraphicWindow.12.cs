@@ -292,6 +292,11 @@ namespace LanlaNor.AnimationDesign
                                     }
                                 }
 
+                                if (!this.containedCharacters.Contains(additionalCharacter))
+                                {
+                                    additionalCharacter.Dispose();
+                                }
+
                                 this.ReplaceCharacters(oldContainedCharacters);
 
                                 return null;
@@ -584,7 +589,7 @@ namespace LanlaNor.AnimationDesign
                             }
 
                             // Step positions are rerun for all characters before the scene is
-                            // shown at scale zero.
+                            // shown at the kept scale reading.
                             this.DummyRunAllCharactersToSetStepPositionsFineTune();
 
                             // A previous scale reading above 100 does not fit the short range, so
@@ -594,7 +599,8 @@ namespace LanlaNor.AnimationDesign
                                 currentTimeScaleNum = 0;
                             }
 
-                            RunCharactersToTimeScaleReading(this.containedCharacters, 0);
+                            this.timeScaler.CurrentScaleNum = currentTimeScaleNum;
+                            RunCharactersToTimeScaleReading(this.containedCharacters, currentTimeScaleNum);
                             // In embedded mode every frame of the loaded animation is marked as a
                             // support bone.
                             if (this.DesignModeForEmbeded && additionalCharacter.boneAction.framesInAnimation != null)
@@ -608,15 +614,23 @@ namespace LanlaNor.AnimationDesign
 
 
                     }
+                    else
+                    {
+                        additionalCharacter = null;
+                    }
 
                 }
             }
             catch
             {
-                // Any failure not handled above ends here. The method still returns whatever was
-                // built so far, which may be null.
+                // Any failure not handled above ends here. A character that did not reach the
+                // scene is not returned.
                 this.myMessageBox.Show("Failed to add object to scene", "Adding object to scene",
                                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                if (additionalCharacter != null && !this.containedCharacters.Contains(additionalCharacter))
+                {
+                    additionalCharacter = null;
+                }
             }
 
             // Cleared again so that an early failure does not leave a pending ID behind.
