@@ -191,10 +191,6 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (Character.useNewShader && (SnapShotForm.AOEnabled || SnapShotForm.ShadowEnabled))
                     {
-                        if (buffer != null) buffer.Dispose();
-                        if (tx_DepthMapTemp != null) tx_DepthMapTemp.Dispose();
-                        if (tx_DepthMapBackFaceTemp != null) tx_DepthMapBackFaceTemp.Dispose();
-                        if (tx_normalTemp != null) tx_normalTemp.Dispose();
                         // Character reads the AO and shadow textures during the scene pass. They
                         // are set only for this call and cleared again right after.
                         Character.renderingAOEffect = SnapShotForm.AOEnabled;
@@ -225,10 +221,16 @@ namespace LanlaNor.AnimationDesign
                             scrSnapShotBitmapDataHeight = prHeight;
                         }
                         Character.renderingAOEffect = false;
+                        Character.renderingShadowEffect = false;
                         Character.tx_DepthMap = null;
                         Character.tx_DepthMapBackFace = null;
                         Character.tx_normal = null;
                         Character.tx_ao = null;
+                        Character.tx_shadow = null;
+                        if (buffer != null) buffer.Dispose(); buffer = null;
+                        if (tx_DepthMapTemp != null) tx_DepthMapTemp.Dispose(); tx_DepthMapTemp = null;
+                        if (tx_DepthMapBackFaceTemp != null) tx_DepthMapBackFaceTemp.Dispose(); tx_DepthMapBackFaceTemp = null;
+                        if (tx_normalTemp != null) tx_normalTemp.Dispose(); tx_normalTemp = null;
                     }
                     else
                     {
