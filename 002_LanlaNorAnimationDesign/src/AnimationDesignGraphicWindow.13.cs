@@ -261,7 +261,7 @@ namespace LanlaNor.AnimationDesign
             Character foundCharacter = null;
             foreach (Character character in charactersUnderCursor)
             {
-                SlimDX.Vector3 vObjectCenterToEye = character.ObjectCenter - this.vEyePt;
+                SlimDX.Vector3 vObjectCenterToEye = character.ObjectCenter - vCursorPtInWorldPt;
 
                 // generate a vector that corrects the vEyePtToObjectCenter to on the line of CursorPtDir
                 // use cos:  vObjectCenterToEye.Length() * cos = CursorDirLength * cos
