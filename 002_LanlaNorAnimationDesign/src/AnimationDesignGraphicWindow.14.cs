@@ -80,9 +80,10 @@ namespace LanlaNor.AnimationDesign
 				// add bind
 				if (keyStruct.bindingFrames != null)
 				{
-					currentStep.firstBindingStartFrame = (FrameDerived)keyStruct.bindingFrames[0];
-					currentStep.secondBindingStartFrame = (FrameDerived)keyStruct.bindingFrames[1];
-					currentStep.thirdBindingStartFrame = (FrameDerived)keyStruct.bindingFrames[2];
+					BoneActionStep bindingStep = (currentStep != null) ? currentStep : newStep;
+					bindingStep.firstBindingStartFrame = (FrameDerived)keyStruct.bindingFrames[0];
+					bindingStep.secondBindingStartFrame = (FrameDerived)keyStruct.bindingFrames[1];
+					bindingStep.thirdBindingStartFrame = (FrameDerived)keyStruct.bindingFrames[2];
 				}
 
 				// attaching
@@ -697,8 +698,10 @@ namespace LanlaNor.AnimationDesign
 					}
 					this.cursorClerk.canAdjustView = true;
 				}
-				catch
+				catch (Exception ex)
 				{ 
+					myMessageBox.Show("Saving the animation did not complete.\r" + ex.Message, "Information", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					this.cursorClerk.canAdjustView = true;
 				}
 				this.addingCharacter = false;
 			}
