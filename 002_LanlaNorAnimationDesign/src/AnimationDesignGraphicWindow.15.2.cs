@@ -339,6 +339,10 @@ namespace LanlaNor.AnimationDesign
                                         ch.Dispose();
                                     }
                                 }
+                                if (!containedCharacters.Contains(addedCharacter))
+                                {
+                                    addedCharacter.Dispose();
+                                }
                                 ReplaceCharacters(disposeCharacterList);
                                 return null;
                                 
@@ -690,6 +694,10 @@ namespace LanlaNor.AnimationDesign
                                 //--------------------
                             }
                     }
+                    else
+                    {
+                        addedCharacter = null;
+                    }
                     
                 }
                         
@@ -703,6 +711,10 @@ namespace LanlaNor.AnimationDesign
                     "Adding object to scene",
                     MessageBoxButtons.OK, 
                     MessageBoxIcon.Hand);
+                if (addedCharacter != null && !containedCharacters.Contains(addedCharacter))
+                {
+                    addedCharacter = null;
+                }
             }
 
             // Cleared again so that even after an exception the request cannot repeat.
