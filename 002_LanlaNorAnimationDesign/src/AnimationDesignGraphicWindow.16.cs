@@ -562,6 +562,7 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
                 }
             }
             texture = My3DUtil.CreateTextureFromBitmap(bitmap, this.presentTarget.device, SlimDX.Direct3D9.Usage.None, SlimDX.Direct3D9.Pool.Managed);
+            bitmap.Dispose();
             System.Drawing.Bitmap bitmap2 = new System.Drawing.Bitmap(64, 64);
             int num = 170;
             for (int k = 0; k < bitmap2.Width; k++)
@@ -591,6 +592,7 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
                 }
             }
             textureAxis = My3DUtil.CreateTextureFromBitmap(bitmap2, this.presentTarget.device, SlimDX.Direct3D9.Usage.None, SlimDX.Direct3D9.Pool.Managed);
+            bitmap2.Dispose();
             // The quad vertices and indices are static and shared by every HeaderSprite, so they
             // are built by the first instance only; later instances still create their own sprite
             // and textures above.
