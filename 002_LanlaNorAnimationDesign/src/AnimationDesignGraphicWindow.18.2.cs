@@ -607,6 +607,7 @@ namespace LanlaNor.AnimationDesign {
 				My3DUtil.CreateTextureFromBitmap(bitmap1,this. presentTarget.device,
 										 0,
 										 Pool.Managed);
+				bitmap1.Dispose();
 
 				Bitmap bitmap =
 				new Bitmap(64,
@@ -656,6 +657,7 @@ namespace LanlaNor.AnimationDesign {
 										 this.presentTarget.device,
 										 0,
 										 Pool.Managed);
+				bitmap.Dispose();
 
 				// The quad buffers are built only once; the indices 0-1-2 and 0-2-3 split the quad
 				// into two triangles with texture corners (0,0),(1,0),(1,1),(0,1).
