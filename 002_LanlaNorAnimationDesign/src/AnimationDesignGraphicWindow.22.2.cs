@@ -518,6 +518,13 @@ namespace LanlaNor.AnimationDesign
                                     MessageBox.Show(ex.ToString());
                                 }
                             }
+                            finally
+                            {
+                                if (rk != null)
+                                {
+                                    rk.Close();
+                                }
+                            }
                         }
 
                     }
