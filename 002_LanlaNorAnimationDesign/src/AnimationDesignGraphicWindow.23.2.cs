@@ -38,8 +38,10 @@ namespace LanlaNor.AnimationDesign
                         {
                             if (DialogResult.Yes == result)
                             {
-                                graphicWindow.SaveAnimation();
-                                return false;
+                                if (!graphicWindow.SaveAnimation())
+                                {
+                                    return false;
+                                }
                             }
                         }
                     }
@@ -764,8 +766,7 @@ namespace LanlaNor.AnimationDesign
                         // A key is created only when no pin step is current or the current pin
                         // step has a different center bone. Picking the bone that is already the
                         // center adds nothing. The branch below reads
-                        // currentStep.timeScaleReading, so here currentStep is expected to be
-                        // non-null.
+                        // currentStep.timeScaleReading only when currentStep is non-null.
                         if ((currentStep == null || ((FrameAction)currentStep.frameActionStep.parent).frame != frame))
                         {
                             ArrayList frameTrainFromBiRoot = null;
@@ -775,7 +776,7 @@ namespace LanlaNor.AnimationDesign
                             // active pin bone. Exactly on that key, it is measured from the
                             // previous step's pin bone instead, because the current key is the one
                             // being replaced.
-                            if (currentStep.timeScaleReading != graphicWindow.timeScaler.currentScaleNum)
+                            if (currentStep != null && currentStep.timeScaleReading != graphicWindow.timeScaler.currentScaleNum)
                             {
                                 frameTrainFromBiRoot = FrameDerived.FindFrameTrainBetweentTwoFrames(((FrameAction)currentStep.frameActionStep.parent).frame, frame);
                             }
