@@ -726,7 +726,7 @@ namespace LanlaNor.AnimationDesign
 
                                 // A cancel is offered only exactly on a curve-attached key, and
                                 // only while the cursor is over that curve.
-                                if (currentStep.timeScaleReading == graphicWindow.timeScaler.currentScaleNum
+                                if (currentStep != null && currentStep.timeScaleReading == graphicWindow.timeScaler.currentScaleNum
                                  && currentStep.attachingToCurveFrames != null && currentStep.attachingToCurveFrames.Length > 0)
                                 {
                                     CurveCharacter cv = (CurveCharacter)currentStep.frameAttachTo.character;
