@@ -51,10 +51,10 @@ namespace LanlaNor.AnimationDesign
                         // in the case that the original root frame is attaching to other character's bone,
                         // in that case the character will not be updated.
                         BoneActionStep step; int index;
-                        // The position step is read at time 0. If it is attached to another
+                        // The position step is read at the current time. If it is attached to another
                         // character's bone through string constraints, that character is updated
                         // instead of the target, because the target would not update on its own.
-                        operationManager.selectedCharacter.boneAction.positionAction.GetCurrentStep(0f, out step, out index);
+                        operationManager.selectedCharacter.boneAction.positionAction.GetCurrentStep(graphicWindow.timeScaler.currentScaleNum, out step, out index);
                         Character attachingCharacter = null;
                         if (step.frameAttachTo != null && step.stringConstraintFrames != null && step.stringConstraintFrames.Length > 0)
                         {
