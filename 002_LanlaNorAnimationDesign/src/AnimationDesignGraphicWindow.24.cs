@@ -366,7 +366,7 @@ namespace LanlaNor.AnimationDesign
                     // Fraction of the near-to-far depth still in front of the point: a point at
                     // the near plane gives 1, one at the far plane gives 0. Example: far 100, near
                     // 0, focus 25 gives (100-25)/100 = 0.75.
-                    float percentage = (framePlanDistance - nearPlanDistance - focusLength) / (framePlanDistance - nearPlanDistance);
+                    float percentage = (framePlanDistance - focusLength) / (framePlanDistance - nearPlanDistance);
 
                     // The push grows with the square of that fraction, so points close to the eye
                     // move forward much more than distant ones. Example: percentage 0.75, radius
