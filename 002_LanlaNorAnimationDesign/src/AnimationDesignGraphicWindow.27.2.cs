@@ -598,7 +598,7 @@ namespace LanlaNor.AnimationDesign
                             operationManager.SelectedFrame = null;//通过operationmanager的方法是你的选择通知到外面去---》manager里监视selectframe性，然后通知receiver（设计器的骨骼控制）
                         }
                     }
-                    if (updateTimeFromStepSave != graphicWindow.timeScaler.currentScaleNum)
+                    if (!graphicWindow.isPlayingAnimation && updateTimeFromStepSave != graphicWindow.timeScaler.currentScaleNum)
                         updateTimeFromStepSave = graphicWindow.timeScaler.currentScaleNum;
                 }
                 public override void Render()
