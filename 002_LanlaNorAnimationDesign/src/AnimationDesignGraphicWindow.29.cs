@@ -839,7 +839,8 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
 									currentBone_List.Add(null);
 								}
 							}
-							supportGroupChanged = true;
+							supportGroupChanged = supportIndex != -1 ||
+								framesChanged.Contains(frameSelected);
 							if (supportGroupChanged)
 							{ 
 								operationManager.SelectedFrame = frameSelected;
