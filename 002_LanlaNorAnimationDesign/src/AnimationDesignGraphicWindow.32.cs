@@ -96,10 +96,9 @@ namespace LanlaNor.AnimationDesign
                                 float geometryRadius;
 
                                 CalculateCharactersGeometryCombinedData(visibleCharacters, out geometryCenter, out geometryRadius);
-                                // A near-zero combined radius gives no usable distance. This
-                                // return leaves the loop early, so the clean-up at the end,
-                                // including restoring the current target, does not run.
-                                if (geometryRadius < 1e-5) return;
+                                // A near-zero combined radius gives no usable distance, so the
+                                // fit passes for this view stop and the loop moves to the next view.
+                                if (geometryRadius < 1e-5) break;
                                 // A sphere of radius r fits a cone of half-angle a at distance
                                 // r/sin(a). The 1.5 times factor adds a margin.
                                 direct *= Math.Max(1e-5f, 1.5f * geometryRadius / (float)Math.Sin(graphicWindow.eyeViewAngle / 2.0));
@@ -224,6 +223,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         widthQ = width - widthQ;
                         heightQ = height - heightQ;
+                        if (widthQ <= 0 || heightQ <= 0) return;
                         float r1 = widthQ / width;
                         float r2 = heightQ / height;
                         dZoom = Math.Min(r1, r2);
