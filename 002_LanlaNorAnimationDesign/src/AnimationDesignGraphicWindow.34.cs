@@ -385,6 +385,11 @@ namespace LanlaNor.AnimationDesign {
                             g.DrawLine(bPen, new Point(radius + contactor, radius), new Point(radius + d, radius));
                         }
 
+                        g.Dispose();
+                        sPen.Dispose();
+                        wPen.Dispose();
+                        bPen.Dispose();
+
                         IntPtr cursorHandle = bmp.GetHicon();
                         bmp.Dispose();
 
