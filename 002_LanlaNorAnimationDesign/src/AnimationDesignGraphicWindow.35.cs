@@ -715,6 +715,11 @@ namespace LanlaNor.AnimationDesign
                             if (AbstractGraphicWindow.DebugingStatic)
                             { MessageBox.Show(exp.ToString()); }
                         }
+                        finally
+                        {
+                            if (key != null)
+                            { key.Close(); }
+                        }
 
                     }
                 }
