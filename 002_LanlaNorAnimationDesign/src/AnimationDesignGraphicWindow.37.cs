@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using LanlaNor;
 namespace LanlaNor.AnimationDesign
 {
-    public class AnimationDesignGraphicWindow : LanlaNor.BaseGraphicWindow
+    public partial class AnimationDesignGraphicWindow : LanlaNor.BaseGraphicWindow
     {
        //***********************************
         //classes
