@@ -359,12 +359,13 @@ namespace LanlaNor.AnimationDesign
                 // Maximized is stored as 0. Every other state, Normal and Minimized alike, is
                 // stored as 1. Example: a minimized window is saved as 1, the same as Normal.
                 rowPref["WindowState"] = mainForm.WindowState == FormWindowState.Maximized ? 0 : 1;
-                // Width, Height and Location are read as they are at save time, whatever the
-                // window state.
-                rowPref["WindowWidth"] = mainForm.Width;
-                rowPref["WindowHeight"] = mainForm.Height;
-                rowPref["WindowLocationX"] = mainForm.Location.X;
-                rowPref["WindowLocationY"] = mainForm.Location.Y;
+                // Width, Height and Location are read as they are at save time, except that a
+                // minimized window stores its restore bounds instead.
+                bool windowMinimized = mainForm.WindowState == FormWindowState.Minimized;
+                rowPref["WindowWidth"] = windowMinimized ? mainForm.RestoreBounds.Width : mainForm.Width;
+                rowPref["WindowHeight"] = windowMinimized ? mainForm.RestoreBounds.Height : mainForm.Height;
+                rowPref["WindowLocationX"] = windowMinimized ? mainForm.RestoreBounds.X : mainForm.Location.X;
+                rowPref["WindowLocationY"] = windowMinimized ? mainForm.RestoreBounds.Y : mainForm.Location.Y;
                 rowPref["WidthModifier"] = mainForm.widthModifier;
                 rowPref["HeightModifier"] = mainForm.heightModifier;
                 // The height comes from the static menuHeightStatic, while the position further
