@@ -501,8 +501,8 @@ namespace LanlaNor.AnimationDesign {
             if (SettingSavingBlocked) {
                 return;
             }
-            // Any exception while building or writing the data is caught and dropped. The caller
-            // gets no sign that the save failed.
+            // Any exception while building or writing the data is caught and raises the
+            // saving-error flag.
             try {
                 System.Data.DataSet ds = new System.Data.DataSet();
                 meshModifier.SaveCustomSettings(ds);
@@ -512,6 +512,7 @@ namespace LanlaNor.AnimationDesign {
                 ds.WriteXml(AnimationDesignForm.GetCustomSettinsFolderPath() + "\\CustomSettings.xml", System.Data.XmlWriteMode.WriteSchema);
 
             } catch {
+                OnSettingSavingError();
             }
         }
 
