@@ -1052,7 +1052,8 @@ namespace LanlaNor.AnimationDesign
                 return;
             }
 
-            foreach (Character character in this.containedCharacters)
+            Character character = this.SelectedCharacter;
+            if (character != null)
             {
                 if (character.drawInTransparent == false && character.drawInGray == false && character.drawInWireFrame == false)
                 {
