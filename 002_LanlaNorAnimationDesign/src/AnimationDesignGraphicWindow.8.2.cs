@@ -124,7 +124,7 @@ namespace LanlaNor.AnimationDesign
                     while (gridWidthWD < actualGridSpacing)
                     {
                         i++;
-                        gridWidthWD *= Math.Pow(10, i);
+                        gridWidthWD *= densityFactor;
                     }
                 }
                 else
@@ -346,7 +346,7 @@ namespace LanlaNor.AnimationDesign
             // example, left = -23 with a grid of 10 gives -2.8, which truncates to -2, so the
             // start is -20.
             int startGridH = (int)((left / gridWidthWD) + Math.Sign(left) * 0.5);
-            int startGridV = (int)((bottom / gridWidthWD) + Math.Sign(left) * 0.5);
+            int startGridV = (int)((bottom / gridWidthWD) + Math.Sign(bottom) * 0.5);
             double gridLeft = startGridH * gridWidthWD;
             double gridBottom = startGridV * gridWidthWD;
             // The snapped origin and counts are stored in fields for use outside this method.
@@ -425,7 +425,7 @@ namespace LanlaNor.AnimationDesign
             double bottom = eyePtTransformed.Z - viewHeight / 2;
             double top = eyePtTransformed.Z + viewHeight / 2;
             int startGridH = (int)((left / gridWidthWD) + Math.Sign(left) * 0.5);
-            int startGridV = (int)((bottom / gridWidthWD) + Math.Sign(left) * 0.5);
+            int startGridV = (int)((bottom / gridWidthWD) + Math.Sign(bottom) * 0.5);
             double gridLeft = startGridH * gridWidthWD;
             double gridBottom = startGridV * gridWidthWD;
             gridStartPt = new Vector3((float)gridLeft, 0, (float)gridBottom); 
@@ -496,7 +496,7 @@ namespace LanlaNor.AnimationDesign
             double bottom = eyePtTransformed.Y - viewHeight / 2;
             double top = eyePtTransformed.Y + viewHeight / 2;
             int startGridH = (int)((left / gridWidthWD) + Math.Sign(left) * 0.5);
-            int startGridV = (int)((bottom / gridWidthWD) + Math.Sign(left) * 0.5);
+            int startGridV = (int)((bottom / gridWidthWD) + Math.Sign(bottom) * 0.5);
             double gridLeft = startGridH * gridWidthWD;
             double gridBottom = startGridV * gridWidthWD;
             gridStartPt = new Vector3(0, (float)gridBottom, (float)gridLeft); 
