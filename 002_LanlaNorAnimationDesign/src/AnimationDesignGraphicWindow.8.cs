@@ -18,9 +18,9 @@ namespace LanlaNor.AnimationDesign
 
             // These sizes are cleared first, so the measurement overlays only see sizes for grids
             // actually drawn this frame.
-            selectedPresentTarget.refGridSize = null;
-            selectedPresentTarget.refFloorSize = null;
-            selectedPresentTarget.refWorkplaneSize = null;
+            this.CurrentPresentTarget.refGridSize = null;
+            this.CurrentPresentTarget.refFloorSize = null;
+            this.CurrentPresentTarget.refWorkplaneSize = null;
 
             bool orthographicViewPlane = false;
             if (orthographicView)
@@ -131,7 +131,7 @@ namespace LanlaNor.AnimationDesign
                     while (gridWidth < gridWidthMin)
                     {
                         numIntervalMag++;
-                        gridWidth = gridWidth * Math.Pow(10d, numIntervalMag);
+                        gridWidth = gridInterval * Math.Pow(10d, numIntervalMag);
                     }
                 }
                 else
@@ -353,7 +353,7 @@ namespace LanlaNor.AnimationDesign
             // gives 4.
             int startGridLinePosIndexH = (int)(l / gridWidthWD + (int)Math.Sign(l) * 0.5);
             double startGridLinePosH = startGridLinePosIndexH * gridWidthWD;
-            int startGridLinePosIndexV = (int)(t / gridWidthWD + (int)Math.Sign(l) * 0.5);
+            int startGridLinePosIndexV = (int)(t / gridWidthWD + (int)Math.Sign(t) * 0.5);
             double startGridLinePosV = startGridLinePosIndexV * gridWidthWD;
 
             // The start point, counts and spacing are kept on the window for other code that reads
@@ -464,7 +464,7 @@ namespace LanlaNor.AnimationDesign
 
             int startGridLinePosIndexH = (int)(l / gridWidthWD + (int)Math.Sign(l) * 0.5);
             double startGridLinePosH = startGridLinePosIndexH * gridWidthWD;
-            int startGridLinePosIndexV = (int)(t / gridWidthWD + (int)Math.Sign(l) * 0.5);
+            int startGridLinePosIndexV = (int)(t / gridWidthWD + (int)Math.Sign(t) * 0.5);
             double startGridLinePosV = startGridLinePosIndexV * gridWidthWD;
 
             this.gridStartPt = new Vector3((float)startGridLinePosH, 0, (float)startGridLinePosV);
@@ -564,7 +564,7 @@ namespace LanlaNor.AnimationDesign
 
             int startGridLinePosIndexH = (int)(l / gridWidthWD + (int)Math.Sign(l) * 0.5);
             double startGridLinePosH = startGridLinePosIndexH * gridWidthWD;
-            int startGridLinePosIndexV = (int)(t / gridWidthWD + (int)Math.Sign(l) * 0.5);
+            int startGridLinePosIndexV = (int)(t / gridWidthWD + (int)Math.Sign(t) * 0.5);
             double startGridLinePosV = startGridLinePosIndexV * gridWidthWD;
 
             this.gridStartPt = new Vector3(0, (float)startGridLinePosV, (float)startGridLinePosH);
