@@ -519,7 +519,7 @@ namespace LanlaNor.AnimationDesign
                 return;
             try
             {
-                SlimDX.Direct3D9.Surface depthMapSurface = tx.GetSurfaceLevel(0);
+                using SlimDX.Direct3D9.Surface depthMapSurface = tx.GetSurfaceLevel(0);
                 Size Dimentions = new Size(depthMapSurface.Description.Width, depthMapSurface.Description.Height);
                 // If BeginScene reports a lost device, the method returns without EndScene and
                 // only marks the device for reset.
@@ -565,7 +565,7 @@ namespace LanlaNor.AnimationDesign
                 return;
             try
             {
-                SlimDX.Direct3D9.Surface aoSurface = tx.GetSurfaceLevel(0);
+                using SlimDX.Direct3D9.Surface aoSurface = tx.GetSurfaceLevel(0);
                 int bbw = aoSurface.Description.Width;
                 int bbh = aoSurface.Description.Height;
                 Size Dimentions = new System.Drawing.Size(aoSurface.Description.Width, aoSurface.Description.Height);
