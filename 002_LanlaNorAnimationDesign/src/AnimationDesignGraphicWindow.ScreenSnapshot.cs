@@ -645,9 +645,9 @@ namespace LanlaNor.AnimationDesign
                         effect.SetValue("g_scale", SnapShotForm.g_scale);
                         effect.SetValue("g_bias", SnapShotForm.g_bias);
 
-                        // The seed is the current millisecond, so passes started within the same
-                        // millisecond get the same random values.
-                        Random rand = new Random(System.DateTime.Now.Millisecond);
+                        // The seed is the current millisecond plus the pass index, so passes started
+                        // within the same millisecond still get different random values.
+                        Random rand = new Random(System.DateTime.Now.Millisecond + loop);
 
                         effect.SetValue("randX", (float)rand.NextDouble());
                         effect.SetValue("randY", (float)rand.NextDouble());
@@ -684,6 +684,7 @@ namespace LanlaNor.AnimationDesign
 
                         blurTexture.Dispose();
                         blurTexture = null;
+                        break;
                     }
                     else
                     {
