@@ -117,12 +117,16 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     else
                                     {
+                                        // Files left there are kept in a folder of their own
+                                        // instead of being deleted.
                                         System.IO.FileInfo[] filesSwapPlace = folderSwapPlace.GetFiles();
-                                        if(filesSwapPlace!=null)
+                                        if(filesSwapPlace!=null && filesSwapPlace.Length > 0)
                                         {
+                                            string placeForKeep = placeForSwap + "_" + DateTime.Now.Ticks.ToString();
+                                            System.IO.Directory.CreateDirectory(placeForKeep);
                                             foreach(System.IO.FileInfo fi in filesSwapPlace)
                                             {
-                                                fi.Delete();
+                                                fi.MoveTo(placeForKeep + "\\" + fi.Name);
                                             }
                                         }
                                     }
@@ -305,38 +309,6 @@ namespace LanlaNor.AnimationDesign
                         BaseCharacterHolder.UVWrapingPeltEdgeTensionColorStatic = Color.FromArgb(int.Parse((string)registryKey.GetValue("UVWrapingPeltEdgeTensionColorStatic")));
                         BaseCharacterHolder.UVWrapingPeltEdgeTensionShrunkColorStatic = Color.FromArgb(int.Parse((string)registryKey.GetValue("UVWrapingPeltEdgeTensionShrunkColorStatic")));
 
-                        // Turns empty saved node texts into null. The reads below assign these
-                        // fields again, and a name missing from the key gives null.
-                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterRootNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterTypeNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterGroupNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterMeshNodeTextSave);
-
-
-                        TurnEmptyStringIntoNullString(ref AnimationExplorer.animationTypeNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref AnimationExplorer.animationGroupNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref AnimationExplorer.animationNodeTextSave);
-
-
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableRootNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableTypeNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableGroupNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableMeshNodeTextSave);
-
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiRootNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiTypeNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiGroupNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiMeshNodeTextSave);
-
-                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterRootNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterTypeNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterGroupNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterNodeTextSave);
-                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterMeshNodeTextSave);
-
 
                         // Each explorer's node texts are read in their own try, so a value of the
                         // wrong type costs only that explorer's group of names.
@@ -396,6 +368,38 @@ namespace LanlaNor.AnimationDesign
                         {
 
                         }
+
+                        // Turns empty saved node texts read above into null. A name missing from
+                        // the key already gives null.
+                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterRootNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterTypeNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterGroupNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref AnimationExplorer.characterMeshNodeTextSave);
+
+
+                        TurnEmptyStringIntoNullString(ref AnimationExplorer.animationTypeNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref AnimationExplorer.animationGroupNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref AnimationExplorer.animationNodeTextSave);
+
+
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableRootNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableTypeNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableGroupNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvEditableMeshNodeTextSave);
+
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiRootNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiTypeNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiGroupNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref MeshExplorer.tvUnderModiMeshNodeTextSave);
+
+                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterRootNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterTypeNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterGroupNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterNodeTextSave);
+                        TurnEmptyStringIntoNullString(ref ModelExplorerForm.characterMeshNodeTextSave);
 
                         try
                         {
@@ -634,11 +638,13 @@ namespace LanlaNor.AnimationDesign
                 procStartInfo.RedirectStandardOutput = true;
                 procStartInfo.UseShellExecute = false;
                 procStartInfo.CreateNoWindow = true;
-                Process proc = new Process();
-                proc.StartInfo = procStartInfo;
-                proc.Start();
-                string result = proc.StandardOutput.ReadToEnd();
-                return result;
+                using (Process proc = new Process())
+                {
+                    proc.StartInfo = procStartInfo;
+                    proc.Start();
+                    string result = proc.StandardOutput.ReadToEnd();
+                    return result;
+                }
             }
             catch (Exception)
             {
