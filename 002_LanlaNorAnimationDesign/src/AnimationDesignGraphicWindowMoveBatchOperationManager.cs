@@ -336,22 +336,22 @@ namespace LanlaNor.AnimationDesign
                             else if (stretchRatio2 >= stretchRatio1 && stretchRatio2 >= stretchRatio3)
                             {
                                 k2 = 1.0f;
-                                k1 = (v1.Y * v3.X - v1.X * v3.Y) / (v1.X * v3.Y - v1.Y * v3.X);
+                                k1 = (v2.Y * v3.X - v2.X * v3.Y) / (v1.X * v3.Y - v1.Y * v3.X);
                                 if ((v3.X != 0.0f) &&
                                    (Math.Abs(v3.X) >= Math.Abs(v3.Y)))
-                                    k3 = -(v1.X + k1 * v1.X) / (v3.X);
+                                    k3 = -(k1 * v1.X + v2.X) / (v3.X);
                                 else
-                                    k3 = -(v1.Y + k1 * v1.Y) / (v3.Y);
+                                    k3 = -(k1 * v1.Y + v2.Y) / (v3.Y);
                             }
                             else
                             {
                                 k3 = 1.0f;
-                                k1 = (v1.Y * v2.X - v1.X * v2.Y) / (v1.X * v2.Y - v1.Y * v2.X);
+                                k1 = (v3.Y * v2.X - v3.X * v2.Y) / (v1.X * v2.Y - v1.Y * v2.X);
                                 if ((v2.X != 0.0f) &&
                                    (Math.Abs(v2.X) >= Math.Abs(v2.Y)))
-                                    k2 = -(v1.X + k1 * v1.X) / (v2.X);
+                                    k2 = -(k1 * v1.X + v3.X) / (v2.X);
                                 else
-                                    k2 = -(v1.Y + k1 * v1.Y) / (v2.Y);
+                                    k2 = -(k1 * v1.Y + v3.Y) / (v2.Y);
                             }
                         }
                         else if (parallel1 && parallel2 && parallel3)//三者是平行关系
