@@ -71,7 +71,7 @@ namespace LanlaNor.AnimationDesign
                                     // set.
                                     if (step.frameAttachTo == prevSelectedFrame)
                                     {
-                                        isAttachAborted = false;
+                                        isAttachAborted = true;
 
                                         operationManager.graphicWindow.CreateActionKey(operationManager.selectedCharacter, null,
                                                     true,  operationManager.mainForm.attachObjectControl.UseParentScale, "Detach object");
@@ -430,7 +430,8 @@ namespace LanlaNor.AnimationDesign
                                 // Arms the detach only when the step's key lies exactly at the
                                 // current time scale and the step carries curve frames.
                                 // frameAttachTo's character is then treated as a CurveCharacter.
-                                if (boneActionStepFound.timeScaleReading == graphicWindow.timeScaler.currentScaleNum &&
+                                if (boneActionStepFound != null &&
+                                    boneActionStepFound.timeScaleReading == graphicWindow.timeScaler.currentScaleNum &&
                                     boneActionStepFound.attachingToCurveFrames != null &&
                                     boneActionStepFound.attachingToCurveFrames.Length > 0)
                                 {
