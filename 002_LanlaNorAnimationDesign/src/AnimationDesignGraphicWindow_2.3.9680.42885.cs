@@ -385,7 +385,7 @@ namespace LanlaNor.AnimationDesign
             // distance is 4. This assumes vPickRayDir has unit length.
             foreach (Character character2 in list)
             {
-                Vector3 v = character2.ObjectCenter - base.vEyePt;
+                Vector3 v = character2.ObjectCenter - vPickRayOrig;
                 Vector3 vector3 = Vector3.Dot(v, vPickRayDir) * vPickRayDir;
                 Vector3 vector4 = v - vector3;
                 float single = vector4.Length();
