@@ -94,6 +94,7 @@ namespace LanlaNor.AnimationDesign {
 					if (rts.EndScene(Filter.None) == ResultCode.DeviceLost) {
 						resetDeviceRequired = true;
 						msgErrorScreenSnapshot_Texture = "Device lost when generating scene map.";
+						textureOut.Dispose();
 						textureOut = null;
 					}
 				}
@@ -106,6 +107,9 @@ namespace LanlaNor.AnimationDesign {
 				}
 				textureFailedToCreate = true;
 				msgErrorScreenSnapshot = "Failed when generating scene map.";
+				if (textureOut != null) {
+					textureOut.Dispose();
+				}
 				textureOut = null;
 				// catch here in the event, there is some kind of failure of a texture when video card memory is 
 				// insufficient to create such texture
