@@ -104,8 +104,8 @@ namespace LanlaNor.AnimationDesign
 		{
 			try{ 
 				// The cast below assumes every node in treeViewCharacter is a TVCNodeAttribute.
-				// The empty catch quietly swallows a failed cast, or any failure from the create
-				// call.
+				// The catch reports a failed cast, or any failure from the create call, to the
+				// user.
 				if (treeViewCharacter.SelectedNode != null)
 				{
 					BaseExplorerOperation.TVCNodeAttribute tvcn = (BaseExplorerOperation.TVCNodeAttribute)treeViewCharacter.SelectedNode;
@@ -133,7 +133,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 		#endregion
 
@@ -160,7 +160,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 		#endregion
 
@@ -187,7 +187,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 		#endregion
 
@@ -214,7 +214,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 		#endregion
 		
@@ -241,7 +241,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 		#endregion
 
@@ -271,7 +271,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 
 		private void mnuPlane_Click(object sender, System.EventArgs e)
@@ -295,7 +295,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 		#endregion
 
@@ -335,7 +335,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 
 		private void menuItemTVCCreateCameraObject_Click(object sender, System.EventArgs e)
@@ -367,7 +367,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 
 		private void menuItemTVCCreateSplineObject_Click(object sender, System.EventArgs e)
@@ -399,7 +399,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch{ }
+			catch (Exception ex) { MessageBox.Show(this, ex.Message); }
 		}
 		#endregion
 
