@@ -161,10 +161,10 @@ namespace LanlaNor.AnimationDesign
 			}
 
 			this.originalValuePack = new ValuePack();
-			originalValuePack.Tf = Tf;
-			originalValuePack.Tfm = Tfm;
-			originalValuePack.Tr = Tr;
-			originalValuePack.Trm = Trm;
+			originalValuePack.Tf = (float)startPt.Position.X / 100f;
+			originalValuePack.Tfm = (float)startPt.Position.Y / 100f;
+			originalValuePack.Tr = 1f - (float)finishPt.Position.X / 100f;
+			originalValuePack.Trm = 1f - (float)finishPt.Position.Y / 100f;
 			originalValuePack.softStart = softingStart;
 			originalValuePack.softFinish = softingFinish;
 			originalValuePack.smothStart = smothStart;
@@ -709,6 +709,8 @@ namespace LanlaNor.AnimationDesign
 			// The curve is drawn into an off-screen bitmap first, then copied to the panel in one
 			// call.
 			curveGraphics.DrawImage(bitmap, new System.Drawing.Rectangle(new Point(0, 0),new Size ( panel1.Width,panel1.Height)));
+			g.Dispose();
+			bitmap.Dispose();
 
 		}
 
@@ -734,13 +736,17 @@ namespace LanlaNor.AnimationDesign
 
 			DrawCurve();
 
-			normalTimeGraphics.DrawString("normal time", new Font("", 8, FontStyle.Regular), new SolidBrush(Color.Black), new System.Drawing.Point(10, 0)); ;
+			Font font = new Font("", 8, FontStyle.Regular);
+			SolidBrush brush = new SolidBrush(Color.Black);
+			Pen pen = new Pen(brush, 1);
+
+			normalTimeGraphics.DrawString("normal time", font, brush, new System.Drawing.Point(10, 0)); ;
 
 			Point p1 = new Point(0, 12);
 			Point p2 = new Point(80, 12);
 			Point p3 = new Point(p2.X - 6, 6);
-			normalTimeGraphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1), p1, p2);
-			normalTimeGraphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1), p3, p2);
+			normalTimeGraphics.DrawLine(pen, p1, p2);
+			normalTimeGraphics.DrawLine(pen, p3, p2);
 
 
 			// Translating by -80 and then rotating by -90 maps a point (x, y) to (y, 80 - x). Text
@@ -749,13 +755,17 @@ namespace LanlaNor.AnimationDesign
 			modifiedTimeGraphics.TranslateTransform(-80, 0);
 			modifiedTimeGraphics.RotateTransform(-90, System.Drawing.Drawing2D.MatrixOrder.Append);
 
-			modifiedTimeGraphics.DrawString("modified time", new Font("", 8, FontStyle.Regular), new SolidBrush(Color.Black), new System.Drawing.Point(15, 0)); ;
+			modifiedTimeGraphics.DrawString("modified time", font, brush, new System.Drawing.Point(15, 0)); ;
 
 			p2 = new Point(5, 12);
 			p1 = new Point(80, 12);
 			p3 = new Point(p2.X + 6, 6);
-			modifiedTimeGraphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1), p1, p2);
-			modifiedTimeGraphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1), p3, p2);
+			modifiedTimeGraphics.DrawLine(pen, p1, p2);
+			modifiedTimeGraphics.DrawLine(pen, p3, p2);
+
+			pen.Dispose();
+			brush.Dispose();
+			font.Dispose();
 		}
 
 		private void btnOK_Click(object sender, System.EventArgs e)
