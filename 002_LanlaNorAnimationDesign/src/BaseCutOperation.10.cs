@@ -128,7 +128,10 @@ namespace LanlaNor.AnimationDesign
 					// the touched polygons are marked.
 					foreach (Polygon polyZZZ in component.ar_Polys)
 					{
-						polyZZZ.generalFlag = false;
+						if (polyZZZ != null)
+						{
+							polyZZZ.generalFlag = false;
+						}
 					}
 					foreach (ModelDesigner.CutPoint cpoint in cutPoints)
 					{
@@ -167,8 +170,8 @@ namespace LanlaNor.AnimationDesign
 					// mirrored side is rebuilt later and may change polygons far from the route.
 					foreach (Polygon polyZZZ in component.ar_Polys)
 					{
-						if (polyZZZ.generalFlag ||
-							modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+						if (polyZZZ != null && (polyZZZ.generalFlag ||
+							modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1))
 						{
 							compPolyDataCollection.Add(polyZZZ);
 						}
@@ -560,7 +563,7 @@ namespace LanlaNor.AnimationDesign
 								{
 									// Later removals may have deleted the chosen vertex, so a
 									// stale reference is not kept as the next start.
-									if (!vertexToSelect.ContainedInComponent())
+									if (vertexToSelect != null && !vertexToSelect.ContainedInComponent())
 									{
 										vertexToSelect = null;
 									}
