@@ -879,7 +879,7 @@ namespace LanlaNor.AnimationDesign
                                                             }
                                                             else if (initialEdge != null)
                                                             {
-                                                                if (cpA.edge != initialEdge ||
+                                                                if (cpA.edge != initialEdge &&
                                                                     (cpA.vertex != initialEdge.GetVertA() &&
                                                                     cpA.vertex != initialEdge.GetVertB()))
                                                                 {
