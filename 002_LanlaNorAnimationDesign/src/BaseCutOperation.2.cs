@@ -60,7 +60,7 @@ namespace LanlaNor.AnimationDesign
             }
 
             // The selection allowance is raised to twice the spline resolution for hit tests
-            // during the cut and is restored after the try block.
+            // during the cut and is restored in the finally block.
             float savedMouseSelectionAllowanceSetValue = My3DUtil.mouseSelectionAllowanceSet;
             My3DUtil.mouseSelectionAllowanceSet = 2 * splineCutResolution;
             try
@@ -207,13 +207,12 @@ namespace LanlaNor.AnimationDesign
                                                
                                                 // A previous point closer than half of dist2 is
                                                 // dropped to make room, so the list does not get two
-                                                // nearly equal points. Only the screen record is
-                                                // removed; the world record keeps both, so the two
-                                                // lists differ by one and vWorldPosRecord[k] can
-                                                // belong to another point.
+                                                // nearly equal points. Both the screen and world
+                                                // records drop it, so the two lists stay in step.
                                                 if (Math.Abs(vScrPos.X - vPrevScrPos.X) < 0.5f * dist2 && Math.Abs(vScrPos.Y - vPrevScrPos.Y) < 0.5f * dist2)
                                                 {
                                                     vScrPosRecord.RemoveAt(vScrPosRecord.Count - 1);
+                                                    vWorldPosRecord.RemoveAt(vWorldPosRecord.Count - 1);
                                                 }
                                             }
                                             vScrPosRecord.Add(vScrPos);
@@ -782,10 +781,11 @@ namespace LanlaNor.AnimationDesign
                                             BasePolygon polyA = ((Edge)curCutPoint2.edge).GetPolyA();
                                             BasePolygon polyB = ((Edge)curCutPoint2.edge).GetPolyB();
                                             // GetPolyA or GetPolyB can be null on a boundary edge;
-                                            // the null then becomes a key in CutPointsOnPoly in
-                                            // the loop below.
-                                            involvedPolys.Add(polyA);
-                                            involvedPolys.Add(polyB);
+                                            // only non-null polygons are added.
+                                            if (polyA != null)
+                                                involvedPolys.Add(polyA);
+                                            if (polyB != null)
+                                                involvedPolys.Add(polyB);
                                         }
                                         else if (curCutPoint2.poly != null)
                                         {
@@ -1587,12 +1587,13 @@ namespace LanlaNor.AnimationDesign
                                                 newEdgList.Add(qEdges[qEdges.Count - 1 - kk2]);
                                                 newVertInEList.Add(vertsIndInEdges[vertsIndInEdges.Count - 1 - kk2]);
                                             }
-                                            // Here the reversed lists replace the local references
-                                            // only, while the closed-loop branch refills qEdges in
-                                            // place. For an open chain that is reversed, qEdges0
-                                            // and vertsIndInEdges0 keep their old order.
-                                            qEdges = newEdgList;
-                                            vertsIndInEdges = newVertInEList;
+                                            // The reversed lists are copied back in place, as in
+                                            // the closed-loop branch, so qEdges0 and
+                                            // vertsIndInEdges0 take the new order.
+                                            qEdges.Clear();
+                                            qEdges.AddRange(newEdgList);
+                                            vertsIndInEdges.Clear();
+                                            vertsIndInEdges.AddRange(newVertInEList);
                                         }
                                     }
 
@@ -1681,15 +1682,19 @@ namespace LanlaNor.AnimationDesign
                     MessageBox.Show(e.ToString());
                 }
             }
-            // These restores run after the catch, so the allowance and cursor come back even if
-            // the cut failed. initialComponentIn is used with no null check.
-            My3DUtil.mouseSelectionAllowanceSet  = savedMouseSelectionAllowanceSetValue;
-            ((Control)modelDesigner.mainForm).Cursor = initialCursor;
-            initialComponentIn.UpdateVertexScreenPositionInfo();
-            initialComponentIn.UpdatePolygonScrRect();
-            initialComponentIn.UpdateElementVisible();
-            initialComponentIn.characterHolder.ComputeProfileData();
-            initialComponentIn.characterHolder.RenderBoundingBox(true);                
+            finally
+            {
+                // These restores run in the finally block, so the allowance and cursor come back
+                // even if the cut failed or returned early. initialComponentIn is used with no
+                // null check.
+                My3DUtil.mouseSelectionAllowanceSet  = savedMouseSelectionAllowanceSetValue;
+                ((Control)modelDesigner.mainForm).Cursor = initialCursor;
+                initialComponentIn.UpdateVertexScreenPositionInfo();
+                initialComponentIn.UpdatePolygonScrRect();
+                initialComponentIn.UpdateElementVisible();
+                initialComponentIn.characterHolder.ComputeProfileData();
+                initialComponentIn.characterHolder.RenderBoundingBox(true);
+            }
 
             return newAddedQuadEdges2;
         }
