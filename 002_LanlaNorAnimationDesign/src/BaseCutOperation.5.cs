@@ -345,9 +345,9 @@ namespace LanlaNor.AnimationDesign {
                         bool[] visible = BasePolygonVisibleInfo.GetPolyVisibles(cutPt.poly.polyIndexInArray, cutPt.poly.NumPolyVertexs_XXX()-2, bpvInfo);
                         rst = visible[cutPt.faceIndex];
                         if(cutPt.faceEdgeIndex == 0) {
-                            // The test is greater than 0, so for a point on edge 0 of triangle 1
-                            // the neighbour check does not reach triangle 0.
-                            if(cutPt.faceIndex-1 > 0) {
+                            // The test is 0 or greater, so for a point on edge 0 of triangle 1
+                            // the neighbour check reaches triangle 0.
+                            if(cutPt.faceIndex-1 >= 0) {
                                 rst = rst || visible[cutPt.faceIndex-1];
                             }
                         }else if(cutPt.faceEdgeIndex == 2) {
