@@ -414,7 +414,6 @@ namespace LanlaNor.AnimationDesign
                 line.End();
                 device.SetRenderState(RenderState.AlphaBlendEnable, false);               
             }
-            base.RenderTwo();
         }
         /// <summary>
         /// Draws the front cut route, then the back route, as world-space segments, plus the extra
@@ -560,11 +559,14 @@ namespace LanlaNor.AnimationDesign
                 {
                     foreach (Polygon poly in comp.ar_Polys)
                     {
+                        if (poly == null)
+                            continue;
                         comp.ar_PolygonModelingAidInfos[poly.polyIndexInArray].cut = false;
                         comp.ar_PolygonModelingAidInfos[poly.polyIndexInArray].cuts = null;
                     }
                     foreach (Edge edge in comp.ar_Edges)
-                        comp.ar_EdgeModelingAidInfos[edge.edgeIndexInArray].cutRoute = null;
+                        if (edge != null)
+                            comp.ar_EdgeModelingAidInfos[edge.edgeIndexInArray].cutRoute = null;
                 }
             }
             AbstractGraphicWindow.strTransformationValueDisplay = null;
