@@ -24,10 +24,10 @@ namespace LanlaNor.AnimationDesign
                 // For angle or step constraints, the snapped cursor (or the raw cursor) is turned
                 // into a constrained screen point measured from the first cut point's screen
                 // position. The search below then uses that point in place of the cursor.
-                if (VHConstrained_new || StepConstrained_new)
+                if (VHConstrained_new || StepConstrained_new || StepConstrained2_new)
                 {
                     ReferenceFloat refFloat = null;
-                    if (StepConstrained_new)
+                    if (StepConstrained_new || StepConstrained2_new)
                         refFloat = new ReferenceFloat(modelDesigner.sliceOperation.StepAngle);
                     initialCutPointCurTargetScrPos = GetInitialCutPointScreentPostion();
                     if (initialCutPointCurTargetScrPos != null)
@@ -700,6 +700,8 @@ namespace LanlaNor.AnimationDesign
                             }
                             activeVertexCutPoint = currCutPointHolder;
                         }
+                        else
+                            activeVertexCutPoint = null;
                         cutPointsSameVertex.Clear();
                     }
                     else if (currCutPointHolder.edge != null)
@@ -709,6 +711,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     else
                     {
+                        activeVertexCutPoint = null;
                         cutPointsSameVertex.Clear();
                     }
                 }
