@@ -104,9 +104,8 @@ namespace LanlaNor.AnimationDesign
                                 // its anchors and its end. If it is closer than half the
                                 // resolution to the previous kept point, that previous point is
                                 // replaced, though only when at least one other point stays before
-                                // it. Only the screen list loses its entry here, while the world
-                                // list keeps both, so the two lists can differ in length after
-                                // this step.
+                                // it. Both lists lose their entry here, so the two lists keep
+                                // the same length after this step.
                                 if (testPoint.obj != null && testPoint.obj is Vertex ||
                                     (i == loopCount - 1))
                                 {
@@ -115,6 +114,7 @@ namespace LanlaNor.AnimationDesign
                                         Math.Abs(scrPos.Y - lastScrPoint.Y) < 0.5f * lowResolution)
                                     {
                                         screenSpacePathPointsLow.RemoveAt(screenSpacePathPointsLow.Count - 1);
+                                        worldSpacePathPointsLow.RemoveAt(worldSpacePathPointsLow.Count - 1);
                                     }
                                     screenSpacePathPointsLow.Add(scrPos);
                                     worldSpacePathPointsLow.Add(worldPos);
@@ -402,6 +402,14 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                 }
+                if (AbstractGraphicWindow.IsSideProcessThreadCancelled)
+                {
+                    this.ClearInitialSplineCutInfo();
+                    this.DoClearingOnExit();
+                    My3DUtil.mouseSelectionAllowanceSet = savedMouseSelectionAllowance;
+                    modelDesigner.mainForm.Cursor = originalCursor;
+                    return new ArrayList();
+                }
                 if (testVerts.Count > 1)
                 {
                     searchVerts.Add(testVerts);
@@ -648,12 +656,15 @@ namespace LanlaNor.AnimationDesign
                 System.Windows.Forms.MessageBox.Show(e.ToString());
             }
             // Screen positions, visibility and bounds are rebuilt because the mesh may have
-            // changed. This uses initialComponentIn directly, with no null check.
-            initialComponentIn.UpdateVertexScreenPositionInfo();
-            initialComponentIn.UpdatePolygonScrRect();
-            initialComponentIn.UpdateElementVisible();
-            initialComponentIn.characterHolder.ComputeProfileData();
-            ((CharacterHolder)initialComponentIn.characterHolder).RenderBoundingBox(true);
+            // changed. This is done only when a component was given.
+            if (initialComponentIn != null)
+            {
+                initialComponentIn.UpdateVertexScreenPositionInfo();
+                initialComponentIn.UpdatePolygonScrRect();
+                initialComponentIn.UpdateElementVisible();
+                initialComponentIn.characterHolder.ComputeProfileData();
+                ((CharacterHolder)initialComponentIn.characterHolder).RenderBoundingBox(true);
+            }
 
             My3DUtil.mouseSelectionAllowanceSet = savedMouseSelectionAllowance;
             //Restore cursor
