@@ -110,14 +110,14 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 if (vert.ContainedInComponent())
                                 {
-                                    if (!updatedBorderVerts.Contains(vert))
+                                    if (!updatedIniBorderVerts.Contains(vert))
                                     {
                                         updatedIniBorderVerts.Add(vert);
                                     }
                                     Vertex symVert = (Vertex)vert.GetSymmetricalVertex();
                                     if (symVert != null && symVert != vert && !updatedIniBorderVerts.Contains(symVert))
                                     {
-                                        if (!updatedBorderVerts.Contains(symVert))
+                                        if (!updatedIniBorderVerts.Contains(symVert))
                                         {
                                             updatedIniBorderVerts.Add(symVert);
                                         }
@@ -540,7 +540,7 @@ namespace LanlaNor.AnimationDesign
                                                         {
                                                             if (appearVert.ContainedInComponent())
                                                             {
-                                                                 flagArray2[appearVert.vertexIndexInArray] = true;
+                                                                 flagArray[appearVert.vertexIndexInArray] = true;
                                                             }
                                                         }
                                                     }
