@@ -370,7 +370,7 @@ namespace LanlaNor.AnimationDesign
                     // geometry is not being kept, and only when that shell does not reach another
                     // group's border.
                     if (isSingleBorder && !KeepCutOutGeosOnAutoConnect &&
-                        !(isolatedLoopVerts == apVerts_Others0 && others0_hasOthers) &&
+                        !(counter_isolatedLoopVerts == apVerts_Others1 && others0_hasOthers) &&
                         !(isolatedLoopVerts == apVerts_Others1 && others1_hasOthers))
                     {
                         ArrayList tPolyVerts = new ArrayList();
