@@ -357,6 +357,8 @@ namespace LanlaNor.AnimationDesign
 				foreach(Vertex edgeVert in edgeVertsAlone)
 				{
 					component.ar_VertexModelingAidInfos[edgeVert.vertexIndexInArray].surfaceSofltSelectionDistance=0;
+					vertexSoftSelectionInfos[edgeVert.vertexIndexInArray].distToSource=0;
+					vertexSoftSelectionInfos[edgeVert.vertexIndexInArray].eg=null;
 					edgeVert.generalFlag=false;
 					edgeVert.generalFlag1=true;
 				}
