@@ -517,17 +517,16 @@ namespace LanlaNor.AnimationDesign
 															}
 														}
 														
-														// Scaling the normal here also changes it for the
-														// next vertex when no table entry resets it. The
-														// random factor then compounds.
-														normal *= kRandom;
+														// The random factor scales a copy, so the normal
+														// kept for the next vertex stays unscaled.
+														Vector3 normalK = normal * kRandom;
 														if (vertMultiDestPosTable != null)
 														{
 															if (vertMultiDestPosTable[v] == null)
 															{
 																vertMultiDestPosTable[v] = new ArrayList();
 															}
-															((ArrayList)vertMultiDestPosTable[v]).Add(v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX + extraScale * normal);
+															((ArrayList)vertMultiDestPosTable[v]).Add(v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX + extraScale * normalK);
 														}
 														else
 														{
@@ -540,12 +539,12 @@ namespace LanlaNor.AnimationDesign
 																	// Control mode places a vertex from its original
 																	// position with the total control amount, so
 																	// repeated calls do not add up.
-																	v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = (Vector3)eg.extrudedVertexOriginalPositionTable[v] + realExtrudeScale * normal;
+																	v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX = (Vector3)eg.extrudedVertexOriginalPositionTable[v] + realExtrudeScale * normalK;
 																}
 															}
 															else
 															{
-																v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += extraScale * normal;
+																v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += extraScale * normalK;
 															}
 
 															//成功后，根据当前对称顶点的情况，更新对称顶点
@@ -650,7 +649,7 @@ namespace LanlaNor.AnimationDesign
 																}
 															}
 
-															Vector3 dir = dis * cursorDir;
+															Vector3 dir = dis * extraAxis;
 															Vector3 dirP = dir - Vector3.Dot(dir, v) * v;
 															float lengthP = dirP.Length();
 															dMax = Math.Max(2.0f * dMax, My3DUtil.generalSnapRange);
@@ -886,9 +885,9 @@ namespace LanlaNor.AnimationDesign
 											}
 										}
 
-										// This branch checks whether vertA is present, but it acts
-										// on vertB.
-										if (BaseVertex.ContainedInComponent(wu.vertA) && fixed_vert_pos_table[wu.vertB] == null)
+										// This branch checks whether vertB is present and acts on
+										// vertB.
+										if ((wu.vertB != null) && BaseVertex.ContainedInComponent(wu.vertB) && fixed_vert_pos_table[wu.vertB] == null)
 										{
 											if (wu.weldB && shiftKeyDown)
 											{
