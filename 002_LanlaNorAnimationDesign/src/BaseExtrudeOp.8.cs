@@ -635,6 +635,7 @@ namespace LanlaNor.AnimationDesign
                         initialPoly = null;
                         initialPoly2 = null;
                         bevelExtrudeGroupCueInfo = null;
+                        this.TotalBevelAmount = newAmount;
                     }
                     else
                     {
