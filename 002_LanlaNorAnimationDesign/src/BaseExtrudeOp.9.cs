@@ -600,11 +600,11 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
 
-                    // Every polygon flag is set to false just before the loop below. That loop
-                    // acts only on flagged polygons, so it adds nothing to the polygon pair lists.
+                    // Every polygon flag is set to true just before the loop below. That loop
+                    // clears the flag of each polygon and its mirror, so every pair is added once.
                     foreach (BasePolygon p in this.component.ar_Polys)
                     {
-                        ((Polygon)p).generalFlag = false;
+                        ((Polygon)p).generalFlag = true;
                     }
                     foreach (Polygon p in this.component.ar_Polys)
                     {
