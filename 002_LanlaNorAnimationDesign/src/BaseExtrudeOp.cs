@@ -1335,6 +1335,7 @@ namespace LanlaNor.AnimationDesign
 								modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
 								modelDesigner.undoRedoManager.mouseUpPrevValueCreationBlockedFlag = false;
 								this.extrudeGroupSorted = false;
+								this.extruded = false;
 								this.ClearExtrudeUnitsArray();
 								this.ConstraintExtrusionSegment();
 								this.initialPoly = null;
