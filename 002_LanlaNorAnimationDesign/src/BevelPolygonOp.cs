@@ -605,8 +605,8 @@ namespace LanlaNor.AnimationDesign
         /// <summary>
         /// This runs a bevel with explicit settings by writing them into the panel controls. The
         /// panel-based Extrude overload is called, and then the user's panel state is written back.
-        /// If anything throws before the restore, the panel keeps the temporary settings, because
-        /// the catch only reports the error.
+        /// The panel state is written back even if anything throws while the temporary settings
+        /// are in place.
         /// </summary>
         public void Extrude(float amount, float bevelAmount, int segs, Vector3 extrudeDir, bool createNewPolygon, bool byIndividualPolygon, bool inOneDirection, bool inIndividualDirection, bool inVertexNormalDirection, bool inSelectedPolygSideVertexNormalDirection, bool inCursorDirection)
         {
@@ -620,15 +620,6 @@ namespace LanlaNor.AnimationDesign
                 float saveBevelAmount = (float)extCtrl.nudPtxPairBevel.Value;
 
                 int saveSegment = this.Segment;
-                // change setting
-                extCtrl.nudPtxPairExtrude.Value = amount;
-                extCtrl.nudPtxPairBevel.Value = bevelAmount;
-                this.Segment = segs;
-
-                // The flag is inverted: asking for the selected-polygon-side normal means the
-                // original vertex normal is not used. It is set back to null after the call, even
-                // on failure, so later panel-driven operations fall back to the base default.
-                this.refUsingVertexOriginalNormal = new ReferenceBoolean(!inSelectedPolygSideVertexNormalDirection);
 
                 bool saveCreateNewPolyState = extCtrl.cbxCreatNewPoly.Checked;
                 bool saveIndividualState = extCtrl.rdbIndividual.Checked;
@@ -639,34 +630,49 @@ namespace LanlaNor.AnimationDesign
                 bool saveInCursorDirState = extCtrl.rdbCursorControlDir.Checked;
                 bool saveInSplineDirState = extCtrl.rdbSnapToSpline.Checked;
 
-                extCtrl.cbxCreatNewPoly.Checked = createNewPolygon;
-                extCtrl.rdbIndividual.Checked = byIndividualPolygon;
-                // rdbGroup is set as the explicit opposite of rdbIndividual, so exactly one
-                // grouping option is checked whichever way the caller passes the flag.
-                extCtrl.rdbGroup.Checked = !byIndividualPolygon;
-                extCtrl.rdbInOneDirection.Checked = inOneDirection;
-                extCtrl.rdbIndividualDir.Checked = inIndividualDirection;
-                extCtrl.rdbInVertexNormal.Checked = inVertexNormalDirection;
-                extCtrl.rdbCursorControlDir.Checked = inCursorDirection;
-                // Spline snapping is always forced off, because the panel path returns early when
-                // it is on.
-                extCtrl.rdbSnapToSpline.Checked = false;
+                try
+                {
+                    // change setting
+                    extCtrl.nudPtxPairExtrude.Value = amount;
+                    extCtrl.nudPtxPairBevel.Value = bevelAmount;
+                    this.Segment = segs;
 
-                // extrude
-                this.Extrude(amount, bevelAmount, extrudeDir, true);
+                    // The flag is inverted: asking for the selected-polygon-side normal means the
+                    // original vertex normal is not used. It is set back to null after the call, even
+                    // on failure, so later panel-driven operations fall back to the base default.
+                    this.refUsingVertexOriginalNormal = new ReferenceBoolean(!inSelectedPolygSideVertexNormalDirection);
 
-                // recover setting
-                extCtrl.nudPtxPairExtrude.Value = saveAmount;
-                extCtrl.nudPtxPairBevel.Value = saveBevelAmount;
-                this.Segment = saveSegment;
-                extCtrl.cbxCreatNewPoly.Checked = saveCreateNewPolyState;
-                extCtrl.rdbIndividual.Checked = saveIndividualState;
-                extCtrl.rdbGroup.Checked = saveGroupState;
-                extCtrl.rdbInOneDirection.Checked = saveInOneDirectionState;
-                extCtrl.rdbIndividualDir.Checked = saveIndividualDirectionState;
-                extCtrl.rdbInVertexNormal.Checked = saveInVertexNormalDirectionState;
-                extCtrl.rdbCursorControlDir.Checked = saveInCursorDirState;
-                extCtrl.rdbSnapToSpline.Checked = saveInSplineDirState;
+                    extCtrl.cbxCreatNewPoly.Checked = createNewPolygon;
+                    extCtrl.rdbIndividual.Checked = byIndividualPolygon;
+                    // rdbGroup is set as the explicit opposite of rdbIndividual, so exactly one
+                    // grouping option is checked whichever way the caller passes the flag.
+                    extCtrl.rdbGroup.Checked = !byIndividualPolygon;
+                    extCtrl.rdbInOneDirection.Checked = inOneDirection;
+                    extCtrl.rdbIndividualDir.Checked = inIndividualDirection;
+                    extCtrl.rdbInVertexNormal.Checked = inVertexNormalDirection;
+                    extCtrl.rdbCursorControlDir.Checked = inCursorDirection;
+                    // Spline snapping is always forced off, because the panel path returns early when
+                    // it is on.
+                    extCtrl.rdbSnapToSpline.Checked = false;
+
+                    // extrude
+                    this.Extrude(amount, bevelAmount, extrudeDir, true);
+                }
+                finally
+                {
+                    // recover setting
+                    extCtrl.nudPtxPairExtrude.Value = saveAmount;
+                    extCtrl.nudPtxPairBevel.Value = saveBevelAmount;
+                    this.Segment = saveSegment;
+                    extCtrl.cbxCreatNewPoly.Checked = saveCreateNewPolyState;
+                    extCtrl.rdbIndividual.Checked = saveIndividualState;
+                    extCtrl.rdbGroup.Checked = saveGroupState;
+                    extCtrl.rdbInOneDirection.Checked = saveInOneDirectionState;
+                    extCtrl.rdbIndividualDir.Checked = saveIndividualDirectionState;
+                    extCtrl.rdbInVertexNormal.Checked = saveInVertexNormalDirectionState;
+                    extCtrl.rdbCursorControlDir.Checked = saveInCursorDirState;
+                    extCtrl.rdbSnapToSpline.Checked = saveInSplineDirState;
+                }
             }
             catch(Exception exp)
             {
