@@ -43,9 +43,9 @@ namespace LanlaNor.AnimationDesign
             ListViewItem listViewItem = boneListView.GetItemAt(e.X, e.Y);
             if (listViewItem != null)
             {
-                // Seconds from the shared DirectX timer; a second click on the same already
+                // Seconds from the application clock; a second click on the same already
                 // selected item within 0.3 s starts a rename, the slow double click.
-                float clickTime = DXUtil.Timer(DirectXTimer.GetElapsedTime);
+                float clickTime = DXUtil.Timer(DirectXTimer.AppAbsolute);
                 if (clickTime - lastClickTime < 0.3f && listViewItem.Selected)
                 {
                     btnRename_Click(null, null);
@@ -67,6 +67,7 @@ namespace LanlaNor.AnimationDesign
                 if (e.Label.Length > 100)
                 {
                     e.CancelEdit = true;
+                    boneListView.LabelEdit = false;
                     return;
                 }
 
