@@ -1647,22 +1647,22 @@ namespace LanlaNor.AnimationDesign {
                     }
                     else if (ratio2 >= ratio1 && ratio2 >= ratio3) {
                         k2 = 1f;
-                        k1 = (v1.Y * v3.X - v1.X * v3.Y) / (v1.X * v3.Y - v1.Y * v3.X);
+                        k1 = (v2.Y * v3.X - v2.X * v3.Y) / (v1.X * v3.Y - v1.Y * v3.X);
                         if (v3.X != 0f && Math.Abs(v3.X) >= Math.Abs(v3.Y)) {
-                            k3 = (0f - (v1.X + k1 * v1.X)) / v3.X;
+                            k3 = (0f - (v2.X + k1 * v1.X)) / v3.X;
                         }
                         else {
-                            k3 = (0f - (v1.Y + k1 * v1.Y)) / v3.Y;
+                            k3 = (0f - (v2.Y + k1 * v1.Y)) / v3.Y;
                         }
                     }
                     else {
                         k3 = 1f;
-                        k1 = (v1.Y * v2.X - v1.X * v2.Y) / (v1.X * v2.Y - v1.Y * v2.X);
+                        k1 = (v3.Y * v2.X - v3.X * v2.Y) / (v1.X * v2.Y - v1.Y * v2.X);
                         if (v2.X != 0f && Math.Abs(v2.X) >= Math.Abs(v2.Y)) {
-                            k2 = (0f - (v1.X + k1 * v1.X)) / v2.X;
+                            k2 = (0f - (v3.X + k1 * v1.X)) / v2.X;
                         }
                         else {
-                            k2 = (0f - (v1.Y + k1 * v1.Y)) / v2.Y;
+                            k2 = (0f - (v3.Y + k1 * v1.Y)) / v2.Y;
                         }
                     }
                 }
