@@ -576,7 +576,7 @@ namespace LanlaNor.AnimationDesign
                     // When the closest pin step is not exactly on the current time, the chain
                     // starts from that step's frame. Otherwise the previous step's frame is used,
                     // as long as it is a different bone.
-                    if (closestStep.timeScaleReading != this.graphicWindow.timeScaler.currentScaleNum)
+                    if (closestStep != null && closestStep.timeScaleReading != this.graphicWindow.timeScaler.currentScaleNum)
                     {
                         affectedFrames = FrameDerived.FindFrameTrainBetweentTwoFrames(((FrameAction)closestStep.frameActionStep.parent).frame, frame);
                     }
@@ -2200,27 +2200,27 @@ namespace LanlaNor.AnimationDesign
                         else if (s2 >= s1 && s2 >= s3)
                         {
                             k2 = 1;
-                            k1 = (v1.Y * v3.X - v1.X * v3.Y) / (v1.X * v3.Y - v1.Y * v3.X);
+                            k1 = (v2.Y * v3.X - v2.X * v3.Y) / (v1.X * v3.Y - v1.Y * v3.X);
                             if (v3.X != 0 && Math.Abs(v3.X) >= Math.Abs(v3.Y))
                             {
-                                k3 = -(v1.X + k1 * v1.X) / v3.X;
+                                k3 = -(v2.X + k1 * v1.X) / v3.X;
                             }
                             else
                             {
-                                k3 = -(v1.Y + k1 * v1.Y) / v3.Y;
+                                k3 = -(v2.Y + k1 * v1.Y) / v3.Y;
                             }
                         }
                         else
                         {
                             k3 = 1;
-                            k1 = (v1.Y * v2.X - v1.X * v2.Y) / (v1.X * v2.Y - v1.Y * v2.X);
+                            k1 = (v3.Y * v2.X - v3.X * v2.Y) / (v1.X * v2.Y - v1.Y * v2.X);
                             if (v2.X != 0 && Math.Abs(v2.X) >= Math.Abs(v2.Y))
                             {
-                                k2 = -(v1.X + k1 * v1.X) / v2.X;
+                                k2 = -(v3.X + k1 * v1.X) / v2.X;
                             }
                             else
                             {
-                                k2 = -(v1.Y + k1 * v1.Y) / v2.Y;
+                                k2 = -(v3.Y + k1 * v1.Y) / v2.Y;
                             }
                         }
                     }
