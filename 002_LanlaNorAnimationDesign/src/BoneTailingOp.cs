@@ -263,9 +263,9 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
 
-                    // Each new child overwrites changed, so the result of the last connection
-                    // attempt decides whether the undo key is confirmed.
-                    this.changed = FrameDerived.CreateTailingConnection(underCursorFrameTop, targetFrame, true);
+                    // Each new child's result is accumulated into changed, so any successful
+                    // connection attempt during the drag confirms the undo key.
+                    this.changed |= FrameDerived.CreateTailingConnection(underCursorFrameTop, targetFrame, true);
                     selectedChildFrameSave = underCursorFrameTop;
 
                     if (this.componentsToBeLaterUpdate != null)
