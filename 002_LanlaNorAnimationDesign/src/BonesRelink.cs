@@ -215,7 +215,7 @@ namespace LanlaNor.AnimationDesign {
 				// A frame with no following sibling has nothing to swap with, so no undo key is
 				// made and false is returned.
 				if (swappingFrame != null && swappingFrame.Sibling != null) {
-					modelDesigner.undoRedoManager.CreateFrameSetKey("Change bone sibling order", modelDesigner.characterCurrent, modelDesigner.characterCurrent.CharacterObject.frameRoot);
+					modelDesigner.undoRedoManager.CreateFrameSetKey("Change bone sibling order", characterHolder, characterHolder.CharacterObject.frameRoot);
                     Character character1 = characterHolder.CharacterObject;
                     // swapingFrames and swapFrameName are set before Clone so the clone is built
                     // with the new sibling order; the result is swapped in as a new root frame.
@@ -224,7 +224,7 @@ namespace LanlaNor.AnimationDesign {
                     Character tempCharacter = character1.Clone();
                     tempCharacter.IsInDesignMode = true;
                     tempCharacter.isInModifying = true;
-                    modelDesigner.characterCurrent.AssignNewRootFrame(tempCharacter.frameRoot);
+                    characterHolder.AssignNewRootFrame(tempCharacter.frameRoot);
                     return true;
 				}
 			}
@@ -434,7 +434,9 @@ namespace LanlaNor.AnimationDesign {
                     if (prevSelectedParentFrame != null) {
                         prevSelectedParentFrame.designPurposeProperties.isSelectedForScalingHighlight = false;
                     }
-                } else {
+                    prevSelectedParentFrame = null;
+                }
+                {
                     if (prevSelectedParentFrame != null) {
                         prevSelectedParentFrame.designPurposeProperties.isSelectedForScalingHighlight = false;
                     }
