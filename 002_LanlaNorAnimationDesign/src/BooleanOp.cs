@@ -404,6 +404,8 @@ namespace LanlaNor.AnimationDesign
 								this.modelDesigner.mainForm.Cursor = originalCursor;
 							}
 
+							this.modelDesigner.mainForm.Cursor = originalCursor;
+
 							// Temporary de-instanced models are disposed after all targets are
 							// done; their parts are not used after this.
 							foreach(CharacterHolder deinstanceCh in allNewCharacterHolders)
