@@ -341,7 +341,7 @@ namespace LanlaNor.AnimationDesign
             CharacterHolder chLookup;
 
             cmbx = cmbxScaleCurve;
-            chbx = this.modelDesigner.mainForm.vertexModControl.curveSlideCtrl.cbxEditScale;
+            chbx = this.modelDesigner.mainForm.edgeModControl.borderBridgeCtrl.cbxEditScale;
             chLookup = GetCurveCharacter(cmbx);
             if (chbx.Checked)
             {
@@ -359,7 +359,7 @@ namespace LanlaNor.AnimationDesign
             }
 
             cmbx = cmbxPathCurve;
-            chbx = this.modelDesigner.mainForm.vertexModControl.curveSlideCtrl.cbxEditPath;
+            chbx = this.modelDesigner.mainForm.edgeModControl.borderBridgeCtrl.cbxEditPath;
             chLookup = GetCurveCharacter(cmbx);
             if (chbx.Checked)
             {
@@ -1822,7 +1822,7 @@ namespace LanlaNor.AnimationDesign
                             }
 
                             arPositions1 = CircularizePoints(arPositions1, vCenter1, Math.Max(space, Math.Max(dx1, dz1)), false);
-                            arPositions2 = CircularizePoints(arPositions2, vCenter2, Math.Max(space1, Math.Max(dx2, dz2)), Vector3.Dot(vNormalB, vNormalB) < 0);
+                            arPositions2 = CircularizePoints(arPositions2, vCenter2, Math.Max(space1, Math.Max(dx2, dz2)), Vector3.Dot(vNormalA, vNormalB) < 0);
 
                             arPositions3[0] = arPositions2;
                         }
@@ -3724,7 +3724,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         arSide.Add(v);
                     }
-                    arSide.Add(BaseEdge.GetVertA(edge));
+                    arSide.Add(BaseEdge.GetVertB(edge));
                 }
 
                 // Joins the s-th inserted vertex of each side edge to the next side edge's s-th
