@@ -62,7 +62,10 @@ namespace LanlaNor.AnimationDesign
 
                             foreach (Edge edge0 in component0.ar_Edges)
                             {
-                                component0.ar_EdgeModelingAidInfos[edge0.edgeIndexInArray].border = null;
+                                if (edge0 != null)
+                                {
+                                    component0.ar_EdgeModelingAidInfos[edge0.edgeIndexInArray].border = null;
+                                }
                             }
 
                         }
@@ -130,7 +133,7 @@ namespace LanlaNor.AnimationDesign
                     ArrayList capHoleRegionPolys = new ArrayList();
                     ArrayList capHoleBorders = new ArrayList();
 
-                    foreach (Component component0 in modelDesigner.characterCurrent.components)
+                    foreach (Component component0 in tmpChar.components)
                     {
                         if (!component0.Disabled)
                         {
@@ -389,7 +392,7 @@ namespace LanlaNor.AnimationDesign
                                         }
                                     }
                                 }
-                                component0.AllocateNewGeometryInMemory(numExpectedNewVert, numSegments, numExpectedNewPolys);
+                                component0.AllocateNewGeometryInMemory(numExpectedNewVert, numExpectedNewEdge, numExpectedNewPolys);
 
                                 // Capped borders are collected here and removed after the loop,
                                 // since removing from the component's border list during the loop
@@ -519,6 +522,7 @@ namespace LanlaNor.AnimationDesign
                         }
 
                         modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+                        result = false;
                     }
                     foreach (object obj in capHoleCharacters)
                     {
