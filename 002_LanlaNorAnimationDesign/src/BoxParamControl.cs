@@ -144,8 +144,8 @@ namespace LanlaNor.AnimationDesign
         {
             bool valueChanged = false;
             if (segAxis == ModelDesigner.widthAxisIndex || cbxLinkSegments.Checked) { valueChanged = nudCtrlPairWidthSegs.SetValue(segs, false); }
-            if (segAxis == ModelDesigner.lenthAxisIndex || cbxLinkSegments.Checked) { valueChanged = nudCtrlPairLengthSegs.SetValue(segs, false); }
-            if (segAxis == ModelDesigner.heightAxisIndex || cbxLinkSegments.Checked) { valueChanged = nudCtrlPairHeightSegs.SetValue(segs, false); }
+            if (segAxis == ModelDesigner.lenthAxisIndex || cbxLinkSegments.Checked) { valueChanged |= nudCtrlPairLengthSegs.SetValue(segs, false); }
+            if (segAxis == ModelDesigner.heightAxisIndex || cbxLinkSegments.Checked) { valueChanged |= nudCtrlPairHeightSegs.SetValue(segs, false); }
             if (valueChanged) { OnParamValueChanged(); }
         }
 
