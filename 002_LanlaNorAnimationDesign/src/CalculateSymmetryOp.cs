@@ -461,11 +461,11 @@ namespace LanlaNor.AnimationDesign
                                     float absY = Math.Abs(direction.Y);
                                     float absZ = Math.Abs(direction.Z);
                                     int axis = 0;
-                                    if (absY <= absZ && absY < absX)
+                                    if (absY > absX && absY >= absZ)
                                     {
                                         axis = 1;
                                     }
-                                    else if (absZ <= absX && absZ < absY)
+                                    else if (absZ > absX && absZ > absY)
                                     {
                                         axis = 2;
                                     }
@@ -604,6 +604,16 @@ namespace LanlaNor.AnimationDesign
                                         vert.component.ar_VertexSymmetryInfos[vert.vertexIndexInArray].symmetryNone = false;
                                         vert.component.ar_VertexSymmetryInfos[vert.vertexIndexInArray].symmetryCenter = true;
                                         vert.component.ar_VertexSymmetryInfos[vert.vertexIndexInArray].symmetryVertexIndex = vert.vertexIndexInArray;
+                                    }
+                                }
+                                foreach (Vertex vert in sideVerts)
+                                {
+                                    if (vert.generalFlag)
+                                    {
+                                        this.ClearSymmetryLink(vert);
+                                        vert.component.ar_VertexSymmetryInfos[vert.vertexIndexInArray].symmetryNone = true;
+                                        vert.component.ar_VertexSymmetryInfos[vert.vertexIndexInArray].symmetryCenter = false;
+                                        vert.component.ar_VertexSymmetryInfos[vert.vertexIndexInArray].symmetryVertexIndex = -1;
                                     }
                                 }
                             }
@@ -860,12 +870,12 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                     }
-                    return true;
                 }
+                return true;
             }
-            // The method returns true even when the faces are hidden or the grow fails, so callers
-            // cannot rely on the result to know whether symmetry was written.
-            return true;
+            // The method returns false when the faces are hidden or the grow fails, so callers
+            // can rely on the result to know whether symmetry was written.
+            return false;
         }
 
         private bool GrowSymmetry(Component c, ArrayList centerVerts, ArrayList polyAs, ArrayList polyBs, ArrayList vertsAs, ArrayList vertsBs, Hashtable vertexSymmetryTable, bool selectedVertsOnly, bool resetNeeded)
