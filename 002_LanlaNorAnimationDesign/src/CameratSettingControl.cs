@@ -71,16 +71,16 @@ namespace LanlaNor.AnimationDesign
         {
             set
             {
-                btnCameraReset.Enabled = true;
-                cbxCameraCreateKey.Enabled = true;
-                lblCameraViewAngle.Enabled = true;
-                lblCameraAspect.Enabled = true;
-                lblCameraNPlane.Enabled = true;
-                lblCameraFPlane.Enabled = true;
-                tbrCameraViewAngle.Enabled = true;
-                tbrCameraAspect.Enabled = true;
-                tbrCameraNPlane.Enabled = true;
-                tbrCameraFPlane.Enabled = true;
+                btnCameraReset.Enabled = value;
+                cbxCameraCreateKey.Enabled = value;
+                lblCameraViewAngle.Enabled = value;
+                lblCameraAspect.Enabled = value;
+                lblCameraNPlane.Enabled = value;
+                lblCameraFPlane.Enabled = value;
+                tbrCameraViewAngle.Enabled = value;
+                tbrCameraAspect.Enabled = value;
+                tbrCameraNPlane.Enabled = value;
+                tbrCameraFPlane.Enabled = value;
             }
         }
 
