@@ -1176,6 +1176,7 @@ namespace LanlaNor.AnimationDesign
                             ArrayList detailHolders = new ArrayList();
                             foreach (ExtrudeUnit extrudeUnit in extrudeUnits)
                             {
+                                extrudeUnit.FinalUpdate();
                                 detailHolders.Add(extrudeUnit.ch);
                             }
                             modelDesigner.OnCurveModified(detailHolders);
