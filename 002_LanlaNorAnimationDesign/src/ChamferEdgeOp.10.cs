@@ -75,7 +75,7 @@ namespace LanlaNor.AnimationDesign
                             if (selectedEdgeA == null)
                             {
                                 selectedEdgeA = currentEdge;
-                                new ReferenceVector3(BasePolygon.GetEdgeInwardDir(vert.component.ar_Polys[polyIndex], selectedEdgeA));
+                                refDir = new ReferenceVector3(BasePolygon.GetEdgeInwardDir(vert.component.ar_Polys[polyIndex], selectedEdgeA));
                                 if (prevEdge != null)
                                     outerAdjEdgeA = (Edge)prevEdge;
                             }
@@ -91,7 +91,7 @@ namespace LanlaNor.AnimationDesign
                             if (prevEdge != null && prevEdge.selected && selectedEdgeB == null)
                             {
                                 selectedEdgeB = prevEdge;
-                                new ReferenceVector3(BasePolygon.GetEdgeInwardDir(vert.component.ar_Polys[prevPolyIndex], selectedEdgeB));
+                                refDir = new ReferenceVector3(BasePolygon.GetEdgeInwardDir(vert.component.ar_Polys[prevPolyIndex], selectedEdgeB));
                                 outerAdjEdgeB = (Edge)currentEdge;
                             }
                             outerEdges.Add(currentEdge);
@@ -107,7 +107,7 @@ namespace LanlaNor.AnimationDesign
                             else
                             {
                                 selectedEdgeB = nextEdge;
-                                new ReferenceVector3(BasePolygon.GetEdgeInwardDir(vert.component.ar_Polys[polyIndex], selectedEdgeB));
+                                refDir = new ReferenceVector3(BasePolygon.GetEdgeInwardDir(vert.component.ar_Polys[polyIndex], selectedEdgeB));
                             }
                         }
                     }
