@@ -739,8 +739,7 @@ namespace LanlaNor.AnimationDesign
             /// Diagnostic only. Follows chains of selected edges from each unvisited edge in the
             /// edges list and shows the total count, the loop count, and each chain's length and
             /// whether it closes, in message boxes. It always returns false. A chain that stops at
-            /// an already visited edge adds no entry to isLoops, so the two lists can differ in
-            /// length and reading isLoops[i] can then throw.
+            /// an already visited edge is recorded in isLoops as not closed.
             /// </summary>
             private bool LoopTest()
             {
@@ -777,6 +776,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         if (!currEdge.generalFlag)
                         {
+                            isLoops.Add(false);
                             
                             break;
                         }
