@@ -148,7 +148,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 if (arEdges.Count > 2)
                                 {
-                                    if (arPolys[j] != null)
+                                    if (j < arPolys.Count && arPolys[j] != null)
                                     {
                                         if (!edge_cur.selected || !nextNbrEdg.selected)
                                         {
