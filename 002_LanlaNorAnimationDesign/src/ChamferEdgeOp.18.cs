@@ -211,7 +211,7 @@ namespace LanlaNor.AnimationDesign
                      // A collinear pair takes two off the count. With at most one adjacent pair,
                      // the vertex falls back to the two-edge case.
                      retractCount = retractCount - 2;
-                     if (adjPairCount <= 1) retractCount = 2;
+                     if (adjPairCount <= 1 || retractCount <= 0) retractCount = 2;
 
                   }
                }
