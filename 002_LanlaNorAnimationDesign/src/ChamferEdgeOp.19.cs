@@ -36,13 +36,13 @@ namespace LanlaNor.AnimationDesign
                 float extrudeAmountMax = 2.0f;
                 // Linear in the remaining ring count n = segments - offsetSegments: it is 4.0 at n
                 // = 2 and drops by 0.25 per extra ring, so n = 10 gives 2.0. It keeps falling past
-                // n = 10, because no clamp is applied.
-                float extrudeAmount = (segments - offsetSegments - 2) * (extrudeAmountMax - extrudeAmountBase) / 8.0f + extrudeAmountBase;
+                // n = 10 and is held at zero from n = 18 on.
+                float extrudeAmount = Math.Max(0.0f, (segments - offsetSegments - 2) * (extrudeAmountMax - extrudeAmountBase) / 8.0f + extrudeAmountBase);
                 float extrudeAmountBase2 = 1.20f;
                 float extrudeAmountMax2 = 0.70f;
-                // Same ramp from 1.2 at n = 2 to 0.7 at n = 10. The result goes negative once n is
-                // above 21.2.
-                float extrudeAmount2 = (segments - offsetSegments - 2) * (extrudeAmountMax2 - extrudeAmountBase2) / 8.0f + extrudeAmountBase2;
+                // Same ramp from 1.2 at n = 2 to 0.7 at n = 10. The result is held at zero once n
+                // is above 21.2.
+                float extrudeAmount2 = Math.Max(0.0f, (segments - offsetSegments - 2) * (extrudeAmountMax2 - extrudeAmountBase2) / 8.0f + extrudeAmountBase2);
                 float extrudeAmount3Base = 1.00f;
                 float extrudeAmount3Max = 2.00f;
                 // Rises from 1.0 at n = 2 and is clamped at 2.0 from n = 10. With n = 1 it is
@@ -137,7 +137,7 @@ namespace LanlaNor.AnimationDesign
 						if (pairedEdges > 0)
 						{
 							pairCount -= 2;
-							if (nonZeroAdjEdgePairCounter <= 1)
+							if (nonZeroAdjEdgePairCounter <= 1 || pairCount <= 0)
 							{
 								pairCount = 2;
 							}
@@ -346,9 +346,7 @@ namespace LanlaNor.AnimationDesign
 								}
 						}
 
-						// Example: extrudeffset 2, pairCount 2, n = 3 gives (2/4)^0.88 ≈ 0.54. A
-						// negative base, such as from a negative tension at large n, makes
-						// Math.Pow return NaN.
+						// Example: extrudeffset 2, pairCount 2, n = 3 gives (2/4)^0.88 ≈ 0.54.
 						float scaleFactor = (float)Math.Pow(extrudeffset / ((float)(pairCount * pairCount)), (double)extrudeAmountTweaked);
 						if (chamferEdgeOp.extrudeStyle)
 						{
