@@ -98,6 +98,7 @@ namespace LanlaNor.AnimationDesign
 					refExtrudeStyle = null;
 					ChamferUnit.isBooleanStyle = false;
 					ChamferUnit.SetFlattenAxis(modelDesigner, -1);
+					modelDesigner.mainForm.Cursor = origCursor;
 					throw ex;
 				}
 			}
