@@ -207,6 +207,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         workingEdges = vci.leftOverEdgesFlatten;
                         workingVertexVs = vci.cornerVertCenterControlVertsFlatten;
+                        workingEdgeVs = vci.linkedEdges;
                     }
 
                     // A corner with no control vertices is left where it is, and so are its
@@ -843,8 +844,14 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     AdjEdgePair edgePair = (AdjEdgePair)workingEdgePairs[ i ];
                                     VertexChamferInfo vci2 = (VertexChamferInfo)verticesForEdgePairs[ i ];
-                                    edgePair.vciA.generalFlag = true;
-                                    edgePair.vciB.generalFlag = true;
+                                    if( null != edgePair.vciA )
+                                    {
+                                        edgePair.vciA.generalFlag = true;
+                                    }
+                                    if( null != edgePair.vciB )
+                                    {
+                                        edgePair.vciB.generalFlag = true;
+                                    }
 
                                     for( int j=0; j<2; j++ )
                                     {
