@@ -59,12 +59,12 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     // An edge with both ends adjacent is split twice. That adds 2
                                     // vertices, and each new vertex also splits the polygons on
-                                    // both sides, giving 3 more polygons. With one end adjacent, 1
+                                    // both sides, giving 4 more polygons. With one end adjacent, 1
                                     // vertex and 2 polygons are added.
                                     if (evi.adjVertexB != null)
                                     {
                                         vertexNum += 2;
-                                        polyNum += 3;
+                                        polyNum += 4;
                                     }
                                     else if (evi.adjVertexA != null)
                                     {
@@ -96,17 +96,16 @@ namespace LanlaNor.AnimationDesign
                                 bool extraInsertVertexNeeded = false;
                                 if (evi != null)
                                 {
-                                    // This only counts when the inserted vertex on this end
-                                    // already exists. Before the split pass runs it may still be
-                                    // null, so this count depends on evi data that an earlier step
-                                    // already filled in.
-                                    if (evi.adjVertexA != null && evi.adjVertexA == cp.originalVertex && evi.insertVertexA != null)
+                                    // The inserted vertices are not created until the split pass
+                                    // below, so this counts from the adjacent vertex alone and
+                                    // does not look at the inserted vertex.
+                                    if (evi.adjVertexA != null && evi.adjVertexA == cp.originalVertex)
                                     {
                                         polyNum++;
                                         uvNum += 2;
                                         extraInsertVertexNeeded = evi.extraInsertVertexNeededA;
                                     }
-                                    else if (evi.adjVertexB != null && evi.adjVertexB == cp.originalVertex && evi.insertVertexB != null)
+                                    else if (evi.adjVertexB != null && evi.adjVertexB == cp.originalVertex)
                                     {
                                         polyNum++;
                                         uvNum += 2;
@@ -558,9 +557,9 @@ namespace LanlaNor.AnimationDesign
                                     bool extraInsertVertexNeeded = false;
                                     Vertex tempExtraSideVertex = null;
                                     // Joins the chamfer result vertex to the inserted vertex at
-                                    // this point's corner. The tests here must stay the same as
-                                    // the ones in the counting pass so that the reserved memory
-                                    // matches.
+                                    // this point's corner. The counting pass uses these tests
+                                    // without the inserted-vertex check, so the reserved memory
+                                    // is never less than what is made here.
                                     if (evi.adjVertexA != null && evi.adjVertexA == cp.originalVertex && evi.insertVertexA != null)
                                     {
                                         Util.CreateAnEdgeBtwTwoVertices(component, cp.resultVertex, evi.insertVertexA, out tempEdge);
