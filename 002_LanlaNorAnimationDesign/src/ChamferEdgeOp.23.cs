@@ -847,8 +847,8 @@ namespace LanlaNor.AnimationDesign
 										}
 										if (isIntersect0 && isIntersect1)
 										{
-											pntProj1 = new PointF(newX0, newY0);
-											pntProj0 = new PointF(newX1, newY1);
+											pntProj0 = new PointF(newX0, newY0);
+											pntProj1 = new PointF(newX1, newY1);
 											isEdgeInView = true;
 										}
 									}
