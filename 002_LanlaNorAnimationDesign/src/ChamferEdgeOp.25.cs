@@ -218,9 +218,8 @@ namespace LanlaNor.AnimationDesign
 			{
 				get
 				{
-					// The check is > 3, so exactly three selected edges counts as none of the
-					// three cases.
-					return this.numOriginalSelectedEdges > 3;
+					// The check is > 2, so every count above two falls into this case.
+					return this.numOriginalSelectedEdges > 2;
 				}
 			}
 
