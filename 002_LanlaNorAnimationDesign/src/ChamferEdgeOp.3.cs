@@ -738,7 +738,7 @@ namespace LanlaNor.AnimationDesign
 			{
 				foreach (Edge edge in c.ar_Edges)
 				{
-					if (edge.selected)
+					if (edge != null && edge.selected)
 					{
 						if (edge.GetPolyA() == null || edge.GetPolyB() == null)
 						{
