@@ -738,7 +738,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         foreach (Edge e in pu.component.ar_Edges)
                         {
-                            if (e.selected)
+                            if (e != null && e.selected)
                             {
                                 e.SetSurroundingVerticesNormalModifyFlags();
                             }
