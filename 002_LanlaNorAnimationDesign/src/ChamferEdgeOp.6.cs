@@ -1028,7 +1028,8 @@ namespace LanlaNor.AnimationDesign
 
 			// Region scans are axis-aligned rectangles that tile the filled region; the
 			// area-weighted average of their centres approximates the polygon's area centroid.
-			foreach(RectangleF scan in region.GetRegionScans(new Matrix()))
+			using(Matrix scanMatrix = new Matrix())
+			foreach(RectangleF scan in region.GetRegionScans(scanMatrix))
 			{
 				float area = scan.Width * scan.Height;
 				resultX += area * (scan.Left + scan.Width / 2);
@@ -1256,7 +1257,12 @@ namespace LanlaNor.AnimationDesign
 									types[counter] = (byte)PathPointType.Line;
 								}
 
-								PointF pt_centroid = RegionCentroid(new Region(new GraphicsPath(points_2D, types)));
+								PointF pt_centroid;
+								using(GraphicsPath path = new GraphicsPath(points_2D, types))
+								using(Region region = new Region(path))
+								{
+									pt_centroid = RegionCentroid(region);
+								}
 
 								return new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(new SlimDX.Vector3(0.0f, pt_centroid.X, pt_centroid.Y), SlimDX.Matrix.Scaling(1.0f / amp, 1.0f / amp, 1.0f / amp) * mat_baseMat));
 							}
