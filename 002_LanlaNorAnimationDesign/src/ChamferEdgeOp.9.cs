@@ -386,7 +386,7 @@ namespace LanlaNor.AnimationDesign
 					if(selectedEdgeA == selectedEdgeB)
 					{
 						selectedEdgeA = null;
-						selectedEdgeA = null;
+						selectedEdgeB = null;
 					}
 				}
 			}
@@ -595,7 +595,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						// At a three-edge vertex, a start whose face has all edges selected is
 						// skipped, since that face is wholly inside the selection.
-						if(edges.Count == 3)
+						if(edges.Count == 3 && i < polys.Count)
 						{
 							int polyIndex = (int)polys[i];
 							BaseEdge[] ax3edges = BasePolygon.GetEdgeArray(vert.component.ar_Polys[polyIndex] as BasePolygon) as BaseEdge[];
