@@ -617,7 +617,8 @@ namespace LanlaNor.AnimationDesign
                             else
                             {
                                 // A name clash with an entry of the other model type ends Save All
-                                // silently without saving anything.
+                                // without saving anything.
+                                MessageBox.Show("The name '" + name + "' has already been used by another object. please choose another one.\r\n\r\nAction aborted.", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 return;
                             }
                         }
@@ -878,12 +879,12 @@ namespace LanlaNor.AnimationDesign
             if (left == null || right == null) return 0;
             CharacterHolder leftCh = (CharacterHolder)left;
             CharacterHolder rightCh = (CharacterHolder)right;
-            // An image plane drawn in front always sorts first; if both sides are such planes the
-            // left one wins, so the order between them is not symmetric.
-            if (leftCh.character != null && leftCh.character.isImagePlane && leftCh.character.renderImagelPlaneInFront)
-                return -1;
-            if (rightCh.character != null && rightCh.character.isImagePlane && rightCh.character.renderImagelPlaneInFront)
-                return 1;
+            // An image plane drawn in front always sorts first; if both sides are such planes they
+            // are ordered by depth like any other pair.
+            bool leftFront = leftCh.character != null && leftCh.character.isImagePlane && leftCh.character.renderImagelPlaneInFront;
+            bool rightFront = rightCh.character != null && rightCh.character.isImagePlane && rightCh.character.renderImagelPlaneInFront;
+            if (leftFront != rightFront)
+                return leftFront ? -1 : 1;
             Vector3 lVDis = leftCh.Position - vEye;
             Vector3 rVDis = rightCh.Position - vEye;
             float lDis = Vector3.Dot(lVDis, globalDirection);
