@@ -698,12 +698,14 @@ namespace LanlaNor.AnimationDesign
 							ArrayList tArArrays;
 							c.Clone( component, mtrTable, polyGroupTable, edgeGroupTable, vertexGroupTable, out tArArrays);
 
-							// Unlike the subdivided path, vertex counts are not compared here.
+							// Unlike the subdivided path, vertex counts need not be equal here; the
+							// morph base mesh must have at least as many vertices as the copy.
 							// Index n reads the morph base mesh at each vertex of the copy.
 							if( chMorph != null && this.components.Count == 1 )
 							{
 								BaseComponent morphBaseComponent = ((Component)chMorph.components[0]).baseMeshComponent;
 										
+								if( morphBaseComponent.ar_Vertexs.Length >= component.ar_Vertexs.Length )
 								for( int n = 0; n < component.ar_Vertexs.Length; n++)
 								{
 									Vector3 vSrc = component.ar_VertexGeometryInfos[n].vPos_XXX;
@@ -781,7 +783,7 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		public void Copy( CharacterHolder characterHolder)
 		{
-			characterHolder.useSelfMaterials = characterHolder.useSelfMaterials;
+			characterHolder.useSelfMaterials = this.useSelfMaterials;
 			characterHolder.symmetryAxis_SSS = base.symmetryAxis_SSS;
 			
 			base.Clone( characterHolder );
