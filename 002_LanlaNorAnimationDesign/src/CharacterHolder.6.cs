@@ -823,7 +823,7 @@ namespace LanlaNor.AnimationDesign
                                     int iCharacterID = -1;
                                     int iMeshID = -1;
 
-                                    if (skinMaterial.characterID != -1 && meshID != -1)
+                                    if (skinMaterial.characterID != -1 && skinMaterial.meshID != -1)
                                     {
                                         iCharacterID = skinMaterial.characterID;
                                         iMeshID = skinMaterial.meshID;
