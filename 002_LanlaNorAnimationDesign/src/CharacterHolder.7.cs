@@ -14,8 +14,8 @@ namespace LanlaNor.AnimationDesign
         /// Builds the eight corners of a view-aligned cube around the object's bounding box and
         /// returns them transformed into world space. matOut gets the normalized rotation of the
         /// view frame with the translation set to the corner average. radius is the largest
-        /// distance from that average to the untransformed local corners, not to the returned
-        /// points. Instances read extents and centre from their source holder.
+        /// distance from that average to the returned points. Instances read extents and centre
+        /// from their source holder.
         /// </summary>
         private Vector3[] GetWorldSpaceBoundingBoxPoints_View(out Matrix matOut, out float radius)
         {
@@ -138,7 +138,7 @@ namespace LanlaNor.AnimationDesign
             Vector3 avgPnt = Vector3.Zero;
             for (int i = 0; i < scrPoints.Length; i++)
             {
-                Vector3 pntTrans = Vector3.TransformCoordinate(scrPoints[i], matW);
+                Vector3 pntTrans = Vector3.TransformCoordinate(scrPoints[i] - vPnt, matW);
                 scrPoints2[i] = pntTrans;
                 avgPnt += pntTrans;
             }
@@ -150,9 +150,9 @@ namespace LanlaNor.AnimationDesign
             matOut.M42 = avgPnt.Y;
             matOut.M43 = avgPnt.Z;
             float maxRadius = 0;
-            // This loop runs over the local corners in scrPoints while avgPnt is in world space.
-            // radius therefore mixes the two spaces.
-            foreach (Vector3 pnt in scrPoints)
+            // This loop runs over the transformed corners in scrPoints2, which share the world
+            // space of avgPnt.
+            foreach (Vector3 pnt in scrPoints2)
             {
                 float curLen = (pnt - avgPnt).Length();
                 if (curLen > maxRadius)
@@ -359,9 +359,8 @@ namespace LanlaNor.AnimationDesign
                 Matrix wdmat;
                 if (isInstance)
                 {
-                    // Only the drawing matrix adds refBaseVScale. The projection matrix further
-                    // down leaves it out, so with a reference scale the drawn box and the picking
-                    // rect can differ.
+                    // The drawing matrix adds refBaseVScale, and the projection matrix further
+                    // down does the same, so the drawn box and the picking rect match.
                     if (instanceSourceCharacterHolder.character.refBaseMatrix != null && instanceSourceCharacterHolder.character.refBaseVScale != null)
                     {
                         wdmat = Matrix.Scaling(instanceSourceCharacterHolder.character.vScale)*Matrix.Scaling(instanceSourceCharacterHolder.character.refBaseVScale.v)* InstanceTransformMatrix;
@@ -443,7 +442,14 @@ namespace LanlaNor.AnimationDesign
                 Matrix matW;
                 if (isInstance)
                 {
-                    matW = Matrix.Scaling(instanceSourceCharacterHolder.character.vScale) * InstanceTransformMatrix;
+                    if (instanceSourceCharacterHolder.character.refBaseMatrix != null && instanceSourceCharacterHolder.character.refBaseVScale != null)
+                    {
+                        matW = Matrix.Scaling(instanceSourceCharacterHolder.character.vScale)*Matrix.Scaling(instanceSourceCharacterHolder.character.refBaseVScale.v)* InstanceTransformMatrix;
+                    }
+                    else
+                    {
+                        matW = Matrix.Scaling(instanceSourceCharacterHolder.character.vScale) * InstanceTransformMatrix;
+                    }
                 }
                 else
                 {
