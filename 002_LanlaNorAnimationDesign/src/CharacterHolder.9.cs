@@ -156,6 +156,7 @@ namespace LanlaNor.AnimationDesign
 			// appear here.
 			ArrayList materials = new ArrayList();
 			bool textureSourceMissed = false;
+			ArrayList consumedTextureIndices = new ArrayList();
 			if (sf.modelInfo.skinMaterialInfoTable.skinMaterialInfos != null)
 			{
 				foreach (LanlaNor.FileManagerTwoPointThree.ModelSkinMaterialInfo m in sf.modelInfo.skinMaterialInfoTable.skinMaterialInfos)
@@ -199,14 +200,18 @@ namespace LanlaNor.AnimationDesign
 							}
 							if (sm.fileNameOnObject != null)
 								textureSourceMissed = true;
-							// The raw bytes are dropped once consumed so the media file does not
-							// keep a second copy in memory.
-							mf.arBytes[s] = null; //store memeory
+							// The raw bytes are dropped after all materials are read so the media
+							// file does not keep a second copy in memory.
+							consumedTextureIndices.Add(s);
 							break;
 						}
 					}
 					this.AddMaterial(sm);
 					materials.Add(sm);
+				}
+				foreach (int s in consumedTextureIndices)
+				{
+					mf.arBytes[s] = null; //store memeory
 				}
 			}
 			//Cleanup all texture source on material even the source was found for export texture mode settings
