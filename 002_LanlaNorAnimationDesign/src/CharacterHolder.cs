@@ -89,8 +89,8 @@ namespace LanlaNor.AnimationDesign
 
         public static bool SaveAsNewMeshModel(System.Data.DataSet dsCharacterList, CharacterHolder character, System.Drawing.Bitmap bitmap, string studioName, string projectName, string groupName, string characterName, string typeName, int overrideingCharacterID, bool fromScene = true) {
             CharacterHolder orignalCharacterHolder = null;
-            // An instance is saved as a de-instanced copy. That temporary copy is disposed after a
-            // successful save.
+            // An instance is saved as a de-instanced copy. That temporary copy is disposed after the
+            // save, whether it succeeds or fails.
             if (character.isInstance) {
                 character = character.Deinstance();
                 orignalCharacterHolder = character;
@@ -117,9 +117,6 @@ namespace LanlaNor.AnimationDesign
                 string newObjectGuid;
                 AnimationStorer.AddModelToDataSet(character, dsCharacterList, studioName, projectName, groupName, newName, typeName, sourceFile, mediaFile, character.character.frameRoot, characterID, unitScale, character.CharacterObject.characterGuid, overrideingCharacterID, out newCharacterID, out newMeshID, out newObjectGuid);
                 AnimationStorer.SaveCharacterThumbneilImage(bitmap, newCharacterID, newMeshID);
-                if (orignalCharacterHolder != null) {
-                    orignalCharacterHolder.Dispose();
-                }
                 return true;
             }
             catch (Exception exception) {
@@ -127,6 +124,11 @@ namespace LanlaNor.AnimationDesign
                     System.Windows.Forms.MessageBox.Show(exception.ToString());
                 }
                 throw new Exception("Failed to save object into library.");
+            }
+            finally {
+                if (orignalCharacterHolder != null) {
+                    orignalCharacterHolder.Dispose();
+                }
             }
         }
 
@@ -597,6 +599,7 @@ namespace LanlaNor.AnimationDesign
             // is returned.
             if (!curve.IsCBCurve && (curve.breakPts != null) && (curve.breakPts.Count >= 2)) {
                 CharacterHolder tmpCH = ch.Clone();
+                CharacterHolder tmpCH2 = null;
                 // Scale is frozen so that each segment copies point positions with the object's
                 // scale already baked in, rather than carrying a non-unit scale.
                 if (tmpCH.CharacterObject.VScale != new Vector3(1f, 1f, 1f)) {
@@ -604,7 +607,7 @@ namespace LanlaNor.AnimationDesign
                     // A second clone is frozen only to read its points; the source curve is
                     // switched to it, so segment positions come from the scaled copy while the
                     // original holder is left untouched.
-                    CharacterHolder tmpCH2 = ch.Clone();
+                    tmpCH2 = ch.Clone();
                     FreezeScale(tmpCH2);
                     curve = (Curve)((LanlaNor.CurveCharacter)tmpCH2.character).curves[0];
                 }
@@ -654,6 +657,10 @@ namespace LanlaNor.AnimationDesign
                             newCH.ComputeProfileData();
                         }
                     }
+                }
+                tmpCH.Dispose();
+                if (tmpCH2 != null) {
+                    tmpCH2.Dispose();
                 }
             }
             return curvesIn;
