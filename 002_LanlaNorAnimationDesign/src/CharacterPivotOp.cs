@@ -944,10 +944,10 @@ public class CharacterPivotOp : BaseModelingOperation
                     line.Begin();
                     LanlaNor.Character.DrawLineFrom2PointsCliping(line, num1, this.graphicWindow, Vector3.Zero, vector3_2, matrix);
                     LanlaNor.Character.DrawLineFrom2PointsCliping(line, num1, this.graphicWindow, Vector3.Zero, vector3_4, matrix);
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, Z_ARGBColor, this.graphicWindow, Vector3.Zero, vector3_6, matrix);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, num1, this.graphicWindow, Vector3.Zero, vector3_6, matrix);
                     LanlaNor.Character.DrawLineFrom2PointsCliping(line, X_ARGBColor, this.graphicWindow, vector3_1, Vector3.Zero, matrix);
                     LanlaNor.Character.DrawLineFrom2PointsCliping(line, num2, this.graphicWindow, vector3_3, Vector3.Zero, matrix);
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, num1, this.graphicWindow, vector3_5, Vector3.Zero, matrix);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, Z_ARGBColor, this.graphicWindow, vector3_5, Vector3.Zero, matrix);
                     line.End();
                 }
             }
