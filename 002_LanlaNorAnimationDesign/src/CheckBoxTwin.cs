@@ -117,6 +117,7 @@ namespace LanlaNor.AnimationDesign
 			ConformSizeAndLocation();
 
 			cbxSrc.LocationChanged += new EventHandler(cbxSrc_LocationChanged);
+			cbxSrc.SizeChanged     += new EventHandler(cbxSrc_LocationChanged);
 			cbxSrc.EnabledChanged  += new EventHandler(cbxSrc_EnabledChanged);
 			cbxSrc.TextChanged     += new EventHandler(cbxSrc_TextChanged);
 			// frm and userCtrl are never assigned in this class, so no Load hook is attached.
