@@ -167,6 +167,8 @@ namespace LanlaNor.AnimationDesign
         {
             mouseDowned = false;
             linePts = null ;
+            mouseBtn = MouseButtons.None;
+            Activated = false;
         }
     }
 }
