@@ -277,7 +277,7 @@ namespace LanlaNor.AnimationDesign
                         Component baseComponent = (Component)com.baseMeshComponent;
                         if (baseComponent.baseMeshComponent.tb_FaceBaryBindingInfo != null)
                         {
-                            foreach (Component component in baseComponent.tb_FaceBaryBindingInfo.Keys)
+                            foreach (Component component in new ArrayList(baseComponent.tb_FaceBaryBindingInfo.Keys))
                             {
                                 if (editableMeshCharacters.Contains(component.characterHolder) && component.characterHolder.components.Contains(component.mostSubDivisionMeshComponent)
                                     && component.vertexBaryBindingComponent == baseComponent.baseMeshComponent)
@@ -286,13 +286,18 @@ namespace LanlaNor.AnimationDesign
                                     // this base mesh, so later checks skip it.
                                     component.vertexBaryBindingComponent = null;
                                     component.ar_VertexBaryBindingInfos = null;
+                                    baseComponent.tb_FaceBaryBindingInfo.Remove(component);
+                                    if (baseComponent.tb_FaceBaryBindingDirectionInfo != null)
+                                        baseComponent.tb_FaceBaryBindingDirectionInfo.Remove(component);
                                 }
                             }
 
-                            // All attachments to this surface are dropped at once, so both of its
-                            // tables are cleared whole.
-                            baseComponent.tb_FaceBaryBindingInfo = null;
-                            baseComponent.tb_FaceBaryBindingDirectionInfo = null;
+                            // Only the detached attachments are dropped from this surface; its
+                            // tables are set back to null once empty.
+                            if (baseComponent.tb_FaceBaryBindingInfo.Count == 0)
+                                baseComponent.tb_FaceBaryBindingInfo = null;
+                            if (baseComponent.tb_FaceBaryBindingDirectionInfo != null && baseComponent.tb_FaceBaryBindingDirectionInfo.Count == 0)
+                                baseComponent.tb_FaceBaryBindingDirectionInfo = null;
                         }
 
                         if (baseComponent.ar_VertexBaryBindingInfos != null && baseComponent.vertexBaryBindingComponent != null && editableMeshCharacters.Contains(baseComponent.vertexBaryBindingComponent.characterHolder))
