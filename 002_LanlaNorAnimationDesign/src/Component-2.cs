@@ -977,6 +977,7 @@ public partial class Component : BaseComponent
                 if ((double)System.Math.Abs(top - bottom) < 1.0)
                     bottom = top + 1f;
                 boundingRect = new System.Drawing.RectangleF(new System.Drawing.PointF(left, top), new System.Drawing.SizeF(right - left, bottom - top));
+                polyRegion.Dispose();
                 polyRegion = new System.Drawing.Region(boundingRect);
             }
             else
@@ -989,14 +990,16 @@ public partial class Component : BaseComponent
                 {
                     if ((double)right - (double)left < 2.0 || (double)bottom - (double)top < 2.0)
                     {
+                        polyRegion.Dispose();
                         polyRegion = new System.Drawing.Region(new System.Drawing.RectangleF(new System.Drawing.PointF(left, top), new System.Drawing.SizeF(1f + right - left, 1f + bottom - top)));
                     }
-                    else if (hasFrontFacing && hasBackFacing)
+                    else if (hasFrontFacing && hasBackFacing && poly != null)
                     {
                         // When the fan triangles differ in facing, each triangle is clipped on its
                         // own and its region is unioned in, instead of building one region from
                         // the whole outline. Triangles that yield fewer than three points add
                         // nothing.
+                        polyRegion.MakeEmpty();
                         for (index = 0; index < poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX - 2; ++index)
                         {
                             PolygonScrPointInfo scrPointInfo = this.ComputePolygonFaceScrPoints(poly, index);
@@ -1025,8 +1028,10 @@ public partial class Component : BaseComponent
                                             scrPts[ptNum] = (System.Drawing.PointF)scrPointInfo.extraPoints[ptNum - 4];
                                             break;
                                     }
+                                    scrPts[ptNum].X *= scale;
+                                    scrPts[ptNum].Y *= scale;
                                 }
-                                var faceRegion = My3DUtil.BuildRegionFromPoints(scrPts);
+                                using var faceRegion = My3DUtil.BuildRegionFromPoints(scrPts);
                                 polyRegion.Union(faceRegion);
                             }
                         }
@@ -1035,6 +1040,7 @@ public partial class Component : BaseComponent
                     {
                         // All fan triangles face the same way, so the region comes straight from
                         // the clipped outline.
+                        polyRegion.Dispose();
                         polyRegion = My3DUtil.BuildRegionFromPoints(scrPts);
                     }
                 }
