@@ -323,7 +323,7 @@ namespace LanlaNor.AnimationDesign
                     // The eye offset is applied only for non-instances with RenderHPBelowLP. The
                     // Device fields record what was last sent to the effect.
                     effect.SetValue<bool>("UseOffsetToEye", (((IsInstance) == false) && (RenderHPBelowLP == true)));
-                    DeviceUseOffsetToEye = RenderHPBelowLP;
+                    DeviceUseOffsetToEye = (((IsInstance) == false) && (RenderHPBelowLP == true));
 
                     
                     if ((IsInstance == false) && (RenderHPBelowLP == true))
