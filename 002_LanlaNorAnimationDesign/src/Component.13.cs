@@ -331,8 +331,8 @@ namespace LanlaNor.AnimationDesign
                                                 SlimDX.Vector3 vPos_p1 = ar_VertexGeometryInfos[index_p1].vPos_XXX;
                                                 SlimDX.Vector3 vPos_p2 = ar_VertexGeometryInfos[index_p2].vPos_XXX;
 
-                                                int j_p3 = j + 2;
-                                                int j_p4 = j + 3;
+                                                int j_p3 = (j + 2 + ar_PolyVertexInfos[i].vertexOffset) % ar_PolyVertexInfos[i].numVertexs_XXX;
+                                                int j_p4 = (j + 3 + ar_PolyVertexInfos[i].vertexOffset) % ar_PolyVertexInfos[i].numVertexs_XXX;
                                                 int index_p3;
                                                 switch (j_p3)
                                                 {
@@ -631,8 +631,8 @@ namespace LanlaNor.AnimationDesign
                                                     SlimDX.Vector3 vPos_p1 = ar_VertexGeometryInfos[index_p1].vPos_XXX;
                                                     SlimDX.Vector3 vPos_p2 = ar_VertexGeometryInfos[index_p2].vPos_XXX;
 
-                                                    int j_p3 = j + 2;
-                                                    int j_p4 = j + 3;
+                                                    int j_p3 = (j + 2 + ar_PolyVertexInfos[i].vertexOffset) % ar_PolyVertexInfos[i].numVertexs_XXX;
+                                                    int j_p4 = (j + 3 + ar_PolyVertexInfos[i].vertexOffset) % ar_PolyVertexInfos[i].numVertexs_XXX;
                                                     int index_p3;
                                                     switch (j_p3)
                                                     {
