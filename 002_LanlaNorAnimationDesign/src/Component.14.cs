@@ -13,7 +13,6 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public bool AnyPolygonUnderPoint(int x, int y, bool recordNearestPtToEye)
         {
-            recordNearestPtToEye = false;
             bool hasUnderCursorPoly = false;
             float minScrZ = float.MaxValue;
 
