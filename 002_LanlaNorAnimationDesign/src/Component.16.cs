@@ -297,8 +297,8 @@ namespace LanlaNor.AnimationDesign
                     // Both ends must have a screen position, or the edge is not hit.
                     if (hasIntersectA & hasIntersectB)
                     {
-                        ptB = new PointF(xA, yA);
-                        ptA = new PointF(xB, yB);
+                        ptA = new PointF(xA, yA);
+                        ptB = new PointF(xB, yB);
                         float intersectPos;
                         if (My3DUtil.FindMouseOverLinePosition(ptCursor, ptA, ptB, offsetAllowance, canSnapToEndPoint, out intersectPos))
                         {
