@@ -202,7 +202,7 @@ namespace LanlaNor.AnimationDesign
 									// the point by the frame's combined matrix. The smallest depth
 									// wins.
 									float depth = Vector3.Dot(Vector3.TransformCoordinate(edgePoint, state.abz.frame.CombinedTransformationMatrix) - state.vEyePt, state.vEyeDir);
-									if (nearestDepth > depth && nearestDepth > 0f)
+									if (nearestDepth > depth && depth > 0f)
 									{
 										nearestEdge = edge;
 										nearestDepth = depth;
