@@ -543,7 +543,7 @@ namespace LanlaNor.AnimationDesign
             // For an object transform, vPos_Lattice is copied into vPos_XXX and vPos_LatticeSet is
             // cleared for this character's vertices. Their symmetric partners get the same
             // treatment when symmetry is on. This happens before any cell is recomputed.
-            if (isFromObjectTransformOp)
+            if (isFromObjectTransformOp && this.latticeDeformContents != null)
             {
                 foreach (LatticeDeformContent content in this.latticeDeformContents)
                 {
@@ -661,7 +661,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (!ReferenceEquals(content8.character, character))
                     {
-                        break;
+                        continue;
                     }
                     foreach (LatticeDeformContent.ComponentLatticeDeformContent content9 in content8.componentDeformContents)
                     {
