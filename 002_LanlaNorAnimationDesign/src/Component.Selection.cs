@@ -199,7 +199,11 @@ namespace LanlaNor.AnimationDesign
                                             // Any scan rectangle means the polygon region and the
                                             // selection region overlap. The identity matrix keeps
                                             // the scans in the regions' own coordinates.
-                                            RectangleF[] rect_array = rg.GetRegionScans(new Matrix());
+                                            RectangleF[] rect_array;
+                                            using (Matrix scanMatrix = new Matrix())
+                                            {
+                                                rect_array = rg.GetRegionScans(scanMatrix);
+                                            }
                                             if (rect_array != null && rect_array.Length > 0)
                                             {
                                                 polygon.generalFlag = true;
@@ -312,7 +316,11 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     rg.Intersect(region);
                                                 }
-                                                RectangleF[] rect_array = rg.GetRegionScans(new Matrix());
+                                                RectangleF[] rect_array;
+                                                using (Matrix scanMatrix = new Matrix())
+                                                {
+                                                    rect_array = rg.GetRegionScans(scanMatrix);
+                                                }
                                                 if (rect_array != null && rect_array.Length > 0)
                                                 {
                                                     polygon.generalFlag = true;
@@ -349,7 +357,12 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     vertexIndex = polygon.polygon.component.ar_PolyVertexInfos[polygon.polygon.polyIndexInArray].vertexsExtended[j - 4];
                                                 }
-                                                if (false == region.IsVisible(usedVertexScrPresentInfosScrX[vertexIndex], usedVertexScrPresentInfosScrY[vertexIndex]))
+                                                bool vertexVisible;
+                                                lock (polyRegionLock)
+                                                {
+                                                    vertexVisible = region.IsVisible(usedVertexScrPresentInfosScrX[vertexIndex], usedVertexScrPresentInfosScrY[vertexIndex]);
+                                                }
+                                                if (false == vertexVisible)
                                                 {
                                                     hit = false;
                                                     break;
@@ -425,7 +438,11 @@ namespace LanlaNor.AnimationDesign
                                             {
                                                 rg.Intersect(region);
                                             }
-                                            RectangleF[] rect_array = rg.GetRegionScans(new Matrix());
+                                            RectangleF[] rect_array;
+                                            using (Matrix scanMatrix = new Matrix())
+                                            {
+                                                rect_array = rg.GetRegionScans(scanMatrix);
+                                            }
                                             if (rect_array != null && rect_array.Length > 0)
                                             {
                                                 polygon.generalFlag = true;
@@ -522,7 +539,11 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     rg.Intersect(region);
                                                 }
-                                                RectangleF[] rect_array = rg.GetRegionScans(new Matrix());
+                                                RectangleF[] rect_array;
+                                                using (Matrix scanMatrix = new Matrix())
+                                                {
+                                                    rect_array = rg.GetRegionScans(scanMatrix);
+                                                }
                                                 if (rect_array != null && rect_array.Length > 0)
                                                 {
                                                     polygon.generalFlag = true;
@@ -560,9 +581,14 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     vertexIndex = ar_PolyVertexInfos[polygon.polyIndexInArray].vertexsExtended[j - 4];
                                                 }
-                                                if (false == region.IsVisible(
-                                                    usedVertexScrPresentInfosScrX[vertexIndex],
-                                                    usedVertexScrPresentInfosScrY[vertexIndex]))
+                                                bool vertexVisible;
+                                                lock (polyRegionLock)
+                                                {
+                                                    vertexVisible = region.IsVisible(
+                                                        usedVertexScrPresentInfosScrX[vertexIndex],
+                                                        usedVertexScrPresentInfosScrY[vertexIndex]);
+                                                }
+                                                if (false == vertexVisible)
                                                 {
                                                     hit = false;
                                                     break;
