@@ -105,12 +105,10 @@ namespace LanlaNor.AnimationDesign
                 if (e.Label.Length > 100)
                 {
                     e.CancelEdit = true;
-                    return;
                 }
-
                 // A blank or whitespace-only name is refused. So is any name the storer reports as
                 // holding an invalid character or whitespace.
-                if (e.Label.Trim() == string.Empty)
+                else if (e.Label.Trim() == string.Empty)
                 {
                     e.CancelEdit = true;
                 }
@@ -587,7 +585,7 @@ namespace LanlaNor.AnimationDesign
                         Frame meshFrame = null;
                         foreach (Component com in modelDesigner.characterCurrent.components)
                         {
-                            if (com.Name == c)
+                            if (com.Name.Trim() == c)
                             {
                                 meshFrame = com.frame;
                                 break;
