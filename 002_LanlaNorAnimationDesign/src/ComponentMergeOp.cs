@@ -137,7 +137,7 @@ namespace LanlaNor.AnimationDesign
                             }
                             componentB.ClearItemSelection();
 
-                            if (hideB)
+                            if (hideB && (componentB != componentA) && (componentB.totalNumPolys > 0))
                             {
                                 componentB.hidden = true;
                             }
@@ -150,6 +150,7 @@ namespace LanlaNor.AnimationDesign
                         }
                         catch
                         {
+                            modelDesigner.mainForm.Cursor = currentCursor;
                             modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
                         }
                         operationActing = false;
