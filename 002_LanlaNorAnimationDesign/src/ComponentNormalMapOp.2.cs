@@ -647,10 +647,14 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     colors = null;
                                     image.Save(this.fileName, ImageFormat.Bmp);
+                                    image.Dispose();
                                 }
                                 // The longest ray actually found becomes the new maxRay, for later
                                 // bakes.
-                                this.maxRay = maxRayFound;
+                                if (maxRayFound > float.MinValue)
+                                {
+                                    this.maxRay = maxRayFound;
+                                }
                                 this.mapCreated = true;
                             }
                         }
