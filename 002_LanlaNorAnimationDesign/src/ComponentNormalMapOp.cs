@@ -223,6 +223,10 @@ namespace LanlaNor.AnimationDesign
 					{
 						MessageBox.Show(er.ToString());
 					}
+					else
+					{
+						MessageBox.Show(er.Message);
+					}
 				}
 				componentA.fetchingMesh = false;
 
