@@ -1542,12 +1542,14 @@ namespace LanlaNor.AnimationDesign
                                 MessageBox.Show(exc.ToString());
                             // If the ring cannot be grown, nothing is cut and the run state is
                             // left as it was.
+                            this.externalCall = false;
                             return;
                         }
                         // An extra clicking is required after loop selecting!
                         if (edgesEx.Count > 1)
                         {
                             Hashtable triEdge_triVert_table = null;
+                            Util.FindRingEdgeConnectTriangleInfo(edgesEx, out triEdge_triVert_table);
                             Edge edgeFirstEx = (Edge)edgesEx[0];
                             Edge edgeLastEx = (Edge)edgesEx[edgesEx.Count - 1];
                             bool haveQuadPoly = false;
@@ -3195,7 +3197,7 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     IndicPoint indicPtA = (IndicPoint)allPos[i];
                                     IndicPoint indicPtB = (IndicPoint)allPos[i + 1];
-                                    if (Util.OnSamePolygon(indicPtA.edge, indicPtA.edge))
+                                    if (Util.OnSamePolygon(indicPtA.edge, indicPtB.edge))
                                     {
                                         if (!SelectionOnly || indicPtA.edge.selected && indicPtB.edge.selected)
                                         {
