@@ -366,6 +366,7 @@ namespace LanlaNor.AnimationDesign
                                 CBCurvePoint pt0 = (CBCurvePoint)curve.curveCBPts[0];
                                 CBCurvePoint pt1 = (CBCurvePoint)curve.curveCBPts[1];
                                 CBCurvePoint pt2 = (CBCurvePoint)curve.curveCBPts[2];
+                                CBCurvePoint pt0Joint = pt0;
                                 if (pt1.isControlPt)
                                 {
                                     CBCurvePoint pt = pt1;
@@ -400,7 +401,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         // If no circle point can be built, the control point falls
                                         // back to the chord midpoint, which makes a flat arc.
-                                        pt2.vPos = 0.5f * (pt0.vPos + pt1.vPos);
+                                        pt2.vPos = 0.5f * (pt0Joint.vPos + pt1.vPos);
                                     }
                                 }
                             }
