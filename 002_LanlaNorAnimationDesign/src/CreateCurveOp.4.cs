@@ -35,7 +35,7 @@ namespace LanlaNor.AnimationDesign
                     crv = curve;
                     // Snapping to a segment needs at least two points. With a single point only
                     // the full-round step further down can apply, and with none nothing is added.
-                    if (crv.curveCBPts != null && crv.curveCBPts.Count > 1)
+                    if (crv.curveCBPts != null && crv.curveCBPts.Count > 0)
                     {
                         LanlaNor.ReferenceVector3 refSnapCBPt = null;
 
@@ -340,6 +340,15 @@ namespace LanlaNor.AnimationDesign
 
                         }
 
+                        // With a single point there is no segment to seed the snap search, so it
+                        // starts from that point.
+                        if (crv.curveCBPts.Count == 1 && (bAdd1Key | bAdd2Key))
+                        {
+                            this.initialPt = SlimDX.Vector3.TransformCoordinate(((LanlaNor.CBCurvePoint)crv.curveCBPts[0]).vPos,
+                                this.curveCharacter.GetCurveHoldingMatrix());
+                            refSnapCBPt = this.FetchSnapPoint_CBCurve(e.X, e.Y);
+                        }
+
                         // No snap point was found on any path, so there is nothing to place.
                         if (refSnapCBPt == null)
                         {
@@ -464,7 +473,7 @@ namespace LanlaNor.AnimationDesign
                 // Snap seed for a plain click: the last point in world space, or the look-at point
                 // when the curve is empty.
                 initialPt = ((LanlaNor.AbstractGraphicWindow)graphicWindow).selectedPresentTarget.vEyeLookAtPt;
-                if (curve.curveCBPts.Count > 0)
+                if (curve.curveCBPts != null && curve.curveCBPts.Count > 0)
                 {
                     LanlaNor.CBCurvePoint last = (LanlaNor.CBCurvePoint)curve.curveCBPts[curve.curveCBPts.Count - 1];
 
@@ -652,7 +661,7 @@ namespace LanlaNor.AnimationDesign
                             // and starts the next, so neighbouring pieces share the joint index.
                             for (int i = 0; i < this.curve.points.Count + 1; ++i)
                             {
-                                if (!curve.isEnclosed && i == curve.points.Count - 1)
+                                if (!curve.isEnclosed && i == curve.points.Count)
                                 {
                                     break;
                                 }
