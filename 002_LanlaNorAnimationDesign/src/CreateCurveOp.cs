@@ -112,6 +112,7 @@ namespace LanlaNor.AnimationDesign
 
 
             // A new curve object is only created when nothing was resumed.
+            this.modifyingExistingSpline = tempCharacterHolder != null && this.modelDesigner.meshSplineCharacters.Contains(tempCharacterHolder);
             this.OnBegin(tempCharacterHolder == null);
             if (this.character != null)
             {
@@ -322,9 +323,8 @@ namespace LanlaNor.AnimationDesign
                 this.mouseDownSnapPt = null;
             }
             selectedCBPts.Clear();
-            // The character is null by this point, so the result depends only on whether the
-            // spline list contains null.
-            this.modifyingExistingSpline = this.modelDesigner.meshSplineCharacters.Contains(this.character);
+            // Reset for the next run; Begin sets it again when a spline is resumed.
+            this.modifyingExistingSpline = false;
             this.cpStart = -1;
             this.IsMergingCBCurve = false;
             this.IsConvertingCBCurve = false;
