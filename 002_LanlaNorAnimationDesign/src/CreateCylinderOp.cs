@@ -325,9 +325,9 @@ namespace LanlaNor.AnimationDesign
 					modelDesigner.mainForm.bodyModControl.cylinderParamControl.nTxtPairLength.Value = newRadius2;
 				}
 				CreateTheObject(true);
-				createdCharacter.CharacterObject.BaseMatrix = objectSpacematrix.matrix;
 				if (createdCharacter != null)
 				{
+					createdCharacter.CharacterObject.BaseMatrix = objectSpacematrix.matrix;
 					objectOriginalCreationMatrix = createdCharacter.character.baseMatrix;
 					SetFacing(createdCharacter);
 				}
@@ -1931,7 +1931,7 @@ namespace LanlaNor.AnimationDesign
 						float v = 0.9f - (stackLevel - capStacks) * 0.8f / bodyStacks;
 						// With real caps the body keeps the 0.9–0.1 band. Without them (no-cap,
 						// n-gon or quad cap) it fills 1–0 for the plain style only.
-						if (!(quadCap || noCap || ngonCap))
+						if (quadCap || noCap || ngonCap)
 						{
 							v = 1 - (float)(stackLevel - capStacks) / (float)bodyStacks;
 						}
