@@ -697,9 +697,9 @@ namespace LanlaNor.AnimationDesign
 					modelDesigner.mainForm.bodyModControl.geoSphereParamControl.nTxtPairRadius.Value=0.5f*Math.Max(width,Math.Max(height,depth));
 				}
 				CreateTheObject(true);
-				createdCharacter.CharacterObject.BaseMatrix=refMat.matrix;
 				if(this.createdCharacter!=null)
 				{
+					createdCharacter.CharacterObject.BaseMatrix=refMat.matrix;
 					objectOriginalCreationMatrix=character.baseMatrix;
 					this.SetFacing(createdCharacter);
 				}
@@ -1315,7 +1315,7 @@ namespace LanlaNor.AnimationDesign
 							} 
 							
 						}
-						else if(distance>0.001f*graphicWindow.volumeScale || distance<10000.0f*graphicWindow.volumeScale )
+						else if(distance>0.001f*graphicWindow.volumeScale && distance<10000.0f*graphicWindow.volumeScale )
 						{
 							Component component=createdCharacter.components[0] as Component;
 							
