@@ -272,9 +272,9 @@ namespace LanlaNor.AnimationDesign
 					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = 2f * System.Math.Max(num, num3);
 				}
 				this.CreateTheObject(true);
-				this.createdCharacter.CharacterObject.BaseMatrix = referenceMatrix.matrix;
 				if (this.createdCharacter != null)
 				{
+					this.createdCharacter.CharacterObject.BaseMatrix = referenceMatrix.matrix;
 					this.objectOriginalCreationMatrix = this.createdCharacter.character.baseMatrix;
 					this.SetFacing(this.createdCharacter);
 					return;
@@ -385,7 +385,7 @@ namespace LanlaNor.AnimationDesign
 					// applied when its column exists.
 					if (dataTable.Columns["radiusLocked"] != null)
 					{
-						this.radiusLocked = true;
+						this.radiusLocked = (bool)dataRow["radiusLocked"];
 					}
 					if (dataTable.Columns["QuadCap"] != null)
 					{
