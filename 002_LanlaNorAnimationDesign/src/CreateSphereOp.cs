@@ -181,9 +181,9 @@ namespace LanlaNor.AnimationDesign
                     this.modelDesigner.mainForm.bodyModControl.sphereParamControl.nTxtPairRadius.Value = 0.5f * Math.Max(sizeX, Math.Max(sizeY, sizeZ));
                 }
                 CreateTheObject(true);
-                this.createdCharacter.CharacterObject.BaseMatrix = selectionMatrix.matrix;
                 if (this.createdCharacter != null)
                 {
+                    this.createdCharacter.CharacterObject.BaseMatrix = selectionMatrix.matrix;
                     this.objectOriginalCreationMatrix = this.createdCharacter.character.baseMatrix;
                     SetFacing(this.createdCharacter);
                     return;
@@ -705,7 +705,7 @@ namespace LanlaNor.AnimationDesign
                                 this.objectOriginalCreationMatrix = this.createdCharacter.character.baseMatrix;
                             }
                         }
-                        else if (radius > MinRadius * this.graphicWindow.volumeScale || radius < MaxRadius * this.graphicWindow.volumeScale)
+                        else if (radius > MinRadius * this.graphicWindow.volumeScale && radius < MaxRadius * this.graphicWindow.volumeScale)
                         {
                             Component component = (Component)createdCharacter.components[0];
                             CreateVerteDirs();
