@@ -214,9 +214,9 @@ namespace LanlaNor.AnimationDesign
                 CreateTheObject(true);
                 // The base matrix is replaced by the bounding box frame, so the torus takes that
                 // box's position and orientation.
-                createdCharacter.CharacterObject.BaseMatrix = refBoundingBoxMatrix.matrix;
                 if (createdCharacter != null)
                 {
+                    createdCharacter.CharacterObject.BaseMatrix = refBoundingBoxMatrix.matrix;
                     objectOriginalCreationMatrix = createdCharacter.character.baseMatrix;
                     SetFacing(createdCharacter);
                 }
@@ -1647,7 +1647,7 @@ namespace LanlaNor.AnimationDesign
                     if (Math.Abs(localV.X) > 0.0001f * Math.Abs(localV.Y) && Math.Abs(localV.X) > 0.0001 * Math.Abs(localV.Z))
                     {
                         float height0 = 2.0f * initialRadia;
-                        float xneg1 = Math.Min(localV.X, -height0) + 0.5f * height0;
+                        float xneg1 = Math.Max(localV.X, -height0) + 0.5f * height0;
                         float x2 = xneg1 + 0.5f * height0;
                         x0 = 0.5f * (xneg1 - 0.5f * height0);
                         if (x2 < 0)
