@@ -804,7 +804,7 @@ namespace LanlaNor.AnimationDesign
 					string name = ( string )this.cmbxPathCurve.Items[ this.cmbxPathCurve.SelectedIndex ];
 					foreach ( CharacterHolder ch in this.modelDesigner.meshSplineCharacters )
 					{
-						if ( ch.name == name )
+						if ( !ch.isMeshObject && ch.name == name )
 						{
 							this.pathCurveCharacter = ch;
 							break;
@@ -1230,7 +1230,7 @@ namespace LanlaNor.AnimationDesign
 							this.graphicWindow.device.SetRenderState( RenderState.FogEnable, oldRenderStateFogEnable );
 							this.graphicWindow.device.SetRenderState( RenderState.CullMode, oldRenderStateCullMode );
 							this.graphicWindow.device.SetRenderState( RenderState.FillMode, oldRenderStateFillMode );
-							this.graphicWindow.device.SetRenderState( RenderState.SpecularEnable, false );
+							this.graphicWindow.device.SetRenderState( RenderState.SpecularEnable, Character.DeviceSpecularEnable );
 						this.graphicWindow.device.SetRenderState( RenderState.AlphaBlendEnable, false );
 						this.graphicWindow.device.SetTextureStageState( 0, TextureStage.ColorArg1, Character.DeviceColorArgument1 );
 						this.graphicWindow.device.SetTextureStageState( 0, TextureStage.ColorArg2, Character.DeviceColorArgument2 );
@@ -3054,7 +3054,7 @@ namespace LanlaNor.AnimationDesign
 				for ( int i = 0; i < curveB.points.Count; i++ )
 				{
 					CurveCharacter profCharacter = ( CurveCharacter )( ( CharacterHolder )loftSplines[ i ] ).character;
-					Curve profCurve = ( Curve )profileCharacter.curves[ 0 ];
+					Curve profCurve = ( Curve )profCharacter.curves[ 0 ];
 
 		        	Vector3[] pointList;
 		        	float[] posInCurveList;
@@ -3290,7 +3290,7 @@ namespace LanlaNor.AnimationDesign
 						}
 					}
 
-					bool pCLinearTypeB = curveCharacter.lineList;
+					bool pCLinearTypeB = orgCurveCharacter.lineList;
 					if ( !pCLinearTypeB && orgCurve.points.Count > 1.0f )
 					{
 						pCLinearTypeB = true;
