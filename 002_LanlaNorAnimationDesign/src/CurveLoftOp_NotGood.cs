@@ -665,7 +665,7 @@ namespace LanlaNor.AnimationDesign
                 string name = (string)this.cmbxPathCurve.Items[this.cmbxPathCurve.SelectedIndex];
                 foreach (CharacterHolder cc in this.modelDesigner.meshSplineCharacters)
                 {
-                    if (cc.name == name)
+                    if (!cc.isMeshObject && cc.name == name)
                     {
                         this.pathCurveCharacter = cc;
                         break;
@@ -1057,7 +1057,7 @@ namespace LanlaNor.AnimationDesign
                     this.graphicWindow.device.SetRenderState(RenderState.FogEnable, OldFogEnable);
                     this.graphicWindow.device.SetRenderState(RenderState.CullMode, OldCull);
                     this.graphicWindow.device.SetRenderState(RenderState.FillMode, OldFillMode);
-                    this.graphicWindow.device.SetRenderState(RenderState.SpecularEnable, false);
+                    this.graphicWindow.device.SetRenderState(RenderState.SpecularEnable, Character.DeviceSpecularEnable);
                     this.graphicWindow.device.SetRenderState(RenderState.AlphaBlendEnable, false);
 
                     this.graphicWindow.device.SetTextureStageState(0, TextureStage.ColorArg1, Character.DeviceColorArgument1);
@@ -2682,7 +2682,7 @@ namespace LanlaNor.AnimationDesign
             for (int i = 0; i < curveB.points.Count; i++)
             {
                 CurveCharacter curveCharacter0 = (CurveCharacter)((CharacterHolder)loftSplines[i]).character;
-                Curve profileCurve = (Curve)curveCharacter.curves[0];
+                Curve profileCurve = (Curve)curveCharacter0.curves[0];
 
                 Vector3[] tmpPosA;
                 float[] tmpDTA;
@@ -2924,9 +2924,9 @@ namespace LanlaNor.AnimationDesign
 						}
 					}
 				}
-				// This check starts from the first profile's line-list flag, not the second's. It
-				// then inspects the second profile's tangents.
-				bool profileBIsStraight = curveCharacter.lineList;
+				// This check starts from the second profile's line-list flag. It then inspects the
+				// second profile's tangents.
+				bool profileBIsStraight = curveCharacter2.lineList;
 				if (!profileBIsStraight && curveB_Geom.points.Count > 1)
 				{
 					profileBIsStraight = true;
