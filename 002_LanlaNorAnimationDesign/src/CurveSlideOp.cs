@@ -516,7 +516,7 @@ namespace LanlaNor.AnimationDesign
                 string sName = (string)cmbxPathCurve.Items[cmbxPathCurve.SelectedIndex];
                 foreach (CharacterHolder chTmp in modelDesigner.meshSplineCharacters)
                 {
-                    if (chTmp.name == sName)
+                    if (!chTmp.isMeshObject && chTmp.name == sName)
                     {
                         pathCurveCharacter = chTmp;
                         break;
@@ -929,7 +929,7 @@ namespace LanlaNor.AnimationDesign
                     graphicWindow.device.SetRenderState(RenderState.FogEnable, fogEnable);
                     graphicWindow.device.SetRenderState(RenderState.CullMode, cull);
                     graphicWindow.device.SetRenderState(RenderState.FillMode, fillmode);
-                    graphicWindow.device.SetRenderState(RenderState.SpecularEnable, false);
+                    graphicWindow.device.SetRenderState(RenderState.SpecularEnable, Character.DeviceSpecularEnable);
                     graphicWindow.device.SetRenderState(RenderState.AlphaBlendEnable, false);
 
                     graphicWindow.device.SetTextureStageState(0, TextureStage.ColorArgument1, Character.DeviceColorArgument1);
@@ -2595,7 +2595,7 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
-                bool b1 = lineList;
+                bool b1 = curveCharacter2.lineList;
                 if (!b1 && curve2.points.Count > 1)
                 {
                     b1 = true;
