@@ -448,11 +448,10 @@ namespace LanlaNor.AnimationDesign {
 
                                     if (curveCharacter.lineList && !UseInputPoints) {
                                         if (UseLineListStyle) {
-                                            // The array has one entry per curve point but is
-                                            // indexed by loop index i. This lines up only when
-                                            // every point is used in order.
-                                            if (refLineListB_XTangentMatrices[i] != null) {
-                                                orientationMatrix = refLineListB_XTangentMatrices[i].matrix;
+                                            // The array has one entry per curve point and is
+                                            // indexed by the curve point's index.
+                                            if (refLineListB_XTangentMatrices[pointIndex] != null) {
+                                                orientationMatrix = refLineListB_XTangentMatrices[pointIndex].matrix;
                                                 orientationMatrix.M21 = -orientationMatrix.M21;
                                                 orientationMatrix.M22 = -orientationMatrix.M22;
                                                 orientationMatrix.M23 = -orientationMatrix.M23;
