@@ -369,6 +369,7 @@ namespace LanlaNor.AnimationDesign
 		{
             capturedCharacterHolder = null;
             selectedPointIndex = -1;
+            selectedCBPointIndex = -1;
 
             if (modelDesigner.characterCurrent != null && !modelDesigner.characterCurrent.isMeshObject)
             {
@@ -403,6 +404,7 @@ namespace LanlaNor.AnimationDesign
         {
             capturedCharacterHolder = null;
             selectedPointIndex = -1;
+            selectedCBPointIndex = -1;
 
             base.Exit();
         }
@@ -417,9 +419,9 @@ namespace LanlaNor.AnimationDesign
         {
             get
             {
-                // Curves with break points are treated as not captured, so the cubic-point logic
-                // never edits them through this holder.
-                if (capturedCharacterHolderInternal != null && !capturedCharacterHolderInternal.HasCurveBreakPoints)
+                // Curves with break points are treated as not captured unless a break point is
+                // selected, so the cubic-point logic never edits them through this holder.
+                if (capturedCharacterHolderInternal != null && (!capturedCharacterHolderInternal.HasCurveBreakPoints || selectedCBPointIndex > -1))
                     return capturedCharacterHolderInternal;
                 else
                     return null;
