@@ -3668,7 +3668,10 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		private void mnuCopyAll_Click(object sender, EventArgs e)
 		{
-			Clipboard.SetText(this.txtHotKey.Text.Replace("\n", "\r\n"));
+			if (this.txtHotKey.Text != null && this.txtHotKey.Text != "")
+			{
+				Clipboard.SetText(this.txtHotKey.Text.Replace("\n", "\r\n"));
+			}
 		}
 		/// <summary>
 		/// Copies only when something is selected. An empty selection would otherwise make SetText
