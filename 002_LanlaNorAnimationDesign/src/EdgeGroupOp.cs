@@ -512,6 +512,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             if (!comp.Disabled)
                             {
+                                edgesToSelect = new ArrayList();
                                 Component component = comp;
                                 if (component.Subdivided)
                                 {
@@ -545,8 +546,8 @@ namespace LanlaNor.AnimationDesign
                                         }
                                     }
                                 }
-                                // edgesToSelect is not reset per component, so later components
-                                // receive the edges gathered from earlier ones too.
+                                // edgesToSelect is reset per component, so each component
+                                // receives only its own edges.
                                 if (edgesToSelect.Count > 0)
                                 {
                                     component.MergeEdgeSelection(edgesToSelect, modelDesigner.selectionOperator);
@@ -745,7 +746,6 @@ namespace LanlaNor.AnimationDesign
                 if (e.Label.Length > 100)
                 {
                     e.CancelEdit = true;
-                    return;
                 }
                 else if (e.Label.Trim() == string.Empty)
                 {
