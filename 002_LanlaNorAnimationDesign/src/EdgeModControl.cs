@@ -1836,6 +1836,8 @@ namespace LanlaNor.AnimationDesign
 		{
 			// Menu order maps to (snapToMiddle, customOption): standard = (false, false), mid
 			// position = (true, false), advanced = (true, true).
+			if (this.loopTidy == null)
+				return;
 			switch (index)
 			{
 				case 0:
@@ -1854,6 +1856,8 @@ namespace LanlaNor.AnimationDesign
             // Same flag mapping as DoLoopTidy, in the order of the cbxLoopRelax menu at line 356.
             // The loopRelax_General field is declared with the LoopTidy delegate type, so it takes
             // the same two bools.
+            if (this.loopRelax_General == null)
+                return;
             switch (index)
             {
                 case 0:
