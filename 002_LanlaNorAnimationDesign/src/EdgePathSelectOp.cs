@@ -343,7 +343,7 @@ namespace LanlaNor.AnimationDesign
 				int selectedPresentTargetIndex=graphicWindow.SelectedPresentTargetIndex;
 				if(previewRenderEdges!=null && previewRenderEdges.Count>0)
 				{
-					modelDesigner.streamLineEngine.RenderSecondHighlightEdges(previewEdges, null);
+					modelDesigner.streamLineEngine.RenderSecondHighlightEdges(previewRenderEdges, null);
 				}
 				if(selectedVertex!=null && BaseVertex.ContainedInComponent(selectedVertex))
 				{
