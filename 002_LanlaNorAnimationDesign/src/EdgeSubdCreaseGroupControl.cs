@@ -513,9 +513,17 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
                 // The list is rebuilt in the holder's group order, reusing the items whose group
-                // object survived. Items for groups that are gone are dropped without Dispose.
+                // object survived. Items for groups that are gone are disposed once they leave the panel.
+                ArrayList oldList = groupList;
                 groupList = items;
                 UpdateItemListView();
+                foreach (EdgeSubdCreaseGroupItem item in oldList)
+                {
+                    if (!items.Contains(item))
+                    {
+                        item.Dispose();
+                    }
+                }
                 UpdateEdgeNumbersDisplay();
 
                 UpdateWeightsDisplay();
@@ -966,7 +974,7 @@ namespace LanlaNor.AnimationDesign
             }
             // The extra 2 matches the 2 pixels added to panelList.Height in UpdateItemListView. A
             // y of 0 or less, which happens when the list fits, pins the panel at the top.
-            int y = (int)(total * value + 0.5f) + 2;
+            int y = (int)((total + 2) * value + 0.5f);
             if (y > 0)
             {
                 panelList.Location = new Point(0, -y);
