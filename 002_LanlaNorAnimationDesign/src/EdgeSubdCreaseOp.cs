@@ -2697,7 +2697,7 @@ namespace LanlaNor.AnimationDesign
 								bool flag2=false;
 								for (int i = 0; i < c2.ar_Edges.Length; i++)
 								{
-									if (c2.ar_EdgeSubdCreaseValues[i].creaseGroup == groupIndex + 1 && !c2.ar_Edges[i].selected)
+									if (c2.ar_EdgeSubdCreaseValues[i].creaseGroup == groupIndex + 1 && !c2.ar_Edges[i].selected && !(modelDesigner.IsSymmetryFlagOn && c2.symmetryAxis > -1 && c2.ar_Edges[i].GetSymmetricalEdge() != null && ((Edge)c2.ar_Edges[i].GetSymmetricalEdge()).selected))
 									{
 										flag2 = true;
 										c2.ar_EdgeSubdCreaseValues[i].creaseGroup = 0;
