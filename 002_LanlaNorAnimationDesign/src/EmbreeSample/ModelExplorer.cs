@@ -110,6 +110,7 @@ namespace EmbreeSample
             indices.AddRange(indicesIn);
 
             var r = new LineMesh(device, indices, vertices);   
+            geometry.Add(r, MeshFlags.Static);
         }
 
         public Vector CorrectNormal(Vector normal)
@@ -231,6 +232,7 @@ namespace EmbreeSample
            
             var bp = Embree.LineMesh.BuildPointGeometry(device,verts,pixelRadius);
 
+            geometry.Dispose();
             geometry = bp;
         }
 
@@ -636,7 +638,8 @@ namespace EmbreeSample
                 }
             }
 
-            var result = new Geometry(device, SceneFlags.Dynamic, TraversalFlags.Single | TraversalFlags.Packet4 | TraversalFlags.Packet8);
+            var lineMesh = new TriangleMesh2<Point>(device, faces, verts);
+            var result = new Geometry(device, SceneFlags.Dynamic, TraversalFlags.Single | TraversalFlags.Packet4 | TraversalFlags.Packet8) { { lineMesh, MeshFlags.Static } };
 
             return result;
         }
@@ -894,7 +897,7 @@ namespace EmbreeSample
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing)
+            if (disposing && geometry != null)
             {
                 geometry.Dispose();
             }
