@@ -128,6 +128,12 @@ namespace EmbreeSample {
             if (scene_Static_Vertex_Poly != null)
                 scene_Static_Vertex_Poly.Dispose();
 
+            if (scene_Static_Edge_Poly != null)
+                scene_Static_Edge_Poly.Dispose();
+
+            if (scene_Static_Retopo != null)
+                scene_Static_Retopo.Dispose();
+
             if (RTC.device != null && RTC.device.DevicePtr != IntPtr.Zero)
                 RTC.device.Dispose();
         }
@@ -642,7 +648,7 @@ namespace EmbreeSample {
                     // flagged. Embree keeps tracing the previous shape.
                     if (!AbstractGraphicWindow.embreeBreak) {
                         model.Geometry.Commit();
-                        RTC.UpdateGeometry(scene_Static_Vertex_Poly.scenePtr, model.InstanceID);
+                        RTC.UpdateGeometry(scene_Static_Edge_Poly.scenePtr, model.InstanceID);
                     }
                 }
             }
@@ -968,7 +974,7 @@ namespace EmbreeSample {
                     }
                 }
                 // Step forward along the ray with a tiny epsilon padding
-                p = r2 + 0.0000001f * v;
+                p = r2 + 0.001f * v;
 
             }
         }
@@ -1071,7 +1077,7 @@ namespace EmbreeSample {
                     }
                 }
                 // Step forward along the ray with a tiny epsilon padding
-                p = r2 + 0.000001f * v;
+                p = r2 + 0.001f * v;
 
             }
         }
@@ -1934,6 +1940,8 @@ namespace EmbreeSample {
                 foreach (Model model in scene)
                     model.Dispose();
                 scene.Dispose();
+                if (scene_Static == scene)
+                    scene_Static = null;
             }
         }
     }
