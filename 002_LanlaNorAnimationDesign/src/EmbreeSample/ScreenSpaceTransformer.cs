@@ -63,8 +63,15 @@ namespace EmbreeSample
 
             // Transform to clip space
             Vector4 clipCurr = Vector4.Transform(new Vector4(currentPoint, 1f), viewProjection);
-            // The sibling's clip position is computed but nothing below reads it.
+            // The sibling's clip position is used to clip the line where the current point lies behind the camera.
             Vector4 clipSibling = Vector4.Transform(new Vector4(siblingPoint, 1f), viewProjection);
+
+            const float minW = 1e-5f;
+            if (clipCurr.W <= minW && clipSibling.W > minW)
+            {
+                float t = (minW - clipCurr.W) / (clipSibling.W - clipCurr.W);
+                clipCurr = Vector4.Lerp(clipCurr, clipSibling, t);
+            }
 
             // Project to normalized device coordinates
             float ndcX = clipCurr.X / clipCurr.W;
