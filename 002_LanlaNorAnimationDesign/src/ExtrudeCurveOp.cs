@@ -2166,7 +2166,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         Vertex v0_0 = (Vertex)opGroup.tb_vertex_vertexIni[extrudedVertex];
                                         v0_0.component.ar_VertexGeometryInfos[v0_0.vertexIndexInArray].vPos_XXX
-                                                = ((Vector3)opGroup.vertex_originalPostion_table[extrudedVertex]) - am * amount1_local * mdir1 + amount2_local * mdir2;
+                                                = ((Vector3)opGroup.vertex_originalPostion_table[extrudedVertex]) - am * amount1_local * mdir1;
                                     }
                                 }
 
