@@ -581,6 +581,7 @@ namespace LanlaNor.AnimationDesign
 		private void cbxextrudeV_CheckedChanged( object sender, EventArgs e )
 		{
 
+			groupBox1.Enabled = cbxExtrudeV.Checked || cbxExtrudeH.Checked;
 			// The per-vertex direction options are only available in individual mode. Switching to
 			// one direction disables them but keeps their checked state.
 			rdbAveNormalDiretion.Enabled = rdbIndividualDir.Checked;
