@@ -481,7 +481,7 @@ public partial class ExtrudeEdgeOp
                         // translation. The rotation turns the averaged horizontal normal toward
                         // the direction the group actually moved, pivoting on the moved center.
                         // Style 2 doubles the angle.
-                        if (op.modelDesigner.PolygonCursorControlExtrusionOrientStyle != 0 && op.extrudeInCursorDirection)
+                        if (op.modelDesigner.PolygonCursorControlExtrusionOrientStyle != 0 && op.extrudeInCursorDirection && !isForSnappingAmountCalculation)
                         {
                             var shift = op.modelDesigner.mainForm.modellingControlBottomBar.cbxMove.Checked;
                             if (!op.AxisDirection || (op.isInChanneledOperationMode && !op.externalCallAxisMove_New))
@@ -561,7 +561,7 @@ public partial class ExtrudeEdgeOp
                                                     {
                                                         threshold = 0;
                                                     }
-                                                    threshold = Math.Min(1f, threshold);
+                                                    threshold = Math.Max(0f, Math.Min(1f, threshold));
                                                     threshold = (float)Math.Sin(threshold * 0.5f * Math.PI);
                                                 }
                                                 var rotationAngle = My3DUtil.GetAngleBetweenTwoVectors(movedVtxsDirSum, movedVtxsDir, rotationAxis);
