@@ -155,6 +155,13 @@ namespace LanlaNor.AnimationDesign
         {
             if (disposing)
             {
+                if (timer != null)
+                {
+                    timer.Stop();
+                    timer.Dispose();
+                }
+                this.graphicWindow.mainForm.Deactivate -= new EventHandler(mainForm_Deactivate);
+                this.graphicWindow.mainForm.Activated -= new EventHandler(mainForm_Activated);
                 if (components != null)
                 {
                     components.Dispose();
