@@ -108,9 +108,12 @@ namespace LanlaNor.AnimationDesign
             if (cp == null)
             {
                 ArrayList arrP = new ArrayList();
-                foreach (ModelDesigner.FaceCutPoint p in this.cutPoints)
+                lock (this)
                 {
-                    arrP.Add(p);
+                    foreach (ModelDesigner.FaceCutPoint p in this.cutPoints)
+                    {
+                        arrP.Add(p);
+                    }
                 }
                 return arrP;
             }
