@@ -95,15 +95,17 @@ namespace LanlaNor.AnimationDesign
 					{
 						Curve curve = (Curve) cc.curves[0];
 						ArrayList selectedPts = new ArrayList();
-						// For circle-bezier curves any existing point counts as a selection,
-						// whether or not it is selected.
+						// For circle-bezier curves a selected point counts as a selection.
 						if (curve.curveCBPts != null)
 						{
 							for(int i = 0; i < curve.curveCBPts.Count; i ++)
 							{
 								CBCurvePoint pt = (CBCurvePoint) curve.curveCBPts[i];
-								hasSpecialSelection = true;
-								break;
+								if (pt.selected)
+								{
+									hasSpecialSelection = true;
+									break;
+								}
 							}
 						
 						}
