@@ -1136,9 +1136,8 @@ namespace LanlaNor.AnimationDesign
                                 // The variable means the rename was accepted here. When it is
                                 // false, the box is reset to the stored name.
                                 contradict = true;
-                                // The raw box text is stored, not the trimmed strShow that was
-                                // checked for conflicts.
-                                treeNode.tool.toolNameInternal = txtToolName.Text;
+                                // The trimmed strShow that was checked for conflicts is stored.
+                                treeNode.tool.toolNameInternal = strShow;
                                 ArrayList nds = this.GetAllToolNodes();
                                 foreach (ToolTreeNode nd in nds)
                                 {
