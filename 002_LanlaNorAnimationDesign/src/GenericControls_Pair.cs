@@ -207,12 +207,12 @@ namespace LanlaNor.AnimationDesign
                 }
                 else
                 {
-                    // In normal mode growth depends on the navigate speed. In fine mode a fixed
-                    // 1.001 per step is used instead.
-                    float percent = 1 + 0.1f * AbstractGraphicWindow.fineTransformNavigateSpeed;
+                    // In fine mode growth depends on the navigate speed. In normal mode a fixed
+                    // 1.01 per step is used instead.
+                    float percent = 1.01f;
                     if (AbstractGraphicWindow.IsFineTransformingFlagOn)
                     {
-                        percent = 1.001f;
+                        percent = 1 + 0.01f * AbstractGraphicWindow.fineTransformNavigateSpeed;
                     }
                     for (int i = 0; i < -yDif; i++)
                     {
@@ -1129,7 +1129,10 @@ namespace LanlaNor.AnimationDesign
 
         private void OnNudTwinValueChaged()
         {
-            OnNudValueChanged();
+            if (!nud.ContainsFocus)
+            {
+                OnNudValueChanged();
+            }
         }
 
         private void ResetValue()
