@@ -105,11 +105,14 @@ namespace LanlaNor.AnimationDesign
 			pointerBitmap = new Bitmap( 17, 9 );
 			Color color = System.Drawing.Color.Black;
 			Graphics pointerGraphics = Graphics.FromImage( pointerBitmap );
-			Pen pointerPen = new Pen( new SolidBrush( color ), 1 );
+			SolidBrush pointerBrush = new SolidBrush( color );
+			Pen pointerPen = new Pen( pointerBrush, 1 );
 			pointerGraphics.DrawLine( pointerPen, pointerT, pointerL );
 			pointerGraphics.DrawLine( pointerPen, pointerT, pointerR );
 			pointerGraphics.DrawLine( pointerPen, pointerL, pointerR );
 			pointerGraphics.Dispose();
+			pointerPen.Dispose();
+			pointerBrush.Dispose();
 			#endregion
 
 			groupBox1.MouseDown += new MouseEventHandler( this.groupBox1_MouseDown );
@@ -124,6 +127,16 @@ namespace LanlaNor.AnimationDesign
 				if (components != null) 
 				{
 					components.Dispose();
+				}
+				if( graphics != null )
+				{
+					graphics.Dispose();
+					graphics = null;
+				}
+				if( pointerBitmap != null )
+				{
+					pointerBitmap.Dispose();
+					pointerBitmap = null;
 				}
 			}
 			base.Dispose( disposing );
@@ -413,7 +426,7 @@ namespace LanlaNor.AnimationDesign
 				Point pt = new Point( start.X + this.timeScaleReading * 
 											   GhostSettingForm.timeScaler.scaleUnitWidth - width / 2, 26 );
 				Rectangle rect = new Rectangle( pt, size );
-				GhostSettingForm.bitmapGraphics.FillRectangle( new SolidBrush( Color.Red ), rect );
+				GhostSettingForm.bitmapGraphics.FillRectangle( Brushes.Red, rect );
 			}
 		}
 
