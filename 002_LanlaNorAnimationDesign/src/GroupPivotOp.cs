@@ -204,10 +204,10 @@ namespace LanlaNor.AnimationDesign
                     line_WD1.Begin();
                     LanlaNor.Character.DrawLineFrom2PointsCliping(line_WD1, color0, graphicWindow, Vector3.Zero, _xPt, mat);
                     LanlaNor.Character.DrawLineFrom2PointsCliping(line_WD1, color0, graphicWindow, Vector3.Zero, _yPt, mat);
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line_WD1, colorZ, graphicWindow, Vector3.Zero, zPt_, mat);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line_WD1, color0, graphicWindow, Vector3.Zero, zPt_, mat);
                     LanlaNor.Character.DrawLineFrom2PointsCliping(line_WD1, colorX, graphicWindow, xPt, Vector3.Zero, mat);
                     LanlaNor.Character.DrawLineFrom2PointsCliping(line_WD1, colorY, graphicWindow, yPt, Vector3.Zero, mat);
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line_WD1, color0, graphicWindow, zPt, Vector3.Zero, mat);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line_WD1, colorZ, graphicWindow, zPt, Vector3.Zero, mat);
                     line_WD1.End();
                 }
             }
@@ -594,13 +594,17 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                 }
-                if (sum > 1)
+                if (sum > 0)
                 {
                     centerOfAverage = sumVolume * (1.0f / sum);
                     boundingBoxXWidth = maxX - minX;
                     boundingBoxYWidth = maxY - minY;
                     boundingBoxZWidth = maxZ - minZ;
                     centerOfBoundingBox = new Vector3((minX + boundingBoxXWidth / 2), (minY + boundingBoxYWidth / 2), (minZ + boundingBoxZWidth / 2));
+                }
+                else
+                {
+                    return;
                 }
                 Vector3 pt;
                 if (boundingBoxCenter)
