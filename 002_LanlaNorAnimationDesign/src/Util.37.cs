@@ -666,7 +666,7 @@ namespace LanlaNor.AnimationDesign
                         }
                         else if (cornerEdgeIndex == 2)
                         {
-                            if (triEdge.vertA == aTriVert2)
+                            if (triEdge.vertA == aTriVert0)
                             {
                                 cornerEdgePosition = 1 - cornerEdgePosition;
                             }
