@@ -232,10 +232,10 @@ namespace LanlaNor.AnimationDesign
                             {
                                 float constX = e.X;
                                 float constY = e.Y;
-                                if (VHConstrained || StepConstrained)
+                                if (VHConstrained || StepConstrained || StepConstrained2)
                                 {
                                     ReferenceFloat refStepAngle = null;
-                                    if (StepConstrained) { refStepAngle = new ReferenceFloat(modelDesigner.sliceOperation.StepAngle); }
+                                    if (StepConstrained || StepConstrained2) { refStepAngle = new ReferenceFloat(modelDesigner.sliceOperation.StepAngle); }
                                     ReferenceVector2 refRefPt_XYOnly = null;
                                     // The second-to-last screen point is the anchor for the angle
                                     // constraint. With a temporary last point, that is the last
@@ -279,7 +279,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 // Under the V/H or step constraint, spline snapping is turned off
                                 // so the 2D constrained position is not pulled off its line.
-                                if (VHConstrained || StepConstrained)
+                                if (VHConstrained || StepConstrained || StepConstrained2)
                                 {
                                     // no consider the spline and environment since consider 2d constraints
                                     excludeSpline = true;
