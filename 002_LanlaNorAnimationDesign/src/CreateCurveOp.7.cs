@@ -468,10 +468,10 @@ namespace LanlaNor.AnimationDesign
                                         // snapped screen position, is moved onto the allowed ray
                                         // from the previous point. The constraint label is kept
                                         // for display.
-                                        if (VHConstrained || StepConstrained)
+                                        if (VHConstrained || StepConstrained || StepConstrained2)
                                         {
                                             stepAngleRange = null;
-                                            if (StepConstrained)
+                                            if (StepConstrained || StepConstrained2)
                                             {
                                                 stepAngleRange = new ReferenceFloat(modelDesigner.sliceOperation.StepAngle);
                                             }
@@ -509,7 +509,7 @@ namespace LanlaNor.AnimationDesign
                                         }
                                         // This works out the same ignore rule as the drag branch.
                                         bool ignoreSnappedCharacter = isInChanneledOperationMode ? !firstSnapPtDetectedOnChannelOperation : false;
-                                        if (VHConstrained || StepConstrained) { ignoreSnappedCharacter = true; }
+                                        if (VHConstrained || StepConstrained || StepConstrained2) { ignoreSnappedCharacter = true; }
 
                                         object snapCharacter;
                                         bool characterSnapped;
