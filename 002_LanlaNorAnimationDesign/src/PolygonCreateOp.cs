@@ -449,9 +449,9 @@ namespace LanlaNor.AnimationDesign {
 								pointers[pointers.Length-1]=graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(snapPtCurrentlyDetected.v);
 								// The constraint only applies when the end comes from a snap
 								// point, not from a vertex under the cursor.
-								if(VHConstrained||StepConstrained) {
+								if(VHConstrained||StepConstrained||StepConstrained2) {
 									ReferenceFloat angleConstraint=null;
-									if(StepConstrained) {
+									if(StepConstrained||StepConstrained2) {
 										angleConstraint=new ReferenceFloat(modelDesigner.sliceOperation.StepAngle);
 									}
 									// The constraint is measured from the previous point (second
