@@ -197,7 +197,10 @@ namespace LanlaNor.AnimationDesign
 
         void OnNudTwinValueChaged()
         {
-            this.OnNudValueChanged();
+            if (!this.nud.ContainsFocus)
+            {
+                this.OnNudValueChanged();
+            }
         }
 
         private void ResetValue()
