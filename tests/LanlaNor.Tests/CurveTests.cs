@@ -264,6 +264,31 @@ namespace LanlaNor.Tests
             f.md.CloseCurrentOperation();
         }
 
+        /// <summary>Spline Slide's Tube box: checked again after it was cleared, it shows the rotation spinner again.</summary>
+        [Fact]
+        public void SplineSlideTubeBoxShowsTheRotationSpinnerAgain()
+        {
+            SelectedSpline(new Vector3(0, 0, 0), new Vector3(10, 5, 0), new Vector3(20, 0, 0));
+            VertexModControl v = DesignerFixture.Field<VertexModControl>(f.form, "vertexModControl");
+            v.SwitchMode(true);
+            try
+            {
+                DockBarTests.Press(v.cbxCurveSlide);
+                CurveSlideCtrl panel = v.curveSlideCtrl;
+                Assert.True(panel.Visible);
+                panel.cbxTube.Checked = true;
+                panel.cbxTube.Checked = false;
+                Assert.False(panel.nudNumRotation.Visible);
+                panel.cbxTube.Checked = true;
+                Assert.True(panel.nudNumRotation.Visible);
+            }
+            finally
+            {
+                f.md.CloseCurrentOperation();
+                v.SwitchMode(false);
+            }
+        }
+
         /// <summary>Line List on the Spline Tools window, then on the vertex panel's spline group: each toggles the selected spline's type, one "Toggle spline type" step.</summary>
         [Fact]
         public void LineListBoxesToggleTheSelectedSplineType()
