@@ -643,11 +643,12 @@ namespace LanlaNor.AnimationDesign
                     // one, the static flags below are left unchanged.
                     if (graphicWindow.registryPath != null)
                     {
+                        RegistryKey rk = null;
                         try
                         {
                             // CreateSubKey opens the key under the current user's hive and creates
                             // it if it does not exist yet.
-                            RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(
+                            rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(
                                 graphicWindow.registryPath);
 
                             // The checkbox state is stored as the string "True" or "False", not as
@@ -672,6 +673,13 @@ namespace LanlaNor.AnimationDesign
                             if (AbstractGraphicWindow.DebugingStatic == true)
                             {
                                 System.Windows.Forms.MessageBox.Show(x.ToString());
+                            }
+                        }
+                        finally
+                        {
+                            if (rk != null)
+                            {
+                                rk.Close();
                             }
                         }
                     }
