@@ -1301,12 +1301,14 @@ namespace LanlaNor.AnimationDesign
 
                 // Maximized is stored as 0. Every other state, Normal or Minimized, is stored as
                 // 1. Width, height and location are read as they are at this moment, so a
-                // minimized or maximized window records those bounds, not its restored size.
+                // maximized window records those bounds; a minimized one records its restore
+                // bounds, not its minimized placeholder.
                 contents["WindowState"] = (mainForm.WindowState == FormWindowState.Maximized) ? 0 : 1;
-                contents["WindowWidth"] = mainForm.Width;
-                contents["WindowHeight"] = mainForm.Height;
-                contents["WindowLocationX"] = mainForm.Location.X;
-                contents["WindowLocationY"] = mainForm.Location.Y;
+                bool windowMinimized = mainForm.WindowState == FormWindowState.Minimized;
+                contents["WindowWidth"] = windowMinimized ? mainForm.RestoreBounds.Width : mainForm.Width;
+                contents["WindowHeight"] = windowMinimized ? mainForm.RestoreBounds.Height : mainForm.Height;
+                contents["WindowLocationX"] = windowMinimized ? mainForm.RestoreBounds.X : mainForm.Location.X;
+                contents["WindowLocationY"] = windowMinimized ? mainForm.RestoreBounds.Y : mainForm.Location.Y;
 
                 contents["WidthModifier"] = ((AnimationDesignForm)this.mainForm).widthModifier;
                 contents["HeightModifier"] = ((AnimationDesignForm)this.mainForm).heightModifier;
