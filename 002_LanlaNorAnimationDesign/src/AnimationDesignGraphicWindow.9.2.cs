@@ -819,7 +819,7 @@ namespace LanlaNor.AnimationDesign
 
             try
             {
-                Surface surface = tx.GetSurfaceLevel(0);
+                using Surface surface = tx.GetSurfaceLevel(0);
                 System.Drawing.Size size = new System.Drawing.Size(surface.Description.Width, surface.Description.Height);
 
                 // The pass uses the AO object's viewport rather than the window viewport, so the
@@ -900,7 +900,7 @@ namespace LanlaNor.AnimationDesign
 
             try
             {
-                Surface surface = tx.GetSurfaceLevel(0);
+                using Surface surface = tx.GetSurfaceLevel(0);
                 System.Drawing.Size size = new System.Drawing.Size(surface.Description.Width, surface.Description.Height);
 
                 // Width and height come from tx's top surface, not the back buffer, so all
