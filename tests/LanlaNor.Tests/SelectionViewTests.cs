@@ -659,6 +659,38 @@ namespace LanlaNor.Tests
             Assert.False(ptv.orthographicView);
         }
 
+        /// <summary>
+        /// In a 2D pan/zoom view, a right-to-left View Window Zoom drag as wide as the view (from its
+        /// bottom right corner to just past its left edge) leaves the view's projection a number.
+        /// </summary>
+        [Fact]
+        public void A2DWindowZoomOutAsWideAsTheViewKeepsTheProjection()
+        {
+            AnimationDesignGraphicWindow w = d.Window;
+            AbstractGraphicWindow.PresentTarget ptv = w.selectedPresentTarget;
+            w.viewControlManager.SetToTopView();
+            d.Mnu("mnu2DPanZoomEnabled").PerformClick();
+            try
+            {
+                Assert.True(ptv.Is2DPanZoom);
+                System.Collections.ArrayList all = new System.Collections.ArrayList();
+                w.RetrieveAllTools(all);
+                ShortCutOperation op = all.Cast<System.Collections.ArrayList>().SelectMany(l => l.OfType<ShortCutOperation>())
+                    .First(o => o.GetToolName() == "View Window Zoom");
+                AbstractGraphicWindow.CursorClerk cc = ptv.cursorClerk;
+                cc.mouseLeftBtnDownPosX = ptv.renderTarget.Width - 1;
+                cc.mouseLeftBtnDownPosY = ptv.renderTarget.Height - 1;
+                cc.xCurrent = -1;
+                cc.yCurrent = 0;
+                op.Execute();
+                Assert.False(float.IsNaN(ptv.matProj.M11) || float.IsNaN(ptv.matProj.M41));
+            }
+            finally
+            {
+                d.Mnu("mnu2DPanZoomEnabled").PerformClick();
+            }
+        }
+
         [Fact]
         public void ViewportCommandFoundByNameSwitchesSingleAndMultiView()
         {
