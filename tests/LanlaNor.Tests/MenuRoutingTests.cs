@@ -156,6 +156,34 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// In animation design, Cycle Individual Object Shading moves the selected object one step
+        /// (solid to gray) and leaves the other objects as they are.
+        /// </summary>
+        [Fact]
+        public void CycleIndividualObjectShadingInAnimationDesignStepsTheSelectedObjectOnly()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                AnimationDesignGraphicWindow w = (AnimationDesignGraphicWindow)form.graphicWindow;
+                w.modelDesigner.SetObjectMode(ModelDesigner.ObjectMode.body);
+                Character a = w.modelDesigner.createBoxOp.Create(100, 100, 100, 1, 1, 1, false, true).character;
+                Character b = w.modelDesigner.createBoxOp.Create(100, 100, 100, 1, 1, 1, false, true).character;
+                w.AddCharacter(a);
+                w.AddCharacter(b);
+                w.SetDesignMode(AnimationDesignGraphicWindow.DesignMode.animtion);
+                w.operationManager.SelectedCharacter = b;
+                DesignerFixture.Field<MenuItem>(form, "mnuCycleIndividualObjectShading").PerformClick();
+                Assert.True(b.drawInGray && !b.drawInTransparent);
+                Assert.False(a.drawInGray || a.drawInTransparent || a.drawInWireFrame);
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        /// <summary>
         /// Opens Edit > Customize > StreamLine Tools and runs inDialog on it once shown (ending with a
         /// click that closes it); every other modal form is handed to onOther until it is answered.
         /// </summary>
