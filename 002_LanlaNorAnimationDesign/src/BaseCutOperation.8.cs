@@ -169,7 +169,10 @@ namespace LanlaNor.AnimationDesign
 					// picked vertices or edges end up marked for the undo record.
 					foreach (Polygon poly in cmp.ar_Polys)
 					{
-						poly.generalFlag = false;
+						if (poly != null)
+						{
+							poly.generalFlag = false;
+						}
 					}
 					
 					// Get all the polygons involved.
@@ -213,8 +216,8 @@ namespace LanlaNor.AnimationDesign
 					{
 						// With symmetry on, every poly is recorded, because rebuilding the
 						// symmetry side can change polys far from the cut.
-						if (poly.generalFlag ||
-							(modelDesigner.IsSymmetryFlagOn && cmp.symmetryAxis > -1))
+						if (poly != null && (poly.generalFlag ||
+							(modelDesigner.IsSymmetryFlagOn && cmp.symmetryAxis > -1)))
 						{							
 							polygons_.Add(poly);
 						}
