@@ -1016,7 +1016,7 @@ namespace LanlaNor.AnimationDesign
                                                                     // For an edge start, the route is reversed unless
                                                                     // its first point is on that edge, or is one of its
                                                                     // vertices.
-                                                                    if (cutPt1InitialNorm.edge != initialEdge || (cutPt1InitialNorm.vertex != initialEdge.GetVertA()
+                                                                    if (cutPt1InitialNorm.edge != initialEdge && (cutPt1InitialNorm.vertex != initialEdge.GetVertA()
                                                                         && cutPt1InitialNorm.vertex != initialEdge.GetVertB()))
                                                                     {
                                                                         reversed1 = true;
