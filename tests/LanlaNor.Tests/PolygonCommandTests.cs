@@ -625,5 +625,21 @@ namespace LanlaNor.Tests
             Assert.Equal(12, Current.totalNumVertexs);
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => v != null && Math.Abs(Meshes.Pos(v).Z + 300) < 1f).Length);
         }
+
+        /// <summary>Cut By Spline (Camera) with the box and a spline that lies behind the eye selected: nothing is cut, and the wait cursor goes away again.</summary>
+        [Fact]
+        public void CutBySplineCameraWithASplineBehindTheEyeGivesTheCursorBack()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.body);
+            AbstractGraphicWindow.PresentTarget view = f.form.graphicWindow.selectedPresentTarget;
+            Vector3 behind = 2 * view.vEyePt - view.vEyeLookAtPt;
+            CharacterHolder spline = CreateCurveOp.CreateCurveObject(f.md, new ArrayList { behind, behind + new Vector3(10, 0, 0) }, false);
+            CharacterHolder.AddCharactersIntoDesigner(f.md, new ArrayList { spline }, false);
+            CurveTubeOp.SelectObjects(f.md, new ArrayList { f.md.CharacterCurrent, spline });
+            f.form.Render();
+            Click("mnuEdgeCutBySplineCamera");
+            Assert.Equal(new[] { 8, 12, 6 }, Counts(c));
+            Assert.Equal(Cursors.Default, f.form.Cursor);
+        }
     }
 }
