@@ -151,6 +151,48 @@ namespace LanlaNor.Tests
                 Assert.All(BasePolygon.GetVertexArray(p), v => Assert.Equal(10f, Meshes.Pos(v).Y, 3));
         }
 
+        /// <summary>
+        /// The Extrude tool in one direction, random weight 0.5 and per-vertex random on: a drag raises each vertex of the
+        /// faces by its own factor (0.5 to 1) of the group's height, so none ends below half of the highest.
+        /// </summary>
+        [Fact]
+        public void ExtrudeDragWithVertexRandomKeepsEveryVertexWithinTheWeight()
+        {
+            Click("mnuCreatePlane");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            Component c = (Component)f.md.CharacterCurrent.components[0];
+            c.MergePolygonSelection(new ArrayList(c.ar_Polys), ModelDesigner.SelectionOperator.replace);
+            Click("mnuPolygonExtrude");
+            ExtrudePolygonCtrl ctrl = DesignerFixture.Field<PolygonModControl>(f.form, "polygonModControl").extrudePolygonCtrl;
+            decimal weight = ctrl.nudRandomWeight.Value;
+            bool vertexNormal = ctrl.rdbInVertexNormal.Checked;
+            try
+            {
+                ctrl.nudRandomWeight.Value = 0.5m;
+                ctrl.cbxAllowIndividualVertexRandom.Checked = true;
+                ctrl.rdbInOneDirection.Checked = true;
+                Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+                Vector2 p = f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(Vector3.Zero);
+                Mouse(view, "OnMouseMove", MouseButtons.None, p.X, p.Y);
+                Mouse(view, "OnMouseDown", MouseButtons.Left, p.X, p.Y);
+                for (int k = 1; k <= 8; k++) { Mouse(view, "OnMouseMove", MouseButtons.Left, p.X, p.Y - 8 * k); f.form.Render(); }
+                Mouse(view, "OnMouseUp", MouseButtons.Left, p.X, p.Y - 64);
+            }
+            finally
+            {
+                ctrl.rdbInVertexNormal.Checked = vertexNormal;
+                ctrl.cbxAllowIndividualVertexRandom.Checked = false;
+                ctrl.nudRandomWeight.Value = weight;
+                f.md.CloseCurrentOperation();
+            }
+            float[] ys = c.ar_Vertexs.Select(v => Meshes.Pos(v).Y).Where(y => y > 0.001f).ToArray();
+            Assert.Equal(16, ys.Length);
+            Assert.True(ys.Min() >= 0.5f * ys.Max(), string.Join(" ", ys));
+        }
+
         [Fact]
         public void EditClearHistoryEmptiesTheModelingUndoHistory()
         {
