@@ -289,6 +289,21 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Spline Chamfer Apply with an amount past the neighbouring points: the new points take the neighbours' places, none is left doubled on one spot.</summary>
+        [Fact]
+        public void SplineChamferApplyPastTheNeighboursLeavesNoDoublePoints()
+        {
+            CharacterHolder spline = SelectedSpline(new Vector3(0, 0, 0), new Vector3(20, 20, 0), new Vector3(40, 0, 0));
+            Curve curve = (Curve)((CurveCharacter)spline.CharacterObject).curves[0];
+            ((CubicPoint)curve.points[1]).selected = true;
+            DockBarTests.Press(SplineTools.cbxSplineChamfer);
+            VertexModControl v = DesignerFixture.Field<VertexModControl>(f.form, "vertexModControl");
+            v.curveChamferCtrl.nudPtxPairExtrude.Value = 50;
+            v.curveChamferCtrl.btnApply.PerformClick();
+            f.md.CloseCurrentOperation();
+            Assert.Equal(2, curve.points.Count);
+        }
+
         /// <summary>Line List on the Spline Tools window, then on the vertex panel's spline group: each toggles the selected spline's type, one "Toggle spline type" step.</summary>
         [Fact]
         public void LineListBoxesToggleTheSelectedSplineType()
