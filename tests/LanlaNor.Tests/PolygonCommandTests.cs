@@ -117,6 +117,24 @@ namespace LanlaNor.Tests
             Assert.Equal(4, Meshes.OpenEdges(Current));
         }
 
+        /// <summary>Cap Hole on two selected planes with their open edges selected closes the border of each.</summary>
+        [Fact]
+        public void CapHoleClosesTheBorderOfEachSelectedObject()
+        {
+            Click("mnuCreatePlane");
+            CharacterHolder first = f.md.CharacterCurrent;
+            Click("mnuCreatePlane");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            first.Selected = true;
+            f.md.CharacterCurrent.Selected = true;
+            Click("mnuSetEdgeMode");
+            Click("mnuSelectOpenEdges");
+            Click("mnuCapHoleSimple");
+            Assert.Equal(0, Meshes.OpenEdges((Component)first.components[0]));
+            Assert.Equal(0, Meshes.OpenEdges(Current));
+        }
+
         /// <summary>Two inset faces on opposite sides are bridged into a tunnel through the box.</summary>
         [Fact]
         public void BridgeOfTwoFacesMakesATunnel()
