@@ -135,6 +135,19 @@ namespace LanlaNor.Tests
             Assert.Equal(0, Meshes.OpenEdges(Current));
         }
 
+        /// <summary>The edge panel's Calculate Symmetry from two selected vertices apart along X: X becomes the mesh's symmetry axis.</summary>
+        [Fact]
+        public void CalculateSymmetryFromTwoVerticesTakesTheAxisTheyLieApartOn()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.vertex);
+            c.MergeVertexSelection(new ArrayList(Array.FindAll(c.ar_Vertexs, v => Meshes.Pos(v) == new Vector3(-50, -50, -50) || Meshes.Pos(v) == new Vector3(50, -50, -50))), ModelDesigner.SelectionOperator.replace);
+            NumericalTextBox threshold = DesignerFixture.Field<VertexModControl>(f.form, "vertexModControl").calculateSymmetryCtrl.nTxtThreshold;
+            threshold.Value = 0.1f;
+            try { DeformToolTests.Press(DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").cbxCalculateSymmetry); }
+            finally { threshold.Value = 0; }
+            Assert.Equal(0, Current.symmetryAxis);
+        }
+
         /// <summary>Two inset faces on opposite sides are bridged into a tunnel through the box.</summary>
         [Fact]
         public void BridgeOfTwoFacesMakesATunnel()
