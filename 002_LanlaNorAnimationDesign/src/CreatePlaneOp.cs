@@ -302,9 +302,9 @@ namespace LanlaNor.AnimationDesign
                     this.modelDesigner.mainForm.bodyModControl.planeParamControl.nTxtPairLength.Value = height;
                 }
                 CreateTheObject(true);
-                createdCharacter.CharacterObject.BaseMatrix = refMatrix.matrix;
                 if (createdCharacter != null)
                 {
+                    createdCharacter.CharacterObject.BaseMatrix = refMatrix.matrix;
                     objectOriginalCreationMatrix = createdCharacter.character.baseMatrix;   // after my modification(orientation I added), the object matrix didn't always equal id. 
                     SetFacing(createdCharacter);
                 }
