@@ -153,6 +153,7 @@ namespace LanlaNor.AnimationDesign
         public override void Clear()
         {
             mouseDowned = false;
+            mouseBtn = MouseButtons.None;
         }
     }
 }
