@@ -186,6 +186,7 @@ namespace LanlaNor.AnimationDesign
             mouseDowned = false;
             linePts = null;
             arPts.Clear();
+            mouseBtn = MouseButtons.None;
         }
     }
 
