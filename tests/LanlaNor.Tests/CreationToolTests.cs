@@ -42,6 +42,15 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>Create Cylinder with pole caps: the body's UV rows keep the 0.9 to 0.1 band, so only the two poles sit on v = 1 and v = 0.</summary>
+        [Fact]
+        public void CreateCylinderMenuKeepsTheBodyUVsOffThePoleCapRows()
+        {
+            Form<BodyModControl>("bodyModControl").cylinderParamControl.cbxQuadCap.Checked = false;
+            Component c = Create("mnuCreateCylinder");
+            Assert.Equal(2, c.ar_VertexAttachingGroupInfos.Count(i => i.attachingGroup0.v > 0.999f || i.attachingGroup0.v < 0.001f));
+        }
+
         /// <summary>The box tool shows its panel over the viewport; Create Box takes the panel's sizes and segments.</summary>
         [Fact]
         public void BoxToolShowsItsPanelWhoseValuesMakeTheBox()
