@@ -336,7 +336,7 @@ namespace LanlaNor.AnimationDesign
                graphicWindow.device.SetRenderState(RenderState.FogEnable, deviceFogEnable);
                graphicWindow.device.SetRenderState(RenderState.CullMode, devicecullMode);
                graphicWindow.device.SetRenderState(RenderState.FillMode, deviceFillMode);
-               graphicWindow.device.SetRenderState(RenderState.SpecularEnable, false);
+               graphicWindow.device.SetRenderState(RenderState.SpecularEnable, Character.DeviceSpecularEnable);
                graphicWindow.device.SetRenderState(RenderState.AlphaBlendEnable, false);
                graphicWindow.device.SetTextureStageState(0, TextureStage.ColorArg1, Character.DeviceColorArgument1);
                graphicWindow.device.SetTextureStageState(0, TextureStage.ColorArg2, Character.DeviceColorArgument2);
