@@ -309,9 +309,7 @@ namespace LanlaNor.AnimationDesign
 
             device.SetRenderState(RenderState.CullMode, localCullState);
             device.SetRenderState(RenderState.FillMode, localFillMode);
-            // Specular is always turned off here instead of restored to the value captured
-            // earlier.
-            device.SetRenderState(RenderState.SpecularEnable, false);            
+            device.SetRenderState(RenderState.SpecularEnable, Character.DeviceSpecularEnable);            
 
             device.SetRenderState(RenderState.AlphaBlendEnable, false);
 
