@@ -389,6 +389,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         if (!component.Disabled)
                         {
+                            polygonsForSelecting = new ArrayList();
                             Component serverComponent = component;
                             if (serverComponent.Subdivided) serverComponent = (Component)serverComponent.baseMeshComponent;
 
@@ -548,6 +549,7 @@ namespace LanlaNor.AnimationDesign
                 if (e.Label.Length > 100)
                 {
                     e.CancelEdit = true;
+                    listView.LabelEdit = false;
                     return;
                 }
                 if (e.Label.Trim() == string.Empty)
