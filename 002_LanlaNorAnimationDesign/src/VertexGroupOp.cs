@@ -438,6 +438,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						if (!comp.Disabled)
 						{
+							vertexList = new ArrayList();
 							Component compEvalBase = comp;
 							if (compEvalBase.Subdivided)
 							{
@@ -473,11 +474,10 @@ namespace LanlaNor.AnimationDesign
 
 							}
 
-							// vertexList is created once outside the component loop and never
-							// cleared. Each component's merge therefore also gets the matches
-							// found in the components before it. An empty list is still merged
-							// under the replace operator, so that the component's existing
-							// selection is cleared.
+							// vertexList is renewed for each component, so each merge gets only
+							// that component's matches. An empty list is still merged under the
+							// replace operator, so that the component's existing selection is
+							// cleared.
 							if (vertexList.Count > 0 || modelDesigner.selectionOperator == ModelDesigner.SelectionOperator.replace)
 							{
 								compEvalBase.MergeVertexSelection(vertexList, modelDesigner.selectionOperator);
@@ -631,6 +631,7 @@ namespace LanlaNor.AnimationDesign
 				if(e.Label.Length > 100)
 				{
 					e.CancelEdit = true;
+					listView.LabelEdit = false;
 					return;
 				}
 
