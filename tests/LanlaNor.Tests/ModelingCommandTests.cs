@@ -283,6 +283,24 @@ namespace LanlaNor.Tests
             DrawMeshGrid(0, (view, p) => f.md.streamLineEngine.drawMeshControl.btnConvertLinesToMesh.PerformClick(), new[] { 9, 12, 4 });
         }
 
+        /// <summary>Draw Mesh's Help shows the hotkey box, still empty before an option is pointed at; its Copy ALL copies nothing and throws nothing.</summary>
+        [Fact]
+        public void DrawMeshCopyAllOfTheEmptyHotkeyBoxDoesNotThrow()
+        {
+            DrawMeshControl c = f.md.streamLineEngine.drawMeshControl;
+            Click("mnuDrawMesh");
+            try
+            {
+                c.btnHelp.PerformClick();
+                Assert.Equal(0, c.txtHotKey.TextLength);   // no option pointed at yet
+                c.mnuCopyAll.PerformClick();
+            }
+            finally
+            {
+                f.md.streamLineEngine.ExitBasicStreamLineTool();
+            }
+        }
+
         /// <summary>Delete over a drawn line removes it, as the line menu's Remove Highlighted Lines (Shift+RMB or Delete) says.</summary>
         [Fact]
         public void DrawMeshDeleteRemovesTheLineUnderTheCursor()
