@@ -140,6 +140,41 @@ namespace LanlaNor.Tests
             Assert.Equal(8, top);
         }
 
+        /// <summary>
+        /// Spline Loft, P and a click on each of two closed line-list squares (side 10, then side 20, 40 apart
+        /// along X), Return: the loft's end at the second square has that square's size, not the first's.
+        /// </summary>
+        [Fact]
+        public void LoftThroughPickedSectionsGivesEachSectionItsOwnShape()
+        {
+            CharacterHolder[] squares = new CharacterHolder[2];
+            for (int i = 0; i < 2; i++)
+            {
+                float h = 5 * (i + 1), x = 40 * i;
+                squares[i] = CreateCurveOp.CreateCurveObject(f.md, new ArrayList { new Vector3(x, -h, -h), new Vector3(x, h, -h), new Vector3(x, h, h), new Vector3(x, -h, h) }, true, true);
+            }
+            CharacterHolder.AddCharactersIntoDesigner(f.md, new ArrayList(squares), false);
+            CurveTubeOp.SelectObjects(f.md, new ArrayList(squares));
+            int before = f.md.AllCharacters.Count;
+            f.Click("mnuModelingSplineLoft");
+            System.Windows.Forms.Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            StartInputTests.Click(view, new Vector2(5, 5));   // the view taken into use
+            StartInputTests.Key(f.form, "OnKeyDown", System.Windows.Forms.Keys.P);
+            for (int i = 0; i < 2; i++)   // a click on a point of each square's side z = h
+                StartInputTests.Click(view, f.form.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(new Vector3(40 * i, 1, 5 * (i + 1))));
+            StartInputTests.Key(f.form, "OnKeyUp", System.Windows.Forms.Keys.P);
+            StartInputTests.Key(f.form, "OnKeyDown", System.Windows.Forms.Keys.Return);
+            StartInputTests.Key(f.form, "OnKeyUp", System.Windows.Forms.Keys.Return);
+            Assert.Equal(before + 1, f.md.AllCharacters.Count);
+            float farEnd = 0;
+            foreach (BaseVertex v in ((Component)f.md.CharacterCurrent.components[0]).ar_Vertexs)
+            {
+                Vector3 p = Meshes.Pos(v);
+                if (Math.Abs(p.X - 40) < 1e-3f) farEnd = Math.Max(farEnd, Math.Abs(p.Y));
+            }
+            Assert.Equal(10f, farEnd, 3);
+        }
+
         /// <summary>Spline Lathe (Simple)'s keys, as Spline Loft's: Return applies the lathe, E leaves the tool.</summary>
         [Fact]
         public void LatheSimpleReturnAppliesAndELeaves()
