@@ -465,6 +465,26 @@ namespace LanlaNor.Tests
             Meshes.AssertSound(Current);
         }
 
+        /// <summary>Edge Chamfer with Option2 on a plane's inner edge that ends on the open border cuts it: the border end's last edge has no polygon after it.</summary>
+        [Fact]
+        public void EdgeChamferOption2CutsAnEdgeEndingOnTheOpenBorder()
+        {
+            Click("mnuCreatePlane");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            SelectEdges(Current, (a, b) => Math.Abs(a.Z + 1f / 6) < 0.01f && Math.Abs(b.Z + 1f / 6) < 0.01f && Math.Min(a.X, b.X) < -0.49f && Math.Max(a.X, b.X) < 0f);
+            Click("mnuEdgeChamferOption2Enabled");
+            Click("mnuEdgeChamfer");
+            ChamferEdgeCtrl ctrl = DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").chamferEdgeCtrl;
+            ctrl.nudPtxPairExtrude.Value = 0.05f;
+            ctrl.btnExtrude.PerformClick();
+            f.md.CloseCurrentOperation();
+            Click("mnuEdgeChamferOption2Enabled");
+            Assert.Equal(new[] { 21, 13 }, new[] { Current.totalNumVertexs, Current.totalNumPolys });
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
