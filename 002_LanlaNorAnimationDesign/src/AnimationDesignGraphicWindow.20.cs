@@ -9,8 +9,8 @@ namespace LanlaNor.AnimationDesign
             /// <summary>
             /// Removes a character from the scene and resets selection, the operations that refer
             /// to it, and the time scaler. Returns false when nothing was removed: a null
-            /// character, a cancelled save prompt, or a save chosen at the prompt. The
-            /// checkAttachInfo argument is not read here.
+            /// character, a cancelled save prompt, or a save at the prompt that did not complete.
+            /// The checkAttachInfo argument is not read here.
             /// </summary>
             public bool OnCharacterRemoved(Character characterToRemove, bool checkAttachInfo, bool checkSaving)
             {
@@ -33,10 +33,12 @@ namespace LanlaNor.AnimationDesign
                     }
                     else if (System.Windows.Forms.DialogResult.Yes == result)
                     {
-                        // Choosing Yes saves and then returns false, so the character stays in the
-                        // scene. Choosing No falls through and removes it without saving.
-                        graphicWindow.SaveAnimation();
-                        return false;
+                        // Choosing Yes saves and then removes the character; when the save does
+                        // not complete, the character stays. Choosing No removes it without saving.
+                        if (!graphicWindow.SaveAnimation())
+                        {
+                            return false;
+                        }
                     }
                 }
 
