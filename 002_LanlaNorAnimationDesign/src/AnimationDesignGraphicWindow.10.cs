@@ -28,9 +28,10 @@ namespace LanlaNor.AnimationDesign
             // surface we are rendering to
             Texture tx = blureTexture;
 
+            Surface surf = null;
             try
             {
-                Surface surf = tx.GetSurfaceLevel(0);
+                surf = tx.GetSurfaceLevel(0);
                 SurfaceDescription desc = surf.Description;
                 Size textureSize = new Size(desc.Width, desc.Height);
 
@@ -40,6 +41,7 @@ namespace LanlaNor.AnimationDesign
 
                 RenderToSurface rts = prt.aoObject.rts;
 
+                surf.Dispose();
                 surf = tx.GetSurfaceLevel(0);
                 // BeginScene binds the blur texture and the aoObject viewport. Every clear and
                 // draw below lands in that texture, not the back buffer.
@@ -134,6 +136,10 @@ namespace LanlaNor.AnimationDesign
                     MessageBox.Show(e.ToString());
                 }
             }
+            finally
+            {
+                if (surf != null) surf.Dispose();
+            }
         }
 
 
@@ -203,6 +209,7 @@ namespace LanlaNor.AnimationDesign
             {
                 Surface surf = tx.GetSurfaceLevel(0);
                 SurfaceDescription desc = surf.Description;
+                surf.Dispose();
                 Size textureSize = new Size(desc.Width, desc.Height);
 
                 // get the texture dimensions
@@ -350,6 +357,7 @@ namespace LanlaNor.AnimationDesign
             {
                 Surface surf = tx.GetSurfaceLevel(0);
                 SurfaceDescription desc = surf.Description;
+                surf.Dispose();
                 Size textureSize = new Size(desc.Width, desc.Height);
 
                 // get the texture dimensions
