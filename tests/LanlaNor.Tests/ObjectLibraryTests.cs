@@ -404,6 +404,45 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// Delete Object on the scene's last object with unsaved keys, Yes to "save it?" and OK in
+        /// the save dialog: the animation is saved and the object leaves the scene.
+        /// </summary>
+        [Fact]
+        public void DeletingTheLastModifiedObjectAfterSavingRemovesIt()
+        {
+            AnimationDesignForm designForm = Designer.Start();
+            Click(designForm, "menuItemAnimationDesign");
+            When(f => f is AnimationExplorer, f =>
+            {
+                AnimationExplorer explorer = (AnimationExplorer)f;
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
+                {
+                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    Click(explorer, item);
+                }
+                explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].LastNode;
+                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+            AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)designForm.graphicWindow;
+            Character box = (Character)Assert.Single(window.containedCharacters);
+            // the library's box names no position frame, which saving an animation reads
+            box.DefaultPositionFrame = box.frameRoot;
+            box.boneAction.positionFrame = box.frameRoot;
+            window.keyChanged = true;
+            messageCloser.Stop();
+            When(f => f.GetType().Name == "MessageBoxForm", f => { f.DialogResult = DialogResult.Yes; When(g => g.GetType().Name == "MessageBoxForm", g => { messages.Add((string)Field(g, "msgbox_text")); g.DialogResult = DialogResult.OK; }); });
+            When(f => f is AnimationSaveForm, f => f.DialogResult = DialogResult.OK);
+            Click(designForm, "menuItem47");
+            ThrowFailure();
+            int left = window.containedCharacters.Count;
+            Designer.Close(designForm);
+            Assert.Empty(messages);
+            Assert.Equal(0, left);
+        }
+
+        /// <summary>
         /// Special object > Simple morph object > Shape > Box in the Animation Explorer stores a
         /// morph object with the box's body, and its Select button adds it to the scene.
         /// </summary>
