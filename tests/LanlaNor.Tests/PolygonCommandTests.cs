@@ -117,6 +117,37 @@ namespace LanlaNor.Tests
             Assert.Equal(4, Meshes.OpenEdges(Current));
         }
 
+        /// <summary>Cap Hole on two selected planes with their open edges selected closes the border of each.</summary>
+        [Fact]
+        public void CapHoleClosesTheBorderOfEachSelectedObject()
+        {
+            Click("mnuCreatePlane");
+            CharacterHolder first = f.md.CharacterCurrent;
+            Click("mnuCreatePlane");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            first.Selected = true;
+            f.md.CharacterCurrent.Selected = true;
+            Click("mnuSetEdgeMode");
+            Click("mnuSelectOpenEdges");
+            Click("mnuCapHoleSimple");
+            Assert.Equal(0, Meshes.OpenEdges((Component)first.components[0]));
+            Assert.Equal(0, Meshes.OpenEdges(Current));
+        }
+
+        /// <summary>The edge panel's Calculate Symmetry from two selected vertices apart along X: X becomes the mesh's symmetry axis.</summary>
+        [Fact]
+        public void CalculateSymmetryFromTwoVerticesTakesTheAxisTheyLieApartOn()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.vertex);
+            c.MergeVertexSelection(new ArrayList(Array.FindAll(c.ar_Vertexs, v => Meshes.Pos(v) == new Vector3(-50, -50, -50) || Meshes.Pos(v) == new Vector3(50, -50, -50))), ModelDesigner.SelectionOperator.replace);
+            NumericalTextBox threshold = DesignerFixture.Field<VertexModControl>(f.form, "vertexModControl").calculateSymmetryCtrl.nTxtThreshold;
+            threshold.Value = 0.1f;
+            try { DeformToolTests.Press(DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").cbxCalculateSymmetry); }
+            finally { threshold.Value = 0; }
+            Assert.Equal(0, Current.symmetryAxis);
+        }
+
         /// <summary>Two inset faces on opposite sides are bridged into a tunnel through the box.</summary>
         [Fact]
         public void BridgeOfTwoFacesMakesATunnel()
@@ -434,6 +465,26 @@ namespace LanlaNor.Tests
             Meshes.AssertSound(Current);
         }
 
+        /// <summary>Edge Chamfer with Option2 on a plane's inner edge that ends on the open border cuts it: the border end's last edge has no polygon after it.</summary>
+        [Fact]
+        public void EdgeChamferOption2CutsAnEdgeEndingOnTheOpenBorder()
+        {
+            Click("mnuCreatePlane");
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.body);
+            f.md.ClearSelection(true);
+            f.md.CharacterCurrent.Selected = true;
+            f.md.SetObjectMode(ModelDesigner.ObjectMode.edge);
+            SelectEdges(Current, (a, b) => Math.Abs(a.Z + 1f / 6) < 0.01f && Math.Abs(b.Z + 1f / 6) < 0.01f && Math.Min(a.X, b.X) < -0.49f && Math.Max(a.X, b.X) < 0f);
+            Click("mnuEdgeChamferOption2Enabled");
+            Click("mnuEdgeChamfer");
+            ChamferEdgeCtrl ctrl = DesignerFixture.Field<EdgeModControl>(f.form, "edgeModControl").chamferEdgeCtrl;
+            ctrl.nudPtxPairExtrude.Value = 0.05f;
+            ctrl.btnExtrude.PerformClick();
+            f.md.CloseCurrentOperation();
+            Click("mnuEdgeChamferOption2Enabled");
+            Assert.Equal(new[] { 21, 13 }, new[] { Current.totalNumVertexs, Current.totalNumPolys });
+        }
+
         [Fact]
         public void EdgePathSelectMenuOpensItsTool()
         {
@@ -624,6 +675,22 @@ namespace LanlaNor.Tests
             view.CalculateViewMatrix(eye, at, up);
             Assert.Equal(12, Current.totalNumVertexs);
             Assert.Equal(4, Array.FindAll(Current.ar_Vertexs, v => v != null && Math.Abs(Meshes.Pos(v).Z + 300) < 1f).Length);
+        }
+
+        /// <summary>Cut By Spline (Camera) with the box and a spline that lies behind the eye selected: nothing is cut, and the wait cursor goes away again.</summary>
+        [Fact]
+        public void CutBySplineCameraWithASplineBehindTheEyeGivesTheCursorBack()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.body);
+            AbstractGraphicWindow.PresentTarget view = f.form.graphicWindow.selectedPresentTarget;
+            Vector3 behind = 2 * view.vEyePt - view.vEyeLookAtPt;
+            CharacterHolder spline = CreateCurveOp.CreateCurveObject(f.md, new ArrayList { behind, behind + new Vector3(10, 0, 0) }, false);
+            CharacterHolder.AddCharactersIntoDesigner(f.md, new ArrayList { spline }, false);
+            CurveTubeOp.SelectObjects(f.md, new ArrayList { f.md.CharacterCurrent, spline });
+            f.form.Render();
+            Click("mnuEdgeCutBySplineCamera");
+            Assert.Equal(new[] { 8, 12, 6 }, Counts(c));
+            Assert.Equal(Cursors.Default, f.form.Cursor);
         }
     }
 }
