@@ -118,6 +118,25 @@ namespace LanlaNor.Tests
             ThrowFailure();
         }
 
+        /// <summary>Animation Design's explorer stores a new Box and selects it into the scene, then the object library opens.</summary>
+        static void AddNewLibraryBox(AnimationDesignForm designForm)
+        {
+            Click(designForm, "menuItemAnimationDesign");
+            When(f => f is AnimationExplorer, f =>
+            {
+                AnimationExplorer explorer = (AnimationExplorer)f;
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
+                {
+                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
+                    Click(explorer, item);
+                }
+                explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].LastNode;
+                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
+            });
+            Click(designForm, "mnuOpenObjectLibrary");
+            ThrowFailure();
+        }
+
         /// <summary>New studio, project and group folders; the new group stays selected.</summary>
         static void NewFolders(ModelExplorerForm explorer)
         {
@@ -382,20 +401,7 @@ namespace LanlaNor.Tests
             string obj = Path.Combine(root, "crate.obj");
             File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n");
             AnimationDesignForm designForm = Designer.Start(obj);
-            Click(designForm, "menuItemAnimationDesign");
-            When(f => f is AnimationExplorer, f =>
-            {
-                AnimationExplorer explorer = (AnimationExplorer)f;
-                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
-                {
-                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
-                    Click(explorer, item);
-                }
-                explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].LastNode;
-                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
-            });
-            Click(designForm, "mnuOpenObjectLibrary");
-            ThrowFailure();
+            AddNewLibraryBox(designForm);
             string[] names = designForm.graphicWindow.containedCharacters.Cast<Character>().Select(c => c.characterName).ToArray();
             string[] shown = messages.ToArray();
             Designer.Close(designForm);
@@ -411,20 +417,7 @@ namespace LanlaNor.Tests
         public void DeletingTheLastModifiedObjectAfterSavingRemovesIt()
         {
             AnimationDesignForm designForm = Designer.Start();
-            Click(designForm, "menuItemAnimationDesign");
-            When(f => f is AnimationExplorer, f =>
-            {
-                AnimationExplorer explorer = (AnimationExplorer)f;
-                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
-                {
-                    if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
-                    Click(explorer, item);
-                }
-                explorer.treeViewCharacter.SelectedNode = explorer.treeViewCharacter.Nodes[0].Nodes[0].Nodes[0].LastNode;
-                ((Button)Field(explorer, "btnSelectCharacter")).PerformClick();
-            });
-            Click(designForm, "mnuOpenObjectLibrary");
-            ThrowFailure();
+            AddNewLibraryBox(designForm);
             AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)designForm.graphicWindow;
             Character box = (Character)Assert.Single(window.containedCharacters);
             // the library's box names no position frame, which saving an animation reads
