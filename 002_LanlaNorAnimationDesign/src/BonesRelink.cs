@@ -430,52 +430,45 @@ namespace LanlaNor.AnimationDesign {
         }
         public override void OnMouseMove(object sender, MouseEventArgs e) {
             if (e.Button == MouseButtons.None) {
-                if (targetFrame == null) {
-                    if (prevSelectedParentFrame != null) {
-                        prevSelectedParentFrame.designPurposeProperties.isSelectedForScalingHighlight = false;
-                    }
-                    prevSelectedParentFrame = null;
+                if (prevSelectedParentFrame != null) {
+                    prevSelectedParentFrame.designPurposeProperties.isSelectedForScalingHighlight = false;
                 }
-                {
-                    if (prevSelectedParentFrame != null) {
-                        prevSelectedParentFrame.designPurposeProperties.isSelectedForScalingHighlight = false;
-                    }
-                    FrameDerived target = targetFrame;
-                    if (target != null) {
-                        CharacterHolder chS = modelDesigner.FrameCharacterHolder(target);
-                        // The candidate parent is searched only within the character holding the
-                        // selected bone.
-                        modelDesigner.FindUnderCursorFrame(false, true, chS, out CharacterHolder chUnder, out FrameDerived frUnder);
-                        if (frUnder != null && !FrameDerived.Contains(targetFrame, frUnder) && frUnder.character == targetFrame.character
-                            && frUnder != targetFrame.parentFrame
-                        ) {
-                            frameToRelink = target;
-                            prevSelectedParentFrame = frUnder;
-                            prevSelectedParentFrame.designPurposeProperties.isSelectedForScalingHighlight = true;
-                        } else {
-                            frameToRelink = null;
-                            prevSelectedParentFrame = null;
-                        }
+                FrameDerived target = targetFrame;
+                if (target != null) {
+                    CharacterHolder chS = modelDesigner.FrameCharacterHolder(target);
+                    // The candidate parent is searched only within the character holding the
+                    // selected bone.
+                    modelDesigner.FindUnderCursorFrame(false, true, chS, out CharacterHolder chUnder, out FrameDerived frUnder);
+                    if (frUnder != null && !FrameDerived.Contains(targetFrame, frUnder) && frUnder.character == targetFrame.character
+                        && frUnder != targetFrame.parentFrame
+                    ) {
+                        frameToRelink = target;
+                        prevSelectedParentFrame = frUnder;
+                        prevSelectedParentFrame.designPurposeProperties.isSelectedForScalingHighlight = true;
                     } else {
                         frameToRelink = null;
-                        CharacterHolder chUnder = null;
-                        FrameDerived frUnder = null;
-                        // Stops at the first selected mesh character that has a frame under the
-                        // cursor.
-                        foreach (CharacterHolder ch in modelDesigner.meshSplineCharacters) {
-                            if (ch.Selected && ch.isMeshObject) {
-                                modelDesigner.FindUnderCursorFrame(true, ch, out chUnder, out frUnder);
-                                if (frUnder != null) {
-                                    break;
-                                }
+                        prevSelectedParentFrame = null;
+                    }
+                } else {
+                    frameToRelink = null;
+                    prevSelectedParentFrame = null;
+                    CharacterHolder chUnder = null;
+                    FrameDerived frUnder = null;
+                    // Stops at the first selected mesh character that has a frame under the
+                    // cursor.
+                    foreach (CharacterHolder ch in modelDesigner.meshSplineCharacters) {
+                        if (ch.Selected && ch.isMeshObject) {
+                            modelDesigner.FindUnderCursorFrame(true, ch, out chUnder, out frUnder);
+                            if (frUnder != null) {
+                                break;
                             }
                         }
-                        if (frUnder != null) {
-                            prevSelectedFrame = frUnder;
-                        } else
-                            prevSelectedFrame = null;
-                        base.OnMouseMove(sender, e);
                     }
+                    if (frUnder != null) {
+                        prevSelectedFrame = frUnder;
+                    } else
+                        prevSelectedFrame = null;
+                    base.OnMouseMove(sender, e);
                 }
             }
         }
