@@ -15,6 +15,17 @@ namespace LanlaNor.AnimationDesign
     public partial class Component : LanlaNor.BaseComponent 
     {
         /// <summary>
+        /// The scan rectangles of a region in its own coordinates (identity matrix).
+        /// </summary>
+        static RectangleF[] RegionScans(System.Drawing.Region rg)
+        {
+            using (Matrix scanMatrix = new Matrix())
+            {
+                return rg.GetRegionScans(scanMatrix);
+            }
+        }
+
+        /// <summary>
         /// Returns the polygons of this component hit by the selection area. In crossing mode any
         /// overlap counts; otherwise the whole polygon must lie inside. Hidden polygons are never
         /// returned. The result is an empty list when the component has no polygons.
@@ -199,11 +210,7 @@ namespace LanlaNor.AnimationDesign
                                             // Any scan rectangle means the polygon region and the
                                             // selection region overlap. The identity matrix keeps
                                             // the scans in the regions' own coordinates.
-                                            RectangleF[] rect_array;
-                                            using (Matrix scanMatrix = new Matrix())
-                                            {
-                                                rect_array = rg.GetRegionScans(scanMatrix);
-                                            }
+                                            RectangleF[] rect_array = RegionScans(rg);
                                             if (rect_array != null && rect_array.Length > 0)
                                             {
                                                 polygon.generalFlag = true;
@@ -316,11 +323,7 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     rg.Intersect(region);
                                                 }
-                                                RectangleF[] rect_array;
-                                                using (Matrix scanMatrix = new Matrix())
-                                                {
-                                                    rect_array = rg.GetRegionScans(scanMatrix);
-                                                }
+                                                RectangleF[] rect_array = RegionScans(rg);
                                                 if (rect_array != null && rect_array.Length > 0)
                                                 {
                                                     polygon.generalFlag = true;
@@ -438,11 +441,7 @@ namespace LanlaNor.AnimationDesign
                                             {
                                                 rg.Intersect(region);
                                             }
-                                            RectangleF[] rect_array;
-                                            using (Matrix scanMatrix = new Matrix())
-                                            {
-                                                rect_array = rg.GetRegionScans(scanMatrix);
-                                            }
+                                            RectangleF[] rect_array = RegionScans(rg);
                                             if (rect_array != null && rect_array.Length > 0)
                                             {
                                                 polygon.generalFlag = true;
@@ -539,11 +538,7 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     rg.Intersect(region);
                                                 }
-                                                RectangleF[] rect_array;
-                                                using (Matrix scanMatrix = new Matrix())
-                                                {
-                                                    rect_array = rg.GetRegionScans(scanMatrix);
-                                                }
+                                                RectangleF[] rect_array = RegionScans(rg);
                                                 if (rect_array != null && rect_array.Length > 0)
                                                 {
                                                     polygon.generalFlag = true;
