@@ -361,11 +361,11 @@ namespace LanlaNor.AnimationDesign
                 rowPref["WindowState"] = mainForm.WindowState == FormWindowState.Maximized ? 0 : 1;
                 // Width, Height and Location are read as they are at save time, except that a
                 // minimized window stores its restore bounds instead.
-                bool windowMinimized = mainForm.WindowState == FormWindowState.Minimized;
-                rowPref["WindowWidth"] = windowMinimized ? mainForm.RestoreBounds.Width : mainForm.Width;
-                rowPref["WindowHeight"] = windowMinimized ? mainForm.RestoreBounds.Height : mainForm.Height;
-                rowPref["WindowLocationX"] = windowMinimized ? mainForm.RestoreBounds.X : mainForm.Location.X;
-                rowPref["WindowLocationY"] = windowMinimized ? mainForm.RestoreBounds.Y : mainForm.Location.Y;
+                System.Drawing.Rectangle windowBounds = mainForm.WindowState == FormWindowState.Minimized ? mainForm.RestoreBounds : mainForm.Bounds;
+                rowPref["WindowWidth"] = windowBounds.Width;
+                rowPref["WindowHeight"] = windowBounds.Height;
+                rowPref["WindowLocationX"] = windowBounds.X;
+                rowPref["WindowLocationY"] = windowBounds.Y;
                 rowPref["WidthModifier"] = mainForm.widthModifier;
                 rowPref["HeightModifier"] = mainForm.heightModifier;
                 // The height comes from the static menuHeightStatic, while the position further

@@ -1304,11 +1304,11 @@ namespace LanlaNor.AnimationDesign
                 // maximized window records those bounds; a minimized one records its restore
                 // bounds, not its minimized placeholder.
                 contents["WindowState"] = (mainForm.WindowState == FormWindowState.Maximized) ? 0 : 1;
-                bool windowMinimized = mainForm.WindowState == FormWindowState.Minimized;
-                contents["WindowWidth"] = windowMinimized ? mainForm.RestoreBounds.Width : mainForm.Width;
-                contents["WindowHeight"] = windowMinimized ? mainForm.RestoreBounds.Height : mainForm.Height;
-                contents["WindowLocationX"] = windowMinimized ? mainForm.RestoreBounds.X : mainForm.Location.X;
-                contents["WindowLocationY"] = windowMinimized ? mainForm.RestoreBounds.Y : mainForm.Location.Y;
+                System.Drawing.Rectangle windowBounds = mainForm.WindowState == FormWindowState.Minimized ? mainForm.RestoreBounds : mainForm.Bounds;
+                contents["WindowWidth"] = windowBounds.Width;
+                contents["WindowHeight"] = windowBounds.Height;
+                contents["WindowLocationX"] = windowBounds.X;
+                contents["WindowLocationY"] = windowBounds.Y;
 
                 contents["WidthModifier"] = ((AnimationDesignForm)this.mainForm).widthModifier;
                 contents["HeightModifier"] = ((AnimationDesignForm)this.mainForm).heightModifier;
