@@ -51,6 +51,7 @@ namespace LanlaNor.AnimationDesign
             lblHallowEffectEndColor.MouseDown += new MouseEventHandler(ColorLabel_MouseDown);
             trbrHallowEffectTransParency.ValueChanged += new EventHandler(Transparency_Changed);
             trbrHallowEffectTransParency.GotFocus += new EventHandler(Transparency_GotFocus);
+            trbrHallowEffectTransParency.MouseDown += new MouseEventHandler(Transparency_GotFocus);
             trbrHallowEffectBlurStrength.ValueChanged += new EventHandler(BlurStrength_Changed);
             trbrHallowEffectBlurStrength.MouseDown += new MouseEventHandler(BlurStrength_GotFocus);
             cbxHallowEffectCreateKey.Click += new EventHandler(CreateKey_Click);
