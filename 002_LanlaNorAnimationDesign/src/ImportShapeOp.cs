@@ -42,10 +42,10 @@ namespace LanlaNor.AnimationDesign
                     string nameImport = characterListView.SelectedItems[0].Text.Trim();
                     
                     // The source is looked up by its trimmed name, the same form shown in the
-                    // list, and the first mesh with a matching name is used.
+                    // list, and the first other mesh with a matching name is used.
                     foreach(CharacterHolder ch in modelDesigner.meshSplineCharacters)
                     {
-                        if(ch.name.Trim()== nameImport && ch.isMeshObject)
+                        if(ch.name.Trim()== nameImport && ch.isMeshObject && ch != modelDesigner.characterCurrent)
                         {
                             importSource = ch;
                             break;
