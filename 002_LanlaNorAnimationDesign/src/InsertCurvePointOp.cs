@@ -65,14 +65,13 @@ namespace LanlaNor.AnimationDesign
                         LanlaNor.CurveCharacter.SetCurveHighlightStatus(thisSelectedCurvecharacter, 0, false);
 
                         // see if mouse over position corresponds to a position on a curve
-                        if (LanlaNor.CurveCharacter.FindMouseOverPosition(thisSelectedCurvecharacter, 0, new System.Drawing.Point(e.X, e.Y), out selectedCurveLength))
+                        if (thisCurveCharacterUnderCursor == null && LanlaNor.CurveCharacter.FindMouseOverPosition(thisSelectedCurvecharacter, 0, new System.Drawing.Point(e.X, e.Y), out selectedCurveLength))
                         {
                             // turn curve highlight on
                             LanlaNor.CurveCharacter.SetCurveHighlightStatus(thisSelectedCurvecharacter, 0, true);
                             thisCurveCharacterUnderCursor = thisSelectedCharacter;
-                            // Stops at the first curve hit, so only one curve stays highlighted
+                            // Only the first curve hit is taken, so only one curve stays highlighted
                             // and selectedCurveLength belongs to that curve.
-                            break;
                         }
                     }
                 }
