@@ -60,7 +60,10 @@ namespace LanlaNor.AnimationDesign
       /// </summary>
       private void KeyLayoutFormDerived_Shown(object sender, EventArgs e)
       {
-         this.keyBtnNormalColor = this.btnCtrl.BackColor;
+         if (!this.usedButtons.Contains(this.btnCtrl))
+         {
+            this.keyBtnNormalColor = this.btnCtrl.BackColor;
+         }
       }
         private void KeyLayoutFormDerived_Load(object sender, EventArgs e)
         {
@@ -262,6 +265,7 @@ namespace LanlaNor.AnimationDesign
         private void cbxMultiKeys_CheckedChanged(object sender, EventArgs e)
         {
             this.ClearPressedKeyButton();
+            this.ClearSelectedKeyButton();
             // OK is needed only to commit a multi-key combo. Single-key mode commits on click.
             this.btnOK.Enabled = this.MultiKeys;
 
