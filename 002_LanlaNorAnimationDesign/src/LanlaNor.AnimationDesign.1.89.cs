@@ -57,7 +57,7 @@ namespace LanlaNor.AnimationDesign
                     // The clamps keep iOffsetStart a valid index into points and keep numPoints
                     // within the array length.
                     iOffsetStart = Math.Max(0, Math.Min(points.Length - 1, minIndex));
-                    numPoints = Math.Max(0, Math.Min(points.Length, maxIndex - minIndex + 1));
+                    numPoints = (int)Math.Max(0L, Math.Min((long)points.Length - iOffsetStart, (long)maxIndex - iOffsetStart + 1));
 
                     // No rewrite is needed when the range already starts at 0.
                     if (iOffsetStart > 0)
@@ -278,7 +278,7 @@ namespace LanlaNor.AnimationDesign
                                 // The clone is stored at the next corner, (j + 1) % n, so the
                                 // corner where the full edge ends is the one that gets a new
                                 // point.
-                                if (newPoints[j] == null)
+                                if (newPoints[(j + 1) % faceIndices.Length] == null)
                                 {
                                     MeshPoint meshPoint = ((MeshPoint)ar_meshPoints[faceIndices[(j + 1) % faceIndices.Length]]).Clone();
 
@@ -288,7 +288,7 @@ namespace LanlaNor.AnimationDesign
                                     // Cloned points are appended to ar_meshPoints only after this
                                     // face is done. Their final index is therefore the current
                                     // count plus their position in ar_newMeshPoints.
-                                    meshPointIndices[j] = ar_meshPoints.Count + ar_newMeshPoints.Count - 1;
+                                    meshPointIndices[(j + 1) % faceIndices.Length] = ar_meshPoints.Count + ar_newMeshPoints.Count - 1;
                                 }
                             }
                         }
@@ -527,7 +527,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     
                     iOffsetStart = Math.Max(0, Math.Min(points.Length - 1, minIndex));
-                    numPoints = Math.Max(0, Math.Min(points.Length, maxIndex - minIndex + 1));
+                    numPoints = (int)Math.Max(0L, Math.Min((long)points.Length - iOffsetStart, (long)maxIndex - iOffsetStart + 1));
 
                     if (iOffsetStart > 0)
                     {
