@@ -145,6 +145,7 @@ namespace LanlaNor.AnimationDesign
 					// upright frame can be built and identity orientation is used.
 					if (right != Vector3.Zero)
 					{
+						right.Normalize();
 						Vector3 right2 = Vector3.Cross(vector, right);
 						combinedTransformationMatrix.M11 = right2.X;
 						combinedTransformationMatrix.M12 = right2.Y;
