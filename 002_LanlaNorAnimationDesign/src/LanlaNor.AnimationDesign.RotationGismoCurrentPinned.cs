@@ -198,7 +198,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							num *= -1;
 						}
-						Matrix transformationMatrix = ((!rotateOnStaticAxis) ? (Matrix.RotationX((float)num * angle) * frameDerived2.TransformMatrixPrev) : (Matrix.RotationAxis(frameDerived2.pivotPos, (float)num * angle) * frameDerived2.TransformMatrixPrev));
+						Matrix transformationMatrix = ((!rotateOnStaticAxis) ? (Matrix.RotationAxis(new Vector3((axisIndex == 0) ? 1f : 0f, (axisIndex == 1) ? 1f : 0f, (axisIndex == 2) ? 1f : 0f), (float)num * angle) * frameDerived2.TransformMatrixPrev) : (Matrix.RotationAxis(frameDerived2.pivotPos, (float)num * angle) * frameDerived2.TransformMatrixPrev));
 						PassCascadeRotationDownward(frameDerived2, transformationMatrix, axisIndex, angle, affectedFrames, actingFrame);
 					}
 					Matrix frameCombineToRootFrameMarix = FrameDerived.GetFrameCombineToRootFrameMarix(pinnedFrame);
