@@ -95,8 +95,8 @@ namespace LanlaNor.AnimationDesign {
                     // is then used instead, turning by pi when the normal faces the opposite way
                     // and by 0 otherwise.
                     if (axis == SlimDX.Vector3.Zero) { 
-                        axis = SlimDX.Vector3.TransformNormal(new SlimDX.Vector3(
-                            viewMatrix.M21, viewMatrix.M22, viewMatrix.M23), viewMatrix);
+                        axis = new SlimDX.Vector3(
+                            viewMatrix.M21, viewMatrix.M22, viewMatrix.M23);
                         if (SlimDX.Vector3.Dot(
                             new SlimDX.Vector3(viewMatrix.M31, viewMatrix.M32, viewMatrix.M33), 
                             faceInfo.face.normal) < 0.0f) { 
@@ -463,7 +463,7 @@ namespace LanlaNor.AnimationDesign {
             }
             /// <summary>
             /// GDI+ version of the pelt lines, which can also draw tension markers. It has no
-            /// canChangeUV check. The pens are disposed at the end only if no exception is thrown.
+            /// canChangeUV check. The pens are disposed at the end, also when an exception is thrown.
             /// </summary>
             public void DrawPulling(System.Drawing.Graphics graphics, System.Drawing.Size txSize, System.Drawing.Point
                 txPt) {
@@ -484,6 +484,7 @@ namespace LanlaNor.AnimationDesign {
                 System.Drawing.Pen shrunkPen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(250,
                     LanlaNor.BaseCharacterHolder.UVWrapingPeltEdgeTensionShrunkColorStatic), UVUnwrapForm.GetLineWidth(1));
                 shrunkPen.Width = UVUnwrapForm.GetLineWidth(2);
+                try {
                 if (uvUnwrapOp.uvUnwrapForm.showPeltLines) {
                     foreach (UVUnwrapOp.VertexInfo vertexInfo in mainBorder.vertexInfos) {
                         System.Drawing.Point uvPoint = new System.Drawing.Point(
@@ -584,10 +585,12 @@ namespace LanlaNor.AnimationDesign {
                         }
                     }
                 }
-                solidPen.Dispose();
-                dashPen.Dispose();
-                stretchedPen.Dispose();
-                shrunkPen.Dispose();
+                } finally {
+                    solidPen.Dispose();
+                    dashPen.Dispose();
+                    stretchedPen.Dispose();
+                    shrunkPen.Dispose();
+                }
             }
             /// <summary>
             /// Returns the largest ratio of a flattened edge's length to its expected length, where
