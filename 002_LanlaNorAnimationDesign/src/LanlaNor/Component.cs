@@ -451,7 +451,7 @@ namespace LanlaNor
                                 // projected and scanned on its own and all the scans are
                                 // collected. Otherwise the whole outline is scanned as one region.
                                 // Only this path reads poly, so it needs poly to be non-null.
-                                if (containsFrontFace && containsBackFace)
+                                if (containsFrontFace && containsBackFace && poly != null)
                                 {
                                     ArrayList _rects = new ArrayList();
                                     for (int face = 0; face < poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX - 2; ++face)
@@ -490,7 +490,9 @@ namespace LanlaNor
                                             for (int k = 0; k < arTmp.Length; ++k)
                                                 arTmp[k] = 1;
                                             
-                                            System.Drawing.Region tmpRegion = new System.Drawing.Region(new System.Drawing.Drawing2D.GraphicsPath(scrPts, arTmp));
+                                            System.Drawing.Region tmpRegion;
+                                            using (System.Drawing.Drawing2D.GraphicsPath tmpPath = new System.Drawing.Drawing2D.GraphicsPath(scrPts, arTmp))
+                                                tmpRegion = new System.Drawing.Region(tmpPath);
 
                                             // Clipping to regionScr happens only when the bounding
                                             // rect is not wholly inside the viewport. A fully
@@ -509,7 +511,7 @@ namespace LanlaNor
 
                                             // The identity matrix keeps the scan rectangles in
                                             // screen pixels.
-                                            System.Drawing.RectangleF[] _rs = tmpRegion.GetRegionScans(new System.Drawing.Drawing2D.Matrix());
+                                            System.Drawing.RectangleF[] _rs = RegionScans(tmpRegion);
                                             tmpRegion.Dispose();
 
                                             foreach (System.Drawing.RectangleF r in _rs)
@@ -529,7 +531,9 @@ namespace LanlaNor
                                         arTmp[k] = 1;
                                     
 
-                                    System.Drawing.Region tmpRegion = new System.Drawing.Region(new System.Drawing.Drawing2D.GraphicsPath(scrPts, arTmp));
+                                    System.Drawing.Region tmpRegion;
+                                    using (System.Drawing.Drawing2D.GraphicsPath tmpPath = new System.Drawing.Drawing2D.GraphicsPath(scrPts, arTmp))
+                                        tmpRegion = new System.Drawing.Region(tmpPath);
 
                                     if (regionScr != null && !rectViewPort.Contains(boundingRect))
                                     {
@@ -539,7 +543,7 @@ namespace LanlaNor
                                         }
                                     }
 
-                                    System.Drawing.RectangleF[] _rs = tmpRegion.GetRegionScans(new System.Drawing.Drawing2D.Matrix());
+                                    System.Drawing.RectangleF[] _rs = RegionScans(tmpRegion);
                                     rects = _rs;
                                     tmpRegion.Dispose();
                                 }
