@@ -431,11 +431,14 @@ namespace LanlaNor
                 {
                     foreach (BasePolygon p in c.ar_Polys)
                     {
-                        p.generalFlag = true;
+                        if (p != null)
+                        {
+                            p.generalFlag = true;
+                        }
                     }
                     foreach (BasePolygon poly in c.ar_Polys)
                     {
-                        if (poly.generalFlag)
+                        if (poly != null && poly.generalFlag)
                         {
                             poly.generalFlag = false;
                             BasePolygon symPoly = BasePolygon.GetSymmetricalPolygon(poly);
