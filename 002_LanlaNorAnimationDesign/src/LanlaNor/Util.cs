@@ -422,6 +422,7 @@ namespace LanlaNor
                                         throw new Exception();
                                     }
                                     f.faceEdges.Add(fe);
+                                    fe.outsideCutRange = false;
                                 }
                                 continue;
                             }
@@ -554,6 +555,7 @@ namespace LanlaNor
                                             throw new Exception();
                                         }
                                         f.faceEdges.Add(fe);
+                                        fe.outsideCutRange = false;
                                     }
                                     continue;
                                 }
