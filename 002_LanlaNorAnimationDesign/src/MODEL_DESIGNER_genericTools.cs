@@ -54,7 +54,10 @@ static void PasteObjectsBaseOnExistingSelection_PolyCopy_Static( StrlBasicTool_P
                 int totalNumVerts = 0;
                 foreach ( Util.SubobjectSelectionUnit selUnit in subobjectSelectionUnits_In )
                 {
-                    totalNumVerts += selUnit.selectionGroups.Count;
+                    if ( selUnit.selectionGroups != null )
+                    {
+                        totalNumVerts += selUnit.selectionGroups.Count;
+                    }
                 }
 
                 // Past 100000 groups in total the method leaves at once and restores the cursor.
@@ -418,7 +421,7 @@ static void PasteObjectsBaseOnExistingSelection_PolyCopy_Static( StrlBasicTool_P
                                 Component baseComponentOfInstance = ( ( Component ) newCH.components[0] ).instanceSourceComponent.baseMeshComponent as Component;
                                 // A copy with no border vertices is a surface paste. It gets the
                                 // uniform relative scale and is not fitted to the loop.
-                                if ( ( selectionGroup.chCopyInfo.borderVerts == null ) || ( selectionGroup.chCopyInfo.borderVerts.Count <= 0 ) )
+                                if ( ( selectionGroup.chCopyInfo == null ) || ( selectionGroup.chCopyInfo.borderVerts == null ) || ( selectionGroup.chCopyInfo.borderVerts.Count <= 0 ) )
                                 {
                                     //  added 7-23-23
                                     selectionGroup.scaleLocal = new Vector3( selectionGroup.relatedScale, selectionGroup.relatedScale, selectionGroup.relatedScale );
@@ -1627,14 +1630,22 @@ static void PasteObjectsBaseOnExistingSelection_PolyCopy_Static( StrlBasicTool_P
                         su.StringSelectionGroups_End();
                         foreach ( SelectionGroup selectionGroup in su.selectionGroups )
                         {
+                            if ( selectionGroup.g.chInstance == null )
+                            {
+                                continue;
+                            }
+
                             selectionGroup.g.chInstance.instanceBaseMatrix = LanlaNor.My3DUtil.NormalizeMatrix( ( selectionGroup.matrix_XXX * subobjectSelectionUnit.component.frame.CombinedTransformationMatrix ) );
                         }
 
                         foreach ( SelectionGroup selectionGroup in su.selectionGroups )
                         {
-                            selectionGroup.g.chInstance.vInstanceScale = selectionGroup.vScaleSave;
-                            selectionGroup.chInstance_vInstanceScale_Ini = selectionGroup.g.chInstance.vInstanceScale;
-                            selectionGroup.chInstance_instanceBaseMatrix_Ini = selectionGroup.g.chInstance.instanceBaseMatrix;
+                            if ( selectionGroup.g.chInstance != null )
+                            {
+                                selectionGroup.g.chInstance.vInstanceScale = selectionGroup.vScaleSave;
+                                selectionGroup.chInstance_vInstanceScale_Ini = selectionGroup.g.chInstance.vInstanceScale;
+                                selectionGroup.chInstance_instanceBaseMatrix_Ini = selectionGroup.g.chInstance.instanceBaseMatrix;
+                            }
                             selectionGroup.matIni = selectionGroup.matrix_XXX;
                         }
 
