@@ -249,9 +249,9 @@ namespace LanlaNor.AnimationDesign
 				y = (float)this.ntxtYObjectPoseOffsetScale.Value;
 				z = (float)this.ntxtZObjectPoseOffsetScale.Value;
 			}
-			x = System.Math.Sign(x) * System.Math.Min(1000, x);
-			y = System.Math.Sign(y) * System.Math.Min(1000, y);
-			z = System.Math.Sign(z) * System.Math.Min(1000, z);
+			x = System.Math.Sign(x) * System.Math.Min(1000, System.Math.Abs(x));
+			y = System.Math.Sign(y) * System.Math.Min(1000, System.Math.Abs(y));
+			z = System.Math.Sign(z) * System.Math.Min(1000, System.Math.Abs(z));
 		}
 
 		/// <summary>
