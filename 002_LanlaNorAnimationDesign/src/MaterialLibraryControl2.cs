@@ -200,7 +200,7 @@ namespace LanlaNor.AnimationDesign
 			private void ctrl_MouseDown(object sender, MouseEventArgs e)
 			{
 				ctrl.Focus();
-				if (e.Button == MouseButtons.Left)
+				if (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right)
 				{
 					MLBPt = new Point(e.X, e.Y);
 				}
@@ -780,17 +780,17 @@ namespace LanlaNor.AnimationDesign
 					if (rect.Contains(e.X, e.Y))
 						userToolWindowControl.graphicWindow.modelDesigner.materialLibraryControl.DropMaterial(ptx, 0);
 				}
-				// Resetting mouseDownBtn here means the later comparison only matches when no
-				// button is released, and the context menu check sees dragDropStarted as false.
-				mouseDownBtn = MouseButtons.None;
-				dragDropStarted = false;
-
 				if (e.Button == this.mouseDownBtn)
 				{
 					this.mouseDownBtn = MouseButtons.None;
 					SetCheckStatePresenting();
 					if (ctrl.Parent != null) ctrl.Parent.Focus();
 				}
+				// Any recorded press is reset once the release has been compared, and the context
+				// menu check sees dragDropStarted as false.
+				mouseDownBtn = MouseButtons.None;
+				dragDropStarted = false;
+
 				if (!scrollEnabled && !dragDropStarted)
 				{
 					Rectangle rect = new Rectangle(new Point(0, 0), ctrl.Size);
@@ -1652,6 +1652,7 @@ namespace LanlaNor.AnimationDesign
 							mtrl.name = newName;
 							ToolButton toolBtn = (ToolButton)this.material_Btn_Table[mtrl];
 							if (toolBtn != null) toolBtn.lblName.Text = newName;
+							return true;
 						}
 						else return unique;
 					}
@@ -1735,6 +1736,14 @@ namespace LanlaNor.AnimationDesign
 					else
 					{
 						toolBtns.Add(CreateNewToolButton(toolGroup, mtrl, img));
+					}
+				}
+				foreach (ToolButton oldBtn in toolGroup.toolBtns)
+				{
+					if (!toolBtns.Contains(oldBtn))
+					{
+						if (oldBtn.backCtrl != null) oldBtn.backCtrl.Dispose();
+						oldBtn.ctrl.Dispose();
 					}
 				}
 				toolGroup.Clear();
