@@ -239,9 +239,9 @@ namespace LanlaNor.AnimationDesign
 
                 foreach (Control ctlr in this.menus)
                 {
-                    // Hidden labels are tested too, but only visible ones can sit under the
-                    // pointer as the user sees it.
-                    if (new Rectangle(ctlr.Location, ctlr.Size).Contains(e.X + gapX, e.Y + gapY))
+                    // Only visible labels are tested, so a hidden item's blank row is never
+                    // captured.
+                    if (ctlr.Visible && new Rectangle(ctlr.Location, ctlr.Size).Contains(e.X + gapX, e.Y + gapY))
                     {
                         ctlr.BackColor = MenuButton.highlightColor;
                         capturedControl = ctlr;
