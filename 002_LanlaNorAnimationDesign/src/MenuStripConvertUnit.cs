@@ -153,7 +153,8 @@ namespace LanlaNor.AnimationDesign
                         if ( menu_Src_Item is MenuItem)
                         {
                         // Update checkstate
-                            tsmi.Checked = ((MenuItem)menu_Src_Item).Checked;
+                            MenuItem miSrc = (MenuItem)menu_Src_Item;
+                            tsmi.CheckState = miSrc.Checked ? (miSrc.RadioCheck ? CheckState.Indeterminate : CheckState.Checked) : CheckState.Unchecked;
                         }
                     }
                 }
@@ -598,7 +599,7 @@ namespace LanlaNor.AnimationDesign
                 ((MenuItem)mi).PerformClick();
                 // Refreshes the check marks straight away, because the classic click handler may
                 // have toggled Checked and no event reports that change.
-                if (this.menu_Src is MainMenu || this.menu_Src is ContextMenu)
+                if (this.menu_Src is MainMenu || this.menu_Src is ContextMenu || this.menu_Src is MenuItem)
                     UpdateCheckStates();
             }
             else if (mi is ToolStripMenuItem)
@@ -669,6 +670,7 @@ namespace LanlaNor.AnimationDesign
             Color cMenuNormalBackColor = GraphicForm.MenuItemNormalBackColor;
             SolidBrush bsh = new SolidBrush(cMenuNormalBackColor);
             e.Graphics.FillRectangle(bsh, 0, 0, w, h);
+            bsh.Dispose();
 
             // The line colour is 70% of the way from the text colour towards the back colour, so
             // it stays faint against either theme.
@@ -676,6 +678,7 @@ namespace LanlaNor.AnimationDesign
             Pen pnSep = new Pen(cMenuNormalForeColor);
 
             e.Graphics.DrawLine(pnSep, 4, h / 2, w - 4, h / 2);
+            pnSep.Dispose();
         }
     }
 }
