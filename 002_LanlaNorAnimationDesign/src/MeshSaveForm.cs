@@ -1033,6 +1033,8 @@ namespace LanlaNor.AnimationDesign
                     // Selecting a character node loads its mesh children and refreshes
                     // dsCharacterIndividual. SelectCurrentMeshNode depends on that dataset.
                     BaseExplorerOperation.PopulatMeshListNodes(treeView1, tvcNode, dsCharacterList, ref nodeNeedToSelect, ref dsCharacterIndividual);
+                    if (this.pbxExisting.Image != null)
+                        this.pbxExisting.Image.Dispose();
                     this.pbxExisting.Image = null;
                 }
                 else if (tvcNode.isMeshNode)
@@ -1045,6 +1047,8 @@ namespace LanlaNor.AnimationDesign
                     float radius = 0;
                     BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(dsCharacterList, ref dsCharacterIndividual, tvcNode, out characterID, out meshID, out radius);
                     Image bitmap = AnimationStorer.GetCharacterThumbneilImage(characterID, meshID);
+                    if (this.pbxExisting.Image != null)
+                        this.pbxExisting.Image.Dispose();
                     this.pbxExisting.Image = bitmap;
                 }
 
@@ -1072,6 +1076,7 @@ namespace LanlaNor.AnimationDesign
                                     pbxNew.Image.Dispose();
 
                                 this.pbxNew.Image = this.bitmatpSaved;
+                                this.bitmap = this.bitmatpSaved;
                                 return;
                             }
                         }
@@ -1104,6 +1109,7 @@ namespace LanlaNor.AnimationDesign
 
                 if (characterID != -1)
                 {
+                    BladeCharacter bladeCharacter = null;
                     try
                     {
                         // Blade parameters are taken from the first mesh row of the selected
@@ -1113,7 +1119,7 @@ namespace LanlaNor.AnimationDesign
                         // The geometry comes from the character being saved, while the blade count
                         // and angles come from the selected target. This previews the edit on that
                         // target's settings.
-                        BladeCharacter bladeCharacter = (BladeCharacter)AnimationStorer.CreateCharacter(null, character.characterID, character.meshID, this.graphicWindow, AnimationStorer.GetCharacterIndividualDataSet(character.characterID));
+                        bladeCharacter = (BladeCharacter)AnimationStorer.CreateCharacter(null, character.characterID, character.meshID, this.graphicWindow, AnimationStorer.GetCharacterIndividualDataSet(character.characterID));
                         bladeCharacter.noBlades = (int)dr["NoBlades"];
                         bladeCharacter.bladeStrideAngle1st = (float)dr["BladeStrideAngle1st"];
                         bladeCharacter.bladeStrideAngle2nd = (float)dr["BladeStrideAngle2nd"];
@@ -1126,10 +1132,14 @@ namespace LanlaNor.AnimationDesign
                             }
 
                             returnImage = bladeCharacter.GenerateThumbneilImage(bladeCharacter.noBlades, bladeCharacter.bladeStrideAngle1st, bladeCharacter.bladeStrideAngle2nd);
-                            bladeCharacter.Dispose(false);
                         }
                     }
                     catch { }
+                    finally
+                    {
+                        if (bladeCharacter != null)
+                            bladeCharacter.Dispose(false);
+                    }
                 }
 
                 // The previous preview is disposed unless it is the original thumbnail, which must
@@ -1204,6 +1214,7 @@ namespace LanlaNor.AnimationDesign
                             this.pbxNew.Image.Dispose();
                         
                         this.pbxNew.Image = this.bitmatpSaved;
+                        this.bitmap = this.bitmatpSaved;
                     }
                 }
                 else
