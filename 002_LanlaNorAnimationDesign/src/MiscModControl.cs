@@ -285,10 +285,11 @@ namespace LanlaNor.AnimationDesign
         {
             try
             {
-                if (this.bitmapGraphics == null)
+                if (this.bitmapGraphics != null)
                 {
-                    this.bitmapGraphics = this.panelBrushCurve.CreateGraphics();
+                    this.bitmapGraphics.Dispose();
                 }
+                this.bitmapGraphics = this.panelBrushCurve.CreateGraphics();
                 this.bitmapGraphics.Clear(this.panelBrushCurve.BackColor);
                 Color curveColor = Color.Black;
                 if (this.panelBrushCurve.BackColor.GetBrightness() < 0.4f)
@@ -321,13 +322,16 @@ namespace LanlaNor.AnimationDesign
                     upLine[i] = new Point(startX + i, startY + height - (int)((float)height * weight + 0.5f));
                     downLine[i] = new Point(startX + (int)width - i + width + 1, upLine[i].Y);
                 }
-                this.bitmapGraphics.DrawLines(new Pen(new SolidBrush(curveColor), 1f), upLine);
-                this.bitmapGraphics.DrawLines(new Pen(new SolidBrush(curveColor), 1f), downLine);
+                using (Pen curvePen = new Pen(curveColor, 1f))
+                {
+                    this.bitmapGraphics.DrawLines(curvePen, upLine);
+                    this.bitmapGraphics.DrawLines(curvePen, downLine);
 
-                Point[] bottomLine = new Point[2];
-                bottomLine[0] = new Point(startX, startY + height + 1);
-                bottomLine[1] = new Point(startX + 2 * width + 1, bottomLine[0].Y);
-                this.bitmapGraphics.DrawLines(new Pen(new SolidBrush(curveColor), 1f), bottomLine);
+                    Point[] bottomLine = new Point[2];
+                    bottomLine[0] = new Point(startX, startY + height + 1);
+                    bottomLine[1] = new Point(startX + 2 * width + 1, bottomLine[0].Y);
+                    this.bitmapGraphics.DrawLines(curvePen, bottomLine);
+                }
             }
             catch
             {
