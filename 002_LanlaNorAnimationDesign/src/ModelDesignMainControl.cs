@@ -122,6 +122,10 @@ namespace LanlaNor.AnimationDesign
             if (disposing && (components != null)) {
                 components.Dispose();
             }
+            if (disposing && bmpMod != null) {
+                bmpMod.Dispose();
+                bmpMod = null;
+            }
             base.Dispose(disposing);
         }
 
@@ -567,14 +571,14 @@ namespace LanlaNor.AnimationDesign
             gbxMain.Controls.Remove(cbxModBody);
 
             gbxMain.Controls.Add(cbxModPaint);
-            gbxMain.Controls.Add(cbxModBone);
+            panelMod.Controls.Add(cbxModBone);
             gbxMain.Controls.Add(cbxModSkin);
-            gbxMain.Controls.Add(cbxModVertex);
-            gbxMain.Controls.Add(cbxModEdge);
+            panelMod.Controls.Add(cbxModVertex);
+            panelMod.Controls.Add(cbxModEdge);
             gbxMain.Controls.Add(cbxModBorder);
-            gbxMain.Controls.Add(cbxModPolygon);
-            gbxMain.Controls.Add(cbxModComponent);
-            gbxMain.Controls.Add(cbxModBody);
+            panelMod.Controls.Add(cbxModPolygon);
+            panelMod.Controls.Add(cbxModComponent);
+            panelMod.Controls.Add(cbxModBody);
             
         }
 
