@@ -65,7 +65,7 @@ namespace LanlaNor.AnimationDesign
                     foreach (LanlaNor.BaseEdge edge in target.ar_Edges)
                     {
                         Edge me = (Edge)edge;
-                        if (count > LIMIT)
+                        if (count >= LIMIT)
                         {
                             break;
                         }
