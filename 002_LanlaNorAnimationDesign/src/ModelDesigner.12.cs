@@ -257,7 +257,7 @@ namespace LanlaNor.AnimationDesign
                         ArrayList deletePolys = new ArrayList();
                         foreach (Polygon poly in ori_comp.ar_Polys)
                         {
-                            if(poly.selected)
+                            if(poly.selected && (!poly.hidden || componentIn != null))
                                 deletePolys.Add(poly);
                         }
 
