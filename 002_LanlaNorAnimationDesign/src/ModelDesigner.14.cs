@@ -319,21 +319,22 @@ namespace LanlaNor.AnimationDesign
 									{
 										centerTriples.Add(triple);
 									}
-									// This check runs inside the loop, so keepPositiveSide can
-									// only flip from true to false. Duplicate entries in
-									// discardedTriples are harmless, because ArrayList.Remove only
-									// removes the first match and a missing item is ignored.
-									if (negativeTriples.Count > positiveTriples.Count)
+								}
+								// This check runs after the loop, so it compares the final
+								// counts. ArrayList.Remove only removes the first match and a
+								// missing item is ignored.
+								if (negativeTriples.Count > positiveTriples.Count)
+								{
+									keepPositiveSide = false;
 									{
-										keepPositiveSide = false;
+										foreach (object positiveTriple in positiveTriples)
 										{
-											foreach (object positiveTriple in positiveTriples)
-											{
-												discardedTriples.Add(positiveTriple);
-											}
-											continue;
+											discardedTriples.Add(positiveTriple);
 										}
 									}
+								}
+								else
+								{
 									foreach (object negativeTriple in negativeTriples)
 									{
 										discardedTriples.Add(negativeTriple);
