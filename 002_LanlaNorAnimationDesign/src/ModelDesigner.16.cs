@@ -58,7 +58,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							ptSnapGridRef = new ReferenceVector3(pos);
 						}
-						else if(snapToGridLine && graphicWindow.screenSnapInfo.gridSnapInfo.lineSnappedH || graphicWindow.screenSnapInfo.gridSnapInfo.lineSnappedV)
+						else if(snapToGridLine && (graphicWindow.screenSnapInfo.gridSnapInfo.lineSnappedH || graphicWindow.screenSnapInfo.gridSnapInfo.lineSnappedV))
 						{
 							ptSnapGridRef = new ReferenceVector3(pos);
 						}
