@@ -462,6 +462,8 @@ namespace LanlaNor.AnimationDesign {
 									if (!float.IsNaN(rad) && !float.IsInfinity(rad)) {
 										rev = My3DUtil.NormalizeVector2(rev);
 										rev *= rad;
+									} else {
+										rad = baseLength;
 									}
 								}
 
@@ -493,6 +495,8 @@ namespace LanlaNor.AnimationDesign {
 									if (!float.IsNaN(rad) && !float.IsInfinity(rad)) {
 										rev = My3DUtil.NormalizeVector2(rev);
 										rev *= rad;
+									} else {
+										rad = baseLength;
 									}
 								}
 
@@ -535,6 +539,8 @@ namespace LanlaNor.AnimationDesign {
 									if (!float.IsNaN(rad) && !float.IsInfinity(rad)) {
 										rev = My3DUtil.NormalizeVector2(rev);
 										rev *= rad;
+									} else {
+										rad = baseLength;
 									}
 								}
 
