@@ -1428,9 +1428,9 @@ namespace LanlaNor.AnimationDesign
                                 */
                                 InstanceEdge ie = (InstanceEdge)objEdge;
                                 BaseEdge[] pedges = ip.polygon.GetEdgeArray();
-                                // This subdivision check reads the instance component itself,
-                                // while the vertex search above reads the source component.
-                                if (component.subdivisionParentComponent == null)
+                                // This subdivision check reads the source component, as the
+                                // vertex search above does.
+                                if (component.instanceSourceComponent.subdivisionParentComponent == null)
                                 {
                                     // If the candidate's source edge belongs to the source
                                     // polygon, the instance edge wins with its incoming point.
