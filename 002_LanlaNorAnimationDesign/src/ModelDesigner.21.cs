@@ -549,7 +549,7 @@ namespace LanlaNor.AnimationDesign
 
                                 tools.Add(slt);
 
-                                ListViewItem lvi = new ListViewItem(slt.toolName);
+                                ListViewItem lvi = new ListViewItem(slt.toolNameInternal);
 
                                 lvi.SubItems.Add(slt.elementType.ToString());
                                 lvi.SubItems.Add(slt.GetHotKeyString(false));
@@ -829,7 +829,10 @@ namespace LanlaNor.AnimationDesign
 
                         this.OnHotKeyChanged();
 
-                        this.onToolNameChanged(this);
+                        if (this.onToolNameChanged != null)
+                        {
+                            this.onToolNameChanged(this);
+                        }
 
                     }
 
@@ -950,9 +953,9 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         nameChanged = true;
 
-                                        // The untrimmed text is stored here, while the uniqueness
-                                        // test above compared the trimmed text.
-                                        node.tool.toolNameInHold = node.tool.toolNameInternal = this.txtToolName.Text;
+                                        // The trimmed text is stored here, the same text the
+                                        // uniqueness test above compared.
+                                        node.tool.toolNameInHold = node.tool.toolNameInternal = tName;
 
                                         foreach (object n in GetAllToolNodes())
                                         {
@@ -1095,6 +1098,8 @@ namespace LanlaNor.AnimationDesign
 
                             if (confirm == DialogResult.Yes)
                             {
+                                modelDesigner.streamLineEngine.strToolGroups = CollectGroupSettings();
+
                                 SaveSettings(true, true);
 
                                 modelDesigner.graphicWindow.SaveHotKeySettings();
@@ -1255,7 +1260,7 @@ namespace LanlaNor.AnimationDesign
 
                         if (saveStreamlineToolSettings != null)
                         {
-                            saveStreamlineToolSettings(sfd.FileName, true, false);
+                            saveStreamlineToolSettings(base.FileName, true, false);
 
                         }
 
