@@ -273,6 +273,10 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         allNewlyCreatedLines.Add(ch);
                                     }
+                                    else
+                                    {
+                                        DisposeCurveObject(ch);
+                                    }
                                     
                                 }
 
