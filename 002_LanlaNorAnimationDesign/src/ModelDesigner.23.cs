@@ -299,7 +299,7 @@ namespace LanlaNor.AnimationDesign
                 private void DetectSplinePoint(int x, int y)
                 {
                     highlightedSplintPt = null;
-                    bool perspectView = op.modelDesigner.graphicWindow.selectedPresentTarget.orthographicView;
+                    bool perspectView = !op.modelDesigner.graphicWindow.selectedPresentTarget.orthographicView;
                     {
                         float distMin = float.MaxValue;
                         if (chTransformSpline != null)
