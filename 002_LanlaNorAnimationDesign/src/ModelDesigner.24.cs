@@ -224,6 +224,26 @@ namespace LanlaNor.AnimationDesign
                             cp.vPos = SlimDX.Vector3.TransformCoordinate(v, mtxFirstV);
                         }
                     }
+                    else if (vertsHB == null)
+                    {
+                        CurveCharacter charLastH = (CurveCharacter)splinesH[splinesH.Length - 1].character;
+                        Curve curveLastH = (Curve)charLastH.curves[0];
+                        SlimDX.Matrix mtxLastH = SlimDX.Matrix.Invert(charLastH.GetCurveHoldingMatrix());
+                        CurveCharacter charFirstV = (CurveCharacter)splinesV[0].character;
+                        Curve curveFirstV = (Curve)charFirstV.curves[0];
+                        CurveCharacter charLastV = (CurveCharacter)splinesV[splinesV.Length - 1].character;
+                        Curve curveLastV = (Curve)charLastV.curves[0];
+                        SlimDX.Vector3 v0 = new SlimDX.Vector3(0f, 0f, 0f);
+                        SlimDX.Vector3 v1 = new SlimDX.Vector3(0f, 0f, 0f);
+                        charFirstV.GetPointInfo(0, curveFirstV.points.Count - 1, out v0);
+                        charLastV.GetPointInfo(0, curveLastV.points.Count - 1, out v1);
+                        for (int i = 0; i < curveLastH.points.Count; i++)
+                        {
+                            var cp = (CubicPoint)curveLastH.points[i];
+                            var v = (1 - positionsHB[i]) * v0 + positionsHB[i] * v1;
+                            cp.vPos = SlimDX.Vector3.TransformCoordinate(v, mtxLastH);
+                        }
+                    }
 
                     CurveCharacter charH0 = (CurveCharacter)splinesH[0].character;
                     CurveCharacter charH1 = (CurveCharacter)splinesH[splinesH.Length - 1].character;
