@@ -255,16 +255,17 @@ namespace LanlaNor.AnimationDesign
                                     if (My3DUtil.GetAngleBetweenTwoVectors(originalZ, newZ) > My3DUtil.snapRangeAngleRadian)
                                     {
                                         // newY is normalised, but newX comes from crossing it with
-                                        // an axis that is not normalised. newX therefore carries
-                                        // the length of originalZ.
+                                        // an axis that is not normalised. newZ is given the length
+                                        // of originalZ, so newX carries that length.
                                         Vector3 newY = My3DUtil.NormalizeVector3(Vector3.Cross(originalZ, trackTanget));
-                                        Vector3 newX = Vector3.Cross(newY, originalZ);
+                                        newZ = My3DUtil.NormalizeVector3(newZ) * originalZ.Length();
+                                        Vector3 newX = Vector3.Cross(newY, newZ);
 
                                         if (j == 0)
                                         {
-                                            sg.matrixOpenLoop.M11 = originalZ.X;
-                                            sg.matrixOpenLoop.M12 = originalZ.Y;
-                                            sg.matrixOpenLoop.M13 = originalZ.Z;
+                                            sg.matrixOpenLoop.M11 = newZ.X;
+                                            sg.matrixOpenLoop.M12 = newZ.Y;
+                                            sg.matrixOpenLoop.M13 = newZ.Z;
 
                                             sg.matrixOpenLoop.M21 = newX.X;
                                             sg.matrixOpenLoop.M22 = newX.Y;
@@ -276,9 +277,9 @@ namespace LanlaNor.AnimationDesign
                                         }
                                         else
                                         {
-                                            sg.matrixCloseLoop.M11 = originalZ.X;
-                                            sg.matrixCloseLoop.M12 = originalZ.Y;
-                                            sg.matrixCloseLoop.M13 = originalZ.Z;
+                                            sg.matrixCloseLoop.M11 = newZ.X;
+                                            sg.matrixCloseLoop.M12 = newZ.Y;
+                                            sg.matrixCloseLoop.M13 = newZ.Z;
 
                                             sg.matrixCloseLoop.M21 = newX.X;
                                             sg.matrixCloseLoop.M22 = newX.Y;
