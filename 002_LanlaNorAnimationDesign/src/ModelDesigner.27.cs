@@ -558,7 +558,7 @@ namespace LanlaNor.AnimationDesign
 																	Vertex[] vsInOrder = new Vertex[4];
 																	for (int index = 0; index < 4; index++)
 																	{
-																		vsInOrder[(startIndex + index) % 4] = (Vertex)iGroup.g.vertices[index];
+																		vsInOrder[(startIndex + index) % 4] = (Vertex)iGroup.g.vertices[iGroup.borderVerts_BluntB[index]];
 																	}
 																	
 																	//borderVerts_BluntB is arranged counter clockWise
