@@ -796,6 +796,7 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                 }
+                regionF.Dispose();
             }
 
             // A non-null window list turns on the extra rule that a kept item must also be inside
@@ -1003,13 +1004,6 @@ namespace LanlaNor.AnimationDesign
                 rArEdges1.Add(arEdges);
                 rArVerts1.Add(arVerts);
             }
-            // The ref parameters now point at the newly built lists.
-            rArCharacters = rArCharacters1;
-            rArComponents = rArComponents1;
-            rArVerts = rArVerts1;
-            rArEdges = rArEdges1;
-            rArPolys = rArPolys1;
-
             rArCharacters.Clear();
             foreach (CharacterHolder ch in rArCharacters1)
             {
@@ -1035,6 +1029,13 @@ namespace LanlaNor.AnimationDesign
             {
                 rArPolys.Add(ca);
             }
+
+            // The ref parameters now point at the newly built lists.
+            rArCharacters = rArCharacters1;
+            rArComponents = rArComponents1;
+            rArVerts = rArVerts1;
+            rArEdges = rArEdges1;
+            rArPolys = rArPolys1;
 
             // The full-window region is only released here.
             windowRegion.Dispose();
