@@ -313,7 +313,7 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
-                StreamWriter sw = new StreamWriter(fileName, false, Encoding.Default);
+                using StreamWriter sw = new StreamWriter(fileName, false, Encoding.Default);
                 sw.WriteLine("#     Vertices: " + points_OBJ.Count);
                 sw.WriteLine("#        Faces: " + faceCount);
                 sw.WriteLine("#    Materials: " + materialPolys.Count);
@@ -397,7 +397,7 @@ namespace LanlaNor.AnimationDesign
                             material_1 = SkinMaterial.DefaultMaterial;
                         }
                         // Only the first group a polygon belongs to is written. A null here, after
-                        // a non-null group, leads into group.name below.
+                        // a non-null group, is written as a bare "g" below.
                         GeneralGroup group_1 = null;
                         if (poly.polygonGroupHolder != null)
                         {
@@ -422,7 +422,7 @@ namespace LanlaNor.AnimationDesign
                         if (group != group_1)
                         {
                             group = group_1;
-                            sw.WriteLine("g " + group.name);
+                            sw.WriteLine(group != null ? "g " + group.name : "g");
                         }
                         if (s_group != s_group_1)
                         {
@@ -538,7 +538,7 @@ namespace LanlaNor.AnimationDesign
                     sw.WriteLine();
                     sw.WriteLine("# End of file");
                     // The OBJ file is closed before the MTL file and images are written. An
-                    // exception before this point leaves the writer open.
+                    // exception before this point closes the writer as it leaves its using scope.
                     sw.Close();
                     if (materialFileName != null)
                     {
@@ -593,10 +593,27 @@ namespace LanlaNor.AnimationDesign
                                             string fileFullName = path + mp.skinMaterial.fileNameOnObject;
                                             try
                                             {
-                                                byte[] fileData = (byte[])textureFileContents[i_a];
-                                                FileStream fs = new FileStream(fileFullName, FileMode.Create);
-                                                fs.Write(fileData, 0, fileData.Length);
-                                                fs.Close();
+                                                object entry = textureFileContents[i_a];
+                                                if (entry is string)
+                                                {
+                                                    if ((string)entry != fileFullName)
+                                                    {
+                                                        File.Copy((string)entry, fileFullName, true);
+                                                    }
+                                                }
+                                                else
+                                                {
+                                                    byte[] fileData = (byte[])entry;
+                                                    FileStream fs = new FileStream(fileFullName, FileMode.Create);
+                                                    try
+                                                    {
+                                                        fs.Write(fileData, 0, fileData.Length);
+                                                    }
+                                                    finally
+                                                    {
+                                                        fs.Close();
+                                                    }
+                                                }
                                             }
                                             catch (System.Exception theException)
                                             {
@@ -606,9 +623,9 @@ namespace LanlaNor.AnimationDesign
                                                 }
                                             }
                                             // The byte array is dropped after writing, so a later
-                                            // material with the same source file finds a null
-                                            // entry.
-                                            textureFileContents[i_a] = null; //free memory
+                                            // material with the same source file finds the written
+                                            // file's name and copies that file.
+                                            textureFileContents[i_a] = fileFullName; //free memory
                                             break;
                                         }
                                     }
