@@ -2,6 +2,7 @@ using SlimDX;
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 using System.IO;
 using System.Windows.Forms;
@@ -206,6 +207,7 @@ namespace LanlaNor.AnimationDesign
                                 // Rewinds the stream so phase 1 starts again at the first line,
                                 // using the totals phase 0 has just collected.
                                 sr.BaseStream.Position = 0;
+                                sr.DiscardBufferedData();
 
                                 float[] tempPoint = new float[3];
                                 float[] tempPoint_Color = new float[] { 0, 0, 1 };
@@ -216,6 +218,7 @@ namespace LanlaNor.AnimationDesign
 
                                 while ((str = sr.ReadLine()) != null)
                                 {
+                                    str = str.TrimStart('\uFEFF');
                                     char[] lineChars = new char[str.Length];
                                     for (int i = 0; i < str.Length; i++)
                                     {
@@ -903,7 +906,7 @@ namespace LanlaNor.AnimationDesign
 
                                                 firstWord = ReadNextWord_Static(lineChars, ref startIndex, ref readToLineEnd);
 
-                                                tempPoint[i] = My3DUtil.CorrectFloatValue(Single.Parse(firstWord));
+                                                tempPoint[i] = My3DUtil.CorrectFloatValue(Single.Parse(firstWord, CultureInfo.InvariantCulture));
                                             }
 
                                             //Read color point
@@ -923,7 +926,7 @@ namespace LanlaNor.AnimationDesign
                                                     break;
                                                 }
 
-                                                tempPoint_Color[i] = My3DUtil.CorrectFloatValue(Single.Parse(firstWord));
+                                                tempPoint_Color[i] = My3DUtil.CorrectFloatValue(Single.Parse(firstWord, CultureInfo.InvariantCulture));
                                             }
 
                                             //
@@ -960,7 +963,7 @@ namespace LanlaNor.AnimationDesign
 
                                                 try
                                                 {
-                                                    float value = My3DUtil.CorrectFloatValue(Single.Parse(firstWord));
+                                                    float value = My3DUtil.CorrectFloatValue(Single.Parse(firstWord, CultureInfo.InvariantCulture));
 
                                                     tempPoint_Normal[i] = value;
                                                 }
@@ -995,7 +998,7 @@ namespace LanlaNor.AnimationDesign
 
                                                 firstWord = ReadNextWord_Static(lineChars, ref startIndex, ref readToLineEnd);
 
-                                                tempPoint_Texture[i] = My3DUtil.CorrectFloatValue(Single.Parse(firstWord));
+                                                tempPoint_Texture[i] = My3DUtil.CorrectFloatValue(Single.Parse(firstWord, CultureInfo.InvariantCulture));
                                             }
 
                                             vTexturePoints[numberTextureVertexPoints].X = tempPoint_Texture[0];
