@@ -71,8 +71,11 @@ namespace LanlaNor.AnimationDesign
                     // Example: faces use indices 100 to 149 of a 1000-point array, so start is 100
                     // and count is 50. Only those 50 points become mesh points, and every face
                     // index is shifted down by 100.
-                    sourcePointStartIndex = Math.Max(0, Math.Min(points.Length - 1, minPosIndex));
-                    sourcePointCount = Math.Max(0, Math.Min(points.Length, maxPosIndex - minPosIndex + 1));
+                    if (minPosIndex <= maxPosIndex)
+                    {
+                        sourcePointStartIndex = Math.Max(0, Math.Min(points.Length - 1, minPosIndex));
+                        sourcePointCount = Math.Max(0, Math.Min(points.Length, maxPosIndex - minPosIndex + 1));
+                    }
 
                     // Adjust polygon indices so they index into smaller position array.
                     if (sourcePointStartIndex > 0)
@@ -120,9 +123,6 @@ namespace LanlaNor.AnimationDesign
                         meshPoints[i - sourcePointStartIndex].vNormal = normals[i];
                     }
                 }
-
-                System.Windows.Forms.MessageBox.Show("A1");
-
 
                 MeshFace_New[] meshFaces = new MeshFace_New[arFaceIndices.Length];
                 int meshFaceCounter = 0;
@@ -249,9 +249,6 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
-                System.Windows.Forms.MessageBox.Show("A2");
-
-
                 // Create meshFaces( with meshPoints )
                 int[] faceMappings1 = new int[arFaceIndices.Length];
                 for (int i = 0; i < faceMappings1.Length; i++)
@@ -350,8 +347,6 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
-                System.Windows.Forms.MessageBox.Show("A3");
-
                 // Create vertex array
                 component.ExpandVertexArray(meshPoints.Length);
                 for (int i = 0; i < meshPoints.Length; i++)
@@ -389,7 +384,6 @@ namespace LanlaNor.AnimationDesign
                 }
 
 
-                System.Windows.Forms.MessageBox.Show("A4");
                 // Create polygon array
                 component.ExpandPolyArray(arFaceIndices.Length);
                 for (int i = 0; i < arFaceIndices.Length; i++)
@@ -432,7 +426,6 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
-                System.Windows.Forms.MessageBox.Show("A5");
                 // Setup vertex - attachable face linking
                 for (int i = 0; i < meshPoints.Length; i++)
                 {
@@ -440,14 +433,6 @@ namespace LanlaNor.AnimationDesign
                     // 337.
                     BaseVertex vertex = component.ar_Vertexs[i];
 
-                    // Add each edge to vertex
-                    foreach (int m in MeshPoint_New.GetEdges(ref meshPoints[i]))
-                    {
-                        if (meshEdges[m].meshFaceA != -1)
-                        {
-                            BaseVertex.AddEdge(vertex, component.ar_Edges[meshEdges[m].edge]);
-                        }
-                    }
                     {
                         // Add each edge to vertex
                         for (int mIndex = 0; mIndex < meshPoints[i].edgesCount; mIndex++)
@@ -502,7 +487,6 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
-                System.Windows.Forms.MessageBox.Show("A6");
                 // Create vertex mappings ( original vertex indices to new vertex indices )
                 if (vertexMappings != null)
                 {
