@@ -198,7 +198,7 @@ namespace LanlaNor.AnimationDesign
 					frame.MeshContainer = BaseCharacterHolder.CreateNewMeshContainer(true, graphicWindow);
 					BaseComponent component = new BaseComponent();
 
-					if (mesh_3ds.points != null && mesh_3ds.points.Length > 3)
+					if (mesh_3ds.points != null && mesh_3ds.points.Length > 2)
 					{
 						//Load Explicit Component Data
 						int[] NEWFACEINDEX;
