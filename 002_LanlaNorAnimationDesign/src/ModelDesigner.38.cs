@@ -952,10 +952,9 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     //search property.
                                     int propertyIndex = propertyPath.LastIndexOf('.');
-                                    // This bound is checked against the full target length, not
-                                    // propertyPath. A '.' at the end of propertyPath still passes
-                                    // the check, and componentProperty then comes out empty.
-                                    if (propertyIndex > -1 && propertyIndex < chan.target.Length - 1)
+                                    // This bound is checked against propertyPath. A '.' at the end
+                                    // of propertyPath fails the check and falls to the parsing below.
+                                    if (propertyIndex > -1 && propertyIndex < propertyPath.Length - 1)
                                     {
                                         animProperty = propertyPath.Substring(0, propertyIndex);
                                         componentProperty = propertyPath.Substring(propertyIndex + 1,
