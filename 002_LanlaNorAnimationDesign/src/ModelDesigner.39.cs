@@ -155,9 +155,11 @@ namespace LanlaNor.AnimationDesign {
                         if (isEmptyElement) {
                             return;
                         }
-                        // On the first pass the reader still sits on the last attribute. That
-                        // falls to the default case, and reader.Read() then moves into the
-                        // content.
+                        // Before the loop the reader is moved off the start tag, or off its last
+                        // attribute, into the content.
+                        if (!reader.Read()) {
+                            throw new Exception();
+                        }
                         while (true) {
                             #region read sub elements
                             switch (reader.NodeType) {
