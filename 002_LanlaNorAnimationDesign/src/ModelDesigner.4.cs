@@ -54,7 +54,7 @@ public partial class ModelDesigner : IVertexSelector
         // Uniform scale with no translation. Applying it to the selection region and to every
         // cached screen coordinate keeps them all in the same scaled pixel space that the sampling
         // loop walks.
-        var mMatrix = new Matrix(scale, 0.0f, 0.0f, scale, 0.0f, 0.0f);
+        using var mMatrix = new Matrix(scale, 0.0f, 0.0f, scale, 0.0f, 0.0f);
         region.Transform(mMatrix);
 
         // First pass: build scaled per-component caches for the active view and reset every
@@ -210,7 +210,7 @@ public partial class ModelDesigner : IVertexSelector
 
             // Sampling is limited to the part of the chunk inside the scaled selection region, so
             // pixels outside the drag shape never select anything.
-            var rectRegion = new Region(rectangle);
+            using var rectRegion = new Region(rectangle);
             rectRegion.Intersect(region);
 
             // Assumes each chunk is filterRectSize scaled pixels wide and tall, starting at the
@@ -333,9 +333,9 @@ public partial class ModelDesigner : IVertexSelector
                                                 }
                                             }
 
-                                    // Occluder tests run only when a vertex is currently winning,
-                                    // because without one there is nothing to cancel.
-                                    if (nearVert != null)
+                                    // Occluder tests always run, because a nearer edge or face
+                                    // must also set the depth that vertices of later components
+                                    // have to beat.
                                     {
                                         foreach (var edge in arTestEdges)
                                             if (comp.ar_Edges[edge].generalFlag1)
