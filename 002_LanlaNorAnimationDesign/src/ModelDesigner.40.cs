@@ -243,10 +243,10 @@ namespace LanlaNor.AnimationDesign
                                                     BaseVertex.ClearAttachingGroups( vertex );
 
                                                     // A single attaching group is enough only when there
-                                                    // is exactly one smooth group and no two polygons at
+                                                    // is exactly one smooth group and all polygons at
                                                     // this vertex share the same texture coordinate
                                                     // source and index. The nested loop clears b at the
-                                                    // first shared pair.
+                                                    // first differing pair.
                                                     bool b = ar_smoothGroups.Count == 1;
                                                     if ( b )
                                                     {
@@ -258,7 +258,7 @@ namespace LanlaNor.AnimationDesign
                                                             {
                                                                 BasePolygon p2 = (BasePolygon)( ar_tempCpolys2[k] );
                                                                 PolyPoint pp2 = (PolyPoint)( ht_componentPoly_colladaPoly[p2] );
-                                                                if ( pp.txCoordSource == pp2.txCoordSource && pp.txCoordIndex == pp2.txCoordIndex )
+                                                                if ( pp.txCoordSource != pp2.txCoordSource || pp.txCoordIndex != pp2.txCoordIndex )
                                                                 {
                                                                     b = false;
                                                                     break;
