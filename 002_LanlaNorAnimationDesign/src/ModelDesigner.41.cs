@@ -422,7 +422,8 @@ namespace LanlaNor.AnimationDesign
                                                         // When the index lies past this source it is shifted
                                                         // into the next one. If no source contains it,
                                                         // weight stays 0.
-                                                        nWeightArrayIndex -= source.float_array.floats.Length;
+                                                        if (source.float_array != null && source.float_array.floats != null)
+                                                            nWeightArrayIndex -= source.float_array.floats.Length;
                                                     }
                                                     weights[j] = weight;
                                                 }
