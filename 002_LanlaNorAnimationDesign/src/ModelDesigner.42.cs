@@ -306,7 +306,7 @@ namespace LanlaNor.AnimationDesign
 						}
 						if (arrayList.Count > 0)
 						{
-							// Maps each position source to the running count of floats of the
+							// Maps each position source to the running count of points of the
 							// sources before it. A face point's global index is this value plus
 							// its vertexIndex.
 							System.Collections.Hashtable hashtable2 = new System.Collections.Hashtable();
@@ -317,14 +317,14 @@ namespace LanlaNor.AnimationDesign
 								hashtable2.Add(source, num);
 								if (source.float_array != null && source.float_array.floats != null)
 								{
-									num += source.float_array.floats.Length;
+									num += source.float_array.floats.Length / 3;
 								}
 							}
 							// The sources are concatenated into one point array with three floats
-							// per point. For example, sources with 9 and 6 floats give 15 / 3 = 5
+							// per point. For example, sources with 9 and 6 floats give 9 / 3 + 6 / 3 = 5
 							// points. Trailing floats that do not fill a point are dropped by the
 							// integer division.
-							this.vPoints = new SlimDX.Vector3[num / 3];
+							this.vPoints = new SlimDX.Vector3[num];
 							num = 0;
 							for (int i = 0; i < arrayList.Count; i++)
 							{
