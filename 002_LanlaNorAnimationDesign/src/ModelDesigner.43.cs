@@ -291,8 +291,8 @@ namespace LanlaNor.AnimationDesign
                                                 Vector3 axis = My3DUtil.NormalizeVector3(Vector3.Cross(new Vector3(1, 0, 0), xAxis));
                                                 // The cross product is zero when the axis is
                                                 // parallel to X, including along -X. In that case no
-                                                // rotation is applied, and the points are only
-                                                // translated.
+                                                // rotation matrix is built here, and the points are
+                                                // placed by the branch below.
                                                 if (axis != Vector3.Zero)
                                                 {
                                                     transformPts = true;
@@ -316,13 +316,14 @@ namespace LanlaNor.AnimationDesign
                                                 }
                                             }
                                             // Covers axes along X, where no rotation matrix was
-                                            // built. The points still need the center offset.
+                                            // built. The points still need the center offset, and
+                                            // an axis along -X is turned half a turn about Z first.
                                             if (!transformPts)
                                             {
                                                 ArrayList newPts = new ArrayList();
                                                 foreach (Vector3 pt in newSplineVert_LINEPolyline)
                                                 {
-                                                    newPts.Add(center + pt);
+                                                    newPts.Add(ellipseXAxis < 0 ? center + new Vector3(-pt.X, -pt.Y, pt.Z) : center + pt);
                                                 }
                                                 newSplineVert_LINEPolyline.Clear();
                                                 foreach (Vector3 pt in newPts)
