@@ -420,8 +420,8 @@ namespace LanlaNor.AnimationDesign
                                     // Both flags are reset on every remaining candidate.
                                     // generalFlag becomes "tested this call" and generalFlag1
                                     // becomes "hit this call". Hashtable values are set to false,
-                                    // meaning "not hit", so every key holds a bool when it is read
-                                    // later.
+                                    // meaning "not hit"; a hit replaces the value with its
+                                    // world-space point.
                                     if (allPolys.Length != 0)
                                     {
                                         foreach (int index in allPolys)
@@ -588,10 +588,10 @@ namespace LanlaNor.AnimationDesign
                                                                 // origin are rejected.
                                                                 if (!porjDirectionOnly || Vector3.Dot(projDir, rayIntersetPoint - projPt) > 0)
                                                                 {
-                                                                    // The hit is recorded against the polygon's index
-                                                                    // key. The world-space point is stored per polygon
-                                                                    // for the second phase to read.
-                                                                    allPolys_Hashtable[tempPoly.polyIndexInArray] = true;
+                                                                    // The world-space hit point is recorded against the
+                                                                    // polygon's index key in this call's hashtable for
+                                                                    // the second phase to read.
+                                                                    allPolys_Hashtable[tempPoly.polyIndexInArray] = rayIntersetPoint;
                                                                     ch.ar_PolygonScrPresentInfos[tempPoly.polyIndexInArray].rayIntersetPoint = rayIntersetPoint;
                                                                 }
                                                             }
@@ -1167,9 +1167,8 @@ namespace LanlaNor.AnimationDesign
                                 // generalFlag1.
                                 if (allPolys_Hashtable != null)
                                 {
-                                    // Every key was set to false before the test, so the cast
-                                    // never meets a missing value.
-                                    isIntecepted = (bool)allPolys_Hashtable[i];
+                                    // A hit key holds its world-space point; others hold false.
+                                    isIntecepted = allPolys_Hashtable[i] is Vector3;
                                 }
                                 else
                                 {
@@ -1178,7 +1177,7 @@ namespace LanlaNor.AnimationDesign
 
                                 if (isIntecepted)
                                 {
-                                    Vector3 rayIntersetPoint = ch.ar_PolygonScrPresentInfos[interceptedPoly_InCh.polyIndexInArray].rayIntersetPoint;
+                                    Vector3 rayIntersetPoint = allPolys_Hashtable != null ? (Vector3)allPolys_Hashtable[i] : ch.ar_PolygonScrPresentInfos[interceptedPoly_InCh.polyIndexInArray].rayIntersetPoint;
                                     pt = rayIntersetPoint - projPt;
                                     float snapLength = pt.Length();
                                     // The strict less-than keeps the first polygon found when two
@@ -1312,7 +1311,7 @@ namespace LanlaNor.AnimationDesign
                 // distance. Example: with projPt at (0,0,0), a hit at (0,0,10) and an offset of
                 // 0.5, the result is (0,0,9.5). Side points and collected hit points are not
                 // adjusted.
-                if (retopo_offsetHasAdded)
+                if (retopo_offsetHasAdded && interceptedPoly != null)
                 {
                     var dir = My3DUtil.NormalizeVector3(interceptedPt - projPt);
                     interceptedPt = interceptedPt - Character.RetopoOffset * dir;
