@@ -355,6 +355,8 @@ namespace LanlaNor.AnimationDesign
                 // earlier in this method. The pairing is by window, not by variable name. For
                 // example, so1w opens UserTools23, so it takes so47, the UserTools23 toggle.
                 so9a.nameSourceOp = so4;
+                so9b.nameSourceOp = so2;
+                so9c.nameSourceOp = so3;
                 so9d.nameSourceOp = so5;
                 so9e.nameSourceOp = so6;
                 so9f.nameSourceOp = so7;
@@ -362,6 +364,8 @@ namespace LanlaNor.AnimationDesign
                 so9h.nameSourceOp = so9;
                 so9j.nameSourceOp = so10;
                 so9i.nameSourceOp = so11;
+                so9l.nameSourceOp = so12;
+                so9u.nameSourceOp = so14;
                 so9k.nameSourceOp = so15;
                 so9m.nameSourceOp = so16;
                 so9o.nameSourceOp = so18;
