@@ -300,8 +300,8 @@ namespace LanlaNor.AnimationDesign
             }
 
             /// <summary>
-            /// Toggles the material library window. Its toolName differs from its radial label
-            /// "Materials Window", which is the same label the materials window command uses.
+            /// Toggles the material library window. Its toolName "Material Library Window" is
+            /// also its radial label.
             /// </summary>
             private class ShortCutToggleMaterialLibrary2WindowVisibility : ShortCutWindows
             {
@@ -309,9 +309,9 @@ namespace LanlaNor.AnimationDesign
                 {
                     toolName = "Material Library Window";
                     canbeUserDisable = true;
-                    // This check control uses the label "Materials Window" but is bound to
+                    // This check control uses the label "Material Library Window" and is bound to
                     // mnuMaterialLibrary2Window and its own toggle method.
-                    rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "Materials Window", modelDesigner.mainForm.mnuMaterialLibrary2Window, true, modelDesigner.mainForm.ToggleMaterialLibrary2WindowVisible);
+                    rmc = new RadialMenuUnit.RadialMenuCheckControl(this, "Material Library Window", modelDesigner.mainForm.mnuMaterialLibrary2Window, true, modelDesigner.mainForm.ToggleMaterialLibrary2WindowVisible);
                 }
 
                 public override void Execute()
