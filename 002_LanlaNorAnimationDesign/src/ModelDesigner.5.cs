@@ -277,7 +277,8 @@ namespace LanlaNor.AnimationDesign
                         Vector3 directionA;
                         if (edgeAVertA != vertex)
                         {
-                            directionA = edgeAVertA.component.ar_VertexGeometryInfos[edgeAVertA.vertexIndexInArray].vPos_XXX;
+                            directionA = edgeAVertA.component.ar_VertexGeometryInfos[edgeAVertA.vertexIndexInArray].vPos_XXX -
+                                vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX;
                         }
                         else
                         {
@@ -287,7 +288,8 @@ namespace LanlaNor.AnimationDesign
                         Vector3 directionB;
                         if (edgeBVertA != vertex)
                         {
-                            directionB = edgeBVertA.component.ar_VertexGeometryInfos[edgeBVertA.vertexIndexInArray].vPos_XXX;
+                            directionB = edgeBVertA.component.ar_VertexGeometryInfos[edgeBVertA.vertexIndexInArray].vPos_XXX -
+                                vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX;
                         }
                         else
                         {
