@@ -234,7 +234,7 @@ namespace LanlaNor.AnimationDesign
 
                 for (int i = 0; i < component.totalNumVertexs; ++i)
                 {
-                    Vector3 leftVertPos = BaseVertex.GetVertexWorldPosition(component.ar_Vertexs[i] as Vertex);
+                    Vector3 leftVertPos = GetVertexPosition(localSpace, component.ar_Vertexs[i] as Vertex);
 
                     for (int m = 0; m < 3; ++m)
                     {
@@ -254,7 +254,7 @@ namespace LanlaNor.AnimationDesign
 
                                 foreach (Vertex vert in vertSpace[xInt, yInt, zInt])
                                 {
-                                    Vector3 rightVertPos = BaseVertex.GetVertexWorldPosition(vert);
+                                    Vector3 rightVertPos = GetVertexPosition(localSpace, vert);
 
                                     float distance = Math.Max(Math.Abs(leftVertPos.X - rightVertPos.X),
                                         Math.Max(Math.Abs(leftVertPos.Y - rightVertPos.Y),
@@ -363,7 +363,7 @@ namespace LanlaNor.AnimationDesign
                     largeDelta = maxZ;
 
                     if (Math.Abs(minZ - offSet) > Math.Abs(maxZ - offSet))
-                        largeDelta = minY;
+                        largeDelta = minZ;
 
                     originZ = offSet;
                     spanZ = Math.Abs(largeDelta - offSet);
@@ -1038,7 +1038,7 @@ namespace LanlaNor.AnimationDesign
             {
                 try
                 {
-                    return int.Parse(this.modelDesigner.mainForm.skinModControl.skinSymmetryCtrl.txtSkinSymmetryOffSet.Text);
+                    return float.Parse(this.modelDesigner.mainForm.skinModControl.skinSymmetryCtrl.txtSkinSymmetryOffSet.Text);
                 }
                 catch
                 { }
@@ -1629,7 +1629,7 @@ namespace LanlaNor.AnimationDesign
                     float largeDelta = maxZ;
 
                     if (Math.Abs(minZ - offSet) > Math.Abs(maxZ - offSet))
-                        largeDelta = minY;
+                        largeDelta = minZ;
 
                     float negativeXStep = Math.Abs(maxX - minX) / negativeXStepCount;
                     float negativeYStep = Math.Abs(maxY - minY) / negativeYStepCount;
