@@ -472,7 +472,7 @@ namespace LanlaNor.AnimationDesign {
                             }
                         }
 
-                        if (verts.Count > 0) {
+                        if (verts != null && verts.Count > 0) {
                             // With a focused vertex, only its first match is kept, together with
                             // the slide info at the same index. If the focused vertex is not among
                             // the collected vertices, nothing is kept.
