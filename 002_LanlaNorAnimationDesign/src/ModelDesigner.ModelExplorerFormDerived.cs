@@ -76,7 +76,7 @@ namespace LanlaNor.AnimationDesign
                             AnimationSet animationSet = null;
                             try
                             {
-                                animationSet = animationController.GetTrackAnimationSet(i);
+                                animationSet = animationController.GetAnimationSet(i);
                             }
                             catch
                             {
@@ -607,16 +607,24 @@ namespace LanlaNor.AnimationDesign
                         }
                         text4 = My3DUtil.GetUniqueName(arrayList, text4);
                         Cursor cursor = Cursor;
+                        Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
                         base.graphicWindow.mainForm.Cursor = Cursors.WaitCursor;
-                        RefreshScene();
-                        ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        if (modelFormatConverter.ImportMD5(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4))
+                        try
                         {
-                            dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                            PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                            RefreshScene();
+                            ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
+                            if (modelFormatConverter.ImportMD5(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4))
+                            {
+                                dsCharacterList = AnimationStorer.GetCharacterListDataSet();
+                                PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                            }
                         }
-                        Cursor = cursor;
+                        finally
+                        {
+                            Cursor = cursor;
+                            base.graphicWindow.mainForm.Cursor = cursor2;
+                        }
                     }
                 }
             }
@@ -661,16 +669,24 @@ namespace LanlaNor.AnimationDesign
                         }
                         text4 = My3DUtil.GetUniqueName(arrayList, text4);
                         Cursor cursor = Cursor;
+                        Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
                         base.graphicWindow.mainForm.Cursor = Cursors.WaitCursor;
-                        RefreshScene();
-                        ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        if (modelFormatConverter.ImportSMD(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4))
+                        try
                         {
-                            dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                            PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                            RefreshScene();
+                            ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
+                            if (modelFormatConverter.ImportSMD(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4))
+                            {
+                                dsCharacterList = AnimationStorer.GetCharacterListDataSet();
+                                PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                            }
                         }
-                        Cursor = cursor;
+                        finally
+                        {
+                            Cursor = cursor;
+                            base.graphicWindow.mainForm.Cursor = cursor2;
+                        }
                     }
                 }
             }
@@ -715,16 +731,24 @@ namespace LanlaNor.AnimationDesign
                         }
                         text4 = My3DUtil.GetUniqueName(arrayList, text4);
                         Cursor cursor = Cursor;
+                        Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
                         base.graphicWindow.mainForm.Cursor = Cursors.WaitCursor;
-                        RefreshScene();
-                        ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        if (modelFormatConverter.Import3ds(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4))
+                        try
                         {
-                            dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                            PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                            RefreshScene();
+                            ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
+                            if (modelFormatConverter.Import3ds(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4))
+                            {
+                                dsCharacterList = AnimationStorer.GetCharacterListDataSet();
+                                PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                            }
                         }
-                        Cursor = cursor;
+                        finally
+                        {
+                            Cursor = cursor;
+                            base.graphicWindow.mainForm.Cursor = cursor2;
+                        }
                     }
                 }
             }
