@@ -19,9 +19,10 @@ namespace LanlaNor.AnimationDesign
 			if (characterCurrent != null && characterCurrent.isMeshObject)
 			{
 				// Holds mirror polygons that were selected only for the symmetry case. They are
-				// deselected while the undo key is recorded and reselected afterwards, so the
-				// recorded state keeps the user's own selection.
+				// deselected while the undo key is recorded, and those of components kept for
+				// bridging are reselected afterwards, so the recorded state keeps the user's own selection.
 				ArrayList bandAidList1 = new ArrayList();
+				ArrayList bandAidKept = new ArrayList();
 
 				// The char* lists are parallel: entry charIndex in each list belongs to the same
 				// character. The inner lists are parallel again by component index, so entries
@@ -51,6 +52,7 @@ namespace LanlaNor.AnimationDesign
 								operableComponent = (Component)operableComponent.baseMeshComponent;
 
 							ArrayList selectedPolys = new ArrayList();
+							ArrayList componentSymmPolys = new ArrayList();
 
 							foreach (Polygon poly in operableComponent.ar_Polys)
 							{
@@ -154,6 +156,7 @@ namespace LanlaNor.AnimationDesign
 												symmPoly.selected = true;
 
 												bandAidList1.Add(symmPoly);
+												componentSymmPolys.Add(symmPoly);
 											}
 											borders = new ArrayList();
 
@@ -348,6 +351,7 @@ namespace LanlaNor.AnimationDesign
 											}
 
 											allComponents.Add(operableComponent);
+											bandAidKept.AddRange(componentSymmPolys);
 											shouldBridgeInnerSymmetry.Add(shouldInnerBridge);
 											allBorders.Add(borders);
 											allBorderPolys.Add(allBorderPolysPerBorder);
@@ -411,7 +415,7 @@ namespace LanlaNor.AnimationDesign
 				}
 
 				//restore selections
-				foreach (Polygon poly in bandAidList1)
+				foreach (Polygon poly in bandAidKept)
 				{
 					poly.selected = true;
 				}
