@@ -815,7 +815,9 @@ namespace LanlaNor.AnimationDesign
 
 													if (transformManager.modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
 													{
-														Vector3 VPosInWorldSpace = BaseVertex.ComputeWorldPosition(v);
+														Vector3 VPosInWorldSpace = isIndex == 0
+															? Vector3.TransformCoordinate(v.refVPos.v, aSelectionUnit.component.frame.CombinedTransformationMatrix)
+															: BaseVertex.ComputeWorldPosition(v);
 
 														Vector2 ptScreenSpaceVPos = transformManager.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(VPosInWorldSpace);
 														Vector3 rayStart = new Vector3();
