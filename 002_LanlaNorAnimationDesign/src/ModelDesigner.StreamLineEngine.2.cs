@@ -334,12 +334,11 @@ namespace LanlaNor.AnimationDesign
                     tool.nmbActionUserEnabledInHold = true;
                     tool.userActionEnabledInHold = true;
                     tool.activateNMBActionOnActivatedInHold = false;
-                    tool.allowEventActionOnHighlighted = true;
+                    tool.allowEventActionOnHighlightedInHold = true;
                     tool.canOpenWhenVisualToolOnInHold = tool.canOpenWhenVisualToolOnOriginal;
                     tool.canOpenOnlyWhenRetopoToolOnInHold = tool.canOpenOnlyWhenRetopoToolOnOriginal;
                     tool.allowTappedToStayLiveInHold = tool.allowTappedToStayLiveOriginal;
                     tool.allowDynamicTappedToStayLiveInHold = tool.allowDynamicTappedToStayLiveOriginal;
-                    tool.allowEventActionOnHighlightedInHold = tool.allowEventActionOnHighlightedOriginal;
 
                     // Identity mapping: slot 0 is LMB, 1 is MMB, 2 is RMB, 3 is X1 and 4 is X2.
                     // This fixes the array at five entries, whatever its length was before.
