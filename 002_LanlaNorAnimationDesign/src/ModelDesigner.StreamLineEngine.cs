@@ -16,7 +16,8 @@ namespace LanlaNor.AnimationDesign
         {
             private Edge DetectEdgeByEmbree(float xIn, float yIn, out Vector3 snapPt)
             {
-                AbstractGraphicWindow.mainForm.Text = "C" + DateTime.Now.Millisecond.ToString() + ", " + hitCount.ToString();
+                if (AbstractGraphicWindow.DebugingStatic)
+                    AbstractGraphicWindow.mainForm.Text = "C" + DateTime.Now.Millisecond.ToString() + ", " + hitCount.ToString();
                 hitCount = 0;
                 snapPt = Vector3.Zero;
 
