@@ -1081,11 +1081,10 @@ namespace LanlaNor.AnimationDesign
                                             {
                                                 // Loop order here is anchorB, chain B from its tip
                                                 // back to p, chain A from p to its tip, then
-                                                // anchorA. New edges, though, are joined to
-                                                // otherOpenPoint and firstOpenPoint, not to the tips
-                                                // testB and testA.
+                                                // anchorA. New edges join each anchor to the tip
+                                                // of its own chain, testB and testA.
                                                 edgeList.Add(adjVertexSnapB);
-                                                PolyEdge newEdgeA = new PolyEdge(adjVertexSnapB, otherOpenPoint, ph);
+                                                PolyEdge newEdgeA = new PolyEdge(adjVertexSnapB, testB, ph);
                                                 openEdges.Add(newEdgeA);
                                                 edgeHolder2.Add(newEdgeA);
                                                 polyEdges.Add(newEdgeA);
@@ -1106,7 +1105,7 @@ namespace LanlaNor.AnimationDesign
                                                     }
                                                 }
                                                 edgeList.Add(adjVertexSnapA);
-                                                PolyEdge newEdgeB = new PolyEdge(adjVertexSnapA, firstOpenPoint, ph);
+                                                PolyEdge newEdgeB = new PolyEdge(adjVertexSnapA, testA, ph);
                                                 openEdges.Add(newEdgeB);
                                                 edgeHolder2.Add(newEdgeB);
                                                 polyEdges.Add(newEdgeB);
@@ -1115,9 +1114,9 @@ namespace LanlaNor.AnimationDesign
                                                 newEdgeB.phA = ph;
 
                                                 adjVertexSnapB.AddEdge(newEdgeA);
-                                                otherOpenPoint.AddEdge(newEdgeA);
+                                                testB.AddEdge(newEdgeA);
                                                 adjVertexSnapA.AddEdge(newEdgeB);
-                                                firstOpenPoint.AddEdge(newEdgeB);
+                                                testA.AddEdge(newEdgeB);
                                             }
                                         }
                                         else if (adjVertexSnapA != null && testB.vertexSnap != null)
@@ -1138,13 +1137,13 @@ namespace LanlaNor.AnimationDesign
                                                     }
                                                 }
                                                 edgeList.Add(adjVertexSnapA);
-                                                PolyEdge newEdgeA = new PolyEdge(adjVertexSnapA, firstOpenPoint, ph);
+                                                PolyEdge newEdgeA = new PolyEdge(adjVertexSnapA, testA, ph);
                                                 openEdges.Add(newEdgeA);
                                                 edgeHolder2.Add(newEdgeA);
                                                 polyEdges.Add(newEdgeA);
                                                 newEdgeA.phA = ph;
                                                 adjVertexSnapA.AddEdge(newEdgeA);
-                                                firstOpenPoint.AddEdge(newEdgeA);
+                                                testA.AddEdge(newEdgeA);
                                             }
                                         }
                                         else if (adjVertexSnapB != null && testA.vertexSnap != null)
@@ -1153,7 +1152,7 @@ namespace LanlaNor.AnimationDesign
                                             if (polyPts.Count + polyPtsB.Count - 1 + 1 < DrawMeshControl.MaxPolyEdgeNum)
                                             {
                                                 edgeList.Add(adjVertexSnapB);
-                                                PolyEdge newEdgeA = new PolyEdge(adjVertexSnapB, otherOpenPoint, ph);
+                                                PolyEdge newEdgeA = new PolyEdge(adjVertexSnapB, testB, ph);
                                                 openEdges.Add(newEdgeA);
                                                 edgeHolder2.Add(newEdgeA);
                                                 polyEdges.Add(newEdgeA);
@@ -1173,7 +1172,7 @@ namespace LanlaNor.AnimationDesign
                                                 }
                                                 newEdgeA.phA = ph;
                                                 adjVertexSnapB.AddEdge(newEdgeA);
-                                                otherOpenPoint.AddEdge(newEdgeA);
+                                                testB.AddEdge(newEdgeA);
                                             }
                                         }
                                         else if (adjVertexSnapA == null && adjVertexSnapB == null)
