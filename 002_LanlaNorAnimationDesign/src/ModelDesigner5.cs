@@ -574,13 +574,16 @@ namespace LanlaNor.AnimationDesign
                             }
                           }
 
-                          // Relaxing runs after each edge, so later edges see points already moved
-                          // by earlier ones.
-                          Util.RelaxVertices(componentTemp, arVertsToRelax, false);
                         }
                       }
                     }
 
+                  }
+
+                  // Relaxing runs once, after all edges of this component are spun.
+                  if (relax)
+                  {
+                    Util.RelaxVertices(componentTemp, arVertsToRelax, false);
                   }
 
                   // When a retopology reference exists, each relaxed point is projected along its
