@@ -857,18 +857,18 @@ public partial class ModelDesigner : IVertexSelector
                                                                 case 1:
                                                                     ipLineI.pos = lineI.GetIntersectPosition3D(segIndex, 0);
                                                                     ipLineI.k = 0;
-                                                                    ipLineI.vPos2D = lineI.points2DAdj[segIndex];
+                                                                    ipLineI.vPos2D = lineI.points2D[segIndex];
                                                                     ipLineK.pos = lineK.GetIntersectPosition3D(subIndex, lineK.segDirs[subIndex].W);
                                                                     ipLineK.k = 1;
-                                                                    ipLineK.vPos2D = lineK.points2D[subIndex];
+                                                                    ipLineK.vPos2D = lineK.points2DAdj[subIndex];
                                                                     break;
                                                                 case 2:
                                                                     ipLineI.pos = lineI.GetIntersectPosition3D(segIndex, lineI.segDirs[segIndex].W);
                                                                     ipLineI.k = 1;
-                                                                    ipLineI.vPos2D = lineI.points2D[segIndex];
+                                                                    ipLineI.vPos2D = lineI.points2DAdj[segIndex];
                                                                     ipLineK.pos = lineK.GetIntersectPosition3D(subIndex, 0);
                                                                     ipLineK.k = 0;
-                                                                    ipLineK.vPos2D = lineK.points2DAdj[subIndex];
+                                                                    ipLineK.vPos2D = lineK.points2D[subIndex];
                                                                     break;
                                                                 case 3:
                                                                     ipLineI.pos = lineI.GetIntersectPosition3D(segIndex, lineI.segDirs[segIndex].W);
@@ -1469,7 +1469,8 @@ public partial class ModelDesigner : IVertexSelector
                             ArrayList middleChecked = new ArrayList();
                             foreach (RetopoLine line in lines)
                             {
-                                if (intersectTestObjects.Contains(line.chCurve))
+                                if (intersectTestObjects.Contains(line.chCurve) ||
+                                    ((src2cpy != null) && (src2cpy[line.chCurve] != null) && intersectTestObjects.Contains(src2cpy[line.chCurve])))
                                 {
                                     middleChecked.Add(line);
                                 }
@@ -2195,6 +2196,10 @@ public partial class ModelDesigner : IVertexSelector
                                             // to loop next routine
                                             nextCandis.Add(polyHolders[index]);
                                         }
+                                        else
+                                        {
+                                            ((PolyHolder)polyHolders[index]).DisposeRegion();
+                                        }
                                     }
 
                                     polyHolders = nextCandis;
@@ -2353,6 +2358,10 @@ public partial class ModelDesigner : IVertexSelector
                                             {
                                                 modifiedItems.Add(item);
                                             }
+                                            else
+                                            {
+                                                item.DisposeRegion();
+                                            }
                                         }
                                         polyHolders = modifiedItems;
                                     }
@@ -2416,7 +2425,11 @@ public partial class ModelDesigner : IVertexSelector
 
                                 foreach (PolyHolder item in excludeItems)
                                 {
-                                    polyHolders.Remove(item);
+                                    if (polyHolders.Contains(item))
+                                    {
+                                        polyHolders.Remove(item);
+                                        item.DisposeRegion();
+                                    }
                                 }
                             }
 
