@@ -243,9 +243,9 @@ namespace LanlaNor.AnimationDesign
                                                     // Normal and center go through the component frame's
                                                     // combined matrix, so they are compared against the
                                                     // camera in world space.
-                                                    Vector3 vNorm =
+                                                    Vector3 vNorm = polygon == null ? Vector3.Zero :
                                                         Vector3.TransformNormal(polygon.GetAverageNormal(), comp.frame.CombinedTransformationMatrix);
-                                                    Vector3 vCenter = Vector3.TransformCoordinate(polygon.GetPolygonCenter(), comp.frame.CombinedTransformationMatrix);
+                                                    Vector3 vCenter = polygon == null ? Vector3.Zero : Vector3.TransformCoordinate(polygon.GetPolygonCenter(), comp.frame.CombinedTransformationMatrix);
 
                                                     // In an orthographic view every ray shares the look
                                                     // direction. In a perspective view the ray runs from
