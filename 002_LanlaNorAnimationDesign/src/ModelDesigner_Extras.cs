@@ -532,9 +532,9 @@ namespace LanlaNor.AnimationDesign
                                     originalNormalVector = normalVectors;
                                     normalVectors = temp1;
                                 }
-                                // After an even number of swaps (2 * length), the latest smoothed
-                                // values sit in distanceVectors and originalNormalVector. That is
-                                // why those two arrays are read here.
+                                // After the last swap, the latest smoothed values sit in
+                                // originalDistanceVectors and normalVectors. That is why those two
+                                // arrays are read here.
                                 for (int j = 0; j < patchCorners.Length; j++)
                                 {
 
@@ -546,9 +546,9 @@ namespace LanlaNor.AnimationDesign
 
                                     BorderObject _bo = (BorderObject)alBorder[j];
                                     Vector3 corn_pt = patchCorners[j].PointPosition;
-                                    Vector3 _nrml = originalNormalVector[j];
+                                    Vector3 _nrml = normalVectors[j];
 
-                                    Vector3 moveTo = corn_pt + _nrml * distanceVectors[j];
+                                    Vector3 moveTo = corn_pt + _nrml * originalDistanceVectors[j];
 
                                     _bo.refPos = new ReferenceVector3(moveTo);
                                     // A corner can end several strips, so its candidate positions
