@@ -1446,10 +1446,10 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         try
                                         {
-                                            // The bytes are written to a fixed name inside
-                                            // destFilePath, so a second set with the same view
-                                            // overwrites the file from the first.
-                                            string name = destFilePath + "\\" + "BGFrontBack";
+                                            // The bytes are written to a name inside destFilePath
+                                            // that carries the set's position after the first set,
+                                            // so each set keeps its own file.
+                                            string name = destFilePath + "\\" + "BGFrontBack" + (j > 0 ? j.ToString() : "");
                                             using (FileStream fileStream = new FileStream(name, FileMode.Create))
                                             {
                                                 fileStream.Write(bs, 0, bs.Length);
@@ -1517,7 +1517,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         try
                                         {
-                                            string name = destFilePath + "\\" + "BGRightLeft";
+                                            string name = destFilePath + "\\" + "BGRightLeft" + (j > 0 ? j.ToString() : "");
                                             using (FileStream fileStream = new FileStream(name, FileMode.Create))
                                             {
                                                 fileStream.Write(bs, 0, bs.Length);
@@ -1540,7 +1540,6 @@ namespace LanlaNor.AnimationDesign
                             else
                             {
                                 arBgs.Add(null);
-                                arBackgroundImageFileNames.Add(null);
                             }
                             if (vbis.backgroundImageTopBottom != null)
                             {
@@ -1583,7 +1582,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         try
                                         {
-                                            string name = destFilePath + "\\" + "BGTopBottom";
+                                            string name = destFilePath + "\\" + "BGTopBottom" + (j > 0 ? j.ToString() : "");
                                             using (FileStream fileStream = new FileStream(name, FileMode.Create))
                                             {
                                                 fileStream.Write(bs, 0, bs.Length);
@@ -1606,7 +1605,6 @@ namespace LanlaNor.AnimationDesign
                             else
                             {
                                 arBgs.Add(null);
-                                arBackgroundImageFileNames.Add(null);
                             }
                         }
                         modelBGImageFileTable.selectedBackgroundImageIndex = selectedIndex;
