@@ -73,10 +73,11 @@ namespace LanlaNor.AnimationDesign
                 }
 
                 // These bounds are shared across all selection groups and overwritten for each
-                // group that gets fitted. projectOffset is also accumulated per group rather than
-                // reset.
+                // group that gets fitted. projectOffset starts again from the passed value for
+                // each group.
                 float boundingDX = 0, boundingDY = 0, boundingDZ = 0, boundingExtent = 0;
                 Vector3 boundingPivot = Vector3.Zero;
+                float baseProjectOffset = projectOffset;
 
                 // Work starts only when the copy was prepared, instances exist and at least one
                 // subobject selection is present. Otherwise the method does nothing and leaves the
@@ -337,6 +338,8 @@ namespace LanlaNor.AnimationDesign
                               
                               ((CharacterHolder)(subobjectSelectionItem.component.
                                     characterHolder)).CreatePolygonCubicCellContainer();
+                              try
+                              {
                               // ghostChs, chModelScaleLattices and ghostFilledPositions are
                               // indexed by selection-group index. The merge loop reads ghostChs[m]
                               // with the same index.
@@ -390,7 +393,7 @@ namespace LanlaNor.AnimationDesign
                                         );                                
                                     // The projection offset is moved to the bottom of the object's
                                     // bounds, so the base of the object sits on the surface.
-                                    projectOffset += boundingPivot.Y - 0.5f * boundingDY;
+                                    projectOffset = baseProjectOffset + boundingPivot.Y - 0.5f * boundingDY;
 
                                     // A padding of 0.1 % of each extent is added, with a small
                                     // floor, so that no lattice dimension is ever zero. The Y
@@ -931,6 +934,10 @@ namespace LanlaNor.AnimationDesign
                                                     }
                                                   }
                                                 }
+                                                if ( chFakeFlatScaleLattice != null )
+                                                  chFakeFlatScaleLattice.Dispose();
+                                                if ( chFakeFlatScaleLatticeB != null )
+                                                  chFakeFlatScaleLatticeB.Dispose();
                                               }
                                               else
                                               {
@@ -988,6 +995,7 @@ namespace LanlaNor.AnimationDesign
                                                 if (v.vertexSmoothGroupInfoRecord != null)
                                                     v.vertexSmoothGroupInfoRecord.smoothGroupModified = true; 
                                             }
+                                            chScaleLattice.Dispose();
                                         }
                                     }
                                   }
@@ -1189,17 +1197,39 @@ namespace LanlaNor.AnimationDesign
                                     ((CharacterHolder)(subobjectSelectionItem.component.characterHolder)).ComputeProfileData();
                                     ((CharacterHolder)(subobjectSelectionItem.component.characterHolder)).ComputeBoundingPoints();
                                   }
+                              }
+                              }
+                              finally
+                              {
                                 ((CharacterHolder)(subobjectSelectionItem.component.
                                                         characterHolder)).ClearPolygonCubicCellContainer();
+                                if ( modelDesigner.currentObjectMode != ObjectMode.polygon)
+                                {
+                                  foreach (Util.SubobjectSelectionGroup selectionGroup in subobjectSelectionItem.selectionGroups)
+                                  {
+                                    foreach (Polygon polygon in selectionGroup.polysAffected)
+                                    {
+                                        polygon.selected = false;
+                                    }
+                                  }
+                                }
                               }
                             } // foreach (Util.SubobjectSelectionUnit subobjectSelectionItem in subobjectSelectionUnits)
                                     
                             // On cancel, a merge is rolled back. Without merging, the ghosts are
-                            // left out of the pending list.
+                            // disposed rather than queued.
                             if ( AbstractGraphicWindow.IsSideProcessThreadCancelled == true )
                             {
                                 if ( mergeMeshes )
                                   modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+                                else
+                                {
+                                  foreach (CharacterHolder ch in destChs)
+                                  {
+                                      if (ch != null)
+                                        ch.Dispose();
+                                  }
+                                }
                             }
                             else
                             {
