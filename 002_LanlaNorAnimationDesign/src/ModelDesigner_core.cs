@@ -149,6 +149,7 @@ namespace LanlaNor.AnimationDesign
                                         {
                                             ArrayList borderVerts = new ArrayList();
                                             ArrayList smoothGropVerts = new ArrayList();
+                                            borderFound = true;
                                             Edge lineStartEdge = null;
                                             foreach (Polygon p in g.polys_Ini)
                                             {
@@ -451,7 +452,7 @@ namespace LanlaNor.AnimationDesign
                         // run.
                         if (subGroupsCount > 100)
                         {
-                            if (graphicWindow.myMessageBox.Show(allSelUnits.Count.ToString() + " polygon patches detected. Do you want to continue?", "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                            if (graphicWindow.myMessageBox.Show(subGroupsCount.ToString() + " polygon patches detected. Do you want to continue?", "", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                             {
                                 return;
                             }
@@ -1078,7 +1079,7 @@ namespace LanlaNor.AnimationDesign
                                             if (forPolygonCopy)
                                             {
                                                 worldAverageNormal =
-                                                    worldAverageNormal + Vector3.TransformNormal(p.GetAverageNormal(), sourceComponentsX.frame.CombinedTransformationMatrix);
+                                                    worldAverageNormal + Vector3.TransformNormal(p.GetAverageNormal(), p.component.frame.CombinedTransformationMatrix);
                                             }
 
                                             // Vertex and edge flags are set on all patch polygons
