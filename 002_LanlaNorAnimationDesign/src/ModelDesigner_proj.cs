@@ -656,6 +656,10 @@ namespace LanlaNor.AnimationDesign
                                                         for (int i_End = 0; i_End < 2; i_End++)
                                                         {
                                                             Vertex endVert = i_End == 0 ? lastSelectedVertex : lastSelectedVertex2;
+                                                            if (!freezeVertices.Contains(endVert))
+                                                            {
+                                                                endVert = (Vertex)Vertex.GetTopSubParentVertex(endVert);
+                                                            }
 
                                                             for (int i_Ordered = 0; i_Ordered < orderedVerts.Count; i_Ordered++)
                                                             {
@@ -1009,6 +1013,11 @@ namespace LanlaNor.AnimationDesign
                         }
                         else
                         {
+                            foreach (ArrayList aChagedComponents in changedComponentsForAll)
+                            {
+                                BaseComponent.ClearVertexSmoothGroupInfoRecord(aChagedComponents);
+                            }
+                            mainForm.Cursor = setCursor;
                             throw wdffd;
                         }
                     }
