@@ -123,6 +123,12 @@ namespace LanlaNor.AnimationDesign
 
 				StreamWriter sw = new StreamWriter(fileName);
 
+				ArrayList ar_frame_md5 = new ArrayList();
+				ArrayList ar_Verts = new ArrayList();
+
+				try
+				{
+
 				sw.WriteLine("MD5Version 10");
 				sw.WriteLine("commandline \"\"");
 				sw.WriteLine(string.Empty);
@@ -136,8 +142,6 @@ namespace LanlaNor.AnimationDesign
 						numMeshes++;
 					}
 				}
-
-				ArrayList ar_frame_md5 = new ArrayList();
 
 				BuildMD5Frames(characterHolder.CharacterObject.frameRoot, null, ar_frame_md5);
 			
@@ -160,7 +164,6 @@ namespace LanlaNor.AnimationDesign
 				sw.WriteLine("}");
 
 				ArrayList ar_shader = new ArrayList();
-				ArrayList ar_Verts = new ArrayList();
 
 				for(int i = 0; i < characterHolder.components.Count; i++)
 				{
@@ -400,15 +403,17 @@ namespace LanlaNor.AnimationDesign
 								{
 									byte[] bytes = (byte[])textureFileContents[i];
 
-									FileStream fstream = new FileStream(filePath +
-										(string)MD5Exporter.exportMiscInfo.txFileName_txFilenameNew_table[(string)textureFileNames[i]], System.IO.FileMode.Create);
+									using(FileStream fstream = new FileStream(filePath +
+										(string)MD5Exporter.exportMiscInfo.txFileName_txFilenameNew_table[(string)textureFileNames[i]], System.IO.FileMode.Create))
+									{
+										fstream.Write(bytes, 0, bytes.Length);
 
-									fstream.Write(bytes, 0, bytes.Length);
-
-									fstream.Close();
+										fstream.Close();
+									}
 								}
-								catch
+								catch(Exception ex)
 								{
+									MessageBox.Show("Failed to write texture file:\r\n\r\n" + ex.Message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 								}
 
 								break;
@@ -417,7 +422,11 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 
-				sw.Close();
+				}
+				finally
+				{
+					sw.Close();
+				}
 
 				if(MD5Exporter.exportMiscInfo.animationSets != null && MD5Exporter.exportMiscInfo.animationSets.Count > 0)
 				{
@@ -681,6 +690,7 @@ namespace LanlaNor.AnimationDesign
 						catch
 						{
 							failedSets.Add(animationSet);
+							sw.Close();
 						}
 					}
 
