@@ -423,10 +423,9 @@ namespace LanlaNor.AnimationDesign
                             foreach (Edge e in originalComponent.ar_Edges)
                             {
                                 Polygon pa = (Polygon)Edge.GetPolyA(e);
-                                // Both pa and pb are read with GetPolyA, so they are always the
-                                // same polygon and ga always equals gb; as written,
-                                // numNeededMeshes stays zero for every edge.
-                                Polygon pb = (Polygon)Edge.GetPolyA(e);
+                                // pa and pb are the polygons on either side of the edge; when
+                                // their groups differ, the edge counts toward numNeededMeshes.
+                                Polygon pb = (Polygon)Edge.GetPolyB(e);
                                 if (pa != null && pb != null)
                                 {
                                     GeneralGroup ga = null;
