@@ -526,11 +526,21 @@ namespace LanlaNor.AnimationDesign
 			if (generatedCharacterID != -1 && characterID != -1)
 			{
 				Image bmp = AnimationStorer.GetCharacterThumbneilImage(generatedCharacterID, characterID);
+				Image oldImage = this.pbxExisting.Image;
 				this.pbxExisting.Image = bmp;
+				if (oldImage != null && oldImage != bmp)
+				{
+					oldImage.Dispose();
+				}
 			}
 			else
 			{
+				Image oldImage = this.pbxExisting.Image;
 				this.pbxExisting.Image = null;
+				if (oldImage != null)
+				{
+					oldImage.Dispose();
+				}
 			}
 		}
 
@@ -894,8 +904,13 @@ namespace LanlaNor.AnimationDesign
 					menuItemTVCRename_Click(null, null);
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				CanRenderAllTime = true;
+
+				MessageBox.Show("The studio folder could not be added." + "\r\n" + ex.Message);
+
+				CanRenderAllTime = false;
 			}
 
 			UpdateScene();
@@ -932,8 +947,15 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				CanRenderAllTime = true;
+
+				MessageBox.Show("The project folder could not be added." + "\r\n" + ex.Message);
+
+				CanRenderAllTime = false;
+
+				UpdateScene();
 			}
 		}
 
@@ -974,8 +996,15 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				CanRenderAllTime = true;
+
+				MessageBox.Show("The group folder could not be added." + "\r\n" + ex.Message);
+
+				CanRenderAllTime = false;
+
+				UpdateScene();
 			}
 		}
 
