@@ -189,7 +189,7 @@ namespace LanlaNor.AnimationDesign
                 //------------
                 //group Box: gbxMain
                 //-----------
-                int h = System.Math.Max(System.Math.Max(panelPivot.Height, panelInput.Height), panelInput.Height);
+                int h = System.Math.Max(System.Math.Max(panelPivot.Height, panelInput.Height), SteppingControlRemoved ? panelInput.Height : panelStepping.Height);
                 if (!SteppingControlRemoved)
                     gbxMain.Size = new Size(panelStepping.Location.X + panelStepping.Width + 3, 3 + h + 3);
                 else
