@@ -375,12 +375,17 @@ namespace LanlaNor.AnimationDesign
             {
                 foreach (ToolStripMenuItem key in camerasMenuItems9)
                 {
-                    tb_miNew_miOriginal[key] = null;
+                    tb_miNew_miOriginal.Remove(key);
                 }
 
                 if (camerasTopMenuItem9 != null)
                 {
                     camerasTopMenuItem9.DropDownItems.Clear();
+                    foreach (ToolStripMenuItem oldItem in camerasMenuItems9)
+                    {
+                        oldItem.Dispose();
+                    }
+                    camerasMenuItems9.Clear();
 
                     foreach (System.Windows.Forms.MenuItem mi in mainForm.mnuCamera.MenuItems)
                     {
