@@ -711,9 +711,9 @@ namespace LanlaNor.AnimationDesign
                     panelStepping.Location = new Point(panelInput.Location.X + panelInput.Width + 2, panelPivot.Location.Y);
                 }
 
-                // The outer Max repeats panelInput, so the height is effectively the taller of
-                // panelPivot and panelInput; panelStepping's height is not part of it.
-                int maxHeight = Math.Max(Math.Max(panelPivot.Height, panelInput.Height), panelInput.Height);
+                // The height is the tallest of panelPivot, panelInput and, while it is docked in,
+                // panelStepping.
+                int maxHeight = Math.Max(Math.Max(panelPivot.Height, panelInput.Height), SteppingControlRemoved ? 0 : panelStepping.Height);
 
                 if (!SteppingControlRemoved)
                 {
