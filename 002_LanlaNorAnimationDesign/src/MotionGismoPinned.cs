@@ -304,8 +304,8 @@ namespace LanlaNor.AnimationDesign
                         actingFrame.TransformMatrixPrev = Matrix.Translation(movedVect1) * actingFrame.TransformMatrixPrev;
                         affectedFrames.Clear();
                         // actingFrame is added here and added again as the first entry of
-                        // PassCascadeMoveUpward, so it appears twice; Count > 1 therefore holds
-                        // even when no parent was reached.
+                        // PassCascadeMoveUpward, so it appears twice; Count > 2 therefore holds
+                        // only when a parent was reached.
                         affectedFrames.Add(actingFrame);
                         float multiplier1 = 1;
                         // multiplier1 comes back as 1 divided by the product of the
@@ -313,7 +313,7 @@ namespace LanlaNor.AnimationDesign
                         // 0.25 give 8.
                         PassCascadeMoveUpward(actingFrame, selectedAxisIndex1, ref multiplier1, affectedFrames);
 
-                        if (affectedFrames.Count > 1)
+                        if (affectedFrames.Count > 2)
                         {
                             
                             // The last frame added is the top of the chain; it takes the scaled
@@ -454,6 +454,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         {
                             Vector3 vMul1 = frame1.designPurposeProperties.followParentMoveRate;
+                            float multiplierParent = multiplier;
                             if (frame1 != stopFrame)
                             {
                                 bool isToMove = false;
@@ -463,10 +464,9 @@ namespace LanlaNor.AnimationDesign
                                     case 0:
                                         if (vMul1.X != 0 && frame1.isCascadStopBone == false)
                                         {
-                                            // multiplier is a by-value parameter that collects the
-                                            // rates of all children moved so far at this level;
-                                            // later siblings get the product of the earlier
-                                            // siblings' rates as well as their own.
+                                            // multiplier is a by-value parameter; it is restored
+                                            // after each child is moved, so each sibling gets
+                                            // only its own rate on top of the parent's.
                                             multiplier = multiplier * vMul1.X;
                                             vectMore = new Vector3(1f, 0, 0);
                                             isToMove = true;
@@ -519,6 +519,7 @@ namespace LanlaNor.AnimationDesign
                                     frame1.TransformMatrixPrev = Matrix.Translation(movedVect2) * frame1.TransformMatrixPrev;
 
                                     PassCascadeMoveDownward(frame1, axisIndex, vMoved, dirSign, multiplier, frames, stopFrame);
+                                    multiplier = multiplierParent;
 
                                 }
                             }
@@ -770,9 +771,9 @@ namespace LanlaNor.AnimationDesign
                     float multiplier1 = 1;
                     PassCascadeMoveUpward(actingFrame, selectedAxisIndex1, ref multiplier1, affectedFrames);
 
-                    // actingFrame is listed twice, so this block runs even when no parent joined
+                    // actingFrame is listed twice, so this block runs only when a parent joined
                     // the chain.
-                    if (affectedFrames.Count > 1)
+                    if (affectedFrames.Count > 2)
                     {
                         
                         FrameDerived frame1 = (FrameDerived)affectedFrames[affectedFrames.Count - 1];
