@@ -555,6 +555,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         changeMade = false;
                         capturedPt = null;
+                        capturedPtCB = null;
                         inHandleHighLighted = false;
                         outHandleHighLighted = false;
 
@@ -1825,7 +1826,7 @@ namespace LanlaNor.AnimationDesign
                         !capturedCharacterHolder.IsCBCurve &&
                         !capturedCharacterHolder.HasCurveBreakPoints &&
                         (curveCharacter == null || !curveCharacter.lineList) &&
-                        capturedPtIndex > -1 && capturedPtIndex < this.curve.NumPoints)
+                        capturedPtIndex > -1 && this.curve != null && capturedPtIndex < this.curve.NumPoints)
                     {
                         if (ch == capturedCharacterHolder &&
                             i == capturedPtIndex)
