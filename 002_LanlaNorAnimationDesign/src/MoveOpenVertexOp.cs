@@ -398,6 +398,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 if (vert2.generalFlag)
                                 {
+                                    vert2.generalFlag = false;
                                     allVerts.Add(vert2);
                                 }
                             }
