@@ -616,6 +616,7 @@ namespace LanlaNor.AnimationDesign
                         // exact control size, so drawing needs no further scaling.
                         bmpNormal =
                        new Bitmap(bmpNormal_New, new Size(this.Width, this.Height));
+                        bmpNormal_New.Dispose();
 
                         bmpHover = new Bitmap(bmpNormal.Width, bmpNormal.Height);
                         bmpLMBDown = new Bitmap(bmpNormal.Width, bmpNormal.Height);
@@ -678,6 +679,7 @@ namespace LanlaNor.AnimationDesign
 
                         bmpTriDark =
                         new Bitmap(bmpTriDarkNew, new Size(this.Width, this.Height));
+                        bmpTriDarkNew.Dispose();
 
 
                         // The light arrow reuses the alpha of the dark arrow, painted in
