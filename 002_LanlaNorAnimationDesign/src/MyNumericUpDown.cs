@@ -8,7 +8,7 @@ namespace LanlaNor.AnimationDesign
 {
 	public class MyNumericUpDown : UserControl
 	{
-		private static Timer timer = new Timer();
+		private static Timer timer;
 		public MyNumericUpDown.OnValueChanged onValueChanged;
 		public MyNumericUpDown.Reset reset;
 		private decimal valueInternal;
@@ -89,6 +89,7 @@ namespace LanlaNor.AnimationDesign
 			this.btnDown.MouseUp += new MouseEventHandler(this.btnDown_MouseUp);
 			if (MyNumericUpDown.timer == null)
 			{
+				MyNumericUpDown.timer = new Timer();
 				MyNumericUpDown.timer.Interval = 500;
 				MyNumericUpDown.timer.Enabled = true;
 			}
@@ -220,10 +221,11 @@ namespace LanlaNor.AnimationDesign
 			decimal result = (decimal)((float)referenceFloat.f);
 			result = Math.Max(this.Minimum, Math.Min(this.Maximum, result));
 			bool flag = result != this.valueOnGotFocus;
+			bool changedBySetter = result != this.valueInternal;
 			// Storing the committed value means a second LostFocus, such as after Enter, does not
 			// report the same change again.
 			this.valueOnGotFocus = (this.Value = result);
-			if (flag && this.onValueChanged != null)
+			if (flag && this.onValueChanged != null && !(changedBySetter && this.ContainsFocus))
 			{
 				this.onValueChanged();
 			}
@@ -243,6 +245,10 @@ namespace LanlaNor.AnimationDesign
 		}
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing && MyNumericUpDown.timer != null)
+			{
+				MyNumericUpDown.timer.Tick -= new EventHandler(this.Timer_Tick);
+			}
 			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
