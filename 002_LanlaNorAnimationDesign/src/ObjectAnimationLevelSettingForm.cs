@@ -1953,6 +1953,7 @@ namespace LanlaNor.AnimationDesign {
 				// These four flags are copied straight from the radio buttons, so the character's
 				// flag combination has to match one per group.
 				this.rdbFixedOnSide.Checked = flagCharacter.fixedOnSideFlag;
+				this.rdbFixedOnTop.Checked = !flagCharacter.fixedOnSideFlag;
 				this.rdbFixedAllSide.Checked = flagCharacter.fixedWholeLineFlag;
 				this.rdbFixed2PointSide.Checked = flagCharacter.fixedTwoPointFlag;
 				this.rdbFixedOnePointSide.Checked = flagCharacter.fixedOnePointFlag;
