@@ -238,7 +238,7 @@ namespace LanlaNor.AnimationDesign
                     //get the X/Y/Z angle representation of the frames final transform matrix
                     Single X, Y, Z;
 
-                    My3DUtil.GetMatrixRotationRepresentationXYZ(framesMatrix, 0.0f, 0.0f, 0.0f, true, out X, out Y, out Z);
+                    My3DUtil.GetMatrixRotationRepresentationXYZ(frame.TransformMatrixPrev, 0.0f, 0.0f, 0.0f, true, out X, out Y, out Z);
 
 
                     txtFrameXAngle.Text = Geometry.RadianToDegree(X).ToString("f6");
