@@ -349,10 +349,9 @@ namespace LanlaNor.AnimationDesign
             if (e.Button == MouseButtons.None)
             {
                 // Converts the pointer Y into a list index. Example: ItemHeight 13 and Y 20 give
-                // Ceiling(1.54) - 1 = 1, which is then offset by TopIndex. Y 0 gives -1 +
-                // TopIndex, so pointing at the very top edge selects the row above the first
-                // visible one.
-                int index = listBxNames.TopIndex + (int)Math.Ceiling((float)e.Y / (float)listBxNames.ItemHeight) - 1; 
+                // Floor(1.54) = 1, which is then offset by TopIndex. Y 0 gives TopIndex, the
+                // first visible row.
+                int index = listBxNames.TopIndex + (int)Math.Floor((float)e.Y / (float)listBxNames.ItemHeight); 
                 // Outside the item rows the selection is cleared, so hover-highlighting follows
                 // the pointer.
                 if (index > -1 && index < listBxNames.Items.Count)
@@ -380,7 +379,7 @@ namespace LanlaNor.AnimationDesign
             {
                 // Uses the same index formula as the hover handler, so a click picks the row that
                 // was highlighted under the pointer.
-                int index = listBxNames.TopIndex + (int)Math.Ceiling((float)e.Y / (float)listBxNames.ItemHeight) - 1; 
+                int index = listBxNames.TopIndex + (int)Math.Floor((float)e.Y / (float)listBxNames.ItemHeight); 
                 if (index > -1 && index < listBxNames.Items.Count)
                 {
                     this.listBxNames.ClearSelected();
@@ -541,6 +540,11 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
+                if (!this.toolControlHolders.Contains(tchNew))
+                {
+                    this.toolControlHolders.Add(tchNew);
+                }
+
                 // Only the composite group stays expanded, so the new row can be seen.
                 foreach (ToolControlHolder tch in this.toolControlHolders)
                 {
@@ -630,6 +634,11 @@ namespace LanlaNor.AnimationDesign
                                 break;
                             }
                         }
+                    }
+
+                    if (!this.toolControlHolders.Contains(tchNew))
+                    {
+                        this.toolControlHolders.Add(tchNew);
                     }
 
                     foreach (ToolControlHolder tchCheck in this.toolControlHolders)
@@ -1617,6 +1626,8 @@ namespace LanlaNor.AnimationDesign
         {
             this.panel2.Controls.Clear();
             this.toolControlHolders.Clear();
+            this.cmbxToolGroup.Items.Clear();
+            this.groupIndex_tch_table.Clear();
 
             foreach (ArrayList arSub in arTools)
             {
@@ -1986,6 +1997,7 @@ namespace LanlaNor.AnimationDesign
 
             ArrayList arts = new ArrayList();
             ((AnimationDesignGraphicWindow)this.graphicWindow).RetrieveAllTools(arts);
+            this.arTools = arts;
             this.BuildContents(arts);
             this.vScrollBar1.Value = oldValue;
             this.LayoutControlPanel();
@@ -2232,7 +2244,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     // Closing after export runs the normal closing path, but changed is already
                     // false, so no save prompt appears.
-                    this.saveHotkeySettings(fileDialog.FileName, true, false);
+                    this.saveHotkeySettings(this.FileName, true, false);
                 }
                 this.DialogResult = DialogResult.OK;
                 this.Close();
