@@ -299,6 +299,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (inVertexSelectionMode)
                     {
+                        dragging = false;
                         if (modelDesigner.skinManager.SkinningComponent != null)
                         {
                             // finish 
@@ -346,8 +347,8 @@ namespace LanlaNor.AnimationDesign
                             if (vertsUnderCrossHair != null && vertsUnderCrossHair.Count > 0)
                             {
                                 // A click without a drag uses the same selection rules as the
-                                // drag. If no vertex lies under the brush, neither confirm nor
-                                // unconfirm is called here.
+                                // drag. If no vertex lies under the brush, the temporary key is
+                                // dropped.
                                 vertexSelectionChanged = false;
 
                                 if (modelDesigner.mainForm.Key_Shift_Down)
@@ -388,6 +389,10 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     modelDesigner.undoRedoManager.UnconfirmTemperaryKey();
                                 }
+                            }
+                            else
+                            {
+                                modelDesigner.undoRedoManager.UnconfirmTemperaryKey();
                             }
                         }
                     }
