@@ -82,7 +82,7 @@ namespace LanlaNor.AnimationDesign
             }
             if (segAxis == 2 || cbxLinkSegments.Checked)
             {
-                isParamChanged = nudCtrlPairLengthSegs.SetValue(segs, false);
+                isParamChanged |= nudCtrlPairLengthSegs.SetValue(segs, false);
             }
 
             // The counts are written with false, and listeners are notified once here instead.
