@@ -958,8 +958,9 @@ panelMergeIndicator });
             btnFinalizeStacks.Enabled = !hasSelection;
             canDoResumeSelected = !hasSelection;
             btnResumeStack.Enabled = stackCountPrev > 0;
-            // One chained assignment sets all three controls from hasSelection.
-            btnSeparateObjects.Enabled = rdbFinal.Enabled = rdbAddToList.Enabled = hasSelection;
+            // The mode radio buttons follow hasSelection; separate objects also needs Final mode.
+            rdbFinal.Enabled = rdbAddToList.Enabled = hasSelection;
+            btnSeparateObjects.Enabled = hasSelection && rdbFinal.Checked;
 
             lblStackCount.Text = "Stacks Count:    " + stackCount.ToString();
 
