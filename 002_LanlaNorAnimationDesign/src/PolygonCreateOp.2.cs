@@ -474,6 +474,7 @@ namespace LanlaNor.AnimationDesign
 				if (createKeyNeeded)
 				{
 					this.modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+					polygon = null;
 				}
 				else
 				{
@@ -504,7 +505,7 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		private LanlaNor.ReferenceFloat ComputeStrippingInerval(Edge edge)
 		{
-			if ((edge != null) && (BaseEdge.GetPolyA(edge) == null || BaseEdge.GetPolyB(edge) == null))
+			if ((edge != null) && ((BaseEdge.GetPolyA(edge) == null) != (BaseEdge.GetPolyB(edge) == null)))
 			{
 				Vector3 vA = BaseEdge.ComputePositionInVector(edge, 0.5f);
 				Polygon pA = BaseEdge.GetPolyA(edge) != null ? (Polygon)BaseEdge.GetPolyA(edge) : (Polygon)BaseEdge.GetPolyB(edge);
