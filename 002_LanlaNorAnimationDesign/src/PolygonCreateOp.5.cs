@@ -593,6 +593,7 @@ namespace LanlaNor.AnimationDesign
 								if (edge != null && oldIndexNewEdgeMapForEdges[edge] != null)
 								{
 									edge = (Edge)oldIndexNewEdgeMapForEdges[edge];
+									this.extensionEdge = edge;
 								}
 								if (extrusionEdge != null && oldIndexNewEdgeMapForEdges[extrusionEdge] != null)
 								{
