@@ -34,8 +34,9 @@ namespace LanlaNor.AnimationDesign {
 				return;
 			}
 			// While extrusion units exist but no extension edge is set, nothing is drawn.
-			// extensionPolyVerts keeps its value from the last frame because it is not reset here.
+			// extensionPolyVerts is cleared so a polygon from an earlier frame does not stay recorded.
 			if(edgeExtrusionUnits.Count>0&&extensionEdge==null) {
+				extensionPolyVerts=null;
 				return;
 			}
 			if(arEdgesToHighlight!=null) {
