@@ -239,7 +239,7 @@ namespace LanlaNor.AnimationDesign
             this.nudAutoSubdCreaseWeight.Size = new System.Drawing.Size(68, 20);
             this.nudAutoSubdCreaseWeight.TabIndex = 239;
             this.toolTip1.SetToolTip(this.nudAutoSubdCreaseWeight, "Default: 1");
-            this.nudAutoSubdCreaseWeight.UseWaitCursor = true;
+            this.nudAutoSubdCreaseWeight.UseWaitCursor = false;
             this.nudAutoSubdCreaseWeight.Value = new decimal(new int[] {
             15,
             0,
