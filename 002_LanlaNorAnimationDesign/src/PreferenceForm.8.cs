@@ -46,7 +46,7 @@ namespace LanlaNor.AnimationDesign
             {
                 if (strTxtUnitInch != txtUnitInch.Text)
                 {
-                    if (float.Parse(txtUnitInch.Text) == 0.0f)
+                    if (ParseUnitOrZero(txtUnitInch.Text) == 0.0f)
                     {
                         // The saved text is null if the box never raised GotFocus. In that case
                         // the zero entry is left in place rather than reverted.
@@ -65,7 +65,7 @@ namespace LanlaNor.AnimationDesign
             {
                 if (strTxtUnitMeter != txtUnitMeter.Text)
                 {
-                    if (float.Parse(txtUnitMeter.Text) == 0.0f)
+                    if (ParseUnitOrZero(txtUnitMeter.Text) == 0.0f)
                     {
                         if (strTxtUnitMeter != null)
                         {
@@ -82,7 +82,7 @@ namespace LanlaNor.AnimationDesign
             {
                 if (strTxtUnitCM != txtUnitCM.Text)
                 {
-                    if (float.Parse(txtUnitCM.Text) == 0.0f)
+                    if (ParseUnitOrZero(txtUnitCM.Text) == 0.0f)
                     {
                         if (strTxtUnitCM != null)
                         {
@@ -99,7 +99,7 @@ namespace LanlaNor.AnimationDesign
             {
                 if (strTxtUnitMM != txtUnitMM.Text)
                 {
-                    if (float.Parse(txtUnitMM.Text) == 0.0f)
+                    if (ParseUnitOrZero(txtUnitMM.Text) == 0.0f)
                     {
                         if (strTxtUnitMM != null)
                         {
@@ -118,6 +118,11 @@ namespace LanlaNor.AnimationDesign
             {
                 OnUnitValueChanged();
             }
+        }
+        private static float ParseUnitOrZero(string text)
+        {
+            float value;
+            return float.TryParse(text, out value) ? value : 0.0f;
         }
         #endregion unit setting events
         #region Timer
@@ -461,7 +466,7 @@ namespace LanlaNor.AnimationDesign
             this.ptxSelectionRadius.Size = new System.Drawing.Size((int)(My3DUtil.GUIScale_Original * 2f * aValue+0.5f), (int)(My3DUtil.GUIScale_Original * 2f * aValue + 0.5f));
             // Offsets the top-left corner from the fixed centre by the radius, so the circle grows
             // around the same point.
-            this.ptxSelectionRadius.Location = new System.Drawing.Point(ptxSelectionRadiusCenter.X - aValue, ptxSelectionRadiusCenter.Y - aValue);
+            this.ptxSelectionRadius.Location = new System.Drawing.Point(ptxSelectionRadiusCenter.X - this.ptxSelectionRadius.Width / 2, ptxSelectionRadiusCenter.Y - this.ptxSelectionRadius.Height / 2);
             LanlaNor.My3DUtil.mouseSelectionAllowanceSet = (int)nudSelectionRadius.Value;
         }
 
@@ -486,7 +491,7 @@ namespace LanlaNor.AnimationDesign
             nudSnappingTolerance.Value = nudSnappingTolerance.Value;
             int aValue = (int)nudSnappingTolerance.Value;
             this.ptxSnappingTolerance.Size = new System.Drawing.Size((int)(My3DUtil.GUIScale_Original*2f * aValue+0.5f), (int)(My3DUtil.GUIScale_Original * 2f * aValue + 0.5f));
-            this.ptxSnappingTolerance.Location = new System.Drawing.Point(ptxSnappingToleranceCenter.X - aValue, ptxSnappingToleranceCenter.Y - aValue);
+            this.ptxSnappingTolerance.Location = new System.Drawing.Point(ptxSnappingToleranceCenter.X - this.ptxSnappingTolerance.Width / 2, ptxSnappingToleranceCenter.Y - this.ptxSnappingTolerance.Height / 2);
             AnimationDesignGraphicWindow.snappingToleranceSet = (int)nudSnappingTolerance.Value;
         }
         private void nudSnappingTolerance_KeyUp(object sender, KeyEventArgs e)
@@ -507,7 +512,7 @@ namespace LanlaNor.AnimationDesign
             nudManipulatorTolerance.Value = nudManipulatorTolerance.Value;
             int aValue = (int)nudManipulatorTolerance.Value;
             this.ptxManipulatorTolerance.Size = new System.Drawing.Size((int)(My3DUtil.GUIScale_Original*2f * aValue+0.5f), (int)(My3DUtil.GUIScale_Original * 2f * aValue + 0.5f));
-            this.ptxManipulatorTolerance.Location = new System.Drawing.Point(ptxManipulatorToleranceCenter.X - aValue, ptxManipulatorToleranceCenter.Y - aValue);
+            this.ptxManipulatorTolerance.Location = new System.Drawing.Point(ptxManipulatorToleranceCenter.X - this.ptxManipulatorTolerance.Width / 2, ptxManipulatorToleranceCenter.Y - this.ptxManipulatorTolerance.Height / 2);
             BaseGismo.ManipulatorToleranceSet = (int)nudManipulatorTolerance.Value;
         }
         private void nudManipulatorTolerance_KeyUp(object sender, KeyEventArgs e)
