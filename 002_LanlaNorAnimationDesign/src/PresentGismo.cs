@@ -440,9 +440,8 @@ namespace LanlaNor.AnimationDesign
             vec2 = p4 - p1;
 
             // Rejects the quad when its two edge vectors lie on one screen line, since no area can
-            // be picked then; the test uses the sum of the cross products rather than their
-            // difference.
-            if ( vec1.X * vec2.Y + vec1.Y * vec2.X != 0 )
+            // be picked then; the test uses the 2D cross product of the two edge vectors.
+            if ( vec1.X * vec2.Y - vec1.Y * vec2.X != 0 )
             {
                 // judge if the "screenPt" is in it
                 if ( My3DUtil.IsIregularSquareContainsPoint( cursorPt, p1, p2, p3, p4 ) )
@@ -485,7 +484,7 @@ namespace LanlaNor.AnimationDesign
             vec1 = p2 - p1;
             vec2 = p4 - p1;
 
-            if ( vec1.X * vec2.Y + vec1.Y * vec2.X != 0 )
+            if ( vec1.X * vec2.Y - vec1.Y * vec2.X != 0 )
             {
                 // judge if the "screenPt" is in it
                 if ( My3DUtil.IsIregularSquareContainsPoint( cursorPt, p1, p2, p3, p4 ) )
@@ -522,7 +521,7 @@ namespace LanlaNor.AnimationDesign
             vec1 = p2 - p1;
             vec2 = p4 - p1;
 
-            if ( vec1.X * vec2.Y + vec1.Y * vec2.X != 0 )
+            if ( vec1.X * vec2.Y - vec1.Y * vec2.X != 0 )
             {
                 // judge if the "screenPt" is in it
                 if ( My3DUtil.IsIregularSquareContainsPoint( cursorPt, p1, p2, p3, p4 ) )
@@ -585,7 +584,7 @@ namespace LanlaNor.AnimationDesign
             }
 
             // When axisIndex is 1 the z axis is not tested, because the inner check below needs -1
-            // or 2. When axisIndex is 2 the y axis is still tested first and takes priority.
+            // or 2. When axisIndex is 2 the y axis is skipped and only the z axis is tested.
             if ( axisIndex == -1 || axisIndex == 1 || axisIndex == 2 )
             {
                 diff = new Vector2( pts1[1].X, pts1[1].Y );
@@ -595,7 +594,7 @@ namespace LanlaNor.AnimationDesign
                 lengthAlongXAxis = Vector2.Dot( cursorPt, diff );
                 vertLength = (float)System.Math.Sqrt( length * length - lengthAlongXAxis * lengthAlongXAxis );
 
-                if ( lengthAlongXAxis > 0 )
+                if ( ( axisIndex == -1 || axisIndex == 1 ) && lengthAlongXAxis > 0 )
                 {
                     if ( vertLength < BaseGismo.ManipulatorTolerance || vertLength < 1.0f )
                     {
