@@ -284,9 +284,15 @@ namespace LanlaNor.AnimationDesign
                                 }
                             }
                         }
-                        // The plane method returns here. Fine-step scaling, snapping, accumulation
-                        // and the readout below therefore apply only to the arrow-drag path and to
-                        // the case where an exception was caught.
+                        // The plane method returns here. Fine-step scaling, snapping and the
+                        // readout below therefore apply only to the arrow-drag path and to the
+                        // case where an exception was caught. The running total is kept here too.
+                        if (returnAccumulatedAngle)
+                        {
+                            this.rotatedAngle += retVal;
+                            this.performedRotationAngle = this.rotatedAngle;
+                            return this.rotatedAngle;
+                        }
                         return retVal;
                     }
                     catch (Exception ex)
