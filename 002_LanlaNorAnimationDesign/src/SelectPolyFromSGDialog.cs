@@ -76,8 +76,8 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private CheckBox[] btns = new CheckBox[32];
         /// <summary>
-        /// These flags are only set by the form's KeyDown and KeyUp handlers, and btnOK_Click reads
-        /// them when the dialog is confirmed.
+        /// These flags are set by the form's KeyDown and KeyUp handlers, and btnOK_Click refreshes
+        /// them from the current modifier state and reads them when the dialog is confirmed.
         /// </summary>
         private bool Key_Ctrl_Down = false;
         private bool Key_Shift_Down = false;
@@ -729,6 +729,8 @@ namespace LanlaNor.AnimationDesign
             // The modifier keys held at the moment of confirming pick the mode. Ctrl alone means
             // remove, Ctrl+Shift means add, and Shift alone means toggle. With neither key, all
             // three flags are false, which means replace.
+            Key_Ctrl_Down = (Control.ModifierKeys & Keys.Control) == Keys.Control;
+            Key_Shift_Down = (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
             remove = Key_Ctrl_Down && !Key_Shift_Down;
             add = Key_Ctrl_Down && Key_Shift_Down;
             toggle = !Key_Ctrl_Down && Key_Shift_Down;
