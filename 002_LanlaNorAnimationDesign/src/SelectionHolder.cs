@@ -92,8 +92,8 @@ namespace LanlaNor.AnimationDesign {
 									Matrix matInvTransform1 = unit.component.frame.CombinedTransformationMatrix * matInvTransform;
 									foreach (Vertex v in unit.vertices) {
 										// On a subdivided component, a vertex with no assigned top
-										// parent leaves iterVertex null, so the next dereference
-										// needs a top parent for every selected vertex.
+										// parent leaves iterVertex null, and that vertex is
+										// skipped.
 										Vertex iterVertex = null;
 										if (unit.component.Subdivided) {
 											if (unit.component.vertexSubdivisionInfos[v.vertexIndexInArray].assigned && unit.component.vertexSubdivisionInfosTopParentVertexIndex[v.vertexIndexInArray] != -1)
@@ -101,6 +101,8 @@ namespace LanlaNor.AnimationDesign {
 										}
 										else
 											iterVertex = v;
+										if (iterVertex == null)
+											continue;
 										Vector3 transformedVertexPos = Vector3.TransformCoordinate(iterVertex.component.ar_VertexGeometryInfos[iterVertex.vertexIndexInArray].vPos_XXX, matInvTransform1);
 										// Only vertices on the same side of the pivot as the snap
 										// point count, because the product of the two coordinates
