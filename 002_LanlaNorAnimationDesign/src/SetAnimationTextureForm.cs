@@ -555,7 +555,7 @@ namespace LanlaNor.AnimationDesign
                                 item.SubItems[5].Text = textureContainerName;
                             }
                         }
-                        else
+                        else if (listViewItem != null)
                         {
                             // Reached only when apply-to-all is unchecked, so listViewItem is the
                             // selected row here or null if none is selected.
@@ -699,13 +699,14 @@ namespace LanlaNor.AnimationDesign
         }
 
 		/// <summary>
-		/// Unlike the other handlers this one has no focus check, so setting tbrSpeed.Value from
-		/// listView_SelectedIndexChanged also re-applies all current settings to the selection, or
-		/// to every mesh when apply-to-all is on.
+		/// Like the other handlers this one has a focus check, so setting tbrSpeed.Value from
+		/// listView_SelectedIndexChanged does not re-apply the current settings; only user edits
+		/// write back.
 		/// </summary>
 		private void tbrSpeed_ValueChanged(object sender, System.EventArgs e)
 		{
-			SetCharacterTextureAnimation(null);
+			if (((Control)sender).Focused == true)
+				SetCharacterTextureAnimation(null);
 		}
 
         private void nudWeight_ValueChanged(object sender, System.EventArgs e)
