@@ -116,7 +116,7 @@ namespace LanlaNor.AnimationDesign {
 
             private   void ctrl_MouseDown(object sender, MouseEventArgs e) {
                 ctrl.Focus();
-                if (e.Button == MouseButtons.Left) {
+                if (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right) {
                     // The press point is kept so that a later right drag can be measured from it.
                     MLBPt = new Point(e.X, e.Y);
                 }
@@ -853,13 +853,14 @@ namespace LanlaNor.AnimationDesign {
                         userToolWindowControl.graphicWindow.modelDesigner.materialLibraryControl.DropMaterial(ptx, 0);
                     }
                 }
-                // The pressed button and drag flag are cleared here for every release. So the
-                // check below is true only for a release with no mouse button, and the context
-                // menu test below always sees dragDropStarted as false.
+                // The pressed button and drag flag are cleared here for every release. The button
+                // pressed before is kept for the check below, and the context menu test below
+                // always sees dragDropStarted as false.
+                MouseButtons downBtn = mouseDownBtn;
                 mouseDownBtn = MouseButtons.None;
                 dragDropStarted = false;
 
-                if (e.Button == mouseDownBtn) {
+                if (e.Button == downBtn) {
                     mouseDownBtn = MouseButtons.None;
                     SetCheckStatePresenting();
                     if (ctrl.Parent != null) {
