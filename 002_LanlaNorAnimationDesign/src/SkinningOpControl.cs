@@ -243,7 +243,7 @@ namespace LanlaNor.AnimationDesign
 			this.btnClearSkinInfo.Name = "btnClearSkinInfo";
 			this.btnClearSkinInfo.Size = new System.Drawing.Size(59, 20);
 			this.btnClearSkinInfo.TabIndex = 6;
-			this.btnClearSkinInfo.Text = "Import";
+			this.btnClearSkinInfo.Text = "Clear";
 			// 
 			// btnVertexSkinCopy
 			// 
