@@ -1043,7 +1043,7 @@ namespace LanlaNor.AnimationDesign
 			}
 
 
-			base.OnMouseUp( sender, e );
+			base.OnMouseDown( sender, e );
 		}
 
 		public override void OnMouseMove( object sender, System.Windows.Forms.MouseEventArgs e )
