@@ -61,9 +61,11 @@ namespace LanlaNor.AnimationDesign
 
             CreateMyListViewItems(graphicWindow);
 
-            // Selecting row 0 assumes the list holds at least one row. With no contained
-            // characters, Items[0] throws ArgumentOutOfRangeException.
-            this.listView1.Items[0].Selected = true;
+            // Row 0 is selected only when the list holds at least one row.
+            if (this.listView1.Items.Count > 0)
+            {
+                this.listView1.Items[0].Selected = true;
+            }
 
 
             #endregion MOVABLE LISTVIEW
