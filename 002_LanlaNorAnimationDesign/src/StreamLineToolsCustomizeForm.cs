@@ -357,8 +357,8 @@ namespace LanlaNor.AnimationDesign {
 
 			this.Activated += new EventHandler(this.Form_Activated);
 			this.Deactivate += new EventHandler(this.Form_Deactivate);
-			// These handlers are attached to the long-lived main form and are never removed in
-			// Dispose or Closed, so the main form keeps a reference to this dialog after it
+			// These handlers are attached to the long-lived main form and are removed in
+			// Closed, so the main form does not keep a reference to this dialog after it
 			// closes.
 			this.graphicWindow.mainForm.Deactivate += new EventHandler(mainForm_Deactivate);
 			this.graphicWindow.mainForm.Activated += new EventHandler(mainForm_Activated);
@@ -3181,6 +3181,12 @@ namespace LanlaNor.AnimationDesign {
 			}
 		}
 		private void ToolCustomizeForm_Closed(object sender, System.EventArgs e) {
+			if(this.timer != null) {
+				this.timer.Stop();
+				this.timer.Dispose();
+			}
+			this.graphicWindow.mainForm.Deactivate -= new EventHandler(mainForm_Deactivate);
+			this.graphicWindow.mainForm.Activated -= new EventHandler(mainForm_Activated);
 		}
 		#endregion
 		private void btnCopy_Click(object sender, EventArgs e) {
