@@ -1308,6 +1308,18 @@ namespace LanlaNor.AnimationDesign
 
 							if (!AbstractGraphicWindow.IsSideProcessThreadCancelled)
 							{
+								ArrayList list_livePolys = new ArrayList();
+
+								foreach (Polygon poly in resultPolys)
+								{
+									if (BasePolygon.ContainedInComponent(poly))
+									{
+										list_livePolys.Add(poly);
+									}
+								}
+
+								list_newPolys = list_livePolys;
+
 								if (modelDesigner.IsSymmetryFlagOn && component_createdOrAdded.symmetryAxis > -1 && refBool_positiveSide != null)
 								{
 									// Projection and relaxing may have moved seam vertices, so
@@ -1543,6 +1555,8 @@ namespace LanlaNor.AnimationDesign
 						// the key for the main thread to recover.
 						if (AbstractGraphicWindow.IsSideProcessThreadCancelled)
 						{
+							resultPolys = new ArrayList();
+
 							if (Thread.CurrentThread == AbstractGraphicWindow.MainThread)
 							{
 								modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
@@ -1569,6 +1583,8 @@ namespace LanlaNor.AnimationDesign
 						// Any failure rolls back the whole temporary record, the same way a cancel
 						// does.
 						this.multiplePatchesProcessRecoverKey2 = null;
+
+						resultPolys = new ArrayList();
 
 						if (Thread.CurrentThread == AbstractGraphicWindow.MainThread)
 						{
