@@ -612,7 +612,7 @@ namespace LanlaNor.AnimationDesign
                             // Otherwise the unfiltered piece is kept.
                             if (alTemp.Count > 1)
                                 curveA.points = alTemp;
-                            CurveCharacter.SetupCurveSegment(curveChR, 0);
+                            CurveCharacter.SetupCurveSegment(curveChRA, 0);
                             chA.symmetryAxis_SSS = curveChar_.symmetryAxis_SSS;
                             outLines.Add(chA);
                         }
