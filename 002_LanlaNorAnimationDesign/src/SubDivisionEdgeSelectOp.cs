@@ -40,7 +40,7 @@ namespace LanlaNor.AnimationDesign
 					foreach(CharacterHolder ch in modelDesigner.AllSelectedEditableMeshCharacters) selComponents.Add(ch);
 				}
 
-				if(selComponents.Count > 0) // Character must be editable
+				if(selComponents.Count > 0 || modelDesigner.characterCurrent == null) // Character must be editable, or object mode
 				{
                     Vertex DetectedVertex = null;
                     Object pickedObject;
