@@ -257,7 +257,8 @@ namespace LanlaNor.AnimationDesign
 										if ( !vs.Contains( v ) )
 											vs.Add( v );
 								foreach ( Vertex v in affectedVertices )
-									vs.Add( v );
+									if ( !vs.Contains( v ) )
+										vs.Add( v );
 								cpn.UpdateNormals( vs, false );
 								// All normals are captured before any vertex moves, so that
 								// snapping one vertex does not alter the normal used for its
