@@ -270,7 +270,7 @@ namespace LanlaNor.AnimationDesign
             int totalNumber = numColumns * numRows;
             int currentNumber = 0;
             float currentValue;
-            lblProgressBar.Width = 0;
+            BeginInvoke((MethodInvoker)delegate { lblProgressBar.Width = 0; });
             // The array is attached to the terrain before filling, so after a cancel the terrain
             // may hold a partly filled grid.
             character.landHeights = new TerrainCharacter.LandHeight[numColumns, numRows];
@@ -283,7 +283,8 @@ namespace LanlaNor.AnimationDesign
                     if ((currentValue - currentPercent) > 0.01f)
                     {
                         currentPercent = currentValue;
-                        lblProgressBar.Width = (int)(progressBarLength * currentValue + 0.5f);
+                        int newWidth = (int)(progressBarLength * currentValue + 0.5f);
+                        BeginInvoke((MethodInvoker)delegate { lblProgressBar.Width = newWidth; });
                     }
                     currentNumber++;
                     
@@ -355,8 +356,8 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void FillLandHeightsDateArrayByGridPt(TerrainCharacter character, ArrayList heightsTemp, float minX, float maxX, float intervalX, float minZ, float maxZ, float intervalZ)
         {
-            int columns = (int)((maxX - minX) / intervalX) + 1;
-            int rows = (int)((maxZ - minZ) / intervalZ) + 1;
+            int columns = (int)((maxX - minX) / intervalX + 0.5f) + 1;
+            int rows = (int)((maxZ - minZ) / intervalZ + 0.5f) + 1;
             character.numRows = rows;
             character.numColumns = columns;
             character.landHeights = new TerrainCharacter.LandHeight[character.numColumns, character.numRows];
