@@ -600,6 +600,7 @@ namespace LanlaNor.AnimationDesign
                 // from the dialog.
                 this.TextFont = new Font(fontDialog.Font.Name, 10f, fontDialog.Font.Style);
             }
+            fontDialog.Dispose();
         }
 
         private void txtExtrusion_KeyPress(object sender, KeyPressEventArgs e)
