@@ -448,6 +448,7 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
             }
+            dlg.Dispose();
         }
 
 
