@@ -214,7 +214,7 @@ namespace LanlaNor.AnimationDesign
 
 				SlimDX.Matrix matTranformed = modelDesigner.transformManager.MatTransform;
 				SlimDX.Vector3 vTOrg = SlimDX.Vector3.TransformCoordinate(SlimDX.Vector3.Zero, matTranformed);
-				SlimDX.Vector3 vTPt = vTOrg + SlimDX.Vector3.TransformCoordinate(vLocal, matTranformed);
+				SlimDX.Vector3 vTPt = SlimDX.Vector3.TransformCoordinate(vLocal, matTranformed);
 				SlimDX.Vector2 vO = graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(vTOrg);
 				SlimDX.Vector2 vP = graphicWindow.selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(vTPt) - vO;
 				vP.Normalize();
