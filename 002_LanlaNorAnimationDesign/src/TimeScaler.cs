@@ -110,6 +110,7 @@ namespace LanlaNor.AnimationDesign {
 
             // A fresh Graphics is created on every call, so size changes of the control take
             // effect after NumScales is set or this is called again.
+            if (graphics != null) graphics.Dispose();
             graphics = control.CreateGraphics();
             graphics.FillRectangle(new SolidBrush(control.BackColor), 0, 0, control.Width, control.Height);
 
@@ -140,6 +141,12 @@ namespace LanlaNor.AnimationDesign {
 
             // The bitmaps are one pixel larger than scaleRect because DrawRectangle paints its
             // right and bottom edges at X + Width and Y + Height.
+            if (bitmapGraphicsBase != null) bitmapGraphicsBase.Dispose();
+            if (bitmapBase != null) bitmapBase.Dispose();
+            if (bitmapGraphics != null) bitmapGraphics.Dispose();
+            if (bitmap != null) bitmap.Dispose();
+            if (bitmapLowerPartGraphics != null) bitmapLowerPartGraphics.Dispose();
+            if (bitmapLowerPart != null) bitmapLowerPart.Dispose();
             bitmapBase = new Bitmap(scaleRect.Size.Width + 1, scaleRect.Size.Height + 1);
             bitmapGraphicsBase = Graphics.FromImage(bitmapBase);
 
@@ -1240,7 +1247,7 @@ namespace LanlaNor.AnimationDesign {
                     // With affectAll, other points of the selected curve lose steps at the deleted
                     // readings: all points when ActionAffectSelectedSplineVerticesOnly is off,
                     // otherwise only the selected indices.
-                    if (affectAll) {
+                    if (affectAll && (this.keys[0] as BaseKeys.Key).step.parent is CurveCharacter.CurveVertexAction) {
                         CurveCharacter.CurveVertexAction sourceCurveVertexAction = (this.keys[0] as BaseKeys.Key).step.parent as CurveCharacter.CurveVertexAction;
                         bool affectAllSelectedPoints = !this.timeScaler.graphicWindow.ActionAffectSelectedSplineVerticesOnly;
                         ArrayList selectedCurvePoints = this.timeScaler.graphicWindow.SelectedCurvePointIndices;
@@ -2361,7 +2368,7 @@ namespace LanlaNor.AnimationDesign {
                 Point showPt = new Point(this.location.X - basePt.X, this.location.Y - basePt.Y);
                 // The image is drawn twice the button height, starting one height above the
                 // button, so it reaches up into the key band as a read head.
-                bitmapGraphics.DrawImage(this.img, showPt.X, showPt.Y - this.Height, Width, Height + Height);
+                if (this.img != null) bitmapGraphics.DrawImage(this.img, showPt.X, showPt.Y - this.Height, Width, Height + Height);
 
                 bitmapGraphics.DrawString(this.text, new Font(AnimationDesignForm.defaultFontFamilyName, 8),
                     new SolidBrush(Color.Black),
