@@ -631,7 +631,7 @@ namespace LanlaNor.AnimationDesign
                                         localPt.Z = 0;
                                         break;
                                 }
-                                targetPt.v = Vector3.TransformCoordinate(localPt, modelDesigner.transformManager.MatTransform);
+                                targetPt = new ReferenceVector3(Vector3.TransformCoordinate(localPt, modelDesigner.transformManager.MatTransform));
                             }
 
                             float angle;
