@@ -544,6 +544,11 @@ namespace LanlaNor.AnimationDesign
                 {
                     components.Dispose();
                 }
+                if (bitmapGraphics != null)
+                {
+                    bitmapGraphics.Dispose();
+                    bitmapGraphics = null;
+                }
             }
             base.Dispose(disposing);
         }
@@ -2039,12 +2044,13 @@ namespace LanlaNor.AnimationDesign
         {
             try
             {
-                // The Graphics object is created once from the panel and then reused on every
-                // repaint.
-                if (bitmapGraphics == null)
+                // The Graphics object is created anew from the panel on every repaint, and the
+                // previous one is released.
+                if (bitmapGraphics != null)
                 {
-                    bitmapGraphics = this.panelBrushCurve.CreateGraphics();
+                    bitmapGraphics.Dispose();
                 }
+                bitmapGraphics = this.panelBrushCurve.CreateGraphics();
 
                 bitmapGraphics.Clear(panelBrushCurve.BackColor);
 
@@ -2093,17 +2099,20 @@ namespace LanlaNor.AnimationDesign
                     pntCurveReflect[i].Y = pntCurve[i].Y;
                 }
 
-                bitmapGraphics.DrawLines(new Pen(new SolidBrush(penColor),1.0f), pntCurve);
-                bitmapGraphics.DrawLines(new Pen(new SolidBrush(penColor), 1.0f), pntCurveReflect);
+                using (Pen pen = new Pen(penColor, 1.0f))
+                {
+                    bitmapGraphics.DrawLines(pen, pntCurve);
+                    bitmapGraphics.DrawLines(pen, pntCurveReflect);
 
-                Point[] pntFloor = new Point[2];
+                    Point[] pntFloor = new Point[2];
 
-                pntFloor[0] = new Point(xStart, yStart + height + 1);
-                // The baseline spans both halves and sits one pixel below the zero-weight level,
-                // so a curve that reaches zero still shows above it.
-                pntFloor[1] = new Point(xStart + halfPanelWidth * 2 + 1, pntFloor[0].Y);
+                    pntFloor[0] = new Point(xStart, yStart + height + 1);
+                    // The baseline spans both halves and sits one pixel below the zero-weight level,
+                    // so a curve that reaches zero still shows above it.
+                    pntFloor[1] = new Point(xStart + halfPanelWidth * 2 + 1, pntFloor[0].Y);
 
-                bitmapGraphics.DrawLines(new Pen(new SolidBrush(penColor), 1.0f), pntFloor);
+                    bitmapGraphics.DrawLines(pen, pntFloor);
+                }
 
             }
             catch { }
