@@ -758,12 +758,12 @@ namespace LanlaNor.AnimationDesign
                             {
                                 foreach (Edge edgeInfo in Edge.GetSubEdges(Edge.GetTopSubParentEdge(pickEdge)))
                                 {
-                                    if (!BaseVertex.IsHidden(BaseEdge.GetVertA(pickEdge)))
+                                    if (!BaseVertex.IsHidden(BaseEdge.GetVertA(edgeInfo)))
                                     {
                                         vertices.Add(BaseEdge.GetVertA(edgeInfo));
                                     }
 
-                                    if (!BaseVertex.IsHidden(BaseEdge.GetVertB(pickEdge)))
+                                    if (!BaseVertex.IsHidden(BaseEdge.GetVertB(edgeInfo)))
                                     {
                                         vertices.Add(BaseEdge.GetVertB(edgeInfo));
                                     }
