@@ -27,8 +27,8 @@ namespace LanlaNor.AnimationDesign
             {
                 inc *= AbstractGraphicWindow.fineTransformNavigateSpeed;
             }
-            // Smooth-group data is recorded here, and it is applied and cleared again just before
-            // the final return.
+            // Smooth-group data is recorded here, and it is applied and cleared again before each
+            // return.
             BaseComponent.RecordVertexSmoothGroupInfoRecord(component);
             bool bResult = false;
             containedVerts = null;
@@ -57,7 +57,7 @@ namespace LanlaNor.AnimationDesign
                         }
                         if (baseTComp.ar_Vertexs.Length == baseRefMesh.ar_Vertexs.Length)
                         {
-                            morphMeshComponent = c;
+                            morphMeshComponent = baseTComp;
                             break;
                         }
                     }
@@ -67,6 +67,8 @@ namespace LanlaNor.AnimationDesign
                 // nothing.
                 if (morphMeshComponent == null)
                 {
+                    BaseComponent.ApplyVertexSmoothGroupInfoRecord(component, false);
+                    BaseComponent.ClearVertexSmoothGroupInfoRecord(component);
                     return false;
                 }
             }
