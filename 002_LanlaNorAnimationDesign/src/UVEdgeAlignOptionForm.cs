@@ -180,7 +180,7 @@ namespace LanlaNor.AnimationDesign
 
 		private void btnCacel_Click(object sender, System.EventArgs e)
 		{
-			this.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 		}
 	}
 }
