@@ -112,8 +112,8 @@ namespace LanlaNor.AnimationDesign
 						{
 							UpdateMeshUVMappings();
 							ConfirmUVMoveKey();
-							// A press with nothing selected beforehand picked an item only so it
-							// could be dragged; that temporary pick is cleared after the move.
+							// A press with nothing selected beforehand and no item picked by the
+							// press leaves only a temporary selection; it is cleared after the move.
 							if (!hasSelectionBeforeMBDown)
 								ClearTemporarySelection();
 						}
@@ -428,7 +428,7 @@ namespace LanlaNor.AnimationDesign
 										// An item picked by this press counts as a new selection,
 										// so moving it is recorded in the same key as the select,
 										// and the release keeps the selection.
-										hasSelectionBeforeMBDown = false;
+										hasSelectionBeforeMBDown = true;
 										sameKeyAsSelect = true;
 										FullRender();
 										if (inDragManipulationMode)
