@@ -673,7 +673,10 @@ namespace LanlaNor.AnimationDesign
                     String name = "WorkShop.Images.Checker_32x32.bmp";
                     using (Stream stream = assembly.GetManifestResourceStream(name))
                     {
-                        bmp = new Bitmap(stream);
+                        using (Bitmap src = new Bitmap(stream))
+                        {
+                            bmp = new Bitmap(src);
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -734,6 +737,7 @@ namespace LanlaNor.AnimationDesign
                     imageGraphics.FillRectangle(br, x, y, 1, 1);
                 }
             }
+            br.Dispose();
         }
 
         /// <summary>
