@@ -292,8 +292,7 @@ namespace LanlaNor.AnimationDesign
 
         /// <summary>
         /// Releases everything UpdateRenderTarget created. It is also called from the failure path
-        /// and on close, so every member is checked before it is disposed, except the brush block
-        /// below.
+        /// and on close, so every member is checked before it is disposed.
         /// </summary>
         private void DisposeRenderObjects()
         {
@@ -340,31 +339,30 @@ namespace LanlaNor.AnimationDesign
             {
                 strokeStyle_Dot.Dispose();
             }
-            // Only edgeBrush is checked, because the whole brush set is created together in one
-            // run. A failure partway through brush creation in UpdateRenderTarget would leave some
-            // of these fields null.
+            // Each brush is checked on its own, because a failure partway through brush creation
+            // in UpdateRenderTarget would leave some of these fields null.
             if (edgeBrush != null)
             {
                 edgeBrush.Dispose();
-                seamBrush.Dispose();
-                edgeSelectedBrush.Dispose();
-                vertexBrush.Dispose();
-                vertexSelectedBrush.Dispose();
-                vertexSoftSelectedBrush.Dispose();
-                vertexOverlapBrush.Dispose();
-                polyBrush.Dispose();
-                islandBrush.Dispose();
-                selectionBrush1.Dispose();
-                selectionBrush2.Dispose();
-                linkBrush1.Dispose();
-                linkBrush2.Dispose();
-                manipulatorBrush1.Dispose();
-                manipulatorBrush2.Dispose();
-                pelt_ControlLine_Brush.Dispose();
-                pelt_Controlstring_Brush.Dispose();
-                pelt_EdgeTension_Brush.Dispose();
-                pelt_EdgeTensionShrunk_Brush.Dispose();
-                testBrush.Dispose();
+                if (seamBrush != null) seamBrush.Dispose();
+                if (edgeSelectedBrush != null) edgeSelectedBrush.Dispose();
+                if (vertexBrush != null) vertexBrush.Dispose();
+                if (vertexSelectedBrush != null) vertexSelectedBrush.Dispose();
+                if (vertexSoftSelectedBrush != null) vertexSoftSelectedBrush.Dispose();
+                if (vertexOverlapBrush != null) vertexOverlapBrush.Dispose();
+                if (polyBrush != null) polyBrush.Dispose();
+                if (islandBrush != null) islandBrush.Dispose();
+                if (selectionBrush1 != null) selectionBrush1.Dispose();
+                if (selectionBrush2 != null) selectionBrush2.Dispose();
+                if (linkBrush1 != null) linkBrush1.Dispose();
+                if (linkBrush2 != null) linkBrush2.Dispose();
+                if (manipulatorBrush1 != null) manipulatorBrush1.Dispose();
+                if (manipulatorBrush2 != null) manipulatorBrush2.Dispose();
+                if (pelt_ControlLine_Brush != null) pelt_ControlLine_Brush.Dispose();
+                if (pelt_Controlstring_Brush != null) pelt_Controlstring_Brush.Dispose();
+                if (pelt_EdgeTension_Brush != null) pelt_EdgeTension_Brush.Dispose();
+                if (pelt_EdgeTensionShrunk_Brush != null) pelt_EdgeTensionShrunk_Brush.Dispose();
+                if (testBrush != null) testBrush.Dispose();
             }
             if (textFormat != null)
             {
