@@ -89,11 +89,11 @@ namespace LanlaNor.AnimationDesign
                         }
                         //terminate if already added...this must be a loop
                         //without an ending or.....will add duplicates
-                        if (nextEdge == null || edges.Contains(nextEdge))
+                        if (nextEdge == null || nextEdge == iniEdge || edges.Contains(nextEdge))
                         {
-                            // Stops at a dead end, a branch, or an edge already collected. The
-                            // last case ends a closed loop and keeps the second pass from
-                            // re-adding the first pass's edges.
+                            // Stops at a dead end, a branch, the starting edge, or an edge already
+                            // collected. Reaching the starting edge ends a closed loop; the last
+                            // case keeps the second pass from re-adding the first pass's edges.
                             workToDo = false;
                             break;
                         }
