@@ -302,6 +302,7 @@ namespace LanlaNor.AnimationDesign
                             moveEdgeLoop2ToMatch1 = form.weld;
                             autoPose = form.AutoPose;
                             isSelectionAffected = form.AffectSelectedOnly;
+                            form.Dispose();
                         }
                         if (oK == DialogResult.OK)
                         {
@@ -630,6 +631,7 @@ namespace LanlaNor.AnimationDesign
                         bool align = form2.align;
                         bool alignScale = form2.alignScale;
                         bool weldScale = form2.weldScale;
+                        form2.Dispose();
                         // Cancelling all three options changes nothing, and no undo key is made.
                         if ((align || alignScale) || weldScale)
                         {
@@ -750,9 +752,9 @@ namespace LanlaNor.AnimationDesign
                                         ArrayList list26 = new ArrayList();
                                         ArrayList list27 = new ArrayList();
                                         // Pairs the UV vertices by matching end. If the ends are
-                                        // the same objects they pair directly, otherwise
+                                        // the same mesh vertices they pair directly, otherwise
                                         // crosswise.
-                                        if ((uVEdge.vertA == selectedEdge2.vertA) && (uVEdge.vertB == selectedEdge2.vertB))
+                                        if ((uVEdge.vertA.vertex == selectedEdge2.vertA.vertex) && (uVEdge.vertB.vertex == selectedEdge2.vertB.vertex))
                                         {
                                             list26.Add(uVEdge.vertA);
                                             list26.Add(uVEdge.vertB);
