@@ -886,7 +886,7 @@ namespace LanlaNor.AnimationDesign
 
 						// b1 is the end of edgeB that shares a1, so the endpoints are compared in
 						// matching order.
-						if (edgeB.vertA == a1)
+						if (edgeB.vertA.vertex == a1.vertex)
 						{
 							b1 = edgeB.vertA;
 							b2 = edgeB.vertB;
