@@ -56,7 +56,7 @@ namespace LanlaNor.AnimationDesign
                     this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
 
                     // A temporary UV undo key is taken before anything is changed. If it cannot be
-                    // created, nothing is done and the cursor stays as the wait cursor.
+                    // created, nothing is done and the cursor is restored.
                     ModelDesigner.UndoRedoManager.Record undoKey = operation.modelDesigner.undoRedoManager.
                         CreateTemperaryVertexUVKey("Topo copy", ComponentCurrent, new ArrayList());
                     if (undoKey != null)
@@ -763,6 +763,8 @@ namespace LanlaNor.AnimationDesign
                         UpdateMeshUVMappings();
                         this.FullRender();
                     }
+                    else
+                        this.Cursor = oldCursor;
                    
                           
                 }
