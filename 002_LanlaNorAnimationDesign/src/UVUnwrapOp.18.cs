@@ -48,6 +48,10 @@ namespace LanlaNor.AnimationDesign
 						// The undo record starts empty; any failure below is rolled back to it in
 						// the catch block.
 						ModelDesigner.UndoRedoManager.Record record = this.operation.modelDesigner.undoRedoManager.CreateTemperaryVertexUVKey("Topo copy", this.ComponentCurrent, new ArrayList());
+						if (record == null)
+						{
+							this.Cursor = cursor;
+						}
 						if (record != null)
 						{
 							bool @checked = this.mnuSynchronizeUVSelectionAndPolygonSelection.Checked;
