@@ -249,24 +249,29 @@ namespace LanlaNor.AnimationDesign
 
                         XAtlasDotNet.Core.ObjLoader.LoadObj(XAtlasSourceFilePath);
                         XAtlasDotNet.Core.XAtlas.Create();
-                        XAtlasDotNet.Core.XAtlas.AddMesh(0);
-                        XAtlasDotNet.Core.PackOptions packOptions = XAtlasDotNet.Core.PackOptions.Default;
-                        // TexelsPerUnit of 0 leaves the scale to the resolution, so the fixed
-                        // texture size and the margin from the form decide the atlas.
-                        packOptions.Resolution = (uint)(uvUnwrapForm.textureResolution);
-                        packOptions.BruteForce = true;
-                        packOptions.Bilinear = true;
-                        packOptions.RotateCharts = true;
-                        packOptions.RotateChartsToAxis = true;
-                        packOptions.Padding = (uint)uvUnwrapForm.textureMargin;
-                        packOptions.TexelsPerUnit = 0;
-                        XAtlasDotNet.Core.XAtlas.Generate(XAtlasDotNet.Core.ChartOptions.Default, packOptions);
-                        XAtlasDotNet.Core.XAtlas.SaveAllMeshsObj(XAtlasOutputFilePath);
-
-                        // Buffers and the atlas are released before the next component, because
-                        // each component reuses the same source and output file paths.
-                        XAtlasDotNet.Core.ObjLoader.ClearBuffers();
-                        XAtlasDotNet.Core.XAtlas.Destroy();
+                        try
+                        {
+                            XAtlasDotNet.Core.XAtlas.AddMesh(0);
+                            XAtlasDotNet.Core.PackOptions packOptions = XAtlasDotNet.Core.PackOptions.Default;
+                            // TexelsPerUnit of 0 leaves the scale to the resolution, so the fixed
+                            // texture size and the margin from the form decide the atlas.
+                            packOptions.Resolution = (uint)(uvUnwrapForm.textureResolution);
+                            packOptions.BruteForce = true;
+                            packOptions.Bilinear = true;
+                            packOptions.RotateCharts = true;
+                            packOptions.RotateChartsToAxis = true;
+                            packOptions.Padding = (uint)uvUnwrapForm.textureMargin;
+                            packOptions.TexelsPerUnit = 0;
+                            XAtlasDotNet.Core.XAtlas.Generate(XAtlasDotNet.Core.ChartOptions.Default, packOptions);
+                            XAtlasDotNet.Core.XAtlas.SaveAllMeshsObj(XAtlasOutputFilePath);
+                        }
+                        finally
+                        {
+                            // Buffers and the atlas are released before the next component, because
+                            // each component reuses the same source and output file paths.
+                            XAtlasDotNet.Core.ObjLoader.ClearBuffers();
+                            XAtlasDotNet.Core.XAtlas.Destroy();
+                        }
 
                         XAtlasUnfold_TransferUVs(component);
                     }
