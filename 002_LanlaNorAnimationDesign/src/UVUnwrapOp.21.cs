@@ -1008,7 +1008,7 @@ namespace LanlaNor.AnimationDesign
                                                     }
                                                     // The nudges are averaged and then damped to 10
                                                     // percent, so ten passes fix only part of the error.
-                                                    sum /= (float)(adjusments.Count);
+                                                    sum /= (float)Math.Max(1, adjusments.Count);
                                                     sum *= 0.1f;
                                                     uvv.vagu += sum.X;
                                                     uvv.vagv += sum.Y;
