@@ -1074,7 +1074,7 @@ namespace LanlaNor.AnimationDesign
                 uvLengths[1] = (vertB - vertC).Length();
                 uvLengths[2] = (vertC - vertA).Length();
 
-                uvLength = (this.uvLengths[0] + this.uvLengths[1] + this.uvLengths[2]);
+                uvLength = (uvLengths[0] + uvLengths[1] + uvLengths[2]);
 
             }
 
