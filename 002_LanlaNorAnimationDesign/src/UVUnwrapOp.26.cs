@@ -19,9 +19,9 @@ namespace LanlaNor.AnimationDesign
 				if (this.mainBorder != null && this.mainBorder.vertexInfos.Count > 2)
 				{
 					float minX = float.MaxValue;
-					float maxX = 0;
+					float maxX = float.MinValue;
 					float minY = float.MaxValue;
-					float maxY = 0;
+					float maxY = float.MinValue;
 					System.Drawing.PointF[] pts = new System.Drawing.PointF[this.mainBorder.vertexInfos.Count];
 					for (int i = 0; i < this.mainBorder.vertexInfos.Count; i++)
 					{
@@ -472,7 +472,7 @@ namespace LanlaNor.AnimationDesign
 											Vector3 vPosA = bVertA.component.ar_VertexGeometryInfos[bVertA.vertexIndexInArray].vPos_XXX;
 											Vector3 vPosB = vAnchorPos;
 
-											borderEdgeInfo.edgeLengthMesh = (vPosA - vPosB).Length();
+											edgeInfo.edgeLengthMesh = (vPosA - vPosB).Length();
 										}
 
 										// The edge links are set in a second pass because face i's
