@@ -283,9 +283,9 @@ namespace LanlaNor.AnimationDesign
                         if (symetricTargetVertIndex != -1)
                         {
                             VertexInfo vA = (VertexInfo)this.mainBorder.vertexInfos[symetricSourceVertIndex];
-                            // When no on-axis vertex exists symetricNoneVertIndexA is -1, so this
-                            // index becomes Count-2, two before the start.
-                            VertexInfo vB = (VertexInfo)this.mainBorder.vertexInfos[(this.mainBorder.vertexInfos.Count + symetricNoneVertIndexA - 1) % this.mainBorder.vertexInfos.Count];
+                            // The comparison vertex is the border vertex just before the source
+                            // vertex; adding Count keeps the index non-negative.
+                            VertexInfo vB = (VertexInfo)this.mainBorder.vertexInfos[(this.mainBorder.vertexInfos.Count + symetricSourceVertIndex - 1) % this.mainBorder.vertexInfos.Count];
                             VertexInfo vC = (VertexInfo)this.mainBorder.vertexInfos[symetricTargetVertIndex];
                             if (vA.vagv > vC.vagv)
                             {
@@ -300,7 +300,7 @@ namespace LanlaNor.AnimationDesign
                                 leadVertAngle = (float)Math.PI * 3 / 2;
 
                                 if (vA.vagu > vB.vagu)
-                                    leadVertAngle += (((float)Math.PI * 2 / this.mainBorder.vertexInfos.Count));
+                                    leadVertAngle += (((float)Math.PI / this.mainBorder.vertexInfos.Count));
                                 else
                                     leadVertAngle -= (((float)Math.PI / this.mainBorder.vertexInfos.Count));
                             }
