@@ -492,7 +492,7 @@ namespace LanlaNor.AnimationDesign
         
                         // pulling not necessary if existing uvs becomes good enough
                         // pull 
-                        if (!useExistingUVs && (!allInsideBorderVertexInBorderRegion || IsBorderFacesOverlapped() || !useExistingUVs))
+                        if (!allInsideBorderVertexInBorderRegion || IsBorderFacesOverlapped() || !useExistingUVs)
                         {
                             float realWeight = weight;
                             if (useExistingUVs && DetectOverlappingVertices().Count == 0) realWeight = 0; // obvously, pelt tool is not needed to divert falty uv faces
