@@ -605,6 +605,10 @@ namespace LanlaNor.AnimationDesign
                     Hashtable nearestVertex_VertexInfos = new Hashtable();
                     foreach (VertexInfo vi in ufg.vertexInfos)
                     {
+                        if (vi.isHoleFillVertex)
+                        {
+                            continue;
+                        }
                         if (nearestVertex_VertexInfos[vi.vertex] == null)
                         {
                             nearestVertex_VertexInfos[vi.vertex] = new ArrayList();
