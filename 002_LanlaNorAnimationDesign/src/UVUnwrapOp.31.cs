@@ -167,7 +167,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 else
                 {
-                    this.face.isInvalidFace = false;
+                    this.face.isInvalidFace = true;
                 }
             }
 
