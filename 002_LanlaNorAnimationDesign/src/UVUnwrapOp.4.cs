@@ -299,6 +299,8 @@ namespace LanlaNor.AnimationDesign
             if (!ObjLoader.LoadObj(XAtlasSourceFilePath))
             {
                 textString += "\rFailed to load obj file ";
+                ObjLoader.ClearBuffers();
+                throw new Exception(textString);
             }               
             else
             { textString += "\rLoaded obj file " + XAtlasSourceFilePath; }
@@ -306,6 +308,8 @@ namespace LanlaNor.AnimationDesign
             if (ObjLoader.GetShapeCount() == 0)
             {
                 textString += "\rNo shapes have been created.";
+                ObjLoader.ClearBuffers();
+                throw new Exception(textString);
             }
 
             Shape shape = new Shape();
