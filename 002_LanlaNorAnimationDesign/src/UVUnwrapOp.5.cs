@@ -732,13 +732,13 @@ namespace LanlaNor.AnimationDesign
                                                         }
                                                         foreach (BasePolygon p in arPoly)
                                                         {
-                                                            if (((Polygon)p).generalFlag)
+                                                            if (((Polygon)p).generalFlag && (Polygon)p == polygon)
                                                             {
                                                                 foreach (UVVertex uvv in vagUvVertices)
                                                                 {
                                                                     // The first UV vertex of this group receives the
-                                                                    // coordinate. Only the first island polygon found in
-                                                                    // the group is acted on.
+                                                                    // coordinate. Only the group that holds the matched
+                                                                    // polygon is acted on.
                                                                     if (uvv.vag == vagIndex)
                                                                     {
                                                                         uvv.vagu = vTexturePoints[indeTextures[j]].X;
@@ -832,6 +832,7 @@ namespace LanlaNor.AnimationDesign
                 out unwrapedPolys, 
                 out unwrapedFrames))
             {
+                bool unitsDisposed = false;
                 try
                 {
                     string fileName = AnimationStorer.CreateTemperaryTextureFileName();
@@ -863,6 +864,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         unit.Dispose();
                     }
+                    unitsDisposed = true;
 
                     component.characterHolder.CharacterObject.textureBakingMesh = null;
                     component.characterHolder.CharacterObject.faceDrawStates = null;
@@ -887,6 +889,17 @@ namespace LanlaNor.AnimationDesign
                 catch
                 {
                     modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
+                }
+                finally
+                {
+                    if (!unitsDisposed)
+                    {
+                        foreach (BakingTextureUnit unit in unwrapedPolys)
+                        {
+                            unit.Dispose();
+                        }
+                    }
+                    bitmap.Dispose();
                 }
             }
             else
