@@ -58,10 +58,26 @@ namespace LanlaNor.AnimationDesign
                 out bakingTextureUnits,
                 out autoGenUnits);
 
+            if (!res)
+            {
+                if (bitmap != null)
+                {
+                    bitmap.Dispose();
+                }
+                foreach (BakingTextureUnit btu in bakingTextureUnits)
+                {
+                    btu.Dispose();
+                }
+                component.characterHolder.CharacterObject.textureBakingMesh = null;
+                component.characterHolder.CharacterObject.faceDrawStates = null;
+            }
+
             if (res)
             {
                 if (bitmap != null)
                 {
+                    ArrayList attachingGroupList = null;
+                    bool groupsRegrouped = false;
                     try
                     {
                         colors = new Color[bitmap.Width, bitmap.Height];
@@ -78,14 +94,14 @@ namespace LanlaNor.AnimationDesign
                             btu.Dispose();
                         }
 
-                        // The baking mesh and face flags are cleared only on this success path,
-                        // since they are set inside BakeTextureInternal.
+                        // The baking mesh and face flags are set inside BakeTextureInternal and
+                        // cleared here once the colours are read.
                         component.characterHolder.CharacterObject.textureBakingMesh = null;
                         component.characterHolder.CharacterObject.faceDrawStates = null;
 
 
                         // retrieve vert data
-                        ArrayList attachingGroupList = new ArrayList();
+                        attachingGroupList = new ArrayList();
 
 
                         // Every vertex's current UV groups are copied before RegroupAttaching
@@ -102,6 +118,7 @@ namespace LanlaNor.AnimationDesign
 
                         // retrieve faces data.
 
+                        groupsRegrouped = true;
                         for (int i = 0; i < autoGenUnits.Count; i++)
                         {
                             ((AutoGenUnit)(autoGenUnits[i])).RegroupAttaching();
@@ -203,6 +220,7 @@ namespace LanlaNor.AnimationDesign
                         // The copied groups are assigned back to each vertex after the faces are
                         // read, by the same index, so this relies on totalNumVertexs matching the
                         // number of entries in ar_Vertexs.
+                        groupsRegrouped = false;
                         for (int i = 0; i < component.totalNumVertexs; i++)
                         {
                             Vertex vert = (Vertex)component.ar_Vertexs[i];
@@ -218,8 +236,20 @@ namespace LanlaNor.AnimationDesign
                         {
                             MessageBox.Show(e.ToString());
                         }
-                        // On failure, colors may be partly filled and faceNormalInfos may be null,
-                        // while the bitmap and units are not disposed on this path.
+                        if (groupsRegrouped)
+                        {
+                            for (int i = 0; i < component.totalNumVertexs; i++)
+                            {
+                                Vertex vert = (Vertex)component.ar_Vertexs[i];
+                                ArrayList vertAgDataList = (ArrayList)attachingGroupList[i];
+                                VertexAttachingGroupInfo.AssignAttachingGroups(ref vert.component.ar_VertexAttachingGroupInfos[vert.vertexIndexInArray], vertAgDataList);
+                                BaseVertex.AssignAttachingSmoothGroup(vert);
+                            }
+                        }
+                        colors = null;
+                        faceNormalInfos = null;
+                        // On failure, colors and faceNormalInfos are left null, while the bitmap
+                        // and units are not disposed on this path.
                         bitmap = null;
 
                     }
@@ -328,22 +358,28 @@ namespace LanlaNor.AnimationDesign
 
 
         /// <summary>
-        /// This is a recursive flood fill through polygons that share smoothing-group vertices. The
-        /// visited flags must be cleared first, and a very large connected mesh could recurse
-        /// deeply.
+        /// This is a flood fill, using an explicit stack, through polygons that share
+        /// smoothing-group vertices. The visited flags must be cleared first.
         /// </summary>
         private static void SpreadPolygons(ArrayList polys, Polygon poly)
         {
-            polys.Add(poly);
+            Stack pending = new Stack();
             poly.generalFlag = true;
-            BaseVertex[] verts = BasePolygon.GetVertexArray(poly);
-            foreach (Vertex vert in verts)
+            pending.Push(poly);
+            while (pending.Count > 0)
             {
-                foreach (Polygon adjPoly in BaseVertex.GetAllPolysFromSmoothGroups(vert))
+                Polygon current = (Polygon)pending.Pop();
+                polys.Add(current);
+                BaseVertex[] verts = BasePolygon.GetVertexArray(current);
+                foreach (Vertex vert in verts)
                 {
-                    if (!adjPoly.generalFlag)
+                    foreach (Polygon adjPoly in BaseVertex.GetAllPolysFromSmoothGroups(vert))
                     {
-                        SpreadPolygons(polys, adjPoly);
+                        if (!adjPoly.generalFlag)
+                        {
+                            adjPoly.generalFlag = true;
+                            pending.Push(adjPoly);
+                        }
                     }
                 }
             }
@@ -957,7 +993,7 @@ Color.FromArgb(modelDesigner.graphicWindow.selectedPresentTarget.device.GetRende
                 {
                     Bitmap bitmapFinal = new Bitmap(bitmap, new Size(txSizeGoal, txSizeGoal));
 
-
+                    bitmap.Dispose();
                     bitmap = bitmapFinal;
                 }
 
