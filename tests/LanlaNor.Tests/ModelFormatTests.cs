@@ -110,6 +110,18 @@ namespace LanlaNor.Tests
             Assert.Equal("0.5 0.25", ApexUV(c));
         }
 
+        /// <summary>
+        /// An OBJ whose first vertex is unused and whose second face names a vertex past the last:
+        /// that face is dropped and the good triangle comes in.
+        /// </summary>
+        [Fact]
+        public void ObjImportDropsAFaceThatNamesAMissingVertex()
+        {
+            BaseComponent c = Only(ImportObj(File_("in.obj", "o Plane\nv 9 9 9\nv 0 0 0\nv 2 0 0\nv 2 0 -3\nf 2 3 4\nf 2 3 7\n")));
+
+            Assert.Equal(new[] { 3 }, PolygonSizes(c));
+        }
+
         [Fact]
         public void ObjSceneExportThenImportGivesSameMesh()
         {
