@@ -36,6 +36,16 @@ namespace LanlaNor.Tests
             Assert.False(mc.cbxModEdge.Checked);
         }
 
+        /// <summary>Once the control has loaded, the mode buttons still sit in the painted mode strip.</summary>
+        [Fact]
+        public void ModeButtonsStayInTheModeStripAfterLoad()
+        {
+            ModelDesignMainControl mc = DesignerFixture.Field<ModelDesignMainControl>(f.form, "modelDesignMainControl");
+            Panel strip = DesignerFixture.Field<Panel>(mc, "panelMod");
+            Assert.All(new Control[] { mc.cbxModBone, mc.cbxModVertex, mc.cbxModEdge, mc.cbxModPolygon, mc.cbxModComponent, mc.cbxModBody },
+                b => Assert.Same(strip, b.Parent));
+        }
+
         /// <summary>The bar fills the Manipulation window at the bottom, which is as high as the bar.</summary>
         [Fact]
         public void BottomBarStandsWholeInTheManipulationWindow()
