@@ -54,12 +54,16 @@ namespace LanlaNor.AnimationDesign {
 			// code by UpdateControlData do not create keys.
 			this.trbrSweepFlameEffectTransParency.ValueChanged += new System.EventHandler(this.Transparency_Changed);
 			this.trbrSweepFlameEffectTransParency.GotFocus += new System.EventHandler(this.Transparency_GotFocus);
+			this.trbrSweepFlameEffectTransParency.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Transparency_GotFocus);
 			this.trbrSweepFlameEffectBlurStrength.ValueChanged += new System.EventHandler(this.BlurStrength_Changed);
 			this.trbrSweepFlameEffectBlurStrength.GotFocus += new System.EventHandler(this.BlurStrength_GotFocus);
+			this.trbrSweepFlameEffectBlurStrength.MouseDown += new System.Windows.Forms.MouseEventHandler(this.BlurStrength_GotFocus);
 			this.trbrSweepFlameEffectLength.ValueChanged += new System.EventHandler(this.Length_Changed);
 			this.trbrSweepFlameEffectLength.GotFocus += new System.EventHandler(this.Length_GotFocus);
+			this.trbrSweepFlameEffectLength.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Length_GotFocus);
 			this.trbrSweepFlameEffectCoreStrength.ValueChanged += new System.EventHandler(this.CoreStrength_Changed);
 			this.trbrSweepFlameEffectCoreStrength.GotFocus += new System.EventHandler(this.CoreStrength_GotFocus);
+			this.trbrSweepFlameEffectCoreStrength.MouseDown += new System.Windows.Forms.MouseEventHandler(this.CoreStrength_GotFocus);
 		}
 
 	}
