@@ -124,7 +124,7 @@ namespace LanlaNor.AnimationDesign
                             (groupNode != null ? groupNode.Nodes : treeView1.Nodes).Add(placed);
                         }
 
-                        ListViewItem lvi = new ListViewItem(slt.toolName);
+                        ListViewItem lvi = new ListViewItem(slt.toolNameInternal);
                         lvi.SubItems.Add(slt.elementType.ToString());
                         lvi.SubItems.Add(slt.GetHotKeyString(false));
                         if (slt.isUserAddedStreamLineTool)
