@@ -276,6 +276,8 @@ namespace LanlaNor.AnimationDesign
 
                                             Vector3 zAxis = My3DUtil.NormalizeVector3(Vector3.Cross(xAxis, tangent));
 
+                                            xAxis = My3DUtil.NormalizeVector3(alignedTangent) * xAxis.Length();
+
                                             Vector3 yAxis = Vector3.Cross(zAxis, xAxis);
 
                                             if(pass == 0)
