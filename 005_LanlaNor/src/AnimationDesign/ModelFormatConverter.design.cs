@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Globalization;
 using System.Collections;
 using System.Web;
 using System.Windows.Forms;
@@ -586,7 +587,7 @@ namespace LanlaNor.AnimationDesign
                                 aString = ReadNextWord(strLine, ref position,
                                     ref blankEndReachHere);
 
-                                aFloatArray[i] = My3DUtil.CorrectFloatValue(float.Parse(aString));
+                                aFloatArray[i] = My3DUtil.CorrectFloatValue(float.Parse(aString, CultureInfo.InvariantCulture));
                             }
                             Vector3 v3 = new Vector3(aFloatArray[0], aFloatArray[1],
                                 aFloatArray[2]);
@@ -616,7 +617,7 @@ namespace LanlaNor.AnimationDesign
                                 try
                                 {
                                     float aNum = 
-                                        My3DUtil.CorrectFloatValue(float.Parse(aString));
+                                        My3DUtil.CorrectFloatValue(float.Parse(aString, CultureInfo.InvariantCulture));
                                     aFloatArray[i] = aNum;
                                 }
                                 catch
@@ -643,7 +644,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 aString = ReadNextWord(strLine, ref position,
                                     ref blankEndReachHere);
-                                aFloatArray[i] = My3DUtil.CorrectFloatValue(float.Parse(aString));
+                                aFloatArray[i] = My3DUtil.CorrectFloatValue(float.Parse(aString, CultureInfo.InvariantCulture));
                             }
                             // V is flipped so that OBJ's bottom-left texture origin maps to
                             // Direct3D's top-left one: v = 0.25 is stored as 0.75.
@@ -1101,7 +1102,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         try
                         {
-                            float aFInt = My3DUtil.CorrectFloatValue(float.Parse(aString));
+                            float aFInt = My3DUtil.CorrectFloatValue(float.Parse(aString, CultureInfo.InvariantCulture));
                             return aFInt;
                         }
                         catch
@@ -1136,7 +1137,7 @@ namespace LanlaNor.AnimationDesign
                     string aString = ReadNextWord(strLine, ref position,
                             ref lineEndReached);
 
-                    int aIntValue = (int)(My3DUtil.CorrectFloatValue(float.Parse(aString)) * 255 + 0.5f);
+                    int aIntValue = (int)(My3DUtil.CorrectFloatValue(float.Parse(aString, CultureInfo.InvariantCulture)) * 255 + 0.5f);
                     aIntValue = Math.Max(0, aIntValue);
                     aIntValue = Math.Min(255, aIntValue);
                     colorArray[i] = aIntValue;
