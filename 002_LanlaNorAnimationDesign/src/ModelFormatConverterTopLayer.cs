@@ -184,7 +184,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         try
                         {
-                            float f1 = My3DUtil.CorrectFloatValue(float.Parse(text));
+                            float f1 = My3DUtil.CorrectFloatValue(float.Parse(text, System.Globalization.CultureInfo.InvariantCulture));
                             return f1;
                         }
                         catch
@@ -216,7 +216,7 @@ namespace LanlaNor.AnimationDesign
                         if (lineEndReached)
                             break;
 
-                        int color1 = (int)(My3DUtil.CorrectFloatValue(float.Parse(ReadNextWord_Static(strLine, ref position, ref lineEndReached))) * 255 + 0.5f);
+                        int color1 = (int)(My3DUtil.CorrectFloatValue(float.Parse(ReadNextWord_Static(strLine, ref position, ref lineEndReached), System.Globalization.CultureInfo.InvariantCulture)) * 255 + 0.5f);
                         color1 = Math.Max(0, color1);
                         color1 = Math.Min(255, color1);
                         color[i] = color1;
