@@ -416,10 +416,9 @@ namespace LanlaNor.AnimationDesign
                                             }
                                         }
 
-                                        // Edges and faces are only checked for occlusion when a
-                                        // visible vertex currently wins. If no vertex was hit,
-                                        // there is nothing for them to hide.
-                                        if (minVert != null)
+                                        // Occluder tests always run, because a nearer edge or face
+                                        // must also set the depth that vertices of later components
+                                        // have to beat.
                                         {
                                             foreach (int index in arEdgeIndex)
                                             {
@@ -1039,6 +1038,7 @@ namespace LanlaNor.AnimationDesign
 
             // The full-window region is only released here.
             windowRegion.Dispose();
+            mt.Dispose();
         }
     }
 }
