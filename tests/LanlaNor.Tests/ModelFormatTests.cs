@@ -122,6 +122,34 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 3 }, PolygonSizes(c));
         }
 
+        /// <summary>
+        /// An ordinary OBJ (dot decimals) imported by File > Import while the culture writes decimals
+        /// with a comma: its texture coordinates are read as written.
+        /// </summary>
+        [Fact]
+        public void ObjImportReadsDotDecimalsUnderACommaCulture()
+        {
+            File_("in.obj", Mesh);
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            AnimationDesignForm form = LanlaNor.Tests.Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                md.graphicWindow.currentDirectory = folder;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                using (new Modal(DialogResult.OK, File_("in.obj"))) DesignerFixture.Field<MenuItem>(form, "mnuImportScene").PerformClick();
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                BaseComponent c = Only(md.AllCharacters.Cast<CharacterHolder>().ToArray());
+                Assert.Equal(new[] { 3, 4 }, PolygonSizes(c));
+                Assert.Equal("0.5 0.25", ApexUV(c));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                LanlaNor.Tests.Designer.Close(form);
+            }
+        }
+
         [Fact]
         public void ObjSceneExportThenImportGivesSameMesh()
         {
