@@ -195,6 +195,29 @@ namespace LanlaNor.Tests
             Assert.Equal("0.5 0.25", ApexUV(c));
         }
 
+        /// <summary>
+        /// A single triangle written as 3ds and read back as Import3ds reads it: the triangle comes back.
+        /// </summary>
+        [Fact]
+        public void ThreeDsOfASingleTriangleReadsBackTheTriangle()
+        {
+            Converter converter = new Converter(designer);
+            converter.Export3ds(ImportObj(File_("tri.obj", "o Tri\nv 0 0 0\nv 2 0 0\nv 0 0 -2\nf 1 2 3\n")), File_("tri.3ds"), true);
+
+            // As Import3ds, without its options dialog.
+            Converter.Object_3ds object_3ds = new Converter.Object_3ds();
+            object_3ds.filename = File_("tri.3ds");
+            using (FileStream st = new FileStream(File_("tri.3ds"), FileMode.Open, FileAccess.Read))
+            {
+                Call(converter, "ReadMainChunk", Call(converter, "ReadChunkInfo", st), st, object_3ds);
+            }
+            BaseCharacterHolder holder = (BaseCharacterHolder)Call(converter, "Convert3dsObjectToCharacterHolder", object_3ds, "Tri", false);
+
+            BaseComponent c = Only(new[] { holder });
+            Assert.Equal(3, c.totalNumVertexs);
+            Assert.Equal(new[] { 3 }, PolygonSizes(c));
+        }
+
         [Fact]
         public void ColladaClipboardCopyReadsBack()
         {
