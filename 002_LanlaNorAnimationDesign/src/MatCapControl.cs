@@ -999,7 +999,7 @@ namespace LanlaNor.AnimationDesign
             {
                 this.ctrl.Focus();
 
-                if (e.Button == MouseButtons.Left)
+                if (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right)
                 {
                     MLBPt = new Point(e.X, e.Y);
                 }
@@ -1978,11 +1978,12 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
-                // mouseDownBtn is cleared before it is compared, so the block below runs only for
-                // events whose button is None.
+                // mouseDownBtn is cleared here; the button pressed before is kept for the check
+                // below.
+                MouseButtons downBtn = mouseDownBtn;
                 mouseDownBtn = MouseButtons.None;
 
-                if (e.Button == mouseDownBtn)
+                if (e.Button == downBtn)
                 {
                     mouseDownBtn = MouseButtons.None;
                     this.SetCheckStatePresenting();
