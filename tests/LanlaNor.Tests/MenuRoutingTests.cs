@@ -261,6 +261,31 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// Edit > Customize > StreamLine Tools opened and cancelled: the closed dialog's 10 ms timer no longer runs and the
+        /// main form's Activated and Deactivate events no longer call into it, so nothing keeps the dialog alive.
+        /// </summary>
+        [Fact]
+        public void AClosedStreamLineToolsDialogLeavesNoTimerOrMainFormHandlerBehind()
+        {
+            Form dialog = null;
+            StreamLineTools(form =>
+            {
+                dialog = form;
+                DesignerFixture.Field<Button>(form, "btnCancel").PerformClick();
+            }, form => form.DialogResult = DialogResult.No);
+            Assert.NotNull(dialog);
+            Assert.False(DesignerFixture.Field<Timer>(dialog, "timer").Enabled);
+            var events = (System.ComponentModel.EventHandlerList)typeof(System.ComponentModel.Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.form, null);
+            foreach (string key in new[] { "ActivatedEvent", "DeactivateEvent" })
+            {
+                Delegate handlers = events[typeof(Form).GetField(key, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)];
+                if (handlers != null)
+                    foreach (Delegate d in handlers.GetInvocationList())
+                        Assert.NotSame(dialog, d.Target);
+            }
+        }
+
         /// <summary>A StreamLine tool with Can be activated only when Retopo tool is on (ticked in the dialog and applied) starts by its key only under Geometry's Retopo tool.</summary>
         [Fact]
         public void StreamLineToolsRetopoOnlyToolStartsOnlyUnderRetopo()
