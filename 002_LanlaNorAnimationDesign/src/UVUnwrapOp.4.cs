@@ -317,25 +317,30 @@ namespace LanlaNor.AnimationDesign
             ObjLoader.GetShape(0, ref shape);
             textString += "\rCreated shape = " + shape.ToString();
             XAtlas.Create();
-            var result = XAtlas.AddMesh(0);
-            textString += "\rAdded mesh = " + result.ToString();
-            PackOptions packOptions = PackOptions.Default;
-            // Resolution and texels per unit are both fixed at 2048 here, independent of the
-            // form's texture settings.
-            packOptions.Resolution = 2048;
-            packOptions.RotateCharts = false;
-            packOptions.RotateChartsToAxis = true;
-            packOptions.TexelsPerUnit = 2048f;
+            try
+            {
+                var result = XAtlas.AddMesh(0);
+                textString += "\rAdded mesh = " + result.ToString();
+                PackOptions packOptions = PackOptions.Default;
+                // Resolution and texels per unit are both fixed at 2048 here, independent of the
+                // form's texture settings.
+                packOptions.Resolution = 2048;
+                packOptions.RotateCharts = false;
+                packOptions.RotateChartsToAxis = true;
+                packOptions.TexelsPerUnit = 2048f;
 
-            XAtlas.Generate(ChartOptions.Default, packOptions);
+                XAtlas.Generate(ChartOptions.Default, packOptions);
 
-            bool save_obj_success = XAtlas.SaveAllMeshsObj(XAtlasOutputFilePath);
-            textString += "\rsave_obj_success = " + save_obj_success.ToString();
-
-            // Loader buffers and the atlas are released after saving, so each call starts from an
-            // empty state.
-            ObjLoader.ClearBuffers();
-            XAtlas.Destroy();
+                bool save_obj_success = XAtlas.SaveAllMeshsObj(XAtlasOutputFilePath);
+                textString += "\rsave_obj_success = " + save_obj_success.ToString();
+            }
+            finally
+            {
+                // Loader buffers and the atlas are released after saving, so each call starts from an
+                // empty state.
+                ObjLoader.ClearBuffers();
+                XAtlas.Destroy();
+            }
         }
 
         /// <summary>
@@ -506,34 +511,39 @@ namespace LanlaNor.AnimationDesign
 
                 // AddUVMesh adds the shape built above, at index 0.
                 XAtlas.Create();
-                var result = XAtlas.AddUVMesh(0);
+                try
+                {
+                    var result = XAtlas.AddUVMesh(0);
 
 
 
 
-                PackOptions packOptions = PackOptions.Default;
-                packOptions.Resolution = (uint)uvUnwrapForm.textureResolution;
-                // Brute-force and bilinear packing trade speed for tighter placement.
-                packOptions.BruteForce = true;
-                packOptions.Bilinear = true;
-                packOptions.RotateCharts = uvUnwrapForm.RotateIslands_Pack;
-                packOptions.RotateChartsToAxis = uvUnwrapForm.OrientIslands_Pack;
-                packOptions.Padding = (uint)uvUnwrapForm.textureMargin;
-                // When density is kept, texels per unit equals the texture resolution, so islands
-                // keep their relative scale. A value of 0 lets the packer choose the scale.
-                packOptions.TexelsPerUnit = uvUnwrapForm.MaintainDensity_Pack ? uvUnwrapForm.textureResolution : 0;
+                    PackOptions packOptions = PackOptions.Default;
+                    packOptions.Resolution = (uint)uvUnwrapForm.textureResolution;
+                    // Brute-force and bilinear packing trade speed for tighter placement.
+                    packOptions.BruteForce = true;
+                    packOptions.Bilinear = true;
+                    packOptions.RotateCharts = uvUnwrapForm.RotateIslands_Pack;
+                    packOptions.RotateChartsToAxis = uvUnwrapForm.OrientIslands_Pack;
+                    packOptions.Padding = (uint)uvUnwrapForm.textureMargin;
+                    // When density is kept, texels per unit equals the texture resolution, so islands
+                    // keep their relative scale. A value of 0 lets the packer choose the scale.
+                    packOptions.TexelsPerUnit = uvUnwrapForm.MaintainDensity_Pack ? uvUnwrapForm.textureResolution : 0;
 
-                ChartOptions co = ChartOptions.Default;
-                // Existing UVs are kept as the charts, so islands are only moved and rotated, not
-                // re-unwrapped.
-                co.UseInputMeshUvs = true;
+                    ChartOptions co = ChartOptions.Default;
+                    // Existing UVs are kept as the charts, so islands are only moved and rotated, not
+                    // re-unwrapped.
+                    co.UseInputMeshUvs = true;
 
-                XAtlas.Generate(co, packOptions);
+                    XAtlas.Generate(co, packOptions);
 
-                XAtlas.SaveAllMeshsObj(XAtlasOutputFilePath);
-
-                ObjLoader.ClearBuffers();
-                XAtlas.Destroy();
+                    XAtlas.SaveAllMeshsObj(XAtlasOutputFilePath);
+                }
+                finally
+                {
+                    ObjLoader.ClearBuffers();
+                    XAtlas.Destroy();
+                }
 
                 ArrayList ar_Path = new ArrayList();
                 ArrayList ar_Filename = new ArrayList();
