@@ -904,6 +904,16 @@ namespace LanlaNor.AnimationDesign
             }
             else
             {
+                if (bitmap != null)
+                {
+                    bitmap.Dispose();
+                }
+                foreach (BakingTextureUnit unit in unwrapedPolys)
+                {
+                    unit.Dispose();
+                }
+                component.characterHolder.CharacterObject.textureBakingMesh = null;
+                component.characterHolder.CharacterObject.faceDrawStates = null;
                 modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
             }
 
