@@ -160,6 +160,32 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// With no UV point selected, a left drag that starts on a point picks it and moves it,
+        /// and the point stays selected after the release.
+        /// </summary>
+        [Fact]
+        public void APointDraggedWithNothingSelectedStaysSelected()
+        {
+            UVUnwrapForm uv = OpenBox();
+            try
+            {
+                MethodInfo hasSelected = typeof(UVUnwrapForm).GetMethod("HasSelectedItem", Any);
+                Assert.False((bool)hasSelected.Invoke(uv, null));
+                string start = UVs();
+                Component box = (Component)d.md.CharacterCurrent.components[0];
+                Vector2 t = BaseVertex.GetUVValue(box.ar_Vertexs[0], 0);
+                Point p = At(uv, t.X, t.Y);
+                Drag(uv, MouseButtons.Left, p, new Point(p.X + 40, p.Y));
+                Assert.NotEqual(start, UVs());
+                Assert.True((bool)hasSelected.Invoke(uv, null));
+            }
+            finally
+            {
+                d.md.CurrentOperation = null;
+            }
+        }
+
+        /// <summary>
         /// With no object selected (Selection > Clear Selection) the UV window has no contents: a
         /// marquee over the current box's layout selects nothing.
         /// </summary>
