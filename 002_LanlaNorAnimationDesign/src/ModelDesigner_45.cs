@@ -1449,7 +1449,7 @@ public partial class ModelDesigner : IVertexSelector
                                 finalPtsOut.Add(fp);
                             }
 
-                            if (crvIndex == 1)
+                            if (crvIndex == 1 && AbstractGraphicWindow.DebugingStatic)
                             {
                                 modelDesigner.mainForm.Text = "" + DateTime.Now.Millisecond + ", " + connectHolders.Count;
                             }
