@@ -236,6 +236,46 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// A Collada file whose vertices element takes its points from two position sources, with a
+        /// face that uses points of the second: it reads as the same mesh as the file with one source.
+        /// </summary>
+        [Fact]
+        public void ColladaWithTwoPositionSourcesReadsAllFaces()
+        {
+            Converter.ExportToColladaFile((BaseCharacterHolder)ImportObj(File_("in.obj", Mesh))[0], File_("one.dae"));
+            string text = File.ReadAllText(File_("one.dae"));
+            // The position source split after its third point into two sources, both inputs of the vertices element.
+            int start = text.IndexOf("<source id=\"Plane-Pos\">");
+            int end = text.IndexOf("</source>", start) + "</source>".Length;
+            string source = text.Substring(start, end - start);
+            string floats = source.Substring(source.IndexOf('>', source.IndexOf("<float_array")) + 1);
+            string[] values = floats.Substring(0, floats.IndexOf('<')).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string first = "<source id=\"Plane-Pos\"><float_array id=\"Plane-Pos-array\" count=\"9\">" + string.Join(" ", values.Take(9)) + "</float_array></source>";
+            string second = "<source id=\"Plane-Pos2\"><float_array id=\"Plane-Pos2-array\" count=\"6\">" + string.Join(" ", values.Skip(9)) + "</float_array></source>";
+            text = text.Substring(0, start) + first + second + text.Substring(end);
+            text = text.Replace("<input semantic=\"POSITION\" source=\"#Plane-Pos\" />", "<input semantic=\"POSITION\" source=\"#Plane-Pos\" /><input semantic=\"POSITION\" source=\"#Plane-Pos2\" />");
+            File.WriteAllText(File_("two.dae"), text);
+
+            BaseComponent one = ReadCollada(File_("one.dae"));
+            BaseComponent two = ReadCollada(File_("two.dae"));
+
+            Assert.Equal(5, two.totalNumVertexs);
+            Assert.Equal(new[] { 3, 4 }, PolygonSizes(two));
+            Assert.Equal(Positions(one), Positions(two));
+        }
+
+        // As ImportCollada, without its options dialog.
+        BaseComponent ReadCollada(string file)
+        {
+            Type collada = typeof(Converter).GetNestedType("Collada", Any);
+            collada.GetField("importMiscInfo", Any).SetValue(null, Nested(collada, "ImportMiscInfo"));
+            object reader = Nested(typeof(Converter), "Collada");
+            Call(reader, "Read", file);
+            object[] args = { designer, new ArrayList(), "Plane", null };
+            return Only(new[] { (BaseCharacterHolder)Call(reader, "CreateCharacter", args) });
+        }
+
+        /// <summary>
         /// Two OBJ files, each with an image of its own, imported by File > Import: each material keeps
         /// a temporary texture file of its own holding its image, also after a move (its undo record
         /// clones the objects) and after Save Scene As, New Scene and Open Scene.
