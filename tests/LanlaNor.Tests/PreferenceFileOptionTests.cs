@@ -184,6 +184,44 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// File > Save Scene As with an object that has two background image sets, each with a
+        /// front/back image of its own: each set's image bytes are written to a file of their own.
+        /// </summary>
+        [Fact]
+        public void SaveSceneKeepsEachBackgroundImageSetsOwnFile()
+        {
+            AnimationDesignForm form = Designer.Start();
+            // the files go beside the scene under the names the save gives them
+            string[] written = { folder + "\\" + "BGFrontBack", folder + "\\" + "BGFrontBack1" };
+            try
+            {
+                CharacterHolder box = Box(form);
+                AnimationDesignGraphicWindow window = Md(form).graphicWindow;
+                byte[][] bytes = new byte[2][];
+                for (int i = 0; i < 2; i++)
+                {
+                    string picture = Path.Combine(folder, "set" + i + ".png");
+                    using (Bitmap bitmap = new Bitmap(4 + i, 4)) bitmap.Save(picture);
+                    bytes[i] = File.ReadAllBytes(picture);
+                    BaseCharacterHolder.ViewBackgroundImageSet set = new BaseCharacterHolder.ViewBackgroundImageSet("set" + i);
+                    set.backgroundImageFrontBack = new BaseCharacterHolder.ViewBackgroundImage(DeviceTextureBundle.Create(picture, window), picture, null, null);
+                    box.backGroundImageSets.Add(set);
+                }
+
+                Menu(form, "mnuSaveModelSceneAs", DialogResult.OK, Path.Combine(folder, "s.lnscene"));
+
+                Assert.Equal(bytes[0], File.ReadAllBytes(written[0]));
+                Assert.True(File.Exists(written[1]));
+                Assert.Equal(bytes[1], File.ReadAllBytes(written[1]));
+            }
+            finally
+            {
+                Designer.Close(form);
+                foreach (string file in written) File.Delete(file);
+            }
+        }
+
+        /// <summary>
         /// Options 1, Application: with Clear clipboard on shut down closing empties the clipboard
         /// folder; with Load default settings on startup the next start takes the saved defaults.
         /// </summary>
