@@ -57,7 +57,7 @@ namespace LanlaNor.AnimationDesign
 				// This assignment uses the same field as the line above, so that field ends up
 				// holding the tool search window control. The materials window control built on
 				// the line above is no longer held by any field.
-				rmcMaterialLibraryWindow = new RadialMenuUnit.RadialMenuCheckControl("Materials Window", modelDesigner.mainForm.mnuToolSearchWindow, true, modelDesigner.mainForm.ToggleToolSearchWindowVisible);
+				rmcMaterialLibraryWindow = new RadialMenuUnit.RadialMenuCheckControl("Tool Search Window", modelDesigner.mainForm.mnuToolSearchWindow, true, modelDesigner.mainForm.ToggleToolSearchWindowVisible);
 				rmcBarUndoRedo = new RadialMenuUnit.RadialMenuCheckControl("UndoRedo Bar", modelDesigner.mainForm.mnuBarUndoRedo, true, modelDesigner.mainForm.ToggleBarUndoRedoVisible);
 				rmcBarSelection = new RadialMenuUnit.RadialMenuCheckControl("Selection Bar", modelDesigner.mainForm.mnuBarSelection, true, modelDesigner.mainForm.ToggleBarSelectionVisible);
 				rmcBarRendering = new RadialMenuUnit.RadialMenuCheckControl("Rendering Bar", modelDesigner.mainForm.mnuBarRendering, true, modelDesigner.mainForm.ToggleBarRenderingVisible);
