@@ -351,7 +351,7 @@ namespace LanlaNor.AnimationDesign
 					// back down, gives the acting frame the full drag.
 					PassCascadeMoveUpward(actingFrame, this.selectedAxisIndex1, ref cadMultiplier, affectedFrames);
 
-					if (affectedFrames.Count > 1)
+					if (affectedFrames.Count > 2)
 					{
 						// The last frame added is the topmost frame the upward walk reached.
 						FrameDerived frame = (FrameDerived)affectedFrames[affectedFrames.Count - 1];
@@ -513,6 +513,7 @@ namespace LanlaNor.AnimationDesign
 					foreach (FrameDerived childFrame in directChildBoneFrames)
 					{
 						Vector3 vFollowMovedRate = childFrame.designPurposeProperties.followParentMoveRate;
+						float multiplierParent = multiplier;
 
 						if (childFrame != stopFrame)
 						{
@@ -526,9 +527,9 @@ namespace LanlaNor.AnimationDesign
 									{
 										if (vFollowMovedRate.X != 0 && !childFrame.isCascadStopBone)
 										{
-											// The multiplier is a parameter, so this product
-											// carries into later siblings in this loop as well as
-											// into the recursion.
+											// This product carries into the recursion; it is
+											// restored after the child is moved, so later
+											// siblings do not get it.
 											multiplier *= vFollowMovedRate.X;
 											vDir = new Vector3(1, 0, 0);
 											isCadActive = true;
@@ -589,6 +590,7 @@ namespace LanlaNor.AnimationDesign
 								childFrame.TransformMatrixPrev = Matrix.Translation(vChildFrameMovedVector) * childFrame.TransformMatrixPrev;
 
 								PassCascadeMoveDownward(childFrame, axisIndex, vMoved, dirSign, multiplier, frames, stopFrame);
+								multiplier = multiplierParent;
 							}
 						}
 					}
