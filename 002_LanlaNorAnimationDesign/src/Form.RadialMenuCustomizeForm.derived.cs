@@ -483,9 +483,9 @@ namespace LanlaNor.AnimationDesign
             if (e.Button == MouseButtons.None)
             {
                 // The row is worked out from the cursor height. For example, with ItemHeight 16,
-                // TopIndex 3 and e.Y 20, this gives 3 + ceil(1.25) - 1 = 4. Y = 0 gives TopIndex -
-                // 1, which falls outside the range check when the list is at the top.
-                int index =  listBxNames.TopIndex + (int)Math.Ceiling((float)e.Y / (float)listBxNames.ItemHeight) - 1;
+                // TopIndex 3 and e.Y 20, this gives 3 + floor(1.25) = 4. Y = 0 gives TopIndex, the
+                // first visible row.
+                int index =  listBxNames.TopIndex + (int)Math.Floor((float)e.Y / (float)listBxNames.ItemHeight);
                 if (index > -1 && index < listBxNames.Items.Count)
                 {
                     if (index != listBxNames.SelectedIndex)
@@ -508,7 +508,7 @@ namespace LanlaNor.AnimationDesign
         {
             if (e.Button == MouseButtons.Left)
             {
-                int index = listBxNames.TopIndex + (int)Math.Ceiling((float)e.Y / (float)listBxNames.ItemHeight) - 1;
+                int index = listBxNames.TopIndex + (int)Math.Floor((float)e.Y / (float)listBxNames.ItemHeight);
                 if (index > -1 && index < listBxNames.Items.Count)
                 {
                     listBxNames.ClearSelected();
