@@ -502,6 +502,7 @@ namespace LanlaNor.AnimationDesign
                     characters.Add(modelDesigner.characterCurrent);
                     modelDesigner.sceneExplorerControl.OnNewPlygonGroupCreated(groupCol, characters);
                 }
+                newNameForm.Dispose();
             }
             else
             {
