@@ -578,6 +578,7 @@ namespace LanlaNor.AnimationDesign
 					liChars.Add(modelDesigner.characterCurrent);
 					modelDesigner.sceneExplorerControl.OnNewVertexGroupCreated(colGroup, liChars);
 				}
+				dlg.Dispose();
 			}
 			else
 			{
