@@ -682,6 +682,7 @@ namespace LanlaNor.AnimationDesign
                         modelDesigner.sceneExplorerControl.OnNewEdgeGroupCreated(gr, characters);
                     }
                 }
+                dialog.Dispose();
             }
             else
             {
