@@ -112,6 +112,31 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// Units: clearing the inch box and leaving it puts the old value back, with no error.
+        /// </summary>
+        [Fact]
+        public void ClearedUnitBoxGetsItsValueBackOnLeaving()
+        {
+            f.Click("mnuitemPreference");
+            Application.DoEvents();
+            PreferenceForm preference = Application.OpenForms.OfType<PreferenceForm>().Single();
+            try
+            {
+                TextBox inch = DesignerFixture.Field<TextBox>(preference, "txtUnitInch");
+                string before = inch.Text;
+                typeof(Control).GetMethod("OnGotFocus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(inch, new object[] { EventArgs.Empty });
+                inch.Text = string.Empty;
+                typeof(Control).GetMethod("OnLostFocus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(inch, new object[] { EventArgs.Empty });
+                Assert.Equal(before, inch.Text);
+            }
+            finally
+            {
+                DesignerFixture.Field<Button>(preference, "btnCancel").PerformClick();
+                if (!preference.IsDisposed) preference.Close();
+            }
+        }
+
+        /// <summary>
         /// Colors tab: the frame draws with the fog colour, the grid axis in its colour and alpha,
         /// the move manipulator's pivot, the rotation manipulator's outer circle and a guide line
         /// (Create Object Guide Lines from an edge) in theirs; a selected object's hierarchy node
