@@ -416,10 +416,9 @@ namespace LanlaNor.AnimationDesign
                                             }
                                         }
 
-                                        // Edges and faces are only checked for occlusion when a
-                                        // visible vertex currently wins. If no vertex was hit,
-                                        // there is nothing for them to hide.
-                                        if (minVert != null)
+                                        // Occluder tests always run, because a nearer edge or face
+                                        // must also set the depth that vertices of later components
+                                        // have to beat.
                                         {
                                             foreach (int index in arEdgeIndex)
                                             {
@@ -796,6 +795,7 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                 }
+                regionF.Dispose();
             }
 
             // A non-null window list turns on the extra rule that a kept item must also be inside
@@ -1003,13 +1003,6 @@ namespace LanlaNor.AnimationDesign
                 rArEdges1.Add(arEdges);
                 rArVerts1.Add(arVerts);
             }
-            // The ref parameters now point at the newly built lists.
-            rArCharacters = rArCharacters1;
-            rArComponents = rArComponents1;
-            rArVerts = rArVerts1;
-            rArEdges = rArEdges1;
-            rArPolys = rArPolys1;
-
             rArCharacters.Clear();
             foreach (CharacterHolder ch in rArCharacters1)
             {
@@ -1036,8 +1029,16 @@ namespace LanlaNor.AnimationDesign
                 rArPolys.Add(ca);
             }
 
+            // The ref parameters now point at the newly built lists.
+            rArCharacters = rArCharacters1;
+            rArComponents = rArComponents1;
+            rArVerts = rArVerts1;
+            rArEdges = rArEdges1;
+            rArPolys = rArPolys1;
+
             // The full-window region is only released here.
             windowRegion.Dispose();
+            mt.Dispose();
         }
     }
 }

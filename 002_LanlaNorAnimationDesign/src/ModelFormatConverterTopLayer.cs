@@ -184,7 +184,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         try
                         {
-                            float f1 = My3DUtil.CorrectFloatValue(float.Parse(text));
+                            float f1 = My3DUtil.CorrectFloatValue(float.Parse(text, System.Globalization.CultureInfo.InvariantCulture));
                             return f1;
                         }
                         catch
@@ -216,7 +216,7 @@ namespace LanlaNor.AnimationDesign
                         if (lineEndReached)
                             break;
 
-                        int color1 = (int)(My3DUtil.CorrectFloatValue(float.Parse(ReadNextWord_Static(strLine, ref position, ref lineEndReached))) * 255 + 0.5f);
+                        int color1 = (int)(My3DUtil.CorrectFloatValue(float.Parse(ReadNextWord_Static(strLine, ref position, ref lineEndReached), System.Globalization.CultureInfo.InvariantCulture)) * 255 + 0.5f);
                         color1 = Math.Max(0, color1);
                         color1 = Math.Min(255, color1);
                         color[i] = color1;
@@ -423,10 +423,9 @@ namespace LanlaNor.AnimationDesign
                             foreach (Edge e in originalComponent.ar_Edges)
                             {
                                 Polygon pa = (Polygon)Edge.GetPolyA(e);
-                                // Both pa and pb are read with GetPolyA, so they are always the
-                                // same polygon and ga always equals gb; as written,
-                                // numNeededMeshes stays zero for every edge.
-                                Polygon pb = (Polygon)Edge.GetPolyA(e);
+                                // pa and pb are the polygons on either side of the edge; when
+                                // their groups differ, the edge counts toward numNeededMeshes.
+                                Polygon pb = (Polygon)Edge.GetPolyB(e);
                                 if (pa != null && pb != null)
                                 {
                                     GeneralGroup ga = null;

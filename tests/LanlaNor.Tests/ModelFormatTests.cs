@@ -110,6 +110,46 @@ namespace LanlaNor.Tests
             Assert.Equal("0.5 0.25", ApexUV(c));
         }
 
+        /// <summary>
+        /// An OBJ whose first vertex is unused and whose second face names a vertex past the last:
+        /// that face is dropped and the good triangle comes in.
+        /// </summary>
+        [Fact]
+        public void ObjImportDropsAFaceThatNamesAMissingVertex()
+        {
+            BaseComponent c = Only(ImportObj(File_("in.obj", "o Plane\nv 9 9 9\nv 0 0 0\nv 2 0 0\nv 2 0 -3\nf 2 3 4\nf 2 3 7\n")));
+
+            Assert.Equal(new[] { 3 }, PolygonSizes(c));
+        }
+
+        /// <summary>
+        /// An ordinary OBJ (dot decimals) imported by File > Import while the culture writes decimals
+        /// with a comma: its texture coordinates are read as written.
+        /// </summary>
+        [Fact]
+        public void ObjImportReadsDotDecimalsUnderACommaCulture()
+        {
+            File_("in.obj", Mesh);
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            AnimationDesignForm form = LanlaNor.Tests.Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                md.graphicWindow.currentDirectory = folder;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                using (new Modal(DialogResult.OK, File_("in.obj"))) DesignerFixture.Field<MenuItem>(form, "mnuImportScene").PerformClick();
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                BaseComponent c = Only(md.AllCharacters.Cast<CharacterHolder>().ToArray());
+                Assert.Equal(new[] { 3, 4 }, PolygonSizes(c));
+                Assert.Equal("0.5 0.25", ApexUV(c));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                LanlaNor.Tests.Designer.Close(form);
+            }
+        }
+
         [Fact]
         public void ObjSceneExportThenImportGivesSameMesh()
         {
@@ -155,6 +195,29 @@ namespace LanlaNor.Tests
             Assert.Equal("0.5 0.25", ApexUV(c));
         }
 
+        /// <summary>
+        /// A single triangle written as 3ds and read back as Import3ds reads it: the triangle comes back.
+        /// </summary>
+        [Fact]
+        public void ThreeDsOfASingleTriangleReadsBackTheTriangle()
+        {
+            Converter converter = new Converter(designer);
+            converter.Export3ds(ImportObj(File_("tri.obj", "o Tri\nv 0 0 0\nv 2 0 0\nv 0 0 -2\nf 1 2 3\n")), File_("tri.3ds"), true);
+
+            // As Import3ds, without its options dialog.
+            Converter.Object_3ds object_3ds = new Converter.Object_3ds();
+            object_3ds.filename = File_("tri.3ds");
+            using (FileStream st = new FileStream(File_("tri.3ds"), FileMode.Open, FileAccess.Read))
+            {
+                Call(converter, "ReadMainChunk", Call(converter, "ReadChunkInfo", st), st, object_3ds);
+            }
+            BaseCharacterHolder holder = (BaseCharacterHolder)Call(converter, "Convert3dsObjectToCharacterHolder", object_3ds, "Tri", false);
+
+            BaseComponent c = Only(new[] { holder });
+            Assert.Equal(3, c.totalNumVertexs);
+            Assert.Equal(new[] { 3 }, PolygonSizes(c));
+        }
+
         [Fact]
         public void ColladaClipboardCopyReadsBack()
         {
@@ -170,6 +233,46 @@ namespace LanlaNor.Tests
 
             Assert.Equal(5, c.totalNumVertexs);
             Assert.Equal(new[] { 3, 4 }, PolygonSizes(c));
+        }
+
+        /// <summary>
+        /// A Collada file whose vertices element takes its points from two position sources, with a
+        /// face that uses points of the second: it reads as the same mesh as the file with one source.
+        /// </summary>
+        [Fact]
+        public void ColladaWithTwoPositionSourcesReadsAllFaces()
+        {
+            Converter.ExportToColladaFile((BaseCharacterHolder)ImportObj(File_("in.obj", Mesh))[0], File_("one.dae"));
+            string text = File.ReadAllText(File_("one.dae"));
+            // The position source split after its third point into two sources, both inputs of the vertices element.
+            int start = text.IndexOf("<source id=\"Plane-Pos\">");
+            int end = text.IndexOf("</source>", start) + "</source>".Length;
+            string source = text.Substring(start, end - start);
+            string floats = source.Substring(source.IndexOf('>', source.IndexOf("<float_array")) + 1);
+            string[] values = floats.Substring(0, floats.IndexOf('<')).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string first = "<source id=\"Plane-Pos\"><float_array id=\"Plane-Pos-array\" count=\"9\">" + string.Join(" ", values.Take(9)) + "</float_array></source>";
+            string second = "<source id=\"Plane-Pos2\"><float_array id=\"Plane-Pos2-array\" count=\"6\">" + string.Join(" ", values.Skip(9)) + "</float_array></source>";
+            text = text.Substring(0, start) + first + second + text.Substring(end);
+            text = text.Replace("<input semantic=\"POSITION\" source=\"#Plane-Pos\" />", "<input semantic=\"POSITION\" source=\"#Plane-Pos\" /><input semantic=\"POSITION\" source=\"#Plane-Pos2\" />");
+            File.WriteAllText(File_("two.dae"), text);
+
+            BaseComponent one = ReadCollada(File_("one.dae"));
+            BaseComponent two = ReadCollada(File_("two.dae"));
+
+            Assert.Equal(5, two.totalNumVertexs);
+            Assert.Equal(new[] { 3, 4 }, PolygonSizes(two));
+            Assert.Equal(Positions(one), Positions(two));
+        }
+
+        // As ImportCollada, without its options dialog.
+        BaseComponent ReadCollada(string file)
+        {
+            Type collada = typeof(Converter).GetNestedType("Collada", Any);
+            collada.GetField("importMiscInfo", Any).SetValue(null, Nested(collada, "ImportMiscInfo"));
+            object reader = Nested(typeof(Converter), "Collada");
+            Call(reader, "Read", file);
+            object[] args = { designer, new ArrayList(), "Plane", null };
+            return Only(new[] { (BaseCharacterHolder)Call(reader, "CreateCharacter", args) });
         }
 
         /// <summary>
