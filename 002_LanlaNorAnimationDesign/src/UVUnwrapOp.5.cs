@@ -904,16 +904,7 @@ namespace LanlaNor.AnimationDesign
             }
             else
             {
-                if (bitmap != null)
-                {
-                    bitmap.Dispose();
-                }
-                foreach (BakingTextureUnit unit in unwrapedPolys)
-                {
-                    unit.Dispose();
-                }
-                component.characterHolder.CharacterObject.textureBakingMesh = null;
-                component.characterHolder.CharacterObject.faceDrawStates = null;
+                ReleaseFailedBake(component, bitmap, unwrapedPolys);
                 modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
             }
 

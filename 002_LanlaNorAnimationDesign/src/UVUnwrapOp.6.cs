@@ -60,16 +60,7 @@ namespace LanlaNor.AnimationDesign
 
             if (!res)
             {
-                if (bitmap != null)
-                {
-                    bitmap.Dispose();
-                }
-                foreach (BakingTextureUnit btu in bakingTextureUnits)
-                {
-                    btu.Dispose();
-                }
-                component.characterHolder.CharacterObject.textureBakingMesh = null;
-                component.characterHolder.CharacterObject.faceDrawStates = null;
+                ReleaseFailedBake(component, bitmap, bakingTextureUnits);
             }
 
             if (res)
@@ -356,6 +347,24 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+
+        /// <summary>
+        /// Releases what a failed BakeTextureInternal leaves behind: the bitmap, the baking units,
+        /// and the baking mesh and face flags it set on the character.
+        /// </summary>
+        private static void ReleaseFailedBake(Component component, Bitmap bitmap, ArrayList bakingTextureUnits)
+        {
+            if (bitmap != null)
+            {
+                bitmap.Dispose();
+            }
+            foreach (BakingTextureUnit btu in bakingTextureUnits)
+            {
+                btu.Dispose();
+            }
+            component.characterHolder.CharacterObject.textureBakingMesh = null;
+            component.characterHolder.CharacterObject.faceDrawStates = null;
+        }
 
         /// <summary>
         /// This is a flood fill, using an explicit stack, through polygons that share
