@@ -320,6 +320,7 @@ namespace LanlaNor.AnimationDesign
                     UpdateTextureGroupList(String.Empty);
 
                     uvUnwrapForm.UpdateMeshUVMappings();
+                    modelDesigner.mainForm.Cursor = currentCursor;
                 }
             }
             return success;
@@ -1062,7 +1063,9 @@ namespace LanlaNor.AnimationDesign
                     {
                         // Planar mapping goes through MakeTextureGroup and returns its result at
                         // once. The sphere, cylinder and box paths continue below.
-                        return MakeTextureGroup(textureGroupName, true);
+                        bool result = MakeTextureGroup(textureGroupName, true);
+                        this.modelDesigner.mainForm.Cursor = currentCursor;
+                        return result;
                     }
                     else if (mappingCharacter != null)
                     {
@@ -1108,6 +1111,7 @@ namespace LanlaNor.AnimationDesign
                         CollectTextureGroupingInfo();
                         UpdateTextureGroupList(textureGroupName);
 
+                        this.modelDesigner.mainForm.Cursor = currentCursor;
                         return true;
                     }
                     this.modelDesigner.mainForm.Cursor = currentCursor;
