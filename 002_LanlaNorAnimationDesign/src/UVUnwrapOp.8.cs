@@ -204,6 +204,7 @@ namespace LanlaNor.AnimationDesign
 					foreach (UVVertex vert in verts)
 					{
 						//	vertices data does not need changing
+						vert.vMove = Vector2.Zero;
 						if (!UVVertex.HasOverlappingEdges(vert, false))
 						{
 							Vector2 vRelax = Vector2.Zero;
@@ -345,7 +346,7 @@ namespace LanlaNor.AnimationDesign
 
 					// All moves are applied together, so the result does not depend on the order
 					// of verts. A vertex with overlapping edges at the start is skipped above, so
-					// its vMove is not reset here.
+					// its vMove stays zero.
 					foreach (UVVertex vert in verts)
 					{
 						vert.vagu += vert.vMove.X;
