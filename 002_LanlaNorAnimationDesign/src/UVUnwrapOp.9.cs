@@ -25,7 +25,7 @@ namespace LanlaNor.AnimationDesign
             public ArrayList overlappingVerts;
             private ArrayList islands_Render = new ArrayList();
             private ArrayList polys_Render = new ArrayList();
-            private float geometrySizeThreshold = 1E-08f;
+            private float geometrySizeThreshold = 1E+08f;
 
             Hashtable component_uvObject_table = new Hashtable();
             #region MyRegion
@@ -737,9 +737,8 @@ namespace LanlaNor.AnimationDesign
                                         try
                                         {
                                             // Geometry is built only when both extents are below
-                                            // 1e-8. Because the points are integer pixels, this
-                                            // means only polygons collapsed to a single pixel
-                                            // pass.
+                                            // 1e8 pixels, so oversized polygons, such as ones with
+                                            // a far-off vertex, are skipped.
                                             if (maxVX - minVX < geometrySizeThreshold && maxVY - minVY < geometrySizeThreshold)
                                             {
                                                 // A failure building or filling one polygon is
@@ -857,8 +856,8 @@ namespace LanlaNor.AnimationDesign
 
                                 try
                                 {
-                                    // The same extent test as in RenderPolygons, so only polygons
-                                    // collapsed to one pixel get an outline.
+                                    // The same extent test as in RenderPolygons, so oversized
+                                    // polygons get no outline.
                                     if (maxVX - minVX < geometrySizeThreshold && maxVY - minVY < geometrySizeThreshold)
                                     {
                                         using (var geom = new SlimDX.Direct2D.PathGeometry(factory))
