@@ -27,6 +27,7 @@ namespace LanlaNor.AnimationDesign
                 if (packInfo != null)
                 {
                     packInfo.Dispose();
+                    packInfo = null;
                 }
                 try
                 {
@@ -215,9 +216,12 @@ namespace LanlaNor.AnimationDesign
                             // outline.
                             pointTypes[i] = 1;
                         }
-                        Region rgn = new Region(new GraphicsPath(points, pointTypes));
-                        contained = rgn.IsVisible(x, y);
-                        rgn.Dispose();
+                        using (GraphicsPath rgnPath = new GraphicsPath(points, pointTypes))
+                        {
+                            Region rgn = new Region(rgnPath);
+                            contained = rgn.IsVisible(x, y);
+                            rgn.Dispose();
+                        }
                     }
                 }
                 return contained;
@@ -407,8 +411,8 @@ namespace LanlaNor.AnimationDesign
                         // The first refinement searches one coarse step on either side of the
                         // winner with 50 samples. With inc 5 that is a 10° span, so subinc =
                         // 10/49, about 0.204°.
-                        float startAngle = (winningIdx - 1) * inc;
-                        float endAngle = (winningIdx + 1) * inc;
+                        float startAngle = LanlaNor.Geometry.DegreeToRadian((winningIdx - 1) * inc);
+                        float endAngle = LanlaNor.Geometry.DegreeToRadian((winningIdx + 1) * inc);
                         float incAngle = endAngle - startAngle;
 
                         divs = 50;
@@ -867,6 +871,11 @@ namespace LanlaNor.AnimationDesign
             {
                 faceCellInfo = null;
             }
+            private static bool IsLockedPairUsed(Hashtable vertConnections, UVVertex a, UVVertex b)
+            {
+                Hashtable partners = vertConnections[a] as Hashtable;
+                return partners != null && partners.ContainsKey(b);
+            }
             /// <summary>
             /// Splits the selected polygon edges into ordered vertex chains. Each chain is an
             /// ArrayList of UVVertex, and a closed chain ends with its first vertex repeated. If a
@@ -942,7 +951,7 @@ namespace LanlaNor.AnimationDesign
                                         if (uvEdge.isPolygonEdge && uvEdge.selected)
                                         {
                                             UVVertex vert2 = uvEdge.vertA != vert ? uvEdge.vertA : uvEdge.vertB;
-                                            if (!(vert.locked && vert2.locked && respectVertexLockFlag && vertConnections[vert] == vert2))
+                                            if (!(vert.locked && vert2.locked && respectVertexLockFlag && IsLockedPairUsed(vertConnections, vert, vert2)))
                                             {
                                                 if (vert2.generalFlag1)
                                                 {
@@ -1005,7 +1014,7 @@ namespace LanlaNor.AnimationDesign
 
                                     // The start is dropped if its first edge joins a locked pair
                                     // that has already been used.
-                                    if (startVert_1 != null && startVert_1.locked && respectVertexLockFlag && endVert_1 != null && endVert_1.locked && respectVertexLockFlag && vertConnections[startVert_1] == endVert_1)
+                                    if (startVert_1 != null && startVert_1.locked && respectVertexLockFlag && endVert_1 != null && endVert_1.locked && respectVertexLockFlag && IsLockedPairUsed(vertConnections, startVert_1, endVert_1))
                                     {
                                         startVert_1 = null;
                                     }
@@ -1045,7 +1054,7 @@ namespace LanlaNor.AnimationDesign
                                                     if (uvEdge.isPolygonEdge && uvEdge.selected)
                                                     {
                                                         UVVertex vert2 = uvEdge.vertA != vert ? uvEdge.vertA : uvEdge.vertB;
-                                                        if (!(vert.locked && vert2.locked && respectVertexLockFlag && vertConnections[vert] == vert2))
+                                                        if (!(vert.locked && vert2.locked && respectVertexLockFlag && IsLockedPairUsed(vertConnections, vert, vert2)))
                                                         {
                                                             if (vert2.generalFlag1)
                                                             {
@@ -1091,8 +1100,16 @@ namespace LanlaNor.AnimationDesign
                                         newLoop.Add(endVert_1);
                                         if (startVert_1.locked && endVert_1.locked && respectVertexLockFlag)
                                         {
-                                            vertConnections[startVert_1] = endVert_1;
-                                            vertConnections[endVert_1] = startVert_1;
+                                            if (vertConnections[startVert_1] == null)
+                                            {
+                                                vertConnections[startVert_1] = new Hashtable();
+                                            }
+                                            if (vertConnections[endVert_1] == null)
+                                            {
+                                                vertConnections[endVert_1] = new Hashtable();
+                                            }
+                                            ((Hashtable)vertConnections[startVert_1])[endVert_1] = true;
+                                            ((Hashtable)vertConnections[endVert_1])[startVert_1] = true;
                                         }
 
                                         UVVertex connectedVert1 = startVert_1;
