@@ -747,13 +747,13 @@ namespace LanlaNor.AnimationDesign
                                         // reused, use 0.01. The progress fraction runs from 0 to
                                         // 15/16.
                                         PeltPull(100, i == 0 && !useExistingUVs ? 0.1f : 0.01f, false, (float)i / pullIterationNum, ref terminate, iterationForm);
-                                        // A group that grows oversized or is stopped by the user
-                                        // leaves the 16-step round early, before rendering and
-                                        // before the snapshot is taken.
-                                        if (ug.IsOverSized() || terminate) break;
+                                        // A group that grows oversized leaves the 16-step round
+                                        // early, before rendering and before the snapshot is taken.
+                                        // A stop by the user skips the relax step and reverts below.
+                                        if (ug.IsOverSized() && !terminate) break;
 
-                                        PeltRelax(100, 0.025f, false, (float)i / pullIterationNum, ref terminate, iterationForm);
-                                        if (ug.IsOverSized() || terminate) break;
+                                        if (!terminate) PeltRelax(100, 0.025f, false, (float)i / pullIterationNum, ref terminate, iterationForm);
+                                        if (ug.IsOverSized() && !terminate) break;
 
                                         uvUnwrapForm.FullRender();
                                         uvUnwrapForm.UpdateMeshUVMappings();
@@ -771,6 +771,7 @@ namespace LanlaNor.AnimationDesign
                                                     vInfo.vagv = v2s[j].Y;
                                                 }
                                             }
+                                            break;
                                         }else
                                         {
                                             // After each completed step the current UVs are copied
@@ -795,7 +796,18 @@ namespace LanlaNor.AnimationDesign
 
                             uvUnwrapForm.FullRender();
                             // Once the user stops, the remaining groups are not processed.
-                            if (terminate) break;
+                            if (terminate)
+                            {
+                                for (int k = groupIndex + 1; k < unfoldGroups.Count; k++)
+                                {
+                                    foreach (VertexInfo restInfo in ((UnfoldGroup)unfoldGroups[k]).vertexInfos)
+                                    {
+                                        restInfo.vagu -= 1f;
+                                        restInfo.vagv -= 1f;
+                                    }
+                                }
+                                break;
+                            }
                         }
                     }
                     uvUnwrapForm.UpdateMeshUVMappings();
@@ -931,7 +943,7 @@ namespace LanlaNor.AnimationDesign
                         foreach (Vertex vertex in BasePolygon.GetVertexArray(poly))
                         {
                             int curIndice = ((int)vertexIndices[vertex]) + 1;
-                            polyString += " " + curIndice + "/" + curIndice + "/" + curIndice;
+                            polyString += " " + curIndice + "/" + curIndice;
                         }
                         w.WriteLine(polyString);
                     }
