@@ -1117,10 +1117,10 @@ namespace LanlaNor.AnimationDesign
                         //need to retrive that one for the actual weld operation
                         if (false == edge2.selected)
                         {
-                            bool isEdge2OneOfVerts = true;
+                            bool isEdge2OneOfVerts = loopVerts1.Count == loopVerts2.Count;
                             // No break: the whole list is walked, but any mismatch clears the
                             // flag.
-                            for (int i = 0; i < loopVerts1.Count; i++)
+                            for (int i = 0; i < loopVerts1.Count && i < loopVerts2.Count; i++)
                             {
                                 UVVertex uvVert1 = (UVVertex)loopVerts1[i];
                                 UVVertex uvVert2 = (UVVertex)loopVerts2[i];
@@ -1175,11 +1175,13 @@ namespace LanlaNor.AnimationDesign
                                         break;
 
                                     ArrayList allEdges1 = UVUnwrapOp.UVIsland.GetEdgeSelectionLoop(uvEdgeLoop);
-                                    // Skipping with continue leaves the start edge unflagged. That
-                                    // is also true for the later rejections that occur before the
-                                    // edges are flagged.
+                                    // When this loop is rejected, the start edge is flagged so that
+                                    // it is not picked again.
                                     if (null == allEdges1)
+                                    {
+                                        uvEdgeLoop.generalFlag = true;
                                         continue;
+                                    }
 
                                     win = true;
                                     foreach (UVEdge uvEdge1 in allEdges1)
@@ -1192,7 +1194,10 @@ namespace LanlaNor.AnimationDesign
                                     }
 
                                     if (false == win)
+                                    {
+                                        uvEdgeLoop.generalFlag = true;
                                         continue;
+                                    }
 
                                     foreach (UVEdge uvEdge1 in allEdges1)
                                         uvEdge1.generalFlag = true;
