@@ -541,8 +541,14 @@ namespace LanlaNor.AnimationDesign {
 												break;
 											}
 										} else {
-											// After a failed attempt the flags are reset, so the
-											// next border edge can retry from a clean state.
+											// After a failed attempt the flags and tables are reset, so
+											// the next border edge can retry from a clean state.
+											tbA.Clear();
+											tbB.Clear();
+											tb_eA_eB.Clear();
+											tb_eB_eA.Clear();
+											tb_vA_vB.Clear();
+											tb_vB_vA.Clear();
 											foreach (Polygon pA in polysA) {
 												pA.generalFlag1 = false;
 											}
