@@ -298,11 +298,11 @@ namespace LanlaNor.AnimationDesign
                             uvVert.vPos.X = txPt.X + uvVert.vagu * txSize.Width;
                             uvVert.vPos.Y = txPt.Y + uvVert.vagv * txSize.Height;
 
-                            if (Single.IsNaN((float)uvVert.pos.X) || Single.IsInfinity((float)uvVert.pos.X))
+                            if (Single.IsNaN(uvVert.vPos.X) || Single.IsInfinity(uvVert.vPos.X))
                             {
                                 uvVert.pos.X = 0;
                             }
-                            if (Single.IsNaN((float)uvVert.pos.Y) || Single.IsInfinity((float)uvVert.pos.Y))
+                            if (Single.IsNaN(uvVert.vPos.Y) || Single.IsInfinity(uvVert.vPos.Y))
                             {
                                 uvVert.pos.Y = 0;
                             }
@@ -340,11 +340,11 @@ namespace LanlaNor.AnimationDesign
                                 uvVert.vPos.X = txPt.X + uvVert.vagu * txSize.Width;
                                 uvVert.vPos.Y = txPt.Y + uvVert.vagv * txSize.Height;
 
-                                if (Single.IsNaN((float)uvVert.pos.X) || Single.IsInfinity((float)uvVert.pos.X))
+                                if (Single.IsNaN(uvVert.vPos.X) || Single.IsInfinity(uvVert.vPos.X))
                                 {
                                     uvVert.pos.X = 0;
                                 }
-                                if (Single.IsNaN((float)uvVert.pos.Y) || Single.IsInfinity((float)uvVert.pos.Y))
+                                if (Single.IsNaN(uvVert.vPos.Y) || Single.IsInfinity(uvVert.vPos.Y))
                                 {
                                     uvVert.pos.Y = 0;
                                 }
@@ -437,6 +437,7 @@ namespace LanlaNor.AnimationDesign
                             string maxDistortionString = "Max edge distortion: " + unfoldGroup.maxEdgeDistortionString;
                             RectangleF maxDistortionRect = new Rectangle(new Point(outlinePos.X + GetLineWidth(163), outlinePos.Y + GetLineWidth(3)), new Size(GetLineWidth(160), GetLineWidth(16)));
                             graphics.DrawString(maxDistortionString, nodeFont, textBrush, maxDistortionRect);
+                            nodeFont.Dispose();
                         }
                     }
                     catch (Exception ex)
