@@ -211,7 +211,7 @@ namespace LanlaNor.AnimationDesign
 			{
 				this.btnAction.Text = "Redo";
 			}
-			this.btnClose.Visible = true;
+			this.btnClose.Visible = showCloseBtn;
 			if(parentControl != this.Parent)
 			{
 				if(this.Parent != null)
