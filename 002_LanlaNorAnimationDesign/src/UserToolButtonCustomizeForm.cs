@@ -291,13 +291,16 @@ namespace LanlaNor.AnimationDesign
 			// The designer-created preview button is swapped for a MyUserCheckButton at the same
 			// location and size, so semi-transparent colours can be painted. This happens right
 			// after InitializeComponent, so every later use of btnSample in this class refers to
-			// the replacement. The event handlers the designer wired stay on the hidden original.
+			// the replacement. The preview's check and hover handlers are wired to the replacement too.
 			if (true)
 			{// replace button to support semi-transparent colors
 				MyUserCheckButton btn = new MyUserCheckButton(this);
 
 				btn.Location = this.btnSample.Location;
 				btn.Size = this.btnSample.Size;
+				btn.CheckedChanged += new System.EventHandler(this.btnSample_CheckedChanged);
+				btn.MouseEnter += new System.EventHandler(this.btnSample_MouseEnter);
+				btn.MouseLeave += new System.EventHandler(this.btnSample_MouseLeave);
 
 				
 				btnSample.Visible = false;
@@ -2816,6 +2819,7 @@ namespace LanlaNor.AnimationDesign
 				{
 					txt = txt.Trim();
 					DevExpress.Utils.ToolTipController ctrl;
+					bool ctrlReused = btnSample.ToolTipController != null;
 					// An existing controller is reused, so repeated refreshes do not pile up new
 					// ones.
 					if (btnSample.ToolTipController != null)
@@ -2839,7 +2843,10 @@ namespace LanlaNor.AnimationDesign
 					// tooltip size. For example, a default of 9 at scale 1.5 gives 13.5 pt.
 					fontsize *= Math.Max(1, contentScale);
 
+					Font oldFont = ctrl.Appearance.Font;
 					ctrl.Appearance.Font = new Font(fontName, fontsize, style, GraphicsUnit.Point, 0);
+					if (ctrlReused && oldFont != null)
+						oldFont.Dispose();
 
 
 				}
@@ -3185,14 +3192,18 @@ namespace LanlaNor.AnimationDesign
 
 		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
-			// Only the normal image picked in this session is disposed on cancel. The images
+			// The images picked in this session are disposed on cancel. The images
 			// passed in by the caller are left alone.
-			if (ChosenImage != null)
+			if (ChosenImage != null || ChosenImageChecked != null || ChosenImageHover != null)
 			{
 				try
 				{
 					if (ChosenImage != null)
 						ChosenImage.Dispose();
+					if (ChosenImageChecked != null)
+						ChosenImageChecked.Dispose();
+					if (ChosenImageHover != null)
+						ChosenImageHover.Dispose();
 				}
 				catch (Exception ex)
 				{
@@ -3217,6 +3228,8 @@ namespace LanlaNor.AnimationDesign
 
 		private void btnSample_CheckedChanged(object sender, System.EventArgs e)
 		{
+			if (!cbxShowImage.Checked)
+				return;
 			btnSample.Image = btnSample.Checked && (imageChecked != null) ? imageChecked : imageNormal;
 		}
 		/// <summary>
