@@ -321,7 +321,6 @@ namespace LanlaNor.AnimationDesign {
                                         if (tImage != null) {
                                             toolBtn.image = tImage;
                                         }
-                                        sr.Dispose();
                                     }
                                 }
 								toolBtn.imageSet = true;
@@ -342,7 +341,6 @@ namespace LanlaNor.AnimationDesign {
                                         if (tImage != null) {
                                             toolBtn.imageChecked = tImage;
                                         }
-                                        sr.Dispose();
                                     }
                                 }
 								toolBtn.imageCheckedSet = true;
@@ -363,7 +361,6 @@ namespace LanlaNor.AnimationDesign {
                                         if (tImage != null) {
                                             toolBtn.imageHover = tImage;
                                         }
-                                        sr.Dispose();
                                     }
                                 }
 								toolBtn.imageHoverSet = true;
