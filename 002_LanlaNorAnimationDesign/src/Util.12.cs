@@ -644,9 +644,8 @@ namespace LanlaNor.AnimationDesign
                                             for (int i = 0; i < vaTypes.Length; i++)
                                                 vaTypes[i] = bt;
 
-                                            region = new Region(new System.Drawing.Drawing2D.GraphicsPath(va,
-
-                                                vaTypes));
+                                            using (System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath(va, vaTypes))
+                                                region = new Region(gp);
 
                                             // Inverting (scale back * forward transform) gives the
                                             // map from world to region space that DivideNGon
@@ -977,7 +976,8 @@ namespace LanlaNor.AnimationDesign
 
 
 
-                        region = new Region(new System.Drawing.Drawing2D.GraphicsPath(va, vaTypes));
+                        using (System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath(va, vaTypes))
+                            region = new Region(gp);
 
 
 
