@@ -227,6 +227,7 @@ namespace LanlaNor.AnimationDesign
                     if(region != null && regionMatInvert != null)
                     {
                         regionPolyCenter = SlimDX.Vector3.TransformCoordinate(regionPolyCenter, regionMatInvert.matrix);
+                        regionPolyCenter.X = 0;
                         for (int vertIndex = 0; vertIndex < vertChain.Length; vertIndex++)
                         {
                             // The largest corner-to-center distance scales the intersection
