@@ -297,7 +297,7 @@ namespace LanlaNor.AnimationDesign
 										// below, so the tolerance follows the polygon's size in
 										// region space.
 										float maxDist2DFromCenter = float.MinValue;
-										Vector3 center2D = BasePolygon.GetPolygonCenter(commonPoly);
+										Vector3 center2D = Vector3.TransformCoordinate(BasePolygon.GetPolygonCenter(commonPoly), regionMatInvert.matrix);
 										for( int inc = 0 ; inc < verts2D.Length ; inc++ )
 											{
 											Vector3 coord2D = Vector3.TransformCoordinate(verts2D[inc].component.ar_VertexGeometryInfos[verts2D[inc].vertexIndexInArray].vPos_XXX, regionMatInvert.matrix);
