@@ -439,6 +439,13 @@ namespace LanlaNor.AnimationDesign
         public static void InsertVerticesOnAnEdge(Component component, Edge edge, int numPts, out ArrayList createdVertices, out ArrayList createdEdges)
         {
             //always evenly insert
+            if (numPts == 0)
+            {
+                createdVertices = new ArrayList();
+                createdEdges = new ArrayList();
+                return;
+            }
+
             ArrayList positions = new ArrayList();
 
             for (int t = 0; t < numPts; t++)
