@@ -278,6 +278,7 @@ namespace LanlaNor.AnimationDesign {
 						// Two neighbouring junctions get a two-point route unless they already
 						// share one, which stops the pair being joined twice from both sides.
 						if(cpAdj.adjCutPts.Count > 2) {
+							needsDoneRoutes = false;
 							bool wasMatch = false;
 							foreach(ModelDesigner.CutRoute cr in cp.cutRoutes) {
 								foreach(ModelDesigner.CutRoute cr2 in cpAdj.cutRoutes) {
@@ -549,8 +550,8 @@ namespace LanlaNor.AnimationDesign {
 			for(int cnt = 0; cnt < numClus; cnt++) {
 				int v_newCluster = rand.Next(numV);
 				Vertex vert = (Vertex)c.ar_Vertexs[v_newCluster];
-				bool aloneFlag = true;
-				// A candidate is dropped if any adjacent vertex is already a cluster start.
+				bool aloneFlag = ar_i_initClusterFlag[v_newCluster] == 0;
+				// A candidate is dropped if it or any adjacent vertex is already a cluster start.
 				foreach(int k in ar_i_neighbVertIndices[v_newCluster]) {
 					if(ar_i_initClusterFlag[k] > 0) {
 						aloneFlag = false;
