@@ -544,7 +544,7 @@ namespace LanlaNor.AnimationDesign
 
                         // -- Inherit polygon properties
                         newPoly.skinMaterial = poly.skinMaterial;
-                        newPoly.smoothFlags = newPoly.smoothFlags | poly.smoothFlags;
+                        newPoly.smoothFlags = newPoly.smoothFlags | poly.smoothFlags | ((Polygon)polyB).smoothFlags;
                         newPoly.selected = poly.selected;
 
                         // -- Remove now deprecated vertex-edge connections
