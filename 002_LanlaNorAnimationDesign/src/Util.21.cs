@@ -567,7 +567,7 @@ namespace LanlaNor.AnimationDesign
 						// snapping.
 						if (excludeUnselectedObjectsAndSplineObjects)
 							continue;
-						if (ch.Selected && ch.modelDesigner.ExcludeSelectedSplineInSnapping)
+						if (ch.Selected && ch.modelDesigner != null && ch.modelDesigner.ExcludeSelectedSplineInSnapping)
 							continue;
 						
 						if (ch != exclusiveCharacter)
@@ -638,6 +638,8 @@ namespace LanlaNor.AnimationDesign
 																				// wins in the end.
 																				CurveCharacter.snapPointDir = new Vector3(1, 0, 0);
 																				CurveCharacter.snapPointBiDir = null;
+																				snappedCurveCharacter2 = null;
+																				snappedCubicPointIndex2 = -1;
 																				hasPoint = true;
 																			}
 																		}
@@ -785,6 +787,8 @@ namespace LanlaNor.AnimationDesign
 					{
 						intersectPt = snapPtVertex.v;
 						snappedVertex = objVertex;
+						snappedCurveCharacter = null;
+						snappedCubicPointIndex = -1;
 					}
 					else
 					{
