@@ -83,8 +83,8 @@ namespace LanlaNor.AnimationDesign
 
                         foreach (Component m in visibleMeshInfos)
                         {
-                            // This array is sized to the vertex count but is never written in this
-                            // loop, so AddMode_Point receives vectors that are all zero.
+                            // This array is sized to the vertex count and is filled in this loop
+                            // with the world positions of the edge ends, which AddMode_Point projects.
                             EmbreeSample.Vector3[] screenVertices = new EmbreeSample.Vector3[m.ar_Vertexs.Length];
 
                             for (int i = 0; i < m.ar_Edges.Length; i++)
@@ -101,6 +101,9 @@ namespace LanlaNor.AnimationDesign
                                 SlimDX.Vector3 pt0;
                                 SlimDX.Vector3 pt1;
                                 ScreenSpaceTransformer.ProjectAndClampLinePoint(modelDesigner, (Edge)m.ar_Edges[i], vertex0, vertex1, viewXproj, width, height, modelDesigner.graphicWindow.selectedPresentTarget.nearViewPlanePos, modelDesigner.graphicWindow.selectedPresentTarget.farViewPlanePos, out pt0, out pt1);
+
+                                screenVertices[vert0] = new EmbreeSample.Vector3 { X = vertex0.X, Y = vertex0.Y, Z = vertex0.Z };
+                                screenVertices[vert1] = new EmbreeSample.Vector3 { X = vertex1.X, Y = vertex1.Y, Z = vertex1.Z };
                             }
 
                             Renderer.AddMode_Point(m, screenVertices, transform, width, height, clickRadiusPixels);
