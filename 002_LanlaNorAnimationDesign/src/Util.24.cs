@@ -286,6 +286,10 @@ namespace LanlaNor.AnimationDesign
                                             break;
                                         }
                                     }
+                                    if (selectedChars.Count != Renderer.scene_Static_Edge.instances.Values.Count)
+                                    {
+                                        reupdate = true;
+                                    }
 
                                     //MARK_20201022_A Additional checking of all variable that could force an update
                                     if (!reupdate)
