@@ -345,12 +345,11 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
 
-                        // The flag lives on the character holder and is reset as soon as it is
-                        // seen here. Only the vertex array is passed on as update data for the
+                        // The flag lives on the character holder and is reset once every face
+                        // model has been seen. Only the vertex array is passed on as update data for the
                         // face model.
                         if (this_comp.characterHolder.meshTransformed_Embree_Poly)
                         {
-                            this_comp.characterHolder.meshTransformed_Embree_Poly = false;
                             float[] vertices;
                             int[] triangleIndices;
                             int[] polyIndexCounts;
@@ -363,6 +362,10 @@ namespace LanlaNor.AnimationDesign
                             list_TB_Com_EmbreeModel_UpdateGeometry_Data.Add(vertices);
 
                         }
+                    }
+                    foreach (EmbreeSample.Model emodel in EmbreeSample.Renderer.scene_Static.instances.Values)
+                    {
+                        ((Component)emodel.objSrc).characterHolder.meshTransformed_Embree_Poly = false;
                     }
                     foreach (EmbreeSample.Model emodel in EmbreeSample.Renderer.scene_Static_Edge_Poly.instances.Values)
                     {
@@ -385,8 +388,6 @@ namespace LanlaNor.AnimationDesign
                         // is created.
                         if (this_comp.characterHolder.meshTransformed_Embree_Edge)
                         {
-                            this_comp.characterHolder.meshTransformed_Embree_Edge = false;
-
                             float[] boundaryVertices;
                             int[] indices;
                             RetrieveVerticesAndEdgeIndices(this_comp, out boundaryVertices, out indices);
@@ -402,6 +403,10 @@ namespace LanlaNor.AnimationDesign
                         }
 
                      
+                    }
+                    foreach (EmbreeSample.Model emodel in EmbreeSample.Renderer.scene_Static_Edge_Poly.instances.Values)
+                    {
+                        ((Component)emodel.objSrc).characterHolder.meshTransformed_Embree_Edge = false;
                     }
                     foreach (EmbreeSample.Model emodel in EmbreeSample.Renderer.scene_Static_Vertex_Poly.instances.Values)
                     {
@@ -423,8 +428,6 @@ namespace LanlaNor.AnimationDesign
                         // positions.
                         if (this_comp.characterHolder.meshTransformed_Embree_Vertex)
                         {
-                            this_comp.characterHolder.meshTransformed_Embree_Vertex = false;
-                            
                             RetrieveVertices(this_comp, out Vector3[] vertices_only);
 
                             list_TB_Com_EmbreeModel_UpdateGeometry_Vertex.Add(emodel);
@@ -432,6 +435,10 @@ namespace LanlaNor.AnimationDesign
                             list_TB_Com_EmbreeModel_UpdateGeometry_Vertex_Data.Add(vertices_only);
                         }
                         
+                    }
+                    foreach (EmbreeSample.Model emodel in EmbreeSample.Renderer.scene_Static_Vertex_Poly.instances.Values)
+                    {
+                        ((Component)emodel.objSrc).characterHolder.meshTransformed_Embree_Vertex = false;
                     }
 
                     //Call for character and components of obj7ton
@@ -442,7 +449,6 @@ namespace LanlaNor.AnimationDesign
 
                         if (this_comp.characterHolder.character.objTransformed_Embree_Poly)
                         {
-                            this_comp.characterHolder.character.objTransformed_Embree_Poly = false;
                             Matrix mtx = this_comp.frame.CombinedTransformationMatrix;
                             // The same 12-float affine layout as at creation.
                             float[] temp_matrix = new float[12] { mtx.M11, mtx.M12, mtx.M13, mtx.M21, mtx.M22, mtx.M23, mtx.M31, mtx.M32, mtx.M33, mtx.M41, mtx.M42, mtx.M43 };
@@ -451,6 +457,10 @@ namespace LanlaNor.AnimationDesign
                         }
 
                     }
+                    foreach (EmbreeSample.Model emodel in EmbreeSample.Renderer.scene_Static.instances.Values)
+                    {
+                        ((Component)emodel.objSrc).characterHolder.character.objTransformed_Embree_Poly = false;
+                    }
                     foreach (EmbreeSample.Model emodel in EmbreeSample.Renderer.scene_Static_Edge_Poly.instances.Values)
                     {
                         Component this_comp = (Component)emodel.objSrc;
@@ -458,7 +468,6 @@ namespace LanlaNor.AnimationDesign
                         // character flag that this pass and the next one read.
                         if (this_comp.characterHolder.character.objTransformed_Embree_Vertex)
                         {
-                            this_comp.characterHolder.character.objTransformed_Embree_Vertex = false;
                             Matrix mtx = this_comp.frame.CombinedTransformationMatrix;
                             float[] temp_matrix = new float[12] { mtx.M11, mtx.M12, mtx.M13, mtx.M21, mtx.M22, mtx.M23, mtx.M31, mtx.M32, mtx.M33, mtx.M41, mtx.M42, mtx.M43 };
                             list_TB_Com_EmbreeModel_UpdateTransform_Edge_Poly.Add(emodel);
@@ -470,12 +479,19 @@ namespace LanlaNor.AnimationDesign
                         Component this_comp = (Component)emodel.objSrc;
                         if (this_comp.characterHolder.character.objTransformed_Embree_Vertex)
                         {
-                            this_comp.characterHolder.character.objTransformed_Embree_Vertex = false;
                             Matrix mtx = this_comp.frame.CombinedTransformationMatrix;
                             float[] temp_matrix = new float[12] { mtx.M11, mtx.M12, mtx.M13, mtx.M21, mtx.M22, mtx.M23, mtx.M31, mtx.M32, mtx.M33, mtx.M41, mtx.M42, mtx.M43 };
                             list_TB_Com_EmbreeModel_UpdateTransform_Vertex.Add(emodel);
                             list_TB_Com_EmbreeModel_UpdateTransform_Vertex_Matrix.Add(temp_matrix);
                         }
+                    }
+                    foreach (EmbreeSample.Model emodel in EmbreeSample.Renderer.scene_Static_Edge_Poly.instances.Values)
+                    {
+                        ((Component)emodel.objSrc).characterHolder.character.objTransformed_Embree_Vertex = false;
+                    }
+                    foreach (EmbreeSample.Model emodel in EmbreeSample.Renderer.scene_Static_Vertex_Poly.instances.Values)
+                    {
+                        ((Component)emodel.objSrc).characterHolder.character.objTransformed_Embree_Vertex = false;
                     }
 
 
@@ -557,9 +573,9 @@ namespace LanlaNor.AnimationDesign
                         list_Scene_Embree_Poly.Count > 0 || list_TB_Com_EmbreeModel_Delete.Count > 0 || list_TB_Scene_EmbreeModel_Poly.Count > 0 ||
                         list_TB_Com_EmbreeModel_UpdateTransform_Edge.Count > 0 || list_TB_Com_EmbreeModel_UpdateTransform_Edge.Count > 0 || list_TB_Component_EmbreeModel_Edge.Count > 0 ||
                         list_Scene_Embree_Edge.Count > 0 || list_TB_Com_EmbreeModel_Delete_Edge.Count > 0 || list_TB_Scene_EmbreeModel_Edge.Count > 0 ||
-                        list_TB_Com_EmbreeModel_UpdateTransform_Edge_Poly.Count > 0 || list_TB_Com_EmbreeModel_UpdateTransform_Edge_Poly.Count > 0 || list_TB_Component_EmbreeModel_Edge_Poly.Count > 0 ||
+                        list_TB_Com_EmbreeModel_UpdateTransform_Edge_Poly.Count > 0 || list_TB_Com_EmbreeModel_UpdateGeometry_Edge_Poly.Count > 0 || list_TB_Component_EmbreeModel_Edge_Poly.Count > 0 ||
                         list_Scene_Embree_Poly_Edge.Count > 0 || list_TB_Com_EmbreeModel_Delete_Edge_Poly.Count > 0 || list_TB_Scene_EmbreeModel_Edge_Poly.Count > 0 ||
-                        list_TB_Com_EmbreeModel_UpdateTransform_Vertex.Count > 0 || list_TB_Com_EmbreeModel_UpdateTransform_Vertex.Count > 0 || list_TB_Component_EmbreeModel_Vertex_Poly.Count > 0 ||
+                        list_TB_Com_EmbreeModel_UpdateTransform_Vertex.Count > 0 || list_TB_Com_EmbreeModel_UpdateGeometry_Vertex.Count > 0 || list_TB_Component_EmbreeModel_Vertex_Poly.Count > 0 ||
                         list_Scene_Embree_Poly_Vertex.Count > 0 || list_TB_Com_EmbreeModel_Delete_Vertex.Count > 0 || list_TB_Scene_EmbreeModel_Vertex_Poly.Count > 0)
                     {
                         // Embree applies instance, geometry and transform changes to a scene only
