@@ -305,11 +305,10 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                         // meshTransformed_Embree_Poly lives on the character holder and is cleared
-                        // as soon as it is first seen. Only vertex positions are re-sent here; the
+                        // after every instance has been checked. Only vertex positions are re-sent here; the
                         // face and edge indices are retrieved but not used.
                         if (comp.characterHolder.meshTransformed_Embree_Poly)
                         {
-                            comp.characterHolder.meshTransformed_Embree_Poly = false;
                             float[] meshArray;
                             int[] faceArray;
                             int[] edgeArray;
@@ -318,6 +317,10 @@ namespace LanlaNor.AnimationDesign
                             models_Update.Add(model);
                             models_UpdateVertices.Add(meshArray);
                         }
+                    }
+                    foreach (EmbreeSample.Model model in EmbreeSample.Renderer.scene_Static.instances.Values)
+                    {
+                        ((Component)model.objSrc).characterHolder.meshTransformed_Embree_Poly = false;
                     }
                     ArrayList modelsEdge_Hidden = new ArrayList();
                     ArrayList modelsEdge_NotHidden = new ArrayList();
@@ -363,7 +366,6 @@ namespace LanlaNor.AnimationDesign
                         // it is built.
                         if (comp.characterHolder.meshTransformed_Embree_Edge)
                         {
-                            comp.characterHolder.meshTransformed_Embree_Edge = false;
                             float[] meshArray_Edge;
                             int[] faceArray_Edge;
                             RetrieveVerticesAndEdgeIndices(comp, out meshArray_Edge, out faceArray_Edge);
@@ -377,6 +379,10 @@ namespace LanlaNor.AnimationDesign
                             models_Edge_Poly_Update.Add(model);
                             models_Edge_Poly_UpdateVertices.Add(meshArray_Edge_Vector);
                         }
+                    }
+                    foreach (EmbreeSample.Model model in EmbreeSample.Renderer.scene_Static_Edge_Poly.instances.Values)
+                    {
+                        ((Component)model.objSrc).characterHolder.meshTransformed_Embree_Edge = false;
                     }
                     ArrayList models_Vertex_Poly_Hidden = new ArrayList();
                     ArrayList models_Vertex_Poly_NotHidden = new ArrayList();
@@ -399,15 +405,18 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                         // Vertex-point geometry is refreshed from meshTransformed_Embree_Vertex,
-                        // which is also cleared when it is first seen.
+                        // which is cleared after this loop, once every instance is seen.
                         if (comp.characterHolder.meshTransformed_Embree_Vertex)
                         {
-                            comp.characterHolder.meshTransformed_Embree_Vertex = false;
                             Vector3[] meshArray_Vector;
                             RetrieveVertices(comp, out meshArray_Vector);
                             models_Vertex_Poly_Update.Add(model);
                             models_Vertex_Poly_UpdateVertices.Add(meshArray_Vector);
                         }
+                    }
+                    foreach (EmbreeSample.Model model in EmbreeSample.Renderer.scene_Static_Vertex_Poly.instances.Values)
+                    {
+                        ((Component)model.objSrc).characterHolder.meshTransformed_Embree_Vertex = false;
                     }
                     ArrayList models_Transform = new ArrayList();
                     ArrayList models_TransformTransform = new ArrayList();
@@ -420,12 +429,15 @@ namespace LanlaNor.AnimationDesign
                         // for a translation of (5,0,2), M41..M43 are 5, 0 and 2.
                         if (comp.characterHolder.character.objTransformed_Embree_Poly)
                         {
-                            comp.characterHolder.character.objTransformed_Embree_Poly = false;
                             Matrix transform = comp.frame.CombinedTransformationMatrix;
                             float[] transformArray = new float[] { transform.M11, transform.M12, transform.M13, transform.M21, transform.M22, transform.M23, transform.M31, transform.M32, transform.M33, transform.M41, transform.M42, transform.M43 };
                             models_Transform.Add(model);
                             models_TransformTransform.Add(transformArray);
                         }
+                    }
+                    foreach (EmbreeSample.Model model in EmbreeSample.Renderer.scene_Static.instances.Values)
+                    {
+                        ((Component)model.objSrc).characterHolder.character.objTransformed_Embree_Poly = false;
                     }
                     ArrayList modelsEdge_Transform = new ArrayList();
                     ArrayList modelsEdge_TransformTransform = new ArrayList();
@@ -435,12 +447,15 @@ namespace LanlaNor.AnimationDesign
                         Component comp = (Component)model.objSrc;
                         if (comp.characterHolder.character.objTransformed_Embree_Edge)
                         {
-                            comp.characterHolder.character.objTransformed_Embree_Edge = false;
                             Matrix transform = comp.frame.CombinedTransformationMatrix;
                             float[] transformArray = new float[] { transform.M11, transform.M12, transform.M13, transform.M21, transform.M22, transform.M23, transform.M31, transform.M32, transform.M33, transform.M41, transform.M42, transform.M43 };
                             modelsEdge_Transform.Add(model);
                             modelsEdge_TransformTransform.Add(transformArray);
                         }
+                    }
+                    foreach (EmbreeSample.Model_Edge model in EmbreeSample.Renderer.scene_Static_Edge_New.instances.Values)
+                    {
+                        ((Component)model.objSrc).characterHolder.character.objTransformed_Embree_Edge = false;
                     }
                     ArrayList models_Edge_Poly_Transform = new ArrayList();
                     ArrayList models_Edge_Poly_TransformTransform = new ArrayList();
@@ -449,11 +464,10 @@ namespace LanlaNor.AnimationDesign
                     {
                         Component comp = (Component)model.objSrc;
                         // The edge-point scene is driven by the character's
-                        // objTransformed_Embree_Vertex flag, which is cleared here. The
-                        // vertex-point loop below checks that same flag afterwards.
+                        // objTransformed_Embree_Vertex flag. The vertex-point loop below checks
+                        // that same flag afterwards, and it is cleared after both loops.
                         if (comp.characterHolder.character.objTransformed_Embree_Vertex)
                         {
-                            comp.characterHolder.character.objTransformed_Embree_Vertex = false;
                             Matrix transform = comp.frame.CombinedTransformationMatrix;
                             float[] transformArray = new float[] { transform.M11, transform.M12, transform.M13, transform.M21, transform.M22, transform.M23, transform.M31, transform.M32, transform.M33, transform.M41, transform.M42, transform.M43 };
                             models_Edge_Poly_Transform.Add(model);
@@ -468,12 +482,19 @@ namespace LanlaNor.AnimationDesign
                         Component comp = (Component)model.objSrc;
                         if (comp.characterHolder.character.objTransformed_Embree_Vertex)
                         {
-                            comp.characterHolder.character.objTransformed_Embree_Vertex = false;
                             Matrix transform = comp.frame.CombinedTransformationMatrix;
                             float[] transformArray = new float[] { transform.M11, transform.M12, transform.M13, transform.M21, transform.M22, transform.M23, transform.M31, transform.M32, transform.M33, transform.M41, transform.M42, transform.M43 };
                             models_Vertex_Poly_Transform.Add(model);
                             models_Vertex_Poly_TransformTransform.Add(transformArray);
                         }
+                    }
+                    foreach (EmbreeSample.Model model in EmbreeSample.Renderer.scene_Static_Edge_Poly.instances.Values)
+                    {
+                        ((Component)model.objSrc).characterHolder.character.objTransformed_Embree_Vertex = false;
+                    }
+                    foreach (EmbreeSample.Model model in EmbreeSample.Renderer.scene_Static_Vertex_Poly.instances.Values)
+                    {
+                        ((Component)model.objSrc).characterHolder.character.objTransformed_Embree_Vertex = false;
                     }
                     // Geometry and transform updates are applied before visibility changes. All of
                     // them are applied before the commit below, so none of them takes effect in
@@ -541,7 +562,7 @@ namespace LanlaNor.AnimationDesign
                         EmbreeSample.Renderer.EnableModels_Vertex_Poly(models_Vertex_Poly_NotHidden);
                     }
                     // Commit changes to the scene
-                    if (models_Transform.Count > 0 || models_Update.Count > 0 || models.Count > 0 || models_delete.Count > 0 || models_Hidden.Count > 0 || models_NotHidden.Count > 0 || modelsEdge_Transform.Count > 0 || modelsEdge_Transform.Count > 0 || modelsEdge.Count > 0 || modelsEdge_delete.Count > 0 || modelsEdge_Hidden.Count > 0 || modelsEdge_NotHidden.Count > 0 || models_Edge_Poly_Transform.Count > 0 || models_Edge_Poly_Transform.Count > 0 || models_Edge_Poly.Count > 0 || models_Edge_Poly_delete.Count > 0 || models_Edge_Poly_Hidden.Count > 0 || models_Edge_Poly_NotHidden.Count > 0 || models_Vertex_Poly_Transform.Count > 0 || models_Vertex_Poly_Transform.Count > 0 || models_Vertex_Poly.Count > 0 || models_Vertex_Poly_delete.Count > 0 || models_Vertex_Poly_Hidden.Count > 0 || models_Vertex_Poly_NotHidden.Count > 0)
+                    if (models_Transform.Count > 0 || models_Update.Count > 0 || models.Count > 0 || models_delete.Count > 0 || models_Hidden.Count > 0 || models_NotHidden.Count > 0 || modelsEdge_Transform.Count > 0 || modelsEdge_Transform.Count > 0 || modelsEdge.Count > 0 || modelsEdge_delete.Count > 0 || modelsEdge_Hidden.Count > 0 || modelsEdge_NotHidden.Count > 0 || models_Edge_Poly_Transform.Count > 0 || models_Edge_Poly_Update.Count > 0 || models_Edge_Poly.Count > 0 || models_Edge_Poly_delete.Count > 0 || models_Edge_Poly_Hidden.Count > 0 || models_Edge_Poly_NotHidden.Count > 0 || models_Vertex_Poly_Transform.Count > 0 || models_Vertex_Poly_Update.Count > 0 || models_Vertex_Poly.Count > 0 || models_Vertex_Poly_delete.Count > 0 || models_Vertex_Poly_Hidden.Count > 0 || models_Vertex_Poly_NotHidden.Count > 0)
                     {
                         // If anything changed in any scene, all four scenes are committed, not
                         // only the ones that changed. Errors are then checked through
