@@ -397,14 +397,10 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
 
-                        // The holder-level flag is cleared on the first instance that sees it.
-                        // Instances of other components under the same holder, visited later in
-                        // this loop, do not get their geometry refreshed by this flag.
+                        // The holder-level flag is cleared after this loop, so every instance
+                        // under the same holder gets its geometry refreshed by this flag.
                         if (component.characterHolder.meshTransformed_Embree_Poly)
                         {
-                            // The flag is reset before the vertex data is read. If the read
-                            // throws, the catch turns Embree off anyway.
-                            component.characterHolder.meshTransformed_Embree_Poly = false;
 
 
                             float[] vertices;
@@ -422,6 +418,11 @@ namespace LanlaNor.AnimationDesign
                             meshChangedVertexArray.Add(vertices);
 
                         }
+                    }
+
+                    foreach (Model instance in Renderer.scene_Static.instances.Values)
+                    {
+                        ((Component)instance.objSrc).characterHolder.meshTransformed_Embree_Poly = false;
                     }
 
 
@@ -445,8 +446,6 @@ namespace LanlaNor.AnimationDesign
 
                         if (component.characterHolder.meshTransformed_Embree_Edge)
                         {
-                            component.characterHolder.meshTransformed_Embree_Edge = false;
-
 
                             float[] vertices;
                             int[] indices; 
@@ -456,6 +455,10 @@ namespace LanlaNor.AnimationDesign
 
                             meshChangedVertexArray_edge.Add(vertices);
                         }
+                    }
+                    foreach (Model_Edge instanceEdge in Renderer.scene_Static_Edge_New.instances.Values)
+                    {
+                        ((Component)instanceEdge.objSrc).characterHolder.meshTransformed_Embree_Edge = false;
                     }
 
                     foreach (Model instanceVertex in Renderer.scene_Static_Vertex_Poly.instances.Values)
@@ -478,8 +481,6 @@ namespace LanlaNor.AnimationDesign
 
                         if (component.characterHolder.meshTransformed_Embree_Vertex)
                         {
-                            component.characterHolder.meshTransformed_Embree_Vertex = false;
-                            
                             Vector3[] vector;
                             RetrieveVertices(component, out vector);
 
@@ -488,17 +489,19 @@ namespace LanlaNor.AnimationDesign
                             meshChangedVertexArray_vertex.Add(vector);
                         }
                     }
+                    foreach (Model instanceVertex in Renderer.scene_Static_Vertex_Poly.instances.Values)
+                    {
+                        ((Component)instanceVertex.objSrc).characterHolder.meshTransformed_Embree_Vertex = false;
+                    }
 
                     foreach (Model instance in Renderer.scene_Static.instances.Values)
                     {
                         Component component = (Component)instance.objSrc;
 
                         // This flag lives on the character, one level above the holder, so it is
-                        // cleared by the first instance that belongs to that character.
+                        // cleared after this loop, once every instance of that character is seen.
                         if (component.characterHolder.character.objTransformed_Embree_Poly)
                         {
-                            component.characterHolder.character.objTransformed_Embree_Poly = false;
-
                             Matrix transform = component.frame.CombinedTransformationMatrix;
                             // Twelve floats, row by row, hold the first three columns of rows 1 to
                             // 4: the 3x3 linear part followed by the translation in M41..M43. The
@@ -514,6 +517,11 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
 
+                    foreach (Model instance in Renderer.scene_Static.instances.Values)
+                    {
+                        ((Component)instance.objSrc).characterHolder.character.objTransformed_Embree_Poly = false;
+                    }
+
 
 
                     foreach (Model_Edge instanceEdge in Renderer.scene_Static_Edge_New.instances.Values)
@@ -522,8 +530,6 @@ namespace LanlaNor.AnimationDesign
 
                         if (component.characterHolder.character.objTransformed_Embree_Edge)
                         {
-                            component.characterHolder.character.objTransformed_Embree_Edge = false;
-
                             Matrix transform = component.frame.CombinedTransformationMatrix;
                             float[] ar = { transform.M11, transform.M12, transform.M13,
                                 transform.M21, transform.M22, transform.M23,
@@ -534,6 +540,10 @@ namespace LanlaNor.AnimationDesign
                             transformValueArray_edge.Add(ar);
                         }
                     }
+                    foreach (Model_Edge instanceEdge in Renderer.scene_Static_Edge_New.instances.Values)
+                    {
+                        ((Component)instanceEdge.objSrc).characterHolder.character.objTransformed_Embree_Edge = false;
+                    }
 
 
                     foreach (Model instanceVertex in Renderer.scene_Static_Vertex_Poly.instances.Values)
@@ -542,8 +552,6 @@ namespace LanlaNor.AnimationDesign
 
                         if (component.characterHolder.character.objTransformed_Embree_Vertex)
                         {
-                            component.characterHolder.character.objTransformed_Embree_Vertex = false;
-
                             Matrix transform = component.frame.CombinedTransformationMatrix;
                             float[] ar = { transform.M11, transform.M12, transform.M13,
                                 transform.M21, transform.M22, transform.M23,
@@ -553,6 +561,10 @@ namespace LanlaNor.AnimationDesign
                             transformedInstanceArray_vertex.Add(instanceVertex);
                             transformValueArray_vertex.Add(ar);
                         }
+                    }
+                    foreach (Model instanceVertex in Renderer.scene_Static_Vertex_Poly.instances.Values)
+                    {
+                        ((Component)instanceVertex.objSrc).characterHolder.character.objTransformed_Embree_Vertex = false;
                     }
 
 
@@ -640,14 +652,14 @@ namespace LanlaNor.AnimationDesign
                         ||
 
                         (transformedInstanceArray_edge.Count > 0) ||
-                        (transformedInstanceArray_edge.Count > 0) ||
+                        (meshChangedInstanceArray_edge.Count > 0) ||
                         (instancesToAdd_Edge.Count > 0) ||
                         (instancesToDelete_Edge.Count > 0) ||
                         (toDisableArray_edge.Count > 0) ||
                         (toEnableArray_edge.Count > 0)
                         ||
                         (transformedInstanceArray_vertex.Count > 0) ||
-                        (transformedInstanceArray_vertex.Count > 0) ||
+                        (meshChangedInstanceArray_vertex.Count > 0) ||
                         (instancesToAdd_Vertex_Poly.Count > 0) ||
                         (instances2delete_Vertex_Poly.Count > 0) ||
                         (toDisableArray_vertex.Count > 0) ||
@@ -966,8 +978,6 @@ namespace LanlaNor.AnimationDesign
 
                         if (component.characterHolder.meshTransformed_Embree_Poly)
                         {
-                            component.characterHolder.meshTransformed_Embree_Poly = false;
-
 
                             float[] vertices;
                             int[] indices;
@@ -982,6 +992,10 @@ namespace LanlaNor.AnimationDesign
 
                         }
                     }
+                    foreach (Model instance in Renderer.scene_Static.instances.Values)
+                    {
+                        ((Component)instance.objSrc).characterHolder.meshTransformed_Embree_Poly = false;
+                    }
 
 
                     foreach (Model instance in Renderer.scene_Static.instances.Values)
@@ -990,8 +1004,6 @@ namespace LanlaNor.AnimationDesign
 
                         if (component.characterHolder.character.objTransformed_Embree_Poly)
                         {
-                            component.characterHolder.character.objTransformed_Embree_Poly = false;
-
                             Matrix transform = component.frame.CombinedTransformationMatrix;
                             float[] ar = { transform.M11, transform.M12, transform.M13,
                                 transform.M21, transform.M22, transform.M23,
@@ -1001,6 +1013,10 @@ namespace LanlaNor.AnimationDesign
                             transformedInstanceArray.Add(instance);
                             transformValueArray.Add(ar);
                         }
+                    }
+                    foreach (Model instance in Renderer.scene_Static.instances.Values)
+                    {
+                        ((Component)instance.objSrc).characterHolder.character.objTransformed_Embree_Poly = false;
                     }
 
                     if (meshChangedInstanceArray.Count > 0)
@@ -1110,7 +1126,10 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
 
-                    MessageBox.Show(instancesToAdd.Count.ToString());
+                    if (AbstractGraphicWindow.DebugingStatic)
+                    {
+                        MessageBox.Show(instancesToAdd.Count.ToString());
+                    }
                     if (instancesToAdd.Count > 0)
                     {
                         Renderer.AddModels(instancesToAdd, Renderer.scene_Static);
