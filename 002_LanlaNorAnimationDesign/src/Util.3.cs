@@ -555,10 +555,10 @@ namespace LanlaNor.AnimationDesign
 								if (firstNewVertex != null && secondNewVertex != null)
 								{
 									Vertex firstNeighbour;
-									// These comparisons set a vertex index against a slot number,
-									// so the choice of neighbour depends on how those integers
-									// relate.
-									if (pentaVerts[(firstSlot + 2) % 5] != secondSlot)
+									// These comparisons check whether one midpoint sits two slots
+									// after the other, which decides on which side each
+									// neighbour is taken.
+									if ((firstSlot + 2) % 5 != secondSlot)
 									{
 										firstNeighbour = (Vertex)component.ar_Vertexs[pentaVerts[(firstSlot + 1) % 5]];
 									}
@@ -567,7 +567,7 @@ namespace LanlaNor.AnimationDesign
 										firstNeighbour = (Vertex)component.ar_Vertexs[pentaVerts[(5 + (firstSlot - 1)) % 5]];
 									}
 									Vertex secondNeighbour;
-									if (pentaVerts[(secondSlot + 2) % 5] != secondSlot)
+									if ((secondSlot + 2) % 5 != firstSlot)
 									{
 										secondNeighbour = (Vertex)component.ar_Vertexs[pentaVerts[(secondSlot + 1) % 5]];
 									}
@@ -1434,7 +1434,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							for (int edgeIndex = 0; edgeIndex < component.ar_Edges.Length; edgeIndex++)
 							{
-								if (hardEdgeFlags[edgeIndex])
+								if (edgeIndex < hardEdgeFlags.Length && hardEdgeFlags[edgeIndex])
 								{
 									int polyAIndex = (int)component.ar_EdgeGeometryInfos[edgeIndex].polyA;
 									int polyBIndex = (int)component.ar_EdgeGeometryInfos[edgeIndex].polyB;
