@@ -918,6 +918,9 @@ namespace LanlaNor.AnimationDesign
                         if (v != null)
                         {
                             c.ar_VertexFaceInfos[v.vertexIndexInArray].faceEdges = new ArrayList();
+                            // Polygons next to this vertex are marked in a per-vertex set, since other
+                            // threads handle vertices of the same polygons at the same time.
+                            System.Collections.Generic.HashSet<int> adjacentPolys = new System.Collections.Generic.HashSet<int>();
 
                             for (int xj = 0; xj < c.ar_VertexEdgeInfos[v.vertexIndexInArray].numEdges; xj++)
                             {
@@ -958,11 +961,11 @@ namespace LanlaNor.AnimationDesign
 
                                 if (c.ar_EdgeGeometryInfos[edge].polyA > -1)
                                 {
-                                    c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA].generalFlag = true;
+                                    adjacentPolys.Add(c.ar_EdgeGeometryInfos[edge].polyA);
                                 }
                                 if (c.ar_EdgeGeometryInfos[edge].polyB > -1)
                                 {
-                                    c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB].generalFlag = true;
+                                    adjacentPolys.Add(c.ar_EdgeGeometryInfos[edge].polyB);
                                 }
                             }
 
@@ -1005,17 +1008,17 @@ namespace LanlaNor.AnimationDesign
                                     Polygon p = null;
                                     if (poly == 0)
                                     {
-                                        if (c.ar_EdgeGeometryInfos[edge].polyA > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA].generalFlag)
+                                        if (c.ar_EdgeGeometryInfos[edge].polyA > -1 && adjacentPolys.Contains(c.ar_EdgeGeometryInfos[edge].polyA))
                                         {
-                                            c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA].generalFlag = false;
+                                            adjacentPolys.Remove(c.ar_EdgeGeometryInfos[edge].polyA);
                                             p = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA];
                                         }
                                     }
                                     else
                                     {
-                                        if (c.ar_EdgeGeometryInfos[edge].polyB > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB].generalFlag)
+                                        if (c.ar_EdgeGeometryInfos[edge].polyB > -1 && adjacentPolys.Contains(c.ar_EdgeGeometryInfos[edge].polyB))
                                         {
-                                            c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB].generalFlag = false;
+                                            adjacentPolys.Remove(c.ar_EdgeGeometryInfos[edge].polyB);
                                             p = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB];
                                         }
                                     }
@@ -1358,7 +1361,10 @@ namespace LanlaNor.AnimationDesign
 
                 for (int xi = 0; xi < c.faceEdges.Count; xi++)
                 {
-                    ((FaceEdge)c.faceEdges[xi]).indexInArray = xi;
+                    if (c.faceEdges[xi] != null)
+                    {
+                        ((FaceEdge)c.faceEdges[xi]).indexInArray = xi;
+                    }
                 }
 
                 //Call from that array in pieces...
@@ -1373,7 +1379,7 @@ namespace LanlaNor.AnimationDesign
                 c.outerFaceEdges = new int[c.ar_Edges.Length];
                 for (int xi = 0; xi < c.ar_Edges.Length; xi++)
                 {
-                    c.outerFaceEdges[xi] = c.ar_EdgeFaceInfos[xi].faceEdge.indexInArray;
+                    c.outerFaceEdges[xi] = c.ar_EdgeFaceInfos[xi].faceEdge != null ? c.ar_EdgeFaceInfos[xi].faceEdge.indexInArray : -1;
                 }
 
                 //MOST IMPORTANT - e.g. - return the vertexFaceEdge Groups
@@ -1429,8 +1435,8 @@ namespace LanlaNor.AnimationDesign
                         }
                         
                        
+                        numEdges++;
                     }
-                    numEdges++;
                 }
 
             }
