@@ -838,6 +838,7 @@ namespace LanlaNor.AnimationDesign
                         if (vertex != null)
                         {
                             c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges = new ArrayList();
+                            ArrayList polysAtVertex = new ArrayList();
                             for (int j = 0; j < c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].numEdges; j++)
                             {
                                 int num;
@@ -865,11 +866,11 @@ namespace LanlaNor.AnimationDesign
                                 c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges.Add(c.ar_EdgeFaceInfos[num].faceEdge);
                                 if (c.ar_EdgeGeometryInfos[num].polyA > -1)
                                 {
-                                    c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyA].generalFlag = true;
+                                    if (!polysAtVertex.Contains(c.ar_EdgeGeometryInfos[num].polyA)) { polysAtVertex.Add(c.ar_EdgeGeometryInfos[num].polyA); }
                                 }
                                 if (c.ar_EdgeGeometryInfos[num].polyB > -1)
                                 {
-                                    c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyB].generalFlag = true;
+                                    if (!polysAtVertex.Contains(c.ar_EdgeGeometryInfos[num].polyB)) { polysAtVertex.Add(c.ar_EdgeGeometryInfos[num].polyB); }
                                 }
                             }
                             for (int j = 0; j < c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].numEdges; j++)
@@ -902,17 +903,17 @@ namespace LanlaNor.AnimationDesign
                                     Polygon poly = null;
                                     if (k == 0)
                                     {
-                                        if (c.ar_EdgeGeometryInfos[num].polyA > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyA].generalFlag)
+                                        if (c.ar_EdgeGeometryInfos[num].polyA > -1 && polysAtVertex.Contains(c.ar_EdgeGeometryInfos[num].polyA))
                                         {
-                                            c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyA].generalFlag = false;
+                                            polysAtVertex.Remove(c.ar_EdgeGeometryInfos[num].polyA);
                                             poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyA];
                                         }
                                     }
                                     else
                                     {
-                                        if (c.ar_EdgeGeometryInfos[num].polyB > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyB].generalFlag)
+                                        if (c.ar_EdgeGeometryInfos[num].polyB > -1 && polysAtVertex.Contains(c.ar_EdgeGeometryInfos[num].polyB))
                                         {
-                                            c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyB].generalFlag = false;
+                                            polysAtVertex.Remove(c.ar_EdgeGeometryInfos[num].polyB);
                                             poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyB];
                                         }
                                     }
