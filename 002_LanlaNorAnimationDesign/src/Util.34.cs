@@ -1076,7 +1076,7 @@ namespace LanlaNor.AnimationDesign
                                     // Tension rises linearly with how parallel the two border
                                     // normals are. It is 0.33 at dot = -1, 0.38 at dot = 0 and
                                     // 0.43 at dot = 1.
-                                    float tenEA = 0.33f + (dotA + 1.0f) * (0.43f - 0.33f);
+                                    float tenEA = 0.33f + (dotA + 1.0f) * 0.5f * (0.43f - 0.33f);
                                     // If the vector angle between unCuttedVecA, unCuttedVecB and normalA, normalB
                                     // are very  small, we should use smooth curve here
                                     SlimDX.Vector3 dv1 = My3DUtil.NormalizeVector3(vecB_P - vecA_P);
