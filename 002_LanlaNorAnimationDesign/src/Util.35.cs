@@ -40,7 +40,7 @@ namespace LanlaNor.AnimationDesign
             if (characterB != componentA.characterHolder)
             {
                 //As discussed, we only consider the initial polys for now
-                ArrayList initialSkinMatsInCharB = charA.GetMaterialList();
+                ArrayList initialSkinMatsInCharB = characterB.GetMaterialList();
                 ArrayList initialSkinMatsInCharA = new ArrayList();
 
                 ArrayList deformedSkinMatsInCharA = new ArrayList();
