@@ -725,6 +725,7 @@ namespace LanlaNor.AnimationDesign
                                 // Only the removed holder is flagged here. cutPtHolder stays open
                                 // and can still be handled if it remains crowded.
                                 removedCutPt.generalFlag = true;
+                                workDone = true;
                             }
                         }
                     }
