@@ -665,8 +665,11 @@ namespace LanlaNor.AnimationDesign
 
                                         }
 
-                                        bestConvexLink = bestUnusedAdj;
-                                        bestConvexLinkVal = minSlope;
+                                        if (minSlope < bestConvexLinkVal)
+                                        {
+                                            bestConvexLink = bestUnusedAdj;
+                                            bestConvexLinkVal = minSlope;
+                                        }
                                     }
                                 }
 
