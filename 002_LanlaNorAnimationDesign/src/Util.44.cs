@@ -57,8 +57,9 @@ namespace LanlaNor.AnimationDesign
             float sideLen = 0.5f * ((maxX - minX) + (maxZ - minZ));
             float refNorm = 1 / sideLen;
             // A zero-size box, such as a single outline point or coincident points, gives an
-            // infinite refNorm. In that case lengths are used unscaled.
-            if (float.IsInfinity(refNorm) || float.IsNaN(refNorm))
+            // infinite refNorm, and a box with no outline point gives a non-positive one. In
+            // either case lengths are used unscaled.
+            if (float.IsInfinity(refNorm) || float.IsNaN(refNorm) || refNorm <= 0)
             {
                 refNorm = 1;
             }
@@ -387,15 +388,15 @@ namespace LanlaNor.AnimationDesign
                                                                                 float testLength = 100.0f / (Math.Max((maxXA - minXA), (Math.Max((maxZA - minZA), Math.Max((float)(maxXB - minXB), (float)(maxZB - minZB))))));
                                                                                 if (float.IsInfinity(testLength) == false && float.IsNaN(testLength) == false)
                                                                                 {
-                                                                                    minXA2 = minXA * testLength;
-                                                                                    maxXA2 = maxXA * testLength;
-                                                                                    minZA2 = minZA * testLength;
-                                                                                    maxZA2 = maxZA * testLength;
+                                                                                    float minXAs = minXA * testLength;
+                                                                                    float maxXAs = maxXA * testLength;
+                                                                                    float minZAs = minZA * testLength;
+                                                                                    float maxZAs = maxZA * testLength;
                                                                                     minXB *= testLength;
                                                                                     maxXB *= testLength;
                                                                                     minZB *= testLength;
                                                                                     maxZB *= testLength;
-                                                                                    Rectangle rectA = new Rectangle((int)(minZA2 - 0.5f), (int)(minXA2 - 0.5f), (int)(Math.Max(1, maxZA2 - minZA2) + 0.5f), (int)(Math.Max(1, maxXA2 - minXA2) + 0.5f));
+                                                                                    Rectangle rectA = new Rectangle((int)(minZAs - 0.5f), (int)(minXAs - 0.5f), (int)(Math.Max(1, maxZAs - minZAs) + 0.5f), (int)(Math.Max(1, maxXAs - minXAs) + 0.5f));
                                                                                     Rectangle rectB = new Rectangle((int)(minZB - 0.5f), (int)(minXB - 0.5f), (int)(Math.Max(1, maxZB - minZB) + 0.5f), (int)(Math.Max(1, maxXB - minXB) + 0.5f));
                                                                                     if (false == rectA.IntersectsWith(rectB))
                                                                                     {
@@ -494,8 +495,11 @@ namespace LanlaNor.AnimationDesign
                                     // If every gap of this holder yields nothing, fcphPriority
                                     // stays null and convexPriorityTestVal stays MaxValue. In that
                                     // case the check below never replaces the stored value.
-                                    fcphPriority = fcphMateFind;
-                                    convexPriorityTestVal = bestValFind;
+                                    if (bestValFind < convexPriorityTestVal)
+                                    {
+                                        fcphPriority = fcphMateFind;
+                                        convexPriorityTestVal = bestValFind;
+                                    }
 
                                 }
                             }
@@ -762,15 +766,15 @@ namespace LanlaNor.AnimationDesign
                                                                                         float testLength = 100.0f / (Math.Max((maxXA - minXA), (Math.Max((maxZA - minZA), Math.Max((float)(maxXB - minXB), (float)(maxZB - minZB))))));
                                                                                         if (float.IsInfinity(testLength) == false && float.IsNaN(testLength) == false)
                                                                                         {
-                                                                                            minXA2 = minXA * testLength;
-                                                                                            maxXA2 = maxXA * testLength;
-                                                                                            minZA2 = minZA * testLength;
-                                                                                            maxZA2 = maxZA * testLength;
+                                                                                            float minXAs = minXA * testLength;
+                                                                                            float maxXAs = maxXA * testLength;
+                                                                                            float minZAs = minZA * testLength;
+                                                                                            float maxZAs = maxZA * testLength;
                                                                                             minXB *= testLength;
                                                                                             maxXB *= testLength;
                                                                                             minZB *= testLength;
                                                                                             maxZB *= testLength;
-                                                                                            Rectangle rectA = new Rectangle((int)(minZA2 - 0.5f), (int)(minXA2 - 0.5f), (int)(Math.Max(1, maxZA2 - minZA2) + 0.5f), (int)(Math.Max(1, maxXA2 - minXA2) + 0.5f));
+                                                                                            Rectangle rectA = new Rectangle((int)(minZAs - 0.5f), (int)(minXAs - 0.5f), (int)(Math.Max(1, maxZAs - minZAs) + 0.5f), (int)(Math.Max(1, maxXAs - minXAs) + 0.5f));
                                                                                             Rectangle rectB = new Rectangle((int)(minZB - 0.5f), (int)(minXB - 0.5f), (int)(Math.Max(1, maxZB - minZB) + 0.5f), (int)(Math.Max(1, maxXB - minXB) + 0.5f));
                                                                                             if (false == rectA.IntersectsWith(rectB))
                                                                                             {
@@ -1109,15 +1113,15 @@ namespace LanlaNor.AnimationDesign
                                                                             float testLength = 100.0f / (Math.Max((maxXA - minXA), (Math.Max((maxZA - minZA), Math.Max((float)(maxXB - minXB), (float)(maxZB - minZB))))));
                                                                             if (float.IsInfinity(testLength) == false && float.IsNaN(testLength) == false)
                                                                             {
-                                                                                minXA2 = minXA * testLength;
-                                                                                maxXA2 = maxXA * testLength;
-                                                                                minZA2 = minZA * testLength;
-                                                                                maxZA2 = maxZA * testLength;
+                                                                                float minXAs = minXA * testLength;
+                                                                                float maxXAs = maxXA * testLength;
+                                                                                float minZAs = minZA * testLength;
+                                                                                float maxZAs = maxZA * testLength;
                                                                                 minXB *= testLength;
                                                                                 maxXB *= testLength;
                                                                                 minZB *= testLength;
                                                                                 maxZB *= testLength;
-                                                                                Rectangle rectA = new Rectangle((int)(minZA2 - 0.5f), (int)(minXA2 - 0.5f), (int)(Math.Max(1, maxZA2 - minZA2) + 0.5f), (int)(Math.Max(1, maxXA2 - minXA2) + 0.5f));
+                                                                                Rectangle rectA = new Rectangle((int)(minZAs - 0.5f), (int)(minXAs - 0.5f), (int)(Math.Max(1, maxZAs - minZAs) + 0.5f), (int)(Math.Max(1, maxXAs - minXAs) + 0.5f));
                                                                                 Rectangle rectB = new Rectangle((int)(minZB - 0.5f), (int)(minXB - 0.5f), (int)(Math.Max(1, maxZB - minZB) + 0.5f), (int)(Math.Max(1, maxXB - minXB) + 0.5f));
                                                                                 if (false == rectA.IntersectsWith(rectB))
                                                                                 {
