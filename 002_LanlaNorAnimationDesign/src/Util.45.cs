@@ -647,7 +647,10 @@ namespace LanlaNor.AnimationDesign
                                         }
                                         edgeA.GetVertA().RemoveEdge(edgeB);
                                         edgeA.GetVertB().RemoveEdge(edgeB);
-                                        poly.ReplaceEdge(edgeB, edgeA);
+                                        if (poly != null)
+                                        {
+                                            poly.ReplaceEdge(edgeB, edgeA);
+                                        }
                                         bluA.component.RemoveEdgeFromArray(edgeB);
                                         removedEdges.Add(edgeB);
                                     }
@@ -675,7 +678,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         material = (SkinMaterial)bluA.component.skinMaterialsUsed[0];
                     }
-                    else
+                    else if (bluA.component.characterHolder != null)
                     {
                         ArrayList usedMaterialList = bluA.component.characterHolder.GetUsedMaterialList();
                         if (usedMaterialList.Count > 0)
