@@ -40,12 +40,11 @@ namespace LanlaNor.AnimationDesign
             {
                 BasePolygon polyA = edge.polyA;
                 BasePolygon polyB = edge.polyB;
-                // The loop stops at the first nonsymmetry face, so the duplicate neighbour check
-                // does not run over the remaining edges.
+                // A nonsymmetry face on any edge marks the merged face as nonsymmetry, and the
+                // duplicate neighbour check still runs over every edge.
                 if ((polyA != null && polyA.isNonsymmetryPolygon) || (polyB != null && polyB.isNonsymmetryPolygon))
                 {
                     containsNonsymmetryPoly = true;
-                    break;
                 }
                 BaseVertex vertA = edge.vertA;
                 BaseVertex vertB = edge.vertB;
@@ -143,13 +142,14 @@ namespace LanlaNor.AnimationDesign
                 Polygon firstPoly = (Polygon)(polyArray[0]);
                 Polygon poly = new Polygon(component);
                 // The new face is registered before its edges are assigned. If vertex assignment
-                // fails after this, the method returns without removing it.
+                // fails after this, it is removed again before the method returns.
                 component.AddPolyIntoArray(poly);
                 poly.isNonsymmetryPolygon = containsNonsymmetryPoly;
                 BasePolygon.SetPolygonGroupHolder(poly, firstPoly.polygonGroupHolder);
                 poly.AssignEdges(resultPolyEdges);
                 if (! poly.SetVerticesBaseOnEdges())
                 {
+                    component.RemovePolysFromArray(new ArrayList(new object[] { poly }));
                     if (polygonRemoveAllowed)
                     {
                         return RemoveOpenVertex(component, vertex, out isolatedVertices);
@@ -387,10 +387,12 @@ namespace LanlaNor.AnimationDesign
 
                         BasePolygon.SetPolygonGroupHolder(newPoly, copyPoly.polygonGroupHolder);
                         newPoly.AssignEdges(newEdges);
-                        // When vertex assignment fails, the new face stays registered and the
+                        // When vertex assignment fails, the new face is unregistered and the
                         // faces are deleted instead.
                         if (! newPoly.SetVerticesBaseOnEdges())
                         {
+                            component.RemovePolysFromArray(new ArrayList(new object[] { newPoly }));
+                            newPoly = null;
                             if (RemoveOpenEdge(component, edge, out isolatedVertices, out isolatedEdges))
                             {
                                 newOpenEdgeOccured = true;
