@@ -71,6 +71,7 @@ namespace LanlaNor.AnimationDesign
           if ( psgrp.normal == Vector3.Zero && excludeIfAveNormalIsEmpty ) { continue; }
 
           Polygon firstPoly = (Polygon)psgrp.polys[0];
+          int groupStart = extrudedVertices.Count;
           for ( int h = 0; h < psgrp.edgeBoundarys.Count; h++ )
           {
             ArrayList edgeChain1 = (ArrayList)psgrp.edgeBoundarys[h];
@@ -138,10 +139,10 @@ namespace LanlaNor.AnimationDesign
               ArrayList edgeChain0EdgesThree = new ArrayList();
               if ( createNewPoly )
               {
-                ArrayList edgeChain0Vertices = new ArrayList();
-                // The returned vertices are replaced by their split copies; vertices without a
-                // splitVertex are dropped from the result.
-                foreach ( Vertex v in extrudedVertices )
+                ArrayList edgeChain0Vertices = new ArrayList( extrudedVertices.GetRange( 0, groupStart ) );
+                // This group's returned vertices are replaced by their split copies; those without a
+                // splitVertex are dropped from the result. Entries from earlier groups are kept.
+                foreach ( Vertex v in extrudedVertices.GetRange( groupStart, extrudedVertices.Count - groupStart ) )
                 {
                   if ( v.splitVertex != null )
                   {
@@ -223,10 +224,11 @@ namespace LanlaNor.AnimationDesign
                       copyPolyV = true;
                   }
                 }
-                // The wall takes its material and group membership from otherPoly2. The list of
-                // groups is copied so the two polygons do not share one holder.
-                newPoly.skinMaterial = otherPoly2.skinMaterial;
-                if ( otherPoly2.polygonGroupHolder != null && otherPoly2.polygonGroupHolder.groups.Count > 0 )
+                // The wall takes its material and group membership from otherPoly2 when there is
+                // one, else its material from firstPoly. The list of groups is copied so the two
+                // polygons do not share one holder.
+                newPoly.skinMaterial = otherPoly2 != null ? otherPoly2.skinMaterial : firstPoly.skinMaterial;
+                if ( otherPoly2 != null && otherPoly2.polygonGroupHolder != null && otherPoly2.polygonGroupHolder.groups.Count > 0 )
                 {
                   newPoly.polygonGroupHolder = new GeneralGroupHolder();
                   foreach ( object group in otherPoly2.polygonGroupHolder.groups )
@@ -550,10 +552,10 @@ namespace LanlaNor.AnimationDesign
               }
 
               vertArray1.Clear();
-              // No walls were built, so nothing was extruded for this group and the method returns
-              // false. This return ends the whole method, so any groups after this one are not
-              // processed.
-              if ( fourEdges.Count == 0 ) { return false; }
+              // No walls were built, so nothing was extruded for this group and it is skipped; any
+              // groups after this one are still processed. The method returns false only when no
+              // group has built walls.
+              if ( fourEdges.Count == 0 ) { changed = arBridgeEdgesOut.Count > 0; continue; }
               ArrayList chains = new ArrayList();
 
               ArrayList currChain = new ArrayList();
