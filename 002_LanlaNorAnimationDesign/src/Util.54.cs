@@ -574,7 +574,16 @@ namespace LanlaNor.AnimationDesign
                     // vertex's attaching-group entry and reads its source vertices' entries. This
                     // is consistent only while no vertex written here is also read as a source by
                     // another vertex in the same pass.
-                    System.Threading.Tasks.Parallel.ForEach(System.Collections.Concurrent.Partitioner.Create(0, component.totalNumVertexs - parentComponent.totalNumVertexs), delegate(System.Tuple<int, int> range, System.Threading.Tasks.ParallelLoopState loopState)
+                    int edgeBlockEnd = System.Math.Min(parentComponent.totalNumEdges, component.totalNumVertexs - parentComponent.totalNumVertexs);
+                    for (int phase = 0; phase < 2; phase++)
+                    {
+                    int phaseFrom = (phase == 0) ? 0 : edgeBlockEnd;
+                    int phaseTo = (phase == 0) ? edgeBlockEnd : (component.totalNumVertexs - parentComponent.totalNumVertexs);
+                    if (phaseFrom >= phaseTo)
+                    {
+                        continue;
+                    }
+                    System.Threading.Tasks.Parallel.ForEach(System.Collections.Concurrent.Partitioner.Create(phaseFrom, phaseTo), delegate(System.Tuple<int, int> range, System.Threading.Tasks.ParallelLoopState loopState)
                     {
                         for (int num2 = range.Item1; num2 < range.Item2; num2++)
                         {
@@ -837,6 +846,7 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                     });
+                    }
                 }
             }
             // This final line records the end of all three passes in s.
