@@ -286,9 +286,9 @@ namespace LanlaNor.AnimationDesign
                 for (int i = 0; i < poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces.Length; i++)
                 {
                     // get the index for the vertices that make up this tri face
-                    int ptA = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces[i].pt0;
-                    int ptB = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces[i].pt1;
-                    int ptC = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces[i].pt2;
+                    int ptA = (poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces[i].pt0 - start + numVertices) % numVertices;
+                    int ptB = (poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces[i].pt1 - start + numVertices) % numVertices;
+                    int ptC = (poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces[i].pt2 - start + numVertices) % numVertices;
                     Vertex vA = (Vertex)lowPolyComp.ar_Vertexs[ptA];
                     Vertex vB = (Vertex)lowPolyComp.ar_Vertexs[ptB];
                     Vertex vC = (Vertex)lowPolyComp.ar_Vertexs[ptC];
@@ -534,7 +534,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         lowPolyComp.ar_PolyEdgeInfos[i].edge0 = 0;
                         lowPolyComp.ar_PolyEdgeInfos[i].edge1 = 1;
-                        lowPolyComp.ar_PolyEdgeInfos[i].edge2 = numE;
+                        lowPolyComp.ar_PolyEdgeInfos[i].edge2 = (numE > 3) ? numE : 2;
                     }
                     else if (i == numPolys - 1)
                     {
