@@ -1137,7 +1137,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         CutRoute_New cutRouteBB = (CutRoute_New)arCutRoutes[j];
 
-                        if (cutRouteBB.cutPoints[0] == cutRouteBB.cutPoints[0])
+                        if (cutRouteAA.cutPoints[0] == cutRouteBB.cutPoints[0])
                         {
                             // Keeps only the longest joined candidate. The joined length is
                             // counted as AA plus BB minus one because the shared start point
