@@ -39,7 +39,10 @@ namespace LanlaNor.AnimationDesign
             ArrayList newVerts = new ArrayList();
             foreach (Vertex newVert in component.ar_Vertexs)
             {
-                newVerts.Add(newVert);
+                if (newVert != null)
+                {
+                    newVerts.Add(newVert);
+                }
             }
 
             // A component with no symmetry axis has no mirror side to protect, so symmetry
