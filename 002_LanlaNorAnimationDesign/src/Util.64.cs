@@ -886,7 +886,11 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                     #endregion
+                }
 
+                // A step counts as carved only when both of its points now have a vertex.
+                if (doTheCutOperation == true && cutPointA.vertex != null && cutPointB.vertex != null)
+                {
                     // lastVertex is null at the start of the route and again after a skipped step.
                     // A null here means this step begins a new connected run, so its start vertex
                     // is an end of the carved line.
@@ -894,8 +898,8 @@ namespace LanlaNor.AnimationDesign
                     {
                         cutRoute.endVertices.Add(cutPointA.vertex);
                     }
-                    // This needs cut point A's vertex set by the branch above. If no branch
-                    // matched, the vertex can still be null and a null end vertex gets recorded.
+                    // This needs cut point A's vertex set by the branch above. The check before
+                    // this block keeps a null end vertex out of the list.
                     lastVertex = cutPointA.vertex;
                     lastVertex2 = cutPointB.vertex;
 
