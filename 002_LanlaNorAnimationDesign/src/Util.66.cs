@@ -317,7 +317,7 @@ namespace LanlaNor.AnimationDesign
                         // This is the mirror case, in which the sibling end is behind the eye. k
                         // is still measured from currentPoint, because Lerp runs from currentPoint
                         // to siblingPoint.
-                        float k = (nearPlane - pointB.W) / (pointA.W - pointB.W);
+                        float k = (nearPlane - pointA.W) / (pointB.W - pointA.W);
                         Vector3 linePos = Vector3.Lerp(currentPoint, siblingPoint, k);
                         pointB = Vector4.Transform(new Vector4(linePos, 1f), viewProjection);
                     }
