@@ -168,7 +168,7 @@ namespace LanlaNor.AnimationDesign
         /// Builds the triangle Faces for each polygon. When triFaces is present it supplies the
         /// vertex indices of each triangle. Otherwise the polygon is fanned from vertex 0, so an
         /// n-gon gives n-2 faces: face j uses vertices (0, j+1, j+2). For example, a pentagon gives
-        /// (0,1,2), (0,2,3) and (0,3,4). numFaces is incremented without a lock.
+        /// (0,1,2), (0,2,3) and (0,3,4). numFaces is incremented atomically.
         /// </summary>
         void SnapScrPtPolygonFaceType(Tuple<int, int> range, System.Threading.Tasks.ParallelLoopState loopState, Component c, ref int numFaces, FaceEdge[] faceEdgesTemp)
         {
@@ -191,7 +191,7 @@ namespace LanlaNor.AnimationDesign
                         c.ar_PolygonFaceInfos[poly.polyIndexInArray].faces[j].vertices[1] = vertices[c.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces[j].pt1];
                         c.ar_PolygonFaceInfos[poly.polyIndexInArray].faces[j].vertices[2] = vertices[c.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces[j].pt2];
                         Face.BuildRectangle(c.ar_PolygonFaceInfos[poly.polyIndexInArray].faces[j]);
-                        ++numFaces;
+                        System.Threading.Interlocked.Increment(ref numFaces);
                     }
                     continue;
                 }
@@ -204,7 +204,7 @@ namespace LanlaNor.AnimationDesign
                     c.ar_PolygonFaceInfos[poly.polyIndexInArray].faces[j].vertices[1] = (Vertex)PolyVertexInfo.GetVertex(c, ref c.ar_PolyVertexInfos[poly.polyIndexInArray], j + 1);
                     c.ar_PolygonFaceInfos[poly.polyIndexInArray].faces[j].vertices[2] = (Vertex)PolyVertexInfo.GetVertex(c, ref c.ar_PolyVertexInfos[poly.polyIndexInArray], j + 2);
                     Face.BuildRectangle(c.ar_PolygonFaceInfos[poly.polyIndexInArray].faces[j]);
-                    ++numFaces;
+                    System.Threading.Interlocked.Increment(ref numFaces);
                 }
             }
         }
@@ -324,8 +324,29 @@ namespace LanlaNor.AnimationDesign
             }
         }
 
+        private static int FindTriFaceIndex(Component c, Polygon poly, Vertex vA, Vertex vB, int fallback)
+        {
+            if (c.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces == null)
+                return fallback;
+            for (int k = 0; k < c.ar_PolyVertexInfos[poly.polyIndexInArray].triFaces.Length; k++)
+            {
+                Face f = c.ar_PolygonFaceInfos[poly.polyIndexInArray].faces[k];
+                if (f == null)
+                    continue;
+                bool hasA = false, hasB = false;
+                foreach (Vertex v in f.vertices)
+                {
+                    if (v == vA) hasA = true;
+                    if (v == vB) hasB = true;
+                }
+                if (hasA && hasB)
+                    return k;
+            }
+            return fallback;
+        }
+
         /// <summary>
-        /// Wraps every mesh edge in a FaceEdge and links it to the fan face on each side, for polyA
+        /// Wraps every mesh edge in a FaceEdge and links it to the face on each side, for polyA
         /// and polyB. The result goes into ar_EdgeFaceInfos and also into faceEdgesTemp[i].
         /// </summary>
         void SnapScrPtComponentEdgeWorker2nd(Tuple<int, int> range, System.Threading.Tasks.ParallelLoopState loopState, Component c, ref int numFaces, FaceEdge[] faceEdgesTemp)
@@ -359,6 +380,7 @@ namespace LanlaNor.AnimationDesign
                         if (indexInPoly == 0) idx = 0;
                         else if (indexInPoly == c.ar_PolyEdgeInfos[polyTemp.polyIndexInArray].numEdges_XXX - 1) idx = Polygon.NumPolyVertexs_XXX(polyTemp) - 3;//其中第二位(index = 0)和倒数第二位可以忽略, faceA一定会在一侧（因为不search poly所在的edge，所以不论search到哪个edge,一定落在另一侧.）
                         else idx = indexInPoly - 1;
+                        idx = FindTriFaceIndex(c, polyTemp, faceEdge.vertA, faceEdge.vertB, idx);
                         faceEdge.faceA = c.ar_PolygonFaceInfos[polyTemp.polyIndexInArray].faces[idx];//如果拿同一条edge间隔开的两个edges search per poly，二者必然找到等效但不同的PolygonFace （因为第一位和第n-1的，IsNeighborEdge=false）
                     }
                 }
@@ -372,6 +394,7 @@ namespace LanlaNor.AnimationDesign
                         if (indexInPoly == 0) idx = 0;
                         else if (indexInPoly == c.ar_PolyEdgeInfos[polyTemp.polyIndexInArray].numEdges_XXX - 1) idx = Polygon.NumPolyVertexs_XXX(polyTemp) - 3;
                         else idx = indexInPoly - 1;
+                        idx = FindTriFaceIndex(c, polyTemp, faceEdge.vertA, faceEdge.vertB, idx);
                         faceEdge.faceB = c.ar_PolygonFaceInfos[polyTemp.polyIndexInArray].faces[idx];
                     }
                 }
@@ -396,6 +419,7 @@ namespace LanlaNor.AnimationDesign
                     continue;
 
                 c.ar_VertexFaceInfos[vert.vertexIndexInArray].faceEdges = new ArrayList();
+                ArrayList markedPolys = new ArrayList();
                 for (int j = 0; j < c.ar_VertexEdgeInfos[vert.vertexIndexInArray].numEdges; j++)
                 {
                     int edge;
@@ -414,14 +438,14 @@ namespace LanlaNor.AnimationDesign
                         default: edge = c.ar_VertexEdgeInfos[(int)vert.vertexIndexInArray].edgesExtended[j - 8]; break;
                     }
                     c.ar_VertexFaceInfos[vert.vertexIndexInArray].faceEdges.Add((c.ar_EdgeFaceInfos[edge].faceEdge));
-                    // The first pass marks each adjacent polygon through generalFlag. The second
-                    // pass clears the flag the first time it meets a polygon, so each polygon's
+                    // The first pass marks each adjacent polygon in a per-vertex list. The second
+                    // pass removes the mark the first time it meets a polygon, so each polygon's
                     // diagonals are added only once even when several of the vertex's edges border
                     // it.
-                    if (c.ar_EdgeGeometryInfos[edge].polyA > -1)
-                        c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA].generalFlag = true;
-                    if (c.ar_EdgeGeometryInfos[edge].polyB > -1)
-                        c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB].generalFlag = true;
+                    if (c.ar_EdgeGeometryInfos[edge].polyA > -1 && !markedPolys.Contains(c.ar_EdgeGeometryInfos[edge].polyA))
+                        markedPolys.Add(c.ar_EdgeGeometryInfos[edge].polyA);
+                    if (c.ar_EdgeGeometryInfos[edge].polyB > -1 && !markedPolys.Contains(c.ar_EdgeGeometryInfos[edge].polyB))
+                        markedPolys.Add(c.ar_EdgeGeometryInfos[edge].polyB);
                 }
                 for (int j = 0; j < c.ar_VertexEdgeInfos[vert.vertexIndexInArray].numEdges; j++)
                 {
@@ -443,17 +467,17 @@ namespace LanlaNor.AnimationDesign
                         Polygon poly = null;
                         if (k == 0)
                         {
-                            if (c.ar_EdgeGeometryInfos[edge].polyA > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA].generalFlag)
+                            if (c.ar_EdgeGeometryInfos[edge].polyA > -1 && markedPolys.Contains(c.ar_EdgeGeometryInfos[edge].polyA))
                             {
-                                c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA].generalFlag = false;
+                                markedPolys.Remove(c.ar_EdgeGeometryInfos[edge].polyA);
                                 poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA];
                             }
                         }
                         else
                         {
-                            if (c.ar_EdgeGeometryInfos[edge].polyB > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB].generalFlag)
+                            if (c.ar_EdgeGeometryInfos[edge].polyB > -1 && markedPolys.Contains(c.ar_EdgeGeometryInfos[edge].polyB))
                             {
-                                c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB].generalFlag = false;
+                                markedPolys.Remove(c.ar_EdgeGeometryInfos[edge].polyB);
                                 poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB];
                             }
                         }
