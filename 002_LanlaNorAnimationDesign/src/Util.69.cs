@@ -812,7 +812,7 @@ namespace LanlaNor.AnimationDesign
                 // creaseWeight of neighbouring vertices, which that loop writes. Merging the two
                 // loops would let a vertex read a neighbour's weight before it is computed.
                 Parallel.ForEach(
-                    Partitioner.Create(0, component.numVertexsXXXTemp),
+                    Partitioner.Create(0, component.numVertexsXXXTemp, component.numVertexsXXXTemp),
                     (range, loopState) =>
                     {
                         for (int i = range.Item1; i < range.Item2; i++)
@@ -869,10 +869,9 @@ namespace LanlaNor.AnimationDesign
                                     // endpoint that is not i is the neighbour. A degenerate edge
                                     // with both ends at i would give i itself.
                                     int otherVertex = (component.ar_EdgeGeometryInfos[edgeIndex].vertA != i) ? component.ar_EdgeGeometryInfos[edgeIndex].vertA : component.ar_EdgeGeometryInfos[edgeIndex].vertB;
-                                    // This pass reads isBetweenCreaseVertices of neighbours while
-                                    // other partitions may be writing it, so a neighbour counts
-                                    // only if its flag was already set, and the result can depend
-                                    // on partition order. Crease weights read here were all
+                                    // This pass reads isBetweenCreaseVertices of neighbours, so it
+                                    // runs as a single range in index order, and a neighbour counts
+                                    // only if its flag was already set when it is read. Crease weights read here were all
                                     // written by the previous loop, which finishes before this one
                                     // starts.
                                     if (component_vertexSubdivisionInfosIsBetweenCreaseVertices[otherVertex] || (component_vertexSubdivisionInfosCreaseWeight[otherVertex] != 0f))
