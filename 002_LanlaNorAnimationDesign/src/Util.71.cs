@@ -797,7 +797,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public static void SRgc_ComputeComponent_edgeSubdivisionInfosSegPosOnTopParentEdge(Component component, Component baseComponent, Component parentComponent, int numEdgeSegs, bool parentComponent_edgeComponentType, int subdivisionLevel, bool evenEdgeSpacingOnCreaseSubdivision, int[] component_edgeSubdivisionInfosSegPosOnTopParentEdge, int[] parentComponent_edgeSubdivisionInfosSegPosOnTopParentEdge, bool[] parentComponent_edgeSubdivisionInfosSubdivisionInfoUpdateFlag, bool[] component_edgeSubdivisionInfosSubdivisionInfoUpdateFlag, float[] component_vertexSubdivisionInfosEdgeDividePos, int parentComponent_totalNumVertexs, bool[] component_vertexSubdivisionInfosIsBetweenCreaseVertices, bool[] parentComponent_vertexSubdivisionInfosIsBetweenCreaseVertices, float[] parentComponent_vertexSubdivisionInfosCreaseWeight, bool s2ECrease, bool[] parentComponent_vertexSubdivisionInfosHasAdjCreaseEdges, int finalSubLevel, bool updateAll, if_interpolatedf iI_ComputeComponentMorphedVertexData, if_sourcef iS_ComputeComponentMorphedVertexData)
         {
-            Tuple<int, int>[] localRange = Util.GenerateRanges(component.ar_Edges.Length, 1, 10);
+            Tuple<int, int>[] localRange = Util.GenerateRanges(parentComponent.ar_Edges.Length, 1, 10);
             Parallel.ForEach(localRange, (range, loopState) =>
             {
                 for (int i = range.Item1; i < range.Item2; i++)
@@ -805,8 +805,8 @@ namespace LanlaNor.AnimationDesign
                     if (updateAll || parentComponent_edgeSubdivisionInfosSubdivisionInfoUpdateFlag[i])
                     {
                         // Each parent edge splits into two children at indices 2i and 2i+1. The
-                        // loop runs over component.ar_Edges.Length but indexes the parent arrays
-                        // with i, so the parent arrays must be at least that long.
+                        // loop runs over parentComponent.ar_Edges.Length and indexes the parent
+                        // arrays with i.
                         int segPos0 = 2 * i;
                         int segPos1 = 2 * i + 1;
 
