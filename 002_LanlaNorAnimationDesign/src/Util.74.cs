@@ -150,7 +150,7 @@ namespace LanlaNor.AnimationDesign
                         // On a closed vertex, two creased edges under s2ECrease are already
                         // handled by the two-edge weight. The shared-polygon check is skipped in
                         // that case.
-                        bool checkNeighbours = !closedVertex || (s2ECrease && creaseEdgeCount != 2);
+                        bool checkNeighbours = !closedVertex || !(s2ECrease && creaseEdgeCount == 2);
                         for (int n = 0; n < component.ar_VertexEdgeInfos[vertex].numEdges; n++)
                         {
                             int other = GetVertexEdge(vertex, n);
@@ -161,7 +161,9 @@ namespace LanlaNor.AnimationDesign
                                 modifier = Util.ComputeSubdivisionModifierValue(creaseWeight, subdivisionLevel, finalSubLevel);
                                 if (closedVertex && modifier == 0f)
                                 {
-                                    component.modelDesigner.mainForm.Text = DateTime.Now.Millisecond.ToString() + ", " + modifier.ToString() + ", " + creaseWeight.ToString();
+                                    string title = DateTime.Now.Millisecond.ToString() + ", " + modifier.ToString() + ", " + creaseWeight.ToString();
+                                    var form = component.modelDesigner.mainForm;
+                                    form.BeginInvoke((MethodInvoker)delegate { form.Text = title; });
                                 }
                                 creasedCorner = true;
                                 break;
