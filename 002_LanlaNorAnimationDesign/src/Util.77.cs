@@ -111,6 +111,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private static void TransferTransformFlags_POST_Old_474(Component component, Component parentComponent)
         {
+            bool[] copiedFlags = new bool[component.ar_Vertexs.Length];
             Parallel.ForEach(Partitioner.Create(0, component.ar_Vertexs.Length), range =>
             {
                 for (int i = range.Item1; i < range.Item2; ++i)
@@ -121,10 +122,17 @@ namespace LanlaNor.AnimationDesign
                     {
                         component.vertexSubdivisionInfosTransformFlag[i] = parentComponent.vertexSubdivisionInfosTransformFlag[component.vertexSubdivisionInfosParentVertexIndex[i]];
                     }
+                    copiedFlags[i] = component.vertexSubdivisionInfosTransformFlag[i];
+                }
+            });
 
+            Parallel.ForEach(Partitioner.Create(0, component.ar_Vertexs.Length), range =>
+            {
+                for (int i = range.Item1; i < range.Item2; ++i)
+                {
                     // Every flagged vertex marks both endpoints of each of its edges, which
                     // includes itself. Other threads only ever write true into these slots.
-                    if (component.vertexSubdivisionInfosTransformFlag[i])
+                    if (copiedFlags[i])
                     {
                         Vertex vertex = (Vertex)component.ar_Vertexs[i];
 
