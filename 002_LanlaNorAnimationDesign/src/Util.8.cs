@@ -120,7 +120,7 @@ namespace LanlaNor.AnimationDesign
                                 vertices.Add(edges[0].GetVertA());
                             }
                         }
-                        else if (adjVertB == edges[0].GetVertA())
+                        else if (adjVertA == edges[0].GetVertA())
                         {
                             vertices.Add(edges[0].GetVertB());
                             vertices.Add(edges[0].GetVertA());
@@ -352,10 +352,10 @@ namespace LanlaNor.AnimationDesign
 
                 // Slots 1 and 3 are the connecting sides, which do not exist yet; null asks for an
                 // existing open edge to be found or a new one created.
-                edgesForVertices.Add(edges[0]);
+                edgesForVertices.Add(edgeHasNoPolygons[0] ? edges[1] : edges[0]);
                 edgesForVertices.Add(null);
 
-                edgesForVertices.Add(edges[1]);
+                edgesForVertices.Add(edgeHasNoPolygons[0] ? edges[0] : edges[1]);
                 edgesForVertices.Add(null);
             }
             else
