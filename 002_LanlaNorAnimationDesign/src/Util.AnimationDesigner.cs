@@ -106,10 +106,9 @@ namespace LanlaNor.AnimationDesign
                     Edge e = (Edge)(c.ar_Edges[i]);
                     if (e != null)
                     {
-                        // faceEdgesTemp starts with all null slots and nothing writes to it before
-                        // this read, so whatever edge holds here is what the next line
-                        // dereferences.
-                        FaceEdge edge = faceEdgesTemp[i];
+                        // A new face edge is built for each edge and is stored in faceEdgesTemp
+                        // once its faces are linked.
+                        FaceEdge edge = new FaceEdge();
                         edge.edge = new MeshEdge(e);
                         //associate the edge
                         c.ar_EdgeFaceInfos[e.edgeIndexInArray].faceEdge = edge;
@@ -179,6 +178,13 @@ namespace LanlaNor.AnimationDesign
 
                 }
             });
+            foreach (FaceEdge fe in faceEdgesTemp)
+            {
+                if (fe != null)
+                {
+                    c.faceEdges.Add(fe);
+                }
+            }
 
             //must be done in order: associative array, primative array, then list 
             //create the vertex face list in the associative array
