@@ -209,6 +209,7 @@ namespace LanlaNor.AnimationDesign
                         // Collects every FaceEdge that touches this vertex: its mesh edges first,
                         // then the internal diagonals of the polygons around it.
                         c.ar_VertexFaceInfos[v.vertexIndexInArray].faceEdges = new System.Collections.ArrayList();
+                        System.Collections.Generic.HashSet<Polygon> markedPolys = new System.Collections.Generic.HashSet<Polygon>();
 
                         for (int j = 0; j < c.ar_VertexEdgeInfos[v.vertexIndexInArray].numEdges; j++)
                         {
@@ -224,16 +225,16 @@ namespace LanlaNor.AnimationDesign
                             else { edge = c.ar_VertexEdgeInfos[v.vertexIndexInArray].edgesExtended[j - 8]; }
                             c.ar_VertexFaceInfos[v.vertexIndexInArray].faceEdges.Add(
                                 c.ar_EdgeFaceInfos[edge].faceEdge);
-                            // generalFlag marks each polygon next to this vertex once. The second
-                            // loop clears the flag when it visits the polygon, so a polygon shared
+                            // markedPolys holds each polygon next to this vertex once. The second
+                            // loop removes the polygon when it visits it, so a polygon shared
                             // by two edges of the vertex adds its diagonals only once.
                             if (c.ar_EdgeGeometryInfos[edge].polyA > -1)
                             {
-                                c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA].generalFlag = true;
+                                markedPolys.Add((Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA]);
                             }
                             if (c.ar_EdgeGeometryInfos[edge].polyB > -1)
                             {
-                                c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB].generalFlag = true;
+                                markedPolys.Add((Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB]);
                             }
                         }
 
@@ -256,18 +257,16 @@ namespace LanlaNor.AnimationDesign
                                 if (k == 0)
                                 {
                                     if (c.ar_EdgeGeometryInfos[edge].polyA > -1 &&
-                                        c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA].generalFlag)
+                                        markedPolys.Remove((Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA]))
                                     {
-                                        c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA].generalFlag = false;
                                         ply = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyA];
                                     }
                                 }
                                 else
                                 {
                                     if (c.ar_EdgeGeometryInfos[edge].polyB > -1 &&
-                                        c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB].generalFlag)
+                                        markedPolys.Remove((Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB]))
                                     {
-                                        c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB].generalFlag = false;
                                         ply = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edge].polyB];
                                     }
                                 }
@@ -279,7 +278,17 @@ namespace LanlaNor.AnimationDesign
                                     // ends there. Any other vertex at polygon index p is the far
                                     // end of only diagonal p - 2, and the range check drops p = 1
                                     // and the last vertex, which have no diagonal.
-                                    if (indp == 0)
+                                    if (c.ar_PolyVertexInfos[ply.polyIndexInArray].triFaces != null)
+                                    {
+                                        foreach (FaceEdge qwe in c.ar_PolygonFaceInfos[ply.polyIndexInArray].internalEdges)
+                                        {
+                                            if (qwe.vertA == v || qwe.vertB == v)
+                                            {
+                                                c.ar_VertexFaceInfos[v.vertexIndexInArray].faceEdges.Add(qwe);
+                                            }
+                                        }
+                                    }
+                                    else if (indp == 0)
                                     {
                                         foreach (FaceEdge qwe in c.ar_PolygonFaceInfos[ply.polyIndexInArray].internalEdges)
                                         {
