@@ -544,7 +544,7 @@ namespace LanlaNor.AnimationDesign
                     // different cells, or when it is a hard edge with both polygons claimed.
                     if ((polyA > -1 && polyB > -1 && mark[polyA] != mark[polyB] && mark[polyA] > -1 && mark[polyB] > -1) // Edges between polys spanning from one voranoi cell to another OR
                      || (is_hard_edge[j] && polyA > -1 && polyB > -1 && mark[polyA] > -1 && mark[polyB] > -1)  // Hard edges near the kernel fringe that overlap with voranoi kernels on either side of it OR
-                     || ((polyA > -1 && polyB < 0 && mark[polyA] > -1) || (polyB > -1 && polyB < 0 && mark[polyB] > -1)))  // Polyg Edges spanning from one voraonoi cell over the side of the model.
+                     || ((polyA > -1 && polyB < 0 && mark[polyA] > -1) || (polyB > -1 && polyA < 0 && mark[polyB] > -1)))  // Polyg Edges spanning from one voraonoi cell over the side of the model.
                     {  // If the vert is not already a node, make a brand new one
                         int cvi = c.ar_EdgeGeometryInfos[j].vertA;
                         int dvi = c.ar_EdgeGeometryInfos[j].vertB;
@@ -848,6 +848,8 @@ namespace LanlaNor.AnimationDesign
                                                 CutPoint swap = start;
                                                 start = end;
                                                 end = swap;
+                                                startVert = start.vertex;
+                                                endVert = end.vertex;
                                             }
                                             if (start.generalFlag_XXX)
                                             {
