@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace LanlaNor.AnimationDesign {
@@ -592,6 +593,7 @@ namespace LanlaNor.AnimationDesign {
                             Vertex vert = (Vertex)vertices[av];
                             Component c = (Component)vert.component;
                             c.ar_VertexFaceInfos[vert.vertexIndexInArray].faceEdges = new ArrayList();
+                            HashSet<int> flaggedPolys = new HashSet<int>();
 
                             for (int vefa = 0; vefa < component.ar_VertexEdgeInfos[vert.vertexIndexInArray].numEdges; vefa++) {
                                 int edgeIndex;
@@ -629,10 +631,10 @@ namespace LanlaNor.AnimationDesign {
                                 c.ar_VertexFaceInfos[vert.vertexIndexInArray].faceEdges.Add(c.ar_EdgeFaceInfos[edgeIndex].faceEdge);
 
                                 if (c.ar_EdgeGeometryInfos[edgeIndex].polyA > -1) {
-                                    c.ar_Polys[c.ar_EdgeGeometryInfos[edgeIndex].polyA].generalFlag = true;
+                                    flaggedPolys.Add(c.ar_EdgeGeometryInfos[edgeIndex].polyA);
                                 }
                                 if (c.ar_EdgeGeometryInfos[edgeIndex].polyB > -1) {
-                                    c.ar_Polys[c.ar_EdgeGeometryInfos[edgeIndex].polyB].generalFlag = true;
+                                    flaggedPolys.Add(c.ar_EdgeGeometryInfos[edgeIndex].polyB);
                                 }
                             }
 
@@ -671,13 +673,11 @@ namespace LanlaNor.AnimationDesign {
                                 for (int pp = 0; pp < 2; pp++) {
                                     Polygon poly = null;
                                     if (pp == 0) {
-                                        if (c.ar_EdgeGeometryInfos[edgeIndex].polyA > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[edgeIndex].polyA].generalFlag) {
-                                            c.ar_Polys[c.ar_EdgeGeometryInfos[edgeIndex].polyA].generalFlag = false;
+                                        if (c.ar_EdgeGeometryInfos[edgeIndex].polyA > -1 && flaggedPolys.Remove(c.ar_EdgeGeometryInfos[edgeIndex].polyA)) {
                                             poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edgeIndex].polyA];
                                         }
                                     } else {
-                                        if (c.ar_EdgeGeometryInfos[edgeIndex].polyB > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[edgeIndex].polyB].generalFlag) {
-                                            c.ar_Polys[c.ar_EdgeGeometryInfos[edgeIndex].polyB].generalFlag = false;
+                                        if (c.ar_EdgeGeometryInfos[edgeIndex].polyB > -1 && flaggedPolys.Remove(c.ar_EdgeGeometryInfos[edgeIndex].polyB)) {
                                             poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[edgeIndex].polyB];
                                         }
                                     }
