@@ -117,6 +117,9 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 
+				if (extrudPreviewForm == null && refPositiveShoulderExtrusion != null)
+					return result;
+
 				// Example: total -0.3 with scale 0.5 returns -0.5.
 				return System.Math.Sign(totalExtrudeAmount) * System.Math.Abs(result);
 
@@ -497,19 +500,24 @@ namespace LanlaNor.AnimationDesign
 				float oldExtrudScale = (float)((decimal)chamferCtrl.nudExtrudeScale.Value);
 
 				// The caller's options are pushed into the panel for the duration of Apply and
-				// then restored, so the user's settings stay as they were; on an exception they
-				// are not restored.
-				chamferCtrl.rdbChop.Checked = chopCornerOff;
-				chamferCtrl.rdbRefine.Checked = refine;
-				chamferCtrl.Segment = segs;
-				chamferCtrl.nudExtrudeScale.Value = (decimal)extrudeScale;
+				// then restored, so the user's settings stay as they were; they are restored on
+				// an exception as well.
+				try
+				{
+					chamferCtrl.rdbChop.Checked = chopCornerOff;
+					chamferCtrl.rdbRefine.Checked = refine;
+					chamferCtrl.Segment = segs;
+					chamferCtrl.nudExtrudeScale.Value = (decimal)extrudeScale;
 
-				Apply();
-
-				chamferCtrl.rdbChop.Checked = oldChopChecked;
-				chamferCtrl.rdbRefine.Checked = oldRefinChecked;
-				chamferCtrl.Segment = oldSegment;
-				chamferCtrl.nudExtrudeScale.Value = (decimal)oldExtrudScale;
+					Apply();
+				}
+				finally
+				{
+					chamferCtrl.rdbChop.Checked = oldChopChecked;
+					chamferCtrl.rdbRefine.Checked = oldRefinChecked;
+					chamferCtrl.Segment = oldSegment;
+					chamferCtrl.nudExtrudeScale.Value = (decimal)oldExtrudScale;
+				}
 			}
 			catch (System.Exception ex)
 			{
@@ -1173,12 +1181,12 @@ namespace LanlaNor.AnimationDesign
 				ArrayList polys = new ArrayList();
 				int nVertSel = 0;
 
+				selectionCenter = Vector3.Zero;
+
 				foreach (CharacterHolder cSc in modelDesigner.AllSelectedEditableMeshCharacters)
 				{
 					ArrayList aComps = new ArrayList();
 					ArrayList aPolys = new ArrayList();
-
-					selectionCenter = Vector3.Zero;
 
 					foreach (Component component in cSc.components)
 					{
@@ -1942,12 +1950,15 @@ namespace LanlaNor.AnimationDesign
 
 		/// <summary>
 		/// Mouse drags are only queued here and applied on the next Update, so several moves
-		/// between frames are not each rebuilding geometry; any queued move from an earlier drag is
-		/// replaced.
+		/// between frames are not each rebuilding geometry; further moves before that Update are
+		/// added to the queued one.
 		/// </summary>
 		private void MoveChamferPoints(int cursorMove)
 		{
-			moveChamferPointsCueInfo = new MoveChamferPointsCueInfo(this, cursorMove);
+			if (moveChamferPointsCueInfo != null)
+				moveChamferPointsCueInfo.AddAmount(cursorMove);
+			else
+				moveChamferPointsCueInfo = new MoveChamferPointsCueInfo(this, cursorMove);
 		}
 
 		private void MoveChamferPoints(float amount)
