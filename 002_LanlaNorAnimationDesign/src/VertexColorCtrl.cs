@@ -516,19 +516,19 @@ namespace LanlaNor.AnimationDesign
         {
             if (e.Button == MouseButtons.Middle)
             {
-                graphicWindow.panViewCursor = graphicWindow.panCursors[4];
+                graphicWindow.panViewCursor = graphicWindow.panCursors[3];
                 this.Cursor = graphicWindow.panViewCursor;
                 ((RadioButton)sender).Cursor = graphicWindow.panViewCursor;
             }
             else if (e.Button == MouseButtons.Right)
             {
-                graphicWindow.zoomViewCursor = graphicWindow.zoomCursors[4];
+                graphicWindow.zoomViewCursor = graphicWindow.zoomCursors[3];
                 this.Cursor = graphicWindow.zoomViewCursor;
                 ((RadioButton)sender).Cursor = graphicWindow.zoomViewCursor;
             }
             else
             {
-                graphicWindow.rotateViewCursor = graphicWindow.rotateCursors[4];
+                graphicWindow.rotateViewCursor = graphicWindow.rotateCursors[3];
                 this.Cursor = graphicWindow.rotateViewCursor;
                 ((RadioButton)sender).Cursor = graphicWindow.rotateViewCursor;
             }
@@ -2211,6 +2211,7 @@ namespace LanlaNor.AnimationDesign
             rdbSymmetry.Enabled = false;
 
             rdbCurvature.Enabled = false;
+            rdbAO.Enabled = false;
             if (gbxAO.Visible)
             {
                 btnComputeVertexAO.Text = "Cancel";
