@@ -777,6 +777,7 @@ namespace LanlaNor.AnimationDesign {
 						}
 					}
 				} else {
+					edgeUnderCursor = null;
 					DetectUnderCursorItems(true, e.X, e.Y);
 					// In retopology mode the guide surface hit under the cursor replaces the snap
 					// point. The exception is a snapped polygon on the same component as the hit,
