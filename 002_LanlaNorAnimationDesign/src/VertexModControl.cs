@@ -2445,33 +2445,53 @@ namespace LanlaNor.AnimationDesign
             // "Closed 2-edge vertices"]
             if (index == 0)
             {
-                // These seven callbacks are called without a null check, unlike the other
-                // handlers.
-                selectSingleLineVertices(false);
+                // As in the other handlers, an unset callback does nothing.
+                if (selectSingleLineVertices != null)
+                {
+                    selectSingleLineVertices(false);
+                }
             }
             else if (index == 1)
             {
-                selectSingleLineVertices(true);
+                if (selectSingleLineVertices != null)
+                {
+                    selectSingleLineVertices(true);
+                }
             }
             else if (index == 2)
             {
-                selectSymmetryCenterVertices();
+                if (selectSymmetryCenterVertices != null)
+                {
+                    selectSymmetryCenterVertices();
+                }
             }
             else if (index == 3)
             {
-                selectEdgesInSelectedVertices();
+                if (selectEdgesInSelectedVertices != null)
+                {
+                    selectEdgesInSelectedVertices();
+                }
             }
             else if (index == 4)
             {
-                selectEdgesBySelectedVertices();
+                if (selectEdgesBySelectedVertices != null)
+                {
+                    selectEdgesBySelectedVertices();
+                }
             }
             else if (index == 5)
             {
-                selectPolygonsInSelectedVertices();
+                if (selectPolygonsInSelectedVertices != null)
+                {
+                    selectPolygonsInSelectedVertices();
+                }
             }
             else if (index == 6)
             {
-                selectPolygonsBySelectedVertices();
+                if (selectPolygonsBySelectedVertices != null)
+                {
+                    selectPolygonsBySelectedVertices();
+                }
             }
         }
 
