@@ -670,7 +670,7 @@ namespace LanlaNor.AnimationDesign
 				string name = (string)this.cmbxPathCurve.Items[this.cmbxPathCurve.SelectedIndex];
 				foreach (CharacterHolder ch in this.modelDesigner.meshSplineCharacters)
 				{
-					if (ch.name == name)
+					if (!ch.isMeshObject && ch.name == name)
 					{
 						this.pathCurveCharacter = ch;
 						break;
@@ -1732,6 +1732,7 @@ namespace LanlaNor.AnimationDesign
 			/// </summary>
 			public void DoDeform()
 			{
+				if (this.modelDesigner.vertexPathModifyOp.pathCurveCharacter == null) return;
 				this.Refresh();
 				VertexPathModifyOp.DoDeform_Static(this.modelDesigner.vertexPathModifyOp.pathCurveCharacter, 
 					this.modelDesigner.vertexPathModifyOp.LookupRadiusCharacter, 
