@@ -530,8 +530,7 @@ namespace LanlaNor.AnimationDesign
                             else
                             {
                                 if (modelDesigner.CharacterCurrent != ch) modelDesigner.CharacterCurrent = ch;
-                                // The overload's branch for cbxEditPath does not uncheck
-                                // cbxEditScaleZ.
+                                // The overload unchecks every other edit box.
                                 cbxEditCurve_CheckedChanged((CheckBox)sender);
                             }
                         }
@@ -618,6 +617,7 @@ namespace LanlaNor.AnimationDesign
             {
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditRadius.Checked = false;
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditScale.Checked = false;
+                modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditScaleZ.Checked = false;
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditMove.Checked = false;
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditTwist.Checked = false;
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditAxis.Checked = false;
@@ -2911,6 +2911,7 @@ namespace LanlaNor.AnimationDesign
             private void DoDeform()
             {
                 Refresh();
+                if (modelDesigner.vertexPathModifyOpSimple.pathCurveCharacter == null) return;
                 VertexPathModifyOpSimple.DoDeform_Static(
                     modelDesigner.vertexPathModifyOpSimple.pathCurveCharacter,
                     modelDesigner.vertexPathModifyOpSimple.LookupRadiusCharacter,
