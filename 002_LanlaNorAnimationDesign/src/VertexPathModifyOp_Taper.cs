@@ -679,13 +679,14 @@ namespace LanlaNor.AnimationDesign
         private CharacterHolder underCurveCharacter;
 
 		/// <summary>
-		/// This property reads and writes different fields.
+		/// This property reads and writes pathCurveCharacter2; while no path is chosen it reads
+		/// the axis curve, so the taper runs along the axis.
 		/// </summary>
 		private CharacterHolder pathCurveCharacter
 		{
 			get
 			{
-				return this.axisCurveCharacter;
+				return this.pathCurveCharacter2 ?? this.axisCurveCharacter;
 			}
 			set
 			{
@@ -1226,6 +1227,7 @@ namespace LanlaNor.AnimationDesign
             {
                 this.modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Taper.cbxEditRadius.Checked = false;
                 this.modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Taper.cbxEditScale.Checked = false;
+                this.modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Taper.cbxEditScaleZ.Checked = false;
                 this.modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Taper.cbxEditMove.Checked = false;
                 this.modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Taper.cbxEditTwist.Checked = false;
                 this.modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Taper.cbxEditAxis.Checked = false;
@@ -3042,10 +3044,10 @@ namespace LanlaNor.AnimationDesign
                                             matrix = refMatrix;
                                         }
 
-                                        // The frame from before this sample's turn is stored, so
-                                        // section index gets the frame the walk arrived with. For
-                                        // index 0 that is axisMatrix.
-                                        sections[index].refMatrix = new ReferenceMatrix(previousMatrix);
+                                        // The frame after this sample's turn is stored, so
+                                        // section index gets the same frame the deform pass
+                                        // uses at this sample.
+                                        sections[index].refMatrix = new ReferenceMatrix(matrix);
                                         previousMatrix = matrix;
                                     }
                                 }
