@@ -44,7 +44,7 @@ namespace LanlaNor.AnimationDesign
 
 		CharacterHolder axisCurveCharacter;
 		CharacterHolder pathCurveCharacter {
-			get { return axisCurveCharacter; }
+			get { return pathCurveCharacter2 ?? axisCurveCharacter; }
 			set { pathCurveCharacter2 = value; }
 		}
 		CharacterHolder pathCurveCharacter2;
@@ -497,6 +497,7 @@ namespace LanlaNor.AnimationDesign
 				modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Twist.cbxEditAxis.Checked = false;
 			} else if (checkBox == modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Twist.cbxEditPath) {
 				modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Twist.cbxEditRadius.Checked = false;
+				modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Twist.cbxEditScaleZ.Checked = false;
 				modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Twist.cbxEditScale.Checked = false;
 				modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Twist.cbxEditMove.Checked = false;
 				modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrl_Twist.cbxEditTwist.Checked = false;
@@ -626,7 +627,7 @@ namespace LanlaNor.AnimationDesign
 				string name = (string)cmbxAxisCurve.Items[cmbxAxisCurve.SelectedIndex];
 				foreach(CharacterHolder ch in modelDesigner.meshSplineCharacters) 
 				{
-					if (ch.name == name) {
+					if (!ch.isMeshObject && ch.name == name) {
 						axisCurveCharacter = ch;
 						break;
 					}
@@ -1939,7 +1940,7 @@ namespace LanlaNor.AnimationDesign
 										// before the loop moves on. The vertex assignment below
 										// measures offsets against this frame instead of the
 										// straight one.
-										sections[i].refMatrix = new ReferenceMatrix(tantentSpaceMatrix);
+										sections[i].refMatrix = new ReferenceMatrix(targetMatrix);
 										tantentSpaceMatrix = targetMatrix;
 									}
 								}
