@@ -560,9 +560,9 @@ namespace LanlaNor.AnimationDesign
         public override void OnAppFormKeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
 
-                if (selectionInfo != null && pathCurveCharacter != null && !isInSoftSelectionMode)
+                if (selectionInfo != null && pathCurveCharacter != null)
                 {
-                        if (e.KeyCode == Keys.Return || e.KeyCode == System.Windows.Forms.Keys.Enter)
+                        if (!isInSoftSelectionMode && (e.KeyCode == Keys.Return || e.KeyCode == System.Windows.Forms.Keys.Enter))
                         {
                                 if (selectionInfo.underCursorCubicPt != null &&
                                         selectionInfo.keyCreated && selectionInfo.transformed)
@@ -816,12 +816,12 @@ namespace LanlaNor.AnimationDesign
                                                             // point is unselected, every point except the
                                                             // primary is added; once all are in, the extra
                                                             // selection is cleared. Points already in the list
-                                                            // are added again.
+                                                            // are skipped.
                                                             if (selectionInfo.selectedCubicPts.Count < underCurve.points.Count - 1)
                                                             {
                                                                 foreach (CubicPoint cp in underCurve.points)
                                                                 {
-                                                                    if (cp != selectionInfo.selectedCubicPt)
+                                                                    if (cp != selectionInfo.selectedCubicPt && !selectionInfo.selectedCubicPts.Contains(cp))
                                                                     {
                                                                         selectionInfo.selectedCubicPts.Add(cp);
                                                                     }
