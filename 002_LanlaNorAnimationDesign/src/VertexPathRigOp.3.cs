@@ -76,12 +76,13 @@ namespace LanlaNor.AnimationDesign
 										null, false, out paramAtCurve, out distToCurve, out ptNearestInCurve))
 									{
 										// The existing ReferenceVector3 is reused so that anything
-										// holding it sees the update. chInsertPt is set only when
-										// a new one is created.
+										// holding it sees the update. chInsertPt is set to the
+										// curve that was hit.
 										if (refInsertPt != null)
 										{
 											refInsertPt.v = ptNearestInCurve;
 											refInsertPtNext = refInsertPt;
+											chInsertPt = ch;
 										}
 										else
 										{
@@ -713,7 +714,7 @@ namespace LanlaNor.AnimationDesign
 						// Automatic naturalizing is turned off while every point is naturalized by
 						// hand, in passes. Up to 12 passes run until nothing changes.
 						LanlaNor.CurveCharacter.AutoNaturalizeOnSelectedAdjSplinePointTransformingSuppressed = true;
-						LanlaNor.CurveCharacter curveCh = (LanlaNor.CurveCharacter)pathCurveCharacter.character;
+						LanlaNor.CurveCharacter curveCh = (LanlaNor.CurveCharacter)chInLoop.character;
 						Curve curve0 = curveCh.curves[0] as Curve;
 						ArrayList ar = new System.Collections.ArrayList();
 						for (int ii = 0; ii < curve0.points.Count; ++ii)
