@@ -523,10 +523,10 @@ namespace LanlaNor.AnimationDesign
                     this.maintainLengthPossible = true;
                     float minPosInC = 1f;
                     float maxPosInC = 0f;
-                    // This loop reads posInCurve from every entry, so it assumes each object
-                    // received link info above.
+                    // This loop reads posInCurve from every entry that received link info above.
                     foreach (LinkInfo_Object li in this.ar_ObjectLinkIno)
                     {
+                        if (li == null) continue;
                         if (minPosInC > li.posInCurve)
                         {
                             minPosInC = li.posInCurve;
@@ -542,6 +542,7 @@ namespace LanlaNor.AnimationDesign
                     float t = Math.Max(0, maxPosInC - minPosInC);
                     for (int i = 0; i < this.ar_ObjectLinkIno.Length; i++)
                     {
+                        if (this.ar_ObjectLinkIno[i] == null) continue;
                         // Rescales positions to 0..1 across the span the objects cover. For
                         // example, positions 0.2, 0.5 and 0.8 become 0, 0.5 and 1. When every
                         // object shares one position the span is 0, and the result falls back to
@@ -962,7 +963,8 @@ namespace LanlaNor.AnimationDesign
                                 selectionInfo.selectedCubicPt = (LanlaNor.CubicPoint)curve.points[rd.selectedCubicPtIndex];
                                 foreach (int i in rd.selectedCubicPts)
                                 {
-                                    // The extra point indices are not range-checked here.
+                                    // Extra point indices outside the current point range are skipped.
+                                    if (i < 0 || i >= curve.points.Count) continue;
                                     selectionInfo.selectedCubicPts.Add(curve.points[i]);
                                 }
                             }
