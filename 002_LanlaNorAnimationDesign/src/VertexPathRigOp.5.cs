@@ -415,7 +415,7 @@ namespace LanlaNor.AnimationDesign
             axis = Vector3.TransformNormal(axis, Matrix.Invert(rot2));
             rot2 = Matrix.RotationAxis(axis, angle) * rot2;
             Vector3 dir1 = Vector3.TransformNormal(new Vector3(0, 1, 0), refMat.matrix);
-            Vector3 dir1_0 = Vector3.TransformNormal(new Vector3(0, 1, 0), this.refMat0.matrix);
+            Vector3 dir1_0 = Vector3.TransformNormal(new Vector3(0, 1, 0), rot2);
             ddir = Vector3.TransformNormal(new Vector3(1, 0, 0), rot1);
             this.offsetAngle = My3DUtil.GetAngleBetweenTwoVectors(dir1, dir1_0, ddir);
             this.refMat0.matrix = rot2;
@@ -549,7 +549,7 @@ namespace LanlaNor.AnimationDesign
             {
               if (!this.vertices.Contains(v2))
               {
-                v.generalFlag = true;
+                ((Vertex)v2).generalFlag = true;
               }
             }
           }
