@@ -509,7 +509,7 @@ namespace LanlaNor.AnimationDesign
                                     }
 
                                     linkInfos[i].vPos = SlimDX.Vector3.TransformCoordinate(position, matInv);
-                                    linkInfos[i].posInCurve = posInCurve;
+                                    linkInfos[i].posInCurve = linkInfos[i].posInCurveIni = posInCurve;
                                 }
                             }
                         }
