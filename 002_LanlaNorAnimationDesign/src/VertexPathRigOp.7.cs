@@ -334,9 +334,10 @@ namespace LanlaNor.AnimationDesign
           }
           else
           {
-            // The link range is split into chunks. Each link writes only its own vertex slot, but
-            // the symmetry update and the shared offset field are reached from several threads at
-            // once.
+            // The link range is split into chunks. Each link records only its own result, and the
+            // shared offset field is read from several threads at once. Results and the symmetry
+            // update are then applied in link order, as in the serial path.
+            Vector3?[] computed = new Vector3?[linkInfos.Length];
             Parallel.ForEach(Partitioner.Create(0, linkInfos.Length), (range, loopState) =>
             {
               for (int i = range.Item1; i < range.Item2; i++)
@@ -418,7 +419,7 @@ namespace LanlaNor.AnimationDesign
                         vPos = Vector3.TransformCoordinate(info.vPos, mat);
                         vPos = Vector3.TransformCoordinate(vPos, matInvert);
                         vPos = info.weight * vPos + (1 - info.weight) * info.vPosOriginal;
-                        component.ar_VertexGeometryInfos[info.vert.vertexIndexInArray].vPos_XXX = vPos;
+                        computed[i] = vPos;
                       }
                     }
                     else if (cpMin != null && cpMin.refMatRecord != null)
@@ -440,18 +441,29 @@ namespace LanlaNor.AnimationDesign
                       vPos = Vector3.TransformCoordinate(vPos, Matrix.Invert(matRef) * matRot);
                       vPos = Vector3.TransformCoordinate(vPos, matInvert);
                       vPos = info.weight * vPos + (1 - info.weight) * info.vPosOriginal;
-                      component.ar_VertexGeometryInfos[info.vert.vertexIndexInArray].vPos_XXX = vPos;
+                      computed[i] = vPos;
                     }
                     
                   }
 
-                  if (component.modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
-                  {
-                    Util.UpdateSymmetricalVertexPosition(info.vert, info.vert.component.ar_VertexGeometryInfos[info.vert.vertexIndexInArray].vPos_XXX);
-                  }
                 }
               }
             });
+            for (int i = 0; i < linkInfos.Length; i++)
+            {
+              LinkInfo info = linkInfos[i];
+              if (info != null && info.weight != 0.0f)
+              {
+                if (computed[i].HasValue)
+                {
+                  component.ar_VertexGeometryInfos[info.vert.vertexIndexInArray].vPos_XXX = computed[i].Value;
+                }
+                if (component.modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+                {
+                  Util.UpdateSymmetricalVertexPosition(info.vert, info.vert.component.ar_VertexGeometryInfos[info.vert.vertexIndexInArray].vPos_XXX);
+                }
+              }
+            }
           }
         }
       }
