@@ -588,7 +588,7 @@ namespace LanlaNor.AnimationDesign {
 						foreach (CharacterHolder item in additionalChs)
 						{
 							CharacterHolder Ch = item as CharacterHolder;
-							CurveCharacter chc3 = (CurveCharacter)pathCurveCharacterInternal.character;
+							CurveCharacter chc3 = (CurveCharacter)Ch.character;
 							chc3.ResetCurvePointTransformValues(0);
 							CreateCurvePointMatrixInfos(chc3);
 						}
