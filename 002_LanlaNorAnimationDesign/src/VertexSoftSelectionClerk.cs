@@ -362,7 +362,7 @@ namespace LanlaNor.AnimationDesign {
 			float posAndHandleDistance = handleDirection.Length();
 			handleDirection.Normalize();
 
-			Vector3 handleDireRelMouse = mouseMovement - Vector3.Dot(mouseMovement,handleDirection) * (normalizedMouseMovement);
+			Vector3 handleDireRelMouse = mouseMovement - Vector3.Dot(mouseMovement,handleDirection) * (handleDirection);
 
 			// Skipping a zero vector avoids a sign of 0 and a pointless clamp when the mouse moves
 			// straight along the handle.
@@ -428,7 +428,10 @@ namespace LanlaNor.AnimationDesign {
 				this.lowerPt.Draw(this.bitmapGraphics);
 				this.upperPt.Draw(this.bitmapGraphics);
 
-				this.bitmapGraphics.DrawLine(new Pen(new SolidBrush(Color.Green),1.0F),this.upperPt.Position,this.lowerPt.Position);
+				using(SolidBrush brushT = new SolidBrush(Color.Green))
+				using(Pen penT = new Pen(brushT,1.0F)) {
+					this.bitmapGraphics.DrawLine(penT,this.upperPt.Position,this.lowerPt.Position);
+				}
 
 				this.graphics.DrawImageUnscaled(this.bitmap,0,0);
 
@@ -510,8 +513,11 @@ namespace LanlaNor.AnimationDesign {
 				interImagePts[i] = new Point(2 * middlePt.X - interPts[i].X,interPts[i].Y);
 			}
 
-			this.bitmapGraphics.DrawLines(new Pen(new SolidBrush(Color.Black),1.0F),interPts);
-			this.bitmapGraphics.DrawLines(new Pen(new SolidBrush(Color.Black),1.0F),interImagePts);
+			using(SolidBrush brushT = new SolidBrush(Color.Black))
+			using(Pen penT = new Pen(brushT,1.0F)) {
+				this.bitmapGraphics.DrawLines(penT,interPts);
+				this.bitmapGraphics.DrawLines(penT,interImagePts);
+			}
 		}
 
 		/// <summary>
@@ -736,7 +742,10 @@ namespace LanlaNor.AnimationDesign {
 				Point topLeft = new Point(this.x - size,this.y - size);
 				Rectangle boundBox = new Rectangle(topLeft,new Size(2 * size,2 * size));
 
-				graphics.DrawRectangle(new Pen(new SolidBrush(this.color),1.0F),boundBox);
+				using(SolidBrush brushT = new SolidBrush(this.color))
+				using(Pen penT = new Pen(brushT,1.0F)) {
+					graphics.DrawRectangle(penT,boundBox);
+				}
 			}
 		}
 	}
