@@ -4074,6 +4074,7 @@ public class VertexWeldOp : BaseModelingOperation
 
 	public override void OnMouseLeave(object sender, System.EventArgs e)
 	{
+		canRenderLine = false;
 		base.OnMouseLeave(sender, e);
 	}
 
