@@ -622,9 +622,9 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
 
-                // A mesh with exactly one triangle (3 indices) is skipped as well and leaves
+                // A mesh with fewer than one triangle (3 indices) is skipped as well and leaves
                 // faceNormalInfos null.
-                if (faceIndices != null && faceIndices.Length > 3)
+                if (faceIndices != null && faceIndices.Length >= 3)
                 {
                     Vector3[] vertPosition = null;
                     Vector3[] vertNormals = null;
