@@ -211,6 +211,14 @@ namespace LanlaNor.AnimationDesign {
 
 					RemoveFaceInfoData(c);
 
+					componentA.ClearBooleanArrays();
+					componentB.ClearBooleanArrays();
+					componentA.faces = null;
+					componentB.faces = null;
+					foreach (Component copy in copies) {
+						copy.Dispose();
+					}
+
 					throw new Exception();
 				}
 			}
