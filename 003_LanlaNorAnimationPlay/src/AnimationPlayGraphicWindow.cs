@@ -221,10 +221,11 @@ namespace LanlaNor.AnimationPlay
 					}
 					else
 					{
-						this.appTimeOffSet += this.appTimeAtPaused - DXUtil.Timer(DirectXTimer.AppAbsolute);
-						// The camera-follow start time is shifted by the same accumulated offset,
+						float pausedSpanOffSet = this.appTimeAtPaused - DXUtil.Timer(DirectXTimer.AppAbsolute);
+						this.appTimeOffSet += pausedSpanOffSet;
+						// The camera-follow start time is shifted by the same paused span,
 						// so it stays consistent with the corrected app time.
-						this.viewFromAttachingCameraEnableTime += this.appTimeOffSet;
+						this.viewFromAttachingCameraEnableTime += pausedSpanOffSet;
 					}
 					this.interfaceDisabled = value;
 					// Sound is muted for exactly as long as the interface is disabled.
@@ -319,6 +320,10 @@ namespace LanlaNor.AnimationPlay
 					}
 				}
 				catch{}
+				if(customRegKey != null)
+				{
+					customRegKey.Close();
+				}
 			}
 		}
 
@@ -1231,6 +1236,7 @@ namespace LanlaNor.AnimationPlay
 
 						EnvironmentLightingSettingForm lightSettingDlg = new EnvironmentLightingSettingForm(graphicWindow, null);
 						lightSettingDlg.ShowDialog();
+						lightSettingDlg.Dispose();
 
 						this.graphicWindow.InterfaceDisabled = false;
 					}
@@ -1871,6 +1877,10 @@ namespace LanlaNor.AnimationPlay
 				{
 					this.plainTx.Dispose();
 				}
+				if(this.highlightedTx != null)
+				{
+					this.highlightedTx.Dispose();
+				}
 				if(this.selectedTx != null)
 				{
 					this.selectedTx.Dispose();
@@ -2352,7 +2362,7 @@ namespace LanlaNor.AnimationPlay
 							Vector2 flagPositionVector = new Vector2(this.graphicWindow.RenderTarget.Width/2, this.graphicWindow.RenderTarget.Height);
 							Vector2 cursorPositionSaveVector = new Vector2(this.scrXSave, this.scrYSave);
 							Vector2 dirVector = new Vector2(e.X, e.Y);
-							if(Vector2.Dot((flagPositionVector - cursorPositionSaveVector), (dirVector - dirVector)) > 0)
+							if(Vector2.Dot((flagPositionVector - cursorPositionSaveVector), (dirVector - cursorPositionSaveVector)) > 0)
 							{
 								removeAble = true;
 							}
@@ -2464,6 +2474,9 @@ namespace LanlaNor.AnimationPlay
 							if(!renderWindowBondaryRectangle.Contains(location))
 							{
 								this.location = new Point(Math.Max(renderWindowBondaryRectangle.X, location.X), Math.Max(renderWindowBondaryRectangle.Y, location.Y));
+								randomButton.location = new System.Drawing.Point(location.X + 17, location.Y);
+								pauseButton.location = new System.Drawing.Point(location.X + 67, location.Y);
+								characterNameLabel.location = new System.Drawing.Point(location.X, location.Y + (1 + buttonSize.Height));
 							}
 							// Height = header row + 25 px label gap + one 17 px row per animation
 							// info. Width fits the name plus five 17 px button columns.
@@ -3422,7 +3435,7 @@ namespace LanlaNor.AnimationPlay
 								Vector2 flagPositionVector = new Vector2(this.graphicWindow.RenderTarget.Width/2, this.graphicWindow.RenderTarget.Height);
 								Vector2 cursorPositionSaveVector = new Vector2(this.scrXSave, this.scrYSave);
 								Vector2 dirVector = new Vector2(e.X, e.Y);
-								if(Vector2.Dot((flagPositionVector - cursorPositionSaveVector), (dirVector - dirVector)) > 0)
+								if(Vector2.Dot((flagPositionVector - cursorPositionSaveVector), (dirVector - cursorPositionSaveVector)) > 0)
 								{
 									removeAble = true;
 								}
@@ -4193,6 +4206,7 @@ namespace LanlaNor.AnimationPlay
 
 
 			}
+			orgForm.Dispose();
 			if(this.playSet.characters != null && this.playSet.characters.Count > 0)
 			{
 				((AnimationPlayForm)this.mainForm).canRenderSwitch = true;
