@@ -519,8 +519,11 @@ namespace LanlaNor.AnimationPlay
                         // Setting DialogResult on a modal form closes it.
                         this.DialogResult = DialogResult.OK;
                     }
-                    catch
+                    catch (System.Exception ex)
                     {
+                        this.CanRenderAllTime = true;
+                        MessageBox.Show("Failed to load the play set.\rFile may be removed or damaged.\r" + ex.Message, "Loading Play Set Data", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        this.CanRenderAllTime = false;
                     }
                 }
             }
@@ -626,8 +629,9 @@ namespace LanlaNor.AnimationPlay
                             CharacterAnimationPlayStorer.DeleteProject(this.dsAnimationPlaySetList, this.dtStudioList, selectedNode.studioNode.Text, selectedNode.projectNode.Text);
                             selectedNode.Parent.Nodes.Remove(selectedNode);
                         }
-                        catch
+                        catch (System.Exception ex)
                         {
+                            MessageBox.Show("Failed to delete project folder.\r" + ex.Message, "Deleting Project", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                     }
                     this.CanRenderAllTime = false;
@@ -720,6 +724,7 @@ namespace LanlaNor.AnimationPlay
         {
             HiddenStudioFolderForm hiddenStudioFolderForm = new HiddenStudioFolderForm(this.graphicWindow, this, this.dsAnimationPlaySetList, this.dtStudioList, this);
             hiddenStudioFolderForm.ShowDialog();
+            hiddenStudioFolderForm.Dispose();
         }
         #endregion
         
@@ -981,8 +986,12 @@ namespace LanlaNor.AnimationPlay
                             toNode.Nodes.Add(fromNode);
                             this.treeViewAnimationPlaySet.SelectedNode = (TreeNode)fromNode;
                         }
-                        catch
+                        catch (System.Exception ex)
                         {
+                            this.CanRenderAllTime = true;
+                            System.Windows.Forms.MessageBox.Show("Failed to move project folder.\r" + ex.Message);
+                            this.CanRenderAllTime = false;
+                            this.UpdateScene();
                         }
                     }
                     else
