@@ -130,7 +130,7 @@ namespace LanlaNor
         {
             get
             {
-                return Math.Min(1, numCoresInternal);
+                return Math.Max(1, numCoresInternal);
             }
             set
             {
@@ -1573,7 +1573,7 @@ namespace LanlaNor
                     if (array != null && i < array.Length)
                     {
                         AbstractGraphicWindow.LightObject lightObject = array[i];
-                        AbstractGraphicWindow.LightObject lightObject2 = this.lights[i];
+                        AbstractGraphicWindow.LightObject lightObject2 = array2[i];
                         lightObject2.Ambient = lightObject.Ambient;
                         lightObject2.Attenuation0 = lightObject.Attenuation0;
                         lightObject2.Attenuation1 = lightObject.Attenuation1;
