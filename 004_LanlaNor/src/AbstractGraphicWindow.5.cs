@@ -29,8 +29,8 @@ namespace LanlaNor
           float zoomAmplitude = 2000.0f * cursorMovement / presentTarget.backBufferWidth;
           // A positive cursor movement gives a scale above 1. For example, a 10 pixel movement on
           // a 1000 pixel wide back buffer gives 2000*10/1000 = 20, so the scale is 21. A negative
-          // movement of half the width or more makes the scale zero or negative.
-          float curZoomScale = 1.0f + zoomAmplitude;
+          // movement gives the reciprocal, a scale between 0 and 1.
+          float curZoomScale = zoomAmplitude >= 0.0f ? 1.0f + zoomAmplitude : 1.0f / (1.0f - zoomAmplitude);
           if (refScale != null)
           {
             // A caller-supplied scale overrides the movement-derived scale, so several views can
@@ -136,7 +136,8 @@ namespace LanlaNor
 
         // The eye is never allowed closer to the look-at point than the minimum distance. Without
         // this the eye could pass through the look-at point and flip the view direction.
-        if (targetEyePos.Length() < CursorClerk.minLookAtPtToEyeDist)
+        if (targetEyePos.Length() < CursorClerk.minLookAtPtToEyeDist
+         || Vector3.Dot(targetEyePos, vecEyePostoEyeLookAtPos) <= 0.0f)
         {
           targetEyePos = CursorClerk.minLookAtPtToEyeDist * vEyePosToLookAtPosNormalized;
         }
@@ -336,18 +337,18 @@ namespace LanlaNor
 
       private void CorrectEyePtOnDirectionalOrthographicView(PresentTarget prt, ref Vector3 vEyePt, Vector3 vEyeLookAtPt)
       {
-        // This method does nothing for 2D pan and zoom. It acts only when the current target is an
+        // This method does nothing for 2D pan and zoom. It acts only when the given target is an
         // orthographic view of one of the six axis directions.
-        if (presentTarget.Is2DPanZoom)
+        if (prt.Is2DPanZoom)
         {
           return;
         }
 
-        if (presentTarget.orthographicView)
+        if (prt.orthographicView)
         {
-          if (presentTarget.viewType == ViewType.Front || presentTarget.viewType == ViewType.Back
-           || presentTarget.viewType == ViewType.Left || presentTarget.viewType == ViewType.Right
-           || presentTarget.viewType == ViewType.Top || presentTarget.viewType == ViewType.Bottom)
+          if (prt.viewType == ViewType.Front || prt.viewType == ViewType.Back
+           || prt.viewType == ViewType.Left || prt.viewType == ViewType.Right
+           || prt.viewType == ViewType.Top || prt.viewType == ViewType.Bottom)
           {
             Vector3 vecNormalToFrontFacingView = new Vector3(0.0f, 0.0f, 1.0f);
             // The eye lies on the opposite side of the look-at point from this vector. For
