@@ -168,11 +168,11 @@ namespace LanlaNor
                 // a world axis takes its place as the side vector.
                 if (My3DUtil.TwoVectorsAlligned(presentTarget.vEyeUp, look))
                 {
-                    if (Math.Abs(look.X) <= Math.Asin(look.Y) && Math.Abs(look.X) <= Math.Asin(look.Z))
+                    if (Math.Abs(look.X) <= Math.Abs(look.Y) && Math.Abs(look.X) <= Math.Abs(look.Z))
                     {
                         v3 = new Vector3(1, 0, 0);
                     }
-                    else if (Math.Abs(look.Y) <= Math.Asin(look.X) && Math.Abs(look.Y) <= Math.Asin(look.Z))
+                    else if (Math.Abs(look.Y) <= Math.Abs(look.X) && Math.Abs(look.Y) <= Math.Abs(look.Z))
                     {
                         v3 = new Vector3(0, 1, 0);
                     }
