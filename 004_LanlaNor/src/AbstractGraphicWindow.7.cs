@@ -798,11 +798,25 @@ namespace LanlaNor
             }
             /// <summary>
             /// Hooks every event onto the new control, then rebuilds the device for it. Handlers on
-            /// the previous control are not removed here.
+            /// the previous control are removed first.
             /// </summary>
             public void SetRenderTarget(Control renderTarget)
             {
                 hookMouseEventDone = false;
+                if (this.renderTarget != null)
+                {
+                    this.renderTarget.Resize -= new EventHandler(renderTarget_Resize);
+                    this.renderTarget.SizeChanged -= new EventHandler(renderTarget_SizeChanged);
+                    this.renderTarget.VisibleChanged -= new EventHandler(renderTarget_VisibleChanged);
+                    this.renderTarget.Move -= new EventHandler(renderTarget_Move);
+                    this.renderTarget.GotFocus -= new EventHandler(renderTarget_GotFocus);
+                    this.renderTarget.LostFocus -= new EventHandler(renderTarget_LostFocus);
+                    this.renderTarget.Paint -= new PaintEventHandler(renderTarget_Paint);
+                    this.renderTarget.MouseCaptureChanged -= new EventHandler(RenderTarget_MouseCaptureChanged);
+                    this.renderTarget.DragEnter -= new DragEventHandler(renderTarget_DragEnter);
+                    this.renderTarget.DragOver -= new DragEventHandler(renderTarget_DragOver);
+                    this.renderTarget.DragDrop -= new DragEventHandler(renderTarget_DragDrop);
+                }
                 this.renderTarget = renderTarget;
                 this.renderTarget.Resize += new EventHandler(renderTarget_Resize);
                 this.renderTarget.SizeChanged += new EventHandler(renderTarget_SizeChanged);
