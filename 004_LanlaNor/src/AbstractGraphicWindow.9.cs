@@ -141,10 +141,11 @@ namespace LanlaNor
                 }
                 catch (Exception e)
                 {
-                    // On any failure the device is disposed; later calls then rely on the device
-                    // == null checks above.
+                    // On any failure the device is disposed and cleared; later calls then rely on
+                    // the device == null checks above.
                     if(device != null)
                         device.Dispose();
+                    graphicsDeviceManager.Direct3D9.Device = null;
                     if (DebugingStatic) MessageBox.Show(e.ToString());
                 }
 
