@@ -525,7 +525,11 @@ namespace LanlaNor
 			FontSizeForTooltip *= Math.Max(1,My3DUtil.tooltipScale);
 			FontSizeForTooltip += 0.5f;
 
-			var s = TextRenderer.MeasureText(strTT, new System.Drawing.Font(My3DUtil.defaultFontFamilyName, FontSizeForTooltip));
+			Size s;
+			using (var measureFont = new System.Drawing.Font(My3DUtil.defaultFontFamilyName, FontSizeForTooltip))
+			{
+				s = TextRenderer.MeasureText(strTT, measureFont);
+			}
 			// Adds two pixels of height per unit of tooltipScale for the border and the 2-pixel
 			// draw offset in ToolTip_Draw.
 			e.ToolTipSize = new Size(s.Width, s.Height + (int)(My3DUtil.tooltipScale * 2)) ;
@@ -536,10 +540,12 @@ namespace LanlaNor
 			float FontSizeForTooltip = defaultFontSize_Tooltip;
 			FontSizeForTooltip *= Math.Max(1, My3DUtil.tooltipScale);
 
-			var f = new System.Drawing.Font(My3DUtil.defaultFontFamilyName, FontSizeForTooltip);
-			e.DrawBackground();
-			e.DrawBorder();
-			e.Graphics.DrawString(e.ToolTipText, f, Brushes.Black, new PointF(2,2));
+			using (var f = new System.Drawing.Font(My3DUtil.defaultFontFamilyName, FontSizeForTooltip))
+			{
+				e.DrawBackground();
+				e.DrawBorder();
+				e.Graphics.DrawString(e.ToolTipText, f, Brushes.Black, new PointF(2,2));
+			}
 		}
 
 		public static void SetToolTipControlActive(bool active)
