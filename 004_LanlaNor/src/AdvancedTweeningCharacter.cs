@@ -106,7 +106,7 @@ namespace LanlaNor
             }
         }
 
-        private static void device_Disposing(object sender, EventArgs e)
+        public static void device_Disposing(object sender, EventArgs e)
         {
             // Frees everything built for this device in SetStaticProperties; entries are removed
             // from both lists so later indices stay aligned.
