@@ -122,6 +122,11 @@ namespace LanlaNor
                                         bool texturecontainsAlphaRepresentingTransparency = My3DUtil.TextureContainesAlpha(textures[x]);
                                         altaStates[x] = texturecontainsAlphaRepresentingTransparency;
 
+                                        if (texturecontainsAlphaRepresentingTransparency)
+                                        {
+                                            meshContainer.hasTransparentMaterial = true;
+                                        }
+
                                         // These lists are created lazily, so a character with no
                                         // textured materials keeps them null.
                                         if (character.textureAlphaStates == null)
@@ -499,6 +504,7 @@ namespace LanlaNor
             else
             {
                 // no skining
+                tempSkinMesh = meshData.Mesh.Clone(device, meshData.Mesh.CreationOptions, meshData.Mesh.VertexFormat);
                 mesh.MeshData = new MeshData(tempSkinMesh);
                 meshData.Mesh.Dispose();
 
@@ -854,9 +860,9 @@ namespace LanlaNor
                 newAttributeTable[x].AttribId = x;
                 newAttributeTable[x].FaceStart = skinGroup.faceStart;
                 newAttributeTable[x].FaceCount = skinGroup.faces.Count;
-                // The vertex ranges are left at zero, and only the face ranges are filled in.
-                newAttributeTable[x].VertexStart = 0;
-                newAttributeTable[x].VertexCount = 0;
+                // The vertex ranges follow each group's slice of the new vertex buffer.
+                newAttributeTable[x].VertexStart = skinGroup.vertexStart;
+                newAttributeTable[x].VertexCount = skinGroup.vertexCount;
 
                 bones[x].FaceStart = skinGroup.faceStart;
                 bones[x].FaceCount = skinGroup.faces.Count;
@@ -944,6 +950,8 @@ namespace LanlaNor
                 }
             }
 
+            attributeOutputStream.Seek(0, SeekOrigin.Begin);
+            attributeOutputStream.WriteRange(attrArray);
 
             newSkinMesh.UnlockAttributeBuffer();
 
@@ -989,6 +997,7 @@ namespace LanlaNor
                 if (adjFace >= attributeRange.FaceStart && adjFace < (attributeRange.FaceStart + attributeRange.FaceCount) && !faceFlags[adjFace])
                 {
                     bool canGrow = true;
+                    ArrayList newBones = new ArrayList();
 
                     for (int y = 0; y < 3; ++y)
                     {
@@ -996,10 +1005,15 @@ namespace LanlaNor
 
                         foreach (int boneInfluence in skinVerts[index].bones)
                         {
-                            // A face is refused only when it brings a new bone while the palette
-                            // is already full. The seed face's own bones are added without this
+                            // A face is refused only when the new bones it brings would overfill
+                            // the palette. The seed face's own bones are added without this
                             // check.
-                            if (!indexSkinGroup.bones.Contains(boneInfluence) && indexSkinGroup.bones.Count == numberPaletteEntries)
+                            if (!indexSkinGroup.bones.Contains(boneInfluence) && !newBones.Contains(boneInfluence))
+                            {
+                                newBones.Add(boneInfluence);
+                            }
+
+                            if (indexSkinGroup.bones.Count + newBones.Count > numberPaletteEntries)
                             {
                                 canGrow = false;
                                 break;
