@@ -142,11 +142,13 @@ ArrayList numPolysArray = new ArrayList();
                     // If the character is a sky box character, all polygons just render with the same material
                     if (characterHolder != null && characterHolder.character.isEnvSkyBox) {
                         // A sky box builds the list from each polygon's material, one entry per
-                        // polygon. Duplicates in that list would give the same material more than
+                        // distinct material. Duplicates in that list would give the same material more than
                         // one group, so polygons would be counted more than once.
                         materialList = new ArrayList();
                         foreach (BasePolygon polyTmp in ar_Polys) {
-                            materialList.Add(polyTmp.skinMaterial);
+                            if (!materialList.Contains(polyTmp.skinMaterial)) {
+                                materialList.Add(polyTmp.skinMaterial);
+                            }
                         }
                     }
 
@@ -236,9 +238,9 @@ if (characterHolder.exportingToXNew && curVertexIndex >= 65535) {
                     int[][] numPolysPerMaterials = new int[skinMaterialsUsed.Count][];
                     for (int i = 0; i < skinMaterialsUsed.Count; i++) {
                         // Each group's array is sized from the counts gathered above, and the fill
-                        // loops below must select exactly the same polygons. The fill loops do not
-                        // stop at 65535, so after an export truncation a group can hold more
-                        // matching polygons than its array has room for.
+                        // loops below must select exactly the same polygons. The fill loops stop
+                        // once a group's array is full, so after an export truncation the extra
+                        // matching polygons are left out.
                         numPolysPerMaterials[i] = new int[(int)numPolysArray[i]];
                     }
 
@@ -250,6 +252,9 @@ if (characterHolder.exportingToXNew && curVertexIndex >= 65535) {
                         // It's crucial for unsigned polygons
                         if (tmpMat == SkinMaterial.DefaultMaterial && i == skinMaterialsUsed.Count - 1) {
                             foreach (BasePolygon poly in ar_Polys) {
+                                if (count >= tmpPolyIndices.Length) {
+                                    break;
+                                }
                                 if (poly.skinMaterial == tmpMat || poly.skinMaterial == null) {
                                     if (!poly.hidden || characterHolder.exporting) {
                                         tmpPolyIndices[count] = poly.polyIndexInArray;
@@ -260,6 +265,9 @@ if (characterHolder.exportingToXNew && curVertexIndex >= 65535) {
                         }
                         else {
                             foreach (BasePolygon poly in ar_Polys) {
+                                if (count >= tmpPolyIndices.Length) {
+                                    break;
+                                }
                                 if (poly.skinMaterial == tmpMat) {
                                     if (!poly.hidden || characterHolder.exporting) {
                                         tmpPolyIndices[count] = poly.polyIndexInArray;
