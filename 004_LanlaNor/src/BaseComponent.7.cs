@@ -499,7 +499,9 @@ namespace LanlaNor
                                 // The whole buffer is read, patched and written back from the
                                 // start before Unlock, so the layout must match the vertex format
                                 // checked above.
-                                SlimDX.DataStream data = mesh.VertexBuffer.Lock(0, 0, SlimDX.Direct3D9.LockFlags.Discard);
+                                SlimDX.DataStream data = mesh.VertexBuffer.Lock(0, 0, SlimDX.Direct3D9.LockFlags.None);
+                                try
+                                {
                                 data.Seek(0, System.IO.SeekOrigin.Begin);
                                 CustomVertex.PositionNormal[] verts = data.ReadRange<CustomVertex.PositionNormal>(mesh.VertexCount);
                                 if (verts != null)
@@ -565,11 +567,17 @@ namespace LanlaNor
                                 }
                                 data.Seek(0, System.IO.SeekOrigin.Begin);
                                 data.WriteRange(verts);
-                                mesh.VertexBuffer.Unlock();
+                                }
+                                finally
+                                {
+                                    mesh.VertexBuffer.Unlock();
+                                }
                             }
                             else if ((frame.MeshContainer.MeshData.Mesh.VertexFormat) == (CustomVertex.PositionNormalTextured.Format))
                             {
-                                SlimDX.DataStream data = mesh.VertexBuffer.Lock(0, 0, SlimDX.Direct3D9.LockFlags.Discard);
+                                SlimDX.DataStream data = mesh.VertexBuffer.Lock(0, 0, SlimDX.Direct3D9.LockFlags.None);
+                                try
+                                {
                                 data.Seek(0, System.IO.SeekOrigin.Begin);
                                 CustomVertex.PositionNormalTextured[] verts = data.ReadRange<CustomVertex.PositionNormalTextured>(mesh.VertexCount);
                                 if (verts != null)
@@ -627,11 +635,17 @@ namespace LanlaNor
                                 }
                                 data.Seek(0, System.IO.SeekOrigin.Begin);
                                 data.WriteRange(verts);
-                                mesh.VertexBuffer.Unlock();
+                                }
+                                finally
+                                {
+                                    mesh.VertexBuffer.Unlock();
+                                }
                             }
                             else if ((frame.MeshContainer.MeshData.Mesh.VertexFormat) == (CustomVertex.PositionNormalColored.Format))
                             {
-                                SlimDX.DataStream data = mesh.VertexBuffer.Lock(0, 0, SlimDX.Direct3D9.LockFlags.Discard);
+                                SlimDX.DataStream data = mesh.VertexBuffer.Lock(0, 0, SlimDX.Direct3D9.LockFlags.None);
+                                try
+                                {
                                 data.Seek(0, System.IO.SeekOrigin.Begin);
                                 CustomVertex.PositionNormalColored[] verts = data.ReadRange<CustomVertex.PositionNormalColored>(mesh.VertexCount);
                                 if (verts != null)
@@ -689,7 +703,11 @@ namespace LanlaNor
                                 }
                                 data.Seek(0, System.IO.SeekOrigin.Begin);
                                 data.WriteRange(verts);
-                                mesh.VertexBuffer.Unlock();
+                                }
+                                finally
+                                {
+                                    mesh.VertexBuffer.Unlock();
+                                }
                             }
                         }
                         else
