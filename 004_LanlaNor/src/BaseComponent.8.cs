@@ -363,7 +363,7 @@ namespace LanlaNor
                 // The ratio divides by the UV edge length. Nearly degenerate UV edges give NaN,
                 // infinity or huge ratios, and these are rejected so the average is not thrown far
                 // off.
-                if (!float.IsNaN(ratioInlineAproj) && !float.IsInfinity(ratioInlineAproj) && ratioInlineAproj < 10000)
+                if (!float.IsNaN(ratioInlineAproj) && !float.IsInfinity(ratioInlineAproj) && Math.Abs(ratioInlineAproj) < 10000)
                 {
                     float ratioInlineProj0 = lengthOprojO / lengthAB;
                     if (!float.IsNaN(ratioInlineProj0) && !float.IsInfinity(ratioInlineProj0) && ratioInlineProj0 < 10000)
@@ -696,10 +696,14 @@ namespace LanlaNor
                             }
                             break;
 
-                        case 1:
+                        default:
                             if (component.ar_VertexAttachingGroupInfos[v].attachingGroupsExtended[ii - 1].polysExtended != null)
                             {
                                 vertexAttachingGroupPolyIndexInfos[v].attachingGroupsExtended[ii - 1].polysExtended = new int[component.ar_VertexAttachingGroupInfos[v].attachingGroupsExtended[ii - 1].polysExtended.Length];
+                            }
+                            else
+                            {
+                                vertexAttachingGroupPolyIndexInfos[v].attachingGroupsExtended[ii - 1].polysExtended = new int[component.ar_VertexSmoothGroupInfos[v].smoothGroup0.numPolys];
                             }
                             break;
                     }
@@ -1107,6 +1111,11 @@ namespace LanlaNor
 
                     foreach (BaseVertex v in ar_Vertexs)
                     {
+                        if (v == null)
+                        {
+                            continue;
+                        }
+
                         v.vertexSmoothGroupInfoRecord = new VertexSmoothGroupInfoRecord();
 
                         v.vertexSmoothGroupInfoRecord.vertexSmoothGroupInfo.numSmoothGroups = ar_VertexSmoothGroupInfos[v.vertexIndexInArray].numSmoothGroups;
