@@ -535,12 +535,12 @@ namespace LanlaNor
 												ar_Vertexs[symmetricVertIndex].normalCustomized =
 													ar_Vertexs[i].normalCustomized;
 
-												// The loop runs over this vertex's group count but
-												// writes at the partner's offset. If the partner has
-												// fewer groups, the writes spill into the next
-												// vertex's entries.
+												// The loop runs over the groups both vertices share and
+												// writes at the partner's offset, so the writes stay
+												// within the partner's entries.
 												for (int j = 0;
-												     j < ar_VertexSmoothGroupInfos[i].numSmoothGroups;
+												     j < ar_VertexSmoothGroupInfos[i].numSmoothGroups &&
+												     j < ar_VertexSmoothGroupInfos[symmetricVertIndex].numSmoothGroups;
 												     j++)
 												{
 													Vector3 normalInsetSymmetric =
@@ -797,10 +797,10 @@ namespace LanlaNor
 					MeshUpdateLoader loader = new MeshUpdateLoader(i);
 					meshUpdateLoaders.Add(loader);
 
-					// Threads and events are created only for loaders with index 2 and above. So
-					// manualResetEvents holds numLoaders - 2 entries when numLoaders > 2, and none
+					// Threads and events are created only for loaders with index 1 and above. So
+					// manualResetEvents holds numLoaders - 1 entries when numLoaders > 1, and none
 					// otherwise.
-					if (i > 1)
+					if (i > 0)
 					{
 						Thread thread = new Thread(new ThreadStart(loader.Run));
 						thread.IsBackground = true;
