@@ -549,7 +549,7 @@ namespace LanlaNor
 
 			foreach (BaseEdge e in edges)
 			{
-				if (GetPolyA(e) != null && GetPolyA(e) != null)
+				if (GetPolyA(e) != null && GetPolyB(e) != null)
 				{
 					bool isHard = (bool)changeHash[e];
 					// Organic characters are always softened, whatever the threshold says.
