@@ -321,8 +321,8 @@ namespace LanlaNor {
 
 			foreach (BaseVertex v in vs) {
 
-				// Saved and restored as in IsSymmetricalNone. The early returns below leave the
-				// loop before the restore line.
+				// Saved and restored as in IsSymmetricalNone. The negative-side return below
+				// restores it first.
 				bool symmetryNone = v.component.ar_VertexSymmetryInfos[v.vertexIndexInArray].symmetryNone;
 
 				// assign symmetry state
@@ -340,6 +340,7 @@ namespace LanlaNor {
 						pos = true;
 					}
 					else {
+						v.component.ar_VertexSymmetryInfos[v.vertexIndexInArray].symmetryNone = symmetryNone;
 						return false;
 					}
 				}
@@ -378,6 +379,7 @@ namespace LanlaNor {
 						neg = true;
 					}
 					else {
+						v.component.ar_VertexSymmetryInfos[v.vertexIndexInArray].symmetryNone = symmetryNone;
 						return false;
 					}
 				}
@@ -942,7 +944,7 @@ namespace LanlaNor {
 					centralNormal += Vector3.Cross(c - b, a - b);
 				}
 
-				MessageBox.Show(centralNormal.ToString());
+				Debug.WriteLine(centralNormal.ToString());
 			}
 			else {
 				// The fan starts at the vertex at vertexOffset and wraps modulo the vertex count.
