@@ -42,8 +42,8 @@ namespace LanlaNor
 			#region cloning
 
 			/// <summary>
-			/// Copies from Clone() carry only the time scale reading set here; tweeningPos and
-			/// advancedTweeningPositions are not copied.
+			/// Copies from Clone() carry the base step settings and the tweening positions, with the
+			/// time scale reading set here.
 			/// </summary>
 			public override BasicStep Clone( int timeScaleReading )
 			{
@@ -54,7 +54,9 @@ namespace LanlaNor
 			}
 			public override BasicStep Clone()
 			{
-				BaseTweeningCharacter.TweenActionStep tweenActionStepCopied = new BaseTweeningCharacter.TweenActionStep();
+				BaseTweeningCharacter.TweenActionStep tweenActionStepCopied = (BaseTweeningCharacter.TweenActionStep)base.Clone(new BaseTweeningCharacter.TweenActionStep());
+				tweenActionStepCopied.tweeningPos = this.tweeningPos;
+				tweenActionStepCopied.advancedTweeningPositions = this.advancedTweeningPositions;
 				
 				return tweenActionStepCopied;
 			}
