@@ -109,11 +109,11 @@ namespace LanlaNor
                     }
                     else if (leftObj.weight < rightObj.weight)
                     {
-                        return -1;
+                        return 1;
                     }
                     else
                     {
-                        return 0;
+                        return -1;
                     }
                 }
 
@@ -557,14 +557,14 @@ namespace LanlaNor
                         nCountCommon++;
                         if (nCountCommon == 2)
                         {
-                            return false;
+                            return true;
                         }
                     }
                 }
             }
             if (nCountCommon == 1)
             {
-                return true;
+                return false;
             }
             return false;
         }
@@ -1218,7 +1218,7 @@ namespace LanlaNor
                     u = vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u;
                     v = vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v;
                 }
-                else if ((vagIndex - 1) > -1 && (vagIndex - 1) < vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended.Length)
+                else if (vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended != null && (vagIndex - 1) > -1 && (vagIndex - 1) < vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended.Length)
                 {
                     u = vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[(vagIndex - 1)].u;
                     v = vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[(vagIndex - 1)].v;
@@ -1561,8 +1561,8 @@ namespace LanlaNor
                 edge.selected = true;
             }
 
-            // characterHolder is dereferenced here without the null check made above.
-            if (updateSymmetryVertexRequired && !vertex.component.characterHolder.isOrganicType)
+            // Components without a holder are treated like organic ones, as above.
+            if (updateSymmetryVertexRequired && vertex.component.characterHolder != null && !vertex.component.characterHolder.isOrganicType)
             {
                 SetSmoothingGroupOnSymmetryVertex(vertex);
             }
@@ -2519,11 +2519,11 @@ namespace LanlaNor
                                 bool replaced = false;
                                 if (mainIndex != -1)
                                 {
-                                    // A normal whose magnitude is within 10% of angleMain and
+                                    // A normal whose magnitude is within 10% of magnitudeMax and
                                     // which lies farther from the average replaces the current
-                                    // main one. The comparison divides by angleMain, so a zero
-                                    // angle gives infinity or NaN and no replacement happens.
-                                    if (Math.Abs((mag - angleMain) / angleMain) < 0.1f && angle > angleMain)
+                                    // main one. The comparison divides by magnitudeMax, so a zero
+                                    // magnitude gives infinity or NaN and no replacement happens.
+                                    if (Math.Abs((mag - magnitudeMax) / magnitudeMax) < 0.1f && angle > angleMain)
                                     {
                                         normalMain = normal;
                                         mainIndex = i;
@@ -2734,7 +2734,7 @@ namespace LanlaNor
                             {
                                 edgesInterConnected.Add(edges[adjustedX]);
                                 polysInterConnected.Add(polysAttach[adjustedX]);
-                                edgePrevious = (BaseEdge)edges[adjustedX + 1];
+                                edgePrevious = (BaseEdge)edges[(adjustedX + 1) % edges.Count];
                             }
                             else
                             {
