@@ -61,8 +61,8 @@ namespace LanlaNor
         /// <returns></returns>
         public virtual BasicStep Clone()
         {
-            // Returns a new step with time 0 and no parent; nothing from this step is copied here.
-            return new BasicStep();
+            // Returns a new step with this step's time and no parent; nothing else is copied here.
+            return new BasicStep(this.timeScaleReading);
         }
 
         /// <summary>
