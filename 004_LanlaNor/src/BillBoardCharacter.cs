@@ -177,7 +177,7 @@ namespace LanlaNor {
 		/// Drops the device's effect and its list entry. Later devices then shift down one index,
 		/// so any list that GetStaticDeviceObject reads must be kept in the same order.
 		/// </summary>
-		static private void device_Disposing(object sender, System.EventArgs e) {
+		static public void device_Disposing(object sender, System.EventArgs e) {
 			SlimDX.Direct3D9.Device device = (SlimDX.Direct3D9.Device)sender;
 			effectContainer.DeleteEffect(device);
 			devices.Remove(device);

@@ -174,6 +174,7 @@ namespace LanlaNor
 				this.presentTarget.UnloadDeviceContent();
 				// The device raises no disposing event, so the character classes' own per-device objects go here.
 				AdvancedTweeningCharacter.device_Disposing(this.Direct3D9.Device, null);
+				BillBoardCharacter.device_Disposing(this.Direct3D9.Device, null);
 				this.Direct3D9.Device.Dispose();
 				this.Direct3D9.Device = null;
 			}
