@@ -109,7 +109,14 @@ namespace LanlaNor
 			}
 			public override BasicStep Clone()
 			{
-				BladeCharacter.BladeActionStep bladeActionStepCopied = new BladeCharacter.BladeActionStep();
+				BladeCharacter.BladeActionStep bladeActionStepCopied = (BladeCharacter.BladeActionStep)base.Clone(new BladeCharacter.BladeActionStep());
+				bladeActionStepCopied.bladeCurveRate = this.bladeCurveRate;
+				bladeActionStepCopied.bladeSpreadRate = this.bladeSpreadRate;
+				bladeActionStepCopied.bladeSwingAngle = this.bladeSwingAngle;
+				bladeActionStepCopied.bladeBlurAllRate = this.bladeBlurAllRate;
+				bladeActionStepCopied.bladeBlurWidthRate = this.bladeBlurWidthRate;
+				bladeActionStepCopied.bladeBlurRadiusRate = this.bladeBlurRadiusRate;
+				bladeActionStepCopied.bladeEdgeBlurRate = this.bladeEdgeBlurRate;
 
 				return bladeActionStepCopied;
 			}
