@@ -31,9 +31,9 @@ namespace LanlaNor
       bool flag = false;
       foreach (FrameAction frameAction in boneAction.frameActionsHashtable.Values)
       {
-        // The scan stops at the first step that has a focusing or attaching constraint. Steps
-        // after it are not checked for nailing.
-        if (flag)
+        // The scan stops once a step with a focusing or attaching constraint and a nailed step
+        // have both been found.
+        if (flag && boneAction.hasFrameHavingNailingConstraint)
         {
           break;
         }
@@ -53,7 +53,10 @@ namespace LanlaNor
               frameActionStep.attachingInfo != null && (frameActionStep.attachingInfo.attachingFrame != null || frameActionStep.attachingInfo.attachingCurveCharacter != null))
           {
             flag = true;
-            break;
+            if (boneAction.hasFrameHavingNailingConstraint)
+            {
+              break;
+            }
           }
         }
       }
@@ -650,6 +653,7 @@ namespace LanlaNor
       {
         // The sound buffer is recreated from the stored stream through the given sound manager.
         // This happens only when a stream exists.
+        targetAction.soundStream = sourceBoneAction.soundStream;
         targetAction.secondaryBuffer = soundManager.CreateSoundBufferFromMemoryStream(sourceBoneAction.soundStream, sourceBoneAction.effectInfos);
         if (targetAction.secondaryBuffer != null)
         {
@@ -702,8 +706,8 @@ namespace LanlaNor
     {
       if (changeDefaultData)
       {
-        sourceBoneAction.positionFrame = boneAction.positionFrame != null ? sourceBoneAction.character.GetFrame(boneAction.positionFrame.Name) : sourceBoneAction.character.frameRoot;
-        sourceBoneAction.eyeFrame = boneAction.eyeFrame != null ? sourceBoneAction.character.GetFrame(boneAction.eyeFrame.Name) : null;
+        sourceBoneAction.positionFrame = boneAction.positionFrame != null ? boneAction.character.GetFrame(boneAction.positionFrame.Name) : boneAction.character.frameRoot;
+        sourceBoneAction.eyeFrame = boneAction.eyeFrame != null ? boneAction.character.GetFrame(boneAction.eyeFrame.Name) : null;
       }
       // The receiver's specular setting is applied to its old character before the character is
       // replaced below.
@@ -765,6 +769,9 @@ namespace LanlaNor
       targetAction.positionFrameFirstStepCombineMatrix = sourceAction.positionFrameFirstStepCombineMatrix;
       targetAction.positionFrameFirstStepCombineToBaseMatrix = sourceAction.positionFrameFirstStepCombineToBaseMatrix;
       targetAction.positionFrameFirstStepToGroundHeight = sourceAction.positionFrameFirstStepToGroundHeight;
+      targetAction.positionFrameLastStepCombineMatrix = sourceAction.positionFrameLastStepCombineMatrix;
+      targetAction.positionFrameLastStepCombineToBaseMatrix = sourceAction.positionFrameLastStepCombineToBaseMatrix;
+      targetAction.positionFrameLastStepToGroundHeight = sourceAction.positionFrameLastStepToGroundHeight;
       // 这个变量是确定是否有步骤的绑定结束时间有效
       targetAction.hasBindingSteps = sourceAction.hasBindingSteps;
       targetAction.reverseAttachingToCurve = sourceAction.reverseAttachingToCurve;
