@@ -267,7 +267,14 @@ namespace LanlaNor
         {
             get
             {
-                return this.graphicWindow.volumeScale * farViewPlanePos;
+                if (isInModeling)
+                {
+                    return this.graphicWindow.volumeScale * vScaleInternal.X * farViewPlanePos;
+                }
+                else
+                {
+                    return this.graphicWindow.volumeScale * farViewPlanePos;
+                }
             }
             set
             {
@@ -392,7 +399,7 @@ namespace LanlaNor
                 camLineContainer.AddLine(line, device);
             }
         }
-        private static void device_Disposing(object sender, EventArgs e)
+        public static void device_Disposing(object sender, EventArgs e)
         {
             Device device = (Device)sender;
             int deviceIndex = CameraCharacter.GetDeviceIndex(device);

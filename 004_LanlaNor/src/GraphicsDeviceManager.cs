@@ -175,6 +175,7 @@ namespace LanlaNor
 				// The device raises no disposing event, so the character classes' own per-device objects go here.
 				AdvancedTweeningCharacter.device_Disposing(this.Direct3D9.Device, null);
 				BillBoardCharacter.device_Disposing(this.Direct3D9.Device, null);
+				CameraCharacter.device_Disposing(this.Direct3D9.Device, null);
 				this.Direct3D9.Device.Dispose();
 				this.Direct3D9.Device = null;
 			}
