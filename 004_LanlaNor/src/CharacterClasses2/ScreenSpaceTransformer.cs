@@ -33,6 +33,14 @@ namespace CharacterClasses2
             Vector4 clipCurrent = Vector4.Transform(new Vector4(currentPoint, 1.0f), viewProjection);
             Vector4 clipSibling = Vector4.Transform(new Vector4(siblingPoint, 1.0f), viewProjection);
 
+            // A vertex behind the near plane (clip Z below zero) is moved along the segment onto
+            // that plane, so a negative W never flips it across the screen.
+            if (clipCurrent.Z < 0.0f && clipSibling.Z > 0.0f)
+            {
+                float t = clipCurrent.Z / (clipCurrent.Z - clipSibling.Z);
+                clipCurrent = Vector4.Lerp(clipCurrent, clipSibling, t);
+            }
+
             float ndcX = clipCurrent.X / clipCurrent.W;
             float ndcY = clipCurrent.Y / clipCurrent.W;
             float ndcZ = clipCurrent.Z / clipCurrent.W;
@@ -89,7 +97,7 @@ namespace CharacterClasses2
         public static extern void rtcUpdate(IntPtr scene, uint geomID);
     }
 
-    // Screen-space Ray structure layout (8 floats and 2 ints)
+    // Screen-space Ray structure layout, matching the native ray including its padding fields
     public struct RTCRay
     {
         /// <summary>
@@ -98,15 +106,31 @@ namespace CharacterClasses2
         /// </summary>
         public float org_x, org_y, org_z;    // Ray Origin Start point
 
+        public float align0;
+
         public float dir_x, dir_y, dir_z;    // Ray Direction Vector
+
+        public float align1;
 
         public float tnear;       // Start distance boundary (0.0f)
 
         public float tfar;        // End distance boundary (float.PositiveInfinity)
 
+        public float time;
+
+        public uint mask;
+
+        public float Ng_x, Ng_y, Ng_z;
+
+        public float align2;
+
+        public float u, v;
+
         public int geomID;        // Returned hit geometry ID
 
         public int primID;        // Returned hit primitive index
+
+        public int instID;
 
         public RTCRay(float org_x, float org_y, float org_z, float dir_x, float dir_y, float dir_z, float tnear, float tfar, int geomID, int primID)
         {
@@ -147,12 +171,11 @@ namespace CharacterClasses2
         private IntPtr scene;
 
         // Buffer Type flags defined by Embree API
-        private const int RTC_BUFFER_TYPE_VERTEX = 1;
+        private const int RTC_BUFFER_TYPE_VERTEX = 0x02000000;
         /// <summary>
-        /// Other methods pass these buffer types as the literals 1 and 0, so they must stay in step
-        /// with these constants.
+        /// Other methods pass these buffer types through these constants.
         /// </summary>
-        private const int RTC_BUFFER_TYPE_INDEX = 0;
+        private const int RTC_BUFFER_TYPE_INDEX = 0x01000000;
 
         public void Initialize()
         {
@@ -166,13 +189,15 @@ namespace CharacterClasses2
         /// </summary>
         public uint PopulateScreenSpaceLines(Vector3[] worldLinesVertices, Matrix4x4 viewProj, float width, float height, float hitBufferPixels)
         {
+            ClearExistingScene();
             scene = Embree2Native.rtcDeviceNewScene(device, 1, 1);
 
             // 1. Prepare flipped, screen-space adjusted vertex array
-            Vertex4f[] screenSpaceVertices = new Vertex4f[worldLinesVertices.Length];
-            for (int i = 0; i < worldLinesVertices.Length; i++)
+            // Each segment becomes four control points p0, p0, p1, p1, a straight cubic curve
+            Vertex4f[] screenSpaceVertices = new Vertex4f[(worldLinesVertices.Length / 2) * 4];
+            for (int i = 0; i < screenSpaceVertices.Length; i++)
             {
-                Vector3 pixelPos = ScreenSpaceTransformer.WorldToPixelSpace(worldLinesVertices[i], viewProj, width, height);
+                Vector3 pixelPos = ScreenSpaceTransformer.WorldToPixelSpace(worldLinesVertices[(i / 4) * 2 + (i % 4) / 2], viewProj, width, height);
 
                 screenSpaceVertices[i] = new Vertex4f(
                     pixelPos.X,
@@ -184,10 +209,10 @@ namespace CharacterClasses2
 
             // 2. Prepare Index array for GL_LINES structure ({0, 1}, {2, 3}, {4, 5}...)
             int[] indices = new int[worldLinesVertices.Length / 2];
-            // Each index is the first vertex of a segment, and segment k uses vertices 2k and
-            // 2k+1. Six vertices give {0, 2, 4}. With an odd count, integer division drops the
-            // last vertex.
-            for (int i = 0; i < indices.Length; i++) indices[i] = i * 2;
+            // Each index is the first of four control points of a segment, and segment k uses
+            // vertices 2k and 2k+1. Six vertices give {0, 4, 8}. With an odd count, integer
+            // division drops the last vertex.
+            for (int i = 0; i < indices.Length; i++) indices[i] = i * 4;
 
             // 3. Create the Hair Geometry context using our struct lengths
             uint geomId = Embree2Native.rtcNewHairGeometry(
@@ -303,21 +328,21 @@ namespace CharacterClasses2
             uint triMeshId = Embree2Native.rtcNewTriangleGeometry(
                 scene, 0, (UIntPtr)triangleIndices.Length, (UIntPtr)screenSpaceVertices.Length);
 
-            IntPtr vBufferPtr = Embree2Native.rtcMapBuffer(scene, triMeshId, 1); // RTC_BUFFER_TYPE_VERTEX = 1
+            IntPtr vBufferPtr = Embree2Native.rtcMapBuffer(scene, triMeshId, RTC_BUFFER_TYPE_VERTEX);
             long vStructSize = System.Runtime.InteropServices.Marshal.SizeOf<Vertex3f>();
             for (int i = 0; i < screenSpaceVertices.Length; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(screenSpaceVertices[i], vBufferPtr + (int)(i * vStructSize), false);
             }
-            Embree2Native.rtcUnmapBuffer(scene, triMeshId, 1);
+            Embree2Native.rtcUnmapBuffer(scene, triMeshId, RTC_BUFFER_TYPE_VERTEX);
 
-            IntPtr iBufferPtr = Embree2Native.rtcMapBuffer(scene, triMeshId, 0); // RTC_BUFFER_TYPE_INDEX = 0
+            IntPtr iBufferPtr = Embree2Native.rtcMapBuffer(scene, triMeshId, RTC_BUFFER_TYPE_INDEX);
             long iStructSize = System.Runtime.InteropServices.Marshal.SizeOf<TriangleIndexed>();
             for (int i = 0; i < triangleIndices.Length; i++)
             {
                 System.Runtime.InteropServices.Marshal.StructureToPtr(triangleIndices[i], iBufferPtr + (int)(i * iStructSize), false);
             }
-            Embree2Native.rtcUnmapBuffer(scene, triMeshId, 0);
+            Embree2Native.rtcUnmapBuffer(scene, triMeshId, RTC_BUFFER_TYPE_INDEX);
 
             return triMeshId;
         }
@@ -382,23 +407,23 @@ namespace CharacterClasses2
                                             Matrix4x4 viewProj, float width, float height)
         {
             uint lineGeomId = 0;
-            uint pointGeomId = 0;
+            uint pointGeomId = (worldLines != null && worldLines.Length > 0) ? 1u : 0u;
 
             // 1. Update Line Segments Vertex Buffer
             if (lineGeomId != uint.MaxValue && worldLines != null && worldLines.Length > 0)
             {
-                IntPtr vBufferPtr = Embree2Native.rtcMapBuffer(scene, lineGeomId, 1); // RTC_BUFFER_TYPE_VERTEX
+                IntPtr vBufferPtr = Embree2Native.rtcMapBuffer(scene, lineGeomId, RTC_BUFFER_TYPE_VERTEX);
                 long vStructSize = System.Runtime.InteropServices.Marshal.SizeOf<Vertex4f>();
 
-                for (int i = 0; i < worldLines.Length; i++)
+                for (int i = 0; i < (worldLines.Length / 2) * 4; i++)
                 {
-                    Vector3 pixelPos = ScreenSpaceTransformer.WorldToPixelSpace(worldLines[i], viewProj, width, height);
+                    Vector3 pixelPos = ScreenSpaceTransformer.WorldToPixelSpace(worldLines[(i / 4) * 2 + (i % 4) / 2], viewProj, width, height);
                     // The radius 2.0f matches the line radius used in UpdateSceneData.
                     Vertex4f freshVertex = new Vertex4f(pixelPos.X, pixelPos.Y, pixelPos.Z, 2.0f);
                     System.Runtime.InteropServices.Marshal.StructureToPtr(freshVertex, vBufferPtr + (int)(i * vStructSize), false);
                 }
 
-                Embree2Native.rtcUnmapBuffer(scene, lineGeomId, 1);
+                Embree2Native.rtcUnmapBuffer(scene, lineGeomId, RTC_BUFFER_TYPE_VERTEX);
                 // Marks the geometry as modified so the next commit rebuilds it.
                 Embree2Native.rtcUpdate(scene, lineGeomId); // Specific call for fast geometric updates
             }
@@ -407,7 +432,7 @@ namespace CharacterClasses2
             if (pointGeomId != uint.MaxValue && worldPoints != null && worldPoints.Length > 0)
             {
                 float clickRadiusPixels = 5.0f; // Same radius as used in UpdateSceneData
-                IntPtr vBufferPtr = Embree2Native.rtcMapBuffer(scene, pointGeomId, 1); // RTC_BUFFER_TYPE_VERTEX
+                IntPtr vBufferPtr = Embree2Native.rtcMapBuffer(scene, pointGeomId, RTC_BUFFER_TYPE_VERTEX);
                 long vStructSize = System.Runtime.InteropServices.Marshal.SizeOf<Vertex3f>();
 
                 for (int i = 0; i < worldPoints.Length; i++)
@@ -428,7 +453,7 @@ namespace CharacterClasses2
                     System.Runtime.InteropServices.Marshal.StructureToPtr(v3, vBufferPtr + (int)((vStart + 3) * vStructSize), false);
                 }
 
-                Embree2Native.rtcUnmapBuffer(scene, pointGeomId, 1);
+                Embree2Native.rtcUnmapBuffer(scene, pointGeomId, RTC_BUFFER_TYPE_VERTEX);
                 Embree2Native.rtcUpdate(scene, pointGeomId);
             }
 
