@@ -85,9 +85,9 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                         // This broader test rejects any cut point that already refers to the
-                        // target edge or its end vertices, whatever its partner is. It also covers
-                        // cases the two branches above let through.
-                        if (checkpt.edge == edge || checkpt.vertex == edge.vertA || checkpt.vertex == edge.vertB)
+                        // target edge or its end vertices and is paired with this same vertex.
+                        if ((checkpt.edge == edge || checkpt.vertex == edge.vertA || checkpt.vertex == edge.vertB)
+                            && checkpt.cutPtOnBooleanObject.vertex != null && checkpt.cutPtOnBooleanObject.vertex == edgeVert)
                         {
                             conflict = true;
                             break;
@@ -733,6 +733,8 @@ namespace LanlaNor.AnimationDesign
 
                     ModelDesigner.FaceCutPoint isePt = new ModelDesigner.FaceCutPoint(e, targetFace);
                     isePt.vertex = targetVert;
+                    otherPt.cutPtOnBooleanObject = isePt;
+                    isePt.cutPtOnBooleanObject = otherPt;
 
                     if (CutPointMatchesPriority(isePt, objectBCutPtTarget, objectACutPtTarget))
                     {
