@@ -249,10 +249,8 @@ namespace LanlaNor.AnimationDesign
                 {
                     skinMaterial = (SkinMaterial)bluA.component.skinMaterialsUsed[0];
                 }
-                else
+                else if (bluA.component.characterHolder != null)
                 {
-                    // This branch reads characterHolder without a null check, so it expects a
-                    // holder whenever the component has no used materials.
                     ArrayList usedMaterialList = bluA.component.characterHolder.GetUsedMaterialList();
                     if (usedMaterialList.Count > 0)
                     {
