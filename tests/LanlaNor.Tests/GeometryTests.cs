@@ -260,6 +260,24 @@ namespace LanlaNor.Tests
             Meshes.AssertSound(c);
         }
 
+        [Fact]
+        public void RemovingTheEdgeBetweenTwoFacesKeepsTheSmoothingGroupsOfBoth()
+        {
+            Component c = Meshes.Cube();
+            // the bottom (-Z) face and the front (-Y) face share the edge of vertices 0 and 1
+            ((Polygon)c.ar_Polys[0]).smoothFlags = 1;
+            ((Polygon)c.ar_Polys[2]).smoothFlags = 2;
+            BaseEdge shared = BaseVertex.GetCommonEdge(c.ar_Vertexs[0], c.ar_Vertexs[1]);
+
+            Util.RemoveClosedEdges(c, new ArrayList { shared }, false);
+            c.TidyUpSubobjectArrays();
+
+            Assert.Equal(5, c.totalNumPolys);
+            Polygon merged = (Polygon)Array.Find(c.ar_Polys, p => BasePolygon.GetVertexArray(p).Length == 6);
+            Assert.Equal(3, merged.smoothFlags);
+            Meshes.AssertSound(c);
+        }
+
         internal static void AssertNear(Vector3 expected, Vector3 actual)
         {
             Assert.True((expected - actual).Length() < 1e-4f, "expected " + expected + " but was " + actual);
