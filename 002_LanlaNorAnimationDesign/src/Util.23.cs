@@ -605,6 +605,10 @@ namespace LanlaNor.AnimationDesign
                                         break;
                                     }
                                 }
+                                if (visibleMeshInfos.Count != Renderer.scene_Static_Vertex.instances.Values.Count)
+                                {
+                                    viewChanged = true;
+                                }
 
                                 if (viewChanged == false)
                                 {
