@@ -647,7 +647,7 @@ namespace LanlaNor.AnimationDesign
 				string name = (string)this.cmbxAxisCurve.Items[this.cmbxAxisCurve.SelectedIndex];
 				foreach (CharacterHolder ch in this.modelDesigner.meshSplineCharacters)
 				{
-					if (ch.name == name)
+					if (!ch.isMeshObject && ch.name == name)
 					{
 						this.axisCurveCharacter = ch;
 						break;
