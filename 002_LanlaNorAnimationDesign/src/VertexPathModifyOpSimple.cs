@@ -777,14 +777,13 @@ namespace LanlaNor.AnimationDesign
         {
             if (cmbxAxisCurve.SelectedIndex != -1)
             {
-                // The axis lookup does not filter out mesh characters, unlike GetCurveCharacter.
                 axisCurveCharacter = null;
 
                 string name = (string)cmbxAxisCurve.Items[cmbxAxisCurve.SelectedIndex];
 
                 foreach (CharacterHolder ch in modelDesigner.meshSplineCharacters)
                 {
-                    if (ch.name == name)
+                    if (!ch.isMeshObject && ch.name == name)
                     {
                         axisCurveCharacter = ch;
                         break;
@@ -812,7 +811,7 @@ namespace LanlaNor.AnimationDesign
 
                 foreach (CharacterHolder ch in modelDesigner.meshSplineCharacters)
                 {
-                    if (ch.name == name)
+                    if (!ch.isMeshObject && ch.name == name)
                     {
                         pathCurveCharacter = ch;
                         break;
