@@ -1382,7 +1382,7 @@ namespace LanlaNor.AnimationDesign
 				string axisCurveName = (string)cmbxAxisCurve.Items[cmbxAxisCurve.SelectedIndex];
 				foreach (CharacterHolder characterHolder in this.modelDesigner.meshSplineCharacters)
 				{
-					if (characterHolder.name == axisCurveName)
+					if (!characterHolder.isMeshObject && characterHolder.name == axisCurveName)
 					{
 						this.axisCurveCharacter = characterHolder;
 						break;
@@ -1409,7 +1409,7 @@ namespace LanlaNor.AnimationDesign
 				string pathCurveName = (string)cmbxPathCurve.Items[cmbxPathCurve.SelectedIndex];
 				foreach (CharacterHolder characterHolder in this.modelDesigner.meshSplineCharacters)
 				{
-					if (characterHolder.name == pathCurveName)
+					if (!characterHolder.isMeshObject && characterHolder.name == pathCurveName)
 					{
 						this.pathCurveCharacter = characterHolder;
 						break;
