@@ -651,7 +651,7 @@ namespace LanlaNor.AnimationDesign
 				string name = (string)cmbxPathCurve.Items[cmbxPathCurve.SelectedIndex];
 				foreach(CharacterHolder ch in modelDesigner.meshSplineCharacters) 
 				{
-					if (ch.name == name) {
+					if (!ch.isMeshObject && ch.name == name) {
 						pathCurveCharacter = ch;
 						break;
 					}
