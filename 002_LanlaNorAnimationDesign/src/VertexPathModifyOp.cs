@@ -2831,7 +2831,7 @@ namespace LanlaNor.AnimationDesign
 										// Each section's reference frame follows the curve.
 										// refMatrix is used while offsets are computed, and is
 										// preferred over the straight matrix when one exists.
-										sections[i].refMatrix = new ReferenceMatrix(matP);
+										sections[i].refMatrix = new ReferenceMatrix(m);
 										matP = m;
 									}
 								}
