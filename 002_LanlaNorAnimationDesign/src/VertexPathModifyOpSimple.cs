@@ -2514,10 +2514,10 @@ namespace LanlaNor.AnimationDesign
                                             frame = refFrame;
                                         }
 
-                                        // Each section takes the frame of the point before it is
-                                        // bent toward the next direction. Vertex offsets are
+                                        // Each section takes the frame of its own point, the one
+                                        // the deform pass uses there. Vertex offsets are
                                         // measured against this frame.
-                                        sections[i].refMatrix = new ReferenceMatrix(previousFrame);
+                                        sections[i].refMatrix = new ReferenceMatrix(frame);
                                         previousFrame = frame;
                                     }
                                 }
