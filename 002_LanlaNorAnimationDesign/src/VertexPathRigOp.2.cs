@@ -625,7 +625,7 @@ namespace LanlaNor.AnimationDesign
 
                                                 ModelDesigner.SetRenderTemporaryItemPts(new ArrayList() { Vector3.TransformCoordinate(selectionInfo.underCursorCubicPt.vPos,
                                         ch.GetCurveHoldingMatrix()) });
-                                                NatruralizePathCurve(pathCurveCharacter);
+                                                NatruralizePathCurve(selectionInfo.underCursorCubicPtSpline);
                                                 CurveCharacter.SetupCurveSegment(ch, 0);
                                                 CreateCurvePointMatrixInfos(ch);
                                                 modelDesigner.changeFlags.selectionChanged = true;
