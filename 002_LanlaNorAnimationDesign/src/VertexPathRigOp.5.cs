@@ -69,6 +69,7 @@ namespace LanlaNor.AnimationDesign
               posEnd = Math.Min(1, posEnd);
               foreach (LinkInfo_Object linkInfo in this.ar_ObjectLinkIno)
               {
+                if (linkInfo == null) continue;
                 linkInfo.posInCurve = posStart + linkInfo.posInCurve_Relative * (posEnd - posStart);
               }
             }
@@ -81,6 +82,7 @@ namespace LanlaNor.AnimationDesign
               Single posEnd = Curve.GetPosInCurve(curve, 0, (startLength + this.portionLength - totalLength) % totalLength);
               foreach (LinkInfo_Object linkInfo in this.ar_ObjectLinkIno)
               {
+                if (linkInfo == null) continue;
                 linkInfo.posInCurve = (posStart + linkInfo.posInCurve_Relative * (rounds + posEnd - posStart)) % 1;
               }
             }
@@ -107,7 +109,7 @@ namespace LanlaNor.AnimationDesign
             // While squeezing, if the last object would sit before the position the full portion
             // would need from 0, the end is pulled in to that object. The group then compresses
             // instead of overshooting.
-            if (op.allowSqueeze && this.ar_ObjectLinkIno.Length > 1)
+            if (op.allowSqueeze && this.ar_ObjectLinkIno.Length > 1 && this.ar_ObjectLinkIno[this.ar_ObjectLinkIno.Length - 1] != null)
             {
               Single lastPos = this.ar_ObjectLinkIno[this.ar_ObjectLinkIno.Length - 1].posInCurve + oldOffset;
               Single minEndPos = Curve.GetPosInCurve(curveMin, 0, this.portionLength);
@@ -119,6 +121,7 @@ namespace LanlaNor.AnimationDesign
             posEnd = Math.Max(0, Math.Min(1, posEnd));
             foreach (LinkInfo_Object linkInfo in this.ar_ObjectLinkIno)
             {
+              if (linkInfo == null) continue;
               linkInfo.posInCurve = posStart + linkInfo.posInCurve_Relative * (posEnd - posStart);
             }
           }
@@ -127,6 +130,7 @@ namespace LanlaNor.AnimationDesign
         {
           foreach (LinkInfo_Object linkInfo in this.ar_ObjectLinkIno)
           {
+            if (linkInfo == null) continue;
             linkInfo.posInCurve = linkInfo.posInCurveIni;
           }
         }
