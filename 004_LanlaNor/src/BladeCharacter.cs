@@ -615,7 +615,7 @@ namespace LanlaNor
 			}
 		}
 
-		private static void device_Disposing( object sender,  System.EventArgs e )
+		public static void device_Disposing( object sender,  System.EventArgs e )
 		{
 			Device device = ( Device )sender;
 			effectContainer.DeleteEffect( device );

@@ -176,6 +176,7 @@ namespace LanlaNor
 				AdvancedTweeningCharacter.device_Disposing(this.Direct3D9.Device, null);
 				BillBoardCharacter.device_Disposing(this.Direct3D9.Device, null);
 				CameraCharacter.device_Disposing(this.Direct3D9.Device, null);
+				BladeCharacter.device_Disposing(this.Direct3D9.Device, null);
 				this.Direct3D9.Device.Dispose();
 				this.Direct3D9.Device = null;
 			}
