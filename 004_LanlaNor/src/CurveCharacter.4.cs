@@ -133,7 +133,7 @@ namespace LanlaNor {
         /// Removes the device's line and the device itself, so a later InitializeCharacter on a new
         /// device registers it again.
         /// </summary>
-        private static void device_Disposing(object sender, EventArgs e) {
+        public static void device_Disposing(object sender, EventArgs e) {
             Device device = (Device) sender;
             curveLineContainer.DeleteLine(device);
             devices.Remove(device);

@@ -31,7 +31,7 @@ namespace LanlaNor {
 			}
 		}
 
-		private static void device_Disposing( object sender, EventArgs e ) {
+		public static void device_Disposing( object sender, EventArgs e ) {
 			Device device = ( Device )sender;
 			EffectCharacter.devices.Remove( device );
 		}

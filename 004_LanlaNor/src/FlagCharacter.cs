@@ -419,7 +419,7 @@ namespace LanlaNor
 		/// through GetDeviceIndex must shrink in the same way, or it will return another device's
 		/// object.
 		/// </summary>
-		private static void device_Disposing(object sender, System.EventArgs e)
+		public static void device_Disposing(object sender, System.EventArgs e)
 		{
 			Device device = (Device)sender;
 			effectContainer.DeleteEffect(device);

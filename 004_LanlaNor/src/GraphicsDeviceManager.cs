@@ -177,6 +177,16 @@ namespace LanlaNor
 				BillBoardCharacter.device_Disposing(this.Direct3D9.Device, null);
 				CameraCharacter.device_Disposing(this.Direct3D9.Device, null);
 				BladeCharacter.device_Disposing(this.Direct3D9.Device, null);
+				SweepFlameEffectCharacter.device_Disposing(this.Direct3D9.Device, null);
+				LightCharacter.device_Disposing(this.Direct3D9.Device, null);
+				CurveCharacter.device_Disposing(this.Direct3D9.Device, null);
+				SkyBoxCharacter.device_Disposing(this.Direct3D9.Device, null);
+				FlagCharacter.device_Disposing(this.Direct3D9.Device, null);
+				SkyDomeCharacter.device_Disposing(this.Direct3D9.Device, null);
+				TweeningCharacter.device_Disposing(this.Direct3D9.Device, null);
+				WaterCharacter.device_Disposing(this.Direct3D9.Device, null);
+				ParticleEffectCharacter.device_Disposing(this.Direct3D9.Device, null);
+				EffectCharacter.device_Disposing(this.Direct3D9.Device, null);
 				this.Direct3D9.Device.Dispose();
 				this.Direct3D9.Device = null;
 			}

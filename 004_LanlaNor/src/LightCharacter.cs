@@ -234,9 +234,10 @@ public class LightCharacter : Character {
 	/// <summary>
 	/// Drops both the device's line and its device entry.
 	/// </summary>
-	private static void device_Disposing(object sender, EventArgs e) {
+	public static void device_Disposing(object sender, EventArgs e) {
 		Device device = (Device) sender;
-		lineContainer.DeleteLine(device);
+		if (lineContainer != null)
+			lineContainer.DeleteLine(device);
 		devices.Remove(device);
 	}
 

@@ -76,7 +76,7 @@ namespace LanlaNor
 		/// Drops the device from the list after releasing its resources, so a later initialization
 		/// builds them again.
 		/// </summary>
-		private static void device_Disposing(object sender,EventArgs e)
+		public static void device_Disposing(object sender,EventArgs e)
 		{
 			Device device = (Device)sender;
 			

@@ -248,7 +248,7 @@ namespace LanlaNor
 			}
 		}
 
-		private static void device_Disposing(object sender, EventArgs e)
+		public static void device_Disposing(object sender, EventArgs e)
 		{
 			Device device = (Device)sender;
 

@@ -115,7 +115,7 @@ namespace LanlaNor
 		/// Drops everything held for the device. If the same device is initialized again later, it
 		/// registers afresh.
 		/// </summary>
-		private static void device_Disposing(object sender, EventArgs e)
+		public static void device_Disposing(object sender, EventArgs e)
 		{
 			Device device = (Device)sender;
 
@@ -255,7 +255,7 @@ namespace LanlaNor
 			}
 		}
 
-		private static void device_Disposing(object sender, EventArgs e)
+		public static void device_Disposing(object sender, EventArgs e)
 		{
 			Device device = (Device)sender;
 

@@ -333,7 +333,7 @@ namespace LanlaNor
 		/// <summary>
 		/// Deletes the device's shader and removes the device from the list.
 		/// </summary>
-		private static void device_Disposing(object sender,EventArgs e)
+		public static void device_Disposing(object sender,EventArgs e)
 		{
 			Device device = (Device)sender;
 			

@@ -568,7 +568,7 @@ namespace LanlaNor
         /// Deletes the device's effect and drops it from the list. Objects in later slots shift
         /// down one position.
         /// </summary>
-        static void device_Disposing(object sender, EventArgs e)
+        public static void device_Disposing(object sender, EventArgs e)
         {
             SlimDX.Direct3D9.Device device = (SlimDX.Direct3D9.Device)sender;
             effectContainer.DeleteEffect(device);
