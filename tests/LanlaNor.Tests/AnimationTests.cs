@@ -141,5 +141,26 @@ namespace LanlaNor.Tests
             light.Update(40, window.soundManager, Matrix.Identity, false, false, true, false, false, false);
             Assert.Equal(10f, bone.TransformMatrixPrev.M41, 4);
         }
+
+        /// <summary>A tween key dragged to another time on the time scaler is moved as Step.Move moves it.</summary>
+        [Fact]
+        public void MovedTweenKeyKeepsItsTweenPosition()
+        {
+            BaseTweeningCharacter.TweenAction action = new BaseTweeningCharacter.TweenAction(null);
+            BaseTweeningCharacter.TweenActionStep step = new BaseTweeningCharacter.TweenActionStep();
+            step.parent = action;
+            step.timeScaleReading = 10;
+            step.tweeningPos = 0.75f;
+            step.smothStart = false;
+            action.steps.Add(step);
+
+            step.timeScaleReading = 30;
+            step.Move(10);
+
+            BaseTweeningCharacter.TweenActionStep moved = (BaseTweeningCharacter.TweenActionStep)Assert.Single(action.steps);
+            Assert.Equal(30, moved.timeScaleReading);
+            Assert.Equal(0.75f, moved.tweeningPos);
+            Assert.False(moved.smothStart);
+        }
     }
 }
