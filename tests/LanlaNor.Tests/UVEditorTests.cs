@@ -314,6 +314,37 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// Planar Map's Apply and Box Map's Apply on a box's selected faces give the main form its
+        /// cursor back when they are done, not the wait cursor.
+        /// </summary>
+        [Fact]
+        public void PlanarAndBoxMapApplyGiveTheCursorBack()
+        {
+            ModelDesigner md = d.md;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuCreateBox").PerformClick();
+            Component box = (Component)md.CharacterCurrent.components[0];
+            md.MergeCharacterSelection(new ArrayList { md.CharacterCurrent }, ModelDesigner.SelectionOperator.replace);
+            foreach (Polygon p in box.ar_Polys) p.selected = true;
+            DesignerFixture.Field<MenuItem>(d.form, "mnuPolygonUVMap").PerformClick();
+            Application.DoEvents();
+            try
+            {
+                Press("cbxPlanar");
+                Press("cbxPlanarMap");
+                Assert.Equal(Cursors.Default, d.form.Cursor);
+
+                Press("cbxBox");
+                Press("cbxApplyBox");
+                Assert.Equal(Cursors.Default, d.form.Cursor);
+            }
+            finally
+            {
+                d.form.Cursor = Cursors.Default;
+                md.CurrentOperation = null;
+            }
+        }
+
+        /// <summary>
         /// In the UV window of a new box (six face islands, all UV vertices selected), Extra Tools >
         /// Unfold unfolds each face island (through xatlas) and lays them out apart in the square,
         /// with no message.
