@@ -647,7 +647,7 @@ namespace LanlaNor.AnimationDesign
 				string name = (string)this.cmbxAxisCurve.Items[this.cmbxAxisCurve.SelectedIndex];
 				foreach (CharacterHolder ch in this.modelDesigner.meshSplineCharacters)
 				{
-					if (ch.name == name)
+					if (!ch.isMeshObject && ch.name == name)
 					{
 						this.axisCurveCharacter = ch;
 						break;
@@ -670,7 +670,7 @@ namespace LanlaNor.AnimationDesign
 				string name = (string)this.cmbxPathCurve.Items[this.cmbxPathCurve.SelectedIndex];
 				foreach (CharacterHolder ch in this.modelDesigner.meshSplineCharacters)
 				{
-					if (ch.name == name)
+					if (!ch.isMeshObject && ch.name == name)
 					{
 						this.pathCurveCharacter = ch;
 						break;
@@ -1732,6 +1732,7 @@ namespace LanlaNor.AnimationDesign
 			/// </summary>
 			public void DoDeform()
 			{
+				if (this.modelDesigner.vertexPathModifyOp.pathCurveCharacter == null) return;
 				this.Refresh();
 				VertexPathModifyOp.DoDeform_Static(this.modelDesigner.vertexPathModifyOp.pathCurveCharacter, 
 					this.modelDesigner.vertexPathModifyOp.LookupRadiusCharacter, 
@@ -2830,7 +2831,7 @@ namespace LanlaNor.AnimationDesign
 										// Each section's reference frame follows the curve.
 										// refMatrix is used while offsets are computed, and is
 										// preferred over the straight matrix when one exists.
-										sections[i].refMatrix = new ReferenceMatrix(matP);
+										sections[i].refMatrix = new ReferenceMatrix(m);
 										matP = m;
 									}
 								}

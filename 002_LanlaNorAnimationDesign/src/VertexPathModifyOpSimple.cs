@@ -530,8 +530,7 @@ namespace LanlaNor.AnimationDesign
                             else
                             {
                                 if (modelDesigner.CharacterCurrent != ch) modelDesigner.CharacterCurrent = ch;
-                                // The overload's branch for cbxEditPath does not uncheck
-                                // cbxEditScaleZ.
+                                // The overload unchecks every other edit box.
                                 cbxEditCurve_CheckedChanged((CheckBox)sender);
                             }
                         }
@@ -618,6 +617,7 @@ namespace LanlaNor.AnimationDesign
             {
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditRadius.Checked = false;
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditScale.Checked = false;
+                modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditScaleZ.Checked = false;
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditMove.Checked = false;
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditTwist.Checked = false;
                 modelDesigner.mainForm.vertexModControl.vertexSplineModifyCtrlSimple.cbxEditAxis.Checked = false;
@@ -777,14 +777,13 @@ namespace LanlaNor.AnimationDesign
         {
             if (cmbxAxisCurve.SelectedIndex != -1)
             {
-                // The axis lookup does not filter out mesh characters, unlike GetCurveCharacter.
                 axisCurveCharacter = null;
 
                 string name = (string)cmbxAxisCurve.Items[cmbxAxisCurve.SelectedIndex];
 
                 foreach (CharacterHolder ch in modelDesigner.meshSplineCharacters)
                 {
-                    if (ch.name == name)
+                    if (!ch.isMeshObject && ch.name == name)
                     {
                         axisCurveCharacter = ch;
                         break;
@@ -812,7 +811,7 @@ namespace LanlaNor.AnimationDesign
 
                 foreach (CharacterHolder ch in modelDesigner.meshSplineCharacters)
                 {
-                    if (ch.name == name)
+                    if (!ch.isMeshObject && ch.name == name)
                     {
                         pathCurveCharacter = ch;
                         break;
@@ -2515,10 +2514,10 @@ namespace LanlaNor.AnimationDesign
                                             frame = refFrame;
                                         }
 
-                                        // Each section takes the frame of the point before it is
-                                        // bent toward the next direction. Vertex offsets are
+                                        // Each section takes the frame of its own point, the one
+                                        // the deform pass uses there. Vertex offsets are
                                         // measured against this frame.
-                                        sections[i].refMatrix = new ReferenceMatrix(previousFrame);
+                                        sections[i].refMatrix = new ReferenceMatrix(frame);
                                         previousFrame = frame;
                                     }
                                 }
@@ -2911,6 +2910,7 @@ namespace LanlaNor.AnimationDesign
             private void DoDeform()
             {
                 Refresh();
+                if (modelDesigner.vertexPathModifyOpSimple.pathCurveCharacter == null) return;
                 VertexPathModifyOpSimple.DoDeform_Static(
                     modelDesigner.vertexPathModifyOpSimple.pathCurveCharacter,
                     modelDesigner.vertexPathModifyOpSimple.LookupRadiusCharacter,

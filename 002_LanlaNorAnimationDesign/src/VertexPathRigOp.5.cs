@@ -69,6 +69,7 @@ namespace LanlaNor.AnimationDesign
               posEnd = Math.Min(1, posEnd);
               foreach (LinkInfo_Object linkInfo in this.ar_ObjectLinkIno)
               {
+                if (linkInfo == null) continue;
                 linkInfo.posInCurve = posStart + linkInfo.posInCurve_Relative * (posEnd - posStart);
               }
             }
@@ -81,6 +82,7 @@ namespace LanlaNor.AnimationDesign
               Single posEnd = Curve.GetPosInCurve(curve, 0, (startLength + this.portionLength - totalLength) % totalLength);
               foreach (LinkInfo_Object linkInfo in this.ar_ObjectLinkIno)
               {
+                if (linkInfo == null) continue;
                 linkInfo.posInCurve = (posStart + linkInfo.posInCurve_Relative * (rounds + posEnd - posStart)) % 1;
               }
             }
@@ -107,7 +109,7 @@ namespace LanlaNor.AnimationDesign
             // While squeezing, if the last object would sit before the position the full portion
             // would need from 0, the end is pulled in to that object. The group then compresses
             // instead of overshooting.
-            if (op.allowSqueeze && this.ar_ObjectLinkIno.Length > 1)
+            if (op.allowSqueeze && this.ar_ObjectLinkIno.Length > 1 && this.ar_ObjectLinkIno[this.ar_ObjectLinkIno.Length - 1] != null)
             {
               Single lastPos = this.ar_ObjectLinkIno[this.ar_ObjectLinkIno.Length - 1].posInCurve + oldOffset;
               Single minEndPos = Curve.GetPosInCurve(curveMin, 0, this.portionLength);
@@ -119,6 +121,7 @@ namespace LanlaNor.AnimationDesign
             posEnd = Math.Max(0, Math.Min(1, posEnd));
             foreach (LinkInfo_Object linkInfo in this.ar_ObjectLinkIno)
             {
+              if (linkInfo == null) continue;
               linkInfo.posInCurve = posStart + linkInfo.posInCurve_Relative * (posEnd - posStart);
             }
           }
@@ -127,6 +130,7 @@ namespace LanlaNor.AnimationDesign
         {
           foreach (LinkInfo_Object linkInfo in this.ar_ObjectLinkIno)
           {
+            if (linkInfo == null) continue;
             linkInfo.posInCurve = linkInfo.posInCurveIni;
           }
         }
@@ -415,7 +419,7 @@ namespace LanlaNor.AnimationDesign
             axis = Vector3.TransformNormal(axis, Matrix.Invert(rot2));
             rot2 = Matrix.RotationAxis(axis, angle) * rot2;
             Vector3 dir1 = Vector3.TransformNormal(new Vector3(0, 1, 0), refMat.matrix);
-            Vector3 dir1_0 = Vector3.TransformNormal(new Vector3(0, 1, 0), this.refMat0.matrix);
+            Vector3 dir1_0 = Vector3.TransformNormal(new Vector3(0, 1, 0), rot2);
             ddir = Vector3.TransformNormal(new Vector3(1, 0, 0), rot1);
             this.offsetAngle = My3DUtil.GetAngleBetweenTwoVectors(dir1, dir1_0, ddir);
             this.refMat0.matrix = rot2;
@@ -549,7 +553,7 @@ namespace LanlaNor.AnimationDesign
             {
               if (!this.vertices.Contains(v2))
               {
-                v.generalFlag = true;
+                ((Vertex)v2).generalFlag = true;
               }
             }
           }

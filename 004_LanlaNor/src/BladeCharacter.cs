@@ -109,7 +109,14 @@ namespace LanlaNor
 			}
 			public override BasicStep Clone()
 			{
-				BladeCharacter.BladeActionStep bladeActionStepCopied = new BladeCharacter.BladeActionStep();
+				BladeCharacter.BladeActionStep bladeActionStepCopied = (BladeCharacter.BladeActionStep)base.Clone(new BladeCharacter.BladeActionStep());
+				bladeActionStepCopied.bladeCurveRate = this.bladeCurveRate;
+				bladeActionStepCopied.bladeSpreadRate = this.bladeSpreadRate;
+				bladeActionStepCopied.bladeSwingAngle = this.bladeSwingAngle;
+				bladeActionStepCopied.bladeBlurAllRate = this.bladeBlurAllRate;
+				bladeActionStepCopied.bladeBlurWidthRate = this.bladeBlurWidthRate;
+				bladeActionStepCopied.bladeBlurRadiusRate = this.bladeBlurRadiusRate;
+				bladeActionStepCopied.bladeEdgeBlurRate = this.bladeEdgeBlurRate;
 
 				return bladeActionStepCopied;
 			}
@@ -608,7 +615,7 @@ namespace LanlaNor
 			}
 		}
 
-		private static void device_Disposing( object sender,  System.EventArgs e )
+		public static void device_Disposing( object sender,  System.EventArgs e )
 		{
 			Device device = ( Device )sender;
 			effectContainer.DeleteEffect( device );
