@@ -777,18 +777,7 @@ namespace LanlaNor.AnimationDesign
         {
             if (cmbxAxisCurve.SelectedIndex != -1)
             {
-                axisCurveCharacter = null;
-
-                string name = (string)cmbxAxisCurve.Items[cmbxAxisCurve.SelectedIndex];
-
-                foreach (CharacterHolder ch in modelDesigner.meshSplineCharacters)
-                {
-                    if (!ch.isMeshObject && ch.name == name)
-                    {
-                        axisCurveCharacter = ch;
-                        break;
-                    }
-                }
+                axisCurveCharacter = GetCurveCharacter(cmbxAxisCurve);
 
                 // Only changes made by the user (while the control has focus) rebuild the deform.
                 // Changes made from code in SetLookupCurveContents do not.
@@ -805,18 +794,7 @@ namespace LanlaNor.AnimationDesign
         {
             if (cmbxPathCurve.SelectedIndex != -1)
             {
-                pathCurveCharacter = null;
-
-                string name = (string)cmbxPathCurve.Items[cmbxPathCurve.SelectedIndex];
-
-                foreach (CharacterHolder ch in modelDesigner.meshSplineCharacters)
-                {
-                    if (!ch.isMeshObject && ch.name == name)
-                    {
-                        pathCurveCharacter = ch;
-                        break;
-                    }
-                }
+                pathCurveCharacter = GetCurveCharacter(cmbxPathCurve);
 
                 if (((Control)sender).ContainsFocus)
                 {
