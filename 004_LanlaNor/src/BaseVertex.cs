@@ -562,10 +562,6 @@ namespace LanlaNor
                     }
                 }
             }
-            if (nCountCommon == 1)
-            {
-                return false;
-            }
             return false;
         }
         /// <summary>
