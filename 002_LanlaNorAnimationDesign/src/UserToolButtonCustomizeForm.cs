@@ -2819,12 +2819,13 @@ namespace LanlaNor.AnimationDesign
 				{
 					txt = txt.Trim();
 					DevExpress.Utils.ToolTipController ctrl;
-					bool ctrlReused = btnSample.ToolTipController != null;
+					Font oldFont = null;
 					// An existing controller is reused, so repeated refreshes do not pile up new
 					// ones.
 					if (btnSample.ToolTipController != null)
 					{
 						ctrl = btnSample.ToolTipController;
+						oldFont = ctrl.Appearance.Font;
 					}
 					else
 					{
@@ -2843,9 +2844,8 @@ namespace LanlaNor.AnimationDesign
 					// tooltip size. For example, a default of 9 at scale 1.5 gives 13.5 pt.
 					fontsize *= Math.Max(1, contentScale);
 
-					Font oldFont = ctrl.Appearance.Font;
 					ctrl.Appearance.Font = new Font(fontName, fontsize, style, GraphicsUnit.Point, 0);
-					if (ctrlReused && oldFont != null)
+					if (oldFont != null)
 						oldFont.Dispose();
 
 
