@@ -85,12 +85,10 @@ namespace LanlaNor
                 Vector3 v0 = meshVertices[f0].p;
                 Vector3 v1 = meshVertices[f1].p;
                 Vector3 v2 = meshVertices[f2].p;
-                // If two corners of a face coincide, the count is cleared and the scan stops.
-                // Edges found before this face are still extruded below.
+                // If two corners of a face coincide, the face is skipped and the scan goes on.
                 if (v0 == v1 || v0 == v2 || v1 == v2)
                 {
-                    numVertices = 0;
-                    break;
+                    continue;
                 }
                 Vector3 d1 = v2 - v1;
                 Vector3 d0 = v1 - v0;
@@ -161,8 +159,7 @@ namespace LanlaNor
                 Vector3 v2 = meshVertices[f2].p;
                 if (v0 == v1 || v0 == v2 || v1 == v2)
                 {
-                    numVertices = 0;
-                    break;
+                    continue;
                 }
                 Vector3 d1 = v2 - v1;
                 Vector3 d0 = v1 - v0;
