@@ -641,7 +641,7 @@ namespace LanlaNor
                         // tangents still come from the cubic, which has zero end tangents in this
                         // mode.
                         if (lineList)
-                            vPosition = point1.vPos + advanceLength * (point2.vPos - point1.vPos);
+                            vPosition = point1.vPos + (GetInSegmentLength(this, i, advanceLength) / subSegLengths[subSegLengths.Length - 1]) * (point2.vPos - point1.vPos);
 
                         return;
                     }
