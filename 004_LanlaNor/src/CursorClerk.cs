@@ -81,7 +81,7 @@ namespace LanlaNor
              // This must be read before the right-button branch below zeroes mouseRightBtnMovX/Y.
              // If 2 or more pixels of void or right-drag movement have built up, the press cannot
              // count as a double right-click.
-             bool reversedViewRotationPermission = mouseVoidMovX >= 2 || mouseVoidMovY >= 2 || mouseRightBtnMovX >= 2 || mouseRightBtnMovY >= 2;
+             bool reversedViewRotationPermission = Math.Abs(mouseVoidMovX) >= 2 || Math.Abs(mouseVoidMovY) >= 2 || Math.Abs(mouseRightBtnMovX) >= 2 || Math.Abs(mouseRightBtnMovY) >= 2;
              if(e.Button == MouseButtons.Left)
              {
                  mouseLeftBtnDown = true;
