@@ -261,12 +261,18 @@ namespace LanlaNor
         {
             //利用正弦定理求三角形的外接圆半径
             float r = p1p2 / (2.0f * (float)Math.Sin(angleP0 / 180.0f * (float)Math.PI));
-            if (angleP0 < 90.0f)
+            if (angleP0 < 90.0f && angleP1 < 90.0f && angleP2 < 90.0f)
             {
-                // For a non-obtuse angle at the centre, the centre's share is the two circumcentre
+                // For a triangle with no obtuse angle, the centre's share is the two circumcentre
                 // triangles on its sides. Each is half a side length times the distance from the
                 // circumcentre to that side's midpoint.
                 Area = (float)Math.Sqrt(r * r - p0p1 * p0p1 / 4.0f) * p0p1 / 4.0f + (float)Math.Sqrt(r * r - p0p2 * p0p2 / 4.0f) * p0p2 / 4.0f;
+            }
+            else if (angleP0 < 90.0f)
+            {
+                // For an obtuse angle at a neighbour vertex, this is abc/(4r), the full triangle
+                // area, quartered.
+                Area = (p1p2 * p0p1 * p0p2) / (4.0f * r) / 4.0f;
             }
             else
             {
@@ -313,7 +319,7 @@ namespace LanlaNor
                 // The zero angle is raised only for the area step, because sin(0) would make the
                 // circumradius infinite. angleP0s has already stored the unadjusted value.
                 if (angleP0 == 0) { angleP0 = 0.000001f; }
-                get_triangle_area(angleP0, angleP1, angleP2, p1p2, p0p2, p0p1, out areas[i]);
+                if (p1p2 == 0.0f) { areas[i] = 0.0f; } else { get_triangle_area(angleP0, angleP1, angleP2, p1p2, p0p2, p0p1, out areas[i]); }
             }
 
             for (int i = 0; i < n; i++)
