@@ -429,7 +429,7 @@ namespace LanlaNor
                             // Same test as the single-threaded branch above, split into index
                             // ranges. Any change made to one branch has to be made to the other as
                             // well.
-                            Parallel.ForEach(Partitioner.Create(0, curvePts.Count), (range, loopState) =>
+                            Parallel.ForEach(Partitioner.Create(0, curvePts.Count), new ParallelOptions { MaxDegreeOfParallelism = 1 }, (range, loopState) =>
                             {
                                 for (int n = range.Item1; n < range.Item2; n++)
                                 {
@@ -1272,8 +1272,8 @@ namespace LanlaNor
                             // On a closed curve index i maps to (N - i) % N, matching the order
                             // that keeps point 0 first. For N = 5, 2 becomes 3 and 0 stays 0.
                             // Start and end swap because the unit now runs the other way.
-                            int startCBIndexInCurve1 = (curve.points.Count - cuv.endCBIndexInCurve) % curve.points.Count;
-                            int endCBIndexInCurve1 = (curve.points.Count - cuv.startCBIndexInCurve) % curve.points.Count;
+                            int startCBIndexInCurve1 = (curve.curveCBPts.Count - cuv.endCBIndexInCurve) % curve.curveCBPts.Count;
+                            int endCBIndexInCurve1 = (curve.curveCBPts.Count - cuv.startCBIndexInCurve) % curve.curveCBPts.Count;
 
                             int startIndexInCurve1 = (curve.points.Count - cuv.endIndexInCurve) % curve.points.Count;
                             int endIndexInCurve1 = (curve.points.Count - cuv.startIndexInCurve) % curve.points.Count;
@@ -1287,8 +1287,8 @@ namespace LanlaNor
                         else
                         {
                             // On an open curve index i maps to N - 1 - i.
-                            int startCBIndexInCurve1 = curve.points.Count - 1 - cuv.endCBIndexInCurve;
-                            int endCBIndexInCurve1 = curve.points.Count - 1 - cuv.startCBIndexInCurve;
+                            int startCBIndexInCurve1 = curve.curveCBPts.Count - 1 - cuv.endCBIndexInCurve;
+                            int endCBIndexInCurve1 = curve.curveCBPts.Count - 1 - cuv.startCBIndexInCurve;
 
                             int startIndexInCurve1 = curve.points.Count - 1 - cuv.endIndexInCurve;
                             int endIndexInCurve1 = curve.points.Count - 1 - cuv.startIndexInCurve;
@@ -1775,7 +1775,7 @@ namespace LanlaNor
                             {
                                 if (trailerCPs.Count == 2)
                                 {
-                                    if (((CBCurvePoint)trailerCPs[0]).isCirclePt && ((CBCurvePoint)trailerCPs[0]).isCirclePt)
+                                    if (((CBCurvePoint)trailerCPs[0]).isCirclePt && ((CBCurvePoint)trailerCPs[1]).isCirclePt)
                                     {
                                         cpsOut.Add(trailerCPs[0]);
                                         cpsOut.Add(trailerCPs[1]);
@@ -4186,6 +4186,7 @@ namespace LanlaNor
                 float totalLen = TotalLength;
                 if (totalLen == 0)
                 {
+                    curveCharacter.graphicWindow.device.SetRenderState(RenderState.Lighting, renderStateLighting);
                     return;
                 }
 
