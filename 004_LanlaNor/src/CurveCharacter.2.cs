@@ -416,7 +416,7 @@ namespace LanlaNor {
 		}
 
 		public static void NaturalizePointAndAdjacentPoints(CurveCharacter curveCh, int curveIndex, int pointIndex) {
-			Curve curve = (Curve)curveCh.curves[0];
+			Curve curve = curveCh.GetCurve(curveIndex);
 			// On open curves a missing neighbour (-1 or Count) is skipped by the range checks
 			// below. On enclosed curves the index wraps, for example previous of 0 becomes
 			// Count-1.
@@ -444,7 +444,7 @@ namespace LanlaNor {
 			while (true) {
 				bool naturalized = false;
 				foreach (int index in indices) {
-					if (NaturalizeAtPoint(curveCh, 0, index) == true) {
+					if (NaturalizeAtPoint(curveCh, curveIndex, index) == true) {
 						naturalized = true;
 					}
 				}
@@ -631,6 +631,8 @@ namespace LanlaNor {
 				Vector3 Tangent6 = 3 * ptStart.vPos - 3 * ptEnd.vPos - ptEnd.outTangent;
 				Vector3 newTangentEnd = (4 * Tangent0 - Tangent6) * (1.0f / 15.0f);
 				Vector3 newTangentStart = Tangent0 - 4 * newTangentEnd;
+				ptLast.Tangent = newTangentStart;
+				ptStart.Tangent = newTangentEnd;
 
 				curve.AddSegment(new CubicCurveSegment(ptLast, ptStart), curveCharacter.lineList);
 				ComputeSegmentLength(curveCharacter, curveIndex);
