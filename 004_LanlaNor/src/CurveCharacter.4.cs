@@ -20,7 +20,7 @@ namespace LanlaNor {
             lengthFromCurveStartPoint = 0f;
 
             Curve curve = curveCharacter.GetCurve(curveIndex);
-            if (curve.points.Count > 1 && curve.segments.Count > 0) {
+            if (curve != null && curve.points.Count > 1 && curve.segments.Count > 0) {
                 // Points are taken through the first child bone if there is one, otherwise through
                 // the root, then into the space of the selected directional view. Y is tested in
                 // that space.
@@ -443,9 +443,9 @@ namespace LanlaNor {
                         Vector3 potPos = Vector3.TransformCoordinate(Vector3.Zero, m2 * ObjectMatrix);
                         float groundHeight = graphicWindow.GroundHeightField(potPos.X, potPos.Y, potPos.Z).height;
                         // When gravity would carry the object below the ground, it is shifted back
-                        // along the gravity vector by the predicted Y.
+                        // along the gravity vector by its depth below the ground.
                         if (potPos.Y - groundHeight < 0) {
-                            m2 = m2 * Matrix.Translation(potPos.Y * gravibvector);
+                            m2 = m2 * Matrix.Translation((potPos.Y - groundHeight) * gravibvector);
                         }
                         explodeMatrice = m2;
                     } else {
