@@ -430,7 +430,7 @@ namespace LanlaNor
 												var dist1 = pos1 - testDistance * diff1;
 
 												if ( dist1 < 0.0f )
-													dist1 = 1.0f - dist1;
+													dist1 = 1.0f + dist1;
 
 												Vector3 tempPos;
 												GetPoint( 0, dist1, true, out tempPos, out LocalInTangent, out LocalInTwist, out _ );
@@ -1061,7 +1061,7 @@ namespace LanlaNor
 											var dist1 = pos1 - testDistance * diff1;
 
 											if ( dist1 < 0.0f )
-												dist1 = 1.0f - dist1;
+												dist1 = 1.0f + dist1;
 
 											Vector3 tempPos;
 											GetPoint( 0, dist1, false, out tempPos, out preOutTangent );
