@@ -292,7 +292,7 @@ namespace LanlaNor
 		{
 			// This value is returned only when the curve has no points; with points it is replaced
 			// by point 0's scale.
-			var retScale = new Vector3( 2.0f, 1.0f, 1.0f );
+			var retScale = new Vector3( 1.0f, 1.0f, 1.0f );
 			var c = GetCurve( curveIndex );
 			if( c.points.Count > 0 )
 			{
