@@ -60,11 +60,13 @@ namespace LanlaNor
                         int pointIndex = -1;
                         if (isInDesignMode && curve != null)
                         {
+                            int scanIndex = -1;
                             foreach (CubicPoint cp in curve.points)
                             {
-                                pointIndex++;
+                                scanIndex++;
                                 if (cp.highLighted)
                                 {
+                                    pointIndex = scanIndex;
                                     break;
                                 }
                             }
@@ -99,9 +101,8 @@ namespace LanlaNor
                             }
                             // Only a point strictly inside the rebuilt curve gets its highlight
                             // back, so a highlighted first or last point, or an index past the new
-                            // point count, is dropped. If no point was highlighted, the scan
-                            // leaves pointIndex at the old last index, which this bound also
-                            // rejects.
+                            // point count, is dropped. If no point was highlighted, pointIndex
+                            // stays -1, which this bound also rejects.
                             if (pointIndex > 0 && pointIndex < curveObj.points.Count - 1)
                             {
                                 ((CubicPoint)curveObj.points[pointIndex]).highLighted = true;
