@@ -158,6 +158,10 @@ namespace LanlaNor
                         // values the writer stores as the position within that curve's
                         // vertex-action array.
                         vertexIndex = 0;
+                        while (curveCharacterAnimation.curveActionObject.curveActions.Count < curveIndex)
+                        {
+                            curveCharacterAnimation.curveActionObject.curveActions.Add(new CurveAction(curveCharacterAnimation));
+                        }
                         curveActionIn = new CurveAction(curveCharacterAnimation);
                         curveCharacterAnimation.curveActionObject.curveActions.Add(curveActionIn);
                         vertexActionsIn = new ArrayList();
@@ -224,6 +228,11 @@ namespace LanlaNor
                     {
                         curveActionIn.curveVertexActions[k1] = (CurveVertexAction)vertexActionsIn[k1];
                     }
+                }
+
+                while (curveCharacterAnimation.curveActionObject.curveActions.Count < sccTable.Rows.Count)
+                {
+                    curveCharacterAnimation.curveActionObject.curveActions.Add(new CurveAction(curveCharacterAnimation));
                 }
 
                 // The i-th "CurveActionTable" row supplies the flags for the i-th rebuilt curve
@@ -419,6 +428,10 @@ namespace LanlaNor
             //同时清理相关联的曲线控制器对绑定的曲线的绑定引用关系；
             foreach (CurveAction curveAction in ((CurveCharacterAnimation)curveCharacter.boneAction).curveActionObject.curveActions)
             {
+                if (curveAction.curveVertexActions == null)
+                {
+                    continue;
+                }
                 foreach (CurveVertexAction curveVertexAction in curveAction.curveVertexActions)
                 {
                     // A vertex action bound to the removed curve is unbound with -1. A binding to
@@ -432,7 +445,6 @@ namespace LanlaNor
                         curveVertexAction.curveAttachToIndex--;
                     }
                 }
-                break;
             }
         }
 
@@ -832,8 +844,8 @@ namespace LanlaNor
 
                         newPtIndices.Add(curve.points.Count - 1);
                     }
-                    // Segments are rebuilt for curve 0 whatever curveIndex was given.
-                    SetupCurveSegment(curveCharacter, 0);
+                    // Segments are rebuilt for the curve at curveIndex.
+                    SetupCurveSegment(curveCharacter, curveIndex);
                     ComputeObjectRadius(curveCharacter, curveIndex);
                     return true;
 
@@ -1011,14 +1023,14 @@ namespace LanlaNor
                         }
                         if (index != i)
                         {
-                            // Positions are looked up on curve 0, not curveIndex. The end point of
+                            // Positions are looked up on the curve at curveIndex. The end point of
                             // the segment nearer to the sampled point is returned.
-                            Vector3 vPos1 = curveCharacter.GetPoint(0, lengthFromCurveStartPoint, true);
+                            Vector3 vPos1 = curveCharacter.GetPoint(curveIndex, lengthFromCurveStartPoint, true);
 
                             Vector3 vPos0;
-                            curveCharacter.GetPointInfo(0, index, out vPos0);
+                            curveCharacter.GetPointInfo(curveIndex, index, out vPos0);
                             Vector3 vPos00;
-                            curveCharacter.GetPointInfo(0, i, out vPos00);
+                            curveCharacter.GetPointInfo(curveIndex, i, out vPos00);
 
                             Vector3 vDir1 = vPos0 - vPos1; ;
                             if ((vPos00 - vPos1).Length() < vDir1.Length())
