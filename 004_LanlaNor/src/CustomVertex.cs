@@ -307,6 +307,7 @@ namespace LanlaNor
                 pp.SwapEffect = SwapEffect.Discard;
                 // Windowed mode with discard swap, presenting to the target control's window.
                 pp.DeviceWindowHandle = targetControl.Handle;
+                renderDevice = new Device(new Direct3D(), 0, DeviceType.Hardware, targetControl.Handle, CreateFlags.HardwareVertexProcessing, pp);
                 
 
                 while (running)
@@ -337,7 +338,8 @@ namespace LanlaNor
                 running = false;
                 // Blocks until the loop sees the flag and finishes its current sleep, which waits
                 // up to about 15 ms.
-                renderThread.Join();
+                if (renderThread != null)
+                    renderThread.Join();
             }
 
             public void Dispose()
@@ -345,7 +347,8 @@ namespace LanlaNor
                 // The thread is stopped before the device is disposed, so Present is never called
                 // on a disposed device.
                 Stop();
-                renderDevice.Dispose();
+                if (renderDevice != null)
+                    renderDevice.Dispose();
             }
         }
     }
