@@ -125,6 +125,9 @@ namespace LanlaNor
 					if (AbstractGraphicWindow.IsGBImgTesting) {
 						MessageBox.Show("Loading BG image failed: " + fileName + "\r" + e.ToString());
 					}
+					if (ret != null) {
+						ret.Dispose();
+					}
 					ret = null;
 				}
 			}
