@@ -281,7 +281,7 @@ namespace LanlaNor
 								// over blinkingEndTime. Example: strength 1, end time 1, 0.5 past
 								// the hold gives weight 1 * (1 - 0.5) = 0.5.
 								diffuse = ColorOperator.Lerp(diffuse, targetColor, 
-									blinkingStrength * (1 - ( (1 - blinkingStrength + blinkingEndTime) != 0 ? (currentLastingTime - blinkingStartTime - blinkingLastingTime) / blinkingEndTime : 0 ) ) );
+									blinkingStrength * (1 - ( blinkingEndTime != 0 ? (currentLastingTime - blinkingStartTime - blinkingLastingTime) / blinkingEndTime : 0 ) ) );
 							}
 						}
 						else
@@ -533,8 +533,7 @@ namespace LanlaNor
 
 			public override BasicStep Clone(int timeScaleReading)
 			{
-				// Both overloads clone in full first, then replace only the time scale or the
-				// parent.
+				// This overload clones in full first, then replaces only the time scale.
 				ExplosionEffectStep newClone = (ExplosionEffectStep)this.Clone();
 				newClone.timeScaleReading = timeScaleReading;
 
@@ -543,7 +542,34 @@ namespace LanlaNor
 
 			public override BasicStep Clone(BaseStepContainer parent)
 			{
-				ExplosionEffectStep newClone = (ExplosionEffectStep)this.Clone();
+				ExplosionEffectStep newClone = new ExplosionEffectStep((EffectObject)parent, 
+					this.timeScaleReading,
+					this.trnasparencyModifier,
+					this.startColor,
+					this.endColor,
+					this.lastingTime,
+					this.particleStartSize,
+					this.style,
+					this.numOfParticles,
+					this.squashRate,
+					this.ovalRate,
+					this.ringWidth,
+					this.wallWidth,
+					this.spreadingRate,
+					this.blinkingStartTime,
+					this.blinkingLastingTime,
+					this.blinkingEndTime,
+					this.blinkingStrength,
+					this.blinkRestStride);
+
+				newClone.softingStart = this.softingStart;
+				newClone.softingFinish = this.softingFinish;
+				newClone.smothStart = this.smothStart;
+				newClone.smothFinish = this.smothFinish;
+				newClone.softTf = this.softTf;
+				newClone.softTfm = this.softTfm;
+				newClone.softTr = this.softTr;
+				newClone.softTrm = this.softTrm;
 				newClone.parent = parent;
 
 				return newClone;
