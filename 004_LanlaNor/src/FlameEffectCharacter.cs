@@ -617,12 +617,11 @@ namespace LanlaNor
 
                         if (flag1 || flag2)
                         {
-                            isResetingSteps = false;
+                            isResetingSteps = true;
                             ArrayList oldSteps = steps;
-                            // The list is emptied before re-adding. The first recursive SetStep
-                            // therefore finds no step to compare with, and each later call
-                            // compares against a rebuilt step that already has the new shape, so
-                            // the recursion goes only one level deep.
+                            // The list is emptied before re-adding. The recursive SetStep calls
+                            // skip the shape check and the clone while resetting, so the
+                            // recursion goes only one level deep.
                             steps = new ArrayList();
                             foreach (FlameEffectStep s in oldSteps)
                             {
@@ -1680,7 +1679,17 @@ namespace LanlaNor
                  flameLength, moveSpeed, lastingTime, softStartTime, softEndTime,
                  bendAngle, bendRate, numBends, swingAngle, swingRate, numSwings,
                  sourceSqareRatio, groupMingleRate, gainIncreaseRate, isPlaneSource, isFlatSqare, wallWidth,
-                 blinkingStartTime, blinkingLastingTime, blinkingEndTime, blinkingStrength, blinkRestStride);
+                 blinkingStartTime, blinkingLastingTime, blinkingEndTime, blinkingStrength, blinkRestStride)
+                {
+                    softingStart = this.softingStart,
+                    softingFinish = this.softingFinish,
+                    smothStart = this.smothStart,
+                    smothFinish = this.smothFinish,
+                    softTf = this.softTf,
+                    softTfm = this.softTfm,
+                    softTr = this.softTr,
+                    softTrm = this.softTrm
+                };
             }
 
             /// <summary>
