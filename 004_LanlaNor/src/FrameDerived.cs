@@ -1713,7 +1713,7 @@ namespace LanlaNor
                 }
                 else if (frame.isVirtualBoneFrame)
                 {
-                    color = Character.boneVirtualColorSelected;
+                    color = Character.boneVirtualColorUnselected;
                 }
                 else
                 {
