@@ -412,7 +412,7 @@ namespace LanlaNor
             else
             {
                 frame.swingSpeed = swingSpeed;
-                frame.spinSpeed = spinSpeed;
+                frame.spinSpeed = ((frame.parentFrame != null) && frame.parentFrame.isRightHanded) ? -spinSpeed : spinSpeed;
             }
         }
 
@@ -528,7 +528,7 @@ namespace LanlaNor
             else
             {
                 frame.freeSwingSpeed = freeSwingSpeed;
-                frame.spinSpeed = spinSpeed;
+                frame.spinSpeed = ((frame.parentFrame != null) && frame.parentFrame.isRightHanded) ? -spinSpeed : spinSpeed;
             }
         }
 
