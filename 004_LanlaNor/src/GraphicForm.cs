@@ -327,18 +327,40 @@ namespace LanlaNor
                         TabControl tbc = (TabControl)control;
                         tbc.DrawMode = TabDrawMode.OwnerDrawFixed;
 
+                        tbc.DrawItem -= new DrawItemEventHandler(GraphicForm.tabControl1_DrawItem);
                         tbc.DrawItem += new DrawItemEventHandler(GraphicForm.tabControl1_DrawItem);
+                        tbc.MouseEnter -= new EventHandler(tbc_MouseEnter);
                         tbc.MouseEnter += new EventHandler(tbc_MouseEnter);
                     }
                     else if (control is GroupBox)
                     {
                         GroupBox gbx = control as GroupBox;
+                        gbx.Paint -= new PaintEventHandler(GraphicForm.gbx_Paint);
                         gbx.Paint += new PaintEventHandler(GraphicForm.gbx_Paint);
                     }
                     else if (control is Panel)
                     {
                         Panel pnl = control as Panel;
+                        pnl.Paint -= new PaintEventHandler(GraphicForm.panel_Paint);
                         pnl.Paint += new PaintEventHandler(GraphicForm.panel_Paint);
+                    }
+                }
+                else
+                {
+                    if (control is TabControl)
+                    {
+                        TabControl tbc = (TabControl)control;
+                        tbc.DrawItem -= new DrawItemEventHandler(GraphicForm.tabControl1_DrawItem);
+                        tbc.MouseEnter -= new EventHandler(tbc_MouseEnter);
+                        tbc.DrawMode = TabDrawMode.Normal;
+                    }
+                    else if (control is GroupBox)
+                    {
+                        (control as GroupBox).Paint -= new PaintEventHandler(GraphicForm.gbx_Paint);
+                    }
+                    else if (control is Panel)
+                    {
+                        (control as Panel).Paint -= new PaintEventHandler(GraphicForm.panel_Paint);
                     }
                 }
                 // Children are coloured after their parent, and AlterBackColor runs after the
@@ -360,13 +382,13 @@ namespace LanlaNor
                 if (sender is TabControl)
                 {
                     var tbc = (sender as TabControl);
-                    if (tbc.Tag != GraphicForm.tbcNoEnterPaint)
+                    if (!object.Equals(tbc.Tag, GraphicForm.tbcNoEnterPaint))
                         tbc.Invalidate();
                 }
                 else if (sender is TabPage)
                 {
                     var tbc = (TabControl)((sender as TabPage).Parent);
-                    if (tbc.Tag != GraphicForm.tbcNoEnterPaint)
+                    if (!object.Equals(tbc.Tag, GraphicForm.tbcNoEnterPaint))
                         tbc.Invalidate();
                 }
             }
@@ -423,6 +445,8 @@ namespace LanlaNor
                 cmbx.Parent.Controls.Remove(cmbx);
                 backCtrl.Controls.Add(cmbx);
                 SetCmbxLocation();
+                cmbx.SizeChanged += cmbx_SizeChanged;
+                cmbx.LocationChanged += cmbx_LocationChanged;
             }
 
             private void SetBackSzie()
@@ -596,7 +620,12 @@ namespace LanlaNor
             if (e.State != DrawItemState.Selected)
             {
                 if (tb_tbc_TitleDrawInfoTabl[sender] == null)
+                {
                     tb_tbc_TitleDrawInfoTabl[sender] = new Hashtable();
+                    TabControl owner = (TabControl)sender;
+                    owner.Disposed += tabControl_Disposed;
+                    owner.ControlRemoved += tabControl_ControlRemoved;
+                }
                 Hashtable infoTable = (Hashtable)tb_tbc_TitleDrawInfoTabl[sender];
                 if (infoTable[e.Index] == null)
                     infoTable[e.Index] = new TitleDrawInfo();
@@ -649,6 +678,18 @@ namespace LanlaNor
                 }
             }
 
+        }
+
+        private static void tabControl_Disposed(object sender, EventArgs e)
+        {
+            tb_tbc_TitleDrawInfoTabl.Remove(sender);
+        }
+
+        private static void tabControl_ControlRemoved(object sender, ControlEventArgs e)
+        {
+            Hashtable infoTable = tb_tbc_TitleDrawInfoTabl[sender] as Hashtable;
+            if (infoTable != null)
+                infoTable.Clear();
         }
 
         private static void panel_Paint(object sender, PaintEventArgs e)
@@ -1047,9 +1088,9 @@ namespace LanlaNor
                     this.OnCaptionMouseUP();
                 }
             }
-            // For WM_CTLCOLORSCROLLBAR the base handler is skipped and _hBrush is returned as the
-            // result.
-            if (m.Msg == WM_CTLCOLORSCROLLBAR)
+            // For WM_CTLCOLORSCROLLBAR, once _hBrush is set, the base handler is skipped and
+            // _hBrush is returned as the result.
+            if (m.Msg == WM_CTLCOLORSCROLLBAR && _hBrush != IntPtr.Zero)
             {
 
                    m.Result = _hBrush;
@@ -1136,7 +1177,8 @@ namespace LanlaNor
             {
                 int useImmersiveDarkMode = 1;
                 // The value is passed by reference together with its byte size, 4.
-                DwmSetWindowAttribute(this.Handle, 19, ref useImmersiveDarkMode, sizeof(int));
+                if (DwmSetWindowAttribute(this.Handle, 20, ref useImmersiveDarkMode, sizeof(int)) != 0)
+                    DwmSetWindowAttribute(this.Handle, 19, ref useImmersiveDarkMode, sizeof(int));
             }
             base.OnHandleCreated(e);
         }
