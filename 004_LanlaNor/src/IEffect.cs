@@ -149,7 +149,7 @@ namespace LanlaNor
                     {
                         if (ms == null)
                         {
-                            FileStream fileStream = new FileStream(AbstractGraphicWindow.ApplicationFolderPath + "\\" + filePath, FileMode.Open);
+                            FileStream fileStream = new FileStream(AbstractGraphicWindow.ApplicationFolderPath + "\\" + filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                             fileStream.Position = 0;
                             byte[] shaderCode = new byte[fileStream.Length];
                             fileStream.Read(shaderCode, 0, shaderCode.Length);
