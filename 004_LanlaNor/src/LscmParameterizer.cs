@@ -58,7 +58,7 @@ namespace LanlaNor
             int nTris = triangles.Count;
             
             var triplets = new List<Tuple<int, int, double>>();
-            var b = MathNet.Numerics.LinearAlgebra.Double.DenseVector.Create(2 * nTris, 0.0);
+            var b = MathNet.Numerics.LinearAlgebra.Double.DenseVector.Create(2 * nTris + 4, 0.0);
             
             for (int i = 0; i < nTris; i++)
             {
@@ -130,10 +130,9 @@ namespace LanlaNor
                         
             // OfIndexed sums duplicate (row, col) entries, so a vertex shared by several triangles
             // accumulates its coefficients.
-            var A = MathNet.Numerics.LinearAlgebra.Double.SparseMatrix.OfIndexed(2 * nTris, 2 * nVerts, triplets);
+            var A = MathNet.Numerics.LinearAlgebra.Double.SparseMatrix.OfIndexed(2 * nTris + 4, 2 * nVerts, triplets);
 
-            System.Windows.Forms.MessageBox.Show(nTris.ToString() + ", " + nVerts.ToString() + "\r" + triplets.Count.ToString());
-            System.Windows.Forms.MessageBox.Show(A.ToString() + "\r\r" + b.ToString());
+            System.Diagnostics.Debug.WriteLine(nTris.ToString() + ", " + nVerts.ToString() + "\r" + triplets.Count.ToString());
             
             // The pins go to (0,0) and (1,1), which fixes the translation, rotation and scale that
             // the conformal energy leaves free.
@@ -144,8 +143,13 @@ namespace LanlaNor
             ApplyPinConstraint(A, b, pinnedIdx2, uP2, nVerts);
             ApplyPinConstraint(A, b, pinnedIdx2 + nVerts, vP2, nVerts);
 
-            // After pinning, the system is overdetermined (2*nTris rows), so QR gives the
-            // least-squares solution.
+            A[2 * nTris, pinnedIdx1] = 1.0; b[2 * nTris] = uP1;
+            A[2 * nTris + 1, pinnedIdx1 + nVerts] = 1.0; b[2 * nTris + 1] = vP1;
+            A[2 * nTris + 2, pinnedIdx2] = 1.0; b[2 * nTris + 2] = uP2;
+            A[2 * nTris + 3, pinnedIdx2 + nVerts] = 1.0; b[2 * nTris + 3] = vP2;
+
+            // After pinning, the last four rows fix the pinned values and the system is
+            // overdetermined (2*nTris + 4 rows), so QR gives the least-squares solution.
             var sol = A.QR().Solve(b);
 
             var uvs = new Vector2D[nVerts];
