@@ -817,6 +817,7 @@ namespace LanlaNor
                     skinInfoClone.SetBoneName(i, base.SkinInfo.GetBoneName(i));
                     skinInfoClone.SetBoneOffsetMatrix(i, base.SkinInfo.GetBoneOffsetMatrix(i));
                 }
+                tm.SkinInfo = skinInfoClone;
             }
             tm.isSkinValid = this.isSkinValid;
 
