@@ -31,15 +31,15 @@ namespace LanlaNor
                 vertBNew.component = componentA;
                 componentA.AddVertexIntoArray(vertBNew);
                 vertBNew.component.ar_VertexGeometryInfos[vertBNew.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(v, ctB2ctAInverse);
-                for (int i = 0; i < componentB.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].numSmoothGroups; i++)
+                for (int i = 0; i < componentA.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].numSmoothGroups; i++)
                 {
                     if (i == 0)
                     {
-                        componentB.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].smoothGroup0.normal = Vector3.TransformNormal(componentB.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].smoothGroup0.normal, ctB2ctAInverse);
+                        componentA.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].smoothGroup0.normal = Vector3.TransformNormal(componentA.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].smoothGroup0.normal, ctB2ctAInverse);
                     }
                     else
                     {
-                        componentB.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].smoothGroupsExtended[i - 1].normal = Vector3.TransformNormal(componentB.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].smoothGroupsExtended[i - 1].normal, ctB2ctAInverse);
+                        componentA.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].smoothGroupsExtended[i - 1].normal = Vector3.TransformNormal(componentA.ar_VertexSmoothGroupInfos[vertBNew.vertexIndexInArray].smoothGroupsExtended[i - 1].normal, ctB2ctAInverse);
                     }
                 }
             }
@@ -1509,7 +1509,7 @@ namespace LanlaNor
             }
             else if (shiftToAvePos)
             {
-                toPos = 0.5f * (weldToVertex.component.ar_VertexGeometryInfos[weldToVertex.vertexIndexInArray].vPos_XXX + toPos);
+                toPos = 0.5f * (weldToVertex.component.ar_VertexGeometryInfos[weldToVertex.vertexIndexInArray].vPos_XXX + weldingVertex.component.ar_VertexGeometryInfos[weldingVertex.vertexIndexInArray].vPos_XXX);
             }
             // Re-compute two vertices normal
             for (int i = 0; i < 2; i++)
