@@ -342,6 +342,7 @@ namespace LanlaNor{
 				foreach(Texture t in this.textureBundle.textures){
 					allTextureColors.Add(new int[width*height]);
 					t.LockRectangle(0, LockFlags.None);
+					t.UnlockRectangle(0);
 				}
 				for(int i=0;i<width;i++){
 					for(int j=0;j<height;j++){
