@@ -477,12 +477,12 @@ namespace LanlaNor
 			SetMeshExplodeMatricesFinal(initializing, frame, explosionSize, explosionGravity, downTime, explosionTime, isSwirling);
 			if(frame.Sibling != null)
 			{
-				SetMeshExplodeMatricesCascade(initializing, (FrameDerived)frame.Sibling, explosionSize, downTime, explosionGravity, explosionTime,isSwirling);
+				SetMeshExplodeMatricesCascade(initializing, (FrameDerived)frame.Sibling, explosionSize, explosionGravity, downTime, explosionTime,isSwirling);
 			}
 
 			if(frame.FirstChild != null)
 			{
-				SetMeshExplodeMatricesCascade(initializing, (FrameDerived)frame.FirstChild, explosionSize, downTime, explosionGravity, explosionTime,isSwirling);
+				SetMeshExplodeMatricesCascade(initializing, (FrameDerived)frame.FirstChild, explosionSize, explosionGravity, downTime, explosionTime,isSwirling);
 			}
 		}
 
@@ -621,7 +621,7 @@ namespace LanlaNor
 
 			characterIn.width = this.width;
 			characterIn.height = this.height;
-			characterIn.material = material;
+			characterIn.depth = this.depth;
             
 
 			//base class clone
