@@ -65,8 +65,13 @@ namespace LanlaNor
         }
         public override Character Clone()
         {
-            // Returns a fresh default instance; no fields of this one are carried over.
-            return new SkyDomeCharacter();
+            SkyDomeCharacter newCharacter = new SkyDomeCharacter();
+
+            // The texture objects are assigned to the clone, not rebuilt.
+            newCharacter.texture = this.texture;
+            newCharacter.textureFileBytes = this.textureFileBytes;
+
+            return base.Clone(newCharacter);
         }
 
 		/// <summary>
