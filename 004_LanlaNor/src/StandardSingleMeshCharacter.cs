@@ -176,19 +176,33 @@ namespace LanlaNor
                                 {
                                     textureAlphaStates = new System.Collections.ArrayList();
                                 }
-                                textureAlphaStates.Add(containsAlpha);
+                                textureAlphaStates[i] = containsAlpha;
 
                                 if (textureFileNames == null)
                                 {
                                     textureFileNames = new System.Collections.ArrayList();
                                 }
-                                textureFileNames[i] = name;
+                                textureFileNames.Add(name);
                             }
 							catch
 							{
 								// The user is shown the missing path, and the exception then
 								// aborts the import.
 								System.Windows.Forms.MessageBox.Show("Can not find file: " + name);
+								originalStream.Close();
+								if (xFileStream != null)
+								{
+									xFileStream.Close();
+									xFileStream = null;
+								}
+								if (textureStreams != null)
+								{
+									for (int k = 0; k < textureStreams.Count; k++)
+									{
+										((Stream)textureStreams[k]).Close();
+									}
+									textureStreams = null;
+								}
 								throw new FileNotFoundException(name);
 							}
 						}
