@@ -127,6 +127,7 @@ namespace LanlaNor
                         // it again.
                         textureFileStream.Position = 0;
                         normalTexture.Dispose();
+                        normalTexture = null;
                         int size = Math.Max(width, height);
                         normalTexture = Texture.FromStream(container.graphicWindow.DefaultDevice,
                             textureFileStream, size, size, -1, SlimDX.Direct3D9.Usage.None, SlimDX.Direct3D9.Format.A8R8G8B8,
@@ -144,6 +145,11 @@ namespace LanlaNor
                 }
                 catch
                 {
+                    if (normalTexture != null)
+                    {
+                        normalTexture.Dispose();
+                        normalTexture = null;
+                    }
                 }
             }
 
@@ -245,7 +251,10 @@ namespace LanlaNor
                 return pk;
             }
             pk = new TexturePack(this, meshGuid, hasAlpha, textureFileStream, setAlphaedTexture);
-            texturePacks.Add(pk);
+            if (pk.normalTexture != null)
+            {
+                texturePacks.Add(pk);
+            }
             return pk;
         }
         /// <summary>
