@@ -108,9 +108,9 @@ namespace LanlaNor
 
                     if (!feasible0)
                     {
-                        // The polygon picked for each edge must share an edge with the one picked
-                        // for the previous edge. This keeps every picked polygon in one strip on
-                        // the same side of the chain.
+                        // The polygon picked for each edge must be the one picked for the previous
+                        // edge or share an edge off the chain with it. This keeps every picked
+                        // polygon in one strip on the same side of the chain.
                         for (int i = 1; i < edges.Length; i++)
                         {
                             BasePolygon nextPoly = null;
@@ -122,7 +122,7 @@ namespace LanlaNor
                                 {
                                     foreach (BaseEdge edgeOfPoly in edgesOfPoly)
                                     {
-                                        if (edgeOfPoly == edge)
+                                        if (edgeOfPoly == edge && (polyTemp == poly || System.Array.IndexOf(edges, edge) < 0))
                                         {
                                             nextPoly = polyTemp;
                                             break;
