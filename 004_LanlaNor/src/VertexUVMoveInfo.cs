@@ -32,6 +32,7 @@ namespace LanlaNor
                 VertexAttachingGroup[] vagsC = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref vertC.component.ar_VertexAttachingGroupInfos[vertC.vertexIndexInArray]);
 
                 float u0 = 0, v0 = 0, uk = 0, vk = 0;
+                int vagA = 0;
 
                 // d is the length of edge1, and the slope is the UV change per unit of that
                 // length.
@@ -61,6 +62,7 @@ namespace LanlaNor
                         {
                             u0 = vagsA[i].u;
                             v0 = vagsA[i].v;
+                            vagA = i;
                             float temp1 = (vagsB[vagIndex1].u - vagsA[i].u) / d;
                             // A zero-length edge gives NaN or infinity, so the slope is taken as
                             // 0.
@@ -99,6 +101,7 @@ namespace LanlaNor
                         {
                             u0 = vagsA[i].u;
                             v0 = vagsA[i].v;
+                            vagA = i;
                             float temp1 = (vagsC[vagIndex1].u - vagsA[i].u) / d;
                             if (Single.IsNaN(temp1) || Single.IsInfinity(temp1)) temp1 = 0;
                             float temp2 = (vagsC[vagIndex1].v - vagsA[i].v) / d;
@@ -112,7 +115,7 @@ namespace LanlaNor
 
                 // A maxAmount of Single.MaxValue means boundary control never limits this
                 // sub-info.
-                vertexUVSubMoveInfos.Add(new VertexUVSubMoveInfo(null, 0, u0, v0, uk, vk, Single.MaxValue));
+                vertexUVSubMoveInfos.Add(new VertexUVSubMoveInfo(vertA, vagA, u0, v0, uk, vk, Single.MaxValue));
             }
         }
 
