@@ -1151,7 +1151,28 @@ namespace LanlaNor
 
             public override BasicStep Clone()
             {
-                return new WaterCharacter.WaterActionStep();
+                WaterCharacter.WaterActionStep step = new WaterCharacter.WaterActionStep();
+                step.parent = this.parent;
+                step.timeScaleReading = this.timeScaleReading;
+                step.softingStart = this.softingStart;
+                step.softingFinish = this.softingFinish;
+                step.smothStart = this.smothStart;
+                step.smothFinish = this.smothFinish;
+                step.softTf = this.softTf;
+                step.softTfm = this.softTfm;
+                step.softTr = this.softTr;
+                step.softTrm = this.softTrm;
+                step.randomSet = this.randomSet;
+                step.maxRandomDrops = this.maxRandomDrops;
+                step.randomMaxWeight = this.randomMaxWeight;
+                if (this.drops != null)
+                {
+                    foreach (WaterCharacter.WaterActionStep.WaterDrop drop in this.drops)
+                    {
+                        step.drops.Add(drop.Clone());
+                    }
+                }
+                return step;
             }
 
             /// <summary>
