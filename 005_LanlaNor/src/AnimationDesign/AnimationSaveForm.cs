@@ -575,8 +575,8 @@ namespace LanlaNor.AnimationDesign
 				this.dsCharacter = AnimationStorer.GetCharacterIndividualDataSet(character.characterID);
 			
 				string typeNodeText = actionType.ToString();
-				string groupNodeText = null;
-				string actionNodeText = null;
+				string groupNodeText = string.Empty;
+				string actionNodeText = string.Empty;
 
 				DataSet aniDataSet = null;
 				Character aniCharacter = null;
@@ -663,7 +663,7 @@ namespace LanlaNor.AnimationDesign
 			catch{
 				try
 				{
-					LayOutTreeView(actionType.ToString(), null, null);
+					LayOutTreeView(actionType.ToString(), string.Empty, string.Empty);
 				}
 				catch
 				{
@@ -1863,8 +1863,8 @@ namespace LanlaNor.AnimationDesign
 		private void btnDeleteGroup_Click(object sender, System.EventArgs e)
 		{
 			// Only group nodes, one level below a type root, can be deleted. A type node or an
-			// action node does nothing. SelectedNode must not be null here.
-			if(this.treeView1.SelectedNode.Parent != null && this.treeView1.SelectedNode.Parent.Parent == null)
+			// action node does nothing. A null SelectedNode does nothing either.
+			if(this.treeView1.SelectedNode != null && this.treeView1.SelectedNode.Parent != null && this.treeView1.SelectedNode.Parent.Parent == null)
 			{
 				if(this.actionType == BoneAction.Type.Engaged)
 				{
