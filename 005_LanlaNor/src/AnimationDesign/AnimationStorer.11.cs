@@ -718,7 +718,8 @@ namespace LanlaNor.AnimationDesign
             {
                 // When the machine file can't be loaded, the name is cleared so later calls fall
                 // through to the source file.
-                if (AnimationStorer.CreateDeviceTextureBundle(graphicWindow, skinMaterial.fileNameOnMachine) == null)
+                skinMaterial.textureBundle = AnimationStorer.CreateDeviceTextureBundle(graphicWindow, skinMaterial.fileNameOnMachine);
+                if (skinMaterial.textureBundle == null)
                 {
                     skinMaterial.fileNameOnMachine = null;
                 }
@@ -743,7 +744,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         if ((string)texturesFileNames[i] == skinMaterial.fileNameOnSource)
                         {
-                            CreateDeviceTextureBundle(graphicWindow, (byte[])texturesFilesBytes[i]);
+                            skinMaterial.textureBundle = CreateDeviceTextureBundle(graphicWindow, (byte[])texturesFilesBytes[i]);
                             break;
                         }
                     }
@@ -772,10 +773,12 @@ namespace LanlaNor.AnimationDesign
             {
                 try
                 {
-                    FileStream fs = new FileStream(skinMaterial.fileNameOnMachine, FileMode.Open, FileAccess.Read);
-                    bytes = new byte[(int)fs.Length];
-                    fs.Position = 0;
-                    fs.Read(bytes, 0, bytes.Length);
+                    using (FileStream fs = new FileStream(skinMaterial.fileNameOnMachine, FileMode.Open, FileAccess.Read))
+                    {
+                        bytes = new byte[(int)fs.Length];
+                        fs.Position = 0;
+                        fs.Read(bytes, 0, bytes.Length);
+                    }
                 }
                 catch
                 {
@@ -828,6 +831,7 @@ namespace LanlaNor.AnimationDesign
                     My3DUtil.GetBitmapFromTexture(true, (Texture)skinMaterial.textureBundle.textures[0], Color.Empty, ref image, ref alphaState);
                     MemoryStream ms3 = new System.IO.MemoryStream();
                     image.Save(ms3, System.Drawing.Imaging.ImageFormat.Bmp);
+                    image.Dispose();
                     ms3.Position = 0;
                     bytes = new byte[ms3.Length];
                     ms3.Read(bytes, 0, (int)ms3.Length);
