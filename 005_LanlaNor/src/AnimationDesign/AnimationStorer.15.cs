@@ -997,9 +997,8 @@ namespace LanlaNor.AnimationDesign
                         BaseCharacterHolder.ViewBackgroundImage tImage = tImageSets1.backgroundImageFrontBack;
                         byte[] dataBytes = tImage.fileBytes;
                         // Bytes come from memory first, then from the original file on disk, then
-                        // from the stored media file by set name. The disk route is tried whenever
-                        // fileNameOriginal is set, even if the file does not exist, and then the
-                        // stored copy is not consulted.
+                        // from the stored media file by set name. The stored copy is consulted
+                        // whenever the disk route leaves no bytes.
                         if ((dataBytes == null) && (tImage.fileNameOriginal != null))
                         {
                             string tPath = tImage.fileNameOriginal;
@@ -1028,7 +1027,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                             }
                         }
-                        else if ((dataBytes == null) && (tImage.imageSetNameOnSource != null))
+                        if ((dataBytes == null) && (tImage.imageSetNameOnSource != null))
                         {
                             if (cMediaFile == null)
                             {
@@ -1098,7 +1097,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                             }
                         }
-                        else if ((dataBytes == null) && (tImage.imageSetNameOnSource != null))
+                        if ((dataBytes == null) && (tImage.imageSetNameOnSource != null))
                         {
                             if (cMediaFile == null)
                             {
@@ -1162,7 +1161,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                             }
                         }
-                        else if ((dataBytes == null) && (tImage.imageSetNameOnSource != null))
+                        if ((dataBytes == null) && (tImage.imageSetNameOnSource != null))
                         {
                             if (cMediaFile == null)
                             {
