@@ -209,8 +209,12 @@ namespace LanlaNor.AnimationDesign
                                         + @"\Media\Animation Data\Characters Data Sets\Character_" + characterID.ToString() + @"\Mesh_" + meshID.ToString(),
                              out xFileStream, out textureFileNames, out textureStreams, out textureAlphaStats);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    if (AbstractGraphicWindow.DebugingStatic)
+                    {
+                        MessageBox.Show(ex.ToString());
+                    }
                 }
 
             }
@@ -227,17 +231,25 @@ namespace LanlaNor.AnimationDesign
 
 
                     IFormatter formatter = new BinaryFormatter();
-                    Stream stream = new FileStream(fileSource,
-                                               FileMode.Open, FileAccess.Read, FileShare.Read);
+                    using (Stream stream = new FileStream(fileSource,
+                                               FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
                     CharacterSourceFile result = (CharacterSourceFile)formatter.Deserialize(stream);
 
                    
                     stream.Close();
 
                     return result;
+                    }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    if (AbstractGraphicWindow.DebugingStatic)
+                    {
+                        MessageBox.Show(ex.ToString());
+                    }
+
+                    throw;
                 }
 
 
@@ -254,8 +266,9 @@ namespace LanlaNor.AnimationDesign
 
 
                     IFormatter formatter = new BinaryFormatter();
-                    Stream stream = new FileStream(fileSource,
-                                             FileMode.Open, FileAccess.Read, FileShare.Read);
+                    using (Stream stream = new FileStream(fileSource,
+                                             FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
                     CharacterMediaFile result = (CharacterMediaFile)formatter.Deserialize(stream);
 
                     
@@ -263,6 +276,7 @@ namespace LanlaNor.AnimationDesign
                     stream.Close();
 
                     return result;
+                    }
                 }
                 catch
                 {
@@ -726,10 +740,9 @@ namespace LanlaNor.AnimationDesign
                     string fileSource = destinationPath + "\\" + "MeshSource.srm";
 
                     IFormatter formatter = new BinaryFormatter();
-                    Stream stream = new FileStream(fileSource,
-                                             FileMode.Create, FileAccess.Write, FileShare.None);
-                    formatter.Serialize(stream, sf);
-                    stream.Close();
+                    using (Stream stream = new FileStream(fileSource,
+                                             FileMode.Create, FileAccess.Write, FileShare.None))
+                        formatter.Serialize(stream, sf);
                 }
 
                 // save the media file
@@ -738,10 +751,9 @@ namespace LanlaNor.AnimationDesign
                     string fileSource = destinationPath + "\\" + "MediaSource.srm";
 
                     IFormatter formatter = new BinaryFormatter();
-                    Stream stream = new FileStream(fileSource,
-                                             FileMode.Create, FileAccess.Write, FileShare.None);
-                    formatter.Serialize(stream, mf);
-                    stream.Close();
+                    using (Stream stream = new FileStream(fileSource,
+                                             FileMode.Create, FileAccess.Write, FileShare.None))
+                        formatter.Serialize(stream, mf);
                 }
             }
 
