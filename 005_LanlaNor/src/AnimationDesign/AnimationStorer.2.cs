@@ -95,6 +95,8 @@ namespace LanlaNor.AnimationDesign
                     // deleteRow false, because deleting the row inside this loop would happen
                     // while the table is still being enumerated; the row is deleted in the loop
                     // below instead.
+                    if (dsEngage == null)
+                        dsEngage = GetEngageActionDataSet();
                     DeleteCharacter(dsCharacterList, dsEngage, (int)rowCharacter["ID"], false);
                     toBeDeletedCharacterRows.Add(rowCharacter);
                 }
@@ -221,6 +223,8 @@ namespace LanlaNor.AnimationDesign
                     // The character's engagements and folder are removed now, and the row is
                     // deleted after the loop so the table is not changed while it is being
                     // enumerated.
+                    if (dsEngage == null)
+                        dsEngage = GetEngageActionDataSet();
                     DeleteCharacter(dsCharacterList, dsEngage, (int)rowCharacter["ID"], false);
                     toBeDeletedCharacterRows.Add(rowCharacter);
                 }
@@ -436,6 +440,8 @@ namespace LanlaNor.AnimationDesign
             {
                 // deleteRow is true because the search loop has already finished, so deleting the
                 // row here does not disturb any enumeration.
+                if (dsEngage == null)
+                    dsEngage = GetEngageActionDataSet();
                 DeleteCharacter(dsCharacterList, dsEngage, characterID, true);
 
                 WriteCharacterListDataSet(dsCharacterList);
@@ -445,8 +451,8 @@ namespace LanlaNor.AnimationDesign
         //--------------------
         private static void DeleteCharacter(DataSet dsCharacterList, DataSet dsEngage, int characterID, bool deleteRow)
         {
-            // The engagement data set is loaded when null; that loaded copy is what gets changed,
-            // but the callers write their own dsEngage argument.
+            // The engagement data set is loaded when null; the callers in this file load it before
+            // calling, so the data set they write holds these changes.
             if (dsEngage == null)
                 dsEngage = GetEngageActionDataSet();
 
@@ -758,6 +764,8 @@ namespace LanlaNor.AnimationDesign
                 // The imported character is always disposed, even on success, so testCharacter is
                 // returned to the caller already disposed.
                 testCharacter.Dispose();
+                if (bitmap2 != null)
+                    bitmap2.Dispose();
                 try
                 {
                     // Temporary sound files are cleared after every successful load, whether the
@@ -772,6 +780,8 @@ namespace LanlaNor.AnimationDesign
                 {
                 }
             }
+            else
+                testCharacter.Dispose();
             return success;
         }
         //--------------------
