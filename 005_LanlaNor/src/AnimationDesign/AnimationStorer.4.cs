@@ -79,7 +79,10 @@ namespace LanlaNor.AnimationDesign
             //get the file size and number of files
             string strNumFiles;
             string strTotalBytes;
-            itemName = tvcNode.Text;
+            if (itemName == string.Empty)
+            {
+                itemName = tvcNode.Text;
+            }
             // Counting happens before the dialog opens, so the numbers shown do not reflect any
             // protection change made in it.
             GetCharacterFileInfo(itemName, characterIDs, meshID, out strNumFiles, out strTotalBytes);
