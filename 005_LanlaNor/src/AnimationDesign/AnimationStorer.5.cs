@@ -197,9 +197,11 @@ namespace LanlaNor.AnimationDesign {
 
                 if (specifiedMeshID != -1) {
                     foreach (DataRow rowMesh in dsChar.Tables["CharacterMeshTable"].Rows) {
-                        // Every mesh row gets a fresh GUID first. The specified row's
-                        // OriginalGUID, filled just below, therefore takes this new GUID and not
-                        // the source's.
+                        // Every mesh row gets a fresh GUID first. An empty OriginalGUID takes the
+                        // source's GUID before it is replaced.
+                        if ((string)rowMesh["OriginalGUID"] == string.Empty) {
+                            rowMesh["OriginalGUID"] = rowMesh["GUID"];
+                        }
                         rowMesh["GUID"] = Guid.NewGuid().ToString();
                     }
 
