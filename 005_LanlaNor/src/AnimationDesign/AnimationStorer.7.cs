@@ -371,8 +371,14 @@ namespace LanlaNor.AnimationDesign
 										
 										BinaryFormatter buildOrder = new BinaryFormatter();
 										Stream fileStream = new FileStream(directoryPath + @"\Character.xml", FileMode.Create, FileAccess.Write, FileShare.None);
-										buildOrder.Serialize(fileStream, meshDataSet);
-										fileStream.Close();
+										try
+										{
+												buildOrder.Serialize(fileStream, meshDataSet);
+										}
+										finally
+										{
+												fileStream.Close();
+										}
 								}
 								catch(System.Exception ex)
 								{
@@ -474,8 +480,15 @@ namespace LanlaNor.AnimationDesign
 						{
 								BinaryFormatter buildOrder = new BinaryFormatter();
 								Stream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
-								MeshDataSet meshDataSet = (MeshDataSet)buildOrder.Deserialize(fileStream);
-								fileStream.Close();
+								MeshDataSet meshDataSet;
+								try
+								{
+										meshDataSet = (MeshDataSet)buildOrder.Deserialize(fileStream);
+								}
+								finally
+								{
+										fileStream.Close();
+								}
 								
 								tempDataSet = AnimationStorer.convertMeshDataSetToDBMeshSet(meshDataSet);
 						}
