@@ -790,7 +790,7 @@ namespace LanlaNor.AnimationDesign
                         System.Collections.ArrayList settingRowsToDelete = new System.Collections.ArrayList();
                         foreach (DataRow drSetting in ds.Tables["FrameSettingTable"].Rows)
                         {
-                            if ((int)drSetting["StepID"] == (int)dss["ID"])
+                            if (drSetting.RowState != DataRowState.Deleted && (int)drSetting["StepID"] == (int)dss["ID"])
                             {
                                 settingRowsToDelete.Add(drSetting);
                             }
