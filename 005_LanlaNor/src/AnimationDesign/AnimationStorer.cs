@@ -510,7 +510,7 @@ namespace LanlaNor.AnimationDesign
 					WriteEngageActionSoundDataSet(ds); 
 				}
 			}
-			return null; 
+			return ds; 
 		}
 
 		public static void WriteEngageActionDataSet(DataSet dataSet)
