@@ -654,7 +654,7 @@ namespace LanlaNor.AnimationDesign
 
                             aGroupNode = new AnimationNode(groupName);
                             aGroupNode.characterID = characterID;
-                            aGroupNode.isIntrinsic = false;
+                            aGroupNode.isIntrinsic = isIntrinsic;
                             aGroupNode.isIntrinsicOriginal = aGroupNode.isIntrinsic;
                             aGroupNode.AddTo(typeNode.Nodes);
 
