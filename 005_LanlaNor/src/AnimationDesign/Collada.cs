@@ -26,8 +26,8 @@ namespace LanlaNor.AnimationDesign
 
                 if (skm.fileNameOnObject != null)
                 {
-                    // A texture file with no image name gets no sampler. Write_phong_Element still
-                    // references "-sampler" whenever exportTexture is on.
+                    // A texture file with no image name gets no sampler. Write_phong_Element then
+                    // writes a plain diffuse colour instead of a "-sampler" reference.
                     string sampler2DName = (string)exportMiscInfo.txFileName_imageName_table[skm.fileNameOnObject];
                     if (sampler2DName != null)
                     {
@@ -71,7 +71,8 @@ namespace LanlaNor.AnimationDesign
                 WriteSimpleColorElement(writer, "emission", skm.material.Emissive.ToColor());
                 WriteSimpleColorElement(writer, "ambient", skm.material.Ambient.ToColor());
                 
-                if (exportMiscInfo.exportTexture && skm.fileNameOnObject != null)
+                if (exportMiscInfo.exportTexture && skm.fileNameOnObject != null &&
+                    exportMiscInfo.txFileName_imageName_table[skm.fileNameOnObject] != null)
                 {
                     writer.WriteStartElement("diffuse");
                     writer.WriteElementString("texture", exportMiscInfo.txFileName_imageName_table[skm.fileNameOnObject] + "-sampler");
@@ -274,7 +275,7 @@ namespace LanlaNor.AnimationDesign
                 writer.WriteStartElement("source");
                 String jointArrayName = component_name + "-joints";
                 writer.WriteAttributeString("id", jointArrayName);
-                writer.WriteStartElement("Name_array ");
+                writer.WriteStartElement("Name_array");
                 writer.WriteAttributeString("id", jointArrayName + "-array");
 
                 writer.WriteAttributeString("count", frames.Length.ToString());
