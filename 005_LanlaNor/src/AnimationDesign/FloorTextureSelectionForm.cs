@@ -339,7 +339,7 @@ namespace LanlaNor.AnimationDesign
             My3DUtil.SetTrackBarValue(scaleTrackvalue, trbScale);
 
             // reflect on the display
-            DisplaySceneScale(scale);
+            DisplaySceneScale(GetScaleValueFromTrackBarValue());
         }
         protected float GetScaleValueFromTrackBarValue()
         {
