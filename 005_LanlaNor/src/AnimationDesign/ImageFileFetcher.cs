@@ -142,11 +142,13 @@ namespace LanlaNor.AnimationDesign
 						}
 
 						graphicWindow.mainForm.Cursor = formerCursor;
+                        selectForm.Dispose();
                         return false;
                     }
 
 					graphicWindow.mainForm.Cursor = formerCursor;
 
+                    selectForm.Dispose();
                     return true;
                 }
                 catch
@@ -169,6 +171,7 @@ namespace LanlaNor.AnimationDesign
 				graphicWindow.mainForm.Cursor = formerCursor;
 			}
 
+            selectForm.Dispose();
             return false;
         }
 
@@ -344,7 +347,9 @@ namespace LanlaNor.AnimationDesign
                         memoryStream.Read( readBytes, 0, (int)memoryStream.Length );
                         memoryStream.Close();
                         imageTexture = My3DUtil.CreateTextureFromBitmap( bitmap, device );
+                        bitmap.Dispose();
                     }
+                    bitmapForInfo.Dispose();
                 }
 
                 // When no rescale happened, Direct3D loads the file as A8R8G8B8 with default
@@ -366,7 +371,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         imageTexture.Dispose();
                         int newSize = Math.Max( adjustedWidth, adjustedHeight );
-                        imageTexture = Texture.FromFile( device, file, -1, -1, -1,
+                        imageTexture = Texture.FromFile( device, file, newSize, newSize, -1,
                             Usage.None, Format.A8R8G8B8,
                             SlimDX.Direct3D9.Pool.Managed, Filter.Linear,
                             Filter.Linear, 0 );
@@ -387,7 +392,10 @@ namespace LanlaNor.AnimationDesign
                         // The thumbnail is rebuilt from the file at bitmapWidth by bitmapHeight.
                         // If that fails, bitmapSave stays null, and GetThumbneilBitmapFromTexture
                         // then builds it from the texture.
-                        bitmap = new System.Drawing.Bitmap( (System.Drawing.Bitmap)Image.FromFile( file ), new System.Drawing.Size( bitmapWidth, bitmapHeight ) );
+                        using ( System.Drawing.Bitmap fileImage = (System.Drawing.Bitmap)Image.FromFile( file ) )
+                        {
+                            bitmap = new System.Drawing.Bitmap( fileImage, new System.Drawing.Size( bitmapWidth, bitmapHeight ) );
+                        }
                     }
                     catch ( Exception exception )
                     {
@@ -471,7 +479,9 @@ namespace LanlaNor.AnimationDesign
                         // only read back on the CPU for the thumbnail.
                         imageTexture = My3DUtil.CreateTextureFromBitmap( bitmap, device, Usage.None, SlimDX.Direct3D9.Pool.SystemMemory );
                         downsized = true;
+                        bitmap.Dispose();
                     }
+                    bitmapForInfo.Dispose();
                 }
                 if ( !downsized )
                 {
@@ -513,7 +523,11 @@ namespace LanlaNor.AnimationDesign
                 System.Drawing.Bitmap bitmapSave2 = null;
                 try
                 {
-                    bitmapSave2 = new System.Drawing.Bitmap( (System.Drawing.Bitmap)Image.FromStream( textureFileStream ), new System.Drawing.Size( bitmapWidth, bitmapHeight ) );
+                    using ( MemoryStream thumbnailStream = new MemoryStream( readBytes ) )
+                    using ( System.Drawing.Bitmap streamImage = (System.Drawing.Bitmap)Image.FromStream( thumbnailStream ) )
+                    {
+                        bitmapSave2 = new System.Drawing.Bitmap( streamImage, new System.Drawing.Size( bitmapWidth, bitmapHeight ) );
+                    }
                 }
                 catch
                 {
