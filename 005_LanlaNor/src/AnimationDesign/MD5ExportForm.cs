@@ -931,8 +931,20 @@ namespace LanlaNor.AnimationDesign
                 AnimationSampler.AnimationSet set = (AnimationSampler.AnimationSet) this.animationSets[index];
                 // The preview gets a freshly loaded character data set for the entry's character,
                 // which may not be the one currently selected.
-                AnimationPreviewForm form = new AnimationPreviewForm(this.dsCharacterList, this.dsEngage, AnimationStorer.GetCharacterIndividualDataSet(set.characterID), set.typeName, set.groupName, set.originalName, set.characterID);
-                form.ShowDialog();
+                DataSet dsPreview = AnimationStorer.GetCharacterIndividualDataSet(set.characterID);
+                AnimationPreviewForm form = new AnimationPreviewForm(this.dsCharacterList, this.dsEngage, dsPreview, set.typeName, set.groupName, set.originalName, set.characterID);
+                try
+                {
+                    form.ShowDialog();
+                }
+                finally
+                {
+                    form.Dispose();
+                    if (dsPreview != null)
+                    {
+                        dsPreview.Dispose();
+                    }
+                }
             }
         }
 
