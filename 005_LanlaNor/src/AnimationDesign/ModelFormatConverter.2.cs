@@ -205,7 +205,7 @@ namespace LanlaNor.AnimationDesign
 
 
 
-                writer.WriteStartElement("channel ");
+                writer.WriteStartElement("channel");
 
                 writer.WriteAttributeString("source", "#" + rotationZ_name + "-sampler");
                 // The target path is node id, "/", then sid. ".ANGLE" selects the fourth value of
@@ -369,7 +369,7 @@ namespace LanlaNor.AnimationDesign
 
 
 
-                writer.WriteStartElement("channel ");
+                writer.WriteStartElement("channel");
 
                 writer.WriteAttributeString("source", "#" + rotationName + "-sampler");
                 
@@ -487,8 +487,8 @@ namespace LanlaNor.AnimationDesign
                         // does not inherit it twice. A child at 4 under a parent at 2 is written
                         // as 2.
                         scale = new Vector3(framePoseInfo.vScaleAnimation.X / framePoseInfo.vScaleAnimationParent.X,
-                        framePoseInfo.vScaleAnimation.X / framePoseInfo.vScaleAnimationParent.X,
-                        framePoseInfo.vScaleAnimation.X / framePoseInfo.vScaleAnimationParent.X);
+                        framePoseInfo.vScaleAnimation.Y / framePoseInfo.vScaleAnimationParent.Y,
+                        framePoseInfo.vScaleAnimation.Z / framePoseInfo.vScaleAnimationParent.Z);
                     }
                     else
                     {
@@ -570,7 +570,7 @@ namespace LanlaNor.AnimationDesign
 
 
 
-                writer.WriteStartElement("channel ");
+                writer.WriteStartElement("channel");
 
                 writer.WriteAttributeString("source", "#" + scaleName + "-sampler");
                 
@@ -612,7 +612,7 @@ namespace LanlaNor.AnimationDesign
                 writer.WriteStartElement("float_array");
                 writer.WriteAttributeString("id", inputSourceName + "-array");
 
-                writer.WriteAttributeString("cout", framePoseInfoHolder.FramePoseInfos.Count.ToString());
+                writer.WriteAttributeString("count", framePoseInfoHolder.FramePoseInfos.Count.ToString());
 
 
                 foreach (ModelFormatConverter.AnimationSampler.FramePoseInfoHolder.FramePoseInfo framePoseInfo in framePoseInfoHolder.FramePoseInfos)
@@ -642,7 +642,7 @@ namespace LanlaNor.AnimationDesign
                 writer.WriteStartElement("accessor");
 
                 writer.WriteAttributeString("source", "#" + inputSourceName + "-array");
-                writer.WriteAttributeString("cout", framePoseInfoHolder.FramePoseInfos.Count.ToString());
+                writer.WriteAttributeString("count", framePoseInfoHolder.FramePoseInfos.Count.ToString());
                 // The stride is 1 because each time key is a single float.
                 writer.WriteAttributeString("stride", "1");
 
@@ -684,7 +684,7 @@ namespace LanlaNor.AnimationDesign
                 writer.WriteStartElement("Name_array");
                 writer.WriteAttributeString("id", interpolationSourceName + "-array");
 
-                writer.WriteAttributeString("cout", count.ToString());
+                writer.WriteAttributeString("count", count.ToString());
 
 
 
@@ -711,7 +711,7 @@ namespace LanlaNor.AnimationDesign
                 writer.WriteStartElement("accessor");
 
                 writer.WriteAttributeString("source", "#" + interpolationSourceName + "-array");
-                writer.WriteAttributeString("cout", count.ToString());
+                writer.WriteAttributeString("count", count.ToString());
                 writer.WriteAttributeString("stride", "1");
 
 
