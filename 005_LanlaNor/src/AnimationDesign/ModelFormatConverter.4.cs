@@ -603,12 +603,12 @@ namespace LanlaNor.AnimationDesign
 						        // With eye (0,0,0) and look-at (0,0,-1) it is (0,0,1).
 						        Vector3 b = vEyePt - vLookatPoint;
 						        b.Normalize();
-						        // The basis is filled in only when at least one of the two
-						        // normalized vectors has length within 0.1 of one. Otherwise the
+						        // The basis is filled in only when both of the two
+						        // normalized vectors have length within 0.1 of one. Otherwise the
 						        // identity is returned. Normalize leaves a zero vector at length
 						        // zero, so an up vector of zero or an eye point equal to the
 						        // look-at point can fail this test.
-						        if (Math.Abs(1 - a.Length()) < 0.1f || Math.Abs(1 - b.Length()) < 0.1f)
+						        if (Math.Abs(1 - a.Length()) < 0.1f && Math.Abs(1 - b.Length()) < 0.1f)
 						        {
 							        // Rows are right (up cross back), up, then back. This is an
 							        // orientation-only basis: the translation row stays as in the
