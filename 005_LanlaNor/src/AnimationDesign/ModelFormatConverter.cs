@@ -380,16 +380,20 @@ namespace LanlaNor.AnimationDesign
             }
             // If the caller passed no writer, a new file is opened at fileName. Either way, the
             // writer is closed at the end of this method.
+            String outMaterialFile = null;
+            bool ownsWriter = false;
             if (null == writer)
             {
                 writer = new StreamWriter(fileName);
+                ownsWriter = true;
             }
+            try
+            {
             if (!isCC3Style)
             {
                 writer.WriteLine("# Exported from " + AbstractGraphicWindow.ProdName + " (" + AbstractGraphicWindow.Version + ")");
                 writer.WriteLine();
             }
-            String outMaterialFile = null;
             if (finalMaterials.Count > 0)
             {
                 // The material library takes the OBJ file's base name with a .mtl extension. It is
@@ -836,8 +840,8 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
                 // For each run, the v, vn and vt lines are written under a "# group" comment,
-                // followed by the "g" line and the faces of that run. The start is the lower of
-                // the previous run's end and this run's minimum index minus one. The end reaches
+                // followed by the "g" line and the faces of that run. The start is where the
+                // previous run's output ended. The end reaches
                 // up to one before the next run's minimum. The last run goes all the way to the
                 // end of each array, so every element is written.
                 if (isCC3Style && canMapGroup && localRanges.Count > 0)
@@ -858,9 +862,9 @@ namespace LanlaNor.AnimationDesign
                         // The p values are the amounts already written so far. For example, if the
                         // first run ended at 40 and the next run's smallest 1-based index is 41,
                         // the loop starts at 40, so nothing is repeated or skipped.
-                        pv = Math.Min(pMinV, pv - 1);
-                        pvt = Math.Min(pMinVT, pvt - 1);
-                        pvn = Math.Min(pMinVN, pvn - 1);
+                        pv = pMinV;
+                        pvt = pMinVT;
+                        pvn = pMinVN;
                         if (j == localRanges.Count - 1)
                         {
                             nv = tempTotalList.Count;
@@ -964,10 +968,9 @@ namespace LanlaNor.AnimationDesign
                             {
                                 polyString += " ";
                                 Point_OBJ point = (Point_OBJ)tempTotalList[pIndexs[vertex.vertexIndexInArray]];
-                                // Face indices here use point.index + 1 + preNum without going
-                                // through vIndexMap. The vt and vn parts of each face index do go
-                                // through their maps.
-                                int realIndex_XXX = point.index + 1 + preNum;
+                                // Face indices here go through vIndexMap when it is present. The
+                                // vt and vn parts of each face index also go through their maps.
+                                int realIndex_XXX = (null != vIndexMap ? vIndexMap[point.index] : point.index) + 1 + preNum;
                                 string oldSValue = realIndex_XXX.ToString();
                                 if (exportTexture)
                                 {
@@ -1210,7 +1213,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             polyString += " ";
                             Point_OBJ point = (Point_OBJ)tempTotalList[pIndexs[vertex.vertexIndexInArray]];
-                            int realIndex_XXX = point.index + 1 + preNum;
+                            int realIndex_XXX = (null != vIndexMap ? vIndexMap[point.index] : point.index) + 1 + preNum;
                             string oldSValue = realIndex_XXX.ToString();
                             if (exportTexture)
                             {
@@ -1326,6 +1329,15 @@ namespace LanlaNor.AnimationDesign
                 writer.WriteLine();
                 writer.WriteLine("# End of file");
             }
+            }
+            catch
+            {
+                if (ownsWriter)
+                {
+                    writer.Close();
+                }
+                throw;
+            }
             writer.Close();
             writerClosed = true;
             // Everything after this point is written into the OBJ file's folder. The code joins
@@ -1386,9 +1398,14 @@ namespace LanlaNor.AnimationDesign
                                         try
                                         {
                                             byte[] fileBuf = (byte[])outFileBuffers[i2];
-                                            FileStream fs2 = new FileStream(outputFilePath, FileMode.Create);
-                                            fs2.Write(fileBuf, 0, fileBuf.Length);
-                                            fs2.Close();
+                                            if (fileBuf != null)
+                                            {
+                                                using (FileStream fs2 = new FileStream(outputFilePath, FileMode.Create))
+                                                {
+                                                    fs2.Write(fileBuf, 0, fileBuf.Length);
+                                                    fs2.Close();
+                                                }
+                                            }
                                         }
                                         catch (Exception ex)
                                         {
