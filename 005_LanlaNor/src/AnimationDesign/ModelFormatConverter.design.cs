@@ -1004,17 +1004,18 @@ namespace LanlaNor.AnimationDesign
 
                                         // A relative folder in the texture name is appended to the
                                         // MTL's folder, but only when that folder is not empty.
+                                        string texturePath = fileNameLessPath;
                                         if (!string.IsNullOrEmpty(filePath))
                                         {
                                             aFileName = fileNameOnly;
                                             if (!string.IsNullOrEmpty(fileNameLessPath))
                                             {
-                                                fileNameLessPath += filePath;
+                                                texturePath += filePath;
                                             }
                                         }
                                         string fileName1 = AnimationStorer.
                                             GetFileNameFromFullName(aFileName);
-                                        aFileName = fileNameLessPath + fileName1;
+                                        aFileName = texturePath + fileName1;
                                         fi = new FileInfo(aFileName);
                                         if (fi.Exists)
                                         {
