@@ -1334,8 +1334,11 @@ namespace LanlaNor.AnimationDesign
 
                 // A fresh individual dataset is loaded for the set's own character, which can
                 // differ from the character currently selected.
-                AnimationPreviewForm aform = new AnimationPreviewForm(this.dsCharacterList, this.dsEngage, AnimationStorer.GetCharacterIndividualDataSet(anSet.characterID), anSet.typeName, anSet.groupName, anSet.originalName, anSet.characterID);
-				aform.ShowDialog();
+                using (DataSet dsPreview = AnimationStorer.GetCharacterIndividualDataSet(anSet.characterID))
+                using (AnimationPreviewForm aform = new AnimationPreviewForm(this.dsCharacterList, this.dsEngage, dsPreview, anSet.typeName, anSet.groupName, anSet.originalName, anSet.characterID))
+                {
+                    aform.ShowDialog();
+                }
 			}
 		}
 
