@@ -205,6 +205,7 @@ namespace LanlaNor.AnimationPlay
                 if (boneAction != null)
                 {
                     anotherAnimationInfo.boneAction = boneAction.Clone(characterInfo.character, characterInfo.character.graphicWindow.soundManager);
+                    anotherAnimationInfo.secondsPerTimeScaleOriginal = this.secondsPerTimeScaleOriginal;
                 }
 
                 if (currentActionStep != null)
