@@ -225,7 +225,7 @@ namespace LanlaNor.AnimationPlay
 				animationInfo.actionAccomplished = this.actionAccomplished;
 				if (this.boneAction != null)
 				{
-					animationInfo.boneAction = this.boneAction.Clone(characterInfo.character, characterInfo.character.graphicWindow.soundManager);
+					animationInfo.BoneAction = this.boneAction.Clone(characterInfo.character, characterInfo.character.graphicWindow.soundManager);
 				}
 
 				if (this.currentActionStep != null)
