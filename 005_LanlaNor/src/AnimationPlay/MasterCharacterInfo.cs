@@ -207,7 +207,7 @@ namespace LanlaNor.AnimationPlay
                                             {
                                                 // Attachments to characters outside this group match
                                                 // nothing and keep pointing to the source frame.
-                                                boneActionStep.frameAttachTo = ((Character)characters[indexLast]).GetFrame(boneActionStep.frameAttachTo.Name);
+                                                boneActionStep.frameAttachTo = ((Character)charactersNew[indexLast]).GetFrame(boneActionStep.frameAttachTo.Name);
                                             }
                                             else
                                             {
@@ -594,12 +594,12 @@ namespace LanlaNor.AnimationPlay
 
             if (this.nextEmbededAnimationInfos != null)
             {
-                // Counts queued animations that are already active; they take no new slot. Only
-                // indices below the active count are compared.
+                // Counts queued animations that are already active; they take no new slot. Every
+                // queued item is compared.
                 int numDuplicated = 0;
-                for (int i = 0; i < activeEmbededAnimations.Count; i++)
+                for (int i = 0; i < this.nextEmbededAnimationInfos.Count; i++)
                 {
-                    if ((i < this.nextEmbededAnimationInfos.Count) && activeEmbededAnimations.Contains(this.nextEmbededAnimationInfos[i]))
+                    if (activeEmbededAnimations.Contains(this.nextEmbededAnimationInfos[i]))
                     {
                         numDuplicated++;
                     }
