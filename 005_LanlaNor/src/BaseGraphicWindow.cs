@@ -317,6 +317,7 @@ namespace LanlaNor
 						}
 					}
 
+					CameraCharacter lightcameraPrevious = lightcamera;
 					lightcamera = value;
 
 					try
@@ -334,13 +335,14 @@ namespace LanlaNor
 						{
 							if (lightEnablesSave == null)
 							{
-								if (lightcamera == null)
+								if (lightcameraPrevious == null)
 								{
+									// The field is read, as the Enabledk getter always gives true.
 									lightEnablesSave = new bool[lights.Length];
 									for (int i = 0; i < lights.Length; i++)
 									{
-										lightEnablesSave[i] = lights[i].Enabledk;
-										if (lights[i].Enabledk)
+										lightEnablesSave[i] = lights[i].enabledk;
+										if (lights[i].enabledk)
 										{
 											if (i != 0)
 											{
@@ -361,7 +363,7 @@ namespace LanlaNor
 							{
 								for (int i = 0; i < lights.Length; i++)
 								{
-									if (lights[i].Enabledk != lightEnablesSave[i])
+									if (lights[i].enabledk != lightEnablesSave[i])
 									{
 										lights[i].Enabledk = lightEnablesSave[i];
 										lights[i].Apply(false);
@@ -554,6 +556,10 @@ namespace LanlaNor
 			{
 				OneTimeSceneInitialization();
 				InitializeEnvironment();
+				if (!active)
+				{
+					return false;
+				}
 			}
 			catch (SampleException e)
 			{
@@ -734,7 +740,7 @@ namespace LanlaNor
 				return;
 			}
 
-			FullRender(false, false);
+			FullRender(forced, false);
 		}
 
 		public override void FullRender(bool forced, bool allWindows)
@@ -1177,6 +1183,9 @@ namespace LanlaNor
 						{
 							if (usedEnvMapUnit != null)
 							{
+								Matrix matViewBeforeEnvMap = matView;
+								Matrix matProjBeforeEnvMap = matProj;
+
 								// Sphere-material units skip the cube render. Only the frozen
 								// state is recorded for them.
 								if (!usedEnvMapUnit.isSphereMat)
@@ -1189,8 +1198,8 @@ namespace LanlaNor
 								if (EnvMapFrozen && !CurrentPresentTarget.envMapFrozen)
 								{
 									CurrentPresentTarget.envMapFrozen = true;
-									CurrentPresentTarget.envMapFrozenMatViewProj = matView * matProj;
-									CurrentPresentTarget.envMapFrozenMatView = matView;
+									CurrentPresentTarget.envMapFrozenMatViewProj = matViewBeforeEnvMap * matProjBeforeEnvMap;
+									CurrentPresentTarget.envMapFrozenMatView = matViewBeforeEnvMap;
 								}
 							}
 						}
