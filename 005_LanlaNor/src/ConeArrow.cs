@@ -75,6 +75,10 @@ namespace LanlaNor
 				{
 					System.Windows.Forms.MessageBox.Show("Failed to initialize arrow object");
 					System.Windows.Forms.Application.Exit();
+					verts = null;
+					indices = null;
+					triangleList = null;
+					throw;
 				}
 			}
 			normalMaterial = default(Material);
