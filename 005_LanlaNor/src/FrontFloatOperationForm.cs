@@ -27,6 +27,7 @@ namespace LanlaNor
 			InitializeComponent();
 			base.Activated += Form_Activated;
 			base.Deactivate += Form_Deactivate;
+			base.Disposed += Form_Disposed;
 			graphicWindow.mainForm.Deactivate += mainForm_Deactivate;
 			graphicWindow.mainForm.Activated += mainForm_Activated;
 			timer = new Timer();
@@ -36,6 +37,14 @@ namespace LanlaNor
 			timer.Tick += timer_Tick;
 			timer.Enabled = true;
 			timer.Start();
+		}
+
+		private void Form_Disposed(object sender, EventArgs e)
+		{
+			graphicWindow.mainForm.Deactivate -= mainForm_Deactivate;
+			graphicWindow.mainForm.Activated -= mainForm_Activated;
+			timer.Stop();
+			timer.Dispose();
 		}
 
 		private void mainForm_Deactivate(object sender, EventArgs e)
