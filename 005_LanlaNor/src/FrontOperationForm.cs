@@ -77,7 +77,6 @@ namespace LanlaNor
 			base.Closing += FrontOperationForm_Closing;
 			base.Layout += FrontOperationForm_Layout;
 			base.Disposed += FrontOperationForm_Disposed;
-			base.KeyDown += FrontOperationForm_KeyDown;
 			base.Closed += FrontOperationForm_Closed;
 			// These subscriptions assume graphicWindow and its mainForm are non-null, even though
 			// the owner check above allows for null; they are detached again in
@@ -95,7 +94,6 @@ namespace LanlaNor
 			// graphic window changes mode.
 			this.graphicWindow.modeChangCallBack = (BaseGraphicWindow.ModeChangCallBack)Delegate.Combine(this.graphicWindow.modeChangCallBack, new BaseGraphicWindow.ModeChangCallBack(OnGraphicWindowModeChanged));
 			MouseEnter += FrontOperationForm_Enter;
-			base.Load += FrontOperationForm_Load;
 			ApplyAutoSize(this);
 		}
 
@@ -255,7 +253,7 @@ namespace LanlaNor
 
 			if (!canRenerAllTime)
 			{
-				// The allWindows flag is not passed on when forwarding to the parent.
+				// The allWindows flag is passed on when forwarding to the parent.
 				if (parentForm == null)
 				{
 					try
@@ -269,7 +267,7 @@ namespace LanlaNor
 					}
 				}
 
-				parentForm.UpdateScene();
+				parentForm.UpdateScene(allWindows);
 			}
 		}
 
