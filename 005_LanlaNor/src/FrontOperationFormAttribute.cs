@@ -45,8 +45,9 @@ namespace LanlaNor
 		{
 			Form form = (Form)sender;
 			formPositionRecord = new FormPositionRecord();
-			formPositionRecord.location = form.Location;
-			formPositionRecord.size = form.Size;
+			Rectangle bounds = form.WindowState == FormWindowState.Normal ? form.Bounds : form.RestoreBounds;
+			formPositionRecord.location = bounds.Location;
+			formPositionRecord.size = bounds.Size;
 		}
 	}
 }
