@@ -204,7 +204,7 @@ public class ProgressiveGraphicsMesh : IDisposable
             try
             {
                 // Create a clone of our mesh that has the new vertex format
-                newLocalMesh = this.localMemoryMesh.Clone(device, default(MeshFlags), format);
+                newLocalMesh = this.localMemoryMesh.Clone(device, localMeshFlages, format);
 
             }
             catch (Exception localMeshException)
@@ -461,6 +461,13 @@ public class ProgressiveGraphicsMesh : IDisposable
             systemMemoryMesh.Dispose();
         }
         systemMemoryMesh = null;
+
+        // Destroy our local device mesh as well
+        if (localMemoryMesh != null)
+        {
+            localMemoryMesh.Dispose();
+        }
+        localMemoryMesh = null;
 
         // when the object is destroyed, do not call its finializer (deconstructor)
         GC.SuppressFinalize(this);
