@@ -220,6 +220,29 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// The Spline Tools panel's Join Splines with both ends of an open square spline selected closes it
+        /// into a loop whose sides bow out about alike, the closing side no more than the others.
+        /// </summary>
+        [Fact]
+        public void JoinSplinesClosesASquareWithEachSideBowedAlike()
+        {
+            CurveCharacter cc = (CurveCharacter)SelectedSpline(new Vector3(0, 0, 0), new Vector3(40, 0, 0), new Vector3(40, 40, 0), new Vector3(0, 40, 0)).CharacterObject;
+            Curve curve = cc.GetCurve(0);
+            ((CubicPoint)curve.points[0]).selected = ((CubicPoint)curve.points[3]).selected = true;
+            DockBarTests.Press(SplineTools.cbxJoinSplines);
+            Assert.True(curve.isEnclosed);
+            float least = float.MaxValue, most = 0;
+            for (int i = 0; i < 4; i++)
+            {
+                float a = CurveCharacter.GetPointInCurvePosition(cc, 0, i), b = i == 3 ? 1f : CurveCharacter.GetPointInCurvePosition(cc, 0, i + 1);
+                float bow = (cc.GetPoint(0, (a + b) / 2, true) - (cc.GetPoint(0, a, true) + cc.GetPoint(0, b, true)) / 2).Length();
+                least = Math.Min(least, bow);
+                most = Math.Max(most, bow);
+            }
+            Assert.InRange(most / least, 1f, 1.25f);
+        }
+
         /// <summary>Spline Lathe (not Simple) from the menu, Return: the selected spline is lathed into a mesh.</summary>
         [Fact]
         public void SplineLatheReturnLathesTheSelectedSpline()
