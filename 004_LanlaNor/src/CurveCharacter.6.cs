@@ -412,8 +412,8 @@ namespace LanlaNor
 											// the curve just before the point. It samples at 0.1%
 											// of the parameter gap to the previous point, then at
 											// 1% if the first sample gives a zero tangent.
-											var pos1 = GetPointInCurvePosition( this, 0, p );
-											var pos2 = GetPointInCurvePosition( this, 0, prevPtIndex );
+											var pos1 = GetPointInCurvePosition( this, curveIndex, p );
+											var pos2 = GetPointInCurvePosition( this, curveIndex, prevPtIndex );
 											var diff1 = pos1 - pos2;
 
 											// Positions are fractions of the whole curve. A
@@ -433,7 +433,7 @@ namespace LanlaNor
 													dist1 = 1.0f + dist1;
 
 												Vector3 tempPos;
-												GetPoint( 0, dist1, true, out tempPos, out LocalInTangent, out LocalInTwist, out _ );
+												GetPoint( curveIndex, dist1, true, out tempPos, out LocalInTangent, out LocalInTwist, out _ );
 												LocalInTangent = My3DUtil.NormalizeVector3( LocalInTangent );
 
 												if ( LocalInTangent != Vector3.Zero )
@@ -451,8 +451,8 @@ namespace LanlaNor
 
 										if ( ( ( CubicPoint ) Line.points[ nextPtIndex ] ).inTangent != Vector3.Zero )
 										{
-											var pos1 = GetPointInCurvePosition( this, 0, p );
-											var diff1 = GetPointInCurvePosition( this, 0, nextPtIndex ) - pos1;
+											var pos1 = GetPointInCurvePosition( this, curveIndex, p );
+											var diff1 = GetPointInCurvePosition( this, curveIndex, nextPtIndex ) - pos1;
 
 											if ( diff1 < 0.0f )
 												diff1 = 1.0f + diff1;
@@ -467,7 +467,7 @@ namespace LanlaNor
 													dist1 = dist1 - 1.0f;
 
 												Vector3 tempPos;
-												GetPoint( 0, dist1, true, out tempPos, out LocalOutTangent, out LocalOutTwist, out _ );
+												GetPoint( curveIndex, dist1, true, out tempPos, out LocalOutTangent, out LocalOutTwist, out _ );
 												LocalOutTangent = My3DUtil.NormalizeVector3( LocalOutTangent );
 
 												if ( LocalOutTangent != Vector3.Zero )
@@ -1047,8 +1047,8 @@ namespace LanlaNor
 										preOutTangent = My3DUtil.NormalizeVector3( CurPt.vPos - PrevCurPt.vPos );
 									else
 									{
-										var pos1 = GetPointInCurvePosition( this, 0, p );
-										var pos2 = GetPointInCurvePosition( this, 0, prevPtIndex );
+										var pos1 = GetPointInCurvePosition( this, curveIndex, p );
+										var pos2 = GetPointInCurvePosition( this, curveIndex, prevPtIndex );
 										var diff1 = pos1 - pos2;
 
 										if ( diff1 < 0.0f )
@@ -1064,7 +1064,7 @@ namespace LanlaNor
 												dist1 = 1.0f + dist1;
 
 											Vector3 tempPos;
-											GetPoint( 0, dist1, false, out tempPos, out preOutTangent );
+											GetPoint( curveIndex, dist1, false, out tempPos, out preOutTangent );
 											preOutTangent = My3DUtil.NormalizeVector3( preOutTangent );
 
 											if ( preOutTangent != Vector3.Zero )
@@ -1085,8 +1085,8 @@ namespace LanlaNor
 										postInTangent = My3DUtil.NormalizeVector3( NextCurPt.vPos - CurPt.vPos );
 									else
 									{
-										var pos1 = GetPointInCurvePosition( this, 0, p );
-										var diff1 = GetPointInCurvePosition( this, 0, nextPtIndex ) - pos1;
+										var pos1 = GetPointInCurvePosition( this, curveIndex, p );
+										var diff1 = GetPointInCurvePosition( this, curveIndex, nextPtIndex ) - pos1;
 
 										if ( diff1 < 0.0f )
 											diff1 = 1.0f + diff1;
@@ -1101,7 +1101,7 @@ namespace LanlaNor
 												dist1 = dist1 - 1.0f;
 
 											Vector3 tempPos;
-											GetPoint( 0, dist1, false, out tempPos, out postInTangent );
+											GetPoint( curveIndex, dist1, false, out tempPos, out postInTangent );
 											postInTangent = My3DUtil.NormalizeVector3( postInTangent );
 
 											if ( postInTangent != Vector3.Zero )
