@@ -629,10 +629,9 @@ namespace LanlaNor
 								lengthFromCurveStartPoint = 0.0f;
 							}
 
-							// These calls use curve 0 and no cusp or scale option, whatever
-							// curveIndex was passed in.
-							var refmat1 = GetOrientationMatrix( 0, j );
-							var refmat2 = GetOrientationMatrix( 0, ( j + 1 ) % c.points.Count );
+							// These calls use no cusp or scale option, whatever was passed in.
+							var refmat1 = GetOrientationMatrix( curveIndex, j );
+							var refmat2 = GetOrientationMatrix( curveIndex, ( j + 1 ) % c.points.Count );
 
 							var cp = ( CubicPoint )c.points[j];
 							var cp2 = ( CubicPoint )c.points[( j + 1 ) % c.points.Count];
@@ -939,7 +938,7 @@ namespace LanlaNor
 				ReferenceVector3 refPrevDir = null;
 				for( var i = 0; i < c.points.Count; i++ )
 				{
-					GetPointInfo( 0, i, out curvPts[i] );
+					GetPointInfo( curveIndex, i, out curvPts[i] );
 				}
 
 				for( var i = 0; i < c.points.Count; i++ )
