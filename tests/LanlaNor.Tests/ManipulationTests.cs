@@ -117,5 +117,29 @@ namespace LanlaNor.Tests
                 f.Click("mnuMoveManipulator");
             }
         }
+
+        /// <summary>
+        /// A right drag to the left in the viewport, released and pressed again at once, is a
+        /// second press after a drag, not a right double-click (which ends or clears what a view
+        /// job is doing).
+        /// </summary>
+        [Fact]
+        public void ARightPressAfterARightDragToTheLeftIsNoDoubleClick()
+        {
+            Control view = f.form.graphicWindow.selectedPresentTarget.renderTarget;
+            try
+            {
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Right, 300, 300);
+                for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.Right, 300 - 10 * k, 300);
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Right, 260, 300);
+                ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Right, 260, 300);
+                Assert.False(f.form.graphicWindow.cursorClerk.mouseRightBtnDoubleClicked);
+            }
+            finally
+            {
+                ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Right, 260, 300);
+                f.Click("menuUndoView");
+            }
+        }
     }
 }
