@@ -1170,9 +1170,12 @@ namespace LanlaNor.AnimationDesign
 
                 // The preview always loads the set's own character data, which need not be the
                 // character currently selected in the tree.
-                AnimationPreviewForm previewForm = new AnimationPreviewForm(dsCharacterList, dsEngage, AnimationStorer.GetCharacterIndividualDataSet(aniSet.characterID),
-                    aniSet.typeName, aniSet.groupName, aniSet.originalName, aniSet.characterID);
-                previewForm.ShowDialog();
+                using (DataSet dsPreview = AnimationStorer.GetCharacterIndividualDataSet(aniSet.characterID))
+                using (AnimationPreviewForm previewForm = new AnimationPreviewForm(dsCharacterList, dsEngage, dsPreview,
+                    aniSet.typeName, aniSet.groupName, aniSet.originalName, aniSet.characterID))
+                {
+                    previewForm.ShowDialog();
+                }
             }
         }
 
