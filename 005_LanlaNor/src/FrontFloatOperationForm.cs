@@ -19,12 +19,10 @@ namespace LanlaNor
 
 		public FrontFloatOperationForm()
 		{
-			InitializeComponent();
 		}
 
 		public FrontFloatOperationForm(BaseGraphicWindow graphicWindow, FrontOperationForm parentForm) : base(graphicWindow, parentForm)
 		{
-			InitializeComponent();
 			base.Activated += Form_Activated;
 			base.Deactivate += Form_Deactivate;
 			base.Disposed += Form_Disposed;
