@@ -114,6 +114,31 @@ namespace LanlaNor.Tests
             Click("mnuToggleGridVisible");
         }
 
+        /// <summary>View > Attach Main Light To Camera with a camera selected switches the other lights off; Detach switches them on again.</summary>
+        [Fact]
+        public void AttachMainLightToCameraSwitchesTheOtherLightsOffUntilDetached()
+        {
+            AbstractGraphicWindow.LightObject second = f.form.graphicWindow.lights[1];
+            bool enabled = second.enabledk;
+            CharacterHolder current = f.md.CharacterCurrent;
+            Click("mnuAddCamera");
+            CharacterHolder camera = f.md.CharacterCurrent;
+            try
+            {
+                second.Enabledk = true;
+                Click("mnuAttachMainLightToCamera");
+                Assert.False(second.enabledk);
+                Click("mnuDettachMainLightOffCamera");
+                Assert.True(second.enabledk);
+            }
+            finally
+            {
+                second.Enabledk = enabled;
+                f.md.RemoveObject(new System.Collections.ArrayList { camera });
+                f.md.CharacterCurrent = current;
+            }
+        }
+
         [Fact]
         public void BestFitAllFramesAndTheWheelZoomsTheTopView()
         {
