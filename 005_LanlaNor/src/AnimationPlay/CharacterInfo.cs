@@ -491,6 +491,7 @@ namespace LanlaNor.AnimationPlay
 				if (this.boneAction != null)
 				{
 					animationInfo.boneAction = this.boneAction.Clone(characterInfo.character, characterInfo.character.graphicWindow.soundManager);
+					animationInfo.secondsPerTimeScaleOriginal = this.secondsPerTimeScaleOriginal;
 				}
 
 				if (this.currentActionStep != null)
