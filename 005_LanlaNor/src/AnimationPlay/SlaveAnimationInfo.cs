@@ -57,6 +57,7 @@ namespace LanlaNor.AnimationPlay
 					// The bone action is cloned against the target character and its sound manager
 					// so the copy plays and sounds on the duplicated character.
 					anotherAnimation.boneAction = boneAction.Clone(characterInfo.character, characterInfo.character.graphicWindow.soundManager);
+					anotherAnimation.secondsPerTimeScaleOriginal = this.secondsPerTimeScaleOriginal;
 				}
 
 				// The matching step is found by its time reading in the cloned position action; if
