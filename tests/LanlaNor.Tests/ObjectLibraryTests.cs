@@ -177,6 +177,36 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
+        /// An OBJ whose two materials take their textures from one subfolder (tex/a.png, tex/b.png),
+        /// imported into the library and exported from it to .obj: both materials keep their texture.
+        /// </summary>
+        [Fact]
+        public void LibraryObjImportLoadsEveryTextureOfASubfolder()
+        {
+            Directory.CreateDirectory(Path.Combine(root, "tex"));
+            Directory.CreateDirectory(Path.Combine(root, "out"));
+            foreach (string name in new[] { "a", "b" })
+            {
+                using (Bitmap bitmap = new Bitmap(4, 4)) bitmap.Save(Path.Combine(root, "tex", name + ".png"), System.Drawing.Imaging.ImageFormat.Png);
+            }
+            File.WriteAllText(Path.Combine(root, "two.mtl"), "newmtl matA\nmap_Kd tex/a.png\nnewmtl matB\nmap_Kd tex/b.png\n");
+            string input = Path.Combine(root, "two.obj"), output = Path.Combine(root, "out", "two.obj");
+            File.WriteAllText(input, "mtllib two.mtl\nv 0 0 0\nv 1 0 0\nv 1 1 0\nv 2 0 0\nusemtl matA\nf 1 2 3\nusemtl matB\nf 2 4 3\n");
+            AnimationDesignForm designForm = Designer.Start();
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(input);
+                Click(explorer, "menuItemImportFromObj");
+                When(form => form is OBJFileExportOptions, form => DesignerFixture.Field<Button>(form, "btnOK").PerformClick());
+                PickFile(output);
+                Click(explorer, "menuItemTVCExportToObjFile");
+            });
+            Designer.Close(designForm);
+            Assert.Equal(2, File.ReadAllLines(Path.Combine(root, "out", "two.mtl")).Count(l => l.StartsWith("map_Kd ")));
+        }
+
+        /// <summary>
         /// A textured OBJ brought in by File > Import Scene and the same file imported into the
         /// library and loaded: File > Export Scene As OBJ writes the file's texture points for both.
         /// </summary>
