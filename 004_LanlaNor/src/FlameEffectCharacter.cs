@@ -511,7 +511,7 @@ namespace LanlaNor
                         }
                         else
                         {
-                            diffuse = ColorOperator.Lerp(diffuse, colorblinkingDestination, blinkingStrength * (1 - (1 - blinkingStrength + blinkingEndTime != 0 ? (blinkingSubedTime - blinkingStartTime - blinkingLastingTime) / blinkingEndTime : 0)));
+                            diffuse = ColorOperator.Lerp(diffuse, colorblinkingDestination, blinkingStrength * (1 - (blinkingEndTime != 0 ? (blinkingSubedTime - blinkingStartTime - blinkingLastingTime) / blinkingEndTime : 0)));
                             return;
                         }
                     }
