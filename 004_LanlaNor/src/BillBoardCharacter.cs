@@ -260,8 +260,11 @@ namespace LanlaNor {
 
 		#region Copy & Clone
 		public override Character Clone() {
-			// Returns a new empty instance; no settings or resources are copied.
-			return new BillBoardCharacter();
+			BillBoardCharacter newCharacter = new BillBoardCharacter();
+			// The texture objects are assigned to the clone, not rebuilt.
+			newCharacter.texture = this.texture;
+			newCharacter.textureFileBytes = this.textureFileBytes;
+			return base.Clone(newCharacter);
 		}
 		public override void ChangeCharacterSkin(Character characterWithNewSkin) {
 			// The texture reference is shared with the other character, not copied; disposing of
