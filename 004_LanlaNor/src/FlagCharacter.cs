@@ -716,7 +716,11 @@ namespace LanlaNor
 		}
 		public override Character Clone()
 		{
-			return new FlagCharacter();
+			FlagCharacter newCharacter = new FlagCharacter();
+			// The texture objects are assigned to the clone, not rebuilt.
+			newCharacter.texture = this.texture;
+			newCharacter.textureFileBytes = this.textureFileBytes;
+			return base.Clone(newCharacter);
 		}
 		public override void ChangeCharacterSkin(Character characterWithNewSkin)
 		{
