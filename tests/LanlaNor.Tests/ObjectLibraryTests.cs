@@ -118,14 +118,14 @@ namespace LanlaNor.Tests
             ThrowFailure();
         }
 
-        /// <summary>Animation Design's explorer stores a new Box and selects it into the scene, then the object library opens.</summary>
-        static void AddNewLibraryBox(AnimationDesignForm designForm)
+        /// <summary>Animation Design's explorer stores a new object (a Box unless another create item is named) and selects it into the scene, then the object library opens.</summary>
+        static void AddNewLibraryObject(AnimationDesignForm designForm, string createItem = "mnuBox")
         {
             Click(designForm, "menuItemAnimationDesign");
             When(f => f is AnimationExplorer, f =>
             {
                 AnimationExplorer explorer = (AnimationExplorer)f;
-                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", createItem })
                 {
                     if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
                     Click(explorer, item);
@@ -431,12 +431,33 @@ namespace LanlaNor.Tests
             string obj = Path.Combine(root, "crate.obj");
             File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n");
             AnimationDesignForm designForm = Designer.Start(obj);
-            AddNewLibraryBox(designForm);
+            AddNewLibraryObject(designForm);
             string[] names = designForm.graphicWindow.containedCharacters.Cast<Character>().Select(c => c.characterName).ToArray();
             string[] shown = messages.ToArray();
             Designer.Close(designForm);
             Assert.Empty(shown);
             Assert.Equal(new[] { "crate", "Box" }, names);
+        }
+
+        /// <summary>
+        /// A sky dome made in Animation Design's explorer (Create object > Sky dome, with an image)
+        /// and selected into the scene: Copy Selected Object copies it, frames and texture.
+        /// </summary>
+        [Fact]
+        public void CopySelectedObjectCopiesASkyDomeWithItsFrames()
+        {
+            string image = Path.Combine(root, "sky.png");
+            using (Bitmap bitmap = new Bitmap(8, 8)) bitmap.Save(image);
+            AnimationDesignForm designForm = Designer.Start();
+            PickFile(image);
+            AddNewLibraryObject(designForm, "menuItemmenuItemTVCCreateSkyDomeCharacter");
+            SkyDomeCharacter dome = Assert.IsType<SkyDomeCharacter>(Assert.Single(designForm.graphicWindow.containedCharacters));
+            Click(designForm, "menuItem20");   // Copy Selected Object
+            SkyDomeCharacter copy = Assert.IsType<SkyDomeCharacter>(designForm.graphicWindow.containedCharacters[1]);
+            Designer.Close(designForm);
+            Assert.NotSame(dome.frameRoot, copy.frameRoot);
+            Assert.Equal(dome.frameRoot.Name, copy.frameRoot.Name);
+            Assert.Same(dome.textureFileBytes, copy.textureFileBytes);
         }
 
         /// <summary>
@@ -447,7 +468,7 @@ namespace LanlaNor.Tests
         public void DeletingTheLastModifiedObjectAfterSavingRemovesIt()
         {
             AnimationDesignForm designForm = Designer.Start();
-            AddNewLibraryBox(designForm);
+            AddNewLibraryObject(designForm);
             AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)designForm.graphicWindow;
             Character box = (Character)Assert.Single(window.containedCharacters);
             // the library's box names no position frame, which saving an animation reads
