@@ -19,14 +19,13 @@ namespace LanlaNor
 
 		public FrontFloatOperationForm()
 		{
-			InitializeComponent();
 		}
 
 		public FrontFloatOperationForm(BaseGraphicWindow graphicWindow, FrontOperationForm parentForm) : base(graphicWindow, parentForm)
 		{
-			InitializeComponent();
 			base.Activated += Form_Activated;
 			base.Deactivate += Form_Deactivate;
+			base.Disposed += Form_Disposed;
 			graphicWindow.mainForm.Deactivate += mainForm_Deactivate;
 			graphicWindow.mainForm.Activated += mainForm_Activated;
 			timer = new Timer();
@@ -36,6 +35,14 @@ namespace LanlaNor
 			timer.Tick += timer_Tick;
 			timer.Enabled = true;
 			timer.Start();
+		}
+
+		private void Form_Disposed(object sender, EventArgs e)
+		{
+			graphicWindow.mainForm.Deactivate -= mainForm_Deactivate;
+			graphicWindow.mainForm.Activated -= mainForm_Activated;
+			timer.Stop();
+			timer.Dispose();
 		}
 
 		private void mainForm_Deactivate(object sender, EventArgs e)

@@ -118,14 +118,14 @@ namespace LanlaNor.Tests
             ThrowFailure();
         }
 
-        /// <summary>Animation Design's explorer stores a new Box and selects it into the scene, then the object library opens.</summary>
-        static void AddNewLibraryBox(AnimationDesignForm designForm)
+        /// <summary>Animation Design's explorer stores a new object (a Box unless another create item is named) and selects it into the scene, then the object library opens.</summary>
+        static void AddNewLibraryObject(AnimationDesignForm designForm, string createItem = "mnuBox")
         {
             Click(designForm, "menuItemAnimationDesign");
             When(f => f is AnimationExplorer, f =>
             {
                 AnimationExplorer explorer = (AnimationExplorer)f;
-                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", "mnuBox" })
+                foreach (string item in new[] { "menuItemTVCNewStudioFolder", "menuItemTVCNewFirstGroup", "menuItemTVCNewSecondGroup", createItem })
                 {
                     if (explorer.treeViewCharacter.SelectedNode != null) explorer.treeViewCharacter.SelectedNode.EndEdit(false);
                     Click(explorer, item);
@@ -174,6 +174,36 @@ namespace LanlaNor.Tests
             // Mono keeps the '\' of the material file's folder path: it lands beside the folder.
             File.Delete(AnimationStorer.GetFilePathFromFileFullName(output) + "out.mtl");
             Assert.Equal(SceneFileTests.Faces(input, true), SceneFileTests.Faces(output, true));
+        }
+
+        /// <summary>
+        /// An OBJ whose two materials take their textures from one subfolder (tex/a.png, tex/b.png),
+        /// imported into the library and exported from it to .obj: both materials keep their texture.
+        /// </summary>
+        [Fact]
+        public void LibraryObjImportLoadsEveryTextureOfASubfolder()
+        {
+            Directory.CreateDirectory(Path.Combine(root, "tex"));
+            Directory.CreateDirectory(Path.Combine(root, "out"));
+            foreach (string name in new[] { "a", "b" })
+            {
+                using (Bitmap bitmap = new Bitmap(4, 4)) bitmap.Save(Path.Combine(root, "tex", name + ".png"), System.Drawing.Imaging.ImageFormat.Png);
+            }
+            File.WriteAllText(Path.Combine(root, "two.mtl"), "newmtl matA\nmap_Kd tex/a.png\nnewmtl matB\nmap_Kd tex/b.png\n");
+            string input = Path.Combine(root, "two.obj"), output = Path.Combine(root, "out", "two.obj");
+            File.WriteAllText(input, "mtllib two.mtl\nv 0 0 0\nv 1 0 0\nv 1 1 0\nv 2 0 0\nusemtl matA\nf 1 2 3\nusemtl matB\nf 2 4 3\n");
+            AnimationDesignForm designForm = Designer.Start();
+            OpenLibrary(designForm, explorer =>
+            {
+                NewFolders(explorer);
+                PickFile(input);
+                Click(explorer, "menuItemImportFromObj");
+                When(form => form is OBJFileExportOptions, form => DesignerFixture.Field<Button>(form, "btnOK").PerformClick());
+                PickFile(output);
+                Click(explorer, "menuItemTVCExportToObjFile");
+            });
+            Designer.Close(designForm);
+            Assert.Equal(2, File.ReadAllLines(Path.Combine(root, "out", "two.mtl")).Count(l => l.StartsWith("map_Kd ")));
         }
 
         /// <summary>
@@ -401,12 +431,33 @@ namespace LanlaNor.Tests
             string obj = Path.Combine(root, "crate.obj");
             File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n");
             AnimationDesignForm designForm = Designer.Start(obj);
-            AddNewLibraryBox(designForm);
+            AddNewLibraryObject(designForm);
             string[] names = designForm.graphicWindow.containedCharacters.Cast<Character>().Select(c => c.characterName).ToArray();
             string[] shown = messages.ToArray();
             Designer.Close(designForm);
             Assert.Empty(shown);
             Assert.Equal(new[] { "crate", "Box" }, names);
+        }
+
+        /// <summary>
+        /// A sky dome made in Animation Design's explorer (Create object > Sky dome, with an image)
+        /// and selected into the scene: Copy Selected Object copies it, frames and texture.
+        /// </summary>
+        [Fact]
+        public void CopySelectedObjectCopiesASkyDomeWithItsFrames()
+        {
+            string image = Path.Combine(root, "sky.png");
+            using (Bitmap bitmap = new Bitmap(8, 8)) bitmap.Save(image);
+            AnimationDesignForm designForm = Designer.Start();
+            PickFile(image);
+            AddNewLibraryObject(designForm, "menuItemmenuItemTVCCreateSkyDomeCharacter");
+            SkyDomeCharacter dome = Assert.IsType<SkyDomeCharacter>(Assert.Single(designForm.graphicWindow.containedCharacters));
+            Click(designForm, "menuItem20");   // Copy Selected Object
+            SkyDomeCharacter copy = Assert.IsType<SkyDomeCharacter>(designForm.graphicWindow.containedCharacters[1]);
+            Designer.Close(designForm);
+            Assert.NotSame(dome.frameRoot, copy.frameRoot);
+            Assert.Equal(dome.frameRoot.Name, copy.frameRoot.Name);
+            Assert.Same(dome.textureFileBytes, copy.textureFileBytes);
         }
 
         /// <summary>
@@ -417,7 +468,7 @@ namespace LanlaNor.Tests
         public void DeletingTheLastModifiedObjectAfterSavingRemovesIt()
         {
             AnimationDesignForm designForm = Designer.Start();
-            AddNewLibraryBox(designForm);
+            AddNewLibraryObject(designForm);
             AnimationDesignGraphicWindow window = (AnimationDesignGraphicWindow)designForm.graphicWindow;
             Character box = (Character)Assert.Single(window.containedCharacters);
             // the library's box names no position frame, which saving an animation reads
