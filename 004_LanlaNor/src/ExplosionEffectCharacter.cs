@@ -499,36 +499,7 @@ namespace LanlaNor
 
 			public override BasicStep Clone()
 			{
-				ExplosionEffectStep newClone = new ExplosionEffectStep((EffectObject)this.parent, 
-					this.timeScaleReading,
-					this.trnasparencyModifier,
-					this.startColor,
-					this.endColor,
-					this.lastingTime,
-					this.particleStartSize,
-					this.style,
-					this.numOfParticles,
-					this.squashRate,
-					this.ovalRate,
-					this.ringWidth,
-					this.wallWidth,
-					this.spreadingRate,
-					this.blinkingStartTime,
-					this.blinkingLastingTime,
-					this.blinkingEndTime,
-					this.blinkingStrength,
-					this.blinkRestStride);
-
-				newClone.softingStart = this.softingStart;
-				newClone.softingFinish = this.softingFinish;
-				newClone.smothStart = this.smothStart;
-				newClone.smothFinish = this.smothFinish;
-				newClone.softTf = this.softTf;
-				newClone.softTfm = this.softTfm;
-				newClone.softTr = this.softTr;
-				newClone.softTrm = this.softTrm;
-
-				return newClone;
+				return this.Clone(this.parent);
 			}
 
 			public override BasicStep Clone(int timeScaleReading)
@@ -570,7 +541,6 @@ namespace LanlaNor
 				newClone.softTfm = this.softTfm;
 				newClone.softTr = this.softTr;
 				newClone.softTrm = this.softTrm;
-				newClone.parent = parent;
 
 				return newClone;
 			}

@@ -1634,22 +1634,7 @@ namespace LanlaNor
             /// </summary>
             public override BasicStep Clone()
             {
-                return new FlameEffectStep((EffectObject)parent, timeScaleReading, independent, numGroups,
-                 numParticlesPerGroup, particleRadiusStart, coneAngle, curveAngle, curveRate, numCurves, trnasparencyModifier, startColor, endColor,
-                 flameLength, moveSpeed, lastingTime, softStartTime, softEndTime,
-                 bendAngle, bendRate, numBends, swingAngle, swingRate, numSwings,
-                 sourceSqareRatio, groupMingleRate, gainIncreaseRate, isPlaneSource, isFlatSqare, wallWidth,
-                 blinkingStartTime, blinkingLastingTime, blinkingEndTime, blinkingStrength, blinkRestStride)
-                {
-                    softingStart = this.softingStart,
-                    softingFinish = this.softingFinish,
-                    smothStart = this.smothStart,
-                    smothFinish = this.smothFinish,
-                    softTf = this.softTf,
-                    softTfm = this.softTfm,
-                    softTr = this.softTr,
-                    softTrm = this.softTrm
-                };
+                return Clone(isPlaneSource, isFlatSqare);
             }
 
             public override BasicStep Clone(int timeScaleReading)

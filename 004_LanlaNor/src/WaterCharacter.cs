@@ -1151,17 +1151,7 @@ namespace LanlaNor
 
             public override BasicStep Clone()
             {
-                WaterCharacter.WaterActionStep step = new WaterCharacter.WaterActionStep();
-                step.parent = this.parent;
-                step.timeScaleReading = this.timeScaleReading;
-                step.softingStart = this.softingStart;
-                step.softingFinish = this.softingFinish;
-                step.smothStart = this.smothStart;
-                step.smothFinish = this.smothFinish;
-                step.softTf = this.softTf;
-                step.softTfm = this.softTfm;
-                step.softTr = this.softTr;
-                step.softTrm = this.softTrm;
+                WaterCharacter.WaterActionStep step = (WaterCharacter.WaterActionStep)base.Clone(new WaterCharacter.WaterActionStep());
                 step.randomSet = this.randomSet;
                 step.maxRandomDrops = this.maxRandomDrops;
                 step.randomMaxWeight = this.randomMaxWeight;
