@@ -853,18 +853,15 @@ namespace LanlaNor.AnimationDesign
                     {
                         GeneralGroup group = (GeneralGroup)localRanges[j];
                         ArrayList groupPolys = (ArrayList)localRanges_Polys[j];
-                        int pv = (int)localRanges_P_MinV[j];
-                        int pvt = (int)localRanges_P_MinVT[j];
-                        int pvn = (int)localRanges_P_MinVN[j];
-                        int nv = (int)localRanges_P_MaxV[j];
-                        int nvt = (int)localRanges_P_MaxVT[j];
-                        int nvn = (int)localRanges_P_MaxVN[j];
                         // The p values are the amounts already written so far. For example, if the
                         // first run ended at 40 and the next run's smallest 1-based index is 41,
                         // the loop starts at 40, so nothing is repeated or skipped.
-                        pv = pMinV;
-                        pvt = pMinVT;
-                        pvn = pMinVN;
+                        int pv = pMinV;
+                        int pvt = pMinVT;
+                        int pvn = pMinVN;
+                        int nv = (int)localRanges_P_MaxV[j];
+                        int nvt = (int)localRanges_P_MaxVT[j];
+                        int nvn = (int)localRanges_P_MaxVN[j];
                         if (j == localRanges.Count - 1)
                         {
                             nv = tempTotalList.Count;
