@@ -95,9 +95,7 @@ namespace LanlaNor.AnimationDesign
                     // deleteRow false, because deleting the row inside this loop would happen
                     // while the table is still being enumerated; the row is deleted in the loop
                     // below instead.
-                    if (dsEngage == null)
-                        dsEngage = GetEngageActionDataSet();
-                    DeleteCharacter(dsCharacterList, dsEngage, (int)rowCharacter["ID"], false);
+                    DeleteCharacter(dsCharacterList, ref dsEngage, (int)rowCharacter["ID"], false);
                     toBeDeletedCharacterRows.Add(rowCharacter);
                 }
             }
@@ -223,9 +221,7 @@ namespace LanlaNor.AnimationDesign
                     // The character's engagements and folder are removed now, and the row is
                     // deleted after the loop so the table is not changed while it is being
                     // enumerated.
-                    if (dsEngage == null)
-                        dsEngage = GetEngageActionDataSet();
-                    DeleteCharacter(dsCharacterList, dsEngage, (int)rowCharacter["ID"], false);
+                    DeleteCharacter(dsCharacterList, ref dsEngage, (int)rowCharacter["ID"], false);
                     toBeDeletedCharacterRows.Add(rowCharacter);
                 }
             }
@@ -440,19 +436,17 @@ namespace LanlaNor.AnimationDesign
             {
                 // deleteRow is true because the search loop has already finished, so deleting the
                 // row here does not disturb any enumeration.
-                if (dsEngage == null)
-                    dsEngage = GetEngageActionDataSet();
-                DeleteCharacter(dsCharacterList, dsEngage, characterID, true);
+                DeleteCharacter(dsCharacterList, ref dsEngage, characterID, true);
 
                 WriteCharacterListDataSet(dsCharacterList);
                 WriteEngageActionDataSet(dsEngage);
             }
         }
         //--------------------
-        private static void DeleteCharacter(DataSet dsCharacterList, DataSet dsEngage, int characterID, bool deleteRow)
+        private static void DeleteCharacter(DataSet dsCharacterList, ref DataSet dsEngage, int characterID, bool deleteRow)
         {
-            // The engagement data set is loaded when null; the callers in this file load it before
-            // calling, so the data set they write holds these changes.
+            // The engagement data set is loaded into the caller's variable when null, so the data
+            // set the caller writes holds these changes.
             if (dsEngage == null)
                 dsEngage = GetEngageActionDataSet();
 

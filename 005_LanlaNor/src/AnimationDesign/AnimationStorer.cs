@@ -974,7 +974,7 @@ namespace LanlaNor.AnimationDesign
 					// DeleteCharacter is called with the final argument false, and the rows are
 					// collected here and deleted after the loop, because deleting a row while
 					// enumerating Rows would break the enumeration.
-					AnimationStorer.DeleteCharacter(dsCharacterList, dsEngage, (int)charRow["ID"], false); 
+					AnimationStorer.DeleteCharacter(dsCharacterList, ref dsEngage, (int)charRow["ID"], false); 
 					charRowDeleteList.Add(charRow); 
 				}
 			}
