@@ -931,19 +931,10 @@ namespace LanlaNor.AnimationDesign
                 AnimationSampler.AnimationSet set = (AnimationSampler.AnimationSet) this.animationSets[index];
                 // The preview gets a freshly loaded character data set for the entry's character,
                 // which may not be the one currently selected.
-                DataSet dsPreview = AnimationStorer.GetCharacterIndividualDataSet(set.characterID);
-                AnimationPreviewForm form = new AnimationPreviewForm(this.dsCharacterList, this.dsEngage, dsPreview, set.typeName, set.groupName, set.originalName, set.characterID);
-                try
+                using (DataSet dsPreview = AnimationStorer.GetCharacterIndividualDataSet(set.characterID))
+                using (AnimationPreviewForm form = new AnimationPreviewForm(this.dsCharacterList, this.dsEngage, dsPreview, set.typeName, set.groupName, set.originalName, set.characterID))
                 {
                     form.ShowDialog();
-                }
-                finally
-                {
-                    form.Dispose();
-                    if (dsPreview != null)
-                    {
-                        dsPreview.Dispose();
-                    }
                 }
             }
         }
