@@ -1,6 +1,6 @@
 // Stand-in for the Embree ray-tracing kernel (embree.dll) as seen through its .NET wrapper
 // (namespace Embree): the device handle. The wrapper's interfaces and flag enums are in the
-// program's own tree (002_LanlaNorAnimationDesign/src/Embree); this stand-in adds the rest.
+// program's own tree (src/Embree); this stand-in adds the rest.
 using System;
 using System.Threading;
 
