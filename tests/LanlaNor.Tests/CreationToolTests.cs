@@ -293,8 +293,8 @@ namespace LanlaNor.Tests
             foreach (BaseVertex v in b.ar_Vertexs) b.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += new Vector3(50, 60, 70);
             b.UpdateMesh();
             f.md.ClearSelection(true);
-            ((CharacterHolder)a.characterHolder).Selected = true;
-            ((CharacterHolder)b.characterHolder).Selected = true;
+            a.characterHolder.Selected = true;
+            b.characterHolder.Selected = true;
             Form<ComponentModControl>("componentModControl").booleanCtrl.rdbSubtractAB.Checked = true;
             Click("mnuBooleanGeneral");
             a.TidyUpSubobjectArrays();
@@ -332,8 +332,8 @@ namespace LanlaNor.Tests
                 panel.SizeL = panel.SizeW = panel.SizeH = 100;
             }
             f.md.ClearSelection(true);
-            ((CharacterHolder)slab.characterHolder).Selected = true;
-            ((CharacterHolder)pillar.characterHolder).Selected = true;
+            slab.characterHolder.Selected = true;
+            pillar.characterHolder.Selected = true;
             Form<ComponentModControl>("componentModControl").booleanCtrl.rdbSubtractAB.Checked = true;
             Click("mnuBooleanGeneral");
             slab.TidyUpSubobjectArrays();
@@ -578,8 +578,8 @@ namespace LanlaNor.Tests
                 foreach (BaseVertex v in b.ar_Vertexs) b.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX += c.move;
                 b.UpdateMesh();
                 f.md.ClearSelection(true);
-                ((CharacterHolder)a.characterHolder).Selected = true;
-                ((CharacterHolder)b.characterHolder).Selected = true;
+                a.characterHolder.Selected = true;
+                b.characterHolder.Selected = true;
                 c.op.Checked = true;
                 Click("mnuBooleanGeneral");
                 a.TidyUpSubobjectArrays();

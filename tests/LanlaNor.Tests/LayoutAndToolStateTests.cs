@@ -196,7 +196,7 @@ namespace LanlaNor.Tests
                 for (int k = 1; k <= 4; k++) ModelingCommandTests.Mouse(view, "OnMouseMove", MouseButtons.None, p.X + 40, p.Y - 10 * k);
                 ModelingCommandTests.Mouse(view, "OnMouseDown", MouseButtons.Left, p.X + 40, p.Y - 40);
                 ModelingCommandTests.Mouse(view, "OnMouseUp", MouseButtons.Left, p.X + 40, p.Y - 40);
-                Component dragged = (Component)((CharacterHolder)Assert.Single(md.AllCharacters.Cast<CharacterHolder>())).components[0];
+                Component dragged = (Component)Assert.Single(md.AllCharacters.Cast<CharacterHolder>()).components[0];
                 int draggedVertices = dragged.totalNumVertexs;
 
                 Menu(form, "mnuCustomizeCompositeTool2");

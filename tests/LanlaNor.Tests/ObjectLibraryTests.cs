@@ -418,7 +418,7 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { "Box", "Polygon", "Text", "Torus" }, stored);
             Character torus = (Character)Assert.Single(added);
             Assert.Equal("Torus", torus.characterName);
-            Assert.True(((SlimDX.Direct3D9.Frame)torus.frameRoot.FirstChild).MeshContainer.MeshData.Mesh.VertexCount > 0);
+            Assert.True(torus.frameRoot.FirstChild.MeshContainer.MeshData.Mesh.VertexCount > 0);
         }
 
         /// <summary>
@@ -549,7 +549,7 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { "Box", "Box2" }, stored);
             Character copy = (Character)Assert.Single(added);
             Assert.Equal("Box2", copy.characterName);
-            Assert.True(((SlimDX.Direct3D9.Frame)copy.frameRoot.FirstChild).MeshContainer.MeshData.Mesh.VertexCount > 0);
+            Assert.True(copy.frameRoot.FirstChild.MeshContainer.MeshData.Mesh.VertexCount > 0);
         }
 
         /// <summary>

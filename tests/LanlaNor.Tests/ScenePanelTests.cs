@@ -117,7 +117,7 @@ namespace LanlaNor.Tests
 
         CharacterHolder[] Objects() { return f.md.AllCharacters.Cast<CharacterHolder>().ToArray(); }
 
-        static string Material(CharacterHolder ch) { return ((BasePolygon)((BaseComponent)ch.components[0]).ar_Polys[0]).skinMaterial.name; }
+        static string Material(CharacterHolder ch) { return ((BaseComponent)ch.components[0]).ar_Polys[0].skinMaterial.name; }
 
         [Fact]
         public void SceneExplorerListsTheObjectsAndFollowsTheirSelection()

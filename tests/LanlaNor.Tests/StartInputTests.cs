@@ -66,7 +66,7 @@ namespace LanlaNor.Tests
                 {
                     form = Designer.Start(file);
                     md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
-                    Assert.Equal(file == scene ? "Object_Box" : "tri", ((CharacterHolder)md.AllCharacters.Cast<CharacterHolder>().Single()).name);
+                    Assert.Equal(file == scene ? "Object_Box" : "tri", md.AllCharacters.Cast<CharacterHolder>().Single().name);
                     Designer.Close(form);
                 }
             }

@@ -150,7 +150,7 @@ namespace LanlaNor.Tests
             try
             {
                 f.md.CharacterCurrent.Selected = false;
-                ((CharacterHolder)plane.characterHolder).Selected = true;
+                plane.characterHolder.Selected = true;
                 Press(Ctrl.btnComputeVertexAO);
                 Press(Ctrl.btnSetColorByAO);
                 BaseVertex inside = plane.ar_Vertexs.OrderBy(v => Meshes.Pos(v).Length()).First();
