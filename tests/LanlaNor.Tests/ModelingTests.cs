@@ -40,7 +40,7 @@ namespace LanlaNor.Tests
         public void EdgeLoopAndRingOnATubePickTheWholeRound()
         {
             Vertex[,] v;
-            Component tube = Meshes.Tube(8, 2, out v);
+            Meshes.Tube(8, 2, out v);
             ModelDesigner md = Meshes.BareDesigner();
 
             ArrayList loop;
@@ -391,7 +391,7 @@ namespace LanlaNor.Tests
         [Fact]
         public void OverlappingFixingMergesTheTurnedOverInnerLayer()
         {
-            Component c = New("mnuCreateBox", ModelDesigner.ObjectMode.body);
+            New("mnuCreateBox", ModelDesigner.ObjectMode.body);
             Panel.AllowClosedMesh = true;
             try
             {
@@ -401,7 +401,7 @@ namespace LanlaNor.Tests
             {
                 Panel.AllowClosedMesh = false;
             }
-            c = Current;
+            Component c = Current;
             Assert.Equal(new[] { 8, 6 }, new[] { c.totalNumVertexs, c.totalNumPolys });
         }
     }
