@@ -5,7 +5,7 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>Edit > Customize's help box (issue 54, item 11: the test run stopped in native memory).</summary>
+    /// <summary>Edit > Customize's help box and the line breaks of its notes.</summary>
     [Collection("GraphicWindow")]
     public class CustomizeHelpTextTests
     {

@@ -31,7 +31,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Create Terrain's Create New with a file that is no image refuses it as the background image tool does, and the program goes on (issue 46, item 6).</summary>
+        /// <summary>Create Terrain's Create New with a file that is no image refuses it as the background image tool does, and the program goes on.</summary>
         [Fact]
         public void CreateTerrainFromAFileThatIsNoImageShowsAMessage()
         {
@@ -59,7 +59,7 @@ namespace LanlaNor.Tests
             Assert.Equal(count, f.md.AllCharacters.Count);
         }
 
-        /// <summary>Geometry > Instance Opt opens with the scale and flips set the last time, and OK keeps them (issue 47, item 3).</summary>
+        /// <summary>Geometry > Instance Opt opens with the scale and flips set the last time, and OK keeps them.</summary>
         [Fact]
         public void InstanceOptOpensWithTheValuesInForce()
         {

@@ -355,7 +355,7 @@ namespace LanlaNor.Tests
 
         /// <summary>
         /// The floating Smart Tips shown after the cursor rests over a box in the view: a click there, which reaches the
-        /// tip line standing topmost at that point, selects the box as with the tips off (issue 94, item 5).
+        /// tip line standing topmost at that point, selects the box as with the tips off.
         /// </summary>
         [Fact]
         public void AClickWhereTheFloatingSmartTipsStandSelectsTheObjectUnderThem()
@@ -430,7 +430,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>View > Windows > Spline Tools Window and Tweak Settings Window show their panels in their windows, the tweak panel as wide as its window (issue 103, item 1).</summary>
+        /// <summary>View > Windows > Spline Tools Window and Tweak Settings Window show their panels in their windows, the tweak panel as wide as its window.</summary>
         [Fact]
         public void SplineToolsAndTweakSettingsWindowsShowTheirPanels()
         {

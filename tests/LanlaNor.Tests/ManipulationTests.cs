@@ -65,7 +65,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Edit > WorkPlane > Align to Selection on a box away from the origin; Edit > Undo puts the workplane back, Redo on the box again (issue 72, item 2).</summary>
+        /// <summary>Edit > WorkPlane > Align to Selection on a box away from the origin; Edit > Undo puts the workplane back, Redo on the box again.</summary>
         [Fact]
         public void UndoAndRedoOfAlignWorkPlaneToSelectionMoveTheWorkplaneBackAndForth()
         {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>Edit > Preference's input and display options (issue 55, items 2 to 6): set and applied in the dialog, then used.</summary>
+    /// <summary>Edit > Preference's input and display options: set and applied in the dialog, then used.</summary>
     [Collection("GraphicWindow")]
     public class PreferenceInputOptionTests
     {

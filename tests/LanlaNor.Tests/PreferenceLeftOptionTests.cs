@@ -7,7 +7,7 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>Edit > Preference options of issue 55 the first helpers left: set in the dialog, applied, then seen in what the viewport draws.</summary>
+    /// <summary>Further Edit > Preference options: set in the dialog, applied, then seen in what the viewport draws.</summary>
     [Collection("GraphicWindow")]
     public class PreferenceLeftOptionTests : IClassFixture<DesignerFixture>
     {

@@ -12,7 +12,7 @@ namespace LanlaNor.Tests
 {
     /// <summary>
     /// Scene Explorer's one-level constraint, instance pattern names, New Scene's materials, Scene
-    /// Info's selection counts, soft selection keys and Shell's overlapping fixing (issue 54, items 5-10).
+    /// Info's selection counts, soft selection keys and Shell's overlapping fixing.
     /// </summary>
     [Collection("GraphicWindow")]
     public class SceneCommandFaultTests : IClassFixture<DesignerFixture>, IDisposable
@@ -149,7 +149,7 @@ namespace LanlaNor.Tests
             StartInputTests.Key(f.form, "OnKeyUp", Keys.ControlKey);
         }
 
-        /// <summary>Create Box, Create Instant Instance, the box moved by the Manipulation Offset and Ctrl+Z: the instance follows the box's vertices moved then (issue 79, item 1).</summary>
+        /// <summary>Create Box, Create Instant Instance, the box moved by the Manipulation Offset and Ctrl+Z: the instance follows the box's vertices moved then.</summary>
         [Fact]
         public void InstanceFollowsItsSourceAfterAnUndoneMove()
         {
@@ -263,7 +263,7 @@ namespace LanlaNor.Tests
 
         /// <summary>
         /// Two MatCaps of the MatCap panel given in turn to two boxes (Assign To Selected Objects), then Edit > Undo: the first,
-        /// back on the boxes, keeps its textures, and its Select Assigned To Objects selects both (issue 100, item 4).
+        /// back on the boxes, keeps its textures, and its Select Assigned To Objects selects both.
         /// </summary>
         [Fact]
         public void AMatCapThatAnUndoBringsBackKeepsItsTextures()

@@ -94,7 +94,7 @@ namespace LanlaNor.Tests
             Assert.True(Group.IsExpanded);
         }
 
-        /// <summary>Expand Nodes Containing Selected Objects in the groups tree expands the groups holding the selection only (issue 46, item 5).</summary>
+        /// <summary>Expand Nodes Containing Selected Objects in the groups tree expands the groups holding the selection only.</summary>
         [Fact]
         public void ExpandNodesContainingSelectedObjectsExpandsTheirGroups()
         {
@@ -153,7 +153,7 @@ namespace LanlaNor.Tests
             Assert.Equal(new Vector3(0, 0, 0), new Vector3(pivot.M41, pivot.M42, pivot.M43));   // the boxes' center
         }
 
-        /// <summary>Edit > Undo and Redo of a move (the bottom bar's Absolute X) leave the box in its group and under its hierarchy parent (issue 69, item 2).</summary>
+        /// <summary>Edit > Undo and Redo of a move (the bottom bar's Absolute X) leave the box in its group and under its hierarchy parent.</summary>
         [Fact]
         public void UndoAndRedoOfAMoveKeepTheObjectInItsGroupAndHierarchyPlace()
         {
@@ -173,7 +173,7 @@ namespace LanlaNor.Tests
             Assert.Same(boxes[0].hierarchyNode, boxes[1].hierarchyNode.Parent);
         }
 
-        /// <summary>Hierarchy > Delete of a box under another and in two groups, then Edit > Undo, Redo, Undo: it comes back under its parent and in both groups, and goes again (issue 72, item 1).</summary>
+        /// <summary>Hierarchy > Delete of a box under another and in two groups, then Edit > Undo, Redo, Undo: it comes back under its parent and in both groups, and goes again.</summary>
         [Fact]
         public void UndoOfADeleteBringsTheObjectBackToItsGroupsAndHierarchyPlace()
         {
@@ -194,7 +194,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Hierarchy > Delete of a box with a box under it, then Edit > Undo: the child stands under it again, once in its group; Redo: as after the delete (issue 72, item 1).</summary>
+        /// <summary>Hierarchy > Delete of a box with a box under it, then Edit > Undo: the child stands under it again, once in its group; Redo: as after the delete.</summary>
         [Fact]
         public void UndoOfADeleteOfAParentPutsItsChildBackUnderIt()
         {
@@ -208,7 +208,7 @@ namespace LanlaNor.Tests
             Assert.Equal(after, Tree(hierarchy.Nodes));
         }
 
-        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it, the first in a top group (issue 68, item 4); New Scene leaves no group, Merge Scene of the file keeps its tree.</summary>
+        /// <summary>The file also keeps the hierarchy: a box dropped on another, a box in a hierarchy group under it, the first in a top group; New Scene leaves no group, Merge Scene of the file keeps its tree.</summary>
         [Fact]
         public void SaveSceneAsAndOpenSceneBringBackTheGroups()
         {

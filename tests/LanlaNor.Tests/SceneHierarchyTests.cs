@@ -145,7 +145,7 @@ namespace LanlaNor.Tests
             Assert.NotEqual(organic, box.isOrganicType);
         }
 
-        /// <summary>Undo of a click on an object's Hierarchy node gives back the selection before it, Redo the click's (issue 91, item 1).</summary>
+        /// <summary>Undo of a click on an object's Hierarchy node gives back the selection before it, Redo the click's.</summary>
         [Fact]
         public void UndoOfAHierarchyClickGivesBackTheSelectionBefore()
         {

@@ -134,7 +134,7 @@ namespace LanlaNor.Tests
             Assert.Same(target, boxes[2].hierarchyNode.Parent);
         }
 
-        /// <summary>Showing the Object List keeps the scene's selection and adds no step: Redo still puts back the undone click (issue 91).</summary>
+        /// <summary>Showing the Object List keeps the scene's selection and adds no step: Redo still puts back the undone click.</summary>
         [Fact]
         public void ShowingTheObjectListKeepsTheSelectionAndTheRedoStep()
         {
@@ -148,7 +148,7 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { boxes[0].name }, f.md.AllSelectedCharacters.Cast<CharacterHolder>().Select(ch => ch.name));
         }
 
-        /// <summary>MatCap > Create From Scene with a group selected and a box in the scene adds a sphere map with its file to the group (issue 100, item 2).</summary>
+        /// <summary>MatCap > Create From Scene with a group selected and a box in the scene adds a sphere map with its file to the group.</summary>
         [Fact]
         public void MatCapCreateFromSceneAddsASphereMapToTheSelectedGroup()
         {
@@ -161,7 +161,7 @@ namespace LanlaNor.Tests
         }
     }
 
-    /// <summary>Splines made by Paste Curve and by Create Splines From Selected Edges take names no other object has (issue 106, item 2).</summary>
+    /// <summary>Splines made by Paste Curve and by Create Splines From Selected Edges take names no other object has.</summary>
     [Collection("GraphicWindow")]
     public class NewSplineNameTests : IClassFixture<DesignerFixture>
     {

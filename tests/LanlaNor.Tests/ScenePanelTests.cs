@@ -557,7 +557,7 @@ namespace LanlaNor.Tests
 
         /// <summary>
         /// Materials > New while the Simple Material panel is hidden, then View > Windows > Material(Simple) Window: every
-        /// button of the panel lies in its client area, docked and floating (a double click on its caption) (issue 82, item 2).
+        /// button of the panel lies in its client area, docked and floating (a double click on its caption).
         /// </summary>
         [Fact]
         public void TheSimpleMaterialPanelLaysOutTheMaterialsMadeWhileItWasHidden()
@@ -612,7 +612,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Scene Info's selection counts follow a click on one of three selected boxes and a left+right click that clears (issue 46, item 4).</summary>
+        /// <summary>Scene Info's selection counts follow a click on one of three selected boxes and a left+right click that clears.</summary>
         [Fact]
         public void SceneInfoCountsFollowViewportClicks()
         {
@@ -643,7 +643,7 @@ namespace LanlaNor.Tests
             });
         }
 
-        /// <summary>Scene Info's Misc Info boxes show the selected box's draw mode and organic flag (issue 48, item 6).</summary>
+        /// <summary>Scene Info's Misc Info boxes show the selected box's draw mode and organic flag.</summary>
         [Fact]
         public void SceneInfoMiscInfoShowsTheSelectedObjectsDisplayFlags()
         {
@@ -709,7 +709,7 @@ namespace LanlaNor.Tests
             Assert.All(quad.ar_Vertexs, v => Assert.Equal(50f, Meshes.Pos(v).Y, 2));
         }
 
-        /// <summary>A colour picked in the material editor (a double click on a Simple Material button, Diffuse red, OK) is a change of the saved scene that Close asks about (issue 94, item 4).</summary>
+        /// <summary>A colour picked in the material editor (a double click on a Simple Material button, Diffuse red, OK) is a change of the saved scene that Close asks about.</summary>
         [Fact]
         public void AColourPickedInTheMaterialEditorMakesCloseAsk()
         {
@@ -741,7 +741,7 @@ namespace LanlaNor.Tests
             if (hidden) Click("mnuSimpleMaterialWindow");
         }
 
-        /// <summary>Create Box, Save Scene As, Select All and New Material And Assign: the saved scene reads changed, so Close would ask (issue 94, item 4's neighbour).</summary>
+        /// <summary>Create Box, Save Scene As, Select All and New Material And Assign: the saved scene reads changed, so Close would ask.</summary>
         [Fact]
         public void AMaterialAssignedAfterASaveIsAChangeOfTheScene()
         {
@@ -753,7 +753,7 @@ namespace LanlaNor.Tests
             Assert.True(f.md.SceneHasUnsavedChanges);
         }
 
-        /// <summary>Create Box, Save Scene As, a MatCap of the MatCap panel dropped on the box: the saved scene reads changed, so Close would ask (issue 97, item 4).</summary>
+        /// <summary>Create Box, Save Scene As, a MatCap of the MatCap panel dropped on the box: the saved scene reads changed, so Close would ask.</summary>
         [Fact]
         public void AMatCapDroppedAfterASaveIsAChangeOfTheScene()
         {
@@ -776,7 +776,7 @@ namespace LanlaNor.Tests
 
         /// <summary>
         /// Materials window, New, a left click on the selected material (its rename opens), then a right click on it whose
-        /// release waits in the queue, as Mono's list gets a quick click: the list goes on, and Return still renames (issue 103, item 5).
+        /// release waits in the queue, as Mono's list gets a quick click: the list goes on, and Return still renames.
         /// </summary>
         [Fact]
         public void ARightClickOnTheMaterialBeingRenamedLeavesTheRenameToReturn()
@@ -810,7 +810,7 @@ namespace LanlaNor.Tests
         }
     }
 
-    /// <summary>The MatCap panel's library across a close and a new start (issue 100, item 1).</summary>
+    /// <summary>The MatCap panel's library across a close and a new start.</summary>
     [Collection("GraphicWindow")]
     public class MatCapLibraryRestartTests : IDisposable
     {

@@ -388,7 +388,7 @@ namespace LanlaNor.Tests
             d.Mnu("mnuUndo").PerformClick();
             // Undo swaps a copy of the object in.
             Assert.Contains(new Vector3(50, 50, 50), Mesh(d.Md.CharacterCurrent).ar_Vertexs.Select(x => Meshes.Pos(x)));
-            d.Mnu("mnuModelingClearSelection").PerformClick();   // issue 39.4: it clears after an undo too
+            d.Mnu("mnuModelingClearSelection").PerformClick();   // it clears after an undo too
             Assert.DoesNotContain(Mesh(d.Md.CharacterCurrent).ar_Vertexs, x => ((Vertex)x).weight == 1f);
             d.Mnu("mnuVertexHeight").PerformClick();
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
@@ -807,7 +807,7 @@ namespace LanlaNor.Tests
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
-        /// <summary>Issue 39.1: a left+right click on empty space in object mode deselects, and marquees work after it.</summary>
+        /// <summary>A left+right click on empty space in object mode deselects, and marquees work after it.</summary>
         [Fact]
         public void LeftRightClickOnEmptySpaceDeselectsAndMarqueesStillSelect()
         {
@@ -822,7 +822,7 @@ namespace LanlaNor.Tests
             Assert.True(box.Selected);
         }
 
-        /// <summary>Issue 39.2: the vertex panel's Hide Selected hides the polygons of the picked vertex, not a polygon flagged in polygon mode.</summary>
+        /// <summary>The vertex panel's Hide Selected hides the polygons of the picked vertex, not a polygon flagged in polygon mode.</summary>
         [Fact]
         public void HideSelectedInVertexModeHidesThePolygonsOfTheSelectedVertex()
         {
@@ -839,7 +839,7 @@ namespace LanlaNor.Tests
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
-        /// <summary>Issue 39.3: Selection > Inverse Selection in object mode inverts the visible objects' selection.</summary>
+        /// <summary>Selection > Inverse Selection in object mode inverts the visible objects' selection.</summary>
         [Fact]
         public void InverseSelectionInObjectModeInvertsTheObjectSelection()
         {
@@ -861,7 +861,7 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
-        /// Issue 91.4: an object made by the sphere, geosphere, N-gon or plane tool (a view drag, some
+        /// An object made by the sphere, geosphere, N-gon or plane tool (a view drag, some
         /// with a size typed after it, twice the dragged one), the tool closed, is selected by a click on
         /// it in the top view away from its centre.
         /// </summary>
@@ -901,7 +901,7 @@ namespace LanlaNor.Tests
         }
 
         /// <summary>
-        /// Issue 91.4: a box dragged with the box tool away from the origin is selected by a click on
+        /// A box dragged with the box tool away from the origin is selected by a click on
         /// its far side in the top view, and so it is after an Offset X typed into the manipulation
         /// panel has moved it by its width (the click's ray meets its polygons where the view shows them).
         /// </summary>
@@ -934,7 +934,7 @@ namespace LanlaNor.Tests
             foreach (CharacterHolder x in shown) x.hidden_XXX = false;
         }
 
-        /// <summary>Issue 94.2: a click on an object in the top view is one undo step, and its Undo gives back the selection before.</summary>
+        /// <summary>A click on an object in the top view is one undo step, and its Undo gives back the selection before.</summary>
         [Fact]
         public void AClickOnAnObjectInAViewIsOneStepWhoseUndoGivesBackTheSelectionBefore()
         {
@@ -952,7 +952,7 @@ namespace LanlaNor.Tests
             foreach (CharacterHolder x in shown) x.hidden_XXX = false;
         }
 
-        /// <summary>Issue 94.2: a second quick click on a parent selects its child too, as one step whose Undo leaves the parent alone selected.</summary>
+        /// <summary>A second quick click on a parent selects its child too, as one step whose Undo leaves the parent alone selected.</summary>
         [Fact]
         public void ADoubleClickOnAParentIsOneStepWhoseUndoUnselectsItsChild()
         {
@@ -975,7 +975,7 @@ namespace LanlaNor.Tests
             foreach (CharacterHolder x in shown) x.hidden_XXX = false;
         }
 
-        /// <summary>Issue 97.1: a marquee round one of two objects (not the current one) is one step whose Undo gives back the selection before and whose Redo selects it again.</summary>
+        /// <summary>A marquee round one of two objects (not the current one) is one step whose Undo gives back the selection before and whose Redo selects it again.</summary>
         [Fact]
         public void AMarqueeRoundAnObjectIsOneStepWhoseUndoGivesBackTheSelectionBeforeAndRedoSelectsItAgain()
         {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>The temporary snapping commands' keys (issue 55, item 7: the StreamLine click event timing).</summary>
+    /// <summary>The temporary snapping commands' keys, tapped and held against the StreamLine click event timing.</summary>
     [Collection("GraphicWindow")]
     public class TemporarySnappingKeyTests
     {

@@ -224,7 +224,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Geometry > Create Box twice (the second box takes the listed material), a New material, Object Mode, Select All, Delete and Edit > Undo: the Simple Material panel (View > Windows) and the Materials panel list the New material and the boxes' once, the one they now use; after Redo the New one only (issue 76, item 2).</summary>
+        /// <summary>Geometry > Create Box twice (the second box takes the listed material), a New material, Object Mode, Select All, Delete and Edit > Undo: the Simple Material panel (View > Windows) and the Materials panel list the New material and the boxes' once, the one they now use; after Redo the New one only.</summary>
         [Fact]
         public void UndoOfADeleteListsTheObjectsMaterialOnceInTheMaterialPanels()
         {
@@ -257,7 +257,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Create Box, New Material And Assign, a move by the Manipulation Offset and Edit > Undo: the panel lists the same materials, and the box uses the New one itself, not a copy (issue 76, item 2).</summary>
+        /// <summary>Create Box, New Material And Assign, a move by the Manipulation Offset and Edit > Undo: the panel lists the same materials, and the box uses the New one itself, not a copy.</summary>
         [Fact]
         public void UndoOfAMoveKeepsTheNewMaterialOfTheObjectListedOnceAndInUse()
         {
@@ -287,7 +287,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Create Box twice, the second box selected, New Material And Assign, Edit > Undo and Redo: the undo gives the box back its material and keeps the box before it, the redo assigns again (issue 79, item 3).</summary>
+        /// <summary>Create Box twice, the second box selected, New Material And Assign, Edit > Undo and Redo: the undo gives the box back its material and keeps the box before it, the redo assigns again.</summary>
         [Fact]
         public void AssigningAMaterialIsOneUndoStep()
         {
@@ -314,7 +314,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>Create Box, a yellow New material, the Simple Material panel's Copy and Paste on the box's material (the Materials panel, never shown, has no list handle under Mono), Edit > Undo and Redo: the undo gives the box's material its former colours and power, the redo the pasted ones, and both material panels show them (issue 82, item 1).</summary>
+        /// <summary>Create Box, a yellow New material, the Simple Material panel's Copy and Paste on the box's material (the Materials panel, never shown, has no list handle under Mono), Edit > Undo and Redo: the undo gives the box's material its former colours and power, the redo the pasted ones, and both material panels show them.</summary>
         [Fact]
         public void UndoOfPasteMaterialGivesTheMaterialItsFormerColours()
         {
@@ -394,7 +394,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>A MatCap dropped on a box, then dropped again with Shift (KeyState 4) and with Ctrl (KeyState 8), as the panel's items say: Shift removes the box's matcap, Ctrl toggles its MatCap Enabled, neither assigns (issue 100, item 3).</summary>
+        /// <summary>A MatCap dropped on a box, then dropped again with Shift (KeyState 4) and with Ctrl (KeyState 8), as the panel's items say: Shift removes the box's matcap, Ctrl toggles its MatCap Enabled, neither assigns.</summary>
         [Fact]
         public void ShiftAndCtrlMatCapDropsRemoveAndToggle()
         {
@@ -433,7 +433,7 @@ namespace LanlaNor.Tests
             }
         }
 
-        /// <summary>MatCap > Create From Scene renders the scene into cube faces through the selected view; the view picks as before it, so the new matcap dropped on the box goes to the box (issue 103, item 3).</summary>
+        /// <summary>MatCap > Create From Scene renders the scene into cube faces through the selected view; the view picks as before it, so the new matcap dropped on the box goes to the box.</summary>
         [Fact]
         public void AfterCreateFromSceneADropOnTheBoxStillHitsIt()
         {
