@@ -52,13 +52,13 @@ namespace LanlaNor.AnimationDesign
                     // No break, so if two listed characters share a GUID the last match wins. If
                     // none matches, dataSet stays null and every row for that character is
                     // skipped.
-                    foreach (DataRow row2 in this.dsCharacterList.Tables["CharacterTable"].Rows)
+                    foreach (DataRow characterRow in this.dsCharacterList.Tables["CharacterTable"].Rows)
                     {
-                        if (((string) row2["GUID"]) == ((string) row["CharacterGuid"]))
+                        if (((string) characterRow["GUID"]) == ((string) row["CharacterGuid"]))
                         {
-                            characterID = (int) row2["ID"];
-                            characterGUID = (string) row2["GUID"];
-                            characterPath = ((((string) row2["StudioName"]) + "<>" + ((string) row2["ProjectName"])) + "<>" + ((string) row2["GroupName"])) + "<>" + ((string) row2["Name"]);
+                            characterID = (int) characterRow["ID"];
+                            characterGUID = (string) characterRow["GUID"];
+                            characterPath = ((((string) characterRow["StudioName"]) + "<>" + ((string) characterRow["ProjectName"])) + "<>" + ((string) characterRow["GroupName"])) + "<>" + ((string) characterRow["Name"]);
                             dataSet = AnimationStorer.GetCharacterIndividualDataSet(characterID);
                         }
                     }
@@ -70,11 +70,11 @@ namespace LanlaNor.AnimationDesign
                     if (((string) row["TypeName"]) != BoneAction.Type.Engaged.ToString())
                     {
                         DataRow existingActionRow = null;
-                        foreach (DataRow row4 in dataSet.Tables["ActionTable"].Rows)
+                        foreach (DataRow localActionRow in dataSet.Tables["ActionTable"].Rows)
                         {
-                            if (((string) row4["GUID"]) == ((string) row["GUID"]))
+                            if (((string) localActionRow["GUID"]) == ((string) row["GUID"]))
                             {
-                                existingActionRow = row4;
+                                existingActionRow = localActionRow;
                                 break;
                             }
                         }
@@ -115,11 +115,11 @@ namespace LanlaNor.AnimationDesign
                         else
                         {
                             string groupName = null;
-                            foreach (DataRow row6 in dataSet.Tables["ActionGroupTable"].Rows)
+                            foreach (DataRow groupRow in dataSet.Tables["ActionGroupTable"].Rows)
                             {
-                                if (((string) row6["GUID"]) == ((string) row["GroupGuid"]))
+                                if (((string) groupRow["GUID"]) == ((string) row["GroupGuid"]))
                                 {
-                                    groupName = (string) row6["Name"];
+                                    groupName = (string) groupRow["Name"];
                                     break;
                                 }
                             }
@@ -128,43 +128,43 @@ namespace LanlaNor.AnimationDesign
                             // same type.
                             if (groupName == null)
                             {
-                                DataRow row7 = dataSet.Tables["ActionGroupTable"].NewRow();
-                                row7["GUID"] = row["GroupGuid"];
-                                row7["TypeName"] = row["TypeName"];
-                                row7["IsIntrinsic"] = false;
+                                DataRow newGroupRow = dataSet.Tables["ActionGroupTable"].NewRow();
+                                newGroupRow["GUID"] = row["GroupGuid"];
+                                newGroupRow["TypeName"] = row["TypeName"];
+                                newGroupRow["IsIntrinsic"] = false;
                                 ArrayList nameList = new ArrayList();
-                                foreach (DataRow row8 in dataSet.Tables["ActionGroupTable"].Rows)
+                                foreach (DataRow otherGroupRow in dataSet.Tables["ActionGroupTable"].Rows)
                                 {
-                                    if (((string) row8["TypeName"]) == ((string) row["TypeName"]))
+                                    if (((string) otherGroupRow["TypeName"]) == ((string) row["TypeName"]))
                                     {
-                                        nameList.Add((string) row8["Name"]);
+                                        nameList.Add((string) otherGroupRow["Name"]);
                                     }
                                 }
                                 groupName = My3DUtil.GetUniqueName(nameList, (string) row["GroupName"]);
-                                row7["Name"] = groupName;
-                                dataSet.Tables["ActionGroupTable"].Rows.Add(row7);
+                                newGroupRow["Name"] = groupName;
+                                dataSet.Tables["ActionGroupTable"].Rows.Add(newGroupRow);
                             }
-                            ArrayList list2 = new ArrayList();
+                            ArrayList actionNames = new ArrayList();
                             // New IDs start above 99, so the first imported action in an empty
                             // table gets 100. If the highest existing ID is 130, the new one is
                             // 131.
-                            int num = 99;
-                            foreach (DataRow row9 in dataSet.Tables["ActionTable"].Rows)
+                            int maxActionID = 99;
+                            foreach (DataRow groupActionRow in dataSet.Tables["ActionTable"].Rows)
                             {
-                                if ((((string) row9["TypeName"]) == ((string) row["TypeName"])) && (((string) row9["GroupName"]) == groupName))
+                                if ((((string) groupActionRow["TypeName"]) == ((string) row["TypeName"])) && (((string) groupActionRow["GroupName"]) == groupName))
                                 {
-                                    list2.Add((string) row9["Name"]);
+                                    actionNames.Add((string) groupActionRow["Name"]);
                                 }
-                                if (num < ((int) row9["ID"]))
+                                if (maxActionID < ((int) groupActionRow["ID"]))
                                 {
-                                    num = (int) row9["ID"];
+                                    maxActionID = (int) groupActionRow["ID"];
                                 }
                             }
                             // Action names are made unique only within the same type and group.
-                            string uniqueName2 = My3DUtil.GetUniqueName(list2, (string) row["Name"]);
-                            num++;
+                            string uniqueName2 = My3DUtil.GetUniqueName(actionNames, (string) row["Name"]);
+                            maxActionID++;
                             row["Name"] = uniqueName2;
-                            row["NewID"] = num;
+                            row["NewID"] = maxActionID;
                             row["GroupName"] = groupName;
                         }
                         this.ImportAnimation(importingVersion, dataSet, row);
@@ -175,66 +175,66 @@ namespace LanlaNor.AnimationDesign
                     // engage. Later rows with the same EngageID are skipped through
                     // engageListFinished, even if the first attempt was skipped or declined.
                     int engageID = (int) row["EngageID"];
-                    bool flag5 = false;
-                    foreach (int num3 in engageListFinished)
+                    bool engageDone = false;
+                    foreach (int finishedEngageID in engageListFinished)
                     {
-                        if (num3 == engageID)
+                        if (finishedEngageID == engageID)
                         {
-                            flag5 = true;
+                            engageDone = true;
                             break;
                         }
                     }
-                    if (!flag5)
+                    if (!engageDone)
                     {
                         engageListFinished.Add(engageID);
-                        bool flag6 = false;
+                        bool characterMissing = false;
                         // Every character that takes part in the engage must exist locally. If any
                         // one is missing, the whole engage is skipped. Matches write the local
                         // character ID into the imported SetTable rows, which the set loop below
                         // relies on.
-                        foreach (DataRow row12 in dsImport.Tables["SetTable"].Rows)
+                        foreach (DataRow engageSetRow in dsImport.Tables["SetTable"].Rows)
                         {
-                            if (((int) row12["EngageID"]) == engageID)
+                            if (((int) engageSetRow["EngageID"]) == engageID)
                             {
-                                bool flag7 = false;
-                                string setCharacterGUID = (string) row12["CharacterGuid"];
-                                foreach (DataRow row14 in this.dsCharacterList.Tables["CharacterTable"].Rows)
+                                bool characterFound = false;
+                                string setCharacterGUID = (string) engageSetRow["CharacterGuid"];
+                                foreach (DataRow localCharacterRow in this.dsCharacterList.Tables["CharacterTable"].Rows)
                                 {
-                                    if (((string) row14["GUID"]) == setCharacterGUID)
+                                    if (((string) localCharacterRow["GUID"]) == setCharacterGUID)
                                     {
-                                        flag7 = true;
-                                        row12["CharacterID"] = row14["ID"];
+                                        characterFound = true;
+                                        engageSetRow["CharacterID"] = localCharacterRow["ID"];
                                         break;
                                     }
                                 }
-                                if (!flag7)
+                                if (!characterFound)
                                 {
-                                    flag6 = true;
+                                    characterMissing = true;
                                     break;
                                 }
                             }
                         }
-                        if (!flag6)
+                        if (!characterMissing)
                         {
-                            DataRow row15 = null;
-                            foreach (DataRow row16 in dsImport.Tables["EngageIDTable"].Rows)
+                            DataRow engageRow = null;
+                            foreach (DataRow importEngageRow in dsImport.Tables["EngageIDTable"].Rows)
                             {
-                                if (((int) row16["ID"]) == engageID)
+                                if (((int) importEngageRow["ID"]) == engageID)
                                 {
-                                    row15 = row16;
+                                    engageRow = importEngageRow;
                                     break;
                                 }
                             }
-                            if (row15 != null)
+                            if (engageRow != null)
                             {
                                 DataRow existingEngageRow = null;
                                 // No break, so the last engage row with a matching GUID is the one
                                 // overridden.
-                                foreach (DataRow row17 in this.dsEngage.Tables["EngageIDTable"].Rows)
+                                foreach (DataRow localEngageRow in this.dsEngage.Tables["EngageIDTable"].Rows)
                                 {
-                                    if (((string) row17["GUID"]) == ((string) row15["GUID"]))
+                                    if (((string) localEngageRow["GUID"]) == ((string) engageRow["GUID"]))
                                     {
-                                        existingEngageRow = row17;
+                                        existingEngageRow = localEngageRow;
                                     }
                                 }
                                 if (existingEngageRow != null)
@@ -245,21 +245,21 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     if (!overrideAllMeshesSet)
                                     {
-                                        string str5 = "Animation Override Option";
-                                        string str6 = "Engage animation :\r\n\r\n    " + ((string) existingEngageRow["GroupName"]) + "\r\n      " + ((string) existingEngageRow["Name"]) + "\r\n\r\n will be overridden.  Are you sure you want to do that?";
-                                        ImportCharacterOverrideForm form3 = new ImportCharacterOverrideForm(str5, str6, this.graphicWindow);
-                                        this.graphicWindow.ShowDialog(form3);
+                                        string caption = "Animation Override Option";
+                                        string message = "Engage animation :\r\n\r\n    " + ((string) existingEngageRow["GroupName"]) + "\r\n      " + ((string) existingEngageRow["Name"]) + "\r\n\r\n will be overridden.  Are you sure you want to do that?";
+                                        ImportCharacterOverrideForm overrideForm = new ImportCharacterOverrideForm(caption, message, this.graphicWindow);
+                                        this.graphicWindow.ShowDialog(overrideForm);
                                         this.graphicWindow.Refresh3DEvironment();
-                                        notOverrideAllMeshesSet = form3.notOverrideAllMeshesSet;
-                                        overrideAllMeshesSet = form3.overrideAllMeshesSet;
-                                        if (form3.notOverriding | notOverrideAllMeshesSet)
+                                        notOverrideAllMeshesSet = overrideForm.notOverrideAllMeshesSet;
+                                        overrideAllMeshesSet = overrideForm.overrideAllMeshesSet;
+                                        if (overrideForm.notOverriding | notOverrideAllMeshesSet)
                                         {
                                             continue;
                                         }
                                     }
-                                    row15["NewID"] = existingEngageRow["ID"];
-                                    row15["Name"] = existingEngageRow["Name"];
-                                    row15["GroupName"] = existingEngageRow["GroupName"];
+                                    engageRow["NewID"] = existingEngageRow["ID"];
+                                    engageRow["Name"] = existingEngageRow["Name"];
+                                    engageRow["GroupName"] = existingEngageRow["GroupName"];
                                     // The old engage entry is removed from the current character's
                                     // data set and from the engage data set before being re-added
                                     // under the same ID. Set rows belonging to other characters
@@ -270,23 +270,23 @@ namespace LanlaNor.AnimationDesign
                                 else
                                 {
                                     string tryGroupName = null;
-                                    ArrayList list3 = new ArrayList();
+                                    ArrayList engageGroupNames = new ArrayList();
                                     // As with actions, new engage IDs are one above the highest
                                     // existing ID and never below 100.
-                                    int num4 = 99;
-                                    ArrayList list4 = new ArrayList();
-                                    foreach (DataRow row19 in this.dsEngage.Tables["EngageIDTable"].Rows)
+                                    int maxEngageID = 99;
+                                    ArrayList engageNames = new ArrayList();
+                                    foreach (DataRow otherEngageRow in this.dsEngage.Tables["EngageIDTable"].Rows)
                                     {
-                                        list3.Add((string) row19["GroupName"]);
-                                        if (((string) row19["GroupGUID"]) == ((string) row15["GroupGUID"]))
+                                        engageGroupNames.Add((string) otherEngageRow["GroupName"]);
+                                        if (((string) otherEngageRow["GroupGUID"]) == ((string) engageRow["GroupGUID"]))
                                         {
-                                            tryGroupName = (string) row19["GroupName"];
+                                            tryGroupName = (string) otherEngageRow["GroupName"];
                                         }
-                                        if (num4 < ((int) row19["ID"]))
+                                        if (maxEngageID < ((int) otherEngageRow["ID"]))
                                         {
-                                            num4 = (int) row19["ID"];
+                                            maxEngageID = (int) otherEngageRow["ID"];
                                         }
-                                        list4.Add((string) row19["Name"]);
+                                        engageNames.Add((string) otherEngageRow["Name"]);
                                     }
                                     if (tryGroupName == null)
                                     {
@@ -294,43 +294,43 @@ namespace LanlaNor.AnimationDesign
                                         // exists. Otherwise it is made unique across all engage
                                         // groups. Engage names are made unique across all engage
                                         // rows, whatever their group.
-                                        tryGroupName = My3DUtil.GetUniqueName(list3, (string) row15["GroupName"]);
+                                        tryGroupName = My3DUtil.GetUniqueName(engageGroupNames, (string) engageRow["GroupName"]);
                                     }
-                                    row15["NewID"] = num4 + 1;
-                                    row15["Name"] = My3DUtil.GetUniqueName(list4, (string) row15["Name"]);
-                                    row15["GroupName"] = tryGroupName;
+                                    engageRow["NewID"] = maxEngageID + 1;
+                                    engageRow["Name"] = My3DUtil.GetUniqueName(engageNames, (string) engageRow["Name"]);
+                                    engageRow["GroupName"] = tryGroupName;
                                 }
-                                DataRow row20 = this.dsEngage.Tables["EngageIDTable"].NewRow();
+                                DataRow newEngageRow = this.dsEngage.Tables["EngageIDTable"].NewRow();
                                 // The row is added to the table before its contents are copied in.
                                 // CopyDataRowContents also copies the old ID, so ID is reset to
                                 // NewID right after.
-                                this.dsEngage.Tables["EngageIDTable"].Rows.Add(row20);
-                                My3DUtil.CopyDataRowContents(row20, row15);
-                                row20["ID"] = row15["NewID"];
-                                row20["IsIntrinsic"] = row["IsIntrinsic"];
+                                this.dsEngage.Tables["EngageIDTable"].Rows.Add(newEngageRow);
+                                My3DUtil.CopyDataRowContents(newEngageRow, engageRow);
+                                newEngageRow["ID"] = engageRow["NewID"];
+                                newEngageRow["IsIntrinsic"] = row["IsIntrinsic"];
                                 // The background sound file is named by the new engage ID. When
                                 // the import carries no sound, any stale file under that ID is
                                 // deleted; a failure to delete is ignored.
-                                string filename = SoundManager.soundFilePathEngageBG + @"\EG_" + ((int) row15["NewID"]) + "_BG.wav";
-                                if (row15["SoundData"] != System.DBNull.Value)
+                                string filename = SoundManager.soundFilePathEngageBG + @"\EG_" + ((int) engageRow["NewID"]) + "_BG.wav";
+                                if (engageRow["SoundData"] != System.DBNull.Value)
                                 {
-                                    byte[] buffer2 = (byte[]) row15["SoundData"];
-                                    FileStream stream2 = new FileStream(filename, FileMode.Create);
-                                    stream2.Write(buffer2, 0, buffer2.Length);
-                                    stream2.Close();
+                                    byte[] soundData = (byte[]) engageRow["SoundData"];
+                                    FileStream soundStream = new FileStream(filename, FileMode.Create);
+                                    soundStream.Write(soundData, 0, soundData.Length);
+                                    soundStream.Close();
                                     // The sound bytes are cleared after writing so they are not
                                     // kept in the row copied above or written into the engage data
                                     // set.
-                                    row15["SoundData"] = System.DBNull.Value;
+                                    engageRow["SoundData"] = System.DBNull.Value;
                                 }
                                 else
                                 {
-                                    FileInfo info2 = new FileInfo(filename);
-                                    if (info2.Exists)
+                                    FileInfo soundFile = new FileInfo(filename);
+                                    if (soundFile.Exists)
                                     {
                                         try
                                         {
-                                            info2.Delete();
+                                            soundFile.Delete();
                                         }
                                         catch
                                         {
@@ -342,43 +342,43 @@ namespace LanlaNor.AnimationDesign
                                 // data set was loaded.
                                 if (engageActionSoundDataSet != null)
                                 {
-                                    foreach (DataRow row21 in dsImport.Tables["SoundTimeMarkTable"].Rows)
+                                    foreach (DataRow timeMarkRow in dsImport.Tables["SoundTimeMarkTable"].Rows)
                                     {
-                                        if (((int) row21["ParentID"]) == ((int) row15["ID"]))
+                                        if (((int) timeMarkRow["ParentID"]) == ((int) engageRow["ID"]))
                                         {
-                                            DataRow row22 = engageActionSoundDataSet.Tables["SoundTimeMarkTable"].NewRow();
-                                            engageActionSoundDataSet.Tables["SoundTimeMarkTable"].Rows.Add(row22);
-                                            My3DUtil.CopyDataRowContents(row22, row21);
-                                            row22["ParentID"] = row15["NewID"];
+                                            DataRow newTimeMarkRow = engageActionSoundDataSet.Tables["SoundTimeMarkTable"].NewRow();
+                                            engageActionSoundDataSet.Tables["SoundTimeMarkTable"].Rows.Add(newTimeMarkRow);
+                                            My3DUtil.CopyDataRowContents(newTimeMarkRow, timeMarkRow);
+                                            newTimeMarkRow["ParentID"] = engageRow["NewID"];
                                         }
                                     }
-                                    foreach (DataRow row23 in dsImport.Tables["SoundEffectTable"].Rows)
+                                    foreach (DataRow soundEffectRow in dsImport.Tables["SoundEffectTable"].Rows)
                                     {
-                                        if (((int) row23["ParentID"]) == ((int) row15["ID"]))
+                                        if (((int) soundEffectRow["ParentID"]) == ((int) engageRow["ID"]))
                                         {
-                                            DataRow row24 = engageActionSoundDataSet.Tables["SoundEffectTable"].NewRow();
-                                            engageActionSoundDataSet.Tables["SoundEffectTable"].Rows.Add(row24);
-                                            My3DUtil.CopyDataRowContents(row24, row23);
-                                            row24["ParentID"] = row15["NewID"];
+                                            DataRow newSoundEffectRow = engageActionSoundDataSet.Tables["SoundEffectTable"].NewRow();
+                                            engageActionSoundDataSet.Tables["SoundEffectTable"].Rows.Add(newSoundEffectRow);
+                                            My3DUtil.CopyDataRowContents(newSoundEffectRow, soundEffectRow);
+                                            newSoundEffectRow["ParentID"] = engageRow["NewID"];
                                         }
                                     }
                                 }
-                                foreach (DataRow row25 in dsImport.Tables["SetTable"].Rows)
+                                foreach (DataRow importSetRow in dsImport.Tables["SetTable"].Rows)
                                 {
-                                    if (((int) row25["EngageID"]) == ((int) row15["ID"]))
+                                    if (((int) importSetRow["EngageID"]) == ((int) engageRow["ID"]))
                                     {
                                         DataSet characterSet;
                                         // The current character's data set is reused rather than
                                         // reloaded, so its pending changes are not lost. Other
                                         // characters' sets are loaded, given the action, and
                                         // written at once.
-                                        if (((int) row25["CharacterID"]) == characterID)
+                                        if (((int) importSetRow["CharacterID"]) == characterID)
                                         {
                                             characterSet = dataSet;
                                         }
                                         else
                                         {
-                                            characterSet = AnimationStorer.GetCharacterIndividualDataSet((int) row25["CharacterID"]);
+                                            characterSet = AnimationStorer.GetCharacterIndividualDataSet((int) importSetRow["CharacterID"]);
                                         }
                                         if (characterSet != null)
                                         {
@@ -386,37 +386,37 @@ namespace LanlaNor.AnimationDesign
                                             // one above the highest in that character's table and
                                             // never below 100. Every set action takes the engage's
                                             // name and group.
-                                            int num5 = 99;
-                                            foreach (DataRow row26 in characterSet.Tables["ActionTable"].Rows)
+                                            int newActionID = 99;
+                                            foreach (DataRow setCharacterActionRow in characterSet.Tables["ActionTable"].Rows)
                                             {
-                                                if (num5 < ((int) row26["ID"]))
+                                                if (newActionID < ((int) setCharacterActionRow["ID"]))
                                                 {
-                                                    num5 = (int) row26["ID"];
+                                                    newActionID = (int) setCharacterActionRow["ID"];
                                                 }
                                             }
-                                            num5++;
-                                            DataRow row27 = this.dsEngage.Tables["SetTable"].NewRow();
-                                            this.dsEngage.Tables["SetTable"].Rows.Add(row27);
-                                            My3DUtil.CopyDataRowContents(row27, row25);
-                                            row27["EngageID"] = row15["NewID"];
-                                            row27["ActionID"] = num5;
-                                            DataRow row28 = null;
-                                            foreach (DataRow row29 in dsImport.Tables["ActionTable"].Rows)
+                                            newActionID++;
+                                            DataRow newSetRow = this.dsEngage.Tables["SetTable"].NewRow();
+                                            this.dsEngage.Tables["SetTable"].Rows.Add(newSetRow);
+                                            My3DUtil.CopyDataRowContents(newSetRow, importSetRow);
+                                            newSetRow["EngageID"] = engageRow["NewID"];
+                                            newSetRow["ActionID"] = newActionID;
+                                            DataRow setActionRow = null;
+                                            foreach (DataRow importActionRow in dsImport.Tables["ActionTable"].Rows)
                                             {
                                                 // No break, so the last imported action matching
                                                 // both the old action ID and the character wins.
-                                                if ((((int) row29["ID"]) == ((int) row25["ActionID"])) && (((string) row29["CharacterGuid"]) == ((string) row25["CharacterGuid"])))
+                                                if ((((int) importActionRow["ID"]) == ((int) importSetRow["ActionID"])) && (((string) importActionRow["CharacterGuid"]) == ((string) importSetRow["CharacterGuid"])))
                                                 {
-                                                    row28 = row29;
+                                                    setActionRow = importActionRow;
                                                 }
                                             }
-                                            if (row28 != null)
+                                            if (setActionRow != null)
                                             {
-                                                row28["Name"] = row15["Name"];
-                                                row28["NewID"] = num5;
-                                                row28["EngageID"] = row15["NewID"];
-                                                row28["GroupName"] = row15["GroupName"];
-                                                this.ImportAnimation(importingVersion, characterSet, row28);
+                                                setActionRow["Name"] = engageRow["Name"];
+                                                setActionRow["NewID"] = newActionID;
+                                                setActionRow["EngageID"] = engageRow["NewID"];
+                                                setActionRow["GroupName"] = engageRow["GroupName"];
+                                                this.ImportAnimation(importingVersion, characterSet, setActionRow);
                                                 if (dataSet != characterSet)
                                                 {
                                                     AnimationStorer.WriteCharacterIndividualDataSet(characterSet);
@@ -434,16 +434,16 @@ namespace LanlaNor.AnimationDesign
             // Only the character processed last is reported in the name lists.
             if (dataSet != null)
             {
-                int num7 = AnimationStorer.GetCharacterIDFromCharacterIndividualDataSet(dataSet);
-                if (num7 != -1)
+                int lastCharacterID = AnimationStorer.GetCharacterIDFromCharacterIndividualDataSet(dataSet);
+                if (lastCharacterID != -1)
                 {
-                    foreach (DataRow row30 in this.dsCharacterList.Tables["CharacterTable"].Rows)
+                    foreach (DataRow listedCharacterRow in this.dsCharacterList.Tables["CharacterTable"].Rows)
                     {
-                        if (((int) row30["ID"]) == num7)
+                        if (((int) listedCharacterRow["ID"]) == lastCharacterID)
                         {
-                            studioNames.Add(row30["StudioName"]);
-                            projectNames.Add(row30["ProjectName"]);
-                            groupNames.Add(row30["GroupName"]);
+                            studioNames.Add(listedCharacterRow["StudioName"]);
+                            projectNames.Add(listedCharacterRow["ProjectName"]);
+                            groupNames.Add(listedCharacterRow["GroupName"]);
                             break;
                         }
                     }
@@ -463,18 +463,18 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void ImportAnimation(string importingVersion, DataSet dsCharacter, DataRow newActionRow)
         {
-            DataRow row2 = dsCharacter.Tables["ActionTable"].NewRow();
-            dsCharacter.Tables["ActionTable"].Rows.Add(row2);
-            My3DUtil.CopyDataRowContents(row2, newActionRow);
-            row2["ID"] = newActionRow["NewID"];
+            DataRow addedActionRow = dsCharacter.Tables["ActionTable"].NewRow();
+            dsCharacter.Tables["ActionTable"].Rows.Add(addedActionRow);
+            My3DUtil.CopyDataRowContents(addedActionRow, newActionRow);
+            addedActionRow["ID"] = newActionRow["NewID"];
             int characterIDFromCharacterIndividualDataSet = AnimationStorer.GetCharacterIDFromCharacterIndividualDataSet(dsCharacter);
-            int num2 = (int) newActionRow["NewID"];
+            int actionID = (int) newActionRow["NewID"];
             string animationDataPath = AbstractGraphicWindow.ApplicationFolderPathData + @"\Media\Animation Data\Characters Data Sets\Character_" + characterIDFromCharacterIndividualDataSet + @"\Animation";
             if (!Directory.Exists(animationDataPath))
             {
                 Directory.CreateDirectory(animationDataPath);
             }
-            string filename = num2 + ".ani";
+            string filename = actionID + ".ani";
             // Animation data is written only for import versions other than 1.0, 1.1, 2.0, 2.1 and
             // 2.2. For those versions no .ani file is written, but ActionData is still cleared.
             if ((((importingVersion != "1.0") && (importingVersion != "1.1")) && ((importingVersion != "2.0") && (importingVersion != "2.1"))) && (importingVersion != "2.2"))
@@ -504,14 +504,14 @@ namespace LanlaNor.AnimationDesign
             {
                 Directory.CreateDirectory(soundDataPath);
             }
-            string path = soundDataPath + @"\" + num2 + ".wav";
-            string str5 = soundDataPath + @"\" + num2 + "_BG.wav";
+            string path = soundDataPath + @"\" + actionID + ".wav";
+            string bgSoundPath = soundDataPath + @"\" + actionID + "_BG.wav";
             if (newActionRow["IndSoundData"] != System.DBNull.Value)
             {
-                byte[] buffer2 = (byte[]) newActionRow["IndSoundData"];
-                FileStream stream2 = new FileStream(path, FileMode.Create);
-                stream2.Write(buffer2, 0, buffer2.Length);
-                stream2.Close();
+                byte[] indSoundData = (byte[]) newActionRow["IndSoundData"];
+                FileStream indSoundStream = new FileStream(path, FileMode.Create);
+                indSoundStream.Write(indSoundData, 0, indSoundData.Length);
+                indSoundStream.Close();
                 newActionRow["IndSoundData"] = System.DBNull.Value;
             }
             else
@@ -519,12 +519,12 @@ namespace LanlaNor.AnimationDesign
                 // A missing individual sound deletes any file left under the reused ID, so an
                 // overridden action does not keep its old sound. The background sound below
                 // follows the same rule.
-                FileInfo info2 = new FileInfo(path);
-                if (info2.Exists)
+                FileInfo indSoundFile = new FileInfo(path);
+                if (indSoundFile.Exists)
                 {
                     try
                     {
-                        info2.Delete();
+                        indSoundFile.Delete();
                     }
                     catch
                     {
@@ -533,20 +533,20 @@ namespace LanlaNor.AnimationDesign
             }
             if (newActionRow["BGSoundData"] != System.DBNull.Value)
             {
-                byte[] buffer3 = (byte[]) newActionRow["BGSoundData"];
-                FileStream stream3 = new FileStream(str5, FileMode.Create);
-                stream3.Write(buffer3, 0, buffer3.Length);
-                stream3.Close();
+                byte[] bgSoundData = (byte[]) newActionRow["BGSoundData"];
+                FileStream bgSoundStream = new FileStream(bgSoundPath, FileMode.Create);
+                bgSoundStream.Write(bgSoundData, 0, bgSoundData.Length);
+                bgSoundStream.Close();
                 newActionRow["BGSoundData"] = System.DBNull.Value;
             }
             else
             {
-                FileInfo info3 = new FileInfo(str5);
-                if (info3.Exists)
+                FileInfo bgSoundFile = new FileInfo(bgSoundPath);
+                if (bgSoundFile.Exists)
                 {
                     try
                     {
-                        info3.Delete();
+                        bgSoundFile.Delete();
                     }
                     catch
                     {
@@ -571,20 +571,20 @@ namespace LanlaNor.AnimationDesign
             foreach (DataRow row in dsImport.Tables["PlaySetTable"].Rows)
             {
                 DataRow existingActionPlaySet = null;
-                foreach (DataRow row2 in animationPlayBaseDataSet.Tables["PlaySetTable"].Rows)
+                foreach (DataRow localPlaySetRow in animationPlayBaseDataSet.Tables["PlaySetTable"].Rows)
                 {
                     // An existing set is reported in the name lists before the override prompt, so
                     // it is listed even if the user then declines.
-                    if (((string) row2["SetGuid"]) == ((string) row["SetGuid"]))
+                    if (((string) localPlaySetRow["SetGuid"]) == ((string) row["SetGuid"]))
                     {
-                        existingActionPlaySet = row2;
-                        foreach (DataRow row3 in this.dsCharacterList.Tables["StudioTable"].Rows)
+                        existingActionPlaySet = localPlaySetRow;
+                        foreach (DataRow studioRow in this.dsCharacterList.Tables["StudioTable"].Rows)
                         {
-                            if (((string) row3["GUID"]) == ((string) row2["StudioGuid"]))
+                            if (((string) studioRow["GUID"]) == ((string) localPlaySetRow["StudioGuid"]))
                             {
-                                studioNames.Add(row3["Name"]);
-                                projectNames.Add(row2["ProjectName"]);
-                                groupNames.Add(row2["GroupName"]);
+                                studioNames.Add(studioRow["Name"]);
+                                projectNames.Add(localPlaySetRow["ProjectName"]);
+                                groupNames.Add(localPlaySetRow["GroupName"]);
                                 break;
                             }
                         }
@@ -593,143 +593,143 @@ namespace LanlaNor.AnimationDesign
                 }
                 if (existingActionPlaySet == null)
                 {
-                    bool flag3 = false;
-                    foreach (DataRow row5 in animationPlayBaseDataSet.Tables["GroupTable"].Rows)
+                    bool groupAssigned = false;
+                    foreach (DataRow localGroupRow in animationPlayBaseDataSet.Tables["GroupTable"].Rows)
                     {
-                        if (((string) row5["GUID"]) == ((string) row["GroupGuid"]))
+                        if (((string) localGroupRow["GUID"]) == ((string) row["GroupGuid"]))
                         {
-                            row["StudioGuid"] = row5["StudioGuid"];
-                            row["ProjectName"] = row5["ProjectName"];
-                            row["GroupName"] = row5["Name"];
-                            flag3 = true;
+                            row["StudioGuid"] = localGroupRow["StudioGuid"];
+                            row["ProjectName"] = localGroupRow["ProjectName"];
+                            row["GroupName"] = localGroupRow["Name"];
+                            groupAssigned = true;
                             break;
                         }
                     }
-                    if (!flag3)
+                    if (!groupAssigned)
                     {
-                        foreach (DataRow row6 in animationPlayBaseDataSet.Tables["ProjectTable"].Rows)
+                        foreach (DataRow localProjectRow in animationPlayBaseDataSet.Tables["ProjectTable"].Rows)
                         {
-                            if (((string) row6["GUID"]) == ((string) row["ProjectGuid"]))
+                            if (((string) localProjectRow["GUID"]) == ((string) row["ProjectGuid"]))
                             {
-                                row["StudioGuid"] = row6["StudioGuid"];
-                                row["ProjectName"] = row6["Name"];
+                                row["StudioGuid"] = localProjectRow["StudioGuid"];
+                                row["ProjectName"] = localProjectRow["Name"];
                                 ArrayList nameList = new ArrayList();
-                                foreach (DataRow row7 in animationPlayBaseDataSet.Tables["GroupTable"].Rows)
+                                foreach (DataRow projectGroupRow in animationPlayBaseDataSet.Tables["GroupTable"].Rows)
                                 {
-                                    nameList.Add((string) row7["Name"]);
+                                    nameList.Add((string) projectGroupRow["Name"]);
                                 }
                                 row["GroupName"] = My3DUtil.GetUniqueName(nameList, (string) row["GroupName"]);
-                                DataRow row8 = animationPlayBaseDataSet.Tables["GroupTable"].NewRow();
-                                animationPlayBaseDataSet.Tables["GroupTable"].Rows.Add(row8);
-                                row8["Name"] = row["GroupName"];
-                                row8["GUID"] = row["GroupGuid"];
-                                row8["ProjectName"] = row["ProjectName"];
-                                row8["StudioGuid"] = row["StudioGuid"];
-                                flag3 = true;
+                                DataRow newGroupInProjectRow = animationPlayBaseDataSet.Tables["GroupTable"].NewRow();
+                                animationPlayBaseDataSet.Tables["GroupTable"].Rows.Add(newGroupInProjectRow);
+                                newGroupInProjectRow["Name"] = row["GroupName"];
+                                newGroupInProjectRow["GUID"] = row["GroupGuid"];
+                                newGroupInProjectRow["ProjectName"] = row["ProjectName"];
+                                newGroupInProjectRow["StudioGuid"] = row["StudioGuid"];
+                                groupAssigned = true;
                                 break;
                             }
                         }
                     }
-                    if (!flag3)
+                    if (!groupAssigned)
                     {
-                        foreach (DataRow row9 in this.dsCharacterList.Tables["StudioTable"].Rows)
+                        foreach (DataRow matchingStudioRow in this.dsCharacterList.Tables["StudioTable"].Rows)
                         {
-                            if (((string) row9["GUID"]) == ((string) row["StudioGuid"]))
+                            if (((string) matchingStudioRow["GUID"]) == ((string) row["StudioGuid"]))
                             {
-                                row["StudioGuid"] = row9["GUID"];
-                                ArrayList list3 = new ArrayList();
-                                foreach (DataRow row10 in animationPlayBaseDataSet.Tables["ProjectTable"].Rows)
+                                row["StudioGuid"] = matchingStudioRow["GUID"];
+                                ArrayList localProjectNames = new ArrayList();
+                                foreach (DataRow otherProjectRow in animationPlayBaseDataSet.Tables["ProjectTable"].Rows)
                                 {
-                                    list3.Add((string) row10["Name"]);
+                                    localProjectNames.Add((string) otherProjectRow["Name"]);
                                 }
-                                row["ProjectName"] = My3DUtil.GetUniqueName(list3, (string) row["ProjectName"]);
-                                DataRow row11 = animationPlayBaseDataSet.Tables["ProjectTable"].NewRow();
-                                animationPlayBaseDataSet.Tables["ProjectTable"].Rows.Add(row11);
-                                row11["Name"] = row["ProjectName"];
-                                row11["GUID"] = row["ProjectGuid"];
-                                row11["StudioGuid"] = row["StudioGuid"];
-                                DataRow row12 = animationPlayBaseDataSet.Tables["GroupTable"].NewRow();
-                                animationPlayBaseDataSet.Tables["GroupTable"].Rows.Add(row12);
-                                row12["Name"] = row["GroupName"];
-                                row12["GUID"] = row["GroupGuid"];
-                                row12["ProjectName"] = row["ProjectName"];
-                                row12["StudioGuid"] = row["StudioGuid"];
-                                flag3 = true;
+                                row["ProjectName"] = My3DUtil.GetUniqueName(localProjectNames, (string) row["ProjectName"]);
+                                DataRow newProjectRow = animationPlayBaseDataSet.Tables["ProjectTable"].NewRow();
+                                animationPlayBaseDataSet.Tables["ProjectTable"].Rows.Add(newProjectRow);
+                                newProjectRow["Name"] = row["ProjectName"];
+                                newProjectRow["GUID"] = row["ProjectGuid"];
+                                newProjectRow["StudioGuid"] = row["StudioGuid"];
+                                DataRow newGroupInNewProjectRow = animationPlayBaseDataSet.Tables["GroupTable"].NewRow();
+                                animationPlayBaseDataSet.Tables["GroupTable"].Rows.Add(newGroupInNewProjectRow);
+                                newGroupInNewProjectRow["Name"] = row["GroupName"];
+                                newGroupInNewProjectRow["GUID"] = row["GroupGuid"];
+                                newGroupInNewProjectRow["ProjectName"] = row["ProjectName"];
+                                newGroupInNewProjectRow["StudioGuid"] = row["StudioGuid"];
+                                groupAssigned = true;
                                 break;
                             }
                         }
                     }
-                    if (!flag3)
+                    if (!groupAssigned)
                     {
-                        ArrayList list4 = new ArrayList();
-                        foreach (DataRow row13 in this.dsCharacterList.Tables["StudioTable"].Rows)
+                        ArrayList studioNameList = new ArrayList();
+                        foreach (DataRow otherStudioRow in this.dsCharacterList.Tables["StudioTable"].Rows)
                         {
-                            list4.Add((string) row13["Name"]);
+                            studioNameList.Add((string) otherStudioRow["Name"]);
                         }
                         // A new studio goes into the character list's StudioTable, taking Hidden,
                         // Information and Link from the imported studio with the same GUID.
-                        row["StudioName"] = My3DUtil.GetUniqueName(list4, (string) row["StudioName"]);
-                        DataRow row14 = this.dsCharacterList.Tables["StudioTable"].NewRow();
-                        this.dsCharacterList.Tables["StudioTable"].Rows.Add(row14);
-                        row14["Name"] = row["StudioName"];
-                        row14["GUID"] = row["StudioGuid"];
-                        foreach (DataRow row15 in dsImport.Tables["StudioTable"].Rows)
+                        row["StudioName"] = My3DUtil.GetUniqueName(studioNameList, (string) row["StudioName"]);
+                        DataRow newStudioRow = this.dsCharacterList.Tables["StudioTable"].NewRow();
+                        this.dsCharacterList.Tables["StudioTable"].Rows.Add(newStudioRow);
+                        newStudioRow["Name"] = row["StudioName"];
+                        newStudioRow["GUID"] = row["StudioGuid"];
+                        foreach (DataRow importStudioRow in dsImport.Tables["StudioTable"].Rows)
                         {
-                            if (((string) row15["GUID"]) == ((string) row["StudioGuid"]))
+                            if (((string) importStudioRow["GUID"]) == ((string) row["StudioGuid"]))
                             {
-                                row14["Hidden"] = row15["Hidden"];
-                                row14["Information"] = row15["Information"];
-                                row14["Link"] = row15["Link"];
+                                newStudioRow["Hidden"] = importStudioRow["Hidden"];
+                                newStudioRow["Information"] = importStudioRow["Information"];
+                                newStudioRow["Link"] = importStudioRow["Link"];
                             }
                         }
-                        DataRow row16 = animationPlayBaseDataSet.Tables["ProjectTable"].NewRow();
-                        animationPlayBaseDataSet.Tables["ProjectTable"].Rows.Add(row16);
-                        row16["Name"] = row["ProjectName"];
-                        row16["GUID"] = row["ProjectGuid"];
-                        row16["StudioGuid"] = row["StudioGuid"];
-                        DataRow row17 = animationPlayBaseDataSet.Tables["GroupTable"].NewRow();
-                        animationPlayBaseDataSet.Tables["GroupTable"].Rows.Add(row17);
-                        row17["Name"] = row["GroupName"];
-                        row17["GUID"] = row["GroupGuid"];
-                        row17["ProjectName"] = row["ProjectName"];
-                        row17["StudioGuid"] = row["StudioGuid"];
+                        DataRow newProjectInNewStudioRow = animationPlayBaseDataSet.Tables["ProjectTable"].NewRow();
+                        animationPlayBaseDataSet.Tables["ProjectTable"].Rows.Add(newProjectInNewStudioRow);
+                        newProjectInNewStudioRow["Name"] = row["ProjectName"];
+                        newProjectInNewStudioRow["GUID"] = row["ProjectGuid"];
+                        newProjectInNewStudioRow["StudioGuid"] = row["StudioGuid"];
+                        DataRow newGroupInNewStudioRow = animationPlayBaseDataSet.Tables["GroupTable"].NewRow();
+                        animationPlayBaseDataSet.Tables["GroupTable"].Rows.Add(newGroupInNewStudioRow);
+                        newGroupInNewStudioRow["Name"] = row["GroupName"];
+                        newGroupInNewStudioRow["GUID"] = row["GroupGuid"];
+                        newGroupInNewStudioRow["ProjectName"] = row["ProjectName"];
+                        newGroupInNewStudioRow["StudioGuid"] = row["StudioGuid"];
                     }
-                    foreach (DataRow row18 in this.dsCharacterList.Tables["StudioTable"].Rows)
+                    foreach (DataRow setStudioRow in this.dsCharacterList.Tables["StudioTable"].Rows)
                     {
-                        if (((string) row18["GUID"]) == ((string) row["StudioGuid"]))
+                        if (((string) setStudioRow["GUID"]) == ((string) row["StudioGuid"]))
                         {
-                            studioNames.Add(row18["Name"]);
+                            studioNames.Add(setStudioRow["Name"]);
                             projectNames.Add(row["ProjectName"]);
                             groupNames.Add(row["GroupName"]);
                             break;
                         }
                     }
                     // New set IDs are one above the highest SetID and never below 100.
-                    int num3 = 99;
-                    foreach (DataRow row19 in animationPlayBaseDataSet.Tables["PlaySetTable"].Rows)
+                    int maxSetID = 99;
+                    foreach (DataRow localSetRow in animationPlayBaseDataSet.Tables["PlaySetTable"].Rows)
                     {
-                        if (((int) row19["SetID"]) > num3)
+                        if (((int) localSetRow["SetID"]) > maxSetID)
                         {
-                            num3 = (int) row19["SetID"];
+                            maxSetID = (int) localSetRow["SetID"];
                         }
                     }
-                    row["NewID"] = num3 + 1;
-                    DataRow row20 = animationPlayBaseDataSet.Tables["PlaySetTable"].NewRow();
-                    My3DUtil.CopyDataRowContents(row20, row);
-                    row20["SetID"] = row["NewID"];
-                    ArrayList list5 = new ArrayList();
+                    row["NewID"] = maxSetID + 1;
+                    DataRow newPlaySetRow = animationPlayBaseDataSet.Tables["PlaySetTable"].NewRow();
+                    My3DUtil.CopyDataRowContents(newPlaySetRow, row);
+                    newPlaySetRow["SetID"] = row["NewID"];
+                    ArrayList setNames = new ArrayList();
                     // The set name is made unique within its group, project and studio. This runs
-                    // before row20 is added, so the new row is not counted.
-                    foreach (DataRow row21 in animationPlayBaseDataSet.Tables["PlaySetTable"].Rows)
+                    // before newPlaySetRow is added, so the new row is not counted.
+                    foreach (DataRow otherSetRow in animationPlayBaseDataSet.Tables["PlaySetTable"].Rows)
                     {
-                        if (((((string) row21["GroupName"]) == ((string) row["GroupName"])) && (((string) row21["ProjectName"]) == ((string) row["ProjectName"]))) && (((string) row21["StudioGuid"]) == ((string) row["StudioGuid"])))
+                        if (((((string) otherSetRow["GroupName"]) == ((string) row["GroupName"])) && (((string) otherSetRow["ProjectName"]) == ((string) row["ProjectName"]))) && (((string) otherSetRow["StudioGuid"]) == ((string) row["StudioGuid"])))
                         {
-                            list5.Add((string) row21["SetName"]);
+                            setNames.Add((string) otherSetRow["SetName"]);
                         }
                     }
-                    row20["SetName"] = My3DUtil.GetUniqueName(list5, (string) row["SetName"]);
-                    animationPlayBaseDataSet.Tables["PlaySetTable"].Rows.Add(row20);
-                    this.ImporPlaySetDataSet(dsImport, (int) row["SetID"], (int) row20["SetID"], ref numAnimationPlaySetsImported);
+                    newPlaySetRow["SetName"] = My3DUtil.GetUniqueName(setNames, (string) row["SetName"]);
+                    animationPlayBaseDataSet.Tables["PlaySetTable"].Rows.Add(newPlaySetRow);
+                    this.ImporPlaySetDataSet(dsImport, (int) row["SetID"], (int) newPlaySetRow["SetID"], ref numAnimationPlaySetsImported);
                 }
                 else if (!notOverrideAllMeshesSet)
                 {
@@ -737,11 +737,11 @@ namespace LanlaNor.AnimationDesign
                     {
                         string inSeason = "Animation Play set Override Option";
                         string characterGuid = "";
-                        foreach (DataRow row22 in this.dsCharacterList.Tables["StudioTable"].Rows)
+                        foreach (DataRow existingStudioRow in this.dsCharacterList.Tables["StudioTable"].Rows)
                         {
-                            if (((string) row22["GUID"]) == ((string) existingActionPlaySet["StudioGuid"]))
+                            if (((string) existingStudioRow["GUID"]) == ((string) existingActionPlaySet["StudioGuid"]))
                             {
-                                characterGuid = (string) row22["Name"];
+                                characterGuid = (string) existingStudioRow["Name"];
                                 break;
                             }
                         }
@@ -776,18 +776,18 @@ namespace LanlaNor.AnimationDesign
             {
                 if (((int) row["SetID"]) == oldSetID)
                 {
-                    DataRow row2 = animationPlayDataSet.Tables["CharacterInfoTable"].NewRow();
-                    animationPlayDataSet.Tables["CharacterInfoTable"].Rows.Add(row2);
-                    My3DUtil.CopyDataRowContents(row2, row);
+                    DataRow newCharacterInfoRow = animationPlayDataSet.Tables["CharacterInfoTable"].NewRow();
+                    animationPlayDataSet.Tables["CharacterInfoTable"].Rows.Add(newCharacterInfoRow);
+                    My3DUtil.CopyDataRowContents(newCharacterInfoRow, row);
                 }
             }
-            foreach (DataRow row3 in dsImport.Tables["AnimationInfoTable"].Rows)
+            foreach (DataRow animationInfoRow in dsImport.Tables["AnimationInfoTable"].Rows)
             {
-                if (((int) row3["SetID"]) == oldSetID)
+                if (((int) animationInfoRow["SetID"]) == oldSetID)
                 {
-                    DataRow row4 = animationPlayDataSet.Tables["AnimationInfoTable"].NewRow();
-                    animationPlayDataSet.Tables["AnimationInfoTable"].Rows.Add(row4);
-                    My3DUtil.CopyDataRowContents(row4, row3);
+                    DataRow newAnimationInfoRow = animationPlayDataSet.Tables["AnimationInfoTable"].NewRow();
+                    animationPlayDataSet.Tables["AnimationInfoTable"].Rows.Add(newAnimationInfoRow);
+                    My3DUtil.CopyDataRowContents(newAnimationInfoRow, animationInfoRow);
                 }
             }
             CharacterAnimationPlayStorer.WriteAnimationPlayDataSet(animationPlayDataSet);

@@ -54,10 +54,10 @@ namespace LanlaNor.AnimationDesign
           }
         }
         float num = My3DUtil.GUIScale;
-        int num1 = 0;
-        int num2 = 0;
-        int num3 = 0;
-        int num4 = 0;
+        int autoHideTop = 0;
+        int autoHideBottom = 0;
+        int autoHideLeft = 0;
+        int autoHideRight = 0;
         // Each auto-hide container's thickness is kept per side. A side with no container stays 0.
         if (this.mainForm.dockManager1.AutoHideContainers != null && this.mainForm.dockManager1.AutoHideContainers.Count > 0)
         {
@@ -66,31 +66,31 @@ namespace LanlaNor.AnimationDesign
             switch (hideContainer.Dock)
             {
               case DockStyle.Top:
-                num1 = hideContainer.Height;
+                autoHideTop = hideContainer.Height;
                 break;
               case DockStyle.Bottom:
-                num2 = hideContainer.Height;
+                autoHideBottom = hideContainer.Height;
                 break;
               case DockStyle.Left:
-                num3 = hideContainer.Width;
+                autoHideLeft = hideContainer.Width;
                 break;
               case DockStyle.Right:
-                num4 = hideContainer.Width;
+                autoHideRight = hideContainer.Width;
                 break;
             }
           }
         }
-        int num5 = 0;
+        int menuStripHeight = 0;
         if (this.mainForm.MainMenuStrip != null)
         {
-          num5 = this.mainForm.MainMenuStrip.Height;
+          menuStripHeight = this.mainForm.MainMenuStrip.Height;
         }
         // The top edge starts at the auto-hide strip height when a top panel exists, otherwise at
         // the menu strip height. The two values are not added together.
-        int x1 = leftInUse ? num3 : 0;
-        int x2 = rightInUse ? this.mainForm.ClientRectangle.Size.Width - num4 : this.mainForm.ClientRectangle.Size.Width;
-        int y1 = topInUse ? num1 : num5;
-        int y2 = bottomInUse ? this.mainForm.ClientRectangle.Size.Height - num2 : this.mainForm.ClientRectangle.Size.Height;
+        int x1 = leftInUse ? autoHideLeft : 0;
+        int x2 = rightInUse ? this.mainForm.ClientRectangle.Size.Width - autoHideRight : this.mainForm.ClientRectangle.Size.Width;
+        int y1 = topInUse ? autoHideTop : menuStripHeight;
+        int y2 = bottomInUse ? this.mainForm.ClientRectangle.Size.Height - autoHideBottom : this.mainForm.ClientRectangle.Size.Height;
         // Bar dock controls are always subtracted, whether or not a panel uses that side.
         x1 += this.mainForm.barDockControlLeft.Width;
         x2 -= this.mainForm.barDockControlRight.Width;

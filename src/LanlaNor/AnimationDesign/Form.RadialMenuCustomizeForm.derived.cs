@@ -1011,8 +1011,8 @@ namespace LanlaNor.AnimationDesign
         }
         private ArrayList SortRadialMenus(ArrayList menusIn)
         {
-            ArrayList list1 = new ArrayList();
-            ArrayList list2 = new ArrayList();
+            ArrayList sortedMenus = new ArrayList();
+            ArrayList builtInList = new ArrayList();
             ArrayList userAddedList = new ArrayList();
             foreach (RadialMenuUnit rm in menusIn)
             {
@@ -1022,27 +1022,27 @@ namespace LanlaNor.AnimationDesign
                 }
                 else
                 {
-                    list2.Add(rm);
+                    builtInList.Add(rm);
                 }
             }
 
-            list2.Sort(new ShortCutOpSortByNameClass());
+            builtInList.Sort(new ShortCutOpSortByNameClass());
             userAddedList.Sort(new ShortCutOpSortByNameClass());
 
             // Built-in tools come first and user-added ones after, each sorted by name. A tool
             // with representing operations is replaced by its child tools, so only leaf tools end
             // up in the list.
-            foreach (RadialMenuUnit rm in list2)
+            foreach (RadialMenuUnit rm in builtInList)
             {
                 if (rm.representingOperations == null || rm.representingOperations.Count == 0)
                 {
-                    list1.Add(rm);
+                    sortedMenus.Add(rm);
                 }
                 else
                 {
                     foreach (RadialMenuUnit child in rm.representingOperations)
                     {
-                        list1.Add(child);
+                        sortedMenus.Add(child);
                     }
                 }
             }
@@ -1050,17 +1050,17 @@ namespace LanlaNor.AnimationDesign
             {
                 if (rm.representingOperations == null || rm.representingOperations.Count == 0)
                 {
-                    list1.Add(rm);
+                    sortedMenus.Add(rm);
                 }
                 else
                 {
                     foreach (RadialMenuUnit child in rm.representingOperations)
                     {
-                        list1.Add(child);
+                        sortedMenus.Add(child);
                     }
                 }
             }
-            return list1;
+            return sortedMenus;
         }
 
 

@@ -176,10 +176,10 @@ namespace LanlaNor.AnimationDesign
 					lookAtPt.Normalize();
 					// Places the handle just in front of the camera, 10 near-plane distances along
 					// the view direction, so it stays visible.
-					Vector3 vector2 = graphicWindow.vEyePt + 10f * graphicWindow.nearViewPlanePos * lookAtPt;
-					combinedTransformationMatrix.M41 = vector2.X;
-					combinedTransformationMatrix.M42 = vector2.Y;
-					combinedTransformationMatrix.M43 = vector2.Z;
+					Vector3 handlePosition = graphicWindow.vEyePt + 10f * graphicWindow.nearViewPlanePos * lookAtPt;
+					combinedTransformationMatrix.M41 = handlePosition.X;
+					combinedTransformationMatrix.M42 = handlePosition.Y;
+					combinedTransformationMatrix.M43 = handlePosition.Z;
 				}
 			}
 			else if (gismoOrientStyle == GismoOrientStyle.world)
@@ -192,40 +192,40 @@ namespace LanlaNor.AnimationDesign
 			}
 			else if (gismoOrientStyle == GismoOrientStyle.Between)
 			{
-				Vector3 vector3 = new Vector3(0f, 1f, 0f);
-				Vector3 vector4 = Vector3.Cross(new Vector3(combinedTransformationMatrix.M11, combinedTransformationMatrix.M12, combinedTransformationMatrix.M13), vector3);
-				if (vector4 != Vector3.Zero)
+				Vector3 upAxis = new Vector3(0f, 1f, 0f);
+				Vector3 zAxis = Vector3.Cross(new Vector3(combinedTransformationMatrix.M11, combinedTransformationMatrix.M12, combinedTransformationMatrix.M13), upAxis);
+				if (zAxis != Vector3.Zero)
 				{
-					vector4.Normalize();
-					Vector3 vector5 = Vector3.Cross(vector3, vector4);
+					zAxis.Normalize();
+					Vector3 xAxis = Vector3.Cross(upAxis, zAxis);
 					// Keep the X direction on the same side as last frame during a drag so the
 					// handle does not flip when the cross product changes sign.
-					if (Vector3.Dot(vector5, vXSave) < 0f)
+					if (Vector3.Dot(xAxis, vXSave) < 0f)
 					{
-						vector5 = -vector5;
-						vector4 = -vector4;
+						xAxis = -xAxis;
+						zAxis = -zAxis;
 					}
-					combinedTransformationMatrix.M11 = vector5.X;
-					combinedTransformationMatrix.M12 = vector5.Y;
-					combinedTransformationMatrix.M13 = vector5.Z;
-					combinedTransformationMatrix.M21 = vector3.X;
-					combinedTransformationMatrix.M22 = vector3.Y;
-					combinedTransformationMatrix.M23 = vector3.Z;
-					combinedTransformationMatrix.M31 = vector4.X;
-					combinedTransformationMatrix.M32 = vector4.Y;
-					combinedTransformationMatrix.M33 = vector4.Z;
+					combinedTransformationMatrix.M11 = xAxis.X;
+					combinedTransformationMatrix.M12 = xAxis.Y;
+					combinedTransformationMatrix.M13 = xAxis.Z;
+					combinedTransformationMatrix.M21 = upAxis.X;
+					combinedTransformationMatrix.M22 = upAxis.Y;
+					combinedTransformationMatrix.M23 = upAxis.Z;
+					combinedTransformationMatrix.M31 = zAxis.X;
+					combinedTransformationMatrix.M32 = zAxis.Y;
+					combinedTransformationMatrix.M33 = zAxis.Z;
 					if (isActing)
 					{
-						vXSave = vector5;
+						vXSave = xAxis;
 					}
 				}
 				else
 				{
-					Matrix matrix2 = combinedTransformationMatrix;
+					Matrix translationSource = combinedTransformationMatrix;
 					combinedTransformationMatrix = Matrix.Identity;
-					combinedTransformationMatrix.M41 = matrix2.M41;
-					combinedTransformationMatrix.M42 = matrix2.M42;
-					combinedTransformationMatrix.M43 = matrix2.M43;
+					combinedTransformationMatrix.M41 = translationSource.M41;
+					combinedTransformationMatrix.M42 = translationSource.M42;
+					combinedTransformationMatrix.M43 = translationSource.M43;
 				}
 			}
 			// A reference matrix replaces only the rotation rows. Translation in M41 to M43 is

@@ -30,15 +30,15 @@ namespace LanlaNor.AnimationDesign
 			{
 				// Drag distance along the arrow is scaled so that moving one handle screen size
 				// turns the bone by pi radians.
-				float num = Vector2.Dot(selectedArrowDir, value) / gismoScreenSize * (float)Math.PI;
-				rotatedAngle += num;
-				float num2;
+				float angleDelta = Vector2.Dot(selectedArrowDir, value) / gismoScreenSize * (float)Math.PI;
+				rotatedAngle += angleDelta;
+				float appliedAngle;
 				// Unlike the base class, this applies an incremental delta each call, because
 				// RotateAxis here rotates the frame's current matrix rather than a saved start
 				// matrix.
 				if (angleSnapValue == 0f)
 				{
-					num2 = num;
+					appliedAngle = angleDelta;
 				}
 				else
 				{
@@ -46,26 +46,26 @@ namespace LanlaNor.AnimationDesign
 					// accumulated, 2.25 rounds to step 2. Only the change in step since
 					// lastScaleReading is applied, so no delta is emitted until a new step is
 					// reached.
-					float num3 = rotatedAngle / angleSnapValue;
-					int num4 = (int)(num3 + (float)Math.Sign(num3) * 0.5f);
-					int num5 = num4 - lastScaleReading;
-					if (Math.Abs(num5) > 0)
+					float snapSteps = rotatedAngle / angleSnapValue;
+					int stepReading = (int)(snapSteps + (float)Math.Sign(snapSteps) * 0.5f);
+					int stepChange = stepReading - lastScaleReading;
+					if (Math.Abs(stepChange) > 0)
 					{
-						lastScaleReading = num4;
-						num2 = (float)num5 * angleSnapValue;
+						lastScaleReading = stepReading;
+						appliedAngle = (float)stepChange * angleSnapValue;
 					}
 					else
 					{
-						num2 = 0f;
+						appliedAngle = 0f;
 					}
 				}
 				// When the root moves to keep the pinned bone still, the acting bone has to turn
 				// the other way to produce the same visible result.
 				if (pinnedFrame != null && isFrameRootAffected && !isMovingPinnedFrame)
 				{
-					num2 = 0f - num2;
+					appliedAngle = 0f - appliedAngle;
 				}
-				RotateAxis(selectedAxisIndex, num2);
+				RotateAxis(selectedAxisIndex, appliedAngle);
 			}
 		}
 
@@ -153,25 +153,25 @@ namespace LanlaNor.AnimationDesign
 			}
 			}
 			affectedFrames.Clear();
-			Vector3 vector2 = new Vector3(1f, 0f, 0f);
+			Vector3 worldAxis = new Vector3(1f, 0f, 0f);
 			switch (axisIndex)
 			{
 			case 0:
-				vector2 = new Vector3(1f, 0f, 0f);
+				worldAxis = new Vector3(1f, 0f, 0f);
 				break;
 			case 1:
-				vector2 = new Vector3(0f, 1f, 0f);
+				worldAxis = new Vector3(0f, 1f, 0f);
 				break;
 			case 2:
-				vector2 = new Vector3(0f, 0f, 1f);
+				worldAxis = new Vector3(0f, 0f, 1f);
 				break;
 			}
 			// The drag axis in world space, re-expressed in each bone's local space as pivotPos,
 			// for rotation about a fixed axis.
-			vector2 = Vector3.TransformNormal(vector2, actingFrame.CombinedTransformationMatrix);
+			worldAxis = Vector3.TransformNormal(worldAxis, actingFrame.CombinedTransformationMatrix);
 			foreach (FrameDerived frameDerived in actingFrame.character.allFrames)
 			{
-				frameDerived.pivotPos = Vector3.TransformNormal(vector2, Matrix.Invert(frameDerived.CombinedTransformationMatrix));
+				frameDerived.pivotPos = Vector3.TransformNormal(worldAxis, Matrix.Invert(frameDerived.CombinedTransformationMatrix));
 			}
 			if (pinnedFrame != null && isFrameRootAffected)
 			{

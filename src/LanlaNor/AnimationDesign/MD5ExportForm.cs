@@ -456,23 +456,23 @@ namespace LanlaNor.AnimationDesign
             BaseExplorerOperation.PopulateCharacterTreeView(false, false, true, true, false, false, false, this.treeViewCharacter, this.dsCharacterList, ref this.characterNodeOfcurrentCharacterDataSet, ref this.dsCharacterIndividual, this.studioName, this.projectName, this.groupName, this.genericName, this.meshName);
             foreach (TreeNode node in this.treeViewCharacter.Nodes)
             {
-                foreach (TreeNode node2 in node.Nodes)
+                foreach (TreeNode typeNode in node.Nodes)
                 {
-                    foreach (TreeNode node3 in node2.Nodes)
+                    foreach (TreeNode groupNode in typeNode.Nodes)
                     {
                         // Nodes are collected first and removed afterwards, because removing from
-                        // node3.Nodes while enumerating it would break the foreach.
-                        ArrayList list2 = new ArrayList();
-                        foreach (TreeNode node4 in node3.Nodes)
+                        // groupNode.Nodes while enumerating it would break the foreach.
+                        ArrayList nonStandardNodes = new ArrayList();
+                        foreach (TreeNode characterNode in groupNode.Nodes)
                         {
-                            if (((BaseExplorerOperation.TVCNodeAttribute) node4).characterType != "StandardObject")
+                            if (((BaseExplorerOperation.TVCNodeAttribute) characterNode).characterType != "StandardObject")
                             {
-                                list2.Add(node4);
+                                nonStandardNodes.Add(characterNode);
                             }
                         }
-                        foreach (TreeNode node5 in list2)
+                        foreach (TreeNode nonStandardNode in nonStandardNodes)
                         {
-                            node5.Remove();
+                            nonStandardNode.Remove();
                         }
                     }
                 }
@@ -497,9 +497,9 @@ namespace LanlaNor.AnimationDesign
                 // character is picked, which keeps the current expansion and selection on a repeat
                 // click.
                 int selectedCharacterID = this.selectedCharacterID;
-                int num3;
-                float num4;
-                BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, node, out this.selectedCharacterID, out num3, out num4);
+                int meshID;
+                float meshPaletteEntriesModifier;
+                BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList, ref this.dsCharacterIndividual, node, out this.selectedCharacterID, out meshID, out meshPaletteEntriesModifier);
                 if (this.selectedCharacterID != selectedCharacterID)
                 {
                     BaseExplorerOperation.PopulateAnimationList(this.treeViewAnimationList, this.dsCharacterList, this.dsEngage, this.dsCharacterIndividual, null, null, null);
@@ -583,34 +583,34 @@ namespace LanlaNor.AnimationDesign
             string typeName = aniNode.Parent.Parent.Text;
             string groupName = aniNode.Parent.Text;
             string originalName = aniNode.Text;
-            bool flag = false;
+            bool alreadyAdded = false;
             foreach (AnimationSampler.AnimationSet set in this.animationSets)
             {
                 if (((set.characterID == this.selectedCharacterID) && (set.typeName == typeName)) && ((set.groupName == groupName) && (set.originalName == originalName)))
                 {
-                    flag = true;
+                    alreadyAdded = true;
                     break;
                 }
             }
-            if (!flag && (this.dsCharacterIndividual != null))
+            if (!alreadyAdded && (this.dsCharacterIndividual != null))
             {
-                // Every row is visited and the last mesh row's ID is kept; with no mesh rows num
+                // Every row is visited and the last mesh row's ID is kept; with no mesh rows lastMeshID
                 // stays -1 and nothing is added.
-                int num = -1;
+                int lastMeshID = -1;
                 foreach (DataRow row in this.dsCharacterIndividual.Tables["CharacterMeshTable"].Rows)
                 {
-                    num = (int) row["ID"];
+                    lastMeshID = (int) row["ID"];
                 }
                 int actionID = -1;
-                foreach (DataRow row2 in this.dsCharacterIndividual.Tables["ActionTable"].Rows)
+                foreach (DataRow actionRow in this.dsCharacterIndividual.Tables["ActionTable"].Rows)
                 {
-                    if ((((string) row2["TypeName"]) == typeName) && ((((string) row2["GroupName"]) == groupName) && (((string) row2["Name"]) == originalName)))
+                    if ((((string) actionRow["TypeName"]) == typeName) && ((((string) actionRow["GroupName"]) == groupName) && (((string) actionRow["Name"]) == originalName)))
                     {
-                        actionID = (int) row2["ID"];
+                        actionID = (int) actionRow["ID"];
                         break;
                     }
                 }
-                if ((num != -1) && (actionID != -1))
+                if ((lastMeshID != -1) && (actionID != -1))
                 {
                     // An empty name or one that begins with a digit gets the "L_" prefix, e.g.
                     // "3walk" becomes "L_3walk".
@@ -627,7 +627,7 @@ namespace LanlaNor.AnimationDesign
                         nameList.Add(set2.name);
                     }
                     name = My3DUtil.GetUniqueNoWhiteSpaceName(name, nameList);
-                    AnimationSampler.AnimationSet aniSet = new AnimationSampler.AnimationSet(this.selectedCharacterID, num, actionID, typeName, groupName, originalName, name);
+                    AnimationSampler.AnimationSet aniSet = new AnimationSampler.AnimationSet(this.selectedCharacterID, lastMeshID, actionID, typeName, groupName, originalName, name);
                     this.AddAnimationSet(aniSet);
                 }
             }
@@ -876,32 +876,32 @@ namespace LanlaNor.AnimationDesign
         {
             if ((this.listView1.SelectedIndices != null) && (this.listView1.SelectedIndices.Count > 0))
             {
-                int num = -1;
+                int highestRemovedIndex = -1;
                 ArrayList list = new ArrayList();
-                ArrayList list2 = new ArrayList();
+                ArrayList removedListItems = new ArrayList();
                 for (int i = 0; i < this.listView1.SelectedIndices.Count; i++)
                 {
                     int index = this.listView1.SelectedIndices[i];
                     AnimationSampler.AnimationSet item = (AnimationSampler.AnimationSet) this.animationSets[index];
-                    ListViewItem item2 = this.listView1.Items[index];
+                    ListViewItem listItem = this.listView1.Items[index];
                     list.Add(item);
-                    list2.Add(item2);
-                    if (index > num)
+                    removedListItems.Add(listItem);
+                    if (index > highestRemovedIndex)
                     {
-                        num = index;
+                        highestRemovedIndex = index;
                     }
                 }
-                foreach (AnimationSampler.AnimationSet set2 in list)
+                foreach (AnimationSampler.AnimationSet removedSet in list)
                 {
-                    this.animationSets.Remove(set2);
+                    this.animationSets.Remove(removedSet);
                 }
-                foreach (ListViewItem item3 in list2)
+                foreach (ListViewItem removedItem in removedListItems)
                 {
-                    this.listView1.Items.Remove(item3);
+                    this.listView1.Items.Remove(removedItem);
                 }
                 // Selects the item now at the highest removed index; if that lies past the end,
                 // the first item is selected instead.
-                if ((num <= -1) || (num >= this.listView1.Items.Count))
+                if ((highestRemovedIndex <= -1) || (highestRemovedIndex >= this.listView1.Items.Count))
                 {
                     if (this.listView1.Items.Count > 0)
                     {
@@ -910,7 +910,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 else
                 {
-                    this.listView1.Items[num].Selected = true;
+                    this.listView1.Items[highestRemovedIndex].Selected = true;
                 }
             }
         }

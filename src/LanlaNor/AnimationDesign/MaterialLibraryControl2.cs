@@ -1497,39 +1497,39 @@ namespace LanlaNor.AnimationDesign
 		/// </summary>
 		public void Save(DataSet ds)
 		{
-			DataTable table1 = new DataTable("GroupTable");
-			ds.Tables.Add(table1);
-			table1.Columns.Add(new DataColumn("Name", typeof(System.String)));
+			DataTable groupTable = new DataTable("GroupTable");
+			ds.Tables.Add(groupTable);
+			groupTable.Columns.Add(new DataColumn("Name", typeof(System.String)));
 			for(int i=0; i<materialGroups.Count; i++)
 			{
 				MaterialGroup group = (MaterialGroup)materialGroups[i];
-				DataRow row1 = table1.NewRow();
-				table1.Rows.Add(row1);
-				row1["Name"] = group.name;
+				DataRow groupRow = groupTable.NewRow();
+				groupTable.Rows.Add(groupRow);
+				groupRow["Name"] = group.name;
 			}
-			DataTable table2 = new DataTable("Material2Table");
-			ds.Tables.Add(table2);
-			table2.Columns.Add(new DataColumn("Group", typeof(System.Int32)));
-			table2.Columns.Add(new DataColumn("Name", typeof(System.String)));
-			table2.Columns.Add(new DataColumn("Diffuse", typeof(System.Int32)));
-			table2.Columns.Add(new DataColumn("Ambient", typeof(System.Int32)));
-			table2.Columns.Add(new DataColumn("Emissive", typeof(System.Int32)));
-			table2.Columns.Add(new DataColumn("Specular", typeof(System.Int32)));
-			table2.Columns.Add(new DataColumn("Power", typeof(System.Single)));
+			DataTable materialTable = new DataTable("Material2Table");
+			ds.Tables.Add(materialTable);
+			materialTable.Columns.Add(new DataColumn("Group", typeof(System.Int32)));
+			materialTable.Columns.Add(new DataColumn("Name", typeof(System.String)));
+			materialTable.Columns.Add(new DataColumn("Diffuse", typeof(System.Int32)));
+			materialTable.Columns.Add(new DataColumn("Ambient", typeof(System.Int32)));
+			materialTable.Columns.Add(new DataColumn("Emissive", typeof(System.Int32)));
+			materialTable.Columns.Add(new DataColumn("Specular", typeof(System.Int32)));
+			materialTable.Columns.Add(new DataColumn("Power", typeof(System.Single)));
 			for(int i=0; i<materialGroups.Count; i++)
 			{
 				MaterialGroup group = (MaterialGroup)materialGroups[i];
 				foreach(MaterialUnit u in group.mtrlUnits)
 				{
-					DataRow row2 = table2.NewRow();
-					table2.Rows.Add(row2);
-					row2["Group"] = i;
-					row2["Name"] = u.mtrl.name;
-					row2["Diffuse"] = u.mtrl.material.Diffuse.ToArgb();
-					row2["Ambient"] = u.mtrl.material.Ambient.ToArgb();
-					row2["Emissive"] = u.mtrl.material.Emissive.ToArgb();
-					row2["Specular"] = u.mtrl.material.Specular.ToArgb();
-					row2["Power"] = u.mtrl.material.Power;
+					DataRow materialRow = materialTable.NewRow();
+					materialTable.Rows.Add(materialRow);
+					materialRow["Group"] = i;
+					materialRow["Name"] = u.mtrl.name;
+					materialRow["Diffuse"] = u.mtrl.material.Diffuse.ToArgb();
+					materialRow["Ambient"] = u.mtrl.material.Ambient.ToArgb();
+					materialRow["Emissive"] = u.mtrl.material.Emissive.ToArgb();
+					materialRow["Specular"] = u.mtrl.material.Specular.ToArgb();
+					materialRow["Power"] = u.mtrl.material.Power;
 				}
 			}
 		}

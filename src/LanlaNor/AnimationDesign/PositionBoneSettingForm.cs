@@ -268,14 +268,14 @@ namespace LanlaNor.AnimationDesign
 		private void LayoutMatrix(Matrix matrix)
 		{
 			this.matrix = matrix;
-			Matrix matrix2 = My3DUtil.NormalizeMatrix(matrix);
-			string text = "  M11  " + GetValueString(matrix2.M11) + "    M12  " + GetValueString(matrix2.M12) + "    M13  " + GetValueString(matrix2.M13) + "    M14  " + GetValueString(matrix2.M14);
-			text = text + "\r\n  M21  " + GetValueString(matrix2.M21) + "    M22  " + GetValueString(matrix2.M22) + "    M23  " + GetValueString(matrix2.M23) + "    M24  " + GetValueString(matrix2.M24);
-			text = text + "\r\n  M31  " + GetValueString(matrix2.M31) + "    M32  " + GetValueString(matrix2.M32) + "    M33  " + GetValueString(matrix2.M33) + "    M34  " + GetValueString(matrix2.M34);
-			text = text + "\r\n  M41  " + GetValueString(matrix2.M41);
-			text = text + "\r\n  M42  " + GetValueString(matrix2.M42);
-			text = text + "\r\n  M43  " + GetValueString(matrix2.M43);
-			text = text + "\r\n  M44  " + GetValueString(matrix2.M44);
+			Matrix normalizedMatrix = My3DUtil.NormalizeMatrix(matrix);
+			string text = "  M11  " + GetValueString(normalizedMatrix.M11) + "    M12  " + GetValueString(normalizedMatrix.M12) + "    M13  " + GetValueString(normalizedMatrix.M13) + "    M14  " + GetValueString(normalizedMatrix.M14);
+			text = text + "\r\n  M21  " + GetValueString(normalizedMatrix.M21) + "    M22  " + GetValueString(normalizedMatrix.M22) + "    M23  " + GetValueString(normalizedMatrix.M23) + "    M24  " + GetValueString(normalizedMatrix.M24);
+			text = text + "\r\n  M31  " + GetValueString(normalizedMatrix.M31) + "    M32  " + GetValueString(normalizedMatrix.M32) + "    M33  " + GetValueString(normalizedMatrix.M33) + "    M34  " + GetValueString(normalizedMatrix.M34);
+			text = text + "\r\n  M41  " + GetValueString(normalizedMatrix.M41);
+			text = text + "\r\n  M42  " + GetValueString(normalizedMatrix.M42);
+			text = text + "\r\n  M43  " + GetValueString(normalizedMatrix.M43);
+			text = text + "\r\n  M44  " + GetValueString(normalizedMatrix.M44);
 			txtMatrix.Text = text;
 		}
 

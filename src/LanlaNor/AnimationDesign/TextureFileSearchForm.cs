@@ -47,18 +47,18 @@ namespace LanlaNor.AnimationDesign
             {
                 // GDI+ is tried first; any exception falls through to the texture path below.
                 Bitmap bitmap = new Bitmap(fileFullName + "\\" + fileName);
-                Bitmap bitmap2 = new Bitmap(bitmap.Width, bitmap.Height);
+                Bitmap pixelCopy = new Bitmap(bitmap.Width, bitmap.Height);
                 // Copying pixel by pixel into a fresh bitmap means the result no longer depends on
                 // the source file once the source bitmap is disposed.
                 for (int i = 0; i < bitmap.Width; i++)
                 {
                     for (int j = 0; j < bitmap.Height; j++)
                     {
-                        bitmap2.SetPixel(i, j, bitmap.GetPixel(i, j));
+                        pixelCopy.SetPixel(i, j, bitmap.GetPixel(i, j));
                     }
                 }
                 bitmap.Dispose();
-                return new Bitmap(bitmap2, imageSize);
+                return new Bitmap(pixelCopy, imageSize);
             }
             catch (Exception)
             {
@@ -331,23 +331,23 @@ namespace LanlaNor.AnimationDesign
                 this.panel1.Size = new Size(base.Width - 24, base.Height - 8 - 80);
                 // Columns that fit: (width - 30 + 10) / 66; at least 3 are always kept, even if
                 // that overflows into horizontal scrolling.
-                int num = (this.panel1.Width - 2 * this.imageStartPoint.X + this.hGap) / (TextureFileSearchForm.imageSize.Width + this.hGap);
-                if (num < 3)
+                int imagesPerRow = (this.panel1.Width - 2 * this.imageStartPoint.X + this.hGap) / (TextureFileSearchForm.imageSize.Width + this.hGap);
+                if (imagesPerRow < 3)
                 {
-                    num = 3;
+                    imagesPerRow = 3;
                 }
                 // The grid is re-laid out only when the column count changes, which keeps resizes
                 // cheap.
-                if (num != this.maxHNum)
+                if (imagesPerRow != this.maxHNum)
                 {
-                    this.maxHNum = num;
+                    this.maxHNum = imagesPerRow;
                     this.SetImageObjectOriginalPosition();
                 }
-                bool flag;
-                bool flag2;
-                this.SetupScroll(out flag, out flag2);
-                this.hScrollBar.Visible = flag;
-                this.vScrollBar.Visible = flag2;
+                bool showHScroll;
+                bool showVScroll;
+                this.SetupScroll(out showHScroll, out showVScroll);
+                this.hScrollBar.Visible = showHScroll;
+                this.vScrollBar.Visible = showVScroll;
                 // A hidden bar is reset to 0 so its leftover offset cannot keep the thumbnails
                 // shifted.
                 if (!this.hScrollBar.Visible)
@@ -368,18 +368,18 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void SetupScroll(out bool isHScrollVisible, out bool isVScrollVisible)
         {
-            int num;
+            int columnCount;
             if (this.imgObjects.Count / this.maxHNum > 0)
             {
-                num = this.maxHNum;
+                columnCount = this.maxHNum;
             }
             else
             {
-                num = this.imgObjects.Count;
+                columnCount = this.imgObjects.Count;
             }
-            int num2 = 2 * this.imageStartPoint.X + TextureFileSearchForm.imageSize.Width * num + this.hGap * (num - 1);
+            int contentWidth = 2 * this.imageStartPoint.X + TextureFileSearchForm.imageSize.Width * columnCount + this.hGap * (columnCount - 1);
             int width = this.panel1.Width;
-            this.hScrallRatio = (float)(num2 - width) / (float)(this.hScrollBar.Maximum - this.hScrollBar.LargeChange + 1);
+            this.hScrallRatio = (float)(contentWidth - width) / (float)(this.hScrollBar.Maximum - this.hScrollBar.LargeChange + 1);
             if (this.hScrallRatio < 0f)
             {
                 isHScrollVisible = false;
@@ -388,16 +388,16 @@ namespace LanlaNor.AnimationDesign
             {
                 isHScrollVisible = true;
             }
-            int num3 = this.imgObjects.Count / this.maxHNum;
-            if (this.imgObjects.Count > num3 * this.maxHNum)
+            int rowCount = this.imgObjects.Count / this.maxHNum;
+            if (this.imgObjects.Count > rowCount * this.maxHNum)
             {
-                num3++;
+                rowCount++;
             }
-            int num4 = 2 * this.imageStartPoint.Y + TextureFileSearchForm.imageSize.Height * num3 + this.vGap * (num3 - 1);
+            int contentHeight = 2 * this.imageStartPoint.Y + TextureFileSearchForm.imageSize.Height * rowCount + this.vGap * (rowCount - 1);
             // This uses the bar's current Visible state, not the value just computed, so the
             // result settles over repeated geometry passes.
-            int num5 = this.panel1.Height - (this.hScrollBar.Visible ? this.hScrollBar.Height : 0);
-            this.vScrallRatio = (float)(num4 - num5) / (float)(this.vScrollBar.Maximum - this.vScrollBar.LargeChange + 1);
+            int viewHeight = this.panel1.Height - (this.hScrollBar.Visible ? this.hScrollBar.Height : 0);
+            this.vScrallRatio = (float)(contentHeight - viewHeight) / (float)(this.vScrollBar.Maximum - this.vScrollBar.LargeChange + 1);
             if (this.vScrallRatio < 0f)
             {
                 isVScrollVisible = false;
@@ -410,18 +410,18 @@ namespace LanlaNor.AnimationDesign
             // away from the horizontal viewport.
             if (this.vScrollBar.Visible)
             {
-                int num6;
+                int recomputedColumnCount;
                 if (this.imgObjects.Count / this.maxHNum > 0)
                 {
-                    num6 = this.maxHNum;
+                    recomputedColumnCount = this.maxHNum;
                 }
                 else
                 {
-                    num6 = this.imgObjects.Count;
+                    recomputedColumnCount = this.imgObjects.Count;
                 }
-                int num7 = 2 * this.imageStartPoint.X + TextureFileSearchForm.imageSize.Width * num6 + this.hGap * (num6 - 1);
-                int width2 = this.panel1.Width - (this.vScrollBar.Visible ? this.vScrollBar.Width : 0);
-                this.hScrallRatio = (float)(num7 - width2) / (float)(this.hScrollBar.Maximum - this.hScrollBar.LargeChange + 1);
+                int recomputedContentWidth = 2 * this.imageStartPoint.X + TextureFileSearchForm.imageSize.Width * recomputedColumnCount + this.hGap * (recomputedColumnCount - 1);
+                int recomputedViewWidth = this.panel1.Width - (this.vScrollBar.Visible ? this.vScrollBar.Width : 0);
+                this.hScrallRatio = (float)(recomputedContentWidth - recomputedViewWidth) / (float)(this.hScrollBar.Maximum - this.hScrollBar.LargeChange + 1);
                 if (this.hScrallRatio < 0f)
                 {
                     isHScrollVisible = false;
