@@ -123,8 +123,7 @@ namespace LanlaNor.AnimationDesign
 						string textureName;
 						// modelName goes in as an empty string and may come back changed. The tree
 						// is only refreshed when the call reports success.
-						bool ret = CreateBillBoardCharacter(tvcn, false, ref modelName, out textureName);
-						if (ret == true)
+						if (CreateBillBoardCharacter(tvcn, false, ref modelName, out textureName))
 						{
 							// Refreshes the tree so the new character appears under the selected
 							// group.
@@ -152,8 +151,7 @@ namespace LanlaNor.AnimationDesign
 
 						string modelName = string.Empty;
 						string textureName;
-						bool ret = CreateWaterCharacter(tvcn, false, ref modelName, out textureName);
-						if (ret == true)
+						if (CreateWaterCharacter(tvcn, false, ref modelName, out textureName))
 						{
 							PopulateTypeAndCharacterTreeNodes(selectedRoot, selectedType, selectedGroup, modelName, textureName);
 						}
@@ -179,8 +177,7 @@ namespace LanlaNor.AnimationDesign
 
 						string modelName = string.Empty;
 						string textureName;
-						bool ret = CreateSkyBoxCharacter(tvcn, false, ref modelName, out textureName);
-						if (ret == true)
+						if (CreateSkyBoxCharacter(tvcn, false, ref modelName, out textureName))
 						{
 							PopulateTypeAndCharacterTreeNodes(selectedRoot, selectedType, selectedGroup, modelName, textureName);
 						}
@@ -206,8 +203,7 @@ namespace LanlaNor.AnimationDesign
 
 						string modelName = string.Empty;
 						string textureName;
-						bool ret = CreateSkyDomeCharacter(tvcn, false, ref modelName, out textureName);
-						if (ret == true)
+						if (CreateSkyDomeCharacter(tvcn, false, ref modelName, out textureName))
 						{
 							PopulateTypeAndCharacterTreeNodes(selectedRoot, selectedType, selectedGroup, modelName, textureName);
 						}
@@ -233,8 +229,7 @@ namespace LanlaNor.AnimationDesign
 
 						string modelName = string.Empty;
 						string textureName;
-						bool ret = CreateFlagCharacter(tvcn, false, ref modelName, out textureName);
-						if (ret == true)
+						if (CreateFlagCharacter(tvcn, false, ref modelName, out textureName))
 						{
 							PopulateTypeAndCharacterTreeNodes(selectedRoot, selectedType, selectedGroup, modelName, textureName);
 						}
@@ -260,8 +255,7 @@ namespace LanlaNor.AnimationDesign
 						string textureName;
 						// The first flag is false for a terrain built from an image; mnuPlane
 						// passes true for a flat plane.
-						bool ret = CreateTerrainCharacter(tvcn, false, false, ref modelName, out textureName);
-						if (ret)
+						if (CreateTerrainCharacter(tvcn, false, false, ref modelName, out textureName))
 						{
 							// The character data set is reloaded before repopulating, so the tree
 							// is built from data that includes the new terrain.
@@ -286,8 +280,7 @@ namespace LanlaNor.AnimationDesign
 						string textureName;
 						// Same as the image terrain, except the first flag is true, which gives a
 						// flat plane.
-						bool ret = CreateTerrainCharacter(tvcn, true, false, ref modelName, out textureName);
-						if (ret)
+						if (CreateTerrainCharacter(tvcn, true, false, ref modelName, out textureName))
 						{
 							dsCharacterList = AnimationStorer.GetCharacterListDataSet();
 							PopulateTypeAndCharacterTreeNodes(tvcn.rootNode.Text, tvcn.typeNode.Text, tvcn.groupNode.Text, modelName, textureName);
@@ -324,8 +317,7 @@ namespace LanlaNor.AnimationDesign
 							gnames.Add(node.Text);
 						}
 						defaultCharacterName = My3DUtil.GetUniqueName(gnames, defaultCharacterName);
-						bool ret = CreateLightCharacter(roolNodeText, typeNodeText, groupNodeText, defaultCharacterName);
-						if (ret)
+						if (CreateLightCharacter(roolNodeText, typeNodeText, groupNodeText, defaultCharacterName))
 						{
 							dsCharacterList = AnimationStorer.GetCharacterListDataSet();
 							// Lights have no texture, so string.Empty is passed as the texture
@@ -358,8 +350,7 @@ namespace LanlaNor.AnimationDesign
 							gnames.Add(node.Text);
 						}
 						defaultCharacterName = My3DUtil.GetUniqueName(gnames, defaultCharacterName);
-						bool ret = CreateCameraCharacter(roolNodeText, typeNodeText, groupNodeText, defaultCharacterName);
-						if (ret)
+						if (CreateCameraCharacter(roolNodeText, typeNodeText, groupNodeText, defaultCharacterName))
 						{
 							dsCharacterList = AnimationStorer.GetCharacterListDataSet();
 							PopulateTypeAndCharacterTreeNodes(roolNodeText, typeNodeText, groupNodeText, defaultCharacterName, string.Empty);
@@ -390,8 +381,7 @@ namespace LanlaNor.AnimationDesign
 							gnames.Add(node.Text);
 						}
 						defaultCharacterName = My3DUtil.GetUniqueName(gnames, defaultCharacterName);
-						bool ret = CreateSplineCharacter(roolNodeText, typeNodeText, groupNodeText, defaultCharacterName);
-						if (ret)
+						if (CreateSplineCharacter(roolNodeText, typeNodeText, groupNodeText, defaultCharacterName))
 						{
 							dsCharacterList = AnimationStorer.GetCharacterListDataSet();
 							PopulateTypeAndCharacterTreeNodes(roolNodeText, typeNodeText, groupNodeText, defaultCharacterName, string.Empty);

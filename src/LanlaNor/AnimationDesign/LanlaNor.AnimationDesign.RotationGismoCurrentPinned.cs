@@ -287,28 +287,28 @@ namespace LanlaNor.AnimationDesign
 				{
 					continue;
 				}
-				float num = 0f;
-				bool flag = false;
-				int num2 = 1;
+				float followAngle = 0f;
+				bool follows = false;
+				int turnSign = 1;
 				if (pinnedFrame != null && isFrameRootAffected)
 				{
 					// Under a pinned root, children off the path to the pinned bone turn the
 					// opposite way.
-					num2 *= (FrameDerived.Contains(item, pinnedFrame) ? 1 : (-1));
+					turnSign *= (FrameDerived.Contains(item, pinnedFrame) ? 1 : (-1));
 				}
 				if (item.isRightHanded != actingFrame.isRightHanded)
 				{
-					num2 *= -1;
+					turnSign *= -1;
 				}
 				Vector3 desiredAxis = new Vector3(1f, 0f, 0f);
-				float num3 = 0f;
+				float signedFollowAngle = 0f;
 				switch (axisIndex)
 				{
 				case 0:
 					if (followParentRotateRate.X != 0f && !item.isCascadStopBone)
 					{
-						flag = true;
-						num = angle * followParentRotateRate.X;
+						follows = true;
+						followAngle = angle * followParentRotateRate.X;
 						if (rotateOnStaticAxis)
 						{
 							desiredAxis = item.pivotPos;
@@ -322,8 +322,8 @@ namespace LanlaNor.AnimationDesign
 				case 1:
 					if (followParentRotateRate.Y != 0f && !item.isCascadStopBone)
 					{
-						flag = true;
-						num = angle * followParentRotateRate.Y;
+						follows = true;
+						followAngle = angle * followParentRotateRate.Y;
 						if (rotateOnStaticAxis)
 						{
 							desiredAxis = item.pivotPos;
@@ -337,8 +337,8 @@ namespace LanlaNor.AnimationDesign
 				case 2:
 					if (followParentRotateRate.Z != 0f && !item.isCascadStopBone)
 					{
-						flag = true;
-						num = angle * followParentRotateRate.Z;
+						follows = true;
+						followAngle = angle * followParentRotateRate.Z;
 						if (rotateOnStaticAxis)
 						{
 							desiredAxis = item.pivotPos;
@@ -350,10 +350,10 @@ namespace LanlaNor.AnimationDesign
 					}
 					break;
 				}
-				num3 = (float)num2 * num;
-				if (flag)
+				signedFollowAngle = (float)turnSign * followAngle;
+				if (follows)
 				{
-					PassCascadeRotationDownward(item, GetRotatedMatrix(frame, item, item.TransformMatrixPrev, desiredAxis, num3), axisIndex, num, frames, stopFrame);
+					PassCascadeRotationDownward(item, GetRotatedMatrix(frame, item, item.TransformMatrixPrev, desiredAxis, signedFollowAngle), axisIndex, followAngle, frames, stopFrame);
 				}
 			}
 		}

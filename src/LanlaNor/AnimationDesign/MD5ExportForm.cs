@@ -353,7 +353,7 @@ namespace LanlaNor.AnimationDesign
         {
             DataSet dataSet = null;
             int rootCharacterID = -1;
-            bool flag = false;
+            bool dataSetChanged = false;
             foreach (AnimationSampler.AnimationSet set in this.animationSets)
             {
                 // A new character data set is loaded whenever the character ID differs from the
@@ -363,7 +363,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (dataSet != null)
                     {
-                        if (flag)
+                        if (dataSetChanged)
                         {
                             AnimationStorer.WriteCharacterIndividualDataSet(dataSet);
                         }
@@ -371,7 +371,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     dataSet = AnimationStorer.GetCharacterIndividualDataSet(set.characterID);
                     rootCharacterID = set.characterID;
-                    flag = false;
+                    dataSetChanged = false;
                 }
                 // GetCharacterIndividualDataSet may give null for a character; its entries are
                 // then skipped and nothing is written for them.
@@ -388,7 +388,7 @@ namespace LanlaNor.AnimationDesign
                             // stores a concrete value.
                             if ((row["KeysPerScale"] == DBNull.Value) || (((int) row["KeysPerScale"]) != set.keysPerScale))
                             {
-                                flag = true;
+                                dataSetChanged = true;
                                 row["KeysPerScale"] = set.keysPerScale;
                             }
                             // Leave the row as it is only when DynamicPosition is already stored
@@ -398,7 +398,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 break;
                             }
-                            flag = true;
+                            dataSetChanged = true;
                             row["DynamicPosition"] = set.positionType == AnimationSampler.AnimationSet.PositionType.Dynamic;
                             break;
                         }
@@ -409,7 +409,7 @@ namespace LanlaNor.AnimationDesign
             // be written and disposed here after the loop.
             if (dataSet != null)
             {
-                if (flag)
+                if (dataSetChanged)
                 {
                     AnimationStorer.WriteCharacterIndividualDataSet(dataSet);
                 }
@@ -812,20 +812,20 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void SetKeysPerSecondFromControl()
         {
-            int num = (int) this.nudKeysPerScale.Value;
+            int newKeysPerScale = (int) this.nudKeysPerScale.Value;
             if ((this.listView1.SelectedIndices != null) && (this.listView1.SelectedIndices.Count > 0))
             {
                 for (int i = 0; i < this.listView1.SelectedIndices.Count; i++)
                 {
                     int index = this.listView1.SelectedIndices[i];
                     AnimationSampler.AnimationSet set = (AnimationSampler.AnimationSet) this.animationSets[index];
-                    set.keysPerScale = num;
+                    set.keysPerScale = newKeysPerScale;
                     ListViewItem item = this.listView1.Items[index];
                     item.SubItems[2].Text = set.keysPerScale.ToString();
                     // Total keys equals keysPerScale × maxScaleReading + 1, counting both end
                     // keys; e.g. 3 keys per scale over 4 scales gives 13.
-                    int num3 = (set.keysPerScale * set.maxScaleReading) + 1;
-                    item.SubItems[3].Text = num3.ToString();
+                    int totalKeys = (set.keysPerScale * set.maxScaleReading) + 1;
+                    item.SubItems[3].Text = totalKeys.ToString();
                 }
             }
         }
@@ -944,8 +944,8 @@ namespace LanlaNor.AnimationDesign
             ListViewItem item = new ListViewItem(aniSet.name);
             item.SubItems.Add(aniSet.originalName);
             item.SubItems.Add(aniSet.keysPerScale.ToString());
-            int num = (aniSet.keysPerScale * aniSet.maxScaleReading) + 1;
-            item.SubItems.Add(num.ToString());
+            int totalKeyCount = (aniSet.keysPerScale * aniSet.maxScaleReading) + 1;
+            item.SubItems.Add(totalKeyCount.ToString());
             if (aniSet.positionType == AnimationSampler.AnimationSet.PositionType.Static)
             {
                 item.SubItems.Add((string) this.cmbxPositionControlType.Items[0]);

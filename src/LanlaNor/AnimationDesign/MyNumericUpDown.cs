@@ -220,28 +220,28 @@ namespace LanlaNor.AnimationDesign
 			// significant digits is rounded.
 			decimal result = (decimal)((float)referenceFloat.f);
 			result = Math.Max(this.Minimum, Math.Min(this.Maximum, result));
-			bool flag = result != this.valueOnGotFocus;
+			bool changedSinceFocus = result != this.valueOnGotFocus;
 			bool changedBySetter = result != this.valueInternal;
 			// Storing the committed value means a second LostFocus, such as after Enter, does not
 			// report the same change again.
 			this.valueOnGotFocus = (this.Value = result);
-			if (flag && this.onValueChanged != null && !(changedBySetter && this.ContainsFocus))
+			if (changedSinceFocus && this.onValueChanged != null && !(changedBySetter && this.ContainsFocus))
 			{
 				this.onValueChanged();
 			}
 		}
 		internal void RefreshChild(Control source)
 		{
-			int num = base.Height / 2;
+			int buttonHeight = base.Height / 2;
 			// Example: Height 18 gives buttons 9 high and (int)(13.5 + 0.5) = 14 wide.
-			int num2 = (int)(1.5f * (float)num + 0.5f);
-			int num3 = (int)(My3DUtil.GUIScale * 2f + 0.5f);
-			this.txt.Location = new Point(num3, Math.Max(0, (base.Height - source.Height) / 2));
-			this.txt.Size = new Size(Math.Max(2, source.Width - num2 - 1 - num3), source.Height);
+			int buttonWidth = (int)(1.5f * (float)buttonHeight + 0.5f);
+			int textLeft = (int)(My3DUtil.GUIScale * 2f + 0.5f);
+			this.txt.Location = new Point(textLeft, Math.Max(0, (base.Height - source.Height) / 2));
+			this.txt.Size = new Size(Math.Max(2, source.Width - buttonWidth - 1 - textLeft), source.Height);
 			this.btnUp.Location = new Point(this.txt.Width + 1, 0);
-			this.btnUp.Size = new Size(num2, num);
-			this.btnDown.Location = new Point(this.txt.Width + 1, num);
-			this.btnDown.Size = new Size(num2, num);
+			this.btnUp.Size = new Size(buttonWidth, buttonHeight);
+			this.btnDown.Location = new Point(this.txt.Width + 1, buttonHeight);
+			this.btnDown.Size = new Size(buttonWidth, buttonHeight);
 		}
 		protected override void Dispose(bool disposing)
 		{
