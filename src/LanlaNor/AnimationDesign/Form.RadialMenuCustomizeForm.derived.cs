@@ -2393,8 +2393,8 @@ namespace LanlaNor.AnimationDesign
 
             TreeNode savedNode = treeView1.SelectedNode;
 
-            ArrayList list1 = new ArrayList();
-            ArrayList list2 = new ArrayList();
+            ArrayList pureGroupNodes = new ArrayList();
+            ArrayList leafToolNodes = new ArrayList();
             TreeNodeCollection col;
             if (node != null)
             {
@@ -2435,21 +2435,21 @@ namespace LanlaNor.AnimationDesign
                     {
                         if (!((ToolTreeNode)tn).IsPureGroupNode)
                         {
-                            list2.Add(tn);
+                            leafToolNodes.Add(tn);
                         }
                         else
                         {
-                            list1.Add(tn);
+                            pureGroupNodes.Add(tn);
                         }
                     }
-                    list1.Sort(new ToolTreeNodeSortClass());
-                    list2.Sort(new ToolTreeNodeSortClass());
+                    pureGroupNodes.Sort(new ToolTreeNodeSortClass());
+                    leafToolNodes.Sort(new ToolTreeNodeSortClass());
                     col.Clear();
-                    foreach (TreeNode tn in list1)
+                    foreach (TreeNode tn in pureGroupNodes)
                     {
                         col.Add(tn);
                     }
-                    foreach (TreeNode tn in list2)
+                    foreach (TreeNode tn in leafToolNodes)
                     {
                         col.Add(tn);
                     }

@@ -561,7 +561,7 @@ namespace LanlaNor.AnimationDesign
             #endregion
 
             Hashtable table = KeyboardControler.Key_ShortName_table;
-            Hashtable table2 = new Hashtable();
+            Hashtable mergedNameTable = new Hashtable();
             // Merges names across the full key table. A key bound to a button takes that button's
             // name; every other key keeps its current name. The next check can then catch a new
             // button name that equals the name of an unbound key.
@@ -574,17 +574,17 @@ namespace LanlaNor.AnimationDesign
                         ((Keys)btn_key_table[btn]) == (Keys)key &&
                         btn.Tag != null)
                     {
-                        table2[key] = (string)btn.Tag;
+                        mergedNameTable[key] = (string)btn.Tag;
                         assigned = true;
                         break;
                     }
                 }
                 if (!assigned)
                 {
-                    table2[key] = (string)table[key];
+                    mergedNameTable[key] = (string)table[key];
                 }
             }
-            table = table2;
+            table = mergedNameTable;
 
             #region check if any key is assigned to more than one button
             foreach (object key in table.Keys)
@@ -637,15 +637,15 @@ namespace LanlaNor.AnimationDesign
 
             #region setup a new button-key hash table
             // Buttons with no key are left out, so loading this table later leaves them blank.
-            Hashtable table3 = new Hashtable();
+            Hashtable buttonKeyTable = new Hashtable();
             foreach (Control btn in btn_key_table.Keys)
             {
                 if (btn_key_table[btn] != null)
                 {
-                    table3[btn.Name] = (Keys)btn_key_table[btn];
+                    buttonKeyTable[btn.Name] = (Keys)btn_key_table[btn];
                 }
             }
-            Custom_BtnName_Key_Table = table3;
+            Custom_BtnName_Key_Table = buttonKeyTable;
             #endregion 
 
             #region adjist the table if the user leaves some new added key not assigned

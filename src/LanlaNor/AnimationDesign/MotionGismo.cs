@@ -267,19 +267,19 @@ namespace LanlaNor.AnimationDesign
 
 					if (pinnedFrame != null && isFrameRootAffected)
 					{
-						Matrix matrix2 = FrameDerived.GetFrameCombineToRootFrameMarix(pinnedFrame);
+						Matrix pinnedToRoot = FrameDerived.GetFrameCombineToRootFrameMarix(pinnedFrame);
 						// Rebuilds the root so the pinned frame ends up back at the placement
 						// captured above.
-						pinnedFrame.character.frameRoot.TransformMatrixPrev = Matrix.Invert(matrix2) * matrix;
+						pinnedFrame.character.frameRoot.TransformMatrixPrev = Matrix.Invert(pinnedToRoot) * matrix;
 					}
 				}
 				else
 				{
-					Matrix matrix2 = FrameDerived.GetFrameCombineToRootFrameMarix(pinnedFrame);
+					Matrix pinnedToRoot = FrameDerived.GetFrameCombineToRootFrameMarix(pinnedFrame);
 					// Moving the pinned frame itself is done only through the root. Undoing the
 					// reversed move on top of the saved placement shifts the pinned frame by the
 					// drag.
-					pinnedFrame.character.frameRoot.TransformMatrixPrev = Matrix.Invert(matrix2) * (Matrix.Translation(-vMovedNew) * matrix);
+					pinnedFrame.character.frameRoot.TransformMatrixPrev = Matrix.Invert(pinnedToRoot) * (Matrix.Translation(-vMovedNew) * matrix);
 				}
 
 			}
@@ -402,8 +402,8 @@ namespace LanlaNor.AnimationDesign
 					}
 
 					// Restores the pinned frame's placement after all cascade moves.
-					Matrix matrix2 = FrameDerived.GetFrameCombineToRootFrameMarix(pinnedFrame);
-					pinnedFrame.character.frameRoot.TransformMatrixPrev = Matrix.Invert(matrix2) * matrix;
+					Matrix pinnedToRoot = FrameDerived.GetFrameCombineToRootFrameMarix(pinnedFrame);
+					pinnedFrame.character.frameRoot.TransformMatrixPrev = Matrix.Invert(pinnedToRoot) * matrix;
 
 				}
 				else

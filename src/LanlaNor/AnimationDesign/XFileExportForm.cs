@@ -45,7 +45,7 @@ namespace LanlaNor.AnimationDesign
 
 		private System.Windows.Forms.TreeNode characterNodeOfcurrentCharacterDataSet = null;
 
-		private int selectedCharacterID = (int)-1;
+		private int selectedCharacterID = -1;
 
 		private System.Windows.Forms.Button btnPreview;
 		private System.Windows.Forms.Button btnMoveDownOne;
@@ -805,11 +805,11 @@ namespace LanlaNor.AnimationDesign
             BaseExplorerOperation.PopulateCharacterTreeView(false, false, true, true, false, false,
                 false, this.treeViewCharacter, this.dsCharacterList, ref this.characterNodeOfcurrentCharacterDataSet, 
                 ref this.dsCharacterIndividual, studioName, projectName, groupName, genericName, this.meshName);
-            foreach (TreeNode node0 in this.treeViewCharacter.Nodes)
+            foreach (TreeNode rootNode in this.treeViewCharacter.Nodes)
             {
-                foreach (TreeNode node1 in node0.Nodes)
+                foreach (TreeNode typeNode in rootNode.Nodes)
                 {
-                    foreach (TreeNode node in node1.Nodes)
+                    foreach (TreeNode node in typeNode.Nodes)
                     {
                         // Nodes are collected first and removed afterwards, because removing a
                         // node while iterating its parent's Nodes would alter the collection being
@@ -842,7 +842,7 @@ namespace LanlaNor.AnimationDesign
             // Non-character nodes clear the selection. The -1 ID makes btnSelect_Click do nothing.
             if (selectedNode.isRootNode || selectedNode.isTypeNode || selectedNode.isGroupNode)
             {
-                this.selectedCharacterID = (int)-1;
+                this.selectedCharacterID = -1;
                 this.treeViewAnimationList.Nodes.Clear();
             }
 			else if (selectedNode.isCharacterNode)
@@ -895,7 +895,7 @@ namespace LanlaNor.AnimationDesign
 		private void btnSelect_Click(object sender, System.EventArgs e)
 		{
 			// A negative ID means no character is selected.
-			if (this.selectedCharacterID < (int)0)
+			if (this.selectedCharacterID < 0)
 			{
 				return;
 			}
