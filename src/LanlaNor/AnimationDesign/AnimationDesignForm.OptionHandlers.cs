@@ -86,8 +86,8 @@ namespace LanlaNor.AnimationDesign
             // Int32.Parse throws FormatException if the combo text is not an integer. When the
             // window rejects the number, the code selects index 1. That change raises this handler
             // again with the item-1 text.
-            int num = Int32.Parse(((System.Windows.Forms.ComboBox)sender).Text);
-            if (graphicWindow != null && !graphicWindow.SetTimeScalerMaxNumber(num))
+            int maxScaleNumber = Int32.Parse(((System.Windows.Forms.ComboBox)sender).Text);
+            if (graphicWindow != null && !graphicWindow.SetTimeScalerMaxNumber(maxScaleNumber))
                 ((System.Windows.Forms.ComboBox)sender).SelectedIndex = 1;
         }
 

@@ -59,10 +59,10 @@ namespace LanlaNor.AnimationDesign
 		{
 			set
 			{
-				float num = Vector2.Dot(selectedArrowDir, value);
+				float dragAlongArrow = Vector2.Dot(selectedArrowDir, value);
 				// The full accumulated angle is passed down, not a delta, because RotateAxis
 				// rebuilds from oldMatrix.
-				rotatedAngle += num / gismoScreenSize * (float)Math.PI;
+				rotatedAngle += dragAlongArrow / gismoScreenSize * (float)Math.PI;
 				float angle;
 				if (angleSnapValue == 0f)
 				{

@@ -32,8 +32,8 @@ namespace LanlaNor.AnimationDesign
 		{
 			set
 			{
-				float num = Vector2.Dot(selectedArrowDir, value) / gismoScreenSize * (float)Math.PI;
-				rotatedAngle += num;
+				float angleDelta = Vector2.Dot(selectedArrowDir, value) / gismoScreenSize * (float)Math.PI;
+				rotatedAngle += angleDelta;
 				float angle;
 				if (angleSnapValue == 0f)
 				{

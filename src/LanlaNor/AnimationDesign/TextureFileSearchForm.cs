@@ -439,15 +439,15 @@ namespace LanlaNor.AnimationDesign
             {
                 // A negative gap means the preselected thumbnail extends past the visible edge;
                 // the bar moves by that many pixels divided by the ratio.
-                int num = this.panel1.Width - (this.vScrollBar.Visible ? this.vScrollBar.Width : 0) - (this.pbxSelected.Location.X + TextureFileSearchForm.imageSize.Width);
-                if (num < 0)
+                int overflow = this.panel1.Width - (this.vScrollBar.Visible ? this.vScrollBar.Width : 0) - (this.pbxSelected.Location.X + TextureFileSearchForm.imageSize.Width);
+                if (overflow < 0)
                 {
-                    this.hScrollBar.Value -= (int)((float)num / this.hScrallRatio + 0.5f);
+                    this.hScrollBar.Value -= (int)((float)overflow / this.hScrallRatio + 0.5f);
 				}
-				num = this.panel1.Height - (this.hScrollBar.Visible ? this.hScrollBar.Height : 0) - (this.pbxSelected.Location.Y + TextureFileSearchForm.imageSize.Height);
-                if (num < 0)
+				overflow = this.panel1.Height - (this.hScrollBar.Visible ? this.hScrollBar.Height : 0) - (this.pbxSelected.Location.Y + TextureFileSearchForm.imageSize.Height);
+                if (overflow < 0)
                 {
-                    this.vScrollBar.Value -= (int)((float)num / this.vScrallRatio + 0.5f);
+                    this.vScrollBar.Value -= (int)((float)overflow / this.vScrallRatio + 0.5f);
                 }
                 foreach (object value in this.imgObjects)
                 {

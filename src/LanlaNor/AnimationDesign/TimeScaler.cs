@@ -1200,9 +1200,9 @@ namespace LanlaNor.AnimationDesign {
                         // Keys come from the selected point of the selected curve. Indices outside
                         // the point array show nothing.
                         if (((character as CurveCharacter).GetCurveAction(this.timeScaler.graphicWindow.SelectedCurveIndex) != null) && (character as CurveCharacter).GetCurveAction(this.timeScaler.graphicWindow.SelectedCurveIndex).curveVertexActions != null && (character as CurveCharacter).GetCurveAction(this.timeScaler.graphicWindow.SelectedCurveIndex).curveVertexActions.Length > 0) {
-                            int num = this.timeScaler.graphicWindow.SelectedCurvePointIndex;
-                            if (-1 < num && num < (character as CurveCharacter).GetCurveAction(this.timeScaler.graphicWindow.SelectedCurveIndex).curveVertexActions.Length) {
-                                BaseStepContainer position = (character as CurveCharacter).GetCurveAction(this.timeScaler.graphicWindow.SelectedCurveIndex).curveVertexActions[num];
+                            int curvePointIndex = this.timeScaler.graphicWindow.SelectedCurvePointIndex;
+                            if (-1 < curvePointIndex && curvePointIndex < (character as CurveCharacter).GetCurveAction(this.timeScaler.graphicWindow.SelectedCurveIndex).curveVertexActions.Length) {
+                                BaseStepContainer position = (character as CurveCharacter).GetCurveAction(this.timeScaler.graphicWindow.SelectedCurveIndex).curveVertexActions[curvePointIndex];
                                 if (position != null) {
                                     foreach (BaseStep step in position.steps) {
                                         BaseKeys.Key key = new Key(this, step, 3, 5, AnimationDesignForm.specialKeyColor, AnimationDesignForm.selectedKeyColor);
@@ -2327,9 +2327,9 @@ namespace LanlaNor.AnimationDesign {
             /// shows "3.7", and 1234 ticks shows "123." after the cut.
             /// </summary>
             public void UpdateText() {
-                float num = this.timeScaler.currentScaleNum * this.timeScaler.secondsPerScale;
-                num = ((int) (num * 100.0f + 0.5f)) / 100.0f;
-                string timeReading = num.ToString();
+                float seconds = this.timeScaler.currentScaleNum * this.timeScaler.secondsPerScale;
+                seconds = ((int) (seconds * 100.0f + 0.5f)) / 100.0f;
+                string timeReading = seconds.ToString();
                 if (timeReading.Length > 4) timeReading = timeReading.Remove(4, timeReading.Length - 4);
                 this.text = timeReading.ToString() + "  Seconds";
             }

@@ -1164,7 +1164,7 @@ namespace LanlaNor.AnimationDesign
                     CharacterHolder lookupChMoveScale = this.LookupMoveScaleCharacter;
                     CharacterHolder lookupChTwistScale = this.LookupTwistScaleCharacter;
 
-                    bool flag = false;
+                    bool controlCurveModified = false;
                     foreach (CharacterHolder ch in curveCharacters)
                     {
                         if (ch != null)
@@ -1177,12 +1177,12 @@ namespace LanlaNor.AnimationDesign
                                 ch == lookupChMoveScale ||
                                 ch == lookupChTwistScale)
                             {
-                                flag = true;
+                                controlCurveModified = true;
                                 break;
                             }
                         }
                     }
-                    if (flag) DeformObject(true);
+                    if (controlCurveModified) DeformObject(true);
 
                     foreach (DeformUnit du in deformUnits)
                     {
@@ -1205,16 +1205,16 @@ namespace LanlaNor.AnimationDesign
                 {
                     // For a curve character only curves[0] is looked at.
                     Curve curve = (Curve)((CurveCharacter)modelDesigner.characterCurrent.CharacterObject).curves[0];
-                    bool flag = false;
+                    bool deselectedAny = false;
                     foreach (CubicPoint cubicPoint in curve.points)
                     {
                         if (cubicPoint.selected)
                         {
                             cubicPoint.selected = false;
-                            flag = true;
+                            deselectedAny = true;
                         }
                     }
-                    if (flag)
+                    if (deselectedAny)
                     {
                         modelDesigner.changeFlags.selectionChanged = true;
                         return true;
@@ -2967,26 +2967,26 @@ namespace LanlaNor.AnimationDesign
                         }
 
                         ArrayList vertices = info.vertices2;
-                        bool flag0 = false;
+                        bool hasDetachedVertex = false;
                         foreach (Vertex vertex in vertices)
                         {
                             if (!BaseVertex.ContainedInComponent(vertex))
                             {
-                                flag0 = true;
+                                hasDetachedVertex = true;
                                 break;
                             }
                         }
-                        if (flag0)
+                        if (hasDetachedVertex)
                         {
-                            ArrayList vertices1 = new ArrayList();
+                            ArrayList attachedVertices = new ArrayList();
                             foreach (Vertex vertex in vertices)
                             {
                                 if (BaseVertex.ContainedInComponent(vertex))
                                 {
-                                    vertices1.Add(vertex);
+                                    attachedVertices.Add(vertex);
                                 }
                             }
-                            vertices = vertices1;
+                            vertices = attachedVertices;
                         }
 
                         if (info.component.subdivisionComponent != null)
