@@ -896,13 +896,13 @@ namespace LanlaNor.AnimationDesign
                         ArrayList newCharacters = new ArrayList();
                         Character newSelectedCharacter = null;
 
-                        foreach (Character character1 in attachingCharacters)
+                        foreach (Character attachingCharacter in attachingCharacters)
                         {
-                            Character newCharacter = CopyCharacter(character1);
+                            Character newCharacter = CopyCharacter(attachingCharacter);
                             newCharacter.boneVisible = true;
                             newCharacters.Add(newCharacter);
 
-                            if (character1 == this.SelectedCharacter)
+                            if (attachingCharacter == this.SelectedCharacter)
                             {
                                 newSelectedCharacter = newCharacter;
                             }

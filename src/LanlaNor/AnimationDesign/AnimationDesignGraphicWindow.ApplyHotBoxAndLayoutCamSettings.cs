@@ -30,24 +30,24 @@ namespace LanlaNor.AnimationDesign
                 DataSet myDataSet = new DataSet();
 
                 // Create the tables for recent files and search strings.
-                DataTable table1 = new DataTable("RecentFiles");
+                DataTable recentFilesTable = new DataTable("RecentFiles");
 
                 // The tables are added to the DataSet in a fixed order, but the rows are filled in
                 // a different order further down. The written file keeps the order in which the
                 // tables were added.
-                myDataSet.Tables.Add(table1);
+                myDataSet.Tables.Add(recentFilesTable);
 
-                DataTable table2 = new DataTable("RecentToolSearchStrings");
+                DataTable toolSearchesTable = new DataTable("RecentToolSearchStrings");
 
-                myDataSet.Tables.Add(table2);
+                myDataSet.Tables.Add(toolSearchesTable);
 
-                DataTable table3 = new DataTable("RecentToolSearchStringsHotkeyEditor");
+                DataTable hotkeyEditorSearchesTable = new DataTable("RecentToolSearchStringsHotkeyEditor");
 
-                myDataSet.Tables.Add(table3);
+                myDataSet.Tables.Add(hotkeyEditorSearchesTable);
 
-                DataTable table4 = new DataTable("RecentToolSearchStringsRadialMenu");
+                DataTable radialMenuSearchesTable = new DataTable("RecentToolSearchStringsRadialMenu");
 
-                myDataSet.Tables.Add(table4);
+                myDataSet.Tables.Add(radialMenuSearchesTable);
 
                 //write the relational data
                 // Declare DataColumn and DataRow variables.
@@ -58,7 +58,7 @@ namespace LanlaNor.AnimationDesign
                 column1l = new DataColumn("FileName", typeof(System.String));
 
                 // Add the Column to the DataColumnCollection.
-                table1.Columns.Add(column1l);
+                recentFilesTable.Columns.Add(column1l);
 
                 AnimationDesignForm animationDesignForm = (AnimationDesignForm)this.mainForm;
 
@@ -68,10 +68,10 @@ namespace LanlaNor.AnimationDesign
                 for (int i = 0; i < myArrayFileLists.Count; i++)
                 {
                     // Create new DataRow objects and add to DataTable.
-                    row = table1.NewRow();
+                    row = recentFilesTable.NewRow();
 
                     // Add the row to the Rows collection.
-                    table1.Rows.Add(row);
+                    recentFilesTable.Rows.Add(row);
 
                     // Give the name column a value.
                     row["FileName"] = (String)myArrayFileLists[i];
@@ -81,17 +81,17 @@ namespace LanlaNor.AnimationDesign
                 column1l = new DataColumn("String", typeof(System.String));
 
                 // Add the Column to the DataColumnCollection.
-                table2.Columns.Add(column1l);
+                toolSearchesTable.Columns.Add(column1l);
 
                 ArrayList recentlyUsedSearchStringsArray = ToolSearchControl.RecentToolSearchStrings;
 
                 for (int i = 0; i < recentlyUsedSearchStringsArray.Count; i++)
                 {
                     // Create new DataRow objects and add to DataTable.
-                    row = table2.NewRow();
+                    row = toolSearchesTable.NewRow();
 
                     // Add the row to the Rows collection.
-                    table2.Rows.Add(row);
+                    toolSearchesTable.Rows.Add(row);
 
                     // Give the name column a value.
                     row["String"] = (String)recentlyUsedSearchStringsArray[i];
@@ -102,17 +102,17 @@ namespace LanlaNor.AnimationDesign
                 column1l = new DataColumn("String", typeof(System.String));
 
                 // Add the Column to the DataColumnCollection.
-                table4.Columns.Add(column1l);
+                radialMenuSearchesTable.Columns.Add(column1l);
 
                 recentlyUsedSearchStringsArray = RadialMenuCustomizeFormDerived.RecentToolSearchStrings;
 
                 for (int i = 0; i < recentlyUsedSearchStringsArray.Count; i++)
                 {
                     // Create new DataRow objects and add to DataTable.
-                    row = table4.NewRow();
+                    row = radialMenuSearchesTable.NewRow();
 
                     // Add the row to the Rows collection.
-                    table4.Rows.Add(row);
+                    radialMenuSearchesTable.Rows.Add(row);
 
                     // Give the name column a value.
                     row["String"] = (String)recentlyUsedSearchStringsArray[i];
@@ -123,17 +123,17 @@ namespace LanlaNor.AnimationDesign
                 column1l = new DataColumn("String", typeof(System.String));
 
                 // Add the Column to the DataColumnCollection.
-                table3.Columns.Add(column1l);
+                hotkeyEditorSearchesTable.Columns.Add(column1l);
 
                 recentlyUsedSearchStringsArray = OperationCustomizeFormDerived.RecentToolSearchStrings;
 
                 for (int i = 0; i < recentlyUsedSearchStringsArray.Count; i++)
                 {
                     // Create new DataRow objects and add to DataTable.
-                    row = table3.NewRow();
+                    row = hotkeyEditorSearchesTable.NewRow();
 
                     // Add the row to the Rows collection.
-                    table3.Rows.Add(row);
+                    hotkeyEditorSearchesTable.Rows.Add(row);
 
                     // Give the name column a value.
                     row["String"] = (String)recentlyUsedSearchStringsArray[i];

@@ -283,21 +283,21 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
     /// </summary>
     public void DropHotTool(int index, System.Windows.Forms.ToolStripMenuItem tsi)
     {
-        object obj = null;
+        object tool = null;
         for (int i = 0; i < hotToolsListUnits.Count; i++)
         {
             if (i != index)
             {
-                obj = ((HotToolsUnit)hotToolsListUnits[i]).GetTool(tsi);
-                if (obj != null)
+                tool = ((HotToolsUnit)hotToolsListUnits[i]).GetTool(tsi);
+                if (tool != null)
                 {
                     break;
                 }
             }
         }
-        if (obj != null)
+        if (tool != null)
         {
-            ((HotToolsUnit)hotToolsListUnits[index]).AddRapidTool(obj);
+            ((HotToolsUnit)hotToolsListUnits[index]).AddRapidTool(tool);
         }
     }
 
@@ -437,16 +437,16 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
                 {
                     value2 = presentTarget.graphicWindow.refSceneWindowBackColor2.color.ToArgb();
                 }
-                bool flag = false;
+                bool previewEnabled = false;
                 if (presentTarget.graphicWindow.PreviewInSelectedViewportEnabled)
                 {
-                    flag = true;
+                    previewEnabled = true;
                 }
                 if (presentTarget.graphicWindow.PreviewEnabledInInactiveViewport)
                 {
-                    flag = true;
+                    previewEnabled = true;
                 }
-                if (flag)
+                if (previewEnabled)
                 {
                     value = presentTarget.graphicWindow.sceneWindowBackColor1Preview.ToArgb();
                     value2 = presentTarget.graphicWindow.sceneWindowBackColor2Preview.ToArgb();
@@ -563,36 +563,36 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
             }
             texture = My3DUtil.CreateTextureFromBitmap(bitmap, this.presentTarget.device, SlimDX.Direct3D9.Usage.None, SlimDX.Direct3D9.Pool.Managed);
             bitmap.Dispose();
-            System.Drawing.Bitmap bitmap2 = new System.Drawing.Bitmap(64, 64);
-            int num = 170;
-            for (int k = 0; k < bitmap2.Width; k++)
+            System.Drawing.Bitmap discBitmap = new System.Drawing.Bitmap(64, 64);
+            int discAlpha = 170;
+            for (int k = 0; k < discBitmap.Width; k++)
             {
-                for (int l = 0; l < bitmap2.Height; l++)
+                for (int l = 0; l < discBitmap.Height; l++)
                 {
                     // Distance of pixel (k, l) from the bitmap centre (32, 32); pixels farther
                     // than 32 stay fully transparent, which leaves a round disc inside the 64x64
                     // square.
-                    float num2 = (k - 32) * (k - 32) + (l - 32) * (l - 32);
-                    num2 = (float)System.Math.Sqrt(num2);
-                    if (!(num2 > 32f))
+                    float distance = (k - 32) * (k - 32) + (l - 32) * (l - 32);
+                    distance = (float)System.Math.Sqrt(distance);
+                    if (!(distance > 32f))
                     {
-                        // Inside radius 28 the disc has the flat alpha held in num; only the outer
+                        // Inside radius 28 the disc has the flat alpha held in discAlpha; only the outer
                         // 4-pixel ring is faded.
-                        int alpha = num;
-                        if (num2 > 28f)
+                        int alpha = discAlpha;
+                        if (distance > 28f)
                         {
                             // The fade follows a quarter circle over the ring: at distance 28 the
                             // root is sqrt(16) = 4, giving the full 170; at 30 it is sqrt(12) ≈
                             // 3.46, giving about 147; at 32 it is 0. The + 0.5 rounds to the
                             // nearest integer before the cast.
-                            alpha = (int)((double)num * System.Math.Sqrt(16f - (num2 - 28f) * (num2 - 28f)) / 4.0 + 0.5);
+                            alpha = (int)((double)discAlpha * System.Math.Sqrt(16f - (distance - 28f) * (distance - 28f)) / 4.0 + 0.5);
                         }
-                        bitmap2.SetPixel(k, l, System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.DimGray));
+                        discBitmap.SetPixel(k, l, System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.DimGray));
                     }
                 }
             }
-            textureAxis = My3DUtil.CreateTextureFromBitmap(bitmap2, this.presentTarget.device, SlimDX.Direct3D9.Usage.None, SlimDX.Direct3D9.Pool.Managed);
-            bitmap2.Dispose();
+            textureAxis = My3DUtil.CreateTextureFromBitmap(discBitmap, this.presentTarget.device, SlimDX.Direct3D9.Usage.None, SlimDX.Direct3D9.Pool.Managed);
+            discBitmap.Dispose();
             // The quad vertices and indices are static and shared by every HeaderSprite, so they
             // are built by the first instance only; later instances still create their own sprite
             // and textures above.
@@ -639,25 +639,25 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
             }
             int value = System.Drawing.Color.White.ToArgb();
             System.Drawing.Point point = location;
-            System.Drawing.Point point2 = new System.Drawing.Point(location.X + size.Width, location.Y);
-            System.Drawing.Point point3 = new System.Drawing.Point(location.X + size.Width, location.Y + size.Height);
-            System.Drawing.Point point4 = new System.Drawing.Point(location.X, location.Y + size.Height);
+            System.Drawing.Point topRight = new System.Drawing.Point(location.X + size.Width, location.Y);
+            System.Drawing.Point bottomRight = new System.Drawing.Point(location.X + size.Width, location.Y + size.Height);
+            System.Drawing.Point bottomLeft = new System.Drawing.Point(location.X, location.Y + size.Height);
             // Positions are pre-transformed screen coordinates, so the quad covers exactly the
             // pixel rectangle given by location and size, with the disc texture stretched over it.
             imageVerts[0].SetPosition(new SlimDX.Vector4(point.X, point.Y, 1f, 1f));
             imageVerts[0].Color = value;
-            imageVerts[1].SetPosition(new SlimDX.Vector4(point2.X, point2.Y, 1f, 1f));
+            imageVerts[1].SetPosition(new SlimDX.Vector4(topRight.X, topRight.Y, 1f, 1f));
             imageVerts[1].Color = value;
-            imageVerts[2].SetPosition(new SlimDX.Vector4(point3.X, point3.Y, 1f, 1f));
+            imageVerts[2].SetPosition(new SlimDX.Vector4(bottomRight.X, bottomRight.Y, 1f, 1f));
             imageVerts[2].Color = value;
-            imageVerts[3].SetPosition(new SlimDX.Vector4(point4.X, point4.Y, 1f, 1f));
+            imageVerts[3].SetPosition(new SlimDX.Vector4(bottomLeft.X, bottomLeft.Y, 1f, 1f));
             imageVerts[3].Color = value;
             SlimDX.Direct3D9.Device device = presentTarget.device;
             // Cull mode and lighting are read before being overridden so they can be put back
             // after the draw; alpha blending and texture stage 0 are not restored to earlier
             // values but are always left off and empty.
             SlimDX.Direct3D9.Cull renderState = (SlimDX.Direct3D9.Cull)device.GetRenderState(SlimDX.Direct3D9.RenderState.CullMode);
-            bool flag = device.GetRenderState(SlimDX.Direct3D9.RenderState.Lighting) != 0;
+            bool lightingEnabled = device.GetRenderState(SlimDX.Direct3D9.RenderState.Lighting) != 0;
             device.SetRenderState(SlimDX.Direct3D9.RenderState.CullMode, SlimDX.Direct3D9.Cull.None);
             device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, value: false);
             device.SetRenderState(SlimDX.Direct3D9.RenderState.AlphaBlendEnable, value: true);
@@ -667,7 +667,7 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
             device.VertexFormat = CustomVertex.TransformedColoredTextured.Format;
             device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.TriangleList, 0, imageVerts.Length, 2, imageRenderIndices, SlimDX.Direct3D9.Format.Index16, imageVerts, CustomVertex.TransformedColoredTextured.Size);
             device.SetRenderState(SlimDX.Direct3D9.RenderState.CullMode, renderState);
-            device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, flag);
+            device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, lightingEnabled);
             device.SetTexture(0, null);
             device.SetRenderState(SlimDX.Direct3D9.RenderState.AlphaBlendEnable, value: false);
         }

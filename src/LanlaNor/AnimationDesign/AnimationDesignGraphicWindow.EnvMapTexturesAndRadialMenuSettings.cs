@@ -688,16 +688,16 @@ namespace LanlaNor.AnimationDesign
 
                     #region groups
 
-                    DataTable dt0 = new DataTable("Group");
-                    settingDataSet.Tables.Add(dt0);
+                    DataTable groupTable = new DataTable("Group");
+                    settingDataSet.Tables.Add(groupTable);
 
-                    dt0.Columns.Add(new DataColumn("name", typeof(string)));
-                    dt0.Columns.Add(new DataColumn("parent", typeof(string)));
+                    groupTable.Columns.Add(new DataColumn("name", typeof(string)));
+                    groupTable.Columns.Add(new DataColumn("parent", typeof(string)));
 
                     foreach (RadialMenuUnitGroup rmug in radialMenuProvider.GetRadialMenuUnitGroups())
                     {
-                        DataRow dr = dt0.NewRow();
-                        dt0.Rows.Add(dr);
+                        DataRow dr = groupTable.NewRow();
+                        groupTable.Rows.Add(dr);
 
                         dr["name"] = rmug.name;
                         if (rmug.parent != null)
@@ -782,14 +782,14 @@ namespace LanlaNor.AnimationDesign
 
                         foreach (RadialMenuUnit rmic2 in menuUnitList)
                         {
-                            DataTable dt2 = new DataTable(rmic2.idName);
-                            settingDataSet.Tables.Add(dt2);
+                            DataTable menuUnitTable = new DataTable(rmic2.idName);
+                            settingDataSet.Tables.Add(menuUnitTable);
 
                             #region columns
 
-                            dt2.Columns.Add(new DataColumn("groupName", typeof(string)));
-                            dt2.Columns.Add(new DataColumn("name", typeof(string)));
-                            dt2.Columns.Add(new DataColumn("radialPos", typeof(int)));
+                            menuUnitTable.Columns.Add(new DataColumn("groupName", typeof(string)));
+                            menuUnitTable.Columns.Add(new DataColumn("name", typeof(string)));
+                            menuUnitTable.Columns.Add(new DataColumn("radialPos", typeof(int)));
 
                             #endregion
 
@@ -800,8 +800,8 @@ namespace LanlaNor.AnimationDesign
                             // -1 to match the loader's test.
                             for (int i = 0; i < rmic2.radialMenuItems.Count; i++)
                             {
-                                DataRow dr = dt2.NewRow();
-                                dt2.Rows.Add(dr);
+                                DataRow dr = menuUnitTable.NewRow();
+                                menuUnitTable.Rows.Add(dr);
 
                                 RadialMenuUnit.RadialMenuItem RMI = (RadialMenuUnit.RadialMenuItem)rmic2.radialMenuItems[i];
                                 int radialxPos = (int)rmic2.radialMenuItemLayouts[i];
@@ -813,8 +813,8 @@ namespace LanlaNor.AnimationDesign
 
                             foreach (RadialMenuUnit.RadialMenuItem RMI in rmic2.linearMenuItems)
                             {
-                                DataRow dr = dt2.NewRow();
-                                dt2.Rows.Add(dr);
+                                DataRow dr = menuUnitTable.NewRow();
+                                menuUnitTable.Rows.Add(dr);
 
                                 dr["groupName"] = RMI.groupName;
                                 dr["name"] = RMI.name;

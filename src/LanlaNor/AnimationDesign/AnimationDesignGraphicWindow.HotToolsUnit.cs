@@ -102,16 +102,16 @@ namespace LanlaNor.AnimationDesign
                      contextMenuStripRapidTools.AllowDrop = true;
                      // This assumes the menu already holds at least one item. Items[0] throws if
                      // the menu is empty.
-                     ToolStripItem item0 = contextMenuStripRapidTools.Items[0];
-                     item0.MouseUp += new MouseEventHandler(HotToolMenuStripItem_MouseUp);
-                     item0.MouseDown += new MouseEventHandler(HotToolMenuStripItem_MouseDown);
-                     item0.MouseLeave += new EventHandler(HotToolMenuStripItem_MouseLeave);
-                     item0.MouseMove += new MouseEventHandler(HotToolMenuStripItem_MouseMove);
-                     item0.AllowDrop = true;
-                     item0.DragEnter += new DragEventHandler(HotToolMenuStripItem_DragEnter);
-                     item0.DragOver += new DragEventHandler(HotToolMenuStripItem_DragOver);
-                     item0.DragDrop += new DragEventHandler(HotToolMenuStripItem_DragDrop);
-                     item0.DragLeave += new EventHandler(HotToolMenuStripItem_DragLeave);
+                     ToolStripItem firstItem = contextMenuStripRapidTools.Items[0];
+                     firstItem.MouseUp += new MouseEventHandler(HotToolMenuStripItem_MouseUp);
+                     firstItem.MouseDown += new MouseEventHandler(HotToolMenuStripItem_MouseDown);
+                     firstItem.MouseLeave += new EventHandler(HotToolMenuStripItem_MouseLeave);
+                     firstItem.MouseMove += new MouseEventHandler(HotToolMenuStripItem_MouseMove);
+                     firstItem.AllowDrop = true;
+                     firstItem.DragEnter += new DragEventHandler(HotToolMenuStripItem_DragEnter);
+                     firstItem.DragOver += new DragEventHandler(HotToolMenuStripItem_DragOver);
+                     firstItem.DragDrop += new DragEventHandler(HotToolMenuStripItem_DragDrop);
+                     firstItem.DragLeave += new EventHandler(HotToolMenuStripItem_DragLeave);
                  }
 
                  // The draw setup runs after every add so the new entry is drawn like the existing

@@ -545,9 +545,9 @@ namespace LanlaNor.AnimationDesign
                             if (prevSelectedFrame != null)
                             {
                                 prevSelectedFrame.character.SelectFrame(null, null);
-                                foreach (FrameDerived frame2 in prevSelectedFrame.character.allFrames)
+                                foreach (FrameDerived characterFrame in prevSelectedFrame.character.allFrames)
                                 {
-                                    frame2.designPurposeProperties.isSelectingForpinFrame = false;
+                                    characterFrame.designPurposeProperties.isSelectingForpinFrame = false;
                                 }
                             }
                             if (frame != null)

@@ -699,10 +699,10 @@ namespace LanlaNor.AnimationDesign
 
                         for (int index = 0; index < numPixels; index++)
                         {
-                            int index4 = 4 * index;
+                            int byteOffset = 4 * index;
                             // In A8R8G8B8 memory the bytes run B, G, R, A, so offset 2 is the red
                             // channel that carries the AO value.
-                            pixelsMerge[index] += pixels[index4 + 2];
+                            pixelsMerge[index] += pixels[byteOffset + 2];
                         }
                     }
                 }
@@ -713,17 +713,17 @@ namespace LanlaNor.AnimationDesign
                 {
                     for (int index = 0; index < numPixels; index++)
                     {
-                        int index4 = 4 * index;
+                        int byteOffset = 4 * index;
 
                         // The sum is divided by the number of passes and rounded half up. For
                         // example, a sum of 1021 over 8 passes gives 127.6, which becomes 128.
                         byte c = (byte)(((float)pixelsMerge[index] / (float)loopMax) + 0.5f);
 
                         // Only red carries the result; blue, green and alpha are written as zero.
-                        pixels[index4 + 0] = 0;
-                        pixels[index4 + 1] = 0;
-                        pixels[index4 + 2] = c;
-                        pixels[index4 + 3] = 0;
+                        pixels[byteOffset + 0] = 0;
+                        pixels[byteOffset + 1] = 0;
+                        pixels[byteOffset + 2] = c;
+                        pixels[byteOffset + 3] = 0;
                     }
 
                     DataRectangle data = renderToTexture.LockRectangle(0, LockFlags.None);

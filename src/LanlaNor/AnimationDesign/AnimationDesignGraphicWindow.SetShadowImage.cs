@@ -226,7 +226,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 AnimationSet animationSet = controller.GetAnimationSet(0);
                 double stepTime = this.timeScaler.secondsPerScale;
-                int num = Math.Max(1, (int)(animationSet.Period / stepTime + 0.5));
+                int stepCount = Math.Max(1, (int)(animationSet.Period / stepTime + 0.5));
                 Hashtable frameLink = ModelFormatConverter.BuildFrameLinkTableBTWTwoIdeticalCharacters(source, character);
 
                 // Only frames the set animates get keys after the first one.
@@ -251,10 +251,10 @@ namespace LanlaNor.AnimationDesign
 
                 controller.SetTrackAnimationSet(0, animationSet);
                 controller.SetTrackPosition(0, 0.0);
-                for (int k = 0; k <= num; k++)
+                for (int k = 0; k <= stepCount; k++)
                 {
                     // The last sample stays just inside the period so it does not wrap to the start.
-                    controller.AdvanceTime(k == 0 ? 0.0 : (k == num ? stepTime - 0.001 * stepTime : stepTime), null);
+                    controller.AdvanceTime(k == 0 ? 0.0 : (k == stepCount ? stepTime - 0.001 * stepTime : stepTime), null);
                     foreach (FrameDerived sourceFrame in source.allFrames)
                     {
                         FrameDerived frame = (FrameDerived)frameLink[sourceFrame];

@@ -201,9 +201,9 @@ namespace LanlaNor.AnimationDesign
                         Character.FindStringConstraintCharacters(character, timeScaler.currentScaleNum, this.containedCharacters);
                         if (character.stringConstraintCharacters != null)
                         {
-                            foreach (Character character11 in character.stringConstraintCharacters)
+                            foreach (Character partnerCharacter in character.stringConstraintCharacters)
                             {
-                                if (character11 == curveCharacter)
+                                if (partnerCharacter == curveCharacter)
                                 {
                                     isAttachingOrStringConstraint = true;
                                 }
@@ -408,12 +408,12 @@ namespace LanlaNor.AnimationDesign
                 // Binding info is cleared before and after moving to time 0. The first clear keeps
                 // stale bindings out of the initial pose, and the second drops any bindings that
                 // pose made.
-                foreach (Character character1 in charactersToRun)
+                foreach (Character runCharacter in charactersToRun)
                 {
-                    character1.ClearBindingInfo();
-                    if (endTimeScale < character1.boneAction.maxBoneActionKeyTime)
+                    runCharacter.ClearBindingInfo();
+                    if (endTimeScale < runCharacter.boneAction.maxBoneActionKeyTime)
                     {
-                        endTimeScale = character1.boneAction.maxBoneActionKeyTime;
+                        endTimeScale = runCharacter.boneAction.maxBoneActionKeyTime;
                     }
                 }
 
@@ -421,16 +421,16 @@ namespace LanlaNor.AnimationDesign
                 //for initialize
                 RunCharactersToTimePosition(charactersToRun, 0);
 
-                foreach (Character character11 in charactersToRun)
+                foreach (Character runCharacter in charactersToRun)
                 {
                     // Stale entries are dropped so that skipped times do not keep positions from
                     // an earlier run.
-                    character11.boneAction.positionAction.stepPositionHashtable.Clear();
+                    runCharacter.boneAction.positionAction.stepPositionHashtable.Clear();
                 }
 
-                foreach (Character character1 in charactersToRun)
+                foreach (Character runCharacter in charactersToRun)
                 {
-                    character1.ClearBindingInfo();
+                    runCharacter.ClearBindingInfo();
                 }
 
                 // The loop includes endTimeScale, so a character whose last key is at 20 gets 21
@@ -442,28 +442,28 @@ namespace LanlaNor.AnimationDesign
                         // Sorting is repeated every time step, because the update order of
                         // attached characters can change over time.
                         Character.SortUpdateItems(charactersToRun, i);
-                        foreach (Character character1 in charactersToRun)
+                        foreach (Character runCharacter in charactersToRun)
                         {
-                            UpdateCharacterForDummyRun(character1, i, false);
+                            UpdateCharacterForDummyRun(runCharacter, i, false);
 
                             // This records the pose before any free-fall adjustment.
                             // SortFreeFallSteps later reads and replays from these steps.
                             PositionAction.StepPosition stepPosition = new PositionAction.StepPosition(
-                                                                                character1.BaseMatrix,
-                                                                                character1.frameRoot.TransformMatrixPrev);
+                                                                                runCharacter.BaseMatrix,
+                                                                                runCharacter.frameRoot.TransformMatrixPrev);
 
-                            character1.boneAction.positionAction.stepPositionHashtable[i] = stepPosition;
+                            runCharacter.boneAction.positionAction.stepPositionHashtable[i] = stepPosition;
                         }
                     }
                 }
 
-                foreach (Character character1 in charactersToRun)
+                foreach (Character runCharacter in charactersToRun)
                 {
                     // A true result means free-fall groups existed and were replayed. The second
                     // call rebuilds the groups and works out speed and gravity again from the
                     // steps as they stand after that first replay.
-                    if(SortFreeFallSteps(character1, null))
-                        SortFreeFallSteps(character1, null);
+                    if(SortFreeFallSteps(runCharacter, null))
+                        SortFreeFallSteps(runCharacter, null);
                 }
 
                 // The flag is set after the run so the next view update treats the characters as

@@ -796,11 +796,11 @@ namespace LanlaNor.AnimationDesign
                         }
                         // A greyscale value from black at the origin to white at the border,
                         // written into the pixel.
-                        Color4 color1 = new Color4(System.Drawing.Color.Black);
+                        Color4 black = new Color4(System.Drawing.Color.Black);
 
-                        Color4 color2 = new Color4(System.Drawing.Color.White);
+                        Color4 white = new Color4(System.Drawing.Color.White);
 
-                        Color4 colorX = Color4.Lerp(color1, color2, interP);
+                        Color4 colorX = Color4.Lerp(black, white, interP);
 
                         color = colorX.ToColor();
                     }
