@@ -503,8 +503,8 @@ namespace LanlaNor.AnimationDesign
                 surf = outputTexture.GetSurfaceLevel(0);
 
                 Viewport vp = new Viewport();
-                vp.Width = (int)size.Width;
-                vp.Height = (int)size.Height;
+                vp.Width = size.Width;
+                vp.Height = size.Height;
                 vp.MaxZ = 1.0f;
 
                 Result r = rts.BeginScene(surf, vp);

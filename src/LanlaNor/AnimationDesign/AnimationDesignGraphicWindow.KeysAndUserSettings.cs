@@ -1069,7 +1069,7 @@ namespace LanlaNor.AnimationDesign
             }
             if (layout.selectedViewport >= 0 && layout.selectedViewport < this.presentTargets.Count)
             {
-                this.SelectedPresentTarget = (PresentTarget)this.presentTargets[layout.selectedViewport];
+                this.SelectedPresentTarget = this.presentTargets[layout.selectedViewport];
             }
             if (this.isInMultyWindowDisplay != layout.multyViewPort)
             {

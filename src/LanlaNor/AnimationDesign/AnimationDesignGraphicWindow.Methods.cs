@@ -173,7 +173,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>Shows the current mode's undo or redo list in a drop-down panel, which takes the list's size.</summary>
         public void ShowUndoRedoStack(bool forUndo, System.Windows.Forms.Control popup)
         {
-            ((AnimationDesignForm)mainForm).undoRedoControl.Show(popup, null, forUndo, designMode == DesignMode.modelDesign ? (IUndoRedo)modelDesigner.UndoRedoer : undoRedoManager);
+            ((AnimationDesignForm)mainForm).undoRedoControl.Show(popup, null, forUndo, designMode == DesignMode.modelDesign ? modelDesigner.UndoRedoer : undoRedoManager);
         }
 
         /// <summary>View rotation pivot choices, with and without a selection; the menus show the choice.</summary>

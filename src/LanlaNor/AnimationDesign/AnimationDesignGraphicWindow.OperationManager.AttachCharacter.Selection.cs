@@ -32,7 +32,7 @@ namespace LanlaNor.AnimationDesign
                         // prevSelectedFrame is the bone found under the cursor by the last mouse
                         // move. Disabling view adjustment stops this click from also moving the
                         // camera.
-                        if ( (FrameDerived)prevSelectedFrame != null )
+                        if ( prevSelectedFrame != null )
                         {
                             graphicWindow.cursorClerk.canAdjustView = false;
                         }

@@ -56,7 +56,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             for (int i = 0; i < combinedChildrenMatRecord.Count; i++)
                             {
-                                FrameDerived frame = (FrameDerived)prevTargetFrameChildren[i];
+                                FrameDerived frame = prevTargetFrameChildren[i];
                                 // Solves for the local matrix that gives back the stored world
                                 // matrix under the parent's new world matrix. The parent has just
                                 // been moved.

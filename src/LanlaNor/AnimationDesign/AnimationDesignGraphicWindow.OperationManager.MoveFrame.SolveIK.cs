@@ -414,7 +414,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     else
                     {
-                        vSpin = Vector3.Cross((Vector3)(vPivot - vJoint), vMoveLocal);
+                        vSpin = Vector3.Cross(vPivot - vJoint, vMoveLocal);
                         vSpin.Normalize();
                         if (Math.Abs((float) (1f - vSpin.Length())) > 0.1)
                         {
@@ -446,7 +446,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     // Only the part of the arm perpendicular to the axis produces motion, so the
                     // arm is projected onto the rotation plane.
-                    Vector3 vArmProjected = vArm - ((Vector3) (vSpin * Vector3.Dot(vArm, vSpin)));
+                    Vector3 vArmProjected = vArm - (vSpin * Vector3.Dot(vArm, vSpin));
                     localArmLength = vArmProjected.Length();
                     Vector3 vArmDir = vArmProjected;
                     vArmDir.Normalize();
@@ -454,7 +454,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         vArmDir = Vector3.Zero;
                     }
-                    Vector3 vMoveDir = vMoveLocal - ((Vector3) (vSpin * Vector3.Dot(vMoveLocal, vSpin)));
+                    Vector3 vMoveDir = vMoveLocal - (vSpin * Vector3.Dot(vMoveLocal, vSpin));
                     vMoveDir.Normalize();
                     if (Math.Abs((float) (1f - vMoveDir.Length())) > 0.1)
                     {
@@ -483,11 +483,11 @@ namespace LanlaNor.AnimationDesign
                         angleInverse = 0f;
                     }
                     frameRotationDirTable[effectiveFrame] = new FrameRotationAxisInfo(vLocalIKSpinAxis, vSpin, localArmLength, effectAngle, angle, angleInverse, inversed);
-                    Vector3 vTargetProjected = targetPt - ((Vector3) (vSpin * Vector3.Dot(targetPt, vSpin)));
+                    Vector3 vTargetProjected = targetPt - (vSpin * Vector3.Dot(targetPt, vSpin));
                     // Spin crossed with the projected target is the end point's velocity for a
                     // unit turn of this joint. Without forceIK, it is weighted by arm length times
                     // effect angle, matching the weighting in the apply pass.
-                    Vector3 vGain = this.forceIK ? Vector3.Cross(vSpin, vTargetProjected) : ((Vector3) ((localArmLength * effectAngle) * Vector3.Cross(vSpin, vTargetProjected)));
+                    Vector3 vGain = this.forceIK ? Vector3.Cross(vSpin, vTargetProjected) : ((localArmLength * effectAngle) * Vector3.Cross(vSpin, vTargetProjected));
                     maxGain += vTargetProjected.Length() * (1f - ((float) Math.Cos((double) angle)));
                     // Mapped into the step basis, Z is progress along the step and X/Y is sideways
                     // motion.

@@ -144,7 +144,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         if (!motionGismo.IsActing)
                         {
-                            Matrix root = ((FrameDerived)character.frameRoot).CombinedTransformationMatrix;
+                            Matrix root = character.frameRoot.CombinedTransformationMatrix;
                             motionGismo.Update(Matrix.Translation(root.M41, root.M42, root.M43));
                         }
                         motionGismo.Render();

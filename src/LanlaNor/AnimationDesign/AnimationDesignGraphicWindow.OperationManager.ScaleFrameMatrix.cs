@@ -819,7 +819,7 @@ namespace LanlaNor.AnimationDesign
 					if (value != ((AnimationDesignForm)graphicWindow.mainForm).
 						animationMainControl.trackBarBoneSize.Value)
 					{
-						My3DUtil.SetTrackBarValue((int)value,
+						My3DUtil.SetTrackBarValue(value,
 						operationManager.mainForm.animationMainControl.trackBarBoneSize);
 					}
 
@@ -834,7 +834,7 @@ namespace LanlaNor.AnimationDesign
 					if (value != ((AnimationDesignForm)graphicWindow.mainForm).
 						animationMainControl.trackBarBoneLength.Value)
 					{
-						My3DUtil.SetTrackBarValue((int)value,
+						My3DUtil.SetTrackBarValue(value,
 						operationManager.mainForm.animationMainControl.trackBarBoneLength);
 					}
 					

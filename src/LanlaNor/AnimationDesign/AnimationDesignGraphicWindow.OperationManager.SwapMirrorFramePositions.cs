@@ -458,7 +458,7 @@ namespace LanlaNor.AnimationDesign
                 void btnResetSymmetricPlane_Click()
                 {
                     ResetCenterMatrix(operationManager.selectedCharacter);
-                    ((AnimationDesignGraphicWindow)graphicWindow).UpdateView();
+                    graphicWindow.UpdateView();
                 }
                 void SymmetricMethodChanged()
                 {
@@ -606,7 +606,7 @@ namespace LanlaNor.AnimationDesign
                     centerPlaneMatrix.M41 = frame.CombinedTransformationMatrix.M41;
                     centerPlaneMatrix.M42 = frame.CombinedTransformationMatrix.M42;
                     centerPlaneMatrix.M43 = frame.CombinedTransformationMatrix.M43;
-                    ((AnimationDesignGraphicWindow)graphicWindow).UpdateView();
+                    graphicWindow.UpdateView();
                 }
                 void SelfReflectOnSelectedFrames()
                 {
@@ -641,7 +641,7 @@ namespace LanlaNor.AnimationDesign
                         // Keys are created only for the selected frames, after mirroring, so they
                         // hold the mirrored pose.
                         operationManager.graphicWindow.CreateFramesActionKey(selectedFrames);
-                        ((AnimationDesignGraphicWindow)graphicWindow).UpdateView();
+                        graphicWindow.UpdateView();
                     }
                 }
 
@@ -671,7 +671,7 @@ namespace LanlaNor.AnimationDesign
                             allBonFrames.Add(frame);
                         }
                         operationManager.graphicWindow.CreateFramesActionKey(allBonFrames);
-                        ((AnimationDesignGraphicWindow)graphicWindow).UpdateView();
+                        graphicWindow.UpdateView();
                         // Here the properties are cleared after keys are created and the view is
                         // redrawn, so both still see them.
                         foreach (FrameDerived frame in operationManager.selectedCharacter.allFrames)

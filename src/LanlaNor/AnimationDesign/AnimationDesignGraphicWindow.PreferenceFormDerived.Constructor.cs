@@ -491,10 +491,10 @@ namespace LanlaNor.AnimationDesign
 
                 // setting page, Camera page,
 
-                eyeViewAngle0 = (int)(Geometry.RadianToDegree(((PresentTarget)graphicWindow.presentTargets[0]).eyeViewAngleInternal) + 0.5f);
-                eyeViewAngle1 = (int)(Geometry.RadianToDegree(((PresentTarget)graphicWindow.presentTargets[1]).eyeViewAngleInternal) + 0.5f);
-                eyeViewAngle2 = (int)(Geometry.RadianToDegree(((PresentTarget)graphicWindow.presentTargets[2]).eyeViewAngleInternal) + 0.5f);
-                eyeViewAngle3 = (int)(Geometry.RadianToDegree(((PresentTarget)graphicWindow.presentTargets[3]).eyeViewAngleInternal) + 0.5f);
+                eyeViewAngle0 = (int)(Geometry.RadianToDegree(graphicWindow.presentTargets[0].eyeViewAngleInternal) + 0.5f);
+                eyeViewAngle1 = (int)(Geometry.RadianToDegree(graphicWindow.presentTargets[1].eyeViewAngleInternal) + 0.5f);
+                eyeViewAngle2 = (int)(Geometry.RadianToDegree(graphicWindow.presentTargets[2].eyeViewAngleInternal) + 0.5f);
+                eyeViewAngle3 = (int)(Geometry.RadianToDegree(graphicWindow.presentTargets[3].eyeViewAngleInternal) + 0.5f);
 
                 NearPlaneScale = PresentTarget.NearPlaneScale;
                 FarPlaneScale = PresentTarget.FarPlaneScale;
@@ -502,26 +502,26 @@ namespace LanlaNor.AnimationDesign
                 // The stored flag is inverted on the way in, so the form field holds the opposite
                 // of PresentTarget.usingUserClippingPlanes. Any code that writes it back has to
                 // invert it again.
-                usingUserClippingPlanes0 = !((PresentTarget)graphicWindow.presentTargets[0]).usingUserClippingPlanes;
-                userNearViewPlanePos0 = ((PresentTarget)graphicWindow.presentTargets[0]).userNearViewPlanePos;
-                userFarViewPlanePos0 = ((PresentTarget)graphicWindow.presentTargets[0]).userFarViewPlanePos;
+                usingUserClippingPlanes0 = !graphicWindow.presentTargets[0].usingUserClippingPlanes;
+                userNearViewPlanePos0 = graphicWindow.presentTargets[0].userNearViewPlanePos;
+                userFarViewPlanePos0 = graphicWindow.presentTargets[0].userFarViewPlanePos;
 
-                usingUserClippingPlanes1 = !((PresentTarget)graphicWindow.presentTargets[1]).usingUserClippingPlanes;
-                userNearViewPlanePos1 = ((PresentTarget)graphicWindow.presentTargets[1]).userNearViewPlanePos;
-                userFarViewPlanePos1 = ((PresentTarget)graphicWindow.presentTargets[1]).userFarViewPlanePos;
+                usingUserClippingPlanes1 = !graphicWindow.presentTargets[1].usingUserClippingPlanes;
+                userNearViewPlanePos1 = graphicWindow.presentTargets[1].userNearViewPlanePos;
+                userFarViewPlanePos1 = graphicWindow.presentTargets[1].userFarViewPlanePos;
 
-                usingUserClippingPlanes2 = !((PresentTarget)graphicWindow.presentTargets[2]).usingUserClippingPlanes;
-                userNearViewPlanePos2 = ((PresentTarget)graphicWindow.presentTargets[2]).userNearViewPlanePos;
-                userFarViewPlanePos2 = ((PresentTarget)graphicWindow.presentTargets[2]).userFarViewPlanePos;
+                usingUserClippingPlanes2 = !graphicWindow.presentTargets[2].usingUserClippingPlanes;
+                userNearViewPlanePos2 = graphicWindow.presentTargets[2].userNearViewPlanePos;
+                userFarViewPlanePos2 = graphicWindow.presentTargets[2].userFarViewPlanePos;
 
-                usingUserClippingPlanes3 = !((PresentTarget)graphicWindow.presentTargets[3]).usingUserClippingPlanes;
-                userNearViewPlanePos3 = ((PresentTarget)graphicWindow.presentTargets[3]).userNearViewPlanePos;
-                userFarViewPlanePos3 = ((PresentTarget)graphicWindow.presentTargets[3]).userFarViewPlanePos;
+                usingUserClippingPlanes3 = !graphicWindow.presentTargets[3].usingUserClippingPlanes;
+                userNearViewPlanePos3 = graphicWindow.presentTargets[3].userNearViewPlanePos;
+                userFarViewPlanePos3 = graphicWindow.presentTargets[3].userFarViewPlanePos;
 
-                computeAutoFarClipPlaneBaseOnSceneObjects0 = ((PresentTarget)graphicWindow.presentTargets[0]).computeAutoFarClipPlaneBaseOnSceneObjects;
-                computeAutoFarClipPlaneBaseOnSceneObjects1 = ((PresentTarget)graphicWindow.presentTargets[1]).computeAutoFarClipPlaneBaseOnSceneObjects;
-                computeAutoFarClipPlaneBaseOnSceneObjects2 = ((PresentTarget)graphicWindow.presentTargets[2]).computeAutoFarClipPlaneBaseOnSceneObjects;
-                computeAutoFarClipPlaneBaseOnSceneObjects3 = ((PresentTarget)graphicWindow.presentTargets[3]).computeAutoFarClipPlaneBaseOnSceneObjects;
+                computeAutoFarClipPlaneBaseOnSceneObjects0 = graphicWindow.presentTargets[0].computeAutoFarClipPlaneBaseOnSceneObjects;
+                computeAutoFarClipPlaneBaseOnSceneObjects1 = graphicWindow.presentTargets[1].computeAutoFarClipPlaneBaseOnSceneObjects;
+                computeAutoFarClipPlaneBaseOnSceneObjects2 = graphicWindow.presentTargets[2].computeAutoFarClipPlaneBaseOnSceneObjects;
+                computeAutoFarClipPlaneBaseOnSceneObjects3 = graphicWindow.presentTargets[3].computeAutoFarClipPlaneBaseOnSceneObjects;
                 
                 // The corner gadget positions and the mouse button navigation types are read from
                 // the gadget manager of this window, not from static storage.

@@ -12,7 +12,7 @@ namespace LanlaNor.AnimationDesign
         {
             for (int i = 1; i < presentTargets.Count; i++)
             {
-                ((PresentTarget)presentTargets[i]).CreateDevice(deviceOrdinal, deviceType, createFlags, presentParameters);
+                presentTargets[i].CreateDevice(deviceOrdinal, deviceType, createFlags, presentParameters);
             }
         }
 

@@ -351,9 +351,9 @@ namespace LanlaNor.AnimationDesign
             // The cast to int truncates toward zero, so adding half with the sign of the value
             // rounds to the nearest index. For example, -3.7 - 0.5 = -4.2 gives -4, and 3.7 + 0.5
             // gives 4.
-            int startGridLinePosIndexH = (int)(l / gridWidthWD + (int)Math.Sign(l) * 0.5);
+            int startGridLinePosIndexH = (int)(l / gridWidthWD + Math.Sign(l) * 0.5);
             double startGridLinePosH = startGridLinePosIndexH * gridWidthWD;
-            int startGridLinePosIndexV = (int)(t / gridWidthWD + (int)Math.Sign(t) * 0.5);
+            int startGridLinePosIndexV = (int)(t / gridWidthWD + Math.Sign(t) * 0.5);
             double startGridLinePosV = startGridLinePosIndexV * gridWidthWD;
 
             // The start point, counts and spacing are kept on the window for other code that reads
@@ -462,9 +462,9 @@ namespace LanlaNor.AnimationDesign
             double t = worldPos.Z - viewHeight / 2.0;
             double b = worldPos.Z + viewHeight / 2.0;
 
-            int startGridLinePosIndexH = (int)(l / gridWidthWD + (int)Math.Sign(l) * 0.5);
+            int startGridLinePosIndexH = (int)(l / gridWidthWD + Math.Sign(l) * 0.5);
             double startGridLinePosH = startGridLinePosIndexH * gridWidthWD;
-            int startGridLinePosIndexV = (int)(t / gridWidthWD + (int)Math.Sign(t) * 0.5);
+            int startGridLinePosIndexV = (int)(t / gridWidthWD + Math.Sign(t) * 0.5);
             double startGridLinePosV = startGridLinePosIndexV * gridWidthWD;
 
             this.gridStartPt = new Vector3((float)startGridLinePosH, 0, (float)startGridLinePosV);
@@ -562,9 +562,9 @@ namespace LanlaNor.AnimationDesign
             double t = worldPos.Y - viewHeight / 2.0;
             double b = worldPos.Y + viewHeight / 2.0;
 
-            int startGridLinePosIndexH = (int)(l / gridWidthWD + (int)Math.Sign(l) * 0.5);
+            int startGridLinePosIndexH = (int)(l / gridWidthWD + Math.Sign(l) * 0.5);
             double startGridLinePosH = startGridLinePosIndexH * gridWidthWD;
-            int startGridLinePosIndexV = (int)(t / gridWidthWD + (int)Math.Sign(t) * 0.5);
+            int startGridLinePosIndexV = (int)(t / gridWidthWD + Math.Sign(t) * 0.5);
             double startGridLinePosV = startGridLinePosIndexV * gridWidthWD;
 
             this.gridStartPt = new Vector3(0, (float)startGridLinePosV, (float)startGridLinePosH);

@@ -211,7 +211,7 @@ namespace LanlaNor.AnimationDesign
                 int textYPos = topYPos;
                 // The y advances by the measured height of the selection string even when the
                 // string was blank and not drawn.
-                textYPos = (int)(textYPos + spriteFontUsed.GetDisplayRect(mTempString).Height);
+                textYPos = textYPos + spriteFontUsed.GetDisplayRect(mTempString).Height;
 
                 int hudYPos = 0;
                 int hudYPos1 = 0;

@@ -551,31 +551,31 @@ namespace LanlaNor.AnimationDesign {
         public void InitializeAfterGraphicEnvironmentCreated() {
             ApplyViewportLayout();
 
-            ((PresentTarget)presentTargets[0]).usingUserClippingPlanes = usingUserClippingPlanes0;
-            ((PresentTarget)presentTargets[0]).userNearViewPlanePos = userNearViewPlanePos0;
-            ((PresentTarget)presentTargets[0]).userFarViewPlanePos = userFarViewPlanePos0;
+            presentTargets[0].usingUserClippingPlanes = usingUserClippingPlanes0;
+            presentTargets[0].userNearViewPlanePos = userNearViewPlanePos0;
+            presentTargets[0].userFarViewPlanePos = userFarViewPlanePos0;
 
-            ((PresentTarget)presentTargets[1]).usingUserClippingPlanes = usingUserClippingPlanes1;
-            ((PresentTarget)presentTargets[1]).userNearViewPlanePos = userNearViewPlanePos1;
-            ((PresentTarget)presentTargets[1]).userFarViewPlanePos = userFarViewPlanePos1;
+            presentTargets[1].usingUserClippingPlanes = usingUserClippingPlanes1;
+            presentTargets[1].userNearViewPlanePos = userNearViewPlanePos1;
+            presentTargets[1].userFarViewPlanePos = userFarViewPlanePos1;
 
-            ((PresentTarget)presentTargets[2]).usingUserClippingPlanes = usingUserClippingPlanes2;
-            ((PresentTarget)presentTargets[2]).userNearViewPlanePos = userNearViewPlanePos2;
-            ((PresentTarget)presentTargets[2]).userFarViewPlanePos = userFarViewPlanePos2;
+            presentTargets[2].usingUserClippingPlanes = usingUserClippingPlanes2;
+            presentTargets[2].userNearViewPlanePos = userNearViewPlanePos2;
+            presentTargets[2].userFarViewPlanePos = userFarViewPlanePos2;
 
-            ((PresentTarget)presentTargets[3]).usingUserClippingPlanes = usingUserClippingPlanes3;
-            ((PresentTarget)presentTargets[3]).userNearViewPlanePos = userNearViewPlanePos3;
-            ((PresentTarget)presentTargets[3]).userFarViewPlanePos = userFarViewPlanePos3;
+            presentTargets[3].usingUserClippingPlanes = usingUserClippingPlanes3;
+            presentTargets[3].userNearViewPlanePos = userNearViewPlanePos3;
+            presentTargets[3].userFarViewPlanePos = userFarViewPlanePos3;
 
-            ((PresentTarget)presentTargets[0]).computeAutoFarClipPlaneBaseOnSceneObjects = computeAutoFarClipPlaneBaseOnSceneObjects0;
-            ((PresentTarget)presentTargets[1]).computeAutoFarClipPlaneBaseOnSceneObjects = computeAutoFarClipPlaneBaseOnSceneObjects1;
-            ((PresentTarget)presentTargets[2]).computeAutoFarClipPlaneBaseOnSceneObjects = computeAutoFarClipPlaneBaseOnSceneObjects2;
-            ((PresentTarget)presentTargets[3]).computeAutoFarClipPlaneBaseOnSceneObjects = computeAutoFarClipPlaneBaseOnSceneObjects3;
+            presentTargets[0].computeAutoFarClipPlaneBaseOnSceneObjects = computeAutoFarClipPlaneBaseOnSceneObjects0;
+            presentTargets[1].computeAutoFarClipPlaneBaseOnSceneObjects = computeAutoFarClipPlaneBaseOnSceneObjects1;
+            presentTargets[2].computeAutoFarClipPlaneBaseOnSceneObjects = computeAutoFarClipPlaneBaseOnSceneObjects2;
+            presentTargets[3].computeAutoFarClipPlaneBaseOnSceneObjects = computeAutoFarClipPlaneBaseOnSceneObjects3;
 
-            ((PresentTarget)presentTargets[0]).RefreshProjectionMatrix();
-            ((PresentTarget)presentTargets[1]).RefreshProjectionMatrix();
-            ((PresentTarget)presentTargets[2]).RefreshProjectionMatrix();
-            ((PresentTarget)presentTargets[3]).RefreshProjectionMatrix();
+            presentTargets[0].RefreshProjectionMatrix();
+            presentTargets[1].RefreshProjectionMatrix();
+            presentTargets[2].RefreshProjectionMatrix();
+            presentTargets[3].RefreshProjectionMatrix();
             // The mat cap selection is restored before the model designer runs its own
             // post-graphics setup.
             modelDesigner.mainForm.matCapControl.RestoreLastSelection();

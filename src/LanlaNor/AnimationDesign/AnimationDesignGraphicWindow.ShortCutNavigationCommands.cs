@@ -499,7 +499,7 @@ namespace LanlaNor.AnimationDesign
                     int index = viewports[viewportNo - 1];
                     if (index > -1 && index < mo.presentTargets.Count)
                     {
-                        mo.SelectedPresentTarget = (AbstractGraphicWindow.PresentTarget)mo.presentTargets[index];
+                        mo.SelectedPresentTarget = mo.presentTargets[index];
                         mo.UpdateAllViews();
                     }
                 }

@@ -97,8 +97,8 @@ namespace LanlaNor.AnimationDesign
 
             // world axis view port position offset 
             Vector2 vWorldSpaceAxisScreenPos = new Vector2(
-                (int)device.Viewport.Width - 30,
-                (int)60);
+                device.Viewport.Width - 30,
+                60);
 
             // Y is negated because view-space Y points up while screen Y grows downward.
             Vector2[] vIndView = {
