@@ -378,9 +378,9 @@ namespace LanlaNor.AnimationDesign
                     // Angles are folded into 0 to pi/2, so an arm pointing with or against the
                     // move counts the same.
                     effectAngle = My3DUtil.GetAngleBetweenTwoVectors(vPivot - vJoint, vMoveLocal);
-                    if (effectAngle > 1.5707964f)
+                    if (effectAngle > MathHelper.PiOver2)
                     {
-                        effectAngle = Math.Abs((float) (3.1415927f - effectAngle));
+                        effectAngle = Math.Abs((float) (MathHelper.Pi - effectAngle));
                     }
                     // 0.0094 radians is about 0.54 degrees. Below this, the arm is treated as
                     // parallel to the move, and the end-point direction is tried for an axis
@@ -388,9 +388,9 @@ namespace LanlaNor.AnimationDesign
                     if (effectAngle < 0.009424778042692792)
                     {
                         float targetAngle = My3DUtil.GetAngleBetweenTwoVectors(targetPt, vMoveLocal);
-                        if (targetAngle > 1.5707964f)
+                        if (targetAngle > MathHelper.PiOver2)
                         {
-                            targetAngle = Math.Abs((float) (3.1415927f - targetAngle));
+                            targetAngle = Math.Abs((float) (MathHelper.Pi - targetAngle));
                         }
                         if (targetAngle < 0.009424778042692792)
                         {
@@ -469,9 +469,9 @@ namespace LanlaNor.AnimationDesign
                         streching = false;
                     }
                     effectAngle = angle;
-                    if (effectAngle > 1.5707964f)
+                    if (effectAngle > MathHelper.PiOver2)
                     {
-                        effectAngle = Math.Abs((float) (3.1415927f - effectAngle));
+                        effectAngle = Math.Abs((float) (MathHelper.Pi - effectAngle));
                     }
                     // A zero-length projected arm cannot move the end, so all of its rotation data
                     // is zeroed.
@@ -560,9 +560,9 @@ namespace LanlaNor.AnimationDesign
                     }
                     bool parallel12 = false;
                     float angle12 = Math.Abs(My3DUtil.GetAngleBetweenTwoVectors(v1, v2));
-                    if (angle12 >= 1.5707964f)
+                    if (angle12 >= MathHelper.PiOver2)
                     {
-                        angle12 = 3.1415927f - angle12;
+                        angle12 = MathHelper.Pi - angle12;
                     }
                     // 0.0314 radians is 1.8 degrees. Vectors within this, in the same or opposite
                     // direction, are treated as parallel.
@@ -572,9 +572,9 @@ namespace LanlaNor.AnimationDesign
                     }
                     bool parallel23 = false;
                     float angle23 = Math.Abs(My3DUtil.GetAngleBetweenTwoVectors(v2, v3));
-                    if (angle23 >= 1.5707964f)
+                    if (angle23 >= MathHelper.PiOver2)
                     {
-                        angle23 = 3.1415927f - angle23;
+                        angle23 = MathHelper.Pi - angle23;
                     }
                     if (Math.Abs(angle23) < 0.03141593f)
                     {
@@ -582,9 +582,9 @@ namespace LanlaNor.AnimationDesign
                     }
                     bool parallel31 = false;
                     float angle31 = Math.Abs(My3DUtil.GetAngleBetweenTwoVectors(v3, v1));
-                    if (angle31 >= 1.5707964f)
+                    if (angle31 >= MathHelper.PiOver2)
                     {
-                        angle31 = 3.1415927f - angle31;
+                        angle31 = MathHelper.Pi - angle31;
                     }
                     if (Math.Abs(angle31) < 0.03141593f)
                     {

@@ -56,7 +56,7 @@ namespace LanlaNor.AnimationDesign
             {
                 // The rotation is π/2 about Z. It is pre-multiplied, so it applies before the
                 // existing root transform. Other character types are left unchanged.
-                character.frameRoot.TransformMatrixPrev = Matrix.RotationZ(1.5707963267948966f) * character.frameRoot.TransformMatrixPrev;
+                character.frameRoot.TransformMatrixPrev = Matrix.RotationZ(MathHelper.PiOver2) * character.frameRoot.TransformMatrixPrev;
                 // Child frames only pick up the new root transform after this recompute.
                 character.UpdateFrameMatrices();
             }

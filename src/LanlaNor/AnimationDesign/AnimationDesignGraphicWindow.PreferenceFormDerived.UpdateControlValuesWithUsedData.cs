@@ -95,7 +95,7 @@ namespace LanlaNor.AnimationDesign
                 My3DUtil.SetNudControlValue((float)CurveSelectionWidth, nudCurveSelectionWidth);
                 My3DUtil.SetNudControlValue((float)CurveUnselectionWidth, nudCurveUnselectionWidth);
 
-                My3DUtil.SetNudControlValue((float)BGImgTransparency, nudBGImgTransparency);
+                My3DUtil.SetNudControlValue(BGImgTransparency, nudBGImgTransparency);
 
                 My3DUtil.SetNudControlValue((float)SplineVertexSize, nudSplineVertexSize);
                 My3DUtil.SetNudControlValue((float)SplineTangentSize, nudSplineTangentSize);
@@ -432,8 +432,8 @@ namespace LanlaNor.AnimationDesign
 
                 // The value is narrowed to float before conversion to decimal, so precision beyond
                 // float is dropped before display.
-                this.nudKeyStrokeScale.Value =(decimal)(float) KeyStrokeIconScale;
-                this.nudKeyStrokeOpacity.Value = (decimal)(float)KeyStrokeColorAlpha;
+                this.nudKeyStrokeScale.Value =(decimal)KeyStrokeIconScale;
+                this.nudKeyStrokeOpacity.Value = (decimal)KeyStrokeColorAlpha;
                 
                 ///////操作界面状态 KeyStroke Tool/////
                 this.lblClrKeyStrokeCircle_UI.BackColor = KeyStrokeColorCircle_UI;
@@ -443,8 +443,8 @@ namespace LanlaNor.AnimationDesign
                 this.lblClrKeyStrokeKeys2_UI.BackColor = KeyStrokeColorKeys2_UI;
 
                 // Same float-then-decimal conversion as the non-UI key stroke scale and opacity.
-                this.nudKeyStrokeScale_UI.Value = (decimal)(float)KeyStrokeIconScale_UI;
-                this.nudKeyStrokeOpacity_UI.Value = (decimal)(float)KeyStrokeColorAlpha_UI;
+                this.nudKeyStrokeScale_UI.Value = (decimal)KeyStrokeIconScale_UI;
+                this.nudKeyStrokeOpacity_UI.Value = (decimal)KeyStrokeColorAlpha_UI;
                 
 
                 this.lblXColor.BackColor = XColor;
