@@ -420,22 +420,22 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
 
         private void Draw(float w, float h, bool isForViewportCameraFocusPointPlane)
         {
-            int value = presentTarget.graphicWindow.sceneWindowBackColor1.ToArgb();
-            int value2 = presentTarget.graphicWindow.sceneWindowBackColor2.ToArgb();
+            int vertex0Color = presentTarget.graphicWindow.sceneWindowBackColor1.ToArgb();
+            int vertex2Color = presentTarget.graphicWindow.sceneWindowBackColor2.ToArgb();
             if (!presentTarget.graphicWindow.IsCurrentPresentTargetSelected)
             {
-                value = presentTarget.graphicWindow.sceneWindowBackColor1Inactive.ToArgb();
-                value2 = presentTarget.graphicWindow.sceneWindowBackColor2Inactive.ToArgb();
+                vertex0Color = presentTarget.graphicWindow.sceneWindowBackColor1Inactive.ToArgb();
+                vertex2Color = presentTarget.graphicWindow.sceneWindowBackColor2Inactive.ToArgb();
             }
             else
             {
                 if (presentTarget.graphicWindow.refSceneWindowBackColor1 != null)
                 {
-                    value = presentTarget.graphicWindow.refSceneWindowBackColor1.color.ToArgb();
+                    vertex0Color = presentTarget.graphicWindow.refSceneWindowBackColor1.color.ToArgb();
                 }
                 if (presentTarget.graphicWindow.refSceneWindowBackColor2 != null)
                 {
-                    value2 = presentTarget.graphicWindow.refSceneWindowBackColor2.color.ToArgb();
+                    vertex2Color = presentTarget.graphicWindow.refSceneWindowBackColor2.color.ToArgb();
                 }
                 bool previewEnabled = false;
                 if (presentTarget.graphicWindow.PreviewInSelectedViewportEnabled)
@@ -448,33 +448,33 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
                 }
                 if (previewEnabled)
                 {
-                    value = presentTarget.graphicWindow.sceneWindowBackColor1Preview.ToArgb();
-                    value2 = presentTarget.graphicWindow.sceneWindowBackColor2Preview.ToArgb();
+                    vertex0Color = presentTarget.graphicWindow.sceneWindowBackColor1Preview.ToArgb();
+                    vertex2Color = presentTarget.graphicWindow.sceneWindowBackColor2Preview.ToArgb();
                 }
             }
             // When orthographic gradients are turned off, both corner colours become their 50%
             // mix, so orthographic views show one flat colour.
             if (!OrthographicViewportGradientBackColorEnabled && presentTarget.orthographicView)
             {
-                value = (value2 = ColorOperator.Lerp(System.Drawing.Color.FromArgb(value), System.Drawing.Color.FromArgb(value2), 0.5f).ToArgb());
+                vertex0Color = (vertex2Color = ColorOperator.Lerp(System.Drawing.Color.FromArgb(vertex0Color), System.Drawing.Color.FromArgb(vertex2Color), 0.5f).ToArgb());
             }
             // Alpha is forced to 255 because the background is drawn with blending disabled; the
             // colour values are kept and only the alpha byte is replaced.
-            value = System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(value)).ToArgb();
-            value2 = System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(value2)).ToArgb();
-            // value3 and value4 start as copies so that vertices 1 and 3 share the colours of
+            vertex0Color = System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(vertex0Color)).ToArgb();
+            vertex2Color = System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(vertex2Color)).ToArgb();
+            // vertex1Color and vertex3Color start as copies so that vertices 1 and 3 share the colours of
             // vertices 0 and 2 in the normal case, and only the focus-plane path gives all four
             // corners their own colour.
-            int value3 = value;
-            int value4 = value2;
-            SlimDX.Vector2 vector = new SlimDX.Vector2(w, h);
+            int vertex1Color = vertex0Color;
+            int vertex3Color = vertex2Color;
+            SlimDX.Vector2 halfSize = new SlimDX.Vector2(w, h);
             // Adding the half-size offset shifts the quad from centred-on-origin to the range
             // 0..2w by 0..2h; for an 800x600 back buffer w = 400 and h = 300, so the corners are
             // (0,0), (800,0), (800,600) and (0,600).
-            SlimDX.Vector3 v = new SlimDX.Vector3(0f - w + vector.X, 0f - h + vector.Y, 0f);
-            SlimDX.Vector3 v2 = new SlimDX.Vector3(w + vector.X, 0f - h + vector.Y, 0f);
-            SlimDX.Vector3 v3 = new SlimDX.Vector3(w + vector.X, h + vector.Y, 0f);
-            SlimDX.Vector3 v4 = new SlimDX.Vector3(0f - w + vector.X, h + vector.Y, 0f);
+            SlimDX.Vector3 v = new SlimDX.Vector3(0f - w + halfSize.X, 0f - h + halfSize.Y, 0f);
+            SlimDX.Vector3 v2 = new SlimDX.Vector3(w + halfSize.X, 0f - h + halfSize.Y, 0f);
+            SlimDX.Vector3 v3 = new SlimDX.Vector3(w + halfSize.X, h + halfSize.Y, 0f);
+            SlimDX.Vector3 v4 = new SlimDX.Vector3(0f - w + halfSize.X, h + halfSize.Y, 0f);
             if (presentTarget.Is2DPanZoom)
             {
                 presentTarget.Transform2D(ref v, ref v2, ref v3, ref v4);
@@ -485,22 +485,22 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
             if (isForViewportCameraFocusPointPlane)
             {
                 int alpha = 50;
-                value = System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.Red).ToArgb();
-                value3 = System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.Blue).ToArgb();
-                value2 = System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.Yellow).ToArgb();
-                value4 = System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.Green).ToArgb();
+                vertex0Color = System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.Red).ToArgb();
+                vertex1Color = System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.Blue).ToArgb();
+                vertex2Color = System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.Yellow).ToArgb();
+                vertex3Color = System.Drawing.Color.FromArgb(alpha, System.Drawing.Color.Green).ToArgb();
                 // For the focus-point plane the depth is the projected Z of the eye look-at point,
                 // which places the half-transparent tinted quad at the camera's focus distance.
                 y = SlimDX.Vector3.TransformCoordinate(presentTarget.vEyeLookAtPt, presentTarget.matView * presentTarget.matProj).Z;
             }
             imageVerts[0].SetPosition(new SlimDX.Vector4(v.X, v.Y, y, 1f));
-            imageVerts[0].Color = value;
+            imageVerts[0].Color = vertex0Color;
             imageVerts[1].SetPosition(new SlimDX.Vector4(v2.X, v2.Y, y, 1f));
-            imageVerts[1].Color = value3;
+            imageVerts[1].Color = vertex1Color;
             imageVerts[2].SetPosition(new SlimDX.Vector4(v3.X, v3.Y, y, 1f));
-            imageVerts[2].Color = value2;
+            imageVerts[2].Color = vertex2Color;
             imageVerts[3].SetPosition(new SlimDX.Vector4(v4.X, v4.Y, y, 1f));
-            imageVerts[3].Color = value4;
+            imageVerts[3].Color = vertex3Color;
             if (isForViewportCameraFocusPointPlane)
             {
                 // Only the focus-plane quad is blended; blending is turned off again after the
@@ -637,7 +637,7 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
             {
                 return;
             }
-            int value = System.Drawing.Color.White.ToArgb();
+            int vertexColor = System.Drawing.Color.White.ToArgb();
             System.Drawing.Point point = location;
             System.Drawing.Point topRight = new System.Drawing.Point(location.X + size.Width, location.Y);
             System.Drawing.Point bottomRight = new System.Drawing.Point(location.X + size.Width, location.Y + size.Height);
@@ -645,13 +645,13 @@ public partial class AnimationDesignGraphicWindow : BaseGraphicWindow
             // Positions are pre-transformed screen coordinates, so the quad covers exactly the
             // pixel rectangle given by location and size, with the disc texture stretched over it.
             imageVerts[0].SetPosition(new SlimDX.Vector4(point.X, point.Y, 1f, 1f));
-            imageVerts[0].Color = value;
+            imageVerts[0].Color = vertexColor;
             imageVerts[1].SetPosition(new SlimDX.Vector4(topRight.X, topRight.Y, 1f, 1f));
-            imageVerts[1].Color = value;
+            imageVerts[1].Color = vertexColor;
             imageVerts[2].SetPosition(new SlimDX.Vector4(bottomRight.X, bottomRight.Y, 1f, 1f));
-            imageVerts[2].Color = value;
+            imageVerts[2].Color = vertexColor;
             imageVerts[3].SetPosition(new SlimDX.Vector4(bottomLeft.X, bottomLeft.Y, 1f, 1f));
-            imageVerts[3].Color = value;
+            imageVerts[3].Color = vertexColor;
             SlimDX.Direct3D9.Device device = presentTarget.device;
             // Cull mode and lighting are read before being overridden so they can be put back
             // after the draw; alpha blending and texture stage 0 are not restored to earlier

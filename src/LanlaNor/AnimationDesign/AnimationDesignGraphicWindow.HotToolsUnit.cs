@@ -218,8 +218,8 @@ namespace LanlaNor.AnimationDesign
                  Rectangle rect = contextMenuStripRapidTools.DisplayRectangle;
                  // The hit rectangle starts at x 0 and is shrunk by 1 pixel on each side, so a
                  // cursor on the outer edge counts as outside.
-                 Rectangle rect2 = new Rectangle(0, rect.Y, rect.X + rect.Width, rect.Height);
-                 rect = new Rectangle(1, rect2.Y + 1, rect2.Width - 2, rect2.Height - 2);
+                 Rectangle leftAlignedRect = new Rectangle(0, rect.Y, rect.X + rect.Width, rect.Height);
+                 rect = new Rectangle(1, leftAlignedRect.Y + 1, leftAlignedRect.Width - 2, leftAlignedRect.Height - 2);
                  if (rect.Contains(pt))
                  {
                      doClose = false;
@@ -390,8 +390,8 @@ namespace LanlaNor.AnimationDesign
                  bool doClose = true;
                  Point pt = contextMenuStripRapidTools.PointToClient(Cursor.Position);
                  Rectangle rect = contextMenuStripRapidTools.DisplayRectangle;
-                 Rectangle rect2 = new Rectangle(0, rect.Y, rect.X + rect.Width, rect.Height);
-                 rect = new Rectangle(1, rect2.Y + 1, rect2.Width - 2, rect2.Height - 2);
+                 Rectangle leftAlignedRect = new Rectangle(0, rect.Y, rect.X + rect.Width, rect.Height);
+                 rect = new Rectangle(1, leftAlignedRect.Y + 1, leftAlignedRect.Width - 2, leftAlignedRect.Height - 2);
                  if (rect.Contains(pt))
                  {
                      doClose = false;

@@ -364,13 +364,13 @@ namespace LanlaNor.AnimationDesign
                         Vector4 r3 = Vector4.Transform(new Vector4(screenCoord2.X, screenCoord2.Y, screenCoord2.Z, 1), Matrix.Invert(this.matProj));
                         // Dividing by W undoes the perspective divide before the inverse view
                         // moves the point into world space.
-                        Vector3 temp7 = Vector3.TransformCoordinate((1.0f / r3.W) * new Vector3(r3.X, r3.Y, r3.Z), Matrix.Invert(this.matView));
+                        Vector3 worldPoint = Vector3.TransformCoordinate((1.0f / r3.W) * new Vector3(r3.X, r3.Y, r3.Z), Matrix.Invert(this.matView));
 
-                        if (minv > temp7.Y)
-                            minv = temp7.Y;
+                        if (minv > worldPoint.Y)
+                            minv = worldPoint.Y;
 
-                        if (maxv < temp7.Y)
-                            maxv = temp7.Y;
+                        if (maxv < worldPoint.Y)
+                            maxv = worldPoint.Y;
                     }
                 }
             }
