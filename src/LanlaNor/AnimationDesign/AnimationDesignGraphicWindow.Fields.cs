@@ -5,8 +5,7 @@ namespace LanlaNor.AnimationDesign
 {
 	public partial class AnimationDesignGraphicWindow
 	{
-		// Fields the window's constructor and methods assign; each type is the one its assignments
-		// give (new T(...), literals, casts) or, for flags, its use as a condition.
+		// Fields the window's constructor and methods assign.
 		public CustomizeFormManager customizeFormManager;
 		public string msgErrorScreenSnapshot;
 		public MeshModifier meshModifier;

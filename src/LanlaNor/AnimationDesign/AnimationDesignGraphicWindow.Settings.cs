@@ -7,8 +7,7 @@ namespace LanlaNor.AnimationDesign
 {
 	public partial class AnimationDesignGraphicWindow
 	{
-		// Settings and state fields the window's code and its preference/tool callers assign and read;
-		// each type follows the values assigned to it and the comparisons made on it.
+		// Settings and state fields the window's code and its preference/tool callers assign and read.
 		public static bool VisualToolEventSuspended;
 		public static float vertexSize;
 		public static int marqueeStartThreshold;
