@@ -47,8 +47,8 @@ namespace LanlaNor.AnimationDesign
 		{
 			if (this.modelDesigner.characterCurrent != null && this.modelDesigner.characterCurrent.isMeshObject)
 			{
-				float num = 0f;
-				bool flag = false;
+				float moveAmount = 0f;
+				bool movedByGizmo = false;
 				if (this.IsExtrudingInAxisDirection)
 				{
 					Vector3 moveFromMoveGizmoBetweenUpdates = this.modelDesigner.transformManager.GetMoveFromMoveGizmoBetweenUpdates();
@@ -56,10 +56,10 @@ namespace LanlaNor.AnimationDesign
 					{
 						moveFromMoveGizmoBetweenUpdates *= AbstractGraphicWindow.fineTransformNavigateSpeed;
 					}
-					num = moveFromMoveGizmoBetweenUpdates.Length();
+					moveAmount = moveFromMoveGizmoBetweenUpdates.Length();
 					cursorDir = My3DUtil.NormalizeVector3(moveFromMoveGizmoBetweenUpdates);
 					maintainOriginalFacing = true;
-					flag = true;
+					movedByGizmo = true;
 					this.gizmoDirMove += moveFromMoveGizmoBetweenUpdates;
 				}
 				else
@@ -68,7 +68,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						cursorMove *= AbstractGraphicWindow.fineTransformNavigateSpeed;
 					}
-					num = this.ComputeExtrudeAmountFromMouseMove(cursorMove);
+					moveAmount = this.ComputeExtrudeAmountFromMouseMove(cursorMove);
 					if (this.IsMouseMoveStyle)
 					{
 						if (this.modelDesigner.EnsureSteppingHappeningInExtrusion)
@@ -78,26 +78,26 @@ namespace LanlaNor.AnimationDesign
 							{
 								// Scales the move so that dragging SteppingPixelInterval pixels
 								// gives exactly one stepping value. For example, if that interval
-								// maps to 0.25 and the step is 0.5, num is doubled.
-								float num2 = this.ComputeExtrudeAmountFromMouseMove((float)this.modelDesigner.graphicWindow.SteppingPixelInterval);
-								float num3 = moveSteppingValueSet / num2;
-								// A zero num2 would make the ratio infinite or NaN, so the scale
+								// maps to 0.25 and the step is 0.5, moveAmount is doubled.
+								float stepPixelAmount = this.ComputeExtrudeAmountFromMouseMove((float)this.modelDesigner.graphicWindow.SteppingPixelInterval);
+								float stepScale = moveSteppingValueSet / stepPixelAmount;
+								// A zero stepPixelAmount would make the ratio infinite or NaN, so the scale
 								// is skipped in that case.
-								if (!float.IsInfinity(num3) && !float.IsNaN(num3))
+								if (!float.IsInfinity(stepScale) && !float.IsNaN(stepScale))
 								{
-									num *= num3;
+									moveAmount *= stepScale;
 								}
 							}
 						}
 						// On the first move, a drag shorter than one step is raised to a full step
 						// and keeps its sign. Math.Sign(0) is 0, so a zero move stays zero.
-						if (this.isInitialMove && this.steppingEnabled && this.stepValue != 0f && Math.Abs(num) < Math.Abs(this.stepValue))
+						if (this.isInitialMove && this.steppingEnabled && this.stepValue != 0f && Math.Abs(moveAmount) < Math.Abs(this.stepValue))
 						{
-							num = (float)Math.Sign(num) * Math.Abs(this.stepValue);
+							moveAmount = (float)Math.Sign(moveAmount) * Math.Abs(this.stepValue);
 						}
 						// The accumulators carry leftover distance between calls, so they must
 						// persist for the whole drag.
-						num = My3DUtil.ComputeIncreaseValue_Move(num, this.steppingEnabled ? this.stepValue : 0f, ref this.accumulatedMove, ref this.performedMove, ref this.lastScaleReading);
+						moveAmount = My3DUtil.ComputeIncreaseValue_Move(moveAmount, this.steppingEnabled ? this.stepValue : 0f, ref this.accumulatedMove, ref this.performedMove, ref this.lastScaleReading);
 					}
 					AbstractGraphicWindow.PresentTarget selectedPresentTarget = this.graphicWindow.selectedPresentTarget;
 					Vector3 vEyePt = selectedPresentTarget.vEyePt;
@@ -109,33 +109,33 @@ namespace LanlaNor.AnimationDesign
 				}
 				// This is the unsnapped total. A snap hit below overwrites it with the snapped
 				// distance.
-				this.TotalExtrudeAmount += num;
+				this.TotalExtrudeAmount += moveAmount;
 				this.OnTotalExtrudeAmountChanged();
-				if (!flag)
+				if (!movedByGizmo)
 				{
 					AbstractGraphicWindow.strTransformationValueDisplay = My3DUtil.ConvertFloatValueToUnitString(this.TotalExtrudeAmount);
 				}
-				foreach (object obj in this.ot)
+				foreach (object unitObj in this.ot)
 				{
-					foreach (object obj2 in ((BaseExtrudeOp.ExtrudeUnit)obj).extrudeGroups)
+					foreach (object groupObj in ((BaseExtrudeOp.ExtrudeUnit)unitObj).extrudeGroups)
 					{
-						((BaseExtrudeOp.ExtrudeGroup)obj2).snapAmount = null;
+						((BaseExtrudeOp.ExtrudeGroup)groupObj).snapAmount = null;
 					}
 				}
 				// SnapToObject and SnapToMesh do not turn snapping on here. They are only passed
 				// through to GetSnapPoint.
-				bool flag2 = this.SnapToVertex || this.SnapToEdgeMidPoint || this.SnapToEdge || this.SnapToFace || this.SnapToPolyCenter || this.SnapToSpline || this.SnapToPlane || this.SnapToGridPoint || this.SnapToGridLine;
+				bool snappingOn = this.SnapToVertex || this.SnapToEdgeMidPoint || this.SnapToEdge || this.SnapToFace || this.SnapToPolyCenter || this.SnapToSpline || this.SnapToPlane || this.SnapToGridPoint || this.SnapToGridLine;
 				ReferenceVector3 referenceOutwardDir = null;
 				if (targetPt == null && !alongSpline)
 				{
-					if (flag2)
+					if (snappingOn)
 					{
 						try
 						{
 							ArrayList arrayList = new ArrayList();
-							foreach (object obj3 in this.ot)
+							foreach (object excludeUnitObj in this.ot)
 							{
-								foreach (BaseExtrudeOp.ExtrudeGroup extrudeGroup in ((BaseExtrudeOp.ExtrudeUnit)obj3).extrudeGroups)
+								foreach (BaseExtrudeOp.ExtrudeGroup extrudeGroup in ((BaseExtrudeOp.ExtrudeUnit)excludeUnitObj).extrudeGroups)
 								{
 									if (extrudeGroup.constructed)
 									{
@@ -153,8 +153,8 @@ namespace LanlaNor.AnimationDesign
 							// cursor cannot snap onto the geometry being dragged. The exclusion is
 							// cleared on both the success and failure paths.
 							this.modelDesigner.transformManager.SetExcludeSnappingObjectsFromVertices(arrayList);
-							object obj4;
-							this.snapPt = (referenceOutwardDir = this.modelDesigner.GetSnapPoint(false, (ReferenceVector3)null, (float)this.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.XCurrent, (float)this.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.YCurrent, this.SnapToPlane, this.SnapToGridPoint, this.SnapToGridLine, this.SnapToFace, this.SnapToPolyCenter, this.SnapToEdge, this.SnapToEdgeMidPoint, this.SnapToVertex, this.SnapToSpline, this.SnapToObject, this.SnapToMesh, (CharacterHolder)null, out obj4));
+							object snappedObject;
+							this.snapPt = (referenceOutwardDir = this.modelDesigner.GetSnapPoint(false, (ReferenceVector3)null, (float)this.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.XCurrent, (float)this.modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.YCurrent, this.SnapToPlane, this.SnapToGridPoint, this.SnapToGridLine, this.SnapToFace, this.SnapToPolyCenter, this.SnapToEdge, this.SnapToEdgeMidPoint, this.SnapToVertex, this.SnapToSpline, this.SnapToObject, this.SnapToMesh, (CharacterHolder)null, out snappedObject));
 							this.modelDesigner.transformManager.ClearExcludeSnappingObjects_Old();
 						}
 						catch (Exception ex)
@@ -176,9 +176,9 @@ namespace LanlaNor.AnimationDesign
 					}
 					if (this.snapPt != null)
 					{
-						foreach (object obj5 in this.ot)
+						foreach (object snapUnitObj in this.ot)
 						{
-							foreach (BaseExtrudeOp.ExtrudeGroup extrudeGroup2 in ((BaseExtrudeOp.ExtrudeUnit)obj5).extrudeGroups)
+							foreach (BaseExtrudeOp.ExtrudeGroup extrudeGroup2 in ((BaseExtrudeOp.ExtrudeUnit)snapUnitObj).extrudeGroups)
 							{
 								if (extrudeGroup2.constructed)
 								{
@@ -211,9 +211,9 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 				// Auto-weld runs only without snapping and outside Modify mode.
-				if (this.AutoWeldEnabled && !flag2 && !this.IsInConformMode)
+				if (this.AutoWeldEnabled && !snappingOn && !this.IsInConformMode)
 				{
-					if (flag)
+					if (movedByGizmo)
 					{
 						// The first gizmo move fixes the reference direction and length.
 						if (this.refGizmoDirMove == null)
@@ -242,11 +242,11 @@ namespace LanlaNor.AnimationDesign
 							this.CreateExtrusionOnSegmentCommandCore(this.SegmentUsed);
 							// The new segment starts from this position, so this step applies no
 							// extra movement.
-							num = 0f;
+							moveAmount = 0f;
 						}
 					}
 				}
-				this.MoveExtrudeGroup(num, cursorDir, targetPt, targetDirRef, maintainOriginalFacing, alongSpline, false, null, null, null, 1f, 1f, 0f, 0f, referenceOutwardDir);
+				this.MoveExtrudeGroup(moveAmount, cursorDir, targetPt, targetDirRef, maintainOriginalFacing, alongSpline, false, null, null, null, 1f, 1f, 0f, 0f, referenceOutwardDir);
 				if (this.updateAllViews)
 				{
 					this.graphicWindow.UpdateAllViews();
@@ -276,20 +276,20 @@ namespace LanlaNor.AnimationDesign
 				// Half the visible height at that depth, assuming a 45° vertical field of view.
 				// For example, at depth 10 this is about 4.14, so 100 px on an 800 px back buffer
 				// gives about 1.04 units.
-				float num = Math.Abs(Vector3.Dot(b, v)) * (float)Math.Tan((double)Geometry.DegreeToRadian(22.5f));
+				float halfViewHeight = Math.Abs(Vector3.Dot(b, v)) * (float)Math.Tan((double)Geometry.DegreeToRadian(22.5f));
 				// The lower bound is 0. The upper bound is 1000 object radii, which caps the
 				// result for a very distant camera.
-				num = Math.Max(0f * this.modelDesigner.characterCurrent.CharacterObject.ObjectRadius, num);
-				num = Math.Min(1000f * this.modelDesigner.characterCurrent.CharacterObject.ObjectRadius, num);
-				float num2 = 2f * num * cursorMove / (float)this.graphicWindow.selectedPresentTarget.backBufferHeight;
+				halfViewHeight = Math.Max(0f * this.modelDesigner.characterCurrent.CharacterObject.ObjectRadius, halfViewHeight);
+				halfViewHeight = Math.Min(1000f * this.modelDesigner.characterCurrent.CharacterObject.ObjectRadius, halfViewHeight);
+				float amount = 2f * halfViewHeight * cursorMove / (float)this.graphicWindow.selectedPresentTarget.backBufferHeight;
 				if (this.graphicWindow.selectedPresentTarget.orthographicView)
 				{
 					// In orthographic views the depth does not matter. 2/M22 is the full view
 					// height taken from the projection matrix.
-					num2 = 2f / (float)this.graphicWindow.selectedPresentTarget.matProjOriginal.M22 * cursorMove / (float)this.graphicWindow.selectedPresentTarget.backBufferHeight;
+					amount = 2f / (float)this.graphicWindow.selectedPresentTarget.matProjOriginal.M22 * cursorMove / (float)this.graphicWindow.selectedPresentTarget.backBufferHeight;
 				}
 				// Divides by the 2D zoom scale so a pixel drag matches the zoomed display.
-				return num2 / this.graphicWindow.SelectedPresentTarget.Get2DZoomScale();
+				return amount / this.graphicWindow.SelectedPresentTarget.Get2DZoomScale();
 			}
 			return 0f;
 		}

@@ -308,18 +308,18 @@ namespace LanlaNor.AnimationDesign
 				{
 					Edge edge = (Edge)arrayList2[0];
 					Edge edge2 = (Edge)arrayList2[1];
-					Vertex vertex2 = (Vertex)((BaseEdge.GetVertA(edge) != vertex) ? BaseEdge.GetVertA(edge) : BaseEdge.GetVertB(edge));
-					Vertex vertex3 = (Vertex)((BaseEdge.GetVertA(edge2) != vertex) ? BaseEdge.GetVertA(edge2) : BaseEdge.GetVertB(edge2));
-					Vector3 vPos_XXX = vertex2.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX;
-					Vector3 vPos_XXX2 = vertex3.component.ar_VertexGeometryInfos[vertex3.vertexIndexInArray].vPos_XXX;
+					Vertex otherVertA = (Vertex)((BaseEdge.GetVertA(edge) != vertex) ? BaseEdge.GetVertA(edge) : BaseEdge.GetVertB(edge));
+					Vertex otherVertB = (Vertex)((BaseEdge.GetVertA(edge2) != vertex) ? BaseEdge.GetVertA(edge2) : BaseEdge.GetVertB(edge2));
+					Vector3 vPos_XXX = otherVertA.component.ar_VertexGeometryInfos[otherVertA.vertexIndexInArray].vPos_XXX;
+					Vector3 vPos_XXX2 = otherVertB.component.ar_VertexGeometryInfos[otherVertB.vertexIndexInArray].vPos_XXX;
 					Vector3 vPos_XXX3 = vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX;
-					Vector3 vector = My3DUtil.NormalizeVector3(vPos_XXX - vPos_XXX3);
-					Vector3 vector2 = My3DUtil.NormalizeVector3(vPos_XXX2 - vPos_XXX3);
-					// A zero vector here means an edge has zero length; the angle would not be
+					Vector3 edgeDirA = My3DUtil.NormalizeVector3(vPos_XXX - vPos_XXX3);
+					Vector3 edgeDirB = My3DUtil.NormalizeVector3(vPos_XXX2 - vPos_XXX3);
+					// A zero edgeDirA here means an edge has zero length; the angle would not be
 					// defined.
-					if (vector != Vector3.Zero && vector2 != Vector3.Zero)
+					if (edgeDirA != Vector3.Zero && edgeDirB != Vector3.Zero)
 					{
-						float angleBetweenTwoVectors = My3DUtil.GetAngleBetweenTwoVectors(vector, vector2);
+						float angleBetweenTwoVectors = My3DUtil.GetAngleBetweenTwoVectors(edgeDirA, edgeDirB);
 						// Only builds the bisector frame when the two edges are neither parallel
 						// nor antiparallel, i.e. |cos| below cos(0.5°); near 0° or 180° the
 						// bisector and the cross product degenerate.
@@ -328,33 +328,33 @@ namespace LanlaNor.AnimationDesign
 							// 1/sin(θ/2) stretches the move so that the point keeps a unit
 							// distance from both edges: at θ = 90° it is about 1.414, at θ = 60°
 							// it is 2.
-							float num = 1f / (float)Math.Sin((double)(0.5f * angleBetweenTwoVectors));
-							if (!float.IsInfinity(num) && !float.IsNaN(num))
+							float stretch = 1f / (float)Math.Sin((double)(0.5f * angleBetweenTwoVectors));
+							if (!float.IsInfinity(stretch) && !float.IsNaN(stretch))
 							{
 								// Capped at 100 so that very sharp corners (θ near 1°, factor
 								// about 115) do not throw the point far away.
-								num = Math.Min(100f, num);
+								stretch = Math.Min(100f, stretch);
 								// Points away from both edges, opposite the sum of the two unit
 								// edge directions, into the corner's inside bisector.
-								Vector3 vector3 = -num * My3DUtil.NormalizeVector3(vector + vector2);
-								this.refMoveDir = new ReferenceVector3(vector3);
-								Vector3 vector4 = My3DUtil.NormalizeVector3(vector3);
-								Vector3 vector5 = My3DUtil.NormalizeVector3(Vector3.Cross(vector, vector2));
+								Vector3 bisectorMove = -stretch * My3DUtil.NormalizeVector3(edgeDirA + edgeDirB);
+								this.refMoveDir = new ReferenceVector3(bisectorMove);
+								Vector3 bisectorDir = My3DUtil.NormalizeVector3(bisectorMove);
+								Vector3 planeNormal = My3DUtil.NormalizeVector3(Vector3.Cross(edgeDirA, edgeDirB));
 								// Rows 1 to 3 form an orthonormal frame (bisector, plane normal,
 								// in-plane perpendicular), and the translation keeps the vertex
-								// position, so the matrix maps local scale axes around the corner.
-								Vector3 vector6 = My3DUtil.NormalizeVector3(Vector3.Cross(vector4, vector5));
-								Matrix matrix = Matrix.Translation(vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX);
-								matrix.M11 = vector4.X;
-								matrix.M12 = vector4.Y;
-								matrix.M13 = vector4.Z;
-								matrix.M21 = vector5.X;
-								matrix.M22 = vector5.Y;
-								matrix.M23 = vector5.Z;
-								matrix.M31 = vector6.X;
-								matrix.M32 = vector6.Y;
-								matrix.M33 = vector6.Z;
-								this.refMatScale = new ReferenceMatrix(matrix);
+								// position, so the matScale maps local scale axes around the corner.
+								Vector3 inPlanePerp = My3DUtil.NormalizeVector3(Vector3.Cross(bisectorDir, planeNormal));
+								Matrix matScale = Matrix.Translation(vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX);
+								matScale.M11 = bisectorDir.X;
+								matScale.M12 = bisectorDir.Y;
+								matScale.M13 = bisectorDir.Z;
+								matScale.M21 = planeNormal.X;
+								matScale.M22 = planeNormal.Y;
+								matScale.M23 = planeNormal.Z;
+								matScale.M31 = inPlanePerp.X;
+								matScale.M32 = inPlanePerp.Y;
+								matScale.M33 = inPlanePerp.Z;
+								this.refMatScale = new ReferenceMatrix(matScale);
 							}
 						}
 					}

@@ -448,10 +448,10 @@ namespace LanlaNor.AnimationDesign
                 tweaking = true;
                 tweakingTransformSet = false;
 
-                ArrayList array1;
-                ArrayList array2;
-                ArrayList array3;
-                ArrayList array4;
+                ArrayList selCharacters;
+                ArrayList selComponents;
+                ArrayList selExtras;
+                ArrayList selVertices;
                 Component componentUnderMouse = null;
 
                 // The first match wins in the order vertex, edge, polygon. With a pick through ray
@@ -530,34 +530,34 @@ namespace LanlaNor.AnimationDesign
                 }
                 else
                 {
-                    ArrayList characters2 = new ArrayList();
-                    ArrayList arraylist7 = new ArrayList();
-                    ArrayList arraylist8 = new ArrayList();
-                    ArrayList arraylist9 = new ArrayList();
+                    ArrayList recordCharacters = new ArrayList();
+                    ArrayList componentsPerCharacter = new ArrayList();
+                    ArrayList extrasPerCharacter = new ArrayList();
+                    ArrayList verticesPerCharacter = new ArrayList();
 
                     // With hard selection only the component under the cursor can move, so only
                     // its vertex array is recorded. This branch reads componentUnderMouse, which
                     // is set only when an item is under the cursor.
                     if (!SoftSelection_On || sfOn == 0)
                     {
-                        characters2.Add(componentUnderMouse.characterHolder);
+                        recordCharacters.Add(componentUnderMouse.characterHolder);
 
                         var targetLevel = componentUnderMouse.Subdivided ? (Component)componentUnderMouse.baseMeshComponent : componentUnderMouse;
 
-                        ArrayList array5 = new ArrayList();
+                        ArrayList charComponents = new ArrayList();
 
-                        array5.Add(targetLevel);
-                        arraylist7.Add(array5);
+                        charComponents.Add(targetLevel);
+                        componentsPerCharacter.Add(charComponents);
 
-                        ArrayList array6 = new ArrayList();
+                        ArrayList charExtras = new ArrayList();
 
-                        array6.Add(new ArrayList());
-                        arraylist8.Add((object)array6);
+                        charExtras.Add(new ArrayList());
+                        extrasPerCharacter.Add((object)charExtras);
 
-                        ArrayList array7 = new ArrayList();
+                        ArrayList charVertexLists = new ArrayList();
 
-                        array7.Add(targetLevel.ar_Vertexs);
-                        arraylist9.Add((object)array7);
+                        charVertexLists.Add(targetLevel.ar_Vertexs);
+                        verticesPerCharacter.Add((object)charVertexLists);
                     }
                     else
                     {
@@ -566,43 +566,43 @@ namespace LanlaNor.AnimationDesign
                         // the ray pick case.
                         foreach (CharacterHolder charHolder in modelDesigner.AllSelectedEditableMeshCharacters)
                         {
-                            ArrayList array5 = new ArrayList();
-                            ArrayList array6 = new ArrayList();
-                            ArrayList array7 = new ArrayList();
+                            ArrayList charComponents = new ArrayList();
+                            ArrayList charExtras = new ArrayList();
+                            ArrayList charVertexLists = new ArrayList();
 
                             foreach (Component component in charHolder.components)
                             {
                                 if (!component.Disabled)
                                 {
-                                    ArrayList array8 = new ArrayList();
+                                    ArrayList componentVertices = new ArrayList();
                                     var targetLevel = component.Subdivided ? (Component)component.baseMeshComponent : component;
 
                                     foreach (Vertex vertex in targetLevel.ar_Vertexs)
                                     {
-                                        array8.Add(vertex);
+                                        componentVertices.Add(vertex);
                                     }
 
-                                    if (array8.Count > 0)
+                                    if (componentVertices.Count > 0)
                                     {
-                                        array5.Add(targetLevel);
-                                        array7.Add(array8);
-                                        array6.Add(new ArrayList());
+                                        charComponents.Add(targetLevel);
+                                        charVertexLists.Add(componentVertices);
+                                        charExtras.Add(new ArrayList());
                                     }
                                 }
                             }
 
-                            if (array5.Count > 0)
+                            if (charComponents.Count > 0)
                             {
-                                characters2.Add(charHolder);
-                                arraylist7.Add(array5);
-                                arraylist8.Add(array6);
-                                arraylist9.Add(array7);
+                                recordCharacters.Add(charHolder);
+                                componentsPerCharacter.Add(charComponents);
+                                extrasPerCharacter.Add(charExtras);
+                                verticesPerCharacter.Add(charVertexLists);
                             }
                         }
                     }
 
-                    modelDesigner.undoRedoManager.CreateTemperaryVertexPositionRecord("Tweak", characters2,
-                        arraylist7, arraylist8, arraylist9, true);
+                    modelDesigner.undoRedoManager.CreateTemperaryVertexPositionRecord("Tweak", recordCharacters,
+                        componentsPerCharacter, extrasPerCharacter, verticesPerCharacter, true);
                     tweakKeyCreated = true;
                 }
 
@@ -1061,8 +1061,8 @@ namespace LanlaNor.AnimationDesign
                     // The undo record opened earlier listed every vertex of the affected
                     // components; here it is narrowed to the vertices the transform manager
                     // actually holds, so it must follow BuildSelectionsAndTransformatrix.
-                    modelDesigner.transformManager.RetreiveVertexSelectionInfo(out array1, out array2, out array3, out array4);
-                    modelDesigner.undoRedoManager.ReplaceTemperaryVertexPositionRecord(array1, array2, array3, array4);
+                    modelDesigner.transformManager.RetreiveVertexSelectionInfo(out selCharacters, out selComponents, out selExtras, out selVertices);
+                    modelDesigner.undoRedoManager.ReplaceTemperaryVertexPositionRecord(selCharacters, selComponents, selExtras, selVertices);
 
                     tweakingTransformSet = true;
                     // Cleared after the selection is rebuilt so the selection made for the tweak

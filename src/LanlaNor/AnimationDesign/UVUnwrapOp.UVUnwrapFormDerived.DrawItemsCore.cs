@@ -285,7 +285,7 @@ namespace LanlaNor.AnimationDesign
                                                         }
                                                     }
                                                     // Draws only unselected, non-soft-selected,
-                                                    // selectable points. flag2 is set when any point
+                                                    // selectable points. holderHasSelected is set when any point
                                                     // sharing this point's holder is selected, and that
                                                     // case gets the alternative rectangle (rectB or
                                                     // rect2B).
@@ -293,12 +293,12 @@ namespace LanlaNor.AnimationDesign
                                                     {
                                                         if ((!vert.generalFlag && !vert.generalFlag1) && vert.selectable)
                                                         {
-                                                            bool flag2 = false;
+                                                            bool holderHasSelected = false;
                                                             foreach (UVVertex vert1 in vert.uvVertexHolder.uvVertices)
                                                             {
                                                                 if (vert1.generalFlag)
                                                                 {
-                                                                    flag2 = true;
+                                                                    holderHasSelected = true;
                                                                     break;
                                                                 }
                                                             }
@@ -308,7 +308,7 @@ namespace LanlaNor.AnimationDesign
                                                                 // points as filled squares (rect).
                                                                 if (vert.locked)
                                                                 {
-                                                                    if (flag2)
+                                                                    if (holderHasSelected)
                                                                     {
                                                                         graphics.DrawRectangle(penSelection4, vert.rect2B);
                                                                     }
@@ -317,7 +317,7 @@ namespace LanlaNor.AnimationDesign
                                                                         graphics.DrawRectangle(penSelection4, vert.rect2);
                                                                     }
                                                                 }
-                                                                else if (flag2)
+                                                                else if (holderHasSelected)
                                                                 {
                                                                     graphics.FillRectangle(brushUnSelected, vert.rectB);
                                                                 }

@@ -164,11 +164,11 @@ namespace LanlaNor.AnimationDesign
 
                     // The plural "s" is added only when the count is greater than 1, so a count of
                     // 0 reads "Island".
-                    string text1 = count.ToString() + " Island" + (count > 1 ? "s" : string.Empty) + "    " + minTD.ToString("f2") + "   to   " + maxTD.ToString("f2") + "    " + unit;
-                    string text2 = count_sel.ToString() + " Island" + (count_sel > 1 ? "s" : string.Empty) + "    " + minTD_sel.ToString("f2") + "   to   " + maxTD_sel.ToString("f2") + "    " + unit;
+                    string allIslandsText = count.ToString() + " Island" + (count > 1 ? "s" : string.Empty) + "    " + minTD.ToString("f2") + "   to   " + maxTD.ToString("f2") + "    " + unit;
+                    string selectedIslandsText = count_sel.ToString() + " Island" + (count_sel > 1 ? "s" : string.Empty) + "    " + minTD_sel.ToString("f2") + "   to   " + maxTD_sel.ToString("f2") + "    " + unit;
 
-                    lblTDRange.Text = text1;
-                    lblTDRange_Selected.Text = text2;
+                    lblTDRange.Text = allIslandsText;
+                    lblTDRange_Selected.Text = selectedIslandsText;
 
                 }
             }

@@ -875,13 +875,13 @@ namespace LanlaNor.AnimationDesign
             }
 
             Vector3 positionCenter = Vector3.Zero;
-            Matrix matrix = Matrix.Identity;
-            Matrix matrix2 = Matrix.Identity;
+            Matrix matMapping = Matrix.Identity;
+            Matrix matMappingInverse = Matrix.Identity;
             if (useProjection == true)
             {
                 positionCenter = mappingCharacter.CharacterObject.Position;
-                matrix = ((FrameDerived)((Direct3D.Frame)mappingCharacter.CharacterObject.frameRoot).FirstChild).CombinedTransformationMatrix;
-                matrix2 = Matrix.Invert(matrix);
+                matMapping = ((FrameDerived)((Direct3D.Frame)mappingCharacter.CharacterObject.frameRoot).FirstChild).CombinedTransformationMatrix;
+                matMappingInverse = Matrix.Invert(matMapping);
             }
 
             foreach (Vertex vertex in vertices)
@@ -906,7 +906,7 @@ namespace LanlaNor.AnimationDesign
                         // lie, from its centre out through the vertex, so a vertex outside the
                         // object still meets it.
                         Vector3 rayStart = Vector3.Zero;
-                        Vector3 localPosition = Vector3.TransformCoordinate(vertex.ComputeWorldPosition(), matrix2);
+                        Vector3 localPosition = Vector3.TransformCoordinate(vertex.ComputeWorldPosition(), matMappingInverse);
                         if (modelDesigner.mainForm.polygonModControl.uvUnwrapCtrl.cbxSphere.Checked == true ||
                             modelDesigner.mainForm.polygonModControl.uvUnwrapCtrl.cbxBox.Checked == true)
                         {
