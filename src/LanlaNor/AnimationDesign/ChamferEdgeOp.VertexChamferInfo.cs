@@ -315,7 +315,7 @@ namespace LanlaNor.AnimationDesign
 					Vector3 vPos_XXX3 = vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX;
 					Vector3 edgeDirA = My3DUtil.NormalizeVector3(vPos_XXX - vPos_XXX3);
 					Vector3 edgeDirB = My3DUtil.NormalizeVector3(vPos_XXX2 - vPos_XXX3);
-					// A zero edgeDirA here means an edge has zero length; the angle would not be
+					// A zero direction here means an edge has zero length; the angle would not be
 					// defined.
 					if (edgeDirA != Vector3.Zero && edgeDirB != Vector3.Zero)
 					{
@@ -342,7 +342,7 @@ namespace LanlaNor.AnimationDesign
 								Vector3 planeNormal = My3DUtil.NormalizeVector3(Vector3.Cross(edgeDirA, edgeDirB));
 								// Rows 1 to 3 form an orthonormal frame (bisector, plane normal,
 								// in-plane perpendicular), and the translation keeps the vertex
-								// position, so the matScale maps local scale axes around the corner.
+								// position, so the matrix maps local scale axes around the corner.
 								Vector3 inPlanePerp = My3DUtil.NormalizeVector3(Vector3.Cross(bisectorDir, planeNormal));
 								Matrix matScale = Matrix.Translation(vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX);
 								matScale.M11 = bisectorDir.X;
