@@ -1591,7 +1591,7 @@ namespace LanlaNor.AnimationDesign {
             if (Math.Abs(v3.Y) < num5) {
                 v3.Y = 0f;
             }
-            bool flag = false;
+            bool parallel12 = false;
             float angleBetweenTwoVectors = Math.Abs(My3DUtil.GetAngleBetweenTwoVectors(v1, v2));
             if (angleBetweenTwoVectors >= (float)Math.PI / 2f) {
                 angleBetweenTwoVectors = (float)Math.PI - angleBetweenTwoVectors;
@@ -1599,23 +1599,23 @@ namespace LanlaNor.AnimationDesign {
             // Two vectors are treated as parallel when they are within about 1.8 degrees (0.0314
             // rad) of each other, either way round.
             if (Math.Abs(angleBetweenTwoVectors) < 0.03141593f) {
-                flag = true;
+                parallel12 = true;
             }
-            bool flag2 = false;
+            bool parallel23 = false;
             float angleBetweenTwoVectors2 = Math.Abs(My3DUtil.GetAngleBetweenTwoVectors(v2, v3));
             if (angleBetweenTwoVectors2 >= (float)Math.PI / 2f) {
                 angleBetweenTwoVectors2 = (float)Math.PI - angleBetweenTwoVectors2;
             }
             if (Math.Abs(angleBetweenTwoVectors2) < 0.03141593f) {
-                flag2 = true;
+                parallel23 = true;
             }
-            bool flag3 = false;
+            bool parallel31 = false;
             float angleBetweenTwoVectors3 = Math.Abs(My3DUtil.GetAngleBetweenTwoVectors(v3, v1));
             if (angleBetweenTwoVectors3 >= (float)Math.PI / 2f) {
                 angleBetweenTwoVectors3 = (float)Math.PI - angleBetweenTwoVectors3;
             }
             if (Math.Abs(angleBetweenTwoVectors3) < 0.03141593f) {
-                flag3 = true;
+                parallel31 = true;
             }
             if (v1 == Vector2.Zero && v2 == Vector2.Zero && v3 == Vector2.Zero) {
                 return;
@@ -1623,18 +1623,18 @@ namespace LanlaNor.AnimationDesign {
             if (v1 != Vector2.Zero && v2 != Vector2.Zero && v3 != Vector2.Zero) {
                 // Parallelism is treated as transitive, so if two pairs are parallel the third
                 // pair is marked parallel too.
-                if (flag && flag2) {
-                    flag3 = true;
+                if (parallel12 && parallel23) {
+                    parallel31 = true;
                 }
-                if (flag2 && flag3) {
-                    flag = true;
+                if (parallel23 && parallel31) {
+                    parallel12 = true;
                 }
-                if (flag3 && flag) {
-                    flag2 = true;
+                if (parallel31 && parallel12) {
+                    parallel23 = true;
                 }
                 // With no two vectors parallel, the chosen arm is fixed at 1 and the other two
                 // weights solve the 2D equation k1*v1 + k2*v2 + k3*v3 = 0.
-                if (!flag && !flag2 && !flag3) {
+                if (!parallel12 && !parallel23 && !parallel31) {
                     if (ratio1 >= ratio2 && ratio1 >= ratio3) {
                         k1 = 1f;
                         k2 = (v1.Y * v3.X - v1.X * v3.Y) / (v2.X * v3.Y - v2.Y * v3.X);
@@ -1666,7 +1666,7 @@ namespace LanlaNor.AnimationDesign {
                         }
                     }
                 }
-                else if (flag && flag2 && flag3) {
+                else if (parallel12 && parallel23 && parallel31) {
                     if (ratio1 >= ratio2 && ratio1 >= ratio3) {
                         k1 = 1f;
                         if (ratio2 >= ratio3) {
@@ -1752,7 +1752,7 @@ namespace LanlaNor.AnimationDesign {
                     k2 = 1f;
                     k3 = 1f;
                 }
-                else if (flag2) {
+                else if (parallel23) {
                     if (ratio2 >= ratio3) {
                         k2 = 1f;
                         k3 = v2.Length() / v3.Length();
@@ -1783,7 +1783,7 @@ namespace LanlaNor.AnimationDesign {
                     k1 = 1f;
                     k3 = 1f;
                 }
-                else if (flag3) {
+                else if (parallel31) {
                     if (ratio3 >= ratio1) {
                         k3 = 1f;
                         k1 = v3.Length() / v1.Length();
@@ -1814,7 +1814,7 @@ namespace LanlaNor.AnimationDesign {
                     k2 = 1f;
                     k1 = 1f;
                 }
-                else if (flag) {
+                else if (parallel12) {
                     if (ratio1 >= ratio2) {
                         k1 = 1f;
                         k2 = v1.Length() / v2.Length();

@@ -979,9 +979,9 @@ public class CharacterPivotOp : BaseModelingOperation
 
     public override void OnMouseDown(object sender, MouseEventArgs e)
     {
-        // flag records whether an axis was being handled before this click, so the same click that
+        // wasHandlingAxis records whether an axis was being handled before this click, so the same click that
         // finishes or cancels an axis alignment does not also run the placement below.
-        bool flag = this.handleAxis != -1;
+        bool wasHandlingAxis = this.handleAxis != -1;
         if (this.handleAxis != -1)
         {
             if (this.modelDesigner.transformManager.gizmoHighlighted)
@@ -1055,7 +1055,7 @@ public class CharacterPivotOp : BaseModelingOperation
         // A plain click with no snap point aligns to the work plane when it is visible and locked,
         // and otherwise to the view matrix. LMB sets location, MMB sets orientation and RMB sets
         // both, as the cue strings list.
-        if (!flag && !this.modelDesigner.transformManager.gizmoHighlighted && (!this.modelDesigner.transformManager.gizmoHighlighted && e.Button == MouseButtons.Left || e.Button == MouseButtons.Middle || e.Button == MouseButtons.Right))
+        if (!wasHandlingAxis && !this.modelDesigner.transformManager.gizmoHighlighted && (!this.modelDesigner.transformManager.gizmoHighlighted && e.Button == MouseButtons.Left || e.Button == MouseButtons.Middle || e.Button == MouseButtons.Right))
         {
             Matrix mat = Matrix.Identity;
             if (this.snapPt != null)

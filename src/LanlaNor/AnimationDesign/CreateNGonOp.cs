@@ -152,28 +152,28 @@ namespace LanlaNor.AnimationDesign
 			// Create is a scripted path. It forces creation at the origin and puts the given radii
 			// and side count in the UI. After building, it restores the previous UI values and
 			// placement flags, so the panel looks unchanged.
-			bool flag = this.createInOrigin;
-			bool flag2 = this.createInSelectedObjectsWorldBoundingBox;
-			bool flag3 = this.createInSelectedObjectsBoundingBox;
-			bool flag4 = this.createInSelectedSubobjctsBoundingBox;
+			bool inOriginBefore = this.createInOrigin;
+			bool inWorldBoxBefore = this.createInSelectedObjectsWorldBoundingBox;
+			bool inObjectsBoxBefore = this.createInSelectedObjectsBoundingBox;
+			bool inSubobjectsBoxBefore = this.createInSelectedSubobjctsBoundingBox;
 			this.createInOrigin = true;
 			this.createInSelectedObjectsWorldBoundingBox = false;
 			this.createInSelectedObjectsBoundingBox = false;
 			this.createInSelectedSubobjctsBoundingBox = false;
-			float value = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
-			float value2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
-			float value3 = (int)this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.GetValue();
+			float radiusBefore = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
+			float radius2Before = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
+			float sidesBefore = (int)this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.GetValue();
 			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = Radius1;
 			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = Radius2;
 			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.SetValue((float)Sides);
 			this.CreateObject_Params();
-			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = value;
-			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = value2;
-			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.SetValue(value3);
-			this.createInOrigin = flag;
-			this.createInSelectedObjectsWorldBoundingBox = flag2;
-			this.createInSelectedObjectsBoundingBox = flag3;
-			this.createInSelectedSubobjctsBoundingBox = flag4;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = radiusBefore;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = radius2Before;
+			this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.SetValue(sidesBefore);
+			this.createInOrigin = inOriginBefore;
+			this.createInSelectedObjectsWorldBoundingBox = inWorldBoxBefore;
+			this.createInSelectedObjectsBoundingBox = inObjectsBoxBefore;
+			this.createInSelectedSubobjctsBoundingBox = inSubobjectsBoxBefore;
 			this.createdCharacter = createdCharacterBefore;
 		}
 
@@ -547,7 +547,7 @@ namespace LanlaNor.AnimationDesign
 				// Cull mode and lighting are saved first because the selection pass changes render
 				// state. Both are put back afterwards, and alpha blending is always left off.
 				SlimDX.Direct3D9.Cull renderState = (SlimDX.Direct3D9.Cull)device.GetRenderState(SlimDX.Direct3D9.RenderState.CullMode);
-				bool flag = device.GetRenderState(SlimDX.Direct3D9.RenderState.Lighting) != 0;
+				bool lightingWasOn = device.GetRenderState(SlimDX.Direct3D9.RenderState.Lighting) != 0;
 				device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, false);
 				device.SetRenderState(SlimDX.Direct3D9.RenderState.AlphaBlendEnable, true);
 				device.SetRenderState<SlimDX.Direct3D9.Blend>(SlimDX.Direct3D9.RenderState.SourceBlend, SlimDX.Direct3D9.Blend.SourceAlpha);
@@ -556,7 +556,7 @@ namespace LanlaNor.AnimationDesign
 				device.SetTexture(0, null);
 				device.Material = Component.polygonSelectionMaterial;
 				((Component)this.createdCharacter.components[0]).RenderPolygons();
-				device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, flag);
+				device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, lightingWasOn);
 				device.SetRenderState(SlimDX.Direct3D9.RenderState.AlphaBlendEnable, false);
 				device.SetRenderState<SlimDX.Direct3D9.Cull>(SlimDX.Direct3D9.RenderState.CullMode, renderState);
 			}
@@ -1074,7 +1074,7 @@ namespace LanlaNor.AnimationDesign
 			}
 			SlimDX.Matrix matrix = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			SlimDX.Vector3 point = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(matrix));
-			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
+			bool altCyclerActive = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			if (snapPt != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
 			{
 				SlimDX.Vector3 vector = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(matrix));
@@ -1093,11 +1093,11 @@ namespace LanlaNor.AnimationDesign
 				}
 				if (num >= 0f)
 				{
-					if (!flag || this.topSideSelected)
+					if (!altCyclerActive || this.topSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, num);
 					}
-					if (!flag || this.bottomSideSelected)
+					if (!altCyclerActive || this.bottomSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, num);
 					}
@@ -1139,11 +1139,11 @@ namespace LanlaNor.AnimationDesign
 					}
 					float num10 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num9);
 					float num11 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num9);
-					if (!flag || this.topSideSelected)
+					if (!altCyclerActive || this.topSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, num10);
 					}
-					if (!flag || this.bottomSideSelected)
+					if (!altCyclerActive || this.bottomSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, num11);
 					}
@@ -1182,11 +1182,11 @@ namespace LanlaNor.AnimationDesign
 					}
 					float num15 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num14);
 					float num16 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num14);
-					if (!flag || this.topSideSelected)
+					if (!altCyclerActive || this.topSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, num15);
 					}
-					if (!flag || this.bottomSideSelected)
+					if (!altCyclerActive || this.bottomSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, num16);
 					}
@@ -1237,7 +1237,7 @@ namespace LanlaNor.AnimationDesign
 				referenceVector = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
 			}
 			SlimDX.Vector3 vector2 = vector;
-			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
+			bool altCyclerActive = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			if (referenceVector != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
 			{
 				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
@@ -1291,11 +1291,11 @@ namespace LanlaNor.AnimationDesign
 					}
 					float num3 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num);
 					float num4 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num2);
-					if (!flag || this.topSideSelected)
+					if (!altCyclerActive || this.topSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num3;
 					}
-					if (!flag || this.bottomSideSelected)
+					if (!altCyclerActive || this.bottomSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num4;
 					}
@@ -1323,11 +1323,11 @@ namespace LanlaNor.AnimationDesign
 				}
 				float num7 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num5);
 				float num8 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num6);
-				if (!flag || this.topSideSelected)
+				if (!altCyclerActive || this.topSideSelected)
 				{
 					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num7;
 				}
-				if (!flag || this.bottomSideSelected)
+				if (!altCyclerActive || this.bottomSideSelected)
 				{
 					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num8;
 				}
@@ -1390,7 +1390,7 @@ namespace LanlaNor.AnimationDesign
 				referenceVector = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
 			}
 			SlimDX.Vector3 vector2 = vector;
-			bool flag = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
+			bool altCyclerActive = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			float cylinderHeight = this.CreatedCylinderHeight;
 			// num is the larger of the two radii, treated as the half-width of the shape for the
 			// side-anchored resizes below.
@@ -1564,7 +1564,7 @@ namespace LanlaNor.AnimationDesign
 					float num9 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num7);
 					// The ratio lock here is also skipped when the Alt cycler is active. In that
 					// mode only one radius is edited.
-					if (!flag && isAnyButtonDown)
+					if (!altCyclerActive && isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
@@ -1577,11 +1577,11 @@ namespace LanlaNor.AnimationDesign
 					}
 					// With the Alt cycler active, top edits only radius 1 and bottom only radius
 					// 2. Without it, both are written.
-					if (!flag || this.topSideSelected)
+					if (!altCyclerActive || this.topSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num8;
 					}
-					if (!flag || this.bottomSideSelected)
+					if (!altCyclerActive || this.bottomSideSelected)
 					{
 						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num9;
 					}
@@ -1609,7 +1609,7 @@ namespace LanlaNor.AnimationDesign
 				}
 				float num12 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num10);
 				float num13 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num11);
-				if (!flag && isAnyButtonDown)
+				if (!altCyclerActive && isAnyButtonDown)
 				{
 					if (this.kR1 < this.kR2)
 					{
@@ -1620,11 +1620,11 @@ namespace LanlaNor.AnimationDesign
 						num12 = this.kR2 * num13;
 					}
 				}
-				if (!flag || this.topSideSelected)
+				if (!altCyclerActive || this.topSideSelected)
 				{
 					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num12;
 				}
-				if (!flag || this.bottomSideSelected)
+				if (!altCyclerActive || this.bottomSideSelected)
 				{
 					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num13;
 				}
