@@ -559,7 +559,7 @@ namespace LanlaNor.AnimationDesign
                                     mat.M41 = pos1.X; mat.M42 = pos1.Y; mat.M43 = pos1.Z;
                                     // X is also scaled by the extrude-scale control, which widens
                                     // or narrows the profile bulge.
-                                    mat = Matrix.Scaling( new Vector3( (float)(float)chamferEdgeOp.modelDesigner.mainForm.edgeModControl.chamferEdgeCtrl.nudExtrudeScale.Value * fLen, fLen, fLen ) ) * mat;
+                                    mat = Matrix.Scaling( new Vector3( (float)chamferEdgeOp.modelDesigner.mainForm.edgeModControl.chamferEdgeCtrl.nudExtrudeScale.Value * fLen, fLen, fLen ) ) * mat;
 
                                     if( null != vci.refMoveDir )
                                     {

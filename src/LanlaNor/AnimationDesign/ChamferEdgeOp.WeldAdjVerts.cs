@@ -296,7 +296,7 @@ namespace LanlaNor.AnimationDesign
                                     edgeLengthList.Add(len);
                                     totalEdgeLength = totalEdgeLength + len;
                                 }
-                                float averageEdgeLength = (totalEdgeLength / ((float)3f));
+                                float averageEdgeLength = (totalEdgeLength / 3f);
                                 float averageEdgeSize = ((float)totalEdgeLength) / ((float)borderEdges.Count);
                                 // Both thresholds come from the chamfer amount. In AutoWeldOnly
                                 // mode edges up to twice as long are allowed. With an amount of
@@ -307,7 +307,7 @@ namespace LanlaNor.AnimationDesign
 
                                 if (ChamferUnit.AutoWeldOnly)
                                 {
-                                    maxEdgeSize = ((float)2f) * maxEdgeSize;
+                                    maxEdgeSize = 2f * maxEdgeSize;
                                 }
 
                                 // Only the first round adds to the average, so each group counts
@@ -815,7 +815,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 // maxMoveLength sets how far a mouse drag across the full back-buffer width moves
                 // the points. It is taken as the largest value among constructed units.
-                maxMoveLength = ((float)0f);
+                maxMoveLength = 0f;
                 foreach (ChamferUnit cu in chamferUnits)
                 {
                     if (cu.constructed && maxMoveLength < cu.maxMoveLength)

@@ -2400,9 +2400,9 @@ namespace LanlaNor.AnimationDesign
 					component.AddVertexIntoArray(new Vertex(component));
 				}
 				SlimDX.Vector3 center = SlimDX.Vector3.Zero;
-				// 6.28318548f is 2π as a float, so this is the angle between neighbouring corners.
+				// (float)(2 * System.Math.PI) is 2π as a float, so this is the angle between neighbouring corners.
 				// For example, 6 sides gives about 1.047 rad (60°).
-				float num4 = 6.28318548f / (float)integerValueFromNudControl;
+				float num4 = (float)(2 * System.Math.PI) / (float)integerValueFromNudControl;
 				// Corner order here sets the winding of the n-gon face and the order of arrayList.
 				// The interleave used by QuadCap depends on that order.
 				Vertex[] array = new Vertex[integerValueFromNudControl];
@@ -2555,7 +2555,7 @@ namespace LanlaNor.AnimationDesign
 				Vertex vertex6 = (Vertex)component.ar_Vertexs[num14];
 				num14++;
 				vertex6.component.ar_VertexGeometryInfos[vertex6.vertexIndexInArray].vPos_XXX = SlimDX.Vector3.Zero;
-				float num15 = 6.28318548f / (float)integerValueFromNudControl;
+				float num15 = (float)(2 * System.Math.PI) / (float)integerValueFromNudControl;
 				Vertex[] array4 = new Vertex[integerValueFromNudControl];
 				for (int num16 = 0; num16 < integerValueFromNudControl; num16++)
 				{
@@ -2575,7 +2575,7 @@ namespace LanlaNor.AnimationDesign
 					// 4 sides the step is 90°, so the corners fall at 225°, 315°, 45° and 135°.
 					// That puts the square's edges parallel to the local axes rather than a corner
 					// on each axis.
-					float num17 = 0.5f * num15 + (float)num16 * num15 + 3.14159274f;
+					float num17 = 0.5f * num15 + (float)num16 * num15 + (float)System.Math.PI;
 					array4[num16].component.ar_VertexGeometryInfos[array4[num16].vertexIndexInArray].vPos_XXX = new SlimDX.Vector3(num * (float)System.Math.Sin((double)num17), 0f, num * (float)System.Math.Cos((double)num17));
 				}
 				// Two edges per side: a spoke from the corner to the centre (array5), and the rim

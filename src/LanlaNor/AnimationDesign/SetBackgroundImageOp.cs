@@ -355,7 +355,7 @@ namespace LanlaNor.AnimationDesign
         void OnOpacityChanged()
         {
             // The opacity is cast from the panel's decimal value to float.
-            modelDesigner.backGroundImageManager.SetOpacity( (float)(float)modelDesigner.mainForm.bodyModControl.backgroundImageControl.nudOpacity.Value);
+            modelDesigner.backGroundImageManager.SetOpacity( (float)modelDesigner.mainForm.bodyModControl.backgroundImageControl.nudOpacity.Value);
         }
 
 

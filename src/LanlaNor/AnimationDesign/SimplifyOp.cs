@@ -503,7 +503,7 @@ namespace LanlaNor.AnimationDesign
             {
                 // nudPercent is the share of vertices to keep. A value of 75 gives 0.75, and that
                 // removes 25 percent.
-                return (float)(float)modelDesigner.mainForm.vertexModControl.simplifyCtrl.nudPercent.Value / 100.0f;
+                return (float)modelDesigner.mainForm.vertexModControl.simplifyCtrl.nudPercent.Value / 100.0f;
             }
         }
 
