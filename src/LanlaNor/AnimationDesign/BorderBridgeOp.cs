@@ -1605,9 +1605,9 @@ namespace LanlaNor.AnimationDesign
             bool scaleInX = !float.IsInfinity(scaleX) && !float.IsNaN(scaleX) && Math.Abs(scaleX) < 3.4028235e+37f;
             bool scaleInZ = !float.IsInfinity(scaleZ) && !float.IsNaN(scaleZ) && Math.Abs(scaleZ) < 3.4028235e+37f;
             ArrayList arInfosScaled = new ArrayList();
-            foreach (object obj in vPositions)
+            foreach (object vObj in vPositions)
             {
-                Vector3 v = (Vector3)obj;
+                Vector3 v = (Vector3)vObj;
                 Vector3 vScaled = v;
                 if (scaleInX)
                 {

@@ -604,9 +604,9 @@ namespace LanlaNor.AnimationDesign
 							}
 							internalEdges.Remove(drawOnlyEdge);
 						}
-						foreach (object obj in internalEdges)
+						foreach (object edge2Obj in internalEdges)
 						{
-							Edge edge2 = (Edge)obj;
+							Edge edge2 = (Edge)edge2Obj;
 							ArrayList divideVerts = (ArrayList)edge_divideVerts_table[edge2];
 							for (int i = 0; i < divideVerts.Count - d; i++)
 							{

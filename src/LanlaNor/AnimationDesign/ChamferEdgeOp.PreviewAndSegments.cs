@@ -387,9 +387,9 @@ namespace LanlaNor.AnimationDesign
 
 						modelDesigner.undoRedoManager.CreateTemperaryChamferEdgeKey(chsWithUndo, chsWithUndosComponents, chsWithUndosPolys, undoRedoFlags);
 
-						foreach (object obj in chsWithUndosComponents)
+						foreach (object componentsWithUndoObj in chsWithUndosComponents)
 						{
-							ArrayList componentsWithUndo = (ArrayList)obj;
+							ArrayList componentsWithUndo = (ArrayList)componentsWithUndoObj;
 							Component.RecordVertexSmoothGroupInfoRecord(componentsWithUndo);
 						}
 

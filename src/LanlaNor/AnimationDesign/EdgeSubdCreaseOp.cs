@@ -737,8 +737,8 @@ namespace LanlaNor.AnimationDesign
 			{
 				float minLowEndWeight = 1;
 				float maxHighEndgeWeight = 0;
-				bool flag = false;
-				bool flag2 = false;
+				bool hasEdgeRunGroup = false;
+				bool hasSingleEdgeGroup = false;
 
 				foreach (SelectionUnit selectionUnit in selectionUnits)
 				{
@@ -756,16 +756,16 @@ namespace LanlaNor.AnimationDesign
 								maxHighEndgeWeight = interpolateGroup.wB;
 							}
 
-							flag = true;
+							hasEdgeRunGroup = true;
 						}
 						else
 						{
-							flag2 = true;
+							hasSingleEdgeGroup = true;
 						}
 					}
 				}
 	
-				if (flag)
+				if (hasEdgeRunGroup)
 				{
 					this.nudCtrlPairInterpolationLowEnd.SetValue(minLowEndWeight,false);
 					this.nudCtrlPairInterpolationHighEnd.SetValue(maxHighEndgeWeight,false);
@@ -773,7 +773,7 @@ namespace LanlaNor.AnimationDesign
 					creaseWeightLowEnd = minLowEndWeight;
 					creaseWeightHighEnd = maxHighEndgeWeight;
 				}
-				else if (flag2)
+				else if (hasSingleEdgeGroup)
 				{
 					float ta_MinBias = 0;
 					foreach (SelectionUnit selectionUnit in this.selectionUnits)

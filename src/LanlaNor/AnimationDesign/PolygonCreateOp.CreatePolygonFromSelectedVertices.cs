@@ -387,9 +387,9 @@ namespace LanlaNor.AnimationDesign
 
 
 				System.Collections.ArrayList tobeHardenOrSoftenedEdges = new System.Collections.ArrayList();
-				foreach (object obj in polys)
+				foreach (object onePolyObj in polys)
 				{
-					Polygon onePoly = (Polygon)obj;
+					Polygon onePoly = (Polygon)onePolyObj;
 					if (BasePolygon.ContainedInComponent(onePoly))
 					{
 						BaseEdge[] onePolyEdges = BasePolygon.GetEdgeArray(onePoly);

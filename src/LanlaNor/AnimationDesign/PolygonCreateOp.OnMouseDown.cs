@@ -377,9 +377,9 @@ namespace LanlaNor.AnimationDesign
                 {
                     ((Vertex)bVert).generalFlag = true;
                 }
-                foreach (object obj in verts)
+                foreach (object vertObj in verts)
                 {
-                    Vertex vert = (Vertex)obj;
+                    Vertex vert = (Vertex)vertObj;
                     if (vert != null)
                     {
                         if (vert.generalFlag)

@@ -66,20 +66,20 @@ namespace LanlaNor.AnimationDesign
 								// Reset the mark on every polygon, then mark only the polygons of
 								// the source islands; matched targets are marked the same way
 								// further down.
-								foreach (object obj in this.components)
+								foreach (object componentObj in this.components)
 								{
-									Component component = (Component)obj;
+									Component component = (Component)componentObj;
 									foreach (BasePolygon basePolygon in component.ar_Polys)
 									{
 										((Polygon)basePolygon).isOldPoly = false;
 									}
 								}
-								foreach (object obj2 in arrayList)
+								foreach (object uvisland2Obj in arrayList)
 								{
-									UVUnwrapOp.UVIsland uvisland2 = (UVUnwrapOp.UVIsland)obj2;
-									foreach (object obj3 in uvisland2.polys)
+									UVUnwrapOp.UVIsland uvisland2 = (UVUnwrapOp.UVIsland)uvisland2Obj;
+									foreach (object polygonObj in uvisland2.polys)
 									{
-										Polygon polygon = (Polygon)obj3;
+										Polygon polygon = (Polygon)polygonObj;
 										polygon.isOldPoly = true;
 									}
 								}
@@ -116,9 +116,9 @@ namespace LanlaNor.AnimationDesign
 									}
 									// generalFlag marks exactly the polygons of the current source
 									// island.
-									foreach (object obj4 in this.components)
+									foreach (object component2Obj in this.components)
 									{
-										Component component2 = (Component)obj4;
+										Component component2 = (Component)component2Obj;
 										foreach (BasePolygon basePolygon2 in component2.ar_Polys)
 										{
 											((Polygon)basePolygon2).generalFlag = false;
@@ -213,12 +213,12 @@ namespace LanlaNor.AnimationDesign
 											// Polygons that received a match are marked like the
 											// source polygons, presumably so later start edges and
 											// islands treat them the same way.
-											foreach (object obj6 in arrayList5)
+											foreach (object hashtable3Obj in arrayList5)
 											{
-												Hashtable hashtable3 = (Hashtable)obj6;
-												foreach (object obj7 in hashtable3.Keys)
+												Hashtable hashtable3 = (Hashtable)hashtable3Obj;
+												foreach (object polygon6Obj in hashtable3.Keys)
 												{
-													Polygon polygon6 = (Polygon)obj7;
+													Polygon polygon6 = (Polygon)polygon6Obj;
 													polygon6.isOldPoly = true;
 												}
 											}
@@ -238,9 +238,9 @@ namespace LanlaNor.AnimationDesign
 												// the source vertices used to look up the UV groups
 												// collected above.
 												Hashtable hashtable6 = (Hashtable)arrayList9[l];
-												foreach (object obj8 in hashtable6.Keys)
+												foreach (object vertexObj in hashtable6.Keys)
 												{
-													Vertex vertex = (Vertex)obj8;
+													Vertex vertex = (Vertex)vertexObj;
 													Vertex vertex2 = (Vertex)hashtable6[vertex];
 													ArrayList arrayList13 = new ArrayList();
 													ArrayList arrayList14 = new ArrayList();
@@ -300,17 +300,17 @@ namespace LanlaNor.AnimationDesign
 													// touch keep it.
 													foreach (object obj9 in arrayList13)
 													{
-														foreach (object obj10 in ((ArrayList)obj9))
+														foreach (object polygon11Obj in ((ArrayList)obj9))
 														{
-															Polygon polygon11 = (Polygon)obj10;
+															Polygon polygon11 = (Polygon)polygon11Obj;
 															polygon11.generalFlag3 = true;
 														}
 													}
 													foreach (object obj11 in arrayList20)
 													{
-														foreach (object obj12 in ((ArrayList)obj11))
+														foreach (object polygon12Obj in ((ArrayList)obj11))
 														{
-															Polygon polygon12 = (Polygon)obj12;
+															Polygon polygon12 = (Polygon)polygon12Obj;
 															polygon12.generalFlag3 = false;
 														}
 													}
@@ -324,9 +324,9 @@ namespace LanlaNor.AnimationDesign
 													{
 														ArrayList arrayList25 = new ArrayList();
 														arrayList23.Add(arrayList25);
-														foreach (object obj13 in arrayList24)
+														foreach (object polygon13Obj in arrayList24)
 														{
-															Polygon polygon13 = (Polygon)obj13;
+															Polygon polygon13 = (Polygon)polygon13Obj;
 															if (polygon13.generalFlag3)
 															{
 																arrayList25.Add(polygon13);
@@ -453,16 +453,16 @@ namespace LanlaNor.AnimationDesign
 				ArrayList arrayList = new ArrayList();
 				foreach (UVUnwrapOp.UVIsland uvisland in this.uvIslands)
 				{
-					foreach (object obj in uvisland.uvVertices)
+					foreach (object uvvertexObj in uvisland.uvVertices)
 					{
-						UVUnwrapOp.UVVertex uvvertex = (UVUnwrapOp.UVVertex)obj;
+						UVUnwrapOp.UVVertex uvvertex = (UVUnwrapOp.UVVertex)uvvertexObj;
 						uvvertex.generalFlag = false;
 					}
 					// Selected UV vertices are flagged again for each island because the flags of
 					// this island's vertices were just cleared.
-					foreach (object obj2 in this.selectedUVVerticesInternal)
+					foreach (object uvvertex2Obj in this.selectedUVVerticesInternal)
 					{
-						UVUnwrapOp.UVVertex uvvertex2 = (UVUnwrapOp.UVVertex)obj2;
+						UVUnwrapOp.UVVertex uvvertex2 = (UVUnwrapOp.UVVertex)uvvertex2Obj;
 						uvvertex2.generalFlag = true;
 					}
 					foreach (object obj3 in uvisland.uvVertices)
@@ -662,9 +662,9 @@ namespace LanlaNor.AnimationDesign
 				if (isForSymmetry && arrayList.Count <= this.copySourceIsland.polys.Count)
 				{
 					flag = true;
-					foreach (object obj0 in arrayList)
+					foreach (object itemObj in arrayList)
 					{
-						Polygon item = (Polygon)obj0;
+						Polygon item = (Polygon)itemObj;
 						if (!this.copySourceIsland.polys.Contains(item))
 						{
 							flag = false;
@@ -678,9 +678,9 @@ namespace LanlaNor.AnimationDesign
 					// The second argument is true only when the source island is a single polygon.
 					arrayList2 = Util.BuildPolygonSelectionGroups(arrayList, this.copySourceIsland.polys.Count == 1);
 					ArrayList arrayList3 = new ArrayList();
-					foreach (object obj in arrayList2)
+					foreach (object polygonSelectionGroupObj in arrayList2)
 					{
-						Util.PolygonSelectionGroup polygonSelectionGroup = (Util.PolygonSelectionGroup)obj;
+						Util.PolygonSelectionGroup polygonSelectionGroup = (Util.PolygonSelectionGroup)polygonSelectionGroupObj;
 						// Without mirroring, a group must match the source in polygon and vertex
 						// counts. Any group that overlaps the source island is dropped as well,
 						// because the source cannot be pasted onto itself.
@@ -697,15 +697,15 @@ namespace LanlaNor.AnimationDesign
 							}
 							// Flags are cleared on the group and then set on the source polygons,
 							// so a flag left set in the group means the two overlap.
-							foreach (object obj3 in this.copySourceIsland.polys)
+							foreach (object polygon2Obj in this.copySourceIsland.polys)
 							{
-								Polygon polygon2 = (Polygon)obj3;
+								Polygon polygon2 = (Polygon)polygon2Obj;
 								polygon2.generalFlag = true;
 							}
 							bool flag2 = false;
-							foreach (object obj4 in polygonSelectionGroup.polys)
+							foreach (object polygon3Obj in polygonSelectionGroup.polys)
 							{
-								Polygon polygon3 = (Polygon)obj4;
+								Polygon polygon3 = (Polygon)polygon3Obj;
 								if (polygon3.generalFlag)
 								{
 									flag2 = true;
@@ -736,9 +736,9 @@ namespace LanlaNor.AnimationDesign
 					else
 					{
 						ArrayList arrayList4 = new ArrayList();
-						foreach (object obj5 in arrayList2)
+						foreach (object polygonSelectionGroup2Obj in arrayList2)
 						{
-							Util.PolygonSelectionGroup polygonSelectionGroup2 = (Util.PolygonSelectionGroup)obj5;
+							Util.PolygonSelectionGroup polygonSelectionGroup2 = (Util.PolygonSelectionGroup)polygonSelectionGroup2Obj;
 							foreach (Polygon item3 in polygonSelectionGroup2.polys)
 							{
 								arrayList4.Add(item3);
@@ -757,9 +757,9 @@ namespace LanlaNor.AnimationDesign
 						}
 						else
 						{
-							foreach (object obj6 in arrayList2)
+							foreach (object polygonSelectionGroup3Obj in arrayList2)
 							{
-								Util.PolygonSelectionGroup polygonSelectionGroup3 = (Util.PolygonSelectionGroup)obj6;
+								Util.PolygonSelectionGroup polygonSelectionGroup3 = (Util.PolygonSelectionGroup)polygonSelectionGroup3Obj;
 								ArrayList arrayList5 = new ArrayList();
 								foreach (Polygon item4 in polygonSelectionGroup3.polys)
 								{
@@ -807,9 +807,9 @@ namespace LanlaNor.AnimationDesign
 								}
 								if (arrayList6.Count > 0)
 								{
-									foreach (object obj7 in arrayList6)
+									foreach (object uvisland5Obj in arrayList6)
 									{
-										UVUnwrapOp.UVIsland uvisland5 = (UVUnwrapOp.UVIsland)obj7;
+										UVUnwrapOp.UVIsland uvisland5 = (UVUnwrapOp.UVIsland)uvisland5Obj;
 										UVUnwrapOp.UVIsland.Paste(component, uvisland2, uvisland5, isForSymmetry, null);
 									}
 									this.FullRender();
@@ -972,9 +972,9 @@ namespace LanlaNor.AnimationDesign
 					}
 					if (this.objectMode == UVUnwrapForm.ObjectMode.edge)
 					{
-						foreach (object obj2 in this.uvIslands)
+						foreach (object uvislandObj in this.uvIslands)
 						{
-							UVUnwrapOp.UVIsland uvisland = (UVUnwrapOp.UVIsland)obj2;
+							UVUnwrapOp.UVIsland uvisland = (UVUnwrapOp.UVIsland)uvislandObj;
 							foreach (UVUnwrapOp.UVEdge uvedge in uvisland.uvEdges)
 							{
 								if (uvedge.isPolygonEdge && uvedge.selected)
@@ -1005,9 +1005,9 @@ namespace LanlaNor.AnimationDesign
 					}
 					bool result = false;
 					bool flag = false;
-					foreach (object obj5 in this.components)
+					foreach (object component3Obj in this.components)
 					{
-						Component component3 = (Component)obj5;
+						Component component3 = (Component)component3Obj;
 						bool flag2 = false;
 						ArrayList arrayList = new ArrayList();
 						foreach (Edge edge3 in component3.ar_Edges)

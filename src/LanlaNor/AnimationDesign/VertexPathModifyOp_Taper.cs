@@ -1718,9 +1718,9 @@ namespace LanlaNor.AnimationDesign
 
                     bool refresh = false;
 
-                    foreach (object obj in curveCharacters)
+                    foreach (object characterHolderObj in curveCharacters)
                     {
-                        CharacterHolder characterHolder = (CharacterHolder)obj;
+                        CharacterHolder characterHolder = (CharacterHolder)characterHolderObj;
 
                         if (characterHolder != null)
                         {
