@@ -145,11 +145,11 @@ namespace LanlaNor.AnimationDesign
             {
                 if (this.character != null)
                 {
-                    Matrix matrix2 = My3DUtil.NormalizeMatrix(this.character.CharacterObject.ObjectMatrix);
-                    matrix2.M41 = worldMatrix.M41;
-                    matrix2.M42 = worldMatrix.M42;
-                    matrix2.M43 = worldMatrix.M43;
-                    worldMatrix = matrix2;
+                    Matrix objectMatrix = My3DUtil.NormalizeMatrix(this.character.CharacterObject.ObjectMatrix);
+                    objectMatrix.M41 = worldMatrix.M41;
+                    objectMatrix.M42 = worldMatrix.M42;
+                    objectMatrix.M43 = worldMatrix.M43;
+                    worldMatrix = objectMatrix;
                 }
             }
             if (!modelDesigner.mainForm.modellingControlBottomBar.rdbWorldPos.Checked)
@@ -166,17 +166,17 @@ namespace LanlaNor.AnimationDesign
                 }
                 else if (this.selectedCBPts.Count > 0)
                 {
-                    Vector3 zero = Vector3.Zero;
+                    Vector3 selectionCenter = Vector3.Zero;
                     foreach (CBCurvePoint point in this.selectedCBPts)
                     {
-                        zero += (Vector3)Vector3.TransformCoordinate(point.vPos, this.curveCharacter.GetCurveHoldingMatrix());
+                        selectionCenter += (Vector3)Vector3.TransformCoordinate(point.vPos, this.curveCharacter.GetCurveHoldingMatrix());
                     }
                     // The centroid of the selection in world space. Example: points at x=0 and x=4
                     // put the origin at x=2.
-                    zero = (Vector3)(((float)1F / ((float)this.selectedCBPts.Count)) * zero);
-                    worldMatrix.M41 = zero.X;
-                    worldMatrix.M42 = zero.Y;
-                    worldMatrix.M43 = zero.Z;
+                    selectionCenter = (Vector3)(((float)1F / ((float)this.selectedCBPts.Count)) * selectionCenter);
+                    worldMatrix.M41 = selectionCenter.X;
+                    worldMatrix.M42 = selectionCenter.Y;
+                    worldMatrix.M43 = selectionCenter.Z;
                 }
             }
             return worldMatrix;
@@ -200,32 +200,32 @@ namespace LanlaNor.AnimationDesign
                 if (closestCBCurvePt != null)
                 {
                     Vector3 v = Vector3.TransformCoordinate(closestCBCurvePt.vPos, this.curveCharacter.GetCurveHoldingMatrix());
-                    ReferenceVector3 vector2 = this.FetchSnapPoint_CBCurve(modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.xCurrent, modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.yCurrent);
-                    if (vector2 != null)
+                    ReferenceVector3 snapPtRef = this.FetchSnapPoint_CBCurve(modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.xCurrent, modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.yCurrent);
+                    if (snapPtRef != null)
                     {
-                        this.refSnapPt_New = new ReferenceVector3(vector2.v);
-                        vector2.v = modelDesigner.transformManager.ConstraintSnapPointBaseOnMotionGismoHighlightStates(vector2.v, v);
+                        this.refSnapPt_New = new ReferenceVector3(snapPtRef.v);
+                        snapPtRef.v = modelDesigner.transformManager.ConstraintSnapPointBaseOnMotionGismoHighlightStates(snapPtRef.v, v);
                         // The delta is replaced so the dragged point lands on the constrained snap
                         // position.
-                        vMoved = vector2.v - v;
+                        vMoved = snapPtRef.v - v;
                     }
                     else
                     {
                         this.refSnapPt_New = null;
                     }
                 }
-                foreach (CBCurvePoint point3 in this.selectedCBPts)
+                foreach (CBCurvePoint movedPoint in this.selectedCBPts)
                 {
                     // The world-space delta is applied and the result is mapped back into curve
                     // space, so the move follows the gizmo axes whatever the curve transform is.
-                    Vector3 vector3 = Vector3.TransformCoordinate((Vector3)(Vector3.TransformCoordinate(point3.vPos, this.curveCharacter.GetCurveHoldingMatrix()) + vMoved), Matrix.Invert(this.curveCharacter.GetCurveHoldingMatrix()));
-                    Vector3 vector4 = vector3 - point3.vPos;
-                    point3.vPos = vector3;
+                    Vector3 newPos = Vector3.TransformCoordinate((Vector3)(Vector3.TransformCoordinate(movedPoint.vPos, this.curveCharacter.GetCurveHoldingMatrix()) + vMoved), Matrix.Invert(this.curveCharacter.GetCurveHoldingMatrix()));
+                    Vector3 localDelta = newPos - movedPoint.vPos;
+                    movedPoint.vPos = newPos;
                     if (this.selectedCBPts.Count == 1)
                     {
                         // One point drags its neighbouring handles by the same local delta. A
                         // group gets one realignment pass after the loop.
-                        this.AlignAdjControlPoint(point3, vector4);
+                        this.AlignAdjControlPoint(movedPoint, localDelta);
                     }
                 }
                 if (this.selectedCBPts.Count > 1)
@@ -243,11 +243,11 @@ namespace LanlaNor.AnimationDesign
                 // The point is mapped into the gizmo frame, rotated about the gizmo axis there,
                 // and mapped back. An axis outside 0 to 2 changes no point, but the curve is still
                 // realigned and rebuilt.
-                Matrix matrix = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
-                Matrix matrix2 = Matrix.Invert(matrix);
+                Matrix toGizmo = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
+                Matrix fromGizmo = Matrix.Invert(toGizmo);
                 foreach (CBCurvePoint point in this.selectedCBPts)
                 {
-                    Vector3 v = Vector3.TransformCoordinate(point.vPos, matrix);
+                    Vector3 v = Vector3.TransformCoordinate(point.vPos, toGizmo);
                     Matrix indentity = Matrix.Identity;
                     switch (axis)
                     {
@@ -263,7 +263,7 @@ namespace LanlaNor.AnimationDesign
                             indentity = Matrix.RotationZ(spinAngle);
                             break;
                     }
-                    v = Vector3.TransformCoordinate(v, indentity * matrix2);
+                    v = Vector3.TransformCoordinate(v, indentity * fromGizmo);
                     point.vPos = v;
                 }
             }
@@ -276,17 +276,17 @@ namespace LanlaNor.AnimationDesign
 
         internal void Scale(Vector3 vScale)
         {
-            Matrix matrix = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
-            Matrix matrix2 = Matrix.Invert(matrix);
+            Matrix toGizmo = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
+            Matrix fromGizmo = Matrix.Invert(toGizmo);
             foreach (CBCurvePoint point in this.selectedCBPts)
             {
-                Vector3 vector = Vector3.TransformCoordinate(point.vPos, matrix);
+                Vector3 vector = Vector3.TransformCoordinate(point.vPos, toGizmo);
                 // vScale holds relative factors around the gizmo origin. Example: 0.5 gives ×1.5,
                 // and -1 collapses that axis to 0.
                 vector.X *= vScale.X + 1f;
                 vector.Y *= vScale.Y + 1f;
                 vector.Z *= vScale.Z + 1f;
-                vector = Vector3.TransformCoordinate(vector, matrix2);
+                vector = Vector3.TransformCoordinate(vector, fromGizmo);
                 point.vPos = vector;
             }
             this.BuildCBCurveUnits();
@@ -297,27 +297,27 @@ namespace LanlaNor.AnimationDesign
             if (this.selectedCBPts.Count > 0)
             {
                 this.undoRedoManager.AddRecord();
-                Matrix matrix;
+                Matrix toInputFrame;
                 // Typed values are read in the saved transform or workplane frame when one exists.
                 // Otherwise they are read in the curve's own frame.
                 if (modelDesigner.transformManager.UseSavedTransformOrWorkplaneForInput && (modelDesigner.transformManager.matTransformSaved != null))
                 {
-                    matrix = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.matTransformSaved.matrix));
+                    toInputFrame = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.matTransformSaved.matrix));
                 }
                 else
                 {
-                    matrix = this.curveCharacter.GetCurveHoldingMatrix();
+                    toInputFrame = this.curveCharacter.GetCurveHoldingMatrix();
                 }
-                Matrix matrix2 = Matrix.Invert(matrix);
+                Matrix fromInputFrame = Matrix.Invert(toInputFrame);
                 foreach (CBCurvePoint point in this.selectedCBPts)
                 {
                     // Every selected point gets the same absolute coordinates, so a multi-point
                     // selection collapses onto one point.
-                    Vector3 v = Vector3.TransformCoordinate(point.vPos, matrix);
+                    Vector3 v = Vector3.TransformCoordinate(point.vPos, toInputFrame);
                     v.X = x;
                     v.Y = y;
                     v.Z = z;
-                    point.vPos = Vector3.TransformCoordinate(v, matrix2);
+                    point.vPos = Vector3.TransformCoordinate(v, fromInputFrame);
                 }
                 this.BuildCBCurveUnits();
                 modelDesigner.changeFlags.selectionChanged = true;
@@ -330,21 +330,21 @@ namespace LanlaNor.AnimationDesign
             if (this.selectedCBPts.Count > 0)
             {
                 this.undoRedoManager.AddRecord();
-                Matrix matrix;
+                Matrix toInputFrame;
                 if (modelDesigner.transformManager.UseSavedTransformOrWorkplaneForInput && (modelDesigner.transformManager.matTransformSaved != null))
                 {
-                    matrix = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.matTransformSaved.matrix));
+                    toInputFrame = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.matTransformSaved.matrix));
                 }
                 else
                 {
-                    matrix = this.curveCharacter.GetCurveHoldingMatrix();
+                    toInputFrame = this.curveCharacter.GetCurveHoldingMatrix();
                 }
-                Matrix matrix2 = Matrix.Invert(matrix);
+                Matrix fromInputFrame = Matrix.Invert(toInputFrame);
                 foreach (CBCurvePoint point in this.selectedCBPts)
                 {
-                    Vector3 v = Vector3.TransformCoordinate(point.vPos, matrix);
+                    Vector3 v = Vector3.TransformCoordinate(point.vPos, toInputFrame);
                     v.X = val;
-                    point.vPos = Vector3.TransformCoordinate(v, matrix2);
+                    point.vPos = Vector3.TransformCoordinate(v, fromInputFrame);
                 }
                 this.BuildCBCurveUnits();
                 modelDesigner.changeFlags.selectionChanged = true;
@@ -357,21 +357,21 @@ namespace LanlaNor.AnimationDesign
             if (this.selectedCBPts.Count > 0)
             {
                 this.undoRedoManager.AddRecord();
-                Matrix matrix;
+                Matrix toInputFrame;
                 if (modelDesigner.transformManager.UseSavedTransformOrWorkplaneForInput && (modelDesigner.transformManager.matTransformSaved != null))
                 {
-                    matrix = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.matTransformSaved.matrix));
+                    toInputFrame = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.matTransformSaved.matrix));
                 }
                 else
                 {
-                    matrix = this.curveCharacter.GetCurveHoldingMatrix();
+                    toInputFrame = this.curveCharacter.GetCurveHoldingMatrix();
                 }
-                Matrix matrix2 = Matrix.Invert(matrix);
+                Matrix fromInputFrame = Matrix.Invert(toInputFrame);
                 foreach (CBCurvePoint point in this.selectedCBPts)
                 {
-                    Vector3 v = Vector3.TransformCoordinate(point.vPos, matrix);
+                    Vector3 v = Vector3.TransformCoordinate(point.vPos, toInputFrame);
                     v.Y = val;
-                    point.vPos = Vector3.TransformCoordinate(v, matrix2);
+                    point.vPos = Vector3.TransformCoordinate(v, fromInputFrame);
                 }
                 this.BuildCBCurveUnits();
                 modelDesigner.changeFlags.selectionChanged = true;
@@ -384,23 +384,23 @@ namespace LanlaNor.AnimationDesign
             if (this.selectedCBPts.Count > 0)
             {
                 this.undoRedoManager.AddRecord();
-                Matrix matrix;
+                Matrix toInputFrame;
                 if (modelDesigner.transformManager.UseSavedTransformOrWorkplaneForInput && (modelDesigner.transformManager.matTransformSaved != null))
                 {
-                    matrix = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.matTransformSaved.matrix));
+                    toInputFrame = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.matTransformSaved.matrix));
                 }
                 else
                 {
-                    matrix = this.curveCharacter.GetCurveHoldingMatrix();
+                    toInputFrame = this.curveCharacter.GetCurveHoldingMatrix();
                 }
-                Matrix matrix2 = Matrix.Invert(matrix);
+                Matrix fromInputFrame = Matrix.Invert(toInputFrame);
                 foreach (CBCurvePoint point in this.selectedCBPts)
                 {
-                    Vector3 v = Vector3.TransformCoordinate(point.vPos, matrix);
+                    Vector3 v = Vector3.TransformCoordinate(point.vPos, toInputFrame);
                     // Typed Z values are negated here, and the offset variant subtracts, so the
                     // user-facing Z runs opposite to the internal axis.
                     v.Z = -val;
-                    point.vPos = Vector3.TransformCoordinate(v, matrix2);
+                    point.vPos = Vector3.TransformCoordinate(v, fromInputFrame);
                 }
                 this.BuildCBCurveUnits();
                 modelDesigner.changeFlags.selectionChanged = true;
@@ -414,13 +414,13 @@ namespace LanlaNor.AnimationDesign
             {
                 this.undoRedoManager.AddRecord();
                 // Offsets are applied along the current gizmo axes, not the curve's local axes.
-                Matrix matrix = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
-                Matrix matrix2 = Matrix.Invert(matrix);
+                Matrix toGizmo = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
+                Matrix fromGizmo = Matrix.Invert(toGizmo);
                 foreach (CBCurvePoint point in this.selectedCBPts)
                 {
-                    Vector3 v = Vector3.TransformCoordinate(point.vPos, matrix);
+                    Vector3 v = Vector3.TransformCoordinate(point.vPos, toGizmo);
                     v.X += val;
-                    point.vPos = Vector3.TransformCoordinate(v, matrix2);
+                    point.vPos = Vector3.TransformCoordinate(v, fromGizmo);
                 }
                 this.BuildCBCurveUnits();
                 modelDesigner.changeFlags.selectionChanged = true;
@@ -433,13 +433,13 @@ namespace LanlaNor.AnimationDesign
             if ((this.selectedCBPts.Count > 0) && (this.character != null))
             {
                 this.undoRedoManager.AddRecord();
-                Matrix matrix = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
-                Matrix matrix2 = Matrix.Invert(matrix);
+                Matrix toGizmo = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
+                Matrix fromGizmo = Matrix.Invert(toGizmo);
                 foreach (CBCurvePoint point in this.selectedCBPts)
                 {
-                    Vector3 v = Vector3.TransformCoordinate(point.vPos, matrix);
+                    Vector3 v = Vector3.TransformCoordinate(point.vPos, toGizmo);
                     v.Y += val;
-                    point.vPos = Vector3.TransformCoordinate(v, matrix2);
+                    point.vPos = Vector3.TransformCoordinate(v, fromGizmo);
                 }
                 this.BuildCBCurveUnits();
                 modelDesigner.changeFlags.selectionChanged = true;
@@ -452,13 +452,13 @@ namespace LanlaNor.AnimationDesign
             if ((this.selectedCBPts.Count > 0) && (this.character != null))
             {
                 this.undoRedoManager.AddRecord();
-                Matrix matrix = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
-                Matrix matrix2 = Matrix.Invert(matrix);
+                Matrix toGizmo = Matrix.Multiply(this.curveCharacter.GetCurveHoldingMatrix(), Matrix.Invert(modelDesigner.transformManager.MatTransform));
+                Matrix fromGizmo = Matrix.Invert(toGizmo);
                 foreach (CBCurvePoint point in this.selectedCBPts)
                 {
-                    Vector3 v = Vector3.TransformCoordinate(point.vPos, matrix);
+                    Vector3 v = Vector3.TransformCoordinate(point.vPos, toGizmo);
                     v.Z -= val;
-                    point.vPos = Vector3.TransformCoordinate(v, matrix2);
+                    point.vPos = Vector3.TransformCoordinate(v, fromGizmo);
                 }
                 this.BuildCBCurveUnits();
                 modelDesigner.changeFlags.selectionChanged = true;
