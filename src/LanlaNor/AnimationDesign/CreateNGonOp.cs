@@ -2400,7 +2400,7 @@ namespace LanlaNor.AnimationDesign
 					component.AddVertexIntoArray(new Vertex(component));
 				}
 				SlimDX.Vector3 center = SlimDX.Vector3.Zero;
-				// (float)(2 * System.Math.PI) is 2π as a float, so this is the angle between neighbouring corners.
+				// 2π over the number of sides is the angle between neighbouring corners.
 				// For example, 6 sides gives about 1.047 rad (60°).
 				float num4 = (float)(2 * System.Math.PI) / (float)integerValueFromNudControl;
 				// Corner order here sets the winding of the n-gon face and the order of arrayList.
