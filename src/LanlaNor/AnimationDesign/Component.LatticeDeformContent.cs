@@ -19,7 +19,7 @@ namespace LanlaNor.AnimationDesign
             AnimationDesignGraphicWindow graphicWindow = this.modelDesigner.graphicWindow;
             // Lighting is turned off so the colours set by UpdateLatticeLinevertsData show
             // unshaded. The earlier state is put back at the end.
-            bool flag = graphicWindow.device.GetRenderState(RenderState.Lighting) != 0;
+            bool lightingWasOn = graphicWindow.device.GetRenderState(RenderState.Lighting) != 0;
             graphicWindow.device.SetRenderState(RenderState.Lighting, false);
             graphicWindow.device.SetRenderState(RenderState.AlphaBlendEnable, false);
             graphicWindow.device.VertexFormat = CustomVertex.PositionColored.Format;
@@ -28,122 +28,110 @@ namespace LanlaNor.AnimationDesign
             graphicWindow.device.SetTransform(TransformState.World, combinedTransformationMatrix);
             graphicWindow.device.SetTexture(0, null);
             int upperBound = this.ar_LatticeVertexs.GetUpperBound(0);
-            int num2 = this.ar_LatticeVertexs.GetUpperBound(1);
-            int num3 = this.ar_LatticeVertexs.GetUpperBound(2);
+            int upperBound1 = this.ar_LatticeVertexs.GetUpperBound(1);
+            int upperBound2 = this.ar_LatticeVertexs.GetUpperBound(2);
             // When some vertices are hidden, each row becomes a line list holding only the
             // segments whose two ends are visible. Otherwise each row is drawn as a single strip.
             if (this.HasHiddenLatticeVerts)
             {
                 // X rows run along dimension 0 and are stored as latticeLinevertsX[j, i] over
                 // dimensions 1 and 2.
-                int num21 = num2;
-                for (int j = 0; j <= num21; j++)
+                for (int j = 0; j <= upperBound1; j++)
                 {
-                    int num7 = num3;
-                    for (int i = 0; i <= num7; i++)
+                    for (int i = 0; i <= upperBound2; i++)
                     {
-                        int num4 = 0;
-                        int num8 = upperBound - 1;
-                        for (int k = 0; k <= num8; k++)
+                        int indexCountX = 0;
+                        int lastSegmentX = upperBound - 1;
+                        for (int k = 0; k <= lastSegmentX; k++)
                         {
                             if (!this.ar_LatticeVertexs[k, j, i].hidden && !this.ar_LatticeVertexs[(k + 1), j, i].hidden)
                             {
                                 // The indices are local to the current row's vertex array, which
                                 // lets one shared index buffer serve every row. Index16 limits a
                                 // row to 32767 vertices, and Convert.ToInt16 throws beyond that.
-                                this.lineIndicesX[num4] = (short)Convert.ToInt16(k);
-                                num4++;
-                                this.lineIndicesX[num4] = (short)Convert.ToInt16((int)(k + 1));
-                                num4++;
+                                this.lineIndicesX[indexCountX] = Convert.ToInt16(k);
+                                indexCountX++;
+                                this.lineIndicesX[indexCountX] = Convert.ToInt16(k + 1);
+                                indexCountX++;
                             }
                         }
-                        // num4 is always even, so num4 / 2 is exactly the number of segments
+                        // indexCountX is always even, so indexCountX / 2 is exactly the number of segments
                         // collected for this row.
-                        graphicWindow.device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, 0, this.latticeLinevertsX[j, i].GetUpperBound(0) + 1, (num4 / 2), this.lineIndicesX, SlimDX.Direct3D9.Format.Index16, this.latticeLinevertsX[j, i], CustomVertex.PositionColored.Size);
+                        graphicWindow.device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, 0, this.latticeLinevertsX[j, i].GetUpperBound(0) + 1, (indexCountX / 2), this.lineIndicesX, SlimDX.Direct3D9.Format.Index16, this.latticeLinevertsX[j, i], CustomVertex.PositionColored.Size);
                     }
                 }
                 // Y rows run along dimension 1 and are indexed latticeLinevertsY[i, j] by
                 // dimension 2 and then dimension 0.
-                int num9 = num3;
-                for (int i = 0; i <= num9; i++)
+                for (int i = 0; i <= upperBound2; i++)
                 {
-                    int num10 = upperBound;
-                    for (int j = 0; j <= num10; j++)
+                    for (int j = 0; j <= upperBound; j++)
                     {
-                        int num5 = 0;
-                        int num11 = num2 - 1;
-                        for (int k = 0; k <= num11; k++)
+                        int indexCountY = 0;
+                        int lastSegmentY = upperBound1 - 1;
+                        for (int k = 0; k <= lastSegmentY; k++)
                         {
                             if (!this.ar_LatticeVertexs[j, k, i].hidden && !this.ar_LatticeVertexs[j, (k + 1), i].hidden)
                             {
-                                this.lineIndicesY[num5] = (short)Convert.ToInt16(k);
-                                num5++;
-                                this.lineIndicesY[num5] = (short)Convert.ToInt16((int)(k + 1));
-                                num5++;
+                                this.lineIndicesY[indexCountY] = Convert.ToInt16(k);
+                                indexCountY++;
+                                this.lineIndicesY[indexCountY] = Convert.ToInt16(k + 1);
+                                indexCountY++;
                             }
                         }
-                        graphicWindow.device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, 0, this.latticeLinevertsY[i, j].GetUpperBound(0) + 1, (num5 / 2), this.lineIndicesY, SlimDX.Direct3D9.Format.Index16, this.latticeLinevertsY[i, j], CustomVertex.PositionColored.Size);
+                        graphicWindow.device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, 0, this.latticeLinevertsY[i, j].GetUpperBound(0) + 1, (indexCountY / 2), this.lineIndicesY, SlimDX.Direct3D9.Format.Index16, this.latticeLinevertsY[i, j], CustomVertex.PositionColored.Size);
                     }
                 }
                 // Z rows run along dimension 2 and are indexed latticeLinevertsZ[i, j] by
                 // dimensions 0 and 1.
-                int num12 = upperBound;
-                for (int i = 0; i <= num12; i++)
+                for (int i = 0; i <= upperBound; i++)
                 {
-                    int num13 = num2;
-                    for (int j = 0; j <= num13; j++)
+                    for (int j = 0; j <= upperBound1; j++)
                     {
-                        int num6 = 0;
-                        int num14 = num3 - 1;
-                        for (int k = 0; k <= num14; k++)
+                        int indexCountZ = 0;
+                        int lastSegmentZ = upperBound2 - 1;
+                        for (int k = 0; k <= lastSegmentZ; k++)
                         {
                             if (!this.ar_LatticeVertexs[i, j, k].hidden && !this.ar_LatticeVertexs[i, j, (k + 1)].hidden)
                             {
-                                this.lineIndicesZ[num6] = (short)Convert.ToInt16(k);
-                                num6++;
-                                this.lineIndicesZ[num6] = (short)Convert.ToInt16((int)(k + 1));
-                                num6++;
+                                this.lineIndicesZ[indexCountZ] = Convert.ToInt16(k);
+                                indexCountZ++;
+                                this.lineIndicesZ[indexCountZ] = Convert.ToInt16(k + 1);
+                                indexCountZ++;
                             }
                         }
-                        graphicWindow.device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, 0, this.latticeLinevertsZ[i, j].GetUpperBound(0) + 1, (num6 / 2), this.lineIndicesZ, SlimDX.Direct3D9.Format.Index16, this.latticeLinevertsZ[i, j], CustomVertex.PositionColored.Size);
+                        graphicWindow.device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineList, 0, this.latticeLinevertsZ[i, j].GetUpperBound(0) + 1, (indexCountZ / 2), this.lineIndicesZ, SlimDX.Direct3D9.Format.Index16, this.latticeLinevertsZ[i, j], CustomVertex.PositionColored.Size);
                     }
                 }
             }
             else
             {
-                int num15 = num2;
-                for (int j = 0; j <= num15; j++)
+                for (int j = 0; j <= upperBound1; j++)
                 {
-                    int num16 = num3;
-                    for (int i = 0; i <= num16; i++)
+                    for (int i = 0; i <= upperBound2; i++)
                     {
                         // A strip of upperBound + 1 points has upperBound segments, so 5 points
                         // give 4 segments.
                         graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineStrip, upperBound, this.latticeLinevertsX[j, i]);
                     }
                 }
-                int num17 = num3;
-                for (int i = 0; i <= num17; i++)
+                for (int i = 0; i <= upperBound2; i++)
                 {
-                    int num18 = upperBound;
-                    for (int j = 0; j <= num18; j++)
+                    for (int j = 0; j <= upperBound; j++)
                     {
-                        graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineStrip, num2, this.latticeLinevertsY[i, j]);
+                        graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineStrip, upperBound1, this.latticeLinevertsY[i, j]);
                     }
                 }
-                int num19 = upperBound;
-                for (int i = 0; i <= num19; i++)
+                for (int i = 0; i <= upperBound; i++)
                 {
-                    int num20 = num2;
-                    for (int j = 0; j <= num20; j++)
+                    for (int j = 0; j <= upperBound1; j++)
                     {
-                        graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineStrip, num3, this.latticeLinevertsZ[i, j]);
+                        graphicWindow.device.DrawUserPrimitives(SlimDX.Direct3D9.PrimitiveType.LineStrip, upperBound2, this.latticeLinevertsZ[i, j]);
                     }
                 }
             }
             // Alpha blending is set off again here rather than restored to its earlier value.
             graphicWindow.device.SetRenderState(RenderState.AlphaBlendEnable, false);
-            graphicWindow.device.SetRenderState(RenderState.Lighting, flag);
+            graphicWindow.device.SetRenderState(RenderState.Lighting, lightingWasOn);
         }
         
         /// <summary>
@@ -152,34 +140,31 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private void DrawLatticeVertex()
         {
-            float num2 = (AnimationDesignGraphicWindow.vertexSize / 2f);
+            float halfSize = (AnimationDesignGraphicWindow.vertexSize / 2f);
             CustomVertex.TransformedColored[] renderVertices_Lattice = this.renderVertices_Lattice;
             int[] renderVerticesIndices_Lattice = this.renderVerticesIndices_Lattice;
             int upperBound = this.ar_LatticeVertexs.GetUpperBound(0);
-            int num3 = this.ar_LatticeVertexs.GetUpperBound(1);
-            int num4 = this.ar_LatticeVertexs.GetUpperBound(2);
+            int upperBound1 = this.ar_LatticeVertexs.GetUpperBound(1);
+            int upperBound2 = this.ar_LatticeVertexs.GetUpperBound(2);
             int currentPresentTargetIndex = this.modelDesigner.graphicWindow.CurrentPresentTargetIndex;
-            int num6 = 0;
+            int pointIndex = 0;
             // This is the total point count. The buffers need at least 4 vertices and 6 indices
             // per point, so a 3 x 4 x 5 lattice needs 60 points, 240 vertices, 360 indices and 120
             // triangles.
-            int num7 = ((upperBound + 1) * (num3 + 1) * (num4 + 1));
+            int pointCount = ((upperBound + 1) * (upperBound1 + 1) * (upperBound2 + 1));
             if (this.modelDesigner.symmetryShowRequired && this.symmetryAxis > -1)
             {
                 // This runs before the loop, where GetSymmetryLatticeVertexColor is called for
                 // each point.
                 ModelDesigner.SetLatticeArrayIndex(this);
             }
-            int num8 = upperBound;
-            // The loop order is dimension 0, then 2, then 1, and num6 numbers the points in that
+            // The loop order is dimension 0, then 2, then 1, and pointIndex numbers the points in that
             // order.
-            for (int i = 0; i <= num8; i++)
+            for (int i = 0; i <= upperBound; i++)
             {
-                int num9 = num4;
-                for (int j = 0; j <= num9; j++)
+                for (int j = 0; j <= upperBound2; j++)
                 {
-                    int num10 = num3;
-                    for (int k = 0; k <= num10; k++)
+                    for (int k = 0; k <= upperBound1; k++)
                     {
                         int argb = Color.Blue.ToArgb();
                         // A negative weight blends from the middle colour toward the zero-weight
@@ -221,34 +206,34 @@ namespace LanlaNor.AnimationDesign
                                 break;
                         }
                         // Hidden points are moved far off screen instead of being skipped. This
-                        // keeps the quad layout and the triangle count num7 * 2 fixed.
+                        // keeps the quad layout and the triangle count pointCount * 2 fixed.
                         if (this.ar_LatticeVertexs[i, k, j].hidden)
                         {
                             vPos.X = -1.0E+07f;
                             vPos.Y = -1.0E+07f;
                         }
-                        Vector2 vector = new Vector2(vPos.X, vPos.Y);
-                        Vector2 vector3 = vector + new Vector2(-num2, -num2);
-                        Vector2 vector4 = vector + new Vector2(num2, -num2);
-                        Vector2 vector5 = vector + new Vector2(num2, num2);
-                        Vector2 vector6 = vector + new Vector2(-num2, num2);
-                        renderVertices_Lattice[num6 * 4].Position = new Vector4(vector3.X, vector3.Y, vPos.Z, 1f);
-                        renderVertices_Lattice[num6 * 4].Color = argb;
-                        renderVertices_Lattice[num6 * 4 + 1].Position = new Vector4(vector4.X, vector4.Y, vPos.Z, 1f);
-                        renderVertices_Lattice[num6 * 4 + 1].Color = argb;
-                        renderVertices_Lattice[num6 * 4 + 2].Position = new Vector4(vector5.X, vector5.Y, vPos.Z, 1f);
-                        renderVertices_Lattice[num6 * 4 + 2].Color = argb;
-                        renderVertices_Lattice[num6 * 4 + 3].Position = new Vector4(vector6.X, vector6.Y, vPos.Z, 1f);
-                        renderVertices_Lattice[num6 * 4 + 3].Color = argb;
+                        Vector2 center = new Vector2(vPos.X, vPos.Y);
+                        Vector2 topLeft = center + new Vector2(-halfSize, -halfSize);
+                        Vector2 topRight = center + new Vector2(halfSize, -halfSize);
+                        Vector2 bottomRight = center + new Vector2(halfSize, halfSize);
+                        Vector2 bottomLeft = center + new Vector2(-halfSize, halfSize);
+                        renderVertices_Lattice[pointIndex * 4].Position = new Vector4(topLeft.X, topLeft.Y, vPos.Z, 1f);
+                        renderVertices_Lattice[pointIndex * 4].Color = argb;
+                        renderVertices_Lattice[pointIndex * 4 + 1].Position = new Vector4(topRight.X, topRight.Y, vPos.Z, 1f);
+                        renderVertices_Lattice[pointIndex * 4 + 1].Color = argb;
+                        renderVertices_Lattice[pointIndex * 4 + 2].Position = new Vector4(bottomRight.X, bottomRight.Y, vPos.Z, 1f);
+                        renderVertices_Lattice[pointIndex * 4 + 2].Color = argb;
+                        renderVertices_Lattice[pointIndex * 4 + 3].Position = new Vector4(bottomLeft.X, bottomLeft.Y, vPos.Z, 1f);
+                        renderVertices_Lattice[pointIndex * 4 + 3].Color = argb;
                         // The triangles (0,1,2) and (0,2,3) cover the quad, whose corners run
                         // top-left, top-right, bottom-right, bottom-left.
-                        renderVerticesIndices_Lattice[num6 * 6] = num6 * 4;
-                        renderVerticesIndices_Lattice[num6 * 6 + 1] = num6 * 4 + 1;
-                        renderVerticesIndices_Lattice[num6 * 6 + 2] = num6 * 4 + 2;
-                        renderVerticesIndices_Lattice[num6 * 6 + 3] = num6 * 4;
-                        renderVerticesIndices_Lattice[num6 * 6 + 4] = num6 * 4 + 2;
-                        renderVerticesIndices_Lattice[num6 * 6 + 5] = num6 * 4 + 3;
-                        num6++;
+                        renderVerticesIndices_Lattice[pointIndex * 6] = pointIndex * 4;
+                        renderVerticesIndices_Lattice[pointIndex * 6 + 1] = pointIndex * 4 + 1;
+                        renderVerticesIndices_Lattice[pointIndex * 6 + 2] = pointIndex * 4 + 2;
+                        renderVerticesIndices_Lattice[pointIndex * 6 + 3] = pointIndex * 4;
+                        renderVerticesIndices_Lattice[pointIndex * 6 + 4] = pointIndex * 4 + 2;
+                        renderVerticesIndices_Lattice[pointIndex * 6 + 5] = pointIndex * 4 + 3;
+                        pointIndex++;
                     }
                 }
             }
@@ -257,7 +242,7 @@ namespace LanlaNor.AnimationDesign
             // pixels with the projected Z used as depth.
             device.VertexFormat = CustomVertex.TransformedColored.Format;
             device.SetTexture(0, null);
-            device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.TriangleList, 0, renderVertices_Lattice.GetUpperBound(0) + 1, (num7 * 2), renderVerticesIndices_Lattice, SlimDX.Direct3D9.Format.Index32, renderVertices_Lattice, CustomVertex.TransformedColored.Size);
+            device.DrawIndexedUserPrimitives(SlimDX.Direct3D9.PrimitiveType.TriangleList, 0, renderVertices_Lattice.GetUpperBound(0) + 1, (pointCount * 2), renderVerticesIndices_Lattice, SlimDX.Direct3D9.Format.Index32, renderVertices_Lattice, CustomVertex.TransformedColored.Size);
         }
 
         /// <summary>
@@ -284,19 +269,19 @@ namespace LanlaNor.AnimationDesign
             {
                 return;
             }
-            bool flag = false;
+            bool previewShown = false;
 
 
             if (this.modelDesigner.graphicWindow.PreviewInSelectedViewportEnabled)
             {
-                flag = true;
+                previewShown = true;
             }
             if (this.modelDesigner.graphicWindow.PreviewEnabledInInactiveViewport)
             {
-                flag = true;
+                previewShown = true;
             }
 
-            if (flag)
+            if (previewShown)
             {
                 return;
             }
@@ -485,13 +470,13 @@ namespace LanlaNor.AnimationDesign
             {
                 foreach (LatticeDeformContent.ComponentLatticeDeformContent content2 in content.componentDeformContents)
                 {
-                    string text1 = string.Empty;
-                    int num2 = content2.verts.GetUpperBound(0);
-                    for (int i = 0; i <= num2; i++)
+                    string message = string.Empty;
+                    int lastIndex = content2.verts.GetUpperBound(0);
+                    for (int i = 0; i <= lastIndex; i++)
                     {
-                        text1 = text1 + i.ToString() + ", " + content2.component.ar_VertexGeometryInfos[content2.verts[i].vertexIndexInArray].vPos_XXX.ToString() + "\r";
+                        message = message + i.ToString() + ", " + content2.component.ar_VertexGeometryInfos[content2.verts[i].vertexIndexInArray].vPos_XXX.ToString() + "\r";
                     }
-                    MessageBox.Show(text1);
+                    MessageBox.Show(message);
                 }
             }
         }
