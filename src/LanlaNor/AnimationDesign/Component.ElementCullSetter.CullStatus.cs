@@ -21,9 +21,9 @@ namespace LanlaNor.AnimationDesign
 			{
 				if (vertsToSetCullStatus.Length != 0)
 				{
-					bool flag = ((CharacterHolder)component.characterHolder).isInstance;
+					bool isInstance = ((CharacterHolder)component.characterHolder).isInstance;
 					bool[] ar_VertexCullInfos = component.ar_VertexCullInfos0;
-					// presentTargetIndex picks one of four per-view array sets. Any value other
+					// presentTargetIndex picks one of four per-view scrZ sets. Any value other
 					// than 1, 2 or 3 falls back to set 0.
 					if (presentTargetIndex == 1)
 					{
@@ -50,38 +50,38 @@ namespace LanlaNor.AnimationDesign
 					{
 						ar_VertexCameraFacingInfos = component.ar_VertexCameraFacingInfos3;
 					}
-					float[] array = component.ar_VertexScrPresentInfosScrZ0;
+					float[] scrZ = component.ar_VertexScrPresentInfosScrZ0;
 					if (presentTargetIndex == 1)
 					{
-						array = component.ar_VertexScrPresentInfosScrZ1;
+						scrZ = component.ar_VertexScrPresentInfosScrZ1;
 					}
 					else if (presentTargetIndex == 2)
 					{
-						array = component.ar_VertexScrPresentInfosScrZ2;
+						scrZ = component.ar_VertexScrPresentInfosScrZ2;
 					}
 					else if (presentTargetIndex == 3)
 					{
-						array = component.ar_VertexScrPresentInfosScrZ3;
+						scrZ = component.ar_VertexScrPresentInfosScrZ3;
 					}
-					if (flag)
+					if (isInstance)
 					{
 						if (AbstractGraphicWindow.MultiThreadingDisabled || vertsToSetCullStatus.Length < 1)
 						{
 							for (int i = 0; i < vertsToSetCullStatus.Length; i++)
 							{
-								// Instance meshes hold wrapper vertices, so the subdivision flag
+								// Instance meshes hold wrapper vertices, so the subdivision isInstance
 								// is read from the wrapped vertex.
 								InstanceVertex instanceVertex = (InstanceVertex)vertsToSetCullStatus[i];
 								// A screen depth outside 0..1 lies outside the view's depth range,
 								// so the point is culled. This method only ever sets cull flags to
 								// true and never clears them.
-								if (array[i] < 0f || array[i] > 1f)
+								if (scrZ[i] < 0f || scrZ[i] > 1f)
 								{
 									ar_VertexCullInfos[i] = true;
 								}
-								// The facing array is copied after the depth test but before the
+								// The facing scrZ is copied after the depth test but before the
 								// subdivision rule. It therefore keeps the view-based result,
-								// while the cull array also hides subdivision-only points.
+								// while the cull scrZ also hides subdivision-only points.
 								ar_VertexCameraFacingInfos[i] = ar_VertexCullInfos[i];
 								if (hideSubDevisionEdge && !instanceVertex.vertex.isOriginalSubVertex)
 								{
@@ -91,21 +91,21 @@ namespace LanlaNor.AnimationDesign
 						}
 						else
 						{
-							// Each contiguous index range goes to a single worker, so no array
+							// Each contiguous index range goes to a single worker, so no scrZ
 							// entry is written by two threads.
 							Parallel.ForEach(Partitioner.Create(0, vertsToSetCullStatus.Length), delegate(Tuple<int, int> range, ParallelLoopState loopState)
 							{
-								for (int num2 = range.Item1; num2 < range.Item2; num2++)
+								for (int vertexIndex = range.Item1; vertexIndex < range.Item2; vertexIndex++)
 								{
-									InstanceVertex instanceVertex2 = (InstanceVertex)vertsToSetCullStatus[num2];
-									if (array[num2] < 0f || array[num2] > 1f)
+									InstanceVertex instanceVertex2 = (InstanceVertex)vertsToSetCullStatus[vertexIndex];
+									if (scrZ[vertexIndex] < 0f || scrZ[vertexIndex] > 1f)
 									{
-										ar_VertexCullInfos[num2] = true;
+										ar_VertexCullInfos[vertexIndex] = true;
 									}
-									ar_VertexCameraFacingInfos[num2] = ar_VertexCullInfos[num2];
+									ar_VertexCameraFacingInfos[vertexIndex] = ar_VertexCullInfos[vertexIndex];
 									if (hideSubDevisionEdge && !instanceVertex2.vertex.isOriginalSubVertex)
 									{
-										ar_VertexCullInfos[num2] = true;
+										ar_VertexCullInfos[vertexIndex] = true;
 									}
 								}
 							});
@@ -116,7 +116,7 @@ namespace LanlaNor.AnimationDesign
 						for (int j = 0; j < vertsToSetCullStatus.Length; j++)
 						{
 							Vertex vertex = (Vertex)vertsToSetCullStatus[j];
-							if (array[j] < 0f || array[j] > 1f)
+							if (scrZ[j] < 0f || scrZ[j] > 1f)
 							{
 								ar_VertexCullInfos[j] = true;
 							}
@@ -131,24 +131,24 @@ namespace LanlaNor.AnimationDesign
 					{
 						Parallel.ForEach(Partitioner.Create(0, vertsToSetCullStatus.Length), delegate(Tuple<int, int> range, ParallelLoopState loopState)
 						{
-							for (int num = range.Item1; num < range.Item2; num++)
+							for (int vertexIndex = range.Item1; vertexIndex < range.Item2; vertexIndex++)
 							{
-								Vertex vertex2 = (Vertex)vertsToSetCullStatus[num];
-								if (array[num] < 0f || array[num] > 1f)
+								Vertex vertex2 = (Vertex)vertsToSetCullStatus[vertexIndex];
+								if (scrZ[vertexIndex] < 0f || scrZ[vertexIndex] > 1f)
 								{
-									ar_VertexCullInfos[num] = true;
+									ar_VertexCullInfos[vertexIndex] = true;
 								}
-								ar_VertexCameraFacingInfos[num] = ar_VertexCullInfos[num];
+								ar_VertexCameraFacingInfos[vertexIndex] = ar_VertexCullInfos[vertexIndex];
 								if (hideSubDevisionEdge && !vertex2.isOriginalSubVertex)
 								{
-									ar_VertexCullInfos[num] = true;
+									ar_VertexCullInfos[vertexIndex] = true;
 								}
 							}
 						});
 					}
 				}
 				// Completion is signalled even when there was nothing to process, so whatever
-				// waits on this flag is released either way.
+				// waits on this isInstance is released either way.
 				RenderThreadActionDone = true;
 			}
 
@@ -193,7 +193,7 @@ namespace LanlaNor.AnimationDesign
 							for (int i = 0; i < edgesToSetCullStatus.Length; i++)
 							{
 								ar_EdgeCameraFacingInfos[i] = ar_EdgeCullInfos[i];
-								// Instances take the subdivision-edge flag from their source
+								// Instances take the subdivision-edge isInstance from their source
 								// component's modelling-aid array, not from their own.
 								if (hideSubDevisionEdge && !component.instanceSourceComponent.ar_EdgeModelingAidInfos[i].isFromOriginalSubEdge)
 								{
@@ -205,12 +205,12 @@ namespace LanlaNor.AnimationDesign
 						{
 							Parallel.ForEach(Partitioner.Create(0, edgesToSetCullStatus.Length), delegate(Tuple<int, int> range, ParallelLoopState loopState)
 							{
-								for (int num = range.Item1; num < range.Item2; num++)
+								for (int edgeIndex = range.Item1; edgeIndex < range.Item2; edgeIndex++)
 								{
-									ar_EdgeCameraFacingInfos[num] = ar_EdgeCullInfos[num];
-									if (hideSubDevisionEdge && !component.instanceSourceComponent.ar_EdgeModelingAidInfos[num].isFromOriginalSubEdge)
+									ar_EdgeCameraFacingInfos[edgeIndex] = ar_EdgeCullInfos[edgeIndex];
+									if (hideSubDevisionEdge && !component.instanceSourceComponent.ar_EdgeModelingAidInfos[edgeIndex].isFromOriginalSubEdge)
 									{
-										ar_EdgeCullInfos[num] = true;
+										ar_EdgeCullInfos[edgeIndex] = true;
 									}
 								}
 							});
@@ -254,7 +254,7 @@ namespace LanlaNor.AnimationDesign
 			{
 				if (polysToSetCullStatus2.Length != 0)
 				{
-					bool flag = ((CharacterHolder)component.characterHolder).isInstance;
+					bool isInstance = ((CharacterHolder)component.characterHolder).isInstance;
 					bool[] ar_PolygonCullInfos = component.ar_PolygonCullInfos0;
 					if (presentTargetIndex == 1)
 					{
@@ -296,7 +296,7 @@ namespace LanlaNor.AnimationDesign
 					}
 					// Instance polygons index the per-view arrays by polyIndexInArray, whereas
 					// plain polygons use their position in the list.
-					if (flag)
+					if (isInstance)
 					{
 						if (AbstractGraphicWindow.MultiThreadingDisabled || polysToSetCullStatus2.Length < 1)
 						{
@@ -305,7 +305,7 @@ namespace LanlaNor.AnimationDesign
 								InstancePolygon instancePolygon = (InstancePolygon)polysToSetCullStatus2[i];
 								Polygon polygon = instancePolygon.polygon;
 								ar_PolygonCameraFacingInfos[instancePolygon.polyIndexInArray] = ar_PolygonCullInfos[instancePolygon.polyIndexInArray];
-								// Hidden polygons keep their current cull flag and skip the vertex
+								// Hidden polygons keep their current cull isInstance and skip the vertex
 								// test.
 								if (polygon.hidden)
 								{
@@ -313,38 +313,38 @@ namespace LanlaNor.AnimationDesign
 								}
 								// Starts as culled and is cleared by the first visible corner. A
 								// polygon with zero corners therefore ends up culled.
-								bool flag2 = true;
+								bool allCornersCulled = true;
 								for (int j = 0; j < polygon.component.ar_PolyVertexInfos[i].numVertexs_XXX; j++)
 								{
-									int num;
+									int cornerVertex;
 									switch (j)
 									{
 										case 0:
-											num = polygon.component.ar_PolyVertexInfos[i].vertex0;
+											cornerVertex = polygon.component.ar_PolyVertexInfos[i].vertex0;
 											break;
 										case 1:
-											num = polygon.component.ar_PolyVertexInfos[i].vertex1;
+											cornerVertex = polygon.component.ar_PolyVertexInfos[i].vertex1;
 											break;
 										case 2:
-											num = polygon.component.ar_PolyVertexInfos[i].vertex2;
+											cornerVertex = polygon.component.ar_PolyVertexInfos[i].vertex2;
 											break;
 										case 3:
-											num = polygon.component.ar_PolyVertexInfos[i].vertex3;
+											cornerVertex = polygon.component.ar_PolyVertexInfos[i].vertex3;
 											break;
 										// Corners 0 to 3 come from fixed fields, and later corners
 										// come from vertexsExtended at the corner number minus 4.
 										// For example, corner 5 is read from vertexsExtended[1].
 										default:
-											num = polygon.component.ar_PolyVertexInfos[i].vertexsExtended[j - 4];
+											cornerVertex = polygon.component.ar_PolyVertexInfos[i].vertexsExtended[j - 4];
 											break;
 									}
-									if (!ar_VertexCullInfos[num])
+									if (!ar_VertexCullInfos[cornerVertex])
 									{
-										flag2 = false;
+										allCornersCulled = false;
 										break;
 									}
 								}
-								if (flag2)
+								if (allCornersCulled)
 								{
 									ar_PolygonCullInfos[instancePolygon.polyIndexInArray] = true;
 								}
@@ -363,35 +363,35 @@ namespace LanlaNor.AnimationDesign
 									{
 										continue;
 									}
-									bool flag3 = true;
+									bool allCornersCulled = true;
 									for (int l = 0; l < polygon2.component.ar_PolyVertexInfos[k].numVertexs_XXX; l++)
 									{
-										int num2;
+										int cornerVertex;
 										switch (l)
 										{
 											case 0:
-												num2 = polygon2.component.ar_PolyVertexInfos[k].vertex0;
+												cornerVertex = polygon2.component.ar_PolyVertexInfos[k].vertex0;
 												break;
 											case 1:
-												num2 = polygon2.component.ar_PolyVertexInfos[k].vertex1;
+												cornerVertex = polygon2.component.ar_PolyVertexInfos[k].vertex1;
 												break;
 											case 2:
-												num2 = polygon2.component.ar_PolyVertexInfos[k].vertex2;
+												cornerVertex = polygon2.component.ar_PolyVertexInfos[k].vertex2;
 												break;
 											case 3:
-												num2 = polygon2.component.ar_PolyVertexInfos[k].vertex3;
+												cornerVertex = polygon2.component.ar_PolyVertexInfos[k].vertex3;
 												break;
 											default:
-												num2 = polygon2.component.ar_PolyVertexInfos[k].vertexsExtended[l - 4];
+												cornerVertex = polygon2.component.ar_PolyVertexInfos[k].vertexsExtended[l - 4];
 												break;
 										}
-										if (!ar_VertexCullInfos[num2])
+										if (!ar_VertexCullInfos[cornerVertex])
 										{
-											flag3 = false;
+											allCornersCulled = false;
 											break;
 										}
 									}
-									if (flag3)
+									if (allCornersCulled)
 									{
 										ar_PolygonCullInfos[instancePolygon2.polyIndexInArray] = true;
 									}
@@ -409,35 +409,35 @@ namespace LanlaNor.AnimationDesign
 							{
 								continue;
 							}
-							bool flag4 = true;
+							bool allCornersCulled = true;
 							for (int n = 0; n < polygon3.component.ar_PolyVertexInfos[m].numVertexs_XXX; n++)
 							{
-								int num3;
+								int cornerVertex;
 								switch (n)
 								{
 									case 0:
-										num3 = polygon3.component.ar_PolyVertexInfos[m].vertex0;
+										cornerVertex = polygon3.component.ar_PolyVertexInfos[m].vertex0;
 										break;
 									case 1:
-										num3 = polygon3.component.ar_PolyVertexInfos[m].vertex1;
+										cornerVertex = polygon3.component.ar_PolyVertexInfos[m].vertex1;
 										break;
 									case 2:
-										num3 = polygon3.component.ar_PolyVertexInfos[m].vertex2;
+										cornerVertex = polygon3.component.ar_PolyVertexInfos[m].vertex2;
 										break;
 									case 3:
-										num3 = polygon3.component.ar_PolyVertexInfos[m].vertex3;
+										cornerVertex = polygon3.component.ar_PolyVertexInfos[m].vertex3;
 										break;
 									default:
-										num3 = polygon3.component.ar_PolyVertexInfos[m].vertexsExtended[n - 4];
+										cornerVertex = polygon3.component.ar_PolyVertexInfos[m].vertexsExtended[n - 4];
 										break;
 								}
-								if (!ar_VertexCullInfos[num3])
+								if (!ar_VertexCullInfos[cornerVertex])
 								{
-									flag4 = false;
+									allCornersCulled = false;
 									break;
 								}
 							}
-							if (flag4)
+							if (allCornersCulled)
 							{
 								ar_PolygonCullInfos[m] = true;
 							}
@@ -447,45 +447,45 @@ namespace LanlaNor.AnimationDesign
 					{
 						Parallel.ForEach(Partitioner.Create(0, polysToSetCullStatus2.Length), delegate(Tuple<int, int> range, ParallelLoopState loopState)
 						{
-							for (int num4 = range.Item1; num4 < range.Item2; num4++)
+							for (int polyIndex = range.Item1; polyIndex < range.Item2; polyIndex++)
 							{
-								Polygon polygon4 = (Polygon)polysToSetCullStatus2[num4];
-								ar_PolygonCameraFacingInfos[num4] = ar_PolygonCullInfos[num4];
+								Polygon polygon4 = (Polygon)polysToSetCullStatus2[polyIndex];
+								ar_PolygonCameraFacingInfos[polyIndex] = ar_PolygonCullInfos[polyIndex];
 								if (polygon4.hidden)
 								{
 									continue;
 								}
-								bool flag5 = true;
-								for (int num5 = 0; num5 < polygon4.component.ar_PolyVertexInfos[num4].numVertexs_XXX; num5++)
+								bool allCornersCulled = true;
+								for (int cornerSlot = 0; cornerSlot < polygon4.component.ar_PolyVertexInfos[polyIndex].numVertexs_XXX; cornerSlot++)
 								{
-									int num6;
-									switch (num5)
+									int cornerVertex;
+									switch (cornerSlot)
 									{
 										case 0:
-											num6 = polygon4.component.ar_PolyVertexInfos[num4].vertex0;
+											cornerVertex = polygon4.component.ar_PolyVertexInfos[polyIndex].vertex0;
 											break;
 										case 1:
-											num6 = polygon4.component.ar_PolyVertexInfos[num4].vertex1;
+											cornerVertex = polygon4.component.ar_PolyVertexInfos[polyIndex].vertex1;
 											break;
 										case 2:
-											num6 = polygon4.component.ar_PolyVertexInfos[num4].vertex2;
+											cornerVertex = polygon4.component.ar_PolyVertexInfos[polyIndex].vertex2;
 											break;
 										case 3:
-											num6 = polygon4.component.ar_PolyVertexInfos[num4].vertex3;
+											cornerVertex = polygon4.component.ar_PolyVertexInfos[polyIndex].vertex3;
 											break;
 										default:
-											num6 = polygon4.component.ar_PolyVertexInfos[num4].vertexsExtended[num5 - 4];
+											cornerVertex = polygon4.component.ar_PolyVertexInfos[polyIndex].vertexsExtended[cornerSlot - 4];
 											break;
 									}
-									if (!ar_VertexCullInfos[num6])
+									if (!ar_VertexCullInfos[cornerVertex])
 									{
-										flag5 = false;
+										allCornersCulled = false;
 										break;
 									}
 								}
-								if (flag5)
+								if (allCornersCulled)
 								{
-									ar_PolygonCullInfos[num4] = true;
+									ar_PolygonCullInfos[polyIndex] = true;
 								}
 							}
 						});
@@ -500,8 +500,8 @@ namespace LanlaNor.AnimationDesign
 			/// </summary>
 			private void SetRenderVertices()
 			{
-				int num = endPosition - startPosition;
-				if (num <= 0)
+				int count = endPosition - startPosition;
+				if (count <= 0)
 				{
 					return;
 				}
@@ -547,9 +547,9 @@ namespace LanlaNor.AnimationDesign
 				// Points are rebuilt even when hidden if the view changed while the cursor cannot
 				// adjust it, or if the world positions or the render options changed.
 				bool canGo = component.ViewChanged && !((AbstractGraphicWindow)modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.canAdjustView || (component.VertexWorldPositionChanged || modelDesigner.changeFlags.renderOptionChanged);
-				if (AbstractGraphicWindow.MultiThreadingDisabled || num < 1)
+				if (AbstractGraphicWindow.MultiThreadingDisabled || count < 1)
 				{
-					for (int i = 0; i < num; i++)
+					for (int i = 0; i < count; i++)
 					{
 						// The list is read from vertexIndexStart onwards, offset by the loop
 						// position.
@@ -574,11 +574,11 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					Parallel.ForEach(Partitioner.Create(0, num), delegate(Tuple<int, int> range, ParallelLoopState loopState)
+					Parallel.ForEach(Partitioner.Create(0, count), delegate(Tuple<int, int> range, ParallelLoopState loopState)
 					{
-						for (int num2 = range.Item1; num2 < range.Item2; num2++)
+						for (int listPosition = range.Item1; listPosition < range.Item2; listPosition++)
 						{
-							Vertex vertex2 = (Vertex)vertsToSetRender[num2 + vertexIndexStart];
+							Vertex vertex2 = (Vertex)vertsToSetRender[listPosition + vertexIndexStart];
 							if (!IsVertexHidden(vertex2) || canGo)
 							{
 								if (component.ar_VertexRenderingInfos[vertex2.vertexIndexInArray].renderBufferPos > -1)
