@@ -23,7 +23,7 @@ namespace LanlaNor.AnimationDesign
 				{
 					bool isInstance = ((CharacterHolder)component.characterHolder).isInstance;
 					bool[] ar_VertexCullInfos = component.ar_VertexCullInfos0;
-					// presentTargetIndex picks one of four per-view scrZ sets. Any value other
+					// presentTargetIndex picks one of four per-view array sets. Any value other
 					// than 1, 2 or 3 falls back to set 0.
 					if (presentTargetIndex == 1)
 					{
@@ -69,7 +69,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							for (int i = 0; i < vertsToSetCullStatus.Length; i++)
 							{
-								// Instance meshes hold wrapper vertices, so the subdivision isInstance
+								// Instance meshes hold wrapper vertices, so the subdivision flag
 								// is read from the wrapped vertex.
 								InstanceVertex instanceVertex = (InstanceVertex)vertsToSetCullStatus[i];
 								// A screen depth outside 0..1 lies outside the view's depth range,
@@ -79,9 +79,9 @@ namespace LanlaNor.AnimationDesign
 								{
 									ar_VertexCullInfos[i] = true;
 								}
-								// The facing scrZ is copied after the depth test but before the
+								// The facing array is copied after the depth test but before the
 								// subdivision rule. It therefore keeps the view-based result,
-								// while the cull scrZ also hides subdivision-only points.
+								// while the cull array also hides subdivision-only points.
 								ar_VertexCameraFacingInfos[i] = ar_VertexCullInfos[i];
 								if (hideSubDevisionEdge && !instanceVertex.vertex.isOriginalSubVertex)
 								{
@@ -91,7 +91,7 @@ namespace LanlaNor.AnimationDesign
 						}
 						else
 						{
-							// Each contiguous index range goes to a single worker, so no scrZ
+							// Each contiguous index range goes to a single worker, so no array
 							// entry is written by two threads.
 							Parallel.ForEach(Partitioner.Create(0, vertsToSetCullStatus.Length), delegate(Tuple<int, int> range, ParallelLoopState loopState)
 							{
@@ -148,7 +148,7 @@ namespace LanlaNor.AnimationDesign
 					}
 				}
 				// Completion is signalled even when there was nothing to process, so whatever
-				// waits on this isInstance is released either way.
+				// waits on this flag is released either way.
 				RenderThreadActionDone = true;
 			}
 
@@ -193,7 +193,7 @@ namespace LanlaNor.AnimationDesign
 							for (int i = 0; i < edgesToSetCullStatus.Length; i++)
 							{
 								ar_EdgeCameraFacingInfos[i] = ar_EdgeCullInfos[i];
-								// Instances take the subdivision-edge isInstance from their source
+								// Instances take the subdivision-edge flag from their source
 								// component's modelling-aid array, not from their own.
 								if (hideSubDevisionEdge && !component.instanceSourceComponent.ar_EdgeModelingAidInfos[i].isFromOriginalSubEdge)
 								{
@@ -305,7 +305,7 @@ namespace LanlaNor.AnimationDesign
 								InstancePolygon instancePolygon = (InstancePolygon)polysToSetCullStatus2[i];
 								Polygon polygon = instancePolygon.polygon;
 								ar_PolygonCameraFacingInfos[instancePolygon.polyIndexInArray] = ar_PolygonCullInfos[instancePolygon.polyIndexInArray];
-								// Hidden polygons keep their current cull isInstance and skip the vertex
+								// Hidden polygons keep their current cull flag and skip the vertex
 								// test.
 								if (polygon.hidden)
 								{
