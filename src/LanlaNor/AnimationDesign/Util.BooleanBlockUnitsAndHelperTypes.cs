@@ -256,16 +256,16 @@ namespace LanlaNor.AnimationDesign
             /// </summary>
             public static Vector3 WorldToPixelSpace(Vertex vert, Vector3 worldPos, Matrix viewProjection, float screenWidth, float screenHeight)
             {
-                Vector4 vector = Vector4.Transform(new Vector4(worldPos, 1f), viewProjection);
-                float vx = vector.X / vector.W;
-                float vy = vector.Y / vector.W;
-                float z = vector.Z / vector.W;
+                Vector4 clipPos = Vector4.Transform(new Vector4(worldPos, 1f), viewProjection);
+                float vx = clipPos.X / clipPos.W;
+                float vy = clipPos.Y / clipPos.W;
+                float z = clipPos.Z / clipPos.W;
                 float sx = (vx + 1f) * 0.5f * screenWidth;
                 float sy = (1f - vy) * 0.5f * screenHeight;
                 // A point behind the eye (W <= 0) or on a hidden vertex gets the off-screen marker
                 // (-1000, -1000) with depth 0. The divide above can give infinity when W is 0, and
                 // this branch overwrites that result.
-                if (vector.W <= 0f || BaseVertex.IsHidden(vert))
+                if (clipPos.W <= 0f || BaseVertex.IsHidden(vert))
                 {
                     sx = -1000f;
                     sy = -1000f;
@@ -396,58 +396,57 @@ namespace LanlaNor.AnimationDesign
             /// </summary>
             public static ArrayList BuildBooleanBlockUnits(Component component, bool oneBlockOnly)
             {
-                ArrayList arrayList = new ArrayList();
-                ArrayList arrayList2 = new ArrayList();
+                ArrayList blockUnits = new ArrayList();
+                ArrayList polys = new ArrayList();
                 for (int i = 0; i < component.ar_Polys.Length; i++)
                 {
                     if (component.ar_Polys[i] != null)
                     {
-                        arrayList2.Add(component.ar_Polys[i]);
+                        polys.Add(component.ar_Polys[i]);
                     }
                 }
-                foreach (Polygon poly in arrayList2)
+                foreach (Polygon poly in polys)
                 {
                     // generalFlag marks "not yet assigned to a block". The grouping below clears
                     // it as polygons are taken.
                     poly.generalFlag = true;
                 }
-                ArrayList arrayList3 = new ArrayList();
+                ArrayList polyGroups = new ArrayList();
                 if (oneBlockOnly)
                 {
-                    arrayList3.Add(arrayList2);
+                    polyGroups.Add(polys);
                 }
                 else
                 {
-                    foreach (Polygon poly2 in arrayList2)
+                    foreach (Polygon poly2 in polys)
                     {
                         // Each polygon that is still unassigned starts a new block. The block is
                         // then grown breadth-first over polygons that share a vertex through that
                         // vertex's smooth groups.
                         if (poly2.generalFlag)
                         {
-                            ArrayList arrayList4 = new ArrayList();
-                            arrayList3.Add(arrayList4);
-                            ArrayList arrayList5 = new ArrayList();
-                            ArrayList arrayList6 = new ArrayList();
-                            arrayList6.Add(poly2);
-                            while (arrayList6.Count > 0)
+                            ArrayList group = new ArrayList();
+                            polyGroups.Add(group);
+                            ArrayList neighbourLists = new ArrayList();
+                            ArrayList roundPolys = new ArrayList();
+                            roundPolys.Add(poly2);
+                            while (roundPolys.Count > 0)
                             {
                                 // Polygons are taken into the block, and marked assigned, at the
                                 // start of each round, before their neighbours are collected.
                                 // Because of this, a polygon never leads back to one that is
                                 // already in the block.
-                                foreach (Polygon item in arrayList6)
+                                foreach (Polygon item in roundPolys)
                                 {
-                                    arrayList4.Add(item);
+                                    group.Add(item);
                                     item.generalFlag = false;
                                 }
                                 // The same list object is reused for each round's neighbour lists,
                                 // so it is cleared first.
-                                ArrayList arrayList7 = arrayList5;
-                                arrayList7.Clear();
-                                foreach (Polygon poly3 in arrayList6)
+                                neighbourLists.Clear();
+                                foreach (Polygon poly3 in roundPolys)
                                 {
-                                    ArrayList arrayList8 = new ArrayList();
+                                    ArrayList neighbours = new ArrayList();
                                     BaseVertex[] vertexArray = BasePolygon.GetVertexArray(poly3);
                                     foreach (BaseVertex vertexA in vertexArray)
                                     {
@@ -461,8 +460,7 @@ namespace LanlaNor.AnimationDesign
                                             poly4.generalFlag1 = true;
                                         }
                                     }
-                                    BaseVertex[] array = vertexArray;
-                                    foreach (BaseVertex vertexB in array)
+                                    foreach (BaseVertex vertexB in vertexArray)
                                     {
                                         ArrayList allPolysFromSmoothGroups = BaseVertex.GetAllPolysFromSmoothGroups(vertexB);
                                         foreach (Polygon poly5 in allPolysFromSmoothGroups)
@@ -471,32 +469,32 @@ namespace LanlaNor.AnimationDesign
                                             {
                                                 if (poly5.generalFlag)
                                                 {
-                                                    arrayList8.Add(poly5);
+                                                    neighbours.Add(poly5);
                                                 }
                                                 poly5.generalFlag1 = false;
                                             }
                                         }
                                     }
-                                    arrayList7.Add(arrayList8);
+                                    neighbourLists.Add(neighbours);
                                 }
-                                arrayList6.Clear();
+                                roundPolys.Clear();
                                 // Several source polygons in one round can report the same
                                 // neighbour. The polygons are marked again here, so the next
                                 // frontier takes each polygon only once.
-                                foreach (object item2 in arrayList7)
+                                foreach (object item2 in neighbourLists)
                                 {
                                     foreach (Polygon poly6 in (ArrayList)item2)
                                     {
                                         poly6.generalFlag1 = true;
                                     }
                                 }
-                                foreach (object item3 in arrayList7)
+                                foreach (object item3 in neighbourLists)
                                 {
                                     foreach (Polygon poly7 in (ArrayList)item3)
                                     {
                                         if (poly7.generalFlag1)
                                         {
-                                            arrayList6.Add(poly7);
+                                            roundPolys.Add(poly7);
                                             poly7.generalFlag1 = false;
                                         }
                                     }
@@ -505,66 +503,64 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
                 }
-                foreach (ArrayList arrayList9 in arrayList3)
+                foreach (ArrayList groupPolys in polyGroups)
                 {
-                    ArrayList arrayList10 = new ArrayList();
-                    ArrayList arrayList11 = new ArrayList();
+                    ArrayList blockVertices = new ArrayList();
+                    ArrayList blockEdges = new ArrayList();
                     // isIn becomes true if any polygon in the block is visible. Only such blocks
                     // are kept.
                     bool isIn = false;
-                    foreach (Polygon item4 in arrayList9)
+                    foreach (Polygon item4 in groupPolys)
                     {
                         if (!item4.hidden)
                         {
                             isIn = true;
                         }
                         BaseVertex[] vertexArray2 = BasePolygon.GetVertexArray(item4);
-                        BaseVertex[] array2 = vertexArray2;
-                        foreach (BaseVertex baseVertex in array2)
+                        foreach (BaseVertex baseVertex in vertexArray2)
                         {
                             (((Vertex)baseVertex).generalFlag) = true;
                         }
                         BaseEdge[] edgeArray = BasePolygon.GetEdgeArray(item4);
-                        BaseEdge[] array3 = edgeArray;
-                        foreach (BaseEdge baseEdge in array3)
+                        foreach (BaseEdge baseEdge in edgeArray)
                         {
                             (((Edge)baseEdge).generalFlag) = true;
                         }
                     }
                     if ((isIn))
                     {
-                        foreach (Polygon item5 in arrayList9)
+                        foreach (Polygon item5 in groupPolys)
                         {
-                            BaseVertex[] array = BasePolygon.GetVertexArray(item5);
+                            BaseVertex[] polyVertices = BasePolygon.GetVertexArray(item5);
                             // The vertex array is cast element by element to Vertex, and the edge
                             // array below to Edge. Every vertex and edge reached here must be of
                             // those types.
-                            foreach (Vertex vert in array)
+                            foreach (Vertex vert in polyVertices)
                             {
                                 if ((vert.generalFlag))
                                 {
                                     (vert.generalFlag) = false;
-                                    arrayList10.Add(vert);
+                                    blockVertices.Add(vert);
                                 }
                             }
-                            BaseEdge[] array2 = BasePolygon.GetEdgeArray(item5);
-                            foreach (Edge edge in array2)
+                            BaseEdge[] polyEdges = BasePolygon.GetEdgeArray(item5);
+                            foreach (Edge edge in polyEdges)
                             {
                                 if ((edge.generalFlag))
                                 {
                                     (edge.generalFlag) = false;
-                                    arrayList11.Add(edge);
+                                    blockEdges.Add(edge);
                                 }
                             }
                         }
-                        arrayList.Add(new BooleanBlockUnit(component, arrayList10, arrayList11, arrayList9));
+                        blockUnits.Add(new BooleanBlockUnit(component, blockVertices, blockEdges, groupPolys));
                     }
                 }
-                if (oneBlockOnly && arrayList.Count == 0)
+                if (oneBlockOnly && blockUnits.Count == 0)
                 {
-                    arrayList.Add(new BooleanBlockUnit(component, new ArrayList(), new ArrayList(), new ArrayList()));
+                    blockUnits.Add(new BooleanBlockUnit(component, new ArrayList(), new ArrayList(), new ArrayList()));
                 }
-                return arrayList;
+                return blockUnits;
             }
             /// <summary>
             /// Tests two blocks by their XY extents and their YZ extents together, which covers all
@@ -596,126 +592,125 @@ namespace LanlaNor.AnimationDesign
                 {
                     // The bounds start at +/-float.MaxValue, so the first vertex always replaces
                     // them.
-                    float num = 3.40282347E+38f;
-                    float num2 = -3.40282347E+38f;
-                    float num3 = 3.40282347E+38f;
-                    float num4 = -3.40282347E+38f;
-                    float num5 = 3.40282347E+38f;
-                    float num6 = -3.40282347E+38f;
+                    float minXA = float.MaxValue;
+                    float maxXA = -float.MaxValue;
+                    float minYA = float.MaxValue;
+                    float maxYA = -float.MaxValue;
+                    float minZA = float.MaxValue;
+                    float maxZA = -float.MaxValue;
                     // Positions are moved into world space by the frame's combined transform, so
                     // blocks from differently placed components can be compared.
                     Matrix combinedTransformationMatrix = blu1.component.frame.CombinedTransformationMatrix;
                     for (int i = 0; i < blu1.component.ar_Vertexs.Length; i++)
                     {
                         Vector3 v = Vector3.TransformCoordinate(blu1.component.ar_VertexGeometryInfos[i].vPos_XXX, combinedTransformationMatrix);
-                        if (num > v.X)
+                        if (minXA > v.X)
                         {
-                            num = v.X;
+                            minXA = v.X;
                         }
-                        if (num2 < v.X)
+                        if (maxXA < v.X)
                         {
-                            num2 = v.X;
+                            maxXA = v.X;
                         }
-                        if (num3 > v.Y)
+                        if (minYA > v.Y)
                         {
-                            num3 = v.Y;
+                            minYA = v.Y;
                         }
-                        if (num4 < v.Y)
+                        if (maxYA < v.Y)
                         {
-                            num4 = v.Y;
+                            maxYA = v.Y;
                         }
-                        if (num5 > v.Z)
+                        if (minZA > v.Z)
                         {
-                            num5 = v.Z;
+                            minZA = v.Z;
                         }
-                        if (num6 < v.Z)
+                        if (maxZA < v.Z)
                         {
-                            num6 = v.Z;
+                            maxZA = v.Z;
                         }
                     }
-                    float num7 = My3DUtil.GetSnapRange(blu1.component.boundingRadius);
-                    num -= num7;
-                    num2 += num7;
-                    num3 -= num7;
-                    num4 += num7;
-                    num5 -= num7;
-                    num6 += num7;
-                    float num8 = num2 - num;
-                    float num9 = num4 - num3;
-                    float num10 = num6 - num5;
-                    blu1.vCenter = new Vector3(num + 0.5f * num8, num3 + 0.5f * num9, num5 + 0.5f * num10);
-                    blu1.radius = 0.5f * (float)Math.Sqrt(num8 * num8 + num9 * num9 + num10 * num10);
-                    float num11 = 3.40282347E+38f;
-                    float num12 = -3.40282347E+38f;
-                    float num13 = 3.40282347E+38f;
-                    float num14 = -3.40282347E+38f;
-                    float num15 = 3.40282347E+38f;
-                    float num16 = -3.40282347E+38f;
+                    float snapA = My3DUtil.GetSnapRange(blu1.component.boundingRadius);
+                    minXA -= snapA;
+                    maxXA += snapA;
+                    minYA -= snapA;
+                    maxYA += snapA;
+                    minZA -= snapA;
+                    maxZA += snapA;
+                    float sizeXA = maxXA - minXA;
+                    float sizeYA = maxYA - minYA;
+                    float sizeZA = maxZA - minZA;
+                    blu1.vCenter = new Vector3(minXA + 0.5f * sizeXA, minYA + 0.5f * sizeYA, minZA + 0.5f * sizeZA);
+                    blu1.radius = 0.5f * (float)Math.Sqrt(sizeXA * sizeXA + sizeYA * sizeYA + sizeZA * sizeZA);
+                    float minXB = float.MaxValue;
+                    float maxXB = -float.MaxValue;
+                    float minYB = float.MaxValue;
+                    float maxYB = -float.MaxValue;
+                    float minZB = float.MaxValue;
+                    float maxZB = -float.MaxValue;
                     Matrix combinedTransformationMatrix2 = blu2.component.frame.CombinedTransformationMatrix;
                     for (int j = 0; j < blu2.component.ar_Vertexs.Length; j++)
                     {
                         Vector3 v2 = Vector3.TransformCoordinate(blu2.component.ar_VertexGeometryInfos[j].vPos_XXX, combinedTransformationMatrix2);
-                        if (num11 > v2.X)
+                        if (minXB > v2.X)
                         {
-                            num11 = v2.X;
+                            minXB = v2.X;
                         }
-                        if (num12 < v2.X)
+                        if (maxXB < v2.X)
                         {
-                            num12 = v2.X;
+                            maxXB = v2.X;
                         }
-                        if (num13 > v2.Y)
+                        if (minYB > v2.Y)
                         {
-                            num13 = v2.Y;
+                            minYB = v2.Y;
                         }
-                        if (num14 < v2.Y)
+                        if (maxYB < v2.Y)
                         {
-                            num14 = v2.Y;
+                            maxYB = v2.Y;
                         }
-                        if (num15 > v2.Z)
+                        if (minZB > v2.Z)
                         {
-                            num15 = v2.Z;
+                            minZB = v2.Z;
                         }
-                        if (num16 < v2.Z)
+                        if (maxZB < v2.Z)
                         {
-                            num16 = v2.Z;
+                            maxZB = v2.Z;
                         }
                     }
-                    float num17 = My3DUtil.GetSnapRange(blu2.component.boundingRadius);
-                    num11 -= num17;
-                    num12 += num17;
-                    num13 -= num17;
-                    num14 += num17;
-                    num15 -= num17;
-                    num16 += num17;
-                    float num18 = num12 - num11;
-                    float num19 = num14 - num13;
-                    float num20 = num16 - num15;
-                    blu2.vCenter = new Vector3(num11 + 0.5f * num18, num13 + 0.5f * num19, num15 + 0.5f * num20);
-                    blu2.radius = 0.5f * (float)Math.Sqrt(num18 * num18 + num19 * num19 + num20 * num20);
+                    float snapB = My3DUtil.GetSnapRange(blu2.component.boundingRadius);
+                    minXB -= snapB;
+                    maxXB += snapB;
+                    minYB -= snapB;
+                    maxYB += snapB;
+                    minZB -= snapB;
+                    maxZB += snapB;
+                    float sizeXB = maxXB - minXB;
+                    float sizeYB = maxYB - minYB;
+                    float sizeZB = maxZB - minZB;
+                    blu2.vCenter = new Vector3(minXB + 0.5f * sizeXB, minYB + 0.5f * sizeYB, minZB + 0.5f * sizeZB);
+                    blu2.radius = 0.5f * (float)Math.Sqrt(sizeXB * sizeXB + sizeYB * sizeYB + sizeZB * sizeZB);
                     // The two boxes overlap on each axis from the larger minimum to the smaller
                     // maximum. A negative extent is clamped to 0.
-                    float num21 = Math.Max(num, num11);
-                    float num22 = Math.Min(num2, num12);
-                    float num23 = Math.Max(num3, num13);
-                    float num24 = Math.Min(num4, num14);
-                    float num25 = Math.Max(num5, num15);
-                    float num26 = Math.Min(num6, num16);
-                    oIntVolume = Math.Max(0f, num22 - num21);
-                    float num27 = Math.Max(0f, num24 - num23);
-                    float num28 = Math.Max(0f, num26 - num25);
+                    float overlapMinX = Math.Max(minXA, minXB);
+                    float overlapMaxX = Math.Min(maxXA, maxXB);
+                    float overlapMinY = Math.Max(minYA, minYB);
+                    float overlapMaxY = Math.Min(maxYA, maxYB);
+                    float overlapMinZ = Math.Max(minZA, minZB);
+                    float overlapMaxZ = Math.Min(maxZA, maxZB);
+                    oIntVolume = Math.Max(0f, overlapMaxX - overlapMinX);
+                    float overlapY = Math.Max(0f, overlapMaxY - overlapMinY);
+                    float overlapZ = Math.Max(0f, overlapMaxZ - overlapMinZ);
                     // The overlap rates are computed only when the boxes overlap on all three
                     // axes. Each rate is the overlap diagonal divided by that block's own padded
                     // diagonal. For example, an overlap diagonal of 3 against a block diagonal of
                     // 6 gives 0.5. Because of the padding, neither block diagonal is 0 when its
                     // snap range is positive.
-                    if (oIntVolume > 0f && num27 > 0f && num28 > 0f)
+                    if (oIntVolume > 0f && overlapY > 0f && overlapZ > 0f)
                     {
-                        float num29 = (float)Math.Sqrt(oIntVolume * oIntVolume + num27 * num27 + num28 * num28);
-                        float num30 = (float)Math.Sqrt(num8 * num8 + num9 * num9 + num10 * num10);
-                        oIntVolumeRateA = num29 / num30;
-                        float num31 = num29;
-                        float num32 = (float)Math.Sqrt(num18 * num18 + num19 * num19 + num20 * num20);
-                        oIntVolumeRateB = num31 / num32;
+                        float overlapDiagonal = (float)Math.Sqrt(oIntVolume * oIntVolume + overlapY * overlapY + overlapZ * overlapZ);
+                        float diagonalA = (float)Math.Sqrt(sizeXA * sizeXA + sizeYA * sizeYA + sizeZA * sizeZA);
+                        oIntVolumeRateA = overlapDiagonal / diagonalA;
+                        float diagonalB = (float)Math.Sqrt(sizeXB * sizeXB + sizeYB * sizeYB + sizeZB * sizeZB);
+                        oIntVolumeRateB = overlapDiagonal / diagonalB;
                     }
                 }
             }
@@ -727,8 +722,8 @@ namespace LanlaNor.AnimationDesign
             /// </summary>
             public static bool HasOverlapFaces_Old(BooleanBlockUnit bluA, BooleanBlockUnit bluB)
             {
-                float num = Util.booleanSnapRange_Max(bluA.component, bluB.component);
-                bool flag = false;
+                float snapRange = Util.booleanSnapRange_Max(bluA.component, bluB.component);
+                bool found = false;
                 for (int i = 0; i < bluA.faces.Count; i++)
                 {
                     Face face = (Face)bluA.faces[i];
@@ -738,18 +733,18 @@ namespace LanlaNor.AnimationDesign
                         {
                             if (!face2.outsideCutRange)
                             {
-                                Vector3 vector = face2.center - face.center;
+                                Vector3 offset = face2.center - face.center;
                                 // The centre test is a cheap per-axis box check done before the
                                 // 3x3 corner comparison. It is not a Euclidean distance.
-                                if (Math.Abs(vector.X) < num && Math.Abs(vector.Y) < num && Math.Abs(vector.Z) < num)
+                                if (Math.Abs(offset.X) < snapRange && Math.Abs(offset.Y) < snapRange && Math.Abs(offset.Z) < snapRange)
                                 {
-                                    bool flag2 = true;
+                                    bool allCornersNear = true;
                                     // Each corner of the face in A needs a match, but one corner
                                     // of the face in B may match several corners of A. This test
                                     // is therefore one-sided rather than a one-to-one pairing.
                                     for (int j = 0; j < 3; j++)
                                     {
-                                        bool flag3 = false;
+                                        bool cornerNear = false;
                                         Vector3 vA5;
                                         switch (j)
                                         {
@@ -778,38 +773,38 @@ namespace LanlaNor.AnimationDesign
                                                     vB5 = face2.vPos2;
                                                     break;
                                             }
-                                            vector = vB5 - vA5;
-                                            if (Math.Abs(vector.X) < num && Math.Abs(vector.Y) < num && Math.Abs(vector.Z) < num)
+                                            offset = vB5 - vA5;
+                                            if (Math.Abs(offset.X) < snapRange && Math.Abs(offset.Y) < snapRange && Math.Abs(offset.Z) < snapRange)
                                             {
-                                                flag3 = true;
+                                                cornerNear = true;
                                                 break;
                                             }
                                         }
-                                        if (!flag3)
+                                        if (!cornerNear)
                                         {
-                                            flag2 = false;
+                                            allCornersNear = false;
                                             break;
                                         }
                                     }
-                                    if (flag2)
+                                    if (allCornersNear)
                                     {
-                                        flag = true;
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (flag)
+                                if (found)
                                 {
                                     break;
                                 }
                             }
                         }
-                        if (flag)
+                        if (found)
                         {
                             break;
                         }
                     }
                 }
-                return flag;
+                return found;
             }
             /// <summary>
             /// Same overlap rule as HasOverlapFaces_Old, but the faces in B are taken from bluB's
@@ -818,8 +813,8 @@ namespace LanlaNor.AnimationDesign
             /// </summary>
             public static bool HasOverlapFaces(BooleanBlockUnit bluA, BooleanBlockUnit bluB)
             {
-                float num = Util.booleanSnapRange_Max(bluA.component, bluB.component);
-                float num2 = Util.booleanSnapRange_Max(bluA.component, bluB.component);
+                float snapRange = Util.booleanSnapRange_Max(bluA.component, bluB.component);
+                float snapRange2 = Util.booleanSnapRange_Max(bluA.component, bluB.component);
                 for (int i = 0; i < bluA.faces.Count; i++)
                 {
                     Face face = (Face)bluA.faces[i];
@@ -831,79 +826,78 @@ namespace LanlaNor.AnimationDesign
                         float bxWz = face.bxWz;
                         // The face's bounding box is widened by the snap range on each side, so
                         // that faces of B whose corners lie just outside it are still found.
-                        float num3 = num;
-                        float num4 = bxPos.X - num3;
-                        float num5 = bxPos.X + bxWx + num3;
-                        int num6 = 0;
+                        float minX = bxPos.X - snapRange;
+                        float maxX = bxPos.X + bxWx + snapRange;
+                        int firstCellX = 0;
                         // A coordinate at or below the grid origin stays at cell 0, and one past
                         // the far end is clamped to segs - 1. A zero cell size gives infinity or
                         // NaN, which leaves the index at 0. For example, with the origin at 0, a
                         // cell size of 2 and 4 cells, a range from 3.1 to 9 covers cells 1 to 3.
-                        if (num4 > bluB.cubicCellContainer.vOrigin.X)
+                        if (minX > bluB.cubicCellContainer.vOrigin.X)
                         {
-                            float num7 = (num4 - bluB.cubicCellContainer.vOrigin.X) / bluB.cubicCellContainer.incX;
-                            if (!float.IsInfinity(num7) && !float.IsNaN(num7))
+                            float cellX = (minX - bluB.cubicCellContainer.vOrigin.X) / bluB.cubicCellContainer.incX;
+                            if (!float.IsInfinity(cellX) && !float.IsNaN(cellX))
                             {
-                                num6 = Math.Min(bluB.cubicCellContainer.segsX - 1, (int)num7);
+                                firstCellX = Math.Min(bluB.cubicCellContainer.segsX - 1, (int)cellX);
                             }
                         }
-                        int num8 = 0;
-                        if (num5 > bluB.cubicCellContainer.vOrigin.X)
+                        int lastCellX = 0;
+                        if (maxX > bluB.cubicCellContainer.vOrigin.X)
                         {
-                            float num9 = (num5 - bluB.cubicCellContainer.vOrigin.X) / bluB.cubicCellContainer.incX;
-                            if (!float.IsInfinity(num9) && !float.IsNaN(num9))
+                            float cellXEnd = (maxX - bluB.cubicCellContainer.vOrigin.X) / bluB.cubicCellContainer.incX;
+                            if (!float.IsInfinity(cellXEnd) && !float.IsNaN(cellXEnd))
                             {
-                                num8 = Math.Min(bluB.cubicCellContainer.segsX - 1, (int)num9);
+                                lastCellX = Math.Min(bluB.cubicCellContainer.segsX - 1, (int)cellXEnd);
                             }
                         }
-                        float num10 = bxPos.Y - num3;
-                        float num11 = bxPos.Y + bxWy + num3;
-                        int num12 = 0;
-                        if (num10 > bluB.cubicCellContainer.vOrigin.Y)
+                        float minY = bxPos.Y - snapRange;
+                        float maxY = bxPos.Y + bxWy + snapRange;
+                        int firstCellY = 0;
+                        if (minY > bluB.cubicCellContainer.vOrigin.Y)
                         {
-                            float num13 = (num10 - bluB.cubicCellContainer.vOrigin.Y) / bluB.cubicCellContainer.incY;
-                            if (!float.IsInfinity(num13) && !float.IsNaN(num13))
+                            float cellY = (minY - bluB.cubicCellContainer.vOrigin.Y) / bluB.cubicCellContainer.incY;
+                            if (!float.IsInfinity(cellY) && !float.IsNaN(cellY))
                             {
-                                num12 = Math.Min(bluB.cubicCellContainer.segsY - 1, (int)num13);
+                                firstCellY = Math.Min(bluB.cubicCellContainer.segsY - 1, (int)cellY);
                             }
                         }
-                        int num14 = 0;
-                        if (num11 > bluB.cubicCellContainer.vOrigin.Y)
+                        int lastCellY = 0;
+                        if (maxY > bluB.cubicCellContainer.vOrigin.Y)
                         {
-                            float num15 = (num11 - bluB.cubicCellContainer.vOrigin.Y) / bluB.cubicCellContainer.incY;
-                            if (!float.IsInfinity(num15) && !float.IsNaN(num15))
+                            float cellYEnd = (maxY - bluB.cubicCellContainer.vOrigin.Y) / bluB.cubicCellContainer.incY;
+                            if (!float.IsInfinity(cellYEnd) && !float.IsNaN(cellYEnd))
                             {
-                                num14 = Math.Min(bluB.cubicCellContainer.segsY - 1, (int)num15);
+                                lastCellY = Math.Min(bluB.cubicCellContainer.segsY - 1, (int)cellYEnd);
                             }
                         }
-                        float num16 = bxPos.Z - num3;
-                        float num17 = bxPos.Z + bxWz + num3;
-                        int num18 = 0;
-                        if (num16 > bluB.cubicCellContainer.vOrigin.Z)
+                        float minZ = bxPos.Z - snapRange;
+                        float maxZ = bxPos.Z + bxWz + snapRange;
+                        int firstCellZ = 0;
+                        if (minZ > bluB.cubicCellContainer.vOrigin.Z)
                         {
-                            float num19 = (num16 - bluB.cubicCellContainer.vOrigin.Z) / bluB.cubicCellContainer.incZ;
-                            if (!float.IsInfinity(num19) && !float.IsNaN(num19))
+                            float cellZ = (minZ - bluB.cubicCellContainer.vOrigin.Z) / bluB.cubicCellContainer.incZ;
+                            if (!float.IsInfinity(cellZ) && !float.IsNaN(cellZ))
                             {
-                                num18 = Math.Min(bluB.cubicCellContainer.segsZ - 1, (int)num19);
+                                firstCellZ = Math.Min(bluB.cubicCellContainer.segsZ - 1, (int)cellZ);
                             }
                         }
-                        int num20 = 0;
-                        if (num17 > bluB.cubicCellContainer.vOrigin.Z)
+                        int lastCellZ = 0;
+                        if (maxZ > bluB.cubicCellContainer.vOrigin.Z)
                         {
-                            float num21 = (num17 - bluB.cubicCellContainer.vOrigin.Z) / bluB.cubicCellContainer.incZ;
-                            if (!float.IsInfinity(num21) && !float.IsNaN(num21))
+                            float cellZEnd = (maxZ - bluB.cubicCellContainer.vOrigin.Z) / bluB.cubicCellContainer.incZ;
+                            if (!float.IsInfinity(cellZEnd) && !float.IsNaN(cellZEnd))
                             {
-                                num20 = Math.Min(bluB.cubicCellContainer.segsZ - 1, (int)num21);
+                                lastCellZ = Math.Min(bluB.cubicCellContainer.segsZ - 1, (int)cellZEnd);
                             }
                         }
                         // The first pass clears generalFlag on every face of B in the covered
                         // cells. The second pass reads that flag, so the two passes must stay in
                         // this order and cover the same cells.
-                        for (int j = num6; j <= num8; j++)
+                        for (int j = firstCellX; j <= lastCellX; j++)
                         {
-                            for (int k = num12; k <= num14; k++)
+                            for (int k = firstCellY; k <= lastCellY; k++)
                             {
-                                for (int l = num18; l <= num20; l++)
+                                for (int l = firstCellZ; l <= lastCellZ; l++)
                                 {
                                     if (bluB.cubicCellContainer.cells[j, k, l] != null)
                                     {
@@ -920,15 +914,15 @@ namespace LanlaNor.AnimationDesign
                                 }
                             }
                         }
-                        for (int m = num6; m <= num8; m++)
+                        for (int m = firstCellX; m <= lastCellX; m++)
                         {
-                            for (int n = num12; n <= num14; n++)
+                            for (int n = firstCellY; n <= lastCellY; n++)
                             {
-                                for (int num22 = num18; num22 <= num20; num22++)
+                                for (int cellIndexZ = firstCellZ; cellIndexZ <= lastCellZ; cellIndexZ++)
                                 {
-                                    if (bluB.cubicCellContainer.cells[m, n, num22] != null)
+                                    if (bluB.cubicCellContainer.cells[m, n, cellIndexZ] != null)
                                     {
-                                        ArrayList objectsSecond2 = bluB.cubicCellContainer.cells[m, n, num22].objectsSecond;
+                                        ArrayList objectsSecond2 = bluB.cubicCellContainer.cells[m, n, cellIndexZ].objectsSecond;
                                         if (objectsSecond2 != null)
                                         {
                                             foreach (int index2 in objectsSecond2)
@@ -938,18 +932,18 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     if (!face4.outsideCutRange)
                                                     {
-                                                        Vector3 vector = face4.center - face.center;
+                                                        Vector3 offset = face4.center - face.center;
                                                         // This uses the same per-axis centre test and
                                                         // one-sided corner test as HasOverlapFaces_Old, with
                                                         // the same snap range.
-                                                        if (Math.Abs(vector.X) < num2 && Math.Abs(vector.Y) < num2 && Math.Abs(vector.Z) < num2)
+                                                        if (Math.Abs(offset.X) < snapRange2 && Math.Abs(offset.Y) < snapRange2 && Math.Abs(offset.Z) < snapRange2)
                                                         {
-                                                            bool flag = true;
-                                                            for (int num23 = 0; num23 < 3; num23++)
+                                                            bool allCornersNear = true;
+                                                            for (int cornerA = 0; cornerA < 3; cornerA++)
                                                             {
-                                                                bool flag2 = false;
+                                                                bool cornerNear = false;
                                                                 Vector3 vA5;
-                                                                switch (num23)
+                                                                switch (cornerA)
                                                                 {
                                                                     case 0:
                                                                         vA5 = face.vPos0;
@@ -961,10 +955,10 @@ namespace LanlaNor.AnimationDesign
                                                                         vA5 = face.vPos2;
                                                                         break;
                                                                 }
-                                                                for (int num24 = 0; num24 < 3; num24++)
+                                                                for (int cornerB = 0; cornerB < 3; cornerB++)
                                                                 {
                                                                     Vector3 vB5;
-                                                                    switch (num24)
+                                                                    switch (cornerB)
                                                                     {
                                                                         case 0:
                                                                             vB5 = face4.vPos0;
@@ -976,20 +970,20 @@ namespace LanlaNor.AnimationDesign
                                                                             vB5 = face4.vPos2;
                                                                             break;
                                                                     }
-                                                                    vector = vB5 - vA5;
-                                                                    if (Math.Abs(vector.X) < num2 && Math.Abs(vector.Y) < num2 && Math.Abs(vector.Z) < num2)
+                                                                    offset = vB5 - vA5;
+                                                                    if (Math.Abs(offset.X) < snapRange2 && Math.Abs(offset.Y) < snapRange2 && Math.Abs(offset.Z) < snapRange2)
                                                                     {
-                                                                        flag2 = true;
+                                                                        cornerNear = true;
                                                                         break;
                                                                     }
                                                                 }
-                                                                if (!flag2)
+                                                                if (!cornerNear)
                                                                 {
-                                                                    flag = false;
+                                                                    allCornersNear = false;
                                                                     break;
                                                                 }
                                                             }
-                                                            if (flag)
+                                                            if (allCornersNear)
                                                             {
                                                                 return true;
                                                             }
