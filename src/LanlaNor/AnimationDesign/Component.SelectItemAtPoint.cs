@@ -260,8 +260,7 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     if ((!ar_EdgeCullInfos[instEdge.edgeIndexInArray] || ignoreCulling) && this.IsCursorOverInstanceEdge(x, y, instEdge, allowance, canSnapToEndPoint))
                                     {
-                                        Component obj = this;
-                                        lock (obj)
+                                        lock (this)
                                         {
                                             // Only instance edges are checked for duplicates, with
                                             // a linear Contains scan under the lock. Plain edges
@@ -353,8 +352,7 @@ namespace LanlaNor.AnimationDesign
                                     // effect.
                                     if ((allowSubdEdges || !srcEdge2.subdivisionHidden) && (!ar_EdgeCullInfos[srcEdge2.edgeIndexInArray] || ignoreCulling) && (!hasExclusiveEdges || !this.ar_EdgeModelingAidInfos[srcEdge2.edgeIndexInArray].snappingExcludeFlag) && this.IsCursorOverEdge(x, y, srcEdge2, allowance, canSnapToEndPoint))
                                     {
-                                        Component obj2 = this;
-                                        lock (obj2)
+                                        lock (this)
                                         {
                                             objects.Add(srcEdge2);
                                         }
@@ -435,8 +433,7 @@ namespace LanlaNor.AnimationDesign
                                 InstanceEdge instEdge = (InstanceEdge)ar_EdgesIn[i];
                                 if (!BaseEdge.IsPolyHidden((BaseEdge)instEdge.edge) && (!ar_EdgeCullInfos[instEdge.edgeIndexInArray] || ignoreCulling) && this.IsCursorOverInstanceEdge(x, y, instEdge, allowance, canSnapToEndPoint))
                                 {
-                                    Component obj = this;
-                                    lock (obj)
+                                    lock (this)
                                     {
                                         if (!objects.Contains(instEdge))
                                         {
@@ -476,8 +473,7 @@ namespace LanlaNor.AnimationDesign
                             Edge srcEdge = (Edge)ar_EdgesIn[j];
                             if (!BaseEdge.IsPolyHidden(srcEdge) && (!ar_EdgeCullInfos[srcEdge.edgeIndexInArray] || ignoreCulling) && this.IsCursorOverEdge(x, y, srcEdge, allowance, canSnapToEndPoint))
                             {
-                                Component obj2 = this;
-                                lock (obj2)
+                                lock (this)
                                 {
                                     objects.Add(srcEdge);
                                 }
