@@ -45,7 +45,7 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
             }
-            bool flag = false;
+            bool lowModelRebuilt = false;
             ArrayList normals = null;
             // An untextured low model is temporarily rebuilt with UV data so texels can be mapped;
             // its normals are saved first and reapplied because the rebuild would replace them.
@@ -61,7 +61,7 @@ namespace LanlaNor.AnimationDesign
                 base.modelDesigner.UpdateCharacter(characterHolder);
                 // Marks that the low model was rebuilt, so it is restored after the try block,
                 // whether the bake succeeded or failed.
-                flag = true;
+                lowModelRebuilt = true;
             }
             try
             {
@@ -385,8 +385,8 @@ namespace LanlaNor.AnimationDesign
                                             // texel's tangent frame. A degenerate frame can yield
                                             // NaN or infinity, so such normals are zeroed before
                                             // normalising.
-                                            Matrix matrix3 = this.CreateTextureSpaceMatrix(pixelNormals[index], pixelTangents[index], pixelBitangents[index]);
-                                            normal = Vector3.TransformNormal(normal, matrix3);
+                                            Matrix textureSpaceMatrix = this.CreateTextureSpaceMatrix(pixelNormals[index], pixelTangents[index], pixelBitangents[index]);
+                                            normal = Vector3.TransformNormal(normal, textureSpaceMatrix);
                                             if (((float.IsInfinity(normal.X) || float.IsNaN(normal.X)) || (float.IsInfinity(normal.Y) || float.IsNaN(normal.Y))) || (float.IsInfinity(normal.Z) || float.IsNaN(normal.Z)))
                                             {
                                                 normal = Vector3.Zero;
@@ -678,7 +678,7 @@ namespace LanlaNor.AnimationDesign
             }
             // Restores the low model to its non-UV mesh and original normals. This runs after both
             // success and failure.
-            if (flag)
+            if (lowModelRebuilt)
             {
                 this.componentA.updateWithUV = false;
                 this.componentA.UpdateMesh();
@@ -704,7 +704,7 @@ namespace LanlaNor.AnimationDesign
             // White is the default for AO, shadow and vertex-color output; it stays white when the
             // mode does not compute a color.
             ambientColor = Color.White;
-            bool flag = false;
+            bool found = false;
             Vector3 initOrigin = Vector3.TransformCoordinate(pixelPoint.position, this.componentA.frame.CombinedTransformationMatrix * Matrix.Invert(this.ComponentB.frame.CombinedTransformationMatrix));
             Vector3 direction = Vector3.TransformNormal(pixelNormal, this.componentA.frame.CombinedTransformationMatrix * Matrix.Invert(this.ComponentB.frame.CombinedTransformationMatrix));
             direction = My3DUtil.NormalizeVector3(direction);
@@ -717,17 +717,17 @@ namespace LanlaNor.AnimationDesign
             // hundredfold.
             for (int i = 0; i < 2; i++)
             {
-                float num3 = 1f;
+                float snapScale = 1f;
                 if (i == 1)
                 {
-                    num3 = 100f;
+                    snapScale = 100f;
                 }
                 foreach (Component.FaceNormalInfo info in faceNormalInfos)
                 {
                     Vector3 hitPos;
                     float hitU;
                     float hitV;
-                    if (GetProjectLineCrossTriangleFacePosition((FaceMatrixInfo)face_matrix_table[info], info.vPos1, info.vPos2, info.vPos3, initOrigin, direction, num3 * My3DUtil.GetSnapRange(this.ComponentB.boundingRadius), ref snapResult, out hitPos, out hitU, out hitV))
+                    if (GetProjectLineCrossTriangleFacePosition((FaceMatrixInfo)face_matrix_table[info], info.vPos1, info.vPos2, info.vPos3, initOrigin, direction, snapScale * My3DUtil.GetSnapRange(this.ComponentB.boundingRadius), ref snapResult, out hitPos, out hitU, out hitV))
                     {
                         faceNormalInfoFound = info;
                         interceptPos = hitPos;
@@ -743,7 +743,7 @@ namespace LanlaNor.AnimationDesign
             }
             if (faceNormalInfoFound != null)
             {
-                flag = true;
+                found = true;
                 float range = My3DUtil.GetSnapRange(this.ComponentB.boundingRadius);
                 // Normal and AO modes interpolate the vertex normals at the hit point. AO uses the
                 // high-space normal before it is converted into low-model space.
@@ -767,7 +767,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 interceptPtOut = Vector3.TransformCoordinate(interceptPtOut, this.ComponentB.frame.CombinedTransformationMatrix);
             }
-            return flag;
+            return found;
         }
     }
 }
