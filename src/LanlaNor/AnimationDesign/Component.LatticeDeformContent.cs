@@ -316,13 +316,13 @@ namespace LanlaNor.AnimationDesign
             {
                 argb = ModelDesigner.EdgeNormalColorInactive;
             }
-            int num = argb;
+            int lineColor = argb;
             // While the object is being created, the creation colour overrides all the others.
             if (((CharacterHolder)base.characterHolder).creating)
             {
-                num = ModelDesigner.CreationEdgeColor.ToArgb();
+                lineColor = ModelDesigner.CreationEdgeColor.ToArgb();
             }
-            this.UpdateLatticeLinevertsData(num);
+            this.UpdateLatticeLinevertsData(lineColor);
             this.DrawLatticeLine();
             // Screen positions are refreshed after the lines are drawn and before
             // DrawLatticeVertex, which reads scrPt0 to scrPt3.
@@ -508,23 +508,23 @@ namespace LanlaNor.AnimationDesign
             // Dimension 0 runs along lattice_length (X), dimension 1 along lattice_height (Y) and
             // dimension 2 along lattice_width (Z). The cell math below pairs each point count with
             // that extent.
-            int num5 = this.ar_LatticeVertexs.GetLength(0);
-            int num6 = this.ar_LatticeVertexs.GetLength(1);
-            int num7 = this.ar_LatticeVertexs.GetLength(2);
-            // flag is true only when all three extents are below refValBig_Lattice, and then no
-            // vertex is bound. flag2 to flag4 each mark a single flat axis, whose cell index is
+            int countX = this.ar_LatticeVertexs.GetLength(0);
+            int countY = this.ar_LatticeVertexs.GetLength(1);
+            int countZ = this.ar_LatticeVertexs.GetLength(2);
+            // allAxesFlat is true only when all three extents are below refValBig_Lattice, and then no
+            // vertex is bound. widthFlat to heightFlat each mark a single flat axis, whose cell index is
             // left at its starting value.
-            bool flag = (((this.lattice_width < refValBig_Lattice) && (this.lattice_length < refValBig_Lattice)) & (this.lattice_height < refValBig_Lattice));
-            bool flag2 = this.lattice_width < refValBig_Lattice;
-            bool flag3 = this.lattice_length < refValBig_Lattice;
-            bool flag4 = this.lattice_height < refValBig_Lattice;
+            bool allAxesFlat = (((this.lattice_width < refValBig_Lattice) && (this.lattice_length < refValBig_Lattice)) & (this.lattice_height < refValBig_Lattice));
+            bool widthFlat = this.lattice_width < refValBig_Lattice;
+            bool lengthFlat = this.lattice_length < refValBig_Lattice;
+            bool heightFlat = this.lattice_height < refValBig_Lattice;
             // This is slack on the normalised coordinate, about 1e-6. A ratio a hair below 0 or
             // above 1 from rounding still counts as inside, and it is clamped afterwards.
-            double num3 = 9.999999974752427E-07;
+            double tolerance = 9.999999974752427E-07;
             // This is the tolerance for the box test, 0.0001 times the largest cell edge. Width 2
             // over 5 points gives 0.5, length 4 over 3 points gives 2 and height 1 over 2 points
             // gives 1, so the tolerance is 0.0002.
-            float num8 = (0.0001f * Math.Max((float)(this.lattice_width / (double)((num7 - 1))), Math.Max((float)(this.lattice_length / (double)((num5 - 1))), (float)(this.lattice_height / (double)((num6 - 1))))));
+            float boundsMargin = (0.0001f * Math.Max((float)(this.lattice_width / (double)((countZ - 1))), Math.Max((float)(this.lattice_length / (double)((countX - 1))), (float)(this.lattice_height / (double)((countY - 1))))));
             // For an object transform, vPos_Lattice is copied into vPos_XXX and vPos_LatticeSet is
             // cleared for this character's vertices. Their symmetric partners get the same
             // treatment when symmetry is on. This happens before any cell is recomputed.
@@ -538,8 +538,8 @@ namespace LanlaNor.AnimationDesign
                         {
                             if (content2.component.characterHolder.components.Contains(content2.component.mostSubDivisionMeshComponent) && content2.verts != null)
                             {
-                                int num12 = content2.verts.GetUpperBound(0);
-                                for (int k = 0; k <= num12; k++)
+                                int lastVertexIndex = content2.verts.GetUpperBound(0);
+                                for (int k = 0; k <= lastVertexIndex; k++)
                                 {
                                     if (BaseVertex.ContainedInComponent(content2.verts[k]) && content2.component.ar_VertexGeometryInfos[content2.verts[k].vertexIndexInArray].vPos_LatticeSet)
                                     {
@@ -562,8 +562,8 @@ namespace LanlaNor.AnimationDesign
                     }
                 }
             }
-            ArrayList list = new ArrayList();
-            bool flag5 = false;
+            ArrayList keptContents = new ArrayList();
+            bool hasFixedContent = false;
             if (this.latticeDeformContents != null)
             {
                 foreach (LatticeDeformContent content3 in this.latticeDeformContents)
@@ -577,7 +577,7 @@ namespace LanlaNor.AnimationDesign
                             // and no new entry is built.
                             if (content4.isContentFixed)
                             {
-                                flag5 = true;
+                                hasFixedContent = true;
                                 break;
                             }
                         }
@@ -590,18 +590,18 @@ namespace LanlaNor.AnimationDesign
             // still flagged.
             if (this.latticeDeformContents != null)
             {
-                ArrayList list2 = new ArrayList();
+                ArrayList characterContents = new ArrayList();
                 foreach (LatticeDeformContent content5 in this.latticeDeformContents)
                 {
                     if (ReferenceEquals(content5.character, character))
                     {
-                        list2.Add(content5);
+                        characterContents.Add(content5);
                         foreach (LatticeDeformContent.ComponentLatticeDeformContent content6 in content5.componentDeformContents)
                         {
                             if (content6.component.characterHolder.components.Contains(content6.component.mostSubDivisionMeshComponent) && content6.verts != null)
                             {
-                                int num13 = content6.verts.GetUpperBound(0);
-                                for (int l = 0; l <= num13; l++)
+                                int lastVertexIndex = content6.verts.GetUpperBound(0);
+                                for (int l = 0; l <= lastVertexIndex; l++)
                                 {
                                     if (BaseVertex.ContainedInComponent(content6.verts[l]) && content6.component.ar_VertexGeometryInfos[content6.verts[l].vertexIndexInArray].vPos_LatticeSet)
                                     {
@@ -626,11 +626,11 @@ namespace LanlaNor.AnimationDesign
                 // An entry is removed only for an object transform that has no fixed content.
                 // Otherwise the old entry stays, and the build below appends another one for the
                 // same character.
-                foreach (LatticeDeformContent content7 in list2)
+                foreach (LatticeDeformContent content7 in characterContents)
                 {
-                    if (flag5)
+                    if (hasFixedContent)
                     {
-                        list.Add(content7);
+                        keptContents.Add(content7);
                     }
                     else if (isFromObjectTransformOp)
                     {
@@ -640,7 +640,7 @@ namespace LanlaNor.AnimationDesign
             }
             // This branch keeps the existing vertex lists and refills cellPositions and the cell
             // indices in place. It then returns before the new-entry branch runs.
-            if (flag5)
+            if (hasFixedContent)
             {
                 foreach (LatticeDeformContent content8 in this.latticeDeformContents)
                 {
@@ -659,68 +659,68 @@ namespace LanlaNor.AnimationDesign
                             // puts the points in lattice local space. Subtracting the min corner
                             // (-length/2, -height/2, -width/2) then makes each axis run from 0 to
                             // its extent.
-                            Matrix matrix = component.frame.CombinedTransformationMatrix * Matrix.Invert(this.frame.CombinedTransformationMatrix);
-                            Vector3 vector2 = new Vector3((float)(-this.lattice_length / 2.0), (float)(-this.lattice_height / 2.0), (float)(-this.lattice_width / 2.0));
-                            int num14 = content9.verts.GetUpperBound(0);
-                            for (int n = 0; n <= num14; n++)
+                            Matrix toLatticeSpace = component.frame.CombinedTransformationMatrix * Matrix.Invert(this.frame.CombinedTransformationMatrix);
+                            Vector3 latticeOrigin = new Vector3((float)(-this.lattice_length / 2.0), (float)(-this.lattice_height / 2.0), (float)(-this.lattice_width / 2.0));
+                            int lastVertexIndex = content9.verts.GetUpperBound(0);
+                            for (int n = 0; n <= lastVertexIndex; n++)
                             {
                                 // Vertices no longer in a component are skipped and keep their
                                 // previous cell data.
                                 if (BaseVertex.ContainedInComponent(content9.verts[n]))
                                 {
                                     Vertex vertex = content9.verts[n];
-                                    Vector3 vector = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, matrix) - vector2;
+                                    Vector3 latticePos = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, toLatticeSpace) - latticeOrigin;
                                     if (includeAll)
                                     {
-                                        vector.X = Math.Max((float)0f, Math.Min(this.lattice_length, vector.X));
-                                        vector.Y = Math.Max((float)0f, Math.Min(this.lattice_height, vector.Y));
-                                        vector.Z = Math.Max((float)0f, Math.Min(this.lattice_width, vector.Z));
+                                        latticePos.X = Math.Max((float)0f, Math.Min(this.lattice_length, latticePos.X));
+                                        latticePos.Y = Math.Max((float)0f, Math.Min(this.lattice_height, latticePos.Y));
+                                        latticePos.Z = Math.Max((float)0f, Math.Min(this.lattice_width, latticePos.Z));
                                     }
-                                    int num9 = -1;
-                                    int num10 = -1;
-                                    int num11 = -1;
-                                    float num15 = 0f;
-                                    float num16 = 0f;
-                                    float num17 = 0f;
-                                    if (!flag && ((vector.X + num8) > 0f) && ((vector.X - num8) < this.lattice_length) && ((vector.Y + num8) > 0f) && ((vector.Y - num8) < this.lattice_height) && ((vector.Z + num8) > 0f) && ((vector.Z - num8) < this.lattice_width))
+                                    int cellX = -1;
+                                    int cellY = -1;
+                                    int cellZ = -1;
+                                    float fracX = 0f;
+                                    float fracY = 0f;
+                                    float fracZ = 0f;
+                                    if (!allAxesFlat && ((latticePos.X + boundsMargin) > 0f) && ((latticePos.X - boundsMargin) < this.lattice_length) && ((latticePos.Y + boundsMargin) > 0f) && ((latticePos.Y - boundsMargin) < this.lattice_height) && ((latticePos.Z + boundsMargin) > 0f) && ((latticePos.Z - boundsMargin) < this.lattice_width))
                                     {
-                                        num9 = 0;
-                                        num10 = 0;
-                                        num11 = 0;
-                                        if (!flag3)
+                                        cellX = 0;
+                                        cellY = 0;
+                                        cellZ = 0;
+                                        if (!lengthFlat)
                                         {
-                                            double num22 = ((vector.X / this.lattice_length));
-                                            if ((!double.IsInfinity(num22) && !double.IsNaN(num22) && ((num22 > -num3) && (num22 < (1.0 + num3)))))
+                                            double relX = ((latticePos.X / this.lattice_length));
+                                            if ((!double.IsInfinity(relX) && !double.IsNaN(relX) && ((relX > -tolerance) && (relX < (1.0 + tolerance)))))
                                             {
-                                                num22 = Math.Max((double)0.0, Math.Min((double)1.0, num22));
-                                                num15 = (float)num22;
-                                                // The cell index is capped at num5 - 2 so that a
+                                                relX = Math.Max((double)0.0, Math.Min((double)1.0, relX));
+                                                fracX = (float)relX;
+                                                // The cell index is capped at countX - 2 so that a
                                                 // vertex on the far face lands in the last cell and
                                                 // never one past it, since a cell needs a point at
-                                                // index + 1. With num5 = 5 and t = 1.0, (int)(1.0 *
+                                                // index + 1. With countX = 5 and t = 1.0, (int)(1.0 *
                                                 // 4) = 4 becomes 3, while t = 0.6 gives (int)2.4 =
                                                 // 2.
-                                                num9 = Math.Min(num5 - 2, (int)(num22 * (num5 - 1)));
+                                                cellX = Math.Min(countX - 2, (int)(relX * (countX - 1)));
                                             }
                                         }
-                                        if (!flag4)
+                                        if (!heightFlat)
                                         {
-                                            double num23 = ((vector.Y / this.lattice_height));
-                                            if ((!double.IsInfinity(num23) && !double.IsNaN(num23) && ((num23 > -num3) && (num23 < (1.0 + num3)))))
+                                            double relY = ((latticePos.Y / this.lattice_height));
+                                            if ((!double.IsInfinity(relY) && !double.IsNaN(relY) && ((relY > -tolerance) && (relY < (1.0 + tolerance)))))
                                             {
-                                                num23 = Math.Max((double)0.0, Math.Min((double)1.0, num23));
-                                                num16 = (float)num23;
-                                                num10 = Math.Min(num6 - 2, (int)(num23 * (num6 - 1)));
+                                                relY = Math.Max((double)0.0, Math.Min((double)1.0, relY));
+                                                fracY = (float)relY;
+                                                cellY = Math.Min(countY - 2, (int)(relY * (countY - 1)));
                                             }
                                         }
-                                        if (!flag2)
+                                        if (!widthFlat)
                                         {
-                                            double num24 = ((vector.Z / this.lattice_width));
-                                            if ((!double.IsInfinity(num24) && !double.IsNaN(num24) && ((num24 > -num3) && (num24 < (1.0 + num3)))))
+                                            double relZ = ((latticePos.Z / this.lattice_width));
+                                            if ((!double.IsInfinity(relZ) && !double.IsNaN(relZ) && ((relZ > -tolerance) && (relZ < (1.0 + tolerance)))))
                                             {
-                                                num24 = Math.Max((double)0.0, Math.Min((double)1.0, num24));
-                                                num17 = (float)num24;
-                                                num11 = Math.Min(num7 - 2, (int)(num24 * (num7 - 1)));
+                                                relZ = Math.Max((double)0.0, Math.Min((double)1.0, relZ));
+                                                fracZ = (float)relZ;
+                                                cellZ = Math.Min(countZ - 2, (int)(relZ * (countZ - 1)));
                                             }
                                         }
                                     }
@@ -729,10 +729,10 @@ namespace LanlaNor.AnimationDesign
                                     // vertex that fails the box test keeps -1 on all three indices
                                     // and a zero position, so these arrays stay parallel with
                                     // verts.
-                                    content9.cellPositions[n] = new Vector3(num15, num16, num17);
-                                    content9.cellIndicesX[n] = num9;
-                                    content9.cellIndicesY[n] = num10;
-                                    content9.cellIndicesZ[n] = num11;
+                                    content9.cellPositions[n] = new Vector3(fracX, fracY, fracZ);
+                                    content9.cellIndicesX[n] = cellX;
+                                    content9.cellIndicesY[n] = cellY;
+                                    content9.cellIndicesZ[n] = cellZ;
                                 }
                             }
                         }
@@ -742,7 +742,7 @@ namespace LanlaNor.AnimationDesign
             }
             else
             {
-                ArrayList list3 = new ArrayList();
+                ArrayList componentContents = new ArrayList();
                 foreach (Component component2 in character.components)
                 {
                     Component component3 = component2;
@@ -752,122 +752,122 @@ namespace LanlaNor.AnimationDesign
                     {
                         component3 = (Component)component2.baseMeshComponent;
                     }
-                    Matrix matrix2 = component3.frame.CombinedTransformationMatrix * Matrix.Invert(this.frame.CombinedTransformationMatrix);
-                    Vector3 vector3 = new Vector3((float)(-this.lattice_length / 2.0), (float)(-this.lattice_height / 2.0), (float)(-this.lattice_width / 2.0));
-                    ArrayList list4 = new ArrayList();
-                    ArrayList list5 = new ArrayList();
-                    ArrayList list6 = new ArrayList();
-                    ArrayList list7 = new ArrayList();
-                    ArrayList list8 = new ArrayList();
-                    ArrayList list9 = new ArrayList();
-                    double num18 = 0.0;
-                    double num19 = 1.0;
+                    Matrix toLatticeSpace = component3.frame.CombinedTransformationMatrix * Matrix.Invert(this.frame.CombinedTransformationMatrix);
+                    Vector3 latticeOrigin = new Vector3((float)(-this.lattice_length / 2.0), (float)(-this.lattice_height / 2.0), (float)(-this.lattice_width / 2.0));
+                    ArrayList boundVertices = new ArrayList();
+                    ArrayList weights = new ArrayList();
+                    ArrayList cellPositions = new ArrayList();
+                    ArrayList cellIndicesX = new ArrayList();
+                    ArrayList cellIndicesY = new ArrayList();
+                    ArrayList cellIndicesZ = new ArrayList();
+                    double minFraction = 0.0;
+                    double maxFraction = 1.0;
                     foreach (Vertex vertex3 in component3.ar_Vertexs)
                     {
                         // In sub-object mode only vertices with a nonzero weight are considered,
                         // and that weight is stored as the vertex's influence. Outside sub-object
                         // mode every vertex gets 1.
-                        if (!flag && (!inSubobjectMode || (vertex3.weight != 0f)))
+                        if (!allAxesFlat && (!inSubobjectMode || (vertex3.weight != 0f)))
                         {
-                            Vector3 vector4 = Vector3.TransformCoordinate(component3.ar_VertexGeometryInfos[vertex3.vertexIndexInArray].vPos_XXX, matrix2) - vector3;
+                            Vector3 latticePos = Vector3.TransformCoordinate(component3.ar_VertexGeometryInfos[vertex3.vertexIndexInArray].vPos_XXX, toLatticeSpace) - latticeOrigin;
                             if (includeAll)
                             {
-                                vector4.X = Math.Max((float)0f, Math.Min(this.lattice_length, vector4.X));
-                                vector4.Y = Math.Max((float)0f, Math.Min(this.lattice_height, vector4.Y));
-                                vector4.Z = Math.Max((float)0f, Math.Min(this.lattice_width, vector4.Z));
+                                latticePos.X = Math.Max((float)0f, Math.Min(this.lattice_length, latticePos.X));
+                                latticePos.Y = Math.Max((float)0f, Math.Min(this.lattice_height, latticePos.Y));
+                                latticePos.Z = Math.Max((float)0f, Math.Min(this.lattice_width, latticePos.Z));
                             }
-                            int num20 = -1;
-                            int num21 = -1;
-                            int num25 = -1;
-                            float num26 = 0f;
-                            float num27 = 0f;
-                            float num28 = 0f;
-                            if ((((vector4.X + num8) > 0f) && ((vector4.X - num8) < this.lattice_length) && ((vector4.Y + num8) > 0f) && ((vector4.Y - num8) < this.lattice_height) && ((vector4.Z + num8) > 0f) && ((vector4.Z - num8) < this.lattice_width)))
+                            int cellX = -1;
+                            int cellY = -1;
+                            int cellZ = -1;
+                            float fracX = 0f;
+                            float fracY = 0f;
+                            float fracZ = 0f;
+                            if ((((latticePos.X + boundsMargin) > 0f) && ((latticePos.X - boundsMargin) < this.lattice_length) && ((latticePos.Y + boundsMargin) > 0f) && ((latticePos.Y - boundsMargin) < this.lattice_height) && ((latticePos.Z + boundsMargin) > 0f) && ((latticePos.Z - boundsMargin) < this.lattice_width)))
                             {
-                                // Points that passed the test by no more than num8 beyond a face
+                                // Points that passed the test by no more than boundsMargin beyond a face
                                 // are pulled onto that face, so the ratios below fall in 0 to 1.
-                                vector4.X = Math.Max((float)0f, Math.Min(this.lattice_length, vector4.X));
-                                vector4.Y = Math.Max((float)0f, Math.Min(this.lattice_height, vector4.Y));
-                                vector4.Z = Math.Max((float)0f, Math.Min(this.lattice_width, vector4.Z));
-                                if (!flag3)
+                                latticePos.X = Math.Max((float)0f, Math.Min(this.lattice_length, latticePos.X));
+                                latticePos.Y = Math.Max((float)0f, Math.Min(this.lattice_height, latticePos.Y));
+                                latticePos.Z = Math.Max((float)0f, Math.Min(this.lattice_width, latticePos.Z));
+                                if (!lengthFlat)
                                 {
-                                    double num29 = ((vector4.X / this.lattice_length));
-                                    if ((!double.IsInfinity(num29) && !double.IsNaN(num29) && ((num29 > -num3) && (num29 < (1.0 + num3)))))
+                                    double relX = ((latticePos.X / this.lattice_length));
+                                    if ((!double.IsInfinity(relX) && !double.IsNaN(relX) && ((relX > -tolerance) && (relX < (1.0 + tolerance)))))
                                     {
-                                        num29 = Math.Max(num18, Math.Min(num19, num29));
-                                        num26 = (float)num29;
-                                        // This uses the same cap as the refresh path. With num5 =
+                                        relX = Math.Max(minFraction, Math.Min(maxFraction, relX));
+                                        fracX = (float)relX;
+                                        // This uses the same cap as the refresh path. With countX =
                                         // 5 and t = 1.0 the cell is 3, the last one that has a
                                         // point at index + 1.
-                                        num20 = Math.Min(num5 - 2, (int)(num29 * (num5 - 1)));
+                                        cellX = Math.Min(countX - 2, (int)(relX * (countX - 1)));
                                     }
                                 }
-                                if (!flag4)
+                                if (!heightFlat)
                                 {
-                                    double num30 = ((vector4.Y / this.lattice_height));
-                                    if ((!double.IsInfinity(num30) && !double.IsNaN(num30) && ((num30 > -num3) && (num30 < (1.0 + num3)))))
+                                    double relY = ((latticePos.Y / this.lattice_height));
+                                    if ((!double.IsInfinity(relY) && !double.IsNaN(relY) && ((relY > -tolerance) && (relY < (1.0 + tolerance)))))
                                     {
-                                        num30 = Math.Max(num18, Math.Min(num19, num30));
-                                        num27 = (float)num30;
-                                        num21 = Math.Min(num6 - 2, (int)(num30 * (num6 - 1)));
+                                        relY = Math.Max(minFraction, Math.Min(maxFraction, relY));
+                                        fracY = (float)relY;
+                                        cellY = Math.Min(countY - 2, (int)(relY * (countY - 1)));
                                     }
                                 }
-                                if (!flag2)
+                                if (!widthFlat)
                                 {
-                                    double num31 = ((vector4.Z / this.lattice_width));
-                                    if ((!double.IsInfinity(num31) && !double.IsNaN(num31) && ((num31 > -num3) && (num31 < (1.0 + num3)))))
+                                    double relZ = ((latticePos.Z / this.lattice_width));
+                                    if ((!double.IsInfinity(relZ) && !double.IsNaN(relZ) && ((relZ > -tolerance) && (relZ < (1.0 + tolerance)))))
                                     {
-                                        num31 = Math.Max(num18, Math.Min(num19, num31));
-                                        num28 = (float)num31;
-                                        num25 = Math.Min(num7 - 2, (int)(num31 * (num7 - 1)));
+                                        relZ = Math.Max(minFraction, Math.Min(maxFraction, relZ));
+                                        fracZ = (float)relZ;
+                                        cellZ = Math.Min(countZ - 2, (int)(relZ * (countZ - 1)));
                                     }
                                 }
                             }
                             // A vertex binds only if all three axes produced a valid cell. An axis
                             // whose extent is below refValBig_Lattice leaves its index at -1, so
                             // on this path a lattice with any flat axis binds no vertices.
-                            if ((((num20 > -1) && (num20 < (num5 - 1))) && ((num21 > -1) && (num21 < (num6 - 1))) && ((num25 > -1) && (num25 < (num7 - 1)))))
+                            if ((((cellX > -1) && (cellX < (countX - 1))) && ((cellY > -1) && (cellY < (countY - 1))) && ((cellZ > -1) && (cellZ < (countZ - 1)))))
                             {
-                                list4.Add(vertex3);
-                                list5.Add(inSubobjectMode ? vertex3.weight : 1f);
-                                list6.Add(new Vector3(num26, num27, num28));
-                                list7.Add(num20);
-                                list8.Add(num21);
-                                list9.Add(num25);
+                                boundVertices.Add(vertex3);
+                                weights.Add(inSubobjectMode ? vertex3.weight : 1f);
+                                cellPositions.Add(new Vector3(fracX, fracY, fracZ));
+                                cellIndicesX.Add(cellX);
+                                cellIndicesY.Add(cellY);
+                                cellIndicesZ.Add(cellZ);
                             }
                         }
                     }
                     // In sub-object mode a component with no bound vertices gets no content.
                     // Outside sub-object mode an empty content is still added.
-                    if (!inSubobjectMode || (list4.Count > 0))
+                    if (!inSubobjectMode || (boundVertices.Count > 0))
                     {
                         // The six lists are copied into parallel typed arrays, and index m refers
                         // to the same vertex in each of them.
-                        Vertex[] vertexArray = new Vertex[list4.Count];
-                        float[] numArray = new float[list4.Count];
-                        Vector3[] vectorArray = new Vector3[list4.Count];
-                        int[] numArray2 = new int[list4.Count];
-                        int[] numArray3 = new int[list4.Count];
-                        int[] numArray4 = new int[list4.Count];
-                        int num4 = list4.Count - 1;
-                        for (int m = 0; m <= num4; m++)
+                        Vertex[] vertexArray = new Vertex[boundVertices.Count];
+                        float[] weightArray = new float[boundVertices.Count];
+                        Vector3[] cellPositionArray = new Vector3[boundVertices.Count];
+                        int[] cellIndexArrayX = new int[boundVertices.Count];
+                        int[] cellIndexArrayY = new int[boundVertices.Count];
+                        int[] cellIndexArrayZ = new int[boundVertices.Count];
+                        int lastVertexIndex = boundVertices.Count - 1;
+                        for (int m = 0; m <= lastVertexIndex; m++)
                         {
-                            vertexArray[m] = (Vertex)list4[m];
-                            numArray[m] = (float)list5[m];
-                            vectorArray[m] = (Vector3)list6[m];
-                            numArray2[m] = (int)list7[m];
-                            numArray3[m] = (int)list8[m];
-                            numArray4[m] = (int)list9[m];
+                            vertexArray[m] = (Vertex)boundVertices[m];
+                            weightArray[m] = (float)weights[m];
+                            cellPositionArray[m] = (Vector3)cellPositions[m];
+                            cellIndexArrayX[m] = (int)cellIndicesX[m];
+                            cellIndexArrayY[m] = (int)cellIndicesY[m];
+                            cellIndexArrayZ[m] = (int)cellIndicesZ[m];
                         }
-                        LatticeDeformContent.ComponentLatticeDeformContent content10 = new LatticeDeformContent.ComponentLatticeDeformContent(component3, inSubobjectMode, vertexArray, numArray, vectorArray, numArray2, numArray3, numArray4);
-                        list3.Add(content10);
+                        LatticeDeformContent.ComponentLatticeDeformContent content10 = new LatticeDeformContent.ComponentLatticeDeformContent(component3, inSubobjectMode, vertexArray, weightArray, cellPositionArray, cellIndexArrayX, cellIndexArrayY, cellIndexArrayZ);
+                        componentContents.Add(content10);
                     }
                 }
                 // Likewise, outside sub-object mode a character entry is added even when it binds
                 // nothing, which makes LatticeDeformInfoContains return true for that character.
-                if (!inSubobjectMode || (list3.Count > 0))
+                if (!inSubobjectMode || (componentContents.Count > 0))
                 {
-                    LatticeDeformContent content11 = new LatticeDeformContent(character, list3);
+                    LatticeDeformContent content11 = new LatticeDeformContent(character, componentContents);
                     if (this.latticeDeformContents == null)
                     {
                         this.latticeDeformContents = new ArrayList();
@@ -887,15 +887,15 @@ namespace LanlaNor.AnimationDesign
             {
                 return new ArrayList();
             }
-            ArrayList list = new ArrayList();
+            ArrayList characters = new ArrayList();
             foreach (LatticeDeformContent content in this.latticeDeformContents)
             {
                 if (this.modelDesigner.meshSplineCharacters.Contains(content.character))
                 {
-                    list.Add(content.character);
+                    characters.Add(content.character);
                 }
             }
-            return list;
+            return characters;
         }
     }
 }
