@@ -505,23 +505,23 @@ namespace LanlaNor.AnimationDesign
                             int edgeIndex = PolyEdgeInfo.IndexOf(c, ref c.ar_PolyEdgeInfos[aPoly.polyIndexInArray], edge.edgeIndexInArray);
                             if (edgeIndex != -1)
                             {
-                                int num;
+                                int faceInPoly;
                                 // Maps a boundary edge to the fan triangle that contains it. For a
                                 // pentagon with faces 0..2, edges 0 and 1 map to face 0, edge 2 to
                                 // face 1, and edges 3 and 4 to face 2. The first and last edges
                                 // are special because they touch the fan apex.
                                 if (edgeIndex == 0)
                                 {
-                                    num = 0;
+                                    faceInPoly = 0;
                                 }
                                 else if (edgeIndex == c.ar_PolyEdgeInfos[aPoly.polyIndexInArray].numEdges_XXX - 1)
                                 {
                                     // Last edge (apex side) belongs to the last face, n-3. For a
                                     // pentagon that is face 2.
-                                    num = BasePolygon.NumPolyVertexs_XXX(aPoly) - 3;
+                                    faceInPoly = BasePolygon.NumPolyVertexs_XXX(aPoly) - 3;
                                 }
-                                else { num = edgeIndex - 1; }
-                                faceEdge.faceA = c.ar_PolygonFaceInfos[aPoly.polyIndexInArray].faces[num];
+                                else { faceInPoly = edgeIndex - 1; }
+                                faceEdge.faceA = c.ar_PolygonFaceInfos[aPoly.polyIndexInArray].faces[faceInPoly];
                             }
 
                         }
@@ -533,17 +533,17 @@ namespace LanlaNor.AnimationDesign
                             int edgeIndex = PolyEdgeInfo.IndexOf(c, ref c.ar_PolyEdgeInfos[bPoly.polyIndexInArray], edge.edgeIndexInArray);
                             if (edgeIndex != -1)
                             {
-                                int num;
+                                int faceInPoly;
                                 if (edgeIndex == 0)
                                 {
-                                    num = 0;
+                                    faceInPoly = 0;
                                 }
                                 else if (edgeIndex == c.ar_PolyEdgeInfos[bPoly.polyIndexInArray].numEdges_XXX - 1)
                                 {
-                                    num = BasePolygon.NumPolyVertexs_XXX(bPoly) - 3;
+                                    faceInPoly = BasePolygon.NumPolyVertexs_XXX(bPoly) - 3;
                                 }
-                                else { num = edgeIndex - 1; }
-                                faceEdge.faceB = c.ar_PolygonFaceInfos[bPoly.polyIndexInArray].faces[num];
+                                else { faceInPoly = edgeIndex - 1; }
+                                faceEdge.faceB = c.ar_PolygonFaceInfos[bPoly.polyIndexInArray].faces[faceInPoly];
                             }
 
                         }
@@ -586,17 +586,17 @@ namespace LanlaNor.AnimationDesign
                                 int edgeIndex = PolyEdgeInfo.IndexOf(c, ref c.ar_PolyEdgeInfos[aPoly.polyIndexInArray], edge.edgeIndexInArray);
                                 if (edgeIndex != -1)
                                 {
-                                    int num;
+                                    int faceInPoly;
                                     if (edgeIndex == 0)
                                     {
-                                        num = 0;
+                                        faceInPoly = 0;
                                     }
                                     else if (edgeIndex == c.ar_PolyEdgeInfos[aPoly.polyIndexInArray].numEdges_XXX - 1)
                                     {
-                                        num = BasePolygon.NumPolyVertexs_XXX(aPoly) - 3;
+                                        faceInPoly = BasePolygon.NumPolyVertexs_XXX(aPoly) - 3;
                                     }
-                                    else { num = edgeIndex - 1; }
-                                    faceEdge.faceA = c.ar_PolygonFaceInfos[aPoly.polyIndexInArray].faces[num];
+                                    else { faceInPoly = edgeIndex - 1; }
+                                    faceEdge.faceA = c.ar_PolygonFaceInfos[aPoly.polyIndexInArray].faces[faceInPoly];
                                 }
 
                             }
@@ -606,17 +606,17 @@ namespace LanlaNor.AnimationDesign
                                 int edgeIndex = PolyEdgeInfo.IndexOf(c, ref c.ar_PolyEdgeInfos[bPoly.polyIndexInArray], edge.edgeIndexInArray);
                                 if (edgeIndex != -1)
                                 {
-                                    int num;
+                                    int faceInPoly;
                                     if (edgeIndex == 0)
                                     {
-                                        num = 0;
+                                        faceInPoly = 0;
                                     }
                                     else if (edgeIndex == c.ar_PolyEdgeInfos[bPoly.polyIndexInArray].numEdges_XXX - 1)
                                     {
-                                        num = BasePolygon.NumPolyVertexs_XXX(bPoly) - 3;
+                                        faceInPoly = BasePolygon.NumPolyVertexs_XXX(bPoly) - 3;
                                     }
-                                    else { num = edgeIndex - 1; }
-                                    faceEdge.faceB = c.ar_PolygonFaceInfos[bPoly.polyIndexInArray].faces[num];
+                                    else { faceInPoly = edgeIndex - 1; }
+                                    faceEdge.faceB = c.ar_PolygonFaceInfos[bPoly.polyIndexInArray].faces[faceInPoly];
                                 }
 
                             }
@@ -689,66 +689,66 @@ namespace LanlaNor.AnimationDesign
                         // edgesExtended starting at index 0 for the ninth edge.
                         for (int j = 0; j < c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].numEdges; j++)
                         {
-                            int num;
+                            int vertexEdge;
                             switch (j)
                             {
-                                case 0: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge0;
+                                case 0: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge0;
                                     break;
-                                case 1: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge1;
+                                case 1: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge1;
                                     break;
-                                case 2: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge2;
+                                case 2: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge2;
                                     break;
-                                case 3: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge3;
+                                case 3: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge3;
                                     break;
-                                case 4: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge4;
+                                case 4: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge4;
                                     break;
-                                case 5: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge5;
+                                case 5: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge5;
                                     break;
-                                case 6: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge6;
+                                case 6: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge6;
                                     break;
-                                case 7: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge7;
+                                case 7: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge7;
                                     break;
-                                default: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edgesExtended[j - 8];
+                                default: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edgesExtended[j - 8];
                                     break;
                             }
                             // The outer face edge of every mesh edge at this vertex is added
                             // first.
-                            c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges.Add(c.ar_EdgeFaceInfos[num].faceEdge);
+                            c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges.Add(c.ar_EdgeFaceInfos[vertexEdge].faceEdge);
                             // Marks each polygon next to the vertex. The next loop clears a mark
                             // on its first visit, so each polygon's diagonals are added only once
                             // even though two of its edges meet at the vertex.
-                            if (c.ar_EdgeGeometryInfos[num].polyA > -1)
+                            if (c.ar_EdgeGeometryInfos[vertexEdge].polyA > -1)
                             {
-                                c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyA].generalFlag = true;
+                                c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyA].generalFlag = true;
                             }
-                            if (c.ar_EdgeGeometryInfos[num].polyB > -1)
+                            if (c.ar_EdgeGeometryInfos[vertexEdge].polyB > -1)
                             {
-                                c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyB].generalFlag = true;
+                                c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyB].generalFlag = true;
                             }
                         }
                         for (int j = 0; j < c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].numEdges; j++)
                         {
 
-                            int num;
+                            int vertexEdge;
                             switch (j)
                             {
-                                case 0: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge0;
+                                case 0: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge0;
                                     break;
-                                case 1: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge1;
+                                case 1: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge1;
                                     break;
-                                case 2: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge2;
+                                case 2: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge2;
                                     break;
-                                case 3: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge3;
+                                case 3: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge3;
                                     break;
-                                case 4: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge4;
+                                case 4: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge4;
                                     break;
-                                case 5: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge5;
+                                case 5: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge5;
                                     break;
-                                case 6: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge6;
+                                case 6: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge6;
                                     break;
-                                case 7: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge7;
+                                case 7: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge7;
                                     break;
-                                default: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edgesExtended[j - 8];
+                                default: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edgesExtended[j - 8];
                                     break;
                             }
                             for (int k = 0; k < 2; k++)
@@ -756,18 +756,18 @@ namespace LanlaNor.AnimationDesign
                                 Polygon poly = null;
                                 if (k == 0)
                                 {
-                                    if (c.ar_EdgeGeometryInfos[num].polyA > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyA].generalFlag)
+                                    if (c.ar_EdgeGeometryInfos[vertexEdge].polyA > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyA].generalFlag)
                                     {
-                                        c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyA].generalFlag = false;
-                                        poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyA];
+                                        c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyA].generalFlag = false;
+                                        poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyA];
                                     }
                                 }
                                 else
                                 {
-                                    if (c.ar_EdgeGeometryInfos[num].polyB > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyB].generalFlag)
+                                    if (c.ar_EdgeGeometryInfos[vertexEdge].polyB > -1 && c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyB].generalFlag)
                                     {
-                                        c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyB].generalFlag = false;
-                                        poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyB];
+                                        c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyB].generalFlag = false;
+                                        poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyB];
                                     }
                                 }
                                 if (poly != null)
@@ -841,61 +841,61 @@ namespace LanlaNor.AnimationDesign
                             ArrayList polysAtVertex = new ArrayList();
                             for (int j = 0; j < c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].numEdges; j++)
                             {
-                                int num;
+                                int vertexEdge;
                                 switch (j)
                                 {
-                                    case 0: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge0;
+                                    case 0: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge0;
                                         break;
-                                    case 1: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge1;
+                                    case 1: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge1;
                                         break;
-                                    case 2: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge2;
+                                    case 2: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge2;
                                         break;
-                                    case 3: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge3;
+                                    case 3: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge3;
                                         break;
-                                    case 4: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge4;
+                                    case 4: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge4;
                                         break;
-                                    case 5: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge5;
+                                    case 5: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge5;
                                         break;
-                                    case 6: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge6;
+                                    case 6: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge6;
                                         break;
-                                    case 7: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge7;
+                                    case 7: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge7;
                                         break;
-                                    default: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edgesExtended[j - 8];
+                                    default: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edgesExtended[j - 8];
                                         break;
                                 }
-                                c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges.Add(c.ar_EdgeFaceInfos[num].faceEdge);
-                                if (c.ar_EdgeGeometryInfos[num].polyA > -1)
+                                c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges.Add(c.ar_EdgeFaceInfos[vertexEdge].faceEdge);
+                                if (c.ar_EdgeGeometryInfos[vertexEdge].polyA > -1)
                                 {
-                                    if (!polysAtVertex.Contains(c.ar_EdgeGeometryInfos[num].polyA)) { polysAtVertex.Add(c.ar_EdgeGeometryInfos[num].polyA); }
+                                    if (!polysAtVertex.Contains(c.ar_EdgeGeometryInfos[vertexEdge].polyA)) { polysAtVertex.Add(c.ar_EdgeGeometryInfos[vertexEdge].polyA); }
                                 }
-                                if (c.ar_EdgeGeometryInfos[num].polyB > -1)
+                                if (c.ar_EdgeGeometryInfos[vertexEdge].polyB > -1)
                                 {
-                                    if (!polysAtVertex.Contains(c.ar_EdgeGeometryInfos[num].polyB)) { polysAtVertex.Add(c.ar_EdgeGeometryInfos[num].polyB); }
+                                    if (!polysAtVertex.Contains(c.ar_EdgeGeometryInfos[vertexEdge].polyB)) { polysAtVertex.Add(c.ar_EdgeGeometryInfos[vertexEdge].polyB); }
                                 }
                             }
                             for (int j = 0; j < c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].numEdges; j++)
                             {
 
-                                int num;
+                                int vertexEdge;
                                 switch (j)
                                 {
-                                    case 0: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge0;
+                                    case 0: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge0;
                                         break;
-                                    case 1: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge1;
+                                    case 1: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge1;
                                         break;
-                                    case 2: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge2;
+                                    case 2: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge2;
                                         break;
-                                    case 3: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge3;
+                                    case 3: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge3;
                                         break;
-                                    case 4: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge4;
+                                    case 4: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge4;
                                         break;
-                                    case 5: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge5;
+                                    case 5: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge5;
                                         break;
-                                    case 6: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge6;
+                                    case 6: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge6;
                                         break;
-                                    case 7: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge7;
+                                    case 7: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edge7;
                                         break;
-                                    default: num = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edgesExtended[j - 8];
+                                    default: vertexEdge = c.ar_VertexEdgeInfos[vertex.vertexIndexInArray].edgesExtended[j - 8];
                                         break;
                                 }
                                 for (int k = 0; k < 2; k++)
@@ -903,18 +903,18 @@ namespace LanlaNor.AnimationDesign
                                     Polygon poly = null;
                                     if (k == 0)
                                     {
-                                        if (c.ar_EdgeGeometryInfos[num].polyA > -1 && polysAtVertex.Contains(c.ar_EdgeGeometryInfos[num].polyA))
+                                        if (c.ar_EdgeGeometryInfos[vertexEdge].polyA > -1 && polysAtVertex.Contains(c.ar_EdgeGeometryInfos[vertexEdge].polyA))
                                         {
-                                            polysAtVertex.Remove(c.ar_EdgeGeometryInfos[num].polyA);
-                                            poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyA];
+                                            polysAtVertex.Remove(c.ar_EdgeGeometryInfos[vertexEdge].polyA);
+                                            poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyA];
                                         }
                                     }
                                     else
                                     {
-                                        if (c.ar_EdgeGeometryInfos[num].polyB > -1 && polysAtVertex.Contains(c.ar_EdgeGeometryInfos[num].polyB))
+                                        if (c.ar_EdgeGeometryInfos[vertexEdge].polyB > -1 && polysAtVertex.Contains(c.ar_EdgeGeometryInfos[vertexEdge].polyB))
                                         {
-                                            polysAtVertex.Remove(c.ar_EdgeGeometryInfos[num].polyB);
-                                            poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[num].polyB];
+                                            polysAtVertex.Remove(c.ar_EdgeGeometryInfos[vertexEdge].polyB);
+                                            poly = (Polygon)c.ar_Polys[c.ar_EdgeGeometryInfos[vertexEdge].polyB];
                                         }
                                     }
                                     if (poly != null)

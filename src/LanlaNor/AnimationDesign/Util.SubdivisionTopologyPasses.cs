@@ -151,7 +151,7 @@ namespace LanlaNor.AnimationDesign
                         // written.
                         for (int k = 0; k < parentComponent.ar_VertexAttachingGroupInfos[vertexIndex].numAttachingGroups; k++)
                         {
-                            bool flag = false;
+                            bool groupFound = false;
 
                             if (k == 0)
                             {
@@ -181,7 +181,7 @@ namespace LanlaNor.AnimationDesign
                                             break;
                                     }
 
-                                    flag = true;
+                                    groupFound = true;
                                 }
                             }
                             else if (VertexAttachingGroup.ContainsPoly(ref parentComponent.ar_VertexAttachingGroupInfos[vertexIndex].attachingGroupsExtended[k - 1], polygon))
@@ -206,10 +206,10 @@ namespace LanlaNor.AnimationDesign
                                         break;
                                 }
 
-                                flag = true;
+                                groupFound = true;
                             }
 
-                            if (flag)
+                            if (groupFound)
                             {
                                 break;
                             }
@@ -329,44 +329,44 @@ namespace LanlaNor.AnimationDesign
 
                     for (int j = 0; j < parentComponent.ar_PolyVertexInfos[i].numVertexs_XXX; j++)
                     {
-                        int num3;
-                        int num4;
+                        int dividingEdge;
+                        int parentEdge;
 
                         switch (j)
                         {
                             case 0:
-                                num3 = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertex0;
+                                dividingEdge = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertex0;
 
-                                component.ar_VertexEdgeInfos[offset].edge0 = num3;
+                                component.ar_VertexEdgeInfos[offset].edge0 = dividingEdge;
 
-                                num4 = parentComponent.ar_PolyEdgeInfos[i].edge0;
+                                parentEdge = parentComponent.ar_PolyEdgeInfos[i].edge0;
 
                                 break;
 
                             case 1:
-                                num3 = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertex1;
+                                dividingEdge = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertex1;
 
-                                component.ar_VertexEdgeInfos[offset].edge1 = num3;
+                                component.ar_VertexEdgeInfos[offset].edge1 = dividingEdge;
 
-                                num4 = parentComponent.ar_PolyEdgeInfos[i].edge1;
+                                parentEdge = parentComponent.ar_PolyEdgeInfos[i].edge1;
 
                                 break;
 
                             case 2:
-                                num3 = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertex2;
+                                dividingEdge = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertex2;
 
-                                component.ar_VertexEdgeInfos[offset].edge2 = num3;
+                                component.ar_VertexEdgeInfos[offset].edge2 = dividingEdge;
 
-                                num4 = parentComponent.ar_PolyEdgeInfos[i].edge2;
+                                parentEdge = parentComponent.ar_PolyEdgeInfos[i].edge2;
 
                                 break;
 
                             case 3:
-                                num3 = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertex3;
+                                dividingEdge = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertex3;
 
-                                component.ar_VertexEdgeInfos[offset].edge3 = num3;
+                                component.ar_VertexEdgeInfos[offset].edge3 = dividingEdge;
 
-                                num4 = parentComponent.ar_PolyEdgeInfos[i].edge3;
+                                parentEdge = parentComponent.ar_PolyEdgeInfos[i].edge3;
 
                                 break;
 
@@ -374,65 +374,65 @@ namespace LanlaNor.AnimationDesign
                             // corner and edge lists spill over after 4. That is why j - 4 is used
                             // here while the edge is stored in edge4.
                             case 4:
-                                num3 = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
+                                dividingEdge = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
 
-                                component.ar_VertexEdgeInfos[offset].edge4 = num3;
+                                component.ar_VertexEdgeInfos[offset].edge4 = dividingEdge;
 
-                                num4 = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
+                                parentEdge = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
 
                                 break;
 
                             case 5:
-                                num3 = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
+                                dividingEdge = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
 
-                                component.ar_VertexEdgeInfos[offset].edge5 = num3;
+                                component.ar_VertexEdgeInfos[offset].edge5 = dividingEdge;
 
-                                num4 = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
+                                parentEdge = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
 
                                 break;
 
                             case 6:
-                                num3 = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
+                                dividingEdge = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
 
-                                component.ar_VertexEdgeInfos[offset].edge6 = num3;
+                                component.ar_VertexEdgeInfos[offset].edge6 = dividingEdge;
 
-                                num4 = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
+                                parentEdge = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
 
                                 break;
 
                             case 7:
-                                num3 = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
+                                dividingEdge = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
 
-                                component.ar_VertexEdgeInfos[offset].edge7 = num3;
+                                component.ar_VertexEdgeInfos[offset].edge7 = dividingEdge;
 
-                                num4 = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
+                                parentEdge = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
 
                                 break;
 
                             default:
                                 // Past the eighth corner the vertex list spills at j - 8, while
                                 // the polygon lists still spill at j - 4.
-                                num3 = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
+                                dividingEdge = 2 * parentComponent.totalNumEdges + polyVertexInfos[i].vertexsExtended[j - 4];
 
-                                component.ar_VertexEdgeInfos[offset].edgesExtended[j - 8] = num3;
+                                component.ar_VertexEdgeInfos[offset].edgesExtended[j - 8] = dividingEdge;
 
-                                num4 = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
+                                parentEdge = parentComponent.ar_PolyEdgeInfos[i].edgesExtended[j - 4];
 
                                 break;
                         }
 
-                        component_edgeSubdivisionInfos[num3].assigned = true;
+                        component_edgeSubdivisionInfos[dividingEdge].assigned = true;
 
                         // Dividing edges lie inside a parent polygon and have no parent edge, so
                         // -1 marks them as having no source edge.
-                        component_edgeSubdivisionInfosParentEdgeIndex[num3] = -1;
-                        component_edgeSubdivisionInfosTopParentEdgeIndex[num3] = -1;
+                        component_edgeSubdivisionInfosParentEdgeIndex[dividingEdge] = -1;
+                        component_edgeSubdivisionInfosTopParentEdgeIndex[dividingEdge] = -1;
 
 
-                        component.ar_EdgeGeometryInfos[num3].vertA = offset;
-                        // The far end is the midpoint of parent edge num4, which sits at
-                        // totalNumVertexs + num4.
-                        component.ar_EdgeGeometryInfos[num3].vertB = parentComponent.totalNumVertexs + num4;
+                        component.ar_EdgeGeometryInfos[dividingEdge].vertA = offset;
+                        // The far end is the midpoint of parent edge parentEdge, which sits at
+                        // totalNumVertexs + parentEdge.
+                        component.ar_EdgeGeometryInfos[dividingEdge].vertB = parentComponent.totalNumVertexs + parentEdge;
                     }
                 }
             }
