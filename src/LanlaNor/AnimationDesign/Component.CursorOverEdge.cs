@@ -121,14 +121,14 @@ namespace LanlaNor.AnimationDesign
             // test then runs with NaN.
             if (this.ar_EdgeScrPresentInfos[e.edgeIndexInArray].isInView || float.IsNaN(offsetAllowance))
             {
-                bool flag;
+                bool nearEdgeBox;
                 if (float.IsNaN(offsetAllowance))
                 {
-                    flag = true;
+                    nearEdgeBox = true;
                 }
                 else
                 {
-                    flag = false;
+                    nearEdgeBox = false;
                     // The box is 0.1 wider than the allowance and only rejects cheaply before the
                     // exact distance test. For A=(10,10), B=(50,20) and allowance 3, x must lie in
                     // (6.9, 53.1) and y in (6.9, 23.1). Both orderings are tested, so it does not
@@ -142,12 +142,12 @@ namespace LanlaNor.AnimationDesign
                         Arg2Smaller = (y > (ptB.Y - nowOffsetAllowance)) && (y < (ptA.Y + nowOffsetAllowance));
                         if (Arg2Larger || Arg2Smaller)
                         {
-                            flag = true;
+                            nearEdgeBox = true;
                         }
                     }
                 }
 
-                if (flag)
+                if (nearEdgeBox)
                 {
                     float intersectPos;
                     // The exact test uses the allowance as given, without the 0.1 added for the

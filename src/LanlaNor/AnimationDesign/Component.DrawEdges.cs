@@ -367,10 +367,10 @@ namespace LanlaNor.AnimationDesign
 
                     // The colour channels are scaled to 0..1, so R 255 becomes 1.0 and A 128
                     // becomes about 0.502.
-                    EdgeRenderColor.X = (float)color.R / (float)255.0f;
-                    EdgeRenderColor.Y = (float)color.G / (float)255.0f;
-                    EdgeRenderColor.Z = (float)color.B / (float)255.0f;
-                    EdgeRenderColor.W = (float)color.A / (float)255.0f;
+                    EdgeRenderColor.X = (float)color.R / 255.0f;
+                    EdgeRenderColor.Y = (float)color.G / 255.0f;
+                    EdgeRenderColor.Z = (float)color.B / 255.0f;
+                    EdgeRenderColor.W = (float)color.A / 255.0f;
                     effect.SetValue<Vector4>("Diffuse", EdgeRenderColor);
                     DeviceDiffuse = color;
 

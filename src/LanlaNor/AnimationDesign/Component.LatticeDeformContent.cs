@@ -672,9 +672,9 @@ namespace LanlaNor.AnimationDesign
                                     Vector3 latticePos = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, toLatticeSpace) - latticeOrigin;
                                     if (includeAll)
                                     {
-                                        latticePos.X = Math.Max((float)0f, Math.Min(this.lattice_length, latticePos.X));
-                                        latticePos.Y = Math.Max((float)0f, Math.Min(this.lattice_height, latticePos.Y));
-                                        latticePos.Z = Math.Max((float)0f, Math.Min(this.lattice_width, latticePos.Z));
+                                        latticePos.X = Math.Max(0f, Math.Min(this.lattice_length, latticePos.X));
+                                        latticePos.Y = Math.Max(0f, Math.Min(this.lattice_height, latticePos.Y));
+                                        latticePos.Z = Math.Max(0f, Math.Min(this.lattice_width, latticePos.Z));
                                     }
                                     int cellX = -1;
                                     int cellY = -1;
@@ -692,7 +692,7 @@ namespace LanlaNor.AnimationDesign
                                             double relX = ((latticePos.X / this.lattice_length));
                                             if ((!double.IsInfinity(relX) && !double.IsNaN(relX) && ((relX > -tolerance) && (relX < (1.0 + tolerance)))))
                                             {
-                                                relX = Math.Max((double)0.0, Math.Min((double)1.0, relX));
+                                                relX = Math.Max(0.0, Math.Min(1.0, relX));
                                                 fracX = (float)relX;
                                                 // The cell index is capped at countX - 2 so that a
                                                 // vertex on the far face lands in the last cell and
@@ -708,7 +708,7 @@ namespace LanlaNor.AnimationDesign
                                             double relY = ((latticePos.Y / this.lattice_height));
                                             if ((!double.IsInfinity(relY) && !double.IsNaN(relY) && ((relY > -tolerance) && (relY < (1.0 + tolerance)))))
                                             {
-                                                relY = Math.Max((double)0.0, Math.Min((double)1.0, relY));
+                                                relY = Math.Max(0.0, Math.Min(1.0, relY));
                                                 fracY = (float)relY;
                                                 cellY = Math.Min(countY - 2, (int)(relY * (countY - 1)));
                                             }
@@ -718,7 +718,7 @@ namespace LanlaNor.AnimationDesign
                                             double relZ = ((latticePos.Z / this.lattice_width));
                                             if ((!double.IsInfinity(relZ) && !double.IsNaN(relZ) && ((relZ > -tolerance) && (relZ < (1.0 + tolerance)))))
                                             {
-                                                relZ = Math.Max((double)0.0, Math.Min((double)1.0, relZ));
+                                                relZ = Math.Max(0.0, Math.Min(1.0, relZ));
                                                 fracZ = (float)relZ;
                                                 cellZ = Math.Min(countZ - 2, (int)(relZ * (countZ - 1)));
                                             }
@@ -772,9 +772,9 @@ namespace LanlaNor.AnimationDesign
                             Vector3 latticePos = Vector3.TransformCoordinate(component3.ar_VertexGeometryInfos[vertex3.vertexIndexInArray].vPos_XXX, toLatticeSpace) - latticeOrigin;
                             if (includeAll)
                             {
-                                latticePos.X = Math.Max((float)0f, Math.Min(this.lattice_length, latticePos.X));
-                                latticePos.Y = Math.Max((float)0f, Math.Min(this.lattice_height, latticePos.Y));
-                                latticePos.Z = Math.Max((float)0f, Math.Min(this.lattice_width, latticePos.Z));
+                                latticePos.X = Math.Max(0f, Math.Min(this.lattice_length, latticePos.X));
+                                latticePos.Y = Math.Max(0f, Math.Min(this.lattice_height, latticePos.Y));
+                                latticePos.Z = Math.Max(0f, Math.Min(this.lattice_width, latticePos.Z));
                             }
                             int cellX = -1;
                             int cellY = -1;
@@ -786,9 +786,9 @@ namespace LanlaNor.AnimationDesign
                             {
                                 // Points that passed the test by no more than boundsMargin beyond a face
                                 // are pulled onto that face, so the ratios below fall in 0 to 1.
-                                latticePos.X = Math.Max((float)0f, Math.Min(this.lattice_length, latticePos.X));
-                                latticePos.Y = Math.Max((float)0f, Math.Min(this.lattice_height, latticePos.Y));
-                                latticePos.Z = Math.Max((float)0f, Math.Min(this.lattice_width, latticePos.Z));
+                                latticePos.X = Math.Max(0f, Math.Min(this.lattice_length, latticePos.X));
+                                latticePos.Y = Math.Max(0f, Math.Min(this.lattice_height, latticePos.Y));
+                                latticePos.Z = Math.Max(0f, Math.Min(this.lattice_width, latticePos.Z));
                                 if (!lengthFlat)
                                 {
                                     double relX = ((latticePos.X / this.lattice_length));

@@ -119,7 +119,7 @@ namespace LanlaNor.AnimationDesign
                 else
                 {
                     //Check whether has same name 
-                    bool flag = false;
+                    bool nameTaken = false;
                     // The components are copied into a separate list before the duplicate-name
                     // scan.
                     ArrayList tempList = new ArrayList();
@@ -135,12 +135,12 @@ namespace LanlaNor.AnimationDesign
                         // cancelled.
                         if (tempComponent != null && tempComponent.Name != null && tempComponent.Name.Trim() == e.Label.Trim())
                         {
-                            flag = true;
+                            nameTaken = true;
                             break;
                         }
                     }
 
-                    if (!flag && modelDesigner.characterCurrent != null)
+                    if (!nameTaken && modelDesigner.characterCurrent != null)
                     {
                         // The old name is read from the item text, which still holds the label
                         // from before the edit. Both the old and the new name are trimmed before

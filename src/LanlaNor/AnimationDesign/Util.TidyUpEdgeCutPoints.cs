@@ -144,7 +144,7 @@ namespace LanlaNor.AnimationDesign
                                         {
                                             if (cp != nearestCutPt)
                                             {
-                                                string str = cp.edge.cutPoints.Count.ToString() + ", ";
+                                                string message = cp.edge.cutPoints.Count.ToString() + ", ";
 
                                                 // Both halves of the pair are removed: the point
                                                 // kept on this edge, and its partner kept on the
@@ -153,7 +153,7 @@ namespace LanlaNor.AnimationDesign
                                                 e.cutPoints.Remove(cp);
                                                 cp.edge.cutPoints.Remove(cp.cutPtOnBooleanObject);
 
-                                                str = str + cp.edge.cutPoints.Count.ToString() + ", ";
+                                                message = message + cp.edge.cutPoints.Count.ToString() + ", ";
 
                                                 {
                                                     FaceEdge edge = cp.edge;
@@ -171,8 +171,8 @@ namespace LanlaNor.AnimationDesign
                                                     }
                                                 }
 
-                                                str = str + cp.edge.cutPoints.Count.ToString() + ", ";
-                                                System.Windows.Forms.MessageBox.Show(str + "\r" + e.cutPoints.Count.ToString());
+                                                message = message + cp.edge.cutPoints.Count.ToString() + ", ";
+                                                System.Windows.Forms.MessageBox.Show(message + "\r" + e.cutPoints.Count.ToString());
                                             }
                                         }
                                     }
