@@ -603,25 +603,25 @@ namespace LanlaNor.AnimationDesign
 			/// </summary>
 			private void SetRenderVertex(Vertex vert, float[] ar_VertexScrPresentInfosScrX, float[] ar_VertexScrPresentInfosScrY, float[] ar_VertexScrPresentInfosScrZ, int vertColor, CustomVertex.TransformedColored[] renderVerticesTemp, ushort[] renderVerticesIndicesTemp, int numRenderVerticesTemp, float vertImageSize)
 			{
-				Vector2 vector = new Vector2(ar_VertexScrPresentInfosScrX[vert.vertexIndexInArray], ar_VertexScrPresentInfosScrY[vert.vertexIndexInArray]);
+				Vector2 center = new Vector2(ar_VertexScrPresentInfosScrX[vert.vertexIndexInArray], ar_VertexScrPresentInfosScrY[vert.vertexIndexInArray]);
 				// Corners run clockwise in screen space from top-left. With a centre of (100, 50)
 				// and a size of 3 they are (97, 47), (103, 47), (103, 53) and (97, 53).
-				Vector2 vector2 = vector + new Vector2(0f - vertImageSize, 0f - vertImageSize);
-				Vector2 vector3 = vector + new Vector2(vertImageSize, 0f - vertImageSize);
-				Vector2 vector4 = vector + new Vector2(vertImageSize, vertImageSize);
-				Vector2 vector5 = vector + new Vector2(0f - vertImageSize, vertImageSize);
+				Vector2 topLeft = center + new Vector2(0f - vertImageSize, 0f - vertImageSize);
+				Vector2 topRight = center + new Vector2(vertImageSize, 0f - vertImageSize);
+				Vector2 bottomRight = center + new Vector2(vertImageSize, vertImageSize);
+				Vector2 bottomLeft = center + new Vector2(0f - vertImageSize, vertImageSize);
 				// The quad is flat at the vertex's screen depth, and W is 1 because the positions
 				// are already in screen space.
-				renderVerticesTemp[numRenderVerticesTemp * 4].Position = new Vector4(vector2.X, vector2.Y, ar_VertexScrPresentInfosScrZ[vert.vertexIndexInArray], 1f);
+				renderVerticesTemp[numRenderVerticesTemp * 4].Position = new Vector4(topLeft.X, topLeft.Y, ar_VertexScrPresentInfosScrZ[vert.vertexIndexInArray], 1f);
 				renderVerticesTemp[numRenderVerticesTemp * 4].Color = vertColor;
-				renderVerticesTemp[numRenderVerticesTemp * 4 + 1].Position = new Vector4(vector3.X, vector3.Y, ar_VertexScrPresentInfosScrZ[vert.vertexIndexInArray], 1f);
+				renderVerticesTemp[numRenderVerticesTemp * 4 + 1].Position = new Vector4(topRight.X, topRight.Y, ar_VertexScrPresentInfosScrZ[vert.vertexIndexInArray], 1f);
 				// Each slot n owns vertex entries 4n..4n+3 and index entries 6n..6n+5, so calls
 				// with different slots write disjoint entries and can run in parallel. Indices are
 				// 16-bit, so 4n+3 must stay within 65535, which means n can be at most 16383.
 				renderVerticesTemp[numRenderVerticesTemp * 4 + 1].Color = vertColor;
-				renderVerticesTemp[numRenderVerticesTemp * 4 + 2].Position = new Vector4(vector4.X, vector4.Y, ar_VertexScrPresentInfosScrZ[vert.vertexIndexInArray], 1f);
+				renderVerticesTemp[numRenderVerticesTemp * 4 + 2].Position = new Vector4(bottomRight.X, bottomRight.Y, ar_VertexScrPresentInfosScrZ[vert.vertexIndexInArray], 1f);
 				renderVerticesTemp[numRenderVerticesTemp * 4 + 2].Color = vertColor;
-				renderVerticesTemp[numRenderVerticesTemp * 4 + 3].Position = new Vector4(vector5.X, vector5.Y, ar_VertexScrPresentInfosScrZ[vert.vertexIndexInArray], 1f);
+				renderVerticesTemp[numRenderVerticesTemp * 4 + 3].Position = new Vector4(bottomLeft.X, bottomLeft.Y, ar_VertexScrPresentInfosScrZ[vert.vertexIndexInArray], 1f);
 				renderVerticesTemp[numRenderVerticesTemp * 4 + 3].Color = vertColor;
 				// The square is split into two triangles, (0, 1, 2) and (0, 2, 3), which share the
 				// diagonal from corner 0 to corner 2. Slot 2 gives the indices 8, 9, 10, 8, 10,

@@ -772,10 +772,10 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 if (poly != null)
                                 {
-                                    int num2 = PolyVertexInfo.IndexOf(c, ref c.ar_PolyVertexInfos[poly.polyIndexInArray], vertex.vertexIndexInArray);
+                                    int cornerIndex = PolyVertexInfo.IndexOf(c, ref c.ar_PolyVertexInfos[poly.polyIndexInArray], vertex.vertexIndexInArray);
                                     // The fan apex (index 0) touches every diagonal of the
                                     // polygon.
-                                    if (num2 == 0)
+                                    if (cornerIndex == 0)
                                     {
                                         foreach (FaceEdge fe in c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges)
                                         {
@@ -783,16 +783,16 @@ namespace LanlaNor.AnimationDesign
                                         }
 
                                     }
-                                    else if (num2 != -1)
+                                    else if (cornerIndex != -1)
                                     {
                                         // A vertex at polygon index k touches only diagonal k-2,
                                         // which runs from 0 to k. The range check skips index 1
                                         // and the last vertex. For example, in a hexagon, vertex 3
                                         // gets diagonal 1 (0-3), while vertex 5 gets none.
-                                        int num3 = num2 - 2;
-                                        if (num3 > -1 && num3 < c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges.Length)
+                                        int internalEdgeIndex = cornerIndex - 2;
+                                        if (internalEdgeIndex > -1 && internalEdgeIndex < c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges.Length)
                                         {
-                                            c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges.Add(c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges[num3]);
+                                            c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges.Add(c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges[internalEdgeIndex]);
                                         }
 
                                     }
@@ -919,8 +919,8 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     if (poly != null)
                                     {
-                                        int num2 = PolyVertexInfo.IndexOf(c, ref c.ar_PolyVertexInfos[poly.polyIndexInArray], vertex.vertexIndexInArray);
-                                        if (num2 == 0)
+                                        int cornerIndex = PolyVertexInfo.IndexOf(c, ref c.ar_PolyVertexInfos[poly.polyIndexInArray], vertex.vertexIndexInArray);
+                                        if (cornerIndex == 0)
                                         {
                                             foreach (FaceEdge fe in c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges)
                                             {
@@ -928,12 +928,12 @@ namespace LanlaNor.AnimationDesign
                                             }
 
                                         }
-                                        else if (num2 != -1)
+                                        else if (cornerIndex != -1)
                                         {
-                                            int num3 = num2 - 2;
-                                            if (num3 > -1 && num3 < c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges.Length)
+                                            int internalEdgeIndex = cornerIndex - 2;
+                                            if (internalEdgeIndex > -1 && internalEdgeIndex < c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges.Length)
                                             {
-                                                c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges.Add(c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges[num3]);
+                                                c.ar_VertexFaceInfos[vertex.vertexIndexInArray].faceEdges.Add(c.ar_PolygonFaceInfos[poly.polyIndexInArray].internalEdges[internalEdgeIndex]);
                                             }
 
                                         }
