@@ -140,10 +140,10 @@ namespace LanlaNor
 				{
 					// These seeds are replaced by the first finite point, because at least three
 					// points are read.
-					float max_x = -2147483648;
-					float min_x = 2147483647;
-					float max_y = -2147483648;
-					float min_y = 2147483647;
+					float max_x = int.MinValue;
+					float min_x = int.MaxValue;
+					float max_y = int.MinValue;
+					float min_y = int.MaxValue;
 
 					for (int x = 0; x < ar_PolygonScrPresentInfos[poly].numScrPts; x++)
 					{
@@ -399,10 +399,10 @@ namespace LanlaNor
 
                 if (scrPts.Length > 2)
                 {
-                    float max_x = -2147483648;
-                    float min_x = 2147483647;
-                    float max_y = -2147483648;
-                    float min_y = 2147483647;
+                    float max_x = int.MinValue;
+                    float min_x = int.MaxValue;
+                    float max_y = int.MinValue;
+                    float min_y = int.MaxValue;
 
                     for (int k = 0; k < scrPts.Length; ++k)
                     {

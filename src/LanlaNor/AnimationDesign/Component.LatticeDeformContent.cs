@@ -530,28 +530,28 @@ namespace LanlaNor.AnimationDesign
             // treatment when symmetry is on. This happens before any cell is recomputed.
             if (isFromObjectTransformOp && this.latticeDeformContents != null)
             {
-                foreach (LatticeDeformContent content in this.latticeDeformContents)
+                foreach (LatticeDeformContent characterContent in this.latticeDeformContents)
                 {
-                    if (ReferenceEquals(content.character, character))
+                    if (ReferenceEquals(characterContent.character, character))
                     {
-                        foreach (LatticeDeformContent.ComponentLatticeDeformContent content2 in content.componentDeformContents)
+                        foreach (LatticeDeformContent.ComponentLatticeDeformContent componentContent in characterContent.componentDeformContents)
                         {
-                            if (content2.component.characterHolder.components.Contains(content2.component.mostSubDivisionMeshComponent) && content2.verts != null)
+                            if (componentContent.component.characterHolder.components.Contains(componentContent.component.mostSubDivisionMeshComponent) && componentContent.verts != null)
                             {
-                                int lastVertexIndex = content2.verts.GetUpperBound(0);
+                                int lastVertexIndex = componentContent.verts.GetUpperBound(0);
                                 for (int k = 0; k <= lastVertexIndex; k++)
                                 {
-                                    if (BaseVertex.ContainedInComponent(content2.verts[k]) && content2.component.ar_VertexGeometryInfos[content2.verts[k].vertexIndexInArray].vPos_LatticeSet)
+                                    if (BaseVertex.ContainedInComponent(componentContent.verts[k]) && componentContent.component.ar_VertexGeometryInfos[componentContent.verts[k].vertexIndexInArray].vPos_LatticeSet)
                                     {
-                                        content2.component.ar_VertexGeometryInfos[content2.verts[k].vertexIndexInArray].vPos_LatticeSet = false;
-                                        content2.component.ar_VertexGeometryInfos[content2.verts[k].vertexIndexInArray].vPos_XXX = content2.component.ar_VertexGeometryInfos[content2.verts[k].vertexIndexInArray].vPos_Lattice;
-                                        if (this.modelDesigner.IsSymmetryFlagOn && (content2.component.symmetryAxis > -1))
+                                        componentContent.component.ar_VertexGeometryInfos[componentContent.verts[k].vertexIndexInArray].vPos_LatticeSet = false;
+                                        componentContent.component.ar_VertexGeometryInfos[componentContent.verts[k].vertexIndexInArray].vPos_XXX = componentContent.component.ar_VertexGeometryInfos[componentContent.verts[k].vertexIndexInArray].vPos_Lattice;
+                                        if (this.modelDesigner.IsSymmetryFlagOn && (componentContent.component.symmetryAxis > -1))
                                         {
-                                            BaseVertex symmetricalVertex = BaseVertex.GetSymmetricalVertex(content2.verts[k]);
-                                            if ((!ReferenceEquals(symmetricalVertex, null) && content2.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_LatticeSet))
+                                            BaseVertex symmetricalVertex = BaseVertex.GetSymmetricalVertex(componentContent.verts[k]);
+                                            if ((!ReferenceEquals(symmetricalVertex, null) && componentContent.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_LatticeSet))
                                             {
-                                                content2.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_LatticeSet = false;
-                                                content2.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_XXX = content2.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_Lattice;
+                                                componentContent.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_LatticeSet = false;
+                                                componentContent.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_XXX = componentContent.component.ar_VertexGeometryInfos[symmetricalVertex.vertexIndexInArray].vPos_Lattice;
                                             }
                                         }
                                     }
@@ -566,16 +566,16 @@ namespace LanlaNor.AnimationDesign
             bool hasFixedContent = false;
             if (this.latticeDeformContents != null)
             {
-                foreach (LatticeDeformContent content3 in this.latticeDeformContents)
+                foreach (LatticeDeformContent characterContent in this.latticeDeformContents)
                 {
-                    if (ReferenceEquals(content3.character, character))
+                    if (ReferenceEquals(characterContent.character, character))
                     {
-                        foreach (LatticeDeformContent.ComponentLatticeDeformContent content4 in content3.componentDeformContents)
+                        foreach (LatticeDeformContent.ComponentLatticeDeformContent componentContent in characterContent.componentDeformContents)
                         {
                             // A single fixed component content is enough to keep the whole
                             // character's binding. In that case only the cell data is recomputed,
                             // and no new entry is built.
-                            if (content4.isContentFixed)
+                            if (componentContent.isContentFixed)
                             {
                                 hasFixedContent = true;
                                 break;
@@ -591,29 +591,29 @@ namespace LanlaNor.AnimationDesign
             if (this.latticeDeformContents != null)
             {
                 ArrayList characterContents = new ArrayList();
-                foreach (LatticeDeformContent content5 in this.latticeDeformContents)
+                foreach (LatticeDeformContent characterContent in this.latticeDeformContents)
                 {
-                    if (ReferenceEquals(content5.character, character))
+                    if (ReferenceEquals(characterContent.character, character))
                     {
-                        characterContents.Add(content5);
-                        foreach (LatticeDeformContent.ComponentLatticeDeformContent content6 in content5.componentDeformContents)
+                        characterContents.Add(characterContent);
+                        foreach (LatticeDeformContent.ComponentLatticeDeformContent componentContent in characterContent.componentDeformContents)
                         {
-                            if (content6.component.characterHolder.components.Contains(content6.component.mostSubDivisionMeshComponent) && content6.verts != null)
+                            if (componentContent.component.characterHolder.components.Contains(componentContent.component.mostSubDivisionMeshComponent) && componentContent.verts != null)
                             {
-                                int lastVertexIndex = content6.verts.GetUpperBound(0);
+                                int lastVertexIndex = componentContent.verts.GetUpperBound(0);
                                 for (int l = 0; l <= lastVertexIndex; l++)
                                 {
-                                    if (BaseVertex.ContainedInComponent(content6.verts[l]) && content6.component.ar_VertexGeometryInfos[content6.verts[l].vertexIndexInArray].vPos_LatticeSet)
+                                    if (BaseVertex.ContainedInComponent(componentContent.verts[l]) && componentContent.component.ar_VertexGeometryInfos[componentContent.verts[l].vertexIndexInArray].vPos_LatticeSet)
                                     {
-                                        content6.component.ar_VertexGeometryInfos[content6.verts[l].vertexIndexInArray].vPos_LatticeSet = false;
-                                        content6.component.ar_VertexGeometryInfos[content6.verts[l].vertexIndexInArray].vPos_XXX = content6.component.ar_VertexGeometryInfos[content6.verts[l].vertexIndexInArray].vPos_Lattice;
-                                        if (this.modelDesigner.IsSymmetryFlagOn && (content6.component.symmetryAxis > -1))
+                                        componentContent.component.ar_VertexGeometryInfos[componentContent.verts[l].vertexIndexInArray].vPos_LatticeSet = false;
+                                        componentContent.component.ar_VertexGeometryInfos[componentContent.verts[l].vertexIndexInArray].vPos_XXX = componentContent.component.ar_VertexGeometryInfos[componentContent.verts[l].vertexIndexInArray].vPos_Lattice;
+                                        if (this.modelDesigner.IsSymmetryFlagOn && (componentContent.component.symmetryAxis > -1))
                                         {
-                                            BaseVertex vertex2 = BaseVertex.GetSymmetricalVertex(content6.verts[l]);
-                                            if ((!ReferenceEquals(vertex2, null) && content6.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_LatticeSet))
+                                            BaseVertex vertex2 = BaseVertex.GetSymmetricalVertex(componentContent.verts[l]);
+                                            if ((!ReferenceEquals(vertex2, null) && componentContent.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_LatticeSet))
                                             {
-                                                content6.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_LatticeSet = false;
-                                                content6.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX = content6.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_Lattice;
+                                                componentContent.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_LatticeSet = false;
+                                                componentContent.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX = componentContent.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_Lattice;
                                             }
                                         }
                                     }
@@ -626,15 +626,15 @@ namespace LanlaNor.AnimationDesign
                 // An entry is removed only for an object transform that has no fixed content.
                 // Otherwise the old entry stays, and the build below appends another one for the
                 // same character.
-                foreach (LatticeDeformContent content7 in characterContents)
+                foreach (LatticeDeformContent characterContent in characterContents)
                 {
                     if (hasFixedContent)
                     {
-                        keptContents.Add(content7);
+                        keptContents.Add(characterContent);
                     }
                     else if (isFromObjectTransformOp)
                     {
-                        this.latticeDeformContents.Remove(content7);
+                        this.latticeDeformContents.Remove(characterContent);
                     }
                 }
             }
@@ -642,33 +642,33 @@ namespace LanlaNor.AnimationDesign
             // indices in place. It then returns before the new-entry branch runs.
             if (hasFixedContent)
             {
-                foreach (LatticeDeformContent content8 in this.latticeDeformContents)
+                foreach (LatticeDeformContent characterContent in this.latticeDeformContents)
                 {
-                    if (!ReferenceEquals(content8.character, character))
+                    if (!ReferenceEquals(characterContent.character, character))
                     {
                         continue;
                     }
-                    foreach (LatticeDeformContent.ComponentLatticeDeformContent content9 in content8.componentDeformContents)
+                    foreach (LatticeDeformContent.ComponentLatticeDeformContent componentContent in characterContent.componentDeformContents)
                     {
                         // Only contents that have a vertex list, and whose component's holder
                         // still contains its mostSubDivisionMeshComponent, are recomputed.
-                        if (!((!content9.component.characterHolder.components.Contains(content9.component.mostSubDivisionMeshComponent) | (content9.verts == null))))
+                        if (!((!componentContent.component.characterHolder.components.Contains(componentContent.component.mostSubDivisionMeshComponent) | (componentContent.verts == null))))
                         {
-                            Component component = content9.component;
+                            Component component = componentContent.component;
                             // The mesh world matrix times the inverse of the lattice world matrix
                             // puts the points in lattice local space. Subtracting the min corner
                             // (-length/2, -height/2, -width/2) then makes each axis run from 0 to
                             // its extent.
                             Matrix toLatticeSpace = component.frame.CombinedTransformationMatrix * Matrix.Invert(this.frame.CombinedTransformationMatrix);
                             Vector3 latticeOrigin = new Vector3((float)(-this.lattice_length / 2.0), (float)(-this.lattice_height / 2.0), (float)(-this.lattice_width / 2.0));
-                            int lastVertexIndex = content9.verts.GetUpperBound(0);
+                            int lastVertexIndex = componentContent.verts.GetUpperBound(0);
                             for (int n = 0; n <= lastVertexIndex; n++)
                             {
                                 // Vertices no longer in a component are skipped and keep their
                                 // previous cell data.
-                                if (BaseVertex.ContainedInComponent(content9.verts[n]))
+                                if (BaseVertex.ContainedInComponent(componentContent.verts[n]))
                                 {
-                                    Vertex vertex = content9.verts[n];
+                                    Vertex vertex = componentContent.verts[n];
                                     Vector3 latticePos = Vector3.TransformCoordinate(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, toLatticeSpace) - latticeOrigin;
                                     if (includeAll)
                                     {
@@ -729,10 +729,10 @@ namespace LanlaNor.AnimationDesign
                                     // vertex that fails the box test keeps -1 on all three indices
                                     // and a zero position, so these arrays stay parallel with
                                     // verts.
-                                    content9.cellPositions[n] = new Vector3(fracX, fracY, fracZ);
-                                    content9.cellIndicesX[n] = cellX;
-                                    content9.cellIndicesY[n] = cellY;
-                                    content9.cellIndicesZ[n] = cellZ;
+                                    componentContent.cellPositions[n] = new Vector3(fracX, fracY, fracZ);
+                                    componentContent.cellIndicesX[n] = cellX;
+                                    componentContent.cellIndicesY[n] = cellY;
+                                    componentContent.cellIndicesZ[n] = cellZ;
                                 }
                             }
                         }
@@ -859,20 +859,20 @@ namespace LanlaNor.AnimationDesign
                             cellIndexArrayY[m] = (int)cellIndicesY[m];
                             cellIndexArrayZ[m] = (int)cellIndicesZ[m];
                         }
-                        LatticeDeformContent.ComponentLatticeDeformContent content10 = new LatticeDeformContent.ComponentLatticeDeformContent(component3, inSubobjectMode, vertexArray, weightArray, cellPositionArray, cellIndexArrayX, cellIndexArrayY, cellIndexArrayZ);
-                        componentContents.Add(content10);
+                        LatticeDeformContent.ComponentLatticeDeformContent newComponentContent = new LatticeDeformContent.ComponentLatticeDeformContent(component3, inSubobjectMode, vertexArray, weightArray, cellPositionArray, cellIndexArrayX, cellIndexArrayY, cellIndexArrayZ);
+                        componentContents.Add(newComponentContent);
                     }
                 }
                 // Likewise, outside sub-object mode a character entry is added even when it binds
                 // nothing, which makes LatticeDeformInfoContains return true for that character.
                 if (!inSubobjectMode || (componentContents.Count > 0))
                 {
-                    LatticeDeformContent content11 = new LatticeDeformContent(character, componentContents);
+                    LatticeDeformContent newContent = new LatticeDeformContent(character, componentContents);
                     if (this.latticeDeformContents == null)
                     {
                         this.latticeDeformContents = new ArrayList();
                     }
-                    this.latticeDeformContents.Add(content11);
+                    this.latticeDeformContents.Add(newContent);
                 }
             }
         }

@@ -1467,10 +1467,10 @@ namespace LanlaNor.AnimationDesign
                             if (ncantreverse) cb.obj = cbn.vertex;
                             cb.vPos = CutPoint.GetWorldPosition(cbn);
                             cb.refSnapNormal = new ReferenceVector3(My3DUtil.NormalizeVector3(Vector3.TransformNormal(BaseVertex.GetAverageNormal(cbn.vertex, false), c.frame.CombinedTransformationMatrix)));
-                            ArrayList list = new ArrayList();
-                            ar_cps.Add(list);
-                            list.Add(pa);
-                            list.Add(cb);
+                            ArrayList segmentPoints = new ArrayList();
+                            ar_cps.Add(segmentPoints);
+                            segmentPoints.Add(pa);
+                            segmentPoints.Add(cb);
                         }
                     }
                 }
