@@ -280,8 +280,8 @@ namespace LanlaNor.AnimationDesign
                             // for face points.
                             if (component.vertexSubdivisionInfosSourceEdgeVertexIndices[newVertexIndex].numVerts == 2)
                             {
-                                Vertex vertex2 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosSourceEdgeVertexIndices[newVertexIndex].sourceEdgeVertexIndex0];
-                                Vertex vertex3 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosSourceEdgeVertexIndices[newVertexIndex].sourceEdgeVertexIndex1];
+                                Vertex startVertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosSourceEdgeVertexIndices[newVertexIndex].sourceEdgeVertexIndex0];
+                                Vertex endVertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosSourceEdgeVertexIndices[newVertexIndex].sourceEdgeVertexIndex1];
                                 float u;
                                 float v;
                                 // Each source vertex may carry several attaching groups, each with
@@ -292,13 +292,13 @@ namespace LanlaNor.AnimationDesign
                                     // Coordinates are read through the source vertex's own
                                     // component and vertexIndexInArray rather than through newVertexIndex's
                                     // component.
-                                    u = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroup0.u;
-                                    v = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroup0.v;
+                                    u = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroup0.u;
+                                    v = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroup0.v;
                                 }
                                 else
                                 {
-                                    u = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex0 - 1].u;
-                                    v = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex0 - 1].v;
+                                    u = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex0 - 1].u;
+                                    v = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex0 - 1].v;
                                 }
                                 float uEnd;
                                 float vEnd;
@@ -306,13 +306,13 @@ namespace LanlaNor.AnimationDesign
                                 // sourceVertexVAGIndex1.
                                 if (component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex1 == 0)
                                 {
-                                    uEnd = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroup0.u;
-                                    vEnd = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroup0.v;
+                                    uEnd = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroup0.u;
+                                    vEnd = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroup0.v;
                                 }
                                 else
                                 {
-                                    uEnd = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex1 - 1].u;
-                                    vEnd = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex1 - 1].v;
+                                    uEnd = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex1 - 1].u;
+                                    vEnd = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex1 - 1].v;
                                 }
                                 // Same weighting as the position lerp. For example, position 0.25
                                 // with u values 0.2 and 0.6 gives 0.2 * 0.75 + 0.6 * 0.25 = 0.3.
@@ -328,30 +328,30 @@ namespace LanlaNor.AnimationDesign
                                     float uStart2;
                                     float vStart2;
                                     // Group choice for the second pair on the first endpoint
-                                    // (vertex2).
+                                    // (startVertex).
                                     if (component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex2 == 0)
                                     {
-                                        uStart2 = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroup0.u;
-                                        vStart2 = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroup0.v;
+                                        uStart2 = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroup0.u;
+                                        vStart2 = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroup0.v;
                                     }
                                     else
                                     {
-                                        uStart2 = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex2 - 1].u;
-                                        vStart2 = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex2 - 1].v;
+                                        uStart2 = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex2 - 1].u;
+                                        vStart2 = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex2 - 1].v;
                                     }
                                     float uEnd2;
                                     float vEnd2;
                                     // Group choice for the second pair on the second endpoint
-                                    // (vertex3).
+                                    // (endVertex).
                                     if (component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex3 == 0)
                                     {
-                                        uEnd2 = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroup0.u;
-                                        vEnd2 = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroup0.v;
+                                        uEnd2 = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroup0.u;
+                                        vEnd2 = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroup0.v;
                                     }
                                     else
                                     {
-                                        uEnd2 = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex3 - 1].u;
-                                        vEnd2 = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex3 - 1].v;
+                                        uEnd2 = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex3 - 1].u;
+                                        vEnd2 = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[newVertexIndex].sourceVertexVAGIndex3 - 1].v;
                                     }
                                     // Same divide position as the first pair, so both groups stay
                                     // aligned along the edge.
@@ -398,7 +398,7 @@ namespace LanlaNor.AnimationDesign
                                                 break;
                                             }
                                     }
-                                    Vertex vertex4 = (Vertex)component.ar_Vertexs[index];
+                                    Vertex source = (Vertex)component.ar_Vertexs[index];
                                     int groupIndex;
                                     // The group index for source k follows the same layout in
                                     // sourceVertexVAGIndices. Each source can therefore contribute
@@ -433,13 +433,13 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     if (groupIndex == 0)
                                     {
-                                        uAverage += vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray].attachingGroup0.u;
-                                        vAverage += vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray].attachingGroup0.v;
+                                        uAverage += source.component.ar_VertexAttachingGroupInfos[source.vertexIndexInArray].attachingGroup0.u;
+                                        vAverage += source.component.ar_VertexAttachingGroupInfos[source.vertexIndexInArray].attachingGroup0.v;
                                     }
                                     else
                                     {
-                                        uAverage += vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray].attachingGroupsExtended[groupIndex - 1].u;
-                                        vAverage += vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray].attachingGroupsExtended[groupIndex - 1].v;
+                                        uAverage += source.component.ar_VertexAttachingGroupInfos[source.vertexIndexInArray].attachingGroupsExtended[groupIndex - 1].u;
+                                        vAverage += source.component.ar_VertexAttachingGroupInfos[source.vertexIndexInArray].attachingGroupsExtended[groupIndex - 1].v;
                                     }
                                 }
                                 // Average of the summed coordinates. For example, four sources
@@ -462,45 +462,45 @@ namespace LanlaNor.AnimationDesign
                                         float uSide1;
                                         float vSide1;
                                         float uSide2;
-                                        Vertex vertex5 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseCornerVertexIndex];
+                                        Vertex cornerVertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseCornerVertexIndex];
                                         // The corner's coordinates come from the group named by
                                         // creaseCornerVertexVAGIndex, selected the same 0 / n - 1
                                         // way.
                                         if (component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseCornerVertexVAGIndex == 0)
                                         {
-                                            uCorner = vertex5.component.ar_VertexAttachingGroupInfos[vertex5.vertexIndexInArray].attachingGroup0.u;
-                                            vCorner = vertex5.component.ar_VertexAttachingGroupInfos[vertex5.vertexIndexInArray].attachingGroup0.v;
+                                            uCorner = cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray].attachingGroup0.u;
+                                            vCorner = cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray].attachingGroup0.v;
                                         }
                                         else
                                         {
-                                            uCorner = vertex5.component.ar_VertexAttachingGroupInfos[vertex5.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseCornerVertexVAGIndex - 1].u;
-                                            vCorner = vertex5.component.ar_VertexAttachingGroupInfos[vertex5.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseCornerVertexVAGIndex - 1].v;
+                                            uCorner = cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseCornerVertexVAGIndex - 1].u;
+                                            vCorner = cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseCornerVertexVAGIndex - 1].v;
                                         }
-                                        Vertex vertex6 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexIndexB1];
+                                        Vertex side1Vertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexIndexB1];
                                         // Coordinates for side vertex B1, from its own group
                                         // index.
                                         if (component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB1 == 0)
                                         {
-                                            uSide1 = vertex6.component.ar_VertexAttachingGroupInfos[vertex6.vertexIndexInArray].attachingGroup0.u;
-                                            vSide1 = vertex6.component.ar_VertexAttachingGroupInfos[vertex6.vertexIndexInArray].attachingGroup0.v;
+                                            uSide1 = side1Vertex.component.ar_VertexAttachingGroupInfos[side1Vertex.vertexIndexInArray].attachingGroup0.u;
+                                            vSide1 = side1Vertex.component.ar_VertexAttachingGroupInfos[side1Vertex.vertexIndexInArray].attachingGroup0.v;
                                         }
                                         else
                                         {
-                                            uSide1 = vertex6.component.ar_VertexAttachingGroupInfos[vertex6.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB1 - 1].u;
-                                            vSide1 = vertex6.component.ar_VertexAttachingGroupInfos[vertex6.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB1 - 1].v;
+                                            uSide1 = side1Vertex.component.ar_VertexAttachingGroupInfos[side1Vertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB1 - 1].u;
+                                            vSide1 = side1Vertex.component.ar_VertexAttachingGroupInfos[side1Vertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB1 - 1].v;
                                         }
-                                        Vertex vertex7 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexIndexB2];
+                                        Vertex side2Vertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexIndexB2];
                                         // Coordinates for side vertex B2. uSide2 holds u and vSide2
                                         // holds v.
                                         if (component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB2 == 0)
                                         {
-                                            uSide2 = vertex7.component.ar_VertexAttachingGroupInfos[vertex7.vertexIndexInArray].attachingGroup0.u;
-                                            vSide2 = vertex7.component.ar_VertexAttachingGroupInfos[vertex7.vertexIndexInArray].attachingGroup0.v;
+                                            uSide2 = side2Vertex.component.ar_VertexAttachingGroupInfos[side2Vertex.vertexIndexInArray].attachingGroup0.u;
+                                            vSide2 = side2Vertex.component.ar_VertexAttachingGroupInfos[side2Vertex.vertexIndexInArray].attachingGroup0.v;
                                         }
                                         else
                                         {
-                                            uSide2 = vertex7.component.ar_VertexAttachingGroupInfos[vertex7.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB2 - 1].u;
-                                            vSide2 = vertex7.component.ar_VertexAttachingGroupInfos[vertex7.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB2 - 1].v;
+                                            uSide2 = side2Vertex.component.ar_VertexAttachingGroupInfos[side2Vertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB2 - 1].u;
+                                            vSide2 = side2Vertex.component.ar_VertexAttachingGroupInfos[side2Vertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.creaseSideVertexVAGIndexB2 - 1].v;
                                         }
                                         // Offsets toward B1 and B2 are scaled by their divide
                                         // positions from the corner. For example, a corner at u 0,
@@ -526,30 +526,30 @@ namespace LanlaNor.AnimationDesign
                                             float vSideA;
                                             float uSideB;
                                             float vSideB;
-                                            // vertex8 and vertex9 are held as BaseVertex. Only the
+                                            // sideAVertex and sideBVertex are held as BaseVertex. Only the
                                             // component and vertexIndexInArray members are read
                                             // from them.
-                                            LanlaNor.BaseVertex vertex8 = component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexIndexA[k]];
-                                            LanlaNor.BaseVertex vertex9 = component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexIndexB[k]];
+                                            LanlaNor.BaseVertex sideAVertex = component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexIndexA[k]];
+                                            LanlaNor.BaseVertex sideBVertex = component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexIndexB[k]];
                                             if (component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexA[k] == 0)
                                             {
-                                                uSideA = vertex8.component.ar_VertexAttachingGroupInfos[vertex8.vertexIndexInArray].attachingGroup0.u;
-                                                vSideA = vertex8.component.ar_VertexAttachingGroupInfos[vertex8.vertexIndexInArray].attachingGroup0.v;
+                                                uSideA = sideAVertex.component.ar_VertexAttachingGroupInfos[sideAVertex.vertexIndexInArray].attachingGroup0.u;
+                                                vSideA = sideAVertex.component.ar_VertexAttachingGroupInfos[sideAVertex.vertexIndexInArray].attachingGroup0.v;
                                             }
                                             else
                                             {
-                                                uSideA = vertex8.component.ar_VertexAttachingGroupInfos[vertex8.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexA[k] - 1].u;
-                                                vSideA = vertex8.component.ar_VertexAttachingGroupInfos[vertex8.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexA[k] - 1].v;
+                                                uSideA = sideAVertex.component.ar_VertexAttachingGroupInfos[sideAVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexA[k] - 1].u;
+                                                vSideA = sideAVertex.component.ar_VertexAttachingGroupInfos[sideAVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexA[k] - 1].v;
                                             }
                                             if (component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexB[k] == 0)
                                             {
-                                                uSideB = vertex9.component.ar_VertexAttachingGroupInfos[vertex9.vertexIndexInArray].attachingGroup0.u;
-                                                vSideB = vertex9.component.ar_VertexAttachingGroupInfos[vertex9.vertexIndexInArray].attachingGroup0.v;
+                                                uSideB = sideBVertex.component.ar_VertexAttachingGroupInfos[sideBVertex.vertexIndexInArray].attachingGroup0.u;
+                                                vSideB = sideBVertex.component.ar_VertexAttachingGroupInfos[sideBVertex.vertexIndexInArray].attachingGroup0.v;
                                             }
                                             else
                                             {
-                                                uSideB = vertex9.component.ar_VertexAttachingGroupInfos[vertex9.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexB[k] - 1].u;
-                                                vSideB = vertex9.component.ar_VertexAttachingGroupInfos[vertex9.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexB[k] - 1].v;
+                                                uSideB = sideBVertex.component.ar_VertexAttachingGroupInfos[sideBVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexB[k] - 1].u;
+                                                vSideB = sideBVertex.component.ar_VertexAttachingGroupInfos[sideBVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[newVertexIndex].contents.arCreaseSideVertexVAGIndexB[k] - 1].v;
                                             }
                                             // Same 0.5 * (0.5 - d) * (B - A) shift as positions. A
                                             // side with d = 0.5 changes nothing.
@@ -598,33 +598,33 @@ namespace LanlaNor.AnimationDesign
                                 // averaged.
                                 if (component.vertexSubdivisionInfosSourceEdgeVertexIndices[index].numVerts == 2)
                                 {
-                                    Vertex vertex2 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosSourceEdgeVertexIndices[index].sourceEdgeVertexIndex0];
-                                    Vertex vertex3 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosSourceEdgeVertexIndices[index].sourceEdgeVertexIndex1];
+                                    Vertex startVertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosSourceEdgeVertexIndices[index].sourceEdgeVertexIndex0];
+                                    Vertex endVertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosSourceEdgeVertexIndices[index].sourceEdgeVertexIndex1];
                                     float u;
                                     float v;
                                     // VAG index 0 selects attachingGroup0, and n selects
                                     // attachingGroupsExtended[n - 1].
                                     if (component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex0 == 0)
                                     {
-                                        u = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroup0.u;
-                                        v = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroup0.v;
+                                        u = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroup0.u;
+                                        v = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroup0.v;
                                     }
                                     else
                                     {
-                                        u = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex0 - 1].u;
-                                        v = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex0 - 1].v;
+                                        u = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex0 - 1].u;
+                                        v = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex0 - 1].v;
                                     }
                                     float uEnd;
                                     float vEnd;
                                     if (component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex1 == 0)
                                     {
-                                        uEnd = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroup0.u;
-                                        vEnd = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroup0.v;
+                                        uEnd = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroup0.u;
+                                        vEnd = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroup0.v;
                                     }
                                     else
                                     {
-                                        uEnd = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex1 - 1].u;
-                                        vEnd = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex1 - 1].v;
+                                        uEnd = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex1 - 1].u;
+                                        vEnd = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex1 - 1].v;
                                     }
                                     // Same divide-position lerp as the serial branch.
                                     vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u = (u * (1f - component.vertexSubdivisionInfosEdgeDividePos[index])) + (uEnd * component.vertexSubdivisionInfosEdgeDividePos[index]);
@@ -638,25 +638,25 @@ namespace LanlaNor.AnimationDesign
                                         float vStart2;
                                         if (component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex2 == 0)
                                         {
-                                            uStart2 = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroup0.u;
-                                            vStart2 = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroup0.v;
+                                            uStart2 = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroup0.u;
+                                            vStart2 = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroup0.v;
                                         }
                                         else
                                         {
-                                            uStart2 = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex2 - 1].u;
-                                            vStart2 = vertex2.component.ar_VertexAttachingGroupInfos[vertex2.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex2 - 1].v;
+                                            uStart2 = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex2 - 1].u;
+                                            vStart2 = startVertex.component.ar_VertexAttachingGroupInfos[startVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex2 - 1].v;
                                         }
                                         float uEnd2;
                                         float vEnd2;
                                         if (component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex3 == 0)
                                         {
-                                            uEnd2 = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroup0.u;
-                                            vEnd2 = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroup0.v;
+                                            uEnd2 = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroup0.u;
+                                            vEnd2 = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroup0.v;
                                         }
                                         else
                                         {
-                                            uEnd2 = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex3 - 1].u;
-                                            vEnd2 = vertex3.component.ar_VertexAttachingGroupInfos[vertex3.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex3 - 1].v;
+                                            uEnd2 = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex3 - 1].u;
+                                            vEnd2 = endVertex.component.ar_VertexAttachingGroupInfos[endVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosSourceVertexVAGIndices[index].sourceVertexVAGIndex3 - 1].v;
                                         }
                                         vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[0].u = (uStart2 * (1f - component.vertexSubdivisionInfosEdgeDividePos[index])) + (uEnd2 * component.vertexSubdivisionInfosEdgeDividePos[index]);
                                         vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[0].v = (vStart2 * (1f - component.vertexSubdivisionInfosEdgeDividePos[index])) + (vEnd2 * component.vertexSubdivisionInfosEdgeDividePos[index]);
@@ -699,7 +699,7 @@ namespace LanlaNor.AnimationDesign
                                                     break;
                                                 }
                                         }
-                                        Vertex vertex4 = (Vertex)component.ar_Vertexs[sourceVertex];
+                                        Vertex source = (Vertex)component.ar_Vertexs[sourceVertex];
                                         int groupIndex;
                                         switch (k)
                                         {
@@ -731,13 +731,13 @@ namespace LanlaNor.AnimationDesign
                                         }
                                         if (groupIndex == 0)
                                         {
-                                            uAverage += vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray].attachingGroup0.u;
-                                            vAverage += vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray].attachingGroup0.v;
+                                            uAverage += source.component.ar_VertexAttachingGroupInfos[source.vertexIndexInArray].attachingGroup0.u;
+                                            vAverage += source.component.ar_VertexAttachingGroupInfos[source.vertexIndexInArray].attachingGroup0.v;
                                         }
                                         else
                                         {
-                                            uAverage += vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray].attachingGroupsExtended[groupIndex - 1].u;
-                                            vAverage += vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray].attachingGroupsExtended[groupIndex - 1].v;
+                                            uAverage += source.component.ar_VertexAttachingGroupInfos[source.vertexIndexInArray].attachingGroupsExtended[groupIndex - 1].u;
+                                            vAverage += source.component.ar_VertexAttachingGroupInfos[source.vertexIndexInArray].attachingGroupsExtended[groupIndex - 1].v;
                                         }
                                     }
                                     uAverage *= 1f / ((float)component.vertexSubdivisionInfosSourceEdgeVertexIndices[index].numVerts);
@@ -758,38 +758,38 @@ namespace LanlaNor.AnimationDesign
                                             float uSide1;
                                             float vSide1;
                                             float uSide2;
-                                            Vertex vertex5 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseCornerVertexIndex];
+                                            Vertex cornerVertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseCornerVertexIndex];
                                             if (component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseCornerVertexVAGIndex == 0)
                                             {
-                                                uCorner = vertex5.component.ar_VertexAttachingGroupInfos[vertex5.vertexIndexInArray].attachingGroup0.u;
-                                                vCorner = vertex5.component.ar_VertexAttachingGroupInfos[vertex5.vertexIndexInArray].attachingGroup0.v;
+                                                uCorner = cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray].attachingGroup0.u;
+                                                vCorner = cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray].attachingGroup0.v;
                                             }
                                             else
                                             {
-                                                uCorner = vertex5.component.ar_VertexAttachingGroupInfos[vertex5.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseCornerVertexVAGIndex - 1].u;
-                                                vCorner = vertex5.component.ar_VertexAttachingGroupInfos[vertex5.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseCornerVertexVAGIndex - 1].v;
+                                                uCorner = cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseCornerVertexVAGIndex - 1].u;
+                                                vCorner = cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseCornerVertexVAGIndex - 1].v;
                                             }
-                                            Vertex vertex6 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexIndexB1];
+                                            Vertex side1Vertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexIndexB1];
                                             if (component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB1 == 0)
                                             {
-                                                uSide1 = vertex6.component.ar_VertexAttachingGroupInfos[vertex6.vertexIndexInArray].attachingGroup0.u;
-                                                vSide1 = vertex6.component.ar_VertexAttachingGroupInfos[vertex6.vertexIndexInArray].attachingGroup0.v;
+                                                uSide1 = side1Vertex.component.ar_VertexAttachingGroupInfos[side1Vertex.vertexIndexInArray].attachingGroup0.u;
+                                                vSide1 = side1Vertex.component.ar_VertexAttachingGroupInfos[side1Vertex.vertexIndexInArray].attachingGroup0.v;
                                             }
                                             else
                                             {
-                                                uSide1 = vertex6.component.ar_VertexAttachingGroupInfos[vertex6.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB1 - 1].u;
-                                                vSide1 = vertex6.component.ar_VertexAttachingGroupInfos[vertex6.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB1 - 1].v;
+                                                uSide1 = side1Vertex.component.ar_VertexAttachingGroupInfos[side1Vertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB1 - 1].u;
+                                                vSide1 = side1Vertex.component.ar_VertexAttachingGroupInfos[side1Vertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB1 - 1].v;
                                             }
-                                            Vertex vertex7 = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexIndexB2];
+                                            Vertex side2Vertex = (Vertex)component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexIndexB2];
                                             if (component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB2 == 0)
                                             {
-                                                uSide2 = vertex7.component.ar_VertexAttachingGroupInfos[vertex7.vertexIndexInArray].attachingGroup0.u;
-                                                vSide2 = vertex7.component.ar_VertexAttachingGroupInfos[vertex7.vertexIndexInArray].attachingGroup0.v;
+                                                uSide2 = side2Vertex.component.ar_VertexAttachingGroupInfos[side2Vertex.vertexIndexInArray].attachingGroup0.u;
+                                                vSide2 = side2Vertex.component.ar_VertexAttachingGroupInfos[side2Vertex.vertexIndexInArray].attachingGroup0.v;
                                             }
                                             else
                                             {
-                                                uSide2 = vertex7.component.ar_VertexAttachingGroupInfos[vertex7.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB2 - 1].u;
-                                                vSide2 = vertex7.component.ar_VertexAttachingGroupInfos[vertex7.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB2 - 1].v;
+                                                uSide2 = side2Vertex.component.ar_VertexAttachingGroupInfos[side2Vertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB2 - 1].u;
+                                                vSide2 = side2Vertex.component.ar_VertexAttachingGroupInfos[side2Vertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideVertexVAGIndexB2 - 1].v;
                                             }
                                             uCornerOffset += component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideEdgeDividePos1 * (uSide1 - uCorner);
                                             vCornerOffset += component.vertexSubdivisionInfosCreaseInfo[index].contents.creaseSideEdgeDividePos1 * (vSide1 - vCorner);
@@ -810,27 +810,27 @@ namespace LanlaNor.AnimationDesign
                                                 float vSideA;
                                                 float uSideB;
                                                 float vSideB;
-                                                LanlaNor.BaseVertex vertex8 = component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexIndexA[k]];
-                                                LanlaNor.BaseVertex vertex9 = component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexIndexB[k]];
+                                                LanlaNor.BaseVertex sideAVertex = component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexIndexA[k]];
+                                                LanlaNor.BaseVertex sideBVertex = component.ar_Vertexs[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexIndexB[k]];
                                                 if (component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexA[k] == 0)
                                                 {
-                                                    uSideA = vertex8.component.ar_VertexAttachingGroupInfos[vertex8.vertexIndexInArray].attachingGroup0.u;
-                                                    vSideA = vertex8.component.ar_VertexAttachingGroupInfos[vertex8.vertexIndexInArray].attachingGroup0.v;
+                                                    uSideA = sideAVertex.component.ar_VertexAttachingGroupInfos[sideAVertex.vertexIndexInArray].attachingGroup0.u;
+                                                    vSideA = sideAVertex.component.ar_VertexAttachingGroupInfos[sideAVertex.vertexIndexInArray].attachingGroup0.v;
                                                 }
                                                 else
                                                 {
-                                                    uSideA = vertex8.component.ar_VertexAttachingGroupInfos[vertex8.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexA[k] - 1].u;
-                                                    vSideA = vertex8.component.ar_VertexAttachingGroupInfos[vertex8.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexA[k] - 1].v;
+                                                    uSideA = sideAVertex.component.ar_VertexAttachingGroupInfos[sideAVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexA[k] - 1].u;
+                                                    vSideA = sideAVertex.component.ar_VertexAttachingGroupInfos[sideAVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexA[k] - 1].v;
                                                 }
                                                 if (component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexB[k] == 0)
                                                 {
-                                                    uSideB = vertex9.component.ar_VertexAttachingGroupInfos[vertex9.vertexIndexInArray].attachingGroup0.u;
-                                                    vSideB = vertex9.component.ar_VertexAttachingGroupInfos[vertex9.vertexIndexInArray].attachingGroup0.v;
+                                                    uSideB = sideBVertex.component.ar_VertexAttachingGroupInfos[sideBVertex.vertexIndexInArray].attachingGroup0.u;
+                                                    vSideB = sideBVertex.component.ar_VertexAttachingGroupInfos[sideBVertex.vertexIndexInArray].attachingGroup0.v;
                                                 }
                                                 else
                                                 {
-                                                    uSideB = vertex9.component.ar_VertexAttachingGroupInfos[vertex9.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexB[k] - 1].u;
-                                                    vSideB = vertex9.component.ar_VertexAttachingGroupInfos[vertex9.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexB[k] - 1].v;
+                                                    uSideB = sideBVertex.component.ar_VertexAttachingGroupInfos[sideBVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexB[k] - 1].u;
+                                                    vSideB = sideBVertex.component.ar_VertexAttachingGroupInfos[sideBVertex.vertexIndexInArray].attachingGroupsExtended[component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideVertexVAGIndexB[k] - 1].v;
                                                 }
                                                 uCreaseShift -= (0.5f * (0.5f - component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideEdgeDividePos[k])) * (uSideB - uSideA);
                                                 vCreaseShift -= (0.5f * (0.5f - component.vertexSubdivisionInfosCreaseInfo[index].contents.arCreaseSideEdgeDividePos[k])) * (vSideB - vSideA);
