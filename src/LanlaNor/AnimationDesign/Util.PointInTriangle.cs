@@ -171,7 +171,7 @@ namespace LanlaNor.AnimationDesign
         /// the test does not need.
         /// </summary>
         static bool GetProjectLineCrossTriangleFacePositionInPolygon(float snapRange, Vertex v0, Vertex v1, Vertex v2, Vector3 p0, Vector3 p1, Vector3 p2,
-            Vector3 lineStart, Vector3 lineDir, bool flag0, Polygon poly, float booleanSnapRange, float tMin, ref float tMax, bool flagA, bool flagB,
+            Vector3 lineStart, Vector3 lineDir, bool ignoredFlag, Polygon poly, float booleanSnapRange, float tMin, ref float tMax, bool flagA, bool flagB,
             out float t, out Vector3 position, out int vertexIndex, out int edgeIndex, out int cornerEdgeIndex, out float cornerEdgePosition, out float txu, out float txv)
         {
             return GetProjectLineCrossTriangleFacePositionInPolygon_BooleanOperation(snapRange, v0, v1, v2, p0, p1, p2, lineStart, lineDir, poly, booleanSnapRange, tMin, ref tMax, flagA, flagB,
