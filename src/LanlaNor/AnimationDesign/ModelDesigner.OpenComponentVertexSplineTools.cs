@@ -1,6 +1,6 @@
 namespace LanlaNor.AnimationDesign
 {
-    /// <summary>More Open...Tool commands of the menus, each a toggle as its siblings in OpenTools.Gaps_mdB.</summary>
+    /// <summary>More Open...Tool commands of the menus, each a toggle as its siblings in ModelDesigner.OpenTools.cs.</summary>
     public partial class ModelDesigner
     {
         public HingePolygonOp hingePolygonOp;
