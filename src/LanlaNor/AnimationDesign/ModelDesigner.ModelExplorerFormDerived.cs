@@ -210,9 +210,9 @@ namespace LanlaNor.AnimationDesign
                     {
                         try
                         {
-                            string text = tVCNodeAttribute.rootNode.Text;
-                            string text2 = tVCNodeAttribute.typeNode.Text;
-                            string text3 = tVCNodeAttribute.groupNode.Text;
+                            string studioName = tVCNodeAttribute.rootNode.Text;
+                            string projectName = tVCNodeAttribute.typeNode.Text;
+                            string groupName = tVCNodeAttribute.groupNode.Text;
                             string name = string.Empty;
                             Bitmap bitmap = null;
                             if (fileName != null)
@@ -256,26 +256,26 @@ namespace LanlaNor.AnimationDesign
                             RefreshScene();
                             if (character != null)
                             {
-                                string text4 = name + "_x";
+                                string standardCharacterName = name + "_x";
                                 ArrayList arrayList3 = new ArrayList();
                                 // Names are unique only within the same studio, project and group.
                                 // The same list is used for both names, so the base name and the
                                 // "_x" name are each checked only against existing rows.
                                 foreach (DataRow row in dsCharacterList.Tables["CharacterTable"].Rows)
                                 {
-                                    if ((string)row["StudioName"] == text && (string)row["ProjectName"] == text2 && (string)row["GroupName"] == text3)
+                                    if ((string)row["StudioName"] == studioName && (string)row["ProjectName"] == projectName && (string)row["GroupName"] == groupName)
                                     {
                                         arrayList3.Add((string)row["Name"]);
                                     }
                                 }
                                 name = My3DUtil.GetUniqueName(arrayList3, name);
-                                text4 = My3DUtil.GetUniqueName(arrayList3, text4);
-                                CharacterHolder characterHolder = CharacterHolder.ImportCharacterHolderFromCharacter(modelDesigner, text, text2, text3, name, character, bitmap);
+                                standardCharacterName = My3DUtil.GetUniqueName(arrayList3, standardCharacterName);
+                                CharacterHolder characterHolder = CharacterHolder.ImportCharacterHolderFromCharacter(modelDesigner, studioName, projectName, groupName, name, character, bitmap);
                                 if (characterHolder != null && arrayList != null && arrayList.Count > 0)
                                 {
                                     // Reloads the list so the copy sees the model just imported.
                                     dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                                    Character standardCharacter = ModelFormatConverter.CreateAnimationCharacter(base.graphicWindow, characterHolder, dsCharacterList, text, text2, text3, text4);
+                                    Character standardCharacter = ModelFormatConverter.CreateAnimationCharacter(base.graphicWindow, characterHolder, dsCharacterList, studioName, projectName, groupName, standardCharacterName);
                                     if (standardCharacter != null)
                                     {
                                         Hashtable hashtable = ModelFormatConverter.BuildFrameLinkTableBTWTwoIdeticalCharacters(character, standardCharacter);
@@ -400,16 +400,16 @@ namespace LanlaNor.AnimationDesign
                                                 }
                                                 DataSet characterIndividualDataSet = AnimationStorer.GetCharacterIndividualDataSet(standardCharacter.characterID);
                                                 string animationSetFolderName = "Imported_Animations";
-                                                string text5 = animationSet.Name;
+                                                string animationSetName = animationSet.Name;
                                                 // A set with no name gets a name unique among sets
                                                 // already imported in this run.
-                                                if (text5 == null || text5 == string.Empty)
+                                                if (animationSetName == null || animationSetName == string.Empty)
                                                 {
-                                                    text5 = My3DUtil.GetUniqueName(arrayList4, "animation_1");
+                                                    animationSetName = My3DUtil.GetUniqueName(arrayList4, "animation_1");
                                                 }
-                                                arrayList4.Add(text5);
-                                                standardCharacter.characterName = text4;
-                                                AnimationSaveForm.AddAnimationIntoCharacterAnimationCollection(characterIndividualDataSet, standardCharacter, base.graphicWindow, BoneAction.Type.Standard, poseDuration, Guid.NewGuid().ToString(), text5, animationSetFolderName);
+                                                arrayList4.Add(animationSetName);
+                                                standardCharacter.characterName = standardCharacterName;
+                                                AnimationSaveForm.AddAnimationIntoCharacterAnimationCollection(characterIndividualDataSet, standardCharacter, base.graphicWindow, BoneAction.Type.Standard, poseDuration, Guid.NewGuid().ToString(), animationSetName, animationSetFolderName);
                                             }
                                             catch (Exception ex)
                                             {
@@ -433,7 +433,7 @@ namespace LanlaNor.AnimationDesign
                                     }
                                 }
                                 dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                                PopulateTypeAndCharacterTreeNodes(text, text2, text3, name, null);
+                                PopulateTypeAndCharacterTreeNodes(studioName, projectName, groupName, name, null);
                                 character.Dispose();
                             }
                             else if (!flag)
@@ -470,11 +470,11 @@ namespace LanlaNor.AnimationDesign
                     {
                         int characterID = tVCNodeAttribute.characterID;
                         ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        string text = tVCNodeAttribute.rootNode.Text;
-                        string text2 = tVCNodeAttribute.typeNode.Text;
-                        string text3 = tVCNodeAttribute.groupNode.Text;
-                        string text4 = tVCNodeAttribute.characterNode.Text;
-                        modelFormatConverter.ExportToCollada(debug, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, this, characterID, text4, text, text2, text3);
+                        string studioName = tVCNodeAttribute.rootNode.Text;
+                        string projectName = tVCNodeAttribute.typeNode.Text;
+                        string groupName = tVCNodeAttribute.groupNode.Text;
+                        string characterName = tVCNodeAttribute.characterNode.Text;
+                        modelFormatConverter.ExportToCollada(debug, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, this, characterID, characterName, studioName, projectName, groupName);
                     }
                 }
             }
@@ -491,24 +491,24 @@ namespace LanlaNor.AnimationDesign
                     TVCNodeAttribute tVCNodeAttribute = (TVCNodeAttribute)(object)selectedNode;
                     if (tVCNodeAttribute.isGroupNode || tVCNodeAttribute.isMeshNode)
                     {
-                        string text = tVCNodeAttribute.rootNode.Text;
-                        string text2 = tVCNodeAttribute.typeNode.Text;
-                        string text3 = tVCNodeAttribute.groupNode.Text;
-                        string text4 = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
+                        string studioName = tVCNodeAttribute.rootNode.Text;
+                        string projectName = tVCNodeAttribute.typeNode.Text;
+                        string groupName = tVCNodeAttribute.groupNode.Text;
+                        string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
                         ArrayList arrayList = new ArrayList();
                         foreach (DataRow row in dsCharacterList.Tables["CharacterTable"].Rows)
                         {
-                            if ((string)row["StudioName"] == text && (string)row["ProjectName"] == text2 && (string)row["GroupName"] == text3)
+                            if ((string)row["StudioName"] == studioName && (string)row["ProjectName"] == projectName && (string)row["GroupName"] == groupName)
                             {
                                 arrayList.Add((string)row["Name"]);
                             }
                         }
-                        text4 = My3DUtil.GetUniqueName(arrayList, text4);
+                        characterName = My3DUtil.GetUniqueName(arrayList, characterName);
                         ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        if (modelFormatConverter.ImportCollada(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4, arrayList))
+                        if (modelFormatConverter.ImportCollada(this, fileName, "MeshModel", dsCharacterList, studioName, projectName, groupName, characterName, arrayList))
                         {
                             dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                            PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                            PopulateTypeAndCharacterTreeNodes(studioName, projectName, groupName, characterName, null);
                         }
                     }
                 }
@@ -529,8 +529,8 @@ namespace LanlaNor.AnimationDesign
                         bool flag = false;
                         bool exportVertexNormals = oBJFileExportOptions.ExportVertexNormals;
                         ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        string text = tVCNodeAttribute.characterNode.Text;
-                        modelFormatConverter.ExportToOBJ(this, characterID, text, exportTextureCoords, flag, exportVertexNormals, false, false);
+                        string characterName = tVCNodeAttribute.characterNode.Text;
+                        modelFormatConverter.ExportToOBJ(this, characterID, characterName, exportTextureCoords, flag, exportVertexNormals, false, false);
                     }
                 }
             }
@@ -577,11 +577,11 @@ namespace LanlaNor.AnimationDesign
                     {
                         int characterID = tVCNodeAttribute.characterID;
                         ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        string text = tVCNodeAttribute.rootNode.Text;
-                        string text2 = tVCNodeAttribute.typeNode.Text;
-                        string text3 = tVCNodeAttribute.groupNode.Text;
-                        string text4 = tVCNodeAttribute.characterNode.Text;
-                        modelFormatConverter.ExportToMD5(debug, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, this, characterID, text4, text, text2, text3);
+                        string studioName = tVCNodeAttribute.rootNode.Text;
+                        string projectName = tVCNodeAttribute.typeNode.Text;
+                        string groupName = tVCNodeAttribute.groupNode.Text;
+                        string characterName = tVCNodeAttribute.characterNode.Text;
+                        modelFormatConverter.ExportToMD5(debug, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, this, characterID, characterName, studioName, projectName, groupName);
                     }
                 }
             }
@@ -596,16 +596,16 @@ namespace LanlaNor.AnimationDesign
                     {
                         TreeNode treeNode = null;
                         treeNode = ((!tVCNodeAttribute.isGroupNode) ? ((TreeNode)tVCNodeAttribute).Parent.Parent : ((TreeNode)tVCNodeAttribute));
-                        string text = tVCNodeAttribute.rootNode.Text;
-                        string text2 = tVCNodeAttribute.typeNode.Text;
-                        string text3 = tVCNodeAttribute.groupNode.Text;
-                        string text4 = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
+                        string studioName = tVCNodeAttribute.rootNode.Text;
+                        string projectName = tVCNodeAttribute.typeNode.Text;
+                        string groupName = tVCNodeAttribute.groupNode.Text;
+                        string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
                         ArrayList arrayList = new ArrayList();
                         foreach (TreeNode node in treeNode.Nodes)
                         {
                             arrayList.Add(node.Text.Trim());
                         }
-                        text4 = My3DUtil.GetUniqueName(arrayList, text4);
+                        characterName = My3DUtil.GetUniqueName(arrayList, characterName);
                         Cursor cursor = Cursor;
                         Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
@@ -614,10 +614,10 @@ namespace LanlaNor.AnimationDesign
                         {
                             RefreshScene();
                             ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                            if (modelFormatConverter.ImportMD5(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4))
+                            if (modelFormatConverter.ImportMD5(this, fileName, "MeshModel", dsCharacterList, studioName, projectName, groupName, characterName))
                             {
                                 dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                                PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                                PopulateTypeAndCharacterTreeNodes(studioName, projectName, groupName, characterName, null);
                             }
                         }
                         finally
@@ -639,11 +639,11 @@ namespace LanlaNor.AnimationDesign
                     {
                         int characterID = tVCNodeAttribute.characterID;
                         ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        string text = tVCNodeAttribute.rootNode.Text;
-                        string text2 = tVCNodeAttribute.typeNode.Text;
-                        string text3 = tVCNodeAttribute.groupNode.Text;
-                        string text4 = tVCNodeAttribute.characterNode.Text;
-                        modelFormatConverter.ExportToSMD(debug, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, this, characterID, text4, text, text2, text3);
+                        string studioName = tVCNodeAttribute.rootNode.Text;
+                        string projectName = tVCNodeAttribute.typeNode.Text;
+                        string groupName = tVCNodeAttribute.groupNode.Text;
+                        string characterName = tVCNodeAttribute.characterNode.Text;
+                        modelFormatConverter.ExportToSMD(debug, AbstractGraphicWindow.ProdName + " " + AbstractGraphicWindow.Version, this, characterID, characterName, studioName, projectName, groupName);
                     }
                 }
             }
@@ -658,16 +658,16 @@ namespace LanlaNor.AnimationDesign
                     {
                         TreeNode treeNode = null;
                         treeNode = ((!tVCNodeAttribute.isGroupNode) ? ((TreeNode)tVCNodeAttribute).Parent.Parent : ((TreeNode)tVCNodeAttribute));
-                        string text = tVCNodeAttribute.rootNode.Text;
-                        string text2 = tVCNodeAttribute.typeNode.Text;
-                        string text3 = tVCNodeAttribute.groupNode.Text;
-                        string text4 = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
+                        string studioName = tVCNodeAttribute.rootNode.Text;
+                        string projectName = tVCNodeAttribute.typeNode.Text;
+                        string groupName = tVCNodeAttribute.groupNode.Text;
+                        string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
                         ArrayList arrayList = new ArrayList();
                         foreach (TreeNode node in treeNode.Nodes)
                         {
                             arrayList.Add(node.Text.Trim());
                         }
-                        text4 = My3DUtil.GetUniqueName(arrayList, text4);
+                        characterName = My3DUtil.GetUniqueName(arrayList, characterName);
                         Cursor cursor = Cursor;
                         Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
@@ -676,10 +676,10 @@ namespace LanlaNor.AnimationDesign
                         {
                             RefreshScene();
                             ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                            if (modelFormatConverter.ImportSMD(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4))
+                            if (modelFormatConverter.ImportSMD(this, fileName, "MeshModel", dsCharacterList, studioName, projectName, groupName, characterName))
                             {
                                 dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                                PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                                PopulateTypeAndCharacterTreeNodes(studioName, projectName, groupName, characterName, null);
                             }
                         }
                         finally
@@ -704,8 +704,8 @@ namespace LanlaNor.AnimationDesign
                         RefreshScene();
                         bool exportTextureCoords = file3dsExportOptions.ExportTextureCoords;
                         ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        string text = tVCNodeAttribute.characterNode.Text;
-                        modelFormatConverter.ExportTo3ds(this, characterID, text, exportTextureCoords);
+                        string characterName = tVCNodeAttribute.characterNode.Text;
+                        modelFormatConverter.ExportTo3ds(this, characterID, characterName, exportTextureCoords);
                     }
                 }
             }
@@ -720,16 +720,16 @@ namespace LanlaNor.AnimationDesign
                     {
                         TreeNode treeNode = null;
                         treeNode = ((!tVCNodeAttribute.isGroupNode) ? ((TreeNode)tVCNodeAttribute).Parent.Parent : ((TreeNode)tVCNodeAttribute));
-                        string text = tVCNodeAttribute.rootNode.Text;
-                        string text2 = tVCNodeAttribute.typeNode.Text;
-                        string text3 = tVCNodeAttribute.groupNode.Text;
-                        string text4 = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
+                        string studioName = tVCNodeAttribute.rootNode.Text;
+                        string projectName = tVCNodeAttribute.typeNode.Text;
+                        string groupName = tVCNodeAttribute.groupNode.Text;
+                        string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
                         ArrayList arrayList = new ArrayList();
                         foreach (TreeNode node in treeNode.Nodes)
                         {
                             arrayList.Add(node.Text.Trim());
                         }
-                        text4 = My3DUtil.GetUniqueName(arrayList, text4);
+                        characterName = My3DUtil.GetUniqueName(arrayList, characterName);
                         Cursor cursor = Cursor;
                         Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
@@ -738,10 +738,10 @@ namespace LanlaNor.AnimationDesign
                         {
                             RefreshScene();
                             ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                            if (modelFormatConverter.Import3ds(this, fileName, "MeshModel", dsCharacterList, text, text2, text3, text4))
+                            if (modelFormatConverter.Import3ds(this, fileName, "MeshModel", dsCharacterList, studioName, projectName, groupName, characterName))
                             {
                                 dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                                PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                                PopulateTypeAndCharacterTreeNodes(studioName, projectName, groupName, characterName, null);
                             }
                         }
                         finally

@@ -27,112 +27,112 @@ namespace LanlaNor.AnimationDesign {
                     // Prepares the misc-info records that the loop below fills with source
                     // indices. The face writers later read those indices back.
                     VertexAttachingGroupMiscInfo.Create(component);
-                    // num counts vertices, num2 counts emitted normals (one per smooth group per
-                    // vertex), and num3 counts emitted UV/tangent entries (one per attaching group
+                    // vertexCount counts vertices, normalCount counts emitted normals (one per smooth group per
+                    // vertex), and texCoordCount counts emitted UV/tangent entries (one per attaching group
                     // per vertex).
-                    int num = 0;
-                    int num2 = 0;
-                    int num3 = 0;
-                    ArrayList list = new ArrayList();
-                    ArrayList list2 = new ArrayList();
-                    ArrayList list3 = new ArrayList();
-                    ArrayList list4 = new ArrayList();
-                    ArrayList list5 = new ArrayList();
-                    ArrayList list6 = new ArrayList();
+                    int vertexCount = 0;
+                    int normalCount = 0;
+                    int texCoordCount = 0;
+                    ArrayList positionValues = new ArrayList();
+                    ArrayList colorValues = new ArrayList();
+                    ArrayList normalValues = new ArrayList();
+                    ArrayList uvValues = new ArrayList();
+                    ArrayList tangentValues = new ArrayList();
+                    ArrayList bitangentValues = new ArrayList();
                     // One position and one colour are added per vertex, in ar_Vertexs order. Faces
                     // later reference positions and colours by vertexIndexInArray, so this order
                     // must match that index.
                     foreach (BaseVertex vertex in component.ar_Vertexs) {
-                        list.Add(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX);
-                        list2.Add(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vertexColor);
+                        positionValues.Add(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX);
+                        colorValues.Add(component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vertexColor);
                         // A vertex split across several smooth groups emits one normal per group.
                         // Slot 0 is stored in smoothGroup0 and slot i>0 in
                         // smoothGroupsExtended[i-1]. For example, two vertices with 1 and 3 groups
                         // give normals 0..3, and the second vertex's groups get indices 1, 2, 3.
                         for (int i = 0; i < component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].numSmoothGroups; i++) {
                             if (i == 0) {
-                                list3.Add(component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroup0.normal);
+                                normalValues.Add(component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroup0.normal);
                                 // Records this normal's position in the -0-Normal source so the
                                 // face writers can emit it as the NORMAL index.
-                                vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].smoothGroup0.index = num2;
+                                vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].smoothGroup0.index = normalCount;
                             } else {
-                                list3.Add(component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroupsExtended[i - 1].normal);
-                                vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].smoothGroupsExtended[i - 1].index = num2;
+                                normalValues.Add(component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroupsExtended[i - 1].normal);
+                                vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].smoothGroupsExtended[i - 1].index = normalCount;
                             }
-                            num2++;
+                            normalCount++;
                         }
                         // Each attaching group emits one UV, one tangent and one bitangent at the
-                        // same position num3. That is why one index can address the TEXCOORD,
+                        // same position texCoordCount. That is why one index can address the TEXCOORD,
                         // TEXTANGENT and TEXBINORMAL sources together.
                         for (int j = 0; j < vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups; j++) {
                             if (j == 0) {
-                                list4.Add(new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v));
+                                uvValues.Add(new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v));
                                 VertexAttachingGroup.TextrueTangentInfo info = VertexAttachingGroup.TextrueTangentInfo.ComputeTextureTengents(ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0, vertex);
-                                list5.Add(info.txTangent);
-                                list6.Add(info.txBitangent);
-                                // The stored num3 is later written for the TEXTANGENT, TEXBINORMAL and
+                                tangentValues.Add(info.txTangent);
+                                bitangentValues.Add(info.txBitangent);
+                                // The stored texCoordCount is later written for the TEXTANGENT, TEXBINORMAL and
                                 // TEXCOORD inputs of every face corner that uses this group.
-                                vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].attachingGroup0.index = num3;
+                                vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].attachingGroup0.index = texCoordCount;
                             } else {
-                                list4.Add(new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[j - 1].u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[j - 1].v));
+                                uvValues.Add(new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[j - 1].u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[j - 1].v));
                                 VertexAttachingGroup.TextrueTangentInfo info2 = VertexAttachingGroup.TextrueTangentInfo.ComputeTextureTengents(ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[j - 1], vertex);
-                                list5.Add(info2.txTangent);
-                                list6.Add(info2.txBitangent);
-                                vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].attachingGroupsExtended[j - 1].index = num3;
+                                tangentValues.Add(info2.txTangent);
+                                bitangentValues.Add(info2.txBitangent);
+                                vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].attachingGroupsExtended[j - 1].index = texCoordCount;
                             }
-                            num3++;
+                            texCoordCount++;
                         }
-                        num++;
+                        vertexCount++;
                     }
                     // Every source id is derived from the component's export name. They must stay
                     // unique across components in the document, because inputs reference them with
                     // "#id".
-                    string str = (string) exportMiscInfo.component_name_talble[component];
-                    string str2 = str + "-Pos";
-                    string str3 = str + "-0-Normal";
-                    string str4 = str + "-Tangent";
-                    string sourceName = str + "-Binormal";
-                    string str5 = str + "-Color";
-                    string str6 = str + "-map";
-                    this.Write_Vector3_source_Element(writer, list, str2);
+                    string componentId = (string) exportMiscInfo.component_name_talble[component];
+                    string positionSourceID = componentId + "-Pos";
+                    string normalSourceID = componentId + "-0-Normal";
+                    string tangentSourceID = componentId + "-Tangent";
+                    string sourceName = componentId + "-Binormal";
+                    string vertexColorSourceID = componentId + "-Color";
+                    string uvSourceID = componentId + "-map";
+                    this.Write_Vector3_source_Element(writer, positionValues, positionSourceID);
                     // Normals are written only when the export setting asks for them. The face
                     // writers check the same flag, so the NORMAL input and its per-corner index
                     // appear or disappear together.
                     if (ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportNormals) {
-                        this.Write_Vector3_source_Element(writer, list3, str3);
+                        this.Write_Vector3_source_Element(writer, normalValues, normalSourceID);
                     }
                     if (exportMiscInfo.exportTexture) {
                         // With a V flip, the bitangents are negated in place before being written
                         // so they stay consistent with the flipped texture direction. Tangents are
                         // left unchanged.
                         if (exportMiscInfo.flipV) {
-                            for (int k = 0; k < list6.Count; k++) {
-                                list6[k] = (Vector3) (-((Vector3) list6[k]));
+                            for (int k = 0; k < bitangentValues.Count; k++) {
+                                bitangentValues[k] = (Vector3) (-((Vector3) bitangentValues[k]));
                             }
                         }
                         // Tangents require exportTexture as well as the tangent setting. The face
                         // writers test the same pair of conditions before adding TEXTANGENT/TEXBINORMAL
                         // inputs.
                         if (ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportTxTangents) {
-                            this.Write_Vector3_source_Element(writer, list5, str4);
-                            this.Write_Vector3_source_Element(writer, list6, sourceName);
+                            this.Write_Vector3_source_Element(writer, tangentValues, tangentSourceID);
+                            this.Write_Vector3_source_Element(writer, bitangentValues, sourceName);
                         }
                     }
                     if (exportMiscInfo.exportVertexColor) {
-                        this.Write_Color_source_Element(writer, list2, str5);
+                        this.Write_Color_source_Element(writer, colorValues, vertexColorSourceID);
                     }
                     if (exportMiscInfo.exportTexture) {
-                        this.Write_UV_source_Element(writer, list4, str6);
+                        this.Write_UV_source_Element(writer, uvValues, uvSourceID);
                     }
                     // <vertices> carries only POSITION. Its input is written with offset -1, so no
                     // offset attribute appears, because inputs inside <vertices> take no offset.
                     writer.WriteStartElement("vertices");
-                    string str8 = str + "-vertices";
-                    writer.WriteAttributeString("id", str8);
-                    this.Write_input_Element(writer, "POSITION", "#" + str2, -1);
+                    string verticesID = componentId + "-vertices";
+                    writer.WriteAttributeString("id", verticesID);
+                    this.Write_input_Element(writer, "POSITION", "#" + positionSourceID, -1);
                     writer.WriteEndElement();
-                    ArrayList list7 = new ArrayList();
-                    ArrayList list8 = new ArrayList();
+                    ArrayList polygonGroups = new ArrayList();
+                    ArrayList groupNames = new ArrayList();
                     // Collects every distinct polygon group used by this component's faces, in
                     // first-seen order. generalFlag is cleared on all of them first so it can
                     // serve as a "already collected" marker. The groups are shared objects, so a
@@ -149,24 +149,24 @@ namespace LanlaNor.AnimationDesign {
                             if (polygon2.polygonGroupHolder != null) {
                                 foreach (GeneralGroup group2 in polygon2.polygonGroupHolder.groups) {
                                     if (!group2.generalFlag) {
-                                        list7.Add(group2);
+                                        polygonGroups.Add(group2);
                                         group2.generalFlag = true;
                                         // Whitespace is stripped from group names and duplicates
                                         // are made unique. The names are later written
                                         // space-separated in <polygroupnames>, so a space inside a
                                         // name would split it into two entries.
                                         group2.name = My3DUtil.RemoveWhiteSpaceInName(group2.name);
-                                        group2.name = My3DUtil.GetUniqueName(list8, group2.name);
-                                        list8.Add(group2.name);
+                                        group2.name = My3DUtil.GetUniqueName(groupNames, group2.name);
+                                        groupNames.Add(group2.name);
                                     }
                                 }
                             }
                         }
-                        // A group's index is its position in list7. It becomes the number written
+                        // A group's index is its position in polygonGroups. It becomes the number written
                         // in face element names and also the position of its name in
                         // <polygroupnames>.
-                        for (int m = 0; m < list7.Count; m++) {
-                            ((GeneralGroup) list7[m]).index = m;
+                        for (int m = 0; m < polygonGroups.Count; m++) {
+                            ((GeneralGroup) polygonGroups[m]).index = m;
                         }
                     }
                     ArrayList materialList = component.characterHolder.GetMaterialList();
@@ -181,66 +181,66 @@ namespace LanlaNor.AnimationDesign {
                         if (key != null) {
                             mtrName = (string) exportMiscInfo.skinMaterial_name_talble[key];
                         }
-                        ArrayList list11 = new ArrayList();
+                        ArrayList materialPolys = new ArrayList();
                         foreach (BasePolygon polygon3 in component.ar_Polys) {
                             // Matches by reference. A polygon with a material that is not in
                             // materialList belongs to no bucket and is never written.
                             if (((polygon3.skinMaterial != null) && (polygon3.skinMaterial == key)) || ((polygon3.skinMaterial == null) && (key == null))) {
-                                list11.Add(polygon3);
+                                materialPolys.Add(polygon3);
                             }
                         }
-                        if (list11.Count > 0) {
+                        if (materialPolys.Count > 0) {
                             if (exportMiscInfo.exportGrouping) {
                                 // Repeatedly takes the first remaining polygon and pulls out all
                                 // polygons with the same group membership. It then splits that set
                                 // by exact smoothFlags equality, so every emitted face element is
                                 // uniform in group set, smoothing flags and material.
-                                while (list11.Count > 0) {
-                                    ArrayList list12 = new ArrayList();
-                                    BasePolygon item = (BasePolygon) list11[0];
-                                    list12.Add(item);
-                                    list11.Remove(item);
-                                    foreach (BasePolygon polygon5 in list11) {
+                                while (materialPolys.Count > 0) {
+                                    ArrayList groupPolys = new ArrayList();
+                                    BasePolygon item = (BasePolygon) materialPolys[0];
+                                    groupPolys.Add(item);
+                                    materialPolys.Remove(item);
+                                    foreach (BasePolygon polygon5 in materialPolys) {
                                         if (GeneralGroupHolder.SameGroup(item.polygonGroupHolder, polygon5.polygonGroupHolder)) {
-                                            list12.Add(polygon5);
+                                            groupPolys.Add(polygon5);
                                         }
                                     }
                                     // Matches are removed after the scan rather than during it,
                                     // because removing from an ArrayList while enumerating it with
                                     // foreach throws.
-                                    foreach (object obj2 in list12) {
-                                        list11.Remove(obj2);
+                                    foreach (object obj2 in groupPolys) {
+                                        materialPolys.Remove(obj2);
                                     }
-                                    while (list12.Count > 0) {
-                                        ArrayList list13 = new ArrayList();
-                                        BasePolygon polygon6 = (BasePolygon) list12[0];
-                                        list13.Add(polygon6);
-                                        list12.Remove(polygon6);
-                                        foreach (BasePolygon polygon7 in list12) {
+                                    while (groupPolys.Count > 0) {
+                                        ArrayList smoothPolys = new ArrayList();
+                                        BasePolygon polygon6 = (BasePolygon) groupPolys[0];
+                                        smoothPolys.Add(polygon6);
+                                        groupPolys.Remove(polygon6);
+                                        foreach (BasePolygon polygon7 in groupPolys) {
                                             if (polygon7.smoothFlags == polygon6.smoothFlags) {
-                                                list13.Add(polygon7);
+                                                smoothPolys.Add(polygon7);
                                             }
                                         }
-                                        foreach (object obj3 in list13) {
-                                            list12.Remove(obj3);
+                                        foreach (object obj3 in smoothPolys) {
+                                            groupPolys.Remove(obj3);
                                         }
                                         if (exportMiscInfo.polylist) {
-                                            this.Write_polylist_Element(writer, component, list13, mtrName, str8, str2, str3, str4, sourceName, str5, str6);
+                                            this.Write_polylist_Element(writer, component, smoothPolys, mtrName, verticesID, positionSourceID, normalSourceID, tangentSourceID, sourceName, vertexColorSourceID, uvSourceID);
                                         } else {
-                                            this.Write_triangles_Element(writer, component, list13, mtrName, str8, str2, str3, str4, sourceName, str5, str6);
+                                            this.Write_triangles_Element(writer, component, smoothPolys, mtrName, verticesID, positionSourceID, normalSourceID, tangentSourceID, sourceName, vertexColorSourceID, uvSourceID);
                                         }
                                     }
                                 }
                             } else if (exportMiscInfo.polylist) {
-                                this.Write_polylist_Element(writer, component, list11, mtrName, str8, str2, str3, str4, sourceName, str5, str6);
+                                this.Write_polylist_Element(writer, component, materialPolys, mtrName, verticesID, positionSourceID, normalSourceID, tangentSourceID, sourceName, vertexColorSourceID, uvSourceID);
                             } else {
-                                this.Write_triangles_Element(writer, component, list11, mtrName, str8, str2, str3, str4, sourceName, str5, str6);
+                                this.Write_triangles_Element(writer, component, materialPolys, mtrName, verticesID, positionSourceID, normalSourceID, tangentSourceID, sourceName, vertexColorSourceID, uvSourceID);
                             }
                         }
                     }
                     // Written after all face elements, still inside <mesh>. This is a no-op when
                     // grouping is off or no groups were found.
-                    this.WritePolygonGroupNames(writer, component, list7);
+                    this.WritePolygonGroupNames(writer, component, polygonGroups);
                     writer.WriteEndElement();
                 }
                 

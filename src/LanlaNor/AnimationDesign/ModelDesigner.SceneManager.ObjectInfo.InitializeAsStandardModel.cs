@@ -31,34 +31,34 @@ namespace LanlaNor.AnimationDesign
                     // The first frame from the table becomes the root of the bone hierarchy.
                     character.CharacterObject.frameRoot = frames[0];
                     character.CharacterObject.InitializeBasicInfo();
-                    Matrix matrix1 = Matrix.Identity;
-                    matrix1.M11 = modelInfo.modelMiscInfo.ModelMatrixM11;
-                    matrix1.M12 = modelInfo.modelMiscInfo.ModelMatrixM12;
-                    matrix1.M13 = modelInfo.modelMiscInfo.ModelMatrixM13;
-                    matrix1.M14 = modelInfo.modelMiscInfo.ModelMatrixM14;
-                    matrix1.M21 = modelInfo.modelMiscInfo.ModelMatrixM21;
-                    matrix1.M22 = modelInfo.modelMiscInfo.ModelMatrixM22;
-                    matrix1.M23 = modelInfo.modelMiscInfo.ModelMatrixM23;
-                    matrix1.M24 = modelInfo.modelMiscInfo.ModelMatrixM24;
-                    matrix1.M31 = modelInfo.modelMiscInfo.ModelMatrixM31;
-                    matrix1.M32 = modelInfo.modelMiscInfo.ModelMatrixM32;
-                    matrix1.M33 = modelInfo.modelMiscInfo.ModelMatrixM33;
-                    matrix1.M34 = modelInfo.modelMiscInfo.ModelMatrixM34;
-                    matrix1.M41 = modelInfo.modelMiscInfo.ModelMatrixM41;
-                    matrix1.M42 = modelInfo.modelMiscInfo.ModelMatrixM42;
-                    matrix1.M43 = modelInfo.modelMiscInfo.ModelMatrixM43;
-                    matrix1.M44 = modelInfo.modelMiscInfo.ModelMatrixM44;
+                    Matrix modelMatrix = Matrix.Identity;
+                    modelMatrix.M11 = modelInfo.modelMiscInfo.ModelMatrixM11;
+                    modelMatrix.M12 = modelInfo.modelMiscInfo.ModelMatrixM12;
+                    modelMatrix.M13 = modelInfo.modelMiscInfo.ModelMatrixM13;
+                    modelMatrix.M14 = modelInfo.modelMiscInfo.ModelMatrixM14;
+                    modelMatrix.M21 = modelInfo.modelMiscInfo.ModelMatrixM21;
+                    modelMatrix.M22 = modelInfo.modelMiscInfo.ModelMatrixM22;
+                    modelMatrix.M23 = modelInfo.modelMiscInfo.ModelMatrixM23;
+                    modelMatrix.M24 = modelInfo.modelMiscInfo.ModelMatrixM24;
+                    modelMatrix.M31 = modelInfo.modelMiscInfo.ModelMatrixM31;
+                    modelMatrix.M32 = modelInfo.modelMiscInfo.ModelMatrixM32;
+                    modelMatrix.M33 = modelInfo.modelMiscInfo.ModelMatrixM33;
+                    modelMatrix.M34 = modelInfo.modelMiscInfo.ModelMatrixM34;
+                    modelMatrix.M41 = modelInfo.modelMiscInfo.ModelMatrixM41;
+                    modelMatrix.M42 = modelInfo.modelMiscInfo.ModelMatrixM42;
+                    modelMatrix.M43 = modelInfo.modelMiscInfo.ModelMatrixM43;
+                    modelMatrix.M44 = modelInfo.modelMiscInfo.ModelMatrixM44;
                     // The model matrix is regulated before its rows are measured for scale.
-                    SceneManager.RegulateMatrix(ref matrix1);
+                    SceneManager.RegulateMatrix(ref modelMatrix);
                     for (int index = 0; index < modelInfo.modelMiscInfo.numGuidLines; ++index)
                     {
                         GuidLine guidLine = new GuidLine((CharacterHolder)character, new Vector3(modelInfo.modelMiscInfo.guidLinePtAX[index], modelInfo.modelMiscInfo.guidLinePtAY[index], modelInfo.modelMiscInfo.guidLinePtAZ[index]), new Vector3(modelInfo.modelMiscInfo.guidLinePtBX[index], modelInfo.modelMiscInfo.guidLinePtBY[index], modelInfo.modelMiscInfo.guidLinePtBZ[index]));
                         guidLine.hidden = modelInfo.modelMiscInfo.guidLineHiddens[index];
                         character.guidLines.Add((object)guidLine);
                     }
-                    Vector3 vector3_1 = new Vector3(matrix1.M11, matrix1.M12, matrix1.M13);
-                    Vector3 vector3_2 = new Vector3(matrix1.M21, matrix1.M22, matrix1.M23);
-                    Vector3 vector3_3 = new Vector3(matrix1.M31, matrix1.M32, matrix1.M33);
+                    Vector3 vector3_1 = new Vector3(modelMatrix.M11, modelMatrix.M12, modelMatrix.M13);
+                    Vector3 vector3_2 = new Vector3(modelMatrix.M21, modelMatrix.M22, modelMatrix.M23);
+                    Vector3 vector3_3 = new Vector3(modelMatrix.M31, modelMatrix.M32, modelMatrix.M33);
                     // Each of the first three rows must be within 0.01 of unit length. If any row
                     // is longer or shorter, the scale is split out of the matrix and moved into
                     // vScale. If all rows are close enough, the matrix and the saved scale are
@@ -76,21 +76,21 @@ namespace LanlaNor.AnimationDesign
                         {
                             // Only the 3x3 rotation part is scaled. The fourth row, which holds
                             // translation, is copied unchanged.
-                            Matrix matrix2 = matrix1;
-                            matrix2.M11 *= num1;
-                            matrix2.M12 *= num1;
-                            matrix2.M13 *= num1;
-                            matrix2.M21 *= num2;
-                            matrix2.M22 *= num2;
-                            matrix2.M23 *= num2;
-                            matrix2.M31 *= num3;
-                            matrix2.M32 *= num3;
-                            matrix2.M33 *= num3;
-                            if (!float.IsInfinity(matrix2.M11) && !float.IsNaN(matrix2.M11) && !float.IsInfinity(matrix2.M12) && !float.IsNaN(matrix2.M12) && (!float.IsInfinity(matrix2.M13) && !float.IsNaN(matrix2.M13)) && (!float.IsInfinity(matrix2.M21) && !float.IsNaN(matrix2.M21) && (!float.IsInfinity(matrix2.M22) && !float.IsNaN(matrix2.M22) && !float.IsInfinity(matrix2.M23)) && !float.IsNaN(matrix2.M23)) && (!float.IsInfinity(matrix2.M31) && !float.IsNaN(matrix2.M31) && (!float.IsInfinity(matrix2.M32) && !float.IsNaN(matrix2.M32) && !float.IsInfinity(matrix2.M33)) && !float.IsNaN(matrix2.M33)))
+                            Matrix normalizedMatrix = modelMatrix;
+                            normalizedMatrix.M11 *= num1;
+                            normalizedMatrix.M12 *= num1;
+                            normalizedMatrix.M13 *= num1;
+                            normalizedMatrix.M21 *= num2;
+                            normalizedMatrix.M22 *= num2;
+                            normalizedMatrix.M23 *= num2;
+                            normalizedMatrix.M31 *= num3;
+                            normalizedMatrix.M32 *= num3;
+                            normalizedMatrix.M33 *= num3;
+                            if (!float.IsInfinity(normalizedMatrix.M11) && !float.IsNaN(normalizedMatrix.M11) && !float.IsInfinity(normalizedMatrix.M12) && !float.IsNaN(normalizedMatrix.M12) && (!float.IsInfinity(normalizedMatrix.M13) && !float.IsNaN(normalizedMatrix.M13)) && (!float.IsInfinity(normalizedMatrix.M21) && !float.IsNaN(normalizedMatrix.M21) && (!float.IsInfinity(normalizedMatrix.M22) && !float.IsNaN(normalizedMatrix.M22) && !float.IsInfinity(normalizedMatrix.M23)) && !float.IsNaN(normalizedMatrix.M23)) && (!float.IsInfinity(normalizedMatrix.M31) && !float.IsNaN(normalizedMatrix.M31) && (!float.IsInfinity(normalizedMatrix.M32) && !float.IsNaN(normalizedMatrix.M32) && !float.IsInfinity(normalizedMatrix.M33)) && !float.IsNaN(normalizedMatrix.M33)))
                             {
-                                vector3_1 = new Vector3(matrix2.M11, matrix2.M12, matrix2.M13);
-                                vector3_2 = new Vector3(matrix2.M21, matrix2.M22, matrix2.M23);
-                                vector3_3 = new Vector3(matrix2.M31, matrix2.M32, matrix2.M33);
+                                vector3_1 = new Vector3(normalizedMatrix.M11, normalizedMatrix.M12, normalizedMatrix.M13);
+                                vector3_2 = new Vector3(normalizedMatrix.M21, normalizedMatrix.M22, normalizedMatrix.M23);
+                                vector3_3 = new Vector3(normalizedMatrix.M31, normalizedMatrix.M32, normalizedMatrix.M33);
                                 // This second check only passes when the division really produced
                                 // unit rows. A row holding NaN or huge components could fail it,
                                 // and then nothing is assigned.
@@ -105,19 +105,19 @@ namespace LanlaNor.AnimationDesign
                                     Vector3 vector3_4 = Vector3.Cross(vector3_1, vector3_2);
                                     Vector3 vector3_5 = Vector3.Cross(vector3_4, vector3_1);
                                     Vector3 vector3_6 = Vector3.Cross(vector3_1, vector3_5);
-                                    matrix2.M21 = vector3_5.X;
-                                    matrix2.M22 = vector3_5.Y;
-                                    matrix2.M23 = vector3_5.Z;
-                                    matrix2.M31 = vector3_6.X;
-                                    matrix2.M32 = vector3_6.Y;
-                                    matrix2.M33 = vector3_6.Z;
+                                    normalizedMatrix.M21 = vector3_5.X;
+                                    normalizedMatrix.M22 = vector3_5.Y;
+                                    normalizedMatrix.M23 = vector3_5.Z;
+                                    normalizedMatrix.M31 = vector3_6.X;
+                                    normalizedMatrix.M32 = vector3_6.Y;
+                                    normalizedMatrix.M33 = vector3_6.Z;
                                     // The projective column is forced back to (0,0,0,1), so
                                     // baseMatrix is always an affine transform on this path.
-                                    matrix2.M14 = 0f;
-                                    matrix2.M24 = 0f;
-                                    matrix2.M34 = 0f;
-                                    matrix2.M44 = 1f;
-                                    character.CharacterObject.baseMatrix = matrix2;
+                                    normalizedMatrix.M14 = 0f;
+                                    normalizedMatrix.M24 = 0f;
+                                    normalizedMatrix.M34 = 0f;
+                                    normalizedMatrix.M44 = 1f;
+                                    character.CharacterObject.baseMatrix = normalizedMatrix;
                                     // The stripped length is folded back into the scale. For
                                     // example, a row 1 of length 2 gives num1 = 0.5, so vScale.X =
                                     // ModelScaleX / 0.5 = 2 * ModelScaleX. Placement on screen
@@ -129,7 +129,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     else
                     {
-                        character.CharacterObject.baseMatrix = matrix1;
+                        character.CharacterObject.baseMatrix = modelMatrix;
                         character.character.vScale = new Vector3(modelInfo.modelMiscInfo.ModelScaleX, modelInfo.modelMiscInfo.ModelScaleY, modelInfo.modelMiscInfo.ModelScaleZ);
                     }
                     // Display options apply only to mesh objects that are neither cameras nor
@@ -310,97 +310,97 @@ namespace LanlaNor.AnimationDesign
                     character.SetBoneProperties();
                     if (modelInfo.componentInfoTable.componentInfos != null)
                     {
-                        foreach (ModelComponentInfo componentInfo1 in modelInfo.componentInfoTable.componentInfos)
+                        foreach (ModelComponentInfo componentInfo in modelInfo.componentInfoTable.componentInfos)
                         {
-                            Component component1 = new Component();
-                            component1.characterHolder = character;
-                            component1.frame = character.CharacterObject.allFrames[componentInfo1.frameIndex];
-                            Component component2 = component1;
+                            Component loadedComponent = new Component();
+                            loadedComponent.characterHolder = character;
+                            loadedComponent.frame = character.CharacterObject.allFrames[componentInfo.frameIndex];
+                            Component component2 = loadedComponent;
                             MeshContainerDerived meshContainerDerived = BaseCharacterHolder.CreateNewMeshContainer(character.exporting, (AbstractGraphicWindow)character.modelDesigner.graphicWindow);
-                            meshContainerDerived.Name = componentInfo1.name;
+                            meshContainerDerived.Name = componentInfo.name;
                             component2.frame.MeshContainer = (MeshContainer)meshContainerDerived;
-                            component1.meshHidden = componentInfo1.hidden;
-                            component1.freezed = componentInfo1.freezed;
-                            component1.inVertexColorMode = componentInfo1.inVertexColorMode;
-                            component1.symmetryAxis = componentInfo1.symmetryAxis;
-                            component1.symmetryWeld = componentInfo1.symmetryWeld;
-                            int componentInfosubdivisionLevel = componentInfo1.subdivisionLevel;
-                            int subdivToggleLevel = componentInfo1.evenEdgeSpacingOnCreaseSubdivisionFlag;
-                            component1.subdToggleLevel = componentInfo1.subdToggleLevel;
-                            component1.isCC3StyleImport = componentInfo1.isCC3StyleImport;
-                            component1.vLength = componentInfo1.vLength;
-                            component1.vIndexMap = componentInfo1.vIndexMap;
-                            component1.vIndexMap2 = componentInfo1.vIndexMap2;
-                            component1.vsExtraX = componentInfo1.vsExtraX;
-                            component1.vsExtraY = componentInfo1.vsExtraY;
-                            component1.vsExtraZ = componentInfo1.vsExtraZ;
-                            component1.vtLength = componentInfo1.vtLength;
-                            component1.vtIndexMap = componentInfo1.vtIndexMap;
-                            component1.vtIndexMap2 = componentInfo1.vtIndexMap2;
-                            component1.vtsExtraX = componentInfo1.vtsExtraX;
-                            component1.vtsExtraY = componentInfo1.vtsExtraY;
-                            component1.vnLength = componentInfo1.vnLength;
-                            component1.vnIndexMap = componentInfo1.vnIndexMap;
-                            component1.vnIndexMap2 = componentInfo1.vnIndexMap2;
-                            component1.vnsExtraX = componentInfo1.vnsExtraX;
-                            component1.vnsExtraY = componentInfo1.vnsExtraY;
-                            component1.vnsExtraZ = componentInfo1.vnsExtraZ;
-                            component1.vertexCurvatures = componentInfo1.vertexCurvatures;
-                            component1.vertexCurvatureColorContrastEnabled = componentInfo1.vertexCurvatureColorContrastEnabled;
-                            component1.vertexCurvatureMapScale = componentInfo1.vertexCurvatureMapScale;
-                            component1.vertexCurvatureConvexColor = componentInfo1.vertexCurvatureConvexColor;
-                            component1.vertexCurvatureConcaveColor = componentInfo1.vertexCurvatureConcaveColor;
-                            component1.vertexCurvatureFlatColor = componentInfo1.vertexCurvatureFlatColor;
-                            component1.vertexAOs = componentInfo1.vertexAOs;
-                            component1.vertexAOScale = componentInfo1.vertexAOScale;
-                            component1.vertexCurvatureColorIncludeAO = componentInfo1.vertexCurvatureColorIncludeAO;
-                            component1.vertexAOColorIncludeCurvature = componentInfo1.vertexAOColorIncludeCurvature;
-                            component1.vertexAOColorDarker = componentInfo1.vertexAOColorDarker;
-                            component1.vertexColorIncludeCurvature = componentInfo1.vertexColorIncludeCurvature;
-                            component1.vertexColorIncludeAO = componentInfo1.vertexColorIncludeAO;
-                            ArrayList arrayList1 = (ArrayList)null;
-                            if (componentInfo1.normalsX != null && componentInfo1.normalsX.Length != 0)
+                            loadedComponent.meshHidden = componentInfo.hidden;
+                            loadedComponent.freezed = componentInfo.freezed;
+                            loadedComponent.inVertexColorMode = componentInfo.inVertexColorMode;
+                            loadedComponent.symmetryAxis = componentInfo.symmetryAxis;
+                            loadedComponent.symmetryWeld = componentInfo.symmetryWeld;
+                            int componentInfosubdivisionLevel = componentInfo.subdivisionLevel;
+                            int subdivToggleLevel = componentInfo.evenEdgeSpacingOnCreaseSubdivisionFlag;
+                            loadedComponent.subdToggleLevel = componentInfo.subdToggleLevel;
+                            loadedComponent.isCC3StyleImport = componentInfo.isCC3StyleImport;
+                            loadedComponent.vLength = componentInfo.vLength;
+                            loadedComponent.vIndexMap = componentInfo.vIndexMap;
+                            loadedComponent.vIndexMap2 = componentInfo.vIndexMap2;
+                            loadedComponent.vsExtraX = componentInfo.vsExtraX;
+                            loadedComponent.vsExtraY = componentInfo.vsExtraY;
+                            loadedComponent.vsExtraZ = componentInfo.vsExtraZ;
+                            loadedComponent.vtLength = componentInfo.vtLength;
+                            loadedComponent.vtIndexMap = componentInfo.vtIndexMap;
+                            loadedComponent.vtIndexMap2 = componentInfo.vtIndexMap2;
+                            loadedComponent.vtsExtraX = componentInfo.vtsExtraX;
+                            loadedComponent.vtsExtraY = componentInfo.vtsExtraY;
+                            loadedComponent.vnLength = componentInfo.vnLength;
+                            loadedComponent.vnIndexMap = componentInfo.vnIndexMap;
+                            loadedComponent.vnIndexMap2 = componentInfo.vnIndexMap2;
+                            loadedComponent.vnsExtraX = componentInfo.vnsExtraX;
+                            loadedComponent.vnsExtraY = componentInfo.vnsExtraY;
+                            loadedComponent.vnsExtraZ = componentInfo.vnsExtraZ;
+                            loadedComponent.vertexCurvatures = componentInfo.vertexCurvatures;
+                            loadedComponent.vertexCurvatureColorContrastEnabled = componentInfo.vertexCurvatureColorContrastEnabled;
+                            loadedComponent.vertexCurvatureMapScale = componentInfo.vertexCurvatureMapScale;
+                            loadedComponent.vertexCurvatureConvexColor = componentInfo.vertexCurvatureConvexColor;
+                            loadedComponent.vertexCurvatureConcaveColor = componentInfo.vertexCurvatureConcaveColor;
+                            loadedComponent.vertexCurvatureFlatColor = componentInfo.vertexCurvatureFlatColor;
+                            loadedComponent.vertexAOs = componentInfo.vertexAOs;
+                            loadedComponent.vertexAOScale = componentInfo.vertexAOScale;
+                            loadedComponent.vertexCurvatureColorIncludeAO = componentInfo.vertexCurvatureColorIncludeAO;
+                            loadedComponent.vertexAOColorIncludeCurvature = componentInfo.vertexAOColorIncludeCurvature;
+                            loadedComponent.vertexAOColorDarker = componentInfo.vertexAOColorDarker;
+                            loadedComponent.vertexColorIncludeCurvature = componentInfo.vertexColorIncludeCurvature;
+                            loadedComponent.vertexColorIncludeAO = componentInfo.vertexColorIncludeAO;
+                            ArrayList savedNormals = (ArrayList)null;
+                            if (componentInfo.normalsX != null && componentInfo.normalsX.Length != 0)
                             {
-                                arrayList1 = new ArrayList();
-                                for (int index = 0; index < componentInfo1.normalsX.Length; ++index)
+                                savedNormals = new ArrayList();
+                                for (int index = 0; index < componentInfo.normalsX.Length; ++index)
                                 {
-                                    Vector3 vector3 = new Vector3(componentInfo1.normalsX[index], componentInfo1.normalsY[index], componentInfo1.normalsZ[index]);
-                                    arrayList1.Add((object)vector3);
+                                    Vector3 vector3 = new Vector3(componentInfo.normalsX[index], componentInfo.normalsY[index], componentInfo.normalsZ[index]);
+                                    savedNormals.Add((object)vector3);
                                 }
                             }
                             // Isolated vertices are stored apart from the vertices that polygons
                             // index. They take no part in polygon vertex indices.
-                            component1.ExpandISOVertexArray(componentInfo1.isolatedVertexInfos.Length);
-                            foreach (ModelVertexInfo isolatedVertexInfo in componentInfo1.isolatedVertexInfos)
+                            loadedComponent.ExpandISOVertexArray(componentInfo.isolatedVertexInfos.Length);
+                            foreach (ModelVertexInfo isolatedVertexInfo in componentInfo.isolatedVertexInfos)
                             {
-                                Vertex DerivedVertex = new Vertex(component1);
-                                component1.AddISOVertexIntoArray((BaseVertex)DerivedVertex, new Vector3(isolatedVertexInfo.x, isolatedVertexInfo.y, isolatedVertexInfo.z));
+                                Vertex DerivedVertex = new Vertex(loadedComponent);
+                                loadedComponent.AddISOVertexIntoArray((BaseVertex)DerivedVertex, new Vector3(isolatedVertexInfo.x, isolatedVertexInfo.y, isolatedVertexInfo.z));
                                 DerivedVertex.selfHidden = isolatedVertexInfo.selfHidden;
                                 DerivedVertex.polyHidden = isolatedVertexInfo.polyHidden;
                             }
-                            component1.ExpandVertexArray(componentInfo1.vertexInfos.Length);
-                            for (int index = 0; index < componentInfo1.vertexInfos.Length; ++index)
+                            loadedComponent.ExpandVertexArray(componentInfo.vertexInfos.Length);
+                            for (int index = 0; index < componentInfo.vertexInfos.Length; ++index)
                             {
-                                ModelVertexInfo vertexInfo = componentInfo1.vertexInfos[index];
-                                Vertex vertex = new Vertex(component1);
-                                component1.AddVertexIntoArray((BaseVertex)vertex);
+                                ModelVertexInfo vertexInfo = componentInfo.vertexInfos[index];
+                                Vertex vertex = new Vertex(loadedComponent);
+                                loadedComponent.AddVertexIntoArray((BaseVertex)vertex);
                                 vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = new Vector3(vertexInfo.x, vertexInfo.y, vertexInfo.z);
                                 // Lattice positions are restored only when there is one per
                                 // vertex. Any other length ignores them completely.
-                                if (componentInfo1.vertexInfos_Lattice != null && componentInfo1.vertexInfos_Lattice.Length == componentInfo1.vertexInfos.Length)
+                                if (componentInfo.vertexInfos_Lattice != null && componentInfo.vertexInfos_Lattice.Length == componentInfo.vertexInfos.Length)
                                 {
-                                    ModelVertexInfo_Lattice modelVertexInfoLattice = componentInfo1.vertexInfos_Lattice[index];
+                                    ModelVertexInfo_Lattice modelVertexInfoLattice = componentInfo.vertexInfos_Lattice[index];
                                     vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_LatticeSet = modelVertexInfoLattice.vPos_LatticeSet;
                                     vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_Lattice = new Vector3(modelVertexInfoLattice.x, modelVertexInfoLattice.y, modelVertexInfoLattice.z);
                                 }
                                 vertex.selfHidden = vertexInfo.selfHidden;
                                 vertex.polyHidden = vertexInfo.polyHidden;
-                                component1.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryNone = vertexInfo.symmetryNone;
-                                component1.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryCenter = vertexInfo.symmetryCenter;
-                                component1.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryPositive = vertexInfo.symmetryPositive;
-                                component1.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryVertexIndex = vertexInfo.symmetryVertexIndex;
-                                component1.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vertexColor = vertexInfo.vertexColor;
-                                component1.ar_VertexGeometryInfos[vertex.vertexIndexInArray].isSubdHardCorner = vertexInfo.isSubdHardCorner;
+                                loadedComponent.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryNone = vertexInfo.symmetryNone;
+                                loadedComponent.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryCenter = vertexInfo.symmetryCenter;
+                                loadedComponent.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryPositive = vertexInfo.symmetryPositive;
+                                loadedComponent.ar_VertexSymmetryInfos[vertex.vertexIndexInArray].symmetryVertexIndex = vertexInfo.symmetryVertexIndex;
+                                loadedComponent.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vertexColor = vertexInfo.vertexColor;
+                                loadedComponent.ar_VertexGeometryInfos[vertex.vertexIndexInArray].isSubdHardCorner = vertexInfo.isSubdHardCorner;
                                 vertex.normalCustomized = vertexInfo.normalCustomized;
                                 GeneralGroupHolder vertexGroupHolder = (GeneralGroupHolder)null;
                                 if (this.sceneManager.polygonGroups == null)
@@ -438,33 +438,33 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 vertex.vertexGroupHolder = vertexGroupHolder;
                             }
-                            PolygonTextureGroup[] polygonTextureGroupArray = new PolygonTextureGroup[componentInfo1.textureGroupInfos.Length];
+                            PolygonTextureGroup[] polygonTextureGroupArray = new PolygonTextureGroup[componentInfo.textureGroupInfos.Length];
                             for (int index = 0; index < polygonTextureGroupArray.Length; ++index)
-                                polygonTextureGroupArray[index] = new PolygonTextureGroup(componentInfo1.textureGroupInfos[index].name);
+                                polygonTextureGroupArray[index] = new PolygonTextureGroup(componentInfo.textureGroupInfos[index].name);
                             // When the file holds no edge count, the edge array is sized to the
                             // total number of polygon sides. This is an upper bound, because
                             // shared edges are counted twice. For example, a cube of 6 quads gives
                             // 24, while it has only 12 edges.
-                            int capacity = componentInfo1.numEdges;
+                            int capacity = componentInfo.numEdges;
                             if (capacity < 1)
                             {
                                 capacity = 0;
-                                foreach (ModelPolygonInfo polyInfo in componentInfo1.polyInfos)
+                                foreach (ModelPolygonInfo polyInfo in componentInfo.polyInfos)
                                     capacity += polyInfo.vertexIndices.Length;
                             }
-                            component1.ExpandEdgeArray(capacity);
-                            component1.ExpandPolyArray(componentInfo1.polyInfos.Length);
+                            loadedComponent.ExpandEdgeArray(capacity);
+                            loadedComponent.ExpandPolyArray(componentInfo.polyInfos.Length);
                             ArrayList list1 = character.GetMaterialList();
                             if (this.sceneManager.skinMaterials != null && this.sceneManager.skinMaterials.Count > 0)
                                 list1 = this.sceneManager.skinMaterials;
                             SkinMaterial[] skinMaterialArray = new SkinMaterial[list1.Count];
                             for (int index = 0; index < skinMaterialArray.Length; ++index)
                                 skinMaterialArray[index] = (SkinMaterial)list1[index];
-                            ArrayList arrayList3 = new ArrayList();
+                            ArrayList polygonValidFlags = new ArrayList();
                             bool invalidPolyFound = false;
-                            for (int index = 0; index < componentInfo1.polyInfos.Length; ++index)
+                            for (int index = 0; index < componentInfo.polyInfos.Length; ++index)
                             {
-                                ModelPolygonInfo polyInfo = componentInfo1.polyInfos[index];
+                                ModelPolygonInfo polyInfo = componentInfo.polyInfos[index];
                                 GeneralGroupHolder polyGroupHolder = (GeneralGroupHolder)null;
                                 if (this.sceneManager.polygonGroups == null)
                                 {
@@ -493,13 +493,13 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 if (polyInfo.textureGroupIndex != -1)
                                     _ = polygonTextureGroupArray[polyInfo.textureGroupIndex];
-                                Polygon polygon1 = new Polygon(component1);
-                                if (componentInfo1.polyIsolatedHiddenFlags != null)
-                                    polygon1.isolatedHidden = componentInfo1.polyIsolatedHiddenFlags[index];
+                                Polygon newPolygon = new Polygon(loadedComponent);
+                                if (componentInfo.polyIsolatedHiddenFlags != null)
+                                    newPolygon.isolatedHidden = componentInfo.polyIsolatedHiddenFlags[index];
                                 if (!this.newScene)
-                                    polygon1.isolatedHidden = false;
-                                component1.AddPolyIntoArray((BasePolygon)polygon1);
-                                BasePolygon.SetPolygonGroupHolder((BasePolygon)polygon1, polyGroupHolder);
+                                    newPolygon.isolatedHidden = false;
+                                loadedComponent.AddPolyIntoArray((BasePolygon)newPolygon);
+                                BasePolygon.SetPolygonGroupHolder((BasePolygon)newPolygon, polyGroupHolder);
                                 Vertex[] polygonVertices = new Vertex[polyInfo.vertexIndices.Length];
                                 bool assigningOK = true;
                                 for (int vertexIndex = 0; vertexIndex < polyInfo.vertexIndices.Length; ++vertexIndex)
@@ -510,23 +510,23 @@ namespace LanlaNor.AnimationDesign
                                     // happens, assigningOK stays false for the rest of the loop.
                                     // Every later slot then takes vertex 0, so the array never
                                     // holds nulls.
-                                    if (index1 >= (int)component1.totalNumVertexs || BaseVertex.Contains((BaseVertex)component1.ar_Vertexs[index1], polygonVertices))
+                                    if (index1 >= (int)loadedComponent.totalNumVertexs || BaseVertex.Contains((BaseVertex)loadedComponent.ar_Vertexs[index1], polygonVertices))
                                     {
                                         assigningOK = false;
                                         invalidPolyFound = true;
                                     }
-                                    polygonVertices[vertexIndex] = (Vertex)component1.ar_Vertexs[assigningOK ? index1 : 0];
+                                    polygonVertices[vertexIndex] = (Vertex)loadedComponent.ar_Vertexs[assigningOK ? index1 : 0];
                                 }
                                 // A polygon with fewer than three corners is also marked invalid.
                                 // Its vertices are still attached so that the polygon index stays
                                 // in step with polyInfos, but no edges are built for it.
                                 if (polygonVertices.Length > 2)
-                                    BasePolygon.SetPolygonVertices((BasePolygon)polygon1, (BaseVertex[])polygonVertices);
+                                    BasePolygon.SetPolygonVertices((BasePolygon)newPolygon, (BaseVertex[])polygonVertices);
                                 else
                                 {
                                     assigningOK = false;
                                     invalidPolyFound = true;
-                                    BasePolygon.AssignVertexs((BasePolygon)polygon1, (BaseVertex[])polygonVertices);
+                                    BasePolygon.AssignVertexs((BasePolygon)newPolygon, (BaseVertex[])polygonVertices);
                                 }
                                 BaseEdge[] baseEdgeArray = new BaseEdge[polygonVertices.Length];
                                 if (assigningOK)
@@ -551,10 +551,10 @@ namespace LanlaNor.AnimationDesign
                                         }
                                         if (DerivedEdge == null)
                                         {
-                                            DerivedEdge = new Edge(component1);
-                                            component1.AddEdgeIntoArray((BaseEdge)DerivedEdge);
-                                            component1.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].vertA = vertex.vertexIndexInArray;
-                                            component1.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].vertB = obj.vertexIndexInArray;
+                                            DerivedEdge = new Edge(loadedComponent);
+                                            loadedComponent.AddEdgeIntoArray((BaseEdge)DerivedEdge);
+                                            loadedComponent.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].vertA = vertex.vertexIndexInArray;
+                                            loadedComponent.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].vertB = obj.vertexIndexInArray;
                                             BaseVertex.AddEdge(BaseEdge.GetVertA((BaseEdge)DerivedEdge), (BaseEdge)DerivedEdge);
                                             BaseVertex.AddEdge(BaseEdge.GetVertB((BaseEdge)DerivedEdge), (BaseEdge)DerivedEdge);
                                         }
@@ -562,35 +562,35 @@ namespace LanlaNor.AnimationDesign
                                         // second fills polyB. A freshly made edge therefore always
                                         // starts with this polygon as polyA.
                                         if (BaseEdge.GetPolyA((BaseEdge)DerivedEdge) == null)
-                                            component1.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].polyA = polygon1 != null ? polygon1.polyIndexInArray : -1;
+                                            loadedComponent.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].polyA = newPolygon != null ? newPolygon.polyIndexInArray : -1;
                                         else
-                                            component1.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].polyB = polygon1 != null ? polygon1.polyIndexInArray : -1;
+                                            loadedComponent.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].polyB = newPolygon != null ? newPolygon.polyIndexInArray : -1;
                                         baseEdgeArray[index2] = (BaseEdge)DerivedEdge;
                                     }
-                                    BasePolygon.AssignEdges((BasePolygon)polygon1, baseEdgeArray);
+                                    BasePolygon.AssignEdges((BasePolygon)newPolygon, baseEdgeArray);
                                 }
                                 if (polyInfo.skinMaterialIndex != -1 && polyInfo.skinMaterialIndex < skinMaterialArray.Length)
-                                    polygon1.skinMaterial = skinMaterialArray[polyInfo.skinMaterialIndex];
-                                polygon1.smoothFlags = polyInfo.smoothFlags;
-                                polygon1.isUVTopoCopySrc = polyInfo.isUVTopoCopySrc;
-                                BasePolygon.SetPolygonHiddenStatus((BasePolygon)polygon1, polyInfo.hidden);
-                                polygon1.isolatedHidden = this.sceneManager.newScene && polyInfo.isolatedHidden;
-                                // arrayList3 holds one validity flag per polygon, in the same
+                                    newPolygon.skinMaterial = skinMaterialArray[polyInfo.skinMaterialIndex];
+                                newPolygon.smoothFlags = polyInfo.smoothFlags;
+                                newPolygon.isUVTopoCopySrc = polyInfo.isUVTopoCopySrc;
+                                BasePolygon.SetPolygonHiddenStatus((BasePolygon)newPolygon, polyInfo.hidden);
+                                newPolygon.isolatedHidden = this.sceneManager.newScene && polyInfo.isolatedHidden;
+                                // polygonValidFlags holds one validity flag per polygon, in the same
                                 // order as polyInfos and ar_Polys. The smoothing pass, the
                                 // attaching pass and the removal of invalid polygons below all
                                 // index it by polygon index. Polygons must not be reordered before
                                 // the removal step.
-                                arrayList3.Add((object)assigningOK);
+                                polygonValidFlags.Add((object)assigningOK);
                             }
                             // The arrays are tidied after all polygons are added and before
                             // vertices are walked for their groups.
-                            component1.TidyUpSubobjectArrays();
-                            for (int index1 = 0; index1 < componentInfo1.vertexInfos.Length; ++index1)
+                            loadedComponent.TidyUpSubobjectArrays();
+                            for (int index1 = 0; index1 < componentInfo.vertexInfos.Length; ++index1)
                             {
-                                Vertex vertex = (Vertex)component1.ar_Vertexs[index1];
+                                Vertex vertex = (Vertex)loadedComponent.ar_Vertexs[index1];
                                 if (BaseVertex.NumVertexEdges((BaseVertex)vertex) != 0)
                                 {
-                                    ModelVertexInfo vertexInfo = componentInfo1.vertexInfos[index1];
+                                    ModelVertexInfo vertexInfo = componentInfo.vertexInfos[index1];
                                     // generalFlag marks the attached polygons that no smoothing
                                     // group has claimed yet. A polygon is claimed by at most one
                                     // saved group, even if several groups list it.
@@ -612,10 +612,10 @@ namespace LanlaNor.AnimationDesign
                                                 // do not touch this vertex are all skipped. A saved
                                                 // group can therefore end up empty, and empty groups
                                                 // are dropped.
-                                                if (polygonIndex < component1.totalNumPolys)
+                                                if (polygonIndex < loadedComponent.totalNumPolys)
                                                 {
-                                                    BasePolygon index2 = component1.ar_Polys[polygonIndex];
-                                                    if ((bool)arrayList3[polygonIndex] && BasePolygon.ContainsVertex(index2, (BaseVertex)vertex) && (attachingPolys.Contains((object)index2) && index2.generalFlag) && !arrayList.Contains((object)index2))
+                                                    BasePolygon index2 = loadedComponent.ar_Polys[polygonIndex];
+                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(index2, (BaseVertex)vertex) && (attachingPolys.Contains((object)index2) && index2.generalFlag) && !arrayList.Contains((object)index2))
                                                     {
                                                         arrayList.Add((object)index2);
                                                         index2.generalFlag = false;
@@ -674,10 +674,10 @@ namespace LanlaNor.AnimationDesign
                                         {
                                             foreach (int polygonIndex in attachingGroupInfo.polygonIndices)
                                             {
-                                                if (polygonIndex < component1.totalNumPolys)
+                                                if (polygonIndex < loadedComponent.totalNumPolys)
                                                 {
-                                                    BasePolygon index2 = component1.ar_Polys[polygonIndex];
-                                                    if ((bool)arrayList3[polygonIndex] && BasePolygon.ContainsVertex(index2, (BaseVertex)vertex) && (attachingPolys.Contains((object)index2) && index2.generalFlag) && !arrayList.Contains((object)index2))
+                                                    BasePolygon index2 = loadedComponent.ar_Polys[polygonIndex];
+                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(index2, (BaseVertex)vertex) && (attachingPolys.Contains((object)index2) && index2.generalFlag) && !arrayList.Contains((object)index2))
                                                     {
                                                         arrayList.Add((object)index2);
                                                         index2.generalFlag = false;
@@ -720,49 +720,49 @@ namespace LanlaNor.AnimationDesign
                                     MessageBox.Show("Invalid poly found in characterholder initialinzing");
                                 // All symmetry pairings are cleared, because removing polygons and
                                 // vertices changes the vertex indices they point at.
-                                foreach (BaseVertex baseVertex in component1.ar_Vertexs)
-                                    component1.ar_VertexSymmetryInfos[baseVertex.vertexIndexInArray].symmetryVertexIndex = -1;
+                                foreach (BaseVertex baseVertex in loadedComponent.ar_Vertexs)
+                                    loadedComponent.ar_VertexSymmetryInfos[baseVertex.vertexIndexInArray].symmetryVertexIndex = -1;
                                 ArrayList isolatedVertices = new ArrayList();
                                 // Vertices used only by invalid polygons have no edges, since
                                 // edges are built only for valid polygons. Those vertices are
                                 // moved into the isolated-vertex array instead of being lost.
-                                foreach (BaseVertex baseVertex in component1.ar_Vertexs)
+                                foreach (BaseVertex baseVertex in loadedComponent.ar_Vertexs)
                                 {
                                     if (BaseVertex.NumVertexEdges(baseVertex) == 0)
                                         isolatedVertices.Add((object)baseVertex);
                                 }
-                                component1.ExpandISOVertexArray(isolatedVertices.Count);
+                                loadedComponent.ExpandISOVertexArray(isolatedVertices.Count);
                                 foreach (BaseVertex baseVertex in isolatedVertices)
                                 {
-                                    component1.AddISOVertexIntoArrayFromVertexArray(baseVertex);
+                                    loadedComponent.AddISOVertexIntoArrayFromVertexArray(baseVertex);
                                     Vertex.MakeAsIsolated((Vertex)baseVertex);
                                 }
-                                component1.TidyUpISOVertexArray();
-                                // This relies on arrayList3 still matching ar_Polys index for
+                                loadedComponent.TidyUpISOVertexArray();
+                                // This relies on polygonValidFlags still matching ar_Polys index for
                                 // index. That holds because no polygon has been removed before
                                 // this point.
                                 ArrayList invalidPolys = new ArrayList();
-                                for (int index = 0; index < component1.totalNumPolys; ++index)
+                                for (int index = 0; index < loadedComponent.totalNumPolys; ++index)
                                 {
-                                    if (!(bool)arrayList3[index])
-                                        invalidPolys.Add((object)component1.ar_Polys[index]);
+                                    if (!(bool)polygonValidFlags[index])
+                                        invalidPolys.Add((object)loadedComponent.ar_Polys[index]);
                                 }
-                                component1.RemovePolysFromArray(invalidPolys);
-                                component1.TidyUpSubobjectArrays();
+                                loadedComponent.RemovePolysFromArray(invalidPolys);
+                                loadedComponent.TidyUpSubobjectArrays();
                             }
                             // Saved edge data is matched to rebuilt edges by vertex pair, because
                             // edge indices are not carried over from the file. An out-of-range
                             // vertex index skips that record.
-                            if (componentInfo1.edgeInfos != null && componentInfo1.edgeInfos.Length != 0)
+                            if (componentInfo.edgeInfos != null && componentInfo.edgeInfos.Length != 0)
                             {
-                                for (int index = 0; index < componentInfo1.edgeInfos.Length; ++index)
+                                for (int index = 0; index < componentInfo.edgeInfos.Length; ++index)
                                 {
-                                    int edgeInfosvertexAIndex = componentInfo1.edgeInfos[index].vertexAIndex;
-                                    int edgeInfosvertexBIndex = componentInfo1.edgeInfos[index].vertexBIndex;
-                                    if (edgeInfosvertexAIndex > -1 && edgeInfosvertexAIndex < (int)component1.totalNumVertexs && (edgeInfosvertexBIndex > -1 && edgeInfosvertexBIndex < (int)component1.totalNumVertexs))
+                                    int edgeInfosvertexAIndex = componentInfo.edgeInfos[index].vertexAIndex;
+                                    int edgeInfosvertexBIndex = componentInfo.edgeInfos[index].vertexBIndex;
+                                    if (edgeInfosvertexAIndex > -1 && edgeInfosvertexAIndex < (int)loadedComponent.totalNumVertexs && (edgeInfosvertexBIndex > -1 && edgeInfosvertexBIndex < (int)loadedComponent.totalNumVertexs))
                                     {
-                                        Vertex edgeVertA = (Vertex)component1.ar_Vertexs[edgeInfosvertexAIndex];
-                                        Vertex edgeVertB = (Vertex)component1.ar_Vertexs[edgeInfosvertexBIndex];
+                                        Vertex edgeVertA = (Vertex)loadedComponent.ar_Vertexs[edgeInfosvertexAIndex];
+                                        Vertex edgeVertB = (Vertex)loadedComponent.ar_Vertexs[edgeInfosvertexBIndex];
                                         foreach (Edge DerivedEdge1 in BaseVertex.GetEdgeArray((BaseVertex)edgeVertA))
                                         {
                                             BaseVertex vertA = BaseEdge.GetVertA((BaseEdge)DerivedEdge1);
@@ -776,38 +776,38 @@ namespace LanlaNor.AnimationDesign
                                                 if ((object)vertA == edgeVertB)
                                                 {
                                                     BaseVertex vertex = vertA;
-                                                    component1.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertA = (int)vertB.vertexIndexInArray;
-                                                    component1.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertB = (int)vertex.vertexIndexInArray;
+                                                    loadedComponent.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertA = (int)vertB.vertexIndexInArray;
+                                                    loadedComponent.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertB = (int)vertex.vertexIndexInArray;
                                                 }
-                                                component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseWeight = componentInfo1.edgeInfos[index].creaseWeight;
-                                                component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseGroup = componentInfo1.edgeInfos[index].creaseGroup;
-                                                component1.ar_EdgeModelingAidInfos[DerivedEdge1.edgeIndexInArray].hardenFlag = componentInfo1.edgeInfos[index].hardenFlag;
-                                                component1.ar_EdgeModelingAidInfos[DerivedEdge1.edgeIndexInArray].softenFlag = componentInfo1.edgeInfos[index].softenFlag;
+                                                loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseWeight = componentInfo.edgeInfos[index].creaseWeight;
+                                                loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseGroup = componentInfo.edgeInfos[index].creaseGroup;
+                                                loadedComponent.ar_EdgeModelingAidInfos[DerivedEdge1.edgeIndexInArray].hardenFlag = componentInfo.edgeInfos[index].hardenFlag;
+                                                loadedComponent.ar_EdgeModelingAidInfos[DerivedEdge1.edgeIndexInArray].softenFlag = componentInfo.edgeInfos[index].softenFlag;
                                                 // edgeCreaseInfos is read with the same index as
                                                 // edgeInfos, so the two arrays are parallel.
-                                                if (componentInfo1.edgeCreaseInfos != null)
+                                                if (componentInfo.edgeCreaseInfos != null)
                                                 {
-                                                    component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBias = componentInfo1.edgeCreaseInfos[index].creaseBias;
-                                                    component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBiasWeightA = componentInfo1.edgeCreaseInfos[index].creaseBiasWeightA;
-                                                    component1.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBiasWeightB = componentInfo1.edgeCreaseInfos[index].creaseBiasWeightB;
+                                                    loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBias = componentInfo.edgeCreaseInfos[index].creaseBias;
+                                                    loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBiasWeightA = componentInfo.edgeCreaseInfos[index].creaseBiasWeightA;
+                                                    loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBiasWeightB = componentInfo.edgeCreaseInfos[index].creaseBiasWeightB;
                                                 }
                                             }
                                         }
                                     }
                                 }
                             }
-                            if (componentInfo1.edgeGroupInfos != null && componentInfo1.edgeGroupInfos.Length != 0)
+                            if (componentInfo.edgeGroupInfos != null && componentInfo.edgeGroupInfos.Length != 0)
                             {
-                                for (int index = 0; index < componentInfo1.edgeGroupInfos.Length; ++index)
+                                for (int index = 0; index < componentInfo.edgeGroupInfos.Length; ++index)
                                 {
-                                    if (componentInfo1.edgeGroupInfos[index].edgeGroupIndices != null && componentInfo1.edgeGroupInfos[index].edgeGroupIndices.Length != 0)
+                                    if (componentInfo.edgeGroupInfos[index].edgeGroupIndices != null && componentInfo.edgeGroupInfos[index].edgeGroupIndices.Length != 0)
                                     {
-                                        int edgeGroupInfosvertexAIndex = componentInfo1.edgeGroupInfos[index].vertexAIndex;
-                                        int edgeGroupInfosvertexBIndex = componentInfo1.edgeGroupInfos[index].vertexBIndex;
-                                        if (edgeGroupInfosvertexAIndex > -1 && edgeGroupInfosvertexAIndex < (int)component1.totalNumVertexs && (edgeGroupInfosvertexBIndex > -1 && edgeGroupInfosvertexBIndex < (int)component1.totalNumVertexs))
+                                        int edgeGroupInfosvertexAIndex = componentInfo.edgeGroupInfos[index].vertexAIndex;
+                                        int edgeGroupInfosvertexBIndex = componentInfo.edgeGroupInfos[index].vertexBIndex;
+                                        if (edgeGroupInfosvertexAIndex > -1 && edgeGroupInfosvertexAIndex < (int)loadedComponent.totalNumVertexs && (edgeGroupInfosvertexBIndex > -1 && edgeGroupInfosvertexBIndex < (int)loadedComponent.totalNumVertexs))
                                         {
-                                            Vertex edgeGroupVertA = (Vertex)component1.ar_Vertexs[edgeGroupInfosvertexAIndex];
-                                            Vertex edgeGroupVertB = (Vertex)component1.ar_Vertexs[edgeGroupInfosvertexBIndex];
+                                            Vertex edgeGroupVertA = (Vertex)loadedComponent.ar_Vertexs[edgeGroupInfosvertexAIndex];
+                                            Vertex edgeGroupVertB = (Vertex)loadedComponent.ar_Vertexs[edgeGroupInfosvertexBIndex];
                                             foreach (Edge DerivedEdge in BaseVertex.GetEdgeArray((BaseVertex)edgeGroupVertA))
                                             {
                                                 if ((object)BaseEdge.GetVertA((BaseEdge)DerivedEdge) == edgeGroupVertB || (object)BaseEdge.GetVertB((BaseEdge)DerivedEdge) == edgeGroupVertB)
@@ -817,15 +817,15 @@ namespace LanlaNor.AnimationDesign
                                                         if (generalGroupArray2 != null)
                                                         {
                                                             GeneralGroupHolder edgeGroupHolder = new GeneralGroupHolder();
-                                                            foreach (int edgeGroupIndex in componentInfo1.edgeGroupInfos[index].edgeGroupIndices)
+                                                            foreach (int edgeGroupIndex in componentInfo.edgeGroupInfos[index].edgeGroupIndices)
                                                                 edgeGroupHolder.groups.Add((object)generalGroupArray2[edgeGroupIndex]);
                                                             DerivedEdge.edgeGroupHolder = edgeGroupHolder;
                                                         }
                                                     }
-                                                    else if (this.sceneManager.edgeGroups.Count > 0 && componentInfo1.edgeGroupInfos[index].edgeGroupIndices != null && componentInfo1.edgeGroupInfos[index].edgeGroupIndices.Length != 0)
+                                                    else if (this.sceneManager.edgeGroups.Count > 0 && componentInfo.edgeGroupInfos[index].edgeGroupIndices != null && componentInfo.edgeGroupInfos[index].edgeGroupIndices.Length != 0)
                                                     {
                                                         GeneralGroupHolder edgeGroupHolder = new GeneralGroupHolder();
-                                                        foreach (int edgeGroupIndex in componentInfo1.edgeGroupInfos[index].edgeGroupIndices)
+                                                        foreach (int edgeGroupIndex in componentInfo.edgeGroupInfos[index].edgeGroupIndices)
                                                         {
                                                             if (edgeGroupIndex > -1 && edgeGroupIndex < this.sceneManager.edgeGroups.Count)
                                                             {
@@ -846,16 +846,16 @@ namespace LanlaNor.AnimationDesign
                             }
                             // Stray vertices are cleaned up and hidden states refreshed only after
                             // polygons, edges and groups are final.
-                            component1.CleanUpStrayVertices();
-                            component1.UpdateVertexPolygonHiddenState();
+                            loadedComponent.CleanUpStrayVertices();
+                            loadedComponent.UpdateVertexPolygonHiddenState();
                             // With auto subdivision creasing on, normals are recomputed for every
                             // vertex before any subdivision.
-                            if (component1.characterHolder.autoSubdCrease)
+                            if (loadedComponent.characterHolder.autoSubdCrease)
                             {
                                 ArrayList upatingVerts = new ArrayList();
-                                foreach (Vertex ar_Vertex in component1.ar_Vertexs)
+                                foreach (Vertex ar_Vertex in loadedComponent.ar_Vertexs)
                                     upatingVerts.Add((object)ar_Vertex);
-                                component1.UpdateNormals(upatingVerts);
+                                loadedComponent.UpdateNormals(upatingVerts);
                             }
                             // Subdivision can be skipped by the loading option. The level is
                             // stored on the base component, and the subdivided component is what
@@ -871,42 +871,42 @@ namespace LanlaNor.AnimationDesign
                                 else
                                     AnimationDesignGraphicWindow.evenEdgeSpacingOnCreaseSubdivision = AnimationDesignGraphicWindow.evenEdgeSpacingOnCreaseSubdivisionSave;
                                 Component dividedComponent;
-                                Component.SubDivideComponent(component1, componentInfosubdivisionLevel, out dividedComponent);
-                                component1.stateSubdivisionLevel = componentInfosubdivisionLevel;
-                                component1 = dividedComponent;
+                                Component.SubDivideComponent(loadedComponent, componentInfosubdivisionLevel, out dividedComponent);
+                                loadedComponent.stateSubdivisionLevel = componentInfosubdivisionLevel;
+                                loadedComponent = dividedComponent;
                             }
-                            character.components.Add((object)component1);
+                            character.components.Add((object)loadedComponent);
                             // The mesh is built (and its normals computed) before the saved
                             // normals are applied, as the other loaders do.
-                            component1.UpdateMesh();
+                            loadedComponent.UpdateMesh();
                             // With no saved normals, custom normals are switched off and the
                             // custom-normal state is synchronised.
-                            if (arrayList1 == null || arrayList1.Count == 0)
+                            if (savedNormals == null || savedNormals.Count == 0)
                             {
-                                component1.normalsModified = false;
-                                BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)component1);
+                                loadedComponent.normalsModified = false;
+                                BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)loadedComponent);
                             }
                             // Older data without per-vertex normal flags treats any saved normal
                             // list as fully customised.
-                            if (!componentInfo1.individualVertexNormalCustomizedInfoFound)
+                            if (!componentInfo.individualVertexNormalCustomizedInfoFound)
                             {
-                                if (arrayList1 != null && arrayList1.Count > 0)
+                                if (savedNormals != null && savedNormals.Count > 0)
                                 {
-                                    component1.normalsModified = true;
-                                    BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)component1);
-                                    component1.baseMeshComponent.ApplyNormals(arrayList1);
+                                    loadedComponent.normalsModified = true;
+                                    BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)loadedComponent);
+                                    loadedComponent.baseMeshComponent.ApplyNormals(savedNormals);
                                 }
                             }
                             else
                             {
-                                component1.baseMeshComponent.ApplyNormals(arrayList1);
+                                loadedComponent.baseMeshComponent.ApplyNormals(savedNormals);
                                 // Normals were applied, but if no vertex is flagged as customised,
                                 // the modified state is cleared again so that normals are
                                 // recomputed rather than frozen.
-                                if (component1.normalsModified)
+                                if (loadedComponent.normalsModified)
                                 {
                                     bool flag = false;
-                                    foreach (Vertex ar_Vertex in component1.ar_Vertexs)
+                                    foreach (Vertex ar_Vertex in loadedComponent.ar_Vertexs)
                                     {
                                         if (ar_Vertex.normalCustomized)
                                         {
@@ -916,33 +916,33 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     if (!flag)
                                     {
-                                        component1.normalsModified = false;
-                                        BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)component1);
+                                        loadedComponent.normalsModified = false;
+                                        BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)loadedComponent);
                                     }
                                 }
                             }
-                            if (componentInfo1.modelComponentFaceBaryBindingInfo != null && componentInfo1.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoCharacterNames != null && componentInfo1.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoCharacterNames.Count > 0)
+                            if (componentInfo.modelComponentFaceBaryBindingInfo != null && componentInfo.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoCharacterNames != null && componentInfo.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoCharacterNames.Count > 0)
                             {
-                                component1.baseMeshComponent.faceBaryBindingInfoCharacterNames = componentInfo1.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoCharacterNames;
-                                component1.baseMeshComponent.faceBaryBindingInfoComponentNames = componentInfo1.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoComponentNames;
-                                component1.baseMeshComponent.rAr_FaceBaryBindingInfo = componentInfo1.modelComponentFaceBaryBindingInfo.rAr_FaceBaryBindingInfos;
-                                component1.baseMeshComponent.rAr_FaceBaryBindingDirectionInfo = componentInfo1.modelComponentFaceBaryBindingInfo.rAr_FaceBaryBindingDirectionInfos;
+                                loadedComponent.baseMeshComponent.faceBaryBindingInfoCharacterNames = componentInfo.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoCharacterNames;
+                                loadedComponent.baseMeshComponent.faceBaryBindingInfoComponentNames = componentInfo.modelComponentFaceBaryBindingInfo.faceBaryBindingInfoComponentNames;
+                                loadedComponent.baseMeshComponent.rAr_FaceBaryBindingInfo = componentInfo.modelComponentFaceBaryBindingInfo.rAr_FaceBaryBindingInfos;
+                                loadedComponent.baseMeshComponent.rAr_FaceBaryBindingDirectionInfo = componentInfo.modelComponentFaceBaryBindingInfo.rAr_FaceBaryBindingDirectionInfos;
                             }
-                            if (componentInfo1.modelComponentVertexBaryBindingInfo != null && componentInfo1.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoCharacterName != null)
+                            if (componentInfo.modelComponentVertexBaryBindingInfo != null && componentInfo.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoCharacterName != null)
                             {
-                                if (componentInfo1.modelComponentVertexBaryBindingInfo.isOriginalPosInWorldSpace && componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos != null)
+                                if (componentInfo.modelComponentVertexBaryBindingInfo.isOriginalPosInWorldSpace && componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos != null)
                                 {
                                     // Saved world-space rest positions are moved into the frame's
                                     // local space using the inverse of the combined transform.
                                     // This depends on UpdateFrameMatrices having run earlier. It
                                     // also rewrites the values inside modelInfo in place.
-                                    Matrix matrix3 = Matrix.Invert(component1.frame.CombinedTransformationMatrix);
-                                    for (int index = 0; index < componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos.Length; ++index)
-                                        componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal = Vector3.TransformCoordinate(componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal, matrix3);
+                                    Matrix matrix3 = Matrix.Invert(loadedComponent.frame.CombinedTransformationMatrix);
+                                    for (int index = 0; index < componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos.Length; ++index)
+                                        componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal = Vector3.TransformCoordinate(componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal, matrix3);
                                 }
-                                component1.baseMeshComponent.ar_VertexBaryBindingInfos = componentInfo1.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos;
-                                component1.baseMeshComponent.vertexBaryBindingInfoCharacterName = componentInfo1.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoCharacterName;
-                                component1.baseMeshComponent.vertexBaryBindingInfoComponentName = componentInfo1.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoComponentName;
+                                loadedComponent.baseMeshComponent.ar_VertexBaryBindingInfos = componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos;
+                                loadedComponent.baseMeshComponent.vertexBaryBindingInfoCharacterName = componentInfo.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoCharacterName;
+                                loadedComponent.baseMeshComponent.vertexBaryBindingInfoComponentName = componentInfo.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoComponentName;
                             }
                         }
                     }
