@@ -38,24 +38,24 @@ namespace LanlaNor.AnimationDesign
             this.mainForm.Cursor = Cursors.WaitCursor;
             if (this.characterCurrent != null && !this.characterCurrent.hidden_XXX && this.characterCurrent.isMeshObject)
             {
-                ArrayList arrayList = new ArrayList();
-                ArrayList arrayList2 = new ArrayList();
-                ArrayList arrayList3 = new ArrayList();
-                ArrayList arrayList4 = new ArrayList();
-                ArrayList arrayList5 = new ArrayList();
+                ArrayList affectedCharacters = new ArrayList();
+                ArrayList affectedComponents = new ArrayList();
+                ArrayList affectedPolyCopies = new ArrayList();
+                ArrayList affectedPolys = new ArrayList();
+                ArrayList componentFlags = new ArrayList();
                 foreach (CharacterHolder characterHolder in this.AllSelectedEditableMeshCharacters)
                 {
-                    ArrayList arrayList6 = new ArrayList();
-                    ArrayList arrayList7 = new ArrayList();
-                    ArrayList arrayList8 = new ArrayList();
-                    ArrayList arrayList9 = new ArrayList();
+                    ArrayList characterComponents = new ArrayList();
+                    ArrayList characterPolyCopies = new ArrayList();
+                    ArrayList characterPolys = new ArrayList();
+                    ArrayList characterFlags = new ArrayList();
                     foreach (BaseComponent baseComponent in characterHolder.components)
                     {
                         Component component = (Component)baseComponent;
                         if (!component.Disabled && !component.Subdivided)
                         {
-                            ArrayList arrayList10 = new ArrayList();
-                            ArrayList arrayList11 = new ArrayList();
+                            ArrayList polyCopies = new ArrayList();
+                            ArrayList quadsToTurn = new ArrayList();
                             foreach (BasePolygon basePolygon in component.ar_Polys)
                             {
                                 Polygon polygon = (Polygon)basePolygon;
@@ -67,91 +67,91 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         if (Polygon.IsQuadConvex(polygon))
                                         {
-                                            arrayList11.Add(polygon);
+                                            quadsToTurn.Add(polygon);
                                         }
                                     }
                                     else if (Polygon.IsQuadConcave(polygon))
                                     {
-                                        arrayList11.Add(polygon);
+                                        quadsToTurn.Add(polygon);
                                     }
                                 }
                             }
                             // The flag stored per component is always true here; it is read back
-                            // later as flag3.
+                            // later as componentFlag.
                             bool flag = true;
-                            if (arrayList11.Count > 0)
+                            if (quadsToTurn.Count > 0)
                             {
-                                foreach (object obj in arrayList11)
+                                foreach (object obj in quadsToTurn)
                                 {
                                     Polygon item = (Polygon)obj;
-                                    arrayList10.Add(item);
+                                    polyCopies.Add(item);
                                 }
-                                arrayList6.Add(component);
-                                arrayList7.Add(arrayList10);
-                                arrayList8.Add(arrayList11);
-                                arrayList9.Add(flag);
+                                characterComponents.Add(component);
+                                characterPolyCopies.Add(polyCopies);
+                                characterPolys.Add(quadsToTurn);
+                                characterFlags.Add(flag);
                             }
                         }
                     }
                     // A character is added only if at least one of its components has a qualifying
                     // quad, so the five outer lists stay the same length and line up by index.
-                    if (arrayList6.Count > 0)
+                    if (characterComponents.Count > 0)
                     {
-                        arrayList.Add(characterHolder);
-                        arrayList2.Add(arrayList6);
-                        arrayList3.Add(arrayList7);
-                        arrayList4.Add(arrayList8);
-                        arrayList5.Add(arrayList9);
+                        affectedCharacters.Add(characterHolder);
+                        affectedComponents.Add(characterComponents);
+                        affectedPolyCopies.Add(characterPolyCopies);
+                        affectedPolys.Add(characterPolys);
+                        componentFlags.Add(characterFlags);
                     }
                 }
-                if (arrayList.Count == 0)
+                if (affectedCharacters.Count == 0)
                 {
                     // The highlighted polygon is tested only for convexity or concavity, not for
                     // selection or edge count.
                     Polygon highlightedPoly = this.streamLineEngine.HighlightedPoly;
                     if (highlightedPoly != null)
                     {
-                        ArrayList arrayList12 = new ArrayList();
+                        ArrayList highlightedQuads = new ArrayList();
                         Polygon polygon2 = highlightedPoly;
                         if (concave)
                         {
                             if (Polygon.IsQuadConvex(polygon2))
                             {
-                                arrayList12.Add(polygon2);
+                                highlightedQuads.Add(polygon2);
                             }
                         }
                         else if (Polygon.IsQuadConcave(polygon2))
                         {
-                            arrayList12.Add(polygon2);
+                            highlightedQuads.Add(polygon2);
                         }
-                        if (arrayList12.Count > 0)
+                        if (highlightedQuads.Count > 0)
                         {
                             Component component2 = (Component)highlightedPoly.component;
                             CharacterHolder characterHolder2 = (CharacterHolder)component2.characterHolder;
                             bool flag2 = true;
-                            ArrayList arrayList13 = new ArrayList();
-                            foreach (object obj2 in arrayList12)
+                            ArrayList highlightedQuadCopies = new ArrayList();
+                            foreach (object obj2 in highlightedQuads)
                             {
                                 Polygon item2 = (Polygon)obj2;
-                                arrayList13.Add(item2);
+                                highlightedQuadCopies.Add(item2);
                             }
-                            ArrayList arrayList14 = new ArrayList();
-                            arrayList14.Add(component2);
-                            ArrayList arrayList15 = new ArrayList();
-                            arrayList15.Add(arrayList13);
-                            ArrayList arrayList16 = new ArrayList();
-                            arrayList16.Add(arrayList12);
-                            ArrayList arrayList17 = new ArrayList();
-                            arrayList17.Add(flag2);
-                            arrayList.Add(characterHolder2);
-                            arrayList2.Add(arrayList14);
-                            arrayList3.Add(arrayList15);
-                            arrayList4.Add(arrayList16);
-                            arrayList5.Add(arrayList17);
+                            ArrayList highlightedComponents = new ArrayList();
+                            highlightedComponents.Add(component2);
+                            ArrayList highlightedPolyCopies = new ArrayList();
+                            highlightedPolyCopies.Add(highlightedQuadCopies);
+                            ArrayList highlightedPolys = new ArrayList();
+                            highlightedPolys.Add(highlightedQuads);
+                            ArrayList highlightedFlags = new ArrayList();
+                            highlightedFlags.Add(flag2);
+                            affectedCharacters.Add(characterHolder2);
+                            affectedComponents.Add(highlightedComponents);
+                            affectedPolyCopies.Add(highlightedPolyCopies);
+                            affectedPolys.Add(highlightedPolys);
+                            componentFlags.Add(highlightedFlags);
                         }
                     }
                 }
-                if (arrayList.Count > 0)
+                if (affectedCharacters.Count > 0)
                 {
                     // Rendering is paused while the mesh is half changed and turned back on only
                     // after all components and characters are updated.
@@ -163,56 +163,56 @@ namespace LanlaNor.AnimationDesign
                     // The undo key has to be created before any polygon is reordered so that it
                     // holds the topology as it was; the parallel lists passed in must stay
                     // index-aligned per character and component.
-                    this.undoRedoManager.CreateTemperaryTopologyKey(concave ? "Concave polygon" : "Convex polygons", arrayList, arrayList2, arrayList3, undoRedoFlags);
+                    this.undoRedoManager.CreateTemperaryTopologyKey(concave ? "Concave polygon" : "Convex polygons", affectedCharacters, affectedComponents, affectedPolyCopies, undoRedoFlags);
                     this.undoRedoManager.ConfirmTemperaryKey();
                     // Smoothing group info is recorded for every affected component before any
                     // change and applied again after each component's UpdateMesh, so the flip
                     // keeps the smoothing groups.
-                    foreach (object obj3 in arrayList2)
+                    foreach (object obj3 in affectedComponents)
                     {
                         BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)obj3);
                     }
-                    for (int i = 0; i < arrayList.Count; i++)
+                    for (int i = 0; i < affectedCharacters.Count; i++)
                     {
-                        CharacterHolder characterHolder3 = (CharacterHolder)arrayList[i];
-                        ArrayList arrayList18 = (ArrayList)arrayList2[i];
-                        ArrayList arrayList19 = (ArrayList)arrayList5[i];
-                        ArrayList arrayList20 = (ArrayList)arrayList4[i];
-                        for (int j = 0; j < arrayList18.Count; j++)
+                        CharacterHolder characterHolder3 = (CharacterHolder)affectedCharacters[i];
+                        ArrayList componentsOfCharacter = (ArrayList)affectedComponents[i];
+                        ArrayList flagsOfCharacter = (ArrayList)componentFlags[i];
+                        ArrayList polyListsOfCharacter = (ArrayList)affectedPolys[i];
+                        for (int j = 0; j < componentsOfCharacter.Count; j++)
                         {
-                            Component component3 = (Component)arrayList18[j];
-                            bool flag3 = (bool)arrayList19[j];
-                            ArrayList arrayList21 = (ArrayList)arrayList20[j];
+                            Component component3 = (Component)componentsOfCharacter[j];
+                            bool componentFlag = (bool)flagsOfCharacter[j];
+                            ArrayList polys = (ArrayList)polyListsOfCharacter[j];
                             // When the component's normals were modified before the operation, the
                             // vertices around each flipped polygon are flagged so their normals
                             // are handled again.
                             if (component3.normalsModifiedBeforeOperation)
                             {
-                                foreach (object obj4 in arrayList21)
+                                foreach (object obj4 in polys)
                                 {
                                     Polygon p = (Polygon)obj4;
                                     BasePolygon.SetSurroundingVerticesNormalModifyFlags(p);
                                 }
                             }
-                            foreach (object obj5 in arrayList21)
+                            foreach (object obj5 in polys)
                             {
                                 Polygon polygon3 = (Polygon)obj5;
-                                ArrayList arrayList22 = new ArrayList();
-                                ArrayList arrayList23 = new ArrayList();
-                                BaseEdge[] array = BasePolygon.GetEdgeArray(polygon3);
-                                BaseVertex[] array2 = BasePolygon.GetVertexArray(polygon3);
+                                ArrayList shiftedVertices = new ArrayList();
+                                ArrayList shiftedEdges = new ArrayList();
+                                BaseEdge[] polyEdges = BasePolygon.GetEdgeArray(polygon3);
+                                BaseVertex[] polyVertices = BasePolygon.GetVertexArray(polygon3);
                                 // Shifting each vertex and edge one place (new index k takes old
                                 // index k+1) moves the quad's start corner, so the diagonal it is
                                 // split along changes. For a quad A,B,C,D the result is B,C,D,A.
-                                for (int k = 0; k < array2.Length; k++)
+                                for (int k = 0; k < polyVertices.Length; k++)
                                 {
                                     // Both arrays are wrapped with their own length, so the last
                                     // slot takes the first element and no index runs past the end.
-                                    arrayList22.Add(array2[(k + 1) % array2.Length]);
-                                    arrayList23.Add(array[(k + 1) % array.Length]);
+                                    shiftedVertices.Add(polyVertices[(k + 1) % polyVertices.Length]);
+                                    shiftedEdges.Add(polyEdges[(k + 1) % polyEdges.Length]);
                                 }
-                                BasePolygon.AssignVertexs(polygon3, arrayList22);
-                                BasePolygon.AssignEdges(polygon3, arrayList23);
+                                BasePolygon.AssignVertexs(polygon3, shiftedVertices);
+                                BasePolygon.AssignEdges(polygon3, shiftedEdges);
                             }
                             component3.UpdateMesh();
                             BaseComponent.ApplyVertexSmoothGroupInfoRecord(component3, this.IsSymmetryFlagOn);
@@ -223,7 +223,7 @@ namespace LanlaNor.AnimationDesign
                     }
                     // The recorded smoothing info is cleared only after every component has been
                     // rebuilt.
-                    foreach (object obj6 in arrayList2)
+                    foreach (object obj6 in affectedComponents)
                     {
                         BaseComponent.ClearVertexSmoothGroupInfoRecord((ArrayList)obj6);
                     }

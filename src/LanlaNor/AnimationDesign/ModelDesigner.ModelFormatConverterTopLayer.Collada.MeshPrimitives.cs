@@ -45,13 +45,13 @@ namespace LanlaNor.AnimationDesign
 					public virtual void Read(System.Xml.XmlTextReader reader)
 					{
 						string string_ = reader.Name;
-						bool flag = reader.IsEmptyElement;
+						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
 						}
 						// An empty element has no end tag, so the method returns with the reader
 						// still on the start tag. Reading on would consume the parent's children.
-						if (!flag)
+						if (!isEmptyElement)
 						{
 							while (reader.Read())
 							{
@@ -145,11 +145,11 @@ namespace LanlaNor.AnimationDesign
 					private void ReadPolyGroupNames1(System.Xml.XmlTextReader reader)
 					{
 						string string_ = reader.Name;
-						bool flag = reader.IsEmptyElement;
+						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
 						}
-						if (!flag)
+						if (!isEmptyElement)
 						{
 							while (reader.Read())
 							{
@@ -180,11 +180,11 @@ namespace LanlaNor.AnimationDesign
 					private void ReadPolyGroupNames2(System.Xml.XmlTextReader reader)
 					{
 						string string_ = reader.Name;
-						bool flag = reader.IsEmptyElement;
+						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
 						}
-						if (!flag)
+						if (!isEmptyElement)
 						{
 							while (reader.Read())
 							{
@@ -215,11 +215,11 @@ namespace LanlaNor.AnimationDesign
 					private void ReadPolyGroupNames3(System.Xml.XmlTextReader reader)
 					{
 						string string_ = reader.Name;
-						bool flag = reader.IsEmptyElement;
+						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
 						}
-						if (!flag)
+						if (!isEmptyElement)
 						{
 							while (reader.Read())
 							{
@@ -309,12 +309,12 @@ namespace LanlaNor.AnimationDesign
 							// Maps each position source to the running count of points of the
 							// sources before it. A face point's global index is this value plus
 							// its vertexIndex.
-							System.Collections.Hashtable hashtable2 = new System.Collections.Hashtable();
+							System.Collections.Hashtable sourcePointOffsets = new System.Collections.Hashtable();
 							int num = 0;
 							for (int i = 0; i < arrayList.Count; i++)
 							{
 								ModelFormatConverterTopLayer.Collada.Source source = (ModelFormatConverterTopLayer.Collada.Source)arrayList[i];
-								hashtable2.Add(source, num);
+								sourcePointOffsets.Add(source, num);
 								if (source.float_array != null && source.float_array.floats != null)
 								{
 									num += source.float_array.floats.Length / 3;
@@ -355,17 +355,17 @@ namespace LanlaNor.AnimationDesign
 							{
 								if (polygons.arPolyPoints != null)
 								{
-									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] current2 in polygons.arPolyPoints)
+									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] facePoints in polygons.arPolyPoints)
 									{
-										int[] array = new int[current2.Length];
-										for (int k = 0; k < current2.Length; k++)
+										int[] array = new int[facePoints.Length];
+										for (int k = 0; k < facePoints.Length; k++)
 										{
-											int num2 = (int)hashtable2[current2[k].vertexSource] + (int)current2[k].vertexIndex;
-											array[k] = num2;
-											this.vertexPoint_polyPoints[num2].Add(current2[k]);
+											int pointIndex = (int)sourcePointOffsets[facePoints[k].vertexSource] + (int)facePoints[k].vertexIndex;
+											array[k] = pointIndex;
+											this.vertexPoint_polyPoints[pointIndex].Add(facePoints[k]);
 											// polyIndex is read before the Add below, so it equals
 											// the index that this face gets in arFaceIndices.
-											current2[k].polyIndex = this.arFaceIndices.Count;
+											facePoints[k].polyIndex = this.arFaceIndices.Count;
 										}
 										// arFaceIndices, arFaceMaterials and arFaceGroupSymbols
 										// are always added to together, so one index addresses all
@@ -380,15 +380,15 @@ namespace LanlaNor.AnimationDesign
 							{
 								if (polylist2.arPolyPoints != null)
 								{
-									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] current2 in polylist2.arPolyPoints)
+									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] facePoints in polylist2.arPolyPoints)
 									{
-										int[] array = new int[current2.Length];
-										for (int k = 0; k < current2.Length; k++)
+										int[] array = new int[facePoints.Length];
+										for (int k = 0; k < facePoints.Length; k++)
 										{
-											int num2 = (int)hashtable2[current2[k].vertexSource] + (int)current2[k].vertexIndex;
-											array[k] = num2;
-											this.vertexPoint_polyPoints[num2].Add(current2[k]);
-											current2[k].polyIndex = this.arFaceIndices.Count;
+											int pointIndex = (int)sourcePointOffsets[facePoints[k].vertexSource] + (int)facePoints[k].vertexIndex;
+											array[k] = pointIndex;
+											this.vertexPoint_polyPoints[pointIndex].Add(facePoints[k]);
+											facePoints[k].polyIndex = this.arFaceIndices.Count;
 										}
 										this.arFaceIndices.Add(array);
 										this.arFaceMaterials.Add(polylist2.material);
@@ -400,15 +400,15 @@ namespace LanlaNor.AnimationDesign
 							{
 								if (triangles2.arPolyPoints != null)
 								{
-									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] current2 in triangles2.arPolyPoints)
+									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] facePoints in triangles2.arPolyPoints)
 									{
-										int[] array = new int[current2.Length];
-										for (int k = 0; k < current2.Length; k++)
+										int[] array = new int[facePoints.Length];
+										for (int k = 0; k < facePoints.Length; k++)
 										{
-											int num2 = (int)hashtable2[current2[k].vertexSource] + (int)current2[k].vertexIndex;
-											array[k] = num2;
-											this.vertexPoint_polyPoints[num2].Add(current2[k]);
-											current2[k].polyIndex = this.arFaceIndices.Count;
+											int pointIndex = (int)sourcePointOffsets[facePoints[k].vertexSource] + (int)facePoints[k].vertexIndex;
+											array[k] = pointIndex;
+											this.vertexPoint_polyPoints[pointIndex].Add(facePoints[k]);
+											facePoints[k].polyIndex = this.arFaceIndices.Count;
 										}
 										this.arFaceIndices.Add(array);
 										this.arFaceMaterials.Add(triangles2.material);
@@ -420,15 +420,15 @@ namespace LanlaNor.AnimationDesign
 							{
 								if (trifans2.arPolyPoints != null)
 								{
-									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] current2 in trifans2.arPolyPoints)
+									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] facePoints in trifans2.arPolyPoints)
 									{
-										int[] array = new int[current2.Length];
-										for (int k = 0; k < current2.Length; k++)
+										int[] array = new int[facePoints.Length];
+										for (int k = 0; k < facePoints.Length; k++)
 										{
-											int num2 = (int)hashtable2[current2[k].vertexSource] + (int)current2[k].vertexIndex;
-											array[k] = num2;
-											this.vertexPoint_polyPoints[num2].Add(current2[k]);
-											current2[k].polyIndex = this.arFaceIndices.Count;
+											int pointIndex = (int)sourcePointOffsets[facePoints[k].vertexSource] + (int)facePoints[k].vertexIndex;
+											array[k] = pointIndex;
+											this.vertexPoint_polyPoints[pointIndex].Add(facePoints[k]);
+											facePoints[k].polyIndex = this.arFaceIndices.Count;
 										}
 										this.arFaceIndices.Add(array);
 										this.arFaceMaterials.Add(trifans2.material);
@@ -440,15 +440,15 @@ namespace LanlaNor.AnimationDesign
 							{
 								if (tristrips2.arPolyPoints != null)
 								{
-									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] current2 in tristrips2.arPolyPoints)
+									foreach (ModelFormatConverterTopLayer.Collada.PolyPoint[] facePoints in tristrips2.arPolyPoints)
 									{
-										int[] array = new int[current2.Length];
-										for (int k = 0; k < current2.Length; k++)
+										int[] array = new int[facePoints.Length];
+										for (int k = 0; k < facePoints.Length; k++)
 										{
-											int num2 = (int)hashtable2[current2[k].vertexSource] + (int)current2[k].vertexIndex;
-											array[k] = num2;
-											this.vertexPoint_polyPoints[num2].Add(current2[k]);
-											current2[k].polyIndex = this.arFaceIndices.Count;
+											int pointIndex = (int)sourcePointOffsets[facePoints[k].vertexSource] + (int)facePoints[k].vertexIndex;
+											array[k] = pointIndex;
+											this.vertexPoint_polyPoints[pointIndex].Add(facePoints[k]);
+											facePoints[k].polyIndex = this.arFaceIndices.Count;
 										}
 										this.arFaceIndices.Add(array);
 										this.arFaceMaterials.Add(tristrips2.material);
@@ -491,7 +491,7 @@ namespace LanlaNor.AnimationDesign
 					public void Read(System.Xml.XmlTextReader reader)
 					{
 						string string_ = reader.Name;
-						bool flag = reader.IsEmptyElement;
+						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
 							if (reader.Name == "name")
@@ -503,7 +503,7 @@ namespace LanlaNor.AnimationDesign
 								this.id = reader.Value;
 							}
 						}
-						if (!flag)
+						if (!isEmptyElement)
 						{
 							while (reader.Read())
 							{
@@ -583,7 +583,7 @@ namespace LanlaNor.AnimationDesign
 					public void Read(System.Xml.XmlTextReader reader)
 					{
 						string string_ = reader.Name;
-						bool flag = reader.IsEmptyElement;
+						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
 							if (reader.Name == "name")
@@ -606,7 +606,7 @@ namespace LanlaNor.AnimationDesign
 								this.material = "#" + this.mesh.geometry.id + reader.Value;
 							}
 						}
-						if (!flag)
+						if (!isEmptyElement)
 						{
 							while (reader.Read())
 							{
@@ -721,7 +721,7 @@ namespace LanlaNor.AnimationDesign
 					public void Read(System.Xml.XmlTextReader reader)
 					{
 						string string_ = reader.Name;
-						bool flag = reader.IsEmptyElement;
+						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
 							if (reader.Name == "name")
@@ -737,7 +737,7 @@ namespace LanlaNor.AnimationDesign
 								this.material = "#" + this.mesh.geometry.id + reader.Value;
 							}
 						}
-						if (!flag)
+						if (!isEmptyElement)
 						{
 							while (reader.Read())
 							{
@@ -871,7 +871,7 @@ namespace LanlaNor.AnimationDesign
 					public void Read(System.Xml.XmlTextReader reader)
 					{
 						string string_ = reader.Name;
-						bool flag = reader.IsEmptyElement;
+						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
 							if (reader.Name == "name")
@@ -887,7 +887,7 @@ namespace LanlaNor.AnimationDesign
 								this.material = "#" + this.mesh.geometry.id + reader.Value;
 							}
 						}
-						if (!flag)
+						if (!isEmptyElement)
 						{
 							while (reader.Read())
 							{
@@ -1004,7 +1004,7 @@ namespace LanlaNor.AnimationDesign
 					public void Read(System.Xml.XmlTextReader reader)
 					{
 						string string_ = reader.Name;
-						bool flag = reader.IsEmptyElement;
+						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
 							if (reader.Name == "name")
@@ -1020,7 +1020,7 @@ namespace LanlaNor.AnimationDesign
 								this.material = "#" + this.mesh.geometry.id + reader.Value;
 							}
 						}
-						if (!flag)
+						if (!isEmptyElement)
 						{
 							while (reader.Read())
 							{

@@ -497,11 +497,11 @@ namespace LanlaNor.AnimationDesign
                     public void Read( XmlTextReader reader )
                     {
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return;
                         while ( reader.Read() )
                         {
@@ -556,7 +556,7 @@ namespace LanlaNor.AnimationDesign
                     public void Read( XmlTextReader reader )
                     {
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                             if ( reader.Name == "name" )
@@ -564,7 +564,7 @@ namespace LanlaNor.AnimationDesign
                             else if ( reader.Name == "id" )
                                 id = reader.Value;
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return;
                         while ( reader.Read() )
                         {
@@ -603,11 +603,11 @@ namespace LanlaNor.AnimationDesign
                     private void ReadTechnique_common( XmlTextReader reader )
                     {
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return;
                         while ( reader.Read() )
                         {
@@ -644,11 +644,11 @@ namespace LanlaNor.AnimationDesign
                     private void ReadTechnique( XmlTextReader reader )
                     {
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return;
                         while ( reader.Read() )
                         {
@@ -688,11 +688,11 @@ namespace LanlaNor.AnimationDesign
                         // over, while the reader still sits on the element.
                         lightType = reader.Name;
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return;
                         while ( reader.Read() )
                         {
@@ -721,11 +721,11 @@ namespace LanlaNor.AnimationDesign
                     {
                         lightType = reader.Name;
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return;
                         while ( reader.Read() )
                         {
@@ -759,11 +759,11 @@ namespace LanlaNor.AnimationDesign
                     {
                         Color color = Color.Empty;
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return color;
                         while ( reader.Read() )
                         {
@@ -801,7 +801,7 @@ namespace LanlaNor.AnimationDesign
                     public void Read( XmlTextReader reader )
                     {
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                             if ( reader.Name == "name" )
@@ -809,7 +809,7 @@ namespace LanlaNor.AnimationDesign
                             else if ( reader.Name == "id" )
                                 id = reader.Value;
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return;
                         while ( reader.Read() )
                         {
@@ -870,7 +870,7 @@ namespace LanlaNor.AnimationDesign
                     public void Read( XmlTextReader reader )
                     {
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                             if ( reader.Name == "name" )
@@ -878,7 +878,7 @@ namespace LanlaNor.AnimationDesign
                             else if ( reader.Name == "id" )
                                 id = reader.Value;
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return;
                         while ( reader.Read() )
                         {
@@ -947,13 +947,13 @@ namespace LanlaNor.AnimationDesign
                     public void Read( XmlTextReader reader )
                     {
                         string thisElement = reader.Name;
-                        bool hasAttribute = reader.IsEmptyElement;
+                        bool isEmptyElement = reader.IsEmptyElement;
                         while ( reader.MoveToNextAttribute() )
                         {
                             if ( reader.Name == "id" )
                                 id = reader.Value;
                         }
-                        if ( hasAttribute )
+                        if ( isEmptyElement )
                             return;
 
                         while ( reader.Read() )
