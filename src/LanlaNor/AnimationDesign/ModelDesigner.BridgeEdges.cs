@@ -53,7 +53,7 @@ namespace LanlaNor.AnimationDesign
                         // subdivided copy is rebuilt from it at the end.
                         if (mainComponent.Subdivided)
                         {
-                            mainComponent = (Component)mainComponent.baseMeshComponent;
+                            mainComponent = mainComponent.baseMeshComponent;
                         }
                         ArrayList selectedEdges = new ArrayList();
                         foreach (Edge e in mainComponent.ar_Edges)
@@ -395,7 +395,7 @@ namespace LanlaNor.AnimationDesign
                                 // generalFlag as a visited mark.
                                 foreach (Vertex trav in mainComponent.ar_Vertexs)
                                 {
-                                    ((Vertex)trav).generalFlag = false;
+                                    trav.generalFlag = false;
                                 }
                                 foreach (Edge b11 in bn)
                                 {

@@ -484,7 +484,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         continue;
                     }
-                    Component target = (Component)com.baseMeshComponent;
+                    Component target = com.baseMeshComponent;
                     ArrayList selected = new ArrayList();
                     foreach (BaseEdge be in target.ar_Edges)
                     {

@@ -63,7 +63,7 @@ namespace LanlaNor.AnimationDesign
                 foreach (Component component in chi.components)
                 {
                     if (component.Disabled) continue;
-                    Component editableMesh = component.Subdivided ? (Component)component.baseMeshComponent : component;
+                    Component editableMesh = component.Subdivided ? component.baseMeshComponent : component;
                     foreach (Edge edge in editableMesh.ar_Edges)
                     {
                         if (!edge.IsHidden() && edge.selected && edge.IsUVSeamEdge())

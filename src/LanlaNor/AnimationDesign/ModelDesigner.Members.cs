@@ -190,7 +190,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     foreach (Component c in ch.components)
                     {
-                        if (!c.Disabled) meshes.Add(c.Subdivided ? (Component)c.baseMeshComponent : c);
+                        if (!c.Disabled) meshes.Add(c.Subdivided ? c.baseMeshComponent : c);
                     }
                 }
                 return meshes;

@@ -100,7 +100,7 @@ namespace LanlaNor.AnimationDesign
                     Component editableMesh = component;
                     if (editableMesh.Subdivided)
                     {
-                        editableMesh = (Component)editableMesh.baseMeshComponent;
+                        editableMesh = editableMesh.baseMeshComponent;
                     }
                     meshes.Add(editableMesh);
                 }

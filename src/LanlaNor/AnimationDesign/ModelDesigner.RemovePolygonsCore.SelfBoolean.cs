@@ -39,7 +39,7 @@ namespace LanlaNor.AnimationDesign
                             // For a subdivided component the base mesh is edited instead, since
                             // the subdivided one is derived from it.
                             if (comp.Subdivided)
-                                comp = (Component)comp.baseMeshComponent;
+                                comp = comp.baseMeshComponent;
 
 
                             if (componentIn == null || comp == componentIn)

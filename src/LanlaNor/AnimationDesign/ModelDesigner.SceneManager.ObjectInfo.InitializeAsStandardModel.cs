@@ -510,7 +510,7 @@ namespace LanlaNor.AnimationDesign
                                     // happens, assigningOK stays false for the rest of the loop.
                                     // Every later slot then takes vertex 0, so the array never
                                     // holds nulls.
-                                    if (index1 >= (int)loadedComponent.totalNumVertexs || BaseVertex.Contains((BaseVertex)loadedComponent.ar_Vertexs[index1], polygonVertices))
+                                    if (index1 >= loadedComponent.totalNumVertexs || BaseVertex.Contains((BaseVertex)loadedComponent.ar_Vertexs[index1], polygonVertices))
                                     {
                                         assigningOK = false;
                                         invalidPolyFound = true;
@@ -686,7 +686,7 @@ namespace LanlaNor.AnimationDesign
                                                 }
                                             }
                                         }
-                                        VertexAttachingGroup.AssignPolys(ref attachingGroup, (ArrayList)arrayList);
+                                        VertexAttachingGroup.AssignPolys(ref attachingGroup, arrayList);
                                         if (arrayList.Count > 0)
                                             list3.Add((object)attachingGroup);
                                     }
@@ -705,7 +705,7 @@ namespace LanlaNor.AnimationDesign
                                         if (arrayList.Count > 0)
                                         {
                                             VertexAttachingGroup attachingGroup = new VertexAttachingGroup();
-                                            VertexAttachingGroup.AssignPolys(ref attachingGroup, (ArrayList)arrayList);
+                                            VertexAttachingGroup.AssignPolys(ref attachingGroup, arrayList);
                                             BaseVertex.AddAttachingGroup((BaseVertex)vertex, ref attachingGroup);
                                         }
                                     }
@@ -759,7 +759,7 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     int edgeInfosvertexAIndex = componentInfo.edgeInfos[index].vertexAIndex;
                                     int edgeInfosvertexBIndex = componentInfo.edgeInfos[index].vertexBIndex;
-                                    if (edgeInfosvertexAIndex > -1 && edgeInfosvertexAIndex < (int)loadedComponent.totalNumVertexs && (edgeInfosvertexBIndex > -1 && edgeInfosvertexBIndex < (int)loadedComponent.totalNumVertexs))
+                                    if (edgeInfosvertexAIndex > -1 && edgeInfosvertexAIndex < loadedComponent.totalNumVertexs && (edgeInfosvertexBIndex > -1 && edgeInfosvertexBIndex < loadedComponent.totalNumVertexs))
                                     {
                                         Vertex edgeVertA = (Vertex)loadedComponent.ar_Vertexs[edgeInfosvertexAIndex];
                                         Vertex edgeVertB = (Vertex)loadedComponent.ar_Vertexs[edgeInfosvertexBIndex];
@@ -776,8 +776,8 @@ namespace LanlaNor.AnimationDesign
                                                 if ((object)vertA == edgeVertB)
                                                 {
                                                     BaseVertex vertex = vertA;
-                                                    loadedComponent.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertA = (int)vertB.vertexIndexInArray;
-                                                    loadedComponent.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertB = (int)vertex.vertexIndexInArray;
+                                                    loadedComponent.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertA = vertB.vertexIndexInArray;
+                                                    loadedComponent.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertB = vertex.vertexIndexInArray;
                                                 }
                                                 loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseWeight = componentInfo.edgeInfos[index].creaseWeight;
                                                 loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseGroup = componentInfo.edgeInfos[index].creaseGroup;
@@ -804,7 +804,7 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         int edgeGroupInfosvertexAIndex = componentInfo.edgeGroupInfos[index].vertexAIndex;
                                         int edgeGroupInfosvertexBIndex = componentInfo.edgeGroupInfos[index].vertexBIndex;
-                                        if (edgeGroupInfosvertexAIndex > -1 && edgeGroupInfosvertexAIndex < (int)loadedComponent.totalNumVertexs && (edgeGroupInfosvertexBIndex > -1 && edgeGroupInfosvertexBIndex < (int)loadedComponent.totalNumVertexs))
+                                        if (edgeGroupInfosvertexAIndex > -1 && edgeGroupInfosvertexAIndex < loadedComponent.totalNumVertexs && (edgeGroupInfosvertexBIndex > -1 && edgeGroupInfosvertexBIndex < loadedComponent.totalNumVertexs))
                                         {
                                             Vertex edgeGroupVertA = (Vertex)loadedComponent.ar_Vertexs[edgeGroupInfosvertexAIndex];
                                             Vertex edgeGroupVertB = (Vertex)loadedComponent.ar_Vertexs[edgeGroupInfosvertexBIndex];

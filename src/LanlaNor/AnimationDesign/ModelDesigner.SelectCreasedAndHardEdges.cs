@@ -35,7 +35,7 @@ namespace LanlaNor.AnimationDesign {
 						// Subdivided components are edited through their base mesh, because
 						// selection and crease data are kept on the cage.
 						if(editableMesh.Subdivided) {
-							editableMesh = (Component)editableMesh.baseMeshComponent;
+							editableMesh = editableMesh.baseMeshComponent;
 						}
 						bool eligibleForSelectionChanging = false;
 						// When any vertex of the mesh or its ISO vertices has a non-zero weight,
@@ -320,7 +320,7 @@ namespace LanlaNor.AnimationDesign {
 								if(!component.Disabled) {
 									Component editableMesh = component;
 									if(editableMesh.Subdivided) {
-										editableMesh = (Component)editableMesh.baseMeshComponent;
+										editableMesh = editableMesh.baseMeshComponent;
 									}
 									bool eligibleForSelectionChanging = false;
 									bool someVertexWeighted = false;
@@ -407,7 +407,7 @@ namespace LanlaNor.AnimationDesign {
 						if(!component.Disabled) {
 							Component editableMesh = component;
 							if(editableMesh.Subdivided) {
-								editableMesh = (Component)editableMesh.baseMeshComponent;
+								editableMesh = editableMesh.baseMeshComponent;
 							}
 							bool eligibleForSelectionChanging = false;
 							bool someVertexWeighted = false;
@@ -488,7 +488,7 @@ namespace LanlaNor.AnimationDesign {
 						if(!component.Disabled) {
 							Component editableMesh = component;
 							if(editableMesh.Subdivided) {
-								editableMesh = (Component)editableMesh.baseMeshComponent;
+								editableMesh = editableMesh.baseMeshComponent;
 							}
 							bool eligibleForSelectionChanging = false;
 							bool someVertexWeighted = false;
@@ -571,7 +571,7 @@ namespace LanlaNor.AnimationDesign {
 						if(!component.Disabled) {
 							Component editableMesh = component;
 							if(editableMesh.Subdivided) {
-								editableMesh = (Component)editableMesh.baseMeshComponent;
+								editableMesh = editableMesh.baseMeshComponent;
 							}
 							bool eligibleForSelectionChanging = false;
 							bool someVertexWeighted = false;
@@ -701,7 +701,7 @@ namespace LanlaNor.AnimationDesign {
 					if(!component.Disabled) {
 						Component editableMesh = component;
 						if(editableMesh.Subdivided) {
-							editableMesh = (Component)editableMesh.baseMeshComponent;
+							editableMesh = editableMesh.baseMeshComponent;
 						}
 						bool someEdgeSelected = false;
 						foreach(Edge edge in editableMesh.ar_Edges) {
@@ -747,7 +747,7 @@ namespace LanlaNor.AnimationDesign {
 							if(!component.Disabled) {
 								Component editableMesh = component;
 								if(editableMesh.Subdivided) {
-									editableMesh = (Component)editableMesh.baseMeshComponent;
+									editableMesh = editableMesh.baseMeshComponent;
 								}
 								bool someEdgeSelected = false;
 								foreach(Edge edge in editableMesh.ar_Edges) {

@@ -115,7 +115,7 @@ namespace LanlaNor.AnimationDesign
 
 							component = c;
 							// Use the base mesh of subdivided components
-							if( component.Subdivided ) component = (Component)component.baseMeshComponent;
+							if( component.Subdivided ) component = component.baseMeshComponent;
 
 							// Compute Vertex Weights for edit objects using the spline
 						    if( component.ar_Vertexs.Length == 0 ) continue;
@@ -341,7 +341,7 @@ namespace LanlaNor.AnimationDesign
             Component component = c;
 
             // Use the base mesh of subdivided components
-            if (component.Subdivided) component = (Component)component.baseMeshComponent;
+            if (component.Subdivided) component = component.baseMeshComponent;
 
             ArrayList vertsSelected = new ArrayList();
             foreach (Vertex v in component.ar_Vertexs)

@@ -55,12 +55,12 @@ namespace LanlaNor.AnimationDesign
                         continue;
                     }
 
-                    Component target = (Component)com;
+                    Component target = com;
                     if (target.Subdivided)
                     {
                         // For a subdivided component, edges are read from its base mesh, so guide
                         // lines follow the cage edges.
-                        target = (Component)target.baseMeshComponent;
+                        target = target.baseMeshComponent;
                     }
                     foreach (LanlaNor.BaseEdge edge in target.ar_Edges)
                     {
@@ -104,7 +104,7 @@ namespace LanlaNor.AnimationDesign
                     // Maps a subdivided edge to its top parent edge in the base mesh before
                     // reading its vertices.
                     int top_index = lowerCom.edgeSubdivisionInfosTopParentEdgeIndex[he.edgeIndexInArray];
-                    lowerCom = (Component)lowerCom.baseMeshComponent;
+                    lowerCom = lowerCom.baseMeshComponent;
                     he = (Edge)lowerCom.ar_Edges[top_index];
                 }
                 Vector3 ptA = Vertex.ComputeWorldPosition((Vertex)BaseEdge.GetVertA(he));
@@ -226,10 +226,10 @@ namespace LanlaNor.AnimationDesign
                             continue;
                         }
 
-                        Component com1 = (Component)com;
+                        Component com1 = com;
                         if (com1.Subdivided)
                         {
-                            com1 = (Component)com1.baseMeshComponent;
+                            com1 = com1.baseMeshComponent;
                         }
                         ArrayList edgeToSplitList = new ArrayList();
                         foreach (LanlaNor.BaseEdge edge in com1.ar_Edges)
@@ -546,10 +546,10 @@ namespace LanlaNor.AnimationDesign
                                     continue;
                                 }
 
-                                Component target = (Component)com;
+                                Component target = com;
                                 // Always works on the base mesh component, whether or not the
                                 // component is subdivided.
-                                target = (Component)target.baseMeshComponent;
+                                target = target.baseMeshComponent;
                                 bool found = false;
                                 if (true)
                                 {

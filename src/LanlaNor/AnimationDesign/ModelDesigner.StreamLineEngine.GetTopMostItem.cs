@@ -517,7 +517,7 @@ namespace LanlaNor.AnimationDesign
                                                     Vector3.TransformCoordinate(
                                                         workingVertex.vertex.component.ar_VertexGeometryInfos[workingVertex.vertex.vertexIndexInArray].vPos_XXX,
                                                         workingVertex.vertex.component.frame.CombinedTransformationMatrix),
-                                                    Matrix.Invert(((BasicVisibleObject)((Component)component.instanceSourceComponent).characterHolder.CharacterObject).ObjectMatrix) *
+                                                    Matrix.Invert(((BasicVisibleObject)component.instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) *
                                                         ((CharacterHolder)component.characterHolder).InstanceTransformMatrix);
                                             topPt = vertexPt;
                                             topItem = workingVertex;
@@ -662,7 +662,7 @@ namespace LanlaNor.AnimationDesign
                                                         Vector3.TransformCoordinate(
                                                             workingVertex.vertex.component.ar_VertexGeometryInfos[workingVertex.vertex.vertexIndexInArray].vPos_XXX,
                                                             workingVertex.vertex.component.frame.CombinedTransformationMatrix),
-                                                        Matrix.Invert(((BasicVisibleObject)((Component)component.instanceSourceComponent).characterHolder.CharacterObject).ObjectMatrix) *
+                                                        Matrix.Invert(((BasicVisibleObject)component.instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) *
                                                             ((CharacterHolder)component.characterHolder).InstanceTransformMatrix);
                                                 topPt = vertexPt;
                                                 topItem = workingVertex;
@@ -1233,7 +1233,7 @@ namespace LanlaNor.AnimationDesign
                                                     Vector3.TransformCoordinate(
                                                         workingVertex.vertex.component.ar_VertexGeometryInfos[workingVertex.vertex.vertexIndexInArray].vPos_XXX,
                                                         workingVertex.vertex.component.frame.CombinedTransformationMatrix),
-                                                    Matrix.Invert(((BasicVisibleObject)((Component)component.instanceSourceComponent).characterHolder.CharacterObject).ObjectMatrix) *
+                                                    Matrix.Invert(((BasicVisibleObject)component.instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) *
                                                         ((CharacterHolder)component.characterHolder).InstanceTransformMatrix);
                                             topPt = vertexPt;
                                             topItem = workingVertex;
@@ -1404,7 +1404,7 @@ namespace LanlaNor.AnimationDesign
                                                         Vector3.TransformCoordinate(
                                                             workingVertex.vertex.component.ar_VertexGeometryInfos[workingVertex.vertex.vertexIndexInArray].vPos_XXX,
                                                             workingVertex.vertex.component.frame.CombinedTransformationMatrix),
-                                                        Matrix.Invert(((BasicVisibleObject)((Component)component.instanceSourceComponent).characterHolder.CharacterObject).ObjectMatrix) *
+                                                        Matrix.Invert(((BasicVisibleObject)component.instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) *
                                                             ((CharacterHolder)component.characterHolder).InstanceTransformMatrix);
                                                 topPt = vertexPt;
                                                 topItem = workingVertex;

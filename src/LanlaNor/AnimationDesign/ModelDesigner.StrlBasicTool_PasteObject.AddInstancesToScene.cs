@@ -251,8 +251,8 @@ namespace LanlaNor.AnimationDesign
                                     Component cn_chAfterKernel = (Component)chAfterKernel.components[0];
                                     Component cn_chAfterTransition = (Component)chAfterTransition.components[0];
 
-                                    cn_chAfterKernel = (Component)cn_chAfterKernel.baseMeshComponent;
-                                    cn_chAfterTransition = (Component)cn_chAfterTransition.baseMeshComponent;
+                                    cn_chAfterKernel = cn_chAfterKernel.baseMeshComponent;
+                                    cn_chAfterTransition = cn_chAfterTransition.baseMeshComponent;
 
                                     verts_chAfterKernel = new Vector3[cn_chAfterKernel.ar_Vertexs.Length];
                                     for (int i = 0; i < cn_chAfterKernel.ar_Vertexs.Length; i++)
@@ -320,7 +320,7 @@ namespace LanlaNor.AnimationDesign
                                     if (selectionUnit.transitionEnabled && selectionUnit.selectionGroups.Count > 1)
                                     {
                                         Component lcomponentCorer = (Component)ch.components[0];
-                                        lcomponentCorer = (Component)lcomponentCorer.baseMeshComponent;
+                                        lcomponentCorer = lcomponentCorer.baseMeshComponent;
 
                                         // This ratio runs from 0 to 1 across the groups and is
                                         // remapped piecewise so that the bias point maps to 0.5.
@@ -362,7 +362,7 @@ namespace LanlaNor.AnimationDesign
 										// has taken its place.
 										g.chInstance.Dispose();
 										Component cn_ch = (Component)ch.components[0];
-										cn_ch = (Component)cn_ch.baseMeshComponent;
+										cn_ch = cn_ch.baseMeshComponent;
 
 										// set the central poses of items for transition shared by selectionGroup polygons on border
 
@@ -463,7 +463,7 @@ namespace LanlaNor.AnimationDesign
 													Component softKernelCmpt = (Component)softKernel.components[0];
 													if (softKernelCmpt.Subdivided)
 													{
-														softKernelCmpt = (Component)softKernelCmpt.baseMeshComponent;
+														softKernelCmpt = softKernelCmpt.baseMeshComponent;
 													}
 													// Hidden vertices are cleared so that every kernel
 													// vertex takes part in the lattice binding.
@@ -918,7 +918,7 @@ namespace LanlaNor.AnimationDesign
 												Component softKernelCmpt = (Component)softKernel.components[0];
 												if (softKernelCmpt.Subdivided)
 												{
-													softKernelCmpt = (Component)softKernelCmpt.baseMeshComponent;
+													softKernelCmpt = softKernelCmpt.baseMeshComponent;
 												}
 												foreach (BaseVertex v in softKernelCmpt.ar_Vertexs) ((Vertex)v).selfHidden = false;
                                                 
@@ -1017,7 +1017,7 @@ namespace LanlaNor.AnimationDesign
 												// subdivision level, or into the plain mesh, so that
 												// its derived data matches.
 												Component cmptBased_ch = (Component)ch.components[0];
-												cmptBased_ch = (Component)cmptBased_ch.baseMeshComponent;
+												cmptBased_ch = cmptBased_ch.baseMeshComponent;
 												ArrayList verts = new ArrayList();
 												foreach (Vertex v in cmptBased_ch.ar_Vertexs)
 												{

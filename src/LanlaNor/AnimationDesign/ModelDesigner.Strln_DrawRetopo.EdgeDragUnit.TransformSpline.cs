@@ -606,7 +606,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         // Orthographic views have no depth falloff, so the scale comes from the
                         // projection's M22 term instead of the distance.
-                        grbRatio = 2.0f / (float)op.modelDesigner.graphicWindow.selectedPresentTarget.matProjOriginal.M22 * (float)(cursorMove) / op.modelDesigner.graphicWindow.selectedPresentTarget.backBufferHeight;
+                        grbRatio = 2.0f / op.modelDesigner.graphicWindow.selectedPresentTarget.matProjOriginal.M22 * (float)(cursorMove) / op.modelDesigner.graphicWindow.selectedPresentTarget.backBufferHeight;
                     }
                     // The result is divided by the 2D zoom, so a zoomed-in view moves by a smaller
                     // world amount per pixel.

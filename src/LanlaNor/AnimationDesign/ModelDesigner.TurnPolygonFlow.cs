@@ -68,7 +68,7 @@ namespace LanlaNor.AnimationDesign
 							{
 								// A subdivided component is edited through its base mesh. The
 								// subdivision is rebuilt from it at the end.
-								meshComponent = (Component)meshComponent.baseMeshComponent;
+								meshComponent = meshComponent.baseMeshComponent;
 							}
 							ArrayList affectedPolys = new ArrayList();
 							bool keepPositiveSide = true;
