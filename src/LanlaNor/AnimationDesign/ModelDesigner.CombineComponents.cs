@@ -36,7 +36,7 @@ namespace LanlaNor.AnimationDesign
             Hashtable byHolder = new Hashtable();
             foreach (Component c in others)
             {
-                CharacterHolder ch = (CharacterHolder)c.characterHolder;
+                CharacterHolder ch = c.characterHolder;
                 if (byHolder[ch] == null) byHolder[ch] = new ArrayList();
                 ((ArrayList)byHolder[ch]).Add(c);
             }
@@ -46,9 +46,9 @@ namespace LanlaNor.AnimationDesign
                 ch.modified = true;
             }
             host.TidyUpSubobjectArrays();
-            ((CharacterHolder)host.characterHolder).ComputeProfileData();
+            host.characterHolder.ComputeProfileData();
             host.SynclonizeSelectionByComponent();
-            ((CharacterHolder)host.characterHolder).modified = true;
+            host.characterHolder.modified = true;
         }
 
         /// <summary>Within each selected object, the selected meshes are combined into one (Util.DuplicateComponents).</summary>

@@ -126,8 +126,8 @@ namespace LanlaNor.AnimationDesign
                         }
                         if (highlightedQuads.Count > 0)
                         {
-                            Component component2 = (Component)highlightedPoly.component;
-                            CharacterHolder characterHolder2 = (CharacterHolder)component2.characterHolder;
+                            Component component2 = highlightedPoly.component;
+                            CharacterHolder characterHolder2 = component2.characterHolder;
                             bool flag2 = true;
                             ArrayList highlightedQuadCopies = new ArrayList();
                             foreach (object obj2 in highlightedQuads)

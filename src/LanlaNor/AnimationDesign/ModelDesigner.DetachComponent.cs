@@ -14,7 +14,7 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         private CharacterHolder CreateMeshCharacterFromPolys(Component source, ArrayList polys, string name)
         {
-            CharacterHolder sourceCh = (CharacterHolder)source.characterHolder;
+            CharacterHolder sourceCh = source.characterHolder;
             CharacterHolder ch = CharacterHolder.CreateEmptyMeshCharacter(this, false, false, name);
             Component target = (Component)ch.components[0];
             AddPolyCopies(target, polys);

@@ -1123,7 +1123,7 @@ namespace LanlaNor.AnimationDesign
                 componentInternal = value;
 
                 if (value != null)
-                    this.Character = (CharacterHolder)value.characterHolder;
+                    this.Character = value.characterHolder;
                 else
                     this.Character = null;
 

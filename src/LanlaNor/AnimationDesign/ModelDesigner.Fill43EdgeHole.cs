@@ -35,7 +35,7 @@ namespace LanlaNor.AnimationDesign
                     verts.Reverse();
                 }
             }
-            CharacterHolder ch = (CharacterHolder)component.characterHolder;
+            CharacterHolder ch = component.characterHolder;
             if (createKey)
             {
                 UndoRedoManager.UndoRedoFlags flags = new UndoRedoManager.UndoRedoFlags();

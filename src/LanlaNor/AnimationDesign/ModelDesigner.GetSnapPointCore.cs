@@ -580,7 +580,7 @@ namespace LanlaNor.AnimationDesign
 						if(aPolyDetecte != null && snapToPolyCenter)
 						{
 							Polygon aPoly = (Polygon)aPolyDetecte;
-							Component ayCom = (Component)aPoly.component;
+							Component ayCom = aPoly.component;
 							ptPoly = Vector3.Zero;
 							BaseVertex[] aAlVts = aPoly.GetVertexArray();
 							foreach(Vertex vtOfPoly in aAlVts)
@@ -611,7 +611,7 @@ namespace LanlaNor.AnimationDesign
 									// scale, then apply the instance transform.
 									Matrix localMatrix = Matrix.Invert(((BasicVisibleObject)((Component)aPoly.component).instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) * Matrix.Scaling(((BasicVisibleObject)((Component)aPoly.component).instanceSourceComponent.characterHolder.CharacterObject).vScale) * ((CharacterHolder)aPoly.component.characterHolder).InstanceTransformMatrix;
 									Polygon polyOri = aPoly.polygon;
-									Component ayCom = (Component)polyOri.component;
+									Component ayCom = polyOri.component;
 									position = Vector3.Zero;
 									BaseVertex[] aAlVts = polyOri.GetVertexArray();
 									foreach(Vertex vtOfPoly in aAlVts)
@@ -625,7 +625,7 @@ namespace LanlaNor.AnimationDesign
 								else
 								{
 									Polygon aPoly = (Polygon)(detectedPolyBase);
-									Component ayCom = (Component)aPoly.component;
+									Component ayCom = aPoly.component;
 									position = Vector3.Zero;
 									BaseVertex[] aAlVts = aPoly.GetVertexArray();
 									foreach(Vertex vtOfPoly in aAlVts)
@@ -715,7 +715,7 @@ namespace LanlaNor.AnimationDesign
 							if(detectedObject is Vertex)
 							{
 								Component ayCom = (Component)((Vertex)detectedObject).component;
-								CharacterHolder ayCh = (CharacterHolder)ayCom.characterHolder;
+								CharacterHolder ayCh = ayCom.characterHolder;
 
 								if(usingVert)
 								{
@@ -750,7 +750,7 @@ namespace LanlaNor.AnimationDesign
 							else if(detectedObject is InstanceVertex)
 							{
 								Component ayCom = (Component)((InstanceVertex)detectedObject).component;
-								CharacterHolder ayCh = (CharacterHolder)ayCom.characterHolder;
+								CharacterHolder ayCh = ayCom.characterHolder;
 								CharacterHolder ayCh2 = ayCh.instanceSourceCharacterHolder;
 								Component ayCom2 = ayCom.instanceSourceComponent;
 
@@ -785,12 +785,12 @@ namespace LanlaNor.AnimationDesign
 							if(detectedObject is Edge)
 							{
 								Component ayCom = (Component)((Edge)detectedObject).component;
-								CharacterHolder ayCh = (CharacterHolder)ayCom.characterHolder;
+								CharacterHolder ayCh = ayCom.characterHolder;
 								if(usingEdge)
 								{
 									topObject = detectedObject;
 									Edge anEdge = (Edge)detectedObject;
-									Component anotherCom = (Component)anEdge.component;
+									Component anotherCom = anEdge.component;
 									BaseVertex vtA = anEdge.GetVertA();
 									BaseVertex vtB = anEdge.GetVertB();
 									Vector3 ptAWorld = Vector3.TransformCoordinate(vtA.component.ar_VertexGeometryInfos[vtA.vertexIndexInArray].vPos_XXX, anEdge.component.frame.CombinedTransformationMatrix);
@@ -802,7 +802,7 @@ namespace LanlaNor.AnimationDesign
 									// screen info. This stays after the call.
 									if(snapToEdgeMidPt)
 									{
-										((Component)anEdge.component).ar_EdgeScrPresentInfos[anEdge.edgeIndexInArray].rayIntersectPos = 0.5f;
+										anEdge.component.ar_EdgeScrPresentInfos[anEdge.edgeIndexInArray].rayIntersectPos = 0.5f;
 										BaseVertex vtA2 = anEdge.GetVertA();
 										BaseVertex vtB2 = anEdge.GetVertB();
 										Vector3 ptAWorld2 = Vector3.TransformCoordinate(vtA2.component.ar_VertexGeometryInfos[vtA2.vertexIndexInArray].vPos_XXX, anEdge.component.frame.CombinedTransformationMatrix);
@@ -837,7 +837,7 @@ namespace LanlaNor.AnimationDesign
 							else if(detectedObject is InstanceEdge)
 							{
 								Component ayCom = (Component)((InstanceEdge)detectedObject).component;
-								CharacterHolder ayCh = (CharacterHolder)ayCom.characterHolder;
+								CharacterHolder ayCh = ayCom.characterHolder;
 								CharacterHolder ayCh2 = ayCh.instanceSourceCharacterHolder;
 								Component ayCom2 = ayCom.instanceSourceComponent;
 								if(snapToEdgeMidPt || snapToEdge)
@@ -895,7 +895,7 @@ namespace LanlaNor.AnimationDesign
 							else if(detectedObject is Polygon)
 							{
 								Component ayCom = (Component)((Polygon)detectedObject).component;
-								CharacterHolder ayCh = (CharacterHolder)ayCom.characterHolder;
+								CharacterHolder ayCh = ayCom.characterHolder;
 								if(snapToFace || snapToPolyCenter)
 								{
 									ptVert = new ReferenceVector3(detectDetailedPt);
@@ -926,7 +926,7 @@ namespace LanlaNor.AnimationDesign
 							else if(detectedObject is InstancePolygon)
 							{
 								Component ayCom = (Component)((InstancePolygon)detectedObject).component;
-								CharacterHolder ayCh = (CharacterHolder)ayCom.characterHolder;
+								CharacterHolder ayCh = ayCom.characterHolder;
 								CharacterHolder ayCh2 = ayCh.instanceSourceCharacterHolder;
 								Component ayCom2 = ayCom.instanceSourceComponent;
 								if(snapToFace || snapToPolyCenter)

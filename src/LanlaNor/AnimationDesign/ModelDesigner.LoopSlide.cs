@@ -117,7 +117,7 @@ namespace LanlaNor.AnimationDesign {
                     }
 
                     //计算屏幕坐标
-                    var currentComponent = (Component)vertA_Out.component;
+                    var currentComponent = vertA_Out.component;
                     var matVP = currentComponent.frame.CombinedTransformationMatrix
                             * modelDesigner.graphicWindow.selectedPresentTarget.matView
                             * modelDesigner.graphicWindow.selectedPresentTarget.matProj;

@@ -132,7 +132,7 @@ namespace LanlaNor.AnimationDesign
                // looks at poly.selected, picks it up.
                poly1.selected = true;
 
-                Component comp = (Component)poly1.component;
+                Component comp = poly1.component;
 
                 ArrayList polysToBeDeleted = new ArrayList();
                 polysToBeDeleted.Add(poly1);

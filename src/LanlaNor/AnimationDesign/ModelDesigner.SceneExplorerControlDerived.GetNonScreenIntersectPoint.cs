@@ -277,7 +277,7 @@ namespace LanlaNor.AnimationDesign
 
                         // The same sphere test applies per component, with the isolation exception
                         // taken from the owning holder.
-                        if (ch.RayRunsThroughBoundingSphere(projPt, projDir) || ((CharacterHolder)ch.characterHolder).isolatedHidden)
+                        if (ch.RayRunsThroughBoundingSphere(projPt, projDir) || ch.characterHolder.isolatedHidden)
                         {
                             validChList.Add(ch);
 

@@ -52,7 +52,7 @@ namespace LanlaNor.AnimationDesign
                     SceneManager.RegulateMatrix(ref modelMatrix);
                     for (int index = 0; index < modelInfo.modelMiscInfo.numGuidLines; ++index)
                     {
-                        GuidLine guidLine = new GuidLine((CharacterHolder)character, new Vector3(modelInfo.modelMiscInfo.guidLinePtAX[index], modelInfo.modelMiscInfo.guidLinePtAY[index], modelInfo.modelMiscInfo.guidLinePtAZ[index]), new Vector3(modelInfo.modelMiscInfo.guidLinePtBX[index], modelInfo.modelMiscInfo.guidLinePtBY[index], modelInfo.modelMiscInfo.guidLinePtBZ[index]));
+                        GuidLine guidLine = new GuidLine(character, new Vector3(modelInfo.modelMiscInfo.guidLinePtAX[index], modelInfo.modelMiscInfo.guidLinePtAY[index], modelInfo.modelMiscInfo.guidLinePtAZ[index]), new Vector3(modelInfo.modelMiscInfo.guidLinePtBX[index], modelInfo.modelMiscInfo.guidLinePtBY[index], modelInfo.modelMiscInfo.guidLinePtBZ[index]));
                         guidLine.hidden = modelInfo.modelMiscInfo.guidLineHiddens[index];
                         character.guidLines.Add((object)guidLine);
                     }

@@ -122,7 +122,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     Component c = (Component)comps[i];
                     ArrayList polys = (ArrayList)polyLists[i];
-                    CharacterHolder ch = (CharacterHolder)c.characterHolder;
+                    CharacterHolder ch = c.characterHolder;
 
                     // The second mesh is a scratch copy of the polygons in c's space (as Util.CopyComponent makes).
                     Component second = new Component();

@@ -98,7 +98,7 @@ namespace LanlaNor.AnimationDesign
             Edge he = this.streamLineEngine.HighlightedEdge;
             if (!edgeSelectedFound && he != null)
             {
-                Component lowerCom = (Component)he.component;
+                Component lowerCom = he.component;
                 if (lowerCom.Subdivided)
                 {
                     // Maps a subdivided edge to its top parent edge in the base mesh before

@@ -157,7 +157,7 @@ namespace LanlaNor.AnimationDesign
                             if (objVertex != null && objVertex is Vertex)
                             {
                                 Vertex v = (Vertex)objVertex;
-                                Component component = (Component)e.component;
+                                Component component = e.component;
 
                                 // This branch handles a mesh that is not subdivided. The
                                 // subdivided case compares against the sub-vertices of the top
@@ -174,7 +174,7 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     else
                                     {
-                                        Component comp = (Component)component;
+                                        Component comp = component;
                                         bool[] ar_VertexCullInfos = comp.ar_VertexCullInfos0;
                                         if (workingSelectPresentTargetIndex == 1)
                                             ar_VertexCullInfos = comp.ar_VertexCullInfos1;
@@ -305,7 +305,7 @@ namespace LanlaNor.AnimationDesign
                                             {
                                                 Vertex v2 = (Vertex)(pvc == 0 ? pedge.GetVertA() : pedge.GetVertB()); ;
 
-                                                Component comp = (Component)v2.component;
+                                                Component comp = v2.component;
                                                 bool[] ar_VertexCullInfos = comp.ar_VertexCullInfos0;
                                                 if (workingSelectPresentTargetIndex == 1)
                                                     ar_VertexCullInfos = comp.ar_VertexCullInfos1;
@@ -446,7 +446,7 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     else
                                     {
-                                        Component comp = (Component)component;
+                                        Component comp = component;
                                         bool[] ar_VertexCullInfos = comp.ar_VertexCullInfos0;
                                         if (workingSelectPresentTargetIndex == 1)
                                             ar_VertexCullInfos = comp.ar_VertexCullInfos1;
@@ -518,7 +518,7 @@ namespace LanlaNor.AnimationDesign
                                                         workingVertex.vertex.component.ar_VertexGeometryInfos[workingVertex.vertex.vertexIndexInArray].vPos_XXX,
                                                         workingVertex.vertex.component.frame.CombinedTransformationMatrix),
                                                     Matrix.Invert(((BasicVisibleObject)component.instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) *
-                                                        ((CharacterHolder)component.characterHolder).InstanceTransformMatrix);
+                                                        component.characterHolder.InstanceTransformMatrix);
                                             topPt = vertexPt;
                                             topItem = workingVertex;
                                         }
@@ -579,7 +579,7 @@ namespace LanlaNor.AnimationDesign
                                                 else if (workingSelectPresentTargetIndex == 2) ar_VertexCullInfos = comp.ar_VertexCullInfos2;
                                                 else if (workingSelectPresentTargetIndex == 3) ar_VertexCullInfos = comp.ar_VertexCullInfos3;
 
-                                                if (((Component)v2.component).vertexSubdivisionInfosTopParentVertexIndex[v2.vertexIndexInArray] != -1)
+                                                if (v2.component.vertexSubdivisionInfosTopParentVertexIndex[v2.vertexIndexInArray] != -1)
                                                 {
                                                     if (allowHiddenVertex ||
                                                         v2.IsHidden() == false)
@@ -663,7 +663,7 @@ namespace LanlaNor.AnimationDesign
                                                             workingVertex.vertex.component.ar_VertexGeometryInfos[workingVertex.vertex.vertexIndexInArray].vPos_XXX,
                                                             workingVertex.vertex.component.frame.CombinedTransformationMatrix),
                                                         Matrix.Invert(((BasicVisibleObject)component.instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) *
-                                                            ((CharacterHolder)component.characterHolder).InstanceTransformMatrix);
+                                                            component.characterHolder.InstanceTransformMatrix);
                                                 topPt = vertexPt;
                                                 topItem = workingVertex;
                                             }
@@ -701,7 +701,7 @@ namespace LanlaNor.AnimationDesign
                             {
                                 Vertex v = (Vertex)objVertex;
 
-                                if (((Component)p.component).subdivisionParentComponent == null)
+                                if (p.component.subdivisionParentComponent == null)
                                 {
                                     // A vertex candidate that belongs to the face wins with its
                                     // incoming point.
@@ -715,7 +715,7 @@ namespace LanlaNor.AnimationDesign
                                         Vertex workingVertex = null;
                                         float dist = float.MaxValue;
 
-                                        Component comp = (Component)p.component;
+                                        Component comp = p.component;
 
                                         bool[] ar_VertexCullInfos = comp.ar_VertexCullInfos0;
                                         if (workingSelectPresentTargetIndex == 1)
@@ -876,7 +876,7 @@ namespace LanlaNor.AnimationDesign
 
                                                 Vertex v2 = (Vertex)siblingPoly.component.ar_Vertexs[v2i2];
 
-                                                Component comp = (Component)v2.component;
+                                                Component comp = v2.component;
 
                                                 bool[] ar_VertexCullInfos = comp.ar_VertexCullInfos0;
                                                 if (workingSelectPresentTargetIndex == 1)
@@ -977,7 +977,7 @@ namespace LanlaNor.AnimationDesign
                                 if (objEdge != null && objEdge is Edge)
                                 {
                                     Edge toPickEdge = (Edge)objEdge;
-                                    Component component = (Component)p.component;
+                                    Component component = p.component;
                                     if (component.subdivisionParentComponent == null)
                                     {
                                         // If the edge candidate lies on this face, it wins with
@@ -1010,10 +1010,10 @@ namespace LanlaNor.AnimationDesign
                                                 if (!((BaseEdge)pe).IsHidden() &&
                                                     ar_EdgeCullInfos[pe.edgeIndexInArray] == false &&
                                                     component.IsCursorOverEdge(x, y, pe, tolerance) &&
-                                                    dist > ((Component)pe.component).ar_EdgeScrPresentInfos[pe.edgeIndexInArray].offcursorPt)
+                                                    dist > pe.component.ar_EdgeScrPresentInfos[pe.edgeIndexInArray].offcursorPt)
                                                 {
                                                     searchEdge = pe;
-                                                    dist = ((Component)pe.component).ar_EdgeScrPresentInfos[pe.edgeIndexInArray].offcursorPt;
+                                                    dist = pe.component.ar_EdgeScrPresentInfos[pe.edgeIndexInArray].offcursorPt;
                                                 }
                                             }
                                             if (searchEdge != null)
@@ -1025,7 +1025,7 @@ namespace LanlaNor.AnimationDesign
                                                 // rayIntersectPos as a fraction from A to B.
                                                 // Example: A = (0,0,0), B = (4,0,0) and
                                                 // rayIntersectPos 0.25 give (1,0,0).
-                                                edgePt = vA + ((Component)searchEdge.component).ar_EdgeScrPresentInfos[searchEdge.edgeIndexInArray].rayIntersectPos * (vB - vA);
+                                                edgePt = vA + searchEdge.component.ar_EdgeScrPresentInfos[searchEdge.edgeIndexInArray].rayIntersectPos * (vB - vA);
                                                 topPt = edgePt;
                                                 topItem = searchEdge;
                                             }
@@ -1091,17 +1091,17 @@ namespace LanlaNor.AnimationDesign
                                                 if (!((BaseEdge)pe).IsHidden() &&
                                                         ar_EdgeCullInfos[pe.edgeIndexInArray] == false &&
                                                     component.IsCursorOverEdge(x, y, pe, tolerance) &&
-                                                    dist > ((Component)pe.component).ar_EdgeScrPresentInfos[pe.edgeIndexInArray].offcursorPt)
+                                                    dist > pe.component.ar_EdgeScrPresentInfos[pe.edgeIndexInArray].offcursorPt)
                                                 {
                                                     searchEdge = pe;
-                                                    dist = ((Component)pe.component).ar_EdgeScrPresentInfos[pe.edgeIndexInArray].offcursorPt;
+                                                    dist = pe.component.ar_EdgeScrPresentInfos[pe.edgeIndexInArray].offcursorPt;
                                                 }
                                             if (searchEdge != null)
                                             {
                                                 Vector3 vA = searchEdge.GetVertA().ComputeWorldPosition();
                                                 Vector3 vB = searchEdge.GetVertB().ComputeWorldPosition();
 
-                                                edgePt = vA + ((Component)searchEdge.component).ar_EdgeScrPresentInfos[searchEdge.edgeIndexInArray].rayIntersectPos * (vB - vA);
+                                                edgePt = vA + searchEdge.component.ar_EdgeScrPresentInfos[searchEdge.edgeIndexInArray].rayIntersectPos * (vB - vA);
                                                 topPt = edgePt;
                                                 topItem = searchEdge;
                                             }
@@ -1138,7 +1138,7 @@ namespace LanlaNor.AnimationDesign
                             // by the instance matrix. It is built once and reused for the edge
                             // points below.
                             Matrix m = Matrix.Invert(((BasicVisibleObject)component.instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) *
-                                        ((CharacterHolder)component.characterHolder).InstanceTransformMatrix;
+                                        component.characterHolder.InstanceTransformMatrix;
 
                             if (objVertex != null && objVertex is InstanceVertex)
                             {
@@ -1157,7 +1157,7 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     else
                                     {
-                                        Component comp = (Component)component;
+                                        Component comp = component;
                                         bool[] ar_VertexCullInfos = comp.ar_VertexCullInfos0;
                                         if (workingSelectPresentTargetIndex == 1)
                                             ar_VertexCullInfos = comp.ar_VertexCullInfos1;
@@ -1234,7 +1234,7 @@ namespace LanlaNor.AnimationDesign
                                                         workingVertex.vertex.component.ar_VertexGeometryInfos[workingVertex.vertex.vertexIndexInArray].vPos_XXX,
                                                         workingVertex.vertex.component.frame.CombinedTransformationMatrix),
                                                     Matrix.Invert(((BasicVisibleObject)component.instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) *
-                                                        ((CharacterHolder)component.characterHolder).InstanceTransformMatrix);
+                                                        component.characterHolder.InstanceTransformMatrix);
                                             topPt = vertexPt;
                                             topItem = workingVertex;
                                         }
@@ -1325,7 +1325,7 @@ namespace LanlaNor.AnimationDesign
                                                 else if (workingSelectPresentTargetIndex == 2) ar_VertexCullInfos = comp.ar_VertexCullInfos2;
                                                 else if (workingSelectPresentTargetIndex == 3) ar_VertexCullInfos = comp.ar_VertexCullInfos3;
 
-                                                if (((Component)v2.component).vertexSubdivisionInfosTopParentVertexIndex[v2.vertexIndexInArray] != -1)
+                                                if (v2.component.vertexSubdivisionInfosTopParentVertexIndex[v2.vertexIndexInArray] != -1)
                                                 {
                                                     if (allowHiddenVertex ||
                                                         v2.IsHidden() == false)
@@ -1405,7 +1405,7 @@ namespace LanlaNor.AnimationDesign
                                                             workingVertex.vertex.component.ar_VertexGeometryInfos[workingVertex.vertex.vertexIndexInArray].vPos_XXX,
                                                             workingVertex.vertex.component.frame.CombinedTransformationMatrix),
                                                         Matrix.Invert(((BasicVisibleObject)component.instanceSourceComponent.characterHolder.CharacterObject).ObjectMatrix) *
-                                                            ((CharacterHolder)component.characterHolder).InstanceTransformMatrix);
+                                                            component.characterHolder.InstanceTransformMatrix);
                                                 topPt = vertexPt;
                                                 topItem = workingVertex;
                                             }
