@@ -58,21 +58,21 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (animationController != null)
                     {
-                        int num = 0;
-                        int num2;
+                        int animationSetCount = 0;
+                        int slotCount;
                         // The count and each set are read defensively, and a set that cannot be
                         // read is left out of both lists, so the two lists stay index-aligned with
                         // the list view rows.
                         try
                         {
-                            num = animationController.AnimationSetCount;
+                            animationSetCount = animationController.AnimationSetCount;
                         }
                         catch
                         {
                         }
-                        for (int i = 0; i < num; i++)
+                        for (int i = 0; i < animationSetCount; i++)
                         {
-                            num2 = 0;
+                            slotCount = 0;
                             AnimationSet animationSet = null;
                             try
                             {
@@ -83,16 +83,16 @@ namespace LanlaNor.AnimationDesign
                             }
                             if (animationSet != null)
                             {
-                                float num3 = (float)animationSet.Period;
+                                float setPeriod = (float)animationSet.Period;
                                 // Default slot count is ten per second of period, rounded and
                                 // capped at the numeric box maximum; e.g. Period 2.34 gives 23.
-                                num2 = Math.Min((int)nudAniLength.Maximum, (int)(10f * num3 + 0.5f));
+                                slotCount = Math.Min((int)nudAniLength.Maximum, (int)(10f * setPeriod + 0.5f));
                                 ListViewItem listViewItem = new ListViewItem(animationSet.Name);
-                                listViewItem.SubItems.Add(num3.ToString("f6"));
-                                listViewItem.SubItems.Add(num2.ToString());
+                                listViewItem.SubItems.Add(setPeriod.ToString("f6"));
+                                listViewItem.SubItems.Add(slotCount.ToString());
                                 listViewAni.Items.Add(listViewItem);
                                 animationSets.Add(animationSet);
-                                animationSetScales.Add(num2);
+                                animationSetScales.Add(slotCount);
                             }
                         }
                     }
@@ -102,15 +102,15 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (listViewAni.SelectedIndices.Count > 0)
                     {
-                        int num = listViewAni.SelectedIndices[0];
+                        int selectedIndex = listViewAni.SelectedIndices[0];
                         // Writes to the same index in the scales list, which matches the list view
                         // because rows and lists are filled together.
-                        if (num >= 0 && !updatingScaleToNud)
+                        if (selectedIndex >= 0 && !updatingScaleToNud)
                         {
-                            ListViewItem listViewItem = listViewAni.Items[num];
-                            int num2 = (int)nudAniLength.Value;
-                            listViewItem.SubItems[2].Text = num2.ToString();
-                            animationSetScales[num] = num2;
+                            ListViewItem listViewItem = listViewAni.Items[selectedIndex];
+                            int slotCount = (int)nudAniLength.Value;
+                            listViewItem.SubItems[2].Text = slotCount.ToString();
+                            animationSetScales[selectedIndex] = slotCount;
                         }
                     }
                 }
@@ -119,14 +119,14 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (listViewAni.SelectedIndices != null && listViewAni.SelectedIndices.Count > 0)
                     {
-                        int num = listViewAni.SelectedIndices[0];
-                        if (num >= 0)
+                        int selectedIndex = listViewAni.SelectedIndices[0];
+                        if (selectedIndex >= 0)
                         {
                             // The flag stops UpdateAniLengthFromControl from writing back while
                             // the box is set from the stored scale.
                             updatingScaleToNud = true;
                             nudAniLength.Value = nudAniLength.Value;
-                            nudAniLength.Value = (int)animationSetScales[num];
+                            nudAniLength.Value = (int)animationSetScales[selectedIndex];
                             nudAniLength.Value = nudAniLength.Value;
                             updatingScaleToNud = false;
                         }
@@ -199,7 +199,7 @@ namespace LanlaNor.AnimationDesign
             {
                 Cursor cursor = Cursor;
                 Cursor = Cursors.WaitCursor;
-                Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
+                Cursor mainFormCursor = base.graphicWindow.mainForm.Cursor;
                 base.graphicWindow.mainForm.Cursor = Cursors.WaitCursor;
                 TreeNode selectedNode = treeViewCharacter.SelectedNode;
                 StandardCharacter loadedCharacter = null;
@@ -228,8 +228,8 @@ namespace LanlaNor.AnimationDesign
                                 bitmap = AnimationStorer.GetCharacterThumbneilImage(character.characterID, character.meshID);
                             }
                             bool flag = false;
-                            ArrayList arrayList = null;
-                            ArrayList arrayList2 = null;
+                            ArrayList importedSets = null;
+                            ArrayList importedSetScales = null;
                             // The animation dialog is shown only for file imports. Cancelling it
                             // disposes the loaded character and sets the flag that suppresses the
                             // failure message.
@@ -240,8 +240,8 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     if (xFileImportFormDerived.ImportAnimation && xFileImportFormDerived.animationSets != null && xFileImportFormDerived.animationSets.Count > 0)
                                     {
-                                        arrayList = xFileImportFormDerived.animationSets;
-                                        arrayList2 = xFileImportFormDerived.animationSetScales;
+                                        importedSets = xFileImportFormDerived.animationSets;
+                                        importedSetScales = xFileImportFormDerived.animationSetScales;
                                     }
                                 }
                                 else
@@ -257,7 +257,7 @@ namespace LanlaNor.AnimationDesign
                             if (character != null)
                             {
                                 string standardCharacterName = name + "_x";
-                                ArrayList arrayList3 = new ArrayList();
+                                ArrayList existingNames = new ArrayList();
                                 // Names are unique only within the same studio, project and group.
                                 // The same list is used for both names, so the base name and the
                                 // "_x" name are each checked only against existing rows.
@@ -265,46 +265,46 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     if ((string)row["StudioName"] == studioName && (string)row["ProjectName"] == projectName && (string)row["GroupName"] == groupName)
                                     {
-                                        arrayList3.Add((string)row["Name"]);
+                                        existingNames.Add((string)row["Name"]);
                                     }
                                 }
-                                name = My3DUtil.GetUniqueName(arrayList3, name);
-                                standardCharacterName = My3DUtil.GetUniqueName(arrayList3, standardCharacterName);
+                                name = My3DUtil.GetUniqueName(existingNames, name);
+                                standardCharacterName = My3DUtil.GetUniqueName(existingNames, standardCharacterName);
                                 CharacterHolder characterHolder = CharacterHolder.ImportCharacterHolderFromCharacter(modelDesigner, studioName, projectName, groupName, name, character, bitmap);
-                                if (characterHolder != null && arrayList != null && arrayList.Count > 0)
+                                if (characterHolder != null && importedSets != null && importedSets.Count > 0)
                                 {
                                     // Reloads the list so the copy sees the model just imported.
                                     dsCharacterList = AnimationStorer.GetCharacterListDataSet();
                                     Character standardCharacter = ModelFormatConverter.CreateAnimationCharacter(base.graphicWindow, characterHolder, dsCharacterList, studioName, projectName, groupName, standardCharacterName);
                                     if (standardCharacter != null)
                                     {
-                                        Hashtable hashtable = ModelFormatConverter.BuildFrameLinkTableBTWTwoIdeticalCharacters(character, standardCharacter);
-                                        ArrayList arrayList4 = new ArrayList();
-                                        for (int i = 0; i < arrayList.Count; i++)
+                                        Hashtable frameLinkTable = ModelFormatConverter.BuildFrameLinkTableBTWTwoIdeticalCharacters(character, standardCharacter);
+                                        ArrayList importedSetNames = new ArrayList();
+                                        for (int i = 0; i < importedSets.Count; i++)
                                         {
                                             // Saves every frame's local transform before the set
                                             // is played, so the loop at the end can restore the
                                             // bind pose before the next set is sampled.
-                                            Hashtable hashtable2 = new Hashtable();
+                                            Hashtable bindPoseTransforms = new Hashtable();
                                             foreach (FrameDerived allFrame in character.allFrames)
                                             {
-                                                hashtable2[allFrame] = allFrame.TransformationMatrix;
+                                                bindPoseTransforms[allFrame] = allFrame.TransformationMatrix;
                                             }
                                             // Recomputes combined matrices from the untouched pose
                                             // before the controller starts changing them.
                                             character.UpdateFrameMatrices();
                                             try
                                             {
-                                                AnimationSet animationSet = (AnimationSet)arrayList[i];
-                                                int num = (int)arrayList2[i];
+                                                AnimationSet animationSet = (AnimationSet)importedSets[i];
+                                                int slotCount = (int)importedSetScales[i];
                                                 float poseDuration = 0f;
                                                 // Pose duration is the set period split over the
                                                 // chosen slot count. A slot count of 0, or a
                                                 // zero-length period, falls back to 0.1 seconds so
                                                 // the saved action never gets a zero step time.
-                                                if (num > 0)
+                                                if (slotCount > 0)
                                                 {
-                                                    poseDuration = (float)animationSet.Period / num;
+                                                    poseDuration = (float)animationSet.Period / slotCount;
                                                 }
                                                 if (poseDuration == 0f)
                                                 {
@@ -320,7 +320,7 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     allFrame2.generalFlag = false;
                                                 }
-                                                ArrayList arrayList5 = new ArrayList();
+                                                ArrayList animatedFrames = new ArrayList();
                                                 for (int j = 0; j < animationSet.AnimationCount; j++)
                                                 {
                                                     string animationName = animationSet.GetAnimationName(j);
@@ -328,18 +328,18 @@ namespace LanlaNor.AnimationDesign
                                                     if (frame != null)
                                                     {
                                                         frame.generalFlag = true;
-                                                        arrayList5.Add(frame);
+                                                        animatedFrames.Add(frame);
                                                     }
                                                 }
                                                 // Step length in seconds per pose slot; e.g. Period
-                                                // 2.0 with num 20 gives 0.1. If num is 0 this
+                                                // 2.0 with slotCount 20 gives 0.1. If slotCount is 0 this
                                                 // divides by zero, so the loop below runs once, at k
                                                 // == 0 only.
-                                                double num2 = animationSet.Period / num;
-                                                // Samples num + 1 poses, both ends included, so a
+                                                double stepSeconds = animationSet.Period / slotCount;
+                                                // Samples slotCount + 1 poses, both ends included, so a
                                                 // set split into 20 slots yields steps at readings 0
                                                 // through 20.
-                                                for (int k = 0; k < num + 1; k++)
+                                                for (int k = 0; k < slotCount + 1; k++)
                                                 {
                                                     // The first sample is taken at the track start set
                                                     // above, so no time is advanced before reading it.
@@ -347,13 +347,13 @@ namespace LanlaNor.AnimationDesign
                                                     {
                                                         animationController.AdvanceTime(0.0, null);
                                                     }
-                                                    else if (k == num)
+                                                    else if (k == slotCount)
                                                     {
-                                                        animationController.AdvanceTime(num2 - 0.001 * num2, null);
+                                                        animationController.AdvanceTime(stepSeconds - 0.001 * stepSeconds, null);
                                                     }
                                                     else
                                                     {
-                                                        animationController.AdvanceTime(num2, null);
+                                                        animationController.AdvanceTime(stepSeconds, null);
                                                     }
 
                                                     // Each source frame is mapped to its twin in the
@@ -362,7 +362,7 @@ namespace LanlaNor.AnimationDesign
                                                     // exception is caught per animation set below.
                                                     foreach (FrameDerived allFrame3 in character.allFrames)
                                                     {
-                                                        FrameDerived frameDerived = (FrameDerived)hashtable[allFrame3];
+                                                        FrameDerived frameDerived = (FrameDerived)frameLinkTable[allFrame3];
                                                         frameDerived.transformPrev = allFrame3.TransformationMatrix;
                                                         // Every frame gets a key at k == 0 so the pose
                                                         // starts complete. After that, only frames named by
@@ -405,9 +405,9 @@ namespace LanlaNor.AnimationDesign
                                                 // already imported in this run.
                                                 if (animationSetName == null || animationSetName == string.Empty)
                                                 {
-                                                    animationSetName = My3DUtil.GetUniqueName(arrayList4, "animation_1");
+                                                    animationSetName = My3DUtil.GetUniqueName(importedSetNames, "animation_1");
                                                 }
-                                                arrayList4.Add(animationSetName);
+                                                importedSetNames.Add(animationSetName);
                                                 standardCharacter.characterName = standardCharacterName;
                                                 AnimationSaveForm.AddAnimationIntoCharacterAnimationCollection(characterIndividualDataSet, standardCharacter, base.graphicWindow, BoneAction.Type.Standard, poseDuration, Guid.NewGuid().ToString(), animationSetName, animationSetFolderName);
                                             }
@@ -422,9 +422,9 @@ namespace LanlaNor.AnimationDesign
                                             // Restores the saved transforms, and runs even when
                                             // this set failed, so a failed set does not leave its
                                             // last sampled pose for the next one.
-                                            foreach (FrameDerived key in hashtable2.Keys)
+                                            foreach (FrameDerived key in bindPoseTransforms.Keys)
                                             {
-                                                key.transformPrev= key.TransformationMatrix = (Matrix)hashtable2[key];
+                                                key.transformPrev= key.TransformationMatrix = (Matrix)bindPoseTransforms[key];
                                             }
                                         }
                                         // The helper character is only needed to build the
@@ -453,7 +453,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 // The cursors are restored on every path, because the exceptions above are caught.
                 Cursor = cursor;
-                base.graphicWindow.mainForm.Cursor = cursor2;
+                base.graphicWindow.mainForm.Cursor = mainFormCursor;
             }
 
             /// <summary>
@@ -495,17 +495,17 @@ namespace LanlaNor.AnimationDesign
                         string projectName = tVCNodeAttribute.typeNode.Text;
                         string groupName = tVCNodeAttribute.groupNode.Text;
                         string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
-                        ArrayList arrayList = new ArrayList();
+                        ArrayList existingNames = new ArrayList();
                         foreach (DataRow row in dsCharacterList.Tables["CharacterTable"].Rows)
                         {
                             if ((string)row["StudioName"] == studioName && (string)row["ProjectName"] == projectName && (string)row["GroupName"] == groupName)
                             {
-                                arrayList.Add((string)row["Name"]);
+                                existingNames.Add((string)row["Name"]);
                             }
                         }
-                        characterName = My3DUtil.GetUniqueName(arrayList, characterName);
+                        characterName = My3DUtil.GetUniqueName(existingNames, characterName);
                         ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        if (modelFormatConverter.ImportCollada(this, fileName, "MeshModel", dsCharacterList, studioName, projectName, groupName, characterName, arrayList))
+                        if (modelFormatConverter.ImportCollada(this, fileName, "MeshModel", dsCharacterList, studioName, projectName, groupName, characterName, existingNames))
                         {
                             dsCharacterList = AnimationStorer.GetCharacterListDataSet();
                             PopulateTypeAndCharacterTreeNodes(studioName, projectName, groupName, characterName, null);
@@ -526,11 +526,11 @@ namespace LanlaNor.AnimationDesign
                         modelDesigner.graphicWindow.ShowDialog(oBJFileExportOptions);
                         RefreshScene();
                         bool exportTextureCoords = oBJFileExportOptions.ExportTextureCoords;
-                        bool flag = false;
+                        bool keepCurrentTexturesPath = false;
                         bool exportVertexNormals = oBJFileExportOptions.ExportVertexNormals;
                         ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
                         string characterName = tVCNodeAttribute.characterNode.Text;
-                        modelFormatConverter.ExportToOBJ(this, characterID, characterName, exportTextureCoords, flag, exportVertexNormals, false, false);
+                        modelFormatConverter.ExportToOBJ(this, characterID, characterName, exportTextureCoords, keepCurrentTexturesPath, exportVertexNormals, false, false);
                     }
                 }
             }
@@ -547,21 +547,21 @@ namespace LanlaNor.AnimationDesign
                         // For a mesh node the group node is two levels up, so the names are
                         // collected from that group's children.
                         treeNode = ((!tVCNodeAttribute.isGroupNode) ? ((TreeNode)tVCNodeAttribute).Parent.Parent : ((TreeNode)tVCNodeAttribute));
-                        string text = tVCNodeAttribute.rootNode.Text;
-                        string text2 = tVCNodeAttribute.typeNode.Text;
-                        string text3 = tVCNodeAttribute.groupNode.Text;
-                        string text4 = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
-                        ArrayList arrayList = new ArrayList();
+                        string studioName = tVCNodeAttribute.rootNode.Text;
+                        string projectName = tVCNodeAttribute.typeNode.Text;
+                        string groupName = tVCNodeAttribute.groupNode.Text;
+                        string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
+                        ArrayList existingNames = new ArrayList();
                         foreach (TreeNode node in treeNode.Nodes)
                         {
-                            arrayList.Add(node.Text.Trim());
+                            existingNames.Add(node.Text.Trim());
                         }
-                        text4 = My3DUtil.GetUniqueName(arrayList, text4);
+                        characterName = My3DUtil.GetUniqueName(existingNames, characterName);
                         ModelFormatConverter modelFormatConverter = new ModelFormatConverter(graphicWindow);
-                        if (modelFormatConverter.ImportOBJ(fileName, "MeshModel", dsCharacterList, text, text2, text3, text4, arrayList))
+                        if (modelFormatConverter.ImportOBJ(fileName, "MeshModel", dsCharacterList, studioName, projectName, groupName, characterName, existingNames))
                         {
                             dsCharacterList = AnimationStorer.GetCharacterListDataSet();
-                            PopulateTypeAndCharacterTreeNodes(text, text2, text3, text4, null);
+                            PopulateTypeAndCharacterTreeNodes(studioName, projectName, groupName, characterName, null);
                         }
                     }
                 }
@@ -600,12 +600,12 @@ namespace LanlaNor.AnimationDesign
                         string projectName = tVCNodeAttribute.typeNode.Text;
                         string groupName = tVCNodeAttribute.groupNode.Text;
                         string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
-                        ArrayList arrayList = new ArrayList();
+                        ArrayList existingNames = new ArrayList();
                         foreach (TreeNode node in treeNode.Nodes)
                         {
-                            arrayList.Add(node.Text.Trim());
+                            existingNames.Add(node.Text.Trim());
                         }
-                        characterName = My3DUtil.GetUniqueName(arrayList, characterName);
+                        characterName = My3DUtil.GetUniqueName(existingNames, characterName);
                         Cursor cursor = Cursor;
                         Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
@@ -662,12 +662,12 @@ namespace LanlaNor.AnimationDesign
                         string projectName = tVCNodeAttribute.typeNode.Text;
                         string groupName = tVCNodeAttribute.groupNode.Text;
                         string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
-                        ArrayList arrayList = new ArrayList();
+                        ArrayList existingNames = new ArrayList();
                         foreach (TreeNode node in treeNode.Nodes)
                         {
-                            arrayList.Add(node.Text.Trim());
+                            existingNames.Add(node.Text.Trim());
                         }
-                        characterName = My3DUtil.GetUniqueName(arrayList, characterName);
+                        characterName = My3DUtil.GetUniqueName(existingNames, characterName);
                         Cursor cursor = Cursor;
                         Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
@@ -724,12 +724,12 @@ namespace LanlaNor.AnimationDesign
                         string projectName = tVCNodeAttribute.typeNode.Text;
                         string groupName = tVCNodeAttribute.groupNode.Text;
                         string characterName = AnimationStorer.GetFileNameNoExtensionFromFullName(fileName);
-                        ArrayList arrayList = new ArrayList();
+                        ArrayList existingNames = new ArrayList();
                         foreach (TreeNode node in treeNode.Nodes)
                         {
-                            arrayList.Add(node.Text.Trim());
+                            existingNames.Add(node.Text.Trim());
                         }
-                        characterName = My3DUtil.GetUniqueName(arrayList, characterName);
+                        characterName = My3DUtil.GetUniqueName(existingNames, characterName);
                         Cursor cursor = Cursor;
                         Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
