@@ -412,9 +412,9 @@ namespace LanlaNor.AnimationDesign
             }
             // Smooth-group state is recorded before the topology changes so that it can be
             // reapplied afterwards. Every exit path clears this record again.
-            foreach (ArrayList arrayList in componentLists)
+            foreach (ArrayList characterComponents in componentLists)
             {
-                BaseComponent.RecordVertexSmoothGroupInfoRecord(arrayList);
+                BaseComponent.RecordVertexSmoothGroupInfoRecord(characterComponents);
             }
             // When normals were edited before this operation, the chain vertices are marked as
             // modified so that their smoothing is reapplied after the fill.
@@ -475,9 +475,9 @@ namespace LanlaNor.AnimationDesign
                     // and the fill is refused.
                     if (outerVertex == null)
                     {
-                        foreach (ArrayList arrayList in componentLists)
+                        foreach (ArrayList characterComponents in componentLists)
                         {
-                            BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                            BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                         }
                         if (createKey == true)
                         {
@@ -506,9 +506,9 @@ namespace LanlaNor.AnimationDesign
                     }
                     if (outerVertex == null)
                     {
-                        foreach (ArrayList arrayList in componentLists)
+                        foreach (ArrayList characterComponents in componentLists)
                         {
-                            BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                            BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                         }
                         if (createKey == true)
                         {
@@ -672,9 +672,9 @@ namespace LanlaNor.AnimationDesign
                                 float.IsInfinity(curvePoint.Y) || float.IsNaN(curvePoint.Y) ||
                                 float.IsInfinity(curvePoint.Z) || float.IsNaN(curvePoint.Z))
                             {
-                                foreach (ArrayList arrayList in componentLists)
+                                foreach (ArrayList characterComponents in componentLists)
                                 {
-                                    BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                                    BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                                 }
                                 if (createKey == true)
                                 {
@@ -725,9 +725,9 @@ namespace LanlaNor.AnimationDesign
                         }
                         if (outerVertex == null)
                         {
-                            foreach (ArrayList arrayList in componentLists)
+                            foreach (ArrayList characterComponents in componentLists)
                             {
-                                BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                                BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                             }
                             if (createKey == true)
                             {
@@ -859,9 +859,9 @@ namespace LanlaNor.AnimationDesign
                                 curveParameter = startParameter + sideRatio * (endParameter - startParameter);
                                 if (float.IsInfinity(curveParameter) || float.IsNaN(curveParameter))
                                 {
-                                    foreach (ArrayList arrayList in componentLists)
+                                    foreach (ArrayList characterComponents in componentLists)
                                     {
-                                        BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                                        BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                                     }
                                     if (createKey == true)
                                     {
@@ -960,9 +960,9 @@ namespace LanlaNor.AnimationDesign
                     }
                     if (outerVertex == null)
                     {
-                        foreach (ArrayList arrayList in componentLists)
+                        foreach (ArrayList characterComponents in componentLists)
                         {
-                            BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                            BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                         }
                         if (createKey == true)
                         {
@@ -1046,9 +1046,9 @@ namespace LanlaNor.AnimationDesign
                         curveParameter = startParameter + secondRatios[x] * (endParameter - startParameter);
                         if (float.IsInfinity(curveParameter) || float.IsNaN(curveParameter))
                         {
-                            foreach (ArrayList arrayList in componentLists)
+                            foreach (ArrayList characterComponents in componentLists)
                             {
-                                BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                                BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                             }
                             if (createKey == true)
                             {
@@ -1105,9 +1105,9 @@ namespace LanlaNor.AnimationDesign
                     }
                     if (outerVertex == null)
                     {
-                        foreach (ArrayList arrayList in componentLists)
+                        foreach (ArrayList characterComponents in componentLists)
                         {
-                            BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                            BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                         }
                         if (createKey == true)
                         {
@@ -1186,9 +1186,9 @@ namespace LanlaNor.AnimationDesign
                         curveParameter = startParameter + firstRatios[w] * (endParameter - startParameter);
                         if (float.IsInfinity(curveParameter) || float.IsNaN(curveParameter))
                         {
-                            foreach (ArrayList arrayList in componentLists)
+                            foreach (ArrayList characterComponents in componentLists)
                             {
-                                BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                                BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                             }
                             if (createKey == true)
                             {
@@ -1495,18 +1495,18 @@ namespace LanlaNor.AnimationDesign
                 // The selection is flagged as changed on both success and failure, because it was
                 // cleared or altered either way.
                 this.changeFlags.selectionChanged = true;
-                foreach (ArrayList arrayList in componentLists)
+                foreach (ArrayList characterComponents in componentLists)
                 {
-                    BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                    BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
                 }
                 return succeeded;
             }
 
             // This is reached when no grid was built for the corner layout, so the key and the
             // records are released without any change.
-            foreach (ArrayList arrayList in componentLists)
+            foreach (ArrayList characterComponents in componentLists)
             {
-                BaseComponent.ClearVertexSmoothGroupInfoRecord(arrayList);
+                BaseComponent.ClearVertexSmoothGroupInfoRecord(characterComponents);
             }
             if (createKey == true)
             {

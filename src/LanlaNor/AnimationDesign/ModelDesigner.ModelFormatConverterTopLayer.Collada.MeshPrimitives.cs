@@ -280,7 +280,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							return;
 						}
-						System.Collections.ArrayList arrayList = this.vertices.sources;
+						System.Collections.ArrayList positionSources = this.vertices.sources;
 						// Every face set turns its p indices into PolyPoint arrays first. A set
 						// whose arPolyPoints ends up null is skipped later, so a bad set drops
 						// only its own faces.
@@ -304,37 +304,37 @@ namespace LanlaNor.AnimationDesign
 						{
 							tristrips.ConvertToMeshData();
 						}
-						if (arrayList.Count > 0)
+						if (positionSources.Count > 0)
 						{
 							// Maps each position source to the running count of points of the
 							// sources before it. A face point's global index is this value plus
 							// its vertexIndex.
 							System.Collections.Hashtable sourcePointOffsets = new System.Collections.Hashtable();
-							int num = 0;
-							for (int i = 0; i < arrayList.Count; i++)
+							int pointCount = 0;
+							for (int i = 0; i < positionSources.Count; i++)
 							{
-								ModelFormatConverterTopLayer.Collada.Source source = (ModelFormatConverterTopLayer.Collada.Source)arrayList[i];
-								sourcePointOffsets.Add(source, num);
+								ModelFormatConverterTopLayer.Collada.Source source = (ModelFormatConverterTopLayer.Collada.Source)positionSources[i];
+								sourcePointOffsets.Add(source, pointCount);
 								if (source.float_array != null && source.float_array.floats != null)
 								{
-									num += source.float_array.floats.Length / 3;
+									pointCount += source.float_array.floats.Length / 3;
 								}
 							}
 							// The sources are concatenated into one point array with three floats
 							// per point. For example, sources with 9 and 6 floats give 9 / 3 + 6 / 3 = 5
 							// points. Trailing floats that do not fill a point are dropped by the
 							// integer division.
-							this.vPoints = new SlimDX.Vector3[num];
-							num = 0;
-							for (int i = 0; i < arrayList.Count; i++)
+							this.vPoints = new SlimDX.Vector3[pointCount];
+							pointCount = 0;
+							for (int i = 0; i < positionSources.Count; i++)
 							{
-								ModelFormatConverterTopLayer.Collada.Source source = (ModelFormatConverterTopLayer.Collada.Source)arrayList[i];
+								ModelFormatConverterTopLayer.Collada.Source source = (ModelFormatConverterTopLayer.Collada.Source)positionSources[i];
 								if (source.float_array != null && source.float_array.floats != null)
 								{
 									for (int j = 0; j < source.float_array.floats.Length / 3; j++)
 									{
-										this.vPoints[num] = new SlimDX.Vector3(source.float_array.floats[3 * j], source.float_array.floats[3 * j + 1], source.float_array.floats[3 * j + 2]);
-										num++;
+										this.vPoints[pointCount] = new SlimDX.Vector3(source.float_array.floats[3 * j], source.float_array.floats[3 * j + 1], source.float_array.floats[3 * j + 2]);
+										pointCount++;
 									}
 								}
 							}
@@ -664,8 +664,8 @@ namespace LanlaNor.AnimationDesign
 								this.arPolyPoints = new System.Collections.ArrayList();
 								foreach (ModelFormatConverterTopLayer.Collada.P current in this.ar_p)
 								{
-									ModelFormatConverterTopLayer.Collada.PolyPoint[] array = new ModelFormatConverterTopLayer.Collada.PolyPoint[current.indices.Length / this.dataStride];
-									for (int i = 0; i < array.Length; i++)
+									ModelFormatConverterTopLayer.Collada.PolyPoint[] polygonPoints = new ModelFormatConverterTopLayer.Collada.PolyPoint[current.indices.Length / this.dataStride];
+									for (int i = 0; i < polygonPoints.Length; i++)
 									{
 										ModelFormatConverterTopLayer.Collada.PolyPoint polyPoint = new ModelFormatConverterTopLayer.Collada.PolyPoint();
 										int vertexIndex = -1;
@@ -689,9 +689,9 @@ namespace LanlaNor.AnimationDesign
 											txcoordIndex = (int)current.indices[this.dataStride * i + this.txcoordSourceOffset];
 										}
 										this.SetPolyPointContents(polyPoint, vertexIndex, normalIndex, colorIndex, txcoordIndex);
-										array[i] = polyPoint;
+										polygonPoints[i] = polyPoint;
 									}
-									this.arPolyPoints.Add(array);
+									this.arPolyPoints.Add(polygonPoints);
 								}
 								// An empty result, or any index flagged out of range, discards the
 								// whole set. An exception does the same, so one bad index drops
@@ -800,51 +800,51 @@ namespace LanlaNor.AnimationDesign
 								if (this.vcount != null && this.ar_p.Count > 0)
 								{
 									ModelFormatConverterTopLayer.Collada.P p = (ModelFormatConverterTopLayer.Collada.P)this.ar_p[0];
-									int num = 0;
-									int[] array = this.vcount;
-									for (int i = 0; i < array.Length; i++)
+									int nextPointIndex = 0;
+									int[] vertexCounts = this.vcount;
+									for (int i = 0; i < vertexCounts.Length; i++)
 									{
-										int num2 = array[i];
-										System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
+										int faceVertexCount = vertexCounts[i];
+										System.Collections.ArrayList facePoints = new System.Collections.ArrayList();
 										// Example: vcount 4 3 with stride 2 gives face 0 points 0
 										// to 3 (indices 0 to 7) and face 1 points 4 to 6 (indices
 										// 8 to 13).
-										for (int j = 0; j < num2; j++)
+										for (int j = 0; j < faceVertexCount; j++)
 										{
-											int num3 = num;
+											int pointIndex = nextPointIndex;
 											ModelFormatConverterTopLayer.Collada.PolyPoint polyPoint = new ModelFormatConverterTopLayer.Collada.PolyPoint();
 											int vertexIndex = -1;
 											int normalIndex = -1;
 											int colorIndex = -1;
 											int txcoordIndex = -1;
-											vertexIndex = (int)p.indices[this.dataStride * num3 + this.vertexSourceOffset];
+											vertexIndex = (int)p.indices[this.dataStride * pointIndex + this.vertexSourceOffset];
 											if (this.normalSourceOffset > -1)
 											{
-												normalIndex = (int)p.indices[this.dataStride * num3 + this.normalSourceOffset];
+												normalIndex = (int)p.indices[this.dataStride * pointIndex + this.normalSourceOffset];
 											}
 											if (this.colorSourceOffset > -1)
 											{
-												colorIndex = (int)p.indices[this.dataStride * num3 + this.colorSourceOffset];
+												colorIndex = (int)p.indices[this.dataStride * pointIndex + this.colorSourceOffset];
 											}
 											if (this.txcoordSourceOffset > -1)
 											{
-												txcoordIndex = (int)p.indices[this.dataStride * num3 + this.txcoordSourceOffset];
+												txcoordIndex = (int)p.indices[this.dataStride * pointIndex + this.txcoordSourceOffset];
 											}
 											this.SetPolyPointContents(polyPoint, vertexIndex, normalIndex, colorIndex, txcoordIndex);
-											arrayList.Add(polyPoint);
-											num++;
+											facePoints.Add(polyPoint);
+											nextPointIndex++;
 										}
 										// Polygons with fewer than three points are dropped, but
 										// their indices were still consumed, so the polygons after
 										// them stay aligned.
-										if (arrayList.Count > 2)
+										if (facePoints.Count > 2)
 										{
-											ModelFormatConverterTopLayer.Collada.PolyPoint[] array2 = new ModelFormatConverterTopLayer.Collada.PolyPoint[arrayList.Count];
-											for (int k = 0; k < arrayList.Count; k++)
+											ModelFormatConverterTopLayer.Collada.PolyPoint[] facePointArray = new ModelFormatConverterTopLayer.Collada.PolyPoint[facePoints.Count];
+											for (int k = 0; k < facePoints.Count; k++)
 											{
-												array2[k] = (ModelFormatConverterTopLayer.Collada.PolyPoint)arrayList[k];
+												facePointArray[k] = (ModelFormatConverterTopLayer.Collada.PolyPoint)facePoints[k];
 											}
-											this.arPolyPoints.Add(array2);
+											this.arPolyPoints.Add(facePointArray);
 										}
 									}
 								}
@@ -944,7 +944,7 @@ namespace LanlaNor.AnimationDesign
 								this.arPolyPoints = new System.Collections.ArrayList();
 								foreach (ModelFormatConverterTopLayer.Collada.P current in this.ar_p)
 								{
-									System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
+									System.Collections.ArrayList trianglePoints = new System.Collections.ArrayList();
 									for (int i = 0; i < current.indices.Length / this.dataStride; i++)
 									{
 										ModelFormatConverterTopLayer.Collada.PolyPoint polyPoint = new ModelFormatConverterTopLayer.Collada.PolyPoint();
@@ -966,18 +966,18 @@ namespace LanlaNor.AnimationDesign
 											txcoordIndex = (int)current.indices[this.dataStride * i + this.txcoordSourceOffset];
 										}
 										this.SetPolyPointContents(polyPoint, vertexIndex, normalIndex, colorIndex, txcoordIndex);
-										arrayList.Add(polyPoint);
-										if (arrayList.Count == 3)
+										trianglePoints.Add(polyPoint);
+										if (trianglePoints.Count == 3)
 										{
-											ModelFormatConverterTopLayer.Collada.PolyPoint[] array = new ModelFormatConverterTopLayer.Collada.PolyPoint[3];
+											ModelFormatConverterTopLayer.Collada.PolyPoint[] trianglePointArray = new ModelFormatConverterTopLayer.Collada.PolyPoint[3];
 											for (int j = 0; j < 3; j++)
 											{
-												array[j] = (ModelFormatConverterTopLayer.Collada.PolyPoint)arrayList[j];
+												trianglePointArray[j] = (ModelFormatConverterTopLayer.Collada.PolyPoint)trianglePoints[j];
 											}
-											this.arPolyPoints.Add(array);
+											this.arPolyPoints.Add(trianglePointArray);
 											// Clearing after each full triangle keeps the buffer
 											// at no more than three points.
-											arrayList.Clear();
+											trianglePoints.Clear();
 										}
 									}
 								}

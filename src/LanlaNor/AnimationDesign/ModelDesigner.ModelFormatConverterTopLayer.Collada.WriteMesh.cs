@@ -290,13 +290,13 @@ namespace LanlaNor.AnimationDesign {
                     if (mtrName != null) {
                         writer.WriteAttributeString("material", mtrName);
                     }
-                    int num = 0;
+                    int triangleCount = 0;
                     // An n-gon fans into n-2 triangles. For example, a quad and a triangle give 2
                     // + 1 = 3.
                     foreach (BasePolygon polygon2 in polys) {
-                        num += polygon2.component.ar_PolyVertexInfos[polygon2.polyIndexInArray].numVertexs_XXX - 2;
+                        triangleCount += polygon2.component.ar_PolyVertexInfos[polygon2.polyIndexInArray].numVertexs_XXX - 2;
                     }
-                    writer.WriteAttributeString("count", num.ToString());
+                    writer.WriteAttributeString("count", triangleCount.ToString());
                     // Offsets are assigned sequentially in the same order that the corner loop
                     // writes its indices. Skipped inputs take no offset slot.
                     int offset = 0;
@@ -329,73 +329,73 @@ namespace LanlaNor.AnimationDesign {
                         for (int i = 0; i < (vertexArray.Length - 2); i++) {
                             BaseVertex vertex2 = vertexArray[i + 1];
                             BaseVertex vertex3 = vertexArray[i + 2];
-                            ArrayList list = new ArrayList();
-                            list.Add(vertex);
-                            list.Add(vertex2);
-                            list.Add(vertex3);
-                            foreach (BaseVertex vertex4 in list) {
+                            ArrayList cornerVertices = new ArrayList();
+                            cornerVertices.Add(vertex);
+                            cornerVertices.Add(vertex2);
+                            cornerVertices.Add(vertex3);
+                            foreach (BaseVertex cornerVertex in cornerVertices) {
                                 // Position index is the vertex's own index, matching the order in
                                 // which positions were added.
-                                writer.WriteString(vertex4.vertexIndexInArray.ToString() + " ");
+                                writer.WriteString(cornerVertex.vertexIndexInArray.ToString() + " ");
                                 if (ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportNormals) {
                                     // Finds the smooth group of this vertex that contains the
                                     // polygon and writes that group's normal index. If no group
                                     // contains it, 0 is written.
-                                    int num3 = 0;
-                                    for (int j = 0; j < vertex4.component.ar_VertexSmoothGroupInfos[vertex4.vertexIndexInArray].numSmoothGroups; j++) {
-                                        bool flag = false;
+                                    int normalIndex = 0;
+                                    for (int j = 0; j < cornerVertex.component.ar_VertexSmoothGroupInfos[cornerVertex.vertexIndexInArray].numSmoothGroups; j++) {
+                                        bool groupFound = false;
                                         if (j == 0) {
-                                            if (VertexSmoothGroup.ContainsPoly(ref vertex4.component.ar_VertexSmoothGroupInfos[vertex4.vertexIndexInArray].smoothGroup0, polygon3)) {
-                                                num3 = vertex4.component.ar_VertexAttachingGroupMiscInfos[vertex4.vertexIndexInArray].smoothGroup0.index;
-                                                flag = true;
+                                            if (VertexSmoothGroup.ContainsPoly(ref cornerVertex.component.ar_VertexSmoothGroupInfos[cornerVertex.vertexIndexInArray].smoothGroup0, polygon3)) {
+                                                normalIndex = cornerVertex.component.ar_VertexAttachingGroupMiscInfos[cornerVertex.vertexIndexInArray].smoothGroup0.index;
+                                                groupFound = true;
                                             }
-                                        } else if (VertexSmoothGroup.ContainsPoly(ref vertex4.component.ar_VertexSmoothGroupInfos[vertex4.vertexIndexInArray].smoothGroupsExtended[j - 1], polygon3)) {
-                                            num3 = vertex4.component.ar_VertexAttachingGroupMiscInfos[vertex4.vertexIndexInArray].smoothGroupsExtended[j - 1].index;
-                                            flag = true;
+                                        } else if (VertexSmoothGroup.ContainsPoly(ref cornerVertex.component.ar_VertexSmoothGroupInfos[cornerVertex.vertexIndexInArray].smoothGroupsExtended[j - 1], polygon3)) {
+                                            normalIndex = cornerVertex.component.ar_VertexAttachingGroupMiscInfos[cornerVertex.vertexIndexInArray].smoothGroupsExtended[j - 1].index;
+                                            groupFound = true;
                                         }
-                                        if (flag) {
+                                        if (groupFound) {
                                             break;
                                         }
                                     }
-                                    writer.WriteString(num3.ToString() + " ");
+                                    writer.WriteString(normalIndex.ToString() + " ");
                                 }
                                 if (exportMiscInfo.exportTexture && ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportTxTangents) {
                                     // The tangent and bitangent of an attaching group share its
                                     // index, so the same number is written twice: once for TEXTANGENT
                                     // and once for TEXBINORMAL.
-                                    int num5 = 0;
-                                    VertexAttachingGroup[] vertexAttachingGroupArray = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray]);
-                                    VertexAttachingGroupMiscData[] vertexAttachingGroupMiscDataArray = VertexAttachingGroupMiscInfo.GetVertexAttachingGroupArray(ref vertex4.component.ar_VertexAttachingGroupMiscInfos[vertex4.vertexIndexInArray]);
+                                    int tangentIndex = 0;
+                                    VertexAttachingGroup[] vertexAttachingGroupArray = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray]);
+                                    VertexAttachingGroupMiscData[] vertexAttachingGroupMiscDataArray = VertexAttachingGroupMiscInfo.GetVertexAttachingGroupArray(ref cornerVertex.component.ar_VertexAttachingGroupMiscInfos[cornerVertex.vertexIndexInArray]);
                                     for (int k = 0; k < vertexAttachingGroupArray.Length; k++) {
                                         // The lookup passes smoothGroup0 along with the attaching
                                         // group. If no group matches the polygon, index 0 is used.
-                                        if (VertexAttachingGroup.ContainsPoly(ref vertex4.component.ar_VertexSmoothGroupInfos[vertex4.vertexIndexInArray].smoothGroup0, ref vertexAttachingGroupArray[k], polygon3)) {
-                                            num5 = vertexAttachingGroupMiscDataArray[k].index;
+                                        if (VertexAttachingGroup.ContainsPoly(ref cornerVertex.component.ar_VertexSmoothGroupInfos[cornerVertex.vertexIndexInArray].smoothGroup0, ref vertexAttachingGroupArray[k], polygon3)) {
+                                            tangentIndex = vertexAttachingGroupMiscDataArray[k].index;
                                             break;
                                         }
                                     }
-                                    writer.WriteString(num5.ToString() + " ");
-                                    writer.WriteString(num5.ToString() + " ");
+                                    writer.WriteString(tangentIndex.ToString() + " ");
+                                    writer.WriteString(tangentIndex.ToString() + " ");
                                 }
                                 if (exportMiscInfo.exportVertexColor) {
                                     // Colours were added one per vertex in ar_Vertexs order, so
                                     // the vertex index also serves as the colour index.
-                                    writer.WriteString(vertex4.vertexIndexInArray.ToString() + " ");
+                                    writer.WriteString(cornerVertex.vertexIndexInArray.ToString() + " ");
                                 }
                                 if (exportMiscInfo.exportTexture) {
                                     // The TEXCOORD index is the same attaching-group index that
                                     // was used for tangents, because UVs and tangents were
                                     // appended in step.
-                                    int num7 = 0;
-                                    VertexAttachingGroup[] groupArray2 = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref vertex4.component.ar_VertexAttachingGroupInfos[vertex4.vertexIndexInArray]);
-                                    VertexAttachingGroupMiscData[] dataArray2 = VertexAttachingGroupMiscInfo.GetVertexAttachingGroupArray(ref vertex4.component.ar_VertexAttachingGroupMiscInfos[vertex4.vertexIndexInArray]);
+                                    int uvIndex = 0;
+                                    VertexAttachingGroup[] groupArray2 = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref cornerVertex.component.ar_VertexAttachingGroupInfos[cornerVertex.vertexIndexInArray]);
+                                    VertexAttachingGroupMiscData[] dataArray2 = VertexAttachingGroupMiscInfo.GetVertexAttachingGroupArray(ref cornerVertex.component.ar_VertexAttachingGroupMiscInfos[cornerVertex.vertexIndexInArray]);
                                     for (int m = 0; m < groupArray2.Length; m++) {
-                                        if (VertexAttachingGroup.ContainsPoly(ref vertex4.component.ar_VertexSmoothGroupInfos[vertex4.vertexIndexInArray].smoothGroup0, ref groupArray2[m], polygon3)) {
-                                            num7 = dataArray2[m].index;
+                                        if (VertexAttachingGroup.ContainsPoly(ref cornerVertex.component.ar_VertexSmoothGroupInfos[cornerVertex.vertexIndexInArray].smoothGroup0, ref groupArray2[m], polygon3)) {
+                                            uvIndex = dataArray2[m].index;
                                             break;
                                         }
                                     }
-                                    writer.WriteString(num7.ToString() + " ");
+                                    writer.WriteString(uvIndex.ToString() + " ");
                                 }
                             }
                         }
@@ -462,51 +462,51 @@ namespace LanlaNor.AnimationDesign {
                         foreach (BaseVertex vertex in BasePolygon.GetVertexArray(polygon4)) {
                             writer.WriteString(vertex.vertexIndexInArray.ToString() + " ");
                             if (ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportNormals) {
-                                int num3 = 0;
+                                int normalIndex = 0;
                                 for (int j = 0; j < vertex.component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].numSmoothGroups; j++) {
-                                    bool flag = false;
+                                    bool groupFound = false;
                                     if (j == 0) {
                                         if (VertexSmoothGroup.ContainsPoly(ref vertex.component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroup0, polygon4)) {
-                                            num3 = vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].smoothGroup0.index;
-                                            flag = true;
+                                            normalIndex = vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].smoothGroup0.index;
+                                            groupFound = true;
                                         }
                                     } else if (VertexSmoothGroup.ContainsPoly(ref vertex.component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroupsExtended[j - 1], polygon4)) {
-                                        num3 = vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].smoothGroupsExtended[j - 1].index;
-                                        flag = true;
+                                        normalIndex = vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray].smoothGroupsExtended[j - 1].index;
+                                        groupFound = true;
                                     }
-                                    if (flag) {
+                                    if (groupFound) {
                                         break;
                                     }
                                 }
-                                writer.WriteString(num3.ToString() + " ");
+                                writer.WriteString(normalIndex.ToString() + " ");
                             }
                             if (exportMiscInfo.exportTexture && ModelDesigner.SceneIO.FileFormatOptionSettingFormDerived.customSettingsUsed.daeExport_exportTxTangents) {
-                                int num6 = 0;
+                                int tangentIndex = 0;
                                 VertexAttachingGroup[] vertexAttachingGroupArray = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray]);
                                 VertexAttachingGroupMiscData[] vertexAttachingGroupMiscDataArray = VertexAttachingGroupMiscInfo.GetVertexAttachingGroupArray(ref vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray]);
                                 for (int k = 0; k < vertexAttachingGroupArray.Length; k++) {
                                     if (VertexAttachingGroup.ContainsPoly(ref vertex.component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroup0, ref vertexAttachingGroupArray[k], polygon4)) {
-                                        num6 = vertexAttachingGroupMiscDataArray[k].index;
+                                        tangentIndex = vertexAttachingGroupMiscDataArray[k].index;
                                         break;
                                     }
                                 }
-                                writer.WriteString(num6.ToString() + " ");
-                                writer.WriteString(num6.ToString() + " ");
+                                writer.WriteString(tangentIndex.ToString() + " ");
+                                writer.WriteString(tangentIndex.ToString() + " ");
                             }
                             if (exportMiscInfo.exportVertexColor) {
                                 writer.WriteString(vertex.vertexIndexInArray.ToString() + " ");
                             }
                             if (exportMiscInfo.exportTexture) {
-                                int num7 = 0;
+                                int uvIndex = 0;
                                 VertexAttachingGroup[] groupArray2 = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray]);
                                 VertexAttachingGroupMiscData[] dataArray2 = VertexAttachingGroupMiscInfo.GetVertexAttachingGroupArray(ref vertex.component.ar_VertexAttachingGroupMiscInfos[vertex.vertexIndexInArray]);
                                 for (int m = 0; m < groupArray2.Length; m++) {
                                     if (VertexAttachingGroup.ContainsPoly(ref vertex.component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroup0, ref groupArray2[m], polygon4)) {
-                                        num7 = dataArray2[m].index;
+                                        uvIndex = dataArray2[m].index;
                                         break;
                                     }
                                 }
-                                writer.WriteString(num7.ToString() + " ");
+                                writer.WriteString(uvIndex.ToString() + " ");
                             }
                         }
                     }

@@ -447,20 +447,20 @@ namespace LanlaNor.AnimationDesign
 
                                     if (oo != null)
                                     {
-                                        int num1 = 0;
+                                        int selectedAtVertA = 0;
                                         foreach (Edge oo1 in BaseVertex.GetEdgeArray(BaseEdge.GetVertA(oo)))
                                         {
                                             if (oo1.selected)
-                                                num1++;
+                                                selectedAtVertA++;
                                         }
 
-                                        int num2 = 0;
+                                        int selectedAtVertB = 0;
                                         foreach (Edge oo1 in BaseVertex.GetEdgeArray(BaseEdge.GetVertB(oo)))
                                         {
                                             if (oo1.selected)
-                                                num2++;
+                                                selectedAtVertB++;
                                         }
-                                        if (num1 > 2 || num2 > 2)
+                                        if (selectedAtVertA > 2 || selectedAtVertB > 2)
                                         {
                                             bBreak = true;
                                         }
