@@ -56,61 +56,61 @@ namespace LanlaNor.AnimationDesign
                         guidLine.hidden = modelInfo.modelMiscInfo.guidLineHiddens[index];
                         character.guidLines.Add((object)guidLine);
                     }
-                    Vector3 vector3_1 = new Vector3(modelMatrix.M11, modelMatrix.M12, modelMatrix.M13);
-                    Vector3 vector3_2 = new Vector3(modelMatrix.M21, modelMatrix.M22, modelMatrix.M23);
-                    Vector3 vector3_3 = new Vector3(modelMatrix.M31, modelMatrix.M32, modelMatrix.M33);
+                    Vector3 row1 = new Vector3(modelMatrix.M11, modelMatrix.M12, modelMatrix.M13);
+                    Vector3 row2 = new Vector3(modelMatrix.M21, modelMatrix.M22, modelMatrix.M23);
+                    Vector3 row3 = new Vector3(modelMatrix.M31, modelMatrix.M32, modelMatrix.M33);
                     // Each of the first three rows must be within 0.01 of unit length. If any row
                     // is longer or shorter, the scale is split out of the matrix and moved into
                     // vScale. If all rows are close enough, the matrix and the saved scale are
                     // used as they are.
-                    if ((double)Math.Abs(vector3_1.Length() - 1f) > 0.0100000007450581 || (double)Math.Abs(vector3_2.Length() - 1f) > 0.0100000007450581 || (double)Math.Abs(vector3_3.Length() - 1f) > 0.0100000007450581)
+                    if ((double)Math.Abs(row1.Length() - 1f) > 0.0100000007450581 || (double)Math.Abs(row2.Length() - 1f) > 0.0100000007450581 || (double)Math.Abs(row3.Length() - 1f) > 0.0100000007450581)
                     {
                         // These are the reciprocals of the row lengths. A zero-length row gives
                         // infinity, and the check below then skips the whole split. In that case
                         // baseMatrix and vScale keep whatever the new StandardCharacter started
                         // with.
-                        float num1 = 1f / vector3_1.Length();
-                        float num2 = 1f / vector3_2.Length();
-                        float num3 = 1f / vector3_3.Length();
-                        if (!float.IsInfinity(num1) && !float.IsNaN(num1) && !float.IsInfinity(num2) && !float.IsNaN(num2) && !float.IsInfinity(num3) && !float.IsNaN(num3))
+                        float invLength1 = 1f / row1.Length();
+                        float invLength2 = 1f / row2.Length();
+                        float invLength3 = 1f / row3.Length();
+                        if (!float.IsInfinity(invLength1) && !float.IsNaN(invLength1) && !float.IsInfinity(invLength2) && !float.IsNaN(invLength2) && !float.IsInfinity(invLength3) && !float.IsNaN(invLength3))
                         {
                             // Only the 3x3 rotation part is scaled. The fourth row, which holds
                             // translation, is copied unchanged.
                             Matrix normalizedMatrix = modelMatrix;
-                            normalizedMatrix.M11 *= num1;
-                            normalizedMatrix.M12 *= num1;
-                            normalizedMatrix.M13 *= num1;
-                            normalizedMatrix.M21 *= num2;
-                            normalizedMatrix.M22 *= num2;
-                            normalizedMatrix.M23 *= num2;
-                            normalizedMatrix.M31 *= num3;
-                            normalizedMatrix.M32 *= num3;
-                            normalizedMatrix.M33 *= num3;
+                            normalizedMatrix.M11 *= invLength1;
+                            normalizedMatrix.M12 *= invLength1;
+                            normalizedMatrix.M13 *= invLength1;
+                            normalizedMatrix.M21 *= invLength2;
+                            normalizedMatrix.M22 *= invLength2;
+                            normalizedMatrix.M23 *= invLength2;
+                            normalizedMatrix.M31 *= invLength3;
+                            normalizedMatrix.M32 *= invLength3;
+                            normalizedMatrix.M33 *= invLength3;
                             if (!float.IsInfinity(normalizedMatrix.M11) && !float.IsNaN(normalizedMatrix.M11) && !float.IsInfinity(normalizedMatrix.M12) && !float.IsNaN(normalizedMatrix.M12) && (!float.IsInfinity(normalizedMatrix.M13) && !float.IsNaN(normalizedMatrix.M13)) && (!float.IsInfinity(normalizedMatrix.M21) && !float.IsNaN(normalizedMatrix.M21) && (!float.IsInfinity(normalizedMatrix.M22) && !float.IsNaN(normalizedMatrix.M22) && !float.IsInfinity(normalizedMatrix.M23)) && !float.IsNaN(normalizedMatrix.M23)) && (!float.IsInfinity(normalizedMatrix.M31) && !float.IsNaN(normalizedMatrix.M31) && (!float.IsInfinity(normalizedMatrix.M32) && !float.IsNaN(normalizedMatrix.M32) && !float.IsInfinity(normalizedMatrix.M33)) && !float.IsNaN(normalizedMatrix.M33)))
                             {
-                                vector3_1 = new Vector3(normalizedMatrix.M11, normalizedMatrix.M12, normalizedMatrix.M13);
-                                vector3_2 = new Vector3(normalizedMatrix.M21, normalizedMatrix.M22, normalizedMatrix.M23);
-                                vector3_3 = new Vector3(normalizedMatrix.M31, normalizedMatrix.M32, normalizedMatrix.M33);
+                                row1 = new Vector3(normalizedMatrix.M11, normalizedMatrix.M12, normalizedMatrix.M13);
+                                row2 = new Vector3(normalizedMatrix.M21, normalizedMatrix.M22, normalizedMatrix.M23);
+                                row3 = new Vector3(normalizedMatrix.M31, normalizedMatrix.M32, normalizedMatrix.M33);
                                 // This second check only passes when the division really produced
                                 // unit rows. A row holding NaN or huge components could fail it,
                                 // and then nothing is assigned.
-                                if ((double)Math.Abs(vector3_1.Length() - 1f) < 0.0100000007450581 && (double)Math.Abs(vector3_2.Length() - 1f) < 0.0100000007450581 && (double)Math.Abs(vector3_3.Length() - 1f) < 0.0100000007450581)
+                                if ((double)Math.Abs(row1.Length() - 1f) < 0.0100000007450581 && (double)Math.Abs(row2.Length() - 1f) < 0.0100000007450581 && (double)Math.Abs(row3.Length() - 1f) < 0.0100000007450581)
                                 {
                                     // This rebuilds an orthonormal basis with row 1 held fixed.
-                                    // vector3_4 is the normal to rows 1 and 2. vector3_5 is that
+                                    // rowNormal is the normal to rows 1 and 2. newRow2 is that
                                     // normal crossed with row 1, giving a new row 2 at right
-                                    // angles to row 1. vector3_6 is row 1 crossed with the new row
+                                    // angles to row 1. newRow3 is row 1 crossed with the new row
                                     // 2, giving a new row 3. Any shear in the saved matrix is
                                     // dropped.
-                                    Vector3 vector3_4 = Vector3.Cross(vector3_1, vector3_2);
-                                    Vector3 vector3_5 = Vector3.Cross(vector3_4, vector3_1);
-                                    Vector3 vector3_6 = Vector3.Cross(vector3_1, vector3_5);
-                                    normalizedMatrix.M21 = vector3_5.X;
-                                    normalizedMatrix.M22 = vector3_5.Y;
-                                    normalizedMatrix.M23 = vector3_5.Z;
-                                    normalizedMatrix.M31 = vector3_6.X;
-                                    normalizedMatrix.M32 = vector3_6.Y;
-                                    normalizedMatrix.M33 = vector3_6.Z;
+                                    Vector3 rowNormal = Vector3.Cross(row1, row2);
+                                    Vector3 newRow2 = Vector3.Cross(rowNormal, row1);
+                                    Vector3 newRow3 = Vector3.Cross(row1, newRow2);
+                                    normalizedMatrix.M21 = newRow2.X;
+                                    normalizedMatrix.M22 = newRow2.Y;
+                                    normalizedMatrix.M23 = newRow2.Z;
+                                    normalizedMatrix.M31 = newRow3.X;
+                                    normalizedMatrix.M32 = newRow3.Y;
+                                    normalizedMatrix.M33 = newRow3.Z;
                                     // The projective column is forced back to (0,0,0,1), so
                                     // baseMatrix is always an affine transform on this path.
                                     normalizedMatrix.M14 = 0f;
@@ -119,10 +119,10 @@ namespace LanlaNor.AnimationDesign
                                     normalizedMatrix.M44 = 1f;
                                     character.CharacterObject.baseMatrix = normalizedMatrix;
                                     // The stripped length is folded back into the scale. For
-                                    // example, a row 1 of length 2 gives num1 = 0.5, so vScale.X =
+                                    // example, a row 1 of length 2 gives invLength1 = 0.5, so vScale.X =
                                     // ModelScaleX / 0.5 = 2 * ModelScaleX. Placement on screen
                                     // stays the same while the matrix becomes pure rotation.
-                                    character.character.vScale = new Vector3(modelInfo.modelMiscInfo.ModelScaleX / num1, modelInfo.modelMiscInfo.ModelScaleY / num2, modelInfo.modelMiscInfo.ModelScaleZ / num3);
+                                    character.character.vScale = new Vector3(modelInfo.modelMiscInfo.ModelScaleX / invLength1, modelInfo.modelMiscInfo.ModelScaleY / invLength2, modelInfo.modelMiscInfo.ModelScaleZ / invLength3);
                                 }
                             }
                         }
@@ -597,8 +597,8 @@ namespace LanlaNor.AnimationDesign
                                     ArrayList attachingPolys = BaseVertex.GetAllPolysFromEdges((BaseVertex)vertex);
                                     foreach (BasePolygon basePolygon in attachingPolys)
                                         basePolygon.generalFlag = true;
-                                    int num1 = 0;
-                                    ArrayList list2 = new ArrayList();
+                                    int smoothClaimedCount = 0;
+                                    ArrayList smoothGroups = new ArrayList();
                                     if (vertexInfo.smoothGroupInfos != null)
                                     {
                                         foreach (ModelVertexSmoothGroupInfo smoothGroupInfo in vertexInfo.smoothGroupInfos)
@@ -614,26 +614,26 @@ namespace LanlaNor.AnimationDesign
                                                 // are dropped.
                                                 if (polygonIndex < loadedComponent.totalNumPolys)
                                                 {
-                                                    BasePolygon index2 = loadedComponent.ar_Polys[polygonIndex];
-                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(index2, (BaseVertex)vertex) && (attachingPolys.Contains((object)index2) && index2.generalFlag) && !arrayList.Contains((object)index2))
+                                                    BasePolygon savedPoly = loadedComponent.ar_Polys[polygonIndex];
+                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(savedPoly, (BaseVertex)vertex) && (attachingPolys.Contains((object)savedPoly) && savedPoly.generalFlag) && !arrayList.Contains((object)savedPoly))
                                                     {
-                                                        arrayList.Add((object)index2);
-                                                        index2.generalFlag = false;
-                                                        ++num1;
+                                                        arrayList.Add((object)savedPoly);
+                                                        savedPoly.generalFlag = false;
+                                                        ++smoothClaimedCount;
                                                     }
                                                 }
                                             }
                                             VertexSmoothGroup.AssignPolys(ref SmoothingGroup, arrayList);
                                             if (SmoothingGroup.numPolys > 0)
-                                                list2.Add((object)SmoothingGroup);
+                                                smoothGroups.Add((object)SmoothingGroup);
                                         }
                                     }
-                                    BaseVertex.AddSmoothGroups((BaseVertex)vertex, list2);
+                                    BaseVertex.AddSmoothGroups((BaseVertex)vertex, smoothGroups);
                                     // Any attached polygons that no saved group claimed are
                                     // gathered into one extra smoothing group. This way every
                                     // polygon around the vertex belongs to exactly one smoothing
                                     // group.
-                                    if (num1 != attachingPolys.Count)
+                                    if (smoothClaimedCount != attachingPolys.Count)
                                     {
                                         ArrayList arrayList = new ArrayList();
                                         foreach (BasePolygon basePolygon in attachingPolys)
@@ -652,8 +652,8 @@ namespace LanlaNor.AnimationDesign
                                     // every attached polygon unclaimed.
                                     foreach (BasePolygon basePolygon in attachingPolys)
                                         basePolygon.generalFlag = true;
-                                    int num2 = 0;
-                                    ArrayList list3 = new ArrayList();
+                                    int attachClaimedCount = 0;
+                                    ArrayList attachingGroups = new ArrayList();
                                     foreach (ModelVertexAttachingGroupInfo attachingGroupInfo in vertexInfo.attachingGroupInfos)
                                     {
                                         VertexAttachingGroup attachingGroup = new VertexAttachingGroup()
@@ -663,12 +663,12 @@ namespace LanlaNor.AnimationDesign
                                         };
                                         ArrayList arrayList = new ArrayList();
                                         // An attaching group with no saved polygon list takes all
-                                        // polygons around the vertex. Setting num2 to the full
+                                        // polygons around the vertex. Setting attachClaimedCount to the full
                                         // count stops the leftover group below from being created.
                                         if (attachingGroupInfo.polygonIndices == null || attachingGroupInfo.polygonIndices.Length == 0)
                                         {
                                             arrayList = attachingPolys;
-                                            num2 = attachingPolys.Count;
+                                            attachClaimedCount = attachingPolys.Count;
                                         }
                                         else
                                         {
@@ -676,25 +676,25 @@ namespace LanlaNor.AnimationDesign
                                             {
                                                 if (polygonIndex < loadedComponent.totalNumPolys)
                                                 {
-                                                    BasePolygon index2 = loadedComponent.ar_Polys[polygonIndex];
-                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(index2, (BaseVertex)vertex) && (attachingPolys.Contains((object)index2) && index2.generalFlag) && !arrayList.Contains((object)index2))
+                                                    BasePolygon savedPoly = loadedComponent.ar_Polys[polygonIndex];
+                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(savedPoly, (BaseVertex)vertex) && (attachingPolys.Contains((object)savedPoly) && savedPoly.generalFlag) && !arrayList.Contains((object)savedPoly))
                                                     {
-                                                        arrayList.Add((object)index2);
-                                                        index2.generalFlag = false;
-                                                        ++num2;
+                                                        arrayList.Add((object)savedPoly);
+                                                        savedPoly.generalFlag = false;
+                                                        ++attachClaimedCount;
                                                     }
                                                 }
                                             }
                                         }
                                         VertexAttachingGroup.AssignPolys(ref attachingGroup, arrayList);
                                         if (arrayList.Count > 0)
-                                            list3.Add((object)attachingGroup);
+                                            attachingGroups.Add((object)attachingGroup);
                                     }
-                                    BaseVertex.AddAttachingGroups((BaseVertex)vertex, list3);
+                                    BaseVertex.AddAttachingGroups((BaseVertex)vertex, attachingGroups);
                                     // As with smoothing, unclaimed polygons form one extra
                                     // attaching group. This one gets default u and v values,
                                     // because it is built without an info record.
-                                    if (num2 != attachingPolys.Count)
+                                    if (attachClaimedCount != attachingPolys.Count)
                                     {
                                         ArrayList arrayList = new ArrayList();
                                         foreach (BasePolygon basePolygon in attachingPolys)
