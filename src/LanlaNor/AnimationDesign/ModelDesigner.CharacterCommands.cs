@@ -453,27 +453,27 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public void ChangeCharacterBaseMatrix(CharacterHolder ch, Matrix matrix, bool positionOnly, bool orientationOnly, bool objectPivotOnly)
         {
-            BasicVisibleObject obj = (BasicVisibleObject)ch.CharacterObject;
+            BasicVisibleObject characterObject = (BasicVisibleObject)ch.CharacterObject;
             Matrix newBase = matrix;
             if (positionOnly)
             {
-                newBase = obj.BaseMatrix;
+                newBase = characterObject.BaseMatrix;
                 newBase.M41 = matrix.M41; newBase.M42 = matrix.M42; newBase.M43 = matrix.M43;
             }
             else if (orientationOnly)
             {
                 newBase = matrix;
-                newBase.M41 = obj.BaseMatrix.M41; newBase.M42 = obj.BaseMatrix.M42; newBase.M43 = obj.BaseMatrix.M43;
+                newBase.M41 = characterObject.BaseMatrix.M41; newBase.M42 = characterObject.BaseMatrix.M42; newBase.M43 = characterObject.BaseMatrix.M43;
             }
-            Matrix oldObjectMatrix = obj.ObjectMatrix;
-            obj.BaseMatrix = newBase;
+            Matrix oldObjectMatrix = characterObject.ObjectMatrix;
+            characterObject.BaseMatrix = newBase;
             if (objectPivotOnly && ch.CharacterObject.frameRoot != null)
             {
-                Matrix compensation = oldObjectMatrix * Matrix.Invert(obj.ObjectMatrix);
+                Matrix compensation = oldObjectMatrix * Matrix.Invert(characterObject.ObjectMatrix);
                 FrameDerived root = ch.CharacterObject.frameRoot;
                 root.TransformationMatrix = root.TransformationMatrix * compensation;
                 root.TransformMatrixPrev = root.TransformMatrixPrev * compensation;
-                obj.UpdateFrameMatrices();
+                characterObject.UpdateFrameMatrices();
             }
             ch.changeFlags.transformed = true;
             ch.modified = true;
@@ -531,22 +531,22 @@ namespace LanlaNor.AnimationDesign
             undoRedoManager.CreateTemperaryFrameMatricesKey(description, chs, null, null);
             foreach (CharacterHolder ch in chs)
             {
-                BasicVisibleObject obj = (BasicVisibleObject)ch.CharacterObject;
-                Matrix oldObjectMatrix = obj.ObjectMatrix;
+                BasicVisibleObject characterObject = (BasicVisibleObject)ch.CharacterObject;
+                Matrix oldObjectMatrix = characterObject.ObjectMatrix;
                 if (scale)
                 {
-                    obj.vScaleInternal = new Vector3(1, 1, 1);
+                    characterObject.vScaleInternal = new Vector3(1, 1, 1);
                 }
                 if (orientation)
                 {
-                    Matrix b = obj.BaseMatrix;
-                    obj.BaseMatrix = Matrix.Translation(b.M41, b.M42, b.M43);
+                    Matrix b = characterObject.BaseMatrix;
+                    characterObject.BaseMatrix = Matrix.Translation(b.M41, b.M42, b.M43);
                 }
-                Matrix compensation = oldObjectMatrix * Matrix.Invert(obj.ObjectMatrix);
+                Matrix compensation = oldObjectMatrix * Matrix.Invert(characterObject.ObjectMatrix);
                 FrameDerived root = ch.CharacterObject.frameRoot;
                 root.TransformationMatrix = root.TransformationMatrix * compensation;
                 root.TransformMatrixPrev = root.TransformMatrixPrev * compensation;
-                obj.UpdateFrameMatrices();
+                characterObject.UpdateFrameMatrices();
                 ch.changeFlags.transformed = true;
                 ch.modified = true;
                 ch.ComputeProfileData();

@@ -478,11 +478,11 @@ namespace LanlaNor.AnimationDesign
                                                     ArrayList newSplineVert_SPLINE = new ArrayList();
                                                     // Samples 36 points per control point. For example,
                                                     // 5 control points give 180 samples.
-                                                    int num = 36 * splineCtrlPts.Count;
+                                                    int sampleCount = 36 * splineCtrlPts.Count;
                                                     if (weights.Count == splineCtrlPts.Count)
                                                     {
                                                         NurbsObject nurbs = new NurbsObject(splineDegree2, splineCtrlPts, knots, weights);
-                                                        SlimDX.Vector3[] pos = nurbs.evaluate(num);
+                                                        SlimDX.Vector3[] pos = nurbs.evaluate(sampleCount);
                                                         for(int f= 0; f < pos.Length; ++f)
                                                         {
                                                             // For a closed spline, the last sample repeats the
@@ -518,18 +518,18 @@ namespace LanlaNor.AnimationDesign
                                                             // closed one stops one stride short so the start is
                                                             // not repeated. The parameter runs from 0 to the
                                                             // largest knot, not from the first knot.
-                                                            double stride = 1.0 / (num - 1);
+                                                            double stride = 1.0 / (sampleCount - 1);
                                                             if (isClosedSpline)
                                                             {
-                                                                stride = 1.0 / num;
+                                                                stride = 1.0 / sampleCount;
                                                             }
                                                             stride = stride * max;
-                                                            SlimDX.Vector3[] vPositions = new SlimDX.Vector3[num];
-                                                            // The num < 1 check keeps Partitioner.Create from
+                                                            SlimDX.Vector3[] vPositions = new SlimDX.Vector3[sampleCount];
+                                                            // The sampleCount < 1 check keeps Partitioner.Create from
                                                             // receiving an empty range.
-                                                            if (AbstractGraphicWindow.MultiThreadingDisabled || num < 1)
+                                                            if (AbstractGraphicWindow.MultiThreadingDisabled || sampleCount < 1)
                                                             {
-                                                                for (int i = 0; i < num; i++)
+                                                                for (int i = 0; i < sampleCount; i++)
                                                                 {
                                                                     double knotValue = Math.Min(max, i * stride);
                                                                     vPositions[i] = BSplinePoint(splineCtrlPts, splineDegree2, preCtrlPts, knotValue);
@@ -539,7 +539,7 @@ namespace LanlaNor.AnimationDesign
                                                             {
                                                                 //multiple thread    
                                                                 Parallel.ForEach(
-                                                                    Partitioner.Create(0, num),
+                                                                    Partitioner.Create(0, sampleCount),
                                                                     (range, loopState) =>
                                                                     {
                                                                         for (int i = range.Item1; i < range.Item2; ++i)

@@ -20,23 +20,23 @@ namespace LanlaNor.AnimationDesign
                 foreach (CharacterHolder ch in objList)
                 {
                     if (ch.hidden_XXX) continue;
-                    foreach (Component obj in ch.components)
+                    foreach (Component meshComponent in ch.components)
                     {
                         // Subdivided, hidden or very large meshes are skipped. A mesh is kept only
                         // when at least half of its polygons have four vertices. For example, 60
                         // four-vertex polygons out of 100 pass, but 40 do not.
-                        if (obj.Subdivided || obj.hidden || obj.ar_Vertexs.Length > 200000) continue;
+                        if (meshComponent.Subdivided || meshComponent.hidden || meshComponent.ar_Vertexs.Length > 200000) continue;
                         int triangleFaceNum = 0;
-                        for (int i3 = 0; i3 < obj.ar_Polys.Length; i3++)
+                        for (int i3 = 0; i3 < meshComponent.ar_Polys.Length; i3++)
                         {
-                            if (obj.ar_PolyVertexInfos[i3].numVertexs_XXX == 4)
+                            if (meshComponent.ar_PolyVertexInfos[i3].numVertexs_XXX == 4)
                             {
                                 triangleFaceNum++;
                             }
                         }
-                        if (triangleFaceNum >= (float)(obj.ar_Polys.Length) * 0.5f)
+                        if (triangleFaceNum >= (float)(meshComponent.ar_Polys.Length) * 0.5f)
                         {
-                            destObjs.Add(obj);
+                            destObjs.Add(meshComponent);
                         }
                     }
                 }
@@ -53,31 +53,31 @@ namespace LanlaNor.AnimationDesign
                     System.Collections.ArrayList allIsLoopList = new System.Collections.ArrayList();
                     System.Collections.ArrayList allVertsLists = new System.Collections.ArrayList();
                     System.Collections.ArrayList allForIgnoreCheckLists = new System.Collections.ArrayList();
-                    foreach (Component obj in destObjs)
+                    foreach (Component meshComponent in destObjs)
                     {
                         // The same filter is applied again to every entry in destObjs, so this
                         // pass only sees meshes that met it above.
-                        if (obj.Subdivided || obj.hidden || obj.ar_Vertexs.Length > 200000) continue;
+                        if (meshComponent.Subdivided || meshComponent.hidden || meshComponent.ar_Vertexs.Length > 200000) continue;
 
                         int triangleFaceNum = 0;
-                        for (int i3 = 0; i3 < obj.ar_Polys.Length; i3++)
+                        for (int i3 = 0; i3 < meshComponent.ar_Polys.Length; i3++)
                         {
-                            if (obj.ar_PolyVertexInfos[i3].numVertexs_XXX == 4)
+                            if (meshComponent.ar_PolyVertexInfos[i3].numVertexs_XXX == 4)
                             {
                                 triangleFaceNum++;
                             }
                         }
-                        if (triangleFaceNum >= (float)(obj.ar_Polys.Length) * 0.5f)
+                        if (triangleFaceNum >= (float)(meshComponent.ar_Polys.Length) * 0.5f)
                         {
                             System.Collections.ArrayList poles = new System.Collections.ArrayList();
-                            foreach (Vertex v in obj.ar_Vertexs)
+                            foreach (Vertex v in meshComponent.ar_Vertexs)
                             {
                                 if (!v.selfHidden)
                                 {
                                     // A pole is any visible vertex whose edge count is not four,
                                     // unless it is an open vertex. Every pole of every chosen mesh
                                     // is recorded, and the final message reports that total.
-                                    if (obj.ar_VertexEdgeInfos[v.vertexIndexInArray].numEdges != 4 && !Vertex.IsOpenVertex(v))
+                                    if (meshComponent.ar_VertexEdgeInfos[v.vertexIndexInArray].numEdges != 4 && !Vertex.IsOpenVertex(v))
                                     {
                                         poles.Add(v);
                                         allForIgnoreCheckLists.Add(BaseVertex.ComputeWorldPosition(v));
@@ -120,7 +120,7 @@ namespace LanlaNor.AnimationDesign
                                         // A vertex with other than four edges, or an open one,
                                         // ends the run. It is kept as the last point so the run
                                         // reaches it.
-                                        if (obj.ar_VertexEdgeInfos[((Vertex)c).vertexIndexInArray].numEdges != 4 || Vertex.IsOpenVertex((Vertex)c))
+                                        if (meshComponent.ar_VertexEdgeInfos[((Vertex)c).vertexIndexInArray].numEdges != 4 || Vertex.IsOpenVertex((Vertex)c))
                                         {
                                             lineVerts.Add(c);
                                             break;
@@ -200,7 +200,7 @@ namespace LanlaNor.AnimationDesign
                                                 // The averaged normal is taken to world space by the
                                                 // frame's combined transform and then renormalised,
                                                 // because that transform may scale it.
-                                                averageNormalsList.Add(My3DUtil.NormalizeVector3(Vector3.TransformNormal(BaseVertex.GetAverageNormal(lineV, false), obj.frame.CombinedTransformationMatrix)));
+                                                averageNormalsList.Add(My3DUtil.NormalizeVector3(Vector3.TransformNormal(BaseVertex.GetAverageNormal(lineV, false), meshComponent.frame.CombinedTransformationMatrix)));
                                             }
                                         }
                                     }
