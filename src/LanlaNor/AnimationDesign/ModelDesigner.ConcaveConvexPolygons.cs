@@ -126,9 +126,9 @@ namespace LanlaNor.AnimationDesign
                         }
                         if (highlightedQuads.Count > 0)
                         {
-                            Component component2 = highlightedPoly.component;
-                            CharacterHolder characterHolder2 = component2.characterHolder;
-                            bool flag2 = true;
+                            Component highlightedComponent = highlightedPoly.component;
+                            CharacterHolder highlightedCharacter = highlightedComponent.characterHolder;
+                            bool highlightedFlag = true;
                             ArrayList highlightedQuadCopies = new ArrayList();
                             foreach (object obj2 in highlightedQuads)
                             {
@@ -136,14 +136,14 @@ namespace LanlaNor.AnimationDesign
                                 highlightedQuadCopies.Add(item2);
                             }
                             ArrayList highlightedComponents = new ArrayList();
-                            highlightedComponents.Add(component2);
+                            highlightedComponents.Add(highlightedComponent);
                             ArrayList highlightedPolyCopies = new ArrayList();
                             highlightedPolyCopies.Add(highlightedQuadCopies);
                             ArrayList highlightedPolys = new ArrayList();
                             highlightedPolys.Add(highlightedQuads);
                             ArrayList highlightedFlags = new ArrayList();
-                            highlightedFlags.Add(flag2);
-                            affectedCharacters.Add(characterHolder2);
+                            highlightedFlags.Add(highlightedFlag);
+                            affectedCharacters.Add(highlightedCharacter);
                             affectedComponents.Add(highlightedComponents);
                             affectedPolyCopies.Add(highlightedPolyCopies);
                             affectedPolys.Add(highlightedPolys);
@@ -174,19 +174,19 @@ namespace LanlaNor.AnimationDesign
                     }
                     for (int i = 0; i < affectedCharacters.Count; i++)
                     {
-                        CharacterHolder characterHolder3 = (CharacterHolder)affectedCharacters[i];
+                        CharacterHolder affectedCharacter = (CharacterHolder)affectedCharacters[i];
                         ArrayList componentsOfCharacter = (ArrayList)affectedComponents[i];
                         ArrayList flagsOfCharacter = (ArrayList)componentFlags[i];
                         ArrayList polyListsOfCharacter = (ArrayList)affectedPolys[i];
                         for (int j = 0; j < componentsOfCharacter.Count; j++)
                         {
-                            Component component3 = (Component)componentsOfCharacter[j];
+                            Component affectedComponent = (Component)componentsOfCharacter[j];
                             bool componentFlag = (bool)flagsOfCharacter[j];
                             ArrayList polys = (ArrayList)polyListsOfCharacter[j];
                             // When the component's normals were modified before the operation, the
                             // vertices around each flipped polygon are flagged so their normals
                             // are handled again.
-                            if (component3.normalsModifiedBeforeOperation)
+                            if (affectedComponent.normalsModifiedBeforeOperation)
                             {
                                 foreach (object obj4 in polys)
                                 {
@@ -196,11 +196,11 @@ namespace LanlaNor.AnimationDesign
                             }
                             foreach (object obj5 in polys)
                             {
-                                Polygon polygon3 = (Polygon)obj5;
+                                Polygon quadToTurn = (Polygon)obj5;
                                 ArrayList shiftedVertices = new ArrayList();
                                 ArrayList shiftedEdges = new ArrayList();
-                                BaseEdge[] polyEdges = BasePolygon.GetEdgeArray(polygon3);
-                                BaseVertex[] polyVertices = BasePolygon.GetVertexArray(polygon3);
+                                BaseEdge[] polyEdges = BasePolygon.GetEdgeArray(quadToTurn);
+                                BaseVertex[] polyVertices = BasePolygon.GetVertexArray(quadToTurn);
                                 // Shifting each vertex and edge one place (new index k takes old
                                 // index k+1) moves the quad's start corner, so the diagonal it is
                                 // split along changes. For a quad A,B,C,D the result is B,C,D,A.
@@ -211,15 +211,15 @@ namespace LanlaNor.AnimationDesign
                                     shiftedVertices.Add(polyVertices[(k + 1) % polyVertices.Length]);
                                     shiftedEdges.Add(polyEdges[(k + 1) % polyEdges.Length]);
                                 }
-                                BasePolygon.AssignVertexs(polygon3, shiftedVertices);
-                                BasePolygon.AssignEdges(polygon3, shiftedEdges);
+                                BasePolygon.AssignVertexs(quadToTurn, shiftedVertices);
+                                BasePolygon.AssignEdges(quadToTurn, shiftedEdges);
                             }
-                            component3.UpdateMesh();
-                            BaseComponent.ApplyVertexSmoothGroupInfoRecord(component3, this.IsSymmetryFlagOn);
+                            affectedComponent.UpdateMesh();
+                            BaseComponent.ApplyVertexSmoothGroupInfoRecord(affectedComponent, this.IsSymmetryFlagOn);
                         }
                         // Profile data is recomputed once per character, after all of its
                         // components are rebuilt.
-                        characterHolder3.ComputeProfileData();
+                        affectedCharacter.ComputeProfileData();
                     }
                     // The recorded smoothing info is cleared only after every component has been
                     // rebuilt.

@@ -607,7 +607,7 @@ namespace LanlaNor.AnimationDesign
                         }
                         characterName = My3DUtil.GetUniqueName(existingNames, characterName);
                         Cursor cursor = Cursor;
-                        Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
+                        Cursor mainFormCursor = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
                         base.graphicWindow.mainForm.Cursor = Cursors.WaitCursor;
                         try
@@ -623,7 +623,7 @@ namespace LanlaNor.AnimationDesign
                         finally
                         {
                             Cursor = cursor;
-                            base.graphicWindow.mainForm.Cursor = cursor2;
+                            base.graphicWindow.mainForm.Cursor = mainFormCursor;
                         }
                     }
                 }
@@ -669,7 +669,7 @@ namespace LanlaNor.AnimationDesign
                         }
                         characterName = My3DUtil.GetUniqueName(existingNames, characterName);
                         Cursor cursor = Cursor;
-                        Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
+                        Cursor mainFormCursor = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
                         base.graphicWindow.mainForm.Cursor = Cursors.WaitCursor;
                         try
@@ -685,7 +685,7 @@ namespace LanlaNor.AnimationDesign
                         finally
                         {
                             Cursor = cursor;
-                            base.graphicWindow.mainForm.Cursor = cursor2;
+                            base.graphicWindow.mainForm.Cursor = mainFormCursor;
                         }
                     }
                 }
@@ -731,7 +731,7 @@ namespace LanlaNor.AnimationDesign
                         }
                         characterName = My3DUtil.GetUniqueName(existingNames, characterName);
                         Cursor cursor = Cursor;
-                        Cursor cursor2 = base.graphicWindow.mainForm.Cursor;
+                        Cursor mainFormCursor = base.graphicWindow.mainForm.Cursor;
                         Cursor = Cursors.WaitCursor;
                         base.graphicWindow.mainForm.Cursor = Cursors.WaitCursor;
                         try
@@ -747,7 +747,7 @@ namespace LanlaNor.AnimationDesign
                         finally
                         {
                             Cursor = cursor;
-                            base.graphicWindow.mainForm.Cursor = cursor2;
+                            base.graphicWindow.mainForm.Cursor = mainFormCursor;
                         }
                     }
                 }

@@ -44,7 +44,7 @@ namespace LanlaNor.AnimationDesign
 					/// </summary>
 					public virtual void Read(System.Xml.XmlTextReader reader)
 					{
-						string string_ = reader.Name;
+						string thisElement = reader.Name;
 						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
@@ -124,7 +124,7 @@ namespace LanlaNor.AnimationDesign
 									// Only the matching end tag ends the element. Any other end
 									// tag here means the nesting is broken, and parsing stops with
 									// an exception.
-									if (reader.Name != string_)
+									if (reader.Name != thisElement)
 									{
 										throw new System.Exception();
 									}
@@ -144,7 +144,7 @@ namespace LanlaNor.AnimationDesign
 					/// </summary>
 					private void ReadPolyGroupNames1(System.Xml.XmlTextReader reader)
 					{
-						string string_ = reader.Name;
+						string thisElement = reader.Name;
 						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
@@ -166,7 +166,7 @@ namespace LanlaNor.AnimationDesign
 									}
 									break;
 								case System.Xml.XmlNodeType.EndElement:
-									if (reader.Name != string_)
+									if (reader.Name != thisElement)
 									{
 										throw new System.Exception();
 									}
@@ -179,7 +179,7 @@ namespace LanlaNor.AnimationDesign
 
 					private void ReadPolyGroupNames2(System.Xml.XmlTextReader reader)
 					{
-						string string_ = reader.Name;
+						string thisElement = reader.Name;
 						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
@@ -201,7 +201,7 @@ namespace LanlaNor.AnimationDesign
 									}
 									break;
 								case System.Xml.XmlNodeType.EndElement:
-									if (reader.Name != string_)
+									if (reader.Name != thisElement)
 									{
 										throw new System.Exception();
 									}
@@ -214,7 +214,7 @@ namespace LanlaNor.AnimationDesign
 
 					private void ReadPolyGroupNames3(System.Xml.XmlTextReader reader)
 					{
-						string string_ = reader.Name;
+						string thisElement = reader.Name;
 						bool isEmptyElement = reader.IsEmptyElement;
 						while (reader.MoveToNextAttribute())
 						{
@@ -234,7 +234,7 @@ namespace LanlaNor.AnimationDesign
 									break;
 								}
 								case System.Xml.XmlNodeType.EndElement:
-									if (reader.Name != string_)
+									if (reader.Name != thisElement)
 									{
 										throw new System.Exception();
 									}
@@ -250,8 +250,8 @@ namespace LanlaNor.AnimationDesign
 										string[] array2 = array;
 										for (int i = 0; i < array2.Length; i++)
 										{
-											string string_2 = array2[i];
-											this.polyGroupNames.Add(string_2);
+											string groupName = array2[i];
+											this.polyGroupNames.Add(groupName);
 										}
 									}
 									break;
