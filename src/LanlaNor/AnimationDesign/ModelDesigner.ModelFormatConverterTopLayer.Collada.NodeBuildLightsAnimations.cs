@@ -245,10 +245,10 @@ namespace LanlaNor.AnimationDesign
                                                     // A single attaching group is enough only when there
                                                     // is exactly one smooth group and all polygons at
                                                     // this vertex share the same texture coordinate
-                                                    // source and index. The nested loop clears b at the
+                                                    // source and index. The nested loop clears sharedUV at the
                                                     // first differing pair.
-                                                    bool b = ar_smoothGroups.Count == 1;
-                                                    if ( b )
+                                                    bool sharedUV = ar_smoothGroups.Count == 1;
+                                                    if ( sharedUV )
                                                     {
                                                         for ( int j = 0; j < ar_tempCpolys2.Count; j++ )
                                                         {
@@ -260,17 +260,17 @@ namespace LanlaNor.AnimationDesign
                                                                 PolyPoint pp2 = (PolyPoint)( ht_componentPoly_colladaPoly[p2] );
                                                                 if ( pp.txCoordSource != pp2.txCoordSource || pp.txCoordIndex != pp2.txCoordIndex )
                                                                 {
-                                                                    b = false;
+                                                                    sharedUV = false;
                                                                     break;
                                                                 }
                                                             }
-                                                            if ( !b )
+                                                            if ( !sharedUV )
                                                                 break;
                                                         }
                                                     }
 
                                                     ArrayList ar_attachingGroups = new ArrayList();
-                                                    // When b is true, one group takes its UV from the
+                                                    // When sharedUV is true, one group takes its UV from the
                                                     // first polygon and the loop breaks without removing
                                                     // anything. Otherwise, polygons are grouped by
                                                     // texture coordinate source and index, and each pass
@@ -283,7 +283,7 @@ namespace LanlaNor.AnimationDesign
                                                         VertexAttachingGroup ag = new VertexAttachingGroup();
                                                         ag.u = pp.vTxCoord.X;
                                                         ag.v = pp.vTxCoord.Y;
-                                                        if ( !b )
+                                                        if ( !sharedUV )
                                                         {
                                                             VertexAttachingGroup.AddPoly( ref ag, p );
                                                             ar_tempCpolys2.Remove( p );
@@ -303,7 +303,7 @@ namespace LanlaNor.AnimationDesign
                                                         }
                                                         ar_attachingGroups.Add( ag );
 
-                                                        if ( b )
+                                                        if ( sharedUV )
                                                             break;
                                                     }
 

@@ -696,9 +696,9 @@ namespace LanlaNor.AnimationDesign
 								throw new Exception();
 							}
 
-							int num = ReadUShort(st);
-							materialFaceBundle_3ds.faceIndcies = new ushort[num];
-							for (int i = 0; i < num; i++)
+							int faceCount = ReadUShort(st);
+							materialFaceBundle_3ds.faceIndcies = new ushort[faceCount];
+							for (int i = 0; i < faceCount; i++)
 							{
 								materialFaceBundle_3ds.faceIndcies[i] = ReadUShort(st);
 							}

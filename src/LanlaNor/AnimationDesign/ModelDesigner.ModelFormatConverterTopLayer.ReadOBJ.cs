@@ -99,9 +99,9 @@ namespace LanlaNor.AnimationDesign
 											myCharThing=' ';
 										lineChars[myi]=myCharThing;
 									}
-									int index2=-1;
+									int charIndex=-1;
 									bool lineEndReached=false;
-									string lineMarker=ReadNextWord(lineChars, ref index2, ref lineEndReached);
+									string lineMarker=ReadNextWord(lineChars, ref charIndex, ref lineEndReached);
 									if (lineMarker != string.Empty)
 									{
 										if (string.Compare(lineMarker,"V",true)==0)
@@ -177,9 +177,9 @@ namespace LanlaNor.AnimationDesign
 											myCharThing=' ';
 										lineChars[myi]=myCharThing;
 									}
-									int index2=-1;
+									int charIndex=-1;
 									bool lineEndReached=false;
-									string lineMarker=ReadNextWord(lineChars, ref index2, ref lineEndReached);
+									string lineMarker=ReadNextWord(lineChars, ref charIndex, ref lineEndReached);
 									// Comment lines, "$" lines and curve or surface statements are
 									// skipped before any dispatch.
 									if ((lineMarker!=string.Empty) &&
@@ -202,7 +202,7 @@ namespace LanlaNor.AnimationDesign
 										{ // This doesn't split faces.
 											while (lineEndReached==false)
 											{
-												lineMarker=ReadNextWord(lineChars, ref index2, ref lineEndReached);
+												lineMarker=ReadNextWord(lineChars, ref charIndex, ref lineEndReached);
 												if (lineMarker!=string.Empty)
 												{
 													int point1Index=-1;
@@ -428,7 +428,7 @@ namespace LanlaNor.AnimationDesign
 											ArrayList polyGroupNames=new ArrayList();
 											while (lineEndReached==false)
 											{
-												lineMarker=ReadRestOfTheLine(lineChars, ref index2, ref lineEndReached);
+												lineMarker=ReadRestOfTheLine(lineChars, ref charIndex, ref lineEndReached);
 												string nextPolyGroup=lineMarker.Trim();
 												if (nextPolyGroup != string.Empty) polyGroupNames.Add(nextPolyGroup);
 											}
@@ -483,7 +483,7 @@ namespace LanlaNor.AnimationDesign
 											// The rest of the line is taken whole, so library
 											// names may contain spaces.
 											string sMatLib="";
-											for (int lp2=index2+1;lp2<lineChars.Length;lp2++)
+											for (int lp2=charIndex+1;lp2<lineChars.Length;lp2++)
 											{
 												sMatLib=sMatLib+lineChars[lp2];
 											}
@@ -514,7 +514,7 @@ namespace LanlaNor.AnimationDesign
 											objectNameExistsInFile=true;
 										
 											string objectName="";
-											for (int lp2=index2+1;lp2<lineChars.Length;lp2++)
+											for (int lp2=charIndex+1;lp2<lineChars.Length;lp2++)
 											{
 												objectName=objectName+lineChars[lp2];
 											}
@@ -567,7 +567,7 @@ namespace LanlaNor.AnimationDesign
 										else if (string.Compare(lineMarker,"S",true)==0)
 										{
 
-											lineMarker=ReadNextWord(lineChars, ref index2, ref lineEndReached);
+											lineMarker=ReadNextWord(lineChars, ref charIndex, ref lineEndReached);
 											// Once one smoothing value fails to parse, check stays
 											// true and every later "s" line sets group 0.
 											if ((check==true)	|| (string.Compare(lineMarker,"OFF",true)==0)) 
@@ -613,7 +613,7 @@ namespace LanlaNor.AnimationDesign
 											nCurrentMaterialDefinition=0;
 										
 											string materialName="";
-											for (int lp2=index2+1;lp2<lineChars.Length;lp2++)
+											for (int lp2=charIndex+1;lp2<lineChars.Length;lp2++)
 											{
 												materialName=materialName+lineChars[lp2];
 											}
@@ -675,7 +675,7 @@ namespace LanlaNor.AnimationDesign
 												// A "v" line with fewer than three coordinates
 												// throws, which makes the import return null.
 												if (lineEndReached==true) throw new Exception();
-												lineMarker=ReadNextWord(lineChars, ref index2, ref lineEndReached);
+												lineMarker=ReadNextWord(lineChars, ref charIndex, ref lineEndReached);
 												point[lp2]=My3DUtil.CorrectFloatValue(float.Parse(lineMarker));
 											
 											}
@@ -683,7 +683,7 @@ namespace LanlaNor.AnimationDesign
 											for (int lp2=0;lp2<3;lp2++)
 											{
 												if (lineEndReached==true) break;
-												lineMarker=ReadNextWord(lineChars, ref index2, ref lineEndReached);
+												lineMarker=ReadNextWord(lineChars, ref charIndex, ref lineEndReached);
 												if (lineMarker == null) break;
 												cP[lp2]=My3DUtil.CorrectFloatValue(float.Parse(lineMarker));
 											}
@@ -712,7 +712,7 @@ namespace LanlaNor.AnimationDesign
 											for (int lp2=0;lp2<3;lp2++)
 											{
 												if (lineEndReached==true) throw new Exception();
-												lineMarker=ReadNextWord(lineChars, ref index2, ref lineEndReached);
+												lineMarker=ReadNextWord(lineChars, ref charIndex, ref lineEndReached);
 												try
 												{
 													float pz=My3DUtil.CorrectFloatValue(float.Parse(lineMarker));
@@ -740,7 +740,7 @@ namespace LanlaNor.AnimationDesign
 												// Missing "vt" components keep the values from the
 												// previous "vt" line, because textureP is reused.
 												if (lineEndReached==true) break;
-												lineMarker=ReadNextWord(lineChars, ref index2, ref lineEndReached);
+												lineMarker=ReadNextWord(lineChars, ref charIndex, ref lineEndReached);
 												textureP[lp2]=My3DUtil.CorrectFloatValue(float.Parse(lineMarker));
 											
 											}

@@ -454,12 +454,12 @@ namespace LanlaNor.AnimationDesign
                             }
                             loadedComponent.ExpandEdgeArray(capacity);
                             loadedComponent.ExpandPolyArray(componentInfo.polyInfos.Length);
-                            ArrayList list1 = character.GetMaterialList();
+                            ArrayList skinMaterialList = character.GetMaterialList();
                             if (this.sceneManager.skinMaterials != null && this.sceneManager.skinMaterials.Count > 0)
-                                list1 = this.sceneManager.skinMaterials;
-                            SkinMaterial[] skinMaterialArray = new SkinMaterial[list1.Count];
+                                skinMaterialList = this.sceneManager.skinMaterials;
+                            SkinMaterial[] skinMaterialArray = new SkinMaterial[skinMaterialList.Count];
                             for (int index = 0; index < skinMaterialArray.Length; ++index)
-                                skinMaterialArray[index] = (SkinMaterial)list1[index];
+                                skinMaterialArray[index] = (SkinMaterial)skinMaterialList[index];
                             ArrayList polygonValidFlags = new ArrayList();
                             bool invalidPolyFound = false;
                             for (int index = 0; index < componentInfo.polyInfos.Length; ++index)
@@ -905,16 +905,16 @@ namespace LanlaNor.AnimationDesign
                                 // recomputed rather than frozen.
                                 if (loadedComponent.normalsModified)
                                 {
-                                    bool flag = false;
+                                    bool anyNormalCustomized = false;
                                     foreach (Vertex ar_Vertex in loadedComponent.ar_Vertexs)
                                     {
                                         if (ar_Vertex.normalCustomized)
                                         {
-                                            flag = true;
+                                            anyNormalCustomized = true;
                                             break;
                                         }
                                     }
-                                    if (!flag)
+                                    if (!anyNormalCustomized)
                                     {
                                         loadedComponent.normalsModified = false;
                                         BaseComponent.SynclonizeCustomNormalInfo((BaseComponent)loadedComponent);
