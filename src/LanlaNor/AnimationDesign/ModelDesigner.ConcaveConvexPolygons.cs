@@ -40,13 +40,13 @@ namespace LanlaNor.AnimationDesign
             {
                 ArrayList affectedCharacters = new ArrayList();
                 ArrayList affectedComponents = new ArrayList();
-                ArrayList affectedPolyCopies = new ArrayList();
+                ArrayList undoPolyLists = new ArrayList();
                 ArrayList affectedPolys = new ArrayList();
                 ArrayList componentFlags = new ArrayList();
                 foreach (CharacterHolder characterHolder in this.AllSelectedEditableMeshCharacters)
                 {
                     ArrayList characterComponents = new ArrayList();
-                    ArrayList characterPolyCopies = new ArrayList();
+                    ArrayList characterUndoPolys = new ArrayList();
                     ArrayList characterPolys = new ArrayList();
                     ArrayList characterFlags = new ArrayList();
                     foreach (BaseComponent baseComponent in characterHolder.components)
@@ -54,7 +54,7 @@ namespace LanlaNor.AnimationDesign
                         Component component = (Component)baseComponent;
                         if (!component.Disabled && !component.Subdivided)
                         {
-                            ArrayList polyCopies = new ArrayList();
+                            ArrayList undoPolys = new ArrayList();
                             ArrayList quadsToTurn = new ArrayList();
                             foreach (BasePolygon basePolygon in component.ar_Polys)
                             {
@@ -84,10 +84,10 @@ namespace LanlaNor.AnimationDesign
                                 foreach (object obj in quadsToTurn)
                                 {
                                     Polygon item = (Polygon)obj;
-                                    polyCopies.Add(item);
+                                    undoPolys.Add(item);
                                 }
                                 characterComponents.Add(component);
-                                characterPolyCopies.Add(polyCopies);
+                                characterUndoPolys.Add(undoPolys);
                                 characterPolys.Add(quadsToTurn);
                                 characterFlags.Add(flag);
                             }
@@ -99,7 +99,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         affectedCharacters.Add(characterHolder);
                         affectedComponents.Add(characterComponents);
-                        affectedPolyCopies.Add(characterPolyCopies);
+                        undoPolyLists.Add(characterUndoPolys);
                         affectedPolys.Add(characterPolys);
                         componentFlags.Add(characterFlags);
                     }
@@ -129,23 +129,23 @@ namespace LanlaNor.AnimationDesign
                             Component highlightedComponent = highlightedPoly.component;
                             CharacterHolder highlightedCharacter = highlightedComponent.characterHolder;
                             bool highlightedFlag = true;
-                            ArrayList highlightedQuadCopies = new ArrayList();
+                            ArrayList highlightedUndoPolys = new ArrayList();
                             foreach (object obj2 in highlightedQuads)
                             {
                                 Polygon item2 = (Polygon)obj2;
-                                highlightedQuadCopies.Add(item2);
+                                highlightedUndoPolys.Add(item2);
                             }
                             ArrayList highlightedComponents = new ArrayList();
                             highlightedComponents.Add(highlightedComponent);
-                            ArrayList highlightedPolyCopies = new ArrayList();
-                            highlightedPolyCopies.Add(highlightedQuadCopies);
+                            ArrayList highlightedUndoPolyLists = new ArrayList();
+                            highlightedUndoPolyLists.Add(highlightedUndoPolys);
                             ArrayList highlightedPolys = new ArrayList();
                             highlightedPolys.Add(highlightedQuads);
                             ArrayList highlightedFlags = new ArrayList();
                             highlightedFlags.Add(highlightedFlag);
                             affectedCharacters.Add(highlightedCharacter);
                             affectedComponents.Add(highlightedComponents);
-                            affectedPolyCopies.Add(highlightedPolyCopies);
+                            undoPolyLists.Add(highlightedUndoPolyLists);
                             affectedPolys.Add(highlightedPolys);
                             componentFlags.Add(highlightedFlags);
                         }
@@ -163,7 +163,7 @@ namespace LanlaNor.AnimationDesign
                     // The undo key has to be created before any polygon is reordered so that it
                     // holds the topology as it was; the parallel lists passed in must stay
                     // index-aligned per character and component.
-                    this.undoRedoManager.CreateTemperaryTopologyKey(concave ? "Concave polygon" : "Convex polygons", affectedCharacters, affectedComponents, affectedPolyCopies, undoRedoFlags);
+                    this.undoRedoManager.CreateTemperaryTopologyKey(concave ? "Concave polygon" : "Convex polygons", affectedCharacters, affectedComponents, undoPolyLists, undoRedoFlags);
                     this.undoRedoManager.ConfirmTemperaryKey();
                     // Smoothing group info is recorded for every affected component before any
                     // change and applied again after each component's UpdateMesh, so the flip
