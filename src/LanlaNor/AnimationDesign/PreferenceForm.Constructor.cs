@@ -9,7 +9,7 @@ namespace LanlaNor.AnimationDesign
             : base(graphicWindow, parentForm)
         {
             InitializeComponent();
-            this.CreateControlHelpers_pref();
+            this.CreateControlHelpers();
             // Keeps the dialog above the main window while either of them has the focus.
             this.Activated += new EventHandler(Form_Activated);
             this.Deactivate += new EventHandler(Form_Deactivate);

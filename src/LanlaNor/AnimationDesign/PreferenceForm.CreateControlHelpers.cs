@@ -10,7 +10,7 @@ namespace LanlaNor.AnimationDesign
         /// eventors, tab cyclers) and hooks the unit boxes and the clip-plane display timer.
         /// Runs right after InitializeComponent, before a derived form fills the controls.
         /// </summary>
-        private void CreateControlHelpers_pref()
+        private void CreateControlHelpers()
         {
             AnimationDesignForm mainForm = (AnimationDesignForm)this.graphicWindow.mainForm;
 
