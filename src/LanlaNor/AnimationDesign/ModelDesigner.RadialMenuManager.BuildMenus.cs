@@ -164,7 +164,7 @@ namespace LanlaNor.AnimationDesign
                 list.AddRange(topLevelOnly ? this.menuUnits : this.allMenuUnits);
             }
 
-            #region gaps
+            #region menu state and building
             // Items of the option and selection-method checks, and the workplane.
             public const string miscGroupName = "Radial Menu Misc";
 

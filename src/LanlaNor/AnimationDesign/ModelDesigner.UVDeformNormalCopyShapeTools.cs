@@ -1,7 +1,7 @@
 namespace LanlaNor.AnimationDesign
 {
     /// <summary>
-    /// Tools added to this part later: the UV deform, copy shape and vertex normal tools and their menu commands.
+    /// The UV deform, copy shape and vertex normal tools and their menu commands.
     /// </summary>
     public partial class ModelDesigner : IVertexSelector
     {
