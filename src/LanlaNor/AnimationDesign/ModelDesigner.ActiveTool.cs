@@ -27,9 +27,9 @@ namespace LanlaNor.AnimationDesign
             if (op is ShortCutToolManager.ShortCutModelingOperation)
             {
                 Operation visualTool = ((ShortCutToolManager.ShortCutModelingOperation)op).visualTool;
-                return visualTool != null && visualTool == (Operation)currentOperation;
+                return visualTool != null && visualTool == currentOperation;
             }
-            return op == (ShortCutOperation)currentOperation;
+            return op == currentOperation;
         }
 
         public bool IsToolActive(BaseStreamLineBasicTool tool)

@@ -957,7 +957,7 @@ namespace LanlaNor.AnimationDesign
 				}
 
 				// Hits on frozen objects count only when snapping to frozen objects is enabled.
-				if (objDets != null && objDets is Polygon && (((CharacterHolder)((Polygon)objDets).component.characterHolder).freezed) && !CharacterHolder.SnapToFrozenObjectEnabled)
+				if (objDets != null && objDets is Polygon && (((Polygon)objDets).component.characterHolder.freezed) && !CharacterHolder.SnapToFrozenObjectEnabled)
 				{
 					objDets = null;
 					refPt = null;
@@ -998,7 +998,7 @@ namespace LanlaNor.AnimationDesign
 				{
 					v3 = GetSnapPoint(true, null, x, y, false, false, false
 			, false, false, true, false, false, true, false, false, null, out pt3);
-					if (pt3 != null && pt3 is Polygon && (((CharacterHolder)((Polygon)pt3).component.characterHolder).freezed) && !CharacterHolder.SnapToFrozenObjectEnabled)
+					if (pt3 != null && pt3 is Polygon && (((Polygon)pt3).component.characterHolder.freezed) && !CharacterHolder.SnapToFrozenObjectEnabled)
 					{
 						pt3 = null;
 						v3 = null;

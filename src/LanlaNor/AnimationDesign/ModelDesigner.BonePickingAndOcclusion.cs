@@ -100,7 +100,7 @@ namespace LanlaNor.AnimationDesign
             float rayIntersectPosOnRay;
             if (My3DUtil.GetCrossLineIntersectPosition(vOrigin, vTarget, s0, s1, 0, out rayIntersectPosOnSeg, out rayIntersectPosOnRay))
             {
-                ((Component)edge.component).ar_EdgeScrPresentInfos[edge.edgeIndexInArray].rayIntersectPos = rayIntersectPosOnSeg;
+                edge.component.ar_EdgeScrPresentInfos[edge.edgeIndexInArray].rayIntersectPos = rayIntersectPosOnSeg;
                 return true;
             }
             return false;

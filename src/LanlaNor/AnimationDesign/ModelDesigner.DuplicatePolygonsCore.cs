@@ -504,7 +504,7 @@ namespace LanlaNor.AnimationDesign
                             // and copying act on the control cage and not on the subdivided
                             // result.
                             if (acc.Subdivided)
-                            { acc = (Component)acc.baseMeshComponent; }
+                            { acc = acc.baseMeshComponent; }
 
                             if (acc.ar_Polys.Length > 0)
                             {

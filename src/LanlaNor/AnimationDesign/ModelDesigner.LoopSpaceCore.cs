@@ -39,7 +39,7 @@ namespace LanlaNor.AnimationDesign
                             // subdivided surface is rebuilt from that base after the change.
                             if (mComponentC.Subdivided)
                             {
-                                mComponentC = (Component)mComponentC.baseMeshComponent;
+                                mComponentC = mComponentC.baseMeshComponent;
                             }
 
                             ArrayList loopEdges;
@@ -222,7 +222,7 @@ namespace LanlaNor.AnimationDesign
 
                                                     if (!cEdge.IsHidden())
                                                     {
-                                                        if (((Vertex)cEdge.GetVertA()).weight == 1 && ((Vertex)cEdge.GetVertB()).weight == 1)
+                                                        if (cEdge.GetVertA().weight == 1 && cEdge.GetVertB().weight == 1)
                                                         {
                                                             cEdge.selected = true;
                                                         }
@@ -399,7 +399,7 @@ namespace LanlaNor.AnimationDesign
                                                                     {
                                                                         foreach (Edge ccc in loopEdges)
                                                                         {
-                                                                            if (ccc != cVe && ((Vertex)ccc.GetVertA()).weight == 1 && ((Vertex)ccc.GetVertB()).weight == 1)
+                                                                            if (ccc != cVe && ccc.GetVertA().weight == 1 && ccc.GetVertB().weight == 1)
                                                                             {
                                                                                 scs = false;
                                                                                 break;
@@ -542,7 +542,7 @@ namespace LanlaNor.AnimationDesign
                                                                         // recorded as a fixed vertex for CurveLoop.
                                                                         for (int i_271 = 0; i_271 < 2; i_271++)
                                                                         {
-                                                                            Vertex rVert = (i_271 == 0 ? (Vertex)cVe.GetVertA() : (Vertex)cVe.GetVertB());
+                                                                            Vertex rVert = (i_271 == 0 ? cVe.GetVertA() : cVe.GetVertB());
 
                                                                             int cCount = 0;
                                                                             foreach (Edge sEdge in rVert.GetEdgeArray())
@@ -598,14 +598,14 @@ namespace LanlaNor.AnimationDesign
                                         foreach (Edge freezeEdge in aRouteEdges)
                                         {
 
-                                            if (((Vertex)freezeEdge.GetVertA()).weight == 1)
+                                            if (freezeEdge.GetVertA().weight == 1)
                                             {
                                                 if (!freezeVertices.Contains(freezeEdge.GetVertA()))
                                                 {
                                                     freezeVertices.Add(freezeEdge.GetVertA());
                                                 }
                                             }
-                                            if (((Vertex)freezeEdge.GetVertB()).weight == 1)
+                                            if (freezeEdge.GetVertB().weight == 1)
                                             {
                                                 if (!freezeVertices.Contains(freezeEdge.GetVertB()))
                                                 {
@@ -644,13 +644,13 @@ namespace LanlaNor.AnimationDesign
                                                 // through its top base-mesh parent, because the
                                                 // route and freezeVertices hold base-mesh vertices.
                                                 if (freezeVertices.Contains(lastSelectedVertex)
-                                                    || (((Component)lastSelectedVertex.component).vertexSubdivisionInfos != null
-                                                        && ((Component)lastSelectedVertex.component).vertexSubdivisionInfos[lastSelectedVertex.vertexIndexInArray].assigned
+                                                    || (lastSelectedVertex.component.vertexSubdivisionInfos != null
+                                                        && lastSelectedVertex.component.vertexSubdivisionInfos[lastSelectedVertex.vertexIndexInArray].assigned
                                                         && freezeVertices.Contains(Vertex.GetTopSubParentVertex(lastSelectedVertex))))
                                                 {
                                                     if (freezeVertices.Contains(lastSelectedVertex2)
-                                                        || (((Component)lastSelectedVertex2.component).vertexSubdivisionInfos != null
-                                                            && ((Component)lastSelectedVertex2.component).vertexSubdivisionInfos[lastSelectedVertex2.vertexIndexInArray].assigned
+                                                        || (lastSelectedVertex2.component.vertexSubdivisionInfos != null
+                                                            && lastSelectedVertex2.component.vertexSubdivisionInfos[lastSelectedVertex2.vertexIndexInArray].assigned
                                                             && freezeVertices.Contains(Vertex.GetTopSubParentVertex(lastSelectedVertex2))))
                                                     {
                                                         for (int i_End = 0; i_End < 2; i_End++)
@@ -658,7 +658,7 @@ namespace LanlaNor.AnimationDesign
                                                             Vertex endVert = i_End == 0 ? lastSelectedVertex : lastSelectedVertex2;
                                                             if (!freezeVertices.Contains(endVert))
                                                             {
-                                                                endVert = (Vertex)Vertex.GetTopSubParentVertex(endVert);
+                                                                endVert = Vertex.GetTopSubParentVertex(endVert);
                                                             }
 
                                                             for (int i_Ordered = 0; i_Ordered < orderedVerts.Count; i_Ordered++)

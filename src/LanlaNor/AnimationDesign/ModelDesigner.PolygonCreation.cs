@@ -49,7 +49,7 @@ namespace LanlaNor.AnimationDesign
 							Component operableComponent = component;
 							//always operate on base mesh if the component is subdivided
 							if (operableComponent.Subdivided)
-								operableComponent = (Component)operableComponent.baseMeshComponent;
+								operableComponent = operableComponent.baseMeshComponent;
 
 							ArrayList selectedPolys = new ArrayList();
 							ArrayList componentSymmPolys = new ArrayList();
@@ -127,7 +127,7 @@ namespace LanlaNor.AnimationDesign
 
 										foreach (Polygon poly in selectedPolys)
 										{
-											Polygon symmPoly = (Polygon)poly.GetSymmetricalPolygon();
+											Polygon symmPoly = poly.GetSymmetricalPolygon();
 
 											symmPolys.Add(symmPoly);
 										}
@@ -241,8 +241,8 @@ namespace LanlaNor.AnimationDesign
 
 											foreach (Edge edge in border.edges)
 											{
-												Polygon polyA = (Polygon)edge.GetPolyA();
-												Polygon polyB = (Polygon)edge.GetPolyB();
+												Polygon polyA = edge.GetPolyA();
+												Polygon polyB = edge.GetPolyB();
 
 												if (polyA != null &&
 													!polyA.generalFlag &&

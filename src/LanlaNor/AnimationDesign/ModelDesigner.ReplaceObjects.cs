@@ -34,7 +34,7 @@ namespace LanlaNor.AnimationDesign
 
         private static Matrix PlacementOf(CharacterHolder ch)
         {
-            return ch.isInstance ? ch.instanceBaseMatrix : ((BasicVisibleObject)ch.CharacterObject).BaseMatrix;
+            return ch.isInstance ? ch.instanceBaseMatrix : ch.CharacterObject.BaseMatrix;
         }
 
         /// <summary>Replaces the other selected objects by copies of the current object at their places, as one undo step.</summary>
@@ -49,7 +49,7 @@ namespace LanlaNor.AnimationDesign
             {
                 CharacterHolder copy = source.Clone(true);
                 if (copy == null) continue;
-                ((BasicVisibleObject)copy.CharacterObject).BaseMatrix = PlacementOf(ch);
+                copy.CharacterObject.BaseMatrix = PlacementOf(ch);
                 copies.Add(copy);
                 if (ch.isInstance) removedInstances.Add(ch);
                 else removed.Add(ch);

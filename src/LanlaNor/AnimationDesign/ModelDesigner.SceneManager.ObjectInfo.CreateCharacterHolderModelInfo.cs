@@ -49,24 +49,24 @@ namespace LanlaNor.AnimationDesign
                         // The camera scale is saved divided by the window's volume scale, so it
                         // doesn't depend on the current view volume. Example: vScale.X = 4 with
                         // volumeScale = 2 saves 2.
-                        modelInfo.modelCameraInfo.scale = ((BasicVisibleObject)cameraCharacter).vScale.X / ((AbstractGraphicWindow)sceneManager.modelDesigner.graphicWindow).volumeScale;
+                        modelInfo.modelCameraInfo.scale = cameraCharacter.vScale.X / sceneManager.modelDesigner.graphicWindow.volumeScale;
 
-                        modelInfo.modelCameraInfo.cameraMatrixM11 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M11;
-                        modelInfo.modelCameraInfo.cameraMatrixM12 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M12;
-                        modelInfo.modelCameraInfo.cameraMatrixM13 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M13;
-                        modelInfo.modelCameraInfo.cameraMatrixM14 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M14;
-                        modelInfo.modelCameraInfo.cameraMatrixM21 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M21;
-                        modelInfo.modelCameraInfo.cameraMatrixM22 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M22;
-                        modelInfo.modelCameraInfo.cameraMatrixM23 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M23;
-                        modelInfo.modelCameraInfo.cameraMatrixM24 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M24;
-                        modelInfo.modelCameraInfo.cameraMatrixM31 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M31;
-                        modelInfo.modelCameraInfo.cameraMatrixM32 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M32;
-                        modelInfo.modelCameraInfo.cameraMatrixM33 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M33;
-                        modelInfo.modelCameraInfo.cameraMatrixM34 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M34;
-                        modelInfo.modelCameraInfo.cameraMatrixM41 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M41;
-                        modelInfo.modelCameraInfo.cameraMatrixM42 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M42;
-                        modelInfo.modelCameraInfo.cameraMatrixM43 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M43;
-                        modelInfo.modelCameraInfo.cameraMatrixM44 = ((BasicVisibleObject)cameraCharacter).BaseMatrix.M44;
+                        modelInfo.modelCameraInfo.cameraMatrixM11 = cameraCharacter.BaseMatrix.M11;
+                        modelInfo.modelCameraInfo.cameraMatrixM12 = cameraCharacter.BaseMatrix.M12;
+                        modelInfo.modelCameraInfo.cameraMatrixM13 = cameraCharacter.BaseMatrix.M13;
+                        modelInfo.modelCameraInfo.cameraMatrixM14 = cameraCharacter.BaseMatrix.M14;
+                        modelInfo.modelCameraInfo.cameraMatrixM21 = cameraCharacter.BaseMatrix.M21;
+                        modelInfo.modelCameraInfo.cameraMatrixM22 = cameraCharacter.BaseMatrix.M22;
+                        modelInfo.modelCameraInfo.cameraMatrixM23 = cameraCharacter.BaseMatrix.M23;
+                        modelInfo.modelCameraInfo.cameraMatrixM24 = cameraCharacter.BaseMatrix.M24;
+                        modelInfo.modelCameraInfo.cameraMatrixM31 = cameraCharacter.BaseMatrix.M31;
+                        modelInfo.modelCameraInfo.cameraMatrixM32 = cameraCharacter.BaseMatrix.M32;
+                        modelInfo.modelCameraInfo.cameraMatrixM33 = cameraCharacter.BaseMatrix.M33;
+                        modelInfo.modelCameraInfo.cameraMatrixM34 = cameraCharacter.BaseMatrix.M34;
+                        modelInfo.modelCameraInfo.cameraMatrixM41 = cameraCharacter.BaseMatrix.M41;
+                        modelInfo.modelCameraInfo.cameraMatrixM42 = cameraCharacter.BaseMatrix.M42;
+                        modelInfo.modelCameraInfo.cameraMatrixM43 = cameraCharacter.BaseMatrix.M43;
+                        modelInfo.modelCameraInfo.cameraMatrixM44 = cameraCharacter.BaseMatrix.M44;
 
                         return modelInfo;
                     }
@@ -89,22 +89,22 @@ namespace LanlaNor.AnimationDesign
                         modelInfo.modelGuidLineInfo.vPtBY = guidLine.vPtB.Y;
                         modelInfo.modelGuidLineInfo.vPtBZ = guidLine.vPtB.Z;
 
-                        modelInfo.modelGuidLineInfo.matrixM11 = ((BasicVisibleObject)character.character).BaseMatrix.M11;
-                        modelInfo.modelGuidLineInfo.matrixM12 = ((BasicVisibleObject)character.character).BaseMatrix.M12;
-                        modelInfo.modelGuidLineInfo.matrixM13 = ((BasicVisibleObject)character.character).BaseMatrix.M13;
-                        modelInfo.modelGuidLineInfo.matrixM14 = ((BasicVisibleObject)character.character).BaseMatrix.M14;
-                        modelInfo.modelGuidLineInfo.matrixM21 = ((BasicVisibleObject)character.character).BaseMatrix.M21;
-                        modelInfo.modelGuidLineInfo.matrixM22 = ((BasicVisibleObject)character.character).BaseMatrix.M22;
-                        modelInfo.modelGuidLineInfo.matrixM23 = ((BasicVisibleObject)character.character).BaseMatrix.M23;
-                        modelInfo.modelGuidLineInfo.matrixM24 = ((BasicVisibleObject)character.character).BaseMatrix.M24;
-                        modelInfo.modelGuidLineInfo.matrixM31 = ((BasicVisibleObject)character.character).BaseMatrix.M31;
-                        modelInfo.modelGuidLineInfo.matrixM32 = ((BasicVisibleObject)character.character).BaseMatrix.M32;
-                        modelInfo.modelGuidLineInfo.matrixM33 = ((BasicVisibleObject)character.character).BaseMatrix.M33;
-                        modelInfo.modelGuidLineInfo.matrixM34 = ((BasicVisibleObject)character.character).BaseMatrix.M34;
-                        modelInfo.modelGuidLineInfo.matrixM41 = ((BasicVisibleObject)character.character).BaseMatrix.M41;
-                        modelInfo.modelGuidLineInfo.matrixM42 = ((BasicVisibleObject)character.character).BaseMatrix.M42;
-                        modelInfo.modelGuidLineInfo.matrixM43 = ((BasicVisibleObject)character.character).BaseMatrix.M43;
-                        modelInfo.modelGuidLineInfo.matrixM44 = ((BasicVisibleObject)character.character).BaseMatrix.M44;
+                        modelInfo.modelGuidLineInfo.matrixM11 = character.character.BaseMatrix.M11;
+                        modelInfo.modelGuidLineInfo.matrixM12 = character.character.BaseMatrix.M12;
+                        modelInfo.modelGuidLineInfo.matrixM13 = character.character.BaseMatrix.M13;
+                        modelInfo.modelGuidLineInfo.matrixM14 = character.character.BaseMatrix.M14;
+                        modelInfo.modelGuidLineInfo.matrixM21 = character.character.BaseMatrix.M21;
+                        modelInfo.modelGuidLineInfo.matrixM22 = character.character.BaseMatrix.M22;
+                        modelInfo.modelGuidLineInfo.matrixM23 = character.character.BaseMatrix.M23;
+                        modelInfo.modelGuidLineInfo.matrixM24 = character.character.BaseMatrix.M24;
+                        modelInfo.modelGuidLineInfo.matrixM31 = character.character.BaseMatrix.M31;
+                        modelInfo.modelGuidLineInfo.matrixM32 = character.character.BaseMatrix.M32;
+                        modelInfo.modelGuidLineInfo.matrixM33 = character.character.BaseMatrix.M33;
+                        modelInfo.modelGuidLineInfo.matrixM34 = character.character.BaseMatrix.M34;
+                        modelInfo.modelGuidLineInfo.matrixM41 = character.character.BaseMatrix.M41;
+                        modelInfo.modelGuidLineInfo.matrixM42 = character.character.BaseMatrix.M42;
+                        modelInfo.modelGuidLineInfo.matrixM43 = character.character.BaseMatrix.M43;
+                        modelInfo.modelGuidLineInfo.matrixM44 = character.character.BaseMatrix.M44;
 
                         return modelInfo;
                     }
@@ -322,7 +322,7 @@ namespace LanlaNor.AnimationDesign
                     }
 
                     modelInfo.modelMiscInfo.ModelRadiusStatic = character.CharacterObject.objectRadiusStatic;
-                    Matrix m = ((BasicVisibleObject)character.CharacterObject).baseMatrix;
+                    Matrix m = character.CharacterObject.baseMatrix;
 
                     modelInfo.modelMiscInfo.ModelMatrixM11 = m.M11;
                     modelInfo.modelMiscInfo.ModelMatrixM12 = m.M12;
@@ -341,9 +341,9 @@ namespace LanlaNor.AnimationDesign
                     modelInfo.modelMiscInfo.ModelMatrixM43 = m.M43;
                     modelInfo.modelMiscInfo.ModelMatrixM44 = m.M44;
 
-                    modelInfo.modelMiscInfo.ModelScaleX = ((BasicVisibleObject)character.character).vScale.X;
-                    modelInfo.modelMiscInfo.ModelScaleY = ((BasicVisibleObject)character.character).vScale.Y;
-                    modelInfo.modelMiscInfo.ModelScaleZ = ((BasicVisibleObject)character.character).vScale.Z;
+                    modelInfo.modelMiscInfo.ModelScaleX = character.character.vScale.X;
+                    modelInfo.modelMiscInfo.ModelScaleY = character.character.vScale.Y;
+                    modelInfo.modelMiscInfo.ModelScaleZ = character.character.vScale.Z;
 
                     // The render flags are saved only for mesh objects. Camera and guide-line
                     // objects have already returned, so the extra checks here never change the
@@ -1279,7 +1279,7 @@ namespace LanlaNor.AnimationDesign
                             if (point.obj != null && point.obj is Vertex)
                             {
                                 Vertex v = (Vertex)point.obj;
-                                Component component = (Component)v.component;
+                                Component component = v.component;
                                 if (component != null && !component.Disabled && component.characterHolder != null && !component.characterHolder.disposed)
                                 {
                                     if (BaseVertex.ContainedInComponent(v))
@@ -1293,7 +1293,7 @@ namespace LanlaNor.AnimationDesign
                             else if (point.obj != null && point.obj is Edge)
                             {
                                 Edge e = (Edge)point.obj;
-                                Component component = (Component)e.component;
+                                Component component = e.component;
                                 if (component != null && !component.Disabled && component.characterHolder != null && !component.characterHolder.disposed)
                                 {
                                     if (BaseEdge.ContainedInComponent(e))
@@ -1308,7 +1308,7 @@ namespace LanlaNor.AnimationDesign
                             if (point.obj != null && point.obj is Vertex)
                             {
                                 Vertex v = (Vertex)point.obj;
-                                Component component = (Component)v.component;
+                                Component component = v.component;
                                 if (component != null && !component.Disabled && component.characterHolder != null && !component.characterHolder.disposed)
                                 {
                                     if (BaseVertex.ContainedInComponent(v))
@@ -1322,7 +1322,7 @@ namespace LanlaNor.AnimationDesign
                             else if (point.obj != null && point.obj is Edge)
                             {
                                 Edge e = (Edge)point.obj;
-                                Component component = (Component)e.component;
+                                Component component = e.component;
                                 if (component != null && !component.Disabled && component.characterHolder != null && !component.characterHolder.disposed)
                                 {
                                     if (BaseEdge.ContainedInComponent(e))

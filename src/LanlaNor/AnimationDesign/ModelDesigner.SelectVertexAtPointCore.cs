@@ -1061,7 +1061,7 @@ namespace LanlaNor.AnimationDesign
                                         singlePointSelected = itemsToMerge;
                                     }
 
-                                    activeSelectMesh = (Component)vertex.component;
+                                    activeSelectMesh = vertex.component;
 
                                     // Vertices are grouped by component, because each component
                                     // merges its own selection.
@@ -1133,7 +1133,7 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     meshSelected = true;
                                                     singlePointSelected = loopedVertexs;
-                                                    ((Component)((Vertex)loopedVertexs[0]).component).MergeVertexSelection(loopedVertexs, selOpToUse);
+                                                    ((Vertex)loopedVertexs[0]).component.MergeVertexSelection(loopedVertexs, selOpToUse);
                                                 }
                                             }
 
@@ -1187,7 +1187,7 @@ namespace LanlaNor.AnimationDesign
                                                             {
                                                                 openLoopArray = new ArrayList();
 
-                                                                Component component = (Component)edge.component;
+                                                                Component component = edge.component;
                                                                 // Border data is built on demand and freed right
                                                                 // after use.
                                                                 component.BuildBorders();
@@ -1309,7 +1309,7 @@ namespace LanlaNor.AnimationDesign
                                                             {
                                                                 meshSelected = true;
                                                                 singlePointSelected = openLoop;
-                                                                ((Component)((Vertex)singlePointSelected[0]).component).MergeVertexSelection(singlePointSelected, selOpToUse);
+                                                                ((Vertex)singlePointSelected[0]).component.MergeVertexSelection(singlePointSelected, selOpToUse);
                                                             }
                                                         }
                                                     }
@@ -1498,8 +1498,8 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         // Subdivided edges map to their top parent edge in the
                                         // base mesh.
-                                        int parentCompEdgIdx = ((Component)edge.component).edgeSubdivisionInfosTopParentEdgeIndex[edge.edgeIndexInArray];
-                                        edge = (Edge)((Component)edge.component.baseMeshComponent).ar_Edges[parentCompEdgIdx];
+                                        int parentCompEdgIdx = edge.component.edgeSubdivisionInfosTopParentEdgeIndex[edge.edgeIndexInArray];
+                                        edge = (Edge)edge.component.baseMeshComponent.ar_Edges[parentCompEdgIdx];
                                     }
 
                                     singlePointSelected.Add(edge);
@@ -1542,7 +1542,7 @@ namespace LanlaNor.AnimationDesign
                                             {
                                                 if (DoubleLMBClickEdgeForHoleSelection)
                                                 {
-                                                    Component component = (Component)edge.component;
+                                                    Component component = edge.component;
                                                     component.BuildBorders();
                                                     foreach (Border border in component.borders)
                                                     {
@@ -1745,9 +1745,9 @@ namespace LanlaNor.AnimationDesign
 
                                     // Only edges belonging to a border add anything.
                                     // MergeBorderSelection still runs with an empty list.
-                                    if (((Component)edge.component).ar_EdgeModelingAidInfos[edge.edgeIndexInArray].border != null)
+                                    if (edge.component.ar_EdgeModelingAidInfos[edge.edgeIndexInArray].border != null)
                                     {
-                                        singlePointSelected.Add(((Component)edge.component).ar_EdgeModelingAidInfos[edge.edgeIndexInArray].border);
+                                        singlePointSelected.Add(edge.component.ar_EdgeModelingAidInfos[edge.edgeIndexInArray].border);
                                     }
 
                                     ((Component)((Vertex)Edge.GetVertA(edge)).component).MergeBorderSelection(singlePointSelected, false,
@@ -1782,7 +1782,7 @@ namespace LanlaNor.AnimationDesign
 
                                     Polygon quad = (Polygon)itemsToMerge[index];
 
-                                    activeSelectMesh = (Component)quad.component;
+                                    activeSelectMesh = quad.component;
 
                                     // On a subdivided mesh the polygon and mesh are mapped to
                                     // their top parent, and the selection restarts with that
@@ -1790,7 +1790,7 @@ namespace LanlaNor.AnimationDesign
                                     if (activeSelectMesh.Subdivided)
                                     {
                                         quad = Polygon.GetTopSubParentPoly(quad);
-                                        activeSelectMesh = (Component)activeSelectMesh.baseMeshComponent;
+                                        activeSelectMesh = activeSelectMesh.baseMeshComponent;
                                         singlePointSelected.Clear();
                                         singlePointSelected.Add(quad);
                                     }
@@ -2154,7 +2154,7 @@ namespace LanlaNor.AnimationDesign
                                         if (!booleanOp.PickingB)
                                         {
                                             singlePointSelected.Add(itemsToMerge[itemsToMerge.Count - 1]);
-                                            ((CharacterHolder)((Component)itemsToMerge[itemsToMerge.Count - 1]).characterHolder).MergeComponentSelection(singlePointSelected, SelectionOperator.replace);
+                                            ((Component)itemsToMerge[itemsToMerge.Count - 1]).characterHolder.MergeComponentSelection(singlePointSelected, SelectionOperator.replace);
                                             booleanOp.ComponentA = (Component)itemsToMerge[itemsToMerge.Count - 1];
                                         }
                                         else
@@ -2169,7 +2169,7 @@ namespace LanlaNor.AnimationDesign
                                         if (!componentMergeOp.PickingB)
                                         {
                                             singlePointSelected.Add(itemsToMerge[itemsToMerge.Count - 1]);
-                                            ((CharacterHolder)((Component)itemsToMerge[itemsToMerge.Count - 1]).characterHolder).MergeComponentSelection(singlePointSelected, SelectionOperator.replace);
+                                            ((Component)itemsToMerge[itemsToMerge.Count - 1]).characterHolder.MergeComponentSelection(singlePointSelected, SelectionOperator.replace);
                                             componentMergeOp.ComponentA = (Component)itemsToMerge[itemsToMerge.Count - 1];
                                         }
                                         else
@@ -2184,7 +2184,7 @@ namespace LanlaNor.AnimationDesign
                                         if (!componentNormalMapOp.PickingB)
                                         {
                                             singlePointSelected.Add(itemsToMerge[itemsToMerge.Count - 1]);
-                                            ((CharacterHolder)((Component)itemsToMerge[itemsToMerge.Count - 1]).characterHolder).MergeComponentSelection(singlePointSelected, SelectionOperator.replace);
+                                            ((Component)itemsToMerge[itemsToMerge.Count - 1]).characterHolder.MergeComponentSelection(singlePointSelected, SelectionOperator.replace);
                                             componentNormalMapOp.ComponentA = (Component)itemsToMerge[itemsToMerge.Count - 1];
                                         }
                                         else if (itemsToMerge.Count > 0)
@@ -2199,7 +2199,7 @@ namespace LanlaNor.AnimationDesign
                                         if (!uvDeformOp.PickingB && !uvDeformOp.PickingC)
                                         {
                                             singlePointSelected.Add(itemsToMerge[itemsToMerge.Count - 1]);
-                                            ((CharacterHolder)((Component)itemsToMerge[itemsToMerge.Count - 1]).characterHolder).MergeComponentSelection(singlePointSelected, SelectionOperator.replace);
+                                            ((Component)itemsToMerge[itemsToMerge.Count - 1]).characterHolder.MergeComponentSelection(singlePointSelected, SelectionOperator.replace);
                                             uvDeformOp.ComponentA = (Component)itemsToMerge[itemsToMerge.Count - 1];
                                         }
                                         else if (itemsToMerge.Count > 0)
@@ -2259,7 +2259,7 @@ namespace LanlaNor.AnimationDesign
                                         }
                                     }
 
-                                    ((CharacterHolder)comp.characterHolder).MergeComponentSelection(singlePointSelected, selOpToUse);
+                                    comp.characterHolder.MergeComponentSelection(singlePointSelected, selOpToUse);
 
                                     if (selOpToUse == SelectionOperator.replace)
                                     {

@@ -80,7 +80,7 @@ namespace LanlaNor.AnimationDesign
 
                 if (componentCurrent.Subdivided)
                 {
-                  componentCurrent = (Component)componentCurrent.baseMeshComponent;
+                  componentCurrent = componentCurrent.baseMeshComponent;
                 }
 
                 ArrayList arSelectedEdges = new ArrayList();
@@ -119,9 +119,9 @@ namespace LanlaNor.AnimationDesign
                     Polygon polyTemp;
 
                     if (j == 0)
-                      polyTemp = (Polygon)edgeTemp.GetPolyA();
+                      polyTemp = edgeTemp.GetPolyA();
                     else
-                      polyTemp = (Polygon)edgeTemp.GetPolyB();
+                      polyTemp = edgeTemp.GetPolyB();
 
                     foreach (Edge edgeTemp0 in polyTemp.GetEdgeArray())
                     {
@@ -193,9 +193,9 @@ namespace LanlaNor.AnimationDesign
                       Vertex vertTemp;
 
                       if (i0 == 0)
-                        vertTemp = (Vertex)edgeTemp.GetVertA();
+                        vertTemp = edgeTemp.GetVertA();
                       else
-                        vertTemp = (Vertex)edgeTemp.GetVertB();
+                        vertTemp = edgeTemp.GetVertB();
 
                       foreach (Edge edgeTemp0 in vertTemp.GetEdgeArray())
                       {
@@ -248,7 +248,7 @@ namespace LanlaNor.AnimationDesign
               {
                 if (edgeHightlighted.GetPolyB() != null)
                 {
-                  Component compTemp = (Component)edgeHightlighted.component;
+                  Component compTemp = edgeHightlighted.component;
 
                   if (compTemp.Subdivided)
                   {
@@ -257,7 +257,7 @@ namespace LanlaNor.AnimationDesign
                     // gets edited.
                     int edgeIndexBase = compTemp.edgeSubdivisionInfosTopParentEdgeIndex[edgeHightlighted.edgeIndexInArray];
 
-                    compTemp = (Component)compTemp.baseMeshComponent;
+                    compTemp = compTemp.baseMeshComponent;
 
                     edgeHightlighted = (Edge)compTemp.ar_Edges[edgeIndexBase];
                   }
@@ -418,12 +418,12 @@ namespace LanlaNor.AnimationDesign
                       {
                         if ((edgeTemp0.GetPolyA() == edgeTemp.GetPolyA()) || (edgeTemp0.GetPolyB() == edgeTemp.GetPolyA()))
                         {                          
-                          vertAFarVert = ((Vertex)edgeTemp0.GetVertA() != (Vertex)edgeTemp.GetVertA()) ? (Vertex)edgeTemp0.GetVertA() : (Vertex)edgeTemp0.GetVertB();
+                          vertAFarVert = (edgeTemp0.GetVertA() != edgeTemp.GetVertA()) ? edgeTemp0.GetVertA() : edgeTemp0.GetVertB();
                         }
 
                         if ((edgeTemp0.GetPolyA() == edgeTemp.GetPolyB()) || (edgeTemp0.GetPolyB() == edgeTemp.GetPolyB()))
                         {                          
-                          vertANearVert = ((Vertex)edgeTemp0.GetVertA() != (Vertex)edgeTemp.GetVertA()) ? (Vertex)edgeTemp0.GetVertA() : (Vertex)edgeTemp0.GetVertB();
+                          vertANearVert = (edgeTemp0.GetVertA() != edgeTemp.GetVertA()) ? edgeTemp0.GetVertA() : edgeTemp0.GetVertB();
                         }
                       }
                     }
@@ -437,12 +437,12 @@ namespace LanlaNor.AnimationDesign
                           // On the B side the roles swap: the face-A neighbour is "near" and the
                           // face-B neighbour is "far", so near-near and far-far pairs each cross
                           // the removed edge diagonally.
-                          vertBNearVert = ((Vertex)edgeTemp0.GetVertA() != (Vertex)edgeTemp.GetVertB()) ? (Vertex)edgeTemp0.GetVertA() : (Vertex)edgeTemp0.GetVertB();
+                          vertBNearVert = (edgeTemp0.GetVertA() != edgeTemp.GetVertB()) ? edgeTemp0.GetVertA() : edgeTemp0.GetVertB();
                         }
 
                         if ((edgeTemp0.GetPolyA() == edgeTemp.GetPolyB()) || (edgeTemp0.GetPolyB() == edgeTemp.GetPolyB()))
                         {                          
-                          vertBFarVert = ((Vertex)edgeTemp0.GetVertA() != (Vertex)edgeTemp.GetVertB()) ? (Vertex)edgeTemp0.GetVertA() : (Vertex)edgeTemp0.GetVertB();
+                          vertBFarVert = (edgeTemp0.GetVertA() != edgeTemp.GetVertB()) ? edgeTemp0.GetVertA() : edgeTemp0.GetVertB();
                         }
                       }
                     }
@@ -465,7 +465,7 @@ namespace LanlaNor.AnimationDesign
                       // The line joining the two near neighbours (B-side near to A-side near); its
                       // handedness against vArm1 decides whether the near pair or the far pair is
                       // the clockwise target.
-                      Vector3 vArm2 = Vector3.TransformCoordinate(((Vertex)vertBNearVert).component.ar_VertexGeometryInfos[((Vertex)vertBNearVert).vertexIndexInArray].vPos_XXX, componentTemp.frame.CombinedTransformationMatrix) - Vector3.TransformCoordinate(((Vertex)vertANearVert).component.ar_VertexGeometryInfos[((Vertex)vertANearVert).vertexIndexInArray].vPos_XXX, componentTemp.frame.CombinedTransformationMatrix);
+                      Vector3 vArm2 = Vector3.TransformCoordinate(vertBNearVert.component.ar_VertexGeometryInfos[vertBNearVert.vertexIndexInArray].vPos_XXX, componentTemp.frame.CombinedTransformationMatrix) - Vector3.TransformCoordinate(vertANearVert.component.ar_VertexGeometryInfos[vertANearVert.vertexIndexInArray].vPos_XXX, componentTemp.frame.CombinedTransformationMatrix);
 
                       // The view direction from eye to look-at point; both arms are flattened onto
                       // the screen plane using it so the turn direction is judged as the user sees
@@ -735,7 +735,7 @@ namespace LanlaNor.AnimationDesign
                 Component componentCurrent = componentCurrent0;
 
                 if (componentCurrent.Subdivided)
-                  componentCurrent = (Component)componentCurrent.baseMeshComponent;
+                  componentCurrent = componentCurrent.baseMeshComponent;
 
                 ArrayList arSelectedEdges = new ArrayList();
 

@@ -792,7 +792,7 @@ namespace LanlaNor.AnimationDesign
                 // The edge found takes the point nearest the pick ray, held within it, where there is one.
                 if (edge != null && modelDesigner.ComputeEdgeRayIntersectInfo(edge, x, y))
                 {
-                    Component ec = (Component)edge.component;
+                    Component ec = edge.component;
                     float t = ec.ar_EdgeScrPresentInfos[edge.edgeIndexInArray].rayIntersectPos = Math.Max(0f, Math.Min(1f, ec.ar_EdgeScrPresentInfos[edge.edgeIndexInArray].rayIntersectPos));
                     edgePt = Vector3.Lerp(WorldPos(BaseEdge.GetVertA(edge)), WorldPos(BaseEdge.GetVertB(edge)), t);
                 }

@@ -704,7 +704,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         // Only tool nodes select a tool. Group nodes and having no selection both
                         // clear selectedTool, which makes the panel reset to its blank state.
-                        selectedTool = (StreamLineTool)selectedNode.tool;
+                        selectedTool = selectedNode.tool;
                     }
                     else
                     {

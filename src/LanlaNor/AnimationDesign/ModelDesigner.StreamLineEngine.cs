@@ -230,11 +230,11 @@ namespace LanlaNor.AnimationDesign
                                             CharacterHolder chrt;
                                             if (obj is Polygon)
                                             {
-                                                chrt = (CharacterHolder)((Polygon)obj).component.characterHolder;
+                                                chrt = ((Polygon)obj).component.characterHolder;
                                             }
                                             else
                                             {
-                                                chrt = (CharacterHolder)((InstancePolygon)obj).polygon.component.characterHolder;
+                                                chrt = ((InstancePolygon)obj).polygon.component.characterHolder;
                                             }
                                             //check if mesh is transparent
                                             Character charObj;

@@ -92,7 +92,7 @@ namespace LanlaNor.AnimationDesign
                     info.borderVerts = new ArrayList();
                     if (copy.components.Count == 1)
                     {
-                        Component baseMesh = (Component)((Component)copy.components[0]).baseMeshComponent;
+                        Component baseMesh = ((Component)copy.components[0]).baseMeshComponent;
                         baseMesh.BuildBorders();
                         if (baseMesh.borders != null && baseMesh.borders.Count == 1 && !((Border)baseMesh.borders[0]).hasBranches)
                         {

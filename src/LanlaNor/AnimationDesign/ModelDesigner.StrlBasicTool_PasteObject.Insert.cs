@@ -37,7 +37,7 @@ namespace LanlaNor.AnimationDesign
                 Component cn = (Component)measured.components[0];
                 if (cn.Subdivided)
                 {
-                    cn = (Component)cn.baseMeshComponent;
+                    cn = cn.baseMeshComponent;
                 }
                 Vector3[] a = new Vector3[cn.ar_Vertexs.Length];
                 for (int j = 0; j < a.Length; j++)

@@ -102,7 +102,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         // Borders are read from the base mesh of a single-component object, so
                         // that edge and vertex indices match the deinstanced ghosts later.
-                        subestComponent = (Component)((Component)chModel.components[0]).baseMeshComponent;
+                        subestComponent = ((Component)chModel.components[0]).baseMeshComponent;
                         if (subestComponent.ar_Polys.Length == 0)
                           subestComponent = null;
                         else
@@ -273,7 +273,7 @@ namespace LanlaNor.AnimationDesign
                               if( !srcChs.Contains(ssu.component.characterHolder) )
                               {
                                   srcChs.Add(ssu.component.characterHolder);
-                                  srcBaseMeshChsCenter += ((CharacterHolder)(ssu.component.characterHolder)).Position;
+                                  srcBaseMeshChsCenter += ssu.component.characterHolder.Position;
                               }
                           }
                           // srcChs always has at least one entry here because
@@ -369,7 +369,7 @@ namespace LanlaNor.AnimationDesign
                                   // holders.
                                   chCloneGhost.Position = chCloneGhost.Position - srcBaseMeshChsCenter;
 
-                                  Component componentGhost = (Component)((Component)chCloneGhost.
+                                  Component componentGhost = ((Component)chCloneGhost.
                                                                         components[0]).baseMeshComponent;
 
                                   // Lattice fitting is needed only for wrap or project. Otherwise
@@ -1067,8 +1067,8 @@ namespace LanlaNor.AnimationDesign
                                                       subobjectSelectionItem.selectionGroups[m];
                                         CharacterHolder chSupplyer = ghostChs[m];
                                     
-                                        Component componentSupplyer = (Component)(((Component)chSupplyer.
-                                                                components[0]).baseMeshComponent);
+                                        Component componentSupplyer = ((Component)chSupplyer.
+                                                                components[0]).baseMeshComponent;
 
                                         if ( AbstractGraphicWindow.IsSideProcessThreadCancelled == false )
                                           {

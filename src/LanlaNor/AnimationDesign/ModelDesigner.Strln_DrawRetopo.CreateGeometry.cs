@@ -270,8 +270,8 @@ namespace LanlaNor.AnimationDesign
 
                                                 if (make)
                                                 {
-                                                    Vertex va = (Vertex)ed.GetVertA();
-                                                    Vertex vb = (Vertex)ed.GetVertB();
+                                                    Vertex va = ed.GetVertA();
+                                                    Vertex vb = ed.GetVertB();
                                                     // Each kept border edge becomes a two-point open
                                                     // curve. It goes into both edgeLines and
                                                     // curvesInProcess so that the later processing sees
@@ -288,10 +288,10 @@ namespace LanlaNor.AnimationDesign
                                                     // binding so later passes can match points to mesh
                                                     // vertices.
                                                     Matrix invMat = Matrix.Invert(cur.GetCurveHoldingMatrix());
-                                                    CubicPoint cp = new CubicPoint(Vector3.TransformCoordinate(((Vertex)va).ComputeWorldPosition(), invMat));
+                                                    CubicPoint cp = new CubicPoint(Vector3.TransformCoordinate(va.ComputeWorldPosition(), invMat));
                                                     cp.obj = va;
                                                     curve7867.points.Add(cp);
-                                                    CubicPoint cp2 = new CubicPoint(Vector3.TransformCoordinate(((Vertex)vb).ComputeWorldPosition(), invMat));
+                                                    CubicPoint cp2 = new CubicPoint(Vector3.TransformCoordinate(vb.ComputeWorldPosition(), invMat));
                                                     cp2.obj = vb;
                                                     curve7867.points.Add(cp2);
                                                     CurveCharacter.SetupCurveSegment(cur, 0);
@@ -515,7 +515,7 @@ namespace LanlaNor.AnimationDesign
                                             if (ed.GetPolyA() == null || ed.GetPolyB() == null)
                                             {
 
-                                                Vertex vOther = ed.GetVertA() != ve ? (Vertex)ed.GetVertA() : (Vertex)ed.GetVertB();
+                                                Vertex vOther = ed.GetVertA() != ve ? ed.GetVertA() : ed.GetVertB();
                                                 bool isConnectedAlready = false;
                                                 for (int i = 0; i < ar_processedA.Count; i++)
                                                 {
@@ -685,7 +685,7 @@ namespace LanlaNor.AnimationDesign
                                                         {
                                                             // The other end's world position is always taken, so
                                                             // add is always true here.
-                                                            vPos2 = ((Vertex)vOther).ComputeWorldPosition();
+                                                            vPos2 = vOther.ComputeWorldPosition();
                                                             add = true;
                                                         }
 
@@ -714,10 +714,10 @@ namespace LanlaNor.AnimationDesign
 
                                                             Matrix invMat = Matrix.Invert(cur6.GetCurveHoldingMatrix());
 
-                                                            CubicPoint cpFirst = new CubicPoint(Vector3.TransformCoordinate(((Vertex)ve).ComputeWorldPosition(), invMat));
+                                                            CubicPoint cpFirst = new CubicPoint(Vector3.TransformCoordinate(ve.ComputeWorldPosition(), invMat));
                                                             cpFirst.obj = ve;
                                                             curve6.points.Add(cpFirst);
-                                                            CubicPoint cp2 = new CubicPoint(Vector3.TransformCoordinate(((Vertex)vOther).ComputeWorldPosition(), invMat));
+                                                            CubicPoint cp2 = new CubicPoint(Vector3.TransformCoordinate(vOther.ComputeWorldPosition(), invMat));
                                                             cp2.obj = vOther;
                                                             curve6.points.Add(cp2);
                                                             CurveCharacter.SetupCurveSegment(cur6, 0);
@@ -766,7 +766,7 @@ namespace LanlaNor.AnimationDesign
                                         if (edd.GetPolyA() == null || edd.GetPolyB() == null)
                                         {
 
-                                            Vertex vertOther = edd.GetVertA() != vertA ? (Vertex)edd.GetVertA() : (Vertex)edd.GetVertB();
+                                            Vertex vertOther = edd.GetVertA() != vertA ? edd.GetVertA() : edd.GetVertB();
                                             // Both ends must be in ar_processedB. A border edge
                                             // leading anywhere else gets no line from this pass.
                                             if (ar_processedB.Contains(vertOther))
@@ -825,10 +825,10 @@ namespace LanlaNor.AnimationDesign
 
                                                     Matrix invMat = Matrix.Invert(cur6.GetCurveHoldingMatrix());
 
-                                                    CubicPoint cpA = new CubicPoint(Vector3.TransformCoordinate(((Vertex)vertA).ComputeWorldPosition(), invMat));
+                                                    CubicPoint cpA = new CubicPoint(Vector3.TransformCoordinate(vertA.ComputeWorldPosition(), invMat));
                                                     cpA.obj = vertA;
                                                     curve6.points.Add(cpA);
-                                                    CubicPoint cpB = new CubicPoint(Vector3.TransformCoordinate(((Vertex)vertOther).ComputeWorldPosition(), invMat));
+                                                    CubicPoint cpB = new CubicPoint(Vector3.TransformCoordinate(vertOther.ComputeWorldPosition(), invMat));
                                                     cpB.obj = vertOther;
                                                     curve6.points.Add(cpB);
                                                     CurveCharacter.SetupCurveSegment(cur6, 0);

@@ -198,7 +198,7 @@ public partial class ModelDesigner : IVertexSelector
                             foreach(CubicPoint cp in crv.points)
                             {
                                 Vector3 pos = Vector3.TransformCoordinate(cp.vPos, matht);
-                                if (((AbstractGraphicWindow)modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.IsWorldPointInsideViewCone(pos))
+                                if (modelDesigner.graphicWindow.selectedPresentTarget.cursorClerk.IsWorldPointInsideViewCone(pos))
                                 {
                                     cntVisibleEditPt += 1;
                                     vCenterOfVisibleEditPts += pos;
@@ -211,7 +211,7 @@ public partial class ModelDesigner : IVertexSelector
                         }
                         else
                         {
-                            vCenterOfVisibleEditPts = ((AbstractGraphicWindow)modelDesigner.graphicWindow).vEyeLookAtPt;
+                            vCenterOfVisibleEditPts = modelDesigner.graphicWindow.vEyeLookAtPt;
                         }
                         //4:8 pixel distance in driect x normalized scr space
                         if (canCheckIntersectDistance)
@@ -219,7 +219,7 @@ public partial class ModelDesigner : IVertexSelector
                             float sizeThreshold = 8.0f;
                             // This is half the world size that an 8-pixel gizmo has at the
                             // reference depth.
-                            float distThreshold = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic((AbstractGraphicWindow)modelDesigner.graphicWindow, vCenterOfVisibleEditPts, new Vector2(sizeThreshold, sizeThreshold));
+                            float distThreshold = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic(modelDesigner.graphicWindow, vCenterOfVisibleEditPts, new Vector2(sizeThreshold, sizeThreshold));
                             refIntersectDistThreshold = new ReferenceFloat(distThreshold);
                         }
 
@@ -229,7 +229,7 @@ public partial class ModelDesigner : IVertexSelector
                             // never less than half the auto-weld distance. When both flags are
                             // set, this value replaces the 8-pixel one.
                             float sizeThreshold = 3.0f;
-                            float distThreshold = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic((AbstractGraphicWindow)modelDesigner.graphicWindow, vCenterOfVisibleEditPts, new Vector2(sizeThreshold, sizeThreshold));
+                            float distThreshold = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic(modelDesigner.graphicWindow, vCenterOfVisibleEditPts, new Vector2(sizeThreshold, sizeThreshold));
 
                             // auto weld half distance
                             float halfAutoWeldThreDist = 0.5f * AnimationDesignGraphicWindow.DrawMeshAutoWeldThreshold;
@@ -1737,11 +1737,11 @@ public partial class ModelDesigner : IVertexSelector
                                     {
                                         if (fp.connectPts.Contains(hintLnCpIndex1))
                                         {
-                                            fastFp = (FinalPoint)fp;
+                                            fastFp = fp;
                                         }
                                         else if (fp.connectPts.Contains(hintLnCpIndex2))
                                         {
-                                            fastToFp = (FinalPoint)fp;
+                                            fastToFp = fp;
                                         }
                                     }
 
@@ -2047,8 +2047,8 @@ public partial class ModelDesigner : IVertexSelector
                                         }
                                         if (validLoop)
                                         {
-                                            Vertex lastVertex = (Vertex)fpE.vertexSnap;
-                                            Vertex startVertex = (Vertex)fpS.vertexSnap;
+                                            Vertex lastVertex = fpE.vertexSnap;
+                                            Vertex startVertex = fpS.vertexSnap;
                                             BaseEdge[] edgeArr = BaseVertex.GetEdgeArray(lastVertex);
                                             bool hole01Valid = false;
                                             foreach (Edge edge in edgeArr)

@@ -304,7 +304,7 @@ namespace LanlaNor.AnimationDesign
                     return created;
                 }
                 Random random = new Random();
-                CharacterHolder holder = (CharacterHolder)component.characterHolder;
+                CharacterHolder holder = component.characterHolder;
                 SkinMaterial sm = new SkinMaterial("Retopo_" + (holder.GetMaterialList().Count + 1));
                 sm.material.Diffuse = Color.FromArgb(255, random.Next(64, 256), random.Next(64, 256), random.Next(64, 256));
                 sm.material.Ambient = sm.material.Diffuse;
@@ -839,7 +839,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         return;
                     }
-                    Component compo = (Component)((Vertex)transformSplineVerts[0]).component;
+                    Component compo = ((Vertex)transformSplineVerts[0]).component;
                     int axis = compo.symmetryAxis;
                     Curve curve = (Curve)((CurveCharacter)chTransformSpline.character).curves[0];
                     int n = curve.points.Count;

@@ -554,7 +554,7 @@ namespace LanlaNor.AnimationDesign
                     // is matched against that base component.
                     if (compBase.Subdivided) 
                     {
-                        compBase = (Component)compBase.baseMeshComponent; 
+                        compBase = compBase.baseMeshComponent; 
                     }
 
                     if (componentsIn != null && !componentsIn.Contains(compBase))
@@ -906,11 +906,11 @@ namespace LanlaNor.AnimationDesign
                     matrixFrom = CreateBasicObjectOp.GetSnapMatrix(csFirstTarget);
 
                     if (csFirstTarget is Vertex)
-                        fromCharacterHolder = (CharacterHolder)((Vertex)csFirstTarget).component.characterHolder;
+                        fromCharacterHolder = ((Vertex)csFirstTarget).component.characterHolder;
                     else if (csFirstTarget is Edge)
-                        fromCharacterHolder = (CharacterHolder)((Edge)csFirstTarget).component.characterHolder;
+                        fromCharacterHolder = ((Edge)csFirstTarget).component.characterHolder;
                     else if (csFirstTarget is Polygon)
-                        fromCharacterHolder = (CharacterHolder)((Polygon)csFirstTarget).component.characterHolder;
+                        fromCharacterHolder = ((Polygon)csFirstTarget).component.characterHolder;
                 }
 
                 if (csSecondTarget != null)
@@ -918,11 +918,11 @@ namespace LanlaNor.AnimationDesign
                     matrixTo = CreateBasicObjectOp.GetSnapMatrix(csSecondTarget);
 
                     if (csSecondTarget is Vertex)
-                        toCharacterHolder = (CharacterHolder)((Vertex)csSecondTarget).component.characterHolder;
+                        toCharacterHolder = ((Vertex)csSecondTarget).component.characterHolder;
                     else if (csSecondTarget is Edge)
-                        toCharacterHolder = (CharacterHolder)((Edge)csSecondTarget).component.characterHolder;
+                        toCharacterHolder = ((Edge)csSecondTarget).component.characterHolder;
                     else if (csSecondTarget is Polygon)
-                        toCharacterHolder = (CharacterHolder)((Polygon)csSecondTarget).component.characterHolder;
+                        toCharacterHolder = ((Polygon)csSecondTarget).component.characterHolder;
                 }
             }
             else
@@ -1055,14 +1055,14 @@ namespace LanlaNor.AnimationDesign
                     if (csFirstSnapMatrix != null && csSecondSnapMatrix == null)
                     {
                         toCharacterHolder = csSecondCharHolder;
-                        matrixTo = new ReferenceMatrix(((BasicVisibleObject)toCharacterHolder.character).baseMatrix);
+                        matrixTo = new ReferenceMatrix(toCharacterHolder.character.baseMatrix);
                         fromCharacterHolder = csFirstCharHolder;
                         matrixFrom = csFirstSnapMatrix;
                     }
                     else if (csSecondSnapMatrix != null && csFirstSnapMatrix == null)
                     {
                         toCharacterHolder = csFirstCharHolder;
-                        matrixTo = new ReferenceMatrix(((BasicVisibleObject)toCharacterHolder.character).baseMatrix);
+                        matrixTo = new ReferenceMatrix(toCharacterHolder.character.baseMatrix);
                         fromCharacterHolder = csSecondCharHolder;
                         matrixFrom = csSecondSnapMatrix;
                     }
@@ -1148,9 +1148,9 @@ namespace LanlaNor.AnimationDesign
                 toCharacterHolder.changeFlags.transformed = true;
                 // Removing the to-frame and applying the from-frame carries the to-target onto the
                 // from-target and moves its whole character with it.
-                Matrix matrixChar = ((BasicVisibleObject)toCharacterHolder.CharacterObject).baseMatrix * Matrix.Invert(matrixTo.matrix) * matrixFrom.matrix;
+                Matrix matrixChar = toCharacterHolder.CharacterObject.baseMatrix * Matrix.Invert(matrixTo.matrix) * matrixFrom.matrix;
                 matrixChar = My3DUtil.RegulateMatrix(matrixChar);
-                ((BasicVisibleObject)toCharacterHolder.CharacterObject).BaseMatrix = matrixChar;
+                toCharacterHolder.CharacterObject.BaseMatrix = matrixChar;
 
                 changeFlags.selectionChanged = true;
             }

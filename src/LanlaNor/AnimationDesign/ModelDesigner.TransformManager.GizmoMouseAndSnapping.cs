@@ -190,7 +190,7 @@ namespace LanlaNor.AnimationDesign
                         {
                             continue;
                         }
-                        Component level = c.Subdivided ? (Component)c.baseMeshComponent : c;
+                        Component level = c.Subdivided ? c.baseMeshComponent : c;
                         ArrayList verts = SelectionVertices(level, true);
                         if (verts.Count > 0)
                         {

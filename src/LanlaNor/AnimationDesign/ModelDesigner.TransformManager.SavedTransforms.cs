@@ -148,7 +148,7 @@ namespace LanlaNor.AnimationDesign
                 }
                 else if (selected && modelDesigner.currentObjectMode == ObjectMode.body && modelDesigner.characterCurrent != null)
                 {
-                    mat = ((BasicVisibleObject)modelDesigner.characterCurrent.CharacterObject).BaseMatrix;
+                    mat = modelDesigner.characterCurrent.CharacterObject.BaseMatrix;
                 }
                 else if (selected)
                 {
@@ -363,7 +363,7 @@ namespace LanlaNor.AnimationDesign
                 Hashtable seen = new Hashtable();
                 foreach (Component c in SelectedMeshComponents())
                 {
-                    Component mesh = c.Subdivided ? (Component)c.baseMeshComponent : c;
+                    Component mesh = c.Subdivided ? c.baseMeshComponent : c;
                     if (!c.Disabled && !seen.ContainsKey(mesh))
                     {
                         seen[mesh] = true;

@@ -123,7 +123,7 @@ namespace LanlaNor.AnimationDesign
                     {
                         continue;
                     }
-                    Component mesh = component.Subdivided ? (Component)component.baseMeshComponent : component;
+                    Component mesh = component.Subdivided ? component.baseMeshComponent : component;
                     ArrayList verts = GetSelectionVertices(mesh);
                     if (verts.Count > 0)
                     {
