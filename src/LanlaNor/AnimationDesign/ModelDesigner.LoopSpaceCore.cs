@@ -439,13 +439,13 @@ namespace LanlaNor.AnimationDesign
                                                                         // route vertex that pass 0 did not reach. The
                                                                         // polygons reached only in pass 0 lie on the
                                                                         // branch's side of the route and become frozen.
-                                                                        for (int i_2531 = 0; i_2531 < 2; i_2531++)
+                                                                        for (int pass = 0; pass < 2; pass++)
                                                                         {
                                                                             ArrayList testOnePolys = new ArrayList();
 
                                                                             ArrayList polysNeedTest = new ArrayList();
 
-                                                                            if (i_2531 == 0)
+                                                                            if (pass == 0)
                                                                             {
                                                                                 if (cVe.GetPolyA() != null)
                                                                                 {
@@ -510,7 +510,7 @@ namespace LanlaNor.AnimationDesign
                                                                                 polysNeedTest = addedPolysNeedTest;
                                                                             }
 
-                                                                            if (i_2531 == 0)
+                                                                            if (pass == 0)
                                                                             {
                                                                                 onePolysA = testOnePolys;
                                                                             }
@@ -540,9 +540,9 @@ namespace LanlaNor.AnimationDesign
                                                                         // A branch-edge endpoint with exactly one selected
                                                                         // edge is the loose tip of the branch. It is
                                                                         // recorded as a fixed vertex for CurveLoop.
-                                                                        for (int i_271 = 0; i_271 < 2; i_271++)
+                                                                        for (int endIndex = 0; endIndex < 2; endIndex++)
                                                                         {
-                                                                            Vertex rVert = (i_271 == 0 ? cVe.GetVertA() : cVe.GetVertB());
+                                                                            Vertex rVert = (endIndex == 0 ? cVe.GetVertA() : cVe.GetVertB());
 
                                                                             int cCount = 0;
                                                                             foreach (Edge sEdge in rVert.GetEdgeArray())

@@ -228,9 +228,9 @@ namespace LanlaNor.AnimationDesign
             {
                 // Three indices make a face. Indices left over after the last full triple are not
                 // written.
-                int num = mesh.faceIndices.Length / 3;
-                writer.Write((ushort)num);
-                for (int iIndex = 0; iIndex < num; ++iIndex)
+                int faceCount = mesh.faceIndices.Length / 3;
+                writer.Write((ushort)faceCount);
+                for (int iIndex = 0; iIndex < faceCount; ++iIndex)
                 {
                     writer.Write((ushort)(mesh.faceIndices[3 * iIndex]));
                     writer.Write((ushort)(mesh.faceIndices[3 * iIndex + 1]));
