@@ -34,7 +34,7 @@ namespace LanlaNor.AnimationDesign
                 {
                     continue;
                 }
-                Character character = ch.CharacterObject as Character;
+                Character character = ch.CharacterObject;
                 if (character == null || !character.boneVisible || !character.isDesignVisible)
                 {
                     continue;

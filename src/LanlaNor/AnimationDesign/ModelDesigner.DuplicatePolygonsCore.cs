@@ -157,8 +157,8 @@ namespace LanlaNor.AnimationDesign
                                                 {
                                                     if (!e.generalFlag)
                                                     {
-                                                        Polygon pa = e.GetPolyA() as Polygon;
-                                                        Polygon pb = e.GetPolyB() as Polygon;
+                                                        Polygon pa = e.GetPolyA();
+                                                        Polygon pb = e.GetPolyB();
                                                         // An edge starts a border only when it lies between
                                                         // a polygon inside this selection group and one
                                                         // outside it; edges already walked are skipped
@@ -184,8 +184,8 @@ namespace LanlaNor.AnimationDesign
                                                     {
                                                         if (!e.generalFlag)
                                                         {
-                                                            Polygon pa = e.GetPolyA() as Polygon;
-                                                            Polygon pb = e.GetPolyB() as Polygon;
+                                                            Polygon pa = e.GetPolyA();
+                                                            Polygon pb = e.GetPolyB();
                                                             if ((pa != null && pa.generalFlag1 && pb == null) || (pb != null && pb.generalFlag1 && pa == null))
                                                             {
                                                                 lineStartEdge = e;
@@ -226,8 +226,8 @@ namespace LanlaNor.AnimationDesign
                                                     {
                                                         if (nextEdge != lineStartEdge)
                                                         {
-                                                            Polygon pa = nextEdge.GetPolyA() as Polygon;
-                                                            Polygon pb = nextEdge.GetPolyB() as Polygon;
+                                                            Polygon pa = nextEdge.GetPolyA();
+                                                            Polygon pb = nextEdge.GetPolyB();
                                                             if (pa != null && pb != null)
                                                             {
                                                                 if (pa.generalFlag1 != pb.generalFlag1)
