@@ -95,10 +95,10 @@ namespace LanlaNor.AnimationDesign
             this.componentNormalMapOp = new ComponentNormalMapOp(this);
             this.setBackgroundImageOp = new SetBackgroundImageOp(this);
             this.polygonCreateOp = new PolygonCreateOp(this);
-            this.CreateOperations_mdA();
-            this.CreateOperations_mdB();
-            this.CreateOperations_opens();
-            this.CreateSceneIO_sceneio();
+            this.CreateCutCurveAndBooleanOperations();
+            this.CreateCreationAndModelingTools();
+            this.CreateComponentVertexSplineTools();
+            this.CreateSceneIO();
             // The soft selection settings reach the spline rig tool, so they are hooked after the tools.
             this.HookSoftSelectionClerk();
 

@@ -18,7 +18,7 @@ namespace LanlaNor.AnimationDesign
         public AddCurvePointOp addCurvePointOp;
 
         /// <summary>Creates the operations of this part; called from the constructor with the other tools.</summary>
-        private void CreateOperations_mdA()
+        private void CreateCutCurveAndBooleanOperations()
         {
             this.cutOperation = new BaseCutOperation(this, this.mainForm.edgeModControl.cbxCut, this.mainForm.edgeModControl.cutOperationCtrl);
             this.cutOperation_Polygon = new BaseCutOperation(this, this.mainForm.polygonModControl.cbxCut, this.mainForm.polygonModControl.surfaceCutOperationCtrl);

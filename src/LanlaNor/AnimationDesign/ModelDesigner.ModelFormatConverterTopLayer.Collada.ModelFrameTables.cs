@@ -46,7 +46,7 @@ namespace LanlaNor.AnimationDesign
                             string textureFileName = effect != null ? effect.GetTextureFileName(colladaObj.image_fileName_table) : null;
                             if (textureFileName != null)
                             {
-                                CreateTexture((BaseGraphicWindow)graphicWindow, colladaObj.folder_misc2, null, textureFileName, skinMaterial);
+                                CreateTexture((BaseGraphicWindow)graphicWindow, colladaObj.fileFolder, null, textureFileName, skinMaterial);
                             }
                         }
                     }

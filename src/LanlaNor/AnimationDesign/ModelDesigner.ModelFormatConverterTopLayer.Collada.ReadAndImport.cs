@@ -11,10 +11,10 @@ namespace LanlaNor.AnimationDesign
             private partial class Collada
             {
                 /// <summary>The visual scenes the file's scene element instances.</summary>
-                private Scene scene_misc2 = null;
+                private Scene sceneElement = null;
 
                 /// <summary>The folder of the file read, where its images are looked for.</summary>
-                private string folder_misc2 = null;
+                private string fileFolder = null;
 
                 /// <summary>
                 /// Reads a .dae file: the asset (up axis), the geometry, controller, light,
@@ -23,7 +23,7 @@ namespace LanlaNor.AnimationDesign
                 /// </summary>
                 public void Read(string fileName)
                 {
-                    folder_misc2 = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(fileName));
+                    fileFolder = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(fileName));
                     // Read from a file stream: a name given to the reader is taken as a URI,
                     // which maps the backslashes of the program's folder paths on Mono.
                     using (System.IO.FileStream stream = System.IO.File.OpenRead(fileName))
@@ -89,8 +89,8 @@ namespace LanlaNor.AnimationDesign
                                         lvs.Read(reader);
                                         break;
                                     case "scene":
-                                        scene_misc2 = new Scene();
-                                        scene_misc2.Read(reader);
+                                        sceneElement = new Scene();
+                                        sceneElement.Read(reader);
                                         break;
                                     default:
                                         DummyRead(reader);
@@ -213,8 +213,8 @@ namespace LanlaNor.AnimationDesign
                             {
                                 visualScene = vs;
                             }
-                            if (scene_misc2 != null && scene_misc2.instance_visual_scene != null &&
-                                scene_misc2.instance_visual_scene.url == "#" + vs.id)
+                            if (sceneElement != null && sceneElement.instance_visual_scene != null &&
+                                sceneElement.instance_visual_scene.url == "#" + vs.id)
                             {
                                 visualScene = vs;
                             }

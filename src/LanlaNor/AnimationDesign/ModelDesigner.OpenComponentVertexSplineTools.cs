@@ -18,7 +18,7 @@ namespace LanlaNor.AnimationDesign
         public TransformRotateOp transformRotateOp;
 
         /// <summary>Creates the tools opened below; called from the constructor with the other tools.</summary>
-        private void CreateOperations_opens()
+        private void CreateComponentVertexSplineTools()
         {
             this.hingePolygonOp = new HingePolygonOp(this);
             this.smoothGroupOp = new SmoothGroupOp(this);

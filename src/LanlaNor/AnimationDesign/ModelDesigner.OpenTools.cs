@@ -41,9 +41,9 @@ namespace LanlaNor.AnimationDesign
         public CurveLoftOp curveLoftOp;
 
         /// <summary>Creates the tools of this part; called from the constructor with the other tools.</summary>
-        private void CreateOperations_mdB()
+        private void CreateCreationAndModelingTools()
         {
-            this.CreateSelectionOperations_mdB();
+            this.CreateSelectionOperations();
             this.tweakShortcutPointPickInHold = this.tweakOp.PointPickShortcut;
             this.tweakSubobjectPickModeDependentInHold = this.tweakOp.SubobjectPickModeDependent;
             this.createPlaneOp = new CreatePlaneOp(this);
@@ -71,7 +71,7 @@ namespace LanlaNor.AnimationDesign
             this.curveSlideOp = new CurveSlideOp(this);
             this.curveTubeOp = new CurveTubeOp(this);
             this.curveLoftOp = new CurveLoftOp(this);
-            this.CreateOperations_mdB2();
+            this.CreateUVDeformNormalCopyShapeTools();
         }
 
         #endregion

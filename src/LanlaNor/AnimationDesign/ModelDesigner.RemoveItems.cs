@@ -216,7 +216,7 @@ namespace LanlaNor.AnimationDesign
         /// <summary>The marquee selection style in use.</summary>
         public VertexSelectionOperation selectionOperation;
 
-        private void CreateSelectionOperations_mdB()
+        private void CreateSelectionOperations()
         {
             this.singleSelection = new SingleVertexSelection(this, this.graphicWindow);
             this.squareSelection = new SquareVertexSelection(this, this.graphicWindow);

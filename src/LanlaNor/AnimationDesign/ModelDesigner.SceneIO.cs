@@ -15,7 +15,7 @@ namespace LanlaNor.AnimationDesign
         internal ThreeDCoatLinker threeDCoatLinker;
 
         /// <summary>Creates the scene file commands and the 3D-Coat file exchange; called from the constructor.</summary>
-        private void CreateSceneIO_sceneio()
+        private void CreateSceneIO()
         {
             this.sceneIO = new SceneIO(this);
             this.threeDCoatLinker = new ThreeDCoatLinker(this);

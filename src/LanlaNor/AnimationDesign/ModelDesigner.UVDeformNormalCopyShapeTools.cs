@@ -10,8 +10,8 @@ namespace LanlaNor.AnimationDesign
         public NormalOp normalOp;
         public SkinEnvelopeOp skinEnvelopeOp;
 
-        /// <summary>Creates the tools of this file; called from CreateOperations_mdB.</summary>
-        private void CreateOperations_mdB2()
+        /// <summary>Creates the tools of this file; called from CreateCreationAndModelingTools.</summary>
+        private void CreateUVDeformNormalCopyShapeTools()
         {
             this.uvDeformOp = new UVDeformOp(this);
             this.importShapeOp = new ImportShapeOp(this);
