@@ -30,7 +30,7 @@ namespace LanlaNor.AnimationDesign
 	//---------------class ModelFormatConverter-----------------
 	//Interconvert Model Format, Export as Xml Character Model Format
 	// These Collada pieces belong to the one Collada class of ModelDesigner.ModelFormatConverterTopLayer
-	// (its readers are in 002 ModelDesigner.38-42); ModelFormatConverter derives from that converter.
+	// (its readers are in the ModelDesigner pieces); ModelFormatConverter derives from that converter.
 	public partial class ModelDesigner { public partial class ModelFormatConverterTopLayer
 	{
 		private partial class Collada

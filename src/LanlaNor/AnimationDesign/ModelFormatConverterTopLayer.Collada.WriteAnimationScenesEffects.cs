@@ -27,7 +27,7 @@ namespace LanlaNor.AnimationDesign
     /// pull the responsibilities of dae file export out of class MeshInfo;
     /// </summary>
     // These Collada pieces belong to the one Collada class of ModelDesigner.ModelFormatConverterTopLayer
-    // (its readers are in 002 ModelDesigner.38-42); ModelFormatConverter derives from that converter.
+    // (its readers are in the ModelDesigner pieces); ModelFormatConverter derives from that converter.
     public partial class ModelDesigner { public partial class ModelFormatConverterTopLayer
     {
         private partial class Collada
