@@ -220,13 +220,11 @@ namespace LanlaNor.AnimationDesign
 			{
 				// The scene explorer is told only on a change from unselected to selected;
 				// selectedTime is refreshed on every true set, even when already selected.
-				bool flag = value && !Selected;
-				if (flag)
+				if (value && !Selected)
 				{
 					modelDesigner.sceneExplorerControl.OnCharacterSelected(this);
 				}
-				bool flag2 = value != Selected;
-				if (flag2)
+				if (value != Selected)
 				{
 					selectionChanged = true;
 					modelDesigner.changeFlags.selectionChanged = true;
@@ -246,19 +244,16 @@ namespace LanlaNor.AnimationDesign
 				{
 					// With culling on, a retopo reference draws differently when selected, so its
 					// sub-object data is refreshed.
-					bool flag4 = IsRetopoReference && modelDesigner != null && modelDesigner.ObjectCullMode != Cull.None && value != Selected;
-					if (flag4)
+					if (IsRetopoReference && modelDesigner != null && modelDesigner.ObjectCullMode != Cull.None && value != Selected)
 					{
 						RefereshOnReferenceStateChanged();
 					}
 					flag3 = character.isSelectedForAnimationDesign;
-					bool flag5 = value != character.isSelectedForAnimationDesign;
-					if (flag5)
+					if (value != character.isSelectedForAnimationDesign)
 					{
 						// UV seam edge info is refreshed only when selecting with seam colours
 						// shown.
-						bool flag6 = value && modelDesigner != null && modelDesigner.ShowUVSeamEdgeColor;
-						if (flag6)
+						if (value && modelDesigner != null && modelDesigner.ShowUVSeamEdgeColor)
 						{
 							foreach (Component current in components)
 							{
@@ -275,13 +270,11 @@ namespace LanlaNor.AnimationDesign
 					hidden_XXX = false;
 					freezed = false;
 				}
-				bool flag7 = modelDesigner.SynchronizeObjectHierarchyNodeSelection && hierarchyNode != null && hierarchyNode.Checked != value;
-				if (flag7)
+				if (modelDesigner.SynchronizeObjectHierarchyNodeSelection && hierarchyNode != null && hierarchyNode.Checked != value)
 				{
 					// Deselecting the previously selected node clears the tree's selected node
 					// before unchecking it.
-					bool flag8 = !value & flag3 && hierarchyNode.TreeView != null && hierarchyNode.TreeView.SelectedNode == hierarchyNode;
-					if (flag8)
+					if (!value & flag3 && hierarchyNode.TreeView != null && hierarchyNode.TreeView.SelectedNode == hierarchyNode)
 					{
 						hierarchyNode.TreeView.SelectedNode = null;
 					}
@@ -307,15 +300,13 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					bool flag = this.Selected;
-					if (flag)
+					if (this.Selected)
 					{
 						foreach (Component component in components)
 						{
 							// Selected objects with a component over 1,000,000 polygons return
 							// false; objects with no components return true.
-							bool flag2 = component.ar_Polys.Length > 1000000;
-							if (flag2)
+							if (component.ar_Polys.Length > 1000000)
 							{
 								result = false;
 								return result;
@@ -342,8 +333,7 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					bool flag = !(character is CurveCharacter);
-					if (flag)
+					if (!(character is CurveCharacter))
 					{
 						result = false;
 					}
@@ -366,8 +356,7 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					bool flag = !(character is CurveCharacter);
-					if (flag)
+					if (!(character is CurveCharacter))
 					{
 						result = false;
 					}
@@ -414,8 +403,7 @@ namespace LanlaNor.AnimationDesign
 			{
 				bool result;
 				CharacterHolder characterHolder = this;
-				bool flag = isInstance;
-				if (flag)
+				if (isInstance)
 				{
 					// For instances the vertex colour mode comes from the source; it is on when
 					// any component has it.
@@ -436,8 +424,7 @@ namespace LanlaNor.AnimationDesign
 			set
 			{
 				CharacterHolder characterHolder = this;
-				bool flag = isInstance;
-				if (flag)
+				if (isInstance)
 				{
 					characterHolder = instanceSourceCharacterHolder;
 				}
@@ -474,8 +461,7 @@ namespace LanlaNor.AnimationDesign
 					if (flag)
 					{
 						Hashtable hashtable = null;
-						bool flag2 = value;
-						if (flag2)
+						if (value)
 						{
 							hashtable = new Hashtable();
 							foreach (Component component in components)
@@ -497,12 +483,10 @@ namespace LanlaNor.AnimationDesign
 								// Leaving sharp mode reapplies the normals read before UpdateMesh,
 								// so custom normals survive the rebuild. Vertex render normals are
 								// only refreshed when the component is its own base mesh.
-								bool flag4 = !value && arrayList != null;
-								if (flag4)
+								if (!value && arrayList != null)
 								{
 									baseComponent2.ApplyNormals(arrayList);
-									bool flag5 = component2 == baseComponent2;
-									if (flag5)
+									if (component2 == baseComponent2)
 									{
 										baseComponent2.UpdateVertexRenderNormals();
 										baseComponent2.changeFlags.geometryTransformed = true;
@@ -516,8 +500,7 @@ namespace LanlaNor.AnimationDesign
 							// A size limit hit while turning the mode on is reported and rolled
 							// back; the same error while turning it off leaves no state to return
 							// to, so the program exits.
-							bool flag6 = renderInSharpEdges;
-							if (flag6)
+							if (renderInSharpEdges)
 							{
 								// The message shows the count the mesh would have needed against
 								// BaseComponent.maxNumberVertices.
@@ -532,8 +515,7 @@ namespace LanlaNor.AnimationDesign
 						}
 						catch (NumFacesOutOfRangeException ex2)
 						{
-							bool flag7 = renderInSharpEdges;
-							if (flag7)
+							if (renderInSharpEdges)
 							{
 								MessageBox.Show("Failed to create the object's sharp edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex2.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 								flag3 = false;
@@ -549,8 +531,7 @@ namespace LanlaNor.AnimationDesign
 							MessageBox.Show("An unexpected error occured and the program must be shut down.\r\nSorry for the inconvenience.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							global::System.Windows.Forms.Application.Exit();
 						}
-						bool flag8 = value;
-						if (flag8)
+						if (value)
 						{
 							foreach (Component component3 in components)
 							{
@@ -558,14 +539,12 @@ namespace LanlaNor.AnimationDesign
 								component3.baseMeshComponent.normalsModified = false;
 							}
 						}
-						bool flag9 = !flag3;
-						if (flag9)
+						if (!flag3)
 						{
 							// Rollback runs the same rebuild with the flag restored to its old
 							// value; since value is true here the normal reapply branch inside
 							// never runs.
-							bool flag10 = value;
-							if (flag10)
+							if (value)
 							{
 								// Rollback of a failed enable; the enable-time normals were
 								// already restored above.
@@ -575,12 +554,10 @@ namespace LanlaNor.AnimationDesign
 									BaseComponent baseComponent3 = component4.baseMeshComponent;
 									ArrayList arrayList2 = baseComponent3.normals;
 									component4.UpdateMesh();
-									bool flag11 = !value && arrayList2 != null;
-									if (flag11)
+									if (!value && arrayList2 != null)
 									{
 										baseComponent3.ApplyNormals(arrayList2);
-										bool flag12 = component4 == baseComponent3;
-										if (flag12)
+										if (component4 == baseComponent3)
 										{
 											baseComponent3.UpdateVertexRenderNormals();
 											baseComponent3.changeFlags.geometryTransformed = true;
@@ -625,8 +602,7 @@ namespace LanlaNor.AnimationDesign
 					if (flag)
 					{
 						Hashtable hashtable = null;
-						bool flag2 = value;
-						if (flag2)
+						if (value)
 						{
 							hashtable = new Hashtable();
 							foreach (Component component in components)
@@ -645,12 +621,10 @@ namespace LanlaNor.AnimationDesign
 								BaseComponent baseComponent2 = component2.baseMeshComponent;
 								ArrayList arrayList = baseComponent2.normals;
 								component2.UpdateMesh();
-								bool flag4 = !value && arrayList != null;
-								if (flag4)
+								if (!value && arrayList != null)
 								{
 									baseComponent2.ApplyNormals(arrayList);
-									bool flag5 = component2 == baseComponent2;
-									if (flag5)
+									if (component2 == baseComponent2)
 									{
 										baseComponent2.UpdateVertexRenderNormals();
 										baseComponent2.changeFlags.geometryTransformed = true;
@@ -663,8 +637,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							// As with sharp edges, a failed enable is rolled back and a failed
 							// disable ends the program.
-							bool flag6 = renderInSoftEdges;
-							if (flag6)
+							if (renderInSoftEdges)
 							{
 								MessageBox.Show("Failed to create the object's soft edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting vertices number would be " + ex.numVertieces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberVertices.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 								flag3 = false;
@@ -677,8 +650,7 @@ namespace LanlaNor.AnimationDesign
 						}
 						catch (NumFacesOutOfRangeException ex2)
 						{
-							bool flag7 = renderInSoftEdges;
-							if (flag7)
+							if (renderInSoftEdges)
 							{
 								MessageBox.Show("Failed to create the object's soft edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex2.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 								flag3 = false;
@@ -694,8 +666,7 @@ namespace LanlaNor.AnimationDesign
 							MessageBox.Show("An unexpected error occured and the program must be shut down.\r\nSorry for the inconvenience.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							global::System.Windows.Forms.Application.Exit();
 						}
-						bool flag8 = value;
-						if (flag8)
+						if (value)
 						{
 							foreach (Component component3 in components)
 							{
@@ -703,11 +674,9 @@ namespace LanlaNor.AnimationDesign
 								component3.baseMeshComponent.normalsModified = false;
 							}
 						}
-						bool flag9 = !flag3;
-						if (flag9)
+						if (!flag3)
 						{
-							bool flag10 = value;
-							if (flag10)
+							if (value)
 							{
 								renderInSoftEdges = !value;
 								foreach (Component component4 in components)
@@ -715,12 +684,10 @@ namespace LanlaNor.AnimationDesign
 									BaseComponent baseComponent3 = component4.baseMeshComponent;
 									ArrayList arrayList2 = baseComponent3.normals;
 									component4.UpdateMesh();
-									bool flag11 = !value && arrayList2 != null;
-									if (flag11)
+									if (!value && arrayList2 != null)
 									{
 										baseComponent3.ApplyNormals(arrayList2);
-										bool flag12 = component4 == baseComponent3;
-										if (flag12)
+										if (component4 == baseComponent3)
 										{
 											baseComponent3.UpdateVertexRenderNormals();
 											baseComponent3.changeFlags.geometryTransformed = true;
@@ -752,8 +719,7 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					bool flag2 = changeFlags.visibilityChanged;
-					if (flag2)
+					if (changeFlags.visibilityChanged)
 					{
 						result = true;
 					}
@@ -784,13 +750,11 @@ namespace LanlaNor.AnimationDesign
 				updatePolyScrRectRequiredInternal = value;
 				// Setting true on a source also marks its instances, since they draw the same
 				// geometry at other places. Setting false does not reach them.
-				bool flag = !isInstance & value;
-				if (flag)
+				if (!isInstance & value)
 				{
 					foreach (CharacterHolder characterHolder in modelDesigner.instanceCharacters)
 					{
-						bool flag2 = characterHolder.instanceSourceCharacterHolder == this;
-						if (flag2)
+						if (characterHolder.instanceSourceCharacterHolder == this)
 						{
 							characterHolder.updatePolyScrRectRequired = true;
 						}
@@ -806,15 +770,13 @@ namespace LanlaNor.AnimationDesign
 				bool isMeshObject = base.isMeshObject;
 				if (isMeshObject)
 				{
-					bool flag = isInstance;
-					if (flag)
+					if (isInstance)
 					{
 						text = "Instance";
 					}
 					else
 					{
-						bool flag2 = IsCameraObject;
-						if (flag2)
+						if (IsCameraObject)
 						{
 							text = "Camera";
 						}
@@ -843,8 +805,7 @@ namespace LanlaNor.AnimationDesign
 			isBaseCharacterHolder = false;
 			this.modelDesigner = modelDesigner;
 			// New objects start in sharp edge mode when the menu option is checked.
-			bool flag = this.modelDesigner != null && this.modelDesigner.mainForm.mnuSharpEdgesOnOnNewObject.Checked;
-			if (flag)
+			if (this.modelDesigner != null && this.modelDesigner.mainForm.mnuSharpEdgesOnOnNewObject.Checked)
 			{
 				renderInSharpEdges = true;
 			}
@@ -887,8 +848,7 @@ namespace LanlaNor.AnimationDesign
 			ArrayList arrayList = new ArrayList();
 			foreach (CharacterHolder characterHolder in modelDesigner.AllCharacters)
 			{
-				bool flag = characterHolder.instanceSourceCharacterHolder == this;
-				if (flag)
+				if (characterHolder.instanceSourceCharacterHolder == this)
 				{
 					arrayList.Add(characterHolder);
 				}
@@ -937,8 +897,7 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					bool flag2 = characterHolder.mirrorPlaneNormal != null;
-					if (flag2)
+					if (characterHolder.mirrorPlaneNormal != null)
 					{
 						arrayList2.Add(characterHolder);
 						Vector3 v = characterHolder.mirrorPlaneNormal.v;
@@ -958,52 +917,45 @@ namespace LanlaNor.AnimationDesign
 					}
 					else
 					{
-						bool flag3 = characterHolder.instanceFlipX || characterHolder.instanceFlipY || characterHolder.instanceFlipZ;
-						if (flag3)
+						if (characterHolder.instanceFlipX || characterHolder.instanceFlipY || characterHolder.instanceFlipZ)
 						{
 							// The flipped axis rows are negated before applying matDif and negated
 							// again after, so the move acts on the unflipped basis and the flip
 							// survives. Negating a row twice restores it, e.g. M11 = 2 becomes -2
 							// and then back to 2.
 							Matrix matrix3 = characterHolder.instanceBaseMatrix;
-							bool flag4 = characterHolder.instanceFlipX;
-							if (flag4)
+							if (characterHolder.instanceFlipX)
 							{
 								matrix3.M11 = -matrix3.M11;
 								matrix3.M12 = -matrix3.M12;
 								matrix3.M13 = -matrix3.M13;
 							}
-							bool flag5 = characterHolder.instanceFlipY;
-							if (flag5)
+							if (characterHolder.instanceFlipY)
 							{
 								matrix3.M21 = -matrix3.M21;
 								matrix3.M22 = -matrix3.M22;
 								matrix3.M23 = -matrix3.M23;
 							}
-							bool flag6 = characterHolder.instanceFlipZ;
-							if (flag6)
+							if (characterHolder.instanceFlipZ)
 							{
 								matrix3.M31 = -matrix3.M31;
 								matrix3.M32 = -matrix3.M32;
 								matrix3.M33 = -matrix3.M33;
 							}
 							Matrix matrix4 = matDif * matrix3;
-							bool flag7 = characterHolder.instanceFlipX;
-							if (flag7)
+							if (characterHolder.instanceFlipX)
 							{
 								matrix4.M11 = -matrix4.M11;
 								matrix4.M12 = -matrix4.M12;
 								matrix4.M13 = -matrix4.M13;
 							}
-							bool flag8 = characterHolder.instanceFlipY;
-							if (flag8)
+							if (characterHolder.instanceFlipY)
 							{
 								matrix4.M21 = -matrix4.M21;
 								matrix4.M22 = -matrix4.M22;
 								matrix4.M23 = -matrix4.M23;
 							}
-							bool flag9 = characterHolder.instanceFlipZ;
-							if (flag9)
+							if (characterHolder.instanceFlipZ)
 							{
 								matrix4.M31 = -matrix4.M31;
 								matrix4.M32 = -matrix4.M32;
@@ -1026,13 +978,11 @@ namespace LanlaNor.AnimationDesign
 			foreach (object obj3 in arrayList2)
 			{
 				CharacterHolder characterHolder2 = (CharacterHolder)obj3;
-				bool flag10 = hashtable[characterHolder2] != null && characterHolder2.mirrorPlaneNormal != null;
-				if (flag10)
+				if (hashtable[characterHolder2] != null && characterHolder2.mirrorPlaneNormal != null)
 				{
 					Matrix matrix6 = (Matrix)hashtable[characterHolder2];
 					Matrix matrix7;
-					bool flag11 = characterHolder2.mirrorSourceMatrix != null;
-					if (flag11)
+					if (characterHolder2.mirrorSourceMatrix != null)
 					{
 						Matrix value = Matrix.Reflection(new Plane(characterHolder2.mirrorPlanePos, characterHolder2.mirrorPlaneNormal.v));
 						matrix7 = characterHolder2.mirrorSourceMatrix.matrix * value;
@@ -1047,8 +997,7 @@ namespace LanlaNor.AnimationDesign
 					characterHolder2.instanceBaseMatrix = Matrix.Invert(matrix7) * matrix6;
 				}
 			}
-			bool flag12 = updateInstancePolyScrRectRequiredState;
-			if (flag12)
+			if (updateInstancePolyScrRectRequiredState)
 			{
 				UpdateInstancePolyScrRectRequiredState();
 			}
