@@ -146,8 +146,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						component2 = (Component)component2.baseMeshComponent;
 					}
-					bool flag = component.hidden || component2.hasItemsHidden;
-					if (flag)
+					if (component.hidden || component2.hasItemsHidden)
 					{
 						result = true;
 						return result;
@@ -234,10 +233,10 @@ namespace LanlaNor.AnimationDesign
 				{
 					selectedTime = DXUtil.Timer(DirectXTimer.GetAbsoluteTime);
 				}
-				bool flag3;
+				bool wasSelected;
 				if (isInstance)
 				{
-					flag3 = selected;
+					wasSelected = selected;
 					selected = value;
 				}
 				else
@@ -248,7 +247,7 @@ namespace LanlaNor.AnimationDesign
 					{
 						RefereshOnReferenceStateChanged();
 					}
-					flag3 = character.isSelectedForAnimationDesign;
+					wasSelected = character.isSelectedForAnimationDesign;
 					if (value != character.isSelectedForAnimationDesign)
 					{
 						// UV seam edge info is refreshed only when selecting with seam colours
@@ -274,7 +273,7 @@ namespace LanlaNor.AnimationDesign
 				{
 					// Deselecting the previously selected node clears the tree's selected node
 					// before unchecking it.
-					if (!value & flag3 && hierarchyNode.TreeView != null && hierarchyNode.TreeView.SelectedNode == hierarchyNode)
+					if (!value & wasSelected && hierarchyNode.TreeView != null && hierarchyNode.TreeView.SelectedNode == hierarchyNode)
 					{
 						hierarchyNode.TreeView.SelectedNode = null;
 					}
@@ -457,8 +456,7 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					bool flag = renderInSharpEdges != value;
-					if (flag)
+					if (renderInSharpEdges != value)
 					{
 						Hashtable hashtable = null;
 						if (value)
@@ -467,12 +465,12 @@ namespace LanlaNor.AnimationDesign
 							foreach (Component component in components)
 							{
 								BaseComponent baseComponent = component.baseMeshComponent;
-								ArrayList value2 = baseComponent.RetrieveNormals();
-								hashtable.Add(baseComponent, value2);
+								ArrayList savedNormals = baseComponent.RetrieveNormals();
+								hashtable.Add(baseComponent, savedNormals);
 							}
 						}
 						renderInSharpEdges = value;
-						bool flag3 = true;
+						bool meshesBuilt = true;
 						try
 						{
 							foreach (Component component2 in components)
@@ -505,7 +503,7 @@ namespace LanlaNor.AnimationDesign
 								// The message shows the count the mesh would have needed against
 								// BaseComponent.maxNumberVertices.
 								MessageBox.Show("Failed to create the object's sharp edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting vertices number would be " + ex.numVertieces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberVertices.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-								flag3 = false;
+								meshesBuilt = false;
 							}
 							else
 							{
@@ -518,7 +516,7 @@ namespace LanlaNor.AnimationDesign
 							if (renderInSharpEdges)
 							{
 								MessageBox.Show("Failed to create the object's sharp edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex2.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-								flag3 = false;
+								meshesBuilt = false;
 							}
 							else
 							{
@@ -539,7 +537,7 @@ namespace LanlaNor.AnimationDesign
 								component3.baseMeshComponent.normalsModified = false;
 							}
 						}
-						if (!flag3)
+						if (!meshesBuilt)
 						{
 							// Rollback runs the same rebuild with the flag restored to its old
 							// value; since value is true here the normal reapply branch inside
@@ -598,8 +596,7 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					bool flag = renderInSoftEdges != value;
-					if (flag)
+					if (renderInSoftEdges != value)
 					{
 						Hashtable hashtable = null;
 						if (value)
@@ -608,12 +605,12 @@ namespace LanlaNor.AnimationDesign
 							foreach (Component component in components)
 							{
 								BaseComponent baseComponent = component.baseMeshComponent;
-								ArrayList value2 = baseComponent.RetrieveNormals();
-								hashtable.Add(baseComponent, value2);
+								ArrayList savedNormals = baseComponent.RetrieveNormals();
+								hashtable.Add(baseComponent, savedNormals);
 							}
 						}
 						renderInSoftEdges = value;
-						bool flag3 = true;
+						bool meshesBuilt = true;
 						try
 						{
 							foreach (Component component2 in components)
@@ -640,7 +637,7 @@ namespace LanlaNor.AnimationDesign
 							if (renderInSoftEdges)
 							{
 								MessageBox.Show("Failed to create the object's soft edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting vertices number would be " + ex.numVertieces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberVertices.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-								flag3 = false;
+								meshesBuilt = false;
 							}
 							else
 							{
@@ -653,7 +650,7 @@ namespace LanlaNor.AnimationDesign
 							if (renderInSoftEdges)
 							{
 								MessageBox.Show("Failed to create the object's soft edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex2.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-								flag3 = false;
+								meshesBuilt = false;
 							}
 							else
 							{
@@ -674,7 +671,7 @@ namespace LanlaNor.AnimationDesign
 								component3.baseMeshComponent.normalsModified = false;
 							}
 						}
-						if (!flag3)
+						if (!meshesBuilt)
 						{
 							if (value)
 							{
@@ -864,22 +861,21 @@ namespace LanlaNor.AnimationDesign
 			// The source goes first in the list so UpdateMirrorInstance sees it alongside every
 			// instance that refers to it.
 			ArrayList allInstances = GetAllInstances();
-			ArrayList arrayList = new ArrayList();
-			arrayList.Add(this);
+			ArrayList sourceAndInstances = new ArrayList();
+			sourceAndInstances.Add(this);
 			foreach (object obj in allInstances)
 			{
 				CharacterHolder item = (CharacterHolder)obj;
-				arrayList.Add(item);
+				sourceAndInstances.Add(item);
 			}
-			ArrayList arrayList2 = new ArrayList();
-			Hashtable hashtable = new Hashtable();
+			ArrayList mirroredInstances = new ArrayList();
+			Hashtable storedTransforms = new Hashtable();
 			foreach (object obj2 in allInstances)
 			{
 				CharacterHolder characterHolder = (CharacterHolder)obj2;
-				bool flag = characterHolder.mirrorSourceMatrix != null;
-				if (flag)
+				if (characterHolder.mirrorSourceMatrix != null)
 				{
-					arrayList2.Add(characterHolder);
+					mirroredInstances.Add(characterHolder);
 					Matrix instanceBaseMatrix = characterHolder.instanceBaseMatrix;
 					Matrix matrix = Matrix.Reflection(new Plane(characterHolder.mirrorPlanePos, characterHolder.mirrorPlaneNormal.v));
 					matOld = matDif;
@@ -892,25 +888,25 @@ namespace LanlaNor.AnimationDesign
 					// Only the resulting transform without scale is kept; instanceBaseMatrix is
 					// restored on the next line and rebuilt from this stored value after
 					// UpdateMirrorInstance.
-					hashtable[characterHolder] = characterHolder.InstanceTransformMatrixWithoutScale;
+					storedTransforms[characterHolder] = characterHolder.InstanceTransformMatrixWithoutScale;
 					characterHolder.instanceBaseMatrix = instanceBaseMatrix;
 				}
 				else
 				{
 					if (characterHolder.mirrorPlaneNormal != null)
 					{
-						arrayList2.Add(characterHolder);
+						mirroredInstances.Add(characterHolder);
 						Vector3 v = characterHolder.mirrorPlaneNormal.v;
 						Vector3 mirrorPlanePos = characterHolder.mirrorPlanePos;
 						Matrix instanceBaseMatrix2 = characterHolder.instanceBaseMatrix;
-						Matrix matrix2 = matDif * characterHolder.instanceBaseMatrix;
+						Matrix movedBaseMatrix = matDif * characterHolder.instanceBaseMatrix;
 						// The mirror plane is carried into the frame of the moved matrix so that
 						// the stored transform reflects the plane after the move; plane and matrix
 						// are put back afterwards.
-						characterHolder.mirrorPlaneNormal.v = Vector3.TransformNormal(characterHolder.mirrorPlaneNormal.v, characterHolder.instanceBaseMatrix * Matrix.Invert(matrix2));
-						characterHolder.mirrorPlanePos = Vector3.TransformCoordinate(characterHolder.mirrorPlanePos, characterHolder.instanceBaseMatrix * Matrix.Invert(matrix2));
-						characterHolder.instanceBaseMatrix = matrix2;
-						hashtable[characterHolder] = characterHolder.InstanceTransformMatrixWithoutScale;
+						characterHolder.mirrorPlaneNormal.v = Vector3.TransformNormal(characterHolder.mirrorPlaneNormal.v, characterHolder.instanceBaseMatrix * Matrix.Invert(movedBaseMatrix));
+						characterHolder.mirrorPlanePos = Vector3.TransformCoordinate(characterHolder.mirrorPlanePos, characterHolder.instanceBaseMatrix * Matrix.Invert(movedBaseMatrix));
+						characterHolder.instanceBaseMatrix = movedBaseMatrix;
+						storedTransforms[characterHolder] = characterHolder.InstanceTransformMatrixWithoutScale;
 						characterHolder.mirrorPlaneNormal.v = v;
 						characterHolder.mirrorPlanePos = mirrorPlanePos;
 						characterHolder.instanceBaseMatrix = instanceBaseMatrix2;
@@ -923,50 +919,50 @@ namespace LanlaNor.AnimationDesign
 							// again after, so the move acts on the unflipped basis and the flip
 							// survives. Negating a row twice restores it, e.g. M11 = 2 becomes -2
 							// and then back to 2.
-							Matrix matrix3 = characterHolder.instanceBaseMatrix;
+							Matrix unflippedBaseMatrix = characterHolder.instanceBaseMatrix;
 							if (characterHolder.instanceFlipX)
 							{
-								matrix3.M11 = -matrix3.M11;
-								matrix3.M12 = -matrix3.M12;
-								matrix3.M13 = -matrix3.M13;
+								unflippedBaseMatrix.M11 = -unflippedBaseMatrix.M11;
+								unflippedBaseMatrix.M12 = -unflippedBaseMatrix.M12;
+								unflippedBaseMatrix.M13 = -unflippedBaseMatrix.M13;
 							}
 							if (characterHolder.instanceFlipY)
 							{
-								matrix3.M21 = -matrix3.M21;
-								matrix3.M22 = -matrix3.M22;
-								matrix3.M23 = -matrix3.M23;
+								unflippedBaseMatrix.M21 = -unflippedBaseMatrix.M21;
+								unflippedBaseMatrix.M22 = -unflippedBaseMatrix.M22;
+								unflippedBaseMatrix.M23 = -unflippedBaseMatrix.M23;
 							}
 							if (characterHolder.instanceFlipZ)
 							{
-								matrix3.M31 = -matrix3.M31;
-								matrix3.M32 = -matrix3.M32;
-								matrix3.M33 = -matrix3.M33;
+								unflippedBaseMatrix.M31 = -unflippedBaseMatrix.M31;
+								unflippedBaseMatrix.M32 = -unflippedBaseMatrix.M32;
+								unflippedBaseMatrix.M33 = -unflippedBaseMatrix.M33;
 							}
-							Matrix matrix4 = matDif * matrix3;
+							Matrix movedFlippedMatrix = matDif * unflippedBaseMatrix;
 							if (characterHolder.instanceFlipX)
 							{
-								matrix4.M11 = -matrix4.M11;
-								matrix4.M12 = -matrix4.M12;
-								matrix4.M13 = -matrix4.M13;
+								movedFlippedMatrix.M11 = -movedFlippedMatrix.M11;
+								movedFlippedMatrix.M12 = -movedFlippedMatrix.M12;
+								movedFlippedMatrix.M13 = -movedFlippedMatrix.M13;
 							}
 							if (characterHolder.instanceFlipY)
 							{
-								matrix4.M21 = -matrix4.M21;
-								matrix4.M22 = -matrix4.M22;
-								matrix4.M23 = -matrix4.M23;
+								movedFlippedMatrix.M21 = -movedFlippedMatrix.M21;
+								movedFlippedMatrix.M22 = -movedFlippedMatrix.M22;
+								movedFlippedMatrix.M23 = -movedFlippedMatrix.M23;
 							}
 							if (characterHolder.instanceFlipZ)
 							{
-								matrix4.M31 = -matrix4.M31;
-								matrix4.M32 = -matrix4.M32;
-								matrix4.M33 = -matrix4.M33;
+								movedFlippedMatrix.M31 = -movedFlippedMatrix.M31;
+								movedFlippedMatrix.M32 = -movedFlippedMatrix.M32;
+								movedFlippedMatrix.M33 = -movedFlippedMatrix.M33;
 							}
-							characterHolder.instanceBaseMatrix = matrix4;
+							characterHolder.instanceBaseMatrix = movedFlippedMatrix;
 						}
 						else
 						{
-							Matrix matrix5 = matDif * characterHolder.instanceBaseMatrix;
-							characterHolder.instanceBaseMatrix = matrix5;
+							Matrix movedMatrix = matDif * characterHolder.instanceBaseMatrix;
+							characterHolder.instanceBaseMatrix = movedMatrix;
 						}
 					}
 				}
@@ -974,27 +970,27 @@ namespace LanlaNor.AnimationDesign
 			}
 			// Mirror instances are recomputed from the moved source and instances first; the
 			// stored transforms are applied after this call so they are not overwritten by it.
-			modelDesigner.UpdateMirrorInstance(arrayList, false);
-			foreach (object obj3 in arrayList2)
+			modelDesigner.UpdateMirrorInstance(sourceAndInstances, false);
+			foreach (object obj3 in mirroredInstances)
 			{
 				CharacterHolder characterHolder2 = (CharacterHolder)obj3;
-				if (hashtable[characterHolder2] != null && characterHolder2.mirrorPlaneNormal != null)
+				if (storedTransforms[characterHolder2] != null && characterHolder2.mirrorPlaneNormal != null)
 				{
-					Matrix matrix6 = (Matrix)hashtable[characterHolder2];
-					Matrix matrix7;
+					Matrix storedTransform = (Matrix)storedTransforms[characterHolder2];
+					Matrix mirrorMatrix;
 					if (characterHolder2.mirrorSourceMatrix != null)
 					{
 						Matrix value = Matrix.Reflection(new Plane(characterHolder2.mirrorPlanePos, characterHolder2.mirrorPlaneNormal.v));
-						matrix7 = characterHolder2.mirrorSourceMatrix.matrix * value;
+						mirrorMatrix = characterHolder2.mirrorSourceMatrix.matrix * value;
 					}
 					else
 					{
-						matrix7 = Matrix.Reflection(new Plane(characterHolder2.mirrorPlanePos, characterHolder2.mirrorPlaneNormal.v));
+						mirrorMatrix = Matrix.Reflection(new Plane(characterHolder2.mirrorPlanePos, characterHolder2.mirrorPlaneNormal.v));
 					}
 					// Inverting the reflection (and mirror source matrix, if any) turns the stored
 					// world transform back into a base matrix, so base times reflection gives the
 					// stored transform again.
-					characterHolder2.instanceBaseMatrix = Matrix.Invert(matrix7) * matrix6;
+					characterHolder2.instanceBaseMatrix = Matrix.Invert(mirrorMatrix) * storedTransform;
 				}
 			}
 			if (updateInstancePolyScrRectRequiredState)
