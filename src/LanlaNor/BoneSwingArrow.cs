@@ -56,21 +56,21 @@ namespace LanlaNor
 			set
 			{
 				parentMatrix = value;
-				Vector3 vector = new Vector3(parentMatrix.M11, parentMatrix.M12, parentMatrix.M13);
-				Vector3 vector2 = new Vector3(parentMatrix.M21, parentMatrix.M22, parentMatrix.M23);
-				Vector3 vector3 = new Vector3(parentMatrix.M31, parentMatrix.M32, parentMatrix.M33);
-				vector.Normalize();
-				vector2.Normalize();
-				vector3.Normalize();
-				parentMatrix.M11 = vector.X;
-				parentMatrix.M12 = vector.Y;
-				parentMatrix.M13 = vector.Z;
-				parentMatrix.M21 = vector2.X;
-				parentMatrix.M22 = vector2.Y;
-				parentMatrix.M23 = vector2.Z;
-				parentMatrix.M31 = vector3.X;
-				parentMatrix.M32 = vector3.Y;
-				parentMatrix.M33 = vector3.Z;
+				Vector3 axisX = new Vector3(parentMatrix.M11, parentMatrix.M12, parentMatrix.M13);
+				Vector3 axisY = new Vector3(parentMatrix.M21, parentMatrix.M22, parentMatrix.M23);
+				Vector3 axisZ = new Vector3(parentMatrix.M31, parentMatrix.M32, parentMatrix.M33);
+				axisX.Normalize();
+				axisY.Normalize();
+				axisZ.Normalize();
+				parentMatrix.M11 = axisX.X;
+				parentMatrix.M12 = axisX.Y;
+				parentMatrix.M13 = axisX.Z;
+				parentMatrix.M21 = axisY.X;
+				parentMatrix.M22 = axisY.Y;
+				parentMatrix.M23 = axisY.Z;
+				parentMatrix.M31 = axisZ.X;
+				parentMatrix.M32 = axisZ.Y;
+				parentMatrix.M33 = axisZ.Z;
 			}
 		}
 
@@ -123,13 +123,13 @@ namespace LanlaNor
 					dataStream2.Seek(0L, SeekOrigin.Begin);
 					// Three 16-bit indices per face. A mesh with more than 32767 vertices could
 					// not be addressed this way.
-					short[] array2 = new short[mesh.FaceCount * 3];
-					dataStream2.ReadRange(array2, 0, array2.Length);
+					short[] indexData = new short[mesh.FaceCount * 3];
+					dataStream2.ReadRange(indexData, 0, indexData.Length);
 					mesh.UnlockIndexBuffer();
-					indices = new short[array2.Length];
-					for (int j = 0; j < array2.Length; j++)
+					indices = new short[indexData.Length];
+					for (int j = 0; j < indexData.Length; j++)
 					{
-						indices[j] = array2[j];
+						indices[j] = indexData[j];
 					}
 					mesh.Dispose();
 				}
@@ -160,24 +160,24 @@ namespace LanlaNor
 		public bool isUnderCursor(Vector3 projectPt, Vector3 projectDir)
 		{
 			Matrix matrix = this.matrix * parentMatrix;
-			Vector3 vector = new Vector3(matrix.M11, matrix.M12, matrix.M13);
-			Vector3 vector2 = new Vector3(matrix.M21, matrix.M22, matrix.M23);
-			Vector3 vector3 = new Vector3(matrix.M31, matrix.M32, matrix.M33);
-			vector.Normalize();
-			vector2.Normalize();
-			vector3.Normalize();
-			matrix.M11 = vector.X;
-			matrix.M12 = vector.Y;
-			matrix.M13 = vector.Z;
-			matrix.M21 = vector2.X;
-			matrix.M22 = vector2.Y;
-			matrix.M23 = vector2.Z;
-			matrix.M31 = vector3.X;
-			matrix.M32 = vector3.Y;
-			matrix.M33 = vector3.Z;
-			Matrix matrix2 = Matrix.Invert(Matrix.Scaling(lengthScale, 1f, 1f) * Matrix.Scaling(scale, scale, scale) * matrix);
-			projectPt = Vector3.TransformCoordinate(projectPt, matrix2);
-			projectDir = Vector3.TransformNormal(projectDir, matrix2);
+			Vector3 axisX = new Vector3(matrix.M11, matrix.M12, matrix.M13);
+			Vector3 axisY = new Vector3(matrix.M21, matrix.M22, matrix.M23);
+			Vector3 axisZ = new Vector3(matrix.M31, matrix.M32, matrix.M33);
+			axisX.Normalize();
+			axisY.Normalize();
+			axisZ.Normalize();
+			matrix.M11 = axisX.X;
+			matrix.M12 = axisX.Y;
+			matrix.M13 = axisX.Z;
+			matrix.M21 = axisY.X;
+			matrix.M22 = axisY.Y;
+			matrix.M23 = axisY.Z;
+			matrix.M31 = axisZ.X;
+			matrix.M32 = axisZ.Y;
+			matrix.M33 = axisZ.Z;
+			Matrix worldToModel = Matrix.Invert(Matrix.Scaling(lengthScale, 1f, 1f) * Matrix.Scaling(scale, scale, scale) * matrix);
+			projectPt = Vector3.TransformCoordinate(projectPt, worldToModel);
+			projectDir = Vector3.TransformNormal(projectDir, worldToModel);
 			projectDir.Normalize();
 			// Cheap rejection against the bounding sphere before the per-triangle test.
 			if (!My3DUtil.IsProjectionLineGoesThroughObject(-1f, arrowCenterPt, arrowRadius, projectPt, projectDir))
@@ -191,25 +191,25 @@ namespace LanlaNor
 			}
 			for (int i = 0; i < triangleList.Length; i++)
 			{
-				Vector3 value = projectPt - triangleList[i].vPt0;
-				Vector3 value2 = projectPt - triangleList[i].vPt1;
-				Vector3 value3 = projectPt - triangleList[i].vPt2;
-				Vector3 vector4 = Vector3.Cross(value, value2);
-				vector4.Normalize();
-				Vector3 vector5 = Vector3.Cross(value2, value3);
-				vector5.Normalize();
-				Vector3 vector6 = Vector3.Cross(value3, value);
-				vector6.Normalize();
+				Vector3 toVertex0 = projectPt - triangleList[i].vPt0;
+				Vector3 toVertex1 = projectPt - triangleList[i].vPt1;
+				Vector3 toVertex2 = projectPt - triangleList[i].vPt2;
+				Vector3 edgeNormal01 = Vector3.Cross(toVertex0, toVertex1);
+				edgeNormal01.Normalize();
+				Vector3 edgeNormal12 = Vector3.Cross(toVertex1, toVertex2);
+				edgeNormal12.Normalize();
+				Vector3 edgeNormal20 = Vector3.Cross(toVertex2, toVertex0);
+				edgeNormal20.Normalize();
 				// The edge-plane sign expected depends on which side of the triangle the ray
 				// starts, so front and back faces are both tested.
 				if (Vector3.Dot(projectPt - triangleList[i].vCenterPt, triangleList[i].vNormal) > 0f)
 				{
-					if (Vector3.Dot(projectDir, vector4) > 0f || Vector3.Dot(projectDir, vector5) > 0f || Vector3.Dot(projectDir, vector6) > 0f)
+					if (Vector3.Dot(projectDir, edgeNormal01) > 0f || Vector3.Dot(projectDir, edgeNormal12) > 0f || Vector3.Dot(projectDir, edgeNormal20) > 0f)
 					{
 						continue;
 					}
 				}
-				else if (Vector3.Dot(projectDir, vector4) < 0f || Vector3.Dot(projectDir, vector5) < 0f || Vector3.Dot(projectDir, vector6) < 0f)
+				else if (Vector3.Dot(projectDir, edgeNormal01) < 0f || Vector3.Dot(projectDir, edgeNormal12) < 0f || Vector3.Dot(projectDir, edgeNormal20) < 0f)
 				{
 					continue;
 				}
@@ -241,21 +241,21 @@ namespace LanlaNor
 				Cull cull = (Cull)device.GetRenderState(RenderState.CullMode);
 				device.SetRenderState(RenderState.FillMode, FillMode.Solid);
 				Matrix matrix = this.matrix * parentMatrix;
-				Vector3 vector = new Vector3(matrix.M11, matrix.M12, matrix.M13);
-				Vector3 vector2 = new Vector3(matrix.M21, matrix.M22, matrix.M23);
-				Vector3 vector3 = new Vector3(matrix.M31, matrix.M32, matrix.M33);
-				vector.Normalize();
-				vector2.Normalize();
-				vector3.Normalize();
-				matrix.M11 = vector.X;
-				matrix.M12 = vector.Y;
-				matrix.M13 = vector.Z;
-				matrix.M21 = vector2.X;
-				matrix.M22 = vector2.Y;
-				matrix.M23 = vector2.Z;
-				matrix.M31 = vector3.X;
-				matrix.M32 = vector3.Y;
-				matrix.M33 = vector3.Z;
+				Vector3 axisX = new Vector3(matrix.M11, matrix.M12, matrix.M13);
+				Vector3 axisY = new Vector3(matrix.M21, matrix.M22, matrix.M23);
+				Vector3 axisZ = new Vector3(matrix.M31, matrix.M32, matrix.M33);
+				axisX.Normalize();
+				axisY.Normalize();
+				axisZ.Normalize();
+				matrix.M11 = axisX.X;
+				matrix.M12 = axisX.Y;
+				matrix.M13 = axisX.Z;
+				matrix.M21 = axisY.X;
+				matrix.M22 = axisY.Y;
+				matrix.M23 = axisY.Z;
+				matrix.M31 = axisZ.X;
+				matrix.M32 = axisZ.Y;
+				matrix.M33 = axisZ.Z;
 				float gismoWorldSpaceHalfSize = GetGismoWorldSpaceHalfSize();
 				// Stretches only the model X axis so the arrow keeps a constant on-screen length.
 				// For example, a half size of 16 with lengthAfterSizeScale 8 gives lengthScale 2.

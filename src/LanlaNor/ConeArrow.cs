@@ -53,15 +53,15 @@ namespace LanlaNor
 						verts[i].Position = array[i].Position;
 						verts[i].Normal = array[i].Normal;
 					}
-					short[] array2 = new short[mesh.FaceCount * 3];
+					short[] indexData = new short[mesh.FaceCount * 3];
 					DataStream dataStream2 = mesh.LockIndexBuffer(LockFlags.None);
 					dataStream2.Seek(0L, SeekOrigin.Begin);
-					dataStream2.ReadRange(array2, 0, array2.Length);
+					dataStream2.ReadRange(indexData, 0, indexData.Length);
 					mesh.UnlockIndexBuffer();
-					indices = new short[array2.Length];
-					for (int j = 0; j < array2.Length; j++)
+					indices = new short[indexData.Length];
+					for (int j = 0; j < indexData.Length; j++)
 					{
-						indices[j] = array2[j];
+						indices[j] = indexData[j];
 					}
 					// Triangles and the bounding sphere come from the same mesh and stay in model
 					// space, which is why isUnderCursor moves the ray into that space.
@@ -92,9 +92,9 @@ namespace LanlaNor
 		public bool isUnderCursor(Vector3 projectPt, Vector3 projectDir, Matrix matrix)
 		{
 			// Must match the world transform set in Render, or hits and drawing will not line up.
-			Matrix matrix2 = Matrix.Invert(Matrix.Scaling(scale, scale, scale) * matrix);
-			projectPt = Vector3.TransformCoordinate(projectPt, matrix2);
-			projectDir = Vector3.TransformNormal(projectDir, matrix2);
+			Matrix worldToModel = Matrix.Invert(Matrix.Scaling(scale, scale, scale) * matrix);
+			projectPt = Vector3.TransformCoordinate(projectPt, worldToModel);
+			projectDir = Vector3.TransformNormal(projectDir, worldToModel);
 			projectDir.Normalize();
 			if (!My3DUtil.IsProjectionLineGoesThroughObject(-1f, arrowCenterPt, arrowRadius, projectPt, projectDir))
 			{
@@ -106,23 +106,23 @@ namespace LanlaNor
 			}
 			for (int i = 0; i < triangleList.Length; i++)
 			{
-				Vector3 value = projectPt - triangleList[i].vPt0;
-				Vector3 value2 = projectPt - triangleList[i].vPt1;
-				Vector3 value3 = projectPt - triangleList[i].vPt2;
-				Vector3 vector = Vector3.Cross(value, value2);
-				vector.Normalize();
-				Vector3 vector2 = Vector3.Cross(value2, value3);
-				vector2.Normalize();
-				Vector3 vector3 = Vector3.Cross(value3, value);
-				vector3.Normalize();
+				Vector3 toVertex0 = projectPt - triangleList[i].vPt0;
+				Vector3 toVertex1 = projectPt - triangleList[i].vPt1;
+				Vector3 toVertex2 = projectPt - triangleList[i].vPt2;
+				Vector3 edgeNormal01 = Vector3.Cross(toVertex0, toVertex1);
+				edgeNormal01.Normalize();
+				Vector3 edgeNormal12 = Vector3.Cross(toVertex1, toVertex2);
+				edgeNormal12.Normalize();
+				Vector3 edgeNormal20 = Vector3.Cross(toVertex2, toVertex0);
+				edgeNormal20.Normalize();
 				if (Vector3.Dot(projectPt - triangleList[i].vCenterPt, triangleList[i].vNormal) > 0f)
 				{
-					if (Vector3.Dot(projectDir, vector) > 0f || Vector3.Dot(projectDir, vector2) > 0f || Vector3.Dot(projectDir, vector3) > 0f)
+					if (Vector3.Dot(projectDir, edgeNormal01) > 0f || Vector3.Dot(projectDir, edgeNormal12) > 0f || Vector3.Dot(projectDir, edgeNormal20) > 0f)
 					{
 						continue;
 					}
 				}
-				else if (Vector3.Dot(projectDir, vector) < 0f || Vector3.Dot(projectDir, vector2) < 0f || Vector3.Dot(projectDir, vector3) < 0f)
+				else if (Vector3.Dot(projectDir, edgeNormal01) < 0f || Vector3.Dot(projectDir, edgeNormal12) < 0f || Vector3.Dot(projectDir, edgeNormal20) < 0f)
 				{
 					continue;
 				}

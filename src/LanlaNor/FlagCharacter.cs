@@ -146,40 +146,40 @@ namespace LanlaNor
 			// Steps are added to the parent's list in the order the XML holds them. The list is
 			// not cleared first, so loading into an animation that already has steps adds to those
 			// steps.
-			foreach (DataRow row2 in ds.Tables["FlagStepTable"].Rows)
+			foreach (DataRow stepRow in ds.Tables["FlagStepTable"].Rows)
 			{
 				ClothActionStep step = new ClothActionStep();
 				// The parent must be set before the step is added, because the Add call on the
 				// next lines goes through step.parent.
 				step.parent = animation.additionalAction;
 
-				step.timeScaleReading = (int)row2["TimeScaleReading"];
+				step.timeScaleReading = (int)stepRow["TimeScaleReading"];
 				
-				step.softingStart = (bool)row2["SoftingStart"];
-				step.softingFinish = (bool)row2["SoftingFinish"];
-				step.smothStart = (bool)row2["SmothStart"];
-				step.smothFinish = (bool)row2["SmothFinish"];
-				step.softTf = (float)row2["SoftTf"];
-				step.softTfm = (float)row2["SoftTfm"];
-				step.softTr = (float)row2["SoftTr"];
-				step.softTrm = (float)row2["SoftTrm"];
+				step.softingStart = (bool)stepRow["SoftingStart"];
+				step.softingFinish = (bool)stepRow["SoftingFinish"];
+				step.smothStart = (bool)stepRow["SmothStart"];
+				step.smothFinish = (bool)stepRow["SmothFinish"];
+				step.softTf = (float)stepRow["SoftTf"];
+				step.softTfm = (float)stepRow["SoftTfm"];
+				step.softTr = (float)stepRow["SoftTr"];
+				step.softTrm = (float)stepRow["SoftTrm"];
 				
-				step.windStrength = (float)row2["WindStrength"];
-				step.turbulenceStrength = (float)row2["TurbulenceStrength"];
-				step.isLocalWind = (bool)row2["IsLocalWind"];
-				step.randomDirection = (bool)row2["RandomDirection"];
+				step.windStrength = (float)stepRow["WindStrength"];
+				step.turbulenceStrength = (float)stepRow["TurbulenceStrength"];
+				step.isLocalWind = (bool)stepRow["IsLocalWind"];
+				step.randomDirection = (bool)stepRow["RandomDirection"];
 
-				step.randomAround = (bool)row2["RandomAround"];
-				step.randomHorizontalOnly = (bool)row2["RandomHorizontalOnly"];
-				step.randomHorizontalAndUpward = (bool)row2["RandomHorizontalAndUpward"];
-				step.randomHorizontalAndDownward = (bool)row2["RandomHorizontalAndDownward"];
-				step.randomAllDirection = (bool)row2["RandomAllDirection"];
-				step.randomAroundLocal = (bool)row2["RandomAroundLocal"];
+				step.randomAround = (bool)stepRow["RandomAround"];
+				step.randomHorizontalOnly = (bool)stepRow["RandomHorizontalOnly"];
+				step.randomHorizontalAndUpward = (bool)stepRow["RandomHorizontalAndUpward"];
+				step.randomHorizontalAndDownward = (bool)stepRow["RandomHorizontalAndDownward"];
+				step.randomAllDirection = (bool)stepRow["RandomAllDirection"];
+				step.randomAroundLocal = (bool)stepRow["RandomAroundLocal"];
 				
-				float qW = (float)row2["QW"];
-				float qX = (float)row2["QX"];
-				float qY = (float)row2["QY"];
-				float qZ = (float)row2["QZ"];
+				float qW = (float)stepRow["QW"];
+				float qX = (float)stepRow["QX"];
+				float qY = (float)stepRow["QY"];
+				float qZ = (float)stepRow["QZ"];
 				Quaternion quaternion = new Quaternion(qX, qY, qZ, qW);
 				Matrix m = Matrix.RotationQuaternion(quaternion);
 				step.windDirMatrix = m;
