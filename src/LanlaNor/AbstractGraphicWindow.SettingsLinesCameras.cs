@@ -1559,39 +1559,39 @@ namespace LanlaNor
                 // The old array is captured before numLights changes, so the loop can still reach
                 // the previous lights. The new array is assigned to this.lights only after the
                 // loop. Until then, this.lights still refers to the old array.
-                AbstractGraphicWindow.LightObject[] array = this.lights;
+                AbstractGraphicWindow.LightObject[] oldLights = this.lights;
                 this.numLights = value;
                 // A count of 0 gives an empty array. A negative count makes the array allocation
                 // throw, and by then numLights has already been overwritten.
-                AbstractGraphicWindow.LightObject[] array2 = new AbstractGraphicWindow.LightObject[this.numLights];
+                AbstractGraphicWindow.LightObject[] newLights = new AbstractGraphicWindow.LightObject[this.numLights];
                 // Every slot is rebuilt as a fresh LightObject bound to this window and its index.
                 // Only slots that also existed before have their properties copied. Slots beyond
                 // the old length keep LightObject's own defaults.
                 for (int i = 0; i < this.numLights; i++)
                 {
-                    array2[i] = new AbstractGraphicWindow.LightObject(this, i);
-                    if (array != null && i < array.Length)
+                    newLights[i] = new AbstractGraphicWindow.LightObject(this, i);
+                    if (oldLights != null && i < oldLights.Length)
                     {
-                        AbstractGraphicWindow.LightObject lightObject = array[i];
-                        AbstractGraphicWindow.LightObject lightObject2 = array2[i];
-                        lightObject2.Ambient = lightObject.Ambient;
-                        lightObject2.Attenuation0 = lightObject.Attenuation0;
-                        lightObject2.Attenuation1 = lightObject.Attenuation1;
-                        lightObject2.Attenuation2 = lightObject.Attenuation2;
-                        lightObject2.Deferred = lightObject.Deferred;
-                        lightObject2.Diffuse = lightObject.Diffuse;
-                        lightObject2.Direction = lightObject.Direction;
-                        lightObject2.Enabledk = lightObject.Enabledk;
-                        lightObject2.Falloff = lightObject.Falloff;
-                        lightObject2.InnerConeAngle = lightObject.InnerConeAngle;
-                        lightObject2.OuterConeAngle = lightObject.OuterConeAngle;
-                        lightObject2.Position = lightObject.Position;
-                        lightObject2.Range = lightObject.Range;
-                        lightObject2.Specular = lightObject.Specular;
-                        lightObject2.Type = lightObject.Type;
+                        AbstractGraphicWindow.LightObject oldLight = oldLights[i];
+                        AbstractGraphicWindow.LightObject newLight = newLights[i];
+                        newLight.Ambient = oldLight.Ambient;
+                        newLight.Attenuation0 = oldLight.Attenuation0;
+                        newLight.Attenuation1 = oldLight.Attenuation1;
+                        newLight.Attenuation2 = oldLight.Attenuation2;
+                        newLight.Deferred = oldLight.Deferred;
+                        newLight.Diffuse = oldLight.Diffuse;
+                        newLight.Direction = oldLight.Direction;
+                        newLight.Enabledk = oldLight.Enabledk;
+                        newLight.Falloff = oldLight.Falloff;
+                        newLight.InnerConeAngle = oldLight.InnerConeAngle;
+                        newLight.OuterConeAngle = oldLight.OuterConeAngle;
+                        newLight.Position = oldLight.Position;
+                        newLight.Range = oldLight.Range;
+                        newLight.Specular = oldLight.Specular;
+                        newLight.Type = oldLight.Type;
                     }
                 }
-                this.lights = array2;
+                this.lights = newLights;
             }
         }
 

@@ -612,10 +612,10 @@ namespace LanlaNor
                     FlameEffectStep newFlameEffectStep = (FlameEffectStep)step;
                     if (steps.Count > 0)
                     {
-                        bool flag1 = ((FlameEffectStep)steps[0]).isPlaneSource != newFlameEffectStep.isPlaneSource;
-                        bool flag2 = ((FlameEffectStep)steps[0]).isPlaneSource == newFlameEffectStep.isPlaneSource && ((FlameEffectStep)steps[0]).isFlatSqare != newFlameEffectStep.isFlatSqare;
+                        bool sourceTypeChanged = ((FlameEffectStep)steps[0]).isPlaneSource != newFlameEffectStep.isPlaneSource;
+                        bool flatShapeChanged = ((FlameEffectStep)steps[0]).isPlaneSource == newFlameEffectStep.isPlaneSource && ((FlameEffectStep)steps[0]).isFlatSqare != newFlameEffectStep.isFlatSqare;
 
-                        if (flag1 || flag2)
+                        if (sourceTypeChanged || flatShapeChanged)
                         {
                             isResetingSteps = true;
                             ArrayList oldSteps = steps;

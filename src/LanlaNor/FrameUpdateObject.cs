@@ -69,9 +69,9 @@ namespace LanlaNor
                     // swing is planned.
                     if (frame.actionSetting.vSwingNextStep != null)
                     {
-                        Vector3 vector = Vector3.Cross(frame.actionSetting.vSwingNextStep.v, frame.actionSetting.vSwing);
-                        float angleBetweenTwoVectors = My3DUtil.GetAngleBetweenTwoVectors(frame.actionSetting.vSwingNextStep.v, frame.actionSetting.vSwing, vector);
-                        Matrix A = Matrix.RotationAxis(vector, angleBetweenTwoVectors);
+                        Vector3 swingAxis = Vector3.Cross(frame.actionSetting.vSwingNextStep.v, frame.actionSetting.vSwing);
+                        float swingAngle = My3DUtil.GetAngleBetweenTwoVectors(frame.actionSetting.vSwingNextStep.v, frame.actionSetting.vSwing, swingAxis);
+                        Matrix A = Matrix.RotationAxis(swingAxis, swingAngle);
                         actionSetting.matrix = actionSetting.matrix * A;
                     }
                     SetSwingControlSettings(actionSetting.isSwingToSuitNextKey, actionSetting.isSpinToSuitNextKey, actionSetting.matrix, actionSetting.swingSpeed, actionSetting.spinSpeed, actionSetting.lastingTime);
@@ -80,9 +80,9 @@ namespace LanlaNor
                 case BoneActionSettings.BoneActionStyle.FreeSwing:
                     if (frame.actionSetting.vSwingNextStep != null)
                     {
-                        Vector3 vector2 = Vector3.Cross(frame.actionSetting.vSwingNextStep.v, frame.actionSetting.vSwing);
-                        float angleBetweenTwoVectors2 = My3DUtil.GetAngleBetweenTwoVectors(frame.actionSetting.vSwingNextStep.v, frame.actionSetting.vSwing, vector2);
-                        Matrix A = Matrix.RotationAxis(vector2, angleBetweenTwoVectors2);
+                        Vector3 swingAxis = Vector3.Cross(frame.actionSetting.vSwingNextStep.v, frame.actionSetting.vSwing);
+                        float swingAngle = My3DUtil.GetAngleBetweenTwoVectors(frame.actionSetting.vSwingNextStep.v, frame.actionSetting.vSwing, swingAxis);
+                        Matrix A = Matrix.RotationAxis(swingAxis, swingAngle);
                         actionSetting.matrix = actionSetting.matrix * A;
                     }
                     SetFreeSwingControlSettings(actionSetting.isSwingToSuitNextKey, actionSetting.isSpinToSuitNextKey, actionSetting.matrix, actionSetting.swingSpeed, actionSetting.spinSpeed, actionSetting.lastingTime);
@@ -285,14 +285,14 @@ namespace LanlaNor
                 float rotateLimitAngle = My3DUtil.GetAngleBetweenTwoVectors(vLimitVectorInParent, frame.vRotateAxis, lhs) - 1.5707964f;
                 if (Math.Abs(Geometry.RadianToDegree(rotateLimitAngle)) < frame.actionSetting.parentBoundaryAngle)
                 {
-                    float num4 = GetPositionAngle(vLimitVectorInParent);
-                    float num5 = My3DUtil.ClampAngle0To360(frame.targetPositonAngle - num4);
-                    float num6 = positionAngle - num4;
-                    num6 = My3DUtil.ClampAngle0To360(num6);
+                    float limitAngle = GetPositionAngle(vLimitVectorInParent);
+                    float targetFromLimit = My3DUtil.ClampAngle0To360(frame.targetPositonAngle - limitAngle);
+                    float currentFromLimit = positionAngle - limitAngle;
+                    currentFromLimit = My3DUtil.ClampAngle0To360(currentFromLimit);
                     // The target comes before the current position when both are measured from the
                     // limit. Turning the positive way would cross the limit, so the bone turns the
                     // negative way instead, even when that way is longer.
-                    if ((num5 - num6) < 0f)
+                    if ((targetFromLimit - currentFromLimit) < 0f)
                     {
                         f -= 6.2831855f;
                     }
@@ -580,20 +580,20 @@ namespace LanlaNor
             }
             if (spinSpeed == 0f)
             {
-                float num = CalculateSpinnedAngle(targetMatrix, targetMatrixExcludeSpin);
-                frame.spinSpeed = num / lastingTime;
+                float spinnedAngle = CalculateSpinnedAngle(targetMatrix, targetMatrixExcludeSpin);
+                frame.spinSpeed = spinnedAngle / lastingTime;
             }
             else if (isSpinToSuitNextKey)
             {
-                float num2 = spinSpeed;
+                float newSpinSpeed = spinSpeed;
                 SlimDX.Matrix matCurrent = My3DUtil.GetRotatedMatrix(targetMatrixExcludeSpin, new Vector3(1f, 0f, 0f), true, lastingTime * spinSpeed);
-                float num4 = CalculateSpinnedAngle(targetMatrix, matCurrent);
-                num2 += num4;
-                if ((Math.Sign(num2) != Math.Sign(spinSpeed)) || (Math.Abs(num2) < 0.01f))
+                float angleToTarget = CalculateSpinnedAngle(targetMatrix, matCurrent);
+                newSpinSpeed += angleToTarget;
+                if ((Math.Sign(newSpinSpeed) != Math.Sign(spinSpeed)) || (Math.Abs(newSpinSpeed) < 0.01f))
                 {
-                    num2 += (Math.Sign(spinSpeed) * 2f) * 3.1415927f;
+                    newSpinSpeed += (Math.Sign(spinSpeed) * 2f) * 3.1415927f;
                 }
-                frame.spinSpeed = num2 / lastingTime;
+                frame.spinSpeed = newSpinSpeed / lastingTime;
             }
             else
             {

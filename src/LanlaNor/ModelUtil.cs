@@ -2335,9 +2335,9 @@ namespace LanlaNor
         /// </summary>
         private static void ShowVertexData(BaseVertex v)
         {
-            ArrayList list22 = BaseVertex.GetAllPolysFromSmoothGroups(v);
-            string p = list22.Count + "\r";
-            foreach (object obj in list22)
+            ArrayList smoothGroupPolys = BaseVertex.GetAllPolysFromSmoothGroups(v);
+            string p = smoothGroupPolys.Count + "\r";
+            foreach (object obj in smoothGroupPolys)
             {
                 p = p + obj.GetHashCode() + "\r";
             }

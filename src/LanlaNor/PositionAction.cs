@@ -221,15 +221,15 @@ namespace LanlaNor
 			FrameDerived[] bindingFrame2 = new FrameDerived[3] {
 				step2.firstBindingStartFrame, step2.secondBindingStartFrame, step2.thirdBindingStartFrame};
 
-			int num1 = 0, num2 = 0;
+			int boundCount1 = 0, boundCount2 = 0;
 			for (int i = 0; i < 3; i++)
 			{
 				if (bindingFrame1[i] != null)
-					num1++;
+					boundCount1++;
 				if (bindingFrame2[i] != null)
-					num2++;
+					boundCount2++;
 			}
-			if (num1 != num2)
+			if (boundCount1 != boundCount2)
 				return true;
 
 			for (int i = 0; i < 3; i++)

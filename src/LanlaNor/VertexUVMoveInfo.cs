@@ -302,8 +302,8 @@ namespace LanlaNor
                             }
                         }
 
-                        ArrayList array1;
-                        ArrayList array2;
+                        ArrayList sourcePolyGroups;
+                        ArrayList targetPolyGroups;
                         ArrayList vertexUVSubMoveInfosTemp1;
                         ArrayList vertexUVSubMoveInfosTemp2;
 
@@ -311,22 +311,22 @@ namespace LanlaNor
                         // a negative sign copies the other way.
                         if (symmetrySign > 0)
                         {
-                            array1 = polysArray1;
-                            array2 = polysArray2;
+                            sourcePolyGroups = polysArray1;
+                            targetPolyGroups = polysArray2;
                             vertexUVSubMoveInfosTemp1 = vertexUVSubMoveInfosPositive;
                             vertexUVSubMoveInfosTemp2 = vertexUVSubMoveInfosNegative;
                         }
                         else
                         {
-                            array1 = polysArray2;
-                            array2 = polysArray1;
+                            sourcePolyGroups = polysArray2;
+                            targetPolyGroups = polysArray1;
                             vertexUVSubMoveInfosTemp1 = vertexUVSubMoveInfosNegative;
                             vertexUVSubMoveInfosTemp2 = vertexUVSubMoveInfosPositive;
                         }
 
-                        for (int j = 0; j < array1.Count; j++)
+                        for (int j = 0; j < sourcePolyGroups.Count; j++)
                         {
-                            ArrayList polysOfVagArray1 = (ArrayList)array1[j];
+                            ArrayList polysOfVagArray1 = (ArrayList)sourcePolyGroups[j];
                             ArrayList polysOfVagArray2 = new ArrayList();
 
                             foreach (BasePolygon poly in polysOfVagArray1)
@@ -338,9 +338,9 @@ namespace LanlaNor
 
                             bool done = false;
 
-                            for (int i = 0; i < array2.Count; i++)
+                            for (int i = 0; i < targetPolyGroups.Count; i++)
                             {
-                                ArrayList polysOfVagArray = (ArrayList)array2[i];
+                                ArrayList polysOfVagArray = (ArrayList)targetPolyGroups[i];
                                 // An equal count plus full containment is treated as the same set,
                                 // which assumes no polygon appears twice in a list.
                                 if (polysOfVagArray.Count == polysOfVagArray2.Count)

@@ -458,15 +458,15 @@ namespace LanlaNor.AnimationDesign
 				{
 					if (renderInSharpEdges != value)
 					{
-						Hashtable hashtable = null;
+						Hashtable normalsByComponent = null;
 						if (value)
 						{
-							hashtable = new Hashtable();
+							normalsByComponent = new Hashtable();
 							foreach (Component component in components)
 							{
 								BaseComponent baseComponent = component.baseMeshComponent;
 								ArrayList savedNormals = baseComponent.RetrieveNormals();
-								hashtable.Add(baseComponent, savedNormals);
+								normalsByComponent.Add(baseComponent, savedNormals);
 							}
 						}
 						renderInSharpEdges = value;
@@ -476,14 +476,14 @@ namespace LanlaNor.AnimationDesign
 							foreach (Component component2 in components)
 							{
 								BaseComponent baseComponent2 = component2.baseMeshComponent;
-								ArrayList arrayList = baseComponent2.normals;
+								ArrayList normalsBefore = baseComponent2.normals;
 								component2.UpdateMesh();
 								// Leaving sharp mode reapplies the normals read before UpdateMesh,
 								// so custom normals survive the rebuild. Vertex render normals are
 								// only refreshed when the component is its own base mesh.
-								if (!value && arrayList != null)
+								if (!value && normalsBefore != null)
 								{
-									baseComponent2.ApplyNormals(arrayList);
+									baseComponent2.ApplyNormals(normalsBefore);
 									if (component2 == baseComponent2)
 									{
 										baseComponent2.UpdateVertexRenderNormals();
@@ -533,7 +533,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							foreach (Component component3 in components)
 							{
-								component3.baseMeshComponent.normals = (ArrayList)hashtable[component3.baseMeshComponent];
+								component3.baseMeshComponent.normals = (ArrayList)normalsByComponent[component3.baseMeshComponent];
 								component3.baseMeshComponent.normalsModified = false;
 							}
 						}
@@ -550,11 +550,11 @@ namespace LanlaNor.AnimationDesign
 								foreach (Component component4 in components)
 								{
 									BaseComponent baseComponent3 = component4.baseMeshComponent;
-									ArrayList arrayList2 = baseComponent3.normals;
+									ArrayList normalsBefore = baseComponent3.normals;
 									component4.UpdateMesh();
-									if (!value && arrayList2 != null)
+									if (!value && normalsBefore != null)
 									{
-										baseComponent3.ApplyNormals(arrayList2);
+										baseComponent3.ApplyNormals(normalsBefore);
 										if (component4 == baseComponent3)
 										{
 											baseComponent3.UpdateVertexRenderNormals();
@@ -598,15 +598,15 @@ namespace LanlaNor.AnimationDesign
 				{
 					if (renderInSoftEdges != value)
 					{
-						Hashtable hashtable = null;
+						Hashtable normalsByComponent = null;
 						if (value)
 						{
-							hashtable = new Hashtable();
+							normalsByComponent = new Hashtable();
 							foreach (Component component in components)
 							{
 								BaseComponent baseComponent = component.baseMeshComponent;
 								ArrayList savedNormals = baseComponent.RetrieveNormals();
-								hashtable.Add(baseComponent, savedNormals);
+								normalsByComponent.Add(baseComponent, savedNormals);
 							}
 						}
 						renderInSoftEdges = value;
@@ -616,11 +616,11 @@ namespace LanlaNor.AnimationDesign
 							foreach (Component component2 in components)
 							{
 								BaseComponent baseComponent2 = component2.baseMeshComponent;
-								ArrayList arrayList = baseComponent2.normals;
+								ArrayList normalsBefore = baseComponent2.normals;
 								component2.UpdateMesh();
-								if (!value && arrayList != null)
+								if (!value && normalsBefore != null)
 								{
-									baseComponent2.ApplyNormals(arrayList);
+									baseComponent2.ApplyNormals(normalsBefore);
 									if (component2 == baseComponent2)
 									{
 										baseComponent2.UpdateVertexRenderNormals();
@@ -667,7 +667,7 @@ namespace LanlaNor.AnimationDesign
 						{
 							foreach (Component component3 in components)
 							{
-								component3.baseMeshComponent.normals = (ArrayList)hashtable[component3.baseMeshComponent];
+								component3.baseMeshComponent.normals = (ArrayList)normalsByComponent[component3.baseMeshComponent];
 								component3.baseMeshComponent.normalsModified = false;
 							}
 						}
@@ -679,11 +679,11 @@ namespace LanlaNor.AnimationDesign
 								foreach (Component component4 in components)
 								{
 									BaseComponent baseComponent3 = component4.baseMeshComponent;
-									ArrayList arrayList2 = baseComponent3.normals;
+									ArrayList normalsBefore = baseComponent3.normals;
 									component4.UpdateMesh();
-									if (!value && arrayList2 != null)
+									if (!value && normalsBefore != null)
 									{
-										baseComponent3.ApplyNormals(arrayList2);
+										baseComponent3.ApplyNormals(normalsBefore);
 										if (component4 == baseComponent3)
 										{
 											baseComponent3.UpdateVertexRenderNormals();
@@ -842,15 +842,15 @@ namespace LanlaNor.AnimationDesign
 		}
 		public ArrayList GetAllInstances()
 		{
-			ArrayList arrayList = new ArrayList();
+			ArrayList instances = new ArrayList();
 			foreach (CharacterHolder characterHolder in modelDesigner.AllCharacters)
 			{
 				if (characterHolder.instanceSourceCharacterHolder == this)
 				{
-					arrayList.Add(characterHolder);
+					instances.Add(characterHolder);
 				}
 			}
-			return arrayList;
+			return instances;
 		}
 		public void UpdateInstanceMatrix(Matrix matDif, Matrix matOld, Matrix matNew)
 		{

@@ -193,40 +193,40 @@ namespace LanlaNor.AnimationDesign
             CharacterHolder ch = CreateCharacter(modelDesigner, newMeshName, component, null, materials);
             ch.CharacterObject.UpdateAllFrameHashtable();
             ch.modified = true;
-            ArrayList list2 = new ArrayList();
-            list2.Add(ch);
+            ArrayList newHolders = new ArrayList();
+            newHolders.Add(ch);
             if (addToScene) {
-                AddCharactersIntoDesigner(modelDesigner, list2, temporaryKey);
+                AddCharactersIntoDesigner(modelDesigner, newHolders, temporaryKey);
             }
             return ch;
         }
 
         public static CharacterHolder CreateGuidLineCharacter(ModelDesigner modelDesigner, Vector3 vPtA, Vector3 vPtB) {
-            Vector3 vector = My3DUtil.NormalizeVector3(vPtB - vPtA);
+            Vector3 lineDir = My3DUtil.NormalizeVector3(vPtB - vPtA);
             // A zero-length line, where both points are the same, creates nothing and returns
             // null.
-            if (vector != Vector3.Zero) {
+            if (lineDir != Vector3.Zero) {
                 CharacterHolder ch = CreateCharacter(modelDesigner, "GuidLine_obj", null, null, new ArrayList());
                 ch.isGuidLineObject = true;
                 // The object's Y axis is aligned with the line, and the object's origin is placed
                 // at the line's midpoint.
-                Matrix matrix = My3DUtil.BuildMatrixFromYAxis(vector);
-                Vector3 v = (Vector3)(0.5f * (vPtA + vPtB));
-                matrix.M41 = v.X;
-                matrix.M42 = v.Y;
-                matrix.M43 = v.Z;
-                ch.character.baseMatrix = matrix;
+                Matrix objectMatrix = My3DUtil.BuildMatrixFromYAxis(lineDir);
+                Vector3 v = 0.5f * (vPtA + vPtB);
+                objectMatrix.M41 = v.X;
+                objectMatrix.M42 = v.Y;
+                objectMatrix.M43 = v.Z;
+                ch.character.baseMatrix = objectMatrix;
                 ch.character.UpdateFrameMatrices();
                 ch.CharacterObject.UpdateAllFrameHashtable();
                 ch.modified = true;
                 // The end points are stored in the object's local space, so they are converted
                 // with the inverse of the final object matrix. The zero check is repeated after
                 // that conversion.
-                Matrix matrix2 = Matrix.Invert(ch.CharacterObject.ObjectMatrix);
-                vPtA = Vector3.TransformCoordinate(vPtA, matrix2);
-                vPtB = Vector3.TransformCoordinate(vPtB, matrix2);
-                vector = My3DUtil.NormalizeVector3(vPtB - vPtA);
-                if (vector != Vector3.Zero) {
+                Matrix worldToLocal = Matrix.Invert(ch.CharacterObject.ObjectMatrix);
+                vPtA = Vector3.TransformCoordinate(vPtA, worldToLocal);
+                vPtB = Vector3.TransformCoordinate(vPtB, worldToLocal);
+                lineDir = My3DUtil.NormalizeVector3(vPtB - vPtA);
+                if (lineDir != Vector3.Zero) {
                     ch.guidLines.Add(new GuidLine(ch, vPtA, vPtB));
                     return ch;
                 }
