@@ -341,8 +341,7 @@ namespace LanlaNor
 		{
 			get
 			{
-				bool flag = refIsFineTransforming.IsChecked();
-				return flag;
+				return refIsFineTransforming.IsChecked();
 			}
 		}
 
@@ -352,8 +351,7 @@ namespace LanlaNor
 		{
 			get
 			{
-				bool flag = refIsFineNavigation.IsChecked();
-				return flag;
+				return refIsFineNavigation.IsChecked();
 			}
 		}
 

@@ -28,12 +28,12 @@ namespace LanlaNor
     /// <param name="boneAction"></param>
     private static void CheckFrameConstraintFlag(BoneAction boneAction)
     {
-      bool flag = false;
+      bool foundConstraint = false;
       foreach (FrameAction frameAction in boneAction.frameActionsHashtable.Values)
       {
         // The scan stops once a step with a focusing or attaching constraint and a nailed step
         // have both been found.
-        if (flag && boneAction.hasFrameHavingNailingConstraint)
+        if (foundConstraint && boneAction.hasFrameHavingNailingConstraint)
         {
           break;
         }
@@ -52,7 +52,7 @@ namespace LanlaNor
           if (frameActionStep.focusingFrame != null ||
               frameActionStep.attachingInfo != null && (frameActionStep.attachingInfo.attachingFrame != null || frameActionStep.attachingInfo.attachingCurveCharacter != null))
           {
-            flag = true;
+            foundConstraint = true;
             if (boneAction.hasFrameHavingNailingConstraint)
             {
               break;
@@ -62,7 +62,7 @@ namespace LanlaNor
       }
 
       // The constraint flag is overwritten on every call, unlike the nailing flag.
-      boneAction.hasFrameHavingConstraint = flag;
+      boneAction.hasFrameHavingConstraint = foundConstraint;
     }
     #endregion
 

@@ -62,7 +62,7 @@ namespace LanlaNor.AnimationDesign
 			{
 				// Notifications run only on a real change, so setting the same value again does
 				// not mark the scene dirty or redraw.
-				bool flag = !(value == hidden_XXX);
+				bool hiddenChanged = !(value == hidden_XXX);
 				if (isInstance)
 				{
 					isInstanceHidden = value;
@@ -71,7 +71,7 @@ namespace LanlaNor.AnimationDesign
 				{
 					CharacterObject.isDesignVisible = !value;
 				}
-				if (flag)
+				if (hiddenChanged)
 				{
 					Character.UpdateViewportRenterEffectOptionsRequired = true;
 					materialChanged = true;
@@ -111,9 +111,9 @@ namespace LanlaNor.AnimationDesign
 			}
 			set
 			{
-				bool flag = !(value == freezedInternal);
+				bool freezeChanged = !(value == freezedInternal);
 				freezedInternal = value;
-				if (flag)
+				if (freezeChanged)
 				{
 					selectionChanged = true;
 					modelDesigner.sceneExplorerControl.OnCharacterVisibleChanged();
@@ -410,8 +410,7 @@ namespace LanlaNor.AnimationDesign
 				}
 				foreach (Component component in characterHolder.components)
 				{
-					bool inVertexColorMode = component.inVertexColorMode;
-					if (inVertexColorMode)
+					if (component.inVertexColorMode)
 					{
 						result = true;
 						return result;
@@ -708,9 +707,8 @@ namespace LanlaNor.AnimationDesign
 			{
 				// Rectangles must be rebuilt when the holder or any component moved or changed
 				// visibility, even if the stored flag is false.
-				bool flag = changeFlags.transformed;
 				bool result;
-				if (flag)
+				if (changeFlags.transformed)
 				{
 					result = true;
 				}
@@ -724,14 +722,12 @@ namespace LanlaNor.AnimationDesign
 					{
 						foreach (Component component in components)
 						{
-							bool transformed = component.changeFlags.transformed;
-							if (transformed)
+							if (component.changeFlags.transformed)
 							{
 								result = true;
 								return result;
 							}
-							bool visibilityChanged = component.changeFlags.visibilityChanged;
-							if (visibilityChanged)
+							if (component.changeFlags.visibilityChanged)
 							{
 								result = true;
 								return result;
@@ -764,8 +760,7 @@ namespace LanlaNor.AnimationDesign
 			get
 			{
 				string text = "";
-				bool isMeshObject = base.isMeshObject;
-				if (isMeshObject)
+				if (base.isMeshObject)
 				{
 					if (isInstance)
 					{

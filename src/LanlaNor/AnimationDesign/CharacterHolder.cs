@@ -163,15 +163,15 @@ namespace LanlaNor.AnimationDesign
                 character.AddMaterial(mat);
                 foreach (Component component2 in character.components) {
                     if (!component2.Subdivided) {
-                        bool flag = false;
+                        bool materialAssigned = false;
                         foreach (Polygon polygon2 in component2.ar_Polys) {
                             if (polygon2.skinMaterial == null) {
                                 polygon2.skinMaterial = mat;
-                                flag = true;
+                                materialAssigned = true;
                             }
                         }
                         // Only components whose polygons actually changed get a mesh rebuild.
-                        if (flag) {
+                        if (materialAssigned) {
                             component2.UpdateMesh();
                         }
                     }
