@@ -1210,8 +1210,8 @@ namespace LanlaNor
         /// </summary>
         public Direct3D.Line GetLine_(int width)
         {
-            int num = System.Math.Max(0, System.Math.Min(this.CurrentPresentTarget.lines_.Length - 1, (int)(My3DUtil.ViewportLineScale * (float)width + 0.5f) - 1));
-            return this.CurrentPresentTarget.lines_[num];
+            int lineIndex = System.Math.Max(0, System.Math.Min(this.CurrentPresentTarget.lines_.Length - 1, (int)(My3DUtil.ViewportLineScale * (float)width + 0.5f) - 1));
+            return this.CurrentPresentTarget.lines_[lineIndex];
         }
         /// <summary>
         /// Same clamping as GetLine_, but the width is used as given, without the line scale. Width
@@ -1219,8 +1219,8 @@ namespace LanlaNor
         /// </summary>
         public Direct3D.Line GetLine_NoScale(int width)
         {
-            int num = System.Math.Max(0, System.Math.Min(this.CurrentPresentTarget.lines_.Length - 1, width - 1));
-            return this.CurrentPresentTarget.lines_[num];
+            int lineIndex = System.Math.Max(0, System.Math.Min(this.CurrentPresentTarget.lines_.Length - 1, width - 1));
+            return this.CurrentPresentTarget.lines_[lineIndex];
         }
 
         /// <summary>
@@ -1229,16 +1229,16 @@ namespace LanlaNor
         /// </summary>
         public Direct3D.Line GetLine_Stipple(int width)
         {
-            int num = System.Math.Max(0, System.Math.Min(this.CurrentPresentTarget.lines_Stipple.Length - 1, (int)(My3DUtil.ViewportLineScale * (float)width + 0.5f) - 1));
-            return this.CurrentPresentTarget.lines_Stipple[num];
+            int lineIndex = System.Math.Max(0, System.Math.Min(this.CurrentPresentTarget.lines_Stipple.Length - 1, (int)(My3DUtil.ViewportLineScale * (float)width + 0.5f) - 1));
+            return this.CurrentPresentTarget.lines_Stipple[lineIndex];
         }
         /// <summary>
         /// Same mapping as GetLine_, applied to the dotted line set.
         /// </summary>
         public Direct3D.Line GetLine_Dot(int width)
         {
-            int num = System.Math.Max(0, System.Math.Min(this.CurrentPresentTarget.lines_Dot.Length - 1, (int)(My3DUtil.ViewportLineScale * (float)width + 0.5f) - 1));
-            return this.CurrentPresentTarget.lines_Dot[num];
+            int lineIndex = System.Math.Max(0, System.Math.Min(this.CurrentPresentTarget.lines_Dot.Length - 1, (int)(My3DUtil.ViewportLineScale * (float)width + 0.5f) - 1));
+            return this.CurrentPresentTarget.lines_Dot[lineIndex];
         }
 
 
@@ -1774,11 +1774,11 @@ namespace LanlaNor
 
             for (int i = 0; i < str.Length;i++ )
             {
-                int num = (str[i] == '0') ? 0 : 1;
+                int bitValue = (str[i] == '0') ? 0 : 1;
                 // With i = 0 the shift is 1 << 31, which is int.MinValue. Cast to uint it becomes
                 // 0x80000000, so the top bit comes out right. This string gives 0x0F0F0F0F: runs
                 // of four bits off, then four on.
-                AbstractGraphicWindow.StippleLinePatter += (int)(uint)(num << str.Length - i - 1);
+                AbstractGraphicWindow.StippleLinePatter += (int)(uint)(bitValue << str.Length - i - 1);
             }
 
             // Two off, two on, repeated, gives 0x33333333. That is a shorter period than the
@@ -1788,8 +1788,8 @@ namespace LanlaNor
 
             for (int i = 0; i < str.Length; i++)
             {
-                int num = (str[i] == '0') ? 0 : 1;
-                AbstractGraphicWindow.DotLinePattern += (int)(uint)(num << str.Length - i - 1);
+                int bitValue = (str[i] == '0') ? 0 : 1;
+                AbstractGraphicWindow.DotLinePattern += (int)(uint)(bitValue << str.Length - i - 1);
             }
 
             // All 32 bits set gives 0xFFFFFFFF, a pattern that never breaks.
@@ -1798,8 +1798,8 @@ namespace LanlaNor
 
             for (int i = 0; i < str.Length; i++)
             {
-                int num = (str[i] == '0') ? 0 : 1;
-                AbstractGraphicWindow.SolidPattern += (int)(uint)(num << str.Length - i - 1);
+                int bitValue = (str[i] == '0') ? 0 : 1;
+                AbstractGraphicWindow.SolidPattern += (int)(uint)(bitValue << str.Length - i - 1);
             }
 
             return;

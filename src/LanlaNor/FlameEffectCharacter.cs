@@ -1776,7 +1776,7 @@ namespace LanlaNor
                     }
                     else
                     {
-                        UpdateWithPurporse(UpdatePurporse.Dependent, timeScaleReading, (FlameEffectStep)fnextStep);
+                        UpdateWithPurporse(UpdatePurporse.Dependent, timeScaleReading, fnextStep);
                     }
                 }
 

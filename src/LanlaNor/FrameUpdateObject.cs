@@ -203,9 +203,9 @@ namespace LanlaNor
         {
             Vector3 targetVectorInParent = SlimDX.Vector3.TransformNormal(new Vector3(1f, 0f, 0f), targetMat);
             Vector3 secondTargetVectorInParent = Vector3.Zero;
-            float num = SetRotationControlAxisesAndRotationSpeed(targetVectorInParent, secondTargetVectorInParent, lastingTime);
+            float rotateSpeed = SetRotationControlAxisesAndRotationSpeed(targetVectorInParent, secondTargetVectorInParent, lastingTime);
             SetSpinControlSetting(targetMat, frame.TransformMatrixPrev, isSpinToSuitNextKey, spinSpeed, lastingTime);
-            if ((num == 0f) && (frame.spinSpeed == 0f))
+            if ((rotateSpeed == 0f) && (frame.spinSpeed == 0f))
             {
                 frame.isActionFinished = true;
             }
@@ -425,20 +425,20 @@ namespace LanlaNor
                 SlimDX.Vector3 newVSwingSpinVectorInParent = SlimDX.Vector3.TransformNormal(frame.vSwingSpinVectorInParent, Matrix.RotationAxis(frame.actionSetting.vSwing, elapsedTime * frame.swingSpeed));
                 // currentConeAngle is not changed here, so elapsedTime works as time since the
                 // step began.
-                float num = frame.currentConeAngle + (frame.swingConeAngleChangeRate * elapsedTime);
+                float coneAngle = frame.currentConeAngle + (frame.swingConeAngleChangeRate * elapsedTime);
                 if (frame.actionSetting.vSwingNextStep == null)
                 {
-                    frame.TransformMatrixPrev = My3DUtil.GetRotatedMatrix(frame.swingPivotMat.matrix, newVSwingSpinVectorInParent, false, -num);
+                    frame.TransformMatrixPrev = My3DUtil.GetRotatedMatrix(frame.swingPivotMat.matrix, newVSwingSpinVectorInParent, false, -coneAngle);
                 }
                 else
                 {
                     // Adds the fraction elapsedTime/lastingTime of the tilt from vSwing toward the
                     // next step's swing vector.
-                    SlimDX.Matrix newTransformMatrixPrev = My3DUtil.GetRotatedMatrix(frame.swingPivotMat.matrix, newVSwingSpinVectorInParent, false, -num);
+                    SlimDX.Matrix newTransformMatrixPrev = My3DUtil.GetRotatedMatrix(frame.swingPivotMat.matrix, newVSwingSpinVectorInParent, false, -coneAngle);
 
                     Vector3 rotationAxis = SlimDX.Vector3.Cross(frame.actionSetting.vSwing, frame.actionSetting.vSwingNextStep.v);
-                    float angle2 = My3DUtil.GetAngleBetweenTwoVectors(frame.actionSetting.vSwing, frame.actionSetting.vSwingNextStep.v, rotationAxis) * elapsedTime / frame.actionSetting.lastingTime;
-                    frame.TransformMatrixPrev = My3DUtil.GetRotatedMatrix(newTransformMatrixPrev, rotationAxis, false, angle2);
+                    float tiltAngle = My3DUtil.GetAngleBetweenTwoVectors(frame.actionSetting.vSwing, frame.actionSetting.vSwingNextStep.v, rotationAxis) * elapsedTime / frame.actionSetting.lastingTime;
+                    frame.TransformMatrixPrev = My3DUtil.GetRotatedMatrix(newTransformMatrixPrev, rotationAxis, false, tiltAngle);
                 }
             }
             // Spin is applied last, on top of the swing, about the bone's own X axis.
@@ -539,21 +539,21 @@ namespace LanlaNor
         {
             if (frame.freeSwingSpeed != 0f)
             {
-                float num = frame.freeSwingSpeed * elapsedTime;
-                SlimDX.Matrix matrix = My3DUtil.GetRotatedMatrix(frame.TransformMatrixPrev, frame.actionSetting.vSwing, false, num);
-                SlimDX.Vector3 v = SlimDX.Vector3.TransformNormal(new Vector3(1f, 0f, 0f), matrix);
+                float swingAngle = frame.freeSwingSpeed * elapsedTime;
+                SlimDX.Matrix rotatedMatrix = My3DUtil.GetRotatedMatrix(frame.TransformMatrixPrev, frame.actionSetting.vSwing, false, swingAngle);
+                SlimDX.Vector3 v = SlimDX.Vector3.TransformNormal(new Vector3(1f, 0f, 0f), rotatedMatrix);
                 SlimDX.Vector3 vectorCross = Vector3.Cross(frame.actionSetting.vSwing, v);
                 if (Math.Abs((float)(Vector3.Dot(v, frame.actionSetting.vSwing) - 1f)) < 1E-05f)
                 {
-                    vectorCross = SlimDX.Vector3.TransformNormal(new Vector3(0f, 1f, 0f), matrix);
+                    vectorCross = SlimDX.Vector3.TransformNormal(new Vector3(0f, 1f, 0f), rotatedMatrix);
                 }
                 if (frame.actionSetting.vSwingNextStep == null)
                 {
-                    frame.TransformMatrixPrev = My3DUtil.GetRotatedMatrix(matrix, vectorCross, false, frame.freeSwingConeAngleChangeRate * elapsedTime);
+                    frame.TransformMatrixPrev = My3DUtil.GetRotatedMatrix(rotatedMatrix, vectorCross, false, frame.freeSwingConeAngleChangeRate * elapsedTime);
                 }
                 else
                 {
-                    SlimDX.Matrix mat = My3DUtil.GetRotatedMatrix(matrix, vectorCross, false, frame.freeSwingConeAngleChangeRate * elapsedTime);
+                    SlimDX.Matrix mat = My3DUtil.GetRotatedMatrix(rotatedMatrix, vectorCross, false, frame.freeSwingConeAngleChangeRate * elapsedTime);
 
                     Vector3 rotationAxis = SlimDX.Vector3.Cross(frame.actionSetting.vSwing, frame.actionSetting.vSwingNextStep.v);
                     float angle2 = My3DUtil.GetAngleBetweenTwoVectors(frame.actionSetting.vSwing, frame.actionSetting.vSwingNextStep.v, rotationAxis) * elapsedTime / frame.actionSetting.lastingTime;

@@ -1651,23 +1651,23 @@ namespace LanlaNor
                     }
                     BasePolygon bridgePoly = null;
                     // AtoB
-                    if (BaseEdge.GetPolyA((BaseEdge)eA) != null && 
-                        (ReferenceEquals(BaseEdge.GetPolyA((BaseEdge)eA),BaseEdge.GetPolyA((BaseEdge)eB)) || 
-                        ReferenceEquals(BaseEdge.GetPolyA((BaseEdge)eA),BaseEdge.GetPolyB((BaseEdge)eB))))
+                    if (BaseEdge.GetPolyA(eA) != null && 
+                        (ReferenceEquals(BaseEdge.GetPolyA(eA),BaseEdge.GetPolyA(eB)) || 
+                        ReferenceEquals(BaseEdge.GetPolyA(eA),BaseEdge.GetPolyB(eB))))
                     {
-                        bridgePoly = BaseEdge.GetPolyA((BaseEdge)eA);
+                        bridgePoly = BaseEdge.GetPolyA(eA);
                     }
-                    else if (BaseEdge.GetPolyB((BaseEdge)eA) != null && 
-                        (ReferenceEquals(BaseEdge.GetPolyB((BaseEdge)eA), BaseEdge.GetPolyA((BaseEdge)eB)) || 
-                        ReferenceEquals(BaseEdge.GetPolyB((BaseEdge)eA),BaseEdge.GetPolyB((BaseEdge)eB))))
+                    else if (BaseEdge.GetPolyB(eA) != null && 
+                        (ReferenceEquals(BaseEdge.GetPolyB(eA), BaseEdge.GetPolyA(eB)) || 
+                        ReferenceEquals(BaseEdge.GetPolyB(eA),BaseEdge.GetPolyB(eB))))
                     {
-                        bridgePoly = BaseEdge.GetPolyB((BaseEdge)eA);
+                        bridgePoly = BaseEdge.GetPolyB(eA);
                     }
                     // polyA and polyB are the polygons on the far side of eA and eB from the
                     // bridge. For an open pair bridgePoly is null, so each is that edge's one
                     // polygon.
-                    BasePolygon polyA = (!ReferenceEquals(BaseEdge.GetPolyA((BaseEdge)eA), bridgePoly)) ? BaseEdge.GetPolyA((BaseEdge)eA) : BaseEdge.GetPolyB((BaseEdge)eA);
-                    BasePolygon polyB = (!ReferenceEquals(BaseEdge.GetPolyA((BaseEdge)eB), bridgePoly)) ? BaseEdge.GetPolyA((BaseEdge)eB) : BaseEdge.GetPolyB((BaseEdge)eB);
+                    BasePolygon polyA = (!ReferenceEquals(BaseEdge.GetPolyA(eA), bridgePoly)) ? BaseEdge.GetPolyA(eA) : BaseEdge.GetPolyB(eA);
+                    BasePolygon polyB = (!ReferenceEquals(BaseEdge.GetPolyA(eB), bridgePoly)) ? BaseEdge.GetPolyA(eB) : BaseEdge.GetPolyB(eB);
                     if (polyA != null && polyB != null)
                     {
                         polyAList.Add(polyA);
@@ -1675,8 +1675,8 @@ namespace LanlaNor
 
                         // These are the far ends of eA and eB. eA's near end already compares
                         // equal to weldToVertex because eA was relinked above.
-                        BaseVertex vertTwin1 = (!ReferenceEquals(BaseEdge.GetVertA((BaseEdge)eA), weldToVertex)) ? BaseEdge.GetVertA((BaseEdge)eA) : BaseEdge.GetVertB((BaseEdge)eA); // This vert from welded edge
-                        BaseVertex vertTwin2 = (!ReferenceEquals(BaseEdge.GetVertA((BaseEdge)eB), weldToVertex)) ? BaseEdge.GetVertA((BaseEdge)eB) : BaseEdge.GetVertB((BaseEdge)eB); // This vert from welded edge
+                        BaseVertex vertTwin1 = (!ReferenceEquals(BaseEdge.GetVertA(eA), weldToVertex)) ? BaseEdge.GetVertA(eA) : BaseEdge.GetVertB(eA); // This vert from welded edge
+                        BaseVertex vertTwin2 = (!ReferenceEquals(BaseEdge.GetVertA(eB), weldToVertex)) ? BaseEdge.GetVertA(eB) : BaseEdge.GetVertB(eB); // This vert from welded edge
                         // If both welded edges end at the same vertex, we should record vertex/poly here and process it later
                         if (ReferenceEquals(vertTwin1, vertTwin2))
                         {
@@ -1875,11 +1875,11 @@ namespace LanlaNor
                             BasePolygon inTwinPolyA;
                             if (j == 0)
                             {
-                                inTwinPolyA = BaseEdge.GetPolyA((BaseEdge)commonEdge);
+                                inTwinPolyA = BaseEdge.GetPolyA(commonEdge);
                             }
                             else
                             {
-                                inTwinPolyA = BaseEdge.GetPolyB((BaseEdge)commonEdge);
+                                inTwinPolyA = BaseEdge.GetPolyB(commonEdge);
                             }
                             if (inTwinPolyA != null) // Not converted into bridge ploy
                             {

@@ -94,7 +94,7 @@ namespace LanlaNor.AnimationDesign
                 parentCharacters.Add(character);
             foreach (Character parent in parentCharacters)
             {
-                FindAllAttachingCharactersCascade((Character)parent, allAttchingCharacters, characters);
+                FindAllAttachingCharactersCascade(parent, allAttchingCharacters, characters);
             }
 
             ArrayList visitedParentCharacters = new ArrayList();
@@ -148,7 +148,7 @@ namespace LanlaNor.AnimationDesign
 
                 foreach (Character parent in newParentCharacters)
                 {
-                    FindAllAttachingCharactersCascade((Character)parent, allAttchingCharacters, characters);
+                    FindAllAttachingCharactersCascade(parent, allAttchingCharacters, characters);
                 }
             }
 

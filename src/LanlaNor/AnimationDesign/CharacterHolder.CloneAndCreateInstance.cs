@@ -734,7 +734,7 @@ namespace LanlaNor.AnimationDesign
 					// without lattice positions.
 					foreach( Component cp in characterHolder.components )
 					{
-						BaseComponent c = ((Component)cp).baseMeshComponent;
+						BaseComponent c = (cp).baseMeshComponent;
 
 						for( int n = 0; n < c.ar_VertexGeometryInfos.Length; n++)
 						{

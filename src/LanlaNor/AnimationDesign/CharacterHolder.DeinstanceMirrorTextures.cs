@@ -247,9 +247,9 @@ namespace LanlaNor.AnimationDesign
                 // The lookup is keyed by the base mesh component. The same key was used when the
                 // normals were captured, so subdivided components that were replaced still map to
                 // their normals.
-                if (htNormals[(Component)component] != null)
+                if (htNormals[component] != null)
                 {
-                    ArrayList alNormals = (ArrayList)htNormals[(Component)component];
+                    ArrayList alNormals = (ArrayList)htNormals[component];
 
                     Matrix mT = Matrix.Invert(component.frame.CombinedTransformationMatrix);
                     for (int i = 0; i < alNormals.Count; i++)

@@ -347,7 +347,7 @@ namespace LanlaNor.AnimationDesign
                     while (true)
                     {
                         f2 = (FrameDerived)f2.Sibling;
-                        if ((FrameDerived)f2 == null)
+                        if (f2 == null)
                         {
                             break;
                         }

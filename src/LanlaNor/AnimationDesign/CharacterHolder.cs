@@ -322,9 +322,9 @@ namespace LanlaNor.AnimationDesign
                 boneVisible = true,
                 frameRoot = new FrameDerived()
             };
-            ((LanlaNor.FrameDerived)character.frameRoot).TransformationMatrix = Matrix.Identity;
+            (character.frameRoot).TransformationMatrix = Matrix.Identity;
             character.frameRoot.TransformMatrixPrev = Matrix.Identity;
-            ((LanlaNor.FrameDerived)character.frameRoot).Name = "Bone_Root";
+            (character.frameRoot).Name = "Bone_Root";
             character.frameRoot.character = character;
             FrameDerived frame = null;
             // The child frame is rotated +90 degrees about Y and the root frame -90 degrees, so
@@ -336,11 +336,11 @@ namespace LanlaNor.AnimationDesign
                     MeshContainer = new MeshContainerDerived(),
                     TransformationMatrix = My3DUtil.RegulateMatrix(Matrix.RotationY(Geometry.DegreeToRadian(90f)))
                 };
-                frame.TransformMatrixPrev = ((LanlaNor.FrameDerived)frame).TransformationMatrix;
-                FrameDerived.AppendChild((LanlaNor.FrameDerived)character.frameRoot, (LanlaNor.FrameDerived)frame);
+                frame.TransformMatrixPrev = (frame).TransformationMatrix;
+                FrameDerived.AppendChild(character.frameRoot, frame);
             }
             character.frameRoot.transformPrev = My3DUtil.RegulateMatrix(Matrix.RotationY(Geometry.DegreeToRadian(-90f)));
-            ((LanlaNor.FrameDerived)character.frameRoot).TransformationMatrix = character.frameRoot.transformPrev;
+            (character.frameRoot).TransformationMatrix = character.frameRoot.transformPrev;
             // The radius starts at a fixed 50 until real geometry exists.
             character.objectRadius = (character.objectRadiusStatic = 50f);
             character.InitializeBasicInfo();
@@ -480,7 +480,7 @@ namespace LanlaNor.AnimationDesign
         /// keeping the curve where it is in the world. Only curves[0] is handled.
         /// </summary>
         public static void ResetCurveCharacterPivotToCurveGeoCenter(CurveCharacter curveCharacter, ReferenceMatrix refMat) {
-            FrameDerived frameDerivedLinkedToCharacter = (FrameDerived)((LanlaNor.FrameDerived)curveCharacter.frameRoot).FirstChild;
+            FrameDerived frameDerivedLinkedToCharacter = (FrameDerived)(curveCharacter.frameRoot).FirstChild;
             Curve curve = (Curve)curveCharacter.curves[0];
             // Starts from the int extremes, converted to float, so the first point always replaces
             // them. With no points, the centre works out from these sentinel values.

@@ -430,8 +430,8 @@ namespace LanlaNor.AnimationPlay
                                 // blend frames copy them, so a later blend starts from this pose.
                                 frame.TransformationMatrix = frame.TransformMatrixPrev;
 
-                                ((FrameDerived)frame.animationBlendFrame).TransformMatrixPrev = frame.TransformMatrixPrev;
-                                ((FrameDerived)frame.animationBlendFrame).vScale = frame.vScale;
+                                (frame.animationBlendFrame).TransformMatrixPrev = frame.TransformMatrixPrev;
+                                (frame.animationBlendFrame).vScale = frame.vScale;
                             }
 
                             this.character.animationBlendingCharacter.boneAction = null;
@@ -907,8 +907,8 @@ namespace LanlaNor.AnimationPlay
                         {
                             foreach (FrameDerived frame in engageAnimationInfo.characterInfo.character.allFrames)
                             {
-                                ((FrameDerived)frame.animationBlendFrame).CombinedTransformationMatrix *= mediaMat;
-                                ((FrameDerived)frame.animationBlendFrame).combinedMatToChildren *= mediaMat;
+                                (frame.animationBlendFrame).CombinedTransformationMatrix *= mediaMat;
+                                (frame.animationBlendFrame).combinedMatToChildren *= mediaMat;
                             }
 
                             if (engageAnimationInfo.characterInfo.character.currentActionStep == null || engageAnimationInfo.characterInfo.character.currentActionStep.frameAttachTo == null)
