@@ -620,7 +620,7 @@ namespace LanlaNor
                                         // apex side, and is wrapped into [-pi, pi] so the shorter
                                         // way round is taken.
                                         float stepA = ((float)Math.Asin(value) - rotAngle) % (float)(2f * Math.PI);
-                                        if (Math.Abs(stepA) > 3.141592654f)
+                                        if (Math.Abs(stepA) > AnimationDesign.MathHelper.Pi)
                                         {
                                             if (stepA > 0)
                                             {
@@ -633,7 +633,7 @@ namespace LanlaNor
                                         }
                                         if (coLinear)
                                         {
-                                            stepA = 3.141592654f;
+                                            stepA = AnimationDesign.MathHelper.Pi;
                                         }
                                         // 2*divNumber+1 samples cover the whole sweep, so each
                                         // half of the arc gets divNumber steps.

@@ -282,7 +282,7 @@ namespace LanlaNor
                 // This is how far the rotation axis is from being at right angles to the limit
                 // vector. Near zero, the limit lies close to the plane of rotation, so the sweep
                 // could pass through it.
-                float rotateLimitAngle = My3DUtil.GetAngleBetweenTwoVectors(vLimitVectorInParent, frame.vRotateAxis, lhs) - 1.5707964f;
+                float rotateLimitAngle = My3DUtil.GetAngleBetweenTwoVectors(vLimitVectorInParent, frame.vRotateAxis, lhs) - AnimationDesign.MathHelper.PiOver2;
                 if (Math.Abs(Geometry.RadianToDegree(rotateLimitAngle)) < frame.actionSetting.parentBoundaryAngle)
                 {
                     float limitAngle = GetPositionAngle(vLimitVectorInParent);
@@ -394,7 +394,7 @@ namespace LanlaNor
                     nextLastingSwingAngle = nextLastingSwingAngle - angle;
                     if ((Math.Sign(swingSpeed) != Math.Sign(nextLastingSwingAngle)) || (Math.Abs(nextLastingSwingAngle) < 0.01f))
                     {
-                        nextLastingSwingAngle = nextLastingSwingAngle + ((Math.Sign(swingSpeed) * 2f) * 3.1415927f);
+                        nextLastingSwingAngle = nextLastingSwingAngle + ((Math.Sign(swingSpeed) * 2f) * AnimationDesign.MathHelper.Pi);
                     }
                     frame.swingSpeed = nextLastingSwingAngle / lastingTime;
                 }
@@ -504,7 +504,7 @@ namespace LanlaNor
                     nextLastingFreeSwingAngle = nextLastingFreeSwingAngle - angle;
                     if ((Math.Sign(freeSwingSpeed) != Math.Sign(nextLastingFreeSwingAngle)) || (Math.Abs(nextLastingFreeSwingAngle) < 0.01f))
                     {
-                        nextLastingFreeSwingAngle = nextLastingFreeSwingAngle + ((Math.Sign(freeSwingSpeed) * 2f) * 3.1415927f);
+                        nextLastingFreeSwingAngle = nextLastingFreeSwingAngle + ((Math.Sign(freeSwingSpeed) * 2f) * AnimationDesign.MathHelper.Pi);
                     }
                     frame.freeSwingSpeed = nextLastingFreeSwingAngle / lastingTime;
                 }
@@ -591,7 +591,7 @@ namespace LanlaNor
                 newSpinSpeed += angleToTarget;
                 if ((Math.Sign(newSpinSpeed) != Math.Sign(spinSpeed)) || (Math.Abs(newSpinSpeed) < 0.01f))
                 {
-                    newSpinSpeed += (Math.Sign(spinSpeed) * 2f) * 3.1415927f;
+                    newSpinSpeed += (Math.Sign(spinSpeed) * 2f) * AnimationDesign.MathHelper.Pi;
                 }
                 frame.spinSpeed = newSpinSpeed / lastingTime;
             }

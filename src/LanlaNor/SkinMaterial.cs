@@ -117,7 +117,7 @@ namespace LanlaNor{
 		}
 
 		/// <summary>
-		/// Builds 12 hue steps, two per half-sector, because each inner loop breaks at m == num-1
+		/// Builds 12 hue steps, two per half-sector, because each inner loop breaks at m == stepCount-1
 		/// and so runs only m = 0 and 1. It then adds a darker copy of each at brightness 0.2,
 		/// giving 24 in all.
 		/// </summary>
@@ -131,15 +131,15 @@ namespace LanlaNor{
 				if(j==0){
 					for(int i=0; i<2; i++){
 						if(i == 0){
-							int num = 3;
-							for(int m=0; m<num; m++){
-								if(m == num-1)
+							int stepCount = 3;
+							for(int m=0; m<stepCount; m++){
+								if(m == stepCount-1)
 									break;
 								// For m = 0 this gives 0.35; for m = 1 it gives 0.35 - 0.5*0.05 =
 								// 0.325.
-								float b = maxBrightness - ((float)m/(num-1)*subtraction);
+								float b = maxBrightness - ((float)m/(stepCount-1)*subtraction);
 
-								float percent = (float)m/(float)(num-1);
+								float percent = (float)m/(float)(stepCount-1);
 								// For m = 1, (int)(0.5*255 + 0.5) = 128, so this half yields
 								// (255,0,0) and then (255,128,0).
 								int y = (int)(percent*(255)+0.5f);
@@ -150,15 +150,15 @@ namespace LanlaNor{
 								originalsList.Add((linearColor));
 							}
 						}else{
-							int num = 3;
-							for(int m=0; m<num; m++){
-								if(m == num-1)
+							int stepCount = 3;
+							for(int m=0; m<stepCount; m++){
+								if(m == stepCount-1)
 									break;
 								// This runs in reverse: m = 0 gives 0.30 with y = 255, and m = 1
 								// gives 0.325 with y = 128.
-								float b = maxBrightness - (((float)(num-1-m)/(num-1))*subtraction);
+								float b = maxBrightness - (((float)(stepCount-1-m)/(stepCount-1))*subtraction);
 
-								float percent = 1.0f-(float)m/(float)(num-1);
+								float percent = 1.0f-(float)m/(float)(stepCount-1);
 								int y = (int)(percent*255+0.5f);
 								y = System.Math.Max(0, System.Math.Min(255, y));
 
@@ -171,13 +171,13 @@ namespace LanlaNor{
 				}else if(j==1){
 					for(int i=0; i<2; i++){
 						if(i == 0){
-							int num = 3;
-							for(int m=0; m<num; m++){
-								if(m == num-1)
+							int stepCount = 3;
+							for(int m=0; m<stepCount; m++){
+								if(m == stepCount-1)
 									break;
-								float b = maxBrightness - ((float)m/(num-1)*subtraction);
+								float b = maxBrightness - ((float)m/(stepCount-1)*subtraction);
 
-								float percent = (float)m/(float)(num-1);
+								float percent = (float)m/(float)(stepCount-1);
 								int y = (int)(percent*255+0.5f);
 								y = System.Math.Max(0, System.Math.Min(255, y));
 
@@ -186,13 +186,13 @@ namespace LanlaNor{
 								originalsList.Add((linearColor));
 							}
 						}else{
-							int num = 3;
-							for(int m=0; m<num; m++){
-								if(m == num-1)
+							int stepCount = 3;
+							for(int m=0; m<stepCount; m++){
+								if(m == stepCount-1)
 									break;
-								float b = maxBrightness - (((float)(num-1-m)/(num-1))*subtraction);
+								float b = maxBrightness - (((float)(stepCount-1-m)/(stepCount-1))*subtraction);
 
-								float percent = 1.0f-(float)m/(num-1);
+								float percent = 1.0f-(float)m/(stepCount-1);
 								int y = (int)(percent*255+0.5f);
 								y = System.Math.Max(0, System.Math.Min(255, y));
 
@@ -205,13 +205,13 @@ namespace LanlaNor{
 				}else if(j==2){
 					for(int i=0; i<2; i++){
 						if(i == 0){
-							int num = 3;
-							for(int m=0; m<num; m++){
-								if(m == num-1)
+							int stepCount = 3;
+							for(int m=0; m<stepCount; m++){
+								if(m == stepCount-1)
 									break;
-								float b = maxBrightness - ((float)m/(num-1)*subtraction);
+								float b = maxBrightness - ((float)m/(stepCount-1)*subtraction);
 
-								float percent = (float)m/(float)(num-1);
+								float percent = (float)m/(float)(stepCount-1);
 								int y = (int)(percent*255+0.5f);
 								y = System.Math.Max(0, System.Math.Min(255, y));
 
@@ -220,13 +220,13 @@ namespace LanlaNor{
 								originalsList.Add((linearColor));
 							}
 						}else{
-							int num = 3;
-							for(int m=0; m<num; m++){
-								if(m == num-1)
+							int stepCount = 3;
+							for(int m=0; m<stepCount; m++){
+								if(m == stepCount-1)
 									break;
-								float b = maxBrightness - (((float)(num-1-m)/(num-1))*subtraction);
+								float b = maxBrightness - (((float)(stepCount-1-m)/(stepCount-1))*subtraction);
 
-								float percent = 1.0f-(float)m/(float)(num-1);
+								float percent = 1.0f-(float)m/(float)(stepCount-1);
 								int y = (int)(percent*255+0.5f);
 								y = System.Math.Max(0, System.Math.Min(255, y));
 

@@ -81,9 +81,9 @@ namespace LanlaNor.AnimationDesign
 					}
 					modelDesigner.sceneExplorerControl.OnCharacterVisibleChanged();
 					modelDesigner.streamLineEngine.OnCharacterVisibleChanged();
-					foreach (Component current in components)
+					foreach (Component component in components)
 					{
-						current.changeFlags.subObjectSelectionChanged = true;
+						component.changeFlags.subObjectSelectionChanged = true;
 					}
 					selectionChanged = true;
 					changeFlags.visibilityChanged = true;
@@ -199,10 +199,10 @@ namespace LanlaNor.AnimationDesign
 		{
 			isRotopoReferenceChanged = true;
 			selectionChanged = true;
-			foreach (Component current in components)
+			foreach (Component component in components)
 			{
-				current.changeFlags.subObjectSelectionChanged = true;
-				current.changeFlags.clearDepressed = true;
+				component.changeFlags.subObjectSelectionChanged = true;
+				component.changeFlags.clearDepressed = true;
 			}
 			changeFlags.edgeSubdCreaseSettingChanged = true;
 			changeFlags.newAddedIntoScene = true;
@@ -254,9 +254,9 @@ namespace LanlaNor.AnimationDesign
 						// shown.
 						if (value && modelDesigner != null && modelDesigner.ShowUVSeamEdgeColor)
 						{
-							foreach (Component current in components)
+							foreach (Component component in components)
 							{
-								current.UpdateEdgesUVSeamInfo();
+								component.UpdateEdgesUVSeamInfo();
 							}
 						}
 						selectionChanged = true;
