@@ -141,12 +141,12 @@ namespace LanlaNor.AnimationDesign
 				bool result;
 				foreach (Component component in components)
 				{
-					Component component2 = component;
-					if (component2.Subdivided)
+					Component unsubdivided = component;
+					if (unsubdivided.Subdivided)
 					{
-						component2 = (Component)component2.baseMeshComponent;
+						unsubdivided = (Component)unsubdivided.baseMeshComponent;
 					}
-					if (component.hidden || component2.hasItemsHidden)
+					if (component.hidden || unsubdivided.hasItemsHidden)
 					{
 						result = true;
 						return result;
@@ -472,21 +472,21 @@ namespace LanlaNor.AnimationDesign
 						bool meshesBuilt = true;
 						try
 						{
-							foreach (Component component2 in components)
+							foreach (Component component in components)
 							{
-								BaseComponent baseComponent2 = component2.baseMeshComponent;
-								ArrayList normalsBefore = baseComponent2.normals;
-								component2.UpdateMesh();
+								BaseComponent baseComponent = component.baseMeshComponent;
+								ArrayList normalsBefore = baseComponent.normals;
+								component.UpdateMesh();
 								// Leaving sharp mode reapplies the normals read before UpdateMesh,
 								// so custom normals survive the rebuild. Vertex render normals are
 								// only refreshed when the component is its own base mesh.
 								if (!value && normalsBefore != null)
 								{
-									baseComponent2.ApplyNormals(normalsBefore);
-									if (component2 == baseComponent2)
+									baseComponent.ApplyNormals(normalsBefore);
+									if (component == baseComponent)
 									{
-										baseComponent2.UpdateVertexRenderNormals();
-										baseComponent2.changeFlags.geometryTransformed = true;
+										baseComponent.UpdateVertexRenderNormals();
+										baseComponent.changeFlags.geometryTransformed = true;
 									}
 								}
 							}
@@ -510,11 +510,11 @@ namespace LanlaNor.AnimationDesign
 								global::System.Windows.Forms.Application.Exit();
 							}
 						}
-						catch (NumFacesOutOfRangeException ex2)
+						catch (NumFacesOutOfRangeException ex)
 						{
 							if (renderInSharpEdges)
 							{
-								MessageBox.Show("Failed to create the object's sharp edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex2.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								MessageBox.Show("Failed to create the object's sharp edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 								meshesBuilt = false;
 							}
 							else
@@ -530,10 +530,10 @@ namespace LanlaNor.AnimationDesign
 						}
 						if (value)
 						{
-							foreach (Component component3 in components)
+							foreach (Component component in components)
 							{
-								component3.baseMeshComponent.normals = (ArrayList)normalsByComponent[component3.baseMeshComponent];
-								component3.baseMeshComponent.normalsModified = false;
+								component.baseMeshComponent.normals = (ArrayList)normalsByComponent[component.baseMeshComponent];
+								component.baseMeshComponent.normalsModified = false;
 							}
 						}
 						if (!meshesBuilt)
@@ -546,18 +546,18 @@ namespace LanlaNor.AnimationDesign
 								// Rollback of a failed enable; the enable-time normals were
 								// already restored above.
 								renderInSharpEdges = !value;
-								foreach (Component component4 in components)
+								foreach (Component component in components)
 								{
-									BaseComponent baseComponent3 = component4.baseMeshComponent;
-									ArrayList normalsBefore = baseComponent3.normals;
-									component4.UpdateMesh();
+									BaseComponent baseComponent = component.baseMeshComponent;
+									ArrayList normalsBefore = baseComponent.normals;
+									component.UpdateMesh();
 									if (!value && normalsBefore != null)
 									{
-										baseComponent3.ApplyNormals(normalsBefore);
-										if (component4 == baseComponent3)
+										baseComponent.ApplyNormals(normalsBefore);
+										if (component == baseComponent)
 										{
-											baseComponent3.UpdateVertexRenderNormals();
-											baseComponent3.changeFlags.geometryTransformed = true;
+											baseComponent.UpdateVertexRenderNormals();
+											baseComponent.changeFlags.geometryTransformed = true;
 										}
 									}
 								}
@@ -612,18 +612,18 @@ namespace LanlaNor.AnimationDesign
 						bool meshesBuilt = true;
 						try
 						{
-							foreach (Component component2 in components)
+							foreach (Component component in components)
 							{
-								BaseComponent baseComponent2 = component2.baseMeshComponent;
-								ArrayList normalsBefore = baseComponent2.normals;
-								component2.UpdateMesh();
+								BaseComponent baseComponent = component.baseMeshComponent;
+								ArrayList normalsBefore = baseComponent.normals;
+								component.UpdateMesh();
 								if (!value && normalsBefore != null)
 								{
-									baseComponent2.ApplyNormals(normalsBefore);
-									if (component2 == baseComponent2)
+									baseComponent.ApplyNormals(normalsBefore);
+									if (component == baseComponent)
 									{
-										baseComponent2.UpdateVertexRenderNormals();
-										baseComponent2.changeFlags.geometryTransformed = true;
+										baseComponent.UpdateVertexRenderNormals();
+										baseComponent.changeFlags.geometryTransformed = true;
 									}
 								}
 							}
@@ -644,11 +644,11 @@ namespace LanlaNor.AnimationDesign
 								global::System.Windows.Forms.Application.Exit();
 							}
 						}
-						catch (NumFacesOutOfRangeException ex2)
+						catch (NumFacesOutOfRangeException ex)
 						{
 							if (renderInSoftEdges)
 							{
-								MessageBox.Show("Failed to create the object's soft edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex2.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								MessageBox.Show("Failed to create the object's soft edge meshes.\r\nOne of the " + character.characterName + "'s meshes' resulting faces number would be " + ex.numFaces.ToString() + " which exceeds the limit of " + BaseComponent.maxNumberFaces.ToString() + ".", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 								meshesBuilt = false;
 							}
 							else
@@ -664,10 +664,10 @@ namespace LanlaNor.AnimationDesign
 						}
 						if (value)
 						{
-							foreach (Component component3 in components)
+							foreach (Component component in components)
 							{
-								component3.baseMeshComponent.normals = (ArrayList)normalsByComponent[component3.baseMeshComponent];
-								component3.baseMeshComponent.normalsModified = false;
+								component.baseMeshComponent.normals = (ArrayList)normalsByComponent[component.baseMeshComponent];
+								component.baseMeshComponent.normalsModified = false;
 							}
 						}
 						if (!meshesBuilt)
@@ -675,18 +675,18 @@ namespace LanlaNor.AnimationDesign
 							if (value)
 							{
 								renderInSoftEdges = !value;
-								foreach (Component component4 in components)
+								foreach (Component component in components)
 								{
-									BaseComponent baseComponent3 = component4.baseMeshComponent;
-									ArrayList normalsBefore = baseComponent3.normals;
-									component4.UpdateMesh();
+									BaseComponent baseComponent = component.baseMeshComponent;
+									ArrayList normalsBefore = baseComponent.normals;
+									component.UpdateMesh();
 									if (!value && normalsBefore != null)
 									{
-										baseComponent3.ApplyNormals(normalsBefore);
-										if (component4 == baseComponent3)
+										baseComponent.ApplyNormals(normalsBefore);
+										if (component == baseComponent)
 										{
-											baseComponent3.UpdateVertexRenderNormals();
-											baseComponent3.changeFlags.geometryTransformed = true;
+											baseComponent.UpdateVertexRenderNormals();
+											baseComponent.changeFlags.geometryTransformed = true;
 										}
 									}
 								}
@@ -968,24 +968,24 @@ namespace LanlaNor.AnimationDesign
 			modelDesigner.UpdateMirrorInstance(sourceAndInstances, false);
 			foreach (object obj3 in mirroredInstances)
 			{
-				CharacterHolder characterHolder2 = (CharacterHolder)obj3;
-				if (storedTransforms[characterHolder2] != null && characterHolder2.mirrorPlaneNormal != null)
+				CharacterHolder mirroredHolder = (CharacterHolder)obj3;
+				if (storedTransforms[mirroredHolder] != null && mirroredHolder.mirrorPlaneNormal != null)
 				{
-					Matrix storedTransform = (Matrix)storedTransforms[characterHolder2];
+					Matrix storedTransform = (Matrix)storedTransforms[mirroredHolder];
 					Matrix mirrorMatrix;
-					if (characterHolder2.mirrorSourceMatrix != null)
+					if (mirroredHolder.mirrorSourceMatrix != null)
 					{
-						Matrix value = Matrix.Reflection(new Plane(characterHolder2.mirrorPlanePos, characterHolder2.mirrorPlaneNormal.v));
-						mirrorMatrix = characterHolder2.mirrorSourceMatrix.matrix * value;
+						Matrix reflectionMatrix = Matrix.Reflection(new Plane(mirroredHolder.mirrorPlanePos, mirroredHolder.mirrorPlaneNormal.v));
+						mirrorMatrix = mirroredHolder.mirrorSourceMatrix.matrix * reflectionMatrix;
 					}
 					else
 					{
-						mirrorMatrix = Matrix.Reflection(new Plane(characterHolder2.mirrorPlanePos, characterHolder2.mirrorPlaneNormal.v));
+						mirrorMatrix = Matrix.Reflection(new Plane(mirroredHolder.mirrorPlanePos, mirroredHolder.mirrorPlaneNormal.v));
 					}
 					// Inverting the reflection (and mirror source matrix, if any) turns the stored
 					// world transform back into a base matrix, so base times reflection gives the
 					// stored transform again.
-					characterHolder2.instanceBaseMatrix = Matrix.Invert(mirrorMatrix) * storedTransform;
+					mirroredHolder.instanceBaseMatrix = Matrix.Invert(mirrorMatrix) * storedTransform;
 				}
 			}
 			if (updateInstancePolyScrRectRequiredState)

@@ -161,18 +161,18 @@ namespace LanlaNor.AnimationDesign
                 mat.material.Specular = (Color4)AnimationDesignGraphicWindow.primitiveObjectSpecularColor;
                 mat.material.Power = AnimationDesignGraphicWindow.primitiveObjectSpecularPower;
                 character.AddMaterial(mat);
-                foreach (Component component2 in character.components) {
-                    if (!component2.Subdivided) {
+                foreach (Component component in character.components) {
+                    if (!component.Subdivided) {
                         bool materialAssigned = false;
-                        foreach (Polygon polygon2 in component2.ar_Polys) {
-                            if (polygon2.skinMaterial == null) {
-                                polygon2.skinMaterial = mat;
+                        foreach (Polygon polygon in component.ar_Polys) {
+                            if (polygon.skinMaterial == null) {
+                                polygon.skinMaterial = mat;
                                 materialAssigned = true;
                             }
                         }
                         // Only components whose polygons actually changed get a mesh rebuild.
                         if (materialAssigned) {
-                            component2.UpdateMesh();
+                            component.UpdateMesh();
                         }
                     }
                 }
@@ -289,8 +289,8 @@ namespace LanlaNor.AnimationDesign
             else {
                 // Only the root frame is created when there is no component, or when basic is set,
                 // unless mustCreateRootFrameChild forces a child frame.
-                Character character2 = CreateStandardCharacter(newMeshName, modelDesigner.graphicWindow, ((component == null) || basic) && !mustCreateRootFrameChild, canSetEmbreeBreak);
-                ch = new CharacterHolder(modelDesigner, character2);
+                Character newCharacter = CreateStandardCharacter(newMeshName, modelDesigner.graphicWindow, ((component == null) || basic) && !mustCreateRootFrameChild, canSetEmbreeBreak);
+                ch = new CharacterHolder(modelDesigner, newCharacter);
                 if (materials != null) {
                     foreach (SkinMaterial material in materials) {
                         ch.AddMaterial(material);
@@ -304,7 +304,7 @@ namespace LanlaNor.AnimationDesign
                 if ((component != null) && !basic) {
                     // The component is attached to the root's first child, so a child frame must
                     // exist whenever a component is added.
-                    ch.AddComponent(component, componentName, (FrameDerived)((Frame)character2.frameRoot).FirstChild);
+                    ch.AddComponent(component, componentName, (FrameDerived)((Frame)newCharacter.frameRoot).FirstChild);
                     component.characterHolder = ch;
                 }
             }
@@ -611,18 +611,18 @@ namespace LanlaNor.AnimationDesign
                     FreezeScale(tmpCH2);
                     curve = (Curve)((LanlaNor.CurveCharacter)tmpCH2.character).curves[0];
                 }
-                Curve curve3 = (Curve)((LanlaNor.CurveCharacter)tmpCH.character).curves[0];
+                Curve templateCurve = (Curve)((LanlaNor.CurveCharacter)tmpCH.character).curves[0];
                 // The template clone is emptied of points and break points, so every per-segment
                 // clone starts blank and only receives its own range.
-                curve3.points.Clear();
-                curve3.breakPts = null;
+                templateCurve.points.Clear();
+                templateCurve.breakPts = null;
                 for (int i = 0; i < (curve.breakPts.Count - 1); i++) {
-                    Curve curve2;
+                    Curve segmentCurve;
                     CharacterHolder newCH = tmpCH.Clone();
                     newCH.character.UpdateFrameMatrices();
                     CurveCharacter newChobject = (CurveCharacter)newCH.character;
-                    curve2 = (Curve)newChobject.curves[0];
-                    curve2.breakPts = null;
+                    segmentCurve = (Curve)newChobject.curves[0];
+                    segmentCurve.breakPts = null;
                     ArrayList pts = new ArrayList();
                     // Break point values are point indices; a segment covers indices from
                     // breakPts[i] up to but not including breakPts[i + 1]. For example, break
@@ -632,7 +632,7 @@ namespace LanlaNor.AnimationDesign
                     for (int j = scanPos; j < endPos; j++) {
                         pts.Add(((CubicPoint)curve.points[j]).Clone());
                     }
-                    curve2.points.Clear();
+                    segmentCurve.points.Clear();
                     // A segment with fewer than two points is dropped and is missing from the
                     // result, so the returned list can be shorter than breakPts.Count - 1.
                     if (pts.Count > 1) {
@@ -644,16 +644,16 @@ namespace LanlaNor.AnimationDesign
                             // rather than kept as an open curve with a repeated point.
                             if (pt0.vPos == pt1.vPos) {
                                 pts.RemoveAt(pts.Count - 1);
-                                curve2.isEnclosed = true;
+                                segmentCurve.isEnclosed = true;
                             }
                         }
-                        curve2.points = pts;
+                        segmentCurve.points = pts;
                         curvesIn.Add(newCH);
                         // Pivot reset, segment setup and profile data are done only on request;
                         // otherwise the caller gets raw clones whose pivot is still the source's.
                         if (setupCurveSegmentNeeded) {
                             ResetCurveCharacterPivotToCurveGeoCenter(newChobject, null);
-                            CurveCharacter.SetupCurveSegment(curve2, true);
+                            CurveCharacter.SetupCurveSegment(segmentCurve, true);
                             newCH.ComputeProfileData();
                         }
                     }

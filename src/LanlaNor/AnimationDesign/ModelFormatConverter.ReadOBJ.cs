@@ -874,8 +874,7 @@ namespace LanlaNor.AnimationDesign
                 string fileNameLessPath = AnimationStorer.
                     GetFilePathFromFileFullName(fileName);
                 FileInfo fi = new FileInfo(fileName);
-                bool exists = fi.Exists;
-                if (exists)
+                if (fi.Exists)
                 {
                     using (StreamReader sr = new StreamReader(fileName))
                     {
