@@ -108,23 +108,23 @@ namespace LanlaNor
 					Mesh mesh = Mesh.FromFile(graphicWindow.device, Path.Combine(AbstractGraphicWindow.ApplicationFolderPath, "Media", "AnimationDesign", "swingArrow.x"), MeshFlags.Managed);
 					// The file's vertices are read as position-normal-texture and copied without
 					// the texture coordinates, to match the layout used when drawing.
-					CustomVertex.PositionNormalTextured[] array = new CustomVertex.PositionNormalTextured[mesh.VertexCount];
-					DataStream dataStream = mesh.LockVertexBuffer(LockFlags.None);
-					dataStream.Seek(0L, SeekOrigin.Begin);
-					dataStream.ReadRange(array, 0, mesh.VertexCount);
+					CustomVertex.PositionNormalTextured[] vertexData = new CustomVertex.PositionNormalTextured[mesh.VertexCount];
+					DataStream vertexStream = mesh.LockVertexBuffer(LockFlags.None);
+					vertexStream.Seek(0L, SeekOrigin.Begin);
+					vertexStream.ReadRange(vertexData, 0, mesh.VertexCount);
 					mesh.UnlockVertexBuffer();
-					verts = new CustomVertex.PositionNormal[array.Length];
-					for (int i = 0; i < array.Length; i++)
+					verts = new CustomVertex.PositionNormal[vertexData.Length];
+					for (int i = 0; i < vertexData.Length; i++)
 					{
-						verts[i].Position = array[i].Position;
-						verts[i].Normal = array[i].Normal;
+						verts[i].Position = vertexData[i].Position;
+						verts[i].Normal = vertexData[i].Normal;
 					}
-					DataStream dataStream2 = mesh.LockIndexBuffer(LockFlags.None);
-					dataStream2.Seek(0L, SeekOrigin.Begin);
+					DataStream indexStream = mesh.LockIndexBuffer(LockFlags.None);
+					indexStream.Seek(0L, SeekOrigin.Begin);
 					// Three 16-bit indices per face. A mesh with more than 32767 vertices could
 					// not be addressed this way.
 					short[] indexData = new short[mesh.FaceCount * 3];
-					dataStream2.ReadRange(indexData, 0, indexData.Length);
+					indexStream.ReadRange(indexData, 0, indexData.Length);
 					mesh.UnlockIndexBuffer();
 					indices = new short[indexData.Length];
 					for (int j = 0; j < indexData.Length; j++)

@@ -42,21 +42,21 @@ namespace LanlaNor
 				try
 				{
 					Mesh mesh = Mesh.FromFile(this.graphicWindow.device, Path.Combine(AbstractGraphicWindow.ApplicationFolderPath, "Media", "Character", "Mis", "lightArrow.x"), MeshFlags.Managed);
-					DataStream dataStream = mesh.LockVertexBuffer(LockFlags.None);
-					dataStream.Seek(0L, SeekOrigin.Begin);
-					CustomVertex.PositionNormalTextured[] array = new CustomVertex.PositionNormalTextured[mesh.VertexCount];
-					dataStream.ReadRange(array, 0, array.Length);
+					DataStream vertexStream = mesh.LockVertexBuffer(LockFlags.None);
+					vertexStream.Seek(0L, SeekOrigin.Begin);
+					CustomVertex.PositionNormalTextured[] vertexData = new CustomVertex.PositionNormalTextured[mesh.VertexCount];
+					vertexStream.ReadRange(vertexData, 0, vertexData.Length);
 					mesh.UnlockVertexBuffer();
-					verts = new CustomVertex.PositionNormal[array.Length];
-					for (int i = 0; i < array.Length; i++)
+					verts = new CustomVertex.PositionNormal[vertexData.Length];
+					for (int i = 0; i < vertexData.Length; i++)
 					{
-						verts[i].Position = array[i].Position;
-						verts[i].Normal = array[i].Normal;
+						verts[i].Position = vertexData[i].Position;
+						verts[i].Normal = vertexData[i].Normal;
 					}
 					short[] indexData = new short[mesh.FaceCount * 3];
-					DataStream dataStream2 = mesh.LockIndexBuffer(LockFlags.None);
-					dataStream2.Seek(0L, SeekOrigin.Begin);
-					dataStream2.ReadRange(indexData, 0, indexData.Length);
+					DataStream indexStream = mesh.LockIndexBuffer(LockFlags.None);
+					indexStream.Seek(0L, SeekOrigin.Begin);
+					indexStream.ReadRange(indexData, 0, indexData.Length);
 					mesh.UnlockIndexBuffer();
 					indices = new short[indexData.Length];
 					for (int j = 0; j < indexData.Length; j++)

@@ -190,9 +190,9 @@ namespace LanlaNor
 				control.MouseDown += OnControlMouseDown;
 			}
 
-			foreach (Control control2 in control.Controls)
+			foreach (Control child in control.Controls)
 			{
-				SetControlMouseDownEvents(control2);
+				SetControlMouseDownEvents(child);
 			}
 		}
 

@@ -733,11 +733,11 @@ namespace LanlaNor.AnimationDesign
             if (dsCharacterList == null)
                 dsCharacterList = GetCharacterListDataSet();
 
-            Bitmap bitmap2;
-            string characterName2;
+            Bitmap importedBitmap;
+            string importedName;
             // The bitmap and name produced by the import are not used; the thumbnail saved comes
             // from the bitmap parameter and the name from characterName.
-            if (CreateCharacterFromFile(selectedFileName, graphicWindowIn, false, out testCharacter, out characterName2, out bitmap2))
+            if (CreateCharacterFromFile(selectedFileName, graphicWindowIn, false, out testCharacter, out importedName, out importedBitmap))
             {
                 try
                 {
@@ -758,8 +758,8 @@ namespace LanlaNor.AnimationDesign
                 // The imported character is always disposed, even on success, so testCharacter is
                 // returned to the caller already disposed.
                 testCharacter.Dispose();
-                if (bitmap2 != null)
-                    bitmap2.Dispose();
+                if (importedBitmap != null)
+                    importedBitmap.Dispose();
                 try
                 {
                     // Temporary sound files are cleared after every successful load, whether the

@@ -331,8 +331,8 @@ namespace LanlaNor.AnimationDesign
                     return;
                 }
                 string fileName = AnimationStorer.CorrectFileName(mySaveFileDialog.FileName, extensionWithDot);
-                Cursor cursor = activatingForm.Cursor;
-                Cursor cursor2 = this.graphicWindow.mainForm.Cursor;
+                Cursor formCursor = activatingForm.Cursor;
+                Cursor mainFormCursor = this.graphicWindow.mainForm.Cursor;
                 activatingForm.Cursor = Cursors.WaitCursor;
                 this.graphicWindow.mainForm.Cursor = Cursors.WaitCursor;
                 try
@@ -357,8 +357,8 @@ namespace LanlaNor.AnimationDesign
                 }
                 finally
                 {
-                    activatingForm.Cursor = cursor;
-                    this.graphicWindow.mainForm.Cursor = cursor2;
+                    activatingForm.Cursor = formCursor;
+                    this.graphicWindow.mainForm.Cursor = mainFormCursor;
                 }
             }
 
