@@ -299,33 +299,33 @@ namespace LanlaNor
 		{
 			get
 			{
-				int num = 0;
+				int pressedButtonCount = 0;
 				if ((Control.MouseButtons & MouseButtons.Left) == MouseButtons.Left)
 				{
-					num++;
+					pressedButtonCount++;
 				}
 
 				if ((Control.MouseButtons & MouseButtons.Middle) == MouseButtons.Middle)
 				{
-					num++;
+					pressedButtonCount++;
 				}
 
 				if ((Control.MouseButtons & MouseButtons.Right) == MouseButtons.Right)
 				{
-					num++;
+					pressedButtonCount++;
 				}
 
 				if ((Control.MouseButtons & MouseButtons.XButton1) == MouseButtons.XButton1)
 				{
-					num++;
+					pressedButtonCount++;
 				}
 
 				if ((Control.MouseButtons & MouseButtons.XButton2) == MouseButtons.XButton2)
 				{
-					num++;
+					pressedButtonCount++;
 				}
 
-				if (num > 1)
+				if (pressedButtonCount > 1)
 				{
 					return true;
 				}

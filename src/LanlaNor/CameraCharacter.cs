@@ -367,11 +367,11 @@ namespace LanlaNor
         }
         private static object GetStaticDeviceObject(ArrayList objects, Device device)
         {
-            int num = GetDeviceIndex(device);
+            int deviceIndex = GetDeviceIndex(device);
             // Returns null for an unknown device, an index past the end of the list, or a null
             // entry.
-            if ((-1 < num) && (num < objects.Count) && (objects[num] != null))
-                return objects[num];
+            if ((-1 < deviceIndex) && (deviceIndex < objects.Count) && (objects[deviceIndex] != null))
+                return objects[deviceIndex];
             return null;
         }
         public override bool InitializeCharacter(Device device)

@@ -339,8 +339,8 @@ namespace LanlaNor.AnimationDesign
                     ArrayList NoConnectionIndices = new ArrayList();
                     foreach (BaseVertex vertex in baseComponent.ar_Vertexs)
                     {
-                        int num = BaseVertex.NumVertexEdges(vertex);
-                        if (num == 0)
+                        int edgeCount = BaseVertex.NumVertexEdges(vertex);
+                        if (edgeCount == 0)
                         {
                             NoConnectionIndices.Add(vertex);
                         }

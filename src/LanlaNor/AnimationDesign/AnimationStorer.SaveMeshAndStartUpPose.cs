@@ -818,14 +818,14 @@ namespace LanlaNor.AnimationDesign
             string exactMessageString = numBytes.ToString("N0", numFormatInfo) + "  bytes";
             string msgString = exactMessageString;
             if (numBytes > 1000000000L) {
-                float num = (float)numBytes / 1000000000.0f;
-                msgString = num.ToString("N2", numFormatInfo) + "  GB" + "  ( " + exactMessageString + " )";
+                float scaledSize = (float)numBytes / 1000000000.0f;
+                msgString = scaledSize.ToString("N2", numFormatInfo) + "  GB" + "  ( " + exactMessageString + " )";
             } else if (numBytes > 1000000L) {
-                float num = (float)numBytes / 1000000.0f;
-                msgString = num.ToString("N2", numFormatInfo) + "  MB" + "  ( " + exactMessageString + " )";
+                float scaledSize = (float)numBytes / 1000000.0f;
+                msgString = scaledSize.ToString("N2", numFormatInfo) + "  MB" + "  ( " + exactMessageString + " )";
             } else if (numBytes > 1000L) {
-                float  num = (float)numBytes / 1000.0f;
-                msgString = num.ToString("N2", numFormatInfo) + "  KB" + "  ( " + exactMessageString + " )";
+                float  scaledSize = (float)numBytes / 1000.0f;
+                msgString = scaledSize.ToString("N2", numFormatInfo) + "  KB" + "  ( " + exactMessageString + " )";
             }
             return msgString;
         }
