@@ -806,7 +806,7 @@ namespace LanlaNor
                         int idx = faceIndices[face * 3 + y];
                         int remap;
 
-                        if (indRemap[(int)idx] == null)
+                        if (indRemap[idx] == null)
                         {
                             remap = newBufVertices.Count;
 

@@ -367,7 +367,7 @@ namespace LanlaNor
       effectiveAttachingToCurveFrames = null;
       if (character.boneAction != null && character.boneAction.positionAction != null)
       {
-        character.boneAction.positionAction.GetCurrentAndNextSteps((int)timeScaleReading, out prevStep, out prevStepIndex, out nextStep, out nextStepIndex);
+        character.boneAction.positionAction.GetCurrentAndNextSteps(timeScaleReading, out prevStep, out prevStepIndex, out nextStep, out nextStepIndex);
         if (prevStep != null)
         {
           // When the time sits exactly on a key, or there is no later key, only the current key's

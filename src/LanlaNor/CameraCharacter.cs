@@ -847,7 +847,7 @@ namespace LanlaNor
             {
                 // In modeling mode the near end uses the stored distance without dividing by the
                 // internal scale.
-                prevPt = basePt + projVDir * (float)nearViewPlanePos;
+                prevPt = basePt + projVDir * nearViewPlanePos;
             }
             else
             {

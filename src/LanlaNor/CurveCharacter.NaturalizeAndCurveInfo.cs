@@ -75,7 +75,7 @@ namespace LanlaNor {
 
             for (int i = 0; i < curve.points.Count; i++) {
                 CubicPoint currPt = (CubicPoint)curve.points[i];
-                if (curve.isRetopoLine == true && (bool)currPt.TangentLocked) {
+                if (curve.isRetopoLine == true && currPt.TangentLocked) {
                     currPt.inTangent = leftTangent[i];
                     currPt.outTangent = rightTangent[i];
                 }

@@ -288,12 +288,12 @@ namespace LanlaNor
 				row["endColorR"] = (int)step.endColor.R;
 				row["endColorG"] = (int)step.endColor.G;
 				row["endColorB"] = (int)step.endColor.B;
-				row["transParency"] = (int)step.transParency;
-				row["isSmallCore"] = (bool)step.isSmallCore;
-				row["blurStrength"] = (float)step.blurStrength;
-				row["isEyeFacing"] = (bool)step.isEyeFacing;
-				row["isBright"] = (bool)step.isBright;
-				row["isBallStyle"] = (bool)step.isBallStyle;
+				row["transParency"] = step.transParency;
+				row["isSmallCore"] = step.isSmallCore;
+				row["blurStrength"] = step.blurStrength;
+				row["isEyeFacing"] = step.isEyeFacing;
+				row["isBright"] = step.isBright;
+				row["isBallStyle"] = step.isBallStyle;
 				row["ringWidth"] = (int)step.ringWidth;
 			}		
 

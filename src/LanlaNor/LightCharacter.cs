@@ -403,7 +403,7 @@ public class LightCharacter : Character {
 
 				    // A negative distance means the dropped centre is below the ground. Moving by
 				    // distance * down then lifts it by that amount back toward the ground height.
-				    float distance = center.Y - (float) gFInfo.height; // distance between object center and ground
+				    float distance = center.Y - gFInfo.height; // distance between object center and ground
 				    if (distance < 0) {
 					    drop = drop * Matrix.Translation(distance * down);
 				    }

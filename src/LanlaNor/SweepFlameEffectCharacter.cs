@@ -256,8 +256,8 @@ namespace LanlaNor
 				row["endColorR"] = (int)step.endColor.R;
 				row["endColorG"] = (int)step.endColor.G;
 				row["endColorB"] = (int)step.endColor.B;
-				row["transParency"] = (int)step.transParency;
-				row["blurStrength"] = (float)step.blurStrength;
+				row["transParency"] = step.transParency;
+				row["blurStrength"] = step.blurStrength;
 				row["stretchRate"] = step.stretchRate;
 				row["coreStrength"] = step.coreStrength;
 			}		

@@ -203,7 +203,7 @@ namespace LanlaNor.AnimationDesign
                                 // throws, and the outer catch then yields a null bitmap.
                                 Material nextMaterial = materials[0];
                                 Material adjustedMaterial = nextMaterial;
-                                adjustedMaterial.Diffuse = new SlimDX.Color4((float)nextMaterial.Diffuse.Red, (float)nextMaterial.Diffuse.Green, (float)nextMaterial.Diffuse.Blue);
+                                adjustedMaterial.Diffuse = new SlimDX.Color4(nextMaterial.Diffuse.Red, nextMaterial.Diffuse.Green, nextMaterial.Diffuse.Blue);
 
                                 int size = meshCont.vertsPositionNormalTextured.Length;
                                 int newStartVertex = 0;
@@ -245,7 +245,7 @@ namespace LanlaNor.AnimationDesign
                                     animateFactor, false);
 
                                 character.DrawInStandardMethod(character.allFrames[i], graphicWindow.device, maintexture, isLeftHand,
-                                    isRightHand, adjustedMaterial, (int)size, bodyStart, bodyFaces, iBuffer, vBuffer, stride, isFemale, isFat,
+                                    isRightHand, adjustedMaterial, size, bodyStart, bodyFaces, iBuffer, vBuffer, stride, isFemale, isFat,
                                     isHand, isBody, isLowerBody, isUpperBody, customColor, noBulge, freshScaleLength, animatedScaleLength,
                                     animateFactor, false);
                             }

@@ -622,7 +622,7 @@ namespace LanlaNor.AnimationPlay
 							// The step is 2 × elapsed seconds × speed modifier, in the same angle
 							// units as DotToAngle. At speed 1 and 0.016 s per frame, that is 0.032
 							// per frame.
-							float rotateAmount = 2 * Math.Sign(angle) * (float)this.elapsedTime * this.speedModifier;
+							float rotateAmount = 2 * Math.Sign(angle) * this.elapsedTime * this.speedModifier;
 							// When the step would overshoot, it is snapped to the remaining angle.
 							// The target is kept while a secondary animation is set, so the
 							// character keeps tracking it.
