@@ -1309,7 +1309,7 @@ namespace LanlaNor
                     {
                         // Lock(0, 0) maps the whole buffer, and writing starts at offset zero, so
                         // the array replaces the buffer contents from the front.
-                        gs = (DataStream)vb.Lock(0, 0, LockFlags.None);
+                        gs = vb.Lock(0, 0, LockFlags.None);
                         gs.Seek(0, System.IO.SeekOrigin.Begin);
                         gs.WriteRange(this.vertsPositionNormal);
                         vb.Unlock();
@@ -1319,7 +1319,7 @@ namespace LanlaNor
                     {
                         foreach (VertexBuffer vb in vertsPositionNormalVBs2)
                         {
-                            gs = (DataStream)vb.Lock(0, 0, LockFlags.None);
+                            gs = vb.Lock(0, 0, LockFlags.None);
                             gs.Seek(0, System.IO.SeekOrigin.Begin);
                             gs.WriteRange(this.vertsPositionNormal2);
                             vb.Unlock();
@@ -1331,7 +1331,7 @@ namespace LanlaNor
                 {
                     foreach (VertexBuffer vb in vertsPositionNormalTexturedVBs)
                     {
-                        gs = (DataStream)vb.Lock(0, 0, LockFlags.None);
+                        gs = vb.Lock(0, 0, LockFlags.None);
                         gs.Seek(0, System.IO.SeekOrigin.Begin);
                         gs.WriteRange(this.vertsPositionNormalTextured);
                         vb.Unlock();
@@ -1341,7 +1341,7 @@ namespace LanlaNor
                     {
                         foreach (VertexBuffer vb in vertsPositionNormalTexturedVBs2)
                         {
-                            gs = (DataStream)vb.Lock(0, 0, LockFlags.None);
+                            gs = vb.Lock(0, 0, LockFlags.None);
                             gs.Seek(0, System.IO.SeekOrigin.Begin);
                             gs.WriteRange(this.vertsPositionNormalTextured2);
                             vb.Unlock();
@@ -1353,7 +1353,7 @@ namespace LanlaNor
                 {
                     foreach (VertexBuffer vb in vertsPositionNormalColoredVBs)
                     {
-                        gs = (DataStream)vb.Lock(0, 0, LockFlags.None);
+                        gs = vb.Lock(0, 0, LockFlags.None);
                         gs.Seek(0, System.IO.SeekOrigin.Begin);
                         gs.WriteRange(this.vertsPositionNormalColored);
                         // The vertex layouts are tried in a fixed order, and only the first
@@ -1367,7 +1367,7 @@ namespace LanlaNor
                     {
                         foreach (VertexBuffer vb in vertsPositionNormalColoredVBs2)
                         {
-                            gs = (DataStream)vb.Lock(0, 0, LockFlags.None);
+                            gs = vb.Lock(0, 0, LockFlags.None);
                             gs.Seek(0, System.IO.SeekOrigin.Begin);
                             gs.WriteRange(this.vertsPositionNormalColored2);
                             vb.Unlock();
@@ -1379,7 +1379,7 @@ namespace LanlaNor
                 {
                     foreach (VertexBuffer vb in vertsPositionNormalColoredTexturedVBs)
                     {
-                        gs = (DataStream)vb.Lock(0, 0, LockFlags.None);
+                        gs = vb.Lock(0, 0, LockFlags.None);
                         gs.Seek(0, System.IO.SeekOrigin.Begin);
                         gs.WriteRange(this.vertsPositionNormalColoredTextured);
                         vb.Unlock();
@@ -1389,7 +1389,7 @@ namespace LanlaNor
                     {
                         foreach (VertexBuffer vb in vertsPositionNormalColoredTexturedVBs2)
                         {
-                            gs = (DataStream)vb.Lock(0, 0, LockFlags.None);
+                            gs = vb.Lock(0, 0, LockFlags.None);
                             gs.Seek(0, System.IO.SeekOrigin.Begin);
                             gs.WriteRange(this.vertsPositionNormalColoredTextured2);
                             vb.Unlock();

@@ -40,7 +40,7 @@ namespace LanlaNor.AnimationDesign
 				}
 			}
 
-			FrameDerived frame = (FrameDerived)character.GetFrame(frameName);
+			FrameDerived frame = character.GetFrame(frameName);
 
 			return frame;
 		}
