@@ -627,26 +627,26 @@ namespace LanlaNor.AnimationDesign
 
                 if (protectedNameAlreadyUsed.Count > 0)
                 {
-                    string str = "These objects are override-protected:\r\n\r\n";
+                    string message = "These objects are override-protected:\r\n\r\n";
                     foreach (string name in protectedNameAlreadyUsed)
                     {
-                        str += name + "\r\n";
+                        message += name + "\r\n";
                     }
-                    str += "\r\nAction aborted.";
-                    MessageBox.Show(str, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    message += "\r\nAction aborted.";
+                    MessageBox.Show(message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
                 // Overwrites are confirmed once for the whole batch rather than per object.
                 if (duplicatedUnkownButOverridable.Count > 0)
                 {
-                    string str = "These objects will be overridden:\r\n\r\n";
+                    string message = "These objects will be overridden:\r\n\r\n";
                     foreach (string name in duplicatedUnkownButOverridable)
                     {
-                        str += name + "\r\n";
+                        message += name + "\r\n";
                     }
-                    str += "\r\nDo you want to coninue?";
-                    if (DialogResult.Yes != MessageBox.Show(str, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question))
+                    message += "\r\nDo you want to coninue?";
+                    if (DialogResult.Yes != MessageBox.Show(message, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                     {
                         return;
                     }

@@ -759,30 +759,30 @@ namespace LanlaNor.AnimationDesign
 		{
 			get
 			{
-				string text = "";
+				string typeName = "";
 				if (base.isMeshObject)
 				{
 					if (isInstance)
 					{
-						text = "Instance";
+						typeName = "Instance";
 					}
 					else
 					{
 						if (IsCameraObject)
 						{
-							text = "Camera";
+							typeName = "Camera";
 						}
 						else
 						{
-							text = "Standard";
+							typeName = "Standard";
 						}
 					}
 				}
 				else
 				{
-					text = "Spline";
+					typeName = "Spline";
 				}
-				return text;
+				return typeName;
 			}
 		}
 		public ArrayList guidLines = new ArrayList();

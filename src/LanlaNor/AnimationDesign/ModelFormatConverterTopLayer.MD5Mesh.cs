@@ -698,14 +698,14 @@ namespace LanlaNor.AnimationDesign
 
 					if(failedSets.Count > 0)
 					{
-						string text = "Failed to export the following animations:\r\n\r\n";
+						string message = "Failed to export the following animations:\r\n\r\n";
 
 						foreach(AnimationSampler.AnimationSet set in failedSets)
 						{
-							text = text + set.name + "\r\n";
+							message = message + set.name + "\r\n";
 						}
 
-						MessageBox.Show(text, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+						MessageBox.Show(message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}
 
 					if(bipedCopy != null)
