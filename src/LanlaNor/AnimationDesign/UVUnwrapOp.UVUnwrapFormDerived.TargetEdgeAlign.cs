@@ -22,7 +22,7 @@ namespace LanlaNor.AnimationDesign
             {
                 // Set only when objB is null and objA is a border edge; this drives the no-dialog
                 // "snap to twin" path.
-                var flag = false;
+                var snapToTwin = false;
 
                 var uVEdge = (UVEdge)objA;
                 var selectedEdge2 = (UVEdge)objB;
@@ -33,14 +33,14 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (uVEdge.faceA == null || uVEdge.faceB == null)
                     {
-                        flag = true;
-                        foreach (UVEdge edge2 in this.uvPolyEdges)
+                        snapToTwin = true;
+                        foreach (UVEdge twinCandidate in this.uvPolyEdges)
                         {
                             // Another UV edge on the same polygon edge is the same mesh edge cut
                             // into a seam elsewhere in the UV layout.
-                            if (edge2 != uVEdge && edge2.polyEdge == uVEdge.polyEdge)
+                            if (twinCandidate != uVEdge && twinCandidate.polyEdge == uVEdge.polyEdge)
                             {
-                                selectedEdge2 = edge2;
+                                selectedEdge2 = twinCandidate;
                                 break;
                             }
                         }
@@ -53,67 +53,67 @@ namespace LanlaNor.AnimationDesign
                 }
                 // Each edge is looked up in the island that holds it; the first match wins if an
                 // edge were ever listed twice.
-                UVIsland item = null;
-                UVIsland island2 = null;
-                foreach (UVIsland island3 in this.uvIslands)
+                UVIsland edgeIsland = null;
+                UVIsland edge2Island = null;
+                foreach (UVIsland edgeIslandCandidate in this.uvIslands)
                 {
-                    if (island3.uvEdges.Contains(uVEdge))
+                    if (edgeIslandCandidate.uvEdges.Contains(uVEdge))
                     {
-                        item = island3;
+                        edgeIsland = edgeIslandCandidate;
                         break;
                     }
                 }
-                foreach (UVIsland island4 in this.uvIslands)
+                foreach (UVIsland edge2IslandCandidate in this.uvIslands)
                 {
-                    if (island4.uvEdges.Contains(selectedEdge2))
+                    if (edge2IslandCandidate.uvEdges.Contains(selectedEdge2))
                     {
-                        island2 = island4;
+                        edge2Island = edge2IslandCandidate;
                         break;
                     }
                 }
-                if ((item != null) && (island2 != null))
+                if ((edgeIsland != null) && (edge2Island != null))
                 {
                     // Snapping a border edge onto its twin in the same island is not handled here.
-                    if (flag && (item == island2))
+                    if (snapToTwin && (edgeIsland == edge2Island))
                     {
                         return;
                     }
-                    ArrayList array = null;
-                    ArrayList list4 = null;
+                    ArrayList savedEdgeSelection = null;
+                    ArrayList savedEdge2Selection = null;
                     // The user's selection on both islands is saved, replaced by the edge and its
                     // matching border edges for the loop search, and put back afterwards, so the
                     // twin path leaves the visible selection unchanged.
-                    if (flag)
+                    if (snapToTwin)
                     {
-                        array = new ArrayList();
-                        foreach (UVEdge edge3 in item.uvEdges)
+                        savedEdgeSelection = new ArrayList();
+                        foreach (UVEdge edgeIslandEdgeToSave in edgeIsland.uvEdges)
                         {
-                            if (edge3.selected)
+                            if (edgeIslandEdgeToSave.selected)
                             {
-                                array.Add(edge3);
+                                savedEdgeSelection.Add(edgeIslandEdgeToSave);
                             }
                         }
-                        list4 = new ArrayList();
-                        foreach (UVEdge edge4 in island2.uvEdges)
+                        savedEdge2Selection = new ArrayList();
+                        foreach (UVEdge edge2IslandEdgeToSave in edge2Island.uvEdges)
                         {
-                            if (edge4.selected)
+                            if (edge2IslandEdgeToSave.selected)
                             {
-                                list4.Add(edge4);
+                                savedEdge2Selection.Add(edge2IslandEdgeToSave);
                             }
                         }
-                        ArrayList list5 = this.GetMatchingBorderEdges(uVEdge, island2, selectedEdge2);
-                        foreach (UVEdge edge5 in item.uvEdges)
+                        ArrayList matchingBorderEdges = this.GetMatchingBorderEdges(uVEdge, edge2Island, selectedEdge2);
+                        foreach (UVEdge edgeIslandEdgeToClear in edgeIsland.uvEdges)
                         {
-                            edge5.selected = false;
+                            edgeIslandEdgeToClear.selected = false;
                         }
-                        foreach (UVEdge island2Edge in island2.uvEdges)
+                        foreach (UVEdge island2Edge in edge2Island.uvEdges)
                         {
                             island2Edge.selected = false;
                         }
                         uVEdge.selected = true;
-                        foreach (UVEdge edge6 in list5)
+                        foreach (UVEdge matchingBorderEdge in matchingBorderEdges)
                         {
-                            edge6.selected = true;
+                            matchingBorderEdge.selected = true;
                         }
                     }
                     ArrayList edgeLoop = null;
@@ -127,73 +127,73 @@ namespace LanlaNor.AnimationDesign
                     // Loops are searched only in edge or polygon mode or on the twin path, and
                     // only from a selected first edge; otherwise the loop lists stay null and the
                     // single-edge branch runs.
-                    if (((this.cbxEdge.Checked || this.cbxPolygon.Checked) || flag) && (uVEdge.selected && (island2 != null)))
+                    if (((this.cbxEdge.Checked || this.cbxPolygon.Checked) || snapToTwin) && (uVEdge.selected && (edge2Island != null)))
                     {
-                        this.FindMatchingSelectionLoops(item, island2, uVEdge, selectedEdge2, out edgeLoop, out edge2Loop, out edge1LoopVertices, out edge2LoopVertices, out additionalEdgeLoops, out additionalEdge2Loops, out additionalEdge1LoopVertices, out additionalEdge2LoopVertices);
+                        this.FindMatchingSelectionLoops(edgeIsland, edge2Island, uVEdge, selectedEdge2, out edgeLoop, out edge2Loop, out edge1LoopVertices, out edge2LoopVertices, out additionalEdgeLoops, out additionalEdge2Loops, out additionalEdge1LoopVertices, out additionalEdge2LoopVertices);
                     }
                     // Restores the selection saved above, now that the loop search has used the
                     // temporary one.
-                    if (array != null)
+                    if (savedEdgeSelection != null)
                     {
-                        foreach (UVEdge edge7 in item.uvEdges)
+                        foreach (UVEdge edgeIslandEdgeToReset in edgeIsland.uvEdges)
                         {
-                            edge7.selected = false;
+                            edgeIslandEdgeToReset.selected = false;
                         }
-                        foreach (UVEdge edge8 in array)
+                        foreach (UVEdge savedEdge in savedEdgeSelection)
                         {
-                            edge8.selected = true;
+                            savedEdge.selected = true;
                         }
                     }
-                    if (list4 != null)
+                    if (savedEdge2Selection != null)
                     {
-                        foreach (UVEdge edge9 in island2.uvEdges)
+                        foreach (UVEdge edge2IslandEdgeToReset in edge2Island.uvEdges)
                         {
-                            edge9.selected = false;
+                            edge2IslandEdgeToReset.selected = false;
                         }
-                        foreach (UVEdge edge10 in list4)
+                        foreach (UVEdge savedEdge2 in savedEdge2Selection)
                         {
-                            edge10.selected = true;
+                            savedEdge2.selected = true;
                         }
                     }
                     // On the twin path, extra disjoint loops make the match ambiguous, so nothing
                     // is changed.
-                    if (flag && (additionalEdgeLoops.Count > 0))
+                    if (snapToTwin && (additionalEdgeLoops.Count > 0))
                     {
                         return;
                     }
                     // On the twin path, the edge whose midpoint is nearer the cursor (in UV window
                     // pixels) stays put and the other island moves; a tie keeps the swap. Outside
                     // that path alignTarget is false and the order is as passed.
-                    bool alignTarget = flag;
-                    if (flag)
+                    bool alignTarget = snapToTwin;
+                    if (snapToTwin)
                     {
-                        Point point2 = this.ctrlUVWindow.PointToClient(Cursor.Position);
-                        Vector2 vector = new Vector2((float)point2.X, (float)point2.Y);
-                        Vector2 v = base.GetUVWindowPoint(uVEdge.vertA.vagu, uVEdge.vertA.vagv);
-                        Vector2 vector4 = base.GetUVWindowPoint(uVEdge.vertB.vagu, uVEdge.vertB.vagv);
-                        Vector2 vector6 = base.GetUVWindowPoint(selectedEdge2.vertA.vagu, selectedEdge2.vertA.vagv);
-                        Vector2 vector8 = base.GetUVWindowPoint(selectedEdge2.vertB.vagu, selectedEdge2.vertB.vagv);
-                        Vector2 vector10 = 0.5f * (v + vector4);
-                        Vector2 vector11 = 0.5f * (vector6 + vector8);
-                        float num3 = (vector10 - vector).Length();
-                        float num4 = (vector11 - vector).Length();
-                        if (num3 > num4)
+                        Point cursorPoint = this.ctrlUVWindow.PointToClient(Cursor.Position);
+                        Vector2 cursorPosition = new Vector2((float)cursorPoint.X, (float)cursorPoint.Y);
+                        Vector2 edgeStartOnWindow = base.GetUVWindowPoint(uVEdge.vertA.vagu, uVEdge.vertA.vagv);
+                        Vector2 edgeEndOnWindow = base.GetUVWindowPoint(uVEdge.vertB.vagu, uVEdge.vertB.vagv);
+                        Vector2 edge2StartOnWindow = base.GetUVWindowPoint(selectedEdge2.vertA.vagu, selectedEdge2.vertA.vagv);
+                        Vector2 edge2EndOnWindow = base.GetUVWindowPoint(selectedEdge2.vertB.vagu, selectedEdge2.vertB.vagv);
+                        Vector2 edgeMidOnWindow = 0.5f * (edgeStartOnWindow + edgeEndOnWindow);
+                        Vector2 edge2MidOnWindow = 0.5f * (edge2StartOnWindow + edge2EndOnWindow);
+                        float edgeMidCursorDistance = (edgeMidOnWindow - cursorPosition).Length();
+                        float edge2MidCursorDistance = (edge2MidOnWindow - cursorPosition).Length();
+                        if (edgeMidCursorDistance > edge2MidCursorDistance)
                         {
                             alignTarget = false;
                         }
                     }
-                    // Swaps roles so that uVEdge/item is always the side that moves and
-                    // selectedEdge2/island2 the side it moves to.
+                    // Swaps roles so that uVEdge/edgeIsland is always the side that moves and
+                    // selectedEdge2/edge2Island the side it moves to.
                     if (alignTarget)
                     {
-                        UVEdge edge11 = uVEdge;
+                        UVEdge swappedEdge = uVEdge;
                         uVEdge = selectedEdge2;
-                        selectedEdge2 = edge11;
-                        if ((island2 != null) && (island2 != item))
+                        selectedEdge2 = swappedEdge;
+                        if ((edge2Island != null) && (edge2Island != edgeIsland))
                         {
-                            UVIsland island5 = item;
-                            item = island2;
-                            island2 = island5;
+                            UVIsland swappedIsland = edgeIsland;
+                            edgeIsland = edge2Island;
+                            edge2Island = swappedIsland;
                         }
                     }
                     // Loop alignment needs both loops with equal edge counts and equal vertex
@@ -205,12 +205,12 @@ namespace LanlaNor.AnimationDesign
                         // to stay paired with uVEdge and selectedEdge2.
                         if (alignTarget)
                         {
-                            ArrayList list8 = edgeLoop;
+                            ArrayList swappedLoop = edgeLoop;
                             edgeLoop = edge2Loop;
-                            edge2Loop = list8;
-                            ArrayList list9 = edge1LoopVertices;
+                            edge2Loop = swappedLoop;
+                            ArrayList swappedLoopVertices = edge1LoopVertices;
                             edge1LoopVertices = edge2LoopVertices;
-                            edge2LoopVertices = list9;
+                            edge2LoopVertices = swappedLoopVertices;
                         }
                         ArrayList combinedEdgeLoop = new ArrayList();
                         ArrayList combinedEdge2Loop = new ArrayList();
@@ -222,52 +222,52 @@ namespace LanlaNor.AnimationDesign
                         ArrayList edge2LoopVerticesToUseInForm = edge2LoopVertices;
                         // Main loop first, then each extra loop in order on both sides, so index n
                         // still pairs the same vertices across the two lists.
-                        foreach (object edge12 in edgeLoop)
+                        foreach (object mainEdgeLoopEdge in edgeLoop)
                         {
-                            combinedEdgeLoop.Add(edge12);
+                            combinedEdgeLoop.Add(mainEdgeLoopEdge);
                         }
-                        foreach (object edge13 in edge2Loop)
+                        foreach (object mainEdge2LoopEdge in edge2Loop)
                         {
-                            combinedEdge2Loop.Add(edge13);
+                            combinedEdge2Loop.Add(mainEdge2LoopEdge);
                         }
-                        foreach (object vertex in edge1LoopVertices)
+                        foreach (object mainEdge1LoopVertex in edge1LoopVertices)
                         {
-                            combinedEdge1LoopVertices.Add(vertex);
+                            combinedEdge1LoopVertices.Add(mainEdge1LoopVertex);
                         }
-                        foreach (object vertex2 in edge2LoopVertices)
+                        foreach (object mainEdge2LoopVertex in edge2LoopVertices)
                         {
-                            combinedEdge2LoopVertices.Add(vertex2);
+                            combinedEdge2LoopVertices.Add(mainEdge2LoopVertex);
                         }
                         for (int i = 0; i < additionalEdgeLoops.Count; i++)
                         {
-                            ArrayList list10 = (ArrayList)additionalEdgeLoops[i];
-                            foreach (object edge14 in list10)
+                            ArrayList extraEdgeLoop = (ArrayList)additionalEdgeLoops[i];
+                            foreach (object extraEdgeLoopEdge in extraEdgeLoop)
                             {
-                                combinedEdgeLoop.Add(edge14);
+                                combinedEdgeLoop.Add(extraEdgeLoopEdge);
                             }
                         }
                         for (int j = 0; j < additionalEdge2Loops.Count; j++)
                         {
-                            ArrayList list11 = (ArrayList)additionalEdge2Loops[j];
-                            foreach (object edge15 in list11)
+                            ArrayList extraEdge2Loop = (ArrayList)additionalEdge2Loops[j];
+                            foreach (object extraEdge2LoopEdge in extraEdge2Loop)
                             {
-                                combinedEdge2Loop.Add(edge15);
+                                combinedEdge2Loop.Add(extraEdge2LoopEdge);
                             }
                         }
                         for (int k = 0; k < additionalEdge1LoopVertices.Count; k++)
                         {
-                            ArrayList list12 = (ArrayList)additionalEdge1LoopVertices[k];
-                            foreach (object vertex3 in list12)
+                            ArrayList extraEdge1LoopVertices = (ArrayList)additionalEdge1LoopVertices[k];
+                            foreach (object extraEdge1LoopVertex in extraEdge1LoopVertices)
                             {
-                                combinedEdge1LoopVertices.Add(vertex3);
+                                combinedEdge1LoopVertices.Add(extraEdge1LoopVertex);
                             }
                         }
                         for (int m = 0; m < additionalEdge2LoopVertices.Count; m++)
                         {
-                            ArrayList list13 = (ArrayList)additionalEdge2LoopVertices[m];
-                            foreach (object vertex4 in list13)
+                            ArrayList extraEdge2LoopVertices = (ArrayList)additionalEdge2LoopVertices[m];
+                            foreach (object extraEdge2LoopVertex in extraEdge2LoopVertices)
                             {
-                                combinedEdge2LoopVertices.Add(vertex4);
+                                combinedEdge2LoopVertices.Add(extraEdge2LoopVertex);
                             }
                         }
                         edgeLoop = combinedEdgeLoop;
@@ -279,32 +279,32 @@ namespace LanlaNor.AnimationDesign
                         // loops are two sides of one cut and can be sewn.
                         for (int n = 0; n < edge1LoopVertices.Count; n++)
                         {
-                            UVVertex vertex5 = (UVVertex)edge1LoopVertices[n];
-                            UVVertex vertex6 = (UVVertex)edge2LoopVertices[n];
-                            if (vertex5.vertex != vertex6.vertex)
+                            UVVertex pairedVertex1 = (UVVertex)edge1LoopVertices[n];
+                            UVVertex pairedVertex2 = (UVVertex)edge2LoopVertices[n];
+                            if (pairedVertex1.vertex != pairedVertex2.vertex)
                             {
                                 samePolyAligment = false;
                                 break;
                             }
                         }
-                        DialogResult oK = DialogResult.OK;
+                        DialogResult loopAlignDialogResult = DialogResult.OK;
                         bool useAveragedPositionForAlignment = false;
                         bool moveEdgeLoop2ToMatch1 = true;
                         bool autoPose = true;
                         bool isSelectionAffected = false;
                         // The twin path skips the dialog and uses the defaults: snap to the
                         // target, sew, auto pose, whole island.
-                        if (!flag)
+                        if (!snapToTwin)
                         {
-                            UVEdgeLoopAlignOptionForm form = new UVEdgeLoopAlignOptionForm(samePolyAligment, base.graphicWindow, null);
-                            oK = form.ShowDialog();
-                            useAveragedPositionForAlignment = form.avePos;
-                            moveEdgeLoop2ToMatch1 = form.weld;
-                            autoPose = form.AutoPose;
-                            isSelectionAffected = form.AffectSelectedOnly;
-                            form.Dispose();
+                            UVEdgeLoopAlignOptionForm loopAlignOptionForm = new UVEdgeLoopAlignOptionForm(samePolyAligment, base.graphicWindow, null);
+                            loopAlignDialogResult = loopAlignOptionForm.ShowDialog();
+                            useAveragedPositionForAlignment = loopAlignOptionForm.avePos;
+                            moveEdgeLoop2ToMatch1 = loopAlignOptionForm.weld;
+                            autoPose = loopAlignOptionForm.AutoPose;
+                            isSelectionAffected = loopAlignOptionForm.AffectSelectedOnly;
+                            loopAlignOptionForm.Dispose();
                         }
-                        if (oK == DialogResult.OK)
+                        if (loopAlignDialogResult == DialogResult.OK)
                         {
                             // Records the undo state before any UV is changed; every branch below
                             // must confirm, unconfirm or roll back this key.
@@ -313,13 +313,13 @@ namespace LanlaNor.AnimationDesign
                             // Auto pose moves the whole island into place before the vertex snap.
                             // aToZPositions keeps the island's positions from before the pose, as
                             // the starting state for the sew undo.
-                            if (autoPose && item != island2)
+                            if (autoPose && edgeIsland != edge2Island)
                             {
                                 aToZPositions = new ArrayList();
-                                for (int num6 = 0; num6 < item.uvVertices.Count; num6++)
+                                for (int poseVertexIndex = 0; poseVertexIndex < edgeIsland.uvVertices.Count; poseVertexIndex++)
                                 {
-                                    UVVertex vertex7 = (UVVertex)item.uvVertices[num6];
-                                    aToZPositions.Add(new Vector2(vertex7.vagu, vertex7.vagv));
+                                    UVVertex poseVertex = (UVVertex)edgeIsland.uvVertices[poseVertexIndex];
+                                    aToZPositions.Add(new Vector2(poseVertex.vagu, poseVertex.vagv));
                                 }
                                 // Mirroring is considered only when both edges are borders. Each
                                 // loop counts as flipped if more of its edges touch a flipped face
@@ -329,47 +329,47 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     if ((selectedEdge2.faceA == null) || (selectedEdge2.faceB == null))
                                     {
-                                        int num7 = 0;
-                                        int num8 = 0;
-                                        foreach (UVEdge edge16 in edgeLoop)
+                                        int unflippedEdgeCount = 0;
+                                        int flippedEdgeCount = 0;
+                                        foreach (UVEdge edgeLoopEdge in edgeLoop)
                                         {
-                                            if ((edge16.faceA != null) && UVFace.Flipped(edge16.faceA))
+                                            if ((edgeLoopEdge.faceA != null) && UVFace.Flipped(edgeLoopEdge.faceA))
                                             {
-                                                num8++;
+                                                flippedEdgeCount++;
                                             }
-                                            else if ((edge16.faceB != null) && UVFace.Flipped(edge16.faceB))
+                                            else if ((edgeLoopEdge.faceB != null) && UVFace.Flipped(edgeLoopEdge.faceB))
                                             {
-                                                num8++;
+                                                flippedEdgeCount++;
                                             }
                                             else
                                             {
-                                                num7++;
+                                                unflippedEdgeCount++;
                                             }
                                         }
-                                        bool flag3 = num8 > num7;
-                                        num7 = 0;
-                                        num8 = 0;
-                                        foreach (UVEdge edge17 in edge2Loop)
+                                        bool edgeLoopFlipped = flippedEdgeCount > unflippedEdgeCount;
+                                        unflippedEdgeCount = 0;
+                                        flippedEdgeCount = 0;
+                                        foreach (UVEdge edge2LoopEdge in edge2Loop)
                                         {
-                                            if ((edge17.faceA != null) && UVFace.Flipped(edge17.faceA))
+                                            if ((edge2LoopEdge.faceA != null) && UVFace.Flipped(edge2LoopEdge.faceA))
                                             {
-                                                num8++;
+                                                flippedEdgeCount++;
                                             }
-                                            else if ((edge17.faceB != null) && UVFace.Flipped(edge17.faceB))
+                                            else if ((edge2LoopEdge.faceB != null) && UVFace.Flipped(edge2LoopEdge.faceB))
                                             {
-                                                num8++;
+                                                flippedEdgeCount++;
                                             }
                                             else
                                             {
-                                                num7++;
+                                                unflippedEdgeCount++;
                                             }
                                         }
-                                        bool flag4 = num8 > num7;
-                                        if (flag3 != flag4)
+                                        bool edge2LoopFlipped = flippedEdgeCount > unflippedEdgeCount;
+                                        if (edgeLoopFlipped != edge2LoopFlipped)
                                         {
-                                            foreach (UVVertex vertex8 in item.uvVertices)
+                                            foreach (UVVertex mirroredVertex in edgeIsland.uvVertices)
                                             {
-                                                vertex8.vagu = 1f - vertex8.vagu;
+                                                mirroredVertex.vagu = 1f - mirroredVertex.vagu;
                                             }
                                         }
                                     }
@@ -377,187 +377,187 @@ namespace LanlaNor.AnimationDesign
                                 // The loops are treated as chords from first to last vertex. Each
                                 // chord gets a frame in the XZ plane: its midpoint as origin, its
                                 // direction as X, up as Y and X×up as Z.
-                                UVVertex vertex9 = (UVVertex)edge1LoopVerticesToUseInForm[0];
-                                UVVertex vertex10 = (UVVertex)edge1LoopVerticesToUseInForm[edge1LoopVerticesToUseInForm.Count - 1];
-                                UVVertex vertex11 = (UVVertex)edge2LoopVerticesToUseInForm[0];
-                                UVVertex vertex12 = (UVVertex)edge2LoopVerticesToUseInForm[edge2LoopVerticesToUseInForm.Count - 1];
-                                Vector2 vector12 = new Vector2(vertex9.vagu, vertex9.vagv);
-                                Vector2 vector13 = new Vector2(vertex10.vagu, vertex10.vagv);
-                                Vector2 vector14 = new Vector2(vertex11.vagu, vertex11.vagv);
-                                Vector2 vector15 = new Vector2(vertex12.vagu, vertex12.vagv);
-                                Vector2 vector16 = 0.5f * (vector12 + vector13);
-                                Vector2 vector17 = vector13 - vector12;
-                                Vector2 vector18 = 0.5f * (vector14 + vector15);
-                                Vector2 vector19 = vector15 - vector14;
-                                Vector3 vec = My3DUtil.NormalizeVector3(new Vector3(vector17.X, 0f, vector17.Y));
-                                Vector3 vector21 = My3DUtil.NormalizeVector3(new Vector3(vector19.X, 0f, vector19.Y));
+                                UVVertex edgeLoopFirstVertex = (UVVertex)edge1LoopVerticesToUseInForm[0];
+                                UVVertex edgeLoopLastVertex = (UVVertex)edge1LoopVerticesToUseInForm[edge1LoopVerticesToUseInForm.Count - 1];
+                                UVVertex edge2LoopFirstVertex = (UVVertex)edge2LoopVerticesToUseInForm[0];
+                                UVVertex edge2LoopLastVertex = (UVVertex)edge2LoopVerticesToUseInForm[edge2LoopVerticesToUseInForm.Count - 1];
+                                Vector2 edgeLoopFirstUV = new Vector2(edgeLoopFirstVertex.vagu, edgeLoopFirstVertex.vagv);
+                                Vector2 edgeLoopLastUV = new Vector2(edgeLoopLastVertex.vagu, edgeLoopLastVertex.vagv);
+                                Vector2 edge2LoopFirstUV = new Vector2(edge2LoopFirstVertex.vagu, edge2LoopFirstVertex.vagv);
+                                Vector2 edge2LoopLastUV = new Vector2(edge2LoopLastVertex.vagu, edge2LoopLastVertex.vagv);
+                                Vector2 edgeChordMid = 0.5f * (edgeLoopFirstUV + edgeLoopLastUV);
+                                Vector2 edgeChord = edgeLoopLastUV - edgeLoopFirstUV;
+                                Vector2 edge2ChordMid = 0.5f * (edge2LoopFirstUV + edge2LoopLastUV);
+                                Vector2 edge2Chord = edge2LoopLastUV - edge2LoopFirstUV;
+                                Vector3 edgeChordDirection = My3DUtil.NormalizeVector3(new Vector3(edgeChord.X, 0f, edgeChord.Y));
+                                Vector3 edge2ChordDirection = My3DUtil.NormalizeVector3(new Vector3(edge2Chord.X, 0f, edge2Chord.Y));
                                 // A loop whose first and last vertices coincide, such as a closed
                                 // loop, has no direction, so the pose step is skipped.
-                                if ((vec != Vector3.Zero) && (vector21 != Vector3.Zero))
+                                if ((edgeChordDirection != Vector3.Zero) && (edge2ChordDirection != Vector3.Zero))
                                 {
                                     Vector3 up = new Vector3(0f, 1f, 0f);
-                                    Vector3 vector24 = Vector3.Cross(vec, up);
-                                    Vector3 vector25 = Vector3.Cross(vector21, up);
-                                    Matrix matrix = Matrix.Translation(new Vector3(vector16.X, 0f, vector16.Y));
-                                    matrix.M11 = vec.X;
-                                    matrix.M12 = vec.Y;
-                                    matrix.M13 = vec.Z;
-                                    matrix.M21 = up.X;
-                                    matrix.M22 = up.Y;
-                                    matrix.M23 = up.Z;
-                                    matrix.M31 = vector24.X;
-                                    matrix.M32 = vector24.Y;
-                                    matrix.M33 = vector24.Z;
-                                    var matrix2 = Matrix.Translation(new Vector3(vector18.X, 0f, vector18.Y));
-                                    matrix2.M11 = vector21.X;
-                                    matrix2.M12 = vector21.Y;
-                                    matrix2.M13 = vector21.Z;
-                                    matrix2.M21 = up.X;
-                                    matrix2.M22 = up.Y;
-                                    matrix2.M23 = up.Z;
-                                    matrix2.M31 = vector25.X;
-                                    matrix2.M32 = vector25.Y;
-                                    matrix2.M33 = vector25.Z;
+                                    Vector3 edgeChordSide = Vector3.Cross(edgeChordDirection, up);
+                                    Vector3 edge2ChordSide = Vector3.Cross(edge2ChordDirection, up);
+                                    Matrix edgeChordFrame = Matrix.Translation(new Vector3(edgeChordMid.X, 0f, edgeChordMid.Y));
+                                    edgeChordFrame.M11 = edgeChordDirection.X;
+                                    edgeChordFrame.M12 = edgeChordDirection.Y;
+                                    edgeChordFrame.M13 = edgeChordDirection.Z;
+                                    edgeChordFrame.M21 = up.X;
+                                    edgeChordFrame.M22 = up.Y;
+                                    edgeChordFrame.M23 = up.Z;
+                                    edgeChordFrame.M31 = edgeChordSide.X;
+                                    edgeChordFrame.M32 = edgeChordSide.Y;
+                                    edgeChordFrame.M33 = edgeChordSide.Z;
+                                    var edge2ChordFrame = Matrix.Translation(new Vector3(edge2ChordMid.X, 0f, edge2ChordMid.Y));
+                                    edge2ChordFrame.M11 = edge2ChordDirection.X;
+                                    edge2ChordFrame.M12 = edge2ChordDirection.Y;
+                                    edge2ChordFrame.M13 = edge2ChordDirection.Z;
+                                    edge2ChordFrame.M21 = up.X;
+                                    edge2ChordFrame.M22 = up.Y;
+                                    edge2ChordFrame.M23 = up.Z;
+                                    edge2ChordFrame.M31 = edge2ChordSide.X;
+                                    edge2ChordFrame.M32 = edge2ChordSide.Y;
+                                    edge2ChordFrame.M33 = edge2ChordSide.Z;
                                     // Scale is the ratio of the target loop's polyline length to
                                     // the moving loop's. For example, lengths 2 and 3 give a scale
                                     // of 1.5.
-                                    float num9 = 0f;
-                                    for (int num10 = 0; num10 < (edge1LoopVerticesToUseInForm.Count - 1); num10++)
+                                    float edgeLoopLength = 0f;
+                                    for (int edgeLoopVertexIndex = 0; edgeLoopVertexIndex < (edge1LoopVerticesToUseInForm.Count - 1); edgeLoopVertexIndex++)
                                     {
-                                        UVVertex currentVertex = (UVVertex)edge1LoopVerticesToUseInForm[num10];
-                                        UVVertex nextVertex = (UVVertex)edge1LoopVerticesToUseInForm[num10 + 1];
-                                        num9 += (new Vector2(currentVertex.vagu, currentVertex.vagv) - new Vector2(nextVertex.vagu, nextVertex.vagv)).Length();
+                                        UVVertex currentVertex = (UVVertex)edge1LoopVerticesToUseInForm[edgeLoopVertexIndex];
+                                        UVVertex nextVertex = (UVVertex)edge1LoopVerticesToUseInForm[edgeLoopVertexIndex + 1];
+                                        edgeLoopLength += (new Vector2(currentVertex.vagu, currentVertex.vagv) - new Vector2(nextVertex.vagu, nextVertex.vagv)).Length();
                                     }
-                                    float num11 = 0f;
-                                    for (int num12 = 0; num12 < (edge2LoopVerticesToUseInForm.Count - 1); num12++)
+                                    float edge2LoopLength = 0f;
+                                    for (int edge2LoopVertexIndex = 0; edge2LoopVertexIndex < (edge2LoopVerticesToUseInForm.Count - 1); edge2LoopVertexIndex++)
                                     {
-                                        UVVertex currentVertex = (UVVertex)edge2LoopVerticesToUseInForm[num12];
-                                        UVVertex nextVertex = (UVVertex)edge2LoopVerticesToUseInForm[num12 + 1];
-                                        num11 += (new Vector2(currentVertex.vagu, currentVertex.vagv) - new Vector2(nextVertex.vagu, nextVertex.vagv)).Length();
+                                        UVVertex currentVertex = (UVVertex)edge2LoopVerticesToUseInForm[edge2LoopVertexIndex];
+                                        UVVertex nextVertex = (UVVertex)edge2LoopVerticesToUseInForm[edge2LoopVertexIndex + 1];
+                                        edge2LoopLength += (new Vector2(currentVertex.vagu, currentVertex.vagv) - new Vector2(nextVertex.vagu, nextVertex.vagv)).Length();
                                     }
-                                    float num13 = num11 / num9;
+                                    float loopLengthRatio = edge2LoopLength / edgeLoopLength;
                                     // Degenerate ratios, including the ones from a zero-length
                                     // loop, fall back to 1 so the island is not blown up or
                                     // collapsed.
-                                    if ((num13 > 1000000f) || (num13 < 1E-06f))
+                                    if ((loopLengthRatio > 1000000f) || (loopLengthRatio < 1E-06f))
                                     {
-                                        num13 = 1f;
+                                        loopLengthRatio = 1f;
                                     }
                                     // Maps the moving frame to the origin, scales it, then places
                                     // it in the target frame. This rotates and moves the island so
                                     // its chord lies on the target's.
-                                    Matrix matrix3 = Matrix.Invert(matrix) * Matrix.Scaling(new Vector3(num13, num13, num13)) * matrix2;
-                                    foreach (UVVertex vertex13 in item.uvVertices)
+                                    Matrix poseTransform = Matrix.Invert(edgeChordFrame) * Matrix.Scaling(new Vector3(loopLengthRatio, loopLengthRatio, loopLengthRatio)) * edge2ChordFrame;
+                                    foreach (UVVertex posedVertex in edgeIsland.uvVertices)
                                     {
-                                        Vector3 vector26 = Vector3.TransformCoordinate(new Vector3(vertex13.vagu, 0f, vertex13.vagv), matrix3);
-                                        vertex13.vagu = vector26.X;
-                                        vertex13.vagv = vector26.Z;
+                                        Vector3 posedPosition = Vector3.TransformCoordinate(new Vector3(posedVertex.vagu, 0f, posedVertex.vagv), poseTransform);
+                                        posedVertex.vagu = posedPosition.X;
+                                        posedVertex.vagv = posedPosition.Z;
                                     }
                                 }
                             }
-                            // list15 holds the target positions, and edgeLoopToUseInUndo the
+                            // targetPositions holds the target positions, and edgeLoopToUseInUndo the
                             // midpoints of each pair used for averaged alignment.
-                            ArrayList list15 = new ArrayList();
+                            ArrayList targetPositions = new ArrayList();
                             ArrayList edgeLoopToUseInUndo = new ArrayList();
-                            for (int num14 = 0; num14 < edge1LoopVertices.Count; num14++)
+                            for (int pairIndex = 0; pairIndex < edge1LoopVertices.Count; pairIndex++)
                             {
-                                UVVertex vertex14 = (UVVertex)edge1LoopVertices[num14];
-                                UVVertex vertex15 = (UVVertex)edge2LoopVertices[num14];
-                                Vector2 position1 = new Vector2(vertex14.vagu, vertex14.vagv);
-                                Vector2 vector28 = new Vector2(vertex15.vagu, vertex15.vagv);
-                                list15.Add(vector28);
-                                edgeLoopToUseInUndo.Add((position1 + vector28) * 0.5f);
+                                UVVertex movingLoopVertex = (UVVertex)edge1LoopVertices[pairIndex];
+                                UVVertex targetLoopVertex = (UVVertex)edge2LoopVertices[pairIndex];
+                                Vector2 position1 = new Vector2(movingLoopVertex.vagu, movingLoopVertex.vagv);
+                                Vector2 targetPosition = new Vector2(targetLoopVertex.vagu, targetLoopVertex.vagv);
+                                targetPositions.Add(targetPosition);
+                                edgeLoopToUseInUndo.Add((position1 + targetPosition) * 0.5f);
                             }
-                            ArrayList list17 = new ArrayList();
+                            ArrayList loopMovedVertices = new ArrayList();
                             ArrayList vertices = new ArrayList();
-                            ArrayList list24 = new ArrayList();
+                            ArrayList loopPositionsAfter = new ArrayList();
                             // Starting positions for the sew undo: pre-pose positions for the
                             // moving island when auto pose ran, current ones otherwise, followed
-                            // by the target island. The order must match list17.
-                            for (int num15 = 0; num15 < item.uvVertices.Count; num15++)
+                            // by the target island. The order must match loopMovedVertices.
+                            for (int islandVertexIndex = 0; islandVertexIndex < edgeIsland.uvVertices.Count; islandVertexIndex++)
                             {
-                                UVVertex vertex16 = (UVVertex)item.uvVertices[num15];
-                                list17.Add(vertex16);
+                                UVVertex islandVertex = (UVVertex)edgeIsland.uvVertices[islandVertexIndex];
+                                loopMovedVertices.Add(islandVertex);
                                 if (aToZPositions != null)
                                 {
-                                    vertices.Add(aToZPositions[num15]);
+                                    vertices.Add(aToZPositions[islandVertexIndex]);
                                 }
                                 else
                                 {
-                                    vertices.Add(new Vector2(vertex16.vagu, vertex16.vagv));
+                                    vertices.Add(new Vector2(islandVertex.vagu, islandVertex.vagv));
                                 }
                             }
-                            foreach (UVVertex vertex17 in island2.uvVertices)
+                            foreach (UVVertex edge2IslandVertex in edge2Island.uvVertices)
                             {
-                                list17.Add(vertex17);
-                                vertices.Add(new Vector2(vertex17.vagu, vertex17.vagv));
+                                loopMovedVertices.Add(edge2IslandVertex);
+                                vertices.Add(new Vector2(edge2IslandVertex.vagu, edge2IslandVertex.vagv));
                             }
                             // For one island, or for selected-only alignment, vertices are moved
                             // directly rather than through one island Align per side.
-                            if ((item == island2) || isSelectionAffected)
+                            if ((edgeIsland == edge2Island) || isSelectionAffected)
                             {
                                 if (useAveragedPositionForAlignment)
                                 {
-                                    ArrayList list18 = new ArrayList();
-                                    foreach (UVEdge edge22 in edgeLoop)
+                                    ArrayList alignEdges = new ArrayList();
+                                    foreach (UVEdge alignEdgeFromLoop1 in edgeLoop)
                                     {
-                                        list18.Add(edge22);
+                                        alignEdges.Add(alignEdgeFromLoop1);
                                     }
-                                    foreach (UVEdge edge23 in edge2Loop)
+                                    foreach (UVEdge alignEdgeFromLoop2 in edge2Loop)
                                     {
-                                        list18.Add(edge23);
+                                        alignEdges.Add(alignEdgeFromLoop2);
                                     }
-                                    ArrayList list19 = new ArrayList();
-                                    foreach (UVVertex vertex18 in edge1LoopVertices)
+                                    ArrayList alignVertices = new ArrayList();
+                                    foreach (UVVertex alignVertexFromLoop1 in edge1LoopVertices)
                                     {
-                                        list19.Add(vertex18);
+                                        alignVertices.Add(alignVertexFromLoop1);
                                     }
-                                    foreach (UVVertex vertex19 in edge2LoopVertices)
+                                    foreach (UVVertex alignVertexFromLoop2 in edge2LoopVertices)
                                     {
-                                        list19.Add(vertex19);
+                                        alignVertices.Add(alignVertexFromLoop2);
                                     }
-                                    ArrayList list20 = new ArrayList();
-                                    // Always true here, so list20 always gets the midpoints,
+                                    ArrayList alignPositions = new ArrayList();
+                                    // Always true here, so alignPositions always gets the midpoints,
                                     // twice, to line up with the combined edge and vertex lists.
                                     if (useAveragedPositionForAlignment)
                                     {
                                         foreach (Vector2 averagedPosition in edgeLoopToUseInUndo)
                                         {
-                                            list20.Add(averagedPosition);
+                                            alignPositions.Add(averagedPosition);
                                         }
-                                        foreach (Vector2 vector35 in edgeLoopToUseInUndo)
+                                        foreach (Vector2 averagedPositionForLoop2 in edgeLoopToUseInUndo)
                                         {
-                                            list20.Add(vector35);
+                                            alignPositions.Add(averagedPositionForLoop2);
                                         }
                                     }
                                     else
                                     {
-                                        foreach (Vector2 vector36 in list15)
+                                        foreach (Vector2 targetPositionForLoop1 in targetPositions)
                                         {
-                                            list20.Add(vector36);
+                                            alignPositions.Add(targetPositionForLoop1);
                                         }
-                                        foreach (Vector2 vector37 in list15)
+                                        foreach (Vector2 targetPositionForLoop2 in targetPositions)
                                         {
-                                            list20.Add(vector37);
+                                            alignPositions.Add(targetPositionForLoop2);
                                         }
                                     }
                                     // With affect-selected-only and averaged position, no vertex
                                     // is moved in this branch.
                                     if (!isSelectionAffected)
                                     {
-                                        item.Align(list18, list19, list20);
+                                        edgeIsland.Align(alignEdges, alignVertices, alignPositions);
                                     }
                                 }
                                 else
                                 {
                                     // Plain snap: each moving vertex takes its partner's UV
                                     // exactly.
-                                    for (int num20 = 0; num20 < edge1LoopVertices.Count; num20++)
+                                    for (int snapIndex = 0; snapIndex < edge1LoopVertices.Count; snapIndex++)
                                     {
-                                        UVVertex vertex22 = (UVVertex)edge1LoopVertices[num20];
-                                        UVVertex vertex23 = (UVVertex)edge2LoopVertices[num20];
-                                        vertex22.vagu = vertex23.vagu;
-                                        vertex22.vagv = vertex23.vagv;
+                                        UVVertex snappedVertex = (UVVertex)edge1LoopVertices[snapIndex];
+                                        UVVertex snapTargetVertex = (UVVertex)edge2LoopVertices[snapIndex];
+                                        snappedVertex.vagu = snapTargetVertex.vagu;
+                                        snappedVertex.vagv = snapTargetVertex.vagv;
                                     }
                                 }
                             }
@@ -565,38 +565,38 @@ namespace LanlaNor.AnimationDesign
                             {
                                 // Averaged mode moves both islands onto the shared midpoints;
                                 // otherwise only the moving island goes to the target.
-                                item.Align(edgeLoop, edge1LoopVertices, edgeLoopToUseInUndo);
-                                island2.Align(edge2Loop, edge2LoopVertices, edgeLoopToUseInUndo);
+                                edgeIsland.Align(edgeLoop, edge1LoopVertices, edgeLoopToUseInUndo);
+                                edge2Island.Align(edge2Loop, edge2LoopVertices, edgeLoopToUseInUndo);
                             }
                             else
                             {
-                                item.Align(edgeLoop, edge1LoopVertices, list15);
+                                edgeIsland.Align(edgeLoop, edge1LoopVertices, targetPositions);
                             }
                             // Sewing replaces the temporary key with a sew step whose undo covers
-                            // the before-and-after UVs of both islands. list24 is the after state,
-                            // in the same vertex order as list17.
+                            // the before-and-after UVs of both islands. loopPositionsAfter is the after state,
+                            // in the same vertex order as loopMovedVertices.
                             if (moveEdgeLoop2ToMatch1 && samePolyAligment)
                             {
                                 base.UnconfirmUVMoveKey();
-                                ArrayList list22 = edge1LoopVertices;
+                                ArrayList loopSewVerticesA = edge1LoopVertices;
                                 ArrayList redoVerticesToMove = edge2LoopVertices;
-                                foreach (UVVertex vertex24 in item.uvVertices)
+                                foreach (UVVertex sewnVertex in edgeIsland.uvVertices)
                                 {
-                                    list24.Add(new Vector2(vertex24.vagu, vertex24.vagv));
+                                    loopPositionsAfter.Add(new Vector2(sewnVertex.vagu, sewnVertex.vagv));
                                 }
-                                foreach (UVVertex vertex25 in island2.uvVertices)
+                                foreach (UVVertex sewTargetVertex in edge2Island.uvVertices)
                                 {
-                                    list24.Add(new Vector2(vertex25.vagu, vertex25.vagv));
+                                    loopPositionsAfter.Add(new Vector2(sewTargetVertex.vagu, sewTargetVertex.vagv));
                                 }
                                 // Clears the pelt flag on the moving loop's mesh edges before they
                                 // are turned into seams.
-                                foreach (UVEdge edge24 in edgeLoop)
+                                foreach (UVEdge sewnEdge in edgeLoop)
                                 {
-                                    ((Component)edge24.polyEdge.component).ar_EdgeModelingAidInfos[edge24.polyEdge.edgeIndexInArray].isUVPeltEdge = false;
+                                    ((Component)sewnEdge.polyEdge.component).ar_EdgeModelingAidInfos[sewnEdge.polyEdge.edgeIndexInArray].isUVPeltEdge = false;
                                 }
-                                this.operation.ConvertPeltEdgeSelectionToUVSeams(list22, redoVerticesToMove, list17, vertices, list24, "Sew UV");
+                                this.operation.ConvertPeltEdgeSelectionToUVSeams(loopSewVerticesA, redoVerticesToMove, loopMovedVertices, vertices, loopPositionsAfter, "Sew UV");
                             }
-                            else if (flag)
+                            else if (snapToTwin)
                             {
                                 // The twin path without a sew rolls back all its changes.
                                 this.operation.modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
@@ -607,7 +607,7 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                     }
-                    else if (!flag)
+                    else if (!snapToTwin)
                     {
                         // The edges can be sewn only when both are borders of the same mesh edge,
                         // in either direction; the dialog only offers "affect selected" in that
@@ -626,12 +626,12 @@ namespace LanlaNor.AnimationDesign
                             }
                         }
                         bool isSelectionAffected = isSamePosition;
-                        UVEdgeAlignOptionForm form2 = new UVEdgeAlignOptionForm(isSelectionAffected, base.graphicWindow, null);
-                        form2.ShowDialog();
-                        bool align = form2.align;
-                        bool alignScale = form2.alignScale;
-                        bool weldScale = form2.weldScale;
-                        form2.Dispose();
+                        UVEdgeAlignOptionForm edgeAlignOptionForm = new UVEdgeAlignOptionForm(isSelectionAffected, base.graphicWindow, null);
+                        edgeAlignOptionForm.ShowDialog();
+                        bool align = edgeAlignOptionForm.align;
+                        bool alignScale = edgeAlignOptionForm.alignScale;
+                        bool weldScale = edgeAlignOptionForm.weldScale;
+                        edgeAlignOptionForm.Dispose();
                         // Cancelling all three options changes nothing, and no undo key is made.
                         if ((align || alignScale) || weldScale)
                         {
@@ -639,40 +639,40 @@ namespace LanlaNor.AnimationDesign
                             // Positions before any transform, used as the "before" state if a sew
                             // follows.
                             ArrayList aToZPositions = new ArrayList();
-                            foreach (UVVertex vertex26 in item.uvVertices)
+                            foreach (UVVertex beforeVertex in edgeIsland.uvVertices)
                             {
-                                aToZPositions.Add(new Vector2(vertex26.vagu, vertex26.vagv));
+                                aToZPositions.Add(new Vector2(beforeVertex.vagu, beforeVertex.vagv));
                             }
-                            if (item != island2)
+                            if (edgeIsland != edge2Island)
                             {
                                 // The moving island is mirrored (u becomes 1-u) when exactly one
                                 // of the two edges touches a flipped face, so its winding matches
                                 // before the weld.
                                 if (weldScale)
                                 {
-                                    bool flag9 = false;
+                                    bool edgeTouchesFlippedFace = false;
                                     if ((uVEdge.faceA != null) && UVFace.Flipped(uVEdge.faceA))
                                     {
-                                        flag9 = true;
+                                        edgeTouchesFlippedFace = true;
                                     }
                                     else if ((uVEdge.faceB != null) && UVFace.Flipped(uVEdge.faceB))
                                     {
-                                        flag9 = true;
+                                        edgeTouchesFlippedFace = true;
                                     }
-                                    bool flag10 = false;
+                                    bool edge2TouchesFlippedFace = false;
                                     if ((selectedEdge2.faceA != null) && UVFace.Flipped(selectedEdge2.faceA))
                                     {
-                                        flag10 = true;
+                                        edge2TouchesFlippedFace = true;
                                     }
                                     else if ((selectedEdge2.faceB != null) && UVFace.Flipped(selectedEdge2.faceB))
                                     {
-                                        flag10 = true;
+                                        edge2TouchesFlippedFace = true;
                                     }
-                                    if (flag9 != flag10)
+                                    if (edgeTouchesFlippedFace != edge2TouchesFlippedFace)
                                     {
-                                        foreach (UVVertex vertex27 in item.uvVertices)
+                                        foreach (UVVertex mirroredIslandVertex in edgeIsland.uvVertices)
                                         {
-                                            vertex27.vagu = 1f - vertex27.vagu;
+                                            mirroredIslandVertex.vagu = 1f - mirroredIslandVertex.vagu;
                                         }
                                     }
                                 }
@@ -688,92 +688,92 @@ namespace LanlaNor.AnimationDesign
                                     useScaleAlignmentForAffect1Only = false;
                                 }
                             }
-                            Vector3 vector39 = new Vector3(uVEdge.vertA.vagu, uVEdge.vertA.vagv, 0f);
-                            Vector3 vector40 = new Vector3(uVEdge.vertB.vagu, uVEdge.vertB.vagv, 0f);
-                            Vector3 vector41 = new Vector3(selectedEdge2.vertA.vagu, selectedEdge2.vertA.vagv, 0f);
-                            Vector3 vector42 = new Vector3(selectedEdge2.vertB.vagu, selectedEdge2.vertB.vagv, 0f);
+                            Vector3 edgeStart = new Vector3(uVEdge.vertA.vagu, uVEdge.vertA.vagv, 0f);
+                            Vector3 edgeEnd = new Vector3(uVEdge.vertB.vagu, uVEdge.vertB.vagv, 0f);
+                            Vector3 edge2Start = new Vector3(selectedEdge2.vertA.vagu, selectedEdge2.vertA.vagv, 0f);
+                            Vector3 edge2End = new Vector3(selectedEdge2.vertB.vagu, selectedEdge2.vertB.vagv, 0f);
                             // For a sew with the edges running in opposite directions, the target
                             // ends are swapped so vertA goes onto the same mesh vertex.
                             if (weldScale && (uVEdge.vertA.vertex == selectedEdge2.vertB.vertex) && (uVEdge.vertB.vertex == selectedEdge2.vertA.vertex))
                             {
-                                Vector3 vector43 = vector41;
-                                vector41 = vector42;
-                                vector42 = vector43;
+                                Vector3 swappedEnd = edge2Start;
+                                edge2Start = edge2End;
+                                edge2End = swappedEnd;
                             }
-                            Vector3 vector44 = 0.5f * (vector39 + vector40);
-                            Vector3 vector45 = 0.5f * (vector41 + vector42);
-                            Vector3 vector46 = vector40 - vector39;
-                            Vector3 vector47 = vector42 - vector41;
-                            Vector3 vector48 = My3DUtil.NormalizeVector3(vector46);
-                            Vector3 vector49 = My3DUtil.NormalizeVector3(vector47);
+                            Vector3 edgeMid = 0.5f * (edgeStart + edgeEnd);
+                            Vector3 edge2Mid = 0.5f * (edge2Start + edge2End);
+                            Vector3 edgeVector = edgeEnd - edgeStart;
+                            Vector3 edge2Vector = edge2End - edge2Start;
+                            Vector3 edgeDirection = My3DUtil.NormalizeVector3(edgeVector);
+                            Vector3 edge2Direction = My3DUtil.NormalizeVector3(edge2Vector);
                             // Target-to-source length ratio. A zero-length moving edge gives
-                            // Infinity or NaN, but then vector48 is zero and this branch is
+                            // Infinity or NaN, but then edgeDirection is zero and this branch is
                             // skipped.
-                            float num22 = vector47.Length() / vector46.Length();
-                            if ((vector48 != Vector3.Zero) && (vector49 != Vector3.Zero))
+                            float edgeLengthRatio = edge2Vector.Length() / edgeVector.Length();
+                            if ((edgeDirection != Vector3.Zero) && (edge2Direction != Vector3.Zero))
                             {
-                                if (useScaleAlignmentForAffect1Only && (Vector3.Dot(vector48, vector49) < 0f))
+                                if (useScaleAlignmentForAffect1Only && (Vector3.Dot(edgeDirection, edge2Direction) < 0f))
                                 {
-                                    vector49 = -vector49;
+                                    edge2Direction = -edge2Direction;
                                 }
-                                float angleBetweenTwoVectors = My3DUtil.GetAngleBetweenTwoVectors(vector48, vector49, new Vector3(0f, 0f, 1f));
-                                Matrix matrix5 = Matrix.Translation(vector44);
-                                Matrix matrix6 = Matrix.Translation(vector45);
+                                float angleBetweenTwoVectors = My3DUtil.GetAngleBetweenTwoVectors(edgeDirection, edge2Direction, new Vector3(0f, 0f, 1f));
+                                Matrix edgeMidTranslation = Matrix.Translation(edgeMid);
+                                Matrix edge2MidTranslation = Matrix.Translation(edge2Mid);
                                 if ((align || alignScale) || weldScale)
                                 {
-                                    ArrayList list25 = new ArrayList();
+                                    ArrayList edgeMovedVertices = new ArrayList();
                                     ArrayList vertices = new ArrayList();
-                                    foreach (UVVertex vertex28 in item.uvVertices)
+                                    foreach (UVVertex edgeMovedVertex in edgeIsland.uvVertices)
                                     {
-                                        list25.Add(vertex28);
+                                        edgeMovedVertices.Add(edgeMovedVertex);
                                     }
-                                    Matrix matrix7 = Matrix.Identity;
+                                    Matrix scaleMatrix = Matrix.Identity;
                                     if (alignScale || weldScale)
                                     {
-                                        matrix7 = Matrix.Scaling(num22, num22, 1f);
+                                        scaleMatrix = Matrix.Scaling(edgeLengthRatio, edgeLengthRatio, 1f);
                                     }
                                     // Moves the moving edge's midpoint to the origin, rotates it
                                     // by the angle between the edges about the UV normal, scales
                                     // it if asked, and puts it on the target midpoint.
-                                    Matrix matrix8 = ((Matrix.Invert(matrix5)
+                                    Matrix alignTransform = ((Matrix.Invert(edgeMidTranslation)
                                         * Matrix.RotationZ(angleBetweenTwoVectors))
-                                        * matrix7)
-                                        * matrix6;
-                                    foreach (UVVertex vertex29 in item.uvVertices)
+                                        * scaleMatrix)
+                                        * edge2MidTranslation;
+                                    foreach (UVVertex transformedVertex in edgeIsland.uvVertices)
                                     {
-                                        Vector3 vector50 = new Vector3(vertex29.vagu, vertex29.vagv, 0f);
-                                        vector50 = Vector3.TransformCoordinate(vector50, matrix8);
-                                        vertex29.vagu = vector50.X;
-                                        vertex29.vagv = vector50.Y;
+                                        Vector3 transformedPosition = new Vector3(transformedVertex.vagu, transformedVertex.vagv, 0f);
+                                        transformedPosition = Vector3.TransformCoordinate(transformedPosition, alignTransform);
+                                        transformedVertex.vagu = transformedPosition.X;
+                                        transformedVertex.vagv = transformedPosition.Y;
                                     }
                                     if (weldScale && isSelectionAffected)
                                     {
                                         base.UnconfirmUVMoveKey();
-                                        ArrayList list26 = new ArrayList();
-                                        ArrayList list27 = new ArrayList();
+                                        ArrayList edgeSewVerticesA = new ArrayList();
+                                        ArrayList edgeSewVerticesB = new ArrayList();
                                         // Pairs the UV vertices by matching end. If the ends are
                                         // the same mesh vertices they pair directly, otherwise
                                         // crosswise.
                                         if ((uVEdge.vertA.vertex == selectedEdge2.vertA.vertex) && (uVEdge.vertB.vertex == selectedEdge2.vertB.vertex))
                                         {
-                                            list26.Add(uVEdge.vertA);
-                                            list26.Add(uVEdge.vertB);
-                                            list27.Add(selectedEdge2.vertA);
-                                            list27.Add(selectedEdge2.vertB);
+                                            edgeSewVerticesA.Add(uVEdge.vertA);
+                                            edgeSewVerticesA.Add(uVEdge.vertB);
+                                            edgeSewVerticesB.Add(selectedEdge2.vertA);
+                                            edgeSewVerticesB.Add(selectedEdge2.vertB);
                                         }
                                         else
                                         {
-                                            list26.Add(uVEdge.vertA);
-                                            list26.Add(uVEdge.vertB);
-                                            list27.Add(selectedEdge2.vertB);
-                                            list27.Add(selectedEdge2.vertA);
+                                            edgeSewVerticesA.Add(uVEdge.vertA);
+                                            edgeSewVerticesA.Add(uVEdge.vertB);
+                                            edgeSewVerticesB.Add(selectedEdge2.vertB);
+                                            edgeSewVerticesB.Add(selectedEdge2.vertA);
                                         }
-                                        foreach (UVVertex vertex30 in item.uvVertices)
+                                        foreach (UVVertex afterVertex in edgeIsland.uvVertices)
                                         {
-                                            vertices.Add(new Vector2(vertex30.vagu, vertex30.vagv));
+                                            vertices.Add(new Vector2(afterVertex.vagu, afterVertex.vagv));
                                         }
                                         ((Component)uVEdge.polyEdge.component).ar_EdgeModelingAidInfos[uVEdge.polyEdge.edgeIndexInArray].isUVPeltEdge = false;
-                                        this.operation.ConvertPeltEdgeSelectionToUVSeams(list26, list27, list25, aToZPositions, vertices, "Sew UV");
+                                        this.operation.ConvertPeltEdgeSelectionToUVSeams(edgeSewVerticesA, edgeSewVerticesB, edgeMovedVertices, aToZPositions, vertices, "Sew UV");
                                     }
                                     else
                                     {
