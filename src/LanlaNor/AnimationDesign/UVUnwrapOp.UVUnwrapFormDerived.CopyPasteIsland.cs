@@ -18,19 +18,19 @@ namespace LanlaNor.AnimationDesign
 			{
 				// Source islands are the current islands that match a stored 'Select Similar'
 				// source; each island is added at most once because of the break.
-				ArrayList arrayList = new ArrayList();
+				ArrayList sourceIslands = new ArrayList();
 				foreach (UVUnwrapOp.UVIsland uvisland in this.uvIslands)
 				{
 					foreach (UVUnwrapFormDerived.SimilarSelectSrcIsland similarSelectSrcIsland in this.selectSimilarSrcIslands)
 					{
 						if (similarSelectSrcIsland.IsTheSame(uvisland))
 						{
-							arrayList.Add(uvisland);
+							sourceIslands.Add(uvisland);
 							break;
 						}
 					}
 				}
-				if (arrayList.Count == 0)
+				if (sourceIslands.Count == 0)
 				{
 					this.operation.graphicWindow.myMessageBox.Show("No source islands collected. Please perform 'Select Similar' first.", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 				}
@@ -41,7 +41,7 @@ namespace LanlaNor.AnimationDesign
 						this.operation.graphicWindow.myMessageBox.Show("This operation only works in 3D polygon mode.", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
 						return;
 					}
-					if (arrayList.Count > 0)
+					if (sourceIslands.Count > 0)
 					{
 						System.Windows.Forms.Cursor cursor = this.Cursor;
 						this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
@@ -54,7 +54,7 @@ namespace LanlaNor.AnimationDesign
 						}
 						if (record != null)
 						{
-							bool @checked = this.mnuSynchronizeUVSelectionAndPolygonSelection.Checked;
+							bool syncWasChecked = this.mnuSynchronizeUVSelectionAndPolygonSelection.Checked;
 							// UV/polygon selection sync is turned off while the mesh is rewritten,
 							// so selection changes made during the copy are not mirrored. The
 							// previous state is restored after the try block, on success or
@@ -74,176 +74,176 @@ namespace LanlaNor.AnimationDesign
 										((Polygon)basePolygon).isOldPoly = false;
 									}
 								}
-								foreach (object uvisland2Obj in arrayList)
+								foreach (object markedSourceIslandObj in sourceIslands)
 								{
-									UVUnwrapOp.UVIsland uvisland2 = (UVUnwrapOp.UVIsland)uvisland2Obj;
-									foreach (object polygonObj in uvisland2.polys)
+									UVUnwrapOp.UVIsland markedSourceIsland = (UVUnwrapOp.UVIsland)markedSourceIslandObj;
+									foreach (object polygonObj in markedSourceIsland.polys)
 									{
 										Polygon polygon = (Polygon)polygonObj;
 										polygon.isOldPoly = true;
 									}
 								}
-								for (int i = 0; i < arrayList.Count; i++)
+								for (int i = 0; i < sourceIslands.Count; i++)
 								{
-									UVUnwrapOp.UVIsland uvisland3 = (UVUnwrapOp.UVIsland)arrayList[i];
+									UVUnwrapOp.UVIsland sourceIsland = (UVUnwrapOp.UVIsland)sourceIslands[i];
 									// Maps each source vertex to its UV groups: each group holds
 									// one UV and the polygons sharing that UV at the vertex. A
 									// vertex on a UV seam has several entries.
-									Hashtable hashtable = new Hashtable();
-									foreach (UVUnwrapOp.UVVertex uvvertex in uvisland3.uvVertices)
+									Hashtable sourceUVGroupsByVertex = new Hashtable();
+									foreach (UVUnwrapOp.UVVertex uvvertex in sourceIsland.uvVertices)
 									{
-										ArrayList arrayList2 = new ArrayList();
-										foreach (BasePolygon polygon2 in uvvertex.vagPolys)
+										ArrayList uvVertexPolys = new ArrayList();
+										foreach (BasePolygon uvVertexPoly in uvvertex.vagPolys)
 										{
-											arrayList2.Add(polygon2);
+											uvVertexPolys.Add(uvVertexPoly);
 										}
-										UVUnwrapOp.UVPolyGroup uvpolyGroup = new UVUnwrapOp.UVPolyGroup(new Vector2(uvvertex.vagu, uvvertex.vagv), arrayList2);
-										if (hashtable[uvvertex.vertex] == null)
+										UVUnwrapOp.UVPolyGroup sourceUVGroup = new UVUnwrapOp.UVPolyGroup(new Vector2(uvvertex.vagu, uvvertex.vagv), uvVertexPolys);
+										if (sourceUVGroupsByVertex[uvvertex.vertex] == null)
 										{
-											hashtable[uvvertex.vertex] = new ArrayList();
+											sourceUVGroupsByVertex[uvvertex.vertex] = new ArrayList();
 										}
-										((ArrayList)hashtable[uvvertex.vertex]).Add(uvpolyGroup);
+										((ArrayList)sourceUVGroupsByVertex[uvvertex.vertex]).Add(sourceUVGroup);
 									}
-									ArrayList arrayList3 = new ArrayList();
+									ArrayList sourceBorderEdges = new ArrayList();
 									// Open border edges of the source island: polygon edges with a
 									// face on one side only.
-									foreach (UVUnwrapOp.UVEdge uvedge in uvisland3.uvEdges)
+									foreach (UVUnwrapOp.UVEdge uvedge in sourceIsland.uvEdges)
 									{
 										if (uvedge.isPolygonEdge && (uvedge.faceA == null || uvedge.faceB == null))
 										{
-											arrayList3.Add(uvedge);
+											sourceBorderEdges.Add(uvedge);
 										}
 									}
 									// generalFlag marks exactly the polygons of the current source
 									// island.
-									foreach (object component2Obj in this.components)
+									foreach (object islandFlagComponentObj in this.components)
 									{
-										Component component2 = (Component)component2Obj;
-										foreach (BasePolygon basePolygon2 in component2.ar_Polys)
+										Component islandFlagComponent = (Component)islandFlagComponentObj;
+										foreach (BasePolygon islandFlagBasePolygon in islandFlagComponent.ar_Polys)
 										{
-											((Polygon)basePolygon2).generalFlag = false;
+											((Polygon)islandFlagBasePolygon).generalFlag = false;
 										}
 									}
-									foreach (object obj5 in uvisland3.polys)
+									foreach (object sourceIslandPolyObj in sourceIsland.polys)
 									{
-										((Polygon)obj5).generalFlag = true;
+										((Polygon)sourceIslandPolyObj).generalFlag = true;
 									}
-									ArrayList arrayList4 = new ArrayList();
-									foreach (Component component3 in this.components)
+									ArrayList changedComponents = new ArrayList();
+									foreach (Component matchComponent in this.components)
 									{
 										// Shape cache for the polygons of this component. Source
 										// island polygons are added too, because the island may
 										// belong to another component.
-										Hashtable hashtable2 = new Hashtable();
-										foreach (Polygon polygon3 in component3.ar_Polys)
+										Hashtable polygonShapes = new Hashtable();
+										foreach (Polygon shapedPolygon in matchComponent.ar_Polys)
 										{
-											hashtable2[polygon3] = new UVUnwrapOp.PolygonShape(polygon3);
+											polygonShapes[shapedPolygon] = new UVUnwrapOp.PolygonShape(shapedPolygon);
 										}
-										foreach (Polygon polygon4 in uvisland3.polys)
+										foreach (Polygon shapedSourcePolygon in sourceIsland.polys)
 										{
-											hashtable2[polygon4] = new UVUnwrapOp.PolygonShape(polygon4);
+											polygonShapes[shapedSourcePolygon] = new UVUnwrapOp.PolygonShape(shapedSourcePolygon);
 										}
-										ArrayList arrayList5 = new ArrayList();
-										ArrayList arrayList6 = new ArrayList();
-										ArrayList arrayList7 = new ArrayList();
-										ArrayList arrayList8 = new ArrayList();
-										ArrayList arrayList9 = new ArrayList();
-										ArrayList arrayList10 = new ArrayList();
-										foreach (BasePolygon basePolygon5 in component3.ar_Polys)
+										ArrayList foundPolyMapsAB = new ArrayList();
+										ArrayList foundPolyMapsBA = new ArrayList();
+										ArrayList foundEdgeMapsAB = new ArrayList();
+										ArrayList foundEdgeMapsBA = new ArrayList();
+										ArrayList foundVertexMapsAB = new ArrayList();
+										ArrayList foundVertexMapsBA = new ArrayList();
+										foreach (BasePolygon selectionBasePolygon in matchComponent.ar_Polys)
 										{
-											Polygon polygon5 = (Polygon)basePolygon5;
-											polygon5.generalFlag1 = !polygon5.selected;
+											Polygon selectionPolygon = (Polygon)selectionBasePolygon;
+											selectionPolygon.generalFlag1 = !selectionPolygon.selected;
 										}
-										ArrayList arrayList11 = new ArrayList();
-										ArrayList arrayList12 = new ArrayList();
+										ArrayList startEdges = new ArrayList();
+										ArrayList startEdgeOwnerPolys = new ArrayList();
 										// Candidate start edges: first the open border edges of
 										// this component's islands, each with the polygon that
 										// owns it, then every edge of the component with no owning
 										// polygon (null).
-										foreach (UVUnwrapOp.UVIsland uvisland4 in this.uvIslands)
+										foreach (UVUnwrapOp.UVIsland componentIsland in this.uvIslands)
 										{
-											if (uvisland4.component == component3)
+											if (componentIsland.component == matchComponent)
 											{
-												foreach (UVUnwrapOp.UVEdge uvedge2 in uvisland4.uvEdges)
+												foreach (UVUnwrapOp.UVEdge componentIslandEdge in componentIsland.uvEdges)
 												{
-													if (uvedge2.isPolygonEdge && (uvedge2.faceA == null || uvedge2.faceB == null))
+													if (componentIslandEdge.isPolygonEdge && (componentIslandEdge.faceA == null || componentIslandEdge.faceB == null))
 													{
-														Polygon item = (uvedge2.faceA != null) ? uvedge2.faceA.uvPoly.poly : uvedge2.faceB.uvPoly.poly;
-														arrayList11.Add(uvedge2.polyEdge);
-														arrayList12.Add(item);
+														Polygon ownerPoly = (componentIslandEdge.faceA != null) ? componentIslandEdge.faceA.uvPoly.poly : componentIslandEdge.faceB.uvPoly.poly;
+														startEdges.Add(componentIslandEdge.polyEdge);
+														startEdgeOwnerPolys.Add(ownerPoly);
 													}
 												}
 											}
 										}
-										foreach (Edge edge in component3.ar_Edges)
+										foreach (Edge edge in matchComponent.ar_Edges)
 										{
-											arrayList11.Add(edge);
-											arrayList12.Add(null);
+											startEdges.Add(edge);
+											startEdgeOwnerPolys.Add(null);
 										}
-										for (int j = 0; j < arrayList11.Count; j++)
+										for (int j = 0; j < startEdges.Count; j++)
 										{
-											Edge srcEdge = (Edge)arrayList11[j];
-											Polygon srcSharingPoly = (Polygon)arrayList12[j];
-											Hashtable[] array = new Hashtable[2];
-											Hashtable[] array2 = new Hashtable[2];
-											Hashtable[] array3 = new Hashtable[2];
+											Edge srcEdge = (Edge)startEdges[j];
+											Polygon srcSharingPoly = (Polygon)startEdgeOwnerPolys[j];
+											Hashtable[] polyMapsAB = new Hashtable[2];
+											Hashtable[] polyMapsBA = new Hashtable[2];
+											Hashtable[] edgeMapsAB = new Hashtable[2];
 											Hashtable[] twinVertex2PolyMap = new Hashtable[2];
 											Hashtable[] twinPoly2VertexMap = new Hashtable[2];
 											Hashtable[] trueArray = new Hashtable[2];
-											UVUnwrapOp.UVIsland.SelectSimilar(this, this.SimilarWeight, this.IsSimilarSymmetrical, this.ConfineToSimilarIslandsOnly, srcEdge, srcSharingPoly, uvisland3, arrayList3, hashtable2, array, array2, array3, twinVertex2PolyMap, twinPoly2VertexMap, trueArray);
+											UVUnwrapOp.UVIsland.SelectSimilar(this, this.SimilarWeight, this.IsSimilarSymmetrical, this.ConfineToSimilarIslandsOnly, srcEdge, srcSharingPoly, sourceIsland, sourceBorderEdges, polygonShapes, polyMapsAB, polyMapsBA, edgeMapsAB, twinVertex2PolyMap, twinPoly2VertexMap, trueArray);
 											// SelectSimilar fills up to two result slots per start
 											// edge; a null slot means no match for it, and only
 											// filled slots are kept. The six lists stay
 											// index-aligned.
 											for (int k = 0; k < 2; k++)
 											{
-												if (array[k] != null)
+												if (polyMapsAB[k] != null)
 												{
-													arrayList5.Add(array[k]);
-													arrayList6.Add(array2[k]);
-													arrayList7.Add(array3[k]);
-													arrayList8.Add(twinVertex2PolyMap[k]);
-													arrayList9.Add(twinPoly2VertexMap[k]);
-													arrayList10.Add(trueArray[k]);
+													foundPolyMapsAB.Add(polyMapsAB[k]);
+													foundPolyMapsBA.Add(polyMapsBA[k]);
+													foundEdgeMapsAB.Add(edgeMapsAB[k]);
+													foundEdgeMapsBA.Add(twinVertex2PolyMap[k]);
+													foundVertexMapsAB.Add(twinPoly2VertexMap[k]);
+													foundVertexMapsBA.Add(trueArray[k]);
 												}
 											}
 										}
-										if (arrayList5.Count > 0)
+										if (foundPolyMapsAB.Count > 0)
 										{
 											// Polygons that received a match are marked like the
 											// source polygons, presumably so later start edges and
 											// islands treat them the same way.
-											foreach (object hashtable3Obj in arrayList5)
+											foreach (object foundPolyMapABObj in foundPolyMapsAB)
 											{
-												Hashtable hashtable3 = (Hashtable)hashtable3Obj;
-												foreach (object polygon6Obj in hashtable3.Keys)
+												Hashtable foundPolyMapAB = (Hashtable)foundPolyMapABObj;
+												foreach (object matchedPolygonObj in foundPolyMapAB.Keys)
 												{
-													Polygon polygon6 = (Polygon)polygon6Obj;
-													polygon6.isOldPoly = true;
+													Polygon matchedPolygon = (Polygon)matchedPolygonObj;
+													matchedPolygon.isOldPoly = true;
 												}
 											}
-											arrayList4.Add(component3);
-											for (int l = 0; l < arrayList5.Count; l++)
+											changedComponents.Add(matchComponent);
+											for (int l = 0; l < foundPolyMapsAB.Count; l++)
 											{
-												Hashtable hashtable4 = (Hashtable)arrayList5[l];
-												Hashtable hashtable5 = (Hashtable)arrayList6[l];
+												Hashtable polyMapAB = (Hashtable)foundPolyMapsAB[l];
+												Hashtable polyMapBA = (Hashtable)foundPolyMapsBA[l];
 												// Keys of this map have the flag cleared and their
 												// mapped polygons have it set.
-												foreach (Polygon polygon7 in hashtable4.Keys)
+												foreach (Polygon polyMapKey in polyMapAB.Keys)
 												{
-													polygon7.isUVTopoCopySrc = false;
-													((Polygon)hashtable4[polygon7]).isUVTopoCopySrc = true;
+													polyMapKey.isUVTopoCopySrc = false;
+													((Polygon)polyMapAB[polyMapKey]).isUVTopoCopySrc = true;
 												}
 												// Keys are vertices of the target region; values are
 												// the source vertices used to look up the UV groups
 												// collected above.
-												Hashtable hashtable6 = (Hashtable)arrayList9[l];
-												foreach (object vertexObj in hashtable6.Keys)
+												Hashtable vertexMapAB = (Hashtable)foundVertexMapsAB[l];
+												foreach (object vertexObj in vertexMapAB.Keys)
 												{
 													Vertex vertex = (Vertex)vertexObj;
-													Vertex vertex2 = (Vertex)hashtable6[vertex];
-													ArrayList arrayList13 = new ArrayList();
-													ArrayList arrayList14 = new ArrayList();
+													Vertex mappedSourceVertex = (Vertex)vertexMapAB[vertex];
+													ArrayList existingGroupPolys = new ArrayList();
+													ArrayList existingGroupUVs = new ArrayList();
 													// Gather the current UV groups of the target vertex:
 													// a single group takes all polygons from its smooth
 													// groups, otherwise group 0 is stored inline and
@@ -251,67 +251,67 @@ namespace LanlaNor.AnimationDesign
 													if (vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups == 1)
 													{
 														ArrayList allPolysFromSmoothGroups = BaseVertex.GetAllPolysFromSmoothGroups(vertex);
-														Vector2 item2 = new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v);
-														arrayList13.Add(allPolysFromSmoothGroups);
-														arrayList14.Add(item2);
+														Vector2 singleGroupUV = new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v);
+														existingGroupPolys.Add(allPolysFromSmoothGroups);
+														existingGroupUVs.Add(singleGroupUV);
 													}
 													else
 													{
 														for (int m = 0; m < (int)vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups; m++)
 														{
-															Vector2 item3;
+															Vector2 groupUV;
 															BasePolygon[] polyArray;
 															if (m == 0)
 															{
-																item3 = new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v);
+																groupUV = new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v);
 																polyArray = VertexAttachingGroup.GetPolyArray(vertex.component, ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0);
 															}
 															else
 															{
-																item3 = new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[m - 1].u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[m - 1].v);
+																groupUV = new Vector2(vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[m - 1].u, vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[m - 1].v);
 																polyArray = VertexAttachingGroup.GetPolyArray(vertex.component, ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[m - 1]);
 															}
-															ArrayList arrayList19 = new ArrayList();
-															foreach (Polygon item4 in polyArray)
+															ArrayList groupPolys = new ArrayList();
+															foreach (Polygon groupPoly in polyArray)
 															{
-																arrayList19.Add(item4);
+																groupPolys.Add(groupPoly);
 															}
-															arrayList13.Add(arrayList19);
-															arrayList14.Add(item3);
+															existingGroupPolys.Add(groupPolys);
+															existingGroupUVs.Add(groupUV);
 														}
 													}
 													// Translate each source UV group into target
 													// polygons through the polygon map, keeping its UV.
-													ArrayList arrayList20 = new ArrayList();
-													ArrayList arrayList21 = new ArrayList();
-													foreach (UVUnwrapOp.UVPolyGroup uvpolyGroup2 in (ArrayList)hashtable[vertex2])
+													ArrayList copiedGroupPolys = new ArrayList();
+													ArrayList copiedGroupUVs = new ArrayList();
+													foreach (UVUnwrapOp.UVPolyGroup sourceVertexUVGroup in (ArrayList)sourceUVGroupsByVertex[mappedSourceVertex])
 													{
-														arrayList21.Add(uvpolyGroup2.uv);
-														ArrayList arrayList22 = new ArrayList();
-														foreach (Polygon key in uvpolyGroup2.polys)
+														copiedGroupUVs.Add(sourceVertexUVGroup.uv);
+														ArrayList copiedPolys = new ArrayList();
+														foreach (Polygon sourceGroupPoly in sourceVertexUVGroup.polys)
 														{
-															arrayList22.Add(hashtable5[key]);
+															copiedPolys.Add(polyMapBA[sourceGroupPoly]);
 														}
-														arrayList20.Add(arrayList22);
+														copiedGroupPolys.Add(copiedPolys);
 													}
 													// Set generalFlag3 on every polygon of the existing
 													// groups, then clear it on polygons covered by a
 													// copied group, so only polygons the copy does not
 													// touch keep it.
-													foreach (object obj9 in arrayList13)
+													foreach (object existingGroupObj in existingGroupPolys)
 													{
-														foreach (object polygon11Obj in ((ArrayList)obj9))
+														foreach (object existingPolyObj in ((ArrayList)existingGroupObj))
 														{
-															Polygon polygon11 = (Polygon)polygon11Obj;
-															polygon11.generalFlag3 = true;
+															Polygon existingPoly = (Polygon)existingPolyObj;
+															existingPoly.generalFlag3 = true;
 														}
 													}
-													foreach (object obj11 in arrayList20)
+													foreach (object copiedGroupObj in copiedGroupPolys)
 													{
-														foreach (object polygon12Obj in ((ArrayList)obj11))
+														foreach (object copiedPolyObj in ((ArrayList)copiedGroupObj))
 														{
-															Polygon polygon12 = (Polygon)polygon12Obj;
-															polygon12.generalFlag3 = false;
+															Polygon copiedPoly = (Polygon)copiedPolyObj;
+															copiedPoly.generalFlag3 = false;
 														}
 													}
 													// Strip covered polygons from the existing groups
@@ -319,71 +319,71 @@ namespace LanlaNor.AnimationDesign
 													// groups {A,B} and {C}, copied group {C}: {A,B} is
 													// kept, {C} is replaced by the copied group, giving
 													// 2 groups.
-													ArrayList arrayList23 = new ArrayList();
-													foreach (ArrayList arrayList24 in arrayList13)
+													ArrayList strippedGroupPolys = new ArrayList();
+													foreach (ArrayList existingGroup in existingGroupPolys)
 													{
-														ArrayList arrayList25 = new ArrayList();
-														arrayList23.Add(arrayList25);
-														foreach (object polygon13Obj in arrayList24)
+														ArrayList strippedGroup = new ArrayList();
+														strippedGroupPolys.Add(strippedGroup);
+														foreach (object keptPolyObj in existingGroup)
 														{
-															Polygon polygon13 = (Polygon)polygon13Obj;
-															if (polygon13.generalFlag3)
+															Polygon keptPoly = (Polygon)keptPolyObj;
+															if (keptPoly.generalFlag3)
 															{
-																arrayList25.Add(polygon13);
+																strippedGroup.Add(keptPoly);
 															}
 														}
 													}
-													arrayList13 = arrayList23;
-													ArrayList arrayList26 = new ArrayList();
-													ArrayList arrayList27 = new ArrayList();
-													for (int n = 0; n < arrayList13.Count; n++)
+													existingGroupPolys = strippedGroupPolys;
+													ArrayList finalGroupPolys = new ArrayList();
+													ArrayList finalGroupUVs = new ArrayList();
+													for (int n = 0; n < existingGroupPolys.Count; n++)
 													{
-														ArrayList arrayList28 = (ArrayList)arrayList13[n];
-														Vector2 value = (Vector2)arrayList14[n];
-														if (arrayList28.Count > 0)
+														ArrayList remainingGroup = (ArrayList)existingGroupPolys[n];
+														Vector2 remainingGroupUV = (Vector2)existingGroupUVs[n];
+														if (remainingGroup.Count > 0)
 														{
-															arrayList26.Add(arrayList28);
-															arrayList27.Add(value);
+															finalGroupPolys.Add(remainingGroup);
+															finalGroupUVs.Add(remainingGroupUV);
 														}
 													}
-													for (int num = 0; num < arrayList20.Count; num++)
+													for (int copiedGroupIndex = 0; copiedGroupIndex < copiedGroupPolys.Count; copiedGroupIndex++)
 													{
-														ArrayList value2 = (ArrayList)arrayList20[num];
-														Vector2 value3 = (Vector2)arrayList21[num];
-														arrayList26.Add(value2);
-														arrayList27.Add(value3);
+														ArrayList copiedGroup = (ArrayList)copiedGroupPolys[copiedGroupIndex];
+														Vector2 copiedGroupUV = (Vector2)copiedGroupUVs[copiedGroupIndex];
+														finalGroupPolys.Add(copiedGroup);
+														finalGroupUVs.Add(copiedGroupUV);
 													}
 													// The group count is stored as a short. Group 0 goes
 													// inline and the rest in an extended array of
 													// Count-1 entries, which stays null when there is
 													// one group.
-													vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups = (short)arrayList27.Count;
+													vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups = (short)finalGroupUVs.Count;
 													vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0 = default(LanlaNor.VertexAttachingGroup);
 													vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended = null;
-													if (arrayList27.Count > 1)
+													if (finalGroupUVs.Count > 1)
 													{
-														vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended = new LanlaNor.VertexAttachingGroup[arrayList27.Count - 1];
+														vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended = new LanlaNor.VertexAttachingGroup[finalGroupUVs.Count - 1];
 													}
-													for (int num2 = 0; num2 < arrayList27.Count; num2++)
+													for (int finalGroupIndex = 0; finalGroupIndex < finalGroupUVs.Count; finalGroupIndex++)
 													{
-														Vector2 vector = (Vector2)arrayList27[num2];
-														ArrayList arrayList29 = (ArrayList)arrayList26[num2];
-														int[] array4 = new int[arrayList29.Count];
-														for (int num3 = 0; num3 < arrayList29.Count; num3++)
+														Vector2 finalGroupUV = (Vector2)finalGroupUVs[finalGroupIndex];
+														ArrayList finalGroup = (ArrayList)finalGroupPolys[finalGroupIndex];
+														int[] finalGroupPolyIndices = new int[finalGroup.Count];
+														for (int finalGroupPolyIndex = 0; finalGroupPolyIndex < finalGroup.Count; finalGroupPolyIndex++)
 														{
-															array4[num3] = ((Polygon)arrayList29[num3]).polyIndexInArray;
+															finalGroupPolyIndices[finalGroupPolyIndex] = ((Polygon)finalGroup[finalGroupPolyIndex]).polyIndexInArray;
 														}
-														if (num2 == 0)
+														if (finalGroupIndex == 0)
 														{
-															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u = vector.X;
-															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v = vector.Y;
-															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.polysExtended = array4;
+															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.u = finalGroupUV.X;
+															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.v = finalGroupUV.Y;
+															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroup0.polysExtended = finalGroupPolyIndices;
 														}
 														else
 														{
-															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[num2 - 1].u = vector.X;
-															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[num2 - 1].v = vector.Y;
-															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[num2 - 1].polysExtended = array4;
+															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[finalGroupIndex - 1].u = finalGroupUV.X;
+															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[finalGroupIndex - 1].v = finalGroupUV.Y;
+															vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].attachingGroupsExtended[finalGroupIndex - 1].polysExtended = finalGroupPolyIndices;
 														}
 													}
 													// Re-derive the smooth-group assignment from the
@@ -395,17 +395,17 @@ namespace LanlaNor.AnimationDesign
 									}
 									// Confirm only when some component changed; otherwise the
 									// temporary key is dropped.
-									if (arrayList4.Count > 0)
+									if (changedComponents.Count > 0)
 									{
 										this.operation.modelDesigner.undoRedoManager.ConfirmTemperaryKey();
-										foreach (Component component4 in arrayList4)
+										foreach (Component changedComponent in changedComponents)
 										{
 											// Normals are saved before UpdateMesh and reapplied
 											// after it, so rebuilding the mesh for the new UVs
 											// does not replace the shading normals.
-											ArrayList normals = component4.RetrieveNormals();
-											component4.UpdateMesh();
-											component4.ApplyNormals(normals);
+											ArrayList normals = changedComponent.RetrieveNormals();
+											changedComponent.UpdateMesh();
+											changedComponent.ApplyNormals(normals);
 										}
 										continue;
 									}
@@ -420,8 +420,8 @@ namespace LanlaNor.AnimationDesign
 								}
 								this.operation.modelDesigner.undoRedoManager.RecoverFromKey(record);
 							}
-							this.mnuSynchronizeUVSelectionAndPolygonSelection.Checked = @checked;
-							this.operation.SynchronizeUVSelectionAndPolygonSelection = @checked;
+							this.mnuSynchronizeUVSelectionAndPolygonSelection.Checked = syncWasChecked;
+							this.operation.SynchronizeUVSelectionAndPolygonSelection = syncWasChecked;
 							this.Cursor = cursor;
 							this.FlipStateUpdateNeeded = true;
 							this.UpdateMeshUVMappings();
@@ -450,7 +450,7 @@ namespace LanlaNor.AnimationDesign
 				{
 					return;
 				}
-				ArrayList arrayList = new ArrayList();
+				ArrayList islandsWithSelection = new ArrayList();
 				foreach (UVUnwrapOp.UVIsland uvisland in this.uvIslands)
 				{
 					foreach (object uvvertexObj in uvisland.uvVertices)
@@ -460,23 +460,23 @@ namespace LanlaNor.AnimationDesign
 					}
 					// Selected UV vertices are flagged again for each island because the flags of
 					// this island's vertices were just cleared.
-					foreach (object uvvertex2Obj in this.selectedUVVerticesInternal)
+					foreach (object selectedUVVertexObj in this.selectedUVVerticesInternal)
 					{
-						UVUnwrapOp.UVVertex uvvertex2 = (UVUnwrapOp.UVVertex)uvvertex2Obj;
-						uvvertex2.generalFlag = true;
+						UVUnwrapOp.UVVertex selectedUVVertex = (UVUnwrapOp.UVVertex)selectedUVVertexObj;
+						selectedUVVertex.generalFlag = true;
 					}
-					foreach (object obj3 in uvisland.uvVertices)
+					foreach (object islandVertexObj in uvisland.uvVertices)
 					{
-						if (((UVUnwrapOp.UVVertex)obj3).generalFlag)
+						if (((UVUnwrapOp.UVVertex)islandVertexObj).generalFlag)
 						{
-							arrayList.Add(uvisland);
+							islandsWithSelection.Add(uvisland);
 							break;
 						}
 					}
 				}
-				if (arrayList.Count > 0)
+				if (islandsWithSelection.Count > 0)
 				{
-					this.copySourceIsland = (UVUnwrapOp.UVIsland)arrayList[0];
+					this.copySourceIsland = (UVUnwrapOp.UVIsland)islandsWithSelection[0];
 				}
 			}
 
@@ -503,33 +503,33 @@ namespace LanlaNor.AnimationDesign
 				{
 					return;
 				}
-				ArrayList arrayList = new ArrayList();
+				ArrayList targetIslands = new ArrayList();
 				foreach (UVUnwrapOp.UVIsland uvisland in this.uvIslands)
 				{
 					// The source island is never its own paste target here.
 					if (uvisland != this.copySourceIsland)
 					{
-						foreach (object obj in uvisland.uvVertices)
+						foreach (object islandUVVertexObj in uvisland.uvVertices)
 						{
-							UVUnwrapOp.UVVertex uvvertex = (UVUnwrapOp.UVVertex)obj;
+							UVUnwrapOp.UVVertex uvvertex = (UVUnwrapOp.UVVertex)islandUVVertexObj;
 							uvvertex.generalFlag = false;
 						}
-						foreach (object obj2 in this.selectedUVVerticesInternal)
+						foreach (object selectionVertexObj in this.selectedUVVerticesInternal)
 						{
-							UVUnwrapOp.UVVertex uvvertex2 = (UVUnwrapOp.UVVertex)obj2;
-							uvvertex2.generalFlag = true;
+							UVUnwrapOp.UVVertex selectionVertex = (UVUnwrapOp.UVVertex)selectionVertexObj;
+							selectionVertex.generalFlag = true;
 						}
-						foreach (object obj4 in uvisland.uvVertices)
+						foreach (object flaggedVertexObj in uvisland.uvVertices)
 						{
-							if (((UVUnwrapOp.UVVertex)obj4).generalFlag)
+							if (((UVUnwrapOp.UVVertex)flaggedVertexObj).generalFlag)
 							{
-								arrayList.Add(uvisland);
+								targetIslands.Add(uvisland);
 								break;
 							}
 						}
 					}
 				}
-				if (arrayList.Count > 0)
+				if (targetIslands.Count > 0)
 				{
 					System.Windows.Forms.Cursor cursor = this.Cursor;
 					this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
@@ -537,16 +537,16 @@ namespace LanlaNor.AnimationDesign
 					this.CreateTemperaryUVMoveKey("Paste uv island", true);
 					try
 					{
-						bool flag = false;
-						foreach (object obj3 in arrayList)
+						bool anyIslandPasted = false;
+						foreach (object targetIslandObj in targetIslands)
 						{
-							UVUnwrapOp.UVIsland uvisland2 = (UVUnwrapOp.UVIsland)obj3;
-							if (UVUnwrapOp.UVIsland.Paste(this.ComponentCurrent, this.copySourceIsland, uvisland2, isForSymmetry, null))
+							UVUnwrapOp.UVIsland targetIsland = (UVUnwrapOp.UVIsland)targetIslandObj;
+							if (UVUnwrapOp.UVIsland.Paste(this.ComponentCurrent, this.copySourceIsland, targetIsland, isForSymmetry, null))
 							{
-								flag = true;
+								anyIslandPasted = true;
 							}
 						}
-						if (flag)
+						if (anyIslandPasted)
 						{
 							this.ConfirmUVMoveKey();
 						}
@@ -648,37 +648,37 @@ namespace LanlaNor.AnimationDesign
 				{
 					return;
 				}
-				ArrayList arrayList = new ArrayList();
+				ArrayList selectedPolys = new ArrayList();
 				foreach (BasePolygon basePolygon in component.ar_Polys)
 				{
 					if (basePolygon.selected)
 					{
-						arrayList.Add(basePolygon);
+						selectedPolys.Add(basePolygon);
 					}
 				}
-				bool flag = false;
+				bool pasteWithinSource = false;
 				// A selection larger than the source island cannot lie inside it, so the
 				// containment test is skipped.
-				if (isForSymmetry && arrayList.Count <= this.copySourceIsland.polys.Count)
+				if (isForSymmetry && selectedPolys.Count <= this.copySourceIsland.polys.Count)
 				{
-					flag = true;
-					foreach (object itemObj in arrayList)
+					pasteWithinSource = true;
+					foreach (object selectedPolyObj in selectedPolys)
 					{
-						Polygon item = (Polygon)itemObj;
-						if (!this.copySourceIsland.polys.Contains(item))
+						Polygon selectedPoly = (Polygon)selectedPolyObj;
+						if (!this.copySourceIsland.polys.Contains(selectedPoly))
 						{
-							flag = false;
+							pasteWithinSource = false;
 							break;
 						}
 					}
 				}
-				ArrayList arrayList2 = new ArrayList();
-				if (!flag)
+				ArrayList selectionGroups = new ArrayList();
+				if (!pasteWithinSource)
 				{
 					// The second argument is true only when the source island is a single polygon.
-					arrayList2 = Util.BuildPolygonSelectionGroups(arrayList, this.copySourceIsland.polys.Count == 1);
-					ArrayList arrayList3 = new ArrayList();
-					foreach (object polygonSelectionGroupObj in arrayList2)
+					selectionGroups = Util.BuildPolygonSelectionGroups(selectedPolys, this.copySourceIsland.polys.Count == 1);
+					ArrayList rejectedGroups = new ArrayList();
+					foreach (object polygonSelectionGroupObj in selectionGroups)
 					{
 						Util.PolygonSelectionGroup polygonSelectionGroup = (Util.PolygonSelectionGroup)polygonSelectionGroupObj;
 						// Without mirroring, a group must match the source in polygon and vertex
@@ -686,88 +686,88 @@ namespace LanlaNor.AnimationDesign
 						// because the source cannot be pasted onto itself.
 						if (!isForSymmetry && !UVUnwrapOp.UVIsland.TwoPolyArraysHaveTheSameNumberPolygonsAndVertices(polygonSelectionGroup.polys, this.copySourceIsland.polys))
 						{
-							arrayList3.Add(polygonSelectionGroup);
+							rejectedGroups.Add(polygonSelectionGroup);
 						}
 						else
 						{
-							foreach (object obj2 in polygonSelectionGroup.polys)
+							foreach (object groupPolyObj in polygonSelectionGroup.polys)
 							{
-								Polygon polygon = (Polygon)obj2;
+								Polygon polygon = (Polygon)groupPolyObj;
 								polygon.generalFlag = false;
 							}
 							// Flags are cleared on the group and then set on the source polygons,
 							// so a flag left set in the group means the two overlap.
-							foreach (object polygon2Obj in this.copySourceIsland.polys)
+							foreach (object sourcePolyObj in this.copySourceIsland.polys)
 							{
-								Polygon polygon2 = (Polygon)polygon2Obj;
-								polygon2.generalFlag = true;
+								Polygon sourcePoly = (Polygon)sourcePolyObj;
+								sourcePoly.generalFlag = true;
 							}
-							bool flag2 = false;
-							foreach (object polygon3Obj in polygonSelectionGroup.polys)
+							bool overlapsSource = false;
+							foreach (object overlapPolyObj in polygonSelectionGroup.polys)
 							{
-								Polygon polygon3 = (Polygon)polygon3Obj;
-								if (polygon3.generalFlag)
+								Polygon overlapPoly = (Polygon)overlapPolyObj;
+								if (overlapPoly.generalFlag)
 								{
-									flag2 = true;
+									overlapsSource = true;
 									break;
 								}
 							}
-							if (flag2)
+							if (overlapsSource)
 							{
-								arrayList3.Add(polygonSelectionGroup);
+								rejectedGroups.Add(polygonSelectionGroup);
 							}
 						}
 					}
-					foreach (Util.PolygonSelectionGroup item2 in arrayList3)
+					foreach (Util.PolygonSelectionGroup rejectedGroup in rejectedGroups)
 					{
-						arrayList2.Remove(item2);
+						selectionGroups.Remove(rejectedGroup);
 					}
 				}
-				if (flag || arrayList2.Count > 0)
+				if (pasteWithinSource || selectionGroups.Count > 0)
 				{
 					System.Windows.Forms.Cursor cursor = this.Cursor;
 					this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-					UVUnwrapOp.UVIsland uvisland = this.copySourceIsland;
+					UVUnwrapOp.UVIsland oldSourceIsland = this.copySourceIsland;
 					this.operation.BuildingSeams = false;
-					if (flag)
+					if (pasteWithinSource)
 					{
 						this.CreateTemperaryUVMoveKey("Paste uv island", true);
 					}
 					else
 					{
-						ArrayList arrayList4 = new ArrayList();
-						foreach (object polygonSelectionGroup2Obj in arrayList2)
+						ArrayList remappedPolys = new ArrayList();
+						foreach (object remapGroupObj in selectionGroups)
 						{
-							Util.PolygonSelectionGroup polygonSelectionGroup2 = (Util.PolygonSelectionGroup)polygonSelectionGroup2Obj;
-							foreach (Polygon item3 in polygonSelectionGroup2.polys)
+							Util.PolygonSelectionGroup remapGroup = (Util.PolygonSelectionGroup)remapGroupObj;
+							foreach (Polygon remapPoly in remapGroup.polys)
 							{
-								arrayList4.Add(item3);
+								remappedPolys.Add(remapPoly);
 							}
 						}
 						// The texture-group undo key covers every polygon that will be remapped.
-						this.operation.modelDesigner.undoRedoManager.CreateTemperaryTextureGroupKey("Paste uv island", component, arrayList4);
+						this.operation.modelDesigner.undoRedoManager.CreateTemperaryTextureGroupKey("Paste uv island", component, remappedPolys);
 					}
 					try
 					{
-						if (flag)
+						if (pasteWithinSource)
 						{
-							UVUnwrapOp.UVIsland.Paste(component, this.copySourceIsland, this.copySourceIsland, isForSymmetry, arrayList);
+							UVUnwrapOp.UVIsland.Paste(component, this.copySourceIsland, this.copySourceIsland, isForSymmetry, selectedPolys);
 							this.FullRender();
 							this.UpdateMeshUVMappings();
 						}
 						else
 						{
-							foreach (object polygonSelectionGroup3Obj in arrayList2)
+							foreach (object newMapGroupObj in selectionGroups)
 							{
-								Util.PolygonSelectionGroup polygonSelectionGroup3 = (Util.PolygonSelectionGroup)polygonSelectionGroup3Obj;
-								ArrayList arrayList5 = new ArrayList();
-								foreach (Polygon item4 in polygonSelectionGroup3.polys)
+								Util.PolygonSelectionGroup newMapGroup = (Util.PolygonSelectionGroup)newMapGroupObj;
+								ArrayList newMapPolys = new ArrayList();
+								foreach (Polygon newMapPoly in newMapGroup.polys)
 								{
-									arrayList5.Add(item4);
+									newMapPolys.Add(newMapPoly);
 								}
 								// Each group gets a fresh UV map so it becomes an island of its
 								// own before the paste.
-								this.operation.CreateUVMapFromUVObject(component, arrayList5, false);
+								this.operation.CreateUVMapFromUVObject(component, newMapPolys, false);
 							}
 							ArrayList normals = component.RetrieveNormals();
 							component.UpdateMesh();
@@ -781,36 +781,36 @@ namespace LanlaNor.AnimationDesign
 							this.operation.UpdateTextureGroupList(string.Empty);
 							// Falls back to the old island object if no rebuilt island has the
 							// same polygons.
-							UVUnwrapOp.UVIsland uvisland2 = uvisland;
-							foreach (UVUnwrapOp.UVIsland uvisland3 in this.uvIslands)
+							UVUnwrapOp.UVIsland rebuiltSourceIsland = oldSourceIsland;
+							foreach (UVUnwrapOp.UVIsland rebuiltIsland in this.uvIslands)
 							{
-								if (UVUnwrapOp.UVIsland.AreTwoPolyArraysTheSame(uvisland3.polys, uvisland.polys))
+								if (UVUnwrapOp.UVIsland.AreTwoPolyArraysTheSame(rebuiltIsland.polys, oldSourceIsland.polys))
 								{
-									uvisland2 = uvisland3;
+									rebuiltSourceIsland = rebuiltIsland;
 									break;
 								}
 							}
-							if (uvisland2 != null)
+							if (rebuiltSourceIsland != null)
 							{
-								this.copySourceIsland = uvisland2;
-								ArrayList arrayList6 = new ArrayList();
-								foreach (Util.PolygonSelectionGroup targetPolyGroup in arrayList2)
+								this.copySourceIsland = rebuiltSourceIsland;
+								ArrayList rebuiltTargetIslands = new ArrayList();
+								foreach (Util.PolygonSelectionGroup targetPolyGroup in selectionGroups)
 								{
-									foreach (UVUnwrapOp.UVIsland uvisland4 in this.uvIslands)
+									foreach (UVUnwrapOp.UVIsland rebuiltTargetCandidate in this.uvIslands)
 									{
-										if (UVUnwrapOp.UVIsland.AreTwoPolyArraysTheSame(uvisland4.polys, targetPolyGroup.polys))
+										if (UVUnwrapOp.UVIsland.AreTwoPolyArraysTheSame(rebuiltTargetCandidate.polys, targetPolyGroup.polys))
 										{
-											arrayList6.Add(uvisland4);
+											rebuiltTargetIslands.Add(rebuiltTargetCandidate);
 											break;
 										}
 									}
 								}
-								if (arrayList6.Count > 0)
+								if (rebuiltTargetIslands.Count > 0)
 								{
-									foreach (object uvisland5Obj in arrayList6)
+									foreach (object rebuiltTargetIslandObj in rebuiltTargetIslands)
 									{
-										UVUnwrapOp.UVIsland uvisland5 = (UVUnwrapOp.UVIsland)uvisland5Obj;
-										UVUnwrapOp.UVIsland.Paste(component, uvisland2, uvisland5, isForSymmetry, null);
+										UVUnwrapOp.UVIsland rebuiltTargetIsland = (UVUnwrapOp.UVIsland)rebuiltTargetIslandObj;
+										UVUnwrapOp.UVIsland.Paste(component, rebuiltSourceIsland, rebuiltTargetIsland, isForSymmetry, null);
 									}
 									this.FullRender();
 									this.UpdateMeshUVMappings();
@@ -887,53 +887,53 @@ namespace LanlaNor.AnimationDesign
 				}
 				if (this.HasContents)
 				{
-					foreach (object obj in this.components)
+					foreach (object componentToClearObj in this.components)
 					{
-						Component component = (Component)obj;
+						Component component = (Component)componentToClearObj;
 						foreach (BaseVertex baseVertex in component.ar_Vertexs)
 						{
 							((Vertex)baseVertex).generalFlag = false;
 						}
 					}
-					foreach (object obj2 in this.selectedUVVerticesInternal)
+					foreach (object uvSelectedVertexObj in this.selectedUVVerticesInternal)
 					{
-						UVUnwrapOp.UVVertex uvvertex = (UVUnwrapOp.UVVertex)obj2;
+						UVUnwrapOp.UVVertex uvvertex = (UVUnwrapOp.UVVertex)uvSelectedVertexObj;
 						uvvertex.vertex.generalFlag = true;
 					}
 					bool result = false;
-					bool flag = false;
-					foreach (Component component2 in this.components)
+					bool keyCreated = false;
+					foreach (Component selectionComponent in this.components)
 					{
-						ArrayList arrayList = new ArrayList();
-						bool flag2 = false;
-						foreach (Vertex vertex in component2.ar_Vertexs)
+						ArrayList targetVertices = new ArrayList();
+						bool selectionDiffers = false;
+						foreach (Vertex vertex in selectionComponent.ar_Vertexs)
 						{
 							if (vertex.generalFlag)
 							{
-								arrayList.Add(vertex);
-								// Vertex selection is read as weight == 1; flag2 records that the
+								targetVertices.Add(vertex);
+								// Vertex selection is read as weight == 1; selectionDiffers records that the
 								// current selection differs from the target set.
 								if (vertex.weight != 1f)
 								{
-									flag2 = true;
+									selectionDiffers = true;
 								}
 							}
 							else if (vertex.weight == 1f)
 							{
-								flag2 = true;
+								selectionDiffers = true;
 							}
 						}
 						// With createKey the selection is replaced only where it changes, and at
 						// most one undo key is created for all components. Without it, every
 						// component is replaced.
-						if (flag2 || !createKey)
+						if (selectionDiffers || !createKey)
 						{
-							if (createKey && !flag)
+							if (createKey && !keyCreated)
 							{
-								flag = true;
+								keyCreated = true;
 								this.operation.modelDesigner.undoRedoManager.CreateVertexSelectionKey();
 							}
-							component2.MergeVertexSelection(arrayList, ModelDesigner.SelectionOperator.replace);
+							selectionComponent.MergeVertexSelection(targetVertices, ModelDesigner.SelectionOperator.replace);
 							this.operation.modelDesigner.changeFlags.selectionChanged = true;
 							result = true;
 						}
@@ -956,9 +956,9 @@ namespace LanlaNor.AnimationDesign
 				}
 				if (this.HasContents)
 				{
-					foreach (object obj in this.components)
+					foreach (object edgeClearComponentObj in this.components)
 					{
-						Component component = (Component)obj;
+						Component component = (Component)edgeClearComponentObj;
 						foreach (BaseVertex baseVertex in component.ar_Vertexs)
 						{
 							Vertex vertex = (Vertex)baseVertex;
@@ -986,54 +986,54 @@ namespace LanlaNor.AnimationDesign
 					}
 					else
 					{
-						foreach (object obj3 in this.selectedUVVerticesInternal)
+						foreach (object uvVertexSelectionObj in this.selectedUVVerticesInternal)
 						{
-							UVUnwrapOp.UVVertex uvvertex = (UVUnwrapOp.UVVertex)obj3;
+							UVUnwrapOp.UVVertex uvvertex = (UVUnwrapOp.UVVertex)uvVertexSelectionObj;
 							uvvertex.vertex.generalFlag = true;
 						}
-						foreach (object obj4 in this.components)
+						foreach (object edgeFlagComponentObj in this.components)
 						{
-							Component component2 = (Component)obj4;
-							foreach (Edge edge2 in component2.ar_Edges)
+							Component edgeFlagComponent = (Component)edgeFlagComponentObj;
+							foreach (Edge componentEdge in edgeFlagComponent.ar_Edges)
 							{
-								if (component2.ar_Vertexs[(int)component2.ar_EdgeGeometryInfos[edge2.edgeIndexInArray].vertA].generalFlag && component2.ar_Vertexs[(int)component2.ar_EdgeGeometryInfos[edge2.edgeIndexInArray].vertB].generalFlag)
+								if (edgeFlagComponent.ar_Vertexs[(int)edgeFlagComponent.ar_EdgeGeometryInfos[componentEdge.edgeIndexInArray].vertA].generalFlag && edgeFlagComponent.ar_Vertexs[(int)edgeFlagComponent.ar_EdgeGeometryInfos[componentEdge.edgeIndexInArray].vertB].generalFlag)
 								{
-									edge2.generalFlag = true;
+									componentEdge.generalFlag = true;
 								}
 							}
 						}
 					}
 					bool result = false;
-					bool flag = false;
-					foreach (object component3Obj in this.components)
+					bool edgeKeyCreated = false;
+					foreach (object edgeSelectionComponentObj in this.components)
 					{
-						Component component3 = (Component)component3Obj;
-						bool flag2 = false;
-						ArrayList arrayList = new ArrayList();
-						foreach (Edge edge3 in component3.ar_Edges)
+						Component edgeSelectionComponent = (Component)edgeSelectionComponentObj;
+						bool edgeSelectionDiffers = false;
+						ArrayList targetEdges = new ArrayList();
+						foreach (Edge candidateEdge in edgeSelectionComponent.ar_Edges)
 						{
-							if (edge3.generalFlag)
+							if (candidateEdge.generalFlag)
 							{
-								arrayList.Add(edge3);
-								// flag2 marks a component whose edge selection would change.
-								if (!edge3.selected)
+								targetEdges.Add(candidateEdge);
+								// edgeSelectionDiffers marks a component whose edge selection would change.
+								if (!candidateEdge.selected)
 								{
-									flag2 = true;
+									edgeSelectionDiffers = true;
 								}
 							}
-							else if (edge3.selected)
+							else if (candidateEdge.selected)
 							{
-								flag2 = true;
+								edgeSelectionDiffers = true;
 							}
 						}
-						if (flag2 || !createKey)
+						if (edgeSelectionDiffers || !createKey)
 						{
-							if (createKey && !flag)
+							if (createKey && !edgeKeyCreated)
 							{
-								flag = true;
+								edgeKeyCreated = true;
 								this.operation.modelDesigner.undoRedoManager.CreateEdgeSelectionKey();
 							}
-							component3.MergeEdgeSelection(arrayList, ModelDesigner.SelectionOperator.replace);
+							edgeSelectionComponent.MergeEdgeSelection(targetEdges, ModelDesigner.SelectionOperator.replace);
 							this.operation.modelDesigner.changeFlags.selectionChanged = true;
 							result = true;
 						}
