@@ -15,7 +15,7 @@ namespace LanlaNor.AnimationDesign
 
 			public bool Gridify( bool proportional )
 			{
-				bool b = false;
+				bool hasSelectedVertex = false;
 
 				// generalFlag marks the selected vertices of this island. With no selected vertex
 				// here, the island is left untouched.
@@ -29,12 +29,12 @@ namespace LanlaNor.AnimationDesign
 
 				foreach( UVVertex v in uvVertices ) {
 					if( v.generalFlag ) {
-						b = true;
+						hasSelectedVertex = true;
 						break;
 					}
 				}
 
-				if( !b ) {
+				if( !hasSelectedVertex ) {
 					return false;
 				}
 
@@ -44,14 +44,14 @@ namespace LanlaNor.AnimationDesign
 				// them on the border.
 				foreach( UVVertex v in uvVertices ) {
 					if( v.uvEdges.Count == 2 ) {
-						bool b2 = false;
+						bool touchesBorder = false;
 						foreach( UVEdge pe in v.uvEdges ) {
 							if( pe.faceA == null || pe.faceB == null ) {
-								b2 = true;
+								touchesBorder = true;
 								break;
 							}
 						}
-						if( b2 ) {
+						if( touchesBorder ) {
 							v1With2Edges = v;
 							break;
 						}
@@ -64,48 +64,48 @@ namespace LanlaNor.AnimationDesign
 				}
 
 				// Find starting edge, which is a border edge.
-				UVEdge uvEdge1 = ( UVEdge )v1With2Edges.uvEdges[ 0 ];
+				UVEdge startEdge = ( UVEdge )v1With2Edges.uvEdges[ 0 ];
 
 				// Find all other edges on the same loop.
-				bool b3;
-				ArrayList al1 = UVEdge.RetriveLoopEdges( v1With2Edges, uvEdge1, out b3 );
-				if( uvEdge1 == null || b3 ) {
+				bool loopIsClosed;
+				ArrayList firstLoopEdges = UVEdge.RetriveLoopEdges( v1With2Edges, startEdge, out loopIsClosed );
+				if( startEdge == null || loopIsClosed ) {
 					eError( );
 					return false;
 				}
 
 				// Sort all vertices in order along the loop.
-				ArrayList all;
-				// all holds the vertices of the first border loop in order; each later all2[m] is
-				// the loop crossing it at all[m].
-				UVEdge.RetriveOrderedVertices( al1, out all, out b3 );
+				ArrayList firstLoopVertices;
+				// firstLoopVertices holds the vertices of the first border loop in order; each later crossLoops[m] is
+				// the loop crossing it at firstLoopVertices[m].
+				UVEdge.RetriveOrderedVertices( firstLoopEdges, out firstLoopVertices, out loopIsClosed );
 
-				ArrayList[] all2 = new ArrayList[ all.Count ];
+				ArrayList[] crossLoops = new ArrayList[ firstLoopVertices.Count ];
 
 				// For each vertex, find the other edge and search out the opposite loop.
-				int num1 = 0;
-				for( int m = 0; m < all.Count; m++ ) {
-					UVVertex v2 = ( UVVertex )all[ m ];
+				int crossLoopVertexCount = 0;
+				for( int m = 0; m < firstLoopVertices.Count; m++ ) {
+					UVVertex firstLoopVertex = ( UVVertex )firstLoopVertices[ m ];
 
-					UVEdge uvEdge2 = null;
-					foreach( UVEdge pe2 in v2.uvEdges ) {
-						if( !al1.Contains( pe2 ) ) {
-							uvEdge2 = pe2;
+					UVEdge crossEdge = null;
+					foreach( UVEdge pe2 in firstLoopVertex.uvEdges ) {
+						if( !firstLoopEdges.Contains( pe2 ) ) {
+							crossEdge = pe2;
 							break;
 						}
 					}
-					if( uvEdge2 == null ) {
+					if( crossEdge == null ) {
 						throw new Exception( );
 					}
 
-					ArrayList al2 = UVEdge.RetriveLoopEdges( v2, uvEdge2, out b3 );
-					ArrayList arrayList;
-					UVEdge.RetriveOrderedVertices( al2, out arrayList, out b3 );
-					all2[ m ] = arrayList;
+					ArrayList crossLoopEdges = UVEdge.RetriveLoopEdges( firstLoopVertex, crossEdge, out loopIsClosed );
+					ArrayList orderedCrossLoop;
+					UVEdge.RetriveOrderedVertices( crossLoopEdges, out orderedCrossLoop, out loopIsClosed );
+					crossLoops[ m ] = orderedCrossLoop;
 
 					if( m == 0 ) {
-						num1 = arrayList.Count;
-					} else if( arrayList.Count != num1 ) {
+						crossLoopVertexCount = orderedCrossLoop.Count;
+					} else if( orderedCrossLoop.Count != crossLoopVertexCount ) {
 						return false;
 					}
 				}
@@ -113,204 +113,204 @@ namespace LanlaNor.AnimationDesign
 				// Each cross loop must have the same vertex count, and rows times columns must
 				// equal the island's vertex count, so the selection forms a full rectangular grid
 				// covering the whole island.
-				if( num1 * all.Count != uvVertices.Count ) {
+				if( crossLoopVertexCount * firstLoopVertices.Count != uvVertices.Count ) {
 					return false;
 				}
 
 				// Placeholder steps per unit grid; they are replaced below once the real loop
 				// lengths are measured.
-				float num2 = 1f / ( all.Count - 1 );
-				float num3 = 1f / ( num1 - 1 );
+				float firstLoopStep = 1f / ( firstLoopVertices.Count - 1 );
+				float crossLoopStep = 1f / ( crossLoopVertexCount - 1 );
 
-				Vector2 vector2 = Vector2.Zero;
+				Vector2 gridOrigin = Vector2.Zero;
 
-				bool b4 = false;
+				bool firstLoopAlongV = false;
 				{
-					ArrayList al = all;
-					ArrayList array = all2[ 0 ];
-					UVVertex v = ( UVVertex )al[ 0 ];
-					UVVertex pv = ( UVVertex )al[ al.Count - 1 ];
-					UVVertex v3 = ( UVVertex )array[ 0 ];
-					UVVertex pv2 = ( UVVertex )array[ array.Count - 1 ];
-					Vector2 vector = new Vector2( v.vagu, v.vagv );
-					Vector2 vector2_ = new Vector2( pv.vagu, pv.vagv );
-					Vector2 vector3 = new Vector2( v3.vagu, v3.vagv );
-					Vector2 vector2_2 = new Vector2( pv2.vagu, pv2.vagv );
-					float num4 = ( vector - vector2_ ).Length( );
-					float num5 = ( vector3 - vector2_2 ).Length( );
-					num2 = num4 / ( al.Count - 1 );
-					num3 = num5 / ( array.Count - 1 );
+					ArrayList firstLoop = firstLoopVertices;
+					ArrayList firstCrossLoop = crossLoops[ 0 ];
+					UVVertex firstLoopStart = ( UVVertex )firstLoop[ 0 ];
+					UVVertex firstLoopEnd = ( UVVertex )firstLoop[ firstLoop.Count - 1 ];
+					UVVertex crossLoopStart = ( UVVertex )firstCrossLoop[ 0 ];
+					UVVertex crossLoopEnd = ( UVVertex )firstCrossLoop[ firstCrossLoop.Count - 1 ];
+					Vector2 firstLoopStartPos = new Vector2( firstLoopStart.vagu, firstLoopStart.vagv );
+					Vector2 firstLoopEndPos = new Vector2( firstLoopEnd.vagu, firstLoopEnd.vagv );
+					Vector2 crossLoopStartPos = new Vector2( crossLoopStart.vagu, crossLoopStart.vagv );
+					Vector2 crossLoopEndPos = new Vector2( crossLoopEnd.vagu, crossLoopEnd.vagv );
+					float firstLoopSpan = ( firstLoopStartPos - firstLoopEndPos ).Length( );
+					float crossLoopSpan = ( crossLoopStartPos - crossLoopEndPos ).Length( );
+					firstLoopStep = firstLoopSpan / ( firstLoop.Count - 1 );
+					crossLoopStep = crossLoopSpan / ( firstCrossLoop.Count - 1 );
 
-					// b4 is true when the first loop runs mostly along V. Then its steps go to V
-					// and the cross loops' steps go to U. Only the signs of num2 and num3 are used
+					// firstLoopAlongV is true when the first loop runs mostly along V. Then its steps go to V
+					// and the cross loops' steps go to U. Only the signs of firstLoopStep and crossLoopStep are used
 					// later, so the grid keeps the island's orientation.
-					if( Math.Abs( v.vagu - pv.vagu ) < Math.Abs( v.vagv - pv.vagv ) ) {
-						b4 = true;
+					if( Math.Abs( firstLoopStart.vagu - firstLoopEnd.vagu ) < Math.Abs( firstLoopStart.vagv - firstLoopEnd.vagv ) ) {
+						firstLoopAlongV = true;
 
-						if( v.vagv > pv.vagv ) {
-							num2 *= -1;
+						if( firstLoopStart.vagv > firstLoopEnd.vagv ) {
+							firstLoopStep *= -1;
 						}
-						if( v3.vagu > pv2.vagu ) {
-							num3 *= -1;
+						if( crossLoopStart.vagu > crossLoopEnd.vagu ) {
+							crossLoopStep *= -1;
 						}
 					} else {
-						if( v.vagu > pv.vagu ) {
-							num2 *= -1;
+						if( firstLoopStart.vagu > firstLoopEnd.vagu ) {
+							firstLoopStep *= -1;
 						}
-						if( v3.vagv > pv2.vagv ) {
-							num3 *= -1;
+						if( crossLoopStart.vagv > crossLoopEnd.vagv ) {
+							crossLoopStep *= -1;
 						}
 					}
 				}
 
-				UVVertex uvVertex1 = ( UVVertex )all[ 0 ];
-				vector2 = new Vector2( uvVertex1.vagu, uvVertex1.vagv );
+				UVVertex originVertex = ( UVVertex )firstLoopVertices[ 0 ];
+				gridOrigin = new Vector2( originVertex.vagu, originVertex.vagv );
 
-				int num6 = all2[ 0 ].Count;
-				ArrayList arrayList2 = new ArrayList( );
+				int rowCount = crossLoops[ 0 ].Count;
+				ArrayList gridRows = new ArrayList( );
 
 				// Transpose the cross loops: row j collects the j-th vertex of every cross loop,
 				// giving lines parallel to the first loop.
-				for( int  j = 0; j < num6; j++ ) {
-					ArrayList arrayList3 = new ArrayList( );
-					arrayList2.Add( arrayList3 );
-					for( int i2 = 0; i2 < all2.Length; i2++ ) {
-						arrayList3.Add( all2[ i2 ][ j ] );
+				for( int  j = 0; j < rowCount; j++ ) {
+					ArrayList newRow = new ArrayList( );
+					gridRows.Add( newRow );
+					for( int i2 = 0; i2 < crossLoops.Length; i2++ ) {
+						newRow.Add( crossLoops[ i2 ][ j ] );
 					}
 				}
 
-				ArrayList arrayList4 = new ArrayList( );
-				float num7 = 0f;
-				for( int i = 0; i < arrayList2.Count; i++ ) {
-					ArrayList arrayList5 = ( ArrayList )arrayList2[ i ];
-					float num8 = 0f;
-					float[] array2 = new float[ arrayList5.Count ];
-					for( int k = 0; k < arrayList5.Count - 1; k++ ) {
-						UVVertex uvVertex2 = ( UVVertex )arrayList5[ k ];
-						UVVertex uvVertex3 = ( UVVertex )arrayList5[ k + 1 ];
-						Vector2 vector4 = new Vector2( uvVertex2.vagu, uvVertex2.vagv );
-						Vector2 vector2_3 = new Vector2( uvVertex3.vagu, uvVertex3.vagv );
-						float num9 = ( vector2_3 - vector4 ).Length( );
-						num8 += num9;
-						array2[ k ] = num9;
+				ArrayList rowFractionsList = new ArrayList( );
+				float averageRowLength = 0f;
+				for( int i = 0; i < gridRows.Count; i++ ) {
+					ArrayList currentRow = ( ArrayList )gridRows[ i ];
+					float rowLength = 0f;
+					float[] rowSegments = new float[ currentRow.Count ];
+					for( int k = 0; k < currentRow.Count - 1; k++ ) {
+						UVVertex rowSegmentStart = ( UVVertex )currentRow[ k ];
+						UVVertex rowSegmentEnd = ( UVVertex )currentRow[ k + 1 ];
+						Vector2 rowSegmentStartPos = new Vector2( rowSegmentStart.vagu, rowSegmentStart.vagv );
+						Vector2 rowSegmentEndPos = new Vector2( rowSegmentEnd.vagu, rowSegmentEnd.vagv );
+						float rowSegmentLength = ( rowSegmentEndPos - rowSegmentStartPos ).Length( );
+						rowLength += rowSegmentLength;
+						rowSegments[ k ] = rowSegmentLength;
 					}
 					// Turn segment lengths into fractions of the row's length. A zero-length row
 					// gives NaN, which is set to 0. The last slot stays 0 because a row of n
 					// vertices has only n-1 segments.
-					for( int l = 0; l < array2.Length; l++ ) {
-						float num10 = array2[ l ] / num8;
-						if( float.IsNaN( num10 ) || float.IsInfinity( num10 ) ) {
-							num10 = 0f;
+					for( int l = 0; l < rowSegments.Length; l++ ) {
+						float rowSegmentFraction = rowSegments[ l ] / rowLength;
+						if( float.IsNaN( rowSegmentFraction ) || float.IsInfinity( rowSegmentFraction ) ) {
+							rowSegmentFraction = 0f;
 						}
-						num10 = Math.Min( 1f, num10 );
-						array2[ l ] = num10;
+						rowSegmentFraction = Math.Min( 1f, rowSegmentFraction );
+						rowSegments[ l ] = rowSegmentFraction;
 					}
-					arrayList4.Add( array2 );
-					num7 += num8;
+					rowFractionsList.Add( rowSegments );
+					averageRowLength += rowLength;
 				}
 
-				// num7 is the average row length, which the spread along the first loop is scaled
+				// averageRowLength is the average row length, which the spread along the first loop is scaled
 				// to.
-				num7 /= arrayList4.Count;
+				averageRowLength /= rowFractionsList.Count;
 
-				ArrayList arrayList6 = new ArrayList( );
-				float num11 = 0f;
-				for( int i = 0; i < all2.Length; i++ ) {
-					ArrayList arrayList7 = all2[ i ];
-					float num12 = 0f;
-					float[] array3 = new float[ arrayList7.Count ];
-					for( int m = 0; m < arrayList7.Count - 1; m++ ) {
-						UVVertex uvVertex4 = ( UVVertex )arrayList7[ m ];
-						UVVertex uvVertex5 = ( UVVertex )arrayList7[ m + 1 ];
-						Vector2 vector5 = new Vector2( uvVertex4.vagu, uvVertex4.vagv );
-						Vector2 vector2_4 = new Vector2( uvVertex5.vagu, uvVertex5.vagv );
-						float num13 = ( vector2_4 - vector5 ).Length( );
-						num12 += num13;
-						array3[ m ] = num13;
+				ArrayList crossFractionsList = new ArrayList( );
+				float averageCrossLoopLength = 0f;
+				for( int i = 0; i < crossLoops.Length; i++ ) {
+					ArrayList currentCrossLoop = crossLoops[ i ];
+					float crossLoopLength = 0f;
+					float[] crossSegments = new float[ currentCrossLoop.Count ];
+					for( int m = 0; m < currentCrossLoop.Count - 1; m++ ) {
+						UVVertex crossSegmentStart = ( UVVertex )currentCrossLoop[ m ];
+						UVVertex crossSegmentEnd = ( UVVertex )currentCrossLoop[ m + 1 ];
+						Vector2 crossSegmentStartPos = new Vector2( crossSegmentStart.vagu, crossSegmentStart.vagv );
+						Vector2 crossSegmentEndPos = new Vector2( crossSegmentEnd.vagu, crossSegmentEnd.vagv );
+						float crossSegmentLength = ( crossSegmentEndPos - crossSegmentStartPos ).Length( );
+						crossLoopLength += crossSegmentLength;
+						crossSegments[ m ] = crossSegmentLength;
 					}
-					for( int j2 = 0; j2 < array3.Length; j2++ ) {
-						float num14 = array3[ j2 ] / num12;
-						if( float.IsNaN( num14 ) || float.IsInfinity( num14 ) ) {
-							num14 = 0f;
+					for( int j2 = 0; j2 < crossSegments.Length; j2++ ) {
+						float crossSegmentFraction = crossSegments[ j2 ] / crossLoopLength;
+						if( float.IsNaN( crossSegmentFraction ) || float.IsInfinity( crossSegmentFraction ) ) {
+							crossSegmentFraction = 0f;
 						}
-						num14 = Math.Min( 1f, num14 );
-						array3[ j2 ] = num14;
+						crossSegmentFraction = Math.Min( 1f, crossSegmentFraction );
+						crossSegments[ j2 ] = crossSegmentFraction;
 					}
-					arrayList6.Add( array3 );
-					num11 += num12;
+					crossFractionsList.Add( crossSegments );
+					averageCrossLoopLength += crossLoopLength;
 				}
 
-				num11 /= arrayList6.Count;
+				averageCrossLoopLength /= crossFractionsList.Count;
 
 				// Sum the fractions over all rows, normalise, scale by the average length,
 				// accumulate, then shift right by one so column 0 sits at 0. Example: fractions
 				// 0.25, 0.75, 0 with an average length of 4 accumulate to 1, 4, 4 and shift to 0,
 				// 1, 4.
-				float[] array4 = new float[ all2.Length ];
-				for( int i = 0; i < arrayList2.Count; i++ ) {
-					float[] array5 = ( float[] )arrayList4[ i ];
-					for( int j2 = 0; j2 < array5.Length; j2++ ) {
-						array4[ j2 ] += array5[ j2 ];
+				float[] firstLoopOffsets = new float[ crossLoops.Length ];
+				for( int i = 0; i < gridRows.Count; i++ ) {
+					float[] rowFractions = ( float[] )rowFractionsList[ i ];
+					for( int j2 = 0; j2 < rowFractions.Length; j2++ ) {
+						firstLoopOffsets[ j2 ] += rowFractions[ j2 ];
 					}
 				}
-				float num15 = 0f;
-				for( int j2 = 0; j2 < array4.Length; j2++ ) {
-					num15 += array4[ j2 ];
+				float rowFractionSum = 0f;
+				for( int j2 = 0; j2 < firstLoopOffsets.Length; j2++ ) {
+					rowFractionSum += firstLoopOffsets[ j2 ];
 				}
-				for( int j2 = 0; j2 < array4.Length; j2++ ) {
-					array4[ j2 ] /= num15;
+				for( int j2 = 0; j2 < firstLoopOffsets.Length; j2++ ) {
+					firstLoopOffsets[ j2 ] /= rowFractionSum;
 				}
-				float num16 = 0;
-				for( int j2 = 0; j2 < array4.Length; j2++ ) {
-					float single4 = num7 * array4[ j2 ];
-					array4[ j2 ] = num16 + single4;
-					num16 += single4;
+				float runningOffset = 0;
+				for( int j2 = 0; j2 < firstLoopOffsets.Length; j2++ ) {
+					float firstLoopOffsetStep = averageRowLength * firstLoopOffsets[ j2 ];
+					firstLoopOffsets[ j2 ] = runningOffset + firstLoopOffsetStep;
+					runningOffset += firstLoopOffsetStep;
 				}
-				for( int j2 = array4.Length - 1; j2 > 0; j2-- ) {
-					array4[ j2 ] = array4[ j2 - 1 ];
+				for( int j2 = firstLoopOffsets.Length - 1; j2 > 0; j2-- ) {
+					firstLoopOffsets[ j2 ] = firstLoopOffsets[ j2 - 1 ];
 				}
-				array4[ 0 ] = 0f;
+				firstLoopOffsets[ 0 ] = 0f;
 
-				// Same as array4, but across the cross loops, scaled by their average length
-				// num11.
-				float[] array6 = new float[ arrayList2.Count ];
-				for( int j2 = 0; j2 < all2.Length; j2++ ) {
-					float[] array7 = ( float[] )arrayList6[ j2 ];
-					for( int i = 0; i < array7.Length; i++ ) {
-						array6[ i ] += array7[ i ];
+				// Same as firstLoopOffsets, but across the cross loops, scaled by their average length
+				// averageCrossLoopLength.
+				float[] crossLoopOffsets = new float[ gridRows.Count ];
+				for( int j2 = 0; j2 < crossLoops.Length; j2++ ) {
+					float[] crossFractions = ( float[] )crossFractionsList[ j2 ];
+					for( int i = 0; i < crossFractions.Length; i++ ) {
+						crossLoopOffsets[ i ] += crossFractions[ i ];
 					}
 				}
-				float num17 = 0f;
-				for( int j2 = 0; j2 < array6.Length; j2++ ) {
-					num17 += array6[j2];
+				float crossFractionSum = 0f;
+				for( int j2 = 0; j2 < crossLoopOffsets.Length; j2++ ) {
+					crossFractionSum += crossLoopOffsets[j2];
 				}
-				for( int j2 = 0; j2 < array6.Length; j2++ ) {
-					array6[j2] /= num17;
+				for( int j2 = 0; j2 < crossLoopOffsets.Length; j2++ ) {
+					crossLoopOffsets[j2] /= crossFractionSum;
 				}
-				num16 = 0;
-				for( int j2 = 0; j2 < array6.Length; j2++ ) {
-					float single5 = num11 * array6[j2];
-					array6[ j2 ] = num16 + single5;
-					num16 += single5;
+				runningOffset = 0;
+				for( int j2 = 0; j2 < crossLoopOffsets.Length; j2++ ) {
+					float crossLoopOffsetStep = averageCrossLoopLength * crossLoopOffsets[j2];
+					crossLoopOffsets[ j2 ] = runningOffset + crossLoopOffsetStep;
+					runningOffset += crossLoopOffsetStep;
 				}
-				for( int j2 = array6.Length - 1; j2 > 0; j2-- ) {
-					array6[ j2 ] = array6[j2 - 1];
+				for( int j2 = crossLoopOffsets.Length - 1; j2 > 0; j2-- ) {
+					crossLoopOffsets[ j2 ] = crossLoopOffsets[j2 - 1];
 				}
-				array6[ 0 ] = 0f;
+				crossLoopOffsets[ 0 ] = 0f;
 
 				// Proportional mode keeps the averaged relative spacing. The other mode spaces
 				// rows and columns evenly. Both start from the first corner vertex.
 				if( proportional ) {
-					for( int j2 = 0; j2 < all.Count; j2++ ) {
-						ArrayList arrayList8 = all2[ j2 ];
-						for( int i = 0; i < arrayList8.Count; i++ ) {
-							UVVertex uvVertex6 = ( UVVertex )arrayList8[ i ];
-							if( b4 ) {
-								uvVertex6.vagu = vector2.X + Math.Sign( num3 ) * array6[ i ];
-								uvVertex6.vagv = vector2.Y + Math.Sign( num2 ) * array4[ j2 ];
+					for( int j2 = 0; j2 < firstLoopVertices.Count; j2++ ) {
+						ArrayList proportionalCrossLoop = crossLoops[ j2 ];
+						for( int i = 0; i < proportionalCrossLoop.Count; i++ ) {
+							UVVertex proportionalVertex = ( UVVertex )proportionalCrossLoop[ i ];
+							if( firstLoopAlongV ) {
+								proportionalVertex.vagu = gridOrigin.X + Math.Sign( crossLoopStep ) * crossLoopOffsets[ i ];
+								proportionalVertex.vagv = gridOrigin.Y + Math.Sign( firstLoopStep ) * firstLoopOffsets[ j2 ];
 							} else {
-								uvVertex6.vagu = vector2.X + Math.Sign( num2 ) * array4[ j2 ];
-								uvVertex6.vagv = vector2.Y + Math.Sign( num3 ) * array6[ i ];
+								proportionalVertex.vagu = gridOrigin.X + Math.Sign( firstLoopStep ) * firstLoopOffsets[ j2 ];
+								proportionalVertex.vagv = gridOrigin.Y + Math.Sign( crossLoopStep ) * crossLoopOffsets[ i ];
 							}
 						}
 					}
@@ -318,21 +318,21 @@ namespace LanlaNor.AnimationDesign
 				} else {
 					// Uniform step: the average length divided by the vertex count, with the
 					// direction sign kept.
-					num2 = Math.Sign( num2 ) * num7 / all2.Length;
-					num3 = Math.Sign( num3 ) * num11 / num6;
+					firstLoopStep = Math.Sign( firstLoopStep ) * averageRowLength / crossLoops.Length;
+					crossLoopStep = Math.Sign( crossLoopStep ) * averageCrossLoopLength / rowCount;
 
-					for( int j2 = 0; j2 < all.Count; j2++ ) {
-						ArrayList arrayList9 = all2[ j2 ];
-						float single7 = j2 * num2;
-						for( int i = 0; i < arrayList9.Count; i++ ) {
-							float single8 = i * num3;
-							UVVertex uvVertex7 = ( UVVertex )arrayList9[ i ];
-							if( b4 ) {
-								uvVertex7.vagu = single8 + vector2.X;
-								uvVertex7.vagv = single7 + vector2.Y;
+					for( int j2 = 0; j2 < firstLoopVertices.Count; j2++ ) {
+						ArrayList uniformCrossLoop = crossLoops[ j2 ];
+						float firstLoopOffset = j2 * firstLoopStep;
+						for( int i = 0; i < uniformCrossLoop.Count; i++ ) {
+							float crossLoopOffset = i * crossLoopStep;
+							UVVertex uniformVertex = ( UVVertex )uniformCrossLoop[ i ];
+							if( firstLoopAlongV ) {
+								uniformVertex.vagu = crossLoopOffset + gridOrigin.X;
+								uniformVertex.vagv = firstLoopOffset + gridOrigin.Y;
 							} else {
-								uvVertex7.vagu = single7 + vector2.X;
-								uvVertex7.vagv = single8 + vector2.Y;
+								uniformVertex.vagu = firstLoopOffset + gridOrigin.X;
+								uniformVertex.vagv = crossLoopOffset + gridOrigin.Y;
 							}
 						}
 					}
@@ -396,26 +396,26 @@ namespace LanlaNor.AnimationDesign
 
 			public bool SplitOrSewByEdges( ArrayList verts, Hashtable vertex_vagsRemove, Hashtable vertex_vagsAdd, ref int numSplits )
 			{
-				bool b1 = false;
-				bool b2 = false;
+				bool hasSelectedBorderEdge = false;
+				bool hasSelectedInteriorEdge = false;
 
 				foreach( UVEdge uvEdge in this.uvEdges ) {
 					if( uvEdge.selected ) {
 						if( uvEdge.faceA == null || uvEdge.faceB == null ) {
-							b1 = true;
+							hasSelectedBorderEdge = true;
 						} else {
-							b2 = true;
+							hasSelectedInteriorEdge = true;
 						}
 					}
 				}
 
 				// A selected interior edge always means split. Sewing is tried only when every
 				// selected edge is a border edge.
-				if( b2 ) {
+				if( hasSelectedInteriorEdge ) {
 					if( this.SplitByEdges( verts, vertex_vagsRemove, vertex_vagsAdd, ref numSplits ) ) {
 						return true;
 					}
-				} else if( b1 ) {
+				} else if( hasSelectedBorderEdge ) {
 					if( this.SewByEdges( ) ) {
 						return true;
 					}
