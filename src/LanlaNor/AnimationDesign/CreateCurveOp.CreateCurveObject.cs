@@ -36,52 +36,52 @@ namespace LanlaNor.AnimationDesign
         /// </summary>
         public static CharacterHolder CreateCurveObject(ModelDesigner modelDesigner, ArrayList splinePoints, bool closed, bool lineList)
         {
-            ArrayList list = new ArrayList();
-            foreach (Vector3 vector in splinePoints)
+            ArrayList keptPoints = new ArrayList();
+            foreach (Vector3 splinePoint in splinePoints)
             {
                 // Drops each point that lies within the snap range of the last kept point, so
                 // duplicates and near-duplicates collapse.
-                if (list.Count == 0)
+                if (keptPoints.Count == 0)
                 {
-                    list.Add(vector);
+                    keptPoints.Add(splinePoint);
                 }
                 else
                 {
-                    Vector3 vector2 = (Vector3)list[list.Count - 1];
-                    Vector3 vector3 = vector - vector2;
-                    if (vector3.Length() > My3DUtil.generalSnapRange)
+                    Vector3 lastKeptPoint = (Vector3)keptPoints[keptPoints.Count - 1];
+                    Vector3 offsetFromLast = splinePoint - lastKeptPoint;
+                    if (offsetFromLast.Length() > My3DUtil.generalSnapRange)
                     {
-                        list.Add(vector);
+                        keptPoints.Add(splinePoint);
                     }
                 }
             }
-            if (list.Count > 1)
+            if (keptPoints.Count > 1)
             {
-                CharacterHolder character = CreateACurveObject(modelDesigner, lineList);
-                CurveCharacter character2 = (CurveCharacter)character.CharacterObject;
-                Curve curve2 = (Curve)character2.curves[0];
-                if (closed && (list.Count > 1))
+                CharacterHolder curveHolder = CreateACurveObject(modelDesigner, lineList);
+                CurveCharacter splineCharacter = (CurveCharacter)curveHolder.CharacterObject;
+                Curve splineCurve = (Curve)splineCharacter.curves[0];
+                if (closed && (keptPoints.Count > 1))
                 {
-                    curve2.isEnclosed = true;
+                    splineCurve.isEnclosed = true;
                 }
-                FrameDerived frameRoot = character2.frameRoot;
+                FrameDerived frameRoot = splineCharacter.frameRoot;
                 // When the root frame has a child, points are made local to that first child,
                 // because its combined matrix holds the placement.
                 if (((SlimDX.Direct3D9.Frame)frameRoot).FirstChild != null)
                 {
-                    frameRoot = (FrameDerived)((SlimDX.Direct3D9.Frame)character2.frameRoot).FirstChild;
+                    frameRoot = (FrameDerived)((SlimDX.Direct3D9.Frame)splineCharacter.frameRoot).FirstChild;
                 }
                 // Frame matrices are refreshed before the inverse is taken, so the inverse
                 // reflects the current transform.
-                character2.UpdateFrameMatrices();
-                Matrix matrix = Matrix.Invert(frameRoot.CombinedTransformationMatrix);
-                foreach (Vector3 vector4 in list)
+                splineCharacter.UpdateFrameMatrices();
+                Matrix worldToLocal = Matrix.Invert(frameRoot.CombinedTransformationMatrix);
+                foreach (Vector3 keptPoint in keptPoints)
                 {
-                    CubicPoint item = new CubicPoint(Vector3.TransformCoordinate(vector4, matrix));
-                    curve2.points.Add(item);
+                    CubicPoint newCubicPoint = new CubicPoint(Vector3.TransformCoordinate(keptPoint, worldToLocal));
+                    splineCurve.points.Add(newCubicPoint);
                 }
-                OptimizeCurveCharacter(character);
-                return character;
+                OptimizeCurveCharacter(curveHolder);
+                return curveHolder;
             }
             return null;
         }
@@ -102,14 +102,14 @@ namespace LanlaNor.AnimationDesign
             bool usingAdaptiveResolution = false;
             CurveCharacter parentCharacter = null;
             bool correctSelfCollision = false;
-            Vector3[] vectorArray;
-            float[] numArray;
-            ArrayList list;
-            ArrayList list2;
-            ArrayList list3;
-            ArrayList list4;
-            CurveLatheOp.GetCurveDividPoints(false, avoidSmallCurveFeatures, false, 1f, false, ignoreBluntPt, autoNaturalize, curveCharacter, curve, stacks, null, false, false, usingAdaptiveResolution, parentCharacter, correctSelfCollision, true, out vectorArray, out numArray, out list, out list2, out list3, out smoothBreaks, smoothBreaksIn, out list4);
-            return vectorArray;
+            Vector3[] divisionPoints;
+            float[] posInCurve;
+            ArrayList txMapValues;
+            ArrayList tangents;
+            ArrayList tangentsDT;
+            ArrayList refMatrices;
+            CurveLatheOp.GetCurveDividPoints(false, avoidSmallCurveFeatures, false, 1f, false, ignoreBluntPt, autoNaturalize, curveCharacter, curve, stacks, null, false, false, usingAdaptiveResolution, parentCharacter, correctSelfCollision, true, out divisionPoints, out posInCurve, out txMapValues, out tangents, out tangentsDT, out smoothBreaks, smoothBreaksIn, out refMatrices);
+            return divisionPoints;
         }
 
         /// <summary>
@@ -248,22 +248,22 @@ namespace LanlaNor.AnimationDesign
                 foreach (CBCurvePoint point in this.selectedCBPts)
                 {
                     Vector3 v = Vector3.TransformCoordinate(point.vPos, toGizmo);
-                    Matrix indentity = Matrix.Identity;
+                    Matrix axisRotation = Matrix.Identity;
                     switch (axis)
                     {
                         case 0:
-                            indentity = Matrix.RotationX(spinAngle);
+                            axisRotation = Matrix.RotationX(spinAngle);
                             break;
 
                         case 1:
-                            indentity = Matrix.RotationY(spinAngle);
+                            axisRotation = Matrix.RotationY(spinAngle);
                             break;
 
                         case 2:
-                            indentity = Matrix.RotationZ(spinAngle);
+                            axisRotation = Matrix.RotationZ(spinAngle);
                             break;
                     }
-                    v = Vector3.TransformCoordinate(v, indentity * fromGizmo);
+                    v = Vector3.TransformCoordinate(v, axisRotation * fromGizmo);
                     point.vPos = v;
                 }
             }
@@ -280,14 +280,14 @@ namespace LanlaNor.AnimationDesign
             Matrix fromGizmo = Matrix.Invert(toGizmo);
             foreach (CBCurvePoint point in this.selectedCBPts)
             {
-                Vector3 vector = Vector3.TransformCoordinate(point.vPos, toGizmo);
+                Vector3 gizmoSpacePos = Vector3.TransformCoordinate(point.vPos, toGizmo);
                 // vScale holds relative factors around the gizmo origin. Example: 0.5 gives ×1.5,
                 // and -1 collapses that axis to 0.
-                vector.X *= vScale.X + 1f;
-                vector.Y *= vScale.Y + 1f;
-                vector.Z *= vScale.Z + 1f;
-                vector = Vector3.TransformCoordinate(vector, fromGizmo);
-                point.vPos = vector;
+                gizmoSpacePos.X *= vScale.X + 1f;
+                gizmoSpacePos.Y *= vScale.Y + 1f;
+                gizmoSpacePos.Z *= vScale.Z + 1f;
+                gizmoSpacePos = Vector3.TransformCoordinate(gizmoSpacePos, fromGizmo);
+                point.vPos = gizmoSpacePos;
             }
             this.BuildCBCurveUnits();
         }
@@ -518,110 +518,110 @@ namespace LanlaNor.AnimationDesign
                 if ((this.curve != null) && !this.curve.IsCBFullCircleCurve)
                 {
                     this.chamferItems.Clear();
-                    ArrayList list = new ArrayList();
-                    ArrayList list2 = new ArrayList();
-                    ArrayList list3 = new ArrayList();
-                    ArrayList list4 = new ArrayList();
+                    ArrayList prevPoints = new ArrayList();
+                    ArrayList nextPoints = new ArrayList();
+                    ArrayList cornerPoints = new ArrayList();
+                    ArrayList candidatePoints = new ArrayList();
                     foreach (CBCurvePoint point in this.selectedCBPts)
                     {
-                        list4.Add(point);
+                        candidatePoints.Add(point);
                     }
                     // The point under the cursor counts even when it is not selected. It is added
                     // once, so it is never chamfered twice.
-                    if ((this.capturedCurvePt != null) && !list4.Contains(this.capturedCurvePt))
+                    if ((this.capturedCurvePt != null) && !candidatePoints.Contains(this.capturedCurvePt))
                     {
-                        list4.Add(this.capturedCurvePt);
+                        candidatePoints.Add(this.capturedCurvePt);
                     }
-                    foreach (CBCurvePoint point2 in list4)
+                    foreach (CBCurvePoint candidate in candidatePoints)
                     {
-                        if (!point2.isCirclePt && !point2.isControlPt)
+                        if (!candidate.isCirclePt && !candidate.isControlPt)
                         {
                             for (int i = 0; i < this.curve.curveCBPts.Count; i++)
                             {
-                                if (this.curve.curveCBPts[i] == point2)
+                                if (this.curve.curveCBPts[i] == candidate)
                                 {
-                                    CBCurvePoint point3;
-                                    CBCurvePoint point4;
-                                    int num2 = i - 1;
+                                    CBCurvePoint prevPoint;
+                                    CBCurvePoint nextPoint;
+                                    int prevIndex = i - 1;
                                     // Neighbour indices wrap only on enclosed curves. On an open
                                     // curve an end point gets a null neighbour and is skipped.
-                                    if ((num2 < 0) && this.curve.isEnclosed)
+                                    if ((prevIndex < 0) && this.curve.isEnclosed)
                                     {
-                                        num2 = this.curve.curveCBPts.Count + num2;
+                                        prevIndex = this.curve.curveCBPts.Count + prevIndex;
                                     }
-                                    int num3 = i + 1;
-                                    if ((num3 > (this.curve.curveCBPts.Count - 1)) && this.curve.isEnclosed)
+                                    int nextIndex = i + 1;
+                                    if ((nextIndex > (this.curve.curveCBPts.Count - 1)) && this.curve.isEnclosed)
                                     {
-                                        num3 -= this.curve.curveCBPts.Count;
+                                        nextIndex -= this.curve.curveCBPts.Count;
                                     }
-                                    if ((num2 > -1) && (num2 < this.curve.curveCBPts.Count))
+                                    if ((prevIndex > -1) && (prevIndex < this.curve.curveCBPts.Count))
                                     {
-                                        point3 = (CBCurvePoint)this.curve.curveCBPts[num2];
-                                    }
-                                    else
-                                    {
-                                        point3 = null;
-                                    }
-                                    if ((num3 > -1) && (num3 < this.curve.curveCBPts.Count))
-                                    {
-                                        point4 = (CBCurvePoint)this.curve.curveCBPts[num3];
+                                        prevPoint = (CBCurvePoint)this.curve.curveCBPts[prevIndex];
                                     }
                                     else
                                     {
-                                        point4 = null;
+                                        prevPoint = null;
+                                    }
+                                    if ((nextIndex > -1) && (nextIndex < this.curve.curveCBPts.Count))
+                                    {
+                                        nextPoint = (CBCurvePoint)this.curve.curveCBPts[nextIndex];
+                                    }
+                                    else
+                                    {
+                                        nextPoint = null;
                                     }
                                     // A corner whose neighbour is already a circle point or a
                                     // control point is skipped. Each break leaves the search loop
                                     // once the point has been found.
-                                    if (((point3 == null) || (point4 == null)) || ((point3.isCirclePt || point3.isControlPt) || (point4.isCirclePt || point4.isControlPt)))
+                                    if (((prevPoint == null) || (nextPoint == null)) || ((prevPoint.isCirclePt || prevPoint.isControlPt) || (nextPoint.isCirclePt || nextPoint.isControlPt)))
                                     {
                                         break;
                                     }
-                                    Vector3 vector = My3DUtil.NormalizeVector3(point3.vPos - point2.vPos);
-                                    Vector3 vector2 = My3DUtil.NormalizeVector3(point4.vPos - point2.vPos);
+                                    Vector3 prevDir = My3DUtil.NormalizeVector3(prevPoint.vPos - candidate.vPos);
+                                    Vector3 nextDir = My3DUtil.NormalizeVector3(nextPoint.vPos - candidate.vPos);
                                     // Skips the point when a neighbour sits at the same position,
                                     // because the edge direction would not be defined.
-                                    if ((vector == Vector3.Zero) || (vector2 == Vector3.Zero))
+                                    if ((prevDir == Vector3.Zero) || (nextDir == Vector3.Zero))
                                     {
                                         break;
                                     }
                                     // The returned angle is discarded here. The angle is worked
                                     // out again in the insertion pass below.
-                                    My3DUtil.GetAngleBetweenTwoVectors(vector, vector2);
-                                    list.Add(point3);
-                                    list2.Add(point4);
-                                    list3.Add(point2);
+                                    My3DUtil.GetAngleBetweenTwoVectors(prevDir, nextDir);
+                                    prevPoints.Add(prevPoint);
+                                    nextPoints.Add(nextPoint);
+                                    cornerPoints.Add(candidate);
                                     break;
                                 }
                             }
                         }
                     }
-                    if (list.Count > 0)
+                    if (prevPoints.Count > 0)
                     {
                         this.undoRedoManager.AddRecord();
-                        for (int j = 0; j < list.Count; j++)
+                        for (int j = 0; j < prevPoints.Count; j++)
                         {
-                            CBCurvePoint point5 = (CBCurvePoint)list[j];
-                            CBCurvePoint point6 = (CBCurvePoint)list2[j];
-                            CBCurvePoint point7 = (CBCurvePoint)list3[j];
+                            CBCurvePoint cornerPrev = (CBCurvePoint)prevPoints[j];
+                            CBCurvePoint cornerNext = (CBCurvePoint)nextPoints[j];
+                            CBCurvePoint cornerPoint = (CBCurvePoint)cornerPoints[j];
                             // The index is searched again for each item, because earlier
                             // insertions in this loop have shifted the positions.
                             for (int k = 0; k < this.curve.curveCBPts.Count; k++)
                             {
-                                if (this.curve.curveCBPts[k] == point7)
+                                if (this.curve.curveCBPts[k] == cornerPoint)
                                 {
-                                    Vector3 vector3 = My3DUtil.NormalizeVector3(point5.vPos - point7.vPos);
-                                    Vector3 vector4 = My3DUtil.NormalizeVector3(point6.vPos - point7.vPos);
-                                    float num6 = My3DUtil.GetAngleBetweenTwoVectors(vector3, vector4);
+                                    Vector3 edgeDirPrev = My3DUtil.NormalizeVector3(cornerPrev.vPos - cornerPoint.vPos);
+                                    Vector3 edgeDirNext = My3DUtil.NormalizeVector3(cornerNext.vPos - cornerPoint.vPos);
+                                    float cornerAngle = My3DUtil.GetAngleBetweenTwoVectors(edgeDirPrev, edgeDirNext);
                                     // The bisector of the two unit edge directions, pointing into
                                     // the corner.
-                                    Vector3 tangentDir = My3DUtil.NormalizeVector3(vector3 + vector4);
-                                    CBCurvePoint item = new CBCurvePoint(point7.vPos, false, false);
-                                    CBCurvePoint point9 = new CBCurvePoint(point7.vPos, false, false);
+                                    Vector3 tangentDir = My3DUtil.NormalizeVector3(edgeDirPrev + edgeDirNext);
+                                    CBCurvePoint prevHandle = new CBCurvePoint(cornerPoint.vPos, false, false);
+                                    CBCurvePoint nextHandle = new CBCurvePoint(cornerPoint.vPos, false, false);
                                     // The corner point is flagged as a circle point and both new
                                     // points start at its position. MoveChamferItems then pushes
                                     // them apart along the two edge directions.
-                                    point7.isCirclePt = true;
+                                    cornerPoint.isCirclePt = true;
                                     if (this.curve.isEnclosed)
                                     {
                                         if (k == 0)
@@ -630,9 +630,9 @@ namespace LanlaNor.AnimationDesign
                                             // "before" neighbour at the end of the list, so the
                                             // new handle is appended there and the list is then
                                             // rotated to keep the order handle, corner, handle.
-                                            this.curve.curveCBPts.Insert(k + 1, point9);
-                                            this.curve.curveCBPts.Add(item);
-                                            ArrayList list5 = new ArrayList();
+                                            this.curve.curveCBPts.Insert(k + 1, nextHandle);
+                                            this.curve.curveCBPts.Add(prevHandle);
+                                            ArrayList rotatedCBPts = new ArrayList();
                                             for (int m = 0; m < this.curve.curveCBPts.Count; m++)
                                             {
                                                 // Rotates the list right by one so the handle
@@ -640,25 +640,25 @@ namespace LanlaNor.AnimationDesign
                                                 // becomes index 0. Example: with 5 points the new
                                                 // index 0 takes old index 4, and index 1 takes old
                                                 // index 0.
-                                                list5.Add(this.curve.curveCBPts[(this.curve.curveCBPts.Count + m - 1) % this.curve.curveCBPts.Count]);
+                                                rotatedCBPts.Add(this.curve.curveCBPts[(this.curve.curveCBPts.Count + m - 1) % this.curve.curveCBPts.Count]);
                                             }
-                                            this.curve.curveCBPts = list5;
+                                            this.curve.curveCBPts = rotatedCBPts;
                                         }
                                         else if (k == (this.curve.curveCBPts.Count - 1))
                                         {
                                             // When the corner is the last point, its "after"
                                             // neighbour wraps to index 0, so that handle is
                                             // appended and the "before" handle goes in at k.
-                                            this.curve.curveCBPts.Add(point9);
-                                            this.curve.curveCBPts.Insert(k, item);
+                                            this.curve.curveCBPts.Add(nextHandle);
+                                            this.curve.curveCBPts.Insert(k, prevHandle);
                                         }
                                         else
                                         {
                                             // Insert after the corner first, then before it.
                                             // Inserting at k first would shift the corner to k+1
                                             // and put the second insert on the wrong side.
-                                            this.curve.curveCBPts.Insert(k + 1, point9);
-                                            this.curve.curveCBPts.Insert(k, item);
+                                            this.curve.curveCBPts.Insert(k + 1, nextHandle);
+                                            this.curve.curveCBPts.Insert(k, prevHandle);
                                         }
                                     }
                                     else
@@ -666,10 +666,10 @@ namespace LanlaNor.AnimationDesign
                                         // Same order as the enclosed middle case: the insert at
                                         // k+1 comes before the insert at k, so index k still
                                         // points at the corner.
-                                        this.curve.curveCBPts.Insert(k + 1, point9);
-                                        this.curve.curveCBPts.Insert(k, item);
+                                        this.curve.curveCBPts.Insert(k + 1, nextHandle);
+                                        this.curve.curveCBPts.Insert(k, prevHandle);
                                     }
-                                    this.chamferItems.Add(new ChamferItem(point5, point6, item, point9, point7, vector3, vector4, tangentDir, num6));
+                                    this.chamferItems.Add(new ChamferItem(cornerPrev, cornerNext, prevHandle, nextHandle, cornerPoint, edgeDirPrev, edgeDirNext, tangentDir, cornerAngle));
                                     break;
                                 }
                             }
@@ -677,36 +677,36 @@ namespace LanlaNor.AnimationDesign
                         // When two corners chamfer each other's neighbour, each item's target is
                         // pointed at the other item's new point, so a shared edge can weld handle
                         // to handle and not to the old corner.
-                        foreach (ChamferItem item2 in this.chamferItems)
+                        foreach (ChamferItem chamferItem in this.chamferItems)
                         {
-                            foreach (ChamferItem item3 in this.chamferItems)
+                            foreach (ChamferItem otherChamferItem in this.chamferItems)
                             {
-                                if (item3 != item2)
+                                if (otherChamferItem != chamferItem)
                                 {
                                     // Only a pair where each item's original neighbour is the
                                     // other's corner gets a target. A one-sided match leaves the
                                     // target null, and the weld then falls back to the original
                                     // neighbour.
-                                    if (item2.cpAOriginal == item3.cpM)
+                                    if (chamferItem.cpAOriginal == otherChamferItem.cpM)
                                     {
-                                        if (item3.cpAOriginal == item2.cpM)
+                                        if (otherChamferItem.cpAOriginal == chamferItem.cpM)
                                         {
-                                            item2.cpATarget = item3.cpA;
+                                            chamferItem.cpATarget = otherChamferItem.cpA;
                                         }
-                                        else if (item3.cpBOriginal == item2.cpM)
+                                        else if (otherChamferItem.cpBOriginal == chamferItem.cpM)
                                         {
-                                            item2.cpATarget = item3.cpB;
+                                            chamferItem.cpATarget = otherChamferItem.cpB;
                                         }
                                     }
-                                    if (item2.cpBOriginal == item3.cpM)
+                                    if (chamferItem.cpBOriginal == otherChamferItem.cpM)
                                     {
-                                        if (item3.cpAOriginal == item2.cpM)
+                                        if (otherChamferItem.cpAOriginal == chamferItem.cpM)
                                         {
-                                            item2.cpBTarget = item3.cpA;
+                                            chamferItem.cpBTarget = otherChamferItem.cpA;
                                         }
-                                        else if (item3.cpBOriginal == item2.cpM)
+                                        else if (otherChamferItem.cpBOriginal == chamferItem.cpM)
                                         {
-                                            item2.cpBTarget = item3.cpB;
+                                            chamferItem.cpBTarget = otherChamferItem.cpB;
                                         }
                                     }
                                 }
@@ -738,70 +738,70 @@ namespace LanlaNor.AnimationDesign
         {
             if (((this.chamferItems.Count > 0) && (this.curve != null)) && ((this.curve.curveCBPts != null) && (this.curve.curveCBPts.Count > 0)))
             {
-                Vector3 zero = Vector3.Zero;
+                Vector3 curveCentroid = Vector3.Zero;
                 foreach (CBCurvePoint point in this.curve.curveCBPts)
                 {
-                    zero += point.vPos;
+                    curveCentroid += point.vPos;
                 }
-                zero = (Vector3)(zero * (1f / ((float)this.curve.curveCBPts.Count)));
+                curveCentroid = (Vector3)(curveCentroid * (1f / ((float)this.curve.curveCBPts.Count)));
                 // Starts at MinValue, so a single point still gives a radius of 0. In that case
                 // nothing passes the strict distance test.
-                float num = float.MinValue;
-                foreach (CBCurvePoint point2 in this.curve.curveCBPts)
+                float curveRadius = float.MinValue;
+                foreach (CBCurvePoint curvePoint in this.curve.curveCBPts)
                 {
-                    float num2 = (point2.vPos - zero).Length();
-                    if (num < num2)
+                    float distanceFromCentroid = (curvePoint.vPos - curveCentroid).Length();
+                    if (curveRadius < distanceFromCentroid)
                     {
-                        num = num2;
+                        curveRadius = distanceFromCentroid;
                     }
                 }
-                ArrayList items = new ArrayList();
+                ArrayList pointsToRemove = new ArrayList();
                 foreach (ChamferItem item in this.chamferItems)
                 {
                     for (int i = 0; i < 2; i++)
                     {
-                        CBCurvePoint point4;
-                        CBCurvePoint point3;
+                        CBCurvePoint partnerPoint;
+                        CBCurvePoint chamferPoint;
                         if (i == 0)
                         {
-                            point3 = item.cpA;
+                            chamferPoint = item.cpA;
                         }
                         else
                         {
-                            point3 = item.cpB;
+                            chamferPoint = item.cpB;
                         }
                         if (i == 0)
                         {
                             if (item.cpATarget != null)
                             {
-                                point4 = item.cpATarget;
+                                partnerPoint = item.cpATarget;
                             }
                             else
                             {
-                                point4 = item.cpAOriginal;
+                                partnerPoint = item.cpAOriginal;
                             }
                         }
                         else if (item.cpBTarget != null)
                         {
-                            point4 = item.cpBTarget;
+                            partnerPoint = item.cpBTarget;
                         }
                         else
                         {
-                            point4 = item.cpBOriginal;
+                            partnerPoint = item.cpBOriginal;
                         }
                         // Skips a point whose partner is already queued for removal. When two
                         // facing chamfer points meet, only one of them is removed.
-                        if (((point3.vPos - point4.vPos).Length() < (0.0001f * num)) && !items.Contains(point4))
+                        if (((chamferPoint.vPos - partnerPoint.vPos).Length() < (0.0001f * curveRadius)) && !pointsToRemove.Contains(partnerPoint))
                         {
-                            items.Add(point3);
+                            pointsToRemove.Add(chamferPoint);
                         }
                     }
                 }
-                if (items.Count > 0)
+                if (pointsToRemove.Count > 0)
                 {
-                    foreach (CBCurvePoint point5 in items)
+                    foreach (CBCurvePoint removedPoint in pointsToRemove)
                     {
-                        this.curve.curveCBPts.Remove(point5);
+                        this.curve.curveCBPts.Remove(removedPoint);
                     }
                     // Removing points can leave a non-joint point at index 0 of an enclosed curve.
                     // The curve is rebuilt only when points were removed or that check changed the
@@ -830,133 +830,133 @@ namespace LanlaNor.AnimationDesign
                 {
                     if ((this.capturedCurvePt == null) || (point == this.capturedCurvePt))
                     {
-                        CBCurvePoint point2;
-                        CBCurvePoint point3;
-                        Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, point, out point2, out point3);
+                        CBCurvePoint prevAdj;
+                        CBCurvePoint nextAdj;
+                        Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, point, out prevAdj, out nextAdj);
                         // A joint point is skipped when both of its neighbours are selected joint
                         // points that are also in the list, because its tangent would move
                         // together with them.
-                        if ((!point.IsJointPoint || (point2 == null)) || ((point3 == null) || ((point2.IsJointPoint || !cps.Contains(point2)) && (point3.IsJointPoint || !cps.Contains(point3)))))
+                        if ((!point.IsJointPoint || (prevAdj == null)) || ((nextAdj == null) || ((prevAdj.IsJointPoint || !cps.Contains(prevAdj)) && (nextAdj.IsJointPoint || !cps.Contains(nextAdj)))))
                         {
-                            if ((point.IsJointPoint || point.isControlPt) && ((point2 == null) || !point2.isCirclePt) && ((point3 == null) || !point3.isCirclePt))
+                            if ((point.IsJointPoint || point.isControlPt) && ((prevAdj == null) || !prevAdj.isCirclePt) && ((nextAdj == null) || !nextAdj.isCirclePt))
                             {
-                                if ((point2 != null) && point2.IsJointPoint)
+                                if ((prevAdj != null) && prevAdj.IsJointPoint)
                                 {
                                     // With Space held, only neighbours in the list are kept as
                                     // tangent references. Without Space, only neighbours outside
                                     // the list are kept.
                                     if (modelDesigner.mainForm.Key_Space_Down)
                                     {
-                                        if (!cps.Contains(point2))
+                                        if (!cps.Contains(prevAdj))
                                         {
-                                            point2 = null;
+                                            prevAdj = null;
                                         }
                                     }
-                                    else if (cps.Contains(point2))
+                                    else if (cps.Contains(prevAdj))
                                     {
-                                        point2 = null;
+                                        prevAdj = null;
                                     }
                                 }
-                                if ((point3 != null) && point3.IsJointPoint)
+                                if ((nextAdj != null) && nextAdj.IsJointPoint)
                                 {
                                     if (modelDesigner.mainForm.Key_Space_Down)
                                     {
-                                        if (!cps.Contains(point3))
+                                        if (!cps.Contains(nextAdj))
                                         {
-                                            point3 = null;
+                                            nextAdj = null;
                                         }
                                     }
-                                    else if (cps.Contains(point3))
+                                    else if (cps.Contains(nextAdj))
                                     {
-                                        point3 = null;
+                                        nextAdj = null;
                                     }
                                 }
                             }
                             if (point.isCirclePt)
                             {
-                                CBCurvePoint point4;
-                                CBCurvePoint point5;
-                                CBCurvePoint point6;
-                                CBCurvePoint point7;
+                                CBCurvePoint prevOfPrevHandle;
+                                CBCurvePoint nextOfPrevHandle;
+                                CBCurvePoint prevOfNextHandle;
+                                CBCurvePoint nextOfNextHandle;
                                 // A circle point that sits next to a control handle looks past it
                                 // to the joint point on the far side.
-                                if ((point2 != null) && point2.isControlPt)
+                                if ((prevAdj != null) && prevAdj.isControlPt)
                                 {
-                                    Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, point2, out point4, out point5);
-                                    if (point4.IsJointPoint)
+                                    Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, prevAdj, out prevOfPrevHandle, out nextOfPrevHandle);
+                                    if (prevOfPrevHandle.IsJointPoint)
                                     {
-                                        point2 = point4;
+                                        prevAdj = prevOfPrevHandle;
                                     }
-                                    else if (point5.IsJointPoint)
+                                    else if (nextOfPrevHandle.IsJointPoint)
                                     {
-                                        point2 = point5;
+                                        prevAdj = nextOfPrevHandle;
                                     }
                                 }
-                                else if ((point3 != null) && point3.isControlPt)
+                                else if ((nextAdj != null) && nextAdj.isControlPt)
                                 {
-                                    Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, point3, out point6, out point7);
-                                    if (point6.IsJointPoint)
+                                    Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, nextAdj, out prevOfNextHandle, out nextOfNextHandle);
+                                    if (prevOfNextHandle.IsJointPoint)
                                     {
-                                        point3 = point6;
+                                        nextAdj = prevOfNextHandle;
                                     }
-                                    else if (point7.IsJointPoint)
+                                    else if (nextOfNextHandle.IsJointPoint)
                                     {
-                                        point3 = point7;
+                                        nextAdj = nextOfNextHandle;
                                     }
                                 }
                             }
                             else if (point.isControlPt)
                             {
-                                CBCurvePoint point8;
-                                CBCurvePoint point9;
-                                CBCurvePoint point10;
-                                CBCurvePoint point11;
-                                if ((point2 != null) && point2.isCirclePt)
+                                CBCurvePoint prevOfPrevCircle;
+                                CBCurvePoint nextOfPrevCircle;
+                                CBCurvePoint prevOfNextCircle;
+                                CBCurvePoint nextOfNextCircle;
+                                if ((prevAdj != null) && prevAdj.isCirclePt)
                                 {
-                                    Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, point2, out point8, out point9);
-                                    if (point8.IsJointPoint)
+                                    Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, prevAdj, out prevOfPrevCircle, out nextOfPrevCircle);
+                                    if (prevOfPrevCircle.IsJointPoint)
                                     {
-                                        point2 = point8;
+                                        prevAdj = prevOfPrevCircle;
                                     }
-                                    else if (point9.IsJointPoint)
+                                    else if (nextOfPrevCircle.IsJointPoint)
                                     {
-                                        point2 = point9;
+                                        prevAdj = nextOfPrevCircle;
                                     }
                                 }
-                                else if ((point3 != null) && point3.isCirclePt)
+                                else if ((nextAdj != null) && nextAdj.isCirclePt)
                                 {
-                                    Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, point3, out point10, out point11);
-                                    if (point10.IsJointPoint)
+                                    Curve.GetAdjCBCurvePoints(this.curve.curveCBPts, this.curve.isEnclosed, nextAdj, out prevOfNextCircle, out nextOfNextCircle);
+                                    if (prevOfNextCircle.IsJointPoint)
                                     {
-                                        point3 = point10;
+                                        nextAdj = prevOfNextCircle;
                                     }
-                                    else if (point11.IsJointPoint)
+                                    else if (nextOfNextCircle.IsJointPoint)
                                     {
-                                        point3 = point11;
+                                        nextAdj = nextOfNextCircle;
                                     }
                                 }
                             }
                             Vector3 tangentDir = Vector3.Zero;
-                            if (((point2 != null) && (point3 != null)) && (point2.IsJointPoint && point3.IsJointPoint))
+                            if (((prevAdj != null) && (nextAdj != null)) && (prevAdj.IsJointPoint && nextAdj.IsJointPoint))
                             {
-                                Vector3 v = point.vPos - point2.vPos;
-                                Vector3 vector3 = point.vPos - point3.vPos;
+                                Vector3 fromPrevAdj = point.vPos - prevAdj.vPos;
+                                Vector3 fromNextAdj = point.vPos - nextAdj.vPos;
                                 // Nearly opposite edges, above 179 degrees, are zeroed, so the
                                 // point gets no tangent and no handle item.
-                                if (Geometry.RadianToDegree(My3DUtil.GetAngleBetweenTwoVectors(v, vector3)) > 179f)
+                                if (Geometry.RadianToDegree(My3DUtil.GetAngleBetweenTwoVectors(fromPrevAdj, fromNextAdj)) > 179f)
                                 {
-                                    vector3 = Vector3.Zero;
-                                    v = Vector3.Zero;
+                                    fromNextAdj = Vector3.Zero;
+                                    fromPrevAdj = Vector3.Zero;
                                 }
-                                tangentDir = My3DUtil.NormalizeVector3(v + vector3);
+                                tangentDir = My3DUtil.NormalizeVector3(fromPrevAdj + fromNextAdj);
                             }
-                            else if ((point2 != null) && point2.IsJointPoint)
+                            else if ((prevAdj != null) && prevAdj.IsJointPoint)
                             {
-                                tangentDir = My3DUtil.NormalizeVector3(point.vPos - point2.vPos);
+                                tangentDir = My3DUtil.NormalizeVector3(point.vPos - prevAdj.vPos);
                             }
-                            else if ((point3 != null) && point3.IsJointPoint)
+                            else if ((nextAdj != null) && nextAdj.IsJointPoint)
                             {
-                                tangentDir = My3DUtil.NormalizeVector3(point.vPos - point3.vPos);
+                                tangentDir = My3DUtil.NormalizeVector3(point.vPos - nextAdj.vPos);
                             }
                             if (tangentDir != Vector3.Zero)
                             {
