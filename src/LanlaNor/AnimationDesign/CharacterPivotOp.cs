@@ -215,14 +215,14 @@ public class CharacterPivotOp : BaseModelingOperation
         foreach (object com in character.components)
             ((Component) com).BuildVertexWorldPositionInfo();
         LanlaNor.CurveCharacter curveCharacter = (LanlaNor.CurveCharacter) null;
-        Matrix matrix1 = Matrix.Identity;
+        Matrix oldCurveHoldingMatrix = Matrix.Identity;
         if (this.modelDesigner.characterCurrent.character != null)
         {
-            Character character1 = this.modelDesigner.characterCurrent.character;
-            if (character1 is LanlaNor.CurveCharacter)
+            Character currentCharacter = this.modelDesigner.characterCurrent.character;
+            if (currentCharacter is LanlaNor.CurveCharacter)
             {
-                curveCharacter = (LanlaNor.CurveCharacter) character1;
-                matrix1 = curveCharacter.GetCurveHoldingMatrix();
+                curveCharacter = (LanlaNor.CurveCharacter) currentCharacter;
+                oldCurveHoldingMatrix = curveCharacter.GetCurveHoldingMatrix();
             }
         }
         // The old world matrices are copied into a separate table first because rewriting one
@@ -247,9 +247,9 @@ public class CharacterPivotOp : BaseModelingOperation
             }
             else if (this.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.bone)
             {
-                foreach (FrameDerived key in oldFrameMatrixTable.Keys)
+                foreach (FrameDerived derivedFrame in oldFrameMatrixTable.Keys)
                 {
-                    if (key.designPurposeProperties.selected)
+                    if (derivedFrame.designPurposeProperties.selected)
                     {
                         isInExplictMode = true;
                         break;
@@ -261,7 +261,7 @@ public class CharacterPivotOp : BaseModelingOperation
             if (!isInExplictMode)
                 checkObjectMode = false;
         }
-        foreach (FrameDerived key in oldFrameMatrixTable.Keys)
+        foreach (FrameDerived derivedFrame in oldFrameMatrixTable.Keys)
         {
             bool selected = true;
             if (checkObjectMode)
@@ -271,7 +271,7 @@ public class CharacterPivotOp : BaseModelingOperation
                     selected = false;
                     foreach (Component component in character.components)
                     {
-                        if (component.frame == key)
+                        if (component.frame == derivedFrame)
                         {
                             selected = component.selected;
                             break;
@@ -279,12 +279,12 @@ public class CharacterPivotOp : BaseModelingOperation
                     }
                 }
                 else if (this.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.bone)
-                    selected = key.designPurposeProperties.selected;
+                    selected = derivedFrame.designPurposeProperties.selected;
             }
-            Matrix oldMat = key.CombinedTransformationMatrix;
+            Matrix oldMat = derivedFrame.CombinedTransformationMatrix;
             // Frames that are not selected keep their old world matrix, so only the chosen frames
             // get a new pivot.
-            Matrix matrix3 = !selected ? oldMat : matAlignTo;
+            Matrix newWorldMatrix = !selected ? oldMat : matAlignTo;
             if (selected)
             {
                 // Position only keeps the old 3x3 rotation and scale block and takes just the row
@@ -293,40 +293,40 @@ public class CharacterPivotOp : BaseModelingOperation
                 // without turning.
                 if (positionOnly)
                 {
-                    matrix3.M11 = oldMat.M11;
-                    matrix3.M12 = oldMat.M12;
-                    matrix3.M13 = oldMat.M13;
-                    matrix3.M21 = oldMat.M21;
-                    matrix3.M22 = oldMat.M22;
-                    matrix3.M23 = oldMat.M23;
-                    matrix3.M31 = oldMat.M31;
-                    matrix3.M32 = oldMat.M32;
-                    matrix3.M33 = oldMat.M33;
+                    newWorldMatrix.M11 = oldMat.M11;
+                    newWorldMatrix.M12 = oldMat.M12;
+                    newWorldMatrix.M13 = oldMat.M13;
+                    newWorldMatrix.M21 = oldMat.M21;
+                    newWorldMatrix.M22 = oldMat.M22;
+                    newWorldMatrix.M23 = oldMat.M23;
+                    newWorldMatrix.M31 = oldMat.M31;
+                    newWorldMatrix.M32 = oldMat.M32;
+                    newWorldMatrix.M33 = oldMat.M33;
                 }
                 else if (orientationOnly)
                 {
-                    matrix3.M41 = oldMat.M41;
-                    matrix3.M42 = oldMat.M42;
-                    matrix3.M43 = oldMat.M43;
+                    newWorldMatrix.M41 = oldMat.M41;
+                    newWorldMatrix.M42 = oldMat.M42;
+                    newWorldMatrix.M43 = oldMat.M43;
                 }
             }
-            frameMatrixTable[(object) key] = (object) matrix3;
+            frameMatrixTable[(object) derivedFrame] = (object) newWorldMatrix;
         }
         foreach (FrameDerived allFrame in character.CharacterObject.allFrames)
         {
-            Matrix matrix4 = ((LanlaNor.BasicVisibleObject) character.CharacterObject).ObjectMatrix;
-            Matrix matrix5;
+            Matrix objectMatrix = ((LanlaNor.BasicVisibleObject) character.CharacterObject).ObjectMatrix;
+            Matrix parentWorldMatrix;
             // Parents are looked up in frameMatrixTable, which holds the new world matrices, so a
             // child is expressed relative to where its parent will be rather than where it was.
             if ((SlimDX.Direct3D9.Frame) allFrame.parentFrame != (SlimDX.Direct3D9.Frame) null)
-                matrix5 = (Matrix) frameMatrixTable[(object) allFrame.parentFrame];
+                parentWorldMatrix = (Matrix) frameMatrixTable[(object) allFrame.parentFrame];
             else
-                matrix5 = matrix4;
+                parentWorldMatrix = objectMatrix;
             // Each frame's local matrix is its new world matrix times the inverse of its parent's
             // new world matrix, so every frame keeps the world placement chosen above. Root frames
             // use the object matrix as their parent. Setting TransformMatrixPrev as well keeps the
             // previous-frame matrix equal to the current one.
-            allFrame.TransformMatrixPrev = allFrame.TransformationMatrix = ((Matrix) frameMatrixTable[(object) allFrame]) * Matrix.Invert(matrix5);
+            allFrame.TransformMatrixPrev = allFrame.TransformationMatrix = ((Matrix) frameMatrixTable[(object) allFrame]) * Matrix.Invert(parentWorldMatrix);
         }
         ((LanlaNor.BasicVisibleObject) character.CharacterObject).UpdateFrameMatrices();
         foreach (Component component in character.components)
@@ -340,18 +340,18 @@ public class CharacterPivotOp : BaseModelingOperation
         if (curveCharacter != null)
         {
             LanlaNor.Curve curve = (LanlaNor.Curve) curveCharacter.curves[0];
-            Matrix matrix6 = Matrix.Invert(curveCharacter.GetCurveHoldingMatrix());
+            Matrix invNewCurveHoldingMatrix = Matrix.Invert(curveCharacter.GetCurveHoldingMatrix());
             foreach (CubicPoint point in curve.points)
             {
-                Vector3 vector3_1 = Vector3.TransformCoordinate(point.vPos, matrix1);
-                Vector3 vector3_2 = Vector3.TransformCoordinate(vector3_1, matrix6);
-                Vector3 vector3_3 = Vector3.TransformNormal(point.inTangent, matrix1);
-                Vector3 vector3_4 = Vector3.TransformNormal(vector3_3, matrix6);
-                Vector3 vector3_5 = Vector3.TransformNormal(point.outTangent, matrix1);
-                Vector3 vector3_6 = Vector3.TransformNormal(vector3_5, matrix6);
-                point.vPos = vector3_2;
-                point.inTangent = vector3_4;
-                point.outTangent = vector3_6;
+                Vector3 worldPos = Vector3.TransformCoordinate(point.vPos, oldCurveHoldingMatrix);
+                Vector3 newPos = Vector3.TransformCoordinate(worldPos, invNewCurveHoldingMatrix);
+                Vector3 worldInTangent = Vector3.TransformNormal(point.inTangent, oldCurveHoldingMatrix);
+                Vector3 newInTangent = Vector3.TransformNormal(worldInTangent, invNewCurveHoldingMatrix);
+                Vector3 worldOutTangent = Vector3.TransformNormal(point.outTangent, oldCurveHoldingMatrix);
+                Vector3 newOutTangent = Vector3.TransformNormal(worldOutTangent, invNewCurveHoldingMatrix);
+                point.vPos = newPos;
+                point.inTangent = newInTangent;
+                point.outTangent = newOutTangent;
             }
             LanlaNor.CurveCharacter.SetupCurveSegment(curveCharacter, 0);
             this.modelDesigner.characterCurrent.ComputeProfileData();
@@ -392,47 +392,47 @@ public class CharacterPivotOp : BaseModelingOperation
                 foreach (Component component in ch.components)
                     component.BuildVertexWorldPositionInfo();
                 LanlaNor.CurveCharacter curveCharacter = (LanlaNor.CurveCharacter) null;
-                Matrix matrix1 = Matrix.Identity;
+                Matrix oldCurveHoldingMatrix = Matrix.Identity;
                 if (this.modelDesigner.characterCurrent != null && this.modelDesigner.characterCurrent.character != null)
                 {
                     Character character = this.modelDesigner.characterCurrent.character;
                     if (character is LanlaNor.CurveCharacter && ch == this.modelDesigner.characterCurrent)
                     {
                         curveCharacter = (LanlaNor.CurveCharacter) character;
-                        matrix1 = curveCharacter.GetCurveHoldingMatrix();
+                        oldCurveHoldingMatrix = curveCharacter.GetCurveHoldingMatrix();
                     }
                 }
                 Hashtable oldFrameMatrixTable = new Hashtable();
                 foreach (FrameDerived allFrame in ch.CharacterObject.allFrames)
                     oldFrameMatrixTable[(object) allFrame] = (object) allFrame.CombinedTransformationMatrix;
-                Matrix matrix2 = ((LanlaNor.BasicVisibleObject) ch.CharacterObject).ObjectMatrix;
+                Matrix objectMatrix = ((LanlaNor.BasicVisibleObject) ch.CharacterObject).ObjectMatrix;
                 Hashtable frameMatrixTable = new Hashtable();
-                foreach (FrameDerived key in oldFrameMatrixTable.Keys)
+                foreach (FrameDerived derivedFrame in oldFrameMatrixTable.Keys)
                 {
-                    Matrix oldMat = key.CombinedTransformationMatrix;
-                    Matrix matrix3;
+                    Matrix oldMat = derivedFrame.CombinedTransformationMatrix;
+                    Matrix newWorldMatrix;
                     // Only the root frame is moved, and it is set to the object matrix. Every
                     // other frame keeps its old world matrix, and the local matrices are
                     // recomputed below.
-                    if ((SlimDX.Direct3D9.Frame) key == (SlimDX.Direct3D9.Frame) ch.character.frameRoot)
+                    if ((SlimDX.Direct3D9.Frame) derivedFrame == (SlimDX.Direct3D9.Frame) ch.character.frameRoot)
                     {
-                        matrix3 = matrix2;
+                        newWorldMatrix = objectMatrix;
                     }
                     else
                     {
-                        matrix3 = oldMat;
+                        newWorldMatrix = oldMat;
                     }
-                    frameMatrixTable[(object) key] = (object) matrix3;
+                    frameMatrixTable[(object) derivedFrame] = (object) newWorldMatrix;
                 }
                 foreach (FrameDerived allFrame in ch.CharacterObject.allFrames)
                 {
-                    Matrix matrix5 = matrix2;
-                    Matrix matrix6;
+                    Matrix rootParentMatrix = objectMatrix;
+                    Matrix parentWorldMatrix;
                     if ((SlimDX.Direct3D9.Frame) allFrame.parentFrame != (SlimDX.Direct3D9.Frame) null)
-                        matrix6 = (Matrix) frameMatrixTable[(object) allFrame.parentFrame];
+                        parentWorldMatrix = (Matrix) frameMatrixTable[(object) allFrame.parentFrame];
                     else
-                        matrix6 = matrix5;
-                    allFrame.TransformMatrixPrev = allFrame.TransformationMatrix = ((Matrix) frameMatrixTable[(object) allFrame]) * Matrix.Invert(matrix6);
+                        parentWorldMatrix = rootParentMatrix;
+                    allFrame.TransformMatrixPrev = allFrame.TransformationMatrix = ((Matrix) frameMatrixTable[(object) allFrame]) * Matrix.Invert(parentWorldMatrix);
                 }
                 ((LanlaNor.BasicVisibleObject) ch.CharacterObject).UpdateFrameMatrices();
                 foreach (Component component in ch.components)
@@ -446,18 +446,18 @@ public class CharacterPivotOp : BaseModelingOperation
                 if (curveCharacter != null)
                 {
                     LanlaNor.Curve curve = (LanlaNor.Curve) curveCharacter.curves[0];
-                    Matrix matrix7 = Matrix.Invert(curveCharacter.GetCurveHoldingMatrix());
+                    Matrix invNewCurveHoldingMatrix = Matrix.Invert(curveCharacter.GetCurveHoldingMatrix());
                     foreach (CubicPoint point in curve.points)
                     {
-                        Vector3 vector3_1 = Vector3.TransformCoordinate(point.vPos, matrix1);
-                        Vector3 vector3_2 = Vector3.TransformCoordinate(vector3_1, matrix7);
-                        Vector3 vector3_3 = Vector3.TransformNormal(point.inTangent, matrix1);
-                        Vector3 vector3_4 = Vector3.TransformNormal(vector3_3, matrix7);
-                        Vector3 vector3_5 = Vector3.TransformNormal(point.outTangent, matrix1);
-                        Vector3 vector3_6 = Vector3.TransformNormal(vector3_5, matrix7);
-                        point.vPos = vector3_2;
-                        point.inTangent = vector3_4;
-                        point.outTangent = vector3_6;
+                        Vector3 worldPos = Vector3.TransformCoordinate(point.vPos, oldCurveHoldingMatrix);
+                        Vector3 newPos = Vector3.TransformCoordinate(worldPos, invNewCurveHoldingMatrix);
+                        Vector3 worldInTangent = Vector3.TransformNormal(point.inTangent, oldCurveHoldingMatrix);
+                        Vector3 newInTangent = Vector3.TransformNormal(worldInTangent, invNewCurveHoldingMatrix);
+                        Vector3 worldOutTangent = Vector3.TransformNormal(point.outTangent, oldCurveHoldingMatrix);
+                        Vector3 newOutTangent = Vector3.TransformNormal(worldOutTangent, invNewCurveHoldingMatrix);
+                        point.vPos = newPos;
+                        point.inTangent = newInTangent;
+                        point.outTangent = newOutTangent;
                     }
                     LanlaNor.CurveCharacter.SetupCurveSegment(curveCharacter, 0);
                     this.modelDesigner.characterCurrent.ComputeProfileData();
@@ -516,20 +516,20 @@ public class CharacterPivotOp : BaseModelingOperation
         if (boundingBoxCenter)
         {
             character.ComputeProfileData();
-            Vector3 vector3 = character.boundingBoxCenterPoint;
+            Vector3 localCenter = character.boundingBoxCenterPoint;
             if (bottom)
-                vector3 -= new Vector3(0.0f, 0.5f * character.boundingBoxHeight, 0.0f);
-            Vector3 coordinate = Vector3.TransformCoordinate(vector3, ((LanlaNor.BasicVisibleObject) character.CharacterObject).ObjectMatrix);
-            centerPoint = new ReferenceVector3(coordinate);
+                localCenter -= new Vector3(0.0f, 0.5f * character.boundingBoxHeight, 0.0f);
+            Vector3 worldCenter = Vector3.TransformCoordinate(localCenter, ((LanlaNor.BasicVisibleObject) character.CharacterObject).ObjectMatrix);
+            centerPoint = new ReferenceVector3(worldCenter);
         }
         else
         {
-            Vector3 vector = new Vector3();
+            Vector3 positionSum = new Vector3();
             // Otherwise this is the plain average of the curve points or mesh vertices in world
             // space. For example, three vertices summing to (3,6,9) average to (1,2,3). With no
-            // points, num stays 0, no centre is set and the method returns without making an undo
+            // points, pointCount stays 0, no centre is set and the method returns without making an undo
             // key.
-            int num = 0;
+            int pointCount = 0;
             if (character.character != null && character.character is LanlaNor.CurveCharacter)
             {
                 LanlaNor.CurveCharacter curveCharacter = (LanlaNor.CurveCharacter) character.character;
@@ -537,8 +537,8 @@ public class CharacterPivotOp : BaseModelingOperation
                 Matrix curveHoldingMatrix = curveCharacter.GetCurveHoldingMatrix();
                 foreach (CubicPoint point in curve.points)
                 {
-                    vector += Vector3.TransformCoordinate(point.vPos, curveHoldingMatrix);
-                    ++num;
+                    positionSum += Vector3.TransformCoordinate(point.vPos, curveHoldingMatrix);
+                    ++pointCount;
                 }
             }
             else
@@ -547,13 +547,13 @@ public class CharacterPivotOp : BaseModelingOperation
                 {
                     foreach (Vertex ar_Vertex in component.ar_Vertexs)
                     {
-                        vector += Vector3.TransformCoordinate(ar_Vertex.component.ar_VertexGeometryInfos[ar_Vertex.vertexIndexInArray].vPos_XXX, ar_Vertex.component.frame.CombinedTransformationMatrix);
-                        ++num;
+                        positionSum += Vector3.TransformCoordinate(ar_Vertex.component.ar_VertexGeometryInfos[ar_Vertex.vertexIndexInArray].vPos_XXX, ar_Vertex.component.frame.CombinedTransformationMatrix);
+                        ++pointCount;
                     }
                 }
             }
-            if (num > 0)
-                centerPoint = new ReferenceVector3(1f / (float) num * vector);
+            if (pointCount > 0)
+                centerPoint = new ReferenceVector3(1f / (float) pointCount * positionSum);
         }
         if (centerPoint == null)
             return;
@@ -575,17 +575,17 @@ public class CharacterPivotOp : BaseModelingOperation
             this.modelDesigner.undoRedoManager.ConfirmTemperaryKey();
         // Only the translation of the base matrix is replaced, so the pivot keeps its current
         // orientation.
-        Matrix matrix = ((LanlaNor.BasicVisibleObject) character.CharacterObject).baseMatrix;
-        matrix.M41 = centerPoint.v.X;
-        matrix.M42 = centerPoint.v.Y;
-        matrix.M43 = centerPoint.v.Z;
+        Matrix newBaseMatrix = ((LanlaNor.BasicVisibleObject) character.CharacterObject).baseMatrix;
+        newBaseMatrix.M41 = centerPoint.v.X;
+        newBaseMatrix.M42 = centerPoint.v.Y;
+        newBaseMatrix.M43 = centerPoint.v.Z;
         if (objectPivotOnlyIn)
         {
-            this.modelDesigner.ChangeCharacterBaseMatrix(character, matrix, true, false, objectPivotOnlyIn);
+            this.modelDesigner.ChangeCharacterBaseMatrix(character, newBaseMatrix, true, false, objectPivotOnlyIn);
             character.ComputeProfileData();
         }
         else
-            this.TransformCharacterPivots(character, matrix, false, false);
+            this.TransformCharacterPivots(character, newBaseMatrix, false, false);
         this.modelDesigner.transformManager.refCharacterDummyPivotMat = (ReferenceMatrix) null;
         this.modelDesigner.changeFlags.selectionChanged = true;
         if (!character.isMeshObject)
@@ -666,18 +666,18 @@ public class CharacterPivotOp : BaseModelingOperation
         for (int index = 0; index < characters.Count; ++index)
         {
             CharacterHolder character = (CharacterHolder) characters[index];
-            Matrix matrix1 = (Matrix) matrices[index];
+            Matrix targetMatrix = (Matrix) matrices[index];
             if (ObjectPivotOnlyIn)
             {
-                this.modelDesigner.ChangeCharacterBaseMatrix(character, matrix1, positionOnly, orientationOnly, ObjectPivotOnlyIn);
+                this.modelDesigner.ChangeCharacterBaseMatrix(character, targetMatrix, positionOnly, orientationOnly, ObjectPivotOnlyIn);
                 character.ComputeProfileData();
             }
             else
             {
                 if (meshPivotOnly)
-                    this.AlignObjectFrameMatrix(character, positionOnly, orientationOnly, matrix1, true);
+                    this.AlignObjectFrameMatrix(character, positionOnly, orientationOnly, targetMatrix, true);
                 else
-                    this.TransformCharacterPivots(character, matrix1, positionOnly, orientationOnly);
+                    this.TransformCharacterPivots(character, targetMatrix, positionOnly, orientationOnly);
                 character.ComputeProfileData();
             }
         }
@@ -739,11 +739,11 @@ public class CharacterPivotOp : BaseModelingOperation
             matrix.M43 = baseMatrix.M43;
         }
         LanlaNor.CurveCharacter curveCharacter = (LanlaNor.CurveCharacter) null;
-        Matrix matrix1 = Matrix.Identity;
+        Matrix oldCurveHoldingMatrix = Matrix.Identity;
         if (character.character != null && character.character is LanlaNor.CurveCharacter)
         {
             curveCharacter = (LanlaNor.CurveCharacter) character.character;
-            matrix1 = curveCharacter.GetCurveHoldingMatrix();
+            oldCurveHoldingMatrix = curveCharacter.GetCurveHoldingMatrix();
         }
         this.modelDesigner.TransformCharacterPivots(character, matrix);
         // Vertices are restored to their captured world positions and the capture is then cleared,
@@ -758,18 +758,18 @@ public class CharacterPivotOp : BaseModelingOperation
         if (curveCharacter != null)
         {
             LanlaNor.Curve curve = (LanlaNor.Curve) curveCharacter.curves[0];
-            Matrix matrix2 = Matrix.Invert(curveCharacter.GetCurveHoldingMatrix());
+            Matrix invNewCurveHoldingMatrix = Matrix.Invert(curveCharacter.GetCurveHoldingMatrix());
             foreach (CubicPoint point in curve.points)
             {
-                Vector3 vector3_1 = Vector3.TransformCoordinate(point.vPos, matrix1);
-                Vector3 vector3_2 = Vector3.TransformCoordinate(vector3_1, matrix2);
-                Vector3 vector3_3 = Vector3.TransformNormal(point.inTangent, matrix1);
-                Vector3 vector3_4 = Vector3.TransformNormal(vector3_3, matrix2);
-                Vector3 vector3_5 = Vector3.TransformNormal(point.outTangent, matrix1);
-                Vector3 vector3_6 = Vector3.TransformNormal(vector3_5, matrix2);
-                point.vPos = vector3_2;
-                point.inTangent = vector3_4;
-                point.outTangent = vector3_6;
+                Vector3 worldPos = Vector3.TransformCoordinate(point.vPos, oldCurveHoldingMatrix);
+                Vector3 newPos = Vector3.TransformCoordinate(worldPos, invNewCurveHoldingMatrix);
+                Vector3 worldInTangent = Vector3.TransformNormal(point.inTangent, oldCurveHoldingMatrix);
+                Vector3 newInTangent = Vector3.TransformNormal(worldInTangent, invNewCurveHoldingMatrix);
+                Vector3 worldOutTangent = Vector3.TransformNormal(point.outTangent, oldCurveHoldingMatrix);
+                Vector3 newOutTangent = Vector3.TransformNormal(worldOutTangent, invNewCurveHoldingMatrix);
+                point.vPos = newPos;
+                point.inTangent = newInTangent;
+                point.outTangent = newOutTangent;
             }
             // The control points are moved through the same before and after holding matrices as
             // the curve points.
@@ -777,9 +777,9 @@ public class CharacterPivotOp : BaseModelingOperation
             {
                 foreach (CBCurvePoint curveCbPt in curve.curveCBPts)
                 {
-                    Vector3 vector3_7 = Vector3.TransformCoordinate(curveCbPt.vPos, matrix1);
-                    Vector3 vector3_8 = Vector3.TransformCoordinate(vector3_7, matrix2);
-                    curveCbPt.vPos = vector3_8;
+                    Vector3 worldCbPos = Vector3.TransformCoordinate(curveCbPt.vPos, oldCurveHoldingMatrix);
+                    Vector3 newCbPos = Vector3.TransformCoordinate(worldCbPos, invNewCurveHoldingMatrix);
+                    curveCbPt.vPos = newCbPos;
                 }
             }
             LanlaNor.CurveCharacter.SetupCurveSegment(curveCharacter, 0);
@@ -848,11 +848,11 @@ public class CharacterPivotOp : BaseModelingOperation
                 Vector3 axisEndPoint = this.modelDesigner.transformManager.motionGismo.GetAxisEndPoint(this.handleAxis, this.alignToOppositeDir);
                 endPts[0] = ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(axisEndPoint);
                 endPts[1] = new Vector2((float) ((AbstractGraphicWindow) this.graphicWindow).selectedPresentTarget.cursorClerk.XCurrent, (float) ((AbstractGraphicWindow) this.graphicWindow).selectedPresentTarget.cursorClerk.YCurrent);
-                ReferenceVector3 referenceVector3 = this.snapPt;
-                if (referenceVector3 != null)
+                ReferenceVector3 currentSnapPt = this.snapPt;
+                if (currentSnapPt != null)
                 {
                     color2ARGB = Color.Red.ToArgb();
-                    endPts[1] = ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(referenceVector3.v);
+                    endPts[1] = ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(currentSnapPt.v);
                 }
                 ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).line_WD1.Begin();
                 ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).line_WD1.Draw(endPts, new Color4(color1ARGB));
@@ -864,13 +864,13 @@ public class CharacterPivotOp : BaseModelingOperation
                 {
                     for (int index = 0; index < 2; ++index)
                     {
-                        Vector3 vector3 = this.modelDesigner.transformManager.motionGismo.GetAxisEndPoint(this.fixedAxis, index == 0);
-                        endPts[0] = ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(vector3);
+                        Vector3 fixedAxisEndPoint = this.modelDesigner.transformManager.motionGismo.GetAxisEndPoint(this.fixedAxis, index == 0);
+                        endPts[0] = ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(fixedAxisEndPoint);
                         endPts[1] = new Vector2((float) ((AbstractGraphicWindow) this.graphicWindow).selectedPresentTarget.cursorClerk.XCurrent, (float) ((AbstractGraphicWindow) this.graphicWindow).selectedPresentTarget.cursorClerk.YCurrent);
-                        if (referenceVector3 != null)
+                        if (currentSnapPt != null)
                         {
                             color2ARGB = Color.Red.ToArgb();
-                            endPts[1] = ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(referenceVector3.v);
+                            endPts[1] = ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).selectedPresentTarget.cursorClerk.GetScreenPtFromWorldSpacePt(currentSnapPt.v);
                         }
                         ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).line_WD1.Begin();
                         ((AbstractGraphicWindow) this.modelDesigner.graphicWindow).line_WD1.Draw(endPts, new Color4(color1ARGB));
@@ -924,30 +924,30 @@ public class CharacterPivotOp : BaseModelingOperation
             foreach (Component component in characterCurrent.components)
             {
                 Matrix renderedMatrix = component.frame.CombinedTransformationMatrix;
-                Matrix matrix = My3DUtil.NormalizeMatrix(renderedMatrix);
-                int num1 = LanlaNor.Character.selectedBaseLineColor;
+                Matrix pivotMarkMatrix = My3DUtil.NormalizeMatrix(renderedMatrix);
+                int Base_ARGBColor = LanlaNor.Character.selectedBaseLineColor;
                 int X_ARGBColor = LanlaNor.Character.selectedBaseLineColorX;
-                int num2 = LanlaNor.Character.selectedBaseLineColorY;
+                int Y_ARGBColor = LanlaNor.Character.selectedBaseLineColorY;
                 int Z_ARGBColor = LanlaNor.Character.selectedBaseLineColorZ;
                 // These are short fixed-length cross marks drawn at each mesh pivot. The negative
                 // half-axes are drawn in the base colour.
-                float num3 = 0.12f;
-                Vector3 vector3_1 = num3 * new Vector3(1f, 0.0f, 0.0f);
-                Vector3 vector3_2 = num3 * new Vector3(-1f, 0.0f, 0.0f);
-                Vector3 vector3_3 = num3 * new Vector3(0.0f, 1f, 0.0f);
-                Vector3 vector3_4 = num3 * new Vector3(0.0f, -1f, 0.0f);
-                Vector3 vector3_5 = num3 * new Vector3(0.0f, 0.0f, 1f);
-                Vector3 vector3_6 = num3 * new Vector3(0.0f, 0.0f, -1f);
+                float markHalfLength = 0.12f;
+                Vector3 posXEnd = markHalfLength * new Vector3(1f, 0.0f, 0.0f);
+                Vector3 negXEnd = markHalfLength * new Vector3(-1f, 0.0f, 0.0f);
+                Vector3 posYEnd = markHalfLength * new Vector3(0.0f, 1f, 0.0f);
+                Vector3 negYEnd = markHalfLength * new Vector3(0.0f, -1f, 0.0f);
+                Vector3 posZEnd = markHalfLength * new Vector3(0.0f, 0.0f, 1f);
+                Vector3 negZEnd = markHalfLength * new Vector3(0.0f, 0.0f, -1f);
                 SlimDX.Direct3D9.Line line = ((AbstractGraphicWindow) this.graphicWindow).line_WD1;
                 if (line != null)
                 {
                     line.Begin();
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, num1, this.graphicWindow, Vector3.Zero, vector3_2, matrix);
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, num1, this.graphicWindow, Vector3.Zero, vector3_4, matrix);
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, num1, this.graphicWindow, Vector3.Zero, vector3_6, matrix);
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, X_ARGBColor, this.graphicWindow, vector3_1, Vector3.Zero, matrix);
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, num2, this.graphicWindow, vector3_3, Vector3.Zero, matrix);
-                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, Z_ARGBColor, this.graphicWindow, vector3_5, Vector3.Zero, matrix);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, Base_ARGBColor, this.graphicWindow, Vector3.Zero, negXEnd, pivotMarkMatrix);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, Base_ARGBColor, this.graphicWindow, Vector3.Zero, negYEnd, pivotMarkMatrix);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, Base_ARGBColor, this.graphicWindow, Vector3.Zero, negZEnd, pivotMarkMatrix);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, X_ARGBColor, this.graphicWindow, posXEnd, Vector3.Zero, pivotMarkMatrix);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, Y_ARGBColor, this.graphicWindow, posYEnd, Vector3.Zero, pivotMarkMatrix);
+                    LanlaNor.Character.DrawLineFrom2PointsCliping(line, Z_ARGBColor, this.graphicWindow, posZEnd, Vector3.Zero, pivotMarkMatrix);
                     line.End();
                 }
             }
@@ -1003,20 +1003,20 @@ public class CharacterPivotOp : BaseModelingOperation
                     // rotation turn only about the fixed axis.
                     if (this.fixedAxis > -1)
                     {
-                        Vector3 vector3 = Vector3.TransformCoordinate(refPoint.v, Matrix.Invert(this.modelDesigner.transformManager.MatTransform));
+                        Vector3 gizmoSpacePt = Vector3.TransformCoordinate(refPoint.v, Matrix.Invert(this.modelDesigner.transformManager.MatTransform));
                         switch (this.fixedAxis)
                         {
                             case 0:
-                                vector3.X = 0.0f;
+                                gizmoSpacePt.X = 0.0f;
                                 break;
                             case 1:
-                                vector3.Y = 0.0f;
+                                gizmoSpacePt.Y = 0.0f;
                                 break;
                             case 2:
-                                vector3.Z = 0.0f;
+                                gizmoSpacePt.Z = 0.0f;
                                 break;
                         }
-                        refPoint.v = Vector3.TransformCoordinate(vector3, this.modelDesigner.transformManager.MatTransform);
+                        refPoint.v = Vector3.TransformCoordinate(gizmoSpacePt, this.modelDesigner.transformManager.MatTransform);
                     }
                     float angle;
                     int axis;
