@@ -66,9 +66,9 @@ namespace LanlaNor.AnimationDesign
             // are not extended again themselves.
             for (int index = 0; index < faceCutPointHolders.Count; ++index)
                 ((FaceCutPointHolder)faceCutPointHolders[index]).generalFlag2 = false;
-            for (int index1 = 0; index1 < faceCutPointHolders.Count; ++index1)
+            for (int holderIndex = 0; holderIndex < faceCutPointHolders.Count; ++holderIndex)
             {
-                FaceCutPointHolder faceCutPointHolder = (FaceCutPointHolder)faceCutPointHolders[index1];
+                FaceCutPointHolder faceCutPointHolder = (FaceCutPointHolder)faceCutPointHolders[holderIndex];
                 // A point chosen as a target earlier in this loop is skipped here, even if it also
                 // ends loose.
                 if (!faceCutPointHolder.generalFlag2)
@@ -86,28 +86,28 @@ namespace LanlaNor.AnimationDesign
                         // (2,0,0) scores 1, and one at (1,0,1) scores 0.
                         Vector3 awayDir = vPosUnfold - fcphAdj.vPosUnfold;
                         awayDir.Normalize();
-                        for (int index2 = 0; index2 < arPossibleAdjPts.Length; ++index2)
-                            arPossibleAdjPts[index2] = false;
+                        for (int candidateIndex = 0; candidateIndex < arPossibleAdjPts.Length; ++candidateIndex)
+                            arPossibleAdjPts[candidateIndex] = false;
                         // Every point except this one and its existing neighbour starts as a
                         // candidate. Each parallel range writes only its own indices of the mask.
                         if (AbstractGraphicWindow.MultiThreadingDisabled || faceCutPointHolders.Count < 1)
                         {
-                            for (int index2 = 0; index2 < faceCutPointHolders.Count; ++index2)
+                            for (int candidateIndex = 0; candidateIndex < faceCutPointHolders.Count; ++candidateIndex)
                             {
-                                FaceCutPointHolder candidate = (FaceCutPointHolder)faceCutPointHolders[index2];
+                                FaceCutPointHolder candidate = (FaceCutPointHolder)faceCutPointHolders[candidateIndex];
                                 if (candidate != faceCutPointHolder && candidate != fcphAdj)
-                                    arPossibleAdjPts[index2] = true;
+                                    arPossibleAdjPts[candidateIndex] = true;
                             }
                         }
                         else
                         {
                             Parallel.ForEach(Partitioner.Create(0, faceCutPointHolders.Count), (Action<Tuple<int, int>, ParallelLoopState>)((range, loopState) =>
                             {
-                                for (int index3 = range.Item1; index3 < range.Item2; ++index3)
+                                for (int candidateIndex = range.Item1; candidateIndex < range.Item2; ++candidateIndex)
                                 {
-                                    FaceCutPointHolder candidate = (FaceCutPointHolder)faceCutPointHolders[index3];
+                                    FaceCutPointHolder candidate = (FaceCutPointHolder)faceCutPointHolders[candidateIndex];
                                     if (candidate != faceCutPointHolder && candidate != fcphAdj)
-                                        arPossibleAdjPts[index3] = true;
+                                        arPossibleAdjPts[candidateIndex] = true;
                                 }
                             }));
                         }
@@ -115,22 +115,22 @@ namespace LanlaNor.AnimationDesign
                         // stays.
                         if (polyCutLineUnits.Count > 0)
                         {
-                            for (int index3 = 0; index3 < arPossibleAdjPts.Length; ++index3)
+                            for (int candidateIndex = 0; candidateIndex < arPossibleAdjPts.Length; ++candidateIndex)
                             {
-                                if (arPossibleAdjPts[index3])
+                                if (arPossibleAdjPts[candidateIndex])
                                 {
-                                    FaceCutPointHolder fcphPossible = (FaceCutPointHolder)faceCutPointHolders[index3];
-                                    Vector3 vPosUnfold1 = faceCutPointHolder.vPosUnfold;
-                                    Vector3 vPosUnfold2 = fcphPossible.vPosUnfold;
+                                    FaceCutPointHolder fcphPossible = (FaceCutPointHolder)faceCutPointHolders[candidateIndex];
+                                    Vector3 lineStart = faceCutPointHolder.vPosUnfold;
+                                    Vector3 lineEnd = fcphPossible.vPosUnfold;
                                     // The cross product with +Y gives the perpendicular of the
                                     // candidate line in the XZ plane. For a direction (dx,0,dz) it
                                     // is (dz,0,-dx). The sign of a dot product with it tells which
                                     // side of the line a point lies on.
-                                    Vector3 crossDir = Vector3.Cross(new Vector3(0.0f, 1f, 0.0f), vPosUnfold2 - vPosUnfold1);
-                                    float minXA = Math.Min(vPosUnfold1.X, vPosUnfold2.X);
-                                    float maxXA = Math.Max(vPosUnfold1.X, vPosUnfold2.X);
-                                    float minZA = Math.Min(vPosUnfold1.Z, vPosUnfold2.Z);
-                                    float maxZA = Math.Max(vPosUnfold1.Z, vPosUnfold2.Z);
+                                    Vector3 crossDir = Vector3.Cross(new Vector3(0.0f, 1f, 0.0f), lineEnd - lineStart);
+                                    float minXA = Math.Min(lineStart.X, lineEnd.X);
+                                    float maxXA = Math.Max(lineStart.X, lineEnd.X);
+                                    float minZA = Math.Min(lineStart.Z, lineEnd.Z);
+                                    float maxZA = Math.Max(lineStart.Z, lineEnd.Z);
                                     // A candidate line shorter than a tenth of the tolerance on
                                     // both axes is treated as a point, and gets the point tests
                                     // below.
@@ -149,9 +149,9 @@ namespace LanlaNor.AnimationDesign
                                     // split over ranges of the line list.
                                     if (AbstractGraphicWindow.MultiThreadingDisabled || polyCutLineUnits.Count < 1)
                                     {
-                                        for (int index4 = 0; index4 < polyCutLineUnits.Count; ++index4)
+                                        for (int lineIndex = 0; lineIndex < polyCutLineUnits.Count; ++lineIndex)
                                         {
-                                            PolyCutLineUnit polyCutLineUnit = (PolyCutLineUnit)polyCutLineUnits[index4];
+                                            PolyCutLineUnit polyCutLineUnit = (PolyCutLineUnit)polyCutLineUnits[lineIndex];
                                             FaceCutPointHolder fcphA = polyCutLineUnit.fcphA;
                                             FaceCutPointHolder fcphB = polyCutLineUnit.fcphB;
                                             // Lines that share an endpoint with the candidate are
@@ -196,12 +196,12 @@ namespace LanlaNor.AnimationDesign
                                                                     break;
                                                                 }
                                                             }
-                                                            else if ((double)vPosUnfold1.X > (double)minXB && (double)vPosUnfold1.X < (double)maxXB && ((double)vPosUnfold1.Z > (double)minZB && (double)vPosUnfold1.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(vPosUnfold1, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
+                                                            else if ((double)lineStart.X > (double)minXB && (double)lineStart.X < (double)maxXB && ((double)lineStart.Z > (double)minZB && (double)lineStart.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(lineStart, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
                                                             {
                                                                 isValid = false;
                                                                 break;
                                                             }
-                                                            else if ((double)vPosUnfold2.X > (double)minXB && (double)vPosUnfold2.X < (double)maxXB && ((double)vPosUnfold2.Z > (double)minZB && (double)vPosUnfold2.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(vPosUnfold2, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
+                                                            else if ((double)lineEnd.X > (double)minXB && (double)lineEnd.X < (double)maxXB && ((double)lineEnd.Z > (double)minZB && (double)lineEnd.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(lineEnd, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
                                                             {
                                                                 isValid = false;
                                                                 break;
@@ -212,12 +212,12 @@ namespace LanlaNor.AnimationDesign
                                                             // A point-like existing line conflicts when either
                                                             // of its ends lies inside the candidate's grown box
                                                             // and snaps onto the candidate.
-                                                            if ((double)fcphA.vPosUnfold.X > (double)minXA && (double)fcphA.vPosUnfold.X < (double)maxXA && ((double)fcphA.vPosUnfold.Z > (double)minZA && (double)fcphA.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphA.vPosUnfold, vPosUnfold1, vPosUnfold2, booleanSnapRange, true, out float _))
+                                                            if ((double)fcphA.vPosUnfold.X > (double)minXA && (double)fcphA.vPosUnfold.X < (double)maxXA && ((double)fcphA.vPosUnfold.Z > (double)minZA && (double)fcphA.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphA.vPosUnfold, lineStart, lineEnd, booleanSnapRange, true, out float _))
                                                             {
                                                                 isValid = false;
                                                                 break;
                                                             }
-                                                            else if ((double)fcphB.vPosUnfold.X > (double)minXA && (double)fcphB.vPosUnfold.X < (double)maxXA && ((double)fcphB.vPosUnfold.Z > (double)minZA && (double)fcphB.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphB.vPosUnfold, vPosUnfold1, vPosUnfold2, booleanSnapRange, true, out float _))
+                                                            else if ((double)fcphB.vPosUnfold.X > (double)minXA && (double)fcphB.vPosUnfold.X < (double)maxXA && ((double)fcphB.vPosUnfold.Z > (double)minZA && (double)fcphB.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphB.vPosUnfold, lineStart, lineEnd, booleanSnapRange, true, out float _))
                                                             {
                                                                 isValid = false;
                                                                 break;
@@ -230,11 +230,11 @@ namespace LanlaNor.AnimationDesign
                                                             // This is a proper crossing. An end lying exactly on
                                                             // a line gives zero here and is caught by the snap
                                                             // tests that follow.
-                                                            double sideA = Vector3.Dot(fcphA.vPosUnfold - vPosUnfold1, crossDir);
-                                                            float sideB = Vector3.Dot(fcphB.vPosUnfold - vPosUnfold1, crossDir);
+                                                            double sideA = Vector3.Dot(fcphA.vPosUnfold - lineStart, crossDir);
+                                                            float sideB = Vector3.Dot(fcphB.vPosUnfold - lineStart, crossDir);
                                                             Vector3 lineCrossDir = Vector3.Cross(new Vector3(0.0f, 1f, 0.0f), fcphB.vPosUnfold - fcphA.vPosUnfold);
-                                                            double sideC = Vector3.Dot(vPosUnfold1 - fcphA.vPosUnfold, lineCrossDir);
-                                                            double sideD = Vector3.Dot(vPosUnfold2 - fcphA.vPosUnfold, lineCrossDir);
+                                                            double sideC = Vector3.Dot(lineStart - fcphA.vPosUnfold, lineCrossDir);
+                                                            double sideD = Vector3.Dot(lineEnd - fcphA.vPosUnfold, lineCrossDir);
                                                             if (sideA * (double)sideB < 0.0 && sideC * sideD < 0.0)
                                                             {
                                                                 isValid = false;
@@ -245,22 +245,22 @@ namespace LanlaNor.AnimationDesign
                                                                 // Segments that do not cross may still touch. Each
                                                                 // end of each segment is tested against the other
                                                                 // segment within the snap range.
-                                                                if ((double)vPosUnfold1.X > (double)minXB && (double)vPosUnfold1.X < (double)maxXB && ((double)vPosUnfold1.Z > (double)minZB && (double)vPosUnfold1.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(vPosUnfold1, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
+                                                                if ((double)lineStart.X > (double)minXB && (double)lineStart.X < (double)maxXB && ((double)lineStart.Z > (double)minZB && (double)lineStart.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(lineStart, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
                                                                 {
                                                                     isValid = false;
                                                                     break;
                                                                 }
-                                                                else if ((double)vPosUnfold2.X > (double)minXB && (double)vPosUnfold2.X < (double)maxXB && ((double)vPosUnfold2.Z > (double)minZB && (double)vPosUnfold2.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(vPosUnfold2, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
+                                                                else if ((double)lineEnd.X > (double)minXB && (double)lineEnd.X < (double)maxXB && ((double)lineEnd.Z > (double)minZB && (double)lineEnd.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(lineEnd, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
                                                                 {
                                                                     isValid = false;
                                                                     break;
                                                                 }
-                                                                else if ((double)fcphA.vPosUnfold.X > (double)minXA && (double)fcphA.vPosUnfold.X < (double)maxXA && ((double)fcphA.vPosUnfold.Z > (double)minZA && (double)fcphA.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphA.vPosUnfold, vPosUnfold1, vPosUnfold2, booleanSnapRange, true, out float _))
+                                                                else if ((double)fcphA.vPosUnfold.X > (double)minXA && (double)fcphA.vPosUnfold.X < (double)maxXA && ((double)fcphA.vPosUnfold.Z > (double)minZA && (double)fcphA.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphA.vPosUnfold, lineStart, lineEnd, booleanSnapRange, true, out float _))
                                                                 {
                                                                     isValid = false;
                                                                     break;
                                                                 }
-                                                                else if ((double)fcphB.vPosUnfold.X > (double)minXA && (double)fcphB.vPosUnfold.X < (double)maxXA && ((double)fcphB.vPosUnfold.Z > (double)minZA && (double)fcphB.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphB.vPosUnfold, vPosUnfold1, vPosUnfold2, booleanSnapRange, true, out float _))
+                                                                else if ((double)fcphB.vPosUnfold.X > (double)minXA && (double)fcphB.vPosUnfold.X < (double)maxXA && ((double)fcphB.vPosUnfold.Z > (double)minZA && (double)fcphB.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphB.vPosUnfold, lineStart, lineEnd, booleanSnapRange, true, out float _))
                                                                 {
                                                                     isValid = false;
                                                                     break;
@@ -281,9 +281,9 @@ namespace LanlaNor.AnimationDesign
                                         // ranges write the one shared isValid.
                                         Parallel.ForEach(Partitioner.Create(0, polyCutLineUnits.Count), (Action<Tuple<int, int>, ParallelLoopState>)((range, loopState) =>
                                         {
-                                            for (int index4 = range.Item1; index4 < range.Item2; ++index4)
+                                            for (int lineIndex = range.Item1; lineIndex < range.Item2; ++lineIndex)
                                             {
-                                                PolyCutLineUnit polyCutLineUnit = (PolyCutLineUnit)polyCutLineUnits[index4];
+                                                PolyCutLineUnit polyCutLineUnit = (PolyCutLineUnit)polyCutLineUnits[lineIndex];
                                                 FaceCutPointHolder fcphA = polyCutLineUnit.fcphA;
                                                 FaceCutPointHolder fcphB = polyCutLineUnit.fcphB;
                                                 if (fcphA != faceCutPointHolder && fcphA != fcphPossible && fcphB != faceCutPointHolder && fcphB != fcphPossible)
@@ -316,12 +316,12 @@ namespace LanlaNor.AnimationDesign
                                                                         return;
                                                                     }
                                                                 }
-                                                                else if ((double)vPosUnfold1.X > (double)minXB && (double)vPosUnfold1.X < (double)maxXB && ((double)vPosUnfold1.Z > (double)minZB && (double)vPosUnfold1.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(vPosUnfold1, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
+                                                                else if ((double)lineStart.X > (double)minXB && (double)lineStart.X < (double)maxXB && ((double)lineStart.Z > (double)minZB && (double)lineStart.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(lineStart, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
                                                                 {
                                                                     isValid = false;
                                                                     return;
                                                                 }
-                                                                else if ((double)vPosUnfold2.X > (double)minXB && (double)vPosUnfold2.X < (double)maxXB && ((double)vPosUnfold2.Z > (double)minZB && (double)vPosUnfold2.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(vPosUnfold2, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
+                                                                else if ((double)lineEnd.X > (double)minXB && (double)lineEnd.X < (double)maxXB && ((double)lineEnd.Z > (double)minZB && (double)lineEnd.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(lineEnd, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
                                                                 {
                                                                     isValid = false;
                                                                     return;
@@ -329,12 +329,12 @@ namespace LanlaNor.AnimationDesign
                                                             }
                                                             else if (polyCutLineUnit.isPt)
                                                             {
-                                                                if ((double)fcphA.vPosUnfold.X > (double)minXA && (double)fcphA.vPosUnfold.X < (double)maxXA && ((double)fcphA.vPosUnfold.Z > (double)minZA && (double)fcphA.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphA.vPosUnfold, vPosUnfold1, vPosUnfold2, booleanSnapRange, true, out float _))
+                                                                if ((double)fcphA.vPosUnfold.X > (double)minXA && (double)fcphA.vPosUnfold.X < (double)maxXA && ((double)fcphA.vPosUnfold.Z > (double)minZA && (double)fcphA.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphA.vPosUnfold, lineStart, lineEnd, booleanSnapRange, true, out float _))
                                                                 {
                                                                     isValid = false;
                                                                     return;
                                                                 }
-                                                                else if ((double)fcphB.vPosUnfold.X > (double)minXA && (double)fcphB.vPosUnfold.X < (double)maxXA && ((double)fcphB.vPosUnfold.Z > (double)minZA && (double)fcphB.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphB.vPosUnfold, vPosUnfold1, vPosUnfold2, booleanSnapRange, true, out float _))
+                                                                else if ((double)fcphB.vPosUnfold.X > (double)minXA && (double)fcphB.vPosUnfold.X < (double)maxXA && ((double)fcphB.vPosUnfold.Z > (double)minZA && (double)fcphB.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphB.vPosUnfold, lineStart, lineEnd, booleanSnapRange, true, out float _))
                                                                 {
                                                                     isValid = false;
                                                                     return;
@@ -342,11 +342,11 @@ namespace LanlaNor.AnimationDesign
                                                             }
                                                             else
                                                             {
-                                                                double sideA = Vector3.Dot(fcphA.vPosUnfold - vPosUnfold1, crossDir);
-                                                                float sideB = Vector3.Dot(fcphB.vPosUnfold - vPosUnfold1, crossDir);
+                                                                double sideA = Vector3.Dot(fcphA.vPosUnfold - lineStart, crossDir);
+                                                                float sideB = Vector3.Dot(fcphB.vPosUnfold - lineStart, crossDir);
                                                                 Vector3 lineCrossDir = Vector3.Cross(new Vector3(0.0f, 1f, 0.0f), fcphB.vPosUnfold - fcphA.vPosUnfold);
-                                                                double sideC = Vector3.Dot(vPosUnfold1 - fcphA.vPosUnfold, lineCrossDir);
-                                                                double sideD = Vector3.Dot(vPosUnfold2 - fcphA.vPosUnfold, lineCrossDir);
+                                                                double sideC = Vector3.Dot(lineStart - fcphA.vPosUnfold, lineCrossDir);
+                                                                double sideD = Vector3.Dot(lineEnd - fcphA.vPosUnfold, lineCrossDir);
                                                                 if (sideA * (double)sideB < 0.0 && sideC * sideD < 0.0)
                                                                 {
                                                                     isValid = false;
@@ -354,22 +354,22 @@ namespace LanlaNor.AnimationDesign
                                                                 }
                                                                 else if (isValid)
                                                                 {
-                                                                    if ((double)vPosUnfold1.X > (double)minXB && (double)vPosUnfold1.X < (double)maxXB && ((double)vPosUnfold1.Z > (double)minZB && (double)vPosUnfold1.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(vPosUnfold1, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
+                                                                    if ((double)lineStart.X > (double)minXB && (double)lineStart.X < (double)maxXB && ((double)lineStart.Z > (double)minZB && (double)lineStart.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(lineStart, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
                                                                     {
                                                                         isValid = false;
                                                                         return;
                                                                     }
-                                                                    else if ((double)vPosUnfold2.X > (double)minXB && (double)vPosUnfold2.X < (double)maxXB && ((double)vPosUnfold2.Z > (double)minZB && (double)vPosUnfold2.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(vPosUnfold2, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
+                                                                    else if ((double)lineEnd.X > (double)minXB && (double)lineEnd.X < (double)maxXB && ((double)lineEnd.Z > (double)minZB && (double)lineEnd.Z < (double)maxZB) && My3DUtil.PointSnapsToLine(lineEnd, fcphA.vPosUnfold, fcphB.vPosUnfold, booleanSnapRange, true, out float _))
                                                                     {
                                                                         isValid = false;
                                                                         return;
                                                                     }
-                                                                    else if ((double)fcphA.vPosUnfold.X > (double)minXA && (double)fcphA.vPosUnfold.X < (double)maxXA && ((double)fcphA.vPosUnfold.Z > (double)minZA && (double)fcphA.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphA.vPosUnfold, vPosUnfold1, vPosUnfold2, booleanSnapRange, true, out float _))
+                                                                    else if ((double)fcphA.vPosUnfold.X > (double)minXA && (double)fcphA.vPosUnfold.X < (double)maxXA && ((double)fcphA.vPosUnfold.Z > (double)minZA && (double)fcphA.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphA.vPosUnfold, lineStart, lineEnd, booleanSnapRange, true, out float _))
                                                                     {
                                                                         isValid = false;
                                                                         return;
                                                                     }
-                                                                    else if ((double)fcphB.vPosUnfold.X > (double)minXA && (double)fcphB.vPosUnfold.X < (double)maxXA && ((double)fcphB.vPosUnfold.Z > (double)minZA && (double)fcphB.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphB.vPosUnfold, vPosUnfold1, vPosUnfold2, booleanSnapRange, true, out float _))
+                                                                    else if ((double)fcphB.vPosUnfold.X > (double)minXA && (double)fcphB.vPosUnfold.X < (double)maxXA && ((double)fcphB.vPosUnfold.Z > (double)minZA && (double)fcphB.vPosUnfold.Z < (double)maxZA) && My3DUtil.PointSnapsToLine(fcphB.vPosUnfold, lineStart, lineEnd, booleanSnapRange, true, out float _))
                                                                     {
                                                                         isValid = false;
                                                                         return;
@@ -387,7 +387,7 @@ namespace LanlaNor.AnimationDesign
                                     // A candidate that conflicts with any recorded line is removed
                                     // from the mask.
                                     if (!isValid)
-                                        arPossibleAdjPts[index3] = false;
+                                        arPossibleAdjPts[candidateIndex] = false;
                                 }
                             }
                         }
@@ -395,13 +395,13 @@ namespace LanlaNor.AnimationDesign
                         // awayDir is picked, which is the straightest continuation.
                         FaceCutPointHolder bestHolder = (FaceCutPointHolder)null;
                         float bestDot = float.MinValue;
-                        for (int index4 = 0; index4 < arPossibleAdjPts.Length; ++index4)
+                        for (int candidateIndex = 0; candidateIndex < arPossibleAdjPts.Length; ++candidateIndex)
                         {
-                            if (arPossibleAdjPts[index4])
+                            if (arPossibleAdjPts[candidateIndex])
                             {
-                                FaceCutPointHolder candidateHolder = (FaceCutPointHolder)faceCutPointHolders[index4];
-                                Vector3 vPosUnfold2 = candidateHolder.vPosUnfold;
-                                Vector3 candidateDir = vPosUnfold2 - vPosUnfold;
+                                FaceCutPointHolder candidateHolder = (FaceCutPointHolder)faceCutPointHolders[candidateIndex];
+                                Vector3 candidatePos = candidateHolder.vPosUnfold;
+                                Vector3 candidateDir = candidatePos - vPosUnfold;
                                 candidateDir.Normalize();
                                 float dot = Vector3.Dot(awayDir, candidateDir);
                                 if ((double)dot > (double)bestDot)
@@ -433,8 +433,8 @@ namespace LanlaNor.AnimationDesign
             }
             // Target flags are cleared, because generalFlag2 takes on a new meaning in the group
             // pass.
-            for (int index5 = 0; index5 < faceCutPointHolders.Count; ++index5)
-                ((FaceCutPointHolder)faceCutPointHolders[index5]).generalFlag2 = false;
+            for (int groupIndex = 0; groupIndex < faceCutPointHolders.Count; ++groupIndex)
+                ((FaceCutPointHolder)faceCutPointHolders[groupIndex]).generalFlag2 = false;
 
             // If no connection groups are returned, the group pass is skipped and the result goes
             // straight to the analysis.
@@ -442,13 +442,13 @@ namespace LanlaNor.AnimationDesign
             if (internalHolderGrps.Count != 0)
             {
                 FaceCutPointHolder[][] fcphInternalHolderGrps = new FaceCutPointHolder[internalHolderGrps.Count][];
-                for (int index5 = 0; index5 < internalHolderGrps.Count; ++index5)
+                for (int groupIndex = 0; groupIndex < internalHolderGrps.Count; ++groupIndex)
                 {
                     // For each group, the holders with the smallest and largest X and Z are kept.
                     // One holder may fill several slots. generalFlag2 then prevents it from being
                     // linked twice.
-                    fcphInternalHolderGrps[index5] = new FaceCutPointHolder[4];
-                    ArrayList group = (ArrayList)internalHolderGrps[index5];
+                    fcphInternalHolderGrps[groupIndex] = new FaceCutPointHolder[4];
+                    ArrayList group = (ArrayList)internalHolderGrps[groupIndex];
                     FaceCutPointHolder minXHolder = (FaceCutPointHolder)group[0];
                     FaceCutPointHolder maxXHolder = (FaceCutPointHolder)group[0];
                     FaceCutPointHolder minZHolder = (FaceCutPointHolder)group[0];
@@ -464,21 +464,21 @@ namespace LanlaNor.AnimationDesign
                         if ((double)maxZHolder.vPosUnfold.Z < (double)holder.vPosUnfold.Z)
                             maxZHolder = holder;
                     }
-                    fcphInternalHolderGrps[index5][0] = minXHolder;
-                    fcphInternalHolderGrps[index5][1] = maxXHolder;
-                    fcphInternalHolderGrps[index5][2] = minZHolder;
-                    fcphInternalHolderGrps[index5][3] = maxZHolder;
+                    fcphInternalHolderGrps[groupIndex][0] = minXHolder;
+                    fcphInternalHolderGrps[groupIndex][1] = maxXHolder;
+                    fcphInternalHolderGrps[groupIndex][2] = minZHolder;
+                    fcphInternalHolderGrps[groupIndex][3] = maxZHolder;
                 }
-                for (int index5 = 0; index5 < internalHolderGrps.Count; ++index5)
+                for (int groupIndex = 0; groupIndex < internalHolderGrps.Count; ++groupIndex)
                 {
-                    ArrayList group = (ArrayList)internalHolderGrps[index5];
+                    ArrayList group = (ArrayList)internalHolderGrps[groupIndex];
                     // Here generalFlag is true only for points outside the current group, so a
                     // group is never joined to itself.
                     foreach (object faceCutPointHolder in faceCutPointHolders)
                         ((FaceCutPointHolder)faceCutPointHolder).generalFlag = true;
                     foreach (FaceCutPointHolder groupHolder in group)
                         groupHolder.generalFlag = false;
-                    foreach (FaceCutPointHolder fcph in fcphInternalHolderGrps[index5])
+                    foreach (FaceCutPointHolder fcph in fcphInternalHolderGrps[groupIndex])
                     {
                         // A holder that has already received or made a link in this pass is
                         // skipped.
@@ -492,36 +492,36 @@ namespace LanlaNor.AnimationDesign
                                 fcph.SortAdjFaceCutPointHolders(p);
                                 if (AddExtraBooleanLine)
                                 {
-                                    for (int index6 = 0; index6 < adjFaceCutPointHolders.Count; ++index6)
+                                    for (int adjIndex = 0; adjIndex < adjFaceCutPointHolders.Count; ++adjIndex)
                                     {
                                         // Consecutive neighbours in sorted order, wrapping back to
                                         // the first by the modulo, bound one gap around the point.
-                                        FaceCutPointHolder prevAdj = (FaceCutPointHolder)fcph.adjCutPointHolders[index6];
-                                        FaceCutPointHolder nextAdj = (FaceCutPointHolder)fcph.adjCutPointHolders[(index6 + 1) % fcph.adjCutPointHolders.Count];
+                                        FaceCutPointHolder prevAdj = (FaceCutPointHolder)fcph.adjCutPointHolders[adjIndex];
+                                        FaceCutPointHolder nextAdj = (FaceCutPointHolder)fcph.adjCutPointHolders[(adjIndex + 1) % fcph.adjCutPointHolders.Count];
                                         Vector3 prevDir = prevAdj.vPosUnfold - fcph.vPosUnfold;
                                         prevDir.Normalize();
                                         Vector3 nextDir = nextAdj.vPosUnfold - fcph.vPosUnfold;
                                         nextDir.Normalize();
-                                        for (int index7 = 0; index7 < arPossibleAdjPts.Length; ++index7)
-                                            arPossibleAdjPts[index7] = false;
+                                        for (int candidateIndex = 0; candidateIndex < arPossibleAdjPts.Length; ++candidateIndex)
+                                            arPossibleAdjPts[candidateIndex] = false;
                                         if (AbstractGraphicWindow.MultiThreadingDisabled || faceCutPointHolders.Count < 1)
                                         {
-                                            for (int index7 = 0; index7 < faceCutPointHolders.Count; ++index7)
+                                            for (int candidateIndex = 0; candidateIndex < faceCutPointHolders.Count; ++candidateIndex)
                                             {
-                                                FaceCutPointHolder candidate = (FaceCutPointHolder)faceCutPointHolders[index7];
+                                                FaceCutPointHolder candidate = (FaceCutPointHolder)faceCutPointHolders[candidateIndex];
                                                 if (candidate != fcph && candidate.generalFlag)
-                                                    arPossibleAdjPts[index7] = true;
+                                                    arPossibleAdjPts[candidateIndex] = true;
                                             }
                                         }
                                         else
                                         {
                                             Parallel.ForEach(Partitioner.Create(0, faceCutPointHolders.Count), (Action<Tuple<int, int>, ParallelLoopState>)((range, loopState) =>
                                             {
-                                                for (int index8 = range.Item1; index8 < range.Item2; ++index8)
+                                                for (int candidateIndex = range.Item1; candidateIndex < range.Item2; ++candidateIndex)
                                                 {
-                                                    FaceCutPointHolder candidate = (FaceCutPointHolder)faceCutPointHolders[index8];
+                                                    FaceCutPointHolder candidate = (FaceCutPointHolder)faceCutPointHolders[candidateIndex];
                                                     if (candidate != fcph && candidate.generalFlag)
-                                                        arPossibleAdjPts[index8] = true;
+                                                        arPossibleAdjPts[candidateIndex] = true;
                                                 }
                                             }));
                                         }
@@ -530,18 +530,18 @@ namespace LanlaNor.AnimationDesign
                                         // degree parallel skip is not applied.
                                         if (polyCutLineUnits.Count > 0)
                                         {
-                                            for (int index8 = 0; index8 < arPossibleAdjPts.Length; ++index8)
+                                            for (int candidateIndex = 0; candidateIndex < arPossibleAdjPts.Length; ++candidateIndex)
                                             {
-                                                if (arPossibleAdjPts[index8])
+                                                if (arPossibleAdjPts[candidateIndex])
                                                 {
-                                                    FaceCutPointHolder fcphPossible = (FaceCutPointHolder)faceCutPointHolders[index8];
-                                                    Vector3 vPosUnfold1 = fcph.vPosUnfold;
-                                                    Vector3 vPosUnfold2 = fcphPossible.vPosUnfold;
-                                                    Vector3 crossDir = Vector3.Cross(new Vector3(0.0f, 1f, 0.0f), vPosUnfold2 - vPosUnfold1);
-                                                    float minXA = Math.Min(vPosUnfold1.X, vPosUnfold2.X);
-                                                    float maxXA = Math.Max(vPosUnfold1.X, vPosUnfold2.X);
-                                                    float minZA = Math.Min(vPosUnfold1.Z, vPosUnfold2.Z);
-                                                    float maxZA = Math.Max(vPosUnfold1.Z, vPosUnfold2.Z);
+                                                    FaceCutPointHolder fcphPossible = (FaceCutPointHolder)faceCutPointHolders[candidateIndex];
+                                                    Vector3 lineStart = fcph.vPosUnfold;
+                                                    Vector3 lineEnd = fcphPossible.vPosUnfold;
+                                                    Vector3 crossDir = Vector3.Cross(new Vector3(0.0f, 1f, 0.0f), lineEnd - lineStart);
+                                                    float minXA = Math.Min(lineStart.X, lineEnd.X);
+                                                    float maxXA = Math.Max(lineStart.X, lineEnd.X);
+                                                    float minZA = Math.Min(lineStart.Z, lineEnd.Z);
+                                                    float maxZA = Math.Max(lineStart.Z, lineEnd.Z);
                                                     bool isPtA = (double)maxXA - (double)minXA < (double)tolerance * 0.100000001490116 && (double)maxZA - (double)minZA < (double)tolerance * 0.100000001490116;
                                                     Vector2 centerA = new Vector2((float)((double)minXA + 0.5 * ((double)maxXA - (double)minXA)), (float)((double)minZA + 0.5 * ((double)maxZA - (double)minZA)));
                                                     minXA -= tolerance;
@@ -551,9 +551,9 @@ namespace LanlaNor.AnimationDesign
                                                     bool isValid = true;
                                                     if (AbstractGraphicWindow.MultiThreadingDisabled || polyCutLineUnits.Count < 1)
                                                     {
-                                                        for (int index9 = 0; index9 < polyCutLineUnits.Count; ++index9)
+                                                        for (int lineIndex = 0; lineIndex < polyCutLineUnits.Count; ++lineIndex)
                                                         {
-                                                            PolyCutLineUnit polyCutLineUnit = (PolyCutLineUnit)polyCutLineUnits[index9];
+                                                            PolyCutLineUnit polyCutLineUnit = (PolyCutLineUnit)polyCutLineUnits[lineIndex];
                                                             FaceCutPointHolder fcphA = polyCutLineUnit.fcphA;
                                                             FaceCutPointHolder fcphB = polyCutLineUnit.fcphB;
                                                             if (fcphA != fcph && fcphA != fcphPossible && fcphB != fcph && fcphB != fcphPossible)
@@ -652,9 +652,9 @@ namespace LanlaNor.AnimationDesign
                                                     {
                                                         Parallel.ForEach(Partitioner.Create(0, polyCutLineUnits.Count), (Action<Tuple<int, int>, ParallelLoopState>)((range, loopState) =>
                                                         {
-                                                            for (int index9 = range.Item1; index9 < range.Item2; ++index9)
+                                                            for (int lineIndex = range.Item1; lineIndex < range.Item2; ++lineIndex)
                                                             {
-                                                                PolyCutLineUnit polyCutLineUnit = (PolyCutLineUnit)polyCutLineUnits[index9];
+                                                                PolyCutLineUnit polyCutLineUnit = (PolyCutLineUnit)polyCutLineUnits[lineIndex];
                                                                 FaceCutPointHolder fcphA = polyCutLineUnit.fcphA;
                                                                 FaceCutPointHolder fcphB = polyCutLineUnit.fcphB;
                                                                 if (fcphA != fcph && fcphA != fcphPossible && fcphB != fcph && fcphB != fcphPossible)
@@ -756,7 +756,7 @@ namespace LanlaNor.AnimationDesign
                                                     if (isValid && (FaceCutPointHolder.HasParallelConflict(fcph, fcphPossible, p) || FaceCutPointHolder.HasParallelConflict(fcphPossible, fcph, p)))
                                                         isValid = false;
                                                     if (!isValid)
-                                                        arPossibleAdjPts[index8] = false;
+                                                        arPossibleAdjPts[candidateIndex] = false;
                                                 }
                                             }
                                         }
@@ -767,11 +767,11 @@ namespace LanlaNor.AnimationDesign
                                         // 0. One along (-0.707,0,-0.707) scores -0.707 and wins.
                                         FaceCutPointHolder bestHolder = (FaceCutPointHolder)null;
                                         float bestDot = float.MaxValue;
-                                        for (int index8 = 0; index8 < arPossibleAdjPts.Length; ++index8)
+                                        for (int candidateIndex = 0; candidateIndex < arPossibleAdjPts.Length; ++candidateIndex)
                                         {
-                                            if (arPossibleAdjPts[index8])
+                                            if (arPossibleAdjPts[candidateIndex])
                                             {
-                                                FaceCutPointHolder candidateHolder = (FaceCutPointHolder)faceCutPointHolders[index8];
+                                                FaceCutPointHolder candidateHolder = (FaceCutPointHolder)faceCutPointHolders[candidateIndex];
                                                 Vector3 vPosUnfold = candidateHolder.vPosUnfold;
                                                 Vector3 candidateDir = vPosUnfold - fcph.vPosUnfold;
                                                 candidateDir.Normalize();
