@@ -14,10 +14,10 @@ public partial class Component : BaseComponent
     private void ComputePolygonScrPoints(int poly)
     {
         int numScreens = 0;
-        System.Drawing.PointF point1 = System.Drawing.PointF.Empty;
-        System.Drawing.PointF point2 = System.Drawing.PointF.Empty;
-        System.Drawing.PointF point3 = System.Drawing.PointF.Empty;
-        System.Drawing.PointF point4 = System.Drawing.PointF.Empty;
+        System.Drawing.PointF scrCorner0 = System.Drawing.PointF.Empty;
+        System.Drawing.PointF scrCorner1 = System.Drawing.PointF.Empty;
+        System.Drawing.PointF scrCorner2 = System.Drawing.PointF.Empty;
+        System.Drawing.PointF scrCorner3 = System.Drawing.PointF.Empty;
         ArrayList pointArrList = null;
         // Index 1..3 picks that target's per-vertex screen arrays, and any other value falls back
         // to set 0. X, Y and Z are all taken from the same set.
@@ -146,25 +146,25 @@ public partial class Component : BaseComponent
                                 break;
                         }
                         // numScreens both counts the points and picks the slot. The first four
-                        // points go to point1..point4, and the rest go to pointArrList in order.
+                        // points go to scrCorner0..scrCorner3, and the rest go to pointArrList in order.
                         ++numScreens;
                         switch (numScreens)
                         {
                             case 1:
-                                point1.X = posScrXX[vertex];
-                                point1.Y = posScrYY[vertex];
+                                scrCorner0.X = posScrXX[vertex];
+                                scrCorner0.Y = posScrYY[vertex];
                                 continue;
                             case 2:
-                                point2.X = posScrXX[vertex];
-                                point2.Y = posScrYY[vertex];
+                                scrCorner1.X = posScrXX[vertex];
+                                scrCorner1.Y = posScrYY[vertex];
                                 continue;
                             case 3:
-                                point3.X = posScrXX[vertex];
-                                point3.Y = posScrYY[vertex];
+                                scrCorner2.X = posScrXX[vertex];
+                                scrCorner2.Y = posScrYY[vertex];
                                 continue;
                             case 4:
-                                point4.X = posScrXX[vertex];
-                                point4.Y = posScrYY[vertex];
+                                scrCorner3.X = posScrXX[vertex];
+                                scrCorner3.Y = posScrYY[vertex];
                                 continue;
                             default:
                                 // The list is created only for a fifth point, so it stays null for
@@ -203,20 +203,20 @@ public partial class Component : BaseComponent
                         switch (numScreens)
                         {
                             case 1:
-                                point1.X = posScrXX[vertex];
-                                point1.Y = posScrYY[vertex];
+                                scrCorner0.X = posScrXX[vertex];
+                                scrCorner0.Y = posScrYY[vertex];
                                 continue;
                             case 2:
-                                point2.X = posScrXX[vertex];
-                                point2.Y = posScrYY[vertex];
+                                scrCorner1.X = posScrXX[vertex];
+                                scrCorner1.Y = posScrYY[vertex];
                                 continue;
                             case 3:
-                                point3.X = posScrXX[vertex];
-                                point3.Y = posScrYY[vertex];
+                                scrCorner2.X = posScrXX[vertex];
+                                scrCorner2.Y = posScrYY[vertex];
                                 continue;
                             case 4:
-                                point4.X = posScrXX[vertex];
-                                point4.Y = posScrYY[vertex];
+                                scrCorner3.X = posScrXX[vertex];
+                                scrCorner3.Y = posScrYY[vertex];
                                 continue;
                             default:
                                 pointArrList ??= new ArrayList();
@@ -314,20 +314,20 @@ public partial class Component : BaseComponent
                                 switch (numScreens)
                                 {
                                     case 1:
-                                        point1.X = scrX;
-                                        point1.Y = scrY;
+                                        scrCorner0.X = scrX;
+                                        scrCorner0.Y = scrY;
                                         break;
                                     case 2:
-                                        point2.X = scrX;
-                                        point2.Y = scrY;
+                                        scrCorner1.X = scrX;
+                                        scrCorner1.Y = scrY;
                                         break;
                                     case 3:
-                                        point3.X = scrX;
-                                        point3.Y = scrY;
+                                        scrCorner2.X = scrX;
+                                        scrCorner2.Y = scrY;
                                         break;
                                     case 4:
-                                        point4.X = scrX;
-                                        point4.Y = scrY;
+                                        scrCorner3.X = scrX;
+                                        scrCorner3.Y = scrY;
                                         break;
                                     default:
                                         pointArrList ??= new ArrayList();
@@ -350,20 +350,20 @@ public partial class Component : BaseComponent
                                 switch (numScreens)
                                 {
                                     case 1:
-                                        point1.X = scrX;
-                                        point1.Y = scrY;
+                                        scrCorner0.X = scrX;
+                                        scrCorner0.Y = scrY;
                                         continue;
                                     case 2:
-                                        point2.X = scrX;
-                                        point2.Y = scrY;
+                                        scrCorner1.X = scrX;
+                                        scrCorner1.Y = scrY;
                                         continue;
                                     case 3:
-                                        point3.X = scrX;
-                                        point3.Y = scrY;
+                                        scrCorner2.X = scrX;
+                                        scrCorner2.Y = scrY;
                                         continue;
                                     case 4:
-                                        point4.X = scrX;
-                                        point4.Y = scrY;
+                                        scrCorner3.X = scrX;
+                                        scrCorner3.Y = scrY;
                                         continue;
                                     default:
                                         pointArrList ??= new ArrayList();
@@ -379,20 +379,20 @@ public partial class Component : BaseComponent
                         switch (numScreens)
                         {
                             case 1:
-                                point1.X = posScrXX[curVertex];
-                                point1.Y = posScrYY[curVertex];
+                                scrCorner0.X = posScrXX[curVertex];
+                                scrCorner0.Y = posScrYY[curVertex];
                                 continue;
                             case 2:
-                                point2.X = posScrXX[curVertex];
-                                point2.Y = posScrYY[curVertex];
+                                scrCorner1.X = posScrXX[curVertex];
+                                scrCorner1.Y = posScrYY[curVertex];
                                 continue;
                             case 3:
-                                point3.X = posScrXX[curVertex];
-                                point3.Y = posScrYY[curVertex];
+                                scrCorner2.X = posScrXX[curVertex];
+                                scrCorner2.Y = posScrYY[curVertex];
                                 continue;
                             case 4:
-                                point4.X = posScrXX[curVertex];
-                                point4.Y = posScrYY[curVertex];
+                                scrCorner3.X = posScrXX[curVertex];
+                                scrCorner3.Y = posScrYY[curVertex];
                                 continue;
                             default:
                                 pointArrList ??= new ArrayList();
@@ -478,20 +478,20 @@ public partial class Component : BaseComponent
                                 switch (numScreens)
                                 {
                                     case 1:
-                                        point1.X = scrX;
-                                        point1.Y = scrY;
+                                        scrCorner0.X = scrX;
+                                        scrCorner0.Y = scrY;
                                         break;
                                     case 2:
-                                        point2.X = scrX;
-                                        point2.Y = scrY;
+                                        scrCorner1.X = scrX;
+                                        scrCorner1.Y = scrY;
                                         break;
                                     case 3:
-                                        point3.X = scrX;
-                                        point3.Y = scrY;
+                                        scrCorner2.X = scrX;
+                                        scrCorner2.Y = scrY;
                                         break;
                                     case 4:
-                                        point4.X = scrX;
-                                        point4.Y = scrY;
+                                        scrCorner3.X = scrX;
+                                        scrCorner3.Y = scrY;
                                         break;
                                     default:
                                         pointArrList ??= new ArrayList();
@@ -509,20 +509,20 @@ public partial class Component : BaseComponent
                                 switch (numScreens)
                                 {
                                     case 1:
-                                        point1.X = scrX;
-                                        point1.Y = scrY;
+                                        scrCorner0.X = scrX;
+                                        scrCorner0.Y = scrY;
                                         continue;
                                     case 2:
-                                        point2.X = scrX;
-                                        point2.Y = scrY;
+                                        scrCorner1.X = scrX;
+                                        scrCorner1.Y = scrY;
                                         continue;
                                     case 3:
-                                        point3.X = scrX;
-                                        point3.Y = scrY;
+                                        scrCorner2.X = scrX;
+                                        scrCorner2.Y = scrY;
                                         continue;
                                     case 4:
-                                        point4.X = scrX;
-                                        point4.Y = scrY;
+                                        scrCorner3.X = scrX;
+                                        scrCorner3.Y = scrY;
                                         continue;
                                     default:
                                         pointArrList ??= new ArrayList();
@@ -538,20 +538,20 @@ public partial class Component : BaseComponent
                         switch (numScreens)
                         {
                             case 1:
-                                point1.X = posScrXX[curVertex];
-                                point1.Y = posScrYY[curVertex];
+                                scrCorner0.X = posScrXX[curVertex];
+                                scrCorner0.Y = posScrYY[curVertex];
                                 continue;
                             case 2:
-                                point2.X = posScrXX[curVertex];
-                                point2.Y = posScrYY[curVertex];
+                                scrCorner1.X = posScrXX[curVertex];
+                                scrCorner1.Y = posScrYY[curVertex];
                                 continue;
                             case 3:
-                                point3.X = posScrXX[curVertex];
-                                point3.Y = posScrYY[curVertex];
+                                scrCorner2.X = posScrXX[curVertex];
+                                scrCorner2.Y = posScrYY[curVertex];
                                 continue;
                             case 4:
-                                point4.X = posScrXX[curVertex];
-                                point4.Y = posScrYY[curVertex];
+                                scrCorner3.X = posScrXX[curVertex];
+                                scrCorner3.Y = posScrYY[curVertex];
                                 continue;
                             default:
                                 pointArrList ??= new ArrayList();
@@ -573,32 +573,32 @@ public partial class Component : BaseComponent
                 this.ar_PolygonScrPresentInfos[poly].extraScrPts = null;
                 break;
             case 1:
-                this.ar_PolygonScrPresentInfos[poly].scrPt0 = point1;
+                this.ar_PolygonScrPresentInfos[poly].scrPt0 = scrCorner0;
                 this.ar_PolygonScrPresentInfos[poly].extraScrPts = null;
                 break;
             case 2:
-                this.ar_PolygonScrPresentInfos[poly].scrPt0 = point1;
-                this.ar_PolygonScrPresentInfos[poly].scrPt1 = point2;
+                this.ar_PolygonScrPresentInfos[poly].scrPt0 = scrCorner0;
+                this.ar_PolygonScrPresentInfos[poly].scrPt1 = scrCorner1;
                 this.ar_PolygonScrPresentInfos[poly].extraScrPts = null;
                 break;
             case 3:
-                this.ar_PolygonScrPresentInfos[poly].scrPt0 = point1;
-                this.ar_PolygonScrPresentInfos[poly].scrPt1 = point2;
-                this.ar_PolygonScrPresentInfos[poly].scrPt2 = point3;
+                this.ar_PolygonScrPresentInfos[poly].scrPt0 = scrCorner0;
+                this.ar_PolygonScrPresentInfos[poly].scrPt1 = scrCorner1;
+                this.ar_PolygonScrPresentInfos[poly].scrPt2 = scrCorner2;
                 this.ar_PolygonScrPresentInfos[poly].extraScrPts = null;
                 break;
             case 4:
-                this.ar_PolygonScrPresentInfos[poly].scrPt0 = point1;
-                this.ar_PolygonScrPresentInfos[poly].scrPt1 = point2;
-                this.ar_PolygonScrPresentInfos[poly].scrPt2 = point3;
-                this.ar_PolygonScrPresentInfos[poly].scrPt3 = point4;
+                this.ar_PolygonScrPresentInfos[poly].scrPt0 = scrCorner0;
+                this.ar_PolygonScrPresentInfos[poly].scrPt1 = scrCorner1;
+                this.ar_PolygonScrPresentInfos[poly].scrPt2 = scrCorner2;
+                this.ar_PolygonScrPresentInfos[poly].scrPt3 = scrCorner3;
                 this.ar_PolygonScrPresentInfos[poly].extraScrPts = null;
                 break;
             default:
-                this.ar_PolygonScrPresentInfos[poly].scrPt0 = point1;
-                this.ar_PolygonScrPresentInfos[poly].scrPt1 = point2;
-                this.ar_PolygonScrPresentInfos[poly].scrPt2 = point3;
-                this.ar_PolygonScrPresentInfos[poly].scrPt3 = point4;
+                this.ar_PolygonScrPresentInfos[poly].scrPt0 = scrCorner0;
+                this.ar_PolygonScrPresentInfos[poly].scrPt1 = scrCorner1;
+                this.ar_PolygonScrPresentInfos[poly].scrPt2 = scrCorner2;
+                this.ar_PolygonScrPresentInfos[poly].scrPt3 = scrCorner3;
                 // After clipping, numScreens can exceed the vertex count; a triangle can give four
                 // points. For that reason the array is sized from numScreens and not from the
                 // vertex count.
@@ -1059,16 +1059,16 @@ public partial class Component : BaseComponent
         // below. When there is no hit, callers see 0,0.
         scrX = 0.0f;
         scrY = 0.0f;
-        Vector3 pos1;
-        this.GetLineIntersectionPointWithViewPlane(vPosA, vPosB, out hasIntersectPoint, out pos1);
+        Vector3 intersectionPos;
+        this.GetLineIntersectionPointWithViewPlane(vPosA, vPosB, out hasIntersectPoint, out intersectionPos);
         if (!hasIntersectPoint)
             return;
-        // pos1 is a point on the line through vPosA and vPosB. The dot product of the two offsets
-        // is positive only when both offsets point the same way, which means pos1 lies beyond one
-        // end of the segment, so the hit is rejected. Example: A=(0,0,0), B=(0,0,10). pos1 at z=12
-        // gives 12*2=24 and is rejected. pos1 at z=4 gives 4*(-6)=-24 and is kept. An endpoint
+        // intersectionPos is a point on the line through vPosA and vPosB. The dot product of the two offsets
+        // is positive only when both offsets point the same way, which means intersectionPos lies beyond one
+        // end of the segment, so the hit is rejected. Example: A=(0,0,0), B=(0,0,10). intersectionPos at z=12
+        // gives 12*2=24 and is rejected. intersectionPos at z=4 gives 4*(-6)=-24 and is kept. An endpoint
         // gives 0 and is kept.
-        if ((double)Vector3.Dot(pos1 - vPosA, pos1 - vPosB) > 0.0)
+        if ((double)Vector3.Dot(intersectionPos - vPosA, intersectionPos - vPosB) > 0.0)
         {
             hasIntersectPoint = false;
         }
@@ -1076,7 +1076,7 @@ public partial class Component : BaseComponent
         {
             var halfWidth = (float)this.modelDesigner.graphicWindow.selectedPresentTarget.backBufferWidth / 2f;
             var halfHeight = (float)this.modelDesigner.graphicWindow.selectedPresentTarget.backBufferHeight / 2f;
-            Vector3 vec = Vector3.TransformCoordinate(pos1, modelDesigner.selectedPresentTargetMatVP);
+            Vector3 vec = Vector3.TransformCoordinate(intersectionPos, modelDesigner.selectedPresentTargetMatVP);
             // Maps normalized device coordinates (-1..1) to back-buffer pixels. Y is negated
             // because pixel rows grow downward. Example with an 800x600 buffer: NDC (0,0) gives
             // (400,300), and NDC (-1,1) gives (0,0).
