@@ -1043,35 +1043,35 @@ namespace LanlaNor {
 		public static Vector3 GetAverageNormalBaseOnBorder_World(BasePolygon poly) {
 
 			Vector3 centralPos = Vector3.Zero;
-			Vector3 temp = Vector3.Zero;
+			Vector3 worldVertPos = Vector3.Zero;
 
 			// Compute central position first //
 			for (int i = 0; i < poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX; i++) {
 				switch (i) {
 					case 0:
-						temp = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
+						worldVertPos = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
 						break;
 
 					case 1:
-						temp = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex1].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
+						worldVertPos = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex1].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
 						break;
 
 					case 2:
-						temp = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex2].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
+						worldVertPos = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex2].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
 						break;
 
 					case 3:
-						temp = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
+						worldVertPos = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
 						break;
 
 					default:
-						temp = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[i - 4]].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
+						worldVertPos = Vector3.TransformCoordinate(poly.component.ar_VertexGeometryInfos[poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[i - 4]].vPos_XXX, poly.component.frame.CombinedTransformationMatrix);
 						break;
 				}
 
-				centralPos.X += temp.X;
-				centralPos.Y += temp.Y;
-				centralPos.Z += temp.Z;
+				centralPos.X += worldVertPos.X;
+				centralPos.Y += worldVertPos.Y;
+				centralPos.Z += worldVertPos.Z;
 			}
 			float oneOverCount = 1.0f / (float)poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX;
 			centralPos.X *= oneOverCount;
@@ -2173,20 +2173,20 @@ namespace LanlaNor {
 			}
 
 			// collect the vertices between consecutive edges //
-			ArrayList verts2 = new ArrayList();
+			ArrayList cornerVerts = new ArrayList();
 			for (int edgeID = 0; edgeID < poly_edges.Length; edgeID++) {
 				BaseEdge e0 = poly_edges[edgeID];
 				BaseEdge e1 = poly_edges[(edgeID + 1) % poly_edges.Length];
 
 				if (BaseEdge.GetVertA(e0) != BaseEdge.GetVertA(e1) && BaseEdge.GetVertA(e0) != BaseEdge.GetVertB(e1)) {
 					if (BaseEdge.GetVertB(e0) == BaseEdge.GetVertA(e1) || BaseEdge.GetVertB(e0) == BaseEdge.GetVertB(e1)) {
-						verts2.Add(BaseEdge.GetVertA(e0));
+						cornerVerts.Add(BaseEdge.GetVertA(e0));
 						continue;
 					}
 				}
 				if (BaseEdge.GetVertB(e0) != BaseEdge.GetVertA(e1) && BaseEdge.GetVertB(e0) != BaseEdge.GetVertB(e1)) {
 					if (BaseEdge.GetVertA(e0) == BaseEdge.GetVertA(e1) || BaseEdge.GetVertA(e0) == BaseEdge.GetVertB(e1)) {
-						verts2.Add(BaseEdge.GetVertB(e0));
+						cornerVerts.Add(BaseEdge.GetVertB(e0));
 						continue;
 					}
 				}
@@ -2195,9 +2195,9 @@ namespace LanlaNor {
 			}
 
 			// check if there is any vertex appears twice //
-			for (int vertID0 = 0; vertID0 < verts2.Count; vertID0++) {
-				for (int vertID1 = vertID0 + 1; vertID1 < verts2.Count; vertID1++) {
-					if (verts2[vertID0] == verts2[vertID1]) {
+			for (int vertID0 = 0; vertID0 < cornerVerts.Count; vertID0++) {
+				for (int vertID1 = vertID0 + 1; vertID1 < cornerVerts.Count; vertID1++) {
+					if (cornerVerts[vertID0] == cornerVerts[vertID1]) {
 						return false;
 					}
 				}
