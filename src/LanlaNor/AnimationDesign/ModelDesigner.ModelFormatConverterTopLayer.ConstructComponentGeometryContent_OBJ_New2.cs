@@ -64,7 +64,7 @@ namespace LanlaNor.AnimationDesign
                 // Util.DividPolygon returns.
                 bool[] ar_bDividFace = new bool[arFaceIndices.Length];
                 ArrayList ar_DividedFaces_XXX = new ArrayList();
-                Vector3 pT4 = default, normalPoly4 = default;
+                Vector3 ringCenter = default, ringNormal = default;
                 for (int i_traingleAfterDivid = 0; i_traingleAfterDivid < arFaceIndices.Length; i_traingleAfterDivid++)
                 {
 
@@ -165,17 +165,17 @@ namespace LanlaNor.AnimationDesign
                         }
 
 
-                        GetRingPointsCenterAndNormal(ar_polyPoints, ref pT4, ref normalPoly4);
+                        GetRingPointsCenterAndNormal(ar_polyPoints, ref ringCenter, ref ringNormal);
 
                         
                         // A frame is placed at the ring centre, oriented from the ring normal, and
                         // then inverted. Each corner can then be moved into that local frame
                         // (vPosUnfold) before the polygon is cut.
-                        Matrix view = BuildMatrixFromYAxis(normalPoly4);
+                        Matrix view = BuildMatrixFromYAxis(ringNormal);
 
-                        view.M41 = pT4.X;
-                        view.M42 = pT4.Y;
-                        view.M43 = pT4.Z;
+                        view.M41 = ringCenter.X;
+                        view.M42 = ringCenter.Y;
+                        view.M43 = ringCenter.Z;
                         view = Matrix.Invert(view);
 
 
@@ -183,16 +183,16 @@ namespace LanlaNor.AnimationDesign
 
                         // Maps each cut-point holder back to its mesh vertex index, so the holders
                         // returned by DividPolygon can be turned back into vertex indices.
-                        Hashtable xx = new Hashtable();
+                        Hashtable holderToVertex = new Hashtable();
 
 
                         ArrayList ar_cutPoints = new ArrayList();
                         ArrayList ar_vertIndex_cutpoints = new ArrayList();
-                        ArrayList vHs4 = new ArrayList();
+                        ArrayList ringHolders = new ArrayList();
                         ArrayList ar_SplitHelpers = new ArrayList();
-                        // vHs4 is the face ring as holders, with one shared holder per distinct
+                        // ringHolders is the face ring as holders, with one shared holder per distinct
                         // vertex. For example, corners 5,7,9,5,8 give four holders, and the holder
-                        // for 5 appears twice in vHs4.
+                        // for 5 appears twice in ringHolders.
                         for (int i_pointIndx = 0; i_pointIndx < arFaceIndices[i_traingleAfterDivid].numCount; i_pointIndx++)
                         {
                             int w_pointIndex;
@@ -239,24 +239,24 @@ namespace LanlaNor.AnimationDesign
                                 
                                 ar_cutPoints.Add(cutPointHolder);
                                 ar_vertIndex_cutpoints.Add(w_pointIndex);
-                                xx[cutPointHolder] = w_pointIndex;
+                                holderToVertex[cutPointHolder] = w_pointIndex;
                             }
 
                             
 
-                            vHs4.Add(cutPointHolder);
+                            ringHolders.Add(cutPointHolder);
                         }
 
 
                         // Each holder collects its ring neighbours without duplicates. A repeated
                         // vertex therefore gathers the neighbours of every one of its occurrences.
-                        for (int i3 = 0; i3 < vHs4.Count; i3++)
+                        for (int ringPos = 0; ringPos < ringHolders.Count; ringPos++)
                         {
-                            // Adding vHs4.Count before the modulo keeps the index non-negative
-                            // when i3 is 0.
-                            FaceCutPointHolder prevHolder = (FaceCutPointHolder)vHs4[(vHs4.Count + i3 - 1) % vHs4.Count];
-                            FaceCutPointHolder currentHolder = (FaceCutPointHolder)vHs4[i3];
-                            FaceCutPointHolder nextHolder = (FaceCutPointHolder)vHs4[(i3 + 1) % vHs4.Count];
+                            // Adding ringHolders.Count before the modulo keeps the index non-negative
+                            // when ringPos is 0.
+                            FaceCutPointHolder prevHolder = (FaceCutPointHolder)ringHolders[(ringHolders.Count + ringPos - 1) % ringHolders.Count];
+                            FaceCutPointHolder currentHolder = (FaceCutPointHolder)ringHolders[ringPos];
+                            FaceCutPointHolder nextHolder = (FaceCutPointHolder)ringHolders[(ringPos + 1) % ringHolders.Count];
                             if (!currentHolder.adjCutPointHolders.Contains(prevHolder))
                             {
                                 currentHolder.adjCutPointHolders.Add(prevHolder);
@@ -276,15 +276,15 @@ namespace LanlaNor.AnimationDesign
                             ArrayList ar_orderedIndex = new ArrayList();
 
                             // ar_ordered lists the helper occurrences in ring order, and
-                            // ar_orderedIndex holds their positions in vHs4. For corners 5,7,9,5,8
+                            // ar_orderedIndex holds their positions in ringHolders. For corners 5,7,9,5,8
                             // the result is [h5, h5] at positions [0, 3].
-                            for (int i = 0; i < vHs4.Count; i++)
+                            for (int i = 0; i < ringHolders.Count; i++)
                             {
 
                                 for (int j = 0; j < ar_SplitHelpers.Count; j++)
                                 {
 
-                                    FaceCutPointHolder xxch = (FaceCutPointHolder)vHs4[i];
+                                    FaceCutPointHolder xxch = (FaceCutPointHolder)ringHolders[i];
                                     FaceCutPointHolder yych = (FaceCutPointHolder)ar_SplitHelpers[j];
                                     if (xxch == yych)
                                     {
@@ -321,10 +321,10 @@ namespace LanlaNor.AnimationDesign
                                         // with wrap-around. With 6 holders, first at 4 and second
                                         // at 1, count = (6 + 1 - 4) % 6 = 3, so the loop takes
                                         // positions 4, 5 and 0.
-                                        int count = (vHs4.Count + secondOrderedIndex - firstOrderedIndex) % vHs4.Count;
+                                        int count = (ringHolders.Count + secondOrderedIndex - firstOrderedIndex) % ringHolders.Count;
                                         for (int ii_2 = 0; ii_2 < count; ii_2++)
                                         {
-                                            ar_DividedFacewatchingcarefully_XXX.Add(vHs4[(firstOrderedIndex + ii_2) % vHs4.Count]);
+                                            ar_DividedFacewatchingcarefully_XXX.Add(ringHolders[(firstOrderedIndex + ii_2) % ringHolders.Count]);
                                         }
                                     }
                                 }
@@ -335,11 +335,11 @@ namespace LanlaNor.AnimationDesign
 
 
                         // D I V I D E
-                        ArrayList ar_DividedFaces_REDO = Util.DividPolygon(vHs4, ar_arDividedFace_XXX, ar_SplitHelpers);
+                        ArrayList ar_DividedFaces_REDO = Util.DividPolygon(ringHolders, ar_arDividedFace_XXX, ar_SplitHelpers);
 
 
                         // Only a result with two or more pieces adds new faces. Each piece is
-                        // turned back into mesh vertex indices through xx.
+                        // turned back into mesh vertex indices through holderToVertex.
                         if (ar_DividedFaces_REDO != null && ar_DividedFaces_REDO.Count > 1)
                         {
                             ar_bDividFace[i_traingleAfterDivid] = true;
@@ -352,7 +352,7 @@ namespace LanlaNor.AnimationDesign
 
                                 foreach (FaceCutPointHolder single_vH in ar_single)
                                 {
-                                    ar_vHs_in_vertex_Index.Add(xx[single_vH]);
+                                    ar_vHs_in_vertex_Index.Add(holderToVertex[single_vH]);
                                 }
                             }
                         }
@@ -380,8 +380,8 @@ namespace LanlaNor.AnimationDesign
                     {
                         if (!ar_bDividFace[i])
                         {
-                            FaceInts_class bI = new FaceInts_class(ref arFaceIndices[i]);
-                            newInitialArray.Add(bI);
+                            FaceInts_class keptFace = new FaceInts_class(ref arFaceIndices[i]);
+                            newInitialArray.Add(keptFace);
 
                             if (arFaceNormals != null)
                                 newInitialArray_arFaceIndices_normals.Add(arFaceNormals[i]);
@@ -397,36 +397,36 @@ namespace LanlaNor.AnimationDesign
                     // slots, then points for the rest.
                     foreach (ArrayList ar_vertexIndexes in ar_DividedFaces_XXX)
                     {
-                        FaceInts ww2;
-                        ww2 = default;
-                        ww2.numCount = ar_vertexIndexes.Count;
+                        FaceInts pieceFace;
+                        pieceFace = default;
+                        pieceFace.numCount = ar_vertexIndexes.Count;
                         for (int i = 0; i < ar_vertexIndexes.Count; i++)
                         {
                             int vertexIndex = (int)ar_vertexIndexes[i];
                             switch (i)
                             {
                                 case 0:
-                                    ww2.point0 = vertexIndex;
+                                    pieceFace.point0 = vertexIndex;
                                     break;
                                 case 1:
-                                    ww2.point1 = vertexIndex;
+                                    pieceFace.point1 = vertexIndex;
                                     break;
                                 case 2:
-                                    ww2.point2 = vertexIndex;
+                                    pieceFace.point2 = vertexIndex;
                                     break;
                                 case 3:
-                                    ww2.point3 = vertexIndex;
+                                    pieceFace.point3 = vertexIndex;
                                     break;
                                 default:
-                                    if (ww2.points == null)
+                                    if (pieceFace.points == null)
                                     {
-                                        ww2.points = new ArrayList();
+                                        pieceFace.points = new ArrayList();
                                     }
-                                    ww2.points.Add(vertexIndex);
+                                    pieceFace.points.Add(vertexIndex);
                                     break;
                             }
                         }
-                        newInitialArray.Add(new FaceInts_class(ref ww2));
+                        newInitialArray.Add(new FaceInts_class(ref pieceFace));
 
 
                         
@@ -434,72 +434,72 @@ namespace LanlaNor.AnimationDesign
                         // vertex indices of the piece.
                         if (arFaceNormals != null)
                         {
-                            FaceInts ff2;
-                            ff2 = default;
-                            ff2.numCount = ar_vertexIndexes.Count;
+                            FaceInts pieceNormals;
+                            pieceNormals = default;
+                            pieceNormals.numCount = ar_vertexIndexes.Count;
                             for (int i = 0; i < ar_vertexIndexes.Count; i++)
                             {
                                 int vertexIndex = (int)ar_vertexIndexes[i];
                                 switch (i)
                                 {
                                     case 0:
-                                        ff2.point0 = vertexIndex;
+                                        pieceNormals.point0 = vertexIndex;
                                         break;
                                     case 1:
-                                        ff2.point1 = vertexIndex;
+                                        pieceNormals.point1 = vertexIndex;
                                         break;
                                     case 2:
-                                        ff2.point2 = vertexIndex;
+                                        pieceNormals.point2 = vertexIndex;
                                         break;
                                     case 3:
-                                        ff2.point3 = vertexIndex;
+                                        pieceNormals.point3 = vertexIndex;
                                         break;
                                     default:
-                                        if (ff2.points == null)
+                                        if (pieceNormals.points == null)
                                         {
-                                            ff2.points = new ArrayList();
+                                            pieceNormals.points = new ArrayList();
                                         }
-                                        ff2.points.Add(vertexIndex);
+                                        pieceNormals.points.Add(vertexIndex);
                                         break;
                                 }
                             }
-                            newInitialArray_arFaceIndices_normals.Add(ff2);
+                            newInitialArray_arFaceIndices_normals.Add(pieceNormals);
 
                         }
 
                         if (arFaceUVWs != null)
                         {
-                            FaceInts zz2;
-                            zz2 = default;
-                            zz2.numCount = ar_vertexIndexes.Count;
+                            FaceInts pieceUVWs;
+                            pieceUVWs = default;
+                            pieceUVWs.numCount = ar_vertexIndexes.Count;
                             for (int i = 0; i < ar_vertexIndexes.Count; i++)
                             {
                                 int vertexIndex = (int)ar_vertexIndexes[i];
                                 switch (i)
                                 {
                                     case 0:
-                                        zz2.point0 = vertexIndex;
+                                        pieceUVWs.point0 = vertexIndex;
                                         break;
                                     case 1:
-                                        zz2.point1 = vertexIndex;
+                                        pieceUVWs.point1 = vertexIndex;
                                         break;
                                     case 2:
-                                        zz2.point2 = vertexIndex;
+                                        pieceUVWs.point2 = vertexIndex;
                                         break;
                                     case 3:
-                                        zz2.point3 = vertexIndex;
+                                        pieceUVWs.point3 = vertexIndex;
                                         break;
                                     default:
-                                        if (zz2.points == null)
+                                        if (pieceUVWs.points == null)
                                         {
-                                            zz2.points = new ArrayList();
+                                            pieceUVWs.points = new ArrayList();
                                         }
-                                        zz2.points.Add(vertexIndex);
+                                        pieceUVWs.points.Add(vertexIndex);
                                         break;
                                 }
                             }
 
-                            newInitialArray_arFaceIndices_UVWs.Add(zz2);
+                            newInitialArray_arFaceIndices_UVWs.Add(pieceUVWs);
 
 
                         }
@@ -549,9 +549,9 @@ namespace LanlaNor.AnimationDesign
                 // Upper bound on the number of edges: one per corner per face. An edge shared by
                 // two faces gets two candidate entries here, and an entry is kept only if a face
                 // claims it in pass 3.
-                for (int i7 = 0; i7 < arFaceIndices.Length; i7++)
+                for (int countedFace = 0; countedFace < arFaceIndices.Length; countedFace++)
                 {
-                    meshEdgeCount += arFaceIndices[i7].numCount;
+                    meshEdgeCount += arFaceIndices[countedFace].numCount;
                 }
                 MeshEdge_New[] ar_meshEdges = new MeshEdge_New[meshEdgeCount];
                
@@ -559,37 +559,37 @@ namespace LanlaNor.AnimationDesign
 
                 bool[] ar_bSkipFace = new bool[arFaceIndices.Length];
                 //  enumerate faces
-                for (int i8 = 0; i8 < arFaceIndices.Length; i8++)
+                for (int checkedFace = 0; checkedFace < arFaceIndices.Length; checkedFace++)
                 {
                     // Faces with fewer than 3 corners cannot form a polygon and are skipped.
-                    if (arFaceIndices[i8].numCount < 3)
+                    if (arFaceIndices[checkedFace].numCount < 3)
                     {
-                        ar_bSkipFace[i8] = true;
+                        ar_bSkipFace[checkedFace] = true;
                         continue;
                     }
 
                     // A face is skipped if any of its corner indices falls outside the mesh vertex
                     // array, so pass 3 never indexes out of range.
                     bool validIndices = true;
-                    for (int j3 = 0; j3 < arFaceIndices[i8].numCount; j3++)
+                    for (int rangeCorner = 0; rangeCorner < arFaceIndices[checkedFace].numCount; rangeCorner++)
                     {
                         int pointIndex = -1;
-                        switch (j3)
+                        switch (rangeCorner)
                         {
                             case 0:
-                                pointIndex = arFaceIndices[i8].point0;
+                                pointIndex = arFaceIndices[checkedFace].point0;
                                 break;
                             case 1:
-                                pointIndex = arFaceIndices[i8].point1;
+                                pointIndex = arFaceIndices[checkedFace].point1;
                                 break;
                             case 2:
-                                pointIndex = arFaceIndices[i8].point2;
+                                pointIndex = arFaceIndices[checkedFace].point2;
                                 break;
                             case 3:
-                                pointIndex = arFaceIndices[i8].point3;
+                                pointIndex = arFaceIndices[checkedFace].point3;
                                 break;
                             default:
-                                pointIndex = (int)arFaceIndices[i8].points[j3 - 4];
+                                pointIndex = (int)arFaceIndices[checkedFace].points[rangeCorner - 4];
                                 break;
                         }
                         if (pointIndex < 0 || pointIndex >= ar_meshVerts.Length)
@@ -600,55 +600,55 @@ namespace LanlaNor.AnimationDesign
                     }
                     if (!validIndices)
                     {
-                        ar_bSkipFace[i8] = true;
+                        ar_bSkipFace[checkedFace] = true;
                         continue;
                     }
 
                     // enumerate face vertex pairs
-                    for (int l8 = 0; l8 < arFaceIndices[i8].numCount; l8++)
+                    for (int edgeCorner = 0; edgeCorner < arFaceIndices[checkedFace].numCount; edgeCorner++)
                     {
                         int pointIndexA = -1;
-                        switch (l8)
+                        switch (edgeCorner)
                         {
                             case 0:
-                                pointIndexA = arFaceIndices[i8].point0;
+                                pointIndexA = arFaceIndices[checkedFace].point0;
                                 break;
                             case 1:
-                                pointIndexA = arFaceIndices[i8].point1;
+                                pointIndexA = arFaceIndices[checkedFace].point1;
                                 break;
                             case 2:
-                                pointIndexA = arFaceIndices[i8].point2;
+                                pointIndexA = arFaceIndices[checkedFace].point2;
                                 break;
                             case 3:
-                                pointIndexA = arFaceIndices[i8].point3;
+                                pointIndexA = arFaceIndices[checkedFace].point3;
                                 break;
                             default:
-                                pointIndexA = (int)arFaceIndices[i8].points[l8 - 4];
+                                pointIndexA = (int)arFaceIndices[checkedFace].points[edgeCorner - 4];
                                 break;
                         }
                         int w_pointIndex = -1;
 
                         
                         
-                        int nextCorner = (l8 + 1) % arFaceIndices[i8].numCount;
+                        int nextCorner = (edgeCorner + 1) % arFaceIndices[checkedFace].numCount;
                         switch (nextCorner)
                         {
                             case 0:
-                                w_pointIndex = arFaceIndices[i8].point0;
+                                w_pointIndex = arFaceIndices[checkedFace].point0;
                                 break;
                             case 1:
-                                w_pointIndex = arFaceIndices[i8].point1;
+                                w_pointIndex = arFaceIndices[checkedFace].point1;
                                 break;
                             case 2:
-                                w_pointIndex = arFaceIndices[i8].point2;
+                                w_pointIndex = arFaceIndices[checkedFace].point2;
                                 break;
                             case 3:
-                                w_pointIndex = arFaceIndices[i8].point3;
+                                w_pointIndex = arFaceIndices[checkedFace].point3;
                                 break;
                             default:
                                 // Only reached for a next corner of 4 or more. A wrap to corner 0
                                 // always lands on case 0.
-                                w_pointIndex = (int)arFaceIndices[i8].points[(l8 + 1) % arFaceIndices[i8].numCount - 4];
+                                w_pointIndex = (int)arFaceIndices[checkedFace].points[(edgeCorner + 1) % arFaceIndices[checkedFace].numCount - 4];
                                 break;
                         }
                         ar_meshEdges[meshEdgeCount].meshPointA = pointIndexA;
@@ -662,55 +662,55 @@ namespace LanlaNor.AnimationDesign
                     // A face that still repeats a vertex after splitting is skipped. Its candidate
                     // edges were already created above, but they are never claimed, so they are
                     // dropped in pass 4.
-                    for (int j4 = 0; j4 < arFaceIndices[i8].numCount; j4++)
+                    for (int firstCorner = 0; firstCorner < arFaceIndices[checkedFace].numCount; firstCorner++)
                     {
                         int pointIndexA = -1;
-                        switch (j4)
+                        switch (firstCorner)
                         {
                             case 0:
-                                pointIndexA = arFaceIndices[i8].point0;
+                                pointIndexA = arFaceIndices[checkedFace].point0;
                                 break;
                             case 1:
-                                pointIndexA = arFaceIndices[i8].point1;
+                                pointIndexA = arFaceIndices[checkedFace].point1;
                                 break;
                             case 2:
-                                pointIndexA = arFaceIndices[i8].point2;
+                                pointIndexA = arFaceIndices[checkedFace].point2;
                                 break;
                             case 3:
-                                pointIndexA = arFaceIndices[i8].point3;
+                                pointIndexA = arFaceIndices[checkedFace].point3;
                                 break;
                             default:
-                                pointIndexA = (int)arFaceIndices[i8].points[j4 - 4];
+                                pointIndexA = (int)arFaceIndices[checkedFace].points[firstCorner - 4];
                                 break;
                         }
-                        for (int k4 = j4 + 1; k4 < arFaceIndices[i8].numCount; k4++)
+                        for (int laterCorner = firstCorner + 1; laterCorner < arFaceIndices[checkedFace].numCount; laterCorner++)
                         {
                             int pointIndexB = -1;
-                            switch (k4)
+                            switch (laterCorner)
                             {
                                 case 0:
-                                    pointIndexB = arFaceIndices[i8].point0;
+                                    pointIndexB = arFaceIndices[checkedFace].point0;
                                     break;
                                 case 1:
-                                    pointIndexB = arFaceIndices[i8].point1;
+                                    pointIndexB = arFaceIndices[checkedFace].point1;
                                     break;
                                 case 2:
-                                    pointIndexB = arFaceIndices[i8].point2;
+                                    pointIndexB = arFaceIndices[checkedFace].point2;
                                     break;
                                 case 3:
-                                    pointIndexB = arFaceIndices[i8].point3;
+                                    pointIndexB = arFaceIndices[checkedFace].point3;
                                     break;
                                 default:
-                                    pointIndexB = (int)arFaceIndices[i8].points[k4 - 4];
+                                    pointIndexB = (int)arFaceIndices[checkedFace].points[laterCorner - 4];
                                     break;
                             }
                             if (pointIndexA == pointIndexB)
                             {
-                                ar_bSkipFace[i8] = true;
+                                ar_bSkipFace[checkedFace] = true;
                                 break;
                             }
                         }
-                        if (ar_bSkipFace[i8])
+                        if (ar_bSkipFace[checkedFace])
                         {
                             break;
                         }
@@ -723,56 +723,56 @@ namespace LanlaNor.AnimationDesign
                 int[] faceMappingArray = new int[arFaceIndices.Length];
                 // faceMappingArray maps each face index, after splitting, to its compact mesh face
                 // index. Skipped faces map to -1.
-                for (int i9 = 0; i9 < faceMappingArray.Length; i9++)
+                for (int mappedFace = 0; mappedFace < faceMappingArray.Length; mappedFace++)
                 {
-                    faceMappingArray[i9] = -1;
-                    if (ar_bSkipFace[i9])
+                    faceMappingArray[mappedFace] = -1;
+                    if (ar_bSkipFace[mappedFace])
                     {
                         continue;
                     }
 
-                    int[] faceEdgeIndices = new int[arFaceIndices[i9].numCount];
-                    bool[] edgeVisited = new bool[arFaceIndices[i9].numCount];
-                    for (int w3 = 0; w3 < arFaceIndices[i9].numCount; w3++)
+                    int[] faceEdgeIndices = new int[arFaceIndices[mappedFace].numCount];
+                    bool[] edgeVisited = new bool[arFaceIndices[mappedFace].numCount];
+                    for (int sideCorner = 0; sideCorner < arFaceIndices[mappedFace].numCount; sideCorner++)
                     {
-                        edgeVisited[w3] = false;
+                        edgeVisited[sideCorner] = false;
                         int edgePointA = -1;
-                        switch (w3)
+                        switch (sideCorner)
                         {
                             case 0:
-                                edgePointA = arFaceIndices[i9].point0;
+                                edgePointA = arFaceIndices[mappedFace].point0;
                                 break;
                             case 1:
-                                edgePointA = arFaceIndices[i9].point1;
+                                edgePointA = arFaceIndices[mappedFace].point1;
                                 break;
                             case 2:
-                                edgePointA = arFaceIndices[i9].point2;
+                                edgePointA = arFaceIndices[mappedFace].point2;
                                 break;
                             case 3:
-                                edgePointA = arFaceIndices[i9].point3;
+                                edgePointA = arFaceIndices[mappedFace].point3;
                                 break;
                             default:
-                                edgePointA = (int)arFaceIndices[i9].points[w3 - 4];
+                                edgePointA = (int)arFaceIndices[mappedFace].points[sideCorner - 4];
                                 break;
                         }
                         int edgePointB = -1;
-                        int nextCorner = (w3 + 1) % arFaceIndices[i9].numCount;
+                        int nextCorner = (sideCorner + 1) % arFaceIndices[mappedFace].numCount;
                         switch (nextCorner)
                         {
                             case 0:
-                                edgePointB = arFaceIndices[i9].point0;
+                                edgePointB = arFaceIndices[mappedFace].point0;
                                 break;
                             case 1:
-                                edgePointB = arFaceIndices[i9].point1;
+                                edgePointB = arFaceIndices[mappedFace].point1;
                                 break;
                             case 2:
-                                edgePointB = arFaceIndices[i9].point2;
+                                edgePointB = arFaceIndices[mappedFace].point2;
                                 break;
                             case 3:
-                                edgePointB = arFaceIndices[i9].point3;
+                                edgePointB = arFaceIndices[mappedFace].point3;
                                 break;
                             default:
-                                edgePointB = (int)arFaceIndices[i9].points[(w3 + 1) % arFaceIndices[i9].numCount - 4];
+                                edgePointB = (int)arFaceIndices[mappedFace].points[(sideCorner + 1) % arFaceIndices[mappedFace].numCount - 4];
                                 break;
                         }
                         // Skipped faces never reach this point, so a zero-length edge here means
@@ -807,61 +807,61 @@ namespace LanlaNor.AnimationDesign
 
                             throw new Exception();
                         }
-                        faceEdgeIndices[w3] = foundEdge;
+                        faceEdgeIndices[sideCorner] = foundEdge;
                     }
-                    faceMappingArray[i9] = meshFaceCount;
-                    for (int x4 = 0; x4 < arFaceIndices[i9].numCount; x4++)
+                    faceMappingArray[mappedFace] = meshFaceCount;
+                    for (int polyCorner = 0; polyCorner < arFaceIndices[mappedFace].numCount; polyCorner++)
                     {
                         int facePoint = -1;
-                        switch (x4)
+                        switch (polyCorner)
                         {
                             case 0:
-                                facePoint = arFaceIndices[i9].point0;
+                                facePoint = arFaceIndices[mappedFace].point0;
                                 break;
                             case 1:
-                                facePoint = arFaceIndices[i9].point1;
+                                facePoint = arFaceIndices[mappedFace].point1;
                                 break;
                             case 2:
-                                facePoint = arFaceIndices[i9].point2;
+                                facePoint = arFaceIndices[mappedFace].point2;
                                 break;
                             case 3:
-                                facePoint = arFaceIndices[i9].point3;
+                                facePoint = arFaceIndices[mappedFace].point3;
                                 break;
                             default:
-                                facePoint = (int)arFaceIndices[i9].points[x4 - 4];
+                                facePoint = (int)arFaceIndices[mappedFace].points[polyCorner - 4];
                                 break;
                         }
-                        int nextCorner = (x4 + 1) % arFaceIndices[i9].numCount;
+                        int nextCorner = (polyCorner + 1) % arFaceIndices[mappedFace].numCount;
                         switch (nextCorner)
                         {
                             case 0:
-                                _ = arFaceIndices[i9].point0;
+                                _ = arFaceIndices[mappedFace].point0;
                                 break;
                             case 1:
-                                _ = arFaceIndices[i9].point1;
+                                _ = arFaceIndices[mappedFace].point1;
                                 break;
                             case 2:
-                                _ = arFaceIndices[i9].point2;
+                                _ = arFaceIndices[mappedFace].point2;
                                 break;
                             case 3:
-                                _ = arFaceIndices[i9].point3;
+                                _ = arFaceIndices[mappedFace].point3;
                                 break;
                             default:
-                                _ = (int)arFaceIndices[i9].points[(x4 + 1) % arFaceIndices[i9].numCount - 4];
+                                _ = (int)arFaceIndices[mappedFace].points[(polyCorner + 1) % arFaceIndices[mappedFace].numCount - 4];
                                 break;
                         }
                         MeshFace_New.AddPoint(ref ar_meshFaces[meshFaceCount], facePoint);
                         // The first face to claim an edge becomes side A and the next becomes side
                         // B. pass 4 keeps only edges with side A set.
-                        if (ar_meshEdges[faceEdgeIndices[x4]].meshFaceA == -1)
+                        if (ar_meshEdges[faceEdgeIndices[polyCorner]].meshFaceA == -1)
                         {
-                            ar_meshEdges[faceEdgeIndices[x4]].meshFaceA = meshFaceCount;
+                            ar_meshEdges[faceEdgeIndices[polyCorner]].meshFaceA = meshFaceCount;
                         }
                         else
                         {
-                            ar_meshEdges[faceEdgeIndices[x4]].meshFaceB = meshFaceCount;
+                            ar_meshEdges[faceEdgeIndices[polyCorner]].meshFaceB = meshFaceCount;
                         }
-                        MeshFace_New.AddEdge(ref ar_meshFaces[meshFaceCount], faceEdgeIndices[x4]);
+                        MeshFace_New.AddEdge(ref ar_meshFaces[meshFaceCount], faceEdgeIndices[polyCorner]);
                     }
                     meshFaceCount++;
                 }
@@ -872,23 +872,23 @@ namespace LanlaNor.AnimationDesign
 
                 #region MeshPass4
                 
-                // Vertices are created in mesh order. The loop further down reads ar_Vertexs[d14]
-                // and the per-vertex info arrays at d14, so it relies on these vertices sitting at
+                // Vertices are created in mesh order. The loop further down reads ar_Vertexs[meshVertexIndex]
+                // and the per-vertex info arrays at meshVertexIndex, so it relies on these vertices sitting at
                 // positions 0 to n-1 of the component.
                 component.ExpandVertexArray(ar_meshVerts.Length);
-                for (int i11 = 0; i11 < ar_meshVerts.Length; i11++)
+                for (int createdVertIndex = 0; createdVertIndex < ar_meshVerts.Length; createdVertIndex++)
                 {
                     Vertex vertex = new Vertex(component);
                     component.AddVertexIntoArray(vertex);
 
 
 
-                    ar_meshVerts[i11].vertex = vertex.vertexIndexInArray;
+                    ar_meshVerts[createdVertIndex].vertex = vertex.vertexIndexInArray;
                     // ar_vIndexMap receives the source point index of each created vertex, in
                     // creation order.
                     if (ar_vIndexMap != null)
                     {
-                        ar_vIndexMap.Add(ar_meshVerts[i11].sourcePointIndex);
+                        ar_vIndexMap.Add(ar_meshVerts[createdVertIndex].sourcePointIndex);
                     }
                 }
                 // Counts only the claimed edges, so the component edge array is sized exactly for
@@ -897,9 +897,9 @@ namespace LanlaNor.AnimationDesign
 
 
                 // EdgeArraySize Sum
-                for (int j11 = 0; j11 < ar_meshEdges.Length; j11++)
+                for (int countedEdge = 0; countedEdge < ar_meshEdges.Length; countedEdge++)
                 {
-                    if (ar_meshEdges[j11].meshFaceA != -1)
+                    if (ar_meshEdges[countedEdge].meshFaceA != -1)
                     {
                         meshEdgeCount++;
                     }
@@ -907,30 +907,30 @@ namespace LanlaNor.AnimationDesign
 
                 component.ExpandEdgeArray(meshEdgeCount);
 
-                for (int i12 = 0; i12 < ar_meshEdges.Length; i12++)
+                for (int meshEdgeIndex = 0; meshEdgeIndex < ar_meshEdges.Length; meshEdgeIndex++)
                 {
 
-                    if (ar_meshEdges[i12].meshFaceA != -1)
+                    if (ar_meshEdges[meshEdgeIndex].meshFaceA != -1)
                     {
 
                         Edge edge = new Edge(component);
                         component.AddEdgeIntoArray(edge);
-                        ar_meshEdges[i12].edge = edge.edgeIndexInArray;
+                        ar_meshEdges[meshEdgeIndex].edge = edge.edgeIndexInArray;
                     }
                 }
 
                 // Polygons are created in face order, skipping faces mapped to -1. Each mesh face
                 // records its polygon index so edges can later point at polygons.
                 component.ExpandPolyArray(arFaceIndices.Length);
-                for (int i13 = 0; i13 < arFaceIndices.Length; i13++)
+                for (int faceIndex = 0; faceIndex < arFaceIndices.Length; faceIndex++)
                 {
-                    if (faceMappingArray[i13] != -1)
+                    if (faceMappingArray[faceIndex] != -1)
                     {
                         Polygon polygon = new Polygon(component);
                         component.AddPolyIntoArray(polygon);
-                        ar_meshFaces[faceMappingArray[i13]].poly = polygon.polyIndexInArray;
+                        ar_meshFaces[faceMappingArray[faceIndex]].poly = polygon.polyIndexInArray;
                         int polyIndexInArray = polygon.polyIndexInArray;
-                        short pointsCount = ar_meshFaces[faceMappingArray[i13]].pointsCount;
+                        short pointsCount = ar_meshFaces[faceMappingArray[faceIndex]].pointsCount;
                         component.ar_PolyVertexInfos[polyIndexInArray].numVertexs_XXX = pointsCount;
                         component.ar_PolyEdgeInfos[polyIndexInArray].numEdges_XXX = pointsCount;
 
@@ -943,29 +943,29 @@ namespace LanlaNor.AnimationDesign
                             component.ar_PolyVertexInfos[polyIndexInArray].vertexsExtended = new int[pointsCount - 4];
                             component.ar_PolyEdgeInfos[polyIndexInArray].edgesExtended = new int[pointsCount - 4];
                         }
-                        for (int j13 = 0; j13 < pointsCount; j13++)
+                        for (int cornerSlot = 0; cornerSlot < pointsCount; cornerSlot++)
                         {
-                            switch (j13)
+                            switch (cornerSlot)
                             {
                                 case 0:
-                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex0 = ar_meshVerts[ar_meshFaces[faceMappingArray[i13]].point0].vertex;
-                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge0 = ar_meshEdges[ar_meshFaces[faceMappingArray[i13]].edge0].edge;
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex0 = ar_meshVerts[ar_meshFaces[faceMappingArray[faceIndex]].point0].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge0 = ar_meshEdges[ar_meshFaces[faceMappingArray[faceIndex]].edge0].edge;
                                     break;
                                 case 1:
-                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex1 = ar_meshVerts[ar_meshFaces[faceMappingArray[i13]].point1].vertex;
-                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge1 = ar_meshEdges[ar_meshFaces[faceMappingArray[i13]].edge1].edge;
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex1 = ar_meshVerts[ar_meshFaces[faceMappingArray[faceIndex]].point1].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge1 = ar_meshEdges[ar_meshFaces[faceMappingArray[faceIndex]].edge1].edge;
                                     break;
                                 case 2:
-                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex2 = ar_meshVerts[ar_meshFaces[faceMappingArray[i13]].point2].vertex;
-                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge2 = ar_meshEdges[ar_meshFaces[faceMappingArray[i13]].edge2].edge;
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex2 = ar_meshVerts[ar_meshFaces[faceMappingArray[faceIndex]].point2].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge2 = ar_meshEdges[ar_meshFaces[faceMappingArray[faceIndex]].edge2].edge;
                                     break;
                                 case 3:
-                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex3 = ar_meshVerts[ar_meshFaces[faceMappingArray[i13]].point3].vertex;
-                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge3 = ar_meshEdges[ar_meshFaces[faceMappingArray[i13]].edge3].edge;
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertex3 = ar_meshVerts[ar_meshFaces[faceMappingArray[faceIndex]].point3].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edge3 = ar_meshEdges[ar_meshFaces[faceMappingArray[faceIndex]].edge3].edge;
                                     break;
                                 default:
-                                    component.ar_PolyVertexInfos[polyIndexInArray].vertexsExtended[j13 - 4] = ar_meshVerts[(int)ar_meshFaces[faceMappingArray[i13]].meshPoints[j13 - 4]].vertex;
-                                    component.ar_PolyEdgeInfos[polyIndexInArray].edgesExtended[j13 - 4] = ar_meshEdges[(int)ar_meshFaces[faceMappingArray[i13]].meshEdges[j13 - 4]].edge;
+                                    component.ar_PolyVertexInfos[polyIndexInArray].vertexsExtended[cornerSlot - 4] = ar_meshVerts[(int)ar_meshFaces[faceMappingArray[faceIndex]].meshPoints[cornerSlot - 4]].vertex;
+                                    component.ar_PolyEdgeInfos[polyIndexInArray].edgesExtended[cornerSlot - 4] = ar_meshEdges[(int)ar_meshFaces[faceMappingArray[faceIndex]].meshEdges[cornerSlot - 4]].edge;
                                     break;
                             }
                         }
@@ -974,36 +974,36 @@ namespace LanlaNor.AnimationDesign
 
                 // Edge end points and side polygons are turned from mesh indices into component
                 // indices. A side that no face claimed stays -1.
-                for (int w13 = 0; w13 < ar_meshEdges.Length; w13++)
+                for (int linkedEdge = 0; linkedEdge < ar_meshEdges.Length; linkedEdge++)
                 {
-                    if (ar_meshEdges[w13].meshFaceA != -1)
+                    if (ar_meshEdges[linkedEdge].meshFaceA != -1)
                     {
-                        BaseEdge xx = component.ar_Edges[ar_meshEdges[w13].edge];
-                        component.ar_EdgeGeometryInfos[xx.edgeIndexInArray].vertA = ar_meshVerts[ar_meshEdges[w13].meshPointA].vertex;
-                        component.ar_EdgeGeometryInfos[xx.edgeIndexInArray].vertB = ar_meshVerts[ar_meshEdges[w13].meshPointB].vertex;
-                        component.ar_EdgeGeometryInfos[xx.edgeIndexInArray].polyA = ((ar_meshEdges[w13].meshFaceA != -1) ? ar_meshFaces[ar_meshEdges[w13].meshFaceA].poly : (-1));
-                        component.ar_EdgeGeometryInfos[xx.edgeIndexInArray].polyB = ((ar_meshEdges[w13].meshFaceB != -1) ? ar_meshFaces[ar_meshEdges[w13].meshFaceB].poly : (-1));
+                        BaseEdge componentEdge = component.ar_Edges[ar_meshEdges[linkedEdge].edge];
+                        component.ar_EdgeGeometryInfos[componentEdge.edgeIndexInArray].vertA = ar_meshVerts[ar_meshEdges[linkedEdge].meshPointA].vertex;
+                        component.ar_EdgeGeometryInfos[componentEdge.edgeIndexInArray].vertB = ar_meshVerts[ar_meshEdges[linkedEdge].meshPointB].vertex;
+                        component.ar_EdgeGeometryInfos[componentEdge.edgeIndexInArray].polyA = ((ar_meshEdges[linkedEdge].meshFaceA != -1) ? ar_meshFaces[ar_meshEdges[linkedEdge].meshFaceA].poly : (-1));
+                        component.ar_EdgeGeometryInfos[componentEdge.edgeIndexInArray].polyB = ((ar_meshEdges[linkedEdge].meshFaceB != -1) ? ar_meshFaces[ar_meshEdges[linkedEdge].meshFaceB].poly : (-1));
                     }
                 }
 
 
                 //  This is the Initial building of the Vertexs from the meshVertexs / faces / edges
-                for (int d14 = 0; d14 < ar_meshVerts.Length; d14++)
+                for (int meshVertexIndex = 0; meshVertexIndex < ar_meshVerts.Length; meshVertexIndex++)
                 {
 
-                    BaseVertex kk = component.ar_Vertexs[d14];
+                    BaseVertex builtVertex = component.ar_Vertexs[meshVertexIndex];
                     // Only claimed edges are attached to the vertex, which leaves the vertex edge
                     // list matching the component edge array.
-                    foreach (int edgeIndex in MeshPoint_New.GetEdges(ref ar_meshVerts[d14]))
+                    foreach (int edgeIndex in MeshPoint_New.GetEdges(ref ar_meshVerts[meshVertexIndex]))
                     {
 
 
                         if (ar_meshEdges[edgeIndex].meshFaceA != -1)
                         {
-                            BaseVertex.AddEdge(kk, component.ar_Edges[ar_meshEdges[edgeIndex].edge]);
+                            BaseVertex.AddEdge(builtVertex, component.ar_Edges[ar_meshEdges[edgeIndex].edge]);
                         }
                     }
-                    kk.component.ar_VertexGeometryInfos[kk.vertexIndexInArray].vPos_XXX = ar_meshVerts[d14].vPos;
+                    builtVertex.component.ar_VertexGeometryInfos[builtVertex.vertexIndexInArray].vPos_XXX = ar_meshVerts[meshVertexIndex].vPos;
 
 
 
@@ -1012,50 +1012,50 @@ namespace LanlaNor.AnimationDesign
                     // Each colour channel goes from the 0..1 range to 0..255 with rounding and
                     // clamping. For example, 0.5 gives (int)128.0 = 128, 1.2 gives 306 and is
                     // clamped to 255, and -0.2 gives -50 and is clamped to 0.
-                    Color color = Color.FromArgb(Math.Max(0, Math.Min(255, (int)(255f * ar_meshVerts[d14].vColor.X + 0.5f))), Math.Max(0, Math.Min(255, (int)(255f * ar_meshVerts[d14].vColor.Y + 0.5f))), Math.Max(0, Math.Min(255, (int)(255f * ar_meshVerts[d14].vColor.Z + 0.5f))));
-                    kk.component.ar_VertexGeometryInfos[kk.vertexIndexInArray].vertexColor = color.ToArgb();
+                    Color color = Color.FromArgb(Math.Max(0, Math.Min(255, (int)(255f * ar_meshVerts[meshVertexIndex].vColor.X + 0.5f))), Math.Max(0, Math.Min(255, (int)(255f * ar_meshVerts[meshVertexIndex].vColor.Y + 0.5f))), Math.Max(0, Math.Min(255, (int)(255f * ar_meshVerts[meshVertexIndex].vColor.Z + 0.5f))));
+                    builtVertex.component.ar_VertexGeometryInfos[builtVertex.vertexIndexInArray].vertexColor = color.ToArgb();
                     // Every vertex starts with a single smoothing group carrying the imported
                     // normal, and a single attaching group.
-                    component.ar_VertexSmoothGroupInfos[d14].numSmoothGroups = 1;
-                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.normal = ar_meshVerts[d14].vNormal;
-                    component.ar_VertexAttachingGroupInfos[d14].numAttachingGroups = 1;
-                    component.ar_VertexAttachingGroupInfos[d14].attachingGroup0.polysExtended = null;
+                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].numSmoothGroups = 1;
+                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.normal = ar_meshVerts[meshVertexIndex].vNormal;
+                    component.ar_VertexAttachingGroupInfos[meshVertexIndex].numAttachingGroups = 1;
+                    component.ar_VertexAttachingGroupInfos[meshVertexIndex].attachingGroup0.polysExtended = null;
                     // First, the flag is cleared on every polygon next to this vertex. The next
                     // loop sets it when a polygon is added, so a polygon reached through two of
                     // the vertex's edges is listed only once.
-                    for (int e14 = 0; e14 < component.ar_VertexEdgeInfos[d14].numEdges; e14++)
+                    for (int clearedEdgeSlot = 0; clearedEdgeSlot < component.ar_VertexEdgeInfos[meshVertexIndex].numEdges; clearedEdgeSlot++)
                     {
                         int vertexEdge;
-                        switch (e14)
+                        switch (clearedEdgeSlot)
                         {
                             case 0:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge0;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge0;
                                 break;
                             case 1:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge1;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge1;
                                 break;
                             case 2:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge2;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge2;
                                 break;
                             case 3:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge3;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge3;
                                 break;
                             case 4:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge4;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge4;
                                 break;
                             case 5:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge5;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge5;
                                 break;
                             case 6:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge6;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge6;
                                 break;
                             case 7:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge7;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge7;
                                 break;
                             default:
                                 // Vertex edges 0 to 7 are fixed fields and the rest are in
                                 // edgesExtended[e - 8].
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edgesExtended[e14 - 8];
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edgesExtended[clearedEdgeSlot - 8];
                                 break;
                         }
                         if (component.ar_EdgeGeometryInfos[vertexEdge].polyA > -1)
@@ -1068,37 +1068,37 @@ namespace LanlaNor.AnimationDesign
                         }
                     }
 
-                    for (int f14 = 0; f14 < component.ar_VertexEdgeInfos[d14].numEdges; f14++)
+                    for (int addedEdgeSlot = 0; addedEdgeSlot < component.ar_VertexEdgeInfos[meshVertexIndex].numEdges; addedEdgeSlot++)
                     {
                         int vertexEdge;
-                        switch (f14)
+                        switch (addedEdgeSlot)
                         {
                             case 0:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge0;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge0;
                                 break;
                             case 1:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge1;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge1;
                                 break;
                             case 2:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge2;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge2;
                                 break;
                             case 3:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge3;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge3;
                                 break;
                             case 4:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge4;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge4;
                                 break;
                             case 5:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge5;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge5;
                                 break;
                             case 6:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge6;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge6;
                                 break;
                             case 7:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edge7;
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edge7;
                                 break;
                             default:
-                                vertexEdge = component.ar_VertexEdgeInfos[d14].edgesExtended[f14 - 8];
+                                vertexEdge = component.ar_VertexEdgeInfos[meshVertexIndex].edgesExtended[addedEdgeSlot - 8];
                                 break;
                         }
                         // Both sides of each edge are visited. At a quad corner, for example, the
@@ -1115,51 +1115,51 @@ namespace LanlaNor.AnimationDesign
 
                             component.ar_Polys[polyIndex].generalFlag = true;
 
-                            switch (component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.numPolys)
+                            switch (component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.numPolys)
                             {
                                 case 0:
-                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly0 = polyIndex;
+                                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.poly0 = polyIndex;
                                     break;
                                 case 1:
-                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly1 = polyIndex;
+                                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.poly1 = polyIndex;
                                     break;
                                 case 2:
-                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly2 = polyIndex;
+                                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.poly2 = polyIndex;
                                     break;
                                 case 3:
-                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly3 = polyIndex;
+                                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.poly3 = polyIndex;
                                     break;
                                 case 4:
-                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly4 = polyIndex;
+                                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.poly4 = polyIndex;
                                     break;
                                 case 5:
-                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly5 = polyIndex;
+                                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.poly5 = polyIndex;
                                     break;
                                 case 6:
-                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly6 = polyIndex;
+                                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.poly6 = polyIndex;
                                     break;
                                 case 7:
-                                    component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.poly7 = polyIndex;
+                                    component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.poly7 = polyIndex;
                                     break;
                                 default:
                                     // Smoothing-group polygons 0 to 7 use fixed fields. Beyond
                                     // that, polysExtended is copied into a new array one element
                                     // longer each time.
-                                    if (component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended == null)
+                                    if (component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.polysExtended == null)
                                     {
-                                        component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended = new int[1];
-                                        component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended[0] = polyIndex;
+                                        component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.polysExtended = new int[1];
+                                        component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.polysExtended[0] = polyIndex;
                                     }
                                     else
                                     {
-                                        int[] extendedPolys = new int[component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended.Length + 1];
-                                        component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended.CopyTo(extendedPolys, 0);
+                                        int[] extendedPolys = new int[component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.polysExtended.Length + 1];
+                                        component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.polysExtended.CopyTo(extendedPolys, 0);
                                         extendedPolys[extendedPolys.Length - 1] = polyIndex;
-                                        component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.polysExtended = extendedPolys;
+                                        component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.polysExtended = extendedPolys;
                                     }
                                     break;
                             }
-                            component.ar_VertexSmoothGroupInfos[d14].smoothGroup0.numPolys++;
+                            component.ar_VertexSmoothGroupInfos[meshVertexIndex].smoothGroup0.numPolys++;
                         }
                     }
                 }
@@ -1170,9 +1170,9 @@ namespace LanlaNor.AnimationDesign
                 // long enough to hold every source point index.
                 if (vertexMappings != null)
                 {
-                    for (int l14 = 0; l14 < component.ar_Vertexs.Length; l14++)
+                    for (int mappedVertex = 0; mappedVertex < component.ar_Vertexs.Length; mappedVertex++)
                     {
-                        vertexMappings[ar_meshVerts[l14].sourcePointIndex - startIndex] = l14;
+                        vertexMappings[ar_meshVerts[mappedVertex].sourcePointIndex - startIndex] = mappedVertex;
                     }
                 }
                 ar_meshVerts = null;
