@@ -152,9 +152,9 @@ namespace LanlaNor.AnimationDesign
                     // Frame matrices must be current before the components are built, because the
                     // binding conversion below reads CombinedTransformationMatrix.
                     character.CharacterObject.UpdateFrameMatrices();
-                    GeneralGroup[] generalGroupArray1 = (GeneralGroup[])null;
-                    GeneralGroup[] generalGroupArray2 = (GeneralGroup[])null;
-                    GeneralGroup[] generalGroupArray3 = (GeneralGroup[])null;
+                    GeneralGroup[] localPolyGroups = (GeneralGroup[])null;
+                    GeneralGroup[] localEdgeGroups = (GeneralGroup[])null;
+                    GeneralGroup[] localVertexGroups = (GeneralGroup[])null;
                     // A null scene polygonGroups means this object gets its own group lists, built
                     // from the names in the file. Otherwise, the saved group indices refer to the
                     // scene's shared vertex, edge and polygon group lists.
@@ -162,25 +162,25 @@ namespace LanlaNor.AnimationDesign
                     {
                         if (modelInfo.modelMiscInfo.polygonGroupInfos != null && modelInfo.modelMiscInfo.polygonGroupInfos.Length > 0)
                         {
-                            generalGroupArray1 = new GeneralGroup[modelInfo.modelMiscInfo.polygonGroupInfos.Length];
-                            for (int index = 0; index < generalGroupArray1.Length; ++index)
-                                generalGroupArray1[index] = new GeneralGroup(modelInfo.modelMiscInfo.polygonGroupInfos[index].name);
+                            localPolyGroups = new GeneralGroup[modelInfo.modelMiscInfo.polygonGroupInfos.Length];
+                            for (int index = 0; index < localPolyGroups.Length; ++index)
+                                localPolyGroups[index] = new GeneralGroup(modelInfo.modelMiscInfo.polygonGroupInfos[index].name);
                         }
-                        character.polyGroups = generalGroupArray1;
+                        character.polyGroups = localPolyGroups;
                         if (modelInfo.modelMiscInfo.edgeGroupInfos != null && modelInfo.modelMiscInfo.edgeGroupInfos.Length > 0)
                         {
-                            generalGroupArray2 = new GeneralGroup[modelInfo.modelMiscInfo.edgeGroupInfos.Length];
-                            for (int index = 0; index < generalGroupArray2.Length; ++index)
-                                generalGroupArray2[index] = new GeneralGroup(modelInfo.modelMiscInfo.edgeGroupInfos[index].name);
+                            localEdgeGroups = new GeneralGroup[modelInfo.modelMiscInfo.edgeGroupInfos.Length];
+                            for (int index = 0; index < localEdgeGroups.Length; ++index)
+                                localEdgeGroups[index] = new GeneralGroup(modelInfo.modelMiscInfo.edgeGroupInfos[index].name);
                         }
-                        character.edgeGroups = generalGroupArray2;
+                        character.edgeGroups = localEdgeGroups;
                         if (modelInfo.modelMiscInfo.vertexGroupInfos != null && modelInfo.modelMiscInfo.vertexGroupInfos.Length > 0)
                         {
-                            generalGroupArray3 = new GeneralGroup[modelInfo.modelMiscInfo.vertexGroupInfos.Length];
-                            for (int index = 0; index < generalGroupArray3.Length; ++index)
-                                generalGroupArray3[index] = new GeneralGroup(modelInfo.modelMiscInfo.vertexGroupInfos[index].name);
+                            localVertexGroups = new GeneralGroup[modelInfo.modelMiscInfo.vertexGroupInfos.Length];
+                            for (int index = 0; index < localVertexGroups.Length; ++index)
+                                localVertexGroups[index] = new GeneralGroup(modelInfo.modelMiscInfo.vertexGroupInfos[index].name);
                         }
-                        character.vertexGroups = generalGroupArray3;
+                        character.vertexGroups = localVertexGroups;
                     }
                     // The envelope table is read with frame indices, so it runs parallel to
                     // allFrames. A null entry keeps that frame's default envelope.
@@ -190,34 +190,34 @@ namespace LanlaNor.AnimationDesign
                         {
                             if (modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index] != null)
                             {
-                                FrameDerived allFrame = character.CharacterObject.allFrames[index];
-                                allFrame.designPurposeProperties.skinEnvelope = new FrameDerived.SkinEnvelope();
-                                allFrame.designPurposeProperties.skinEnvelope.isDefault = false;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix = Matrix.Identity;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M11 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM11;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M12 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM12;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M13 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM13;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M14 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM14;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M21 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM21;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M22 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM22;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M23 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM23;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M24 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM24;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M31 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM31;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M32 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM32;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M33 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM33;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M34 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM34;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M41 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM41;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M42 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM42;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M43 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM43;
-                                allFrame.designPurposeProperties.skinEnvelope.matrix.M44 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM44;
+                                FrameDerived envelopeFrame = character.CharacterObject.allFrames[index];
+                                envelopeFrame.designPurposeProperties.skinEnvelope = new FrameDerived.SkinEnvelope();
+                                envelopeFrame.designPurposeProperties.skinEnvelope.isDefault = false;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix = Matrix.Identity;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M11 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM11;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M12 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM12;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M13 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM13;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M14 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM14;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M21 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM21;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M22 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM22;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M23 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM23;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M24 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM24;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M31 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM31;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M32 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM32;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M33 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM33;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M34 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM34;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M41 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM41;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M42 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM42;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M43 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM43;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.matrix.M44 = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].MatrixM44;
                                 // The envelope matrix goes through the same RegulateMatrix step as
                                 // the model matrix before use.
-                                SceneManager.RegulateMatrix(ref allFrame.designPurposeProperties.skinEnvelope.matrix);
-                                allFrame.designPurposeProperties.skinEnvelope.length = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].Length;
-                                allFrame.designPurposeProperties.skinEnvelope.r1Inner = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R1Inner;
-                                allFrame.designPurposeProperties.skinEnvelope.r2Inner = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R2Inner;
-                                allFrame.designPurposeProperties.skinEnvelope.r1Outer = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R1Outer;
-                                allFrame.designPurposeProperties.skinEnvelope.r2Outer = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R2Outer;
+                                SceneManager.RegulateMatrix(ref envelopeFrame.designPurposeProperties.skinEnvelope.matrix);
+                                envelopeFrame.designPurposeProperties.skinEnvelope.length = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].Length;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.r1Inner = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R1Inner;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.r2Inner = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R2Inner;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.r1Outer = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R1Outer;
+                                envelopeFrame.designPurposeProperties.skinEnvelope.r2Outer = modelInfo.frameEnvelopeInfoTable.modelFrameEnvelopeInfos[index].R2Outer;
                             }
                         }
                     }
@@ -237,9 +237,9 @@ namespace LanlaNor.AnimationDesign
                         if (this.isForPolyCopyInfo)
                             MessageBox.Show("m " + modelInfo.skinMaterialInfoTable.skinMaterialInfos.Length.ToString());
                         ModelTextureFileTable modelTextureFileTable = modelInfo.modelTextureFileTable;
-                        for (int index1 = 0; index1 < modelInfo.skinMaterialInfoTable.skinMaterialInfos.Length; ++index1)
+                        for (int materialIndex = 0; materialIndex < modelInfo.skinMaterialInfoTable.skinMaterialInfos.Length; ++materialIndex)
                         {
-                            ModelSkinMaterialInfo materialInfo = modelInfo.skinMaterialInfoTable.skinMaterialInfos[index1];
+                            ModelSkinMaterialInfo materialInfo = modelInfo.skinMaterialInfoTable.skinMaterialInfos[materialIndex];
                             SkinMaterial skinMaterial = new SkinMaterial(materialInfo.name);
                             skinMaterial.name = materialInfo.name;
                             skinMaterial.material.Diffuse = (Color4)Color.FromArgb(materialInfo.diffuse);
@@ -253,17 +253,17 @@ namespace LanlaNor.AnimationDesign
                                 // runs parallel to skinMaterialInfos. If the original file has
                                 // gone, a file with the same name in destFilePath is tried
                                 // instead.
-                                if ((string)modelTextureFileTable.arTexturOriginalFileNames[index1] != null)
+                                if ((string)modelTextureFileTable.arTexturOriginalFileNames[materialIndex] != null)
                                 {
-                                    string input = (string)modelTextureFileTable.arTexturOriginalFileNames[index1];
-                                    if (!new FileInfo(input).Exists)
+                                    string texturePath = (string)modelTextureFileTable.arTexturOriginalFileNames[materialIndex];
+                                    if (!new FileInfo(texturePath).Exists)
                                     {
-                                        AnimationStorer.GetFilePathAndFileNameFromFullPath(input, out string _, out string fileNameOriginal);
-                                        input = Path.Combine(this.sceneManager.destFilePath, fileNameOriginal);
+                                        AnimationStorer.GetFilePathAndFileNameFromFullPath(texturePath, out string _, out string fileNameOriginal);
+                                        texturePath = Path.Combine(this.sceneManager.destFilePath, fileNameOriginal);
                                     }
-                                    if (new FileInfo(input).Exists)
+                                    if (new FileInfo(texturePath).Exists)
                                     {
-                                        if (ImageFileFetcher.GetTextureFromSource(input, true, (FrontOperationForm)null, false, (BaseGraphicWindow)this.sceneManager.modelDesigner.graphicWindow, this.sceneManager.modelDesigner.graphicWindow.device, 64, 64, Color.Gray, out byte[] OriginalRAWData, out Bitmap previewBitmap, out bool OriginalAlphaState, out string _, out string fileName2, out float _, out string _))
+                                        if (ImageFileFetcher.GetTextureFromSource(texturePath, true, (FrontOperationForm)null, false, (BaseGraphicWindow)this.sceneManager.modelDesigner.graphicWindow, this.sceneManager.modelDesigner.graphicWindow.device, 64, 64, Color.Gray, out byte[] OriginalRAWData, out Bitmap previewBitmap, out bool OriginalAlphaState, out string _, out string fileName2, out float _, out string _))
                                         {
                                             // Only the raw bytes are used. The 64x64 preview
                                             // bitmap is released straight away.
@@ -287,7 +287,7 @@ namespace LanlaNor.AnimationDesign
                                                 // and that path is stored as the on-machine file
                                                 // name.
                                                 skinMaterial.fileNameOnMachine = AnimationStorer.WriteTemperaryTextureFile(OriginalRAWData);
-                                                skinMaterial.fileNameOriginal = input;
+                                                skinMaterial.fileNameOriginal = texturePath;
                                                 skinMaterial.fileNameOnSource = (string)null;
                                                 skinMaterial.painted = false;
                                                 skinMaterial.paintedLately = false;
@@ -315,10 +315,10 @@ namespace LanlaNor.AnimationDesign
                             Component loadedComponent = new Component();
                             loadedComponent.characterHolder = character;
                             loadedComponent.frame = character.CharacterObject.allFrames[componentInfo.frameIndex];
-                            Component component2 = loadedComponent;
+                            Component meshOwnerComponent = loadedComponent;
                             MeshContainerDerived meshContainerDerived = BaseCharacterHolder.CreateNewMeshContainer(character.exporting, (AbstractGraphicWindow)character.modelDesigner.graphicWindow);
                             meshContainerDerived.Name = componentInfo.name;
-                            component2.frame.MeshContainer = (MeshContainer)meshContainerDerived;
+                            meshOwnerComponent.frame.MeshContainer = (MeshContainer)meshContainerDerived;
                             loadedComponent.meshHidden = componentInfo.hidden;
                             loadedComponent.freezed = componentInfo.freezed;
                             loadedComponent.inVertexColorMode = componentInfo.inVertexColorMode;
@@ -364,8 +364,8 @@ namespace LanlaNor.AnimationDesign
                                 savedNormals = new ArrayList();
                                 for (int index = 0; index < componentInfo.normalsX.Length; ++index)
                                 {
-                                    Vector3 vector3 = new Vector3(componentInfo.normalsX[index], componentInfo.normalsY[index], componentInfo.normalsZ[index]);
-                                    savedNormals.Add((object)vector3);
+                                    Vector3 savedNormal = new Vector3(componentInfo.normalsX[index], componentInfo.normalsY[index], componentInfo.normalsZ[index]);
+                                    savedNormals.Add((object)savedNormal);
                                 }
                             }
                             // Isolated vertices are stored apart from the vertices that polygons
@@ -373,10 +373,10 @@ namespace LanlaNor.AnimationDesign
                             loadedComponent.ExpandISOVertexArray(componentInfo.isolatedVertexInfos.Length);
                             foreach (ModelVertexInfo isolatedVertexInfo in componentInfo.isolatedVertexInfos)
                             {
-                                Vertex DerivedVertex = new Vertex(loadedComponent);
-                                loadedComponent.AddISOVertexIntoArray((BaseVertex)DerivedVertex, new Vector3(isolatedVertexInfo.x, isolatedVertexInfo.y, isolatedVertexInfo.z));
-                                DerivedVertex.selfHidden = isolatedVertexInfo.selfHidden;
-                                DerivedVertex.polyHidden = isolatedVertexInfo.polyHidden;
+                                Vertex isolatedVertex = new Vertex(loadedComponent);
+                                loadedComponent.AddISOVertexIntoArray((BaseVertex)isolatedVertex, new Vector3(isolatedVertexInfo.x, isolatedVertexInfo.y, isolatedVertexInfo.z));
+                                isolatedVertex.selfHidden = isolatedVertexInfo.selfHidden;
+                                isolatedVertex.polyHidden = isolatedVertexInfo.polyHidden;
                             }
                             loadedComponent.ExpandVertexArray(componentInfo.vertexInfos.Length);
                             for (int index = 0; index < componentInfo.vertexInfos.Length; ++index)
@@ -407,11 +407,11 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     // Local group indices are used without a range check. The
                                     // scene-group branch below does check them.
-                                    if (vertexInfo.vertexGroupIndices != null && vertexInfo.vertexGroupIndices.Length > 0 && generalGroupArray3 != null)
+                                    if (vertexInfo.vertexGroupIndices != null && vertexInfo.vertexGroupIndices.Length > 0 && localVertexGroups != null)
                                     {
                                         vertexGroupHolder = new GeneralGroupHolder();
                                         foreach (int vertexGroupIndex in vertexInfo.vertexGroupIndices)
-                                            vertexGroupHolder.groups.Add((object)generalGroupArray3[vertexGroupIndex]);
+                                            vertexGroupHolder.groups.Add((object)localVertexGroups[vertexGroupIndex]);
                                     }
                                 }
                                 else if (this.sceneManager.vertexGroups.Count > 0 && vertexInfo.vertexGroupIndices != null && vertexInfo.vertexGroupIndices.Length > 0)
@@ -468,11 +468,11 @@ namespace LanlaNor.AnimationDesign
                                 GeneralGroupHolder polyGroupHolder = (GeneralGroupHolder)null;
                                 if (this.sceneManager.polygonGroups == null)
                                 {
-                                    if (polyInfo.polyGroupIndices != null && polyInfo.polyGroupIndices.Length > 0 && generalGroupArray1 != null)
+                                    if (polyInfo.polyGroupIndices != null && polyInfo.polyGroupIndices.Length > 0 && localPolyGroups != null)
                                     {
                                         polyGroupHolder = new GeneralGroupHolder();
                                         foreach (int polyGroupIndex in polyInfo.polyGroupIndices)
-                                            polyGroupHolder.groups.Add((object)generalGroupArray1[polyGroupIndex]);
+                                            polyGroupHolder.groups.Add((object)localPolyGroups[polyGroupIndex]);
                                     }
                                 }
                                 else if (this.sceneManager.polygonGroups.Count > 0 && polyInfo.polyGroupIndices != null && polyInfo.polyGroupIndices.Length > 0)
@@ -504,18 +504,18 @@ namespace LanlaNor.AnimationDesign
                                 bool assigningOK = true;
                                 for (int vertexIndex = 0; vertexIndex < polyInfo.vertexIndices.Length; ++vertexIndex)
                                 {
-                                    int index1 = polyInfo.vertexIndices[vertexIndex];
+                                    int cornerVertexIndex = polyInfo.vertexIndices[vertexIndex];
                                     // A polygon is invalid if it names a vertex index past the
                                     // loaded vertex count, or the same vertex twice. Once this
                                     // happens, assigningOK stays false for the rest of the loop.
                                     // Every later slot then takes vertex 0, so the array never
                                     // holds nulls.
-                                    if (index1 >= loadedComponent.totalNumVertexs || BaseVertex.Contains((BaseVertex)loadedComponent.ar_Vertexs[index1], polygonVertices))
+                                    if (cornerVertexIndex >= loadedComponent.totalNumVertexs || BaseVertex.Contains((BaseVertex)loadedComponent.ar_Vertexs[cornerVertexIndex], polygonVertices))
                                     {
                                         assigningOK = false;
                                         invalidPolyFound = true;
                                     }
-                                    polygonVertices[vertexIndex] = (Vertex)loadedComponent.ar_Vertexs[assigningOK ? index1 : 0];
+                                    polygonVertices[vertexIndex] = (Vertex)loadedComponent.ar_Vertexs[assigningOK ? cornerVertexIndex : 0];
                                 }
                                 // A polygon with fewer than three corners is also marked invalid.
                                 // Its vertices are still attached so that the polygon index stays
@@ -528,14 +528,14 @@ namespace LanlaNor.AnimationDesign
                                     invalidPolyFound = true;
                                     BasePolygon.AssignVertexs((BasePolygon)newPolygon, (BaseVertex[])polygonVertices);
                                 }
-                                BaseEdge[] baseEdgeArray = new BaseEdge[polygonVertices.Length];
+                                BaseEdge[] polygonEdges = new BaseEdge[polygonVertices.Length];
                                 if (assigningOK)
                                 {
-                                    for (int index2 = 0; index2 < polygonVertices.Length; ++index2)
+                                    for (int sideIndex = 0; sideIndex < polygonVertices.Length; ++sideIndex)
                                     {
-                                        Vertex vertex = polygonVertices[index2];
-                                        Vertex obj = polygonVertices[(index2 + 1) % polygonVertices.Length];
-                                        Edge DerivedEdge = (Edge)null;
+                                        Vertex vertex = polygonVertices[sideIndex];
+                                        Vertex nextVertex = polygonVertices[(sideIndex + 1) % polygonVertices.Length];
+                                        Edge sideEdge = (Edge)null;
                                         foreach (Edge edge in BaseVertex.GetEdgeArray((BaseVertex)vertex))
                                         {
                                             // An existing edge between the two vertices is reused
@@ -543,31 +543,31 @@ namespace LanlaNor.AnimationDesign
                                             // This keeps every edge to at most two polygons. A
                                             // third polygon on the same vertex pair gets a
                                             // separate new edge.
-                                            if (((object)BaseEdge.GetVertA((BaseEdge)edge) == obj || (object)BaseEdge.GetVertB((BaseEdge)edge) == obj) && (BaseEdge.GetPolyA((BaseEdge)edge) == null || BaseEdge.GetPolyB((BaseEdge)edge) == null))
+                                            if (((object)BaseEdge.GetVertA((BaseEdge)edge) == nextVertex || (object)BaseEdge.GetVertB((BaseEdge)edge) == nextVertex) && (BaseEdge.GetPolyA((BaseEdge)edge) == null || BaseEdge.GetPolyB((BaseEdge)edge) == null))
                                             {
-                                                DerivedEdge = edge;
+                                                sideEdge = edge;
                                                 break;
                                             }
                                         }
-                                        if (DerivedEdge == null)
+                                        if (sideEdge == null)
                                         {
-                                            DerivedEdge = new Edge(loadedComponent);
-                                            loadedComponent.AddEdgeIntoArray((BaseEdge)DerivedEdge);
-                                            loadedComponent.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].vertA = vertex.vertexIndexInArray;
-                                            loadedComponent.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].vertB = obj.vertexIndexInArray;
-                                            BaseVertex.AddEdge(BaseEdge.GetVertA((BaseEdge)DerivedEdge), (BaseEdge)DerivedEdge);
-                                            BaseVertex.AddEdge(BaseEdge.GetVertB((BaseEdge)DerivedEdge), (BaseEdge)DerivedEdge);
+                                            sideEdge = new Edge(loadedComponent);
+                                            loadedComponent.AddEdgeIntoArray((BaseEdge)sideEdge);
+                                            loadedComponent.ar_EdgeGeometryInfos[sideEdge.edgeIndexInArray].vertA = vertex.vertexIndexInArray;
+                                            loadedComponent.ar_EdgeGeometryInfos[sideEdge.edgeIndexInArray].vertB = nextVertex.vertexIndexInArray;
+                                            BaseVertex.AddEdge(BaseEdge.GetVertA((BaseEdge)sideEdge), (BaseEdge)sideEdge);
+                                            BaseVertex.AddEdge(BaseEdge.GetVertB((BaseEdge)sideEdge), (BaseEdge)sideEdge);
                                         }
                                         // The first polygon to claim an edge fills polyA and the
                                         // second fills polyB. A freshly made edge therefore always
                                         // starts with this polygon as polyA.
-                                        if (BaseEdge.GetPolyA((BaseEdge)DerivedEdge) == null)
-                                            loadedComponent.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].polyA = newPolygon != null ? newPolygon.polyIndexInArray : -1;
+                                        if (BaseEdge.GetPolyA((BaseEdge)sideEdge) == null)
+                                            loadedComponent.ar_EdgeGeometryInfos[sideEdge.edgeIndexInArray].polyA = newPolygon != null ? newPolygon.polyIndexInArray : -1;
                                         else
-                                            loadedComponent.ar_EdgeGeometryInfos[DerivedEdge.edgeIndexInArray].polyB = newPolygon != null ? newPolygon.polyIndexInArray : -1;
-                                        baseEdgeArray[index2] = (BaseEdge)DerivedEdge;
+                                            loadedComponent.ar_EdgeGeometryInfos[sideEdge.edgeIndexInArray].polyB = newPolygon != null ? newPolygon.polyIndexInArray : -1;
+                                        polygonEdges[sideIndex] = (BaseEdge)sideEdge;
                                     }
-                                    BasePolygon.AssignEdges((BasePolygon)newPolygon, baseEdgeArray);
+                                    BasePolygon.AssignEdges((BasePolygon)newPolygon, polygonEdges);
                                 }
                                 if (polyInfo.skinMaterialIndex != -1 && polyInfo.skinMaterialIndex < skinMaterialArray.Length)
                                     newPolygon.skinMaterial = skinMaterialArray[polyInfo.skinMaterialIndex];
@@ -585,12 +585,12 @@ namespace LanlaNor.AnimationDesign
                             // The arrays are tidied after all polygons are added and before
                             // vertices are walked for their groups.
                             loadedComponent.TidyUpSubobjectArrays();
-                            for (int index1 = 0; index1 < componentInfo.vertexInfos.Length; ++index1)
+                            for (int loadedVertexIndex = 0; loadedVertexIndex < componentInfo.vertexInfos.Length; ++loadedVertexIndex)
                             {
-                                Vertex vertex = (Vertex)loadedComponent.ar_Vertexs[index1];
+                                Vertex vertex = (Vertex)loadedComponent.ar_Vertexs[loadedVertexIndex];
                                 if (BaseVertex.NumVertexEdges((BaseVertex)vertex) != 0)
                                 {
-                                    ModelVertexInfo vertexInfo = componentInfo.vertexInfos[index1];
+                                    ModelVertexInfo vertexInfo = componentInfo.vertexInfos[loadedVertexIndex];
                                     // generalFlag marks the attached polygons that no smoothing
                                     // group has claimed yet. A polygon is claimed by at most one
                                     // saved group, even if several groups list it.
@@ -604,7 +604,7 @@ namespace LanlaNor.AnimationDesign
                                         foreach (ModelVertexSmoothGroupInfo smoothGroupInfo in vertexInfo.smoothGroupInfos)
                                         {
                                             VertexSmoothGroup SmoothingGroup = new VertexSmoothGroup();
-                                            ArrayList arrayList = new ArrayList();
+                                            ArrayList savedSmoothPolys = new ArrayList();
                                             foreach (int polygonIndex in smoothGroupInfo.polygonIndices)
                                             {
                                                 // Saved polygon indices at or past the polygon
@@ -615,15 +615,15 @@ namespace LanlaNor.AnimationDesign
                                                 if (polygonIndex < loadedComponent.totalNumPolys)
                                                 {
                                                     BasePolygon savedPoly = loadedComponent.ar_Polys[polygonIndex];
-                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(savedPoly, (BaseVertex)vertex) && (attachingPolys.Contains((object)savedPoly) && savedPoly.generalFlag) && !arrayList.Contains((object)savedPoly))
+                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(savedPoly, (BaseVertex)vertex) && (attachingPolys.Contains((object)savedPoly) && savedPoly.generalFlag) && !savedSmoothPolys.Contains((object)savedPoly))
                                                     {
-                                                        arrayList.Add((object)savedPoly);
+                                                        savedSmoothPolys.Add((object)savedPoly);
                                                         savedPoly.generalFlag = false;
                                                         ++smoothClaimedCount;
                                                     }
                                                 }
                                             }
-                                            VertexSmoothGroup.AssignPolys(ref SmoothingGroup, arrayList);
+                                            VertexSmoothGroup.AssignPolys(ref SmoothingGroup, savedSmoothPolys);
                                             if (SmoothingGroup.numPolys > 0)
                                                 smoothGroups.Add((object)SmoothingGroup);
                                         }
@@ -635,16 +635,16 @@ namespace LanlaNor.AnimationDesign
                                     // group.
                                     if (smoothClaimedCount != attachingPolys.Count)
                                     {
-                                        ArrayList arrayList = new ArrayList();
+                                        ArrayList leftoverSmoothPolys = new ArrayList();
                                         foreach (BasePolygon basePolygon in attachingPolys)
                                         {
                                             if (basePolygon.generalFlag)
-                                                arrayList.Add((object)basePolygon);
+                                                leftoverSmoothPolys.Add((object)basePolygon);
                                         }
-                                        if (arrayList.Count > 0)
+                                        if (leftoverSmoothPolys.Count > 0)
                                         {
                                             VertexSmoothGroup SmoothingGroup = new VertexSmoothGroup();
-                                            VertexSmoothGroup.AssignPolys(ref SmoothingGroup, arrayList);
+                                            VertexSmoothGroup.AssignPolys(ref SmoothingGroup, leftoverSmoothPolys);
                                             BaseVertex.AddSmoothGroup((BaseVertex)vertex, ref SmoothingGroup);
                                         }
                                     }
@@ -661,13 +661,13 @@ namespace LanlaNor.AnimationDesign
                                             u = attachingGroupInfo.u,
                                             v = attachingGroupInfo.v
                                         };
-                                        ArrayList arrayList = new ArrayList();
+                                        ArrayList savedAttachPolys = new ArrayList();
                                         // An attaching group with no saved polygon list takes all
                                         // polygons around the vertex. Setting attachClaimedCount to the full
                                         // count stops the leftover group below from being created.
                                         if (attachingGroupInfo.polygonIndices == null || attachingGroupInfo.polygonIndices.Length == 0)
                                         {
-                                            arrayList = attachingPolys;
+                                            savedAttachPolys = attachingPolys;
                                             attachClaimedCount = attachingPolys.Count;
                                         }
                                         else
@@ -677,17 +677,17 @@ namespace LanlaNor.AnimationDesign
                                                 if (polygonIndex < loadedComponent.totalNumPolys)
                                                 {
                                                     BasePolygon savedPoly = loadedComponent.ar_Polys[polygonIndex];
-                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(savedPoly, (BaseVertex)vertex) && (attachingPolys.Contains((object)savedPoly) && savedPoly.generalFlag) && !arrayList.Contains((object)savedPoly))
+                                                    if ((bool)polygonValidFlags[polygonIndex] && BasePolygon.ContainsVertex(savedPoly, (BaseVertex)vertex) && (attachingPolys.Contains((object)savedPoly) && savedPoly.generalFlag) && !savedAttachPolys.Contains((object)savedPoly))
                                                     {
-                                                        arrayList.Add((object)savedPoly);
+                                                        savedAttachPolys.Add((object)savedPoly);
                                                         savedPoly.generalFlag = false;
                                                         ++attachClaimedCount;
                                                     }
                                                 }
                                             }
                                         }
-                                        VertexAttachingGroup.AssignPolys(ref attachingGroup, arrayList);
-                                        if (arrayList.Count > 0)
+                                        VertexAttachingGroup.AssignPolys(ref attachingGroup, savedAttachPolys);
+                                        if (savedAttachPolys.Count > 0)
                                             attachingGroups.Add((object)attachingGroup);
                                     }
                                     BaseVertex.AddAttachingGroups((BaseVertex)vertex, attachingGroups);
@@ -696,16 +696,16 @@ namespace LanlaNor.AnimationDesign
                                     // because it is built without an info record.
                                     if (attachClaimedCount != attachingPolys.Count)
                                     {
-                                        ArrayList arrayList = new ArrayList();
+                                        ArrayList leftoverAttachPolys = new ArrayList();
                                         foreach (BasePolygon basePolygon in attachingPolys)
                                         {
                                             if (basePolygon.generalFlag)
-                                                arrayList.Add((object)basePolygon);
+                                                leftoverAttachPolys.Add((object)basePolygon);
                                         }
-                                        if (arrayList.Count > 0)
+                                        if (leftoverAttachPolys.Count > 0)
                                         {
                                             VertexAttachingGroup attachingGroup = new VertexAttachingGroup();
-                                            VertexAttachingGroup.AssignPolys(ref attachingGroup, arrayList);
+                                            VertexAttachingGroup.AssignPolys(ref attachingGroup, leftoverAttachPolys);
                                             BaseVertex.AddAttachingGroup((BaseVertex)vertex, ref attachingGroup);
                                         }
                                     }
@@ -763,10 +763,10 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         Vertex edgeVertA = (Vertex)loadedComponent.ar_Vertexs[edgeInfosvertexAIndex];
                                         Vertex edgeVertB = (Vertex)loadedComponent.ar_Vertexs[edgeInfosvertexBIndex];
-                                        foreach (Edge DerivedEdge1 in BaseVertex.GetEdgeArray((BaseVertex)edgeVertA))
+                                        foreach (Edge edgeAtVertA in BaseVertex.GetEdgeArray((BaseVertex)edgeVertA))
                                         {
-                                            BaseVertex vertA = BaseEdge.GetVertA((BaseEdge)DerivedEdge1);
-                                            BaseVertex vertB = BaseEdge.GetVertB((BaseEdge)DerivedEdge1);
+                                            BaseVertex vertA = BaseEdge.GetVertA((BaseEdge)edgeAtVertA);
+                                            BaseVertex vertB = BaseEdge.GetVertB((BaseEdge)edgeAtVertA);
                                             // If the edge was built in the opposite direction, its
                                             // ends are swapped so that vertA matches the saved
                                             // vertexAIndex. Crease bias weights A and B then apply
@@ -776,20 +776,20 @@ namespace LanlaNor.AnimationDesign
                                                 if ((object)vertA == edgeVertB)
                                                 {
                                                     BaseVertex vertex = vertA;
-                                                    loadedComponent.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertA = vertB.vertexIndexInArray;
-                                                    loadedComponent.ar_EdgeGeometryInfos[DerivedEdge1.edgeIndexInArray].vertB = vertex.vertexIndexInArray;
+                                                    loadedComponent.ar_EdgeGeometryInfos[edgeAtVertA.edgeIndexInArray].vertA = vertB.vertexIndexInArray;
+                                                    loadedComponent.ar_EdgeGeometryInfos[edgeAtVertA.edgeIndexInArray].vertB = vertex.vertexIndexInArray;
                                                 }
-                                                loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseWeight = componentInfo.edgeInfos[index].creaseWeight;
-                                                loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseGroup = componentInfo.edgeInfos[index].creaseGroup;
-                                                loadedComponent.ar_EdgeModelingAidInfos[DerivedEdge1.edgeIndexInArray].hardenFlag = componentInfo.edgeInfos[index].hardenFlag;
-                                                loadedComponent.ar_EdgeModelingAidInfos[DerivedEdge1.edgeIndexInArray].softenFlag = componentInfo.edgeInfos[index].softenFlag;
+                                                loadedComponent.ar_EdgeSubdCreaseValues[edgeAtVertA.edgeIndexInArray].creaseWeight = componentInfo.edgeInfos[index].creaseWeight;
+                                                loadedComponent.ar_EdgeSubdCreaseValues[edgeAtVertA.edgeIndexInArray].creaseGroup = componentInfo.edgeInfos[index].creaseGroup;
+                                                loadedComponent.ar_EdgeModelingAidInfos[edgeAtVertA.edgeIndexInArray].hardenFlag = componentInfo.edgeInfos[index].hardenFlag;
+                                                loadedComponent.ar_EdgeModelingAidInfos[edgeAtVertA.edgeIndexInArray].softenFlag = componentInfo.edgeInfos[index].softenFlag;
                                                 // edgeCreaseInfos is read with the same index as
                                                 // edgeInfos, so the two arrays are parallel.
                                                 if (componentInfo.edgeCreaseInfos != null)
                                                 {
-                                                    loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBias = componentInfo.edgeCreaseInfos[index].creaseBias;
-                                                    loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBiasWeightA = componentInfo.edgeCreaseInfos[index].creaseBiasWeightA;
-                                                    loadedComponent.ar_EdgeSubdCreaseValues[DerivedEdge1.edgeIndexInArray].creaseBiasWeightB = componentInfo.edgeCreaseInfos[index].creaseBiasWeightB;
+                                                    loadedComponent.ar_EdgeSubdCreaseValues[edgeAtVertA.edgeIndexInArray].creaseBias = componentInfo.edgeCreaseInfos[index].creaseBias;
+                                                    loadedComponent.ar_EdgeSubdCreaseValues[edgeAtVertA.edgeIndexInArray].creaseBiasWeightA = componentInfo.edgeCreaseInfos[index].creaseBiasWeightA;
+                                                    loadedComponent.ar_EdgeSubdCreaseValues[edgeAtVertA.edgeIndexInArray].creaseBiasWeightB = componentInfo.edgeCreaseInfos[index].creaseBiasWeightB;
                                                 }
                                             }
                                         }
@@ -808,18 +808,18 @@ namespace LanlaNor.AnimationDesign
                                         {
                                             Vertex edgeGroupVertA = (Vertex)loadedComponent.ar_Vertexs[edgeGroupInfosvertexAIndex];
                                             Vertex edgeGroupVertB = (Vertex)loadedComponent.ar_Vertexs[edgeGroupInfosvertexBIndex];
-                                            foreach (Edge DerivedEdge in BaseVertex.GetEdgeArray((BaseVertex)edgeGroupVertA))
+                                            foreach (Edge edgeAtGroupVertA in BaseVertex.GetEdgeArray((BaseVertex)edgeGroupVertA))
                                             {
-                                                if ((object)BaseEdge.GetVertA((BaseEdge)DerivedEdge) == edgeGroupVertB || (object)BaseEdge.GetVertB((BaseEdge)DerivedEdge) == edgeGroupVertB)
+                                                if ((object)BaseEdge.GetVertA((BaseEdge)edgeAtGroupVertA) == edgeGroupVertB || (object)BaseEdge.GetVertB((BaseEdge)edgeAtGroupVertA) == edgeGroupVertB)
                                                 {
                                                     if (this.sceneManager.polygonGroups == null)
                                                     {
-                                                        if (generalGroupArray2 != null)
+                                                        if (localEdgeGroups != null)
                                                         {
                                                             GeneralGroupHolder edgeGroupHolder = new GeneralGroupHolder();
                                                             foreach (int edgeGroupIndex in componentInfo.edgeGroupInfos[index].edgeGroupIndices)
-                                                                edgeGroupHolder.groups.Add((object)generalGroupArray2[edgeGroupIndex]);
-                                                            DerivedEdge.edgeGroupHolder = edgeGroupHolder;
+                                                                edgeGroupHolder.groups.Add((object)localEdgeGroups[edgeGroupIndex]);
+                                                            edgeAtGroupVertA.edgeGroupHolder = edgeGroupHolder;
                                                         }
                                                     }
                                                     else if (this.sceneManager.edgeGroups.Count > 0 && componentInfo.edgeGroupInfos[index].edgeGroupIndices != null && componentInfo.edgeGroupInfos[index].edgeGroupIndices.Length != 0)
@@ -836,7 +836,7 @@ namespace LanlaNor.AnimationDesign
                                                             }
                                                         }
                                                         if (edgeGroupHolder.groups.Count > 0)
-                                                            DerivedEdge.edgeGroupHolder = edgeGroupHolder;
+                                                            edgeAtGroupVertA.edgeGroupHolder = edgeGroupHolder;
                                                     }
                                                 }
                                             }
@@ -936,9 +936,9 @@ namespace LanlaNor.AnimationDesign
                                     // local space using the inverse of the combined transform.
                                     // This depends on UpdateFrameMatrices having run earlier. It
                                     // also rewrites the values inside modelInfo in place.
-                                    Matrix matrix3 = Matrix.Invert(loadedComponent.frame.CombinedTransformationMatrix);
+                                    Matrix worldToFrameMatrix = Matrix.Invert(loadedComponent.frame.CombinedTransformationMatrix);
                                     for (int index = 0; index < componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos.Length; ++index)
-                                        componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal = Vector3.TransformCoordinate(componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal, matrix3);
+                                        componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal = Vector3.TransformCoordinate(componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos[index].vPosOriginal, worldToFrameMatrix);
                                 }
                                 loadedComponent.baseMeshComponent.ar_VertexBaryBindingInfos = componentInfo.modelComponentVertexBaryBindingInfo.ar_VertexBaryBindingInfos;
                                 loadedComponent.baseMeshComponent.vertexBaryBindingInfoCharacterName = componentInfo.modelComponentVertexBaryBindingInfo.vertexBaryBindingInfoCharacterName;
