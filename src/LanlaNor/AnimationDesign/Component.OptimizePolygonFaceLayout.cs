@@ -188,9 +188,9 @@ namespace LanlaNor.AnimationDesign
                                     // below n, so no wrap is needed.
                                     for (int j = 0; j < ar_PolyVertexInfos[i].numVertexs_XXX - 3; j++)
                                     {
-                                        int index0;
-                                        index0 = ar_PolyVertexInfos[i].vertex0;
-                                        SlimDX.Vector3 vPos0 = ar_VertexGeometryInfos[index0].vPos_XXX;
+                                        int fanStartVertex;
+                                        fanStartVertex = ar_PolyVertexInfos[i].vertex0;
+                                        SlimDX.Vector3 vPos0 = ar_VertexGeometryInfos[fanStartVertex].vPos_XXX;
 
                                         int j_p1 = j + 1;
                                         int j_p2 = j + 2;
@@ -296,16 +296,16 @@ namespace LanlaNor.AnimationDesign
                                                 // rotated to start at vertexOffset, with positions
                                                 // wrapping modulo n. With n = 5, offset 3 and j = 1,
                                                 // its corners are 3, 0 and 1.
-                                                int index0 = ar_PolyVertexInfos[i].vertex0;
+                                                int fanStartVertex = ar_PolyVertexInfos[i].vertex0;
                                                 switch (ar_PolyVertexInfos[i].vertexOffset)
                                                 {
-                                                    case 0:     index0 = ar_PolyVertexInfos[i].vertex0; break;
-                                                    case 1:     index0 = ar_PolyVertexInfos[i].vertex1; break;
-                                                    case 2:     index0 = ar_PolyVertexInfos[i].vertex2; break;
-                                                    case 3:     index0 = ar_PolyVertexInfos[i].vertex3; break;
-                                                    default:    index0 = ar_PolyVertexInfos[i].vertexsExtended[ar_PolyVertexInfos[i].vertexOffset - 4]; break;
+                                                    case 0:     fanStartVertex = ar_PolyVertexInfos[i].vertex0; break;
+                                                    case 1:     fanStartVertex = ar_PolyVertexInfos[i].vertex1; break;
+                                                    case 2:     fanStartVertex = ar_PolyVertexInfos[i].vertex2; break;
+                                                    case 3:     fanStartVertex = ar_PolyVertexInfos[i].vertex3; break;
+                                                    default:    fanStartVertex = ar_PolyVertexInfos[i].vertexsExtended[ar_PolyVertexInfos[i].vertexOffset - 4]; break;
                                                 }
-                                                SlimDX.Vector3 vPos0 = ar_VertexGeometryInfos[index0].vPos_XXX;
+                                                SlimDX.Vector3 vPos0 = ar_VertexGeometryInfos[fanStartVertex].vPos_XXX;
 
                                                 int j_p1 = j + 1;
                                                 int j_p2 = j + 2;
@@ -510,9 +510,9 @@ namespace LanlaNor.AnimationDesign
                                     {
                                         for (int j = 0; j < ar_PolyVertexInfos[i].numVertexs_XXX - 3; j++)
                                         {
-                                            int index0;
-                                            index0 = ar_PolyVertexInfos[i].vertex0;
-                                            SlimDX.Vector3 vPos0 = ar_VertexGeometryInfos[index0].vPos_XXX;
+                                            int fanStartVertex;
+                                            fanStartVertex = ar_PolyVertexInfos[i].vertex0;
+                                            SlimDX.Vector3 vPos0 = ar_VertexGeometryInfos[fanStartVertex].vPos_XXX;
 
                                             int j_p1 = j + 1;
                                             int j_p2 = j + 2;
@@ -596,16 +596,16 @@ namespace LanlaNor.AnimationDesign
                                                 canGo = false;
                                                 for (int j = 0; j < ar_PolyVertexInfos[i].numVertexs_XXX - 3; j++)
                                                 {
-                                                    int index0 = ar_PolyVertexInfos[i].vertex0;
+                                                    int fanStartVertex = ar_PolyVertexInfos[i].vertex0;
                                                     switch (ar_PolyVertexInfos[i].vertexOffset)
                                                     {
-                                                        case 0:     index0 = ar_PolyVertexInfos[i].vertex0; break;
-                                                        case 1:     index0 = ar_PolyVertexInfos[i].vertex1; break;
-                                                        case 2:     index0 = ar_PolyVertexInfos[i].vertex2; break;
-                                                        case 3:     index0 = ar_PolyVertexInfos[i].vertex3; break;
-                                                        default:    index0 = ar_PolyVertexInfos[i].vertexsExtended[ar_PolyVertexInfos[i].vertexOffset - 4]; break;
+                                                        case 0:     fanStartVertex = ar_PolyVertexInfos[i].vertex0; break;
+                                                        case 1:     fanStartVertex = ar_PolyVertexInfos[i].vertex1; break;
+                                                        case 2:     fanStartVertex = ar_PolyVertexInfos[i].vertex2; break;
+                                                        case 3:     fanStartVertex = ar_PolyVertexInfos[i].vertex3; break;
+                                                        default:    fanStartVertex = ar_PolyVertexInfos[i].vertexsExtended[ar_PolyVertexInfos[i].vertexOffset - 4]; break;
                                                     }
-                                                    SlimDX.Vector3 vPos0 = ar_VertexGeometryInfos[index0].vPos_XXX;
+                                                    SlimDX.Vector3 vPos0 = ar_VertexGeometryInfos[fanStartVertex].vPos_XXX;
 
                                                     int j_p1 = j + 1;
                                                     int j_p2 = j + 2;
@@ -835,30 +835,30 @@ namespace LanlaNor.AnimationDesign
                                             LanlaNor.AnimationDesign.Polygon outputPoly = (LanlaNor.AnimationDesign.Polygon)optimizedPolys[j];
                                             for (int k = 0; k < tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].numVertexs_XXX - 2; k++)
                                             {
-                                                int index = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0;
-                                                int index1;
+                                                int triCorner0 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0;
+                                                int triCorner1;
                                                 int offsetIndex = k + 1;
                                                 int offsetIndex2 = k + 2;
                                                 switch (offsetIndex)
                                                 {
-                                                    case 0:     index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0; break;
-                                                    case 1:     index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex1; break;
-                                                    case 2:     index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex2; break;
-                                                    case 3:     index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex3; break;
-                                                    default:    index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertexsExtended[offsetIndex - 4]; break;
+                                                    case 0:     triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0; break;
+                                                    case 1:     triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex1; break;
+                                                    case 2:     triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex2; break;
+                                                    case 3:     triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex3; break;
+                                                    default:    triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertexsExtended[offsetIndex - 4]; break;
                                                 }
-                                                int index2;
+                                                int triCorner2;
                                                 switch (offsetIndex2)
                                                 {
-                                                    case 0:     index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0; break;
-                                                    case 1:     index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex1; break;
-                                                    case 2:     index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex2; break;
-                                                    case 3:     index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex3; break;
-                                                    default:    index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertexsExtended[offsetIndex2 - 4]; break;
+                                                    case 0:     triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0; break;
+                                                    case 1:     triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex1; break;
+                                                    case 2:     triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex2; break;
+                                                    case 3:     triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex3; break;
+                                                    default:    triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertexsExtended[offsetIndex2 - 4]; break;
                                                 }
-                                                ar_PolyVertexInfos[i].triFaces[count].pt0 = ((short)index);
-                                                ar_PolyVertexInfos[i].triFaces[count].pt1 = ((short)index1);
-                                                ar_PolyVertexInfos[i].triFaces[count].pt2 = ((short)index2);
+                                                ar_PolyVertexInfos[i].triFaces[count].pt0 = ((short)triCorner0);
+                                                ar_PolyVertexInfos[i].triFaces[count].pt1 = ((short)triCorner1);
+                                                ar_PolyVertexInfos[i].triFaces[count].pt2 = ((short)triCorner2);
                                                 count++;
                                             }
                                         }
@@ -951,30 +951,30 @@ namespace LanlaNor.AnimationDesign
                                                 LanlaNor.AnimationDesign.Polygon outputPoly = (LanlaNor.AnimationDesign.Polygon)optimizedPolys[j];
                                                 for (int k = 0; k < tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].numVertexs_XXX - 2; k++)
                                                 {
-                                                    int index = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0;
-                                                    int index1;
+                                                    int triCorner0 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0;
+                                                    int triCorner1;
                                                     int offsetIndex = k + 1;
                                                     int offsetIndex2 = k + 2;
                                                     switch (offsetIndex)
                                                     {
-                                                        case 0:     index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0; break;
-                                                        case 1:     index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex1; break;
-                                                        case 2:     index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex2; break;
-                                                        case 3:     index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex3; break;
-                                                        default:    index1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertexsExtended[offsetIndex - 4]; break;
+                                                        case 0:     triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0; break;
+                                                        case 1:     triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex1; break;
+                                                        case 2:     triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex2; break;
+                                                        case 3:     triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex3; break;
+                                                        default:    triCorner1 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertexsExtended[offsetIndex - 4]; break;
                                                     }
-                                                    int index2;
+                                                    int triCorner2;
                                                     switch (offsetIndex2)
                                                     {
-                                                        case 0:     index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0; break;
-                                                        case 1:     index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex1; break;
-                                                        case 2:     index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex2; break;
-                                                        case 3:     index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex3; break;
-                                                        default:    index2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertexsExtended[offsetIndex2 - 4]; break;
+                                                        case 0:     triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex0; break;
+                                                        case 1:     triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex1; break;
+                                                        case 2:     triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex2; break;
+                                                        case 3:     triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertex3; break;
+                                                        default:    triCorner2 = tempCompOptimize.ar_PolyVertexInfos[outputPoly.polyIndexInArray].vertexsExtended[offsetIndex2 - 4]; break;
                                                     }
-                                                    ar_PolyVertexInfos[i].triFaces[count].pt0 = ((short)index);
-                                                    ar_PolyVertexInfos[i].triFaces[count].pt1 = ((short)index1);
-                                                    ar_PolyVertexInfos[i].triFaces[count].pt2 = ((short)index2);
+                                                    ar_PolyVertexInfos[i].triFaces[count].pt0 = ((short)triCorner0);
+                                                    ar_PolyVertexInfos[i].triFaces[count].pt1 = ((short)triCorner1);
+                                                    ar_PolyVertexInfos[i].triFaces[count].pt2 = ((short)triCorner2);
                                                     count++;
                                                 }
                                             }
