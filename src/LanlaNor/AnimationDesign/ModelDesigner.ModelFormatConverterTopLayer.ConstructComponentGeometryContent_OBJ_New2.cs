@@ -284,9 +284,9 @@ namespace LanlaNor.AnimationDesign
                                 for (int j = 0; j < ar_SplitHelpers.Count; j++)
                                 {
 
-                                    FaceCutPointHolder xxch = (FaceCutPointHolder)ringHolders[i];
-                                    FaceCutPointHolder yych = (FaceCutPointHolder)ar_SplitHelpers[j];
-                                    if (xxch == yych)
+                                    FaceCutPointHolder ringHolder = (FaceCutPointHolder)ringHolders[i];
+                                    FaceCutPointHolder splitHelper = (FaceCutPointHolder)ar_SplitHelpers[j];
+                                    if (ringHolder == splitHelper)
                                     {
                                         ar_ordered.Add(ar_SplitHelpers[j]);
                                         ar_orderedIndex.Add(i);
@@ -305,11 +305,11 @@ namespace LanlaNor.AnimationDesign
                                     // When two consecutive helper occurrences (with wrap-around)
                                     // are the same holder, the run of the ring between them is one
                                     // closed loop.
-                                    FaceCutPointHolder cm1 = (FaceCutPointHolder)ar_ordered[i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork];
+                                    FaceCutPointHolder thisOccurrence = (FaceCutPointHolder)ar_ordered[i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork];
 
-                                    FaceCutPointHolder cm2 = (FaceCutPointHolder)ar_ordered[(i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork + 1) % ar_ordered.Count];
+                                    FaceCutPointHolder nextOccurrence = (FaceCutPointHolder)ar_ordered[(i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork + 1) % ar_ordered.Count];
 
-                                    if (cm1 == cm2)
+                                    if (thisOccurrence == nextOccurrence)
                                     {
                                         int firstOrderedIndex = (int)ar_orderedIndex[i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork];
                                         int secondOrderedIndex = (int)ar_orderedIndex[(i_frequencyOfMeetingFlappingChakraBetweenDistinctDIssociatedFaceCutPointHolderWatchCarefullyBecauseItDoIsntWork + 1) % ar_orderedIndex.Count];
