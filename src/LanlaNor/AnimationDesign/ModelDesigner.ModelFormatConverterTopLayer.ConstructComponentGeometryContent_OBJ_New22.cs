@@ -288,7 +288,7 @@ namespace LanlaNor.AnimationDesign
 
                             // Find the edge referring to both vertices (in any order)
                             int edge = -1;
-                            foreach (int e in MeshPoint_New.GetEdges(ref meshPoints[posIndex]))
+                            foreach (int candidateEdge in MeshPoint_New.GetEdges(ref meshPoints[posIndex]))
                             {
                                 // Each face side created its own edge record above, so two faces
                                 // sharing a side leave two records for the same point pair. This
@@ -297,13 +297,13 @@ namespace LanlaNor.AnimationDesign
                                 // lands on the record the first face already used. That is how
                                 // sharing happens here, and why the records left with no face are
                                 // skipped from line 350 on.
-                                if (meshEdges[e].meshPointA == posIndex2 || meshEdges[e].meshPointB == posIndex2)
+                                if (meshEdges[candidateEdge].meshPointA == posIndex2 || meshEdges[candidateEdge].meshPointB == posIndex2)
                                 {
                                     // Only add the edge to this poly if one of its faces is not already set, meaning that the edge doesn't already have two faces.
                                     // If an edge already has two faces then it cannot belong to another face.
-                                    if (meshEdges[e].meshFaceA == -1 || meshEdges[e].meshFaceB == -1)
+                                    if (meshEdges[candidateEdge].meshFaceA == -1 || meshEdges[candidateEdge].meshFaceB == -1)
                                     {
-                                        edge = e;
+                                        edge = candidateEdge;
                                     }
                                 }
                             }
@@ -351,10 +351,10 @@ namespace LanlaNor.AnimationDesign
                 component.ExpandVertexArray(meshPoints.Length);
                 for (int i = 0; i < meshPoints.Length; i++)
                 {
-                    Vertex v = new Vertex(component);
-                    component.AddVertexIntoArray(v);
+                    Vertex newVertex = new Vertex(component);
+                    component.AddVertexIntoArray(newVertex);
                     // Lets later steps turn a mesh point index into a component vertex index.
-                    meshPoints[i].vertex = v.vertexIndexInArray;
+                    meshPoints[i].vertex = newVertex.vertexIndexInArray;
                     if (ar_vIndexMap != null)
                     {
                         // ar_vIndexMap gets one entry per new vertex, in vertex order, holding the
@@ -377,9 +377,9 @@ namespace LanlaNor.AnimationDesign
                 {
                     if (meshEdges[i].meshFaceA != -1)
                     {
-                        Edge e = new Edge(component);
-                        component.AddEdgeIntoArray(e);
-                        meshEdges[i].edge = e.edgeIndexInArray;
+                        Edge newEdge = new Edge(component);
+                        component.AddEdgeIntoArray(newEdge);
+                        meshEdges[i].edge = newEdge.edgeIndexInArray;
                     }
                 }
 
@@ -395,17 +395,17 @@ namespace LanlaNor.AnimationDesign
                         int[] meshPointIndices = MeshFace_New.GetPoints(ref meshFaces[faceMappings1[i]]);
                         int[] meshEdgeIndices = MeshFace_New.GetEdges(ref meshFaces[faceMappings1[i]]);
 
-                        Polygon p = new Polygon(component);
-                        component.AddPolyIntoArray(p);
+                        Polygon newPolygon = new Polygon(component);
+                        component.AddPolyIntoArray(newPolygon);
 
                         // Recorded before any edge is linked, because the loop below turns face
                         // indices into polygon indices through this field.
-                        meshFaces[faceMappings1[i]].poly = p.polyIndexInArray;
+                        meshFaces[faceMappings1[i]].poly = newPolygon.polyIndexInArray;
 
                         for (int j = 0; j < meshPointIndices.Length; j++)
                         {
-                            BasePolygon.AddVertex(p, component.ar_Vertexs[meshPoints[meshPointIndices[j]].vertex]);
-                            BasePolygon.AddEdge(p, component.ar_Edges[meshEdges[meshEdgeIndices[j]].edge]);
+                            BasePolygon.AddVertex(newPolygon, component.ar_Vertexs[meshPoints[meshPointIndices[j]].vertex]);
+                            BasePolygon.AddEdge(newPolygon, component.ar_Edges[meshEdges[meshEdgeIndices[j]].edge]);
                         }
                     }
                 }
@@ -437,30 +437,30 @@ namespace LanlaNor.AnimationDesign
                         // Add each edge to vertex
                         for (int mIndex = 0; mIndex < meshPoints[i].edgesCount; mIndex++)
                         {
-                            int m;
+                            int pointEdgeIndex;
                             switch (mIndex)
                             {
-                                case 0: m = meshPoints[i].edge0; break;
-                                case 1: m = meshPoints[i].edge1; break;
-                                case 2: m = meshPoints[i].edge2; break;
-                                case 3: m = meshPoints[i].edge3; break;
-                                case 4: m = meshPoints[i].edge4; break;
-                                case 5: m = meshPoints[i].edge5; break;
-                                case 6: m = meshPoints[i].edge6; break;
-                                case 7: m = meshPoints[i].edge7; break;
-                                case 8: m = meshPoints[i].edge8; break;
-                                case 9: m = meshPoints[i].edge9; break;
-                                case 10: m = meshPoints[i].edge10; break;
-                                case 11: m = meshPoints[i].edge11; break;
-                                case 12: m = meshPoints[i].edge12; break;
-                                case 13: m = meshPoints[i].edge13; break;
-                                case 14: m = meshPoints[i].edge14; break;
-                                case 15: m = meshPoints[i].edge15; break;
-                                default: m = (int)meshPoints[i].meshEdges[mIndex - 16]; break;
+                                case 0: pointEdgeIndex = meshPoints[i].edge0; break;
+                                case 1: pointEdgeIndex = meshPoints[i].edge1; break;
+                                case 2: pointEdgeIndex = meshPoints[i].edge2; break;
+                                case 3: pointEdgeIndex = meshPoints[i].edge3; break;
+                                case 4: pointEdgeIndex = meshPoints[i].edge4; break;
+                                case 5: pointEdgeIndex = meshPoints[i].edge5; break;
+                                case 6: pointEdgeIndex = meshPoints[i].edge6; break;
+                                case 7: pointEdgeIndex = meshPoints[i].edge7; break;
+                                case 8: pointEdgeIndex = meshPoints[i].edge8; break;
+                                case 9: pointEdgeIndex = meshPoints[i].edge9; break;
+                                case 10: pointEdgeIndex = meshPoints[i].edge10; break;
+                                case 11: pointEdgeIndex = meshPoints[i].edge11; break;
+                                case 12: pointEdgeIndex = meshPoints[i].edge12; break;
+                                case 13: pointEdgeIndex = meshPoints[i].edge13; break;
+                                case 14: pointEdgeIndex = meshPoints[i].edge14; break;
+                                case 15: pointEdgeIndex = meshPoints[i].edge15; break;
+                                default: pointEdgeIndex = (int)meshPoints[i].meshEdges[mIndex - 16]; break;
                             }
-                            if (meshEdges[m].meshFaceA != -1)
+                            if (meshEdges[pointEdgeIndex].meshFaceA != -1)
                             {
-                                BaseVertex.AddEdge(vertex, component.ar_Edges[meshEdges[m].edge]);
+                                BaseVertex.AddEdge(vertex, component.ar_Edges[meshEdges[pointEdgeIndex].edge]);
                             }
                         }
                     }
