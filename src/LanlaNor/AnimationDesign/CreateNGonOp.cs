@@ -1375,60 +1375,60 @@ namespace LanlaNor.AnimationDesign
 			SlimDX.Matrix m = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			// The move is brought into the frame of the selected side, so each branch can treat
 			// local +X as "outward".
-			SlimDX.Vector3 vector = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(m));
+			SlimDX.Vector3 sideMove = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(m));
 			// refVMove carries an exact side-frame move, such as a typed radius change. It
 			// replaces the mouse-derived vector.
 			if (refVMove != null)
 			{
-				vector = refVMove.v;
+				sideMove = refVMove.v;
 			}
-			ReferenceVector3 referenceVector = null;
+			ReferenceVector3 snapInSideFrame = null;
 			if (snapPt != null)
 			{
 				// The snap point is expressed in the same side frame, so its coordinates can be
 				// compared directly with the radii.
-				referenceVector = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
+				snapInSideFrame = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
 			}
-			SlimDX.Vector3 vector2 = vector;
+			SlimDX.Vector3 sideMoveR2 = sideMove;
 			bool altCyclerActive = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			float cylinderHeight = this.CreatedCylinderHeight;
-			// num is the larger of the two radii, treated as the half-width of the shape for the
+			// largerRadius is the larger of the two radii, treated as the half-width of the shape for the
 			// side-anchored resizes below.
-			float num = System.Math.Max(this.CreatedCylinderRadia1, this.CreatedCylinderRadia2);
+			float largerRadius = System.Math.Max(this.CreatedCylinderRadia1, this.CreatedCylinderRadia2);
 			bool isAnyButtonDown = this.graphicWindow.selectedPresentTarget.cursorClerk.IsAnyButtonDown;
 			// Snapping only shapes the move when at most two gizmo axes are selected. When a third
 			// axis is selected, the raw drag is used.
-			if (referenceVector != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
+			if (snapInSideFrame != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
 			{
 				if (this.topSideSelected || this.bottomSideSelected)
 				{
 					if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
 					{
-						vector.X = referenceVector.v.X;
+						sideMove.X = snapInSideFrame.v.X;
 					}
 					if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
 					{
-						vector.Z = 0f;
-						vector2.Z = 0f;
+						sideMove.Z = 0f;
+						sideMoveR2.Z = 0f;
 						// With both Y and Z axes selected, the snap distance is radial in the YZ
 						// plane. Subtracting each current radius gives the growth needed for that
 						// radius to reach the point.
-						vector.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia1;
-						vector2.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia2;
+						sideMove.Y = (float)System.Math.Sqrt((double)(snapInSideFrame.v.Y * snapInSideFrame.v.Y + snapInSideFrame.v.Z * snapInSideFrame.v.Z)) - this.CreatedCylinderRadia1;
+						sideMoveR2.Y = (float)System.Math.Sqrt((double)(snapInSideFrame.v.Y * snapInSideFrame.v.Y + snapInSideFrame.v.Z * snapInSideFrame.v.Z)) - this.CreatedCylinderRadia2;
 					}
 					else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1)
 					{
-						vector.Z = 0f;
-						vector2.Z = 0f;
-						vector.Y = System.Math.Abs(referenceVector.v.Y) - this.CreatedCylinderRadia1;
-						vector2.Y = System.Math.Abs(referenceVector.v.Y) - this.CreatedCylinderRadia2;
+						sideMove.Z = 0f;
+						sideMoveR2.Z = 0f;
+						sideMove.Y = System.Math.Abs(snapInSideFrame.v.Y) - this.CreatedCylinderRadia1;
+						sideMoveR2.Y = System.Math.Abs(snapInSideFrame.v.Y) - this.CreatedCylinderRadia2;
 					}
 					else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2)
 					{
-						vector.Y = 0f;
-						vector2.Y = 0f;
-						vector.Z = -(System.Math.Abs(referenceVector.v.Z) - this.CreatedCylinderRadia1);
-						vector2.Z = -(System.Math.Abs(referenceVector.v.Z) - this.CreatedCylinderRadia2);
+						sideMove.Y = 0f;
+						sideMoveR2.Y = 0f;
+						sideMove.Z = -(System.Math.Abs(snapInSideFrame.v.Z) - this.CreatedCylinderRadia1);
+						sideMoveR2.Z = -(System.Math.Abs(snapInSideFrame.v.Z) - this.CreatedCylinderRadia2);
 					}
 				}
 				else if (this.leftSideSelected || this.rightSideSelected || this.backSideSelected || this.frontSideSelected)
@@ -1440,14 +1440,14 @@ namespace LanlaNor.AnimationDesign
 							// The anchor is the opposite edge of the shape in the side frame. The
 							// side frame puts the selected side at its origin, so the opposite
 							// edge lies two radii back along -X.
-							SlimDX.Vector3 right = new SlimDX.Vector3(-2f * num, 0f, 0f);
-							SlimDX.Vector3 a = new SlimDX.Vector3(referenceVector.v.X, referenceVector.v.Y, 0f);
-							SlimDX.Vector3 v2 = a - right;
-							float length = v2.Length();
-							float angleBetweenTwoVectors = My3DUtil.GetAngleBetweenTwoVectors(a - right, new SlimDX.Vector3(1f, 0f, 0f));
+							SlimDX.Vector3 oppositeEdge = new SlimDX.Vector3(-2f * largerRadius, 0f, 0f);
+							SlimDX.Vector3 snapInPlane = new SlimDX.Vector3(snapInSideFrame.v.X, snapInSideFrame.v.Y, 0f);
+							SlimDX.Vector3 chordVector = snapInPlane - oppositeEdge;
+							float chordLength = chordVector.Length();
+							float chordAngle = My3DUtil.GetAngleBetweenTwoVectors(snapInPlane - oppositeEdge, new SlimDX.Vector3(1f, 0f, 0f));
 							// Angles near 90° make the cosine approach 0 and the radius blow up.
 							// Past 85° the snapped value is ignored and the raw drag is kept.
-							if (angleBetweenTwoVectors < Geometry.DegreeToRadian(85f))
+							if (chordAngle < Geometry.DegreeToRadian(85f))
 							{
 								// For a side drag in the XY plane, the fixed opposite edge sits at
 								// x = -2·r. This finds the circle that passes through that edge
@@ -1455,53 +1455,53 @@ namespace LanlaNor.AnimationDesign
 								// chord / (2·cos angle). For example, r = 1 and a snap at the
 								// origin give chord 2, angle 0, radius 1, and a far edge at -2 + 2
 								// = 0.
-								float num2 = length / 2f / (float)System.Math.Cos((double)angleBetweenTwoVectors);
-								float num3 = right.X + 2f * num2;
-								vector.X = num3;
-								vector.Y = 0f;
-								vector.Z = 0f;
+								float fittedRadius = chordLength / 2f / (float)System.Math.Cos((double)chordAngle);
+								float fittedFarEdgeX = oppositeEdge.X + 2f * fittedRadius;
+								sideMove.X = fittedFarEdgeX;
+								sideMove.Y = 0f;
+								sideMove.Z = 0f;
 							}
 						}
 						else if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
 						{
-							SlimDX.Vector3 right2 = new SlimDX.Vector3(-2f * num, 0f, 0f);
-							SlimDX.Vector3 a = new SlimDX.Vector3(referenceVector.v.X, 0f, referenceVector.v.Z);
-							SlimDX.Vector3 v2 = a - right2;
-							float length2 = v2.Length();
-							float angleBetweenTwoVectors2 = My3DUtil.GetAngleBetweenTwoVectors(a - right2, new SlimDX.Vector3(1f, 0f, 0f));
-							if (angleBetweenTwoVectors2 < Geometry.DegreeToRadian(85f))
+							SlimDX.Vector3 oppositeEdge = new SlimDX.Vector3(-2f * largerRadius, 0f, 0f);
+							SlimDX.Vector3 snapInPlane = new SlimDX.Vector3(snapInSideFrame.v.X, 0f, snapInSideFrame.v.Z);
+							SlimDX.Vector3 chordVector = snapInPlane - oppositeEdge;
+							float chordLength = chordVector.Length();
+							float chordAngle = My3DUtil.GetAngleBetweenTwoVectors(snapInPlane - oppositeEdge, new SlimDX.Vector3(1f, 0f, 0f));
+							if (chordAngle < Geometry.DegreeToRadian(85f))
 							{
 								// This is the same circle fit as the XY case, done in the XZ
 								// plane.
-								float num4 = length2 / 2f / (float)System.Math.Cos((double)angleBetweenTwoVectors2);
-								float num5 = right2.X + 2f * num4;
-								vector.X = num5;
-								vector.Y = 0f;
-								vector.Z = 0f;
+								float fittedRadius = chordLength / 2f / (float)System.Math.Cos((double)chordAngle);
+								float fittedFarEdgeX = oppositeEdge.X + 2f * fittedRadius;
+								sideMove.X = fittedFarEdgeX;
+								sideMove.Y = 0f;
+								sideMove.Z = 0f;
 							}
 						}
 						else if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
 						{
-							vector.Z = 0f;
-							vector.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - num;
+							sideMove.Z = 0f;
+							sideMove.Y = (float)System.Math.Sqrt((double)(snapInSideFrame.v.Y * snapInSideFrame.v.Y + snapInSideFrame.v.Z * snapInSideFrame.v.Z)) - largerRadius;
 						}
 						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1)
 						{
-							vector.X = 0f;
-							vector.Y = System.Math.Abs(referenceVector.v.Y) - num;
-							vector.Z = 0f;
+							sideMove.X = 0f;
+							sideMove.Y = System.Math.Abs(snapInSideFrame.v.Y) - largerRadius;
+							sideMove.Z = 0f;
 						}
 						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2)
 						{
-							vector.X = 0f;
-							vector.Y = System.Math.Abs(referenceVector.v.Z) - num;
-							vector.Z = 0f;
+							sideMove.X = 0f;
+							sideMove.Y = System.Math.Abs(snapInSideFrame.v.Z) - largerRadius;
+							sideMove.Z = 0f;
 						}
 						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
 						{
-							vector.X = referenceVector.v.X;
-							vector.Y = 0f;
-							vector.Z = 0f;
+							sideMove.X = snapInSideFrame.v.X;
+							sideMove.Y = 0f;
+							sideMove.Z = 0f;
 						}
 					}
 					else
@@ -1511,198 +1511,198 @@ namespace LanlaNor.AnimationDesign
 							// For side picks with the Y axis selected, the move is measured from
 							// half the height. CreatedCylinderHeight is always 0 here, so this is
 							// the raw |Y|.
-							vector.Y = System.Math.Abs(referenceVector.v.Y) - 0.5f * cylinderHeight;
+							sideMove.Y = System.Math.Abs(snapInSideFrame.v.Y) - 0.5f * cylinderHeight;
 						}
 						if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
 						{
-							vector.Z = 0f;
-							vector2.Z = 0f;
-							vector.X = (float)System.Math.Sqrt((double)(referenceVector.v.X * referenceVector.v.X + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia1;
-							vector2.X = (float)System.Math.Sqrt((double)(referenceVector.v.X * referenceVector.v.X + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia2;
+							sideMove.Z = 0f;
+							sideMoveR2.Z = 0f;
+							sideMove.X = (float)System.Math.Sqrt((double)(snapInSideFrame.v.X * snapInSideFrame.v.X + snapInSideFrame.v.Z * snapInSideFrame.v.Z)) - this.CreatedCylinderRadia1;
+							sideMoveR2.X = (float)System.Math.Sqrt((double)(snapInSideFrame.v.X * snapInSideFrame.v.X + snapInSideFrame.v.Z * snapInSideFrame.v.Z)) - this.CreatedCylinderRadia2;
 						}
 						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
 						{
-							vector.Z = 0f;
-							vector2.Z = 0f;
-							vector.X = System.Math.Abs(referenceVector.v.X);
-							vector2.X = System.Math.Abs(referenceVector.v.X);
+							sideMove.Z = 0f;
+							sideMoveR2.Z = 0f;
+							sideMove.X = System.Math.Abs(snapInSideFrame.v.X);
+							sideMoveR2.X = System.Math.Abs(snapInSideFrame.v.X);
 						}
 						else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2)
 						{
-							vector.X = 0f;
-							vector2.X = 0f;
-							vector.Z = -(System.Math.Abs(referenceVector.v.Z) - num);
-							vector2.Z = -(System.Math.Abs(referenceVector.v.Z) - num);
+							sideMove.X = 0f;
+							sideMoveR2.X = 0f;
+							sideMove.Z = -(System.Math.Abs(snapInSideFrame.v.Z) - largerRadius);
+							sideMoveR2.Z = -(System.Math.Abs(snapInSideFrame.v.Z) - largerRadius);
 						}
 					}
 				}
 			}
-			SlimDX.Vector3 vector3 = SlimDX.Vector3.Zero;
+			SlimDX.Vector3 centreOffset = SlimDX.Vector3.Zero;
 			if (this.bottomSideSelected)
 			{
-				if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+				if (System.Math.Abs(sideMove.Y) > 0.0001f * System.Math.Abs(sideMove.X) || System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X))
 				{
-					float num6;
-					if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+					float radius1Drag;
+					if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 					{
-						num6 = vector.Y;
+						radius1Drag = sideMove.Y;
 					}
 					else
 					{
-						num6 = -vector.Z;
+						radius1Drag = -sideMove.Z;
 					}
-					float num7;
-					if (System.Math.Abs(vector2.Y) > System.Math.Abs(vector2.Z))
+					float radius2Drag;
+					if (System.Math.Abs(sideMoveR2.Y) > System.Math.Abs(sideMoveR2.Z))
 					{
-						num7 = vector2.Y;
+						radius2Drag = sideMoveR2.Y;
 					}
 					else
 					{
-						num7 = -vector2.Z;
+						radius2Drag = -sideMoveR2.Z;
 					}
-					float num8 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num6);
-					float num9 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num7);
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radius1Drag);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radius2Drag);
 					// The ratio lock here is also skipped when the Alt cycler is active. In that
 					// mode only one radius is edited.
 					if (!altCyclerActive && isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
-							num9 = this.kR1 * num8;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num8 = this.kR2 * num9;
+							newRadius1 = this.kR2 * newRadius2;
 						}
 					}
 					// With the Alt cycler active, top edits only radius 1 and bottom only radius
 					// 2. Without it, both are written.
 					if (!altCyclerActive || this.topSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num8;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
 					}
 					if (!altCyclerActive || this.bottomSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num9;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 					}
 				}
 			}
-			else if (this.topSideSelected && (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X)))
+			else if (this.topSideSelected && (System.Math.Abs(sideMove.Y) > 0.0001f * System.Math.Abs(sideMove.X) || System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X)))
 			{
-				float num10;
-				if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+				float radius1Drag;
+				if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 				{
-					num10 = vector.Y;
+					radius1Drag = sideMove.Y;
 				}
 				else
 				{
-					num10 = -vector.Z;
+					radius1Drag = -sideMove.Z;
 				}
-				float num11;
-				if (System.Math.Abs(vector2.Y) > System.Math.Abs(vector2.Z))
+				float radius2Drag;
+				if (System.Math.Abs(sideMoveR2.Y) > System.Math.Abs(sideMoveR2.Z))
 				{
-					num11 = vector2.Y;
+					radius2Drag = sideMoveR2.Y;
 				}
 				else
 				{
-					num11 = -vector2.Z;
+					radius2Drag = -sideMoveR2.Z;
 				}
-				float num12 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num10);
-				float num13 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num11);
+				float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radius1Drag);
+				float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radius2Drag);
 				if (!altCyclerActive && isAnyButtonDown)
 				{
 					if (this.kR1 < this.kR2)
 					{
-						num13 = this.kR1 * num12;
+						newRadius2 = this.kR1 * newRadius1;
 					}
 					else
 					{
-						num12 = this.kR2 * num13;
+						newRadius1 = this.kR2 * newRadius2;
 					}
 				}
 				if (!altCyclerActive || this.topSideSelected)
 				{
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num12;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
 				}
 				if (!altCyclerActive || this.bottomSideSelected)
 				{
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num13;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
 			}
 			else if (this.leftSideSelected)
 			{
 				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
 				{
-					float num14 = 2f * num;
-					float num15 = 0f;
-					bool flag2 = false;
-					if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+					float oldWidth = 2f * largerRadius;
+					float alongRadius = 0f;
+					bool hasAlongDrag = false;
+					if (System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Y) && System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Z))
 					{
 						// Left side: the side frame is turned 180°, so the drag is mirrored. The
 						// width works out to X + 2·r while -X stays below 2·r. With r = 1 and X =
 						// 0.5, the width is 2.5 and the centre shift is 0.5·(1 - 2.5 + 1) = -0.25
 						// along local X.
-						float num16 = -(System.Math.Min(-vector.X, num14) - 0.5f * num14) + 0.5f * num14;
-						if (num16 < 0f)
+						float newWidth = -(System.Math.Min(-sideMove.X, oldWidth) - 0.5f * oldWidth) + 0.5f * oldWidth;
+						if (newWidth < 0f)
 						{
-							num16 = 0f;
+							newWidth = 0f;
 						}
 						if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
 						{
 							// Dragging the left side past the right edge toggles the held side and
 							// clamps the width to 0, mirroring the right-side case.
-							bool flag3 = -vector.X > num14;
-							this.HandleSideToggle(flag3 && refVMove == null);
-							if (flag3)
+							bool passedOppositeEdge = -sideMove.X > oldWidth;
+							this.HandleSideToggle(passedOppositeEdge && refVMove == null);
+							if (passedOppositeEdge)
 							{
-								num16 = 0f;
+								newWidth = 0f;
 							}
 						}
-						num15 = 0.5f * num16;
-						flag2 = true;
+						alongRadius = 0.5f * newWidth;
+						hasAlongDrag = true;
 					}
-					float num17 = 0f;
-					bool flag4 = false;
-					if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+					float acrossRadius = 0f;
+					bool hasAcrossDrag = false;
+					if (System.Math.Abs(sideMove.Y) > 0.0001f * System.Math.Abs(sideMove.X) || System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X))
 					{
-						float num18;
-						if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+						float acrossDrag;
+						if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 						{
-							num18 = vector.Y;
+							acrossDrag = sideMove.Y;
 						}
 						else
 						{
-							num18 = -vector.Z;
+							acrossDrag = -sideMove.Z;
 						}
 						// A drag across the side direction resizes radially: the larger radius
 						// plus the drag, clamped to 0.
-						num17 = System.Math.Max(0f, num + num18);
-						flag4 = true;
+						acrossRadius = System.Math.Max(0f, largerRadius + acrossDrag);
+						hasAcrossDrag = true;
 					}
 					// When both the along-side and across-side components are present, the larger
 					// resulting radius wins. Otherwise the component that was present is used.
-					float num19 = System.Math.Max(num15, num17);
-					if (flag2 && flag4)
+					float newLargerRadius = System.Math.Max(alongRadius, acrossRadius);
+					if (hasAlongDrag && hasAcrossDrag)
 					{
-						num19 = System.Math.Max(num15, num17);
+						newLargerRadius = System.Math.Max(alongRadius, acrossRadius);
 					}
-					else if (flag2)
+					else if (hasAlongDrag)
 					{
-						num19 = num15;
+						newLargerRadius = alongRadius;
 					}
-					else if (flag4)
+					else if (hasAcrossDrag)
 					{
-						num19 = num17;
+						newLargerRadius = acrossRadius;
 					}
-					if (flag2 || flag4)
+					if (hasAlongDrag || hasAcrossDrag)
 					{
-						float num20 = 0.5f * (0.5f * num14 - 2f * num19 + 0.5f * num14);
-						vector3 = new SlimDX.Vector3(num20, 0f, 0f);
+						float centreShift = 0.5f * (0.5f * oldWidth - 2f * newLargerRadius + 0.5f * oldWidth);
+						centreOffset = new SlimDX.Vector3(centreShift, 0f, 0f);
 						// The change to the larger radius is added to both radii, so their
 						// difference is kept before any ratio locking.
-						float num21 = num19 - num;
-						float num22 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num21);
-						float num23 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num21);
+						float radiusChange = newLargerRadius - largerRadius;
+						float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+						float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 						// While a mouse button is held, the radii keep the ratio recorded at
 						// creation (kR1/kR2). Typed values skip this lock.
 						if (isAnyButtonDown)
@@ -1712,510 +1712,510 @@ namespace LanlaNor.AnimationDesign
 							// kR2 = 2, so r2 = 0.5·r1.
 							if (this.kR1 < this.kR2)
 							{
-								num23 = this.kR1 * num22;
+								newRadius2 = this.kR1 * newRadius1;
 							}
 							else
 							{
-								num22 = this.kR2 * num23;
+								newRadius1 = this.kR2 * newRadius2;
 							}
 						}
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num22;
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num23;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 					}
 				}
-				else if (System.Math.Abs(vector.Z) > System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.Y))
+				else if (System.Math.Abs(sideMove.Z) > System.Math.Abs(sideMove.X) && System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X) && System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.Y))
 				{
-					float num24 = 2f * num;
-					float num25 = System.Math.Min(vector.Z, 0.5f * num24) - 0.5f * num24;
-					float num26 = -num25 + 0.5f * num24;
-					float num27 = 0.5f * (num25 + 0.5f * num24);
-					if (num26 < 0f)
+					float oldWidth = 2f * largerRadius;
+					float edgeMove = System.Math.Min(sideMove.Z, 0.5f * oldWidth) - 0.5f * oldWidth;
+					float newWidth = -edgeMove + 0.5f * oldWidth;
+					float centreShift = 0.5f * (edgeMove + 0.5f * oldWidth);
+					if (newWidth < 0f)
 					{
-						num26 = 0f;
-						num27 = num25;
+						newWidth = 0f;
+						centreShift = edgeMove;
 					}
-					vector3 = new SlimDX.Vector3(num27, 0f, 0f);
-					float num28 = 0.5f * num26 - num;
-					float num29 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num28);
-					float num30 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num28);
+					centreOffset = new SlimDX.Vector3(centreShift, 0f, 0f);
+					float radiusChange = 0.5f * newWidth - largerRadius;
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 					if (isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
-							num30 = this.kR1 * num29;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num29 = this.kR2 * num30;
+							newRadius1 = this.kR2 * newRadius2;
 						}
 					}
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num29;
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num30;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
-				else if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+				else if (System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Y) && System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Z))
 				{
-					float num31 = 2f * num;
-					float num32 = System.Math.Min(-vector.X, 0.5f * num31) - 0.5f * num31;
-					float num33 = -num32 + 0.5f * num31;
-					float num34 = 0.5f * (num32 + 0.5f * num31);
-					if (num33 < 0f)
+					float oldWidth = 2f * largerRadius;
+					float edgeMove = System.Math.Min(-sideMove.X, 0.5f * oldWidth) - 0.5f * oldWidth;
+					float newWidth = -edgeMove + 0.5f * oldWidth;
+					float centreShift = 0.5f * (edgeMove + 0.5f * oldWidth);
+					if (newWidth < 0f)
 					{
-						num33 = 0f;
-						num34 = num32;
+						newWidth = 0f;
+						centreShift = edgeMove;
 					}
-					vector3 = new SlimDX.Vector3(num34, 0f, 0f);
-					float num35 = 0.5f * num33 - num;
-					float num36 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num35);
-					float num37 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num35);
+					centreOffset = new SlimDX.Vector3(centreShift, 0f, 0f);
+					float radiusChange = 0.5f * newWidth - largerRadius;
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 					if (isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
-							num37 = this.kR1 * num36;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num36 = this.kR2 * num37;
+							newRadius1 = this.kR2 * newRadius2;
 						}
 					}
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num36;
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num37;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
 			}
 			else if (this.rightSideSelected)
 			{
 				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
 				{
-					float num38 = 2f * num;
-					float num39 = 0f;
-					bool flag5 = false;
-					if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+					float oldWidth = 2f * largerRadius;
+					float alongRadius = 0f;
+					bool hasAlongDrag = false;
+					if (System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Y) && System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Z))
 					{
 						// Right side: the new full width is the drag plus the old width 2·r, and
 						// it cannot drop below 0. With r = 1 and a drag of 0.5, the width is 2.5,
 						// the radius becomes 1.25, and the centre moves 0.5·(2.5 - 2) = 0.25. The
 						// left edge therefore stays at -1.
-						float num40 = System.Math.Max(vector.X, -num38) + 0.5f * num38 + 0.5f * num38;
-						if (num40 < 0f)
+						float newWidth = System.Math.Max(sideMove.X, -oldWidth) + 0.5f * oldWidth + 0.5f * oldWidth;
+						if (newWidth < 0f)
 						{
-							num40 = 0f;
+							newWidth = 0f;
 						}
 						if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
 						{
 							// A drag past the opposite edge flips which side is held. The width is
 							// then clamped to 0 for this update. The toggle is only requested for
 							// live drags (refVMove is null), not for typed values.
-							bool flag6 = vector.X < -num38;
-							this.HandleSideToggle(flag6 && refVMove == null);
-							if (flag6)
+							bool passedOppositeEdge = sideMove.X < -oldWidth;
+							this.HandleSideToggle(passedOppositeEdge && refVMove == null);
+							if (passedOppositeEdge)
 							{
-								num40 = 0f;
+								newWidth = 0f;
 							}
 						}
-						num39 = 0.5f * num40;
-						flag5 = true;
+						alongRadius = 0.5f * newWidth;
+						hasAlongDrag = true;
 					}
-					float num41 = 0f;
-					bool flag7 = false;
-					if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+					float acrossRadius = 0f;
+					bool hasAcrossDrag = false;
+					if (System.Math.Abs(sideMove.Y) > 0.0001f * System.Math.Abs(sideMove.X) || System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X))
 					{
-						float num42;
-						if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+						float acrossDrag;
+						if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 						{
-							num42 = vector.Y;
+							acrossDrag = sideMove.Y;
 						}
 						else
 						{
-							num42 = -vector.Z;
+							acrossDrag = -sideMove.Z;
 						}
-						num41 = System.Math.Max(0f, num + num42);
-						flag7 = true;
+						acrossRadius = System.Math.Max(0f, largerRadius + acrossDrag);
+						hasAcrossDrag = true;
 					}
-					float num43 = System.Math.Max(num39, num41);
-					if (flag5 && flag7)
+					float newLargerRadius = System.Math.Max(alongRadius, acrossRadius);
+					if (hasAlongDrag && hasAcrossDrag)
 					{
-						num43 = System.Math.Max(num39, num41);
+						newLargerRadius = System.Math.Max(alongRadius, acrossRadius);
 					}
-					else if (flag5)
+					else if (hasAlongDrag)
 					{
-						num43 = num39;
+						newLargerRadius = alongRadius;
 					}
-					else if (flag7)
+					else if (hasAcrossDrag)
 					{
-						num43 = num41;
+						newLargerRadius = acrossRadius;
 					}
-					if (flag5 || flag7)
+					if (hasAlongDrag || hasAcrossDrag)
 					{
-						float num44 = 2f * num43;
-						float num45 = 0.5f * (num44 - 0.5f * num38 - 0.5f * num38);
-						vector3 = new SlimDX.Vector3(num45, 0f, 0f);
-						float num46 = num43 - num;
-						float num47 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num46);
-						float num48 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num46);
+						float newWidth = 2f * newLargerRadius;
+						float centreShift = 0.5f * (newWidth - 0.5f * oldWidth - 0.5f * oldWidth);
+						centreOffset = new SlimDX.Vector3(centreShift, 0f, 0f);
+						float radiusChange = newLargerRadius - largerRadius;
+						float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+						float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 						if (isAnyButtonDown)
 						{
 							if (this.kR1 < this.kR2)
 							{
-								num48 = this.kR1 * num47;
+								newRadius2 = this.kR1 * newRadius1;
 							}
 							else
 							{
-								num47 = this.kR2 * num48;
+								newRadius1 = this.kR2 * newRadius2;
 							}
 						}
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num47;
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num48;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 					}
 				}
-				else if (System.Math.Abs(vector.Z) > System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.Y))
+				else if (System.Math.Abs(sideMove.Z) > System.Math.Abs(sideMove.X) && System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X) && System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.Y))
 				{
-					float num49 = 2f * num;
-					float num50 = System.Math.Max(-vector.Z, -0.5f * num49) + 0.5f * num49;
-					float num51 = num50 + 0.5f * num49;
-					float num52 = 0.5f * (num50 - 0.5f * num49);
-					if (num51 < 0f)
+					float oldWidth = 2f * largerRadius;
+					float edgeMove = System.Math.Max(-sideMove.Z, -0.5f * oldWidth) + 0.5f * oldWidth;
+					float newWidth = edgeMove + 0.5f * oldWidth;
+					float centreShift = 0.5f * (edgeMove - 0.5f * oldWidth);
+					if (newWidth < 0f)
 					{
-						num51 = 0f;
-						num52 = num50;
+						newWidth = 0f;
+						centreShift = edgeMove;
 					}
-					vector3 = new SlimDX.Vector3(num52, 0f, 0f);
-					float num53 = 0.5f * num51 - num;
-					float num54 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num53);
-					float num55 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num53);
+					centreOffset = new SlimDX.Vector3(centreShift, 0f, 0f);
+					float radiusChange = 0.5f * newWidth - largerRadius;
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 					if (isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
-							num55 = this.kR1 * num54;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num54 = this.kR2 * num55;
+							newRadius1 = this.kR2 * newRadius2;
 						}
 					}
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num54;
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num55;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
-				else if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+				else if (System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Y) && System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Z))
 				{
-					float num56 = 2f * num;
-					float num57 = System.Math.Max(vector.X, -0.5f * num56) + 0.5f * num56;
-					float num58 = num57 + 0.5f * num56;
-					float num59 = 0.5f * (num57 - 0.5f * num56);
-					if (num58 < 0f)
+					float oldWidth = 2f * largerRadius;
+					float edgeMove = System.Math.Max(sideMove.X, -0.5f * oldWidth) + 0.5f * oldWidth;
+					float newWidth = edgeMove + 0.5f * oldWidth;
+					float centreShift = 0.5f * (edgeMove - 0.5f * oldWidth);
+					if (newWidth < 0f)
 					{
-						num58 = 0f;
-						num59 = num57;
+						newWidth = 0f;
+						centreShift = edgeMove;
 					}
-					vector3 = new SlimDX.Vector3(num59, 0f, 0f);
-					float num60 = 0.5f * num58 - num;
-					float num61 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num60);
-					float num62 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num60);
+					centreOffset = new SlimDX.Vector3(centreShift, 0f, 0f);
+					float radiusChange = 0.5f * newWidth - largerRadius;
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 					if (isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
-							num62 = this.kR1 * num61;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num61 = this.kR2 * num62;
+							newRadius1 = this.kR2 * newRadius2;
 						}
 					}
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num61;
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num62;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
 			}
 			else if (this.frontSideSelected)
 			{
 				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
 				{
-					float num63 = 2f * num;
-					float num64 = 0f;
-					bool flag8 = false;
-					if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+					float oldWidth = 2f * largerRadius;
+					float alongRadius = 0f;
+					bool hasAlongDrag = false;
+					if (System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Y) && System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Z))
 					{
-						float num65 = -(System.Math.Min(-vector.X, num63) - 0.5f * num63) + 0.5f * num63;
-						if (num65 < 0f)
+						float newWidth = -(System.Math.Min(-sideMove.X, oldWidth) - 0.5f * oldWidth) + 0.5f * oldWidth;
+						if (newWidth < 0f)
 						{
-							num65 = 0f;
+							newWidth = 0f;
 						}
 						if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
 						{
-							bool flag9 = -vector.X > num63;
-							this.HandleSideToggle(flag9 && refVMove == null);
-							if (flag9)
+							bool passedOppositeEdge = -sideMove.X > oldWidth;
+							this.HandleSideToggle(passedOppositeEdge && refVMove == null);
+							if (passedOppositeEdge)
 							{
-								num65 = 0f;
+								newWidth = 0f;
 							}
 						}
-						num64 = 0.5f * num65;
-						flag8 = true;
+						alongRadius = 0.5f * newWidth;
+						hasAlongDrag = true;
 					}
-					float num66 = 0f;
-					bool flag10 = false;
-					if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+					float acrossRadius = 0f;
+					bool hasAcrossDrag = false;
+					if (System.Math.Abs(sideMove.Y) > 0.0001f * System.Math.Abs(sideMove.X) || System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X))
 					{
-						float num67;
-						if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+						float acrossDrag;
+						if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 						{
-							num67 = vector.Y;
+							acrossDrag = sideMove.Y;
 						}
 						else
 						{
-							num67 = -vector.Z;
+							acrossDrag = -sideMove.Z;
 						}
-						num66 = System.Math.Max(0f, num + num67);
-						flag10 = true;
+						acrossRadius = System.Math.Max(0f, largerRadius + acrossDrag);
+						hasAcrossDrag = true;
 					}
-					float num68 = System.Math.Max(num64, num66);
-					if (flag8 && flag10)
+					float newLargerRadius = System.Math.Max(alongRadius, acrossRadius);
+					if (hasAlongDrag && hasAcrossDrag)
 					{
-						num68 = System.Math.Max(num64, num66);
+						newLargerRadius = System.Math.Max(alongRadius, acrossRadius);
 					}
-					else if (flag8)
+					else if (hasAlongDrag)
 					{
-						num68 = num64;
+						newLargerRadius = alongRadius;
 					}
-					else if (flag10)
+					else if (hasAcrossDrag)
 					{
-						num68 = num66;
+						newLargerRadius = acrossRadius;
 					}
-					if (flag8 || flag10)
+					if (hasAlongDrag || hasAcrossDrag)
 					{
-						float num69 = 0.5f * (0.5f * num63 - 2f * num68 + 0.5f * num63);
-						vector3 = new SlimDX.Vector3(0f, 0f, num69);
-						float num70 = num68 - num;
-						float num71 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num70);
-						float num72 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num70);
+						float centreShift = 0.5f * (0.5f * oldWidth - 2f * newLargerRadius + 0.5f * oldWidth);
+						centreOffset = new SlimDX.Vector3(0f, 0f, centreShift);
+						float radiusChange = newLargerRadius - largerRadius;
+						float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+						float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 						if (isAnyButtonDown)
 						{
 							if (this.kR1 < this.kR2)
 							{
-								num72 = this.kR1 * num71;
+								newRadius2 = this.kR1 * newRadius1;
 							}
 							else
 							{
-								num71 = this.kR2 * num72;
+								newRadius1 = this.kR2 * newRadius2;
 							}
 						}
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num71;
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num72;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 					}
 				}
-				else if (System.Math.Abs(vector.Z) > System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.Y))
+				else if (System.Math.Abs(sideMove.Z) > System.Math.Abs(sideMove.X) && System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X) && System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.Y))
 				{
-					float num73 = 2f * num;
-					float num74 = System.Math.Min(vector.Z, 0.5f * num73) - 0.5f * num73;
-					float num75 = -num74 + 0.5f * num73;
-					float num76 = 0.5f * (num74 + 0.5f * num73);
-					if (num75 < 0f)
+					float oldWidth = 2f * largerRadius;
+					float edgeMove = System.Math.Min(sideMove.Z, 0.5f * oldWidth) - 0.5f * oldWidth;
+					float newWidth = -edgeMove + 0.5f * oldWidth;
+					float centreShift = 0.5f * (edgeMove + 0.5f * oldWidth);
+					if (newWidth < 0f)
 					{
-						num75 = 0f;
-						num76 = num74;
+						newWidth = 0f;
+						centreShift = edgeMove;
 					}
-					vector3 = new SlimDX.Vector3(0f, 0f, num76);
-					float num77 = 0.5f * num75 - num;
-					float num78 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num77);
-					float num79 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num77);
+					centreOffset = new SlimDX.Vector3(0f, 0f, centreShift);
+					float radiusChange = 0.5f * newWidth - largerRadius;
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 					if (isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
-							num79 = this.kR1 * num78;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num78 = this.kR2 * num79;
+							newRadius1 = this.kR2 * newRadius2;
 						}
 					}
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num78;
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num79;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
-				else if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+				else if (System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Y) && System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Z))
 				{
-					float num80 = 2f * num;
-					float num81 = System.Math.Min(-vector.X, 0.5f * num80) - 0.5f * num80;
-					float num82 = -num81 + 0.5f * num80;
-					float num83 = 0.5f * (num81 + 0.5f * num80);
-					if (num82 < 0f)
+					float oldWidth = 2f * largerRadius;
+					float edgeMove = System.Math.Min(-sideMove.X, 0.5f * oldWidth) - 0.5f * oldWidth;
+					float newWidth = -edgeMove + 0.5f * oldWidth;
+					float centreShift = 0.5f * (edgeMove + 0.5f * oldWidth);
+					if (newWidth < 0f)
 					{
-						num82 = 0f;
-						num83 = num81;
+						newWidth = 0f;
+						centreShift = edgeMove;
 					}
-					vector3 = new SlimDX.Vector3(0f, 0f, num83);
-					float num84 = 0.5f * num82 - num;
-					float num85 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num84);
-					float num86 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num84);
+					centreOffset = new SlimDX.Vector3(0f, 0f, centreShift);
+					float radiusChange = 0.5f * newWidth - largerRadius;
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 					if (isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
-							num86 = this.kR1 * num85;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num85 = this.kR2 * num86;
+							newRadius1 = this.kR2 * newRadius2;
 						}
 					}
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num85;
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num86;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
 			}
 			else if (this.backSideSelected)
 			{
 				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
 				{
-					float num87 = 2f * num;
-					float num88 = 0f;
-					bool flag11 = false;
-					if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+					float oldWidth = 2f * largerRadius;
+					float alongRadius = 0f;
+					bool hasAlongDrag = false;
+					if (System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Y) && System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Z))
 					{
-						float num89 = System.Math.Max(vector.X, -num87) + 0.5f * num87 + 0.5f * num87;
-						if (num89 < 0f)
+						float newWidth = System.Math.Max(sideMove.X, -oldWidth) + 0.5f * oldWidth + 0.5f * oldWidth;
+						if (newWidth < 0f)
 						{
-							num89 = 0f;
+							newWidth = 0f;
 						}
 						if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
 						{
-							bool flag12 = vector.X < -num87;
-							this.HandleSideToggle(flag12 && refVMove == null);
-							if (flag12)
+							bool passedOppositeEdge = sideMove.X < -oldWidth;
+							this.HandleSideToggle(passedOppositeEdge && refVMove == null);
+							if (passedOppositeEdge)
 							{
-								num89 = 0f;
+								newWidth = 0f;
 							}
 						}
-						num88 = 0.5f * num89;
-						flag11 = true;
+						alongRadius = 0.5f * newWidth;
+						hasAlongDrag = true;
 					}
-					float num90 = 0f;
-					bool flag13 = false;
-					if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+					float acrossRadius = 0f;
+					bool hasAcrossDrag = false;
+					if (System.Math.Abs(sideMove.Y) > 0.0001f * System.Math.Abs(sideMove.X) || System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X))
 					{
-						float num91;
-						if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+						float acrossDrag;
+						if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 						{
-							num91 = vector.Y;
+							acrossDrag = sideMove.Y;
 						}
 						else
 						{
-							num91 = -vector.Z;
+							acrossDrag = -sideMove.Z;
 						}
-						num90 = System.Math.Max(0f, num + num91);
-						flag13 = true;
+						acrossRadius = System.Math.Max(0f, largerRadius + acrossDrag);
+						hasAcrossDrag = true;
 					}
-					float num92 = System.Math.Max(num88, num90);
-					if (flag11 && flag13)
+					float newLargerRadius = System.Math.Max(alongRadius, acrossRadius);
+					if (hasAlongDrag && hasAcrossDrag)
 					{
-						num92 = System.Math.Max(num88, num90);
+						newLargerRadius = System.Math.Max(alongRadius, acrossRadius);
 					}
-					else if (flag11)
+					else if (hasAlongDrag)
 					{
-						num92 = num88;
+						newLargerRadius = alongRadius;
 					}
-					else if (flag13)
+					else if (hasAcrossDrag)
 					{
-						num92 = num90;
+						newLargerRadius = acrossRadius;
 					}
-					if (flag11 || flag13)
+					if (hasAlongDrag || hasAcrossDrag)
 					{
-						float num93 = 2f * num92;
-						float num94 = 0.5f * (num93 - 0.5f * num87 - 0.5f * num87);
-						vector3 = new SlimDX.Vector3(0f, 0f, num94);
-						float num95 = num92 - num;
-						float num96 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num95);
-						float num97 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num95);
+						float newWidth = 2f * newLargerRadius;
+						float centreShift = 0.5f * (newWidth - 0.5f * oldWidth - 0.5f * oldWidth);
+						centreOffset = new SlimDX.Vector3(0f, 0f, centreShift);
+						float radiusChange = newLargerRadius - largerRadius;
+						float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+						float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 						if (isAnyButtonDown)
 						{
 							if (this.kR1 < this.kR2)
 							{
-								num97 = this.kR1 * num96;
+								newRadius2 = this.kR1 * newRadius1;
 							}
 							else
 							{
-								num96 = this.kR2 * num97;
+								newRadius1 = this.kR2 * newRadius2;
 							}
 						}
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num96;
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num97;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 					}
 				}
-				else if (System.Math.Abs(vector.Z) > System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X) && System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.Y))
+				else if (System.Math.Abs(sideMove.Z) > System.Math.Abs(sideMove.X) && System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X) && System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.Y))
 				{
-					float num98 = 2f * num;
-					float num99 = System.Math.Max(-vector.Z, -0.5f * num98) + 0.5f * num98;
-					float num100 = num99 + 0.5f * num98;
-					float num101 = 0.5f * (num99 - 0.5f * num98);
-					if (num100 < 0f)
+					float oldWidth = 2f * largerRadius;
+					float edgeMove = System.Math.Max(-sideMove.Z, -0.5f * oldWidth) + 0.5f * oldWidth;
+					float newWidth = edgeMove + 0.5f * oldWidth;
+					float centreShift = 0.5f * (edgeMove - 0.5f * oldWidth);
+					if (newWidth < 0f)
 					{
-						num100 = 0f;
-						num101 = num99;
+						newWidth = 0f;
+						centreShift = edgeMove;
 					}
-					vector3 = new SlimDX.Vector3(0f, 0f, num101);
-					float num102 = 0.5f * num100 - num;
-					float num103 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num102);
-					float num104 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num102);
+					centreOffset = new SlimDX.Vector3(0f, 0f, centreShift);
+					float radiusChange = 0.5f * newWidth - largerRadius;
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 					if (isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
-							num104 = this.kR1 * num103;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num103 = this.kR2 * num104;
+							newRadius1 = this.kR2 * newRadius2;
 						}
 					}
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num103;
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num104;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
-				else if (System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Y) && System.Math.Abs(vector.X) > 0.0001f * System.Math.Abs(vector.Z))
+				else if (System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Y) && System.Math.Abs(sideMove.X) > 0.0001f * System.Math.Abs(sideMove.Z))
 				{
-					float num105 = 2f * num;
-					float num106 = System.Math.Max(vector.X, -0.5f * num105) + 0.5f * num105;
-					float num107 = num106 + 0.5f * num105;
-					float num108 = 0.5f * (num106 - 0.5f * num105);
-					if (num107 < 0f)
+					float oldWidth = 2f * largerRadius;
+					float edgeMove = System.Math.Max(sideMove.X, -0.5f * oldWidth) + 0.5f * oldWidth;
+					float newWidth = edgeMove + 0.5f * oldWidth;
+					float centreShift = 0.5f * (edgeMove - 0.5f * oldWidth);
+					if (newWidth < 0f)
 					{
-						num107 = 0f;
-						num108 = num106;
+						newWidth = 0f;
+						centreShift = edgeMove;
 					}
-					vector3 = new SlimDX.Vector3(0f, 0f, num108);
-					float num109 = 0.5f * num107 - num;
-					float num110 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num109);
-					float num111 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num109);
+					centreOffset = new SlimDX.Vector3(0f, 0f, centreShift);
+					float radiusChange = 0.5f * newWidth - largerRadius;
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusChange);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusChange);
 					if (isAnyButtonDown)
 					{
 						if (this.kR1 < this.kR2)
 						{
-							num111 = this.kR1 * num110;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num110 = this.kR2 * num111;
+							newRadius1 = this.kR2 * newRadius2;
 						}
 					}
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num110;
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num111;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
 			}
 			// baseMatrix is read before OnObjectParamValueChanged and written back when there is
 			// no centre shift. This keeps the object in place while the mesh is rebuilt.
 			SlimDX.Matrix baseMatrix = this.createdCharacter.character.baseMatrix;
 			this.OnObjectParamValueChanged();
-			if (vector3 == SlimDX.Vector3.Zero)
+			if (centreOffset == SlimDX.Vector3.Zero)
 			{
 				this.createdCharacter.character.baseMatrix = baseMatrix;
 				return;
 			}
 			// The centre shift is computed in the component's local frame. It is turned into world
 			// space before it replaces the translation row of the base matrix.
-			vector3 = SlimDX.Vector3.TransformCoordinate(vector3, combinedTransformationMatrix);
-			SlimDX.Matrix baseMatrix2 = this.createdCharacter.character.baseMatrix;
-			baseMatrix2.M41 = vector3.X;
-			baseMatrix2.M42 = vector3.Y;
-			baseMatrix2.M43 = vector3.Z;
-			this.createdCharacter.character.baseMatrix = baseMatrix2;
+			centreOffset = SlimDX.Vector3.TransformCoordinate(centreOffset, combinedTransformationMatrix);
+			SlimDX.Matrix movedBaseMatrix = this.createdCharacter.character.baseMatrix;
+			movedBaseMatrix.M41 = centreOffset.X;
+			movedBaseMatrix.M42 = centreOffset.Y;
+			movedBaseMatrix.M43 = centreOffset.Z;
+			this.createdCharacter.character.baseMatrix = movedBaseMatrix;
 			this.createdCharacter.character.UpdateFrameMatrices();
 		}
 
