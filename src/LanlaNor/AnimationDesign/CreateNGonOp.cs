@@ -1072,34 +1072,34 @@ namespace LanlaNor.AnimationDesign
 			{
 				snapPt.v = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			}
-			SlimDX.Matrix matrix = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
-			SlimDX.Vector3 point = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(matrix));
+			SlimDX.Matrix sideMatrix = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			SlimDX.Vector3 sideMove = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(sideMatrix));
 			bool altCyclerActive = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			if (snapPt != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
 			{
-				SlimDX.Vector3 vector = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(matrix));
-				float num = -1f;
+				SlimDX.Vector3 snapInSideFrame = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(sideMatrix));
+				float snappedRadius = -1f;
 				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
 				{
-					num = System.Math.Abs(vector.Y);
+					snappedRadius = System.Math.Abs(snapInSideFrame.Y);
 				}
 				else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 < 0)
 				{
-					num = System.Math.Abs(vector.Z);
+					snappedRadius = System.Math.Abs(snapInSideFrame.Z);
 				}
 				else if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2) || (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1))
 				{
-					num = (float)System.Math.Sqrt((double)(vector.Y * vector.Y + vector.Z * vector.Z));
+					snappedRadius = (float)System.Math.Sqrt((double)(snapInSideFrame.Y * snapInSideFrame.Y + snapInSideFrame.Z * snapInSideFrame.Z));
 				}
-				if (num >= 0f)
+				if (snappedRadius >= 0f)
 				{
 					if (!altCyclerActive || this.topSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, num);
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, snappedRadius);
 					}
 					if (!altCyclerActive || this.bottomSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, num);
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, snappedRadius);
 					}
 					this.OnObjectParamValueChanged();
 					return;
@@ -1110,42 +1110,42 @@ namespace LanlaNor.AnimationDesign
 			{
 				if (snapPt != null || (System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.X) && System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.Z)))
 				{
-					float cylinderHeight = this.CreatedCylinderHeight;
-					float num7 = System.Math.Max(v.Y, -0.5f * cylinderHeight) + 0.5f * cylinderHeight;
+					float oldHeight = this.CreatedCylinderHeight;
+					float edgeMove = System.Math.Max(v.Y, -0.5f * oldHeight) + 0.5f * oldHeight;
 					if (snapPt != null)
 					{
-						num7 = snapPt.v.Y;
+						edgeMove = snapPt.v.Y;
 					}
-					float cylinderHeight2 = num7 + 0.5f * cylinderHeight;
-					float num8 = 0.5f * (num7 - 0.5f * cylinderHeight);
-					if (cylinderHeight2 < 0f)
+					float newHeight = edgeMove + 0.5f * oldHeight;
+					float centreShift = 0.5f * (edgeMove - 0.5f * oldHeight);
+					if (newHeight < 0f)
 					{
-						cylinderHeight2 = 0f;
-						num8 = num7;
+						newHeight = 0f;
+						centreShift = edgeMove;
 					}
-					center = new SlimDX.Vector3(0f, num8, 0f);
-					this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(1, cylinderHeight2);
+					center = new SlimDX.Vector3(0f, centreShift, 0f);
+					this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(1, newHeight);
 				}
 				if (System.Math.Abs(v.X) > 0.0001f * System.Math.Abs(v.Y) || System.Math.Abs(v.Z) > 0.0001f * System.Math.Abs(v.Y))
 				{
-					float num9;
-					if (System.Math.Abs(point.Y) > System.Math.Abs(point.Z))
+					float radiusDrag;
+					if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 					{
-						num9 = point.Y;
+						radiusDrag = sideMove.Y;
 					}
 					else
 					{
-						num9 = -point.Z;
+						radiusDrag = -sideMove.Z;
 					}
-					float num10 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num9);
-					float num11 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num9);
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusDrag);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusDrag);
 					if (!altCyclerActive || this.topSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, num10);
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, newRadius1);
 					}
 					if (!altCyclerActive || this.bottomSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, num11);
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, newRadius2);
 					}
 				}
 			}
@@ -1153,42 +1153,42 @@ namespace LanlaNor.AnimationDesign
 			{
 				if (snapPt != null || (System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.X) && System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.Z)))
 				{
-					float cylinderHeight3 = this.CreatedCylinderHeight;
-					float num12 = System.Math.Min(v.Y, 0.5f * cylinderHeight3) - 0.5f * cylinderHeight3;
+					float oldHeight = this.CreatedCylinderHeight;
+					float edgeMove = System.Math.Min(v.Y, 0.5f * oldHeight) - 0.5f * oldHeight;
 					if (snapPt != null)
 					{
-						num12 = snapPt.v.Y;
+						edgeMove = snapPt.v.Y;
 					}
-					float cylinderHeight4 = -num12 + 0.5f * cylinderHeight3;
-					float num13 = 0.5f * (num12 + 0.5f * cylinderHeight3);
-					if (cylinderHeight4 < 0f)
+					float newHeight = -edgeMove + 0.5f * oldHeight;
+					float centreShift = 0.5f * (edgeMove + 0.5f * oldHeight);
+					if (newHeight < 0f)
 					{
-						cylinderHeight4 = 0f;
-						num13 = num12;
+						newHeight = 0f;
+						centreShift = edgeMove;
 					}
-					center = new SlimDX.Vector3(0f, num13, 0f);
-					this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(1, cylinderHeight4);
+					center = new SlimDX.Vector3(0f, centreShift, 0f);
+					this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(1, newHeight);
 				}
 				if (System.Math.Abs(v.X) > 0.0001f * System.Math.Abs(v.Y) || System.Math.Abs(v.Z) > 0.0001f * System.Math.Abs(v.Y))
 				{
-					float num14;
-					if (System.Math.Abs(point.Y) > System.Math.Abs(point.Z))
+					float radiusDrag;
+					if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 					{
-						num14 = point.Y;
+						radiusDrag = sideMove.Y;
 					}
 					else
 					{
-						num14 = -point.Z;
+						radiusDrag = -sideMove.Z;
 					}
-					float num15 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num14);
-					float num16 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num14);
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radiusDrag);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radiusDrag);
 					if (!altCyclerActive || this.topSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, num15);
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(0, newRadius1);
 					}
 					if (!altCyclerActive || this.bottomSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, num16);
+						this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(2, newRadius2);
 					}
 				}
 			}
@@ -1226,125 +1226,125 @@ namespace LanlaNor.AnimationDesign
 				snapPt.v = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			}
 			SlimDX.Matrix m = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
-			SlimDX.Vector3 vector = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(m));
+			SlimDX.Vector3 sideMove = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(m));
 			if (refVMove != null)
 			{
-				vector = refVMove.v;
+				sideMove = refVMove.v;
 			}
-			ReferenceVector3 referenceVector = null;
+			ReferenceVector3 snapInSideFrame = null;
 			if (snapPt != null)
 			{
-				referenceVector = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
+				snapInSideFrame = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
 			}
-			SlimDX.Vector3 vector2 = vector;
+			SlimDX.Vector3 sideMoveR2 = sideMove;
 			bool altCyclerActive = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
-			if (referenceVector != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
+			if (snapInSideFrame != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
 			{
 				if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 0 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 0)
 				{
-					vector.X = referenceVector.v.X;
+					sideMove.X = snapInSideFrame.v.X;
 				}
 				if ((this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1) && (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2))
 				{
-					vector.Z = 0f;
-					vector2.Z = 0f;
-					vector.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia1;
-					vector2.Y = (float)System.Math.Sqrt((double)(referenceVector.v.Y * referenceVector.v.Y + referenceVector.v.Z * referenceVector.v.Z)) - this.CreatedCylinderRadia2;
+					sideMove.Z = 0f;
+					sideMoveR2.Z = 0f;
+					sideMove.Y = (float)System.Math.Sqrt((double)(snapInSideFrame.v.Y * snapInSideFrame.v.Y + snapInSideFrame.v.Z * snapInSideFrame.v.Z)) - this.CreatedCylinderRadia1;
+					sideMoveR2.Y = (float)System.Math.Sqrt((double)(snapInSideFrame.v.Y * snapInSideFrame.v.Y + snapInSideFrame.v.Z * snapInSideFrame.v.Z)) - this.CreatedCylinderRadia2;
 				}
 				else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 1 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 1)
 				{
-					vector.Z = 0f;
-					vector2.Z = 0f;
-					vector.Y = System.Math.Abs(referenceVector.v.Y) - this.CreatedCylinderRadia1;
-					vector2.Y = System.Math.Abs(referenceVector.v.Y) - this.CreatedCylinderRadia2;
+					sideMove.Z = 0f;
+					sideMoveR2.Z = 0f;
+					sideMove.Y = System.Math.Abs(snapInSideFrame.v.Y) - this.CreatedCylinderRadia1;
+					sideMoveR2.Y = System.Math.Abs(snapInSideFrame.v.Y) - this.CreatedCylinderRadia2;
 				}
 				else if (this.modelDesigner.transformManager.motionGismo.selectedAxisIndex1 == 2 || this.modelDesigner.transformManager.motionGismo.selectedAxisIndex2 == 2)
 				{
-					vector.Y = 0f;
-					vector2.Y = 0f;
-					vector.Z = -(System.Math.Abs(referenceVector.v.Z) - this.CreatedCylinderRadia1);
-					vector2.Z = -(System.Math.Abs(referenceVector.v.Z) - this.CreatedCylinderRadia2);
+					sideMove.Y = 0f;
+					sideMoveR2.Y = 0f;
+					sideMove.Z = -(System.Math.Abs(snapInSideFrame.v.Z) - this.CreatedCylinderRadia1);
+					sideMoveR2.Z = -(System.Math.Abs(snapInSideFrame.v.Z) - this.CreatedCylinderRadia2);
 				}
 			}
-			SlimDX.Vector3 vector3 = SlimDX.Vector3.Zero;
+			SlimDX.Vector3 centreOffset = SlimDX.Vector3.Zero;
 			if (this.bottomSideSelected)
 			{
-				if (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X))
+				if (System.Math.Abs(sideMove.Y) > 0.0001f * System.Math.Abs(sideMove.X) || System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X))
 				{
-					float num;
-					if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+					float radius1Drag;
+					if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 					{
-						num = vector.Y;
+						radius1Drag = sideMove.Y;
 					}
 					else
 					{
-						num = -vector.Z;
+						radius1Drag = -sideMove.Z;
 					}
-					float num2;
-					if (System.Math.Abs(vector2.Y) > System.Math.Abs(vector2.Z))
+					float radius2Drag;
+					if (System.Math.Abs(sideMoveR2.Y) > System.Math.Abs(sideMoveR2.Z))
 					{
-						num2 = vector2.Y;
+						radius2Drag = sideMoveR2.Y;
 					}
 					else
 					{
-						num2 = -vector2.Z;
+						radius2Drag = -sideMoveR2.Z;
 					}
-					float num3 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num);
-					float num4 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num2);
+					float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radius1Drag);
+					float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radius2Drag);
 					if (!altCyclerActive || this.topSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num3;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
 					}
 					if (!altCyclerActive || this.bottomSideSelected)
 					{
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num4;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 					}
 				}
 			}
-			else if (this.topSideSelected && (System.Math.Abs(vector.Y) > 0.0001f * System.Math.Abs(vector.X) || System.Math.Abs(vector.Z) > 0.0001f * System.Math.Abs(vector.X)))
+			else if (this.topSideSelected && (System.Math.Abs(sideMove.Y) > 0.0001f * System.Math.Abs(sideMove.X) || System.Math.Abs(sideMove.Z) > 0.0001f * System.Math.Abs(sideMove.X)))
 			{
-				float num5;
-				if (System.Math.Abs(vector.Y) > System.Math.Abs(vector.Z))
+				float radius1Drag;
+				if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
 				{
-					num5 = vector.Y;
+					radius1Drag = sideMove.Y;
 				}
 				else
 				{
-					num5 = -vector.Z;
+					radius1Drag = -sideMove.Z;
 				}
-				float num6;
-				if (System.Math.Abs(vector2.Y) > System.Math.Abs(vector2.Z))
+				float radius2Drag;
+				if (System.Math.Abs(sideMoveR2.Y) > System.Math.Abs(sideMoveR2.Z))
 				{
-					num6 = vector2.Y;
+					radius2Drag = sideMoveR2.Y;
 				}
 				else
 				{
-					num6 = -vector2.Z;
+					radius2Drag = -sideMoveR2.Z;
 				}
-				float num7 = System.Math.Max(0f, this.CreatedCylinderRadia1 + num5);
-				float num8 = System.Math.Max(0f, this.CreatedCylinderRadia2 + num6);
+				float newRadius1 = System.Math.Max(0f, this.CreatedCylinderRadia1 + radius1Drag);
+				float newRadius2 = System.Math.Max(0f, this.CreatedCylinderRadia2 + radius2Drag);
 				if (!altCyclerActive || this.topSideSelected)
 				{
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = num7;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius1 = newRadius1;
 				}
 				if (!altCyclerActive || this.bottomSideSelected)
 				{
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = num8;
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.Radius2 = newRadius2;
 				}
 			}
 			SlimDX.Matrix baseMatrix = this.createdCharacter.character.baseMatrix;
 			this.OnObjectParamValueChanged();
-			if (vector3 == SlimDX.Vector3.Zero)
+			if (centreOffset == SlimDX.Vector3.Zero)
 			{
 				this.createdCharacter.character.baseMatrix = baseMatrix;
 				return;
 			}
-			vector3 = SlimDX.Vector3.TransformCoordinate(vector3, combinedTransformationMatrix);
-			SlimDX.Matrix baseMatrix2 = this.createdCharacter.character.baseMatrix;
-			baseMatrix2.M41 = vector3.X;
-			baseMatrix2.M42 = vector3.Y;
-			baseMatrix2.M43 = vector3.Z;
-			this.createdCharacter.character.baseMatrix = baseMatrix2;
+			centreOffset = SlimDX.Vector3.TransformCoordinate(centreOffset, combinedTransformationMatrix);
+			SlimDX.Matrix movedBaseMatrix = this.createdCharacter.character.baseMatrix;
+			movedBaseMatrix.M41 = centreOffset.X;
+			movedBaseMatrix.M42 = centreOffset.Y;
+			movedBaseMatrix.M43 = centreOffset.Z;
+			this.createdCharacter.character.baseMatrix = movedBaseMatrix;
 			this.createdCharacter.character.UpdateFrameMatrices();
 		}
 
@@ -2365,322 +2365,322 @@ namespace LanlaNor.AnimationDesign
 			materials = new System.Collections.ArrayList();
 			SkinMaterial defaultMaterial = CreateBasicObjectOp.GetDefaultMaterial(this.modelDesigner.materialLibraryControl.skinMaterials);
 			materials.Add(defaultMaterial);
-			float num = 0f;
+			float cornerRadius = 0f;
 			// Reading the radius fields can throw while their text is being edited. A failed read
 			// keeps the preset value instead of stopping the build.
 			try
 			{
-				num = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
+				cornerRadius = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
 			}
 			catch
 			{
 			}
 			// If reading the second radius throws, it falls back to half the first radius. If the
 			// first also threw, both stay 0.
-			float num2 = 0.5f * num;
+			float midpointRadius = 0.5f * cornerRadius;
 			try
 			{
-				num2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
+				midpointRadius = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
 			}
 			catch
 			{
 			}
-			int integerValueFromNudControl = My3DUtil.GetIntegerValueFromNudControl(this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudSides);
-			System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
-			System.Collections.ArrayList arrayList2 = new System.Collections.ArrayList();
+			int sideCount = My3DUtil.GetIntegerValueFromNudControl(this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudSides);
+			System.Collections.ArrayList cornerVertices = new System.Collections.ArrayList();
+			System.Collections.ArrayList midpointsOrOddCorners = new System.Collections.ArrayList();
 			// The quad-cap layout is used only when QuadCap and radius lock are both on and the
 			// two radii match within 1e-13. In every other case the triangle-fan layout below is
 			// built, even when QuadCap is checked.
-			if (this.QuadCap && this.radiusLocked && System.Math.Abs(num - num2) < 1E-13f)
+			if (this.QuadCap && this.radiusLocked && System.Math.Abs(cornerRadius - midpointRadius) < 1E-13f)
 			{
-				int num3 = integerValueFromNudControl;
-				component.ExpandVertexArray(num3);
-				for (int i = 0; i < num3; i++)
+				int vertexCount = sideCount;
+				component.ExpandVertexArray(vertexCount);
+				for (int i = 0; i < vertexCount; i++)
 				{
 					component.AddVertexIntoArray(new Vertex(component));
 				}
 				SlimDX.Vector3 center = SlimDX.Vector3.Zero;
 				// 2π over the number of sides is the angle between neighbouring corners.
 				// For example, 6 sides gives about 1.047 rad (60°).
-				float num4 = (float)(2 * System.Math.PI) / (float)integerValueFromNudControl;
-				// Corner order here sets the winding of the n-gon face and the order of arrayList.
+				float angleStep = (float)(2 * System.Math.PI) / (float)sideCount;
+				// Corner order here sets the winding of the n-gon face and the order of cornerVertices.
 				// The interleave used by QuadCap depends on that order.
-				Vertex[] array = new Vertex[integerValueFromNudControl];
-				for (int j = 0; j < integerValueFromNudControl; j++)
+				Vertex[] ringCorners = new Vertex[sideCount];
+				for (int j = 0; j < sideCount; j++)
 				{
-					array[j] = (Vertex)component.ar_Vertexs[j];
-					arrayList.Add(array[j]);
-					float num5 = (float)j * num4;
+					ringCorners[j] = (Vertex)component.ar_Vertexs[j];
+					cornerVertices.Add(ringCorners[j]);
+					float cornerAngle = (float)j * angleStep;
 					// When the side count leaves a remainder of 2 or 3 modulo 4, every corner is
 					// turned back by a quarter step. With 6 sides the step is 60°, so corner 0
 					// moves from 0° to -15°. Counts that leave 0 or 1 keep corner 0 at angle 0.
-					if (integerValueFromNudControl % 4 != 0 && integerValueFromNudControl % 4 != 1)
+					if (sideCount % 4 != 0 && sideCount % 4 != 1)
 					{
-						num5 -= 0.25f * num4;
+						cornerAngle -= 0.25f * angleStep;
 					}
 					// Corners lie in the local XZ plane with Y = 0: x = r·sin(a), z = r·cos(a).
 					// Angle 0 therefore points along +Z.
-					array[j].component.ar_VertexGeometryInfos[array[j].vertexIndexInArray].vPos_XXX = new SlimDX.Vector3(num * (float)System.Math.Sin((double)num5), 0f, num * (float)System.Math.Cos((double)num5));
+					ringCorners[j].component.ar_VertexGeometryInfos[ringCorners[j].vertexIndexInArray].vPos_XXX = new SlimDX.Vector3(cornerRadius * (float)System.Math.Sin((double)cornerAngle), 0f, cornerRadius * (float)System.Math.Cos((double)cornerAngle));
 				}
-				int num6 = integerValueFromNudControl;
-				component.ExpandEdgeArray(num6);
-				for (int k = 0; k < num6; k++)
+				int edgeCount = sideCount;
+				component.ExpandEdgeArray(edgeCount);
+				for (int k = 0; k < edgeCount; k++)
 				{
 					component.AddEdgeIntoArray(new Edge(component));
 				}
-				Edge[] array2 = new Edge[integerValueFromNudControl];
-				for (int l = 0; l < integerValueFromNudControl; l++)
+				Edge[] rimEdges = new Edge[sideCount];
+				for (int l = 0; l < sideCount; l++)
 				{
-					Vertex vertex = array[l];
+					Vertex edgeStart = ringCorners[l];
 					// The modulo closes the ring: the last corner connects back to corner 0.
-					Vertex vertex2 = array[(l + 1) % integerValueFromNudControl];
-					array2[l] = (Edge)component.ar_Edges[l];
-					array2[l].SetVertA(vertex);
-					array2[l].SetVertB(vertex2);
-					vertex.AddEdge(array2[l]);
-					vertex2.AddEdge(array2[l]);
+					Vertex edgeEnd = ringCorners[(l + 1) % sideCount];
+					rimEdges[l] = (Edge)component.ar_Edges[l];
+					rimEdges[l].SetVertA(edgeStart);
+					rimEdges[l].SetVertB(edgeEnd);
+					edgeStart.AddEdge(rimEdges[l]);
+					edgeEnd.AddEdge(rimEdges[l]);
 				}
-				foreach (Vertex vertex3 in component.ar_Vertexs)
+				foreach (Vertex ringVertex in component.ar_Vertexs)
 				{
 					// Every ring vertex should have two edges, one to each neighbour. Any vertex
 					// with fewer is reported by index.
-					if (vertex3.GetEdgeArray().Length < 2)
+					if (ringVertex.GetEdgeArray().Length < 2)
 					{
-						System.Windows.Forms.MessageBox.Show(vertex3.vertexIndexInArray.ToString());
+						System.Windows.Forms.MessageBox.Show(ringVertex.vertexIndexInArray.ToString());
 					}
 				}
-				int num7 = 1;
-				component.ExpandPolyArray(num7);
-				for (int m = 0; m < num7; m++)
+				int polyCount = 1;
+				component.ExpandPolyArray(polyCount);
+				for (int m = 0; m < polyCount; m++)
 				{
 					component.AddPolyIntoArray(new Polygon(component));
 				}
-				Polygon[] array3 = new Polygon[1];
+				Polygon[] ngonFaces = new Polygon[1];
 				for (int n = 0; n < 1; n++)
 				{
-					Polygon polygon = (Polygon)component.ar_Polys[0];
-					array3[n] = polygon;
-					polygon.SetPolygonVertices(array);
-					polygon.AssignEdges(array2);
-					foreach (Edge edge in polygon.GetEdgeArray())
+					Polygon ngonFace = (Polygon)component.ar_Polys[0];
+					ngonFaces[n] = ngonFace;
+					ngonFace.SetPolygonVertices(ringCorners);
+					ngonFace.AssignEdges(rimEdges);
+					foreach (Edge edge in ngonFace.GetEdgeArray())
 					{
-						edge.SetPolyA(polygon);
+						edge.SetPolyA(ngonFace);
 					}
 				}
-				foreach (Vertex vertex4 in component.ar_Vertexs)
+				foreach (Vertex meshVertex in component.ar_Vertexs)
 				{
-					System.Collections.ArrayList allPolysFromEdges = vertex4.GetAllPolysFromEdges();
-					VertexSmoothGroup argSmoothGroup = default(VertexSmoothGroup);
-					argSmoothGroup.AddPolys(allPolysFromEdges);
-					vertex4.AddSmoothGroup(ref argSmoothGroup);
-					VertexAttachingGroup argAttachingGroup = default(VertexAttachingGroup);
-					argAttachingGroup.AssignPolys(allPolysFromEdges);
-					vertex4.AssignAttachingGroup(ref argAttachingGroup);
-					vertex4.AssignAttachingSmoothGroup();
+					System.Collections.ArrayList vertexPolys = meshVertex.GetAllPolysFromEdges();
+					VertexSmoothGroup smoothGroup = default(VertexSmoothGroup);
+					smoothGroup.AddPolys(vertexPolys);
+					meshVertex.AddSmoothGroup(ref smoothGroup);
+					VertexAttachingGroup attachingGroup = default(VertexAttachingGroup);
+					attachingGroup.AssignPolys(vertexPolys);
+					meshVertex.AssignAttachingGroup(ref attachingGroup);
+					meshVertex.AssignAttachingSmoothGroup();
 				}
-				foreach (Polygon polygon2 in component.ar_Polys)
+				foreach (Polygon meshPolygon in component.ar_Polys)
 				{
-					polygon2.skinMaterial = defaultMaterial;
-					polygon2.AddSmoothGroup(1);
+					meshPolygon.skinMaterial = defaultMaterial;
+					meshPolygon.AddSmoothGroup(1);
 				}
-				for (int num8 = 0; num8 < integerValueFromNudControl; num8++)
+				for (int rimIndex = 0; rimIndex < sideCount; rimIndex++)
 				{
-					Edge edgeFromScrPt = array2[num8];
-					Vertex vertex5;
+					Edge rimEdge = rimEdges[rimIndex];
+					Vertex midpointVertex;
 					// Each outer edge is split at its midpoint, and the new vertex is pushed out
 					// from the centre to radius 2. With radius 1 = 2 and radius 2 = 1, the
 					// midpoints pull inward and a star results.
-					Util.InsertOneVertexOnAnEdge(component, edgeFromScrPt, 0.5f, false, out vertex5);
-					SlimDX.Vector3 v = vertex5.component.ar_VertexGeometryInfos[vertex5.vertexIndexInArray].vPos_XXX - center;
-					v.Normalize();
-					vertex5.component.ar_VertexGeometryInfos[vertex5.vertexIndexInArray].vPos_XXX = center + v * num2;
+					Util.InsertOneVertexOnAnEdge(component, rimEdge, 0.5f, false, out midpointVertex);
+					SlimDX.Vector3 midpointDirection = midpointVertex.component.ar_VertexGeometryInfos[midpointVertex.vertexIndexInArray].vPos_XXX - center;
+					midpointDirection.Normalize();
+					midpointVertex.component.ar_VertexGeometryInfos[midpointVertex.vertexIndexInArray].vPos_XXX = center + midpointDirection * midpointRadius;
 					// insertedVertices keeps only the midpoints. The third drag stage later moves
 					// just these to change radius 2.
-					this.insertedVertices.Add(vertex5);
-					arrayList2.Add(vertex5);
+					this.insertedVertices.Add(midpointVertex);
+					midpointsOrOddCorners.Add(midpointVertex);
 				}
-				System.Collections.ArrayList arrayList3 = new System.Collections.ArrayList();
-				for (int num9 = 0; num9 < arrayList.Count; num9++)
+				System.Collections.ArrayList interleavedRing = new System.Collections.ArrayList();
+				for (int cornerIndex = 0; cornerIndex < cornerVertices.Count; cornerIndex++)
 				{
-					arrayList3.Add(arrayList[num9]);
-					arrayList3.Add(arrayList2[num9]);
+					interleavedRing.Add(cornerVertices[cornerIndex]);
+					interleavedRing.Add(midpointsOrOddCorners[cornerIndex]);
 				}
-				// arrayList3 alternates corner, midpoint, corner, midpoint, so it holds 2·sides
-				// entries, and num10 is a quarter of that count. With 8 sides the count is 16 and
-				// num10 is 4. The weighted indices are then (16 - 2) % 16 = 14 and (16 - 2 + 4) %
+				// interleavedRing alternates corner, midpoint, corner, midpoint, so it holds 2·sides
+				// entries, and quarterCount is a quarter of that count. With 8 sides the count is 16 and
+				// quarterCount is 4. The weighted indices are then (16 - 2) % 16 = 14 and (16 - 2 + 4) %
 				// 16 = 2, two ring vertices a quarter-turn apart.
-				int num10 = arrayList3.Count / 4;
-				((Vertex)arrayList3[(arrayList3.Count - num10 / 2) % arrayList3.Count]).weight = 1f;
-				((Vertex)arrayList3[(arrayList3.Count - num10 / 2 + num10) % arrayList3.Count]).weight = 1f;
-				Util.QuadCap(component, arrayList3);
+				int quarterCount = interleavedRing.Count / 4;
+				((Vertex)interleavedRing[(interleavedRing.Count - quarterCount / 2) % interleavedRing.Count]).weight = 1f;
+				((Vertex)interleavedRing[(interleavedRing.Count - quarterCount / 2 + quarterCount) % interleavedRing.Count]).weight = 1f;
+				Util.QuadCap(component, interleavedRing);
 				// Every ring vertex goes back to weight 0 so the markers used by QuadCap do not
 				// remain on the object.
-				foreach (object obj in arrayList3)
+				foreach (object ringEntry in interleavedRing)
 				{
-					((Vertex)obj).weight = 0f;
+					((Vertex)ringEntry).weight = 0f;
 				}
 				// The single n-gon face built above was only a frame for inserting midpoints and
 				// capping. After QuadCap it is removed, leaving only the quads.
-				Util.RemoveSinglePolygon(array3[0]);
-				System.Collections.ArrayList arrayList4 = new System.Collections.ArrayList();
+				Util.RemoveSinglePolygon(ngonFaces[0]);
+				System.Collections.ArrayList capPolys = new System.Collections.ArrayList();
 				// Every polygon except the removed n-gon is collected and flipped together. This
 				// gives the new cap faces the winding used by the rest of the tool.
-				foreach (Polygon polygon3 in component.ar_Polys)
+				foreach (Polygon capCandidate in component.ar_Polys)
 				{
-					if (polygon3 != null && polygon3 != array3[0])
+					if (capCandidate != null && capCandidate != ngonFaces[0])
 					{
-						arrayList4.Add(polygon3);
+						capPolys.Add(capCandidate);
 					}
 				}
-				Util.FlipPolygons(component, arrayList4);
+				Util.FlipPolygons(component, capPolys);
 				// A snapshot of every vertex position, taken after the whole mesh is built. The
 				// drag code normalises these entries and scales them to the current radius, so the
 				// snapshot must stay index-aligned with ar_Vertexs.
 				this.vertOriginalPositions = new SlimDX.Vector3[component.ar_Vertexs.Length];
-				for (int num11 = 0; num11 < this.vertOriginalPositions.Length; num11++)
+				for (int vertexIndex = 0; vertexIndex < this.vertOriginalPositions.Length; vertexIndex++)
 				{
-					this.vertOriginalPositions[num11] = component.ar_VertexGeometryInfos[num11].vPos_XXX;
+					this.vertOriginalPositions[vertexIndex] = component.ar_VertexGeometryInfos[vertexIndex].vPos_XXX;
 				}
 			}
 			else
 			{
 				// Fan layout: one centre vertex at index 0, followed by one vertex per side.
-				int num12 = 1 + integerValueFromNudControl;
-				component.ExpandVertexArray(num12);
-				for (int num13 = 0; num13 < num12; num13++)
+				int vertexCount = 1 + sideCount;
+				component.ExpandVertexArray(vertexCount);
+				for (int newVertexIndex = 0; newVertexIndex < vertexCount; newVertexIndex++)
 				{
 					component.AddVertexIntoArray(new Vertex(component));
 				}
-				int num14 = 0;
-				Vertex vertex6 = (Vertex)component.ar_Vertexs[num14];
-				num14++;
-				vertex6.component.ar_VertexGeometryInfos[vertex6.vertexIndexInArray].vPos_XXX = SlimDX.Vector3.Zero;
-				float num15 = (float)(2 * System.Math.PI) / (float)integerValueFromNudControl;
-				Vertex[] array4 = new Vertex[integerValueFromNudControl];
-				for (int num16 = 0; num16 < integerValueFromNudControl; num16++)
+				int nextVertexIndex = 0;
+				Vertex centreVertex = (Vertex)component.ar_Vertexs[nextVertexIndex];
+				nextVertexIndex++;
+				centreVertex.component.ar_VertexGeometryInfos[centreVertex.vertexIndexInArray].vPos_XXX = SlimDX.Vector3.Zero;
+				float angleStep = (float)(2 * System.Math.PI) / (float)sideCount;
+				Vertex[] ringCorners = new Vertex[sideCount];
+				for (int cornerIndex = 0; cornerIndex < sideCount; cornerIndex++)
 				{
-					array4[num16] = (Vertex)component.ar_Vertexs[num14];
-					num14++;
-					// Even-indexed corners go to arrayList and odd ones to arrayList2. These lists
+					ringCorners[cornerIndex] = (Vertex)component.ar_Vertexs[nextVertexIndex];
+					nextVertexIndex++;
+					// Even-indexed corners go to cornerVertices and odd ones to midpointsOrOddCorners. These lists
 					// are filled here but not read again in this branch.
-					if (num16 % 2 == 0)
+					if (cornerIndex % 2 == 0)
 					{
-						arrayList.Add(array4[num16]);
+						cornerVertices.Add(ringCorners[cornerIndex]);
 					}
 					else
 					{
-						arrayList2.Add(array4[num16]);
+						midpointsOrOddCorners.Add(ringCorners[cornerIndex]);
 					}
 					// In the fan layout each corner sits at half a step plus i steps plus π. With
 					// 4 sides the step is 90°, so the corners fall at 225°, 315°, 45° and 135°.
 					// That puts the square's edges parallel to the local axes rather than a corner
 					// on each axis.
-					float num17 = 0.5f * num15 + (float)num16 * num15 + (float)System.Math.PI;
-					array4[num16].component.ar_VertexGeometryInfos[array4[num16].vertexIndexInArray].vPos_XXX = new SlimDX.Vector3(num * (float)System.Math.Sin((double)num17), 0f, num * (float)System.Math.Cos((double)num17));
+					float cornerAngle = 0.5f * angleStep + (float)cornerIndex * angleStep + (float)System.Math.PI;
+					ringCorners[cornerIndex].component.ar_VertexGeometryInfos[ringCorners[cornerIndex].vertexIndexInArray].vPos_XXX = new SlimDX.Vector3(cornerRadius * (float)System.Math.Sin((double)cornerAngle), 0f, cornerRadius * (float)System.Math.Cos((double)cornerAngle));
 				}
-				// Two edges per side: a spoke from the corner to the centre (array5), and the rim
-				// edge to the next corner (array6).
-				int num18 = 2 * integerValueFromNudControl;
-				component.ExpandEdgeArray(num18);
-				for (int num19 = 0; num19 < num18; num19++)
+				// Two edges per side: a spoke from the corner to the centre (spokeEdges), and the rim
+				// edge to the next corner (rimEdges).
+				int edgeCount = 2 * sideCount;
+				component.ExpandEdgeArray(edgeCount);
+				for (int newEdgeIndex = 0; newEdgeIndex < edgeCount; newEdgeIndex++)
 				{
 					component.AddEdgeIntoArray(new Edge(component));
 				}
-				int num20 = 0;
-				Edge[] array5 = new Edge[integerValueFromNudControl];
-				Edge[] array6 = new Edge[integerValueFromNudControl];
-				for (int num21 = 0; num21 < integerValueFromNudControl; num21++)
+				int nextEdgeIndex = 0;
+				Edge[] spokeEdges = new Edge[sideCount];
+				Edge[] rimEdges = new Edge[sideCount];
+				for (int sideIndex = 0; sideIndex < sideCount; sideIndex++)
 				{
-					Vertex vertex7 = array4[num21];
-					Vertex vertex8 = array4[(num21 + 1) % integerValueFromNudControl];
-					array5[num21] = (Edge)component.ar_Edges[num20];
-					num20++;
-					array5[num21].SetVertA(vertex7);
-					array5[num21].SetVertB(vertex6);
-					array5[num21].GetVertA().AddEdge(array5[num21]);
-					array5[num21].GetVertB().AddEdge(array5[num21]);
-					array6[num21] = (Edge)component.ar_Edges[num20];
-					num20++;
-					array6[num21].SetVertA(vertex7);
-					array6[num21].SetVertB(vertex8);
-					array6[num21].GetVertA().AddEdge(array6[num21]);
-					array6[num21].GetVertB().AddEdge(array6[num21]);
+					Vertex sideStart = ringCorners[sideIndex];
+					Vertex sideEnd = ringCorners[(sideIndex + 1) % sideCount];
+					spokeEdges[sideIndex] = (Edge)component.ar_Edges[nextEdgeIndex];
+					nextEdgeIndex++;
+					spokeEdges[sideIndex].SetVertA(sideStart);
+					spokeEdges[sideIndex].SetVertB(centreVertex);
+					spokeEdges[sideIndex].GetVertA().AddEdge(spokeEdges[sideIndex]);
+					spokeEdges[sideIndex].GetVertB().AddEdge(spokeEdges[sideIndex]);
+					rimEdges[sideIndex] = (Edge)component.ar_Edges[nextEdgeIndex];
+					nextEdgeIndex++;
+					rimEdges[sideIndex].SetVertA(sideStart);
+					rimEdges[sideIndex].SetVertB(sideEnd);
+					rimEdges[sideIndex].GetVertA().AddEdge(rimEdges[sideIndex]);
+					rimEdges[sideIndex].GetVertB().AddEdge(rimEdges[sideIndex]);
 				}
-				int num22 = integerValueFromNudControl;
-				component.ExpandPolyArray(num22);
-				for (int num23 = 0; num23 < num22; num23++)
+				int polyCount = sideCount;
+				component.ExpandPolyArray(polyCount);
+				for (int newPolyIndex = 0; newPolyIndex < polyCount; newPolyIndex++)
 				{
 					component.AddPolyIntoArray(new Polygon(component));
 				}
-				int num24 = 0;
-				Polygon[] array7 = new Polygon[integerValueFromNudControl];
-				for (int num25 = 0; num25 < integerValueFromNudControl; num25++)
+				int nextPolyIndex = 0;
+				Polygon[] fanPolys = new Polygon[sideCount];
+				for (int sideIndex = 0; sideIndex < sideCount; sideIndex++)
 				{
-					Polygon polygon4 = (Polygon)component.ar_Polys[num24];
-					num24++;
-					array7[num25] = polygon4;
-					Vertex vertex9 = array4[num25];
-					Vertex vertex10 = array4[(num25 + 1) % integerValueFromNudControl];
-					Edge edge2 = array6[num25];
-					Edge edge3 = array5[num25];
-					Edge edge4 = array5[(num25 + 1) % integerValueFromNudControl];
+					Polygon fanPoly = (Polygon)component.ar_Polys[nextPolyIndex];
+					nextPolyIndex++;
+					fanPolys[sideIndex] = fanPoly;
+					Vertex sideStart = ringCorners[sideIndex];
+					Vertex sideEnd = ringCorners[(sideIndex + 1) % sideCount];
+					Edge rimEdge = rimEdges[sideIndex];
+					Edge leadingSpoke = spokeEdges[sideIndex];
+					Edge trailingSpoke = spokeEdges[(sideIndex + 1) % sideCount];
 					// Each fan triangle is centre, corner i, corner i+1, bounded by spoke i, rim i
 					// and spoke i+1. Because spokes are shared, the second polygon to reach an
 					// edge is stored as its B side.
-					polygon4.SetPolygonVertices(new Vertex[]{vertex6, vertex9, vertex10});
-					polygon4.AssignEdges(new Edge[]{edge3, edge2, edge4});
-					foreach (Edge edge5 in polygon4.GetEdgeArray())
+					fanPoly.SetPolygonVertices(new Vertex[]{centreVertex, sideStart, sideEnd});
+					fanPoly.AssignEdges(new Edge[]{leadingSpoke, rimEdge, trailingSpoke});
+					foreach (Edge fanPolyEdge in fanPoly.GetEdgeArray())
 					{
-						if (edge5.GetPolyA() == null)
+						if (fanPolyEdge.GetPolyA() == null)
 						{
-							edge5.SetPolyA(polygon4);
+							fanPolyEdge.SetPolyA(fanPoly);
 						}
 						else
 						{
-							edge5.SetPolyB(polygon4);
+							fanPolyEdge.SetPolyB(fanPoly);
 						}
 					}
 				}
-				foreach (Vertex vertex11 in component.ar_Vertexs)
+				foreach (Vertex meshVertex in component.ar_Vertexs)
 				{
-					System.Collections.ArrayList allPolysFromEdges2 = vertex11.GetAllPolysFromEdges();
-					VertexSmoothGroup argSmoothGroup2 = default(VertexSmoothGroup);
-					argSmoothGroup2.AddPolys(allPolysFromEdges2);
-					vertex11.AddSmoothGroup(ref argSmoothGroup2);
-					VertexAttachingGroup argAttachingGroup2 = default(VertexAttachingGroup);
-					argAttachingGroup2.AssignPolys(allPolysFromEdges2);
-					vertex11.AssignAttachingGroup(ref argAttachingGroup2);
-					vertex11.AssignAttachingSmoothGroup();
+					System.Collections.ArrayList vertexPolys = meshVertex.GetAllPolysFromEdges();
+					VertexSmoothGroup smoothGroup = default(VertexSmoothGroup);
+					smoothGroup.AddPolys(vertexPolys);
+					meshVertex.AddSmoothGroup(ref smoothGroup);
+					VertexAttachingGroup attachingGroup = default(VertexAttachingGroup);
+					attachingGroup.AssignPolys(vertexPolys);
+					meshVertex.AssignAttachingGroup(ref attachingGroup);
+					meshVertex.AssignAttachingSmoothGroup();
 				}
-				foreach (Polygon polygon5 in component.ar_Polys)
+				foreach (Polygon meshPolygon in component.ar_Polys)
 				{
-					polygon5.skinMaterial = defaultMaterial;
-					polygon5.AddSmoothGroup(1);
+					meshPolygon.skinMaterial = defaultMaterial;
+					meshPolygon.AddSmoothGroup(1);
 				}
-				for (int num26 = 0; num26 < integerValueFromNudControl; num26++)
+				for (int rimIndex = 0; rimIndex < sideCount; rimIndex++)
 				{
-					Edge edge6 = array6[num26];
-					Vertex vertex12;
-					Util.InsertOneVertexOnAnEdge(component, edge6, 0.5f, false, out vertex12);
-					Edge edge7;
+					Edge rimEdge = rimEdges[rimIndex];
+					Vertex midpointVertex;
+					Util.InsertOneVertexOnAnEdge(component, rimEdge, 0.5f, false, out midpointVertex);
+					Edge midpointSpoke;
 					// Without QuadCap, a spoke joins the centre to every new rim midpoint, so each
 					// wedge splits into two triangles. With QuadCap the wedges are left as quads
 					// through the midpoint.
 					if (!this.QuadCap)
 					{
-						Util.CreateAnEdgeBtwTwoVertices(component, vertex6, vertex12, out edge7);
+						Util.CreateAnEdgeBtwTwoVertices(component, centreVertex, midpointVertex, out midpointSpoke);
 					}
 					// The midpoint direction is measured from the centre vertex. Its distance is
 					// reset to radius 2, as in the quad-cap branch.
-					SlimDX.Vector3 v2 = vertex12.component.ar_VertexGeometryInfos[vertex12.vertexIndexInArray].vPos_XXX - vertex6.component.ar_VertexGeometryInfos[vertex6.vertexIndexInArray].vPos_XXX;
-					v2.Normalize();
-					vertex12.component.ar_VertexGeometryInfos[vertex12.vertexIndexInArray].vPos_XXX = vertex6.component.ar_VertexGeometryInfos[vertex6.vertexIndexInArray].vPos_XXX + v2 * num2;
-					this.insertedVertices.Add(vertex12);
+					SlimDX.Vector3 midpointDirection = midpointVertex.component.ar_VertexGeometryInfos[midpointVertex.vertexIndexInArray].vPos_XXX - centreVertex.component.ar_VertexGeometryInfos[centreVertex.vertexIndexInArray].vPos_XXX;
+					midpointDirection.Normalize();
+					midpointVertex.component.ar_VertexGeometryInfos[midpointVertex.vertexIndexInArray].vPos_XXX = centreVertex.component.ar_VertexGeometryInfos[centreVertex.vertexIndexInArray].vPos_XXX + midpointDirection * midpointRadius;
+					this.insertedVertices.Add(midpointVertex);
 				}
 				this.vertOriginalPositions = new SlimDX.Vector3[component.ar_Vertexs.Length];
-				for (int num27 = 0; num27 < this.vertOriginalPositions.Length; num27++)
+				for (int vertexIndex = 0; vertexIndex < this.vertOriginalPositions.Length; vertexIndex++)
 				{
-					this.vertOriginalPositions[num27] = component.ar_VertexGeometryInfos[num27].vPos_XXX;
+					this.vertOriginalPositions[vertexIndex] = component.ar_VertexGeometryInfos[vertexIndex].vPos_XXX;
 				}
 			}
 			// Subobject arrays are tidied before the index-based loops below read edgeIndexInArray
@@ -2688,23 +2688,23 @@ namespace LanlaNor.AnimationDesign
 			component.TidyUpSubobjectArrays();
 			// All edges are shown at all times, so the wireframe of the flat shape stays visible
 			// while it is being created.
-			foreach (Edge edge8 in component.ar_Edges)
+			foreach (Edge meshEdge in component.ar_Edges)
 			{
-				component.ar_EdgeModelingAidInfos[edge8.edgeIndexInArray].visibleAllTime = true;
+				component.ar_EdgeModelingAidInfos[meshEdge.edgeIndexInArray].visibleAllTime = true;
 			}
 			// Polygons are split into the bottom and top lists by index parity, even to bottom and
 			// odd to top. Side picking and size mode rely only on these two lists. The other four
 			// lists stay empty.
-			for (int num28 = 0; num28 < component.ar_Polys.Length; num28++)
+			for (int polyIndex = 0; polyIndex < component.ar_Polys.Length; polyIndex++)
 			{
-				Polygon polygon6 = (Polygon)component.ar_Polys[num28];
-				if (num28 % 2 == 0)
+				Polygon meshPolygon = (Polygon)component.ar_Polys[polyIndex];
+				if (polyIndex % 2 == 0)
 				{
-					CreateBasicObjectOp.PolysBottom.Add(polygon6);
+					CreateBasicObjectOp.PolysBottom.Add(meshPolygon);
 				}
 				else
 				{
-					CreateBasicObjectOp.PolysTop.Add(polygon6);
+					CreateBasicObjectOp.PolysTop.Add(meshPolygon);
 				}
 			}
 		}
