@@ -126,23 +126,23 @@ namespace LanlaNor.AnimationDesign
 
 		public override System.Collections.ArrayList GetOperationCueStrs()
 		{
-			System.Collections.ArrayList list = new System.Collections.ArrayList();
-			this.SetCommonOperationCueStrs(list);
+			System.Collections.ArrayList cueStrs = new System.Collections.ArrayList();
+			this.SetCommonOperationCueStrs(cueStrs);
 			// Side and size cues only appear once an object exists and no drag point is active.
 			if (this.CreatedCharacter != null && this.dragStartPt == null && this.dragSecondPt == null && this.dragThirdPt == null && this.dragFourthPt == null)
 			{
 				if (this.IsInSizeSettingMode)
 				{
-					list.Add("Single Radius<>Alt+C");
+					cueStrs.Add("Single Radius<>Alt+C");
 				}
-				list.Add("Sides<>LMB-Drag");
-				list.Add("Size<>Ctrl+LMB-Drag");
+				cueStrs.Add("Sides<>LMB-Drag");
+				cueStrs.Add("Size<>Ctrl+LMB-Drag");
 			}
-			if (list != null)
+			if (cueStrs != null)
 			{
-				list.Add("Disable snapping<>Space Ctrl+Space");
+				cueStrs.Add("Disable snapping<>Space Ctrl+Space");
 			}
-			return list;
+			return cueStrs;
 		}
 
 		public void Create(float Radius1, float Radius2, int Sides)
@@ -179,17 +179,17 @@ namespace LanlaNor.AnimationDesign
 
 		public override void CreateCompositeToolFromSettings()
 		{
-			string text = "Create NGon";
+			string toolName = "Create NGon";
 			string objectToolGroupName = this.modelDesigner.shortCutToolManager.objectToolGroupName;
 			string commandName = "P_Create NGon";
 			ModelDesigner.ShortCutToolManager.CompositeOperation.ElementType elementType = ModelDesigner.ShortCutToolManager.CompositeOperation.ElementType.Object;
-			float value = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
-			float value2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
-			float value3 = (int)this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.GetValue();
+			float radius1Value = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value;
+			float radius2Value = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value;
+			float sideCountValue = (int)this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.GetValue();
 			// The shortcut parameter is "radius1; radius2; sides", with radii to four decimals.
 			// For example, "1.5000; 1.5000; 6".
-			string toolParameter = value.ToString("f4") + "; " + value2.ToString("f4") + "; " + value3.ToString();
-			this.modelDesigner.AddNewCompositeTool(text, objectToolGroupName, commandName, toolParameter, elementType);
+			string toolParameter = radius1Value.ToString("f4") + "; " + radius2Value.ToString("f4") + "; " + sideCountValue.ToString();
+			this.modelDesigner.AddNewCompositeTool(toolName, objectToolGroupName, commandName, toolParameter, elementType);
 		}
 
 		public override void OnPreferenceCustomized()
@@ -248,28 +248,28 @@ namespace LanlaNor.AnimationDesign
 		public override void CreateObject()
 		{
 			ReferenceMatrix referenceMatrix = null;
-			float num = 0f;
-			float num2 = 0f;
-			float num3 = 0f;
+			float selectionSizeX = 0f;
+			float selectionSizeY = 0f;
+			float selectionSizeZ = 0f;
 			// Box placement is only used when this operation is active and nothing has been
 			// created yet.
 			if (this.modelDesigner.currentOperation == this && this.createdCharacter == null && (this.createInSelectedObjectsBoundingBox || this.createInSelectedSubobjctsBoundingBox || this.createInSelectedObjectsWorldBoundingBox))
 			{
-				CreateBasicObjectOp.GetSelectionSpaceInfo(this.modelDesigner, this.createInSelectedObjectsWorldBoundingBox, this.createInSelectedObjectsBoundingBox, this.createInSelectedSubobjctsBoundingBox, out num, out num2, out num3, out referenceMatrix);
+				CreateBasicObjectOp.GetSelectionSpaceInfo(this.modelDesigner, this.createInSelectedObjectsWorldBoundingBox, this.createInSelectedObjectsBoundingBox, this.createInSelectedSubobjctsBoundingBox, out selectionSizeX, out selectionSizeY, out selectionSizeZ, out referenceMatrix);
 			}
 			if (referenceMatrix != null)
 			{
-				if (num > 0f || num2 > 0f || num3 > 0f)
+				if (selectionSizeX > 0f || selectionSizeY > 0f || selectionSizeZ > 0f)
 				{
-					if (num == 0f && num3 == 0f)
+					if (selectionSizeX == 0f && selectionSizeZ == 0f)
 					{
-						num = (num3 = num2);
+						selectionSizeX = (selectionSizeZ = selectionSizeY);
 					}
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = 2f * System.Math.Max(num, num3);
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = 2f * System.Math.Max(selectionSizeX, selectionSizeZ);
 					// When creating inside a selection box, both radii take twice the larger of
 					// the X and Z sizes. If only the middle size is positive, it stands in for
 					// both.
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = 2f * System.Math.Max(num, num3);
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = 2f * System.Math.Max(selectionSizeX, selectionSizeZ);
 				}
 				this.CreateTheObject(true);
 				if (this.createdCharacter != null)
@@ -595,43 +595,43 @@ namespace LanlaNor.AnimationDesign
 					{
 						float cursorWorldMoveAmount = this.GetCursorWorldMoveAmount(extrudeScrLength, segModeCueInfo.mouseDragX, segModeCueInfo.mouseDragY);
 						cursorWorldMoveAmount = this.ComputeIncreaseValue(cursorWorldMoveAmount);
-						float num = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSize(0);
+						float newRadius1 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSize(0);
 						// Sizes are clamped at 0, so a drag cannot produce a negative radius.
-						num = System.Math.Max(0f, num + cursorWorldMoveAmount);
-						float num2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSize(2);
-						num2 = System.Math.Max(0f, num2 + cursorWorldMoveAmount);
+						newRadius1 = System.Math.Max(0f, newRadius1 + cursorWorldMoveAmount);
+						float newRadius2 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSize(2);
+						newRadius2 = System.Math.Max(0f, newRadius2 + cursorWorldMoveAmount);
 						// Ctrl-drag sizing grows both radii by the same amount, then re-derives
 						// one from the other with the creation ratio. Dragging therefore scales
 						// the shape without changing its star proportion.
 						if (this.kR1 < this.kR2)
 						{
-							num2 = this.kR1 * num;
+							newRadius2 = this.kR1 * newRadius1;
 						}
 						else
 						{
-							num = this.kR2 * num2;
+							newRadius1 = this.kR2 * newRadius2;
 						}
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetSize(0, num);
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetSize(2, num2);
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetSize(0, newRadius1);
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetSize(2, newRadius2);
 						this.segChanged = true;
 					}
 				}
 				else
 				{
-					int num3 = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSegments(this.segAxis);
+					int segmentCount = this.modelDesigner.mainForm.bodyModControl.nGonParamControl.GetSegments(this.segAxis);
 					// Segment stepping only happens when the axis reports a count above 0. Each
 					// update moves by exactly one, up or down by drag sign.
-					if (num3 > 0)
+					if (segmentCount > 0)
 					{
 						if (extrudeScrLength > 0f)
 						{
-							num3++;
+							segmentCount++;
 						}
 						else
 						{
-							num3--;
+							segmentCount--;
 						}
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetSegments(num3, this.segAxis);
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.SetSegments(segmentCount, this.segAxis);
 						this.segChanged = true;
 					}
 				}
@@ -709,18 +709,18 @@ namespace LanlaNor.AnimationDesign
 						}
 						component.UpdateElementSceneInfoDataHolder();
 					}
-					System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
+					System.Collections.ArrayList polysUnderCursor = new System.Collections.ArrayList();
 					Edge edge;
-					component.FindUnderScrPtPolys(new SlimDX.Vector2((float)e.X, (float)e.Y), false, arrayList, false, true, out edge);
-					if (arrayList.Count > 0)
+					component.FindUnderScrPtPolys(new SlimDX.Vector2((float)e.X, (float)e.Y), false, polysUnderCursor, false, true, out edge);
+					if (polysUnderCursor.Count > 0)
 					{
-						if (arrayList.Count > 1)
+						if (polysUnderCursor.Count > 1)
 						{
-							arrayList.Sort(new PolygonSortByRayIntersectClass(this.graphicWindow));
+							polysUnderCursor.Sort(new PolygonSortByRayIntersectClass(this.graphicWindow));
 						}
 						// After sorting by ray intersection, the last entry is taken as the
 						// polygon under the cursor.
-						polygon = (Polygon)arrayList[arrayList.Count - 1];
+						polygon = (Polygon)polysUnderCursor[polysUnderCursor.Count - 1];
 					}
 					// Only cap polygons from the top and bottom lists can be highlighted. Anything
 					// else under the cursor is ignored.
@@ -735,11 +735,11 @@ namespace LanlaNor.AnimationDesign
 			{
 				if (this.isInSegMode && (e.Button & System.Windows.Forms.MouseButtons.Left) == System.Windows.Forms.MouseButtons.Left)
 				{
-					int num = e.X - this.mouseDownPtPrev.X;
-					int num2 = e.Y - this.mouseDownPtPrev.Y;
-					int dragX = num;
-					int num3 = num2;
-					float dragY = (float)(-(float)num2);
+					int deltaX = e.X - this.mouseDownPtPrev.X;
+					int deltaY = e.Y - this.mouseDownPtPrev.Y;
+					int dragX = deltaX;
+					int screenDragY = deltaY;
+					float dragY = (float)(-(float)deltaY);
 					// Without direction set, these options choose which screen axis and sign drive
 					// the value.
 					if (AnimationDesignGraphicWindow.cursorUpDownTransformingInvert)
@@ -748,7 +748,7 @@ namespace LanlaNor.AnimationDesign
 					}
 					if (AnimationDesignGraphicWindow.cursorLeftRightTransforming || AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert)
 					{
-						dragY = (float)(-(float)num);
+						dragY = (float)(-(float)deltaX);
 						if (AnimationDesignGraphicWindow.cursorLeftRightTransformingInvert)
 						{
 							dragY = -dragY;
@@ -758,23 +758,23 @@ namespace LanlaNor.AnimationDesign
 					{
 						// The drag direction is decided once, after the cursor moves more than 16
 						// pixels on either axis. Smaller jitters leave the mode open.
-						if (System.Math.Max(System.Math.Abs(num), System.Math.Abs(num2)) > 16)
+						if (System.Math.Max(System.Math.Abs(deltaX), System.Math.Abs(deltaY)) > 16)
 						{
 							this.VHChangingDirSet = true;
-							this.isSizeDir = (System.Math.Abs(num2) > System.Math.Abs(num));
-							SlimDX.Vector2 inPt = new SlimDX.Vector2((float)num, (float)num2);
+							this.isSizeDir = (System.Math.Abs(deltaY) > System.Math.Abs(deltaX));
+							SlimDX.Vector2 inPt = new SlimDX.Vector2((float)deltaX, (float)deltaY);
 							// The screen drag is turned into a world direction and then into
 							// object space through the inverse base matrix. The dominant local
 							// component picks the axis.
 							SlimDX.Vector3 vectorOut = SlimDX.Vector3.TransformNormal(this.graphicWindow.selectedPresentTarget.cursorClerk.TransformScreenNormalVectorIntoWoldSpaceNormalVector(inPt), SlimDX.Matrix.Invert(this.createdCharacter.character.baseMatrix));
-							float num4 = System.Math.Abs(vectorOut.X);
-							float num5 = System.Math.Abs(vectorOut.Y);
-							float num6 = System.Math.Abs(vectorOut.Z);
-							if (num4 >= num5 && num4 >= num6)
+							float absLocalX = System.Math.Abs(vectorOut.X);
+							float absLocalY = System.Math.Abs(vectorOut.Y);
+							float absLocalZ = System.Math.Abs(vectorOut.Z);
+							if (absLocalX >= absLocalY && absLocalX >= absLocalZ)
 							{
 								this.segAxis = 0;
 							}
-							else if (num5 >= num4 && num5 >= num6)
+							else if (absLocalY >= absLocalX && absLocalY >= absLocalZ)
 							{
 								this.segAxis = 1;
 							}
@@ -797,38 +797,38 @@ namespace LanlaNor.AnimationDesign
 					{
 						if (this.isSizeDir)
 						{
-							dragY = (float)(-(float)num2);
+							dragY = (float)(-(float)deltaY);
 						}
 						else
 						{
-							dragY = (float)num;
+							dragY = (float)deltaX;
 						}
 						if (this.isInSizeMode)
 						{
-							if (System.Math.Abs(num2) > System.Math.Abs(num))
+							if (System.Math.Abs(deltaY) > System.Math.Abs(deltaX))
 							{
-								dragY = (float)(-(float)num2);
+								dragY = (float)(-(float)deltaY);
 							}
 							else
 							{
-								dragY = (float)num;
+								dragY = (float)deltaX;
 							}
 						}
 						// Size mode reacts to any motion above 1 pixel. Segment mode needs 16
 						// pixels per step so counts do not race.
 						if (System.Math.Abs(dragY) > (this.isInSizeMode ? 1 : 16))
 						{
-							this.segModeCueInfo = new CreateBasicObjectOp.SegModeCueInfo(dragY, dragX, num3);
+							this.segModeCueInfo = new CreateBasicObjectOp.SegModeCueInfo(dragY, dragX, screenDragY);
 							this.mouseDownPtPrev = new System.Drawing.Point(e.X, e.Y);
 						}
 					}
 					// The cursor is warped back to cursorPrevPt every move so an endless drag
 					// never hits the screen edge. mouseDownPtPrev is shifted by the same offset so
 					// the next delta stays relative.
-					System.Drawing.Point point2 = new System.Drawing.Point(this.cursorPrevPt.X - e.X, this.cursorPrevPt.Y - e.Y);
+					System.Drawing.Point warpOffset = new System.Drawing.Point(this.cursorPrevPt.X - e.X, this.cursorPrevPt.Y - e.Y);
 					System.Windows.Forms.Cursor.Position = this.modelDesigner.graphicWindow.selectedPresentTarget.renderTarget.PointToScreen(this.cursorPrevPt);
-					this.mouseDownPtPrev.X = this.mouseDownPtPrev.X + point2.X;
-					this.mouseDownPtPrev.Y = this.mouseDownPtPrev.Y + point2.Y;
+					this.mouseDownPtPrev.X = this.mouseDownPtPrev.X + warpOffset.X;
+					this.mouseDownPtPrev.Y = this.mouseDownPtPrev.Y + warpOffset.Y;
 				}
 			}
 			else
@@ -851,16 +851,16 @@ namespace LanlaNor.AnimationDesign
 								this.CreateTheObject(false);
 								if (this.createdCharacter != null)
 								{
-									SlimDX.Matrix matrix = SlimDX.Matrix.Translation(SlimDX.Vector3.Zero) * this.dragMatrix;
-									this.createdCharacter.CharacterObject.BaseMatrix = matrix;
+									SlimDX.Matrix creationMatrix = SlimDX.Matrix.Translation(SlimDX.Vector3.Zero) * this.dragMatrix;
+									this.createdCharacter.CharacterObject.BaseMatrix = creationMatrix;
 									this.objectOriginalCreationMatrix = this.createdCharacter.character.baseMatrix;
 								}
 							}
 							// The first drag stage sets both radii to the distance from the first
 							// drag point. For example, points 3 units apart give two radii of 3.
-							float value = (this.dragSecondPt.v - this.dragStartPt.v).Length();
-							this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = value;
-							this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = value;
+							float dragRadius = (this.dragSecondPt.v - this.dragStartPt.v).Length();
+							this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = dragRadius;
+							this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = dragRadius;
 							// In the locked quad-cap case the mesh is rebuilt from the new radii.
 							// Otherwise the existing vertices are rescaled from the position
 							// snapshot.
@@ -872,8 +872,8 @@ namespace LanlaNor.AnimationDesign
 							{
 								foreach (Vertex vertex in ((Component)this.createdCharacter.components[0]).ar_Vertexs)
 								{
-									SlimDX.Vector3 v = My3DUtil.NormalizeVector3(this.vertOriginalPositions[vertex.vertexIndexInArray]);
-									vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = v * value;
+									SlimDX.Vector3 unitDirection = My3DUtil.NormalizeVector3(this.vertOriginalPositions[vertex.vertexIndexInArray]);
+									vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = unitDirection * dragRadius;
 								}
 								this.createdCharacter.ComputeProfileData();
 							}
@@ -884,19 +884,19 @@ namespace LanlaNor.AnimationDesign
 				{
 					this.thresholdPased = true;
 					this.SetViewportCaptured();
-					ReferenceVector3 referenceVector = this.DetectDragePoint();
-					if (referenceVector != null)
+					ReferenceVector3 detectedPoint = this.DetectDragePoint();
+					if (detectedPoint != null)
 					{
-						this.dragThirdPt = referenceVector;
+						this.dragThirdPt = detectedPoint;
 					}
 					// The third stage moves only the midpoints: radius 2 becomes the distance from
 					// the start point to the cursor.
-					float value = (this.dragThirdPt.v - this.dragStartPt.v).Length();
-					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = value;
+					float dragRadius = (this.dragThirdPt.v - this.dragStartPt.v).Length();
+					this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = dragRadius;
 					foreach (Vertex vertex in this.insertedVertices)
 					{
-						SlimDX.Vector3 v2 = My3DUtil.NormalizeVector3(this.vertOriginalPositions[vertex.vertexIndexInArray]);
-						vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = v2 * value;
+						SlimDX.Vector3 unitDirection = My3DUtil.NormalizeVector3(this.vertOriginalPositions[vertex.vertexIndexInArray]);
+						vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = unitDirection * dragRadius;
 					}
 					this.createdCharacter.ComputeProfileData();
 				}
@@ -1001,40 +1001,40 @@ namespace LanlaNor.AnimationDesign
 			SlimDX.Matrix baseMatrix = this.createdCharacter.character.baseMatrix;
 			// Left, right, front and back sides sit one larger radius from the centre along local
 			// X or Z.
-			float num = System.Math.Max(this.CreatedCylinderRadia1, this.CreatedCylinderRadia2);
-			SlimDX.Vector3 vector = SlimDX.Vector3.Zero;
+			float largerRadius = System.Math.Max(this.CreatedCylinderRadia1, this.CreatedCylinderRadia2);
+			SlimDX.Vector3 sideOrigin = SlimDX.Vector3.Zero;
 			if (this.topSideSelected)
 			{
 				// CreatedCylinderHeight is always 0 for this flat shape, so top and bottom sides
 				// sit at the centre.
-				vector = new SlimDX.Vector3(0f, -0.5f * this.CreatedCylinderHeight, 0f);
+				sideOrigin = new SlimDX.Vector3(0f, -0.5f * this.CreatedCylinderHeight, 0f);
 			}
 			else if (this.bottomSideSelected)
 			{
-				vector = new SlimDX.Vector3(0f, 0.5f * this.CreatedCylinderHeight, 0f);
+				sideOrigin = new SlimDX.Vector3(0f, 0.5f * this.CreatedCylinderHeight, 0f);
 			}
 			else if (this.leftSideSelected)
 			{
-				vector = new SlimDX.Vector3(-num, 0f, 0f);
+				sideOrigin = new SlimDX.Vector3(-largerRadius, 0f, 0f);
 			}
 			else if (this.rightSideSelected)
 			{
-				vector = new SlimDX.Vector3(num, 0f, 0f);
+				sideOrigin = new SlimDX.Vector3(largerRadius, 0f, 0f);
 			}
 			else if (this.frontSideSelected)
 			{
-				vector = new SlimDX.Vector3(0f, 0f, -num);
+				sideOrigin = new SlimDX.Vector3(0f, 0f, -largerRadius);
 			}
 			else if (this.backSideSelected)
 			{
-				vector = new SlimDX.Vector3(0f, 0f, num);
+				sideOrigin = new SlimDX.Vector3(0f, 0f, largerRadius);
 			}
 			// The side origin is placed in local space and then carried into world space. Only the
 			// translation row of the base matrix is replaced, so its rotation is kept.
-			vector = SlimDX.Vector3.TransformCoordinate(vector, ((Component)this.createdCharacter.components[0]).frame.CombinedTransformationMatrix);
-			baseMatrix.M41 = vector.X;
-			baseMatrix.M42 = vector.Y;
-			baseMatrix.M43 = vector.Z;
+			sideOrigin = SlimDX.Vector3.TransformCoordinate(sideOrigin, ((Component)this.createdCharacter.components[0]).frame.CombinedTransformationMatrix);
+			baseMatrix.M41 = sideOrigin.X;
+			baseMatrix.M42 = sideOrigin.Y;
+			baseMatrix.M43 = sideOrigin.Z;
 			if (this.leftSideSelected)
 			{
 				// Each side gets a rotation that turns its outward direction onto the frame's X
@@ -2224,37 +2224,37 @@ namespace LanlaNor.AnimationDesign
 			if (this.canSelectSidePolys)
 			{
 				Component component = (Component)this.createdCharacter.components[0];
-				foreach (object obj in component.ar_Polys)
+				foreach (object polyEntry in component.ar_Polys)
 				{
-					((Polygon)obj).selected = false;
+					((Polygon)polyEntry).selected = false;
 				}
 				// With a left, right, front or back side chosen, both cap lists are shown
 				// selected, since the flat shape has no separate side faces.
 				if (this.frontSideSelected || this.backSideSelected || this.leftSideSelected || this.rightSideSelected)
 				{
-					foreach (object obj2 in CreateBasicObjectOp.PolysTop)
+					foreach (object polyEntry in CreateBasicObjectOp.PolysTop)
 					{
-						((Polygon)obj2).selected = true;
+						((Polygon)polyEntry).selected = true;
 					}
-					foreach (object obj3 in CreateBasicObjectOp.PolysBottom)
+					foreach (object polyEntry in CreateBasicObjectOp.PolysBottom)
 					{
-						((Polygon)obj3).selected = true;
+						((Polygon)polyEntry).selected = true;
 					}
 				}
 				else
 				{
-					System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
+					System.Collections.ArrayList selectedCapList = new System.Collections.ArrayList();
 					if (this.topSideSelected)
 					{
-						arrayList = CreateBasicObjectOp.PolysTop;
+						selectedCapList = CreateBasicObjectOp.PolysTop;
 					}
 					else if (this.bottomSideSelected)
 					{
-						arrayList = CreateBasicObjectOp.PolysBottom;
+						selectedCapList = CreateBasicObjectOp.PolysBottom;
 					}
-					foreach (object obj4 in arrayList)
+					foreach (object polyEntry in selectedCapList)
 					{
-						((Polygon)obj4).selected = true;
+						((Polygon)polyEntry).selected = true;
 					}
 				}
 				// The selection flag is raised before the render info update so the change is
@@ -2266,37 +2266,37 @@ namespace LanlaNor.AnimationDesign
 
 		public override void OnValueChanged(object sender, float valOld, float valNew)
 		{
-			bool flag = false;
+			bool replayedAsSideDrag = false;
 			if (this.IsInSizeSettingMode)
 			{
 				if (sender == this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius)
 				{
 					if (this.leftSideSelected || this.rightSideSelected || this.frontSideSelected || this.backSideSelected)
 					{
-						flag = true;
+						replayedAsSideDrag = true;
 						// For side picks, the typed value is rolled back and the change is
 						// replayed as a side drag. A typed radius change from 1 to 1.5 becomes a
 						// move of 2·0.5 = 1.0 along the side frame's X, i.e. a change in width.
 						// The opposite side stays put.
 						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = valOld;
-						SlimDX.Vector3 vMoveIn = new SlimDX.Vector3(2f * (valNew - valOld), 0f, 0f);
-						this.SetSizeCore(SlimDX.Vector3.Zero, null, new ReferenceVector3(vMoveIn));
+						SlimDX.Vector3 typedSideMove = new SlimDX.Vector3(2f * (valNew - valOld), 0f, 0f);
+						this.SetSizeCore(SlimDX.Vector3.Zero, null, new ReferenceVector3(typedSideMove));
 					}
 				}
 				else if (sender == this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2)
 				{
 					if (this.leftSideSelected || this.rightSideSelected || this.frontSideSelected || this.backSideSelected)
 					{
-						flag = true;
+						replayedAsSideDrag = true;
 						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = valOld;
-						SlimDX.Vector3 vMoveIn2 = new SlimDX.Vector3(2f * (valNew - valOld), 0f, 0f);
-						this.SetSizeCore(SlimDX.Vector3.Zero, null, new ReferenceVector3(vMoveIn2));
+						SlimDX.Vector3 typedSideMove = new SlimDX.Vector3(2f * (valNew - valOld), 0f, 0f);
+						this.SetSizeCore(SlimDX.Vector3.Zero, null, new ReferenceVector3(typedSideMove));
 					}
 				}
 			}
 			// Without a side pick, the value is applied directly. With radius lock on, it is
 			// mirrored into the other radius.
-			if (!flag)
+			if (!replayedAsSideDrag)
 			{
 				((NTxtUnitPair)sender).Value = valNew;
 				if (this.radiusLocked)
@@ -2712,13 +2712,13 @@ namespace LanlaNor.AnimationDesign
 		protected override void AddCharacterIntoDesigner(CharacterHolder character)
 		{
 			Component component = (Component)character.components[0];
-			float num = 0f;
+			float maxVertexDistance = 0f;
 			for (int i = 0; i < component.ar_Vertexs.Length; i++)
 			{
-				float num2 = component.ar_VertexGeometryInfos[i].vPos_XXX.Length();
-				if (num2 > num)
+				float vertexDistance = component.ar_VertexGeometryInfos[i].vPos_XXX.Length();
+				if (vertexDistance > maxVertexDistance)
 				{
-					num = num2;
+					maxVertexDistance = vertexDistance;
 				}
 			}
 			for (int j = 0; j < component.ar_Vertexs.Length; j++)
@@ -2726,17 +2726,17 @@ namespace LanlaNor.AnimationDesign
 				SlimDX.Vector3 vPos_XXX = component.ar_VertexGeometryInfos[j].vPos_XXX;
 				// Planar UV: X and Z are divided by the farthest vertex distance and mapped from
 				// [-1, 1] to [0, 1], with v flipped. A vertex at (r, 0, 0) gets u = 1 and v = 0.5.
-				float num3 = vPos_XXX.X / num;
-				float num4 = vPos_XXX.Z / num;
-				num3 = 0.5f * num3 + 0.5f;
-				num4 = 0.5f * num4 + 0.5f;
-				num4 = 1f - num4;
+				float texU = vPos_XXX.X / maxVertexDistance;
+				float texV = vPos_XXX.Z / maxVertexDistance;
+				texU = 0.5f * texU + 0.5f;
+				texV = 0.5f * texV + 0.5f;
+				texV = 1f - texV;
 				// If every vertex sits at the origin the divisor is 0. The resulting NaN or
 				// infinite UVs are skipped and the existing ones kept.
-				if (!float.IsNaN(num3) && !float.IsInfinity(num3) && !float.IsNaN(num4) && !float.IsInfinity(num4))
+				if (!float.IsNaN(texU) && !float.IsInfinity(texU) && !float.IsNaN(texV) && !float.IsInfinity(texV))
 				{
-					component.ar_VertexAttachingGroupInfos[j].attachingGroup0.u = num3;
-					component.ar_VertexAttachingGroupInfos[j].attachingGroup0.v = num4;
+					component.ar_VertexAttachingGroupInfos[j].attachingGroup0.u = texU;
+					component.ar_VertexAttachingGroupInfos[j].attachingGroup0.v = texV;
 				}
 			}
 			base.AddCharacterIntoDesigner(character);
