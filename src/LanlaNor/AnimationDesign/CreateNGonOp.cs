@@ -374,11 +374,11 @@ namespace LanlaNor.AnimationDesign
 					// Saved radii are rescaled by the current scene scale over the scale they were
 					// saved with. A radius of 2 saved at scale 1 loads as 20 at scale 10. A
 					// non-positive saved scale skips radii and sides.
-					float val = (float)dataRow["scenScale"];
-					if (val > 0f)
+					float savedSceneScale = (float)dataRow["scenScale"];
+					if (savedSceneScale > 0f)
 					{
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = (float)dataRow["Radius1"] * this.graphicWindow.volumeScale / val;
-						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = (float)dataRow["Radius2"] * this.graphicWindow.volumeScale / val;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius.Value = (float)dataRow["Radius1"] * this.graphicWindow.volumeScale / savedSceneScale;
+						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nTxtPairRadius2.Value = (float)dataRow["Radius2"] * this.graphicWindow.volumeScale / savedSceneScale;
 						this.modelDesigner.mainForm.bodyModControl.nGonParamControl.nudCtrlPairSide.SetValue((float)((int)dataRow["Sides"]));
 					}
 					// Older settings tables may lack these columns. Each optional value is only
@@ -546,7 +546,7 @@ namespace LanlaNor.AnimationDesign
 				SlimDX.Direct3D9.Device device = this.graphicWindow.device;
 				// Cull mode and lighting are saved first because the selection pass changes render
 				// state. Both are put back afterwards, and alpha blending is always left off.
-				SlimDX.Direct3D9.Cull renderState = (SlimDX.Direct3D9.Cull)device.GetRenderState(SlimDX.Direct3D9.RenderState.CullMode);
+				SlimDX.Direct3D9.Cull savedCullMode = (SlimDX.Direct3D9.Cull)device.GetRenderState(SlimDX.Direct3D9.RenderState.CullMode);
 				bool lightingWasOn = device.GetRenderState(SlimDX.Direct3D9.RenderState.Lighting) != 0;
 				device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, false);
 				device.SetRenderState(SlimDX.Direct3D9.RenderState.AlphaBlendEnable, true);
@@ -558,7 +558,7 @@ namespace LanlaNor.AnimationDesign
 				((Component)this.createdCharacter.components[0]).RenderPolygons();
 				device.SetRenderState(SlimDX.Direct3D9.RenderState.Lighting, lightingWasOn);
 				device.SetRenderState(SlimDX.Direct3D9.RenderState.AlphaBlendEnable, false);
-				device.SetRenderState<SlimDX.Direct3D9.Cull>(SlimDX.Direct3D9.RenderState.CullMode, renderState);
+				device.SetRenderState<SlimDX.Direct3D9.Cull>(SlimDX.Direct3D9.RenderState.CullMode, savedCullMode);
 			}
 			base.RenderOneHalf();
 		}
@@ -961,11 +961,11 @@ namespace LanlaNor.AnimationDesign
 
 		protected override void OnRecordCreated()
 		{
-			float createdCylinderRadia = this.CreatedCylinderRadia1;
-			float createdCylinderRadia2 = this.CreatedCylinderRadia2;
+			float recordedRadius1 = this.CreatedCylinderRadia1;
+			float recordedRadius2 = this.CreatedCylinderRadia2;
 			// If both radii are below the snap range, the ratio is treated as 1:1. This stops a
 			// tiny shape from fixing an extreme ratio.
-			if (System.Math.Max(createdCylinderRadia, createdCylinderRadia2) < My3DUtil.generalSnapRange)
+			if (System.Math.Max(recordedRadius1, recordedRadius2) < My3DUtil.generalSnapRange)
 			{
 				this.kR1 = 1f;
 				this.kR2 = 1f;
@@ -974,8 +974,8 @@ namespace LanlaNor.AnimationDesign
 			{
 				// Each ratio is one radius over the other. If a radius is 0 the result is NaN or
 				// infinity and is reset to 1 below.
-				this.kR1 = createdCylinderRadia2 / createdCylinderRadia;
-				this.kR2 = createdCylinderRadia / createdCylinderRadia2;
+				this.kR1 = recordedRadius2 / recordedRadius1;
+				this.kR2 = recordedRadius1 / recordedRadius2;
 				if (float.IsNaN(this.kR1) || float.IsInfinity(this.kR1))
 				{
 					this.kR1 = 1f;
