@@ -1067,13 +1067,13 @@ namespace LanlaNor.AnimationDesign
 		public void SetSize_Old(SlimDX.Vector3 vMoveIn, ReferenceVector3 snapPt)
 		{
 			SlimDX.Matrix combinedTransformationMatrix = ((Component)this.createdCharacter.components[0]).frame.CombinedTransformationMatrix;
-			SlimDX.Vector3 v = SlimDX.Vector3.TransformNormal(vMoveIn, SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			SlimDX.Vector3 localMove = SlimDX.Vector3.TransformNormal(vMoveIn, SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			if (snapPt != null)
 			{
 				snapPt.v = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			}
 			SlimDX.Matrix sideMatrix = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
-			SlimDX.Vector3 sideMove = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(sideMatrix));
+			SlimDX.Vector3 sideMove = SlimDX.Vector3.TransformNormal(localMove, SlimDX.Matrix.Invert(sideMatrix));
 			bool altCyclerActive = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
 			if (snapPt != null && this.modelDesigner.transformManager.motionGismo.selectedAxisIndex3 < 0)
 			{
@@ -1108,10 +1108,10 @@ namespace LanlaNor.AnimationDesign
 			SlimDX.Vector3 center = SlimDX.Vector3.Zero;
 			if (this.bottomSideSelected)
 			{
-				if (snapPt != null || (System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.X) && System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.Z)))
+				if (snapPt != null || (System.Math.Abs(localMove.Y) > 0.0001f * System.Math.Abs(localMove.X) && System.Math.Abs(localMove.Y) > 0.0001f * System.Math.Abs(localMove.Z)))
 				{
 					float oldHeight = this.CreatedCylinderHeight;
-					float edgeMove = System.Math.Max(v.Y, -0.5f * oldHeight) + 0.5f * oldHeight;
+					float edgeMove = System.Math.Max(localMove.Y, -0.5f * oldHeight) + 0.5f * oldHeight;
 					if (snapPt != null)
 					{
 						edgeMove = snapPt.v.Y;
@@ -1126,7 +1126,7 @@ namespace LanlaNor.AnimationDesign
 					center = new SlimDX.Vector3(0f, centreShift, 0f);
 					this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(1, newHeight);
 				}
-				if (System.Math.Abs(v.X) > 0.0001f * System.Math.Abs(v.Y) || System.Math.Abs(v.Z) > 0.0001f * System.Math.Abs(v.Y))
+				if (System.Math.Abs(localMove.X) > 0.0001f * System.Math.Abs(localMove.Y) || System.Math.Abs(localMove.Z) > 0.0001f * System.Math.Abs(localMove.Y))
 				{
 					float radiusDrag;
 					if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
@@ -1151,10 +1151,10 @@ namespace LanlaNor.AnimationDesign
 			}
 			else if (this.topSideSelected)
 			{
-				if (snapPt != null || (System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.X) && System.Math.Abs(v.Y) > 0.0001f * System.Math.Abs(v.Z)))
+				if (snapPt != null || (System.Math.Abs(localMove.Y) > 0.0001f * System.Math.Abs(localMove.X) && System.Math.Abs(localMove.Y) > 0.0001f * System.Math.Abs(localMove.Z)))
 				{
 					float oldHeight = this.CreatedCylinderHeight;
-					float edgeMove = System.Math.Min(v.Y, 0.5f * oldHeight) - 0.5f * oldHeight;
+					float edgeMove = System.Math.Min(localMove.Y, 0.5f * oldHeight) - 0.5f * oldHeight;
 					if (snapPt != null)
 					{
 						edgeMove = snapPt.v.Y;
@@ -1169,7 +1169,7 @@ namespace LanlaNor.AnimationDesign
 					center = new SlimDX.Vector3(0f, centreShift, 0f);
 					this.modelDesigner.mainForm.bodyModControl.cylinderParamControl.AssignSize(1, newHeight);
 				}
-				if (System.Math.Abs(v.X) > 0.0001f * System.Math.Abs(v.Y) || System.Math.Abs(v.Z) > 0.0001f * System.Math.Abs(v.Y))
+				if (System.Math.Abs(localMove.X) > 0.0001f * System.Math.Abs(localMove.Y) || System.Math.Abs(localMove.Z) > 0.0001f * System.Math.Abs(localMove.Y))
 				{
 					float radiusDrag;
 					if (System.Math.Abs(sideMove.Y) > System.Math.Abs(sideMove.Z))
@@ -1220,13 +1220,13 @@ namespace LanlaNor.AnimationDesign
 				this.refSnapPt = null;
 			}
 			SlimDX.Matrix combinedTransformationMatrix = ((Component)this.createdCharacter.components[0]).frame.CombinedTransformationMatrix;
-			SlimDX.Vector3 v = SlimDX.Vector3.TransformNormal(vMoveIn, SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			SlimDX.Vector3 localMove = SlimDX.Vector3.TransformNormal(vMoveIn, SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			if (snapPt != null)
 			{
 				snapPt.v = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			}
-			SlimDX.Matrix m = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
-			SlimDX.Vector3 sideMove = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(m));
+			SlimDX.Matrix sideMatrix = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			SlimDX.Vector3 sideMove = SlimDX.Vector3.TransformNormal(localMove, SlimDX.Matrix.Invert(sideMatrix));
 			if (refVMove != null)
 			{
 				sideMove = refVMove.v;
@@ -1234,7 +1234,7 @@ namespace LanlaNor.AnimationDesign
 			ReferenceVector3 snapInSideFrame = null;
 			if (snapPt != null)
 			{
-				snapInSideFrame = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
+				snapInSideFrame = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(sideMatrix)));
 			}
 			SlimDX.Vector3 sideMoveR2 = sideMove;
 			bool altCyclerActive = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
@@ -1367,15 +1367,15 @@ namespace LanlaNor.AnimationDesign
 				this.refSnapPt = null;
 			}
 			SlimDX.Matrix combinedTransformationMatrix = ((Component)this.createdCharacter.components[0]).frame.CombinedTransformationMatrix;
-			SlimDX.Vector3 v = SlimDX.Vector3.TransformNormal(vMoveIn, SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			SlimDX.Vector3 localMove = SlimDX.Vector3.TransformNormal(vMoveIn, SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			if (snapPt != null)
 			{
 				snapPt.v = SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			}
-			SlimDX.Matrix m = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
+			SlimDX.Matrix sideMatrix = My3DUtil.NormalizeMatrix(this.GetSideSettingMatrix() * SlimDX.Matrix.Invert(combinedTransformationMatrix));
 			// The move is brought into the frame of the selected side, so each branch can treat
 			// local +X as "outward".
-			SlimDX.Vector3 sideMove = SlimDX.Vector3.TransformNormal(v, SlimDX.Matrix.Invert(m));
+			SlimDX.Vector3 sideMove = SlimDX.Vector3.TransformNormal(localMove, SlimDX.Matrix.Invert(sideMatrix));
 			// refVMove carries an exact side-frame move, such as a typed radius change. It
 			// replaces the mouse-derived vector.
 			if (refVMove != null)
@@ -1387,7 +1387,7 @@ namespace LanlaNor.AnimationDesign
 			{
 				// The snap point is expressed in the same side frame, so its coordinates can be
 				// compared directly with the radii.
-				snapInSideFrame = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(m)));
+				snapInSideFrame = new ReferenceVector3(SlimDX.Vector3.TransformCoordinate(snapPt.v, SlimDX.Matrix.Invert(sideMatrix)));
 			}
 			SlimDX.Vector3 sideMoveR2 = sideMove;
 			bool altCyclerActive = this.modelDesigner.mainForm.Key_Alt_Down && this.modelDesigner.shortCutToolManager.IsStreamLineToolOptionCyclerActivated;
