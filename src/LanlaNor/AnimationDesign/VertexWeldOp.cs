@@ -1317,153 +1317,153 @@ public class VertexWeldOp : BaseModelingOperation
 		{
 			Cursor cursor = modelDesigner.mainForm.Cursor;
 			modelDesigner.mainForm.Cursor = Cursors.WaitCursor;
-			ArrayList arrayList;
+			ArrayList charactersToWeld;
 			if (charactersIn != null)
 			{
-				arrayList = charactersIn;
+				charactersToWeld = charactersIn;
 			}
 			else
 			{
-				arrayList = modelDesigner.AllSelectedEditableMeshCharacters;
+				charactersToWeld = modelDesigner.AllSelectedEditableMeshCharacters;
 			}
-			bool flag = false;
+			bool anyVertexSelected = false;
 			// Total vertex count before welding, shown next to the count afterwards in the info
 			// dialog.
-			int val = 0;
-			foreach (CharacterHolder item in arrayList)
+			int vertexCountBefore = 0;
+			foreach (CharacterHolder characterBeforeWeld in charactersToWeld)
 			{
-				foreach (Component component in item.components)
+				foreach (Component componentBeforeWeld in characterBeforeWeld.components)
 				{
-					if (component.Disabled)
+					if (componentBeforeWeld.Disabled)
 					{
 						continue;
 					}
-					Component component2 = component;
-					if (component2.Subdivided)
+					Component baseMeshBeforeWeld = componentBeforeWeld;
+					if (baseMeshBeforeWeld.Subdivided)
 					{
-						component2 = (Component)component2.baseMeshComponent;
+						baseMeshBeforeWeld = (Component)baseMeshBeforeWeld.baseMeshComponent;
 					}
-					val += component2.totalNumVertexs;
+					vertexCountBefore += baseMeshBeforeWeld.totalNumVertexs;
 					// Looks for any selected vertex only when the caller asks to fall back to all
 					// vertices when nothing is selected. Once one is found the scan stops.
-					if (!treatAllAsSelectionIfNoSelection || !selectedOnly || flag)
+					if (!treatAllAsSelectionIfNoSelection || !selectedOnly || anyVertexSelected)
 					{
 						continue;
 					}
-					BaseVertex[] ar_Vertexs = component2.ar_Vertexs;
-					foreach (Vertex vertex in ar_Vertexs)
+					BaseVertex[] ar_Vertexs = baseMeshBeforeWeld.ar_Vertexs;
+					foreach (Vertex scannedVertex in ar_Vertexs)
 					{
-						if (vertex.weight > 0f)
+						if (scannedVertex.weight > 0f)
 						{
-							flag = true;
+							anyVertexSelected = true;
 							break;
 						}
 					}
 				}
 			}
-			if (treatAllAsSelectionIfNoSelection && selectedOnly && !flag)
+			if (treatAllAsSelectionIfNoSelection && selectedOnly && !anyVertexSelected)
 			{
 				selectedOnly = false;
 			}
-			bool flag2 = false;
+			bool anyComponentWelded = false;
 			graphicWindow.renderBlocked = true;
 			try
 			{
-				CharacterHolder characterHolder = null;
-				ArrayList arrayList2 = new ArrayList();
-				ArrayList arrayList3 = new ArrayList();
-				ArrayList arrayList4 = new ArrayList();
-				foreach (CharacterHolder item2 in arrayList)
+				CharacterHolder hoverSelectionCharacter = null;
+				ArrayList keyCharacters = new ArrayList();
+				ArrayList keyComponentLists = new ArrayList();
+				ArrayList keyUndoPolyLists = new ArrayList();
+				foreach (CharacterHolder candidateCharacter in charactersToWeld)
 				{
-					ArrayList arrayList5 = new ArrayList();
-					ArrayList arrayList6 = new ArrayList();
-					foreach (Component component3 in item2.components)
+					ArrayList candidateComponents = new ArrayList();
+					ArrayList undoPolysPerComponent = new ArrayList();
+					foreach (Component characterComponent in candidateCharacter.components)
 					{
-						if (component3.Disabled)
+						if (characterComponent.Disabled)
 						{
 							continue;
 						}
-						Component component4 = component3;
-						if (component4.Subdivided)
+						Component candidateComponent = characterComponent;
+						if (candidateComponent.Subdivided)
 						{
-							component4 = (Component)component4.baseMeshComponent;
+							candidateComponent = (Component)candidateComponent.baseMeshComponent;
 						}
 						// Vertices that may take part: not hidden, and selected when selectedOnly
 						// is set.
-						ArrayList arrayList7 = new ArrayList();
-						foreach (Vertex ar_Vertex in component4.ar_Vertexs)
+						ArrayList candidateVertices = new ArrayList();
+						foreach (Vertex vertexToFilter in candidateComponent.ar_Vertexs)
 						{
-							if ((!selectedOnly || !(ar_Vertex.weight <= 0f)) && !BaseVertex.IsHidden(ar_Vertex))
+							if ((!selectedOnly || !(vertexToFilter.weight <= 0f)) && !BaseVertex.IsHidden(vertexToFilter))
 							{
-								arrayList7.Add(ar_Vertex);
+								candidateVertices.Add(vertexToFilter);
 							}
 						}
-						if (arrayList7.Count <= 0)
+						if (candidateVertices.Count <= 0)
 						{
 							continue;
 						}
-						arrayList5.Add(component4);
-						ArrayList arrayList8 = new ArrayList();
-						arrayList6.Add(arrayList8);
-						if (arrayList7.Count <= 0)
+						candidateComponents.Add(candidateComponent);
+						ArrayList undoPolys = new ArrayList();
+						undoPolysPerComponent.Add(undoPolys);
+						if (candidateVertices.Count <= 0)
 						{
 							continue;
 						}
 						// Marks the polygons the undo key must capture: those on the candidates'
 						// edges plus those on the edges of each edge-neighbour, a two-ring around
 						// every candidate.
-						foreach (Polygon polygon in component4.ar_Polys)
+						foreach (Polygon polyToUnflag in candidateComponent.ar_Polys)
 						{
-							polygon.generalFlag = false;
+							polyToUnflag.generalFlag = false;
 						}
-						foreach (Vertex item3 in arrayList7)
+						foreach (Vertex candidateVertex in candidateVertices)
 						{
-							foreach (Edge edge in BaseVertex.GetEdgeArray(item3))
+							foreach (Edge candidateEdge in BaseVertex.GetEdgeArray(candidateVertex))
 							{
-								if (BaseEdge.GetPolyA(edge) != null)
+								if (BaseEdge.GetPolyA(candidateEdge) != null)
 								{
-									BaseEdge.GetPolyA(edge).generalFlag = true;
+									BaseEdge.GetPolyA(candidateEdge).generalFlag = true;
 								}
-								if (BaseEdge.GetPolyB(edge) != null)
+								if (BaseEdge.GetPolyB(candidateEdge) != null)
 								{
-									BaseEdge.GetPolyB(edge).generalFlag = true;
+									BaseEdge.GetPolyB(candidateEdge).generalFlag = true;
 								}
-								foreach (Edge edge2 in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(edge) != item3) ? BaseEdge.GetVertA(edge) : BaseEdge.GetVertB(edge)))
+								foreach (Edge neighbourEdge in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(candidateEdge) != candidateVertex) ? BaseEdge.GetVertA(candidateEdge) : BaseEdge.GetVertB(candidateEdge)))
 								{
-									if (BaseEdge.GetPolyA(edge2) != null)
+									if (BaseEdge.GetPolyA(neighbourEdge) != null)
 									{
-										BaseEdge.GetPolyA(edge2).generalFlag = true;
+										BaseEdge.GetPolyA(neighbourEdge).generalFlag = true;
 									}
-									if (BaseEdge.GetPolyB(edge2) != null)
+									if (BaseEdge.GetPolyB(neighbourEdge) != null)
 									{
-										BaseEdge.GetPolyB(edge2).generalFlag = true;
+										BaseEdge.GetPolyB(neighbourEdge).generalFlag = true;
 									}
 								}
 							}
 						}
-						foreach (Polygon polygon2 in component4.ar_Polys)
+						foreach (Polygon flaggedPolyCandidate in candidateComponent.ar_Polys)
 						{
 							// With symmetry on, every polygon is captured, because
 							// RebuildSymmetrySide rewrites the whole mirrored half.
-							if (polygon2.generalFlag || (modelDesigner.IsSymmetryFlagOn && component4.symmetryAxis > -1))
+							if (flaggedPolyCandidate.generalFlag || (modelDesigner.IsSymmetryFlagOn && candidateComponent.symmetryAxis > -1))
 							{
-								arrayList8.Add(polygon2);
+								undoPolys.Add(flaggedPolyCandidate);
 							}
 						}
 					}
-					if (arrayList5.Count > 0)
+					if (candidateComponents.Count > 0)
 					{
-						arrayList2.Add(item2);
-						arrayList3.Add(arrayList5);
-						arrayList4.Add(arrayList6);
+						keyCharacters.Add(candidateCharacter);
+						keyComponentLists.Add(candidateComponents);
+						keyUndoPolyLists.Add(undoPolysPerComponent);
 					}
 				}
-				bool flag3 = false;
+				bool selectionSetFromHover = false;
 				// With no selection, the hovered edge or polygon supplies the vertices to weld, so
 				// a quick hover plus Alt+W collapses it.
-				if (arrayList2.Count == 0 && charactersIn == null)
+				if (keyCharacters.Count == 0 && charactersIn == null)
 				{
-					ArrayList arrayList9 = new ArrayList();
+					ArrayList hoverVertices = new ArrayList();
 					Edge highlightedEdge = modelDesigner.streamLineEngine.HighlightedEdge;
 					Polygon highlightedPoly = modelDesigner.streamLineEngine.HighlightedPoly;
 					if (highlightedEdge != null)
@@ -1474,8 +1474,8 @@ public class VertexWeldOp : BaseModelingOperation
 						{
 							highlightedEdge = Edge.GetTopSubParentEdge(highlightedEdge);
 						}
-						arrayList9.Add(BaseEdge.GetVertA(highlightedEdge));
-						arrayList9.Add(BaseEdge.GetVertB(highlightedEdge));
+						hoverVertices.Add(BaseEdge.GetVertA(highlightedEdge));
+						hoverVertices.Add(BaseEdge.GetVertB(highlightedEdge));
 					}
 					else if (highlightedPoly != null)
 					{
@@ -1484,92 +1484,92 @@ public class VertexWeldOp : BaseModelingOperation
 							highlightedPoly = Polygon.GetTopSubParentPoly(highlightedPoly);
 						}
 						BaseVertex[] vertexArray = BasePolygon.GetVertexArray(highlightedPoly);
-						foreach (BaseVertex item4 in vertexArray)
+						foreach (BaseVertex hoverPolyVertex in vertexArray)
 						{
-							arrayList9.Add(item4);
+							hoverVertices.Add(hoverPolyVertex);
 						}
 					}
-					if (arrayList9.Count > 1)
+					if (hoverVertices.Count > 1)
 					{
-						flag3 = true;
-						Vertex obj = (Vertex)arrayList9[0];
-						characterHolder = (CharacterHolder)obj.component.characterHolder;
-						Component component5 = (Component)obj.component;
+						selectionSetFromHover = true;
+						Vertex firstHoverVertex = (Vertex)hoverVertices[0];
+						hoverSelectionCharacter = (CharacterHolder)firstHoverVertex.component.characterHolder;
+						Component hoverComponent = (Component)firstHoverVertex.component;
 						// The selection is replaced by the hovered element's so the selectedOnly
 						// filters below pick up exactly those vertices.
 						if (charactersIn == null)
 						{
 							if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
 							{
-								component5.MergeVertexSelection(arrayList9, ModelDesigner.SelectionOperator.replace);
+								hoverComponent.MergeVertexSelection(hoverVertices, ModelDesigner.SelectionOperator.replace);
 							}
 							else if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)
 							{
-								ArrayList arrayList10 = new ArrayList();
+								ArrayList hoverEdges = new ArrayList();
 								if (highlightedEdge != null)
 								{
-									arrayList10.Add(highlightedEdge);
+									hoverEdges.Add(highlightedEdge);
 								}
 								else if (highlightedPoly != null)
 								{
-									foreach (Edge edge3 in BasePolygon.GetEdgeArray(highlightedPoly))
+									foreach (Edge hoverPolyEdge in BasePolygon.GetEdgeArray(highlightedPoly))
 									{
-										arrayList10.Add(edge3);
+										hoverEdges.Add(hoverPolyEdge);
 									}
 								}
-								if (arrayList10.Count > 0)
+								if (hoverEdges.Count > 0)
 								{
-									component5.MergeEdgeSelection(arrayList10, ModelDesigner.SelectionOperator.replace);
+									hoverComponent.MergeEdgeSelection(hoverEdges, ModelDesigner.SelectionOperator.replace);
 								}
 							}
 						}
-						arrayList2.Add(characterHolder);
-						ArrayList arrayList11 = new ArrayList();
-						arrayList11.Add(component5);
-						arrayList3.Add(arrayList11);
-						ArrayList arrayList12 = new ArrayList();
-						arrayList4.Add(arrayList12);
-						ArrayList arrayList13 = new ArrayList();
-						arrayList12.Add(arrayList13);
-						foreach (Polygon polygon3 in component5.ar_Polys)
+						keyCharacters.Add(hoverSelectionCharacter);
+						ArrayList hoverComponents = new ArrayList();
+						hoverComponents.Add(hoverComponent);
+						keyComponentLists.Add(hoverComponents);
+						ArrayList hoverUndoPolyLists = new ArrayList();
+						keyUndoPolyLists.Add(hoverUndoPolyLists);
+						ArrayList hoverUndoPolys = new ArrayList();
+						hoverUndoPolyLists.Add(hoverUndoPolys);
+						foreach (Polygon hoverPolyToUnflag in hoverComponent.ar_Polys)
 						{
-							polygon3.generalFlag = false;
+							hoverPolyToUnflag.generalFlag = false;
 						}
-						foreach (Vertex item5 in arrayList9)
+						foreach (Vertex hoverVertex in hoverVertices)
 						{
-							foreach (Edge edge4 in BaseVertex.GetEdgeArray(item5))
+							foreach (Edge hoverVertexEdge in BaseVertex.GetEdgeArray(hoverVertex))
 							{
-								if (BaseEdge.GetPolyA(edge4) != null)
+								if (BaseEdge.GetPolyA(hoverVertexEdge) != null)
 								{
-									BaseEdge.GetPolyA(edge4).generalFlag = true;
+									BaseEdge.GetPolyA(hoverVertexEdge).generalFlag = true;
 								}
-								if (BaseEdge.GetPolyB(edge4) != null)
+								if (BaseEdge.GetPolyB(hoverVertexEdge) != null)
 								{
-									BaseEdge.GetPolyB(edge4).generalFlag = true;
+									BaseEdge.GetPolyB(hoverVertexEdge).generalFlag = true;
 								}
-								foreach (Edge edge5 in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(edge4) != item5) ? BaseEdge.GetVertA(edge4) : BaseEdge.GetVertB(edge4)))
+								foreach (Edge hoverNeighbourEdge in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(hoverVertexEdge) != hoverVertex) ? BaseEdge.GetVertA(hoverVertexEdge) : BaseEdge.GetVertB(hoverVertexEdge)))
 								{
-									if (BaseEdge.GetPolyA(edge5) != null)
+									if (BaseEdge.GetPolyA(hoverNeighbourEdge) != null)
 									{
-										BaseEdge.GetPolyA(edge5).generalFlag = true;
+										BaseEdge.GetPolyA(hoverNeighbourEdge).generalFlag = true;
 									}
-									if (BaseEdge.GetPolyB(edge5) != null)
+									if (BaseEdge.GetPolyB(hoverNeighbourEdge) != null)
 									{
-										BaseEdge.GetPolyB(edge5).generalFlag = true;
+										BaseEdge.GetPolyB(hoverNeighbourEdge).generalFlag = true;
 									}
 								}
 							}
 						}
-						foreach (Polygon item6 in component5.ar_Polys)
+						foreach (Polygon hoverFlaggedPolyCandidate in hoverComponent.ar_Polys)
 						{
-							if (item6.generalFlag || (modelDesigner.IsSymmetryFlagOn && component5.symmetryAxis > -1))
+							if (hoverFlaggedPolyCandidate.generalFlag || (modelDesigner.IsSymmetryFlagOn && hoverComponent.symmetryAxis > -1))
 							{
-								arrayList13.Add(item6);
+								hoverUndoPolys.Add(hoverFlaggedPolyCandidate);
 							}
 						}
 					}
 				}
-				if (arrayList2.Count > 0)
+				if (keyCharacters.Count > 0)
 				{
 					if (createKey)
 					{
@@ -1580,8 +1580,8 @@ public class VertexWeldOp : BaseModelingOperation
 						}
 						// The undo key must exist before any geometry changes so that
 						// RecoverFromTemperaryKey can restore it.
-						modelDesigner.undoRedoManager.CreateTemperaryWeldKey(arrayList2, arrayList3, arrayList4, undoRedoFlags);
-						if (flag3)
+						modelDesigner.undoRedoManager.CreateTemperaryWeldKey(keyCharacters, keyComponentLists, keyUndoPolyLists, undoRedoFlags);
+						if (selectionSetFromHover)
 						{
 							// The selection was replaced by code, not by the user, so it is left
 							// out of the undo record.
@@ -1590,108 +1590,108 @@ public class VertexWeldOp : BaseModelingOperation
 					}
 					// Smooth-group data is recorded for every component before welding. It is
 					// reapplied after each weld and cleared at the end whatever the outcome.
-					foreach (object item7 in arrayList3)
+					foreach (object recordedComponents in keyComponentLists)
 					{
-						BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)item7);
+						BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)recordedComponents);
 					}
 					try
 					{
-						for (int n = 0; n < arrayList2.Count; n++)
+						for (int n = 0; n < keyCharacters.Count; n++)
 						{
-							CharacterHolder chOne = (CharacterHolder)arrayList2[n];
-							ArrayList arOne1 = (ArrayList)arrayList3[n];
+							CharacterHolder chOne = (CharacterHolder)keyCharacters[n];
+							ArrayList arOne1 = (ArrayList)keyComponentLists[n];
 							foreach (Component comp in arOne1)
 							{
-								ArrayList arrayList14 = new ArrayList();
-								ArrayList arrayList15 = new ArrayList();
-								Vector3 zero = Vector3.Zero;
-								foreach (Vertex ar_Vertex2 in comp.ar_Vertexs)
+								ArrayList weldCandidates = new ArrayList();
+								ArrayList candidatesToUnflag = new ArrayList();
+								Vector3 candidateCentroid = Vector3.Zero;
+								foreach (Vertex componentVertex in comp.ar_Vertexs)
 								{
-									if (!BaseVertex.IsHidden(ar_Vertex2) && (!selectedOnly || !(ar_Vertex2.weight <= 0f)))
+									if (!BaseVertex.IsHidden(componentVertex) && (!selectedOnly || !(componentVertex.weight <= 0f)))
 									{
-										arrayList14.Add(ar_Vertex2);
-										arrayList15.Add(ar_Vertex2);
+										weldCandidates.Add(componentVertex);
+										candidatesToUnflag.Add(componentVertex);
 										// Sum of local positions, turned into a centroid below.
 										// Reset and recomputed per cluster later on.
-										zero += ar_Vertex2.component.ar_VertexGeometryInfos[ar_Vertex2.vertexIndexInArray].vPos_XXX;
+										candidateCentroid += componentVertex.component.ar_VertexGeometryInfos[componentVertex.vertexIndexInArray].vPos_XXX;
 									}
 								}
-								if (arrayList14.Count > 0)
+								if (weldCandidates.Count > 0)
 								{
-									zero *= 1f / (float)arrayList14.Count;
+									candidateCentroid *= 1f / (float)weldCandidates.Count;
 								}
 								// Edit side for the symmetry rebuild: the negative side wins only
 								// with strictly more candidates on it.
-								bool val2 = true;
+								bool editPositiveSide = true;
 								if (modelDesigner.IsSymmetryFlagOn && comp.symmetryAxis > -1)
 								{
-									ArrayList arrayList16 = new ArrayList();
-									ArrayList arrayList17 = new ArrayList();
-									foreach (Vertex item8 in arrayList14)
+									ArrayList positiveSideCandidates = new ArrayList();
+									ArrayList negativeSideCandidates = new ArrayList();
+									foreach (Vertex sideCandidate in weldCandidates)
 									{
-										if (BaseVertex.IsSymmetricalPositive(item8))
+										if (BaseVertex.IsSymmetricalPositive(sideCandidate))
 										{
-											arrayList16.Add(item8);
+											positiveSideCandidates.Add(sideCandidate);
 										}
-										else if (BaseVertex.IsSymmetricalNegative(item8))
+										else if (BaseVertex.IsSymmetricalNegative(sideCandidate))
 										{
-											arrayList17.Add(item8);
+											negativeSideCandidates.Add(sideCandidate);
 										}
 									}
-									if (arrayList17.Count > arrayList16.Count)
+									if (negativeSideCandidates.Count > positiveSideCandidates.Count)
 									{
-										val2 = false;
+										editPositiveSide = false;
 									}
 								}
-								if (arrayList14.Count <= 1)
+								if (weldCandidates.Count <= 1)
 								{
 									continue;
 								}
-								bool flag4 = false;
-								Vertex vertex2 = null;
+								bool weldPairDirectly = false;
+								Vertex pairVertA = null;
 								Vertex vertB = null;
 								// Exactly two unconnected candidates, in one component of one
 								// character, are welded directly whatever their distance.
-								if (arrayList14.Count == 2 && arrayList2.Count == 1 && arOne1.Count == 1)
+								if (weldCandidates.Count == 2 && keyCharacters.Count == 1 && arOne1.Count == 1)
 								{
-									vertex2 = (Vertex)arrayList14[0];
-									vertB = (Vertex)arrayList14[1];
-									bool flag5 = false;
-									foreach (Edge item9 in BaseVertex.GetEdgeArray(vertex2))
+									pairVertA = (Vertex)weldCandidates[0];
+									vertB = (Vertex)weldCandidates[1];
+									bool pairSharesEdge = false;
+									foreach (Edge pairEdge in BaseVertex.GetEdgeArray(pairVertA))
 									{
-										if (BaseEdge.GetVertA(item9) == vertB || BaseEdge.GetVertB(item9) == vertB)
+										if (BaseEdge.GetVertA(pairEdge) == vertB || BaseEdge.GetVertB(pairEdge) == vertB)
 										{
-											flag5 = true;
+											pairSharesEdge = true;
 										}
 									}
-									if (!flag5)
+									if (!pairSharesEdge)
 									{
-										flag4 = true;
+										weldPairDirectly = true;
 									}
 								}
-								bool val3 = false;
+								bool anyWelded = false;
 								ArrayList weldedVertices = new ArrayList();
 								// Polygons around the welded vertices, gathered before welding so
 								// they can be re-optimised afterwards if they still exist.
-								ArrayList arrayList18 = new ArrayList();
-								if (flag4)
+								ArrayList polysAroundWeld = new ArrayList();
+								if (weldPairDirectly)
 								{
-									ArrayList arrayList19 = new ArrayList();
-									arrayList19.Add(vertex2);
-									arrayList19.Add(vertB);
-									foreach (Vertex item10 in arrayList19)
+									ArrayList pairVertices = new ArrayList();
+									pairVertices.Add(pairVertA);
+									pairVertices.Add(vertB);
+									foreach (Vertex pairVertex in pairVertices)
 									{
-										foreach (Polygon item11 in BaseVertex.GetAllPolysFromSmoothGroups(item10))
+										foreach (Polygon pairVertexPoly in BaseVertex.GetAllPolysFromSmoothGroups(pairVertex))
 										{
-											if (!arrayList18.Contains(item11))
+											if (!polysAroundWeld.Contains(pairVertexPoly))
 											{
-												arrayList18.Add(item11);
+												polysAroundWeld.Add(pairVertexPoly);
 											}
 										}
 									}
-									weldedVertices.Add(vertex2);
+									weldedVertices.Add(pairVertA);
 									weldedVertices.Add(vertB);
-									val3 = ModelUtil.Weld2Vertices(vertex2, vertB, true, false, false, true, true, null);
+									anyWelded = ModelUtil.Weld2Vertices(pairVertA, vertB, true, false, false, true, true, null);
 								}
 								else if (!weldToNearest)
 								{
@@ -1700,77 +1700,77 @@ public class VertexWeldOp : BaseModelingOperation
 									// one cluster.
 									if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
 									{
-										ArrayList arrayList20 = new ArrayList();
-										BaseVertex[] ar_Vertexs3 = comp.ar_Vertexs;
-										foreach (Vertex vertex3 in ar_Vertexs3)
+										ArrayList distanceClusters = new ArrayList();
+										BaseVertex[] vertsToFlag = comp.ar_Vertexs;
+										foreach (Vertex vertexToFlag in vertsToFlag)
 										{
-											vertex3.generalFlag = true;
+											vertexToFlag.generalFlag = true;
 										}
 										while (true)
 										{
-											Vertex vertex4 = null;
-											foreach (Vertex ar_Vertex3 in comp.ar_Vertexs)
+											Vertex clusterSeed = null;
+											foreach (Vertex seedCandidate in comp.ar_Vertexs)
 											{
-												if (!BaseVertex.IsHidden(ar_Vertex3) && (!selectedOnly || !(ar_Vertex3.weight <= 0f)) && ar_Vertex3.generalFlag)
+												if (!BaseVertex.IsHidden(seedCandidate) && (!selectedOnly || !(seedCandidate.weight <= 0f)) && seedCandidate.generalFlag)
 												{
-													vertex4 = ar_Vertex3;
+													clusterSeed = seedCandidate;
 													break;
 												}
 											}
-											if (vertex4 == null)
+											if (clusterSeed == null)
 											{
 												break;
 											}
-											ArrayList arrayList21 = new ArrayList();
-											ArrayList arrayList22 = new ArrayList();
-											arrayList22.Add(vertex4);
-											while (arrayList22.Count > 0)
+											ArrayList distanceCluster = new ArrayList();
+											ArrayList clusterFrontier = new ArrayList();
+											clusterFrontier.Add(clusterSeed);
+											while (clusterFrontier.Count > 0)
 											{
-												foreach (Vertex item12 in arrayList22)
+												foreach (Vertex clusterFrontierVertex in clusterFrontier)
 												{
-													item12.generalFlag = false;
-													arrayList21.Add(item12);
+													clusterFrontierVertex.generalFlag = false;
+													distanceCluster.Add(clusterFrontierVertex);
 												}
-												ArrayList arrayList23 = new ArrayList();
-												foreach (Vertex item13 in arrayList22)
+												ArrayList nextClusterFrontier = new ArrayList();
+												foreach (Vertex clusterFrontierSource in clusterFrontier)
 												{
-													foreach (Vertex ar_Vertex4 in comp.ar_Vertexs)
+													foreach (Vertex nearbyCandidate in comp.ar_Vertexs)
 													{
-														if (!BaseVertex.IsHidden(ar_Vertex4) && (!selectedOnly || !(ar_Vertex4.weight <= 0f)) && ar_Vertex4.generalFlag)
+														if (!BaseVertex.IsHidden(nearbyCandidate) && (!selectedOnly || !(nearbyCandidate.weight <= 0f)) && nearbyCandidate.generalFlag)
 														{
 															if (ignoreThreshold)
 															{
-																ar_Vertex4.generalFlag = false;
-																arrayList23.Add(ar_Vertex4);
+																nearbyCandidate.generalFlag = false;
+																nextClusterFrontier.Add(nearbyCandidate);
 															}
 															else
 															{
 																// Strict test: vertices exactly threshold apart are
 																// not merged, and a threshold of 0 merges nothing.
-																Vector3 vector = BaseVertex.ComputeWorldPosition(item13) - BaseVertex.ComputeWorldPosition(ar_Vertex4);
-																if (vector.Length() < threshold)
+																Vector3 offsetToNearby = BaseVertex.ComputeWorldPosition(clusterFrontierSource) - BaseVertex.ComputeWorldPosition(nearbyCandidate);
+																if (offsetToNearby.Length() < threshold)
 																{
-																	ar_Vertex4.generalFlag = false;
-																	arrayList23.Add(ar_Vertex4);
+																	nearbyCandidate.generalFlag = false;
+																	nextClusterFrontier.Add(nearbyCandidate);
 																}
 															}
 														}
 													}
 												}
-												arrayList22 = arrayList23;
+												clusterFrontier = nextClusterFrontier;
 											}
-											if (arrayList21.Count > 0)
+											if (distanceCluster.Count > 0)
 											{
-												arrayList20.Add(arrayList21);
+												distanceClusters.Add(distanceCluster);
 											}
 										}
 										// Each distance cluster is split into edge-connected
 										// islands. Islands are welded on their own, then, when
 										// collapsing, their leftover representatives are welded
 										// together.
-										foreach (ArrayList item14 in arrayList20)
+										foreach (ArrayList clusterToSplit in distanceClusters)
 										{
-											ArrayList arrayList24 = new ArrayList();
+											ArrayList edgeIslands = new ArrayList();
 											// Flags are cleared across the whole component so the
 											// edge walk below stays inside this cluster.
 											foreach (Vertex vertexToReset in comp.ar_Vertexs)
@@ -1780,106 +1780,106 @@ public class VertexWeldOp : BaseModelingOperation
 													vertexToReset.generalFlag = false;
 												}
 											}
-											foreach (object item15 in item14)
+											foreach (object clusterMember in clusterToSplit)
 											{
-												((Vertex)item15).generalFlag = true;
+												((Vertex)clusterMember).generalFlag = true;
 											}
 											while (true)
 											{
-												Vertex vertex5 = null;
-												foreach (Vertex item16 in item14)
+												Vertex islandSeed = null;
+												foreach (Vertex unvisitedMember in clusterToSplit)
 												{
-													if (item16.generalFlag)
+													if (unvisitedMember.generalFlag)
 													{
-														vertex5 = item16;
+														islandSeed = unvisitedMember;
 														break;
 													}
 												}
-												if (vertex5 == null)
+												if (islandSeed == null)
 												{
 													break;
 												}
-												ArrayList arrayList25 = new ArrayList();
-												ArrayList arrayList26 = new ArrayList();
-												arrayList26.Add(vertex5);
-												while (arrayList26.Count > 0)
+												ArrayList edgeIsland = new ArrayList();
+												ArrayList islandFrontier = new ArrayList();
+												islandFrontier.Add(islandSeed);
+												while (islandFrontier.Count > 0)
 												{
-													foreach (Vertex item17 in arrayList26)
+													foreach (Vertex islandFrontierVertex in islandFrontier)
 													{
-														item17.generalFlag = false;
-														arrayList25.Add(item17);
+														islandFrontierVertex.generalFlag = false;
+														edgeIsland.Add(islandFrontierVertex);
 													}
-													ArrayList arrayList27 = new ArrayList();
-													foreach (Vertex item18 in arrayList26)
+													ArrayList nextIslandFrontier = new ArrayList();
+													foreach (Vertex islandFrontierSource in islandFrontier)
 													{
-														foreach (Edge edge6 in BaseVertex.GetEdgeArray(item18))
+														foreach (Edge islandEdge in BaseVertex.GetEdgeArray(islandFrontierSource))
 														{
-															if (!BaseEdge.IsHidden(edge6))
+															if (!BaseEdge.IsHidden(islandEdge))
 															{
-																Vertex vertex6 = ((BaseEdge.GetVertA(edge6) != item18) ? ((Vertex)BaseEdge.GetVertA(edge6)) : ((Vertex)BaseEdge.GetVertB(edge6)));
-																if (vertex6.generalFlag)
+																Vertex islandNeighbour = ((BaseEdge.GetVertA(islandEdge) != islandFrontierSource) ? ((Vertex)BaseEdge.GetVertA(islandEdge)) : ((Vertex)BaseEdge.GetVertB(islandEdge)));
+																if (islandNeighbour.generalFlag)
 																{
-																	vertex6.generalFlag = false;
-																	arrayList27.Add(vertex6);
+																	islandNeighbour.generalFlag = false;
+																	nextIslandFrontier.Add(islandNeighbour);
 																}
 															}
 														}
 													}
-													arrayList26 = arrayList27;
+													islandFrontier = nextIslandFrontier;
 												}
-												if (arrayList25.Count > 0)
+												if (edgeIsland.Count > 0)
 												{
-													arrayList24.Add(arrayList25);
+													edgeIslands.Add(edgeIsland);
 												}
 											}
-											zero = Vector3.Zero;
-											foreach (Vertex item19 in item14)
+											candidateCentroid = Vector3.Zero;
+											foreach (Vertex clusterCentroidMember in clusterToSplit)
 											{
-												zero += item19.component.ar_VertexGeometryInfos[item19.vertexIndexInArray].vPos_XXX;
+												candidateCentroid += clusterCentroidMember.component.ar_VertexGeometryInfos[clusterCentroidMember.vertexIndexInArray].vPos_XXX;
 											}
-											if (item14.Count > 0)
+											if (clusterToSplit.Count > 0)
 											{
-												zero *= 1f / (float)item14.Count;
+												candidateCentroid *= 1f / (float)clusterToSplit.Count;
 											}
 											// When collapsing, the merge point is the last
 											// point-selected vertex if it is in this cluster,
 											// otherwise the cluster centroid in world space.
 											// Without collapsing, the weld routine picks the
 											// point.
-											ReferenceVector3 referenceVector = null;
+											ReferenceVector3 mergePoint = null;
 											if (isSelectionCollapsing)
 											{
-												if (modelDesigner.prevPointSelectedVertex != null && item14.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+												if (modelDesigner.prevPointSelectedVertex != null && clusterToSplit.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
 												{
-													referenceVector = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
+													mergePoint = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
 												}
 												else
 												{
-													referenceVector = new ReferenceVector3(Vector3.TransformCoordinate(zero, comp.frame.CombinedTransformationMatrix));
+													mergePoint = new ReferenceVector3(Vector3.TransformCoordinate(candidateCentroid, comp.frame.CombinedTransformationMatrix));
 												}
 											}
-											ArrayList arrayList28 = new ArrayList();
-											foreach (ArrayList item20 in arrayList24)
+											ArrayList islandRepresentatives = new ArrayList();
+											foreach (ArrayList islandToWeld in edgeIslands)
 											{
-												if (item20.Count > 1)
+												if (islandToWeld.Count > 1)
 												{
-													foreach (object item21 in item20)
+													foreach (object islandVertexForPolys in islandToWeld)
 													{
-														foreach (Polygon item22 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item21))
+														foreach (Polygon islandPoly in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)islandVertexForPolys))
 														{
-															if (!arrayList18.Contains(item22))
+															if (!polysAroundWeld.Contains(islandPoly))
 															{
-																arrayList18.Add(item22);
+																polysAroundWeld.Add(islandPoly);
 															}
 														}
 													}
-													foreach (Vertex item23 in item20)
+													foreach (Vertex islandVertexWelded in islandToWeld)
 													{
-														weldedVertices.Add(item23);
+														weldedVertices.Add(islandVertexWelded);
 													}
-													if (ModelUtil.WeldVertices(item20, threshold, true, flag4, true, referenceVector))
+													if (ModelUtil.WeldVertices(islandToWeld, threshold, true, weldPairDirectly, true, mergePoint))
 													{
-														val3 = true;
+														anyWelded = true;
 													}
 													// The flag reset below finds which island members
 													// survived the weld. Removed vertices are presumed
@@ -1888,9 +1888,9 @@ public class VertexWeldOp : BaseModelingOperation
 													{
 														continue;
 													}
-													foreach (object item24 in item20)
+													foreach (object weldedIslandVertex in islandToWeld)
 													{
-														((Vertex)item24).generalFlag = false;
+														((Vertex)weldedIslandVertex).generalFlag = false;
 													}
 													foreach (Vertex vertexToSet in comp.ar_Vertexs)
 													{
@@ -1899,35 +1899,35 @@ public class VertexWeldOp : BaseModelingOperation
 															vertexToSet.generalFlag = true;
 														}
 													}
-													foreach (Vertex item25 in item20)
+													foreach (Vertex survivorCandidate in islandToWeld)
 													{
-														if (item25.generalFlag)
+														if (survivorCandidate.generalFlag)
 														{
-															arrayList28.Add(item25);
+															islandRepresentatives.Add(survivorCandidate);
 														}
 													}
 												}
-												else if (item20.Count == 1)
+												else if (islandToWeld.Count == 1)
 												{
-													arrayList28.Add(item20[0]);
+													islandRepresentatives.Add(islandToWeld[0]);
 												}
 											}
 											// With two or more representatives (single-vertex
 											// islands and weld survivors), all are welded onto the
 											// first one.
-											if (arrayList28.Count <= 1)
+											if (islandRepresentatives.Count <= 1)
 											{
 												continue;
 											}
-											Vertex vertex7 = (Vertex)arrayList28[0];
-											arrayList28.Remove(vertex7);
-											weldedVertices.Add(vertex7);
-											foreach (Vertex item26 in arrayList28)
+											Vertex firstRepresentative = (Vertex)islandRepresentatives[0];
+											islandRepresentatives.Remove(firstRepresentative);
+											weldedVertices.Add(firstRepresentative);
+											foreach (Vertex otherRepresentative in islandRepresentatives)
 											{
-												weldedVertices.Add(item26);
-												if (Util.Weld2Vertices(item26, vertex7, true, false, false, true, false, referenceVector))
+												weldedVertices.Add(otherRepresentative);
+												if (Util.Weld2Vertices(otherRepresentative, firstRepresentative, true, false, false, true, false, mergePoint))
 												{
-													val3 = true;
+													anyWelded = true;
 												}
 											}
 										}
@@ -1937,113 +1937,113 @@ public class VertexWeldOp : BaseModelingOperation
 										// Edge and polygon mode clusters along edges, so only
 										// vertices joined by a path of short edges merge. When
 										// called from the UI, only selected edges count.
-										ArrayList arrayList29 = new ArrayList();
-										BaseVertex[] ar_Vertexs5 = comp.ar_Vertexs;
-										foreach (Vertex vertex8Flag in ar_Vertexs5)
+										ArrayList edgeClusters = new ArrayList();
+										BaseVertex[] vertsToFlagForEdges = comp.ar_Vertexs;
+										foreach (Vertex vertex8Flag in vertsToFlagForEdges)
 										{
 											vertex8Flag.generalFlag = true;
 										}
 										while (true)
 										{
-											Vertex vertex8 = null;
-											foreach (Vertex ar_Vertex5 in comp.ar_Vertexs)
+											Vertex edgeClusterSeed = null;
+											foreach (Vertex edgeSeedCandidate in comp.ar_Vertexs)
 											{
-												if (!BaseVertex.IsHidden(ar_Vertex5) && (!selectedOnly || !(ar_Vertex5.weight <= 0f)) && ar_Vertex5.generalFlag)
+												if (!BaseVertex.IsHidden(edgeSeedCandidate) && (!selectedOnly || !(edgeSeedCandidate.weight <= 0f)) && edgeSeedCandidate.generalFlag)
 												{
-													vertex8 = ar_Vertex5;
+													edgeClusterSeed = edgeSeedCandidate;
 													break;
 												}
 											}
-											if (vertex8 == null)
+											if (edgeClusterSeed == null)
 											{
 												break;
 											}
-											ArrayList arrayList30 = new ArrayList();
-											ArrayList arrayList31 = new ArrayList();
-											arrayList31.Add(vertex8);
-											while (arrayList31.Count > 0)
+											ArrayList edgeCluster = new ArrayList();
+											ArrayList edgeFrontier = new ArrayList();
+											edgeFrontier.Add(edgeClusterSeed);
+											while (edgeFrontier.Count > 0)
 											{
-												foreach (Vertex item27 in arrayList31)
+												foreach (Vertex edgeFrontierVertex in edgeFrontier)
 												{
-													item27.generalFlag = false;
-													arrayList30.Add(item27);
+													edgeFrontierVertex.generalFlag = false;
+													edgeCluster.Add(edgeFrontierVertex);
 												}
-												ArrayList arrayList32 = new ArrayList();
-												foreach (Vertex item28 in arrayList31)
+												ArrayList nextEdgeFrontier = new ArrayList();
+												foreach (Vertex edgeFrontierSource in edgeFrontier)
 												{
-													foreach (Edge edge7 in BaseVertex.GetEdgeArray(item28))
+													foreach (Edge frontierEdge in BaseVertex.GetEdgeArray(edgeFrontierSource))
 													{
-														if (BaseEdge.IsHidden(edge7) || ((charactersIn == null && (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)) && !edge7.selected))
+														if (BaseEdge.IsHidden(frontierEdge) || ((charactersIn == null && (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)) && !frontierEdge.selected))
 														{
 															continue;
 														}
-														Vertex vertex9 = ((BaseEdge.GetVertA(edge7) != item28) ? ((Vertex)BaseEdge.GetVertA(edge7)) : ((Vertex)BaseEdge.GetVertB(edge7)));
-														if (BaseVertex.IsHidden(vertex9) || (selectedOnly && !(vertex9.weight > 0f)) || !vertex9.generalFlag)
+														Vertex edgeOtherVertex = ((BaseEdge.GetVertA(frontierEdge) != edgeFrontierSource) ? ((Vertex)BaseEdge.GetVertA(frontierEdge)) : ((Vertex)BaseEdge.GetVertB(frontierEdge)));
+														if (BaseVertex.IsHidden(edgeOtherVertex) || (selectedOnly && !(edgeOtherVertex.weight > 0f)) || !edgeOtherVertex.generalFlag)
 														{
 															continue;
 														}
 														if (ignoreThreshold)
 														{
-															vertex9.generalFlag = false;
-															arrayList32.Add(vertex9);
+															edgeOtherVertex.generalFlag = false;
+															nextEdgeFrontier.Add(edgeOtherVertex);
 															continue;
 														}
-														Vector3 vector2 = BaseVertex.ComputeWorldPosition(item28) - BaseVertex.ComputeWorldPosition(vertex9);
-														if (vector2.Length() < threshold)
+														Vector3 offsetAlongEdge = BaseVertex.ComputeWorldPosition(edgeFrontierSource) - BaseVertex.ComputeWorldPosition(edgeOtherVertex);
+														if (offsetAlongEdge.Length() < threshold)
 														{
-															vertex9.generalFlag = false;
-															arrayList32.Add(vertex9);
+															edgeOtherVertex.generalFlag = false;
+															nextEdgeFrontier.Add(edgeOtherVertex);
 														}
 													}
 												}
-												arrayList31 = arrayList32;
+												edgeFrontier = nextEdgeFrontier;
 											}
 											// Clusters of one vertex are dropped.
-											if (arrayList30.Count > 1)
+											if (edgeCluster.Count > 1)
 											{
-												arrayList29.Add(arrayList30);
+												edgeClusters.Add(edgeCluster);
 											}
 										}
-										foreach (ArrayList item29 in arrayList29)
+										foreach (ArrayList edgeClusterToWeld in edgeClusters)
 										{
-											zero = Vector3.Zero;
-											foreach (Vertex item30 in item29)
+											candidateCentroid = Vector3.Zero;
+											foreach (Vertex edgeCentroidMember in edgeClusterToWeld)
 											{
-												zero += item30.component.ar_VertexGeometryInfos[item30.vertexIndexInArray].vPos_XXX;
+												candidateCentroid += edgeCentroidMember.component.ar_VertexGeometryInfos[edgeCentroidMember.vertexIndexInArray].vPos_XXX;
 											}
-											if (item29.Count > 0)
+											if (edgeClusterToWeld.Count > 0)
 											{
-												zero *= 1f / (float)item29.Count;
+												candidateCentroid *= 1f / (float)edgeClusterToWeld.Count;
 											}
-											ReferenceVector3 referenceVector2 = null;
+											ReferenceVector3 edgeMergePoint = null;
 											if (isSelectionCollapsing)
 											{
-												if (modelDesigner.prevPointSelectedVertex != null && item29.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+												if (modelDesigner.prevPointSelectedVertex != null && edgeClusterToWeld.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
 												{
-													referenceVector2 = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
+													edgeMergePoint = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
 												}
 												else
 												{
-													referenceVector2 = new ReferenceVector3(Vector3.TransformCoordinate(zero, comp.frame.CombinedTransformationMatrix));
+													edgeMergePoint = new ReferenceVector3(Vector3.TransformCoordinate(candidateCentroid, comp.frame.CombinedTransformationMatrix));
 												}
 											}
-											foreach (Vertex item31 in item29)
+											foreach (Vertex edgeClusterVertex in edgeClusterToWeld)
 											{
-												weldedVertices.Add(item31);
+												weldedVertices.Add(edgeClusterVertex);
 											}
-											foreach (object item32 in item29)
+											foreach (object edgeClusterVertexForPolys in edgeClusterToWeld)
 											{
-												foreach (Polygon item33 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item32))
+												foreach (Polygon edgeClusterPoly in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)edgeClusterVertexForPolys))
 												{
-													if (!arrayList18.Contains(item33))
+													if (!polysAroundWeld.Contains(edgeClusterPoly))
 													{
-														arrayList18.Add(item33);
+														polysAroundWeld.Add(edgeClusterPoly);
 													}
 												}
 											}
-											if (ModelUtil.WeldVertices(item29, threshold, true, flag4, true, referenceVector2))
+											if (ModelUtil.WeldVertices(edgeClusterToWeld, threshold, true, weldPairDirectly, true, edgeMergePoint))
 											{
-												val3 = true;
+												anyWelded = true;
 											}
 										}
 									}
@@ -2055,94 +2055,94 @@ public class VertexWeldOp : BaseModelingOperation
 									// before welding. In this branch weldToNearest is true, so the
 									// distance test always passes and the threshold does not limit
 									// pairing.
-									foreach (Vertex item34 in arrayList14)
+									foreach (Vertex candidateToReset in weldCandidates)
 									{
-										item34.generalFlag = true;
-										item34.splitVertex = null;
+										candidateToReset.generalFlag = true;
+										candidateToReset.splitVertex = null;
 									}
-									foreach (Vertex item35 in arrayList14)
+									foreach (Vertex pairingCandidate in weldCandidates)
 									{
-										Vertex vertex10 = null;
-										float num = float.MaxValue;
-										foreach (Vertex item36 in arrayList14)
+										Vertex nearestPartner = null;
+										float nearestDistance = float.MaxValue;
+										foreach (Vertex otherCandidate in weldCandidates)
 										{
-											if (item35 != item36)
+											if (pairingCandidate != otherCandidate)
 											{
-												float num2 = (BaseVertex.ComputeWorldPosition(item35) - BaseVertex.ComputeWorldPosition(item36)).Length();
-												if ((num2 < threshold || ignoreThreshold || weldToNearest) && num2 < num)
+												float partnerDistance = (BaseVertex.ComputeWorldPosition(pairingCandidate) - BaseVertex.ComputeWorldPosition(otherCandidate)).Length();
+												if ((partnerDistance < threshold || ignoreThreshold || weldToNearest) && partnerDistance < nearestDistance)
 												{
-													num = num2;
-													vertex10 = item36;
+													nearestDistance = partnerDistance;
+													nearestPartner = otherCandidate;
 												}
 											}
 										}
-										item35.splitVertex = vertex10;
+										pairingCandidate.splitVertex = nearestPartner;
 									}
 									// Only mutual nearest pairs are kept. Example: A–B is 1.0, B–C
 									// is 0.5, and C's nearest is B, so B and C pair and A is left
 									// alone.
-									ArrayList arrayList33 = new ArrayList();
-									foreach (Vertex item37 in arrayList14)
+									ArrayList mutualPairStarts = new ArrayList();
+									foreach (Vertex mutualCandidate in weldCandidates)
 									{
-										if (item37.generalFlag && item37.splitVertex != null && item37.splitVertex.splitVertex == item37)
+										if (mutualCandidate.generalFlag && mutualCandidate.splitVertex != null && mutualCandidate.splitVertex.splitVertex == mutualCandidate)
 										{
-											arrayList33.Add(item37);
-											item37.generalFlag = false;
-											item37.splitVertex.generalFlag = false;
+											mutualPairStarts.Add(mutualCandidate);
+											mutualCandidate.generalFlag = false;
+											mutualCandidate.splitVertex.generalFlag = false;
 										}
 									}
-									ArrayList arrayList34 = new ArrayList();
-									ArrayList arrayList35 = new ArrayList();
-									foreach (Vertex item38 in arrayList33)
+									ArrayList pairFirsts = new ArrayList();
+									ArrayList pairSeconds = new ArrayList();
+									foreach (Vertex mutualPairStart in mutualPairStarts)
 									{
-										arrayList34.Add(item38);
-										arrayList35.Add(item38.splitVertex);
+										pairFirsts.Add(mutualPairStart);
+										pairSeconds.Add(mutualPairStart.splitVertex);
 									}
-									foreach (object item39 in arrayList14)
+									foreach (object candidateToUnlink in weldCandidates)
 									{
-										((Vertex)item39).splitVertex = null;
+										((Vertex)candidateToUnlink).splitVertex = null;
 									}
-									ArrayList arrayList36 = new ArrayList();
-									for (int num3 = 0; num3 < arrayList34.Count; num3++)
+									ArrayList pairedVertices = new ArrayList();
+									for (int pairIndex = 0; pairIndex < pairFirsts.Count; pairIndex++)
 									{
-										Vertex vertex11 = (Vertex)arrayList34[num3];
-										Vertex vertex12 = (Vertex)arrayList35[num3];
-										arrayList36.Add(vertex11);
-										arrayList36.Add(vertex12);
+										Vertex pairFirst = (Vertex)pairFirsts[pairIndex];
+										Vertex pairSecond = (Vertex)pairSeconds[pairIndex];
+										pairedVertices.Add(pairFirst);
+										pairedVertices.Add(pairSecond);
 									}
-									foreach (object item40 in arrayList36)
+									foreach (object pairedVertex in pairedVertices)
 									{
-										foreach (Polygon item41 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item40))
+										foreach (Polygon pairedVertexPoly in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)pairedVertex))
 										{
-											if (!arrayList18.Contains(item41))
+											if (!polysAroundWeld.Contains(pairedVertexPoly))
 											{
-												arrayList18.Add(item41);
+												polysAroundWeld.Add(pairedVertexPoly);
 											}
 										}
 									}
-									for (int num4 = 0; num4 < arrayList34.Count; num4++)
+									for (int weldPairIndex = 0; weldPairIndex < pairFirsts.Count; weldPairIndex++)
 									{
-										Vertex vertex13 = (Vertex)arrayList34[num4];
-										Vertex vertex14 = (Vertex)arrayList35[num4];
-										weldedVertices.Add(vertex13);
-										weldedVertices.Add(vertex14);
-										if (ModelUtil.Weld2Vertices(vertex13, vertex14, true, false, false, true, true, null))
+										Vertex weldPairFirst = (Vertex)pairFirsts[weldPairIndex];
+										Vertex weldPairSecond = (Vertex)pairSeconds[weldPairIndex];
+										weldedVertices.Add(weldPairFirst);
+										weldedVertices.Add(weldPairSecond);
+										if (ModelUtil.Weld2Vertices(weldPairFirst, weldPairSecond, true, false, false, true, true, null))
 										{
-											val3 = true;
+											anyWelded = true;
 										}
 									}
 								}
 								// Nothing in this component was welded, so its derived data is
 								// left untouched.
-								if (!val3)
+								if (!anyWelded)
 								{
 									continue;
 								}
-								foreach (Polygon item49 in arrayList18)
+								foreach (Polygon polyToOptimize in polysAroundWeld)
 								{
-									if (BasePolygon.ContainedInComponent(item49))
+									if (BasePolygon.ContainedInComponent(polyToOptimize))
 									{
-										Util.OptimizePolyTriangleFace(item49);
+										Util.OptimizePolyTriangleFace(polyToOptimize);
 									}
 								}
 								// Removed elements are compacted out before any array walk. From
@@ -2150,44 +2150,44 @@ public class VertexWeldOp : BaseModelingOperation
 								// symmetry rebuild, mesh update, smooth-group restore,
 								// subdivision.
 								comp.TidyUpSubobjectArrays();
-								flag2 = true;
+								anyComponentWelded = true;
 								result = true;
-								BaseVertex[] ar_Vertexs7 = comp.ar_Vertexs;
-								foreach (BaseVertex vertex17 in ar_Vertexs7)
+								BaseVertex[] tidiedVertices = comp.ar_Vertexs;
+								foreach (BaseVertex tidiedVertex in tidiedVertices)
 								{
-									BaseVertex.AssignAttachingSmoothGroup(vertex17);
+									BaseVertex.AssignAttachingSmoothGroup(tidiedVertex);
 								}
 								if (canSnapToRetopoSurface && modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
 								{
 									// Snaps the surviving candidates onto the retopo surface, then
 									// rewinds polygons around the welded vertices so their facing
 									// fits the reference.
-									SnapToRetopoReferenceObject(comp, arrayList14);
+									SnapToRetopoReferenceObject(comp, weldCandidates);
 									if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
 									{
-										ArrayList arrayList40 = new ArrayList();
-										foreach (Vertex item50 in weldedVertices)
+										ArrayList polysToRewind = new ArrayList();
+										foreach (Vertex weldedVertex in weldedVertices)
 										{
-											if (BaseVertex.ContainedInComponent(item50))
+											if (BaseVertex.ContainedInComponent(weldedVertex))
 											{
-												foreach (Polygon item51 in BaseVertex.GetAllPolysFromSmoothGroups(item50))
+												foreach (Polygon weldedVertexPoly in BaseVertex.GetAllPolysFromSmoothGroups(weldedVertex))
 												{
-													if (!arrayList40.Contains(item51))
+													if (!polysToRewind.Contains(weldedVertexPoly))
 													{
-														arrayList40.Add(item51);
+														polysToRewind.Add(weldedVertexPoly);
 													}
 												}
 											}
 										}
-										foreach (object item52 in arrayList40)
+										foreach (object polyToRewind in polysToRewind)
 										{
-											Util.RewindRetopoPolygon((Polygon)item52, false, false);
+											Util.RewindRetopoPolygon((Polygon)polyToRewind, false, false);
 										}
 									}
 								}
 								if (modelDesigner.IsSymmetryFlagOn && comp.symmetryAxis > -1)
 								{
-									Util.RebuildSymmetrySide(comp, val2);
+									Util.RebuildSymmetrySide(comp, editPositiveSide);
 								}
 								comp.UpdateMesh();
 								comp.selected = false;
@@ -2202,14 +2202,14 @@ public class VertexWeldOp : BaseModelingOperation
 								}
 								// Leaves every vertex in this component with generalFlag true for
 								// later users.
-								foreach (object item53 in arrayList15)
+								foreach (object candidateToClear in candidatesToUnflag)
 								{
-									((Vertex)item53).generalFlag = false;
+									((Vertex)candidateToClear).generalFlag = false;
 								}
-								BaseVertex[] ar_Vertexs8 = comp.ar_Vertexs;
-								foreach (BaseVertex baseVertex5 in ar_Vertexs8)
+								BaseVertex[] remainingVertices = comp.ar_Vertexs;
+								foreach (BaseVertex remainingVertex in remainingVertices)
 								{
-									((Vertex)baseVertex5).generalFlag = true;
+									((Vertex)remainingVertex).generalFlag = true;
 								}
 								if (charactersIn == null)
 								{
@@ -2230,23 +2230,23 @@ public class VertexWeldOp : BaseModelingOperation
 							// Runs for every character processed, whether or not it was welded.
 							chOne.ComputeProfileData();
 						}
-						if (flag2)
+						if (anyComponentWelded)
 						{
 							int disabledNumVertexs = 0;
-							foreach (object item55 in arrayList)
+							foreach (object characterAfterWeld in charactersToWeld)
 							{
-								foreach (Component component6 in ((CharacterHolder)item55).components)
+								foreach (Component componentAfterWeld in ((CharacterHolder)characterAfterWeld).components)
 								{
-									if (component6.Disabled)
+									if (componentAfterWeld.Disabled)
 									{
 										continue;
 									}
-									Component component7 = component6;
-									if (component7.Subdivided)
+									Component baseMeshAfterWeld = componentAfterWeld;
+									if (baseMeshAfterWeld.Subdivided)
 									{
-										component7 = (Component)component7.baseMeshComponent;
+										baseMeshAfterWeld = (Component)baseMeshAfterWeld.baseMeshComponent;
 									}
-									disabledNumVertexs += component7.totalNumVertexs;
+									disabledNumVertexs += baseMeshAfterWeld.totalNumVertexs;
 								}
 							}
 							// Rendering is unblocked so the dialog appears over the updated view.
@@ -2255,8 +2255,8 @@ public class VertexWeldOp : BaseModelingOperation
 							if (ShowWeldInfo && showInfoMessage)
 							{
 								// After the loop, disabledNumVertexs holds the vertex count after
-								// welding, shown against val (the count before).
-								VertexWeldingInfoForm vertexWeldingInfoForm = new VertexWeldingInfoForm(graphicWindow, null, val, disabledNumVertexs);
+								// welding, shown against vertexCountBefore (the count before).
+								VertexWeldingInfoForm vertexWeldingInfoForm = new VertexWeldingInfoForm(graphicWindow, null, vertexCountBefore, disabledNumVertexs);
 								modelDesigner.graphicWindow.ShowDialog(vertexWeldingInfoForm);
 							}
 							if (createKey)
@@ -2281,17 +2281,17 @@ public class VertexWeldOp : BaseModelingOperation
 							modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
 						}
 					}
-					foreach (object item56 in arrayList2)
+					foreach (object keyCharacter in keyCharacters)
 					{
-						BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)item56).components);
+						BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)keyCharacter).components);
 					}
 					graphicWindow.renderBlocked = false;
 					modelDesigner.changeFlags.selectionChanged = true;
 				}
 				// In the hover fallback, the selection set by code is cleared again.
-				if (characterHolder != null)
+				if (hoverSelectionCharacter != null)
 				{
-					characterHolder.ClearItemSelection();
+					hoverSelectionCharacter.ClearItemSelection();
 					modelDesigner.changeFlags.selectionChanged = true;
 				}
 			}
