@@ -2322,140 +2322,140 @@ public class VertexWeldOp : BaseModelingOperation
 		{
 			Cursor cursor = modelDesigner.mainForm.Cursor;
 			modelDesigner.mainForm.Cursor = Cursors.WaitCursor;
-			ArrayList arrayList;
+			ArrayList charactersForWeld;
 			if (charactersIn != null)
 			{
-				arrayList = charactersIn;
+				charactersForWeld = charactersIn;
 			}
 			else
 			{
-				arrayList = modelDesigner.AllSelectedEditableMeshCharacters;
+				charactersForWeld = modelDesigner.AllSelectedEditableMeshCharacters;
 			}
-			bool flag = false;
-			int val = 0;
-			foreach (CharacterHolder item in arrayList)
+			bool foundSelectedVertex = false;
+			int totalVerticesBefore = 0;
+			foreach (CharacterHolder characterCounted in charactersForWeld)
 			{
-				foreach (Component component in item.components)
+				foreach (Component componentCounted in characterCounted.components)
 				{
-					if (component.Disabled)
+					if (componentCounted.Disabled)
 					{
 						continue;
 					}
-					Component component2 = component;
-					if (component2.Subdivided)
+					Component baseMeshCounted = componentCounted;
+					if (baseMeshCounted.Subdivided)
 					{
-						component2 = (Component)component2.baseMeshComponent;
+						baseMeshCounted = (Component)baseMeshCounted.baseMeshComponent;
 					}
-					val += component2.totalNumVertexs;
-					if (!treatAllAsSelectionIfNoSelection || !selectedOnly || flag)
+					totalVerticesBefore += baseMeshCounted.totalNumVertexs;
+					if (!treatAllAsSelectionIfNoSelection || !selectedOnly || foundSelectedVertex)
 					{
 						continue;
 					}
-					BaseVertex[] ar_Vertexs = component2.ar_Vertexs;
-					foreach (Vertex vertex in ar_Vertexs)
+					BaseVertex[] ar_Vertexs = baseMeshCounted.ar_Vertexs;
+					foreach (Vertex vertexChecked in ar_Vertexs)
 					{
-						if (vertex.weight > 0f)
+						if (vertexChecked.weight > 0f)
 						{
-							flag = true;
+							foundSelectedVertex = true;
 							break;
 						}
 					}
 				}
 			}
-			if (treatAllAsSelectionIfNoSelection && selectedOnly && !flag)
+			if (treatAllAsSelectionIfNoSelection && selectedOnly && !foundSelectedVertex)
 			{
 				selectedOnly = false;
 			}
-			bool flag2 = false;
+			bool weldedAnyComponent = false;
 			graphicWindow.renderBlocked = true;
 			try
 			{
-				CharacterHolder characterHolder = null;
-				ArrayList arrayList2 = new ArrayList();
-				ArrayList arrayList3 = new ArrayList();
-				ArrayList arrayList4 = new ArrayList();
-				foreach (CharacterHolder item2 in arrayList)
+				CharacterHolder hoveredCharacter = null;
+				ArrayList charactersInKey = new ArrayList();
+				ArrayList componentListsInKey = new ArrayList();
+				ArrayList undoPolyListsInKey = new ArrayList();
+				foreach (CharacterHolder characterToScan in charactersForWeld)
 				{
-					ArrayList arrayList5 = new ArrayList();
-					ArrayList arrayList6 = new ArrayList();
-					foreach (Component component3 in item2.components)
+					ArrayList componentsWithCandidates = new ArrayList();
+					ArrayList undoPolyListPerComponent = new ArrayList();
+					foreach (Component componentOfCharacter in characterToScan.components)
 					{
-						if (component3.Disabled)
+						if (componentOfCharacter.Disabled)
 						{
 							continue;
 						}
-						Component component4 = component3;
-						if (component4.Subdivided)
+						Component componentToScan = componentOfCharacter;
+						if (componentToScan.Subdivided)
 						{
-							component4 = (Component)component4.baseMeshComponent;
+							componentToScan = (Component)componentToScan.baseMeshComponent;
 						}
-						ArrayList arrayList7 = new ArrayList();
-						foreach (Vertex ar_Vertex in component4.ar_Vertexs)
+						ArrayList eligibleVertices = new ArrayList();
+						foreach (Vertex vertexToCheck in componentToScan.ar_Vertexs)
 						{
-							if ((!selectedOnly || !(ar_Vertex.weight <= 0f)) && !BaseVertex.IsHidden(ar_Vertex))
+							if ((!selectedOnly || !(vertexToCheck.weight <= 0f)) && !BaseVertex.IsHidden(vertexToCheck))
 							{
-								arrayList7.Add(ar_Vertex);
+								eligibleVertices.Add(vertexToCheck);
 							}
 						}
-						if (arrayList7.Count <= 0)
+						if (eligibleVertices.Count <= 0)
 						{
 							continue;
 						}
-						arrayList5.Add(component4);
-						ArrayList arrayList8 = new ArrayList();
-						arrayList6.Add(arrayList8);
-						if (arrayList7.Count <= 0)
+						componentsWithCandidates.Add(componentToScan);
+						ArrayList polysForUndo = new ArrayList();
+						undoPolyListPerComponent.Add(polysForUndo);
+						if (eligibleVertices.Count <= 0)
 						{
 							continue;
 						}
-						foreach (Polygon polygon in component4.ar_Polys)
+						foreach (Polygon polyToClearFlag in componentToScan.ar_Polys)
 						{
-							polygon.generalFlag = false;
+							polyToClearFlag.generalFlag = false;
 						}
-						foreach (Vertex item3 in arrayList7)
+						foreach (Vertex eligibleVertex in eligibleVertices)
 						{
-							foreach (Edge edge in BaseVertex.GetEdgeArray(item3))
+							foreach (Edge eligibleVertexEdge in BaseVertex.GetEdgeArray(eligibleVertex))
 							{
-								if (BaseEdge.GetPolyA(edge) != null)
+								if (BaseEdge.GetPolyA(eligibleVertexEdge) != null)
 								{
-									BaseEdge.GetPolyA(edge).generalFlag = true;
+									BaseEdge.GetPolyA(eligibleVertexEdge).generalFlag = true;
 								}
-								if (BaseEdge.GetPolyB(edge) != null)
+								if (BaseEdge.GetPolyB(eligibleVertexEdge) != null)
 								{
-									BaseEdge.GetPolyB(edge).generalFlag = true;
+									BaseEdge.GetPolyB(eligibleVertexEdge).generalFlag = true;
 								}
-								foreach (Edge edge2 in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(edge) != item3) ? BaseEdge.GetVertA(edge) : BaseEdge.GetVertB(edge)))
+								foreach (Edge ringEdge in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(eligibleVertexEdge) != eligibleVertex) ? BaseEdge.GetVertA(eligibleVertexEdge) : BaseEdge.GetVertB(eligibleVertexEdge)))
 								{
-									if (BaseEdge.GetPolyA(edge2) != null)
+									if (BaseEdge.GetPolyA(ringEdge) != null)
 									{
-										BaseEdge.GetPolyA(edge2).generalFlag = true;
+										BaseEdge.GetPolyA(ringEdge).generalFlag = true;
 									}
-									if (BaseEdge.GetPolyB(edge2) != null)
+									if (BaseEdge.GetPolyB(ringEdge) != null)
 									{
-										BaseEdge.GetPolyB(edge2).generalFlag = true;
+										BaseEdge.GetPolyB(ringEdge).generalFlag = true;
 									}
 								}
 							}
 						}
-						foreach (Polygon polygon2 in component4.ar_Polys)
+						foreach (Polygon polyToCapture in componentToScan.ar_Polys)
 						{
-							if (polygon2.generalFlag || (modelDesigner.IsSymmetryFlagOn && component4.symmetryAxis > -1))
+							if (polyToCapture.generalFlag || (modelDesigner.IsSymmetryFlagOn && componentToScan.symmetryAxis > -1))
 							{
-								arrayList8.Add(polygon2);
+								polysForUndo.Add(polyToCapture);
 							}
 						}
 					}
-					if (arrayList5.Count > 0)
+					if (componentsWithCandidates.Count > 0)
 					{
-						arrayList2.Add(item2);
-						arrayList3.Add(arrayList5);
-						arrayList4.Add(arrayList6);
+						charactersInKey.Add(characterToScan);
+						componentListsInKey.Add(componentsWithCandidates);
+						undoPolyListsInKey.Add(undoPolyListPerComponent);
 					}
 				}
-				bool flag3 = false;
-				if (arrayList2.Count == 0 && charactersIn == null)
+				bool hoverReplacedSelection = false;
+				if (charactersInKey.Count == 0 && charactersIn == null)
 				{
-					ArrayList arrayList9 = new ArrayList();
+					ArrayList hoveredVertices = new ArrayList();
 					Edge highlightedEdge = modelDesigner.streamLineEngine.HighlightedEdge;
 					Polygon highlightedPoly = modelDesigner.streamLineEngine.HighlightedPoly;
 					if (highlightedEdge != null)
@@ -2464,8 +2464,8 @@ public class VertexWeldOp : BaseModelingOperation
 						{
 							highlightedEdge = Edge.GetTopSubParentEdge(highlightedEdge);
 						}
-						arrayList9.Add(BaseEdge.GetVertA(highlightedEdge));
-						arrayList9.Add(BaseEdge.GetVertB(highlightedEdge));
+						hoveredVertices.Add(BaseEdge.GetVertA(highlightedEdge));
+						hoveredVertices.Add(BaseEdge.GetVertB(highlightedEdge));
 					}
 					else if (highlightedPoly != null)
 					{
@@ -2474,90 +2474,90 @@ public class VertexWeldOp : BaseModelingOperation
 							highlightedPoly = Polygon.GetTopSubParentPoly(highlightedPoly);
 						}
 						BaseVertex[] vertexArray = BasePolygon.GetVertexArray(highlightedPoly);
-						foreach (BaseVertex item4 in vertexArray)
+						foreach (BaseVertex hoveredPolyVertex in vertexArray)
 						{
-							arrayList9.Add(item4);
+							hoveredVertices.Add(hoveredPolyVertex);
 						}
 					}
-					if (arrayList9.Count > 1)
+					if (hoveredVertices.Count > 1)
 					{
-						flag3 = true;
-						Vertex obj = (Vertex)arrayList9[0];
-						characterHolder = (CharacterHolder)obj.component.characterHolder;
-						Component component5 = (Component)obj.component;
+						hoverReplacedSelection = true;
+						Vertex firstHoveredVertex = (Vertex)hoveredVertices[0];
+						hoveredCharacter = (CharacterHolder)firstHoveredVertex.component.characterHolder;
+						Component hoveredComponent = (Component)firstHoveredVertex.component;
 						if (charactersIn == null)
 						{
 							if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
 							{
-								component5.MergeVertexSelection(arrayList9, ModelDesigner.SelectionOperator.replace);
+								hoveredComponent.MergeVertexSelection(hoveredVertices, ModelDesigner.SelectionOperator.replace);
 							}
 							else if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)
 							{
-								ArrayList arrayList10 = new ArrayList();
+								ArrayList hoveredEdges = new ArrayList();
 								if (highlightedEdge != null)
 								{
-									arrayList10.Add(highlightedEdge);
+									hoveredEdges.Add(highlightedEdge);
 								}
 								else if (highlightedPoly != null)
 								{
-									foreach (Edge edge3 in BasePolygon.GetEdgeArray(highlightedPoly))
+									foreach (Edge hoveredPolyEdge in BasePolygon.GetEdgeArray(highlightedPoly))
 									{
-										arrayList10.Add(edge3);
+										hoveredEdges.Add(hoveredPolyEdge);
 									}
 								}
-								if (arrayList10.Count > 0)
+								if (hoveredEdges.Count > 0)
 								{
-									component5.MergeEdgeSelection(arrayList10, ModelDesigner.SelectionOperator.replace);
+									hoveredComponent.MergeEdgeSelection(hoveredEdges, ModelDesigner.SelectionOperator.replace);
 								}
 							}
 						}
-						arrayList2.Add(characterHolder);
-						ArrayList arrayList11 = new ArrayList();
-						arrayList11.Add(component5);
-						arrayList3.Add(arrayList11);
-						ArrayList arrayList12 = new ArrayList();
-						arrayList4.Add(arrayList12);
-						ArrayList arrayList13 = new ArrayList();
-						arrayList12.Add(arrayList13);
-						foreach (Polygon polygon3 in component5.ar_Polys)
+						charactersInKey.Add(hoveredCharacter);
+						ArrayList hoveredComponentList = new ArrayList();
+						hoveredComponentList.Add(hoveredComponent);
+						componentListsInKey.Add(hoveredComponentList);
+						ArrayList hoveredUndoPolyLists = new ArrayList();
+						undoPolyListsInKey.Add(hoveredUndoPolyLists);
+						ArrayList hoveredUndoPolys = new ArrayList();
+						hoveredUndoPolyLists.Add(hoveredUndoPolys);
+						foreach (Polygon hoveredPolyToClearFlag in hoveredComponent.ar_Polys)
 						{
-							polygon3.generalFlag = false;
+							hoveredPolyToClearFlag.generalFlag = false;
 						}
-						foreach (Vertex item5 in arrayList9)
+						foreach (Vertex hoveredVertex in hoveredVertices)
 						{
-							foreach (Edge edge4 in BaseVertex.GetEdgeArray(item5))
+							foreach (Edge hoveredVertexEdge in BaseVertex.GetEdgeArray(hoveredVertex))
 							{
-								if (BaseEdge.GetPolyA(edge4) != null)
+								if (BaseEdge.GetPolyA(hoveredVertexEdge) != null)
 								{
-									BaseEdge.GetPolyA(edge4).generalFlag = true;
+									BaseEdge.GetPolyA(hoveredVertexEdge).generalFlag = true;
 								}
-								if (BaseEdge.GetPolyB(edge4) != null)
+								if (BaseEdge.GetPolyB(hoveredVertexEdge) != null)
 								{
-									BaseEdge.GetPolyB(edge4).generalFlag = true;
+									BaseEdge.GetPolyB(hoveredVertexEdge).generalFlag = true;
 								}
-								foreach (Edge edge5 in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(edge4) != item5) ? BaseEdge.GetVertA(edge4) : BaseEdge.GetVertB(edge4)))
+								foreach (Edge hoveredRingEdge in BaseVertex.GetEdgeArray((BaseEdge.GetVertA(hoveredVertexEdge) != hoveredVertex) ? BaseEdge.GetVertA(hoveredVertexEdge) : BaseEdge.GetVertB(hoveredVertexEdge)))
 								{
-									if (BaseEdge.GetPolyA(edge5) != null)
+									if (BaseEdge.GetPolyA(hoveredRingEdge) != null)
 									{
-										BaseEdge.GetPolyA(edge5).generalFlag = true;
+										BaseEdge.GetPolyA(hoveredRingEdge).generalFlag = true;
 									}
-									if (BaseEdge.GetPolyB(edge5) != null)
+									if (BaseEdge.GetPolyB(hoveredRingEdge) != null)
 									{
-										BaseEdge.GetPolyB(edge5).generalFlag = true;
+										BaseEdge.GetPolyB(hoveredRingEdge).generalFlag = true;
 									}
 								}
 							}
 						}
-						foreach (Polygon item6 in component5.ar_Polys)
+						foreach (Polygon hoveredPolyToCapture in hoveredComponent.ar_Polys)
 						{
-							if (item6.generalFlag || (modelDesigner.IsSymmetryFlagOn && component5.symmetryAxis > -1))
+							if (hoveredPolyToCapture.generalFlag || (modelDesigner.IsSymmetryFlagOn && hoveredComponent.symmetryAxis > -1))
 							{
-								arrayList13.Add(item6);
+								hoveredUndoPolys.Add(hoveredPolyToCapture);
 							}
 						}
 					}
 				}
-				if (arrayList2.Count > 0)
+				if (charactersInKey.Count > 0)
 				{
 					if (createKey)
 					{
@@ -2566,162 +2566,162 @@ public class VertexWeldOp : BaseModelingOperation
 						{
 							undoRedoFlags.vertexSymmetryInfoClearingSuppressed = true;
 						}
-						modelDesigner.undoRedoManager.CreateTemperaryWeldKey(arrayList2, arrayList3, arrayList4, undoRedoFlags);
-						if (flag3)
+						modelDesigner.undoRedoManager.CreateTemperaryWeldKey(charactersInKey, componentListsInKey, undoPolyListsInKey, undoRedoFlags);
+						if (hoverReplacedSelection)
 						{
 							modelDesigner.undoRedoManager.RemoveComponentSelectionInfoFromTemporaryRecord();
 						}
 					}
-					foreach (object item7 in arrayList3)
+					foreach (object componentsToRecord in componentListsInKey)
 					{
-						BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)item7);
+						BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)componentsToRecord);
 					}
 					try
 					{
-						for (int n = 0; n < arrayList2.Count; n++)
+						for (int n = 0; n < charactersInKey.Count; n++)
 						{
-							CharacterHolder chOne = (CharacterHolder)arrayList2[n];
-							ArrayList arOne1 = (ArrayList)arrayList3[n];
+							CharacterHolder chOne = (CharacterHolder)charactersInKey[n];
+							ArrayList arOne1 = (ArrayList)componentListsInKey[n];
 							foreach (Component comp in arOne1)
 							{
-								ArrayList arrayList14 = new ArrayList();
-								ArrayList arrayList15 = new ArrayList();
-								Vector3 zero = Vector3.Zero;
-								foreach (Vertex ar_Vertex2 in comp.ar_Vertexs)
+								ArrayList candidatesToWeld = new ArrayList();
+								ArrayList candidatesToClearFlag = new ArrayList();
+								Vector3 centroidOfCandidates = Vector3.Zero;
+								foreach (Vertex vertexOfComp in comp.ar_Vertexs)
 								{
-									if (!BaseVertex.IsHidden(ar_Vertex2) && (!selectedOnly || !(ar_Vertex2.weight <= 0f)))
+									if (!BaseVertex.IsHidden(vertexOfComp) && (!selectedOnly || !(vertexOfComp.weight <= 0f)))
 									{
-										arrayList14.Add(ar_Vertex2);
-										arrayList15.Add(ar_Vertex2);
-										zero += ar_Vertex2.component.ar_VertexGeometryInfos[ar_Vertex2.vertexIndexInArray].vPos_XXX;
+										candidatesToWeld.Add(vertexOfComp);
+										candidatesToClearFlag.Add(vertexOfComp);
+										centroidOfCandidates += vertexOfComp.component.ar_VertexGeometryInfos[vertexOfComp.vertexIndexInArray].vPos_XXX;
 									}
 								}
-								if (arrayList14.Count > 0)
+								if (candidatesToWeld.Count > 0)
 								{
-									zero *= 1f / (float)arrayList14.Count;
+									centroidOfCandidates *= 1f / (float)candidatesToWeld.Count;
 								}
-								bool val2 = true;
+								bool positiveSideEdited = true;
 								if (modelDesigner.IsSymmetryFlagOn && comp.symmetryAxis > -1)
 								{
-									ArrayList arrayList16 = new ArrayList();
-									ArrayList arrayList17 = new ArrayList();
-									foreach (Vertex item8 in arrayList14)
+									ArrayList candidatesOnPositiveSide = new ArrayList();
+									ArrayList candidatesOnNegativeSide = new ArrayList();
+									foreach (Vertex candidateOnSide in candidatesToWeld)
 									{
-										if (BaseVertex.IsSymmetricalPositive(item8))
+										if (BaseVertex.IsSymmetricalPositive(candidateOnSide))
 										{
-											arrayList16.Add(item8);
+											candidatesOnPositiveSide.Add(candidateOnSide);
 										}
-										else if (BaseVertex.IsSymmetricalNegative(item8))
+										else if (BaseVertex.IsSymmetricalNegative(candidateOnSide))
 										{
-											arrayList17.Add(item8);
+											candidatesOnNegativeSide.Add(candidateOnSide);
 										}
 									}
-									if (arrayList17.Count > arrayList16.Count)
+									if (candidatesOnNegativeSide.Count > candidatesOnPositiveSide.Count)
 									{
-										val2 = false;
+										positiveSideEdited = false;
 									}
 								}
-								if (arrayList14.Count <= 1)
+								if (candidatesToWeld.Count <= 1)
 								{
 									continue;
 								}
-								bool flag4 = false;
-								Vertex vertex2 = null;
+								bool directPairWeld = false;
+								Vertex directPairVertA = null;
 								Vertex vertB = null;
-								if (arrayList14.Count == 2 && arrayList2.Count == 1 && arOne1.Count == 1)
+								if (candidatesToWeld.Count == 2 && charactersInKey.Count == 1 && arOne1.Count == 1)
 								{
-									vertex2 = (Vertex)arrayList14[0];
-									vertB = (Vertex)arrayList14[1];
-									bool flag5 = false;
-									foreach (Edge item9 in BaseVertex.GetEdgeArray(vertex2))
+									directPairVertA = (Vertex)candidatesToWeld[0];
+									vertB = (Vertex)candidatesToWeld[1];
+									bool directPairConnected = false;
+									foreach (Edge directPairEdge in BaseVertex.GetEdgeArray(directPairVertA))
 									{
-										if (BaseEdge.GetVertA(item9) == vertB || BaseEdge.GetVertB(item9) == vertB)
+										if (BaseEdge.GetVertA(directPairEdge) == vertB || BaseEdge.GetVertB(directPairEdge) == vertB)
 										{
-											flag5 = true;
+											directPairConnected = true;
 										}
 									}
-									if (!flag5)
+									if (!directPairConnected)
 									{
-										flag4 = true;
+										directPairWeld = true;
 									}
 								}
-								bool val3 = false;
+								bool weldedAny = false;
 								ArrayList weldedVertices = new ArrayList();
-								if (flag4)
+								if (directPairWeld)
 								{
-									weldedVertices.Add(vertex2);
+									weldedVertices.Add(directPairVertA);
 									weldedVertices.Add(vertB);
-									val3 = ModelUtil.Weld2Vertices(vertex2, vertB, true, false, false, true, true, null);
+									weldedAny = ModelUtil.Weld2Vertices(directPairVertA, vertB, true, false, false, true, true, null);
 								}
 								else if (!weldToNearest)
 								{
 									if (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
 									{
-										ArrayList arrayList20 = new ArrayList();
-										BaseVertex[] ar_Vertexs3 = comp.ar_Vertexs;
-										foreach (Vertex vertex3 in ar_Vertexs3)
+										ArrayList clustersByDistance = new ArrayList();
+										BaseVertex[] compVertsToFlag = comp.ar_Vertexs;
+										foreach (Vertex compVertexToFlag in compVertsToFlag)
 										{
-											vertex3.generalFlag = true;
+											compVertexToFlag.generalFlag = true;
 										}
 										while (true)
 										{
-											Vertex vertex4 = null;
-											foreach (Vertex ar_Vertex3 in comp.ar_Vertexs)
+											Vertex seedOfCluster = null;
+											foreach (Vertex possibleSeed in comp.ar_Vertexs)
 											{
-												if (!BaseVertex.IsHidden(ar_Vertex3) && (!selectedOnly || !(ar_Vertex3.weight <= 0f)) && ar_Vertex3.generalFlag)
+												if (!BaseVertex.IsHidden(possibleSeed) && (!selectedOnly || !(possibleSeed.weight <= 0f)) && possibleSeed.generalFlag)
 												{
-													vertex4 = ar_Vertex3;
+													seedOfCluster = possibleSeed;
 													break;
 												}
 											}
-											if (vertex4 == null)
+											if (seedOfCluster == null)
 											{
 												break;
 											}
-											ArrayList arrayList21 = new ArrayList();
-											ArrayList arrayList22 = new ArrayList();
-											arrayList22.Add(vertex4);
-											while (arrayList22.Count > 0)
+											ArrayList clusterByDistance = new ArrayList();
+											ArrayList distanceFrontier = new ArrayList();
+											distanceFrontier.Add(seedOfCluster);
+											while (distanceFrontier.Count > 0)
 											{
-												foreach (Vertex item12 in arrayList22)
+												foreach (Vertex distanceFrontierVertex in distanceFrontier)
 												{
-													item12.generalFlag = false;
-													arrayList21.Add(item12);
+													distanceFrontierVertex.generalFlag = false;
+													clusterByDistance.Add(distanceFrontierVertex);
 												}
-												ArrayList arrayList23 = new ArrayList();
-												foreach (Vertex item13 in arrayList22)
+												ArrayList nextDistanceFrontier = new ArrayList();
+												foreach (Vertex distanceFrontierSource in distanceFrontier)
 												{
-													foreach (Vertex ar_Vertex4 in comp.ar_Vertexs)
+													foreach (Vertex possibleNeighbour in comp.ar_Vertexs)
 													{
-														if (!BaseVertex.IsHidden(ar_Vertex4) && (!selectedOnly || !(ar_Vertex4.weight <= 0f)) && ar_Vertex4.generalFlag)
+														if (!BaseVertex.IsHidden(possibleNeighbour) && (!selectedOnly || !(possibleNeighbour.weight <= 0f)) && possibleNeighbour.generalFlag)
 														{
 															if (ignoreThreshold)
 															{
-																ar_Vertex4.generalFlag = false;
-																arrayList23.Add(ar_Vertex4);
+																possibleNeighbour.generalFlag = false;
+																nextDistanceFrontier.Add(possibleNeighbour);
 															}
 															else
 															{
-																Vector3 vector = BaseVertex.ComputeWorldPosition(item13) - BaseVertex.ComputeWorldPosition(ar_Vertex4);
-																if (vector.Length() < threshold)
+																Vector3 offsetToPossibleNeighbour = BaseVertex.ComputeWorldPosition(distanceFrontierSource) - BaseVertex.ComputeWorldPosition(possibleNeighbour);
+																if (offsetToPossibleNeighbour.Length() < threshold)
 																{
-																	ar_Vertex4.generalFlag = false;
-																	arrayList23.Add(ar_Vertex4);
+																	possibleNeighbour.generalFlag = false;
+																	nextDistanceFrontier.Add(possibleNeighbour);
 																}
 															}
 														}
 													}
 												}
-												arrayList22 = arrayList23;
+												distanceFrontier = nextDistanceFrontier;
 											}
-											if (arrayList21.Count > 0)
+											if (clusterByDistance.Count > 0)
 											{
-												arrayList20.Add(arrayList21);
+												clustersByDistance.Add(clusterByDistance);
 											}
 										}
-										foreach (ArrayList item14 in arrayList20)
+										foreach (ArrayList clusterToIsland in clustersByDistance)
 										{
-											ArrayList arrayList24 = new ArrayList();
+											ArrayList islandsOfCluster = new ArrayList();
 											foreach (Vertex vertexToReset in comp.ar_Vertexs)
 											{
 												if (vertexToReset != null)
@@ -2729,99 +2729,99 @@ public class VertexWeldOp : BaseModelingOperation
 													vertexToReset.generalFlag = false;
 												}
 											}
-											foreach (object item15 in item14)
+											foreach (object memberToFlag in clusterToIsland)
 											{
-												((Vertex)item15).generalFlag = true;
+												((Vertex)memberToFlag).generalFlag = true;
 											}
 											while (true)
 											{
-												Vertex vertex5 = null;
-												foreach (Vertex item16 in item14)
+												Vertex seedOfIsland = null;
+												foreach (Vertex memberUnvisited in clusterToIsland)
 												{
-													if (item16.generalFlag)
+													if (memberUnvisited.generalFlag)
 													{
-														vertex5 = item16;
+														seedOfIsland = memberUnvisited;
 														break;
 													}
 												}
-												if (vertex5 == null)
+												if (seedOfIsland == null)
 												{
 													break;
 												}
-												ArrayList arrayList25 = new ArrayList();
-												ArrayList arrayList26 = new ArrayList();
-												arrayList26.Add(vertex5);
-												while (arrayList26.Count > 0)
+												ArrayList islandOfCluster = new ArrayList();
+												ArrayList frontierOfIsland = new ArrayList();
+												frontierOfIsland.Add(seedOfIsland);
+												while (frontierOfIsland.Count > 0)
 												{
-													foreach (Vertex item17 in arrayList26)
+													foreach (Vertex frontierOfIslandVertex in frontierOfIsland)
 													{
-														item17.generalFlag = false;
-														arrayList25.Add(item17);
+														frontierOfIslandVertex.generalFlag = false;
+														islandOfCluster.Add(frontierOfIslandVertex);
 													}
-													ArrayList arrayList27 = new ArrayList();
-													foreach (Vertex item18 in arrayList26)
+													ArrayList nextFrontierOfIsland = new ArrayList();
+													foreach (Vertex frontierOfIslandSource in frontierOfIsland)
 													{
-														foreach (Edge edge6 in BaseVertex.GetEdgeArray(item18))
+														foreach (Edge edgeOfIsland in BaseVertex.GetEdgeArray(frontierOfIslandSource))
 														{
-															if (!BaseEdge.IsHidden(edge6))
+															if (!BaseEdge.IsHidden(edgeOfIsland))
 															{
-																Vertex vertex6 = ((BaseEdge.GetVertA(edge6) != item18) ? ((Vertex)BaseEdge.GetVertA(edge6)) : ((Vertex)BaseEdge.GetVertB(edge6)));
-																if (vertex6.generalFlag)
+																Vertex neighbourOfIsland = ((BaseEdge.GetVertA(edgeOfIsland) != frontierOfIslandSource) ? ((Vertex)BaseEdge.GetVertA(edgeOfIsland)) : ((Vertex)BaseEdge.GetVertB(edgeOfIsland)));
+																if (neighbourOfIsland.generalFlag)
 																{
-																	vertex6.generalFlag = false;
-																	arrayList27.Add(vertex6);
+																	neighbourOfIsland.generalFlag = false;
+																	nextFrontierOfIsland.Add(neighbourOfIsland);
 																}
 															}
 														}
 													}
-													arrayList26 = arrayList27;
+													frontierOfIsland = nextFrontierOfIsland;
 												}
-												if (arrayList25.Count > 0)
+												if (islandOfCluster.Count > 0)
 												{
-													arrayList24.Add(arrayList25);
+													islandsOfCluster.Add(islandOfCluster);
 												}
 											}
-											zero = Vector3.Zero;
-											foreach (Vertex item19 in item14)
+											centroidOfCandidates = Vector3.Zero;
+											foreach (Vertex memberForCentroid in clusterToIsland)
 											{
-												zero += item19.component.ar_VertexGeometryInfos[item19.vertexIndexInArray].vPos_XXX;
+												centroidOfCandidates += memberForCentroid.component.ar_VertexGeometryInfos[memberForCentroid.vertexIndexInArray].vPos_XXX;
 											}
-											if (item14.Count > 0)
+											if (clusterToIsland.Count > 0)
 											{
-												zero *= 1f / (float)item14.Count;
+												centroidOfCandidates *= 1f / (float)clusterToIsland.Count;
 											}
-											ReferenceVector3 referenceVector = null;
+											ReferenceVector3 clusterMergePoint = null;
 											if (isSelectionCollapsing)
 											{
-												if (modelDesigner.prevPointSelectedVertex != null && item14.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+												if (modelDesigner.prevPointSelectedVertex != null && clusterToIsland.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
 												{
-													referenceVector = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
+													clusterMergePoint = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
 												}
 												else
 												{
-													referenceVector = new ReferenceVector3(Vector3.TransformCoordinate(zero, comp.frame.CombinedTransformationMatrix));
+													clusterMergePoint = new ReferenceVector3(Vector3.TransformCoordinate(centroidOfCandidates, comp.frame.CombinedTransformationMatrix));
 												}
 											}
-											ArrayList arrayList28 = new ArrayList();
-											foreach (ArrayList item20 in arrayList24)
+											ArrayList representativeVertices = new ArrayList();
+											foreach (ArrayList islandForWeld in islandsOfCluster)
 											{
-												if (item20.Count > 1)
+												if (islandForWeld.Count > 1)
 												{
-													foreach (Vertex item21 in item20)
+													foreach (Vertex islandVertexToList in islandForWeld)
 													{
-														weldedVertices.Add(item21);
+														weldedVertices.Add(islandVertexToList);
 													}
-													if (ModelUtil.WeldVertices(item20, threshold, true, flag4, true, referenceVector))
+													if (ModelUtil.WeldVertices(islandForWeld, threshold, true, directPairWeld, true, clusterMergePoint))
 													{
-														val3 = true;
+														weldedAny = true;
 													}
 													if (!isSelectionCollapsing)
 													{
 														continue;
 													}
-													foreach (object item22 in item20)
+													foreach (object islandVertexToClearFlag in islandForWeld)
 													{
-														((Vertex)item22).generalFlag = false;
+														((Vertex)islandVertexToClearFlag).generalFlag = false;
 													}
 													foreach (Vertex vertexToSet in comp.ar_Vertexs)
 													{
@@ -2830,236 +2830,236 @@ public class VertexWeldOp : BaseModelingOperation
 															vertexToSet.generalFlag = true;
 														}
 													}
-													foreach (Vertex item23 in item20)
+													foreach (Vertex possibleSurvivor in islandForWeld)
 													{
-														if (item23.generalFlag)
+														if (possibleSurvivor.generalFlag)
 														{
-															arrayList28.Add(item23);
+															representativeVertices.Add(possibleSurvivor);
 														}
 													}
 												}
-												else if (item20.Count == 1)
+												else if (islandForWeld.Count == 1)
 												{
-													arrayList28.Add(item20[0]);
+													representativeVertices.Add(islandForWeld[0]);
 												}
 											}
-											if (arrayList28.Count <= 1)
+											if (representativeVertices.Count <= 1)
 											{
 												continue;
 											}
-											Vertex vertex7 = (Vertex)arrayList28[0];
-											arrayList28.Remove(vertex7);
-											weldedVertices.Add(vertex7);
-											foreach (Vertex item24 in arrayList28)
+											Vertex firstRepresentativeVertex = (Vertex)representativeVertices[0];
+											representativeVertices.Remove(firstRepresentativeVertex);
+											weldedVertices.Add(firstRepresentativeVertex);
+											foreach (Vertex otherRepresentativeVertex in representativeVertices)
 											{
-												weldedVertices.Add(item24);
-												if (Util.Weld2Vertices(item24, vertex7, true, false, false, true, false, referenceVector))
+												weldedVertices.Add(otherRepresentativeVertex);
+												if (Util.Weld2Vertices(otherRepresentativeVertex, firstRepresentativeVertex, true, false, false, true, false, clusterMergePoint))
 												{
-													val3 = true;
+													weldedAny = true;
 												}
 											}
 										}
 									}
 									else
 									{
-										ArrayList arrayList29 = new ArrayList();
-										BaseVertex[] ar_Vertexs5 = comp.ar_Vertexs;
-										foreach (Vertex vertex8Flag in ar_Vertexs5)
+										ArrayList clustersAlongEdges = new ArrayList();
+										BaseVertex[] compVertsToFlagForEdges = comp.ar_Vertexs;
+										foreach (Vertex vertex8Flag in compVertsToFlagForEdges)
 										{
 											vertex8Flag.generalFlag = true;
 										}
 										while (true)
 										{
-											Vertex vertex8 = null;
-											foreach (Vertex ar_Vertex5 in comp.ar_Vertexs)
+											Vertex seedAlongEdges = null;
+											foreach (Vertex possibleSeedAlongEdges in comp.ar_Vertexs)
 											{
-												if (!BaseVertex.IsHidden(ar_Vertex5) && (!selectedOnly || !(ar_Vertex5.weight <= 0f)) && ar_Vertex5.generalFlag)
+												if (!BaseVertex.IsHidden(possibleSeedAlongEdges) && (!selectedOnly || !(possibleSeedAlongEdges.weight <= 0f)) && possibleSeedAlongEdges.generalFlag)
 												{
-													vertex8 = ar_Vertex5;
+													seedAlongEdges = possibleSeedAlongEdges;
 													break;
 												}
 											}
-											if (vertex8 == null)
+											if (seedAlongEdges == null)
 											{
 												break;
 											}
-											ArrayList arrayList30 = new ArrayList();
-											ArrayList arrayList31 = new ArrayList();
-											arrayList31.Add(vertex8);
-											while (arrayList31.Count > 0)
+											ArrayList clusterAlongEdges = new ArrayList();
+											ArrayList frontierAlongEdges = new ArrayList();
+											frontierAlongEdges.Add(seedAlongEdges);
+											while (frontierAlongEdges.Count > 0)
 											{
-												foreach (Vertex item25 in arrayList31)
+												foreach (Vertex frontierAlongEdgesVertex in frontierAlongEdges)
 												{
-													item25.generalFlag = false;
-													arrayList30.Add(item25);
+													frontierAlongEdgesVertex.generalFlag = false;
+													clusterAlongEdges.Add(frontierAlongEdgesVertex);
 												}
-												ArrayList arrayList32 = new ArrayList();
-												foreach (Vertex item26 in arrayList31)
+												ArrayList nextFrontierAlongEdges = new ArrayList();
+												foreach (Vertex frontierAlongEdgesSource in frontierAlongEdges)
 												{
-													foreach (Edge edge7 in BaseVertex.GetEdgeArray(item26))
+													foreach (Edge edgeFromFrontier in BaseVertex.GetEdgeArray(frontierAlongEdgesSource))
 													{
-														if (BaseEdge.IsHidden(edge7) || ((charactersIn == null && (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)) && !edge7.selected))
+														if (BaseEdge.IsHidden(edgeFromFrontier) || ((charactersIn == null && (modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon)) && !edgeFromFrontier.selected))
 														{
 															continue;
 														}
-														Vertex vertex9 = ((BaseEdge.GetVertA(edge7) != item26) ? ((Vertex)BaseEdge.GetVertA(edge7)) : ((Vertex)BaseEdge.GetVertB(edge7)));
-														if (BaseVertex.IsHidden(vertex9) || (selectedOnly && !(vertex9.weight > 0f)) || !vertex9.generalFlag)
+														Vertex vertexAcrossEdge = ((BaseEdge.GetVertA(edgeFromFrontier) != frontierAlongEdgesSource) ? ((Vertex)BaseEdge.GetVertA(edgeFromFrontier)) : ((Vertex)BaseEdge.GetVertB(edgeFromFrontier)));
+														if (BaseVertex.IsHidden(vertexAcrossEdge) || (selectedOnly && !(vertexAcrossEdge.weight > 0f)) || !vertexAcrossEdge.generalFlag)
 														{
 															continue;
 														}
 														if (ignoreThreshold)
 														{
-															vertex9.generalFlag = false;
-															arrayList32.Add(vertex9);
+															vertexAcrossEdge.generalFlag = false;
+															nextFrontierAlongEdges.Add(vertexAcrossEdge);
 															continue;
 														}
-														Vector3 vector2 = BaseVertex.ComputeWorldPosition(item26) - BaseVertex.ComputeWorldPosition(vertex9);
-														if (vector2.Length() < threshold)
+														Vector3 offsetAcrossEdge = BaseVertex.ComputeWorldPosition(frontierAlongEdgesSource) - BaseVertex.ComputeWorldPosition(vertexAcrossEdge);
+														if (offsetAcrossEdge.Length() < threshold)
 														{
-															vertex9.generalFlag = false;
-															arrayList32.Add(vertex9);
+															vertexAcrossEdge.generalFlag = false;
+															nextFrontierAlongEdges.Add(vertexAcrossEdge);
 														}
 													}
 												}
-												arrayList31 = arrayList32;
+												frontierAlongEdges = nextFrontierAlongEdges;
 											}
-											if (arrayList30.Count > 1)
+											if (clusterAlongEdges.Count > 1)
 											{
-												arrayList29.Add(arrayList30);
+												clustersAlongEdges.Add(clusterAlongEdges);
 											}
 										}
-										foreach (ArrayList item27 in arrayList29)
+										foreach (ArrayList clusterAlongEdgesToWeld in clustersAlongEdges)
 										{
-											zero = Vector3.Zero;
-											foreach (Vertex item28 in item27)
+											centroidOfCandidates = Vector3.Zero;
+											foreach (Vertex memberAlongEdgesForCentroid in clusterAlongEdgesToWeld)
 											{
-												zero += item28.component.ar_VertexGeometryInfos[item28.vertexIndexInArray].vPos_XXX;
+												centroidOfCandidates += memberAlongEdgesForCentroid.component.ar_VertexGeometryInfos[memberAlongEdgesForCentroid.vertexIndexInArray].vPos_XXX;
 											}
-											if (item27.Count > 0)
+											if (clusterAlongEdgesToWeld.Count > 0)
 											{
-												zero *= 1f / (float)item27.Count;
+												centroidOfCandidates *= 1f / (float)clusterAlongEdgesToWeld.Count;
 											}
-											ReferenceVector3 referenceVector2 = null;
+											ReferenceVector3 mergePointAlongEdges = null;
 											if (isSelectionCollapsing)
 											{
-												if (modelDesigner.prevPointSelectedVertex != null && item27.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
+												if (modelDesigner.prevPointSelectedVertex != null && clusterAlongEdgesToWeld.Contains(modelDesigner.prevPointSelectedVertex) && modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.vertex)
 												{
-													referenceVector2 = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
+													mergePointAlongEdges = new ReferenceVector3(BaseVertex.ComputeWorldPosition(modelDesigner.prevPointSelectedVertex));
 												}
 												else
 												{
-													referenceVector2 = new ReferenceVector3(Vector3.TransformCoordinate(zero, comp.frame.CombinedTransformationMatrix));
+													mergePointAlongEdges = new ReferenceVector3(Vector3.TransformCoordinate(centroidOfCandidates, comp.frame.CombinedTransformationMatrix));
 												}
 											}
-											foreach (Vertex item29 in item27)
+											foreach (Vertex memberAlongEdgesToList in clusterAlongEdgesToWeld)
 											{
-												weldedVertices.Add(item29);
+												weldedVertices.Add(memberAlongEdgesToList);
 											}
-											if (ModelUtil.WeldVertices(item27, threshold, true, flag4, true, referenceVector2))
+											if (ModelUtil.WeldVertices(clusterAlongEdgesToWeld, threshold, true, directPairWeld, true, mergePointAlongEdges))
 											{
-												val3 = true;
+												weldedAny = true;
 											}
 										}
 									}
 								}
 								else
 								{
-									foreach (Vertex item30 in arrayList14)
+									foreach (Vertex candidateToInit in candidatesToWeld)
 									{
-										item30.generalFlag = true;
-										item30.splitVertex = null;
+										candidateToInit.generalFlag = true;
+										candidateToInit.splitVertex = null;
 									}
-									foreach (Vertex item31 in arrayList14)
+									foreach (Vertex candidateSeekingPartner in candidatesToWeld)
 									{
-										Vertex vertex10 = null;
-										float num = float.MaxValue;
-										foreach (Vertex item32 in arrayList14)
+										Vertex closestPartner = null;
+										float closestDistance = float.MaxValue;
+										foreach (Vertex possiblePartner in candidatesToWeld)
 										{
-											if (item31 != item32)
+											if (candidateSeekingPartner != possiblePartner)
 											{
-												float num3 = (BaseVertex.ComputeWorldPosition(item31) - BaseVertex.ComputeWorldPosition(item32)).Length();
-												if ((num3 < threshold || ignoreThreshold) && num3 < num)
+												float possiblePartnerDistance = (BaseVertex.ComputeWorldPosition(candidateSeekingPartner) - BaseVertex.ComputeWorldPosition(possiblePartner)).Length();
+												if ((possiblePartnerDistance < threshold || ignoreThreshold) && possiblePartnerDistance < closestDistance)
 												{
-													num = num3;
-													vertex10 = item32;
+													closestDistance = possiblePartnerDistance;
+													closestPartner = possiblePartner;
 												}
 											}
 										}
-										item31.splitVertex = vertex10;
+										candidateSeekingPartner.splitVertex = closestPartner;
 									}
-									ArrayList arrayList33 = new ArrayList();
-									foreach (Vertex item33 in arrayList14)
+									ArrayList mutualPairOwners = new ArrayList();
+									foreach (Vertex possibleMutualCandidate in candidatesToWeld)
 									{
-										if (item33.generalFlag && item33.splitVertex != null && item33.splitVertex.splitVertex == item33)
+										if (possibleMutualCandidate.generalFlag && possibleMutualCandidate.splitVertex != null && possibleMutualCandidate.splitVertex.splitVertex == possibleMutualCandidate)
 										{
-											arrayList33.Add(item33);
-											item33.generalFlag = false;
-											item33.splitVertex.generalFlag = false;
+											mutualPairOwners.Add(possibleMutualCandidate);
+											possibleMutualCandidate.generalFlag = false;
+											possibleMutualCandidate.splitVertex.generalFlag = false;
 										}
 									}
-									ArrayList arrayList34 = new ArrayList();
-									ArrayList arrayList35 = new ArrayList();
-									foreach (Vertex item34 in arrayList33)
+									ArrayList firstsOfPairs = new ArrayList();
+									ArrayList secondsOfPairs = new ArrayList();
+									foreach (Vertex mutualPairOwner in mutualPairOwners)
 									{
-										arrayList34.Add(item34);
-										arrayList35.Add(item34.splitVertex);
+										firstsOfPairs.Add(mutualPairOwner);
+										secondsOfPairs.Add(mutualPairOwner.splitVertex);
 									}
-									foreach (object item35 in arrayList14)
+									foreach (object candidateToClearPartner in candidatesToWeld)
 									{
-										((Vertex)item35).splitVertex = null;
+										((Vertex)candidateToClearPartner).splitVertex = null;
 									}
-									for (int num4 = 0; num4 < arrayList34.Count; num4++)
+									for (int pairToWeldIndex = 0; pairToWeldIndex < firstsOfPairs.Count; pairToWeldIndex++)
 									{
-										Vertex vertex11 = (Vertex)arrayList34[num4];
-										Vertex vertex12 = (Vertex)arrayList35[num4];
-										weldedVertices.Add(vertex11);
-										weldedVertices.Add(vertex12);
-										if (ModelUtil.Weld2Vertices(vertex11, vertex12, true, false, false, true, true, null))
+										Vertex firstOfPair = (Vertex)firstsOfPairs[pairToWeldIndex];
+										Vertex secondOfPair = (Vertex)secondsOfPairs[pairToWeldIndex];
+										weldedVertices.Add(firstOfPair);
+										weldedVertices.Add(secondOfPair);
+										if (ModelUtil.Weld2Vertices(firstOfPair, secondOfPair, true, false, false, true, true, null))
 										{
-											val3 = true;
+											weldedAny = true;
 										}
 									}
 								}
-								if (!val3)
+								if (!weldedAny)
 								{
 									continue;
 								}
 								comp.TidyUpSubobjectArrays();
-								flag2 = true;
+								weldedAnyComponent = true;
 								result = true;
-								BaseVertex[] ar_Vertexs7 = comp.ar_Vertexs;
-								foreach (BaseVertex baseVertex5 in ar_Vertexs7)
+								BaseVertex[] tidiedCompVertices = comp.ar_Vertexs;
+								foreach (BaseVertex tidiedCompVertex in tidiedCompVertices)
 								{
-									BaseVertex.AssignAttachingSmoothGroup(baseVertex5);
+									BaseVertex.AssignAttachingSmoothGroup(tidiedCompVertex);
 								}
 								if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
 								{
-									SnapToRetopoReferenceObject(comp, arrayList14);
+									SnapToRetopoReferenceObject(comp, candidatesToWeld);
 									if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
 									{
-										ArrayList arrayList39 = new ArrayList();
-										foreach (Vertex item43 in weldedVertices)
+										ArrayList polysToRewindAfterSnap = new ArrayList();
+										foreach (Vertex weldedVertexForRewind in weldedVertices)
 										{
-											if (BaseVertex.ContainedInComponent(item43))
+											if (BaseVertex.ContainedInComponent(weldedVertexForRewind))
 											{
-												foreach (Polygon item44 in BaseVertex.GetAllPolysFromSmoothGroups(item43))
+												foreach (Polygon polyOfWeldedVertex in BaseVertex.GetAllPolysFromSmoothGroups(weldedVertexForRewind))
 												{
-													if (!arrayList39.Contains(item44))
+													if (!polysToRewindAfterSnap.Contains(polyOfWeldedVertex))
 													{
-														arrayList39.Add(item44);
+														polysToRewindAfterSnap.Add(polyOfWeldedVertex);
 													}
 												}
 											}
 										}
-										foreach (object item45 in arrayList39)
+										foreach (object retopoPolyToRewind in polysToRewindAfterSnap)
 										{
-											Util.RewindRetopoPolygon((Polygon)item45, false, false);
+											Util.RewindRetopoPolygon((Polygon)retopoPolyToRewind, false, false);
 										}
 									}
 								}
 								if (modelDesigner.IsSymmetryFlagOn && comp.symmetryAxis > -1)
 								{
-									Util.RebuildSymmetrySide(comp, val2);
+									Util.RebuildSymmetrySide(comp, positiveSideEdited);
 								}
 								comp.UpdateMesh();
 								comp.selected = false;
@@ -3072,14 +3072,14 @@ public class VertexWeldOp : BaseModelingOperation
 								{
 									Component.SubDivideComponent(comp, comp.subdivisionLevel);
 								}
-								foreach (object item46 in arrayList15)
+								foreach (object candidateToUnmark in candidatesToClearFlag)
 								{
-									((Vertex)item46).generalFlag = false;
+									((Vertex)candidateToUnmark).generalFlag = false;
 								}
-								BaseVertex[] ar_Vertexs8 = comp.ar_Vertexs;
-								foreach (BaseVertex baseVertex6 in ar_Vertexs8)
+								BaseVertex[] remainingCompVertices = comp.ar_Vertexs;
+								foreach (BaseVertex remainingCompVertex in remainingCompVertices)
 								{
-									((Vertex)baseVertex6).generalFlag = true;
+									((Vertex)remainingCompVertex).generalFlag = true;
 								}
 								if (charactersIn == null)
 								{
@@ -3099,30 +3099,30 @@ public class VertexWeldOp : BaseModelingOperation
 							}
 							chOne.ComputeProfileData();
 						}
-						if (flag2)
+						if (weldedAnyComponent)
 						{
 							int disabledNumVertexs = 0;
-							foreach (object item48 in arrayList)
+							foreach (object characterCountedAfter in charactersForWeld)
 							{
-								foreach (Component component6 in ((CharacterHolder)item48).components)
+								foreach (Component componentCountedAfter in ((CharacterHolder)characterCountedAfter).components)
 								{
-									if (component6.Disabled)
+									if (componentCountedAfter.Disabled)
 									{
 										continue;
 									}
-									Component component7 = component6;
-									if (component7.Subdivided)
+									Component baseMeshCountedAfter = componentCountedAfter;
+									if (baseMeshCountedAfter.Subdivided)
 									{
-										component7 = (Component)component7.baseMeshComponent;
+										baseMeshCountedAfter = (Component)baseMeshCountedAfter.baseMeshComponent;
 									}
-									disabledNumVertexs += component7.totalNumVertexs;
+									disabledNumVertexs += baseMeshCountedAfter.totalNumVertexs;
 								}
 							}
 							graphicWindow.renderBlocked = false;
 							graphicWindow.FullRender(true, true);
 							if (ShowWeldInfo && showInfoMessage)
 							{
-								VertexWeldingInfoForm vertexWeldingInfoForm = new VertexWeldingInfoForm(graphicWindow, null, val, disabledNumVertexs);
+								VertexWeldingInfoForm vertexWeldingInfoForm = new VertexWeldingInfoForm(graphicWindow, null, totalVerticesBefore, disabledNumVertexs);
 								modelDesigner.graphicWindow.ShowDialog(vertexWeldingInfoForm);
 							}
 							if (createKey)
@@ -3147,16 +3147,16 @@ public class VertexWeldOp : BaseModelingOperation
 							modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
 						}
 					}
-					foreach (object item49 in arrayList2)
+					foreach (object characterInKey in charactersInKey)
 					{
-						BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)item49).components);
+						BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)characterInKey).components);
 					}
 					graphicWindow.renderBlocked = false;
 					modelDesigner.changeFlags.selectionChanged = true;
 				}
-				if (characterHolder != null)
+				if (hoveredCharacter != null)
 				{
-					characterHolder.ClearItemSelection();
+					hoveredCharacter.ClearItemSelection();
 					modelDesigner.changeFlags.selectionChanged = true;
 				}
 			}
