@@ -868,113 +868,113 @@ public class VertexWeldOp : BaseModelingOperation
 	/// </summary>
 	public static ArrayList GetWeldableVertices(Vertex weldingVertex)
 	{
-		ArrayList arrayList = new ArrayList();
+		ArrayList weldableVerts = new ArrayList();
 		try
 		{
-			Component component = (Component)weldingVertex.component;
-			Component component2 = component;
-			Vertex vertex = weldingVertex;
-			bool flag = false;
-			if (component2.Subdivided)
+			Component givenComponent = (Component)weldingVertex.component;
+			Component weldBaseMesh = givenComponent;
+			Vertex heldBaseVertex = weldingVertex;
+			bool onOpenBorder = false;
+			if (weldBaseMesh.Subdivided)
 			{
-				component2 = (Component)component2.baseMeshComponent;
-				vertex = Vertex.GetTopSubParentVertex(vertex);
+				weldBaseMesh = (Component)weldBaseMesh.baseMeshComponent;
+				heldBaseVertex = Vertex.GetTopSubParentVertex(heldBaseVertex);
 			}
-			BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(vertex);
-			foreach (Edge edge in edgeArray)
+			BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(heldBaseVertex);
+			foreach (Edge heldEdge in edgeArray)
 			{
 				// Any edge with a missing side puts the vertex on an open border, which enables
 				// the border sweep further down.
-				if (BaseEdge.GetPolyA(edge) == null || BaseEdge.GetPolyB(edge) == null)
+				if (BaseEdge.GetPolyA(heldEdge) == null || BaseEdge.GetPolyB(heldEdge) == null)
 				{
-					flag = true;
+					onOpenBorder = true;
 				}
-				Vertex vertex2 = ((BaseEdge.GetVertA(edge) != vertex) ? ((Vertex)BaseEdge.GetVertA(edge)) : ((Vertex)BaseEdge.GetVertB(edge)));
-				if (BaseVertex.IsHidden(vertex2))
+				Vertex edgeNeighbourVertex = ((BaseEdge.GetVertA(heldEdge) != heldBaseVertex) ? ((Vertex)BaseEdge.GetVertA(heldEdge)) : ((Vertex)BaseEdge.GetVertB(heldEdge)));
+				if (BaseVertex.IsHidden(edgeNeighbourVertex))
 				{
 					continue;
 				}
-				if (component2 != component)
+				if (weldBaseMesh != givenComponent)
 				{
 					// Maps a base-mesh vertex to its matching vertex in the subdivided component
 					// by index, so callers get vertices from the mesh they passed in.
-					vertex2 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex2.vertexIndexInArray]];
+					edgeNeighbourVertex = (Vertex)givenComponent.ar_Vertexs[weldBaseMesh.vertexSubdivisionInfosSubVertexIndex[edgeNeighbourVertex.vertexIndexInArray]];
 				}
-				arrayList.Add(vertex2);
+				weldableVerts.Add(edgeNeighbourVertex);
 			}
-			ArrayList allPolysFromSmoothGroups = BaseVertex.GetAllPolysFromSmoothGroups(vertex);
-			foreach (Polygon item in allPolysFromSmoothGroups)
+			ArrayList allPolysFromSmoothGroups = BaseVertex.GetAllPolysFromSmoothGroups(heldBaseVertex);
+			foreach (Polygon surroundingPoly in allPolysFromSmoothGroups)
 			{
-				BaseVertex[] vertexArray = BasePolygon.GetVertexArray(item);
-				foreach (Vertex vertex3 in vertexArray)
+				BaseVertex[] vertexArray = BasePolygon.GetVertexArray(surroundingPoly);
+				foreach (Vertex polyCorner in vertexArray)
 				{
-					if (BaseVertex.IsHidden(vertex3) || vertex3 == vertex)
+					if (BaseVertex.IsHidden(polyCorner) || polyCorner == heldBaseVertex)
 					{
 						continue;
 					}
-					Vertex vertex4 = vertex3;
-					if (component2 != component)
+					Vertex listedCorner = polyCorner;
+					if (weldBaseMesh != givenComponent)
 					{
-						vertex4 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex4.vertexIndexInArray]];
+						listedCorner = (Vertex)givenComponent.ar_Vertexs[weldBaseMesh.vertexSubdivisionInfosSubVertexIndex[listedCorner.vertexIndexInArray]];
 					}
-					if (!arrayList.Contains(vertex4) && vertex4 != vertex)
+					if (!weldableVerts.Contains(listedCorner) && listedCorner != heldBaseVertex)
 					{
-						arrayList.Add(vertex4);
+						weldableVerts.Add(listedCorner);
 					}
 				}
 			}
-			if (!flag)
+			if (!onOpenBorder)
 			{
-				return arrayList;
+				return weldableVerts;
 			}
 			// generalFlag serves as a "not yet listed" mark. Vertices already collected are
 			// cleared so the border sweep does not add them again.
-			BaseVertex[] ar_Vertexs = component2.ar_Vertexs;
-			foreach (Vertex vertex5 in ar_Vertexs)
+			BaseVertex[] ar_Vertexs = weldBaseMesh.ar_Vertexs;
+			foreach (Vertex meshVertexToMark in ar_Vertexs)
 			{
-				vertex5.generalFlag = true;
+				meshVertexToMark.generalFlag = true;
 			}
-			foreach (Vertex item2 in arrayList)
+			foreach (Vertex listedVertex in weldableVerts)
 			{
-				item2.generalFlag = false;
+				listedVertex.generalFlag = false;
 			}
-			foreach (Edge edge2 in component2.ar_Edges)
+			foreach (Edge meshBorderEdge in weldBaseMesh.ar_Edges)
 			{
-				if (BaseEdge.GetPolyA(edge2) != null && BaseEdge.GetPolyB(edge2) != null)
+				if (BaseEdge.GetPolyA(meshBorderEdge) != null && BaseEdge.GetPolyB(meshBorderEdge) != null)
 				{
 					continue;
 				}
-				Vertex vertex6 = (Vertex)BaseEdge.GetVertA(edge2);
-				if (vertex6.generalFlag && !BaseVertex.IsHidden(vertex6))
+				Vertex borderVertA = (Vertex)BaseEdge.GetVertA(meshBorderEdge);
+				if (borderVertA.generalFlag && !BaseVertex.IsHidden(borderVertA))
 				{
-					vertex6.generalFlag = false;
-					if (component2 != component)
+					borderVertA.generalFlag = false;
+					if (weldBaseMesh != givenComponent)
 					{
-						vertex6 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex6.vertexIndexInArray]];
+						borderVertA = (Vertex)givenComponent.ar_Vertexs[weldBaseMesh.vertexSubdivisionInfosSubVertexIndex[borderVertA.vertexIndexInArray]];
 					}
-					arrayList.Add(vertex6);
+					weldableVerts.Add(borderVertA);
 				}
-				Vertex vertex7 = (Vertex)BaseEdge.GetVertB(edge2);
-				if (vertex7.generalFlag && !BaseVertex.IsHidden(vertex7))
+				Vertex borderVertB = (Vertex)BaseEdge.GetVertB(meshBorderEdge);
+				if (borderVertB.generalFlag && !BaseVertex.IsHidden(borderVertB))
 				{
-					vertex7.generalFlag = false;
-					if (component2 != component)
+					borderVertB.generalFlag = false;
+					if (weldBaseMesh != givenComponent)
 					{
-						vertex7 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex7.vertexIndexInArray]];
+						borderVertB = (Vertex)givenComponent.ar_Vertexs[weldBaseMesh.vertexSubdivisionInfosSubVertexIndex[borderVertB.vertexIndexInArray]];
 					}
-					arrayList.Add(vertex7);
+					weldableVerts.Add(borderVertB);
 				}
 			}
 		}
 		catch (System.Exception ex)
 		{
-			arrayList = new ArrayList();
+			weldableVerts = new ArrayList();
 			if (AbstractGraphicWindow.DebugingStatic)
 			{
 				MessageBox.Show(ex.ToString());
 			}
 		}
-		return arrayList;
+		return weldableVerts;
 	}
 
 	/// <summary>
@@ -995,103 +995,103 @@ public class VertexWeldOp : BaseModelingOperation
 			if (value != null)
 			{
 				arVertsToHighlight = new ArrayList();
-				ArrayList arrayList = new ArrayList();
-				Component component = (Component)value.component;
-				Component component2 = component;
-				Vertex vertex = value;
-				bool flag = false;
-				if (component2.Subdivided)
+				ArrayList neighbourVerts = new ArrayList();
+				Component heldComponent = (Component)value.component;
+				Component heldBaseMesh = heldComponent;
+				Vertex heldVertexBase = value;
+				bool heldOnBorder = false;
+				if (heldBaseMesh.Subdivided)
 				{
-					component2 = (Component)component2.baseMeshComponent;
-					vertex = Vertex.GetTopSubParentVertex(vertex);
+					heldBaseMesh = (Component)heldBaseMesh.baseMeshComponent;
+					heldVertexBase = Vertex.GetTopSubParentVertex(heldVertexBase);
 				}
-				BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(vertex);
-				foreach (Edge edge in edgeArray)
+				BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(heldVertexBase);
+				foreach (Edge heldVertexEdge in edgeArray)
 				{
-					if (BaseEdge.GetPolyA(edge) == null || BaseEdge.GetPolyB(edge) == null)
+					if (BaseEdge.GetPolyA(heldVertexEdge) == null || BaseEdge.GetPolyB(heldVertexEdge) == null)
 					{
-						flag = true;
+						heldOnBorder = true;
 					}
-					Vertex vertex2 = ((BaseEdge.GetVertA(edge) != vertex) ? ((Vertex)BaseEdge.GetVertA(edge)) : ((Vertex)BaseEdge.GetVertB(edge)));
-					if (BaseVertex.IsHidden(vertex2))
+					Vertex heldNeighbour = ((BaseEdge.GetVertA(heldVertexEdge) != heldVertexBase) ? ((Vertex)BaseEdge.GetVertA(heldVertexEdge)) : ((Vertex)BaseEdge.GetVertB(heldVertexEdge)));
+					if (BaseVertex.IsHidden(heldNeighbour))
 					{
 						continue;
 					}
-					if (component2 != component)
+					if (heldBaseMesh != heldComponent)
 					{
-						vertex2 = (Vertex)component.ar_Vertexs[component2.vertexSubdivisionInfosSubVertexIndex[vertex2.vertexIndexInArray]];
+						heldNeighbour = (Vertex)heldComponent.ar_Vertexs[heldBaseMesh.vertexSubdivisionInfosSubVertexIndex[heldNeighbour.vertexIndexInArray]];
 					}
-					arrayList.Add(vertex2);
+					neighbourVerts.Add(heldNeighbour);
 				}
-				if (!flag)
+				if (!heldOnBorder)
 				{
-					arVertsToHighlight.Add(arrayList);
+					arVertsToHighlight.Add(neighbourVerts);
 					return;
 				}
-				foreach (Component item in ((CharacterHolder)value.component.characterHolder).components)
+				foreach (Component characterPart in ((CharacterHolder)value.component.characterHolder).components)
 				{
-					if (item.Disabled)
+					if (characterPart.Disabled)
 					{
 						continue;
 					}
-					Component component3 = item;
-					if (component3.Subdivided)
+					Component partBaseMesh = characterPart;
+					if (partBaseMesh.Subdivided)
 					{
-						component3 = (Component)component3.baseMeshComponent;
+						partBaseMesh = (Component)partBaseMesh.baseMeshComponent;
 					}
-					BaseVertex[] ar_Vertexs = component3.ar_Vertexs;
-					foreach (Vertex vertex3 in ar_Vertexs)
+					BaseVertex[] ar_Vertexs = partBaseMesh.ar_Vertexs;
+					foreach (Vertex partVertexToMark in ar_Vertexs)
 					{
-						vertex3.generalFlag = true;
+						partVertexToMark.generalFlag = true;
 					}
-					ArrayList arrayList2 = new ArrayList();
-					if (component3 == component2)
+					ArrayList partHighlightVerts = new ArrayList();
+					if (partBaseMesh == heldBaseMesh)
 					{
 						// For the held vertex's own component the neighbour list is reused and its
 						// members are pre-flagged, so the border sweep does not list them twice.
-						arrayList2 = arrayList;
-						foreach (Vertex item2 in arrayList2)
+						partHighlightVerts = neighbourVerts;
+						foreach (Vertex preListedNeighbour in partHighlightVerts)
 						{
-							item2.generalFlag = false;
+							preListedNeighbour.generalFlag = false;
 						}
 					}
 					else
 					{
-						arrayList2 = new ArrayList();
+						partHighlightVerts = new ArrayList();
 					}
-					foreach (Edge edge2 in component3.ar_Edges)
+					foreach (Edge partEdge in partBaseMesh.ar_Edges)
 					{
-						if (BaseEdge.GetPolyA(edge2) != null && BaseEdge.GetPolyB(edge2) != null)
+						if (BaseEdge.GetPolyA(partEdge) != null && BaseEdge.GetPolyB(partEdge) != null)
 						{
 							continue;
 						}
-						Vertex vertex4 = (Vertex)BaseEdge.GetVertA(edge2);
-						if (vertex4.generalFlag && !BaseVertex.IsHidden(vertex4))
+						Vertex partBorderVertA = (Vertex)BaseEdge.GetVertA(partEdge);
+						if (partBorderVertA.generalFlag && !BaseVertex.IsHidden(partBorderVertA))
 						{
-							vertex4.generalFlag = false;
-							// component3 differs from item only when item is subdivided. The
-							// base-mesh vertex is then mapped to the sub-vertex at the same
-							// subdivision index.
-							if (component3 != item)
+							partBorderVertA.generalFlag = false;
+							// partBaseMesh differs from characterPart only when characterPart is
+							// subdivided. The base-mesh vertex is then mapped to the sub-vertex at the
+							// same subdivision index.
+							if (partBaseMesh != characterPart)
 							{
-								vertex4 = (Vertex)item.ar_Vertexs[component3.vertexSubdivisionInfosSubVertexIndex[vertex4.vertexIndexInArray]];
+								partBorderVertA = (Vertex)characterPart.ar_Vertexs[partBaseMesh.vertexSubdivisionInfosSubVertexIndex[partBorderVertA.vertexIndexInArray]];
 							}
-							arrayList2.Add(vertex4);
+							partHighlightVerts.Add(partBorderVertA);
 						}
-						Vertex vertex5 = (Vertex)BaseEdge.GetVertB(edge2);
-						if (vertex5.generalFlag && !BaseVertex.IsHidden(vertex5))
+						Vertex partBorderVertB = (Vertex)BaseEdge.GetVertB(partEdge);
+						if (partBorderVertB.generalFlag && !BaseVertex.IsHidden(partBorderVertB))
 						{
-							vertex5.generalFlag = false;
-							if (component3 != item)
+							partBorderVertB.generalFlag = false;
+							if (partBaseMesh != characterPart)
 							{
-								vertex5 = (Vertex)item.ar_Vertexs[component3.vertexSubdivisionInfosSubVertexIndex[vertex5.vertexIndexInArray]];
+								partBorderVertB = (Vertex)characterPart.ar_Vertexs[partBaseMesh.vertexSubdivisionInfosSubVertexIndex[partBorderVertB.vertexIndexInArray]];
 							}
-							arrayList2.Add(vertex5);
+							partHighlightVerts.Add(partBorderVertB);
 						}
 					}
-					if (arrayList2.Count > 0)
+					if (partHighlightVerts.Count > 0)
 					{
-						arVertsToHighlight.Add(arrayList2);
+						arVertsToHighlight.Add(partHighlightVerts);
 					}
 				}
 			}
@@ -3265,82 +3265,82 @@ public class VertexWeldOp : BaseModelingOperation
 				WeldVerticesAcrossMeshes(vertA, vertB);
 				return;
 			}
-			bool val = true;
+			bool keepPositiveSide = true;
 			// The negative side becomes the symmetry source when one vertex is negative and the
 			// other is not positive.
 			if (modelDesigner.IsSymmetryFlagOn && vertA.component.symmetryAxis > -1)
 			{
 				if (BaseVertex.IsSymmetricalNegative(vertA) && !BaseVertex.IsSymmetricalPositive(vertB))
 				{
-					val = false;
+					keepPositiveSide = false;
 				}
 				else if (BaseVertex.IsSymmetricalNegative(vertB) && !BaseVertex.IsSymmetricalPositive(vertA))
 				{
-					val = false;
+					keepPositiveSide = false;
 				}
 			}
-			Component component = (Component)vertA.component;
-			ArrayList arrayList = new ArrayList();
-			arrayList.Add(component.characterHolder);
-			ArrayList arrayList2 = new ArrayList();
-			ArrayList arrayList3 = new ArrayList();
-			arrayList2.Add(arrayList3);
-			arrayList3.Add(component);
-			ArrayList arrayList4 = new ArrayList();
-			ArrayList arrayList5 = new ArrayList();
-			arrayList4.Add(arrayList5);
-			ArrayList arrayList6 = new ArrayList();
-			arrayList5.Add(arrayList6);
+			Component sharedComponent = (Component)vertA.component;
+			ArrayList undoCharacters = new ArrayList();
+			undoCharacters.Add(sharedComponent.characterHolder);
+			ArrayList undoComponentLists = new ArrayList();
+			ArrayList undoComponents = new ArrayList();
+			undoComponentLists.Add(undoComponents);
+			undoComponents.Add(sharedComponent);
+			ArrayList undoPolyListsPerCharacter = new ArrayList();
+			ArrayList undoPolyListsForComponents = new ArrayList();
+			undoPolyListsPerCharacter.Add(undoPolyListsForComponents);
+			ArrayList capturedPolys = new ArrayList();
+			undoPolyListsForComponents.Add(capturedPolys);
 			// With symmetry on, all polygons are captured for undo because the mirrored half is
 			// rebuilt. Otherwise only polygons on the two vertices' edges are captured.
-			if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+			if (modelDesigner.IsSymmetryFlagOn && sharedComponent.symmetryAxis > -1)
 			{
-				foreach (Polygon item in vertA.component.ar_Polys)
+				foreach (Polygon componentPoly in vertA.component.ar_Polys)
 				{
-					arrayList6.Add(item);
+					capturedPolys.Add(componentPoly);
 				}
 			}
 			else
 			{
 				for (int j = 0; j < 2; j++)
 				{
-					Vertex vertex = ((j == 0) ? vertA : vertB);
-					foreach (Edge edge in BaseVertex.GetEdgeArray(vertex))
+					Vertex endVertex = ((j == 0) ? vertA : vertB);
+					foreach (Edge endVertexEdge in BaseVertex.GetEdgeArray(endVertex))
 					{
-						if (BaseEdge.GetPolyA(edge) != null && !arrayList6.Contains(BaseEdge.GetPolyA(edge)))
+						if (BaseEdge.GetPolyA(endVertexEdge) != null && !capturedPolys.Contains(BaseEdge.GetPolyA(endVertexEdge)))
 						{
-							arrayList6.Add(BaseEdge.GetPolyA(edge));
+							capturedPolys.Add(BaseEdge.GetPolyA(endVertexEdge));
 						}
-						if (BaseEdge.GetPolyB(edge) != null && !arrayList6.Contains(BaseEdge.GetPolyB(edge)))
+						if (BaseEdge.GetPolyB(endVertexEdge) != null && !capturedPolys.Contains(BaseEdge.GetPolyB(endVertexEdge)))
 						{
-							arrayList6.Add(BaseEdge.GetPolyB(edge));
+							capturedPolys.Add(BaseEdge.GetPolyB(endVertexEdge));
 						}
 					}
 				}
 			}
 			ModelDesigner.UndoRedoManager.UndoRedoFlags undoRedoFlags = new ModelDesigner.UndoRedoManager.UndoRedoFlags();
-			if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+			if (modelDesigner.IsSymmetryFlagOn && sharedComponent.symmetryAxis > -1)
 			{
 				undoRedoFlags.vertexSymmetryInfoClearingSuppressed = true;
 			}
-			modelDesigner.undoRedoManager.CreateTemperaryWeldKey(arrayList, arrayList2, arrayList4, undoRedoFlags);
-			foreach (object item2 in arrayList2)
+			modelDesigner.undoRedoManager.CreateTemperaryWeldKey(undoCharacters, undoComponentLists, undoPolyListsPerCharacter, undoRedoFlags);
+			foreach (object recordComponentList in undoComponentLists)
 			{
-				BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)item2);
+				BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)recordComponentList);
 			}
 			try
 			{
-				ArrayList arrayList7 = new ArrayList();
-				ArrayList arrayList8 = new ArrayList();
-				arrayList8.Add(vertA);
-				arrayList8.Add(vertB);
-				foreach (object item3 in arrayList8)
+				ArrayList polysAroundPair = new ArrayList();
+				ArrayList weldPair = new ArrayList();
+				weldPair.Add(vertA);
+				weldPair.Add(vertB);
+				foreach (object pairMember in weldPair)
 				{
-					foreach (Polygon item4 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item3))
+					foreach (Polygon pairMemberPoly in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)pairMember))
 					{
-						if (!arrayList7.Contains(item4))
+						if (!polysAroundPair.Contains(pairMemberPoly))
 						{
-							arrayList7.Add(item4);
+							polysAroundPair.Add(pairMemberPoly);
 						}
 					}
 				}
@@ -3354,55 +3354,55 @@ public class VertexWeldOp : BaseModelingOperation
 				{
 					Util.Weld2Vertices(vertA, vertB, allowPivotVertex, false, false, true, isSymmetrival, refTargetPos);
 				}
-				foreach (Polygon item5 in arrayList7)
+				foreach (Polygon polyToReoptimize in polysAroundPair)
 				{
-					if (BasePolygon.ContainedInComponent(item5))
+					if (BasePolygon.ContainedInComponent(polyToReoptimize))
 					{
-						Util.OptimizePolyTriangleFace(item5);
+						Util.OptimizePolyTriangleFace(polyToReoptimize);
 					}
 				}
 				if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
 				{
-					ArrayList arrayList9 = new ArrayList();
-					arrayList9.Add(vertA);
-					arrayList9.Add(vertB);
-					SnapToRetopoReferenceObject(component, arrayList9);
-					ArrayList arrayList10 = new ArrayList();
-					arrayList10.Add(vertA);
-					arrayList10.Add(vertB);
-					ArrayList arrayList11 = new ArrayList();
-					foreach (object item6 in arrayList10)
+					ArrayList verticesToSnap = new ArrayList();
+					verticesToSnap.Add(vertA);
+					verticesToSnap.Add(vertB);
+					SnapToRetopoReferenceObject(sharedComponent, verticesToSnap);
+					ArrayList snappedVertices = new ArrayList();
+					snappedVertices.Add(vertA);
+					snappedVertices.Add(vertB);
+					ArrayList retopoPolys = new ArrayList();
+					foreach (object snappedVertex in snappedVertices)
 					{
-						if (BaseVertex.ContainedInComponent((Vertex)item6))
+						if (BaseVertex.ContainedInComponent((Vertex)snappedVertex))
 						{
-							foreach (Polygon item7 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item6))
+							foreach (Polygon snappedVertexPoly in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)snappedVertex))
 							{
-								if (!arrayList11.Contains(item7))
+								if (!retopoPolys.Contains(snappedVertexPoly))
 								{
-									arrayList11.Add(item7);
+									retopoPolys.Add(snappedVertexPoly);
 								}
 							}
 						}
 					}
-					foreach (object item8 in arrayList11)
+					foreach (object retopoPoly in retopoPolys)
 					{
-						Util.RewindRetopoPolygon((Polygon)item8, false, false);
+						Util.RewindRetopoPolygon((Polygon)retopoPoly, false, false);
 					}
 				}
-				if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+				if (modelDesigner.IsSymmetryFlagOn && sharedComponent.symmetryAxis > -1)
 				{
-					Util.RebuildSymmetrySide(component, val);
+					Util.RebuildSymmetrySide(sharedComponent, keepPositiveSide);
 				}
-				component.UpdateMesh();
-				component.selected = false;
-				BaseComponent.ApplyVertexSmoothGroupInfoRecord(component, modelDesigner.IsSymmetryFlagOn);
+				sharedComponent.UpdateMesh();
+				sharedComponent.selected = false;
+				BaseComponent.ApplyVertexSmoothGroupInfoRecord(sharedComponent, modelDesigner.IsSymmetryFlagOn);
 				if (!modelDesigner.IsSymmetryFlagOn)
 				{
-					BaseComponent.ClearSymmetryInfo(component);
+					BaseComponent.ClearSymmetryInfo(sharedComponent);
 				}
-				if (component.subdivisionComponent != null)
+				if (sharedComponent.subdivisionComponent != null)
 				{
-					Component.SubDivideComponent(component, component.subdivisionLevel);
+					Component.SubDivideComponent(sharedComponent, sharedComponent.subdivisionLevel);
 					if (!fromOutSide)
 					{
 						// With subdivision on, the held vertex becomes the sub-vertex of the
@@ -3415,14 +3415,14 @@ public class VertexWeldOp : BaseModelingOperation
 				{
 					weldingVertex = vertexUnderCursor;
 				}
-				((CharacterHolder)component.characterHolder).ComputeProfileData();
+				((CharacterHolder)sharedComponent.characterHolder).ComputeProfileData();
 				if (!fromOutSide)
 				{
 					vertexUnderCursor = null;
 				}
 				// A failed integrity check throws so the catch below rolls the mesh back to the
 				// undo key.
-				if (!Util.CheckComponentDataIntegrity(component, BaseVertex.GetAllPolysFromSmoothGroups(pivot)))
+				if (!Util.CheckComponentDataIntegrity(sharedComponent, BaseVertex.GetAllPolysFromSmoothGroups(pivot)))
 				{
 					if (!fromOutSide)
 					{
@@ -3441,16 +3441,16 @@ public class VertexWeldOp : BaseModelingOperation
 				}
 				modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
 			}
-			foreach (object item9 in arrayList)
+			foreach (object undoCharacter in undoCharacters)
 			{
-				BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)item9).components);
+				BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)undoCharacter).components);
 			}
 		}
-		catch (System.Exception ex2)
+		catch (System.Exception outerError)
 		{
 			if (AbstractGraphicWindow.DebugingStatic)
 			{
-				MessageBox.Show(ex2.ToString());
+				MessageBox.Show(outerError.ToString());
 			}
 		}
 	}
@@ -3463,160 +3463,160 @@ public class VertexWeldOp : BaseModelingOperation
 	/// </summary>
 	public void WeldParingVertices(ArrayList vertsA, ArrayList vertsB, bool allowPivotVertex, ArrayList arRefTargetPos)
 	{
-		Vertex vertex = (Vertex)vertsA[0];
+		Vertex firstVertexA = (Vertex)vertsA[0];
 		try
 		{
-			bool val = true;
-			if (modelDesigner.IsSymmetryFlagOn && vertex.component.symmetryAxis > -1)
+			bool positiveSideIsSource = true;
+			if (modelDesigner.IsSymmetryFlagOn && firstVertexA.component.symmetryAxis > -1)
 			{
-				int val2 = 0;
-				int val3 = 0;
+				int negativeCount = 0;
+				int positiveCount = 0;
 				for (int i = 0; i < vertsA.Count; i++)
 				{
-					Vertex vertex2 = (Vertex)vertsA[i];
-					Vertex vertex3 = (Vertex)vertsB[i];
-					if (BaseVertex.IsSymmetricalNegative(vertex2))
+					Vertex countVertA = (Vertex)vertsA[i];
+					Vertex countVertB = (Vertex)vertsB[i];
+					if (BaseVertex.IsSymmetricalNegative(countVertA))
 					{
-						val2++;
+						negativeCount++;
 					}
-					else if (BaseVertex.IsSymmetricalPositive(vertex2))
+					else if (BaseVertex.IsSymmetricalPositive(countVertA))
 					{
-						val3++;
+						positiveCount++;
 					}
-					if (BaseVertex.IsSymmetricalNegative(vertex3))
+					if (BaseVertex.IsSymmetricalNegative(countVertB))
 					{
-						val2++;
+						negativeCount++;
 					}
-					else if (BaseVertex.IsSymmetricalPositive(vertex3))
+					else if (BaseVertex.IsSymmetricalPositive(countVertB))
 					{
-						val3++;
+						positiveCount++;
 					}
 				}
 				// The negative side is the symmetry source when negative-side vertices outnumber
 				// positive ones across both lists.
-				if (val2 > val3)
+				if (negativeCount > positiveCount)
 				{
-					val = false;
+					positiveSideIsSource = false;
 				}
 			}
-			Component component = (Component)vertex.component;
-			ArrayList arrayList = new ArrayList();
-			arrayList.Add(component.characterHolder);
-			ArrayList arrayList2 = new ArrayList();
-			ArrayList arrayList3 = new ArrayList();
-			arrayList2.Add(arrayList3);
-			arrayList3.Add(component);
-			ArrayList arrayList4 = new ArrayList();
-			ArrayList arrayList5 = new ArrayList();
-			arrayList4.Add(arrayList5);
-			ArrayList arrayList6 = new ArrayList();
-			arrayList5.Add(arrayList6);
-			foreach (Polygon item in vertex.component.ar_Polys)
+			Component pairsComponent = (Component)firstVertexA.component;
+			ArrayList keyCharacterList = new ArrayList();
+			keyCharacterList.Add(pairsComponent.characterHolder);
+			ArrayList componentListsForKey = new ArrayList();
+			ArrayList componentsForKey = new ArrayList();
+			componentListsForKey.Add(componentsForKey);
+			componentsForKey.Add(pairsComponent);
+			ArrayList polyListsPerCharacterForKey = new ArrayList();
+			ArrayList polyListsPerComponentForKey = new ArrayList();
+			polyListsPerCharacterForKey.Add(polyListsPerComponentForKey);
+			ArrayList polysForKey = new ArrayList();
+			polyListsPerComponentForKey.Add(polysForKey);
+			foreach (Polygon polyForKey in firstVertexA.component.ar_Polys)
 			{
-				arrayList6.Add(item);
+				polysForKey.Add(polyForKey);
 			}
 			ModelDesigner.UndoRedoManager.UndoRedoFlags undoRedoFlags = new ModelDesigner.UndoRedoManager.UndoRedoFlags();
-			if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+			if (modelDesigner.IsSymmetryFlagOn && pairsComponent.symmetryAxis > -1)
 			{
 				undoRedoFlags.vertexSymmetryInfoClearingSuppressed = true;
 			}
-			modelDesigner.undoRedoManager.CreateTemperaryWeldKey(arrayList, arrayList2, arrayList4, undoRedoFlags);
-			foreach (object item2 in arrayList2)
+			modelDesigner.undoRedoManager.CreateTemperaryWeldKey(keyCharacterList, componentListsForKey, polyListsPerCharacterForKey, undoRedoFlags);
+			foreach (object componentListToRecord in componentListsForKey)
 			{
-				BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)item2);
+				BaseComponent.RecordVertexSmoothGroupInfoRecord((ArrayList)componentListToRecord);
 			}
 			try
 			{
-				ArrayList arrayList7 = new ArrayList();
-				ArrayList arrayList8 = new ArrayList();
+				ArrayList polysAroundPairs = new ArrayList();
+				ArrayList allPairVertices = new ArrayList();
 				for (int j = 0; j < vertsA.Count; j++)
 				{
-					Vertex vertex4 = (Vertex)vertsA[j];
-					Vertex vertex5 = (Vertex)vertsB[j];
-					arrayList8.Add(vertex4);
-					arrayList8.Add(vertex5);
+					Vertex listVertA = (Vertex)vertsA[j];
+					Vertex listVertB = (Vertex)vertsB[j];
+					allPairVertices.Add(listVertA);
+					allPairVertices.Add(listVertB);
 				}
-				foreach (object item3 in arrayList8)
+				foreach (object pairVertexToScan in allPairVertices)
 				{
-					foreach (Polygon item4 in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)item3))
+					foreach (Polygon polyAroundPairVertex in BaseVertex.GetAllPolysFromSmoothGroups((Vertex)pairVertexToScan))
 					{
-						if (!arrayList7.Contains(item4))
+						if (!polysAroundPairs.Contains(polyAroundPairVertex))
 						{
-							arrayList7.Add(item4);
+							polysAroundPairs.Add(polyAroundPairVertex);
 						}
 					}
 				}
 				for (int k = 0; k < vertsA.Count; k++)
 				{
-					Vertex vertex6 = (Vertex)vertsA[k];
-					Vertex vertex7 = (Vertex)vertsB[k];
-					bool isSymmetrival = modelDesigner.IsSymmetryFlagOn && Util.GetSymmetricalVertex(vertex6) == vertex7;
+					Vertex weldVertA = (Vertex)vertsA[k];
+					Vertex weldVertB = (Vertex)vertsB[k];
+					bool isSymmetrival = modelDesigner.IsSymmetryFlagOn && Util.GetSymmetricalVertex(weldVertA) == weldVertB;
 					ReferenceVector3 refTargetPos = null;
 					if (arRefTargetPos != null && !isSymmetrival)
 					{
 						refTargetPos = (ReferenceVector3)arRefTargetPos[k];
 					}
-					if (!ModelUtil.Weld2Vertices(vertex6, vertex7, allowPivotVertex, false, false, true, isSymmetrival, refTargetPos))
+					if (!ModelUtil.Weld2Vertices(weldVertA, weldVertB, allowPivotVertex, false, false, true, isSymmetrival, refTargetPos))
 					{
-						Util.Weld2Vertices(vertex6, vertex7, allowPivotVertex, false, false, true, isSymmetrival, refTargetPos);
+						Util.Weld2Vertices(weldVertA, weldVertB, allowPivotVertex, false, false, true, isSymmetrival, refTargetPos);
 					}
 				}
-				foreach (Polygon item5 in arrayList7)
+				foreach (Polygon polyToTidy in polysAroundPairs)
 				{
-					if (BasePolygon.ContainedInComponent(item5))
+					if (BasePolygon.ContainedInComponent(polyToTidy))
 					{
-						Util.OptimizePolyTriangleFace(item5);
+						Util.OptimizePolyTriangleFace(polyToTidy);
 					}
 				}
 				if (modelDesigner.sceneExplorerControl.HasRetopoReferenceObject)
 				{
-					ArrayList arrayList9 = new ArrayList();
-					ArrayList arrayList10 = new ArrayList();
+					ArrayList pairVerticesToSnap = new ArrayList();
+					ArrayList pairVerticesSnapped = new ArrayList();
 					for (int l = 0; l < vertsA.Count; l++)
 					{
-						Vertex vertex8 = (Vertex)vertsA[l];
-						Vertex vertex9 = (Vertex)vertsB[l];
-						arrayList9.Add(vertex8);
-						arrayList9.Add(vertex9);
-						arrayList10.Add(vertex8);
-						arrayList10.Add(vertex9);
+						Vertex snapVertA = (Vertex)vertsA[l];
+						Vertex snapVertB = (Vertex)vertsB[l];
+						pairVerticesToSnap.Add(snapVertA);
+						pairVerticesToSnap.Add(snapVertB);
+						pairVerticesSnapped.Add(snapVertA);
+						pairVerticesSnapped.Add(snapVertB);
 					}
-					SnapToRetopoReferenceObject(component, arrayList9);
-					ArrayList arrayList11 = new ArrayList();
-					foreach (Vertex item6 in arrayList10)
+					SnapToRetopoReferenceObject(pairsComponent, pairVerticesToSnap);
+					ArrayList pairRetopoPolys = new ArrayList();
+					foreach (Vertex pairSnappedVertex in pairVerticesSnapped)
 					{
-						if (BaseVertex.ContainedInComponent(item6))
+						if (BaseVertex.ContainedInComponent(pairSnappedVertex))
 						{
-							foreach (Polygon item7 in BaseVertex.GetAllPolysFromSmoothGroups(item6))
+							foreach (Polygon pairSnappedVertexPoly in BaseVertex.GetAllPolysFromSmoothGroups(pairSnappedVertex))
 							{
-								if (!arrayList11.Contains(item7))
+								if (!pairRetopoPolys.Contains(pairSnappedVertexPoly))
 								{
-									arrayList11.Add(item7);
+									pairRetopoPolys.Add(pairSnappedVertexPoly);
 								}
 							}
 						}
 					}
-					foreach (object item8 in arrayList11)
+					foreach (object pairRetopoPoly in pairRetopoPolys)
 					{
-						Util.RewindRetopoPolygon((Polygon)item8, false, false);
+						Util.RewindRetopoPolygon((Polygon)pairRetopoPoly, false, false);
 					}
 				}
-				if (modelDesigner.IsSymmetryFlagOn && component.symmetryAxis > -1)
+				if (modelDesigner.IsSymmetryFlagOn && pairsComponent.symmetryAxis > -1)
 				{
-					Util.RebuildSymmetrySide(component, val);
+					Util.RebuildSymmetrySide(pairsComponent, positiveSideIsSource);
 				}
-				component.UpdateMesh();
-				component.selected = false;
-				BaseComponent.ApplyVertexSmoothGroupInfoRecord(component, modelDesigner.IsSymmetryFlagOn);
+				pairsComponent.UpdateMesh();
+				pairsComponent.selected = false;
+				BaseComponent.ApplyVertexSmoothGroupInfoRecord(pairsComponent, modelDesigner.IsSymmetryFlagOn);
 				if (!modelDesigner.IsSymmetryFlagOn)
 				{
-					BaseComponent.ClearSymmetryInfo(component);
+					BaseComponent.ClearSymmetryInfo(pairsComponent);
 				}
-				if (component.subdivisionComponent != null)
+				if (pairsComponent.subdivisionComponent != null)
 				{
-					Component.SubDivideComponent(component, component.subdivisionLevel);
+					Component.SubDivideComponent(pairsComponent, pairsComponent.subdivisionLevel);
 				}
-				((CharacterHolder)component.characterHolder).ComputeProfileData();
+				((CharacterHolder)pairsComponent.characterHolder).ComputeProfileData();
 				modelDesigner.undoRedoManager.ConfirmTemperaryKey();
 				modelDesigner.undoRedoManager.RemoveRedundantData();
 			}
@@ -3628,16 +3628,16 @@ public class VertexWeldOp : BaseModelingOperation
 				}
 				modelDesigner.undoRedoManager.RecoverFromTemperaryKey();
 			}
-			foreach (object item9 in arrayList)
+			foreach (object keyCharacterToClear in keyCharacterList)
 			{
-				BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)item9).components);
+				BaseComponent.ClearVertexSmoothGroupInfoRecord(((CharacterHolder)keyCharacterToClear).components);
 			}
 		}
-		catch (System.Exception ex2)
+		catch (System.Exception pairingOuterError)
 		{
 			if (AbstractGraphicWindow.DebugingStatic)
 			{
-				MessageBox.Show(ex2.ToString());
+				MessageBox.Show(pairingOuterError.ToString());
 			}
 		}
 	}
@@ -4357,20 +4357,20 @@ public class VertexWeldOp : BaseModelingOperation
 		SelectionInfo result = null;
 		ArrayList allSelectedEditableMeshCharacters = modelDesigner.AllSelectedEditableMeshCharacters;
 		int numVerticesBefore = 0;
-		foreach (object item in allSelectedEditableMeshCharacters)
+		foreach (object characterForCount in allSelectedEditableMeshCharacters)
 		{
-			foreach (Component component in ((CharacterHolder)item).components)
+			foreach (Component componentForCount in ((CharacterHolder)characterForCount).components)
 			{
-				if (component.Disabled)
+				if (componentForCount.Disabled)
 				{
 					continue;
 				}
-				Component component2 = component;
-				if (component2.Subdivided)
+				Component baseMeshForCount = componentForCount;
+				if (baseMeshForCount.Subdivided)
 				{
-					component2 = (Component)component2.baseMeshComponent;
+					baseMeshForCount = (Component)baseMeshForCount.baseMeshComponent;
 				}
-				numVerticesBefore += component2.totalNumVertexs;
+				numVerticesBefore += baseMeshForCount.totalNumVertexs;
 			}
 		}
 		bool selectedOnly = true;
@@ -4378,27 +4378,27 @@ public class VertexWeldOp : BaseModelingOperation
 		{
 			selectedOnly = false;
 		}
-		ArrayList arrayList = new ArrayList();
-		ArrayList arrayList2 = new ArrayList();
-		ArrayList arrayList3 = new ArrayList();
-		ArrayList arrayList4 = new ArrayList();
-		foreach (CharacterHolder item2 in allSelectedEditableMeshCharacters)
+		ArrayList selCharacters = new ArrayList();
+		ArrayList selComponentLists = new ArrayList();
+		ArrayList selPolyLists = new ArrayList();
+		ArrayList selVertLists = new ArrayList();
+		foreach (CharacterHolder selCandidateCharacter in allSelectedEditableMeshCharacters)
 		{
-			ArrayList arrayList5 = new ArrayList();
-			ArrayList arrayList6 = new ArrayList();
-			ArrayList arrayList7 = new ArrayList();
-			foreach (Component component3 in item2.components)
+			ArrayList charSelComponents = new ArrayList();
+			ArrayList charSelPolyLists = new ArrayList();
+			ArrayList charSelVertLists = new ArrayList();
+			foreach (Component enabledComponent in selCandidateCharacter.components)
 			{
-				if (component3.Disabled)
+				if (enabledComponent.Disabled)
 				{
 					continue;
 				}
-				Component component4 = component3;
-				if (component4.Subdivided)
+				Component editBaseMesh = enabledComponent;
+				if (editBaseMesh.Subdivided)
 				{
-					component4 = (Component)component4.baseMeshComponent;
+					editBaseMesh = (Component)editBaseMesh.baseMeshComponent;
 				}
-				if (weldingSymmetryLine && (!modelDesigner.IsSymmetryFlagOn || component4.symmetryAxis < 0))
+				if (weldingSymmetryLine && (!modelDesigner.IsSymmetryFlagOn || editBaseMesh.symmetryAxis < 0))
 				{
 					continue;
 				}
@@ -4407,120 +4407,120 @@ public class VertexWeldOp : BaseModelingOperation
 				int selectedPresentTargetIndex = modelDesigner.graphicWindow.SelectedPresentTargetIndex;
 				// Screen caches come from the component as enabled (the subdivided one when
 				// subdivided). Vertices are mapped to sub-vertices below to index them.
-				bool[] array = component3.ar_VertexCullInfos0;
+				bool[] cullFlags = enabledComponent.ar_VertexCullInfos0;
 				if (selectedPresentTargetIndex == 1)
 				{
-					array = component3.ar_VertexCullInfos1;
+					cullFlags = enabledComponent.ar_VertexCullInfos1;
 				}
 				else if (selectedPresentTargetIndex == 2)
 				{
-					array = component3.ar_VertexCullInfos2;
+					cullFlags = enabledComponent.ar_VertexCullInfos2;
 				}
 				else if (selectedPresentTargetIndex == 3)
 				{
-					array = component3.ar_VertexCullInfos3;
+					cullFlags = enabledComponent.ar_VertexCullInfos3;
 				}
-				float[] array2 = component3.ar_VertexScrPresentInfosScrX0;
+				float[] screenXs = enabledComponent.ar_VertexScrPresentInfosScrX0;
 				if (selectedPresentTargetIndex == 1)
 				{
-					array2 = component3.ar_VertexScrPresentInfosScrX1;
+					screenXs = enabledComponent.ar_VertexScrPresentInfosScrX1;
 				}
 				else if (selectedPresentTargetIndex == 2)
 				{
-					array2 = component3.ar_VertexScrPresentInfosScrX2;
+					screenXs = enabledComponent.ar_VertexScrPresentInfosScrX2;
 				}
 				else if (selectedPresentTargetIndex == 3)
 				{
-					array2 = component3.ar_VertexScrPresentInfosScrX3;
+					screenXs = enabledComponent.ar_VertexScrPresentInfosScrX3;
 				}
-				float[] array3 = component3.ar_VertexScrPresentInfosScrY0;
+				float[] screenYs = enabledComponent.ar_VertexScrPresentInfosScrY0;
 				if (selectedPresentTargetIndex == 1)
 				{
-					array3 = component3.ar_VertexScrPresentInfosScrY1;
+					screenYs = enabledComponent.ar_VertexScrPresentInfosScrY1;
 				}
 				else if (selectedPresentTargetIndex == 2)
 				{
-					array3 = component3.ar_VertexScrPresentInfosScrY2;
+					screenYs = enabledComponent.ar_VertexScrPresentInfosScrY2;
 				}
 				else if (selectedPresentTargetIndex == 3)
 				{
-					array3 = component3.ar_VertexScrPresentInfosScrY3;
+					screenYs = enabledComponent.ar_VertexScrPresentInfosScrY3;
 				}
-				float[] array4 = component3.ar_VertexScrPresentInfosScrZ0;
+				float[] screenZs = enabledComponent.ar_VertexScrPresentInfosScrZ0;
 				if (selectedPresentTargetIndex == 1)
 				{
-					array4 = component3.ar_VertexScrPresentInfosScrZ1;
+					screenZs = enabledComponent.ar_VertexScrPresentInfosScrZ1;
 				}
 				else if (selectedPresentTargetIndex == 2)
 				{
-					array4 = component3.ar_VertexScrPresentInfosScrZ2;
+					screenZs = enabledComponent.ar_VertexScrPresentInfosScrZ2;
 				}
 				else if (selectedPresentTargetIndex == 3)
 				{
-					array4 = component3.ar_VertexScrPresentInfosScrZ3;
+					screenZs = enabledComponent.ar_VertexScrPresentInfosScrZ3;
 				}
-				Matrix matrix = Matrix.Invert(component4.frame.CombinedTransformationMatrix);
-				Vector3 vEyePt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyePt, matrix);
-				Vector3 vEyeLookAtPt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyeLookAtPt, matrix);
-				ArrayList arrayList8 = new ArrayList();
-				foreach (Vertex ar_Vertex in component4.ar_Vertexs)
+				Matrix worldToLocal = Matrix.Invert(editBaseMesh.frame.CombinedTransformationMatrix);
+				Vector3 vEyePt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyePt, worldToLocal);
+				Vector3 vEyeLookAtPt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyeLookAtPt, worldToLocal);
+				ArrayList takingPartVerts = new ArrayList();
+				foreach (Vertex meshVertex in editBaseMesh.ar_Vertexs)
 				{
 					// A vertex is kept if it is open while welding the symmetry line, or if it is
 					// not hidden and is selected or selection is not required.
-					if (!(weldingSymmetryLine && Vertex.IsOpenVertex(ar_Vertex)) && !((!selectedOnly || ar_Vertex.weight > 0f) && !BaseVertex.IsHidden(ar_Vertex)))
+					if (!(weldingSymmetryLine && Vertex.IsOpenVertex(meshVertex)) && !((!selectedOnly || meshVertex.weight > 0f) && !BaseVertex.IsHidden(meshVertex)))
 					{
 						continue;
 					}
-					bool val = true;
+					bool isVisible = true;
 					if (weldingSymmetryLine)
 					{
-						Vertex vertex2 = ar_Vertex;
-						if (component4 != component3)
+						Vertex screenCacheVertex = meshVertex;
+						if (editBaseMesh != enabledComponent)
 						{
-							vertex2 = Vertex.GetSubVertex(ar_Vertex);
+							screenCacheVertex = Vertex.GetSubVertex(meshVertex);
 						}
-						bool culled = array[vertex2.vertexIndexInArray];
-						float scrZ = array4[vertex2.vertexIndexInArray];
-						float scrX = array2[vertex2.vertexIndexInArray];
-						float scrY = array3[vertex2.vertexIndexInArray];
-						val = IsVertexVisible(component4, vertex2, culled, scrX, scrY, scrZ, viewport, vEyePt, vEyeLookAtPt, isOrthorView);
+						bool culled = cullFlags[screenCacheVertex.vertexIndexInArray];
+						float scrZ = screenZs[screenCacheVertex.vertexIndexInArray];
+						float scrX = screenXs[screenCacheVertex.vertexIndexInArray];
+						float scrY = screenYs[screenCacheVertex.vertexIndexInArray];
+						isVisible = IsVertexVisible(editBaseMesh, screenCacheVertex, culled, scrX, scrY, scrZ, viewport, vEyePt, vEyeLookAtPt, isOrthorView);
 					}
-					if (val)
+					if (isVisible)
 					{
-						arrayList8.Add(ar_Vertex);
+						takingPartVerts.Add(meshVertex);
 					}
 				}
-				if (arrayList8.Count <= 1)
+				if (takingPartVerts.Count <= 1)
 				{
 					continue;
 				}
-				arrayList5.Add(component4);
-				ArrayList arrayList9 = new ArrayList();
-				arrayList6.Add(arrayList9);
+				charSelComponents.Add(editBaseMesh);
+				ArrayList componentUndoPolys = new ArrayList();
+				charSelPolyLists.Add(componentUndoPolys);
 				// Every polygon in a taking-part component goes into the undo key, because rewelds
 				// during the drag can touch any of them.
-				foreach (Polygon polygon in component4.ar_Polys)
+				foreach (Polygon componentPolyForUndo in editBaseMesh.ar_Polys)
 				{
-					arrayList9.Add(polygon);
+					componentUndoPolys.Add(componentPolyForUndo);
 				}
-				ArrayList arrayList10 = new ArrayList();
-				arrayList7.Add(arrayList10);
-				foreach (Vertex vertex3 in arrayList8)
+				ArrayList componentVertList = new ArrayList();
+				charSelVertLists.Add(componentVertList);
+				foreach (Vertex takingPartVert in takingPartVerts)
 				{
-					arrayList10.Add(vertex3);
+					componentVertList.Add(takingPartVert);
 				}
 			}
-			if (arrayList5.Count > 0)
+			if (charSelComponents.Count > 0)
 			{
-				arrayList.Add(item2);
-				arrayList2.Add(arrayList5);
-				arrayList3.Add(arrayList6);
-				arrayList4.Add(arrayList7);
+				selCharacters.Add(selCandidateCharacter);
+				selComponentLists.Add(charSelComponents);
+				selPolyLists.Add(charSelPolyLists);
+				selVertLists.Add(charSelVertLists);
 			}
 		}
-		if (arrayList.Count > 0)
+		if (selCharacters.Count > 0)
 		{
-			result = BuildSelectionHolder(modelDesigner, weldingSymmetryLine, weldingSymmetryLineSelected: false, numVerticesBefore, arrayList, arrayList2, arrayList3, arrayList4);
+			result = BuildSelectionHolder(modelDesigner, weldingSymmetryLine, weldingSymmetryLineSelected: false, numVerticesBefore, selCharacters, selComponentLists, selPolyLists, selVertLists);
 		}
 		return result;
 	}
@@ -4538,29 +4538,29 @@ public class VertexWeldOp : BaseModelingOperation
 		if (!culled && scrZ > 0f && scrZ < 1f && viewportRect.Contains((int)scrX, (int)scrY))
 		{
 			object refObject;
-			ReferenceVector3 referenceVector = c.modelDesigner.streamLineEngine.DetectPoint(scrX, scrY, out refObject);
-			if (referenceVector != null)
+			ReferenceVector3 pickedPoint = c.modelDesigner.streamLineEngine.DetectPoint(scrX, scrY, out refObject);
+			if (pickedPoint != null)
 			{
-				Vector3 vector = c.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+				Vector3 vertexLocalPos = c.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
 				if (c.modelDesigner.sceneExplorerControl.RetopoModeEnabled)
 				{
-					vector = c.modelDesigner.streamLineEngine.AdvanceVertexRenderPositionInView(vector);
+					vertexLocalPos = c.modelDesigner.streamLineEngine.AdvanceVertexRenderPositionInView(vertexLocalPos);
 				}
-				Vector3 v2;
+				Vector3 viewDirection;
 				if (isOrthorView)
 				{
-					v2 = vector - vEyePt;
+					viewDirection = vertexLocalPos - vEyePt;
 				}
 				else
 				{
-					v2 = vEyeLookAtPt - vEyePt;
+					viewDirection = vEyeLookAtPt - vEyePt;
 				}
 				// A positive dot product along the view direction means the vertex lies beyond the
 				// picked point, so it may be covered by it.
-				if (Vector3.Dot(v2, vector - referenceVector.v) > 0f)
+				if (Vector3.Dot(viewDirection, vertexLocalPos - pickedPoint.v) > 0f)
 				{
-					float halfSizeStatic = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic(c.modelDesigner.graphicWindow, referenceVector.v, new Vector2(My3DUtil.RetopoScrZDistTolerance, My3DUtil.RetopoScrZDistTolerance));
-					if ((referenceVector.v - vector).Length() < 2f * halfSizeStatic)
+					float halfSizeStatic = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic(c.modelDesigner.graphicWindow, pickedPoint.v, new Vector2(My3DUtil.RetopoScrZDistTolerance, My3DUtil.RetopoScrZDistTolerance));
+					if ((pickedPoint.v - vertexLocalPos).Length() < 2f * halfSizeStatic)
 					{
 						result = true;
 					}
@@ -4590,19 +4590,19 @@ public class VertexWeldOp : BaseModelingOperation
 			undoRedoFlags.vertexSymmetryInfoClearingSuppressed = true;
 		}
 		modelDesigner.undoRedoManager.CreateTemperaryWeldKey(rCharacters, rArComponents, rArPolys, undoRedoFlags);
-		ArrayList arrayList = new ArrayList();
+		ArrayList builtUnits = new ArrayList();
 		for (int i = 0; i < rCharacters.Count; i++)
 		{
-			ArrayList arrayList2 = (ArrayList)rArComponents[i];
-			ArrayList arrayList3 = (ArrayList)rArVerts[i];
-			for (int j = 0; j < arrayList2.Count; j++)
+			ArrayList unitComponents = (ArrayList)rArComponents[i];
+			ArrayList characterVertLists = (ArrayList)rArVerts[i];
+			for (int j = 0; j < unitComponents.Count; j++)
 			{
-				ArrayList arrayList4 = (ArrayList)arrayList3[j];
-				SelectionUnit item = new SelectionUnit((Component)arrayList2[j], arrayList4, vertsRange, weldingSymmetryLine, weldingSymmetryLineSelected);
-				arrayList.Add(item);
+				ArrayList componentVerts = (ArrayList)characterVertLists[j];
+				SelectionUnit newUnit = new SelectionUnit((Component)unitComponents[j], componentVerts, vertsRange, weldingSymmetryLine, weldingSymmetryLineSelected);
+				builtUnits.Add(newUnit);
 			}
 		}
-		return new SelectionInfo(modelDesigner, rCharacters, numVerticesBefore, arrayList);
+		return new SelectionInfo(modelDesigner, rCharacters, numVerticesBefore, builtUnits);
 	}
 
 	/// <summary>
