@@ -92,18 +92,18 @@ public class VertexWeldOp : BaseModelingOperation
 			int numVerticesAfter = 0;
 			foreach (CharacterHolder characterHolder in charactersToWorkOn)
 			{
-				foreach (Component component in characterHolder.components)
+				foreach (Component countedComponent in characterHolder.components)
 				{
-					if (component.Disabled)
+					if (countedComponent.Disabled)
 					{
 						continue;
 					}
-					Component component2 = component;
-					if (component2.Subdivided)
+					Component countedBaseMesh = countedComponent;
+					if (countedBaseMesh.Subdivided)
 					{
-						component2 = (Component)component2.baseMeshComponent;
+						countedBaseMesh = (Component)countedBaseMesh.baseMeshComponent;
 					}
-					numVerticesAfter += component2.totalNumVertexs;
+					numVerticesAfter += countedBaseMesh.totalNumVertexs;
 				}
 			}
 			// Example: 1200 vertices before and 1185 after shows "15" as the transformation value.
@@ -209,41 +209,41 @@ public class VertexWeldOp : BaseModelingOperation
 			{
 				ArrayList positiveVerts = new ArrayList();
 				ArrayList negativeVerts = new ArrayList();
-				foreach (Vertex vertex in candidates)
+				foreach (Vertex sideVert in candidates)
 				{
-					if (BaseVertex.IsSymmetricalPositive(vertex))
+					if (BaseVertex.IsSymmetricalPositive(sideVert))
 					{
-						positiveVerts.Add(vertex);
+						positiveVerts.Add(sideVert);
 					}
-					else if (BaseVertex.IsSymmetricalNegative(vertex))
+					else if (BaseVertex.IsSymmetricalNegative(sideVert))
 					{
-						negativeVerts.Add(vertex);
+						negativeVerts.Add(sideVert);
 					}
 				}
 				editOnPositiveSide = negativeVerts.Count <= positiveVerts.Count;
 			}
 			// generalFlag is reused as "vertex is in verts". Every flag in the component is
 			// cleared first so stale marks from other operations cannot add neighbours.
-			foreach (BaseVertex baseVertex in this.component.ar_Vertexs)
+			foreach (BaseVertex vertToUnmark in this.component.ar_Vertexs)
 			{
-				((Vertex)baseVertex).generalFlag = false;
+				((Vertex)vertToUnmark).generalFlag = false;
 			}
-			foreach (Vertex vertex2 in verts)
+			foreach (Vertex vertToMark in verts)
 			{
-				vertex2.generalFlag = true;
+				vertToMark.generalFlag = true;
 			}
 			Hashtable holderTable = new Hashtable();
-			foreach (Vertex vertex3 in candidates)
+			foreach (Vertex candidateVert in candidates)
 			{
 				// Symmetry-line welding only looks at open (border) vertices, because only those
 				// can close a seam. Hidden vertices never take part.
-				if ((weldingSymmetryLine && !Vertex.IsOpenVertex(vertex3)) || BaseVertex.IsHidden(vertex3))
+				if ((weldingSymmetryLine && !Vertex.IsOpenVertex(candidateVert)) || BaseVertex.IsHidden(candidateVert))
 				{
 					continue;
 				}
-				VertexHolder vertexHolder = new VertexHolder(vertex3.vertexIndexInArray, BaseVertex.ComputeWorldPosition(vertex3));
-				vertexHolders.Add(vertexHolder);
-				holderTable[vertex3] = vertexHolder;
+				VertexHolder newHolder = new VertexHolder(candidateVert.vertexIndexInArray, BaseVertex.ComputeWorldPosition(candidateVert));
+				vertexHolders.Add(newHolder);
+				holderTable[candidateVert] = newHolder;
 				// Adjacency is recorded only in polygon mode. In other modes the holder list is
 				// all this unit needs.
 				if (this.component.modelDesigner.currentObjectMode != ModelDesigner.ObjectMode.polygon)
@@ -251,15 +251,15 @@ public class VertexWeldOp : BaseModelingOperation
 					continue;
 				}
 				ArrayList adjVerts = new ArrayList();
-				foreach (Edge edge in BaseVertex.GetEdgeArray(vertex3))
+				foreach (Edge candidateVertEdge in BaseVertex.GetEdgeArray(candidateVert))
 				{
 					// In edge and polygon mode only selected edges count as adjacency, so vertices
 					// are linked only along the edges the user picked.
-					if (BaseEdge.IsHidden(edge) || ((this.component.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || this.component.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon) && !edge.selected))
+					if (BaseEdge.IsHidden(candidateVertEdge) || ((this.component.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.edge || this.component.modelDesigner.currentObjectMode == ModelDesigner.ObjectMode.polygon) && !candidateVertEdge.selected))
 					{
 						continue;
 					}
-					Vertex adjVertex = ((BaseEdge.GetVertA(edge) != vertex3) ? ((Vertex)BaseEdge.GetVertA(edge)) : ((Vertex)BaseEdge.GetVertB(edge)));
+					Vertex adjVertex = ((BaseEdge.GetVertA(candidateVertEdge) != candidateVert) ? ((Vertex)BaseEdge.GetVertA(candidateVertEdge)) : ((Vertex)BaseEdge.GetVertB(candidateVertEdge)));
 					if (adjVertex.generalFlag)
 					{
 						adjVerts.Add(adjVertex);
@@ -270,7 +270,7 @@ public class VertexWeldOp : BaseModelingOperation
 				{
 					adjIndices[i] = ((Vertex)adjVerts[i]).vertexIndexInArray;
 				}
-				vertAdjVerts_table[vertex3.vertexIndexInArray] = adjIndices;
+				vertAdjVerts_table[candidateVert.vertexIndexInArray] = adjIndices;
 			}
 			// Everything below pairs each holder with its mirror vertex. It runs only for
 			// symmetry-line welds on a component that has a symmetry axis.
@@ -346,19 +346,19 @@ public class VertexWeldOp : BaseModelingOperation
 			}
 			// The eye and look-at points are moved into the component's local space, the same
 			// space as vPos_XXX, which IsVertexVisible compares against.
-			Matrix matrix = Matrix.Invert(baseComponent.frame.CombinedTransformationMatrix);
-			Vector3 vEyePt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyePt, matrix);
-			Vector3 vEyeLookAtPt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyeLookAtPt, matrix);
+			Matrix localFromWorld = Matrix.Invert(baseComponent.frame.CombinedTransformationMatrix);
+			Vector3 vEyePt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyePt, localFromWorld);
+			Vector3 vEyeLookAtPt = Vector3.TransformCoordinate(modelDesigner.graphicWindow.selectedPresentTarget.vEyeLookAtPt, localFromWorld);
 			// New holders are gathered here and appended after the loop. Adding them to
 			// vertexHolders inside the foreach would invalidate the enumerator.
 			ArrayList addedHolders = new ArrayList();
-			foreach (VertexHolder vertexHolder2 in vertexHolders)
+			foreach (VertexHolder holderToPair in vertexHolders)
 			{
-				Vertex vertex4 = (Vertex)this.component.ar_Vertexs[vertexHolder2.vertIndex];
-				Vertex symmetricalVertex = Util.GetSymmetricalVertex(vertex4);
+				Vertex holderVertex = (Vertex)this.component.ar_Vertexs[holderToPair.vertIndex];
+				Vertex symmetricalVertex = Util.GetSymmetricalVertex(holderVertex);
 				// Mirror vertices that are missing, closed, hidden, or the vertex itself (a vertex
 				// on the axis) get no partner.
-				if (symmetricalVertex == null || !Vertex.IsOpenVertex(symmetricalVertex) || BaseVertex.IsHidden(symmetricalVertex) || symmetricalVertex == vertex4)
+				if (symmetricalVertex == null || !Vertex.IsOpenVertex(symmetricalVertex) || BaseVertex.IsHidden(symmetricalVertex) || symmetricalVertex == holderVertex)
 				{
 					continue;
 				}
@@ -367,7 +367,7 @@ public class VertexWeldOp : BaseModelingOperation
 				// being grouped twice.
 				if (holderTable[symmetricalVertex] != null)
 				{
-					vertexHolder2.symmetricalVert = (VertexHolder)holderTable[symmetricalVertex];
+					holderToPair.symmetricalVert = (VertexHolder)holderTable[symmetricalVertex];
 					continue;
 				}
 				Vertex screenVertex = symmetricalVertex;
@@ -387,7 +387,7 @@ public class VertexWeldOp : BaseModelingOperation
 					VertexHolder symmetricalHolder = new VertexHolder(symmetricalVertex.vertexIndexInArray, BaseVertex.ComputeWorldPosition(symmetricalVertex));
 					addedHolders.Add(symmetricalHolder);
 					holderTable[symmetricalVertex] = symmetricalHolder;
-					vertexHolder2.symmetricalVert = symmetricalHolder;
+					holderToPair.symmetricalVert = symmetricalHolder;
 				}
 			}
 			foreach (VertexHolder addedHolder in addedHolders)
@@ -404,34 +404,34 @@ public class VertexWeldOp : BaseModelingOperation
 		public void BuildWeldInfo(float threshold, bool weldingSymmetryLine)
 		{
 			weldingGroups = new ArrayList();
-			foreach (VertexHolder vertexHolder in vertexHolders)
+			foreach (VertexHolder holderToFlag in vertexHolders)
 			{
-				vertexHolder.generalFlag = true;
+				holderToFlag.generalFlag = true;
 			}
 			// Symmetry mode makes only two-element pairs of a holder and its mirror. A negative
 			// threshold welds every pair whatever its distance, which PerformSymmetryWeld relies
 			// on by passing -1.
 			if (weldingSymmetryLine)
 			{
-				foreach (VertexHolder vertexHolder2 in vertexHolders)
+				foreach (VertexHolder pairHolder in vertexHolders)
 				{
-					if (!vertexHolder2.generalFlag || vertexHolder2.symmetricalVert == null)
+					if (!pairHolder.generalFlag || pairHolder.symmetricalVert == null)
 					{
 						continue;
 					}
-					VertexHolder symmetricalVert = vertexHolder2.symmetricalVert;
+					VertexHolder symmetricalVert = pairHolder.symmetricalVert;
 					if (!symmetricalVert.generalFlag)
 					{
 						continue;
 					}
-					Vector3 vector = vertexHolder2.vPos - symmetricalVert.vPos;
-					if (threshold < 0f || vector.Length() < threshold)
+					Vector3 pairOffset = pairHolder.vPos - symmetricalVert.vPos;
+					if (threshold < 0f || pairOffset.Length() < threshold)
 					{
 						ArrayList group = new ArrayList();
-						group.Add(vertexHolder2);
+						group.Add(pairHolder);
 						group.Add(symmetricalVert);
 						weldingGroups.Add(group);
-						vertexHolder2.generalFlag = false;
+						pairHolder.generalFlag = false;
 						symmetricalVert.generalFlag = false;
 					}
 				}
@@ -443,11 +443,11 @@ public class VertexWeldOp : BaseModelingOperation
 			while (true)
 			{
 				VertexHolder startHolder = null;
-				foreach (VertexHolder vertexHolder3 in vertexHolders)
+				foreach (VertexHolder ungroupedHolder in vertexHolders)
 				{
-					if (vertexHolder3.generalFlag)
+					if (ungroupedHolder.generalFlag)
 					{
-						startHolder = vertexHolder3;
+						startHolder = ungroupedHolder;
 						break;
 					}
 				}
@@ -455,34 +455,34 @@ public class VertexWeldOp : BaseModelingOperation
 				{
 					break;
 				}
-				ArrayList group2 = new ArrayList();
+				ArrayList holderCluster = new ArrayList();
 				ArrayList front = new ArrayList();
 				front.Add(startHolder);
 				while (front.Count > 0)
 				{
-					foreach (VertexHolder vertexHolder4 in front)
+					foreach (VertexHolder frontHolder in front)
 					{
-						vertexHolder4.generalFlag = false;
-						group2.Add(vertexHolder4);
+						frontHolder.generalFlag = false;
+						holderCluster.Add(frontHolder);
 					}
 					ArrayList nextFront = new ArrayList();
-					foreach (VertexHolder vertexHolder5 in front)
+					foreach (VertexHolder frontSource in front)
 					{
-						foreach (VertexHolder vertexHolder6 in vertexHolders)
+						foreach (VertexHolder nearHolder in vertexHolders)
 						{
-							if (vertexHolder6.generalFlag && (vertexHolder5.vPos - vertexHolder6.vPos).Length() < threshold)
+							if (nearHolder.generalFlag && (frontSource.vPos - nearHolder.vPos).Length() < threshold)
 							{
-								vertexHolder6.generalFlag = false;
-								nextFront.Add(vertexHolder6);
+								nearHolder.generalFlag = false;
+								nextFront.Add(nearHolder);
 							}
 						}
 					}
 					front = nextFront;
 				}
 				// Single-vertex clusters are dropped, since there is nothing to weld them to.
-				if (group2.Count > 1)
+				if (holderCluster.Count > 1)
 				{
-					weldingGroups.Add(group2);
+					weldingGroups.Add(holderCluster);
 				}
 			}
 		}
@@ -532,19 +532,19 @@ public class VertexWeldOp : BaseModelingOperation
 			foreach (ArrayList group in weldingGroupsPerformed)
 			{
 				ArrayList groupVerts = new ArrayList();
-				foreach (VertexHolder vertexHolder in group)
+				foreach (VertexHolder groupHolder in group)
 				{
-					groupVerts.Add(component.ar_Vertexs[vertexHolder.vertIndex]);
-					involvedVerts.Add(component.ar_Vertexs[vertexHolder.vertIndex]);
+					groupVerts.Add(component.ar_Vertexs[groupHolder.vertIndex]);
+					involvedVerts.Add(component.ar_Vertexs[groupHolder.vertIndex]);
 				}
 				// Each group is welded on its own, with distance 0 and no reference point. The
 				// weld routine picks the merge position.
 				if (groupVerts.Count > 1 && ModelUtil.WeldVertices(groupVerts, 0f, true, false, true, null))
 				{
 					result = true;
-					foreach (Vertex vertex in groupVerts)
+					foreach (Vertex groupVert in groupVerts)
 					{
-						weldedVerts.Add(vertex);
+						weldedVerts.Add(groupVert);
 					}
 				}
 			}
@@ -557,18 +557,18 @@ public class VertexWeldOp : BaseModelingOperation
 				// Welding leaves removed elements in the arrays. This compaction has to run before
 				// anything walks ar_Vertexs again.
 				component.TidyUpSubobjectArrays();
-				foreach (BaseVertex baseVertex in component.ar_Vertexs)
+				foreach (BaseVertex tidiedBaseVert in component.ar_Vertexs)
 				{
-					BaseVertex.AssignAttachingSmoothGroup(baseVertex);
+					BaseVertex.AssignAttachingSmoothGroup(tidiedBaseVert);
 				}
 				// Some involved vertices no longer exist after welding. Only survivors go on to
 				// retopo snapping and markers.
 				ArrayList remainingVerts = new ArrayList();
-				foreach (Vertex vertex2 in involvedVerts)
+				foreach (Vertex involvedVert in involvedVerts)
 				{
-					if (BaseVertex.ContainedInComponent(vertex2))
+					if (BaseVertex.ContainedInComponent(involvedVert))
 					{
-						remainingVerts.Add(vertex2);
+						remainingVerts.Add(involvedVert);
 					}
 				}
 				SnapToRetopoReferenceObject(remainingVerts);
@@ -590,21 +590,21 @@ public class VertexWeldOp : BaseModelingOperation
 				if (component.subdivisionComponent != null)
 				{
 					Component.SubDivideComponent(component, component.subdivisionLevel);
-					foreach (Vertex vertex3 in remainingVerts)
+					foreach (Vertex survivorForSub in remainingVerts)
 					{
-						if (BaseVertex.ContainedInComponent(vertex3) && weldedVerts.Contains(vertex3))
+						if (BaseVertex.ContainedInComponent(survivorForSub) && weldedVerts.Contains(survivorForSub))
 						{
-							weldToVerts.Add(Vertex.GetSubVertex(vertex3));
+							weldToVerts.Add(Vertex.GetSubVertex(survivorForSub));
 						}
 					}
 				}
 				else
 				{
-					foreach (Vertex vertex4 in remainingVerts)
+					foreach (Vertex survivorVert in remainingVerts)
 					{
-						if (BaseVertex.ContainedInComponent(vertex4) && weldedVerts.Contains(vertex4))
+						if (BaseVertex.ContainedInComponent(survivorVert) && weldedVerts.Contains(survivorVert))
 						{
-							weldToVerts.Add(vertex4);
+							weldToVerts.Add(survivorVert);
 						}
 					}
 				}
@@ -643,21 +643,21 @@ public class VertexWeldOp : BaseModelingOperation
 			component.UpdateNormals(verts, false);
 			for (int i = 0; i < verts.Count; i++)
 			{
-				Vertex vertex = (Vertex)verts[i];
-				if (!BaseVertex.ContainedInComponent(vertex))
+				Vertex unitSnapVertex = (Vertex)verts[i];
+				if (!BaseVertex.ContainedInComponent(unitSnapVertex))
 				{
 					continue;
 				}
 				Vector3 to = Vector3.Zero;
 				Vector3 direction = Vector3.Zero;
-				if (BaseVertex.ContainedInComponent(vertex))
+				if (BaseVertex.ContainedInComponent(unitSnapVertex))
 				{
-					BaseVertex.GetRetopProjectInfo(vertex, out to, out direction);
+					BaseVertex.GetRetopProjectInfo(unitSnapVertex, out to, out direction);
 				}
 				component.modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(to, direction, out Polygon polyIn, out Vector3 point4D);
 				if (polyIn != null)
 				{
-					vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(point4D, Matrix.Invert(component.frame.CombinedTransformationMatrix));
+					unitSnapVertex.component.ar_VertexGeometryInfos[unitSnapVertex.vertexIndexInArray].vPos_XXX = Vector3.TransformCoordinate(point4D, Matrix.Invert(component.frame.CombinedTransformationMatrix));
 				}
 			}
 		}
@@ -805,59 +805,59 @@ public class VertexWeldOp : BaseModelingOperation
 			return null;
 		}
 		// Vertices that already share an edge are excluded.
-		foreach (BaseEdge item in BaseVertex.GetEdgeArray(vertA))
+		foreach (BaseEdge vertAEdge in BaseVertex.GetEdgeArray(vertA))
 		{
-			if (BaseEdge.GetVertA(item) == vertB || BaseEdge.GetVertB(item) == vertB)
+			if (BaseEdge.GetVertA(vertAEdge) == vertB || BaseEdge.GetVertB(vertAEdge) == vertB)
 			{
 				return null;
 			}
 		}
 		ArrayList allPolysFromSmoothGroups = BaseVertex.GetAllPolysFromSmoothGroups(vertA);
-		Polygon polygon = null;
-		foreach (Polygon item2 in allPolysFromSmoothGroups)
+		Polygon sharedPoly = null;
+		foreach (Polygon vertAPoly in allPolysFromSmoothGroups)
 		{
-			BaseVertex[] vertexArray = BasePolygon.GetVertexArray(item2);
-			foreach (BaseVertex baseVertex in vertexArray)
+			BaseVertex[] vertexArray = BasePolygon.GetVertexArray(vertAPoly);
+			foreach (BaseVertex polyVertex in vertexArray)
 			{
-				if (baseVertex != vertB)
+				if (polyVertex != vertB)
 				{
 					continue;
 				}
-				polygon = item2;
-				BaseVertex[] array = vertexArray;
-				foreach (BaseVertex vertex in array)
+				sharedPoly = vertAPoly;
+				BaseVertex[] cornersToCheck = vertexArray;
+				foreach (BaseVertex cornerToCheck in cornersToCheck)
 				{
-					BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(vertex);
-					BaseEdge baseEdge = null;
-					BaseEdge baseEdge2 = null;
-					foreach (Edge edge in edgeArray)
+					BaseEdge[] edgeArray = BaseVertex.GetEdgeArray(cornerToCheck);
+					BaseEdge firstTouchingEdge = null;
+					BaseEdge secondTouchingEdge = null;
+					foreach (Edge cornerEdge in edgeArray)
 					{
-						BaseVertex vertA2 = BaseEdge.GetVertA(edge);
-						BaseVertex vertB2 = BaseEdge.GetVertB(edge);
-						if (vertA2 == vertA || vertA2 == vertB || vertB2 == vertA || vertB2 == vertB)
+						BaseVertex cornerEdgeVertA = BaseEdge.GetVertA(cornerEdge);
+						BaseVertex cornerEdgeVertB = BaseEdge.GetVertB(cornerEdge);
+						if (cornerEdgeVertA == vertA || cornerEdgeVertA == vertB || cornerEdgeVertB == vertA || cornerEdgeVertB == vertB)
 						{
-							if (baseEdge == null)
+							if (firstTouchingEdge == null)
 							{
-								baseEdge = edge;
+								firstTouchingEdge = cornerEdge;
 							}
-							else if (baseEdge2 == null)
+							else if (secondTouchingEdge == null)
 							{
-								baseEdge2 = edge;
+								secondTouchingEdge = cornerEdge;
 							}
 						}
-						if (baseEdge != null && baseEdge2 != null && (BaseEdge.GetPolyA(baseEdge) == null || BaseEdge.GetPolyB(baseEdge) == null || BaseEdge.GetPolyA(baseEdge2) == null || BaseEdge.GetPolyB(baseEdge2) == null))
+						if (firstTouchingEdge != null && secondTouchingEdge != null && (BaseEdge.GetPolyA(firstTouchingEdge) == null || BaseEdge.GetPolyB(firstTouchingEdge) == null || BaseEdge.GetPolyA(secondTouchingEdge) == null || BaseEdge.GetPolyB(secondTouchingEdge) == null))
 						{
-							polygon = null;
+							sharedPoly = null;
 						}
 					}
 				}
-				if (polygon != null)
+				if (sharedPoly != null)
 				{
 					break;
 				}
 			}
 		}
-		return polygon;
+		return sharedPoly;
 	}
 
 	/// <summary>
@@ -1166,21 +1166,21 @@ public class VertexWeldOp : BaseModelingOperation
 		try
 		{
 			ArrayList presetValues = modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.PresetValues;
-			DataTable dataTable = new DataTable("WeldThresholdValues");
-			ds.Tables.Add(dataTable);
-			dataTable.Columns.Add(new DataColumn("v", typeof(float)));
-			foreach (float item in presetValues)
+			DataTable presetTable = new DataTable("WeldThresholdValues");
+			ds.Tables.Add(presetTable);
+			presetTable.Columns.Add(new DataColumn("v", typeof(float)));
+			foreach (float presetValue in presetValues)
 			{
-				DataRow dataRow = dataTable.NewRow();
-				dataTable.Rows.Add(dataRow);
-				dataRow["v"] = item;
+				DataRow presetRow = presetTable.NewRow();
+				presetTable.Rows.Add(presetRow);
+				presetRow["v"] = presetValue;
 			}
-			DataTable dataTable2 = new DataTable("VertexWeldOp");
-			ds.Tables.Add(dataTable2);
-			dataTable2.Columns.Add(new DataColumn("ShowWeldInfo", typeof(bool)));
-			DataRow dataRow2 = dataTable2.NewRow();
-			dataTable2.Rows.Add(dataRow2);
-			dataRow2["ShowWeldInfo"] = ShowWeldInfo;
+			DataTable optionsTable = new DataTable("VertexWeldOp");
+			ds.Tables.Add(optionsTable);
+			optionsTable.Columns.Add(new DataColumn("ShowWeldInfo", typeof(bool)));
+			DataRow optionsRow = optionsTable.NewRow();
+			optionsTable.Rows.Add(optionsRow);
+			optionsRow["ShowWeldInfo"] = ShowWeldInfo;
 		}
 		catch (System.Exception ex)
 		{
@@ -1196,25 +1196,25 @@ public class VertexWeldOp : BaseModelingOperation
 	{
 		try
 		{
-			DataTable dataTable = ds.Tables["WeldThresholdValues"];
-			if (dataTable != null)
+			DataTable savedPresetTable = ds.Tables["WeldThresholdValues"];
+			if (savedPresetTable != null)
 			{
-				ArrayList arrayList = new ArrayList();
-				foreach (DataRow row in dataTable.Rows)
+				ArrayList loadedPresets = new ArrayList();
+				foreach (DataRow savedPresetRow in savedPresetTable.Rows)
 				{
 					// Values are unboxed as float, matching the column type written by
 					// SavePrimitiveSettings.
-					arrayList.Add((float)row["v"]);
+					loadedPresets.Add((float)savedPresetRow["v"]);
 				}
-				modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.PresetValues = arrayList;
+				modelDesigner.mainForm.vertexModControl.vertexWeldCtrl.PresetValues = loadedPresets;
 			}
-			DataTable dataTable2 = ds.Tables["VertexWeldOp"];
-			if (dataTable2 != null)
+			DataTable savedOptionsTable = ds.Tables["VertexWeldOp"];
+			if (savedOptionsTable != null)
 			{
 				// Assumes the table has at least one row. An empty table throws into the catch and
 				// leaves ShowWeldInfo unchanged.
-				DataRow dataRow = dataTable2.Rows[0];
-				ShowWeldInfo = (bool)dataRow["ShowWeldInfo"];
+				DataRow savedOptionsRow = savedOptionsTable.Rows[0];
+				ShowWeldInfo = (bool)savedOptionsRow["ShowWeldInfo"];
 			}
 		}
 		catch (System.Exception ex)
@@ -3185,20 +3185,20 @@ public class VertexWeldOp : BaseModelingOperation
 			component.UpdateNormals(verts, false);
 			for (int i = 0; i < verts.Count; i++)
 			{
-				Vertex vertex = (Vertex)verts[i];
-				if (BaseVertex.ContainedInComponent(vertex))
+				Vertex snapVertex = (Vertex)verts[i];
+				if (BaseVertex.ContainedInComponent(snapVertex))
 				{
 					Vector3 to = Vector3.Zero;
 					Vector3 direction = Vector3.Zero;
-					if (BaseVertex.ContainedInComponent(vertex))
+					if (BaseVertex.ContainedInComponent(snapVertex))
 					{
-						BaseVertex.GetRetopProjectInfo(vertex, out to, out direction);
+						BaseVertex.GetRetopProjectInfo(snapVertex, out to, out direction);
 					}
 					modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint(to, direction, out Polygon polyIn, out Vector3 point4D);
 					if (polyIn != null)
 					{
-						Vector3 val = Vector3.TransformCoordinate(point4D, Matrix.Invert(component.frame.CombinedTransformationMatrix));
-						vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX = val;
+						Vector3 snappedLocalPos = Vector3.TransformCoordinate(point4D, Matrix.Invert(component.frame.CombinedTransformationMatrix));
+						snapVertex.component.ar_VertexGeometryInfos[snapVertex.vertexIndexInArray].vPos_XXX = snappedLocalPos;
 					}
 				}
 			}
@@ -3209,21 +3209,21 @@ public class VertexWeldOp : BaseModelingOperation
 		}
 		for (int j = 0; j < verts.Count; j++)
 		{
-			Vertex vertex2 = (Vertex)verts[j];
-			if (vertex2.component.symmetryAxis == -1 || vertex2.component.ar_VertexSymmetryInfos[vertex2.vertexIndexInArray].symmetryNone || !vertex2.component.ar_VertexSymmetryInfos[vertex2.vertexIndexInArray].symmetryCenter)
+			Vertex centerVertex = (Vertex)verts[j];
+			if (centerVertex.component.symmetryAxis == -1 || centerVertex.component.ar_VertexSymmetryInfos[centerVertex.vertexIndexInArray].symmetryNone || !centerVertex.component.ar_VertexSymmetryInfos[centerVertex.vertexIndexInArray].symmetryCenter)
 			{
 				continue;
 			}
-			switch (vertex2.component.symmetryAxis)
+			switch (centerVertex.component.symmetryAxis)
 			{
 			case 0:
-				vertex2.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX.X = 0f;
+				centerVertex.component.ar_VertexGeometryInfos[centerVertex.vertexIndexInArray].vPos_XXX.X = 0f;
 				break;
 			case 1:
-				vertex2.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX.Y = 0f;
+				centerVertex.component.ar_VertexGeometryInfos[centerVertex.vertexIndexInArray].vPos_XXX.Y = 0f;
 				break;
 			case 2:
-				vertex2.component.ar_VertexGeometryInfos[vertex2.vertexIndexInArray].vPos_XXX.Z = 0f;
+				centerVertex.component.ar_VertexGeometryInfos[centerVertex.vertexIndexInArray].vPos_XXX.Z = 0f;
 				break;
 			}
 		}
@@ -3704,9 +3704,9 @@ public class VertexWeldOp : BaseModelingOperation
 	{
 		if (arVertsToHighlight != null)
 		{
-			foreach (ArrayList item in arVertsToHighlight)
+			foreach (ArrayList highlightList in arVertsToHighlight)
 			{
-				modelDesigner.streamLineEngine.RenderSecondHighlightVertices(item);
+				modelDesigner.streamLineEngine.RenderSecondHighlightVertices(highlightList);
 			}
 		}
 		if (graphicWindow.IsCurrentPresentTargetSelected)
@@ -3715,79 +3715,79 @@ public class VertexWeldOp : BaseModelingOperation
 			if (canRenderLine && weldingVertex != null)
 			{
 				Color color = Color.White;
-				int argb = color.ToArgb();
+				int solidArgb = color.ToArgb();
 				color = Color.Black;
-				int argb2 = color.ToArgb();
-				Component component = (Component)weldingVertex.component;
+				int stippleArgb = color.ToArgb();
+				Component heldVertComponent = (Component)weldingVertex.component;
 				Vector2[] infos = new Vector2[2];
-				float[] array = component.ar_VertexScrPresentInfosScrX0;
+				float[] heldScrXs = heldVertComponent.ar_VertexScrPresentInfosScrX0;
 				if (selectedPresentTargetIndex == 1)
 				{
-					array = component.ar_VertexScrPresentInfosScrX1;
+					heldScrXs = heldVertComponent.ar_VertexScrPresentInfosScrX1;
 				}
 				else if (selectedPresentTargetIndex == 2)
 				{
-					array = component.ar_VertexScrPresentInfosScrX2;
+					heldScrXs = heldVertComponent.ar_VertexScrPresentInfosScrX2;
 				}
 				else if (selectedPresentTargetIndex == 3)
 				{
-					array = component.ar_VertexScrPresentInfosScrX3;
+					heldScrXs = heldVertComponent.ar_VertexScrPresentInfosScrX3;
 				}
-				float[] array2 = component.ar_VertexScrPresentInfosScrY0;
+				float[] heldScrYs = heldVertComponent.ar_VertexScrPresentInfosScrY0;
 				if (selectedPresentTargetIndex == 1)
 				{
-					array2 = component.ar_VertexScrPresentInfosScrY1;
+					heldScrYs = heldVertComponent.ar_VertexScrPresentInfosScrY1;
 				}
 				else if (selectedPresentTargetIndex == 2)
 				{
-					array2 = component.ar_VertexScrPresentInfosScrY2;
+					heldScrYs = heldVertComponent.ar_VertexScrPresentInfosScrY2;
 				}
 				else if (selectedPresentTargetIndex == 3)
 				{
-					array2 = component.ar_VertexScrPresentInfosScrY3;
+					heldScrYs = heldVertComponent.ar_VertexScrPresentInfosScrY3;
 				}
-				infos[0] = new Vector2(array[weldingVertex.vertexIndexInArray], array2[weldingVertex.vertexIndexInArray]);
+				infos[0] = new Vector2(heldScrXs[weldingVertex.vertexIndexInArray], heldScrYs[weldingVertex.vertexIndexInArray]);
 				infos[1] = new Vector2(mouseX, mouseY);
 				if (vertexUnderCursor != null)
 				{
-					Component component2 = (Component)vertexUnderCursor.component;
-					float[] array3 = component2.ar_VertexScrPresentInfosScrX0;
+					Component cursorVertComponent = (Component)vertexUnderCursor.component;
+					float[] cursorScrXs = cursorVertComponent.ar_VertexScrPresentInfosScrX0;
 					if (selectedPresentTargetIndex == 1)
 					{
-						array3 = component2.ar_VertexScrPresentInfosScrX1;
+						cursorScrXs = cursorVertComponent.ar_VertexScrPresentInfosScrX1;
 					}
 					else if (selectedPresentTargetIndex == 2)
 					{
-						array3 = component2.ar_VertexScrPresentInfosScrX2;
+						cursorScrXs = cursorVertComponent.ar_VertexScrPresentInfosScrX2;
 					}
 					else if (selectedPresentTargetIndex == 3)
 					{
-						array3 = component2.ar_VertexScrPresentInfosScrX3;
+						cursorScrXs = cursorVertComponent.ar_VertexScrPresentInfosScrX3;
 					}
-					float[] array4 = component2.ar_VertexScrPresentInfosScrY0;
+					float[] cursorScrYs = cursorVertComponent.ar_VertexScrPresentInfosScrY0;
 					if (selectedPresentTargetIndex == 1)
 					{
-						array4 = component2.ar_VertexScrPresentInfosScrY1;
+						cursorScrYs = cursorVertComponent.ar_VertexScrPresentInfosScrY1;
 					}
 					else if (selectedPresentTargetIndex == 2)
 					{
-						array4 = component2.ar_VertexScrPresentInfosScrY2;
+						cursorScrYs = cursorVertComponent.ar_VertexScrPresentInfosScrY2;
 					}
 					else if (selectedPresentTargetIndex == 3)
 					{
-						array4 = component2.ar_VertexScrPresentInfosScrY3;
+						cursorScrYs = cursorVertComponent.ar_VertexScrPresentInfosScrY3;
 					}
 					color = Color.Red;
-					argb2 = color.ToArgb();
-					infos[1] = new Vector2(array3[vertexUnderCursor.vertexIndexInArray], array4[vertexUnderCursor.vertexIndexInArray]);
+					stippleArgb = color.ToArgb();
+					infos[1] = new Vector2(cursorScrXs[vertexUnderCursor.vertexIndexInArray], cursorScrYs[vertexUnderCursor.vertexIndexInArray]);
 				}
 				// The solid white pass under the stippled pass keeps the line visible on any
 				// background.
 				graphicWindow.line_WD1.Begin();
-				graphicWindow.line_WD1.Draw(infos, new Color4(argb));
+				graphicWindow.line_WD1.Draw(infos, new Color4(solidArgb));
 				graphicWindow.line_WD1.End();
 				graphicWindow.line_Stipple_WD1.Begin();
-				graphicWindow.line_Stipple_WD1.Draw(infos, new Color4(argb2));
+				graphicWindow.line_Stipple_WD1.Draw(infos, new Color4(stippleArgb));
 				graphicWindow.line_Stipple_WD1.End();
 			}
 		}
@@ -3847,46 +3847,46 @@ public class VertexWeldOp : BaseModelingOperation
 	{
 		if (vertTarget != vertMove && vertTarget.component.characterHolder == vertMove.component.characterHolder)
 		{
-			Vertex vertex = vertMove;
-			if (vertex.component.subdivisionParentComponent != null)
+			Vertex moveBase = vertMove;
+			if (moveBase.component.subdivisionParentComponent != null)
 			{
-				vertex = Vertex.GetTopSubParentVertex(vertex);
+				moveBase = Vertex.GetTopSubParentVertex(moveBase);
 			}
-			Vertex vertex2 = vertTarget;
-			if (vertex.component.baseMeshComponent == vertex2.component.baseMeshComponent)
+			Vertex targetBase = vertTarget;
+			if (moveBase.component.baseMeshComponent == targetBase.component.baseMeshComponent)
 			{
-				if (vertex2.component.subdivisionParentComponent != null)
+				if (targetBase.component.subdivisionParentComponent != null)
 				{
-					vertex2 = Vertex.GetTopSubParentVertex(vertex2);
+					targetBase = Vertex.GetTopSubParentVertex(targetBase);
 				}
-				if (ModelUtil.Is2VerticesWeldable(vertex, vertex2, allowPivotVertex, false))
+				if (ModelUtil.Is2VerticesWeldable(moveBase, targetBase, allowPivotVertex, false))
 				{
 					return true;
 				}
-				if (Util.OnSamePolygon(vertex, vertex2))
+				if (Util.OnSamePolygon(moveBase, targetBase))
 				{
 					return true;
 				}
 			}
 			else
 			{
-				bool flag = false;
-				foreach (Edge edge in BaseVertex.GetEdgeArray(vertex))
+				bool moveOnBorder = false;
+				foreach (Edge moveEdge in BaseVertex.GetEdgeArray(moveBase))
 				{
-					if (BaseEdge.GetPolyA(edge) == null || BaseEdge.GetPolyB(edge) == null)
+					if (BaseEdge.GetPolyA(moveEdge) == null || BaseEdge.GetPolyB(moveEdge) == null)
 					{
-						flag = true;
+						moveOnBorder = true;
 					}
 				}
-				bool flag2 = false;
-				foreach (Edge edge2 in BaseVertex.GetEdgeArray(vertex2))
+				bool targetOnBorder = false;
+				foreach (Edge targetEdge in BaseVertex.GetEdgeArray(targetBase))
 				{
-					if (BaseEdge.GetPolyA(edge2) == null || BaseEdge.GetPolyB(edge2) == null)
+					if (BaseEdge.GetPolyA(targetEdge) == null || BaseEdge.GetPolyB(targetEdge) == null)
 					{
-						flag2 = true;
+						targetOnBorder = true;
 					}
 				}
-				if (allowPivotVertex || (flag && flag2))
+				if (allowPivotVertex || (moveOnBorder && targetOnBorder))
 				{
 					return true;
 				}
@@ -4099,41 +4099,41 @@ public class VertexWeldOp : BaseModelingOperation
 	{
 		Cursor cursor = modelDesigner.mainForm.Cursor;
 		modelDesigner.mainForm.Cursor = Cursors.WaitCursor;
-		ArrayList arrayList = new ArrayList();
-		arrayList.Add(modelDesigner.characterCurrent);
-		ArrayList arrayList2 = new ArrayList();
-		arrayList2.Add(new ArrayList());
-		modelDesigner.undoRedoManager.CreateTemperaryComponentsFramesKey("Weld vertices", arrayList, arrayList2, null);
+		ArrayList frameKeyCharacters = new ArrayList();
+		frameKeyCharacters.Add(modelDesigner.characterCurrent);
+		ArrayList frameKeyComponentLists = new ArrayList();
+		frameKeyComponentLists.Add(new ArrayList());
+		modelDesigner.undoRedoManager.CreateTemperaryComponentsFramesKey("Weld vertices", frameKeyCharacters, frameKeyComponentLists, null);
 		graphicWindow.renderBlocked = true;
 		try
 		{
-			Component arComponent = (Component)vertA.component;
-			Component arComponent2 = (Component)vertB.component;
-			ArrayList arrayList3 = new ArrayList();
-			arrayList3.Add(arComponent);
-			arrayList3.Add(arComponent2);
-			Util.DuplicateComponents(modelDesigner.characterCurrent, arrayList3, true, true, out Component comp);
+			Component meshA = (Component)vertA.component;
+			Component meshB = (Component)vertB.component;
+			ArrayList meshesToMerge = new ArrayList();
+			meshesToMerge.Add(meshA);
+			meshesToMerge.Add(meshB);
+			Util.DuplicateComponents(modelDesigner.characterCurrent, meshesToMerge, true, true, out Component comp);
 			((CharacterHolder)comp.characterHolder).ComputeProfileData();
 			comp.Selected = false;
 			if (comp.Subdivided)
 			{
 				comp = (Component)comp.baseMeshComponent;
 			}
-			Vertex vertex = null;
-			Vertex vertex2 = null;
-			foreach (Vertex vertex3 in comp.ar_Vertexs)
+			Vertex mergedVertA = null;
+			Vertex mergedVertB = null;
+			foreach (Vertex mergedVertex in comp.ar_Vertexs)
 			{
-				if (vertex3.splitVertex == vertA)
+				if (mergedVertex.splitVertex == vertA)
 				{
-					vertex = vertex3;
+					mergedVertA = mergedVertex;
 				}
-				if (vertex3.splitVertex == vertB)
+				if (mergedVertex.splitVertex == vertB)
 				{
-					vertex2 = vertex3;
+					mergedVertB = mergedVertex;
 				}
 			}
-			vertA = vertex;
-			vertB = vertex2;
+			vertA = mergedVertA;
+			vertB = mergedVertB;
 			comp.ClearSubObjectMarkers();
 			ModelUtil.Weld2Vertices(vertA, vertB, AllowPivotVertex, false, false, true, false, null);
 			comp.UpdateMesh();
@@ -4240,12 +4240,12 @@ public class VertexWeldOp : BaseModelingOperation
 	/// </summary>
 	public static ReferenceVector3 GetPointForAutoWeldThresholdAdjusting(ModelDesigner modelDesigner, float x, float y)
 	{
-		ReferenceVector3 referenceVector = null;
+		ReferenceVector3 bestPoint = null;
 		object snapObject;
 		ReferenceVector3 snapPoint = modelDesigner.GetSnapPoint(true, (ReferenceVector3)null, x, y, false, false, false, true, false, false, false, false, false, false, false, (CharacterHolder)null, out snapObject);
 		if (snapPoint != null && snapObject is Polygon)
 		{
-			referenceVector = snapPoint;
+			bestPoint = snapPoint;
 		}
 		Vector3 cursorPt = default(Vector3);
 		Vector3 cursorDir = default(Vector3);
@@ -4255,23 +4255,23 @@ public class VertexWeldOp : BaseModelingOperation
 			modelDesigner.sceneExplorerControl.GetNonScreenIntersectPoint((CharacterHolder)null, cursorPt, cursorDir, out Polygon polyIn, out Vector3 point4D);
 			if (polyIn != null)
 			{
-				ReferenceVector3 referenceVector2 = new ReferenceVector3(point4D);
-				if (referenceVector == null)
+				ReferenceVector3 retopoPoint = new ReferenceVector3(point4D);
+				if (bestPoint == null)
 				{
-					referenceVector = referenceVector2;
+					bestPoint = retopoPoint;
 				}
 				else
 				{
-					float val2 = Vector3.Dot(referenceVector.v - cursorPt, cursorDir);
-					float val3 = Vector3.Dot(referenceVector2.v - cursorPt, cursorDir);
-					if (val3 < val2 && val3 > 0f)
+					float bestDepth = Vector3.Dot(bestPoint.v - cursorPt, cursorDir);
+					float retopoDepth = Vector3.Dot(retopoPoint.v - cursorPt, cursorDir);
+					if (retopoDepth < bestDepth && retopoDepth > 0f)
 					{
-						referenceVector = referenceVector2;
+						bestPoint = retopoPoint;
 					}
 				}
 			}
 		}
-		return referenceVector;
+		return bestPoint;
 	}
 
 	/// <summary>
