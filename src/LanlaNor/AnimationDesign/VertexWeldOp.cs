@@ -674,11 +674,11 @@ public class VertexWeldOp : BaseModelingOperation
 			int pointSize = System.Math.Max(4, (int)(0.6f * pointScale + 0.5f));
 			int color = ModelDesigner.StreamLineEngine.itemColor2;
 			Matrix matViewProj = component.modelDesigner.graphicWindow.matView * component.modelDesigner.graphicWindow.matProj;
-			foreach (Vertex vertex in weldToVerts)
+			foreach (Vertex markerVertex in weldToVerts)
 			{
-				if (BaseVertex.ContainedInComponent(vertex))
+				if (BaseVertex.ContainedInComponent(markerVertex))
 				{
-					Vector3 position = Vector3.TransformCoordinate(vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX, vertex.component.frame.CombinedTransformationMatrix);
+					Vector3 position = Vector3.TransformCoordinate(markerVertex.component.ar_VertexGeometryInfos[markerVertex.vertexIndexInArray].vPos_XXX, markerVertex.component.frame.CombinedTransformationMatrix);
 					component.modelDesigner.streamLineEngine.RenderPoint(position, matViewProj, pointSize, color, 255);
 				}
 			}
@@ -4003,8 +4003,8 @@ public class VertexWeldOp : BaseModelingOperation
 				}
 				// Only horizontal motion changes the threshold. It is batched so that one step
 				// fires per CursorMoveResolution pixels.
-				int num = e.X - mouseDownPtPrev2.X;
-				cursorMove2 += num;
+				int dragDeltaX = e.X - mouseDownPtPrev2.X;
+				cursorMove2 += dragDeltaX;
 				if (System.Math.Abs(cursorMove2) > ModelDesigner.StreamLineTool.CursorMoveResolution)
 				{
 					deltaInWait = cursorMove2;
@@ -4281,35 +4281,35 @@ public class VertexWeldOp : BaseModelingOperation
 	/// </summary>
 	public static Vector3 GetDisplayPoint(ModelDesigner modelDesigner, ref ReferenceVector3 weldTresholdCursorAdjustPt)
 	{
-		ReferenceVector3 referenceVector;
+		ReferenceVector3 displayRefPoint;
 		if (weldTresholdCursorAdjustPt != null)
 		{
-			referenceVector = weldTresholdCursorAdjustPt;
+			displayRefPoint = weldTresholdCursorAdjustPt;
 		}
 		else
 		{
-			referenceVector = GetPointForAutoWeldThresholdAdjusting(modelDesigner, modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.xCurrent, modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.yCurrent);
+			displayRefPoint = GetPointForAutoWeldThresholdAdjusting(modelDesigner, modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.xCurrent, modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.yCurrent);
 		}
-		if (referenceVector == null)
+		if (displayRefPoint == null)
 		{
-			ReferencePointF referencePoint = null;
+			ReferencePointF lookAtScreenPt = null;
 			Vector3 cursorScreenPtFromWorldSpacePt = modelDesigner.graphicWindow.SelectedPresentTarget.cursorClerk.GetScreenPtWithZFromWorldSpacePt(modelDesigner.graphicWindow.vEyeLookAtPt);
 			// The screen z must lie strictly inside (0, 1), meaning between the near and far
 			// planes.
 			if (cursorScreenPtFromWorldSpacePt.Z > 0f && cursorScreenPtFromWorldSpacePt.Z < 1f)
 			{
-				referencePoint = new ReferencePointF(cursorScreenPtFromWorldSpacePt.X, cursorScreenPtFromWorldSpacePt.Y);
+				lookAtScreenPt = new ReferencePointF(cursorScreenPtFromWorldSpacePt.X, cursorScreenPtFromWorldSpacePt.Y);
 			}
-			if (referencePoint != null)
+			if (lookAtScreenPt != null)
 			{
-				referenceVector = GetPointForAutoWeldThresholdAdjusting(modelDesigner, referencePoint.X, referencePoint.Y);
+				displayRefPoint = GetPointForAutoWeldThresholdAdjusting(modelDesigner, lookAtScreenPt.X, lookAtScreenPt.Y);
 			}
 		}
 		Vector3 result;
-		if (referenceVector != null)
+		if (displayRefPoint != null)
 		{
-			weldTresholdCursorAdjustPt = referenceVector;
-			result = referenceVector.v;
+			weldTresholdCursorAdjustPt = displayRefPoint;
+			result = displayRefPoint.v;
 		}
 		else
 		{
@@ -4340,9 +4340,9 @@ public class VertexWeldOp : BaseModelingOperation
 	public static float InitializeWeldThreshold(ModelDesigner modelDesigner, ref ReferenceVector3 weldTresholdCursorAdjustPt)
 	{
 		float result = 0f;
-		float num = 8f;
+		float gizmoPixelSize = 8f;
 		Vector3 displayPoint = GetDisplayPoint(modelDesigner, ref weldTresholdCursorAdjustPt);
-		result = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic(modelDesigner.graphicWindow, displayPoint, new Vector2(num, num));
+		result = 0.5f * My3DUtil.GetGismoWroldSpaceHalfSizeStatic(modelDesigner.graphicWindow, displayPoint, new Vector2(gizmoPixelSize, gizmoPixelSize));
 		return result;
 	}
 
