@@ -929,8 +929,8 @@ public class VertexWeldOp : BaseModelingOperation
 			}
 			// generalFlag serves as a "not yet listed" mark. Vertices already collected are
 			// cleared so the border sweep does not add them again.
-			BaseVertex[] ar_Vertexs = weldBaseMesh.ar_Vertexs;
-			foreach (Vertex meshVertexToMark in ar_Vertexs)
+			BaseVertex[] weldBaseMeshVertices = weldBaseMesh.ar_Vertexs;
+			foreach (Vertex meshVertexToMark in weldBaseMeshVertices)
 			{
 				meshVertexToMark.generalFlag = true;
 			}
@@ -1039,8 +1039,8 @@ public class VertexWeldOp : BaseModelingOperation
 					{
 						partBaseMesh = (Component)partBaseMesh.baseMeshComponent;
 					}
-					BaseVertex[] ar_Vertexs = partBaseMesh.ar_Vertexs;
-					foreach (Vertex partVertexToMark in ar_Vertexs)
+					BaseVertex[] partBaseMeshVertices = partBaseMesh.ar_Vertexs;
+					foreach (Vertex partVertexToMark in partBaseMeshVertices)
 					{
 						partVertexToMark.generalFlag = true;
 					}
@@ -1350,8 +1350,8 @@ public class VertexWeldOp : BaseModelingOperation
 					{
 						continue;
 					}
-					BaseVertex[] ar_Vertexs = baseMeshBeforeWeld.ar_Vertexs;
-					foreach (Vertex scannedVertex in ar_Vertexs)
+					BaseVertex[] baseMeshVerticesBefore = baseMeshBeforeWeld.ar_Vertexs;
+					foreach (Vertex scannedVertex in baseMeshVerticesBefore)
 					{
 						if (scannedVertex.weight > 0f)
 						{
@@ -2351,8 +2351,8 @@ public class VertexWeldOp : BaseModelingOperation
 					{
 						continue;
 					}
-					BaseVertex[] ar_Vertexs = baseMeshCounted.ar_Vertexs;
-					foreach (Vertex vertexChecked in ar_Vertexs)
+					BaseVertex[] countedBaseMeshVertices = baseMeshCounted.ar_Vertexs;
+					foreach (Vertex vertexChecked in countedBaseMeshVertices)
 					{
 						if (vertexChecked.weight > 0f)
 						{
