@@ -212,29 +212,29 @@ namespace LanlaNor.AnimationDesign
 
                                             for (int j = 0; j < 3; j++)
                                             {
-                                                int edge1;
+                                                int otherEdge;
                                                 switch (j)
                                                 {
                                                     case 0:
-                                                        edge1 = component.ar_VertexEdgeInfos[i].edge0;
+                                                        otherEdge = component.ar_VertexEdgeInfos[i].edge0;
                                                         break;
                                                     case 1:
-                                                        edge1 = component.ar_VertexEdgeInfos[i].edge1;
+                                                        otherEdge = component.ar_VertexEdgeInfos[i].edge1;
                                                         break;
                                                     default:
-                                                        edge1 = component.ar_VertexEdgeInfos[i].edge2;
+                                                        otherEdge = component.ar_VertexEdgeInfos[i].edge2;
                                                         break;
                                                 }
 
-                                                if (maxCreaseWeight < component.ar_EdgeSubdCreaseValues[edge1].creaseWeight)
+                                                if (maxCreaseWeight < component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight)
                                                 {
-                                                    maxCreaseWeight = component.ar_EdgeSubdCreaseValues[edge1].creaseWeight;
-                                                    maxCreaseWeightEdge = edge1;
+                                                    maxCreaseWeight = component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight;
+                                                    maxCreaseWeightEdge = otherEdge;
                                                 }
-                                                if (minCreaseWeight > component.ar_EdgeSubdCreaseValues[edge1].creaseWeight)
+                                                if (minCreaseWeight > component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight)
                                                 {
-                                                    minCreaseWeight = component.ar_EdgeSubdCreaseValues[edge1].creaseWeight;
-                                                    minCreaseWeightEdge = edge1;
+                                                    minCreaseWeight = component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight;
+                                                    minCreaseWeightEdge = otherEdge;
                                                 }
                                             }
 
@@ -357,47 +357,47 @@ namespace LanlaNor.AnimationDesign
 
                                         for (int j = 0; j < component.ar_VertexEdgeInfos[i].numEdges; j++)
                                         {
-                                            int edge1;
+                                            int otherEdge;
 
                                             switch (j)
                                             {
                                                 case 0:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge0;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge0;
                                                     break;
                                                 case 1:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge1;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge1;
                                                     break;
                                                 case 2:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge2;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge2;
                                                     break;
                                                 case 3:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge3;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge3;
                                                     break;
                                                 case 4:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge4;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge4;
                                                     break;
                                                 case 5:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge5;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge5;
                                                     break;
                                                 case 6:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge6;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge6;
                                                     break;
                                                 case 7:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge7;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge7;
                                                     break;
                                                 default:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edgesExtended[j - 8];
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edgesExtended[j - 8];
                                                     break;
                                             }
 
                                             // The edge currently being processed is excluded, so
                                             // its own weight never feeds its modifier.
-                                            if (edge1 != edge)
+                                            if (otherEdge != edge)
                                             {
 
                                                 // The numEdges == 3 test is always false here,
                                                 // because this branch handles every count except 3.
-                                                if (component.ar_EdgeSubdCreaseValues[edge1].creaseWeight != 0 || component.ar_VertexEdgeInfos[i].numEdges == 3)
+                                                if (component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight != 0 || component.ar_VertexEdgeInfos[i].numEdges == 3)
                                                 {
                                                     // A non-creased current edge takes weights from any
                                                     // creased edge. A creased current edge takes them
@@ -405,15 +405,15 @@ namespace LanlaNor.AnimationDesign
                                                     // checks keep two border edges from matching on a
                                                     // missing polygon.
                                                     if (component.ar_EdgeSubdCreaseValues[edge].creaseWeight == 0 || 
-                                                        ((component.ar_EdgeGeometryInfos[edge1].polyA != -1 && 
+                                                        ((component.ar_EdgeGeometryInfos[otherEdge].polyA != -1 && 
                                                         (
-                                                        component.ar_EdgeGeometryInfos[edge1].polyA == component.ar_EdgeGeometryInfos[edge].polyA ||
-                                                        component.ar_EdgeGeometryInfos[edge1].polyA == component.ar_EdgeGeometryInfos[edge].polyB
+                                                        component.ar_EdgeGeometryInfos[otherEdge].polyA == component.ar_EdgeGeometryInfos[edge].polyA ||
+                                                        component.ar_EdgeGeometryInfos[otherEdge].polyA == component.ar_EdgeGeometryInfos[edge].polyB
                                                         )) ||
-                                                        (component.ar_EdgeGeometryInfos[edge1].polyB != -1 &&
+                                                        (component.ar_EdgeGeometryInfos[otherEdge].polyB != -1 &&
                                                         (
-                                                        component.ar_EdgeGeometryInfos[edge1].polyB == component.ar_EdgeGeometryInfos[edge].polyA ||
-                                                        component.ar_EdgeGeometryInfos[edge1].polyB == component.ar_EdgeGeometryInfos[edge].polyB
+                                                        component.ar_EdgeGeometryInfos[otherEdge].polyB == component.ar_EdgeGeometryInfos[edge].polyA ||
+                                                        component.ar_EdgeGeometryInfos[otherEdge].polyB == component.ar_EdgeGeometryInfos[edge].polyB
                                                         ))))
                                                     {
                                                         // The first match fills maxCreaseWeight. Later
@@ -422,11 +422,11 @@ namespace LanlaNor.AnimationDesign
                                                         // edge order, not the largest two.
                                                         if (maxCreaseWeight < 0f)
                                                         {
-                                                            maxCreaseWeight = component.ar_EdgeSubdCreaseValues[edge1].creaseWeight;
+                                                            maxCreaseWeight = component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight;
                                                         }
                                                         else
                                                         {
-                                                            secondHighestCreaseWeight = component.ar_EdgeSubdCreaseValues[edge1].creaseWeight;
+                                                            secondHighestCreaseWeight = component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight;
                                                         }
                                                     }
                                                 }
@@ -438,16 +438,16 @@ namespace LanlaNor.AnimationDesign
                                         {
                                             edgeHasAdjSubdCreaseValue = true;
 
-                                            float maxWeight2 = maxCreaseWeight;
+                                            float combinedCreaseWeight = maxCreaseWeight;
 
                                             if (secondHighestCreaseWeight > -1f)
                                             {
                                                 // When two edges match, their average is used. For
                                                 // example, weights 0.8 and 0.4 give 0.6.
-                                                maxWeight2 = 0.5f * (maxCreaseWeight + secondHighestCreaseWeight);
+                                                combinedCreaseWeight = 0.5f * (maxCreaseWeight + secondHighestCreaseWeight);
                                             }
 
-                                            adjVertexModifier = Util.ComputeSubdivisionModifierValue_New(maxWeight2, subdivisionLevel, finalSubLevel);
+                                            adjVertexModifier = Util.ComputeSubdivisionModifierValue_New(combinedCreaseWeight, subdivisionLevel, finalSubLevel);
                                         }
                                     }
 
@@ -617,40 +617,40 @@ namespace LanlaNor.AnimationDesign
                                         float maxCreaseWeight = 0;
                                         for (int j = 0; j < component.ar_VertexEdgeInfos[i].numEdges; j++)
                                         {
-                                            int edge1;
+                                            int otherEdge;
                                             switch (j)
                                             {
                                                 case 0:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge0;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge0;
                                                     break;
                                                 case 1:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge1;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge1;
                                                     break;
                                                 case 2:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge2;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge2;
                                                     break;
                                                 case 3:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge3;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge3;
                                                     break;
                                                 case 4:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge4;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge4;
                                                     break;
                                                 case 5:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge5;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge5;
                                                     break;
                                                 case 6:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge6;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge6;
                                                     break;
                                                 case 7:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge7;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge7;
                                                     break;
                                                 default:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edgesExtended[j - 8];
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edgesExtended[j - 8];
                                                     break;
                                             }
-                                            if (component.ar_EdgeGeometryInfos[edge1].polyA > -1 && component.ar_EdgeGeometryInfos[edge1].polyB > -1)
+                                            if (component.ar_EdgeGeometryInfos[otherEdge].polyA > -1 && component.ar_EdgeGeometryInfos[otherEdge].polyB > -1)
                                             {
-                                                maxCreaseWeight = System.Math.Max(component.ar_EdgeSubdCreaseValues[edge1].creaseWeight, maxCreaseWeight);
+                                                maxCreaseWeight = System.Math.Max(component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight, maxCreaseWeight);
                                             }
                                         }
 
@@ -663,80 +663,80 @@ namespace LanlaNor.AnimationDesign
 
                                         for (int j = 0; j < component.ar_VertexEdgeInfos[i].numEdges; j++)
                                         {
-                                            int edge1;
+                                            int otherEdge;
 
                                             switch (j)
                                             {
                                                 case 0:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge0;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge0;
                                                     break;
                                                 case 1:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge1;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge1;
                                                     break;
                                                 case 2:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge2;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge2;
                                                     break;
                                                 case 3:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge3;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge3;
                                                     break;
                                                 case 4:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge4;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge4;
                                                     break;
                                                 case 5:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge5;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge5;
                                                     break;
                                                 case 6:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge6;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge6;
                                                     break;
                                                 case 7:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edge7;
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edge7;
                                                     break;
                                                 default:
-                                                    edge1 = component.ar_VertexEdgeInfos[i].edgesExtended[j - 8];
+                                                    otherEdge = component.ar_VertexEdgeInfos[i].edgesExtended[j - 8];
                                                     break;
                                             }
 
-                                            if (edge1 != edge)
+                                            if (otherEdge != edge)
                                             {
 
-                                                if (component.ar_EdgeSubdCreaseValues[edge1].creaseWeight != 0f || component.ar_VertexEdgeInfos[i].numEdges == 3)
+                                                if (component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight != 0f || component.ar_VertexEdgeInfos[i].numEdges == 3)
                                                 {
                                                     if (component.ar_EdgeSubdCreaseValues[edge].creaseWeight == 0 ||
-                                                        ((component.ar_EdgeGeometryInfos[edge1].polyA != -1 && 
+                                                        ((component.ar_EdgeGeometryInfos[otherEdge].polyA != -1 && 
                                                         (
-                                                        component.ar_EdgeGeometryInfos[edge1].polyA == component.ar_EdgeGeometryInfos[edge].polyA ||
-                                                        component.ar_EdgeGeometryInfos[edge1].polyA == component.ar_EdgeGeometryInfos[edge].polyB
+                                                        component.ar_EdgeGeometryInfos[otherEdge].polyA == component.ar_EdgeGeometryInfos[edge].polyA ||
+                                                        component.ar_EdgeGeometryInfos[otherEdge].polyA == component.ar_EdgeGeometryInfos[edge].polyB
                                                         )) ||
-                                                        (component.ar_EdgeGeometryInfos[edge1].polyB != -1 &&
+                                                        (component.ar_EdgeGeometryInfos[otherEdge].polyB != -1 &&
                                                         (
-                                                        component.ar_EdgeGeometryInfos[edge1].polyB == component.ar_EdgeGeometryInfos[edge].polyA ||
-                                                        component.ar_EdgeGeometryInfos[edge1].polyB == component.ar_EdgeGeometryInfos[edge].polyB
+                                                        component.ar_EdgeGeometryInfos[otherEdge].polyB == component.ar_EdgeGeometryInfos[edge].polyA ||
+                                                        component.ar_EdgeGeometryInfos[otherEdge].polyB == component.ar_EdgeGeometryInfos[edge].polyB
                                                         ))))
                                                     {
-                                                        if (maxDistBetweenEdges < 1f - component.ar_EdgeSubdCreaseValues[edge1].creaseWeight)
+                                                        if (maxDistBetweenEdges < 1f - component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight)
                                                         {
-                                                            maxDistBetweenEdges = 1f - component.ar_EdgeSubdCreaseValues[edge1].creaseWeight;
-                                                            float temp = component.ar_EdgeSubdCreaseValues[edge1].creaseWeight;
+                                                            maxDistBetweenEdges = 1f - component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight;
+                                                            float modifierCreaseWeight = component.ar_EdgeSubdCreaseValues[otherEdge].creaseWeight;
                                                             // The modifier always uses the interior maximum
-                                                            // crease weight, not edge1's own weight. edge1 only
+                                                            // crease weight, not otherEdge's own weight. otherEdge only
                                                             // decides whether a recompute happens.
-                                                            temp = maxCreaseWeight;
+                                                            modifierCreaseWeight = maxCreaseWeight;
                                                             edgeHasAdjSubdCreaseValue = true;								
 													
                                                             if (evenEdgeSpacingOnCreaseSubdivision)
                                                             {
-                                                                temp = (float)System.Math.Pow(temp, 1.05f);
+                                                                modifierCreaseWeight = (float)System.Math.Pow(modifierCreaseWeight, 1.05f);
                                                             }
-                                                            adjVertexModifier = Util.ComputeSubdivisionModifierValue_New(temp, subdivisionLevel, finalSubLevel);
+                                                            adjVertexModifier = Util.ComputeSubdivisionModifierValue_New(modifierCreaseWeight, subdivisionLevel, finalSubLevel);
 
                                                             if (radiusEnabled && finalSubLevel > 1)
                                                             {
                                                                 float radiusDampening = 1f;
-                                                                if (temp > 0.9f)
+                                                                if (modifierCreaseWeight > 0.9f)
                                                                 {
-                                                                    radiusDampening *= (1 - (temp - 0.9f) / (1f - 0.9f));
+                                                                    radiusDampening *= (1 - (modifierCreaseWeight - 0.9f) / (1f - 0.9f));
                                                                 }
-                                                                adjustmentValue = radiusDampening * 1.75f * subdivPos * temp;
+                                                                adjustmentValue = radiusDampening * 1.75f * subdivPos * modifierCreaseWeight;
                                                             }
                                                         }
                                                     }
