@@ -19,34 +19,34 @@ namespace LanlaNor.AnimationDesign
                 {
                     Edge geometry = (Edge)parentComponent_ar_Edges[i];
 
-                    Vertex vertex2 = (Vertex)component_ar_Vertexs[parentComponent.totalNumVertexs + i];
+                    Vertex midpointVertex = (Vertex)component_ar_Vertexs[parentComponent.totalNumVertexs + i];
                     
                     if (vertexSymmetrized)
                     {
                         // 0.5 places the symmetry data halfway between the edge's two end
                         // vertices, which matches a midpoint split.
-                        SetInsertedVertexSymmetryInfo(vertex2, (Vertex)parentComponent.ar_Vertexs[parentComponent.ar_EdgeGeometryInfos[i].vertA],
+                        SetInsertedVertexSymmetryInfo(midpointVertex, (Vertex)parentComponent.ar_Vertexs[parentComponent.ar_EdgeGeometryInfos[i].vertA],
                             (Vertex)parentComponent.ar_Vertexs[parentComponent.ar_EdgeGeometryInfos[i].vertB], 0.5f);
 
-                        vertexEdgeTable.Add(vertex2, component_ar_Edges[geometry.edgeIndexInArray]);
-                        edgeVertexTable.Add(component_ar_Edges[geometry.edgeIndexInArray], vertex2);
+                        vertexEdgeTable.Add(midpointVertex, component_ar_Edges[geometry.edgeIndexInArray]);
+                        edgeVertexTable.Add(component_ar_Edges[geometry.edgeIndexInArray], midpointVertex);
                     }
 
                     // An inserted vertex has no parent, child, top or sub vertex, so all links are
                     // -1. Its source is recorded instead as the two end vertices of the edge.
-                    component_vertexSubdivisionInfos[vertex2.vertexIndexInArray].assigned = true;
-                    component_vertexSubdivisionInfosChildVertexIndex[vertex2.vertexIndexInArray] = -1;
-                    component_vertexSubdivisionInfosParentVertexIndex[vertex2.vertexIndexInArray] = -1;
-                    component_vertexSubdivisionInfosTopParentVertexIndex[vertex2.vertexIndexInArray] = -1;
+                    component_vertexSubdivisionInfos[midpointVertex.vertexIndexInArray].assigned = true;
+                    component_vertexSubdivisionInfosChildVertexIndex[midpointVertex.vertexIndexInArray] = -1;
+                    component_vertexSubdivisionInfosParentVertexIndex[midpointVertex.vertexIndexInArray] = -1;
+                    component_vertexSubdivisionInfosTopParentVertexIndex[midpointVertex.vertexIndexInArray] = -1;
 
-                    component_vertexSubdivisionInfosSubVertexIndex[vertex2.vertexIndexInArray] = -1;
+                    component_vertexSubdivisionInfosSubVertexIndex[midpointVertex.vertexIndexInArray] = -1;
 
-                    component_vertexSubdivisionInfosSourceEdgeVertexIndices[vertex2.vertexIndexInArray].numVerts = 2;
+                    component_vertexSubdivisionInfosSourceEdgeVertexIndices[midpointVertex.vertexIndexInArray].numVerts = 2;
                     // Two sources fit in the inline slots, so no extended array is needed.
-                    component_vertexSubdivisionInfosSourceEdgeVertexIndices[vertex2.vertexIndexInArray].sourceEdgeVertexIndicesExtended = null;
-                    component_vertexSubdivisionInfosSourceEdgeVertexIndices[vertex2.vertexIndexInArray].sourceEdgeVertexIndex0 =
+                    component_vertexSubdivisionInfosSourceEdgeVertexIndices[midpointVertex.vertexIndexInArray].sourceEdgeVertexIndicesExtended = null;
+                    component_vertexSubdivisionInfosSourceEdgeVertexIndices[midpointVertex.vertexIndexInArray].sourceEdgeVertexIndex0 =
                         parentComponent.ar_EdgeGeometryInfos[i].vertA;
-                    component_vertexSubdivisionInfosSourceEdgeVertexIndices[vertex2.vertexIndexInArray].sourceEdgeVertexIndex1 =
+                    component_vertexSubdivisionInfosSourceEdgeVertexIndices[midpointVertex.vertexIndexInArray].sourceEdgeVertexIndex1 =
                         parentComponent.ar_EdgeGeometryInfos[i].vertB;
                 }
             }
@@ -60,14 +60,14 @@ namespace LanlaNor.AnimationDesign
             {
                 for (int i = range.Item1; i < range.Item2; i++)
                 {
-                    Vertex vertex2 = (Vertex)component_ar_Vertexs[parentComponent.totalNumVertexs + parentComponent.totalNumEdges + i];
-                    int vertexIndexInArray = vertex2.vertexIndexInArray;
+                    Vertex faceCentreVertex = (Vertex)component_ar_Vertexs[parentComponent.totalNumVertexs + parentComponent.totalNumEdges + i];
+                    int vertexIndexInArray = faceCentreVertex.vertexIndexInArray;
 
                     if (vertexSymmetrized)
                     {
-                        SetNewVertexSymmetryNatrue(vertex2, (Polygon)parentComponent_ar_Polys[i]);
-                        vertexPolyTable.Add(vertex2, component_ar_Polys[i]);
-                        polyVertexTable.Add(component_ar_Polys[i], vertex2);
+                        SetNewVertexSymmetryNatrue(faceCentreVertex, (Polygon)parentComponent_ar_Polys[i]);
+                        vertexPolyTable.Add(faceCentreVertex, component_ar_Polys[i]);
+                        polyVertexTable.Add(component_ar_Polys[i], faceCentreVertex);
                     }
 
                     Polygon polygon = (Polygon)parentComponent_ar_Polys[i];
@@ -235,46 +235,46 @@ namespace LanlaNor.AnimationDesign
 
                     int offset = parentComponent.totalNumVertexs + i;
 
-                    Edge subEdge4 = (Edge)component_ar_Edges[2 * i];
-                    Edge subEdge3 = (Edge)component_ar_Edges[2 * i + 1];
+                    Edge firstHalfEdge = (Edge)component_ar_Edges[2 * i];
+                    Edge secondHalfEdge = (Edge)component_ar_Edges[2 * i + 1];
 
                     // The original-sub-edge marker passes to both halves. It is only ever set
                     // here, never cleared.
                     if (parentComponent_ar_EdgeModelingAidInfos[edge.edgeIndexInArray].isFromOriginalSubEdge)
                     {
-                        component_ar_EdgeModelingAidInfos[subEdge4.edgeIndexInArray].isFromOriginalSubEdge = true;
-                        component_ar_EdgeModelingAidInfos[subEdge3.edgeIndexInArray].isFromOriginalSubEdge = true;
+                        component_ar_EdgeModelingAidInfos[firstHalfEdge.edgeIndexInArray].isFromOriginalSubEdge = true;
+                        component_ar_EdgeModelingAidInfos[secondHalfEdge.edgeIndexInArray].isFromOriginalSubEdge = true;
                     }
                     
 
 
-                    component_edgeSubdivisionInfos[subEdge4.edgeIndexInArray].assigned = true;
-                    component_edgeSubdivisionInfosParentEdgeIndex[subEdge4.edgeIndexInArray] = edge.edgeIndexInArray;
+                    component_edgeSubdivisionInfos[firstHalfEdge.edgeIndexInArray].assigned = true;
+                    component_edgeSubdivisionInfosParentEdgeIndex[firstHalfEdge.edgeIndexInArray] = edge.edgeIndexInArray;
 
                     // Without a grandparent component the parent edge is the top source. Otherwise
                     // the parent's recorded top edge is inherited.
                     if (parentComponent_subdivisionParentComponent == null)
                     {
-                        component_edgeSubdivisionInfosTopParentEdgeIndex[subEdge4.edgeIndexInArray] = edge.edgeIndexInArray;
+                        component_edgeSubdivisionInfosTopParentEdgeIndex[firstHalfEdge.edgeIndexInArray] = edge.edgeIndexInArray;
                     }
                     else
                     {
-                        component_edgeSubdivisionInfosTopParentEdgeIndex[subEdge4.edgeIndexInArray] = parentComponent.edgeSubdivisionInfosTopParentEdgeIndex[edge.edgeIndexInArray];
+                        component_edgeSubdivisionInfosTopParentEdgeIndex[firstHalfEdge.edgeIndexInArray] = parentComponent.edgeSubdivisionInfosTopParentEdgeIndex[edge.edgeIndexInArray];
 
                     }
 
 
 
-                    component_edgeSubdivisionInfos[subEdge3.edgeIndexInArray].assigned = true;
-                    component_edgeSubdivisionInfosParentEdgeIndex[subEdge3.edgeIndexInArray] = edge.edgeIndexInArray;
+                    component_edgeSubdivisionInfos[secondHalfEdge.edgeIndexInArray].assigned = true;
+                    component_edgeSubdivisionInfosParentEdgeIndex[secondHalfEdge.edgeIndexInArray] = edge.edgeIndexInArray;
 
                     if (parentComponent_subdivisionParentComponent == null)
                     {
-                        component_edgeSubdivisionInfosTopParentEdgeIndex[subEdge3.edgeIndexInArray] = edge.edgeIndexInArray;
+                        component_edgeSubdivisionInfosTopParentEdgeIndex[secondHalfEdge.edgeIndexInArray] = edge.edgeIndexInArray;
                     }
                     else
                     {
-                        component_edgeSubdivisionInfosTopParentEdgeIndex[subEdge3.edgeIndexInArray] = parentComponent.edgeSubdivisionInfosTopParentEdgeIndex[edge.edgeIndexInArray];
+                        component_edgeSubdivisionInfosTopParentEdgeIndex[secondHalfEdge.edgeIndexInArray] = parentComponent.edgeSubdivisionInfosTopParentEdgeIndex[edge.edgeIndexInArray];
 
                     }
 
@@ -282,21 +282,21 @@ namespace LanlaNor.AnimationDesign
                     // The first half runs from the original vertA to the midpoint, and the second
                     // from the midpoint to vertB. Later steps find the right half by testing these
                     // endpoints.
-                    component.ar_EdgeGeometryInfos[subEdge4.edgeIndexInArray].vertA = parentComponent.ar_EdgeGeometryInfos[i].vertA;
-                    component.ar_EdgeGeometryInfos[subEdge4.edgeIndexInArray].vertB = offset;
+                    component.ar_EdgeGeometryInfos[firstHalfEdge.edgeIndexInArray].vertA = parentComponent.ar_EdgeGeometryInfos[i].vertA;
+                    component.ar_EdgeGeometryInfos[firstHalfEdge.edgeIndexInArray].vertB = offset;
 
 
 
-                    component.ar_EdgeGeometryInfos[subEdge3.edgeIndexInArray].vertA = offset;
-                    component.ar_EdgeGeometryInfos[subEdge3.edgeIndexInArray].vertB = parentComponent.ar_EdgeGeometryInfos[i].vertB;
+                    component.ar_EdgeGeometryInfos[secondHalfEdge.edgeIndexInArray].vertA = offset;
+                    component.ar_EdgeGeometryInfos[secondHalfEdge.edgeIndexInArray].vertB = parentComponent.ar_EdgeGeometryInfos[i].vertB;
 
                     // Both halves take the selection state of the parent edge.
-                    subEdge4.selected = (subEdge3.selected = edge.selected);
+                    firstHalfEdge.selected = (secondHalfEdge.selected = edge.selected);
 
                     // The position along the top-level edge doubles at each split. Segment 3
                     // becomes segments 6 and 7, so the order along the source edge is kept.
-                    component_edgeSubdivisionInfosSegPosOnTopParentEdge[subEdge4.edgeIndexInArray] = 2 * parentComponent_edgeSubdivisionInfosSegPosOnTopParentEdge[i];
-                    component_edgeSubdivisionInfosSegPosOnTopParentEdge[subEdge3.edgeIndexInArray] = 2 * parentComponent_edgeSubdivisionInfosSegPosOnTopParentEdge[i] + 1;
+                    component_edgeSubdivisionInfosSegPosOnTopParentEdge[firstHalfEdge.edgeIndexInArray] = 2 * parentComponent_edgeSubdivisionInfosSegPosOnTopParentEdge[i];
+                    component_edgeSubdivisionInfosSegPosOnTopParentEdge[secondHalfEdge.edgeIndexInArray] = 2 * parentComponent_edgeSubdivisionInfosSegPosOnTopParentEdge[i] + 1;
                 }
             }
 
@@ -449,37 +449,37 @@ namespace LanlaNor.AnimationDesign
                 {
                     Edge edge = (Edge)parentComponent_ar_Edges[i];
 
-                    Vertex vertex2 = (Vertex)component_ar_Vertexs[parentComponent.totalNumVertexs + i];
+                    Vertex edgeMidpointVertex = (Vertex)component_ar_Vertexs[parentComponent.totalNumVertexs + i];
                     
 
-                    int subEdge4Index = 2 * i;
-                    int subEdge3Index = 2 * i + 1;
+                    int firstHalfIndex = 2 * i;
+                    int secondHalfIndex = 2 * i + 1;
                     
                     // The two halves always take slots 0 and 1, and the dividing edges follow
                     // after them.
                     if (edgePolyDividingEdges[2 * edge.edgeIndexInArray] != -1 && edgePolyDividingEdges[2 * edge.edgeIndexInArray + 1] != -1)
                     {
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].numEdges = 4;
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge0 = subEdge4Index;
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge1 = subEdge3Index;
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge2 = edgePolyDividingEdges[2 * edge.edgeIndexInArray];
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge3 = edgePolyDividingEdges[2 * edge.edgeIndexInArray + 1];
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].numEdges = 4;
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge0 = firstHalfIndex;
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge1 = secondHalfIndex;
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge2 = edgePolyDividingEdges[2 * edge.edgeIndexInArray];
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge3 = edgePolyDividingEdges[2 * edge.edgeIndexInArray + 1];
 
 
                     }
                     else if (edgePolyDividingEdges[2 * edge.edgeIndexInArray] != -1)
                     {
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].numEdges = 3;
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge0 = subEdge4Index;
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge1 = subEdge3Index;
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge2 = edgePolyDividingEdges[2 * edge.edgeIndexInArray];
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].numEdges = 3;
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge0 = firstHalfIndex;
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge1 = secondHalfIndex;
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge2 = edgePolyDividingEdges[2 * edge.edgeIndexInArray];
                     }
                     else
                     {
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].numEdges = 3;
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge0 = subEdge4Index;
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge1 = subEdge3Index;
-                        component.ar_VertexEdgeInfos[vertex2.vertexIndexInArray].edge2 = edgePolyDividingEdges[2 * edge.edgeIndexInArray + 1];
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].numEdges = 3;
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge0 = firstHalfIndex;
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge1 = secondHalfIndex;
+                        component.ar_VertexEdgeInfos[edgeMidpointVertex.vertexIndexInArray].edge2 = edgePolyDividingEdges[2 * edge.edgeIndexInArray + 1];
                     }
                 }
             }
@@ -706,27 +706,27 @@ namespace LanlaNor.AnimationDesign
                         component.ar_PolyVertexInfos[polyDividingPoly.polyIndexInArray].vertex3 = offset;
 
 
-                        int vertexIndex0;
+                        int nextCornerVertex;
                         switch ((i + 1) % parentComponent.ar_PolyVertexInfos[curPoly].numVertexs_XXX)
                         {
                             case 0:
-                                vertexIndex0 = parentComponent.ar_PolyVertexInfos[curPoly].vertex0;
+                                nextCornerVertex = parentComponent.ar_PolyVertexInfos[curPoly].vertex0;
                                 break;
 
                             case 1:
-                                vertexIndex0 = parentComponent.ar_PolyVertexInfos[curPoly].vertex1;
+                                nextCornerVertex = parentComponent.ar_PolyVertexInfos[curPoly].vertex1;
                                 break;
 
                             case 2:
-                                vertexIndex0 = parentComponent.ar_PolyVertexInfos[curPoly].vertex2;
+                                nextCornerVertex = parentComponent.ar_PolyVertexInfos[curPoly].vertex2;
                                 break;
 
                             case 3:
-                                vertexIndex0 = parentComponent.ar_PolyVertexInfos[curPoly].vertex3;
+                                nextCornerVertex = parentComponent.ar_PolyVertexInfos[curPoly].vertex3;
                                 break;
 
                             default:
-                                vertexIndex0 = parentComponent.ar_PolyVertexInfos[curPoly].vertexsExtended[(i + 1) % parentComponent.ar_PolyVertexInfos[curPoly].numVertexs_XXX - 4];
+                                nextCornerVertex = parentComponent.ar_PolyVertexInfos[curPoly].vertexsExtended[(i + 1) % parentComponent.ar_PolyVertexInfos[curPoly].numVertexs_XXX - 4];
                                 break;
                         }
 
@@ -755,13 +755,13 @@ namespace LanlaNor.AnimationDesign
                                 break;
                         }
 
-                        int subdivEdge4Index = 2 * edgeIndex;
-                        int subdivEdge3Index = 2 * edgeIndex + 1;
+                        int firstHalfEdgeIndex = 2 * edgeIndex;
+                        int secondHalfEdgeIndex = 2 * edgeIndex + 1;
 
                         // This picks whichever half of parent edge i touches corner i+1
-                        // (vertexIndex0). It reads the vertA/vertB that xj wrote, so xj must
+                        // (nextCornerVertex). It reads the vertA/vertB that xj wrote, so xj must
                         // finish before this runs.
-                        component.ar_PolyEdgeInfos[polyDividingPoly.polyIndexInArray].edge0 = (component.ar_EdgeGeometryInfos[subdivEdge4Index].vertA == vertexIndex0 || component.ar_EdgeGeometryInfos[subdivEdge4Index].vertB == vertexIndex0) ? subdivEdge4Index : subdivEdge3Index;
+                        component.ar_PolyEdgeInfos[polyDividingPoly.polyIndexInArray].edge0 = (component.ar_EdgeGeometryInfos[firstHalfEdgeIndex].vertA == nextCornerVertex || component.ar_EdgeGeometryInfos[firstHalfEdgeIndex].vertB == nextCornerVertex) ? firstHalfEdgeIndex : secondHalfEdgeIndex;
 
                         // The half-edge keeps the same side as its parent edge. If the parent
                         // polygon was polyA of the parent edge, the new quad becomes polyA of the
@@ -800,10 +800,10 @@ namespace LanlaNor.AnimationDesign
                                 break;
                         }
                         
-                        subdivEdge4Index = 2 * edgeIndex;
-                        subdivEdge3Index = 2 * edgeIndex + 1;
+                        firstHalfEdgeIndex = 2 * edgeIndex;
+                        secondHalfEdgeIndex = 2 * edgeIndex + 1;
 
-                        component.ar_PolyEdgeInfos[polyDividingPoly.polyIndexInArray].edge1 = (component.ar_EdgeGeometryInfos[subdivEdge4Index].vertA == vertexIndex0 || component.ar_EdgeGeometryInfos[subdivEdge4Index].vertB == vertexIndex0) ? subdivEdge4Index : subdivEdge3Index;
+                        component.ar_PolyEdgeInfos[polyDividingPoly.polyIndexInArray].edge1 = (component.ar_EdgeGeometryInfos[firstHalfEdgeIndex].vertA == nextCornerVertex || component.ar_EdgeGeometryInfos[firstHalfEdgeIndex].vertB == nextCornerVertex) ? firstHalfEdgeIndex : secondHalfEdgeIndex;
 
                         if (parentComponent.ar_EdgeGeometryInfos[edgeIndex].polyA == curPoly)
                         {
