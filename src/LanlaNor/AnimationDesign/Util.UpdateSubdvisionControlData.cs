@@ -176,11 +176,11 @@ namespace LanlaNor.AnimationDesign
 
                                 if (baseComponent.ar_EdgeSubdCreaseValues[eIndx].creaseWeight != 0.0f)
                                 {
-                                    int halfFinalSubdiv5 = 1;
-                                    float halfFinalSubdiv6 = 1.0f;
-                                    if (finalSubLevel > halfFinalSubdiv5)
-                                        halfFinalSubdiv6 = Math.Max(0.0f, 1 - (finalSubLevel - subdivisionLevel) / (finalSubLevel - halfFinalSubdiv5));
-                                    float fs = halfFinalSubdiv6;
+                                    int sharpenStartLevel = 1;
+                                    float authoredWeightShare = 1.0f;
+                                    if (finalSubLevel > sharpenStartLevel)
+                                        authoredWeightShare = Math.Max(0.0f, 1 - (finalSubLevel - subdivisionLevel) / (finalSubLevel - sharpenStartLevel));
+                                    float fs = authoredWeightShare;
 
                                     hasCrease = true;
 
