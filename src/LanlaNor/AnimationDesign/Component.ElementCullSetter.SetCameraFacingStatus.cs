@@ -137,7 +137,7 @@ namespace LanlaNor.AnimationDesign
 										// 0..2. The first/last tests below use the source
 										// polygon's numVertexs_XXX, so they only line up when that
 										// equals instPoly.NumVertexs.
-										for (int poly_vi0i = 0; poly_vi0i < instPoly.NumVertexs - 2; poly_vi0i++)
+										for (int fanTriangle = 0; fanTriangle < instPoly.NumVertexs - 2; fanTriangle++)
 										{
 											bool frontFacing = false;
 											bool facing = false;
@@ -146,7 +146,7 @@ namespace LanlaNor.AnimationDesign
 											// frontFacings0, triangle 1 reads frontFacings1, and
 											// triangle k from 2 up reads frontFacingsExtended[k -
 											// 2], so triangle 3 reads frontFacingsExtended[1].
-											switch (poly_vi0i)
+											switch (fanTriangle)
 											{
 												case 0:
 													facing = ar_BasePolygonFrontFacingInfos[instPoly.polyIndexInArray].frontFacings0;
@@ -155,7 +155,7 @@ namespace LanlaNor.AnimationDesign
 													facing = ar_BasePolygonFrontFacingInfos[instPoly.polyIndexInArray].frontFacings1;
 													break;
 												default:
-													facing = ar_BasePolygonFrontFacingInfos[instPoly.polyIndexInArray].frontFacingsExtended[poly_vi0i - 2];
+													facing = ar_BasePolygonFrontFacingInfos[instPoly.polyIndexInArray].frontFacingsExtended[fanTriangle - 2];
 													break;
 											}
 											// A false flag leaves all of this triangle's entries
@@ -172,7 +172,7 @@ namespace LanlaNor.AnimationDesign
 												// the last triangle, so the closing edge 2 (v2-v0)
 												// is cleared here as well. The last-triangle branch
 												// is never reached for n = 3.
-												if (poly_vi0i == 0) // first run through
+												if (fanTriangle == 0) // first run through
 												{
 													int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 													int vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex1;
@@ -198,7 +198,7 @@ namespace LanlaNor.AnimationDesign
 													// triangle 2 uses v0, v3 and v4 and clears edges 3
 													// and 4. A quad reaches this branch at k = 1 and
 													// clears edges 2 and 3.
-													if (poly_vi0i == (numVertexsInPoly - 3)) // last run through
+													if (fanTriangle == (numVertexsInPoly - 3)) // last run through
 													{
 														int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 														int vertex1;
@@ -297,7 +297,7 @@ namespace LanlaNor.AnimationDesign
 														// no entry in the edge table.
 														int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 														int vertex1;
-														switch (poly_vi0i + 1)
+														switch (fanTriangle + 1)
 														{
 															case 0:
 																vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
@@ -312,11 +312,11 @@ namespace LanlaNor.AnimationDesign
 																vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3;
 																break;
 															default:
-																vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[poly_vi0i + 1 - 4];
+																vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[fanTriangle + 1 - 4];
 																break;
 														}
 														int vertex2;
-														switch (poly_vi0i + 2)
+														switch (fanTriangle + 2)
 														{
 															case 0:
 																vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
@@ -331,7 +331,7 @@ namespace LanlaNor.AnimationDesign
 																vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3;
 																break;
 															default:
-																vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[poly_vi0i + 2 - 4];
+																vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[fanTriangle + 2 - 4];
 																break;
 														}
 														ar_VertexCameraFacingInfos[vertex0] = false;
@@ -339,7 +339,7 @@ namespace LanlaNor.AnimationDesign
 														ar_VertexCameraFacingInfos[vertex2] = false;
 														// Edge slot k+1 joins vertex k+1 to vertex k+2. For
 														// a pentagon's triangle 1 that is edge 2 (v2-v3).
-														switch (poly_vi0i + 1)
+														switch (fanTriangle + 1)
 														{
 															case 0:
 																ar_EdgeCameraFacingInfos[component.instanceSourceComponent.ar_PolyEdgeInfos[poly.polyIndexInArray].edge0] = false;
@@ -354,7 +354,7 @@ namespace LanlaNor.AnimationDesign
 																ar_EdgeCameraFacingInfos[component.instanceSourceComponent.ar_PolyEdgeInfos[poly.polyIndexInArray].edge3] = false;
 																break;
 															default:
-																ar_EdgeCameraFacingInfos[component.instanceSourceComponent.ar_PolyEdgeInfos[poly.polyIndexInArray].edgesExtended[poly_vi0i + 1 - 4]] = false;
+																ar_EdgeCameraFacingInfos[component.instanceSourceComponent.ar_PolyEdgeInfos[poly.polyIndexInArray].edgesExtended[fanTriangle + 1 - 4]] = false;
 																break;
 														}
 													}
@@ -368,11 +368,11 @@ namespace LanlaNor.AnimationDesign
 										// and the vertex infos all use the polygon's own
 										// polyIndexInArray. The edge infos come from
 										// this.component.
-										for (int poly_vi0i = 0; poly_vi0i < poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX - 2; poly_vi0i++)
+										for (int fanTriangle = 0; fanTriangle < poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX - 2; fanTriangle++)
 										{
 											bool frontFacing = false;
 											bool facing = false;
-											switch (poly_vi0i)
+											switch (fanTriangle)
 											{
 												case 0:
 													facing = ar_BasePolygonFrontFacingInfos[poly.polyIndexInArray].frontFacings0;
@@ -381,14 +381,14 @@ namespace LanlaNor.AnimationDesign
 													facing = ar_BasePolygonFrontFacingInfos[poly.polyIndexInArray].frontFacings1;
 													break;
 												default:
-													facing = ar_BasePolygonFrontFacingInfos[poly.polyIndexInArray].frontFacingsExtended[poly_vi0i - 2];
+													facing = ar_BasePolygonFrontFacingInfos[poly.polyIndexInArray].frontFacingsExtended[fanTriangle - 2];
 													break;
 											}
 											if (facing)
 											{
 												ar_PolygonCameraFacingInfos[poly.polyIndexInArray] = false;
 												int numVertexsInPoly = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX;
-												if (poly_vi0i == 0) // first run through
+												if (fanTriangle == 0) // first run through
 												{
 													int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 													int vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex1;
@@ -408,7 +408,7 @@ namespace LanlaNor.AnimationDesign
 												}
 												else
 												{
-													if (poly_vi0i == (numVertexsInPoly - 3)) // last run through
+													if (fanTriangle == (numVertexsInPoly - 3)) // last run through
 													{
 														int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 														int vertex1;
@@ -493,7 +493,7 @@ namespace LanlaNor.AnimationDesign
 													{
 														int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 														int vertex1;
-														switch (poly_vi0i + 1)
+														switch (fanTriangle + 1)
 														{
 															case 0:
 																vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
@@ -508,11 +508,11 @@ namespace LanlaNor.AnimationDesign
 																vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3;
 																break;
 															default:
-																vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[poly_vi0i + 1 - 4];
+																vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[fanTriangle + 1 - 4];
 																break;
 														}
 														int vertex2;
-														switch (poly_vi0i + 2)
+														switch (fanTriangle + 2)
 														{
 															case 0:
 																vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
@@ -527,13 +527,13 @@ namespace LanlaNor.AnimationDesign
 																vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3;
 																break;
 															default:
-																vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[poly_vi0i + 2 - 4];
+																vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[fanTriangle + 2 - 4];
 																break;
 														}
 														ar_VertexCameraFacingInfos[vertex0] = false;
 														ar_VertexCameraFacingInfos[vertex1] = false;
 														ar_VertexCameraFacingInfos[vertex2] = false;
-														switch (poly_vi0i + 1)
+														switch (fanTriangle + 1)
 														{
 															case 0:
 																ar_EdgeCameraFacingInfos[component.ar_PolyEdgeInfos[poly.polyIndexInArray].edge0] = false;
@@ -548,7 +548,7 @@ namespace LanlaNor.AnimationDesign
 																ar_EdgeCameraFacingInfos[component.ar_PolyEdgeInfos[poly.polyIndexInArray].edge3] = false;
 																break;
 															default:
-																ar_EdgeCameraFacingInfos[component.ar_PolyEdgeInfos[poly.polyIndexInArray].edgesExtended[poly_vi0i + 1 - 4]] = false;
+																ar_EdgeCameraFacingInfos[component.ar_PolyEdgeInfos[poly.polyIndexInArray].edgesExtended[fanTriangle + 1 - 4]] = false;
 																break;
 														}
 													}
@@ -592,11 +592,11 @@ namespace LanlaNor.AnimationDesign
 											// Same fan walk and slot mapping as the sequential
 											// instance branch. Instance edge infos again come from
 											// instanceSourceComponent.
-											for (int poly_vi0i = 0; poly_vi0i < instPoly.NumVertexs - 2; poly_vi0i++)
+											for (int fanTriangle = 0; fanTriangle < instPoly.NumVertexs - 2; fanTriangle++)
 											{
 												bool frontFacing = false;
 												bool facing = false;
-												switch (poly_vi0i)
+												switch (fanTriangle)
 												{
 													case 0:
 														facing = ar_BasePolygonFrontFacingInfos[instPoly.polyIndexInArray].frontFacings0;
@@ -605,14 +605,14 @@ namespace LanlaNor.AnimationDesign
 														facing = ar_BasePolygonFrontFacingInfos[instPoly.polyIndexInArray].frontFacings1;
 														break;
 													default:
-														facing = ar_BasePolygonFrontFacingInfos[instPoly.polyIndexInArray].frontFacingsExtended[poly_vi0i - 2];
+														facing = ar_BasePolygonFrontFacingInfos[instPoly.polyIndexInArray].frontFacingsExtended[fanTriangle - 2];
 														break;
 												}
 												if (facing)
 												{
 													ar_PolygonCameraFacingInfos[poly.polyIndexInArray] = false;
 													int numVertexsInPoly = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX;
-													if (poly_vi0i == 0) // first run through
+													if (fanTriangle == 0) // first run through
 													{
 														int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 														int vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex1;
@@ -629,7 +629,7 @@ namespace LanlaNor.AnimationDesign
 													}
 													else
 													{
-														if (poly_vi0i == (numVertexsInPoly - 3)) // last run through
+														if (fanTriangle == (numVertexsInPoly - 3)) // last run through
 														{
 															int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 															int vertex1;
@@ -714,7 +714,7 @@ namespace LanlaNor.AnimationDesign
 														{
 															int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 															int vertex1;
-															switch (poly_vi0i + 1)
+															switch (fanTriangle + 1)
 															{
 																case 0:
 																	vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
@@ -729,11 +729,11 @@ namespace LanlaNor.AnimationDesign
 																	vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3;
 																	break;
 																default:
-																	vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[poly_vi0i + 1 - 4];
+																	vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[fanTriangle + 1 - 4];
 																	break;
 															}
 															int vertex2;
-															switch (poly_vi0i + 2)
+															switch (fanTriangle + 2)
 															{
 																case 0:
 																	vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
@@ -748,13 +748,13 @@ namespace LanlaNor.AnimationDesign
 																	vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3;
 																	break;
 																default:
-																	vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[poly_vi0i + 2 - 4];
+																	vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[fanTriangle + 2 - 4];
 																	break;
 															}
 															ar_VertexCameraFacingInfos[vertex0] = false;
 															ar_VertexCameraFacingInfos[vertex1] = false;
 															ar_VertexCameraFacingInfos[vertex2] = false;
-															switch (poly_vi0i + 1)
+															switch (fanTriangle + 1)
 															{
 																case 0:
 																	ar_EdgeCameraFacingInfos[component.instanceSourceComponent.ar_PolyEdgeInfos[poly.polyIndexInArray].edge0] = false;
@@ -769,7 +769,7 @@ namespace LanlaNor.AnimationDesign
 																	ar_EdgeCameraFacingInfos[component.instanceSourceComponent.ar_PolyEdgeInfos[poly.polyIndexInArray].edge3] = false;
 																	break;
 																default:
-																	ar_EdgeCameraFacingInfos[component.instanceSourceComponent.ar_PolyEdgeInfos[poly.polyIndexInArray].edgesExtended[poly_vi0i + 1 - 4]] = false;
+																	ar_EdgeCameraFacingInfos[component.instanceSourceComponent.ar_PolyEdgeInfos[poly.polyIndexInArray].edgesExtended[fanTriangle + 1 - 4]] = false;
 																	break;
 															}
 														}
@@ -782,11 +782,11 @@ namespace LanlaNor.AnimationDesign
 											// Same fan walk and slot mapping as the sequential
 											// plain-polygon branch. Edge infos come from
 											// this.component.
-											for (int poly_vi0i = 0; poly_vi0i < poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX - 2; poly_vi0i++)
+											for (int fanTriangle = 0; fanTriangle < poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX - 2; fanTriangle++)
 											{
 												bool frontFacing = false;
 												bool facing = false;
-												switch (poly_vi0i)
+												switch (fanTriangle)
 												{
 													case 0:
 														facing = ar_BasePolygonFrontFacingInfos[poly.polyIndexInArray].frontFacings0;
@@ -795,14 +795,14 @@ namespace LanlaNor.AnimationDesign
 														facing = ar_BasePolygonFrontFacingInfos[poly.polyIndexInArray].frontFacings1;
 														break;
 													default:
-														facing = ar_BasePolygonFrontFacingInfos[poly.polyIndexInArray].frontFacingsExtended[poly_vi0i - 2];
+														facing = ar_BasePolygonFrontFacingInfos[poly.polyIndexInArray].frontFacingsExtended[fanTriangle - 2];
 														break;
 												}
 												if (facing)
 												{
 													ar_PolygonCameraFacingInfos[poly.polyIndexInArray] = false;
 													int numVertexsInPoly = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].numVertexs_XXX;
-													if (poly_vi0i == 0) // first run through
+													if (fanTriangle == 0) // first run through
 													{
 														int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 														int vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex1;
@@ -819,7 +819,7 @@ namespace LanlaNor.AnimationDesign
 													}
 													else
 													{
-														if (poly_vi0i == (numVertexsInPoly - 3)) // last run through
+														if (fanTriangle == (numVertexsInPoly - 3)) // last run through
 														{
 															int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 															int vertex1;
@@ -904,7 +904,7 @@ namespace LanlaNor.AnimationDesign
 														{
 															int vertex0 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
 															int vertex1;
-															switch (poly_vi0i + 1)
+															switch (fanTriangle + 1)
 															{
 																case 0:
 																	vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
@@ -919,11 +919,11 @@ namespace LanlaNor.AnimationDesign
 																	vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3;
 																	break;
 																default:
-																	vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[poly_vi0i + 1 - 4];
+																	vertex1 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[fanTriangle + 1 - 4];
 																	break;
 															}
 															int vertex2;
-															switch (poly_vi0i + 2)
+															switch (fanTriangle + 2)
 															{
 																case 0:
 																	vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex0;
@@ -938,13 +938,13 @@ namespace LanlaNor.AnimationDesign
 																	vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertex3;
 																	break;
 																default:
-																	vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[poly_vi0i + 2 - 4];
+																	vertex2 = poly.component.ar_PolyVertexInfos[poly.polyIndexInArray].vertexsExtended[fanTriangle + 2 - 4];
 																	break;
 															}
 															ar_VertexCameraFacingInfos[vertex0] = false;
 															ar_VertexCameraFacingInfos[vertex1] = false;
 															ar_VertexCameraFacingInfos[vertex2] = false;
-															switch (poly_vi0i + 1)
+															switch (fanTriangle + 1)
 															{
 																case 0:
 																	ar_EdgeCameraFacingInfos[component.ar_PolyEdgeInfos[poly.polyIndexInArray].edge0] = false;
@@ -959,7 +959,7 @@ namespace LanlaNor.AnimationDesign
 																	ar_EdgeCameraFacingInfos[component.ar_PolyEdgeInfos[poly.polyIndexInArray].edge3] = false;
 																	break;
 																default:
-																	ar_EdgeCameraFacingInfos[component.ar_PolyEdgeInfos[poly.polyIndexInArray].edgesExtended[poly_vi0i + 1 - 4]] = false;
+																	ar_EdgeCameraFacingInfos[component.ar_PolyEdgeInfos[poly.polyIndexInArray].edgesExtended[fanTriangle + 1 - 4]] = false;
 																	break;
 															}
 														}
