@@ -93,9 +93,9 @@ namespace LanlaNor.AnimationDesign
 				if (ar_EdgeFlagsPrev == null)
 				{
 					polyNormals = new Vector3[component.ar_Polys.Length];
-					for (int i = 0; i < component.ar_Polys.Length; i++)
+					for (int normalPolyIndex = 0; normalPolyIndex < component.ar_Polys.Length; normalPolyIndex++)
 					{
-						polyNormals[i] = BasePolygon.GetAverageNormal(component.ar_Polys[i]);
+						polyNormals[normalPolyIndex] = BasePolygon.GetAverageNormal(component.ar_Polys[normalPolyIndex]);
 					}
 				}
 				bool[] edgeSurfaceFlags = new bool[component.ar_Edges.Length];
@@ -105,21 +105,21 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					for (int j = 0; j < component.ar_Edges.Length; j++)
+					for (int surfaceEdgeIndex = 0; surfaceEdgeIndex < component.ar_Edges.Length; surfaceEdgeIndex++)
 					{
 						if (AbstractGraphicWindow.IsSideProcessThreadCancelled)
 						{
 							break;
 						}
-						if (component.ar_Edges[j] != null)
+						if (component.ar_Edges[surfaceEdgeIndex] != null)
 						{
-							BasePolygon polyA = BaseEdge.GetPolyA(component.ar_Edges[j]);
-							BasePolygon polyB = BaseEdge.GetPolyB(component.ar_Edges[j]);
+							BasePolygon polyA = BaseEdge.GetPolyA(component.ar_Edges[surfaceEdgeIndex]);
+							BasePolygon polyB = BaseEdge.GetPolyB(component.ar_Edges[surfaceEdgeIndex]);
 							// A surface edge separates a selected polygon from an unselected one.
 							// An open edge with one null side is not counted here.
 							if (polyA != null && polyB != null && polyA.selected != polyB.selected)
 							{
-								edgeSurfaceFlags[j] = true;
+								edgeSurfaceFlags[surfaceEdgeIndex] = true;
 							}
 						}
 					}
@@ -131,37 +131,37 @@ namespace LanlaNor.AnimationDesign
 				}
 				else
 				{
-					for (int k = 0; k < component.ar_Edges.Length; k++)
+					for (int borderEdgeIndex = 0; borderEdgeIndex < component.ar_Edges.Length; borderEdgeIndex++)
 					{
 						if (AbstractGraphicWindow.IsSideProcessThreadCancelled)
 						{
 							break;
 						}
-						if (component.ar_Edges[k] != null)
+						if (component.ar_Edges[borderEdgeIndex] != null)
 						{
-							BasePolygon polyA = BaseEdge.GetPolyA(component.ar_Edges[k]);
-							BasePolygon polyB = BaseEdge.GetPolyB(component.ar_Edges[k]);
+							BasePolygon polyA = BaseEdge.GetPolyA(component.ar_Edges[borderEdgeIndex]);
+							BasePolygon polyB = BaseEdge.GetPolyB(component.ar_Edges[borderEdgeIndex]);
 							// A border edge has fewer than two adjacent polygons.
 							if (polyA == null || polyB == null)
 							{
-								edgeBorderFlags[k] = true;
+								edgeBorderFlags[borderEdgeIndex] = true;
 							}
 						}
 					}
 				}
 				float[] edgeLengths = new float[component.ar_Edges.Length];
 				float maxEdgeLength = float.MinValue;
-				for (int l = 0; l < component.ar_Edges.Length; l++)
+				for (int lengthEdgeIndex = 0; lengthEdgeIndex < component.ar_Edges.Length; lengthEdgeIndex++)
 				{
 					// Only edges that may be split count toward the maximum. If no edge qualifies,
 					// maxEdgeLength stays float.MinValue, splitThreshold becomes negative, and the
 					// split flags below still allow only these same eligible edges.
-					if ((!useSelectedPolysOnly || (component.ar_Edges[l].selected && (!keepSurfaceBorderEdges || !edgeSurfaceFlags[l]))) && (!keepOpenEdges || !edgeBorderFlags[l]))
+					if ((!useSelectedPolysOnly || (component.ar_Edges[lengthEdgeIndex].selected && (!keepSurfaceBorderEdges || !edgeSurfaceFlags[lengthEdgeIndex]))) && (!keepOpenEdges || !edgeBorderFlags[lengthEdgeIndex]))
 					{
-						edgeLengths[l] = BaseEdge.ComputeLength(component.ar_Edges[l]);
-						if (maxEdgeLength < edgeLengths[l])
+						edgeLengths[lengthEdgeIndex] = BaseEdge.ComputeLength(component.ar_Edges[lengthEdgeIndex]);
+						if (maxEdgeLength < edgeLengths[lengthEdgeIndex])
 						{
-							maxEdgeLength = edgeLengths[l];
+							maxEdgeLength = edgeLengths[lengthEdgeIndex];
 						}
 					}
 				}
@@ -190,24 +190,24 @@ namespace LanlaNor.AnimationDesign
 				int numRedces = 0;
 				int numAddedPolys = 0;
 				bool[] splitEdgeFlags = new bool[edgeLengths.Length];
-				for (int m = 0; m < edgeLengths.Length; m++)
+				for (int splitEdgeIndex = 0; splitEdgeIndex < edgeLengths.Length; splitEdgeIndex++)
 				{
 					// Each split edge adds exactly one midpoint vertex, which is how numNewVertexs
 					// is counted.
-					splitEdgeFlags[m] = (edgeLengths[m] > splitThreshold);
-					if (useSelectedPolysOnly && !component.ar_Edges[m].selected)
+					splitEdgeFlags[splitEdgeIndex] = (edgeLengths[splitEdgeIndex] > splitThreshold);
+					if (useSelectedPolysOnly && !component.ar_Edges[splitEdgeIndex].selected)
 					{
-						splitEdgeFlags[m] = false;
+						splitEdgeFlags[splitEdgeIndex] = false;
 					}
-					else if (keepSurfaceBorderEdges && edgeSurfaceFlags[m])
+					else if (keepSurfaceBorderEdges && edgeSurfaceFlags[splitEdgeIndex])
 					{
-						splitEdgeFlags[m] = false;
+						splitEdgeFlags[splitEdgeIndex] = false;
 					}
-					else if (keepOpenEdges && edgeBorderFlags[m])
+					else if (keepOpenEdges && edgeBorderFlags[splitEdgeIndex])
 					{
-						splitEdgeFlags[m] = false;
+						splitEdgeFlags[splitEdgeIndex] = false;
 					}
-					if (splitEdgeFlags[m])
+					if (splitEdgeFlags[splitEdgeIndex])
 					{
 						numSplitEdges++;
 						numNewVertexs++;
@@ -216,33 +216,33 @@ namespace LanlaNor.AnimationDesign
 				// This estimates how much extra geometry the split and triangulation will need, so
 				// it can be reserved in one allocation. Each split edge in a face adds two edge
 				// halves, plus one inner edge per split side for one, two or three split edges.
-				for (int n = 0; n < component.ar_Polys.Length; n++)
+				for (int estimatePolyIndex = 0; estimatePolyIndex < component.ar_Polys.Length; estimatePolyIndex++)
 				{
-					if (!useSelectedPolysOnly || component.ar_Polys[n].selected)
+					if (!useSelectedPolysOnly || component.ar_Polys[estimatePolyIndex].selected)
 					{
 						int numSplitPolyEdges = 0;
-						for (int edgeSlot = 0; edgeSlot < (int)component.ar_PolyEdgeInfos[n].numEdges_XXX; edgeSlot++)
+						for (int edgeSlot = 0; edgeSlot < (int)component.ar_PolyEdgeInfos[estimatePolyIndex].numEdges_XXX; edgeSlot++)
 						{
 							int edgeIdx;
 							switch (edgeSlot)
 							{
 							case 0:
-								edgeIdx = component.ar_PolyEdgeInfos[n].edge0;
+								edgeIdx = component.ar_PolyEdgeInfos[estimatePolyIndex].edge0;
 								break;
 							case 1:
-								edgeIdx = component.ar_PolyEdgeInfos[n].edge1;
+								edgeIdx = component.ar_PolyEdgeInfos[estimatePolyIndex].edge1;
 								break;
 							case 2:
-								edgeIdx = component.ar_PolyEdgeInfos[n].edge2;
+								edgeIdx = component.ar_PolyEdgeInfos[estimatePolyIndex].edge2;
 								break;
 							case 3:
-								edgeIdx = component.ar_PolyEdgeInfos[n].edge3;
+								edgeIdx = component.ar_PolyEdgeInfos[estimatePolyIndex].edge3;
 								break;
 							default:
 								// Slots 0 to 3 sit in inline fields and higher slots sit in
 								// edgesExtended, offset by 4. The vertex-edge lookups below use
 								// the same layout with 8 inline slots.
-								edgeIdx = component.ar_PolyEdgeInfos[n].edgesExtended[edgeSlot - 4];
+								edgeIdx = component.ar_PolyEdgeInfos[estimatePolyIndex].edgesExtended[edgeSlot - 4];
 								break;
 							}
 							if (splitEdgeFlags[edgeIdx])
