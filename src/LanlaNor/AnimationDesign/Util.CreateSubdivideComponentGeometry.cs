@@ -1346,34 +1346,34 @@ namespace LanlaNor.AnimationDesign
                             }
                             component.ar_PolyVertexInfos[newPoly.polyIndexInArray].vertex2 = parentComponent.totalNumVertexs + parentEdgeI;
                             component.ar_PolyVertexInfos[newPoly.polyIndexInArray].vertex3 = divideingVertI;
-                            // polyVertI2 is the shared parent vertex of the quad. Both edge halves
+                            // nextCornerVertI is the shared parent vertex of the quad. Both edge halves
                             // chosen below must touch it.
-                            int polyVertI2;
+                            int nextCornerVertI;
                             switch ((polyVertI + 1) % parentComponent.ar_PolyVertexInfos[polyI].numVertexs_XXX)
                             {
                                 case 0:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertex0;
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertex0;
                                         break;
                                     }
                                 case 1:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertex1;
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertex1;
                                         break;
                                     }
                                 case 2:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertex2;
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertex2;
                                         break;
                                     }
                                 case 3:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertex3;
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertex3;
                                         break;
                                     }
                                 default:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertexsExtended[(polyVertI + 1) % parentComponent.ar_PolyVertexInfos[polyI].numVertexs_XXX - 4];
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertexsExtended[(polyVertI + 1) % parentComponent.ar_PolyVertexInfos[polyI].numVertexs_XXX - 4];
                                         break;
                                     }
                             }
@@ -1406,10 +1406,10 @@ namespace LanlaNor.AnimationDesign
                                     }
                             }
                             // Of the two halves of parent edge polyVertI, this keeps the one
-                            // ending at polyVertI2.
-                            int ge1 = 2 * parentEdgeI;
-                            int pe1 = 2 * parentEdgeI + 1;
-                            component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge0 = component.ar_EdgeGeometryInfos[ge1].vertA == polyVertI2 || component.ar_EdgeGeometryInfos[ge1].vertB == polyVertI2 ? ge1 : pe1;
+                            // ending at nextCornerVertI.
+                            int firstHalfEdgeI = 2 * parentEdgeI;
+                            int secondHalfEdgeI = 2 * parentEdgeI + 1;
+                            component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge0 = component.ar_EdgeGeometryInfos[firstHalfEdgeI].vertA == nextCornerVertI || component.ar_EdgeGeometryInfos[firstHalfEdgeI].vertB == nextCornerVertI ? firstHalfEdgeI : secondHalfEdgeI;
                             // The child half inherits the side (polyA or polyB) on which the
                             // parent polygon sat on the parent edge. That keeps the two
                             // neighbouring quads on opposite sides.
@@ -1449,9 +1449,9 @@ namespace LanlaNor.AnimationDesign
                                         break;
                                     }
                             }
-                            ge1 = 2 * parentEdgeI;
-                            pe1 = 2 * parentEdgeI + 1;
-                            component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge1 = component.ar_EdgeGeometryInfos[ge1].vertA == polyVertI2 || component.ar_EdgeGeometryInfos[ge1].vertB == polyVertI2 ? ge1 : pe1;
+                            firstHalfEdgeI = 2 * parentEdgeI;
+                            secondHalfEdgeI = 2 * parentEdgeI + 1;
+                            component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge1 = component.ar_EdgeGeometryInfos[firstHalfEdgeI].vertA == nextCornerVertI || component.ar_EdgeGeometryInfos[firstHalfEdgeI].vertB == nextCornerVertI ? firstHalfEdgeI : secondHalfEdgeI;
                             if (parentComponent.ar_EdgeGeometryInfos[parentEdgeI].polyA == polyI)
                             {
                                 component.ar_EdgeGeometryInfos[component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge1].polyA = newVertI;
@@ -1636,32 +1636,32 @@ namespace LanlaNor.AnimationDesign
                                     }
                                     component.ar_PolyVertexInfos[newPoly.polyIndexInArray].vertex2 = parentComponent.totalNumVertexs + parentEdgeI;
                                     component.ar_PolyVertexInfos[newPoly.polyIndexInArray].vertex3 = divideingVertI;
-                                    int polyVertI2;
+                                    int nextCornerVertI;
                                     switch ((polyVertI + 1) % parentComponent.ar_PolyVertexInfos[polyI].numVertexs_XXX)
                                     {
                                         case 0:
                                             {
-                                                polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertex0;
+                                                nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertex0;
                                                 break;
                                             }
                                         case 1:
                                             {
-                                                polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertex1;
+                                                nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertex1;
                                                 break;
                                             }
                                         case 2:
                                             {
-                                                polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertex2;
+                                                nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertex2;
                                                 break;
                                             }
                                         case 3:
                                             {
-                                                polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertex3;
+                                                nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertex3;
                                                 break;
                                             }
                                         default:
                                             {
-                                                polyVertI2 = parentComponent.ar_PolyVertexInfos[polyI].vertexsExtended[(polyVertI + 1) % parentComponent.ar_PolyVertexInfos[polyI].numVertexs_XXX - 4];
+                                                nextCornerVertI = parentComponent.ar_PolyVertexInfos[polyI].vertexsExtended[(polyVertI + 1) % parentComponent.ar_PolyVertexInfos[polyI].numVertexs_XXX - 4];
                                                 break;
                                             }
                                     }
@@ -1693,9 +1693,9 @@ namespace LanlaNor.AnimationDesign
                                                 break;
                                             }
                                     }
-                                    int ge1 = 2 * parentEdgeI;
-                                    int pe1 = 2 * parentEdgeI + 1;
-                                    component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge0 = component.ar_EdgeGeometryInfos[ge1].vertA == polyVertI2 || component.ar_EdgeGeometryInfos[ge1].vertB == polyVertI2 ? ge1 : pe1;
+                                    int firstHalfEdgeI = 2 * parentEdgeI;
+                                    int secondHalfEdgeI = 2 * parentEdgeI + 1;
+                                    component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge0 = component.ar_EdgeGeometryInfos[firstHalfEdgeI].vertA == nextCornerVertI || component.ar_EdgeGeometryInfos[firstHalfEdgeI].vertB == nextCornerVertI ? firstHalfEdgeI : secondHalfEdgeI;
                                     if (parentComponent.ar_EdgeGeometryInfos[parentEdgeI].polyA == polyI)
                                     {
                                         component.ar_EdgeGeometryInfos[component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge0].polyA = newVertI;
@@ -1732,9 +1732,9 @@ namespace LanlaNor.AnimationDesign
                                                 break;
                                             }
                                     }
-                                    ge1 = 2 * parentEdgeI;
-                                    pe1 = 2 * parentEdgeI + 1;
-                                    component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge1 = component.ar_EdgeGeometryInfos[ge1].vertA == polyVertI2 || component.ar_EdgeGeometryInfos[ge1].vertB == polyVertI2 ? ge1 : pe1;
+                                    firstHalfEdgeI = 2 * parentEdgeI;
+                                    secondHalfEdgeI = 2 * parentEdgeI + 1;
+                                    component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge1 = component.ar_EdgeGeometryInfos[firstHalfEdgeI].vertA == nextCornerVertI || component.ar_EdgeGeometryInfos[firstHalfEdgeI].vertB == nextCornerVertI ? firstHalfEdgeI : secondHalfEdgeI;
                                     if (parentComponent.ar_EdgeGeometryInfos[parentEdgeI].polyA == polyI)
                                     {
                                         component.ar_EdgeGeometryInfos[component.ar_PolyEdgeInfos[newPoly.polyIndexInArray].edge1].polyA = newVertI;
@@ -2625,10 +2625,10 @@ namespace LanlaNor.AnimationDesign
             {
                 for (int vertI = 0; vertI < component.totalNumVertexs; vertI++)
                 {
-                    Vertex v1 = (Vertex)ar_Vertexs[vertI];
-                    if (v1.component.ar_VertexSmoothGroupInfos[v1.vertexIndexInArray].numSmoothGroups > 1)
+                    Vertex childVertex = (Vertex)ar_Vertexs[vertI];
+                    if (childVertex.component.ar_VertexSmoothGroupInfos[childVertex.vertexIndexInArray].numSmoothGroups > 1)
                     {
-                        BaseVertex.SmoothWhole(v1);
+                        BaseVertex.SmoothWhole(childVertex);
                     }
                 }
             }
@@ -2643,11 +2643,11 @@ namespace LanlaNor.AnimationDesign
                 {
                     for (int polyI = 0; polyI < parentComponent.totalNumPolys; polyI++)
                     {
-                        Polygon parentPoly1 = (Polygon)ar_parentPolys[polyI];
-                        int numSidesOfPoly = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].numVertexs_XXX;
+                        Polygon dividedParentPoly = (Polygon)ar_parentPolys[polyI];
+                        int numSidesOfPoly = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].numVertexs_XXX;
                         for (int polyVertI = 0; polyVertI < numSidesOfPoly; polyVertI++)
                         {
-                            int polyVertI2;
+                            int nextCornerVertI;
                             // The quad at corner polyVertI is the one that contains parent vertex
                             // polyVertI+1. That vertex's reference to parent polygon polyI is
                             // therefore redirected to this quad.
@@ -2655,31 +2655,31 @@ namespace LanlaNor.AnimationDesign
                             {
                                 case 0:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertex0;
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertex0;
                                         break;
                                     }
                                 case 1:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertex1;
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertex1;
                                         break;
                                     }
                                 case 2:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertex2;
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertex2;
                                         break;
                                     }
                                 case 3:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertex3;
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertex3;
                                         break;
                                     }
                                 default:
                                     {
-                                        polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertexsExtended[(polyVertI + 1) % numSidesOfPoly - 4];
+                                        nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertexsExtended[(polyVertI + 1) % numSidesOfPoly - 4];
                                         break;
                                     }
                             }
-                            Vertex.ReplacePoly(component.ar_Vertexs[polyVertI2], polyI, polyOffset + polyDividingPolyIndices[polyI] + polyVertI);
+                            Vertex.ReplacePoly(component.ar_Vertexs[nextCornerVertI], polyI, polyOffset + polyDividingPolyIndices[polyI] + polyVertI);
                         }
                         Vertex aDividingVertex = (Vertex)ar_Vertexs[parentComponent.totalNumVertexs + parentComponent.totalNumEdges + polyI];
                         // A centre vertex is always smooth: one group holding its n quads, which
@@ -2704,9 +2704,9 @@ namespace LanlaNor.AnimationDesign
                         else
                         {
                             BasePolygon[] polys = new BasePolygon[numSidesOfPoly];
-                            for (int polyI2 = 0; polyI2 < numSidesOfPoly; polyI2++)
+                            for (int quadI = 0; quadI < numSidesOfPoly; quadI++)
                             {
-                                polys[polyI2] = (Polygon)ar_Polys[polyDividingPolyIndices[polyI] + polyI2];
+                                polys[quadI] = (Polygon)ar_Polys[polyDividingPolyIndices[polyI] + quadI];
                             }
                             // Polygons with more than four sides do not fit the four inline poly
                             // slots, so they go through AssignPolys.
@@ -2732,40 +2732,40 @@ namespace LanlaNor.AnimationDesign
                     {
                         for (int polyI = range.Item1; polyI < range.Item2; polyI++)
                         {
-                            Polygon parentPoly1 = (Polygon)ar_parentPolys[polyI];
-                            int numSidesOfPoly = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].numVertexs_XXX;
+                            Polygon dividedParentPoly = (Polygon)ar_parentPolys[polyI];
+                            int numSidesOfPoly = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].numVertexs_XXX;
                             for (int polyVertI = 0; polyVertI < numSidesOfPoly; polyVertI++)
                             {
-                                int polyVertI2;
+                                int nextCornerVertI;
                                 switch ((polyVertI + 1) % numSidesOfPoly)
                                 {
                                     case 0:
                                         {
-                                            polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertex0;
+                                            nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertex0;
                                             break;
                                         }
                                     case 1:
                                         {
-                                            polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertex1;
+                                            nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertex1;
                                             break;
                                         }
                                     case 2:
                                         {
-                                            polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertex2;
+                                            nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertex2;
                                             break;
                                         }
                                     case 3:
                                         {
-                                            polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertex3;
+                                            nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertex3;
                                             break;
                                         }
                                     default:
                                         {
-                                            polyVertI2 = parentComponent.ar_PolyVertexInfos[parentPoly1.polyIndexInArray].vertexsExtended[(polyVertI + 1) % numSidesOfPoly - 4];
+                                            nextCornerVertI = parentComponent.ar_PolyVertexInfos[dividedParentPoly.polyIndexInArray].vertexsExtended[(polyVertI + 1) % numSidesOfPoly - 4];
                                             break;
                                         }
                                 }
-                                Vertex.ReplacePoly(component.ar_Vertexs[polyVertI2], polyI, polyOffset + polyDividingPolyIndices[polyI] + polyVertI);
+                                Vertex.ReplacePoly(component.ar_Vertexs[nextCornerVertI], polyI, polyOffset + polyDividingPolyIndices[polyI] + polyVertI);
                             }
                             Vertex aDividingVertex = (Vertex)ar_Vertexs[parentComponent.totalNumVertexs + parentComponent.totalNumEdges + polyI];
                             aDividingVertex.component.ar_VertexSmoothGroupInfos[aDividingVertex.vertexIndexInArray].numSmoothGroups = 1;
@@ -2788,9 +2788,9 @@ namespace LanlaNor.AnimationDesign
                             else
                             {
                                 BasePolygon[] polys = new BasePolygon[numSidesOfPoly];
-                                for (int polyI2 = 0; polyI2 < numSidesOfPoly; polyI2++)
+                                for (int quadI = 0; quadI < numSidesOfPoly; quadI++)
                                 {
-                                    polys[polyI2] = (Polygon)ar_Polys[polyDividingPolyIndices[polyI] + polyI2];
+                                    polys[quadI] = (Polygon)ar_Polys[polyDividingPolyIndices[polyI] + quadI];
                                 }
                                 VertexSmoothGroup.AssignPolys(ref aDividingVertex.component.ar_VertexSmoothGroupInfos[aDividingVertex.vertexIndexInArray].smoothGroup0, polys);
                             }
