@@ -628,9 +628,9 @@ namespace LanlaNor.AnimationDesign
             {
                 if (subdivisionPolyVertexInfo[i].vertexsExtended != null)
                 {
-                    int[] arrayCopy2 = new int[subdivisionPolyVertexInfo[i].vertexsExtended.Length];
-                    subdivisionPolyVertexInfo[i].vertexsExtended.CopyTo(arrayCopy2, 0);
-                    subdivisionPolyVertexInfo[i].vertexsExtended = arrayCopy2;
+                    int[] vertexsExtendedCopy = new int[subdivisionPolyVertexInfo[i].vertexsExtended.Length];
+                    subdivisionPolyVertexInfo[i].vertexsExtended.CopyTo(vertexsExtendedCopy, 0);
+                    subdivisionPolyVertexInfo[i].vertexsExtended = vertexsExtendedCopy;
                 }
             }
             // A running counter gives every parent polygon corner its own number. That number is
@@ -1784,7 +1784,7 @@ namespace LanlaNor.AnimationDesign
             {
                 // This marks midpoints whose attaching and smoothing groups could not be settled
                 // here. They are resolved afterwards in a sequential pass.
-                bool[] flags = new bool[parentComponent.totalNumEdges];
+                bool[] unsettledMidpoints = new bool[parentComponent.totalNumEdges];
                 if (AbstractGraphicWindow.MultiThreadingDisabled || parentComponent.totalNumEdges < 1)
                 {
                     for (int edgeI = 0; edgeI < parentComponent.totalNumEdges; edgeI++)
@@ -2207,13 +2207,13 @@ namespace LanlaNor.AnimationDesign
                         }
                         else
                         {
-                            flags[edgeI] = true;
+                            unsettledMidpoints[edgeI] = true;
                         }
                     }
                 }
                 else
                 {
-                    // Each edge writes only its own midpoint and its own flags entry.
+                    // Each edge writes only its own midpoint and its own unsettledMidpoints entry.
                     Parallel.ForEach(Partitioner.Create(0, parentComponent.totalNumEdges), (range, loopState) =>
                     {
                         for (int edgeI = range.Item1; edgeI < range.Item2; edgeI++)
@@ -2603,7 +2603,7 @@ namespace LanlaNor.AnimationDesign
                                 }
                                 else
                                 {
-                                    flags[edgeI] = true;
+                                    unsettledMidpoints[edgeI] = true;
                                 }
                        
                         }
@@ -2611,9 +2611,9 @@ namespace LanlaNor.AnimationDesign
                 }
                 // This runs sequentially after the loop, so AssignAttachingSmoothGroup never runs
                 // inside a parallel range.
-                for(int i=0;i<flags.Length;i++)
+                for(int i=0;i<unsettledMidpoints.Length;i++)
                 {
-                    if(flags[i])
+                    if(unsettledMidpoints[i])
                     {                  
                         BaseVertex.AssignAttachingSmoothGroup(component.ar_Vertexs[parentComponent.totalNumVertexs + i]);
                     }
