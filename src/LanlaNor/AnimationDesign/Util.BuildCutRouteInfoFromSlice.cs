@@ -27,45 +27,45 @@ namespace LanlaNor.AnimationDesign
         {
             // The selected present target picks which of the four per-view screen-position arrays
             // is used. Any index other than 1, 2 or 3 falls back to the view 0 arrays.
-            int index = component.modelDesigner.graphicWindow.SelectedPresentTargetIndex;
+            int presentTargetIndex = component.modelDesigner.graphicWindow.SelectedPresentTargetIndex;
             float[] ar_VertexScrPresentInfosScrX = component.ar_VertexScrPresentInfosScrX0;
-            if (index == 1)
+            if (presentTargetIndex == 1)
             {
                 ar_VertexScrPresentInfosScrX = component.ar_VertexScrPresentInfosScrX1;
             }
-            else if (index == 2)
+            else if (presentTargetIndex == 2)
             {
                 ar_VertexScrPresentInfosScrX = component.ar_VertexScrPresentInfosScrX2;
             }
-            else if (index == 3)
+            else if (presentTargetIndex == 3)
             {
                 ar_VertexScrPresentInfosScrX = component.ar_VertexScrPresentInfosScrX3;
             }
 
             float[] ar_VertexScrPresentInfosScrY = component.ar_VertexScrPresentInfosScrY0;
-            if (index == 1)
+            if (presentTargetIndex == 1)
             {
                 ar_VertexScrPresentInfosScrY = component.ar_VertexScrPresentInfosScrY1;
             }
-            else if (index == 2)
+            else if (presentTargetIndex == 2)
             {
                 ar_VertexScrPresentInfosScrY = component.ar_VertexScrPresentInfosScrY2;
             }
-            else if (index == 3)
+            else if (presentTargetIndex == 3)
             {
                 ar_VertexScrPresentInfosScrY = component.ar_VertexScrPresentInfosScrY3;
             }
 
             float[] ar_VertexScrPresentInfosScrZ = component.ar_VertexScrPresentInfosScrZ0;
-            if (index == 1)
+            if (presentTargetIndex == 1)
             {
                 ar_VertexScrPresentInfosScrZ = component.ar_VertexScrPresentInfosScrZ1;
             }
-            else if (index == 2)
+            else if (presentTargetIndex == 2)
             {
                 ar_VertexScrPresentInfosScrZ = component.ar_VertexScrPresentInfosScrZ2;
             }
-            else if (index == 3)
+            else if (presentTargetIndex == 3)
             {
                 ar_VertexScrPresentInfosScrZ = component.ar_VertexScrPresentInfosScrZ3;
             }
@@ -425,13 +425,13 @@ namespace LanlaNor.AnimationDesign
                             {
                                 foreach (Edge edge in BasePolygon.GetEdgeArray(poly))
                                 {
-                                    float x = 0.0f;
-                                    float y = 0.0f;
-                                    float x2 = 0.0f;
-                                    float y2 = 0.0f;
-                                    if (component.GetEdgeScreenPoints(edge, out x, out y, out x2, out y2))
+                                    float edgeStartX = 0.0f;
+                                    float edgeStartY = 0.0f;
+                                    float edgeEndX = 0.0f;
+                                    float edgeEndY = 0.0f;
+                                    if (component.GetEdgeScreenPoints(edge, out edgeStartX, out edgeStartY, out edgeEndX, out edgeEndY))
                                     {
-                                        if (My3DUtil.TwoLinesIntersect(new SlimDX.Vector2(x, y), new SlimDX.Vector2(x2, y2), scrPtA, scrPtB))
+                                        if (My3DUtil.TwoLinesIntersect(new SlimDX.Vector2(edgeStartX, edgeStartY), new SlimDX.Vector2(edgeEndX, edgeEndY), scrPtA, scrPtB))
                                         {
                                             atEdge = true;
                                             break;
@@ -668,13 +668,13 @@ namespace LanlaNor.AnimationDesign
                                 {
                                     foreach (Edge edge in BasePolygon.GetEdgeArray(poly))
                                     {
-                                        float x = 0.0f;
-                                        float y = 0.0f;
-                                        float x2 = 0.0f;
-                                        float y2 = 0.0f;
-                                        if (component.GetEdgeScreenPoints(edge, out x, out y, out x2, out y2))
+                                        float edgeStartX = 0.0f;
+                                        float edgeStartY = 0.0f;
+                                        float edgeEndX = 0.0f;
+                                        float edgeEndY = 0.0f;
+                                        if (component.GetEdgeScreenPoints(edge, out edgeStartX, out edgeStartY, out edgeEndX, out edgeEndY))
                                         {
-                                            if (My3DUtil.TwoLinesIntersect(new SlimDX.Vector2(x, y), new SlimDX.Vector2(x2, y2), scrPtA, scrPtB))
+                                            if (My3DUtil.TwoLinesIntersect(new SlimDX.Vector2(edgeStartX, edgeStartY), new SlimDX.Vector2(edgeEndX, edgeEndY), scrPtA, scrPtB))
                                             {
                                                 atEdge = true;
                                                 break;
@@ -1110,11 +1110,11 @@ namespace LanlaNor.AnimationDesign
             {
                 ArrayList newRoutes = new ArrayList();
 
-                ModelDesigner.CutRoute crTemp1 = new ModelDesigner.CutRoute();
-                newRoutes.Add(crTemp1);
+                ModelDesigner.CutRoute firstRoute = new ModelDesigner.CutRoute();
+                newRoutes.Add(firstRoute);
                 ModelDesigner.CutPoint startPoint = ((ModelDesigner.CutJoint)cutJointGroup[0]).cutPoint;
                 ModelDesigner.CutPoint endPoint = null;
-                GrowCutRouteNew(startPoint, null, true, true, crTemp1, newRoutes, false, ref endPoint, true, true);
+                GrowCutRouteNew(startPoint, null, true, true, firstRoute, newRoutes, false, ref endPoint, true, true);
 
                 ArrayList closedRoutes = new ArrayList();
                 for (int i = 0; i < newRoutes.Count; i++)
@@ -1335,15 +1335,15 @@ namespace LanlaNor.AnimationDesign
                         float totalLength = 0.0f;
                         for (int i = 0; i < cutRoute.cutPoints.Count - 1; i++)
                         {
-                            SlimDX.Vector3 p1 = ModelDesigner.CutPoint.GetPosition((ModelDesigner.CutPoint)cutRoute.cutPoints[i]);
-                            SlimDX.Vector3 p2 = ModelDesigner.CutPoint.GetPosition((ModelDesigner.CutPoint)cutRoute.cutPoints[i + 1]);
+                            SlimDX.Vector3 segmentStartPos = ModelDesigner.CutPoint.GetPosition((ModelDesigner.CutPoint)cutRoute.cutPoints[i]);
+                            SlimDX.Vector3 segmentEndPos = ModelDesigner.CutPoint.GetPosition((ModelDesigner.CutPoint)cutRoute.cutPoints[i + 1]);
 
-                            totalLength += (p1 - p2).Length();
+                            totalLength += (segmentStartPos - segmentEndPos).Length();
                         }
 
-                        SlimDX.Vector3 pTemp1 = ModelDesigner.CutPoint.GetPosition((ModelDesigner.CutPoint)cutRoute.cutPoints[0]);
-                        SlimDX.Vector3 pTemp2 = ModelDesigner.CutPoint.GetPosition((ModelDesigner.CutPoint)cutRoute.cutPoints[cutRoute.cutPoints.Count - 1]);
-                        float lengthTemp = (pTemp1 - pTemp2).Length();
+                        SlimDX.Vector3 routeStartPos = ModelDesigner.CutPoint.GetPosition((ModelDesigner.CutPoint)cutRoute.cutPoints[0]);
+                        SlimDX.Vector3 routeEndPos = ModelDesigner.CutPoint.GetPosition((ModelDesigner.CutPoint)cutRoute.cutPoints[cutRoute.cutPoints.Count - 1]);
+                        float lengthTemp = (routeStartPos - routeEndPos).Length();
                         // The gap test marks a route closed when the distance between its ends is
                         // under a tenth of the path length. For example, a path of total length 20
                         // with ends 1.5 apart counts as closed, since 1.5 < 2.
@@ -1382,9 +1382,9 @@ namespace LanlaNor.AnimationDesign
                     ModelDesigner.CutPoint endCutPoint = null;
                     GrowCutRouteNew(cutPoint, null, true, true, cutRoute, newCutRoutes, false, ref endCutPoint, true, true);
                     jointOnlyRoutes.Add(cutRoute);
-                    foreach (ModelDesigner.CutPoint cp2 in cutRoute.cutPoints)
+                    foreach (ModelDesigner.CutPoint tracedPoint in cutRoute.cutPoints)
                     {
-                        cutPointNew.Remove(cp2);
+                        cutPointNew.Remove(tracedPoint);
                     }
                 }
                 else if (cutPoint.adjCutPts.Count == 2)
@@ -1404,9 +1404,9 @@ namespace LanlaNor.AnimationDesign
                         cutRoute.cutPoints.Add(cutRoute.cutPoints[0]);
                     }
                     jointOnlyRoutes.Add(cutRoute);
-                    foreach (ModelDesigner.CutPoint cp2 in cutRoute.cutPoints)
+                    foreach (ModelDesigner.CutPoint tracedPoint in cutRoute.cutPoints)
                     {
-                        cutPointNew.Remove(cp2);
+                        cutPointNew.Remove(tracedPoint);
                     }
                 }
 
