@@ -731,9 +731,9 @@ namespace LanlaNor
         public static void GetVertexEdgeGroup(BaseVertex v, out ArrayList edgesGroup, out ArrayList polysGroup, out int numClosedGroup)
         {
             ArrayList openEdgesList = new ArrayList();
-            foreach (object obj in BaseVertex.GetEdgeArray(v))
+            foreach (object edgeObj in BaseVertex.GetEdgeArray(v))
             {
-                openEdgesList.Add(obj);
+                openEdgesList.Add(edgeObj);
             }
             edgesGroup = new ArrayList();
             polysGroup = new ArrayList();
@@ -1029,82 +1029,82 @@ namespace LanlaNor
             {
                 // Index of bucket
                 int i = 0;
-                // i2 is the cell below, taken when the vertex is within threshold of its cell's
+                // lowerCellI is the cell below, taken when the vertex is within threshold of its cell's
                 // lower face. The Min keeps the maximum coordinate in the last cell. On an axis
                 // with one cell no neighbour is taken.
-                int i2 = -1;
+                int lowerCellI = -1;
                 if (numX > 1)
                 {
                     i = System.Math.Min((numX - 1), (Int32)((v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX.X - minX) / chopX));
                     if (v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX.X - minX - chopX * i <= threshold)
                     {
-                        i2 = i - 1;
+                        lowerCellI = i - 1;
                     }
                 }
                 int j = 0;
-                int j2 = -1;
+                int lowerCellJ = -1;
                 if (numY > 1)
                 {
                     j = System.Math.Min((numY - 1), (Int32)((v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX.Y - minY) / chopY));
                     if (v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX.Y - minY - chopY * j <= threshold)
                     {
-                        j2 = j - 1;
+                        lowerCellJ = j - 1;
                     }
                 }
                 int k = 0;
-                int k2 = -1;
+                int lowerCellK = -1;
                 if (numZ > 1)
                 {
                     k = System.Math.Min((numZ - 1), (Int32)((v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX.Z - minZ) / chopZ));
                     if (v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX.Z - minZ - chopZ * k <= threshold)
                     {
-                        k2 = k - 1;
+                        lowerCellK = k - 1;
                     }
                 }
                 // Besides its own cell, a vertex goes into at most one more: the one shifted down
                 // on every axis where it is near the lower face. A vertex near the lower face on
                 // both X and Y goes to (i-1, j-1, k), but not to (i-1, j, k) or (i, j-1, k).
                 buckets[i, j, k].Add(v);
-                if (i2 > -1)
+                if (lowerCellI > -1)
                 {
-                    if (j2 > -1 && k2 > -1)
+                    if (lowerCellJ > -1 && lowerCellK > -1)
                     {
-                        buckets[i2, j2, k2].Add(v);
+                        buckets[lowerCellI, lowerCellJ, lowerCellK].Add(v);
                     }
-                    else if (j2 > -1)
+                    else if (lowerCellJ > -1)
                     {
-                        buckets[i2, j2, k].Add(v);
+                        buckets[lowerCellI, lowerCellJ, k].Add(v);
                     }
-                    else if (k2 > -1)
+                    else if (lowerCellK > -1)
                     {
-                        buckets[i2, j, k2].Add(v);
+                        buckets[lowerCellI, j, lowerCellK].Add(v);
                     }
                     else
                     {
-                        buckets[i2, j, k].Add(v);
+                        buckets[lowerCellI, j, k].Add(v);
                     }
                 }
-                else if (j2 > -1)
+                else if (lowerCellJ > -1)
                 {
-                    if (k2 > -1)
+                    if (lowerCellK > -1)
                     {
-                        buckets[i, j2, k2].Add(v);
+                        buckets[i, lowerCellJ, lowerCellK].Add(v);
                     }
                     else
                     {
-                        buckets[i, j2, k].Add(v);
+                        buckets[i, lowerCellJ, k].Add(v);
                     }
                 }
-                else if (k2 > -1)
+                else if (lowerCellK > -1)
                 {
-                    buckets[i, j, k2].Add(v);
+                    buckets[i, j, lowerCellK].Add(v);
                 }
             }
             foreach (BaseVertex v in vertices)
             {
                 v.generalFlag = false;
             }
-            ArrayList vertices2 = new ArrayList();
+            ArrayList closeVertices = new ArrayList();
             for (int i = 0; i < numX; i++)
             {
                 for (int j = 0; j < numY; j++)
@@ -1135,7 +1135,7 @@ namespace LanlaNor
                                 }
                                 if (existsClose)
                                 {
-                                    vertices2.Add(baseV);
+                                    closeVertices.Add(baseV);
                                     baseV.generalFlag = true;
                                 }
                             }
@@ -1144,7 +1144,7 @@ namespace LanlaNor
                     }
                 }
             }
-            return vertices2;
+            return closeVertices;
         }
         /// <summary>
         /// Welds pairs joined by an open edge (one side has no polygon). Both ends must be
@@ -1395,14 +1395,14 @@ namespace LanlaNor
                                         {
                                             if (!ReferenceEquals(BaseEdge.GetVertA(e), vert2) && !ReferenceEquals(BaseEdge.GetVertB(e), vert2))
                                             {
-                                                foreach (BaseEdge e2 in BaseVertex.GetEdgeArray(ReferenceEquals(BaseEdge.GetVertA(e), vert1) ? BaseEdge.GetVertB(e) : BaseEdge.GetVertA(e)))
+                                                foreach (BaseEdge farVertexEdge in BaseVertex.GetEdgeArray(ReferenceEquals(BaseEdge.GetVertA(e), vert1) ? BaseEdge.GetVertB(e) : BaseEdge.GetVertA(e)))
                                                 {
-                                                    if (ReferenceEquals(BaseEdge.GetVertA(e2), vert2) || ReferenceEquals(BaseEdge.GetVertB(e2), vert2))
+                                                    if (ReferenceEquals(BaseEdge.GetVertA(farVertexEdge), vert2) || ReferenceEquals(BaseEdge.GetVertB(farVertexEdge), vert2))
                                                     {
-                                                        if (!ReferenceEquals(BaseEdge.GetPolyA(e2), BaseEdge.GetPolyA(e)) && 
-                                                            !ReferenceEquals(BaseEdge.GetPolyA(e2), BaseEdge.GetPolyB(e)) && 
-                                                            !ReferenceEquals(BaseEdge.GetPolyB(e2), BaseEdge.GetPolyA(e)) && 
-                                                            !ReferenceEquals(BaseEdge.GetPolyB(e2), BaseEdge.GetPolyB(e)))
+                                                        if (!ReferenceEquals(BaseEdge.GetPolyA(farVertexEdge), BaseEdge.GetPolyA(e)) && 
+                                                            !ReferenceEquals(BaseEdge.GetPolyA(farVertexEdge), BaseEdge.GetPolyB(e)) && 
+                                                            !ReferenceEquals(BaseEdge.GetPolyB(farVertexEdge), BaseEdge.GetPolyA(e)) && 
+                                                            !ReferenceEquals(BaseEdge.GetPolyB(farVertexEdge), BaseEdge.GetPolyB(e)))
                                                         {
                                                             isCircled = true;
                                                             break;
@@ -1535,12 +1535,12 @@ namespace LanlaNor
                     {
                         BaseVertex vA = BaseEdge.GetVertA(e);
                         BaseVertex vB = BaseEdge.GetVertB(e);
-                        BaseVertex v2 = !ReferenceEquals(vA, v) ? vA : vB;
-                        Vector3 dVPos2 = vPos - v2.component.ar_VertexGeometryInfos[v2.vertexIndexInArray].vPos_XXX;
-                        float deltalLenSquared2 = System.Math.Max(System.Math.Abs(dVPos2.X), System.Math.Max(System.Math.Abs(dVPos2.Y), System.Math.Abs(dVPos2.Z)));
-                        if (maxDLenSquared < deltalLenSquared2)
+                        BaseVertex neighbourV = !ReferenceEquals(vA, v) ? vA : vB;
+                        Vector3 edgeDelta = vPos - neighbourV.component.ar_VertexGeometryInfos[neighbourV.vertexIndexInArray].vPos_XXX;
+                        float edgeDeltaLen = System.Math.Max(System.Math.Abs(edgeDelta.X), System.Math.Max(System.Math.Abs(edgeDelta.Y), System.Math.Abs(edgeDelta.Z)));
+                        if (maxDLenSquared < edgeDeltaLen)
                         {
-                            maxDLenSquared = deltalLenSquared2;
+                            maxDLenSquared = edgeDeltaLen;
                         }
                     }
                     if (deltalLenSquared > 0.001f * maxDLenSquared)
@@ -2160,17 +2160,17 @@ namespace LanlaNor
                     {
                         float u = weldToVertex.component.ar_VertexAttachingGroupInfos[weldToVertex.vertexIndexInArray].attachingGroup0.u;
                         float v = weldToVertex.component.ar_VertexAttachingGroupInfos[weldToVertex.vertexIndexInArray].attachingGroup0.v;
-                        bool allA1 = true;
+                        bool allMatchSingleGroupUV = true;
                         foreach (VertexAttachingGroup vag in VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref weldingVertex.component.ar_VertexAttachingGroupInfos[weldingVertex.vertexIndexInArray]))
                         {
                             if (System.Math.Abs(vag.u - u) > 0.00001f || System.Math.Abs(vag.v - v) > 0.00001f)
                             {
-                                allA1 = false;
+                                allMatchSingleGroupUV = false;
                                 break;
                             }
                         }
                         // If all atachingGroups are A(u, v), we may convert them simply to a big attaching group
-                        if (allA1)
+                        if (allMatchSingleGroupUV)
                         {
                             // Polygons weldToVertex already lists are skipped, so the merged group
                             // holds each polygon once.
@@ -2191,15 +2191,15 @@ namespace LanlaNor
                     if (!adjusted)
                     {
                         // Empty attaching groups, such as those emptied above, are not copied.
-                        ArrayList removedPolyHTGroups2 = new ArrayList();
+                        ArrayList nonEmptyWeldingGroups = new ArrayList();
                         foreach (VertexAttachingGroup vag in VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref weldingVertex.component.ar_VertexAttachingGroupInfos[weldingVertex.vertexIndexInArray]))
                         {
                             if (vag.polysExtended != null && vag.polysExtended.Length > 0)
                             {
-                                removedPolyHTGroups2.Add(vag);
+                                nonEmptyWeldingGroups.Add(vag);
                             }
                         }
-                        BaseVertex.AddAttachingGroups(weldToVertex, removedPolyHTGroups2);
+                        BaseVertex.AddAttachingGroups(weldToVertex, nonEmptyWeldingGroups);
                     }
 
                     // Merge polys into single one
@@ -2239,17 +2239,17 @@ namespace LanlaNor
                     // still exist.
                     foreach (BaseVertex v in vertPolySingleItemHT.Keys)
                     {
-                        bool forceToAttachingSmoothGroup2 = false;
+                        bool smoothFarVertexWhole = false;
                         if (weldToVertex.component != null && weldToVertex.component.characterHolder != null && weldToVertex.component.characterHolder.isOrganicType)
                         {
-                            forceToAttachingSmoothGroup2 = true;
+                            smoothFarVertexWhole = true;
                         }
                         else if (v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].numSmoothGroups == 1 && v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].numSmoothGroups == 1)
                         {
-                            forceToAttachingSmoothGroup2 = true;
+                            smoothFarVertexWhole = true;
                         }
                         // Simply merge whole node
-                        if (forceToAttachingSmoothGroup2)
+                        if (smoothFarVertexWhole)
                         {
                             BaseVertex.SmoothWhole(v, false);
                         }
@@ -2264,9 +2264,9 @@ namespace LanlaNor
                             // Merge if both polys are existing and there is no bridge poly
                             if (pBridge == null && BasePolygon.ContainedInComponent(pA) && BasePolygon.ContainedInComponent(pB))
                             {
-                                int[] pA2 = new int[] { pA.polyIndexInArray };
-                                int[] pB2 = new int[] { pB.polyIndexInArray };
-                                BaseVertex.MergeSmoothGroups(v, pA2, pB2);
+                                int[] pAIndexArray = new int[] { pA.polyIndexInArray };
+                                int[] pBIndexArray = new int[] { pB.polyIndexInArray };
+                                BaseVertex.MergeSmoothGroups(v, pAIndexArray, pBIndexArray);
                             }
                         }
                     }
@@ -2336,25 +2336,25 @@ namespace LanlaNor
         private static void ShowVertexData(BaseVertex v)
         {
             ArrayList smoothGroupPolys = BaseVertex.GetAllPolysFromSmoothGroups(v);
-            string p = smoothGroupPolys.Count + "\r";
-            foreach (object obj in smoothGroupPolys)
+            string smoothGroupText = smoothGroupPolys.Count + "\r";
+            foreach (object polyObj in smoothGroupPolys)
             {
-                p = p + obj.GetHashCode() + "\r";
+                smoothGroupText = smoothGroupText + polyObj.GetHashCode() + "\r";
             }
             ArrayList polyCollected = new ArrayList();
-            string p1 = string.Empty;
-            VertexAttachingGroup[] vag2 = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref v.component.ar_VertexAttachingGroupInfos[v.vertexIndexInArray]);
-            for (int i = 0; i < vag2.Length; i++)
+            string attachingGroupText = string.Empty;
+            VertexAttachingGroup[] attachingGroups = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref v.component.ar_VertexAttachingGroupInfos[v.vertexIndexInArray]);
+            for (int i = 0; i < attachingGroups.Length; i++)
             {
-                foreach (object poly in VertexAttachingGroup.GetPolyArray(v.component, ref v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].smoothGroup0, ref vag2[i]))
+                foreach (object poly in VertexAttachingGroup.GetPolyArray(v.component, ref v.component.ar_VertexSmoothGroupInfos[v.vertexIndexInArray].smoothGroup0, ref attachingGroups[i]))
                 {
-                    p1 = p1 + poly.GetHashCode() + "\r";
+                    attachingGroupText = attachingGroupText + poly.GetHashCode() + "\r";
                     polyCollected.Add(poly);
                 }
-                p1 = p1 + "--------\r";
+                attachingGroupText = attachingGroupText + "--------\r";
             }
-            p1 = p1 + polyCollected.Count;
-            System.Windows.Forms.MessageBox.Show((p + "\r\r" + p1));
+            attachingGroupText = attachingGroupText + polyCollected.Count;
+            System.Windows.Forms.MessageBox.Show((smoothGroupText + "\r\r" + attachingGroupText));
         }
         /// <summary>
         /// Removes poly from every smooth and attaching group of vertex. Attaching lists are filled
@@ -2513,32 +2513,32 @@ namespace LanlaNor
                         ArrayList outerPolys = new ArrayList(); // Polys on the other side of the edges to be welded
                         for (int m = 0; m < 2; m++) // We are checking PolyA and PolyB
                         {
-                            BasePolygon basePoly2;
+                            BasePolygon sidePoly;
                             if (m == 0)
                             {
-                                basePoly2 = BaseEdge.GetPolyA(baseEdge);
+                                sidePoly = BaseEdge.GetPolyA(baseEdge);
                             }
                             else
                             {
-                                basePoly2 = BaseEdge.GetPolyB(baseEdge);
+                                sidePoly = BaseEdge.GetPolyB(baseEdge);
                             }
-                            if (basePoly2 != null)
+                            if (sidePoly != null)
                             {
                                 if (m == 0)
                                 {
-                                    info.bridgePolyA = basePoly2;
+                                    info.bridgePolyA = sidePoly;
                                 }
                                 else
                                 {
-                                    info.bridgePolyB = basePoly2;
+                                    info.bridgePolyB = sidePoly;
                                 }
                                 // Only triangles collapse. A larger bridge polygon just loses the
                                 // common edge in Weld2Vertices and adds no welding pair.
-                                if (c.ar_PolyEdgeInfos[basePoly2.polyIndexInArray].numEdges_XXX == 3)
+                                if (c.ar_PolyEdgeInfos[sidePoly.polyIndexInArray].numEdges_XXX == 3)
                                 {
                                     BaseEdge clearedE1;
                                     BaseEdge clearedE2;
-                                    BaseEdge[] edgesOfPoly = BasePolygon.GetEdgeArray(basePoly2);
+                                    BaseEdge[] edgesOfPoly = BasePolygon.GetEdgeArray(sidePoly);
                                     if (ReferenceEquals(edgesOfPoly[0], baseEdge))
                                     {
                                         clearedE1 = edgesOfPoly[1];
@@ -2578,19 +2578,19 @@ namespace LanlaNor
                                         }
                                         // Collects the polygon beyond each remaining edge, at most
                                         // one per edge, checking polyA first.
-                                        if (!ReferenceEquals(BaseEdge.GetPolyA(clearedE1), basePoly2) && BaseEdge.GetPolyA(clearedE1) != null)
+                                        if (!ReferenceEquals(BaseEdge.GetPolyA(clearedE1), sidePoly) && BaseEdge.GetPolyA(clearedE1) != null)
                                         {
                                             outerPolys.Add(BaseEdge.GetPolyA(clearedE1));
                                         }
-                                        else if (!ReferenceEquals(BaseEdge.GetPolyB(clearedE1), basePoly2) && BaseEdge.GetPolyB(clearedE1) != null)
+                                        else if (!ReferenceEquals(BaseEdge.GetPolyB(clearedE1), sidePoly) && BaseEdge.GetPolyB(clearedE1) != null)
                                         {
                                             outerPolys.Add(BaseEdge.GetPolyB(clearedE1));
                                         }
-                                        if (!ReferenceEquals(BaseEdge.GetPolyA(clearedE2), basePoly2) && BaseEdge.GetPolyA(clearedE2) != null)
+                                        if (!ReferenceEquals(BaseEdge.GetPolyA(clearedE2), sidePoly) && BaseEdge.GetPolyA(clearedE2) != null)
                                         {
                                             outerPolys.Add(BaseEdge.GetPolyA(clearedE2));
                                         }
-                                        else if (!ReferenceEquals(BaseEdge.GetPolyB(clearedE2), basePoly2) && BaseEdge.GetPolyB(clearedE2) != null)
+                                        else if (!ReferenceEquals(BaseEdge.GetPolyB(clearedE2), sidePoly) && BaseEdge.GetPolyB(clearedE2) != null)
                                         {
                                             outerPolys.Add(BaseEdge.GetPolyB(clearedE2));
                                         }
@@ -2691,17 +2691,17 @@ namespace LanlaNor
                             {
                                 if (!eVSA.generalFlag)
                                 {
-                                    BaseVertex otherVertex = !ReferenceEquals(BaseEdge.GetVertA(eVSA), vertA) ? BaseEdge.GetVertA(eVSA) : BaseEdge.GetVertB(eVSA);
+                                    BaseVertex neighbourOfA = !ReferenceEquals(BaseEdge.GetVertA(eVSA), vertA) ? BaseEdge.GetVertA(eVSA) : BaseEdge.GetVertB(eVSA);
                                     foreach (BaseEdge eVSB in edgesVB)
                                     {
                                         if (!eVSB.generalFlag)
                                         {
-                                            BaseVertex otherVertex2 = !ReferenceEquals(BaseEdge.GetVertA(eVSB), vertB) ? BaseEdge.GetVertA(eVSB) : BaseEdge.GetVertB(eVSB);
+                                            BaseVertex neighbourOfB = !ReferenceEquals(BaseEdge.GetVertA(eVSB), vertB) ? BaseEdge.GetVertA(eVSB) : BaseEdge.GetVertB(eVSB);
                                             // A shared neighbour reached through edges that are
                                             // not welding edges would leave two edges between
                                             // weldToVertex and that neighbour, so mass welding
                                             // refuses it.
-                                            if (ReferenceEquals(otherVertex, otherVertex2) && !ReferenceEquals(otherVertex, vertA) && !ReferenceEquals(otherVertex, vertB))
+                                            if (ReferenceEquals(neighbourOfA, neighbourOfB) && !ReferenceEquals(neighbourOfA, vertA) && !ReferenceEquals(neighbourOfA, vertB))
                                             {
                                                 info.canWeldTogether = false;
                                                 break;
@@ -2916,19 +2916,19 @@ namespace LanlaNor
                 if (info.canWeldTogether)
                 {
                     ArrayList unwantedPolys = new ArrayList();
-                    ArrayList vS = BaseVertex.GetAllPolysFromSmoothGroups(vertA);
-                    ArrayList vS2 = BaseVertex.GetAllPolysFromSmoothGroups(vertB);
+                    ArrayList vertAPolys = BaseVertex.GetAllPolysFromSmoothGroups(vertA);
+                    ArrayList vertBPolys = BaseVertex.GetAllPolysFromSmoothGroups(vertB);
                     // Clears every edge flag of the surrounding polygons and then sets only the
                     // common edges, so a set flag below means the polygon lies on a common edge.
                     // Those polygons are treated as bridge polygons and are not tested. Without
                     // common edges every surrounding polygon is tested.
                     if (commonEdges != null)
                     {
-                        foreach (BasePolygon p in vS)
+                        foreach (BasePolygon p in vertAPolys)
                         {
                             BasePolygon.SetEdgeGeneralFlag(p, false);
                         }
-                        foreach (BasePolygon p in vS2)
+                        foreach (BasePolygon p in vertBPolys)
                         {
                             BasePolygon.SetEdgeGeneralFlag(p, false);
                         }
@@ -2937,7 +2937,7 @@ namespace LanlaNor
                             e.generalFlag = true;
                         }
                     }
-                    foreach (BasePolygon p in vS)
+                    foreach (BasePolygon p in vertAPolys)
                     {
                         if (commonEdges == null)
                         {
@@ -2994,7 +2994,7 @@ namespace LanlaNor
                             }
                         }
                     }
-                    foreach (BasePolygon p in vS2)
+                    foreach (BasePolygon p in vertBPolys)
                     {
                         if (commonEdges == null)
                         {
