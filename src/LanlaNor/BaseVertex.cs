@@ -153,39 +153,39 @@ namespace LanlaNor
                         // carries. Bones [3, 5, 3] keep entries 0 and 1.
                         for (int j = i + 1; j < boneIndices.Count; j++)
                         {
-                            int frameIndex1 = (int)boneIndices[j];
-                            if (frameIndex1 == frameIndex)
+                            int laterFrameIndex = (int)boneIndices[j];
+                            if (laterFrameIndex == frameIndex)
                             {
                                 skip[j] = true;
                             }
                         }
                     }
 
-                    ArrayList ar = new ArrayList();
+                    ArrayList blendingUnits = new ArrayList();
                     for (int i = 0; i < boneIndices.Count; i++)
                     {
                         if (!skip[i])
                         {
                             // weights must hold at least as many entries as boneIndices, and both
                             // must contain boxed int and float values, or the casts throw.
-                            ar.Add(new SkinBlendingUnit((int)boneIndices[i], (float)weights[i]));
+                            blendingUnits.Add(new SkinBlendingUnit((int)boneIndices[i], (float)weights[i]));
                         }
                     }
 
-                    if (ar.Count > 0)
+                    if (blendingUnits.Count > 0)
                     {
-                        ar.Sort(new SkinBlendingUnitSortClass());
+                        blendingUnits.Sort(new SkinBlendingUnitSortClass());
 
-                        int valueCount = Math.Min(4, ar.Count);
+                        int valueCount = Math.Min(4, blendingUnits.Count);
 
                         vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingFrameIndices = new int[valueCount];
                         vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingWeights = new float[valueCount];
 
                         for (int i = 0; i < valueCount; i++)
                         {
-                            SkinBlendingUnit su = (SkinBlendingUnit)ar[i];
-                            vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingFrameIndices[i] = su.boneIndex;
-                            vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingWeights[i] = su.weight;
+                            SkinBlendingUnit blendingUnit = (SkinBlendingUnit)blendingUnits[i];
+                            vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingFrameIndices[i] = blendingUnit.boneIndex;
+                            vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingWeights[i] = blendingUnit.weight;
                         }
 
                         NormalizeBlendingWeights(vertex);
@@ -514,14 +514,14 @@ namespace LanlaNor
             if (vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray].numAttachingGroups > 1)
             {
                 VertexAttachingGroup[] vags = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray]);
-                VertexAttachingGroup one = vags[0];
+                VertexAttachingGroup mergedGroup = vags[0];
                 for (int i = 1; i < vags.Length; i++)
                 {
-                    VertexAttachingGroup two = vags[i];
+                    VertexAttachingGroup otherGroup = vags[i];
 
-                    VertexAttachingGroup.AddPolys(ref one, VertexAttachingGroup.GetPolyArray(vertex.component, ref vertex.component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroup0, ref two));
+                    VertexAttachingGroup.AddPolys(ref mergedGroup, VertexAttachingGroup.GetPolyArray(vertex.component, ref vertex.component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroup0, ref otherGroup));
                 }
-                AssignAttachingGroup(vertex, ref one);
+                AssignAttachingGroup(vertex, ref mergedGroup);
                 AssignAttachingSmoothGroup(vertex);
             }
         }
@@ -902,13 +902,13 @@ namespace LanlaNor
         {
             ArrayList polys = new ArrayList();
 
-            VertexAttachingGroup[] ar = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray]);
-            for (int i = 0; i < ar.Length; i++)
+            VertexAttachingGroup[] vertexAttachingGroups = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref vertex.component.ar_VertexAttachingGroupInfos[vertex.vertexIndexInArray]);
+            for (int i = 0; i < vertexAttachingGroups.Length; i++)
             {
-                BasePolygon[] ar_poly = VertexAttachingGroup.GetPolyArray(vertex.component, ref vertex.component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroup0, ref ar[i]);
-                foreach (BasePolygon p in ar_poly)
+                BasePolygon[] ar_poly = VertexAttachingGroup.GetPolyArray(vertex.component, ref vertex.component.ar_VertexSmoothGroupInfos[vertex.vertexIndexInArray].smoothGroup0, ref vertexAttachingGroups[i]);
+                foreach (BasePolygon groupPolyOfVertex in ar_poly)
                 {
-                    polys.Add(p);
+                    polys.Add(groupPolyOfVertex);
                 }
             }
 
@@ -1820,9 +1820,9 @@ namespace LanlaNor
                     BaseVertex vPre = verts[(verts.Length + i - 1) % verts.Length];
                     BaseVertex vNext = verts[(i + 1) % verts.Length];
 
-                    SlimDX.Vector3 vPre1 = vPre.component.ar_VertexGeometryInfos[vPre.vertexIndexInArray].vPos_XXX - vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX;
-                    SlimDX.Vector3 vNext1 = vNext.component.ar_VertexGeometryInfos[vNext.vertexIndexInArray].vPos_XXX - vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX;
-                    angle = My3DUtil.GetAngleBetweenTwoVectors(vNext1, vPre1);
+                    SlimDX.Vector3 toPrevVertex = vPre.component.ar_VertexGeometryInfos[vPre.vertexIndexInArray].vPos_XXX - vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX;
+                    SlimDX.Vector3 toNextVertex = vNext.component.ar_VertexGeometryInfos[vNext.vertexIndexInArray].vPos_XXX - vertex.component.ar_VertexGeometryInfos[vertex.vertexIndexInArray].vPos_XXX;
+                    angle = My3DUtil.GetAngleBetweenTwoVectors(toNextVertex, toPrevVertex);
 
                     break;
                 }
@@ -2076,8 +2076,8 @@ namespace LanlaNor
                         for (int i = 0; i < connectedPolyGroup.Count; i++)
                         {
                             BasePolygon poly = (BasePolygon)connectedPolyGroup[i];
-                            SlimDX.Vector3 vNormal1 = BasePolygon.GetAverageNormalBaseOnBorder(poly);
-                            vNormal += vNormal1;
+                            SlimDX.Vector3 borderAvgNormal = BasePolygon.GetAverageNormalBaseOnBorder(poly);
+                            vNormal += borderAvgNormal;
                         }
 
                         vNormal = My3DUtil.NormalizeVector3(vNormal);
@@ -2131,8 +2131,8 @@ namespace LanlaNor
 
         public static SlimDX.Vector3 GetTransformVector(BaseVertex vertex, ArrayList polys)
         {
-            SlimDX.Vector3 r3 = GetTransformVector_UseSmoothGroup(vertex, polys);
-            return r3;
+            SlimDX.Vector3 smoothGroupTransform = GetTransformVector_UseSmoothGroup(vertex, polys);
+            return smoothGroupTransform;
         }
         public static SlimDX.Vector3 GetTransformVector_UseSmoothGroup(BaseVertex vertex, ArrayList polys)
         {
@@ -2891,14 +2891,14 @@ namespace LanlaNor
                             break;
                         }
 
-                        int index = (k + startIndex) % edges.Count;
-                        if (!mergeFlags[index] && normalGroup.Count > 0)
+                        int edgeSlot = (k + startIndex) % edges.Count;
+                        if (!mergeFlags[edgeSlot] && normalGroup.Count > 0)
                         {
                             normalGroups.Add(normalGroup);
                             normalGroup = new ArrayList();
                         }
 
-                        normalGroup.Add(new NormalPolygAngleUnit(normals[index], magnitudes[index]));
+                        normalGroup.Add(new NormalPolygAngleUnit(normals[edgeSlot], magnitudes[edgeSlot]));
                     }
 
                     if (normalGroup.Count > 0)
@@ -3088,8 +3088,8 @@ namespace LanlaNor
                         for (int i = 0; i < connectedPolyGroup.Count; i++)
                         {
                             BasePolygon poly = (BasePolygon)connectedPolyGroup[i];
-                            SlimDX.Vector3 vNormal1 = BasePolygon.GetAverageNormalBaseOnBorder(poly);
-                            vNormal += vNormal1;
+                            SlimDX.Vector3 borderAvgNormal = BasePolygon.GetAverageNormalBaseOnBorder(poly);
+                            vNormal += borderAvgNormal;
                         }
                         vNormal = My3DUtil.NormalizeVector3(vNormal);
                         individualPolyNormals.Add(vNormal);
@@ -3712,28 +3712,28 @@ namespace LanlaNor
                 if (vA != vB)
                 {
                     // Ask left & right
-                    SlimDX.Vector3 direction1 = My3DUtil.NormalizeVector3(v.component.ar_VertexGeometryInfos[vA.vertexIndexInArray].vPos_XXX - v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX);
-                    SlimDX.Vector3 direction2 = v.component.ar_VertexGeometryInfos[vB.vertexIndexInArray].vPos_XXX - v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
+                    SlimDX.Vector3 toVertA = My3DUtil.NormalizeVector3(v.component.ar_VertexGeometryInfos[vA.vertexIndexInArray].vPos_XXX - v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX);
+                    SlimDX.Vector3 toVertB = v.component.ar_VertexGeometryInfos[vB.vertexIndexInArray].vPos_XXX - v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
                    
 
-                    direction2 = My3DUtil.NormalizeVector3(direction2);
+                    toVertB = My3DUtil.NormalizeVector3(toVertB);
 
                     // cos(145°) is about −0.82. Border edges straighter than that are treated as a
                     // flat run and never concave.
-                    if (SlimDX.Vector3.Dot(direction1, direction2) > (float)Math.Cos(Geometry.DegreeToRadian(145.0f)))
+                    if (SlimDX.Vector3.Dot(toVertA, toVertB) > (float)Math.Cos(Geometry.DegreeToRadian(145.0f)))
                     {
                         // Ask Up & Down 
-                       SlimDX.Vector3 direction3 = 0.5f*(v.component.ar_VertexGeometryInfos[vA.vertexIndexInArray].vPos_XXX+v.component.ar_VertexGeometryInfos[vB.vertexIndexInArray].vPos_XXX)
+                       SlimDX.Vector3 toMidpoint = 0.5f*(v.component.ar_VertexGeometryInfos[vA.vertexIndexInArray].vPos_XXX+v.component.ar_VertexGeometryInfos[vB.vertexIndexInArray].vPos_XXX)
                            - v.component.ar_VertexGeometryInfos[v.vertexIndexInArray].vPos_XXX;
-                        Vector3 direction3Up;
-                        Vector3 direction3Down;
-                        BaseEdge.ComputeBorderEdgeNormals(eA, out direction3Up, out direction3Down);
-                        Vector3 direction4Up;
-                        Vector3 direction4Down;
-                        BaseEdge.ComputeBorderEdgeNormals(eB, out direction4Up, out direction4Down);
+                        Vector3 eANormalUp;
+                        Vector3 eANormalDown;
+                        BaseEdge.ComputeBorderEdgeNormals(eA, out eANormalUp, out eANormalDown);
+                        Vector3 eBNormalUp;
+                        Vector3 eBNormalDown;
+                        BaseEdge.ComputeBorderEdgeNormals(eB, out eBNormalUp, out eBNormalDown);
 
                         // The normal and middle line point to two side of current point.
-                        if (SlimDX.Vector3.Dot(direction3, direction3Down) > 0.0f && SlimDX.Vector3.Dot(direction3, direction4Down) > 0.0f)
+                        if (SlimDX.Vector3.Dot(toMidpoint, eANormalDown) > 0.0f && SlimDX.Vector3.Dot(toMidpoint, eBNormalDown) > 0.0f)
                         {
                             return true;
                         }
@@ -4287,8 +4287,8 @@ namespace LanlaNor
             ArrayList edges = GetOrderedEdges(vertex);
             foreach (ArrayList edgeArr in edges)
             {
-                int[] retVal1 = new int[edgeArr.Count];
-                retVal.Add(retVal1);
+                int[] adjVertIndices = new int[edgeArr.Count];
+                retVal.Add(adjVertIndices);
                 int i = 0;
                 foreach (int edgeIndex in edgeArr)
                 {
@@ -4301,7 +4301,7 @@ namespace LanlaNor
                     {
                         vIndex = component.ar_EdgeGeometryInfos[edgeIndex].vertB;
                     }
-                    retVal1[i] = vIndex;
+                    adjVertIndices[i] = vIndex;
                     i++;
                 }
             }
