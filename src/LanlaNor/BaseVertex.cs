@@ -3808,29 +3808,29 @@ namespace LanlaNor
         /// </summary>
         public static void AddEdge(BaseVertex vert, BaseEdge edge)
         {
-            BaseEdge[] oldAry = VertexEdgeInfo.GetEdgeArray(vert.component, ref vert.component.ar_VertexEdgeInfos[vert.vertexIndexInArray]);
-            ArrayList ary = new ArrayList();
-            foreach (BaseEdge e in oldAry)
+            BaseEdge[] currentEdges = VertexEdgeInfo.GetEdgeArray(vert.component, ref vert.component.ar_VertexEdgeInfos[vert.vertexIndexInArray]);
+            ArrayList updatedEdges = new ArrayList();
+            foreach (BaseEdge e in currentEdges)
             {
-                ary.Add(e);
+                updatedEdges.Add(e);
             }
-            ary.Add(edge);
+            updatedEdges.Add(edge);
 
-            VertexEdgeInfo.AssignEdges(ref vert.component.ar_VertexEdgeInfos[vert.vertexIndexInArray], ary);
+            VertexEdgeInfo.AssignEdges(ref vert.component.ar_VertexEdgeInfos[vert.vertexIndexInArray], updatedEdges);
         }
         public static void RemoveEdge(BaseVertex vert, BaseEdge edge)
         {
-            BaseEdge[] oldAry = VertexEdgeInfo.GetEdgeArray(vert.component, ref vert.component.ar_VertexEdgeInfos[vert.vertexIndexInArray]);
-            ArrayList ary = new ArrayList();
-            foreach (BaseEdge e in oldAry)
+            BaseEdge[] currentEdges = VertexEdgeInfo.GetEdgeArray(vert.component, ref vert.component.ar_VertexEdgeInfos[vert.vertexIndexInArray]);
+            ArrayList updatedEdges = new ArrayList();
+            foreach (BaseEdge e in currentEdges)
             {
                 if (e != edge)
                 {
-                    ary.Add(e);
+                    updatedEdges.Add(e);
                 }
             }
 
-            VertexEdgeInfo.AssignEdges(ref vert.component.ar_VertexEdgeInfos[vert.vertexIndexInArray], ary);
+            VertexEdgeInfo.AssignEdges(ref vert.component.ar_VertexEdgeInfos[vert.vertexIndexInArray], updatedEdges);
         }
         /// <summary>
         /// Compares indices, not objects, so an edge from another component with the same index

@@ -1823,9 +1823,9 @@ namespace LanlaNor
                     }
                 }
                 // Copy weldingVertex's attaching groups to weldToVertex
-                VertexAttachingGroup[] ag;
-                ag = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref weldingVertex.component.ar_VertexAttachingGroupInfos[weldingVertex.vertexIndexInArray]);
-                BaseVertex.AddAttachingGroups(weldToVertex, ag);
+                VertexAttachingGroup[] weldingVertexGroups;
+                weldingVertexGroups = VertexAttachingGroupInfo.GetVertexAttachingGroupArray(ref weldingVertex.component.ar_VertexAttachingGroupInfos[weldingVertex.vertexIndexInArray]);
+                BaseVertex.AddAttachingGroups(weldToVertex, weldingVertexGroups);
                 BaseVertex.AssignAttachingSmoothGroup(weldToVertex);
             }
             else
@@ -3052,8 +3052,8 @@ namespace LanlaNor
                     // A poly holding both vertices without a common edge would collapse
                     foreach (BasePolygon poly in unwantedPolys)
                     {
-                        BaseVertex[] vertIH = BasePolygon.GetVertexArray(poly);
-                        if (BaseVertex.Contains(vertA, vertIH) && BaseVertex.Contains(vertB, vertIH))
+                        BaseVertex[] unwantedPolyVerts = BasePolygon.GetVertexArray(poly);
+                        if (BaseVertex.Contains(vertA, unwantedPolyVerts) && BaseVertex.Contains(vertB, unwantedPolyVerts))
                         {
                             info.canWeldTogether = false;
                             break;
