@@ -3097,8 +3097,8 @@ namespace LanlaNor.AnimationDesign
                         if (curvedInfoA.vNormal != Vector3.Zero && curvedInfoB.vNormal != Vector3.Zero)
                         {
                             Vector3 vDirBack = -vDir;
-                            float angleMax = (float)Math.PI;
-                            float angleHalf = (float)(Math.PI / 2);
+                            float angleMax = MathHelper.Pi;
+                            float angleHalf = MathHelper.PiOver2;
                             float factorMin = 0f;
                             float factorMid = 2.1f;
                             float factorMax = 5f;

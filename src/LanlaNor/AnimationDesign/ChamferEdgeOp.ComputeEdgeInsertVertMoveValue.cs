@@ -161,7 +161,7 @@ namespace LanlaNor.AnimationDesign
 				float axRayADegree = My3DUtil.GetAngleBetweenTwoVectors(arRayA, apRayA);
 
 				float arDegreePrime = 0.5f * axRayADegree;
-				float asDegreePrime = (float)Math.PI - axRayADegree;
+				float asDegreePrime = MathHelper.Pi - axRayADegree;
 
 				Vector3 dir = arRayA + apRayA;
 				dir.Normalize();

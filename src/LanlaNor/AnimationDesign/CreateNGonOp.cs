@@ -2575,7 +2575,7 @@ namespace LanlaNor.AnimationDesign
 					// 4 sides the step is 90°, so the corners fall at 225°, 315°, 45° and 135°.
 					// That puts the square's edges parallel to the local axes rather than a corner
 					// on each axis.
-					float cornerAngle = 0.5f * angleStep + (float)cornerIndex * angleStep + (float)System.Math.PI;
+					float cornerAngle = 0.5f * angleStep + (float)cornerIndex * angleStep + MathHelper.Pi;
 					ringCorners[cornerIndex].component.ar_VertexGeometryInfos[ringCorners[cornerIndex].vertexIndexInArray].vPos_XXX = new SlimDX.Vector3(cornerRadius * (float)System.Math.Sin((double)cornerAngle), 0f, cornerRadius * (float)System.Math.Cos((double)cornerAngle));
 				}
 				// Two edges per side: a spoke from the corner to the centre (spokeEdges), and the rim
