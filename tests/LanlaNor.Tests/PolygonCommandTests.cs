@@ -330,6 +330,28 @@ namespace LanlaNor.Tests
             Assert.True(Array.TrueForAll(selected(), e => Meshes.Pos(BaseEdge.GetVertA(e)).Y == 50f && Meshes.Pos(BaseEdge.GetVertB(e)).Y == 50f));
         }
 
+        /// <summary>Selection > Crease Edges at 30 degrees picks the twelve right-angle edges of a box.</summary>
+        [Fact]
+        public void SelectCreaseEdgesAtThirtyDegreesPicksTheEdgesOfABox()
+        {
+            NewBoxIn(ModelDesigner.ObjectMode.edge);
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    Form form = null;
+                    foreach (Form open in Application.OpenForms) if (open.Modal) form = open;
+                    if (form == null) return;
+                    timer.Stop();
+                    DesignerFixture.Field<NumericUpDown>(form, "nudAngle").Value = 30;
+                    DesignerFixture.Field<Button>(form, "btnOK").PerformClick();
+                };
+                timer.Start();
+                Click("mnuSelectCreaseEdges");
+            }
+            Assert.Equal(12, Array.FindAll(Current.ar_Edges, e => e != null && e.selected).Length);
+        }
+
         /// <summary>A left drag upward in the viewport with the extrude tool open extrudes the selected face, as one undo step.</summary>
         [Fact]
         public void ExtrudeToolViewportDragPullsTheFaceAsOneUndoStep()

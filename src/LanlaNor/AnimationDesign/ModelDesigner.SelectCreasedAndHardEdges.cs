@@ -58,12 +58,12 @@ namespace LanlaNor.AnimationDesign {
 						}
 
 						ArrayList aEdgesFitInThredshold = new ArrayList();
-						// Dot of the two face normals is compared with cos(180 - creaseAngle), so
-						// an edge qualifies when the faces bend more than creaseAngle away from
-						// flat. Example: creaseAngle 30 gives cos(150°) ≈ -0.866; faces meeting at
-						// a 90° dihedral angle give dot 0, which is not below -0.866, so the edge
-						// is skipped.
-						float thredsholdCos = (float)Math.Cos(Geometry.DegreeToRadian(180 - creaseAngle));
+						// Dot of the two face normals is compared with cos(creaseAngle), so an
+						// edge qualifies when the faces bend more than creaseAngle away from
+						// flat. Example: creaseAngle 30 gives cos(30°) ≈ 0.866; faces meeting at
+						// a 90° dihedral angle give dot 0, which is below 0.866, so the edge is
+						// selected.
+						float thredsholdCos = (float)Math.Cos(Geometry.DegreeToRadian(creaseAngle));
 						foreach(Edge edge in editableMesh.ar_Edges) {
 							// Border edges with only one polygon have no second normal to compare,
 							// so they never count as creased.
