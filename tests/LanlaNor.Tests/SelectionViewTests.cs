@@ -359,6 +359,36 @@ namespace LanlaNor.Tests
             d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
         }
 
+        /// <summary>Simplify on the four border vertices of an open box, all closer than the thickness, keeps the border a loop of at least three vertices.</summary>
+        [Fact]
+        public void SimplifyBorderWithinTheThicknessKeepsTheLoopOpen()
+        {
+            CharacterHolder box = d.NewBox();
+            box.Selected = true;
+            d.Md.CharacterCurrent = box;
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.polygon);
+            Mesh(box).MergePolygonSelection(new System.Collections.ArrayList(Mesh(box).ar_Polys.Cast<Polygon>()
+                .Where(p => BasePolygon.GetVertexArray(p).All(v => Meshes.Pos(v).Y == 50f)).ToArray()), ModelDesigner.SelectionOperator.replace);
+            d.Mnu("mnuModelingDelete").PerformClick();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.vertex);
+            d.Mnu("mnuVertexSimplify").PerformClick();
+            SimplifyCtrl simplify = DesignerFixture.Field<VertexModControl>(d.form, "vertexModControl").simplifyCtrl;
+            DesignerFixture.Field<CheckBox>(simplify, "cbxSelectionOnly").Checked = true;
+            simplify.Thickness = 1000;
+            Mesh(box).MergeVertexSelection(new System.Collections.ArrayList(Mesh(box).ar_Vertexs.Where(v => v != null && Meshes.Pos(v).Y == 50f).ToArray()), ModelDesigner.SelectionOperator.replace);
+            Press(DesignerFixture.Field<Control>(simplify, "cbxGenerate"));
+            for (int i = 0; i < 400 && AbstractGraphicWindow.ProcessStateForm != null; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(25);
+            }
+            Assert.Equal(4, Meshes.OpenEdges(Mesh(box)));
+            simplify.Thickness = 0;
+            DesignerFixture.Field<CheckBox>(simplify, "cbxSelectionOnly").Checked = false;
+            d.Mnu("mnuVertexSimplify").PerformClick();
+            d.Md.SetObjectMode(ModelDesigner.ObjectMode.body);
+        }
+
         [Fact]
         public void NormalPanelReverseAllTurnsTheNormalsAround()
         {

@@ -2084,7 +2084,6 @@ namespace LanlaNor.AnimationDesign
                         ArrayList ptsNew = new ArrayList();
                         ArrayList indiceMappingNew = new ArrayList();
                         ArrayList removeIndices = new ArrayList();
-                        arRemoveIndices.Add(removeIndices);
                         for (int i = 0; i < ptsRemoveFlags.Length; i++)
                         {
                             if (!ptsRemoveFlags[i])
@@ -2100,8 +2099,7 @@ namespace LanlaNor.AnimationDesign
 
                         // Removing points would leave a closed loop with fewer than 3 points or an
                         // open chain with fewer than 2. When that happens the whole round is
-                        // abandoned. Its index list was already added to arRemoveIndices, though,
-                        // so it still gets welded.
+                        // abandoned, and its index list is not added to arRemoveIndices.
                         if (isClosed && ptsNew.Count < 3)
                         {
                             flagArrayChanged = false;
@@ -2114,6 +2112,7 @@ namespace LanlaNor.AnimationDesign
                             break;
                         }
 
+                        arRemoveIndices.Add(removeIndices);
                         pts = ptsNew;
                         indiceMapping = indiceMappingNew;
 
