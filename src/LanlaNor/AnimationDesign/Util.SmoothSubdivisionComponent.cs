@@ -218,9 +218,11 @@ namespace LanlaNor.AnimationDesign
             vertexJob.component_vertexSubdivisionInfosIsBetweenCreaseVertices = component.vertexSubdivisionInfosIsBetweenCreaseVertices;
             if (component.totalNumVertexs > 0)
             {
-                // The between-crease pass reads the crease weights the first pass writes.
+                // The between-crease pass reads the crease weights the first pass writes. It also
+                // reads the between-crease flags of neighbours it writes itself, so it runs as a
+                // single range in index order.
                 Parallel.ForEach(Partitioner.Create(0, component.totalNumVertexs), vertexJob.UpdateCreaseInfo);
-                Parallel.ForEach(Partitioner.Create(0, component.totalNumVertexs), vertexJob.UpdateBetweenCreaseVertices);
+                Parallel.ForEach(Partitioner.Create(0, component.totalNumVertexs, component.totalNumVertexs), vertexJob.UpdateBetweenCreaseVertices);
             }
 
             eh smoothJob = new eh();

@@ -179,11 +179,11 @@ namespace LanlaNor.AnimationDesign
                                 ? component.ar_EdgeGeometryInfos[edgeIndex].vertA
                                 : component.ar_EdgeGeometryInfos[edgeIndex].vertB;
 
-                            // Reads the neighbour's flag while other ranges may be writing it in
-                            // this same pass, so the result can depend on which vertices were
-                            // processed first. The crease weight read here was written by
-                            // UpdateCreaseInfo, so that pass must finish for all vertices before
-                            // this one starts.
+                            // Reads the neighbour's flag, which this same pass also writes, so the
+                            // caller runs it as a single range in index order and a neighbour
+                            // counts only if its flag was already set when it is read. The crease
+                            // weight read here was written by UpdateCreaseInfo, so that pass must
+                            // finish for all vertices before this one starts.
                             if (component_vertexSubdivisionInfosIsBetweenCreaseVertices[otherVertex] || component_vertexSubdivisionInfosCreaseWeight[otherVertex] != 0f)
                             {
                                 // The first creased or between neighbour is only noted; a second
