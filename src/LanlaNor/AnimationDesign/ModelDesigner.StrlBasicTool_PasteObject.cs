@@ -385,10 +385,6 @@ namespace LanlaNor.AnimationDesign
                         {
                             if (isPolygonCopy)
                             {
-                                if (Key_A_Down) settings.vScaleApplied.X = settings.vScaleApplied.X + fDif;
-                                else if (Key_S_Down) settings.vScaleApplied.Y = settings.vScaleApplied.Y + fDif;
-                                else if (Key_D_Down) settings.vScaleApplied.Z = settings.vScaleApplied.Z + fDif;
-
                                 foreach (SelectionUnit su in selectionUnits)
                                     foreach (SelectionGroup sg in su.selectionGroups)
                                     {
@@ -455,6 +451,10 @@ namespace LanlaNor.AnimationDesign
                                             sg.transformed = true;
                                         }
                                     }
+
+                                if (Key_A_Down) settings.vScaleApplied.X = settings.vScaleApplied.X + fDif;
+                                else if (Key_S_Down) settings.vScaleApplied.Y = settings.vScaleApplied.Y + fDif;
+                                else if (Key_D_Down) settings.vScaleApplied.Z = settings.vScaleApplied.Z + fDif;
                             }
                             else
                             {
