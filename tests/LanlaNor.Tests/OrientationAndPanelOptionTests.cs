@@ -12,7 +12,7 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>The bar's Orientation "Selection", and options of the Plane, Terrain and Scene Explorer Retopo panels.</summary>
+    /// <summary>The bar's Orientation "Selection", and options of the Plane, Cylinder, Terrain and Scene Explorer Retopo panels.</summary>
     [Collection("GraphicWindow")]
     public class OrientationAndPanelOptionTests : IClassFixture<DesignerFixture>, IDisposable
     {
@@ -161,6 +161,35 @@ namespace LanlaNor.Tests
             finally
             {
                 box.Checked = false;
+            }
+        }
+
+        /// <summary>
+        /// The Cylinder panel's Slices bar at 40 with its maximum lowered to 12: the value drops to 12 and the bar's
+        /// listeners hear of it.
+        /// </summary>
+        [Fact]
+        public void LoweringABarsMaximumBelowItsValueTellsItsListenersTheNewValue()
+        {
+            NudCtrlPair slices = DesignerFixture.Field<BodyModControl>(f.form, "bodyModControl").cylinderParamControl.nudCtrlPairSlice;
+            NumericUpDown nud = DesignerFixture.Field<NumericUpDown>(slices, "nud");
+            decimal max = nud.Maximum;
+            float value = slices.GetValue();
+            float heard = -1;
+            NudCtrlPair.OnValueChanged2 listener = sender => heard = ((NudCtrlPair)sender).GetValue();
+            slices.SetValue(40, false);
+            slices.onValueChanged2 += listener;
+            try
+            {
+                slices.OnNudMaxValueChanged(12);
+                Assert.Equal(12f, slices.GetValue());
+                Assert.Equal(12f, heard);
+            }
+            finally
+            {
+                slices.onValueChanged2 -= listener;
+                slices.OnNudMaxValueChanged(max);
+                slices.SetValue(value, false);
             }
         }
 

@@ -149,8 +149,8 @@ namespace LanlaNor.AnimationDesign
             // the bar range can depend on nud.Maximum.
             if (maxNudValue != this.nud.Maximum)
             {
-                this.nud.Maximum = maxNudValue;
                 decimal valOld = this.nud.Value;
+                this.nud.Maximum = maxNudValue;
                 decimal newVal = Math.Min(maxNudValue, this.nud.Value);
                 if (newVal != valOld)
                 {
