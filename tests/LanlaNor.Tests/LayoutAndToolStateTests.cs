@@ -10,7 +10,7 @@ using Xunit;
 
 namespace LanlaNor.Tests
 {
-    /// <summary>Viewport layouts and Recent Files after a restart, composite tools beside an open creation tool, selection mode, group pivot undo.</summary>
+    /// <summary>Viewport layouts and Recent Files after a restart, composite tools beside an open creation tool, selection mode, group pivot and bone length undo.</summary>
     [Collection("GraphicWindow")]
     public class LayoutAndToolStateTests
     {
@@ -310,6 +310,40 @@ namespace LanlaNor.Tests
                 Assert.Single(group.Nodes);   // the group keeps its box
                 Menu(form, "mnuRedo");
                 Assert.Equal(new Vector3(200, 100, 0), pivot());
+            }
+            finally
+            {
+                Designer.Close(form);
+            }
+        }
+
+        /// <summary>
+        /// Bone Scale's Length spinner on a box's bone: a new length, the spinner focused again and then left keeps
+        /// the length step in undo.
+        /// </summary>
+        [Fact]
+        public void ABoneLengthEditStaysInUndoWhenItsSpinnerIsFocusedAgainBeforeItIsLeft()
+        {
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                ModelDesigner md = ((AnimationDesignGraphicWindow)form.graphicWindow).modelDesigner;
+                Menu(form, "mnuCreateBox");
+                // the design data that bone tools read on the box's frames, and the Bone Scale tool on the form's panel
+                Character.SetupHelpingFrameInfos(md.CharacterCurrent.CharacterObject);
+                FrameDerived bone = md.CharacterCurrent.CharacterObject.allFrames[0];
+                bone.designPurposeProperties.selected = true;
+                md.SelectedFrame = bone;
+                new BoneScaleOp(md);
+                NumericUpDown length = DesignerFixture.Field<BoneModControl>(form, "boneModControl").boneScaleCtrl.nudBoneScaleLength;
+                MethodInfo gotFocus = typeof(Control).GetMethod("OnGotFocus", Any);
+                int steps = md.undoRedoManager.Position;
+                gotFocus.Invoke(length, new object[] { EventArgs.Empty });
+                length.Value = length.Value + 0.5M;
+                gotFocus.Invoke(length, new object[] { EventArgs.Empty });
+                typeof(Control).GetMethod("OnLostFocus", Any).Invoke(length, new object[] { EventArgs.Empty });
+                Assert.Equal(steps + 1, md.undoRedoManager.Position);
+                Assert.Equal((float)length.Value, bone.freshScaleLength);
             }
             finally
             {

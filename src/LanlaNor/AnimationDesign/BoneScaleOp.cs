@@ -477,11 +477,11 @@ namespace LanlaNor.AnimationDesign
                     this.modelDesigner.undoRedoManager.CreateTemperaryFrameScaleKey("Scale bone length", character, frames, frame);
                     keyCreated = true;
                 }
-            }
 
-            // Unlike the width handler, the saved value is refreshed on every focus, even while a
-            // key is already open.
-            this.boneScaleLengthValueSave = ((NumericUpDown)sender).Value;
+                // Saved only when editing starts, as in the width handler, so a refocus while the key
+                // is open keeps the value from before the edit.
+                this.boneScaleLengthValueSave = ((NumericUpDown)sender).Value;
+            }
         }
 
         public void CreateKey()
