@@ -123,6 +123,36 @@ namespace LanlaNor.Tests
             Assert.Equal(1f, new Vector3(relative.M11, relative.M12, relative.M13).Length(), 4);
         }
 
+        /// <summary>
+        /// The rigging move handle lies along the parent bone, its Z axis on the normal of the plane of the
+        /// parent and grandparent bones, and sits where the moved bone is.
+        /// </summary>
+        [Fact]
+        public void RiggingMoveHandleTakesItsAxesFromParentAndGrandparentBones()
+        {
+            BaseGraphicWindow window = NewWindow();
+            LightCharacter light = NewLight(window);
+            FrameDerived bone = light.GetFrame("Bone_Second");
+            FrameDerived tip = new FrameDerived();
+            FrameDerived.AppendChild(bone, tip);
+            light.frameRoot.CombinedTransformationMatrix = Matrix.Identity;
+            bone.CombinedTransformationMatrix = Matrix.RotationZ((float)Math.PI / 2) * Matrix.Translation(10, 0, 0);
+            tip.CombinedTransformationMatrix = Matrix.Translation(5, 6, 7);
+
+            MotionGismo gismo = new MotionGismo(window);
+            gismo.Update(tip, false, false, true, false, GismoOrientStyle.local);
+
+            Matrix m = gismo.Matrix;
+            Vector3[] rows = { new Vector3(m.M11, m.M12, m.M13), new Vector3(m.M21, m.M22, m.M23), new Vector3(m.M31, m.M32, m.M33), Origin(m) };
+            Vector3[] expected = { new Vector3(0, 1, 0), new Vector3(1, 0, 0), new Vector3(0, 0, -1), new Vector3(5, 6, 7) };
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.Equal(expected[i].X, rows[i].X, 4);
+                Assert.Equal(expected[i].Y, rows[i].Y, 4);
+                Assert.Equal(expected[i].Z, rows[i].Z, 4);
+            }
+        }
+
         [Fact]
         public void BlendingMixesPoseWithBlendingCharacter()
         {

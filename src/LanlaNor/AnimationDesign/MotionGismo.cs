@@ -814,8 +814,6 @@ namespace LanlaNor.AnimationDesign
 					matrix.M43 = z;
 				}
 
-				matrix = this.selectedFrame.CombinedTransformationMatrix;
-
 				if (gismoOrientStyle == GismoOrientStyle.Between)
 				{
 					Vector3 vWorldUp = new Vector3(0, 1, 0);
