@@ -714,5 +714,32 @@ namespace LanlaNor.Tests
             Assert.Equal(new[] { 8, 12, 6 }, Counts(c));
             Assert.Equal(Cursors.Default, f.form.Cursor);
         }
+
+        /// <summary>A cut route from a box corner to the far corner, with every face left out as the extrude carve leaves them out, finds no route and throws nothing.</summary>
+        [Fact]
+        public void CutRouteWithEveryFaceAroundTheStartLeftOutFindsNoRoute()
+        {
+            Component c = NewBoxIn(ModelDesigner.ObjectMode.vertex);
+            BaseCutOperation op = f.md.cutOperation;
+            Vertex start = (Vertex)c.ar_Vertexs[0];
+            Vertex end = (Vertex)Array.Find(c.ar_Vertexs, v => Meshes.Pos(v) == -Meshes.Pos(start));
+            MethodInfo find = typeof(BaseCutOperation).GetMethod("FindCutsSameComponent", BindingFlags.NonPublic | BindingFlags.Instance, null,
+                new[] { typeof(float), typeof(float), typeof(bool), typeof(ReferenceVector3), typeof(bool[]), typeof(ArrayList), typeof(bool), typeof(int) }, null);
+            op.initialEdge = op.underCursorEdge = null;
+            op.initialPoly = op.underCursorPoly = null;
+            op.initialVertex = start;
+            op.underCursorVertex = end;
+            op.cutPoints = null;
+            try
+            {
+                find.Invoke(op, new object[] { 0f, 0f, false, null, null, new ArrayList(c.ar_Polys), true, 0 });
+                Assert.Null(op.cutPoints);
+            }
+            finally
+            {
+                op.initialVertex = null;
+                op.underCursorVertex = null;
+            }
+        }
     }
 }

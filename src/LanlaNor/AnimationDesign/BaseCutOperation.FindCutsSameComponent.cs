@@ -480,8 +480,9 @@ namespace LanlaNor.AnimationDesign
                                     }
 
                                     // The first remaining seed polygon starts the cut, and the
-                                    // cuts on all seeds are then scanned for a start cut.
-                                    Polygon poly_Initial = (Polygon)polys[0];
+                                    // cuts on all seeds are then scanned for a start cut. With no
+                                    // seed left there is nothing to start from.
+                                    Polygon poly_Initial = polys.Count > 0 ? (Polygon)polys[0] : null;
 
                                     if (poly_Initial != null)
                                     {
