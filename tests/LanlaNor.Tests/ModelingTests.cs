@@ -151,6 +151,26 @@ namespace LanlaNor.Tests
             Assert.Equal(0, Meshes.OpenEdges(c));
             Meshes.AssertSound(c);
         }
+
+        /// <summary>
+        /// An edge of B whose one end met a corner of A holds that meeting; it is already done for
+        /// that end on an edge of A from the corner, but not for B's other end, which may still lie on it.
+        /// </summary>
+        [Fact]
+        public void ABooleanMeetingAtAnEdgeEndCountsOnlyForItsOwnPartner()
+        {
+            Component a = Meshes.Cube(), b = Meshes.Cube();
+            Vertex a0 = (Vertex)a.ar_Vertexs[0], a1 = (Vertex)a.ar_Vertexs[1], b0 = (Vertex)b.ar_Vertexs[0], b1 = (Vertex)b.ar_Vertexs[1];
+            FaceEdge edgeA = new FaceEdge { vertA = a0, vertB = a1 }, edgeB = new FaceEdge { vertA = b0, vertB = b1 };
+            // the pair a vertex-to-vertex meeting leaves on B's edge: the point at A's corner, partnered with B's end
+            ModelDesigner.FaceCutPoint atB = new ModelDesigner.FaceCutPoint(edgeB, null) { vertex = b0 };
+            ModelDesigner.FaceCutPoint atA = new ModelDesigner.FaceCutPoint(edgeB, null) { vertex = a0, cutPtOnBooleanObject = atB };
+            atB.cutPtOnBooleanObject = atA;
+            edgeB.cutPoints_Add(atA);
+
+            Assert.True(edgeB.CheckCutPoint(b0, edgeA, null, 1));
+            Assert.False(edgeB.CheckCutPoint(b1, edgeA, null, 1));
+        }
     }
 
     /// <summary>Draw Mesh's convert button and the light tool's arrows, through the designer's buttons, menu items and viewport mouse.</summary>

@@ -176,9 +176,10 @@ namespace LanlaNor.AnimationDesign
                                 }
 
                             }
-                            // This test alone matches any cut point on edge or at either of its
-                            // ends, whatever its partner.
-                            if (cutPt.edge == edge || cutPt.vertex == edge.vertA || cutPt.vertex == edge.vertB)
+                            // This broader test matches any cut point on edge or at either of
+                            // its ends whose partner is vert.
+                            if ((cutPt.edge == edge || cutPt.vertex == edge.vertA || cutPt.vertex == edge.vertB)
+                                && cutPt.cutPtOnBooleanObject.vertex != null && cutPt.cutPtOnBooleanObject.vertex == vert)
                             {
                                 check = true; break;
                             }
