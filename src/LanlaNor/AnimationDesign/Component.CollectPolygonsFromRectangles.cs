@@ -166,8 +166,22 @@ namespace LanlaNor.AnimationDesign
 
 			Region regionScr = GetSceneRegion();
 
-			// Only non-instance components run the selection loops below.
-			if (!IsInstance)
+			if (IsInstance)
+			{
+				// An instance face is tested through its source polygon's outline in this
+				// component's screen arrays, as in the other instance paths. Hidden state is read
+				// from the source polygon.
+				foreach (InstancePolygon poly in ar_Polys)
+				{
+					if (boundingRect.IntersectsWith(ar_PolygonScrPresentInfos[poly.polyIndexInArray].scrRect) && !poly.polygon.hidden &&
+						(raycast || (ignoreCameraFacing || !ar_PolygonCameraFacingInfos[poly.polyIndexInArray]) && !ar_PolygonCullInfos[poly.polyIndexInArray]) &&
+						RectsContainsOrIntersectsWithPoly(poly.polygon, poly, regionScr, boundingRect, rectsTemp, modelDesigner.crossingSelection))
+					{
+						ar.Add(poly);
+					}
+				}
+			}
+			else
 			{
 				// generalFlag lives on the polygon and outlives this call. It must be cleared
 				// first, because the loops only ever set it to true and stale flags from an
