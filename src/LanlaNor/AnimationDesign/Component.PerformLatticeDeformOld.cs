@@ -740,26 +740,26 @@ namespace LanlaNor.AnimationDesign
                                                         cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_Lattice = cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_XXX;
                                                     }
                                                     vPos = Vector3.TransformCoordinate(vPos, mat);
-                                                    if (cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_LatticeSet)
-                                                    {
-                                                        vPos = cd.vertWeights[i] * vPos + (1f - cd.vertWeights[i]) * cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_Lattice;
-                                                    }
-                                                    cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_XXX = vPos;
+                                                }
+                                                if (cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_LatticeSet)
+                                                {
+                                                    vPos = cd.vertWeights[i] * vPos + (1f - cd.vertWeights[i]) * cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_Lattice;
+                                                }
+                                                cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_XXX = vPos;
 
-                                                    if (modelDesigner.IsSymmetryFlagOn && cd.component.symmetryAxis > -1)
+                                                if (modelDesigner.IsSymmetryFlagOn && cd.component.symmetryAxis > -1)
+                                                {
+                                                    BaseVertex symV = BaseVertex.GetSymmetricalVertex(cd.verts[i]);
+                                                    if (symV != null)
                                                     {
-                                                        BaseVertex symV = BaseVertex.GetSymmetricalVertex(cd.verts[i]);
-                                                        if (symV != null)
+                                                        if (!cd.component.ar_VertexGeometryInfos[symV.vertexIndexInArray].vPos_LatticeSet)
                                                         {
-                                                            if (!cd.component.ar_VertexGeometryInfos[symV.vertexIndexInArray].vPos_LatticeSet)
-                                                            {
-                                                                cd.component.ar_VertexGeometryInfos[symV.vertexIndexInArray].vPos_LatticeSet = true;
-                                                                cd.component.ar_VertexGeometryInfos[symV.vertexIndexInArray].vPos_Lattice = cd.component.ar_VertexGeometryInfos[symV.vertexIndexInArray].vPos_XXX;
-                                                            }
-                                                            if (SetSymmetricalVertexPosToo)
-                                                            {
-                                                                Util.UpdateSymmetricalVertexPosition(cd.verts[i], cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_XXX);
-                                                            }
+                                                            cd.component.ar_VertexGeometryInfos[symV.vertexIndexInArray].vPos_LatticeSet = true;
+                                                            cd.component.ar_VertexGeometryInfos[symV.vertexIndexInArray].vPos_Lattice = cd.component.ar_VertexGeometryInfos[symV.vertexIndexInArray].vPos_XXX;
+                                                        }
+                                                        if (SetSymmetricalVertexPosToo)
+                                                        {
+                                                            Util.UpdateSymmetricalVertexPosition(cd.verts[i], cd.component.ar_VertexGeometryInfos[cd.verts[i].vertexIndexInArray].vPos_XXX);
                                                         }
                                                     }
                                                 }
