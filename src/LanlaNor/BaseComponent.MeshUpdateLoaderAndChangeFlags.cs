@@ -904,19 +904,18 @@ namespace LanlaNor
 				transformedInternal = false;
 				skinModifiedInternal = false;
 				visibilityChangedInternal = false;
+				// A pending subObjectSelectionChanged is taken up by subObjectSelectionChanged2 just
+				// before it is cleared below; later Clears leave subObjectSelectionChanged2 as it is.
+				if (subObjectSelectionChanged)
+				{
+					subObjectSelectionChanged2Interval = true;// just before clear, refer
+				}
 				// While clearDepressed is true, subObjectSelectionChanged survives one Clear.
 				// clearDepressed itself is reset at the end, so it protects only a single cycle.
 				if (!clearDepressed) 
 				{
 					subObjectSelectionChanged = false;
 				}
-				// A pending subObjectSelectionChanged2 forces subObjectSelectionChanged back to
-				// true for the next cycle, even when it was just cleared above, and is then reset.
-				if (subObjectSelectionChanged2)
-				{
-					subObjectSelectionChanged = true;// just before clear, refer
-				}
-				subObjectSelectionChanged2 = false;
 				clearDepressed = false;
 			}// Clear
 		}// class ChangeFlags
