@@ -585,7 +585,19 @@ namespace LanlaNor
 			}
 			public override BasicStep Clone()
 			{
-				return new ClothActionStep();
+				ClothActionStep step = (ClothActionStep)base.Clone(new ClothActionStep());
+				step.isLocalWind = this.isLocalWind;
+				step.windStrength = this.windStrength;
+				step.randomDirection = this.randomDirection;
+				step.randomAround = this.randomAround;
+				step.randomHorizontalOnly = this.randomHorizontalOnly;
+				step.randomHorizontalAndUpward = this.randomHorizontalAndUpward;
+				step.randomHorizontalAndDownward = this.randomHorizontalAndDownward;
+				step.randomAllDirection = this.randomAllDirection;
+				step.randomAroundLocal = this.randomAroundLocal;
+				step.windDirMatrix = this.windDirMatrix;
+				step.turbulenceStrength = this.turbulenceStrength;
+				return step;
 			}
 			public override BasicStep Clone(BaseStepContainer parent)
 			{

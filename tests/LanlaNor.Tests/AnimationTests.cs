@@ -192,5 +192,26 @@ namespace LanlaNor.Tests
             Assert.Equal(0.75f, moved.tweeningPos);
             Assert.False(moved.smothStart);
         }
+
+        /// <summary>A flag's wind key dragged to another time keeps its wind settings.</summary>
+        [Fact]
+        public void MovedClothKeyKeepsItsWind()
+        {
+            FlagCharacter.ClothAction action = new FlagCharacter.ClothAction(null);
+            FlagCharacter.ClothActionStep step = new FlagCharacter.ClothActionStep();
+            step.parent = action;
+            step.timeScaleReading = 10;
+            step.windStrength = 80f;
+            step.windDirMatrix = Matrix.RotationY(1f);
+            action.steps.Add(step);
+
+            step.timeScaleReading = 30;
+            step.Move(10);
+
+            FlagCharacter.ClothActionStep moved = (FlagCharacter.ClothActionStep)Assert.Single(action.steps);
+            Assert.Equal(30, moved.timeScaleReading);
+            Assert.Equal(80f, moved.windStrength);
+            Assert.Equal(Matrix.RotationY(1f), moved.windDirMatrix);
+        }
     }
 }
