@@ -266,9 +266,9 @@ namespace LanlaNor
         public byte index3;
         public byte index4;
         public Vector3 normal;
+        public int color;
         public float tu;
         public float tv;
-        public int color;
 
         public static readonly VertexFormat Format = VertexFormat.PositionBlend4 | VertexFormat.LastBetaUByte4 | VertexFormat.Normal | VertexFormat.Diffuse | VertexFormat.Texture1;
     }
