@@ -421,6 +421,29 @@ namespace LanlaNor.Tests
             });
         }
 
+        /// <summary>A lamp with Walk and Wave saved as a set: each animation row gets its own ID.</summary>
+        [Fact]
+        public void StorerNumbersEachAnimationOfACharacter()
+        {
+            InTempStore(() =>
+            {
+                DataSet list = CharacterAnimationPlayStorer.GetAnimationPlayBaseDataSet();
+                DataTable studios = new DataTable("StudioTable");
+                studios.Columns.Add("Name", typeof(string));
+                studios.Columns.Add("GUID", typeof(string));
+                studios.Rows.Add("Studio", Guid.NewGuid().ToString());
+                AnimationPlaySet set = new AnimationPlaySet();
+                MasterCharacterInfo lamp = new MasterCharacterInfo("Lamp", "lamp-guid", "mesh-guid", Matrix.Identity, 1f);
+                lamp.animationInfos.Add(new MainAnimationInfo(lamp, "Walk", "walk-guid", BoneAction.Type.Standard));
+                lamp.animationInfos.Add(new MainAnimationInfo(lamp, "Wave", "wave-guid", BoneAction.Type.Standard));
+                set.characterInfos.Add(lamp);
+                CharacterAnimationPlayStorer.AddAnimationPlayDataSet(list, studios, false, "Studio", "Project", "Group", "Show", set);
+
+                DataTable animations = CharacterAnimationPlayStorer.GetAnimationPlayDataSet(100).Tables["AnimationInfoTable"];
+                Assert.Equal(new[] { 100, 101 }, animations.Rows.Cast<DataRow>().Select(r => (int)r["AnimationInfoID"]).ToArray());
+            });
+        }
+
         /// <summary>
         /// A box object of the library added to the player through its Add Characters button and
         /// dialog; Add Characters > OK once more keeps the set at that one shown character.

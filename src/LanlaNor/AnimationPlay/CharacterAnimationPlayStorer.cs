@@ -755,8 +755,8 @@ namespace LanlaNor.AnimationPlay
                     drAnimation["SupressMainActionSound"] = tempai.supressMainActionSound;
                     drAnimation["KeyboardKey"] = tempai.strKey;
                     drAnimation["Speed"] = tempai.speed;
+                    animationInfoID++;
                 }
-                animationInfoID++;
             }
 
             // The set's own file is written before the catalogue, so a catalogue row is saved only
