@@ -444,6 +444,27 @@ namespace LanlaNor.Tests
             });
         }
 
+        /// <summary>Studios A and B each with a project "Project": deleting B's keeps A's.</summary>
+        [Fact]
+        public void StorerDeletesTheProjectOfTheNamedStudio()
+        {
+            InTempStore(() =>
+            {
+                DataSet list = CharacterAnimationPlayStorer.GetAnimationPlayBaseDataSet();
+                DataTable studios = new DataTable("StudioTable");
+                studios.Columns.Add("Name", typeof(string));
+                studios.Columns.Add("GUID", typeof(string));
+                studios.Rows.Add("A", "guid-a");
+                studios.Rows.Add("B", "guid-b");
+                CharacterAnimationPlayStorer.CreateNewProjectEntry(list, studios, "A", "Project");
+                CharacterAnimationPlayStorer.CreateNewProjectEntry(list, studios, "B", "Project");
+                CharacterAnimationPlayStorer.DeleteProject(list, studios, "B", "Project");
+
+                DataTable projects = CharacterAnimationPlayStorer.GetAnimationPlayBaseDataSet().Tables["ProjectTable"];
+                Assert.Equal(new[] { "guid-a" }, projects.Rows.Cast<DataRow>().Select(r => (string)r["StudioGuid"]).ToArray());
+            });
+        }
+
         /// <summary>
         /// A box object of the library added to the player through its Add Characters button and
         /// dialog; Add Characters > OK once more keeps the set at that one shown character.

@@ -241,8 +241,8 @@ namespace LanlaNor.AnimationPlay
             //从工程列表中删除整个工程
             foreach (DataRow dr in dsAnimationPlaySetList.Tables["ProjectTable"].Rows)
             {
-                // The project row is matched by name only and only the first match is removed.
-                if (((String)dr["Name"]).Equals(projectName))
+                // The project row is matched by studio and name, and only the first match is removed.
+                if (((String)dr["StudioGuid"]).Equals(studioGuid) && ((String)dr["Name"]).Equals(projectName))
                 {
                     dr.Delete();
                     break;
