@@ -922,9 +922,9 @@ namespace LanlaNor.AnimationDesign
 								BaseExplorerOperation.FindSelectedCharacterIDAndMeshID(this.dsCharacterList,ref this.dsCharacterModifing,toBeDeletedNode,out characterID, out meshID,out characterScale );
 
 
-								// AcceptChanges is called before row.Delete, so the deleted row is
-								// removed from the table outright instead of being kept as
-								// pending.
+								// After this AcceptChanges, row.Delete only marks the row deleted;
+								// the AcceptChanges in WriteCharacterListDataSet below removes it
+								// from the table before anything reads it again.
 								this.dsCharacterList.AcceptChanges();
 									
 								foreach ( DataRow row in dsCharacterList.Tables["CharacterTable"].Rows )
