@@ -171,6 +171,25 @@ namespace LanlaNor.Tests
             Assert.True(edgeB.CheckCutPoint(b0, edgeA, null, 1));
             Assert.False(edgeB.CheckCutPoint(b1, edgeA, null, 1));
         }
+
+        /// <summary>A new bone hierarchy without one of a vertex's two bones (skinned 1:3) leaves the vertex wholly on the other bone.</summary>
+        [Fact]
+        public void NewRootFrameWithoutOneOfAVertexsTwoBonesLeavesItWhollyOnTheOther()
+        {
+            CharacterHolder ch = Meshes.InHolder(Meshes.Cube());
+            Component c = (Component)ch.components[0];
+            Character withoutBone = ch.CharacterObject.Clone();
+            FrameDerived bone;
+            string name;
+            CharacterHolder.CreateNewFrame(ch, "", Vector3.Zero, false, out bone, out name);
+            ((MeshContainerDerived)c.frame.MeshContainer).SetFrames(new[] { c.frame, ch.CharacterObject.GetFrame(bone.Name) });
+            c.ar_VertexSkinInfos[0].blendingFrameIndices = new[] { 0, 1 };
+            c.ar_VertexSkinInfos[0].blendingWeights = new[] { 0.25f, 0.75f };
+
+            ch.AssignNewRootFrame(withoutBone.frameRoot);
+            Assert.Equal(new[] { 0 }, c.ar_VertexSkinInfos[0].blendingFrameIndices);
+            Assert.Equal(new[] { 1f }, c.ar_VertexSkinInfos[0].blendingWeights);
+        }
     }
 
     /// <summary>Draw Mesh's convert button and the light tool's arrows, through the designer's buttons, menu items and viewport mouse.</summary>

@@ -596,7 +596,8 @@ namespace LanlaNor.AnimationDesign
                                 for (int i = 0; i < vt.component.ar_VertexSkinInfos[vt.vertexIndexInArray].blendingFrameIndices.Length; i++)
                                 {
                                     // Influences on dropped bones are discarded. The remaining
-                                    // ones keep their weights and get their new indices.
+                                    // ones get their new indices, and their weights are
+                                    // normalized again below.
                                     if ((int)h[vt.component.ar_VertexSkinInfos[vt.vertexIndexInArray].blendingFrameIndices[i]] != -1)
                                     {
                                         al2.Add(h[vt.component.ar_VertexSkinInfos[vt.vertexIndexInArray].blendingFrameIndices[i]]);
@@ -612,12 +613,13 @@ namespace LanlaNor.AnimationDesign
                                         idxs[i] = (int)al2[i];
                                         ws[i] = (float)al3[i];
                                     }
-                                    if (idxs.Length != vt.component.ar_VertexSkinInfos[vt.vertexIndexInArray].blendingFrameIndices.Length)
+                                    bool dropped = idxs.Length != vt.component.ar_VertexSkinInfos[vt.vertexIndexInArray].blendingFrameIndices.Length;
+                                    vt.component.ar_VertexSkinInfos[vt.vertexIndexInArray].blendingFrameIndices = idxs;
+                                    vt.component.ar_VertexSkinInfos[vt.vertexIndexInArray].blendingWeights = ws;
+                                    if (dropped)
                                     {
                                         BaseVertex.NormalizeBlendingWeights((BaseVertex)vt);
                                     }
-                                    vt.component.ar_VertexSkinInfos[vt.vertexIndexInArray].blendingFrameIndices = idxs;
-                                    vt.component.ar_VertexSkinInfos[vt.vertexIndexInArray].blendingWeights = ws;
                                 }
                                 else
                                 {
