@@ -153,6 +153,22 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>A bone right under the root has no grandparent; in rigging its move handle keeps the bone's own axes.</summary>
+        [Fact]
+        public void RiggingMoveHandleOnAChildOfTheRootKeepsTheBonesAxes()
+        {
+            BaseGraphicWindow window = NewWindow();
+            LightCharacter light = NewLight(window);
+            FrameDerived bone = light.GetFrame("Bone_Second");
+            bone.CombinedTransformationMatrix = Matrix.RotationZ((float)Math.PI / 2) * Matrix.Translation(5, 6, 7);
+
+            MotionGismo gismo = new MotionGismo(window);
+            gismo.Update(bone, false, false, true, false, GismoOrientStyle.local);
+
+            Assert.Equal(1f, gismo.Matrix.M12, 4);
+            Assert.Equal(new Vector3(5, 6, 7), Origin(gismo.Matrix));
+        }
+
         [Fact]
         public void BlendingMixesPoseWithBlendingCharacter()
         {

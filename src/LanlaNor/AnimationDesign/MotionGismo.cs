@@ -770,7 +770,7 @@ namespace LanlaNor.AnimationDesign
 					matrix.M33 = tempFrMatrix.M33;
 				}
 			}
-			else if (this.rigging && !this.isFrameRootAffected)
+			else if (this.rigging && !this.isFrameRootAffected && this.selectedFrame.parentFrame != null && this.selectedFrame.parentFrame.parentFrame != null)
 			{
 				Matrix mat1 = this.selectedFrame.parentFrame.CombinedTransformationMatrix;
 				Matrix mat2 = this.selectedFrame.parentFrame.parentFrame.CombinedTransformationMatrix;
