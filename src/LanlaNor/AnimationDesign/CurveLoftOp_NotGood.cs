@@ -1753,6 +1753,7 @@ namespace LanlaNor.AnimationDesign
                     profileCurveIsLineList = curveCharacter.lineList;
                     bool isEvenPathSeg = this.EvenPathSegments;
                     CreateComponentStatic_MultiLoft(this.modelDesigner, this.loftSplines, false, isEvenPathSeg, this.creatingCurveASegs, this.creatingCurveBSegs, out this.splinePoints, out arLoopVertices, out initialPtsLength, out arTxMapValues, out arTxMapValuesB, out smoothBreaksB, out smoothBreaks, out profileCurveCheatedAsNonLineList, out curveBCheatedAsNonLineList, out isAllLineListWithSamePoints, out curveB);
+                    this.splineClosed = curveB.isEnclosed;
                     // Line-list UVs for the multi-loft are only valid when every spline shares the
                     // line-list shape.
                     profileCurveIsLineList &= isAllLineListWithSamePoints;
@@ -2715,6 +2716,9 @@ namespace LanlaNor.AnimationDesign
             for (int i = 0; i < phPoints0.Length; i++)
             {
                 StackPoint stackPoint = phPoints0[i];
+                // The path samples are the points of the spline that the loft can add beside
+                // the mesh.
+                splinePoints.Add(stackPoint.vPos);
 				// Sample parameters are clamped to [0,1] before the span search, so rounding
 				// outside the range cannot skip every span.
 				if (stackPoint.posInCurve > 1f)
