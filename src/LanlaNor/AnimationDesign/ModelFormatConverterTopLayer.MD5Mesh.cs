@@ -174,8 +174,9 @@ namespace LanlaNor.AnimationDesign
 						int[] framesIndichators;
 						FrameDerived[] frames = component.GetFrames();
 						Matrix[] offsetMatrices = component.GetOffsetMatrices();
+						bool skinned = (frames != null) && (frames.Length > 0);
 
-						if((frames != null) && (frames.Length > 0))
+						if(skinned)
 						{
 							framesIndichators = new int[frames.Length];
 
@@ -295,6 +296,15 @@ namespace LanlaNor.AnimationDesign
 								{
 									int[] indices = new int[]{0};
 									float[] weights = new float[]{1.0f};
+
+									// A vertex skinned to the component's frames keeps its own bones (indices into
+									// frames) and weights, as the Collada writer reads them; others follow frames[0].
+									if(skinned && (vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingFrameIndices != null) &&
+										(vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingFrameIndices.Length > 0))
+									{
+										indices = vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingFrameIndices;
+										weights = vertex.component.ar_VertexSkinInfos[vertex.vertexIndexInArray].blendingWeights;
+									}
 
 									float u = vertexGroup2.u;
 									float v = vertexGroup2.v;
