@@ -13,6 +13,13 @@ namespace CharacterClasses2
             // treats the vector as a row vector multiplied by the matrix.
             Vector4 clipSpacePos = Vector4.Transform(new Vector4(worldPos, 1.0f), viewProjection);
 
+            // A point behind the eye (W <= 0) would be mirrored onto the screen by the divide, so it
+            // gets the off-screen marker (-1000, -1000) with depth 0, where no pick ray reaches it.
+            if (clipSpacePos.W <= 0.0f)
+            {
+                return new Vector3(-1000.0f, -1000.0f, 0.0f);
+            }
+
             // Perform perspective divide to get Normalized Device Coordinates (NDC)
             float ndcX = clipSpacePos.X / clipSpacePos.W;
             float ndcY = clipSpacePos.Y / clipSpacePos.W;
@@ -39,6 +46,12 @@ namespace CharacterClasses2
             {
                 float t = clipCurrent.Z / (clipCurrent.Z - clipSibling.Z);
                 clipCurrent = Vector4.Lerp(clipCurrent, clipSibling, t);
+            }
+            // A vertex still behind the eye (W <= 0) would be mirrored by the divide, so it gets the
+            // off-screen marker.
+            if (clipCurrent.W <= 0.0f)
+            {
+                return new Vector3(-1000.0f, -1000.0f, 0.0f);
             }
 
             float ndcX = clipCurrent.X / clipCurrent.W;

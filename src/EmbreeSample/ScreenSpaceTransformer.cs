@@ -35,9 +35,15 @@ namespace EmbreeSample
         /// <returns>The projected point in pixel space.</returns>
         public static Vector3 WorldToPixelSpace(Vector3 worldPos, Matrix4x4 viewProjection, float screenWidth, float screenHeight)
         {
-            // W is 1 so the matrix translation applies; a point with clip W of zero yields
-            // infinite or NaN coordinates below.
+            // W is 1 so the matrix translation applies.
             Vector4 clip = Vector4.Transform(new Vector4(worldPos, 1f), viewProjection);
+
+            // A point behind the eye (W <= 0) would be mirrored onto the screen by the divide, so it
+            // gets the off-screen marker (-1000, -1000) with depth 0.
+            if (clip.W <= 0f)
+            {
+                return new Vector3(-1000f, -1000f, 0f);
+            }
 
             float ndcX = clip.X / clip.W;
             float ndcY = clip.Y / clip.W;
@@ -71,6 +77,12 @@ namespace EmbreeSample
             {
                 float t = (minW - clipCurr.W) / (clipSibling.W - clipCurr.W);
                 clipCurr = Vector4.Lerp(clipCurr, clipSibling, t);
+            }
+            // A point still behind the eye (W <= 0) would be mirrored by the divide, so it gets the
+            // off-screen marker.
+            if (clipCurr.W <= 0f)
+            {
+                return new Vector3(-1000f, -1000f, 0f);
             }
 
             // Project to normalized device coordinates
