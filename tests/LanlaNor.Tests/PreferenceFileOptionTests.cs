@@ -252,6 +252,40 @@ namespace LanlaNor.Tests
             }
         }
 
+        /// <summary>
+        /// Options 1: "User Settings" folder in application folder, with a settings file there
+        /// that another program holds open, says the backup failed and leaves the option off.
+        /// </summary>
+        [Fact]
+        public void SettingsFolderStaysWhenItsBackupFails()
+        {
+            DirectoryInfo existing = new DirectoryInfo(Application.StartupPath + "\\User Settings");
+            existing.Create();
+            AnimationDesignForm form = Designer.Start();
+            try
+            {
+                Menu(form, "mnuitemPreference");
+                Application.DoEvents();
+                PreferenceForm preference = Application.OpenForms.OfType<PreferenceForm>().Single();
+                MenuItem inAppFolder = Field<MenuItem>(preference, "mnuIsUserSettingFolderInAppStartupFolder");
+                List<string> messages;
+                using (new FileStream(Path.Combine(existing.FullName, "Hotkeys.xml"), FileMode.Create, FileAccess.Write, FileShare.None))
+                using (Modal modal = new Modal(DialogResult.Yes))
+                {
+                    inAppFolder.PerformClick();
+                    messages = modal.messages;
+                }
+                preference.Close();
+                Assert.StartsWith("The existing setting files could not be backed up", messages.Last());
+                Assert.False(inAppFolder.Checked);
+            }
+            finally
+            {
+                Designer.Close(form);
+                if (Directory.Exists(existing.FullName)) existing.Delete(true);
+            }
+        }
+
         /// <summary>Edit > Options > File Format Options opened; act runs on the dialog, then Apply, or a close.</summary>
         static void FileFormatOptions(AnimationDesignForm form, Action<Form> act, bool apply)
         {

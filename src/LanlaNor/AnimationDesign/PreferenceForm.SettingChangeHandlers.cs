@@ -577,12 +577,13 @@ namespace LanlaNor.AnimationDesign
                                 updatedSettingFile.CopyTo(backupfullName, true);
 
                             }
-                            catch
+                            catch (Exception ex)
                             {
-                                // If any copy fails, the whole partial backup is removed and the
-                                // loop stops. The message below still shows the folder path.
+                                // If any copy fails, the whole partial backup is removed, the user
+                                // is told, and the folder location stays as it was.
                                 backupFolder.Delete(true);
-                                break;
+                                MessageBox.Show("The existing setting files could not be backed up: " + ex.Message);
+                                return;
                             }
                         }
 
