@@ -166,13 +166,14 @@ namespace LanlaNor.AnimationDesign
         {
             this.listView1.Items.Clear();
 
-            // This adds one row per contained character, in collection order. The list is cleared
-            // first, so calling it again after a deletion rebuilds the rows rather than
-            // duplicating them.
+            // This adds one row per contained character, in collection order, then the
+            // background's row. The list is cleared first, so calling it again after a deletion
+            // rebuilds the rows rather than duplicating them.
             foreach (Character ch in graphicWindow.containedCharacters)
             {
                 this.CreateListViewItem(ch , this.graphicWindow.soundManager.GetSoundFileSize(ch.characterName));
             }
+            this.CreateListViewItem(null, this.graphicWindow.soundManager.GetSoundFileSize(null));
         }
 
 
