@@ -846,7 +846,7 @@ namespace LanlaNor
         /// <summary>
         /// Custom message loop. Each pass renders the active form and then calls
         /// Application.DoEvents so input and the queued MethodInvoker switches are processed. The
-        /// loop returns only when designFormRef becomes null inside the design branch.
+        /// loop returns once this form is disposed.
         /// </summary>
         void Run_InMainThread()
         {
