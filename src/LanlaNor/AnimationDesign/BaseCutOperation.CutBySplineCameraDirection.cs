@@ -1681,6 +1681,8 @@ namespace LanlaNor.AnimationDesign
                 {
                     MessageBox.Show(e.ToString());
                 }
+                // The failure goes on to the caller, which undoes the half-made cut.
+                throw;
             }
             finally
             {
