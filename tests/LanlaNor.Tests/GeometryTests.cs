@@ -184,6 +184,17 @@ namespace LanlaNor.Tests
             Assert.Same(cube, cube.mostSubDivisionMeshComponent);
         }
 
+        /// <summary>A cube creased at 0.5 built to level 3: the middle level's crease lies between the authored weight and the sharpened one.</summary>
+        [Fact]
+        public void CreaseWeightBlendsGraduallyAcrossTheLevels()
+        {
+            Component cube = Meshes.Cube();
+            for (int i = 0; i < cube.totalNumEdges; i++) cube.ar_EdgeSubdCreaseValues[i].creaseWeight = 0.5f;
+            Component sub;
+            Component.SubDivideComponent(cube, 3, out sub);
+            Assert.InRange(sub.subdivisionParentComponent.ar_EdgeSubdCreaseValues[0].creaseWeight, 0.6f, 0.9f);
+        }
+
         [Fact]
         public void MovingCageUpdatesSubdivisionLikeAFreshBuild()
         {

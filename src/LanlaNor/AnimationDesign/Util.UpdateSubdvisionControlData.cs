@@ -179,7 +179,7 @@ namespace LanlaNor.AnimationDesign
                                     int sharpenStartLevel = 1;
                                     float authoredWeightShare = 1.0f;
                                     if (finalSubLevel > sharpenStartLevel)
-                                        authoredWeightShare = Math.Max(0.0f, 1 - (finalSubLevel - subdivisionLevel) / (finalSubLevel - sharpenStartLevel));
+                                        authoredWeightShare = Math.Max(0.0f, 1 - (finalSubLevel - subdivisionLevel) / (float)(finalSubLevel - sharpenStartLevel));
                                     float fs = authoredWeightShare;
 
                                     hasCrease = true;
