@@ -34,13 +34,13 @@ namespace LanlaNor.AnimationDesign
 
             private void PerformPolyCopy()
             {
-                System.Threading.ThreadStart threadDelegate = new System.Threading.ThreadStart(PerformPolyCopy_SideThread);
+                // The progress form is made and stored on this thread before the starter reads
+                // it; the insert then runs on the side thread, and the form closes when it ends.
+                PerformPolyCopy_SideThread();
+                System.Threading.ThreadStart threadDelegate = new System.Threading.ThreadStart(PerformConnect_Core_Core);
                 var delayTimer = 100;
-                // The progress form starts on its own thread after a 100 ms delay, while the
-                // insert below runs on this thread.
                 AbstractGraphicWindow.StartSideProcessThread(modelDesigner.selectRetopoOffsetPolysForm, modelDesigner.graphicWindow, threadDelegate, true, delayTimer);
 
-                PerformConnect_Core_Core();
                 // Runs after PerformConnect_Core_Core, even when that call has already called
                 // OnExit.
                 streamLineTool.ExitActiveBasicStreamLineTool();
