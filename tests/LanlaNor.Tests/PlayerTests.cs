@@ -16,6 +16,16 @@ namespace LanlaNor.Tests
     {
         static void InTempStore(Action body) { LibraryStoreTests.InTempStore(body); }
 
+        /// <summary>The studio list the storer looks studios up in, one row per name and GUID pair.</summary>
+        static DataTable Studios(params string[] namesAndGuids)
+        {
+            DataTable studios = new DataTable("StudioTable");
+            studios.Columns.Add("Name", typeof(string));
+            studios.Columns.Add("GUID", typeof(string));
+            for (int i = 0; i < namesAndGuids.Length; i += 2) studios.Rows.Add(namesAndGuids[i], namesAndGuids[i + 1]);
+            return studios;
+        }
+
         /// <summary>
         /// What the player does for a character and animation of a play set: a lamp on the window
         /// whose bone moves 10 along X over its 40 long "Swing" action, read back from its data set.
@@ -381,10 +391,7 @@ namespace LanlaNor.Tests
             InTempStore(() =>
             {
                 DataSet list = CharacterAnimationPlayStorer.GetAnimationPlayBaseDataSet();
-                DataTable studios = new DataTable("StudioTable");
-                studios.Columns.Add("Name", typeof(string));
-                studios.Columns.Add("GUID", typeof(string));
-                studios.Rows.Add("Studio", Guid.NewGuid().ToString());
+                DataTable studios = Studios("Studio", Guid.NewGuid().ToString());
                 CharacterAnimationPlayStorer.CreateNewProjectEntry(list, studios, "Studio", "Project");
                 CharacterAnimationPlayStorer.CreateNewGroupEntry(list, studios, "Studio", "Project", "Group");
 
@@ -428,10 +435,7 @@ namespace LanlaNor.Tests
             InTempStore(() =>
             {
                 DataSet list = CharacterAnimationPlayStorer.GetAnimationPlayBaseDataSet();
-                DataTable studios = new DataTable("StudioTable");
-                studios.Columns.Add("Name", typeof(string));
-                studios.Columns.Add("GUID", typeof(string));
-                studios.Rows.Add("Studio", Guid.NewGuid().ToString());
+                DataTable studios = Studios("Studio", Guid.NewGuid().ToString());
                 AnimationPlaySet set = new AnimationPlaySet();
                 MasterCharacterInfo lamp = new MasterCharacterInfo("Lamp", "lamp-guid", "mesh-guid", Matrix.Identity, 1f);
                 lamp.animationInfos.Add(new MainAnimationInfo(lamp, "Walk", "walk-guid", BoneAction.Type.Standard));
@@ -451,11 +455,7 @@ namespace LanlaNor.Tests
             InTempStore(() =>
             {
                 DataSet list = CharacterAnimationPlayStorer.GetAnimationPlayBaseDataSet();
-                DataTable studios = new DataTable("StudioTable");
-                studios.Columns.Add("Name", typeof(string));
-                studios.Columns.Add("GUID", typeof(string));
-                studios.Rows.Add("A", "guid-a");
-                studios.Rows.Add("B", "guid-b");
+                DataTable studios = Studios("A", "guid-a", "B", "guid-b");
                 CharacterAnimationPlayStorer.CreateNewProjectEntry(list, studios, "A", "Project");
                 CharacterAnimationPlayStorer.CreateNewProjectEntry(list, studios, "B", "Project");
                 CharacterAnimationPlayStorer.DeleteProject(list, studios, "B", "Project");
