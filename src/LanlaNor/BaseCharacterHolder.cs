@@ -127,8 +127,8 @@ namespace LanlaNor
         /// <summary>
         /// Builds the export lookup tables. Frame, part and material names are cleaned of invalid
         /// characters and made unique within their own kind, in enumeration order. A name that then
-        /// starts with a digit gets an "L_" prefix. The prefixed form is what is stored and what
-        /// later names are checked against.
+        /// starts with a digit gets an "L_" prefix and is made unique again. The prefixed form is
+        /// what is stored and what later names are checked against.
         /// </summary>
         public static void CollectCommonExportingData(BaseCharacterHolder characterHolder, bool keepCurrentTexturePath, out Hashtable frame_name_talble, out Hashtable frame_component_table, out Hashtable component_name_talble, out Hashtable skinMaterial_name_talble, out Hashtable txFileName_imageName_table, out Hashtable txFileName_txFilenameNew_table, out ArrayList usedMaterials)
         {
@@ -145,7 +145,7 @@ namespace LanlaNor
                 // uniqued name.
                 if (Char.IsDigit(newName[0]))
                 {
-                    newName = "L_" + newName;
+                    newName = My3DUtil.GetUniqueName(frameNameARR, "L_" + newName);
                 }
                 frameNameARR.Add(newName);
                 // Hashtable.Add throws on a duplicate key, so each frame object must appear in
@@ -162,7 +162,7 @@ namespace LanlaNor
                 newName = My3DUtil.GetUniqueName(componentNameARR, newName);
                 if (Char.IsDigit(newName[0]))
                 {
-                    newName = "L_" + newName;
+                    newName = My3DUtil.GetUniqueName(componentNameARR, "L_" + newName);
                 }
                 componentNameARR.Add(newName);
                 component_name_talble.Add(component, newName);
@@ -187,7 +187,7 @@ namespace LanlaNor
                 newName = My3DUtil.GetUniqueName(materialNameARR, newName);
                 if (Char.IsDigit(newName[0]))
                 {
-                    newName = "L_" + newName;
+                    newName = My3DUtil.GetUniqueName(materialNameARR, "L_" + newName);
                 }
                 materialNameARR.Add(newName);
                 skinMaterial_name_talble.Add(material, newName);
